@@ -1,0 +1,110 @@
+using System;
+using System.Security;
+using System.Runtime;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using system     = System;
+using enum_      = System.Enum;
+using MonoTouch;
+
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Managed wrapper around a native menu-layer object, addressed by a raw handle.
+	/// </summary>
+	public class ASClass : system.IDisposable, INativeReference
+	{
+		MenuComponent owner;
+		system.Action disposingHandlers;
+		bool autoDestroy;
+		bool disposed;
+
+		[TemplateIgnore(true)] nint self;
+		
+		/// <summary>
+		/// Every native entry point is linked into the app binary ("__Internal") and uses the C
+		/// calling convention. Signatures must match the native side exactly.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern void ASClass_Destruct(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern nint ASClass_GetMember_private(nint self, string name);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern void ASClass_SetMember_private(nint self, string name, nint value);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern nint ASClass_InvokeMethod_private(nint self, string methodName, nint arguments);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern int ASClass_GetMembersCount_private(nint self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static extern nint ASClass_GetMemberName_private(nint self, int index);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal ASClass(MenuComponent owner, nint nativeSelf)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetMember(string name, object value)
+		{
+		}
+
+		/// <summary>
+		/// Implemented explicitly, so the raw handle is visible only through INativeReference and
+		/// not on ASClass itself.
+		/// </summary>
+		[TemplateIgnore(true)]
+		nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		protected event system.Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { } [MethodImpl(MethodImplOptions.NoInlining)] remove { } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(nint _self, bool autoDestroy = true)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void CloseHandle()
+		{
+		}
+
+		/// <summary>
+		/// A using statement or any IDisposable reference reaches this explicit implementation. A
+		/// direct call on ASClass reaches the public Dispose below.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void system.IDisposable.Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+		/// <summary>
+		/// Virtual so derived types can add their own release steps to disposal.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SetMember_private(string name, nint value)
+		{
+		}
+	}
+}

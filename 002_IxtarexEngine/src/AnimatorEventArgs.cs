@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Util;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+    public class AnimatorEventArgs : System.EventArgs
+    {
+        public const string ClipEnd = "clipEnd";
+
+        string name;
+        List<string> arguments;
+
+        float elapsedTime;
+
+        /// <summary>
+        /// Only the elapsed time is stored here. Name and Arguments stay null until they are set.
+        /// </summary>
+        public AnimatorEventArgs(string eventStr, float elapsedTime)
+        {
+            this.elapsedTime = elapsedTime;
+        }
+
+        public string Name
+        {
+            set
+            {
+                name = value;
+            }
+        }
+
+        public List<string> Arguments
+        {
+            set
+            {
+                arguments = value;
+            }
+        }
+
+        public float ElapsedTime
+        {
+            set
+            {
+                elapsedTime = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine.SmartValue64;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    public partial class AntiCheatComponent : Component, IFastAccess
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using Ixtarex.Engine.SmartValue64;
+
+namespace Ixtarex.Engine
+{
+	public partial class AssetsComponent
+	{
+        /// <summary>
+        /// Error defaults to NoError and Data to null until set.
+        /// </summary>
+        public class CouponResult
+		{
+			CouponError m_Error;
+			public CouponError Error
+			{
+				set => m_Error = value;
+			}
+			byte[] m_Data;
+			public byte[] Data
+			{
+				set => m_Data = value;
+			}
+		}
+	}
+}

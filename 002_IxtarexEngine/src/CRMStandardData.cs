@@ -1,0 +1,80 @@
+namespace Ixtarex.Engine {
+    
+    using System.Collections.Generic;
+    
+    using Ixtarex.OnlinePlatform;
+
+    /// <summary>
+    /// Write-only holder: the timestamps can be assigned but this type exposes no getter for them.
+    /// </summary>
+    public class CRMLimit {
+        private List<System.DateTime> timeStamps;
+
+        public List<System.DateTime> TimeStamps {
+            set {
+                this.timeStamps = value;
+            }
+        }
+
+        public CRMLimit() {
+        }
+    }
+
+
+    /// <summary>
+    /// Per-player CRM state: item counts, ad item counts and limits, each keyed by string, plus a
+    /// first-launch flag.
+    /// </summary>
+    public class CrmStandardData {
+        private Dictionary<string, int> inventory;
+        private Dictionary<string, int> adsInventory;
+        private Dictionary<string, CRMLimit> crmLimits;
+        private bool firstLaunch;
+        
+        /// <summary>
+        /// The setter is private, so only this class can replace the map, but callers can still
+        /// change the entries of the returned dictionary.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(false)]
+        public Dictionary<string, int> Inventory {
+            get {
+                return this.inventory;
+            }
+            private set {
+                this.inventory = value;
+            }
+        }
+
+        [Ixtarex.Templates.TemplateIgnore(false)]
+        public Dictionary<string, int> AdsInventory {
+            get {
+                return this.adsInventory;
+            }
+            private set {
+                this.adsInventory = value;
+            }
+        }
+
+        [Ixtarex.Templates.TemplateIgnore(false)]
+        public Dictionary<string, CRMLimit> CRMLimits {
+            get {
+                return this.crmLimits;
+            }
+            private set {
+                this.crmLimits = value;
+            }
+        }
+
+        /// <summary>
+        /// Write-only; this type gives no way to read the flag back.
+        /// </summary>
+        public bool FirstLaunch {
+            set {
+                this.firstLaunch = value;
+            }
+        }
+
+        public CrmStandardData() {
+        }
+    }
+}

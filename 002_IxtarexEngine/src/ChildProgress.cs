@@ -1,0 +1,9 @@
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Progress is reported as a float through the ActionProgress base.
+    /// </summary>
+    public class ChildProgress : ActionProgress<float>
+    {
+    }
+}

@@ -1,0 +1,561 @@
+namespace Ixtarex.Engine
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Runtime.CompilerServices;
+    using Ixtarex.Aspects;
+    using Ixtarex.OnlinePlatform;
+    using Ixtarex.Templates;
+    using Ixtarex.Util;
+    using Newtonsoft.Json.Linq;
+
+    /// <summary>
+    /// Every accessor and method in this class is marked NoInlining, so the JIT keeps each one as a
+    /// real call rather than folding it into the caller.
+    /// </summary>
+    [Component("Network/Client", false)]
+    public class ClientComponent : Component, IEnetSocketOwner, Connection.IControlMessagePostProcessor, IFastAccess
+    {
+        #region Editor Data
+
+        /// <summary>
+        /// Links, ThreadedNetwork, EnetSocket, the server ids and the connect flags have only a
+        /// setter. Outside code can assign them but cannot read them back through the property.
+        /// </summary>
+        [Category("Links")]
+        public List<ClientLink> Links
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+        #endregion
+
+        public bool ThreadedNetwork
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        #region Enet related code
+
+        [Browsable(false)]
+        public EnetSocket EnetSocket
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void EnetSocket_SocketDisposing()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void CreateEnetSocket()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void StartEnetSocket()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void DestroyEnetSocket()
+        {
+        }
+
+        /// <summary>
+        /// The only accessor is protected, so only this class and its subclasses can assign the
+        /// current link.
+        /// </summary>
+        [Category("Links")]
+        [TemplateIgnore(true)]
+        public ClientLink CurrentClientLink
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            protected set
+            {
+            }
+        }
+
+        #endregion
+
+        public long RTT
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(long);
+            }
+        }
+
+        public int ActionPhaseRTT
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(int);
+            }
+        }
+
+        /// <summary>
+        /// Browsable is set to true so this read-only count shows in the Links category alongside
+        /// the editable link data.
+        /// </summary>
+        [Category("Links")]
+        [Browsable(true)]
+        public int ActiveConnectionCount
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(int);
+            }
+        }
+
+        public bool IsConnected
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(bool);
+            }
+        }
+
+        [Category("Servers")]
+        [Choice("Server_Names")]
+        public string CurrentServerId
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [Category("Servers")]
+        [Choice("Server_Names")]
+        public string DefaultServerId
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [Category("Servers")]
+        [Browsable(true)]
+        public bool AutoConnect
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [Browsable(false)]
+        public bool AutoConnected
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [Browsable(true)]
+        public AuthenticationComponent Authentication
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(AuthenticationComponent);
+            }
+        }
+
+        public event EventHandler<Connection.DataReceivedEventArgs> DataReceived
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public event EventHandler<ClientLink> LinkReady
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public event EventHandler Connected
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public event EventHandler Disconnected
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public event EventHandler<Exception> ConnectionFailed
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public event EventHandler<Exception> OnlineFailed
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public event EventHandler HardReloadTrigged
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        public int UpdateNetworkDelayDuringLoadingMS
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public event Action<object, ClientLink> BeginConnectToServer
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            add
+            {
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            remove
+            {
+            }
+        }
+
+        // Whether the game is running as an Offline version of the game
+        public bool Offline
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(bool);
+            }
+        }
+
+        public ClientComponent.AnubisCommand CurrentAnubisCommand
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(ClientComponent.AnubisCommand);
+            }
+        }
+
+        public ClientComponent.ServerLocation CurrentServerLocation
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(ClientComponent.ServerLocation);
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public Dictionary<string, string> Server_Names
+        {
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return default(Dictionary<string, string>);
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void InitLinkSettings()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void PostCreate()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected override void OnDestroy()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public override void OnUpdate()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected void UpdateNetwork()
+        {
+        }
+
+        /// <summary>
+        /// Virtual, so a subclass can replace how all server links are dropped. Callers that expect
+        /// base behaviour depend on overrides calling the base method.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void DisconnectFromServers()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void ConnectLink(ClientLink link)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnDisconnected()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnConnectionError(ClientLink link, Exception e)
+        {
+        }
+
+        /// <summary>
+        /// Both OnOnlineError overloads are virtual and independent. Overriding one in a subclass
+        /// leaves the other unchanged.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnOnlineError(Exception e)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnOnlineError(Exception e, ClientLink link)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnConnected()
+        {
+        }
+
+        // Utility functions
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void Disconnect(ClientLink link)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnLinkConnected(ClientLink link)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void OnBeginConnectToServer(ClientLink link)
+        {
+        }
+
+        /// <summary>
+        /// Public and virtual: any caller can trigger a hard reload, and subclasses can change what
+        /// it does.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void DoHardReload()
+        {
+        }
+
+        /// <summary>
+        /// This private two-argument overload and the protected virtual four-argument one differ
+        /// only in arity. A call with two arguments binds here, and subclasses can override only
+        /// the four-argument form.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void ControlMessageReceived(object sender, JObject message)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected virtual void ControlMessageReceived(object sender, JObject message, Connection.MessageType messageType, string requestName)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void Connection_StateChanged(object sender, Connection.ConnectionState oldState, Connection.ConnectionState newState)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected void Link_Disconnected(object link, EventArgs e)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected void Link_DataReceived(object sender, Connection.DataReceivedEventArgs e)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected void Link_ConnectionFailed(object sender, Exception e)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        protected void OnEnterForeground()
+        {
+        }
+
+        private List<ClientLink> links;
+
+        private bool threadedNetwork;
+
+        private EnetSocket enetSocket;
+
+        private ClientLink currentClientLink;
+
+        private string serverId;
+
+        private bool autoConnect;
+
+        private bool autoConnected;
+
+        private EventHandler<Connection.DataReceivedEventArgs> dataReceived;
+
+        private EventHandler<ClientLink> linkReady;
+
+        private EventHandler connected;
+
+        private EventHandler disconnected;
+
+        private EventHandler<Exception> connectionFailed;
+
+        private EventHandler<Exception> onlineFailed;
+
+        private EventHandler hardReloadTrigged;
+
+        private int updateNetworkDelayDuringLoadingMS;
+
+        private Action<object, ClientLink> beginConnectToServer;
+
+        private SharedTask<ClientLink> getCurrentClientLink;
+
+        /// <summary>
+        /// Static, so a single map is shared by every ClientComponent instance rather than held per
+        /// component.
+        /// </summary>
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public ClientComponent()
+        {
+        }
+
+        #pragma warning disable CS1591
+        public enum AnubisCommand
+        {
+            /// <summary>
+            /// None is the zero value, so default(AnubisCommand) and an unset field read as None.
+            /// </summary>
+            None = 0,
+            QuickLaunch = 1,
+            Automatch = 2,
+            CreateRoom = 3,
+            JoinRoom = 4,
+            Reconnect = 5,
+            HolosSession = 6
+        }
+
+        /// <summary>
+        /// Protected, so only this class and its subclasses can name these values.
+        /// </summary>
+        protected enum LinkEvent
+        {
+            /// <summary>
+            /// The numbers are explicit, so reordering these members does not change their values.
+            /// </summary>
+            Connected = 0,
+            Disconnected = 1
+        }
+
+        public enum ServerLocation
+        {
+            /// <summary>
+            /// Auto is the zero value, so default(ServerLocation) or an unset field reads as Auto,
+            /// not None. The explicit numbers keep each name's value fixed if members are later
+            /// added or reordered.
+            /// </summary>
+            Auto = 0,
+            None = 1,
+            Online = 2,
+            Remote = 3,
+            Embedded = 4,
+            SSH = 5,
+            Tunneling = 6,
+            P2P = 7
+        }
+        #pragma warning restore CS1591
+
+        /// <summary>
+        /// Explicit interface implementation: it can be called only through an IFastAccess
+        /// reference, not on a ClientComponent variable.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

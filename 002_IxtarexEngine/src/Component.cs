@@ -1,0 +1,921 @@
+namespace Ixtarex.Engine
+{
+    using System;
+    using System.Collections.Concurrent;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Diagnostics.Contracts;
+    using System.Linq;
+    using System.Reflection;
+    using System.Runtime.CompilerServices;
+    using System.Threading;
+    using Aspects;
+    using Ixtarex.Utilities;
+    using Ixtarex.Util;
+    using Templates;
+
+    [DebuggerDisplay("{Path}"), FastAccess]
+    public abstract class Component : IGameNode, ITemplatable, IVolatileObject, IEngineFriendComponent, IRoutedEventNode, IFastAccess
+    {
+        #region Class Members
+
+        static ConcurrentDictionary<Type, string> defaultNames = 
+            new ConcurrentDictionary<Type, string>();
+
+        [Flags]
+        public enum FlagsType : byte
+        {
+            EditorOnly     = (1 << 0),
+            CanSave        = (1 << 1),
+            UpdateOnLoad  = (1 << 2),
+            UpdateOnPause = (1 << 3),
+            Unordered      = (1 << 4)
+        }
+
+        [Flags]
+        public enum StatusFlags : byte
+        {
+            Enabled    = (1 << 0),
+            Active     = (1 << 1),
+            Started    = (1 << 2),
+            PostStarted = (1 << 3),
+            Created    = (1 << 4),
+            Destroyed  = (1 << 5)
+        }
+
+        public class StatusChangedArgs : EventArgs
+        {
+            public StatusFlags OldFlags { get; set; }
+            public StatusFlags NewFlags { get; set; }
+
+            public bool EnableChanged => (NewFlags & StatusFlags.Enabled) != (OldFlags & StatusFlags.Enabled);
+            public bool WasEnabled => (OldFlags & StatusFlags.Enabled) == StatusFlags.Enabled;
+            public bool IsEnabled => (NewFlags & StatusFlags.Enabled) == StatusFlags.Enabled;
+
+            public bool ActiveChanged => (NewFlags & StatusFlags.Active) != (OldFlags & StatusFlags.Active);
+            public bool WasActive => (OldFlags & StatusFlags.Active) == StatusFlags.Active;
+            public bool IsActive => (NewFlags & StatusFlags.Active) == StatusFlags.Active;
+        }
+
+        public static class Events
+        {
+            private static Action<Component, ComponentEventType> debugBeforeEvent;
+
+            [DebuggerHidden]
+            private static void TryBreakBeforeEvent(Component component, ComponentEventType eventType)
+            {
+                if (debugBeforeEvent != null)
+                {
+                    var list = FastDelegateExtensions.GetList(debugBeforeEvent);
+                    foreach (var item in list)
+                        ((Action<Component, ComponentEventType>)item.Target)(component, eventType);
+                }
+            }
+
+            public static event Action<Component, ComponentEventType> DebugBeforeEvent
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                add { debugBeforeEvent += value; }
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                remove { debugBeforeEvent -= value; }
+            }
+
+            public static readonly Action<Component> Create = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Create);
+#endif
+                c.OnCreate();
+            };
+
+            public static readonly Action<Component> Start = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Start);
+#endif
+                c.OnStart();
+            };
+
+            public static readonly Action<Component> PostStart = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.PostStart);
+#endif
+                c.OnPostStart();
+            };
+
+            public static readonly Action<Component> Activate = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Activate);
+#endif
+                c.OnActivate();
+            };
+
+            public static readonly Action<Component> Deactivate = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Deactivate);
+#endif
+                c.OnDeactivate();
+            };
+
+            public static readonly Action<Component> Update = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Update);
+#endif
+                c.OnUpdate();
+            };
+
+            public static readonly Action<Component> EditorUpdate = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.EditorUpdate);
+#endif
+                c.OnEditorUpdate();
+#if !WINDOWS || NETFX_CORE
+                Actions.OnEditorUpdate(c);
+#endif
+            };
+
+            public static readonly Action<Component> ConstantUpdate = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.ConstantUpdate);
+#endif
+                c.OnConstantUpdate();
+            };
+
+            public static readonly Action<Component> PhysicsUpdate = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.PhysicsUpdate);
+#endif
+                c.OnPhysicsUpdate();
+            };
+
+            public static readonly Action<Component> PostUpdate = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.PostUpdate);
+#endif
+                c.OnPostUpdate();
+            };
+
+            public static readonly Action<Component> BeforeRender = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.BeforeRender);
+#endif
+                c.OnBeforeRender(Engine.Instance.GraphicsContext.RenderInfo);
+            };
+
+            public static readonly Action<Component> Render = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Render);
+#endif
+                c.OnRender(Engine.Instance.GraphicsContext.RenderInfo);
+            };
+
+            public static readonly Action<Component> Before3DRender = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Before3DRender);
+#endif
+                c.OnBefore3DRender(Engine.Instance.GraphicsContext.RenderInfo);
+            };
+
+            public static readonly Action<Component> After3DRender = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.After3DRender);
+#endif
+                c.OnAfter3DRender(Engine.Instance.GraphicsContext.RenderInfo);
+            };
+
+            public static readonly Action<Component> Stop = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Stop);
+#endif
+                c.OnStop();
+            };
+
+            public static readonly Action<Component> Destroy = c =>
+            {
+#if ENABLE_LOGGER
+                TryBreakBeforeEvent(c, ComponentEventType.Destroy);
+#endif
+                c.OnDestroy();
+            };
+        }
+
+        #endregion
+
+        #region Class Access
+        internal static ThreadLocal<Stack<GameObject>> ConstructorOwnerStack = new ThreadLocal<Stack<GameObject>>(() => new Stack<GameObject>());
+        #endregion
+
+        #region Instance Members
+        GameObject gameObject;
+        Dictionary<string, object> extensions;
+        static ConcurrentDictionary<string, PathQuery> queryCache = new ConcurrentDictionary<string, PathQuery>();
+        EventHandler changed;
+        internal int cachedIndex;
+        ValueChangedEventHandler<object> referenceChanged;
+        string name;
+        FlagsType flags;
+        StatusFlags status;
+        PropertyChangedDelegate propertyChanged;
+        Action<Component> destroying;
+        EventHandler<StatusChangedArgs> onStatusChanged;
+        CancellationTokenSource source;
+        RoutedEventNodeHandlers handlers;
+        ComponentGroupTable groupTable;
+        TObject template;
+        ITemplateConverter templateConverter;
+        string templateLayer;
+        HashSet<TName> overrides = new HashSet<TName>();
+
+        public class ComponentLog
+        {
+            private object dataRef;
+            private WeakReference data;
+
+            public ComponentLog(Component component)
+            {
+                this.dataRef = component;
+                this.data = new WeakReference(this.dataRef);
+            }
+
+            [Conditional("ENABLE_LOGGER")]
+            public void Assert(bool test, string text = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Assert(this.dataRef, test, text, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Debug(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Debug(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Debug<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Debug<T>(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Server(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Server(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Server<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Server<T>(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Info(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Info(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Info<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Info<T>(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Warning(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Warning(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Warning<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Warning<T>(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Error(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this.dataRef, message, category, exception, file, member, line);
+            [Conditional("ENABLE_LOGGER")]
+            public void Error<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error<T>(this.dataRef, message, category, exception, file, member, line);
+        }
+
+        /// <summary>
+        /// This is the name of this component. 
+        /// </summary>
+        [Browsable(true), Category("000.Component"), TemplateIgnore(true), NodeName]
+        public virtual string Name
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.name; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Set this right here so that UpdateActive() doesn't hit an infinite loop
+                // unless the name didn't actually change...
+                bool isChanged = this.name != value;
+                this.name = value;
+                if (isChanged)
+                {
+                    this.UpdateActive();
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetName(string newName, bool renameDuplicate = false)
+        {
+            Contract.Assert(newName != null);
+            if (!renameDuplicate && newName.Equals(this.Name))
+                return;
+
+            lock (this)
+            {
+                var index = this.GameObject?.FindAvailableComponentNameIndex(this.GetType(), newName, this.Name);
+                string name = index > 0 ? $"{newName} ({index})" : newName;
+                this.Name = name;
+            }
+        }
+
+        GameObject IGameNode.ParentNode => this.GameObject;
+
+        [Browsable(false)]
+        public GameObject GameObject
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.gameObject; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set
+            {
+                if(this.gameObject != null)
+                    this.GameObject.ComponentRemoved -= this.OnComponentRemoved;
+
+                this.gameObject = value;
+
+                if(this.gameObject != null)
+                    this.GameObject.ComponentRemoved += this.OnComponentRemoved;
+            }
+        }
+
+        [PassCheckSum]
+        public IEnumerable<GameObject> Parents
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                yield return this.GameObject;
+                foreach(Prefab prefab in this.GameObject.Parents)
+                    yield return prefab;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IEngineFriendComponent.Attach() { this.GroupTable.Attach(this.World.Bus); }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IEngineFriendComponent.Detach() { this.GroupTable.Detach(this.World.Bus); }
+
+        public World World { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        [Category("000.Component")]
+        public bool Enabled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { SetStatus(StatusFlags.Enabled, value); }
+        }
+
+        [PassCheckSum]
+        public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnLockedChanged() => (this as IEngineFriendComponent)?.OnLockedChanged();
+
+        /// <summary>
+        /// Is this component only for the current game.
+        /// </summary>
+        public bool IsGameSpecific { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetExtension(string key, object value) => (this.extensions ?? (this.extensions = new Dictionary<string, object>()))[key] = value;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnStart() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnPostStart() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnStop() { }
+
+        /// <summary>
+        /// Called when component instance is created, when component constructor called
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnCreate() { }
+
+        /// <summary>
+        /// Called when the component instance is actually destroyed (not only removed from the list of components)
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnDestroy() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnActivate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnDeactivate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnEditorUpdate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnUpdate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnConstantUpdate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnPhysicsUpdate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnPostUpdate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnBeforeRender(RenderInfo renderInfo) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnRender(RenderInfo renderInfo) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnBefore3DRender(RenderInfo renderInfo) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnAfter3DRender(RenderInfo renderInfo) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnChanged()
+        { }
+
+        public event EventHandler Changed
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add { this.changed += value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove { this.changed -= value; }
+        }
+        #endregion
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CreateEditors()
+        {
+            this.OnQueryCreateEditors();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnQueryCreateEditors()
+        {
+        }
+
+        #region Interface IVolatileObject
+        event ValueChangedEventHandler<object> IVolatileObject.ReferenceChanged
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+            {
+                if (this.referenceChanged != null)
+                    throw new InvalidOperationException("NotSupported");
+
+                this.referenceChanged += value;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+            {
+                this.referenceChanged -= value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IVolatileObject.OnReferenceChanged(object newReference)
+        {
+            var target = this.referenceChanged?.Target;
+            if (target != null)
+            {
+                this.referenceChanged.Invoke(target as IVolatileObject, newReference);
+            }
+        }
+        #endregion
+
+        #region Flags
+        [Browsable(false), TemplateIgnore(false)]
+        public FlagsType Flags
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                Contract.Assert(value != this.flags);
+                this.flags = value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetFlag(FlagsType flag, bool value)
+        {
+            FlagsType flags = this.flags;
+            if (value)
+                flags |= flag;
+            else
+                flags &= ~flag;
+
+            this.Flags = flags;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetStatus(StatusFlags flag, bool value)
+        {
+            StatusFlags oldValue = this.status;
+            StatusFlags newValue = oldValue;
+            if (value)
+                newValue |= flag;
+            else
+                newValue &= ~flag;
+
+            if(oldValue != newValue)
+            {
+                this.status = newValue;
+                if (flag == StatusFlags.Enabled)
+                {
+                    this.Notify(newValue.HasFlag(StatusFlags.Enabled), $"{nameof(this.Enabled)}");
+                }
+                var args = new StatusChangedArgs
+                {
+                    OldFlags = oldValue,
+                    NewFlags = newValue
+                };
+                this.onStatusChanged?.Invoke(this, args);
+                this.UpdateActive();
+            }
+        }
+
+        [TemplateIgnore, Browsable(false)]
+        public bool CanSave
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.SetFlag(FlagsType.CanSave, value); }
+        }
+
+        [TemplateIgnore, Browsable(false)]
+        public bool UpdateOnLoad
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.SetFlag(FlagsType.UpdateOnLoad, value); }
+        }
+
+        [TemplateIgnore, Browsable(false)]
+        public bool UpdateOnPause
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.SetFlag(FlagsType.UpdateOnPause, value); }
+
+        }
+        #endregion
+
+        #region Property Notifications
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void OnPropertChanged([CallerMemberName] string propertyName = null) => this.OnPropertyChanged(propertyName);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnPropertyChanged(string propertyName) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void Notify<T>(T value, [CallerMemberName] string name = null)
+        {
+            string fullPath = this.Path + '.' + name;
+
+            if (this.propertyChanged != null)
+                this.propertyChanged(this, fullPath);
+
+            this.OnPropertyChanged(fullPath);
+        }
+
+        public event PropertyChangedDelegate PropertyChanged
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add { this.propertyChanged += value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove { this.propertyChanged -= value; }
+        }
+
+        public delegate void PropertyChangedDelegate(Component sender, string propertyName);
+        #endregion
+
+        #region Routed event implementation
+        IRoutedEventNode IRoutedEventNode.Parent { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject; } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
+            where T : RoutedEventArgs
+        {
+            (this.handlers ?? (this.handlers = new RoutedEventNodeHandlers())).AddHandler(routedEvent, handler);
+            this.source = null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler)
+            where T : RoutedEventArgs => this.handlers?.RemoveHandler(routedEvent, handler);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
+            where T : RoutedEventArgs => (this.handlers ?? (this.handlers = new RoutedEventNodeHandlers())).RaiseEvent(routedEvent, args);
+
+        public CancellationToken CancellationToken
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                if (this.source == null)
+                    this.source = CancellationTokenSource.CreateLinkedTokenSource(GameObject.GetTokenHierarchy(this));
+                return this.source.Token;
+            }
+        }
+
+        public event Action<Component> Destroying
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add { this.destroying += value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove { this.destroying -= value; }
+        }
+
+        public event EventHandler<StatusChangedArgs> OnStatusChanged
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add => this.onStatusChanged += value;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove => this.onStatusChanged -= value;
+        }
+        #endregion
+
+        #region GroupTable
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitializeGroupTable()
+        {
+            ComponentGroupTable table = this.GetType().GetCustomAttribute<ComponentGroupTableAttribute>(true)?.GroupTable
+                ?? this.GetType().GetCustomAttribute<EngineManagerAttribute>()?.GroupTable
+                ?? ComponentGroupTable.Default;
+
+            if (table.IsGroupMultiCluster)
+            {
+                GroupTable = null;
+                throw new InvalidOperationException("GroupTable can't be multicluster");
+            }
+            else
+            {
+                GroupTable = table;
+                if (!this.GroupTable.IsEmpty)
+                    GroupTable.Init(this);
+            }
+        }
+
+        public ComponentGroupTable GroupTable
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set { this.groupTable = value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.groupTable; }
+        }
+        #endregion
+
+        #region Log
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LogGeneric([CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this, "Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", null, file, member, line);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void LogGeneric(Exception ex, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this, $"Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", ex, file, member, line);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void LogGeneric(string message = null, Exception ex = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this, $"Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", ex, file, member, line);
+
+
+        /// <summary>
+        /// Contains methods that will add logs to FpsWatcher.Log
+        /// </summary>
+        [PassCheckSum]
+        public ComponentLog Log { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        #endregion
+
+        #region Internal functions
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void UpdateActive()
+        {
+            StatusFlags oldStatus = this.status;
+
+            bool value = (this.status & (StatusFlags.Enabled | StatusFlags.Created))
+                == (StatusFlags.Enabled | StatusFlags.Created);
+
+            if (value && this.GameObject?.Active != true)
+                value = false;
+
+            this.SetStatus(StatusFlags.Active, value);
+            if (value != this.Active)
+                throw new Exception($"{nameof(StatusFlags.Active)} flag is wrong, {this.status} is set but it should be {(value ? '+' : '-')}{nameof(StatusFlags.Active)}");
+
+            if (oldStatus != this.status)
+                this.OnActiveChanged();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnActiveChanged()
+        {
+            if (this.Active)
+                Events.Activate.Invoke(this);
+            else
+                Events.Deactivate.Invoke(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InvokeCreate()
+        {
+            this.InitializeGroupTable();
+
+            this.SetStatus(StatusFlags.Created, true);
+            this.source = null;
+#if !WINDOWS || NETFX_CORE
+            if (Tools.Instance?.DataManager == null)
+#endif
+                Events.Create(this);
+
+            if (this.Name == null)
+                this.Name = this.GetType().Name;
+
+            if (this.GameObject != null && this.GameObject.FindComponent(c => this.GetType().IsAssignableFrom(c.GetType()) && c.Name == null && c != this) != null)
+                this.Name = $"{this.Name} ({this.GameObject.GetComponentCount(this.GetType())-1})";
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InvokeDestroy()
+        {
+            if (this.Destroyed)
+                return;
+            this.destroying?.Invoke(this);
+            this.destroying = null;
+            this.DetachFromObject();
+            this.SetStatus(StatusFlags.Destroyed, true);
+#if !WINDOWS || NETFX_CORE
+            if (Tools.Instance?.DataManager == null)
+#endif
+                Events.Destroy(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InvokeStart()
+        {
+            this.SetStatus(StatusFlags.Started, true);
+            Events.Start(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InvokePostStart()
+        {
+            this.SetStatus(StatusFlags.PostStarted, true);
+            Events.PostStart(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InvokeStop()
+        {
+            if (!this.Started)
+                return;
+
+            var prevStatus = this.status;
+            this.SetStatus(StatusFlags.Started, false);
+            
+            if (prevStatus.HasFlag(StatusFlags.PostStarted))
+                this.SetStatus(StatusFlags.PostStarted, false);
+            
+            Events.Stop(this);
+        }
+        #endregion
+
+        #region Status flags accessors
+        [TemplateIgnore]
+        public bool Active { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.status.HasFlag(StatusFlags.Active); } }
+
+        [TemplateIgnore]
+        public bool Created { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.status.HasFlag(StatusFlags.Created); } }
+
+        public bool Started { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.status.HasFlag(StatusFlags.Started); } }
+
+        public bool Destroyed { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.status.HasFlag(StatusFlags.Destroyed); } }
+        #endregion
+
+        #region ITemplateObject implementation
+        static ConcurrentDictionary<Type, TObject> defaultTemplates =
+            new ConcurrentDictionary<Type, TObject>();
+
+        [Browsable(false), TemplateIgnore]
+        TObject ITemplatable.DefaultTemplate { [MethodImpl(MethodImplOptions.NoInlining)] get { return null; } }
+
+        [Browsable(false)]
+        public TObject Template { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.template; } }
+
+        [Browsable(false), TemplateIgnore]
+        TObject ITemplatable.Template
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.template; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.template = value;
+                this.InitTemplate();
+                this.OnQueryCreateEditors();
+            }
+        }
+
+        [Browsable(false), TemplateIgnore]
+        ITemplateConverter ITemplatable.TemplateConverter
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.templateConverter; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.templateConverter = value; }
+        }
+
+        [Browsable(false), TemplateIgnore]
+        string ITemplatable.TemplateLayer
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.templateLayer; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { this.templateLayer = value; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetTemplateOverride(TName name, bool value)
+        {
+            if (value)
+            {
+                this.overrides.Add(name);
+            }
+            else
+            {
+                this.overrides.Remove(name);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ITemplatable.SetTemplateChild(string name, ITemplatable child)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InitTemplate()
+        {
+            if (this.Template == null)
+            {
+                TObject defaultTobj;
+                var dt = this.GetType();
+                if (!defaultTemplates.TryGetValue(dt, out defaultTobj))
+                {
+                    defaultTobj = new TObject
+                    {
+                        [nameof(Component.Name)] = typeof(Component).IsEquivalentTo(this.GetType()) ? null : this.GetType().Name,
+                        [nameof(ISerializableComponent.GroupTable)] = this.GroupTable != null ? this.GroupTable.ToTemplate() : new TValue("NoUpdate")
+                    };
+                    defaultTemplates.AddOrUpdate(dt, defaultTobj, (k, v) => defaultTobj);
+                }
+
+                var extensions = this.extensions?.Where(kvp => this.overrides.Add(new TName(kvp.Key))).ToList();
+                if (extensions != null && !extensions.Any())
+                    extensions = null;
+
+                if (defaultTobj.Count != 0 || extensions != null)
+                {
+                    if (this.Template == null)
+                        this.template = new TObject();
+
+                    foreach(var kvp in defaultTobj)
+                    {
+                        this.template[kvp.Key] = kvp.Value;
+                    }
+
+                    if (extensions != null)
+                    {
+                        foreach (var kvp in extensions)
+                        {
+                            this.template[new TName(kvp.Key)] = TObject.From(kvp.Value);
+                        }
+                    }
+                }
+            }
+        }
+        #endregion
+
+        static Component()
+        {
+        }
+
+        private void OnComponentRemoved(Component c)
+        {
+            c.Enabled = true;
+        }
+
+        private void NotifyEnabledChanged(object sender, StatusChangedArgs args)
+        {
+            this.Notify(args.NewFlags.HasFlag(StatusFlags.Enabled), $"{nameof(this.Enabled)}");
+        }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch(token)
+            {
+                case 0x7445:
+                {
+                    switch(level)
+                    {
+                        case 0x2e5f65:
+                            this.Name = (string)value;
+                            break;
+                    }
+                    break;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+namespace Ixtarex.Engine
+{
+    using System.Collections.Generic;
+    using Ixtarex.Aspects;
+
+    /// <summary>
+    /// Component with no behaviour of its own; OnCreate is overridden to do nothing.
+    /// </summary>
+    public class CrmBaseComponent : UserComponentBase, IFastAccess
+    {
+        #region Overrides
+
+        protected override void OnCreate()
+        {
+        }
+
+        #endregion
+        #region FAST ACCESS
+        /// <summary>
+        /// Hides the base map with `new`, so this class keeps its own map.
+        /// </summary>
+        private static new Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+        #endregion
+    }
+}

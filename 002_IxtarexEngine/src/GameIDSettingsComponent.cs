@@ -1,0 +1,8 @@
+namespace Ixtarex.Engine
+{
+	[ComponentAttribute("Settings/GameIDSettingsComponent", true)]
+	[KeepInHeadlessMode(true)]
+	public partial class GameIDSettingsComponent : AbstractSettingsComponent
+	{
+	}
+}

@@ -1,0 +1,27 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Registering an instance with IBLManagerComponent makes it the single global probe, used as
+    /// the blend fallback.
+    /// </summary>
+    [Component("Graphics/Lighting/IBL Probe (Global)", true)]
+    [KeepInHeadlessMode(false)]
+    public class IBLGlobalProbeComponent : IBLProbeComponent, IFastAccess
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IBLGlobalProbeComponent()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Rendering;
+using Ixtarex.Util;
+using Ixtarex.Util.Configuration;
+using static Ixtarex.Engine.Material;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Base for lighting probes. The environment map is loaded on activation and stops being
+    /// sampled on deactivation.
+    /// </summary>
+    public abstract class IBLProbeComponent : VolumeComponent, IDisposable, IFastAccess
+    {
+        private Texture envMap;
+        protected string envMapPath;
+        private int envMapSize;
+        private int envMapSupersamplingOrder;
+        private string panoramaPath;
+        private float transitionLength;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            // Goes through the setter so that _refreshableCount is decremented.
+            EnvMap = null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnActivate()
+        {
+            LoadEnvMap();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnDeactivate()
+        {
+            // The texture stays loaded but is not sampled. Activation loads it again through
+            // LoadEnvMap.
+            envMap?.EnableSampling(false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadEnvMap()
+        {
+            EnvMap = Texture.LoadAsset(envMapPath, new LoadParams(false, false, true));
+
+            // The mip count comes from envMapSize, not from the loaded texture's dimensions.
+            if (envMap != null)
+                envMap.mipmapLevelsCount = envMap.ComputeMipmapLevelsCount(envMapSize, envMapSize);
+        }
+
+        [Browsable(false)]
+        public Texture EnvMap
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Keeps _refreshableCount at one per held map. For example, null to A adds 1, A to
+                // B nets 0, A to null subtracts 1, and reassigning A changes nothing.
+                if (envMap != null && envMap != value)
+                    _refreshableCount--;
+
+                if (value != null && value != envMap)
+                    _refreshableCount++;
+
+                envMap = value;
+            }
+        }
+
+        private bool False
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get => false;
+        }
+
+        /// <summary>
+        /// EnabledIf names the False property, which always returns false, so these fields are
+        /// always disabled in the editor.
+        /// </summary>
+        [EnabledIf("False")]
+        [FileName("DDS Cube Map", "*.dds")]
+        public string EnvMapPath
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                envMapPath = value;
+                // Changing the path reloads the map at once.
+                LoadEnvMap();
+            }
+        }
+
+        [EnabledIf("False")]
+        public Color EnvMapAverageColor
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => Load("envMapAvgColor", value);
+        }
+
+        public int EnvMapSize
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                envMapSize = value;
+
+                // A map that is already loaded gets its mip count recomputed immediately;
+                // otherwise the new size applies at the next load.
+                if (envMap != null)
+                    envMap.mipmapLevelsCount = envMap.ComputeMipmapLevelsCount(value, value);
+            }
+        }
+
+        public int EnvMapSupersamplingOrder
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => envMapSupersamplingOrder = value;
+        }
+
+        [FileName("DDS Equirectangular Panorama", "*.dds")]
+        [Category("External Source")]
+        public string PanoramaPath
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                panoramaPath = value;
+            }
+        }
+
+        [Browsable(false)]
+        public override float TransitionLength
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => transitionLength = value;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected IBLProbeComponent()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+}

@@ -1,0 +1,37 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    [Component("Graphics/Lighting/IBL Reflection Probe", false)]
+    [KeepInHeadlessMode(false)]
+    public class IBLReflectionProbeComponent : IBLProbeComponent, IFastAccess
+    {
+        /// <summary>
+        /// Stores a separate VolumeComponent, assigned through InfluenceVolume, apart from the
+        /// probe's own volume.
+        /// </summary>
+        private VolumeComponent influenceVolume;
+
+        [Category("Influence")]
+        public VolumeComponent InfluenceVolume
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set => influenceVolume = value;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IBLReflectionProbeComponent()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        private static System.Collections.Generic.Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtarex.Util
+{
+    /// <summary>
+    /// Declares no members, so instances carry no state or behavior.
+    /// </summary>
+    public class Traversal
+    {
+    }
+}

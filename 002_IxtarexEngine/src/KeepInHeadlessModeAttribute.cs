@@ -1,0 +1,17 @@
+using System;
+
+namespace Ixtarex.Engine
+{
+	public class KeepInHeadlessModeAttribute : Attribute
+	{
+		public bool Keep { get; private set; }
+
+		/// <summary>
+		/// Keep is set only here, so it stays fixed after construction.
+		/// </summary>
+		public KeepInHeadlessModeAttribute(bool keep)
+		{
+			Keep = keep;
+		}
+	}
+}

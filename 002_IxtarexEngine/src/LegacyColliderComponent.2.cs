@@ -1,0 +1,12 @@
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Abstract, so only subclasses are instantiated. It acts as both a collision handler and a
+    /// collider.
+    /// </summary>
+    public abstract class LegacyColliderComponent : Component, ICollisionHandler, ICollider, Ixtarex.Aspects.IFastAccess
+    {
+    }
+}

@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Collections;
+using Ixtarex.Collections;
+using System.Linq;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// LINQ-style extension class
+    /// </summary>
+    public static class LinqExtensions
+    {
+        public static IEnumerable<T> Pairs<T>(this IEnumerable<T> source, int chunkSize = 4)
+        {
+            return source.Chunk(2);
+        }
+
+        /// <summary>
+        /// Lazily yields the first element for each key and keeps source order. For keys 1, 2, 1 it
+        /// yields the first and second elements. keySelector runs once per element.
+        /// </summary>
+        public static IEnumerable<TSource> Distinct<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
+        {
+            var known = new HashSet<TKey>();
+            foreach(TSource value in source)
+            {
+                var key = keySelector(value);
+                if(known.Add(key))
+                    yield return value;
+            }
+        }
+
+        private static Random random = new Random();
+    }
+
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Engine.LocalAnubis;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Federation;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    public partial class LocalAnubisManager : IDisposable
+    {
+        /// <summary>
+        /// Port 0 lets the system pick a free port when a socket binds, while the finder and HTTP
+        /// lobby use fixed ports.
+        /// </summary>
+        public const int DefaultLobbyPort = 0;
+        public const int DefaultLobbyBacklog = 20;
+        public const int DefaultControllerPort = 0;
+        public const int DefaultControllerBacklog = 20;
+        public const int DefaultFinderPort = 51750;
+        public const int DefaultHttpLobbyPort = 51760;
+
+        private static string ServerInfosPath;
+        private static string _userId;
+        /// <summary>
+        /// The InitialScopes setter replaces this whole list rather than adding to it.
+        /// </summary>
+        private static List<string> _initialScopes = new List<string> { "cloud.player-profiles", "cloud.session-manager", "cloud.conversations", "cloud.readers" };
+
+        /// <summary>
+        /// 10000 ms is a 10 second default, replaced through DefaultFedRequestTimeoutMS.
+        /// </summary>
+        private static int _fedRequestTimeoutMs = 10000;
+        static Protocol _protocol;
+        static Ixtarex.OnlinePlatform.Session _session;
+
+        public static Credential SuperCredential { set; private get; }
+        public static string SuperPassword { set; private get; }
+        public static string DeviceId { get; }
+        public static List<string> InitialScopes { set { _initialScopes = value; } }
+        public static string Datacenter { get; }
+        public static string ClientId { get; }
+        public static string EnvironmentSwitcherUrl { get; }
+        public static int DefaultFedRequestTimeoutMS { set { _fedRequestTimeoutMs = value; } }
+        public static Protocol DefaultProtocol { set { _protocol = value; } }
+        public static Ixtarex.OnlinePlatform.Session Session { set { _session = value; } }
+
+        public static IPAddress Host { get; }
+        public static string PublicHost { get; }
+        public static Lobby Lobby { set { lobby = value; } }
+        public static HttpLobby HttpLobby { set { httpLobby = value; } }
+        public static Finder Finder { set { finder = value; } }
+        public static int LobbyPort { get; }
+        public static int HttpLobbyPort { get; }
+        public static int FinderPort { get; }
+        public static int ControllerPort { get; }
+
+        public static bool Started { get; }
+
+        static Lobby lobby;
+        static HttpLobby httpLobby;
+        static Finder finder;
+
+        static LocalAnubisManager()
+        {
+            DeviceId = SystemInfo.GetID();
+
+            var storagePath = SystemInfo.StoragePath;
+            ServerInfosPath = Path.Combine(storagePath, "LocalAnubis.bin");
+            Stream serverInfos = FileManager.Open("LocalAnubis.bin", Platform);
+            if(serverInfos != null)
+            {
+                var serverInfosData = new TalrolinMemoryStream((uint)serverInfos.Length);
+                serverInfos.CopyTo(serverInfosData);
+                // CopyTo leaves the position at the end, so the stream must be rewound before
+                // reading.
+                serverInfosData.Position = 0;
+                serverInfos.Dispose();
+
+                var binReader = new BinaryReader(serverInfosData);
+                // The file holds one length-prefixed string in the form BinaryWriter.Write(string)
+                // produces. An empty file throws EndOfStreamException, and with no file _userId
+                // stays null.
+                _userId = binReader.ReadString();
+                binReader.Dispose();
+
+                serverInfosData.Dispose();
+            }
+        }
+
+        public static void Start()
+        {
+        }
+
+        public static void Stop()
+        {
+        }
+
+        /// <summary>
+        /// Requires Session to have been assigned, since a null _session throws
+        /// NullReferenceException.
+        /// </summary>
+        private static async Task CheckAndFixSession(CancellationToken ct)
+        {
+            await _session.Refresh(ct);
+        }
+
+
+#region IDisposable Support
+        private bool disposedValue = false; // Pour détecter les appels redondants
+
+        protected virtual void Dispose(bool disposing)
+        {
+            // Repeat calls do nothing once disposedValue is set.
+            if (!disposedValue)
+            {
+                if (disposing)
+                {
+                }
+
+                disposedValue = true;
+            }
+        }
+
+        // Ce code est ajouté pour implémenter correctement le modèle supprimable.
+        public void Dispose()
+        {
+            // Ne modifiez pas ce code. Placez le code de nettoyage dans Dispose(bool disposing) ci-dessus.
+            Dispose(true);
+        }
+#endregion
+    }
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Threading;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Collections;
+using Ixtarex.Templates;
+using Ixtarex.Logs;
+using System.Threading.Tasks;
+using Ixtarex.Util;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Aspects;
+using System.Diagnostics.CodeAnalysis;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+	[ComponentAttribute("Game Definition/Localization", false)]
+	public class LocalizationComponent : Component, IDisposable, INativeReference, IFastAccess
+	{
+		/// <summary>
+		/// from is nullable, so handlers must accept having no previous culture.
+		/// </summary>
+		public delegate void LanguageChangedHandler(Culture? from, Culture to);
+		/// <summary>
+		/// Returns a Task so each handler can be awaited before the change counts as finished.
+		/// </summary>
+		internal delegate Task LanguageChangedAsyncHandler(Culture newCulture);
+		private LanguageChangedHandler languageChangedHandler;
+		private LanguageChangedAsyncHandler languageChangedAsyncHandler;
+		public event LanguageChangedHandler LanguageChanged {
+			add {
+			}
+			remove {
+			}
+		}
+
+		internal event LanguageChangedAsyncHandler LanguageChangedAsync {
+			add {
+			}
+			remove {
+			}
+		}
+
+		private LanguageInfo language;
+		public LanguageInfo Language {
+			set {
+			}
+		}
+		public Culture Culture { get; }
+		private bool languagePromptNeeded;
+		public bool LanguagePromptNeeded {
+			get { return languagePromptNeeded; }
+			private set {
+			}
+		}
+		private bool defaultArgumentsPassingIsDictionary;
+		public bool DefaultArgumentsPassingIsDictionary {
+			set {
+			}
+		}
+
+		private bool mustFormatArguments;
+		public bool MustFormatArguments {
+			set {
+			}
+		}
+
+		/// <summary>
+		/// Shared by every instance and every call. Never add to it, or the entries leak to all
+		/// callers.
+		/// </summary>
+		private static readonly Dictionary<string, object> emptyDict = new Dictionary<string, object>();
+		private static readonly string[] emptyArray = new string[0];
+
+		[TemplateIgnore(true)]
+		private System.IntPtr self;
+		private Action disposing;
+		protected event Action Disposing {
+			add {
+			}
+
+			remove {
+			}
+		}
+
+		private bool autoDestroy;
+		private bool disposed;
+
+		protected override void OnCreate() {
+		}
+
+		protected override void OnDestroy() {
+		}
+
+		#region Profile
+
+		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session) {
+		}
+
+		#endregion
+
+		#region API
+		public void ClearForcedLanguage() {
+		}
+
+		public void ForceSetLanguage(LanguageInfo lang) {
+		}
+
+		public void SetLanguage(string languageCode) {
+		}
+
+		public void SetLanguage(LanguageInfo lang) {
+		}
+
+		#endregion
+
+		/// <summary>
+		/// The body has no await, so it finishes synchronously and returns an already completed
+		/// task. A default token is never cancelled.
+		/// </summary>
+		private async Task<SetLanguageResult> SetLanguageAsyncImpl(LanguageInfo lang, CancellationToken ct = default(CancellationToken)) {
+			return SetLanguageResult.Success;
+		}
+
+		private void SetGlueLanguageThreadSafe(string language) {
+		}
+
+#region Native
+
+		[TemplateIgnore(true)]
+		nint INativeReference.Self {
+			get {
+				return default(IntPtr);
+			}
+		}
+
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true) {
+		}
+
+		private void CloseHandle() {
+		}
+
+		/// <summary>
+		/// Calls through IDisposable, including a using statement, reach this method and not the
+		/// public Dispose below. Keep both in step.
+		/// </summary>
+		void IDisposable.Dispose() {
+		}
+
+
+		public void Dispose() {
+		}
+
+		/// <summary>
+		/// "__Internal" binds to native code linked into the main executable rather than to a
+		/// separate library.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint = "LocalizationComponent_Destruct", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void LocalizationComponent_Destruct(IntPtr self);
+
+		protected virtual void Dispose2(bool disposing) {
+		}
+
+		[DllImport("__Internal", EntryPoint = "LocalizationComponent_Construct", CallingConvention = CallingConvention.Cdecl)]
+		private static extern IntPtr LocalizationComponent_Construct();
+
+		protected virtual void ConstructNative() {
+		}
+
+		/// <summary>
+		/// Returns IntPtr rather than string. A string return would make the marshaler free the
+		/// native buffer, so the caller must convert the pointer itself.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint = "LocalizationComponent_GetDeviceLanguageName", CallingConvention = CallingConvention.Cdecl)]
+		private static extern IntPtr LocalizationComponent_GetDeviceLanguageName(IntPtr self);
+
+		#endregion
+
+		#region helper
+		static LocalizationComponent()
+		{
+		}
+
+		void IFastAccess.SetFastValue(int token, int level, object value) {
+		}
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{
+		};
+
+#endregion
+
+
+		/// <summary>
+		/// Without a CharSet the string goes out as a null-terminated ANSI copy that lives only for
+		/// the call. Native code must copy it, not keep the pointer.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint = "LocalizationComponent_SetGlueLanguage_private", CallingConvention = CallingConvention.Cdecl)]
+		private static extern void LocalizationComponent_SetGlueLanguage_private(IntPtr self, string language);
+
+		protected void SetGlueLanguage_private(string language) {
+		}
+	}
+
+}

@@ -1,0 +1,416 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.IO;
+
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Content;
+using Ixtarex.Logs;
+
+namespace Ixtarex.Engine
+{
+    public partial class LocalizationFormatterComponent : Component, IFastAccess
+    {
+        public delegate void StringTableChangedHandler(LanguageInfo lang, StringTable table);
+        public event StringTableChangedHandler StringTableChanged;
+
+        public const string LocalizationLogCategory = "Localization";
+        /// <summary>
+        /// Appended to RemapFileName; Fonts.json is looked up with its extension already in the
+        /// name.
+        /// </summary>
+        public const string LocFileExtension = ".json";
+
+        public const char AutoLineFeed = '\x0011'; // DC1 (Device Control 1) ASCII char
+
+        /// <summary>
+        /// Every language key is added with a null table in OnCreate. DefaultLanguage is read as
+        /// Keys.First(), so the order of the first additions decides it.
+        /// </summary>
+        private Dictionary<LanguageInfo, Dictionary<string, StringTable>> mTables;
+        private HashSet<LocId> mInvalidLocIds = new HashSet<LocId>();
+        /// <summary>
+        /// Keyed by FontId. Dictionary.Add throws on a duplicate, so each FontId in Fonts.json can
+        /// be registered only once.
+        /// </summary>
+        public Dictionary<string, Ixtarex.Engine.Text.Font> Fonts { get; protected set; } = new Dictionary<string, Ixtarex.Engine.Text.Font>();
+
+        private string _DecimalFormat;
+        public string DecimalFormat { set { _DecimalFormat = value; } }
+
+        private float _DecimalEpsilon;
+        public float DecimalEpsilon { set { _DecimalEpsilon = value; } }
+
+        private bool _DisableFormating;
+        public bool DisableFormating { set { _DisableFormating = value; } }
+
+        /// <summary>
+        /// Folder under World.RootFolder that holds the remap file and Fonts.json.
+        /// </summary>
+        private string _TablesLocation;
+        [FolderAttribute]
+        public string TablesLocation { set { _TablesLocation = value; } }
+
+        private List<string> _SupportedLanguages;
+        public List<string> SupportedLanguages { set { _SupportedLanguages = value; } }
+
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public LanguageInfo DefaultLanguage
+        {
+            get;
+            set;
+        }
+
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public Culture DefaultCulture
+        {
+            get;
+            set;
+        }
+
+        [TemplateIgnore(false)]
+        private string DefaultLanguageCode;
+
+        private string _RemapFileName;
+        public string RemapFileName { set { _RemapFileName = value; } }
+
+        /// <summary>
+        /// Null until a remap file is found. ClearCache sets it back to null before reloading.
+        /// </summary>
+        private Dictionary<LocId, LocId> remapDictionary;
+
+        private string[,] gameswfHtmlCodes;
+
+        private string _NumberedStringSeparator;
+        public string NumberedStringSeparator { set { _NumberedStringSeparator = value; } }
+
+        static Dictionary<FastTokenKey, int> __FastAccessMap;
+        
+        protected override void OnCreate()
+        {
+            perfTotalTextCoding = 0.0f;
+
+            mTables = new Dictionary<LanguageInfo, Dictionary<string, StringTable>>();
+
+            DefaultLanguageCode = DefaultLanguageCode ?? "en";
+
+            DefaultCulture = new Culture(DefaultLanguageCode);
+
+            if (_SupportedLanguages == null)
+                Log.Error(LogCategory, "SupportedLanguages must be specified");
+            if (_SupportedLanguages.Count == 0)
+                Log.Error(LogCategory, "At least one SupportedLanguages must be specified");
+
+            // One key per supported entry. Add throws if two entries produce equal LanguageInfo
+            // keys.
+            foreach (var language in _SupportedLanguages.Select(x => new LanguageInfo(x)))
+                mTables.Add(language, null);
+
+            // Sort languages in order : default language, supported language correspond to default OS language, ... the rest
+            var currentLangInfo = LocalizationManager.Platform.CurrentLanguageInfo;
+            var currentCulture = LocalizationManager.Platform.CurrentCulture;
+            // Takes the first SupportedLanguages entry, in list order, that matches the default
+            // code or the device's code, name or localized name. The ISO3 code counts only if the
+            // device culture code starts with the default code. Null when nothing matches.
+            // Example: ["en","fr"] on a French device with default "en" yields "en", since it
+            // comes first.
+            var defaultLangInfo = _SupportedLanguages.
+                Where(str => str == DefaultLanguageCode || str == currentLangInfo.Code ||
+                (str == currentLangInfo.ISO3Code && currentCulture.Code.StartsWith(DefaultLanguageCode)) ||
+                str == currentLangInfo.Name || str == currentLangInfo.LocalizedName).
+                Select(x => new LanguageInfo(x)).
+                GroupBy(x => x). // This will discard same language detected for multiple reasons (i.e. en and English)
+                Select(x => x.First()). // Since GroupBy doesn't guarantee order, we should select first element from each group to perhaps have en selected from [en, en-US] array
+                FirstOrDefault(); // Not throwing an exception here since it's legal for LanguagePack, because it doesn't necessary overrides whole default language pack
+            if (defaultLangInfo != null && !mTables.ContainsKey(defaultLangInfo))
+                mTables.Add(defaultLangInfo, null);
+
+            // With only additions so far, this is the first entry of SupportedLanguages. The
+            // detected language, if added at all, comes after them.
+            DefaultLanguage = mTables.Keys.First();
+
+            ReloadTables();
+            ReloadRemap();
+
+            // Fonts pick their character set from the device language, not from DefaultLanguage.
+            LoadFonts();
+        }
+
+        /// <summary>
+        /// Reads RootFolder/TablesLocation/RemapFileName.json. A sibling with ".local" appended
+        /// replaces it, but is looked for only when the base file exists. Nothing happens when
+        /// RemapFileName is null or the file is absent.
+        /// </summary>
+        private void ReloadRemap()
+        {
+            if(_RemapFileName != null)
+            {
+                string mailFilePath = Util.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
+
+                if (FileExists.Invoke(mailFilePath))
+                {
+                    Log.Debug(LogCategory, "Found '{0}'", mailFilePath);
+                    // Created before parsing, so a found file yields an empty, non-null map even
+                    // without a "Remap" array.
+                    remapDictionary = new Dictionary<LocId, LocId>();
+                    if (FileExists.Invoke(mailFilePath + ".local"))
+                    {
+                        mailFilePath += ".local";
+                    }
+
+                    AsyncTextReader FileReader = OpenTextReader.Invoke(mailFilePath);
+                    string JSCode = FileReader.ReadToEnd();
+
+                    JSONObject jsRemapObj = JSONObject.Create(JSCode);
+                    JSONObject jsRemapArr = jsRemapObj["Remap"];
+
+                    if (jsRemapArr != null)
+                    {
+                        for (int i = 0; i < jsRemapArr.Count; i++)
+                        {
+                            JSONObject jsonToStringIdMap = jsRemapArr[i];
+                            string from = jsonToStringIdMap["FromTable"].str;
+                            from += "." + jsonToStringIdMap["From"].str;
+                            string to = jsonToStringIdMap["ToTable"].str;
+                            to += "." + jsonToStringIdMap["To"].str;
+
+                            // Keys and values are "Table.String"; for example, FromTable "Menu"
+                            // with From "Play" gives "Menu.Play". A repeated source id overwrites
+                            // the earlier entry.
+                            remapDictionary[new LocId(from)] = new LocId(to);
+                        }
+                    }
+                    FileReader.Close();
+                }
+            }
+        }
+        /// <summary>
+        /// Forgets invalid ids and re-reads the remap file from disk. String tables and fonts are
+        /// left as they are.
+        /// </summary>
+        public void ClearCache()
+        {
+            mInvalidLocIds.Clear();
+            // Reset first, so a remap file removed since the last load leaves remapping off.
+            remapDictionary = null;
+            ReloadRemap();
+        }
+
+        /// <summary>
+        /// Keeps only languages whose Code equals currentlyUsedLanguage.Code, comparing by Code,
+        /// not by key equality. When no key matches, a warning is logged and nothing is removed.
+        /// </summary>
+        public void CleanTables(LanguageInfo currentlyUsedLanguage)
+        {
+            bool languageFound = false;
+            List<LanguageInfo> mLangToDelete = new List<LanguageInfo>();
+
+            foreach (LanguageInfo lang in mTables.Keys)
+            {
+                if (lang.Code == currentlyUsedLanguage.Code)
+                {
+                    languageFound = true;
+                }
+                else if (mTables.ContainsKey(lang))
+                {
+                    mLangToDelete.Add(lang);
+                }
+            }
+
+            if (languageFound == false)
+            {
+                Log.Warning(LogCategory, "Language " + currentlyUsedLanguage.Code + " was not found in mTables !");
+                return;
+            }
+
+            // Removal happens after enumeration, since removing from a Dictionary while
+            // enumerating its Keys throws InvalidOperationException.
+            foreach (LanguageInfo lang in mLangToDelete)
+            {
+                mTables.Remove(lang);
+            }
+        }
+
+        /// <summary>
+        /// Builds Fonts from Fonts.json under TablesLocation; when the file is absent, Fonts stays
+        /// empty. Only "JFont" entries are imported; other types are collected and aliased at the
+        /// end.
+        /// </summary>
+        private void LoadFonts()
+        {
+            // Try to load the fontDescriptor for default files.
+            string fontDescPath = Util.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
+            if (!FileExists.Invoke(fontDescPath))
+                return;
+
+            AsyncTextReader FileReader = OpenTextReader.Invoke(fontDescPath);
+            // The ".local" override is used only when the base file exists. The first reader is
+            // closed before switching.
+            if (FileExists.Invoke(fontDescPath + ".local"))
+            {
+                FileReader.Close();
+                FileReader = OpenTextReader.Invoke(fontDescPath + ".local");
+            }
+
+            string JSCode = FileReader.ReadToEnd();
+
+            LanguageInfo currentLanguageInfo = LocalizationManager.Platform.CurrentLanguageInfo;
+            JSONObject jsObj = JSONObject.Create(JSCode); // Load the json file (throws error if invalid).
+            // List order is priority: "Default" is tried first and wins over any language-specific
+            // set. Example: Characters {"Default": A, "ja": B} picks A even on a Japanese device.
+            List<string> lookupKeys = new List<string> { "Default", currentLanguageInfo.Code, currentLanguageInfo.ISO3Code, currentLanguageInfo.Name, currentLanguageInfo.LocalizedName };
+
+            // Load the definitions of all fonts defined in the file.
+            JSONObject jsFonts = jsObj["Fonts"];
+            Dictionary<string, JSONObject> customJsFont = new Dictionary<string, JSONObject>();
+            for (int i = 0; i < jsFonts.Count; ++i)
+            { // Build a list of JSObj defining the fonts.
+                var fontId = jsFonts[i]["FontId"].str;
+                JSONObject jsFont = jsFonts[i];
+
+                // LocalizationFormatterComponent only deals with custom fonts
+                if (jsFonts[i]["Type"].str != "JFont")
+                {
+                    // Non-JFont entries get null Culture, Meta and Links. Add throws if the entry
+                    // already defines one of these keys.
+                    jsFonts[i].hashtable.Add("Culture", new JSONObject(JSONObject.Type.NULL));
+                    jsFonts[i].hashtable.Add("Meta", new JSONObject(JSONObject.Type.NULL));
+                    jsFonts[i].hashtable.Add("Links", new JSONObject(JSONObject.Type.NULL));
+
+                    // Add throws on a repeated FontId among non-JFont entries.
+                    customJsFont.Add(fontId, jsFonts[i]);
+                    continue;
+                }
+
+                JSONObject jsFontMap = jsFont["Characters"];
+
+                // Select the relevant character set to use for the font.
+                string selectedKey = null;
+                for (int index = 0; index < lookupKeys.Count; ++index)
+                {
+                    if (!jsFontMap.hashtable.ContainsKey(lookupKeys[index]))
+                        continue;
+
+                    selectedKey = lookupKeys[index];
+                    // Update the font definition to point to the relevant characters.
+                    jsFont["Path"] = jsFont["Path"].str.Replace("${Characters}",
+                        jsFontMap[selectedKey].str);
+                    break;
+                }
+
+                // If no relevant character set has been defined, throw an error.
+                if (selectedKey == null)
+                {
+                    var filename = System.IO.Path.GetFileName(fontDescPath);
+                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory,
+                        "Could not import font : missing character set. " +
+                        $"The fonts descriptor ({filename}) defines at least one font " +
+                        $"with the \'{fontId}\' ID, but with no matching character set : " +
+                        $"for this language, the descriptor only defines character sets " +
+                        $"with the following IDs : " +
+                        $"{string.Join(", ", jsFontMap.hashtable.Keys)}");
+                    continue;
+                }
+
+                // Lets a later font fall back to a character set named after this already loaded
+                // FontId when no language key matches.
+                lookupKeys.Add(fontId);
+                JSONObject meta = jsFont["Meta"];
+                jsFont.hashtable.Remove("Meta");
+                jsFont.hashtable.Remove("Type");
+                jsFont.hashtable.Remove("Characters");
+                // The descriptor handed to the platform excludes Meta, Type and Characters but
+                // still holds the resolved Path. Meta is put back right after.
+                string fontDescriptor = jsFont.ToString();
+                jsFont.hashtable.Add("Meta", meta);
+                jsFonts[i]["Path"] = new JSONObject(jsFont["Path"].str); // Needed so that IFE can load files.
+                jsFont.hashtable.Remove("Path");
+
+                Ixtarex.Engine.Content.Font.PlatformAsset font = new Ixtarex.Engine.Content.Font.PlatformAsset();
+                font.fontDescriptor = fontDescriptor;
+                font.texturePath = Util.Path.Combine(World.RootFolder, jsFonts[i]["Path"].str);
+                font.textureCoordsPath = Util.Path.Combine(World.RootFolder, jsFonts[i]["Path"].str);
+
+                Ixtarex.Engine.Content.Font uiFont = LocalizationManager.Platform.ImportFont(font);
+                uiFont.File = new DataSource(font.texturePath);
+
+                // This is used for logging. (as the processing may change the format)
+                var originalDescriptor = fontDescriptor;
+
+                switch (uiFont.FontType)
+                {
+                    case Ixtarex.Engine.Content.Font.FontType.UITypeTable:
+                        {
+                            var bmFont = new Content.FontBinary(); // (Wrapper) parsed bitmap font.
+                            // Parse failures are only logged. InternalFont is still assigned and
+                            // the font is still registered below.
+                            switch (bmFont.ParseFont(ref fontDescriptor))
+                            {
+                                case Content.FontBinary.ParseResult.BadHandle:
+                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : No handle to the descriptor was passed. Data={originalDescriptor}");
+                                    break;
+                                case Content.FontBinary.ParseResult.BadIFE:
+                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Error while parsing JSON descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    break;
+                                case Content.FontBinary.ParseResult.BadInfo:
+                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Malformed or invalid font descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    break;
+                                default:
+                                    break;
+                            }
+                            uiFont.PlatformData = bmFont.InternalFont;
+                        }
+                        break;
+                    case Ixtarex.Engine.Content.Font.FontType.UITypeFilter:
+                        {
+                            var fFont = new Content.FontFilter();
+                            switch (fFont.ParseFont(ref fontDescriptor))
+                            {
+                                case Content.FontFilter.ParseResult.BadHandle:
+                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : No handle to the descriptor was passed. Data={originalDescriptor}");
+                                    break;
+                                case Content.FontFilter.ParseResult.BadIFE:
+                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Error while parsing JSON descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    break;
+                                case Content.FontFilter.ParseResult.BadInfo:
+                                    Log.Error(LocalizationFormatterComponent.LocalizationLogCategory, $"Could not parse font '{fontId}' defined in file {fontDescPath} : Malformed or invalid font descriptor. Did you forget to process this file with the IFE Tool ? Data={originalDescriptor}");
+                                    break;
+                                default:
+                                    break;
+                            }
+                            uiFont.PlatformData = fFont.InternalFont;
+                        }
+                        break;
+                }
+
+                Char32[] charSet = uiFont.GetCharacterSet();
+                Text.Font alias = new Text.Font(fontId, uiFont.GetLineSpacing());
+                alias.SetDefaultMaterial(uiFont.GetDefaultMaterial());
+                alias.Add(uiFont, string.Empty, charSet);
+                // Throws ArgumentException when a font with the same FontId was already added.
+                Fonts.Add(fontId, alias);
+            }
+
+            // use the first fonts as the default (just in case we fail loading the actual default).
+            foreach (var pair in customJsFont)
+            {
+                var font = Fonts.GetValueOrDefault(pair.Key);
+                // Each non-JFont id is also stored under id + Text.Font.Inherits, holding whatever
+                // Fonts has under the plain id.
+                Fonts.Add(pair.Key + Text.Font.Inherits, font);
+            }
+
+            FileReader.Close();
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,1519 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.IO;
+using Newtonsoft.Json.Linq;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Main class used to describe how a model or a mesh will be 
+    /// rendered by the rendering pipeline, composed with textures, shader effects 
+    /// /vertices, between others
+    /// </summary>
+    public partial class Material : System.IDisposable, INativeReference
+    {
+        /// <summary>
+        /// Defines a shader constant parameter type
+        /// </summary>
+        public enum EShaderParameterType
+        {
+            Float,
+            Vector2,
+            Vector3,
+            Vector4,
+            Matrix4,
+            Texture2D,
+            Texture3D,
+            TextureCube,
+            Color,
+            Color32
+        }
+
+        private static Dictionary<string, MetadataHandler> allMetadataPerFile = new Dictionary<string, MetadataHandler>();
+        private static Func<string, MetadataHandler> metadataHandlerGenerator = fileName =>
+        {
+            string metadata = GetMetadata(fileName);
+            return new MetadataHandler(metadata);
+        };
+        private static bool cacheParameters = false;
+
+        private ResourceHandle resourceHandle = null;
+        private Dictionary<string, IMaterialParameter> parameters = new Dictionary<string, IMaterialParameter>();
+
+        private Action dataChangedHandlers = null;
+
+        private event Action dataChanged
+        {
+            add
+            {
+                dataChangedHandlers += value;
+            }
+            remove
+            {
+                dataChangedHandlers -= value;
+            }
+        }
+
+		/// <summary>
+		/// Fired if changes are done to the underlying material data, e.g. SetValue shader parameter
+		/// </summary>
+		public event Action DataChanged
+        {
+            // Each subscription also hooks the application-wide DataChanged, and each
+            // unsubscription removes one such hook, so every add must be paired with a remove.
+            // Otherwise the application keeps this material reachable and keeps calling it.
+            add
+            {
+                dataChanged += value;
+                GameApplication.Instance.DataChanged += GameApplication_DataChanged;
+            }
+            remove
+            {
+                dataChanged -= value;
+                GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
+            }
+        }
+
+        private static Dictionary<string, IMaterialParameter> globalParameters = new Dictionary<string, IMaterialParameter>();
+
+        /// <summary>
+        /// Removes a global material parameter. 
+        /// Global parameters are registerd using the static method Material.AddGlobalParameter
+        /// This works only for new created materials.
+        /// </summary>
+        /// <param name="name">The name of the global parameter</param>
+        public static void RemoveGlobalParameter(string name)
+        {
+            int id = Material_GetGlobalParameterId_private(name);
+            if (id != -1)
+            {
+                Material_RemoveGlobalParameter_private(id);
+            }
+        }
+
+        /// <summary>
+        /// Name of the material.
+        /// </summary>
+        public string Name
+        {
+            set { SetName_private(Handle, value); }
+            #region gaia-mono-properties
+
+            #endregion gaia-mono-properties
+        }
+
+        /// <summary>
+        /// [READ ONLY] File name from where the material was load, 
+        /// must be a valid material xml definition file.
+        /// </summary>
+        public string FileName
+        {
+            // PtrToStringAnsi returns null for a zero pointer, so a material with no file name
+            // yields null here.
+            get { return Marshal.PtrToStringAnsi(Material_GetFileName_private(Handle)); }
+            #region gaia-mono-properties-file-names
+
+            #endregion gaia-mono-properties-file-names
+        }
+
+        /// <summary>
+        /// Shader names are cached per material file, so all materials loaded from one file share
+        /// one array. A null result from the loader means the native side returned no list.
+        /// </summary>
+        private static Ixtarex.Util.Cache<string, string[]> shaderNamesPerFile = new Ixtarex.Util.Cache<string, string[]>(100, file => 
+        {
+            IntPtr handle = Material_GetMaterialShaders_private(file);
+            if (handle == IntPtr.Zero)
+                return null;
+
+            return Util.MarshalToCSharp.IntPtrToCSharpStringArray(handle);
+        });
+        /// <summary>
+        /// Retrieves all shader names used by this material as defined in the library.
+        /// Those can just be "generic" shader names. User has to resolve them using the active shader library
+        /// </summary>
+        public IEnumerable<string> ShaderNames
+        {
+            // A file with no shader list gives an empty sequence, never null. The returned array
+            // is the shared cached one.
+            get
+            {
+                string[] names = shaderNamesPerFile[FileName];
+                if (names == null)
+                    return Enumerable.Empty<string>();
+
+                return names;
+            }
+        }
+
+        protected MaterialUserData userData;
+
+        private IntPtr userDataHandle;
+
+        /// <summary>
+        /// Enable/disable a technique modifier by name.
+        /// Note that no modifier is enabled by default.
+        /// </summary>
+        /// <param name="name">The name of the modifier</param>
+        /// <param name="enabled">Enabled or not</param>
+        public void SetTechniqueModifierEnabled(string name, bool enabled)
+        {
+            // The modifier id is looked up by name on every call. Use the TechniqueModifiers
+            // entries to avoid that lookup when toggling often.
+            Material_SetTechniqueModifierEnabled_private(Handle, Material_GetTechniqueModifierId_private(Handle, name), enabled);
+        }
+        private bool autoRelease = false;
+
+        private string[] fileNames = null;
+
+		private Dictionary<string, TechniqueModifier> techniqueModifiers = null;
+
+        /// <summary>
+        /// Builds the name-to-modifier map from the native list. If a name appears more than once,
+        /// only the first one is kept, so the map may hold fewer entries than count, which is only
+        /// the initial capacity.
+        /// </summary>
+        private void InitModifiers()
+        {
+            int count = Material_GetTechniqueModifierCount_private(Handle);
+
+            techniqueModifiers = new Dictionary<string, TechniqueModifier>(count);
+            for (int i = 0; i < count; i++)
+            {
+				string modifierName = Marshal.PtrToStringAnsi(Material_GetTechniqueModifierName_private(Handle, i));
+				
+				if (!techniqueModifiers.ContainsKey(modifierName))
+				{
+					techniqueModifiers.Add(modifierName, new TechniqueModifier(this, modifierName));
+				}
+            }
+
+            // This runs after the loop and passes id -1 with false, on the shared native handle,
+            // not on a per-wrapper copy.
+            SetTechniqueModifierEnabled_private(Handle, -1, false);
+        }
+
+        /// <summary>
+        /// Shared by every material that has no modifier map, so it must never be modified.
+        /// </summary>
+        private static readonly Dictionary<string, TechniqueModifier> emptyModifiers = new Dictionary<string, TechniqueModifier>();
+
+        /// <summary>
+        /// Get all available technique modifiers from this material.
+        /// </summary>
+        public IReadOnlyDictionary<string, TechniqueModifier> TechniqueModifiers
+        {
+            // Returns the shared empty map when InitModifiers has not run, which happens for
+            // materials built through the protected constructor.
+            get
+            {
+                if (techniqueModifiers == null)
+                    return emptyModifiers;
+
+                return techniqueModifiers;
+            }
+        }
+        /// <summary>
+        /// Captures the material handle and the modifier id once, at construction. Later calls to
+        /// Enabled always use those two values, even if this Material instance is disposed.
+        /// </summary>
+        public class TechniqueModifier
+        {
+            string name;
+
+            IntPtr materialHandle;
+            public string Name
+            {
+                get { return name; }
+                private set { name = value; }
+            }
+            int modifierId;
+            public bool Enabled { set { Material_SetTechniqueModifierEnabled_private(materialHandle, modifierId, value); } }
+            internal TechniqueModifier(Material material, string name)
+            {
+                this.materialHandle = material.Handle;
+                this.Name = name;
+                this.modifierId = Material_GetTechniqueModifierId_private(material.Handle, name);
+            }
+        }
+
+        [Templates.TemplateIgnore(true)]
+        IntPtr self = IntPtr.Zero;
+
+        private Action disposing = null;
+
+        /// <summary>
+        /// Called when this material is about to dispose.
+        /// </summary>
+        protected event Action Disposing
+        {
+            add
+            {
+                disposing += value;
+            }
+            remove
+            {
+                disposing -= value;
+            }
+        }
+
+        private bool autoDestroy = false;
+
+        private bool disposed = false;
+
+        /// <summary>
+        /// "__Internal" makes the runtime look up the symbol in the host executable rather than in
+        /// a separate library.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_Destruct(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetName_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetName_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetFileName_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern uint Material_GetRendererUniqueID_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueInt_private(IntPtr material, int id, int value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueFloat_private(IntPtr material, int id, float value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueVector2_private(IntPtr material, int id, IntPtr value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueVector3_private(IntPtr material, int id, IntPtr value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueMatrix4_private(IntPtr material, int id, Matrix4 value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueColor_private(IntPtr material, int id, IntPtr value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueColor32_private(IntPtr material, int id, IntPtr value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueFloatArray_private(IntPtr material, int id, IntPtr value, int count);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueMatrix4_private0(IntPtr material, int id, IntPtr value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueMatrix4Array_private(IntPtr material, int id, IntPtr value, int count);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetValueInt_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern float Material_GetValueFloat_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_GetValueVector2_private(IntPtr material, int id, IntPtr ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_GetValueVector3_private(IntPtr material, int id, IntPtr ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern Matrix4 Material_GetValueMatrix4_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_GetValueColor_private(IntPtr material, int id, IntPtr ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_GetValueColor32_private(IntPtr material, int id, IntPtr ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetValueTexture_private(IntPtr material, int id, IntPtr texture);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetValueTexture_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_AddRef(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_Release(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern glitch.video.E_SHADER_PARAMETER_VALUE_TYPE Material_GetValueType_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetParameterCount_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetParameterName_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetTechniqueParameterCount_private(IntPtr material, int technique);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetTechniqueParameter_private(IntPtr material, int technique, int index);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetTechniqueCount_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetTechniqueId_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetTechniqueName_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetEffectiveTechniqueName_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetCurrentTechnique_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetCurrentTechnique_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetEffectiveTechnique_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetTechniqueModifierCount_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetTechniqueModifierId_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
+
+        /// <summary>
+        /// Booleans crossing this boundary are marshaled as one byte (I1), not the default
+        /// four-byte Win32 BOOL, so the native signatures must use a one-byte type.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetTechniqueModifierEnabled_private(IntPtr material, int id, [MarshalAs(UnmanagedType.I1)] bool enabled);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.I1)]
+        private static extern bool Material_GetTechniqueModifierEnabled_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetTechniqueModifierName_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.I1)]
+        private static extern bool Material_HasTechniqueShaderCompiled_private(IntPtr material, int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetParameterId_private(IntPtr material, [MarshalAs(UnmanagedType.LPStr)] string name);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetGlobalParameterId_private(string name);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_RemoveGlobalParameter_private(int id);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_AddGlobalParameter_private(string name, EShaderParameterType type);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_CreateDefaultMaterial_private(glitch.video.E_MATERIAL_TYPE materialType);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_CreateMaterialFromFile_private([MarshalAs(UnmanagedType.LPStr)] string fileName);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_CreateMaterialClone_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetMaterialShaders_private([MarshalAs(UnmanagedType.LPStr)] string fileName);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetMetadata_private([MarshalAs(UnmanagedType.LPStr)] string fileName);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.I1)]
+        private static extern bool Material_GetBlendEnabled_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetBlendEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern Blend Material_GetSourceBlend_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetSourceBlend_private(IntPtr material, Blend value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern Blend Material_GetDestBlend_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetDestBlend_private(IntPtr material, Blend value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern BlendFunction Material_GetBlendFunction_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetBlendFunction_private(IntPtr material, BlendFunction value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern CullMode Material_GetCullMode_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetCullMode_private(IntPtr material, CullMode value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.I1)]
+        private static extern bool Material_GetDepthTestEnabled_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetDepthTestEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.I1)]
+        private static extern bool Material_GetDepthWriteEnabled_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetDepthWriteEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern CompareFunction Material_GetDepthFunction_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetDepthFunction_private(IntPtr material, CompareFunction value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern PolygonMode Material_GetPolygonMode_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetPolygonMode_private(IntPtr material, PolygonMode value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern float Material_GetDepthOffset_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetDepthOffset_private(IntPtr material, float value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern float Material_GetPointSize_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetPointSize_private(IntPtr material, float value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        [return: MarshalAs(UnmanagedType.I1)]
+        private static extern bool Material_GetStencilTestEnabled_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilTestEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilFunc_private(IntPtr material, CompareFunction value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern CompareFunction Material_GetStencilFunc_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilFuncRef_private(IntPtr material, int value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetStencilFuncRef_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilFuncMask_private(IntPtr material, int value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetStencilFuncMask_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilOpFail_private(IntPtr material, StencilOperation value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern StencilOperation Material_GetStencilOpFail_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilOpZFail_private(IntPtr material, StencilOperation value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern StencilOperation Material_GetStencilOpZFail_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilOpZPass_private(IntPtr material, StencilOperation value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern StencilOperation Material_GetStencilOpZPass_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_SetStencilMask_private(IntPtr material, int value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_GetStencilMask_private(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void Material_CopyFrom_private(IntPtr material, IntPtr otherMaterial);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern uint Material_GetRendererHashCode(IntPtr material);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int Material_Compare(IntPtr left, IntPtr right);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Material_GetUserData(IntPtr material);
+
+        /// <summary>
+        /// Wraps the same native material as the argument. AddRef gives this wrapper its own
+        /// reference, and autoRelease makes Dispose drop it, so each wrapper's lifetime is
+        /// independent of the other's. Both wrappers share all native state, so a change made
+        /// through one is visible through the other.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material(Material material)
+        {
+            Handle = material.Handle;
+            autoRelease = true;
+            Material_AddRef(material.Handle);
+            // InitModifiers ends with a native call on the shared handle, so creating this wrapper
+            // also resets the modifier state seen by the material passed in.
+            InitModifiers();
+        }
+
+        /// <summary>
+        /// Pushes every field of states to the native material in a fixed order, one native call
+        /// per state, so all 19 states are overwritten even when only some differ.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void SetMaterialStates_protected(MaterialStates states)
+        {
+            BlendEnabled = states.blendEnabled;
+            SourceBlend = states.sourceBlend;
+            DestBlend = states.destBlend;
+            BlendFunction = states.blendFunction;
+            CullMode = states.cullMode;
+            DepthTestEnabled = states.depthTestEnabled;
+            DepthWriteEnabled = states.depthWriteEnabled;
+            DepthFunction = states.depthFunction;
+            PolygonMode = states.polygonMode;
+            DepthOffset = states.depthOffset;
+            PointSize = states.pointSize;
+            StencilTestEnabled = states.stencilEnabled;
+            StencilFunc = states.stencilFunc;
+            StencilFuncRef = states.stencilFuncRef;
+            StencilFuncMask = states.stencilFuncMask;
+            StencilOpFail = states.stencilOpFail;
+            StencilOpZFail = states.stencilOpZFail;
+            StencilOpZPass = states.stencilOpZPass;
+            StencilMask = states.stencilMask;
+        }
+
+        // Blend
+
+        private bool BlendEnabled
+        {
+            set { Material_SetBlendEnabled_private(Handle, value); }
+        }
+
+        private Blend SourceBlend
+        {
+            set { Material_SetSourceBlend_private(Handle, value); }
+        }
+
+        private Blend DestBlend
+        {
+            set { Material_SetDestBlend_private(Handle, value); }
+        }
+
+        private BlendFunction BlendFunction
+        {
+            set { Material_SetBlendFunction_private(Handle, value); }
+        }
+
+        public CullMode CullMode
+        {
+            set { Material_SetCullMode_private(Handle, value); }
+        }
+
+        public bool DepthTestEnabled
+        {
+            set { Material_SetDepthTestEnabled_private(Handle, value); }
+        }
+
+        public bool DepthWriteEnabled
+        {
+            set { Material_SetDepthWriteEnabled_private(Handle, value); }
+        }
+
+        public CompareFunction DepthFunction
+        {
+            set { Material_SetDepthFunction_private(Handle, value); }
+        }
+
+        public PolygonMode PolygonMode
+        {
+            set { Material_SetPolygonMode_private(Handle, value); }
+        }
+
+        public float DepthOffset
+        {
+            set { Material_SetDepthOffset_private(Handle, value); }
+        }
+
+        public float PointSize
+        {
+            set { Material_SetPointSize_private(Handle, value); }
+        }
+
+        private bool StencilTestEnabled
+        {
+            set { Material_SetStencilTestEnabled_private(Handle, value); }
+        }
+
+        private CompareFunction StencilFunc
+        {
+            set { Material_SetStencilFunc_private(Handle, value); }
+        }
+
+        private int StencilFuncRef
+        {
+            set { Material_SetStencilFuncRef_private(Handle, value); }
+        }
+
+        private int StencilFuncMask
+        {
+            set { Material_SetStencilFuncMask_private(Handle, value); }
+        }
+
+        private StencilOperation StencilOpFail
+        {
+            set { Material_SetStencilOpFail_private(Handle, value); }
+        }
+
+        private StencilOperation StencilOpZFail
+        {
+            set { Material_SetStencilOpZFail_private(Handle, value); }
+        }
+
+        private StencilOperation StencilOpZPass
+        {
+            set { Material_SetStencilOpZPass_private(Handle, value); }
+        }
+
+        private int StencilMask
+        {
+            set { Material_SetStencilMask_private(Handle, value); }
+        }
+
+        /// <summary>
+        /// Applies a preset by setting the individual blend states. OPAQUE only turns blending off
+        /// and leaves the previous factors and function in place.
+        /// </summary>
+        public BlendMode BlendMode
+        {
+            set
+            {
+                switch (value)
+                {
+                    case BlendMode.OPAQUE:
+                        BlendEnabled = false;
+                        break;
+                    // Result = src * srcAlpha + dst * (1 - srcAlpha). For example, with srcAlpha
+                    // 0.25 a pixel ends up as 0.25 * src + 0.75 * dst.
+                    case BlendMode.NORMAL:
+                        BlendEnabled = true;
+                        BlendFunction = BlendFunction.BF_ADD;
+                        SourceBlend = Blend.SrcAlpha;
+                        DestBlend = Blend.InverseSrcAlpha;
+                        break;
+                    // Result = src + dst. Source alpha is ignored, so 0.6 added to 0.5 gives 1.1
+                    // before any clamping.
+                    case BlendMode.ADDITIVE:
+                        BlendEnabled = true;
+                        BlendFunction = BlendFunction.BF_ADD;
+                        SourceBlend = Blend.One;
+                        DestBlend = Blend.One;
+                        break;
+					case BlendMode.NORMAL_NON_PRE_MULT_ALPHA:
+						BlendEnabled = true;
+						BlendFunction = BlendFunction.BF_ADD;
+						SourceBlend = Blend.SrcAlpha;
+						DestBlend = Blend.InverseSrcAlpha;
+						break;
+					// Result = src * srcAlpha + dst. With srcAlpha 0.5 and src 0.8, this adds 0.4
+					// on top of dst.
+					case BlendMode.ADDITIVE_NON_PRE_MULT_ALPHA:
+						BlendEnabled = true;
+						BlendFunction = BlendFunction.BF_ADD;
+						SourceBlend = Blend.SrcAlpha;
+						DestBlend = Blend.One;
+						break;
+				}
+            }
+        }
+
+        /// <summary>
+        /// Applies a stencil preset. DISABLED writes a full set of default values; NORMAL only
+        /// turns the test off and keeps whatever func, mask and operations were set before.
+        /// </summary>
+        public StencilMode Stencil
+        {
+            set
+            {
+                switch (value)
+                {
+                    case StencilMode.DISABLED:
+                        StencilTestEnabled = false;
+                        StencilFunc = CompareFunction.Always;
+                        // The write mask is 1 here, while the write presets below use 255, which
+                        // covers all eight bits of the stencil value.
+                        StencilMask = 1;
+                        StencilFuncMask = 255;
+                        StencilFuncRef = 1;
+                        StencilOpFail = StencilOperation.Keep;
+                        StencilOpZPass = StencilOperation.Keep;
+                        StencilOpZFail = StencilOperation.Keep;
+                        break;
+                    case StencilMode.NORMAL:
+                        StencilTestEnabled = false;
+                        break;
+                    // Every fragment passes the stencil function (Always), and where depth also
+                    // passes, reference value 1 is written into the stencil buffer.
+                    case StencilMode.WRITE_ALWAYS:
+                        StencilTestEnabled = true;
+                        StencilFunc = CompareFunction.Always;
+                        StencilMask = 255;
+                        StencilFuncMask = 255;
+                        StencilFuncRef = 1;
+                        StencilOpFail = StencilOperation.Keep;
+                        StencilOpZPass = StencilOperation.Replace;
+                        StencilOpZFail = StencilOperation.Keep;
+                        break;
+                    // Same function, masks and reference as WRITE_ALWAYS; only the operations
+                    // chosen for the fail and pass cases differ.
+                    case StencilMode.WRITE_FAIL_DEPTH:
+                        StencilTestEnabled = true;
+                        StencilFunc = CompareFunction.Always;
+                        StencilMask = 255;
+                        StencilFuncMask = 255;
+                        StencilFuncRef = 1;
+                        StencilOpFail = StencilOperation.Replace;
+                        StencilOpZPass = StencilOperation.Keep;
+                        StencilOpZFail = StencilOperation.Keep;
+                        break;
+                }
+            }
+        }
+
+        public uint RendererHashCode
+        {
+            #region gaia-mono-derived-properties
+
+            #endregion gaia-mono-derived-properties
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Material_GetRendererHashCode(Handle); }
+        }
+
+        /// <summary>
+        /// Takes an existing native pointer without calling AddRef. Pass autoRelease true only when
+        /// the caller hands over a reference that this wrapper should release on Dispose.
+        /// InitModifiers is not called here, so TechniqueModifiers stays empty until a derived
+        /// class fills it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected Material(IntPtr glitchMaterial, bool autoRelease)
+        {
+            Handle = glitchMaterial;
+            this.autoRelease = autoRelease;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CopyFrom(Material otherMaterial)
+        {
+            Material_CopyFrom_private(Handle, otherMaterial.Handle);
+        }
+
+        /// <summary>
+        /// Checks the effective technique, not the one last set through CurrentTechnique. The two
+        /// can differ.
+        /// </summary>
+        public bool HasCurrentTechniqueShaderCompiled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Material_HasTechniqueShaderCompiled_private(Handle, Material_GetEffectiveTechnique_private(Handle)); }
+        }
+        /// <summary>
+        /// Lazy iterator: the technique count and handle are read when enumeration starts, not when
+        /// the property is read, and names are fetched one at a time during enumeration.
+        /// </summary>
+        public IEnumerable<string> Techniques
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                int techCount = Material_GetTechniqueCount_private(Handle);
+
+                for (int i = 0; i < techCount; i++)
+                {
+                    yield return Marshal.PtrToStringAnsi(Material_GetTechniqueName_private(Handle, i));
+                }
+            }
+        }
+
+        /// <summary>
+        /// An unknown technique name resolves to -1 and is ignored, leaving the current technique
+        /// unchanged with no error.
+        /// </summary>
+        public string CurrentTechnique
+        {
+            set
+            {
+                int id = Material_GetTechniqueId_private(Handle, value);
+                if (id != -1)
+                    Material_SetCurrentTechnique_private(Handle, id);
+            }
+        }
+        public string EffectiveTechnique { get { return Marshal.PtrToStringAnsi(Material_GetEffectiveTechniqueName_private(Handle, Material_GetEffectiveTechnique_private(Handle))); } }
+        #region gaia-mono-shader
+
+        #endregion gaia-mono-shader
+        /// <summary>
+        /// Forwards only notifications marked dirty, and only when at least one handler is
+        /// subscribed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+        {
+            if (dataChangedHandlers != null && e.Dirty)
+            {
+                dataChangedHandlers();
+            }
+        }
+
+        #region gaia-mono-static-properties
+
+        #endregion gaia-mono-static-properties
+
+        #region gaia-mono-class-extensions
+
+        #endregion gaia-mono-class-extensions
+
+		#region gaia-mono-methods
+		public MaterialUserData UserData
+		{
+			[System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (userData == null)
+					userData = MaterialUserData.GetWithInit(this, (item, data) =>
+					{
+						item.userData = data;
+					},
+					() => (MaterialUserData)Marshal.PtrToStructure(Material_GetUserData(Handle), typeof(MaterialUserData)),
+					Material_Compare);
+
+				return userData;
+			}
+		} 
+
+		public IntPtr Handle
+		{
+			[System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[System.Runtime.CompilerServices.MethodImpl(MethodImplOptions.NoInlining)]
+			private set;
+		}
+		#endregion gaia-mono-methods
+
+		#region gaia-mono-memory-operators
+
+		/// <summary>
+		/// Zero until InitSelf is called, and zero again after CloseHandle destroys the object.
+		/// </summary>
+		[Templates.TemplateIgnore(true)]
+		IntPtr INativeReference.Self
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return self; }
+		}
+
+		/// <summary>
+		/// autoDestroy defaults to true, so the object passed in is destroyed on Dispose unless the
+		/// caller opts out.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+            this.self = _self;
+            this.autoDestroy = autoDestroy;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+			// Runs only for objects registered through InitSelf with autoDestroy. A zero self
+			// means the object was never set or is already destroyed.
+			if (!autoDestroy || this.self == IntPtr.Zero)
+				return;
+
+			IntPtr self = this.self;
+			// The field is cleared before Material_Destruct, so a re-entrant call sees zero and
+			// cannot destroy the same object twice.
+			this.self = IntPtr.Zero;
+
+			Material_Destruct(self);
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose()
+        {
+            Dispose();
+        }
+
+        /// <summary>
+        /// Finalization is suppressed only after disposal has finished, so an exception thrown
+        /// during disposal leaves the finalizer registered.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            Dispose2(true);
+
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Disposal runs once per wrapper: the disposed flag guards the whole body, so a second
+        /// Dispose call does nothing. Managed cleanup (resource handle, pooled parameters, the
+        /// Disposing event) happens only when disposing is true; the native reference release and
+        /// CloseHandle happen in both cases.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnDispose(bool disposing)
+        {
+            if (!disposed)
+            {
+                if (disposing)
+                {
+                    if (disposing && resourceHandle != null)
+                    {
+                        resourceHandle.Dispose();
+                        resourceHandle = null;
+                    }
+
+                    // Free managed objects here.
+                    if (autoRelease || autoDestroy)
+                    {
+                        if (parameters != null)
+                        {
+                            foreach (var parameter in parameters)
+                            {
+                                if (!parameter.Value.IsGlobal)
+                                    MaterialParameterPool.Release((MaterialParameter)parameter.Value);
+                            }
+                            // Setting the dictionary to null means later parameter lookups on this
+                            // instance find no dictionary, rather than reaching parameters already
+                            // returned to the pool.
+                            parameters = null;
+                        }
+                    }
+                }
+                // Free any unmanaged objects here.
+                if (autoRelease)
+                {
+                    Material_Release(Handle);
+                    autoRelease = false;
+                }
+                // The flag is set before the Disposing handlers run, so a handler that calls
+                // Dispose again returns at once.
+                disposed = true;
+
+				// Handlers are invoked only on explicit disposal, never with disposing false, and
+				// are dropped afterwards so each fires at most once.
+				if (disposing)
+				{
+					this.disposing?.Invoke();
+					this.disposing = null;
+				}
+
+                // Destruction comes after the release and the handlers, so they can still use the
+                // native object.
+                if (autoDestroy)
+                    CloseHandle();
+
+                userData = null;
+            }
+        }
+        /// <summary>
+        /// Overrides must call this base method. Without it, the native reference is never released
+        /// and pooled parameters are never returned.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(bool disposing)
+        {
+            OnDispose(disposing);
+        }
+		#endregion gaia-mono-memory-operators
+		static Material()
+        {
+        }
+        #region gaia-mono-partial-methods
+
+        #endregion gaia-mono-partial-methods
+
+        #region glitch-mono-protected-methods
+
+        #endregion glitch-mono-protected-methods
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetName_private(IntPtr material, string name)
+        {
+            Material_SetName_private(material, name);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueInt_private(IntPtr material, int id, int value)
+        {
+            Material_SetValueInt_private(material, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueFloat_private(IntPtr material, int id, float value)
+        {
+            Material_SetValueFloat_private(material, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueVector2_private(IntPtr material, int id, Ixtarex.Engine.Vector2 value)
+        {
+            Material_SetValueVector2_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueVector3_private(IntPtr material, int id, Ixtarex.Engine.Vector3 value)
+        {
+            Material_SetValueVector3_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+        }
+
+        /// <summary>
+        /// The unmanaged buffer lives only for the duration of the native call and is freed right
+        /// after it, so the native side cannot keep the pointer.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueVector4_private(IntPtr material, int id, Ixtarex.Engine.Vector4 value)
+        {
+            IntPtr valueP;
+            valueP = Memory.System.Malloc((uint)Marshal.SizeOf(value));
+            Marshal.StructureToPtr(value, valueP, false);
+            Material_SetValueMatrix4_private0(material, id, valueP);
+            Memory.System.Free(valueP);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueMatrix4_private(IntPtr material, int id, Matrix4 value)
+        {
+            Material_SetValueMatrix4_private(material, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueColor_private(IntPtr material, int id, Ixtarex.Engine.Color value)
+        {
+            Material_SetValueColor_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueColor32_private(IntPtr material, int id, Ixtarex.Engine.Color32 value)
+        {
+            Material_SetValueColor32_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueFloatArray_private(IntPtr material, int id, IntPtr value, int count)
+        {
+            Material_SetValueFloatArray_private(material, id, value, count);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueMatrix4_private(IntPtr material, int id, IntPtr value)
+        {
+            Material_SetValueMatrix4_private0(material, id, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueMatrix4Array_private(IntPtr material, int id, IntPtr value, int count)
+        {
+            Material_SetValueMatrix4Array_private(material, id, value, count);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetValueTexture_private(IntPtr material, int id, IntPtr texture)
+        {
+            Material_SetValueTexture_private(material, id, texture);
+        }
+
+        /// <summary>
+        /// Adds a native reference to the raw handle. Each call must be balanced by one Release.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void AddRef(IntPtr material)
+        {
+            Material_AddRef(material);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void Release(IntPtr material)
+        {
+            Material_Release(material);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetCurrentTechnique_private(IntPtr material, int id)
+        {
+            Material_SetCurrentTechnique_private(material, id);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetTechniqueModifierEnabled_private(IntPtr material, int id, [MarshalAs(UnmanagedType.I1)] bool enabled)
+        {
+            Material_SetTechniqueModifierEnabled_private(material, id, enabled);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void RemoveGlobalParameter_private(int id)
+        {
+            Material_RemoveGlobalParameter_private(id);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetBlendEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value)
+        {
+            Material_SetBlendEnabled_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetSourceBlend_private(IntPtr material, Blend value)
+        {
+            Material_SetSourceBlend_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetDestBlend_private(IntPtr material, Blend value)
+        {
+            Material_SetDestBlend_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetBlendFunction_private(IntPtr material, BlendFunction value)
+        {
+            Material_SetBlendFunction_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetCullMode_private(IntPtr material, CullMode value)
+        {
+            Material_SetCullMode_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetDepthTestEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value)
+        {
+            Material_SetDepthTestEnabled_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetDepthWriteEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value)
+        {
+            Material_SetDepthWriteEnabled_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetDepthFunction_private(IntPtr material, CompareFunction value)
+        {
+            Material_SetDepthFunction_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetPolygonMode_private(IntPtr material, PolygonMode value)
+        {
+            Material_SetPolygonMode_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetDepthOffset_private(IntPtr material, float value)
+        {
+            Material_SetDepthOffset_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetPointSize_private(IntPtr material, float value)
+        {
+            Material_SetPointSize_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilTestEnabled_private(IntPtr material, [MarshalAs(UnmanagedType.I1)] bool value)
+        {
+            Material_SetStencilTestEnabled_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilFunc_private(IntPtr material, CompareFunction value)
+        {
+            Material_SetStencilFunc_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilFuncRef_private(IntPtr material, int value)
+        {
+            Material_SetStencilFuncRef_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilFuncMask_private(IntPtr material, int value)
+        {
+            Material_SetStencilFuncMask_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilOpFail_private(IntPtr material, StencilOperation value)
+        {
+            Material_SetStencilOpFail_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilOpZFail_private(IntPtr material, StencilOperation value)
+        {
+            Material_SetStencilOpZFail_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilOpZPass_private(IntPtr material, StencilOperation value)
+        {
+            Material_SetStencilOpZPass_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void SetStencilMask_private(IntPtr material, int value)
+        {
+            Material_SetStencilMask_private(material, value);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected static void CopyFrom_private(IntPtr material, IntPtr otherMaterial)
+        {
+            Material_CopyFrom_private(material, otherMaterial);
+        }
+
+		#region gaia-mono-interfaces
+
+		#endregion gaia-mono-interfaces
+
+		#region gaia-mono-nested-classes
+
+		#endregion gaia-mono-nested-classes
+
+		#region gaia-mono-delegates
+
+		#endregion gaia-mono-delegates
+
+		#region gaia-mono-events
+
+		#endregion gaia-mono-events
+
+		#region gaia-mono-static-methods
+
+		#endregion gaia-mono-static-methods
+
+		/// <summary>
+		/// When the metadata string is empty, the constructor returns before any parsing.
+		/// </summary>
+		private class MetadataHandler
+		{
+			private Dictionary<string, string> MaterialMetadata;
+            private Dictionary<string, Dictionary<string, string>> TechniqueMetadata;
+            private Dictionary<string, Dictionary<string, string>> ParameterMetadata;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public MetadataHandler(string metadata)
+            {
+                if (metadata == "")
+                {
+                    return;
+                }
+
+                // The JSON must have a top-level "Material" object. JObject.Parse throws on
+                // malformed text, and the cast throws if "Material" is present but is not an
+                // object.
+                JObject root = (JObject)JObject.Parse(metadata).GetValue("Material");
+            }
+        }
+
+		private class NullMaterialParameter : IMaterialParameter
+		{
+			public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)]  get { return false; } }
+            public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)]  get { return false; } }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+			public void SetValue(int value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(float value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Vector2 value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Vector3 value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Vector4 value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Matrix4 value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Color value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Color32 value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Texture value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(float[] value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Matrix4[] value)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValueTexture(IntPtr value)
+            {
+            }
+        }
+
+        private class MaterialParameter : IMaterialParameter
+        {
+            int id;
+            Material material;
+            IntPtr materialHandle;
+            private static readonly NullMaterialParameter nullParameter = new NullMaterialParameter();
+
+            /// <summary>
+            /// The material handle is captured at construction and compared again in IsValid.
+            /// </summary>
+            public MaterialParameter(Material material, int id)
+            {
+                this.id = id;
+                this.material = material;
+                this.materialHandle = material.Handle;
+            }
+
+            /// <summary>
+            /// True while the owning material still reports the handle this parameter was created
+            /// with.
+            /// </summary>
+            public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)]  get { return this.materialHandle == material.Handle; } }
+
+            public bool IsGlobal { [MethodImpl(MethodImplOptions.NoInlining)]  get { return false; } }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(int value)
+            {
+                material.SetValueInt(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(float value)
+            {
+                material.SetValueFloat(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Vector2 value)
+            {
+                material.SetValueVector2(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Vector3 value)
+            {
+                material.SetValueVector3(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Vector4 value)
+            {
+                material.SetValueVector4(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Color value)
+            {
+                material.SetValueColor(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Ixtarex.Engine.Color32 value)
+            {
+                material.SetValueColor32(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Texture value)
+            {
+                material.SetValueTexture(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(float[] value)
+            {
+                material.SetValueFloatArray(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Matrix4 value)
+            {
+                material.SetValueMatrix4(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValue(Matrix4[] value)
+            {
+                material.SetValueMatrix4Array(id, value);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void SetValueTexture(IntPtr value)
+            {
+                material.SetValueTexture(id, value);
+            }
+
+            /// <summary>
+            /// A single shared instance. It holds no state, so every caller can use the same one.
+            /// </summary>
+            public static NullMaterialParameter NullParameter { [MethodImpl(MethodImplOptions.NoInlining)]  get { return nullParameter; } }
+        }
+    }
+}

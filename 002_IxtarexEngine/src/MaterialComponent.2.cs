@@ -1,0 +1,391 @@
+namespace Ixtarex.Engine
+{
+	using System;
+	using System.ComponentModel;
+	using System.Collections.Generic;
+	using Ixtarex.Sequences;
+	using Ixtarex.Templates;
+	using Ixtarex.Util;
+	using Ixtarex.Logs;
+
+	/// <summary>
+	/// <para>Changes the material rendered by this GameObject.</para>
+	/// </summary>
+	[ComponentAttribute("Graphics/Material")]
+	[KeepInHeadlessMode(false)]
+	public partial class MaterialComponent : Component, IPropertyProvider, IColladaNodeComponent, IDisposable
+	{
+		/// <summary>
+		/// For these flags, the first request only marks work as pending, and later requests act at
+		/// once. ApplyMaterial consumes the pending state.
+		/// </summary>
+		private bool applyMaterialOnCreate = false;
+		private bool applyTechniqueOnCreate = false;
+		private bool applyParametersOnCreate = false;
+		private Dictionary<int, List<IMaterialProvider>> meshByMaterials = null;
+
+		public MaterialComponent()
+		{
+		}
+		
+		public MaterialComponent(IntPtr handle)
+		{
+			InitFromHandle(handle);
+		}
+
+		/// <summary>
+		/// DataChanged is unhooked before the material is disposed.
+		/// </summary>
+		public void Dispose()
+		{
+			if (material != null)
+			{
+				material.DataChanged -= Material_DataChanged;
+				material.Dispose();
+			}
+		}
+		
+		private void InitFromHandle(IntPtr handle)
+		{
+		}
+
+		#region IColladaNodeComponent implementation
+
+		void IColladaNodeComponent.BindToNode(IntPtr node)
+		{
+			LoadMaterial();
+		}
+
+		#endregion
+		
+		#region IPropertyProvider implementation
+
+		public void SetPropertyValue(string name, object value)
+		{
+			SetParameterValue(name, value);
+		}
+
+		#endregion
+
+		#region Private methods
+
+		/// <summary>
+		/// The first call only sets the pending flag; later calls apply the value to a loaded
+		/// material. The value is always recorded so ApplyMaterial can replay it.
+		/// </summary>
+		private void SetParameterValue(string name, object value)
+		{
+			if (!applyParametersOnCreate)
+			{
+				applyParametersOnCreate = true;
+			}
+			else if (material != null)
+			{
+				ApplyParameter(material, name, value);
+			}
+			
+			if (parameters == null)
+			{
+				parameters = new Dictionary<string, object>();
+			}
+			// A later value for the same name replaces the earlier one.
+			parameters[name] = value;
+		}
+		
+		/// <summary>
+		/// A value of any other type, such as double or bool, is ignored without error.
+		/// </summary>
+		private void ApplyParameter(Material material, string name, object value)
+		{
+			if (value is Vector4) 
+			{
+				material.SetFloat4(name, (Vector4)value);
+			} 
+			else if (value is Vector3) 
+			{
+				material.SetFloat3(name, (Vector3)value);
+			} 
+			else if (value is Vector2) 
+			{
+				material.SetFloat2(name, (Vector2)value);
+			} 
+			else if (value is Matrix3) 
+			{
+				material.SetMatrix3(name, (Matrix3)value);
+			} 
+			else if (value is Matrix4) 
+			{
+				material.SetMatrix4(name, (Matrix4)value);
+			} 
+			else if (value is Texture2D) 
+			{
+				material.SetTexture2D(name, (Texture2D)value);
+			} 
+			else if (value is TextureCube) 
+			{
+				material.SetTextureCube(name, (TextureCube)value);
+			} 
+			else if (value is float) 
+			{
+				material.SetFloat(name, (float)value);
+			} 
+			else if (value is int) 
+			{
+				material.SetInt(name, (int)value);
+			} 
+		}
+		
+		private void ApplyParameters()
+		{
+			if (parameters == null || material == null)
+				return;
+			
+			ApplyParameters(material);
+		}
+		
+		private void ApplyParameters(Material material)
+		{
+			if (parameters == null)
+				return;
+
+            // The Keys and Values of one Dictionary enumerate in the same order, so index i pairs
+            // each name with its value.
+            string[] paramKeys = new string[parameters.Keys.Count];
+            parameters.Keys.CopyTo(paramKeys, 0);
+            object[] paramValues = new object[parameters.Keys.Count];
+            parameters.Values.CopyTo(paramValues, 0);
+
+            for (int i = 0; i < paramKeys.Length; i++)
+			{
+				ApplyParameter(material, paramKeys[i], paramValues[i]);
+			}
+		}
+		
+		/// <summary>
+		/// A null, empty or default name only sets applyTechniqueOnCreate, and ApplyMaterial
+		/// assigns technique only when that flag is set. Any other name is applied at once when a
+		/// material is loaded.
+		/// </summary>
+		private void ApplyTechnique()
+		{
+			if (technique == null || technique == "" || technique == Material.DefaultTechnique)
+			{
+				if (!applyTechniqueOnCreate)
+				{
+					applyTechniqueOnCreate = true;
+				}
+			}
+			else if (material != null)
+			{
+				material.CurrentTechnique = technique;
+			}
+		}
+		
+		/// <summary>
+		/// Returns until a file name or material exists. The first qualifying call only sets
+		/// applyMaterialOnCreate; ApplyMaterial runs from the second call on.
+		/// </summary>
+		private void LoadMaterial()
+		{
+			// wait for file or material to be set to do the actual behavior
+			if ((fileName == null || fileName == "") && (material == null)) // file could be explicitly set to null later
+				return;
+			
+			// do action
+			if (!applyMaterialOnCreate)
+			{
+				applyMaterialOnCreate = true;
+			}
+			else 
+			{
+				ApplyMaterial();
+			}
+		}
+		#endregion
+
+		#region Inherited
+
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			LoadMaterial();
+		}
+
+		private void Material_DataChanged()
+		{
+		}
+		
+		/// <summary>
+		/// Order is technique, then stored parameters, then rebinding. applyParametersOnCreate is
+		/// cleared first, so the next SetParameterValue sets the pending flag again instead of
+		/// applying.
+		/// </summary>
+		private void ApplyMaterial()
+		{
+			if (material == null)
+				return;
+			if (applyTechniqueOnCreate)
+			{
+				material.CurrentTechnique = technique;
+			}
+			applyParametersOnCreate = false;
+			ApplyParameters();
+
+			// rebind to parent node when material is applied
+			GameObject gameObject;
+			// Relies on GameObject converting to bool; a false result skips rebinding entirely.
+			if (gameObject = GameObject as GameObject)
+			{
+				MeshGeometryComponent meshGeometryComponent;
+				
+				if ((meshGeometryComponent = gameObject.GetComponent<MeshGeometryComponent>()))
+				{
+					// Rebinds only when this component is the mesh's override.
+					if (meshGeometryComponent.MaterialOverride == this)
+					{
+						meshGeometryComponent.MaterialOverride.BindToNode(meshGeometryComponent.Self);
+					}
+				}
+				else
+				{
+					// Otherwise walks up to the nearest ancestor that has a mesh, and stops there
+					// whether or not anything was bound.
+					GameObject ancestor = gameObject.Parent<GameObject>();
+					
+					while (ancestor)
+					{
+						if (meshGeometryComponent = ancestor.GetComponent<MeshGeometryComponent>())
+						{
+							MaterialComponent materialComponent;
+							
+							if ((materialComponent = meshGeometryComponent.MaterialOverride as MaterialComponent))
+							{
+								IColladaNodeComponent[] mgcComps = ancestor.GetComponents<IColladaNodeComponent>();
+								Material mat = materialComponent.Material;
+								if (mat != null)
+								{
+									// Uses BaseMaterialFile when it does not end with BaseFile,
+									// otherwise the material name. The result is compared with
+									// each sibling's BaseFile.
+									var materialName = (!mat.BaseMaterialFile.EndsWith(mat.BaseFile)) ? mat.BaseMaterialFile : mat.Name;
+									foreach (var comp in mgcComps)
+									{
+										MaterialComponent targetMatComp = comp as MaterialComponent;
+										// Components that have no material yet are bound as well.
+										if (targetMatComp && 
+											(targetMatComp.material == null || targetMatComp.material.BaseFile == materialName))
+										{
+											((IColladaNodeComponent)targetMatComp).BindToNode(meshGeometryComponent.Self);
+										}
+									}
+								}
+							}
+							break;
+						}
+						ancestor = ancestor.Parent<GameObject>();
+					}
+				}
+			}
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Nearest GameObject, starting with this one, that has a MeshGeometryComponent, or null if
+		/// there is none.
+		/// </summary>
+		private GameObject ColladaRoot
+		{
+			get
+			{
+				GameObject root = GameObject as GameObject;
+				while (root != null && root.GetComponent<MeshGeometryComponent>() == null)
+				{
+					root = root.Parent<GameObject>();
+				}
+				return root;
+			}
+		}
+
+		[FileName("Effect Library", "*.bdae")]
+		public string FileName
+		{
+			set { fileName = value; }
+		}
+
+		[Choice("TechniqueNames")]
+		public string Technique
+		{
+			set { technique = value; ApplyTechnique(); }
+		}
+
+		[Category("Render States")]
+		public CullMode CullMode
+		{
+			set { Create(); }
+		}
+
+		[Category("Render States")]
+		[TemplateIgnore(true)]
+		public bool Advanced
+		{
+			set { advanced = value; }
+		}
+
+		[Category("Render States")]
+		[VisibleIf("Advanced")]
+		public bool DepthTestEnabled
+		{
+			set { Create(); }
+		}
+
+		[Category("Render States")]
+		[VisibleIf("Advanced")]
+		public bool DepthWriteEnabled
+		{
+			set { Create(); }
+		}
+
+		[Category("Render States")]
+		[VisibleIf("Advanced")]
+		public StencilMode Stencil
+		{
+			set { Create(); }
+		}
+
+		[Category("Transparent Batching Optimization")]
+		public bool SortByMaterial
+		{
+			set { Create(); }
+		}
+
+		public Material Material
+		{
+			get { return material; }
+		}
+
+		public event System.EventHandler PropertyProviderChanged
+		{
+			add { PropertyProviderChangedManaged += value; }
+			remove { PropertyProviderChangedManaged -= value; }
+		}
+
+		/// <summary>
+		/// Always offers the default technique. The current technique is added too, so it stays
+		/// selectable; using a dictionary means a default value appears only once.
+		/// </summary>
+		private Dictionary<string, string> TechniqueNames
+		{
+			get
+			{
+				Dictionary<string, string> names = new Dictionary<string, string>();
+				names[Material.DefaultTechnique] = Material.DefaultTechnique;
+				if (!string.IsNullOrEmpty(technique))
+				{
+					names[technique] = technique;
+				}
+				return names;
+			}
+		}
+	}
+}

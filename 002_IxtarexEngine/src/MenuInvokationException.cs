@@ -1,0 +1,55 @@
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+namespace Ixtarex.Engine
+{
+	internal class MenuInvokationException : Exception
+	{
+		/// <summary>
+		/// Placeholder shown when no function name was supplied.
+		/// </summary>
+		private string m_functionName = "<?>";
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MenuInvokationException(string menuFuncName, Exception inner)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public MenuInvokationException(string menuFuncName, string msg, Exception inner)
+		{
+		}
+
+		public string FunctionName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// StackTrace, Data and Source are overridden, so they may not match the base Exception's
+		/// values.
+		/// </summary>
+		public override string StackTrace
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public override IDictionary Data
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public override string Source
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+	}
+}

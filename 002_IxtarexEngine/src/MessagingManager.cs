@@ -1,0 +1,61 @@
+using System;
+using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
+using System.Linq;
+
+namespace Ixtarex.Engine
+{
+    [Ixtarex.Engine.Component("Online Platform/Social/Messaging Manager", true)]
+    public class MessagingManager : ManagerBase
+    {
+        public event EventHandler<MessagingSessionComponent> SessionCreated;
+
+        private GameObject root;
+
+        protected override GameObject ManagerRoot
+        {
+            get
+            {
+                // When the base supplies no root, a GameObject named "Messaging" is created and
+                // kept in root.
+                return base.ManagerRoot ?? (root = new GameObject("Messaging"));
+            }
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+        }
+
+        protected override void OnDestroy()
+        {
+            // The shared server instance is destroyed before the base teardown runs.
+            Messaging.Server.DestroyInstance();
+
+            base.OnDestroy();
+        }
+
+        private void Server_ConnectionOpened(object sender, Connection arg)
+        {
+            var ev = SessionCreated;
+
+            if (ev != null)
+            {
+                // Only a ProviderInfo sender raises SessionCreated, and the component passed is
+                // null when no id matches.
+                var provider = sender as Connection.ProviderInfo;
+
+                if (provider != null)
+                {
+                    var component = components.FirstOrDefault(item => item.id == provider.provider.id);
+
+                    ev(sender, component);
+                }
+            }
+        }
+
+        private void Server_ConnectionClosed(object sender, Connection arg)
+        {
+        }
+    }
+}

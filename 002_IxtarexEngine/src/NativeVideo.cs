@@ -1,0 +1,77 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Math;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Wraps one native video object through the handle in self; every interop call passes that
+    /// handle as its first argument.
+    /// </summary>
+    public class NativeVideo : IDisposable, INativeReference
+    {
+        // ---------------------------------- native handle interops -------------------------------------
+        #region native handle interops
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_Load")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_Load(IntPtr self, String path);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_SetDisplaySize")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_SetDisplaySize(IntPtr self, int width, int height);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_Seek")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_Seek(IntPtr self, float time);
+        /// <summary>
+        /// The native side returns a one-byte bool. Without U1 the marshaller reads a four-byte
+        /// BOOL, and stray upper bytes could turn false into true.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_HasNextEvent")]         [MethodImpl(MethodImplOptions.NoInlining)] [return: MarshalAs(UnmanagedType.U1)] private static extern  bool NativeVideo_HasNextEvent(IntPtr self);
+        /// <summary>
+        /// Writes one event into memory the caller owns. No size is passed, so the buffer must
+        /// already be large enough for a whole event before the call.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_GetNextEvent")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_GetNextEvent(IntPtr self, IntPtr data);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_Pause")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_Pause(IntPtr self);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_Resume")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_Resume(IntPtr self);
+        /// <summary>
+        /// "__Internal" binds to symbols linked into the host executable rather than to a separate
+        /// library. Cdecl has to match the native exports, or the stack is left unbalanced after
+        /// each call.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_Construct")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern IntPtr NativeVideo_Construct();
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeVideo_Destruct")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeVideo_Destruct(IntPtr self);
+        #endregion
+        [TemplateIgnore(true)] private IntPtr self;
+        /// <summary>
+        /// The explicit implementation keeps the raw handle off the public surface, so code needs
+        /// an INativeReference cast to reach it.
+        /// </summary>
+        [TemplateIgnore(true)] IntPtr INativeReference.Self
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]get { return self; }
+        }
+        private Action onDisposing;
+        protected event Action Disposing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]add
+            {
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]remove
+            {
+            }
+        }
+        private bool autoDestroy;
+        private bool disposed;
+        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Load(String path) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void SetDisplaySize(int width, int height) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Seek(float time) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Render(RenderNativeData data) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void GetNextEvent(IntPtr data) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Pause() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Resume() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public NativeVideo() { }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
+using Ixtarex.Templates;
+using Ixtarex.Math;
+using Ixtarex.Util;
+namespace Ixtarex.Engine {
+	/// <summary>
+	/// Managed wrapper that owns a pointer to a native world display, which is made by a native
+	/// constructor and released by a native destructor.
+	/// </summary>
+	public class NativeWorldDisplay: IDisposable, INativeReference {
+		protected event Action Disposing {
+			[MethodImpl(MethodImplOptions.NoInlining)] add {}
+			[MethodImpl(MethodImplOptions.NoInlining)] remove {}
+		}
+
+		[TemplateIgnore(true)]
+		nint INativeReference.Self {
+			[MethodImpl(MethodImplOptions.NoInlining)] get;
+		}
+
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_Destruct", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_Destruct(nint self);
+
+		/// <summary>
+		/// Returns a fresh native instance; the wrapper keeps this pointer in self.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_Construct", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern nint NativeWorldDisplay_Construct();
+
+		/// <summary>
+		/// Takes a raw native object pointer, not a managed wrapper.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_SetRoot", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_SetRoot(nint self, nint gameObject);
+
+		/// <summary>
+		/// The time step is unsigned, so a negative delta cannot be passed.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_Advance", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_Advance(nint self, uint dt);
+
+		/// <summary>
+		/// Both the ortho flag and the bool read back from GetOrtho cross as single bytes.
+		/// </summary>
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_SetOrtho", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_SetOrtho(nint self, [MarshalAs(UnmanagedType.U1)] bool value);
+
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_GetOrtho", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] [return : MarshalAs(UnmanagedType.U1)] private static extern bool NativeWorldDisplay_GetOrtho(nint self);
+
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_SetScale", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldDisplay_SetScale(nint self, float value);
+
+		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_GetScale", CallingConvention= CallingConvention.Cdecl)]
+		[MethodImpl(MethodImplOptions.NoInlining)] private static extern float NativeWorldDisplay_GetScale(nint self);
+
+		[TemplateIgnore(true)]
+		private nint self;
+
+		private Action disposingHandlers;
+
+		private bool autoDestroy;
+
+		private bool disposed;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public NativeWorldDisplay() {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(nint _self, bool autoDestroy= true) {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CloseHandle() {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose() {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose() {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing) {}
+
+		/// <summary>
+		/// Virtual so a subclass can create its native instance differently.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative() {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetRoot(nint gameObject) {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Advance(uint dt) {}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Render(RenderNativeData data) {}
+
+		public bool Ortho {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set {}
+		}
+
+		public float Scale {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set {}
+		}
+
+	} //class NativeWorldDisplay
+
+} //namespace Ixtarex.Engine

@@ -1,0 +1,67 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Math;
+using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Wraps one native world object through the handle in self. The game object it acts on is
+    /// attached as a raw pointer through SetObject.
+    /// </summary>
+    public class NativeWorldObject : IDisposable, INativeReference
+    {
+        // ---------------------------------- native handle interops -------------------------------------
+        #region native handle interops
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetObject")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetObject(IntPtr self, IntPtr gameObject);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_SetScale")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_SetScale(IntPtr self, float value);
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_GetScale")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern float NativeWorldObject_GetScale(IntPtr self);
+        /// <summary>
+        /// Construct returns the handle that every other call, including Destruct, expects as self.
+        /// The disposed flag records whether that handle has already been released.
+        /// </summary>
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_Construct")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern IntPtr NativeWorldObject_Construct();
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "NativeWorldObject_Destruct")]         [MethodImpl(MethodImplOptions.NoInlining)] private static extern void NativeWorldObject_Destruct(IntPtr self);
+
+        #endregion
+        [TemplateIgnore(true)] private IntPtr self;
+        /// <summary>
+        /// Exposed only through INativeReference, so other wrappers can pass this object's handle
+        /// into native calls without it becoming public.
+        /// </summary>
+        [TemplateIgnore(true)] IntPtr INativeReference.Self
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]get { return self; }
+        }
+        private Action onDisposing;
+        protected event Action Disposing
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]add
+            {
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]remove
+            {
+            }
+        }
+        private bool autoDestroy;
+        private bool disposed;
+        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { }
+        /// <summary>
+        /// gameObject is a raw native pointer, not a managed reference, so nothing on the managed
+        /// side keeps its target alive.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void SetObject(IntPtr gameObject) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Render(RenderNativeData data) { }
+        public float Scale
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)] public NativeWorldObject() { }
+    }
+}

@@ -1,0 +1,237 @@
+using System;
+using Ixtarex.Templates;
+using Ixtarex.Engine.Math;
+using Ixtarex.Collections;
+using Ixtarex.Util;
+using System.Runtime.CompilerServices;
+
+
+namespace Ixtarex.Engine
+{
+    public partial class NavMeshComponent
+    {
+        
+        /// <summary>
+        /// Invoked once, right after the native object is destroyed.
+        /// </summary>
+        System.Action disposing;
+        [TemplateIgnore(true)]
+        private IntPtr self;
+        bool autoDestroy;
+        bool disposed;
+
+        [TemplateIgnore(true)]
+        IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)]  get { return self; } }
+
+        protected event System.Action Disposing
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add { disposing += value; }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove { disposing -= value; }
+        }
+
+        /// <summary>
+        /// With autoDestroy false, this wrapper never destroys the native object; whoever created
+        /// it keeps ownership.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitSelf(System.IntPtr _self, bool autoDestroy = true)
+        {
+            this.self = _self;
+            this.autoDestroy = autoDestroy;
+            AddFinalizer();
+        }
+
+        /// <summary>
+        /// Runs at most once per wrapper. disposed is set before the native call, so a handler that
+        /// disposes again, or a second stop, does nothing. self is not cleared, so Disposing
+        /// handlers must not pass it to native code.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseHandle()
+        {
+            if (autoDestroy && !disposed && self != System.IntPtr.Zero)
+            {
+                disposed = true;
+                NavMeshComponent_Destruct(self);
+
+                if (disposing != null) disposing();
+            }
+        }
+
+        /// <summary>
+        /// A call through IDisposable skips Dispose2, so a Dispose2 override only runs through the
+        /// public Dispose.
+        /// </summary>
+        void IDisposable.Dispose()
+        {
+            CloseHandle();
+            // The native object is already released, so the finalizer has nothing left to do.
+            GC.SuppressFinalize(this);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+            Dispose2(true);
+            GC.SuppressFinalize(this);
+        }
+
+
+        /// <summary>
+        /// The disposing flag is not read; both paths just close the handle.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Dispose2(bool disposing)
+        {
+            CloseHandle();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void ConstructNative()
+        {
+            // A freshly constructed native object is owned by this wrapper and destroyed when the
+            // handle closes.
+            InitSelf(NavMeshComponent_Construct(), true);
+        }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetSaveData(System.IntPtr data)
+        {
+            // data must hold at least NavMeshComponent_GetSaveDataSize bytes, because no length is
+            // passed.
+            NavMeshComponent_GetSaveData(self, data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetNavMeshTileIdxPolyIdxTriangles(System.IntPtr tileIdx, System.IntPtr polyIdx, System.IntPtr triangles)
+        {
+            NavMeshComponent_GetNavMeshTileIdxPolyIdxTriangles(self, tileIdx, polyIdx, triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetContent(System.IntPtr globalPolyTriangleOrLinks, System.IntPtr trianglePolys, System.IntPtr linkPolys, System.IntPtr triangleVertices, System.IntPtr linkVertices)
+        {
+            NavMeshComponent_GetContent(self, globalPolyTriangleOrLinks, trianglePolys, linkPolys, triangleVertices, linkVertices);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void GetNavMeshTriangles_private(System.IntPtr triangles)
+        {
+            NavMeshComponent_GetNavMeshTriangles_private(self,triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void GetNavMeshTriangleAreas_private(System.IntPtr areas)
+        {
+            NavMeshComponent_GetNavMeshTriangleAreas_private(self,areas);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void GetOffMeshLinks_private(System.IntPtr links, System.IntPtr areas)
+        {
+            NavMeshComponent_GetOffMeshLinks_private(self,links,areas);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void GetDetailMeshTriangles_private(System.IntPtr triangles)
+        {
+            NavMeshComponent_GetDetailMeshTriangles_private(self,triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void GetDetailMeshTriangleAreas_private(System.IntPtr triangles)
+        {
+            NavMeshComponent_GetDetailMeshTriangleAreas_private(self,triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void GetNavMeshColliderTriangles_private(System.IntPtr triangles)
+        {
+            NavMeshComponent_GetNavMeshColliderTriangles_private(self,triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitializeNavMeshCollider_private()
+        {
+            NavMeshComponent_InitializeNavMeshCollider_private(self);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetFilledVoxelPositions(System.IntPtr positions)
+        {
+            NavMeshComponent_GetFilledVoxelPositions(self,positions);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetWalkableVoxelPositions(System.IntPtr spanArray)
+        {
+            NavMeshComponent_GetWalkableVoxelPositions(self,spanArray);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetUnwalkableVoxelPositions(System.IntPtr spanArray)
+        {
+            NavMeshComponent_GetUnwalkableVoxelPositions(self,spanArray);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetBlockedVoxelPositions(System.IntPtr spanArray)
+        {
+            NavMeshComponent_GetBlockedVoxelPositions(self,spanArray);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetErodedPeakPositions(System.IntPtr positions)
+        {
+            NavMeshComponent_GetErodedPeakPositions(self,positions);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetNarrowRemovedPositions(System.IntPtr positions)
+        {
+            NavMeshComponent_GetNarrowRemovedPositions(self,positions);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetPrunedTriangles(System.IntPtr triangles)
+        {
+            NavMeshComponent_GetPrunedTriangles(self,triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetPrunedOffMeshLinks(System.IntPtr triangles)
+        {
+            NavMeshComponent_GetPrunedOffMeshLinks(self, triangles);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void UpdateTileCache_private(float dt)
+        {
+            NavMeshComponent_UpdateTileCache_private(self,dt);
+        }
+
+        /// <summary>
+        /// obstacleRef is the value returned by NavMeshComponent_AddObstacle or
+        /// NavMeshComponent_AddCylinderObstacle.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveObstacle(int obstacleRef)
+        {
+            NavMeshComponent_RemoveObstacle(self,obstacleRef);
+        }
+
+  
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetTileSaveData(int tile, System.IntPtr data)
+        {
+            NavMeshComponent_GetTileSaveData(self,tile, data);
+        }
+
+    }
+}

@@ -1,0 +1,478 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+using Ixtarex.Templates;
+using System.Runtime.CompilerServices;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    public partial class NavMeshComponent
+    {
+
+        public float CharacterHeight {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public float CharacterRadius {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public float StepMaxHeight
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public float MaxSlope
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public bool ExpandNavMeshToLedges
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public bool UseTiles
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public int TileSize
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public bool PaintCheckers
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public int MaxEdgeLength
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public float MaxSimplificationError
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public bool IsInitialized { [MethodImpl(MethodImplOptions.NoInlining)] get { return isInitialized; } }
+
+        public bool HasBuildData { [MethodImpl(MethodImplOptions.NoInlining)] get { return hasBuildData; } }
+
+        /// <summary>
+        /// Set in OnStart to whether build data existed at start, and cleared in OnStop.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool DirtyDataLoaded { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
+        public event System.EventHandler OnBakedNavMesh;
+
+
+         bool hasBuildData;
+         bool quickBake = false;
+         /// <summary>
+         /// True only while Initialize runs; OnStart derives hasBuildData from it.
+         /// </summary>
+         bool isBuilding = false;
+         bool isInitialized;
+
+
+        /// <summary>
+        /// GetNavMeshTileIdxPolyIdxTriangles sizes its index arrays by GlobalPolyCount and its
+        /// vertex array by TriangleCount × 3.
+        /// </summary>
+        public struct CountInfo
+        {
+            public int GlobalPolyCount;
+            public int LinkPolyCount;
+            public int TriangleCount;
+        }
+
+        [TemplateIgnore(true)]
+        public CountInfo Counters;
+
+        [TemplateIgnore(true)]
+        public int[] GlobalPolyTriangleOrLinks;
+
+        [TemplateIgnore(true)]
+        public int[] TrianglePolys;
+
+        [TemplateIgnore(true)]
+        public int[] LinkPolys;
+        BakedData bakedData = null;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NavMeshComponent()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetNavMeshInfos()
+        {
+        }
+
+        bool useBaseFileName = false;
+
+        private const int NumApproxLinkSegments = 8;
+
+        /// <summary>
+        /// Selects baseFileName over bakedDataFilename when GetNavMeshTileIdxPolyIdxTriangles reads
+        /// baked data back.
+        /// </summary>
+        public bool UseBaseFileName
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                useBaseFileName = value;
+            }
+        }
+
+        /// <summary>
+        /// The base always reports false; the property is virtual, so a subclass can report
+        /// otherwise.
+        /// </summary>
+        public virtual bool IsDirty
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Order matters. Initialize picks up any existing BakedData before Clear, and
+        /// SaveBakedData runs last because it sizes its buffer from the native save size. quickBake
+        /// is true only across Initialize and Clear.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Verb]
+        public virtual void Bake()
+        {
+            SetNavMeshInfos();
+
+            quickBake = true;
+            Initialize();
+            Clear();
+            quickBake = false;
+            SaveBakedData();
+        }
+
+        /// <summary>
+        /// DirtyDataLoaded is captured before Load. The last line overwrites hasBuildData with
+        /// !isBuilding, so afterwards HasBuildData reports "no build in progress" rather than
+        /// whether data was found.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            DirtyDataLoaded = HasBuildData;
+
+            if (HasBuildData)
+            {
+                Load();
+                InitializePrunedDataMesh();
+                
+ 
+            }
+
+            hasBuildData = !isBuilding;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnEditorUpdate()
+        {
+
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnPostUpdate()
+        {
+
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+            // CloseHandle acts at most once, so stopping twice does not destroy the native object
+            // twice.
+            CloseHandle();
+            DirtyDataLoaded = false;
+        }
+
+        /// <summary>
+        /// Looks for BakedData on this object's root, the scene root, the config component's object
+        /// and the config's object, in that order. The first match wins, and null contexts are
+        /// skipped.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Initialize()
+        {
+            isBuilding = true;
+
+            BakedData existingBakedData = ((new GameObject[4] {this.GameObject.GetRoot(),
+                this._scene.GameObject.GetRoot(),
+                this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                this.Config != null ? this.Config.GameObject: null}
+                .Where(p => p != null && p.GetComponent<BakedData>() != null)
+                .Select(p => p.GetComponent<BakedData>())).FirstOrDefault()
+              );
+
+            if (existingBakedData != null)
+            {
+                Clear();
+
+                isInitialized = false;
+                hasBuildData = false;
+
+                // A BakedData with no file or no raw bytes counts as no data. State stays
+                // uninitialized, and the method returns before NavMeshFiles_SecondPass.
+                if (existingBakedData.Datafile == null || existingBakedData.Datafile.Raw == null)
+                {
+                    bakedData = null;
+                    isBuilding = false;
+                    return;
+                }
+                else
+                {
+                    bakedData = existingBakedData;
+                }
+
+            }
+            else bakedData = null;
+
+
+        
+            isInitialized = true;
+
+
+            if (IsInitialized)
+            {
+
+                // Within this method, hasBuildData is raised only here. With no BakedData found,
+                // it keeps its previous value.
+                if (bakedData != null) hasBuildData = true;
+                isBuilding = false;
+            }
+
+              NavMeshFiles_SecondPass();
+
+        }
+
+
+        /// <summary>
+        /// Creates BakedData on this object's root if Initialize found none, then stores the native
+        /// save image under bakedDataFilename.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SaveBakedData()
+        {
+         
+            if (bakedData == null)
+            {
+                bakedData = GameObject.GetRoot().GetOrCreateComponent<BakedData>();
+            }
+
+            var buffer = new byte[GetSaveDataSize()];
+
+            // InitFileNames must run before SetData, which uses bakedDataFilename.
+            InitFileNames();
+
+            GetSaveData(buffer);
+            bakedData.SetData(bakedDataFilename, buffer, false);
+            bakedData.HasBeenBaked(true);
+
+     
+        }
+
+        /// <summary>
+        /// Walkable meshes come first, then blockers that aren't walkable. ToArray takes a
+        /// snapshot, and Contains on the walkable sequence is a linear scan per blocker.
+        /// </summary>
+        IEnumerable<MeshComponent> GetAllMeshes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                var walkableMeshComponents = GetWalkableMeshes;
+                var nonWalkableMeshComponents = GetBlockerMeshes; 
+
+                var nonWalkableComponent = from m in nonWalkableMeshComponents
+                                           where !walkableMeshComponents.Contains(m)
+                                           select m;
+
+                return walkableMeshComponents.Concat(nonWalkableComponent).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Searches the scene root, the config component and the config (not this object's root)
+        /// and takes the first LevelWalkableMesh. If none has one, FirstOrDefault yields null and
+        /// reading WalkableObjects throws NullReferenceException.
+        /// </summary>
+        IEnumerable<MeshComponent> GetWalkableMeshes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return ((new GameObject[3] {this._scene.GameObject.GetRoot(),
+                    this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                    this.Config != null? this.Config.GameObject: null}
+                  .Where(p => p != null && p.GetComponent<LevelWalkableMesh>() != null)
+                  .Select(p => p.GetComponent<LevelWalkableMesh>())).FirstOrDefault()).WalkableObjects;
+
+                
+            }
+        }
+
+        /// <summary>
+        /// Collects blocker candidates from every context into a set, so a mesh reached through
+        /// several contexts or routes counts once. Walkable meshes are removed after each context.
+        /// </summary>
+        IEnumerable<MeshComponent> GetBlockerMeshes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                var contexts = new GameObject[4] {this._scene.GameObject.GetRoot(),
+                this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                this.Config != null? this.Config.GameObject: null,
+                this.GameObject.GetRoot()};
+                
+                HashSet<MeshComponent> blockers = new HashSet<MeshComponent>();
+
+                foreach (var v in contexts.Where(p => p != null))
+                {
+                    var reachableSeeds = new List<TagNavMeshReachableSeedComponent>(v.GetComponentsByType<TagNavMeshReachableSeedComponent>());
+                    var cameras = new List<CameraComponent>(
+                                                       CameraComponentPool.Instance.Cameras.Where(p => p.GameObject.Active)
+                                                    );
+
+                    var reachableSeedPoints = reachableSeeds.SelectMany(p => p.GetOrCreateComponent<TransformComponent>().Position.linear);
+                    var cameraRays = cameras.Select(p => p.ScreenPointToRay(Vector3.Zero));
+
+                    // Adds this context's meshes whose material path contains "simpledflat".
+                    var gizmoContext = new GameObject[3] {this._scene.GameObject.GetRoot(),
+                            this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
+                            this.Config != null? this.Config.GameObject: null}.Select(
+                    p1 => v.GetComponentsByType<Ixtarex.Engine.MeshComponent>()
+                              .Where(p2 => p2.Material != null && p2.Material.Path != null && p2.Material.Path.Contains("simpledflat")))
+                    .SelectMany(p => p);
+
+                    blockers.UnionWith(Scene.GetMeshesInRange(reachableSeedPoints, v));
+                    blockers.UnionWith(Scene.GetMeshesInRange(cameraRays, v));
+                    blockers.UnionWith(gizmoContext);
+
+                    var walkableMeshes = GetWalkableMeshes;
+                    if (walkableMeshes != null)
+                    {
+                        blockers.ExceptWith(walkableMeshes);
+                    }
+                }
+
+
+                return blockers;
+            }
+        }
+
+        IEnumerable<NavMeshVolume> GetNegativeVolumes
+        {
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+
+
+        /// <summary>
+        /// All outputs start null and stay null when the save size is zero or negative or the baked
+        /// data cannot be read.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetNavMeshTileIdxPolyIdxTriangles(out int[] tileIdx, out int[] polyIdx, out Vector3[] vertices)
+        {
+            tileIdx = polyIdx = null;
+            vertices = null;
+
+            int sizeInBytes = GetSaveDataSize();
+
+            if (sizeInBytes <= 0)
+                return;
+
+            int[] data = MeshUtil.InitializeIntArray(sizeInBytes);
+            InitFileNames();
+
+            bool result = BakedData.GetData(Path.Combine(_scene.GameObject.Context.Root, useBaseFileName ? baseFileName : bakedDataFilename), data);
+
+            if (result == false)
+                return;
+
+            var counters = GetCounters();
+            var polyCount = counters.GlobalPolyCount;
+            var triangleCount = counters.TriangleCount;
+
+            // Example: 5 polys and 4 triangles give two int arrays of 5 and a vertex array of 12.
+            tileIdx = new int[polyCount];
+            polyIdx = new int[polyCount];
+            vertices = new Vector3[triangleCount * 3];
+        }
+    }
+}

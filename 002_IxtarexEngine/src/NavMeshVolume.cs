@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.CustomOP;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Holds a list of box volumes whose areas are cut out of the characters' walkable navigation
+    /// map.
+    /// </summary>
+    [Component(@"AI/Navigation/Negative NavMesh Volume", addToGameObject:false)]
+    public class NavMeshVolumeComponent : Component, IFastAccess
+    {
+        List<NavMeshVolume> Volumes_ = new List<NavMeshVolume>();
+        [Browsable(false)]
+        public List<NavMeshVolume> Volumes { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+
+        bool isCanModifiedAreaID = false;
+        [Browsable(false)]
+        [TemplateIgnore(true)]
+        public bool CanModifyAreaID { [MethodImpl(MethodImplOptions.NoInlining)] protected set {} }
+
+        /// <summary>
+        /// Empty in the base class, so overrides need not call it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnVolumeAdded(NavMeshVolume volume)
+        {
+        }
+
+        static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+
+        #pragma warning disable 0169
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        { }
+        #pragma warning restore 0169
+    }
+
+    /// <summary>
+    /// One box-shaped area. Center and Size place it, Rotation turns it, and AreaID tags it.
+    /// </summary>
+    public class NavMeshVolume
+    {
+        int _AreaID;
+        public Vector3 Center { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+        public Vector3 Size { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+        public Angle Rotation { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+        public int AreaID { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Json;
+using Ixtarex.Util.Logging;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Ixtarex.Engine.Notifications
+{
+	public struct Notification {
+
+		/// <summary>
+		/// The get-only auto-properties can be assigned only in a constructor, so these values are
+		/// fixed after construction.
+		/// </summary>
+		public NotificationType Type { get; }
+		public string Message { get; }
+		public string UserData { get; }
+		public bool WasAppLaunchedFromNotification { get; }
+		public bool WasInBackground { get; }
+
+		public CustomProperties Params { get; private set; }
+
+		/// <summary>
+		/// ': this()' zero-initialises the struct first, so all auto-property backing fields are
+		/// assigned before the constructor body uses them. Params stays at its default.
+		/// </summary>
+		public Notification(NotificationType type, string body, bool wasAppLaunchedFromNotification, bool wasInBackground, string data = null) : this()
+		{
+			Type = type;
+			Message = body;
+			UserData = data;
+			WasAppLaunchedFromNotification = wasAppLaunchedFromNotification;
+			WasInBackground = wasInBackground;
+		}
+
+		
+		public Notification(MarshalledNotification notif) : this()
+		{
+		}
+
+		private void Extract()
+		{
+		}
+
+		private void Extract(JToken token, string name = "")
+		{
+		}
+	}
+}

@@ -1,0 +1,84 @@
+namespace Ixtarex.Engine
+{
+	using System.Runtime.CompilerServices;
+
+	/// <summary>
+	/// Base class of a data list that responds to changes with events.
+	/// </summary>
+	public class ObservableGameObjectCollection
+	{
+		/// <summary>
+		/// This is null when built with the parameterless constructor. Added items are then given a
+		/// null parent, the same value removal passes.
+		/// </summary>
+		private IGameObjectCollectionObserver observer = null;
+
+		/// <summary>
+		/// Explicity empty constructor.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ObservableGameObjectCollection() { }
+
+		/// <summary>
+		/// Constructs a new instance that will report changes to the GameObject specified.
+		/// </summary>
+		/// <param name="observer">The observer that will receive change notifications.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ObservableGameObjectCollection(IGameObjectCollectionObserver observer)
+		{
+			this.observer = observer;
+		}
+
+		/// <summary>
+		/// The item has been added to the collection.
+		/// </summary>
+		/// <remarks>
+		/// The item has been added, must set parent.
+		/// </remarks>
+		/// <param name="item">An added item.</param>
+		/// <param name="index">The array index of added item.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnItemAdded(GameObject item, int index)
+		{
+			// Subclasses call base first, so the item already has its parent before their own
+			// added logic runs.
+			item.OnNotifyParent(this.observer);
+		}
+
+		/// <summary>
+		/// The item have been removed from the collection.
+		/// </summary>
+		/// <remarks>
+		/// The item has been removed, must clear parent.
+		/// </remarks>
+		/// <param name="item">A removed item.</param>
+		/// <param name="index">The array index of removed item.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnItemRemoved(GameObject item, int index)
+		{
+			// Overrides must keep calling base, or the item is never told that it has left this
+			// collection's observer.
+			item.OnNotifyParent(null);
+		}
+
+		/// <summary>
+		/// Previous step before item has been added to the collection.
+		/// </summary>
+		/// <param name="item">A item to add.</param>
+		/// <param name="index">Desire array index to add at.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnBeforeItemAdded(GameObject item, int index)
+		{
+		}
+
+		/// <summary>
+		/// Previous step before item will be removed from the collection.
+		/// </summary>
+		/// <param name="item">A item to remove.</param>
+		/// <param name="index">The array index of the item to remove.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnBeforeItemRemoved(GameObject item, int index)
+		{
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using Ixtarex.Aspects;
+using Ixtarex.OnlinePlatform;
+
+namespace Ixtarex.Engine
+{
+    
+	partial class OnlinePlatformComponent : System.IDisposable, INativeReference, Ixtarex.Aspects.IFastAccess
+	{
+		static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+        /// <summary>
+        /// Loads the platform config, builds the umbrella federation from it, starts the native
+        /// layer with that federation's datacenter, then listens for datacenter changes. The token
+        /// reaches every awaited load.
+        /// </summary>
+        private async System.Threading.Tasks.Task<Federation> InitializeAsync(string clientId, bool retrieveDataCenter, System.Threading.CancellationToken ct) 
+        {
+            Federation umbrellaFederation = null;
+            var conf = await Federation.LoadConfig(clientId, ct);
+            EnvironmentSwitcher = conf.EnvironmentSwitcher;
+            var datacenterCountry = conf.Country;
+            string eveConfig = null;
+
+		    var federationsDict = conf.Fheds;
+            // umbrellaFederation is only built when Fheds has at least one entry.
+            if (federationsDict != null && federationsDict.Count > 0)
+            {
+                umbrellaFederation = new Federation(Federations, federationsDict, null);
+                if (retrieveDataCenter)
+                {
+                    await umbrellaFederation.InitializeDataCenter(ct);
+                }
+                // eveConfig is loaded only when a base URL is configured; otherwise the native
+                // layer receives null.
+                if (!string.IsNullOrEmpty(conf.FhedBaseUrl))
+                {
+                    var fhedConf = await umbrellaFederation.LoadUmbrellaFederationConfig(ct);
+                    eveConfig = fhedConf.EnvironmentSwitcher;
+                }
+                this.Federation = umbrellaFederation;
+            }
+
+            InitializeNativeThreadSafe(umbrellaFederation.DataCenter, datacenterCountry, eveConfig);
+            // Subscribed after native init, so changes raised during InitializeDataCenter never
+            // reach the handler.
+            umbrellaFederation.DatacenterChanged += this.Federation_DatacenterChanged;
+            return umbrellaFederation;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
+    }
+
+}

@@ -1,0 +1,46 @@
+using System;
+using System.ComponentModel;
+using Ixtarex.Util;
+using Ixtarex.OnlinePlatform;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Shows a discovered Room in the editor with a Connect verb.
+    /// </summary>
+    public class P2PRoom
+    {
+        World world;
+        Room room;
+        DateTime lastRefreshTime;
+
+        public P2PRoom(Room room, World world)
+        {
+            this.room = room;
+            this.world = world;
+        }
+
+        internal Room Room
+        {
+            // Host and Players read through to the current room, so replacing it refreshes both.
+            set { room = value; }
+        }
+        [Browsable(true)]
+        public string Host { get { return room.Host; } }
+
+        [Browsable(true)]
+        public int Players { get { return room.Players; } }
+
+        internal DateTime LastRefreshTime
+        {
+            set
+            {
+                lastRefreshTime = value;
+            }
+        }
+        [Verb]
+        public void Connect()
+        {
+        }
+    }
+}

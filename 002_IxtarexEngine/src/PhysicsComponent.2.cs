@@ -1,0 +1,17 @@
+using System;
+using Ixtarex.Aspects;
+using Ixtarex.Sequences;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Implements IDisposable, so whoever owns an instance should call Dispose when finished with
+    /// it.
+    /// </summary>
+    [ComponentAttribute("Global Components/Physics", true)]
+    [Ixtarex.Engine.KeepInHeadlessMode(true)]
+    [Ixtarex.Sequences.Scriptable]
+    public class PhysicsComponent : Ixtarex.Engine.Component, Ixtarex.Engine.ICollisionHandler, System.IDisposable, Ixtarex.Engine.INativeReference, Ixtarex.Aspects.IFastAccess
+    {
+    }
+}

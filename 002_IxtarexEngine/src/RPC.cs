@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+  /// <summary>
+  /// Tracks one outgoing request: the call site, which the compiler attributes fill in, and the
+  /// method id resolved from the name. Responses and cancellation complete the pending task only if
+  /// one is attached; otherwise both do nothing.
+  /// </summary>
+  public class RemoteRequestContext
+  {
+    TaskCompletionSource<Response> tcs;
+
+    public struct Response
+    {
+      public enum ResponseCode
+      {
+        Success,
+        Failed,
+        Cancelled
+      }
+
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public Response(ResponseCode result, object value = null, uint id = 0) : this()
+      {
+        Result = result;
+        Value = value;
+        Id = id;
+      }
+
+      public ResponseCode Result { get; private set; }
+      public object Value { get; private set; }
+      public uint Id { get; private set; }
+    }
+
+    public string Name { get; private set; }
+    public string File { get; private set; }
+    public string Member { get; private set; }
+    public int Line { get; private set; }
+
+    public int MethodId { get; private set; }
+
+    Component component;
+
+    public CancellationToken CancellationToken { set; private get; }
+    public int TimeoutMS { set; private get; }
+    public bool Queueable { set; private get; }
+    public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; private set; }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal RemoteRequestContext(Component component, string name,
+                                  [CallerFilePath] string file = "",
+                                  [CallerMemberName] string member = "",
+                                  [CallerLineNumber] int line = 0)
+    {
+      this.Name = name;
+      this.File = file;
+      this.Member = member;
+      this.Line = line;
+      // The id is resolved once here, so later lookups index the method table instead of searching
+      // by name.
+      this.MethodId = RPC.Method(name).Id;
+
+      this.component = component;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal void Cancel()
+    {
+      CancelRequest();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal void SetResponse(Response response)
+    {
+      // TrySetResult completes the task only the first time. A later response or cancellation is
+      // ignored, so whichever arrives first wins.
+      tcs?.TrySetResult(response);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void CancelRequest()
+    {
+      tcs?.TrySetCanceled();
+    }
+  }
+
+  /// <summary>
+  /// This is a value type, so the ShouldInvoke flag set by Invoke shows only on the instance Invoke
+  /// ran on, not on copies taken earlier.
+  /// </summary>
+  public struct RemoteCallContext
+  {
+    Component component;
+    string name;
+    int methodId;
+    bool queue;
+    bool isCommand;
+    string file;
+    string member;
+    int line;
+
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    internal RemoteCallContext(Component component, bool queue, string name, bool isCommand = false,
+                               [CallerFilePath] string file = "",
+                               [CallerMemberName] string member = "",
+                               [CallerLineNumber] int line = 0) : this()
+    {
+      this.component = component;
+      this.queue = queue;
+      this.name = name;
+      this.methodId = RPC.Method(name).Id;
+      this.isCommand = isCommand;
+      this.file = file;
+      this.member = member;
+      this.line = line;
+    }
+
+    public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+    bool IsCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.Method(name).IsCommand; } }
+
+    /// <summary>
+    /// ShouldInvokeCommand is !IsRemote || connected-to-server, while ShouldInvokeCall is !IsRemote
+    /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
+    /// only. Remote and not connected: neither. Remote and connected: command only.
+    /// </summary>
+    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance); } }
+    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance)); } }
+
+    #region Invoke
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Invoke(params object[] args)
+    {
+      // With remote calls disabled and queue false, nothing is sent and ShouldInvoke stays false.
+      if (component.Manager.RemoteCallsEnabled)
+      {
+        if (isCommand)
+        {
+          if (ShouldInvokeCommand)
+          {
+            // The null with the array binds to the overload that takes a source, in its normal
+            // form, not to the params-only overload.
+            InvokeCall(null, args);
+            ShouldInvoke = true;
+          }
+        }
+        else if (ShouldInvokeCall)
+        {
+          InvokeCall(args);
+          ShouldInvoke = true;
+        }
+      }
+      else if (queue)
+      {
+        // if rcalls are not enabled but we want to queue (eg during initialization), invoke anyway
+        InvokeCall(args);
+        ShouldInvoke = true;
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void InvokeCall(RemoteSource source, params object[] args)
+    {
+      var asyncid = 0;
+      // Methods with an async caller always go through the async scheduler and return early. The
+      // queue flag and the remote check do not apply to them.
+      if (RPC.HasAsyncCaller(name))
+      {
+        var state = component.Manager.Connection.Scheduler.Async.StoreDefault(SendRequests.MULTITHREADED);
+        var request = new SyncAsyncRequestReply(state, component, methodId, args);
+        asyncid = component.Manager.Connection.Scheduler.Async.AddToSend(request, source);
+        return;
+      }
+
+      if (queue)
+      {
+        var request = new SyncRequestReply(component, methodId, args);
+        // On the remote side the request always goes to the server channel, and the given source
+        // is ignored.
+        if (component.Manager.IsRemote)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance, false);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.AddToQueue(request, source);
+        }
+      }
+      else
+      {
+        var rpc = new RPC(methodId, component, args);
+        if (component.Manager.IsRemote)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, source, false);
+        }
+      }
+    }
+
+    /// <summary>
+    /// This skips the RemoteCallsEnabled and ShouldInvokeCommand checks and leaves ShouldInvoke
+    /// unchanged. A channel that is not a RemoteSource becomes null.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void InvokeFor(IChannel channel, params object[] args)
+    {
+      InvokeCall(channel as RemoteSource, args);
+    }
+
+    /// <summary>
+    /// Same routing as the overload above, with no source.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void InvokeCall(params object[] args)
+    {
+      var asyncid = 0;
+      if (RPC.HasAsyncCaller(name))
+      {
+        var state = component.Manager.Connection.Scheduler.Async.StoreDefault(SendRequests.MULTITHREADED);
+        var request = new SyncAsyncRequestReply(state, component, methodId, args);
+        asyncid = component.Manager.Connection.Scheduler.Async.AddToSend(request, null);
+        return;
+      }
+
+      if (queue)
+      {
+        var request = new SyncRequestReply(component, methodId, args);
+        if (component.Manager.IsRemote)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.AddToQueue(request, null);
+        }
+      }
+      else
+      {
+        var rpc = new RPC(methodId, component, args);
+        if (component.Manager.IsRemote)
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
+        }
+        else
+        {
+          component.Manager.Connection.Scheduler.Send.Add(rpc, null, false);
+        }
+      }
+    }
+
+    #endregion
+  }
+
+
+  public partial class RPC
+  {
+    // Remaining local arguments
+    List<object> unresolvedArguments;
+
+    public UnresolvedComponent UnresolvedComponent;
+
+    int methodId;
+
+    public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.methods[MethodId].Name; } }
+    public int MethodId { [MethodImpl(MethodImplOptions.NoInlining)] get { return methodId; } set { methodId = value; } }
+    public IReadOnlyList<object> UnresolvedArguments { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments; } }
+    RemoteSource source;
+    internal RemoteSource Source { [MethodImpl(MethodImplOptions.NoInlining)] set { source = value; } }
+
+    bool? reliable;
+    bool? garanteed;
+
+    public bool Reliable { [MethodImpl(MethodImplOptions.NoInlining)] set { reliable = value; } }
+    public bool Guaranteed { [MethodImpl(MethodImplOptions.NoInlining)] get { return garanteed.GetValueOrDefault(false); } }
+
+    /// <summary>
+    /// The first stored argument is never passed to the method; Args and Execute both skip it.
+    /// </summary>
+    public IEnumerable<object> Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments.Skip(1); } }
+    public virtual Type ComponentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent.Type; } }
+    public virtual Component Component { [MethodImpl(MethodImplOptions.NoInlining)] set { UnresolvedComponent = new UnresolvedComponent(value); } }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public RPC(string name, Component component, params object[] args)
+    {
+      this.methodId = Method(name).Id;
+      this.Component = component;
+      this.unresolvedArguments = new List<object>(args);
+      ValidateArguments();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public RPC(int methodId, Component component, params object[] args)
+    {
+      this.methodId = methodId;
+      this.Component = component;
+      this.unresolvedArguments = new List<object>(args);
+      ValidateArguments();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void ValidateArguments()
+    {
+      // Only missing parameters that are required, non-nullable value types are logged, once per
+      // such parameter. Reference, optional and Nullable<T> parameters may be left out. Nothing is
+      // thrown, and extra arguments are not checked. Example: a method (int a, int b) given no
+      // arguments logs two lines.
+      var parameters = RPC.methods[methodId].Method.GetParameters();
+      for (var i = 0; i < parameters.Length; i++)
+      {
+        if (unresolvedArguments.Count <= i)
+        {
+          var parameter = parameters[i];
+          if (!parameter.IsOptional && parameter.ParameterType.IsValueType && Nullable.GetUnderlyingType(parameter.ParameterType) == null)
+          {
+            Log.Hacks($"Remote call {Name} is invoked with invalid number of arguments.");
+          }
+        }
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public RPC(string name, UnresolvedComponent unresolvedComponent, params object[] args)
+    {
+      this.methodId = Method(name).Id;
+      this.UnresolvedComponent = unresolvedComponent;
+      this.unresolvedArguments = new List<object>(args);
+      ValidateArguments();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public RPC(int methodId, UnresolvedComponent unresolvedComponent, params object[] args)
+    {
+      this.methodId = methodId;
+      this.UnresolvedComponent = unresolvedComponent;
+      this.unresolvedArguments = new List<object>(args);
+      ValidateArguments();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    void AddArg(object obj)
+    {
+      unresolvedArguments.Add(obj);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Execute(IChannel source)
+    {
+      var component = this.UnresolvedComponent.Resolve(Name, source);
+      // A target that cannot be resolved drops the call silently.
+      if (component == null)
+      {
+        return;
+      }
+      var method = RPC.methods[methodId];
+      this.source = source as RemoteSource;
+
+      // UnresolvedComponent arguments are resolved against the target's local manager; other
+      // arguments pass through unchanged.
+      method.Execute(component, unresolvedArguments.Skip(1).Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve(component.Manager.LocalManager) : arg).ToArray());
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Execute()
+    {
+      // Runs with no source, so the stored source becomes null.
+      Execute(null);
+    }
+  }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>Defines a remote call. All calls with arguments that are not value types (structs) must be
+	/// annotated with an input/output attribute. Only one attribute can be used for function.</summary>
+	public class RemoteAttribute : Attribute
+	{
+		bool reliable;
+		Permission caller;
+		Permission callee;
+    readonly bool guaranteed;
+
+		/// <summary>Default: true. If the call is reliable or not.</summary>
+		public bool Reliable { [MethodImpl(MethodImplOptions.NoInlining)] private set { reliable = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return reliable; } }
+		/// <summary>Default: All. Allowed callers. Only needed for client specific methods (e.g. setting up client objects).</summary>
+		public Permission Caller { [MethodImpl(MethodImplOptions.NoInlining)] private set { caller = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return caller; } }
+		/// <summary>Default: All. Allowed callees. Only needed for server specific methods.</summary>
+		public Permission Callee { [MethodImpl(MethodImplOptions.NoInlining)] private set { callee = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return callee; } }
+
+    /// <summary>Get if the call uses the Guaranteed flag</summary>
+    public bool Guaranteed { [MethodImpl(MethodImplOptions.NoInlining)] get { return guaranteed; } }
+
+    /// <summary>
+    /// Client is 1, Server is 2 and Any is 3, so test a side with a bitwise AND. Any never equals
+    /// Client or Server.
+    /// </summary>
+    [Flags]
+    public enum Permission
+		{
+			Client = 1,
+			Server = 2,
+			Any = Client | Server,
+		}
+
+		/// <summary>Sets the remote permissions of the annotated method</summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+    public RemoteAttribute(Permission caller = Permission.Any, Permission callee = Permission.Any, bool reliable = true, bool guaranteed = false)
+		{
+			this.Reliable = reliable;
+			this.Caller = caller;
+			this.Callee = callee;
+      this.guaranteed = guaranteed;
+    }
+	}
+}

@@ -1,0 +1,97 @@
+using System;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// Per-view render state. Setters are internal, so only engine code fills it in. As a struct it
+	/// is copied on assignment, and a set changes only that copy.
+	/// </summary>
+	public struct RenderInfo
+	{
+		bool editorVisible;
+		bool debugVisible;
+		bool menuVisible;
+		bool postProcessVisible;
+		CameraComponent camera;
+		/// <summary>
+		/// Native view handle. IsMainView compares it by value.
+		/// </summary>
+		IntPtr viewId;
+		bool isEditorView;
+		int width;
+		int height;
+
+		public bool EditorVisible
+		{
+			get { return this.editorVisible; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.editorVisible = value; }
+		}
+
+		public bool DebugVisible
+		{
+			get { return this.debugVisible; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.debugVisible = value; }
+		}
+
+		public bool MenuVisible
+		{
+			get { return this.menuVisible; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.menuVisible = value; }
+		}
+		
+		public bool PostProcessVisible
+		{
+			get { return this.postProcessVisible; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.postProcessVisible = value; }
+		}
+
+		public CameraComponent Camera
+		{
+			get { return this.camera; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.camera = value; }
+		}
+
+		public IntPtr ViewId
+		{
+			get { return this.viewId; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.viewId = value; }
+		}
+
+		/// <summary>
+		/// Computed on every read, not stored. It follows whatever Platform.MainViewHandle returns
+		/// at that moment, compared by value with ViewId.
+		/// </summary>
+		public bool IsMainView
+		{
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get { return this.ViewId == Platform.MainViewHandle; }
+		}
+
+		public bool IsEditorView
+		{
+			get { return this.isEditorView; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set {this.isEditorView = value;}
+		}
+
+		public int Width
+		{
+			get { return this.width; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.width = value; }
+		}
+
+		public int Height
+		{
+			get { return this.height; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			internal set { this.height = value; }
+		}
+	}
+}

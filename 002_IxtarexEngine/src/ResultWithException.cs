@@ -1,0 +1,33 @@
+using System;
+
+namespace Ixtarex.Engine {
+    /// <summary>
+    /// Being a struct, default(ResultWithException) has Result false and Exception null.
+    /// </summary>
+    public struct ResultWithException {
+
+        private readonly bool result;
+        private readonly Exception exception;
+
+        /// <summary>
+        /// A call with only the result leaves Exception null.
+        /// </summary>
+        public ResultWithException(bool result, Exception exception = null) {
+            this.result = result;
+            this.exception = exception;
+        }
+
+        /// <summary>
+        /// result of the operation
+        /// </summary>
+        public bool Result {
+            get { return result; }
+        }
+        /// <summary>
+        /// exception if error occured
+        /// </summary>
+        public Exception Exception {
+            get { return exception; }
+        }
+    }
+}

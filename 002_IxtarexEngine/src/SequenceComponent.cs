@@ -1,0 +1,377 @@
+namespace Ixtarex.Engine {
+    using System;
+    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
+    using Ixtarex.Collections;
+    using Ixtarex.Util;
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine.Math;
+    using Ixtarex.Sequences;
+    using Ixtarex.Templates;
+
+    [Scriptable]
+    [Component("Scripting/Sequence", false)]
+    public class SequenceComponent : Component, Ixtarex.Sequences.IScriptComponent, System.IDisposable, Ixtarex.Aspects.IFastAccess {
+        private string sequencePath;
+        private bool keepInHeadless;
+        private bool keepOnServerOnly;
+        private int stateNumber;
+        private float stateTime;
+        private float stateRandomNumber;
+        private Random random;
+        private EventHandler sequenceEnabledHandlers;
+        private EventHandler sequenceDisabledHandlers;
+        /// <summary>
+        /// Protected, so subclasses can reach the host directly.
+        /// </summary>
+        protected SequenceHost host;
+        private StateMachine stateMachine;
+        private System.EventHandler sequenceStartHandlers;
+        /// <summary>
+        /// Protected, so subclasses can reach the cache component directly.
+        /// </summary>
+        protected SequenceCacheComponent sequenceCache;
+        /// <summary>
+        /// Static, so one token map serves every SequenceComponent. It is a separate map from the
+        /// one held by SequenceCacheComponent.
+        /// </summary>
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [FileName("Sequence", "*.seq")]
+        public virtual string SequencePath {
+            // NoInlining stops the JIT from folding this accessor, or any other member marked the
+            // same way, into its callers. Each one stays a separate call frame.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+                {}
+        }
+
+        public bool KeepInHeadless {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+                {}
+        }
+
+        public bool KeepOnServerOnly {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+                {}
+        }
+
+        /// <summary>
+        /// Browsable(false) hides this from property grids. Scriptable still exposes it to sequence
+        /// scripts, so hiding it in the editor does not cut off script access.
+        /// </summary>
+        [Scriptable]
+        [System.ComponentModel.Browsable(false)]
+        public int stateNum {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+                {}
+        }
+
+        [Scriptable]
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public float StateTime {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set
+                {}
+        }
+
+        [Scriptable]
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public float StateRandomNumber {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set
+                {}
+        }
+
+        [Scriptable]
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public float RandomNumber {
+            [MethodImpl(MethodImplOptions.NoInlining)] get;
+        }
+        
+        /// <summary>
+        /// Runs once, before the first instance is created or any static member is used.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static SequenceComponent()
+        {   
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SequenceComponent()
+        {   
+        }
+
+        /// <summary>
+        /// Protected virtual, so a subclass can change how the sequence is loaded.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void LoadSequence()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateHost()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Host_CurrentSequenceExecutedChanged(object sender, PropertyChangedEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void host_BreakpointReached(object sender, InstanceEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Sequence_Continue(object sender, EventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Sequence_Step(object sender, EventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Resume()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void stateMachine_EnterState(object sender, StateChangedEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Scriptable]
+        public void Log(string message)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GameLog(string message)
+        {
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Scriptable]
+        public void PlaySound(string label)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnUpdate()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Load()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnActivate()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnDeactivate()
+        {
+        }
+
+        /// <summary>
+        /// Protected virtual, so a subclass can replace the per-frame sequence work.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnUpdateSequence()
+        {
+        }
+
+        public event StateChangedDelegate EnterState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        public event StateChangedDelegate PostEnterState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        public event StateChangedDelegate ChangingState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        public event StateChangedDelegate ExitState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        [Scriptable]
+        public event EventHandler SequenceStart
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        [Scriptable]
+        public event System.EventHandler OnSequenceEnabled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        [Scriptable]
+        public event System.EventHandler OnSequenceDisabled
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        [Scriptable]
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public string State {
+            [MethodImpl(MethodImplOptions.NoInlining)] get;
+        }
+
+        [Scriptable]
+        public event EventHandler UpdateState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add
+                {}
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove
+                {}
+        }
+
+        public float Time {
+            [MethodImpl(MethodImplOptions.NoInlining)] get;
+        }
+        
+        public bool IsPaused {
+            [MethodImpl(MethodImplOptions.NoInlining)] get;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void InitLoadingCacheEvents()
+        {
+        }
+
+        /// <summary>
+        /// This is an explicit interface implementation. It can only be called through an
+        /// IFastAccess reference, never through a SequenceComponent variable.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+
+    public class SequenceCacheComponent : Component, Ixtarex.Aspects.IFastAccess {
+        /// <summary>
+        /// A plain Dictionary gives no guarantee under concurrent writes, unlike the XML map above.
+        /// Keep its writes on one thread at a time.
+        /// </summary>
+        private Dictionary<string, GameObject> resolvedGameObjects;
+        /// <summary>
+        /// A concurrent map, so documents can be added and read from several threads at once.
+        /// </summary>
+        private System.Collections.Concurrent.ConcurrentDictionary<string, System.Xml.Linq.XDocument> preloadedXmlDocs;
+        /// <summary>
+        /// Static, so every instance shares this one map. An entry keeps its World reachable until
+        /// it is removed. ConcurrentDictionary lets several threads add and look up caches at the
+        /// same time.
+        /// </summary>
+        private static System.Collections.Concurrent.ConcurrentDictionary<World, SequenceCacheComponent> loadingCaches;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnDestroy()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SequenceCacheComponent()
+        {   
+        }
+
+        /// <summary>
+        /// Runs once, before the first instance is created or the shared static maps are touched.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static SequenceCacheComponent()
+        {   
+        }
+
+        /// <summary>
+        /// Explicit implementation, so it is reachable only through IFastAccess.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+#define _PROFILER_
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.PlatformApi;
+using Ixtarex.OnlinePlatform.SocialApi;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using ServerInterface.Response;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Social request component. It adds nothing to SocialBaseComponent beyond a public
+    /// parameterless constructor.
+    /// </summary>
+    public class SocialRequestComponent : SocialBaseComponent, IFastAccess
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SocialRequestComponent()
+        {
+        }
+    }
+}

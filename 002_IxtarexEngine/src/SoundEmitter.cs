@@ -1,0 +1,424 @@
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using MonoTouch;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+namespace Ixtarex.Engine
+{
+	public class SoundEmitter : ISound, IDisposable, INativeReference
+	{
+		/// <summary>
+		/// Owns a native pointer of its own, which is why it is IDisposable apart from the emitter.
+		/// Its useOcclusionBus flag corresponds to the parameter of the same name on the native
+		/// initialize call.
+		/// </summary>
+		public class EmitterCreationToken : IDisposable
+		{
+			private IntPtr nativeObject;
+
+			private IntPtr NativeObject
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set { }
+			}
+
+			public bool useOcclusionBus;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public EmitterCreationToken() { }
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Dispose() { }
+		}
+
+		/// <summary>
+		/// This signature is what native code invokes for each state change, so it must stay in
+		/// step with the callback type the native constructor expects.
+		/// </summary>
+		public delegate void OnEmitterStateChangedFunction(IntPtr instance, SoundEmitter.SoundEmitterStateType state);
+
+		/// <summary>
+		/// Apart from Error, every value is a distinct bit, and 8 is unused. A masked test such as
+		/// (state &amp; Playing) != 0 therefore picks out a single state. Error is zero and never
+		/// passes a mask test, so it has to be compared directly.
+		/// </summary>
+		public enum SoundEmitterStateType
+		{
+			Error = 0,
+			Playing = 1,
+			Paused = 2,
+			Stopped = 4,
+			FadingIn = 16,
+			FadingOut = 32
+		}
+
+		/// <summary>
+		/// Carries the state an emitter has just entered to StateChanged handlers.
+		/// </summary>
+		public class SoundEmitterStateChangeEventArgs : EventArgs
+		{
+			private SoundEmitter.SoundEmitterStateType state;
+
+			private SoundEmitter.SoundEmitterStateType State
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set { }
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { }
+		}
+
+		private bool disposeOnStop;
+
+		private int stateChangedRefCount;
+
+		public event Action<SoundEmitter> Disposed;
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SoundEmitter(World world, SoundEmitter.EmitterCreationToken creationToken, string label, Vector3 position, float refDistance = -1f, float maxDistance = -1f, float preciseDelay = -1f, bool asyncCreation = true) { }
+
+		public bool DisposeOnStop
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DisposeThis(object state) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SoundEmitter_StateChanged_DisposeOnStop(object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Initialize(SoundEmitter.EmitterCreationToken creationToken) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SoundEmitter_Disposing() { }
+
+		/// <summary>
+		/// The "__Internal" library name resolves entry points in the statically linked app binary
+		/// rather than a separate library. Cdecl must match how the native side exports each
+		/// function, or the stack is left unbalanced.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Destruct")]
+		private static extern void SoundEmitter_Destruct(IntPtr self);
+
+		/// <summary>
+		/// Returns the pointer to the new native emitter. The callback passed here is held by
+		/// native code beyond this call.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Construct")]
+		private static extern IntPtr SoundEmitter_Construct(IntPtr creationToken, string label, IntPtr position, float refDistance, float maxDistance, string group, SoundEmitter.OnEmitterStateChangedFunction onEmitterStateChanged, string debugStr, float preciseDelay, [MarshalAs(UnmanagedType.U1)] bool asyncCreation);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Initialize_private")]
+		private static extern void SoundEmitter_Initialize_private(IntPtr self, IntPtr creationInfo, [MarshalAs(UnmanagedType.U1)] bool useOcclusionBus);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Stop_private")]
+		private static extern void SoundEmitter_Stop_private(IntPtr self, float fadeTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Play_private")]
+		private static extern void SoundEmitter_Play_private(IntPtr self, float fadeTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_PlayVXN_private")]
+		private static extern void SoundEmitter_PlayVXN_private(IntPtr self, string state, float fadeTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Pause_private")]
+		private static extern void SoundEmitter_Pause_private(IntPtr self, float fadeTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_Resume_private")]
+		private static extern void SoundEmitter_Resume_private(IntPtr self, float fadeTime);
+
+		/// <summary>
+		/// Marshalling as U1 matches a one-byte native bool. Default bool marshalling reads four
+		/// bytes, which would pick up garbage in the upper three. The same applies to every bool
+		/// parameter and return in these imports.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_IsPlaying")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_IsPlaying(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetIsPaused")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_GetIsPaused(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetPosition")]
+		private static extern void SoundEmitter_SetPosition(IntPtr self, IntPtr position);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetVXNState_private")]
+		private static extern void SoundEmitter_SetVXNState_private(IntPtr self, string state);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_IsValid_private")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_IsValid_private(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetInvalid")]
+		private static extern void SoundEmitter_SetInvalid(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetRefDistance")]
+		private static extern float SoundEmitter_GetRefDistance(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetPlayCursor_private")]
+		private static extern void SoundEmitter_SetPlayCursor_private(IntPtr self, float time);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetPitch")]
+		private static extern void SoundEmitter_SetPitch(IntPtr self, float pitch);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetPitch")]
+		private static extern float SoundEmitter_GetPitch(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetVolume")]
+		private static extern void SoundEmitter_SetVolume(IntPtr self, float value, float fadeTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_SetOcclusionVolume")]
+		private static extern void SoundEmitter_SetOcclusionVolume(IntPtr self, float value, float fadeTime);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetVolume")]
+		private static extern float SoundEmitter_GetVolume(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetFinalVolume")]
+		private static extern float SoundEmitter_GetFinalVolume(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetOccludable")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_GetOccludable(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetIs3D")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_GetIs3D(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetCullingEnabled")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_GetCullingEnabled(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetMaxDistance")]
+		private static extern float SoundEmitter_GetMaxDistance(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetConstructSucceeded")]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool SoundEmitter_GetConstructSucceeded(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[DllImport("__Internal", CallingConvention =  CallingConvention.Cdecl, EntryPoint = "SoundEmitter_GetDuration")]
+		private static extern float SoundEmitter_GetDuration(IntPtr self);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Play() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Play(float fade) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void PlayAt(float time) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void PlayVXN(string state, float fade = -1f) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetVXNState(string state) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Stop(float fade = -1f) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Pause() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Pause(float fade) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Resume(float fade = -1f) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state) { }
+
+		public event EventHandler<SoundEmitter.SoundEmitterStateChangeEventArgs> StateChanged;
+		private event EventHandler<SoundEmitter.SoundEmitterStateChangeEventArgs> stateChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add { }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove { }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void AssignInstance(SoundEmitter soundEmitter) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void UnassignInstance(SoundEmitter soundEmitter) { }
+
+		/// <summary>
+		/// Native code calls back through a plain function pointer, so this target has to be static
+		/// and carry MonoPInvokeCallback for ahead-of-time compilation. The IntPtr argument is the
+		/// only way to tell which emitter changed state.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[MonoPInvokeCallback(typeof(SoundEmitter.OnEmitterStateChangedFunction))]
+		private static void OnEmitterStateChanged(IntPtr instance, SoundEmitter.SoundEmitterStateType state) { }
+
+		/// <summary>
+		/// The native handle that every extern call here takes as its first argument.
+		/// </summary>
+		[TemplateIgnore(true)]
+		IntPtr INativeReference.Self
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return self; }
+		}
+
+		[TemplateIgnore(true)]
+		private IntPtr self;
+
+		protected event Action Disposing;
+
+		private bool autoDestroy;
+
+		private bool disposed;
+
+		/// <summary>
+		/// Takes the native handle returned by construction. autoDestroy defaults to true.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CloseHandle() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative(IntPtr creationToken, string label, Vector3 position, float refDistance, float maxDistance, string group, SoundEmitter.OnEmitterStateChangedFunction onEmitterStateChanged, string debugStr, float preciseDelay, [MarshalAs(UnmanagedType.U1)] bool asyncCreation) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Initialize_private(IntPtr creationInfo, [MarshalAs(UnmanagedType.U1)] bool useOcclusionBus) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Stop_private(float fadeTime) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Play_private(float fadeTime) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void PlayVXN_private(string state, float fadeTime) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Pause_private(float fadeTime) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void Resume_private(float fadeTime) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetPosition(Vector3 position) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SetVXNState_private(string state) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetInvalid() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SetPlayCursor_private(float time) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetVolume(float value, float fadeTime) { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetOcclusionVolume(float value, float fadeTime) { }
+
+		public bool Is3D
+		{
+			get;
+		}
+
+		public bool ConstructSucceeded
+		{
+			get;
+		}
+
+		public bool IsPaused
+		{
+			get;
+		}
+
+		public bool CullingEnabled
+		{
+			get;
+		}
+
+		public float FinalVolume
+		{
+			get;
+		}
+
+		public bool Occludable
+		{
+			get;
+		}
+
+		public float Pitch
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { }
+		}
+
+		public float Duration
+		{
+			get;
+		}
+
+		public float MaxDistance
+		{
+			get;
+		}
+
+		/// <summary>
+		/// Keyed by native pointer because that pointer is the only identity the state callback
+		/// receives. Reaching an emitter from a callback depends on its pointer being present here.
+		/// </summary>
+		private static Dictionary<IntPtr, SoundEmitter> instancesMap;
+		/// <summary>
+		/// Keeping the callback delegate in a static field keeps it reachable for the garbage
+		/// collector while native code may still call through the pointer made from it. If the
+		/// delegate were collected, the native side would be left holding a dangling function
+		/// pointer.
+		/// </summary>
+		private static SoundEmitter.OnEmitterStateChangedFunction OnEmitterStateChangedDelegate;
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static SoundEmitter() { }
+	}
+}

@@ -1,0 +1,112 @@
+using System.ComponentModel;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine
+{
+	#region SphereColliderComponent
+
+	/// <summary>
+	/// A sphere collider. The shape will be a sphere that can be used to detect collisions.
+	/// The sphere will directly represent the collision shape, so no rigid body is required.
+	/// </summary>
+	[Component("Physics/Colliders/Sphere", false)]
+	public class SphereColliderComponent : AutomaticColliderComponent, IFastAccess
+	{
+		/// <summary>
+		/// Backing fields for Radius, EnableInsideHits and Containment.
+		/// </summary>
+		private float radius;
+		private bool enableInsideHits;
+		private float containment;
+
+		/// <summary>
+		/// The center of the sphere in local space.
+		/// </summary>
+		[Category("Shape")]
+		public Vector3 Center
+		{
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// The radius of the sphere.
+		/// </summary>
+		[Category("Shape")]
+		public float Radius
+		{
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// Whether this collider should report inside hits or not.
+		/// </summary>
+		public bool EnableInsideHits
+		{
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// Constructs a new collider. The collider will have a default shape.
+		/// </summary>
+		public SphereColliderComponent()
+		{
+		}
+
+		/// <summary>
+		/// Constructs a new collider.
+		/// </summary>
+		/// <param name="center">Center of the sphere in local space.</param>
+		/// <param name="radius">Radius of the sphere.</param>
+		public SphereColliderComponent(Vector3 center, float radius)
+			: this()
+		{
+		}
+
+		/// <summary>
+		/// Recreates the internal shape based on attached meshes and default values.
+		/// </summary>
+		internal override void RecreateInternalShape()
+		{
+		}
+
+		/// <summary>
+		/// Containment for automatic shape generation.
+		/// </summary>
+		[Category("Shape Generation")]
+		public float Containment
+		{
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// Override of the AutomaticColliderComponent step that derives the shape from attached
+		/// meshes. Containment is the tuning value for that generation.
+		/// </summary>
+		protected override void SetShapeFromMeshes()
+		{
+		}
+
+		/// <summary>
+		/// Explicit interface implementation, so it is reachable only through an IFastAccess
+		/// reference and not as a public member.
+		/// </summary>
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+	#endregion
+
+}

@@ -1,0 +1,220 @@
+using System;
+using System.Net;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+	public class TcpNativeSocket : TcpSocketBase, IDisposable, INativeReference
+	{
+		/// <summary>
+		/// Fields form the memory layout in declaration order, since C# structs are sequential by
+		/// default. Reordering them or changing their types changes what native code reading this
+		/// memory sees.
+		/// </summary>
+		public struct ReceiveDataInfo
+		{
+			public int Size;
+			public int LastError;
+			public IntPtr Data;
+		}
+
+		public struct SendDataInfo
+		{
+			public int Size;
+			public int LastError;
+		}
+
+		/// <summary>
+		/// IP is held as a raw uint and Port as a ushort. Keep these widths if this struct is
+		/// exchanged with native code.
+		/// </summary>
+		public struct SocketAddress
+		{
+			public uint IP;
+
+			public ushort Port;
+		}
+		
+		private int disconnectErrorSocketAfterMs;
+
+		public int DisconnectErrorSocketAfterMs
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public override bool IsConnected
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public override EndPoint LocalEndPoint
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public override EndPoint RemoteEndPoint
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public override int Available
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public override bool HasSocket
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		private enum ConnectionState
+		{
+			Disconnected,
+			Connected
+		}
+
+		private ConnectionState State;
+		private DateTime errorTime;
+
+		[TemplateIgnore(true)]
+		private IntPtr self;
+
+		private Action disposing;
+
+		private bool autoDestroy;
+
+		private bool disposed;
+
+		/// <summary>
+		/// "__Internal" binds to symbols linked into the main executable rather than to a
+		/// separately loaded library. Cdecl must match the native export.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_Destruct")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TcpNativeSocket_Destruct(IntPtr self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_Construct")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern IntPtr TcpNativeSocket_Construct(int socket);
+
+		/// <summary>
+		/// Without U1, a bool return is marshalled as a 4-byte value. A native one-byte bool would
+		/// then be read together with whatever fills the upper bytes.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_CloseSocket")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool TcpNativeSocket_CloseSocket(IntPtr self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_SendData")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TcpNativeSocket_SendData(IntPtr self, IntPtr data, int offset, int size, IntPtr ret);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_ReceiveData")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TcpNativeSocket_ReceiveData(IntPtr self, int size, IntPtr ret);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_GetAvailable")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern int TcpNativeSocket_GetAvailable(IntPtr self);
+
+		/// <summary>
+		/// The timeout is given in microseconds, not milliseconds.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_GetPollWrite")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool TcpNativeSocket_GetPollWrite(IntPtr self, int microseconds);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_GetHasSocket")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool TcpNativeSocket_GetHasSocket(IntPtr self);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_GetLocalEndPoint")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TcpNativeSocket_GetLocalEndPoint(IntPtr self, IntPtr ret);
+
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="TcpNativeSocket_GetRemoteEndPoint")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TcpNativeSocket_GetRemoteEndPoint(IntPtr self, IntPtr ret);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TcpNativeSocket(int socket)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Close()
+		{
+		}
+
+		[TemplateIgnore(true)]
+		IntPtr INativeReference.Self
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		protected event Action Disposing
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CloseHandle()
+		{
+		}
+
+		/// <summary>
+		/// Calls made through IDisposable, including `using` statements, reach this explicit
+		/// implementation. Calls on the class type reach the public Dispose below.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Dispose()
+		{
+		}
+
+		/// <summary>
+		/// The bool parameter hides the `disposing` Action field inside this method, so the field
+		/// must be reached as this.disposing.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2(bool disposing)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative(int socket)
+		{
+		}
+	}
+}

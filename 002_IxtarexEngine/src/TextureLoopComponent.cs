@@ -1,0 +1,182 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Cycles a texture sequence and gives descendant materials the current frame, the next frame
+    /// and a factor.
+    /// </summary>
+    [Component("Graphics/Texture Loop")]
+    [KeepInHeadlessMode(false)]
+    public class TextureLoopComponent : Component
+    {
+        private string factorParameterName = "Factor";
+        private string textureParameterName = "Texture";
+        private string nextTextureParameterName = "NextTexture";
+        private bool setSRGB;
+        private IEnumerable<IMaterialProvider> materialProviders;
+        private string textureFileName;
+        private List<Texture> textures;
+        private int currentFrameIndex;
+        private int nextFrameIndex;
+        private float frameFactor;
+        private static Regex regex = new Regex(@"^texture(\d+).tga$");
+
+        public TextureLoopComponent()
+        {
+            TextureFileName = "*.tga";
+        }
+        public string TextureParameterName { set { textureParameterName = value; } }
+        public string NextTextureParameterName { set { nextTextureParameterName = value; } }
+        public string FactorParameterName { set { factorParameterName = value; } }
+        public bool sRGB { set { setSRGB = value; } }
+
+        [FileName("Textures", "*.tga")]
+        public string TextureFileName
+        {
+            set
+            {
+                textureFileName = value;
+                // Only in the editor are material providers collected and parameters refreshed
+                // when the parent's data changes; elsewhere only the textures load.
+                if (Editor.Mode)
+                {
+                    materialProviders = parent.GetComponentsInDescendants<IMaterialProvider>();
+                    LoadTextures(textureFileName);
+                    UpdateParameters();
+
+                    parent.DataChanged += (data) =>
+                    {
+                        LoadTextures(textureFileName);
+                        UpdateParameters();
+                    };
+                }
+                else
+                {
+                    LoadTextures(textureFileName);
+                }
+            }
+        }
+
+        /// <summary>
+        /// One frame's time as a fraction of the loop length, e.g. a 1/60 s frame and a 2 s length
+        /// give 1/120.
+        /// </summary>
+        public Time Length { set { frameFactor = Time.frame / value; } }
+
+        public override void OnEditorUpdate()
+        {
+            Update(Time.frame / 3);
+        }
+
+        public override void OnUpdate()
+        {
+            Update(Time.frame);
+        }
+
+        protected override void OnDestroy()
+        {
+            UpdateParameters();
+        }
+
+        /// <summary>
+        /// Advances one frame per call: next becomes current, and both indices skip null textures
+        /// and wrap to 0.
+        /// </summary>
+        private void Update(Time delta)
+        {
+            currentFrameIndex = nextFrameIndex;
+            // l caps the null-skipping loops, so a list holding only nulls stops at index 0
+            // instead of looping forever.
+            var l = textures != null ? textures.Count : 0;
+            if (currentFrameIndex >= l) currentFrameIndex = 0;
+            while (l > 0 && textures[currentFrameIndex] == null)
+            {
+                if (++currentFrameIndex >= textures.Count) currentFrameIndex = 0;
+                if (--l == 0) currentFrameIndex = 0;
+            }
+            nextFrameIndex = currentFrameIndex + 1;
+            if (textures != null && nextFrameIndex >= textures.Count) nextFrameIndex = 0;
+            // Shares the remaining count with the first search, so both searches together check at
+            // most Count slots.
+            while (l > 0 && textures[nextFrameIndex] == null)
+            {
+                if (++nextFrameIndex >= textures.Count) nextFrameIndex = 0;
+                if (--l == 0) nextFrameIndex = 0;
+            }
+            UpdateTexture();
+        }
+
+        private void UpdateParameters()
+        {
+            if (materialProviders != null)
+            {
+                foreach (var material in materialProviders.MaterialProviderEnumerator())
+                {
+                    if (material == null) continue;
+
+                    // A null parameter name leaves that parameter unset.
+                    if (factorParameterName != null)
+                        material.SetParameter(factorParameterName, frameFactor);
+                    if (textureParameterName != null)
+                    {
+                        // An out-of-range index or a disposed texture is sent as null.
+                        var texture = textures != null && currentFrameIndex < textures.Count
+                            ? textures[currentFrameIndex]
+                            : null;
+                        material.SetParameter(textureParameterName, texture != null && !texture.Disposed
+                            ? texture
+                            : null);
+                    }
+                    if (nextTextureParameterName != null)
+                    {
+                        var texture = textures != null && nextFrameIndex < textures.Count
+                            ? textures[nextFrameIndex]
+                            : null;
+                        material.SetParameter(nextTextureParameterName, texture != null && !texture.Disposed
+                            ? texture
+                            : null);
+                    }
+                }
+            }
+        }
+
+        private void UpdateTexture()
+        {
+            // Material parameters are always set through ExecuteInMainThread.
+            Game.parent.parent.ExecuteInMainThread(() =>
+            {
+                UpdateParameters();
+            });
+        }
+
+        private void LoadTextures(string pattern)
+        {
+            // The old textures are disposed because the new set replaces them.
+            if (textures != null)
+            {
+                foreach (var texture in textures)
+                {
+                    if (texture != null)
+                        texture.Dispose();
+                }
+            }
+            textures = LoadTextures(pattern, false);
+            if (textures != null)
+            {
+                foreach (var texture in textures)
+                {
+                    if (texture != null)
+                    {
+                        // sRGB applies only at load; changing it later takes effect on the next
+                        // load.
+                        if (setSRGB)
+                            texture.SRGB = true;
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;using Ixtarex.Templates;
+
+namespace Ixtarex.Engine
+{
+	public partial class TouchGamepad : IDisposable, INativeReference
+	{
+		/// <summary>
+		/// Partial type wrapping a native gamepad handle.
+		/// </summary>
+		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		[return: MarshalAs(UnmanagedType.U1)]
+		private static extern bool TouchGamepad_GetIsConnected(IntPtr self);
+
+		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		private static extern int TouchGamepad_GetNumTouches(IntPtr self);
+
+		/// <summary>
+		/// Writes touch data into memory the caller supplies at ret.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TouchGamepad_GetTouch(IntPtr self, int index, IntPtr ret);
+
+		/// <summary>
+		/// The flag is marshalled as one byte to match a one-byte native bool.
+		/// </summary>
+		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		private static extern void TouchGamepad_SetRecordEvents(IntPtr self, [MarshalAs (UnmanagedType.U1)]bool enabled);
+
+		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		private static extern void TouchGamepad_ClearEvents(IntPtr self);
+
+		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		private static extern int TouchGamepad_GetNumEvents(IntPtr self);
+
+		/// <summary>
+		/// Writes event data into memory the caller supplies at ret.
+		/// </summary>
+		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+		private static extern void TouchGamepad_GetEvent(IntPtr self, int index, IntPtr ret);
+
+		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		private static extern void TouchGamepad_Destruct(IntPtr self);
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public TouchGamepad ()
+		{
+		}
+
+		/// <summary>
+		/// EntryPoint names the native symbol explicitly, so renaming this method does not change
+		/// which symbol is bound.
+		/// </summary>
+		[DllImport ("__Internal", EntryPoint = "TouchGamepad_Construct", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
+		private static extern IntPtr TouchGamepad_Construct ();
+
+		#region INativeReference
+		/// <summary>
+		/// An explicit implementation, so Self is reachable only through an INativeReference
+		/// reference.
+		/// </summary>
+		[TemplateIgnore]
+		IntPtr INativeReference.Self
+		{
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get
+			{
+				return self;
+			}
+		}
+
+		protected event Action Disposing
+		{
+			add
+			{
+				disposingHandler += value;
+			}
+			remove
+			{
+				disposingHandler -= value;
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected void InitSelf (IntPtr _self, bool autoDestroy = true)
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void IDisposable.Dispose ()
+		{
+		}
+
+		[TemplateIgnore]
+		private IntPtr self;
+		Action disposingHandler;
+		/// <summary>
+		/// Defaults to true, matching the default of InitSelf.
+		/// </summary>
+		bool autoDestroy = true;
+		bool disposed;
+
+		/// <summary>
+		/// Destroys the native object
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		private void CloseHandle ()
+		{
+		}
+		#endregion
+
+		/// <summary>
+		/// Destroys the native object
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void Dispose ()
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected virtual void Dispose2 (bool disposing)
+		{
+		}
+
+		/// <summary>
+		/// MarshalAs on a managed method has no effect on managed callers; they pass an ordinary
+		/// bool.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void SetRecordEvents ([MarshalAs(UnmanagedType.U1)]bool enabled)
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void ClearEvents ()
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected virtual void ConstructNative ()
+		{
+		}
+
+		/// <summary>
+		/// Read-only; there is no setter.
+		/// </summary>
+		public bool IsConnected
+		{
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get
+			{
+				return false;
+			}
+		}
+	}
+}

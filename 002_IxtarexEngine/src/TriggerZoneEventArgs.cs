@@ -1,0 +1,17 @@
+using System;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Carries the game object involved in a trigger zone event. It is set only in the constructor.
+    /// </summary>
+    public class TriggerZoneEventArgs : EventArgs
+    {
+        public TriggerZoneEventArgs(GameObject gameObject)
+        {
+            GameObject = gameObject;
+        }
+        
+        public GameObject GameObject { get; private set; }
+    }
+}

@@ -1,0 +1,83 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Flash.Display;
+namespace Ixtarex.Engine.UI.Controls
+{
+	public class ContainerControl : Control, IFastAccess
+	{
+		#region Properties
+
+		/// <summary>
+		/// A get-only auto property, so only a ContainerControl constructor can assign it. Its
+		/// IEnumerable type gives subclasses enumeration only.
+		/// </summary>
+		protected IEnumerable<Control> Controls
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		#endregion
+
+		#region Constructor
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ContainerControl()
+		{
+
+		}
+
+		#endregion
+
+		#region Methods
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AddScriptToFrames()
+		{
+
+		}
+
+		/// <summary>
+		/// Show and hide each have a start hook and an end hook, and every hook receives the clip
+		/// being animated.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AnimShow(MovieClip movie)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AnimShowEnd(MovieClip movie)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AnimHide(MovieClip movie)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AnimHideEnd(MovieClip movie)
+		{
+
+		}
+		#endregion
+
+		#region Fast Access
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+
+		}
+
+		#endregion
+
+	}
+}

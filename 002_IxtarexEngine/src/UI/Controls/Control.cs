@@ -1,0 +1,170 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+namespace Ixtarex.Engine.UI.Controls
+{
+	/// <summary>
+	/// Abstract, so only subclasses are instantiated.
+	/// </summary>
+	public abstract class Control : MovieClip, IFastAccess
+	{
+		/// <summary>
+		/// None is the first member, so a new control's _hAnchor and _vAnchor hold None until they
+		/// are set.
+		/// </summary>
+		public enum HAnchorType
+		{
+			None,
+			Left,
+			Right,
+			Center
+		} public enum VAnchorType
+		{
+			None,
+			Top,
+			Bottom,
+			Center
+		}
+		#region Properties
+
+		#region Anchor
+
+		private HAnchorType _hAnchor;
+		/// <summary>
+		/// CategoryAttribute groups these properties under Anchor in a property grid.
+		/// </summary>
+		[Category("Anchor")]
+		public HAnchorType HAnchor
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+
+			}
+		}
+		private VAnchorType _vAnchor;
+		[Category("Anchor")]
+		public VAnchorType VAnchor
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+
+			}
+		}
+		private float _hPadding;
+		[Category("Anchor")]
+		public float HPadding
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+
+			}
+		}
+		private float _vPadding;
+		[Category("Anchor")]
+		public float VPadding
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+
+			}
+		}
+		private Rectangle _anchorBounds;
+		[Category("Anchor")]
+		public Rectangle AnchorBounds
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+
+			}
+		}
+		#endregion
+
+		#endregion
+
+		#region Engine Event Handlers
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void AddedToStageHandler(object sender, EventArgs e)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RemovedFromStageHandler(object sender, EventArgs e)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnStageResized(object sender, EventArgs e)
+		{
+
+		}
+
+		#endregion
+
+		#region Methods
+
+		#region Public
+
+		/// <summary>
+		/// There is one overload per axis, chosen by the enum type passed. Padding defaults to 0.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Anchor(HAnchorType anchor, float padding = 0)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Anchor(VAnchorType anchor, float padding = 0)
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void UpdateLayout()
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void Show()
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void Hide()
+		{
+
+		}
+		#endregion
+
+		#endregion
+
+		#region Fast Access
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+		/// <summary>
+		/// Explicit implementation, so this can be called only through an IFastAccess reference,
+		/// not on a Control variable.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,310 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine.UI.Controls.List;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Display.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Math = System.Math;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+	public partial class ListView : ContainerControl, IList, IFastAccess
+	{
+		/// <summary>
+		/// Builds the display object for the item at itemIndex.
+		/// </summary>
+		public delegate DisplayObject CreateItemDelegate(int itemIndex, params object[] args);
+		public CreateItemDelegate CreateItemFunction;
+
+		protected int itemCount = 0;
+		/// <summary>
+		/// Setting the count always raises ItemCountSet, even when the value does not change.
+		/// </summary>
+		public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Fdk.DebugLog("ItemCount = " + value); OnItemCountSet(); } }
+
+		private int maxSelectableItems = 1;
+		public int MaxSelectableItems { [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
+		/// <summary>
+		/// Kept in selection order, so index 0 is the oldest selection, which DeselectOldest relies
+		/// on.
+		/// </summary>
+		public List<int> selectedIndexes = new List<int>();
+		protected List<int> deselectedIndexes = new List<int>();
+		public int[] SelectedIndexes { [MethodImpl(MethodImplOptions.NoInlining)] set { SetSelectedIndexes(value); } }
+		/// <summary>
+		/// Clears the list, then applies the usual selection rules to the single index.
+		/// </summary>
+		public int SelectedIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { selectedIndexes.Clear(); AddSelectedIndex(value); } }
+		private bool deselectWhenSelected = false;
+		public bool DeselectWhenSelected { [MethodImpl(MethodImplOptions.NoInlining)] set { deselectWhenSelected = value; } }
+		private bool deselectOldest = false;
+		public bool DeselectOldest { [MethodImpl(MethodImplOptions.NoInlining)] set { deselectOldest = value; } }
+
+		public static readonly int INVALID_INDEX = -1;
+
+		/// <summary>
+		/// Each event accessor removes before adding, so a handler is never registered twice.
+		/// </summary>
+		private EventHandler itemCountSet;
+		public event EventHandler ItemCountSet { [MethodImpl(MethodImplOptions.NoInlining)] add { itemCountSet -= value; itemCountSet += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemCountSet -= value; } }
+
+		private ItemCreatedDelegate itemCreated;
+		public event ItemCreatedDelegate ItemCreated { [MethodImpl(MethodImplOptions.NoInlining)] add { itemCreated -= value; itemCreated += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemCreated -= value; } }
+
+		private ItemDisposedDelegate itemDisposed;
+		public event ItemDisposedDelegate ItemDisposed { [MethodImpl(MethodImplOptions.NoInlining)] add { itemDisposed -= value; itemDisposed += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemDisposed -= value; } }
+
+		private ItemDataDelegate itemData;
+		public event ItemDataDelegate ItemData { [MethodImpl(MethodImplOptions.NoInlining)] add { itemData -= value; itemData += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemData -= value; } }
+
+		private ItemHoldDelegate itemHold;
+		public event ItemHoldDelegate ItemHold { [MethodImpl(MethodImplOptions.NoInlining)] add { itemHold -= value; itemHold += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemHold -= value; } }
+
+		private ItemSelectDelegate itemSelect;
+		public event ItemSelectDelegate ItemSelect { [MethodImpl(MethodImplOptions.NoInlining)] add { itemSelect -= value; itemSelect += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemSelect -= value; } }
+
+		private ItemDeselectDelegate itemDeselect;
+		public event ItemDeselectDelegate ItemDeselect { [MethodImpl(MethodImplOptions.NoInlining)] add { itemDeselect -= value; itemDeselect += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemDeselect -= value; } }
+		
+		private ItemTapDelegate itemTap;
+		public event ItemTapDelegate ItemTap { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTap -= value; itemTap += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTap -= value; } }
+		
+		private ItemTapDelegate itemTouchEnd;
+		public event ItemTapDelegate ItemTouchEnd { [MethodImpl(MethodImplOptions.NoInlining)] add { itemTouchEnd -= value; itemTouchEnd += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { itemTouchEnd -= value; } }
+
+		private Type _itemType = typeof(Type);
+		public Type ItemType { get { return _itemType; } [MethodImpl(MethodImplOptions.NoInlining)] private set{_itemType = value;} }
+		protected Sprite holder;
+
+		#region Fast Access
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = null;
+
+		#endregion
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ListView(Type itemType) : base()
+		{
+			ItemType = itemType;
+
+			Init();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Init()
+		{
+			// Resets to single selection; runs from the constructor, after ItemType is set.
+			maxSelectableItems = 1;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnItemTouchEnd(object sender, TouchEventArgs touchEvent)
+		{
+			if (itemTouchEnd != null) {
+				// The sender must have an int field named "Index", which is read by reflection.
+				itemTouchEnd(this, (int)Reflection.GetFieldValue(sender, "Index"));
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnItemTap(object sender, TouchEventArgs touchEvent)
+		{
+			Fdk.DebugLog("OnItemTap ListView");
+			if (itemTap != null) {
+				itemTap(this, (int)Reflection.GetFieldValue(sender, "Index"));
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnItemHold(object sender, TouchEventArgs touchEvent)
+		{
+			if (itemHold != null) {
+				itemHold(this, (int)Reflection.GetFieldValue(sender, "Index"));
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnItemCountSet()
+		{
+			if (itemCountSet != null) {
+				itemCountSet(this, null);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SetSelectedIndexes(int[] indexes)
+		{
+			// Indexes already selected are skipped, so the array cannot toggle them off; a null
+			// array throws.
+			int count = indexes.Length;
+
+			for (int i = 0; i < count; ++i)
+			{
+				int index = indexes[i];
+
+				if (selectedIndexes.Contains(index)) {
+					continue;
+				}
+
+				AddSelectedIndex(index);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void AddSelectedIndex(int index)
+		{
+			// A maximum of zero turns selection off completely.
+			if (maxSelectableItems == 0)
+			{
+				return;
+			}
+
+			if ((deselectWhenSelected) && (selectedIndexes.Contains(index) == true))
+			{
+				// Remove from exisiting collection
+				while (selectedIndexes.Contains(index))
+				{
+					selectedIndexes.Remove(index);
+				}
+
+				OnItemDeselect(index);
+			}
+			else
+			{
+				if (selectedIndexes.Count < maxSelectableItems)
+				{
+					// At least one free slot
+					selectedIndexes.Add(index);
+				}
+				// We have reached the maximum => replace the user selection if allowed
+				else if (maxSelectableItems > 1)
+				{
+					// Oldest-first replacement. Max 2 with [3, 5] selected and 7 chosen: 3 is
+					// deselected and reported, and the list becomes [5, 7].
+					if (deselectOldest)
+					{
+						int oldestIndex = selectedIndexes[0];
+
+						DeselectItemAt(oldestIndex);
+
+						selectedIndexes.RemoveAt(0);
+
+						OnItemDeselect(oldestIndex);
+
+						selectedIndexes.Add(index);
+					}
+					else
+					{
+						// in this case a new index will not be added if we reached the maximum of selected indexes
+						return;
+					}
+				}
+
+				SelectItemAt(index);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void DeselectItemAt(int index)
+		{
+			// Wraps the index into 0..itemCount-1, so itemCount must be positive. With 5 items, -1
+			// becomes 4 and 7 becomes 2.
+			while (index < 0) {
+				index += itemCount;
+			}
+
+			index %= itemCount;
+
+			// The child at that position must be an FdkItemRenderer, or the cast throws.
+			FdkItemRenderer itemRenderer = (FdkItemRenderer)holder.getChildAt(index);
+
+			if (itemRenderer != null)
+			{
+				itemRenderer.Selected = false;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SelectItemAt(int index)
+		{
+			while (index < 0) {
+				index += itemCount;
+			}
+
+			index %= itemCount;
+
+			FdkItemRenderer itemRenderer = (FdkItemRenderer)holder.getChildAt(index);
+
+			if (itemRenderer != null)
+			{
+				itemRenderer.Selected = true;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void DisplayList()
+		{
+		}
+
+		#region Fast Access
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (token)
+			{
+				// Each case sets the property, so its side effects run, such as the ItemCountSet
+				// event.
+				case TOKEN_ItemCount:
+				{
+					ItemCount = (int)value;
+					break;
+				}
+
+				case TOKEN_MaxSelectableItems:
+				{
+					MaxSelectableItems = (int)value;
+					break;
+				}
+
+				case TOKEN_SelectedIndexes:
+				{
+					SelectedIndexes = (int[])value;
+					break;
+				}
+
+				case TOKEN_SelectedIndex:
+				{
+					SelectedIndex = (int)value;
+					break;
+				}
+
+				case TOKEN_DeselectWhenSelected:
+				{
+					DeselectWhenSelected = (bool)value;
+					break;
+				}
+
+				case TOKEN_DeselectOldest:
+				{
+					DeselectOldest = (bool)value;
+					break;
+				}
+
+				default:
+				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
+					break;
+				}
+			}
+		}
+
+		#endregion
+	}
+}

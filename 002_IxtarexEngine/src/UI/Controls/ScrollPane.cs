@@ -1,0 +1,277 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
+using System;
+using System.Collections.Generic;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+    /// <summary>
+    /// Drag-to-scroll area. Content is dragged inside the Bounds rectangle and keeps drifting after
+    /// release, slowing each frame.
+    /// </summary>
+    public class ScrollPane : ContainerControl, IFastAccess
+    {
+        public delegate void ScrollPaneChange(object sender);
+
+        public ScrollPane.ScrollPaneChange Change;
+        /// <summary>
+        /// Content and Bounds must be set before Init runs, because Init subscribes to Content and
+        /// measures Bounds.
+        /// </summary>
+        public Sprite Content { set; private get; }
+        public Sprite Bounds { set; private get; }
+
+        public bool ScrollHorizontally { set; private get; }
+        public bool ScrollVertically { set; private get; }
+        public float PositionRatioX { set; private get; }
+        public float PositionRatioY { set; private get; }
+        public float ThrowMultiplier { set { throwMultiplier = value; } }
+        public bool ShowBounds { set { showBounds = value; } }
+
+        private bool _triggerDrag = false;
+        private bool _triggerThrow = false;
+
+        private float throwMultiplier = 15;
+
+        protected bool showBounds;
+
+        private Rectangle boundsRect = new Rectangle();
+
+        public ScrollPane()
+        {
+            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
+            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemoveToStageHandler); 
+        }
+
+        private void AddedToStageHandler(object sender, EventArgs e)
+        {
+        }
+
+        private void RemoveToStageHandler(object sender, EventArgs e)
+        {
+
+        }
+
+        protected virtual void Init()
+        {
+            this.Content.AddEventListener(EventType.TOUCH_BEGIN, TouchBeginHandler);
+            this.Content.AddEventListener(EventType.TOUCH_MOVE, TouchMoveHandler);
+            this.Content.AddEventListener(EventType.TOUCH_END, TouchEndHandler);
+            this.Content.AddEventListener(EventType.TOUCH_ENDED, TouchEndHandler);
+
+            this.ShowOrHideBounds();
+			
+			this.SetBoundsRect();
+        }
+
+        protected virtual void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
+        {
+			// A touch that starts on some other child of the pane is left to that child.
+			if (touchEvent.Target != Content && touchEvent.Target != this && IsMyChild(touchEvent.Target))
+			{
+				return;
+			}
+			
+			// A new touch halts any fling that is still running.
+			this.StopThrowEffect();
+
+            touchEvent.Capture();
+			this.StartDragging();
+        }
+
+        protected virtual void TouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            if (_triggerDrag)
+            {
+                touchEvent.Release();
+            }
+
+            this.StopDragging();
+        }
+
+		private void SetBoundsRect()
+		{
+			boundsRect = this.Bounds.GetBounds(this); 
+			// The bounds are read again when the CallbackTimerMicro callback fires, replacing the
+			// first value.
+			CallbackTimerMicro.SetCallback(() => { boundsRect = this.Bounds.GetBounds(this);}); 
+		}
+		
+        private void StartDragging()
+        {
+            this.StopThrowEffect();
+            Content.startDrag(false, boundsRect);
+			
+            this.AddEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
+            this.AddEventListener(EventType.TOUCH_END, StageTouchEndHandler);
+            this.AddEventListener(EventType.TOUCH_ENDED, StageTouchEndHandler);
+            this.AddEventListener(EventType.TOUCH_CANCEL, StageTouchEndHandler);
+            
+			lastTouch = Vector2.zero;	
+			
+			_triggerDrag = true;
+        }
+		
+		Vector2 delta;
+		Vector2 lastTouch;
+
+
+        private void StopDragging()
+        {
+            Content.stopDrag();
+			
+            this.RemoveEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
+            this.RemoveEventListener(EventType.TOUCH_END, StageTouchEndHandler);
+            this.RemoveEventListener(EventType.TOUCH_ENDED, StageTouchEndHandler);
+            this.RemoveEventListener(EventType.TOUCH_CANCEL, StageTouchEndHandler);
+            // Every release starts the fling. The last move delta becomes its starting velocity.
+            this.StartThrowEffect();
+			
+			_triggerDrag = false;
+        }
+
+        private void StartThrowEffect()
+        {
+            this.AddEventListener(EventType.ENTER_FRAME, ThrowUpdateHandler);
+            _triggerThrow = true;
+        }
+
+        private void StopThrowEffect()
+        {
+            this.RemoveEventListener(EventType.ENTER_FRAME, ThrowUpdateHandler);
+            _triggerThrow = false;
+        }
+
+        private void ThrowUpdateHandler(object sender, EventArgs e)
+        {
+            // A bounds rectangle with zero area stops all fling movement.
+            if (boundsRect.GetArea() > 0)
+            {
+                // Velocity decays by 10% per frame, e.g. 20, 18, 16.2. Components between -0.01
+                // and 0.01 snap to 0.
+                delta.x *= 0.9f;
+                delta.y *= 0.9f;
+
+                if (delta.x < 0.01f && delta.x > -0.01f)
+                {
+                    delta.x = 0;
+                }
+                if (delta.y < 0.01f && delta.y > -0.01f)
+                {
+                    delta.y = 0;
+                }
+
+                this.MoveBy(delta);
+            }
+        }
+
+        private void ShowOrHideBounds()
+        {
+            MovieClip boundsMC = this.Bounds as MovieClip;
+            if (boundsMC != null)
+            {
+                boundsMC.Visible = this.showBounds;
+            }
+        }
+
+        /// <summary>
+        /// delta doubles as the fling velocity. Each move also stops any fling in progress.
+        /// </summary>
+        protected void StageTouchMoveHandler(object sender, TouchEventArgs touchEvent)
+        {
+            delta = touchEvent.LocationInStage - lastTouch; 
+				
+            this.MoveBy(delta);
+			
+            lastTouch = touchEvent.LocationInStage;
+			
+			this.StopThrowEffect();
+		}
+		
+		/// <summary>
+		/// Keeps Content's offset from boundsRect's top-left within [-width, 0] and [-height, 0].
+		/// E.g. with left 100 and width 300, Content.x stays between -200 and 100.
+		/// </summary>
+		protected void MoveBy(Vector2 delta)
+		{
+			float temp 		= this.Content.x - boundsRect.left;
+			temp 			+= delta.x;
+			temp 			= temp > 0f ? 0f : temp < -boundsRect.width ? -boundsRect.width : temp;
+			Content.x 		= temp + boundsRect.left;
+			
+			temp 			= this.Content.y - boundsRect.top;
+			temp 			+= delta.y;
+			temp 			= temp > 0f ? 0f : temp < -boundsRect.height ? -boundsRect.height : temp;
+			Content.y 		= temp + boundsRect.top;
+			
+		}
+
+        /// <summary>
+        /// Ends the drag and releases the captured touch.
+        /// </summary>
+        protected void StageTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            this.StopDragging();
+            
+			touchEvent.Release();
+		}
+		
+		
+		
+		
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Level 0 calls the handler named by token, with the sender and event taken from value.
+        /// Level 1 assigns the named property.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (level)
+            {
+                case 0:
+            switch(token)
+			{
+				case 162: // .StageTouchMoveHandler
+                    this.StageTouchMoveHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
+				return;
+				case 228: // .StageTouchEndHandler
+                    this.StageTouchEndHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
+				return;
+			}
+                    break;
+                case 1: if (__FastAccessMap == null) { __FastAccessMap = new Dictionary<FastTokenKey, int>(); }; __FastAccessMap[new FastTokenKey(998258487, level)] = token; 
+            switch(token)
+			{
+				case 223: // .Content
+                    this.Content = (Sprite)value;
+                    break;
+				case 24: // .Bounds
+                    this.Bounds = (Sprite)value;
+                    break;
+				case 197: // .ScrollHorizontally
+                    this.ScrollHorizontally = (bool)value;
+                    break;
+				case 199: // .ScrollVertically
+                    this.ScrollVertically = (bool)value;
+                    break;
+				case 236: // .PositionRatioX
+                    this.PositionRatioX = (float)value;
+                    break;
+				case 237: // .PositionRatioY
+                    this.PositionRatioY = (float)value;
+                    break;
+				case 243: // .ThrowMultiplier
+                    this.ThrowMultiplier = (float)value;
+                    break;
+				case 45: // .ShowBounds
+                    this.ShowBounds = (bool)value;
+                    break;
+			}
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Runtime;
+using System.Runtime.InteropServices;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Ixtarex.Engine.UI.Flash.Display.Events;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Utils;
+using Starling.Display;
+
+namespace Ixtarex.Engine.UI.Controls
+{
+	/// <summary>
+	/// Sequential layout keeps the field order, length first and then the pointer, as handed to the
+	/// native call.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct GlyphTransformList
+	{
+		public int length;
+		public IntPtr glyphTransformPtr;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GlyphTransformList(GlyphTransform[] transforms)
+		{
+			length = transforms.Length;
+
+			int stride = Marshal.SizeOf(typeof(GlyphTransform));
+
+			// Unmanaged buffer of stride * length bytes; it must be released with FreeHGlobal,
+			// which Dispose does for the current list.
+			glyphTransformPtr = Marshal.AllocHGlobal(stride * transforms.Length);
+
+			for (int i = 0; i < transforms.Length; ++i)
+			{
+				Marshal.StructureToPtr(transforms[i], glyphTransformPtr + stride * i, true);
+			}
+		}
+	}
+
+	public class TextAnimated : Textfield, IFastAccess
+	{
+		public enum SplitType
+		{
+			Letter
+		}
+
+		public delegate void CompleteDelegate(object sender);
+		private CompleteDelegate _completeCallback;
+		/// <summary>
+		/// Removing before adding keeps the same handler from being registered twice.
+		/// </summary>
+		public event CompleteDelegate Complete
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+				_completeCallback -= value;
+				_completeCallback += value;
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+				_completeCallback -= value;
+			}
+		}
+
+		public delegate double TweeningFunctionDelegate(double t, double b, double c, double d);
+		public TweeningFunctionDelegate TweeningFunction;
+
+		// Timings
+		protected int delayBetweenAnimationsStart = 150;
+		protected int animationLength = 180;
+		private int currentUpdate = 0;
+
+		protected GlyphTransform beginObj;
+		protected GlyphTransform endObj;
+
+		protected GlyphTransform[] tweenedObjects;
+		protected GlyphTransformList glyphTransforms;
+
+		#region Fast Access
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = null;
+
+		#endregion
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TextAnimated() : base()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Dispose()
+		{
+			base.Dispose();
+
+			// The pointer is zeroed after freeing, so a second Dispose frees nothing.
+			if (glyphTransforms.glyphTransformPtr != IntPtr.Zero)
+			{
+				Marshal.FreeHGlobal(glyphTransforms.glyphTransformPtr);
+				glyphTransforms.glyphTransformPtr = IntPtr.Zero;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetAnimation(GlyphTransform begin, GlyphTransform end, int length, int delay) {
+			beginObj = begin;
+			endObj = end;
+
+			animationLength = length;
+			delayBetweenAnimationsStart = delay;
+
+			SetTweenedObjects();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void StartAnimating() {
+			SetGlyphTransforms();
+
+			if (tweenedObjects.IsEmpty()) {
+				SetTweenedObjects();
+			}
+
+			// The list is passed by ref along with the delay between glyph starts and the length
+			// of each glyph's animation.
+			NativeWrapper.StartTextAnimation(mPtr, delayBetweenAnimationsStart, animationLength, ref glyphTransforms);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void GoToEnd() {
+			NativeWrapper.GoToTextAnimationEnd(mPtr);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void AnimateGlyphHandler(object sender, System.EventArgs e)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TextAnimated_TextChanged(object sender, System.EventArgs args)
+		{
+			Fdk.TraceLog(this.Text);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetTweenedObjects() {
+			tweenedObjects = TweenTools.MultipleConversion(beginObj, endObj);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetGlyphTransforms() {
+			glyphTransforms = new GlyphTransformList(tweenedObjects);
+		}
+
+		#region Fast Access
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (token)
+			{
+				default:
+				{
+					GenericFastAccess.SetFastValue(this, token, level, value);
+					break;
+				}
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,298 @@
+namespace Ixtarex.Engine.UI.Flash.Display {
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine.UI.Flash.Geom;
+    using System;
+    using System.Collections.Generic;
+    using System.Diagnostics;
+    using System.Linq;
+
+    /// <summary>
+    /// Holds children in draw order: index 0 is drawn first. Index-based depths start at
+    /// -ADJUST_DEPTH_VALUE, so index 2 gets depth -16382.
+    /// </summary>
+    public class DisplayObjectContainer : InteractiveObject, IFastAccess {
+        private bool mouseChildren;
+        private const int ADJUST_DEPTH_VALUE = 0x4000;
+        private List<DisplayObject> children;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        public bool MouseChildren
+        {
+            set {
+                this.mouseChildren = value;
+            }
+        }
+
+        public int NumChildren
+        {
+            get {
+                return this.children.Count;
+            }
+        }
+
+        /// <summary>
+        /// Returns a copy, so callers may add or remove children while iterating it.
+        /// </summary>
+        public DisplayObject[] Children
+        {
+            get {
+                return this.children.ToArray<DisplayObject>();
+            }
+        }
+
+        public DisplayObjectContainer() {
+            this.children = new List<DisplayObject>();
+        }
+
+        public void AddChild(DisplayObject child) {
+            this.AddDisplayObject(child, -ADJUST_DEPTH_VALUE, true, null, null, BlendMode.Normal, 0f, 0, null);
+        }
+
+        public void AddChildAt(DisplayObject child, int index) {
+            this.AddDisplayObject(child, -ADJUST_DEPTH_VALUE, true, null, null, BlendMode.Normal, 0f, 0, new int?(index));
+        }
+
+        public void RemoveChild(DisplayObject child) {
+            this.RemoveDisplayObject(child);
+        }
+
+        public void RemoveChildAt(int index) {
+            // Throws ArgumentOutOfRangeException for an index outside 0..NumChildren-1.
+            this.RemoveDisplayObject(this.children[index]);
+        }
+
+        public void RemoveAllChildren() {
+            // Walks backwards so each RemoveAt leaves the indexes still to visit unshifted.
+            for (int i = this.children.Count - 1; i >= 0; i--) {
+                this.RemoveDisplayObjectAtIndex(i);
+            }
+        }
+
+        public void SetChildIndex(DisplayObject child, int index) {
+            if (child != null) {
+                // The index applies to the list after removal, so it must be within
+                // 0..NumChildren-1.
+                this.children.Remove(child);
+                this.children.Insert(index, child);
+                this.UpdateIndexes();
+            }
+        }
+
+        private void UpdateIndexes() {
+            int index = 0;
+            foreach (DisplayObject child in this.children) {
+                child.Depth = -ADJUST_DEPTH_VALUE + index;
+                index++;
+            }
+        }
+
+        public void SortChildren(IComparer<DisplayObject> func) {
+            this.children.Sort(func);
+            this.UpdateIndexes();
+        }
+
+        /// <summary>
+        /// A given index wins over replace; replace appends to the end; otherwise the child goes
+        /// after every child whose depth is less than or equal to depth, so equal depths keep
+        /// insertion order.
+        /// </summary>
+        protected void AddDisplayObject(DisplayObject child, int depth, bool replace, Matrix? matrix, ColorTransform? cxform, BlendMode blendMode, float ratio, int clipDepth, int? index = new int?()) {
+            if (child != null) {
+                if (index.HasValue) {
+                    this.children.Insert(index.Value, child);
+                } else if (replace) {
+                    this.children.Add(child);
+                } else {
+                    int position = 0;
+                    while ((position < this.children.Count) && (this.children[position].Depth <= depth)) {
+                        position++;
+                    }
+                    this.children.Insert(position, child);
+                }
+                // Matrix and colour transform are only overwritten when supplied; visibility,
+                // depth, clip depth and parent always are.
+                child.Visible  = true;
+                if (matrix.HasValue) {
+                    child.Matrix   = matrix.Value;
+                }
+                if (cxform.HasValue) {
+                    child.CxAdd    = cxform.Value;
+                }
+                child.Depth    = depth;
+                child.ClipDepth = clipDepth;
+                child.Parent   = this;
+                if ((ADJUST_DEPTH_VALUE <= depth) && (depth <= ADJUST_DEPTH_VALUE)) {
+                    this.UpdateIndexes();
+                }
+                child.SetStage(base.Stage);
+            }
+        }
+
+        protected void MoveDisplayObject(int depth, Matrix? matrix, ColorTransform? cxform, float ratio, int clipDepth) {
+            DisplayObject child = this.children.Find(x => x.Id == ((int) this.Depth));
+            if (child != null) {
+                if (matrix.HasValue) {
+                    child.Matrix    = matrix.Value;
+                }
+                if (cxform.HasValue) {
+                    child.CxAdd     = cxform.Value;
+                }
+                child.ClipDepth = clipDepth;
+            }
+        }
+
+        /// <summary>
+        /// Drops any child with the same Id at this depth, then re-adds in depth order.
+        /// </summary>
+        protected void ReplaceDisplayObject(DisplayObject child, int depth, Matrix? matrix, ColorTransform? cxform, BlendMode blendMode, float ratio, int clipDepth) {
+            this.RemoveDisplayObject(depth, child.Id);
+            this.AddDisplayObject(child, depth, false, matrix, cxform, blendMode, ratio, clipDepth, null);
+        }
+
+        /// <summary>
+        /// Clears the stage first so the child and its descendants are marked off stage before
+        /// detaching.
+        /// </summary>
+        protected void RemoveDisplayObject(DisplayObject child) {
+            if (child != null) {
+                child.SetStage(null);
+                this.children.Remove(child);
+                child.Parent  = null;
+                child.Visible = false;
+            }
+        }
+
+        protected void RemoveDisplayObject(int depth, int id) {
+            // Matches on Depth shifted by ADJUST_DEPTH_VALUE: a child at Depth -16381 matches
+            // depth 3.
+            this.children.RemoveAll(x => (x.Id == id) && ((ADJUST_DEPTH_VALUE + x.Depth) == depth));
+        }
+
+        protected void RemoveDisplayObjectAtIndex(int index) {
+            DisplayObject child = this.children[index];
+            this.children.RemoveAt(index);
+            child.Parent  = null;
+            child.Visible = false;
+        }
+
+        /// <summary>
+        /// Does nothing when hidden. Each child gets fresh params combining its own matrix and
+        /// colour transforms with the inherited ones; Scale9Grid is reset so it never passes to
+        /// children. An empty container pushes a zero-size scissor rectangle.
+        /// </summary>
+        internal override void DoDisplay(DisplayParams displayParams) {
+            if (base.Visible) {
+                if (this.children.Count > 0) {
+                    this.children[0].SetScissorRect();
+                    for (int i = 0; i < this.children.Count; i++) {
+                        DisplayObject child      = this.children[i];
+                        DisplayParams childParams = new DisplayParams(displayParams.Params);
+                        childParams.Scale9Grid = Ixtarex.Engine.UI.Flash.Geom.Rectangle.Empty;
+                        childParams.Matrix     = Matrix.Concat(child.Matrix, displayParams.Matrix);
+                        childParams.CxMul      = ColorTransform.Combine(child.CxMul, displayParams.CxMul);
+                        childParams.CxAdd      = ColorTransform.Combine(child.CxAdd, displayParams.CxAdd);
+                        childParams.Mask       = child.Mask;
+                        child.DoDisplay(childParams);
+                    }
+                } else {
+                    RenderManager.ScissorStack.Push(new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, 0, 0));
+                }
+            }
+        }
+
+        internal override void Trace(string padding) {
+            foreach (DisplayObject child in this.children) {
+                Debug.WriteLine($"{padding}{child.Name}:{child.GetType().ToString()}");
+                child.Trace((padding + "\t\t\t"));
+            }
+        }
+
+        /// <summary>
+        /// Sets IsOnStage on this container and every descendant before the base call: true for a
+        /// stage, false for null.
+        /// </summary>
+        internal override void SetStage(Stage value) {
+            if (value != null) {
+                DisplayObject root = value.Root;
+                while ((root != null) && (root != this)) {
+                    root = root.Parent;
+                }
+                if (root == this) {
+                    ExecuteOnAllChildren(this, x => x.IsOnStage = true, false);
+                } else {
+                    ExecuteOnAllChildren(this, x => x.IsOnStage = true, false);
+                }
+            } else {
+                ExecuteOnAllChildren(this, x => x.IsOnStage = false, false);
+            }
+            base.SetStage(value);
+        }
+
+        /// <summary>
+        /// Children are disposed before the list is cleared and the base is disposed.
+        /// </summary>
+        public override void Dispose() {
+            foreach (DisplayObject child in this.children) {
+                child.Dispose();
+            }
+            this.children.Clear();
+            base.Dispose();
+        }
+
+        /// <summary>
+        /// Pre-order unless reversed, then post-order. Non-containers just get the action. Iterates
+        /// a copy of Children, so the action may change the child list.
+        /// </summary>
+        public static void ExecuteOnAllChildren(DisplayObject root, Action<DisplayObject> toExecute, bool reversed) {
+            if (root is DisplayObjectContainer) {
+                if (!reversed) {
+                    toExecute(root);
+                }
+                foreach (DisplayObject child in (root as DisplayObjectContainer).Children) {
+                    ExecuteOnAllChildren(child, toExecute, reversed);
+                }
+                if (reversed) {
+                    toExecute(root);
+                }
+            } else {
+                toExecute(root);
+            }
+        }
+
+        /// <summary>
+        /// The map is static and shared, keyed by token and runtime type. Lookups keep calling
+        /// TypeController until it returns a non-zero token; the result is cached.
+        /// </summary>
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) {
+            if(__FastAccessMap == null) {
+                __FastAccessMap = new Dictionary<FastTokenKey, int>();
+            }
+            int functionToken;
+            if(!__FastAccessMap.TryGetValue(new FastTokenKey(token, GetType()), out functionToken)) {
+                while (functionToken == 0) {
+                    object function;
+                    TypeController.GetFunction(GetType(), token, out function);
+                    functionToken = (int) function;
+                }
+                __FastAccessMap.Add(new FastTokenKey(token, GetType()), functionToken);
+            }
+            switch(functionToken) {
+                case 0x12000a6: {
+                    this.mouseChildren = ((bool) value);
+                    break;
+                }
+                case 0x12000f8: {
+                    // Forwards the value to every child implementing IFastAccess, with token 0 and
+                    // the same level.
+                    this.children.ForEach(y => {
+                        IFastAccess access = y as IFastAccess;
+                        if (access != null) {
+                            access.SetFastValue(0, level, value);
+                        }
+                    });
+                    break;
+                }
+            }
+        }
+    }
+}

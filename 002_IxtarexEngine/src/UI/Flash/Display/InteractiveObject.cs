@@ -1,0 +1,283 @@
+using Ixtarex.Engine.Math.Geom;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Aspects;
+
+namespace Ixtarex.Engine.UI.Flash.Display
+{
+    /// <summary>
+    /// Implémentation fonctionnelle de l'abstraction d'InteractiveObject.
+    /// <para>
+    /// Les InteractiveObject se comportent comme les DisplayObject et peuvent recevoir des messages liées aux événements des utilisateurs :
+    /// Touch/Keyboard/Drag
+    /// </para>
+    /// </summary>
+    public abstract class InteractiveObject : DisplayObject, IFastAccess
+    {
+        /// <summary>
+        /// Use touch events.
+        /// </summary>
+        public enum MultitouchMode
+        {
+
+            /// <summary>
+            /// Inherit has the underlying value 0, so it is both the starting value of
+            /// __multitouchMode and what default(MultitouchMode) yields.
+            /// </summary>
+            Inherit,
+            Enabled,
+            Disabled
+        }
+        /// <summary>
+        /// It defines whether this <see cref="InteractiveObject"/> is multitouch compatible.
+        /// </summary>
+        public MultitouchMode Multitouch
+        {
+            set { }
+        }
+
+        /// <summary>
+        /// It defines whether this <see cref="InteractiveObject"/> will receive any kind of touch/drag-symbol/joystick event.
+        /// </summary>
+        public bool MouseEnabled
+        {
+            set { }
+        }
+
+        /// <summary>
+        /// It defines the hit-rect area.
+        /// </summary>
+        public Rectangle HitRect
+        {
+            set { }
+        }
+        /// <summary>
+        /// This field is a separate store from the HitShape property below. Assigning it does not
+        /// change what HitShape returns, and HitShape never reads it. It is reachable from derived
+        /// classes and from the rest of the assembly.
+        /// </summary>
+        protected internal Graphics hitShape;
+
+        /// <summary>
+        /// Returns a <see cref="Engine.UI.Flash.Display.Graphics"/> class for this <see cref="InteractiveObject"/>.
+        /// </summary>
+        /// <value>
+        /// Returns the <see cref="Engine.UI.Flash.Display.Graphics"/> class associoated to this <see cref="InteractiveObject"/>.
+        /// </value>
+        public Graphics HitShape
+        {
+            // Get-only auto-property, so it can be assigned only in an InteractiveObject
+            // constructor and keeps that value for the object's lifetime.
+            get;
+        }
+
+        /// <summary>
+        /// It defines whether the hit shape of this <see cref="InteractiveObject"/> is visible.
+        /// </summary>
+        public bool HitShapeVisible
+        {
+            set { }
+        }
+
+        /// <summary>
+        /// It determines the mouse enabled state for this <see cref="InteractiveObject"/>.
+        /// </summary>
+        private bool __mouseEnabled = false;
+
+        /// <summary>
+        /// It determines the multitouch enabled state for this <see cref="InteractiveObject"/>.
+        /// </summary>
+        private MultitouchMode __multitouchMode = MultitouchMode.Inherit;
+
+        /// <summary>
+        /// It determines the hit rectangle area for this <see cref="InteractiveObject"/>.
+        /// </summary>
+        private Rectangle __hitRect = null;
+
+        /// <summary>
+        /// Constructs this <see cref="InteractiveObject"/> class.
+        /// </summary>
+        public InteractiveObject()
+           : base()
+        {
+        }
+        /// <summary>
+        /// Dispose method
+        /// </summary>
+        public override void Dispose()
+        {
+        }
+
+        /// <summary>
+        /// Starts false, so a new InteractiveObject is not focusable until this field changes.
+        /// Being private, only this class can change it.
+        /// </summary>
+        bool __isFocusable = false;
+
+
+        /// <summary>
+        /// This event is dispatched when a touch begin happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchBegin;
+
+        /// <summary>
+        /// This event is dispatched when a touch begin happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchBegin;
+
+        /// <summary>
+        /// This method dispatches the "TouchBegin" event in the Capture phase.
+        /// </summary>
+        public void DispatchBeginTouch(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch end happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchEnd;
+
+        /// <summary>
+        /// This event is dispatched when a touch end happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchEnd;
+
+        /// <summary>
+        /// This method dispatches the "TouchEnd" event in the Capture phase.
+        /// </summary>
+        public void DispatchTouchEnd(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch move happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchMove;
+
+        /// <summary>
+        /// This event is dispatched when a touch move happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchMove;
+
+        /// <summary>
+        /// This method dispatches the "TouchMove" event in the Capture phase.
+        /// </summary>
+        public void DispatchTouchMove(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch tap happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchTap;
+
+        /// <summary>
+        /// This event is dispatched when a touch tap happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchTap;
+
+        /// <summary>
+        /// This method dispatches the "TouchTap" event in the Capture phase.
+        /// </summary>
+        public void DispatchTouchTap(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch hold happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchHold;
+
+        /// <summary>
+        /// This event is dispatched when a touch hold happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchHold;
+
+        /// <summary>
+        /// This method dispatches the "TouchHold" event in the Capture phase.
+        /// </summary>
+        public void DispatchTouchHold(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch over happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchOver;
+
+        /// <summary>
+        /// This event is dispatched when a touch over happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchOver;
+
+        /// <summary>
+        /// This method dispatches the "TouchOver" event in the Capture phase.
+        /// </summary>
+        public void DispatchTouchOver(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch out happend on the shape.
+        /// </summary>
+        public event TouchEventHandler TouchOut;
+
+        /// <summary>
+        /// This event is dispatched when a touch out happend on the shape.
+        /// </summary>
+        public event TouchEventHandler CaptureTouchOut;
+
+        /// <summary>
+        /// This method dispatches the "TouchOut" event in the Capture phase.
+        /// </summary>
+        public void DispatchTouchOut(TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch has to focus on the shape.
+        /// </summary>
+        public event FocusEventHandler FocusIn;
+
+        /// <summary>
+        /// This method dispatches the "FocusIn" event.
+        /// </summary>
+        public void DispatchFocusIn(FocusEventArgs focusEvent)
+        {
+        }
+
+        /// <summary>
+        /// This event is dispatched when a touch has to focus out the shape.
+        /// </summary>
+        public event FocusEventHandler FocusOut;
+
+        /// <summary>
+        /// This method dispatches the "FocusOut" event.
+        /// </summary>
+        public void DispatchFocusOut(FocusEventArgs focusEvent)
+        {
+        }
+        /// <summary>
+        /// Performs the display.
+        /// </summary>
+        /// <param name="displayParams">Display parameters.</param>
+        internal override void DoDisplay(DisplayParams displayParams)
+        {
+        }
+
+        /// <summary>
+        /// Performs the hit shape.
+        /// </summary>
+        /// <param name="displayParams">Display parameters.</param>
+        internal override void DoHitShape(DisplayParams displayParams) { }
+
+        /// <summary>
+        /// Explicit interface implementation, callable only through an IFastAccess reference and
+        /// not part of InteractiveObject's public members. A derived type that lists IFastAccess
+        /// again in its own base list gets its own mapping instead of this one.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

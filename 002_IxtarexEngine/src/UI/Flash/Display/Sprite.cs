@@ -1,0 +1,200 @@
+using Ixtarex.Engine.Math.Geom;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
+using System.Linq;
+using Newtonsoft.Json;
+using JsonSerializer = Utils.Serialization.JsonSerializer;
+using Ixtarex.Aspects;
+
+
+namespace Ixtarex.Engine.UI.Flash.Display
+{
+    /// <summary>
+    /// This is the class of the instances returned by the framework when a MovieClip instances is requested to be created.
+    /// </summary>
+    public class Sprite : DisplayObjectContainer, IFastAccess
+    {
+        #region Nested Structures
+        /// <summary>
+        /// A value type: assigning or passing it copies both fields, so changing a copy never moves
+        /// another pointer. A default value has frame 0 and index 0.
+        /// </summary>
+        private struct PlaylistDataPtr
+        {
+            public int frame;
+            public int index;
+        }
+        #endregion Nested Structures
+        /// <summary>
+        /// Graphics object used to draw on this sprite
+        /// </summary>
+        private Graphics graphics;
+            
+        /**
+         * Members
+         * 
+         */
+              
+
+        /// <summary>
+        /// Graphics object used to draw on this sprite
+        /// </summary>
+        public Graphics Graphics {
+            // The private graphics field is a separate store. Assigning it does not change what
+            // this get-only property returns, and the property can be set only in a Sprite
+            // constructor.
+            get;
+        }
+
+        /// <summary>
+        /// Private to Sprite: MovieClip hands its definition to the base constructor and cannot
+        /// read this field itself.
+        /// </summary>
+        private MovieClipDefinition movieDef;
+
+        /// <summary>
+        /// Display Destructor
+        /// </summary>
+        public override void Dispose()
+        {
+        }
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        public Sprite()
+        {
+        }
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="movieDef">Movie definition they should use</param>
+        public Sprite(MovieClipDefinition movieDef)
+        {
+        }
+        /// <summary>
+        /// Sets a movieDef
+        /// </summary>
+        internal MovieClipDefinition MovieDef
+        {
+            set
+            {
+            }
+        }
+
+        void InitializeMovieDef(MovieClipDefinition movieDef)
+        {
+        }
+
+        /// <summary>
+        /// Executes the display operations for the given frame
+        /// </summary>
+        /// <param name="frame">Frame to execute</param>
+        /// <param name="stateOnly">Flag to update the state only, set to true when going forward post advance</param>
+        protected void ExecuteFrameTags(int frame, bool stateOnly = false)
+        {
+        }
+
+        /// <summary>
+        /// Execute all the frame from the first to the given one in reversed order to get the state of a movieclip.
+        /// </summary>
+        /// <param name="frame">The frame to execute up to.</param>
+        protected void ExecuteFrameTagsReverse(int frame)
+        {
+        }
+
+        /// <summary>
+        /// Executes the given playlist data
+        /// </summary>
+        /// <param name="tag">Playlisdt Data</param>
+        protected void Execute(PlaylistData tag)
+        {
+        }
+
+        /// <summary>
+        /// Execute part of the given tag to update the state from one frame to another
+        /// </summary>
+        /// <param name="tag">Playlisdt Data</param>
+        protected void ExecuteState(PlaylistData tag)
+        {
+        }
+
+        /// <summary>
+        /// Execute part of the given tag to update the state from one frame to another
+        /// </summary>
+        /// <param name="tag">PlaylistData</param>
+        /// <param name="frame">Desired frame</param>
+        protected void ExecuteStateReverse(PlaylistData tag, int frame)
+        {
+        }
+
+        // PlaceObject2 and PlaceObject3
+        //
+        // Together these tags are a superset of the previous PlaceObject tags and are used in addition to them
+        private void PlaceObjectExecute(PlaylistData tag)
+        {
+        }
+
+
+        /// <summary>
+        /// Execute part of the given tag to update the state from one frame to another
+        /// </summary>
+        /// <param name="tag">PlaylistData</param>
+        /// <param name="frame">Desired frame</param>
+        protected void PlaceObjectExecuteStateReverse(PlaylistData tag, int frame)
+        {
+        }
+
+
+        /// <summary>
+        /// Adds a new display object
+        /// </summary>
+        /// <param name="characterID">Character ID</param>
+        /// <param name="className">Class name</param>
+        /// <param name="name">Name</param>
+        /// <param name="depth">Depth</param>
+        /// <param name="replace">Replaces preexisting character</param>
+        /// <param name="matrix">Matrix</param>
+        /// <param name="cxform">CXForm</param>
+        /// <param name="blendMode">Blend mode</param>
+        /// <param name="ratio">Ratio</param>
+        /// <param name="clipDepth">Clipping depth</param>
+        /// <param name="cacheAsBitmap">True to cache as bitmap</param>
+        protected void AddDisplayObject(int characterID, string className, string name, int depth, bool replace, Matrix? matrix, ColorTransform? cxform, BlendMode blendMode, float ratio, int clipDepth, bool cacheAsBitmap)
+        {
+        }
+
+        /// <summary>
+        /// Replaces an existing display object
+        /// </summary>
+        /// <param name="characterID">Character ID</param>
+        /// <param name="className">Class name</param>
+        /// <param name="name">Name</param>
+        /// <param name="depth">Depth</param>
+        /// <param name="replace">Replaces preexisting character</param>
+        /// <param name="matrix">Matrix</param>
+        /// <param name="cxform">CXForm</param>
+        /// <param name="blendMode">Blend mode</param>
+        /// <param name="ratio">Ratio</param>
+        /// <param name="clipDepth">Clipping depth</param>
+        protected void ReplaceDisplayObject(int characterID, string className, string name, int depth, bool replace, Matrix? matrix, ColorTransform? cxform, BlendMode blendMode, float ratio, int clipDepth)
+        {
+        }
+
+        /// <summary>
+        /// Performs the display.
+        /// </summary>
+        /// <param name="displayParams">Display parameters.</param>
+        internal override void DoDisplay(DisplayParams displayParams)
+        {
+        }
+
+        /// <summary>
+        /// Sprite lists IFastAccess in its own base list, so interface calls on a Sprite map here.
+        /// MovieClip lists it again, so MovieClip instances use MovieClip's implementation instead.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

@@ -1,0 +1,29 @@
+namespace Ixtarex.Engine.UI.Flash
+{
+    public class Prefab : Ixtarex.Engine.UI.Flash.Display.Sprite, Ixtarex.Aspects.IFastAccess
+    {
+        /// <summary>
+        /// Static and shared by all prefabs. Maps a string name to a Type.
+        /// </summary>
+        private static System.Collections.Generic.Dictionary<string, System.Type> mapping;
+        private static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+        /// <summary>
+        /// Runs once, before the first Prefab is created or a static member is used.
+        /// </summary>
+        static Prefab()
+        {
+        }
+        public Prefab()
+        {
+        }
+        public Prefab(string filename)
+        {
+        }
+        private void Load(string filename)
+        {
+        }
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.CompilerServices;
+namespace Ixtarex.Engine
+{
+	public class UnauthorizedRemoteCallerException : Exception
+	{
+		/// <summary>
+		/// The method name is stored separately from the message and is readable through
+		/// MethodName.
+		/// </summary>
+		private readonly string methodName;
+
+		public string MethodName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public UnauthorizedRemoteCallerException(string message, string methodName)
+		{
+		}
+	}
+}

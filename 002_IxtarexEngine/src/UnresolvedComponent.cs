@@ -1,0 +1,41 @@
+using Ixtarex.Sequences;
+using System;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// A component reference stored as owner, type and id so it can be looked up later.
+    /// </summary>
+    public struct UnresolvedComponent : IUnresolvedReference
+    {
+        public int Id;
+
+        public Type ComponentType;
+        public UnresolvedGameObject Owner;
+
+        public UnresolvedComponent(Component component)
+        {
+            this.Owner = new UnresolvedGameObject(component.GameObject);
+            // The id is taken from the component's World.
+            this.Id = component.World.Id;
+            this.ComponentType = component.GetType();
+        }
+
+        public UnresolvedComponent(UnresolvedGameObject owner, Type componentType, int id)
+        {
+            this.Owner = owner;
+            this.Id = id;
+            this.ComponentType = componentType;
+        }
+
+        public bool Valid
+        {
+            get
+            {
+                // An id of 0 counts as unset, so a default instance is never valid. The owner must
+                // have a World and a path.
+                return (this.ComponentType != null && this.Owner.Valid && this.Id != 0);
+            }
+        }
+    }
+}

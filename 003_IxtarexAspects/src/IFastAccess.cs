@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Aspects
+{
+    /// <summary>
+    /// Members are addressed by an int token plus a level rather than by name or reflection.
+    /// </summary>
+    public interface IFastAccess
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SetFastValue(int token, int level, object value);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        object GetFastValue(int token, int level);
+    }
+}

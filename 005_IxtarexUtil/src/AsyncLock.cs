@@ -1,0 +1,36 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Ixtarex.Util {
+    public class AsyncLock {
+        private readonly SemaphoreSlim semaphore;
+        private readonly Task<Releaser> releaser;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AsyncLock() {
+            semaphore = new SemaphoreSlim(1);
+            releaser = Task.FromResult(new Releaser(this));
+        }
+
+        /// <summary>
+        /// Each Dispose releases the semaphore once, so dispose it exactly once per acquisition. A
+        /// default(Releaser) holds no lock and releases nothing.
+        /// </summary>
+        public struct Releaser : IDisposable {
+            private readonly AsyncLock toRelease;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            internal Releaser(AsyncLock toRelease) {
+                this.toRelease = toRelease;
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Dispose() {
+                if (toRelease != null)
+                    toRelease.semaphore.Release();
+            }
+        }
+    }
+}

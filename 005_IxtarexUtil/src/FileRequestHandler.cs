@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.IO;
+
+namespace Ixtarex.Util
+{
+    // обработчик со специализацией для сохранения в файл
+    public class FileRequestHandler : RequestHandler
+    {
+        public event EventHandler DownloadStarted;
+        public event EventHandler DownloadEnded;
+
+
+        public string RemotePath { get; private set; }
+        public string LocalPath { get; private set; }
+        public string RelPath { get; private set; }
+       
+        public float DownloadSpeed { get; private set; }
+
+
+        public long TotalSize { get; private set; }
+        public long DownloadedSize { get; private set; }
+
+
+        // interval with which DownloadSpeed is updated in milliseconds
+        private DateTime lastTimeUpdatedDlSpeed;
+        private long downloadedSizeSinceLastTimeUpdate = 0;
+        private const int UpdateDlSpeedTickMs = 500;
+
+        private FileStream outputFileStream;
+
+
+        public void Init(string remotePath, string localPath, string relPath)
+        {
+            this.RemotePath = remotePath;
+            this.LocalPath = localPath;
+            this.RelPath = relPath;
+        }
+
+        public void OnDownloadStart()
+        {
+            if (DownloadStarted != null)
+                DownloadStarted(this, new EventArgs());
+        }
+
+        public void OnDownloadEnd()
+        {
+            if (DownloadEnded != null)
+                DownloadEnded(this, new EventArgs());
+        }
+
+        public override void RequestStarted(HttpWebResponse response)
+        {
+            // ContentLength is -1 when the server sends no length. Then no local file counts as
+            // shorter, and the file is overwritten.
+            TotalSize = response.ContentLength;
+
+            // Check if file exists
+            if (File.Exists(LocalPath))
+            {
+                // If it does exist check its size and continue downloading if partially downloaded
+                long localFileSize = new FileInfo(LocalPath).Length;
+                // Only a local file shorter than the remote one counts as a partial download.
+                if (localFileSize < TotalSize)
+                {
+                    outputFileStream = File.Open(LocalPath, FileMode.Append);
+                    Request.AddRange((int)localFileSize);
+                    DownloadedSize = localFileSize;
+                    // TotalSize now holds only the bytes still to come. For example, remote 1000
+                    // and local 400 give DownloadedSize 400 and TotalSize 600.
+                    TotalSize -= localFileSize;
+                }
+                else // Otherwise overwrite the local file
+                {
+                    // FileMode.Create truncates the existing file to zero length.
+                    outputFileStream = File.Open(LocalPath, FileMode.Create);
+                    DownloadedSize = 0;
+                }
+            }
+            else
+            {
+                // File doesn't exist, create an empty file
+                outputFileStream = File.Open(LocalPath, FileMode.OpenOrCreate);
+                DownloadedSize = 0;
+            }
+
+
+            DownloadSpeed = 0;
+            OnDownloadStart();
+        }
+
+        public override void DataReceived(int bytesRead, byte[] data)
+        {
+            outputFileStream.Write(data, 0, bytesRead);
+            outputFileStream.Flush(); //! shouldn't be necesarry
+
+            DownloadedSize += bytesRead;
+            downloadedSizeSinceLastTimeUpdate += bytesRead;
+
+            // lastTimeUpdatedDlSpeed starts at the default DateTime, so the first chunk always
+            // triggers an update.
+            if ((DateTime.Now - lastTimeUpdatedDlSpeed).TotalMilliseconds >= UpdateDlSpeedTickMs)
+            {
+                // Since in a 500ms interval we have received (bytesDownloadedSinceLastTimeUpdate) bytes
+                // In 1000ms interval we would have receigved (1000 * bytesDownloadedSinceLastTimeUpdate) / 500
+                // DownloadSpeed is measured in Kb / second
+                DownloadSpeed = (float)((1000 * downloadedSizeSinceLastTimeUpdate) / UpdateDlSpeedTickMs) / 1024;
+
+                downloadedSizeSinceLastTimeUpdate = 0;
+                lastTimeUpdatedDlSpeed = DateTime.Now;
+            }
+        }
+
+        public override void RequestEnded()
+        {
+            // Closes the response first, then the file.
+            CloseStream();
+            if (outputFileStream != null)
+                outputFileStream.Dispose();
+            OnDownloadEnd();
+        }
+
+        /// <summary>
+        /// On error both streams are closed but DownloadEnded is not raised.
+        /// </summary>
+        protected override void ExceptionReceived()
+        {
+            CloseStream();
+            if (outputFileStream != null)
+                outputFileStream.Dispose();
+        }
+    }
+}

@@ -1,0 +1,5 @@
+namespace Ixtarex.Util {
+    public interface IPropertyOverrideProvider {
+        bool GetOverride(object instance, string name);
+    }
+}

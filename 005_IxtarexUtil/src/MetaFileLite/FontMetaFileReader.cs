@@ -1,0 +1,4 @@
+namespace Ixtarex.Util.MetaFileLite {
+    public class FontMetaFileReader {
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Util.MetaFileLite;
+
+namespace Ixtarex.Util.MetaFileLite {
+    //Class returned by FontMetaFileReader giving the table sizes and look tables from a bin font.
+    public class TTFMetaFileData : IFontMetaFile {
+        //Property associated with size information in bin file
+        MetaFileHeader _Header;
+        /// <summary>
+        /// Write-only. The header can be set but not read back through this class.
+        /// </summary>
+        public MetaFileHeader Header {
+            set { _Header = value; }
+        }
+
+        public Dictionary<UInt16, List<CharRange>> LookupTables { get; private set; }
+
+        public TTFMetaFileData(MetaFileHeader header, Dictionary<UInt16, List<CharRange>> lookupTables) {
+            Header = header;
+            LookupTables = lookupTables;
+        }
+
+        /// <summary>
+        /// This constructor leaves the header unset.
+        /// </summary>
+        public TTFMetaFileData(Dictionary<UInt16, List<CharRange>> lookupTables) {
+            LookupTables = lookupTables;
+        }
+    }
+}

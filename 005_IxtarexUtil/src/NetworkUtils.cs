@@ -1,0 +1,43 @@
+using System.Net;
+using System.Threading;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace Ixtarex.Util
+{
+    public static class NetworkUtils
+    {
+        public static async Task<bool> ConnectedToInternetAsync()
+        {
+            using (CancellationTokenSource cts = new CancellationTokenSource())
+            {
+                try
+                {
+                    HttpClient client = new HttpClient();
+                    string url = "https://www.google.com";
+
+                    // ResponseHeadersRead completes once the headers arrive, so the page body is
+                    // not downloaded just to test connectivity.
+                    using (var response =
+                        await client.GetAsync(url, HttpCompletionOption.ResponseHeadersRead, cts.Token).ConfigureAwait(false)) 
+                        return response.IsSuccessStatusCode; // error when exception
+                    
+                }
+                catch (WebException)
+                {
+                    // Network failures yield false instead of throwing; other exception types
+                    // still reach the caller.
+                    return false;
+                }
+                catch (HttpRequestException)
+                {
+                    return false;
+                }
+                finally
+                {
+                    cts.Cancel();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace Ixtarex.Util {
+    /// <summary>
+    /// Runs at most concurrentTaskCount funcs at a time; extra callers wait their turn.
+    /// </summary>
+    public class NonConcurrentTask {
+        SemaphoreSlim semaphore;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NonConcurrentTask(int concurrentTaskCount = 1) {
+            // A count of 0 makes every call wait until ct is canceled; a negative count throws
+            // ArgumentOutOfRangeException.
+            semaphore = new SemaphoreSlim(concurrentTaskCount);
+        }
+
+        public async Task TaskFunc(System.Func<Task> func, CancellationToken ct = default(CancellationToken)) {
+            // The wait sits outside try, so a canceled wait never releases a slot it did not take.
+            await semaphore.WaitAsync(ct);
+            try {
+                await func();
+            }
+            finally {
+                semaphore.Release();
+            }
+        }
+    }
+
+    public class NonConcurrentTask<T> {
+        SemaphoreSlim semaphore;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NonConcurrentTask(int concurrentTaskCount = 1) {
+            semaphore = new SemaphoreSlim(concurrentTaskCount);
+        }
+
+        public async Task<T> TaskFunc(System.Func<Task<T>> func, CancellationToken ct = default(CancellationToken)) {
+            await semaphore.WaitAsync(ct);
+            try {
+                return await func();
+            }
+            finally {
+                semaphore.Release();
+            }
+        }
+    }
+}

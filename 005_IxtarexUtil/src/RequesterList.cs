@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+namespace Ixtarex.Util
+{
+    public class RequesterList<T>
+    {
+        /// <summary>
+        /// A SortedSet needs a comparable T and holds each requester once, so repeated Requests
+        /// need only one Return.
+        /// </summary>
+        SortedSet<T> hashSet = new SortedSet<T>();
+
+        public int Count => hashSet.Count;
+
+        public bool IsEmpty => hashSet.Count == 0;
+
+        public bool HasRequesters => hashSet.Count > 0;
+
+        public void Request(T requester)
+        {
+            hashSet.Add(requester);
+        }
+
+        public void Return(T requester)
+        {
+            hashSet.Remove(requester);
+        }
+    }
+}

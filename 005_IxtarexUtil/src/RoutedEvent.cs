@@ -1,0 +1,88 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Util
+{
+    public class RoutedEvent<T>
+        where T : RoutedEventArgs
+    {
+        /// <summary>
+        /// Default bubbling step: move to the current node's parent. The walk ends when this
+        /// returns null.
+        /// </summary>
+        private Func<T, IRoutedEventNode, IRoutedEventNode> findNextNode = (a, n) => n.Parent;
+        private RoutingStrategy strategy;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RoutedEvent()
+        {
+            strategy = RoutingStrategy.Direct;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RoutedEvent(RoutingStrategy routingStrategy)
+        {
+            strategy = routingStrategy;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void Raise(IRoutedEventNode node, T args)
+        {
+            // Any strategy other than Bubble or Direct raises nothing.
+            switch (strategy)
+            {
+                case RoutingStrategy.Bubble:
+                    {
+                        args.Source = node;
+
+                        DirectRaise(args);
+
+                        // Runs the source's own handlers first, then walks the ancestors.
+                        BubbleRaise(args);
+                    }
+                    break;
+
+                case RoutingStrategy.Direct:
+                    {
+                        args.Source = node;
+
+                        DirectRaise(args);
+                    }
+                    break;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DirectRaise(T args)
+        {
+            var handlers = args.Source.Handlers;
+
+            if (handlers != null)
+            {
+                handlers.Process(this, args);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void BubbleRaise(T args)
+        {
+            var node = args.Source.Parent;
+
+            while (node != null)
+            {
+                var handlers = node.Handlers;
+
+                if (handlers != null)
+                {
+                    handlers.Process(this, args);
+                    // Handled is checked only after ancestor handlers. Setting it in the source's
+                    // handlers does not stop the bubble.
+                    if (args.Handled)
+                        return;
+                }
+
+                node = findNextNode(args, node);
+            }
+        }
+    }
+}

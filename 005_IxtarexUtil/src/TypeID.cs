@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Ixtarex.Util {
+    public partial struct TypeID : IEquatable<TypeID> {
+        /// <summary>
+        /// Value -1 is never assigned by EnableType, whose values start at 0.
+        /// </summary>
+        public static readonly TypeID Null = new Util.TypeID(-1);
+        public readonly int Value;
+        public readonly List<TypeID> Arguments;
+
+        private static Dictionary<Type, TypeID> typeIDs;
+        private static Dictionary<TypeID, Type> reverseTypeIDs;
+        private static HashSet<Assembly> enabledAssemblies;
+
+
+        private TypeID(int value) {
+            this.Value = value;
+            this.Arguments = new List<TypeID>();
+        }
+
+        private TypeID(int value, List<TypeID> arguments) {
+            this.Value = value;
+            this.Arguments = arguments;
+        }
+
+        public bool IsGenericType {
+            // True when at least one argument is not Null.
+            get { return Arguments.Any((x) => x != Null); }
+        }
+
+        public bool IsConstructedGenericType {
+            get { return Arguments.Count != 0; }
+        }
+
+        /// <summary>
+        /// Types are registered before the assembly is recorded as enabled.
+        /// </summary>
+        public static void EnableAssembly(Assembly assembly) {
+            foreach (Type type in assembly.GetExportedTypes())
+                EnableType(type);
+
+            enabledAssemblies.Add(assembly);
+        }
+
+        private static void Add(Type type, TypeID typeID) {
+            typeIDs[type] = typeID;
+            reverseTypeIDs[typeID] = type;
+        }
+
+        public static void EnableType(Type type, bool dependencies = true) {
+            Type definition;
+            List<TypeID> arguments = new List<TypeID>();
+
+            // A closed generic type is split into its definition plus the IDs of its arguments.
+            // Open definitions and non-generic types are registered as they are.
+            if (type.GetTypeInfo().IsGenericType && !type.GetTypeInfo().IsGenericTypeDefinition) {
+                definition = type.GetTypeInfo().GetGenericTypeDefinition();
+                foreach (Type argument in type.GenericTypeArguments)
+                    arguments.Add(GetTypeID(argument)); //! recursion
+            } else
+                definition = type;
+
+            // A definition gets the current dictionary count. The count only grows, so definitions
+            // never share a value, but constructed types raise it too, so values can skip numbers.
+            if (!typeIDs.ContainsKey(definition))
+                Add(definition, new TypeID(typeIDs.Count));
+
+            // A constructed type reuses its definition's Value and differs only by Arguments.
+            if (arguments.Count != 0 && !typeIDs.ContainsKey(type))
+                Add(type, new TypeID(typeIDs[definition].Value, arguments));
+        }
+
+        static TypeID() {
+            // The dictionaries must exist before the EnableAssembly calls below use them.
+            typeIDs = new Dictionary<Type, TypeID>();
+            reverseTypeIDs = new Dictionary<TypeID, Type>();
+            enabledAssemblies = new HashSet<Assembly>();
+
+            EnableAssembly(typeof(int).GetTypeInfo().Assembly);
+            EnableAssembly(typeof(IVector4<int>).GetTypeInfo().Assembly);
+            EnableAssembly(typeof(Value<int>).GetTypeInfo().Assembly);
+            EnableAssembly(typeof(InheritableValue<int, int>).GetTypeInfo().Assembly);
+            EnableAssembly(Assembly.GetEntryAssembly());
+
+            EnableType(typeof(List<>), false);
+            EnableType(typeof(Puts.List<>), false);
+            EnableType(typeof(Puts.Value<>), false);
+        }
+    }
+}

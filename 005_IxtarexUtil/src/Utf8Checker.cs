@@ -1,0 +1,4 @@
+namespace Ixtarex.Util {
+    public class Utf8Checker {
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Util
+{
+   /// <summary>
+   /// Helper functions for firing off ValueChanging and ValueChanged events.
+   /// </summary>
+   public static class ValueChanging
+   {
+      /// <summary>
+      /// Changes a value, firing changing and changed events as appropriate.
+      /// </summary>
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public static void ChangeValue<T>(ref T currentValue, T newValue, object sender = null, ValueChangingEventHandler<T> changing = null, ValueChangedEventHandler<T> changed = null)
+      {
+      }
+   }
+
+   /// <summary>
+   /// Arguments for when a value is changing. Allows for AdjustedValue to return a different new value.
+   /// </summary>
+   public class ValueChangingEventArgs<T> : EventArgs
+   {
+      private T m_AdjustedValue;
+      private bool m_Cancel;
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public ValueChangingEventArgs(T oldValue, T newValue)
+      {
+      }
+
+      public T OldValue
+      {
+         get;
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         private set;
+      }
+
+      public T NewValue
+      {
+         get;
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         private set;
+      }
+
+      /// <summary>
+      /// Cancel and AdjustedValue have public setters, so a changing handler can veto the change or
+      /// substitute another value.
+      /// </summary>
+      public bool Cancel
+      {
+         get { return m_Cancel; }
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         set { m_Cancel = value; }
+      }
+
+      /// <summary>
+      /// AdjustedValue lives apart from NewValue, so a substitute leaves the proposed value
+      /// readable.
+      /// </summary>
+      public T AdjustedValue
+      {
+         get { return m_AdjustedValue; }
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         set { m_AdjustedValue = value; }
+      }
+   }
+
+   /// <summary>
+   /// Arguments for when an item is added or removed.
+   /// </summary>
+   public class ItemEventArgs<T> : EventArgs
+   {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public ItemEventArgs(T item)
+      {
+      }
+
+      /// <summary>
+      /// Item is read-only to handlers, and the same type serves for both additions and removals.
+      /// </summary>
+      public T Item
+      {
+         get;
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         private set;
+      }
+   }
+}

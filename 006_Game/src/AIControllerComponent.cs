@@ -1,0 +1,493 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using Ixtarex.Templates;
+
+namespace Game
+{
+    [Component("AI/AI Controller", false)]
+    partial class AIControllerComponent : Component, IRecyclableCharacterComponent
+    {
+        /// <summary>
+        /// Null until OnStart runs, so AvailableAIs throws if read earlier.
+        /// </summary>
+        Dictionary<AIType, BT_Root> availableAIs;
+        BT_Root currentActivatedAI = null;
+
+        /// <summary>
+        /// Includes None and any type whose behaviour component is missing, since those map to
+        /// null.
+        /// </summary>
+        public IEnumerable<AIType> AvailableAIs { get { return availableAIs.Select(kv => kv.Key); } }
+        public bool IsAIActive { get { return currentActivatedAI != null; } }
+        [TemplateIgnore(true)]
+        public bool IsNeutral { get { return isNeutral; } set { isNeutral = value; } }
+        bool isNeutral = false;
+        public AIType CurrentActivatedAIType { get { return currentActivatedAI != null ? currentActivatedAI.AIType : AIType.None; } }
+
+        TacticalModeComponent tacticalModeComponent;
+        MainCharacterControlsComponent controls;
+        MainCharacterSocialHUBControllerComponent socialHUBController;
+        GameplayComponent gameplayComponent;
+        /// <summary>
+        /// Read in OnPostStart and OnStop, so CharacterManager registration and unregistration stay
+        /// paired only if the flag is unchanged in between.
+        /// </summary>
+        bool IsTacticalModeCommandIssued { set; get; }
+        public bool IsTacticalModeEnabledOnThisCharacter { set { IsTacticalModeCommandIssued = value; } }
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public ITargetable TacticalModeCurrentTarget
+        {
+            get { return _targetLocked; }
+            // The handler is detached from the old target before attaching to the new one, so at
+            // most one target notifies this component. Both targets must have a
+            // CharacterComponent.
+            private set
+            {
+                if (_targetLocked != null && _targetLocked.TargetEntity != null)
+                {
+                    _targetLocked.TargetEntity.GetComponent<CharacterComponent>().OnDamageReceived -= TacticalModeCurrentTargetDeath;
+                }
+
+                _targetLocked = value;
+                if (_targetLocked != null && _targetLocked.TargetEntity != null)
+                {
+                    _targetLocked.TargetEntity.GetComponent<CharacterComponent>().OnDamageReceived += TacticalModeCurrentTargetDeath;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Assigning null goes through the setter and also detaches this handler.
+        /// </summary>
+        private void TacticalModeCurrentTargetDeath(object sender, DamageReceivedEventArgs e)
+        {
+            if(CharacterDeath.IsCharacterDead(TacticalModeCurrentTarget.TargetEntity.GetComponent<CharacterComponent>()))
+            {
+                TacticalModeCurrentTarget = null;
+            }
+        }
+        ITargetable _targetLocked;
+
+        SkillComponent skillRequested;
+        CharacterComponent character;
+        CharacterInputComponent charInputs;
+        MainCharacterSlaveComponent mainCharacterSlave;
+        BlackBoardComponent BB;
+        FightManagerComponent fightManager;
+        public override void OnStart()
+        {            
+            // None maps to null, so ContainsKey(None) is true but ActivateAI still rejects it.
+            availableAIs = new Dictionary<AIType, BT_Root>()
+            {
+                {AIType.Defensive, Entity.GetComponent<BT_AI_Def>() },
+                {AIType.Offensive, Entity.GetComponent<BT_AI_Off>() },
+                {AIType.Champion, Entity.GetComponent<BT_AI_Player>() },
+                {AIType.Minion, Entity.GetComponent<BT_AI_Min>() },
+                {AIType.GolemH, Entity.GetComponent<BT_AI_Golem>() },
+                {AIType.TeleportMinion, Entity.GetComponent<BT_AI_TeleportMinion>() },
+                {AIType.None, null }
+            };
+        }
+
+        public override void OnPostStart()
+        {
+            tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
+            controls = Entity.GetComponent<MainCharacterControlsComponent>();
+            socialHUBController = Entity.GetComponent<MainCharacterSocialHUBControllerComponent>();
+            gameplayComponent = Entity.GetComponent<GameplayComponent>();
+
+            if(IsTacticalModeCommandIssued)
+            {
+                CharacterManager.Register(Entity);
+            }
+        }
+
+        public override void OnStop()
+        {
+            if(IsTacticalModeCommandIssued)
+            {
+                CharacterManager.UnRegister(Entity);
+            }
+
+            // Assigning through the setter detaches the damage handler from the target.
+            if(TacticalModeCurrentTarget != null)
+            {
+                TacticalModeCurrentTarget = null;
+            }
+        }
+
+        /// <summary>
+        /// Reset the AI if it isn't neutral or if it is one of type "Champion"
+        /// </summary>
+        public void ResetAI()
+        {
+            // Resetting LastAITypeActivated makes MobaTestActivateAutomode pick a fresh bot type.
+            if (!this.isNeutral || this.CurrentActivatedAIType == AIType.Champion)
+            {
+                LastAITypeActivated = AIType.None;
+                this.MobaTestActivateAutomode();
+            }
+        }
+
+        /// <summary>
+        /// Activate the AI on this character via network
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.AnyUser, RemoteAttribute.Permission.Server, true, false)]
+        public void MobaTestActivateAutomode()
+        {
+            // None selects from bot settings. Otherwise the stored type is restored once and reset
+            // to None, so the next call chooses afresh.
+            if (LastAITypeActivated == AIType.None)
+            {
+                this.DeactivateCurrentAI(false);
+
+                if (this.CharacterIsAI)
+                {
+                    this.ActivateAI(Gameplay.BotType);
+                }
+                else
+                {
+                    gameplayComponent.BotType = AIType.Champion;
+                    this.ActivateAI(AIType.Champion);
+                }
+            }
+            else
+            {
+                gameplayComponent.BotType = LastAITypeActivated;
+                this.ActivateAI(gameplayComponent.BotType);
+
+                LastAITypeActivated = AIType.None;
+            }
+            // Called after activation on both branches.
+            WorldLogic.MatchMaking.SetNetworkPlayerOntoAI(Entity.GetComponent<GameplayComponent>().GameplayTeamID, false);
+        }
+
+        #region AI
+        private void ActivateAI(AIType aiType)
+        {
+            // Checked before deactivating, so an unavailable type leaves the current AI running.
+            if (!availableAIs.ContainsKey(aiType) || availableAIs[aiType] == null)
+            {
+                Debug.LogWarning("Available AI doesn't contain an AI of the desired type: " + aiType);
+                return;
+            }
+
+            this.DeactivateCurrentAI(false);
+            currentActivatedAI = availableAIs[aiType];
+
+            // A player entity taking Champion remembers the spawner's previous AI type. A
+            // non-player entity remembers the type just activated.
+            if (aiType == AIType.Champion && characterSpawner.IsPlayer(Entity))
+            {
+                LastAITypeActivated = characterSpawner.PreviousEntityAIType;
+            }
+            else if (!characterSpawner.IsPlayer(Entity))
+            {
+                LastAITypeActivated = aiType;
+            }
+
+            // The network flag is true only for Champion.
+            NetworkManager.Trigger("AutomodeActivation", gameplayComponent.GameplayUID, aiType == AIType.Champion ? true : false);
+            controls.CurrentInputMode = MainCharacterControlsComponent.InputMode.AutoMode;
+            // Automode gets priority -1 here; DeactivateCurrentAI sets it back to 1.
+            Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, -1);
+            currentActivatedAI.enabled = true;
+        }
+
+        public void DeactivateCurrentAI(bool sendOverNetwork = true)
+        {
+            if (currentActivatedAI != null)
+            {
+                ClearFormerCommand(false, false);
+                // Lookup is lazy and cached; ClearTargetAndPath relies on this cache.
+                mainCharacterSlave = mainCharacterSlave != null ? mainCharacterSlave : Entity.GetComponent<MainCharacterSlaveComponent>();
+                if(mainCharacterSlave != null && mainCharacterSlave.TargetLocked != null)
+                {
+                    mainCharacterSlave.TargetLocked = null;
+                    mainCharacterSlave.OnSkillCanceled(null, System.EventArgs.Empty);
+                }
+
+                // Only Champion AI has its blackboard target and path cleared or redirected.
+                if(currentActivatedAI.AIType == AIType.Champion)
+                {
+                    ClearTargetAndPath();
+                }
+
+                if(sendOverNetwork)
+                {
+                    NetworkManager.Trigger("AutomodeActivation", gameplayComponent.GameplayUID, false);
+                }
+
+                controls.CurrentInputMode = MainCharacterControlsComponent.InputMode.Manual;
+                Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, 1);
+                // The AI is disabled before the reference is dropped, so no root stays enabled
+                // without being tracked.
+                currentActivatedAI.enabled = false;
+                currentActivatedAI = null;
+            }
+        }
+        #endregion
+
+        private void ClearTargetAndPath()
+        {
+            BB = BB != null ? BB : Entity.GetComponent<BlackBoardComponent>();
+            if (BB == null)
+                return;
+
+            var target = BB.GetPropertyValue(BlackBoard.Target_Property) as ITargetable;
+            var path = BB.GetPropertyValue(BlackBoard.GotoPath_Property) as IMovable;
+            // mainCharacterSlave is set only by DeactivateCurrentAI; until then this returns here.
+            if ((target == null && path == null) || mainCharacterSlave == null)
+                return;
+
+            // When not casting, target and path are cleared; while casting they are kept and the
+            // character is turned toward the target.
+            if(mainCharacterSlave.SkillImCasting == null)
+            {
+                BB.SetPropertyValue(BlackBoard.Target_Property, null);
+                BB.SetPropertyValue(BlackBoard.GotoPath_Property, null);
+                return;
+            }
+
+            if(target != null)
+            {
+                var posTo = target.Position;
+                var posFrom = Entity.Transform.LocalPosition.XZ();
+                // This reflects the character's position through the target. From (0,0) toward a
+                // target at (2,3) the look point is (4,0,6), on the same line beyond the target.
+                mainCharacterSlave.LookAtPosition = Vector3.From(2 * posTo.x - posFrom.x, 0, 2 * posTo.y - posFrom.y);
+                mainCharacterSlave.ForceLookAtPosition = true;
+                // Movement is stopped so the character only turns.
+                mainCharacterSlave.MovementDirection = 0;
+            }
+        }
+
+        #region Morpheme Controls
+        /// <summary>Used in manual mode, to become a player again after hooking it in AI.</summary>
+        public void OnPlayerHooked()
+        {
+            controls.enabled = true;
+            socialHUBController.enabled = true;
+        }
+
+        /// <summary>Used in manual mode, to disable and run the ai, while keeping controls/other components disabled.</summary>
+        public void OnPlayerDetached()
+        {
+            controls.enabled = false;
+            socialHUBController.enabled = false;
+        }
+        #endregion
+
+        #region Tactical Mode
+        public void EnableTacticalMode()
+        {
+            // The lookup is repeated here because this may run before OnPostStart.
+            if (tacticalModeComponent == null)
+                tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
+
+            Debug.Log("Enable tactical mode on AI");
+            CharacterManager.Register(Entity);
+            tacticalModeComponent.Enable();
+        }
+
+        public void ExecuteAndLeaveTacticalMode()
+        {
+            if (tacticalModeComponent == null)
+                return;
+
+            // Execute is called while the component is still enabled; Disable and unregistration
+            // follow.
+            tacticalModeComponent.Execute();
+            ClearFormerCommand(false, false);
+            tacticalModeComponent.Disable();
+            CharacterManager.UnRegister(Entity);
+        }
+
+        public void OnTouchControlSkillRequested(SkillComponent skill, ITargetable target)
+        {
+            if (skill == null || target == null)
+                return;
+
+            var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
+
+            Debug.Log(" SKILL REQUEST TARGET  =============================== "+ target);
+
+            // A basic attack sets only the manual target and clears any skill to cast. The
+            // tactical target stays as it was.
+            if (skill.SkillIndex == (int)SkillType.BasicAttack)
+            {
+                if (aiTarget != null)
+                {
+                    Debug.Log(aiTarget);
+                    aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
+                    aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
+                }
+
+            }
+            else
+            {
+                if (this.TacticalModeCurrentTarget != target)
+                {                    
+                    this.TacticalModeCurrentTarget = target;      
+                    Debug.Log("OnControlSkillRequested : " + CharacterName + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
+                }
+
+                // The skill to cast is written only when no skill request is pending.
+                if (skillRequested == null)
+                {
+                    if (aiTarget != null)
+                    {
+                        Debug.Log(aiTarget);
+                        aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
+                        aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, skill);
+                    }
+                }
+            }
+
+            var trailController = this.Entity.GetComponent<Trail.TrailControllerComponent>();
+
+            if (trailController != null)
+                trailController.Play();
+            
+
+            // Requesting the same skill index again does not fire events or subscribe again.
+            if (skillRequested == null || skill.SkillIndex != skillRequested.SkillIndex)
+            {
+                if (skillRequested != null)
+                    this.fire(ref skillRequested.OnSkillHidden, this, EventArgs.Empty);
+
+                skillRequested = skill;
+                this.fire(ref skillRequested.OnSkillRequestedByPlayer, this, System.EventArgs.Empty);
+                skillRequested.OnSkillLockingCancelled += OnSkillCanceled;
+                skillRequested.OnSkillFinished += OnSkillFinished;
+            }
+        }
+
+        public void OnTouchControlSkillRequestCancelled(SkillComponent skill)
+        {
+            // Cancels for a skill other than the pending one are ignored. skill must not be null
+            // while a request is pending.
+            if (skillRequested == null || skill.SkillIndex != skillRequested.SkillIndex)
+            {
+                return;
+            }
+            this.fire(ref skillRequested.OnSkillLockingCancelled, this, EventArgs.Empty);
+            skillRequested.OnSkillLockingCancelled -= OnSkillCanceled;
+            skillRequested.OnSkillFinished -= OnSkillFinished;
+            skillRequested = null;            
+        }
+
+        public void OnTouchControlMoveRequested(Vector3 pos)
+        {
+            // Markers and the manual target are cleared before the new move.
+            ClearFormerCommand(true, true);
+
+            NavigationDestination destination = new NavigationDestination();
+            destination.targetPositions.Add(pos);
+            
+            if (this.Entity.GetComponent<BlackBoardComponent>() != null)
+                this.Entity.GetComponent<BlackBoardComponent>().SetPropertyValue(BlackBoard.Target_Property, null);
+            if(this.Entity.GetComponent<IMovable>() != null)
+                this.Entity.GetComponent<IMovable>().GotoPath(destination);
+        }
+
+        public void ClearFormerCommand(bool removeMarkers, bool stopTargeting)
+        {
+            // With both flags false the call does nothing.
+            if (!removeMarkers && !stopTargeting)
+                return;
+
+            var aiTarget = Entity.GetComponent<BlackBoardComponent>();
+
+            if (removeMarkers)
+            {
+                if (socialHUBController.Rallypoint != null)
+                {
+                    // The event fires while Rallypoint is still set; it is cleared afterwards.
+                    this.Entity.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
+                    socialHUBController.Rallypoint = null;
+                    if (aiTarget != null)
+                        aiTarget.SetPropertyValue(BlackBoard.RallymarkerRemoved_Property, true);
+                }
+            }
+
+            if(stopTargeting)
+            {
+                Debug.Log("Clearing last manual request from character");
+                // Going through the setter also detaches the target's damage handler.
+                this.TacticalModeCurrentTarget = null;
+                this.skillRequested = null;
+                if (aiTarget != null)
+                    aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, null);
+            }
+        }
+
+        private void OnSkillFinished(object sender, System.EventArgs e)
+        {
+            ClearFormerCommand(false, true);
+            DeactivateTacticalModeMarkers();
+            var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
+            if (aiTarget != null)
+                aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
+        }
+
+        void OnSkillCanceled(object sender, System.EventArgs e)
+        {
+            Debug.Log("ON SKILL CANCELLED");
+            // In tactical mode the locked target survives a cancelled skill.
+            if(!this.IsTacticalModeCommandIssued)
+            {
+                this.TacticalModeCurrentTarget = null;
+            }
+            skillRequested = null;
+        }
+
+        private void ShowTacticalMode(bool show)
+        {
+            if(tacticalModeComponent != null)
+            {
+                tacticalModeComponent.Disable();
+                tacticalModeComponent.enabled = false;
+            }
+        }
+        #endregion
+
+        void OnFightOver(object sender, FightOverEventArgs e)
+        {
+            // Uses the default, so automode deactivation is sent over the network.
+            DeactivateCurrentAI();
+        }
+
+        #region Cleanup
+        public void FinishInitialize()
+        {
+            // Cleanup drops the references cached here.
+            character = Entity.GetComponent<CharacterComponent>();
+            skillbank = Entity.GetComponent<SkillbankComponent>();
+            charInputs = Entity.GetComponent<CharacterInputComponent>();
+            markerComponent = Entity.GetFirstComponentOfType<CharacterMarkerComponent>();
+            if (markerComponent != null && markerComponent.TargetRangeSender != null)
+            {
+                rangeBoundaries = markerComponent.TargetRangeSender.GetComponent<RangeBoundariesComponent>();
+            }
+        }
+
+        public void Cleanup()
+        {
+            DeactivateTacticalModeMarkers();
+            character = null;
+            skillbank = null;
+            charInputs = null;
+            markerComponent = null;
+            rangeBoundaries = null;
+            // Going through the setter detaches the damage handler before the component is reused.
+            TacticalModeCurrentTarget = null;
+        }
+        #endregion
+    }
+}

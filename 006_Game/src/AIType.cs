@@ -1,0 +1,16 @@
+namespace Game
+{
+    #region Enums
+    /// <summary>
+    /// None is the first member, so default(AIType) and any unset field read as None.
+    /// </summary>
+    internal enum AIType
+    {
+        None,
+        Basic,
+        Neutral,
+        TouchControl,
+    }
+
+    #endregion
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Game;
+using System.Diagnostics;
+
+namespace Game
+{
+    /// <summary>
+    /// Skill that can be cut short by the owner's movement input, by another exclusive skill
+    /// started on the pawn this owner is, or by damage, as the two flags below select.
+    /// </summary>
+    [Scriptable]
+    class AbilitySkillComponent : SkillComponent
+    {
+        /// <summary>
+        /// Reset at every start and set only by InterruptAbility, so it tells whether the latest
+        /// run ended early.
+        /// </summary>
+        [Scriptable]
+        public bool AbilityInterrupted { get; private set; }
+
+        ///<summary>true if movement should interrupt abilities, false otherwise.</summary>
+        public bool IsInterruptedByMovement { set; get; }
+        ///<summary>true if damage should interrupt abilities, false otherwise.</summary>
+        public bool IsInterruptedByDamage { set; get; }
+
+        public override void OnStart()
+        {
+            Logs.Assert(!IsOwned || IsLocal);
+
+            base.OnStart();
+
+            Owner.MoveInput += MoveInputChanged;
+        }
+
+        public override void OnStop()
+        {
+            Debug.Assert(!IsOwned || Owner.Destroying || IsLocal);
+
+            base.OnStop();
+            Owner.MoveInput -= MoveInputChanged;
+        }
+
+        public override void StartSkill(int rngSeed)
+        {
+            // Cleared before the base start so an earlier interruption does not carry into this
+            // run.
+            AbilityInterrupted = false;
+            base.StartSkill(rngSeed);
+
+            if (IsInterruptedByMovement)
+            {
+                var lms = Scene.FindFirstComponent<LocalMultiplayerComponent>();
+                if (lms != null)
+                {
+                    lms.PlayerManager.AfterAnySkillStarted += AnySkillStarted;
+                }
+            }
+
+            if (IsInterruptedByDamage)
+            {
+                Character ownerChar = Owner as Character;
+                ownerChar.DamageReceived += CharacterDamageReceived;
+            }
+        }
+
+        private void MoveInputChanged(object sender, EventArgs args)
+        {
+            // Movement input while the skill is not in the Started state is ignored.
+            if (IsInterruptedByMovement && State == SkillComponentState.Started)
+            {
+                InterruptAbility();
+            }
+        }
+
+        private void AnySkillStarted(object sender, SkillComponent e)
+        {
+            // Only exclusive skills interrupt this ability.
+            if (!e.IsExclusive)
+            {
+                return;
+            }
+
+            // The sender is expected to be the LocalMultiplayerComponent this handler was attached
+            // to in StartSkill.
+            LocalMultiplayerComponent lms = (LocalMultiplayerComponent)sender;
+            List<Player> playerList = lms.PlayerManager.PlayerList;
+
+            int count = playerList.Count();
+            for (int i = 0; i < count; ++i)
+            {
+                int pawn = playerList[i].ControlledPawn;
+
+                // Interrupts only when some player's controlled pawn is this owner; the loop stops
+                // at the first match.
+                if (pawn == Owner.Id)
+                {
+                    InterruptAbility();
+
+                    break;
+                }
+            }
+        }
+
+        private void CharacterDamageReceived(object sender, DamageReceivedEventArgs e)
+        {
+            InterruptAbility();
+        }
+
+        protected void InterruptAbility()
+        {
+            // The flag is set after ForceStopSkill returns, so anything ForceStopSkill triggers
+            // synchronously still reads false.
+            ForceStopSkill();
+            AbilityInterrupted = true;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Engine;
+
+namespace Game
+{
+	/// <summary>
+	/// Only the Damage setter is internal; everything else is exposed read-only through the
+	/// properties below.
+	/// </summary>
+	internal class AboutToTakeDamageEventArgs : EventArgs
+	{
+		private Damage damage;
+		private GameObject target;
+
+		internal Damage Damage
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public GameObject Target
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		public GameObject Inflictor
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public GameObject Skill
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public SkillDamageComponent SkillDamage
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public Damage.Type DamageType
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public float DamageAmount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool IsCritical
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		/// <summary>
+		/// The order is damage then target.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public AboutToTakeDamageEventArgs(Damage damage, GameObject target)
+		{
+		}
+	}
+}

@@ -1,0 +1,633 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Collections;
+using Ixtarex.Util;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Aspects;
+using Ixtarex.DeltaDNA;
+
+namespace Game
+{
+    /// <summary>
+    /// Loads goal definitions once from the achievement and reward tables. It then filters them per
+    /// player and adds any missing progress states to the profile.
+    /// </summary>
+    public class AchievementComponent : Ixtarex.Engine.Component, IFastAccess
+    {
+        private PlayerProfileComponent playerProfile;
+
+        private PlayerProfileComponent Profile
+        {
+            set {}
+        }
+
+        private Boolean isInit;
+
+        public AchievementProfile achievementProfile
+        {
+            get;
+            private set;
+        }
+
+        public Boolean IsInit
+        {
+            set { this.isInit = value; }
+        }
+
+        /// <summary>
+        /// Full definition sets, read in OnCreate. The Load methods filter them into the current
+        /// lists below and never modify them.
+        /// </summary>
+        private List<AchievementData> Achievements;
+        private List<AchievementData> Dailies;
+        private List<AchievementData> Weeklies;
+        private List<AchievementData> Challenges;
+        private List<AchievementData> RecruitmentsMissions;
+        private List<AchievementData> Goals;
+        private List<AchievementData> EventBingo;
+
+        private List<RoadmapCharacters> RoadmapCharacters;
+
+        private List<LevelRewardData> recruiterRewards;
+        private List<LevelRewardData> recruitRewards;
+
+        public List<LevelRewardData> RecruiterRewards
+        {
+            get { return this.recruiterRewards; }
+            private set { this.recruiterRewards = value; }  
+        }
+
+        public List<LevelRewardData> RecruitRewards
+        {
+            get { return this.recruitRewards; }
+            private set { this.recruitRewards = value; }
+        }
+
+        /// <summary>
+        /// Filtered subsets. Each Load call replaces its list with a new one instead of appending
+        /// to it.
+        /// </summary>
+        private List<AchievementData> currentChallengeList;
+        private List<AchievementData> currentDailyList;
+        private List<AchievementData> currentWeeklyList;
+        private List<AchievementData> currentAchievementList;
+        private List<AchievementData> currentRecruitmentMissionList;
+
+        public List<AchievementData> CurrentChallengeList
+        {
+            set { this.currentChallengeList = value; }
+        }
+
+        public List<AchievementData> CurrentDailyList
+        {
+            set { this.currentDailyList = value; }
+        }
+
+        public List<AchievementData> CurrentWeeklyList
+        {
+            set { this.currentWeeklyList = value; }
+        }
+
+        public List<AchievementData> CurrentAchievementList
+        {
+            set { this.currentAchievementList = value; }
+        }
+
+        public List<AchievementData> CurrentRecruitmentMissionList
+        {
+            set { this.currentRecruitmentMissionList = value; }
+        }
+
+        private List<RoadmapTab> roadmaps;
+
+        public List<RoadmapTab> Roadmaps
+        {
+            set { this.roadmaps = value; }
+        }
+
+        private List<MilestoneTab> milestones;
+
+        public List<MilestoneTab> Milestones
+        {
+            set { this.milestones = value; }
+        }
+
+        private List<AchievementData> currentGoalList;
+
+        //Goal
+        public List<AchievementData> CurrentGoalList
+        {
+            set { this.currentGoalList = value; }
+        }
+
+        private List<AchievementData> currentEventBingoList;
+
+        public List<AchievementData> CurrentEventBingoList
+        {
+            set { this.currentEventBingoList = value; }
+        }
+
+        public class AchivementEventArgs : EventArgs
+        {
+
+        }
+
+        /// <summary>
+        /// Holds subscribers only while the component is not initialized.
+        /// </summary>
+        private EventHandler<AchivementEventArgs> achievementInitialized; 
+
+        public event EventHandler<AchivementEventArgs> AchievementInitializedEvent
+        {
+            add
+            {
+                // Before initialization, handlers are stored. After it, a new handler is called at
+                // once with a null sender and is not stored, so it runs once either way.
+                if(!this.isInit)
+                {
+                    this.achievementInitialized += value;
+                }
+                else
+                {
+                    // Removes one stored copy of the same handler, if it was added before
+                    // initialization.
+                    this.achievementInitialized -= value;
+                    value(null, new AchivementEventArgs());
+                }
+            }
+            remove
+            {
+                this.achievementInitialized -= value;
+            }
+        }
+
+
+        private Game.Util.DatabaseLoader achievementsDatabaseLoader;
+
+        /// <summary>
+        /// Caches every raw row on the loader. The database is disposed right after, so only
+        /// RawData outlives this call.
+        /// </summary>
+        private void InitializeDB()
+        {
+            this.achievementsDatabaseLoader = new Game.Util.DatabaseLoader("data.achievement", "data.reward");
+            Database database = Database.Open(this.achievementsDatabaseLoader);
+            // Must run before Dispose, because it reads all rows from the open database.
+            this.AchievementsTablesChanged(database);
+            if(database != null)
+            {
+                database.Dispose();
+            }
+        }
+
+        private void AchievementsTablesChanged(Ixtarex.Engine.Database database)
+        {
+            this.achievementsDatabaseLoader.RawData = database.All();
+        }
+
+        protected override void OnCreate()
+        {
+            this.InitializeDB();
+            this.achievementProfile = new AchievementProfile();
+            // The lists must exist before Select, because Select fills the list passed in.
+            this.Achievements = new List<AchievementData>();
+            this.Dailies = new List<AchievementData>();
+            this.Goals = new List<AchievementData>();
+            this.Weeklies = new List<AchievementData>();
+            this.Challenges = new List<AchievementData>();
+            this.RecruitmentsMissions = new List<AchievementData>();
+            this.EventBingo = new List<AchievementData>();
+
+            this.RoadmapCharacters = new List<RoadmapCharacters>();
+            this.RecruiterRewards = new List<LevelRewardData>();
+            this.RecruitRewards = new List<LevelRewardData>();
+
+            // Init DB
+            Database db = Database.Open(new DatabaseModelLoader("data.achievement", "data.reward"));
+            db.Select<AchievementData>(this.Achievements);
+            db.Select<AchievementData>(this.Dailies);
+            db.Select<AchievementData>(this.Goals);
+            db.Select<AchievementData>(this.Weeklies);
+            db.Select<AchievementData>(this.Challenges);
+            db.Select<AchievementData>(this.RecruitmentsMissions);
+            db.Select<AchievementData>(this.EventBingo);
+            db.Select<RoadmapCharacters>(this.RoadmapCharacters);
+            db.Select<LevelRewardData>(this.RecruiterRewards);
+            db.Select<LevelRewardData>(this.RecruitRewards);
+
+            // Disposed only after all ten Selects, since they share this one handle.
+            db.Dispose();
+        }
+
+        #region SEQUENCE_MGR OVERRIDE METHODS
+
+        public override void OnStart()
+        {
+
+        }
+
+        public override void OnStop()
+        {
+
+        }
+
+        public override void OnUpdate()
+        {
+        }
+
+        protected override void OnDestroy()
+        {
+        }
+
+    #endregion
+        /// <summary>
+        /// For debug purpose, do not call this function in runtime.
+        /// </summary>
+        [Debug("Achievement")]
+        static internal void ClearAchievementDebug()
+        {
+        }
+
+        [Debug("Achievement")]
+        static internal void CompleteAllAchievementDebug()
+        {
+        }
+
+        [Debug("Achievement")]
+        static public void CompleteCurrentActiveChallengeDebug()
+        {
+        }
+
+        [Debug("Achievement")]
+        static public void ClearRoadmapAchievementDebug()
+        {
+        }
+
+        static public void CompleteActiveChallengeDebug(Action<UserInterfaceRequestResponse> callback = null)
+        {
+        }
+
+        internal void ClearAchievementDebug(PlayerProfileComponent profile, AchievementType? type)
+        {
+        }
+
+        public void ResetBingoEvent(PlayerProfileComponent profile, BingoEventData eventData)
+        {
+        }
+
+        public void SetBingoEventRequiredAmount(PlayerProfileComponent profile, BingoEventData eventData)
+        {
+        }
+        
+        internal void CompleteAllAchievementDebug(PlayerProfileComponent profile)
+        {
+        }
+
+        internal void CompleteAchievementDebug(PlayerProfileComponent profile, AchievementType achievementType, string achievementId)
+        {
+        }
+        
+        internal void CompleteActiveChallengeDebug(PlayerProfileComponent profile)
+        {
+        }
+
+        public void OnChallengeCompleted(PlayerProfileComponent profile, AchievementData data, AchievementType type)
+        {
+        }
+
+        public void CallEndMission(PlayerProfileComponent profile, MissionState mission, MissionResult.Status status, bool isMOBAMVP = false)
+        {
+        }
+        
+        public event EventHandler<AchievementsEventArgs> AchievementsClaimedEvent;
+
+        [Remote(RemoteAttribute.Permission.Local, RemoteAttribute.Permission.Server, true, false)]
+        public void Reload()
+        {
+        }
+
+        private void UnloadAll()
+        {
+        }
+
+        private void Unload(PlayerProfileComponent profile, List<AchievementData> achievements, Dictionary<String, AchievementState> states, AchievementType type)
+        {
+        }
+
+        private void ProfileLoaded(System.Object sender, System.EventArgs e)
+        {
+        }
+
+        
+        private void OnInit(PlayerProfileComponent profile)
+        {
+        }
+
+        private void LoadAchievement(String tutoVersion)
+        {
+            Debug.Info("Achievement_MGR.LoadAchievement");
+            // Uses the component's own playerProfile and achievementProfile fields. The
+            // tutoVersion argument plays no part here.
+            this.Initialize(this.playerProfile, this.Achievements, this.achievementProfile.achievements, AchievementType.Achievement);
+        }
+
+        private void LoadDaily(PlayerProfileComponent profile, String tutoVersion)
+        {
+            // Wall-clock start time, used only for the elapsed-milliseconds log at the end.
+            var startTime = DateTime.Now;
+            Debug.Info("Achievement_MGR.LoadDaily");
+            var loginComponent = Singleton.GetComponent<LoginComponent>();
+            String uId = loginComponent.GetUID();
+            // This is only tested for null: non-null means the player has recruit data. Its
+            // contents are never compared.
+            String[] temp = null;
+            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+			{
+                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+            }
+            
+            TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
+            List<AchievementData> resultList = new List<AchievementData>();
+            foreach (var achi in this.Dailies)
+            {
+                // During a tutorial, only the tutorial's daily list decides and RID is ignored.
+                if(tuto != null)
+                {
+                    if (!tuto.dailyList.Contains(achi.Id))
+                    {
+                        continue;
+                    }
+                }
+                else
+                {
+                    // Outside a tutorial, an entry with a non-empty RID is kept only if the player
+                    // has recruit data and the player's own UID is in RID. Example: RID {"a","b"},
+                    // UID "b", recruit data present: kept. The same entry without recruit data:
+                    // dropped.
+                    if (achi.RID != null && achi.RID.Length != 0)
+                    {
+                        if(temp != null && Array.Exists(achi.RID, item => item == uId))
+                        {
+                            resultList.Add(achi);
+                        }
+                        continue;
+                    }   
+                }
+
+                // Reached by tutorial-listed entries and, outside a tutorial, by entries whose RID
+                // is null or empty.
+                resultList.Add(achi);
+            }
+
+            this.CurrentDailyList = resultList;
+
+            // Adds states only for ids missing from the daily dictionary, so existing progress is
+            // kept.
+            this.Initialize(profile, this.currentDailyList, profile.achievementProfile.dailyAchievement.achievements, AchievementType.Daily);
+
+            var endTime = DateTime.Now;
+            TimeSpan timeDifference = endTime-startTime;
+            Debug.Info("Achievement_MGR.LoadDaily.End" + timeDifference.TotalMilliseconds);
+
+        }
+
+        private void LoadWeekly(PlayerProfileComponent profile, String tutoVersion)
+        {
+            Debug.Info("Achievement_MGR.LoadWeekly");
+            var loginComponent = Singleton.GetComponent<LoginComponent>();
+            String uId = loginComponent.GetUID();
+            String[] temp = null;
+            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            {
+                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+            }
+
+            TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
+            List<AchievementData> resultList = new List<AchievementData>();
+            foreach (var achi in this.Weeklies)
+            {
+                if(tuto != null)
+                {
+                    // During a tutorial, only the tutorial's weekly list decides.
+                    if (!tuto.weeklyList.Contains(achi.Id))
+                    {
+                        continue;
+                    }
+                }
+                else
+                {
+                    // Same RID rule as the daily filter. Entries with null or empty RID fall
+                    // through and are kept.
+                    if (achi.RID != null && achi.RID.Length != 0)
+                    {
+                        if(temp != null && Array.Exists(achi.RID, item => item == uId))
+                        {
+                            resultList.Add(achi);
+                        }
+                        continue;
+                    }
+
+                }
+
+                resultList.Add(achi);
+            }
+
+            this.CurrentWeeklyList = resultList;
+
+            // Adds states only for ids missing from the weekly dictionary.
+            this.Initialize(profile, this.currentWeeklyList, profile.achievementProfile.weeklyAchievement.achievements, AchievementType.Weekly);
+        }
+
+
+        private void LoadRecruitmentMission(String tutoVersion)
+        {
+            Debug.Info("Achievement_MGR.LoadRecruitmentMission");
+            var loginComponent = Singleton.GetComponent<LoginComponent>();
+            String uId =  loginComponent.GetUID();
+            String[] temp;
+            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+			{
+                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+            }else
+            {
+                // Without recruit data this returns early and leaves the current mission list and
+                // its states untouched.
+                return;
+            }
+            
+            TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
+            List<AchievementData> resultList = new List<AchievementData>();
+            foreach (var achi in this.RecruitmentsMissions)
+            {
+                // During a tutorial no mission is added, so the list ends up empty.
+                if(tuto != null)
+                {
+                }
+                else
+                {
+                    // Kept only when RID contains the player's UID. A null or empty RID excludes
+                    // the entry; unlike the other filters, there is no pass-through.
+                    if (achi.RID != null && Array.Exists(achi.RID, item => item == uId))
+                    {
+                        resultList.Add(achi);
+                        continue;
+                    }
+                }
+            }
+
+            this.CurrentRecruitmentMissionList = resultList;
+            // Initializes against the component's own profile fields, not a passed-in profile.
+            this.Initialize(this.playerProfile, this.currentRecruitmentMissionList, this.achievementProfile.recruitmentMissions.achievements, AchievementType.Mission);
+        }
+
+        private void LoadChallenge(String tutoVersion)
+        {
+            Debug.Info("Achievement_MGR.LoadChallenge");
+            var loginComponent = Singleton.GetComponent<LoginComponent>();
+            String uId = loginComponent.GetUID();
+            String[] temp = null;
+            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+			{
+                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+            }
+            TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
+            List<AchievementData> resultList = new List<AchievementData>();
+            foreach (AchievementData achi in this.Challenges)
+            {
+                if(tuto != null)
+                {
+                    // During a tutorial, only ids in the tutorial's challenge list are kept.
+                    if (tuto.challengeList.Contains(achi.Id))
+                    {
+                        resultList.Add(achi);
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                }
+                else
+                {
+                    // A non-empty RID needs recruit data plus the player's UID in RID. A null or
+                    // empty RID keeps the entry.
+                    if (achi.RID != null && achi.RID.Length != 0)
+                    {
+                        if (temp != null && Array.Exists(achi.RID, item => item == uId))
+                        {
+                            resultList.Add(achi);
+                            continue;
+                        }
+                    }
+
+                    else
+                    {
+                        resultList.Add(achi);
+                    }
+                }
+            }
+
+            this.CurrentChallengeList = resultList;
+
+            this.Initialize(this.playerProfile, this.currentChallengeList, this.achievementProfile.challenge.achievements, AchievementType.Challenge);
+        }
+
+        public void LoadGoal(String tutoVersion)
+        {
+            return;
+        }
+
+        private void LoadEventBingo(String tutoVersion)
+        {
+            Debug.Info("Achievement_MGR.LoadChallenge");
+            var loginComponent = Singleton.GetComponent<LoginComponent>();
+            String uId = loginComponent.GetUID();
+            String[] temp = null;
+            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            {
+                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+            }
+            TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
+            List<AchievementData> resultList = new List<AchievementData>();
+            foreach (AchievementData achi in this.EventBingo)
+            {
+                if(tuto != null)
+                {
+                    // Filters by the tutorial's challenge list, with the same rules as
+                    // LoadChallenge.
+                    if (tuto.challengeList.Contains(achi.Id))
+                    {
+                        resultList.Add(achi);
+                    }
+                    else
+                    {
+                        continue;
+                    }
+                }
+                else
+                {
+                    if (achi.RID != null && achi.RID.Length != 0)
+                    {
+                        if (temp != null && Array.Exists(achi.RID, item => item == uId))
+                        {
+                            resultList.Add(achi);
+                            continue;
+                        }
+                    }
+                    else
+                    {
+                        resultList.Add(achi);
+                    }
+                }
+            }
+
+            this.CurrentEventBingoList = resultList;
+
+            // States go into the challenge dictionary, so ids here share one key space with
+            // challenge ids.
+            this.Initialize(this.playerProfile, this.currentEventBingoList, this.achievementProfile.challenge.achievements, AchievementType.Daily);
+        }
+
+        /// <summary>
+        /// Only adds missing states: each id absent from states gets progress 0 and its Max as the
+        /// target. Ids already present keep their state. If achievements or states is null, nothing
+        /// happens.
+        /// </summary>
+        public void Initialize(PlayerProfileComponent profile, List<AchievementData> achievements, Dictionary<String, AchievementState> states, AchievementType type)
+        {
+            if (achievements == null || states == null)
+                return;
+
+            for (Int32 i = 0; i < achievements.Count; ++i)
+            {
+                // For Roadmap, missing ids are skipped and present ids need nothing. So this
+                // method never creates Roadmap states.
+                if (states.ContainsKey(achievements[i].Id) == false && type == AchievementType.Roadmap)
+                    continue;
+
+                if (states.ContainsKey(achievements[i].Id) == false)
+                    profile.OnInitAchievement(type, achievements[i].Id, 0, achievements[i].Max);
+            }
+        }
+
+        public void RegisterMobaAchievements(PlayerProfileComponent profile)
+        {
+        }
+
+        private List<GoogleAchievementData> GoogleAchievementList;
+        private class GoogleAchievementData
+        {
+            public String GameAchi_Id;
+            public String GoogleAchi_Id;
+            public String Description;
+        }
+        
+        public async void TryUnlockGoogleAchievement()
+        {
+        }
+    }
+}

@@ -1,0 +1,270 @@
+using Ixtarex.Engine;
+using System.Collections.Generic;
+
+namespace Game;
+
+/// <summary>
+/// Definition of one claimable task. Runtime progress comes from AchievementState, and
+/// IHasId&lt;string&gt; lets it be looked up by Id.
+/// </summary>
+public class AchievementData : AchievementState, IHasId<string>
+{
+	private string id;
+
+	private string stringIdTitle;
+
+	private string stringIdDesc;
+
+	private string overrideIcon;
+
+	private int overrideCount;
+
+	private AchievementMatcher matcher;
+
+	private List<LevelRewardData> rewards;
+
+	private int chapter;
+
+	private string menuRedirection;
+
+	private string nextTaskId;
+
+	private string[] _tutoVersionTokens;
+
+	private string _exclusiveTutoVersion;
+
+	private string trackingName;
+
+	private bool isNew;
+
+	/// <summary>
+	/// Nullable so that a value never set stays distinct from an explicit false.
+	/// </summary>
+	private bool? isOptional;
+
+	private bool isRecruitment;
+
+	/// <summary>
+	/// As with isOptional, null here means unset rather than false.
+	/// </summary>
+	private bool? isHidden;
+
+	/// <summary>
+	/// Another AchievementData this task points back to; internal, so only this assembly can read
+	/// or change it.
+	/// </summary>
+	private AchievementData rootTask;
+
+	/// <summary>
+	/// Id, the title and description string ids, icon, count, redirection, next task and tracking
+	/// name have private setters, so outside code can only read them.
+	/// </summary>
+	public string Id
+	{
+		get
+		{
+			return id;
+		}
+		private set
+		{
+			id = value;
+		}
+	}
+
+	public string StringIdTitle
+	{
+		get
+		{
+			return stringIdTitle;
+		}
+		private set
+		{
+			stringIdTitle = value;
+		}
+	}
+
+	public string StringIdDesc
+	{
+		get
+		{
+			return stringIdDesc;
+		}
+		private set
+		{
+			stringIdDesc = value;
+		}
+	}
+
+	public string OverrideIcon
+	{
+		get
+		{
+			return overrideIcon;
+		}
+		private set
+		{
+			overrideIcon = value;
+		}
+	}
+
+	public int OverrideCount
+	{
+		get
+		{
+			return overrideCount;
+		}
+		private set
+		{
+			overrideCount = value;
+		}
+	}
+
+	public AchievementMatcher Matcher
+	{
+		get
+		{
+			return matcher;
+		}
+		set
+		{
+			matcher = value;
+		}
+	}
+
+	public List<LevelRewardData> Rewards
+	{
+		get
+		{
+			return rewards;
+		}
+		set
+		{
+			rewards = value;
+		}
+	}
+
+	public int Chapter
+	{
+		get
+		{
+			return chapter;
+		}
+		set
+		{
+			chapter = value;
+		}
+	}
+
+	public string MenuRedirection
+	{
+		get
+		{
+			return menuRedirection;
+		}
+		private set
+		{
+			menuRedirection = value;
+		}
+	}
+
+	public string NextTaskId
+	{
+		get
+		{
+			return nextTaskId;
+		}
+		private set
+		{
+			nextTaskId = value;
+		}
+	}
+
+	public string ExclusiveTutoVersion
+	{
+		get
+		{
+			return _exclusiveTutoVersion;
+		}
+		set
+		{
+			_exclusiveTutoVersion = value;
+		}
+	}
+
+	public string TrackingName
+	{
+		get
+		{
+			return trackingName;
+		}
+		private set
+		{
+			trackingName = value;
+		}
+	}
+
+	public bool IsNew
+	{
+		get
+		{
+			return isNew;
+		}
+		set
+		{
+			isNew = value;
+		}
+	}
+
+	public bool? IsOptional
+	{
+		get
+		{
+			return isOptional;
+		}
+		set
+		{
+			isOptional = value;
+		}
+	}
+
+	public bool IsRecruitment
+	{
+		get
+		{
+			return isRecruitment;
+		}
+		set
+		{
+			isRecruitment = value;
+		}
+	}
+
+	public bool? IsHidden
+	{
+		get
+		{
+			return isHidden;
+		}
+		set
+		{
+			isHidden = value;
+		}
+	}
+
+	internal AchievementData RootTask
+	{
+		get
+		{
+			return rootTask;
+		}
+		set
+		{
+			rootTask = value;
+		}
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public virtual void Claim(PlayerProfileComponent player)
+	{
+	}
+}

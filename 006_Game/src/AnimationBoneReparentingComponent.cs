@@ -1,0 +1,67 @@
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using System;
+
+namespace Game
+{
+    [KeepInHeadlessMode(false)]
+    internal class AnimationBoneReparentingComponent : Component
+    {
+        string durationEventName;
+        public string DurationEventName { private get; set; }
+
+        string boneToOverrideName;
+        public string BoneToOverride { set { boneToOverrideName = value; } }
+        GameObject boneToOverride;
+
+        string parentBoneName;
+        public string ParentBone { set { parentBoneName = value; } }
+        GameObject parentBone;
+
+        MorphemeComponent morpheme;
+
+        protected override void OnCreate()
+        {
+            // Morpheme and the bones are resolved inside the callback passed to
+            // SpawnedOrNotOrDependentEvent, not directly in OnCreate.
+            Entity.GetComponentFromParents<SpawnedComponent>().SpawnedOrNotOrDependentEvent(delegate ()
+            {
+                morpheme = Entity.GetComponentFromParents<MorphemeComponent>();
+                morpheme.EventUpdateEnded += MorphemeUpdateEndEvent;
+                boneToOverride = morpheme.GetBoneByName(boneToOverrideName);
+                if (boneToOverride == null)
+                {
+                    // If Morpheme has no bone by this name, the spline deformer's bones are
+                    // searched. It throws if neither has one.
+                    boneToOverride = Entity.GetComponentInChildren<SplineDeformerComponent>().GetBone(boneToOverrideName);
+                    if (boneToOverride == null)
+                        throw new Exception("Impossible to find the bone " + boneToOverrideName);
+                }
+                // "Vehicle" selects Morpheme's global transform instead of a named bone.
+                if (parentBoneName == "Vehicle")
+                    parentBone = morpheme.GlobalTransform;
+                else
+                {
+                    parentBone = morpheme.GetBoneByName(parentBoneName);
+                }
+            });
+        }
+
+        protected override void OnDestroy()
+        {
+            morpheme.EventUpdateEnded -= MorphemeUpdateEndEvent;
+        }
+
+        /// <summary>
+        /// Runs after each Morpheme update, so the animated pose is overwritten with the parent's
+        /// world pose, with no offset.
+        /// </summary>
+        void MorphemeUpdateEndEvent(object sender, System.EventArgs e)
+        {
+            boneToOverride.WorldPosition = parentBone.WorldPosition;
+            boneToOverride.WorldRotation = parentBone.WorldRotation;
+        }
+
+
+    }
+}

@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Net;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Color = Ixtarex.Engine.Color;
+
+namespace Game
+{
+    /// <summary>
+    /// Keeps the collision flags of the static ranges in step with which named areas are open. Each
+    /// open area sets its AreaComponent.Flag bit on every range its mesh overlaps.
+    /// </summary>
+    [ScriptableAttribute]
+    internal class AreaPermissionComponent : Component
+    {
+        public List<Area> Areas { set; private get; }
+
+        // Disable autogeneration of a template file.
+        [TemplateIgnoreAttribute( true )]
+        [ScriptableAttribute]
+        public bool DefaultAreaOpened { private get; set; }
+
+        private AreaComponent[] orderedAreas;
+        private int openedAreaFlags;
+        private Dictionary<FactionComponent, int> factionFlags;
+        private const int DefaultWalkableFlag = 1;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            // Overwrites every range's flags: bit 1 when DefaultAreaOpened is false, 0 otherwise.
+            // This must run before the areas are opened below, or it would wipe their bits.
+            for (int i = 0; i < TnnlMassivHelpers.StaticRanges().Length; i++)
+            {
+                TnnlMassivHelpers.StaticRanges()[i].CollisionFlags = !DefaultAreaOpened ? 1 : 0;
+            }
+            
+            // Starts from the same base value as the ranges, so the later OR and AND-NOT steps
+            // only add or remove area bits on top of it.
+            openedAreaFlags = !DefaultAreaOpened ? 1 : 0;
+
+            // Client-only instances open the listed areas locally. Otherwise only the server opens
+            // them when server-authoritative, while every peer does when mirrored.
+            if (Authority == AuthorityBehaviour.ClientOnly)
+            {
+                if (Areas != null)
+                {
+                    foreach (var area in Areas)
+                    {
+                        OpenArea(area);
+                    }
+                }
+            }
+            else
+            {
+                if ((Authority == AuthorityBehaviour.ServerAuthoritative && NativeSocket.instance.isServer) ||
+                    Authority == AuthorityBehaviour.Mirrored)
+                {
+                    if (Areas != null)
+                    {
+                        foreach (var area in Areas)
+                        {
+                            OpenArea(area);
+                        }
+                    }
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OpenArea(string areaName)
+        {
+            // A null Areas list counts as not found. Find returns the first Area whose name
+            // matches, so later duplicates are never reached.
+            Area areaToOpen = Areas != null ? Areas.Find(x => x.AreaName == areaName) : null;
+            if (areaToOpen == null)
+            {
+                Log.Error("Area \"" + areaName + "\" does not exist or isn't connected to the AreaComponent.");
+                return;
+            }
+
+            OpenArea(areaToOpen);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OpenArea(Area area)
+        {
+            // Missing pieces return silently here, unlike the string overload, which logs an
+            // error.
+            if (area == null)
+            {
+                return;
+            }
+
+            AreaComponent areaComponent = Root.GetComponent<AreaComponent>(area.AreaName);
+            if (areaComponent == null)
+            {
+                return;
+            }
+
+            MeshComponent mesh = areaComponent.Root.GetComponent<MeshComponent>();
+            if (mesh == null)
+            {
+                return;
+            }
+
+            // Only ranges that checkBoundsRange accepts against the mesh's world bounds get the
+            // bit. Opening an area twice changes nothing, because OR keeps bits that are already
+            // set.
+            for (int i = 0; i < TnnlMassivHelpers.StaticRanges().Length; i++)
+            {
+                if (TnnlMassivHelpers.checkBoundsRange(mesh.WorldBounds, TnnlMassivHelpers.StaticRanges()[i].RangeBounds) == true)
+                {
+                     TnnlMassivHelpers.StaticRanges()[i].CollisionFlags |= areaComponent.Flag;
+                }
+            }
+
+            // Worked example: the base is 1, opening Flag 4 gives 5, and closing it again gives 1.
+            openedAreaFlags |= areaComponent.Flag;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CloseArea(string areaName)
+        {
+            Area areaToClose = Areas != null ? Areas.Find(x => x.AreaName == areaName) : null;
+            if (areaToClose == null)
+            {
+                Log.Error("Area \"" + areaName + "\" does not exist or isn't connected to the AreaComponent.");
+                return;
+            }
+
+            CloseArea(areaToClose);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CloseArea(Area area)
+        {
+            if (area == null)
+            {
+                return;
+            }
+
+            AreaComponent areaComponent = Root.GetComponent<AreaComponent>(area.AreaName);
+            if (areaComponent == null)
+            {
+                return;
+            }
+
+            MeshComponent mesh = areaComponent.Root.GetComponent<MeshComponent>();
+            if (mesh == null)
+            {
+                return;
+            }
+            
+            for (int i = 0; i < TnnlMassivHelpers.StaticRanges().Length; i++)
+            {
+                if (TnnlMassivHelpers.checkBoundsRange(mesh.WorldBounds, TnnlMassivHelpers.StaticRanges()[i].RangeBounds) == true)
+                {
+                    // Clears only this area's bit. If two areas share a bit, closing one also
+                    // clears it for the other.
+                    TnnlMassivHelpers.StaticRanges()[i].CollisionFlags &= ~areaComponent.Flag;
+                }
+            }
+            
+            openedAreaFlags &= ~areaComponent.Flag;
+        }
+
+        public class Area
+        {
+            public string AreaName { get; set; }
+
+            public bool Opened { set; private get; }
+
+            public bool RestrictByFaction { set; private get; }
+            
+            /// <summary>
+            /// AllowedFactions is shown in the editor only while RestrictByFaction is set.
+            /// </summary>
+            [VisibleIfAttribute( "RestrictByFaction" )]
+            public List<FactionComponent> AllowedFactions { set; private get; }
+
+            public Color Color { set; private get; }
+        }
+    }
+}

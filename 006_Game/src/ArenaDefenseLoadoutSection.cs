@@ -1,0 +1,12 @@
+using Ixtarex.OnlinePlatform;
+
+namespace Game
+{
+	public class ArenaDefenseLoadoutSection : ProfileSection
+	{
+        /// <summary>
+        /// Takes the section's content as one raw profile string, not parsed JSON.
+        /// </summary>
+        public void SetProfileString(string profileString) { }
+	}
+}

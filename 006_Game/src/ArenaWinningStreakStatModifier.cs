@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+
+namespace Game
+{
+    //===================================
+    internal class ArenaWinningStreakStatModifier : IStatModifier
+    {
+        Dictionary<Stats.Type, StatValue> modifiedStats;
+
+        /// <summary>
+        /// The explicit add and remove keep handlers in this private delegate, which the class
+        /// itself invokes to raise the event.
+        /// </summary>
+        EventHandler StatModifierChangedEvent;
+        public event EventHandler StatModifierChanged
+        {
+            add { StatModifierChangedEvent += value; }
+            remove { StatModifierChangedEvent -= value; }
+        }
+
+        //===================================
+        public ArenaWinningStreakStatModifier(PlayerProfileComponent playerProfile)
+        {
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using BrowsableAttribute = System.ComponentModel.BrowsableAttribute;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Logs;
+using Ixtarex.Engine.AI;
+using Ixtarex.Templates;
+using Ixtarex.Aspects;
+
+namespace Game
+{
+	[Scriptable][Component("AI/Behavior/Root")]
+	class BT_Root : Component, IFastAccess
+	{
+		private SequenceComponent behaviorTree;
+		private CharacterComponent character;
+
+		/// <summary>
+		/// Browsable(false) hides it from property browsing, and only this component can assign it
+		/// through the private setter.
+		/// </summary>
+		[TemplateIgnore(true)][Browsable(false)]
+		public SequenceComponent BehaviorTree
+		{
+			get { return behaviorTree; }
+			private set { }
+		}
+
+		[Scriptable] public event System.EventHandler stimulus;
+
+		public override void OnStart()
+		{
+		}
+
+		public override void OnStop()
+		{
+		}
+
+		public override void OnDeactivate()
+		{
+		}
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+
+		public void UpdateAI()
+		{
+		}
+	}
+}

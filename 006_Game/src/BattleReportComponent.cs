@@ -1,0 +1,317 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Net;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.Math;
+
+namespace Game
+{
+    /// <summary>
+    /// Server-side tally per CharacterSpawnInfo of damage (including shield-prevented damage),
+    /// healing and buff durations.
+    /// </summary>
+    [Ixtarex.Engine.ComponentAttribute( "Gameplay/Battle Report", false)]
+    public class BattleReportComponent : Component
+    {
+        public class ChampionReport
+        {
+            public float Damage { get; set; }
+            public float Heal { get; set; }
+            public Dictionary<BuffData, Time> Buffs { get; set; }
+        }
+
+        private FightManagerComponent fightManager;
+        /// <summary>
+        /// Maps each co-op player to the character currently registered for them, or to null when
+        /// they have none.
+        /// </summary>
+        private Dictionary<PlayerComponent, GameObject> coopPlayersCharacters = new Dictionary<PlayerComponent, GameObject>();
+
+        /// <summary>
+        /// Only the server creates this dictionary in OnStart. On clients it is never assigned
+        /// here.
+        /// </summary>
+        [TemplateIgnoreAttribute(true)]
+        [System.ComponentModel.Browsable(false)]
+        [SyncReliableAttribute( false, -1, SyncAttribute.DirtyAttributeMode.Manual )]
+        public Dictionary<CharacterSpawnInfo, ChampionReport> ChampionReports
+        {
+            [MethodImpl( MethodImplOptions.NoInlining )]
+            private set;
+            [MethodImpl( MethodImplOptions.NoInlining )]
+            get;
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        public override void OnStart()
+        {
+            // Server only. OnStop filters the spawners by IsChampion in the same way, so every
+            // handler attached here is detached there.
+            if ( NativeSocket.instance.isServer )
+            {
+                ChampionReports = new Dictionary<CharacterSpawnInfo, ChampionReport>();
+                fightManager.FightOver += OnFightOver;
+
+                var guildWarSpawners = Root.GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
+                foreach ( var spawnerComp in guildWarSpawners )
+                {
+                    spawnerComp.CharacterRespawned += OnPlayerCharacterRespawned;
+                }
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        public override void OnStop()
+        {
+            if ( NativeSocket.instance.isServer )
+            {
+                fightManager.FightOver -= OnFightOver;
+
+                var guildWarSpawners = Root.GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
+                foreach ( var spawnerComp in guildWarSpawners )
+                {
+                    spawnerComp.CharacterRespawned -= OnPlayerCharacterRespawned;
+                }
+
+                MineCraftPlayerController.PlayerCreated -= OnPlayerCreated;
+                MineCraftPlayerController.PlayerDestroyed -= OnPlayerDestroyed;
+
+                PlayerPartySpawnComponent partySpawner = Root.GetComponent<PlayerPartySpawnComponent>();
+                if ( partySpawner != null )
+                {
+                    partySpawner.PlayerPartySpawned -= OnPlayerPartySpawned;
+                }
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnFightOver( object sender, FightOverEventArgs e )
+        {
+            // Adds an empty report for each character on the team that has spawn info and no
+            // report yet. Idle characters still appear with zeros, and existing reports are kept.
+            foreach ( CharacterComponent character in e.team.Characters )
+            {
+                CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+                if ( info != null )
+                {
+                    if ( !ChampionReports.ContainsKey( info ) )
+                    {
+                        ChampionReports[ info ] = new ChampionReport();
+                    }
+                }
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnPlayerPartySpawned( object sender, PlayerPartySpawnedEventArgs args )
+        {
+            foreach ( var member in args.characters )
+            {
+                CharacterComponent character = member.GetComponent<CharacterComponent>();
+                RegisterCharacter( character.GameObject );
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnPlayerCharacterRespawned( object sender, GuildWarSpawnerComponent.CharacterSpawnedEventArgs e )
+        {
+            CharacterComponent character = e.spawnedCharacter.GetComponent<CharacterComponent>();
+
+            // A respawn replaces the report for that spawn info, resetting damage, healing and
+            // buffs to zero.
+            ChampionReports[ e.spawnInfo ] = new ChampionReport();
+
+            RegisterCharacter( character.GameObject );
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void RegisterCharacter( GameObject characterGO )
+        {
+            CharacterComponent character = characterGO.GetComponent<CharacterComponent>();
+
+            // Subscriptions stack. Registering the same character twice counts each of its events
+            // twice until it is unregistered.
+            character.Dead += CharacterDeath;
+            character.DamageDealt += OnCharacterDamageDealt;
+            character.HealDealt += OnCharacterHealDealt;
+            character.ShieldPreventedDamage += OnCharacterShieldPreventedDamage;
+            character.BuffCreatedByCharacterWasAdded += OnBuffCreatedByCharacterWasAdded;
+            character.BuffCreatedByCharacterWasRemoved += OnBuffCreatedByCharacterWasRemoved;
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void UnregisterCharacter( CharacterComponent character )
+        {
+            character.Dead -= CharacterDeath;
+            character.DamageDealt -= OnCharacterDamageDealt;
+            character.HealDealt -= OnCharacterHealDealt;
+            character.ShieldPreventedDamage -= OnCharacterShieldPreventedDamage;
+            character.BuffCreatedByCharacterWasAdded -= OnBuffCreatedByCharacterWasAdded;
+            character.BuffCreatedByCharacterWasRemoved -= OnBuffCreatedByCharacterWasRemoved;
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void CharacterDeath( object sender, DamageReceivedEventArgs e )
+        {
+            // Only characters with spawn info are marked dead and unsubscribed. Characters without
+            // it keep their handlers.
+            CharacterComponent character = sender as CharacterComponent;
+            CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+            if ( info != null )
+            {
+                info.HasDied = true;
+
+                //stop registering the events
+                UnregisterCharacter( character );
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnCharacterDamageDealt( object sender, DamageDealtEventArgs e )
+        {
+            var characterDealingDamage = sender as CharacterComponent;
+            CharacterSpawnInfo info = characterDealingDamage.GetComponent<CharacterSpawnInfo>();
+            if ( info != null )
+            {
+                // The report is created lazily. Buffs stays null here until the buff-added handler
+                // fills it.
+                if ( !ChampionReports.ContainsKey( info ) )
+                    ChampionReports[ info ] = new ChampionReport();
+
+                ChampionReports[ info ].Damage += e.amount;
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnCharacterHealDealt( object sender, HealDealtEventArgs e )
+        {
+            var characterDealingDamage = sender as CharacterComponent;
+            CharacterSpawnInfo info = characterDealingDamage.GetComponent<CharacterSpawnInfo>();
+            if ( info != null )
+            {
+                if ( !ChampionReports.ContainsKey( info ) )
+                    ChampionReports[ info ] = new ChampionReport();
+
+                ChampionReports[ info ].Heal += e.amount;
+            }
+
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnCharacterShieldPreventedDamage( object sender, float e )
+        {
+            var characterDealingDamage = sender as CharacterComponent;
+            CharacterSpawnInfo info = characterDealingDamage.GetComponent<CharacterSpawnInfo>();
+            if ( info != null )
+            {
+                if ( !ChampionReports.ContainsKey( info ) )
+                    ChampionReports[ info ] = new ChampionReport();
+
+                // The absorbed amount is credited to the character raising the event as Damage.
+                // For example, 100 dealt plus 30 absorbed gives 130.
+                ChampionReports[ info ].Damage += e;
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnBuffCreatedByCharacterWasAdded( CharacterComponent character, BuffData buff )
+        {
+            CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+            // Buffs are recorded only when the spawn info has a live Character with its own
+            // Character set.
+            if ( info != null && info.Character != null && info.Character.Character != null )
+            {
+                if ( !ChampionReports.ContainsKey( info ) )
+                {
+                    ChampionReports[ info ] = new ChampionReport { Buffs = new Dictionary<BuffData, Time>() };
+                }
+                else
+                {
+                    if ( ChampionReports[ info ].Buffs == null )
+                        ChampionReports[ info ].Buffs = new Dictionary<BuffData, Time>();
+                }
+
+                // Stores the start time. Adding the same buff again before it is removed
+                // overwrites that start time.
+                ChampionReports[ info ].Buffs[ buff ] = new Time( Time.Now );
+            }
+
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnBuffCreatedByCharacterWasRemoved( CharacterComponent character, BuffData buff )
+        {
+            CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+            if ( info != null )
+            {
+                // A removal with no recorded start is ignored.
+                if ( ChampionReports == null || !ChampionReports.ContainsKey( info ) || ChampionReports[ info ].Buffs == null || !ChampionReports[ info ].Buffs.ContainsKey( buff ) )
+                {
+                    return;
+                }
+                // Replaces the start time with the elapsed time. While a buff is active the value
+                // is its start time; after removal it is the duration. For example, added at 12s
+                // and removed at 15s stores 3s.
+                ChampionReports[ info ].Buffs[ buff ] = new Time( Time.Now - ChampionReports[ info ].Buffs[ buff ] );
+            }
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnPlayerCreated( IRoutedEventNode sender, PlayerEventArgs e )
+        {
+            AddCoopPlayer( e.player );
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void OnPlayerDestroyed( IRoutedEventNode sender, PlayerEventArgs e )
+        {
+            RemoveCoopPlayer( e.player );
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void AddCoopPlayer( PlayerComponent player )
+        {
+            // Stores the character under the player even when it is null, replacing any earlier
+            // entry.
+            GameObject coopPlayerCharacter = coopPlayersCharacters[ player ] = player.Character;
+            if ( coopPlayerCharacter != null )
+            {
+                RegisterCharacter( coopPlayerCharacter );
+            }
+            player.CharacterChanged += COOPPlayerCharacterChanged;
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void RemoveCoopPlayer( PlayerComponent player )
+        {
+            // The player must have been added first, or the indexer throws KeyNotFoundException.
+            if ( coopPlayersCharacters[ player ] != null )
+            {
+                UnregisterCharacter( coopPlayersCharacters[ player ].GetComponent<CharacterComponent>() );
+            }
+            player.CharacterChanged -= COOPPlayerCharacterChanged;
+            coopPlayersCharacters.Remove( player );
+        }
+
+        [MethodImpl( MethodImplOptions.NoInlining )]
+        private void COOPPlayerCharacterChanged( object sender, GameObject e )
+        {
+            // Unregisters the previous character before storing the new one, so handlers never
+            // stay on a replaced character. A null e clears the entry. The sender must be a
+            // PlayerComponent that is already in the map.
+            if ( coopPlayersCharacters[ sender as PlayerComponent ] != null )
+            {
+                UnregisterCharacter( coopPlayersCharacters[ sender as PlayerComponent ].GetComponent<CharacterComponent>() );
+            }
+            coopPlayersCharacters[ sender as PlayerComponent ] = e;
+            if ( e != null )
+            {
+                RegisterCharacter( e );
+            }
+        }
+    }
+}

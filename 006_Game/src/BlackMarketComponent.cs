@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using Game.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game
+{
+    public class OpenBlackMarketResult : TransactionResult
+    {
+        private BlackMarketRefreshResult subResult;
+        public BlackMarketRefreshResult SubResult
+        {
+            set { subResult = value; }
+        }
+    }
+
+    //===================================
+    public class BlackMarketSlot
+    {
+        private bool available;
+        public bool Available
+        {
+            set { available = value; }
+        }
+
+        private int sellPrice;
+        public int SellPrice
+        {
+            set { sellPrice = value; }
+        }
+
+        private LevelRewardData item;
+        public LevelRewardData Item
+        {
+            set { item = value; }
+        }
+    }
+
+    //===========================
+    public class BlackMarketBuySlotResponse : UserInterfaceRequestResponse
+    {
+        private BuyBlackMarketSlotResult subStatus;
+        public BuyBlackMarketSlotResult SubStatus
+        {
+            set
+            {
+                subStatus = value;
+            }
+        }
+    }
+
+    //===================================
+    [Component("Meta/BlackMarket")]
+    public class BlackMarketComponent : Component, IFastAccess
+    {
+
+        /// <summary>
+        /// Cost map for one slot upgrade, taken from the first data row of the main table.
+        /// </summary>
+        public class SlotCost
+        {
+            Dictionary<string, int> cost;
+            public Dictionary<string, int> Cost
+            {
+                set { cost = value; }
+            }
+        }
+        //----------------------
+        List<SlotCost> blackMarketSlotUpgradeCost = new List<SlotCost>();
+        public List<SlotCost> BlackMarketSlotUpgradeCost
+        {
+            get { return blackMarketSlotUpgradeCost; }
+        }
+
+        [TemplateIgnore(true)]
+        public CurrencyCost RefreshCost { get; private set; }
+
+        //----------------------------------
+
+        public class BlackMarketDef
+        {
+            int maxLevel;
+            public int MaxLevel
+            {
+                set { maxLevel = value; }
+            }
+
+            List<LootTableData> lootTable;
+            public List<LootTableData> LootTable
+            {
+                set { lootTable = value; }
+            }
+
+            LootTableData test;
+            public LootTableData Test
+            {
+                set { test = value; }
+            }
+        }
+        //--------------------------
+
+        List<BlackMarketDef> blackMarketDefinitions;
+        DatabaseLoader blackMarketDatabaseLoader;
+
+        //-----------------------------------
+        protected override void OnCreate()
+        {
+            blackMarketDatabaseLoader = new DatabaseLoader(Entity, BlackMarketDatabaseChanged);
+            BlackMarketDatabaseChanged(blackMarketDatabaseLoader.GetDatabase());
+        }
+        //----------------------------------
+        protected override void OnDestroy()
+        {
+            Database blackMarketDatabase = blackMarketDatabaseLoader.GetDatabase();
+            if (blackMarketDatabase != null)
+            {
+                blackMarketDatabase.ReleaseAndUnloadData();
+                blackMarketDatabaseLoader = null;
+            }
+        }
+
+        //-------------------------------------
+
+        void BlackMarketDatabaseChanged(Database database)
+        {
+            // A null database keeps whatever costs were loaded before.
+            if (database == null)
+                return;
+
+            SlotCost currentSlotCost = new SlotCost();
+            // Row 0 is never read. Reading stops at the first empty row, so rows after a gap are
+            // ignored.
+            for (int i = 1; i < database.Rows.Count; i++)
+            {
+                if (database.Rows[i].IsEmpty())
+                    break;
+
+                // Row 1 gives the slot upgrade cost. Each later row overwrites RefreshCost, so the
+                // last non-empty row wins.
+                if (i > 1)
+                {
+                    RefreshCost = CurrencyCost.Parse((string)database.Rows[i][1]);
+                }
+                else
+                {
+                    // Column 1 is parsed with ';' and ':' as separators. The single SlotCost is
+                    // added once, since only row 1 reaches here.
+                    currentSlotCost.Cost = Utility.ParseIntDictionary(database.Rows[i][1], ';', ':');
+                    BlackMarketSlotUpgradeCost.Add(currentSlotCost);
+                }
+            }
+            // In each subtable, row 0 supplies MaxLevel from its value column, and every later row
+            // describes one loot entry.
+            if (database.SubTables != null)
+            {
+                foreach (var asd in database.SubTables)
+                {
+                    BlackMarketDef tempDef = new BlackMarketDef();
+                    Database.SubTable table = asd.Value;
+                    for (int i = 0; i < table.Rows.Count; i++)
+                    {
+                        if (i == 0)
+                        {
+                            tempDef.MaxLevel = (int)table.Rows[i]["value"];
+                        }
+                        else
+                        {
+                            LootTableData newLootTable = new LootTableData();
+                            // The cell passes through sbyte before the enum cast, so category
+                            // numbers must fit in -128 to 127.
+                            newLootTable.Category = (LootTableDataCategory)(sbyte)table.Rows[i]["category"];
+                            newLootTable.Type = (string)table.Rows[i]["type"];
+                            newLootTable.Id = (string)table.Rows[i]["id"];
+                            newLootTable.Count = (int)table.Rows[i]["count"];
+                            newLootTable.Probability = (int)table.Rows[i]["probability"];
+                            newLootTable.Weight = (int)table.Rows[i]["weight"];
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// No token is handled, so every value passed in is ignored.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                case 0:
+                    break;
+
+                default:
+                    break;
+            }
+        }
+    }
+}

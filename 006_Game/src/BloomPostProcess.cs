@@ -1,0 +1,220 @@
+using System;
+using Ixtarex.Util;
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Game.GUI;
+
+namespace Game
+{
+    /// <summary>
+    /// Bloom in three stages: a bright pass at pass 0, blur passes, then a final composite that
+    /// reads the blurred result as BloomTexture; drawn on the Luminescence layer and not kept in
+    /// headless mode.
+    /// </summary>
+    [KeepInHeadlessMode(false)]
+    class BloomPostProcess : Component, IPostProcess, IDisposable
+    {
+        /// <summary>
+        /// Static settings shared by every instance; the AP pair selects a one-shot bloom and its
+        /// blur count.
+        /// </summary>
+        public static bool EnableBloom = true;
+        public static bool EnableBloomAP = false;
+        public static bool CanActiveBloomAP = true;
+        public static int MaxBurCount = 10;
+        public static int MaxBurCountAP = 10;
+
+        [Scriptable]
+        public bool BloomEnabled { set; private get; }
+
+        [EnabledIf("BloomEnabled")]
+        public BloomComponent BloomComponent { set; private get; }
+
+        [EnabledIf("BloomEnabled")]
+        public int ProcessRenderLayer { set; private get; }
+
+        [EnabledIf("BloomEnabled")]
+        public float BloomClamp { set; private get; }
+
+        public bool PostProcessEnabled { get; private set; }
+
+        public int PostProcessPassCount { get; private set; }
+
+        public string RenderLayer { get; private set; }
+
+        private Material mainMaterial;
+        private Texture2D fixedExposureTexture;
+
+        /// <summary>
+        /// MaxBurCountAP while EnableBloomAP is set, MaxBurCount otherwise.
+        /// </summary>
+        private int BlurCount
+        {
+            get
+            {
+                if (BloomPostProcess.EnableBloomAP)
+                {
+                    return BloomPostProcess.MaxBurCountAP;
+                }
+                else
+                {
+                    return BloomPostProcess.MaxBurCount;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reading this has side effects: when EnableBloomAP is set it clears both AP flags and
+        /// hides the ShowBloom button, so AP bloom is active for a single read only. Otherwise it
+        /// requires BloomEnabled and a fixed exposure texture.
+        /// </summary>
+        private bool ActiveBloom
+        {
+            get
+            {
+                if ((BloomPostProcess.EnableBloomAP && BloomPostProcess.CanActiveBloomAP) ||
+                    (BloomEnabled && fixedExposureTexture != null))
+                {
+                    if (BloomPostProcess.EnableBloomAP)
+                    {
+                        BloomPostProcess.EnableBloomAP = false;
+                        BloomPostProcess.CanActiveBloomAP = false;
+                        ActionButtonsLayoutHelper.HideActionButtonItem(GameButtonCommand.ShowBloom);
+                    }
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+
+        public void PostProcess(RenderTarget source,
+            RenderTarget target,
+            RenderInfo renderInfo,
+            int pass)
+        {
+            // ActiveBloom is read once per call because its getter can change static state.
+            if (ActiveBloom)
+            {
+                // Passes below 2 × BlurCount − 2 are the bright and blur passes; with BlurCount
+                // 10, passes 0 to 17 blur and pass 18 onward composite. With BlurCount 1 the limit
+                // is 0, so every pass composites.
+                if (pass < ((BlurCount * 2) - 2))
+                {
+                    if (pass == 0)
+                    {
+                        // Apply a bright pass.
+                        Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
+                        Renderer.SetParameter("Source0", source);
+                        Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
+                        Renderer.SetParameter("ExposureTexture", fixedExposureTexture);
+                        Renderer.DrawEffect(target, mainMaterial.EffectTemplate, 1);
+                    }
+                    else
+                    {
+                        // Guards the divisions by BlurCount below.
+                        if (BlurCount <= 0)
+                        {
+                            return;
+                        }
+                        Ixtarex.Engine.Math.Vector3 vec = DeviceRenderTarget.InvertTarget;
+                        // The size scales by (pass + 2) / BlurCount: a 1280-wide source with
+                        // BlurCount 10 at pass 1 gives 1280 / (10 / 3) = 384.
+                        vec.X = source.Width / (BlurCount / (float)(pass + 2));
+                        vec.Y = source.Height / (BlurCount / (float)(pass + 2));
+                        // Inverse of that size, stored as the texel step for parameter slot pass −
+                        // 1.
+                        Ixtarex.Engine.Math.Vector2 oInvTextureSize = new Ixtarex.Engine.Math.Vector2(1.0f / vec.X, 1.0f / vec.Y);
+                        if (BlurCount > 3 && BlurCount <= 8)
+                        {
+                            mainMaterial.SetParameter("InvTextureSize", oInvTextureSize, pass - 1);
+                            mainMaterial.Pass = pass;
+                            Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
+                            Renderer.SetParameter("Source0", source);
+                            Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
+                            Renderer.DrawEffect(target, mainMaterial.EffectTemplate, mainMaterial.Pass);
+                        }
+                        else
+                        {
+                            mainMaterial.SetParameter("InvTextureSize", oInvTextureSize, pass - 1);
+                            mainMaterial.Pass = pass;
+                            Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
+                            Renderer.SetParameter("Source0", source);
+                            Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
+                            Renderer.DrawEffect(target, mainMaterial.EffectTemplate, mainMaterial.Pass);
+                        }
+                    }
+                }
+                else
+                {
+                    // If final pass
+                    Renderer.SetParameter("BloomTexture", source);
+
+                    // X is Strength × ConvolveBloom_Constant; Y is 3 × ConvolveBloom_ExpConstant ×
+                    // Threshold.
+                    mainMaterial.DefaultUniform.SetParameter("BloomParams",
+                        new Ixtarex.Engine.Math.Vector2(
+                            BloomComponent.Strength * BloomComponent.ConvolveBloom_Constant,
+                            3 * BloomComponent.ConvolveBloom_ExpConstant * BloomComponent.Threshold));
+                    mainMaterial.Pass = pass;
+                    Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
+                    Renderer.SetParameter("Source0", source);
+                    // The same source is bound as BloomTexture, Source0 and Source1.
+                    Renderer.SetParameter("Source1", source);
+                    Renderer.SetParameter("Constant", new Ixtarex.Engine.Color(0, 0, 0, 0));
+                    Renderer.SetParameter("ExposureTexture", fixedExposureTexture);
+                    Renderer.DrawEffect(target, mainMaterial.EffectTemplate, mainMaterial.Pass);
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            DisposeMaterial();
+
+            if (IsMaterialPending)
+            {
+                IsPostEffectPending = true;
+            }
+        }
+
+        public BloomPostProcess()
+        {
+            // Defaults: Luminescence layer, two passes, bloom on, clamp 0.99.
+            RenderLayer = RenderLayers.Luminescence;
+            ProcessRenderLayer = 1;
+            PostProcessEnabled = true;
+            PostProcessPassCount = 2;
+
+            BloomEnabled = true;
+            BloomClamp = 0.99f;
+        }
+
+        private void UpdateMaterial()
+        {
+            Material bloomMaterial = new Material();
+            bloomMaterial.EffectTemplate = "Assets/DigitalRune/Effect/bloom_new";
+
+            mainMaterial = bloomMaterial;
+        }
+
+        private void DisposeMaterial()
+        {
+            if (mainMaterial != null)
+            {
+                mainMaterial.Dispose();
+                mainMaterial = null;
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            // DisposeMaterial nulls the field, so a repeated Dispose does nothing further.
+            Dispose();
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using System.Xml.Linq;
+using Game.Components.Online;
+using Game;
+
+namespace Game
+{
+	/// <summary>
+	/// Applies buffs from a data table as fight time passes, while the boss has a main target.
+	/// </summary>
+	[Component("Character/Boss Enrage", false)]
+	internal class BossEnrageComponent : UserTableComponent
+	{
+		private string enrageTableName;
+
+		private CharacterComponent character;
+
+		private GameDatabase gameDatabase;
+
+		private List<EnrageData> data;
+
+		private int currentIndex;
+
+		[Choice("Table_Values")]
+		public string EnrageTableName
+		{
+			set
+			{
+				this.enrageTableName = value;
+			}
+		}
+
+		public BossEnrageComponent()
+		{
+			this.data = new List<EnrageData>();
+		}
+
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			this.character = base.Owner.GetComponent(typeof(CharacterComponent)).As<CharacterComponent>();
+			this.gameDatabase = BaseComponent.GetGlobalService(typeof(GameDatabase)).As<GameDatabase>();
+			// A missing table leaves data empty, and the component then does nothing.
+			XElement table = this.gameDatabase.GetTable(this.enrageTableName);
+			if (table != null)
+			{
+				// Rows are keyed 0, 1, 2… under "data count". Loading stops at the first missing
+				// key, so a gap drops every later row.
+				int num = 0;
+				while (true)
+				{
+					XElement row = this.gameDatabase.GetRow(table, "data count", num.ToString());
+					if (row == null)
+					{
+						break;
+					}
+					this.data.Add(new EnrageData
+					{
+						TimeInSeconds = this.gameDatabase.GetRowData<float>(row, "time_seconds"),
+						BuffID = this.gameDatabase.GetRowData(row, "buff_id"),
+						NumberOfStacks = this.gameDatabase.GetRowData<int>(row, "number_of_stacks")
+					});
+					num++;
+				}
+			}
+			AIControllerComponent aiController = base.Owner.GetComponent(typeof(AIControllerComponent)).As<AIControllerComponent>();
+			if (aiController != null)
+			{
+				// Also catches up when the AI target changes, not only during update. OnDestroy
+				// removes this handler.
+				aiController.PropertyChanged += this.AIControllerPropertyChanged;
+			}
+		}
+
+		public override void OnUpdate()
+		{
+			if (this.character.AIController != null && this.character.AIController.MainTarget != null)
+			{
+				// Entries are applied in order, stopping at the first whose time has not elapsed,
+				// so rows must be in ascending time. Several due entries can apply in one frame.
+				// Example: with times 30 and 60, at 45 s only the first applies.
+				while (this.currentIndex < this.data.Count && this.character.CheckTimeElapsedSnapshotTime(this.data[this.currentIndex].TimeInSeconds))
+				{
+					this.character.BuffController.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
+					this.currentIndex = this.currentIndex + 1;
+				}
+			}
+		}
+
+		protected override void OnDestroy()
+		{
+			AIControllerComponent aiController = base.Owner.GetComponent(typeof(AIControllerComponent)).As<AIControllerComponent>();
+			if (aiController != null)
+			{
+				aiController.PropertyChanged -= this.AIControllerPropertyChanged;
+			}
+			base.OnDestroy();
+		}
+
+		private void AIControllerPropertyChanged(Component sender, string propertyName)
+		{
+			AIControllerComponent component = sender.As<AIControllerComponent>();
+			// Unlike OnUpdate, a property change applies at most one due entry.
+			if (component.MainTarget == null || this.currentIndex >= this.data.Count)
+			{
+				return;
+			}
+			if (this.character.CheckTimeElapsedSnapshotTime(this.data[this.currentIndex].TimeInSeconds))
+			{
+				this.character.BuffController.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
+				this.currentIndex = this.currentIndex + 1;
+			}
+		}
+
+		private class EnrageData
+		{
+			private float timeInSeconds;
+
+			private string buffId;
+
+			private int numberOfStacks;
+
+			public float TimeInSeconds
+			{
+				get
+				{
+					return this.timeInSeconds;
+				}
+				set
+				{
+					this.timeInSeconds = value;
+				}
+			}
+
+			public string BuffID
+			{
+				get
+				{
+					return this.buffId;
+				}
+				set
+				{
+					this.buffId = value;
+				}
+			}
+
+			public int NumberOfStacks
+			{
+				get
+				{
+					return this.numberOfStacks;
+				}
+				set
+				{
+					this.numberOfStacks = value;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,464 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Util;
+using Game.Util;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.Math;
+using Ixtarex.Networking;
+
+namespace Game
+{
+    /// <summary>
+    /// Tracks the timed buffs on one character. Each buff asset maps to every live instance of it,
+    /// with immunities kept separately and state sent to other peers through the Remote methods.
+    /// </summary>
+    [Component("Character/Buff")]
+    public class BuffComponent : Component, IStatModifier, IRecyclableCharacterComponent, IFastAccess
+    {
+        /// <summary>
+        /// Payload for the added and removed events. Affecter is the object that applied the buff;
+        /// the two flags separate forced removals and refresh-driven adds from ordinary ones.
+        /// </summary>
+        public class BuffEventArgs : EventArgs
+        {
+            public BuffData Buff;
+            public GameObject Affecter;
+            public bool ForcedRemoval;
+            public bool AddedByRefresh;
+        }
+
+        private bool spawnBuffVFX;
+
+        /// <summary>
+        /// Determines whether spawn vfx when buff is added
+        /// </summary>
+        public bool SpawnBuffVFX { set { NetworkCallersChecker.Assert(); } }
+
+        /// <summary>
+        /// Each buff asset maps to all of its live instances, so one buff can be stacked several
+        /// times on the same character.
+        /// </summary>
+        private Dictionary<BuffData, List<BuffInstance>> buffs;
+
+        private Dictionary<BuffData, List<BuffInstance>> futureBuffs;
+
+        /// <summary>
+        /// Buffs are a key-value pairs of the scriptable object with the buff information and a list of all the instances of this buff.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public Dictionary<BuffData, List<BuffInstance>> Buffs { get { return buffs; } private set { NetworkCallersChecker.Assert(); } }
+
+        /// <summary>
+        /// List here is so that changes in Buffs can be cumulated
+        /// </summary>
+        [TemplateIgnore(true)]
+        internal Dictionary<BuffData, List<BuffInstance>> FutureBuffs { set { NetworkCallersChecker.Assert(); } }
+
+        /// <summary>
+        /// Dictionarry for VFX forecfull deactivation of VFX when a champion dies
+        /// </summary>
+        private Dictionary<BuffData, GameObject> buffVFXs;
+
+        /// <summary>
+        /// Static, so every BuffComponent shares the same debug buff choice.
+        /// </summary>
+        private static string debugBuffToApply;
+
+        private List<string> defaultImmunities;
+
+        private ImmunityPreset immunityPreset;
+
+        private HashSet<BuffData> immunities;
+
+        private BuffType forcedImmunity;
+
+        private HashSet<Tuple<BuffData, GameObject>> frameBuffAndApplierImmunities;
+
+        private CharacterComponent character;
+
+        private StatsComponent stats;
+
+        private VfxHandlerComponent vfxHandler;
+
+        private GameDatabase gameDatabase;
+
+        private GameplayComponent gameplayCmp;
+
+        private Game.Util.ApplicationRole applicationRole;
+
+        private bool blockVFXInteractions;
+
+        private EventHandler<BuffEventArgs> onBuffAdded;
+
+        private EventHandler<BuffEventArgs> onBuffRemoved;
+
+        private EventHandler onBuffResisted;
+
+        private EventHandler buffChanged;
+
+        /// <summary>
+        /// Packed per-buff state exchanged through BroadcastBuffsPackedState and
+        /// SetBuffPackedState.
+        /// </summary>
+        private byte[] _buffsActiveState;
+
+        /// <summary>
+        /// Read by OnUpdate: while true, the next update runs one pass over all buffs and then
+        /// clears the flag.
+        /// </summary>
+        private bool enumerating;
+
+        private EventHandler statModifierChanged;
+
+        /// <summary>
+        /// Static debug toggle shared by every character.
+        /// </summary>
+        private static bool showAllyBuffVFXs;
+
+        /// <summary>
+        /// Named by the Choice attribute on DefaultImmunities and built fresh on every read. It
+        /// returns null when there is no database, but an empty map when the database has no buff
+        /// array.
+        /// </summary>
+        private Dictionary<string, string> BuffIDs_Values
+        {
+            get
+            {
+                if (gameDatabase == null)
+                    return null;
+
+                Dictionary<string, string> retVal = new Dictionary<string, string>();
+                var buffsArray = gameDatabase.BuffDatabase;
+                if (buffsArray == null)
+                    return retVal;
+
+                foreach (var b in buffsArray)
+                {
+                    // Null entries are logged and skipped. A duplicate asset name makes
+                    // Dictionary.Add throw, so buff asset names must be unique.
+                    if (b != null)
+                        retVal.Add(b.name, b.BuffID);
+                    else
+                        Log.Warning(LogMask.Scripts, "Buff is null in GameDatabase, at the moment " + GFuel.Pulse.Instance.Time.ToString());
+                }
+
+                return retVal;
+            }
+        }
+
+        /// <summary>
+        /// Named by the DebugMethodParam on SetBuffToApply. It lists only buffs flagged for editor
+        /// testing and is never null, only empty.
+        /// </summary>
+        public static Dictionary<string, object> MobaBuffIDs_Values
+        {
+            get
+            {
+                var retVal = new Dictionary<string, object>();
+                var gameDB = GameDatabase.Instance;
+                if (gameDB != null)
+                {
+                    var buffsArray = gameDB.BuffDatabase;
+                    if (buffsArray != null)
+                    {
+                        foreach (BuffData b in buffsArray)
+                        {
+                            // Dictionary.Add throws on a repeated name here as well.
+                            if (b != null && b._allowInEditorTest)
+                                retVal.Add(b.name, b);
+                        }
+                    }
+                }
+                return retVal;
+            }
+        }
+
+        /// <summary>
+        /// Use the game editor debug to add a buff to your character without waiting for the cooldown.
+        /// Use UpdateDebugger to start and pause the game to see the result of your change. 
+        /// </summary>
+        [Debug("Gameplay")]
+        public static void SetBuffToApply([DebugMethodParam("MobaBuffIDs_Values")] string buffId)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        public static string DebugBuffToApply { set { NetworkCallersChecker.Assert(); } }
+
+        /// <summary>
+        /// List of buffs that this champion will be immune to at the beginning of the game. Usually this is set by the amplifier/diminisher but in certain game modes or for certain type of asset this may be necessary.
+        /// </summary>
+        [Choice("BuffIDs_Values")]
+        public List<string> DefaultImmunities
+        {
+            set
+            {
+                NetworkCallersChecker.Assert();
+            }
+        }
+
+        /// <summary>
+        /// What immunities should the character start have at the beginning of the battle
+        /// </summary>
+        internal ImmunityPreset ImmunityPreset
+
+        {
+            set
+            {
+                NetworkCallersChecker.Assert();
+            }
+        }
+
+        /// <summary>
+        /// For debugging purposes, or you can force this if there are special cases. If set to something
+        /// different than None, the character will be immune to those buffs.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public BuffType ForcedImmunity { set { NetworkCallersChecker.Assert(); } }
+
+        [TemplateIgnore(true)]
+        public Game.Util.ApplicationRole ApplicationRole { 
+            get
+            {
+                return applicationRole;
+            }
+            private set
+            {
+                NetworkCallersChecker.Assert();
+            } 
+        }
+
+        public event EventHandler<BuffEventArgs> OnBuffAdded { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+        public event EventHandler<BuffEventArgs> OnBuffRemoved { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+        public event EventHandler OnBuffResisted { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+
+        public event EventHandler BuffChangedEvent { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+
+        /// <summary>
+        /// Returns the internal array itself, not a copy, so writing into it changes this
+        /// component's state.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public byte[] BuffsActiveState { get { return _buffsActiveState;  } }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            // PropertyRepo is null-checked here, while OnStart reads from it without a check.
+            if (PropertyRepo.Instance != null)
+            {
+                blockVFXInteractions = PropertyRepo.Instance.GetByName<bool>("TESTING_NoBuffVFXInteractions");
+            }
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+            applicationRole = PropertyRepo.Instance.GetByName<Game.Util.ApplicationRole>("ApplicationRole");
+            // Cleanup is also called from OnStop, so it can run from both the stop path and the
+            // destroy path.
+            ParentObject.AddDestroyCallback(Cleanup);
+            // Matched by the unsubscribe in OnStop. Without it, a stopped component would still
+            // receive death events.
+            character.OnDeath += OnDeath;
+        }
+
+        public override void OnUpdate()
+        {
+            // The pass runs only when requested and clears the flag afterwards, so it runs once
+            // per request, not every frame.
+            if (enumerating)
+            {
+                // Both the dictionary and each list are copied first, so Update calls may add or
+                // remove buffs without breaking the enumeration.
+                foreach (var entry in Buffs.ToArray())
+                {
+                    foreach (var instance in entry.Value.ToArray())
+                    {
+                        // While the flag is still set, only non-remote instances are updated.
+                        if (enumerating)
+                        {
+                            if (!instance.IsRemote)
+                                instance.Update();
+                        }
+                        else
+                        {
+                            // If the flag was cleared during this pass, an instance runs only if
+                            // it is still in its live list, so instances removed earlier in the
+                            // pass are skipped. Remote instances are not filtered on this path.
+                            if (entry.Value.Contains(instance))
+                                instance.Update();
+                        }
+                    }
+                }
+                enumerating = false;
+            }
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+            // Cleanup runs before the death handler is unhooked.
+            Cleanup();
+            character.OnDeath -= OnDeath;
+        }
+
+        private void Cleanup()
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// Reliable delivery, so every peer receives the buff snapshot.
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        public void BroadcastCurrentBuffs(Dictionary<BuffData, List<BuffInstance>> buffs = null)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        public void BroadcastAddBuffToInstance(string buffId, Time? duration, GameObject affecter)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        private void AddBuffInstance(BuffData buff, BuffInstance newInstance, List<BuffInstance> instances, GameObject affecter, bool refresh = false)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        public void BroadcastRemoveBuffToInstance(string buffId, int numberOfInstancesToRemove = -1, GameObject affecter = null, GameObject remover = null)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        /// <summary>
+        /// Both sendEvent and forcedRemoval default to true, so callers must pass false explicitly
+        /// to remove a buff quietly or as a normal expiry.
+        /// </summary>
+        private void RemoveBuffInstance(BuffData buff, BuffInstance instanceToRemove, List<BuffInstance> instances, GameObject remover = null, bool sendEvent = true, bool forcedRemoval = true)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        /// <summary>
+        /// Remove the specified number of buffs with the smallest remaining time, return the longest remaining time from the removed buffs
+        /// </summary>
+        internal void RemoveBuffsWithSmallestTimeRemaining(BuffData buff, int numberOfBuffsToRemove, GameObject remover, out Time remainingTime)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        /// <summary>
+        /// Give a buff to the controller of this character. Do this sparingly.
+        /// </summary>
+        internal void AddImmunity(BuffData buff)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        /// <summary>
+        /// Remove an immunity (given with AddImmunity). Do this sparingly.
+        /// </summary>
+        internal void RemoveImmunity(BuffData buff)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        /// <summary>
+        /// This adds a buff which is handled like any other but it can be cumulated in futureBuffs so that the changes do not apply immediately.
+        /// </summary>
+        /// <param name="buff"></param>
+        internal void AddFutureBuff(BuffData buff)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        internal void RemoveFutureBuff(BuffData buff)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        /// <summary>
+        /// Called by any SpecialBuff that can be resisted by the cc reduction when they apply. Send resist buff event.
+        /// </summary>
+        public void NotifyBuffResisted(BuffData buffData, GameObject applier)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        private void AddFrameImmunity(BuffData buff, GameObject affecter)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        public event EventHandler StatModifierChanged { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+
+        private void OnBuffChanged(bool? changesStats = null)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        private void OnDeath(object sender, DamageReceivedEventArgs e)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        public void GetBuffsPackedState()
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        public void BroadcastBuffsPackedState(byte[] newStates)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        public void SetBuffPackedState(byte[] newStates)
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        private void UpdateEnabled()
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        void IRecyclableCharacterComponent.FinishInitialize()
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        void IRecyclableCharacterComponent.Cleanup()
+        {
+            NetworkCallersChecker.Assert();
+        }
+
+        [Debug("Visual")]
+        public static bool ShowAllyBuffVFXs { set { NetworkCallersChecker.Assert(); } }
+
+        [Verb("Stun")]
+        public void Debug_Stun()
+        {
+            character.CharacterMode = CharacterMode.Stunned;
+        }
+
+        public void ClearInvocationList()
+        {
+            NetworkCallersChecker.Assert();
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// Base for research buildings. Its Levels list holds one BuildingLevel per level.
+    /// </summary>
+    public class Building
+    {
+        private string _Id;
+        public string Id
+        {
+            set { }
+        }
+
+        private string _Name;
+        public string Name
+        {
+            set { }
+        }
+
+        /// <summary>
+        /// Each subclass declares its own private _Type. These fields do not clash because private
+        /// fields are not inherited as members.
+        /// </summary>
+        private BuildingType _Type;
+        public BuildingType Type
+        {
+            set { }
+        }
+
+        private List<BuildingLevel> _Levels;
+        public List<BuildingLevel> Levels
+        {
+            set { }
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// One level of a building, with an int cost, a float bonus and the buildings it unlocks.
+    /// </summary>
+    public class BuildingLevel
+    {
+        private int _Cost;
+        public int Cost
+        {
+            set { }
+        }
+
+        private float _Bonus;
+        public float Bonus
+        {
+            set { }
+        }
+
+        /// <summary>
+        /// Names other buildings by string.
+        /// </summary>
+        private List<string> _BuildingsToUnlock;
+        public List<string> BuildingsToUnlock
+        {
+            set { }
+        }
+    }
+}

@@ -1,0 +1,204 @@
+using Ixtarex.Engine;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Core;
+using Ixtarex.Util;
+using Ixtarex.Collections;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Templates;
+using System.Runtime;
+using Components.Campaign;
+using Components.MovementInput;
+
+
+using TokenKey = Ixtarex.Collections.ArraySortedOutDated<int, Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>, Ixtarex.Engine.TokenGroup>.Key;
+using TokenValue = Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>;
+
+
+using XPath = Ixtarex.XPath.XPath;
+using EvaluationContext = Ixtarex.XPath.EvaluationContext;
+using BaseIterator = Ixtarex.XPath.BaseIterator;
+using Iterator = Ixtarex.XPath.Iterator;
+using Value = Ixtarex.XPath.Value;
+using ExecutionContext = Ixtarex.XPath.ExecutionContext;
+using CompiledFunction = Ixtarex.XPath.CompiledFunction;
+
+
+using Aide = Core.Game.Aide;
+using static Core.Game.Aide;
+using Logger = Ixtarex.Logs.Console;
+
+using Core.Game;
+
+using Ixtarex.Engine.Math;
+using Ixtarex.Aspects;
+
+namespace Game
+{
+	/// <summary>
+	/// if player outside the bush will be visible for others if they are inside the same.
+	/// Otherwise will be visible only for him.
+	/// </summary>
+	[Component("Gameplay/Bush")]
+	class BushComponent : Component, IFastAccess
+	{
+#pragma warning disable 223
+
+		// Gameplay
+		Ixtarex.Engine.AxisBox2 zone2D;
+
+		/// <summary>
+		/// One sound per relation of the entering object: the player itself, an ally or an enemy.
+		/// </summary>
+		string playerInteractionSound;
+		string allyInteractionSound;
+		string enemyInteractionSound;
+
+		/// <summary>
+		/// Bushes that continue this Bush in a tunnel fashion
+		/// </summary>
+		/// <remarks>All bushes which are in the same tunnel should be connected everyone with others </remarks>
+
+
+		List<BushComponent> connectedBushesList;
+ #pragma warning restore 223
+
+		List<IFactionVisible> factionVisibleObjectsInsideBush;
+
+		FactionComponent playerFaction;
+		FactionComponent enemyFaction;
+		[NoInlining]
+		public BushComponent()
+		{
+		}
+		[NoInlining]
+		public override void OnStart()
+		{
+		}
+		[NoInlining]
+		private void ExtendTo(ref float minValue, ref float maxValue, float newPoint)
+		{
+		}
+		[NoInlining]
+		public void OnEnterBush(IFactionVisible factionVisibleObject)
+		{
+		}
+		[NoInlining]
+		public void OnExitBush(IFactionVisible factionVisibleObject)
+		{
+		}
+		[NoInlining]
+		void CharacterAutoAttackSkillActivation(object sender, SkillTriggerEventArgs e)
+		{
+		}
+		[NoInlining]
+		void CharacterSkillActivationWithTarget(object sender, SkillTriggerWithTargetEventArgs e)
+		{
+		}
+		[NoInlining]
+		void UpdateVisibilityProvider(SkillComponent startedSkill, GameObject target)
+		{
+		}
+		[NoInlining]
+		public void AddVisibilityProvider(GameObject goToMakeVisible, GameObject target)
+		{
+		}
+		[NoInlining]
+		void PlayInteractionSound(IFactionVisible factionVisibleObject)
+		{
+		}
+		[NoInlining]
+		void OnSkillStarted(SkillComponent skill)
+		{
+		}
+		[NoInlining]
+		void OnSkillFinished(SkillComponent skill)
+		{
+		}
+		/// <summary>
+		/// Browsable(false) keeps the zone out of property editors.
+		/// </summary>
+		[Browsable(false)]
+		public AxisBox2 Zone2D
+		{
+			[NoInlining]
+			set
+			{
+			}
+		}
+		/// <summary>
+		/// The Sound attribute marks these strings as sound names.
+		/// </summary>
+		[Ixtarex.Util.Sound]
+		public string PlayerInteractionSound
+		{
+			[NoInlining]
+			set
+			{
+			}
+		}
+		[Ixtarex.Util.Sound]
+		public string AllyInteractionSound
+		{
+			[NoInlining]
+			set
+			{
+			}
+		}
+		[Ixtarex.Util.Sound]
+		public string EnemyInteractionSound
+		{
+			[NoInlining]
+			set
+			{
+			}
+		}
+		public Time VisibilityRevealDuration
+		{
+			[NoInlining]
+			set
+			{
+			}
+		}
+		/// <summary>
+		/// Setter only. The remark on connectedBushesList asks that every bush in a tunnel lists
+		/// every other one, so each member must be given all the others.
+		/// </summary>
+		List<BushComponent> connectedBushes
+		{
+			[NoInlining]
+			set
+			{
+			}
+		}
+		/// <summary>
+		/// Private setters, so only this bush can change its edges.
+		/// </summary>
+		public Vector2 minEdge
+		{
+			[NoInlining]
+			private set
+			{
+			}
+		}
+		public Vector2 maxEdge
+		{
+			[NoInlining]
+			private set
+			{
+			}
+		}
+		#region IFastAccess implementation
+		[NoInlining]
+		void IFastAccess.SetFastValue (int token, int level, object value)
+		{
+		}
+		#endregion
+		/// <summary>
+		/// Static, so one map is shared by every bush.
+		/// </summary>
+		static Dictionary<FastTokenKey , int> __FastAccessMap;
+	}
+}

@@ -1,0 +1,50 @@
+using Ixtarex.Util;
+using Game.Util;
+
+namespace Game
+{
+	//Use to calculate score in COOP
+	internal class COOPScoreCalculatorComponent: Ixtarex.Engine.Component
+	{
+		private MultiplayerComponent multiplayer;
+		private ApplicationRole applicationRole;
+
+		/// <summary>
+		/// Subscribes only on the server. OnDestroy checks the same role so the unsubscribe matches
+		/// the subscribe.
+		/// </summary>
+		protected override void OnCreate()
+		{
+			multiplayer = Ixtarex.Engine.GeneralManager.GetManagerComponent<MultiplayerComponent>();
+			if(multiplayer != null)
+			{
+				if(multiplayer.Role == ApplicationRole.Server)
+				{
+					Ixtarex.Engine.GeneralManager.GetManagerComponent<AuraManagerComponent>().CharacterDeathEvent += OnCharacterDead;
+				}
+			}
+		}
+
+		protected override void OnDestroy()
+		{
+			if(multiplayer != null)
+			{
+				if(multiplayer.Role == ApplicationRole.Server)
+				{
+					Ixtarex.Engine.GeneralManager.GetManagerComponent<AuraManagerComponent>().CharacterDeathEvent -= OnCharacterDead;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Runs once for each character death reported by the aura manager, and only on the server.
+		/// </summary>
+		private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
+		{
+		}
+
+		private void OnCharacterRevive(IRoutedEventNode sender, AnyRevivedCharacterEventArgs e)
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace Game;
+
+/// <summary>
+/// Challenge variant of an achievement, with its own override of Claim.
+/// </summary>
+public class ChallengeData : AchievementData
+{
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public override void Claim(PlayerProfileComponent player)
+	{
+	}
+}

@@ -1,0 +1,80 @@
+using Game.Database;
+using Ixtarex;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Logs;
+using UnityEngine;
+using Ixtarex.Odin;
+using Game.Tools;
+using Game.Stats;
+using Game.Effects;
+using Game.Data;
+
+namespace Game.Character
+{
+	/// <summary>
+	/// Rooted character state.
+	/// It is a state whithin a CharacterState.
+	/// </summary>
+	class RootedState : CharacterState
+	{
+		/// <summary>
+		/// Identifier of the root buff.
+		/// </summary>
+		readonly string RootBuffID;
+		/// <summary>
+		/// The instance of the root buff.
+		/// </summary>
+		BuffData rootBuff;
+		/// <summary>
+		/// True if rooted.
+		/// </summary>
+		bool rooted;
+
+		/// <summary>
+		/// Raises the buff added event.
+		/// </summary>
+		/// <param name="sender">Sender.</param>
+		/// <param name="e">Event parameters.</param>
+		void OnBuffAdded(object sender, BuffComponent.BuffEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Raises the buff removed event.
+		/// </summary>
+		/// <param name="sender">Sender.</param>
+		/// <param name="e">Event parameters.</param>
+		void OnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether this instance can move.
+		/// </summary>
+		/// <value><c>true</c> if the character can move; otherwise, <c>false</c>.</value>
+		public override bool CanMove
+		{
+			get
+			{
+				// Returns false regardless of rooted or rootBuff, so no movement is possible for
+				// as long as this state is current.
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Gets a value indicating whether this character can rotate.
+		/// </summary>
+		/// <value><c>true</c> if the character can rotate otherwise(doesn't have the root buff in stat), <c>false</c> otherwise (has the root buff in stat).</value>
+		public override bool CanRotate
+		{
+			get
+			{
+				// Also false regardless of the buff, so a rooted character cannot even turn in
+				// place.
+				return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,629 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Morpheme;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Game.Collections;
+using Game.RigAnimations;
+using BattleState = Ixtarex.Util.BattleSystem.BattleState;
+using System.Linq;
+
+namespace Game
+{
+	[ComponentAttribute("Character/Character Animator")]
+	[Scriptable]
+	public class CharacterAnimatorComponent : GameMorphemeAnimatorComponent<MorphemeID, MorphemeMessage>, ISkillAnimator
+	{
+		static Dictionary<MorphemeMessage, ValidAnimationStateAttribute> MorphemeMessageAttributes = null;
+		
+		/// <summary>
+		/// Builds a lookup from every MorphemeMessage value to its ValidAnimationStateAttribute.
+		/// Enum members without the attribute are stored with a null entry. Two members sharing one
+		/// value would make Add throw.
+		/// </summary>
+		static CharacterAnimatorComponent()
+		{
+			MorphemeMessageAttributes = new Dictionary<MorphemeMessage, ValidAnimationStateAttribute>();
+			
+			var type = typeof(MorphemeMessage);
+
+			// Get all the values from the enum
+			var values = Enum.GetValues(type);
+			foreach (var o in values)
+			{
+				var name = Enum.GetName(type, o);
+
+				ValidAnimationStateAttribute attr = null;
+
+				attr = type.GetField(name).GetCustomAttributes(false).OfType<ValidAnimationStateAttribute>().FirstOrDefault();
+
+				MorphemeMessageAttributes.Add((MorphemeMessage)o, attr);
+			}
+		}
+
+		static bool useDynamicJoints;
+
+		static bool UseDynamicJoints
+		{
+			set
+			{
+				useDynamicJoints = value;
+			}
+		}
+		
+		bool characterStateChanged = false;
+		bool morphemeUpdateBegan = false;
+		MorphemeCharacterState characterStateindex;
+
+		public MorphemeCharacterState CharacterStateIndex
+		{
+			set
+			{
+				characterStateindex = value;
+				characterStateChanged = true;
+			}
+		}
+
+		[MorphemeAnimationClip]
+		[Choice("AnimIndex_Values")]
+		public override int AnimIndex
+		{
+			set
+			{
+				base.AnimIndex = value;
+			}
+		}
+
+		bool impulseApplied = false;
+		bool characterDead = false;
+
+		MorphemeMessage scaleMMsg;
+		bool morphemeEnabled;
+		bool supportsScaling;
+		bool useAttack3AnimationState;
+		bool useFigurineSpawnAnimation;
+		Time figurineSpawnPoseDuration;
+		GameObject lookAtHeightOverrideBone;
+
+		protected static Dictionary<int, string> animIndexTable;
+		public override Dictionary<int, string> AnimIndexToTagTable
+		{
+			get { return animIndexTable; }
+		}
+
+		[TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public override Dictionary<string, int> AnimIndex_Values
+		{
+			get
+			{
+				// Inverts the index-to-tag table. Two indices with the same tag would make Add
+				// throw.
+				var table = new Dictionary<string, int>();
+				foreach (var pair in animIndexTable)
+				{
+					table.Add(pair.Value, pair.Key);
+				}
+				return table;
+			}
+		}
+
+		public MorphemeMessage ScaleID
+		{
+			set
+			{
+				scaleMMsg = value;
+			}
+		}
+
+		public bool UseMorpheme
+		{
+			set
+			{
+				morphemeEnabled = value;
+			}
+		}
+
+		public bool SupportsScaling
+		{
+			set
+			{
+				supportsScaling = value;
+			}
+		}
+
+		public bool UseAttack3AnimationState
+		{
+			set
+			{
+				useAttack3AnimationState = value;
+			}
+		}
+
+		public bool UseFigurineSpawnAnimation
+		{
+			set
+			{
+				useFigurineSpawnAnimation = value;
+			}
+		}
+
+		public Time FigurineSpawnPoseDuration
+		{
+			set
+			{
+				figurineSpawnPoseDuration = value;
+			}
+		}
+
+		public GameObject LookAtHeightOverrideBone
+		{
+			set
+			{
+				lookAtHeightOverrideBone = value;
+			}
+		}
+
+		internal override bool IsGameplay
+		{
+			get { return Game.Singleton.BattleManager.state == BattleState.Gameplay; }
+		}
+
+		internal override ISkillAnimator SkillAnimator
+		{
+			get
+			{
+				return this;
+			}
+		}
+
+		internal virtual bool AnimationInStableState
+		{
+			get
+			{
+				// The animation is unstable only while initialized, in the Skill state, and the
+				// current skill has started but is not stable or cancelled.
+				return (initialized && (Character.CharacterState != CharacterState.Skill || CurrentSkillNotStarted || CurrentSkillStable || CurrentSkillCancelled)) || !initialized;
+			}
+		}
+
+		internal bool BoneTransformsInStableState
+		{
+			get
+			{
+				// Characters without a GameKinematicsComponent always count as stable.
+				return !GameObject.HasComponent<GameKinematicsComponent>() || AnimationInStableState;
+			}
+		}
+
+		bool _morphemeCanBeCulled;
+		[TemplateIgnore(true), System.ComponentModel.Browsable(false)]
+		public bool MorphemeCanBeCulled
+		{
+			get { return _morphemeCanBeCulled; }
+			protected set
+			{
+				// The event fires only on an actual change, not on every assignment.
+				if (_morphemeCanBeCulled != value)
+				{
+					_morphemeCanBeCulled = value;
+					if (MorphemeCanBeCulledChanged != null)
+						MorphemeCanBeCulledChanged(this, new EventArgs());
+				}
+			}
+		}
+		public event EventHandler MorphemeCanBeCulledChanged;
+
+		public event EventHandler BoneTransformsStateStable;
+		public event EventHandler AnimationStatusChanged;
+
+		List<MorphemeMessage> delayedMorphemeMessages;
+		Dictionary<string, List<MorphemeMessage>> waitingForTag;
+		bool firstUpdateDone;
+		bool? shouldEnableDynamicJoints;
+		Action scaleAction;
+		bool hasRagdoll;
+		bool _interruptWasCalledInCurrentFrame;
+		GameObject lookAtTarget;
+		RecoveryAnimationType inRecoveryAnimation;
+		RecoveryAnimationType recoveryAnimationCanMove;
+		RagdollWindComponent ragdollWind;
+		List<WeaponRigidBodyComponent> weaponRigidBodies;
+		List<BaseRigAnimation> rigAnimations = new List<BaseRigAnimation>();
+		Action onDeathDelegate;
+
+		bool interruptWasCalledInCurrentFrame
+		{
+			set
+			{
+				_interruptWasCalledInCurrentFrame = value;
+			}
+		}
+
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+
+			OnBegin += OnMorphemeUpdateBegin;
+			OnEnd += OnMorphemeUpdateEnd;
+
+			delayedMorphemeMessages = new List<MorphemeMessage>();
+			waitingForTag = new Dictionary<string, List<MorphemeMessage>>();
+
+			// A default scale message is chosen only when none was configured and scaling is
+			// supported.
+			if (scaleMMsg == MorphemeMessage.Invalid && supportsScaling)
+			{
+				// The scaleID samples currenlty resize the .mling and its dependencies to fit different scaling functions.
+				// It may be better to simply allow artists to define those variations themselves, but for now we are just
+				// using this hardcoded hack as a cut.
+
+				if (networkPlayer != "")
+				{
+					scaleMMsg = MorphemeMessage.Scale_Performance_12;
+				}
+				else
+				{
+					scaleMMsg = MorphemeMessage.Scale_Performance_12;
+				}
+
+				Assert.True(scaleMMsg != MorphemeMessage.Invalid, networkPlayer + ":Scale message id invalid for supportsScaling=true");
+			}
+
+			recoveryAnimationCanMove = RecoveryAnimationType.None;
+		}
+
+		public override void OnStart()
+		{
+			base.OnStart();
+
+			if (!morphemeEnabled)
+				return;
+
+			if (!hasRagdoll)
+			{
+				hasRagdoll = GameObject.HasComponent<RagdollComponent>();
+			}
+
+			// Hook enabled/disabled event
+			GameObject.ComponentAdded += (GameObject obj, Object comp) =>
+			{
+				// Reset chache
+				shouldEnableDynamicJoints = null;
+			};
+			// Adding or removing any component clears the cached dynamic-joint choice, so it is
+			// worked out again on next use.
+			GameObject.ComponentRemoved += (GameObject obj, Object comp) =>
+			{
+				// Reset chache
+				shouldEnableDynamicJoints = null;
+			};
+
+			// Flagging a state change makes the first update apply the Discard rule in
+			// SendMorphemeMessage.
+			characterStateindex = MorphemeCharacterState.GameplayIdle;
+			characterStateChanged = true;
+
+			// A skill still running at death, on a character without a ragdoll, is finalized and
+			// marked cancelled before the interrupt. AnimationInStableState then sees it as
+			// stable.
+			onDeathDelegate = () =>
+			{
+				if (!CurrentSkillNotStarted && !CurrentSkillComplete && !GameObject.HasComponent<RagdollComponent>())
+				{
+					CurrentSkill.FinalizeSkill();
+					CurrentSkillCancelled = true;
+				}
+				InterruptAnimation();
+			};
+
+			Character.Death += onDeathDelegate;
+		}
+
+		void OnMorphemeUpdateBegin(object sender, EventArgs e)
+		{
+			// Only the first begin event does work. The flag is not cleared here.
+			if (morphemeUpdateBegan)
+				return;
+
+			morphemeUpdateBegan = true;
+			if (CurrentAnimationStage == AnimationStage.None)
+			{
+				NextMorphemeFrame(null);
+			}
+		}
+
+		void OnMorphemeUpdateEnd(object sender, EventArgs e)
+		{
+			// characterStateChanged lasts for a single morpheme update.
+			characterStateChanged = false;
+		}
+
+		/// <summary>
+		/// Clears the ragdoll and impulse flags left by a previous death.
+		/// </summary>
+		void MorphemeRegisteredEventToCleanUpPreviousState(object sender, EventArgs e)
+		{
+			impulseApplied = hasRagdoll = false;
+		}
+
+		protected override void SetupSerializationValue(MorphemeID morphemeID)
+		{
+		}
+
+		[Scriptable]
+		public void StartLookAt(GameObject target)
+		{
+			lookAtTarget = target;
+		}
+
+		[Scriptable]
+		public void StopLookAt()
+		{
+			lookAtTarget = null;
+		}
+
+		public override void OnStop()
+		{
+			if (Character && onDeathDelegate != null)
+			{
+				Character.Death -= onDeathDelegate;
+				onDeathDelegate = null;
+			}
+
+			OnBegin -= OnMorphemeUpdateBegin;
+			OnEnd -= OnMorphemeUpdateEnd;
+
+			// SendMorphemeMessage and InterruptAnimation use these lists, so they must not run
+			// after OnStop.
+			delayedMorphemeMessages = null;
+			waitingForTag = null;
+
+			base.OnStop();
+		}
+
+		public virtual void PlayCurrentSkillAnimation(SkillComponent skill) { }
+
+		public void StartRecoveryAnimation(SkillComponent skill, bool canMoveWithoutInterrupting)
+		{
+			inRecoveryAnimation = skill.RecoveryAnimationType;
+		}
+
+		public bool CanStartNewSkill
+		{
+			get
+			{
+				// Equivalent to AnimationStage != SkillRecovery.
+				return AnimationStage == AnimationStage.None || !InSkillRecoveryAnimation;
+			}
+		}
+		
+		public bool InSkillRecoveryAnimation
+		{
+			get
+			{
+				return AnimationStage == AnimationStage.SkillRecovery;
+			}
+		}
+
+		public event EventHandler<RecoveryAnimationType> RecoveryAnimationEnded;
+
+		public override void SendMorphemeMessage(MorphemeMessage msgID)
+		{
+			if (msgID != MorphemeMessage.Invalid)
+			{
+				// Drops the message if messages are already queued for the current graph, if the
+				// same message is already delayed, or if it is marked Discard and arrives during a
+				// state-change update for a different graph.
+				if (waitingForTag.ContainsKey(Graph.Name) || delayedMorphemeMessages.Contains(msgID) ||
+						(characterStateChanged && MorphemeMessageAttributes[msgID].ValidState != Graph.Name &&
+						MorphemeMessageAttributes[msgID].Action == ValidAnimationStateAttribute.ActionWhenNotValid.Discard))
+				{
+					return;
+				}
+
+				// Proceeds when the graph matches, when the state is "Any", or when the valid
+				// state does not share the graph's first three characters. Example: with graph
+				// "GameplayIdle", a message valid in "GameplayAttack" shares "Gam" and is logged
+				// as an error, while one valid in "VictoryLoop" is queued. Graph.Name must be at
+				// least three characters long.
+				if (MorphemeMessageAttributes[msgID].ValidState == Graph.Name || MorphemeMessageAttributes[msgID].ValidState == "Any" ||
+						!MorphemeMessageAttributes[msgID].ValidState.StartsWith(Graph.Name.Substring(0, 3)))
+				{
+					// Messages for a graph not yet reached are queued under that graph's name and
+					// are not sent now.
+					if (MorphemeMessageAttributes[msgID].ValidState != Graph.Name && MorphemeMessageAttributes[msgID].ValidState != "Any")
+					{
+						//delay message if that state has not yet been reached
+						var message = "Character " + (GameObject.GetComponent<CharacterComponent>().Side == BattleSide.Left ? "left" :
+							"right") + " message cannot be sent as current graph is " + Graph.Name + " instead of " +
+							MorphemeMessageAttributes[msgID].ValidState;
+						
+						if (!waitingForTag.ContainsKey(MorphemeMessageAttributes[msgID].ValidState))
+						{
+							waitingForTag.Add(MorphemeMessageAttributes[msgID].ValidState, new List<MorphemeMessage>());
+						}
+
+						waitingForTag[MorphemeMessageAttributes[msgID].ValidState].Add(msgID);
+
+						Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
+							BILogger.IssueSeverity.WARNING, message, GameObject.name, "MSC_E1");
+						return;
+					}
+
+					base.SendMorphemeMessage(msgID);
+				}
+				else
+				{
+					Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
+							BILogger.IssueSeverity.ERROR, "Message " + msgID + " can only be sent when character is in " +
+							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + Graph.Name, GameObject.name, "MSC_E1");
+				}
+			}
+		}
+
+		public override void InterruptAnimation()
+		{
+			// Does nothing unless the animator is running.
+			if (!IsRunning) { return; }
+
+			if (Game.Singleton.BattleManager.state == Ixtarex.Util.BattleSystem.BattleState.Gameplay &&
+				CurrentAnimationStage != AnimationStage.None)
+			{
+				// During gameplay with an active stage, pending victory messages give way to Dead.
+				// The delayed list is cleared first, so a delayed Dead is not dropped as a
+				// duplicate.
+				if (nextVictoryMessages != null && !nextVictoryMessages.Empty)
+				{
+					nextVictoryMessages.Clear();
+					delayedMorphemeMessages.Clear();
+					SendMorphemeMessage(MorphemeMessage.Dead);
+				}
+				else if (CurrentSkillEnablesRootMotion)
+				{
+					SkillAnimationComplete();
+				}
+			}
+			else
+			{
+				// Outside gameplay, or with no active stage, pending victory messages are only
+				// withdrawn from the delayed list.
+				foreach(MorphemeMessage x in nextVictoryMessages)
+				{
+					delayedMorphemeMessages.Remove(x);
+				}
+				nextVictoryMessages.Clear();
+			}
+		}
+
+		internal override void OnRevive(bool forceRevive = false)
+		{
+			characterDead = false;
+			base.OnRevive(forceRevive);
+
+			// Restores the name that a ragdoll death replaced with "Ragdoll".
+			if (hasRagdoll)
+			{
+				hasRagdoll = false;
+				GameObject.Name = character.CharacterName;
+			}
+		}
+
+		internal override void OnDeath(Vector3 killingBlow, bool useRagdoll)
+		{
+			// A ragdoll death hands the body to physics: morpheme is disabled, and the kinematics
+			// component decides on dynamic joints.
+			if (useRagdoll)
+			{
+				this.UseMorpheme = false;
+				this.hasRagdoll = true;
+				this.GameObject.Name = "Ragdoll";
+
+				this.OnDestroy();
+
+				this.shouldEnableDynamicJoints = null;
+				this.GameObject.GetComponent<GameKinematicsComponent>().updateDynamicJoints = EnableDynamicJointsIfNecessary;
+
+				this.scaleAction = this.OnRescale;
+
+				var ragdoll = this.GameObject.GetComponent<RagdollComponent>();
+				ragdoll.Impulse = killingBlow;
+				// Once the ragdoll attaches, each weapon gets the character as its only owner.
+				// Each weapon receives its own array.
+				ragdoll.OnAttached = delegate ()
+				{
+					var uwc = this.GameObject.GetComponent<UnitWeaponComponent>();
+					if (uwc != null)
+					{
+						var owners = new List<GameObject>();
+						owners.Add(this.GameObject);
+						if (uwc.main != null) uwc.main.OwnerGameObjects = owners.ToArray();
+						if (uwc.off != null) uwc.off.OwnerGameObjects = owners.ToArray();
+					}
+				};
+
+				var anim = this.GameObject.GetComponent<CharacterAnimatorComponent>();
+				this.ragdollWind = anim.GameObject.GetComponent<RagdollWindComponent>();
+				if (anim.weaponRigidBodies != null)
+				{
+					anim.weaponRigidBodies.ForEach(delegate (WeaponRigidBodyComponent x)
+					{
+						x.GameObject.AddComponent<RagdollComponent>();
+						x.GameObject.RemoveComponent<RagdollComponent>();
+					});
+				}
+			}
+			else
+			{
+				// A death without a ragdoll marks the character as unrooted instead.
+				Ixtarex.Templates.ComponentFactory.AddComponent<UnrootedStateComponent>(this.GameObject);
+			}
+			// Both death paths mark the character dead and then jump to the death animation.
+			this.characterDead = true;
+			JumpTo(AnimationIndex.GameplayDeath);
+		}
+
+		internal override void OnHurt(SkillDamageComponent skillDamage, Vector3 hitDirection)
+		{
+			// Set once per life. MorphemeRegisteredEventToCleanUpPreviousState clears it.
+			if (!this.impulseApplied)
+			{
+				this.impulseApplied = true;
+			}
+		}
+
+		internal override void OnVictory()
+		{
+			// Omit the message if it has not been sent.
+			// This may happen under weird circumstances where the battle ends, but the combatant was unable
+			// to receive the VictoryMessageLooping_Update or VictoryMessageToLooping messages.
+			if (nextVictoryMessages != null)
+			{
+				nextVictoryMessages.ForEach(delegate(MorphemeMessage msg)
+				{
+					SendMorphemeMessage(msg);
+				});
+				nextVictoryMessages = null;
+			}
+		}
+
+		internal void AddRigAnimation(BaseRigAnimation rigAnimation)
+		{
+			rigAnimations.Add(rigAnimation);
+		}
+	}
+
+	/// <summary>
+	/// ValidState names the graph a message needs, or "Any". Wait queues the message until that
+	/// graph is reached. Discard drops it when it arrives during a state-change update.
+	/// </summary>
+	class ValidAnimationStateAttribute : Attribute
+	{
+		public enum ActionWhenNotValid
+		{
+			Wait = 0,
+			Discard = 1
+		}
+
+		public string ValidState
+		{
+			get;
+			private set;
+		}
+
+		public ActionWhenNotValid Action
+		{
+			get;
+			private set;
+		}
+
+		public ValidAnimationStateAttribute(string validState, ActionWhenNotValid action = ActionWhenNotValid.Wait)
+		{
+			ValidState = validState;
+			Action = action;
+		}
+	}
+}

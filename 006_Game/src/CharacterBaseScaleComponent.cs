@@ -1,0 +1,25 @@
+using Ixtarex.Aspects;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Templates.Browser;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	[Component("Character/CharacterBaseScale")]
+	class CharacterBaseScaleComponent : Component
+	{
+		private float baseScale;
+
+		public float BaseScale
+		{
+			set
+			{
+				baseScale = value;
+				// Uniform scale that replaces any previous local scale. A value of 1 leaves the
+				// size unchanged.
+				GameObject.Transform.LocalScale = new Vector3(baseScale, baseScale, baseScale);
+			}
+		}
+	}
+}

@@ -1,0 +1,252 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+
+namespace Game
+{
+	[KeepInHeadlessMode(false), Component("Character/Character Blink")]
+	class CharacterBlinkComponent : Component
+	{
+		/// <summary>
+		/// Fresnel parameters for one blink entry. The default constructor leaves them at default
+		/// values.
+		/// </summary>
+		public class BlinkData
+		{
+			public BlinkData()
+			{
+			}
+			
+			public BlinkData(float intensity, float sharpness, Color color)
+			{
+				FresnelIntensity = intensity;
+				FresnelSharpness = sharpness;
+				FresnelColor = color;
+			}
+
+			public float FresnelIntensity
+			{
+				get { return fresnelIntensity; }
+				set
+				{
+					fresnelIntensity = value;
+				}
+			}
+
+			public float FresnelSharpness
+			{
+				get { return fresnelSharpness; }
+				set
+				{
+					fresnelSharpness = value;
+				}
+			}
+			
+			public Color FresnelColor
+			{
+				get { return fresnelColor; }
+				set
+				{
+					fresnelColor = value;
+				}
+			}
+
+			float fresnelIntensity;
+			float fresnelSharpness;
+			Color fresnelColor;
+		}
+		
+		public List<BlinkData> Blinks
+		{
+			set
+			{
+				// An empty list fails the assertion. A new list restarts at the first entry.
+				Assert.True(value.Count > 0, "Blink List cannot be zero");
+
+				blinks = value;
+		
+				CurrentBlink = 0;
+			}
+		}
+
+		List<BlinkData> blinks;
+
+		int _currentBlink;
+		MaterialComponent[] materials;
+		CharacterComponent character;
+		bool init;
+		List<CharacterBlinkOverrideComponent> overrides = new List<CharacterBlinkOverrideComponent>();
+
+		int CurrentBlink
+		{
+			set
+			{
+				_currentBlink = value;
+			}
+		}
+  
+		public override void OnStart()
+		{
+			base.OnStart();
+
+			// Be sure to receive on character property changed event, to unblink when the character current variation changes.
+			// This is important because the blink feature applies only on one of the character variations.
+			character = GameObject.GetComponent<CharacterComponent>();
+            if (character)
+            {
+                character.PropertyChanged += OnCharacterPropertyChanged;
+
+                // Called once right away with null event args, so an enabled component blinks on
+                // start.
+                OnDamageReceived(GameObject, null);
+                character.DamageReceived += OnDamageReceived;
+            }
+
+            // Get all the material used by the renderer of the gameobject.
+            // This should behave by the same way as LOD.
+            // When the LOD renderer is changed, this component should be noticed, and materials list should be updated.
+            ModelRendererComponent[] renderers = GameObject.GetComponentsInChildren<ModelRendererComponent>();
+			List<MaterialComponent> matList = new List<MaterialComponent>();
+			foreach (ModelRendererComponent renderer in renderers)
+			{
+				foreach (var material in renderer.Materials)
+				{
+					//ignore materials that do not support blinking
+					if (material.CurrentEffect.IsBlinkEnabled())
+					{
+						matList.Add(material);
+					}
+				}
+			}
+			materials = matList.ToArray();
+			// Asserts that both the blink list and the blink-capable materials are non-empty. A
+			// character with no such material fails here.
+			InitBlink();
+
+			foreach (ModelRendererComponent renderer in renderers)
+			{
+				foreach (var material in renderer.Materials)
+				{
+					//ignore materials that do not support blinking
+					if (material.CurrentEffect.IsBlinkEnabled())
+					{
+						var mc = material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Intensity");
+						if (mc != null)
+						{
+							// getting the shader for the first time to make sure that the unique instance is there,
+							// then setting the unique initial value to the new unique instance
+							MaterialUtilities.SetMaterialParameter(mc, 0);
+						}
+					}
+				}
+			}
+			
+			Update();
+		}
+
+		void InitBlink()
+		{
+			Assert.False(blinks == null || blinks.Count == 0 || materials == null || materials.Length == 0);
+			foreach (var material in materials)
+			{
+				var shd = material.CurrentEffect;
+				Assert.False(ReferenceEquals(shd, null), GameObject.name + " has a null shader");
+			}
+		}
+
+		public override void OnUpdate()
+		{
+			// The assertions are repeated on every update.
+			InitBlink();
+
+			if (blinks == null || blinks.Count <= 0)
+				return;
+			
+			UpdateBlink();
+		}
+
+		void UpdateBlink()
+		{
+			foreach (var material in materials)
+			{
+				// An out-of-range index falls back to the first entry.
+				int index = (_currentBlink < blinks.Count) ? _currentBlink : 0;
+				// Materials without a shader name are left untouched.
+				if (material.ShaderName != null)
+				{
+					MaterialUtilities.SetMaterialParameter(material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Intensity"), blinks[index].FresnelIntensity);
+					MaterialUtilities.SetMaterialParameter(material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Sharpness"), blinks[index].FresnelSharpness);
+					MaterialUtilities.SetMaterialParameter(material.CurrentEffect.GetEffectMaterialParameter("Fresnel_Color"), blinks[index].FresnelColor);
+				}
+			}
+		}
+		
+		public override void OnStop()
+		{
+			if (character)
+			{
+				character.PropertyChanged -= OnCharacterPropertyChanged;
+				character.DamageReceived -= OnDamageReceived;
+			}
+
+			base.OnStop();
+		}
+
+		void OnCharacterPropertyChanged(Component sender, string propertyName)
+		{
+			if (propertyName == "CurrentVariation")
+			{
+				UpdateEnabled();
+			}
+		}
+
+		void OnDamageReceived(object sender, DamageReceivedEventArgs e)
+		{
+			if (enabled)
+			{
+				Blink();
+			}
+		}
+
+		[Verb("Trigger")]
+		public void Blink()
+		{
+		}
+
+		void UpdateEnabled()
+		{
+			var character = GameObject.GetComponent<CharacterComponent>();
+			if (character)
+			{
+				// Only the Default variation blinks. Any other variation disables the component.
+				enabled = character.CurrentVariation == CharacterVariation.Default;
+				if (enabled)
+				{
+					UpdateBlink();
+				}
+			}
+		}
+
+		public void AddOverride(CharacterBlinkOverrideComponent blinkOverride)
+		{
+			overrides.Add(blinkOverride);
+			// Any override disables blinking, whatever the variation.
+			enabled = false;
+		}
+
+		public void RemoveOverride(CharacterBlinkOverrideComponent blinkOverride)
+		{
+			overrides.Remove(blinkOverride);
+			// Blinking comes back only after the last override is removed, and then only if the
+			// variation allows it. Removing an absent override still re-checks when the list is
+			// empty.
+			if (overrides.Count == 0)
+			{
+				UpdateEnabled();
+			}
+		}
+	}
+}

@@ -1,0 +1,2069 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Game.Util;
+
+namespace Game
+{
+    [Scriptable]
+    [Component("Character/Character", false)]
+    public partial class CharacterComponent : Component, ITargetable, ISelectable, IDamageable, ICharacterStateEffect, IRecyclableCharacterComponent, IFactionVisible
+    {
+        #region Editor properties
+        string heroID;
+        string family;
+        Element _element;
+        bool canSwapElement;
+        bool awakened;
+        CharClass characterClass;
+        string statsTable;
+        CharacterType characterType;
+        bool isSlow;
+        MinimapIconType minimapIconType;
+        float valueAsTarget;
+        bool locked;
+        bool simpleCharacter;
+        CharacterSpawnInfo _spawnInfo;
+        int spawnDescriptorId;
+        string petObject;
+        PetComponent pet;
+        bool staticCharacter;
+        string staticCharacterContainingArea;
+        float unstackingRadius;
+        float aggroRange;
+        float hitBoxRadius;
+        float damageKnockbackResistance;
+
+        public string HeroID
+        {
+            set { heroID = value; }
+        }
+        public string Family
+        {
+            set { family = value; }
+        }
+        public Element Element
+        {
+            set { _element = value; }
+        }
+        public bool CanSwapElement
+        {
+            set { canSwapElement = value; }
+        }
+        public bool Awakened
+        {
+            set { awakened = value; }
+        }
+        public CharClass CharacterClass
+        {
+            set { characterClass = value; }
+        }
+        [Browsable(false)]
+        [TemplateIgnore(true)]
+        public string StatsTable
+        {
+            set { statsTable = value; }
+        }
+        public string ElementalRelationOverridePrefix
+        {
+            set { }
+        }
+
+
+        public CharacterType CharacterType
+        {
+            set { characterType = value; }
+        }
+
+        [Scriptable]
+        public bool IsBuilding  { get; }
+        [Scriptable]
+        public bool IsMobaBuilding { get; }
+        [Scriptable]
+        public bool IsMinion { get; }
+        [Scriptable]
+        public bool IsChampion { get; }
+        [Scriptable]
+        public bool IsJungleCreep { get; }
+        [Scriptable]
+        public bool IsJungleCreepBoss { get; }
+
+        [Scriptable]
+        public bool IsSlow
+        {
+            set { isSlow = value; }
+        }
+        public MinimapIconType MinimapIconType
+        {
+            set { minimapIconType = value; }
+        }
+        public float ValueAsTarget
+        {
+            set { valueAsTarget = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public bool Locked
+        {
+            set { locked = value; }
+        }
+        public bool SimpleCharacter
+        {
+            set { simpleCharacter = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public CharacterSpawnInfo SpawnInfo
+        {
+            set { _spawnInfo = value; }
+        }
+        public int SpawnDescriptorId
+        {
+            set { spawnDescriptorId = value; }
+        }
+        
+        void SendBroadcastCharacterSpawnInfo(CharacterSpawnInfo spawnInfo, int spawnDescriptorId, RemoteSource source)
+        {
+            if (spawnInfo != null)
+            {
+                if (GUIDComponent.IsServer && (multiplayer.RemoteRole != NetworkRole.None))
+                {
+                    BroadcastCharacterSpawnInfo(spawnInfo, spawnDescriptorId);
+                }
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        void BroadcastCharacterSpawnInfo(CharacterSpawnInfo spawnInfo, int spawnDescriptorId)
+        {
+            if ((spawnInfo == null) && (spawnDescriptorId < 0))
+                return;
+
+            if (IsOwner)
+            {
+                _spawnInfo = spawnInfo;
+                this.spawnDescriptorId = spawnDescriptorId;
+                return;
+            }
+
+            if (multiplayer.RemoteRole != NetworkRole.None)
+            {
+                _spawnInfo = spawnInfo;
+                this.spawnDescriptorId = spawnDescriptorId;
+            }
+        }
+
+        [FileName("*.tx", "*.*")]
+        public string PetObject
+        {
+            set
+            {
+                petObject = value;
+            }
+        }
+
+        public bool StaticCharacter
+        {
+            set { staticCharacter = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public string StaticCharacterContainingArea
+        {
+            get { return staticCharacterContainingArea; }
+            private set { staticCharacterContainingArea = value; }
+        }
+
+        public float UnstackingRadius
+        {
+            set { unstackingRadius = value; }
+        }
+        public float AggroRange
+        {
+            set { aggroRange = value; }
+        }
+        [Radius]
+        public float HitBoxRadius
+        {
+            set { hitBoxRadius = value; }
+        }
+        public float DamageKnockbackResistance
+        {
+            set { damageKnockbackResistance = value; }
+        }
+
+        public Time MOBAVisionRecoveryDuration
+        {
+            set { }
+        }
+
+        GridComponent.Cell cell;
+        internal GridComponent.Cell Cell
+        {
+            set { cell = value; }
+        }
+
+        BushComponent _bush;
+        internal BushComponent Bush
+        {
+            set { _bush = value; }
+        }
+        #endregion
+
+        static EventHandler<TrackProgressionDeathEventArgs> trackJungleBossDeath;
+        public static event EventHandler<TrackProgressionDeathEventArgs> TrackJungleBossDeathEvent
+        {
+            add { trackJungleBossDeath = (EventHandler<TrackProgressionDeathEventArgs>)Delegate.Combine(trackJungleBossDeath, value); }
+            remove { trackJungleBossDeath = (EventHandler<TrackProgressionDeathEventArgs>)Delegate.Remove(trackJungleBossDeath, value); }
+        }
+
+        List<TowerComponent> enemyTowersWithinRange;
+        internal List<TowerComponent> EnemyTowersWithinRange
+        {
+            set { enemyTowersWithinRange = value; }
+        }
+        List<TowerComponent> alliedTowersWithinRange;
+        internal List<TowerComponent> AlliedTowersWithinRange
+        {
+            set { alliedTowersWithinRange = value; }
+        }
+        List<CharacterComponent> enemyChampionsNearby;
+        internal List<CharacterComponent> EnemyChampionsNearby
+        {
+            set { enemyChampionsNearby = value; }
+        }
+
+        List<CharacterComponent> alliedChampionsNearby;
+        internal List<CharacterComponent> AlliedChampionsNearby
+        {
+            set { alliedChampionsNearby = value; }
+        }
+
+        internal void RemovePreviousTarget(bool stopAutoAttack = true)
+        {
+            if (target != null)
+            {
+                target.UnregisterTarget(this);
+                target = null;
+                SetHumanInput(new ChangeTargetAction(null));
+                if (stopAutoAttack)
+                {
+                    AutoAttackSkill.Stop();
+                }
+            }
+        }
+
+        internal void RegisterTarget(SkillTarget action)
+        {
+            if (target != null)
+            {
+                target.UnregisterTarget(this);
+            }
+
+            if (action.Target != null)
+            {
+                target = action.Target;
+                target.RegisterTarget(this);
+                GoTo(action.Target.Position);
+            }
+            else
+            {
+                if (action.Position.HasValue)
+                {
+                    TargetPickedByPlayer = null;
+                    SetHumanInput(new GoToAction(action.Position.Value));
+                }
+            }
+        }
+        
+        internal void RemoveTarget()
+        {
+            if (target != null)
+            {
+                target.UnregisterTarget(this);
+                target = null;
+            }
+        }
+
+        bool canBeSelected;
+        [Scriptable, Browsable(false), TemplateIgnore(true)]
+        public bool CanBeSelected
+        {
+            set
+            {
+                if (canAlwaysBeSelectedByAllies)
+                {
+                    visible = value;
+                }
+                else
+                {
+                    visible = false;
+                    canBeSelected = value;
+                }
+            }
+            get
+            {
+                return canBeSelected;
+            }
+        }
+
+        bool canAlwaysBeSelectedByAllies;
+        public bool CanAlwaysBeSelectedByAllies
+        {
+            set { canAlwaysBeSelectedByAllies = value; }
+        }
+
+        bool visible;
+        bool isInvisible;
+        bool isSkillInvisible;
+        bool wasInvisibleWhenKilled;
+        bool _isSeenByLocalPlayer;
+
+        LaneComponent lane;
+        float distSqAlongLaneSegment;
+        int closestLaneSegmentIndex;
+        LaneComponent[] lanes;
+
+        [TemplateIgnore(true)]
+        public bool IsInvisible
+        {
+            set
+            {
+                isInvisible = value;
+                if (visibilityProvider != null)
+                    visibilityProvider.NotifyVisibilityChanged();
+
+                UpdateHealthBarVisiblity();
+            }
+        }
+
+        public bool IsSkillInvisible
+        {
+            set
+            {
+                isSkillInvisible = value;
+                if (visibilityProvider != null)
+                    visibilityProvider.NotifyVisibilityChanged();
+
+                UpdateHealthBarVisiblity();
+            }
+        }
+
+        public bool WasInvisibleWhenKilled
+        {
+            set
+            {
+                wasInvisibleWhenKilled = value;
+            }
+        }
+
+        public bool IsVisibleByTargeting
+        {
+            set
+            {
+                if (value)
+                {
+                    IsInvisible = false;
+                    IsSkillInvisible = false;
+                }
+
+                UpdateHealthBarVisiblity();
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public bool IsInvulnerable { get; set; }
+        public bool IsSeenByLocalPlayer
+        {
+            set
+            {
+                if (_isSeenByLocalPlayer != value)
+                {
+                    _isSeenByLocalPlayer = value;
+                    UpdateHealthBarVisiblity();
+                }
+            }
+        }
+
+        void UpdateHealthBarVisiblity()
+        {
+            if (_isSeenByLocalPlayer)
+            {
+                if (visible && !isInvisible && !isSkillInvisible)
+                {
+                    healthBars.RequestShowHealthBar(this);
+                }
+                else
+                {
+                    healthBars.CancelShowHealthBarRequest(this);
+                }
+            }
+        }
+
+        public bool IsTargetedByProjectile { get { return projectilesTargetingThisCharacter.Count > 0; } }
+
+        public string GetFirstProjectileTargetingThisCharacter
+        {
+            get
+            {
+                if (projectilesTargetingThisCharacter.Count > 0)
+                {
+                    return projectilesTargetingThisCharacter.First().GameObject.Name;
+                }
+
+                return null;
+            }
+        }
+
+        public bool CanSpreadOut
+        {
+            set
+            {
+                if (KDWrapper != null)
+                {
+                    KDWrapper.CanSpreadOut = value;
+                }
+            }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsSpawned { get; private set; } = false;
+
+        internal static readonly RoutedEvent<CharacterSpawnedEventArgs> CharacterSpawnedEvent = new RoutedEvent<CharacterSpawnedEventArgs>();
+        internal static readonly RoutedEvent<DamageDealtEventArgs> DamageDealtRoutedEvent = new RoutedEvent<DamageDealtEventArgs>();
+        public static readonly RoutedEvent<CharacterDeathEventArgs> CharacterDeathEvent = new RoutedEvent<CharacterDeathEventArgs>();
+        internal static readonly RoutedEvent<CharacterUnspawnedEventArgs> CharacterUnspawnedEvent = new RoutedEvent<CharacterUnspawnedEventArgs>();
+        HashSet<SkillProjectileComponent> projectilesTargetingThisCharacter = new HashSet<SkillProjectileComponent>();
+
+        #region AggroValue
+        class AggroValue
+        {
+            public CharacterComponent character;
+            public float value;
+
+            public AggroValue(CharacterComponent character, float value)
+            {
+                this.character = character;
+                this.value = value;
+            }
+        }
+
+        List<AggroValue> aggroValues = new List<AggroValue>();
+
+        float highestAggroValue = 0f;
+
+        void ComputeHighestAggroValue()
+        {
+            highestAggroValue = 0f;
+            foreach (AggroValue av in aggroValues)
+            {
+                float currentAggroValue = av.value - Distance(av.character.Position);
+                if (currentAggroValue > highestAggroValue)
+                    highestAggroValue = currentAggroValue;
+            }
+        }
+        #endregion
+
+        public bool HasAI { get; private set; }
+
+        public bool HasAnyAI {
+            get
+            {
+                return (HasAI);
+            }
+        }
+
+        bool hasAIController;
+        bool isPlayerCharacter;
+        [TemplateIgnore(true)]
+        public bool IsPlayer { get; internal set; }
+
+        public CharacterRole Role { get; private set; }
+
+        AutoAttackSkillComponent autoAttackSkill;
+
+        bool isPlayer;
+        public bool IsControlledByHumanPlayer
+        {
+            set
+            {
+                isPlayer = value;
+                if (Stats != null)
+                {
+                    Stats.ForceApplication();
+                }
+
+                UpdateHealthBarVisiblity();
+            }
+        }
+
+        public bool MobaCheatDamageMultiplier { set { } }
+
+        public bool WakeUpEncounter { set; get; }
+
+        bool isDying;
+        bool isReviving;
+
+        [TemplateIgnore(true), Browsable(false)]
+        internal AutoAttackSkillComponent AutoAttackSkill
+        {
+            get { return autoAttackSkill; }
+            private set { autoAttackSkill = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true), Scriptable]
+        public bool IsDead { get; }
+
+        bool canBeMoved;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool CanBeMoved
+        {
+            set { canBeMoved = value; }
+        }
+
+        bool isBeingPushed;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsBeingPushed
+        {
+            set
+            {
+                isBeingPushed = value;
+                if (isBeingPushed)
+                {
+                    RemoveTarget();
+                }
+            }
+        }
+
+        bool isBeingPulled;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsBeingPulled
+        {
+            set
+            {
+                isBeingPulled = value;
+                if (isBeingPulled)
+                {
+                    RemoveTarget();
+                }
+            }
+        }
+
+        bool isBeingMoved;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsBeingMoved
+        {
+            set
+            {
+                isBeingMoved = value;
+                if (isBeingMoved)
+                {
+                    RemoveTarget();
+                }
+                
+                if (GUIDComponent.IsServer)
+                {
+                    UpdateForceMovementState();
+                }
+            }
+        }
+
+        bool isBeingFollowed;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsBeingFollowed
+        {
+            set { isBeingFollowed = value; }
+        }
+
+        bool _isInTheAir;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsInTheAir
+        {
+            set { _isInTheAir = value; }
+        }
+
+        bool hasMoveInput;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public Angle HorizontalRotation
+        {
+            set { facingLocked = false; GameObject.Transform.LocalRotation = value.ToCharacterRotation(); }
+        }
+        bool facingLocked;
+        Ixtarex.Sequences.BT_Action_MoveTo followPathMoveTo;
+        Ixtarex.Sequences.BT_Action_PathPickNextStep followPathPickNextStep;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public Vector2 MoveInput
+        {
+            set
+            {
+                hasMoveInput = value != Vector2.Zero;
+                facingLocked = false;
+
+                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!GUIDComponent.IsServer || (multiplayer.RemoteRole == NetworkRole.None)))
+                {
+                    moveInputChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public bool HumanPlayerIsMoving
+        {
+            get { return hasMoveInput; }
+        }
+
+        float moveInputChangedTime;
+        public bool DisableMultiplayerMorphemeSyncData
+        {
+            set { disableMultiplayerMorphemeSyncData = value; }
+        }
+
+        FogOfWarItemComponent fogOfWarItem;
+        public bool IsFollowingPath
+        {
+            get { return fogOfWarItem.IsScripted; }
+            private set { fogOfWarItem.IsScripted = value; }
+        }
+
+        BushComponent IFactionVisible.Bush
+        {
+            set { _bush = value; }
+        }
+
+        GridComponent.Cell IFactionVisible.Cell
+        {
+            set { cell = value; }
+        }
+
+        public float MOBAVisionRange
+        {
+            set { mobaVisionRange = value; }
+        }
+
+        public bool IsSlave
+        {
+            get { return updateRateRegulator != null && updateRateRegulator.Role == RemoteAuthority.Slave; }
+        }
+        
+        public bool IsOwner
+        {
+            get {
+                if (GUIDComponent != null)
+                {
+                    return (GUIDComponent.RemoteAuthority == NetworkAuthority.Server) ||
+                           (GUIDComponent.RemoteAuthority == NetworkAuthority.Owner);
+                }
+
+                return false;
+            }
+        }
+
+        bool disableMultiplayerMorphemeSyncData;
+        float mobaVisionRange;
+        private string goldDropTemplate;
+        private int numberOfGoldDrops;
+        
+        float mobaLocalPlayerVisibilityDistance;
+        
+        public bool UseDeathImpulse { set { } }
+
+        public float MassMultiplier { set { } }
+
+        string multipleGoldDropSFX;
+        GoldDropSpawner goldDropSpawner;
+
+        [FileName("All", "*.tx")]
+        public string GoldDropTemplate
+        {
+            set { goldDropTemplate = value; }
+        }
+        public int NumberOfGoldDrops { set { numberOfGoldDrops = value; } }
+        public Time MinDelayBetweenGoldDrops { set { } }
+        public Time MaxDelayBetweenGoldDrops { set { } }
+        public Angle MaxGoldDropRandomAngle { set { } }
+        [Sound]
+        public string MultipleGoldDropSFX { set { multipleGoldDropSFX = value; } }
+
+        BoneUpdateCondition _serverBoneUpdateCondition;
+        public BoneUpdateCondition ServerBoneUpdateCondition
+        {
+            set { _serverBoneUpdateCondition = value; }
+        }
+
+        BoneUpdateCondition _clientBoneUpdateCondition;
+        public BoneUpdateCondition ClientBoneUpdateConditionWhenInvisible
+        {
+            set { _clientBoneUpdateCondition = value; }
+        }
+
+        public float MOBALocalPlayerVisiblityDistance
+        {
+            set { mobaLocalPlayerVisibilityDistance = value; }
+        }
+
+        [FileName("All", "*.*")]
+        public string CharacterIcon
+        {
+            set { characterIcon = value; }
+        }
+
+        string characterIcon;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public LaneComponent Lane
+        {
+            set { lane = value; }
+        }
+        public Vector3 ClosestPointOnLaneSegment
+        {
+            set { }
+        }
+        public float DistSqAlongLaneSegment
+        {
+            set { distSqAlongLaneSegment = value; }
+        }
+        public int ClosestLaneSegmentIndex
+        {
+            set { closestLaneSegmentIndex = value; }
+        }
+        public void FindBestLane(bool fillEmptyLane)
+        {
+            if (lanes != null && lanes.Length > 0)
+            {
+                System.Random random = new System.Random();
+                int closestLaneIndex = -1;
+                if (fillEmptyLane)
+                {
+                    Dictionary<int, int> temporaryCountPerLane = new Dictionary<int, int>(lanes.Length);
+                    List<int> emptyLanes = new List<int>(4);
+                    if (faction != null)
+                    {
+                        List<CharacterComponent> ccs = CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(Position, aggroRange * 3);
+                        for (int i = 0; i < ccs.Count; i++)
+                        {
+                            CharacterComponent character = ccs[i];
+                            CharacterDeathComponent deathComponent = character.DeathComponent;
+                            if (deathComponent != null && deathComponent.GameObject.IsSpawned)
+                            {
+                                FactionComponent otherFaction = character.Faction;
+                                if (otherFaction != null && otherFaction != faction && faction.IsHumanControlled == otherFaction.IsHumanControlled
+                                    && (character == deathComponent.DeathAttacker ||
+                                    (deathComponent.DeathAttacker != null && deathComponent.DeathAttacker.Attacker == this as ITargetable)))
+                                {
+                                    int closestLaneIndex2 = FindBestLaneIndex(character.Position);
+                                    if (closestLaneIndex2 >= 0)
+                                    {
+                                        int count;
+                                        if (temporaryCountPerLane.TryGetValue(closestLaneIndex2, out count))
+                                            temporaryCountPerLane[closestLaneIndex2] = count + 1;
+                                        else
+                                            temporaryCountPerLane.Add(closestLaneIndex2, 1);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    int fewestChampions = int.MaxValue;
+                    for (int i = 0; i < lanes.Length; i++)
+                    {
+                        int count;
+                        if (lanes[i].Faction == faction && temporaryCountPerLane.TryGetValue(i, out count))
+                        {
+                            if (count < fewestChampions)
+                            {
+                                fewestChampions = count;
+                                emptyLanes.Clear();
+                                emptyLanes.Add(i);
+                            }
+                            else if (count == fewestChampions)
+                            {
+                                emptyLanes.Add(i);
+                            }
+                        }
+                        else
+                        {
+                            emptyLanes.Add(i);
+                        }
+                    }
+
+                    if (emptyLanes.Count > 0)
+                    {
+                        closestLaneIndex = emptyLanes[random.Next(0, emptyLanes.Count)];
+                    }
+                    else
+                    {
+                        closestLaneIndex = random.Next(0, lanes.Length);
+                    }
+                }
+                else
+                {
+                    closestLaneIndex = FindBestLaneIndex(Position);
+                    if (closestLaneIndex < 0)
+                    {
+                        closestLaneIndex = random.Next(0, lanes.Length);
+                    }
+                }
+
+                if (GUIDComponent.IsServer)
+                {
+                    LanePropertiesValue laneProperties = new LanePropertiesValue();
+                    laneProperties.Lane = lanes[closestLaneIndex];
+                    SendProperties(
+                        new KeyValuePair<string, object>("Lane", laneProperties.Lane)
+                    );
+                }
+            }
+        }
+
+        float moveSpeed;
+
+        [TemplateIgnore(true)]
+        public float MoveSpeed
+        {
+            get { return moveSpeed; }
+            private set { moveSpeed = value; }
+        }
+
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        public void BroadcastMoveSpeed(float newSpeed)
+        {
+            MoveSpeed = newSpeed;
+        }
+
+        public float RealSpeed { get; }
+
+        FactionComponent faction;
+
+        [Scriptable]
+        public FactionComponent Faction
+        {
+            get { return faction; }
+            private set
+            {
+                if ((value != null) && (faction != value))
+                {
+                    faction = value;
+                    _serverBoneUpdateCondition.DefaultFaction = value.FactionName;
+                    _clientBoneUpdateCondition.DefaultFaction = value.FactionName;
+                }
+
+                if (characterFactionChanged != null)
+                {
+                    characterFactionChanged(null, value);
+                }
+
+                UpdateHealthBarVisiblity();
+            }
+        }
+
+        internal void SetFaction(FactionComponent faction)
+        {
+            if (Faction == faction) return;
+            SetFactionWithName(faction != null ? faction.FactionName : null);
+        }
+
+        internal void SetFaction(PlayerComponent source, FactionComponent faction)
+        {
+            if (Faction == faction) return;
+
+            if (characterFactionChanged != null)
+            {
+                characterFactionChanged(source, faction);
+            }
+            SetFactionWithName(faction != null ? faction.FactionName : null);
+        }
+
+        internal void SetFactionWithName(string faction)
+        {
+            Faction = Factions.Instance.Faction(faction);
+        }
+
+        CharacterFactionChangedDelegate characterFactionChanged;
+        public delegate void CharacterFactionChangedDelegate(PlayerComponent source, FactionComponent newFaction);
+        public event CharacterFactionChangedDelegate CharacterFactionChangedEvent
+        {
+            add { characterFactionChanged = (CharacterFactionChangedDelegate)Delegate.Combine(characterFactionChanged, value); }
+            remove { characterFactionChanged = (CharacterFactionChangedDelegate)Delegate.Remove(characterFactionChanged, value); }
+        }
+        float selectionMarkerScale;
+
+        public Vector3 HealthBarPositionOffset
+        {
+            set { }
+        }
+
+        public float SelectionMarkerScale
+        {
+            set { selectionMarkerScale = value; }
+        }
+
+        public string SelectionMarkerAttachmentBone
+        {
+            set { selectionMarkerAttachmentBone = value; }
+        }
+
+        [TemplateIgnore(true)]
+        public bool ShowDebug
+        {
+            set { showDebug = value; }
+        }
+
+        string selectionMarkerAttachmentBone;
+
+        bool showDebug;
+        ITargetable tauntTarget;
+
+        public ITargetable TauntTarget
+        {
+            set
+            {
+                bool clear = value == null;
+                if (tauntTarget != null)
+                {
+                    CharacterDeathComponent victimDeath = tauntTarget.DeathComponent as CharacterDeathComponent;
+                    if (victimDeath != null)
+                    {
+                        victimDeath.DamageEvent -= OnTauntTargetDeathEvent;
+                    }
+                    else
+                    {
+                        clear = true;
+                    }
+                }
+
+                tauntTarget = value;
+
+                if (tauntTarget != null)
+                {
+                    CharacterDeathComponent victimDeath = tauntTarget.DeathComponent as CharacterDeathComponent;
+                    if (victimDeath != null)
+                    {
+                        victimDeath.DamageEvent += OnTauntTargetDeathEvent;
+                        RemoveTarget();
+                    }
+                    else
+                    {
+                        clear = true;
+                    }
+                }
+
+                if (clear)
+                {
+                    tauntTarget = null;
+                }
+            }
+        }
+
+        private void OnTauntTargetDeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            if (tauntTarget == sender as ITargetable)
+            {
+                tauntTarget = null;
+            }
+        }
+
+        ITargetable targetPickedByPlayer;
+
+        public ITargetable TargetPickedByPlayer
+        {
+            set
+            {
+                if (targetPickedByPlayer != null)
+                {
+                    CharacterDeathComponent deathComponent = targetPickedByPlayer.DeathComponent as CharacterDeathComponent;
+                    if (deathComponent != null)
+                    {
+                        deathComponent.DamageEvent -= OnTargetPickedByPlayerDeathEvent;
+                    }
+                }
+                targetPickedByPlayer = value;
+                ChangeTargetPickedByPlayer(value);
+            }
+        }
+
+        private void OnTargetPickedByPlayerDeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            if (targetPickedByPlayer == sender as ITargetable)
+            {
+                targetPickedByPlayer = null;
+                SetTouchControlInput(null, null);
+            }
+        }
+
+        public void AddGoToMarker(GameObject goToMarker) => 
+            currentGoToMarker = goToMarker;
+
+        public void RemoveGoToMarker()
+        {
+            if (currentGoToMarker != null && GameObject != null)
+            {
+                GameObject.RemovePassenger(currentGoToMarker);
+            }
+        }
+
+        public void DisplayGoToMarker(bool show)
+        {
+            if (currentGoToMarker != null)
+            {
+                if (show)
+                {
+                    GameObject.AddPassenger(currentGoToMarker);
+                    currentGoToMarker.Transform.LocalPosition = Vector3.Zero;
+                    currentGoToMarker.Activate();
+                }
+                else
+                {
+                    if (goToMarkerAnimator != null)
+                    {
+                        goToMarkerAnimator.StopAnimation(StopAnimationMode.FadeOut, Time.Zero);
+                        currentGoToMarker.Transform.LocalScale = currentGoToMarker.Transform.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
+                        goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.AnimationLength);
+                    }
+                    else
+                    {
+                        if (currentGoToMarker.GUIDComponent.GetLifeTime() == null)
+                        {
+                            currentGoToMarker.GUIDComponent.NetworkInstantiate();
+                            currentGoToMarker.Transform.LocalScale = currentGoToMarker.Transform.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
+                        }
+                    }
+
+                    currentGoToMarker = null;
+                    goToMarkerAnimator = null;
+                    goToMarkerDestroyer = null;
+                }
+            }
+        }
+
+        private void GoToMarkerDestroyedEvent(object sender, EventArgs e)
+        {
+            GameObject.RemovePassenger(currentGoToMarker);
+            currentGoToMarker.Destroy();
+
+            if (goToMarkerDestroyer != null)
+            {
+                goToMarkerDestroyer.DestroyedEvent -= GoToMarkerDestroyedEvent;
+            }
+
+            currentGoToMarker = null;
+            goToMarkerAnimator = null;
+            goToMarkerDestroyer = null;
+        }
+
+        GameObject currentGoToMarker;
+        EmbeddedAnimatorComponent goToMarkerAnimator;
+        DestroyAfterTimeComponent goToMarkerDestroyer;
+
+        public GameObject GoToMarker
+        {
+            set { currentGoToMarker = value; }
+        }
+
+        public EmbeddedAnimatorComponent GoToMarkerAnimator
+        {
+            set { goToMarkerAnimator = value; }
+        }
+
+        private DestroyAfterTimeComponent GoToMarkerDestroyCmp
+        {
+            set
+            {
+                goToMarkerDestroyer = value;
+                goToMarkerDestroyer.DestroyedEvent += GoToMarkerDestroyedEvent;
+
+            }
+        }
+
+        #region Gameplay state machine
+        CharacterStateMachine stateMachine;
+
+        [TemplateIgnore(true)]
+        internal CharacterStateMachine StateMachine
+        {
+            get { return stateMachine; }
+            private set { stateMachine = value; }
+        }
+
+        CharacterStateFlagList stateFlags;
+
+        [TemplateIgnore(true)]
+        internal CharacterStateFlagList StateFlags
+        {
+            get { return stateFlags; }
+            private set { stateFlags = value; }
+        }
+        #endregion
+
+        public GameObject PlayerVisual;
+
+        CharacterInputComponent input;
+
+        public CharacterInputComponent Input
+        {
+            get { return input; }
+            private set { input = value; }
+        }
+
+        CharacterSynchronizationComponent characterSynchronization;
+
+        public CharacterSynchronizationComponent CharacterSynchronization
+        {
+            get { return characterSynchronization; }
+            private set { characterSynchronization = value; }
+        }
+
+        MultiplayerSynchronizationComponent multiplayerSynchronization;
+
+        public MultiplayerSynchronizationComponent MultiplayerSynchronization
+        {
+            get { return multiplayerSynchronization; }
+            private set { multiplayerSynchronization = value; }
+        }
+
+        StatsComponent stats;
+        HealthComponent health;
+        BuffComponent buff;
+        GearComponent gear;
+        ShieldComponent shield;
+        AIControllerComponent aiController;
+        AITargetingComponent aiTargeting;
+        GameplayComponent gameplayCmp;
+        SkillManagerComponent skillManager;
+        VisualCharacterLoaderComponent visualCharacterLoader;
+        GameplayCharacterSFXComponent gameplayCharacterSFX;
+        GameplayCharacterVFXComponent gameplayCharacterVFX;
+        CharacterHidingFadeComponent characterHidingFade;
+        CharacterComboComponent characterCombo;
+
+        internal GridComponent grid;
+        GameDatabase gameDatabase;
+        MultiplayerComponent multiplayer;
+        OffScreenMarkersComponent offScreenMarkers;
+        NavMeshComponent navMesh;
+        AreaPermissionComponent areaPermission;
+        HudHealthBarsComponent healthBars;
+        CharacterPoolComponent characterPool;
+        LevelParametersComponent levelParameters;
+        RandomLootManagerComponent randomLootManager;
+
+        MeterComponent[] meters;
+        UpdateRateRegulatorComponent updateRateRegulator;
+        IAIConsiderationSecondaryPositionProvider aiConsiderationSecondaryPositionProvider;
+        CharacterVfxHandlerComponent characterVFXHandler;
+        CharacterForcedMovementComponent characterForcedMovement;
+        VisibilityProviderComponent visibilityProvider;
+
+        bool hasPendingRecycleCharacter;
+        bool needToReduceOpacity;
+
+        BlackBoardComponent BB;
+
+
+        public StatsComponent Stats
+        {
+            get { return stats; }
+        }
+        public HealthComponent Health
+        {
+            get { return health; }
+        }
+        public BuffComponent Buff
+        {
+            get { return buff; }
+        }
+        internal GearComponent Gear
+        {
+            get { return gear; }
+        }
+        public ShieldComponent Shield
+        {
+            get { return shield; }
+        }
+        internal AIControllerComponent AIController
+        {
+            get { return aiController; }
+        }
+
+        GameMorphemeAnimatorComponent animator;
+
+        [TemplateIgnore(true), Scriptable]
+        public GameMorphemeAnimatorComponent Animator
+        {
+            get { return animator; }
+            private set { animator = value; }
+        }
+
+        public MorphemeComponent Morpheme { get; }
+        public BlackBoardComponent BlackBoard
+        {
+            get { return BB; }
+        }
+        internal SkillManagerComponent SkillManager
+        {
+            get { return skillManager; }
+        }
+        internal VisualCharacterLoaderComponent VisualCharacter
+        {
+            get { return visualCharacterLoader; }
+        }
+        internal GameplayCharacterSFXComponent GameplayCharacterSFX
+        {
+            get { return gameplayCharacterSFX; }
+        }
+        internal GameplayCharacterVFXComponent GameplayCharacterVFX
+        {
+            get { return gameplayCharacterVFX; }
+        }
+        internal CharacterHidingFadeComponent CharacterHidingFade
+        {
+            get { return characterHidingFade; }
+        }
+        internal CharacterComboComponent Combo
+        {
+            get { return characterCombo; }
+        }
+
+        TopDownCameraComponent mainCamera;
+        MainCharacterManagerComponent mainCharacterManager;
+        Game.Util.ApplicationRole _applicationRole;
+        public Game.Util.ApplicationRole ApplicationRole
+        {
+            get { return _applicationRole; }
+        }
+
+        internal IWakeUpTransmitter wakeUpTransmitter;
+
+        internal GameObject spawnPoint;
+        bool refreshAllProperties;
+
+        internal UpdateRateRegulatorComponent UpdateRateRegulator
+        {
+            get { return updateRateRegulator; }
+        }
+        internal IEnumerable<MeterComponent> Meters
+        {
+            get { return meters; }
+        }
+        internal IAIConsiderationSecondaryPositionProvider AIConsiderationSecondaryPositionProvider
+        {
+            get { return aiConsiderationSecondaryPositionProvider; }
+        }
+        internal CharacterVfxHandlerComponent CharacterVFXHandler
+        {
+            get { return characterVFXHandler; }
+        }
+        internal CharacterForcedMovementComponent CharacterForcedMovement
+        {
+            get { return characterForcedMovement; }
+        }
+        internal VisibilityProviderComponent VisibilityProvider
+        {
+            get { return visibilityProvider; }
+        }
+
+        GameObject lastDamageInflictor;
+        bool damageReceived;
+        bool pveCharacter;
+        bool disableSkillPooling;
+        bool canBeFocusFire;
+
+        public bool DamageReceived
+        {
+            set { damageReceived = value; }
+        }
+
+        public GameObject LastDamageInflictor
+        {
+            set { lastDamageInflictor = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public bool PVECharacter
+        {
+            set { pveCharacter = value; }
+        }
+        [Browsable(false), TemplateIgnore(true)]
+        public bool DisableSkillPooling
+        {
+            set { disableSkillPooling = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public bool CanBeFocusFire
+        {
+            set { canBeFocusFire = value; }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        public bool IsObjective
+        {
+            set
+            {
+            }
+        }
+
+        public float ObjectiveMarkerLowHealthThreshold
+        {
+            set { objectiveMarkerLowHealthThreshold = value; }
+        }
+
+        float objectiveMarkerLowHealthThreshold;
+        private DamageEndureComponent damageEndure;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public DamageEndureComponent DamageEndure
+        {
+            get { return damageEndure; }
+            private set { damageEndure = value; }
+        }
+
+        TransformComponent transform;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public TransformComponent Transform
+        {
+            get { return transform; }
+            private set { transform = value; }
+        }
+
+        CharacterDeathComponent DeathComponent;
+
+        public Time DelayBeforeFadeAfterDeath { set { } }
+
+        public Time DelayBeforeDestructionAfterFade { set { } }
+
+        EventHandler<CharacterAffectedEventArgs> characterAffected;
+
+        public event EventHandler<CharacterAffectedEventArgs> CharacterAffectedEvent
+        {
+            add { characterAffected = (EventHandler<CharacterAffectedEventArgs>)Delegate.Combine(characterAffected, value); }
+            remove { characterAffected = (EventHandler<CharacterAffectedEventArgs>)Delegate.Remove(characterAffected, value); }
+        }
+
+        EventHandler<DamageDealtEventArgs> damageDealt;
+        internal event EventHandler<DamageDealtEventArgs> DamageDealtEvent
+        {
+            add { damageDealt = (EventHandler<DamageDealtEventArgs>)Delegate.Combine(damageDealt, value); }
+            remove { damageDealt = (EventHandler<DamageDealtEventArgs>)Delegate.Remove(damageDealt, value); }
+        }
+        EventHandler<HealDealtEventArgs> healDealt;
+        internal event EventHandler<HealDealtEventArgs> HealDealtEvent
+        {
+            add { healDealt = (EventHandler<HealDealtEventArgs>)Delegate.Combine(healDealt, value); }
+            remove { healDealt = (EventHandler<HealDealtEventArgs>)Delegate.Remove(healDealt, value); }
+        }
+        EventHandler<float> shieldPreventDamage;
+        internal event EventHandler<float> ShieldPreventDamageEvent
+        {
+            add { shieldPreventDamage = (EventHandler<float>)Delegate.Combine(shieldPreventDamage, value); }
+            remove { shieldPreventDamage = (EventHandler<float>)Delegate.Remove(shieldPreventDamage, value); }
+        }
+        public delegate void BuffAppliedByCharacterDelegate(CharacterComponent character, BuffData buff);
+        BuffAppliedByCharacterDelegate buffAppliedByCharacterWasAdded;
+        internal event BuffAppliedByCharacterDelegate BuffAppliedByCharacterWasAddedEvent
+        {
+            add { buffAppliedByCharacterWasAdded = (BuffAppliedByCharacterDelegate)Delegate.Combine(buffAppliedByCharacterWasAdded, value); }
+            remove { buffAppliedByCharacterWasAdded = (BuffAppliedByCharacterDelegate)Delegate.Remove(buffAppliedByCharacterWasAdded, value); }
+        }
+        BuffAppliedByCharacterDelegate buffAppliedByCharacterWasRemoved;
+        internal event BuffAppliedByCharacterDelegate BuffAppliedByCharacterWasRemovedEvent
+        {
+            add { buffAppliedByCharacterWasRemoved = (BuffAppliedByCharacterDelegate)Delegate.Combine(buffAppliedByCharacterWasRemoved, value); }
+            remove { buffAppliedByCharacterWasRemoved = (BuffAppliedByCharacterDelegate)Delegate.Remove(buffAppliedByCharacterWasRemoved, value); }
+        }
+        EventHandler<EventArgs> unexpectedHarmfulZoneEntered;
+        public event EventHandler<EventArgs> UnexpectedHarmfulZoneEnteredEvent
+        {
+            add { unexpectedHarmfulZoneEntered = (EventHandler<EventArgs>)Delegate.Combine(unexpectedHarmfulZoneEntered, value); }
+            remove { unexpectedHarmfulZoneEntered = (EventHandler<EventArgs>)Delegate.Remove(unexpectedHarmfulZoneEntered, value); }
+        }
+
+        EventHandler revive;
+        public event EventHandler ReviveEvent
+        {
+            add { revive = (EventHandler)Delegate.Combine(revive, value); }
+            remove { revive = (EventHandler)Delegate.Remove(revive, value); }
+        }
+
+        EventHandler moveInputChanged;
+        public event EventHandler MoveInputChangedEvent
+        {
+            add { moveInputChanged = (EventHandler)Delegate.Combine(moveInputChanged, value); }
+            remove { moveInputChanged = (EventHandler)Delegate.Remove(moveInputChanged, value); }
+        }
+
+        EventHandler victory;
+        public event EventHandler VictoryEvent
+        {
+            add { victory = (EventHandler)Delegate.Combine(victory, value); }
+            remove { victory = (EventHandler)Delegate.Remove(victory, value); }
+        }
+
+        EventHandler characterTeleported;
+        public event EventHandler CharacterTeleportedEvent
+        {
+            add { characterTeleported = (EventHandler)Delegate.Combine(characterTeleported, value); }
+            remove { characterTeleported = (EventHandler)Delegate.Remove(characterTeleported, value); }
+        }
+
+        bool useProjectileHitPosition;
+        [TemplateIgnore(true)]
+        public bool UseProjectileHitPosition
+        {
+            set { useProjectileHitPosition = value; }
+        }
+
+        EventHandler preUpdateInputs;
+        public event EventHandler PreUpdateInputsEvent
+        {
+            add { preUpdateInputs = (EventHandler)Delegate.Combine(preUpdateInputs, value); }
+            remove { preUpdateInputs = (EventHandler)Delegate.Remove(preUpdateInputs, value); }
+        }
+
+        #region Specific Remote Functions
+        [Remote(RemoteAttribute.Permission.ServerAndOwner, RemoteAttribute.Permission.ServerAndOwner, true, false)]
+        public void PlayerStatusChanged()
+        {
+            if (SkillManager != null)
+            {
+                SkillManager.PlayerStatusChanged(Experience.Level, Stats.EquippedGear);
+            }
+        }
+        #endregion
+
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        public void DestroyPet()
+        {
+            DestroyPetLocal();
+        }
+
+        void CurrentlyApplyingSkillChanged(SkillComponent previous, SkillComponent current)
+        {
+            if (multiplayerTouchControlEnabled)
+            {
+                if (current != null)
+                {
+                    current.Start();
+                    stackedTouchPosition = null;
+                    stackedTouchTarget = null;
+                }
+                else
+                {
+                    MultiplayerTouchPositionInput = null;
+                    MultiplayerTouchTargetInput = null;
+                }
+            }
+        }
+
+        ITargetable closestTarget = null;
+        private bool shouldStop;
+        private string writtenClassName;
+        private ITargetable target;
+        private ITargetable targetPickedLastFrame;
+
+        void AdditionalSkillSetChangedEvent(object sender, EventArgs e)
+        {
+            SetAdditionalSkillsMask(skillManager.AdditionalSkillSetMask);
+        }
+
+        MainCharacterControlsComponent mainCharacterControls;
+
+        public override void OnStart()
+        {
+            CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
+        }
+
+        private bool NeedToProcessTouchInput = false;
+
+        void Multiplayer_OnMultiplayerServerStartReconnection(object sender, EventArgs e)
+        {
+            multiplayer.CreatePlayerCharacter(this.GameObject);
+            multiplayer.OnMultiplayerServerStartReconnection -= Multiplayer_OnMultiplayerServerStartReconnection;
+        }
+
+        private void Multiplayer_OnMultiplayerFirstFrameProcessed(object sender, EventArgs e)
+        {
+            CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
+            multiplayer.OnMultiplayerFirstFrameProcessed -= Multiplayer_OnMultiplayerFirstFrameProcessed;
+
+            if (FogOfWarComponent.IsFogOfWarEnabled)
+            {
+                BroadcastCharacterSpawnedEvent();
+            }
+
+            multiplayer.InitialSynchronizationRequested += Multiplayer_InitialSynchronizationRequested;
+            characterCombo?.OnFirstFrame();
+        }
+
+        void SendResumeFollowPath(Vector3 currentPosition, LaneComponent lane, RemoteSource source)
+        {
+            if (multiplayer != null && multiplayer.RemoteRole == NetworkRole.Server)
+            {
+                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.OwnerOnly, source);
+                ResumeFollowPath(currentPosition, lane);
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        public void ResumeFollowPath(Vector3 currentPosition, LaneComponent lane)
+        {
+            FogOfWarItemComponent fogOfWarItemComponent = GameObject.GetComponent<FogOfWarItemComponent>();
+            if (fogOfWarItemComponent != null)
+            {
+                if (lane != null)
+                {
+                    SetLane(lane, currentPosition);
+                }
+
+                fogOfWarItemComponent.RecomputeMotionCascading();
+            }
+        }
+
+        public override void OnPostStart()
+        {
+            if (IsMobaBuilding)
+            {
+                CharacterComponent charComp = CharacterPoolComponent.CurrentCharacterPoolComponent.FindFirstOtherFactionCharacterInRange(Position, 1000f, Faction);
+                if (charComp != null)
+                {
+                    LookAt(charComp.GameObject);
+                }
+            }
+
+            if (multiplayer != null)
+            {
+                CharacterSynchronization.CharacterState = CharacterSynchronizationComponent.SyncState.OnFirstFrame;
+            }
+
+            SetFaction(Factions.Instance.Faction(_spawnInfo.Faction));
+            healthBars.RegisterCharacter(this);
+        }
+        
+        void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
+        {
+            if (syncType == MultiplayerComponent.InitialSyncronizationType.All)
+            {
+                refreshAllProperties = true;
+            }
+        }
+
+        public void SetInitialSynchronizationProperty(InitialPropertiesValue info)
+        {
+            SetSynchronizationProperties(
+                new KeyValuePair<string, object>("BuffsInitialState", info),
+                new KeyValuePair<string, object>("MaxHealth", Health.MaxHealth),
+                new KeyValuePair<string, object>("MoveSpeed", MoveSpeed),
+                new KeyValuePair<string, object>("Invulnerable", IsInvulnerable)
+            );
+
+            if (info.TriggerDeath == true)
+            {
+                refreshAllProperties = true;
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        public void StopFollowPath(Vector3 finalPosition)
+        {
+            if (followPathMoveTo != null)
+            {
+                followPathMoveTo = null;
+                followPathPickNextStep = null;
+            }
+        }
+
+        void UpdateFollowPath()
+        {
+            if (followPathMoveTo != null)
+            {
+                if (followPathMoveTo.CanUpdate())
+                {
+                    followPathMoveTo.Update(null);
+                }
+                else
+                {
+                    followPathMoveTo = null;
+                    MoveInput = Vector2.Zero;
+                }
+            }
+        }
+
+        static bool killPlayerAfterBuff;
+        static bool alliesUseExtraCooldown;
+        static bool useMOBAMoveSpeed;
+        static bool displayMobaVisionRange;
+        static bool displayMobaServerPosition;
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Gameplay")]
+        public static bool KillPlayerAfterBuff
+        {
+            get { return killPlayerAfterBuff; }
+            set { killPlayerAfterBuff = value; }
+        }
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Gameplay")]
+        public static bool AlliesUseExtraCooldown
+        {
+            set { alliesUseExtraCooldown = value; }
+        }
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Gameplay")]
+        public static bool UseMOBAMoveSpeed
+        {
+            set { useMOBAMoveSpeed = value; }
+        }
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Multiplayer")]
+        public static bool DisplayMobaVisionRange
+        {
+            set { displayMobaVisionRange = value; }
+        }
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Multiplayer")]
+        public static bool DisplayMobaServerPosition
+        {
+            set { displayMobaServerPosition = value; }
+        }
+
+        bool multiplayerTouchControlEnabled;
+
+        bool isMultiplayerDeathReviveNeeded;
+        int multiplayerDeathUpdateCount;
+        HashSet<ZoneComponent> harmfulZonesEntered;
+        bool shouldCallDelayedRevive;
+        bool hasCuller;
+
+        public void UpdateInputs(Time dt)
+        {
+            NeedToProcessTouchInput = false;
+            if (preUpdateInputs != null)
+            {
+                preUpdateInputs(this, EventArgs.Empty);
+            }
+            if (IsMobaBuilding && Health != null)
+            {
+                if (Health.Health <= 0)
+                {
+                    Destroy();
+                }
+            }
+
+            if (KillPlayerAfterBuff)
+            {
+                if (Buff.Container.Where(bd => bd.Buff.Name == "Invincibility").Count() == 0)
+                {
+                    KillPlayerAfterBuff = false;
+
+                    BroadcastCheatKillPlayer();
+                }
+            }
+
+            UpdateMobaDebugDisplay();
+            UpdateFollowPath();
+        }
+
+        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        public void BroadcastCheatKillPlayer()
+        {
+            DamageCharacter(DeathComponent.DeathAttacker, -999999999);
+        }
+
+        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        public void BroadcastAddBuffOnPlayer(string buffName)
+        {
+            if (Buff.Exist(buffName))
+            {
+                Buff.RemoveBuff(buffName);
+            }
+
+            BuffData buffData = new BuffData();
+            buffData.Buff = Levels.Instance.CurrentLevel.GameObject.GetComponent<GameDatabaseComponent>()?.Find(buffName);
+            buffData.SkillData = null;
+            buffData.Source = null;
+            buffData.Target = this;
+            buffData.Multiplier = 1f;
+            buffData.AdditionalData = new Dictionary<string, float>();
+            buffData.RemainingDuration = buffData.Buff.Duration;
+
+            Buff.AddBuff(buffData);
+        }
+
+        public override void OnUpdate()
+        {
+            if (hasCuller)
+            {
+                CheckCuller();
+            }
+        }
+
+        static bool showPosition;
+        static bool showHealth;
+        static bool showXP;
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Debug")]
+        public static bool ShowPosition
+        {
+            get { return showPosition; }
+            set { showPosition = value; }
+        }
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Debug")]
+        public static bool ShowHealth
+        {
+            get { return showHealth; }
+            set { showHealth = value; }
+        }
+
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Debug")]
+        public static bool ShowXP
+        {
+            get { return showXP; }
+            set { showXP = value; }
+        }
+
+        public bool CanMove { get; }
+        public bool CanRotate { get; }
+        public bool CanUsePlayerMoveInput { get; }
+        public bool CanOverridePosition { get; }
+        public bool CanSlideToDestination { get; }
+        public bool CanUseAutoAttack { get; }
+        public bool CanExitAOE { get; }
+        bool controlsOverridden;
+        [Browsable(false), TemplateIgnore(true)]
+        public bool ControlsOverridden
+        {
+            set { controlsOverridden = value; }
+        }
+
+        GameObject projectileHitBone;
+
+        internal void ShieldPreventedDamage(float preventedDamage)
+        {
+            if (shieldPreventDamage != null)
+            {
+                shieldPreventDamage(this, preventedDamage);
+            }
+        }
+
+        internal void BuffAppliedByCharacterWasAdded(BuffData buff)
+        {
+            if (buffAppliedByCharacterWasAdded != null)
+            {
+                buffAppliedByCharacterWasAdded(this, buff);
+            }
+        }
+
+        internal void BuffAppliedByCharacterWasRemoved(BuffData buff)
+        {
+            if (buffAppliedByCharacterWasRemoved != null)
+            {
+                buffAppliedByCharacterWasRemoved(this, buff);
+            }
+        }
+
+        [Browsable(false), TemplateIgnore(true)]
+        internal HashSet<ZoneComponent> HarmfulZonesEntered
+        {
+            get { return harmfulZonesEntered; }
+            private set { harmfulZonesEntered = value; }
+        }
+
+        internal void SkillZoneEntered(ZoneComponent zone)
+        {
+            HarmfulZonesEntered.Add(zone);
+        }
+
+        internal void SkillZoneExited(ZoneComponent zone)
+        {
+            HarmfulZonesEntered.Remove(zone);
+        }
+
+        [Scriptable]
+        public void StartSkill(SkillComponent.SkillHudPositionId skillIndex)
+        {
+            skillManager.RequestSkillStart(skillIndex);
+        }
+
+        [Scriptable]
+        public void TeleportCharacter(Vector3 newPos, bool teleportOnly = false)
+        {
+            GameObject.Transform.Position = newPos;
+        }
+        
+        public void RotateCharacter(Quaternion rot)
+        {
+            GameObject.Transform.Rotation = rot;
+        }
+
+        bool IsMultiplayerDeathReviveNeeded
+        {
+            set { isMultiplayerDeathReviveNeeded = value; }
+        }
+
+        #region Specific Remote Functions
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        public void ReviveCharacter(Vector3 initialPosition)
+        {
+            IsEnabled = true;
+            Health.ReviveServerSideChecks();
+        }
+        #endregion
+
+        public void UnregisterMorpheme()
+        {
+            Morpheme.UnregisterCharacterController();
+        }
+
+        public void RegisterMorpheme()
+        {
+            Morpheme.RegisterCharacterController();
+        }
+
+        public void RotateCharacterHorizontally(Angle horizontalAngle)
+        {
+            facingLocked = false;
+            GameObject.Transform.LocalRotation = horizontalAngle.ToCharacterRotation();
+        }
+   
+        public void OffsetCharacterHorizontally(Angle horizontalAngle)
+        {
+            GameObject.Transform.LocalRotation *= horizontalAngle.ToCharacterRotation();
+        }
+
+        internal void MarkAsProjectileTarget(SkillProjectileComponent projectile)
+        {
+            projectilesTargetingThisCharacter.Add(projectile);
+            NotifyPropertyChanged("IsTargetedByProjectile");
+        }
+
+        internal void UnMarkAsProjectileTarget(SkillProjectileComponent projectile)
+        {
+            projectilesTargetingThisCharacter.Remove(projectile);
+            NotifyPropertyChanged("IsTargetedByProjectile");
+        }
+
+        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        void BroadcastCharacterUnspawnedEvent()
+        {
+            var unspawnedEventArgs = new CharacterUnspawnedEventArgs
+            {
+                Character = this
+            };
+
+            CharacterUnspawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref unspawnedEventArgs);
+        }
+
+        private void Morpheme_MorphemeRagdollIssueEvent(object sender, EventArgs e)
+        {
+            CharacterDeathComponent characterDeath = GameObject.GetComponent<CharacterDeathComponent>();
+
+            if ((characterDeath != null) && (characterDeath.IsDying == true))
+            {
+                Destroy();
+            }
+        }
+
+        [Scriptable]
+        public bool IsInLocomotion
+        {
+            get
+            {
+                if (Animator != null)
+                {
+                    MorphemeBundleBase bundle = Animator.CurrentBundle;
+                    if (bundle != null)
+                    {
+                        MorphemeAsset asset = bundle.FindAsset(Animator.CurrentAssetId);
+                        if (asset != null)
+                        {
+                            if (Animator.IsNetworkRagdoll)
+                            {
+                                return false;
+                            }
+                            else
+                            {
+                                return asset.HasTag("pattern_locomotion");
+                            }
+                        }
+                    }
+                }
+
+                return false;
+            }
+        }
+
+        public bool IsMultiplayerTouchControlEnable
+        {
+            set { multiplayerTouchControlEnabled = value; }
+        }
+
+        void GoTo(Vector3 position)
+        {
+            SetHumanInput(new GoToAction(position));
+            stackedTouchPosition = null;
+            stackedTouchTarget = null;
+        }
+
+        void SeekAndAttack(ITargetable newTarget)
+        {
+            if (newTarget != null)
+            {
+                newTarget.RegisterTarget(this);
+                target = newTarget;
+                SetHumanInput(new ChangeTargetAction(target));
+                stackedTouchPosition = null;
+                stackedTouchTarget = null;
+            }
+        }
+
+        void RemoveTarget(bool removeGoTo = true)
+        {
+            if (target != null)
+            {
+                target.UnregisterTarget(this);
+                target = null;
+                SetHumanInput(new ChangeTargetAction(null));
+            }
+            if (removeGoTo)
+            {
+                SetHumanInput(null);
+            }
+        }
+
+        #region Specific Remote Functions
+        void ChangeTargetPickedByPlayer(ITargetable newTarget)
+        {
+            SendTargetPickedByPlayerToServer(newTarget);
+
+            if (targetPickedLastFrame != null)
+            {
+                targetPickedLastFrame.SetPendingState(false, CharacterStateType.Ignored);
+                targetPickedLastFrame = null;
+            }
+            if (newTarget != null)
+            {
+                newTarget.SetPendingState(true, CharacterStateType.Ignored);
+                targetPickedLastFrame = newTarget;
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        void SendTargetPickedByPlayerToServer(ITargetable targetPickedByPlayer)
+        {
+            this.targetPickedByPlayer = targetPickedByPlayer;
+        }
+        #endregion
+
+        void ResetMovementVariables()
+        {
+            writtenClassName = null;
+        }
+
+        void Reset()
+        {
+            if (writtenClassName != characterClass.ToString())
+            {
+                writtenClassName = characterClass.ToString();
+            }
+            skillManager.ResetSkillCategories();
+        }
+
+        void StatsChanged(object sender, EventArgs e)
+        {
+            if (Health != null)
+            {
+                Health.Restore();
+            }
+        }
+
+        void AboutToTakeDamageToShare(object sender, AboutToTakeDamageEventArgs e)
+        {
+        }
+
+        bool showCoverGraph;
+
+        [TemplateIgnore(true)]
+        public bool ShowCoverGraph
+        {
+            get { return showCoverGraph; }
+            set { showCoverGraph = value; }
+        }
+
+        public class TrackProgressionDeathEventArgs : EventArgs
+        {
+            DamageReceivedEventArgs attacker;
+            HealthComponent killed;
+
+            public DamageReceivedEventArgs Attacker
+            {
+                get { return attacker; }
+                private set { attacker = value; }
+            }
+
+            public HealthComponent Killed
+            {
+                get { return killed; }
+                private set { killed = value; }
+            }
+
+            public Time TotalTime { get; private set; }
+
+            public TrackProgressionDeathEventArgs(DamageReceivedEventArgs attacker, HealthComponent killed, Time totalTime)
+            {
+                Attacker = attacker;
+                Killed = killed;
+                TotalTime = totalTime;
+            }
+        }
+
+        public class InitialPropertiesValue
+        {
+            public float MoveSpeed;
+            public byte[] BuffsState;
+            public float MaxHealth;
+            public bool Invulnerable;
+            public bool TriggerDeath;
+            public int ComboCount;
+        }
+
+        public class LanePropertiesValue
+        {
+            public LaneComponent Lane;
+        }
+
+        public class CharacterAffectedEventArgs : EventArgs
+        {
+            public CharacterComponent Source;
+
+            public CharacterAffectedEventArgs()
+            {
+            }
+
+            public CharacterAffectedEventArgs(CharacterComponent source)
+            {
+                Source = source;
+            }
+        }
+
+        public enum CharClass
+        {
+            Invalid = 0,
+            Tank = 1,
+            Support = 2,
+            Assassin = 3,
+            Marksman = 4,
+            Fighter = 5,
+            Mage = 6,
+            Boss = 7,
+            Powerup = 8,
+            Building = 9,
+            Minion = 10,
+        }
+    }
+}

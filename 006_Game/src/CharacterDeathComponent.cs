@@ -1,0 +1,270 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+    /// <summary>
+    /// Plays a character's death visual. Fade makes every method here return at once. None only
+    /// stops OnDeath. Dissolve swaps material techniques. DissolveFraglight spawns a death prefab.
+    /// </summary>
+    class CharacterDeathComponent : Component
+    {
+        public enum DeathMode
+        {
+            Fade,
+            Dissolve,
+            DissolveFraglight,
+            None
+        }
+        public static bool CharacterFadeOnDeath = false;
+
+        private DeathMode mode = DeathMode.DissolveFraglight;
+
+        [Category("001.Mode")]
+        public DeathMode Mode { [MethodImpl(MethodImplOptions.NoInlining)] set { mode = value; } }
+
+        private bool isDissolve { [MethodImpl(MethodImplOptions.NoInlining)] get { return mode == DeathMode.Dissolve; } }
+        private float dissolveIntensity = 1.0f;
+        private float dissolveColor = 0.05f;
+        private string dissolveSampler = "Techniques/Effects/AllyColor.tga";
+
+        [Category("002.Parameters")]
+        [VisibleIf("isDissolve")]
+        public Color DissolveColor { [MethodImpl(MethodImplOptions.NoInlining)] set { dissolveColor = value.R; } }
+
+        [Category("002.Parameters")]
+        [VisibleIf("isDissolve")]
+        public float DissolveIntensity { [MethodImpl(MethodImplOptions.NoInlining)] set { dissolveIntensity = value; } }
+
+        private float dissolveDistance = 0.5f;
+        [Category("002.Parameters")]
+        [VisibleIf("isDissolve")]
+        public float DissolveDistance { [MethodImpl(MethodImplOptions.NoInlining)] set { dissolveDistance = value; } }
+
+        private bool isMobaItem = false;
+        private string objectOnDeathAlly = "Techniques/Effects/AllyColor.tga";
+        private string objectOnDeathEnemy;
+
+        [FileName("Texture", "*.tga")]
+        [Category("002.Parameters")]
+        [VisibleIf("isDissolve")]
+        public string DissolveSampler { [MethodImpl(MethodImplOptions.NoInlining)] set { dissolveSampler = value; } }
+
+        [Category("002.Parameters")]
+        [VisibleIf("isDissolve")]
+        public float DissolveScale { [MethodImpl(MethodImplOptions.NoInlining)] set { dissolveDistance = value; } }
+
+        private bool isDissolveMobaItem { [MethodImpl(MethodImplOptions.NoInlining)] get { return isMobaItem; } }
+
+        [Category("003.MobaItem")]
+        public bool IsMobaItem { [MethodImpl(MethodImplOptions.NoInlining)] set { isMobaItem = value; } }
+
+        [Category("003.MobaItem")]
+        [VisibleIf("isDissolveMobaItem")]
+        public Color DissolveColorAlly
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { dissolveColor = value.R; }
+        }
+
+        [Category("003.MobaItem")]
+        [VisibleIf("isDissolveMobaItem")]
+        public Color DissolveColorEnemy
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { dissolveColor = value.R; }
+        }
+
+        [Category("003.MobaItem")]
+        [VisibleIf("IsMobaItem")]
+        [FileName("All", "*.tx")]
+        [PrePool(1, 9, false, true)]
+        public string ObjectOnDeathAlly { [MethodImpl(MethodImplOptions.NoInlining)] set { objectOnDeathAlly = value; } }
+
+        [FileName("All", "*.tx")]
+        [Category("003.MobaItem")]
+        [VisibleIf("IsMobaItem")]
+        [PrePool(1, 9, false, true)]
+        public string ObjectOnDeathEnemy { [MethodImpl(MethodImplOptions.NoInlining)] set { objectOnDeathEnemy = value; } }
+
+        private List<string> ignoreList = new List<string>();
+        [Category("005.IgnoreList")]
+        public List<string> IgnoreList { [MethodImpl(MethodImplOptions.NoInlining)] set { ignoreList = value; } }
+
+        private List<string> previousShaders = new List<string>();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            // Fade needs no setup here; the other modes need none at start either.
+            if (mode == DeathMode.Fade)
+                return;
+        }
+
+        /// <summary>
+        /// Records every material's technique, including ignored ones, so Reset can index
+        /// previousShaders by the same position. Only Dissolve mode swaps techniques, and only on
+        /// materials not named in ignoreList.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Init(MaterialComponent[] materials, bool isAlly)
+        {
+            if (mode == DeathMode.Fade)
+                return;
+            if (Parent == null)
+                return;
+
+            if (materials == null)
+                return;
+
+            // Clearing first keeps previousShaders the same length as this call's array; a second
+            // Init must not append to the first.
+            previousShaders.Clear();
+
+            for (int i = 0; i < materials.Length; i++)
+            {
+                MaterialComponent material = materials[i];
+
+                previousShaders.Add(material.TechniqueName);
+
+                if ((mode == DeathMode.Dissolve) && (!ignoreList.Contains(material.GameObject.Name)))
+                {
+                    SetDissolve(material, isAlly);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drives the dissolve progress; SetDissolve starts Dissolve_TimeValue at 0 and the caller
+        /// supplies later values. Materials in ignoreList keep their own technique and are skipped.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Update(MaterialComponent[] materials, float time)
+        {
+            if (mode == DeathMode.Fade)
+                return;
+            if (Parent == null)
+                return;
+            if (materials == null)
+                return;
+
+            foreach (MaterialComponent material in materials)
+            {
+                if ((mode == DeathMode.Dissolve) && (!ignoreList.Contains(material.GameObject.Name)))
+                    material.SetFloatParam("Dissolve_TimeValue", time);
+
+            }
+        }
+
+        /// <summary>
+        /// Sent from server to clients. Team objects spawn the ally or enemy prefab for everyone
+        /// through CreatePrefab. Other characters get a local Fraglight prefab, only in
+        /// DissolveFraglight mode on a player device. Dissolve mode spawns nothing here, since its
+        /// effect lives in the materials.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        public void OnDeath(Vector3 position, Quaternion rotation, bool isAlly)
+        {
+            if (mode == DeathMode.None)
+                return;
+            if (mode == DeathMode.Fade)
+                return;
+            if (isMobaItem)
+            {
+                if (isAlly)
+                {
+                    Router.Broadcast<Vector3, Quaternion>(Ixtarex.Engine.Router.Route.Delegate(Ixtarex.Engine.Router.Route.Broadcast, Ixtarex.Engine.Router.Route.All), "CreatePrefab",
+                        Path.Get(objectOnDeathAlly), position, rotation);
+                }
+                else
+                {
+                    Router.Broadcast<Vector3, Quaternion>(Ixtarex.Engine.Router.Route.Delegate(Ixtarex.Engine.Router.Route.Broadcast, Ixtarex.Engine.Router.Route.All), "CreatePrefab",
+                        Path.Get(objectOnDeathEnemy), position, rotation);
+                }
+            }
+            else
+            {
+                // The prefab is purely visual, so devices that are not player devices skip
+                // creating it.
+                if ((mode == DeathMode.DissolveFraglight) && (Game.Instance.Device.IsPlayerDevice))
+                {
+                    GameObject go = Sim.Instance.CreatePrefab(Path.Get("Assets/CharacterArt/Memory/FxPlayer_Death_Fraglight.pf"));
+                    // CreatePrefab can yield null, in which case there is simply no effect.
+                    if (go != null)
+                    {
+                        go.transform.Position = position;
+                        go.transform.Rotation = rotation;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Precondition: Init ran with this same array in the same order, since indices must line
+        /// up with previousShaders. Ignored materials were never changed, so they are left alone.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Reset(MaterialComponent[] materials)
+        {
+            if (mode == DeathMode.Fade)
+                return;
+            if (materials == null)
+                return;
+            if (Parent == null)
+                return;
+
+            for (int i = 0; i < materials.Length; i++)
+            {
+                MaterialComponent material = materials[i];
+
+                if (!ignoreList.Contains(material.GameObject.Name))
+                {
+                    string previousShader = previousShaders[i];
+                    material.TechniqueName = previousShader;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Switches one material to the Dissolve technique and loads its parameters, starting at
+        /// time 0.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetDissolve(MaterialComponent material, bool isAlly)
+        {
+            material.TechniqueName = "Dissolve";
+            material.SetTextureParam("Dissolve_Sampler", Path.Get(dissolveSampler));
+            material.SetFloatParam("Dissolve_Strength", dissolveIntensity);
+            material.SetFloatParam("Dissolve_TimeValue", 0.0f);
+            material.SetFloatParam("Dissolve_Distance", dissolveDistance);
+            // Team objects tint by side: allies get the colour override as is, enemies get it
+            // negated, and each side gets its own damage-feedback tint.
+            if (isMobaItem)
+            {
+                if (isAlly)
+                {
+                    material.SetFloatParam("Dissolve_ColorOverride", dissolveColor);
+                    material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.768627453f, 0.168627456f, 0.2509804f, 1f));
+                }
+                else
+                {
+                    material.SetFloatParam("Dissolve_ColorOverride", -dissolveColor);
+                    material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.396078438f, 0.7215686f, 0.129411772f, 1f));
+                }
+            }
+            else
+            {
+                material.SetFloatParam("Dissolve_ColorOverride", dissolveColor);
+            }
+            material.SetFloatParam("Dissolve_Scale", dissolveDistance);
+        }
+    }
+}

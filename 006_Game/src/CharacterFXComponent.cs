@@ -1,0 +1,51 @@
+namespace Game
+{
+    using Ixtarex.Engine;
+
+    /// <summary>
+    /// Base for character effect components. While active, it receives discrete morpheme events
+    /// from the TreeNodes under this object.
+    /// </summary>
+    abstract class CharacterFXComponent : Component
+    {
+        public enum FXContext
+        {
+            Gameplay,
+            Menu,
+        }
+
+        public delegate bool ShouldEnableVFXDelegate();
+        public delegate bool ShouldPlayFootstepDelegate(bool footstepsOnPlayerOnly, bool idleFootsteps, out bool isPlayer);
+
+        protected abstract FXContext Context { get; }
+
+        protected abstract void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e);
+
+        public override void OnActivate()
+        {
+            // Listen to morpheme events.
+            // We could listen to the MorphemeComponent, in the case where a GameObject is shared between Gameplay an Menu (i.e. player characters??)
+            // but we don't really care to at the moment and also this allows us to activate/deactivate this component at will.
+            TreeNode[] nodes = GameObject.GetComponentsInChildren<TreeNode>(false);
+            // Subscribes only the TreeNodes present at activation. OnDeactivate runs the same
+            // query again to unsubscribe.
+            foreach (TreeNode node in nodes)
+                node.EventMorphemeDiscrete += OnMorphemeDiscreteEvent;
+        }
+
+        public override void OnDeactivate()
+        {
+            TreeNode[] nodes = GameObject.GetComponentsInChildren<TreeNode>(false);
+            foreach (TreeNode node in nodes)
+                node.EventMorphemeDiscrete -= OnMorphemeDiscreteEvent;
+        }
+
+        /// <summary>
+        /// The component is active only while the given context equals its own Context.
+        /// </summary>
+        public void UpdateActive(FXContext currentContext)
+        {
+            SetActive(currentContext == Context);
+        }
+    }
+}

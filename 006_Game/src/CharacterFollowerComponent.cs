@@ -1,0 +1,499 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using System;
+using System.ComponentModel;
+
+namespace Game
+{
+    internal abstract partial class CharacterFollowerComponent : Component
+    {
+        /// <summary>
+        /// The follower is always in exactly one of these states; Dying stops all movement in Move
+        /// and the state changes in OnUpdate.
+        /// </summary>
+        protected enum CharacterFollowerState
+        {
+            Idle,
+            ComingCloser,
+            MovingAway,
+            Dying
+        };
+
+        public event EventHandler ArrivedAtOverridePosEvent;
+        public event EventHandler HasOverridePosChangedEvent;
+
+        #region Attributes
+
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public virtual Vector3 WorldPosition { set; protected get; }
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public virtual Vector3 Front { set; protected get; }
+        public float MinDistance { private get; set; }
+        public float MaxDistance { private get; set; }
+        public float PreferredDistance { private get; set; }
+        public float TeleportDistance { private get; set; }
+        public float OverrideMinDistance { private get; set; }
+        public float OverrideMaxDistance { private get; set; }
+        public float OverridePreferredDistance { private get; set; }
+        public bool OverrideUseNearDisengage { private get; set; }
+        public bool OverrideUseFarDisengage { private get; set; }
+        public float OverrideNearDisengageDistance { private get; set; }
+        public float OverrideFarDisengageDistance { private get; set; }
+        public float OverrideMoveSpeed { private get; set; }
+        [Ixtarex.Util.FileName("All", "*.tx")]
+        public string PreviousPositionTeleportVFX { private get; set; }
+        [Ixtarex.Util.FileName("All", "*.tx")]
+        public string NewPositionTeleportVFX { private get; set; }
+        public bool UseAutomaticTemplateSelectionByOwnerElement { private get; set; }
+        public GameObject TeleportVFXPositionBone { private get; set; }
+
+        /// <summary>
+        /// Uses the override distance while an override position exists, scaled by the owner's
+        /// size: MinDistance 2 with ScaleFactor 1.5 gives 3. The owner must be set before this is
+        /// read.
+        /// </summary>
+        private float MinDist
+        {
+            get
+            {
+                var baseMin = HasOverridePos ? OverrideMinDistance : MinDistance;
+                return baseMin * owner.ScaleFactor;
+            }
+        }
+        private float MaxDist
+        {
+            get
+            {
+                var baseMax = HasOverridePos ? OverrideMaxDistance : MaxDistance;
+                return baseMax * owner.ScaleFactor;
+            }
+        }
+        private float PreferredDist
+        {
+            get
+            {
+                var basePref = HasOverridePos ? OverridePreferredDistance : PreferredDistance;
+                return basePref * owner.ScaleFactor;
+            }
+        }
+
+        /// <summary>
+        /// The delay is stored in teleportIdleTimeMax; the running countdown is kept separately in
+        /// teleportIdleTimeCur.
+        /// </summary>
+        public Time TeleportIdleDelay { private get { return teleportIdleTimeMax; } set { teleportIdleTimeMax = value; } }
+
+        public bool HasOverridePos { get { return overridePos.HasValue; } }
+        protected Vector3? overridePos { get; private set; }
+
+        public virtual bool InControl { get; protected set; }
+
+        private Time teleportIdleTimeMax;
+        private Time teleportIdleTimeCur;
+
+        protected Time justAttackedTimer;
+
+        protected CharacterFollowerState state = CharacterFollowerState.Idle;
+        protected CharacterComponent owner;
+        protected NavMeshComponent navMesh;
+        protected AreaPermissionComponent areaPermission;
+
+        #endregion
+
+        /// <summary>
+        /// Starting the countdown at the full delay means no teleport can happen until the delay
+        /// has elapsed once.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            InControl = true;
+            teleportIdleTimeCur = teleportIdleTimeMax;
+
+            ResetGoToPosition();
+        }
+
+        public override void OnUpdate()
+        {
+            base.OnUpdate();
+
+            if (owner == null)
+                return;
+
+            var dt = Delta.Seconds;
+
+            // Every threshold below is squared, so comparisons need no square root: a MinDist of 3
+            // is compared as 9.
+            var distSqToOwner = (owner.WorldPosition - WorldPosition).SquareMagnitude();
+            var minDist = MinDist;
+            var maxDist = MaxDist;
+            var prefDist = PreferredDist;
+            // Unlike the other distances, the teleport distance is not scaled by the owner's
+            // ScaleFactor.
+            var teleportDist = TeleportDistance;
+
+            var minDistSq = minDist * minDist;
+            var maxDistSq = maxDist * maxDist;
+            var prefDistSq = prefDist * prefDist;
+            var teleportDistSq = teleportDist * teleportDist;
+
+            // A teleport needs both conditions: the follower is beyond the teleport distance and
+            // the cooldown has run out.
+            if (distSqToOwner > teleportDistSq && teleportIdleTimeCur.Seconds <= 0f)
+            {
+                if (state != CharacterFollowerState.Idle || state == CharacterFollowerState.Dying)
+                    Teleport(WorldPosition);
+            }
+
+            // The countdown only runs while it is positive. Teleport sets it back to the full
+            // delay.
+            if (teleportIdleTimeCur.Seconds > 0f)
+                teleportIdleTimeCur -= Delta;
+
+            // Clamped at zero, so 0.1 s left with dt 0.3 gives 0, not -0.2.
+            justAttackedTimer.Seconds = Math.Max(0f, justAttackedTimer.Seconds - dt);
+
+            // Only the first matching branch runs, so each frame makes at most one transition. The
+            // gap between MinDist and MaxDist keeps the follower from switching back and forth at
+            // a single boundary.
+            if (state == CharacterFollowerState.ComingCloser && distSqToOwner < minDistSq)
+            {
+                state = CharacterFollowerState.MovingAway;
+                SetRunning(state);
+                Move(CharacterFollowerState.MovingAway, dt, distSqToOwner);
+            }
+            else if (state == CharacterFollowerState.MovingAway && distSqToOwner <= maxDistSq)
+                Move(CharacterFollowerState.MovingAway, dt, distSqToOwner);
+            else if (state == CharacterFollowerState.MovingAway && distSqToOwner > maxDistSq)
+            {
+                state = CharacterFollowerState.ComingCloser;
+                SetRunning(state);
+                Move(CharacterFollowerState.ComingCloser, dt, distSqToOwner);
+            }
+            else if (state == CharacterFollowerState.ComingCloser)
+                Move(CharacterFollowerState.ComingCloser, dt, distSqToOwner);
+            else if(state == CharacterFollowerState.Idle && distSqToOwner > maxDistSq)
+            {
+                state = CharacterFollowerState.ComingCloser;
+                SetRunning(state);
+                Move(CharacterFollowerState.ComingCloser, dt, distSqToOwner);
+            }
+
+            // This runs after the transitions, so a follower switched to ComingCloser this frame
+            // can go Idle in the same frame if it is already within the preferred distance.
+            if (distSqToOwner <= prefDistSq && CompareState(CharacterFollowerState.ComingCloser))
+                SetIdle();
+        }
+        /// <summary>
+        /// Keeps half of the nav mesh velocity and adds 30% of the owner's at the end. An owner
+        /// moving at (10,0,0) and a nav velocity of (4,0,0) give (5,0,0).
+        /// </summary>
+        protected virtual void Teleport(Vector3 newPos)
+        {
+            var velocity = Vector3.Zero;
+
+            var navMesh = this.navMesh ?? Owner.GetComponent<NavMeshComponent>();
+
+            if (navMesh != null)
+            {
+                navMesh.SetPosition(newPos, true);
+                velocity = navMesh.Velocity * 0.5f;
+            }
+            else
+                WorldPosition = newPos;
+
+            // While an override is active, OverrideMinDistance is raised so it is never below
+            // MinDistance.
+            if (HasOverridePos && OverrideMinDistance < MinDistance)
+                OverrideMinDistance = MinDistance;
+            // These blocks run in sequence, not as one chain. A state set to MovingAway here can
+            // be changed to ComingCloser by the next block.
+            if(state == CharacterFollowerState.Idle || state == CharacterFollowerState.ComingCloser)
+            {
+                state = CharacterFollowerState.MovingAway;
+                SetRunning(state);
+
+                if (navMesh != null)
+                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+            }
+            else if (state == CharacterFollowerState.MovingAway)
+            {
+                if (navMesh != null)
+                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+            }
+            if (state == CharacterFollowerState.MovingAway && OverrideMaxDistance < MaxDistance)
+            {
+                state = CharacterFollowerState.ComingCloser;
+                SetRunning(state);
+
+                if (navMesh != null)
+                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+            }
+            else if (state == CharacterFollowerState.ComingCloser)
+            {
+                if (navMesh != null)
+                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+            }
+            if(state == CharacterFollowerState.Idle)
+            {
+                state = CharacterFollowerState.ComingCloser;
+                SetRunning(state);
+
+                if (navMesh != null)
+                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+            }
+            // Every teleport restarts the cooldown.
+            teleportIdleTimeCur = teleportIdleTimeMax;
+
+            if (owner != null && navMesh != null)
+                navMesh.SetVelocity(owner.Velocity * 0.3f + velocity);
+        }
+        /// <summary>
+        /// Attaching raises the owner by ScaleFactor/2 along Z, and detaching lowers it by the same
+        /// amount. With ScaleFactor 2 that is 1 unit. The old owner is unhooked before the new one
+        /// is stored.
+        /// </summary>
+        public virtual void SetOwner(CharacterComponent newOwner)
+        {
+            if(owner != null)
+            {
+                owner.AddToTeleportationTransit(Owner, false);
+                owner.TeleportedEvent -= OwnerTeleportedEvent;
+                owner.WorldPosition -= (owner.ScaleFactor / 2f) * Vector3.UnitZ;
+            }
+            owner = newOwner;
+            if(owner != null)
+            {
+                owner.AddToTeleportationTransit(Owner, true);
+                owner.TeleportedEvent += OwnerTeleportedEvent;
+                owner.WorldPosition += (owner.ScaleFactor / 2f) * Vector3.UnitZ;
+            }
+        }
+        protected virtual void SetIdle()
+        {
+            state = CharacterFollowerState.Idle;
+            SetRunning(state);
+        }
+        protected virtual void OnArrivedAtOverridePos()
+        {
+                state = CharacterFollowerState.Idle;
+                SetRunning(state);
+        }
+
+        /// <summary>
+        /// The override position is cleared on every state change. Only MovingAway sets a new one.
+        /// Every state except Idle reads owner, so owner must not be null.
+        /// </summary>
+        protected virtual void SetRunning(CharacterFollowerState newState)
+        {
+            overridePos = null;
+
+            if(newState == CharacterFollowerState.Idle)
+            {
+                if (navMesh != null)
+                    navMesh.IsRunning = false;
+                else if (areaPermission != null)
+                    areaPermission.IsRunning = false;
+            }
+            else if(newState == CharacterFollowerState.ComingCloser)
+            {
+                InControl = false;
+                    if (navMesh != null)
+                    {
+                        navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                        navMesh.IsRunning = true;
+                    }
+                    else if (areaPermission != null)
+                    {
+                        areaPermission.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                        areaPermission.IsRunning = true;
+                    }
+            }
+            else if(newState == CharacterFollowerState.MovingAway)
+            {
+                InControl = false;
+
+                var distVec = (owner.WorldPosition - WorldPosition);
+                // With the owner at the origin, the follower at (2,0,0) and MaxDist 5, the target
+                // is 0 - 3*(-1,0,0) = (3,0,0).
+                overridePos = owner.WorldPosition - ((MaxDist - distVec.Magnitude) * Vector3.Normalize(distVec));
+
+                if (navMesh != null)
+                {
+                    navMesh.SetDestination(overridePos.Value, false, 0.0f);
+                    navMesh.IsRunning = true;
+                }
+                else if (areaPermission != null)
+                {
+                    areaPermission.SetDestination(overridePos.Value, false, 0.0f);
+                    areaPermission.IsRunning = true;
+                }
+            }
+        }
+        /// <summary>
+        /// Once Dying, Move ignores both directions and OnUpdate makes no state changes.
+        /// </summary>
+        public virtual void Kill()
+        {
+            state = CharacterFollowerState.Dying;
+            InControl = false;
+            overridePos = null;
+
+            ResetGoToPosition();
+        }
+        public virtual void ResetGoToPosition()
+        {
+            overridePos = null;
+        }
+
+        /// <summary>
+        /// The override target is set only when none exists yet. The nav destination is sent only
+        /// when that target differs from the previous one, so a held target is not sent again.
+        /// </summary>
+        private void Move(CharacterFollowerState inOrOut, float dt, float distSqToOwner)
+        {
+            if (inOrOut == CharacterFollowerState.ComingCloser && !CompareState(CharacterFollowerState.Dying))
+            {
+                var diffPos = owner.WorldPosition - WorldPosition;
+
+                var overrideChanged = !overridePos.HasValue;
+                var curOverridePos = overridePos.HasValue ? overridePos.Value : WorldPosition;
+
+                if (diffPos.Magnitude > MaxDist && !overridePos.HasValue)
+                {
+                    // With the owner at the origin, the follower at (10,0,0) and MaxDist 4, the
+                    // target is (4,0,0): MaxDist from the owner, on the side the follower is on.
+                    overridePos = owner.WorldPosition - (MaxDist * Vector3.Normalize(owner.WorldPosition - WorldPosition));
+                    InControl = false;
+                }
+                overrideChanged = !curOverridePos.Equals(overridePos);
+
+                if (overridePos.HasValue)
+                {
+                    // While an override is held, this asks the owner and server peers to run
+                    // ResetGoToPosition on every frame Move is called.
+                    RemoteMethod(ResetGoToPosition, Rpc.DefaultPermission, Peer.Permission.OwnerAndServer);
+                }
+
+                if (overrideChanged && overridePos.HasValue)
+                {
+                    if (navMesh != null)
+                        navMesh.SetDestination(overridePos.Value, false, 0.0f);
+                }
+
+                // Coming closer turns the navigator off and copies the owner's velocity. Moving
+                // away below turns it on.
+                if (navMesh != null)
+                {
+                    navMesh.IsRunning = false;
+                    navMesh.SetVelocity(owner.Velocity);
+                }
+                else if (areaPermission != null) areaPermission.IsRunning = false;
+            }
+
+            if (inOrOut == CharacterFollowerState.MovingAway && !CompareState(CharacterFollowerState.Dying))
+            {
+                var diffPos = owner.WorldPosition - WorldPosition;
+
+                var overrideChanged = !overridePos.HasValue;
+                var curOverridePos = overridePos.HasValue ? overridePos.Value : WorldPosition;
+
+                if (diffPos.Magnitude < MinDist && !overridePos.HasValue)
+                {
+                    // This mirrors the ComingCloser case, using MinDist to set a point MinDist
+                    // from the owner.
+                    overridePos = owner.WorldPosition - (MinDist * Vector3.Normalize(owner.WorldPosition - WorldPosition));
+                    InControl = false;
+                }
+                overrideChanged = !curOverridePos.Equals(overridePos);
+
+                if (overridePos.HasValue)
+                {
+                    RemoteMethod(ResetGoToPosition, Rpc.DefaultPermission, Peer.Permission.OwnerAndServer);
+                }
+
+                if(overrideChanged && overridePos.HasValue)
+                {
+                    if (navMesh != null)
+                        navMesh.SetDestination(overridePos.Value, false, 0.0f);
+                }
+
+                if (navMesh != null)
+                {
+                    navMesh.IsRunning = true;
+                    navMesh.SetVelocity(owner.Velocity);
+                }
+                else if (areaPermission != null) areaPermission.IsRunning = true;
+            }
+        }
+
+        private void OwnerTeleportedEvent(object sender, EventArgs e)
+        {
+            TeleportToPreferredPosition();
+        }
+        /// <summary>
+        /// When an override exists, the state always ends as MovingAway, because the second check
+        /// runs after the first.
+        /// </summary>
+        private void TeleportToPreferredPosition()
+        {
+            if (owner == null)
+                return;
+            if (HasOverridePos && OverrideMinDistance < MinDistance)
+                OverrideMinDistance = MinDistance;
+
+            if (HasOverridePos || state == CharacterFollowerState.MovingAway || (CompareState(CharacterFollowerState.Idle) && (owner.WorldPosition - WorldPosition).Magnitude > MaxDist))
+                state = CharacterFollowerState.ComingCloser;
+            if (HasOverridePos || (CompareState(CharacterFollowerState.ComingCloser) && (owner.WorldPosition - WorldPosition).Magnitude < MinDist))
+                state = CharacterFollowerState.MovingAway;
+
+            overridePos = null;
+
+            var filter = Vector3.Zero;
+            var navMesh = this.navMesh ?? Owner.GetComponent<NavMeshComponent>();
+            if (navMesh != null)
+            {
+                // The target lies PreferredDist behind the owner, along the owner's velocity. The
+                // 1/30 factor does not change the direction after normalising.
+                var diff = owner.WorldPosition - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - WorldPosition;
+                var res = Vector3.Zero;
+                var dist = diff.Normalize(out res);
+
+                // This is one 1/30 s step of acceleration along the offset. At distance 9 with
+                // Acceleration 30, the shift is 9*30/900 = 0.3 units.
+                filter = res * dist * navMesh.Acceleration * ((1f / 30f) * (1f / 30f));
+            }
+
+            // Both effects are created before the position changes.
+            PrePoolTeleportVFX();
+
+            Teleport(owner.WorldPosition - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - filter);
+
+            // Sets the navigator to the position Teleport left the follower at.
+            if (navMesh != null)
+                navMesh.SetPosition(WorldPosition);
+        }
+
+        /// <summary>
+        /// A null or empty path skips that effect.
+        /// </summary>
+        private void PrePoolTeleportVFX()
+        {
+            if (!string.IsNullOrEmpty(PreviousPositionTeleportVFX))
+            {
+                var tx = ResourceManager.LoadResource<Texture>(PreviousPositionTeleportVFX);
+                VFXManager.CreateVFX(tx, 5f, 1f);
+            }
+
+            if (!string.IsNullOrEmpty(NewPositionTeleportVFX))
+            {
+                var tx = ResourceManager.LoadResource<Texture>(NewPositionTeleportVFX);
+                VFXManager.CreateVFX(tx, 5f, 1f);
+            }
+        }
+    }
+}

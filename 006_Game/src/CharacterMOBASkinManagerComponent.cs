@@ -1,0 +1,86 @@
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Aspects;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Game
+{
+    [KeepInHeadlessMode(false)]
+    [Component("Character/Character MOBA Skin Manager")]
+    internal class CharacterMOBASkinManagerComponent : SkinManagerComponent, IFastAccess
+    {
+        #region variables
+        
+        private IEnumerable<IEnumerable<string>> criterias;
+
+        #endregion
+
+        /// <summary>
+        /// Rebuilt on every read into the criterias field. Personal skins from base.Criterias are
+        /// used only when a game mode exists and forces them.
+        /// </summary>
+        public override IEnumerable<IEnumerable<string>> Criterias
+        {
+            get
+            {
+                if (gameMode == null || gameMode.ForcePersonal == false)
+                {
+                    var modeCriteria = new List<string>();
+                    CharacterCriteriaComponent character = Owner.GetComponent<CharacterCriteriaComponent>(false);
+                    CharacterUpdateManager characterManager = CharacterUpdateManager.GetCharacterManager(character.characterID, character.statLevel);
+                    if (characterManager != null)
+                    {
+                        if (characterManager.TeamID == CharacterUpdateManager.PlayerTeamId)
+                        {
+                            criterias = GetCriterias(MOBASkinType.Friendly, modeCriteria);
+                            criterias = criterias.Concat(GetCriterias(MOBASkinType.Standard, modeCriteria));
+                        }
+                        else
+                        {
+                            // Only the enemy branch adds Evil. It stays in modeCriteria for the
+                            // Custom group and the RedTeamSkin group below until the first Clear.
+                            modeCriteria.Add("Evil");
+                            criterias = GetCriterias(MOBASkinType.Evil, modeCriteria);
+                            criterias = criterias.Concat(GetCriterias(MOBASkinType.EvilRare, modeCriteria));
+                        }
+
+                        criterias = criterias.Concat(GetCriterias(MOBASkinType.Custom, modeCriteria));
+                    }
+
+                    modeCriteria.Add("RedTeamSkin");
+                    criterias = GetCriterias(MOBASkinType.RedTeamSkin, modeCriteria);
+                    // modeCriteria is reused after being passed on. If GetCriterias keeps the list
+                    // instead of copying it, these Clear and Add calls change what it yields.
+                    modeCriteria.Clear();
+                    modeCriteria.Add("BlueTeamSkin");
+                    criterias = criterias.Concat(GetCriterias(MOBASkinType.BlueTeamSkin, modeCriteria));
+                    modeCriteria.Clear();
+                    modeCriteria.Add("BHelperMOBA");
+                    criterias = criterias.Concat(GetCriterias(MOBASkinType.BHelper, modeCriteria));
+                }
+                else
+                {
+                    criterias = base.Criterias;
+                }
+
+                // IAP and BattlePass groups are appended in both branches, each with its own empty
+                // list.
+                criterias = criterias.Concat(GetCriterias(MOBASkinType.IAP, new List<string>()));
+                criterias = criterias.Concat(GetCriterias(MOBASkinType.BattlePass, new List<string>()));
+                return criterias;
+            }
+        }
+
+        #region Fast Access
+
+        [Ixtarex.Aspects.FastAccessMethodAttribute()]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+            }
+        }
+        #endregion
+    }
+}

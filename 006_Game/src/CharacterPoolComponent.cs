@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Templates;
+
+namespace Game
+{
+    public static class CharacterVisualUtil
+    {
+        static bool useLowEndCharactersInActionPhase = false;
+
+        internal static bool UseLowEndCharactersInActionPhase { set { useLowEndCharactersInActionPhase = value; } }
+    }
+
+    [Component("Util/Character Pool")]
+    internal class CharacterPoolComponent : Component
+    {
+        #region CLASS_DECLARATION
+        class EncounterData
+        {
+            List<WaveData> waves;
+
+            public List<WaveData> Waves { set { waves = value; } }
+        }
+
+        class WaveData
+        {
+            WaveComponent.WaveCompletionCondition completionCondition;
+            List<CharacterPoolData> charactersSpawned;
+
+            public WaveComponent.WaveCompletionCondition CompletionCondition { set { completionCondition = value; } }
+            public List<CharacterPoolData> CharactersSpawned { set { charactersSpawned = value; } }
+        }
+
+        public class PrePoolInfo
+        {
+            string templateName;
+            int prePoolCount;
+            [Choice("HeroID_StringValues")]
+            public string TemplateName { set { templateName = value; } }
+            public int PrePoolCount { set { prePoolCount = value; } }
+
+            public static Dictionary<string, string> HeroID_StringValues
+            {
+                get
+                {
+                    Dictionary<string, string> choices = new Dictionary<string, string>();
+                    foreach (HeroData h in GOD.AvailableHeroesData)
+                    {
+                        if (h.Type == HeroDef.EType.Hero)
+                            choices.Add(h.Name, h.ID.Value);
+                    }
+                    return choices;
+                }
+            }
+        }
+        #endregion
+
+        int maxPoolInstance = 200;
+        bool recycleEntireCharacters = true;
+
+        Dictionary<string, List<GameObject>> recycledCharacters = new Dictionary<string, List<GameObject>>();
+        GameObject charactersGO;
+        List<PrePoolInfo> characterToRePool = new List<PrePoolInfo>();
+        static int MaxNumberOfFreeInstancePerTemplateName = 2;
+
+        public int MaximumNumberOfPooledVisualInstances { set { maxPoolInstance = value; } }
+        public bool RecycleEntireCharacters { set { recycleEntireCharacters = value; } }
+        public List<PrePoolInfo> CharactersToPrePool { set { characterToRePool = value; } }
+        public static int MaxiumPoolInstance { set { MaxNumberOfFreeInstancePerTemplateName = value; } }
+
+        protected override void OnCreate()
+        {
+        }
+
+        public override void OnPostStart()
+        {
+            if (Owner.Scene.Evaluator is BattleSceneEvaluator)
+                (Owner.Scene.Evaluator as BattleSceneEvaluator).ChangeToSetupPhase += StartPrePoolPlayersCharacters;
+        }
+
+        public override void OnPostUpdate()
+        {
+        }
+
+        private void PrePoolCharacterVisualTemplates()
+        {
+            PrePoolCharacters();
+        }
+
+        private void PrePoolCharacters()
+        {
+            if (charactersGO == null && Owner.Scene.HasGameObject("Characters"))
+                charactersGO = Owner.Scene.GetGameObject("Characters");
+
+            if (DebugMenu.EnableLowEndCharacters.Value)
+            {
+                CharacterVisualUtil.UseLowEndCharactersInActionPhase = true;
+            }
+
+            if (charactersGO == null)
+                return;
+
+            int count = 0;
+            foreach (GameObject go in charactersGO.Children)
+            {
+                if (go.HasComponent<PoolableObjectComponent>(false) && go.HasComponent<IRecyclableCharacterComponent>(true))
+                {
+                    go.GetComponent<PoolableObjectComponent>(false).Disable();
+
+                    if (recycledCharacters.ContainsKey(go.GetComponent<IRecyclableCharacterComponent>(true).RecyclableCharacter.template.Name))
+                        recycledCharacters[go.GetComponent<IRecyclableCharacterComponent>(true).RecyclableCharacter.template.Name].Add(go);
+                    else
+                    {
+                        recycledCharacters.Add(go.GetComponent<IRecyclableCharacterComponent>(true).RecyclableCharacter.template.Name, new List<GameObject>(new GameObject[]{ go }));
+                    }
+
+                    count++;
+                }
+            }
+#if UNITY_EDITOR || TEST_AUTO
+
+            Debug.Log("CharacterPoolComponent.PrePoolCharacters: " + count + " recyclable characters warmed up for instance reuse");
+
+#endif
+
+            if (DebugMenu.EnableLowEndCharacters.Value)
+            {
+                CharacterVisualUtil.UseLowEndCharactersInActionPhase = true;
+            }
+        }
+
+        public void StartPrePoolPlayersCharacters()
+        {
+            this.InvokeOnce(PrePoolPlayersCharacters, 0f);
+        }
+
+        private void PrePoolPlayersCharacters()
+        {
+            Logs.Log("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + (PlayerComponent.LocalPlayer != null && PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Any(x => x != null) ? PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null).Select(x => x.DefId.Value).Aggregate((x, y) => x + "," + y) : ""));
+            if (PlayerComponent.LocalPlayer != null)
+            {
+                foreach (HeroHolder hero in PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null))
+                {
+                    Logs.Log("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + hero.ItemId.Value + ", " + hero.DefId.Value);
+
+                    string heroTemplateName = hero.DefId.Value.ToString();
+
+                    if (recycledCharacters.ContainsKey(heroTemplateName))
+                        for (int i = 0; i < 2; i++)
+                            Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance" + i, createOptions: new CreateOptions { Parent = Owner, DontActivate = true });
+
+                    MythFactionComponent mythFaction = null;
+
+                    if (hero is MythHeroHolder)
+                    {
+                        MythHero mythHero = Game.GOD.GetMythHero(hero.DefId);
+                        mythFaction = Owner.Scene.Find<PhotonBattleRoomComponent>().GetPlayer((
+                            GOD.LocalPlayerComponent.Get("PhotonPlayer.ID").Cast<int>() == 0
+                            ? Game.PlayerPrefs.Get(Game.Constants.OfflinePlayerId, 0) : GOD.LocalPlayerComponent.Get("PhotonPlayer.ID").Cast<int>()
+                            ).ToString()).GetComponent<MythFactionComponent>();
+
+                        var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythHero.Id.Value, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = Owner, DontActivate = true, IsLocal = mythFaction == null, IsLocallyAuthoritative = mythFaction == null });
+
+                        go.GetComponent<MultiSkillProviderComponent>().ChangeSkillTreeForSkillProvider(0, mythHero);
+
+                        if (mythFaction != null)
+                            (go.GetComponent<ITargetableComponent>() as TargetableComponent).CreateNetworkView();
+                    }
+                    else
+                    {
+                        for (int i = 0; i < PhotonNetwork.playerList.Count(); i++)
+                        {
+                            mythFaction = Owner.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()) != null ? Owner.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()).GetComponent<MythFactionComponent>() : null;
+
+                            var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythFaction.IdInTeam, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = Owner, DontActivate = true });
+                            (go.GetComponent<ITargetableComponent>() as TargetableComponent).CreateNetworkView();
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

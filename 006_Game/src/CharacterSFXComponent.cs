@@ -1,0 +1,138 @@
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+namespace Game
+{
+    using Ixtarex.Sequences;
+    using System.Collections.Generic;
+
+    [KeepInHeadlessMode(false)]
+    [Component(path: "Util/Character SFX", keepInHeadlessMode: false)]
+    internal abstract class CharacterSFXComponent : CharacterFXComponent, ICharacterSFXComponent
+    {
+        /// <summary>
+        /// Binds an animation event name to a sound label. emitter holds the live emitter so the
+        /// same entry never plays twice at once.
+        /// </summary>
+        public class SFXByEvent
+        {
+            private string eventName;
+            public string EventName
+            {
+                get { return eventName; }
+                set { eventName = value; }
+            }
+
+            private string soundLabel;
+            [SoundAttribute]
+            public string SoundLabel
+            {
+                get { return soundLabel; }
+                set { soundLabel = value; }
+            }
+
+            public SoundEmitter emitter;
+        }
+
+        private List<SFXByEvent> sfxByEventList;
+        public List<SFXByEvent> SFXByEvents
+        {
+            set { sfxByEventList = value; }
+        }
+
+        /// <summary>
+        /// Built from sfxByEventList, grouped by EventName. Several entries may share one event and
+        /// all play on it.
+        /// </summary>
+        private Dictionary<string, List<SFXByEvent>> sfxByEvents;
+
+        public override void OnStart()
+        {
+            // Cache already spawned SFXs if any.
+            UpdateSFXByEventsDictionary();
+
+            base.OnStart();
+        }
+
+        public override void OnStop()
+        {
+            // On stop, only sounds tied to these two event names are ended.
+            StopSFXForEvent("Play_End");
+            StopSFXForEvent("Play_Starter_End");
+        }
+
+        protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
+        {
+            string eventLabel = e.Label;
+
+            if (sfxByEvents == null || !sfxByEvents.ContainsKey(eventLabel))
+                return;
+
+            TreeEvent morphemeEvent = e.@event;
+
+            // This is an exact type check, so subclasses of TreeEventDiscreteTrigger do not play
+            // sounds here.
+            if (morphemeEvent.GetType() == typeof(TreeEventDiscreteTrigger))
+            {
+                foreach (SFXByEvent sfxByEvent in sfxByEvents[eventLabel])
+                {
+                    // If this entry's previous emitter is still alive, its object is destroyed and
+                    // this trigger plays nothing for that entry.
+                    if (sfxByEvent.emitter != null && !sfxByEvent.emitter.IsDisposed)
+                    {
+                        Log.Warning(LogType.Game, "Trying to spawn a new VFXs too quickly! VFXs already spawned for event: " + eventLabel);
+
+                        sfxByEvent.emitter.EmittedObject.PostDestroy();
+
+                        continue;
+                    }
+
+                    sfxByEvent.emitter = EmitSound(sfxByEvent.SoundLabel);
+                    // Make sure the audio emitter gets killed when the sound is finished playing
+                    sfxByEvent.emitter.EmittedObject.AutoDestroyOnStopMode = GameObject.AutoDestroyOnStopModeEnum.AutoDestroyAfterSound;
+                    // When the emitter deactivates, the entry's reference is cleared, which lets
+                    // the next trigger play again.
+                    sfxByEvent.emitter.EventDeactivated += SoundEmitterDisposed;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Clears only the first entry that holds this emitter.
+        /// </summary>
+        private void SoundEmitterDisposed(SoundEmitter obj)
+        {
+            foreach (List<SFXByEvent> sfxByEventList in sfxByEvents.Values)
+            {
+                foreach (SFXByEvent sfxByEvent in sfxByEventList)
+                {
+                    if (sfxByEvent.emitter == obj)
+                    {
+                        sfxByEvent.emitter = null;
+                        return;
+                    }
+                }
+            }
+        }
+
+        public void StopSFXForEvent(string eventName)
+        {
+            if (sfxByEvents == null || !sfxByEvents.ContainsKey(eventName))
+                return;
+
+            foreach (SFXByEvent sfxsByEvent in sfxByEvents[eventName])
+            {
+                if (sfxsByEvent.emitter != null)
+                    sfxsByEvent.emitter.EndEmitSound();
+            }
+        }
+
+        protected void UpdateSFXByEventsDictionary()
+        {
+            // A null list gives an empty dictionary. Every entry needs a non-null EventName, since
+            // a null dictionary key throws.
+            sfxByEvents = sfxByEventList?.GroupBy(x => x.EventName).ToDictionary(x => x.Key, x => x.ToList()) ?? new Dictionary<string, List<SFXByEvent>>();
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.OnlinePlatform;
+
+namespace Game
+{
+	/// <summary>
+	/// Every setter is private, so code outside this class can change values only through a
+	/// constructor or SetFastValue.
+	/// </summary>
+	[FastAccess]
+	public class CharacterSpawnInfo : IFastAccess
+	{
+
+		string heroID;
+
+		int zeroBasedStar;
+
+		int zeroBasedLevel;
+
+		List<GearInstance> gear;
+
+		ClanBonus clanBonus;
+
+		ArenaWinningStreakStatModifier arenaWinningStreak;
+
+		ArenaSeasonBonusStatModifier arenaSeasonBonus;
+
+		Dictionary<SkillComponent.SkillHudPositionId, int> skillups;
+
+		string leaderHeroID;
+
+		int skillLockValues;
+
+		int uniqueID;
+
+		bool isOnline;
+
+		OutfitDef outfit;
+
+		public string HeroID
+		{
+			// NoInlining keeps each accessor a separate call that the JIT does not inline.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return heroID; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { heroID = value; }
+		}
+
+		public int ZeroBasedStar
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return zeroBasedStar; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { zeroBasedStar = value; }
+		}
+
+		public int ZeroBasedLevel
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return zeroBasedLevel; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { zeroBasedLevel = value; }
+		}
+
+		/// <summary>
+		/// Returns the stored list itself, so adding or removing gear through it alters this spawn
+		/// info.
+		/// </summary>
+		public List<GearInstance> Gear
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return gear; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { gear = value; }
+		}
+
+		public ClanBonus ClanBonus
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return clanBonus; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { clanBonus = value; }
+		}
+
+		internal ArenaWinningStreakStatModifier ArenaWinningStreak
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return arenaWinningStreak; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { arenaWinningStreak = value; }
+		}
+
+		internal ArenaSeasonBonusStatModifier ArenaSeasonBonus
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return arenaSeasonBonus; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { arenaSeasonBonus = value; }
+		}
+
+		/// <summary>
+		/// The getter returns the stored dictionary itself, so callers who modify it change this
+		/// instance even though the setter is private.
+		/// </summary>
+		public Dictionary<SkillComponent.SkillHudPositionId, int> Skillups
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return skillups; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { skillups = value; }
+		}
+
+		public string LeaderHeroID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return leaderHeroID; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { leaderHeroID = value; }
+		}
+
+		public int SkillLockValues
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return skillLockValues; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { skillLockValues = value; }
+		}
+		public int UniqueID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return uniqueID; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { uniqueID = value; }
+		}
+
+		/// <summary>
+		/// Auto-property, so unlike the others it has no explicitly declared backing field.
+		/// </summary>
+		public Credential PlayerFedId
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set;
+		}
+
+		public bool IsOnline
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return isOnline; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { isOnline = value; }
+		}
+
+		public OutfitDef Outfit
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return outfit; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set { outfit = value; }
+		}
+
+
+		/// <summary>
+		/// Leaves every field at its default: references such as Gear, Skillups and Outfit are
+		/// null, numbers are zero and IsOnline is false.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal CharacterSpawnInfo()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal CharacterSpawnInfo(string heroID, int star, int level, List<GearInstance> gear, Dictionary<SkillComponent.SkillHudPositionId, int> skillups, string leaderHeroId, int skillLockValues, int uniqueID, Credential playerFedId, bool isOnline, ClanBonus clanBonus, ArenaWinningStreakStatModifier arenaWinningStreak, ArenaSeasonBonusStatModifier arenaSeasonBonus, OutfitDef outfit)
+		{
+		}
+
+		/// <summary>
+		/// Explicit implementation, so it can be called only through an IFastAccess reference, not
+		/// through a CharacterSpawnInfo variable.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}

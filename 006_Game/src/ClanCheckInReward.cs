@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.TableLoader;
+using Game;
+
+namespace Game
+{   
+    public partial class ClanCheckInReward : GenericElement<int>
+    {
+        private int clanSize = 0;
+        private String checkInTable = "";
+        private List<ClanCheckInRewardData> checkInDataTable = null;
+
+        /// <summary>
+        /// Rows are keyed by clan size, and the ClanSize column maps onto Id.
+        /// </summary>
+        [ColumnName("ClanSize")]
+        public int Id
+        {
+            set
+            {
+                clanSize = value;
+            }
+        }
+
+        public String CheckInTable
+        {
+            set
+            {
+                checkInTable = value;
+                // Setting the table name also parses it into steps, overwriting any list set
+                // directly before.
+                checkInDataTable = GetRewardDataTable(value);
+            }
+        }
+
+        public List<ClanCheckInRewardData> CheckInDataTable
+        {
+            set
+            {
+                checkInDataTable = value;
+            }
+        }
+
+        
+    }
+}

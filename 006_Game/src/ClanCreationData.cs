@@ -1,0 +1,44 @@
+using Ixtarex.OnlinePlatform;
+using System;
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// Input for creating a clan. CustomProperties stays null until a property is added.
+    /// </summary>
+    public class ClanCreationData
+    {
+        private String name;
+        private String cat;
+        private String ava;
+        private String desc;
+
+        /// <summary>
+        /// Callers can set Membership, but only this class can read it.
+        /// </summary>
+        public ClanMembership Membership { set; private get; }
+        public CustomProperties CustomProperties;
+
+        public String Name { set { name = value; } }
+        public String Category { set { cat = value; } }
+        public String Avatar { set { ava = value; } }
+        public String Description { set { desc = value; } }
+
+        public void AddCustomProperty(Dictionary<String, object> dico)
+        {
+            // Both overloads create the property set on first use.
+            if (CustomProperties == null) CustomProperties = new CustomProperties();
+            foreach (KeyValuePair<String, object> pair in dico)
+            {
+                CustomProperties.Add(pair.Key, pair.Value);
+            }
+        }
+
+        public void AddCustomProperty(String key, object value)
+        {
+            if (CustomProperties == null) CustomProperties = new CustomProperties();
+            CustomProperties.Add(key, value);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using Ixtarex.Engine.Database;
+using Ixtarex.Engine.TableLoader;
+
+namespace Game
+{
+    public class ClanHierarchySpecsCollection : GenericTable<int, ClanHierarchySpecs>
+    {
+        public const String Index = "Index";
+        public const String Right = "Right";
+
+        /// <summary>
+        /// After the base load, reads columns Right1 to Right5 of every row and marks those rights
+        /// granted.
+        /// </summary>
+        protected override void FillDataWithTableImpl(Table table)
+        {
+            base.FillDataWithTableImpl(table);
+
+            string[] rights = { "Right1", "Right2", "Right3", "Right4", "Right5" };
+
+            foreach( string right in rights)
+            {
+                for (int i = 0; i < table.RowsCount; ++i)
+                {
+                    // Table row i is looked up under key i + 1, so Index values must run 1, 2, 3
+                    // with no gaps.
+                    ClanHierarchySpecs specs = data[i + 1] as ClanHierarchySpecs;
+                    string dataRight = table.Get(i + 1, right);
+
+                    // The indexer sets instead of adding, so a right named twice does not throw.
+                    specs.Rights[GameClanRightConverter.FromString(dataRight)] = true;
+
+                }
+            }
+        }
+
+
+        public ClanHierarchySpecs this[ClanHierarchy i] { set { base.Set((int)i, value); } }
+    }
+}

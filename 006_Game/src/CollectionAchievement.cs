@@ -1,0 +1,70 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Collections;
+
+namespace Game
+{
+    /// <summary>
+    /// Counts collected heroes toward mGoal.
+    /// </summary>
+    public class CollectionAchievement : AchievementMatcher
+    {
+        public Element? Element { [MethodImpl(MethodImplOptions.NoInlining)]set
+            {
+                mElement = value;
+            } }
+
+        public int? MinStar { [MethodImpl(MethodImplOptions.NoInlining)]set
+            {
+                mMinStar = value;
+            } }
+
+        Element? mElement;
+        int? mMinStar;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Register(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
+        {
+            // Progress is recomputed from the profile on every Register. If it is already at
+            // mGoal, the achievement completes without being activated.
+            mProgression = GetProgression(profile);
+
+            if (mProgression >= mGoal)
+            {
+                CompleteAchievement(profile);
+            }
+            else
+            {
+                AchievementsManager.Instance.ActivateAchievement(achi);
+                ShowAchievementData(profile);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AcquireNewHero(PlayerProfileComponent profile, string heroId)
+        {
+            // A completed achievement ignores later heroes, so progress stops growing after
+            // completion.
+            if (state.state == AchievementState.State.Completed)
+            {
+                return;
+            }
+
+            // Each call adds exactly one, whatever heroId is.
+            ++mProgression;
+
+            if (mProgression >= mGoal)
+            {
+                CompleteAchievement(profile);
+            }
+            else
+            {
+                ShowAchievementData(profile);
+            }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using Ixtarex.Engine;
+using Logs;
+using System.Collections.Generic;
+using Ixtarex.Util;
+using Game.Character;
+
+namespace Game
+{
+    /// <summary>
+    /// Requesting Client Entity class for passing data to UI
+    /// CombatTextItem to show Damage/Healing number.
+    /// </summary>
+    public class CombatText {
+
+        int stackNum;
+        /// <summary>
+        /// How much damage we are adding to pool that we can use with regular hits to increase damage.
+        /// </summary>
+        public int StackNum
+        {
+            set
+            {
+                stackNum = value;
+            }
+        }
+
+        private CombatTextType type;
+        public CombatTextType Type {
+            set {
+                type = value;
+            }
+        }
+
+        string text;
+        public string Text { set { this.text = value; } }
+
+        CharacterRole role;
+
+        public CharacterRole SourceCharacterRole { set { this.role = value; } }
+
+        ElementalRelation elementalRelation;
+
+        public ElementalRelation ElementalRelation { set { this.elementalRelation = value; } }
+
+        public Ixtarex.Engine.Vector2 Direction { set; private get; }
+
+        /// <summary>
+        /// Prelocalize all combat texts, because UI is not allowed to access World object
+        /// </summary>
+        static internal void PreloadCombatTextLocalization( World world)
+        {
+            // The map is rebuilt from scratch on every call, so earlier entries are discarded.
+            combatTextsStrings = new Dictionary<string, string >();
+
+            string [] resultEntries; 
+            int count = world.Collection.Search (RecordQueryFields.Anything, QueryOperator.Equals, out resultEntries);
+
+            // record format: CombatText_Skill_Ignore_Self
+            for (int i = 0; i < count ; i++) {
+                // ignore non match
+                var recordId = resultEntries[i];
+                if (!recordId.StartsWith ("CombatText"))
+                    continue;
+
+                var fields = recordId.Split ('_');
+
+                // Exactly four underscore-separated parts are required. For example,
+                // "CombatText_Skill_Ignore_Self" gives key "SkillIgnoreSelf"; ids with three or
+                // five parts are skipped.
+                if (fields.Length != 4)
+                    continue;
+
+                // no type indicator, generic
+                var key = fields[1] + fields[2] + fields[3];
+                var text = world.Localization.GetText (recordId);
+                // Indexer assignment, so a repeated key keeps the last record's text.
+                combatTextsStrings [key] = text;
+            }
+        }
+
+        /// <summary>
+        /// Stays null until PreloadCombatTextLocalization runs.
+        /// </summary>
+        static Dictionary<string, string> combatTextsStrings = null;
+    }
+}

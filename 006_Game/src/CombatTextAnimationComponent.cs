@@ -1,0 +1,141 @@
+namespace Game
+{
+	using Ixtarex.Engine;
+	using Ixtarex.Aspects;
+
+	using System.Collections.Generic;
+	using SimpleJSON;
+	using Game.Util;
+	using System.Runtime.CompilerServices;
+
+	[KeepInHeadlessMode(false)]
+	[Component("Meta/CombatTextAnimationTable", false)]
+	public class CombatTextAnimationComponent : Component, IFastAccess
+	{
+		/// <summary>
+		/// Each int key holds a list, so several animation entries can share one key.
+		/// </summary>
+		private Dictionary<int, List<CombatTextAnimationData>> CombatTextAnimationDict;
+		private DatabaseLoader combatTextDatabaseLoader;
+		/// <summary>
+		/// Static, so the map is shared by every instance of the component.
+		/// </summary>
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		/// <summary>
+		/// Explicit interface implementation. It can only be called through an IFastAccess
+		/// reference, not on the component type itself.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnDestroy()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CombatTextDatabaseChanged(Database database)
+		{
+		}
+	}
+
+	/// <summary>
+	/// Settings for one floating combat text animation. Its public properties are set-only, so
+	/// values are supplied through setters.
+	/// </summary>
+	public class CombatTextAnimationData
+	{
+		private CombatTextType combatTextType;
+		private CharacterRole targetCharacter;
+		private CharacterRole sourceCharacter;
+		private string fontName;
+		private int fontSize;
+		private string textColor;
+		private float duration;
+		private float startX;
+		private float startY;
+		private float bezierX;
+		private float bezierY;
+		private float endX;
+		private float endY;
+		private float startScale;
+		private float endScale;
+		private float startAlpha;
+		private float endAlpha;
+		private bool isBackward;
+		private bool useDelay;
+		private bool imageFont;
+		private float delay;
+		private float preDelay;
+		private CombatTextEasingTypes easeType;
+		private CombatTextEasingBehaviorTypes easeBehavior;
+
+		public int Key { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public CombatTextType CombatTextType { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public CharacterRole TargetCharacter { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public CharacterRole SourceCharacter { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public string FontName { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public int FontSize { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		/// <summary>
+		/// Nullable, so "no value yet" stays distinct from a color of 0.
+		/// </summary>
+		private uint? _fontColor;
+		public uint FontColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public string TextColor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Duration { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public float StartX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float StartY { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public float BezierX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float BezierY { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public float EndX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float EndY { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		/// <summary>
+		/// Scale at the beggining.
+		/// </summary>
+		public float StartScale { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		/// <summary>
+		/// Scale at the end.
+		/// </summary>
+		public float EndScale { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		/// <summary>
+		/// Alpha at the beggining.
+		/// </summary>
+		public float StartAlpha { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		/// <summary>
+		/// Alpha at the end.
+		/// </summary>
+		public float EndAlpha { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public bool IsBackward { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool UseDelay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool ImageFont { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Delay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float PreDelay { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public Vector2 Direction { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		public CombatTextEasingTypes EaseType { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public CombatTextEasingBehaviorTypes EaseBehavior { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CombatTextAnimationData()
+				{
+						}
+	}
+
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using Game.Events;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	/// <summary>
+	/// Counts successful missions matching a level type and optionally a mission number and area
+	/// name.
+	/// </summary>
+	public class CompletedMissionLeaderboard : LeaderboardMatcher
+	{
+		public LevelType LevelType
+		{
+			set
+			{
+				this.filterType = value;
+			}
+		}
+
+		public int? Mission
+		{
+			set
+			{
+				this.filterMission = value;
+			}
+		}
+
+		public string Scenario
+		{
+			set
+			{
+				this.filterScenario = value;
+			}
+		}
+
+		public override void Register(PlayerProfileComponent profile, string leaderboardId)
+		{
+			profile.MissionEnded += this.EndMission;
+			base.Register(profile, leaderboardId);
+		}
+
+		public override void Unregister(PlayerProfileComponent profile)
+		{
+			profile.MissionEnded -= this.EndMission;
+			base.Unregister(profile);
+		}
+
+		public void EndMission(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone = false)
+		{
+			LevelData data = state.Data;
+			// Only successes outside the tutorial count; a null mission or scenario filter matches
+			// any value.
+			if (status == MissionResult.Status.Success && !data.IsTutorial && data.Type == this.filterType && (this.filterMission == null || data.Mission == this.filterMission) && (this.filterScenario == null || data.AreaName == this.filterScenario))
+			{
+				base.AddValue(profile, 1, string.Empty);
+			}
+		}
+
+		private LevelType filterType;
+
+		private int? filterMission = null;
+
+		private string filterScenario = null;
+	}
+}

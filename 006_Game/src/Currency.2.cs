@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using System.Linq;
+using Game.Tracking;
+
+namespace Game
+{
+    /// <summary>
+    /// Event args for when hard currency (2nd currency) is spent
+    /// </summary>
+    public class CurrencySpentArgs : EventArgs
+    {
+        /// <summary>
+        /// Every property in these event args is write-only to callers; values can be read only
+        /// inside the class.
+        /// </summary>
+        public string Id { set; private get; }
+        public int Quantity { set; private get; }
+        //In online 2Currency = the second currency, this is kept for backwards compatibility
+        public ItemName SecondCurrency { set; private get; }
+        public int QuantitySecondCurrency { set; private get; }
+        public SpendAction Action { set; private get; }
+        public int Level { set; private get; }
+        public Tracking.Screen Location { set; private get; }
+        //Raid
+        public List<LevelRewardData> Bought { set; private get; }
+        public LevelRewardData Item { set; private get; }
+        //Shop
+        /// <summary>
+        /// The full list of items bought (should only contain gems packs)
+        /// </summary>
+        public List<ShopItem> ShopBought { set; private get; }
+        /// <summary>
+        /// The item on which the transaction was done
+        /// </summary>
+        public ShopItem ShopItem { set; private get; }
+        public string BundleName { set; private get; } // name of the bundle if the bought object was from a bundle
+        public string SummonLink { set; private get; }
+
+        //Misc
+        public bool IsTracked { set; private get; }
+    }
+
+    /// <summary>
+    /// Carries one change to the energy named by ChangedEnergy, with the level type, scenario and
+    /// mission it is tied to.
+    /// </summary>
+    public class EnergyChangedEventArgs : EventArgs
+    {
+        public string ChangedEnergy { set; private get; }
+        public int Delta { set; private get; }
+        public SpendAction Action { set; private get; }
+        public IncomeSource Source { set; private get; }
+        public LevelType LvlType { set; private get; }
+        public string Scenario { set; private get; }
+        public string Mission { set; private get; }
+    }
+
+    /// <summary>
+    /// Both levels are sent so a handler can see a multi-level jump, for example 4 to 7.
+    /// </summary>
+    public class HeroLevelUpEventArgs : EventArgs
+    {
+        public HeroDef Hero { set; private get; }
+        public int OldLevel { set; private get; }
+        public int NewLevel { set; private get; }
+    }
+
+    public class HeroAddXPEventArgs : EventArgs
+    {
+        public HeroDef Hero { set; private get; }
+        public int AddedXP { set; private get; }
+    }
+
+    public class PlayerLevelUpEventArgs : EventArgs
+    {
+        public int OldLevel { set; private get; }
+        public int NewLevel { set; private get; }
+        public int OldAmountEnergy { set; private get; }
+        public int HardCurrReward { set; private get; }
+        public string FedID { set; private get; }
+    }
+
+    /// <summary>
+    /// Tracking for inventory item purchase
+    /// </summary>
+    public class BuyItemEventArgs : EventArgs
+    {
+        public ShopItem Item { set; private get; }
+    }
+
+    public static class PlayerProfileWorldExt
+    {
+        /// <summary>
+        /// Each entry is compared against the fifth '_'-separated part of a gear UID.
+        /// </summary>
+        private static string[] ChinaDatacentersAndSilos = new[] { "63b7e9c7e54ebbac",
+                            "1e590620ad81ffe8",
+                            "4660a08819de8b44",
+                            "108cce63e84d2f68",
+                            "dee1b07db2763bb9",
+                            "33c0f5ff479a68c6",
+                            "6ab310dd30bcf99e"                    
+	    };
+
+        /// <summary>
+        /// True if any owned gear of listing Gear_Rar04_2_DS has a UID whose fifth '_'-separated
+        /// part equals one of the entries above. Each such UID must have at least five parts. False
+        /// when no gear of that listing is owned.
+        /// </summary>
+        public static bool IsChineseGear(this PlayerProfileWorld world)
+        {
+            // Comparison is ordinal and case-sensitive. Only indices 0 to 6 are checked, so a new
+            // array entry also needs its own clause here.
+            return world.Gears
+                .Where(x => x.Item == GearScriptableObject.Listing.Gear_Rar04_2_DS)
+                .Select( item =>  item.UID.Split('_'))
+                .Any(datacenter => string.Equals(ChinaDatacentersAndSilos[0], datacenter[4])
+                    ||
+                    string.Equals(ChinaDatacentersAndSilos[1], datacenter[4])
+                    ||
+                    string.Equals(ChinaDatacentersAndSilos[2], datacenter[4])
+                    ||
+                    string.Equals(ChinaDatacentersAndSilos[3], datacenter[4])
+                    ||
+                    string.Equals(ChinaDatacentersAndSilos[4], datacenter[4])
+                    ||
+                    string.Equals(ChinaDatacentersAndSilos[5], datacenter[4])
+                    ||
+                    string.Equals(ChinaDatacentersAndSilos[6], datacenter[4]) );
+        }
+    }
+    public class AchievementArgs : EventArgs
+    {
+        public AchievementData Achi { set; private get; }
+        public AchievementType Type { set; private get; }
+    }
+
+    public class ShowRewardsEventArgs : EventArgs
+    {
+        public LevelRewardData Data { set; private get; }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Runtime.CompilerServices;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+
+namespace Game
+{
+    public class Currency : IHasId<string>, IHas2DIcon
+    {
+        /// <summary>
+        /// Members after None take implicit values, so inserting one shifts every later number.
+        /// Count stays last and equals the number of members before it.
+        /// </summary>
+        public enum Type
+        {
+            None = 0,
+            Soft,
+            Hard,
+            Social,
+            Pvp,
+            Event,
+            Gacha,
+            Essence,
+            Shard,
+            Potion,
+            Exp,
+            Outfit,
+            GuildCurrency,
+            ChaosOrb,
+            ChaosOrbShard,
+            Point,
+            Guildwar,
+            WarToken,
+            MysteriousShard,
+            SNK,
+            JokerShard,
+            SummoningStone,
+            RareStone,
+            RareShard,
+            Free,
+            BronzeSkull,
+            SilverSkull,
+            GoldSkull,
+            SpeedStone,
+            SpeedShard,
+            Count
+        }
+        
+        public string Id { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string LocId { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string Icon { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        /// <summary>
+        /// Callers can read Value but not change it, while every other property here is publicly
+        /// settable.
+        /// </summary>
+        public int Value { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        public Type Category { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public string SubCategory { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public int WeeklyLimit { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public int MaximumAmount { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        /// <summary>
+        /// Returns null when Icon is null. Otherwise no separator is added, e.g. Icon "gem" gives
+        /// CurrencyUIImage_DirectoryName + "Icons/gem".
+        /// </summary>
+        public string EffectiveIconPath { [MethodImpl(MethodImplOptions.NoInlining)] get { return Icon == null ? null : AssetPaths.CurrencyUIImage_DirectoryName + @"Icons/" + Icon; } }
+    }
+
+    public class CurrencyCost
+    {
+        public string Id { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        public int Amount { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+    }
+}

@@ -1,0 +1,118 @@
+using Ixtarex.Logs;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	/// <summary>
+	/// A currency reward keyed by Id; its tracking values are computed from Id on each read, not
+	/// stored.
+	/// </summary>
+	public class CurrencyReward : LevelRewardData, TrackableCurrency
+	{
+		private bool allowBonus;
+
+		private int durationDays;
+
+		private RandomLootType typeLoot;
+
+		private bool isDestructibleLoot;
+
+		private bool isKillOrOpen;
+
+		public bool IsDestructibleLoot
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.isDestructibleLoot = value;
+			}
+		}
+
+		public bool IsKillOrOpen
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.isKillOrOpen = value;
+			}
+		}
+
+		public bool AllowBonus
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.allowBonus = value;
+			}
+		}
+
+		public int DurationDays
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.durationDays = value;
+			}
+		}
+
+		public Tracking.Currency CurrencyId
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Derived from Id, so changing Id also changes the currency that is recorded.
+				return Game.GetAssociatedCurrencyType(base.Id);
+			}
+		}
+
+		public Tracking.ItemName ItemName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Also derived from Id on every read.
+				return Tracking.GetItemName(base.Id);
+			}
+		}
+
+		public RandomLootType TypeLoot
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.typeLoot = value;
+			}
+		}
+
+		public bool IsCurrency
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Only the gold id counts as currency; every other id reports false.
+				return base.Id == ItemData.StaticID.GOLD;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CurrencyReward()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public CurrencyReward(string id, int amount, TrackingSource source, bool parseId = false)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ParseId(string name)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
+		{
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using Ixtarex.Logs;
+
+namespace Game
+{
+    /// <summary>
+    /// Carries no data; the constructor only logs.
+    /// </summary>
+    public class CustomerCareArgs : EventArgs{
+        public CustomerCareArgs()
+        {
+            LogGUI.Log("New CustomerCareArgs created!");
+        }
+    }
+}

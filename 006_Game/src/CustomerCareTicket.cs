@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// Every property is set-only. Status, Rated and the other values are stored unchecked.
+    /// </summary>
+    public class CustomerCareTicket
+    {
+
+        private int ticketid;
+        public int TicketID {
+            set
+            {
+                ticketid = value;
+            }
+        }
+
+        private string ticketmask;
+        public string TicketMask
+        {
+            set
+            {
+                ticketmask = value;
+            }
+        }
+
+        private string title;
+        public string Title
+        {
+            set
+            {
+                title = value;
+            }
+        }
+
+        /// <summary>
+        /// Null until assigned; the constructor does not create it.
+        /// </summary>
+        public List<CustomerCareMessage> MessageList;
+
+        private int status;
+        public int Status
+        {
+            set
+            {
+                status = value;
+            }
+        }
+
+        private DateTime datetime;
+        public DateTime DateTime
+        {
+            set
+            {
+                datetime = value;
+            }
+        }
+
+        private string type;
+        public string Type
+        {
+            set
+            {
+                type = value;
+            }
+        }
+
+        private bool read;
+        public bool Read
+        {
+            set
+            {
+                read = value;
+            }
+        }
+
+        private int rated;
+        public int Rated
+        {
+            set
+            {
+                rated = value;
+            }
+        }
+
+
+        public CustomerCareTicket()
+        {
+
+        }
+    }
+}

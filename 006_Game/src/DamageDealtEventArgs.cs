@@ -1,0 +1,35 @@
+using System;
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+namespace Game
+{
+	/// <summary>
+	/// This keeps both the GameObject and the CharacterComponent for each side. Set both so
+	/// listeners reading either one agree.
+	/// </summary>
+	internal class DamageDealtEventArgs : RoutedEventArgs
+	{
+		public Damage.Type DamageType;
+		public float Amount;
+		public GameObject Inflictor;
+		public CharacterComponent InflictorCharacter;
+		public SkillComponent Skill;
+		public SkillDamageComponent SkillDamage;
+		public GameObject Receiver;
+		public CharacterComponent ReceiverCharacter;
+		public bool IsCriticalHit;
+
+		/// <summary>
+		/// Here direction comes before sourcePosition, the reverse of Damage and
+		/// DamageReceivedEventArgs. Both are Vector3, so a swapped call compiles without error.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DamageDealtEventArgs(CharacterComponent inflictorCharacter, SkillComponent skill, SkillDamageComponent skillDamage, GameObject receiver, float amount,
+			Damage.Type type, Vector3 direction, Vector3 sourcePosition, bool isCriticalHit)
+		{
+		}
+	}
+}

@@ -1,0 +1,238 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+
+namespace Game
+{
+	/// <summary>
+	/// Class implementing a skill that checks if a character dies
+	/// </summary>
+	public class DamageEndureComponent : SkillEffectComponent, IFastAccess
+	{
+		public Damage.Type DamageTypesToConsider
+		{
+			set { damageTypesToConsider = value; }
+		}
+
+		float Zero
+		{
+			get { return 0.0f; }
+		}
+
+		float One
+		{
+			get { return 1.0f; }
+		}
+
+		/// <summary>
+		/// The bounds are the Zero and One properties, so the value is a fraction. A value of 0.25
+		/// cuts a 200 hit to 150 before the hit is deferred.
+		/// </summary>
+		[Range("Zero", "One")]
+		public float ImmediateDamageReductionPercentage
+		{
+			set { immediateDamageReduction = value; }
+		}
+
+		public int NumberOfTicks
+		{
+			set { numberOfTicks = value; }
+		}
+
+		public Time TickDuration
+		{
+			set { }
+		}
+
+		public float EnduredDamage
+		{
+			get
+			{
+				var totalDamage = 0.0f;
+
+				damagesToEndure.ForEach(x =>
+				{
+					totalDamage += x.Damage.Amount;
+				});
+				return totalDamage;
+			}
+		}
+
+		new public event EventHandler DamageEndureChangedEvent
+		{
+			add { damageEndureChanged = (EventHandler)Delegate.Combine(damageEndureChanged, value); }
+			remove { damageEndureChanged = (EventHandler)Delegate.Remove(damageEndureChanged, value); }
+		}
+
+		private Damage.Type damageTypesToConsider;
+		private float immediateDamageReduction;
+		private int numberOfTicks;
+		private List<DamageEndureComponent.EndureDamage> damagesToEndure = new List<DamageEndureComponent.EndureDamage>();
+		private EventHandler damageEndureChanged;
+
+		/// <summary>
+		/// Holds a deferred hit and the number of updates left before it is applied.
+		/// </summary>
+		private class EndureDamage
+		{
+			public Damage Damage;
+			public int NumberOfTicks;
+		}
+
+		#region Component Implementation
+
+		/// <summary>
+		/// Called when [start].
+		/// </summary>
+		public override void OnStart()
+		{
+			// This start handler calls UpdateEnabled.
+			EffectLifeTime.StartTimer += delegate(object sender, EventArgs e)
+			{
+				UpdateEnabled();
+			};
+
+			if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
+			{
+				SkillOwner.FindComponent<CharacterComponent>().AboutToTakeDamageEvent += CharacterAboutToTakeDamage;
+				SkillOwner.FindComponent<CharacterComponent>().DamageReceivedEvent += CharacterDeathEvent;
+			}
+		}
+
+		/// <summary>
+		/// Called when [activate].
+		/// </summary>
+		public override void OnActivate()
+		{
+		}
+
+		/// <summary>
+		/// Called when [update].
+		/// </summary>
+		public override void OnUpdate()
+		{
+			DamageEndureComponent.EndureDamage damageToRemove = null;
+
+			// Each update counts every entry down by one. An entry with NumberOfTicks 3 is applied
+			// on the fourth update after the hit. Only the last entry found at zero is applied per
+			// update, so the others wait.
+			damagesToEndure.ForEach(x =>
+			{
+				if (x.NumberOfTicks > 0)
+				{
+					x.NumberOfTicks--;
+				}
+				else
+				{
+					damageToRemove = x;
+				}
+			});
+
+			if (null != damageToRemove)
+			{
+				ManageDamage(damageToRemove.Damage);
+
+				// When Is.Network holds, the method returns here and leaves the entry in the list.
+				if (Is.Network)
+					return;
+
+				if(null != damageEndureChanged)
+					damageEndureChanged(this, EventArgs.Empty);
+
+				damagesToEndure.Remove(damageToRemove);
+
+				// Once the last deferred hit is applied, the effect ends and the affected object's
+				// character stops deferring damage.
+				if (damagesToEndure.Count == 0)
+				{
+					PerformPath(SkillPathActions.OnSkillDeactivated);
+					EffectLifeTime.DeactivateEffectServerSide();
+					EffectDestinationAffectedObject.GetComponent<CharacterComponent>().AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Called when [stop].
+		/// </summary>
+		public override void OnStop()
+		{
+			if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
+			{
+				SkillOwner.FindComponent<CharacterComponent>().AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
+				SkillOwner.FindComponent<CharacterComponent>().DamageReceivedEvent -= CharacterDeathEvent;
+			}
+		}
+		#endregion
+
+		#region methods
+		/// <summary>
+		/// Characters the about to take damage.
+		/// </summary>
+		/// <param name="sender">Sender.</param>
+		/// <param name="e">E.</param>
+		void CharacterAboutToTakeDamage(object sender, AboutToTakeDamageEventArgs e)
+		{
+			// HasFlag needs every flag of damageTypesToConsider to be present. A value of zero
+			// matches every damage type.
+			if (e.damage.Type.HasFlag(damageTypesToConsider))
+			{
+				// The reduction is applied before the hit is stored, so EnduredDamage sums the
+				// reduced amounts.
+				e.damage.Amount -= e.damage.Amount * immediateDamageReduction;
+
+				var newEndureDamage = new DamageEndureComponent.EndureDamage()
+				{
+					Damage = e.damage,
+					NumberOfTicks = numberOfTicks
+				};
+
+				// On non-server roles the hit is always cancelled. On the server it is cancelled
+				// only when PreventDamage is set.
+				e.isCancelled = !GameplayNetworkManager.Instance.Role.IsServer() || PreventDamage;
+
+				damagesToEndure.Add(newEndureDamage);
+
+				PerformPath(SkillPathActions.All);
+			}
+		}
+
+		/// <summary>
+		/// Characters the death event.
+		/// </summary>
+		/// <param name="sender">Sender.</param>
+		/// <param name="e">E.</param>
+		void CharacterDeathEvent(object sender, DamageReceivedEventArgs e)
+		{
+			// Listeners are notified on every damage received, not only on kills.
+			if (null != damageEndureChanged)
+				damageEndureChanged(this, EventArgs.Empty);
+
+			// On a kill the effect ends and both handlers detach. Pending deferred hits stay in
+			// the list.
+			if (e.IsKill)
+			{
+				EffectLifeTime.DeactivateEffectServerSide();
+
+				if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
+				{
+					SkillOwner.FindComponent<CharacterComponent>().AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
+					SkillOwner.FindComponent<CharacterComponent>().DamageReceivedEvent -= CharacterDeathEvent;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Updates the enabled.
+		/// </summary>
+		void UpdateEnabled()
+		{
+		}
+		#endregion
+	}
+}

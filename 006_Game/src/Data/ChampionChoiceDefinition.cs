@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using Ixtarex.Util;
+
+namespace Game.Data
+{
+    /// <summary>
+    /// Test setup for one champion, keyed by an int through GameData&lt;int&gt;. Inputs are
+    /// write-only setters that store into private fields; other code reads only the get-only
+    /// members.
+    /// </summary>
+    public class ChampionChoiceDefinition : GameData<int>
+    {
+        private int testId;
+        private string championId;
+        private int championTier;
+        private int championLevel;
+        private string bonusSet;
+        private string gearSet;
+        private string skillUps;
+        private bool skipTest;
+        private DataTable<int, GearSetDefinition> gear;
+        private DataTable<string, BonusSetDefinition> bonusDB;
+        private BonusSetDefinition bonuses;
+
+        public override int Id { get; }
+        
+        public int TestID
+        {
+            set { testId = value; }
+        }
+
+        public string Description { get; }
+
+        public string ChampionID
+        {
+            set { championId = value; }
+        }
+
+        public int ChampionTier
+        {
+            set { championTier = value; }
+        }
+
+        public int ChampionLevel
+        {
+            set { championLevel = value; }
+        }
+
+        public string BonusSet
+        {
+            set { bonusSet = value; }
+        }
+
+        public string GearSet
+        {
+            set { gearSet = value; }
+        }
+
+        public string SkillUps
+        {
+            set { skillUps = value; }
+        }
+
+        public bool SkipTest
+        {
+            set { skipTest = value; }
+        }
+
+        public int UniqueId { get; }
+        private bool HasBonusSet { get; }
+        public string BonusSetID { get; }
+        private bool HasGearSet { get; }
+        public string GearSetID { get; }
+        public DataTable<int, GearSetDefinition> Gear { get; }
+        /// <summary>
+        /// The private setter lets only this class replace the bonus table; other code can read it
+        /// but not swap it.
+        /// </summary>
+        public DataTable<string, BonusSetDefinition> BonusDB
+        {
+            get { return bonusDB; }
+            private set { bonusDB = value; }
+        }
+        public BonusSetDefinition Bonuses { get; }
+        public bool HasSkillUps { get; }
+        public int[] SkillLevels { get; }
+        public int Skill1 { get; }
+        public int Skill2 { get; }
+        public int Skill3 { get; }
+        public int Skill4 { get; }
+        /// <summary>
+        /// Keyed by HUD position, so each position holds at most one level.
+        /// </summary>
+        public Dictionary<SkillComponent.SkillHudPositionId, int> SkillUpsDict { get; }
+    }
+}

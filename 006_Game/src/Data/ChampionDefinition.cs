@@ -1,0 +1,436 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Game.Data
+{
+    public class ChampionDefinition : GameData<string>
+    {
+        public override string Id
+        {
+            get { return this.championId; }
+        }
+
+        private string championId;
+
+        public string ChampionID
+        {
+            set
+            {
+                // Stored upper-cased, using the current culture, so ids differing only in case
+                // become the same key. A null value throws NullReferenceException.
+                championId = value.ToUpper();
+            }
+        }
+
+        private int championTier;
+
+        public int ChampionTier
+        {
+            set
+            {
+                championTier = value;
+            }
+        }
+
+        private int championLevel;
+
+        public int ChampionLevel
+        {
+            set
+            {
+                championLevel = value;
+            }
+        }
+        private float bonusAttack;
+
+        public float BonusAttack
+        {
+            set
+            {
+                bonusAttack = value;
+            }
+        }
+        private float bonusAttackPercent;
+
+        public float BonusAttackPercent
+        {
+            set
+            {
+                bonusAttackPercent = value;
+            }
+        }
+        private float bonusAttackSpeed;
+
+        public float BonusAttackSpeed
+        {
+            set
+            {
+                bonusAttackSpeed = value;
+            }
+        }
+        private float bonusDefense;
+
+        public float BonusDefense
+        {
+            set
+            {
+                bonusDefense = value;
+            }
+        }
+        private float bonusDefensePercent;
+
+        public float BonusDefensePercent
+        {
+            set
+            {
+                bonusDefensePercent = value;
+            }
+        }
+        private float bonusHealth;
+
+        public float BonusHealth
+        {
+            set
+            {
+                bonusHealth = value;
+            }
+        }
+        private float bonusHealthPercent;
+
+        public float BonusHealthPercent
+        {
+            set
+            {
+                bonusHealthPercent = value;
+            }
+        }
+        private float bonusCritRate;
+
+        public float BonusCritRate
+        {
+            set
+            {
+                bonusCritRate = value;
+            }
+        }
+        private float bonusCritDamage;
+
+        public float BonusCritDamage
+        {
+            set
+            {
+                bonusCritDamage = value;
+            }
+        }
+        private float bonusCooldownSpeed;
+
+        public float BonusCooldownSpeed
+        {
+            set
+            {
+                bonusCooldownSpeed = value;
+            }
+        }
+        private float bonusAccuracy;
+
+        public float BonusAccuracy
+        {
+            set
+            {
+                bonusAccuracy = value;
+            }
+        }
+        private float bonusResistance;
+
+        public float BonusResistance
+        {
+            set
+            {
+                bonusResistance = value;
+            }
+        }
+        private float bonusMoveSpeed;
+
+        public float BonusMoveSpeed
+        {
+            set
+            {
+                bonusMoveSpeed = value;
+            }
+        }
+
+        private bool bonusLeech;
+
+        public bool BonusLeech
+        {
+            set
+            {
+                bonusLeech = value;
+            }
+        }
+
+        private bool bonusStun;
+
+        public bool BonusStun
+        {
+            set
+            {
+                bonusStun = value;
+            }
+        }
+
+        private string gearSet;
+
+        public string GearSet
+        {
+            set
+            {
+                gearSet = value;
+            }
+        }
+
+        private string skillUps;
+
+        public string SkillUps
+        {
+            set
+            {
+                skillUps = value;
+            }
+        }
+
+        /// <summary>
+        /// Appends every digit of skillUps to the tier in base 10, ignoring commas. For example,
+        /// tier 5 with "1,2,3,4" gives 51234. A two-digit level adds two digits. Null skillUps
+        /// throws. Ten or more digits in total can exceed the int range and wrap in the default
+        /// unchecked context.
+        /// </summary>
+        public int UniqueId
+        {
+            get
+            {
+              return 
+                  (from s in skillUps.ToCharArray() where char.IsDigit(s)  select s - '0').Aggregate(
+                    this.championTier, (b, c) => b*10 + c);
+            }
+        }
+
+        private bool HasGearSet
+        {
+            get
+            {
+                // Both "0" and an empty value mean the champion has no gear set.
+                return !string.IsNullOrEmpty(this.gearSet) && this.gearSet != "0";
+            }
+        }
+
+        public string GearSetID
+        {
+            get
+            {
+                return gearSet;
+            }
+        }
+
+        private DataTable<int, GearSetDefinition> gear;
+
+        /// <summary>
+        /// ChampionLevel must be set before this call, because it is passed to every bonus. Without
+        /// a gear set this returns before storing userGear, so Gear stays null. A non-numeric
+        /// gearSet makes int.Parse throw FormatException.
+        /// </summary>
+        public void SetGear(DataTable<int, GearSetDefinition> userGear)
+        {
+            if (!HasGearSet) return;
+
+            var gearID = int.Parse(this.gearSet);
+
+            this.gear = userGear;
+
+            // Each matching row folds into the current field value through GetBonus. Several rows
+            // of one stat type therefore compound, and calling SetGear again applies the rows on
+            // top of the earlier result.
+            this.gear.Where( set => set.GearSetId == gearID)
+                .ForEach(set =>
+                    {
+                        switch (set.StatType)
+                        {
+                            case GearStatsType.AttackMod:
+                                {
+                                    this.bonusAttack = set.GetBonus(championLevel, this.bonusAttack);
+
+                                    break;
+                                }
+                            case GearStatsType.StatsMod:
+                                {
+                                    this.bonusDefense = set.GetBonus(championLevel, this.bonusDefense);
+
+                                    break;
+                                }
+                            case GearStatsType.HealthMod:
+                                {
+                                    this.bonusHealth = set.GetBonus(championLevel, this.bonusHealth);
+
+
+                                    break;
+                                }
+                            case GearStatsType.AttackPercMod:
+                                {
+                                    this.bonusAttackPercent = set.GetBonus(championLevel, this.bonusAttackPercent);
+
+                                    break;
+                                }
+                            case GearStatsType.DefensePercMod:
+                                {
+                                    this.bonusDefensePercent = set.GetBonus(championLevel, this.bonusDefensePercent);
+
+                                    break;
+                                }
+                            case GearStatsType.HealthPercMod:
+                                {
+                                    this.bonusHealthPercent = set.GetBonus(championLevel, this.bonusHealthPercent);
+
+                                    break;
+                                }
+                            case GearStatsType.CritRateMod:
+                                {
+                                    this.bonusCritRate = set.GetBonus(championLevel, this.bonusCritRate);
+
+                                    break;
+                                }
+                            case GearStatsType.CritDamage:
+                                {
+                                    this.bonusCritDamage = set.GetBonus(championLevel, this.bonusCritDamage);
+
+                                    break;
+                                }
+                            case GearStatsType.CooldownSpeed:
+                                {
+                                    this.bonusCooldownSpeed = set.GetBonus(championLevel, this.bonusCooldownSpeed);
+
+                                    break;
+                                }
+                            case GearStatsType.Accuracy:
+                                {
+                                    this.bonusAccuracy = set.GetBonus(championLevel, this.bonusAccuracy);
+
+                                    break;
+                                }
+                            case GearStatsType.Resistance:
+                                {
+                                    this.bonusResistance = set.GetBonus(championLevel, this.bonusResistance);
+
+                                    break;
+                                }
+                            case GearStatsType.MoveSpeed:
+                                {
+                                    this.bonusMoveSpeed = set.GetBonus(championLevel, this.bonusMoveSpeed);
+
+                                    break;
+                                }
+                            case GearStatsType.Leech:
+                                {
+                                    this.bonusLeech = false;
+
+                                    break;
+                                }
+                            case GearStatsType.Stun:
+                                {
+                                    this.bonusStun = false;
+
+                                    break;
+                                }
+                        }
+                    }
+                );
+        }
+
+        public DataTable<int, GearSetDefinition> Gear
+        {
+            get
+            {
+                return gear;
+            }
+        }
+
+        public bool HasSkillUps
+        {
+            get
+            {
+                // "0" or empty means no skill levels. Check this before reading SkillLevels or the
+                // Skill properties, which parse skillUps and throw on such values.
+                if (skillUps == "0" || string.IsNullOrEmpty(skillUps)) return false;
+                
+                return true;
+            }
+        }
+
+        public int[] SkillLevels
+        {
+            get
+            {
+                // Expects comma-separated integers such as "1,2,3,4". Surrounding spaces are
+                // accepted, but an empty entry or a null string throws. The string is re-parsed on
+                // every read.
+                return skillUps.Split(',').Select(s => int.Parse(s)).ToArray();
+            }
+        }
+
+        /// <summary>
+        /// The Skill properties read the list in reverse: "1,2,3,4" gives Skill1 = 4 and Skill4 =
+        /// 1. Fewer than four values throws IndexOutOfRangeException.
+        /// </summary>
+        public int Skill1
+        {
+            get
+            {
+                return SkillLevels[3];
+            }
+        }
+
+        public int Skill2
+        {
+            get
+            {
+                return SkillLevels[2];
+            }
+        }
+
+        public int Skill3
+        {
+            get
+            {
+                return SkillLevels[1];
+            }
+        }
+
+        public int Skill4
+        {
+            get
+            {
+                return SkillLevels[0];
+            }
+        }
+
+        /// <summary>
+        /// Each parsed value is used both as the enum key and as the index of its own level. For
+        /// example, "1,2,0,3" maps 1→2, 2→0, 0→1 and 3→3. A repeated value throws
+        /// ArgumentException, and a value not below the entry count throws
+        /// IndexOutOfRangeException.
+        /// </summary>
+        public Dictionary<SkillComponent.SkillHudPositionId, int> SkillUpsDict
+        {
+            get
+            {
+                var skillQuery = from s in this.skillUps.Split(',').Select(s => int.Parse(s)).ToArray()
+                                 select (SkillComponent.SkillHudPositionId)s;
+                var skillLevelQuery =  this.skillUps.Split(',').Select(s => int.Parse(s)).ToArray();
+                var dictionaryQuery = skillQuery.ToDictionary(d => (SkillComponent.SkillHudPositionId)d,
+                                                              d => skillLevelQuery[(int)d]);
+
+                return dictionaryQuery;
+            }
+        }
+    }
+}

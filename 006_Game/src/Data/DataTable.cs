@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.TableLoader;
+
+namespace Game.Data
+{
+    /// <summary>
+    /// In-memory table of rows, indexed both by key and in load order.
+    /// </summary>
+    public class DataTable<KeyType, DataType> where DataType : GameData<KeyType>
+    {
+        string name;
+        Database source;
+        List<DataType> list;
+
+        public bool IsValid { get; }
+
+        public string Name => this.name;
+
+        public Dictionary<KeyType, DataType> Data => this.data;
+
+        public List<DataType> List => this.list;
+
+        Dictionary<KeyType, DataType> data { get; }
+
+        public DataTable(Database db, string tableName)
+        {
+            this.name = tableName;
+            this.source = db;
+            this.data = new Dictionary<KeyType, DataType>();
+            this.list = new List<DataType>();
+            // The callback runs once per loaded element; IsValid is whatever Load returns.
+            this.IsValid = source.Load(tableName, (ElementInfos data) =>
+            {
+                // DataType needs a public constructor taking ElementInfos, or CreateInstance
+                // throws during load.
+                DataType element = (DataType)Activator.CreateInstance(typeof(DataType), data);
+                // Checked in debug builds only.
+                System.Diagnostics.Debug.Assert(element.Table == data.attributes["table"]);
+
+                // The indexer overwrites on a duplicate key, so data keeps the last row while list
+                // keeps both.
+                this.data[element.Id] = element;
+                this.list.Add(element);
+            });
+        }
+
+        public DataTable(DataType userData)
+        {
+            this.name = userData.Table;
+            this.source = userData.Db;
+            this.data = new Dictionary<KeyType, DataType> { { userData.Id, userData } };
+            this.list = new List<DataType> { userData };
+            this.IsValid = true;
+        }
+
+        /// <summary>
+        /// First() throws on an empty list, and ToDictionary throws on duplicate ids. The list is
+        /// kept by reference, not copied.
+        /// </summary>
+        public DataTable(List<DataType> userList)
+        {
+            this.name = userList.First().Table;
+            this.source = userList.First().Db;
+            this.data = userList.ToDictionary(data => data.Id, data => data);
+            this.list = userList;
+            this.IsValid = true;
+        }
+    }
+}

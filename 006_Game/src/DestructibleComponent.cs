@@ -1,0 +1,466 @@
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Random = Ixtarex.Engine.Random;
+
+namespace Game
+{
+    /// <summary>
+    /// A breakable prop. On activation it is pushed, tweened up and back down, toggles its linked
+    /// objects and updates the objectives. On health death it either drops a gold chest or
+    /// broadcasts its death and plays destroy effects.
+    /// </summary>
+    public abstract class DestructibleComponent : Component, ITargetable, ISelectable, IDamageable, Ixtarex.Aspects.IFastAccess
+    {
+        public class DestructibleDeathEventArgs : RoutedEventArgs
+        {
+            public readonly DestructibleComponent Destructible;
+            public readonly GameObject Killer;
+
+            public DestructibleDeathEventArgs(DestructibleComponent destructible, GameObject killer)
+            {
+                this.Destructible = destructible;
+                this.Killer = killer;
+            }
+        }
+
+        /// <summary>
+        /// Tunnels with local scope, starting from this object.
+        /// </summary>
+        public static readonly RoutedEvent<DestructibleDeathEventArgs> DestructibleDeathEvent = new RoutedEvent<DestructibleDeathEventArgs>("DestructibleDeath", RoutingStrategy.Tunnel, RoutedEventScope.Local);
+
+        public Time UnspawnAfterDeathTimer { private get; set; }
+        private Time AlphaTimer { set; get; }
+
+        [Ixtarex.Util.SoundAttribute]
+        public string DestroySFX { private get; set; }
+
+        protected List<GameObject> toShrink = new List<GameObject>();
+
+        public List<GameObject> ToEnable { set; private get; } = new List<GameObject>();
+        public List<GameObject> ToDisable { set; private get; } = new List<GameObject>();
+        public List<GameObject> ToDestroy { set; private get; } = new List<GameObject>();
+
+        public bool CanOnlyBeBrokenByPlayer { set; private get; } = false;
+        public bool CanBeBrokenByTouch { set; private get; } = false;
+        public bool CanGiveGoldReward { set; private get; } = false;
+
+        [Ixtarex.Util.FileNameAttribute("*.tx", "*.*")]
+        [PrePoolAttribute(1, 3)]
+        public string PickupTemplate
+        {
+            set
+            {
+                pickupTemplateName = value;
+            }
+        }
+        /// <summary>
+        /// PickupTemplate can only be written. This field holds the default until a value is set.
+        /// </summary>
+        private string pickupTemplateName = "Gameplay/Skills/SkillPickUp/SkillPickUpSpawnable";
+
+        private PhysicsObjectComponent mainCollider;
+        public PhysicsObjectComponent MainCollider { set { mainCollider = value; } }
+        public bool DynamicDestructible { set; protected get; } = false;
+
+
+        private HealthComponent health;
+        public HealthComponent Health { get { return health; } }
+
+        [TemplateIgnoreAttribute(true)]
+        [Browsable(false)]
+        public TransformComponent Transform { get; private set; }
+
+        private bool isDead = false;
+        public bool IsDead { get { return isDead; } }
+
+        public bool CanBeSelected { set; private get; } = false;
+
+        [ScriptableAttribute]
+        public event System.EventHandler DestructibleActivatedEvent;
+
+
+        #region ITargetable, ISelectable, IDamageable
+        private void UpdateHealthBarVisiblity()
+        {
+            if (GameObject.IsCreated)
+                HealthBarManagerComponent.SetHealthBarVisibility(GameObject);
+        }
+
+        public Vector3 HealthBarPositionOffset
+        {
+            set
+            {
+                HealthBarManagerComponent healthBarManager = null;
+
+                if (GameObject.TryGetComponent<HealthBarManagerComponent>(out healthBarManager))
+                {
+                    healthBarManager.HealthBarPositionOffset = value;
+                }
+            }
+        }
+
+        private FactionComponent faction;
+        public FactionComponent Faction
+        {
+            set
+            {
+                this.faction = value;
+            }
+        }
+        #endregion
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            Transform = GameObject.GetComponent<TransformComponent>();
+            health = GameObject.GetComponent<HealthComponent>();
+            health.DeathEvent += OnDeath;
+            health.TakingDamageEvent += DestructibleAboutToBeDestroyed;
+            faction = GameObject.GetComponent<FactionComponent>();
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // Every capsule collider on the object, plus MainCollider, triggers activation.
+            // MainCollider must be a PhysicsCapsuleComponent here.
+            if (CanBeBrokenByTouch)
+            {
+                var collidersList = GameObject.GetComponents<PhysicsCapsuleComponent>().ToList();
+
+                if (mainCollider != null)
+                {
+                    collidersList.Add(mainCollider as PhysicsCapsuleComponent);
+                }
+
+                foreach (var hitBoxCollider in collidersList)
+                {
+                    hitBoxCollider.TriggerEvent += (object sender, ContactEventArgs args) =>
+                    {
+                        // The impulse points from the main character to this object, whichever
+                        // object caused the contact.
+                        if (args.CurrentGameObject == GameObject)
+                        {
+                            var source = GameObject.Engine.GetGameModeMainAPI().GetMainCharacterManagerComponent().MainCharacter.GameObject;
+
+                            ActivateDestructible(args.CurrentGameObject.Transform.WorldPosition - source.Transform.WorldPosition);
+                        }
+                    };
+                }
+            }
+        }
+
+        public override void OnPostStart()
+        {
+            base.OnPostStart();
+
+        }
+
+        public override void OnUpdate()
+        {
+            base.OnUpdate();
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+
+            health.DeathEvent -= OnDeath;
+        }
+
+
+        /// <summary>
+        /// With CanGiveGoldReward the method returns right after the chest. The death broadcast,
+        /// destroy effect and sound below are skipped.
+        /// </summary>
+        private void OnDeath(object sender, DamageReceivedEventArgs e)
+        {
+            if (CanGiveGoldReward)
+            {
+                var template = GameObject.Engine.GetComponentByName<TemplateComponentBase>("ConsoleTemplateManagerComponent");
+                var prefabPath = template?.GetTemplate("Gameplay/Keyboarded/Environment/GervisGoldChest");
+                var mainAPI = GameObject.Engine.GetGameModeMainAPI() as GameplayComponent;
+                var main = GameObject.Engine.GetMainCharacter();
+                const int minChestGoldBudget = 25;
+
+                float gainedGoldBudget;
+                float minBudget = 10;
+                float maxBudget = 15;
+                // Elapsed time is truncated to whole seconds before it feeds the formula.
+                int secondsPassed = (int)mainAPI.GetTimer("GamePlayTimer").CurrentTime;
+
+                CharacterComponent character;
+                // maxBudget becomes the gold at the level of the first character outside the main
+                // character's faction, or stays 15 if there is none. minBudget comes from the game
+                // mode formula, seeded with 10.
+                if (mainAPI.GameObject.TryGetComponent<CharactersManager>(out var characters) && characters.CharactersCollection.Any())
+                {
+                    for (int i = 0; i < characters.CharactersCollection.Count; i++)
+                    {
+                        character = characters.CharactersCollection[i] as CharacterComponent;
+                        if (character.GameObject.GetComponent<FactionComponent>().FactionData != main.GetComponent<FactionComponent>().FactionData)
+                        {
+                            maxBudget = Game.CharacterLevelProgressionHelper.Instance.GetGoldAtLevel(character.LevelIndex);
+                            break;
+                        }
+                    }
+
+                    var goldWinFormula = (mainAPI.GameMode as MOBAGameModeComponent).GoldWinFormula;
+                    minBudget = (float)goldWinFormula.Evaluate(secondsPassed, minBudget);
+                }
+
+                // For example, min 30, max 50 and a random factor of 0.5 give 40.
+                gainedGoldBudget = minBudget + (Random.Random() * (maxBudget - minBudget));
+
+                // Any budget below 25 is raised to 25. For example, 10 to 15 always ends up as 25.
+                gainedGoldBudget = gainedGoldBudget > minChestGoldBudget ? gainedGoldBudget : minChestGoldBudget;
+
+                // If the template cannot be resolved, no chest spawns, but the method still
+                // returns.
+                if (prefabPath != null)
+                {
+                    var chest = Prefab.LoadGameObject(prefabPath, "GoldChest");
+
+                    if (chest != null)
+                    {
+                        chest.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.Transform.WorldPosition;
+                        chest.GetComponent<DynamicResourceComponent>().Value = gainedGoldBudget;
+                        // Position and gold value are assigned before the chest is flagged to
+                        // spawn.
+                        chest.DynamicallySpawn = true;
+                    }
+                }
+
+                return;
+            }
+
+            const string DestroyVFX = "Scenography/PrefabDestroyed";
+
+            var consoleTemplateManager = GameObjectServices.Global.GetComponent<ConsoleTemplateManagerComponent>();
+
+            // Signaling the death before unspawning is important in the case of resources for example that need to be updated via a network message sent when it's actually dead early on in its rendering
+            DestructibleDeathEvent.BroadcastEvent(GameObject, new DestructibleDeathEventArgs(this, e.GetSender()));
+
+            var path = consoleTemplateManager.GetTemplate(Ixtarex.Engine.FileName.Create(DestroyVFX));
+
+            var fx = Prefab.LoadGameObject(path, "DestroyedFx");
+
+            if (fx != null)
+            {
+                fx.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.Transform.WorldPosition;
+                fx.DynamicallySpawn = true;
+            }
+
+            bool soundSuccesfullyPlayed = false;
+
+            // A null or empty DestroySFX plays nothing, so it relies on the test-sound fallback if
+            // that is enabled.
+            if(DestroySFX != null && DestroySFX != "")
+            {
+                var soundPath = consoleTemplateManager.GetTemplate(Ixtarex.Engine.FileName.Create(DestroySFX));
+                soundSuccesfullyPlayed = SoundHelperComponent.PlaySoundFromPrefab(soundPath, GameObject);
+            }
+
+            if (!soundSuccesfullyPlayed && FrameworkDefinesComponent.Instance.EnableTestSounds)
+            {
+                var defaultSoundFallbackPrefabPath = consoleTemplateManager.GetTemplate(Ixtarex.Engine.FileName.Create("Sounds/Cues/TestSndFireAndForget"));
+                SoundHelperComponent.PlaySoundFromPrefab(defaultSoundFallbackPrefabPath, GameObject);
+            }
+        }
+
+        /// <summary>
+        /// Only the first call has an effect. isDead is separate from HealthComponent's death and
+        /// does not trigger OnDeath.
+        /// </summary>
+        public virtual void ActivateDestructible(Vector3 impulseDirection)
+        {
+            if(isDead)
+            {
+                return;
+            }
+
+            // X and Z are kept and Y is forced to 2, so the push always has an upward part. For
+            // example, (3, 0, 4) with factor 0.5 and mass 2 gives (3, 2, 4).
+            var impulseDirectionClampedByX = new Vector3(impulseDirection.X, 2f, impulseDirection.Z);
+
+            var physicsComponent = GameObject.GetComponent<PhysicsObjectComponent>();
+            physicsComponent.ApplyLinearImpulse = impulseDirectionClampedByX * Random.Random() * physicsComponent.Mass;
+
+            isDead = true;
+
+            if (!CanOnlyBeBrokenByPlayer)
+            {
+                //Add FacionType.None so the enemies can ignore the barrel
+                this.faction.FactionData = FactionType.None;
+            }
+
+
+            var destroyTweenComponent = new TweenerComponent();
+
+            var path = new List<Vector3>();
+            path.Add(GameObject.Transform.WorldPosition);
+
+            // The delta is always zero. The midpoint is therefore the current position at height
+            // 14, and the path rises there and returns to its start.
+            var bezierDelta = GameObject.Transform.WorldPosition - GameObject.Transform.WorldPosition;
+
+            var bezierMiddlePoint = GameObject.Transform.WorldPosition + (bezierDelta / 2);
+
+            bezierMiddlePoint.Y = 14f;
+
+            path.Add(bezierMiddlePoint);
+
+            path.Add(GameObject.Transform.WorldPosition);
+
+            destroyTweenComponent.MoveToHeight((t) => { GameObject.Transform.WorldPosition = t; }, path, 5, GameObject.Transform.WorldPosition);
+            // The tween duration and AlphaTimer both use 5.
+            AlphaTimer = new Time(5);
+
+            for (var i = 0; i < toShrink.Count; i++)
+            {
+                toShrink[i].Active = false;
+            }
+
+            for (var i = 0; i < ToEnable.Count; i++)
+            {
+                // This disables animations that are not supported by the network.
+                var anim = ToEnable[i].GetComponent<Ixtarex.Engine.IAnimator>();
+                if (anim != null)
+                {
+                    anim.NetworkSupport = false;
+                }
+                ToEnable[i].Active = true;
+            }
+
+            for (var i = 0; i < ToDisable.Count; i++)
+            {
+                ToDisable[i].Active = false;          
+            }
+
+            
+            // Each object is destroyed through its own queued operation, where x is that object.
+            for (var i = 0; i < ToDestroy.Count; i++)
+            {
+                ToDestroy[i].EnqueueOperation((x) =>
+                {
+                    GameObject.Destroy(x);
+                });
+
+
+            }
+
+            #region Update Objectives 
+            // Both objective trackers are told once per destructible, because of the isDead guard
+            // above.
+            MissionGrantedManager.UpdateSingleMission(MultipleDestructibleObjectivesComponent.ActiveObjectiveString, false,ActiveObjectiveMission.ActiveDistructibles);
+            MissionGrantedManager.UpdateSingleMission(RangedDestructibleObjectivesComponent.ActiveObjectiveString, false, ActiveObjectiveMission.ActiveDistructibles);
+            #endregion
+        }
+
+        [ScriptableAttribute]
+        public void ActivateDestructibleFromPosition(Ixtarex.Engine.Vector3 position)
+        {
+            // The impulse points from the given position toward this object.
+            ActivateDestructible(health.GameObject.Transform.WorldPosition - position);
+        }
+
+        /// <summary>
+        /// A OneHit attacker breaks the prop before damage is applied, pushing it along the
+        /// attacker's forward vector.
+        /// </summary>
+        private void DestructibleAboutToBeDestroyed(object sender, AboutToTakeDamageEventArgs e)
+        {
+            if (e.GetSender().HasTag("OneHit"))
+            {
+               ActivateDestructible(e.GetSender().Forward);
+            }
+        }
+
+        #region FastAccess
+        private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Token numbers are local to each class. 24781 here is CanOnlyBeBrokenByPlayer, but it is
+        /// YellowAggroCircle in TowerRangeVFXComponent.
+        /// </summary>
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                case 19813:
+                    {
+                        UnspawnAfterDeathTimer = (Ixtarex.Engine.Time)value;
+                        break;
+                    }
+                case 48703:
+                    {
+                        AlphaTimer = (Ixtarex.Engine.Time)value;
+                        break;
+                    }
+                case 61323:
+                    {
+                        DestroySFX = (string)value;
+                        break;
+                    }
+                case 63931:
+                    {
+                        ToEnable = (System.Collections.Generic.List<Ixtarex.Engine.GameObject>)value;
+                        break;
+                    }
+                case 26802:
+                    {
+                        ToDisable = (System.Collections.Generic.List<Ixtarex.Engine.GameObject>)value;
+                        break;
+                    }
+                case 53704:
+                    {
+                        ToDestroy = (System.Collections.Generic.List<Ixtarex.Engine.GameObject>)value;
+                        break;
+                    }
+                case 24781:
+                    {
+                        CanOnlyBeBrokenByPlayer = (bool)value;
+                        break;
+                    }
+                case 42975:
+                    {
+                        CanBeBrokenByTouch = (bool)value;
+                        break;
+                    }
+                case 1629:
+                    {
+                        CanGiveGoldReward = (bool)value;
+                        break;
+                    }
+                case 48768:
+                    {
+                        PickupTemplate = (string)value;
+                        break;
+                    }
+                case 20141:
+                    {
+                        MainCollider = (Ixtarex.Engine.PhysicsObjectComponent)value;
+                        break;
+                    }
+                case 21103:
+                    {
+                        DynamicDestructible = (bool)value;
+                        break;
+                    }
+                case 19886:
+                    {
+                        CanBeSelected = (bool)value;
+                        break;
+                    }
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Reserved;
+
+namespace Game
+{
+    /// <summary>
+    /// The server spawns one drone from DroneTemplate at start and hands it this component's owner
+    /// and team IDs. Clients never spawn; they receive the drone through SetDrone.
+    /// </summary>
+    internal class DroneSpawnerComponent : Ixtarex.Engine.Component, IAIConsiderationSecondaryPositionProvider, IFastAccess
+    {
+        private string _droneTemplate;
+        private GameObject _droneObject;
+        private DroneComponent droneComponent;
+        private CharacterComponent character;
+        private DroneSpawnerComponent.DroneChangedDelegate _droneChangedEvent;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        [FileName("All", "*.tx")]
+        public string DroneTemplate
+        {
+            set
+            {
+                this._droneTemplate = value;
+                this.OnPropertyChanged("DroneTemplate");
+            }
+        }
+
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public GameObject DroneObject
+        {
+            get
+            {
+                return this._droneObject;
+            }
+            // The outgoing drone gives up owner and team only where they still equal ours, so IDs
+            // set elsewhere stay. When the new drone has the same element as the old one, it is
+            // reset to Element.MAX so that it takes the character's element below.
+            private set
+            {
+                this._droneObject = value;
+                DroneComponent droneComponent1 = this._droneObject != null ? this._droneObject.GetComponent<DroneComponent>() : null;
+                DroneComponent oldDrone = this.droneComponent;
+                if (this.droneComponent != null)
+                {
+                    if (this.droneComponent.OwnerID == this.OwnerID)
+                        this.droneComponent.OwnerID = ushort.MaxValue;
+                    if (this.droneComponent.TeamID == this.TeamID)
+                        this.droneComponent.TeamID = ushort.MaxValue;
+                    if (droneComponent1 != null && droneComponent1.Element == this.droneComponent.Element)
+                        droneComponent1.Element = Element.MAX;
+                }
+                this.droneComponent = droneComponent1;
+                if (this.droneComponent != null)
+                {
+                    this.droneComponent.OwnerID = this.OwnerID;
+                    this.droneComponent.TeamID = this.TeamID;
+                    // Listeners run before the element is inherited. A drone that already has an
+                    // element other than MAX keeps it.
+                    if (this._droneChangedEvent != null)
+                        this._droneChangedEvent(oldDrone, this.droneComponent);
+                    if (this.droneComponent.Element != Element.MAX)
+                        return;
+                    DroneComponent droneComponent2 = this.droneComponent;
+                    if (this.character != null)
+                        droneComponent2.Element = this.character.Element;
+                }
+                else
+                {
+                    // With no new drone, listeners are still told the old drone is gone.
+                    if (this._droneChangedEvent == null)
+                        return;
+                    this._droneChangedEvent(oldDrone, null);
+                }
+            }
+        }
+
+        public event DroneSpawnerComponent.DroneChangedDelegate DroneChangedEvent
+        {
+            add
+            {
+                this._droneChangedEvent = (DroneSpawnerComponent.DroneChangedDelegate)System.Delegate.Combine(this._droneChangedEvent, value);
+            }
+            remove
+            {
+                this._droneChangedEvent = (DroneSpawnerComponent.DroneChangedDelegate)System.Delegate.Remove(this._droneChangedEvent, value);
+            }
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            this.MakeComponentReferenceNetworked(MultiplayerComponent.Attribute.TeamMembers, ComponentDependencyAttribute.Strength.Required);
+            this.character = this.GetComponent<CharacterComponent>(true);
+            // ushort.MaxValue marks owner and team as not yet assigned until the networked
+            // references fill them in.
+            this.OwnerID = ushort.MaxValue;
+            this.TeamID = ushort.MaxValue;
+            this.MakeComponentReferenceNetworked(MultiplayerComponent.Attribute.OwnerID, ComponentDependencyAttribute.Strength.Required);
+            this.MakeComponentReferenceNetworked(MultiplayerComponent.Attribute.TeamID, ComponentDependencyAttribute.Strength.Required);
+            // Every drone change marks the networked drone field as changed.
+            this.DroneChangedEvent += (oldDrone, newDrone) =>
+            {
+                this.NotifyFastAccessPropertyChanged(1151, 0);
+            };
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+            this.SpawnDrone();
+        }
+
+        public override void OnStop()
+        {
+            // The drone is released first, so its IDs reset and listeners run while this component
+            // is still running.
+            this.DroneObject = null;
+            base.OnStop();
+            MultiplayerComponent multiplayer = this.GetComponent<MultiplayerComponent>(false);
+            if (multiplayer != null)
+                multiplayer.InitialSynchronizationRequested -= this.InitialSynchronizationRequested;
+        }
+
+        private void SpawnDrone()
+        {
+            // Clients subscribe so the master can resend the drone when a peer asks for initial
+            // synchronization.
+            if (this.GameObject.IsClient())
+            {
+                MultiplayerComponent multiplayer = this.GetComponent<MultiplayerComponent>(false);
+                if (multiplayer != null)
+                    multiplayer.InitialSynchronizationRequested += this.InitialSynchronizationRequested;
+            }
+            else
+            {
+                if (this.DroneObject != null)
+                    Debug.LogError(this.GameObject.Name + " already had a drone when it tried to spawn a new one (Random spawn?)");
+                else
+                    this.SetDrone(GameObject.Spawn(this._droneTemplate, this.GameObject));
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.Master)]
+        private void SetDrone(GameObject droneObject)
+        {
+            this.DroneObject = droneObject;
+            if (this.DroneObject.GetComponent<DroneComponent>() == null)
+                Debug.LogError("Spawning drone " + this._droneTemplate + " that has no DroneComponent at " + this.GameObject.Name);
+            else
+                foreach (DependencyNode dependencyNode in this.DroneObject.Node.AllDependencies)
+                {
+                    // The first dependency created remotely (CheatsComponent excepted) gets its
+                    // object marked for remote destruction and this spawner's GameObject is
+                    // destroyed. The loop stops at that first match.
+                    if (dependencyNode.Component != null && !(dependencyNode.Component is CheatsComponent) && dependencyNode.Component.IsRemoteCreated)
+                    {
+                        dependencyNode.Component.GameObject.ToBeDestroyedRemotely = true;
+                        this.GameObject.Destroy();
+                        Debug.LogWarning("Doodad spawn tried to create a dependency on a remote created object: " + dependencyNode.Component.GameObject.Name);
+                        break;
+                    }
+                }
+        }
+
+        /// <summary>
+        /// Resends the current drone so a peer that is synchronizing receives it. Does nothing
+        /// while there is no drone.
+        /// </summary>
+        private void InitialSynchronizationRequested(
+          MultiplayerComponent.InitialSyncronizationType arg1,
+          RemoteSource arg2)
+        {
+            GameObject droneObject = this.DroneObject;
+            if (!(droneObject != null))
+                return;
+            this.SetDrone(droneObject);
+        }
+
+        /// <summary>
+        /// Writes backing fields directly, so the DroneObject setter logic does not run.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            if (DroneSpawnerComponent.__FastAccessMap.TryGetValue(new FastTokenKey(token, level), out int type))
+            {
+                switch (type)
+                {
+                    case 1010:
+                        this._droneTemplate = (string)value;
+                        break;
+                    case 1036:
+                        this._droneChangedEvent = (DroneSpawnerComponent.DroneChangedDelegate)value;
+                        break;
+                    case 1151:
+                        this._droneObject = (GameObject)value;
+                        break;
+                }
+            }
+        }
+
+        public delegate void DroneChangedDelegate(
+          DroneComponent oldDrone,
+          DroneComponent newDrone);
+    }
+}

@@ -1,0 +1,278 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System;
+using System.ComponentModel;
+
+namespace Game
+{
+    /// <summary>
+    /// Encounter Component holds the information of all the waves to be spawned in one encounter.
+    /// </summary>
+    [Scriptable]
+    [Component("Gameplay/Encounter/Encounter")]
+    internal class EncounterComponent : PropertyTableComponent, IFactionHealOrReviveCondition, IWakeUpTransmitter, IFastAccess
+    {
+        #region Scriptable Events
+        [Scriptable]
+        public event EventHandler<EventArgs> WaveFinishedEvent;
+
+        [Scriptable]
+        public event EventHandler<EventArgs> WaveStartedEvent;
+
+        [Scriptable]
+        public event EventHandler<EventArgs> AllWavesCompletedEvent;
+
+        [Scriptable]
+        public event EventHandler<PawnEventArgs> PawnSpawnedEvent;
+
+        [Scriptable]
+        public event EventHandler<PawnEventArgs> PawnDamagedEvent;
+
+        [Scriptable]
+        public event EventHandler<PawnEventArgs> PawnDeathEvent;
+
+        [Scriptable]
+        public event EventHandler WakeUpEvent;
+        #endregion
+
+        [LocalizationString]
+        public string DefaultEncounterStartStringId
+        {
+            set
+            {
+         
+            }
+        }
+
+        public bool HealPlayerPartyWhenFinished
+        {
+            set
+            {
+            }
+        }
+
+        public bool RevivePlayerPartyWhenFinished
+        {
+            set
+            {
+        
+            }
+        }
+
+        public bool CreateMissingWavesAndSpawnDescriptors
+        {
+            set
+            {
+
+            }
+        }
+
+        [VisibleIf("CreateMissingWavesAndSpawnDescriptors")]
+        public WaveSpawnFormationZoneComponent DefaultFormationZone
+        {
+            set
+            {
+      
+            }
+        }
+
+        public int EncounterOrder
+        {
+            set
+            {
+           
+            }
+        }
+
+        /// <summary>
+        /// The Category attribute groups the three time-slow properties under one heading in the
+        /// property grid.
+        /// </summary>
+        [Category("Time Slow")]
+        public bool SlowTimeOnEncounterFinished
+        {
+            set
+            {
+      
+            }
+        }
+
+        [Category("Time Slow")]
+        [VisibleIf("SlowTimeOnEncounterFinished")]
+        public float TimeScale
+        {
+            set
+            {
+             
+            }
+        }
+
+        [Category("Time Slow")]
+        [VisibleIf("SlowTimeOnEncounterFinished")]
+        public float SlowTimeDurationInSeconds
+        {
+            set
+            {
+     
+            }
+        }
+
+        [Scriptable]
+        public void WakeUp()
+        {
+
+        }
+
+        /// <summary>
+        /// Browsable(false) keeps this flag out of the property grid.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public bool ShouldWakeUp
+        {
+            set
+            {
+            }
+        }
+
+        protected override void OnCreate()
+        {
+        }
+
+        public override void OnStart()
+        {
+      
+        }
+
+        public override void OnPostStart()
+        {
+        
+        }
+
+        protected override void OnDestroy()
+        {
+
+        }
+
+        [Scriptable]
+        public void StartEncounter(GameObject go, bool useDefaultString = true, string stringToDisplay = null)
+        {
+      
+        }
+
+        [Scriptable]
+        public void StartNextWave()
+        {
+    
+        }
+
+        [Scriptable]
+        public void SkipSpawnAnimation()
+        {
+           
+        }
+
+        [Scriptable]
+        public void SkipSpawnDelays()
+        {
+      
+        }
+
+        [Scriptable]
+        public void KillEncounterEnemies()
+        {
+
+        }
+
+        [Scriptable]
+        public void StartTimeSlowdown()
+        {
+            
+        }
+
+        private void AddWave(WaveComponent wave)
+        {
+            
+        }
+
+        private void OnWaveConditionCompletion(object sender, EventArgs e)
+        {
+            
+        }
+
+        private void OnSpawn(object sender, PawnEventArgs e)
+        {
+        
+        }
+
+        private void OnPawnDamaged(object sender, PawnEventArgs e)
+        {
+          
+        }
+
+        private void OnPawnDeath(object sender, PawnEventArgs e)
+        {
+     
+        }
+
+        /// <summary>
+        /// Sets a property from a numeric token. Each EncounterFields token is converted to the
+        /// property's type and passed to its setter. Any other token goes to SetPropertyTableValue,
+        /// and level is used only on that path.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch ((PropertyTokens.EncounterFields)token)
+            {
+                case PropertyTokens.EncounterFields.DefaultEncounterStartStringId:
+                    // A plain cast passes null through unchanged. A boxed value of any other type
+                    // throws InvalidCastException.
+                    this.DefaultEncounterStartStringId = ((string)(value));
+                    return;
+                case PropertyTokens.EncounterFields.HealPlayerPartyWhenFinished:
+                    // Convert.ToBoolean takes a bool, a number (non-zero is true) or
+                    // "true"/"false" in any case. Null gives false, and any other string throws
+                    // FormatException.
+                    this.HealPlayerPartyWhenFinished = Convert.ToBoolean(value);
+                    return;
+                case PropertyTokens.EncounterFields.RevivePlayerPartyWhenFinished:
+                    this.RevivePlayerPartyWhenFinished = Convert.ToBoolean(value);
+                    return;
+                case PropertyTokens.EncounterFields.CreateMissingWavesAndSpawnDescriptors:
+                    this.CreateMissingWavesAndSpawnDescriptors = Convert.ToBoolean(value);
+                    return;
+                case PropertyTokens.EncounterFields.DefaultFormationZone:
+                    // Null clears the zone. A component of another type throws
+                    // InvalidCastException.
+                    this.DefaultFormationZone = ((WaveSpawnFormationZoneComponent)(value));
+                    return;
+                case PropertyTokens.EncounterFields.EncounterOrder:
+                    // Convert.ToInt32 rounds fractions to the nearest even integer, so 2.5 gives 2
+                    // and 3.5 gives 4. Null gives 0, and values outside Int32 range throw
+                    // OverflowException.
+                    this.EncounterOrder = Convert.ToInt32(value);
+                    return;
+                case PropertyTokens.EncounterFields.SlowTimeOnEncounterFinished:
+                    this.SlowTimeOnEncounterFinished = Convert.ToBoolean(value);
+                    return;
+                case PropertyTokens.EncounterFields.TimeScale:
+                    // Convert.ToSingle narrows a double to float, so 0.1 is stored as about
+                    // 0.100000001. A string is parsed with the current culture.
+                    this.TimeScale = Convert.ToSingle(value);
+                    return;
+                case PropertyTokens.EncounterFields.SlowTimeDurationInSeconds:
+                    this.SlowTimeDurationInSeconds = Convert.ToSingle(value);
+                    return;
+                default:
+                    // Tokens not listed above belong to the property table, so they are forwarded
+                    // rather than dropped.
+                    this.SetPropertyTableValue(token, level, value);
+                    return;
+            }
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+
+namespace Game
+{
+	/// <summary>
+	/// Accumulates energy spent of one type.
+	/// </summary>
+	public class EnergySpentLeaderboard : LeaderboardMatcher
+	{
+		public string EnergyType
+		{
+			set
+			{
+				this.energyType = value;
+			}
+		}
+
+		public override void Register(PlayerProfileComponent profile, string leaderboardId)
+		{
+			profile.SingleEnergyChanged = (EventHandler<EnergyChangedEventArgs>)Delegate.Combine(profile.SingleEnergyChanged, new EventHandler<EnergyChangedEventArgs>(this.EnergySpent));
+			base.Register(profile, leaderboardId);
+		}
+
+		public override void Unregister(PlayerProfileComponent profile)
+		{
+			profile.SingleEnergyChanged = (EventHandler<EnergyChangedEventArgs>)Delegate.Remove(profile.SingleEnergyChanged, new EventHandler<EnergyChangedEventArgs>(this.EnergySpent));
+			base.Unregister(profile);
+		}
+
+		private void EnergySpent(object sender, EnergyChangedEventArgs args)
+		{
+			PlayerProfileComponent playerProfileComponent = (PlayerProfileComponent)sender;
+			// Only decreases of the configured type count; gains are ignored. Going from 30 to 24
+			// adds 6.
+			if (args.eOldValue > args.eNewValue && this.energyType == args.eEnergyType)
+			{
+				int value = args.eOldValue - args.eNewValue;
+				base.AddValue(playerProfileComponent, value, string.Empty);
+			}
+		}
+
+		private string energyType;
+	}
+}

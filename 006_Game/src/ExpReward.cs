@@ -1,0 +1,48 @@
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	/// <summary>
+	/// Tracking values are constants, the same for every instance whatever its Id.
+	/// </summary>
+	public class ExpReward : LevelRewardData, TrackableCurrency
+	{
+		public Tracking.Currency CurrencyId
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return Tracking.Currency.UNUSED_17_NOW_EXP;
+			}
+		}
+
+		public bool IsCurrency
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Experience never counts as currency.
+				return false;
+			}
+		}
+
+		public Tracking.ItemName ItemName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return Tracking.ItemName.RES_EXPERIENCE_POINT;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Give(PlayerProfileComponent player, System.Collections.Generic.List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ExpReward()
+		{
+		}
+	}
+}

@@ -1,0 +1,566 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Util;
+using Ixtarex.Sequences;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Math;
+using Game.TAM.AI;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Layout;
+using Game.UI.Common;
+using GL_VFX = Game.UI.VisualEffects;
+using Game.UI.Visuals;
+using Game.Util.Vfx;
+
+namespace Game
+{
+    internal static class FactionVisibleExtensions {
+
+        /// <summary>
+        /// A wrapper for the SetVisibilityListener() method of the IFactionVisible interface
+        /// </summary>
+        public static void SetBush(this IFactionVisible factionVisibleObject, BushComponent bush)
+        {
+            // Sets the bush as the object's visibility listener.
+            factionVisibleObject.SetVisibilityListener(bush);
+        }
+    }
+
+    /// <summary>
+    /// Manage a faction. Every character must be a member of one and only one faction.
+    /// </summary>
+    [Scriptable]
+    [Component("Gameplay/Faction")]
+    public class FactionComponent : Component, IFastAccess
+        #region Fields
+    {
+        #region Private
+        private bool isPlayerFaction = false;
+        private string healAndReviveVFX;
+
+        private List<FactionComponent> enemiesList;
+        private HashSet<FactionComponent> enemiesSet;
+        private List<FactionComponent> alliesList;
+        private HashSet<FactionComponent> alliesSet;
+        private List<FactionComponent> neutralsList;
+        private HashSet<FactionComponent> neutralsSet;
+
+        private List<CharacterComponent> charactersInTheFaction;
+
+        private List<CharacterComponent> aliveCharactersInTheFaction;
+
+        /// <summary>
+        /// Some objects should be visible only if near this faction's characters.
+        /// Other objects should be visible only if out of the sight of this faction's characters.
+        /// This collection stores these objects.
+        /// </summary>
+        private HashSet<IVisibilityListProvider> visibilityProviders;
+
+        /// <summary>
+        /// This collection stores all the faction visible objects that are in the visibility provider collection.
+        /// It is initialized after the level is loaded and it is reused everytime the faction is updated.
+        /// </summary>
+        private HashSet<IFactionVisible> objectsVisibleByTheFaction;
+
+        private GridComponent grid;
+
+        internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>("FactionChanged", "Global", false);
+        #endregion
+
+        #region Events
+        private EventHandler<CharacterComponent> characterAddedHandler;
+        private EventHandler<CharacterComponent> characterRemovedHandler;
+        private EventHandler allCharactersDeadHandler;
+        #endregion
+
+        private List<CharacterSpawnInfo> charactersToRevive;
+        private MainCharacterManagerComponent mainCharacterManager;
+        private GameplayComponent gameplay;
+
+        private Game.Util.ApplicationRole applicationRole;
+
+        private int? hashCode;
+
+        #region Debug
+        private static bool healWhenOutOfCombat = true;
+        private static bool reviveWhenOutOfCombat = true;
+        private static float reviveHealthPercentage = 0.2f;
+        #endregion
+        #endregion
+
+
+        #region Properties
+        public bool IsPlayerFaction
+        {
+            set { isPlayerFaction = value; }
+        }
+
+        [FileName("*.tx", "*.*")]
+        [PrePool(4,4)] // Used by heal and revive conditions
+        public string HealAndReviveVFX
+        {
+            set { healAndReviveVFX = value; }
+        }
+
+        public List<FactionComponent> enemies
+        {
+            set
+            {
+                enemiesList = value;
+                // The set is a copy taken at assignment, so later changes to the list do not reach
+                // it. Assigning null throws, because HashSet rejects a null collection.
+                enemiesSet = new HashSet<FactionComponent>(enemiesList);
+            }
+        }
+
+        public List<FactionComponent> allies
+        {
+            set
+            {
+                alliesList = value;
+                alliesSet = new HashSet<FactionComponent>(alliesList);
+            }
+        }
+
+        public List<FactionComponent> neutrals
+        {
+            set
+            {
+                neutralsList = value;
+                neutralsSet = new HashSet<FactionComponent>(neutralsList);
+            }
+        }
+
+        /// <summary>
+        /// List of all the characters that are currently in the faction, regardless they are dead or alive.
+        /// </summary>
+        public IEnumerable<CharacterComponent> CharactersInTheFaction
+        {
+            get
+            {
+                // Read-only view over the live list: callers see later changes, and enumerating it
+                // while characters are added or removed throws.
+                return charactersInTheFaction.AsReadOnly();
+            }
+        }
+
+        /// <summary>
+        /// List of all the characters that are alive in the faction.
+        /// </summary>
+        public IEnumerable<CharacterComponent> AliveCharactersInTheFaction
+        {
+            get
+            {
+                return aliveCharactersInTheFaction.AsReadOnly();
+            }
+        }
+
+        /// <summary>
+        /// Number of characters in the faction, regardless they are dead or alive.
+        /// </summary>
+        [Scriptable]
+        public int NumberOfCharactersInTheFaction
+        {
+            get { return charactersInTheFaction.Count; }
+        }
+
+        /// <summary>
+        /// Returns an enumerable reference to the Visibility Provider collection
+        /// </summary>
+        private IEnumerable<IVisibilityListProvider> VisibilityProviders
+        {
+            get
+            {
+                return visibilityProviders;
+            }
+        }
+
+        /// <summary>
+        /// Return an enumerable reference to the list of objects that this faction should see only if it's near these objects.
+        /// </summary>
+        internal IEnumerable<CharacterComponent> CharactersVisibleByTheFaction
+        {
+            get
+            {
+                // Distinct removes characters reported by more than one provider. The query runs
+                // again on every enumeration.
+                return visibilityProviders.SelectMany(x => x.NearbyCharacters(this)).Distinct();
+            }
+        }
+        #endregion
+
+        #region Properties: Debug
+        /// <summary>
+        /// Should Heal WhenOutOfCombat.
+        /// </summary>
+        [Debug("Gameplay")]
+        public static bool HealWhenOutOfCombat
+        {
+            set { healWhenOutOfCombat = value; }
+        }
+        /// <summary>
+        /// Should Revive when Out Of Combat
+        /// </summary>
+        [Debug("Gameplay")]
+        public static bool ReviveWhenOutOfCombat
+        {
+            set { reviveWhenOutOfCombat = value; }
+        }
+        /// <summary>
+        /// Set revive health Percentage. Default 0.2f for 20% Heath.
+        /// </summary>
+        [Debug("Gameplay"), DebugRange(0f, 1f)]
+        public static float ReviveHealthPercentage
+        {
+            set { reviveHealthPercentage = value; }
+        }
+        #endregion
+
+        #region Scriptable
+
+        #region Events
+        public event EventHandler<CharacterComponent> OnCharacterAdded
+        {
+            add { characterAddedHandler += value; }
+            remove { characterAddedHandler -= value; }
+        }
+        public event EventHandler<CharacterComponent> OnCharacterRemoved
+        {
+            add { characterRemovedHandler += value; }
+            remove { characterRemovedHandler -= value; }
+        }
+        [Scriptable]
+        public event EventHandler AllCharactersDead
+        {
+            add { allCharactersDeadHandler += value; }
+            remove { allCharactersDeadHandler -= value; }
+        }
+        #endregion
+        #endregion
+        
+        private MainCharacterManagerComponent MainCharacterManager
+        {
+            get
+            {
+                // Looked up again while null; the first non-null result is cached.
+                if (mainCharacterManager == null)
+                {
+                    mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
+                }
+
+                return mainCharacterManager;
+            }
+        }
+
+        public override void OnStart()
+        {
+            GameObject shared = gameObject.FindChildByName("Shared");
+            if (shared != null)
+            {
+                // The shared faction receives these same list instances, so the three Adds below
+                // also appear in its own lists, and it ends up listing itself. Whenever a Shared
+                // child exists, enemies, allies and neutrals must be assigned before OnStart.
+                FactionComponent sharedFaction = shared.GetComponent<FactionComponent>();
+                sharedFaction.enemies = enemiesList;
+                sharedFaction.allies = alliesList;
+                sharedFaction.neutrals = neutralsList;
+                enemiesList.Add(sharedFaction);
+                alliesList.Add(sharedFaction);
+                neutralsList.Add(sharedFaction);
+            }
+
+            // Member lists are created here, so AddCharacter, RemoveCharacter and the read-only
+            // views fail before OnStart.
+            charactersInTheFaction = new List<CharacterComponent>();
+            aliveCharactersInTheFaction = new List<CharacterComponent>();
+            visibilityProviders = new HashSet<IVisibilityListProvider>();
+            objectsVisibleByTheFaction = new HashSet<IFactionVisible>();
+            charactersToRevive = new List<CharacterSpawnInfo>();
+
+            mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
+            grid = scene.sceneComponents.Find(x => x is GridComponent) as GridComponent;
+            gameplay = scene.GetSceneComponent<GameplayComponent>();
+
+            this.AddRoutedEventHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
+            this.AddRoutedEventHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
+
+            // These subscriptions exist only on the server. OnStop removes them under the same
+            // check, so Server.IsActive must not change between start and stop.
+            if (Server.IsActive)
+            {
+                GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted += OnEncounterCompleted;
+                GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted += OnWaveCompleted;
+                this.gameObject.GetComponent<HealthComponent>().OnDamageReceived += this.FactionCharacterDead;
+                GameManager.GameplayManager.FightOver += OnFightOver;
+            }
+        }
+
+        public override void OnStop()
+        {
+            if (Server.IsActive)
+            {
+                GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted -= OnEncounterCompleted;
+                GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted -= OnWaveCompleted;
+                this.gameObject.GetComponent<HealthComponent>().OnDamageReceived -= this.FactionCharacterDead;
+                GameManager.GameplayManager.FightOver -= OnFightOver;
+            }
+        }
+
+        public override void OnPostUpdate()
+        {
+            if (charactersToRevive.Count > 0)
+            {
+                // Iterating backwards keeps RemoveAt from skipping the entry that follows.
+                for (int i = charactersToRevive.Count - 1; i >= 0; i--)
+                {
+                    CharacterSpawnInfo charInfo = charactersToRevive[i];
+                    charInfo.ReviveTimer -= Time.DeltaTime;
+
+                    if (charInfo.ReviveTimer <= 0)
+                    {
+                        // A player character the main character manager no longer knows is dropped
+                        // instead of respawned.
+                        if (charInfo.Type == CharacterType.Player && MainCharacterManager.GetCharacter(charInfo.CharacterId) == null)
+                        {
+                            // Player character was disconnected
+                            charactersToRevive.RemoveAt(i);
+                            continue;
+                        }
+
+                        CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(
+                            charInfo.ID, charInfo.CharacterId, charInfo.SpawnPosition, charInfo.SpawnRotation, charInfo.Level, charInfo.AttributeModifiers
+                        );
+
+                        // A revived character starts with attacks, speed and movement disabled and
+                        // is placed at its spawn position wrapped onto the grid path.
+                        character.DisesAttackAndSpeed = true;
+                        character.CharacterMovementComponent.DisableMovement = true;
+                        // grid comes from OnStart, so a scene without a GridComponent fails here.
+                        character.OverridePosition(grid.WrapPositionOnPath(charInfo.SpawnPosition));
+
+                        charactersToRevive.RemoveAt(i);
+                    }
+                }
+            }
+        }
+
+        private void UpdateFactionCharacterVisibilityList()
+        {
+            // The set is reused across updates, so it is cleared first and refilled only with
+            // objects that belong to this faction.
+            objectsVisibleByTheFaction.Clear();
+
+            foreach (CharacterComponent charInList in CharactersVisibleByTheFaction)
+            {
+                foreach (IFactionVisible gameObjectVisibleComp in charInList.VisibleCharacterFactions)
+                {
+                    if (gameObjectVisibleComp.FactionsVisibleBelonging == this)
+                    {
+                        objectsVisibleByTheFaction.Add(gameObjectVisibleComp);
+                    }
+                }
+            }
+        }
+        #region Private Methods
+
+        #region Event Handling
+
+        private void OnCharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
+        {
+            CharacterType type = e.SpawnedCharacter.gameObject.GetComponent<CharacterComponent>().type;
+
+            // Spawns without a faction go to the scene's unique "Neutral" object, which must exist
+            // and carry a FactionComponent.
+            var faction = e.CharactersFaction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+
+            // A repeated spawn event for an existing member is ignored.
+            if (faction.charactersInTheFaction.Contains(e.SpawnedCharacter))
+                return;
+
+            if (faction.isPlayerFaction && type == CharacterType.Player)
+            {
+                // Only the server frees the cell at the current position and derives CurrentCell
+                // from it. Every role then fills CurrentCell with the character.
+                if (Server.IsActive)
+                {
+                    grid.ClearCell(e.SpawnedCharacter.gameObject.transform.localPosition);
+                    e.SpawnedCharacter.CurrentCell = grid.GetCell(e.SpawnedCharacter.gameObject.transform.localPosition);
+                }
+
+                grid.FillCell(e.SpawnedCharacter.gameObject, e.SpawnedCharacter.CurrentCell, false);
+            }
+
+            faction.AddCharacter(e.SpawnedCharacter);
+        }
+
+        private void OnCharacterUnspawned(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
+        {
+            var faction = e.CharactersFaction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            CharacterComponent character = e.UnspawnedCharacter.gameObject.GetComponent<CharacterComponent>();
+
+            // Ignored when the character is not a member of that faction.
+            if (!faction.charactersInTheFaction.Contains(character))
+                return;
+            
+            // Membership is dropped before the grid cell is freed.
+            faction.RemoveCharacter(character);
+
+            if (faction.isPlayerFaction && character.type == CharacterType.Player)
+            {
+                    // The cell is read before ClearCell; on the server it is kept as the
+                    // character's CurrentCell.
+                    Cell curCell = grid.GetCell(e.UnspawnedCharacter.gameObject.transform.localPosition);
+                    grid.ClearCell(e.UnspawnedCharacter.gameObject.transform.localPosition);
+
+                    if (Server.IsActive)
+                    {
+                        character.CurrentCell = curCell;
+                    }
+            }
+        }
+
+        private void OnEncounterCompleted(object sender, EventArgs e)
+        {
+            // Encounter end and wave end use different conditions to decide on healing or revival.
+            HealOrRevive(new HealOrReviveOutOfCombat());
+        }
+
+        private void OnWaveCompleted(object sender, EventArgs e)
+        {
+            HealOrRevive(new HealOrReviveOnLog());
+        }
+
+        private void HealOrRevive(IFactionHealOrReviveCondition healOrReviveCondition)
+        {
+            // Healing or revival happens only when the condition allows it for this faction.
+            if (healOrReviveCondition.CanHealOrRevive(this))
+            {
+                healOrReviveCondition.HealOrRevive(this);
+            }
+        }
+
+        private void FactionCharacterDead(object sender, DamageReceivedEventArgs e)
+        {
+            CharacterComponent characterDead = gameObject.GetComponent<CharacterComponent>();
+            aliveCharactersInTheFaction.Remove(characterDead);
+
+            // Only the player faction reports a lost fight, and only on a lethal hit that leaves
+            // the alive list empty.
+            if (e.IsDead && this.isPlayerFaction && this.AliveCharactersInTheFaction.Count() == 0)
+            {
+                EncounterManager encounterManager = GameManager.GameplayManager.EncounterManager;
+                encounterManager.ProcessFightLost(new FightOverEventArgs(encounterManager.CurrentWave, encounterManager.Result));
+            }
+        }
+
+        private void OnFightOver(object sender, FightOverEventArgs e)
+        {
+        }
+        #endregion
+
+        public void AddCharacter(CharacterComponent character)
+        {
+            if (charactersInTheFaction.Contains(character))
+                return;
+            
+            // Removing the character from its previous faction first keeps it in exactly one
+            // faction; GetFactionComponent must not return null here.
+            character.GetFactionComponent().RemoveCharacter(character);
+            character.SetFaction(this);
+
+            charactersInTheFaction.Add(character);
+            // Dead characters join as members but not as alive members.
+            if (!character.IsDead())
+                aliveCharactersInTheFaction.Add(character);
+
+            // AllCharactersDead is raised on a lethal hit once no alive members remain.
+            character.gameObject.AddRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
+            {
+                if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
+                {
+                    allCharactersDeadHandler.Raise(this);
+                }
+            });
+
+            // Raised after both lists are updated.
+            characterAddedHandler.Raise(this, character);
+        }
+
+        public void RemoveCharacter(CharacterComponent character)
+        {
+            if (!charactersInTheFaction.Contains(character))
+                return;
+            
+            character.gameObject.RemoveRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
+            {
+                if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
+                {
+                    allCharactersDeadHandler.Raise(this);
+                }
+            });
+
+            // Reset to Neutral only if the character still points here. When AddCharacter on
+            // another faction calls this, that faction assigns itself right afterwards.
+            if (character.GetFactionComponent() == this)
+            {
+                character.SetFaction(scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>());
+            }
+
+            // UnregisterForDestroy is called only for active objects.
+            if (character.gameObject.active)
+                character.UnregisterForDestroy();
+
+            // Raised before the lists change, so handlers still see the character as a member.
+            characterRemovedHandler.Raise(this, character);
+            charactersInTheFaction.Remove(character);
+            aliveCharactersInTheFaction.Remove(character);
+        }
+
+        [Remote]
+        public void DummyRPC()
+        {
+            Debug.LogInfo("This is not a real RPC, I'm just here to initialize the sync mechanism for this gameobject");
+        }
+        #region Visibility Methods
+        /// <summary>
+        /// Add a visibility provider object to the faction's collection
+        /// </summary>
+        /// <param name="visibilityProvider">Visibility Provider object</param>
+        internal void AddVisibilityProvider(IVisibilityListProvider visibilityProvider)
+        {
+            // Backed by a HashSet, so adding a provider twice or removing one that is absent
+            // changes nothing.
+            visibilityProviders.Add(visibilityProvider);
+        }
+        /// <summary>
+        /// Remove a visibility provider object from the faction's collection
+        /// </summary>
+        /// <param name="visibilityProvider">Visibility Provider object</param>
+        internal void RemoveVisibilityProvider(IVisibilityListProvider visibilityProvider)
+        {
+            visibilityProviders.Remove(visibilityProvider);
+        }
+        #endregion
+        #endregion
+
+        #region Fast Access
+        /// <summary>
+        /// No fast tokens are supported, so every token throws.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new UnknownFastPropertyException(this, token);
+            }
+        }
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
+        #endregion
+    }
+}

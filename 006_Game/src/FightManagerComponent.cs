@@ -1,0 +1,200 @@
+namespace Game
+{
+    using System;
+    using System.Linq;
+    using System.Threading;
+    using System.Threading.Tasks;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI.Diagnostics;
+    using Ixtarex.Sequences;
+    using Ixtarex.Templates;
+    using Ixtarex.Aspects;
+    using System.Collections.Generic;
+
+    //=========================================================================
+    [Scriptable]
+    [Component("Gameplay/Victory Rule")]
+    class FightManagerComponent : Component, IFastAccess
+    {
+        //---------------------------------------------------------------------
+        public FactionComponent PlayerFaction { set { m_PlayerFaction = value; } }
+        public ObjectiveComponent PlayerFactionObjective { set { m_PlayerFactionObjective = value; } }
+        public FactionComponent EnemyFaction { set { m_EnemyFaction = value; } }
+        public ObjectiveComponent EnemyFactionObjective { set { m_EnemyFactionObjective = value; } }
+
+        //---------------------------------------------------------------------
+        [TemplateIgnore(true)] public bool FightStarted { get; private set; }
+        [TemplateIgnore(true)] public bool FightOver { get; private set; }
+        /// <summary>
+        /// Before EndFight has run there is no source, so callers get CancellationToken.None, which
+        /// never cancels.
+        /// </summary>
+        public CancellationToken FightCancellationToken { get { return fightCancellationTokenSource != null ? fightCancellationTokenSource.Token : CancellationToken.None; } }
+
+        //---------------------------------------------------------------------
+        public event EventHandler<FightStartEventArgs> FightStartEvent { add { fightStartEvent += value; } remove { fightStartEvent -= value; } }
+        [Scriptable] public event EventHandler<FightOverEventArgs> FightOverEvent { add { fightOverEvent += value; } remove { fightOverEvent -= value; } }
+        public event EventHandler GiveUpOverrideEvent { add { this.giveUpOverrideEvent += value; } remove { this.giveUpOverrideEvent -= value; } }
+
+        //---------------------------------------------------------------------
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // With no MultiplayerComponent the fight counts as started at once. With one, it
+            // starts on GameStartedEvent, or immediately if the game has already started.
+            MultiplayerComponent multiplayer = Context.Scene.GameObjects.SelectMany(go => go.GetComponents<MultiplayerComponent>()).FirstOrDefault();
+            if (multiplayer != null)
+            {
+                if (multiplayer.Started)
+                    OnStartMOBAGame(this, null);
+                else
+                    multiplayer.GameStartedEvent += OnStartMOBAGame;
+            }
+            else
+                FightStarted = true;
+        }
+
+        private void OnStartMOBAGame(object sender, EventArgs e)
+        {
+            FightStarted = true;
+
+            // Factions are checked only on the multiplayer path, and only after FightStarted is
+            // already true.
+            if (m_PlayerFaction == null)
+                throw new Exception("PlayerFaction component is not set.");
+            if (m_EnemyFaction == null)
+                throw new Exception("EnemyFaction component is not set.");
+        }
+
+        //---------------------------------------------------------------------
+        public override void OnStop()
+        {
+            base.OnStop();
+        }
+
+        //---------------------------------------------------------------------
+        // Call this function when the player gives up fighting
+        public void PlayerGiveUp()
+        {
+            // A give-up override handler replaces the default. With no handler, the enemy wins and
+            // no objective is counted as completed.
+            if (this.giveUpOverrideEvent != null)
+                this.giveUpOverrideEvent(this, EventArgs.Empty);
+            else
+                this.EndFight(this.m_EnemyFaction, null);
+        }
+
+        /// <summary>
+        /// Completing the player faction's objective counts as a loss, so the enemy faction wins.
+        /// </summary>
+        private void PlayerFactionObjectiveCompleted(object sender, EventArgs e)
+        {
+            EndFight(m_EnemyFaction, m_PlayerFactionObjective);
+        }
+
+        private void EnemyFactionObjectiveCompleted(object sender, EventArgs e)
+        {
+            // A CheckPointSpawnerComponent used as the enemy objective never ends the fight from
+            // here.
+            if (m_EnemyFactionObjective is CheckPointSpawnerComponent)
+            {
+                return;
+            }
+
+          EndFight(m_PlayerFaction, m_EnemyFactionObjective);
+        }
+
+        async Task FightOverDelay(int delay, CancellationToken ct, FactionComponent winningFaction, ObjectiveComponent completedObjective)
+        {
+            // If ct is cancelled during the wait, Task.Delay throws TaskCanceledException and the
+            // event is not raised. The check below covers cancellation right after the wait.
+            await Task.Delay(delay, ct);
+            if (ct.IsCancellationRequested)
+                return;
+
+            //===============================================================
+            FightOverEventArgs eventArgs = new FightOverEventArgs();
+            eventArgs.WinningFaction = winningFaction;
+            eventArgs.ObjectiveCompleted = completedObjective;
+
+            if (fightOverEvent != null)
+                fightOverEvent(this, eventArgs);
+        }
+
+        [Remote]
+        public void EndFight(FactionComponent winningFaction, ObjectiveComponent completedObjective)
+        {
+
+            // The flag makes EndFight act only once; every later call returns here.
+            if (FightOver)
+                return;
+
+            FightOver = true;
+            if (m_PlayerFaction != null)
+                m_PlayerFaction.Destroy();
+            // The objective that ended the fight is not forced forward; the other side's objective
+            // is.
+            if (m_PlayerFactionObjective != null && m_PlayerFactionObjective != completedObjective)
+                m_PlayerFactionObjective.ForceForward();
+
+            if (m_EnemyFaction != null)
+                m_EnemyFaction.Destroy();
+            if (m_EnemyFactionObjective != null && m_EnemyFactionObjective != completedObjective)
+                m_EnemyFactionObjective.ForceForward();
+
+            //===============================================================
+            if (fightCancellationTokenSource != null)
+                fightCancellationTokenSource.Cancel();
+            fightCancellationTokenSource = new CancellationTokenSource();
+
+            // The task is not awaited. EndFight returns at once, and FightOverEvent fires about
+            // 2000 ms (2 s) later.
+            FightOverDelay(2000, fightCancellationTokenSource.Token, winningFaction, completedObjective);
+        }
+
+        //---------------------------------------------------------------------
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            if (level == 0)
+                switch (token)
+                {
+                    case 0:
+                        {
+                            // "as" gives null for a value of another type instead of throwing.
+                            PlayerFaction = (value as FactionComponent);
+                            return;
+                        }
+                    case 1:
+                        {
+                            PlayerFactionObjective = (value as ObjectiveComponent);
+                            return;
+                        }
+                    case 2:
+                        {
+                            EnemyFaction = (value as FactionComponent);
+                            return;
+                        }
+                    case 3:
+                        {
+                            EnemyFactionObjective = (value as ObjectiveComponent);
+                            return;
+                        }
+                }
+        }
+
+        FactionComponent m_PlayerFaction = null;
+        ObjectiveComponent m_PlayerFactionObjective = null;
+
+        FactionComponent m_EnemyFaction = null;
+        ObjectiveComponent m_EnemyFactionObjective = null;
+
+        private EventHandler<FightStartEventArgs> fightStartEvent;
+        private EventHandler<FightOverEventArgs> fightOverEvent;
+        private EventHandler giveUpOverrideEvent;
+
+        CancellationTokenSource fightCancellationTokenSource;
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+} // Game

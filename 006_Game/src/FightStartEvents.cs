@@ -1,0 +1,37 @@
+namespace Game
+{
+    using System;
+    using Ixtarex.Engine;
+    using Ixtarex.Sequences;
+
+    // FightStartEventArgs - Information that is passed to any FightStartEvent event-handler
+    class FightStartEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Stores whatever room id the raiser passes, null included.
+        /// </summary>
+        public FightStartEventArgs(string roomId)
+        {
+            RoomId = roomId;
+        }
+        public string RoomId;
+    };
+
+    // FightOverEventArgs - Information that is passed to any FightOverEvent event-handler
+    class FightOverEventArgs : EventArgs
+    {
+        //-------------------------------------------------------------------------
+        public FactionComponent WinningFaction { set { m_WinningFaction = value; } }
+        public ObjectiveComponent ObjectiveCompleted { set { m_ObjectiveCompleted = value; } }
+        /// <summary>
+        /// Stays false unless set; the delayed fight-over path sets only the winner and the
+        /// objective.
+        /// </summary>
+        public bool FightAbandoned { set { m_FightAbandoned = value; } }
+
+        //-------------------------------------------------------------------------
+        FactionComponent m_WinningFaction = null;
+        ObjectiveComponent m_ObjectiveCompleted = null;
+        bool m_FightAbandoned = false;
+    };
+} // Game

@@ -1,0 +1,182 @@
+using System;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+
+namespace Game
+{
+	class FloatingComponent : Component
+	{
+		[Category("000.Priority")]
+		public bool important;
+		/// <summary>
+		/// Shared by every instance. Only components whose important flag equals this value
+		/// animate, in the editor preview and at runtime alike.
+		/// </summary>
+		static public bool ImportantOnly = false;
+		
+		[Category("001.Translation")]
+		public GameObject.Space space;
+		[Category("001.Translation")]
+		public Vector3 phase;
+		[Category("001.Translation")]
+		public Vector3 frequency;
+		[Category("001.Translation")]
+		public Vector3 amplitude;
+
+		[Category("002.Rotation")]
+		public Vector3 rotationIntensity;
+		[Category("002.Rotation")]
+		public bool enableRotationPhaseLag;
+		[Category("002.Rotation")]
+		[EnabledIf("enableRotationPhaseLag")]
+		public Vector3 rotationPhaseLag;
+
+		[Category("003.Randomization")]
+		public bool enableRandom;
+		[Category("003.Randomization")]
+		[EnabledIf("enableRandom")]
+		public float phaseRandomization;
+
+		private bool previewing = false;
+		private float time = 0;
+	
+		[Verb("Preview")]
+		[VisibleIf("notpreviewing")]
+		public void StartPreview()
+		{
+			previewing = true;
+		}
+		[Verb("Cancel")]
+		[VisibleIf("previewing")]
+		public void StopPreview()
+		{
+			previewing = false;
+		}
+
+		/// <summary>
+		/// Referenced by name in the VisibleIf on StartPreview, so renaming it hides or breaks that
+		/// verb.
+		/// </summary>
+		private bool notpreviewing { get { return !previewing; } }
+	
+		public override void OnEditorUpdate()
+		{
+			// The preview adds up frame deltas from zero. OnUpdate instead reads absolute real
+			// time.
+			if (!previewing || important != ImportantOnly)
+			{
+				return;
+			}
+			time += Application.DeltaTime.Seconds;
+			// Lag ratio is elapsed time over the sibling emitter's lifetime. For example, 1.5 s
+			// over a 3 s lifetime gives 0.5, so a lag of 10 becomes 5. A zero lifetime gives an
+			// infinite or NaN ratio.
+			float ratio = time / Component.GetOrDefault<EmitterComponent>().Lifetime.Seconds;
+
+			Vector3 random;
+			// Redrawn every frame from the shared generator, each in [0, phaseRandomization).
+			random.x = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.y = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.z = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+
+			if (enableRotationPhaseLag)
+			{
+				float rx = rotationPhaseLag.x * ratio;
+				float ry = rotationPhaseLag.y * ratio;
+				float rz = rotationPhaseLag.z * ratio;
+
+				// Rotates the local matrix itself. Each step turns around an axis of the frame
+				// already rotated by the step before, in x, y, z order.
+				Quaternion convert = Quaternion.FromRotationMatrix(local.matrix);
+				convert = Quaternion.FromAngleAxis(rx, convert.right) * convert;
+				convert = Quaternion.FromAngleAxis(ry, convert.up) * convert;
+				convert = Quaternion.FromAngleAxis(rz, convert.forward) * convert;
+
+				local.matrix.FromQuaternion(convert);
+			}
+
+			Vector3 vect;
+			// Phase and random are added to time before the multiply, so they act in seconds. With
+			// frequency 2, a phase of 0.5 shifts the wave by 1 radian.
+			vect.x = amplitude.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
+			vect.y = amplitude.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
+			vect.z = amplitude.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+			
+			// The offset is added to the existing position every frame rather than replacing it.
+			LocalPosition += local.matrix.TransformDirection(vect);
+
+			// Same sine argument as the translation, so bobbing and rotation stay in step per
+			// axis.
+			vect.x = rotationIntensity.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
+			vect.y = rotationIntensity.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
+			vect.z = rotationIntensity.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+			
+			Quaternion quat;
+			// Built z first, then y, then x, about axes of the matrix after any phase lag. The
+			// result is applied on top of the current rotation.
+			quat = Quaternion.FromAngleAxis(vect.z, local.matrix.forward);
+			quat = Quaternion.FromAngleAxis(vect.y, local.matrix.up) * quat;
+			quat = Quaternion.FromAngleAxis(vect.x, local.matrix.right) * quat;
+
+			LocalRotation = quat * LocalRotation;
+		}
+	
+		public override void OnStart()
+		{
+			time = 0;
+		}
+
+		/// <summary>
+		/// One generator for all instances.
+		/// </summary>
+		static Random randomizer = new Random();
+
+		public override void OnUpdate()
+		{
+			// Nothing happens while real time is still zero.
+			if (Time.RealTime == 0 || important != ImportantOnly)
+				return;
+
+			time = Time.RealTime.Seconds;
+			float ratio = time / Component.GetOrDefault<EmitterComponent>().Lifetime.Seconds;
+
+			Vector3 random;
+			random.x = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.y = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.z = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+
+			if (enableRotationPhaseLag)
+			{
+				float rx = rotationPhaseLag.x * ratio;
+				float ry = rotationPhaseLag.y * ratio;
+				float rz = rotationPhaseLag.z * ratio;
+
+				Quaternion convert = Quaternion.FromRotationMatrix(local.matrix);
+				convert = Quaternion.FromAngleAxis(rx, convert.right) * convert;
+				convert = Quaternion.FromAngleAxis(ry, convert.up) * convert;
+				convert = Quaternion.FromAngleAxis(rz, convert.forward) * convert;
+
+				local.matrix.FromQuaternion(convert);
+			}
+
+			Vector3 vect;
+			vect.x = amplitude.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
+			vect.y = amplitude.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
+			vect.z = amplitude.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+
+			LocalPosition += local.matrix.TransformDirection(vect);
+
+			vect.x = rotationIntensity.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
+			vect.y = rotationIntensity.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
+			vect.z = rotationIntensity.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+
+			Quaternion quat;
+			quat = Quaternion.FromAngleAxis(vect.z, local.matrix.forward);
+			quat = Quaternion.FromAngleAxis(vect.y, local.matrix.up) * quat;
+			quat = Quaternion.FromAngleAxis(vect.x, local.matrix.right) * quat;
+
+			LocalRotation = quat * LocalRotation;
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using Ixtarex.Aspects;
+
+namespace Game
+{
+	/// <summary>
+	/// Adds DistanceTraveled as a float on top of the inherited Follower and Followed.
+	/// </summary>
+	internal class FollowTravelDistanceEventArgs : FollowEventArgs
+	{
+		private float distanceTraveled;
+
+		public float DistanceTraveled
+		{
+			set
+			{
+			}
+		}
+	}
+}

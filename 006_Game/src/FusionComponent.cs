@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using Game.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+
+namespace Game
+{
+	/// <summary>
+	/// Holds the fusion recipe table and runs fusion requests that remove the chosen materials on
+	/// the server before collecting the result.
+	/// </summary>
+	[Component("Meta/FusionRecipe", false)]
+	public class FusionComponent : Component,IFastAccess
+	{
+		/// <summary>
+		/// Null until the first database change arrives. Each change replaces the whole list.
+		/// </summary>
+		List<FusionCombinationData> fusionRecipes;
+		public List<FusionCombinationData> FusionRecipes { get { return fusionRecipes; } }
+
+		DatabaseLoader fusionDatabaseLoader;
+
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			// The loader may never have been assigned, so only unsubscribe when one exists.
+			if (fusionDatabaseLoader != null)
+			{
+				fusionDatabaseLoader.Unsubscribe(FusionDatabaseChanged);
+			}
+		}
+
+		private void FusionDatabaseChanged(Ixtarex.Engine.Database database)
+		{
+			fusionRecipes = LoadArrayFromDB<List<FusionCombinationData>, FusionCombinationData>(database, "fusion");
+		}
+
+		/// <summary>
+		/// The callback runs once, with Ok or Error, and may be null.
+		/// </summary>
+		public void FusionRequest(PlayerProfileComponent playerProfileComponent, string fusionId, List<int> materialUniqueIds, Action<FusionUserInterfaceRequestResponse> callback)
+		{
+			if (playerProfileComponent == null)
+			{
+				// Reporting must not throw past this point, so the caller still gets the Error
+				// callback.
+				try
+				{
+					DebugExceptionHandlingMetrics("FusionRequestMissingPlayerProfile", "Missing player profile component");
+				}
+				catch { }
+
+				callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+				return;
+			}
+
+			// Work on a copy so the caller's list stays unchanged. Each recipe entry removes only
+			// one matching id, so duplicate materials must be selected as many times as the recipe
+			// lists them.
+			List<int> temp = new List<int>(materialUniqueIds);
+			FusionMaterialData materialData = GetFusionMaterialFromId(fusionId);
+
+			for (int i = 0; i < materialData.count; i++)
+			{
+				if (temp.Contains(materialData.materials[i]))
+				{
+					temp.Remove(materialData.materials[i]);
+				}
+			}
+
+			// Leftover ids mean the selection does not match the recipe exactly. This is only
+			// asserted, and the request still goes ahead.
+			Debug.Assert(temp.Count == 0, "FusionRequest has fewer/more selected materials than required");
+
+			// USER HAS ALL MATERIALS, TAKE THEM AWAY FIRST
+			int[] materialUniqueIdsArray = materialUniqueIds.ToArray();
+
+			// Milliseconds since the Unix epoch. For example, one second after the epoch gives
+			// 1000.
+			long unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+			
+			// Every attempt, including each retry, builds a fresh transaction id from the current
+			// time.
+			Guid reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, unixTimestamp, "GoldenCatStarOwnedRemove");
+
+			// The materials are removed first. The fusion result is collected only after a removal
+			// reports Ok.
+			playerProfileComponent.GoldenCatsStarOwnedRemove(reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir)
+			{
+
+				try
+				{
+					DebugBreadcrumb("FusionGoldenCatStarOwnedRemove Data", uir.ErrorCode + "");
+				}
+				catch { }
+
+				// A normal sync allows one retry. If that retry asks for a force sync, one more
+				// retry follows. That makes at most three removal attempts, and any other outcome
+				// ends in Error.
+				if (uir.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Sync_And_Retry)
+				{
+					// REQUEST SYNC
+					RequestSync(playerProfileComponent, delegate (UserInterfaceRequestResponse ur1)
+					{
+						if (ur1.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+						{
+							// RE-RUN THE FUSION REQUEST
+							long _unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+
+							Guid _reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, _unixTimestamp, "GoldenCatStarOwnedRemove");
+
+							playerProfileComponent.GoldenCatsStarOwnedRemove(_reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir2)
+							{
+								if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+								{
+									var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+									// Save before calling back so the collected result is
+									// persisted.
+									playerProfileComponent.GuaranteeSave();
+									callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
+								}
+								else if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Force_Sync_And_Retry)
+								{
+									playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur2)
+									{
+										if (ur2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+										{
+											// RE-RUN THE FUSION REQUEST
+											long __unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+
+											Guid __reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, __unixTimestamp, "GoldenCatStarOwnedRemove");
+
+											playerProfileComponent.GoldenCatsStarOwnedRemove(__reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir3)
+											{
+												if (uir3.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+												{
+													var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+													playerProfileComponent.GuaranteeSave();
+													callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
+												}
+												else
+												{
+													callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+												}
+											});
+										}
+										else
+										{
+											callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+										}
+									});
+								}
+								else
+								{
+									callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+								}
+							});
+
+						}
+						else
+						{
+							callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+						}
+
+					});
+				}
+				else if (uir.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Force_Sync_And_Retry)
+				{
+					// This path is the same as the one above but starts with a force sync. It also
+					// allows a further force sync and retry.
+					playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur1)
+					{
+						if (ur1.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+						{
+							// RE-RUN THE FUSION REQUEST
+							long _unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+
+							Guid _reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, _unixTimestamp, "GoldenCatStarOwnedRemove");
+
+							playerProfileComponent.GoldenCatsStarOwnedRemove(_reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir2)
+							{
+								if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+								{
+									var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+									playerProfileComponent.GuaranteeSave();
+									callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
+								}
+								else if (uir2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Require_Force_Sync_And_Retry)
+								{
+									playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur2)
+									{
+										if (ur2.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+										{
+											// RE-RUN THE FUSION REQUEST
+											long __unixTimestamp = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+
+											Guid __reqGuid = TransactionsManager.NextRequestTransactionIdForTable(playerProfileComponent.gluid, __unixTimestamp, "GoldenCatStarOwnedRemove");
+
+											playerProfileComponent.GoldenCatsStarOwnedRemove(__reqGuid, materialUniqueIdsArray, delegate (UserInterfaceRequestResponse uir3)
+											{
+												if (uir3.Status == UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+												{
+													var outcome = playerProfileComponent.CollectFusionRequest(fusionId, uir.ErrorCode);
+													playerProfileComponent.GuaranteeSave();
+													callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Ok, materialUniqueIds, outcome));
+												}
+												else
+												{
+													callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+												}
+											});
+										}
+										else
+										{
+											callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+										}
+									});
+								}
+								else
+								{
+									callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+								}
+							});
+
+						}
+						else
+						{
+							callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+						}
+					});
+				}
+				else
+				{
+					callback?.Invoke(new FusionUserInterfaceRequestResponse(FusionUserInterfaceRequestResponse.FusionStatus.Error));
+				}
+
+			});
+		}
+
+		// FOR DEBUGGING ONLY
+		public void DebugGiveFusionMaterials(PlayerProfileComponent playerProfileComponent, string fusionId, Action<DebugGiveFusionMaterialsResponse> callback)
+		{
+			var fusionMaterials = GetFusionMaterialFromId(fusionId);
+
+			var missingMaterials = new Dictionary<string, int>();
+
+			// Materials are read as pairs. The entry at i+1 is checked against owned cats and the
+			// entry at i names the cat to give, so count must be even.
+			for (int i = 0; i < fusionMaterials.count; i += 2)
+			{
+				if (!playerProfileComponent.ownedGoldenCatsList.ContainsKey(fusionMaterials.materials[i + 1]))
+				{
+					if (missingMaterials.ContainsKey(fusionMaterials.materials[i]))
+						missingMaterials[fusionMaterials.materials[i]]++;
+					else
+						missingMaterials.Add(fusionMaterials.materials[i], 1);
+				}
+			}
+
+			// Nothing is missing, so nothing is given, saved or synced.
+			if (missingMaterials.Count == 0)
+			{
+				callback?.Invoke(new DebugGiveFusionMaterialsResponse(DebugGiveFusionMaterialsResponse.DebugGiveFusionMaterialsStatus.AlreadyHaveAllMaterials, null));
+				return;
+			}
+
+			var catsAdded = new List<int>();
+
+			foreach (KeyValuePair<string, int> pair in missingMaterials)
+			{
+				for (int i = 0; i < pair.Value; i++)
+				{
+					// Every given cat starts at fusion level 1.
+					int fusionLevel = 1;
+
+					var nextStar = playerProfileComponent.GiveGoldenCat(pair.Key, fusionLevel);
+
+					// A null result is skipped, so the returned list can be shorter than the
+					// number of missing materials.
+					if (nextStar != null)
+						catsAdded.Add(nextStar.unique_id);
+				}
+			}
+
+			// Let's force a flush here.
+			playerProfileComponent.GuaranteeSave();
+
+			// The ids are returned only when the force sync after saving succeeds.
+			playerProfileComponent.ForceRequestSync(delegate (UserInterfaceRequestResponse ur)
+			{
+				if (ur.Status != UserInterfaceRequestResponse.UserInterfaceRequestStatus.Ok)
+				{
+					callback?.Invoke(new DebugGiveFusionMaterialsResponse(DebugGiveFusionMaterialsResponse.DebugGiveFusionMaterialsStatus.Error, null));
+				}
+				else
+				{
+					callback?.Invoke(new DebugGiveFusionMaterialsResponse(DebugGiveFusionMaterialsResponse.DebugGiveFusionMaterialsStatus.Ok, catsAdded));
+				}
+			});
+		}
+	
+	}
+}

@@ -1,0 +1,630 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Templates;
+using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
+using Ixtarex.Collections;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.DeltaDNA;
+
+namespace Game
+{
+    /// <summary>
+    /// Values reported when a run ends. Nullable and collection members may be left null when they
+    /// do not apply to the kind of run.
+    /// </summary>
+    public class EndMissionArgs : TransactionArgs
+    {
+        private MissionResult.Status status;
+        private bool playAnimation;
+        private string tutoFailId;
+        private Dictionary<int, int> skillLockValueDict;
+        private float randomLootPercentageCollected;
+        private float destructibleLootPercentageCollected;
+        /// <summary>
+        /// Dictionary keys are unique, so each potion id maps to one count. Add with an existing id
+        /// throws ArgumentException, while the indexer overwrites the earlier count.
+        /// </summary>
+        private Dictionary<string, int> potionsEarned;
+        private Dictionary<string, int> potionsSpent;
+        /// <summary>
+        /// This is nullable so that no value stays distinct from zero completed rounds. Check
+        /// HasValue before reading Value, which throws InvalidOperationException when null.
+        /// </summary>
+        private int? championEventCompletedRounds;
+        private List<bool> guildWarRoundResults;
+        /// <summary>
+        /// Dictionary keys are unique, so each int key holds a single count, and writing through
+        /// the indexer replaces the earlier count.
+        /// </summary>
+        private Dictionary<int, int> guildWarDeathCount;
+        private string level;
+        private Dictionary<string, string> achievements;
+        private bool useSpeedStone;
+        private bool isAutoReplay;
+        public MissionResult.Status Status {
+            // NoInlining keeps the JIT from inlining this accessor, so it stays its own call
+            // frame. Every accessor and constructor in these types carries the same attribute.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool PlayAnimation {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string TutoFailId {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<int, int> SkillLockValueDict {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public float RandomLootPercentageCollected {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public float DestructibleLootPercentageCollected {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<string, int> PotionsEarned {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<string, int> PotionsSpent {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int? ChampionEventCompletedRounds {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<bool> GuildWarRoundResults {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<int, int> GuildWarDeathCount {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string Level {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<string, string> Achievements {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool UseSpeedStone {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool IsAutoReplay {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public EndMissionArgs()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Reply to starting a mission. It carries the start-specific sub-status and the spawn
+    /// collection for one team.
+    /// </summary>
+    public class StartMissionResult : TransactionResult
+    {
+        private StartMissionStatus subStatus;
+        private Dictionary<Stats.Type, StatValue> clanBonus;
+        private string tutorialStep;
+        private string arenaOpponentName;
+        private string defenseTeamId;
+        private LoadoutHeroCollection spawnInfos;
+        private int brNeeded;
+        public StartMissionStatus SubStatus {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<Stats.Type, StatValue> ClanBonus {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string TutorialStep {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string ArenaOpponentName {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string DefenseTeamId {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public LoadoutHeroCollection SpawnInfos {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int BRNeeded {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public StartMissionResult()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Reply to starting a team war battle. It differs from StartMissionResult by holding a list of
+    /// spawn collections and guardian skills instead of a defense team id and BRNeeded.
+    /// </summary>
+    public class StartGuildWarMissionResult : TransactionResult
+    {
+        private GuildWarMissionStatus subStatus;
+        private Dictionary<Stats.Type, StatValue> clanBonus;
+        private string tutorialStep;
+        private string arenaOpponentName;
+        /// <summary>
+        /// This holds a list of LoadoutHeroCollection where StartMissionResult holds a single one.
+        /// Code shared between the two results must pick which entry applies.
+        /// </summary>
+        private List<LoadoutHeroCollection> spawnInfos;
+        private Dictionary<string, int> defenseGuardianSkills;
+        public GuildWarMissionStatus SubStatus {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<Stats.Type, StatValue> ClanBonus {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string TutorialStep {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string ArenaOpponentName {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<LoadoutHeroCollection> SpawnInfos {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<string, int> DefenseGuardianSkills {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public StartGuildWarMissionResult()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Its base is UserInterfaceRequestResponse, not TransactionResult like the other results in
+    /// this file.
+    /// </summary>
+    public class ClaimScenarioMissionResult : UserInterfaceRequestResponse
+    {
+        private ClaimScenarioMissionStatus subStatus;
+        private List<LevelRewardData> rewards;
+        public ClaimScenarioMissionStatus SubStatus {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<LevelRewardData> Rewards {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ClaimScenarioMissionResult()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Outcome of a finished run. Status is nested here and is also used by EndMissionArgs.Status.
+    /// </summary>
+    public class MissionResult : TransactionResult
+    {
+        /// <summary>
+        /// Members take implicit values from 0 in declared order, so Success is 0 and is also
+        /// default(Status). Inserting or reordering members changes the number of every member
+        /// after it.
+        /// </summary>
+        public enum Status
+        {
+            Success,
+            Failed,
+            Abandonned,
+            InvalidId,
+            EventOver,
+            Error
+        }
+
+        /// <summary>
+        /// A fresh instance holds Success (0) here, not Error, until something else is stored.
+        /// </summary>
+        private Status statusCode;
+        public PlayerProfileComponent.ResponseChatInfo ChatInfo;
+        private List<LevelRewardData> rewards;
+        /// <summary>
+        /// Null and 0 mean different things here, as with ChampionEventCompletedRounds in
+        /// EndMissionArgs.
+        /// </summary>
+        private int? completedRounds;
+        private bool playAnimation;
+        private List<bool> guildWarRoundResults;
+        private Dictionary<int, int> guildWarDeathCount;
+        public Status StatusCode {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<LevelRewardData> Rewards {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int? CompletedRounds {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool PlayAnimation {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<bool> GuildWarRoundResults {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Dictionary<int, int> GuildWarDeathCount {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MissionResult()
+        {
+        }
+    }
+
+    /// <summary>
+    /// One difficulty tier of a level. LevelData.Difficulties holds a list of these, and subclasses
+    /// add no members.
+    /// </summary>
+    public class DifficultyData
+    {
+        private string type;
+        private Difficulty level;
+        private string energyId;
+        private int energyQty;
+        private string lootTableGroup;
+        private string randomLootDataTable;
+        private string menuLoadout;
+        private int capacity;
+        private string dialogueIDTable;
+        private List<DialogComponent.DialogMission> dialogMission;
+        /// <summary>
+        /// CooldownHours is a double count of hours, while this field is a TimeSpan. For example,
+        /// 1.5 hours is 01:30:00, as TimeSpan.FromHours(1.5) gives.
+        /// </summary>
+        public TimeSpan CooldownTimeSpan;
+        private int? floor;
+        private bool hasBossPreview;
+        /// <summary>
+        /// This and the next three are nullable, so null stays distinct from the lowest rarity,
+        /// zero tiers, floor 0 or slot 0.
+        /// </summary>
+        private Rarity.Type? gearsMaxRarity;
+        private int? gearsMaxTiers;
+        private int? indexSlot;
+        private List<LevelRewardData> firstTimeRewards;
+        public List<LootTable> LootTables;
+        public RandomLootData RandomLootData;
+        public List<LoadoutData> Loadouts;
+        private int speedStonesQty;
+        public string Type {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Difficulty Level {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string EnergyId {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int EnergyQty {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string LootTableGroup {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string RandomLootDataTable {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string MenuLoadout {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int Capacity {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string DialogueIDTable {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<DialogComponent.DialogMission> DialogMission {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public double CooldownHours {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int? Floor {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool HasBossPreview {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public Rarity.Type? GearsMaxRarity {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int? GearsMaxTiers {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int? IndexSlot {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<LevelRewardData> FirstTimeRewards {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int SpeedStonesQty {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DifficultyData()
+        {
+        }
+    }
+
+    /// <summary>
+    /// This adds no members. The type itself is what separates a mission tier from a plain
+    /// DifficultyData or a DungeonDifficulty, so code that checks the runtime type depends on it
+    /// existing.
+    /// </summary>
+    public class MissionDifficulty : DifficultyData
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MissionDifficulty()
+        {
+        }
+    }
+
+    public class DungeonDifficulty : DifficultyData
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DungeonDifficulty()
+        {
+        }
+    }
+
+    /// <summary>
+    /// Shared base for missions, dungeons, co-op dungeons, rivals and the arena. Subclasses add
+    /// only the fields their kind needs.
+    /// </summary>
+    public class LevelData
+    {
+        private string type;
+        private string scenario;
+        private string mission;
+        private string difficultyGroup;
+        private LevelType levelType;
+        private string levelPath;
+        private string objectiveStringIdOverride;
+        private bool isDebug;
+        private string missionTipStringID;
+        private List<string> loadingHintId;
+        private bool isRepeatable;
+        private string bossSkillOverrideTable;
+        public List<SkillData> BossSkillOverride;
+        public List<DifficultyData> Difficulties;
+        private string[] _tutoVersionTokens;
+        private string _exclusiveTutoVersion;
+        private bool loaded;
+        private bool lootLoaded;
+        private int lootTableGroupIndexLoaded;
+        public string Type {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        /// <summary>
+        /// This is virtual, so a subclass can replace it. None of the LevelData subclasses here
+        /// overrides it.
+        /// </summary>
+        public virtual string Scenario {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string Mission {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string DifficultyGroup {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public LevelType LevelType {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string LevelPath {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string ObjectiveStringIdOverride {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool IsDebug {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string MissionTipStringID {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public List<string> LoadingHintId {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public bool IsRepeatable {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string BossSkillOverrideTable {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string ExclusiveTutoVersion {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        /// <summary>
+        /// TemplateIgnore(true) appears only on these three LevelData properties. Any member meant
+        /// to be handled like them should carry the same attribute.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool Loaded {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [TemplateIgnore(true)]
+        public bool LootLoaded {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [TemplateIgnore(true)]
+        public int LootTableGroupIndexLoaded {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public LevelData()
+        {
+        }
+    }
+
+    /// <summary>
+    /// This adds no members to LevelData. The type alone marks a level as a mission, as
+    /// CoopDungeonData does for co-op dungeons.
+    /// </summary>
+    public class MissionData : LevelData
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MissionData()
+        {
+        }
+    }
+
+    public class DungeonData : LevelData
+    {
+        private string dungeonName;
+        private string imgPath;
+        private string displayNameStringID;
+        private int priority;
+        public string DungeonName {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string ImgPath {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public string DisplayNameStringID {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int Priority {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DungeonData()
+        {
+        }
+    }
+
+    public class CoopDungeonData : LevelData
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public CoopDungeonData()
+        {
+        }
+    }
+
+    public class RivalData : LevelData
+    {
+        private string rivalName;
+        private int level;
+        private int unlockAtPlayerLevel;
+        private List<CurrencyReward> rewards;
+        public string RivalName {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        /// <summary>
+        /// This int Level is unrelated to DifficultyData.Level, which is a Difficulty, and to
+        /// EndMissionArgs.Level, which is a string. The shared name does not mean a shared value.
+        /// </summary>
+        public int Level {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        public int UnlockAtPlayerLevel {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        /// <summary>
+        /// This is a getter-only auto-property, so it can be assigned only in a constructor or
+        /// initializer. Every other property in these types has only a setter.
+        /// </summary>
+        public List<CurrencyReward> Rewards {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RivalData()
+        {
+        }
+    }
+
+    public class ArenaData : LevelData
+    {
+        private int level;
+        public int Level {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ArenaData()
+        {
+        }
+    }
+}

@@ -1,0 +1,664 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using Ixtarex.Engine.UI.Diagnostics;
+
+namespace Game
+{
+	[Component("Game Specific/Online/Ads", false)]
+	public class GameAdsComponent : AdsComponent, IFastAccess
+	{
+        private const int ADS_TIMEOUT_MS = 45 * 1_000;
+
+        protected class AdInfo
+        {
+            public string Location;
+            public AdState State;
+            public CancellationToken CT;
+            public string Provider;
+        }
+
+		/// <summary>
+		///	Store the ads availability
+		/// </summary>
+		private List<AdInfo> Ads = new List<AdInfo>();
+
+		public delegate void RefreshStateDelegate(AdsRequestResponse response);
+
+		public event RefreshStateDelegate RefreshStateCallback;
+		private AdInfo AdIncentivized;
+		private AdInfo AdTriggered;
+		private AdInfo AdInterstitial;
+		/// <summary>
+		/// OOB demands that this callback is called after handling the CRM response
+		/// </summary>
+		RefreshStateDelegate lastRefreshStateCallback;
+
+		bool IsAgeAndGenderSet = false;
+
+		/// <summary>
+		/// Event fired when a reward for the Incentivized ad is received
+		/// Used by the UI Framework to signal the ReceivedReward UI Component
+		/// </summary>
+		public event EventHandler<string> OnAdsRewardReceived;
+		EventHandler<string> lastAdRewardCallback;
+
+		public string IncentivizedGotRewardForLocation { get; private set; } = null;
+		private string incentivizedGotEventForLocation = null;
+
+        /// <summary>
+        /// Used to stop multiple tasks running at the same time
+        /// </summary>
+        CancellationTokenSource ShowingTokenSource;
+        /// <summary>
+        /// Used to stop Incentivized waiting for a reward
+        /// </summary>
+        CancellationTokenSource WaitingForRewardTokenSource;
+
+        private static bool adsAlwaysAvailable;
+
+        [DebugAttribute("Ads")]
+        public static bool AdsAlwaysAvailable
+        {
+            get { return adsAlwaysAvailable; }
+            set { adsAlwaysAvailable = value; }
+        }
+
+        public override void OnStart()
+		{
+			base.OnStart();
+			base.OnAdAvailable += OnAdAvailable;
+			base.OnRewardReceived += OnRewardReceived;
+			base.OnAdView += OnAdView;
+			base.OnAdFinished += OnAdFinished;
+			base.OnAdError += OnAdError;
+			
+			CrmComponent.OnPointCutActionTriggered += CrmComponent_OnPointCutActionTriggered;
+
+			SetAgeAndGender();
+		}
+		
+		public void SetAgeAndGender()
+		{
+			IsAgeAndGenderSet = false;
+
+#if UNITY_EDITOR
+			Logger.LogInfo("GameAdsComponent", "Updating age and gender - UNITY_EDITOR");	
+#else
+			Logger.LogInfo("GameAdsComponent", "Updating age and gender");
+			System.Threading.Tasks.Task<int> getAgeTask = CrmComponent.GetUserAgeAsync();
+			System.Threading.Tasks.Task<int> getGenderTask = CrmComponent.GetUserGenderAsync();
+
+			Task.Run(async () =>
+			{
+				string gender = "unknown";
+				int gen = await getGenderTask;
+				if (gen == 0)
+					gender = "male";
+				else
+					gender = "female";
+
+				Logger.LogInfo("GameAdsComponent", $"got gender: {gender}");
+
+				int age = await getAgeTask;
+				Logger.LogInfo("GameAdsComponent", $"got age: {age}");
+
+				if (age < 13)
+					await SetAgeAndGender(AgeSetResult.BELOW_13, gender);
+#if (UNITY_ANDROID)
+				else if (age >= 13 && age <18)
+					await SetAgeAndGender(AgeSetResult.BETWEEN_13_18, gender);
+				else if (age >= 18 && age <= 100)
+					await SetAgeAndGender(AgeSetResult.ADULT, gender);
+#elif (UNITY_IPHONE || UNITY_IOS)
+				else if (age >= 13)
+					await SetAgeAndGender(AgeSetResult.ADULT, gender);
+#else
+				else if (age >= 13 && age < 16)
+					await SetAgeAndGender(AgeSetResult.BETWEEN_13_18, gender);
+				else if (age >= 16 && age <= 100)
+					await SetAgeAndGender(AgeSetResult.ADULT, gender);
+#endif
+
+				this.IsAgeAndGenderSet = true;
+				Logger.LogInfo("GameAdsComponent", "age and gender updated");
+			});
+#endif
+		}
+		
+		public override void OnStop()
+		{
+			base.OnAdAvailable -= OnAdAvailable;
+			base.OnRewardReceived -= OnRewardReceived;
+			base.OnAdView -= OnAdView;
+			base.OnAdFinished -= OnAdFinished;
+			base.OnAdError -= OnAdError;
+
+			CrmComponent.OnPointCutActionTriggered -= CrmComponent_OnPointCutActionTriggered;
+			base.OnStop();
+		}
+
+        public enum AdRequestStatus
+        {
+            None = 0,
+            Finished,
+            RewardReceived,
+            RewardNotReceived,
+            PointcutDoesNotExist,
+            AdsComponentNotInitialised,
+            CrmComponentNotInitialised,
+            Error,
+            Timeout,
+            RewardTimeout,
+            Canceled,
+            CappingReached
+        }
+
+        public enum AdState
+        {
+            None = 0,
+            Available,
+            NotAvailable,
+            CappingReached
+        }
+
+        public class AdsRequestResponse : UserInterfaceRequestResponse
+        {
+			public string Location = null;
+
+			private AdState adState = AdState.None;
+			public AdState AdState
+			{
+				get { return adState; }
+				set { adState = value; }
+			}
+
+			private AdRequestStatus subStatus = AdRequestStatus.None;
+			public AdRequestStatus SubStatus
+			{
+				get { return subStatus; }
+				set { subStatus = value; }
+			}
+
+			private readonly int error;
+			public int Error
+            {
+				get { return this.ErrorCode; }
+			}
+
+			public AdsRequestResponse() : base() { } 
+
+			public AdsRequestResponse(AdRequestStatus status, int error = 0) : base()
+			{
+				switch (status)
+				{
+					case AdRequestStatus.None:
+					case AdRequestStatus.PointcutDoesNotExist:
+                    case AdRequestStatus.AdsComponentNotInitialised:
+                    case AdRequestStatus.CrmComponentNotInitialised:
+					case AdRequestStatus.Error: this.Status = UserInterfaceRequestStatus.Error; break;
+					case AdRequestStatus.CappingReached:
+					case AdRequestStatus.Finished:
+					case AdRequestStatus.RewardReceived:
+					case AdRequestStatus.RewardNotReceived:
+					case AdRequestStatus.Timeout:
+					case AdRequestStatus.RewardTimeout:
+					case AdRequestStatus.Canceled: this.Status = UserInterfaceRequestStatus.Ok; break;
+				}
+
+				this.subStatus = status;
+				this.error = error;
+			}
+
+			public AdsRequestResponse(string location, AdState state, AdRequestStatus status, int error = 0) : this(status, error)
+			{
+				this.Location = location;
+				this.adState = state;
+			}
+
+		}
+
+        public class AdsRewardReceivedRequestResponse : AdsRequestResponse
+        {
+            public LevelRewardData Reward;
+
+            public AdsRewardReceivedRequestResponse(string location, AdState state, LevelRewardData reward) : base(location, state, AdRequestStatus.RewardReceived)
+            {
+                this.Reward = reward;
+            }
+        }
+
+		protected override void HandleAdsResult(string adLocation, AdType type, AdsResult result)
+		{
+			Logger.LogInfo("GameAdsComponent", $"HandleAdsResult {adLocation} {type} {result}");
+
+            switch (result)
+            {
+                case AdsResult.CANCEL:
+                    ShowingTokenSource?.Cancel();
+                    adShowingState = AdShowingState.Idle;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Try to show an interstitial with the location. If not available, will start showing the next available interstitial.
+        /// When the user receives the interstitial, deals with the OOB callback and fire the callback
+        /// If there are no more interstitials available, the callback is called with the status AdsRequestResult.NotAvailable/AdsRequestResult.ReachedCap
+        /// </summary>
+        public async void ShowInterstitial(string location, Action<AdsRequestResponse> callback =null)
+        {
+            int? index = null;
+            await showAdAsync(AdType.Interstitial, location, index, callback);
+        }
+
+        public void HideAd()
+        {
+            HideTriggeredAd();
+        }
+
+        protected override void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
+        {
+            Logger.LogFormatMsg("Game.GameAdsComponent", "CrmComponent_OnPointCutActionTriggered", "");
+
+            AdInfo triggeredAd = Ads.Where(c => c.Location == args.location).FirstOrDefault();
+            if (triggeredAd != null)
+                triggeredAd.CT = args.cancellationToken;
+
+			RefreshAdInfoState(args.location);
+
+			// OOB: call the callback after handling the CRM response
+			if (lastRefreshStateCallback != null)
+			{
+				Logger.LogFormatMsg("Game.GameAdsComponent", "CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback", "location = " + args.location);
+
+				RefreshStateCallback?.Invoke(new AdsRequestResponse());
+				lastRefreshStateCallback = null;
+			}
+        }
+
+		public void RefreshAdInfoState(string location)
+		{
+			Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location = " + location);
+
+			bool isAdAvailable;
+
+			try
+			{
+				isAdAvailable = adProviders.Values.Any(p => p.IsAdAvailable(location));
+			}
+			catch (Exception ex)
+			{
+				debugExceptionHanding("RefreshAdInfoState_Exception_IsAdAvailable", ex.Message);
+				return;
+			}
+
+			AdInfo oldInfo = Ads.FirstOrDefault(a => a.Location == location);
+
+			if (oldInfo != null)
+			{
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location already in Ads - review state");
+				//if still available, set to available, else set to not available
+
+				if (isAdAvailable && !oldInfo.State.Equals(AdState.Available))
+				{
+					oldInfo.State = AdState.Available;
+				}
+				else if (!isAdAvailable && !oldInfo.State.Equals(AdState.NotAvailable))
+				{
+					Ads.Remove(oldInfo);
+				}
+			}
+			else
+            {
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location NOT in Ads - add location");
+
+				AdInfo info = new AdInfo()
+				{
+					Location = location,
+					Provider = ""
+				};
+
+				if (isAdAvailable)
+				{
+					Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location - available");
+
+					info.State = AdState.Available;
+				}
+				else
+                {
+					Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location - not available");
+					info.State = AdState.NotAvailable;
+				}
+				Ads.Add(info);
+			}
+
+			//did this fire the OOB callback?
+			if (RefreshStateCallback == null)
+			{
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "OOB delegate is null");
+			}
+			else
+			{
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "OOB delegate is not null");
+				//store callback and call later, after updating infos from CRM
+				lastRefreshStateCallback = RefreshStateCallback;
+			}
+
+            //for testing purposes only
+            LogInfo("\nRefreshAdInfoState ");
+            List<string> adsToLog = new List<string>();
+            foreach (var ad in Ads)
+            {
+                string state = "AVAILABLE";
+                if (ad.State == AdState.NotAvailable)
+                    state = "NOT_AVAILABLE";
+                adsToLog.Add("Location = " + ad.Location + " and State is " + state + "\n");
+            }
+            LogInfo(String.Concat(adsToLog));
+        }
+
+		public void AddPointcut(string location)
+		{
+#if !UNITY_EDITOR
+			if (!IsAgeAndGenderSet)
+				SetAgeAndGender();
+#endif
+            bool updateIncentivizedDataFirst = !String.IsNullOrEmpty(IncentivizedGotRewardForLocation);
+
+            if (Ads.Find(ad => ad.Location == location) == null)
+            {
+                CrmComponent.AddPointcuts(new String[]{ location });
+            }
+
+            //this method is also called when we need to refresh the time to show for the incentivized
+            //usually, it happens when the incentivized is showing (we get the reward)
+            //so we need to refresh it after we close the ad
+            if (updateIncentivizedDataFirst)
+            {
+                //adds for incentivized fresh ad data
+                CrmComponent.AddPointcuts(new String[] { IncentivizedGotRewardForLocation });
+            }
+        }
+
+		public void AddPointcuts(List<string> pointcuts)
+		{
+#if !UNITY_EDITOR
+			if (!IsAgeAndGenderSet)
+				SetAgeAndGender();
+#endif
+            CrmComponent.AddPointcuts(pointcuts.ToArray());
+
+            RemovePointcuts(pointcuts);
+
+            string log = "INITIAL AD DATA";
+            foreach (var pointcut in pointcuts)
+            {
+                RefreshAdInfoState(pointcut);
+                log += ("\n It updated "+pointcut);
+            }
+
+            LogInfo(log);
+        }
+
+		public void RemovePointcuts(List<string> pointcuts)
+		{
+#if !UNITY_EDITOR
+			if (!IsAgeAndGenderSet)
+				SetAgeAndGender();
+#endif
+            var toRemove = Ads.Select(ad => ad.Location).Except(pointcuts).ToList();
+
+			foreach(string location in toRemove)
+			{
+				RemAdInfo(location);
+			}
+		}
+
+		private void RemAdInfo(string location)
+		{
+			AdInfo toRemove = Ads.Find(ad => ad.Location == location);
+			if (toRemove != null)
+			{
+				Ads.Remove(toRemove);
+			}
+			else
+			{
+				Logger.LogFormatMsg("Game.GameAdsComponent", "RemAdInfo", "info is null");
+			}
+		}
+
+        private void LogInfo(string f, string args = null)
+        {
+            Logger.LogFormatMsg("Game.GameAdsComponent", f, args);
+        }
+
+        private void LogInfo(string f, AdEventData e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, AdRedirectionEventData e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, AdRewardEventData e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, AdMRAIDEventData e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, AdAvailabilityEvent e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, AdErrorEventData e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, RewardReceivedArgs e)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+        }
+
+        private void LogInfo(string f, string from, AdsRequestResponse response, bool lastCallback)
+        {
+            var cb = lastCallback ? " last-callback" : string.Empty;
+            var st = response.Status;
+            var ec = response.ErrorCode;
+            var ss = response.SubStatus;
+
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {from} {st}/{ec}/{ss}{cb}");
+        }
+
+        private void LogInfo(string f, AdInfo ad)
+        {
+            Logger.LogInfo("GameAdsComponent", $"[{f}] {ad.Location}");
+        }
+
+        private void OnAdLoaded(object sender, AdEventData e)
+		{
+            LogInfo(nameof(OnAdLoaded), e);
+        }
+
+		private void OnAdClicked(object sender, AdEventData e)
+		{
+            LogInfo(nameof(OnAdClicked), e);
+        }
+
+		private void OnAdRequest(object sender, AdEventData e)
+		{
+            
+			if (e.Location.StartsWith("Reward") || e.Location.StartsWith("Interstitial"))
+            {
+                Logger.LogInfo("GameAdsComponent", $"OnAdRequest[{e}] ChangeProvider");
+                ChangeProvider(GetLocation(e.Location), false);
+            }
+            else
+            {
+                LogInfo(nameof(OnAdRequest), e);
+            }
+
+        }
+
+		private void OnAdChangedProvider(object sender, AdEventData e)
+		{
+            LogInfo(nameof(OnAdChangedProvider), e);
+        }
+
+		private void OnAdRedirect(object sender, AdRedirectionEventData e)
+		{
+            LogInfo(nameof(OnAdRedirect), e);
+        }
+
+		private async void OnAdReward(object sender, AdRewardEventData e)
+        {
+            LogInfo(nameof(OnAdReward), e);
+
+            await Task.Delay(600, WaitingForRewardTokenSource.Token); //quick fix waiting for asset to sync wih sso library
+            if (WaitingForRewardTokenSource.IsCancellationRequested)
+            {
+                Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdReward)} {e.Location} TOKEN IS CANCELED");
+
+                WaitingForRewardTokenSource = null;
+                return;
+            }
+            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdReward)} {e.Location} TOKEN IS NOT CANCELED");
+
+           resetToIdle(e.Location);
+
+            if ((e.Location != null) && (e.Location.StartsWith("Reward") || e.Location.StartsWith("Service") || e.Location.StartsWith("Reviving") || e.Location.StartsWith("Propose") || e.Location.StartsWith("ResumeItemDrop")))
+            {
+                IncentivizedGotRewardForLocation = e.Location;
+                incentivizedGotEventForLocation = e.Location;
+
+                OnAdsRewardReceived?.Invoke(this, e.Location);
+                lastAdRewardCallback?.Invoke(this, e.Location);
+                lastAdRewardCallback = null;
+            }
+            else
+            {
+                LogInfo(nameof(OnAdReward), e);
+            }
+
+            Logger.LogInfo("GameAdsComponent", "IncentivizedGotRewardForLocation is set to: " + IncentivizedGotRewardForLocation);
+        }
+
+        private void resetToIdle(string adLocation)
+        {
+            adShowingState = AdShowingState.Idle;
+
+            waitingForCrmCallbackCts?.Cancel();
+            ShowingTokenSource?.Cancel();
+            ShowingTokenSource = null;
+
+            WaitingForRewardTokenSource?.Cancel();
+            WaitingForRewardTokenSource = null;
+            Logger.LogInfo("GameAdsComponent", "###################" + "AD SHOWING IDLE" + "######################");
+
+            AdInfo idleAd = Ads.Where(c => c.Location == adLocation).FirstOrDefault();
+            if (idleAd != null)
+                idleAd.CT = CancellationToken.None;
+        }
+
+        private void OnAdResumeUserMusic(object sender, EventArgs e)
+		{
+            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdResumeUserMusic)}]");
+        }
+
+		private void OnAdPauseUserMusic(object sender, EventArgs e)
+		{
+            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdPauseUserMusic)}]");
+        }
+
+		private void OnAdExpandMRAIDBanner(object sender, AdMRAIDEventData e)
+		{
+            LogInfo(nameof(OnAdExpandMRAIDBanner), e);
+        }
+
+		private void OnAdCloseMRAIDBanner(object sender, AdMRAIDEventData e)
+		{
+            LogInfo(nameof(OnAdCloseMRAIDBanner), e);
+        }
+
+		private void OnAdAvailable(object sender, AdAvailabilityEvent e)
+		{
+            LogInfo(nameof(OnAdAvailable), e);
+        }
+
+		/// <summary>
+		/// Called when an add throws an error
+		/// </summary>
+		private void OnAdError(object sender, AdErrorEventData e)
+		{
+            LogInfo(nameof(OnAdError), e);
+            RefreshAdInfoState(e.Location);
+
+			if (e.ErrorCode == (int)AdProvider.Error.INTEGRATION_ERROR)
+			{
+				//something went wrong - abort
+				//set state to NOT_AVAILABLE
+				AdInfo ai = Ads.Find(ad => ad.Location == e.Location);
+
+                if (ai != null)
+                    ai.State = AdState.NotAvailable;
+			}
+
+            resetToIdle(e.Location);
+        }
+
+        private void OnAdView(object sender, AdEventData e)
+		{
+            LogInfo(nameof(OnAdView), e);
+		}
+
+		private void OnAdFinished(object sender, AdEventData e)
+		{
+            LogInfo(nameof(OnAdFinished), e);
+        }
+
+		private async void OnRewardReceived(object sender, RewardReceivedArgs e)
+		{
+            LogInfo(nameof(OnRewardReceived), e);
+
+            var networkReward = JsonConvert.SerializeObject(e.restData, Formatting.Indented);
+            Logger.LogInfo("GameAdsComponent", networkReward);
+
+            if (Context.mainCohort.CurrentPlayer == null) // happened once that the player is on null on remote end
+            {
+                Logger.LogWarning("GameAdsComponent OnRewardReceived Exception " + "Context.mainCohort.CurrentPlayer is Null");
+            }
+            else
+            {
+                await Context.mainCohort.CurrentPlayer.GetSyncCompleteAsync(true);
+            }
+
+
+            NotifyAdsRewardReceived(e.Location);
+
+            // Causes sync on other clients if it is not set to lose on updates
+            if (Context.mainCohort.CurrentPlayer != null)
+                Context.mainCohort.CurrentPlayer.ProgressionData.LastWatchedAdEpochTime = GenericUtilities.TimeInfo.GetCurrentUTCSeconds() * 1000;
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.All, true, false)]
+		private void NotifyAdsRewardReceived(string id)
+		{
+			OnAdsRewardReceived?.Invoke(this, id);
+		}
+	}
+}

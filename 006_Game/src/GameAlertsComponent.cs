@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using Components.Campaign;
+using Commands;
+using Core;
+using Game.UI;
+using Game.Utils;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Gaming.GameplayModes;
+using UI;
+using UI.Game;
+using UI.GlobalChat;
+using UI.Legacy;
+using Logger = Ixtarex.Logs.Console;
+using Components.PvPLeaderboard;
+using Aide = Core.Game.Aide;
+using Gaming;
+using Ixtarex.Engine.Math;
+using Ixtarex.Templates.Action;
+using Ixtarex.Aspects;
+
+namespace Game
+{
+    /// <summary>
+    /// Adds no members to AlertsComponent beyond the IFastAccess implementation.
+    /// </summary>
+    public class GameAlertsComponent : AlertsComponent, IFastAccess
+	{
+		[NoInlining]
+		public GameAlertsComponent()
+		{
+		}
+		#region IFastAccess implementation
+		[NoInlining]
+		void IFastAccess.SetFastValue (int token, int level, object value)
+		{
+		}
+		#endregion
+		/// <summary>
+		/// Static, so one map serves every instance of this class.
+		/// </summary>
+		static Dictionary<FastTokenKey , int> __FastAccessMap;
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+using Ixtarex.Aspects;
+using Ixtarex.Logs;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Game;
+
+namespace Game
+{
+    /// <summary>
+    /// Overriden version of the GameClanChatComponent
+    /// </summary>
+    public partial class GameClanChatComponent
+    {
+        /// <summary>
+        /// Overriden version of GameChatComponent's OnDestory method
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            // The null check covers a destroy with no bound clan component, and a second destroy
+            // after the field was cleared.
+            if (clanComponent != null)
+            {
+                // Unsubscribe so the clan component no longer calls back into a destroyed chat.
+                clanComponent.ClanReloadedEvent -= OnClanReloaded;
+                // Clearing the field makes a repeated OnDestroy skip this block.
+                clanComponent = null;
+            }
+        }
+
+        /// <summary>
+        /// Event handler called when the clan component loads Or reloads a clan
+        /// </summary>
+        /// <param name="sender">The clan component event sender</param>
+        /// <param name="clan">The new clan</param>
+        private async void OnClanReloaded(ClanComponent sender, Clan clan)
+        {
+            // A non-null clan starts the cloud chat on ChatRoom on every load or reload. A null
+            // clan means the player has no clan, so the chat is stopped.
+            if (clan != null)
+                await StartChatWithCloud(ChatRoom);
+            else
+                OnClanLeft();
+        }
+
+        /// <summary>
+        /// Method called when the local player leaves a clan
+        /// </summary>
+        private async void OnClanLeft()
+        {
+            await StopChatWithCloud();
+        }
+    }
+}

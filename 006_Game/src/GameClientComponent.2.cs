@@ -1,0 +1,27 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Sequences;
+using System.Runtime.CompilerServices;
+using Ixtarex.Util;
+
+namespace Game
+{
+    [Component("Multiplayer/Client Component")]
+    [Scriptable]
+    public class GameClientComponent : ClientComponent
+    {
+        public struct UIPlayerInfo
+        {
+            /// <summary>
+            /// NoInlining keeps this constructor as its own frame in stack traces and profiles.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public UIPlayerInfo(RoomUser _roomUser, Ixtarex.Engine.World world)
+            {
+            }
+
+        }
+
+    }
+}

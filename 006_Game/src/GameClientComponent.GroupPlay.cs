@@ -1,0 +1,772 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading.Tasks;
+using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
+using Ixtarex.Logs;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Configuration;
+using MIG;
+using System.Threading;
+using Ixtarex.Engine;
+using Ixtarex.DeltaDNA;
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+    public partial class GameClientComponent
+    {
+        bool ReconnectingToGS = false;
+        public bool WasInMultiplayerGame;
+        public bool HasPendingMultiplayerErrorMsg;
+        /// <summary>
+        /// Defaults to Story, the one mode not counted as multiplayer.
+        /// </summary>
+        public GameMode PreviousMultiplayerGameMode = GameMode.Story;
+
+		#region invites
+		/// <summary>
+		/// Determine if the client have the rigth to receive game play invite
+		/// Should be at true if and only if he is not in a match nor have invite an other friend
+		/// </summary>
+		private bool CanReceiveInvite
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Unlike CanAcceptInvite, the three event modes count as free here. A team room is
+				// also allowed when this player owns it and has no friends queued to invite.
+				return
+					(currentGameMode == GameMode.Story || currentGameMode == GameMode.CinkEvent || currentGameMode == GameMode.SupremacyEvent || currentGameMode == GameMode.RaceEvent)        //The user should not be in any MP game mode
+					&& (string.IsNullOrEmpty(friendFedId))                                                                                                      //The user should have no invite pending
+					&& (CurrentGroupPlayTeamRoomID == null || (roomOwnerCanReceiveInvite && (friendsToInvite == null || friendsToInvite.Count == 0)))       //The user should be not have no established team or should be his own room and with no invite pending
+					&& HasPendingMultiplayerErrorMsg == false;                                                                                               //The user should be not have a disconnection error off line
+			}
+		}
+
+		public bool CanAcceptInvite
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				if (true)
+				{
+					// Only Story passes, so event modes refuse here even though CanReceiveInvite
+					// lets them through.
+					if (currentGameMode != GameMode.Story)
+					{
+						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I in  multiplayer mode");
+						return false;
+					}
+					if (!string.IsNullOrEmpty(friendFedId))
+					{
+						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I already have a mp invite from : " + friendFedId);
+						return false;
+					}
+					if (CurrentGroupPlayTeamRoomID != null)
+					{
+						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I already have pending roomIvite ");
+						return false;
+					}
+				}
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// Send a request to TS in order to propagate group play invitations to friends
+		/// </summary>
+		/// <param name="recipients"> list of recipient for the group play invitations</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, true, false)]
+		async void SendGroupPlayInvitations(Credential from, List<InviteFriendInfo> recipients)
+		{
+			var pp = PlayerProfileComponent.Instance;
+			// Read once. Cancellation is checked before each recipient, so it stops the remaining
+			// sends but not one already in flight.
+			CancellationToken ct = TeamCancellationToken;
+			foreach (InviteFriendInfo fedId in recipients)
+			{
+				if(ct.IsCancellationRequested)
+					return;
+				SocialComponent.Instance.Citizen_Changed += (byId, cit) =>
+				{
+					if(cit != null && cit.FedId == fedId.FedId)
+						GroupPlayRoomInfoUpdate?.Invoke(this, new EventArgs());
+				};
+
+				if (CitizenComponent.Instance != null)
+				{
+					Log.Custom("SendGroupPlayInvitations", "SocialGroupPlayInvite", "groupPlayInvite", true);
+				}
+
+				JObject messageData2 = new JObject();
+				// One request per recipient, each awaited in list order.
+				messageData2["split"] = false;
+				messageData2["groupPlayInvite"] = true;
+				messageData2["recipient"] = fedId.FedId;
+
+				await MultiplayerComponent.Get().SendRequestAsync(messageData2, null);
+			}
+		}
+
+		/// <summary>
+		/// Send a request to TS in order to propagate group play invitations answer to host of the team
+		/// </summary>
+		/// <param name="from">the Credential of the friend who answer</param>
+		/// <param name="recipient">the Credential of the initial inviter of the group</param>
+		/// <param name="teamRoomId">the room id to join in case of accept answer</param>
+		/// <param name="answerType">the type of answer (Pending = not relevant,Received (status update),Accepted,Declined</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
+		void SendGroupPlayInvitationAnswer(Credential from, Credential recipient, string teamRoomId, GroupInviteFriendStatus answerType)
+        {
+        }
+
+        /// <summary>
+        /// Promote a group play invitations messages from the Event notification system of the platform
+        /// </summary>
+        /// <param name="fedId"> the fedId of the recipient of the invitation</param>
+        /// <param name="inviteType">the type of invite</param>
+        /// <param name="mode"> the game mode invited to if invite type is mathroom</param>
+        /// <param name="isFriend">is the invited players a friend</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PushGroupPlayInvitation(string fedId, GroupInviteType inviteType, GameMode mode, bool isFriend)
+        {
+        }
+
+        /// <summary>
+        /// Recipient side of the group play Invitation Game play payload
+        /// Manage the receive invites and popup
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        async void InboxComponent_GroupPlayInvitationReceived(object sender, JObject messageData)
+		{
+			// A malformed invite is dropped with no answer, so the inviter gets no decline from
+			// this client.
+			if (!Utility.ContainsAllKeys(messageData, "from", "template", "date", "data")
+				|| !Utility.ContainsAllKeys(messageData["data"], "team", "fedId", "isFriend", "time", "gameMode"))
+			{
+				Log.Warning(LogTag.Multiplayer, "InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce");
+				Log.Debug(LogTag.Multiplayer, messageData.ToString());
+				return;
+			}
+
+			// All four checks are computed up front, before any decline is chosen.
+			bool isAnAdult = UserAccountComponent.Instance.IsAdult();
+			bool isBlock = UserAccountComponent.Instance.IsInBlackList((string)(messageData["data"]["fedId"]));
+			bool checkModeisLowerThanBR = UserAccountComponent.Instance.IsCheckModeIsLowerThanBRLvl((string)(messageData["data"]["gameMode"]));
+			bool checkGuildWarIsLowerThanBR = UserAccountComponent.Instance.IsCheckGuildWarIsLowerThanBRLvl((string)(messageData["data"]["fedId"]));
+			bool isFromRestrictedPlayer = false;
+			if (SocialComponent != null)
+			{
+				SocialComponent.FedIdState fedIdState = SocialComponent.GetUserState((string) messageData["data"]["fedId"]);
+				// On PC, a sender outside the player list also counts as restricted.
+				if(!PCMode.IsPCMode)
+				{
+					isFromRestrictedPlayer = fedIdState == SocialComponent.FedIdState.Restricted;
+				}
+				else
+				{
+					isFromRestrictedPlayer = !SocialComponent.IsInMyPlayerList( messageData["data"]["fedId"].ToString() ) || fedIdState == SocialComponent.FedIdState.Restricted;
+				}
+			}
+
+			// These declines apply only when Adaptations and its legacy object exist.
+			if (Adaptations.GetInstance() != null && Adaptations.GetInstance().legacy != null && (!isAnAdult || isBlock || isFromRestrictedPlayer))
+			{
+				JObject answerData = new JObject();
+				// A blocked sender gets DeclineInMoba, the same status as a player already
+				// searching. Minors and restricted senders get DeclineNoInvite.
+				answerData["answer"] = (int)(isBlock ? GroupInviteFriendStatus.DeclineInMoba : GroupInviteFriendStatus.DeclineNoInvite);
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+			bool isInMultiplayer = false;
+
+			// The gameMode value must be an integer; the cast throws otherwise.
+			GameMode roomGameMode = GameModeExtension.GetGameMode((int)messageData["data"]["gameMode"]);
+
+			if (ModeLockManager.IsModeLocked((int)roomGameMode))
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineMobaModeLock;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+
+			//Hack Detection : Version Revision is not the same. We've got a hacker.
+			if(World.Decode((string) messageData["data"]["uid"]) != 0 && adaptations.GetClientVersionRevision() != World.Decode((string)messageData["data"]["uid"]))
+			{
+				// The revision check is skipped when the decoded uid is 0. Otherwise it must equal
+				// the local client revision.
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineRevisionMissmatch;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+
+			//To prevent BR issue, users may not play MoBa / arena with a user with a far lower BR, but they may still
+			//play Coop with them
+			if ( ((roomGameMode == GameMode.Moba) || (roomGameMode == GameMode.PvP)) && checkModeisLowerThanBR)
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineLowBR;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+			//If users are in the same guild, so in Guild War together, they shouldn't be able to play together
+			if ((roomGameMode == GameMode.PvP) && checkGuildWarIsLowerThanBR)
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInGuildwar;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+
+			// An open survival panel counts as being in the arena.
+			if (CampaignSurvivalPanelComponent.focusPanel)
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInArena;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+			// A player already searching answers DeclineInMoba.
+			if (adaptations.IsSearching())
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+			// The level setting is cast to bool, so it must be present and boolean whenever
+			// UserAccountComponent exists.
+			bool isTeamBonusEnable = UserAccountComponent.Instance != null && (bool)UserAccountComponent.Instance.getLevelSetting(TeamBenefitsLevelSettingsProvider.LEVEL_SETTING_TEAM_BONUS_ENABLED);
+
+			// With the team bonus off, invites are declined and a notice is shown, unless the
+			// current mode is one of the three event modes.
+			if (!isTeamBonusEnable && currentGameMode != GameMode.CinkEvent && currentGameMode != GameMode.SupremacyEvent && currentGameMode != GameMode.RaceEvent)
+			{
+				HudComponent.Get().SetMessage(Localize("GenericUnavailable"), null, null, null, null);
+				JObject answerData = new JObject();
+
+				answerData["answer"] = (int)GroupInviteFriendStatus.Declined;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+			//Second version of JO in order to break tail recurtion
+			JObject newData = new JObject();
+			// The declines above address messageData["from"]["fedId"]. From here on, the answer
+			// goes to the data fedId unless DebugAddResultFromInbox switches back to the from
+			// field.
+			newData["recipient"] = DebugAddResultFromInbox ? messageData["from"]["fedId"] : messageData["data"]["fedId"];
+
+			// Event mode invites are accepted at once, before the one-at-a-time lock and every
+			// check below.
+			if (!messageData["data"]["gameMode"].IsNullValue() && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.CinkEvent
+				|| (GameMode)(int)messageData["data"]["gameMode"] == GameMode.SupremacyEvent || (GameMode)(int)messageData["data"]["gameMode"] ==  GameMode.RaceEvent))
+			{
+				newData["answer"] = ((int)GroupInviteFriendStatus.Accepted);
+				SendGroupPlayInvitationAnswer(null, null, newData);
+				return;
+			}
+
+			//Reject any invitation in progress
+			ConfigurationGroup friendsPlayConfig = Configuration.GetConfigurationGroup(ConfigurationType.CLIENT_CONFIG).GetGroup("FriendsPlayConfig");
+			// Config values are seconds, converted to milliseconds: AnimationDelaySec 2 gives
+			// 2000.
+			int animationDuration = friendsPlayConfig.GetInt("AnimationDelaySec", 0) * 1000;
+			int inviteDelay = friendsPlayConfig.GetInt("GameobjectDeleteTimeoutSec", 0) * 1000;
+			// animationDelay is capped at what is left of the invite window after the animation.
+			// For example, a 30 s window with a 2 s animation caps it at 28000 ms.
+			if ((inviteDelay - animationDuration) < animationDelay)
+				animationDelay = inviteDelay - animationDuration;
+
+			// canAcceptInvite is a one-invite-at-a-time lock. It stays false from here until
+			// JoinGroupPlayTeamRoom sets it back to true.
+			if (!canAcceptInvite)
+			{
+				HudComponent.Get().SetMessage(Localize("MatchMakingInviteRefusedInviteInProgress"), null, null, null, null);
+				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
+				SendGroupPlayInvitationAnswer(null, null, newData);
+				return;
+			}
+			// The lock is taken before the remaining checks run.
+			canAcceptInvite = false;
+
+			//In game mode we reject the invitation
+			if ((adaptations.GetCurrentLevelName() != World.FRIEND_MENU && (
+				adaptations.IsArenaLevelForCurrentGameMode() ||
+				adaptations.IsAdventureOrEventLevel() ||
+				adaptations.IsJustMultiplayer() ||
+				(adaptations.GetCurrentLevelName() == World.LOBBY_EVENT && !MapManager.IsPlayerOnMap()) ||
+				MapManager.IsCurrentMap("events"))))
+			{
+				// Declined in arena, adventure, event or multiplayer levels, in the event lobby
+				// while off the map, or on the events map, unless on the friend menu.
+				newData["answer"] = ((int)GroupInviteFriendStatus.DeclineInArena);
+				SendGroupPlayInvitationAnswer(null, null, newData);
+				return;
+			}
+
+			//Refuse the Invite after pressing Concede
+			if (CutscenesManager.GetInstance() != null && (CutscenesManager.GetInstance().IsInCutscene() ||
+				(adaptations.GetCurrentLevelName() == World.FRIEND_MENU && CutscenesManager.GetInstance().CutsceneSeenProgression > 0 &&
+				CutscenesManager.GetInstance().CutsceneSeenProgression < 5 && GroupPlayTeamSystem.IsActive)))
+			{
+
+				// Also declined during a cutscene, or on the friend menu with cutscene progression
+				// 1 to 4 while the team system is active.
+				newData["answer"] = ((int)GroupInviteFriendStatus.DeclineInArena);
+				SendGroupPlayInvitationAnswer(null, null, newData);
+				return;
+			}
+
+			//Prevent the invite to appear if the user name is too long
+			if (((string)messageData["data"]["name"]).Length > (adaptations ? adaptations.GetMaxRoomUserUINameLength() : 17))
+			{
+				// Names longer than the UI limit are declined. The limit is 17 when adaptations
+				// evaluates false.
+				Log.Warning(LogTag.Multiplayer, "Group play invite received with name length too long. Invite skipped.");
+				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
+				SendGroupPlayInvitationAnswer(null, null, newData);
+				return;
+			}
+
+			// From here the invite is pending: a non-empty friendFedId blocks other invites until
+			// the countdown clears it.
+			friendFedId = (string)messageData["data"]["fedId"];
+			if (CitizenComponent.Instance != null)
+			{
+				// gameMode and isFriend go to analytics as integer strings.
+				DeltaDNA.DDNAManager.GetInstance().sendMpInviteEvent(CitizenComponent.Instance.Name, friendFedId, "receive",
+					((int)messageData["data"]["gameMode"]).ToString(), ((int)messageData["data"]["isFriend"]).ToString());
+			}
+
+
+			Log.Info(LogTag.Multiplayer, "invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf));
+			if ((isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) && (LoadProjectComponent == null ||  !LoadProjectComponent.gameObject.activeSelf))
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+			// Declined when the friend menu is unavailable or already open, or when the player has
+			// no display name.
+			if (!Adaptations.GetInstance().IsFriedMenuAvailable() || adaptations.GetCurrentLevelName() == World.FRIEND_MENU || string.IsNullOrEmpty(PlayerProfileComponent.Instance.displayName))
+			{
+				JObject answerData = new JObject();
+				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineNoInvite;
+				answerData["recipient"] = messageData["from"]["fedId"];
+				SendGroupPlayInvitationAnswer(null, null, answerData);
+				return;
+			}
+
+			// Captured before the countdown starts, so a later team cancellation ends the
+			// countdown.
+			CancellationToken token = TeamCancellationToken;
+			//Start auto count for timeout decline when user don't interact
+			Action InboxInvitationTimeoutAction = async () =>
+			{
+				// Elapsed time compares the invite "date" with seconds since local midnight; for
+				// example, 14:30:05 gives 52205. A date that does not parse counts as 0 elapsed,
+				// so the full window applies.
+				double timeDiffer = 0;
+				string date = messageData["date"].ToString();
+				long ts = 0;
+				try
+				{
+					ts = long.Parse(date);
+					int baseTime = DateTime.Now.TimeOfDay.Hours * 60 * 60 + DateTime.Now.TimeOfDay.Minutes * 60 + DateTime.Now.TimeOfDay.Seconds;
+					timeDiffer = Math.Abs((baseTime) - ts);
+				}
+				catch
+				{
+					timeDiffer = 0;
+				}
+				
+				// Milliseconds left. With inviteDelay 30000 and 4 s elapsed, this gives 26000.
+				int remainingTime = ((inviteDelay)  - (int)(timeDiffer * 1000.0)) ;
+				// Below the threshold the wait happens in one step; otherwise it is split into
+				// numberTry steps.
+				int timesMaxRetry = remainingTime < ((int)RetryScriptableConfigEntry.threshold ) ? 1 : (int)RetryScriptableConfigEntry.numberTry;
+				APIAccessor apiAccesser = APIAccessor.GetInstance();
+				while(timesMaxRetry > 0)
+				{
+					// Each step waits remainingTime divided by the steps left. Task.Delay accepts
+					// only -1 or a non-negative value.
+					await Task.Delay(remainingTime / timesMaxRetry);
+					if (token.IsCancellationRequested)
+						return;
+					// Stops the countdown when the box for this same sender was closed by hand, or
+					// when either Moba panel reports closed.
+					if (HudComponent.Get().GetInviteMessageBoxManuallyClosedFlag() && friendFedId.Equals((string)(messageData["data"]["fedId"])))
+						return;
+					if (MobaLockedComponent.closed)
+						return;
+					if (MobaResultConfirmComponent.isClosed)
+						return;
+					if(apiAccesser != null)
+                    {
+						SyncableClockTime latestClock = apiAccesser.serverSyncComponent.GetCurrentClockTime();
+						if (latestClock != null)
+						{
+							timeDiffer = latestClock.AsSeconds - ts;
+							// With a server clock, the remaining time is a 2:1 blend of the window
+							// and the elapsed time. For example, inviteDelay 30000 with 6000 ms
+							// elapsed gives (6,000,000 + 600,000) / 300 = 22000. 200 * inviteDelay
+							// stays within int only while inviteDelay is at most 10,737,418 ms.
+							remainingTime = (200 * inviteDelay + 100 * ((int)(timeDiffer * 1000.0))) / 300;
+						}
+					}
+					timesMaxRetry--;
+				}
+
+				// Rechecked so a cancellation during the last wait sends no decline.
+				if (token.IsCancellationRequested)
+					return;
+		
+
+				// On timeout, the pending sender and team ids are cleared and the badge lock is
+				// released before the decline goes out.
+				friendFedId = null;
+				CurrentGroupPlayTeam = null;
+				gameMatchmaking.CurrentGroupPlayTeamID = null;
+			
+				HudComponent.ReleaseMobaChampionBadgedInviteLock();
+
+
+				JObject declineAnswerData = new JObject();
+				declineAnswerData["answer"] = (int)GroupInviteFriendStatus.Declined;
+				SendGroupPlayInvitationAnswer(null, null, declineAnswerData);
+			};
+
+			//Ignore Auto Count if there are exception(Not Found API Server, etc)
+			try
+			{
+				// The lambda is async void and not awaited, so the catch below only sees what is
+				// thrown before its first await.
+				InboxInvitationTimeoutAction();
+			}
+			catch (Exception e)
+			{
+				Log.Info(e.ToString(), LogTag.Multiplayer);
+			}
+
+
+			MachingFriendSetup();
+
+			MapManager.OpenMapToNamedLocation(MapLocationNames.BATTLECARD_MAIN);
+			BattleSitePanelComponent.HasInviteNotPresentTier = false;
+			// The box receives groupPlayAutoDeclineDelaySec, which is independent of the countdown
+			// computed above.
+			HudComponent.Get().ShowCaptainInviteMessagebox(messageData, groupPlayAutoDeclineDelaySec, CutscenesManager.GetInstance().IsCaptainTierHigherOrEqual(5));
+			// The invitation uid is cleared right away when retryLevel is 0 or less.
+			if((int)RetryScriptableConfigEntry.retryLevel <= 0)
+				ClearCurrentGroupPlayInvitationUID();
+		}
+
+		/// <summary>
+		/// Handle answer from an invite process, or expired
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+		public async void InboxComponent_GroupPlayInvitationAnswerReceived(object sender, JObject messageData)
+        {
+        }
+
+        /// <summary>
+        /// Unregister links between Game and Transaction server in order to cut off independant connexion in those servers
+        /// for this game session and restart only in the Game Server :
+        /// We're switching from the transaction server to the game server without re-establishing the TS connexion while keeping
+        /// the game server connexion
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetGroupPlayReady(bool isReady)
+        {
+		}
+
+		/// <summary>
+		/// If only a company capacity of 2 don't create a room send the client in automatch
+		/// Otherwise the person wanting to start a passive room ship while waiting for invites from friend to play with
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void CreateGroupPlayTeamRoom()
+		{
+
+		}
+
+		/// <summary>
+		/// Enter the matchmaking room in order to get information about the mathcmaking and friends
+		/// in same room
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void GetGroupPlayTeamRoomInfos()
+		{
+		}
+
+		/// <summary>
+		/// Join the team room created by the host which pass the room name as paramter
+		/// If you are the host of the room don't rejoin it or don't create anyfrom it would result in SLA
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public async void JoinGroupPlayTeamRoom(string roomId, GameMode gameMode, Difficulty difficulty)
+		{
+			//Close invite window if jointeam is set and reset the auto close invite message
+			canAcceptInvite = true;
+			// The invite lock is released and the invite box closed before the same-room check, so
+			// a repeated join still closes them.
+			DisableForAnimationDurationSec();
+			HudComponent.Get().ShowInviteMessagebox(null, null);
+
+
+
+			// Joining the room already held does nothing more.
+			if (CurrentGroupPlayTeamRoomID == roomId)
+			{
+				return;
+			}
+			Room room = await onlineComponent.FindRoomAsync(roomId);
+
+			var roomInfo = new UIRoomInfo(room, World.Get());
+			currentMultiplayerRoomInfo = roomInfo;
+			GroupPlayRoomStartJoinMatch?.Invoke(this, new EventArgs());
+
+			// Room ids are stored after GroupPlayRoomStartJoinMatch fires, so handlers of that
+			// event still see the previous id.
+			CurrentGroupPlayTeamRoomID = roomId;
+			gameMatchmaking.CurrentGroupPlayTeamID = roomId;
+			hasJoinedTeamRoom = true;
+			// The accepted event fires only for a guest; the owner joining gets none.
+			if (!room.owner.IsCurrentUser)
+			{
+				var apiAccesser = APIAccessor.GetInstance();
+				GroupPlayRoomInviteAccepted?.Invoke(this, new GroupPlayRoomInviteAcceptedEventArgs()
+				{ FriendFedId = room.owner.FedId, AcceptDateUTC = apiAccesser.serverSyncComponent?.GetDateFromServerTime(), InvitationType = GroupPlayTeamSystem.InvitationType.Received });
+			}
+			
+			// The match room is joined only when BenchamrkTeamEnabled is set.
+			if(GroupPlayTeamSystem.BenchamrkTeamEnabled)
+				JoinMatchRoom(roomId, gameMode, difficulty);
+		}
+
+		/// <summary>
+		/// Join the matchmaking lobby for the mode match that we received in a response from TS
+		/// where the server is located
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public async void JoinMatchRoom(string roomId, GameMode gameMode, Difficulty difficulty)
+		{
+			MultiplayerComponent mpCmp = MultiplayerComponent.Get();
+
+			// An empty room id shows the room-not-found popup and joins nothing.
+			if (string.IsNullOrEmpty(roomId))
+			{
+				HudComponent.Get()?.AskErrorPopup(BoxID.GROUP_PLAY_ROOM_NOT_FOUND);
+				return;
+			}
+
+			JObject response = await mpCmp.JoinRoom(roomId,gameMode,difficulty);
+			// Raised after JoinRoom returns and before waiting for ready.
+			OnAutomatchJoined?.Invoke(this, currentMultiplayerRoomInfo);
+
+			CancellationToken ct = TeamCancellationToken;
+			uint retryCount = 0;
+			// The same 30 second wait for ready (60 × 500 ms), here cancelled by the team token.
+			while (!ready)
+			{
+				if (ct.IsCancellationRequested)
+					return;
+				// Wait until ready, used when the engine is fetching ressource.
+				await Task.Delay(500);
+				retryCount++;
+				if (retryCount == 60)
+					return;
+			}
+
+			// Rechecked so a cancellation during the last delay stops the join.
+			if (ct.IsCancellationRequested)
+				return;
+
+			InternalJoinMatchRoom();
+		}
+
+		/// <summary>
+		/// Exit the multiplayer lobby management and close connection to matchmaking server
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ExitGroupPlayTeamRoom()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public async void EnterGroupPlayTeamRoom()
+		{
+			// Only rooms of capacity 2 or less. groupPlayTeamRoomCapacity keeps its last value
+			// while the capacity system is disabled.
+			if (groupPlayTeamRoomCapacity > 2)
+				return;
+
+			if (MatchmakingBackend.CheckProtected)
+			{
+				// On a protected backend, the player's own FedId is the room id and no request is
+				// made. This path also sets the matchmaking id; the request path sets only
+				// CurrentGroupPlayTeamRoomID.
+				CurrentGroupPlayTeamRoomID = PlayerProfileComponent.Instance.FedId;
+				gameMatchmaking.CurrentGroupPlayTeamID = PlayerProfileComponent.Instance.FedId;
+				return;
+			}
+			String result = await RequestTeamRoomID();
+			CurrentGroupPlayTeamRoomID = result;
+		}
+
+		/// <summary>
+		/// Send play request to all invited friends
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SendGroupPlayInvitation(string fedId, GroupInviteType inviteType, bool isFriend)
+		{
+			// The invite carries the current game mode.
+			PushGroupPlayInvitation(fedId, inviteType, currentGameMode, isFriend);
+		}
+
+		/// <summary>
+		/// Manage frind invite answer accepted or not
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AnswerGroupPlayInvitation(GroupInviteFriendStatus answerType, string fedId, string roomId)
+		{
+
+		}
+
+		/// <summary>
+		/// Fill in the pending answer list.  Only valid for a GroupPlayInvitationAnswer of answerType Accepted. Other entries won't be send throught the invitation answer stack
+		/// </summary>
+		/// <param name="answerType">Type of the answer from the userInterface</param>
+		/// <param name="fedId">FedId of the host of the group</param>
+		/// <param name="roomId">RoomId of the group</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void PendingAnswerGroupPlayInvitation(GroupInviteFriendStatus answerType, string fedId, string roomId)
+		{
+
+		}
+
+		/// <summary>
+		/// Send previous pending answer in order to force order / prevent spurious answer
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SendPendingAnswerGroupPlayInvitation()
+		{
+			Log.Warning(LogTag.Multiplayer, "Group Play Invitation - No pending invitation !");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void KickFriendFromGroupPlay(string fedId)
+		{
+
+		}
+		/// <summary>
+		/// Debug function enabled to log the room info (resct in sent and received)
+		/// </summary>
+		/// <param name="roomInfo">Room info object that tells us the room invitation current state</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void DebugLogRoomInfo(Dictionary<string, object> roomInfo)
+		{
+			// Each cast below needs the exact stored type. "capacity", "filterB" and "status" must
+			// be boxed ints, and "roomMembers" must be a List<Dictionary<string, object>>. Any
+			// other type throws InvalidCastException.
+			StringBuilder builder = new StringBuilder();
+			builder.Append("Group Play invitation : Room Info\n");
+			builder.Append("roomId:").Append((string)roomInfo["roomId"]).Append("\n");
+			builder.Append("capacity:").Append((int)roomInfo["capacity"]).Append("\n");
+			builder.Append("filterB:").Append((int)roomInfo["filterB"]).Append("\n");
+			builder.Append("room Members count : ").Append(((List<Dictionary<string, object>>)roomInfo["roomMembers"]).Count).Append("\n");
+			builder.Append("--------------------------------------------").Append("\n");
+			foreach (Dictionary<string, object> roomUser in (List<Dictionary<string, object>>)roomInfo["roomMembers"])
+			{
+				builder.Append("fedId:").Append((string)roomUser["fedId"]).Append("\n");
+				builder.Append("status:").Append((int)roomUser["status"]).Append("\n");
+				builder.Append("data:").Append((string)roomUser["data"]).Append("\n");
+				builder.Append("-----------------------------").Append("\n");
+			}
+
+			Log.Info(LogTag.Multiplayer, builder.ToString());
+		}
+
+		#endregion
+
+		#region automation and debug
+		/// <summary>
+		///  Debug Team recrute
+		/// </summary>
+		[Debug("Multiplayer")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void DebugStartTeamAutomatch()
+		{
+			// An empty dictionary does nothing. Otherwise the first entry's value is used as the
+			// id and must be a boxed int.
+			if (DebugStartTeamAutomatchIdValue.Count == 0)
+			{
+				return;
+			}
+			DebugStartTeamAutomatchId((int)DebugStartTeamAutomatchIdValue.ElementAt(0).Value);
+		}
+
+		CancellationTokenSource StartTeamAutomatchTokenSource;
+		/// <summary>
+		/// Debug dictionary returned as a list of integer in the debug pannel
+		/// </summary>
+		public static Dictionary<string, object> DebugStartTeamAutomatchIdValue
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+        /// <summary>
+        /// Debug function in order to authenticate first .
+        /// </summary>
+        /// <param name="id">Debug id for the user</param>
+        [Debug("Multiplayer")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void DebugStartTeamAutomatchId([DebugMethodParam("DebugStartTeamAutomatchIdValue")] int id)
+        {
+			DebugTeamAutomatchId = id;
+        }
+
+        static int debugTeamAutomatchId = 0;
+		/// <summary>
+		/// Debug function used to test multiple users without citizen server
+		/// </summary>
+		public static int DebugTeamAutomatchId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                debugTeamAutomatchId = value;
+            }
+        }
+        #endregion
+    }
+}

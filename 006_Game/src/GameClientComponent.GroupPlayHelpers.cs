@@ -1,0 +1,29 @@
+using System;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
+using Ixtarex.OnlinePlatform.Configuration;
+using Newtonsoft.Json;
+using Ixtarex.Engine;
+using System.Runtime.CompilerServices;
+using Ixtarex.Sequences;
+namespace Game
+{
+    public partial class GameClientComponent
+    {
+		/// <summary>
+		/// Events
+		/// </summary>
+		public event EventHandler<GameSocialComponent.FriendInteractionEventArgs> FriendInteraction;
+
+		/// <summary>
+		/// Preparation 
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowDummyRoom()
+		{
+		}
+	}
+}

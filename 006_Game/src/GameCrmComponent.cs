@@ -1,0 +1,248 @@
+#define CONTENT
+using Ixtarex.Templates;
+using Ixtarex.Aspects;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Logs;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Security;
+using Ixtarex.Util.Extensions;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Ixtarex.Collections;
+using Ixtarex.Util.ExtendedMathematics;
+using Ixtarex.Engine.Animations;
+using Ixtarex.Util;
+
+namespace Game
+{
+	[Component("Game Specific/Online/Crm")]
+	public partial class GameCrmComponent : Ixtarex.Engine.CRMComponent, IFastAccess
+	{
+		public class RedeemMenuInfo
+		{
+			public RedeemMenuInfo()
+			{
+			}
+
+			public class RedeemCouponPool
+			{
+				public RedeemCouponPool()
+				{
+
+				}
+			}
+		}
+
+		public class ExclusiveChampionStatus
+		{
+			/// <summary>
+			/// Setters are public but getters are private, so outside code can fill these values
+			/// and only this class can read them.
+			/// </summary>
+			public string Id { set; private get; }
+
+			public bool IsExclusive { set; private get; }
+
+			public List<string> Status { set; private get; }
+		}
+
+		public class OutfitStatus
+		{
+			public string Id { set; private get; }
+
+			public List<string> Status { set; private get; }
+		}
+
+		private partial class DownloadableAssetInfo
+		{
+			/// <summary>
+			/// Id is declared in another part of this partial class.
+			/// </summary>
+			public DownloadableAssetInfo(string id)
+			{
+				Id = id;
+			}
+
+			public void ResetUpdateTimer(bool isError = false)
+			{
+			}
+		}
+
+		/// <summary>
+		/// ExpandableObjectConverter lets property grids show an item as an expandable node so its
+		/// members can be edited in place.
+		/// </summary>
+		[TypeConverter(typeof(ExpandableObjectConverter))]
+		public class GameNewsFeedItem
+		{
+			public string Id { get; set; }
+
+			public string NewsType { get; set; }
+
+			public string Label { get; set; }
+
+			public string Title { get; set; }
+
+			public string ShortDescription { get; set; }
+
+			public string LongDescription { get; set; }
+
+			public string Image { get; set; }
+
+			public string SmallImage { get; set; }
+
+			public string AltImage { get; set; }
+
+			public bool IsIrisAsset { get; set; }
+
+			public string Redirection { get; set; }
+
+			public DateTime EndDate { get; set; }
+
+			public string PreviewButtonLabel { get; set; }
+
+			public string RedirectionButtonLabel { get; set; }
+
+			public List<string> IAPs { get; set; }
+
+			/// <summary>
+			/// Nullable, so an unset colour stays distinct from a colour value of zero.
+			/// </summary>
+			public int? Color { get; set; }
+
+			public Dictionary<string, string> Colors { get; set; }
+
+			public int Priority { get; set; }
+
+			public GameNewsFeedItem()
+			{
+			}
+
+			/// <summary>
+			/// Copies only Id. Every other property keeps its default: text, images, IAPs and
+			/// Colors are null, Priority is 0 and EndDate is DateTime.MinValue.
+			/// </summary>
+			public GameNewsFeedItem(NewsFeedItem news)
+			{
+				Id = news.Id;
+			}
+		}
+
+		public class NewsfeedRequestResponse : UserInterfaceRequestResponse
+		{
+		}
+
+		#region Fast Access
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			{
+				// No token has a case of its own, so every write, whatever its token, goes to the
+				// per-level map.
+				switch (token)
+				{
+					default:
+						this.SetFastValueInLevelsMap(token, level, value);
+						break;
+				}
+			}
+		}
+
+		#endregion
+
+		public bool CanTriggerPointcuts { set { } }
+
+		private bool PointcutsEnabled { set { } }
+
+		[RemoteAttribute(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		public void EnablePointcuts(bool enabled)
+		{
+		}
+
+		[DebugAttribute("CRM")]
+		public static void GetExclusiveChampionStatusDebug()
+		{
+		}
+		[DebugAttribute("CRM")]
+		public static void HasIapLimitationsDebug()
+		{
+		}
+
+		private void GameCrmComponent_PointcutActionTriggered(object sender, global::Ixtarex.Engine.CRMComponent.PointcutActionTriggeredArgs e)
+		{
+		}
+
+		public void OnLanguageChanged(object sender, EventArgs e)
+		{
+		}
+
+		public override void OnConstantUpdate()
+		{
+		}
+
+		[RemoteAttribute(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		private void SetLanguageServer()
+		{
+		}
+
+		public override void OnPostStart()
+		{
+		}
+
+		[DebugAttribute("Online")]
+		public static void DebugAreSpeedStonesActive()
+		{
+		}
+
+		protected override void OnCreate()
+		{
+		}
+
+		public override void OnStart()
+		{
+		}
+
+		public override void OnStop()
+		{
+		}
+
+		protected override void OnPropertyChanged(string propertyName)
+		{
+		}
+
+		protected override void OnCrmExpired()
+		{
+		}
+
+		public void DEBUG_RefreshDatabases()
+		{
+		}
+
+		public void PreloadNewsFeedIcons()
+		{
+		}
+
+		[DebugAttribute("Newsfeed")]
+		public static void DebugMOTD()
+		{
+		}
+
+		public void DebugNewsfeed()
+		{
+		}
+
+		public void DebugNewsfeedPopup()
+		{
+		}
+
+		public void GetNewsFeedImagePath(string zipName, Action<NewsfeedRequestResponse> callback = null)
+		{
+		}
+
+		public GameCrmComponent()
+		{
+		}
+	}
+}

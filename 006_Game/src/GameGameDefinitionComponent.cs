@@ -1,0 +1,36 @@
+namespace Game
+{
+    using System.Runtime.CompilerServices;
+    using Code.UI;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.Actions;
+    using Ixtarex.Engine.GUI.Actions;
+    using Ixtarex.Engine.GUI.Remote;
+    using Ixtarex.Sequences;
+
+    internal class GameGameDefinitionComponent : GameDefinitionComponent
+    {
+        /// <summary>
+        /// Censored splash images in standard and wide layouts. Both are relative paths under the
+        /// menu png assets, so they must move together with that folder.
+        /// </summary>
+        private const string SPLASH_SCREEN_CENSORED = "./Menus/assets/png/_splashScreen/splashScreen_default_chinese.png";
+        private const string SPLASH_SCREEN_CENSORED_WIDE = "./Menus/assets/png/_splashScreen/splashScreen_wide_chinese.png";
+
+        private string legacyGameProfileSelector;
+        
+        public string LegacyGameProfileSelector
+        {
+            set { }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnActivate() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GameGameDefinitionComponent() { }
+    }
+}

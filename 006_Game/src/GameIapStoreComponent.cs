@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Game.Util;
+
+namespace Game {
+    internal class GameIapStoreComponent : IapStoreComponent, IFastAccess {
+        public string mData;
+        public string mSeed1;
+        public string mSeed2;
+        
+        public override void OnStart() {
+            base.OnStart();
+            // OnStop removes this same handler, so keep the two calls paired. Otherwise a
+            // component that is stopped and started again would handle StoreRefreshed more than
+            // once.
+            IapStore.StoreRefreshed += IapStore_StoreRefreshed;
+        }
+        
+        public override void OnStop() {
+            base.OnStop();
+            IapStore.StoreRefreshed -= IapStore_StoreRefreshed;
+        }
+
+        /// <summary>
+        /// Returns the result of Buy unchanged. TryBuyItem below awaits Purchase and gives the
+        /// caller no result.
+        /// </summary>
+        public async Task<ShopItem.BuyResult> BuyItem(string item, CancellationToken ct) {
+            var buyResult = await Buy(item, ct);
+            return buyResult;
+        }
+        
+        public async Task TryBuyItem(string item, CancellationToken ct)
+        {
+            await Purchase(item, ct);
+        }
+        
+        public IEnumerable<Signature> GetKey(int i) {
+            yield break;
+        }
+        
+        private void IapStore_StoreRefreshed(object sender, StoreRefreshedArgs e) { }
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+
+    /// <summary>
+    /// Both lists stay null until the loader reports the database through
+    /// AdsReplacementLootTableDatabaseChanged, so readers must handle null.
+    /// </summary>
+    public class AdsReplacementLootTableComponent : Component, IFastAccess {
+        List<LootTableData> lootTableDataList_Mystical   = null;
+        List<LootTableData> lootTableDataList_Common     = null;
+        private DatabaseLoader adsReplacementLootTableDatabaseLoader;
+
+        public List<LootTableData> LootTableDataList_Mystical {
+            get {
+                return lootTableDataList_Mystical;
+            }
+        }
+
+        public List<LootTableData> LootTableDataList_Common {
+            get {
+                return lootTableDataList_Common;
+            }
+        }
+
+        protected override void OnCreate() {
+            base.OnCreate();
+            adsReplacementLootTableDatabaseLoader = new DatabaseLoader("Meta/AdsReplacementLootTable", "MetaDatabase", AdsReplacementLootTableDatabaseChanged);
+
+            // The lookup waits for the profile because it needs Entity.Profile.Parent.
+            Entity.Profile.OnProfileLoaded += delegate {
+                adsReplacementLootTableDatabaseLoader.LookupDatabase(Entity.Profile.Parent);
+            };
+        }
+        
+        protected override void OnDestroy() {
+            // The null check lets OnDestroy run after the loader was already cleared, or before
+            // OnCreate created it.
+            if (adsReplacementLootTableDatabaseLoader != null) {
+                adsReplacementLootTableDatabaseLoader.Clear();
+                adsReplacementLootTableDatabaseLoader = null;
+            }
+            base.OnDestroy();
+        }
+
+        private void AdsReplacementLootTableDatabaseChanged(Database database) {
+            // Each change replaces both lists rather than merging into them.
+            lootTableDataList_Mystical = adsReplacementLootTableDatabaseLoader.FirstOnlyLootTableDataFromLootTableId("AdsReplacementLootTable_Mystical");
+            lootTableDataList_Common   = adsReplacementLootTableDatabaseLoader.FirstOnlyLootTableDataFromLootTableId("AdsReplacementLootTable_Common");
+        }
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+} // namespace Game

@@ -1,0 +1,215 @@
+using Ixtarex.Aspects;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.APICustom;
+using Ixtarex.OnlinePlatform.APICustom.LFGProtocol.Messages.Channel;
+using Ixtarex.OnlinePlatform.APICustom.LFGProtocol.Messages.General;
+using Ixtarex.OnlinePlatform.APICustom.LFGProtocol.Messages.Lobby;
+using Ixtarex.RL2.Logic;
+using Game.Logic;
+
+namespace Game {
+    public class GameLFGChatComponent : GameChatComponent {
+    }
+
+    public class GameCoopLFGChatComponent : GameLFGChatComponent {
+    }
+
+    public class GameMobaLFGChatComponent : GameLFGChatComponent {
+    }
+    public class MatchmakingScoreRange {
+        private int elo;
+
+        private int delta;
+
+        private int winLossStreak;
+
+        public int Elo {
+            set {
+                this.elo = value;
+            }
+        }
+
+        public int Delta {
+            set {
+                this.delta = value;
+            }
+        }
+
+        public int WinLossStreak {
+            set {
+                this.winLossStreak = value;
+            }
+        }
+
+        /// <summary>
+        /// Range is elo minus and plus delta, unclamped: elo 1200, delta 150 gives 1050 to 1350; a
+        /// delta above elo gives a negative minimum.
+        /// </summary>
+        public int ScoreMinRange => this.elo - this.delta;
+
+        public int ScoreMaxRange => this.elo + this.delta;
+        /// <summary>
+        /// Zero values give a zero-width range at 0.
+        /// </summary>
+        public MatchmakingScoreRange() : this(0, 0, 0) {
+        }
+
+        public MatchmakingScoreRange(int elo, int delta, int winLossStreak) {
+            this.elo = elo;
+            this.delta = delta;
+            this.winLossStreak = winLossStreak;
+        }
+    }
+
+    public class LobbyPlayerInfo {
+        private string accessToken;
+
+        private string issuerId;
+
+        private int selectedHeroStar;
+
+        private int selectedHeroLevel;
+
+        private string selectedHeroId;
+
+        private string avatarHeroId;
+
+        public UserLobbyState LobbyState;
+
+        private bool isProcessed;
+
+        /// <summary>
+        /// Only the access token and issuer id are kept, not the Credential itself; a null value
+        /// throws.
+        /// </summary>
+        public Credential PlayerCredential {
+            set {
+                this.accessToken = value.AccessToken;
+                this.issuerId = value.IssuerId;
+            }
+        }
+
+        public string PlayerName {
+            private set;
+            get;
+        }
+
+        public string SelectedHeroId {
+            set {
+                // Null becomes an empty string, so the field is never null.
+                if (value == null) {
+                    this.selectedHeroId = "";
+                } else {
+                    this.selectedHeroId = value;
+                }
+            }
+        }
+
+        public int SelectedHeroStar {
+            set {
+                // Stars are floored at 1: -3 and 0 become 1, 5 stays 5.
+                if (value <= 0) {
+                    this.selectedHeroStar = 1;
+                } else {
+                    this.selectedHeroStar = value;
+                }
+            }
+        }
+
+        public int SelectedHeroLevel {
+            set {
+                // Same floor of 1 as the star setter.
+                if (value <= 0) {
+                    this.selectedHeroLevel = 1;
+                } else {
+                    this.selectedHeroLevel = value;
+                }
+            }
+        }
+
+        public string AvatarHeroId {
+            set {
+                if (value == null) {
+                    this.avatarHeroId = "";
+                } else {
+                    this.avatarHeroId = value;
+                }
+            }
+        }
+
+        public string TeamName {
+            private set;
+            get;
+        }
+
+        public bool IsProcessed {
+            set {
+                this.isProcessed = value;
+            }
+        }
+
+        /// <summary>
+        /// Every key is read unconditionally: a missing key makes the indexer return null and
+        /// ToString throw, and a non-integer number field makes int.Parse throw, so no partial
+        /// record is built.
+        /// </summary>
+        public LobbyPlayerInfo(Newtonsoft.Json.Linq.JToken playerData) {
+            // The nested credential is turned back into JSON text for Credential.FromJson.
+            this.PlayerCredential = Credential.FromJson(playerData["player_cred"].ToString());
+            this.PlayerName = playerData["player_name"].ToString();
+            this.SelectedHeroId = playerData["selected_hero_id"].ToString();
+            this.SelectedHeroStar = int.Parse(playerData["selected_hero_star"].ToString());
+            this.SelectedHeroLevel = int.Parse(playerData["selected_hero_level"].ToString());
+            this.AvatarHeroId = playerData["avatar_hero_id"].ToString();
+            this.TeamName = playerData["team_name"].ToString();
+            this.LobbyState = (UserLobbyState)int.Parse(playerData["lobby_state"].ToString());
+            this.IsProcessed = false;
+        }
+    }
+
+    public class LobbyRoomInfo {
+        private string roomId;
+
+        private int capacity;
+
+        private int memberCount;
+
+        public Credential RoomOwner {
+            private set;
+            get;
+        }
+
+        public string RoomId {
+            set {
+                this.roomId = value;
+            }
+        }
+
+        public int Capacity {
+            set {
+                this.capacity = value;
+            }
+        }
+
+        public int MemberCount {
+            set {
+                this.memberCount = value;
+            }
+        }
+
+        public Credential SelectedTraitPlayer {
+            private set;
+            get;
+        }
+
+        /// <summary>
+        /// As with players, a missing key or non-integer count throws rather than defaulting.
+        /// </summary>
+        public LobbyRoomInfo(Newtonsoft.Json.Linq.JObject roomData) {
+            this.RoomOwner = Credential.FromJson(roomData["owner_id"].ToString());
+            this.RoomId = roomData["room_id"].ToString();
+            this.Capacity = int.Parse(roomData["capacity"].ToString());
+            this.MemberCount = int.Parse(roomData["member_count"].ToString());
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Util;
+
+namespace Game
+{
+	public class GameLocalizationComponent : LocalizationComponent
+	{
+		public event EventHandler LanguageChangedEvent;
+
+		protected override void OnCreate ()
+		{
+			base.OnCreate ();
+
+			ProfileComponent.LocalProfileLoadedEvent += ProfileLoaded;			
+			// Every language change queues an analytics report of the new language. The handler is
+			// attached once per creation and never detached.
+			LanguageChangedEvent += delegate {
+				RunTaskAsync ("RunCoreAnalyticsTask", 3, () => CoreAnalytics.SendLanguageEvent ());
+			};			
+		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+
+			// The profile event is static, so it must be detached here or it keeps calling this
+			// destroyed component.
+			ProfileComponent.LocalProfileLoadedEvent -= ProfileLoaded;
+		}
+
+		private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
+		{
+			// Each profile load switches back to the default language, overriding any earlier
+			// choice.
+			SetLanguageAsync (GetDefaultLanguage());
+		}
+
+		[Debug("TestLanguage")]
+		public static async void TestLanguage()
+		{
+			// Toggles the language: English goes to Russian, and any other language goes back to
+			// English.
+			switch (LocalizationComponent.Language)
+			{
+			case "en":
+				await GameLocalization.SetLanguageAsync("ru");
+				break;
+			default:
+				await LocalizationComponent.SetLanguageAsync("en");
+				break;
+			}
+		}
+	}
+}

@@ -1,0 +1,338 @@
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using Ixtarex.Templates;
+using Game.Tracking;
+using Ixtarex.DeltaDNA;
+using System.Threading;
+using Ixtarex.Engine.Math;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Sequences;
+
+namespace Game
+{
+    [Component("Game Specific/Multiplayer/Matchmaking Component", false)]
+    public partial class GameMatchmakingComponent : MatchmakingComponent
+    {
+        private int maxOpenTimeInSeconds;
+        private int minPlayers;
+        private int maxPlayers;
+        private List<string> levels;
+        private List<string> developerLevels;
+        private string matchmakingDistributionCategory;
+        private string matchmakingQualityCategory;
+        private string logCategory;
+        private bool dynamicScoreRangeEnabled;
+        private bool dynamicScoreRangeExtrapolate;
+        private int minDynamicScoreRange;
+        private int maxDynamicScoreRange;
+        private int minDynamicLobbyTimeInSeconds;
+        private int maxDynamicLobbyTimeInSeconds;
+        private int dynamicScoreRangeStep;
+        private int scoreBucketSize;
+        private string dispatchInfosCallback;
+        private TimeSpan getLobbyInfoRecurringDelay;
+        private Dictionary<int, float> playersPerSecondDistribution;
+        private float displayedExpectedLobbyTimeFactor;
+        private int maxDisplayedExpectedLobbyTimeInSeconds;
+        private TimeSpan teamReviewDuration;
+        private object teamReviewEndTime;
+        private object inLobbySince;
+        private bool trackHeroSelection;
+        private GameClientComponent gameClientComponent;
+        private TimeSpan lastMatchmakingTime;
+        private DateTime matchmakingStartedTime;
+        private UserLobbyState _myLobbyState;
+        private bool multiplayerGameInfoSent;
+        private MultiplayerLobbyState currentLobbyState;
+
+        public int MaxOpenTimeInSeconds { set => maxOpenTimeInSeconds = value; }
+        public int MinPlayers { set => minPlayers = value; }
+        public int MaxPlayers { set => maxPlayers = value; }
+        public List<string> Levels { set => levels = value; }
+        public List<string> DeveloperLevels { set => developerLevels = value; }
+        private string MatchmakingDistributionCategory { set => matchmakingDistributionCategory = value; }
+        private string MatchmakingQualityCategory { set => matchmakingQualityCategory = value; }
+        private string LogCategory { set => logCategory = value; }
+        public bool DynamicScoreRangeEnabled { set => dynamicScoreRangeEnabled = value; }
+        public bool DynamicScoreRangeExtrapolate { set => dynamicScoreRangeExtrapolate = value; }
+        public int MinDynamicScoreRange { set => minDynamicScoreRange = value; }
+        public int MaxDynamicScoreRange { set => maxDynamicScoreRange = value; }
+        public int MinDynamicLobbyTimeInSeconds { set => minDynamicLobbyTimeInSeconds = value; }
+        public int MaxDynamicLobbyTimeInSeconds { set => maxDynamicLobbyTimeInSeconds = value; }
+        public int DynamicScoreRangeStep { set => dynamicScoreRangeStep = value; }
+        public int ScoreBucketSize { set => scoreBucketSize = value; }
+        public string DispatchInfosCallback { set => dispatchInfosCallback = value; }
+        public TimeSpan GetLobbyInfoRecurringDelay { set => getLobbyInfoRecurringDelay = value; }
+        public float DisplayedExpectedLobbyTimeFactor { set => displayedExpectedLobbyTimeFactor = value; }
+        public int MaxDisplayedExpectedLobbyTimeInSeconds { set => maxDisplayedExpectedLobbyTimeInSeconds = value; }
+        public TimeSpan TeamReviewDuration { set => teamReviewDuration = value; }
+        public object TeamReviewEndTime { set => teamReviewEndTime = value; }
+        public object InLobbySince { set => inLobbySince = value; }
+        public TimeSpan LastMatchmakingTime { get => lastMatchmakingTime; private set => lastMatchmakingTime = value; }
+
+        public UserLobbyState MyLobbyState {
+            get {
+                return _myLobbyState;
+            }
+            set {
+                // Assigning the current value again raises nothing, so UserLobbyStateChanged fires
+                // only on a real change.
+                if (value != _myLobbyState) {
+                    _myLobbyState = value;
+                    if (UserLobbyStateChanged != null) UserLobbyStateChanged(this, _myLobbyState);
+                }
+            }
+        }
+
+        public event EventHandler<UserLobbyState> UserLobbyStateChanged;
+        public event EventHandler<LobbyPlayerInfo> LobbyPlayerAdded;
+        public event EventHandler<LobbyPlayerInfo> LobbyPlayerChanged;
+        public event EventHandler<Credential> LobbyPlayerRemoved;
+        public event EventHandler<LobbyRoomInfo> LobbyRoomChanged;
+        public event EventHandler<MultiplayerLobbyState> LobbyStateChanged;
+        public event EventHandler<object> OnLobbyInfoUpdated;
+        public event EventHandler MatchmakingCancelled;
+
+        /// <summary>
+        /// Assigning the lobby state here raises no event.
+        /// </summary>
+        public MultiplayerLobbyState CurrentLobbyState {
+            set {
+                this.currentLobbyState = value;
+            }
+        }
+
+        protected override void OnCreate()
+        {
+            // Either failed check below returns early, leaving the server connection handlers
+            // unsubscribed and the distribution table unbuilt.
+            gameClientComponent = gameObject.Game.GetComponent<GameClientComponent>("GameClientComponent");
+            if (gameClientComponent == null)
+            {
+                Debug.LogError("GameMatchmakingComponent is missing a reference for GameClientComponent");
+                return;
+            }
+            
+            if (levels == null || levels.Count == 0)
+            {
+                Debug.LogError(this.Name + ".Levels must contain at least one level!");
+                return;
+            }
+
+            // Parsed once at creation; setting the category afterwards does not rebuild the table.
+            playersPerSecondDistribution = ConvertStringToDictionary(this.matchmakingDistributionCategory);
+
+            lastMatchmakingTime = TimeSpan.Zero;
+
+            // Every new connection's client component is pointed back at this component and
+            // unlinked when the connection closes.
+            Server.ConnectionAdded += Server_ConnectionAdded;
+            Server.ConnectionClosed += Server_ConnectionClosed;
+        }
+
+        private void Server_ConnectionAdded(object sender, Connection e)
+        {
+            GameClientComponent client = e.GetComponent<GameClientComponent>();
+            if (client != null)
+            {
+                client.MatchmakingComponent = this;
+            }
+        }
+
+        private void Server_ConnectionClosed(object sender, Connection e)
+        {
+            GameClientComponent client = e.GetComponent<GameClientComponent>();
+            if (client != null)
+            {
+                client.MatchmakingComponent = null;
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            // Server may already be gone at teardown, so unsubscribing is guarded.
+            if (Server != null)
+            {
+                Server.ConnectionAdded -= Server_ConnectionAdded;
+                Server.ConnectionClosed -= Server_ConnectionClosed;
+            }
+        }
+
+        public override void OnStart()
+        {
+            // Running outside a dedicated server is only logged; the component keeps running.
+            if (Debug.Builder.ServerConfig.IsDedicatedServer != true)
+            {
+                Debug.LogErrorWithCallstack("GameMatchmakingComponent should only be activated in a dedicated server!");
+            }
+        }
+
+        public override void OnStop()
+        {
+        }
+
+        #region LOBBY GETTERS
+
+        public void StartUpdateLobby(ClientLink link, JObject teamRoomInfo, GameMode mode)
+        {
+            // The state is set before the routine starts so that ShouldUpdateLobby already holds
+            // when the routine first checks it.
+            this.currentLobbyState = MultiplayerLobbyState.SearchingForMatch;
+            this.currentTeamRoomInfo = teamRoomInfo;
+            this.currentGameMode = mode;
+            // Each call creates a new token source; StopUpdateLobby and CancelMatchmaking cancel
+            // only the one stored last.
+            updateLobbyCancellationTokenSource = new CancellationTokenSource();
+            StartUpdateLobbyInfoRoutine(link, updateLobbyCancellationTokenSource.Token);
+        }
+
+        public void StopUpdateLobby()
+        {
+            // With no update ever started there is nothing to cancel and no event is raised.
+            if (updateLobbyCancellationTokenSource != null)
+                CancelMatchmaking();
+        }
+
+        public void CancelMatchmaking(bool isUserAction = false)
+        {
+            // The source is kept after cancelling, so a later StopUpdateLobby cancels it again,
+            // which has no further effect.
+            if (updateLobbyCancellationTokenSource != null)
+                updateLobbyCancellationTokenSource.Cancel();
+
+            // Only a user-initiated cancel notifies listeners; StopUpdateLobby passes false and
+            // stays silent.
+            if (isUserAction && MatchmakingCancelled != null)
+                MatchmakingCancelled(this, new EventArgs());
+        }
+
+        /// <summary>
+        /// Lobby info keeps updating only while searching or waiting for players.
+        /// </summary>
+        private bool ShouldUpdateLobby => this.currentLobbyState == MultiplayerLobbyState.SearchingForMatch ||
+                                          this.currentLobbyState == MultiplayerLobbyState.PendingWaitingForPlayers ||
+                                          this.currentLobbyState == MultiplayerLobbyState.WaitingForPlayers;
+        #endregion
+
+        private JObject currentTeamRoomInfo;
+        private GameMode currentGameMode;
+        private CancellationTokenSource updateLobbyCancellationTokenSource;
+
+        public event EventHandler<ClientMobaInteractionEventArgs> ClientMobaInteractionEvent;
+
+        public class ClientMobaInteractionEventArgs : EventArgs
+        {
+            public string MatchGUID { set; get; }
+            public MobaAction MobaAction { set; get; }
+            public Result Result { set; get; }
+            public T_GameMode GameMode { set; get; }
+        }
+
+        public enum ChampionSelectionState
+        {
+            Invalid,
+            Valid,
+            MobaInvalid,
+            Error
+        }
+
+        public enum MultiplayerLobbyState
+        {
+            None,
+            SearchingForMatch,
+            PendingWaitingForPlayers,
+            WaitingForPlayers,
+            WaitingForReady,
+            MOBACustomMatchLobby,
+            PendingCharacterSelection,
+            CharacterSelection,
+            WaitingForPlayersConnection,
+            StartGameCountdown,
+            StartGameLoading
+        }
+
+        #region Matchmaking
+
+        LobbyRoomInfo currentLobbyRoomInfo;
+        public LobbyRoomInfo CurrentLobbyRoomInfo {
+            get => currentLobbyRoomInfo;
+            private set { currentLobbyRoomInfo = value; }
+        }
+
+        public void DispatchAnubisLobbyUpdatedEvent(Room room)
+        {
+            LobbyRoomInfo lriNew = new LobbyRoomInfo(room);
+
+            // Player events are raised only when a previous snapshot exists, so the first update
+            // after start raises no LobbyPlayerAdded for anyone and reports the whole room through
+            // LobbyRoomChanged only.
+            if (CurrentLobbyRoomInfo != null)
+            {
+                // Manage added/changed/removed players
+                foreach (var kvp in lriNew.PlayerInfos)
+                {
+                    Credential cred = kvp.Key;
+                    LobbyPlayerInfo lpiNew = kvp.Value;
+                    // A credential missing from the old snapshot yields null here, which marks the
+                    // player as newly added; players present in both are reported only when their
+                    // info differs.
+                    LobbyPlayerInfo lpiOld = CurrentLobbyRoomInfo.PlayerInfos.GetValueOrDefault(cred);
+                    if (lpiOld == null)
+                    { // added
+                        LobbyPlayerAdded?.Invoke(this, lpiNew);
+                    }
+                    else if (!lpiNew.Equals(lpiOld))
+                    { // changed
+                        LobbyPlayerChanged?.Invoke(this, lpiNew);
+                    }
+                }
+                // A second pass over the old snapshot is needed because the first loop only visits
+                // players still in the room; anyone absent from the new one is reported as
+                // removed, by credential only.
+                foreach (var kvp in CurrentLobbyRoomInfo.PlayerInfos)
+                {
+                    Credential cred = kvp.Key;
+                    LobbyPlayerInfo lpiOld = kvp.Value;
+                    LobbyPlayerInfo lpiNew = lriNew.PlayerInfos.GetValueOrDefault(cred);
+                    if (lpiNew == null)
+                    { // removed
+                        LobbyPlayerRemoved?.Invoke(this, lpiOld.Credential);
+                    }
+                }
+            }
+
+            // Manage RoomChanged
+            if (!lriNew.Equals(CurrentLobbyRoomInfo))
+            {
+                // Per-player events all fire before this one and before the snapshot is replaced,
+                // so their handlers still read the old room from CurrentLobbyRoomInfo. When the
+                // new snapshot equals the old one, nothing is raised and the stored snapshot is
+                // kept.
+                LobbyRoomChanged?.Invoke(this, lriNew);
+                CurrentLobbyRoomInfo = lriNew;
+            }
+        }
+        public bool HasEnoughPlayerToStartMatch
+        {
+            get
+            {
+                // With no room snapshot yet this is always false. MOBA and RAID also need every
+                // player ready; other modes only need the lobby count to reach the required count,
+                // e.g. 4 of 4 starts and 3 of 4 does not.
+                return CurrentLobbyRoomInfo != null &&
+                       ((currentGameMode == GameMode.MOBA || currentGameMode == GameMode.RAID)
+                       ? CurrentLobbyRoomInfo.AllReady &&
+                         CurrentLobbyRoomInfo.PlayerCountInLobby >= CurrentLobbyRoomInfo.PlayerCountRequired
+                       : CurrentLobbyRoomInfo.PlayerCountInLobby >= CurrentLobbyRoomInfo.PlayerCountRequired);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,394 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Alert;
+using Ixtarex.Engine.Notifications;
+using Ixtarex.Logs;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using System.Timers;
+using Ixtarex.Engine.UI.Diagnostics;
+
+namespace Game
+{
+	[Component("Game Specific/Notification", false)]
+	public class GameNativeNotificationComponent : NotificationComponent
+	{
+		/// <summary>
+		/// Setting the controller also republishes its Data as RuleSet, so RuleSet becomes null
+		/// whenever the controller is set to null.
+		/// </summary>
+		ScheduleDataTableController RuleSetController
+		{
+			get
+			{
+				return ruleSetController;
+			}
+			set
+			{
+				ruleSetController = value;
+				RuleSet = ruleSetController?.Data;
+			}
+		}
+		private ScheduleDataTableController ruleSetController;
+		List<System.Timers.Timer> debugTimers = new List<System.Timers.Timer>();
+
+		public RuleSet<ScheduleConfig> RuleSet
+		{
+			get; set;
+		}
+		public bool ReadyToSchedule
+		{
+			get; private set;
+		}
+		public override IScheduler Scheduler
+		{
+			get; protected set;
+		}
+
+
+
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+
+			// Removing the handler before adding it keeps exactly one subscription if OnCreate
+			// runs more than once.
+			StartListening -= GameNotificationComponent_OnStartListening;
+			StartListening += GameNotificationComponent_OnStartListening;
+		}
+
+		void GameNotificationComponent_OnStartListening(NotificationComponent notificationComponent)
+		{
+			RuleSetController = Controller<ScheduleDataTableController>();
+			// Passes 300 (5.0 × 60) to Initialize.
+			RuleSetController.Initialize(5.0f * 60);
+			RuleSetController.OnRefreshed -= RuleSetController_OnRefreshed;
+			RuleSetController.OnRefreshed += RuleSetController_OnRefreshed;
+		}
+
+		/// <summary>
+		/// Runs scheduling through Hologram with the progress bar and throbber suppressed, so a
+		/// background table refresh shows no loading UI.
+		/// </summary>
+		async void RuleSetController_OnRefreshed(object sender)
+		{
+			// Schedule notifications after data table is loaded.
+			HologramActionScope act = new HologramActionScope();
+			act.NoProgressBar(true);
+			act.NoThrobber(true);
+
+			await Hologram.Execute(() => ScheduleNotifications(Profile as PlayerProfileComponent), action: act);
+		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+
+			StartListening -= GameNotificationComponent_OnStartListening;
+		}
+
+		public override void OnStart()
+		{
+			base.OnStart();
+			ProfileComponent profile = Profile;
+			profile.OnProfileLoaded += this.OnProfileLoaded;
+		}
+
+		public override void OnStop()
+		{
+			base.OnStop();
+			ProfileComponent profile = Profile;
+			profile.OnProfileLoaded -= this.OnProfileLoaded;
+		}
+
+		void OnProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
+		{
+		}
+
+		/// <summary>
+		/// Shows the permission alert with the neutral state locked. With accepted true, "ACCEPTED"
+		/// or "NO" requests permission and turns notifications on with reset settings. With
+		/// accepted false, "DENIED" or "NO" opens the OS settings menu. "YES" only requests
+		/// permission.
+		/// </summary>
+		public async void AskForPushNotifications(bool accepted = true)
+		{
+            var richButton = new AlertBuilder.AlertRichButton.RichButtonConfig()
+            {
+                Title = Loc.Get("LOC_NOTIFICATIONS_RICH_STRING"),
+                MessageTitle = Loc.Get("LOC_NOTIFICATIONS_RICH_STRING1"),
+                MessageContent = Loc.Get("LOC_NOTIFICATIONS_ALERT_SHORT"),
+                ButtonText = Loc.Get("LOC_SETTINGS_OPTION_NOTIFICATIONS_PN"),
+                CancelText = Loc.Get("LOC_NOTIFICATIONS_ALERT_DENY"),
+                ResponseAcceptText = Loc.Get("LOC_NOTIFICATIONS_ALERT_ALLOW"),
+                ResponseDenyText = Loc.Get("LOC_NOTIFICATIONS_ALERT_SETTINGS"),
+                ResponseCancelText = Loc.Get("LOC_BTN_LATER"),
+            };
+
+			// The lock is held for as long as the alert is visible and is released once Show
+			// returns an answer.
+			await Hologram.Execute(() => this.NeutralStateLocked = true);
+			string answer = await AlertBuilder.CreateRichButtonAlert(richButton).Show();
+			await Hologram.Execute(() => this.NeutralStateLocked = false);
+
+			if ((answer == (accepted ? "ACCEPTED" : "DENIED")) || answer == "NO")
+			{
+				if (accepted)
+				{
+                    //Hack to change state from Firebase's internal NOT_DETERMINED to DENIED by asking
+					await Hologram.Form<PushNotificationManager>().RequestAsync(PushNotificationPermission.Default, this.CancelToken);
+
+					var profile = Profile as PlayerProfileComponent;
+                    profile.ConfigureNotifications(enabled: accepted, resetSettings: true);
+                    profile.Save();
+					return;
+				}
+                // Reached only when accepted is false.
+                await Hologram.WorkerDoAsync(PushNotificationManager.OpenSettingsMenu);
+			}
+            else if (answer == "YES")
+			{
+				await Hologram.Form<PushNotificationManager>().RequestAsync(PushNotificationPermission.Default, CancelToken);
+			}
+		}
+
+		void RuleSet_OnPropertyUpdated(ScheduleConfig sender, string propName)
+		{
+			var character = (PlayerCharacterComponent)Character;
+			if (character != null)
+			{
+				try { ScheduleNotifications(Profile as PlayerProfileComponent); }
+				catch (Exception e) { FatalCrash(e); }
+			}
+		}
+
+		/// <summary>
+		/// Does nothing without a rule table. Otherwise it appends the table's TempNotifications to
+		/// the profile list and schedules every TempNotificationData entry whose condition passes.
+		/// Entries of other types are ignored.
+		/// </summary>
+		public void ScheduleNotifications(PlayerProfileComponent profile)
+		{
+			if (RuleSetController == null) return;
+
+			profile.Notifications.AddRange(RuleSetController.Data.TempNotifications);
+			for (int i = profile.Notifications.Count - 1; i >= 0; --i)
+			{
+				TempNotificationData data = profile.Notifications[i] as TempNotificationData;
+				if (data != null)
+				{
+					if (data.ConditionType != TempNotificationData.NotificationCondition.None)
+					{
+						// This starts true, so a condition with no case below, such as
+						// HasUnclaimedMailItems, is never scheduled.
+						bool remove = true;
+
+						switch (data.ConditionType)
+						{
+						case TempNotificationData.NotificationCondition.LastLoginTimeBefore:
+						{
+							DateTime lastLogin = profile.LastLoginDate;
+							if (data.DebugConditionDateTime != new DateTime())
+							{
+								lastLogin = data.DebugConditionDateTime;
+							}
+							else
+							{
+								// Scheduled only when the last login is at or after
+								// ConditionDateTime.
+								remove = lastLogin < data.ConditionDateTime;
+							}
+						}
+						break;
+						case TempNotificationData.NotificationCondition.LastLoginTimeAfter:
+						{
+							DateTime lastLogin = DateTime.UtcNow;
+							if (data.DebugConditionDateTime != new DateTime())
+							{
+								lastLogin = data.DebugConditionDateTime;
+							}
+							else
+							{
+								// Compares against the current UTC time, so the entry is scheduled
+								// only while now is at or before ConditionDateTime.
+								remove = lastLogin > data.ConditionDateTime;
+							}
+						}
+						break;
+						}
+
+						if (remove)
+						{
+							continue;
+						}
+					}
+
+					// Falls back to Key when LocKey is null or empty.
+					StaticLocString key = string.IsNullOrEmpty(data.LocKey) ? (StaticLocString)data.Key : data.LocKey;
+					// Date precedence, where default(DateTime) means unset: DebugScheduleDateTime,
+					// then DebugRescheduleDateTime (only when RescheduleDateTime is set), then
+					// RescheduleDateTime, then ScheduleDateTime.
+					DateTime dateTime = data.ScheduleDateTime;
+					if (data.DebugScheduleDateTime != new DateTime())
+					{
+						dateTime = data.DebugScheduleDateTime;
+					}
+					else if (data.RescheduleDateTime != new DateTime())
+					{
+						dateTime = data.RescheduleDateTime;
+						if (data.DebugRescheduleDateTime != new DateTime())
+						{
+							dateTime = data.DebugRescheduleDateTime;
+						}						
+					}
+
+					Scheduler.Schedule(key, dateTime);
+				}
+			}
+		}
+
+		public void CancelNotifications()
+		{
+
+		}
+
+		/// <summary>
+		/// Skips scheduling entirely unless notification permission is already granted.
+		/// </summary>
+		public void RefreshNotifications(PlayerProfileComponent profile)
+		{
+			if (NotificationsService.IsNotificationsPermissionGranted() == false)
+			{
+				return;
+			}
+
+			ScheduleNotifications(profile);
+		}
+
+		/// <summary>
+		/// Lists every stored notification with its resolved date, using the same precedence as
+		/// ScheduleNotifications. Each future date also arms a timer that raises an alert when the
+		/// date arrives.
+		/// </summary>
+		public void DebugNotifications(PlayerProfileComponent profile)
+		{
+			AlertBuilder builder = AlertBuilder.Create();
+			foreach (var notification in profile.Notifications)
+			{
+				TempNotificationData data = notification as TempNotificationData;
+				if (data != null)
+				{
+					StaticLocString key = string.IsNullOrEmpty(data.LocKey) ? (StaticLocString)data.Key : data.LocKey;
+					DateTime dateTime = data.ScheduleDateTime;
+					if (data.DebugScheduleDateTime != new DateTime())
+					{
+						dateTime = data.DebugScheduleDateTime;
+						
+					}
+					else if (data.RescheduleDateTime != new DateTime())
+					{
+						dateTime = data.RescheduleDateTime;
+
+						if (data.DebugRescheduleDateTime != new DateTime())
+						{
+							dateTime = data.DebugRescheduleDateTime;
+					
+						}
+					}
+
+					builder.AddButton(key + "\n" + dateTime);
+
+					DateTime debugDate = dateTime;
+					DateTime realDate = DateTime.UtcNow;
+
+					double interval = (debugDate - realDate).TotalMilliseconds;
+					// A System.Timers.Timer interval must be positive and no more than
+					// int.MaxValue milliseconds (about 24.8 days), otherwise the constructor
+					// throws. Past dates and dates further out get no timer.
+					if (interval > 0 && interval <= int.MaxValue)
+					{
+						debugTimers.Add(new System.Timers.Timer(interval));
+						// Elapsed fires on a thread-pool thread, not on the caller's thread.
+						debugTimers[debugTimers.Count - 1].Elapsed += delegate (object timerSender, ElapsedEventArgs timerEvent)
+						{
+							TimeSpan span = debugDate - DateTime.UtcNow;
+							_AlertComponent.Instance.AddAlert(notification + "\n" + realDate + "\n" + span);
+						};
+						debugTimers[debugTimers.Count - 1].Start();
+					}
+				}
+			}
+			builder.Show();
+		}
+
+		[Debug("PN")]
+		public static void AskForPN()
+		{
+			((GameNativeNotificationComponent)Profile?.Notifications).AskForPushNotifications();
+		}
+		[Debug("PN")]
+		public static void DebugPN()
+		{
+			((GameNativeNotificationComponent)Profile?.Notifications).DebugNotifications((PlayerProfileComponent)Profile);
+		}
+
+		[Debug("PN")]
+		public static bool LocalPNEnabled
+		{
+			get
+			{
+				return LocalNotificationConfig.LocalNotificationEnabled;
+			}
+			set
+			{
+				LocalNotificationConfig.LocalNotificationEnabled = value;
+				if (Profile is PlayerProfileComponent playerProfile)
+				{
+					// Rescheduler Debug Push Notification is quickly killed when variable is not saved.
+					playerProfile.Save();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Any DateTime field still equal to default(DateTime) is treated as unset by the scheduling
+	/// code.
+	/// </summary>
+	public class TempNotificationData
+	{
+		public enum NotificationCondition
+		{
+			None,
+			LastLoginTimeBefore,
+			LastLoginTimeAfter,
+			HasUnclaimedMailItems,
+		}
+
+		public string Key;
+		public string LocKey;
+		public NotificationCondition ConditionType;
+		internal DateTime ConditionDateTime;
+		internal DateTime ScheduleDateTime;
+
+		internal DateTime DebugConditionDateTime;
+		internal DateTime DebugScheduleDateTime;
+
+		internal DateTime RescheduleDateTime;
+		internal DateTime DebugRescheduleDateTime;
+
+	public TempNotificationData(string key, string locKey)
+		{
+			Key = key;
+			LocKey = locKey;
+			ConditionType = NotificationCondition.None;
+		}
+	}
+
+	public class GameNotificationRuleSet : RuleSet
+	{
+		public HashSet<TempNotificationData> TempNotifications = new HashSet<TempNotificationData>();
+	}
+	
+}

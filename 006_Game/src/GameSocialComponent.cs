@@ -1,0 +1,1097 @@
+using Game.Store;
+using Ixtarex.Collections;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.DriverApi;
+using Ixtarex.OnlinePlatform.SocialApi;
+using Ixtarex.Templates.Tracking;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+
+
+namespace Game
+{
+    [Component("Meta/Social", false)]
+    public partial class GameSocialComponent : SocialRequestComponent
+    {
+        #region Definition
+        /// <summary>
+        /// Base response for friend operations. It carries the display text of
+        /// UserInterfaceRequestResponse plus a FriendRequestStatus.
+        /// </summary>
+        public class FriendRequestResponse : UserInterfaceRequestResponse
+        {
+            FriendRequestStatus subStatus;
+            public FriendRequestStatus SubStatus
+            {
+                set
+                {
+                    subStatus = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Result of a connection search. Both lists stay null unless the server answered OK.
+        /// </summary>
+        public class SocialConnectionListResponse : FriendRequestResponse
+        {
+            List<SocialConnection> connection;
+            List<string> restricted;
+            public List<SocialConnection> Connection
+            {
+                set
+                {
+                    connection = value;
+                }
+            }
+            public List<string> Restricted
+            {
+                set
+                {
+                    restricted = value;
+                }
+            }
+        }
+        #endregion // defintion
+
+        #region Implementation - Friends List
+
+        SocialDataList socialData;
+        public const int MAXIMUM_NUMBER_OF_FRIENDS = 30;
+
+        public SocialDataList SocialData
+        {
+            set
+            {
+                socialData = value;
+            }
+        }
+
+        public event EventHandler FriendsListRefreshed;
+
+        DateTime LastRefresh;
+        List<Action<UserInterfaceRequestResponse>> BackupCallbacks;
+        protected override void OnCreate()
+        {
+            // This starts at DateTime.MinValue, so any first comparison against it treats the list
+            // as never refreshed.
+            LastRefresh = new DateTime();
+            BackupCallbacks = new List<Action<UserInterfaceRequestResponse>>();
+        }
+        public void GetFriendList(string connectionType = "friend", TimeSpan? timeSinceLastLogin = null, uint? limit = null, bool? online = null, Action<SocialConnectionListResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(GetFriendListAsync(ct, connectionType, timeSinceLastLogin, limit, online), callback);
+
+        }
+
+        async Task<SocialConnectionListResponse> GetFriendListAsync(CancellationToken ct, string connectionType, System.TimeSpan? timeSinceLastLogin = null, uint? limit = null, bool? online = null)
+        {
+            // A null or empty type means "all" connections. The public method's default is
+            // "friend".
+            if (string.IsNullOrEmpty(connectionType))
+            {
+                connectionType = "all";
+            }
+
+            var responseObject = new SocialConnectionListResponse();
+
+            var response = await SocialService.Connection.SearchConnection(ct, connection_type: connectionType, time_since_last_login: timeSinceLastLogin, limit: limit, online: online);
+            // On any non-OK status, Connection and Restricted stay null and no display text is
+            // set. Callers must treat null as a failed load.
+            if (response.status == http_code.OK)
+            {
+                responseObject.Connection = response.GetResponseEntity(0).connection;
+                responseObject.Restricted = response.GetResponseEntity(0).restricted;
+            }
+            return responseObject;
+        }
+
+        public void GetRejectedRequests(string requestType = null, uint limit = 10, uint offset = 0, Action<SocialRequestListResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(GetRejectedRequestsAsync(ct, requestType: requestType, limit: limit, offset: offset), callback);
+
+        }
+        public void GetPendingRequests(string requestType = null, uint limit = 10, uint offset = 0, Action<SocialRequestListResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(GetPendingRequestsAsync(ct, requestType: requestType, limit: limit, offset: offset), callback);
+        }
+
+        async Task<SocialRequestListResponse> GetPendingRequestsAsync(CancellationToken ct, string requestType = null, uint limit = 10, uint offset = 0)
+        {
+            var responseObject = new SocialRequestListResponse();
+            // Pending requests are the received invites, filtered only by request type. A null
+            // type is passed on as is.
+            var response = await SocialService.Request.SearchReceivedInvite(ct, request_type: requestType, limit: limit, offset: offset);
+            if (response.status == http_code.OK)
+            {
+                responseObject.RequestList = response.GetResponseEntity(0).request_list;
+            }
+            return responseObject;
+        }
+
+        async Task<SocialRequestListResponse> GetRejectedRequestsAsync(CancellationToken ct, string requestType = null, uint limit = 10, uint offset = 0)
+        {
+            var responseObject = new SocialRequestListResponse();
+            // Rejected requests are the processed invites with status "rejected". Paging follows
+            // limit and offset, default 10 from 0.
+            var response = await SocialService.Request.SearchProcessedInvite(ct, request_type: requestType, status: "rejected", limit: limit, offset: offset);
+            if (response.status == http_code.OK)
+            {
+                responseObject.RequestList = response.GetResponseEntity(0).request_list;
+            }
+            return responseObject;
+        }
+
+        public void GetSentRequests(string requestType = null, uint limit = 100, uint offset = 0, Action<SocialRequestListResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(GetSentRequestsAsync(ct, requestType: requestType, limit: limit, offset: offset), callback);
+        }
+
+        async Task<SocialRequestListResponse> GetSentRequestsAsync(CancellationToken ct, string requestType = null, uint limit = 100, uint offset = 0)
+        {
+            var responseObject = new SocialRequestListResponse();
+            // Sent requests are only those still pending. Accepted or rejected ones are excluded.
+            // The default page size here is 100, not 10.
+            var response = await SocialService.Request.SearchSendingInvite(ct, request_type: requestType, status: "pending", limit: limit, offset: offset);
+            if (response.status == http_code.OK)
+            {
+                responseObject.RequestList = response.GetResponseEntity(0).request_list;
+            }
+            return responseObject;
+        }
+
+        public void CancelSentPendingRequest(string requestId, Action<SocialRequestResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(CancelSentPendingRequestAsync(ct, requestId), callback);
+        }
+
+
+        async Task<SocialRequestResponse> CancelSentPendingRequestAsync(CancellationToken ct, string requestId)
+        {
+            var responseObject = new SocialRequestResponse();
+            // The delete call's result is not inspected, so the caller gets an empty response
+            // whatever the outcome.
+            await SocialService.Request.DeleteRequestObject(ct, requestId);
+            return responseObject;
+        }
+
+        /// <summary>
+        /// Result of a single request operation. Request is set on success, or to an empty object
+        /// for a nickname clash.
+        /// </summary>
+        public new class SocialRequestResponse : FriendRequestResponse
+        {
+            SocialRequestObject request;
+            public SocialRequestObject Request
+            {
+                set
+                {
+                    request = value;
+                }
+            }
+        }
+
+        public class SocialRequestListResponse : FriendRequestResponse
+        {
+            List<SocialRequestObject> requestList;
+            public List<SocialRequestObject> RequestList
+            {
+                set
+                {
+                    requestList = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends a connection request of the given type to the target. The callback receives the
+        /// request on success, or display text describing the failure.
+        /// </summary>
+        public void AddFriend(Credential targetCredential, string connectionType = "friend", Credential? requesterCredential = null, bool requiredApproval = true, bool alertKairos = false,
+                                Action<SocialRequestResponse> callback = null, string trackingSource = "")
+        {
+            var ct = SetupCall();
+            // A blocked target is refused locally with no network request. The callback still
+            // receives a failure response, so callers always hear back once.
+            if (socialData.IsBlocking(targetCredential))
+            {
+                if (callback != null)
+                {
+                    callback(new SocialRequestResponse
+                    {
+                        DisplayTitleText = "UI/Friends/connectionFailed_title",
+                        DisplayBodyText = "UI/Friends/connectionFailed_body"
+                    });
+                }
+                return;
+            }
+            // The task is not passed to TryCall, because CallAddFriendAsync invokes the callback
+            // itself on every path.
+            CallAddFriendAsync(ct, targetCredential, connectionType, requesterCredential, requiredApproval, alertKairos, callback, trackingSource);
+        }
+
+        async Task<SocialRequestResponse> CallAddFriendAsync(CancellationToken ct, Credential targetCredential, string connectionType, 
+             Credential? requesterCredential = null, bool requiredApproval = true, 
+            bool alertKairos = false, Action<SocialRequestResponse> callback = null, string trackingSource = "")
+        {
+            //process geolocation
+            if (connectionType.Equals("nearby", StringComparison.InvariantCultureIgnoreCase))
+            {
+                var credential = await GetGeolocation();
+                requesterCredential = credential;
+            }
+
+            var responseObject = new SocialRequestResponse();
+
+            // With no requester given, the request is sent as the local player's own credential.
+            if (requesterCredential == null)
+            {
+                requesterCredential = Cred;
+            }
+
+            var requestObject = new SocialRequestObject
+            {
+                request_owner_type = requesterCredential.Value.CredentialType,
+                request_owner_user_id = requesterCredential.Value.FedId,
+                receiver_type = targetCredential.CredentialType,
+                receiver_user_id = targetCredential.FedId,
+                connection_type = connectionType,
+            };
+
+            // Approval is skipped only by adding the required-approval key with the value "0".
+            // When approval is required, no extra_data is sent.
+            if (!requiredApproval)
+            {
+                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
+            }
+
+            // An empty or null tracking source is reported as FriendSource.Other.
+            var sourceData = string.IsNullOrEmpty(trackingSource) ? Game.Tracking.FriendSource.Other : trackingSource;
+            var argFriendRequestSent = new GameSocialComponent.FriendInteractionEventArgs
+            {
+                Action = Game.Tracking.FriendAction.RequestSent,
+                Cred = targetCredential,
+            };
+            // Sending is two calls: start the invite, then check its outcome using the request_id
+            // that the start call returned. The check is only made when the start call returns OK.
+            var response = await SocialService.Connection.InviteSendingStart(ct, requestObject);
+            switch (response.status)
+            {
+                case http_code.OK:
+                    var inviteResult = await SocialService.Connection.CheckInviteSendingResult(ct, response.GetResponseEntity(0).request_id);
+                    switch (inviteResult.status)
+                    {
+                        case http_code.OK:
+                            responseObject.Request = inviteResult.GetResponseEntity(0);
+                            // Tracking and the FriendInteraction event fire only after the outcome
+                            // check confirms success. A failed start or check fires neither.
+                            GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestSent, sourceData, true);
+
+                            if (FriendInteraction != null)
+                            {
+                                FriendInteraction(this, argFriendRequestSent);
+                            }
+
+                            break;
+                        case http_code.BAD_REQUEST:
+                            responseObject.DisplayTitleText = string.Empty;
+                            responseObject.DisplayTitleColorHex = "#FF0000FF";
+                            responseObject.DisplayBodyText = "UI/Friends/friendsAlreadyHaveBodyText";
+                            break;
+                        case http_code.SERVICE_UNAVAILABLE:
+                            // Under SERVICE_UNAVAILABLE the error code is read from the
+                            // InviteSendingStart response, while the status comes from
+                            // CheckInviteSendingResult.
+                            switch (response.GetResponseEntity(0).error_code)
+                            {
+                                case "ERR_USER_MAX_REQUEST_REACHED":
+                                    responseObject.DisplayTitleText = string.Empty;
+                                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                                    responseObject.DisplayBodyText = "UI/Friends/friendsPendingList";
+                                    break;
+                                case "ERR_USER_MAX_FRIEND_LIMIT_REACHED":
+                                    responseObject.DisplayTitleText = string.Empty;
+                                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                                    responseObject.DisplayBodyText = "UI/Friends/friendsListFull";
+                                    break;
+                                default:
+                                    responseObject.DisplayTitleText = string.Empty;
+                                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                                    responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                                    break;
+                            }
+                            break;
+                        case http_code.INTERNAL_SERVER_ERROR:
+                            // Every sub_status value currently maps to the same connection-failed
+                            // text.
+                            switch (inviteResult.GetResponseEntity(0).sub_status)
+                            {
+                                case "confirming":
+                                    responseObject.DisplayTitleText = string.Empty;
+                                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                                    responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                                    break;
+                                case "waiting_for_result":
+                                    responseObject.DisplayTitleText = string.Empty;
+                                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                                    responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                                    break;
+                                default:
+                                    responseObject.DisplayTitleText = string.Empty;
+                                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                                    responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                                    break;
+                            }
+                            break;
+                        default:
+                            responseObject.DisplayTitleText = string.Empty;
+                            responseObject.DisplayTitleColorHex = "#FF0000FF";
+                            responseObject.DisplayBodyText = "UI/JourneyMap/Fed/fedRequestFailed";
+                            break;
+                    }
+                    break;
+
+                case http_code.CONFLICT:
+
+                    // A nickname clash is reported only for "nickname" connections, compared
+                    // case-sensitively. In that case Request is set to an empty, non-null object
+                    // and the colour is yellow.
+                    if (response.GetResponseEntity(0).error_code.Equals("ERR_NICKNAME_ALREADY_EXIST") && connectionType.Equals("nickname"))
+                    {
+                        responseObject.Request = new SocialRequestObject();
+                        responseObject.DisplayTitleText = string.Empty;
+                        responseObject.DisplayTitleColorHex = "#FFFF00FF";
+                        responseObject.DisplayBodyText = "UI/Friends/inviteErrorBodyAliasTaken";
+                    }
+                    else
+                    {
+                        responseObject.DisplayTitleText = string.Empty;
+                        responseObject.DisplayTitleColorHex = "#FFFF00FF";
+                        responseObject.DisplayBodyText = "UI/Friends/friendsPendingList";
+                    }
+                    break;
+
+                case http_code.BAD_REQUEST:
+                    // BAD_REQUEST from the start call is handled like CONFLICT for nickname
+                    // clashes. Any other error code gets the broken-connection text in red.
+                    if (response.GetResponseEntity(0).error_code.Equals("ERR_NICKNAME_ALREADY_EXIST") && connectionType.Equals("nickname")) {
+                            responseObject.Request = new SocialRequestObject();
+                            responseObject.DisplayTitleText = string.Empty;
+                            responseObject.DisplayTitleColorHex = "#FFFF00FF";
+                            responseObject.DisplayBodyText = "UI/Friends/inviteErrorBodyAliasTaken";
+                    } else {
+                            responseObject.DisplayTitleText = string.Empty;
+                            responseObject.DisplayTitleColorHex = "#FF0000FF";
+                            responseObject.DisplayBodyText = "UI/Dialogs/InternetBrokenContent/string_2";
+                    }
+                    break;
+
+                default:
+                    responseObject.DisplayTitleText = string.Empty;
+                    responseObject.DisplayTitleColorHex = "#FF0000FF";
+                    responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                    break;
+            }
+
+            // Every path that returns invokes the callback exactly once, with either the request
+            // or display text.
+            if (callback != null)
+            {
+                callback(responseObject);
+            }
+            return responseObject;
+        }
+
+        /// <summary>
+        /// Ends a connection with the target. The player's display name is sent in extra_data when
+        /// the profile is available.
+        /// </summary>
+        public void DeleteFriend(Credential targetCredential, string connectionType = "friend", Credential? requesterCredential = null, bool requiredApproval = true, bool alertKairos = false, Action<SocialRequestResponse> callback = null)
+        {
+            var ct = SetupCall();
+            CallDeleteFriendAsync(ct, targetCredential, connectionType, requesterCredential, requiredApproval, alertKairos, callback);
+        }
+
+        async Task<SocialRequestResponse> CallDeleteFriendAsync(CancellationToken ct, Credential targetCredential, string connectionType, 
+             Credential? requesterCredential = null, bool requiredApproval = true, 
+            bool alertKairos = false, Action<SocialRequestResponse> callback = null)
+        {
+
+
+
+            //process geolocation
+
+            if (connectionType.Equals("nearby", StringComparison.InvariantCultureIgnoreCase))
+            {
+                var credential = await GetGeolocation();
+                requesterCredential = credential;
+            }
+
+            var responseObject = new SocialRequestResponse();
+
+            // In recovery state nothing is sent to the server and the callback gets an empty
+            // response. Any "nearby" geolocation lookup above has already been awaited by then.
+            if (PersistenceComponent.IsRecoveryState())
+            {
+                if (callback != null)
+                {
+                    callback(responseObject);
+                }
+                return responseObject;
+            }
+
+            if (requesterCredential == null)
+            {
+                requesterCredential = Cred;
+            }
+
+            var requestObject = new SocialRequestObject
+            {
+                request_owner_type = requesterCredential.Value.CredentialType,
+                request_owner_user_id = requesterCredential.Value.FedId,
+                receiver_type = targetCredential.CredentialType,
+                receiver_user_id = targetCredential.FedId,
+                connection_type = connectionType,                
+            };
+
+            if (!requiredApproval)
+            {
+                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
+            }
+            // When profile storage exists, this dictionary replaces any extra_data set just above,
+            // so the approval flag is not sent alongside DisplayName.
+            var extraData = new Dictionary<string, string>();
+            if (InterfaceManager.GameProfileComponent != null && InterfaceManager.GameProfileComponent.ProfileStorage != null)
+            {
+                extraData.Add("DisplayName", InterfaceManager.GameProfileComponent.ProfileStorage.DisplayName);
+                requestObject.extra_data = extraData;
+            }
+
+            var argFriendRequestEnd = new GameSocialComponent.FriendInteractionEventArgs
+            {
+                Action = Game.Tracking.FriendAction.RequestEnd,
+                Cred = targetCredential,
+            };
+            var response = await SocialService.Connection.DeleteConnection(ct, requestObject);
+            switch (response.status)
+            {
+                case http_code.OK:
+
+                    responseObject.Request = response.GetResponseEntity(0);
+                    // Deletions are always tracked with the source "fed", whatever the connection
+                    // type.
+                    GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestEnd, "fed", true);
+                    if (FriendInteraction != null)
+                    {
+                        FriendInteraction(this, argFriendRequestEnd);
+                    }
+
+                    break;
+
+                default:
+
+                    responseObject.DisplayTitleText = string.Empty;
+                    responseObject.DisplayTitleColorHex = "#00ff00ff";
+                    responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+
+                    break;
+            }
+
+            if (callback != null)
+            {
+                callback(responseObject);
+            }
+
+            return responseObject;
+        }
+
+        string FriendsMatcherIncludeFields
+        {
+            get
+            {
+                return "extra_data&rank";
+            }
+        }
+        #endregion
+
+        #region Implementation - Request
+
+        static bool forceAddFriend;
+
+        [Debug("Friend")]
+        public static bool ForceAddFriend
+        {
+            set
+            {
+                forceAddFriend = value;
+            }
+        }
+        public void UndoRejectedRequest(string requestId, Action<SocialRequestResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(UndoRejectedRequestAsync(ct, requestId), callback);
+        }
+
+        async Task<SocialRequestResponse> UndoRejectedRequestAsync(CancellationToken ct, string requestId)
+        {
+            var responseObject = new SocialRequestResponse();
+            var response = await SocialService.Connection.ProcessRejectedRequest(ct, requestId);
+            if (response.status == http_code.OK)
+            {
+                responseObject.Request = response.GetResponseEntity(0);
+            }
+            return responseObject;
+        }
+        public void MakeChoiceOnPendingRequest(RequestOperation op, string requestId, Action<SocialRequestResponse> callback = null)
+        {
+            var ct = SetupCall();
+            // This call does not go through TryCall. The task is kept in currentAsyncHandle with
+            // WrapErrors, and CallMakeChoiceOnPendingRequestAsync invokes the callback itself.
+            currentAsyncHandle = CallMakeChoiceOnPendingRequestAsync(ct, op, requestId, callback).WrapErrors();
+        }
+
+        public void UpdateLocation(double longitude, double latitude, Action<UpdateLocationResponse> callback)
+        {
+            CallUpdateLocationAsync(SetupCall(), longitude, latitude, callback);
+        }
+        bool IsRefreshing;
+        /// <summary>
+        /// Reports the player's position. The HTTP status is mapped as OK to OK, BAD_REQUEST to
+        /// INVALID_LOCATION, and anything else to NETWORKERROR.
+        /// </summary>
+        async Task<UpdateLocationResponse> CallUpdateLocationAsync(CancellationToken ct, double longitude, double latitude, Action<UpdateLocationResponse> callback)
+        {
+            var responseObject = new UpdateLocationResponse { };
+            // A second call made while an update is in flight is not sent to the server. Its
+            // callback gets a response whose status was never set. The flag is cleared only after
+            // the server status has been mapped.
+            if (IsRefreshing)
+            {
+                if (callback != null)
+                {
+                    callback(responseObject);
+                }
+                return responseObject;
+            }
+
+            IsRefreshing = true;
+
+            var response = await SocialService.Connection.UpdateGeolocation(ct, longitude, latitude);
+            switch (response.status)
+            {
+                case http_code.OK:
+                    responseObject.status = UpdateLocationStatus.OK;
+                    break;
+                case http_code.BAD_REQUEST:
+                    responseObject.status = UpdateLocationStatus.INVALID_LOCATION;
+                    break;
+                default:
+
+                    responseObject.status = UpdateLocationStatus.NETWORKERROR;
+                    break;
+            }
+            IsRefreshing = false;
+
+            if (callback != null)
+            {
+                callback(responseObject);
+            }
+
+            return responseObject;
+
+        }
+
+        /// <summary>
+        /// Confirms or rejects a received request. Only display text on failure is reported; the
+        /// request itself is never returned.
+        /// </summary>
+        async Task<SocialRequestResponse> CallMakeChoiceOnPendingRequestAsync(CancellationToken ct, RequestOperation op, string requestId, Action<SocialRequestResponse> callback = null)
+        {
+            var responseObject = new SocialRequestResponse();
+
+            // The operation is chosen by its ToString text. Only a value that prints exactly as
+            // "confirm" takes the first branch. Every other value goes to the second branch, which
+            // sends its own text to the same service call.
+            switch (op.ToString())
+            {
+                case "confirm":
+                    var resopnse = await SocialService.Connection.ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
+                    switch (resopnse.status)
+                    {
+                        case http_code.OK:
+                            break;
+                        default:
+                            responseObject.DisplayTitleText = string.Empty;
+                            responseObject.DisplayTitleColorHex = "#FF0000FF";
+                            responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                            break;
+                    }
+                    break;
+                default:
+                    var rejectResopnse = await SocialService.Connection.ConfirmOrRejectSocialRequest(ct, op.ToString(), requestId);
+                    switch (rejectResopnse.status)
+                    {
+                        case http_code.OK:
+                            break;
+                        default:
+                            responseObject.DisplayTitleText = string.Empty;
+                            responseObject.DisplayTitleColorHex = "#FF0000FF";
+                            responseObject.DisplayBodyText = "UI/Friends/connectionFailed_body";
+                            break;
+                    }
+                    break;
+
+            }
+
+            if (callback != null)
+            {
+                callback(responseObject);
+            }
+            
+            return responseObject;
+        }
+        #endregion // Request
+
+        #region Suggestion Friends
+
+        public void GetFriendByGeolocation(int nearMeDistance, int limit, Action<SuggestedNearMeFriendResponse> callback = null)
+        {
+            // Must be called on the main thread. Utils.AssertIfNotInMainThread checks this before
+            // any call is set up.
+            Utils.AssertIfNotInMainThread();
+            var ct = SetupCall();
+            TryCall(CallGetFriendByGeolocationAsync(ct, nearMeDistance, limit), callback);
+        }
+
+
+        #region Implementation - Suggestion List
+
+        const int MAXIMUM_NUMBER_OF_SUGGESTED_FRIENDS = 100;
+
+        public void GetFriendByName(string name, Action<SuggestedFriendListResponse> callback = null)
+        {
+            Utils.AssertIfNotInMainThread();
+            var ct = SetupCall();
+            TryCall(GetFriendByNameAsync(ct, name, null), callback);
+        }
+
+        public void GetFriendByAlias(string alias, Action<SuggestedFriendListResponse> callback = null)
+        {
+            Utils.AssertIfNotInMainThread();
+            var ct = SetupCall();
+            TryCall(GetFriendByAliasAsync(ct, alias, null), callback);
+        }
+
+        public void GetSuggestedFriends(Action<SuggestedFriendListResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(GetSuggestedFriendsAsync(ct, null), callback);
+        }
+
+        async Task<List<ExtraSocialData>> GetFriendByNameAsync(CancellationToken ct, string name)
+        {
+            // The name is regex-escaped, so its characters match literally, and wrapped in ".*" so
+            // it matches anywhere in the field. JsonConvert.ToString with a single-quote delimiter
+            // quotes it for this single-quoted matcher. A null name becomes empty and the pattern
+            // becomes ".*".
+            var matcher = @"{
+                'name' : { '$regex' : " + JsonConvert.ToString(".*" + Regex.Escape(name ?? string.Empty) + ".*", '\'') + @" }
+                }";
+
+            var profile_override = new Dictionary<string, string>() {
+                    { "usingMongoRegEx", "false" }
+                };
+
+            // Name searches return at most 20 results and pass the usingMongoRegEx override set to
+            // "false" along with the matcher.
+            var socialData = await GetFriendByMatcherAsync(ct, matcher, 20, profile_override);
+            return socialData;
+        }
+
+        async Task<List<ExtraSocialData>> GetFriendByAliasAsync(CancellationToken ct, string alias)
+        {
+            // The alias is escaped and quoted the same way as the name, but has a trailing "*"
+            // instead of surrounding ".*". A null alias is treated as empty.
+            var matcher = @"{
+                'alias' : { '$regex' : " + JsonConvert.ToString(Regex.Escape(alias ?? string.Empty) + "*", '\'') + @" }
+                }";
+
+            var socialData = await GetFriendByMatcherAsync(ct, matcher);
+            return socialData;
+        }
+
+        async Task<List<ExtraSocialData>> GetFriendByGeolocationAsync(CancellationToken ct, int distance, int limit)
+        {
+            var matcher = @"{
+                'device_geo_location' : {
+                    '$geoNear' : {
+                        '$geometry' : { 'type': 'Point', 'coordinates' : [ " + Cred.longitude + "," + Cred.latitude + @" ] },
+                        '$maxDistance' : " + distance + @",
+                        '$minDistance' : 0
+                    }
+                }
+                }";
+
+            var socialData = await GetFriendByMatcherAsync(ct, matcher, limit);
+            return socialData;
+        }
+
+        async Task<SuggestedNearMeFriendResponse> CallGetFriendByGeolocationAsync(CancellationToken ct, int nearMeDistance, int limit, Action<SuggestedNearMeFriendResponse> callback = null)
+        {
+
+            // The geolocation is awaited before the search runs. The search itself reads the
+            // position from Cred.
+            var credential = await GetGeolocation();
+
+            var response = new SuggestedNearMeFriendResponse();
+
+            // The factor works out to about 242,817, so the distance sent to the matcher is
+            // nearMeDistance times that, truncated to an int: 1 gives 242,817 and 2 gives 485,634.
+            var qualifier = 27000 / (2 * Math.PI * 6371) * 360 * 1000;
+
+            // The cast truncates toward zero. A zero or negative nearMeDistance gives a maximum
+            // distance of 0 or below.
+            var result = await GetFriendByGeolocationAsync(ct, (int)(qualifier * nearMeDistance), limit);
+            response.NearMeFriend = result;
+
+            if (callback != null)
+            {
+                callback(response);
+            }
+            return response;
+        }
+
+        async Task<List<ExtraSocialData>> GetSuggestedFriendsAsync(CancellationToken ct)
+        {
+            // Suggestions match any profile whose balk_factor is greater than -1, capped at 3
+            // results.
+            var socialData = await GetFriendByMatcherAsync(ct, "{balk_factor : { $gt: -1 }}", 3);
+
+            return socialData;
+        }
+
+        async Task<SuggestedFriendListResponse> GetSuggestedFriendsAsync(CancellationToken ct, Action<SuggestedFriendListResponse> callback)
+        {
+            var response = new SuggestedFriendListResponse();
+            response.SuggestedFriends = await GetSuggestedFriendsAsync(ct);
+
+            if (callback != null)
+            {
+                callback(response);
+            }
+            return response;
+        }
+
+        #endregion
+
+        #region Implementation - ExtraInfo
+
+        async Task<SuggestedFriendListResponse> GetFriendByNameAsync(CancellationToken ct, string name, Action<SuggestedFriendListResponse> callback)
+        {
+            var response = new SuggestedFriendListResponse();
+            response.SuggestedFriends = await GetFriendByNameAsync(ct, name);
+
+            if (callback != null)
+            {
+                callback(response);
+            }
+            return response;
+        }
+
+        async Task<SuggestedFriendListResponse> GetFriendByAliasAsync(CancellationToken ct, string alias, Action<SuggestedFriendListResponse> callback)
+        {
+            var response = new SuggestedFriendListResponse();
+            response.SuggestedFriends = await GetFriendByAliasAsync(ct, alias);
+
+            if (callback != null)
+            {
+                callback(response);
+            }
+            return response;
+        }
+
+        public void GetExtraInfo(Action<ExtraInfoResponse> callback = null)
+        {
+            var ct = SetupCall();
+            CallGetExtraInfoAsync(ct, callback);
+        }
+        /// <summary>
+        /// Builds a comma-separated list of the players this player exchanged completed requests
+        /// with in the last 48 hours.
+        /// </summary>
+        async Task<UserInterfaceRequestResponse> CallGetExtraInfoAsync(CancellationToken ct, Action<ExtraInfoResponse> callback = null)
+        {
+            // The window covers the 48 hours up to the current time. For example, a current time
+            // of noon gives a start time of noon two days earlier. Both times are sent in GMT ISO
+            // 8601.
+            var dateTime = await TimeComponent.GetCurrentTimeAsync();
+            var query = new NameValueCollection();
+
+            query.Add("start_time", GameStatsHelper.ConvertToGMTISO8601(dateTime.AddHours(-48)));
+            query.Add("end_time", GameStatsHelper.ConvertToGMTISO8601(dateTime));
+            query.Add("event_name", "FED_request_complete");
+
+
+            // Partners are collected from both directions of completed requests: those sent from
+            // and those sent to the player.
+            var list = DNA_FetchData.GetListFromPlayer<string>(query, "request_from");
+            var lists = DNA_FetchData.GetListFromPlayer<string>(query, "request_to");
+
+            string credentials = "";
+
+            if (list != null)
+            {
+                foreach (var entry in list)
+                {
+                    // Each entry after the first is appended with a comma. For example,
+                    // request_from ["a","b"] and request_to ["c"] give "a,b,c". Duplicates across
+                    // the two lists are kept.
+                    credentials = credentials == "" ? entry : credentials += "," + entry;
+                }
+
+            }
+            if (lists != null)
+            {
+                foreach (var entry in lists)
+                {
+                    credentials = credentials == "" ? entry : credentials += "," + entry;
+                }
+
+            }
+
+            var response = new ExtraInfoResponse();
+            response.ExtraInfo = credentials;
+
+            if (callback != null)
+            {
+                callback(response);
+            }
+
+            return response;
+        }
+
+        #endregion
+
+
+        #region Gift And Notification
+
+        public void SendGift(Credential targetCredential, Action<SendGiftResponse> callback = null)
+        {
+            var ct = SetupCall();
+            CallSendGiftAsync(ct, "Here is your daily BSF-gift from a Fabrikam Friend!", callback);
+        }
+
+        public void SendNotification(Credential targetCredential, Action<SendNotificationResponse> callback = null)
+        {
+            var ct = SetupCall();
+            CallSendNotificationAsync(ct, "Hello from Fabrikam!", callback);
+        }
+
+        /// <summary>
+        /// Turns the send result into localized success or failure text, plus a sub-status for the
+        /// callback.
+        /// </summary>
+        async Task<UserInterfaceRequestResponse> CallSendNotificationAsync(CancellationToken ct, string message, Action<SendNotificationResponse> callback = null)
+        {
+            bool result = await SendNotificationAsync(ct, message);
+
+            var response = new SendNotificationResponse();
+            // FED_ERROR is only a starting value. Both branches below overwrite it, and a false
+            // result is always reported as the daily limit.
+            response.SubStatus = FriendRequestStatus.FED_ERROR;
+
+            if (result)
+            {
+                response.SubStatus = FriendRequestStatus.OK;
+                response.DisplayTitleText = Localization.Get("FED_Gift_Send_Success_Title");
+                response.DisplayBodyText = Localization.Get("FED_Gift_Send_Success_Body");
+            }
+            else
+            {
+                response.SubStatus = FriendRequestStatus.FED_DAILY_LIMIT;
+                response.DisplayTitleText = Localization.Get("FED_Gift_Send_Fail_Title");
+                response.DisplayBodyText = Localization.Get("FED_Gift_Send_Fail_Body");
+            }
+
+            if (callback != null)
+            {
+                callback(response);
+            }
+
+            return response;
+        }
+
+        #endregion
+
+        #region Data Structure - Request
+
+        public class SendGiftResponse : FriendRequestResponse
+        {
+        }
+
+        public class SendNotificationResponse : FriendRequestResponse
+        {
+        }
+        #endregion
+
+        #endregion // Suggestion Friends
+
+        #region Recruitment
+
+        public void ValidateRecruitmentCode(string recruitmentCode, Action<ValidateRecruitmentCodeResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(ValidateRecruitmentCodeAsync(ct, recruitmentCode), callback);
+        }
+
+        public void ConfirmRecruitment(string recruiterCredential, string recruiterName, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            var ct = SetupCall();
+            TryCall(ConfirmRecruitmentAsync(ct, recruiterCredential, recruiterName), callback);
+        }
+
+        /// <summary>
+        /// Accepting a recruitment sends a gift, sends a friend request to the recruiter, then
+        /// stores the recruiter locally, in that order.
+        /// </summary>
+        async Task<UserInterfaceRequestResponse> ConfirmRecruitmentAsync(CancellationToken ct, string recruiterCredential, string recruiterName)
+        {
+            // The recruiter is recorded before any network call, so it stays set even if the calls
+            // below fail.
+            GameStats.recruiterDetails = recruiterCredential;
+
+            var response = await CallSendGiftAsync(ct, "I'm_back_to_play_Shadow_Fight_" + recruiterName + "!_Come_join_me!");
+
+
+            // The recruiter is added with the "GFIR" credential type and the "recruiting"
+            // connection type. This result is not checked, and the caller receives the gift
+            // response instead.
+            var recruitingResponse = await CallAddFriendAsync(ct, new Credential("GFIR", recruiterCredential), "recruiting");
+
+            // The recruiter credential and name are saved whatever the gift and friend-request
+            // outcomes were.
+            SecureCredentialUtility.SaveNewRecruitmentCredential(recruiterCredential);
+            SecureCredentialUtility.SaveRecruiterName(recruiterName);
+
+            return response as UserInterfaceRequestResponse;
+
+        }
+        #endregion // Recruitment
+
+        public event EventHandler<FriendInteractionEventArgs> FriendInteraction;
+
+        /// <summary>
+        /// Passed with FriendInteraction. It says which friend action happened and with whom.
+        /// </summary>
+        public class FriendInteractionEventArgs : EventArgs
+        {
+            Game.Tracking.FriendAction friendAction;
+            Credential credential;
+            public Game.Tracking.FriendAction Action
+            {
+                set
+                {
+                    friendAction = value;
+                }
+            }
+
+            public Credential Cred
+            {
+                set
+                {
+                    credential = value;
+                }
+            }
+        }
+        public class SuggestedFriendListResponse : FriendRequestResponse
+        {
+            List<ExtraSocialData> suggestedFriends;
+            public List<ExtraSocialData> SuggestedFriends
+            {
+                set
+                {
+                    suggestedFriends = value;
+                }
+            }
+        }
+        /// <summary>
+        /// Outcome of validating a recruitment code, along with the recruiter's credential and name
+        /// when the code is found.
+        /// </summary>
+        public class ValidateRecruitmentCodeResponse : UserInterfaceRequestResponse
+        {
+            public enum ERROR_CODE
+            {
+                CODE_NOT_EXIST,
+                FAILED_SELF_CODE,
+                VALIDATED,
+                OTHER,
+                LOW_LEVEL
+            }
+
+            public string credentialRecruiter;
+            public string recruiterName;
+            public ERROR_CODE errCode;
+        }
+        public class SuggestedNearMeFriendResponse : FriendRequestResponse
+        {
+            List<ExtraSocialData> nearMeFriends;
+            public bool isEmpty = false;
+            public List<ExtraSocialData> NearMeFriend
+            {
+                set
+                {
+                    nearMeFriends = value;
+                }
+            }
+        }
+        public class ExtraInfoResponse : FriendRequestResponse
+        {
+            string extraInfo;
+            public string ExtraInfo
+            {
+                set
+                {
+                    extraInfo = value;
+                }
+            }
+        }
+
+        public class UpdateLocationResponse : UserInterfaceRequestResponse
+        {
+            public UpdateLocationStatus status;
+        }
+
+  
+        public class ProfileInfoResponse : UserInterfaceRequestResponse
+        {
+            ExtraSocialData profileInfo;
+            public ExtraSocialData ProfileInfo
+            {
+                set
+                {
+                    profileInfo = value;
+                }
+            }
+        }
+    }
+}

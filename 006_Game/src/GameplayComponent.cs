@@ -1,0 +1,583 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.Sequences;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Logs;
+using Game.TAM.AI;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Layout;
+using Game.UI;
+using Game.Util;
+using Game.FTC;
+
+namespace Game
+{
+    /// <summary>
+    /// Manages level/gameplay logic
+    /// </summary>
+    [Scriptable]
+    [Component("Gameplay/Gameplay")]
+    public partial class GameplayComponent : Component, IFastAccess
+        #region Fields
+    {
+        #region Private
+        private bool levelStarted = false;
+        private bool isActionPhase = true;
+        private float globalImpulseModifier = 42.5f;
+
+        // Gameplay constants
+        private float defaultHitboxRadius = 0f;
+
+        private GridComponent grid;
+        private MainCharacterManagerComponent mainCharacterManager;
+        private MainCharacterControlsComponent mainCharacterControls;
+        private TopDownCameraComponent topDownCamera;
+
+        private float countDownElapsed;
+
+        private EventHandler LevelStartedHandler;
+        private EventHandler LevelStoppedHandler;
+        private GameMode gameMode;
+        private bool balanceTestNoHud = false;
+        private static bool enableMoba;
+        private bool gamePlayInitializedOnServer;
+        #endregion
+
+        #region Debug
+        private static bool disableLogs = false;
+        private static bool enableInfoLog = false;
+        private static  bool enableErrorLog = true;
+        private static bool enableWarningLog = false;
+        private static bool enableDebugLog = false;
+        private static bool muteSounds = false;
+        private static float masterVolume = 1;
+        private static float uiVolume = 1;
+        private static float characterSkillVolume = 1;
+        private static float environmentVolume = 1;
+        #endregion
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Is level started?
+        /// </summary>
+        [TemplateIgnore]
+        public bool LevelStarted
+        {
+            get { return levelStarted; }
+            private set { levelStarted = value; }
+        }
+
+        /// <summary>
+        /// Are we in battle, if false we are in transient phase
+        /// </summary>
+        public bool IsActionPhase
+        {
+            set { isActionPhase = value; }
+        }
+
+        /// <summary>
+        /// What is the impulse modifier for
+        /// Blessing of Lifting and Blessing of Crushing
+        /// </summary>
+        public float GlobalImpulseModifier
+        {
+            set { globalImpulseModifier = value; }
+        }
+
+        public float DefaultHitboxRadius
+        {
+            set { defaultHitboxRadius = value; }
+        }
+
+        /// <summary>
+        /// Occurs when the level/gameplay has started/resumed
+        /// </summary>
+        [Scriptable]
+        public event EventHandler OnLevelStarted
+        {
+            add { LevelStartedHandler += value; }
+            remove { LevelStartedHandler -= value; }
+        }
+
+        /// <summary>
+        /// Occurs when the level/gameplay has stopped/paused
+        /// </summary>
+        [Scriptable]
+        public event EventHandler OnLevelStopped
+        {
+            add { LevelStoppedHandler += value; }
+            remove { LevelStoppedHandler -= value; }
+        }
+
+        /// <summary>
+        /// What mode we are currently playing.
+        /// </summary>
+        [SyncReliable]
+        public GameMode GameMode
+        {
+            set { gameMode = value; }
+        }
+
+        public bool BalanceTestNoHud
+        {
+            set
+            {
+                balanceTestNoHud = value;
+            }
+        }
+
+        public static bool EnableMoba
+        {
+            set
+            {
+                enableMoba = value;
+            }
+        }
+
+        #endregion
+
+        protected override void OnCreate()
+        {
+            GameManager.GameMode = GameMode.LegacySinglePlayer;
+
+            LMAIHelper.StopListeningEventIfInVector(this, "OnCreate");
+            LMAIHelper.ListenEventIfNotInVector(this, "OnCreate");
+
+            // Both subscriptions are undone in OnDestroy; any new subscription here needs a
+            // matching removal there.
+            GameManager.PreferencesManager.SavePreferences += SavePreferences;
+
+            LoadingScreen.OnFadeOutLoading += GarbageCollect;
+            GridComponent.Initialize(gameObject);
+
+            // The world instance is loaded only when a child named PoolManagerInWorld exists. That
+            // child must carry a WorldInstanceComponent, because the GetComponent result is used
+            // unchecked.
+            if (gameObject.FindChildByName("PoolManagerInWorld") != null)
+            {
+                WorldInstanceComponent poolManagerInWorld = gameObject.FindChildByName("PoolManagerInWorld").GetComponent<WorldInstanceComponent>();
+                poolManagerInWorld.LoadWorldInstance();
+            }
+        }
+
+        /// <summary>
+        /// GameObject is destroyed.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            GameManager.PreferencesManager.SavePreferences -= SavePreferences;
+
+            LoadingScreen.OnFadeOutLoading -= GarbageCollect;
+
+            GridComponent.Uninitialize();
+        }
+
+        /// <summary>
+        /// Static, so the OnCreate subscription does not hold this instance. The work runs as a
+        /// coroutine on the scene manager.
+        /// </summary>
+        private static void GarbageCollect(object sender, System.EventArgs e)
+        {
+            // Force garbage collector and unload unused assets
+            GameManager.SceneManager.StartCoroutine(ForceGCAndUnLoad());
+        }
+
+        /// <summary>
+        /// Marks the level as started
+        /// </summary>
+        public override void OnStart()
+        {
+            levelStarted = true;
+        }
+
+        [SyncReliable]
+        public bool GamePlayInitializedOnServer
+        {
+            set
+            {
+                gamePlayInitializedOnServer = value;
+            }
+        }
+
+        public override void OnPostStart()
+        {
+            // Does nothing unless OnStart has run. References are resolved here, and the started
+            // event is raised only after they are set.
+            if (levelStarted)
+            {
+                mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
+                mainCharacterControls = gameObject.GetComponent<MainCharacterControlsComponent>();
+                // gameMode must already hold its synced value here, or the top-down camera stays
+                // null.
+                if (gameMode == GameMode.Moba)
+                    topDownCamera = (TopDownCameraComponent)gameObject.scene.sceneComponents.Find(x => x is TopDownCameraComponent);
+
+
+                LevelStartedHandler.Raise(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Update countdown
+        /// </summary>
+        public override void OnUpdate() 
+        {
+            if (levelStarted)
+            {
+                // Recomputed every frame only while the level is started; after OnStop it keeps
+                // its last value.
+                countDownElapsed = Time.CurrentTime - Time.CurrentLevelTime;
+            }
+        }
+
+        /// <summary>
+        /// Marks the level as stopped
+        /// </summary>
+        public override void OnStop()
+        {
+            // The flag is cleared before the event, so stop handlers already see LevelStarted as
+            // false.
+            levelStarted = false;
+            LevelStoppedHandler.Raise(this, EventArgs.Empty);
+		}
+
+        public void LockCharacter(CharacterComponent character, bool setInvulnerable, bool forceIdle)
+        {
+            // Only locks owned by this component count, so locks added by other components can
+            // coexist with this one. Locking the same character twice from here only logs a
+            // warning.
+            if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
+            {
+                Debug.LogWarning(character, "This character is already locked by this component");
+            }
+            else
+            {
+                // The handler carries setInvulnerable and forceIdle; removing it in
+                // UnlockCharacter is what ends the lock.
+                AnimatorController.AddHandler(character, new LockCharacterUpdateHandler(this, setInvulnerable, forceIdle));
+
+                // Forcing the animator into the movement component's idle state replaces whatever
+                // animation was running when the lock began.
+                if (forceIdle)
+                    character.gameObject.GetComponent<AnimatorComponent>().FORCE_Value(new List<AnimatorStateComponent> { character.CharacterMovementComponent.IdleState });
+
+                // Only characters with a player component have their input replaced; other
+                // characters are locked through the handler alone.
+                if (character.playerComponent != null)
+                    character.playerComponent.CrtlsHandler = LockedInputHandler.LockedInput;
+            }
+        }
+
+        public void UnlockCharacter(CharacterComponent character, bool setVulnerable)
+        {
+            // Unlocking a character this component never locked only logs a warning and leaves its
+            // input untouched.
+            if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
+            {
+                AnimatorController.RemoveHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this);
+                if (character.playerComponent != null)
+                    character.playerComponent.CrtlsHandler = character.PlayPerspective.GetcurrentInputHandler();
+            }
+            else
+            {
+                Debug.LogWarning(character, "This character is currently not locked by this component");
+            }
+        }
+
+        [Scriptable]
+        public void LockCharacter(GameObject character, bool setInvulnerable = true, bool forceIdle = false)
+        {
+            // The GameObject must have a CharacterComponent, because the result is passed on
+            // unchecked.
+            CharacterComponent charComponent = character.GetComponent<CharacterComponent>();
+            LockCharacter(charComponent, setInvulnerable, forceIdle);
+        }
+
+        [Scriptable]
+        public void UnlockCharacter(GameObject character, bool setVulnerable = true)
+        {
+            CharacterComponent charComponent = character.GetComponent<CharacterComponent>();
+            UnlockCharacter(charComponent, setVulnerable);
+        }
+
+        [Scriptable]
+        public void LockAllCharacters(bool setAllCharactersInvulnerable = true, bool forceIdle = false)
+        {
+            // Only factions on this component's own GameObject are scanned, and within them only
+            // MainCharacterComponent members are locked.
+            FactionComponent[] factions = GetComponents<FactionComponent>();
+            foreach (FactionComponent faction in factions)
+            {
+                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x=>x is MainCharacterComponent))
+                {
+                    this.LockCharacter(character, setAllCharactersInvulnerable, forceIdle);
+                }
+            }
+        }
+
+        [Scriptable]
+        public void UnlockAllCharacters(bool setAllCharactersVulnerable = true)
+        {
+            // Mirrors LockAllCharacters; characters locked by other components stay locked.
+            FactionComponent[] factions = GetComponents<FactionComponent>();
+            foreach (FactionComponent faction in factions)
+            {
+                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x => x is MainCharacterComponent))
+                {
+                    this.UnlockCharacter(character, setAllCharactersVulnerable);
+                }
+            }
+        }
+
+        [Scriptable]
+        public void KillAllEnemies()
+        {
+            GameManager.GameplayManager.KillAllEnemies(gameObject);
+        }
+
+        [Scriptable]
+        public void KillAllCharacters(bool disableFade = false)
+        {
+            GameManager.GameplayManager.KillAllCharacters(gameObject, disableFade);
+        }
+        
+        [Scriptable]
+        public void RespawnPlayerParty()
+        {
+            // mainCharacterManager is assigned only in OnPostStart while the level is started, so
+            // calling this earlier dereferences null.
+            mainCharacterManager.RespawnPlayerParty();
+        }
+
+        [Scriptable]
+        public void SetRoundsCompleted(int completedRounds)
+        {
+            // Used only for non FTC levels with score per round
+            if (!GameManager.GameplayManager.GameModeController.HasScorePerRounds)
+            {
+                return;
+            }
+
+            // The result is used without a null check, so a character must always come back when
+            // rounds are scored.
+            CharacterScoreInfo characterScore = GameManager.GameplayManager.GameModeController.ScoreInfo.GetHighestScoringCharacter();
+
+            // No points were earned for the round
+            if (characterScore.TotalPoints == 0)
+            {
+                return;
+            }
+
+            // Rounds and level completion are recorded only for the top scorer, and only when that
+            // character has more than zero points.
+            characterScore.SetRoundsCompleted(completedRounds);
+            LevelsManager.CompleteLevel(LevelStats.ScoreType.TotalPoints, characterScore.TotalPoints);
+        }
+
+        [Scriptable]
+        public void DestroyAllGoldDrops()
+        {
+            DestroyAllGoldDropsOnLevel();
+            DestroyAllGoldDropsOnPlayers();
+        }
+
+
+        #region Debug
+
+        [Debug("Debug")]
+        public static void ToggleInfoBar()
+        {
+            GameManager.GameplayManager.InfoBar.Visible = !GameManager.GameplayManager.InfoBar.Visible;
+        }
+
+        [Debug("Debug")]
+        public static void Crash()
+        {
+            // c starts at 1 and subtracting 0 never changes it, so the loop never ends and the
+            // game hangs.
+            float a = 1f, b = 1f, c = a / b;
+
+            while (c > 0)
+            {
+                c -= 0;
+            }
+        }
+
+        [Debug("Debug")]
+        public static bool DisableLogs
+        {
+            set
+            {
+                disableLogs = value;
+                // Turning this off restores the initial states rather than forcing every log on.
+                Logs.LogStates = disableLogs ? LogState.LOG_STATE_OFF : Logs.InitialStates;
+            }
+        }
+
+        [Debug("Debug")]
+        public static bool EnableInfoLog
+        {
+            set
+            {
+                enableInfoLog = value;
+                // true forces info logs on, while false returns to the initial state, which may
+                // still be on. The error, warning and debug switches below follow the same rule.
+                Logs.LogInfoStates = enableInfoLog ? LogState.LOG_STATE_ON : Logs.InitialInfoStates; ;
+            }
+        }
+
+        [Debug("Debug")]
+        public static bool EnableErrorLog
+        {
+            set
+            {
+                enableErrorLog = value;
+                Logs.LogErrorStates = enableErrorLog ? LogState.LOG_STATE_ON : Logs.InitialErrorStates;
+            }
+        }
+
+        [Debug("Debug")]
+        public static bool EnableWarningLog
+        {
+            set
+            {
+                enableWarningLog = value;
+                Logs.LogWarningStates = enableWarningLog ? LogState.LOG_STATE_ON : Logs.InitialWarningStates; ;
+            }
+        }
+
+        [Debug("Debug")]
+        public static bool EnableDebugLog
+        {
+            set
+            {
+                enableDebugLog = value;
+                Logs.LogDebugStates = enableDebugLog ? LogState.LOG_STATE_ON : Logs.InitialDebugStates;
+            }
+        }
+
+        [Debug("Gameplay")]
+        public static bool CollisionBetweenCharacters
+        {
+            set
+            {
+                // Changes collision only for the character-against-character layer pair.
+                Layers.HardwareCheck(Layers.Character, Layers.Character, value);
+            }
+        }
+
+        /// <summary>
+        /// LoadLevel refers to this property by name in DebugMethodParam, so the two must stay in
+        /// step. Each level path maps to itself.
+        /// </summary>
+        private static Dictionary<string, object> AvailableLevelPaths
+        {
+            get
+            {
+                return GameManager.GameplayManager.LevelInfoDictionary.Keys.ToDictionary(x => x, x => (object)x);
+            }
+        }
+
+        [Debug("Gameplay")]
+        public static void LoadLevel([DebugMethodParam("AvailableLevelPaths")] string levelPath)
+        {
+            // Does nothing when there is no gameplay manager.
+            if (GameManager.GameplayManager != null)
+            {
+                GameManager.GameplayManager.LoadLevel(levelPath);
+            }
+        }
+
+        [Debug("Gameplay")]
+        public static void WinCurrentLevel()
+        {
+            StarGearComponent.OnVictory();
+        }
+
+        [Debug("Gameplay")]
+        public static void LoseCurrentLevel()
+        {
+            LevelsManager.FailCurrentLevel();
+        }
+
+        [Debug("Sounds")]
+        public static bool MuteSounds
+        {
+            set
+            {
+                muteSounds = value;
+                // Unmuting restores masterVolume, the value last stored through MasterVolume.
+                SoundManager.Master.Volume = muteSounds ? 0 : masterVolume;
+            }
+        }
+
+        /// <summary>
+        /// DebugRange allows values up to 2, above the default of 1.
+        /// </summary>
+        [Debug("Sounds"), DebugRange(0, 2)]
+        public static float MasterVolume
+        {
+            set
+            {
+                // While muted, the stored volume itself becomes 0, so it stays 0 after unmuting.
+                // The three volumes below behave the same way.
+                masterVolume = muteSounds ? 0 : value;
+                SoundManager.Master.Volume = masterVolume;
+            }
+        }
+
+        [Debug("Sounds"), DebugRange(0, 2)]
+        public static float UIVolume
+        {
+            set
+            {
+                uiVolume = muteSounds ? 0 : value;
+                SoundManager.UI.Volume = uiVolume;
+            }
+        }
+
+        [Debug("Sounds"), DebugRange(0, 2)]
+        public static float CharacterSkillVolume
+        {
+            set
+            {
+                characterSkillVolume = muteSounds ? 0 : value;
+                SoundManager.CharacterSkill.Volume = characterSkillVolume;
+            }
+        }
+
+        [Debug("Sounds"), DebugRange(0, 2)]
+        public static float EnvironmentVolume
+        {
+            set
+            {
+                environmentVolume = muteSounds ? 0 : value;
+                SoundManager.Environment.Volume = environmentVolume;
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// No fast tokens are supported, so every token throws.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new UnknownFastPropertyException(this, token);
+            }
+        }
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
+    }
+}

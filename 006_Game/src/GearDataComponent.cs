@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Game.Util;
+
+namespace Game
+{
+	[Component("Meta", false)]
+	public class GearDataComponent : Component, IFastAccess
+	{
+		private List<GearSetData> gearSets;
+		public List<GearSetData> GearSets { get { return gearSets; } }
+
+		private List<GearStatsDefinition> gearStats;
+		public List<GearStatsDefinition> GearStats { get { return gearStats; } }
+
+		private List<Rarity> rarities;
+		public List<Rarity> Rarities { get { return rarities; } }
+
+		private List<GearRemovalPrice> removalCostList;
+		public List<GearRemovalPrice> RemovalCostList { get { return removalCostList; } }
+
+		private List<GearPriceTableData> sellPriceList;
+		public List<GearPriceTableData> SellPriceList { get { return sellPriceList; } }
+
+		private List<LevelSubStatsData> levelNumSubStats;
+		public List<LevelSubStatsData> LevelNumSubStats { get { return levelNumSubStats; } }
+
+		private List<GearSlot> gearSlots;
+		public List<GearSlot> GearSlots { get { return gearSlots; } }
+
+		private List<GearStarCostMultiplier> gearStarCostMultiplier;
+		private List<GearRarityCostMultiplier> gearRarityCostMultiplier;
+		private List<GearSetCostMultiplier> gearSetCostMultiplier;
+		private float allGearCostMultiplier;
+		private List<GearSellPrice> gearSellPriceCategories;
+		private List<InventoryLimit> maxInventory;
+
+		private Dictionary<GearSetData.Type, List<GearSetEffect>> gearSetEffects;
+
+		private List<SubStatsData2> allSubStatsData;
+
+		private DatabaseLoader gearDatabaseLoader;
+
+		// Method is called when the component is created
+		protected override void OnCreate()
+		{
+			Log("GearDataComponent component create");
+
+			gearDatabaseLoader = new DatabaseLoader("Gear");
+			// Loading is asynchronous, so every list stays null until GearDatabaseChanged runs. A
+			// failed load is only logged and leaves them null.
+			gearDatabaseLoader.Load().Then(GearDatabaseChanged).Catch(exception => Log(exception.Message));
+
+			Log("GearDataComponent component create complete");
+		}
+
+		// Method is called when the component is destroyed, can do cleanup here
+		protected override void OnDestroy()
+		{
+
+			// These null checks cover a destroy that happens before loading has finished.
+			if (gearSets != null)
+			{
+				gearSets.Clear();
+			}
+
+			if (gearStats != null)
+			{
+				gearStats.Clear();
+			}
+		}
+
+		private void GearDatabaseChanged(Database database)
+		{
+			// A null database leaves every list as it was.
+			if (database != null)
+			{
+				rarities = database.GetData<Rarity>(typeof(Rarity)).ToList();
+				SortValueComparer<Rarity> rarityComparer = new SortValueComparer<Rarity>();
+				// Rarities are kept in comparer order rather than database order.
+				rarities.Sort(rarityComparer);
+
+				gearStats = database.GetData<GearStatsDefinition>(typeof(GearStatsDefinition)).ToList();
+
+				// Gear sets come from the empty set's child list. Without an empty set, gearSets
+				// and all the cost multipliers keep their previous values, which are null on the
+				// first load.
+				GearSetData emptySet = gearStats.GetEmpty();
+
+				if (emptySet != null)
+				{
+					gearSets = emptySet.GetChildList();
+					// All three multiplier tables are ordered by ItemType, so readers can rely on
+					// that order.
+					gearStarCostMultiplier = database.GetData<GearStarCostMultiplier>(typeof(GearStarCostMultiplier)).OrderBy(x => x.ItemType).ToList();
+
+					gearRarityCostMultiplier = database.GetData<GearRarityCostMultiplier>(typeof(GearRarityCostMultiplier)).OrderBy(x => x.ItemType).ToList();
+					gearSetCostMultiplier = database.GetData<GearSetCostMultiplier>(typeof(GearSetCostMultiplier)).OrderBy(x => x.ItemType).ToList();
+
+					GameConstants gameConstants = GetComponent<GameConstants>();
+
+					// GameConstants must be available by the time the data arrives.
+					allGearCostMultiplier = gameConstants.StarCostMultiplierForAll;
+				}
+
+				removalCostList = database.GetData<GearRemovalPrice>(typeof(GearRemovalPrice)).ToList();
+				sellPriceList = database.GetData<GearPriceTableData>(typeof(GearPriceTableData)).ToList();
+				gearSellPriceCategories = database.GetData<GearSellPrice>(typeof(GearSellPrice)).ToList();
+				maxInventory = database.GetData<InventoryLimit>(typeof(InventoryLimit)).ToList();
+
+				// Effects are grouped by set type. A type with no effects has no key, so look it
+				// up with TryGetValue, because the indexer throws for a missing key.
+				gearSetEffects = database.GetData<GearSetEffect>(typeof(GearSetEffect)).GroupBy(x => x.Type).ToDictionary(g => g.Key, g => g.ToList());
+
+				levelNumSubStats = database.GetData<LevelSubStatsData>(typeof(LevelSubStatsData)).ToList();
+				// Sorted ascending by Level. For example, rows 5, 1, 3 become 1, 3, 5.
+				levelNumSubStats.Sort((x, y) => x.Level.CompareTo(y.Level));
+
+				allSubStatsData = database.GetData<SubStatsData2>(typeof(SubStatsData2)).ToList();
+
+				gearSlots = database.GetData<GearSlot>(typeof(GearSlot)).ToList();
+			}
+		}
+
+		#region Player Interactions
+
+		public void UpgradeGear(GearInstance ri)
+		{
+		}
+
+		public void UpgradeMainStats(GearInstance gear)
+		{
+		}
+
+		public void UpgradeSubStats(GearInstance gear, SubStats stats)
+		{
+		}
+
+		#endregion
+
+		#region Helper Functions
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (__FastAccessMap[token])
+			{
+
+			}
+		}
+
+		// define FastAccess tokens and mappings
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+		{
+		};
+		#endregion
+	}
+}

@@ -1,0 +1,156 @@
+using Ixtarex.Collections;
+using Ixtarex.Logs;
+using Ixtarex.Morpheme;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using ModuleCore.extensions;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+
+using PlayerComponentV2;
+
+namespace Game
+{
+    /// <summary>
+    /// The debugger label shows set type, display slot, display star and the main stat type.
+    /// </summary>
+    [DebuggerDisplay("{GearSetType} ({DisplaySlot}) {DisplayStar}* {MainStats.Type}")]
+    public class GearInstance : InventoryInstance
+    {
+        /// <summary>
+        /// Static readonly, so these limits can be assigned only in an initializer or the static
+        /// constructor.
+        /// </summary>
+        public static readonly int MAX_LEVEL;
+        public static readonly int HERO_UNASSIGNED;
+        public static readonly int MaxSlot;
+        public static readonly int MaxStar;
+
+        int slot;
+        /// <summary>
+        /// Holds a hero's UniqueID; HERO_UNASSIGNED is the value used when no hero holds the gear.
+        /// </summary>
+        int heroUniqueId;
+        GearSetData.Type gearSetType;
+        MainStats mainStats;
+        Rarity.Type rarity;
+        int subStatsUpgradeCount;
+        List<SubStats> subStats;
+
+        int recycled;
+
+        public int DisplayLevel
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+
+        /// <summary>
+        /// Get-only with no backing field of its own among those declared, so this value is not
+        /// stored directly.
+        /// </summary>
+        public bool Equipped
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GearInstance()
+        {
+        }
+
+        public int SlotIndex
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public int DisplaySlot
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public int HeroUniqueID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public GearSetData.Type GearSetType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public MainStats MainStats
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public Rarity.Type RarityType
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public int SubStatsUpgradeCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        [TemplateIgnore(false)]
+        public List<SubStats> SubStats
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// Sits next to HeroUniqueID and HERO_UNASSIGNED; its effect is defined by its body alone.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MakeUnassigned()
+        {
+        }
+
+        [TemplateIgnore(true)]
+        public int Xp
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// Runs once, before GearInstance is first used; sets the static readonly limits above.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static GearInstance()
+        {
+        }
+    }
+}

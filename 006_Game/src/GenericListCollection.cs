@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using Ixtarex.Engine.TableLoader;
+using Ixtarex.Util;
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+    public partial class GenericListCollection<T> : TableBase, IEnumerable<T> where T : class
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void AddElement(object element)
+        {
+        }
+
+        /// <summary>
+        /// This takes T rather than object, so callers get type checks at compile time, unlike
+        /// AddElement.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void InsertElement(int index, T item)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Clear()
+        {
+        }
+
+        internal int TypeColumnIndex
+        {
+            // The setter is write-only, so the column index cannot be read through this property.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+    }
+}

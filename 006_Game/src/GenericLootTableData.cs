@@ -1,0 +1,11 @@
+using Experience = PlayerProfile.Experience;
+using Ixtarex.Engine;
+using Ixtarex.Collections;
+using Game.Tracking;
+
+namespace Game
+{
+	public partial class GenericLootTableData : LootTableData
+	{
+	}
+}

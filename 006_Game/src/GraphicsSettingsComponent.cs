@@ -1,0 +1,403 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using PlayerPrefs = Ixtarex.Engine.FastPlayerPrefs;
+
+namespace Game
+{
+    [Component("Game Definition/User Preferences", true)]
+    public class GraphicsSettingsComponent : Ixtarex.Engine.PerformanceOptionApplierComponent
+    {
+        public Dictionary<string, object> UserGraphicSettings;
+
+        public Dictionary<string, Dictionary<string, object>> UserExternalSettings;
+
+        public bool isConfigFileAvailable;
+
+        public string DeviceProfile;
+
+        public int DevicePhysicalPixelWidth;
+
+        public int DevicePhysicalPixelHeight;
+
+        public bool isFullscreen;
+
+        public string DeviceGPUName;
+
+        string userSettingsJson;
+
+        [FileName("All", "*.json")]
+        public string UserSettingsJson
+        {
+            set
+            {
+                this.userSettingsJson = value;
+            }
+        }
+
+        protected override void OnCreate()
+        {
+        }
+
+        protected void LoadPerformanceProfile()
+        {
+            HashSet<ObjectRValue<string>> hashSet = new HashSet<ObjectRValue<string>>(this.EPMDefaults.Value.Keys);
+            hashSet.Remove("Global");
+            Dictionary<string, ObjectRValue<object>> value = new Dictionary<string, ObjectRValue<object>>(((IDictionary<string, ObjectRValue<object>>)this.EPMDefaults.Value["Global"].Value));
+            var strDevice = SystemInfoCallbacks.DeviceType;
+            var strManufacturer = SystemInfoCallbacks.Manufacturer.ToLower();
+            var strModel = SystemInfoCallbacks.Model.ToLower();
+            var strOS = "Android";
+
+            string profile = null;
+            var detectedCPU = "Generic";
+            var detectedGPU = "Generic";
+            var selectedCPU = "Generic";
+            var selectedGPU = "Generic";
+
+            var resetUserSettings = this.UserGraphicSettings.Count == 0;
+
+            if (resetUserSettings)
+            {
+                this.UserGraphicSettings["CPUPerformanceProfile"] = "Medium";
+                this.UserGraphicSettings["GPUPerformanceProfile"] = "Medium";
+                this.UserGraphicSettings["Quality"] = 0.0f;
+                this.UserGraphicSettings["Resolution"] = 0.25f;
+                this.UserGraphicSettings["StretchFilling"] = false;
+                this.UserGraphicSettings["WideScreenFraming"] = false;
+                this.UserGraphicSettings["HWAcceleration"] = false;
+        #if NO_GRAPHICS
+                this.UserGraphicSettings["FrameRateTarget"] = EngineGlobals.FrameRateTarget;
+        #endif
+            }
+
+            Dictionary<string, object> currentPerformanceProfile = new Dictionary<string, object>();
+
+            if (this.isConfigFileAvailable)
+            {
+                profile = OSDetector.DetectBestMatchProfile(strDevice, strManufacturer, strModel, strOS, out DeviceGPUName, out detectedCPU, out detectedGPU);
+                if (this.UserGraphicSettings["Resolution"].TemplateCast<double>() == 0 || (string)this.UserGraphicSettings["CPUPerformanceProfile"] == "Unknown" || (string)this.UserGraphicSettings["GPUPerformanceProfile"] == "Unknown")
+                {
+                    var json = JsonConvert.SerializeObject(this.UserGraphicSettings);
+                    CustomConfigurationFactory.Instance.FillCustomDefaults(profile, ref json);
+                    this.UserGraphicSettings = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
+                    this.UserGraphicSettings["Resolution"] = ((double)this.UserGraphicSettings["Resolution"]);
+                }
+
+                var chipsetId = OSDetector.GetChipsetIdByDeviceInfo(profile);
+                var nDetectedGPUBenchmarkScore = OSDetector.GetGPUBenchmarkByChipsetIdandBrand(chipsetId);
+
+                foreach (var kvp in value)
+                {
+                    var valueObject = kvp.Value;
+                    if (valueObject.Value != null)
+                    {
+                        var array = valueObject.Value.ToString().Split(',');
+                        if (array.Length > 1)
+                        {
+                            for (var j = 0; j <= array.Length - 2; ++j)
+                            {
+                                if ((Convert.ToInt32(array[j].Split('-')[0]) <= nDetectedGPUBenchmarkScore) && (nDetectedGPUBenchmarkScore <= Convert.ToInt32(array[j + 1].Split('-')[0])))
+                                {
+                                    valueObject.Value = array[j].Split('-')[1];
+                                    break;
+                                }
+                            }
+                        }
+                        currentPerformanceProfile["Global." + kvp.Key] = valueObject.Value;
+                    }
+                }
+
+                foreach (var key2 in hashSet)
+                {
+                    if ((((string)key2.Value == strDevice) && ((string)key2.Value == strManufacturer)) && ((string)key2.Value == strModel))
+                    {
+                        foreach (var kvp in this.EPMDefaults.Value[(string)key2.Value].Value)
+                        {
+                            object[] value2 = { kvp.Value.Member1, kvp.Value.Member2 };
+                            if (kvp.Value.Value != null)
+                            {
+                                value2 = kvp.Value.Value.ToString().Split(',');
+                            }
+                            switch (key2.Member2)
+                            {
+                                case "CPU":
+                                {
+                                    var str7 = (string)this.UserGraphicSettings["CPUPerformanceProfile"];
+                                    if (str7.Equals(value2[0]))
+                                    {
+                                        currentPerformanceProfile[key2.Value + "." + kvp.Key] = value2[1];
+                                        selectedCPU = (string)value2[0];
+                                        if (!str7.Equals("Unknown"))
+                                        {
+                                            detectedCPU = (string)value2[0];
+                                        }
+                                    }
+                                }
+                                break;
+                                case "GPU":
+                                {
+                                    var str6 = (string)this.UserGraphicSettings["GPUPerformanceProfile"];
+                                    if (str6.Equals(value2[0]))
+                                    {
+                                        currentPerformanceProfile[key2.Value + "." + kvp.Key] = value2[1];
+                                        selectedGPU = (string)value2[0];
+                                        if (!str6.Equals("Unknown"))
+                                        {
+                                            detectedGPU = (string)value2[0];
+                                        }
+                                    }
+                                }
+                                break;
+                            }
+                        }
+                    }
+                }
+
+                DDNA.Instance.SetEventParam("performanceProfile_Chipset", JsonConvert.SerializeObject(ChipsetConfigurationFactory.Instance.ChipsetIDMap));
+                DDNA.Instance.SetEventParam("performanceProfile_CustomChipConfigs", JsonConvert.SerializeObject(ChipsetConfigurationFactory.Instance.CustomChipConfigs));
+                DDNA.Instance.SetEventParam("performanceProfile_DeviceMatch", profile);
+                DDNA.Instance.SetEventParam("performanceProfile_DeviceCPU", detectedCPU);
+                DDNA.Instance.SetEventParam("performanceProfile_DeviceGPU", detectedGPU + " (" + nDetectedGPUBenchmarkScore + ")");
+                DDNA.Instance.SetEventParam("performanceProfile_BuildCPU", selectedCPU);
+                DDNA.Instance.SetEventParam("performanceProfile_BuildGPU", selectedGPU + " (" + (string)this.UserGraphicSettings["GPUPerformanceProfile"] + ")");
+                DDNA.Instance.RecordEvent("performance");
+
+                this.ApplyPerformanceProfile(currentPerformanceProfile);
+                if (resetUserSettings)
+                {
+                    this.SaveUserSettingsToFile();
+                }
+            }
+            else if (IsDefaultProfile())
+            {
+                var sysInfoCpu = SystemInfoCallbacks.CPUCount;
+                var sysInfoFreq = Math.Ceiling((double)SystemInfoCallbacks.CPUFrequencyApprox / (1024 * 1024));
+
+                if (resetUserSettings)
+                {
+                    this.UserGraphicSettings["CPUPerformanceProfile"] = OSDetector.GetPerformanceProfileFromCPU(sysInfoCpu, (uint)sysInfoFreq);
+                    this.UserGraphicSettings["GPUPerformanceProfile"] = OSDetector.GetPerformanceProfileFromGPU(this.DeviceGPUName);
+                }
+
+                DeviceProfile = OSDetector.GetDeviceProfile(SystemInfoCallbacks.DeviceMemInMB, SystemInfoCallbacks.CPUCount);
+
+                foreach (var key2 in hashSet)
+                {
+                    if ((((string)key2.Value == strDevice) && ((string)key2.Value == strManufacturer)) && ((string)key2.Value == strModel))
+                    {
+                        foreach (var kvp in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)key2.Value].Value))
+                        {
+                            value[key2.Member2 + "." + kvp.Key].Value = kvp.Value;
+                            break;
+                        }
+                        foreach (KeyValuePair<string, ObjectRValue<object>> kvp in value)
+                        {
+                            currentPerformanceProfile[kvp.Key] = kvp.Value.Value;
+                        }
+                        this.ApplyPerformanceProfile(currentPerformanceProfile);
+                        if (resetUserSettings)
+                        {
+                            SaveUserSettingsToFile();
+                        }
+                        return;
+                    }
+                }
+                var fromCpuAndRam = OSDetector.GetPerformanceProfileFromCPUAndRAM(sysInfoCpu, (uint)sysInfoFreq, (int)SystemInfoCallbacks.DeviceMemInMB);
+                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[fromCpuAndRam].Value))
+                {
+                    value[keyValuePair.Key].Value = keyValuePair.Value;
+                }
+                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in value)
+                {
+                    currentPerformanceProfile[keyValuePair.Key] = keyValuePair.Value.Value;
+                }
+                this.ApplyPerformanceProfile(currentPerformanceProfile);
+            }
+            else
+            {
+                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value["Global"].Value))
+                {
+                    value[keyValuePair.Key].Value = keyValuePair.Value.Value == null ? keyValuePair.Value.Member1 : keyValuePair.Value.Value;
+                }
+                if ((string)(this.UserGraphicSettings["CPUPerformanceProfile"]) == "Unknown" || (string)this.UserGraphicSettings["GPUPerformanceProfile"] == "Unknown")
+                {
+                    foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value["Generic"].Value))
+                    {
+                        value[keyValuePair.Key].Value = keyValuePair.Value;
+                    }
+                }
+                else
+                {
+                    foreach (object obj in hashSet)
+                    {
+                        var keyValuePair = (ObjectRValue<string>)obj;
+                        if ((((string)keyValuePair.Value == strDevice) && ((string)keyValuePair.Value == strManufacturer)) && ((string)keyValuePair.Value == strModel))
+                        {
+                            foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair4 in new Dictionary<string, ObjectRValue<object>>(this.EPMDefaults.Value[(string)keyValuePair.Value].Value))
+                            {
+                                if (keyValuePair4.Value.Value != null)
+                                {
+                                    value[keyValuePair.Member2 + "." + keyValuePair4.Key].Value = ((string)this.UserGraphicSettings[keyValuePair.Member2 + "PerformanceProfile"]).Equals(((string)keyValuePair4.Value.Value.ToString().Split(',')[0])) ? keyValuePair4.Value.Value.ToString().Split(',')[1] : keyValuePair.Member1 != null ? keyValuePair.Member1 : keyValuePair.Value;
+                                }
+                                else
+                                {
+                                    value[keyValuePair.Member2 + "." + keyValuePair4.Key].Value = ((string)this.UserGraphicSettings[keyValuePair.Member2 + "PerformanceProfile"]).Equals(((string)keyValuePair4.Value.Member1)) ? keyValuePair4.Value.Member2 : keyValuePair.Member1 != null ? keyValuePair.Member1 : keyValuePair.Value;
+                                }
+                            }
+                            break;
+                        }
+                    }
+                }
+                foreach (KeyValuePair<string, ObjectRValue<object>> keyValuePair in value)
+                {
+                    currentPerformanceProfile[keyValuePair.Key] = keyValuePair.Value.Value;
+                }
+                this.ApplyPerformanceProfile(currentPerformanceProfile);
+            }
+
+            if (this.isConfigFileAvailable)
+            {
+                Singleton<EngineConsole>.Instance.Log("[GRAPHICS SETTINGS] : Apply graphics user preferences : " + "{" + String.Join(",", this.UserGraphicSettings) + "}");
+            }
+        }
+
+        public void InputGraphicsSettings(Dictionary<string, object> userSettings)
+        {
+            foreach (var key in userSettings.Keys)
+            {
+                this.UserGraphicSettings[key] = userSettings[key];
+            }
+        }
+
+        public void LoadUserSettings()
+        {
+            var getUserPerfProfileAsDictionary = PlayerPrefs.GetString("UserPerfomanceProfile", "");
+            if (!string.IsNullOrEmpty(getUserPerfProfileAsDictionary) && !this.userSettingsJson.Contains("BUILT"))
+            {
+                this.UserGraphicSettings = JsonConvert.DeserializeObject<Dictionary<string, object>>(getUserPerfProfileAsDictionary);
+                if (this.UserGraphicSettings.ContainsKey("Resolution"))
+                {
+                    this.UserGraphicSettings["Resolution"] = Convert.ToDouble(this.UserGraphicSettings["Resolution"]);
+                }
+            }
+        }
+
+        protected void WriteDictionaryToFile(string fileName ,Dictionary<string, Dictionary<string, object>> settings)
+        {
+            StreamWriter streamWriter = null;
+            try
+            {
+                var serializedDictionary = JsonConvert.SerializeObject(settings);
+                using (var ms = Singleton<ContentManager>.Instance.OpenStreamForWriting(ContentManager.UserDataDirectory + "/Settings/" + fileName, System.IO.FileMode.Create))
+                {
+                    streamWriter = new StreamWriter(ms);
+                    streamWriter.Write(serializedDictionary);
+                    streamWriter.Flush();
+                }
+            }
+            catch (Exception ex)
+            {
+                Singleton<EngineConsole>.Instance.LogExceptionToServer(ex);
+                Console.WriteLine(this.GetType().ToString() + " : " + ex.Message);
+                streamWriter?.Dispose();
+            }
+            finally
+            {
+                streamWriter?.Dispose();
+                Singleton<ContentManager>.Instance.RemoveFromRePopulate(ContentManager.UserDataDirectory + "/Settings/" + fileName);
+            }
+        }
+
+        protected void ApplyPerformanceProfile(Dictionary<string, object> currentPerformanceProfile)
+        {
+            foreach (KeyValuePair<string, object> keyValuePair in currentPerformanceProfile)
+            {
+                Singleton<EngineConsole>.Instance.Log("Performance profile : [" + keyValuePair.Key + "] = [\"" + keyValuePair.Value.ToString() + "\"]");
+                
+                if (keyValuePair.Value is IEnumerable && !(keyValuePair.Value is string))
+                {
+                    foreach (var item in ((IEnumerable)keyValuePair.Value).Cast<object>().Select((value, index) => new { value, index }))
+                    {
+                        {
+                            this.ApplyPerformanceOption(keyValuePair.Key + "[" + item.index + "]", item.value);
+                        }
+                    }
+                    continue;
+                }
+                this.ApplyPerformanceOption(keyValuePair.Key, keyValuePair.Value);
+            }
+            var fullScreen = (bool)this.UserGraphicSettings["StretchFilling"];
+            var f = ((double)this.UserGraphicSettings["Resolution"]);
+            isFullscreen = fullScreen == false;
+            MainWindow.SetClientSize((int)((Convert.ToDouble(this.DevicePhysicalPixelWidth) * f)), (int)((Convert.ToDouble(this.DevicePhysicalPixelHeight) * f)), this.isFullscreen);
+        }
+
+        public override void ApplyPerformanceOption(string setting, object value)
+        {
+            if (this.isConfigFileAvailable)
+            {
+                ConfigurationManager.Set(setting, value, false, "GraphicSettings file");
+            }
+        }
+
+        public void SaveUserSettingsToFile()
+        {
+            PlayerPrefs.Instance.SetString("UserPerfomanceProfile", JsonConvert.SerializeObject(this.UserGraphicSettings));
+            PlayerPrefs.Instance.Save();
+            this.WriteDictionaryToFile("PerformanceProfile.json", this.UserExternalSettings);
+        }
+
+        public void ResetSettings()
+        {
+            if (this.UserGraphicSettings != null)
+            {
+                this.UserGraphicSettings.Clear();
+            }
+        }
+
+        public void ApplyPerformanceProfileFromUserSetting()
+        {
+            var currentPerformanceProfile = new Dictionary<string, object>();
+            currentPerformanceProfile["Global.ColorTemperature"] = this.UserGraphicSettings["ColorTemperature"];
+            currentPerformanceProfile["Global.ColorBalance"] = this.UserGraphicSettings["ColorBalance"];
+            currentPerformanceProfile["Global.Quality"] = this.UserGraphicSettings["Quality"];
+            if (this.UserExternalSettings.ContainsKey(Ixtarex.Engine.Application.Instance.RunParameters.DeviceName))
+            {
+                var model = this.UserExternalSettings[Ixtarex.Engine.Application.Instance.RunParameters.DeviceName];
+                var cPU = (string)this.UserGraphicSettings["CPUPerformanceProfile"];
+                if (model.ContainsKey(cPU))
+                {
+                    currentPerformanceProfile[OSDetector.DetectBestMatchProfile(Ixtarex.Engine.Application.Instance.RunParameters.DeviceName, SystemInfoCallbacks.Manufacturer, SystemInfoCallbacks.Model, "Android", out DeviceGPUName, out _, out _)] = model[cPU];
+                }
+                var d = (bool)this.UserGraphicSettings["HWAcceleration"];
+                if (!d)
+                {
+                    if (this.UserGraphicSettings["DisableGraphicsWriteMask"].TemplateCast<string>().Contains("1"))
+                    {
+                        currentPerformanceProfile["GraphicsWriteMask[0]"] = 1;
+                    }
+                    if (this.UserGraphicSettings["DisableGraphicsWriteMask"].TemplateCast<string>().Contains("2"))
+                    {
+                        currentPerformanceProfile["GraphicsWriteMask[1]"] = 2;
+                    }
+                }
+            }
+            currentPerformanceProfile["Global.HWAcceleration"] = this.UserGraphicSettings["HWAcceleration"];
+            currentPerformanceProfile["Global.Resolution"] = this.UserGraphicSettings["Resolution"];
+            currentPerformanceProfile["Global.WideScreenFraming"] = this.UserGraphicSettings["WideScreenFraming"];
+            currentPerformanceProfile["Global.StretchFilling"] = this.UserGraphicSettings["StretchFilling"];
+            this.ApplyPerformanceProfile(currentPerformanceProfile);
+        }
+    }
+}

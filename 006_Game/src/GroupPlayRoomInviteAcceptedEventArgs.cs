@@ -1,0 +1,49 @@
+using Ixtarex.Engine;
+using System;
+
+namespace Game
+{
+    /// <summary>
+    /// Carries the choices of an accepted invite. Every property is set-only, so values go in
+    /// through setters or object initialisers and are kept in private fields.
+    /// </summary>
+    public class GroupPlayRoomInviteAcceptedEventArgs : EventArgs
+    {
+        private GameMode _gameMode;
+        private GameClientComponent.GroupInviteType _inviteType;
+        /// <summary>
+        /// Typed as object, so any room representation can be stored here.
+        /// </summary>
+        private object _room;
+        private Difficulty _multiplayerDifficulty;
+
+        public GameMode GameMode
+        {
+            set
+            {
+                _gameMode = value;
+            }
+        }
+        public GameClientComponent.GroupInviteType InviteType
+        {
+            set
+            {
+                _inviteType = value;
+            }
+        }
+        public object Room
+        {
+            set
+            {
+                _room = value;
+            }
+        }
+        public Difficulty MultiplayerDifficulty
+        {
+            set
+            {
+                _multiplayerDifficulty = value;
+            }
+        }
+    }
+}

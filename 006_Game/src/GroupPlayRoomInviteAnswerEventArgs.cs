@@ -1,0 +1,57 @@
+using Ixtarex.Engine;
+using Newtonsoft.Json.Linq;
+using System;
+
+namespace Game
+{
+    /// <summary>
+    /// EventHandlerArgs class holding the answer to an invitation
+    /// </summary>
+    public class GroupPlayRoomInviteAnswerEventArgs : EventArgs
+    {
+        /// <summary>
+        /// player that answered the invitation
+        /// </summary>
+        public string PlayerName;
+
+        /// <summary>
+        /// level of the player who answered the invitation
+        /// </summary>
+        public int PlayerLevel;
+
+        /// <summary>
+        /// avatar url of player
+        /// </summary>
+        public string Avatar;
+
+        /// <summary>
+        /// federation id of player
+        /// </summary>
+        public string FedId;
+
+        /// <summary>
+        /// answer given to the invitation
+        /// </summary>
+        public GameClientComponent.GroupInviteFriendStatus AnswerType;
+
+        /// <summary>
+        /// mode of invitation
+        /// </summary>
+        public GameMode Mode;
+
+        /// <summary>
+        /// room the invitation refers to
+        /// </summary>
+        public string RoomId;
+
+        /// <summary>
+        /// create a new instance of answer details
+        /// </summary>
+        /// <param name="rawData">
+        /// data which will be serialized into the instance
+        /// </param>
+        public GroupPlayRoomInviteAnswerEventArgs(JObject rawData)
+        {
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	internal class GuildWarGuardianDynamicSkillSelectorComponent : Component, IFastAccess
+	{
+		protected override void OnCreate()
+		{
+			// The character is looked up on the parent object.
+			this.character = base.FindComponent<CharacterComponent>("..");
+			base.OnCreate();
+		}
+
+		public override void OnPostStart()
+		{
+			PlayerProfileComponent playerProfile = base.ServicesManager.GetComponent<UserProfileComponent>().GetComponent<PlayerProfileComponent>();
+			GuildWarDataComponent guildWarData = base.ServicesManager.GetComponent<GuildWarDataComponent>();
+			// Takes the first available skill named in the current hero's guild war fight pool.
+			// First throws if none of them match.
+			ISkill skill = (from x in this.character.AvailableSkills
+			where guildWarData.GetFight(playerProfile.HeroID).SkillsPool.Contains(x.Name)
+			select x).First<ISkill>();
+			// Skills are cleared first, so the chosen skill ends up alone in slot 0 at training
+			// level 5.
+			this.character.RemoveAllSkills();
+			((Skill)skill).TrainingLevel = 5;
+			this.character.SetSkill(skill, 0);
+		}
+
+		public GuildWarGuardianDynamicSkillSelectorComponent()
+		{
+		}
+
+		private CharacterComponent character;
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+	}
+}

@@ -1,0 +1,590 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using PlayerPrefs = Ixtarex.Engine.FastPlayerPrefs;
+
+namespace Game
+{
+    /// <summary>
+    /// Spawns an opposing guild's characters for a round, each with a limited number of lives. It
+    /// raises events when a character respawns, when one dies, and when lives run out.
+    /// </summary>
+    [Scriptable]
+    internal class GuildWarSpawnerComponent : Ixtarex.Engine.Component, IWakeUpTransmitter
+    {
+        public class CharacterSpawnedEventArgs : EventArgs
+        {
+            private GameObject character;
+
+            public GameObject Character
+            {
+                set
+                {
+                    this.character = value;
+                }
+            }
+        }
+
+        public class CharacterDeathEventArgs : EventArgs
+        {
+            private GameObject character;
+
+            private int deathCount;
+
+            public GameObject Character
+            {
+                set
+                {
+                    this.character = value;
+                }
+            }
+
+            public int DeathCount
+            {
+                set
+                {
+                    this.deathCount = value;
+                }
+            }
+        }
+
+        public class AnyOutOfLivesEventArgs : RoutedEventArgs
+        {
+            private GuildWarSpawnerComponent guildWarSpawner;
+
+            public GuildWarSpawnerComponent GuildWarSpawner
+            {
+                set
+                {
+                    this.guildWarSpawner = value;
+                }
+            }
+        }
+
+        bool initialRound;
+
+        int roundNumber;
+
+        PlayerPartySpawnerComponent playerPartySpawner;
+
+        int numberOfLives = 3;
+
+        FactionComponent faction;
+
+        FormationZoneComponent initialFormation;
+
+        CancellationTokenSource roundCancellationTokenSource;
+
+        ITargetable savedFocusTarget;
+
+        GameObject respawnSpawnPoint;
+
+        List<CharacterSpawnInfo> spawnInfos;
+
+        /// <summary>
+        /// Keyed by the same instances that spawnInfos holds. InitSpawnInfo seeds each key with 0
+        /// so the pre-increment in SpawnedCharacterDeathEvent finds an existing entry. A missing
+        /// key would throw KeyNotFoundException.
+        /// </summary>
+        Dictionary<CharacterSpawnInfo, int> deathCounts;
+
+        public static readonly RoutedEvent<AnyOutOfLivesEventArgs> AnyOutOfLivesEvent;
+
+        private FightManagerComponent fightManager;
+
+        private GameplayComponent gameplay;
+
+        private HudComponent hud;
+
+        private MainCharacterControlsComponent mainCharacterControls;
+
+        public bool InitialRound
+        {
+            set
+            {
+                this.initialRound = value;
+            }
+        }
+
+        public int RoundNumber
+        {
+            set
+            {
+                this.roundNumber = value;
+            }
+        }
+
+        public PlayerPartySpawnerComponent PlayerPartySpawner
+        {
+            set
+            {
+                this.playerPartySpawner = value;
+            }
+        }
+
+        public int NumberOfLives
+        {
+            set
+            {
+                this.numberOfLives = value;
+            }
+        }
+
+        public FactionComponent Faction
+        {
+            set
+            {
+                this.faction = value;
+            }
+        }
+
+        public Time RespawnDelay
+        {
+            set
+            {
+            }
+        }
+
+        public FormationZoneComponent InitialFormation
+        {
+            set
+            {
+                this.initialFormation = value;
+            }
+        }
+
+        public GameObject RespawnSpawnPoint
+        {
+            set
+            {
+                this.respawnSpawnPoint = value;
+            }
+        }
+
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public bool ShouldWakeUp
+        {
+            set
+            {
+                this.shouldWakeUp = value;
+            }
+        }
+
+        bool shouldWakeUp;
+
+        EventHandler outOfLivesEvent;
+
+        EventHandler wakeUpEvent;
+
+        EventHandler<PlayerPartySpawnedEventArgs> partySpawnedEvent;
+
+        EventHandler<CharacterSpawnedEventArgs> characterRespawnedEvent;
+
+        EventHandler<CharacterDeathEventArgs> characterDeathEvent;
+
+        /// <summary>
+        /// Raised through Defeat in three cases: a spawn info with no lives left, the player giving
+        /// up, or 3000 ms after any spawner's out-of-lives notice.
+        /// </summary>
+        [Scriptable]
+        public event System.EventHandler OutOfLivesEvent
+        {
+            add
+            {
+                this.outOfLivesEvent = (System.EventHandler)System.Delegate.Combine(this.outOfLivesEvent, value);
+            }
+            remove
+            {
+                this.outOfLivesEvent = (System.EventHandler)System.Delegate.Remove(this.outOfLivesEvent, value);
+            }
+        }
+
+        [Scriptable]
+        public event System.EventHandler WakeUpEvent
+        {
+            add
+            {
+                this.wakeUpEvent = (System.EventHandler)System.Delegate.Combine(this.wakeUpEvent, value);
+            }
+            remove
+            {
+                this.wakeUpEvent = (System.EventHandler)System.Delegate.Remove(this.wakeUpEvent, value);
+            }
+        }
+
+        public event System.EventHandler<Game.PlayerPartySpawnedEventArgs> PartySpawnedEvent
+        {
+            add
+            {
+                this.partySpawnedEvent = (System.EventHandler<Game.PlayerPartySpawnedEventArgs>)System.Delegate.Combine(this.partySpawnedEvent, value);
+            }
+            remove
+            {
+                this.partySpawnedEvent = (System.EventHandler<Game.PlayerPartySpawnedEventArgs>)System.Delegate.Remove(this.partySpawnedEvent, value);
+            }
+        }
+
+        [Scriptable]
+        public event System.EventHandler<Game.GuildWarSpawnerComponent.CharacterSpawnedEventArgs> CharacterRespawnedEvent
+        {
+            add
+            {
+                this.characterRespawnedEvent = (System.EventHandler<Game.GuildWarSpawnerComponent.CharacterSpawnedEventArgs>)System.Delegate.Combine(this.characterRespawnedEvent, value);
+            }
+            remove
+            {
+                this.characterRespawnedEvent = (System.EventHandler<Game.GuildWarSpawnerComponent.CharacterSpawnedEventArgs>)System.Delegate.Remove(this.characterRespawnedEvent, value);
+            }
+        }
+
+        public event System.EventHandler<Game.GuildWarSpawnerComponent.CharacterDeathEventArgs> CharacterDeathEvent
+        {
+            add
+            {
+                this.characterDeathEvent = (System.EventHandler<Game.GuildWarSpawnerComponent.CharacterDeathEventArgs>)System.Delegate.Combine(this.characterDeathEvent, value);
+            }
+            remove
+            {
+                this.characterDeathEvent = (System.EventHandler<Game.GuildWarSpawnerComponent.CharacterDeathEventArgs>)System.Delegate.Remove(this.characterDeathEvent, value);
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public Dictionary<CharacterSpawnInfo, int> DeadCharactersCount { get; private set; }
+
+        /// <summary>
+        /// The world must hold "main"-tagged fight manager, gameplay, HUD and controls components
+        /// before this starts. Otherwise the later calls on these fields throw
+        /// NullReferenceException.
+        /// </summary>
+        public override void OnStart()
+        {
+            this.fightManager = base.Owner.World.GetTaggedComponent<FightManagerComponent>("main");
+            this.gameplay = base.Owner.World.GetTaggedComponent<GameplayComponent>("main");
+            this.hud = base.Owner.World.GetTaggedComponent<HudComponent>("main");
+            this.mainCharacterControls = base.Owner.World.GetTaggedComponent<MainCharacterControlsComponent>("main");
+            // OnStop removes this handler, so both sides must keep using the same method.
+            this.mainCharacterControls.FocusFireTargetChanged += this.FocusFireTargetChanged;
+        }
+
+        /// <summary>
+        /// Turns off buff sharing for this spawner's faction only. Sharers for other factions keep
+        /// running.
+        /// </summary>
+        public override void OnPostStart()
+        {
+            foreach (var factionBuffSharer in base.Owner.World.GetComponents<FactionBuffSharerComponent>())
+            {
+                if (factionBuffSharer.Faction == this.faction)
+                {
+                    factionBuffSharer.Enable = false;
+                }
+            }
+        }
+
+        public override void OnStop()
+        {
+            this.mainCharacterControls.FocusFireTargetChanged -= this.FocusFireTargetChanged;
+        }
+
+        async Task WakeUp(CancellationToken ct, CharacterSpawnInfo spawnInfo)
+        {
+            // A life is spent before the character is created, so a failed creation still costs
+            // one.
+            spawnInfo.LivesRemaining--;
+            GameObject character = await this.gameplay.CreateEnemyPlayerCharacter(base.Owner.World, this.hud, spawnInfo.CharacterScene, this.faction, spawnInfo.SpawnPosition, spawnInfo.SpawnRotation);
+            var characterData = spawnInfo.SpawnData["Character"];
+            foreach (var data in spawnInfo.SpawnData)
+            {
+                var instance = (string)characterData["InstanceId"];
+                var representation = character.GetComponent<CharacterRepresentationComponent>();
+                // Only the party member whose template InstanceId matches the spawn data is
+                // configured. Other members keep their template values.
+                var member = representation.PartyMembers.Find(match: pm =>
+                {
+                    var playablePartyMemberBase = pm.TemplateCast<PlayablePartyMemberBase>();
+                    return playablePartyMemberBase != null && playablePartyMemberBase.InstanceId == instance;
+                });
+                if (member != null)
+                {
+                    if (data.Value.ContainsKey("Skills"))
+                    {
+                        var skills = (List<ComboSkillData>)data.Value["Skills"];
+                        if (skills != null)
+                        {
+                            var skillComponent = member.GetComponent<SkillComponent>();
+                            // Needs at least five skills. Indexes 0 to 4 fill Light, Heavy,
+                            // Special1, Dodge and Special2 in that order, and the main skill
+                            // always goes to Special3.
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special3] = (string)characterData["MainSkill"];
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Light] = skills[0].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Heavy] = skills[1].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special1] = skills[2].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Dodge] = skills[3].SkillName;
+                            skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special2] = skills[4].SkillName;
+                            // All slot names are written before SetSkillSet. AutoCast is set only
+                            // afterwards, on the resulting Skills.
+                            skillComponent.SetSkillSet();
+                            var mainCharacterComponent = member.GetComponent<MainCharacterComponent>();
+                            foreach (var kvp in skillComponent.Skills)
+                            {
+                                // Only the skill in the Special3 slot can auto-cast, and only when
+                                // AutomaticSpecialSkill is true.
+                                kvp.Value.AutoCast = kvp.Key == skillComponent.SkillPositionNames[SkillComponent.SkillHudPositionId.Special3] && (bool)characterData["AutomaticSpecialSkill"];
+                            }
+
+                            var unitStats = member.GetComponent<UnitStatsComponent>();
+                            // The cap equals the stored level, e.g. Level 30 gives MaxLevel 30.
+                            // This also sets the static SafeMaxLevel, which is shared beyond this
+                            // member.
+                            unitStats.MaxLevel = LevelUpSpeedComponent.SafeMaxLevel = (int)characterData["Level"];
+                            unitStats.Level.Value = (int)characterData["Level"];
+                            mainCharacterComponent.AlwaysCounts = true;
+                            // Life is recomputed after the level changes so it matches the new
+                            // level.
+                            unitStats.ResetLife();
+                            unitStats.UpdateLifePoints();
+                        }
+                    }
+                    else
+                    {
+                        var unitStats = member.GetComponent<UnitStatsComponent>();
+                        var activeGearIds = (Dictionary<int, string>)characterData["ActiveGears"];
+                        if (activeGearIds != null)
+                        {
+                            var gearComponent = member.GetComponent<GearComponent>();
+                            // Keeps only gear whose Budget equals the key and whose definition Id
+                            // equals the value. Pairs with no match are dropped, so the list can
+                            // be shorter than ActiveGears.
+                            gearComponent.Gear = activeGearIds.Select(p => gearComponent.Gear.Find(x => x.Budget == p.Key && x.Definition.Data.Id == p.Value)).Where(x => x != null).ToList();
+                            // This branch uses a fixed cap of 50 rather than the stored level.
+                            LevelUpSpeedComponent.SafeMaxLevel = 50;
+                            unitStats.MaxLevel = 50;
+                            unitStats.Level.Value = (int)characterData["Level"];
+                            // Each stat needs a "Main" IncreaseDecreaseModifier to write into.
+                            unitStats.DefensePoints.GetModifier<IncreaseDecreaseModifier>("Main").Increase = (int)characterData["Defense"];
+                            unitStats.AttackPoints.GetModifier<IncreaseDecreaseModifier>("Main").Increase = (int)characterData["Attack"];
+                            unitStats.Accuracy.GetModifier<IncreaseDecreaseModifier>("Main").Increase = (int)characterData["Accuracy"];
+                            unitStats.ResetLife();
+                            unitStats.UpdateLifePoints();
+                            gearComponent.ApplyGear();
+                        }
+
+                        unitStats.ResetLife();
+                    }
+                }
+            }
+
+            // Task.Delay(-1, ct) never ends on its own, so only cancelling the round can end this
+            // wait before the character's WakeUp finishes. WhenAny does not throw when the delay
+            // is cancelled.
+            await Task.WhenAny(character.GetTaggedComponent<CharacterComponent>("main").WakeUp(this.initialFormation), System.Threading.Tasks.Task.Delay(-1, ct));
+        }
+
+        async Task RespawnCharacter(CancellationToken ct, CharacterSpawnInfo spawnInfo)
+        {
+            // Does nothing until StartRound has created a token source.
+            if (this.roundCancellationTokenSource != null)
+            {
+                if (spawnInfo.LivesRemaining <= 0)
+                {
+                    this.Defeat();
+                    return;
+                }
+
+                RoundDefeatComponent roundDefeatComponent = base.Owner.World.GetTaggedComponent<RoundDefeatComponent>("main");
+                // The reason is cleared before spawning, so the check below only sees a
+                // TimerFinished set during this wake-up.
+                roundDefeatComponent.ResetDefeatReason();
+                await this.WakeUp(ct, spawnInfo);
+                if (ct.IsCancellationRequested || (roundDefeatComponent.DefeatReason == RoundDefeatComponent.DefeatReasonEnum.TimerFinished))
+                {
+                    return;
+                }
+            }
+        }
+
+        [Scriptable]
+        public void StartRound()
+        {
+            this.playerPartySpawner.PartySpawnedEvent += (_, args) =>
+            {
+                // The fight manager's onDeath is read when the party spawns. A handler assigned
+                // after that is not called for these characters.
+                var onDeathHandler = this.fightManager.onDeath;
+                args.Spawned.TemplateCast<CharacterComponent>().ForEach((FastStack<CharacterComponent> character) => character.ForEach((index, c) => PlayerPartyMemberComponent.Create(c, this.faction)));
+                // On each death the fight manager's handler runs first, then this spawner's death
+                // count.
+                this.playerPartySpawner.SpawnPartyMemberCharacters(isEnemy: true, onDeath: (sender, damageReceivedEventArgs) =>
+                {
+                    onDeathHandler?.Invoke(sender, damageReceivedEventArgs);
+                    this.SpawnedCharacterDeathEvent(sender, damageReceivedEventArgs);
+                });
+            };
+            // Cancelling ends the previous round's wake-up waits before a new source replaces it.
+            if (this.roundCancellationTokenSource != null)
+            {
+                this.roundCancellationTokenSource.Cancel();
+            }
+            this.roundCancellationTokenSource = new CancellationTokenSource();
+
+            #pragma warning disable CS4014
+            // One thread-pool task per spawn info. They are not awaited, so StartRound returns at
+            // once and their exceptions are not observed here.
+            for (var i = 0; i < this.spawnInfos.Count; i++)
+            {
+                // Copied to a local so each task gets its own spawn info instead of the loop
+                // variable.
+                CharacterSpawnInfo spawnInfo = this.spawnInfos[i];
+                // The token is read from the field when the task runs. If another StartRound has
+                // replaced the source by then, the task gets the newer token.
+                System.Threading.Tasks.Task.Run(() => this.RespawnCharacter(this.roundCancellationTokenSource.Token, spawnInfo));
+            }
+            #pragma warning restore CS4014
+        }
+
+        /// <summary>
+        /// Raises WakeUpEvent for scripts. It does not call the async WakeUp that spawns
+        /// characters.
+        /// </summary>
+        [Scriptable]
+        public void WakeUp()
+        {
+            if (this.wakeUpEvent != null)
+            {
+                this.wakeUpEvent(this, EventArgs.Empty);
+            }
+        }
+
+        void FocusFireTargetChanged(object sender, MainCharacterControlsComponent.FocusFireEventArgs e)
+        {
+            this.savedFocusTarget = this.mainCharacterControls.FocusFireTarget;
+        }
+
+        /// <summary>
+        /// The sender must be a DrawableComponent whose owner has a PositionIndex tag indexing
+        /// spawnInfos. The count only goes up while CharacterDeathEvent has a listener; e.g. two
+        /// earlier counted deaths at index 0 report DeathCount 3.
+        /// </summary>
+        void SpawnedCharacterDeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            if (this.characterDeathEvent != null)
+            {
+                GameObject gameObject = ((DrawableComponent)sender).Owner;
+                this.characterDeathEvent(this, new CharacterDeathEventArgs
+                {
+                    Character = gameObject,
+                    DeathCount = ++this.deathCounts[this.spawnInfos[(int)gameObject.Tags["PositionIndex"]]]
+                });
+            }
+        }
+
+        void Defeat()
+        {
+            if (this.outOfLivesEvent != null)
+            {
+                this.outOfLivesEvent(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The delay is not awaited, so this handler returns at once and Defeat runs 3000 ms later.
+        /// </summary>
+        void OutOfLivesOnAnySpawner(IRoutedEventNode sender, AnyOutOfLivesEventArgs e)
+        {
+#pragma warning disable 4014
+            System.Threading.Tasks.Task.Delay(3000).ContinueWith((task) => { this.Defeat(); });
+#pragma warning restore 4014
+        }
+
+        /// <summary>
+        /// Only acts once a round has started. The round is cancelled before Forfeit is set, so a
+        /// wake-up finishing afterwards returns on IsCancellationRequested.
+        /// </summary>
+        void PlayerGiveUp(object sender, EventArgs args)
+        {
+            if (this.roundCancellationTokenSource != null)
+            {
+                this.roundCancellationTokenSource.Cancel();
+                RoundDefeatComponent roundDefeatComponent = base.Owner.World.GetTaggedComponent<RoundDefeatComponent>("main");
+                roundDefeatComponent.DefeatReason = RoundDefeatComponent.DefeatReasonEnum.Forfeit;
+                var spawners = base.Owner.World.GetComponents<GuildWarSpawnerComponent>();
+                for (int i = 0; i < spawners.Count; i++)
+                {
+                    GuildWarSpawnerComponent guildWarSpawner = spawners[i];
+                    // Kills the characters of every spawner's faction, with no death animation.
+                    this.fightManager.KillAllEnemyCharacters(guildWarSpawner.faction, exceptions: null, leaveDeathAnimation: 0);
+                }
+                this.Defeat();
+            }
+        }
+
+        /// <summary>
+        /// Builds up to three spawn infos. The saved string is split on '$' into alternating keys
+        /// and values, e.g. "A$1$B$2" gives A to 1 and B to 2. An odd trailing item is ignored, and
+        /// a repeated key throws ArgumentException from Add.
+        /// </summary>
+        void InitSpawnInfo()
+        {
+            this.spawnInfos = new List<CharacterSpawnInfo>();
+
+            for (int index = 1; index <= 3; ++index)
+            {
+                string listOfEnemiesFromCharacterFromPositionIndex = PlayerPrefs.GetString("WantedListOfEnemies", "");
+                string[] enemies = listOfEnemiesFromCharacterFromPositionIndex.Split('$');
+                Dictionary<string, object> dctEnemy = new Dictionary<string, object>();
+                for (var i=0; i < enemies.Length / 2; ++i)
+                {
+                    dctEnemy.Add(enemies[i * 2], enemies[i * 2 + 1]);
+                }
+                // A pass with no pairs adds no spawn info, so spawnInfos can hold fewer than three
+                // entries.
+                if (dctEnemy.Count != 0)
+                {
+                    CharacterSpawnInfo characterSpawnInfo = new CharacterSpawnInfo();
+                    characterSpawnInfo.CharacterScene = (string)dctEnemy["CharacterScene"];
+                    characterSpawnInfo.SpawnPosition = new Vector3((float)dctEnemy["LocationX"], (float)dctEnemy["LocationY"], (float)dctEnemy["LocationZ"]);
+                    characterSpawnInfo.SpawnRotation = new Quaternion((float)dctEnemy["RotationX"], (float)dctEnemy["RotationY"], (float)dctEnemy["RotationZ"], (float)dctEnemy["RotationW"]);
+                    characterSpawnInfo.SpawnData = (Dictionary<string, Dictionary<string, object>>)dctEnemy["SpawnData"];
+                    var characterData = new Dictionary<string, object>();
+                    // Written with the indexer, so any "Character" entry already in SpawnData is
+                    // replaced.
+                    characterSpawnInfo.SpawnData["Character"] = characterData;
+                    characterData["InstanceId"] = dctEnemy["InstanceId"];
+                    characterData["Level"] = dctEnemy["Level"];
+                    characterData["Defense"] = dctEnemy["Defense"];
+                    characterData["Attack"] = dctEnemy["Attack"];
+                    characterData["Accuracy"] = dctEnemy["Accuracy"];
+                    characterData["HP"] = dctEnemy["HP"];
+                    characterData["RechargePower"] = dctEnemy["RechargePower"];
+                    characterData["MainSkill"] = dctEnemy["MainSkill"];
+                    characterData["ActiveGears"] = (Dictionary<int, string>)dctEnemy["ActiveGears"];
+                    characterData["Skills"] = (List<ComboSkillData>)dctEnemy["Skills"];
+                    characterData["AutomaticSpecialSkill"] = (bool)dctEnemy["AutomaticSpecialSkill"];
+                    foreach (var gd in (Dictionary<string, object>)dctEnemy["GuildData"])
+                    {
+                        // Added with Add, so a guild key already present in SpawnData, including
+                        // "Character", throws ArgumentException.
+                        characterSpawnInfo.SpawnData.Add(gd.Key, gd.Value.TemplateCast<Dictionary<string, object>>());
+                    }
+
+                    this.spawnInfos.Add(characterSpawnInfo);
+                }
+            }
+
+            this.deathCounts = new Dictionary<CharacterSpawnInfo, int>();
+            foreach (CharacterSpawnInfo spawnInfo in this.spawnInfos)
+            {
+                this.deathCounts[spawnInfo] = 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Game
+{
+
+	using Ixtarex.OnlinePlatform;
+
+	public class GuildwarDefenseLoadoutSection : ProfileSection
+	{
+        public void SetProfileString(string profileString) { }
+	}
+}

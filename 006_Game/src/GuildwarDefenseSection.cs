@@ -1,0 +1,20 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Util;
+using Ixtarex.Util.Extensions;
+using Newtonsoft.Json;
+
+namespace Game
+{
+	/// <summary>
+	/// Adds only SetProfileString to the base ProfileSection.
+	/// </summary>
+	public class GuildwarDefenseSection : ProfileSection
+	{
+		public void SetProfileString(string profileString)
+		{
+		}
+	}
+}

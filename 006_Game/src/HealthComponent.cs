@@ -1,0 +1,388 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+using Game.Util;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game
+{
+	/// <summary>
+	/// Each instance keeps its own health state, but the god-mode switches further down are static
+	/// and shared by every character.
+	/// </summary>
+	[Scriptable]
+	[Component("Character/Health", false)]
+	public class HealthComponent : Ixtarex.Engine.Component, IRecyclableCharacterComponent, IFastAccess
+	{
+		/// <summary>
+		/// The Damage is passed by ref, so a modifier can replace the whole instance, not just
+		/// change its fields. In a multicast delegate each modifier sees the changes made by the
+		/// ones before it.
+		/// </summary>
+		public delegate void DamageModifierDelegate(ref Damage damage);
+
+		#region HealthComponent
+		[TemplateIgnore(true)]
+		public float HealthRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Max { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		public void BroadcastMaxHealth(float newValue, bool init = false) { }
+
+		private float _max;
+
+		/// <summary>
+		/// The EnabledIf("False") attribute on Amount finds this property by its name as a string.
+		/// Renaming it without updating that string breaks the link.
+		/// </summary>
+		bool False { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[Browsable(true)]
+		[EnabledIf("False")]
+		public float Amount { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private float amount;
+		/// <summary>
+		/// This is per instance, unlike the static GodMode* switches, which affect all characters
+		/// at once.
+		/// </summary>
+		public bool GodModeCheat = false;
+
+		public bool Invulnerable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private bool invulnerable = false;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		public void BroadcastIsInVulnerable(bool value) { }
+
+		public bool NeedHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private bool currentNeedHealthBar = false;
+
+		public int NumberOfHPPerSmallNotchInHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		/// <summary>
+		/// With the defaults of 1 HP per small notch and 10 HP per large notch, a 250 HP bar has
+		/// 250 small and 25 large divisions.
+		/// </summary>
+		private int currentNumberOfHPPerSmallNotchInHealthBar = 1;
+
+		public int NumberOfHPPerLargeNotchInHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private int currentNumberOfHPPerLargeNotchInHealthBar = 10;
+
+		public HudHealthBarsComponent.HealthBarType HealthBarType { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		/// <summary>
+		/// The health bar type starts as Player until a different type is assigned.
+		/// </summary>
+		private HudHealthBarsComponent.HealthBarType currentHealthBarType = HudHealthBarsComponent.HealthBarType.Player;
+
+		public bool ForceHealthBarVisible { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private bool currentForceHealthBarVisible = false;
+
+		public int BossHealthBarIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private int currentBossHealthBarIndex = 0;
+
+		/// <summary>
+		/// This is a plain field kept apart from Alive, so the two can disagree until something
+		/// syncs them.
+		/// </summary>
+		public bool IsAliveOnServer;
+
+		private HudHealthBarsComponent hudHealthBars = null;
+
+		public bool AtMax { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[Scriptable]
+		public bool Alive{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool CanBeHealed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private bool canBeHealed;
+
+		public float DOTAttackCapFactor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		private float dotAttackCapFactor;
+
+		/// <summary>
+		/// These are private backing delegates for the custom add/remove events below. Raise events
+		/// through these fields.
+		/// </summary>
+		private EventHandler<HealthChangedEventArgs> healthChanged;
+		private EventHandler<DamageReceivedEventArgs> damageReceived;
+		private EventHandler<HealReceivedEventArgs> healReceived;
+		private EventHandler<DamageReceivedEventArgs> death;
+		private EventHandler<AboutToTakeDamageEventArgs> aboutToTakeDamage;
+		private EventHandler<AboutToTakeDamageEventArgs> aboutToTakeLethalDamage;
+
+		public event EventHandler<HealthChangedEventArgs> HealthChangedEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		public event EventHandler<DamageReceivedEventArgs> DamageReceivedEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		internal event EventHandler<HealReceivedEventArgs> HealReceivedEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		[Scriptable]
+		public event EventHandler<DamageReceivedEventArgs> DeathEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		internal event EventHandler<AboutToTakeDamageEventArgs> AboutToTakeDamageEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		internal event EventHandler<AboutToTakeDamageEventArgs> AboutToTakeLethalDamageEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove
+			{
+			}
+		}
+
+		// allow dynamic registration of damage modifiers
+		private float incomingDamageMultiplier = 1;
+		/// <summary>
+		/// Null means no override. Because the type is nullable, an override of 0 stays distinct
+		/// from having no override.
+		/// </summary>
+		private float? overriddenDamageValue = null;
+		/// <summary>
+		/// This is null when no modifier is registered, so check it before invoking.
+		/// </summary>
+		public DamageModifierDelegate DamageModifier;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RegisterHudHealthBar() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void UpdateHealthBarType() { }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void UnregisterHudHealthBar() { }
+
+		private BuffData[] dotBuffs;
+		private BuffData[] regenBuffs;
+
+		private CharacterComponent character;
+		private ApplicationRole applicationRole;
+		#endregion
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public HealthComponent() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static HealthComponent() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnStart() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnUpdate() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnStop() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateHealthWithStats()
+		{
+		}
+
+		/// <summary>
+		/// These are static, so a toggle applies to every HealthComponent in the process.
+		/// </summary>
+		private static bool godModePlayerImmortal;
+		private static bool godModePlayerInvulnerable;
+		private static bool godModeTowerInvulnerable;
+		private static bool godModeAllyInvulnerable;
+		private static bool godModeEnemyInvulnerable;
+		private static bool godModeAllyInstantKill;
+
+		[DebugAttribute("Gameplay")]
+		public static bool GodModePlayerImmortal { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		[DebugAttribute("Gameplay")]
+		public static bool GodModePlayerInvulnerable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		[DebugAttribute("Gameplay")]
+		public static bool GodModeTowerInvulnerable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		[DebugAttribute("Gameplay")]
+		public static bool GodModeAllyInvulnerable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		[DebugAttribute("Gameplay")]
+		public static bool GodModeEnemyInvulnerable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		[DebugAttribute("Gameplay")]
+		public static bool GodModeAllyInstantKill { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+		#region Damage / Healing
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void RestoreToFullHealth() {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ApplyDamage(Damage damage) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		public void BroadcastDeath(DamageReceivedEventArgs damageReceived) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		public void BroadcastDamage(DamageReceivedEventArgs damageReceived) {
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void HealPercentage(float healingPct)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Heal(Healing healing, bool forceHeal = false)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
+		internal void BroadcastHeal(HealReceivedEventArgs healReceived) 
+		{ 
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Verb]
+		public void Kill()
+		{
+		}
+
+		/// <summary>
+		/// The permission arguments are listed Server then Client, the reverse of the Broadcast*
+		/// methods.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		public void Kill(bool forceKill)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IRecyclableCharacterComponent.FinishInitialize()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IRecyclableCharacterComponent.Cleanup()
+		{
+		}
+
+		/// <summary>
+		/// The damage is passed by ref, so if a handler replaces it, the caller continues with the
+		/// replacement.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SendAboutToTakeDamageEvent(EventHandler<AboutToTakeDamageEventArgs> aboutToTakeDamageEvent,
+			AboutToTakeDamageEventArgs args, bool isForceKill, ref Damage damage)
+		{
+		}
+		#endregion
+
+		#region Scriptable functions
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Scriptable]
+		public void MultiplyIncomingDamage(float multiplier)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Scriptable]
+		public void SetIncomingDamage(float newDamage)
+		{
+		}
+		#endregion
+
+		#region events handlers
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnStatsChanged(object sender, EventArgs e)
+		{
+		}
+		#endregion
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateEnabled()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}

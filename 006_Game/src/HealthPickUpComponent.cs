@@ -1,0 +1,54 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Core;
+using Ixtarex.Util;
+
+namespace Game
+{
+    [Component("MOBA/PickUps/Health")]
+    class HealthPickUpComponent : PickUpComponent
+    {
+        public float HealthAmount
+        {
+            get;
+            set;
+        }
+
+        [FileName("All", "*.tx")]
+        [PrePool(1, 4, false, false)]
+        public string HealVFX
+        {
+            get;
+            set;
+        }
+
+        protected override void OnCreate() { }
+
+        protected override void ActivateEffect(CharacterComponent champion)
+        {
+            float maxHp = champion.CurrentStatsInstance.Health.Value;
+            // HealthAmount is a fraction of max health. For example, 1000 max and 0.25 restore
+            // 250.
+            float recoveredValue = maxHp * HealthAmount;
+            float currentHp = champion.CurrentHealth;
+
+            CachedEntity healVFX;
+            // The effect is parented to the champion at local origin so it follows the champion.
+            healVFX = EntityManager.Instance.Instantiate(HealVFX, Game.WorldInstance, true, delegate (CachedEntity prefab, CachedEntity realInstance)
+            {
+                realInstance.VisualEntity.transform.parent = champion.VisualEntity.transform;
+                realInstance.VisualEntity.transform.localPosition = NativeVector3.zero;
+            }, default(EntityManager.OptionalParams));
+
+            // Caps at max health. For example, 900 + 250 sets 1000, not 1150.
+            if (currentHp + recoveredValue >= maxHp)
+            {
+                champion.SetCurrentHealthWithCaster(maxHp, CasterType.PickUp);
+            }
+            else
+            {
+                champion.SetCurrentHealthWithCaster(currentHp + recoveredValue, CasterType.PickUp);
+            }
+            base.ActivateEffect(champion);
+        }
+    }
+}

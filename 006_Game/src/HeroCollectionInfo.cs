@@ -1,0 +1,41 @@
+using System;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Newtonsoft.Json;
+using Ixtarex.Engine.Morpheme;
+using Game.Tracking;
+
+namespace Game
+{
+    public class HeroCollectionInfo : PropertyChanger
+    {
+        DateTime obtained;
+        DateTime obtainedAwakened;
+        /// <summary>
+        /// Only heroVote carries SyncReliable; the two dates do not.
+        /// </summary>
+        [SyncReliable]
+        HeroVote heroVote;
+
+        public DateTime Obtained { set { obtained = value; } }
+        public DateTime ObtainedAwakened { set { obtainedAwakened = value; } }
+        public HeroVote HeroVote { set { heroVote = value; } }
+
+        /// <summary>
+        /// Excluded from templates and has no public setter. It starts at zero and only grows
+        /// through AddCount.
+        /// </summary>
+        [TemplateIgnore]
+        public int Count
+        {
+            get; private set;
+        }
+
+        public void AddCount()
+        {
+            Count++;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+namespace Game
+{
+	/// <summary>
+	/// Accumulates XP added to heroes.
+	/// </summary>
+	public class HeroXPLeaderboard : LeaderboardMatcher
+	{
+		public override void Register(PlayerProfileComponent profile, string leaderboardId)
+		{
+			profile.HeroAddedXP += this.AddedXP;
+			base.Register(profile, leaderboardId);
+		}
+
+		public override void Unregister(PlayerProfileComponent profile)
+		{
+			profile.HeroAddedXP -= this.AddedXP;
+			base.Unregister(profile);
+		}
+
+		private void AddedXP(object sender, HeroAddXPEventArgs args)
+		{
+			PlayerProfileComponent playerProfileComponent = (PlayerProfileComponent)sender;
+			// Events with no change add nothing.
+			if (args.HasChanged)
+			{
+				base.AddValue(playerProfileComponent, args.AddedXp, string.Empty);
+			}
+		}
+	}
+}

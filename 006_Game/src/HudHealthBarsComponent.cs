@@ -1,0 +1,1027 @@
+#region Using Directives
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+
+#endregion
+
+namespace Game
+{
+    [KeepInHeadlessMode(false)]
+    [Component("UI/Hud Health Bars", false)]
+    public class HudHealthBarsComponent : Component, IFastAccess
+    {
+        
+        /// <summary>
+        /// Cached per-owner bar state, one entry per registered GameObject in healthBarDatabase.
+        /// Event handlers fill it and set NeedUpdate, and OnUpdate pushes it to
+        /// HealthBarInfoChangedEvent listeners.
+        /// </summary>
+        public class HealthBarUpdateInfo
+        {
+            /// <summary>
+            /// continuous amount, adjusted by the myDamageable
+            /// </summary>
+            internal float dotDamage;
+            internal float regenHeal;
+            
+            /// <summary>
+            /// The myDamageable component for this health info
+            /// </summary>
+            private IDamageable myDamageable;
+
+            /// <summary>
+            /// My health component - or null if no one is using my damageable
+            /// </summary>
+            private HealthComponent myHealthComponent;
+
+            /// <summary>
+            /// Is the character visible
+            /// </summary>
+            private bool myVisible;
+
+            /// <summary>
+            /// Does my health bar need to update
+            /// </summary>
+            private bool myNeedUpdate;
+
+            /// <summary>
+            /// old myHealthBarAmount
+            /// </summary>
+            private float myHealthBarAmount;
+
+            /// <summary>
+            /// old MyMaxHealth
+            /// </summary>
+            private float myMaxHealth;
+
+            private float myShieldAmount;
+            private float myShieldMax;
+
+            private bool myIsRegistered;
+
+            private BuffComponent myBuffsToUpdate;
+
+            private float myDamageEnduredAmount;
+
+            private string myDebugText;
+
+            private HudHealthBarsComponent.HealthBarType myHealthBarType;
+
+            private int myHealthBarIndex;
+
+            private CharacterRole myCharacterRole;
+
+            private List<CombatText> myCombatTexts;
+
+            private bool myIsFocused;
+
+            private float myChannelingTime;
+
+            private HashSet<MeterComponent> myMetersToUpdate;
+            public IDamageable Damageable
+            {
+                get
+                {
+                    return myDamageable;
+                }
+                internal set
+                {
+                    myDamageable = value;
+                }
+            }
+
+            public HealthComponent HealthCmp
+            {
+                get
+                {
+                    return myHealthComponent;
+                }
+                internal set
+                {
+                    myHealthComponent = value;
+                }
+            }
+
+            public Vector2 HealthBarScreenPos { get; internal set; }
+
+            public Vector2 CharacterScreenPos { get; internal set; }
+
+            public bool NeedUpdate
+            {
+                get
+                {
+                    return myNeedUpdate;
+                }
+                internal set
+                {
+                    myNeedUpdate = value;
+                }
+            }
+
+            public bool Visible
+            {
+                get
+                {
+                    return myVisible;
+                }
+                internal set
+                {
+                    myVisible = value;
+                }
+            }
+
+            public float HealthAmount
+            {
+                get
+                {
+                    return myHealthBarAmount;
+                }
+                internal set
+                {
+                    myHealthBarAmount = value;
+                }
+            }
+
+            public float MaxHealth
+            {
+                get
+                {
+                    return myMaxHealth;
+                }
+                internal set
+                {
+                    myMaxHealth = value;
+                }
+            }
+
+            public float ShieldAmount {
+                get {
+                    return myShieldAmount;
+                }
+                internal set {
+                    myShieldAmount = value;
+                }
+            }
+
+            public float ShieldMax {
+                get {
+                    return myShieldMax;
+                }
+                internal set {
+                    myShieldMax = value;
+                }
+            }
+
+            public float DamageEnduredAmount
+            {
+                get
+                {
+                    return myDamageEnduredAmount;
+                }
+                internal set
+                {
+                    myDamageEnduredAmount = value;
+                }
+            }
+
+            public bool IsRegistered
+            {
+                get
+                {
+                    return myIsRegistered;
+                }
+                internal set
+                {
+                    myIsRegistered = value;
+                }
+            }
+
+            public BuffComponent BuffsToUpdate
+            {
+                get
+                {
+                    return myBuffsToUpdate;
+                }
+                internal set
+                {
+                    myBuffsToUpdate = value;
+                }
+            }
+
+            public string DebugText {
+                get {
+                    return myDebugText;
+                }
+                internal set {
+                    myDebugText = value;
+                }
+            }
+
+            public HudHealthBarsComponent.HealthBarType HealthBarType {
+                get {
+                    return myHealthBarType;
+                }
+                internal set {
+                    myHealthBarType = value;
+                }
+            }
+
+            /// <summary>
+            /// -1 means the owner holds no boss slot. Boss slots are handed out in
+            /// RegisterHealthBar and shifted in UnregisterHealthBar.
+            /// </summary>
+            public int  BossHealthBarIndex {
+                get {
+                    return myHealthBarIndex;
+                }
+                internal set {
+                    myHealthBarIndex = value;
+                }
+            }
+
+            public CharacterRole CharacterRole
+            {
+                get {
+                    return myCharacterRole;
+                }
+                internal set {
+                    myCharacterRole = value;
+                }
+            }
+
+            public List<CombatText> CombatTexts {
+                get {
+                    return myCombatTexts;
+                }
+                internal set {
+                    myCombatTexts = value;
+                }
+            }
+
+            public bool IsFocused {
+                get {
+                    return myIsFocused;
+                }
+                internal set {
+                    myIsFocused = value;
+                }
+            }
+
+            public float ChannelingTime {
+                get {
+                    return myChannelingTime;
+                }
+                internal set {
+                    myChannelingTime = value;
+                }
+            }
+
+            public HashSet<MeterComponent> MetersToUpdate {
+                get {
+                    return myMetersToUpdate;
+                }
+                internal set {
+                    myMetersToUpdate = value;
+                }
+            }
+        }
+
+        public enum HPBarVisibility : int
+        {
+            Never,
+            Always,
+            OnlyIfDamaged,
+        }
+
+        [Scriptable]
+        public enum HealthBarType : int
+        {
+            Champion,
+            Minion,
+            Boss,
+            Escort,
+        }
+
+        public Angle MinCameraAngle { set {; } }
+        public float MinCameraAngleHeightOffset { set {; } }
+
+        public Angle MaxCameraAngle { set {; } }
+        public float MaxCameraAngleHeightOffset { set {; } }
+
+        public float MinCameraHeight { set {; } }
+        public float MinCameraHeightHeightOffset { set {; } }
+        public float MaxCameraHeight { set {; } }
+        public float MaxCameraHeightHeightOffset { set {; } }
+
+        public event EventHandler<HealthBarInfoChangedEventArgs> HealthBarInfoChangedEvent;
+        public event EventHandler<HealthBarRegisterEventArgs> HealthBarRegisterEvent;
+
+        #region Private methods
+
+        private float minCameraAngleHeightOffset;
+        private float maxCameraAngleHeightOffset;
+        private float minCameraHeight;
+        private float minCameraHeightHeightOffset;
+        private float maxCameraHeight;
+        private float maxCameraHeightHeightOffset;
+
+        private MainCharacterManagerComponent mainCharacterManager;
+        private TopDownCameraComponent mainTopDownCamera;
+        private LevelParametersComponent levelParameters;
+        private GamePreferencesComponent gamePreferences;
+        private GameplayComponent gameplayComponent;
+        private MultiplayerComponent multiplayer;
+
+        /// <summary>
+        /// collection of all HealthBars loaded in level - key being their owner and value being their HealthInfo
+        /// </summary>
+        private Dictionary<GameObject, HealthBarUpdateInfo> healthBarDatabase = new Dictionary<GameObject, HealthBarUpdateInfo>();
+        
+        #endregion
+
+        public override void OnPostStart()
+        {
+            this.mainCharacterManager = this.context.GetComponentManager<MainCharacterManagerComponent>();
+            mainCharacterManager.CharacterChangedEvent += MainCharacterManager_CharacterChangedEvent;
+            mainTopDownCamera = context.Camera.GetComponent<TopDownCameraComponent>();
+
+            gamePreferences = context.ClientGamePreferences;
+
+            this.multiplayer = context.GetComponentManager<MultiplayerComponent>();
+        }
+
+        #region Character Callbacks
+
+        /// <summary>
+        /// Only the transitions from no character to a character, and from a character to none, are
+        /// handled. Swapping one character for another does nothing here.
+        /// </summary>
+        private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
+        {
+            if (e.NewCharacter && !e.OldCharacter) // enter hub
+            {
+                RegisterCharacter(e.NewCharacter.gameObject);
+                UpdateHealthBarType(e.NewCharacter.gameObject, HealthBarType.Champion);
+            }
+            if (!e.NewCharacter && e.OldCharacter) // exit hub and destroy stage
+            {
+                UnregisterCharacter(e.OldCharacter.gameObject);
+                UpdateHealthBarType(e.OldCharacter.gameObject, HealthBarType.Escort);
+            }
+        }
+
+        /// <summary>
+        /// Mirrors the subscription made in OnPostStart.
+        /// </summary>
+        public override void OnStop()
+        {
+            mainCharacterManager.CharacterChangedEvent -= this.MainCharacterManager_CharacterChangedEvent;
+        }
+
+        /// <summary>
+        /// Every entry with NeedUpdate set is sent again each frame. Nothing here clears the flag;
+        /// NoUpdateNeeded does that for all entries. Handlers of the event must not add or remove
+        /// database entries, because changing a Dictionary while it is enumerated throws.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            // New frame update
+            foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
+            {
+                HealthBarUpdateInfo healthBarInfo = kvp.Value;
+
+                // If health bar is inactive, continue to next item in dictionary
+                if (!healthBarInfo.NeedUpdate)
+                    continue;
+
+                // The buff component is marked consumed before the bar data goes out.
+                if (healthBarInfo.BuffsToUpdate != null)
+                    healthBarInfo.BuffsToUpdate.Updated = true; // consume
+
+                UpdateHealthBar(healthBarInfo, kvp.Key);
+                // Visibility is reset after each send, so it has to be raised again before the
+                // next one (see SetColor).
+                healthBarInfo.Visible = false;
+            }
+        }
+
+        #endregion
+
+        private void UpdateHealthBar(HealthBarUpdateInfo updateInfo, GameObject owner)
+        {
+            // The damageable's HBType replaces the stored type on every send, so it wins over any
+            // value set earlier through UpdateHealthBarType.
+            updateInfo.HealthBarType = updateInfo.Damageable.HBType;
+            bool buffsVisible = false;
+
+            if (HealthBarInfoChangedEvent != null)
+            {
+                // send Data Update
+                var curDmg = updateInfo.Damageable;
+                // Ally bars need a Normal match and either the AlwaysShow preference or the
+                // ForceShowAllyHPBars debug switch.
+                bool showAllies = context.GameplayComponent.MatchType == MatchType.Normal &&
+                                  (context.ClientGamePreferences.HPBarVisibility == GamePreferencesComponent.HealthBarVisibilityPreferences.AlwaysShow || ForceShowAllyHPBars);
+
+                // Enemy bars need a Normal match and any preference other than NeverShow.
+                bool showEnemies = context.GameplayComponent.MatchType == MatchType.Normal &&
+                                   context.ClientGamePreferences.HPBarVisibility != GamePreferencesComponent.HealthBarVisibilityPreferences.NeverShow;
+
+                // A bar shows only when all three groups hold. First, the character has a faction,
+                // is not the camera owner, is a player character and is not of Boss type. Second,
+                // because && binds tighter than ||, the target is either an opposite-faction enemy
+                // with showEnemies on, or showAllies is on, which also covers enemies. Third, the
+                // character is the most damaged entity or has at least one meter pending.
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.gameObject, mainTopDownCamera.Owner) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                                        (Faction.Method.IsOppositeFaction(curDmg.Faction, mainTopDownCamera.CommandCharacter.Faction) && showEnemies || showAllies) &&
+                                        (curDmg.MostDamagedEntity() || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
+
+                // Only player characters carry a nickname, looked up by their ClientID; every
+                // other role sends an empty string.
+                string playerName = updateInfo.Damageable.Role == CharacterRole.PlayerCharacter ? context.GetComponentManager<MultiplayerComponent>().GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
+                // The args hold the live HealthBarUpdateInfo object, so listeners see later
+                // changes to it.
+                HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));
+            }
+        }
+
+        /// <summary>
+        /// Health events cache the current and max health plus the regen amount, then flag the bar
+        /// for the next OnUpdate.
+        /// </summary>
+        private void OnHealthChanged(object sender, HealthChangedEventArgs e)
+        {
+            HealthComponent healthcomponent = ((IDamageable)sender).health;
+
+            HealthBarUpdateInfo updateInfo;
+            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+
+            updateInfo.HealthAmount = healthcomponent.Health;
+            updateInfo.MaxHealth = healthcomponent.MaxHealth;
+
+            updateInfo.NeedUpdate = true;
+            updateInfo.regenHeal = healthcomponent.GetRegenAmount();
+        }
+
+        private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
+        {
+            
+            HealthComponent healthcomponent = ((IDamageable)sender).health;
+
+            HealthBarUpdateInfo updateInfo;
+            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+            updateInfo.HealthAmount = healthcomponent.Health;
+
+            updateInfo.NeedUpdate = true;
+            // The combat-text list is created lazily, so AddCombatText and AddText can append
+            // without a null check.
+            if (updateInfo.CombatTexts == null)
+                updateInfo.CombatTexts = new List<CombatText>();
+
+            updateInfo.regenHeal = healthcomponent.GetRegenAmount();
+            // The over-time damage and regen amounts are refreshed on every hit so the bar can
+            // show continuous change.
+            updateInfo.dotDamage = healthcomponent.GetODamageAmount();
+        }
+
+        private void OnHealReceived(object sender, HealReceivedEventArgs e)
+        {
+            HealthComponent healthcomponent = ((IDamageable)sender).health;
+
+            HealthBarUpdateInfo updateInfo;
+            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+
+            updateInfo.HealthAmount = healthcomponent.Health;
+            updateInfo.NeedUpdate = true;
+            if (updateInfo.CombatTexts == null)
+                updateInfo.CombatTexts = new List<CombatText>();
+
+            updateInfo.regenHeal = healthcomponent.GetRegenAmount();
+            updateInfo.dotDamage = healthcomponent.GetODamageAmount();
+        }
+
+        private void OnBuffChanged(object sender, EventArgs e)
+        {
+            BuffComponent buffComponent = (BuffComponent)sender;
+            // Only buff components with icon-bearing buffs mark the bar. The owner must be
+            // registered, because the Dictionary indexer throws KeyNotFoundException otherwise.
+            if (buffComponent.HasBuffsWithIcon)
+            {
+                HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.Owner];
+                updateInfo.BuffsToUpdate = buffComponent;
+                updateInfo.NeedUpdate = true;
+            }
+        }
+
+        // BY NOW, WE REGISTER ALL BUFFS ON HEALTHBARS
+        private void OnBuffAdded(object sender, BuffComponent.BuffEventArgs e)
+        {
+            HealthBarUpdateInfo update;
+            
+            // register for damageable
+            if (healthBarDatabase.TryGetValue(e.Damageable.gameObject, out update))
+            {
+                BuffComponent damageableBuffs = e.Damageable.damageableComponent.GetBuffs();
+                damageableBuffs.TryAddBuff(e.Caster, e.Buff.BuffType, e.EffectTime, e.StatFlagModifiers, e.BuffIds[e.Damageable]);
+                update.BuffsToUpdate = damageableBuffs;
+            }
+        }
+
+        private void OnCharacterPropertyChanged(Component sender, string propertyName)
+        {
+            UpdateFocusedTarget(sender.GetComponent<CharacterComponent>());
+        }
+
+        /// <summary>
+        /// Every focus flag is cleared first, so at most one bar stays focused after this call.
+        /// Environment objects never give focus, and a missing target leaves no bar focused.
+        /// </summary>
+        private void UpdateFocusedTarget(CharacterComponent character)
+        {
+            foreach (var item in healthBarDatabase)
+                item.Value.IsFocused = false;
+
+            HealthBarUpdateInfo updateInfo;
+            if (character.Role != CharacterRole.EnvObject && character.Target && healthBarDatabase.TryGetValue(character.Target.gameObject, out updateInfo))
+            {
+                updateInfo.IsFocused = true;
+            }
+        }
+
+        private void CharacterAnimatorPropertyChanged(Component sender, string propertyName)
+        {
+            if (propertyName == "IsCastingAnim")
+            {
+                CharacterAnimatorComponent characterAnimator = sender.GetComponent<CharacterAnimatorComponent>();
+
+                HealthBarUpdateInfo updateInfo;
+                if (healthBarDatabase.TryGetValue(characterAnimator.Owner.gameObject, out updateInfo) && updateInfo != null)
+                {
+                    // An IsCastingAnim value of 1 sets ChannelingTime to 2; any other value resets
+                    // it to 0.
+                    if (characterAnimator.IsCastingAnim == 1)
+                        updateInfo.ChannelingTime = 2;
+                    else
+                        updateInfo.ChannelingTime = 0;
+                }
+            }
+        }
+
+        private void CharacterMeterUpdateEvent(object sender, EventArgs e)
+        {
+            MeterComponent meter = (MeterComponent)sender;
+
+            HealthBarUpdateInfo updateInfo;
+            if (healthBarDatabase.TryGetValue(meter.Owner, out updateInfo))
+            {
+                if (updateInfo.MetersToUpdate == null)
+                    updateInfo.MetersToUpdate = new HashSet<MeterComponent>();
+
+                // The HashSet keeps a single entry per meter, however often the same meter fires
+                // before the next send.
+                updateInfo.MetersToUpdate.Add(meter);
+                updateInfo.NeedUpdate = true;
+            }
+        }
+
+        private void OnShieldChanged(object sender, EventArgs e)
+        {
+            ShieldComponent shield = (ShieldComponent)sender;
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[shield.Owner];
+            updateInfo.ShieldAmount = shield.CurrentHealth;
+            updateInfo.ShieldMax = shield.MaxHealth;
+            updateInfo.NeedUpdate = true;
+        }
+
+        /// <summary>
+        /// The totals come from the event args, so one change can cover several shields.
+        /// </summary>
+        private void OnShieldsHealthChanged(object sender, ShieldsHealthChangeEventAgrs e)
+        {
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[e.Owner.gameObject];
+            updateInfo.ShieldAmount = e.totalShield;
+            updateInfo.ShieldMax = e.maxShield;
+            updateInfo.NeedUpdate = true;
+        }
+
+        private void OnDamageEndureChangedEvent(object sender, EventArgs e)
+        {
+            DamageEndureComponent damageEndure = (DamageEndureComponent)sender;
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[damageEndure.Owner];
+            updateInfo.DamageEnduredAmount = damageEndure.DamageEndureAmount;
+            updateInfo.NeedUpdate = true;
+        }
+
+        private void NewPlayerAdded(IRoutedEventNode sender, PlayerEventArgs e)
+        {
+            // The local player is skipped here; it is registered through the main-character change
+            // event.
+            if (!context.Multiplayer.IsMe(e.playerID) && e.Character != null)
+            {
+                RegisterCharacter(e.Character.Owner);
+            }
+        }
+
+        private void PlayerGainedXP(object sender, PlayerResourceGainEventArgs e)
+        {
+        }
+
+        private void PlayerGainedGold(object sender, PlayerResourceGainEventArgs e)
+        {
+        }
+        
+        /// <summary>
+        /// The same CombatText instance goes to both the attacker's and the target's bars when both
+        /// are registered. If attacker and target are the same object, it is added to that list
+        /// twice. Unregistered sides are skipped silently.
+        /// </summary>
+        internal void AddCombatText(GameObject attacker, GameObject target, CombatText combatText)
+        {
+            HealthBarUpdateInfo update1;
+            if (healthBarDatabase.TryGetValue(attacker, out update1))
+            {
+                if (update1.CombatTexts == null)
+                    update1.CombatTexts = new List<CombatText>();
+
+                update1.CombatTexts.Add(combatText);
+            }
+
+            HealthBarUpdateInfo update2;
+            if (healthBarDatabase.TryGetValue(target, out update2))
+            {
+                if (update2.CombatTexts == null)
+                    update2.CombatTexts = new List<CombatText>();
+
+                update2.CombatTexts.Add(combatText);
+            }
+        }
+
+        public void AddText (GameObject owner, string text)
+        {
+            HealthBarUpdateInfo healthBar;
+            if (healthBarDatabase.TryGetValue(owner, out healthBar))
+            {
+                if (healthBar.CombatTexts == null)
+                    healthBar.CombatTexts = new List<CombatText>();
+                healthBar.CombatTexts.Add(new CombatText(CombatText.TextType.Text) { Info = text });
+            }
+        }
+
+        #region Registering Methods
+
+        /// <summary>
+        /// Returns early if the owner is already registered, so event handlers are never subscribed
+        /// twice.
+        /// </summary>
+        public void RegisterCharacter(GameObject newCharacter)
+        {
+            DamageableComponent damageable = newCharacter.GetComponent<DamageableComponent>();
+
+            if (healthBarDatabase.ContainsKey(damageable.Owner))
+                return;
+
+            damageable.DamageReceived += OnDamageReceived;
+            damageable.HealReceived += OnHealReceived;
+            damageable.HealthChanged += OnHealthChanged;
+            damageable.BuffChanged += OnBuffChanged;
+            damageable.BuffAdded += OnBuffAdded;
+
+            HealthBarUpdateInfo healthBarUpdate = new HealthBarUpdateInfo();    
+            healthBarUpdate.Damageable = damageable;
+            healthBarUpdate.HealthCmp = damageable.health;
+            // Every meter with a bar starts out pending, so the first send already carries the
+            // meters.
+            healthBarUpdate.MetersToUpdate = new HashSet<MeterComponent>(damageable.MetersWithBars);
+
+            MeterComponent[] allowedMeters = damageable.MetersWithBars;
+            foreach (MeterComponent meter in allowedMeters)
+            {
+                meter.UpdateEvent += CharacterMeterUpdateEvent;
+            }
+
+            CharacterAnimatorComponent characterAnimator;
+            CharacterComponent character;
+            HealthComponent healthComponent;
+
+            if (damageable.gameObject.TryGetComponent(out character))
+            {
+                character.PropertyChanged += OnCharacterPropertyChanged;
+                healthBarUpdate.CharacterRole = character.Role;
+                UpdateFocusedTarget(character);
+            }
+
+            if (damageable.gameObject.TryGetComponent(out healthComponent))
+                healthComponent.DamageEnduredChanged += OnDamageEndureChangedEvent;
+
+            // This is an assignment used as a truth test: the component is stored, and the branch
+            // runs only if it exists.
+            if (characterAnimator = damageable.gameObject.GetComponent<CharacterAnimatorComponent>())
+                characterAnimator.PropertyChanged += CharacterAnimatorPropertyChanged;
+
+            ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
+            if (shield)
+            {
+                healthBarUpdate.ShieldAmount = shield.CurrentHealth;
+                healthBarUpdate.ShieldMax = shield.MaxHealth;
+                shield.ShieldsHealthChanged += OnShieldsHealthChanged;
+            }
+
+            // The index starts at -1 before RegisterHealthBar, so a new boss entry is skipped by
+            // the slot-clearing check and then takes the next free slot.
+            healthBarUpdate.BossHealthBarIndex = -1;
+
+            // Escort is the default. When level parameters exist, the type is narrowed below with
+            // Boss first, then Champion, then Minion.
+            healthBarUpdate.HealthBarType = HealthBarType.Escort;
+            RegisterHealthBar(damageable.Owner, healthBarUpdate);
+
+            // update the new character with the proper Health Bar Type
+            if (levelParameters != null)
+            {
+                HealthBarType type = HealthBarType.Escort;
+                
+                if (levelParameters.bossCharacters.Contains(character))
+                    type = HealthBarType.Boss;
+                else if (levelParameters.playerCharacters.Contains(character))
+                    type = HealthBarType.Champion;
+                else if (levelParameters.minionWaveManager.IsMinionFromAnyWave(character.gameObject))
+                    type = HealthBarType.Minion;
+
+                UpdateHealthBarType(character.gameObject, type);
+
+                // Registering a champion also flushes the characters waiting in
+                // levelParameters.pendingCharacters.
+                if (type == HealthBarType.Champion)
+                {
+                    RegisterPendingCharacter();
+                }
+            }
+        }
+
+        /// <summary>
+        /// With no command character, or no faction on the character, the passed bar is hidden.
+        /// Otherwise non-player roles are flagged visible and queued for update.
+        /// </summary>
+        private void SetColor(HealthBarUpdateInfo healthBar, IDamageable character)
+        {
+            if (context.Camera.GetComponent<TopDownCameraComponent>().CommandCharacter != null)
+            {
+                HealthBarUpdateInfo updateInfo;
+
+                if (character.Faction == null)
+                {
+                    healthBar.Visible = false;
+                    return;
+                }
+
+                if (healthBarDatabase.TryGetValue (character.Owner, out updateInfo))
+                {
+                    if (character.Role != CharacterRole.PlayerCharacter)
+                    {
+                        updateInfo.Visible = true;
+                        updateInfo.NeedUpdate = true;
+                    }
+                }
+            }
+            else
+            {
+                healthBar.Visible = false;
+            }
+        }
+
+        /// <summary>
+        /// update the faction and the health bar of heros
+        /// </summary>
+        private void UpdateAllHealthBarFaction()
+        {
+            foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
+                if (kvp.Value.Damageable.Role == CharacterRole.PlayerCharacter)
+                    SetColor(kvp.Value, kvp.Value.Damageable);
+        }
+
+        public void UpdateHealthBarType (GameObject newCharacter, HealthBarType type)
+        {
+
+            DamageableComponent damageable = newCharacter.GetComponent<DamageableComponent>();
+            HealthBarUpdateInfo update;
+            if (healthBarDatabase.TryGetValue(damageable.Owner, out update))
+            {
+                update.HealthBarType = type;
+                update.NeedUpdate = true;
+            }
+        }
+
+        public void NoUpdateNeeded()
+        {
+            foreach (var item in healthBarDatabase)
+                item.Value.NeedUpdate = false;
+        }
+
+        /// <summary>
+        /// The unsubscriptions mirror RegisterCharacter; any handler added there must also be
+        /// removed here.
+        /// </summary>
+        public void UnregisterCharacter(GameObject newCharacter)
+        {
+
+            DamageableComponent damageable = newCharacter.GetComponent<DamageableComponent>();
+            HealthBarUpdateInfo healthInfo;
+            if (healthBarDatabase.TryGetValue(damageable.Owner, out healthInfo))
+            {
+                damageable.DamageReceived -= OnDamageReceived;
+                damageable.HealReceived -= OnHealReceived;
+                damageable.HealthChanged -= OnHealthChanged;
+                damageable.BuffChanged -= OnBuffChanged;
+                damageable.BuffAdded -= OnBuffAdded;
+
+                CharacterComponent character;
+                if (damageable.gameObject.TryGetComponent(out character))
+                {
+                    character.PropertyChanged -= OnCharacterPropertyChanged;
+                }
+
+                HealthComponent healthComponent;
+                if (damageable.gameObject.TryGetComponent(out healthComponent))
+                    healthComponent.DamageEnduredChanged -= OnDamageEndureChangedEvent;
+
+                CharacterAnimatorComponent characterAnimator = damageable.gameObject.GetComponent<CharacterAnimatorComponent>();
+                if (characterAnimator)
+                    characterAnimator.PropertyChanged -= CharacterAnimatorPropertyChanged;
+
+                healthBarDatabase.Remove(damageable.Owner);
+                UnregisterHealthBar(damageable.Owner, healthInfo);
+
+                MeterComponent[] allowedMeters = damageable.MetersWithBars;
+                foreach (MeterComponent meter in allowedMeters)
+                {
+                    meter.UpdateEvent -= CharacterMeterUpdateEvent;
+                }
+
+                ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
+                if (shield)
+                    shield.ShieldsHealthChanged -= OnShieldsHealthChanged;
+            }
+        }
+
+        public void RegisterPendingCharacter()
+        {
+            foreach (var character in levelParameters.pendingCharacters)
+            {
+                RegisterCharacter(character.gameObject);
+            }
+
+            // The list is cleared only after the loop, because removing items from a List while
+            // enumerating it throws.
+            levelParameters.pendingCharacters.Clear();
+        }
+
+        private void RegisterHealthBar(GameObject owner, HealthBarUpdateInfo healthBar)
+        {
+            healthBar.IsRegistered = true;
+            healthBarDatabase[owner] = healthBar;
+
+            // Boss slots grow upward from 0. For example, with bosses holding slots 0 and 1, the
+            // new boss gets 2, and the first boss ever registered gets 0.
+            if (levelParameters != null && levelParameters.bossCharacters.Contains(healthBar.Damageable.Owner.GetComponent<CharacterComponent>()))
+            {
+                int maxIndex = -1;
+                foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
+                {
+                    if (kvp.Value.BossHealthBarIndex == healthBar.BossHealthBarIndex && healthBar.BossHealthBarIndex != -1)
+                        kvp.Value.BossHealthBarIndex = -1;
+
+                    if (kvp.Value.BossHealthBarIndex != -1 && kvp.Value.BossHealthBarIndex > maxIndex)
+                        maxIndex = kvp.Value.BossHealthBarIndex;
+
+                }
+
+                if (healthBar.BossHealthBarIndex == -1)
+                    healthBar.BossHealthBarIndex = maxIndex + 1;
+            }
+
+            if (HealthBarRegisterEvent != null)
+                HealthBarRegisterEvent(null, new HealthBarRegisterEventArgs(owner, true));
+
+            healthBar.NeedUpdate = true;
+        }
+
+        private void UnregisterHealthBar(GameObject owner, HealthBarUpdateInfo healthBar)
+        {
+            healthBar.IsRegistered = false;
+            healthBarDatabase.Remove(owner);
+
+            // After a boss leaves, the smallest remaining slot is subtracted from every slot. For
+            // example, slots 1 and 2 become 0 and 1. The starting value of 10 has no effect when
+            // no boss remains, because only slots other than -1 are shifted.
+            if (levelParameters != null && levelParameters.bossCharacters.Contains(healthBar.Damageable.Owner.GetComponent<CharacterComponent>()))
+            {
+                int minIndex = 10;
+                foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
+                {
+                    if (kvp.Value.BossHealthBarIndex != -1 && kvp.Value.BossHealthBarIndex < minIndex)
+                        minIndex = kvp.Value.BossHealthBarIndex;
+                }
+
+                foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
+                {
+                    if (kvp.Value.BossHealthBarIndex != -1)
+                        kvp.Value.BossHealthBarIndex -= minIndex;
+                }
+            }
+
+            if (HealthBarRegisterEvent != null)
+                HealthBarRegisterEvent(null, new HealthBarRegisterEventArgs(owner, false));
+
+            healthBar.NeedUpdate = true;
+        }
+        #endregion
+
+        /// <summary>
+        /// Unlike UpdateFocusedTarget, this sets focus without clearing it on the other bars.
+        /// </summary>
+        public void FocusTarget(IDamageable damageable)
+        {
+            HealthBarUpdateInfo healthBar;
+            if (healthBarDatabase.TryGetValue(damageable.gameObject, out healthBar))
+            {
+                healthBar.IsFocused = true;
+                healthBar.NeedUpdate = true;
+            }
+        }
+
+        /// <summary>
+        /// Only bars whose debug text is not blank are reset and re-sent. The list is copied first
+        /// with ToList.
+        /// </summary>
+        public void RemoveDebugText()
+        {
+            List<HealthBarUpdateInfo> list = healthBarDatabase.Values.Where(x => x.DebugText != null && x.DebugText.Trim() != "").ToList();
+            foreach (HealthBarUpdateInfo item in list)
+            {
+                item.DebugText = "";
+                item.NeedUpdate = true;
+            }
+        }
+
+        /// <summary>
+        /// GetInvocationList returns a copy, so subscribers can be removed while looping over it.
+        /// </summary>
+        public void ClearInvocationList()
+        {
+            if (HealthBarInfoChangedEvent != null)
+            {
+                foreach (Delegate del in HealthBarInfoChangedEvent.GetInvocationList())
+                {
+                    HealthBarInfoChangedEvent -= (EventHandler<HealthBarInfoChangedEventArgs>)del;
+                }
+            }
+
+            if (HealthBarRegisterEvent != null)
+            {
+                foreach (Delegate del in HealthBarRegisterEvent.GetInvocationList())
+                {
+                    HealthBarRegisterEvent -= (EventHandler<HealthBarRegisterEventArgs>)del;
+                }
+            }
+        }
+
+        /// <summary>
+        /// This is static, so the switch applies to every instance of the component.
+        /// </summary>
+        [Debug("Gameplay")]
+        public static bool ForceShowAllyHPBars { get; set; }
+
+
+        #region IFastAccess
+        private static bool _FastAccessInitialized = false;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        #endregion
+    }
+
+    public class HealthBarInfoChangedEventArgs : EventArgs
+    {
+        public readonly GameObject Owner;
+        public readonly HudHealthBarsComponent.HealthBarUpdateInfo UpdateInfo;
+        public readonly bool HealthBarVisible;
+        public readonly bool BuffIconsVisible;
+        public readonly string PlayerName;
+
+
+        public HealthBarInfoChangedEventArgs(GameObject owner, HudHealthBarsComponent.HealthBarUpdateInfo updateInfo, bool healthBarVisible, bool buffIconsVisible, string playerName)
+        {
+            this.Owner = owner;
+            this.UpdateInfo = updateInfo;
+            this.HealthBarVisible = healthBarVisible;
+            this.BuffIconsVisible = buffIconsVisible;
+            this.PlayerName = playerName;
+        }
+    }
+}

@@ -1,0 +1,59 @@
+using Ixtarex;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Messaging;
+using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	/// <summary>
+	/// Registered under the "Meta/Inbox" path and flagged to stay in headless mode.
+	/// </summary>
+	[Ixtarex.Engine.ComponentAttribute("Meta/Inbox", false), Ixtarex.Engine.KeepInHeadlessMode(true)]
+	public class InboxComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
+	{
+		public event EventHandler<HermesMessageReceivedEventArgs> HermesMessageReceived;
+
+		/// <summary>
+		/// Invitation payloads arrive as raw JObject, so each subscriber reads the keys it needs
+		/// and must cope with absent ones.
+		/// </summary>
+		public event EventHandler<JObject> GroupPlayInvitationReceived;
+
+		public event EventHandler<JObject> GroupPlayInvitationAnswerReceived;
+
+		public event EventHandler<JObject> MultipleConnectionDetected;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ClaimRewardsForMessage(string messageId, Action<UserInterfaceRequestResponse> callback = null)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static void FormatMessageTexts(ref string title, ref string subtitle, ref string msg)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void InboxMessage_MessageReceived(object sender, IEnumerable<MessageData> messagesList)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public InboxComponent()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+
+		private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+	}
+}

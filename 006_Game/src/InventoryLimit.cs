@@ -1,0 +1,21 @@
+using Game.Util;
+
+namespace Game
+{
+	class InventoryLimit
+	{
+
+		/// <summary>
+		/// A row with no key given falls back to the bag base limit key and a value of zero.
+		/// </summary>
+		string _key = ConfigurationConstants.InventoryLimit.Key.BagBase;
+
+		public string Key { set => _key = value; }
+
+
+		int _value = 0;
+
+		public int Value { set => _value = value; }
+
+	}
+}

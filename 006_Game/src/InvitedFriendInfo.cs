@@ -1,0 +1,54 @@
+using Ixtarex.OnlinePlatform;
+using System;
+
+namespace Game
+{
+    /// <summary>
+    /// Data class for InvitedFriends list
+    /// </summary>
+    public class InvitedFriendInfo
+    {
+        /// <summary>
+        /// Each field keeps its default until its setter runs. For example, expireTime stays
+        /// DateTime.MinValue.
+        /// </summary>
+        private DateTime expireTime;
+        private GameClientComponent.GroupInviteFriendStatus status;
+        private GameMode inviteGameMode;
+
+        public Credential FriendCredential
+        {
+            set
+            {
+            }
+        }
+
+        public DateTime ExpireTime
+        {
+            set
+            {
+                expireTime = value;
+            }
+        }
+
+        /// <summary>
+        /// Uses GroupInviteFriendStatus, the same type as the answer in
+        /// GroupPlayRoomInviteAnswerEventArgs.
+        /// </summary>
+        public GameClientComponent.GroupInviteFriendStatus Status
+        {
+            set
+            {
+                status = value;
+            }
+        }
+
+        public GameMode InviteGameMode
+        {
+            set
+            {
+                inviteGameMode = value;
+            }
+        }
+    }
+}

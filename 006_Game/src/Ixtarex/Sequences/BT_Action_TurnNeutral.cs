@@ -1,0 +1,36 @@
+using Ixtarex.Utilities;
+using Ixtarex.Logs;
+using Ixtarex.Engine;
+
+namespace Ixtarex.Sequences
+{
+    [SequenceBlockAttribute("TurnNeutral", "Behaviour Tree/Actions/AI")]
+    class BT_Action_TurnNeutral : BT_ActionBlock
+    {
+        Game.CharacterComponent character;
+
+        public BT_Action_TurnNeutral()
+            : base()
+        {
+        }
+
+        public override void Init(IScriptContext context)
+        {
+            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+        }
+
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            // Fails when the collab has no Lua script interface. Otherwise it fires
+            // Core_AI_TurnNeutral for that collab and succeeds.
+            if (Game.Interfaces.tryGetLuaScriptInterface(character.collabIdx) == null)
+            {
+                result.HandleResult(false, null, null);
+                return;
+            }
+
+            Game.CSLua.CSharpLuaEventsManager.doEvent("Core_AI_TurnNeutral", character.collabIdx);
+            result.HandleResult();
+        }
+    }
+}

@@ -1,0 +1,234 @@
+using Ixtarex.Collections;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Ws.Models;
+using Ixtarex.Templates;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	public abstract class LevelRewardData : IRewardData
+	{
+		private string id;
+
+		public bool IsAutoClaimable;
+
+		private int amount;
+
+		private int sellPrice;
+
+		private TrackingSource source;
+
+		private int index;
+
+		private string category;
+
+		private int star;
+
+		private int level;
+
+		private bool isTracked;
+
+		private string differentiator;
+
+		private string mission;
+
+		private LevelType levelType;
+
+		private string guid;
+
+		protected string _guid;
+
+		public string Id
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.id;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.id = value;
+			}
+		}
+
+		public int Amount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.amount = value;
+			}
+		}
+
+		public int SellPrice
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.sellPrice = value;
+			}
+		}
+
+		public TrackingSource Source
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Replaces the whole struct and overwrites any Step, MessageCtId or MessageTrId
+				// set earlier, so Source has to be set before them.
+				this.source = value;
+			}
+		}
+
+		public int Step
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Works in place only because source is a field; the same write through a property
+				// would change a temporary copy and be lost.
+				this.source.Step = value;
+			}
+		}
+
+		public string MessageCtId
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Stored as the tracking source's CrateId.
+				this.source.CrateId = value;
+			}
+		}
+
+		public string MessageTrId
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Stored as the tracking source's Data.
+				this.source.Data = value;
+			}
+		}
+
+		public bool IsTracked
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.isTracked = value;
+			}
+		}
+
+		public string DifficultyGroup
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// DifficultyGroup is kept in the differentiator field.
+				this.differentiator = value;
+			}
+		}
+
+		public LevelType LvlType
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.levelType = value;
+			}
+		}
+
+		public string Mission
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.mission = value;
+			}
+		}
+
+		public int Star
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.star = value;
+			}
+		}
+
+		public int Level
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.level = value;
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public int DisplayLevel
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Converts a one-based display value to the stored zero-based level: 3 becomes 2,
+				// and both 0 and 1 become 0.
+				if (value == 0)
+				{
+					this.level = 0;
+				}
+				else
+				{
+					this.level = value - 1;
+				}
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public int DisplayStar
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Same conversion for stars: display 3 is stored as 2, and 0 and 1 both become 0.
+				if (value == 0)
+				{
+					this.star = 0;
+				}
+				else
+				{
+					this.star = value - 1;
+				}
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LevelRewardData()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LevelRewardData(LevelRewardData rhs)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
+		{
+		}
+
+		public string Guid
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.guid = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+namespace Game
+{
+	/// <summary>
+	/// The number prefix in each category name, such as 001 or 999, sets the group order, since the
+	/// property grid sorts categories by name.
+	/// </summary>
+	[Ixtarex.Engine.KeepInHeadlessModeAttribute(false)]
+	public abstract class LightGameComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
+	{        
+		// set the value of IsBakable
+		[System.ComponentModel.Category("001.Display")]
+		public bool IsBakable
+		{
+            set
+            {
+            }
+		}
+		
+		// set the value of ShowGizmo
+		public bool ShowGizmo
+		{
+            set
+            {
+            }
+		}		
+		
+		// parent gameObject with a LightRig attached
+		private Ixtarex.Engine.GameObject parentLightRigGO;
+		private LightRigGameComponent parentLightRig;
+		private bool lightRigDirty=false;
+		private bool recomputeShapeMeshOrder=false;		
+		
+		/// <summary>
+		/// Hidden from the property grid; designers pick the rig through ParentLightRigPath
+		/// instead.
+		/// </summary>
+		[System.ComponentModel.Browsable(false)]
+		public Ixtarex.Engine.GameObject ParentLightRig
+		{
+            set
+            {
+            }
+
+		}
+		
+		// used by the editor to set the light rig with a Choice drop down
+		[Ixtarex.Util.ChoiceAttribute("ParentLightRigNames")]
+		[System.ComponentModel.Category("999.LightRig")]	
+		[Ixtarex.Templates.TemplateIgnoreAttribute(true)]
+		[Obsolete("Use by the editor to set the light rig with a Choice drop down. DO NOT USE in code as GameObject.Path is very slow.",true)]
+		public string ParentLightRigPath
+		{
+            // Obsolete with error set to true, so any compiled reference to this property fails
+            // the build; only the editor should reach it.
+            set
+            {
+            }
+
+		}
+		// used for ParentLightRigPath
+		private Dictionary<string, string> ParentLightRigNames
+		{
+			get
+			{
+				// Built anew on every read, walking every LightRigGameComponent; with no rigs the
+				// drop-down list is empty.
+				Dictionary<string, string> dic = new Dictionary<string, string>();
+				Ixtarex.Engine.Utilities.ForAllComponentsDo<LightRigGameComponent>(delegate(LightRigGameComponent l)
+				{
+					// The path is both key and shown text; Dictionary.Add throws ArgumentException
+					// if two light rigs share a path.
+					dic.Add(l.GameObject.Path, l.GameObject.Path); 
+				});  
+				return dic;
+			}
+		}
+		
+		// default constructor
+		public LightGameComponent()
+		{
+		}
+		
+		protected override void OnCreate()
+		{		
+		}
+
+		// when deactivating, remove from the list...
+		public override void OnDeactivate()
+		{
+		}
+		
+		// when activating, add to the list...
+		public override void OnActivate()
+		{
+		}
+		
+		// do editor updates - maintain lighrig links
+		public override void OnEditorUpdate()
+		{
+		}
+		
+		// when loading level
+		protected override void OnDestroy()
+		{
+		}
+		
+		// override and put your code for drawing the visual light gizmo in here...
+		public virtual void DrawVisual() {}
+
+        // does the components pre-work for adding to the Mesh Order...
+        public virtual void PrepareParameters() { }
+
+        // light components need to be involved in deciding the drawing order of meshes in the scene
+        public virtual void UpdateMeshList(List<MeshComponent> mc) { }
+        
+        public bool isShapeDirty = false;
+        public bool isPropertiesDirty = false;
+        public List<MeshComponent> meshList; // list of set membership for meshes
+        
+        private long order;
+        [System.ComponentModel.Browsable(false)]
+        [Ixtarex.Templates.TemplateIgnoreAttribute(true)]
+        public long Order
+        {
+            // The setter is private, so Order is only assigned inside this class.
+            get { return order; }
+            private set { order=value; }
+        }
+        
+        private string orderStr;
+        [System.ComponentModel.Browsable(false)]
+        [Ixtarex.Templates.TemplateIgnoreAttribute(true)]
+        public string OrderStr
+        {
+            get { return orderStr; }
+            private set { orderStr=value; }
+        }
+
+        public class LightGameComponentOrderComparer : IComparer<LightGameComponent>
+        {
+            public int Compare(LightGameComponent x, LightGameComponent y)
+            {
+                // Orders by OrderStr, not the numeric Order. x.orderStr must be non-null or this
+                // throws; a null y.orderStr sorts before any string.
+                return x.orderStr.CompareTo(y.orderStr);
+            }
+        }
+        private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+	}
+}

@@ -1,0 +1,21 @@
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+
+namespace Game
+{
+    /// <summary>
+    /// Adds LevelPath alongside the inherited LevelToLoad. Each is set separately.
+    /// </summary>
+    public class LoadLevelTransactionResult : TransactionResult
+    {
+        string levelPath;
+
+        public string LevelPath { set { levelPath = value; } }
+    }
+}

@@ -1,0 +1,68 @@
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	/// <summary>
+	/// A flat loadout with an explicit BR, without the champion definition or boss flag of
+	/// LoadoutData.
+	/// </summary>
+	public class LoadoutDataSimplified
+	{
+		private string championId;
+
+		private int level;
+
+		private int tier;
+
+		private int br;
+
+		public string ChampionID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.championId = value;
+			}
+		}
+
+		public int Level
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.level = value;
+			}
+		}
+
+		public int Tier
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.tier = value;
+			}
+		}
+
+		public int BR
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				this.br = value;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LoadoutDataSimplified()
+		{
+		}
+
+		/// <summary>
+		/// Only the champion id is required; level and tier default to 1 and BR to 0.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LoadoutDataSimplified(string _championID, int _level = 1, int _tier = 1, int _br = 0)
+		{
+		}
+	}
+}

@@ -1,0 +1,103 @@
+using System;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+
+namespace Game
+{
+    partial class LookAtAnimator : CameraAnimation
+    {
+        private GameObject targetObject;
+
+        private float transitionProgress;
+
+        private bool transitionToTargetStarted;
+        private bool transitionFromTargetStarted;
+
+        private CameraComponent camera;
+
+        private Action Done;
+
+        public LookAtAnimator(CameraComponent cam)
+        {
+            camera = cam;
+        }
+
+        public override void PreUpdate(Time dt)
+        {
+            base.PreUpdate(dt);
+                      
+            // Progress gains twice dt per call, so it passes 1 after half a unit of accumulated
+            // time; then Done fires and the to-target turn stops.
+            if (transitionToTargetStarted)
+            {
+                transitionProgress += dt * 2;
+                if (transitionProgress > 1.0f)
+                {
+                    transitionProgress = 1.0f;
+                    transitionToTargetStarted = false;
+                    if (Done != null) Done();
+                }
+
+                // Start and end rotations are recomputed every call from the camera's current
+                // rotation and the target's current position and up vector.
+                transitionStartRotation = camera.GameObject.Transform.LocalRotation;
+                transitionFinalRotation = camera.GameObject.Transform.LocalRotation.LookRotation(targetObject.Transform.Position, targetObject.Transform.Up);
+            }
+
+            if (transitionFromTargetStarted)
+            {
+                transitionProgress += dt * 2;
+                if (transitionProgress > 1.0f)
+                {
+                    transitionProgress = 1.0f;
+                    transitionFromTargetStarted = false;
+                    if (Done != null) Done();
+                }
+                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
+            }
+        }
+
+        public override void Update(Time dt)
+        {
+            base.Update(dt);
+                      
+            if (transitionToTargetStarted)
+            {
+                // Update only applies the rotation; PreUpdate must run first to advance progress
+                // and compute the rotations.
+                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+            }
+            if (transitionFromTargetStarted)
+            {
+                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
+            }
+        }
+
+        public void StartTransitionTo(GameObject target, float duration, Action done)
+        {
+            this.targetObject = target;
+
+            // Done is never cleared, so callbacks accumulate across calls.
+            Done += done;
+
+            transitionToTargetStarted = true;
+        }
+
+        public void StartTransitionFrom(float duration, Action done)
+        {
+            transitionFinalRotation = camera.GameObject.Transform.LocalRotation;
+            Done += done;
+            transitionToTargetStarted = false;
+            transitionFromTargetStarted = true;
+        }
+
+        /// <summary>
+        /// Stops both turns without calling Done or restoring the rotation.
+        /// </summary>
+        public void ResetLookAt()
+        {
+            transitionToTargetStarted = false;
+            transitionFromTargetStarted = false;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Text;
+using Experience = PlayerProfile.Experience;
+using Ixtarex.Engine;
+using Ixtarex.Collections;
+
+namespace Game
+{
+	public abstract class LootTableData
+	{
+		string type;
+		public string Type { set { type = value; } }
+
+		string id;
+		public string Id { set { id = value; } }
+
+		float rate;
+		public float Rate { get { return rate; } set { rate = value; } }
+
+		int minAmount;
+		public int MinAmount { set { minAmount = value; } }
+
+		int maxAmount;
+		public int MaxAmount { set { maxAmount = value; } }
+
+		int price;
+		public int Price { set { price = value; } }
+
+		string descriptionLoc;
+		public string DescriptionLoc { set { descriptionLoc = value; } }
+
+		/// <summary>
+		/// Only the first row is read, at fixed column positions: 1 is id, 9 is min amount, 10 is
+		/// max amount and 11 is price. Moving columns breaks this. Type, rate and description are
+		/// not set here.
+		/// </summary>
+		public virtual void Load(Database db, Database.Table table)
+		{
+			Database.Table.Row tableRow = table.Rows.First();
+			id = db.GetString(tableRow[1]);
+
+			minAmount = db.GetInt(tableRow[9]);
+			maxAmount = db.GetInt(tableRow[10]);
+			price = db.GetInt(tableRow[11]);
+		}
+
+		public abstract LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0);
+	}
+}

@@ -1,0 +1,28 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	public partial class MOBADataComponent : Component, IFastAccess
+	{
+		/// <summary>
+		/// A struct is copied on assignment, so setting a property on a copy leaves the original
+		/// unchanged.
+		/// </summary>
+		public struct BaseRespawnDelay
+		{
+			public Time BaseDelay { set { } }
+			public Time DelayPerMOBALevel { set { } }
+		}
+		/// <summary>
+		/// Same copy rule applies; these properties are write-only and cannot be read back here.
+		/// </summary>
+		public struct RespawnDelayInterval
+		{
+			public Time Start { set { } }
+			public Time End { set { } }
+			public Time TimePerIncrement { set { } }
+			public float IncrementPercentage { set { } }
+		}
+	}
+}

@@ -1,0 +1,382 @@
+using System; 
+using System.Collections.Generic; 
+using System.Linq; 
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Util; 
+using Game.Util;
+
+namespace Game
+{
+    public partial class MOBADataComponent : Component, IFastAccess
+    {
+        public struct GoldData
+        {
+            /// <summary>
+            /// Also the base of the level-up bonus: each level gained adds half of it.
+            /// </summary>
+            public int StartingValue { get; internal set; }
+            public int GainPerTick { get; internal set; }
+            public float TickRatePerSecond { get; internal set; } 
+        }
+
+        public struct XPData
+        {
+            public float ExtraXPPercentage { get; internal set; } 
+        }
+
+        public struct GlobalConstants
+        {
+            public float XPAndGoldRadius { get; internal set; } 
+        }
+
+        public struct MobaRewardData
+        {
+            public string RewardType { get; internal set; } 
+
+            public int Elo
+            {
+                set
+                {
+                    // Only rewards whose RewardType is the literal "Elo" react to this setter.
+                    if (RewardType != "Elo")
+                        return;
+                    
+                    // Scans every milestone and overwrites the chosen amounts on each one the
+                    // value reaches, so the last qualifying entry in list order wins. With
+                    // milestones "0,10,20" and a value of 15, the amounts of the 10 entry are
+                    // kept. If none qualify, the chosen amounts keep their earlier values.
+                    for (int i = 0; i < PlayerLevelRewards.Count; i++)
+                    {
+                        if (!(value >= PlayerLevelRewards[i].PlayerLevel)) 
+                            continue;
+                        ChosenXPAmount = PlayerLevelRewards[i].XPAmount;
+                        ChosenSoftAmount = PlayerLevelRewards[i].SoftAmount;
+                    }
+                }
+            }
+
+            
+            public int PvPCurrency
+            {
+                set
+                {
+                    // Compared against the static CurrencyType, which every reward entry shares.
+                    // So this matches only rewards whose type equals the CurrencyType of the last
+                    // RewardData row loaded.
+                    if (RewardType != CurrencyType)
+                        return;
+
+                    for (int i = 0; i < PlayerLevelRewards.Count; i++)
+                    {
+                        if (!(value >= PlayerLevelRewards[i].PlayerLevel))
+                            continue;
+                        ChosenXPAmount = PlayerLevelRewards[i].XPAmount;
+                        ChosenSoftAmount = PlayerLevelRewards[i].SoftAmount;
+                    }
+                }
+            }
+
+            
+            public int CurrencyAmount { set; private get; }
+            /// <summary>
+            /// Static, so there is one value for all MobaRewardData instances; each RewardData row
+            /// overwrites it while loading.
+            /// </summary>
+            public static string CurrencyType { set; private get; }
+
+            public int CurrencyAmount2 { set; private get; }
+            public static string CurrencyType2 { set; private get; }
+
+            
+            private int mRewardLevel;
+            private int mRewardLevel2;
+            public int ChosenXPAmount;
+            public int ChosenSoftAmount;
+
+            /// <summary>
+            /// Read by the Elo and PvPCurrency setters, so it must be set before either of them.
+            /// </summary>
+            public List<PlayerLevelReward> PlayerLevelRewards { set; private get; }
+        }
+
+        public struct PlayerLevelReward
+        {
+            public int PlayerLevel { set; get; }
+
+            public int XPAmount { set; get; }
+            public int SoftAmount { set; get; }
+        }
+
+        public struct MobaRewardWeeklyCap
+        {
+            public string RewardType { get; internal set; } 
+            public int RewardAmount { get; internal set; } 
+        }
+ 
+        public struct XPAndGoldGain
+        {
+            public string HeroID { get; internal set; } 
+            public int PassiveXP { get; internal set; } 
+            public int GlobalXP { get; internal set; } 
+
+            public int PassiveGold { get; internal set; } 
+            public int PassiveGoldIncrement { get; internal set; } 
+            public float PassiveGoldInterval { get; internal set; } 
+
+            public int LastHitGold { get; internal set; } 
+            public int LastHitGoldIncrement { get; internal set; } 
+            public float LastHitGoldInterval { get; internal set; }
+            public int GlobalGold { get; internal set; } 
+        }
+
+        public struct ChampionXPAndGoldGain
+        {
+            public float XPGainPercentageOfNextLevel { get; internal set; } 
+            /// <summary>
+            /// Scaled by the level difference in the kill reward, and also floored into the passive
+            /// gold formula.
+            /// </summary>
+            public float XPPercentageBonusPerLevelDelta { get; internal set; } 
+            public float XPRubberBandingBonus { get; internal set; } 
+            /// <summary>
+            /// Compared against the kill-reward multiplier as its lower bound, so it is a factor
+            /// such as 1.5 rather than a percent.
+            /// </summary>
+            public float XPMinPercentageValue { get; internal set; } 
+
+            public int KillerGoldGain { get; internal set; } 
+
+            public int AssistantsGoldGain { get; internal set; } 
+
+            public int FirstBloodKillerGoldGain { get; internal set; } 
+            public int FirstBloodAssistantsGoldGain { get; internal set; } 
+        }
+
+        public struct LevelUpData
+        {
+            public int Level { get; internal set; } 
+            public int XPForNextLevel { get; internal set; } 
+        }
+
+        public struct MobaQuickChat
+        {
+            public string StringId { get; set; }
+        }
+        
+        public GoldData Gold { get; private set; }
+        public XPData XP { get; private set; }
+        public GlobalConstants GlobalValues { get; private set; }
+
+        public Dictionary<string, XPAndGoldGain> XPAndGoldGains { get; private set; }
+        public ChampionXPAndGoldGain ChampionsXPAndGoldGain { get; private set; }
+        public List<LevelUpData> Levels { set; get; }
+        public Dictionary<string, MobaRewardData> MobaRewards { get; private set; }
+        public Dictionary<string, MobaRewardWeeklyCap> MobaRewardsWeeklyCap { get; private set; } 
+        
+        public int MaxLevel{ get;private set;}
+        
+        public BaseRespawnDelay BaseRespawnDelays { get; private set; }
+        public List<RespawnDelayInterval> RespawnDelayIntervals { get; private set; }
+
+        public List<MobaQuickChat> MOBAQuickChat { set; private get; }
+
+        private DatabaseLoader mobaDatabaseLoader;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        public void EnsureLoaded()
+        {
+             
+        }
+        
+        protected override void OnCreate()
+        {
+            mobaDatabaseLoader = new DatabaseLoader(new string[] {"MOBA"});
+            // Subscribed before Load so that a change raised during the load itself is handled.
+            mobaDatabaseLoader.DatabaseChanged += MobaDatabaseChanged;
+            mobaDatabaseLoader.Load();
+        }
+
+        protected override void OnDestroy()
+        {
+            mobaDatabaseLoader.UnLoad();
+        }
+
+        private void MobaDatabaseChanged(Ixtarex.Engine.Database database)
+        {
+            GlobalConstants globalConstants = new GlobalConstants();
+            GoldData goldData = new GoldData();
+            XPData xpData = new XPData();
+            
+            Dictionary<string, XPAndGoldGain> xpAndGoldGains = new Dictionary<string, XPAndGoldGain>();
+            ChampionXPAndGoldGain championXPAndGoldGains = new ChampionXPAndGoldGain();
+
+            List<LevelUpData> levelUpData = new List<LevelUpData>();
+            Dictionary<string, MobaRewardData > mobaRewardData = new Dictionary<string, MobaRewardData >();
+
+            Dictionary<string, MobaRewardWeeklyCap> mobaRewardWeeklyCaps = new Dictionary<string, MobaRewardWeeklyCap>();
+            
+            // Used only when no BaseRespawnDelays row supplies a MaxLevel.
+            int maxLevel = 60;
+            
+            BaseRespawnDelay baseRespawnDelay = new BaseRespawnDelay();
+            List<RespawnDelayInterval> respawnDelayIntervals = new List<RespawnDelayInterval>();
+            
+            // A row may list several sections, so each section check runs independently for the
+            // same entry. Single-value sections (GlobalConstants, GoldData, XPData,
+            // ChampionXPAndGoldGains) take the last matching row and stay at zero when no row has
+            // them.
+            foreach (var entry in database.Entries)
+            {
+                if (entry.GetValue<List<string>>("sections").Contains("GlobalConstants"))
+                {
+                    globalConstants.XPAndGoldRadius = entry.GetValue<float>("GlobalConstants.XPAndGoldRadius");
+                }
+                
+                if (entry.GetValue<List<string>>("sections").Contains("LevelUpData"))
+                {
+                    LevelUpData data = new LevelUpData();
+
+                    data.Level = entry.GetValue<int>("LevelUpData.Level");
+                    data.XPForNextLevel = entry.GetValue<int>("LevelUpData.XPForNextLevel"); 
+                    // Kept in database order, not sorted by Level. The distributor indexes this
+                    // list by hero level, so rows must already be ordered, one per level, starting
+                    // at index 0.
+                    levelUpData.Add(data);
+                }
+        
+                if (entry.GetValue<List<string>>("sections").Contains("GoldData"))
+                {
+                    goldData.StartingValue = entry.GetValue<int>("GoldData.StartingValue");
+                    goldData.GainPerTick = entry.GetValue<int>("GoldData.GainPerTick");
+                    goldData.TickRatePerSecond = entry.GetValue<float>("GoldData.TickRatePerSecond");
+                }
+                
+                if (entry.GetValue<List<string>>("sections").Contains("XPData"))
+                {
+                    xpData.ExtraXPPercentage = entry.GetValue<float>("XPData.ExtraXPPercentage");
+                }
+                
+                if (entry.GetValue<List<string>>("sections").Contains("XPAndGoldGains"))
+                {
+                    XPAndGoldGain xpAndGoldGain = new XPAndGoldGain();
+                    
+                    xpAndGoldGain.HeroID = entry.GetValue<string>("XPAndGoldGains.HeroID");
+                    xpAndGoldGain.PassiveXP = entry.GetValue<int>("XPAndGoldGains.PassiveXP");
+                    xpAndGoldGain.GlobalXP = entry.GetValue<int>("XPAndGoldGains.GlobalXP");
+                    xpAndGoldGain.PassiveGold = entry.GetValue<int>("XPAndGoldGains.PassiveGold");
+                    xpAndGoldGain.PassiveGoldIncrement = entry.GetValue<int>("XPAndGoldGains.PassiveGoldIncrement");
+                    xpAndGoldGain.PassiveGoldInterval = entry.GetValue<float>("XPAndGoldGains.PassiveGoldInterval");
+                    xpAndGoldGain.LastHitGold = entry.GetValue<int>("XPAndGoldGains.LastHitGold");
+                    xpAndGoldGain.LastHitGoldIncrement = entry.GetValue<int>("XPAndGoldGains.LastHitGoldIncrement");
+                    xpAndGoldGain.LastHitGoldInterval = entry.GetValue<float>("XPAndGoldGains.LastHitGoldInterval");
+                    xpAndGoldGain.GlobalGold = entry.GetValue<int>("XPAndGoldGains.GlobalGold");
+                    
+                    // Keyed by HeroID, which the distributor matches against a dead unit's class
+                    // name or generator type. A repeated HeroID makes Add throw.
+                    xpAndGoldGains.Add(xpAndGoldGain.HeroID, xpAndGoldGain);
+                }
+                 
+                if (entry.GetValue<List<string>>("sections").Contains("ChampionXPAndGoldGains"))
+                {
+                    championXPAndGoldGains.XPGainPercentageOfNextLevel = entry.GetValue<float>("ChampionXPAndGoldGains.XPGainPercentageOfNextLevel");
+                    championXPAndGoldGains.XPPercentageBonusPerLevelDelta = entry.GetValue<float>("ChampionXPAndGoldGains.XPPercentageBonusPerLevelDelta");
+                    // The column name differs from the property name; keep this key if the
+                    // property is renamed.
+                    championXPAndGoldGains.XPRubberBandingBonus = entry.GetValue<float>("ChampionXPAndGoldGains.XPRubberBandingPercentageBonus");
+                    championXPAndGoldGains.XPMinPercentageValue = entry.GetValue<float>("ChampionXPAndGoldGains.XPMinPercentageValue");
+                    championXPAndGoldGains.KillerGoldGain = entry.GetValue<int>("ChampionXPAndGoldGains.KillerGoldGain");
+                    championXPAndGoldGains.AssistantsGoldGain = entry.GetValue<int>("ChampionXPAndGoldGains.AssistantsGoldGain");
+                    championXPAndGoldGains.FirstBloodKillerGoldGain = entry.GetValue<int>("ChampionXPAndGoldGains.FirstBloodKillerGoldGain");
+                    championXPAndGoldGains.FirstBloodAssistantsGoldGain = entry.GetValue<int>("ChampionXPAndGoldGains.FirstBloodAssistantsGoldGain");
+                }
+
+                if (entry.GetValue<List<string>>("sections").Contains("RewardData"))
+                {
+                    MobaRewardData mobaReward = new MobaRewardData();
+
+                    mobaReward.RewardType = entry.GetValue<string>("RewardData.RewardType");
+                    MobaRewardData.CurrencyType = entry.GetValue<string>("RewardData.CurrencyType");
+                    MobaRewardData.CurrencyType2 = entry.GetValue<string>("RewardData.CurrencyType2");
+                    List<PlayerLevelReward> playerLevelRewards = new List<PlayerLevelReward>();
+
+                    // The three lists are parallel and paired by index. Milestones "1,5,10" with
+                    // XP "100,200,300" give 200 XP at the level 5 milestone. The XP and soft lists
+                    // need at least as many items as the milestone list, otherwise indexing
+                    // throws. Int32.Parse throws on any empty or non-numeric item, which aborts
+                    // the whole load.
+                    string[] levels = entry.GetValue<string>("RewardData.PlayerLevelMilestone").Split(',');
+                    string[] xpAmounts = entry.GetValue<string>("RewardData.XPAmount").Split(',');
+                    string[] softAmounts = entry.GetValue<string>("RewardData.SoftCurrencyAmount").Split(',');
+
+                    for (int i = 0; i < levels.Length; i++)
+                    {
+                        PlayerLevelReward levelReward = new PlayerLevelReward();
+                        levelReward.PlayerLevel = Int32.Parse(levels[i]);
+                        levelReward.XPAmount = Int32.Parse(xpAmounts[i]);
+                        levelReward.SoftAmount = Int32.Parse(softAmounts[i]);
+                        playerLevelRewards.Add(levelReward);
+                    }
+
+                    mobaReward.PlayerLevelRewards = playerLevelRewards;
+                    // Keyed by the row's __key__; Dictionary.Add throws on a repeated key.
+                    mobaRewardData.Add(entry.GetValue<string>("__key__"), mobaReward);
+                }
+                
+                if (entry.GetValue<List<string>>("sections").Contains("RewardWeeklyCap"))
+                {
+                    MobaRewardWeeklyCap mobaRewardsWeeklyCap = new MobaRewardWeeklyCap();
+
+                    mobaRewardsWeeklyCap.RewardType = entry.GetValue<string>("RewardWeeklyCap.RewardType");
+                    mobaRewardsWeeklyCap.RewardAmount = entry.GetValue<int>("RewardWeeklyCap.RewardAmount");
+
+                    mobaRewardWeeklyCaps.Add(entry.GetValue<string>("__key__"), mobaRewardsWeeklyCap);
+                }
+                
+                if (entry.GetValue<List<string>>("sections").Contains("BaseRespawnDelays"))
+                {
+                    maxLevel = entry.GetValue<int>("BaseRespawnDelays.MaxLevel");
+                    baseRespawnDelay.HeroesLevel = entry.GetValue<List<int>>("BaseRespawnDelays.HeroesLevels");
+                    for (int i = 0; i < baseRespawnDelay.HeroesLevel.Count; ++i)
+                    {
+                        // Builds the per-level column name; for example, level 5 reads
+                        // "BaseRespawnDelays.Level5".
+                        string heroDelayName = "BaseRespawnDelays." + "Level" + baseRespawnDelay.HeroesLevel[i];
+                        baseRespawnDelay.Intervals.Add(baseRespawnDelay.HeroesLevel[i], entry.GetValue<List<int>>(heroDelayName));
+                    }
+                }
+                
+                if (entry.GetValue<List<string>>("sections").Contains("RespawnDelayIntervals"))
+                {
+                    RespawnDelayInterval interval = new RespawnDelayInterval();
+                    
+                    interval.MinLevel = entry.GetValue<int>("RespawnDelayIntervals.MinLevel");
+                    interval.MaxLevel = entry.GetValue<int>("RespawnDelayIntervals.MaxLevel");
+                    interval.Delay = entry.GetValue<int>("RespawnDelayIntervals.RespawnDelay");
+                    respawnDelayIntervals.Add(interval);
+                }
+            }
+
+            // All tables are built in locals and published together here. A row that throws
+            // earlier leaves the previously loaded tables in place rather than a half-filled mix.
+            GlobalValues = globalConstants;
+            Gold = goldData;
+            XP = xpData;
+            Levels = levelUpData;
+            XPAndGoldGains = xpAndGoldGains;
+            ChampionsXPAndGoldGain = championXPAndGoldGains;
+            MobaRewards = mobaRewardData;
+            MobaRewardsWeeklyCap = mobaRewardWeeklyCaps;
+            MaxLevel = maxLevel;
+            BaseRespawnDelays = baseRespawnDelay;
+            RespawnDelayIntervals = respawnDelayIntervals;
+        }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            // Throws InvalidCastException unless value is a boxed int.
+            __FastAccessMap[new FastTokenKey(token, level)] = (int)value;
+        }
+    }
+}

@@ -1,0 +1,105 @@
+using Ixtarex.Engine;
+
+namespace Game
+{
+    /// <summary>
+    /// Turns this object to the rotation for the faction the local player is on, and follows
+    /// changes of the main character.
+    /// </summary>
+    [KeepInHeadlessMode(false)]
+    class MOBAEnvironmentRotationComponent : Component
+    {
+        MainCharacterManagerComponent mainCharacterManager;
+        FactionComponent playerFaction;
+        FactionComponent enemyFaction;
+
+        Quaternion playerFactionRotation;
+        Quaternion enemyFactionRotation;
+
+        public Quaternion PlayerFactionRotation
+        {
+            set
+            {
+                playerFactionRotation = value;
+                UpdateRotation();
+            }
+        }
+
+        public Quaternion EnemyFactionRotation
+        {
+            set
+            {
+                enemyFactionRotation = value;
+                UpdateRotation();
+            }
+        }
+
+        /// <summary>
+        /// Subscribes only when the manager is set. OnStop unsubscribes under the same check, so
+        /// adding and removing stay paired.
+        /// </summary>
+        public override void OnPostStart()
+        {
+            if (mainCharacterManager != null)
+            {
+                mainCharacterManager.MainCharacterChanged += MainCharacterChangedEvent;
+                UpdatePerFaction();
+            }
+        }
+
+        public override void OnStop()
+        {
+            if (mainCharacterManager != null)
+                mainCharacterManager.MainCharacterChanged -= MainCharacterChangedEvent;
+        }
+        
+        void MainCharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
+        {
+            // A change to no character is ignored, so the last facing stays.
+            if (e.newCharacter == null)
+                return;
+
+            // The old character is handled before the new one, so the new faction is the one left
+            // in place when both match the same slot.
+            MainCharacterFactionChanged(e.oldCharacter, e.oldCharacter?.Controller?.Faction);
+            MainCharacterFactionChanged(e.newCharacter, e.newCharacter?.Controller?.Faction);
+        }
+
+        void UpdatePerFaction()
+        {
+            var playerCharacter = mainCharacterManager.PlayerCharacter;
+            if(playerCharacter == null)
+                return;
+
+            playerFaction = playerCharacter.Controller?.Faction;
+            enemyFaction = playerCharacter.Controller?.Faction;
+        }
+
+        void UpdateRotation()
+        {
+            // The player rotation is used only when the player faction is the scene's main
+            // faction. Otherwise the enemy rotation is used.
+            this.GameObject.Transform.Rotation = playerFaction == Scene.MainFaction ? playerFactionRotation : enemyFactionRotation;
+        }
+
+        void MainCharacterFactionChanged(PlayerComponent source, FactionComponent newFaction)
+        {
+            // Sources that are neither the player nor the enemy character change nothing.
+            if (source == null)                 return;  
+
+            if(source == mainCharacterManager.PlayerCharacter)
+            {
+                playerFaction = newFaction;
+                UpdateRotation();
+            }
+            else
+            {
+                if(source == mainCharacterManager.EnemyCharacter)
+                {
+                    enemyFaction = newFaction;
+                    UpdateRotation();
+                }
+            }
+        }
+    }
+}

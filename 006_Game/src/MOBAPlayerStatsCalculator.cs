@@ -1,0 +1,82 @@
+using Ixtarex.Engine;
+using System.Collections.Generic;
+
+namespace Game
+{
+    class MOBAPlayerStatsCalculator : IStatModifier
+    {
+        public event System.EventHandler StatModifierChanged;
+        
+        Dictionary<Stats.Type, float> perLevelIncrements = new Dictionary<Stats.Type, float>();
+        
+        private GameDatabase gameDatabase = null;
+        private MOBADataComponent mobaData = null;
+        private Database database = null;
+        private string heroID;
+        private int heroZeroBasedStar;
+        private int heroZeroBasedLevel;
+        private int _mobaLevel;
+
+
+        public MOBAPlayerStatsCalculator(World world)
+        {
+            gameDatabase = world.GetComponent<GameDatabase>();
+            mobaData = world.GetComponent<MOBADataComponent>();
+        }
+        
+        public void Setup (string heroID, int zeroBasedStar, int zeroBasedLevel)
+        {
+            this.heroID = heroID;
+            this.heroZeroBasedStar = zeroBasedStar;
+            this.heroZeroBasedLevel = zeroBasedLevel;
+            UpdatePerLevelIncrements();
+        }
+
+        public void Reset()
+        {
+            perLevelIncrements.Clear();
+            foreach (Stats.Type statType in System.Enum.GetValues(typeof(Stats.Type)))
+            {
+                perLevelIncrements.Add(statType, 0f);
+            }
+        }
+        
+        public int MOBALevel
+        {
+            // Stores the level and notifies listeners only; the increments keep the level seen by
+            // the last Setup call.
+            set
+            {
+                _mobaLevel = value;
+                StatModifierChanged?.Invoke(this, System.EventArgs.Empty);
+            }
+        }
+
+ 
+        /// <summary>
+        /// Each bonus grows with the square of the MOBA level: calculated base × level² / 4000.
+        /// Level 10 gives 100 / 4000 = 2.5% of the base, and level 20 gives 10%.
+        /// </summary>
+        private void UpdatePerLevelIncrements()
+        {
+            // Reset first so every stat type has a zero entry and nothing from a previous hero
+            // remains.
+            Reset();
+
+            perLevelIncrements[Stats.Type.MaxHealth] = Influence.Calculate(new Influence.Source[]
+            {
+                new Influence.Source(true, gameDatabase.GetEntry(heroID).GetValue<int>("HPMax"))
+            }) * _mobaLevel * _mobaLevel / 4000f;
+
+            perLevelIncrements[Stats.Type.PhysicalDamage] = Influence.Calculate(new Influence.Source[]
+            {
+                new Influence.Source(true, gameDatabase.GetEntry(heroID).GetValue<int>("Damage"))
+            }) * _mobaLevel * _mobaLevel / 4000f;
+
+            perLevelIncrements[Stats.Type.MagicalDamage] = Influence.Calculate(new Influence.Source[]
+            {
+                new Influence.Source(true, gameDatabase.GetEntry(heroID).GetValue<int>("Magic"))
+            }) * _mobaLevel * _mobaLevel / 4000f;
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using System.Threading;
+using Game.Util;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+#if SERVER
+using GameServer.Singletons;
+#endif
+
+namespace Game
+{
+    class MOBARewardComponent : Component
+    {
+        private MOBADataComponent mobaData;
+        private FightManagerComponent fightManager;
+
+        protected override void OnCreate()
+        {
+            fightManager = GameObject.FindComponent<FightManagerComponent>(true);
+
+            fightManager.FightOver += MOBAGameFinished;
+        }
+
+        public override void OnStart()
+        {
+            mobaData = GameObject.FindComponent<MOBADataComponent>(true);
+        }
+
+        public override void OnStop()
+        {
+            if(fightManager != null)
+                fightManager.FightOver -= MOBAGameFinished;
+        }
+
+        private async void MOBAGameFinished(object sender, FightOverEventArgs e)
+        {
+            try
+            {
+                var cts = new CancellationTokenSource();
+                cts.CancelAfter(24 * 60 * 1000);
+                var ct = cts.Token;
+
+                for (int i = 0; i < World.LocalPlayer.Count; i++)
+                {
+#if SERVER
+                    if (World.LocalPlayer[i].FindComponent<OnlinePlayerComponent>() == null)
+                        continue;
+#endif
+                    var playerComponent = World.LocalPlayer[i];
+
+
+                    if (!mobaData.GetPostGameAction(playerComponent, out var postGameAction))
+                    {
+                        continue;
+                    }
+
+                    int postGameActionSteps = postGameAction.GetValue();
+
+                    for (int j = 0; j < postGameActionSteps; j++)
+                    {
+                        if(ct.IsCancellationRequested)
+                            break;
+
+                        await playerComponent.SendMessageAsync(PlayerComponent.MessageType.PostGameAction, ct);
+                    }
+                }
+
+                var playersByFaction = World.LocalPlayer.GroupBy(x => x.FindComponent<FactionComponent>())
+                    .Select(x => x.OrderByDescending(y => y.GetUserData(UserDataType.MMR)).ThenByDescending(y => y.GetUserData(UserDataType.Level)).First());
+
+
+                foreach (PlayerComponent x in playersByFaction)
+                {
+                    if (!mobaData.TeamMVPAction.TryGetValue(x, out var mvpAction))
+                        continue;
+
+                    int mvpActionSteps = mvpAction.GetValue();
+
+                    for (int j = 0; j < mvpActionSteps; j++)
+                    {
+                        if (ct.IsCancellationRequested)
+                            break;
+
+                        await x.SendMessageAsync(PlayerComponent.MessageType.PostGameAction, ct);
+                    }
+
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.ErrorException(ex);
+                throw;
+            }
+        }
+    }
+}

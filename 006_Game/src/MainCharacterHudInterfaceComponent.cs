@@ -1,0 +1,196 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.World;
+
+namespace Game
+{
+    [KeepInHeadlessMode(false)]
+    [Component("Character/Main Character/Main Character Hud Interface", false)]
+    public class MainCharacterHudInterfaceComponent : Component
+    {
+        /// <summary>
+        /// Holds both arrays as passed, not copies, so later edits by the caller show through here;
+        /// neither is checked for null.
+        /// </summary>
+        public class MOBATalentTreeHUDInformation
+        {
+            public readonly MOBATalent[] AllTalents;
+            public readonly string[] ChosenTalentNames;
+
+            public MOBATalentTreeHUDInformation(MOBATalent[] allTalents, string[] chosenTalentNames)
+            {
+                AllTalents = allTalents;
+                ChosenTalentNames = chosenTalentNames;
+            }
+        }
+
+        /*
+         * Constants
+         */
+
+        private static readonly SkillComponent.SkillHudPositionId[] SkillsToUpdate = new[]
+                                                                                     {
+                                                                                         SkillComponent.SkillHudPositionId.AwaitTimer,
+                                                                                         SkillComponent.SkillHudPositionId.NormalAttack,
+                                                                                         SkillComponent.SkillHudPositionId.Default,
+                                                                                         SkillComponent.SkillHudPositionId.Unique,
+                                                                                         SkillComponent.SkillHudPositionId.Dodge,
+                                                                                         SkillComponent.SkillHudPositionId.BasicAttack,
+                                                                                         SkillComponent.SkillHudPositionId.Talent0,
+                                                                                         SkillComponent.SkillHudPositionId.Talent1,
+                                                                                         SkillComponent.SkillHudPositionId.Talent2,
+                                                                                         SkillComponent.SkillHudPositionId.Talent3,
+                                                                                         SkillComponent.SkillHudPositionId.Talent4,
+                                                                                     };
+
+        public float LowHealthHUDEffectThreshold
+        {
+            set
+            {
+
+            }
+        }
+
+        /*
+         * Audio
+         */
+        [Ixtarex.Util.Sound]
+        public string LowHealthSFX
+        {
+            set
+            {
+
+            }
+        }
+        /*
+         * Module lifecycle
+         */
+        protected override void OnCreate()
+        {
+        }
+
+        public override void OnStart()
+        {
+        }
+
+        public override void OnPostUpdate()
+        {
+        }
+
+        /// <summary>
+        /// Counterpart of OnStart: whatever OnStart attaches to the manager, HUD or character
+        /// belongs detached here, otherwise events still reach a stopped component.
+        /// </summary>
+        public override void OnStop()
+        {
+        }
+
+        protected override void OnDestroy()
+        {
+        }
+
+        private float lowHealthHUDEffectThreshold;
+
+        /*
+         * Specific management
+         */
+        private string lowHealthSFX;
+
+        private Ixtarex.Engine.SoundEmitter lowHealthSoundEmitter;
+
+        /// <summary>
+        ///     Applies effect over HUD when character health reach a critical point.
+        /// </summary>
+        /// <param name="healthRatio">Current health / Max health.</param>
+        private void LowHealthHUDEffect(float healthRatio)
+        {
+        }
+
+        /// <summary>
+        /// These three are taken from the followed character and go stale when the manager reports
+        /// a new one, so they have to be refreshed together.
+        /// </summary>
+        private CharacterComponent characterFollowed;
+        private SkillManagerComponent skillManager;
+        private CharacterComboComponent characterCombo;
+
+        private List<SkillMeterComponent> metersToUpdateHUD;
+
+        /// <summary>
+        /// Slave related to the main character and to be updated on the HUD.
+        /// </summary>
+        private List<SkillComponent> slaveSkills;
+
+        private MainCharacterManagerComponent manager;
+
+        private HudComponent hud;
+        private HudGamepadComponent hudGamepad;
+
+        private GameDatabase gameDatabase;
+        /*
+         * Event handling
+         */
+        private void UpdateScreenDesaturation(bool active)
+        {
+
+        }
+
+        /// <summary>
+        /// Matches the manager's CharacterChangedEvent, whose add and remove only combine
+        /// delegates, so a handler left attached keeps this component reachable and still called
+        /// after it stops.
+        /// </summary>
+        private void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
+        {
+           
+        }
+
+        /// <summary>
+        /// Adds and removals arrive as separate events carrying one slave each, and the slaveSkills
+        /// list has to follow both to stay in step with the manager.
+        /// </summary>
+        private void OnMainCharacterSlaveAdded(object sender, SlaveChangedEventArgs e)
+        {
+            
+        }
+
+        private void OnMainCharacterSlaveRemoved(object sender, SlaveChangedEventArgs e) { }
+
+        /// <summary>
+        /// LowHealthHUDEffect takes current health divided by max health, e.g. 45 of 180 gives
+        /// 0.25; in float math a max of zero gives NaN or infinity instead of throwing.
+        /// </summary>
+        private void OnMainCharacterHealthChangedEvent(object sender, HealthChangedEventArgs e)
+        {
+         
+        }
+
+        private void OnMainCharacterComboChanged(object sender, EventArgs e)
+        {
+           
+        }
+
+        private void OnReadyToReceivePlayerCharacterInfo(object sender, EventArgs e) {
+          
+        }
+
+        private void OnSwitchCharacterEvent(object sender, HudGamepadComponent.SwitchCharacterEventArgs e) { }
+
+        private void OnFightOver(object sender, FightOverEventArgs e) {
+  
+        }
+
+        private void OnMainCameraChanged(object sender, SetActiveCameraEventArgs e) { }
+
+        private void OnMainCharacterSkillSetChanged(object sender, EventArgs e) { }
+
+        private MultiplayerComponent multiplayer;
+
+        private string previousTechniqueMap;
+        private bool techniqueWasInitialized;
+
+        private VignettePostProcess vignette;
+    }
+}

@@ -1,0 +1,226 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+
+namespace Game
+{
+    /// <summary>
+    /// Module in charge of setting up the main character and the slaves in case of MOBA prototype. Moreover this component manages all available controllers and allows to switch in between
+    /// them.
+    /// </summary>
+    [KeepInHeadlessMode(false)]
+    [Component("Character/Main Character/Main Character Manager", false)]
+    internal class MainCharacterManagerComponent : Component
+    {
+        #region attributes, properties, events
+
+        /// <summary>
+        /// The public CharacterFollowed property has its own hidden backing store, so assigning
+        /// this field does not change what the property returns.
+        /// </summary>
+        private CharacterComponent characterFollowed;
+
+        /// <summary>
+        /// The character to be controlled.
+        /// </summary>
+        public CharacterComponent CharacterFollowed { get; private set; }
+
+        /// <summary>
+        /// Currently available slave pieces used to generate a dynamic MOBA HUD interface.
+        /// </summary>
+        public IEnumerable<MainCharacterSlaveComponent> Slaves
+        {
+            // Get-only, so it can be assigned only in a constructor; it is separate from the
+            // slaves set, where adding the same slave twice is ignored.
+            get;
+        }
+
+        /// <summary>
+        /// Set of slaves.
+        /// </summary>
+        private HashSet<MainCharacterSlaveComponent> slaves;
+
+        public FactionComponent playerFaction;
+
+        /// <summary>
+        /// Explicit accessors keep the delegates private so only this class raises them; a handler
+        /// added twice runs twice and one remove drops one copy.
+        /// </summary>
+        private EventHandler<MainCharacterChangedEventArgs> characterChangedEvent;
+        private EventHandler<SlaveChangedEventArgs> slaveAddedEvent;
+        private EventHandler<SlaveChangedEventArgs> slaveRemovedEvent;
+        private EventHandler automodeDisabledEvent;
+
+        /// <summary>
+        /// With no subscribers the backing delegate is null, so raising it needs a null check.
+        /// </summary>
+        public event EventHandler<MainCharacterChangedEventArgs> CharacterChangedEvent
+        {
+            add { characterChangedEvent += value; }
+            remove { characterChangedEvent -= value; }
+        }
+
+        public event EventHandler<SlaveChangedEventArgs> SlaveAddedEvent
+        {
+            add { slaveAddedEvent += value; }
+            remove { slaveAddedEvent -= value; }
+        }
+
+        public event EventHandler<SlaveChangedEventArgs> SlaveRemovedEvent
+        {
+            add { slaveRemovedEvent += value; }
+            remove { slaveRemovedEvent -= value; }
+        }
+
+        public event EventHandler AutomodeDisabledEvent
+        {
+            add { automodeDisabledEvent += value; }
+            remove { automodeDisabledEvent -= value; }
+        }
+
+        /// <summary>
+        /// Specify if the player is controlling the main character manually or not.
+        /// </summary>
+        public bool automodeEnabled;
+
+        /// <summary>
+        /// Specify if all the characters are locked because of an scripted cinematic sequence for example.
+        /// </summary>
+        public bool allCharactersLocked;
+
+        /*
+         * Cached
+         */
+        private TacticalModeComponent tacticalModeComponent;
+        private GameplayComponent gameplayCmp;
+
+        /// <summary>
+        /// For optimization purpose we need to cache the material parameter.
+        /// </summary>
+        private IMaterialParameter playerPosGlobalParameter;
+
+        /// <summary>
+        /// Static, so these switches are shared by every manager and stay set for the life of the
+        /// process until written again.
+        /// </summary>
+        private static bool playerSwapDefault = false;
+        private static bool playerSwapAutomode = false;
+
+        /// <summary>
+        /// Set-only debug switch in the Controls group; this class reads the private static fields
+        /// directly.
+        /// </summary>
+        [Debug("Controls")]
+        public static bool PlayerSwap_Default
+        {
+            set
+            {
+                playerSwapDefault = value;
+            }
+        }
+
+        [Debug("Controls")]
+        public static bool PlayerSwap_Automode
+        {
+            set
+            {
+                playerSwapAutomode = value;
+            }
+        }
+
+
+        [Debug("Controls")]
+        public static bool PlayerSwap_TacticalMode
+        {
+            set
+            {
+                playerSwapTacticalMode = value;
+            }
+        }
+
+        private static bool playerSwapTacticalMode = false;
+
+        [Debug("Controls")]
+        public static bool PlayerSwap_Pause
+        {
+            set
+            {
+                playerSwapPause = value;
+            }
+        }
+
+        private static bool playerSwapPause = false;
+        #endregion
+
+        #region API
+
+        /// <summary>
+        /// Once available switch the main character to the next one.
+        /// </summary>
+        public void SwitchToNextCharacter() { }
+
+        /// <summary>
+        /// Create a new character on the spot and control him.
+        /// </summary>
+        public void SwitchMainCharacter(CharacterSpawnInfo spawnInfo) { }
+
+        /// <summary>
+        ///     Switch main character to the one with the given index in the predefined list of playable characters.
+        /// </summary>
+        /// <param name="index">List index.</param>
+        public void SwitchMainCharacter(int index)
+        {
+        }
+
+        /// <summary>
+        ///     Setup the main character to be controlled to the given one.
+        /// </summary>
+        /// <param name="toFollow">The character to be controlled.</param>
+        public void Attach(CharacterComponent toFollow) { }
+
+        /// <summary>
+        ///     If attached, detach the main character.
+        /// </summary>
+        public void Detach() { }
+
+        /// <summary>
+        /// Remove an slave from the main character list of slaves and if automode enabled set to a slave controlled by the player.
+        /// </summary>
+        /// <param name="slaveToRemove">Targeted slave.</param>
+        public void RemoveSlave(MainCharacterSlaveComponent slaveToRemove) { }
+ #endregion
+
+        #region world events handling
+
+        /// <summary>
+        /// Handle change between selectable characters.
+        /// </summary>
+        private void OnCharacterChanged() { }
+
+        /// <summary>
+        /// Attached to the followed character's death; it must come off in Detach, or a character
+        /// that is no longer followed still triggers it.
+        /// </summary>
+        private void OnDeathEvent(object sender, DamageReceivedEventArgs e) { }
+
+        #endregion
+
+        /// <summary>
+        /// Public, so automode can be flipped by other components as well as from this one's own
+        /// input handling.
+        /// </summary>
+        public void ToggleAutomode() { }
+
+        /*
+         * Module lifecycle
+         */
+
+        public override void OnStart()
+        {
+
+        }
+
+        public override void OnPostUpdate() { }
+    }
+}

@@ -1,0 +1,869 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Animator = Ixtarex.Engine.Animator;
+using GameObject = Ixtarex.Engine.GameObject;
+
+namespace Game
+{
+    /// <summary>
+    /// Shows heroes at the spawn positions, switches the room background, plays camera animations
+    /// and raises SpawnedCharacterAtPositionEvent. Each per-position array is indexed by the same
+    /// position number.
+    /// </summary>
+    [Scriptable]
+    [Component("UI/Main Menu Room", false)]
+    [KeepInHeadlessMode(false)]
+    public class MainMenuRoomComponent : Component, IFastAccess
+    {
+        #region Public
+
+        public enum RoomBackgroundType
+        {
+            Image,
+            Scene
+        }
+
+        public RoomBackgroundType BackgroundType
+        {
+            private get { return backgroundType; }
+            set { backgroundType = value; }
+        }
+
+        public List<GameObject> SpawnPositions { private get; set; }
+
+        public float CharacterRotationSpeed { private get; set; }
+
+        public int NumberOfPositions { get; private set; }
+
+        public string BackgroundImageParameterName { private get; set; }
+
+        public string OffsetParameterName { private get; set; }
+
+        public List<BackgroundScene> BackgroundScenes { private get; set; }
+
+        public bool DefaultRoom { private get; set; }
+        
+        public bool SpawnWorldSpaceCharacterVFX { private get; set; }
+
+        public bool OverrideRepHero { private get; set; }
+        
+        public bool UseMenusShaders { private get; set; }
+        
+        public List<GameObject> RoomObjects { private get; set; }
+
+        [Scriptable]
+        public event EventHandler<SpawnedCharacterAtPositionEventArgs> SpawnedCharacterAtPositionEvent;
+        #endregion
+
+        #region Not SerializeFields
+        private RoomBackgroundType backgroundType;
+
+        private List<GameObject> characterList;
+
+        // characters spawned at each position and the pending spawn operations per position
+        private GameObject[] spawnedCharacters;
+        private CancellationTokenSource[] cancellationTokenSources;
+
+        private float timer;
+
+        private string backgroundImageNameVec4;
+        private string backgroundOffsetNameVec4;
+
+        private List<BackgroundScene> backgroundScenes;
+        private BackgroundScene currentBackgroundScene;
+
+        private bool usedForCC;
+
+        private bool isAlreadyActive;
+        private bool isShowingDialog;
+        private bool isShowingReputation;
+        
+        private List<GameObject> roomObjects;
+        private CameraComponent camera;
+
+        private EmbeddedAnimatorComponent cameraAnimator;
+
+        private MaterialComponent backgroundMaterial;
+
+        private GameDatabase gameDatabase;
+        private OutfitDataComponent outfitDataComponent;
+        private MorphemeSystemComponent morphemeSystem;
+
+        private Action cameraAnimatorCallback;
+
+        private MainMenuRoomComponent[] allRooms;
+        #endregion
+
+        #region Component life-cycle
+
+        /// <summary>
+        /// NumberOfPositions fixes the length of both per-position arrays. A null SpawnPositions
+        /// gives zero positions, so every position index then falls outside the arrays. Parameter
+        /// names get a leading underscore, so a name X becomes "_X" on the material.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            backgroundImageNameVec4 = "_" + BackgroundImageParameterName;
+            backgroundOffsetNameVec4 = "_" + OffsetParameterName;
+
+            backgroundScenes = new List<BackgroundScene>();
+
+            NumberOfPositions = SpawnPositions != null ? SpawnPositions.Count : 0;
+
+            characterList = new List<GameObject>();
+            spawnedCharacters = new GameObject[NumberOfPositions];
+            cancellationTokenSources = new CancellationTokenSource[NumberOfPositions];
+        }
+
+        public override void OnStart()
+        {
+            // A zero or negative speed falls back to 10.
+            if (CharacterRotationSpeed <= 0.0f)
+            {
+                CharacterRotationSpeed = 10.0f;
+            }
+
+            GetRendererAndMaterialForImageBackground();
+
+            SetMainCamera();
+
+            cameraAnimator = gameObject.GetComponentRecursive<EmbeddedAnimatorComponent>();
+
+            // Image rooms need no setup here. Scene rooms hide every scene and then show only the
+            // first one, so exactly one scene is visible.
+            switch (BackgroundType)
+            {
+                case RoomBackgroundType.Image:
+                    break;
+                case RoomBackgroundType.Scene:
+                    foreach (var bs in BackgroundScenes)
+                    {
+                        bs.GameObject.IsVisible = false;
+                    }
+
+                    // the first scene is shown by default
+                    if (BackgroundScenes.Count > 0)
+                    {
+                        currentBackgroundScene = BackgroundScenes[0];
+                        currentBackgroundScene.GameObject.IsVisible = true;
+                    }
+
+                    break;
+                // This branch is only reached for a value outside the two enum members.
+                default:
+                    Log.Warning("[MainMenuRoom] BackgroundType is not set in the inspector");
+                    break;
+            }
+
+            gameDatabase = Game.DataController.GameDatabase;
+            outfitDataComponent = Game.DataController.OutfitDataComponent;
+            morphemeSystem = MorphemeSystem.MorphemeSystemComponent;
+        }
+
+        /// <summary>
+        /// Destroys only the characters still held in a position. Empty slots are skipped.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            for (var i = 0; i < NumberOfPositions; i++)
+            {
+                if (spawnedCharacters[i] == null)
+                {
+                    continue;
+                }
+                
+                spawnedCharacters[i].Destroy();
+            }
+        }
+
+        public override void OnActivate()
+        {
+            GetRendererAndMaterialForImageBackground();
+            SetMainCamera();
+            
+            foreach (var room in allRooms)
+            {
+                roomObjects.Add(room.gameObject);
+            }
+
+            allRooms.ForEach(c => GetRendererAndMaterialForImageBackground());
+
+            // Camera and visibility are restored only when isAlreadyActive is set. Otherwise only
+            // the background material and room list are refreshed.
+            if (!isAlreadyActive) return;
+
+            if (camera != null)
+            {
+                camera.IsActive = true;
+            }
+
+            if (GetComponent<UIComponent>())
+            {
+                var uicomponent = GetComponent<UIComponent>();
+                uicomponent.Camera = camera;
+            }
+
+            gameObject.IsActive = true;
+            gameObject.IsVisible = true;
+        }
+
+        /// <summary>
+        /// Menu shaders are switched off and the renderer refreshed before the room is hidden.
+        /// </summary>
+        public override void OnDeactivate()
+        {
+            if (camera != null)
+            {
+                camera.IsActive = false;
+            }
+
+            if (gameObject != null && gameObject.GetComponent<CharacterMenuMaterialAnimator>() != null)
+            {
+                gameObject.GetComponent<CharacterMenuMaterialAnimator>().EnableMenuShaders = false;
+                gameObject.GetComponent<CharacterMenuMaterialAnimator>().UpdateRenderer();
+            }
+
+            gameObject.IsActive = false;
+            gameObject.IsVisible = false;
+        }
+
+        /// <summary>
+        /// Virtual, so a derived room can choose another camera.
+        /// </summary>
+        protected virtual void SetMainCamera()
+        {
+            // will create a camera if not found
+            camera = CameraUtils.GetMainCamera(false);
+        }
+        #endregion
+
+        #region UI Room public
+        /// <summary>
+        /// Every room in allRooms is deactivated before this one is switched on. If this room is in
+        /// that list, it still ends up active.
+        /// </summary>
+        public void SetAsCurrent()
+        {
+            foreach (var room in allRooms)
+            {
+                roomObjects.Add(room.gameObject);
+            }
+
+            allRooms.ForEach(c => c.gameObject.IsActive = false);
+
+            gameObject.IsActive = true;
+            gameObject.IsVisible = true;
+
+            // some rooms like in-game character profiles do not need a camera, but they use the UIComponent param
+            if (camera != null)
+            {
+                camera.IsActive = true;
+            }
+
+            if (!gameObject.GetComponent<UIComponent>()) return;
+
+            var uicomponent = gameObject.GetComponent<UIComponent>();
+            uicomponent.Camera = camera;
+        }
+
+        /// <summary>
+        /// After hiding, the list is replaced, so the next SetAsCurrent starts from an empty list.
+        /// </summary>
+        public void DeactivateRoom()
+        {
+            gameObject.IsActive = false;
+            gameObject.IsVisible = false;
+
+            foreach (var room in roomObjects)
+            {
+                room.IsVisible = false;
+            }
+
+            roomObjects = new List<GameObject>();
+        }
+
+        /// <summary>
+        /// Callers cannot await this. The spawned object reaches them through
+        /// SpawnedCharacterAtPositionEvent.
+        /// </summary>
+        public async void SpawnCharacterAt(int position, string heroID, MorphemeMessage? messageToSend = null, string outfitID = null,
+            int? outfitLevel = null, CharacterRole? characterRole = null)
+        {
+            using (var cts = new CancellationTokenSource())
+            {
+                await SpawnCharacterAtImplementation(position, heroID, cts.Token, messageToSend, outfitID, outfitLevel, characterRole);
+            }
+        }
+
+        /// <summary>
+        /// Returns null whenever ct is cancelled at one of the checkpoints. On success, the
+        /// character is also stored in spawnedCharacters[position]. The old operation is cancelled
+        /// and the old character destroyed before anything new loads.
+        /// </summary>
+        private async Task<GameObject> SpawnCharacterAtImplementation(int position, string heroID, CancellationToken ct, MorphemeMessage? messageToSend = null, string outfitID = null,
+            int? outfitLevel = null, CharacterRole? characterRole = null)
+        {
+            var family = heroID;
+            var heroData = gameDatabase.GetHeroDefinition(heroID);
+
+            // Cancel any previous spawn operations on this position
+            var old = cancellationTokenSources[position];
+            // Cancelling the earlier token makes that operation's next checkpoint return null, so
+            // it never writes into this slot.
+            if (old != null)
+            {
+                old.Cancel();
+                old.Dispose();
+            }
+            cancellationTokenSources[position] = null;
+
+            // Destroy previous characters on this position
+            if (spawnedCharacters[position] != null)
+            {
+                spawnedCharacters[position].Destroy();
+            }
+            spawnedCharacters[position] = null;
+
+            if (ct.IsCancellationRequested)
+            {
+                return null;
+            }
+
+            // The language folder selects both the CN visual template and the CN-only VFX layer
+            // handling further down.
+            var isChina = LocalizationManagerComponent.GetLanguageFolder() == "Chinese_zh_Hans";
+            var templateName = isChina ? heroData.visual_template_name_CN : heroData.visual_template_name;
+
+            GameObject characterObject = await TemplatePoolManager.LoadPoolAsync<TObject>("character_menu_template/character_menu_template");
+            CharacterDef characterDef = characterObject.GetComponentInChildren<CharacterDef>(true);
+
+            // Checked again after each await, since the position may have been respawned or
+            // unspawned in the meantime.
+            if (ct.IsCancellationRequested)
+            {
+                return null;
+            }
+
+            var characterMaterialAnimator = characterObject.GetComponent<CharacterMenuMaterialAnimator>();
+            // OverrideRepHero only forces menu shaders on. Without it the template's own value is
+            // kept.
+            characterMaterialAnimator.EnableMenuShaders = characterMaterialAnimator.EnableMenuShaders || OverrideRepHero;
+
+            var morpheme = characterObject.GetComponent<MorphemeComponent>();
+
+            // Runs when LOD0 is loaded. It acts on every matching component under the room, not
+            // only under this character.
+            Action executeOnSuccess = () =>
+            {
+                if (!MenuCharacterVFXComponent.AreCharacterEffectsEnabled)
+                {
+                    gameObject.GetComponentsRecursive<CharacterSFXComponent>(false).ForEach(x => x.Mute = true);
+                }
+                else
+                {
+                    gameObject.GetComponentsRecursive<MenuCharacterSFXComponent>(false).ForEach(x => x.MuteInMenus = false);
+                    gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                }
+            };
+            
+            await characterDef.LoadVisual(templateName, true, LODLevel.LOD0, ct, lod0Loaded: executeOnSuccess);
+
+            if (ct.IsCancellationRequested)
+            {
+                return null;
+            }
+
+            // Only skill markers whose Name equals the role's enum name are enabled.
+            if (characterRole != null)
+            {
+                characterObject.GetComponentsRecursive<SkillMarkerComponent>(false).Where(x => x.Name == characterRole.ToString())
+                    .ToList().ForEach(x => x.Enabled = true);
+            }
+
+            // Cancelling after the OnAttacedToHierarchy event means the spawned character WILL be propagated to logic and morpheme systems and needs to be unspawned
+            morpheme.OnAttachedToHierarchy += delegate { morpheme.Enabled = true; };
+
+            // initialize Morpheme graph
+            if (messageToSend != null)
+            {
+                // Retried at every UpdateEnd until SendMessageSuppressed returns true, then
+                // unsubscribed. Cancellation also unsubscribes without sending.
+                void heroSendMessage(object s, EventArgs a)
+                {
+                    if (ct.IsCancellationRequested)
+                    {
+                        morpheme.UpdateEnd -= heroSendMessage;
+                        return;
+                    }
+
+                    if (morpheme.SendMessageSuppressed(messageToSend.Value))
+                    {
+                        morpheme.UpdateEnd -= heroSendMessage;
+                    }
+                }
+
+                // An already enabled graph subscribes now. Otherwise subscription waits until the
+                // character is attached.
+                if (morpheme.Enabled)
+                {
+                    morpheme.UpdateEnd += heroSendMessage;
+                }
+                else
+                {
+                    morpheme.OnAttachedToHierarchy += delegate { morpheme.UpdateEnd += heroSendMessage; };
+                }
+            }
+
+            if (ct.IsCancellationRequested)
+            {
+                return null;
+            }
+
+            // set outfit
+            if (!string.IsNullOrEmpty(outfitID))
+            {
+                var outfitUp = Instantiate<OutfitUpData>(outfitDataComponent.GetOutfitUpData(outfitID));
+
+                OutfitData outfitData;
+                // check Modification first, then OutfitData
+                if (outfitUp.Parent.type.Equals(OutfitTypeCategory.Modification))
+                {
+                    // ModificationOutfitUpData, call only to get the right skin
+                    outfitUp = await outfitUp.SetupSkin(characterObject, ct);
+                    // the outfit (OutfitData) of the modification
+                    outfitData = outfitUp.Parent;
+                }
+                else
+                {
+                    // zero means no upgrade level is applied
+                    if (outfitLevel != null && outfitLevel != 0)
+                    {
+                        outfitUp = await outfitUp.Upgrade(outfitLevel.Value, characterObject, ct);
+                    }
+                    else
+                    {
+                        outfitUp = await outfitUp.SetupSkin(characterObject, ct);
+                    }
+                    outfitData = outfitUp.Child;
+                }
+
+                if (ct.IsCancellationRequested)
+                {
+                    return null;
+                }
+
+                // Same retry pattern as heroSendMessage, sending the outfit's Sequence.
+                void sendMessage(object s, EventArgs a)
+                {
+                    if (ct.IsCancellationRequested)
+                    {
+                        morpheme.UpdateEnd -= sendMessage;
+                        return;
+                    }
+
+                    if (morpheme.SendMessageSuppressed(outfitData.Sequence))
+                    {
+                        morpheme.UpdateEnd -= sendMessage;
+                    }
+                }
+
+                if (morpheme.Enabled)
+                {
+                    morpheme.UpdateEnd += sendMessage;
+                }
+                else
+                {
+                    // Only this deferred path skips outfits whose Animation is empty. The
+                    // immediate path subscribes regardless.
+                    morpheme.OnAttachedToHierarchy += delegate
+                    {
+                        if (string.IsNullOrEmpty(outfitData.Animation))
+                        {
+                            return;
+                        }
+
+                        morpheme.UpdateEnd += sendMessage;
+                    };
+                }
+
+                if (ct.IsCancellationRequested)
+                {
+                    return null;
+                }
+                
+                // Material options need the mesh. Without it only an error is logged and the
+                // components are left as loaded.
+                if (characterDef.Mesh != null)
+                {
+                    ModificationConfigDatabase.SetModificationMeshMaterial(characterDef.Mesh, outfitUp);
+                    ModificationConfigDatabase.SetModificationComponents(characterObject, outfitUp, true);
+                }
+                else
+                {
+                    Log.Error(GameTags.UI, $"Mesh is null for hero: {characterObject.Name}. Can't update material option.");
+                }
+            }
+            else
+            {
+                // With no outfit, the "default" faction components are applied.
+                ModificationConfigDatabase.SetFactionComponents(characterObject, "default", true);
+            }
+
+            // The parent is set first, so the VisualLink transform of the spawn position is taken
+            // as local to this room.
+            characterObject.Parent = gameObject;
+            characterObject.LocalTransform = SpawnPositions[position].GetComponentRecursive<VisualLink>(false).GetComponent<Transform>();
+            
+            // The CN branch only changes VFX layers when effects are disabled. The default room,
+            // or a room without world-space VFX, clears every layer. Otherwise VFX managers stay
+            // on the UI layer.
+            if (isChina)
+            {
+                var isVFXDisabled = !MenuCharacterVFXComponent.AreCharacterEffectsEnabled;
+                var isMenuRoomDefaultOrNoCamera = gameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom || !gameObject.GetComponent<MainMenuRoomComponent>().SpawnWorldSpaceCharacterVFX;
+
+                if (isVFXDisabled)
+                {
+                    if (isMenuRoomDefaultOrNoCamera)
+                    {
+                        gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                    }
+                    else
+                    {
+                        gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x =>
+                        {
+                            if (x.IsVFXManager)
+                            {
+                                x.SetLayerMask(LayerMask.UI);
+                            }
+                            else
+                            {
+                                x.SetLayerMask(LayerMask.None);
+                            }
+                        });
+                    }
+                }
+            }
+            else
+            {
+                // Only the default room forces the element from heroID. Elsewhere the element
+                // comes from the animator's BaseID.
+                var elementOverride = gameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom ? (Element?)CharacterElementType.GetElementForHero(heroID) : null;
+                SetupSkinAndVFXForMenuHierarchy(characterObject,
+                                                false,
+                                                elementOverride);
+            }
+
+            characterList.Add(characterObject);
+
+            // store it for after the async operation to see if it was cancelled with UnspawnCharacterAt
+            spawnedCharacters[position] = characterObject;
+
+            // Raised after the slot is filled, so handlers can already use PlayAnimationAt,
+            // RotatePositionAt or AddOffsetAt for this position.
+            SpawnedCharacterAtPositionEvent?.Invoke(this, new SpawnedCharacterAtPositionEventArgs() {Position = position, SpawnedCharacter = characterObject});
+
+            // The priority comes from the hero's element and is applied to every menu VFX under
+            // the room.
+            var priority = MenuCharacterVFXComponent.GetPriorityOfElement(CharacterElementType.GetElementForHero(family));
+            MenuCharacterVFXComponent.SetPriorityForAttachedMenuCharacterVFXs(gameObject, priority);
+
+            return characterObject;
+        }
+
+        /// <summary>
+        /// Cancels any pending spawn and clears the slot before destroying. An empty slot only
+        /// cancels.
+        /// </summary>
+        public void UnspawnCharacterAt(int position)
+        {
+            var go = spawnedCharacters[position];
+            var old = cancellationTokenSources[position];
+            if (old != null)
+            {
+                old.Cancel();
+                old.Dispose();
+            }
+            cancellationTokenSources[position] = null;
+            spawnedCharacters[position] = null;
+
+            if (go == null)
+            {
+                return;
+            }
+
+            characterList.Remove(go);
+            go.Destroy();
+        }
+
+        /// <summary>
+        /// Does nothing for an empty slot or a destroyed character.
+        /// </summary>
+        [Scriptable]
+        public void PlayAnimationAt(int position, MorphemeMessage morphemeMessage, bool canInterruptIdleBreak = true)
+        {
+            var go = spawnedCharacters[position];
+            if (go == null || go.Destroyed)
+            {
+                return;
+            }
+            
+            var morpheme = go.GetComponentRecursive<MorphemeComponent>(false);
+            var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
+
+            if (morpheme == null)
+            {
+                Log.Error("[MainMenuRoom] Could not find MorphemeComponent for hero specified at position {0}", position);
+                return;
+            }
+
+            if (characterMaterialAnimator != null)
+            {
+                characterMaterialAnimator.CanInterruptIdleBreak = canInterruptIdleBreak;
+            }
+
+            morpheme.SendMessage(morphemeMessage);
+        }
+
+        /// <summary>
+        /// Rotation accumulates about the up axis, so two calls with 90 give a total of 180.
+        /// </summary>
+        public void RotatePositionAt(int position, float rotation)
+        {
+            var go = spawnedCharacters[position];
+
+            if (go != null && !go.Destroyed)
+            {
+                go.LocalTransform.Rotation *= Quaternion.AngleAxis(rotation, Vector3.up);
+            }
+        }
+
+        /// <summary>
+        /// The offset is added to the current local position, not set.
+        /// </summary>
+        public void AddOffsetAt(int position, Vector3 offset)
+        {
+            var go = spawnedCharacters[position];
+
+            if (go != null && !go.Destroyed)
+            {
+                go.LocalTransform.LocalPosition += offset;
+            }
+        }
+        
+        /// <summary>
+        /// The offset is applied at once. The texture is applied later, in the callback after the
+        /// atlas loads. An empty path keeps the current texture but still applies the offset.
+        /// </summary>
+        public void ChangeBackgroundImage(string imagePath, float offsetY)
+        {
+            if (!string.IsNullOrEmpty(imagePath))
+            {
+                AtlasManagerComponent.LoadAtlasByPath(imagePath, atlasTemplatePath =>
+                {
+                    var atlasTemplate = TemplatePoolManager.Get(atlasTemplatePath);
+                    var sprite = atlasTemplate.GetComponentInChildren<SpriteComponent>();
+                    var texture = sprite.SpriteMaterial.MainTexture;
+
+                    backgroundMaterial.SetParameter(backgroundImageNameVec4, texture.Value);
+                }, true);
+            }
+
+            backgroundMaterial.SetParameter(backgroundOffsetNameVec4, offsetY);
+        }
+        
+        /// <summary>
+        /// In Scene rooms, an unknown name leaves the current scene visible. In Image rooms the
+        /// name is ignored, and the banner from the UI parameter is used with offset 0.
+        /// </summary>
+        public void ChangeBackgroundScene(string backgroundSceneName)
+        {
+            if (BackgroundType == RoomBackgroundType.Scene)
+            {
+                var newSceneToActivate = BackgroundScenes.Find(x => x.Name == backgroundSceneName);
+
+                if (newSceneToActivate != null)
+                {
+                    currentBackgroundScene.GameObject.IsVisible = false;
+                    newSceneToActivate.GameObject.IsVisible = true;
+                    currentBackgroundScene = newSceneToActivate;
+                }
+            }
+            else
+            {
+                var paramPathName = "MenuBackgroundImage";
+                var banner = GameUIScene.GetParameterValue<string>(paramPathName);
+
+                ChangeBackgroundImage(banner, 0);
+            }
+        }
+        #endregion
+
+        #region Camera animator
+        /// <summary>
+        /// Removing before adding keeps a single subscription. A new call replaces the callback, so
+        /// the earlier callback never runs.
+        /// </summary>
+        public void PlayCameraAnimation(string clipName, bool loop, Action callback = null)
+        {
+            if (!cameraAnimator)
+                return;
+
+            // subscribe only once per played animation
+            cameraAnimator.AnimationEvent -= CameraAnimatorEvent;
+            cameraAnimator.AnimationEvent += CameraAnimatorEvent;
+
+            cameraAnimatorCallback = callback;
+            cameraAnimator.PlayAnimation(clipName, loop);
+        }
+
+        public void PauseCameraAnimation()
+        {
+            if (!cameraAnimator)
+                return;
+
+            cameraAnimator.PauseAnimation();
+        }
+
+        public void ResumeCameraAnimation()
+        {
+            if (!cameraAnimator)
+                return;
+
+            cameraAnimator.ResumeAnimation();
+        }
+
+        /// <summary>
+        /// Unsubscribing on Stopped means the callback runs at most once per PlayCameraAnimation.
+        /// </summary>
+        private void CameraAnimatorEvent(object sender, AnimatorEventArgs e)
+        {
+            // the animation ended
+            if (e.State == Animator.State.Stopped)
+            {
+                cameraAnimator.AnimationEvent -= CameraAnimatorEvent;
+                cameraAnimatorCallback?.Invoke();
+            }
+        }
+        #endregion
+
+        #region Utils
+
+        /// <summary>
+        /// elementOverride takes precedence over the animator's BaseID. When neither gives an
+        /// element, skinning and VFX are left untouched.
+        /// </summary>
+        public static void SetupSkinAndVFXForMenuHierarchy(GameObject go, bool fadeIn, Element? elementOverride = null)
+        {
+            Element? element = null;
+
+            var meshes = go.GetComponentsRecursive<MeshComponent>(false);
+            meshes.ForEach(x => x.FadeIn = fadeIn);
+
+            var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
+
+            // access strongly typed version directly and not through SendMessage/Refelction
+            if (elementOverride == null && characterMaterialAnimator != null)
+            {
+                element = CharacterElementType.GetElementForHero(characterMaterialAnimator.BaseID);
+            }
+            else
+            {
+                element = elementOverride;
+            }
+
+            if (element != null)
+            {
+                // The "g" format yields the enum member name.
+                var elementStringified = ((Element) element).ToString("g");
+                var characterFXComponent = go.GetComponentInChildren<CharacterFXComponent>();
+
+                // check if it has skinning components
+                characterFXComponent?.SetSkinningByElement(elementStringified);
+
+                var vfxComponents = go.GetComponentsRecursive<CharacterVFXComponent>(false);
+
+                foreach (var vfx in vfxComponents)
+                {
+                    vfx.Element = (Element) element;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Walks up from go to the nearest ancestor that has a CharacterRootComponent.
+        /// </summary>
+        public static void InitDialogVFX(GameObject go)
+        {
+            // not prefered, but sometimes we need to access stronly typed components on other objects. It does not have to be a <T> template
+            var characterRootComponent = go.FirstAncestorWithComponent(obj => obj.GetComponent<CharacterRootComponent>(), false);
+
+            if (characterRootComponent == null)
+            {
+                Log.Warning(GameTags.UI, "characterRootComponent is null, return");
+                return;
+            }
+
+            characterRootComponent.GetComponent<CharacterFXComponent>().EnableDialogSkinning(true);
+        }
+        #endregion
+        
+        #region Private class
+        public class BackgroundScene
+        {
+            public string Name { get; set; }
+
+            public GameObject GameObject { get; set; }
+        }
+        
+        public class SpawnedCharacterAtPositionEventArgs : EventArgs
+        {
+            public int Position { get; set; }
+
+            public GameObject SpawnedCharacter { get; set; }
+        }
+        #endregion
+        
+        /// <summary>
+        /// Returns without touching backgroundMaterial when the room has no
+        /// PlayerProfileBannerComponent.
+        /// </summary>
+        private void GetRendererAndMaterialForImageBackground()
+        {
+            PlayerProfileBannerComponent playerProfileBannerComponent = gameObject.GetComponentRecursive<PlayerProfileBannerComponent>(false);
+
+            if (playerProfileBannerComponent == null)
+            {
+                return;
+            }
+
+            var bannerRenderer = playerProfileBannerComponent.BlurredBackgroundQuad.GetComponent<RendererComponent>();
+            backgroundMaterial = bannerRenderer.Materials.FirstOrDefault().Clone();
+        }
+        
+        public MainMenuRoomComponent() : base() { }
+        /// <summary>
+        /// No fast-access tokens are defined, so every token throws.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new Ixtarex.Aspects.KeyNotFoundException();
+            }
+        }
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>()
+        {
+        };
+    }
+}

@@ -1,0 +1,51 @@
+namespace Game
+{
+	using System;
+	using Newtonsoft.Json;
+	using System.Collections.Generic;
+	using System.Runtime.CompilerServices;
+
+	public class MatchupLog
+	{
+		public int MatchupId = 0;
+		public int SeasonId = 0;
+
+		public string OppClanId;
+
+		public bool Victory;
+		public bool Defense;
+
+		public int Score;
+
+		public DateTime DelayDate;
+		public DateTime EndDate;
+
+		/// <summary>
+		/// No initializer. It stays null unless assigned or present in the JSON.
+		/// </summary>
+		public List<BattleLog> BattleLogs;
+
+		// Denormalized/cached clan data for better performance
+		// Used by Leaderboards to quickly fetch participating clans in a war
+		public string AttGuild;
+		public string AttGuildTag;
+		public string DefGuild;
+		public string DefGuildTag;
+
+		public float ThresholdHP; // the guild's HP needed to win the mission (if matchup attack, should always be 100%)
+		public float HP; // guild defense remaining HP
+
+		/// <summary>
+		/// MatchupId, SeasonId and Lvl keep their defaults of 0 when absent from the JSON.
+		/// </summary>
+		public int Lvl; // season level of the mission
+
+		public bool Dsq; // Disqualified: attack count will not display this log 
+						 // and this log will be detailed in a separate section
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetValidEndDate(DateTime now)
+		{
+					}
+	}
+}

@@ -1,0 +1,98 @@
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using System.Linq;
+using System.Collections.Generic;
+
+namespace Game
+{
+    [KeepInHeadlessMode(false)]
+    [Component("Util/Menu Character SFX", false)]
+    class MenuCharacterSFXComponent : CharacterSFXComponent
+    {
+        [Sound]
+        public List<string> SpawnAnimationSFXs { get; set; }
+
+        private string idleBreakVO;
+
+        private CharacterAnimatorComponent characterAnimator;
+
+        /// <summary>
+        /// Stores the base name and queues its family variant only if the sound bank has it. For
+        /// example, "greet" with family "Elf" gives "greet_elf". Unlike SetupIdlebreakVO, it adds
+        /// without a duplicate check.
+        /// </summary>
+        public string IdleBreakVO
+        {
+            get => idleBreakVO;
+            set
+            {
+                idleBreakVO = value;
+                var idlebreakVOWithFamily = $"{value}_{familyName.ToLowerInvariant()}";
+                if (fmodSoundData.HasSound(idlebreakVOWithFamily))
+                {
+                    spawnAnimationVOs.Add(idlebreakVOWithFamily);
+                }
+                else
+                {
+                    Debug.LogWarning($"[MenuCharacterSFXComponent] VO Sound {idlebreakVOWithFamily} is not available in {fmodSoundData}");
+                }
+            }
+        }
+
+        protected override CharacterFXComponent.FXContext Context => CharacterFXComponent.FXContext.Menu;
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            // Paired with the removal in OnDestroy so the handler does not outlive the component.
+            gameObject.PropertyChanged += CharacterAnimatorPropertyChanged;
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+
+            gameObject.PropertyChanged -= CharacterAnimatorPropertyChanged;
+        }
+
+        private void CharacterAnimatorPropertyChanged(Component sender, string propertyName)
+        {
+            if (propertyName == "CharacterAnimator")
+            {
+                characterAnimator = gameObject.GetComponent<CharacterAnimatorComponent>();
+                var familyNameFromCharacterAnim = characterAnimator?.familyName;
+                // A non-empty family from the animator overrides the current one. Otherwise the
+                // existing familyName is reused.
+                if (!string.IsNullOrEmpty(familyNameFromCharacterAnim))
+                {
+                    familyName = characterAnimator.familyName;
+                }
+
+                // Update the family as info became available
+                SetupIdlebreakVO(familyName);
+            }
+        }
+
+        /// <summary>
+        /// Once the family variant is queued, the bare IdleBreakVO is removed so only the suffixed
+        /// line can be picked. An empty family or a missing sound leaves the list untouched.
+        /// </summary>
+        public void SetupIdlebreakVO(string family)
+        {
+            if (!string.IsNullOrEmpty(family))
+            {
+                string idlebreakVOWithFamily = IdleBreakVO + "_" + family.ToLowerInvariant();
+                if (fmodSoundData.HasSound(idlebreakVOWithFamily))
+                {
+                    if (!spawnAnimationVOs.Contains(idlebreakVOWithFamily))
+                    {
+                        spawnAnimationVOs.Add(idlebreakVOWithFamily);
+                    }
+
+                    spawnAnimationVOs.Remove(IdleBreakVO);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	class MenuOverlayComponent : Component, IFastAccess
+	{
+		private bool overlayMeshes;
+		public bool OverlayMeshes
+		{
+			set { overlayMeshes = value; }
+		}
+		private bool overlayParticles;
+		public bool OverlayParticles
+		{
+			set { overlayParticles = value; }
+		}
+		private int currentLayer;
+
+		public override void OnActivate()
+		{
+			SetLayer();
+		}
+
+		public override void OnDeactivate()
+		{
+			// Only resets the stored layer value; the object's layer is left as it is.
+			currentLayer = 0;
+		}
+
+		/// <summary>
+		/// Moves the object to GraphicsOverlay after start; OnDestroy puts it back on Graphics.
+		/// </summary>
+		public override void OnPostStart()
+		{
+			LayerManager.SetLayer(gameObject, "GraphicsOverlay");
+		}
+
+		protected override void OnDestroy()
+		{
+			LayerManager.SetLayer(gameObject, "Graphics");
+		}
+
+		private void SetLayer()
+		{
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+
+namespace Game
+{
+	class MenuPermanentOverlayCancelComponent : Component, IFastAccess
+    {
+        protected override void OnCreate()
+        {
+            // Watches only additions below this object; the handler is detached in OnDestroy.
+            gameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
+        }
+
+		protected override void OnDestroy()
+		{
+			gameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
+		}
+
+		private void GameObject_AnyChildComponentAdded(object sender, Ixtarex.Engine.ComponentListItemArgs e)
+		{
+        }
+    }
+}

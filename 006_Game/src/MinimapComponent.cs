@@ -1,0 +1,242 @@
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Game.Stage;
+
+namespace Game
+{
+    /// <summary>
+    /// Used to manage the Minimap during gameplay
+    /// </summary>
+    [KeepInHeadlessMode(false)]
+    public class MinimapComponent : Component, IFastAccess
+    {
+        #region Private
+        /// <summary>
+        /// The name of the default faction
+        /// </summary>
+        private string defaultFactionName = "";
+
+        /// <summary>
+        /// the default faction
+        /// </summary>
+        private FactionComponent defaultFaction;
+
+        /// <summary>
+        /// every how many frames to update the icons
+        /// </summary>
+        private int updateRate = 0;
+
+        /// <summary>
+        /// the main character manager
+        /// </summary>
+        private MainCharacterManagerComponent mainCharacterManager;
+
+        /// <summary>
+        /// the camera follow target override of the main character
+        /// </summary>
+        private MOBACameraFollowTargetOverrideComponent mobaCameraFollowOverride;
+
+        /// <summary>
+        /// how many frames have passed since last updated
+        /// </summary>
+        private int updateCounter = 0;
+
+        /// <summary>
+        /// A set, so adding an icon twice keeps one entry, and removing an absent icon does
+        /// nothing.
+        /// </summary>
+        private HashSet<IMinimapIcon> additionalIcons = new HashSet<IMinimapIcon>();
+        
+        private GridComponent grid;
+
+        private CharacterComponent characterFollowed;
+
+        /// <summary>
+        /// Reference to the main top down camera
+        /// </summary>
+        private TopDownCameraComponent mainTopDownCamera;
+        #endregion
+
+        #region Public
+        /// <summary>
+        /// the name of the default faction
+        /// </summary>
+        public string DefaultFactionName
+        {
+            // Write-only. It is read in OnPostStart to look up the faction, so it must be set
+            // before then.
+            set 
+            { 
+                defaultFactionName = value; 
+            }
+        }
+
+        /// <summary>
+        /// how many frames to wait before updating all the minimap icons
+        /// </summary>
+        public int UpdateRate
+        {
+            set 
+            { 
+                updateRate = value; 
+            }
+        }
+
+        #endregion
+
+        #region Overrides
+        /// <summary>
+        /// Called after Start method was called
+        /// </summary>
+        public override void OnPostStart()
+        {
+            // The match grid is used to map minimap ratios to world positions.
+            var match = MatchComponent.FindInstance(this);
+            grid = match.Grid;
+
+            // search for the default faction using the name provided in inspector
+            defaultFaction = FactionComponent.GetFactionByName(defaultFactionName);
+
+            if(defaultFaction == null)
+            {
+                Log.Error("No default faction specified!");
+            }
+
+            mainCharacterManager = MainCharacterManagerComponent.FindInstance(MainCharacterManagerComponent.DEFAULT_MAIN_CHARACTER_MANAGER);
+            if(mainCharacterManager != null)
+            {
+                // Unsubscribing first keeps a single subscription if OnPostStart runs again.
+                mainCharacterManager.UnsubscribeFroCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+                mainCharacterManager.SubscribeForCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+            }
+        }
+        /// <summary>
+        /// Called after OnUpdate
+        /// If enough frame passed, will update the icons
+        /// </summary>
+        public override void OnPostUpdate()
+        {
+            // @NOTE-CAM: this is run after LateUpdate of all possible cameras, including CharacterFollow
+            var mainCharacter = mainCharacterManager != null ? mainCharacterManager.CurrentMainCharacter : null;
+
+            // The camera is looked up only when the main character changes, not every frame.
+            if (characterFollowed != mainCharacter)
+            {
+                characterFollowed = mainCharacter;
+
+                if (characterFollowed != null)
+                {
+                    CharacterFollowCameraComponent playerCamera = characterFollowed.GetComponent<CharacterFollowCameraComponent>();
+                    if (playerCamera != null)
+                    {
+                        mainTopDownCamera = playerCamera.CachedTopDownCamera;
+                    }
+                }
+            }
+
+            // changes to the minimap icons in each frame could be expensive
+            // so we keep a counter of how many frames passed and update the minimap only when updateRate frames passed
+            if(updateCounter < updateRate)
+            {
+                updateCounter ++;
+                return;
+            }
+
+            // With updateRate 3, frames 1 to 3 return early and frame 4 resets the counter, so one
+            // in updateRate + 1 frames gets past here. With 0, every frame does.
+            updateCounter = 0;
+        }
+        /// <summary>
+        /// Called when this component is stopped or removed
+        /// </summary>
+        public override void OnStop()
+        {
+            // Dropping the subscription stops character changes from refilling the override after
+            // stop.
+            mobaCameraFollowOverride = null;
+
+            if (mainCharacterManager != null)
+            {
+                mainCharacterManager.UnsubscribeFroCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+                mainCharacterManager = null;
+            }
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Refreshes the cached override whenever the main character changes.
+        /// </summary>
+        private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
+        {
+            mobaCameraFollowOverride = e.MainCharacter.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+        }
+
+        /// <summary>
+        /// Releasing the press clears the override, so the camera returns to its normal target.
+        /// While pressed, ratio (0,0) is CornerNW and ratio (1,0) is CornerNW + RightVector.
+        /// </summary>
+        public void UpdateMinimapCameraMovement(bool pressed, Vector2 ratio)
+        {
+            // Fallback lookup for when no character-changed event has arrived yet.
+            if(mobaCameraFollowOverride == null && mainCharacterManager.CurrentMainCharacter != null)
+            {
+                mobaCameraFollowOverride = mainCharacterManager.CurrentMainCharacter.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+            }
+
+            if(mobaCameraFollowOverride == null)
+            {
+                return;
+            }
+
+            if(pressed == false)
+            {
+                mobaCameraFollowOverride.TargetOverride = null;
+            }
+            else
+            {
+                // move the hidden MOBACameraFollowTarget icon based on the position on minimap
+                MOBACameraFollowTargetComponent mobaCameraFollowTarget = mobaCameraFollowOverride.CurrentConfigured;
+
+                if (mobaCameraFollowTarget != null)
+                {
+                    // Ratio (0.5, 0.5) places the target at CornerNW + half of RightVector + half
+                    // of DownVector.
+                    mobaCameraFollowTarget.transform().SetGlobalPosition( grid.CornerNW.Value + grid.RightVector * ratio.x + grid.DownVector * ratio.y, false);
+                    mobaCameraFollowOverride.TargetOverride = mobaCameraFollowTarget.GameObject;
+                }
+            }
+        }
+
+        #region Extra Icons
+
+        public void AddAdditionalIcon(IMinimapIcon newIcon)
+        {
+            additionalIcons.Add(newIcon);
+        }
+
+        public void RemoveAdditionalIcon(IMinimapIcon iconToRemove)
+        {
+            additionalIcons.Remove(iconToRemove);
+        }
+
+        #endregion
+
+        /// <summary>
+        /// No fast-access tokens are defined, so every token throws.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new Ixtarex.Aspects.KeyNotFoundException();
+            }
+        }
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>()
+        {
+        };
+    }
+}

@@ -1,0 +1,447 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine.Math;
+using Ixtarex.Util;
+using Game.Util;
+
+namespace Game
+{
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+    
+    class MOBAResourceDistributorComponent : Component, IFastAccess
+    {
+        public delegate void KillNotificationEventDelegate(CharacterComponent deadCharacter, CharacterComponent killerCharacter, List<CharacterComponent> assistants);
+        public event KillNotificationEventDelegate KillNotificationEvent;
+
+        private MOBADataComponent mobaData;
+        private MultiplayerComponent multiplayer;
+        private HudComponent hud;
+        private List<PlayerComponent> players = new List<PlayerComponent>();
+        private bool firstBloodGiven;
+        private ApplicationRole applicationRole;
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        
+        protected override void OnCreate()
+        {
+            mobaData = GameWorld.GetComponent<MOBADataComponent>();
+            multiplayer = GameWorld.GetComponent<MultiplayerComponent>();
+            hud = GameWorld.GetComponent<HudComponent>();
+            applicationRole = ApplicationRole.Instance;
+            
+            GameWorld.CharacterDead += OnCharacterDead;
+            GameWorld.PlayerCreated += OnPlayerCreated;
+            GameWorld.PlayerDestroyed += OnPlayerDestroyed;
+        }
+
+        public override void OnUpdate()
+        {
+            if (players == null)
+            {
+                return;
+            }
+            
+            for (int i = 0; i < players.Count; i += 1)
+            {
+                PlayerComponent player = players[i];
+
+                if (player.IsFactionPlayer == false)
+                {
+                    // Standard enemy AI, we don't give them presents
+                    continue;
+                }
+                // Players at or above MaxLevel get no further passive gold, XP or level-ups.
+                if (player.PlayerDesc.Level >= mobaData.MaxLevel)
+                {
+                    continue;
+                }
+                // A negative gold or XP value is treated as unset, and both are restored together
+                // even if only one was negative.
+                if (player.PlayerDesc.MOBASoftCurrency < 0 || player.PlayerDesc.MOBAXP < 0)
+                {
+                    player.PlayerDesc.SetMOBASoftCurrency(mobaData.Gold.StartingValue);
+                    player.PlayerDesc.SetMOBAXP(0);
+                }
+
+                bool changed = false; 
+                int xp = player.MasterOfGuns.GetXP();
+                int percentage = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta.FloorToInt();
+                
+                // Passive gold per update is (xp + xp × percentage / 200) / 72, floored, where the
+                // inner product uses integer division. For xp 720 and percentage 10: 720 × 10 /
+                // 200 = 36, then (720 + 36) / 72 = 10.5, giving 10.
+                int continousIncreasement = ((float)(xp + (xp * percentage / 200)) / 72).FloorToInt();
+
+                player.MasterOfGuns.SetPlayerSoftCurrency(player.PlayerDesc.MOBASoftCurrency + continousIncreasement);
+
+                if (player.PlayerDesc.MOBAXP != xp)
+                {
+                    // Our xp has increased due to regular xp gains
+                    player.PlayerDesc.SetMOBAXP(xp);
+                    changed = true;
+                }
+
+                // Resetting xp and recalculate the level. Also taking into account that with this approach you can actually
+                // level up multiple times at once - this is intentional
+                while (player.PlayerDesc.MOBAXP >= player.MasterOfGuns.GetRequiredXPForNextLevel())
+                {
+                    // Each pass spends the XP required for the current level, so leftover XP
+                    // carries over. With 250 XP and a flat 100 needed per level, two levels are
+                    // gained and 50 XP remains.
+                    player.PlayerDesc.SetMOBAXP(player.PlayerDesc.MOBAXP - player.MasterOfGuns.GetRequiredXPForNextLevel());
+                    player.PlayerDesc.SetLevel(player.PlayerDesc.Level + 1);
+
+                    // Each level gained adds half the starting gold, rounded down by integer
+                    // division: a StartingValue of 501 adds 250.
+                    player.PlayerDesc.SetMOBASoftCurrency(player.PlayerDesc.MOBASoftCurrency + mobaData.Gold.StartingValue / 2);
+                    changed = true;
+                }
+
+                // Values are pushed back only when XP or level changed, and the HUD is refreshed
+                // only for the local player.
+                if (changed)
+                {
+                    player.MasterOfGuns.SetPlayerXP(player.PlayerDesc.MOBAXP);
+                    player.MasterOfGuns.SetPlayerLevel(player.PlayerDesc.Level);
+                    player.MasterOfGuns.SetPlayerMOBASoftCurrency(player.PlayerDesc.MOBASoftCurrency);
+
+                    if (player == BULocalPlayerUtil.GetPlayer(GameWorld))
+                    {
+                        HudComponent_Proxy hudComponentProxy = GameWorld.GetComponent<HudComponent_Proxy>();
+                        hudComponentProxy.UpdatePlayerInfo(player);
+                    }
+                }
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            GameWorld.CharacterDead -= OnCharacterDead;
+            GameWorld.PlayerCreated -= OnPlayerCreated;
+            GameWorld.PlayerDestroyed -= OnPlayerDestroyed;
+        }
+
+        private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
+        {
+            if (e.Sender == null || e.Character == null)
+            {
+                return;
+            }
+
+            CharacterComponent deadCharacter = e.Character;
+            
+            // Only deaths whose sender is not itself a character are credited here.
+            if (!((Ixtarex.Engine.GameObject)e.Sender is CharacterComponent))
+            {
+                DetermineKiller(deadCharacter, (Ixtarex.Engine.GameObject)e.Sender, out CharacterComponent killer, out List<CharacterComponent> assistants);
+                BroadcastKillNotification(deadCharacter, killer, assistants);
+            }
+        }
+        
+        [Remote((RemoteAttribute.Permission)2, (RemoteAttribute.Permission)1, true, false)]
+        private void BroadcastKillNotification(CharacterComponent deadCharacter, CharacterComponent killerCharacter, List<CharacterComponent> assistants)
+        {
+            KillNotificationEvent?.Invoke(deadCharacter, killerCharacter, assistants);
+            CalculateXPAndGoldGainForChampions(deadCharacter, killerCharacter, assistants);
+            CalculateXPAndGoldGainForNonChampions(deadCharacter, killerCharacter);
+            // Set after the rewards are computed so that the first broadcast death still sees it
+            // as false. Any broadcast death sets it, hero or not.
+            firstBloodGiven = true;
+        }
+        
+        private void OnPlayerCreated(IRoutedEventNode sender, PlayerEventArgs e)
+        {
+            // Only the server, or a game with no network session, resets economy state. Players
+            // already in the list go back to starting gold and level 1 each time a player is
+            // created; the new player is added afterwards.
+            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            {
+                players.ForEach(x => x.MasterOfGuns.SetPlayerSoftCurrency(mobaData.Gold.StartingValue));
+                
+                players.ForEach(x => x.MasterOfGuns.SetPlayerLevel(1));
+            }
+            players.Add(e.Player);
+        }
+
+        private void OnPlayerDestroyed(IRoutedEventNode sender, PlayerEventArgs e)
+        {
+            players.Remove(e.Player);
+        }
+        
+        private void DetermineKiller(CharacterComponent deadCharacter, Ixtarex.Engine.GameObject lastHitter, out CharacterComponent killer, out List<CharacterComponent> assistants)
+        {
+            assistants = new List<CharacterComponent>();
+
+            // Credit order: the last damager itself if it is a character, then the instigator
+            // behind its projectile or damage-over-time effect, then the same two lookups on the
+            // object reported by the death event.
+            killer = (deadCharacter.LastDamager as CharacterComponent) ??
+                (deadCharacter.LastDamager as ProjectileComponent)?.Instigator ??
+                (deadCharacter.LastDamager as DamageOverTimeBehaviorComponent)?.LastInstigator ??
+                (lastHitter as ProjectileComponent)?.Instigator ??
+                (lastHitter as DamageOverTimeBehaviorComponent)?.LastInstigator ??
+                null;
+
+            CharacterComponent lastAlliedChampionHitter = null;
+            
+            // Walks the history from last to first. Once a killer is set the enemy search stops,
+            // so the first enemy champion met keeps the kill.
+            for (int i = deadCharacter.DamageInfoHistory.Length - 1; i >= 0; --i)
+            {
+                DamageInfo damage = deadCharacter.DamageInfoHistory[i];
+
+                if (killer == null)
+                {
+                    // First, try to find the last enemy champion damager
+                    if (damage.Instigator.Controller != null
+                        && damage.Instigator.Controller.Character != null
+                        && damage.Instigator.Controller.Character != deadCharacter
+                        && damage.Instigator.Controller.Character.Controller != null
+                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerController.GameTypes.Happy
+                        && damage.Instigator.Controller.Character.Controller.Faction != deadCharacter.Controller.Faction)
+                    {
+                        killer = damage.Instigator.Controller.Character;
+                    }
+                    // If there wasn't an enemy champion damager find the closest allied champion damager
+                    else if (damage.Instigator.Controller != null
+                        && damage.Instigator.Controller.Character != null
+                        && damage.Instigator.Controller.Character.Controller != null
+                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerController.GameTypes.Happy
+                        && damage.Instigator.Controller.Character.Controller.Faction == deadCharacter.Controller.Faction)
+                    {
+                        // Overwritten by every later match while no killer is found, so it ends as
+                        // the matching entry nearest the start of the history.
+                        lastAlliedChampionHitter = damage.Instigator.Controller.Character;
+                    }
+                }
+
+                // Only consider champions who dealt damage to the dead champion in the last 8 seconds
+                if (deadCharacter.CurrentRoundTime - damage.When <= Rules.GetInstance().AssistCreditDurationSecs)
+                {
+                    // An assist needs an enemy champion, other than the killer, inside the credit
+                    // window. That champion must have a combat timestamp newer than its
+                    // controller's or at least one kill, and each champion is listed once.
+                    if (damage.Instigator.Controller != null 
+                        && damage.Instigator.Controller.Character != null 
+                        && damage.Instigator.Controller.Character != deadCharacter
+                        && damage.Instigator.Controller.Character.Controller != null
+                        && damage.Instigator.Controller.Character.Controller.GameType != PlayerController.GameTypes.Happy
+                        && damage.Instigator.Controller.Character.Controller.Faction != deadCharacter.Controller.Faction
+                        && damage.Instigator.Controller.Character != killer
+                        && (damage.Instigator.Controller.Character.CombatXpTimeoutTimestamp > damage.Instigator.Controller.Timestamp || damage.Instigator.Controller.Character.KillCount > 0))
+                    {
+                        // This champion has the chance to receive an assist           
+                        if (!assistants.Contains(damage.Instigator.Controller.Character))
+                        {
+                            assistants.Add(damage.Instigator.Controller.Character);
+                        }
+                    }
+                }
+            }
+            
+            if (killer == null)
+            {
+                // If an allied champion killed an enemy champion and that enemy champion didn't hit them in the last 8 seconds
+                if (lastAlliedChampionHitter != null)
+                {
+                    // The allied hitter becomes an assistant while the killer stays null.
+                    assistants.Add(lastAlliedChampionHitter);
+                    LogWarning($"WARNING: {deadCharacter} was killed by {killer} and they haven't damaged it in the last 8 seconds - Last allied champion damager found, awarding assist!");
+                }
+                else
+                {
+                    // When a champions dies and it didn't receive damage from anybody in the last 8 seconds then wtf happened?
+                    LogWarning($"WARNING: {deadCharacter} was killed by {killer} and they haven't damaged it in the last 8 seconds - Killer credit lost. Damage stack:");
+                    for (int i = deadCharacter.DamageInfoHistory.Length - 1; i >= 0; --i)
+                    {
+                        DamageInfo damage = deadCharacter.DamageInfoHistory[i];
+                        Log($"{damage.Instigator}: {damage.When}, \n");
+                    }
+                }
+            }
+        }
+
+        
+        private void CalculateXPAndGoldGainForChampions(CharacterComponent deadCharacter, CharacterComponent killer, List<CharacterComponent> assistants)
+        {
+            CharacterComponent victim = deadCharacter;
+            
+            if (!(victim is HeroComponent hero))
+            {
+                // The character who died is not a hero - don't give any XP or gold for it
+                return;
+            }
+            
+            // All values are per player, even for the assistants
+            int xpToGivePerPlayer = (victim.PlayerDesc.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.PlayerDesc.Level].XPForNextLevel).FloorToInt();
+            int killerGoldToGivePerPlayer = mobaData.ChampionsXPAndGoldGain.KillerGoldGain;
+            // The assist gold pool is split evenly with integer division: 300 among 4 assistants
+            // gives 75 each. With no assistants the divisor is 1.
+            int assistantsGoldToGivePerPlayer = mobaData.ChampionsXPAndGoldGain.AssistantsGoldGain / (assistants.Count > 0 ? assistants.Count : 1);
+            
+            // Calculate rubber band value
+            float maxPercentage = 200.0f;
+            // The bonus is per level of difference and is clamped to zero or below, so it only
+            // lowers the reward when the killer outranks the victim. With 10 per level, victim
+            // level 3 and killer level 6, the bonus is −30, giving a multiplier of (200 − 30) /
+            // 100 = 1.7.
+            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.PlayerDesc.Level - killer.PlayerDesc.Level);
+
+            if (percentageBonus > 0)
+            {
+                percentageBonus = 0;
+            }
+
+            float percentage = (maxPercentage + percentageBonus) / 100;
+            if (percentage > maxPercentage / 100) // Max 200% boost
+            {
+                percentage = maxPercentage / 100;
+            }
+
+            if (percentage < mobaData.ChampionsXPAndGoldGain.XPMinPercentageValue)
+            {
+                percentage = mobaData.ChampionsXPAndGoldGain.XPMinPercentageValue;
+            }
+
+            xpToGivePerPlayer = (xpToGivePerPlayer * percentage).FloorToInt();
+            killerGoldToGivePerPlayer = (killerGoldToGivePerPlayer * percentage).FloorToInt();
+            assistantsGoldToGivePerPlayer = (assistantsGoldToGivePerPlayer * percentage).FloorToInt();
+        
+            // Rewards stop here for a victim not controlled by a player, after the values above
+            // are already computed.
+            PlayerComponent deadPlayer = victim.Controller as PlayerComponent;
+            if (deadPlayer == null)
+            {
+                return;
+            }
+            
+            // First-blood gold is added after the multiplier, so it is never scaled.
+            if (!firstBloodGiven)
+            {
+                killerGoldToGivePerPlayer += mobaData.ChampionsXPAndGoldGain.FirstBloodKillerGoldGain;
+                assistantsGoldToGivePerPlayer += mobaData.ChampionsXPAndGoldGain.FirstBloodAssistantsGoldGain;
+            }
+
+       
+            if (!applicationRole.IsServer)
+            {
+                Log($"Distributing {killerGoldToGivePerPlayer} softCurrency to {killer}, {assistantsGoldToGivePerPlayer} softCurrency to each one of {assistants.Count} assistants and {xpToGivePerPlayer} xp to every player");
+            }
+            
+            // Only the server, or a game with no network session, applies rewards; other roles
+            // only log.
+            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            {
+                int killerIndex = players.FindIndex(x => x == killer.PlayerDesc.Player);
+                if (killerIndex != -1)
+                {
+                    players[killerIndex].SetMOBASoftCurrency(players[killerIndex].PlayerDesc.MOBASoftCurrency + killerGoldToGivePerPlayer);
+                }
+                 
+                assistants.ForEach(x =>
+                {
+                    int assistantIndex = players.FindIndex(y => y == x.PlayerDesc.Player);
+                    if (assistantIndex != -1)
+                    {
+                        players[assistantIndex].SetMOBASoftCurrency(players[assistantIndex].PlayerDesc.MOBASoftCurrency + assistantsGoldToGivePerPlayer);
+                    }
+                });
+                    
+                players.ForEach(x =>
+                {
+                    // XP goes to every player on the victim's team; players on other teams get a
+                    // minimap marker at the victim's flash point instead.
+                    if (x.PlayerDesc.Team == victim.PlayerDesc.Team)
+                    {
+                        x.PlayerDesc.SetMOBAXP(x.PlayerDesc.MOBAXP + xpToGivePerPlayer);
+                    }
+                    else
+                    {
+                        if (deadPlayer != null && deadPlayer.FlashPoint != Vector3.Zero && deadPlayer is FactionPlayerComponent)
+                        {
+                            x.PlayerDesc.AddMinimapMarkerToQueue(deadPlayer.FlashPoint, 30f, x.PlayerDesc.Team, 9, MinimapMarkerTypes.DeadNPC);
+                        }
+                    }
+                });
+            }   
+        }
+        
+        private void CalculateXPAndGoldGainForNonChampions(CharacterComponent deadCharacter, CharacterComponent killer)
+        {
+            if (deadCharacter is HeroComponent || killer == null)
+            {
+                return;
+            }
+            
+            MOBADataComponent.XPAndGoldGain currentUnitXPAndGoldGain = new MOBADataComponent.XPAndGoldGain();
+            
+            // A unit spawned by a generator uses its generator type's entry when one exists,
+            // otherwise its class name's. With neither, every amount stays zero.
+            if (mobaData.XPAndGoldGains.ContainsKey(deadCharacter.GetType().Name))
+            {
+                currentUnitXPAndGoldGain = mobaData.XPAndGoldGains[deadCharacter.GetType().Name];
+            }
+            {
+                if ((int)deadCharacter.SpawnReason == (int)CharacterComponent.SpawnReasons.CHARACTER_SPAWNED_BY_GENERATOR)
+                {
+                    if (mobaData.XPAndGoldGains.ContainsKey(deadCharacter.OriginatorGeneratorType))
+                    {
+                        currentUnitXPAndGoldGain = mobaData.XPAndGoldGains[deadCharacter.OriginatorGeneratorType];
+                    }
+                }
+            }
+
+            int xpToGiveToAlliedChampions = 0;
+            int goldToGivePerPlayer = 0;
+            // Enemy-team XP is given even when the killer is not a player; allied XP and last-hit
+            // gold need a player killer.
+            int xpToGiveToEnemyChampions = currentUnitXPAndGoldGain.GlobalXP;
+            
+            PlayerComponent pc = killer.Controller as PlayerComponent;
+            if (pc != null)
+            {
+                xpToGiveToAlliedChampions = currentUnitXPAndGoldGain.PassiveXP;
+                goldToGivePerPlayer = currentUnitXPAndGoldGain.LastHitGold;
+                xpToGiveToEnemyChampions = currentUnitXPAndGoldGain.GlobalXP;
+            }
+
+            if (!applicationRole.IsServer)
+            {
+                Log($"Distributing {goldToGivePerPlayer} soft currency to {killer}, {xpToGiveToAlliedChampions} xp to the allied team and {xpToGiveToEnemyChampions} xp to the other team!");
+            }
+            
+            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            {
+                players.ForEach(x =>
+                {
+                    // With no player killer, every player falls to the else branch and gets
+                    // GlobalXP.
+                    if (pc != null && x.PlayerDesc.Team == pc.PlayerDesc.Team)
+                    {
+                        x.PlayerDesc.SetMOBAXP(x.PlayerDesc.MOBAXP + xpToGiveToAlliedChampions);
+                        // Only the killing player gets the last-hit gold; the rest of the team
+                        // shares only the XP.
+                        if (x == pc.Player)
+                        {
+                            x.PlayerDesc.SetMOBASoftCurrency(x.PlayerDesc.MOBASoftCurrency + goldToGivePerPlayer);
+                        }
+                    }
+                    else
+                    {
+                        x.PlayerDesc.SetMOBAXP(x.PlayerDesc.MOBAXP + xpToGiveToEnemyChampions);
+                    }
+                });   
+            }
+        }
+
+
+        /// <summary>
+        /// Sets the fast access map value for token/level, used to cache property values.
+        /// Do not call this function externally.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            __FastAccessMap[new FastTokenKey(token, level)] = (int)value;
+        } 
+    }
+}

@@ -1,0 +1,25 @@
+using Game;
+using Game.Impact;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	/// <summary>
+	/// Base for the follow, lateral and upward-launch requests, which all inherit Success.
+	/// </summary>
+	internal class MovementRequestEventArgs : SkillEventArgs
+	{
+		private bool success;
+
+		public bool Success
+		{
+			set
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,1604 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
+
+namespace Game
+{
+    [Scriptable]
+    [Component("Multiplayer/Multiplayer", false)]
+    public class MultiplayerComponent : Component
+    {
+        /// <summary>
+        /// Pairs a faction with a player count. Both properties can only be written, so outside
+        /// code can configure the values but cannot read them back through this type.
+        /// </summary>
+        public class TeamInfos
+        {
+            FactionComponent teamFaction;
+
+            public FactionComponent TeamFaction
+            {
+                set { teamFaction = value; }
+            }
+
+            int numOfPlayers;
+
+            public int NumberOfPlayers
+            {
+                set { numOfPlayers = value; }
+            }
+        }
+
+        private GameDatabase gameDatabase;
+        /// <summary>
+        /// Until it is assigned this is DateTime.MinValue, so any check against the current time
+        /// treats the lobby state as already over.
+        /// </summary>
+        public DateTime CurrentLobbyStateEndTime;
+        private int currentWaitForPlayerCount;
+
+#pragma warning disable 649
+        private List<FactionComponent> factions;
+#pragma warning restore 649
+
+        public List<FactionComponent> Factions
+        {
+            set { factions = value; }
+        }
+
+        private MultiplayerSynchronizationComponent multiSync;
+        private FightManagerComponent fightManager;
+        private MOBADataComponent mobaData;
+        private GameplayComponent gameplayComp;
+        private GameMatchmakingComponent matchmakingComp;
+
+        private Dictionary<string, string> MOBAHeroID_StringValues
+        {
+            // NoInlining keeps this member, like every member marked the same way, as a separate
+            // call that the JIT never folds into its caller.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Static, so this debug flag is shared by every MultiplayerComponent in the process, and
+        /// not set per instance.
+        /// </summary>
+        private static bool useDebugRemoteServerFlow;
+
+        [Debug("Multiplayer")]
+        public static bool UseDebugRemoteServerFlow
+        {
+            set { useDebugRemoteServerFlow = value; }
+        }
+
+        private static bool reduceBotFillingWait;
+
+        [Debug("Multiplayer")]
+        public static bool ReduceBotFillingWait
+        {
+            set { reduceBotFillingWait = value; }
+        }
+
+        /// <summary>
+        /// The Force and modifier values below are static and start at 0 until set. A change
+        /// affects every instance at once.
+        /// </summary>
+        private static int forceChampionStars;
+
+        public static int ForceChampionStars
+        {
+            set { forceChampionStars = value; }
+        }
+
+        private static int forceChampionLevel;
+
+        public static int ForceChampionLevel
+        {
+            set { forceChampionLevel = value; }
+        }
+
+        private static float championHealthModifier;
+
+        public static float ChampionHealthModifier
+        {
+            set { championHealthModifier = value; }
+        }
+
+        private static float championAttackModifier;
+
+        public static float ChampionAttackModifier
+        {
+            set { championAttackModifier = value; }
+        }
+
+        private static float championDefenseModifier;
+
+        public static float ChampionDefenseModifier
+        {
+            set { championDefenseModifier = value; }
+        }
+
+        private string playerCameraTemplate;
+
+        [FileName("*tx", "*.*")]
+        public string PlayerCameraTemplate
+        {
+            set { playerCameraTemplate = value; }
+        }
+
+        private string defaultCharacterTemplate;
+
+        /// <summary>
+        /// The attribute names the MOBAHeroID_StringValues property by a string. Renaming that
+        /// property without changing this text leaves the attribute pointing at a name that no
+        /// longer exists, and the compiler will not catch it.
+        /// </summary>
+        [Choice("MOBAHeroID_StringValues")]
+        public string DefaultCharacterTemplate
+        {
+            set { defaultCharacterTemplate = value; }
+        }
+
+        private string defaultFactionName;
+
+        public string DefaultFactionName
+        {
+            set { defaultFactionName = value; }
+        }
+
+        private string playerVisualTemplate;
+
+        [FileName("*tx", "*.*")]
+        public string PlayerVisualTemplate
+        {
+            set { playerVisualTemplate = value; }
+        }
+
+        private string playerTemplate;
+
+        [FileName("*.tx", "*.*")]
+        public string PlayerTemplate
+        {
+            set { playerTemplate = value; }
+        }
+
+        /// <summary>
+        /// One TeamInfos entry for each configured team. The list is set through the write-only
+        /// property below.
+        /// </summary>
+        private List<TeamInfos> multiplayerTeamsInfo;
+
+        public List<TeamInfos> MultiplayerTeamsInfo
+        {
+            set { multiplayerTeamsInfo = value; }
+        }
+
+        private bool useVisionRangeForVisibility;
+
+        public bool UseVisionRangeForVisibility
+        {
+            set { useVisionRangeForVisibility = value; }
+        }
+
+        private List<string> playerAINames;
+
+        public List<string> PlayerAINames
+        {
+            set { playerAINames = value; }
+        }
+
+        #region EXPOSE UI VARIABLES
+
+        public int TotalNumberOfPlayers
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return 0; }
+        }
+        
+        public bool IsGameFull
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Browsable(false) is the System.ComponentModel flag that hides this property from
+        /// property grids and designers.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public bool IsGameStarted { get; private set; }
+        public bool IsPreGameStarted { get; private set; }
+
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public bool IsGameFinished { get; private set; }
+
+        #endregion
+
+        private int playerMinCount;
+
+        public int PlayerMinCount
+        {
+            set { playerMinCount = value; }
+        }
+
+        private int playerMinCountToStartGame;
+
+        public int PlayerMinCountToStartGame
+        {
+            set { playerMinCountToStartGame = value; }
+        }
+
+        private bool fillGameWithBots;
+
+        public bool FillGameWithBots
+        {
+            set { fillGameWithBots = value; }
+        }
+
+        private bool canPlayerMidJoin;
+
+        public bool CanPlayerMidJoin
+        {
+            set { canPlayerMidJoin = value; }
+        }
+
+        private bool isInBeginnerMode;
+
+        public bool IsInBeginnerMode
+        {
+            set { isInBeginnerMode = value; }
+        }
+
+        private int beginnerModeMaxGameCount;
+
+        public int BeginnerModeMaxGameCount
+        {
+            set { beginnerModeMaxGameCount = value; }
+        }
+
+        private float beginnerModeAllyStatModifier;
+
+        public float BeginnerModeAllyStatModifier
+        {
+            set { beginnerModeAllyStatModifier = value; }
+        }
+
+        private float beginnerModeEnemyStatModifier;
+
+        public float BeginnerModeEnemyStatModifier
+        {
+            set { beginnerModeEnemyStatModifier = value; }
+        }
+
+        private float beginnerModeNeutralStatModifier;
+
+        public float BeginnerModeNeutralStatModifier
+        {
+            set { beginnerModeNeutralStatModifier = value; }
+        }
+
+        private string mobaRecallSkillTemplate;
+
+        [FileName("All", "*.tx")]
+        public string MOBARecallSkillTemplate
+        {
+            set { mobaRecallSkillTemplate = value; }
+        }
+
+        private string coopReviveSkillTemplate;
+
+        [FileName("All", "*.tx")]
+        public string COOPReviveSkillTemplate
+        {
+            set { coopReviveSkillTemplate = value; }
+        }
+
+        private List<string> BotFakeNames;
+
+        private string botFakeNamesFile;
+
+        public string BotFakeNamesFile
+        {
+            set { botFakeNamesFile = value; }
+        }
+
+        private bool simulateOnline;
+
+        public bool SimulateOnline
+        {
+            set { simulateOnline = value; }
+        }
+
+        private bool UsingDebugMobaLevel;
+
+        private int pingGoodThreshold;
+
+        public int PingGoodThreshold
+        {
+            set { pingGoodThreshold = value; }
+        }
+
+        private int pingAverageThreshold;
+
+        public int PingAverageThreshold
+        {
+            set { pingAverageThreshold = value; }
+        }
+
+        private float pingInterval;
+
+        public float PingInterval
+        {
+            set { pingInterval = value; }
+        }
+
+        bool wonSent;
+
+        public int PingValue
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return 0; }
+        }
+
+        public int PingSampleCount
+        {
+            set { pingSampleCount = value; }
+        }
+
+        int winningTeam;
+        string winningTeamName;
+        string backupRoomId;
+
+        /// <summary>
+        /// Declared best to worst, so the underlying values are Good = 0, Average = 1 and Bad = 2,
+        /// and a larger value always means worse latency. Reordering the members changes every
+        /// comparison or stored number that depends on this order.
+        /// </summary>
+        public enum LatencyCondition
+        {
+            Good,
+            Average,
+            Bad
+        }
+
+        /// <summary>
+        /// Starts as Good, the zero member, until something assigns it. The setter is private, so
+        /// only this class can change the condition.
+        /// </summary>
+        public LatencyCondition LatencyConditionValue { get; private set; }
+
+        public FactionComponent WinningFaction;
+
+        private static int LabelId;
+
+        private float pingTimer;
+
+        /// <summary>
+        /// Starts at DateTime.MinValue, so the first time gap measured from it is very large and
+        /// not a real round trip.
+        /// </summary>
+        DateTime previousPingTime;
+
+        private int pingValue;
+        private int pingSampleCount;
+        /// <summary>
+        /// Null until it is allocated. The array and pingSampleIndex must both be set up before any
+        /// sample is written.
+        /// </summary>
+        private int[] pingSamples;
+        private int pingSampleIndex;
+
+        /// <summary>
+        /// Private setter: only this class decides which player is the local one.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public PlayerComponent MyPlayer { get; private set; }
+
+        private List<string> availableHeroesUniqueId;
+
+        public List<string> AvailableHeroesUniqueId
+        {
+            set { availableHeroesUniqueId = value; }
+        }
+
+        public bool OwnCharacter
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return false; }
+        }
+
+        /// <summary>
+        /// Holds default(DateTime) until the private setter runs. Code reading it before then must
+        /// not treat that value as a real start time.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public DateTime StartTime { get; private set; }
+
+        /// <summary>
+        /// Same rule as StartTime: default(DateTime) until set, and only this class can set it.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public DateTime EndTime { get; private set; }
+
+        private Ixtarex.Engine.Time offetTime;
+
+        private Ixtarex.Engine.Time OffetTime
+        {
+            set { offetTime = value; }
+        }
+
+        private int delayForReadycheckingMS;
+
+        public int DelayForReadycheckingMS
+        {
+            set { delayForReadycheckingMS = value; }
+        }
+
+        private int delayForHeroSelectionMS;
+
+        public int DelayForHeroSelectionMS
+        {
+            set { delayForHeroSelectionMS = value; }
+        }
+
+        private int graceDelayTimeToJoinRoom;
+
+        public int GraceDelayTimeToJoinRoom
+        {
+            set { graceDelayTimeToJoinRoom = value; }
+        }
+
+        private int forcePreStartDelay;
+
+        public int ForcePreStartDelay
+        {
+            set { forcePreStartDelay = value; }
+        }
+
+        private int countdownBeforeStartingMS;
+
+        public int CountdownBeforeStartingMS
+        {
+            set { countdownBeforeStartingMS = value; }
+        }
+
+        private int clientTimeoutDelay;
+
+        public int ClientTimeoutDelay
+        {
+            set { clientTimeoutDelay = value; }
+        }
+
+        private Ixtarex.Engine.Time delayForBotInput;
+
+        public Ixtarex.Engine.Time DelayForBotInput
+        {
+            set { delayForBotInput = value; }
+        }
+
+        private bool automaticRespawn;
+
+        private float respawnHealthPercentage;
+
+        public bool AutomaticRespawn
+        {
+            set { automaticRespawn = value; }
+        }
+
+        public float RespawnHealthPercentage
+        {
+            set { respawnHealthPercentage = value; }
+        }
+
+        #region Multiplayer MOBA Settings
+
+        /// <summary>
+        /// Private setter: only this class assigns the local character.
+        /// </summary>
+        public GameObject MyCharacter { get; private set; }
+
+        private bool isChampionSpawned;
+        private bool myCharacterRequested;
+        #endregion Multiplayer MOBA Settings
+
+        public bool IsJoinableOverride
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return false; }
+        }
+
+        GameObject playersGameObjectContainer;
+
+        /// <summary>
+        /// Public to read but private to write, so other components cannot replace the container.
+        /// </summary>
+        public GameObject PlayersGameObjectContainer
+        {
+            get { return playersGameObjectContainer; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set { playersGameObjectContainer = value; }
+        }
+
+        private List<PlayerComponent> players;
+
+        public IEnumerable<PlayerComponent> Players
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return null; }
+        }
+
+        /// <summary>
+        /// Never null: callers can enumerate the result without a null check. An empty result is a
+        /// valid answer, not a failure.
+        /// </summary>
+        public IEnumerable<PlayerComponent> ConnectedPlayers
+        {
+            get
+            {
+                return Enumerable.Empty<PlayerComponent>();
+            }
+        }
+
+        /// <summary>
+        /// Same rule as ConnectedPlayers: the result is always an enumerable, possibly empty, and
+        /// never null.
+        /// </summary>
+        public IEnumerable<PlayerComponent> BotPlayers
+        {
+            get
+            {
+                return Enumerable.Empty<PlayerComponent>();
+            }
+        }
+
+        /// <summary>
+        /// Both tracking flags start as false, the same as the default for a bool field.
+        /// </summary>
+        bool trackClientStart = false;
+        bool trackClientEnd = false;
+        
+        public event EventHandler<GameInteractionEventArgs> OnTrackCharacterDeathEvent;
+        public event EventHandler<GameInteractionEventArgs> OnTrackProgressionDeathEvent;
+        public event EventHandler<GameInteractionEventArgs> OnTrackProgressionDisconnectEvent;
+        private bool isReconnect;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnTrackProgressionDeath(object sender, CharacterComponent.TrackProgressionDeathEventArgs args)
+        {
+            
+        }
+
+        /// <summary>
+        /// Gets fired when a player is ready
+        /// </summary>
+        public event EventHandler OnPlayerReady;
+
+        /// <summary>
+        /// Gets fired when a all connectedPlayer are ready
+        /// </summary>
+        public event EventHandler OnAllPlayersRunning;
+
+        /// <summary>
+        /// Gets fired when the level is loaded.
+        /// </summary>
+        [Scriptable]
+        public event EventHandler OnLevelLoaded;
+
+        [Scriptable]
+        public event EventHandler OnStartMultiplayerGame;
+        [Scriptable]
+        public event EventHandler OnClientReconnection;
+
+        [Scriptable]
+        public event EventHandler OnPreStartMultiplayerGame;
+
+        [Scriptable]
+        public event EventHandler OnEndMultiplayerGame;
+
+        [Scriptable]
+        public event EventHandler<CountdownUpdateEvent> OnCountdownUpdate;
+        
+        public event EventHandler OnEnterMobaBeginnerMode;
+
+        [Scriptable]
+        public event EventHandler<GenericMessageEvent> OnGenericMultiplayerEvent;
+
+        public event EventHandler<PlayerActivityState> OnPlayerActivityStateChangedEvent;
+
+        /// <summary>
+        /// Declared as a plain Action rather than EventHandler. Subscribers get the sync type and
+        /// the requesting source, but no sender object.
+        /// </summary>
+        public event System.Action<InitialSyncronizationType, RemoteSource> InitialSynchronizationRequested;
+
+        public event EventHandler OnMultiplayerFirstFrameProcessed;
+        public event EventHandler OnMultiplayerServerStartReconnection;
+
+        private bool canProcessSynchronizationPacket;
+        private DateTime lastSyncPacketReceived;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GameplayServerLink_Disconnected(object sender, EventArgs e)
+        {
+            
+        }
+
+        public bool CanProcessSynchronizationPacket
+        {
+            set { canProcessSynchronizationPacket = value; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPlayerCreated(Ixtarex.Util.IRoutedEventNode sender, PlayerEventArgs e)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPlayerDestroyed(Ixtarex.Util.IRoutedEventNode sender, PlayerEventArgs e)
+        {
+            
+        }
+
+        /// <summary>
+        /// Shared argument type for the tracking events. Which members hold values depends on the
+        /// constructor used. Every setter is private, so a payload cannot change after it is built.
+        /// </summary>
+        public class GameInteractionEventArgs : EventArgs
+        {
+            public DamageReceivedEventArgs Attacker { get; private set; }
+
+            public HealthComponent Killed { get; private set; }
+
+            public IEnumerable<PlayerComponent> Players { get; private set; }
+
+            public string ClientId { get; private set; }
+
+            public string RoomId { get; private set; }
+
+            public Ixtarex.Engine.Time TotalTime { get; private set; }
+
+            public string Reason { get; private set; }
+
+            public PlayerComponent Player { get; private set; }
+
+            /// <summary>
+            /// Payload for kill events: sets Attacker and Killed and leaves Player and Reason null.
+            /// Handlers that get both kinds of payload must check which pair is filled before
+            /// reading it.
+            /// </summary>
+            public GameInteractionEventArgs(DamageReceivedEventArgs attacker, HealthComponent killed, IEnumerable<PlayerComponent> players, string clientId, string roomId, Ixtarex.Engine.Time totalTime)
+            {
+                Attacker = attacker;
+                Killed = killed;
+                Players = players;
+                ClientId = clientId;
+                RoomId = roomId;
+                TotalTime = totalTime;
+            }
+
+            /// <summary>
+            /// Payload for player events: sets Player and Reason and leaves Attacker and Killed
+            /// null. Both constructors set Players, ClientId, RoomId and TotalTime.
+            /// </summary>
+            public GameInteractionEventArgs(PlayerComponent player, IEnumerable<PlayerComponent> players, string reason, string clientId, string roomId, Ixtarex.Engine.Time totalTime)
+            {
+                Player = player;
+                Players = players;
+                Reason = reason;
+                ClientId = clientId;
+                RoomId = roomId;
+                TotalTime = totalTime;
+            }
+        }
+
+        /// <summary>
+        /// Counts come in pairs with A and B suffixes, one value for each side. The properties can
+        /// only be written, so consumers of the event cannot read them back through these members.
+        /// </summary>
+        public class StartGSMatchMakingEventArgs : EventArgs
+        {
+            string clientIDField;
+            string matchGUIDField;
+            int nbBotsAField;
+            int nbBotsBField;
+            int nbUserAField;
+            int nbUserBField;
+            int nbAvgAField;
+            int nbAvgBField;
+
+            public string ClientID
+            {
+                set { clientIDField = value; }
+            }
+
+            public string MatchGUID
+            {
+                set { matchGUIDField = value; }
+            }
+
+            public int NbBotsA
+            {
+                set { nbBotsAField = value; }
+            }
+
+            public int NbBotsB
+            {
+                set { nbBotsBField= value; }
+            }
+
+            public int NbUserA
+            {
+                set { nbUserAField= value; }
+            }
+
+            public int NbUserB
+            {
+                set { nbUserBField= value; }
+            }
+
+            public int NbAvgA
+            {
+                set { nbAvgAField = value; }
+            }
+
+            public int NbAvgB
+            {
+                set { nbAvgBField = value; }
+            }
+
+            public StartGSMatchMakingEventArgs(string cId, string mUid) { }
+            public StartGSMatchMakingEventArgs() { }
+        }
+
+        public event EventHandler<StartGSMatchMakingEventArgs> StartGSMatchMakingEvent;
+
+        /// <summary>
+        /// A CancellationTokenSource cannot be reset once it is cancelled. Each new pending state
+        /// change needs a fresh source, or it will be seen as cancelled from the start.
+        /// </summary>
+        CancellationTokenSource pendingWaitingForPlayersStateChangeTokenSource;
+        bool isRollingBackToWaitingForPlayers;
+        bool isForcePreStartPending;
+        bool isFinalisingMatchmaking;
+        bool isMatchmakingFinalised;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnUpdate()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SwitchToCharacterSelectionScreen()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateMobaCharacterSelectionScreen()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateMobaCustomMatchCharacterSelectionScreen()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateCoopCharacterSelectionScreen()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StopPingOnAllConnection() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StopPingOnConnection(Connection connection) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StartPingOnAllConnection(bool isLoadingPing = false) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StartPingOnConnection(Connection connection, bool isLoadingPing = false) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitWaitingForPlayersState()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitCustomMobaMatch()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitCoopMode()
+        {
+            
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckTimeout()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckClientTimeOut()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdatePlayersActivity()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResetPlayerAFKActivity(RemoteSource peer) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResetPlayerOOAActivity(RemoteSource peer) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateLastSyncPackeTime()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdatePing()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+            
+        }
+
+        /// <summary>
+        /// The RemoteSource parameter comes last and defaults to null, so local callers can leave
+        /// it out. The remote methods below follow the same pattern.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, false, false)]
+        public void PingServer(RemoteSource source = null) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
+        public void RequestInitialSynchronization(InitialSyncronizationType syncType, bool connectPlayer = false, RemoteSource source = null) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RequestClearCache() { }
+
+        /// <summary>
+        /// All is the zero member, so an unassigned or default InitialSyncronizationType means All.
+        /// Reordering the members changes that default.
+        /// </summary>
+        public enum InitialSyncronizationType { All, PropertyOnly, CurrentStateOnly }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ConnectPlayer(PlayerComponent player) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddSummonerSkills(CharacterComponent character) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnCharacterDeath(object sender, DamageReceivedEventArgs e)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void BroadcastPlayerCharacterDeath(GameObject deadCharacter, Ixtarex.Engine.Time respawnDelay) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitialAssignPlayerCharacter(GameObject character)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPlayerActivityStateChanged(object sender, PlayerActivityState e)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AssignPlayerCharacter(GameObject character)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void MyPlayerCharacterChangedEvent(object sender, GameObject newCharacter)
+        {
+            
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PreStartGame()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void GetGamePendingResult(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BroadcastEndFightToClient(RemoteSource source) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReconnectToInProgressGame()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SetGameCountdownState() { }
+
+#pragma warning disable 67
+        /// <summary>
+        /// Every member can only be written, so instances are built with the parameterless
+        /// constructor and then filled in through the setters.
+        /// </summary>
+        public class ClientMobaInteractionEventArgs : EventArgs
+        {
+            int afkTime;
+            public int AFKTime { set { afkTime = value; } }
+
+            IEnumerable<PlayerComponent> players;
+            public IEnumerable<PlayerComponent> Players { set { players = value; } }
+
+            int joinEvent;
+            public int JoinEvent { set { joinEvent = value; } }
+
+            Ixtarex.Engine.Time loadingTime;
+            public Ixtarex.Engine.Time LoadingTime { set { loadingTime = value; } }
+
+            int lobby;
+            public int Lobby { set { lobby = value; } }
+
+            string matchGUID;
+            public string MatchGUID { set { matchGUID = value; } }
+
+            Game.Tracking.MobaAction mobaAction;
+            public Game.Tracking.MobaAction MobaAction { set { mobaAction = value; } }
+
+            Game.Tracking.Result result;
+            public Game.Tracking.Result Result { set { result = value; } }
+
+            Ixtarex.Engine.Time timeSpentSec;
+            public Ixtarex.Engine.Time TimeSpent { set { timeSpentSec = value; } }
+
+            Game.Tracking.T_GameMode gameMode;
+            public Game.Tracking.T_GameMode GameMode { set { gameMode = value; } }
+
+            Difficulty difficulty;
+            public Difficulty Difficulty { set { difficulty = value; } }
+
+            string talentList;
+            public string TalentList { set { talentList = value; } }
+
+            string coopBossId;
+            public string CoopBossId { set { coopBossId = value; } }
+
+            public ClientMobaInteractionEventArgs() { }
+        }
+#pragma warning restore 67
+        
+        public event EventHandler<ClientMobaInteractionEventArgs> ClientMobaInteractionEvent;
+
+        /// <summary>
+        /// Allow the server to throw a prestart to all player
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void BroadcastPreStartMultiplayerGame(bool isBeginnerMode)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Scriptable]
+        public void StartMultiplayerGame()
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Scriptable]
+        public void UpdateCountdown(int value)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SendBroadcastStartMultiplayerGame(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void BroadcastStartMultiplayerGame()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void BroadcastEndMultiplayerGame()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void BroadcastCountdownUpdate(int value)
+        { }
+
+        /// <summary>
+        /// NewValue can only be written, so whoever raises the event sets it after construction.
+        /// </summary>
+        [Scriptable]
+        public class CountdownUpdateEvent : EventArgs
+        {
+            int newValue;
+
+            public int NewValue { set { newValue = value; } }
+
+            public CountdownUpdateEvent() { }
+        }
+
+        /// <summary>
+        /// Message can only be written, so the raiser sets it after construction, the same way as
+        /// CountdownUpdateEvent.
+        /// </summary>
+        [Scriptable]
+        public class GenericMessageEvent : EventArgs
+        {
+            string messageField;
+
+            public string Message { set { messageField = value; } }
+
+            public GenericMessageEvent() { }
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Scriptable]
+        public void GenericMultiplayerEvent(string message)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void BroadcastGenericMultiplayerEvent(string message)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
+        public void GetGameTimeServer(RemoteSource source = null)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.BOTH, false, false)]
+        public void SendGameTimeServer(float gameTime)
+        { }
+
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Connection_StateChanged(object connectionObj, Connection.ConnectionState previousState, Connection.ConnectionState newState)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Server_ConnectionClosed(object sender, Connection connection)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Server_ConnectionOpened(object sender, Connection connection)
+        { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetPlayerInfoFromRoomUserInfo(PlayerComponent player)
+        {
+            
+        }
+
+        private bool startMatchWarningTriggered;
+        private bool isBroadcastingStartMatchError;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void BroadcastStartMatchError()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadBotFakeNames()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddGenericBot(bool readyConfirm) { }
+
+        /// <summary>
+        /// botInfo is a Newtonsoft JToken. The other overload, which takes only readyConfirm, is
+        /// chosen when there is no JSON node to pass.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddGenericBot(JToken botInfo, bool isMobaBot) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddBot()
+        {
+             
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SelectHeroForBot(PlayerComponent botPlayer, bool markAsReady)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SelectDefaultHeroForPlayer(PlayerComponent player)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MakeChampionSelectionForPlayer(PlayerComponent player)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Scriptable]
+        public void SelectBotsHero()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RaiseOnEachProfile(object sender, FightOverEventArgs e)
+        {
+            
+        }
+
+        /// <summary>
+        /// Uses the same A/B pairs as StartGSMatchMakingEventArgs, plus kill counts per side and
+        /// the winning team. WinnigTeam is the property name as declared and must be spelled that
+        /// way.
+        /// </summary>
+        public class EndGSEndFightEventArgs : EventArgs
+        {
+            string clientID;
+            string matchGUID;
+            int nbBotsAField;
+            int nbBotsBField;
+            int nbUserAField;
+            int nbUserBField;
+            int nbAvgAField;
+            int nbAvgBField;
+            int killsAField;
+            int killsBField;
+            int winningTeamField;
+
+            public string ClientID
+            {
+                set { clientID = value; }
+            }
+
+            public string MatchGUID
+            {
+                set { matchGUID = value; }
+            }
+
+            public int NbBotsA
+            {
+                set { nbBotsAField = value; }
+            }
+
+            public int NbBotsB
+            {
+                set { nbBotsBField= value; }
+            }
+
+            public int NbUserA
+            {
+                set { nbUserAField= value; }
+            }
+
+            public int NbUserB
+            {
+                set { nbUserBField= value; }
+            }
+
+            public int NbAvgA
+            {
+                set { nbAvgAField = value; }
+            }
+
+            public int NbAvgB
+            {
+                set { nbAvgBField = value; }
+            }
+
+            public int KillsA
+            {
+                set { killsAField= value; }
+            }
+
+            public int KillsB
+            {
+                set { killsBField= value; }
+            }
+
+            public int WinnigTeam
+            {
+                set { winningTeamField= value; }
+            }
+
+            public EndGSEndFightEventArgs(string cId, string mUid) { }
+
+            public EndGSEndFightEventArgs() { }
+        }
+
+        public event EventHandler<EndGSEndFightEventArgs> EndGSEndFightEvent;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void MultiplayerGameFinished(object sender, FightOverEventArgs e)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AssignFactionToPlayer(PlayerComponent player, string factionName)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AssignFactionToPlayers()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetTeamEloScore(FactionComponent faction, out int winningScore, out int loosingScore, int capReduction)
+        {
+            // Out parameters must be assigned on every path out of the method. Both scores start
+            // at zero here, so a caller always gets defined values.
+            winningScore = 0;
+            loosingScore = 0;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitQuickChat()
+        {
+            
+        }
+
+        /// <summary>
+        /// Stores a message id, not the message text, together with the sender.
+        /// </summary>
+        public class ChatMessageInfo
+        {
+            PlayerComponent sender;
+            public PlayerComponent Sender { set { sender = value; } }
+
+            string messageId;
+            public string MessageId { set { messageId = value; } }
+        }
+
+        /// <summary>
+        /// Keyed by faction, so each team's messages are kept in a separate list and one team's
+        /// list never holds another team's entries.
+        /// </summary>
+        Dictionary<FactionComponent, List<ChatMessageInfo>> QuickChatMessages;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ResetQuickChat()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SendQuickChatMessage(string messageId)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        private void BroadcastQuickChatMessage(string messageId, RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendQuickChatMessageToFactionPlayers(PlayerComponent from, string messageId)
+        {
+            
+        }
+
+        /// <summary>
+        /// Overload that takes an explicit Connection. Calls that pass a Connection bind here and
+        /// not to the public remote overload below.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId, Connection connection)
+        {
+            
+        }
+
+        /// <summary>
+        /// Same name as the private overload above. Only the Connection parameter tells them apart,
+        /// so adding or removing that parameter silently changes which overload a call binds to.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        public void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId)
+        {
+            
+        }
+
+        /// <summary>
+        /// Static debug command with no instance of its own. Any component state it needs must be
+        /// found some other way, not through this.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void SendQuickChatMessageCheat()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ShowMultiplayerDebugInfos()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void DisplayLatencyInfos()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void PlayerGodMode()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void PlayerDamageCheat()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void PlayerAutoMode()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void ChampionsLevelUpCheat()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void SkipTimeCheat()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void ResetBeginnerModeMOBAFlag()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void SkipBeginnerModeMOBA()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void DebugFakeRequest()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void FakeClientTimeout()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void TriggerCrashManaged()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void TriggerCrashNative()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void TriggerCrashMorpheme()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendPlayerGodModeCheat(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendPlayerDamageCheat(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendPlayerAutoModeCheat(RemoteSource source = null)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ToogleAutoModeForPlayer(PlayerComponent player)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendChampionsLevelUpCheat(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendSkipTimeCheat(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendFakeClientTimeout(RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void WinMultiplayerCheat(FactionComponent clientFaction, bool win, RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        public void SendTriggerCrash(int mode, RemoteSource source = null)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void Win()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void Lose()
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void ActivateLocalMultiplayer()
+        {
+            
+        }
+
+        /// <summary>
+        /// Static debug flag. It is shared across all instances and keeps its value until it is set
+        /// again.
+        /// </summary>
+        private static bool usePlayerPartySpawner;
+
+        [Debug("Multiplayer")]
+        public static bool UsePlayerPartySpawner
+        {
+            set { usePlayerPartySpawner = value; }
+        }
+
+        /// <summary>
+        /// Static with a private setter: one level index for the whole process, and only this class
+        /// can change it.
+        /// </summary>
+        public static int DebugLevelIndex { get; private set; }
+
+        [Debug("Multiplayer")]
+        public static Dictionary<string, object> DebugLevelIndexValue
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return null; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Multiplayer")]
+        public static void DebugMobaLevel([DebugMethodParam("DebugLevelIndexValue")]int id)
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using Ixtarex.Collections;
+using Ixtarex.Templates;
+
+namespace Game
+{
+    [Component("AI/Neutral Path Node", false)]
+    [Scriptable]
+    public partial class NeutralPathNodeComponent : Component, IPreSpawnAnimationData
+    {
+        PreSpawnAnimation spawnAnimation;
+        int spawnAnimationGroup = 0;
+
+        bool orientObjectAtArrival = false;
+        bool useRandomDuration = false;
+
+        // Time the object will wait on the node
+        float timeSpentAtNode = 0;
+        float minDurationOfStay = 0;
+        float maxDurationOfStay = 0;
+
+        System.Random random;
+
+        public PreSpawnAnimation PreSpawnAnimation { set { spawnAnimation = value; } }
+
+        [Choice("AnimationNames_Values")]
+        [VisibleIf("IsSkill")]
+        public int SkillIndex { set { spawnAnimationGroup = value; } }
+
+        public bool OrientWithGameObject { set { orientObjectAtArrival = value; } }
+
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public float TimeSpentAtNode { get { return timeSpentAtNode; } }
+
+        public bool UseRandomDuration { set { useRandomDuration = value; } }
+        /// <summary>
+        /// Inverse of UseRandomDuration, so the editor shows either the fixed duration or the
+        /// min/max pair.
+        /// </summary>
+        private bool DoNotUseRandomDuration { get { return !useRandomDuration; } }
+
+        [VisibleIf("DoNotUseRandomDuration")]
+        public float DurationOfStay { set { timeSpentAtNode = value; } }
+
+        [VisibleIf("UseRandomDuration")]
+        public float MinDurationOfStay { set { minDurationOfStay = value; } }
+
+        [VisibleIf("UseRandomDuration")]
+        public float MaxDurationOfStay { set { maxDurationOfStay = value; } }
+
+        [FileName("All", "*.json")]
+        [System.ComponentModel.Category("Pre Spawn Skill Animation")]
+        [VisibleIf("IsSkill")]
+        public string AnimationFile { set { FindAnimationsPropertiesFromAnimationFile(value); } }
+
+        [Choice("AnimationGroups_Values")]
+        [System.ComponentModel.Category("Pre Spawn Skill Animation")]
+        [VisibleIf("IsSkill")]
+
+        public string AnimationGroup { set { g_AnimationGroup = value; } }
+        /// <summary>
+        /// Gates all the skill animation properties in the editor.
+        /// </summary>
+        private bool IsSkill { get { return (spawnAnimation == PreSpawnAnimation.Skill); } }
+        private Dictionary<string, string> AnimationGroups_Values { get { return spawnAnimationGroupChosen; } }
+        private Dictionary<string, int> AnimationNames_Values { get { return availableAnimNames; } }
+
+        string g_AnimationFile;
+        string g_AnimationGroup;
+
+        List<GameObject> objectsLeaving = new List<GameObject>();
+
+        [Scriptable]
+        public event EventHandler<ObjectArrivedEventArgs> CharacterArrivedEvent;
+
+        public void OnObjectArrived(GameObject gameObject)
+        {
+            // Raising with no subscribers does nothing.
+            if(CharacterArrivedEvent != null)
+                CharacterArrivedEvent(this, new ObjectArrivedEventArgs(this, gameObject));
+        }
+
+        [Scriptable]
+        public void LeaveNode(GameObject gameObject)
+        {
+            // The loop walks backwards so RemoveAt does not skip the next element; every
+            // occurrence of the object is removed.
+            for(int i = (objectsLeaving.Count-1); i >= 0; i--)
+            {
+                if (gameObject == objectsLeaving[i])
+                {
+                    objectsLeaving.RemoveAt(i);
+                    Debug.LogError("Stop updating " + gameObject.Name + " with node preset");                    
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// Stops the object's path update first. List.Remove then drops only the first occurrence.
+        /// </summary>
+        public void NodeLeft(GameObject gameObject)
+        {
+            gameObject.StopUpdatePath();
+            Debug.LogError("Stop updating " + gameObject.Name + " with node preset");
+            objectsLeaving.Remove(gameObject);
+
+        }
+        public override void OnStart()
+        {
+
+
+        }
+    }
+
+    /// <summary>
+    /// The fields are internal, so they are readable only inside this assembly.
+    /// </summary>
+    public class ObjectArrivedEventArgs : EventArgs
+    {
+        internal ObjectArrivedEventArgs(NeutralPathNodeComponent node, GameObject characterObject)
+        {
+            this.node = node;
+            this.characterObject = characterObject;
+        }
+
+        internal NeutralPathNodeComponent node;
+        internal GameObject characterObject;
+    }
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Util;
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Game.Engine;
+using Game.Util;
+
+namespace Game
+{
+    public partial class OutfitDataComponent : Component
+    {
+            public struct OutfitGlowVFXPathData
+            {
+                public string NormalGlow;
+                public string MaxLevelGlow;
+            }
+            private Game.Util.DatabaseLoader outfitDatabaseLoader;
+            private Dictionary<string, OutfitData> outfitData;
+            private Dictionary<string, OutfitRenderData> outfitRenderData;
+            /// <summary>
+            /// Keyed by level, then by item id as a string, giving the amount needed. Rows (level
+            /// 2, item 5, 100) and (level 2, item 7, 30) become {2: {"5": 100, "7": 30}}.
+            /// </summary>
+            private Dictionary<int, Dictionary<string, int>> upgradeCost;
+            //-----------------------------------------------------------------
+            public Dictionary<string, OutfitData> OutfitData { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public Dictionary<string, OutfitData> Vis { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            //-----------------------------------------------------------------
+            public OutfitGlowVFXPathData OutfitGlowVFXPaths { get { return this.glowVfxPaths; } [MethodImpl(MethodImplOptions.NoInlining)] private set { this.glowVfxPaths = value; } }
+            OutfitGlowVFXPathData glowVfxPaths;
+            //-----------------------------------------------------------------
+            private bool isDeveloper;
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            protected override void OnCreate()
+            {
+                this.outfitDatabaseLoader = new Game.Util.DatabaseLoader(this.OnOutfitDatabaseTablesChanged);
+                // Defaults fill both paths until the tables arrive, so readers never see null
+                // strings before the first table callback.
+                this.OutfitGlowVFXPaths = new OutfitDataComponent.OutfitGlowVFXPathData { NormalGlow = "_ENV/vfx_env_main/vfx_env_mining_skin", MaxLevelGlow = "_ENV/vfx_env_main/vfx_env_mining_skin" };
+                InitOutfitPaths();
+                // Delegates built from the same method and target compare equal, so OnDestroy can
+                // remove these with freshly created instances.
+                this.Components.GetComponent<ProfileComponent>().AddRoutedEventHandler(ProfileComponent.LoadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
+                this.Components.GetComponent<ProfileComponent>().AddRoutedEventHandler(ProfileComponent.UnloadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
+
+                string emptyString = string.Empty;
+
+                var toutfit = this.BuildBreakdownItemData(this, emptyString);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            protected override void OnDestroy()
+            {
+                base.OnDestroy();
+                // The loader is disposed here so table-change callbacks stop reaching this
+                // component.
+                this.outfitDatabaseLoader.Dispose();
+                this.Components.GetComponent<ProfileComponent>().RemoveRoutedEventHandler(ProfileComponent.LoadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
+                this.Components.GetComponent<ProfileComponent>().RemoveRoutedEventHandler(ProfileComponent.UnloadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void OnOutfitDatabaseTablesChanged(Database database)
+            {
+                this.outfitData = database.GetTable<OutfitData>();
+                this.outfitRenderData = database.GetTable<OutfitRenderData>();
+                // ToDictionary throws if one level lists the same item id twice, so the table must
+                // keep item ids unique within a level.
+                this.upgradeCost = database.GetTable<OutfitUpgradeCost>().Values.GroupBy ( k=> k.Level, (key, g) => new { Level = key, Items = g })
+                    .ToDictionary(x => x.Level, x => x.Items.ToDictionary(y => y.ItemId.ToString(), y => y.AmountToUpgrade));
+                // Server parameters replace the defaults each time the tables change, and each
+                // value goes through CleanPath.
+                this.OutfitGlowVFXPaths = new OutfitDataComponent.OutfitGlowVFXPathData
+                {
+                    NormalGlow = this.CleanPath(this.outfitDatabaseLoader.GetServerParameterString("OutfitGlowVFXPathsNormal", "mining_skin", "vfx_env_main/vfx_env_mining_skin")),
+                    MaxLevelGlow = this.CleanPath(this.outfitDatabaseLoader.GetServerParameterString("OutfitGlowVFXPathsMaxLevel", "mining_skin", "vfx_env_main/vfx_env_mining_skin"))
+                };
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
+            {
+                PlayerProfileComponent playerProfile = Components.GetComponent<PlayerProfileComponent>();
+                // All three events recompute the flag; ProfileUnloaded removes the same three so a
+                // reload does not add duplicate calls.
+                playerProfile.OnDataLoaded += CheckIsDeveloper;
+                playerProfile.OnLegalProfileChanged += CheckIsDeveloper;
+                playerProfile.OnLoaded += CheckIsDeveloper;
+
+                checkIfOutfitUnlockLegacy(playerProfile);
+                // This reads outfitRenderData, so the outfit tables must have loaded before any
+                // profile loads.
+                this.outfitRenderData.Where(x => x.Value.Unlocks.Contains("Event1")).ForEach(x => toggleOutfitUnlocked(playerProfile, x));
+
+                // The current status is applied once before subscribing, so the state is correct
+                // even if no update ever fires.
+                OnOutfitStatusUpdated(playerProfile.GameCrmComponent.CurrentOutfitStatus);
+                playerProfile.GameCrmComponent.GameUpdate += x => this.OnOutfitStatusUpdated(x);
+
+                GetComponent<TourAgent>().AddDestinationGetter(this.GetOutfitTourDestination);
+
+                // Marked synchronized only after all setup above; ProfileUnloaded clears the mark.
+                GetComponent<GameCrmComponent>().MarkComponentAsSynchronized(this);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void ProfileUnloaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
+            {
+                PlayerProfileComponent component = this.Components.GetComponent<PlayerProfileComponent>();
+                component.OnDataLoaded -= this.CheckIsDeveloper;
+                component.OnLegalProfileChanged -= this.CheckIsDeveloper;
+                component.OnLoaded -= this.CheckIsDeveloper;
+                this.GetComponent<GameCrmComponent>().MarkComponentAsNotSynchronized(this);
+            }
+            //-----------------------------------------------------------------
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void CheckIsDeveloper()
+            {
+                // Cached so other code can read the flag without asking the profile again.
+                this.isDeveloper = PlayerProfile.IsDeveloper();
+            }
+            //-----------------------------------------------------------------
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private void OnOutfitStatusUpdated(GameCrmComponent.OutfitStatus status)
+            {
+            }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Util;
+
+namespace Game
+{
+    /// <summary>
+    /// Bonus for one outfit upgrade level. Flat and percent amounts are kept separately for PvE and
+    /// MOBA.
+    /// </summary>
+    public class OutfitUpData
+    {
+        int outfitUpLevel;
+        public int OutfitUpLevel
+        {
+            get { return outfitUpLevel; }
+            set { outfitUpLevel = value; }
+        }
+
+        Stats.Type bonusStat;
+        public Stats.Type BonusStat
+        {
+            set { bonusStat = value; }
+        }
+
+        float pveValue_flat;
+        float pveValue_percent;
+        float mobaValue_flat;
+        float mobaValue_percent;
+
+        public float PvEValue_flat
+        {
+            set { pveValue_flat = value; }
+        }
+        public float PvEValue_percent
+        {
+            set { pveValue_percent = value; }
+        }
+        public float MOBAValue_flat
+        {
+            set { mobaValue_flat = value; }
+        }
+        public float MOBAValue_percent
+        {
+            set { mobaValue_percent = value; }
+        }
+
+        string overrideTable;
+        string visualTemplate;
+        public string OverrideTable
+        {
+            set { overrideTable = value; }
+        }
+        public string VisualTemplate
+        {
+            set { visualTemplate = value; }
+        }
+        /// <summary>
+        /// Skill overrides grouped by a string key, each key holding a list of overrides.
+        /// </summary>
+        internal Dictionary<string, List<SkillOverrideComponent.SkillOverride>> Overrides;
+    }
+}

@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+using Game.Data;
+using Game.Matches;
+using Game.Sequences;
+using Game.Skills;
+using Ixtarex.Engine;
+
+namespace Game.Output
+{
+    /// <summary>
+    /// Report row for one team member, built from its definition and its game object from the first
+    /// run. Any missing component leaves the matching fields at their defaults.
+    /// </summary>
+    public struct TeamMember
+    {
+        HeroData hero;
+        CharacterComponent characterComponent;
+        StatsComponent statsComponent;
+        List<GearInstance> gearInstances;
+        List<GearSetDefinition> gearSources;
+        string id;
+        int naturalTier;
+        int level;
+        int perfPoints;
+        string element;
+        string role;
+        string universe;
+        MemberStats baseStats;
+        MemberStats finalStats;
+        MemberStats combatStats;
+        float dps;
+        float dpsSkill;
+        List<MemberPerfs> perfs;
+        Dictionary<string, int> skillsLevel;
+        Dictionary<string, float> skillDamage;
+        List<string> kills;
+        string skillUp;
+        MemberGear gearContainer;
+
+        /// <summary>
+        /// Private setter-only wrappers let the constructor assign fields through names that match
+        /// its locals.
+        /// </summary>
+        HeroData heroData { set => hero = value; }
+        CharacterComponent character { set => characterComponent = value; }
+        StatsComponent stats { set => statsComponent = value; }
+        List<GearInstance> gearInstance { set => gearInstances = value; }
+        List<GearSetDefinition> gearSource { set => gearSources = value; }
+
+        public TeamMember(ChampionDefinition data, GameObject instance) : this()
+        {
+            // A definition that is not HeroData yields null here.
+            var heroData = data as HeroData;
+            this.heroData = heroData;
+            // -1 marks damage per second as not computed; nothing in this constructor replaces it.
+            DamageOverTime = -1;
+
+            // A null instance skips everything below, leaving only the hero data and the -1
+            // marker.
+            var character = instance?.Component<CharacterComponent>();
+            this.character = character;
+            if (character != null)
+            {
+                Id = character.Data.Name;
+                // NaturalTier takes the team position.
+                NaturalTier = character.TeamPosition;
+                Tier = heroData.Tier;
+                Level = character.Level();
+                Element = character.Element;
+                Role = character.Role;
+                Universe = character.Universe;
+
+                var stats = instance != null ? instance.Component<StatsComponent>() : null;
+                if (stats != null)
+                {
+                    // Base and Stats both use BaseRaw, so they hold the same numbers at this
+                    // point.
+                    Base = new MemberStats(stats, CalculatedStatLevel.BaseRaw);
+                    Stats = new MemberStats(stats, CalculatedStatLevel.BaseRaw);
+
+                    var gear = instance.Component<GearComponent>();
+                    if (gear != null)
+                    {
+                        // Both lists are stored by reference, so later changes to the gear
+                        // component show in this member.
+                        gearInstance = gear.Gear.List;
+                        gearSource = gear.GearRef;
+                    }
+
+                    var perfs = instance.Component<MatchPerfsComponent>();
+                    if (perfs != null)
+                    {
+                        // Only non-null entries become MemberPerfs. If none qualify, Perfs is
+                        // still set to an empty list.
+                        List<MemberPerfs> perfsList = new List<MemberPerfs>();
+                        foreach (var perf in perfs.Components<MatchPerfsComponent>())
+                        {
+                            if (perf != null)
+                            {
+                                perfsList.Add(new MemberPerfs(perf));
+                            }
+                        }
+                        Perfs = perfsList;
+                    }
+
+                    var skills = instance.Component<SkillComponent>();
+                    if (skills != null)
+                    {
+                        var skillDict = new Dictionary<string, int>();
+
+                        if (skills.children != null)
+                            foreach (SkillComponent skill in skills.children)
+                            {
+                                if (skill != null)
+                                {
+                                    var ups = skill.Component<SkillUpComponent>();
+
+                                    if (ups != null)
+                                    {
+                                        // The maximum starts at 0, so a skill with no upgrade
+                                        // levels above zero records 0.
+                                        int maxValue = 0;
+
+                                        ups.children.ForEach((SkillUpData up) =>
+                                        {
+                                            maxValue = Math.Max(maxValue, up.Level);
+                                        });
+
+                                        // Add throws ArgumentException if two child skills share a
+                                        // data name.
+                                        skillDict.Add(skill.Data.Name, maxValue);
+                                    }
+                                }
+                            }
+                        Skills = skillDict;
+                    }
+
+                    // These are upgrades attached to the instance itself, apart from the per-skill
+                    // ones above.
+                    SkillUpComponent ups2 = instance.Component<SkillUpComponent>();
+                    if (ups2 != null && ups2.children != null)
+                    {
+                        List<int> skillLevels = new List<int>();
+                        ups2.children.ForEach((SkillUpData up) =>
+                        {
+                            skillLevels.Add(up.Level);
+                        });
+
+                        // Levels are joined in list order, e.g. 1, 3, 2 gives "1,3,2". An empty
+                        // list gives an empty string.
+                        SkillsUp = string.Join(",", skillLevels);
+                    }
+                }
+            }
+        }
+
+        public string Id { set => id = value; }
+        public int NaturalTier { set => naturalTier = value; }
+        public int Tier { set => perfPoints = value; }
+        public int Level { set => level = value; }
+        public string Element { set => element = value; }
+        public string Role { set => role = value; }
+        public string Universe { set => universe = value; }
+        public MemberStats Base { set => baseStats = value; }
+        public MemberStats Stats { set => finalStats = value; }
+        public MemberStats Combat { set => combatStats = value; }
+        internal float DamageOverTime { set => dps = value; }
+        internal float DamageWithSkills { set => dpsSkill = value; }
+        public List<MemberPerfs> Perfs { set => perfs = value; }
+        internal Dictionary<string, int> Skills { set => skillsLevel = value; }
+        internal Dictionary<string, float> Damages { set => skillDamage = value; }
+        internal List<string> Kills { set => kills = value; }
+        public string SkillsUp { set => skillUp = value; }
+        MemberGear GearContainer { set => gearContainer = value; }
+
+        public Dictionary<string, GearSlot> Gear
+        {
+            get
+            {
+                return gearContainer.Slots;
+            }
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using Ixtarex.Engine;
+using Ixtarex.Util;
+
+namespace Game
+{
+    public class OwnHeroAchievement : AchievementMatcher
+    {
+        Element? element;
+        int? count;
+        int? minLevel;
+        int? minStar;
+
+        string heroID;
+
+        public Element? Element { set { element = value; } }
+        public int? Count { set { count = value; } }
+        public int? MinLevel { set { minLevel = value; } }
+        public int? MinStar { set { minStar = value; } }
+        public string HeroID { set { heroID = value; } }
+        public override void Register(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
+        {
+            if (!RegisteredAchievements.ContainsKey(achi.Id))
+            {
+                base.Register(type, achi, profile);
+            }
+        }
+        public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
+        {
+            if (RegisteredAchievements.ContainsKey(achi.Id))
+            {
+                // When no handler is set, AddHero is assigned and then removed, leaving the
+                // handler null. Otherwise only this AddHero is detached.
+                if (profile.Campaign.AcquiredHeroesNotify == null)
+                    profile.Campaign.AcquiredHeroesNotify = AddHero;
+
+
+                profile.Campaign.AcquiredHeroesNotify -= AddHero;
+            }
+            // This must run after the detach above. The check there relies on the key still being
+            // registered.
+            base.Unregister(type, achi, profile);
+        }
+
+        void AddHero(PlayerProfileComponent profile, HeroDef hero)
+        {
+            AddProgress(profile);
+        }
+
+        protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
+        {
+            GetHeroCountAchievement gAchievment = AchievementData as GetHeroCountAchievement;
+
+            if (gAchievment == null)
+                return;
+
+            bool completed = true;
+
+            // Met when enough heroes reach MinHeroLevel. When MinHeroStar is above 0, enough must
+            // also reach that star.
+            if (gAchievment.TargetCount <= profile.GetHeroesCountByLevel((int)gAchievment.MinHeroLevel))
+            {
+                if (gAchievment.MinHeroStar > 0u)
+                    if (gAchievment.TargetCount <= profile.GetHeroesCountByStar((int)gAchievment.MinHeroStar))
+                        completed = true;
+                    else
+                        completed = false;
+            }
+            else
+            {
+                completed = false;
+            }
+
+            // Progress is raised to TargetCount only when the goal is met. Otherwise it is left
+            // untouched.
+            if (completed)
+                SetProgress(profile, (uint)gAchievment.TargetCount);
+        }
+    }
+}

@@ -1,0 +1,240 @@
+using System;
+using System.Collections.Generic;
+using Game.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Topology;
+
+namespace Game
+{
+    /// <summary>
+    /// Kept in headless mode because the server runs BroadcastPing and fans pings out to clients.
+    /// </summary>
+    [KeepInHeadlessMode(true)]
+    public class PingComponent : Component
+    {
+        public class MOBAPingEventArgs : EventArgs
+        {
+            public readonly MOBAPingType PingType;
+            public readonly PlayerComponent FromPlayer;
+            public readonly string ExtraInfo;
+
+            public MOBAPingEventArgs(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
+            {
+                PingType = type; 
+                FromPlayer = from;
+                ExtraInfo = extraInfo;
+            }
+        }
+
+        public Time MinTimeBetweenPings { set => minTimeBetweenPings = value; }
+        public int MaxNumberOfPingsPerTimeIncrement { set => maxNumberOfPingsPerTimeIncrement = value; }
+        public Time TimeIncrement { set => timeIncrement = value; }
+        public string PingCooldownErrorMessage { set => pingCooldownErrorMessage = value; }
+
+        public event EventHandler<MOBAPingEventArgs> MOBAPingEvent;
+
+        #region Fields
+        private int maxNumberOfPingsPerTimeIncrement;
+        private Time minTimeBetweenPings;
+        private Time timeIncrement;
+        private string pingCooldownErrorMessage;
+        private MultiplayerComponent multiplayerComponent;
+        private List<PlayerComponent> mutedPlayers;
+        private GridComponent grid;
+        private HudComponent hud;
+        #endregion
+
+        #region Ping
+        /// <summary>
+        /// This is the detection threshold passed to PingObjectDetector when guessing which object
+        /// an object ping points at.
+        /// </summary>
+        public float PingObjectThreshold = 10f;
+        #endregion
+
+        #region Important functions
+        public override void OnStart()
+        {
+            mutedPlayers = new List<PlayerComponent>();
+
+            multiplayerComponent = GameObject.FindComponent<MultiplayerComponent>();
+            hud = GameObject.FindComponent<HudComponent>(true);
+
+            if (!hud)
+            {
+                hud = HudComponent.Create(GameObject);
+            }
+        }
+
+        public override void OnPostStart()
+        {
+            grid = GameObject.FindComponent<GridComponent>(true);
+        }
+
+        public override void OnStop()
+        {
+            if(mutedPlayers != null)
+                mutedPlayers.Clear();
+        }
+
+        /// <summary>
+        /// Repeated calls with the same value change nothing, so a player is never listed twice.
+        /// The list is only read for receivers whose option is Whitelist.
+        /// </summary>
+        public void SetPlayerMute(PlayerComponent player, bool isMute)
+        {
+            if (mutedPlayers.Contains(player) != isMute)
+            {
+                if (isMute)
+                    mutedPlayers.Add(player);
+                else mutedPlayers.Remove(player);
+            }
+        }
+
+        public void RequestMinimapPing(MOBAPingType type, Vector2 position)
+        {
+            BroadcastPing(type, position, null);
+        }
+
+        public void RequestQuickPing(MOBAPingType type)
+        {
+            BroadcastPing(type, Vector2.Zero, null);
+        }
+
+        /// <summary>
+        /// Any peer may call this and it runs on the server. A null source means a local call,
+        /// which falls back to the first local player.
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server, true)]
+        private void BroadcastPing(MOBAPingType type, Vector2 position, string extraInfo, RemoteSource source = null)
+        {
+            // Only the first player of the sending connection counts as the sender.
+            PlayerComponent fromPlayer = source?.Connection?.PlayerComponents[0];
+            if(!fromPlayer) fromPlayer = World.LocalPlayer[0];
+            var faction = fromPlayer.FindComponent<FactionComponent>();
+
+            // An object ping with no extraInfo is resolved to a concrete object. If no identifier
+            // is found, the ping is dropped.
+            if ((type == MOBAPingType.ObjectGoodPing || type == MOBAPingType.ObjectBadPing) && extraInfo == null)
+            {
+                // Try to guess the object the player is pinging, and transform the ping into an Object ping
+                var pingDetector = new PingObjectDetector();
+                // The detection cone starts one grid cell in front of the sender, along its
+                // facing.
+                var conePosition = fromPlayer.Position + fromPlayer.Forward * grid.CellDimension;
+                if (pingDetector.GetPingedObject(faction, position, conePosition, out var pingedObject, PingObjectThreshold))
+                {
+                    var identifier = pingedObject.FindComponent<ObjectIdentifierComponent>();
+                    if (identifier)
+                    {
+                        extraInfo = identifier.ObjectIdentifier;
+                    }
+                }
+
+                if (extraInfo == null)
+                    return;
+
+                //if we point an ally champion/tower/pickup, the ping is green, otherwise, if we point an enemy champion/tower/pickup, the ping is red
+                if (pingedObject.FindComponent<PickUpComponent>() || pingedObject.FindComponent<TowerComponent>())
+                {
+                    // For towers and pick-ups, the colour comes from the target's team: same
+                    // faction gives good, any other gives bad, whatever type was requested.
+                    var targetTeamGO = pingedObject.FindComponent<ITeamComponent>();
+                    if (targetTeamGO == null)
+                        return;
+                    else
+                        type = (targetTeamGO.Team == faction) ? MOBAPingType.ObjectGoodPing : MOBAPingType.ObjectBadPing;
+                }
+                else if (pingedObject.FindComponent<CharacterComponent>() != null)
+                {
+                    var character = pingedObject.FindComponent<CharacterComponent>();
+                    var targetTeamGO = pingedObject.FindComponent<ITeamComponent>();
+                    if (targetTeamGO == null)
+                        return;
+                    else
+                        type = (targetTeamGO.Team == faction) ? MOBAPingType.ObjectGoodPing : MOBAPingType.ObjectBadPing;
+                    // Player characters become champion pings. extraInfo is replaced by their
+                    // LocalUid, or by an empty string when that is null.
+                    if (character.FindComponent<PlayerComponent>() != null)
+                    {
+                        type = (type == MOBAPingType.ObjectGoodPing) ? MOBAPingType.ChampionGoodPing : MOBAPingType.ChampionBadPing;
+                        extraInfo = character.FindComponent<PlayerComponent>().LocalUid ?? "";
+                    }                   
+                }
+            }
+
+            // The faction passed here is the sender's, so only teammates can receive the ping.
+            SendPingToFactionPlayers(fromPlayer, type, position, extraInfo, faction);
+        }
+
+        private void SendPingToFactionPlayers(PlayerComponent from, MOBAPingType type, Vector2 position, string extraInfo, FactionComponent faction)
+        {
+            //First check player config, then check if muted
+            foreach (var connection in NetworkManager.Connections)
+            {
+                //Headless client doesn't have players
+                if (connection.IsLocal && NetworkManager.IsHeadLess)
+                    continue;
+
+                // Connections with no players are skipped because only the first player of each
+                // connection receives pings.
+                if (connection.PlayerComponents.Count == 0)
+                    continue;
+
+                var player = connection.PlayerComponents[0];
+                var playerData = player.FindComponent<PlayerDataHolderComponent>();
+                if (playerData)
+                {
+                    // The Dictionary indexer throws KeyNotFoundException if this ping type has no
+                    // stored option.
+                    var pingOption = playerData.GetDynamicData<Dictionary<MOBAPingType, PingOption>>(Strings.UD_PlayerPingOption);
+                    
+                    if (pingOption[type] == PingOption.Disabled)
+                    {
+                        continue;
+                    }
+                    // Under Whitelist, delivery is skipped when the receiving player is in the
+                    // muted list.
+                    if (pingOption[type] == PingOption.Whitelist)
+                    {
+                        if (mutedPlayers.Count > 0 && mutedPlayers.Contains(player))
+                        {
+                            continue;
+                        }
+                    }
+                }
+
+                // The faction test comes after the option checks. A player with no data holder
+                // skips the option checks entirely.
+                if(faction == player.FindComponent<FactionComponent>())
+                    SendPingToPlayer(from, type, position, extraInfo, connection);
+            }
+        }
+
+        private void SendPingToPlayer(PlayerComponent from, MOBAPingType type, Vector2 position, string extraInfo, Connection connection)
+        {
+            MultiplayerComponent.RemoteAgentByConnection softAgent = new MultiplayerComponent.RemoteAgentByConnection {Connection = connection };
+            // Routes the call to the public SendPingToPlayer overload on this one connection only,
+            // using binary encoding.
+            from.InterpreterMethod("SendPingToPlayer", MultiplayerComponent.Encoding.Binary, softAgent, type, position, extraInfo, from);
+        }
+
+        /// <summary>
+        /// Runs on the receiving side and raises MOBAPingEvent with the sender and resolved type.
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        public void SendPingToPlayer(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
+        {
+            var args = new MOBAPingEventArgs(type, position, extraInfo, from);
+            MOBAPingEvent?.Invoke(this, args);
+        }
+        #endregion
+
+        private void AddPing(List<Time> lastPings)
+        {
+            lastPings.Add(TimeManager.Now);
+        }
+    }
+}

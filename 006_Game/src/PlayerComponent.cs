@@ -1,0 +1,736 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Util;
+using Debug = Ixtarex.Logs.Debug;
+using Credential = Ixtarex.OnlinePlatform.Credential;
+
+namespace Game
+{
+    /// <summary>
+    /// One participant in a match, human or bot. Identity, profile, hero and match counters are
+    /// synced over the network through the Sync attributes on their properties.
+    /// </summary>
+    [Component("Multiplayer/Player", false)]
+    public class PlayerComponent : Component, IFastAccess
+    {
+        /// <summary>
+        /// ReplacePlayerByBot and InitBotPlayer swap this for a "Bot" credential. Log lines in
+        /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.ID(), so those paths read it.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public Credential FedId { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        // Player profile (ie name, ...)
+        private PlayerProfileComponent playerProfile;
+        /// <summary>
+        /// Only InitHumanPlayer sets this, and only after its null check, so it is never assigned
+        /// null there.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public PlayerProfileComponent Profile { [MethodImpl(MethodImplOptions.NoInlining)] private set { playerProfile = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return playerProfile; } }
+
+        // The player name
+        private string name;
+
+        // The player id 
+        private int id;
+
+        // Chanel the player is playing in
+        private int teamId;
+
+        // Does it actually belong to current player?
+        private bool isLocalPlayer = false;
+
+        /// <summary>
+        /// Read from the profile's IS_LOCAL attribute in InitHumanPlayer. The auto mode setter
+        /// refuses any player for which this is false.
+        /// </summary>
+        public bool IsLocalPlayer
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return isLocalPlayer; }
+        }
+
+        // Hero Id
+        private string selectedHeroId;
+
+        public string SelectedHeroId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { selectedHeroId = value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return selectedHeroId; }
+        }
+
+        // Hero Level
+        private int selectedHeroLevel;
+
+        public int SelectedHeroLevel
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { selectedHeroLevel = value; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return selectedHeroLevel; }
+        }
+
+        // Hero Star
+        private int selectedHeroStar;
+
+        public int SelectedHeroStar
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { selectedHeroStar = value; }
+        }
+
+        // Avatar hero Id
+        private string m_avatarHeroId;
+
+        public string AvatarHeroId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { m_avatarHeroId = value; }
+        }
+
+        // Leaderboard Id
+        private string leaderbordId;
+
+        public string LeaderboardId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { leaderbordId = value; }
+        }
+
+        // Leaderboard flag
+        private bool leaderboardEnable;
+        public bool IsLeaderboardEnable
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { leaderboardEnable = value; }
+        }
+
+        // Is profile already released from Teamsheet ?
+        private bool isProfileReleaseFromTS;
+        public bool IsProfileReleaseFromTS
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { isProfileReleaseFromTS = value; }
+        }
+
+        // Room Id of the team
+        private string teamRoomId;
+
+        public string TeamRoomId
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { teamRoomId = value; }
+        }
+
+        // Player count of the team
+        private int teamPlayerCount;
+
+        public int TeamPlayerCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { teamPlayerCount = value; }
+        }
+
+        private GameObject characterObject;
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Character_CharacterFactionChangedEvent(PlayerComponent source, FactionComponent newFaction)
+        {
+        }
+
+        [Remote(RemoteAttribute.Permission.SERVER_ONLY, RemoteAttribute.Permission.LOCAL_ONLY, true, false)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PlayerCharacterRespawned()
+        {
+        }
+
+        private CharacterComponent character;
+        public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character; } }
+
+        private int uniqueID;
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } }
+
+        private FactionComponent faction;
+        public FactionComponent Faction { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        public delegate void FactionChangedDelegate(PlayerComponent player, FactionComponent oldFaction, FactionComponent newFaction);
+        FactionChangedDelegate factionChangedEvent;
+        public event FactionChangedDelegate FactionChangedEvent
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            add { }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            remove { }
+        }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public int XP { [MethodImpl(MethodImplOptions.NoInlining)] set { _xp = value; } }
+        private int _xp = 0;
+
+        public float XPRatioToNextLevel
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return -1;
+            }
+        }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public int Level { [MethodImpl(MethodImplOptions.NoInlining)] private set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return _level; } }
+        private int _level = 0;
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public int Gold { [MethodImpl(MethodImplOptions.NoInlining)] set { _gold = value; } }
+        private int _gold = 0;
+
+        /// <summary>
+        /// Match counters use AUTO dirty mode, unlike the MANUAL identity and state fields above.
+        /// Their setters are internal, so only this assembly changes them.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
+        private int _kills = 0;
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
+        private int _deaths = 0;
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
+        private int _assists = 0;
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
+        private int _revives = 0;
+
+        public float Score { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
+        private bool _mvp = false;
+
+
+
+        /// <summary>
+        /// A new player starts ALIVE.
+        /// </summary>
+        private PlayerState _playerState = PlayerState.ALIVE; 
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public PlayerState State { [MethodImpl(MethodImplOptions.NoInlining)] set { _playerState = value; } }
+         
+        private PlayerActivityState _activityState;
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public PlayerActivityState ActivityState
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Writes are dropped unless isMOBA is true. The resets to the default value in
+                // InitHumanPlayer and InitPlayerActivityFlag therefore only take effect in MOBA
+                // matches.
+                if (isMOBA)
+                {
+                    _activityState = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// InitPlayerActivityFlag resets this to zero and takes its ceiling from IDLE_STATE_MAX.
+        /// </summary>
+        private int playerStateIdleCount = 0;
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public int PlayerStateIdleCount { [MethodImpl(MethodImplOptions.NoInlining)] set { playerStateIdleCount = value; } }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        public string PlayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
+
+        private string displayName;
+        public string PlayerDisplayName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        private int eloScore;
+        private bool _isBot;
+
+        public UserLobbyState UserCurrentLobbyState;
+
+        // The player's connection
+        public Ixtarex.Engine.Connection Connection { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        string heroName;
+        string heroGender;
+
+        /// <summary>
+        /// Created non-null so SetupStatsCalculator can write ability levels into it before the
+        /// setter is ever called.
+        /// </summary>
+        Dictionary<SkillComponent.SkillHudPositionId, int> skillCustomTutoHighlightMinimumLevel = new Dictionary<SkillComponent.SkillHudPositionId, int>();
+
+        public static readonly RoutedEvent<PlayerEventArgs> PlayerCreationEvent;
+        public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent;
+
+        public int EloScore { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool IsBot { [MethodImpl(MethodImplOptions.NoInlining)] set { _isBot = value; } }
+
+        // the vfx occuring when the character level up
+        [PrePool(1, 5, false, false)]
+        [FileName("All", "*.tx")]
+        public string LevelUpVFX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        // the sfx occuring when character level up
+        [Sound]
+        public string LevelUpSFX { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        /// <summary>
+        /// The setter replaces the dictionary rather than merging into it. SetupStatsCalculator
+        /// then writes into whichever instance is current.
+        /// </summary>
+        public Dictionary<SkillComponent.SkillHudPositionId, int> MOBAMinimumLevelToEnableSkills { [MethodImpl(MethodImplOptions.NoInlining)] set { skillCustomTutoHighlightMinimumLevel = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return skillCustomTutoHighlightMinimumLevel; } }
+
+        public event EventHandler<PlayerResourceGainEventArgs> GoldGainedEvent;
+        public event EventHandler<PlayerResourceGainEventArgs> XPGainedEvent;
+        public event EventHandler<GameObject> CharacterChangedEvent;
+        public event EventHandler<SkillComponent.SkillHudPositionId> SkillNowAuthorizedEvent;
+        public event EventHandler HumanPlayerConnectionStatusChangedEvent;
+        public event EventHandler<PlayerActivityState> PlayerActivityStateChangedEvent;
+
+        private MOBADataComponent mobaDataComponent;
+        private MOBAPlayerStatsCalculator playerStatsCalculator;
+        private bool isConnected;
+        private bool isMOBA;
+        private float PlayerAFKDuration;
+        private float PlayerOOADuration;
+
+        public bool IsInAutoMode {
+            // Order matters: the local-player check, the missing-game-mode check and the mode's
+            // allowed-values check each return before any global state changes.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { 
+                Debug.Log("Set auto mode to "+value+", on player "+FedId.ID());
+                if (!IsLocalPlayer)
+                {
+                    Debug.Log("Error: Not a local player!");
+                    return;
+                }
+
+                Game.GameMode gameMode = SessionModule.Instance.gameMode;
+                if (gameMode == null)
+                    return;
+                bool enabledForMode = false;
+                // enableAutoMode lists the values a mode accepts, so a mode can allow turning auto
+                // mode on, off, or both. An empty array rejects every request.
+                for (int i = 0; i < gameMode.enableAutoMode.Length; i++)
+                {
+                    if (gameMode.enableAutoMode[i] == value)
+                    {
+                        enabledForMode = true;
+                        break;
+                    }
+                }
+                if (!enabledForMode)
+                {
+                    Debug.Log("Mode " + gameMode.name + " cannot certainly NOT set auto mode to " + value + ", on player " + FedId.ID());
+
+                    // Only a refused enable is recorded in the gameplay config and reported to
+                    // listeners. A refused disable returns silently.
+                    if (value)
+                    {
+                        GameplayManager.Instance.conf.serverDeclineAutoMode = true;
+                        EventManager.Instance.FireEvent(GameEvent.PLAYER_AUTO_MODE_DECLINED, null, gameMode);
+                    }
+
+                    return;
+                }
+
+                GameplayManager.Instance.InAutoMode = !enabledForMode ? false : value;
+
+                // Touch controls are off while auto mode is on and come back when it is turned
+                // off.
+                InputManager.GetInstance().SetTouchControlsActive(!value);
+
+                // Only enabling fires an event; disabling fires none.
+                if (value)
+                {
+                    EventManager.Instance.FireEvent(GameEvent.PLAYER_AUTO_MODE_ENABLED, gameMode, this);
+                }
+            } 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return false;
+            } 
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnPostStart()
+        {
+            base.OnPostStart();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStop()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnDestroy()
+        {
+
+        }
+
+        /// <summary>
+        /// Returns early with nothing assigned when profile is null. A missing IS_LOCAL attribute
+        /// counts as local, and bool.Parse throws on any value other than "true" or "false".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InitHumanPlayer(Credential fedId, PlayerProfileComponent profile, GameMode gameMode, Connection connection, bool selectDefaultHero = true)
+        {
+
+            if (profile == null)
+            {
+                Debug.LogError("Profile not defined...");
+                return;
+            }
+
+            FedId = fedId;
+            Profile = profile;
+            isLocalPlayer = bool.Parse(Profile.GetAttribute("IS_LOCAL", "true"));
+
+            // The MOBA data lookup walks the whole entity tree, so its result is cached and the
+            // walk is skipped on later calls.
+            if (gameMode != null && gameMode.IsMOBA)
+            {
+                if (mobaDataComponent == null)
+                    mobaDataComponent = Entity.Root.FindFirstComponentRecursive<MOBADataComponent>();
+            }
+
+            Debug.LogError("playerprofile initialized for : " + Profile.DebugInfo);
+
+            // isConnected is set even when connection is null. Only a non-null connection is
+            // attached to the profile and passed to SetConnection.
+            Connection = connection;
+
+            // This is the local player connected to the server
+            isConnected = true;
+
+            if (Connection != null)
+            {
+                Profile.PlayerConnection = Connection;
+                SetConnection(Connection);
+                Debug.LogError("Player profile connected for: " + Profile.DebugInfo);
+            }
+
+            ActivityState = default(PlayerActivityState);
+
+            // Runs before the product check below, so that check sees the default hero when none
+            // was chosen.
+            if (selectDefaultHero && gameMode != null)
+            {
+                SelectDefaultHeroForPlayer(gameMode);
+            }
+
+            // Only checked in MOBA mode with a product database loaded. An empty item_id for the
+            // selected hero is logged, not rejected.
+            if (gameMode != null && gameMode.IsMOBA && ProductDatabase.Instance != null && string.IsNullOrEmpty(ProductDatabase.Instance.products[selectedHeroId].item_id))
+                Debug.LogError("playerComponent productId not found for " + selectedHeroId);
+        }
+
+        /// <summary>
+        /// A hero already picked on the selection screen is kept. Nothing happens when the mode has
+        /// no default hero. The chosen id is also copied onto the character.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SelectDefaultHeroForPlayer(GameMode gameMode)
+        {
+            // check constraints: default hero is use if :
+            // 1: no hero has been assigned to player via hero selection screen
+            if (string.IsNullOrEmpty(SelectedHeroId))
+            {
+                if (gameMode.MOBA_DefaultHero != null)
+                {
+                    Debug.Log("Selecting default MOBA hero for " + FedId.ID());
+                    SelectedHeroId = gameMode.MOBA_DefaultHero.item_id;
+                    Character.HeroItemID = SelectedHeroId;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Does nothing once the component is destroyed. The Connection property is kept and only
+        /// the profile's link is cleared. The flags are set before PlayerDestructionEvent, so
+        /// listeners see the player as disconnected.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DisconnectPlayer(bool setProfileRelease)
+        {
+            if (!IsDestroyed)
+            {
+                Debug.LogError("Disconnect Player : " + Profile.DebugInfo);
+
+                isConnected = false;
+
+                if (Connection != null)
+                    Profile.PlayerConnection = null;
+
+                if (setProfileRelease)
+                    SetProfileReleaseFromTeamsheet(true);
+
+                // Notify listeners
+                PublishEvent(new PlayerEventArgs() { Player = this }, PlayerDestructionEvent);
+            }
+        }
+
+        /// <summary>
+        /// Keeps the player's ID under a "Bot" credential, so anything keyed by that ID still
+        /// matches. Unlike DisconnectPlayer, it publishes no event and does not release the
+        /// profile.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReplacePlayerByBot()
+        {
+            if (!IsDestroyed)
+            {
+                // Mark player as disconnected
+                isConnected = false;
+
+                if (Connection != null)
+                    Profile.PlayerConnection = null;
+
+                // Create a fake credential for the bot name
+                FedId = new Credential("Bot", FedId.ID());
+
+                // Set as bot
+                IsBot = true;
+            }
+        }
+
+        /// <summary>
+        /// Reuses the stored Connection; nothing here checks it for null.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ConnectPlayer()
+        {
+            isConnected = true;
+            OnConnectionChangeComplete(Connection);
+        }
+
+        /// <summary>
+        /// A fresh GUID gives every bot a distinct credential. SetConnection receives whatever
+        /// Connection is currently stored.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void InitBotPlayer()
+        {
+            FedId = new Credential("Bot", System.Guid.NewGuid().ToString());
+
+            isConnected = true;
+            SetConnection(Connection);
+        }
+
+        /// <summary>
+        /// CharacterObject and faction must be set first, since faction is dereferenced for its
+        /// name. Abilities that share an id overwrite each other, so the last one wins.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetupStatsCalculator()
+        {
+            playerStatsCalculator = new MOBAPlayerStatsCalculator(CharacterObject, faction);
+
+            if (mobaDataComponent == null)
+                mobaDataComponent = Entity.Root.FindFirstComponentRecursive<MOBADataComponent>();
+
+            var heroBalancing = playerStatsCalculator.Init(GameplayManager.Instance.conf.MOBAGameConf, mobaDataComponent, faction.FactionName, SelectedHeroLevel);
+
+            foreach (var ability in heroBalancing.abilities)
+            {
+                MOBAMinimumLevelToEnableSkills[(SkillComponent.SkillHudPositionId)ability.id] = ability.level;
+            }
+        }
+
+
+        /// <summary>
+        /// A value above zero turns on AFK time accumulation in UpdatePlayerActivity. Zero or below
+        /// leaves the timer untouched.
+        /// </summary>
+        public float PlayerAFKDelay { [MethodImpl(MethodImplOptions.NoInlining)] set { PlayerAFKDuration = value; } }
+        public float PlayerOOADelay { [MethodImpl(MethodImplOptions.NoInlining)] set { PlayerOOADuration = value; } }
+
+        private bool bOOAStatus;
+
+        private float afkInactiveDelay;
+        private float ooaInactiveDelay;
+
+        /// <summary>
+        /// The AFK timer must strictly exceed this before the character is treated as AFK.
+        /// </summary>
+        public float PlayerAFKInactiveDelay
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { afkInactiveDelay = value; }
+        }
+
+        public float PlayerOOAInactiveDelay
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { ooaInactiveDelay = value; }
+        }
+
+        private float AFKInactiveDuration;
+        private float OOAInactiveDuration;
+        int playerStateIdleMax;
+        public int PlayerStateIdleMax { [MethodImpl(MethodImplOptions.NoInlining)] set { playerStateIdleMax = value; } }
+
+        /// <summary>
+        /// Does nothing while the player is not alive, so the timers pause rather than reset during
+        /// death.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdatePlayerActivity(float dt)
+        {
+            if (IsAlive)
+            {
+                if (PlayerOOADuration > 0)
+                {
+ 
+                    // Worked example with PlayerOOADuration 10: elapsed 0 gives 10 < 10, which is
+                    // false; elapsed 0.5 gives 9.5 < 10, which is true. The status is true only
+                    // once some out-of-area time has built up, and the timer only grows while it
+                    // is true.
+                    bOOAStatus = (PlayerOOADuration - OOAInactiveDuration * (1 - float.Epsilon) < PlayerOOADuration);
+
+                    if (bOOAStatus) 
+                        OOAInactiveDuration += dt; 
+                }
+
+                if (PlayerAFKDuration > 0)
+                {
+                    // Grows every frame while alive and only drops back to zero through
+                    // ResetPlayerAFKActivity.
+                    AFKInactiveDuration += dt;
+                }
+
+                if (isMOBA)
+                {
+                    if (HasActivityStateFlag(PlayerActivityState.ACTIVE_CHARACTER))
+                    {
+                        // AFK is checked first and the OOA branch is an else, so a character
+                        // meeting both conditions is reported AFK only. Idle, move-idle and global
+                        // auto mode all count toward AFK.
+                        if ((AFKInactiveDuration > afkInactiveDelay) && 
+                            ((IdleState.IsCurrentState || MoveIdleState.IsCurrentState) || GameplayManager.Instance.InAutoMode))
+                        {
+                            OnAFKCharacterActivity();
+                        }
+                        else if ((bOOAStatus == false) && (OOAInactiveDuration > ooaInactiveDelay) && (!InputManager.GetInstance().isActive && !InputManager.GetInstance().isHUDTap))
+                        {
+                            OnOOACharacterActivity();
+                        }
+                    }
+                }
+            }
+        }
+         
+
+        /// <summary>
+        /// Clears the timer even when no AFK flag is set. The flag check avoids removing a flag
+        /// that is absent.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResetPlayerAFKActivity()
+        {
+            AFKInactiveDuration = 0;
+
+            if (HasActivityStateFlag(PlayerActivityState.AFK_CHARACTER))
+                RemovePlayerActivityFlag(PlayerActivityState.AFK_CHARACTER);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResetPlayerOOAActivity()
+        {
+            OOAInactiveDuration = 0;
+
+            if (HasActivityStateFlag(PlayerActivityState.OOA_CHARACTER))
+                RemovePlayerActivityFlag(PlayerActivityState.OOA_CHARACTER);
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddPlayerActivityFlag(PlayerActivityState flags)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemovePlayerActivityFlag(PlayerActivityState flags)
+        {
+        }
+
+        /// <summary>
+        /// Zeroing both durations turns AFK and OOA tracking off until PlayerAFKDelay and
+        /// PlayerOOADelay are set again. The thresholds and the idle ceiling come from
+        /// MOBAGameConf, which must already be loaded.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void InitPlayerActivityFlag()
+        {
+
+            // Reset AFK & OOA
+            PlayerAFKDuration = 0;
+            PlayerOOADuration = 0;
+
+            PlayerAFKInactiveDelay = GameplayManager.Instance.conf.MOBAGameConf.AFK_INACTIVE_DELAY;
+            PlayerOOAInactiveDelay = GameplayManager.Instance.conf.MOBAGameConf.OOA_INACTIVE_DELAY;
+
+            // Reset params
+            AFKInactiveDuration = 0;
+            OOAInactiveDuration = 0;
+            // Reset flags
+            ActivityState = default(PlayerActivityState);
+
+            PlayerStateIdleCount = 0;
+            PlayerStateIdleMax = GameplayManager.Instance.conf.MOBAGameConf.IDLE_STATE_MAX;
+
+            bOOAStatus = false;
+        }
+
+        /// <summary>
+        /// Goes through the IsInAutoMode setter, so all of its checks and events apply.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ToogleAutoMode(bool newValue)
+        {
+            IsInAutoMode = newValue;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ToogleAutoMode()
+        {
+            IsInAutoMode = !IsInAutoMode;
+        }
+
+        #region IFastAccess optimization
+        static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+        {
+        };
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+        #endregion IFastAccess optimization
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	/// <summary>
+	/// Carries the list of characters created when a party spawn event is raised.
+	/// </summary>
+	public class PlayerPartySpawnedEventArgs : EventArgs
+	{
+		public List<GameObject> SpawnedCharacters
+		{
+			get;
+			set;
+		}
+	}
+}

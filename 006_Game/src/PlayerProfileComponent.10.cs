@@ -1,0 +1,856 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Templates;
+using System;
+using System.Collections.Generic;
+namespace Game
+{
+	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess
+	{
+		public partial class GuildwarData
+		{
+			public bool IsNewMatchup
+			{
+				set
+				{
+				}
+			}
+
+			public int GuildRank
+			{
+				set
+				{
+				}
+			}
+
+			public int LBTotalEntries
+			{
+				set
+				{
+				}
+			}
+
+			public int BaseReward
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class GuildwarOpponent
+		{
+			private string m_FedId;
+
+			private string m_Name;
+
+			private GuildwarDefense m_Defense;
+
+			private string m_Avatar;
+
+			private int m_Level;
+
+			private float m_Health;
+
+			private bool m_HasLeftClan;
+
+			private bool m_Attacked;
+
+			private GuildwarInfo.AttackState m_AttackState;
+
+			private int m_BonusReward;
+
+			private GuildwarOpponentTier m_Tier;
+
+			private List<string> m_Attackers;
+
+			public string FedId
+			{
+				set
+				{
+				}
+			}
+
+			public string Name
+			{
+				set
+				{
+				}
+			}
+
+			public GuildwarDefense Defense
+			{
+				set
+				{
+				}
+			}
+
+			public string Avatar
+			{
+				set
+				{
+				}
+			}
+
+			public int Level
+			{
+				set
+				{
+				}
+			}
+
+			public float Health
+			{
+				set
+				{
+				}
+			}
+
+			public bool HasLeftClan
+			{
+				set
+				{
+				}
+			}
+
+			public bool Attacked
+			{
+				set
+				{
+				}
+			}
+
+			public bool CanBeAttacked
+			{
+				get;
+			}
+
+			public GuildwarInfo.AttackState AttackState
+			{
+				set
+				{
+				}
+			}
+
+			public int BonusReward
+			{
+				set
+				{
+				}
+			}
+
+			public GuildwarOpponentTier Tier
+			{
+				set
+				{
+				}
+			}
+
+			public List<string> Attackers
+			{
+				set
+				{
+				}
+			}
+
+			public bool HasValidDefense
+			{
+				get;
+			}
+		}
+
+		public class CheckMatchupEndResponse : UserInterfaceRequestResponse
+		{
+			/// <summary>
+			/// Success is the first member and so has the value 0. An unassigned field of this type
+			/// therefore reads as Success, and moving another member to the front would change that
+			/// default.
+			/// </summary>
+			public enum CheckMatchupEndResponseStatus
+			{
+				Success,
+				Failure,
+				StillActive,
+				AlreadyGiven
+			}
+
+			private List<LevelRewardData> m_rewardList;
+
+			private CheckMatchupEndResponseStatus subStatus;
+
+			public List<LevelRewardData> rewardList
+			{
+				set
+				{
+				}
+			}
+
+			public CheckMatchupEndResponseStatus SubStatus
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class GuildWarGuardian
+		{
+			private List<int> m_LevelsPerRow;
+
+			private List<string> m_SelectedSkills;
+
+			public List<int> LevelsPerRow
+			{
+				set
+				{
+				}
+			}
+
+			public List<string> SelectedSkills
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class SetGuardianSkillsResponse : UserInterfaceRequestResponse
+		{
+			/// <summary>
+			/// As with the other response statuses, Success is 0 and is what a field of this type
+			/// holds before anything is assigned.
+			/// </summary>
+			public enum SetGuardianSkillsResponseStatus
+			{
+				Success,
+				Failure,
+				LockedSkills,
+				MultipleSkillsPerRow
+			}
+
+			private SetGuardianSkillsResponseStatus setGuardianSkillsStatus;
+
+			public SetGuardianSkillsResponseStatus SetGuardianSkillsStatus
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class UpgradeGuardianResponse : UserInterfaceRequestResponse
+		{
+			/// <summary>
+			/// Success is 0 here too, so an unassigned status reads as Success.
+			/// </summary>
+			public enum UpgradeGuardianResponseStatus
+			{
+				Success,
+				Failure,
+				MaxLevel,
+				NotEnoughCurrency
+			}
+
+			private UpgradeGuardianResponseStatus upgradeGuardianStatus;
+
+			public UpgradeGuardianResponseStatus UpgradeGuardianStatus
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class LeaderboarDataCache
+		{
+			private DateTime m_timeSet;
+
+			public Leaderboard.LeaderboardData Data
+			{
+				set
+				{
+				}
+			}
+
+			public DateTime TimeSet
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class DeadChampions
+		{
+			private int m_MatchupId;
+
+			private List<int> m_ChampionsIds;
+
+			public int MatchupId
+			{
+				set
+				{
+				}
+			}
+
+			public List<int> ChampionsIds
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class GW_RemoteNotificationData
+		{
+			public string FedId;
+
+			public string Language;
+
+			public List<string> Transports;
+		}
+
+		/// <summary>
+		/// Private nested type, usable only inside PlayerProfileComponent.
+		/// </summary>
+		private class BonusOrderInfo
+		{
+			public string fed_id;
+
+			public int arena_score;
+		}
+
+		public class GuildwarMatchmakingData
+		{
+			public string ClanId;
+
+			public string ClanName;
+
+			/// <summary>
+			/// Like any unassigned DateTime, this reads as DateTime.MinValue until it is set.
+			/// </summary>
+			public DateTime LastMatches;
+
+			public int Rank;
+
+			public int Score;
+
+			public int Priority;
+		}
+
+		public class ResponseMatchmaking
+		{
+			private GuildwarMatchmakingData m_match;
+
+			private int m_searchCount;
+
+			public GuildwarMatchmakingData matchFound
+			{
+				set
+				{
+				}
+			}
+
+			public int searchCount
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class NewInboxMessageEventArgs : EventArgs
+		{
+			private InboxMessage m_Message;
+
+			public NewInboxMessageEventArgs()
+			{
+			}
+
+			public NewInboxMessageEventArgs(InboxMessage message)
+			{
+			}
+
+			public InboxMessage Message
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class ArenaOpponent
+		{
+			private string m_FedId;
+
+			private bool m_IsDefeated;
+
+			private int m_Attempts;
+
+			private ArenaOpponentInfo m_ArenaOpponentInfo;
+
+			private string m_ClanAlias;
+
+			public ArenaOpponent()
+			{
+			}
+
+			public ArenaOpponent(MatcherComponent.MatcherArenaItem item)
+			{
+			}
+
+			public string FedId
+			{
+				set
+				{
+				}
+			}
+
+			public bool IsDefeated
+			{
+				set
+				{
+				}
+			}
+
+			public int Attempts
+			{
+				set
+				{
+				}
+			}
+
+			/// <summary>
+			/// Virtual so that a derived opponent can apply its own rule for when attempts are used
+			/// up.
+			/// </summary>
+			public virtual bool IsAttemptMaxed
+			{
+				get;
+			}
+
+			[TemplateIgnore(true)]
+			public ArenaOpponentInfo ArenaOpponentInfo
+			{
+				set
+				{
+				}
+			}
+
+			[TemplateIgnore(true)]
+			public string ClanAlias
+			{
+				set
+				{
+				}
+			}
+		}
+
+		/// <summary>
+		/// Inherits the fed id, defeat flag, attempt count, opponent info and clan alias of
+		/// ArenaOpponent, and adds the revenge bookkeeping. Its two constructors match the base
+		/// ones: parameterless, or built from a matcher arena item.
+		/// </summary>
+		public class ArenaRevengeOpponent : ArenaOpponent
+		{
+			/// <summary>
+			/// Members take their values from their order, 0 for FailedDefense through 5 for
+			/// DefenderLostRevenge. Inserting or reordering a member shifts every later value.
+			/// </summary>
+			public enum RevengeStatus
+			{
+				FailedDefense,
+				SuccededDefense,
+				FailedAttack,
+				SuccededAttack,
+				DefenderWinRevenge,
+				DefenderLostRevenge
+			}
+
+			private int m_RevengePoints;
+
+			private DateTime m_RevengeDate;
+
+			private bool m_IsRevenge;
+
+			private int m_RevengeId;
+
+			private bool m_IsAttackSucceded;
+
+			private DateTime m_Expiration;
+
+			private List<LoadoutDataSimplified> m_HeroesAttackList;
+
+			private int m_AttackLeaderTraitIdx;
+
+			public ArenaRevengeOpponent()
+			{
+			}
+
+			public ArenaRevengeOpponent(MatcherComponent.MatcherArenaItem item)
+			{
+			}
+
+			/// <summary>
+			/// Overrides the base check. An ArenaRevengeOpponent held through an ArenaOpponent
+			/// reference still answers with this version.
+			/// </summary>
+			public override bool IsAttemptMaxed
+			{
+				get;
+			}
+
+			public int RevengePoints
+			{
+				set
+				{
+				}
+			}
+
+			public DateTime RevengeDate
+			{
+				set
+				{
+				}
+			}
+
+			public bool IsRevenge
+			{
+				set
+				{
+				}
+			}
+
+			public int RevengeId
+			{
+				set
+				{
+				}
+			}
+
+			public bool IsAttackSucceded
+			{
+				set
+				{
+				}
+			}
+
+			public DateTime Expiration
+			{
+				set
+				{
+				}
+			}
+
+			public List<LoadoutDataSimplified> HeroesAttackList
+			{
+				set
+				{
+				}
+			}
+
+			public int AttackLeaderTraitIdx
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class ArenaOpponentInfo
+		{
+			private List<LoadoutDataSimplified> m_HeroesDefenseList;
+
+			private int m_DefenseLeaderTraitIdx;
+
+			private string m_Avatar;
+
+			private int m_Level;
+
+			private string m_PlayerName;
+
+			private int m_Score;
+
+			private int m_BattleRating;
+
+			public ArenaOpponentInfo()
+			{
+			}
+
+			public ArenaOpponentInfo(MatcherComponent.MatcherArenaItem item)
+			{
+			}
+
+			public List<LoadoutDataSimplified> HeroesDefenseList
+			{
+				set
+				{
+				}
+			}
+
+			public int DefenseLeaderTraitIdx
+			{
+				set
+				{
+				}
+			}
+
+			public string Avatar
+			{
+				set
+				{
+				}
+			}
+
+			public int Level
+			{
+				set
+				{
+				}
+			}
+
+			public string PlayerName
+			{
+				set
+				{
+				}
+			}
+
+			public int Score
+			{
+				set
+				{
+				}
+			}
+
+			public int BattleRating
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class ArenaStory
+		{
+			private List<string> m_Timeline;
+
+			private int m_Att;
+
+			private int m_AttW;
+
+			private int m_DefW;
+
+			private int m_DefL;
+
+			private int m_Gem;
+
+			public List<string> Timeline
+			{
+				set
+				{
+				}
+			}
+
+			public int Att
+			{
+				set
+				{
+				}
+			}
+
+			public int AttW
+			{
+				set
+				{
+				}
+			}
+
+			public int DefW
+			{
+				set
+				{
+				}
+			}
+
+			public int DefL
+			{
+				set
+				{
+				}
+			}
+
+			public int Gem
+			{
+				set
+				{
+				}
+			}
+
+			public void ResetStats()
+			{
+			}
+		}
+
+		public class ArenaDefenseResponse : UserInterfaceRequestResponse
+		{
+			/// <summary>
+			/// Success is 0 and is the default value. Reordering the members changes what an unset
+			/// status reports.
+			/// </summary>
+			public enum ArenaDefenseResponseStatus
+			{
+				Success,
+				Failure,
+				EmptyList,
+				DefenseInCooldown
+			}
+
+			private ArenaDefenseResponseStatus arenaDefenseStatus;
+
+			public ArenaDefenseResponseStatus ArenaDefenseStatus
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class RefreshArenaOpponentListResult : UserInterfaceRequestResponse
+		{
+			/// <summary>
+			/// Success is 0 and is the default for an unassigned ResultState.
+			/// </summary>
+			public enum Result
+			{
+				Success,
+				Failure,
+				NotEnoughCurrency,
+				NotEnoughFreeRefresh
+			}
+
+			private Result resultState;
+
+			public Result ResultState
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class ArenaRankResult : UserInterfaceRequestResponse
+		{
+			private int m_rank;
+
+			public int Rank
+			{
+				set
+				{
+				}
+			}
+		}
+
+		public class SetAsyncTeamEventArgs : EventArgs
+		{
+			private List<int> m_Team;
+
+			private bool m_IsDefense;
+
+			private Tracking.T_GameMode m_GameMode;
+
+			public List<int> Team
+			{
+				get;
+				private set;
+			}
+
+			public bool IsDefense
+			{
+				get;
+				private set;
+			}
+
+			public Tracking.T_GameMode GameMode
+			{
+				get;
+				private set;
+			}
+
+			/// <summary>
+			/// isGuildwar defaults to false, so a call that passes only the team and the defense
+			/// flag builds the non-clan-war case. Team, IsDefense and GameMode have private setters
+			/// and can only be set from within this class.
+			/// </summary>
+			public SetAsyncTeamEventArgs(List<int> team, bool isDefense, bool isGuildwar = false)
+			{
+			}
+		}
+
+		public partial class AsyncPlayedEventArgs : EventArgs
+		{
+			private int m_Action;
+
+			private Tracking.Result m_Result;
+
+			private string m_FedId;
+
+			private string m_Opponent;
+
+			private bool m_IsCrashSave;
+
+			private int m_Score;
+
+			private List<int> m_Team;
+
+			private bool m_IsGuildWar;
+
+			/// <summary>
+			/// Every setter in this class is private, so values can only be assigned from inside
+			/// AsyncPlayedEventArgs, including its other partial parts.
+			/// </summary>
+			public int Action
+			{
+				get;
+				private set;
+			}
+
+			public Tracking.Result Result
+			{
+				get;
+				private set;
+			}
+
+			public string FedId
+			{
+				get;
+				private set;
+			}
+
+			public string Opponent
+			{
+				get;
+				private set;
+			}
+
+			public bool IsCrashSave
+			{
+				get;
+				private set;
+			}
+
+			public int Score
+			{
+				get;
+				private set;
+			}
+
+			public List<int> Team
+			{
+				get;
+				private set;
+			}
+		}
+	}
+}

@@ -1,0 +1,159 @@
+using System;
+using Ixtarex.Aspects.Attributes;
+using Ixtarex.Aspects.Helpers;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Morpheme;
+using Ixtarex.Engine.Util;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using System.Timers;
+using Ixtarex.Diagnostics;
+using Newtonsoft.Json.Linq;
+using Dragon.BackendAccess.Lib.Models.Request.Metapatch;
+using CompressionHelper = Dragon.BackendAccess.Lib.Helpers.CompressionHelper;
+using Dragon.BackendAccess.Lib.Exceptions;
+using Ixtarex.DDR;
+using Game.CRM;
+using System.Threading;
+
+namespace Game
+{
+    public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler
+    {
+        #region Response
+        
+        public class ChangePlayerNameResponse : UserInterfaceRequestResponse
+        {
+            private ResultStatus m_SubStatus;
+            public ResultStatus SubStatus
+            {
+                set { m_SubStatus = value; }
+            }
+
+            public enum ResultStatus
+            {
+                /// <summary>
+                /// None is the zero value, so a SubStatus that was never assigned reads as None.
+                /// </summary>
+                None,
+                ContainsBadWords,
+                ServiceUnreachable
+            }
+        }
+
+        #endregion Response
+
+        #region OtherClasses
+        public class NewScenarioEventArgs : EventArgs
+        {
+            public LevelType GameModeType;
+            public int ScenarioIdx;
+            public NewScenarioEventArgs(LevelType type, int scenarioIdx)
+            {
+                GameModeType = type;
+                ScenarioIdx = scenarioIdx;
+            }
+        }
+
+        public class NewGameModeEventArgs : EventArgs
+        {
+            public LevelType GameModeType;
+
+            public NewGameModeEventArgs(LevelType type)
+            {
+                GameModeType = type;
+            }
+        }
+
+        public class RivalAvailableTimer : System.Timers.Timer
+        {
+
+            /// <summary>
+            /// The parameter is typed as the base EventArgs, not RivalEventArgs.
+            /// </summary>
+            public delegate void RivalAvailableEvent(EventArgs args);
+
+            private RivalAvailableEvent m_RivalAvailable;
+
+            private int m_MissionDataIdx;
+
+            public event RivalAvailableEvent RivalAvailable
+            {
+                add { m_RivalAvailable += value; }
+                remove { m_RivalAvailable -= value; }
+            }
+
+            /// <summary>
+            /// Each call adds another subscription, so calling it twice raises RivalAvailable twice
+            /// per tick. UnregisterEvent removes only one.
+            /// </summary>
+            public void RegisterEvent()
+            {
+                Elapsed += RivalAvailableTimer_Elapsed;
+            }
+
+            public void UnregisterEvent()
+            {
+                Elapsed -= RivalAvailableTimer_Elapsed;
+            }
+
+            public int MissionDataIdx
+            {
+                set { m_MissionDataIdx = value; }
+            }
+
+            private void RivalAvailableTimer_Elapsed(object sender, ElapsedEventArgs e)
+            {
+                // Copy the delegate first so that a handler removed on another thread between the
+                // null check and the call cannot leave a null to invoke. Without a
+                // SynchronizingObject, Elapsed runs on a thread-pool thread, not the game thread.
+                RivalAvailableEvent handler = m_RivalAvailable;
+                if (handler != null)
+                {
+                    // The index is read at each tick, so a later MissionDataIdx set only affects
+                    // the next tick. Subscribers receive EventArgs and must cast it to
+                    // RivalEventArgs.
+                    handler(new RivalEventArgs(m_MissionDataIdx));
+                }
+            }
+        }
+
+        public class RivalEventArgs : EventArgs
+        {
+            private int m_MissionDataIdx;
+            public RivalEventArgs(int missionDataIdx)
+            {
+                m_MissionDataIdx = missionDataIdx;
+            }
+            public int MissionDataIdx
+            {
+                set { m_MissionDataIdx = value; }
+            }
+        }
+
+        private class ArenaLoadoutCache
+        {
+            string m_FedId;
+            DateTime m_EndCacheDate;
+            GetArenaOpponentLoadoutResult m_Response;
+            public string FedId
+            {
+                set { m_FedId = value; }
+            }
+
+            public DateTime EndCacheDate
+            {
+                set { m_EndCacheDate = value; }
+            }
+
+            public GetArenaOpponentLoadoutResult Response
+            {
+                set { m_Response = value; }
+            }
+        }
+        #endregion OtherClasses
+    }
+}

@@ -1,0 +1,1616 @@
+using System.Collections.Generic;
+using System;
+using System.Linq;
+using System.Threading;
+
+using Ixtarex.Util;
+using Ixtarex.Collections;
+using Ixtarex.Templates;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using System.Runtime.CompilerServices;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Engine.CrossPromotion;
+using Ixtarex.Engine.Math;
+using Ixtarex.Aspects;
+
+namespace Game
+{
+    public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess
+    {
+        // This is called when you want to incriment the tuzorial counter over some numbers of batles with  tutorial segment
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void IncTriggerCounter(string tutoBlock)
+        {
+            if (tutoBlock == "1_2")
+            {
+                count = ((count) % 3) + 1;
+
+                object param = (object)count;
+                SendTrigger("12", "menu_upg", "possession", 0F, ref param);
+
+            }
+
+        }
+        //The game asks for a level when: First time AND (2h waiting in background OR beginning of session)
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AskLevelToLoad(Action<LevelToLoadResult> callback = null)
+        {
+            if (Instance != null)
+                Instance.StartCoroutine(_AskLevelToLoad(callback));
+		}
+
+        public event EventHandler<AchievementArgs> OnCompletedAchievement;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void CompletedAchievement(AchievementData data, AchievementType type)
+        {
+            GameApp.I.Game.Achievements.UpdateAchievementStar(type);
+            // Dispatch the event that an achievement has been completed
+            if (OnCompletedAchievement != null)
+                OnCompletedAchievement(this, new AchievementArgs(data, type));
+        }
+            
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CheckRoadmapGoalUnlocked()
+        {
+            GameApp.I.Game.CrmGoals.UpdateNewlyUnlockedGoals();
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void InvokeGenericAchievement(string name, uint count = 1)
+        {
+            GameApp.I.Game.Achievements.InvokeGeneric(name, count);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClaimAchievement(AchievementType type, string id, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            GameApp.I.Game.Achievements.ClaimAchievement(type, id, callback);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GetPendingRewardChoices(Action<UserInterfaceRequestResponse> callback = null)
+        {
+            GameApp.I.Game.Achievements.GetPendingRewardChoices(callback);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResetAllAchievements()
+        {
+            GameApp.I.Game.Achievements.ResetAllAchievements();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ResetAchievements(AchievementType type)
+        {
+            GameApp.I.Game.Achievements.ResetAchievements(type);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Achievement")]
+        public static void DebugClaimAllTypeAchievement()
+        {
+            GameApp.I.Game.Achievements.SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void DebugClaimAllAchievement(AchievementType type)
+        {
+            GameApp.I.Game.Achievements.SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
+        }
+           
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void DebugResetAllAchievement(AchievementType type)
+        {
+            GameApp.I.Game.PlayerProfile.ResetAchievements(type);
+        }
+
+        [SyncReliable]
+        public BlackMarketInfos BlackMarket { set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OpenBlackMarket()
+        {
+            OpenBlackMarket(false, null);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OpenBlackMarket(bool forceRefresh, Action<OpenBlackMarketResult> callback = null)
+        {
+            GameApp.I.Game.BlackMarket.OpenBlackMarket(forceRefresh, callback);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Online")]
+        public static void DebugRefreshBlackMarket()
+        {
+            GameApp.I.Game.PlayerProfile.OpenBlackMarket(true);
+        }
+
+        public event BuyBlackMarketItemDelegate OnBuyBlackMarketItem;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BuyBlackMarketItem(int index, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            GameApp.I.Game.BlackMarket.BuyBlackMarketItem(index, callback);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void BuyBlackMarketSlot(Action<UserInterfaceRequestResponse> callback = null)
+        {
+            GameApp.I.Game.BlackMarket.BuyBlackMarketSlot(callback);
+        }
+        #region CAPTCHAS
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public CaptchaData Captcha { private set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+
+
+        #endregion
+        #region CLANS
+        [TemplateIgnoreAttribute(true)]
+        public string LastClaimedClanCheckIn { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                    if (!string.IsNullOrEmpty(value))
+                    {
+                        DateTime lastClanCheckIn = GameProfile.ParseDateTime(value);
+                        if (lastClanCheckIn < DateTime.Now.AddDays(-8) || (this.LastClanCheckIn < DateTime.Now.AddDays(-7) && lastClanCheckIn < DateTime.Now.AddDays(-7)))
+                        {
+                        // RESET CLAN CONTRIBUTION WEEKLY
+                        LastClanContributionReset = DateTime.Now;
+                        }
+
+                        LastClanContributionUpdate = DateTime.Now;
+                    }
+                }
+            }
+
+        [TemplateIgnoreAttribute(true)]
+        public DateTime LastClanCheckIn { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                if ((this.LastClanCheckIn == static_default_DateTime && value != static_default_DateTime) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
+                {
+                    this.IsFirstClanLoginForTheDay = true;
+                }
+                else if (this.IsFirstClanLoginForTheDay)
+                {
+                    this.IsFirstClanLoginForTheDay = false;
+                }
+            }
+        }
+
+        public event ClanUpdateEventDelegate ClanUpdateEvent;
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public DateTime NextAvailableClanJoin { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                if (value < DateTime.Now)
+                {
+                    if (ClanUpdateEvent != null)
+                    {
+                        ClanUpdateEvent(null);
+                    }
+                }
+
+                else
+                {
+                    int timerSeconds = (int)(value - DateTime.Now).TotalSeconds;
+                    Engine.Instance.SetBackgroundTimer(ClanUpdateEvent, timerSeconds);
+                }
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public DateTime RefreshClanMemberInfo { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                if (value < DateTime.Now)
+                {
+                    if (CmpClanChat != null)
+                    {
+                        CmpClanChat.GetMembersInfo();
+                    }
+                }
+
+                else if (CmpClanChat != null)
+                {
+                    int timerSeconds = Math.Min(Math.Max((int)(value - DateTime.Now).TotalSeconds, 0), ClanComponent.refreshClanMemberInfoDT_seconds);
+                    Engine.Instance.SetBackgroundTimer(CmpClanChat.GetMembersInfo, timerSeconds);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Guild")]
+        public static void ResetClanCooldownDebug()
+        {
+            GameComponentEx.DoGuildSyncAction(gc =>
+            {
+                gc.PlayerProfile.LastClaimedClanCheckIn = "";
+
+                if (gc.CmpClan.IsInClan)
+                {
+                    gc.Chat.LeaveClanChat();
+                }
+
+                gc.SaveAll();
+                GameApp.I.UserInterfaceManager.GoTo(GameComponentEx.MENU_FIRST_SCREEN);
+            });
+        }
+
+        // USERNAME CHANGED EVENT
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SendClanEventNotification(ClientChatComponent sender, ChatMessage message, bool usernameChange)
+        {
+            if (GameApp.I.Game.PlayerProfile.ClanUpdateEvent != null)
+                GameApp.I.Game.PlayerProfile.ClanUpdateEvent(message);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StartListenClanChatForMemberEvents(GameClanChatComponent chatCmp)
+        {
+            CmpClanChat = chatCmp;
+            CmpClanChat.ClanMemberEvent += SendClanEventNotification;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StopListenClanChatForMemberEvents(GameClanChatComponent chatCmp)
+        {
+            chatCmp.ClanMemberEvent -= SendClanEventNotification;
+        }
+
+        // CLAN CONTRIBUTION
+        //-------------------
+        [SyncReliable][TemplateIgnoreAttribute]
+        private DateTime LastClanContributionReset { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                int diff = (value - SyncCallTime).Days;
+                if (diff > 7 || diff < -7 || ClanContributionAmount > 0)
+                {
+                    ClanContributionAmount = 0;
+                }
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        private DateTime LastClanContributionUpdate { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                int diff = (value - SyncCallTime).Days;
+                if (diff > 7 || diff < -7)
+                {
+                    ClanContributionAmount = 0;
+                }
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public int ClanContributionAmount { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                ClanContributionReward crs = GameComponentEx.GetValueFromTable<ClanContributionReward>(GameTable.CLAN_CONTRIBUTION_REWARD, "ID", CmpClanComp.ClanContributionState);
+                if (crs != null && value >= crs.Amount && CmpClanComp.CmpUI != null)
+                {
+                    // CONTRIBUTION REACHED: STATE
+
+                    CmpClanComp.CmpUI.UpdateContributionProgressBar();
+
+                    // FETCH NEXT STATE
+                    CmpClanComp.SendClanContributionState();
+                }
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public int ClanContributiontoAdd { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                ClanContributionAmount += value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckClanContribution()
+        {
+            if (LastClanContributionReset == static_default_DateTime)
+            {
+                LastClanContributionReset = DateTime.Now;
+            }
+
+            if (LastClanContributionUpdate == static_default_DateTime)
+            {
+                LastClanContributionUpdate = DateTime.Now;
+            }
+
+            int diff = (DateTime.Now - LastClanContributionReset).Days;
+            if (diff > 7 || diff < -7)
+            {
+                LastClanContributionReset = DateTime.Now;
+                ClanContributionAmount = 0;
+            }
+
+            diff = (DateTime.Now - LastClanContributionUpdate).Days;
+            if (diff > 7 || diff < -7)
+            {
+                ClanContributionAmount = 0;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddClanContribution(int amount)
+        {
+            // NULL REFERENCE EXCEPTION PATCH
+            if (!GameStateStack.IsStateAwake<ClientChatComponent>((Ixtarex.Engine.Simulation.GameStateStack.GameState state) =>
+            {
+                return CmpClanRegistered.IsInClan && CmpClanChat != null && CmpClanChat.CheckStateChat();
+            }))
+            {
+                ClanContributiontoAdd = amount;
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public List<ClanGiftData> ClanGiftReward { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                value = value.FindAll(cgift => cgift.senttime != static_default_DateTime);
+                if (value.Count > 0)
+                {
+                    CmpClanComp.ResetTable(GameTable.CLAN_GIFT, "SentDate");
+                    foreach (ClanGiftData gift in value)
+                    {
+                        CmpClanComp.TableAddRow(GameTable.CLAN_GIFT, gift.id.ToString(), gift.senttime.ToString(), gift.amount.ToString(), gift.type == ClanGiftData.GiftType.METACURRENCY ? "1" : "0");
+                    }
+
+                    SetClanRewardIndicator();
+                    // CLAN CONTRIBUTION CLAIM GIFT STATE TO AVOID ILLEGAL TIME CHEAT
+                    CmpClanComp.SendClanClaimGiftState();
+                }
+
+                else
+                {
+                    RemoveClanRewardIndicator();
+                    CmpClanComp.ResetTable(GameTable.CLAN_GIFT);
+                }
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public DateTime LastSentGift { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                bool isPreviousSendDateToday = value.Day == System.DateTime.Now.Day && value.Month == System.DateTime.Now.Month && value.Year == System.DateTime.Now.Year;
+                bool isDateUpdated = LastSentGift != value;
+
+                if (!isPreviousSendDateToday || isDateUpdated)
+                {
+                    GameApp.I.Game.PlayerProfile.APICustomizedEvent.GameGiftSend();
+                    CmpClanComp.ResetTableNoSave(GameTable.CLAN_GIFT_RECEIBED);
+                }
+            }
+        }
+
+        [SyncReliable][TemplateIgnoreAttribute]
+        public bool AlreadyReceveidGuildCreateJoinReward { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                if (value != false)
+                {
+                    CmpClanComp.ListLevelRewards.Remove("-2");
+                }
+
+                int count = 0;
+                foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
+                {
+                    if (int.Parse(lvl.Level) < 0)
+                    {
+                        count++;
+                    }
+                }
+
+                if (count > 0)
+                {
+                    SetClanRewardIndicator();
+                }
+
+                else
+                {
+                    RemoveClanRewardIndicator();
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ClearExpiredClanGiftReward()
+        {
+            List<LevelRewardData> lvlsToRemove = CmpClanComp.ListLevelRewards.FindAll(a => int.Parse(a.Level) > 0).FindAll(lvl => (DateTime.Now > lvl.sentTime.AddDays(CmpClanComp.RwdClanGift.lifeTimeH / 24))); //checks if expired
+            foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
+            {
+                if (int.Parse(lvl.Level) > 0 && CmpClanComp.LifeTimeExpired(lvl.sentTime))
+                {
+                    int size = 0;
+                    int i = 0;
+                    size = CmpClanComp.ClanRewardTable.Length;
+                    for (i = 0; i < size; i++)
+                    {
+                        if (CmpClanComp.ClanRewardTableID[i] == lvl.id)
+                        {
+                            break;
+                        }
+                    }
+
+                    if (i < size)
+                    {
+                        if (lvlsToRemove == null)
+                        {
+                            lvlsToRemove = new List<LevelRewardData>();
+                        }
+
+                        lvlsToRemove.Add(lvl);
+                    }
+                }
+            }
+
+            if (lvlsToRemove != null)
+            {
+                foreach (LevelRewardData lvlData in lvlsToRemove)
+                {
+                    CmpClanComp.ListLevelRewards.Remove(lvlData.Level);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddClanGiftReward(LevelRewardData reward, DateTime sentDate)
+        {
+            if (reward == null)
+            {
+                return;
+            }
+
+            if (sentDate == static_default_DateTime)
+            {
+                sentDate = DateTime.Now;
+            }
+
+            if (int.Parse(reward.Level) < 0)
+            {
+                reward.sentTime = sentDate;
+                CmpClanComp.ListLevelRewards.Set(reward.Level, reward);
+
+                SetClanRewardIndicator();
+                AlreadyReceveidGuildCreateJoinReward = true;
+
+                GameApp.I.Engine.Save();
+            }
+
+            else
+            {
+                // CHECKS IF FIRST CLAN GIFT OF THE DAY
+                bool newDay = (sentDate.Day != LastSentGift.Day || sentDate.Month != LastSentGift.Month || sentDate.Year != LastSentGift.Year);
+                if (newDay)
+                {
+                    LastSentGift = sentDate;
+                }
+
+                // CREATE CLAN GIFT SKILL TABLE
+                int idx = CmpClanComp.ListLevelRewards.Count;
+                string rewardLvl = idx.ToString();
+                CmpClanComp.ListLevelRewards.Set(rewardLvl, reward);
+
+                // UNDATE UI
+                string descIcon = GameComponentEx.GetValueFromTable<string>(GameTable.MAP_REWARD_TYPE, "ASSET_NAME", reward.type);
+                CmpClanComp.LoadTableRewards(rewardLvl, reward.performance, reward.type, sentDate.ToString(), descIcon);
+                SetClanRewardIndicator();
+
+                // SOMETIMES THE SERVER TAKES TIME SAVING THE INFORMATION IN PLAYER PROFILE
+                if (LastSentGift != static_default_DateTime)
+                {
+                    // SAVES INFORMATION ON TABLE
+                    CmpClanComp.SaveTableNetWork();
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CollectClanGiftReward(Action<UserInterfaceRequestResponse> callback)
+        {
+            GameStateStack.StartTask(this, () =>
+            {
+                LevelRewardData reward = null;
+                foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
+                {
+                    if (int.Parse(lvl.Level) < 0)
+                    {
+                        reward = lvl;
+                        break;
+                    }
+                }
+
+                if (reward != null)
+                {
+                    CmpClanComp.CurrentClanRewardLvl = reward;
+                    CmpClanComp.ListLevelRewards.Remove(reward.Level);
+                    if (reward.Level == "-2")
+                    {
+                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.HUD);
+                        AlreadyReceveidGuildCreateJoinReward = true;
+                        SendJoinCreateGuildReward(CmpClanComp.CurrentClanRewardLvl);
+                    }
+
+                    else
+                    {
+                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.CLAN);
+                        SendClanGiftReward(CmpClanComp.CurrentClanRewardLvl);
+                    }
+
+                    var result = new UserInterfaceRequestResponse();
+                    result.message = string.IsNullOrEmpty(reward.performance) ? "1" : (GameComponentEx.GetValueFromTable<int>(GameTable.HERO, "ID", reward.performance, Mapping.HERO_RARITY_LEVEL_30STAR) + 1).ToString();
+                    if (callback != null)
+                    {
+                        callback(result);
+                    }
+                }
+
+                else
+                {
+                    ClanRewardTableInc.LoadTable();
+                    Dictionary<string, List<string>>.KeyCollection keys = CmpClanComp.ClanRewardTableID.Keys;
+                    Dictionary<string, List<string>>.KeyCollection.Enumerator itr = keys.GetEnumerator();
+                    CmpClanComp.NumCollectableRewards = 0;
+                    while (itr.MoveNext())
+                    {
+                        string procID = itr.Current;
+                        reward = CmpClanComp.GetLevelRewardFromSkillID(procID);
+                        if (reward != null)
+                        {
+                            foreach (string rewardID in CmpClanComp.ClanRewardTableID[procID])
+                            {
+                                if (!CmpClanComp.ClanRewardsSent.Contains(rewardID))
+                                {
+                                    // CHECKS IF ALL HERO / SKILL LEVELS COMPLY WITH THE RANGE
+                                    if (GameComponentEx.CheckInequalitiesString(CmpClanComp.SelectedHeroLevel.ToString() + ">=" + GameComponentEx.GetValueFromTable<string>(GameTable.CLAN_REWARD, "ID", rewardID, Mapping.AWARD_REQUIREMENT_TYPE_HEROES_LEVELS)) && GameComponentEx.CheckInequalitiesString(CmpClanComp.SelectedSkillLevel.ToString() + ">=" + GameComponentEx.GetValueFromTable<string>(GameTable.CLAN_REWARD, "ID", rewardID, Mapping.AWARD_REQUIREMENT_TYPE_ABILITY_LEVELS)))
+                                    {
+                                        CmpClanComp.ListCollectableRewardsID[CmpClanComp.NumCollectableRewards] = rewardID;
+                                        CmpClanComp.ListCollectableRewards[CmpClanComp.NumCollectableRewards] = reward;
+                                        CmpClanComp.NumCollectableRewards++;
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    if (CmpClanComp.NumCollectableRewards > 0)
+                    {
+                        GameApp.I.Game.ScreenChange.GoToScreen(Screen.CLAN);
+                        CmpClanComp.ListLevelRewards.Add("-3", null);
+                        AlreadyReceveidGuildCreateJoinReward = true;
+
+                        var result = new UserInterfaceRequestResponse();
+                        if (callback != null)
+                        {
+                            callback(result);
+                        }
+                    }
+
+                    else
+                    {
+                        if (callback != null)
+                        {
+                            callback(null);
+                        }
+                    }
+                }
+            }, () =>
+            {
+                if (CmpClanComp.CurrentClanRewardLvl != null)
+                {
+                    GameStateStack.StartComponentTask(GameApp.I.Game.PlayerProfile, GameState.USER_CLANGIFTREWARD, new CollectClanRewardData(CmpClanComp.CurrentClanRewardLvl), this);
+                }
+
+                else if (CmpClanComp.NumCollectableRewards > 0)
+                {
+                    GameStateStack.StartComponentTask(CmpClanComp, GameState.CLAN_COLLECT_REWARDS, new CollectClanRewardData(CmpClanComp.ListCollectableRewardsID, CmpClanComp.ListCollectableRewards, CmpClanComp.NumCollectableRewards), this);
+                }
+            });
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendClanGiftReward(LevelRewardData reward)
+        {
+            bool existsReward = false;
+            foreach (string dateStr in CmpClanComp.IdFromFrame.Keys)
+            {
+                if (CmpClanComp.IdFromFrame[dateStr] == reward.id.ToString())
+                {
+                    existsReward = true;
+                    break;
+                }
+            }
+
+            if (!existsReward)
+            {
+                CmpClanComp.IdFromFrame[reward.sentTime.ToString()] = reward.id.ToString();
+            }
+
+            bool isPreviousSendDateToday = LastSentGift.Day == System.DateTime.Now.Day && LastSentGift.Month == System.DateTime.Now.Month && LastSentGift.Year == System.DateTime.Now.Year;
+            if (isPreviousSendDateToday && !existsReward)
+            {
+                CmpClanComp.SendClanClaimGiftState();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendJoinCreateGuildReward(LevelRewardData reward)
+        {
+            string stateType = reward.Level == "-2" ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
+            string[] args = { "EXTERNAL", stateType };
+            GameApp.I.Game.PlayerProfile.ClanContributionState = stateType;
+            GameApp.I.Game.PlayerProfile.APICustomizedEvent.ClanContributionState(args);
+        }
+        [TemplateIgnoreAttribute(true)]
+        public List<string> ClanRewardsSent { 
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+                CheckResetClanRewards();
+                for (int i = 0; i < value.Count; i++)
+                {
+                    if (!_clanRewardsSent.Contains(value[i]))
+                    {
+                        _clanRewardsSent.Add(value[i]);
+                    }
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckResetClanRewards()
+        {
+            if (GameState.USER_CLANGIFTREWARD == 0)
+            {
+                int size = _clanRewardsSent.Count;
+                for (int i = 0; i < size; i++)
+                {
+                    _clanRewardsSent.RemoveAt(0);
+                }
+
+                // INIT CLAN CONTRIBUTION
+                CheckClanContribution();
+            }
+        }
+        #endregion
+        #region ANTROPOLOGY
+		public DateTime LastTimeReturningUserStarted{set{}}
+		
+		public int NbTimeReturning{set{}}
+		#endregion
+		#region DAILY_LOGIN
+        [SyncReliable][TemplateIgnoreAttribute]
+		public Dictionary<string, DailyLoginInfos> DailyLogin{
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {
+				if (value != null && value.Count == 0 && State == StateType.New)
+				{
+					InitNewUserCalendar();
+					CheckNewUserCalendar();
+				}
+			}
+		}
+		
+		[SyncReliable][TemplateIgnoreAttribute(true)]
+		public DateTime LastLoginForCalendar{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{
+				InitDailyLogin(value);
+				
+				#if MODULE_CRM
+				Crm.Refreshed += CrmRefreshedCalendar;
+				
+				if(Crm.IsWaitingForServerResponse == false)
+					Crm.RequestRefresh();
+				
+				#else
+				InitDailyLoginAdsReplacement();
+				
+				#endif
+			}
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CrmRefreshedCalendar(object sender, UserComponentBase e)
+		{
+			#if MODULE_CRM
+			if (e.Tree == "CALENDAR")
+			{
+				Crm.Refreshed -= CrmRefreshedCalendar;
+				
+				InitNewUserCalendar();
+				CheckNewUserCalendar();
+			}
+			#endif
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CrmInitializedCalendar(object sender, EventArgs e)
+		{
+			#if MODULE_CRM
+			Crm.Refreshed -= CrmRefreshedCalendar;
+			Crm.Initialized -= CrmInitializedCalendar;
+			#endif
+			
+			CrmRefreshedCalendar(null, null);
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitDailyLogin(DateTime lastLogin)
+		{
+			if (DailyLoginRewardComponent.I != null && lastLogin != null)
+			{
+                this.Log($"Daily Login | InitDailyLogin | lastlogin is 1, state is {State}");
+                
+                if (IsValidDate(lastLogin))
+				{
+                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 2");
+                    
+                    DateUtil.CalendarDay oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(GameApp.I.StartupDateTime.ToLocalTime());
+					DateUtil.CalendarDay lastCalendarDay = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
+					
+					//Fix for daily login leap day issue caused by Deltadna change for UTC+2 timezone
+					if (lastLogin.ToLocalTime().Date.Month == 2 && lastLogin.ToLocalTime().Date.Day == 29 && lastLogin.ToLocalTime().DayOfWeek == DayOfWeek.Monday)
+					{
+						lastLogin = lastLogin.AddDays(-1);
+					}
+					
+					oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
+					
+					if (oldDate != null)
+					{
+						List<DailyLoginRewardComponent.DailyDayReward> mCurrentDayRewards;
+						int currentDay;
+						int totalCycles;
+						GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+						{
+							if (Crm.IsInitialized) 
+                            {
+                                this.Log($"Daily Login | InitDailyLogin | lastlogin is 3");
+                                string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
+                                DailyLoginRewardComponent.CrmTable ct;
+								if (DailyLoginRewardComponent.I.CrmTables.TryGetValue(calendarID, out ct)) 
+                                {
+                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 4");
+                                    DateUtil.CalendarDay startDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(pair.Value.startDate.ToLocalTime());
+									
+									int startRewardDayIndex = ct.loginRewards.Exists(h => h.group == "0") ? 1 : 0;
+									DailyLoginRewardComponent.CalendarReward calendarReward = DailyLoginRewardComponent.I.GetSpecificCalendarReward(oldDate, calendarID, startRewardDayIndex);
+									
+									if (startDate != null && calendarReward != null)
+									{
+                                        this.Log($"Daily Login | InitDailyLogin | lastlogin is 5");
+                                        mCurrentDayRewards = DailyLoginRewardComponent.I.GetRewards_New(oldDate, startDate, calendarReward, out currentDay, out totalCycles);
+										GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList = mCurrentDayRewards;
+                                        this.Log($"Daily Login | InitDailyLogin | Checking login on {calendarID}, currentDay is {currentDay}, totalCycles is {totalCycles}, rewards is");
+										try
+										{
+											this.Log(JsonLitUtil.ToJson(mCurrentDayRewards));
+										}
+										catch(Exception ex)
+										{
+											this.LogError("Log error", ex);
+										}
+										
+										for (int i = 0; i < mCurrentDayRewards.Count; ++i)
+										{
+											DailyLoginRewardComponent.DailyDayReward currentDayReward = mCurrentDayRewards[i];
+											if (currentDayReward != null && !string.IsNullOrEmpty(currentDayReward.claimState) && lastCalendarDay != null)
+											{
+                                                this.Log($"Daily Login | InitDailyLogin | lastlogin is 6");
+                                                if (oldDate != lastCalendarDay)
+												{
+                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 7");
+                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Waiting;
+													SendReward(calendarReward, currentDay, totalCycles);
+													
+                                                    this.Log("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.awardName);
+                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].lastLogin = DateTime.Now;
+                                                    GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
+                                                    GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+                                                }
+                                                else
+												{
+                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 8");
+                                                    //only change state when last day is claimed or login next day
+                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Claimed;
+												}
+												
+												if (lastCalendarDay != oldDate && i == 0)
+												{
+                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 9");
+                                                    EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.loginRewards.Exists(h => h.group == "0"));
+                                                }
+											}
+										}
+									}
+								}
+							}
+						});
+					}
+				}
+			}
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitNewUserCalendar()
+		{
+			if(GameApp.Instance.Game.PlayerProfile.DailyLogin.Count == 0)
+			{
+                this.Log("Daily Login | InitNewUserCalendar | count is 0");
+				if (Crm.IsInitialized) 
+                {
+                    this.Log("Daily Login | InitNewUserCalendar | Crm Is Inited");
+					CrmTable table;
+                    string tableId = CrmPatchString("DATA.CALENDAR", "CALENDAR");
+					if (CrmTables.TryGetValue(tableId, out table)) 
+                    {
+                        this.Log("Daily Login | InitNewUserCalendar | tableId is " + tableId);
+						foreach (KeyValuePair<string, CrmRow> pair in table.rows) 
+                        {
+							Dictionary<string, string> cell;
+							pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
+                            this.Log($"Daily Login | InitNewUserCalendar | start time is {GameProfile.ParseDateTime(cell["Value"])}, current time is {GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted}");
+                            if (GameProfile.ParseDateTime(cell["Value"]) > GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted)
+							{
+								AddSpecificCalendar(pair.Key, "DEFAULT", GameProfile.ParseDateTime(cell["Value"]));
+                                this.Log($"Daily Login | InitNewUserCalendar | Adding calendar {pair.Key}");
+							}
+						}
+					}
+					#if MODULE_CRM
+					Crm.Initialized -= CrmInitializedCalendar;
+					#endif
+				}
+			}
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CheckNewUserCalendar()
+		{
+			if (Crm.IsInitialized) 
+            {
+                this.Log("Daily Login | CheckNewUserCalendar | Crm Is Inited");
+                CrmTable table;
+				string tableId = CrmPatchString("DATA.CALENDAR", "CALENDAR");
+				
+				if (CrmTables.TryGetValue(tableId, out table)) 
+                {
+                    this.Log("Daily Login | CheckNewUserCalendar | tableId is " + tableId);
+					foreach (KeyValuePair<string, CrmRow> pair in table.rows) 
+                    {
+                        this.Log($"Daily Login | CheckNewUserCalendar | Looping trough calendar row {pair.Key}");
+                        Dictionary<string, string> cell;
+						string calendarID = DailyLoginRewardComponent.CalendarId(pair.Key, null);
+
+                        this.Log($"Daily Login | CheckNewUserCalendar | calendarID is {calendarID}");
+
+                        if (DailyLoginRewardComponent.I.CrmTables.ContainsKey(calendarID))
+						{
+                            this.Log($"Daily Login | CheckNewUserCalendar | DailyLoginComponent contains {calendarID}");
+                            if (pair.Value.cells.TryGetValue("VISIBILITY", out cell) && cell["Value"] == "TRUE"
+							&& GameApp.I.Game.PlayerProfile.DailyLogin.ContainsKey(pair.Key))
+							{
+								pair.Value.cells.TryGetValue("AUTO_CLAIM", out cell);
+								GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].autoClaim = (cell["Value"] == "TRUE");
+								
+								pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
+								GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].startDate = GameProfile.ParseDateTime(cell["Value"]);
+							}
+                        }
+                        else
+						{
+                            this.Log($"Daily Login | CheckNewUserCalendar | Couldnt find calendar ID {calendarID} on DailyLoginComponent");
+						}
+					}
+				}
+			}
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AddSpecificCalendar(string id, string calendarID, DateTime startDate)
+		{
+			if(GameApp.Instance.Game.PlayerProfile.DailyLogin.Count == 0)
+			{
+                this.Log("Daily Login | AddSpecificCalendar | count is 0");
+                DailyLoginInfos info = new DailyLoginInfos();
+				if (Crm.IsInitialized) 
+                {
+                    this.Log("Daily Login | AddSpecificCalendar | Crm Is Inited");
+					CrmTable table;
+					if (CrmTables.TryGetValue(calendarID, out table)) 
+                    {
+                        this.Log("Daily Login | AddSpecificCalendar | Calendar exists in CrmTables");
+						CrmRow row;
+						if(table.rows.TryGetValue(id, out row))
+						{
+                            this.Log("Daily Login | AddSpecificCalendar | Found calendar row " + id);
+							CalendarModel info_new = ((StandardCrmTable<CalendarModel>)table).GetContent(row);
+							if (info_new != null && info_new.visibility == VisibilityType.TRUE)
+							{
+								{
+                                    this.Log("Daily Login | AddSpecificCalendar | Calendar is visible");
+                                    info.id = id;
+									info.visibility = VisibilityType.TRUE;
+									info.autoClaim = (info_new.autoClaim == AutoClaimType.TRUE);
+									info.startDate = info_new.calendarStartTime;
+
+									GameApp.I.Game.PlayerProfile.DailyLogin[id] = info;
+
+                                    GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
+									GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+									
+									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
+									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
+								}
+							}
+						}
+					}
+					Crm.Initialized -= CrmInitializedCalendar;
+				}
+			}
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SendReward(DailyLoginRewardComponent.CalendarReward calendarReward, int currentDay, int finalDay)
+		{
+			if (calendarReward != null)
+			{
+				switch (calendarReward.category)
+				{
+					case RewardCategory.HERO:
+						int nbHero = 1;
+						
+						for (int i=0; i<nbHero; i++)
+						{
+							if(GameComponentEx.IsValidHeroPerformance(calendarReward.performance))
+								GameApp.I.Game.RewardCore.SetHeroReward(calendarReward.performance);
+							else
+								GameApp.I.Game.RewardCore.SetHeroReward(DataLoaderModel.GetNewHeroRewardData(calendarReward.type));
+							
+							if (calendarReward.description)
+							{
+								object[] param = { calendarReward.description.target as HeroDescription };
+								Dictionary<string, object> customData = new Dictionary<string, object>() {
+									{"currentDay", currentDay},
+									{"finalDay", finalDay},
+									{"specialparam", calendarReward.specialParam},
+									{"statetype", calendarReward.stateType},
+									{"performance", calendarReward.performance}
+								};
+								EventDelegateManager.Instance.OnCalendarReward(param, customData);
+							}
+						
+							GameApp.I.Game.RewardCore.OpenRewardScreen("new_hero_got");
+						}
+					break;
+					
+					case RewardCategory.REWARD:
+						GameComponentEx.TriggerRewardState(
+							null,
+							calendarReward.type,
+							calendarReward.value,
+							parameters => {
+								if (calendarReward.description)
+								{
+									object[] param = { calendarReward.description.target as HeroDescription };
+									Dictionary<string, object> customData = new Dictionary<string, object>() {
+										{"currentDay", currentDay},
+										{"finalDay", finalDay},
+										{"specialparam", calendarReward.specialParam},
+										{"statetype", calendarReward.stateType},
+										{"performance", calendarReward.performance}
+									};
+									EventDelegateManager.Instance.OnCalendarReward(param, customData);
+								}
+							},
+							"1",
+							calendarReward.realValue);
+						break;
+					
+					case RewardCategory.HERO_LIMITED_TIME:
+						if (calendarReward.description)
+						{
+							object[] param = { calendarReward.description.target as HeroDescription };
+							Dictionary<string, object> customData = new Dictionary<string, object>() {
+								{"currentDay", currentDay},
+								{"finalDay", finalDay},
+								{"specialparam", calendarReward.specialParam},
+								{"statetype", calendarReward.stateType},
+								{"performance", calendarReward.performance}
+							};
+							EventDelegateManager.Instance.OnCalendarReward(param, customData);
+						}
+						
+						GameApp.I.Game.ScreenChange.ContainerScreenChange(Screen.MENU_TOURNAMENT, "THIRD_LAYER", Screen.TOURNAMENT_SUMMONING);
+					break;
+				}
+			}
+		}
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("DailyLogin")]
+		public static void DL_ResetCheck()
+		{
+			foreach (KeyValuePair<string, DailyLoginInfos> pair in GameApp.I.Game.PlayerProfile.DailyLogin)
+			{
+				pair.Value.lastLogin = DateTime.Now.AddDays(-1);
+			}
+			GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now.AddDays(-1));
+		}
+		
+		//reset new user calendar
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("DailyLogin")]
+		public static void DL_ResetCalendars()
+		{
+			GameApp.I.Game.PlayerProfile.DailyLogin.Clear();
+			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("DailyLogin")]
+		public static void DL_GetNextDayRewards()
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Calendar")]
+        public static void ForceNextDay()
+        {
+            EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
+            GameApp.Instance.Game.PlayerProfile.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
+            {
+                pair.Value.lastLogin = DateTime.Now.AddDays(-1);
+            });
+            GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now.AddDays(-1));
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Calendar")]
+        public static void ApplyNextDay()
+        {
+            ForceNextDay();
+            GameApp.Instance.Game.PlayerProfile.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
+            {
+                pair.Value.lastLogin = DateTime.Now;
+            });
+            EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), true);
+            GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Calendar")]
+		public static void ForceAddIndex([DebugMethodParam("AddPlayerLevelsChoices")] int index)
+		{
+			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), true, index);
+			GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now);
+		}
+		
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Calendar")]
+		public static void ForceReset()
+		{
+			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
+			GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+			{
+				pair.Value.visibility = VisibilityType.FALSE;
+			});
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Calendar")]
+		public static void ForceReturningUser()
+		{
+			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
+			GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+			{
+				pair.Value.startDate = new DateTime(1999);
+			});
+
+			GameApp.I.Game.PlayerProfile.DailyLogin.Clear();
+			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
+			GameApp.I.Game.PlayerProfile.NextDay_ReturningUser = new DateTime(1999);
+			GameApp.I.Game.PlayerProfile.NbTimeReturning = 0;
+			GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted = new DateTime(1999);
+
+            GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
+			GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+		}
+		#endregion
+		#region FUSIONS
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void StartFusion(string fusionId, List<int> materialUniqueIds, Action<FusionUserInterfaceRequestResponse> callback = null)
+        {
+            GameApp.Instance.Game.Fusion.CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugGiveFusionMaterials(string fusionId, Action<DebugGiveFusionMaterialsResponse> callback = null)
+        {
+            GameApp.Instance.Game.Fusion.CallDebugFusionMaterials(fusionId, callback);
+        }
+
+		#endregion
+		#region ADS //for native ads
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ShowInterstitial(string location, Action<GameAdsComponent.AdsRequestResponse> callback = null)
+        {
+            GameApp.Instance.Game.Ad.ShowInterstitial(location, callback);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void HideAds()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddPointcut(string location, CancellationToken cancellationToken)
+        {
+            GameApp.Instance.Game.Ad.AddPointcut(location, cancellationToken);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddPointcuts(List<string> pointcuts, CancellationToken cancellationToken)
+        {
+            GameApp.Instance.Game.Ad.AddPointcuts(pointcuts, cancellationToken);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemovePointcuts(List<string> pointcuts)
+        {
+            GameApp.Instance.Game.Ad.RemovePointcuts(pointcuts);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DisableAdRewardMultiplier()
+        {
+            GameApp.Instance.Game.Ad.DisableAdRewardMultiplier();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void IncreaseCappingServer(string location)
+        {
+            GameApp.Instance.Game.Ad.IncreaseCappingServer(location);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateCappings(DateTime now)
+        {
+#if MODULE_ADS_PROXY     //for native ads
+            GameApp.Instance.Game.Ad.UpdateCappings(now);
+#endif
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Ads")]
+        public static void DbgResetCappings()
+        {
+            GameApp.I.Game.Ad.DbgResetCappings();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Ads")]
+        public static void DbgIsAdRewardMultiplierActive()
+        {
+            GameApp.I.Game.Ad.DbgIsAdRewardMultiplierActive();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Ads")]
+        public static void DbgDisableAdRewardMultiplier()
+        {
+            GameApp.I.Game.Ad.DbgDisableAdRewardMultiplier();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Debug("Ads")]
+        public static void DbgGetAdRewardMultiplierDisabledRemainingTime()
+        {
+            GameApp.I.Game.Ad.DbgGetAdRewardMultiplierDisabledRemainingTime();
+        }
+
+        // DEPRECATED:
+        public event ClearCooldownTrackingDelegate ClearCooldownTracking
+        {
+            add
+            {   }
+            remove
+            {   }
+        }
+        public event DoubleRewardsTrackingDelegate DoubleRewardsTracking
+        {
+            add
+            {   }
+            remove
+            {   }
+        }
+        public event ShopFreeDailyTrackingDelegate ShopFreeDailyTracking
+        {
+            add
+            {   }
+            remove
+            {   }
+        }
+        public event RenewBlackmarketTrackingDelegate RenewBlackmarketTracking
+        {
+            add
+            {   }
+            remove
+            {   }
+        }
+        #endregion
+        #region ADS REPLACEMENT
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CrmRefreshedAdsReplacement(object sender, UserComponentBase e)
+		{
+#if MODULE_ADS_REPLACEMENT
+			if (e.Tree == "ADS_REPLACEMENT")
+			{
+				Crm.Refreshed -= CrmRefreshedAdsReplacement;
+				
+				InitDailyLoginAdsReplacement();
+			}
+#endif
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CrmInitializedAdsReplacement(object sender, EventArgs e)
+		{
+#if MODULE_ADS_REPLACEMENT
+			Crm.Refreshed -= CrmRefreshedAdsReplacement;
+			Crm.Initialized -= CrmInitializedAdsReplacement;
+#endif
+
+			CrmRefreshedAdsReplacement(null, null);
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitDailyLoginAdsReplacement()
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DisableAdsReplacementRewardMultiplier()
+        {
+#if MODULE_ADS_REPLACEMENT
+			IGameState gameState = ((IGameState)((GameStateStackEx)GameStateStack.Instance).UserFeatureLastState());
+			
+			if (gameState != null)
+			{
+				GameStateStack.Instance.RepeatUserTask(gameState);
+			}
+#endif
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AdsReplacementClearCooldown(string nameRival, int index, Action<AdsReplacementResponse> callback)
+		{
+			if (callback != null)
+			{
+				AdsReplacementResponse response = new AdsReplacementResponse();
+				
+#if MODULE_ADS_REPLACEMENT
+                if(AdsReplace.ClearCooldown.enable)
+				{
+					response.preFeatureResult = "success";
+					callback(response);
+					
+					GameStateStack.Instance.CheckNonBlockingPauseUserStack( delegate
+					{
+						return true;
+					});
+					
+					object[] obj = {nameRival, index.ToString(), "true"};
+                    HackMovePlayerComponentEx.MovePlayerOnMap(obj);
+				}
+				else
+				{
+#endif
+					response.preFeatureResult = "market_not_available";
+					callback(response);
+#if MODULE_ADS_REPLACEMENT
+				}
+#endif
+			}
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AdsReplacementDoubleRewards(LevelData levelData, Action<AdsReplacementResponse> callback)
+		{
+			if (callback != null)
+			{
+				AdsReplacementResponse response = new AdsReplacementResponse();
+				
+#if MODULE_ADS_REPLACEMENT
+                if(AdsReplace.DoubleRewards.enable)
+				{
+					response.preFeatureResult = "success";
+					callback(response);
+					
+					object lastState = GameStateStack.Instance.UserFeatureLastState();
+					if(lastState != null)
+					{
+						if(lastState is HUDMapComponent.AdsRewardData)
+						{
+							HUDMapComponent.AdsRewardData adsData = ((HUDMapComponent.AdsRewardData)lastState);
+							adsData.Multiplier = AdsReplace.DoubleRewards.multiplier;
+							adsData.PerfType = AdsMultiplierType.Normal;
+							((IGameState)((GameStateStackEx)GameStateStack.Instance).UserFeatureLastState()).Enter(HUDMapComponentEx.enterState, adsData);
+						}
+					}
+				}
+				else
+				{
+#endif
+					response.preFeatureResult = "market_not_available";
+					callback(response);
+#if MODULE_ADS_REPLACEMENT
+				}
+#endif
+			}
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AdsReplacementItems(string itemID, Action<AdsReplacementResponse> callback)
+		{
+			if (callback != null)
+			{
+				AdsReplacementResponse response = new AdsReplacementResponse();
+#if MODULE_ADS_REPLACEMENT
+				if(AdsReplace.Items.enable && AdsReplace.Items.item == itemID)
+				{
+					response.preFeatureResult = "success";
+					callback(response);
+					
+					Dictionary<string, string> data = new Dictionary<string, string>();
+					data[MarketComponent.PARAM_ITEM_ID] = itemID;
+					data[MarketComponent.PARAM_TRANSACTION_MODE] = MarketComponent.TRANSACTION_MODE_ADS_REPLACEMENT;
+
+                    IOnlineServiceProvider provider = GameApp.I.Game.Online.CurrentOnlineProvider;
+					Ixtarex.OnlinePlatform.MarketComponent market = provider.GetMarketComponentInstance();
+					if (market != null)
+						market.BuyItem(data);
+				}
+				else
+				{
+#endif
+					response.preFeatureResult = "market_not_available";
+					callback(response);
+#if MODULE_ADS_REPLACEMENT
+				}
+#endif
+			}
+		}
+        #endregion
+		#region AntiCheat
+		[TemplateIgnoreAttribute(true)]
+		public DateTime NextDay_Common{set{}}
+		
+		[TemplateIgnoreAttribute(true)]
+		public DateTime NextDay_Mystical{set{}}
+        #endregion
+        #region BEST_ABTEST
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RefreshTimer()
+        {
+            if (NextDay_Mystical == NextDay_Mystical_default)
+            {
+                // First load
+                return;
+            }
+
+#if MODULE_BEST_AB_TESTING_COMPONENT
+            GameApp.Instance.Game.BestABTesting.RefreshTimer(DateTime.Now, NextDay_Mystical);
+#endif
+        }
+        #endregion
+        #region BLACK_MARKET_ADS_REPLACEMENT
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AdsReplacementResetBlackMartket(Action<AdsReplacementResponse> callback)
+		{
+			AdsReplacementResponse response = new AdsReplacementResponse();
+#if MODULE_ADS_REPLACEMENT
+			if(AdsReplace.BlackMarket.enable)
+			{
+				response.preFeatureResult = "success";
+				if (callback != null)
+					callback(response);
+
+                if (BlackMarket == null || BlackMarket.expireDate <= DateTime.Now)
+                {
+                    OpenBlackMarket(true);
+                    return;
+                }
+
+				TimeSpan span = BlackMarket.expireDate.Subtract(DateTime.Now);
+				
+                DateTime now = DateTime.Now;
+                DateTime timer = BlackMarket.timer;
+
+                // add transaction fee
+                PriceInfo price = new PriceInfo(ServerCurrencyType.USD, GameApp.I.Game.PlayerProfile.FinalCostMultiplier(BlackMarket.resetCost.currencyType == "USD" ? 0 : double.Parse(BlackMarket.resetCost.value)));
+                if (!TryPurchaseCurrency(price))
+                {
+                    if (callback != null)
+                    {
+                        AdsReplacementResponse response2 = new AdsReplacementResponse();
+                        response2.preFeatureResult = "item_cost_fail";
+                        callback(response2);
+                    }
+
+                    return;
+                }
+
+				OpenBlackMarket(true, delegate(OpenBlackMarketResult result)
+				{
+					Dictionary<string, object> obj = new Dictionary<string, object>();
+					obj["sku"] = "RESET_BLACK_MARKET_ADS";
+					obj["costcurrency"] = "market";
+					obj["costamount"] = AdsReplace.BlackMarket.cost;
+					obj["state"] = "SUCCESS";
+					CrossPromotion.SendSocialEvent("fill_opportunity_cost", obj);
+
+                    BlackMarket.expireDate = now.Add(span);
+                    // DO GIFT SHOP WORK TO ALLOW MOBILE TIMER START
+                    BlackMarket.timer = Telemetry.ServerApproximateTime.GetServerDateTime().Add(timer - now);
+                });
+			}
+			else
+			{
+#endif
+				response.preFeatureResult = "market_not_available";
+				if (callback != null)
+					callback(response);
+#if MODULE_ADS_REPLACEMENT
+			}
+#endif
+		}
+        #endregion
+        #region GUILDWARS
+        [TemplateIgnore(true)]
+        public List<LoadoutHeroCollection> GuildWarOpponentSpawnInfoList { [MethodImpl(MethodImplOptions.NoInlining)]
+        private set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        [TemplateIgnore(true)]
+        public Dictionary<string, int> GuildWarOpponentDefenseGuardianSkills { [MethodImpl(MethodImplOptions.NoInlining)]
+        private set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        private GuildwarData GuildwarDataCache { [MethodImpl(MethodImplOptions.NoInlining)]
+        set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        private bool GuildwarDataCacheFirst { [MethodImpl(MethodImplOptions.NoInlining)]
+        set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        [TemplateIgnore(true)]
+        public static GuildwarOpponent GW_PreSelectedOpponent { [MethodImpl(MethodImplOptions.NoInlining)]
+        private set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GW_SetPreSelectedOpponent(GuildwarOpponent opp)
+        {
+            if (opp == null)
+            {
+                this.Log("GuildwarOpponent preselected NULL");
+            }
+
+            else
+            {
+                if (GW_PreSelectedOpponent != null && GW_PreSelectedOpponent.playerCoreInfo != null && opp.playerCoreInfo != null)
+                {
+                    Tools.Assert(GW_PreSelectedOpponent.playerCoreInfo.isEnemy == opp.playerCoreInfo.isEnemy && GW_PreSelectedOpponent.playerCoreInfo.id == opp.playerCoreInfo.id);
+                }
+
+                GW_PreSelectedOpponent = opp;
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public DateTime GW_LastAutomatchupTry { [MethodImpl(MethodImplOptions.NoInlining)]
+        set; [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        public int CurrentGuildwarEventIndex { [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        public GuildwarStatus GuildwarEventStatus { [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        public DateTime GuildwarStatusEndDate { [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        public GuildwarMatchupStatus GuildwarMatchupEventStatus { [MethodImpl(MethodImplOptions.NoInlining)]
+        get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GW_SetGuildwarDataOutdated(bool useCallback = true)
+        {
+            GuildwarDataCacheFirst = true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GW_SendForceUpdateMsg()
+        {
+            GuildWarComponent.TaskExtraGuildwarDataRefresh(true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Guildwar")]
+        public static void GW_1_Register()
+        {
+            if (GameApp.Instance.Game.Guildwars != null)
+            {
+                GameApp.Instance.Game.Guildwars.GW_RegisterToClanwar((string result) =>
+                {
+                    System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar result: " + result);
+
+                    GameApp.Instance.Game.Guildwars.GW_RequestEvents((Guildwar[] guildwars) =>
+                    {
+                        var elems = Skill.GW_EventsToString(guildwars);
+                        foreach (var elem in elems)
+                        {
+                            System.Diagnostics.Debug.WriteLine("GW_RequestEvents: " + elem);
+                        }
+                    });
+                });
+            }
+            else
+            {
+                System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar not supported");
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [Ixtarex.Engine.UI.Diagnostics.Debug("Guildwar")]
+        public static void GW_2_StartWar()
+        {
+            if (GameApp.Instance.Game.Guildwars != null)
+            {
+                GameApp.Instance.Game.Guildwars.GW_StartWar((string result) =>
+                {
+                    System.Diagnostics.Debug.WriteLine("GW_StartWar result: " + result);
+                });
+            }
+            else
+            {
+                System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar not supported");
+            }
+        }
+        #endregion
+		#region GW_MATCHMAKING
+		
+		#endregion
+		#region GW_MATCHMAKING_opp_pool_v2
+		
+		#endregion
+		#region HEROBONUSES
+		
+		#endregion
+		#region LAST_STAND
+		
+		#endregion
+		#region LAST_STAND_OPPONENTS
+		
+		#endregion
+		#region NOTIFICATION
+		
+		#endregion
+	}
+}

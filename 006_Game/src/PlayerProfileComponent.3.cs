@@ -1,0 +1,510 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Morpheme.Utilities;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.CRM;
+using Ixtarex.Logs;
+using Process = Ixtarex.OnlinePlatform.Process;
+
+namespace Game
+{
+    [Component("Meta/Profile")]
+    public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, Ixtarex.Aspects.IFastAccess
+    {
+        #region Multiplayer
+
+        /// <summary>
+        /// Removes co-op data for a certain event from the player's profile.
+        /// </summary>
+        /// <param name="eventId">ID of the event for which the cooperative data should be removed.</param>
+        public void RemoveCoopEventDataState(string eventId)
+        {
+            // Returns without change when there is no co-op state or the event id is unknown.
+            if (CoopUserPlayState == null) return;
+
+            if (CoopUserPlayState.HasKey(eventId))
+            {
+                // Only entries that are both Online and in Coop mode are cleared. Offline entries
+                // and entries in other modes for the same event are left as they are.
+                var itemsToReset = CoopUserPlayState[eventId].Where(i => i.Value.Online && i.Value.Mode == ModeType.Coop).Select(i => i.Key);
+                foreach (var itemKey in itemsToReset)
+                {
+                    // Clears the entry by assigning null through the two-key indexer, rather than
+                    // removing the key.
+                    CoopUserPlayState[eventId, itemKey] = null;
+                }
+            }
+        }
+
+        [Debug("Multiplayer")]
+        public static void DebugRefreshCoopChampion()
+        {
+            // The debug call does nothing unless a profile is logged in.
+            if (OnlinePlatformComponent.Instance != null && OnlinePlatformComponent.Instance.ClientService != null && OnlinePlatformComponent.Instance.ClientService.LoggedInProfile != null)
+            {
+                OnlinePlatformComponent.Instance.ClientService.LoggedInProfile.RefreshCoopChampion(new IntersectionOptions()
+                {
+                    SortFilter = new IntersectionSortFilter[]
+                    {
+                        new IntersectionSortFilter()
+                        {
+                            Description = Game.FilterOption.CoopChampion,
+                            InsertType = IntersectionSortFilter.InsertMethodType.Implicit
+                        }
+                    },
+                    Count = 1,
+                });
+            }
+        }
+
+        /// <summary>
+        /// Uses the same options as the debug version but without its null checks. The online
+        /// platform instance, client service and logged-in profile must all be set before this is
+        /// called.
+        /// </summary>
+        private void RefreshCoopChampion()
+        {
+            OnlinePlatformComponent.Instance.ClientService.LoggedInProfile.RefreshCoopChampion(new IntersectionOptions()
+            {
+                SortFilter = new IntersectionSortFilter[]
+                {
+                    new IntersectionSortFilter()
+                    {
+                        Description = Game.FilterOption.CoopChampion,
+                        InsertType = IntersectionSortFilter.InsertMethodType.Implicit
+                    }
+                },
+                Count = 1
+            });
+        }
+
+        #endregion
+
+        #region CRM standard data
+
+        [TemplateIgnore]
+        public CrmStandardData CrmStandardData { get; private set; }
+
+        protected bool IsProfileModified { get; set; }
+
+        /// <summary>
+        /// Write-only from outside; only this class reads it.
+        /// </summary>
+        public DateTime InstallationDate { private get; set; }
+
+        #endregion
+        
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public bool ArenaUnlocked { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public bool MobaUnlocked { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public bool CoopUnlocked { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public bool RoadmapGoalUnlocked { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public int SkipChallengerIndex { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [Category("Progression")]
+        public int XP { get; set; }
+
+        public bool IsAnnoyingPerson { get; set; }
+
+        /// <summary>
+        /// Uses Manual dirty mode, like VersionPTRU and PrivateAlias.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        public bool IsPTRU { get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        public int VersionPTRU { get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
+        public string PrivateAlias { get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public AchievementProfile AchievementSection { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public int RecruitedAmount { private get; set; }
+
+        public bool CanBeRecruited { get; private set; }
+
+        public int GetCurrentRecruits { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public string RecruiterCredential { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public TutorialProfile TutorialSection { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore(true)]
+        public bool TutorialReady { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public Dictionary<string, int> SideStepStatus { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [Category("Profile")]
+        public string PlayerName { private get; set; }
+
+        public string SocialPlayerName { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        [Category("Profile")]
+        public UserDetails MyUserDetails { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        [Category("Profile")]
+        public DateTime AdsReplacementLastCheck { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        [Category("Profile")]
+        public AdsReplacementUserDetails AdsReplacementUserDetails { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [Category("Profile")]
+        public bool WantsSimpleErrorMessages { private get; set; }
+
+        public PlayerStats SavedStats { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore(true)]
+        public PlayerStatsCombo PlayerStats { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        [Category("Profile")]
+        public List<PlayerBoost> PlayerBoosts { get; private set; }
+
+        private void PropertyChanged_Heroes(object sender, PropertyChangedEventArgs e)
+        {
+            // Only marks the hero dirty if the sender is still the same instance held in Heroes.
+            // Events from heroes already removed from the list are ignored.
+            var entry = Heroes.Find(el => el == sender);
+
+            if (entry != null)
+            {
+                AddDirtyObject(entry);
+            }
+        }
+
+        private void _heroes_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            // The event args are not inspected, so every hero in the list is marked dirty on any
+            // collection change, not only the added ones.
+            foreach (var item in Heroes)
+            {
+                AddDirtyObject(item);
+            }
+        }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public List<HeroDef> Heroes { get; private set; }
+
+        /// <summary>
+        /// Uses OnChange dirty mode, unlike most synced properties here, which use Automatic.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
+        public Dictionary<string, int> UpgradeLevels { private get; set; }
+
+        [TemplateIgnore(true)]
+        public bool ChatNeedsRefresh { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public Dictionary<string, Loadout> LoadoutInfos { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public List<GearInstance> Gear { get; private set; }
+
+        private void Gear_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Only marks the gear dirty if the sender is still the same instance held in Gear.
+            // Events from removed gear are ignored.
+            var entry = Gear.Find(el => el == sender);
+
+            if (entry != null)
+            {
+                AddDirtyObject(entry);
+            }
+        }
+
+        public int MaxGear { get; private set; }
+
+        public int UnequippedGearCount { get; private set; }
+
+        #region player progression stats tracking
+
+        public void IncreasePlayerHeroMaxCountUpgradeLevel(string name)
+        {
+            if (UpgradeLevels.ContainsKey(name))
+            {
+                // The first call for a name stores 1, and each later call adds one, e.g. 1 then 2.
+                UpgradeLevels[name] = UpgradeLevels[name] + 1;
+            }
+            else
+            {
+                UpgradeLevels.Add(name, 1);
+            }
+
+            // Editing the dictionary in place never runs the UpgradeLevels setter, so the whole
+            // profile is marked dirty explicitly. UpgradeLevels must be non-null before this is
+            // called.
+            AddDirtyObject(this);
+        }
+
+        public int MaxHeroes { get; private set; }
+
+        #endregion
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public List<OutfitDef> Outfits { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public MissionState PreMissionState { get; private set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        [Browsable(false)]
+        public Dictionary<string, Dictionary<string, Difficulty>> LastDifficulty { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore]
+        public List<string> UniqueIaps { get; private set; }
+
+        public DateTime LastLogin { private get; set; }
+
+        public DateTime CreatedDate { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [TemplateIgnore(true)]
+        public bool ShowAgeBlock { private get; set; }
+
+        /// <summary>
+        /// Is set to true when the game wants to activate cheat mode in the client.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool CheatModeRequested { private get; set; }
+
+        public bool IsFakeDeveloper { private get; set; }
+
+        public bool ShowCheatMenus { get; }
+
+        public DateTime LastBoostCheck { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        public Dictionary<string, SocialChest> SocialChests { private get; set; }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
+        public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
+
+        private void PendingRewardChoicesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            // Records why this object became dirty, then marks the profile and every pending
+            // choice dirty. Removed items are no longer in the list and are not marked.
+            this.DirtyReason.Add(new DirtyReason("[Also] add to dirty objects from PendingRewardChoices"));
+
+            AddDirtyObject(this);
+            foreach (PendingRewardChoice item in PendingRewardChoices)
+            {
+                AddDirtyObject(item);
+            }
+        }
+
+        #region Events
+
+        public event EventHandler<CurrencyChangedEventArgs> OnCurrencyChanged;
+        public event EventHandler<EnergyChangedEventArgs> OnEnergyChanged;
+        public event EventHandler<EnergyChangedEventArgs> OnEnergySpent;
+        public event EventHandler<BuyItemEventArgs> OnBuyItem;
+        public event EventHandler<HeroLevelUpEventArgs> OnHeroLevelUp;
+        public event EventHandler<HeroAddXPEventArgs> OnHeroAddedXP;
+        public event EventHandler<PlayerLevelUpEventArgs> OnPlayerLevelUp;
+        public event EventHandler<EventArgs> PlayerProfileUpdate;
+        public event EventHandler<EventArgs> ItemPurchasedInInbox;
+        public event EventHandler<EventArgs> CrmRefreshed;
+        public event EventHandler<EventArgs> InboxRefreshed;
+        public event EventHandler<EventArgs> TutorialSectionSyncAttempt;
+        public event EventHandler<EventArgs> SocialRefreshed;
+        public event EventHandler<CrmStandardData> CrmStandardDataReloaded;
+        public event EventHandler<ShowRewardsEventArgs> OnArenaListCleared;
+        public event EventHandler PendingRewardChoiceAvailableEvent;
+        public event HeroesStatsRefreshedDelegate OnHeroesStatsRefreshed;
+
+        #endregion
+
+        [Browsable(false)]
+        private MetaComponent metaComponent { get; set; }
+
+        [TemplateIgnore]
+        public DateTime TowerSeasonEnd { get; private set; }
+
+        /// <summary>
+        /// Rebuilt on every enumeration from the current limited-event components. Components whose
+        /// EventData has no value are skipped. This is separate from the synced
+        /// CachedGameTimeLimitedEvents list.
+        /// </summary>
+        public IEnumerable<GameTimeLimitedEventData> GameTimeLimitedEvents =>
+            from component in GameEntity.Instance.GameEntityDatas.GetComponents(typeof(GameTimeLimitedEventComponent))
+            let gameTimeLimitedEvent = (GameTimeLimitedEventComponent) component
+            let dataOption = gameTimeLimitedEvent.EventData
+            where dataOption.HasValue
+            select dataOption.Value;
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        public List<GameTimeLimitedEventData> CachedGameTimeLimitedEvents { private get; set; }
+
+        #region Server Migrations
+
+        /// <summary>
+        /// Migrate script from Pre Update 6.5 player properties reliable AttributeChanged to Update 6.5 scripted data.
+        /// This code should only execute once, when a player logs into Update 6.6 server the first time.
+        /// </summary>
+        /// <remarks>
+        /// <para>Important: This method must not be renamed or moved because it is referenced via UpdateTwoSixIntegrationService.</para>
+        /// </remarks>
+        internal void MigrateToUpdate6()
+        {
+            // Each hero is sent at its current level with Xp reset to 0. The player's overall XP
+            // goes separately in RequestStartRequestData.Xp.
+            var heroes = Heroes.Select(i => new HeroRequestData
+            {
+                Xp = 0,
+                Level = i.Level,
+                Name = i.HeroType,
+            }).ToList();
+            var initialHeroName = Heroes.FirstOrDefault();
+            // Outfit types keep list order, and only the first entry is read.
+            var outfitChoices = Outfits.Select(i => i.Type).ToList();
+
+            // Work-around to prevent consuming a server token because no tokens exist for initial state.
+            // This method should have never been called when this property is false.
+            if (heroes.Count == 0 || outfitChoices.Count == 0)
+            {
+                Log.Info(LogTag.NotSet, "MigrateToUpdate6 doesn't run on fresh initial state.");
+                return;
+            }
+
+            // Starts the request without caching it. Nothing after this call depends on its
+            // result, and a failure is only logged in the error callback. The timer refresh,
+            // roadmap flag and gift below run whether the server accepts the migration or not.
+            var requestStart = new RequestStartRequest(MetaYaga.IntegrationServiceMyIDMyVersionlessUrl)
+            {
+                Data = new RequestStartRequestData
+                {
+                    Xp = XP,
+                    Level = PlayerProfile.Lv,
+                    Name = PlayerName, // Since Update 6.5 PlayerName is already forced to same value as SocialName.
+                    GearLevel = MaxGear,
+                    Heroes = heroes,
+                    ActiveHero = initialHeroName.HeroType, // Always default to first hero collected because earlier version didn't offer selection on profile load.
+                    Chests = new List<ChestRequestData>
+                    {
+                        new ChestRequestData
+                            {
+                                // A single fixed chest id is always sent, whatever chests the
+                                // player owns.
+                                Id = "socialchest_101"
+                            }
+                    },
+                    NGUConfig = string.Format("{0},{1},0", initialHeroName.HeroType.ToUpper(), outfitChoices[0])
+                }
+            };
+
+            NetworkRequest.StartButNotCached<UpdateTwoSixResponse>(requestStart, data =>
+            {
+            },
+            err =>
+            {
+                Log.Error(LogTag.NotSet, "Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response);
+            });
+
+            // Time-based gifts need to be refreshed otherwise player would have to wait one day for first gifts piece and would have to wait additional two days for third gift piece.
+            TimeGiftComponent.Instance.CheckTimer();
+
+            // RoadmapGoalData already migrated via ProcessRoadmapGoalData above and added to list of dirty objects by FullLogin.
+            RoadmapGoalUnlocked = RoadmapsComponent.Instance.IsCurrentGoalProcessed;
+
+            // The gift goes out on every run that passes the empty-state check, so calling this
+            // method more than once sends it more than once.
+            SendMigrateToUpdate6Gift();
+        }
+
+        /// <summary>
+        /// Also reachable on its own as an internal method, separate from the migration.
+        /// </summary>
+        internal void SendMigrateToUpdate6Gift()
+        {
+            // The single choice holds both hero rewards, so redeeming it grants both heroes
+            // together. The gift can be redeemed for 365 days after it is received.
+            var gift = new GiftDefinition
+            {
+                Id = "AingushAndLady",
+                TitleText = "STR_REWARD_RED_FINGER_WEDDING_TITLE",
+                BodyText = "STR_REWARD_RED_FINGER_WEDDING_BODY",
+                BackgroundPicture = "Gift_RedFingerWedding.png",
+                RedeemDuration = TimeSpan.FromDays(365),
+                Choices = new List<RewardPack>
+                {
+                    new RewardPack
+                    {
+                        Rewards = new List<RewardVariation>
+                                  {
+                                      new HeroReward{ HeroType = "lady" },
+                                      new HeroReward{ HeroType = "aingush" }
+                                  }
+                    }
+                }
+            };
+
+            // The gift is placed in the inbox before the inbox component is enabled.
+            PlayerProfile.Instance.InboxReceiveGift(gift);
+
+            // Timer must be enabled to ensure that unavailable gifts will be collected even if client game thread stops running.
+            InboxComponent.Instance.Enabled = true; // Required for passing silent integration test.
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Add new calendar definition.
+        /// </summary>
+        /// <param name="dailyLoginRewardComponent">Will be calculated when saving player state.</param>
+        public void AddCalendarDefinition(DailyLoginRewardComponent dailyLoginRewardComponent)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,821 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Ixtarex.Util;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Sequences;
+using Ixtarex.Engine.Math;
+using Ixtarex.OnlinePlatform;
+using Rank;
+using Fast;
+using Game.API;
+using Game.UserInterface;
+using DailyEvents;
+using Game.Tracking;
+using Server.Logs;
+using Server;
+using System.Threading.Tasks;
+using Offer;
+using Raid;
+using Season;
+using TimeRewardBoost;
+using Dungeon.Prebattle;
+
+namespace Game
+{
+    public partial class PlayerProfileComponent : MainProfileComponent
+    {
+        /// <summary>
+        /// The list is neither cleared nor filled, so the caller gets back exactly what it passed
+        /// in, and an empty list stays empty.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void GetAllActiveTLEBoost(List<int> activeTLEBoost, PlayerStats.Type type)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddAllActiveTLEElementalDungeon()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddAllActiveTLEChampionEvent()
+        {
+        }
+
+        /// <summary>
+        /// A class has only one static constructor, and this one assigns nothing. ToggleList and
+        /// PerformanceProfileList have no initializer either, so both always read null.
+        /// </summary>
+        static PlayerProfileComponent()
+        {
+        }
+
+        /// <summary>
+        /// Fields and get-only properties of the instance are not set here. MaxUseableJokerShards
+        /// therefore keeps its default of 0 when the object is built through this constructor.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public PlayerProfileComponent()
+        {
+        }
+
+        /// <summary>
+        /// This override does not call base.OnCreate, so whatever MainProfileComponent does in
+        /// OnCreate does not run for this component. The same holds for every other override in
+        /// this class.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        protected override void OnCreate()
+        {
+        }
+
+        /// <summary>
+        /// base.OnStart is not called, so the base start logic is skipped.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public override void OnStart()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public override void OnPostStart()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        private void OnPostStartThreaded()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void InitHeroStat()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void OnInit()
+        {
+        }
+
+
+
+        [Aspects.NoFastBranchingAttribute]
+        private void CheckTowerProgress(DateTime now)
+        {
+        }
+
+        /// <summary>
+        /// This runs once per update and has no effect. Nothing is advanced over time, and
+        /// CheckTowerProgress is not called from here.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public override void OnUpdate()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void OnLanguageChanged(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// base.OnConstantUpdate is not called.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public override void OnConstantUpdate()
+        {
+        }
+    
+
+        /// <summary>
+        /// base.Init is not called. OnInit and InitHeroStat are not called from here either.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        protected override void Init()
+        {
+        }
+
+
+        /// <summary>
+        /// The TaskCompletionSource is never completed, faulted or cancelled. Any code that awaits
+        /// e.Task after raising this event waits forever.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        private void Authentication_WillLinkAccount(object sender, TaskCompletionSource<bool> e)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        private void PlayerProfile_ResumingServer(object sender, Connection e)
+        {
+        }
+
+        #region Speed Boost
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddPlayerStatBoostModifier(PlayerBoostItem item)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddPlayerBoostDailyReward(LevelRewardData item, int durationDays)
+        {
+        }
+
+
+        #endregion
+
+        /// <summary>
+        /// base.OnStop is not called.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public override void OnStop()
+        {
+        }
+
+        /// <summary>
+        /// base.OnDestroy is not called, and no event handlers are detached here.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        protected override void OnDestroy()
+        {
+        }
+
+        /// <summary>
+        /// Property-change notifications stop at this override, because base.OnPropertyChanged is
+        /// never called.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        protected override void OnPropertyChanged(string propertyName)
+        {
+        }
+
+        /// <summary>
+        /// A null or empty dictionary is accepted, and no currency changes whatever it holds.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void AddCurrencies(Dictionary<string, int> currencies, IncomeSource source)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ResetEnergy(string id)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ResetEnergy(string id, int quantity)
+        {
+        }
+
+        /// <summary>
+        /// canOverflow, source, lvlType, mission and scenario have no effect, and no energy is
+        /// added for any quantity.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void AddEnergy(string id, int quantity, SpendAction action, IncomeSource source, LevelType lvlType, string mission, string scenario, bool canOverflow = false)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ApplyPlayername()
+        {
+        }
+
+        #region Gear
+
+        [Aspects.NoFastBranchingAttribute]
+        public void EnsureServerOrClientOffline()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void SkipTime(int seconds)
+        {
+        }
+
+        /// <summary>
+        /// The property has a setter but no getter, so it is write-only and an assigned value
+        /// cannot be read back.
+        /// </summary>
+        public int InventoryInstanceGenerator
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddGear(GearInstance gearInstance)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddGear(GearSetData.Type gearSet, GearStatsType mainStatsType, int slotIndex, int star, Rarity.Type rarity)
+        {
+        }
+        #endregion
+
+        /// <summary>
+        /// Handlers passed to these add and remove accessors are dropped. Subscribing never fails,
+        /// and no handler attached to this event is ever called.
+        /// </summary>
+        public event AddHeroDelegate OnAddHero
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        private static void SetDefaultSkillups(HeroData data, HeroDef newHero)
+        {
+        }
+
+        /// <summary>
+        /// None of the SetLoadout overloads stores the loadout under the given name.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        internal void SetLoadout(string name, Loadout loadout)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        internal void SetLoadout(string name, List<int> loadout, string friendFedId, int leaderTraitIdx)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        internal void SetLoadout(string name, List<HeroDef> loadout, string friendFedId, int leaderTraitIdx)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddHeroXP(HeroDef hero, int xpReward, bool sendEvent = true)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddXP(GearInstance gear, int xpReward)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddLevel(GearInstance gear, int level)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void AddPlayerXP(int exp)
+        {
+        }
+
+        public event GenericAchievementDelegate OnGenericAchievement
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        protected void UpdateChampionGear(GearInstance ri)
+        {
+        }
+
+        public event EventHandler<InteractionItemEventArgs> InteractionItemEvent
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        public event EventHandler<CharacterOptionsEventArgs> CharacterOptionsEvent
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        /// <summary>
+        /// The callback is never invoked, so a caller that waits for an
+        /// EvolutionUserInterfaceRequestResponse gets none. Passing null, the default, behaves the
+        /// same.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void EvolveHero(int heroToPowerUpUID, List<int> materialHeroesUID, Action<EvolutionUserInterfaceRequestResponse> callback = null)
+        {
+        }
+
+        public event EvolveHeroDelegate OnEvolveHero
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        public event PowerUpHeroDelegate OnPowerUpHero
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        /// <summary>
+        /// The callback is never invoked, whether or not it is null, and the hero and materials
+        /// stay as they were.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void PowerUpHero(int heroToPowerUpUID, List<int> materialHeroesUID, Action<PowerUpUserInterfaceRequestResponse> callback = null)
+        {
+        }
+
+        /// <summary>
+        /// The callback is never invoked, so a caller that waits on it to continue a UI flow will
+        /// not continue.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void PowerUpGear(int gearToPowerupUID, Action<GearPowerUpUserInterfaceRequestResponse> callback)
+        {
+        }
+
+        /// <summary>
+        /// The repetition count is unused, and no list of responses is built or returned through
+        /// the callback.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void PowerUpGearMultipleTimes(int gearToPowerupUID, int repetition, Action<List<GearPowerUpUserInterfaceRequestResponse>> callback)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void PowerUpGearWithMaterial(int gearToPowerupUID, List<int> materialIds, Action<GearPowerUpUserInterfaceRequestResponse> callback)
+        {
+        }
+
+        public event EventHandler<InteractionGearEventArgs> InteractionGearEvent
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        public event PowerUpGearDelegate OnPowerUpGear
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        private void PowerUp(GearInstance gear)
+        {
+
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void PowerUpSkill(HeroDef hero, string skillPosition)
+        {
+        }
+
+        /// <summary>
+        /// The callback is never invoked, so callers must not depend on it to close the request.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void AwakenHero(int heroToAwakenUID, Action<AwakeningUserInterfaceRequestResponse> callback)
+        {
+        }
+
+        public event AwakenHeroDelegate OnAwakenHero
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        /// <summary>
+        /// This private overload takes a HeroDef, unlike the public overload, which takes a UID and
+        /// a callback.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        private void AwakenHero(HeroDef hero)
+        {
+
+        }
+
+        /// <summary>
+        /// The callback is optional and is never invoked.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void EquipGear(int gearUID, int heroUID, Action<UserInterfaceRequestResponse> callback = null)
+        {
+        }
+
+        public event EventHandler<EquipGearEventArgs> EquipGearEvent
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        public event EquipGearDelegate OnEquipGear
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        public event NewGearSetEvent NewGearSet
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        public event MilestoneCompletedEvent MilestoneCompleted
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+        /// <summary>
+        /// isSellUnequip does not change the outcome, and no UnequipGearStatus response is
+        /// produced.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void UnequipGear(int gearUID, int heroUID, bool isSellUnequip, Action<UserInterfaceRequestResponseUnequipGearStatus> callback = null)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void SellGear(int gearUID, Action<UserInterfaceRequestResponse> callback)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void SetGearMainStat(GearInstance gear)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ResetSkillLockValues()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void SetSkillLockValues(int heroID, int values)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void SetSkillLocked(int heroID, SkillComponent.SkillHudPositionId skillIndex, bool locked)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        private void HeroDefChanged(object sender, EventArgs e)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ForceSynchronizationForClientProfile(Ixtarex.OnlinePlatform.Credential fedId)
+        {
+        }
+
+        /// <summary>
+        /// Write-only. The value passed by DebugSetMatcher is not stored.
+        /// </summary>
+        public bool ForceMatcher
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        /// <summary>
+        /// This property is always null, because its only chance of assignment was the empty static
+        /// constructor.
+        /// </summary>
+        public static Dictionary<string, object> ToggleList
+        {
+            [Aspects.NoFastBranchingAttribute]
+            get;
+        }
+
+        public static Dictionary<string, object> PerformanceProfileList
+        {
+            [Aspects.NoFastBranchingAttribute]
+            get;
+        }
+
+        /// <summary>
+        /// The string "ToggleList" refers to the static property of that name, so renaming one
+        /// means renaming the other.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("Matchmaking")]
+        public static void DebugSetMatcher([global::Ixtarex.Engine.UI.Diagnostics.DebugMethodParamAttribute("ToggleList")] bool value)
+        {
+        }
+
+        /// <summary>
+        /// "PerformanceProfileList" refers to the static property of that name by string, and that
+        /// property is always null.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("Performance")]
+        public static void DebugSetProfile([global::Ixtarex.Engine.UI.Diagnostics.DebugMethodParamAttribute("PerformanceProfileList")] global::Ixtarex.Engine.LegacyPerformanceProfileComponent.Generation generation)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("Performance")]
+        public static void DebugSetFPSLimiter([global::Ixtarex.Engine.UI.Diagnostics.DebugMethodParamAttribute("ToggleList")] bool value)
+        {
+        }
+
+        /// <summary>
+        /// op and x are unused. The six Add/Sub helpers below leave the birthdate unchanged as
+        /// well.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public static void DebugUserBirthdate(string op, int x)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("User")]
+        public static void DebugUserBirthdateAddDay()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("User")]
+        public static void DebugUserBirthdateSubDay()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("User")]
+        public static void DebugUserBirthdateAddMonth()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("User")]
+        public static void DebugUserBirthdateSubMonth()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("User")]
+        public static void DebugUserBirthdateAddYear()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        [global::Ixtarex.Engine.UI.Diagnostics.Debug("User")]
+        public static void DebugUserBirthdateSubYear()
+        {
+        }
+
+        /// <summary>
+        /// Browsable(false) hides this property from designer and property-grid views. The list
+        /// assigned to it is not kept.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public List<LevelRewardData> EarningsToTrack
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        public List<ShopItem> EarningsShopToTrack
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        [System.ComponentModel.Browsable(false)]
+        public List<CurrencySpentArgs> SpendingsToTrack
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        /// <summary>
+        /// Assignments to this flag are discarded, and with no getter it cannot be read back.
+        /// </summary>
+        [SyncReliable]
+        public bool IsTrackingReady
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        /// <summary>
+        /// Currencies, CurrencyLimits, MOBACurrencyLimits and Energies are write-only, and the
+        /// dictionaries assigned to them are not stored.
+        /// </summary>
+        [SyncReliable]
+        [TemplateIgnore]
+        protected Dictionary<string, int> Currencies
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        [SyncReliable]
+        [TemplateIgnore]
+        private Dictionary<string, CurrencyLimit> CurrencyLimits
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        [SyncReliable]
+        [TemplateIgnore]
+        public Dictionary<string, CurrencyLimit> MOBACurrencyLimits
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        [SyncReliable]
+        [TemplateIgnore]
+        protected Dictionary<string, EnergyData> Energies
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        public event EventHandler<CurrencyReceivedArgs> OnCurrencyReceived
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+        public event EventHandler<CurrencySpentArgs> OnCurrencySpent
+        {
+            [Aspects.NoFastBranchingAttribute]
+            add { }
+            [Aspects.NoFastBranchingAttribute]
+            remove { }
+        }
+
+
+
+        /// <summary>
+        /// The debug flag changes nothing, and quantity is applied in neither direction, positive
+        /// or negative.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void AddCurrency(string id, int quantity, IncomeSource source, bool debug = false)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ResetAllCurrencies()
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void ResetCurrency(string id, int amount)
+        {
+        }
+
+        /// <summary>
+        /// amount is passed by ref but never written, so the caller's value comes back unchanged,
+        /// even when it exceeds a limit.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void CheckCurrencyLimit(string currencyId, ref int amount)
+        {
+        }
+
+        #region shards
+        [SyncReliable]
+        [TemplateIgnore]
+        protected Dictionary<string, int> Shards
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        /// <summary>
+        /// No shard count changes for any id or quantity.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void AddShard(string id, int quantity, IncomeSource source)
+        {
+        }
+
+        /// <summary>
+        /// This is a get-only auto-property with no initializer, so only a constructor can set it.
+        /// </summary>
+        public int MaxUseableJokerShards
+        {
+            [Aspects.NoFastBranchingAttribute]
+            get;
+        }
+        #endregion
+
+        [TemplateIgnore]
+        private int DebugOperationCount
+        {
+            [Aspects.NoFastBranchingAttribute]
+            set { }
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void TestGacha(string gachaId, int count, Action<GachaTest> callback = null)
+        {
+        }
+
+        /// <summary>
+        /// With no getter and a private setter, this property can be neither read nor assigned from
+        /// outside the class.
+        /// </summary>
+        public RandomLootType DebugRandomLootType
+        {
+            [Aspects.NoFastBranchingAttribute]
+            private set { }
+        }
+
+        /// <summary>
+        /// The callback is never invoked, so no success or failure is ever reported to the caller.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void DebugSkipProgressionTo(LevelType lt, int scenario, int mission, Difficulty diff = Difficulty.Normal, Action<bool> callback = null)
+        {
+        }
+
+
+        [Aspects.NoFastBranchingAttribute]
+        public void Debug_HeroAction(int heroId, DebugHeroAction action, Action<bool> callback = null)
+        {
+        }
+
+        [Aspects.NoFastBranchingAttribute]
+        public void Debug_GearAction(int gearId, DebugGearAction action, Action<bool> callback = null)
+        {
+        }
+
+        /// <summary>
+        /// The callback is optional, and no gear is created here for any rarity, star or slot.
+        /// </summary>
+        [Aspects.NoFastBranchingAttribute]
+        public void DebugAddGear(GearSetData.Type gearSet, int slotIndex, int star, Rarity.Type rarity, Action<UserInterfaceRequestResponse> callback = null)
+        {
+        }
+    }
+}

@@ -1,0 +1,1744 @@
+using Ixtarex.Aspects;
+using Ixtarex.CRM;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System;
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Ixtarex.Logs;
+using System.Linq;
+using System.Text;
+
+namespace Game{
+	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
+			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
+			System.DateTime now = ServerTime.Now;
+
+			if (ev == null) {
+				LogWrapper.Error ("Spending event doesn't exist anymore");
+				// error id does not exist anymore
+				return;
+			}
+
+			if (now < ev.StartTime || now > ev.EndTime) {
+				// error - event not available anymore
+				// log the error & still display
+				LogWrapper.Error ($"Event {ev.Id} is not available anymore");
+				ev.Displayed = true;
+				return;
+			}
+			if (index != ev.Displayed.Count) {
+				// error - different display level to increase wrt actual display level
+				// log the error & still display
+				LogWrapper.Error ("index != ev.Displayed.Count()");
+				ev.Displayed = true;
+				return;
+			}
+
+			if (index == ev.Rewards.Count - 1) {
+				// event is ending, mark it as displayed for the final time
+				ev.Displayed = true;
+			} else if (isRecurring){
+				ev.MarkDisplayedForNextInterval();
+			}
+		}
+
+		[Debug("SpendingEvent")]
+		public static void DebugGetAllSpendingEventScores(){
+			LocalStoreComponent localStore = GetGameComponent<LocalStoreComponent>();
+			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(ServerTime.Now);
+
+			foreach(var item in generatedItems.ExcessCurrencies.GetInfo()){
+				Log($"Excess Currency : {item.Key} : {item.Value.Score}");
+			}
+		}
+
+		[Debug("SpendingEvent")]
+		public static void DebugGetSpendingEventInfo(){
+			SpendingEventInfo.Instance.DebugLog();;
+		}
+
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		public void DebugReachNextMilestoneRequest(string currency, int quantity) {
+			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.SpendExcessCurrencies(currency, quantity));
+		}
+
+		[Debug("SpendingEvent")]
+		public static void DebugSpendingEventReachNextMilestone(){
+			Ixtarex.Collections.TypedObjectView<SpendingCurrency> currencyInfo = SpendingEventInfo.Instance.CurrenciesById;
+
+			string[] currencyNames = new string[currencyInfo.Count()];
+
+			int index = 0;
+			foreach(var c in currencyInfo){
+				Log($"{index} - {c.Id}");
+
+				currencyNames[index] = c.Id;
+				index++;
+			}
+
+			Wait.WaitWrapper wait = Wait.Input ("Choose The Quantity", ("Currency","0"), ("Quantity","1")
+				);
+			wait.YieldUntilDone();
+
+			if (!wait.Success) {
+				//	ERROR
+				return;
+			}
+
+			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
+			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[int.Parse(wait.Data["Currency"])], int.Parse(wait.Data["Quantity"]));
+		}
+
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		public void DebugSpendingEventResetRequest(){
+			PlayerProfileComponent.Instance.SpendingEventInfo.ResetTrigger ();
+		}
+
+		[Debug("SpendingEvent")]
+		public static void DebugSpendingEventReset() {
+			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
+			playerProfileComponent.DebugSpendingEventResetRequest ();
+		}
+
+		[Debug("SpendingEvent")]
+		public static void DebugClaimSpendingEventMilestoneRewards(){
+			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
+			ClaimableType claimableType =  ClaimableType.None;
+			string eventId;
+			int rewardIndex;
+			string rewardKey;
+
+			//	Choose The Reward Type
+			{
+				SpendingEventInfo.EventData eventData = playerProfileComponent.SpendingEventInfo.LastActiveSpendingEvent;
+				if (eventData == null){
+					LogError ("No Active Events");
+					return;
+				}
+				eventId = eventData.Id;
+
+				List<string> buttonList = new List<string>();
+				if (eventData.RewardDataList != null && eventData.RewardDataList.Count != 0){
+					buttonList.Add (ClaimableType.Milestone.ToString ());
+				}
+
+				if (eventData.GridRewardData != null){
+					buttonList.Add (ClaimableType.Grid.ToString ());
+				}
+
+				if (eventData.RowRewardData != null) {
+					for (int i = 0; i < eventData.RowRewardData.Rewards.Count; ++i) {
+						buttonList.Add ($"{ClaimableType.Row}({i})");
+					}
+				}
+
+
+				if (eventData.ColumnRewardData != null) {
+					for (int i = 0; i < eventData.ColumnRewardData.Rewards.Count; ++i) {
+						buttonList.Add ($"{ClaimableType.Column}({i})");
+					}
+				}
+
+				if (eventData.TaskRewardData != null) {
+					for (int i = 0; i < eventData.TaskRewardData.TaskRowCount; i++) {
+						for (int j = 0; j < eventData.TaskRewardData.TaskColumnCount; j++) {
+							buttonList.Add ($"{ClaimableType.Task}({i},{j})");
+						}
+					}
+				}
+
+				if (buttonList.Count == 0) {
+					LogError ("Player's at max level");
+					return;
+				}
+
+				Wait.WaitWrapper wait = Wait.Input ("Choose a Reward Type",
+					buttonList.ToArray()
+				);
+				wait.YieldUntilDone();
+
+				if (!wait.Success) {
+					//	ERROR
+					return;
+				}
+
+				string choice = wait.StringResult;
+
+				var splitIndex = choice.IndexOf ('(');
+
+				if (Enum.TryParse(splitIndex == -1 ? choice : choice.Substring(0, splitIndex), out ClaimableType data)) {
+					claimableType = data;
+				}
+
+				rewardKey = splitIndex != -1 ? choice.Substring (splitIndex + 1, choice.Length-(2 + splitIndex)) : "";
+				rewardIndex = splitIndex != -1 && claimableType != ClaimableType.Task ? int.Parse(rewardKey) : 0;
+			}
+
+			//	Do Something With That Rewards Type
+			{
+				switch (claimableType){
+				case ClaimableType.Milestone:
+					SpendingEventInfo.Instance.ClaimMilestoneRewards (eventId, null);
+					break;
+				case ClaimableType.Row:
+					SpendingEventInfo.Instance.ClaimBingoRowReward (eventId, rewardIndex);
+					break;
+				case ClaimableType.Column:
+					SpendingEventInfo.Instance.ClaimBingoColumnReward (eventId, rewardIndex);
+					break;
+				case ClaimableType.Grid:
+					SpendingEventInfo.Instance.ClaimBingoGridReward (eventId);
+					break;
+				case ClaimableType.Task:
+					SpendingEventInfo.Instance.ClaimBingoTaskReward (eventId, rewardKey);
+					break;
+				}
+			}
+		}
+
+		#region BingoEvent
+		public void AddBingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
+			SpendingEventInfo.AddBingoEventDataState(id, data, startDate, endDate);
+		}
+		#endregion
+
+		public void ClaimBingoEventRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
+			SpendingEventInfo.ClaimBingoRowReward(eventId, row, callback);
+		}
+
+		public void ClaimBingoEventColumnReward(string eventId, int column, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
+			SpendingEventInfo.ClaimBingoColumnReward(eventId, column, callback);
+		}
+
+		public void ClaimBingoEventGridReward(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
+			SpendingEventInfo.ClaimBingoGridReward(eventId, callback);
+		}
+
+		public void ClaimBingoEventTaskReward(string eventId, string taskId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
+			SpendingEventInfo.ClaimBingoTaskReward(eventId, taskId, callback);
+		}
+
+		public void ClearEventCurrencies(string id) {
+			SpendingEventInfo.ClearEventCurrencies(id);
+		}
+
+		public void InitEventCurrency(string id) {
+			SpendingEventInfo.InitEventCurrency(id);
+		}
+
+		public void ClearEventCurrency(string id) {
+			SpendingEventInfo.ClearEventCurrency(id);
+		}
+		//  Spending Event End
+
+		[Debug("SpendingEvent")]
+		public static void DebugGetAllActiveEventCurrencies() {
+			BasicGeneratedItems generatedItems = GetGameComponent<LocalStoreComponent>().GenerateCurrencyItemsAvailable(Ixtarex.Engine.ServerTime.Now);
+			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
+
+			foreach (var key in keys) {
+				Log($"{key}: {(generatedItems.ExcessCurrencies.Contains(key)?generatedItems.ExcessCurrencies[key] : 0)}");
+			}
+
+		}
+
+		public void CheckEventCurrencyDailyCap(string id, ref int quantity, bool debug = false) {
+			if (!SpendingEventInfo.EventCurrenciesWithRenewalTime.Contains(id))
+				return;
+			else {
+				int dailyCap = SpendingEventInfo.Instance.CurrenciesById[id].DailyCap;
+				int currentTotal = DailyEventCurrency.SequenceId.Contains(id) ? SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue : 0;
+
+				if (debug) {
+					currentTotal = 0;
+					LogError($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
+				}
+
+				if (currentTotal >= dailyCap) {
+					quantity = 0;
+				}
+				else if ((currentTotal + quantity) > dailyCap) {
+					LogError($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
+					quantity = dailyCap - currentTotal;
+				}
+			}
+		}
+
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		public void DebugEventCurrencyDailyCapServer() {
+			int tempQuantity = 0;
+			CheckEventCurrencyDailyCap("1217_DIA", ref tempQuantity, debug: true);
+		}
+
+		[Debug("EventCurrency")]
+		public static void DebugEventCurrencyDailyCap() {
+			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
+			playerProfileComponent.DebugEventCurrencyDailyCapServer();
+		}
+
+		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		public void DebugClearEventCurrencyDailyCapServer() {
+			SpendingEventInfo.SkipEventCurrencyRenewal(SequenceList[DailyEventCurrency.SequenceId["1217_DIA"]]);
+		}
+
+		[Debug("EventCurrency")]
+		public static void DebugClearEventCurrencyDailyCap() {
+			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
+			playerProfileComponent.DebugClearEventCurrencyDailyCapServer();
+		}
+
+		[Debug("RitualEvent")]
+		public static void DebugGetRitualEndDate() {
+			var ev = PlayerProfileComponent.Instance.SpendingEventInfo.EventsWithType(SpendingEventInfo.EventData.EventType.Ritual).FirstOrDefault();
+			LogError((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
+		}
+
+		#region Sync Properties
+		[TemplateIgnore(false), SyncReliable()]
+		public GearSubStats RerollGearSubStats {
+			set {}
+		}
+
+		public event EventHandler<ClientTrackingReRollStatcAcceptedArgs> ClientTrackingReRollStatcAccepted;
+		#endregion
+		#region Sync Properties
+		[SyncReliable(), TemplateIgnore(false)]
+		public System.Collections.Generic.Dictionary<string, HeroVoteCollectionInfo> LastVoteCollection
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[SyncReliable(), TemplateIgnore(true)]
+		public System.Collections.Generic.List<string> NewHeroCollection
+		{
+			set {}
+		}
+
+		public event AcquireNewHeroDelegate OnAcquireNewHero;
+
+		void ReadNewHero ()
+		{
+			if (OnAcquireNewHero == null)
+			{
+				return;
+			}
+			foreach (var a in NewHeroCollection)
+			{
+				if (string.IsNullOrEmpty (a))
+				{
+					continue;
+				}
+
+				OnAcquireNewHero (this, a);
+			}
+		}
+
+		void WriteNewHero ()
+		{
+			NewHeroCollection = new List<string> ();
+		}
+
+		public void ViewNewHero (string heroId)
+		{
+			NewHeroCollection.Remove (heroId);
+		}
+		#endregion
+		#region Sync Properties
+		public System.Collections.Generic.List<string> ChampionStory
+		{
+			set {}
+		}
+
+		public void AddChampionStory (HeroDef hero, string story_reason)
+		{
+			if (hero == null)
+			{
+				throw new Exception ("Pref is null");
+			}
+			mChampionStory.Add (hero.ID.ToString () + "," + story_reason);
+		}
+		#endregion
+		#region Sync Properties
+		[SyncReliable()]
+		public System.Collections.Generic.Dictionary<string, HeroCollectionInfo> HeroCollection
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[TemplateIgnore(true)]
+		public System.Collections.Generic.Dictionary<string, HeroVotes> HeroVotes
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		public System.DateTime LastHeroVoteReset
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[SyncReliable()]
+		public int RepHeroInstance
+		{
+			set {}
+		}
+		public event EventHandler RepHeroChangedEvent;
+		[SyncReliable()]
+		public bool IsRepHeroManuallySet
+		{
+			set {}
+		}
+
+		public string RepHeroId {
+			get;
+			private set;
+		}
+
+		#endregion
+
+		#region HeroCollection
+
+		public void UpdateHeroOption ()
+		{
+			if (HeroCollection == null)
+				return;
+
+			RepHeroId = "0";
+			if (!IsRepHeroManuallySet)
+			{
+				foreach (var heroCollection in HeroCollection.Values)
+				{
+					int instance = 0;
+					if (heroCollection.HeroInstances.Count > 0)
+					{
+						instance = heroCollection.HeroInstances [0] - 1;
+					}
+
+					if (instance < 0)
+					{
+						continue;
+					}
+
+					if (!string.IsNullOrEmpty (RepHeroId) && RepHeroId != "0" && !AreHeroesSameElement (RepHeroId, heroCollection.Id))
+					{
+						RepHeroId = "0";
+						break;
+					}
+
+					RepHeroId = heroCollection.Id;
+					RepHeroInstance = instance;
+				}
+			}
+			else
+			{
+				RepHeroId = HeroCollection.Values.Where (hero => hero.HeroInstances.ContainsAny (i => i == RepHeroInstance - 1)).FirstOrDefault ()?.Id;
+				if (string.IsNullOrEmpty (RepHeroId))
+				{
+					RepHeroId = "0";
+					RepHeroInstance = 0;
+				}
+			}
+
+			RepHeroChangedEvent?.Invoke (this, EventArgs.Empty);
+		}
+		#endregion
+
+		#region HeroVote
+
+		void ClearMyVotes()
+		{
+			HeroVotes?.Clear ();
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
+		private void OnResetHeroVote(Dictionary<string,HeroVote> resetVoteList)
+		{
+
+			if (resetVoteList != null)
+			{
+				if (resetVoteList.Count > 0)
+				{
+					foreach (KeyValuePair<string,HeroVote> resetVote in resetVoteList)
+					{
+						string heroId = resetVote.Key;
+						HeroVotes?.Remove (heroId);
+					}
+				}
+				else
+				{
+					ClearMyVotes ();
+				}
+			}
+		}
+
+		public void Vote(string heroId, HeroVote vote)
+		{
+			if (HeroVotes != null)
+			{
+				HeroVotes [heroId].Vote = vote;
+			}
+		}
+
+		void Unvote(string unawakenedHeroId, HeroVote forcedUnvoteValue = HeroVote.None)
+		{
+			if (string.IsNullOrEmpty (unawakenedHeroId))
+			{
+				Log("Unable to unvote : invalid unawakenHeroId");
+				return;
+			}
+
+			var element = LoadTemplateHeroElement (unawakenedHeroId);
+			string heroId = GlobalVoting.ConvertToVoteCategory (element);
+			if (HeroVotes!=null && HeroVotes.ContainsKey (heroId))
+			{
+				HeroVote currentVote = HeroVotes [heroId].Vote;
+
+				// unforce vote
+				if (currentVote == HeroVote.Forced && forcedUnvoteValue == HeroVote.None)
+				{
+					HeroVotes [heroId].Vote = HeroVote.None;
+					CastedHeroVote--;
+					return;
+				}
+
+				if (currentVote == forcedUnvoteValue)
+				{
+					HeroVotes.Remove (heroId);
+					CastedHeroVote--;
+				}
+				else
+					LogError ("Unable to unvote: No vote has been found for hero " + unawakenedHeroId + " + voteType: (" + currentVote + "," + forcedUnvoteValue + ")");
+			}
+			else
+				LogError ("Unable to unvote: Voted hero " + heroId + " not found (unawakenedHeroId =" + unawakenedHeroId + ")");
+		}
+		#endregion
+
+		#region HeroCollection
+
+		public void AcquireHero(string heroId, DateTime obtained)
+		{
+			AcquireHero (GetHeroDefById (heroId), obtained);
+		}
+
+		public void AcquireHero(HeroData heroData, DateTime obtained)
+		{
+			AcquireHero (heroData.HeroDef, obtained);
+		}
+
+		public void AcquireHero(HeroDef heroDef, DateTime obtained)
+		{
+			if (heroDef == null)
+			{
+				Log("[PlayerProfileComponent] AcquireHero called with invalid hero");
+				return;
+			}
+
+			HeroCollectionInfo currentHeroCollection = null;
+			var heroElement = heroDef.Element;
+			if (heroDef.VotingCategory != heroElement && HeroCollection.TryGetValue (heroDef.VotingCategory, out currentHeroCollection) == true && currentHeroCollection.ChampionHeroId != heroDef.ID.ToString ())
+			{
+				heroElement = heroDef.VotingCategory;
+				heroDef.Element = heroElement;
+			}
+
+			Unvote (heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.ID.ToString () : "");
+			Dictionary<string, HeroCollectionInfo> collection = HeroCollection;
+			if (collection != null)
+			{
+				if (!collection.ContainsKey (heroElement))
+				{
+					collection [heroElement] = new HeroCollectionInfo ();
+					currentHeroCollection = collection [heroElement];
+					currentHeroCollection.HeroInstances.Clear ();
+					currentHeroCollection.VotingCategory = heroDef.VotingCategory;
+				}
+				else
+				{
+					currentHeroCollection = collection [heroElement];
+				}
+
+				if (currentHeroCollection != null)
+				{
+					// Update last obtained date
+					HeroInstanceInfo existingInstanceInfo = currentHeroCollection.HeroInstanceInfos.Find (x => x.HeroStarLevel == heroDef.StarLvl);
+					if (existingInstanceInfo == null)
+					{
+						currentHeroCollection.HeroInstanceInfos.Add (new HeroInstanceInfo (heroDef.StarLvl, obtained, 1));
+						currentHeroCollection.HeroInstanceInfos.Sort ((x, y) => y.HeroStarLevel.CompareTo (x.HeroStarLevel));
+					}
+					else
+					{
+						existingInstanceInfo.LastObtained = obtained;
+						++existingInstanceInfo.HeroCopiesCount;
+					}
+
+					int startingIndex = 0;
+					if (heroDef.UnawakenedHeroDef != null)
+					{
+						currentHeroCollection.ChampionHeroId = heroDef.ID.ToString ();
+						startingIndex = 1;
+					}
+
+					if (currentHeroCollection.HeroInstances.Count <= startingIndex)
+					{
+						while (currentHeroCollection.HeroInstances.Count < startingIndex)
+						{
+							currentHeroCollection.HeroInstances.Add (0);
+						}
+
+						currentHeroCollection.HeroInstances.Add (heroDef.StarLvl);
+					}
+					else
+					{
+						for (var i = startingIndex; i < currentHeroCollection.HeroInstances.Count; ++i)
+						{
+							if (currentHeroCollection.HeroInstances [i] <= heroDef.StarLvl)
+							{
+								currentHeroCollection.HeroInstances.Insert (i, heroDef.StarLvl);
+								break;
+							}
+
+							if (i == currentHeroCollection.HeroInstances.Count - 1)
+							{
+								currentHeroCollection.HeroInstances.Add (heroDef.StarLvl);
+								break;
+							}
+						}
+					}
+				}
+			}
+
+			Dictionary<string, HeroVotes> renewVotes = HeroVotes;
+			if (renewVotes != null && renewVotes.ContainsKey (heroElement) == false)
+			{
+				renewVotes [heroElement] = new HeroVotes ();
+				renewVotes [heroElement].Vote = HeroVote.None;
+			}
+		}
+		#endregion
+
+		#region HeroVote
+
+		public void PostHeroVote(string heroId, HeroVote vote, Action<VoteResult> callback = null)
+		{
+			var element = LoadTemplateHeroElement (heroId);
+			string category = GlobalVoting.ConvertToVoteCategory (element);
+			var unawakenedHero = LoadTemplateHeroDef (heroId).UnawakenedHeroDef;
+			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.ID.ToString () : "";
+			var hvp = new HeroVoteProperties (vote, category, unawakenedHeroId);
+			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
+				                                 (request, response, data) =>
+				{
+					if (response == null)
+					{
+						LogError ("Error Missing Response");
+						return;
+					}
+
+					var contextData = (HeroVoteProperties)data;
+					if (response.ReturnCode == Ixtarex.Platform.Configurations.HttpConstants.ReturnCodeOk)
+					{
+						if (response.IsMessageType && response.Message != null)
+						{
+							var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
+							if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
+							{
+								LogError ("Error erroneous time");
+								return;
+							}
+
+							if (HeroesVoteServerTime.Ticks < formattedResponse.ClientRequestServerTime.Ticks)
+							{
+								HeroesVoteServerTime = formattedResponse.ClientRequestServerTime;
+								if (contextData.HeroVote == HeroVote.None)
+								{
+									HeroVote currentVote = HeroVotes [contextData.VotingCategory].Vote;
+									switch (currentVote)
+									{
+									case HeroVote.None:
+									case HeroVote.Forced:
+										Unvote (contextData.UnawakenedHeroId);
+										break;
+									default:
+										LogError ("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
+										break;
+									}
+								}
+								else
+									Vote (heroId, contextData.HeroVote);
+
+
+								foreach (Vote kvpVoteCounter in formattedResponse.ResponseData)
+								{
+									LastVoteCollection.TryGetValue (kvpVoteCounter.VotingCategory, out HeroVoteCollectionInfo voteCollectionInfo);
+									if (voteCollectionInfo == null)
+									{
+										LastVoteCollection [kvpVoteCounter.VotingCategory] = new HeroVoteCollectionInfo ();
+										voteCollectionInfo = LastVoteCollection [kvpVoteCounter.VotingCategory];
+									}
+
+									voteCollectionInfo.TotalVotesCount = kvpVoteCounter.TotalVotes;
+									voteCollectionInfo.Lending = kvpVoteCounter.Lending;
+								}
+							}
+
+							callback?.Invoke (VoteResult.Success);
+						}
+						else
+						{
+							LogError ("Error missing response payload");
+							return;
+						}
+					}
+					else
+					{
+						LogError ("Error Server Code:" + response.ReturnCode);
+						return;
+					}
+				});
+
+			StringBuilder jsonStr = new StringBuilder ("[{\"AppEnv\":\"" + profileServer.ArenaRanking.AppEnv + "\",\"User\":\"" + PlayerId + "\",\"Element\":\"" + category + "\",\"Vote\":" + (int)vote + "}]");
+			httpPostCommand.TimeoutSeconds = 6;
+			ExecuteHttpRequest (httpPostCommand, () =>
+			{
+				callback?.Invoke (VoteResult.Failure);
+				return;
+			}, new HttpPostContext (
+				"VotePlayerPost", GS.Instance.PlatformConfigurations,
+				queryParams: new Dictionary<string, string>()
+				{
+					{GS.S.VotePlayerPost.Actions, Actions.Instance.SerializeQueryParameter()},
+					{GS.S.VotePlayerPost.Sig, CalculateSig(HttpPathVotePlayerPost, 
+					 "Actions=" + Ixtarex.Logs.Logger.EscapeString (Actions.Instance.SerializeQueryParameter ()))} 
+				}, jsonStr: jsonStr.ToString(), new Dictionary<string, string> (), contextData: hvp));
+		}
+
+		public void RefreshHeroesVote(Action<RefreshHeroesVoteResult> callback = null)
+		{
+			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
+				                                 (request, response, data) =>
+				{
+					if (response != null)
+					{
+						if (response.ReturnCode == Ixtarex.Platform.Configurations.HttpConstants.ReturnCodeOk)
+						{
+							if (response.IsMessageType == true && response.Message != null)
+							{
+								var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
+								if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
+								{
+									LogError ("Error erroneous time");
+									return;
+								}
+
+								if (HeroesVoteServerTime.Ticks < formattedResponse.ClientRequestServerTime.Ticks)
+								{
+									HeroesVoteServerTime = formattedResponse.ClientRequestServerTime;
+									foreach (Vote kvpVoteCounter in formattedResponse.ResponseData)
+									{
+										LastVoteCollection.TryGetValue (kvpVoteCounter.VotingCategory, out HeroVoteCollectionInfo voteCollectionInfo);
+										if (voteCollectionInfo == null)
+										{
+											LastVoteCollection [kvpVoteCounter.VotingCategory] = new HeroVoteCollectionInfo ();
+											voteCollectionInfo = LastVoteCollection [kvpVoteCounter.VotingCategory];
+										}
+
+										voteCollectionInfo.TotalVotesCount = kvpVoteCounter.TotalVotes;
+										voteCollectionInfo.Lending = kvpVoteCounter.Lending;
+									}
+								}
+
+								callback?.Invoke (RefreshHeroesVoteResult.Success);
+							}
+							else
+							{
+								LogError ("Missing response payload");
+							}
+						}
+						else
+						{
+							LogError ("Error Server Code:" + response.ReturnCode);
+							return;
+						}
+					}
+					else
+					{
+						LogError ("Missing Response");
+						return;
+					}
+				});
+			httpPostCommand.TimeoutSeconds = 6;
+			ExecuteHttpRequest (httpPostCommand, () =>
+			{
+				callback?.Invoke (RefreshHeroesVoteResult.Failed);
+				return;
+			}, new HttpPostContext (
+				"RefreshGetVotePlayer", GS.Instance.PlatformConfigurations,
+				queryParams: new Dictionary<string, string>()
+				{
+					{"t", ServerTime.Now.Ticks.ToString()}, 
+					{GS.S.RefreshGetVotePlayer.Sig, CalculateSig(HttpPathRefreshGetVotePlayer)}
+				}, jsonStr: "", new Dictionary<string, string> ()));
+		}
+		#endregion
+
+		#region Sync Properties
+		public void SetHeroProperties(int heroId, bool isLocked, bool setHeroRep = false, bool setHeroLending = false, Action<SetHeroPropertiesResponse> callback = null) {
+			var heroDef = LoadTemplateHeroDef (heroId.ToString());
+			if (setHeroRep) {
+				IsRepHeroManuallySet = true;
+				RepHeroInstance = 0;
+
+				HeroCollection.TryGetValue(heroDef.Element, out HeroCollectionInfo heroCollection);
+				if (heroCollection != null && heroCollection.HeroInstances.Contains(heroDef.StarLvl)) {
+					if (heroDef.UnawakenedHeroDef != null)
+						RepHeroInstance = 0;
+					else
+						RepHeroInstance = heroCollection.HeroInstances.IndexOf(heroDef.StarLvl) + 1;
+				}
+			}
+
+			if (setHeroLending) {
+				IsLendingHeroManuallySet = true;
+				HeroLendingInstance = 0;
+
+				HeroCollection.TryGetValue (heroDef.VotingCategory, out HeroCollectionInfo heroCollection);
+				if (heroCollection != null && heroCollection.HeroInstances.Contains (heroDef.StarLvl)) {
+					if (heroDef.VotingCategory == heroDef.Element)
+						HeroLendingInstance = 1;
+					else
+						HeroLendingInstance = heroCollection.HeroInstances.IndexOf (heroDef.StarLvl);
+				}
+			}
+
+			callback?.Invoke(SetHeroPropertiesResponse.Success);
+		}
+
+		public void UnsummonHero(int heroId, Action<UnsummonRequestResponse> callback = null) {
+			HeroDef heroDef = null;
+			try {
+				heroDef = LoadTemplateHeroDef(heroId.ToString());
+			}
+			catch {
+				LogError("Hero doesn't exist");
+				callback?.Invoke(UnsummonRequestResponse.Failed);
+				return;
+			}
+
+			Dictionary<string, HeroCollectionInfo> heroCollection = HeroCollection;
+			if (!heroCollection.ContainsKey(heroDef.Element)) {
+				LogError("Hero collection doesn't contain this hero");
+				callback?.Invoke(UnsummonRequestResponse.Failed);
+				return;
+			}
+
+			HeroCollectionInfo info = heroCollection[heroDef.Element];
+			int index = info.HeroInstances.IndexOf(heroDef.StarLvl);
+			int instanceValue = 0;
+			if (index >= 0) {
+				instanceValue = info.HeroInstances[index];
+				info.HeroInstances.RemoveAt(index);
+				HeroInstanceInfo instanceInfo = info.HeroInstanceInfos.Find(x => x.HeroStarLevel == heroDef.StarLvl);
+				if (instanceInfo != null) {
+					if (instanceInfo.HeroCopiesCount <= 1)
+						info.HeroInstanceInfos.Remove(instanceInfo);
+					else
+						--instanceInfo.HeroCopiesCount;
+				}
+				if (info.HeroInstances.Count <= 0)
+					heroCollection.Remove(heroDef.Element);
+			}
+			else {
+				callback?.Invoke(UnsummonRequestResponse.Failed);
+				return;
+			}
+
+			if (info != null && info.HeroInstances.Count > 0) {
+				foreach (int instance in info.HeroInstances) {
+					if (instance > instanceValue) {
+						callback?.Invoke(UnsummonRequestResponse.Success);
+						return;
+					}
+				}
+			}
+			// unvote ONLY if previous code considered that it was the last one.
+			Unvote(heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.ID.ToString() : "");
+			callback?.Invoke(UnsummonRequestResponse.Success);
+		}
+
+		#endregion
+
+		#region Outfits
+		public void AddOutfit (string outfitID, Element element) {
+			Level.Instance.UnlockElementOutfit (outfitID, element);
+		}
+
+		[Debug ("Meta Prototype")]
+		public static void AddNatureGolemJewelOutfit () {
+			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
+			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			jewelForge.AddOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, 0);
+		}
+
+		[Debug ("Meta Prototype")]
+		public static void UpgradeNatureGolemJewelOutfit () {
+			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
+			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			jewelForge.UpgradeOutfit (JewelForgeComponent.OUTFIT_TYPE, pair);
+		}
+
+		[Debug ("Meta Prototype")]
+		public static void ToggleNatureGolemJewelOutfitEquip () {
+			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
+			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			jewelForge.EquipOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, -1, -2, !jewelForge.IsEquipped);
+		}
+
+		[Debug ("Meta Prototype")]
+		public static void OutfitUnequipAllChampions () {
+			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			jewelForge.UnequipAll (JewelForgeComponent.OUTFIT_TYPE);
+		}
+		#endregion Outfits
+
+		#region User Details
+
+		#region Sync Properties
+		/// <summary>
+		/// current user details related to legals. These are set server side, on creation of the profile and any time they get updated
+		/// </summary>
+		[TemplateIgnore(false), SyncReliable()]
+		public LegalProfile MyLegalProfile
+		{
+			set {}
+		}
+		#endregion User Details
+
+		/// <summary>
+		/// used to check if a player is under any legal restrictions
+		/// </summary>
+		public bool IsUnderLegalRestrictions => (MyLegalProfile?.IsNotIABCompliant ?? false) || (MyLegalProfile?.IsNotMoBaCompliant ?? false);
+
+		public event LegalProfileChangedDelegate OnLegalProfileChanged;
+		/// <summary>
+		/// applies the legal profile of the given user details and notifies the listeners.
+		/// </summary>
+		/// <param name="myUserDetails">my user details.</param>
+		public void OnUserDetailsChangedHandler(UserDetails myUserDetails)
+		{
+			UserProfile crmUserProfile = GetGameComponent<CRMComponent>().GetCRMData<UserProfile>();
+			LegalProfile legalProfile = myUserDetails?.Legal;
+			if (crmUserProfile != null)
+			{
+				crmUserProfile.CanPurchase = legalProfile?.IsIABCompliant ?? crmUserProfile.CanPurchase;
+			}
+
+			MyLegalProfile = legalProfile;
+			HasLegalProfileChanged = OnLegalProfileChanged?.Invoke(this, MyLegalProfile);
+		}
+
+		[TemplateIgnore(true)]
+		public bool? HasLegalProfileChanged
+		{
+			set { }
+		}
+
+		[TemplateIgnore(true), SyncReliable()]
+		public bool BroadcastLegalProfileChanged
+		{
+			set { }
+		}
+
+		public void SetCurrentLegalProfile()
+		{
+			UserProfile crmUserProfile = GetGameComponent<CRMComponent>().GetCRMData<UserProfile>();
+			User myUser = GetGameComponent<AccountComponent>().RetrieveMe();
+			if (crmUserProfile != null)
+			{
+				crmUserProfile.CanPurchase = myUser.UserDetails.Legal?.IsIABCompliant ?? false;
+			}
+
+			MyLegalProfile = myUser.UserDetails.Legal;
+		}
+		#endregion
+
+		#region HeroLending
+
+		#region Sync Properties
+		[TemplateIgnore(false), SyncReliable()]
+		public int HeroLendingInstance
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[TemplateIgnore(false), SyncReliable()]
+		public bool IsLendingHeroManuallySet
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		/// <summary>
+		/// List of champions that the player used.
+		/// </summary>
+		[TemplateIgnore(false), SyncReliable()]
+		public List<string> ChampionLendedUsed
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[TemplateIgnore(true)]
+		public HeroDef SelectedHeroLending
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[TemplateIgnore(false), SyncReliable()]
+		private DateTime LastResetChampionLending
+		{
+			set {}
+		}
+		#endregion
+
+		public void CheckResetChampionLending()
+		{
+			DateTime tomorrowTime = ServerTime.Now.AddDays(1);
+			DateTime todayTime = ServerTime.Now;
+			if (LastResetChampionLending.CompareTo(todayTime) > 0 || LastResetChampionLending.CompareTo(tomorrowTime) < 0)
+			{
+				LastResetChampionLending = todayTime;
+				ResetChampionLendingUsed();
+			}
+		}
+
+		void SelectLendedChampion(string friendFedId)
+		{
+			if (string.IsNullOrEmpty(friendFedId))
+			{
+				Log("[PlayerProfileComponent] Unable to select lended hero: default");
+				SelectedHeroLending = GetHeroDefById(HeroId);
+			}
+			else
+			{
+				HeroCollectionData heroData = GetFriendBorrowableHero(friendFedId);
+				if (heroData == null)
+				{
+					LogError("[PlayerProfileComponent] Unable to find hero borrowed from friend");
+					SelectedHeroLending = GetHeroDefById(HeroId);
+				}
+				else
+				{
+					LogTmp($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.ID} from friend {heroData.FederationFriendID} for battle");
+					SelectedHeroLending = heroData.HeroDef;
+				}
+			}
+		}
+
+		void ResetChampionLendingUsed()
+		{
+			ChampionLendedUsed = new List<string>();
+		}
+
+		public void SetChampionLending(string friendFedId, HeroDef championLending)
+		{
+			if (IsLendingHeroManuallySet)
+			{
+				if (!string.IsNullOrEmpty(friendFedId))
+				{
+					ChampionLendedUsed.Add(friendFedId);
+				}
+				SelectLendedChampion(friendFedId);
+			}
+			else
+			{
+				SelectLendedChampion(null);
+			}
+		}
+
+		#region Debug
+
+		[Debug("ChampionLending")]
+		public static void DebugResetChampionUsed()
+		{
+			PlayerProfileComponent profile = GetGameComponent<PlayerProfileComponent>();
+			profile.ResetChampionLendingUsed();
+		}
+
+		[Debug("ChampionLending")]
+		public static void DebugSetChampionLending()
+		{
+			Wait.WaitWrapper input = Wait.Input("Set Hero Lending", ("Friend ID", ""), ("Hero ID", ""));
+			input.YieldUntilDone();
+			if (!input.Success)
+				return;
+			string friendID = input.Data["Friend ID"];
+			string heroID = input.Data["Hero ID"];
+			PlayerProfileComponent profile = GetGameComponent<PlayerProfileComponent>();
+			if (string.IsNullOrEmpty(heroID))
+			{
+				profile.SetChampionLending(friendID, null);
+			}
+			else
+			{
+				HeroDef heroDef = GetHeroDefById(heroID);
+				profile.SetChampionLending(friendID, heroDef);
+			}
+		}
+		#endregion
+		#endregion
+
+		#region LocalProfileSave
+
+		[FileName("Profile", "*.profile", MustExist = false), TemplateIgnore(true)]
+		public string Filename
+            {
+			set {}
+		}
+
+		[FileName ("All", "*.tx"), TemplateIgnore (true)]
+		public string ProfileTemplate
+		{
+			set {}
+		}
+
+		public void LoadLocalProfile()
+		{
+			try
+			{
+				Load ();
+				ProfileVersion = int.Parse (VersionString);
+				ProfileMinigeniusVersion = int.Parse (minigeniusVersionString);
+				LocalProfileInitialized = true;
+			}
+			catch (System.Exception ex)
+			{
+				LogError ("ERROR in LoadLocalProfile:" + ex.Message);
+			}
+		}
+
+		protected void Load()
+		{
+			string profileUsed;
+			try
+			{
+				profileUsed = Filename;
+			}
+			catch(Exception e)
+			{
+				profileUsed = "NotFound";
+			}
+			LogError ("Load: ===> Profile " + profileUsed + " Template:" + ProfileTemplate);
+			string profileContent = FileLoadAllText(Filename);
+			if (profileContent == "")
+			{
+				// No profile, use default template
+				throw new Exception("Could not find local profile");
+			}
+			JsonConvert.PopulateObject(profileContent, this);
+
+			// restore full template type info:
+			TemplateService ts = TemplateService.Instance;
+			TypeInfo ti = GetType().GetTypeInfo();
+			TemplateProperty newTypeInfoProp = ts.GetProperty ("_type", ti);
+			TypeInfo newType = GetType ().GetTypeInfo ();
+			newTypeInfoProp?.SetValue(this, newType);
+
+			VersionString = profileContent.Contains("Version")? VersionString : "2";
+			// Load Minigenius profile version
+			JObject mgProfile = JObject.Parse (profileContent);
+			if (mgProfile != null)
+			{
+				minigeniusVersionString = (string)mgProfile ["MinigeniusVersionString"];
+			}
+			ArenaProfileVersion = int.Parse (ArenaProfileVersionString);
+
+		}
+
+			[Verb]
+		public void SaveLocalProfile()
+		{
+			if (!LocalProfileInitialized)
+			{
+				return;
+			}
+
+			try
+			{
+				InnerSaveLocalProfile ();
+			}
+			catch (System.Exception ex)
+			{
+				LogError ("ERROR in SaveLocalProfile:" + ex.Message);
+			}
+		}
+
+		void InnerSaveLocalProfile()
+		{
+			var profileSerializerSettings = new JsonSerializerSettings();
+			profileSerializerSettings.Formatting = Formatting.Indented;
+			profileSerializerSettings.TypeNameHandling = TypeNameHandling.All;
+			profileSerializerSettings.DefaultValueHandling = DefaultValueHandling.Ignore;
+			profileSerializerSettings.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
+			profileSerializerSettings.ContractResolver = new TemplateContractResolver ();
+			string serializedProfile = JsonConvert.SerializeObject (this, profileSerializerSettings);
+
+			System.IO.File.Create (Filename).Close ();
+			System.IO.File.WriteAllText (Filename, serializedProfile);
+		}
+
+		[Verb]
+		public void ResetLocalSave()
+		{
+			LogError ("ResetLocalSave:" + Filename);
+			System.IO.File.Delete (Filename);
+		}
+
+		public void CreateLocalProfileFromTemplate(string templateToUse =  null)
+		{
+
+			LogError ("CreateLocalProfileFromTemplate:" + Filename);
+			ProfileTemplate = templateToUse == null ? "Resources." + GetType().Name + "_Default.txt": templateToUse;
+			TemplateService.Instance.LoadProfileTemplate (ProfileTemplate, this);
+			Errors.Instance.ClearErrors (ERROR_CONTEXT, ERROR_TAG);
+			try
+			{
+				var profileSerializerSettings = new JsonSerializerSettings();
+				profileSerializerSettings.DefaultValueHandling = DefaultValueHandling.Include;
+				profileSerializerSettings.ReferenceLoopHandling = ReferenceLoopHandling.Ignore;
+				profileSerializerSettings.ContractResolver = new TemplateContractResolver ();
+
+				string serializedProfile = JsonConvert.SerializeObject (this, profileSerializerSettings);
+				System.IO.File.Create(Filename).Close ();
+				System.IO.File.WriteAllText(Filename, serializedProfile);
+				LocalProfileInitialized = true;
+			}
+			catch (System.Exception ex)
+			{
+				LogError(ex.StackTrace + ex.Message);
+
+			}
+		}
+		#endregion
+		#region Sync Properties
+		public event EndMobaDelegate OnEndMoba;
+
+		public event EventHandler<MobaRewardEventArgs> MobaRewardEarnedEvent;
+
+		public event EventHandler<MultiplayerSetReplayInfoEventArgs> MultiplayerSetReplayTeamInfoEvent;
+
+		#endregion
+		#region MOBA
+
+
+		public void MOBAGameFinished(bool isWin)
+		{
+			if (!ConfigurationModifiers.Instance.UseArenaMode) {
+				LogError ("Calling MOBA EndGame with MOBA mode disabled");
+				return;
+			}
+			if (OnEndMoba == null) {
+				LogError ("[PlayerProfileComponent] - No end moba implementation registered ");
+				return;
+			}
+			Log ("[PlayerProfileComponent] - Handle Moba end game ");
+			OnEndMoba (this, isWin);
+		}
+
+		public MatchmakingScoreRange EloScoreRange {
+			get;
+			private set;
+		}
+
+		public string CurrentRoomId {
+			set;
+			get;
+		}
+
+		public string CurrentServerType {
+			set;
+			get;
+		}
+
+		public string CurrentRoomUser {
+			set;
+			get;
+		}
+
+		public string CurrentGameMode {
+			set;
+			get;
+		}
+
+		public string CurrentFaction {
+			set;
+			get;
+		}
+
+
+		public void SetCurrentRoom(string serverType, string roomId, string roomUser, string factionName, string mode) {
+			if (string.IsNullOrEmpty (roomId)) {
+				ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
+				arenaDataComponent.SetGroupJoinState (false, 0);
+				Log ("[PlayerProfileComponent] - Reset Group Queue Timeout.");
+			}
+			CurrentServerType = serverType;
+			CurrentRoomId = roomId;
+			CurrentRoomUser = roomUser;
+			CurrentFaction = factionName;
+			CurrentGameMode = mode;	
+		}
+
+		public void ResetCurrentRoom() {
+			CurrentServerType = "";
+			CurrentRoomId = "";
+			CurrentRoomUser = "";	
+			CurrentFaction = "";
+			CurrentGameMode = "";
+		}
+
+		#region Sync Properties
+		public bool IsInMobaGroup
+		{
+			set {}
+		}
+		#endregion
+		#region Sync Properties
+		[SyncReliable()]
+		public bool IsMobaScoreSet
+		{
+			set {}
+		}
+		#endregion
+		#region Gameplay Events
+
+		public void GetMobaRank (Action<ArenaRankResult> callback = null) {
+			// calling last arena rank.
+			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			PlayerProfileComponent profile = (PlayerProfileComponent)component;
+			profile.CallServerLogic ((successHandler) => {
+				LogArenaRank ("RequestLastArenaRank Success. OutputData:  " + successHandler.mResultData);
+				ArenaRankResult result = new ArenaRankResult ();
+				string resultData = successHandler.mResultData;
+				result = JsonConvert.DeserializeObject<ArenaRankResult> (resultData);
+				callback?.Invoke(result);
+			}, (failedHandler) => {
+				LogArenaRankError ("RequestLastArenaRank Failed. ErrorCode: " + failedHandler.mErrorCode + " .ErrorMessage: " + failedHandler.mErrorCode);
+				callback?.Invoke(new ArenaRankResult());
+			}, 
+				"GetArenaRank", "UserProfileGetArenaRankService");
+		}
+
+
+
+		public void SetPendingReward(MOBADataComponent.MobaRewardData rewardToGive, string roomId) {
+			// setting pending rewards
+			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			PlayerProfileComponent profile = (PlayerProfileComponent)component;
+			profile.CallServerLogic ((successHandler) => {
+				LogArenaRank ("SetPendingReward Success. ");
+			}, (failedHandler) => {
+				LogArenaRankError ("SetPendingReward Failed. ErrorCode: " + failedHandler.mErrorCode + " .ErrorMessage: " + failedHandler.mErrorCode);
+			}, 
+				"SetPendingReward", "UserProfileSetPendingRewardsService", new List<string>(), new List<string>(), new List<string>());
+		}
+
+		void GiveMobaReward(MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, bool isInMaintenance) {
+			Log($"Giving moba reward : isWin {isWin}");
+
+			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, uniqueID, isInMaintenance);
+			MobaRewardEarnedEvent?.Invoke (this, eventArg);
+
+			//Give rewards
+			if (rewardsToGive != null) {
+				Game game = GetGame ();
+
+				MissionDef mobaMission = game.GetDef ("MOBAMatch", typeof (MissionDef)) as MissionDef;
+				if (mobaMission == null) {
+					LogError ("Can't give MOBA reward. MissionDef not found.");
+					return;
+				}
+				LootComponent loot = GetGameComponent<LootComponent> ();
+				LootDropInfo lootDropInfo = loot.GetSpecificRewardAmount (rewardsToGive.RewardMedals > 0 ? "MOBA" : "MOBA_mobacoinWin", rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0, rewardsToGive.RewardMedals > 0 ? rewardsToGive.RewardMedals : 0, rewardsToGive.RewardExperience > 0 ? rewardsToGive.RewardExperience : 0, root);
+
+				// Show dialog with the rewards
+				StandardDialogInfo dialogInfo = new StandardDialogInfo ();
+				dialogInfo.DialogType = isWin ? StandardDialogInfo.DialogTypeID.RewardWin : StandardDialogInfo.DialogTypeID.RewardLose;
+				dialogInfo.Title[Game.Language].Text = isWin ? dialogInfo.Title[Game.Language].Text : "TXT_MOBA_DEFEAT";
+				dialogInfo.IconSpriteId = isWin ? StandardDialogInfo.IconSpriteID.None : StandardDialogInfo.IconSpriteID.Ashe;
+				dialogInfo.ChallengeItems = new UIChallengeComplete.ChallengeRewardDisplayInfo[0];
+
+				UIDialog dialogToDisplay = UI.Instance.CreateRootDialog (dialogInfo, null);
+				dialogToDisplay.Push();
+
+				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
+				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
+
+				foreach (KeyValuePair<string, int> kv in lootDropInfo.CurrenciesAmount)
+				{
+					item.ItemSpriteID = UIChallengeComplete.ChallengeRewardDisplaySpriteID.MobaCoin;
+					item.TextSecondLine = kv.Value.ToString ();
+					UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, kv.Key, item);
+				}
+
+				if (lootDropInfo.XpGained > 0 || lootDropInfo.MedalsGained > 0)
+				{
+					item.ItemSpriteID = UIChallengeComplete.ChallengeRewardDisplaySpriteID.Medal;
+					item.TextSecondLine = (lootDropInfo.XpGained > 0 ? lootDropInfo.XpGained : lootDropInfo.MedalsGained).ToString ();
+					UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, CurrencyItemDef.MedalId, item);
+				}
+				string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
+				string medalMessage = lootDropInfo.MedalsGained > 0 ? "(Medals get limited each day)" : "";
+
+				if (lootDropInfo.MedalsGained > 0) {
+					item.TextSecondLine = medalMessage + "\n" + scoreMessage;
+				} else {
+					item.TextSecondLine = scoreMessage;
+				}
+				Log ("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
+				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
+				//wait to view before completion
+				int score = (int)eloModification;
+				GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
+				Wait.Delay (1, () => {
+					GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
+					GetGameComponent<AnalyticsComponent> ().SendGameplayEvent ();
+					dialogToDisplay.Completed ();
+				});
+			} else {
+				Log("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
+
+				StandardDialogInfo dialogInfo = new StandardDialogInfo();
+				dialogInfo.DialogType = StandardDialogInfo.DialogTypeID.RewardWin;
+				dialogInfo.Title[Game.Language].Text = "TXT_MOBA_REWARDS_CLAIMED";
+				dialogInfo.IconSpriteId = StandardDialogInfo.IconSpriteID.Warning;
+				dialogInfo.ChallengeItems = new UIChallengeComplete.ChallengeRewardDisplayInfo[0];
+
+				string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
+
+				UIDialog dialogToDisplay = UI.Instance.CreateRootDialog (dialogInfo, null);
+				dialogToDisplay.Push();
+				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
+				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
+				item.TextSecondLine = scoreMessage;
+				Log ("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
+				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
+				//wait to view before completion
+				int score = (int)eloModification;
+				GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
+				Wait.Delay (1, () => {
+					GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
+					GetGameComponent<AnalyticsComponent> ().SendGameplayEvent ();
+					dialogToDisplay.Completed ();
+				});
+			}
+		}
+
+		void ClearPendingReward()
+		{
+			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			PlayerProfileComponent profile = (PlayerProfileComponent)component;
+			profile.CallServerLogic ((successHandler) => {
+				LogArenaRank ("ClearPendingReward.  success!");
+			}, (failedHandler) => {
+				LogArenaRankError ("ClearPendingReward Failed. ErrorCode: " + failedHandler.mErrorCode + " .ErrorMessage: " + failedHandler.mErrorCode);
+			}, 
+				"ClearPendingReward", "UserProfileClearPendingRewardsService");
+		}
+
+		void SetWinStreak(bool win)
+		{
+			Log($"WinStreak is enabled in Config");
+
+			var server = GS.Instance.SeqServerDef;
+			string queryString = "Actions=" + Actions.Instance.SerializeQueryParameter () + "&IsWin=" + win;
+			var queryParams = new Dictionary<string, string>()
+			{
+				{GS.S.SetWinStreakPost.Actions, Actions.Instance.SerializeQueryParameter()},
+				{GS.S.SetWinStreakPost.Sig, CalculateSig(HttpPath, queryString)},
+				{"IsWin", win.ToString() }
+			};
+
+			HttpPostCommand httpRequest = new HttpPostCommand(server.Protocol + "://127.0.0.1" + ":" + server.HttpPort,
+				PlayerId,
+				// Success
+				(request, response, context) =>
+				{
+					Log($"User Win : {win} - HTTP Response {response.ReturnCode}");
+					ApplyLocalWinStreak(win);
+				},
+				// Failed
+				(failedRequest, err, ctx) =>
+				{
+					LogError($"HTTP Request Failed with {err.ToString()}");
+					ApplyLocalWinStreak(win);
+				});
+
+			httpRequest.LogLevel = server.LogLevel;
+			httpRequest.QueryParams = new HttpPostCommand.HttpParams();
+			foreach (var i in queryParams) {
+				httpRequest.QueryParams.Add(i.Key, Uri.EscapeDataString(i.Value));
+			}
+			ExecuteHttpRequest(httpRequest, () => ApplyLocalWinStreak(win));
+		}
+			
+		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
+		public void ApplyMobaMatchResult (MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, string replayTeamId = "", bool noRewards = false, bool wasInactive = false) {
+			Log($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
+
+			MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
+			Instance.CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
+
+			// removing pending reward (server side)
+			ClearPendingReward ();
+
+			if (!IsAnAnonymousID(PlayerId))
+			{
+				ActiveProfileVersionManager.SetProfileVersionNumberOneTimeSyncAction(OneTimeSyncPriority.Unpriorityzed,
+					OneTimeSyncConstraintMode.Enforce, "MatchForceUpdate", new KeyValuePair<string, object>("Version", (object)ProfileVersion.ToString()),OneTimeSyncAction.ActionType.UpdateDefaultSave);
+			}
+
+			// Set Spending Event Trigger
+			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.MatchEnd(isWin, unfinished:noRewards, lowHealth:wasInactive));
+
+			//Show UI
+			GiveMobaReward (rewardsToGive, isWin, eloModification, uniqueID, noRewards);
+
+			// Refresh Spending Milestones
+			RefreshSpendingMilestones();
+
+			MissionComponent mp = GetGameComponent<MissionComponent>();
+			mp.Root.Stats.CurrentStats.WinStreak = 0; // Gets overridden by LocalStatistics with value from server - do not delete
+			if (IsWinStreakEnabled) {
+				SetWinStreak(isWin);
+			} else {
+				LocalStatistics localStats = GetGameComponent<MissionStatisticsComponent>().LocalStatistics;
+				MissionStatistics currStats = localStats.CurrentStats;
+				MissionStatistics totalStats = localStats.TotalStats;
+
+				if (isWin) {
+					currStats.WinStreak++;
+					totalStats.WinStreak = Mathf.Max(totalStats.WinStreak, currStats.WinStreak);
+				}
+				else
+					currStats.WinStreak = 0;
+			}
+
+			// pending leveling up
+			LevelingInfo levelingInfo = GetReachedLevel(Champion);
+			if (levelingInfo.result == LevelingResult.LevelUp && levelingInfo.hasChanged){
+				while(levelingInfo.result == LevelingResult.LevelUp && levelingInfo.hasChanged){
+					levelingInfo = GetReachedLevel(Champion);
+
+				}
+			}
+
+			if (mobaData != null) {
+				if (mp != null && profileServer != null) {
+					mp.Root.Stats.CurrentStats.ResetKills();
+					if (profileServer.ArenaData != null) {
+						MOBAData mobaDataServer = GameDef.Game.GetDef ("MOBAData", typeof(MOBADataDef)) as MOBADataDef;
+
+						if (mobaData.IsMatchMakingEnabled && mobaData.IsConnected) {
+							if (mobaData.Groups != null) {
+								//gather harmony data (to identify local snapshot)
+								FactoryData<AddFactoryConfiguration, EntityFactory> factories = default(FactoryData<AddFactoryConfiguration, EntityFactory>);
+								mp.Root.TryQueryValue ((Root _) => GetDataContext (out factories));
+								ReadOnlyList<EntityFactory> prefabs = factories.GetDataCollection ();
+								IEnumerable<Entity> heroes = from entity in Entity.QueryEntitiesWithOriginalPrefabGuid (mp.Root.Prefabs, prefabs.First ((EntityFactory _) => _.Config.name == "Troop_Hero").ConfigAsset.PrefabGuid) where entity.IsAlive select entity;
+								Entity selectedChampion = heroes.FirstOrDefault ((Entity _) => _.ReadValue<HeroData> ().IsSelected);
+								if (selectedChampion == null) {
+									LogError ("ERROR: No champion has been selected");
+									return;
+								}
+								var attributes = selectedChampion.ReadValue<HeroAttributeData>();
+								if (attributes == null) {
+									LogError ("ERRROR: Hero has no attributes");
+									return;
+								}
+
+								DeltaDNAComponent deltaDNA = GetGameComponent<DeltaDNAComponent> ();
+								if (deltaDNA != null) {
+									deltaDNA.GameEvents.TutorialMatchCompleteEvent (Entity);
+								}
+
+								mobaDataServer.FromJSONDict (mobaData.JSON);
+							}
+						}
+						//Save Last Arena Rank
+						ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
+						arenaDataComponent.InjectReplayInformation (replayTeamId, profileServer.ArenaData.ServerTime);
+						CoreFoundation.MatchMakingPoints matchMakingPoints;
+						mobaData.GetNewMatchMakingInfo(out matchMakingPoints);
+						Entity champ = profileServer.ArenaData.EntityProfileData.GetSelectedChampionEntity();
+						ArenaRankBox arenaRank = new ArenaRankBox(true);
+						arenaRank = arenaDataComponent.UpdateLocalArenaRank ();
+						arenaRank.ArenaInfo = new ArenaRankInfo();
+						arenaRank.ArenaInfo.EloScore = matchMakingPoints.EloScore;
+
+						Log("Match End MergeHeroesPropertiesInto");
+						LayoutComponent layout = GetGameComponent<LayoutComponent> ();
+						layout.MergeHeroesPropertiesInto (mobaDataServer);
+						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
+
+						StackProfileComponent stackProfile = GetGameComponent<StackProfileComponent>();
+						ResurrectionData resData = profileServer.ArenaData.ResData;
+						if (resData != null)
+						{
+							stackProfile.SetActiveStack(resData.GetSelectedStack());
+						}
+
+						ResourceInfo resourceInfo = stackProfile.GetMainStack().Resources.GetResourceInfo("Metal");
+						if (resourceInfo.IsDepleted == true) {
+							resourceInfo.IsDepleted = false;
+						}
+
+						//This check is in case you play pvp and the data is not arriving yet, this could happen if the data is only being stored locally and the fetch is over http
+						if (mobaData.EntityProfileData != null) {
+							mobaData.EntityProfileData.CopyGloabalsTo (profileServer.ArenaData.EntityProfileData);
+						}
+
+						var json = profileServer.ArenaData.ToJSONDict ();
+						var newMobaData = GS.S.SeqProfileDef.GetDef ("MOBAData", typeof (MOBADataDef)) as MOBADataDef;
+						newMobaData.FromJSONDict (json);
+
+						//force proper initialization of arena profile
+						LayoutSerializer layoutSerializer = layout.Serializer;
+						LayoutEntry leave = layoutSerializer.LeaveGroupLogic (null);
+						leave.ExecuteRemoteLogic (true);
+					} else {
+						LogError ("Profile Server Arena Data == NULL");
+					}
+				} else {
+					LogError ("Missing MissionComponent or ProfileServer");
+				}
+
+				//Send analytics event
+				StatsInfo statsInfo = new StatsInfo();
+				MissionStatistics currentStats = GetGameComponent<MissionStatisticsComponent>().LocalStatistics.CurrentStats;
+				List<Entity> list = mp.Root.Entities.QueryEntitiesWithComponent ("Player").ToList<Entity> ();
+				if (list != null && list.Count > 0)
+				{
+					ReadOnlyBuffer<OnlineInfoData> data = list[0].ReadBuffer<OnlineInfoData>();
+					statsInfo = data[0].PlayerInfo;
+				}
+				string dataFaction = "";
+				EntityConfig config = mp.Source[statsInfo.Faction][statsInfo.Character];
+				switch (config.TeamMarker)
+					{
+					case TeamType.Blue:
+				        dataFaction = "Blue";
+						break;
+
+					case TeamType.Red:
+						dataFaction = "Red";
+						break;
+
+					case TeamType.Wild:
+						dataFaction = "Wild";
+						break;
+				}
+				int discoEnergy = currentStats[MissionStatistics.CurrentStatsTypeID.DiscoEnergy];
+				GetGameComponent<AnalyticsComponent> ().SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
+					false, mobaData.EloScore == null ? 0 : mobaData.EloScore.Value, eloModification,
+					5.0F, false, dataFaction, currentStats.DealDamageToTurrets == 0, 0, currentStats.HighestMultiKillStreakReached,
+					currentStats.DealDamageToBosses == 0, statsInfo.IdClient, "player3", 1, discoEnergy,
+					GetGameComponent<GameplayComponent> ().GameplayStart, currentStats);
+
+				ArenaDataComponent component = GetGameComponent<ArenaDataComponent>();
+				if (component == null) {
+					LogError ("ERROR - cannot refresh query match making, ArenaDataComponent is null");
+					return;
+				}
+
+				if (component.IsInMobaMatchmaking)
+				{
+					component.SetGroupJoinState(false);
+				} else {
+					Log ("[PlayerProfileComponent] - Already In Menu.... No need to query MATCHMAKING");
+				}
+			}
+		}
+
+		public void EndMobaMatch (MissionResult.Status status, bool isMVP) {
+			MissionResult.Status matchState = status;
+			MOBADataComponent matchData = GetGameComponent<MOBADataComponent> ();
+			if (matchState == MissionResult.Status.Null) {
+				matchState = MissionResult.Status.VictoryByLeaving;
+				LogError ("Aborting MOBA without a mission state");
+			}
+
+			var rewardsToGive = matchData.GetReward (matchState, isMVP);
+
+			//Just a precaution : If config modifiers are wrongly configured we don't want players to get rewards
+			if (!ConfigurationModifiers.Instance.ApplyRewardsWin && (rewardsToGive != null && rewardsToGive.RewardStatus == RewardMatchStatus.Win)) {
+				rewardsToGive = matchData.GetReward (matchState, isMVP, true);
+				LogError ("Match give win rewards with config flag to false");
+			}
+
+			matchData.AbortLoadingTimer ();
+			EloScoreRange = matchData.GetEloScoreRange ();
+
+			ArenaRankBox arenaRank = GetGameComponent<ArenaDataComponent> ().GetLastLocalArenaRank ();
+			if (rewardsToGive != null || arenaRank.ContainsReward ()) {
+				int elo = matchData.EloScore == null ? 0 : matchData.EloScore.Value;
+				//intentional test here, in offline mode matchList is null but we still want to grant rewards
+				if (matchData.IsConnected) {
+					MatchmakingResult result = matchData.MatchList.FirstOrDefault ();
+					if (result != null) {
+						elo = result.oldEloScore;
+					} else {
+						LogError ("Trying to give rewards with no reward information");
+						return;
+					}
+				}
+				MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
+				CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
+
+				ApplyMobaMatchResult (rewardsToGive, (matchState == MissionResult.Status.Victory), elo,
+					matchData.RewardDataUniqueID, matchData.ReplayTeamId, matchData.NoRewards, matchData.wasInactive);
+				matchData.ClearRewardsAndEloModification ();
+				matchData.ClearReplayTeamId ();
+			}
+		}
+
+		public void CheckForMOBACurrencyLimit (MOBADataComponent mobaData, ref MOBADataComponent.MobaRewardData reward) {
+			if (reward != null) {
+				List<Tuple<String, int>> currntCurrencyList = new List<Tuple<String, int>> ();
+				currntCurrencyList.Add (Tuple.Create ("MOBA_Medal", reward.RewardMedals));
+				currntCurrencyList.Add (Tuple.Create ("MOBA_mobacoin", reward.RewardMobaCoins));
+				List<Tuple<String, int>> maxCurrentCyrList = mobaData.currencyController.CheckCurrencyLimit (currntCurrencyList);
+				if (maxCurrentCyrList != null) {
+					foreach (Tuple<String, int> currncyData in maxCurrentCyrList) {
+						if (currncyData.Item1 == "MOBA_mobacoin") {
+							reward.RewardMobaCoins = currncyData.Item2;
+							Log ("moba coin is modified " + currncyData.Item2);
+						} else if (currncyData.Item1 == "MOBA_Medal") {
+							reward.RewardMedals = currncyData.Item2;
+							Log ("moba medal is modified " + currncyData.Item2);
+						}
+					}
+				} else {
+					return;
+				}
+
+			}
+		}
+		#endregion
+		#endregion
+	}
+}

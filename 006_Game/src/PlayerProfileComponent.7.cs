@@ -1,0 +1,1642 @@
+using Common.CrmLocalization;
+using Common.CrmStringIds;
+using Common.Constants.Shared;
+using Common.Currencies.Shared;
+using Common.Data;
+using Common.Data.Shared;
+using Common.Loots.Shared;
+using Common.SeasonPass.Shared;
+using Common.Utils;
+using GameService;
+using GameService.Managers;
+using Ixtarex.Engine;
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Morpheme;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Sequences;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Templates;
+using System.Runtime.CompilerServices;
+using Time = System.DateTime;
+
+namespace Game
+{
+	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess
+    {
+		[DebugAttribute("Multiplayer")]
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public static void DebugGiveAllMobaChampionsSubscription()
+		{
+			var profileComponent = GameComponent.Instance as PlayerProfileComponent;
+			profileComponent.SubscriptionHelper.Apply(s => s.SetPropertiesToAllNonNull(true));
+		}
+
+		[DebugAttribute("Multiplayer")]
+		public static bool AllMobaChampionsSubscription
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				var parameters = new Dictionary<string, string>();
+				parameters["Subscription.AllMobaChampions"] = value.ToString();
+				DebugUtils.HandleDebugCommand("editor.subscription.change", parameters);
+			}
+		}
+
+        [DebugAttribute("Multiplayer")]
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public static void DebugSubscription()
+        {
+            var profileComponent = GameComponent.Instance as PlayerProfileComponent;
+            profileComponent.SubscriptionHelper.Apply(s => s.SetPropertiesToAllNonNull(true));
+        }
+
+		[DebugAttribute("Gameplay")]
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public static void DebugRemoveAllBoosts()
+		{
+			var playerProfile = GameComponent.Instance as PlayerProfileComponent;
+			if (playerProfile != null)
+			{
+				playerProfile.boosts.Clear();
+			}
+		}
+
+		[Ixtarex.Engine.SyncReliable]
+		[TemplateIgnore(false)]
+		public bool IsSubscriptionBought
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				subscriptionHelper.IsBought = value;
+			}
+		}
+
+		[Ixtarex.Engine.SyncReliable]
+		[TemplateIgnore(false)]
+		public bool IsSubscriptionPopUpShowed
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				subscriptionHelper.IsPopUpShowed = value;
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void SetSubscriptionPopUpShowed(bool isShowed)
+		{
+			subscriptionHelper.Trigger("", "popup_closed",0.01f);
+		}
+
+		[Ixtarex.Engine.SyncReliable]
+		[TemplateIgnore(false)]
+		public int MobaUnlockScenario
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				mobaUnlockScenario = value;
+			}
+		}
+
+		[Ixtarex.Engine.SyncReliable]
+		[TemplateIgnore(false)]
+		public int MobaUnlockMission
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				mobaUnlockMission = value;
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		void UnlockMobaTask(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
+		{
+			// Mission progress is capped at 3.
+			if (e.name == "stage_avoid_genocide" && mobaUnlockMission < 3)
+			{
+				++mobaUnlockMission;
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+        [DebugAttribute("Multiplayer")]
+        public static void FakeAddMobaScore([DebugMethodParamAttribute("Arena_Score_Values")] int value)
+        {
+			PlayerProfileComponent profileComponent = PlayerProfileComponent.Instance;
+
+            profileComponent.arenaScore += value;
+            // The score is clamped so a negative debug value cannot take it below 0.
+            if (profileComponent.arenaScore < 0)
+                profileComponent.arenaScore = 0;
+        }
+
+		[DebugAttribute("Multiplayer")]
+		[TemplateIgnore(true)]
+		public static bool DebugDisableEloScore
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				var profileComponent = PlayerProfileComponent.Instance;
+				if (value)
+				{
+					profileComponent.debugArenaScoreValue = -1; // Set to score to invalid multiplier to disable elo score algorithms
+				}
+				else
+				{
+					profileComponent.debugArenaScoreValue = 1; // Set to a multiplier to use eloScore instead of +10/-10 per arena mission
+				}
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public static void IgnoreMobaScore(bool disable)
+        {
+			PlayerProfileComponent profileComponent = PlayerProfileComponent.Instance;
+            if (disable)
+			{
+				// -1 marks the moba score as disabled. While the buy event is active, the score
+				// and the unlock mission counter are reset to 0 instead.
+				profileComponent.mobaScoreCount = -1;  //Set to invalid score
+				if (HeroMatchersSubscriptionBuyEvent.IsActive())
+				{ 
+					profileComponent.mobaScoreCount = 0;
+					profileComponent.mobaUnlockMission = 0;
+				}
+			}
+			else if (profileComponent.mobaScoreCount == -1)
+                profileComponent.mobaScoreCount = 0; // Set moba score to 0 to start points for them   
+        }
+
+		//Server To Client (Snapshots)
+		#region Server calls Client Section
+		[TemplateIgnore(false)]
+		private List<RequestResult> RequestResults
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				requestResults = value;
+			}
+		}
+
+		/// <summary>
+		/// Server &lt;-&gt; Client transactions
+		/// </summary>
+		private List<uint> PendingResults
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				pendingResults = value;
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		void IRequestResponseHandler.AddRequestResult(RemoteSource source, RequestResult requestResult)
+		{
+		}
+
+        #endregion
+
+        [SyncReliable]
+        public bool FinishedTutorial
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+            set
+            {
+                finishedTutorial = value;
+            }
+        }
+
+        public event EventHandler TutorialFinishedEvent;
+
+		[SyncReliable]
+		public int HighestApplicationVersion
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				highestApplicationVersion = value;
+			}
+		}
+
+		[SyncReliable]
+		public int CreationVersion
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				creationVersion = value;
+			}
+		}
+
+        [TemplateIgnore(true)]
+        public MatchersSection MatchersProfileSection
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				matchersSection = value;
+			}
+        }
+
+		[TemplateIgnore(true)]
+		public ServerSection ServerSection
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				serverSection = value;
+			}
+		}
+
+        [SyncReliable]
+        [TemplateIgnore(true)]
+        public MobaInfo MobaSection
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				mobaSection = value;
+			}
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void UpdatePrivateChatsList(string fedID, bool addItem)
+		{
+			// A missing list is repaired and logged rather than thrown on.
+			if (savedChatSection.chatHistories == null)
+			{
+				savedChatSection.chatHistories = new List<ChatHistoryInfo>();
+				DebugLogger.LogError("SavedChatSection.chatHistories was null");
+			}
+
+			ChatHistoryInfo chatHistoryInfo = savedChatSection.chatHistories.FirstOrDefault(c => c.playerFedId == fedID);
+			// At most one history is kept per fedID. Adding an existing one does nothing.
+			if(chatHistoryInfo == null)
+				savedChatSection.chatHistories.Add(new ChatHistoryInfo(fedID));
+		}
+
+		[SyncReliable]
+		[TemplateIgnore(true)]
+		public SavedChatsInfo SavedChatSection
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				savedChatSection = value;
+			}
+		}
+
+        [SyncReliable]
+        public LeaderboardProfile LeaderboardSection
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				leaderboardSection = value;
+			}
+        }
+
+		[TemplateIgnore(true)]
+        public GameProfileSection GameProfileSection
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				gameProfileSection = value;
+			}
+        }
+
+        public event EventHandler ProfileSaved;
+        public event EventHandler<string> ProfileResetEvent;
+
+        [SyncReliable]
+        [TemplateIgnore(true)]
+        public string ChangeDatacenter
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				changeDatacenter = value;
+			}
+        }
+
+		[SyncReliable]
+        [TemplateIgnore(false)]
+        public string AutoReplayUnlockBoard
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				autoReplayUnlockBoard = value;
+			}
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void SetDatacenter(string datacenter, bool killApp = false)
+		{
+			// Setting the same datacenter twice is a no-op.
+			if (changeDatacenter == datacenter)
+			{
+				return;
+			}
+
+			changeDatacenter = datacenter;
+
+			var newDatacenter = profileStorageHelper.FindBestDatacenter(datacenter);
+
+			// The profile is saved and reset only when the online store already points to the best
+			// match for the requested datacenter. Otherwise the app is ended only if killApp is
+			// set.
+			if (saveHelper.OnlineSystemName == profileStorageHelper.systemName && saveHelper.OnlineStorageName == newDatacenter) //if we save online we will change the saveHelper
+			{
+				SavedProfileData savedProfileData = saveHelper.PrepareForSave();
+				saveHelper.Save(savedProfileData, true);//save change datacenter
+
+				DispatchProfileReset(datacenter);
+			}
+			else if (killApp)
+				ApplicationStartComponent.ApplicationCrash();
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void DispatchProfileReset(string newDatacenter = null)
+		{
+			//remove server change request if the profile doesn't have a change datacenter or if the saveHelper data center doesn't match with the profile
+			if (saveHelper.Exists(changeDatacenter ?? newDatacenter) == false || OnlinePlatformComponent.Instance.Session == null || (newDatacenter != null && saveHelper.OnlineStorageName != newDatacenter))
+			{
+				if (OnlinePlatformComponent.Instance.Session != null)
+					CommandManager.SendCancelServerChange(OnlinePlatformComponent.Instance.Session.Name, SystemInfo.deviceUniqueIdentifier.ToString(), SaveHelper.Type.Server);
+				this.changeDatacenter = null;
+			}
+			// Listeners are always invoked on the main thread, whichever thread triggered the
+			// reset.
+			MiscHelper.RunOnMainThread(() =>
+			{
+				if (ProfileResetEvent != null)
+					ProfileResetEvent(this, newDatacenter);
+			});
+		}
+
+		[TemplateIgnore(true)]
+		public TimeSpan LocalDeltaTime
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				localDeltaTime = value;
+				isTimeZoneSet = true;
+			}
+		}
+
+		public bool IsTimeZoneSet
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			get
+			{
+				return isTimeZoneSet;
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public bool AutoSave
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+            {
+                autoSave = value;
+                if (value)
+                    ResetAutoSaveTimer();
+            }
+        }
+
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void ResetAutoSaveTimer()
+        {
+            // The timer uses local time, as ShouldSave does.
+            autoSaveNextTime = Time.Now;
+            
+            // If NextFloat yields a value in [0, 1), the interval is scaled by 1.0 to 1.5. For
+            // example, a saveOnlineInterval of 300 seconds puts the next save 300 to 450 seconds
+            // from now, so clients do not all save in step.
+            autoSaveNextTime += new TimeSpan((long)(TimeSpan.FromSeconds(Configuration.saveOnlineInterval).Ticks * (SafetyHelpers.NextFloat() / 2.0f + 1.0f)));
+
+			if (Debugging.showsAutoSaveDebugInfo)
+            {
+                DebugLogger.Log("Next save online on timestamp " + autoSaveNextTime.ToString());
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void OnUpdateOnline()
+        {
+            if (autoSave && ShouldSave)
+                SaveOnline();
+        }
+
+		public bool ShouldSave
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Saves never happen before the tutorial is finished, even when the timer has
+				// elapsed.
+				return autoSave && finishedTutorial && autoSaveNextTime <= Time.Now;
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void SafetySaveProfile()
+        {
+            if (autoSave)
+            {
+                SaveOnline();//save when opening or closing app
+            }
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void OnProfileChanged()
+        {
+            // A save from a profile change needs enough transactions, an elapsed timer, a finished
+            // tutorial, and SerializationDepth of 0.
+            if (transactionCountSinceLastSave >= Configuration.saveOnlineTransactionThreshold && ShouldSave && SerializationDepth == 0)
+                SaveOnline();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void RemoveOlderEntries(List<Time> list)
+        {
+            var timeThreshold = Time.Now - new TimeSpan(24, 0, 0);
+            // The list is treated as sorted oldest first. Removal stops at the first entry within
+            // the last 24 hours. A null list is left alone.
+            while (list != null && list.Count > 0 && list[0].CompareTo(timeThreshold) < 0)
+                list.RemoveAt(0);
+        }
+
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Save Online")]
+        public void _SaveOnline()
+        {
+            SaveOnline();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Load Default Profile")]
+		public void _LoadDefaultProfile()
+        {
+            LoadDefaultProfile();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Save Default Profile")]
+		public void _SaveDefaultProfile()
+        {
+            SaveDefaultProfile();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Reset Profile")]
+		public void _ResetProfile()
+        {
+            ResetProfile();
+            profileSavedEvent();
+        }
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Reset LootTableCurrentIndexes")]
+		public void _ResetLootTableCurrentIndexes()
+		{
+			loottableCurrentIndexes.Clear();
+			profileSavedEvent();
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Delete Profile")]
+        public void _DeleteProfile()
+        {
+            localSaveHelper.Delete();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Set StarterPack Purchased")]
+        public void _SetStarterPackPurchased()
+        {
+            starterPackPurchased = true;
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Clear StarterPack Purchased")]
+        public void _ClearStarterPackPurchased()
+        {
+            starterPackPurchased = false;
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Clear Shop Limitations")]
+        public void _ClearShopLimitations()
+        {
+            boughtItemsWithLimitations.Clear();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Clear Inbox")]
+        public void _ClearInbox()
+        {
+            inboxItems.Clear();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Expire All Inbox Messages")]
+        public void _ExpireAllInboxMessages()
+        {
+            foreach (var item in inboxItems.Values)
+            {
+                item.endDate = DateTime.Now.AddSeconds(-1);
+            }
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Force Refresh CrmConfig")]
+        public void _ForceRefreshCrmConfig()
+        {
+            CrmComponent.Instance.LoadCrmConfig();
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Verb("Skip Day")]
+        public void _SkipDayForDailyReward()
+        {
+            var ignoreDateTimeValue = ((DateTime)ProfileReworkData.Instance.GetValueFor("dailyReward.ignoreDateTime")).AddDays(-1);
+            ProfileReworkData.Instance.SetValueFor("dailyReward.ignoreDateTime", ignoreDateTimeValue);
+
+            LocalInboxEventNotification notification = ScriptableObject.CreateInstance<LocalInboxEventNotification>();
+            notification.TagsLocalizationDictionary["dailyReward.ignoreDateTime"] = ignoreDateTimeValue.ToString();
+            GameComponent.Instance.ExecuteAction(notification);
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void SaveCurrencies(JObject jobject)
+        {
+            JArray currencyArray = new JArray();
+            foreach (var currency in currencies.Values)
+            {
+                JObject currencyJO = new JObject();
+                currencyJO["id"] = currency.id;
+                currencyJO["count"] = currency.count;
+                currencyArray.Add(currencyJO);
+            }
+            jobject["currencies"] = currencyArray;
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void NotifyFinishedTutorial(object sender, TutorialEventArgs e)
+        {
+            FinishedTutorial = e.IsSkipped;
+            if (TutorialFinishedEvent != null)
+                TutorialFinishedEvent(this, null); // notify event listeners
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void NotifyStartedTutorial(object sender, TutorialEventArgs e)
+        {
+            localTempData.started_tutorial = true;
+        }
+
+		#region Standard Profile Functions
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		protected override void PrepareStandard(StandardProfile profile)
+        {
+            base.PrepareStandard(profile);
+
+            JObject playerMatchers = profile.Blob as JObject;
+
+            PreparePlayerMatchers(playerMatchers);
+
+			CrmComponent crm = CrmComponent.Instance;
+			BundleInfo currentPack = crm.BundleContainer.CurrentPack;
+			// A starter pack is claimed only while CRM marks it active and it has not been bought
+			// yet. currentPack is dereferenced here without a null check.
+			if (crmGlobalStatesSection.isStarterPackActive && starterPackPurchased == false)
+            {
+				BundlePurchaseInfo buyBundle = new BundlePurchaseInfo
+				{
+					CrmScheduleId = currentPack.ScheduleId,
+					BundleId = currentPack.bundleId,
+					Cost = currentPack.cost,
+					CostRegionMapId = currentPack.costRegionMapId,
+				};
+                purchasedBundles.Add(buyBundle);
+
+                starterPackPurchased = true;
+                // starterPackPurchased was set to true just above, so the event name always ends
+                // in "_purchased".
+                CrmEvents.ItemBought(crm.GetBundleSectionName(currentPack) + "_" + (starterPackPurchased ? "purchased" : "claimed"), "Starter Pack", null, 1);
+            }
+			else if (currentPack == null || currentPack.active == false)
+			{
+				// With no current pack, or an inactive one, the flag is cleared so a later pack
+				// can be claimed again.
+				starterPackPurchased = false;
+			}
+
+            PrepareCurrencies(playerMatchers);
+
+			PrepareStarterPacks(playerMatchers);
+
+            PrepareMissionMatchers(playerMatchers);
+
+            PrepareHeroMatchers(playerMatchers);
+
+			//Save Server Section
+			lock (serverSection)
+			{
+				SaveServerSection(serverSection, "arena", ChatType.ServerType.ArenaRoom.ToString(), SystemInfo.deviceUniqueIdentifier.ToString(), cancelTokenSource.Token);
+			}
+
+			//Save Champion Lending Section
+			PrepareChampionLending(championLendingSection);
+
+            //Ignore Arena defense for moba players
+			if (!IsMobaPlayer)
+			{
+				//Prepare Arena Defense Loadout
+				PrepareArenaDefenseLoadout(arenaDefenseLoadoutSection);
+
+				//Prepare Arena Defense Section (if player has not set Defense yet)
+				PrepareArenaDefenseSection(arenaDefenseSection);
+			}
+            else // if player is a moba member
+            {
+				PrepareMobaSection(mobaSection);
+            }
+
+
+			//Prepare Guildwar Defense Loadout Section
+			lock (guildwarDefenseLoadoutSection)
+			{
+				PrepareGuildwarDefenseLoadout(guildwarDefenseLoadoutSection);
+			}
+
+            //Prepare Guildwar Defense Section (if player has not set Defense yet)
+			lock (guildwarDefenseSection)
+			{
+				PrepareGuildwarDefenseSection(guildwarDefenseSection);
+			}
+
+			// Prepare the chat section
+			PrepareChatSection(chatSection);
+
+			//Load Server Section
+			lock (serverSection)
+			{
+				LoadServerSection(serverSection, cancelTokenSource.Token);
+			}
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void PrepareSnapshot(SnapshotSection snapshotSection)
+        {
+            if (snapshotSection.GetData() == null)
+                return;
+            JObject jobject = snapshotSection.data as JObject;
+
+			if (snapshotSection.sectionName == "wms-nextplay-snapshot")
+			{
+				// The cast throws if cm_recalculate_hash_code is missing. When the snapshot's
+				// version is at or below the current recalculate version, every hero is stamped
+				// with that version.
+				if ((int)jobject["cm_recalculate_hash_code"] <= ArenaManager.ArenaDefenseRecalculateVersion)
+				{
+					foreach (var heroProfile in ChampionCollection)
+					{
+						heroProfile.arenaDefenseHashCode = (uint)ArenaManager.ArenaDefenseRecalculateVersion;
+					}
+				}
+			}
+
+            if (snapshotSection.sectionName == "guild-snapshot")
+            {
+                //Marked for removal
+                if (jobject["cm_remove"] != null && jobject["cm_remove"].ToSpan() <= guildwarDefenseSection.updatedAt)
+                {
+                    guildwarDefenseSection = new GuildwarDefenseSection();
+                }
+                else
+                {
+                    long updatedAt = (long)jobject.SelectToken("cm_updated_at_long");
+                    // Equal timestamps pass, so re-applying the same snapshot overwrites with
+                    // identical data.
+                    if (updatedAt < guildwarDefenseSection.updatedAt)
+                    {
+                        // don't set obj in guildwarDefenseSection if snapshot obj is older than current obj
+                        // someone/something waited too long between downloading this snapshot and applying it
+                        return;
+                    }
+                    guildwarDefenseSection.updatedAt = updatedAt;
+
+                    foreach (var heroProfile in ChampionCollection)
+                    {
+                        heroProfile.guildwarDefenseHashCode = (uint)GuildwarManager.GuildwarDefenseHashCode;
+                    }
+
+                    // cm_hero_index must be a valid index into heroes. cm_hero_index,
+                    // cm_hero_owner, cm_hero_exp and cm_hero_gems must all be present, or this
+                    // branch throws.
+                    int index = jobject["cm_hero_index"].ToObject<int>();
+                    string hostOwnerId = jobject["cm_hero_owner"].ToString();
+                    
+                    var heroProfileComponent = FindHeroWithGameId(hostOwnerId);
+                    guildwarDefenseSection.heroes[index] = new GuildwarDefenseHero(hostOwnerId, jobject["cm_hero_exp"].ToObject<int>());
+                    guildwarDefenseSection.heroes[index].CopyFrom(heroProfileComponent);
+
+                    // Gems are rebuilt from scratch so only the gems listed in this snapshot
+                    // remain.
+                    if (guildwarDefenseSection.heroes[index].gemLevelCollected != null)
+                    {
+                        guildwarDefenseSection.heroes[index].gemLevelCollected.Clear(); 
+                    }
+                    else
+                    {
+                        guildwarDefenseSection.heroes[index].gemLevelCollected = new Dictionary<string, int>();
+                    }
+                    var gemsIdentifier = jobject["cm_hero_gems"].ToString();
+                    // Empty pieces are dropped. For example, "a;;b;" yields the keys a and b, each
+                    // set to 1.
+                    foreach (var gemLevel in gemsIdentifier.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        guildwarDefenseSection.heroes[index].gemLevelCollected[gemLevel] = 1;
+                    }
+                }
+            }
+            else if (snapshotSection.sectionName == "guild-loadout-snapshot")
+            {
+                //Marked for removal
+                if (jobject["cm_remove"] != null && jobject["cm_remove"].ToSpan() <= guildwarDefenseLoadoutSection.updatedAt)
+                {
+                    guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection();
+                }
+                else // not marked for removal, set snapshot info
+                {
+                    long updatedAt = (long)jobject.SelectToken("cm_updated_at_long");
+                    if (updatedAt < guildwarDefenseLoadoutSection.updatedAt)
+                    {
+                        // don't set obj in guildwarDefenseLoadoutSection if snapshot obj is older than current obj
+                        // someone/something waited too long between downloading this snapshot and applying it
+                        return;
+                    }
+                    guildwarDefenseLoadoutSection.updatedAt = updatedAt;
+
+                    // The loadout is kept only if the current heroId appears in cm_hero_id.$ctr
+                    // and every equipped skill maps to a value also found there. A null slot, or a
+                    // skill id the hero does not know, counts as a change. Slots with an empty id
+                    // are ignored.
+                    var ctr = jobject.SelectToken("cm_hero_id.$ctr");
+                    // An empty or null heroId will not match any ctr value, so it always counts as
+                    // changed.
+                    bool changed = !ctr.Any(t => t.Value<string>() == guildwarDefenseLoadoutSection.heroId);
+                    
+                    GuildwarDefenseLoadoutHero tempGuildwarDefenseLoadoutHero = null;
+                    if(!string.IsNullOrEmpty(guildwarDefenseLoadoutSection.heroId) && GuildwarDefenseLoadoutHeroes.TryGetValue(guildwarDefenseLoadoutSection.heroId, out tempGuildwarDefenseLoadoutHero))
+                    {
+                        if(tempGuildwarDefenseLoadoutHero != null && guildwarDefenseLoadoutSection.equippedSkills != null)
+                        {
+                            for (int i = 0; i < guildwarDefenseLoadoutSection.equippedSkills.Count; i++)
+                            {
+                                if(guildwarDefenseLoadoutSection.equippedSkills[i] != null)
+                                {
+                                    if(!string.IsNullOrEmpty(guildwarDefenseLoadoutSection.equippedSkills[i].id))
+                                    {
+                                        if(tempGuildwarDefenseLoadoutHero.skills.ContainsKey(guildwarDefenseLoadoutSection.equippedSkills[i].id))
+                                        {
+                                            if (!ctr.Any(t => t.Value<string>() == (string)tempGuildwarDefenseLoadoutHero.skills[guildwarDefenseLoadoutSection.equippedSkills[i].id]))
+                                            {
+                                                changed = true;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            changed = true;
+                                        }
+                                    }
+                                }
+                                else
+                                {
+                                    changed = true;
+                                }
+                            }
+                        }
+                    }
+
+                    if (changed)
+                        guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection() { updatedAt = updatedAt };
+                }
+            }
+			else if(snapshotSection.sectionName == "moba-snapshot")
+			{
+				if(jobject["cm_remove"] != null && jobject["cm_remove"].ToSpan() <= mobaSection.updatedAt)
+				{
+					mobaSection = new MobaSection();
+				}
+                else
+                {
+                    long updatedAt = (long)jobject.SelectToken("cm_updated_at_long");
+                    if (updatedAt < mobaSection.updatedAt)
+                    {
+                        // don't set obj in mobaSection if snapshot obj is older than current
+                        // someone/something waited too long between downloading this snapshot and applying it
+                        return;
+                    }
+                    mobaSection.updatedAt = updatedAt;
+
+                    // Ids are appended to whatever draft already holds. They do not replace it.
+                    JArray array = jobject["cm_hero_ids"] as JArray;
+                    mobaSection.heroId = jobject["cm_hero_host"].Value<string>();
+
+                    // A null cm_hero_ids, or a value that is not an array, throws here.
+                    List<string> newValues = array.Select(jv => jv.Value<string>()).ToList();
+                    mobaSection.draft.AddRange(newValues);
+                    mobaSection.strategy = jobject["cm_strategy"].Value<int>();
+                }
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PreparePlayerMatchers(JObject jobject)
+        {
+            JObject filteredMatchers = new JObject();
+            int i = 0;
+            // The loop runs over a ToList copy, so removing from the live JArray does not break
+            // enumeration. i is the position in the live array and only advances when a token
+            // stays. For example, with [m_a, x, m_b], m_a is removed at 0, x stays so i becomes 1,
+            // and m_b is then removed at 1.
+            foreach (var token in (jobject["matchers"] as JArray).ToList())
+            {
+                if (token["name"].ToString().StartsWith("m_"))
+                {
+                    CrmMatchersManager.MatchersToSave value = CrmMatchersManager.Self.GetValue(token["name"].ToString());
+                    if (value == null)
+                        continue;
+
+					switch (token["name"].ToString())
+					{
+						case "m_currency_PlayerFedId":
+							// The suffix is appended only once, so calling this repeatedly does
+							// not stack it.
+							if (value.NewValue.ToString().Contains("_RT_org") == false)
+							{
+								filteredMatchers.Add(value.Name, value.NewValue.ToString() + "_RT_org");
+							}
+							else
+							{
+								filteredMatchers.Add(value.Name, value.NewValue.ToString());
+							}
+							break;
+						case "m_guildwar_arenapass_selected_bundle":
+						case "m_arenapass_selected_bundle":
+							// value.NewValue must be a numeric string, or int.Parse throws.
+							int bundleSelected = ArenaPassManager.GetBundleToSave(int.Parse((string)value.NewValue));
+							filteredMatchers.Add(value.Name,bundleSelected.ToString());
+							break;
+						case "m_guildwar_arenapass_vip_purchased":
+						case "m_arenapass_vip_purchased":
+							int VIPPurchased = ArenaPassManager.IsVIPPurchased(value.NewValue);
+							filteredMatchers.Add(value.Name, VIPPurchased.ToString());
+							break;
+						default:
+							filteredMatchers.Add(value.Name, value.NewValue.ToString());
+							break;
+					}
+                    (jobject["matchers"] as JArray).RemoveAt(i);
+                    continue;
+                }
+                i++;
+            }
+
+            jobject.Add("filtered_matchers", filteredMatchers);
+
+            #region Navigation Loot
+            {
+                int starsCount = 0;
+                // Level keys are offsets from 11001, so level 11003 maps to mission key 2. Stars
+                // are checked before each level, so the total can end above 24 by the last level's
+                // stars.
+                for (int level = 11001; level <= CrmMatchersManager.LatestMajorLevelUnlocked; ++level)
+                {
+                    if (starsCount >= 24)
+                        break;
+
+                    LevelMatchers lm = GetLevelMatchers(level);
+                    int key = level - 11001;
+                    if (ContainsKey(missions, key))
+                    {
+                        missions[key].SetMission("level_stars", lm.level_max_stars).SetMission("level_stars_win", lm.level_max_stars_win);
+                        starsCount += missions[key].levelStars;
+                    }
+                }
+            }
+            #endregion
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void PrepareCurrencies(JObject jobject)
+        {
+            JArray jcurrencies = new JArray();
+            foreach (PlayerProfileComponent.Currency currency in currencies.Values)
+            {
+                // Only these currencies are sent: Cash, Coins, Lightning, the guild currency, and
+                // Roll in the Dark coins.
+                if (currency.name != "Cash" && currency.name != "Coins" && currency.name != "Lightning Currency Name" &&
+					currency.id.Equals(guildCurrency.id) == false &&
+					currency.name.Equals(Currency.ROLL_IN_THE_DARK_COINS) == false)
+                {
+                    continue;
+                }
+
+				var jcurrency = new JObject
+				{
+					["id"] = currency.id,
+					["count"] = currency.count,
+					["rd"] = currency.livesRemainder,
+					["ri"] = currency.livesRechargeInterval,
+					["rn"] = currency.livesRecharge.ToS()
+				};
+				jcurrencies.Add(jcurrency);
+            }
+            jobject["currencies"] = jcurrencies;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void PrepareStarterPacks(JObject jobject)
+        {
+			if(starterPackPurchased || crmGlobalStatesSection.isStarterPackActive)
+			{
+				// The key is omitted entirely when the pack was never bought and is not active.
+				jobject["starterPackPurchased"] = starterPackPurchased ? 1 : 0;
+			}
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void PrepareMissionMatchers(JObject jobject)
+        {
+            JArray jmissions = new JArray();
+            foreach (PlayerProfileComponent.MissionCollection collection in missions.Values)
+            {
+                foreach (PlayerProfileComponent.Mission mission in collection.missions.Values)
+                {
+                    // Only missions in progress, with a positive maximum and some progress, are
+                    // reported.
+                    if (mission.status != Mission.Status.InProgress || mission.maxProgress <= 0 || mission.currentProgress <= 0)
+                        continue;
+
+                    jmissions.Add(JObject.FromObject(mission));
+                }
+            }
+            jobject["incompleteMissions"] = jmissions;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void PrepareHeroMatchers(JObject jobject)
+        {
+            JObject jHeroes = new JObject();
+            foreach (PlayerProfileComponent.ChampionCollection collection in ChampionCollection)
+            {
+                foreach (PlayerProfileComponent.ChampionProfile championProfile in collection.champions.Values)
+                {
+                    // Only the first champion with upgradeLevel of at least 1 is written per
+                    // collection. Which one is first follows the dictionary's enumeration order.
+                    if (championProfile.upgradeLevel < 1)
+                        continue;
+
+                    jHeroes[collection.Id] = JObject.FromObject(championProfile);
+                    break;
+                }
+            }
+            jobject["heroProgress"] = jHeroes;
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		async private void SaveServerSection(ServerSection section, string serverType, string roomId, string deviceId, CancellationToken ct)
+		{
+			// dateToSave is stamped on every call, even when nothing is sent.
+			section.dateToSave = DateTime.UtcNow;
+			if (section.HasBeenModified)
+			{
+				P.Info("Saved Server Section", serverType, roomId, deviceId);
+
+				section.serverType = serverType;
+				section.roomId = roomId;
+				section.deviceId = deviceId;
+
+				//Save to Server
+				await Task.Delay(1);
+				if (ct.IsCancellationRequested == false)
+				{
+					P.Info("begin save");
+					var json = JsonConvert.SerializeObject(section);
+					CommandManager.SendSaveServerSection(OnlinePlatformComponent.Instance.Session.Name, json);
+					EnableProfileSave();
+				}
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		async private void LoadServerSection(ServerSection section, CancellationToken ct)
+		{
+            section.dateToSave = DateTime.UtcNow;
+
+            bool serverSectionLoadSent = false;
+			// A stored serverType takes priority. Otherwise one load is sent per arena chat
+			// config. If neither applies, the default arena room is used so that at least one
+			// request always goes out.
+			if (section.serverType != null)
+			{
+				serverSectionLoadSent = true;
+				CommandManager.SendLoadServerSection(OnlinePlatformComponent.Instance.Session.Name, section.serverType, section.roomId, section.deviceId);
+			}
+			else
+			{
+				List<ChatConfig> chatConfigs = ChatSession.GetCurrentChatConfigs();
+
+				foreach (ChatConfig chatConfig in chatConfigs)
+				{
+					if (chatConfig.id.Equals(Common.ChatType.ServerType.ArenaRoom))
+					{
+						serverSectionLoadSent = true;
+						CommandManager.SendLoadServerSection(OnlinePlatformComponent.Instance.Session.Name, "arena", chatConfig.name, section.deviceId);
+					}
+				}
+			}
+
+			if (serverSectionLoadSent == false)
+			{
+				CommandManager.SendLoadServerSection(OnlinePlatformComponent.Instance.Session.Name, "arena", ChatType.ServerType.ArenaRoom.ToString(), section.deviceId);
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareChampionLending(ChampionLendingSection section)
+		{
+			// Lending data is sent only when unmodified and last requested more than 12 hours ago.
+			// Otherwise an empty array is written in its place.
+			if (section.HasBeenModified == false && section.requestTime < (System.DateTime.UtcNow - TimeSpan.FromHours(12)))
+			{
+				globalMatchers["m_championLending"] = section;
+			}
+			else
+			{
+				globalMatchers["m_championLending"] = new JArray();
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareArenaDefenseLoadout(ArenaDefenseLoadoutSection section)
+		{
+			// Nothing is sent until an arena defense exists, meaning its hashCode is not 0. Every
+			// collection is stamped with the loadout hash before the save request goes out.
+			if (section.HasBeenModified
+				&& arenaDefenseSection.hashCode != 0)
+			{
+				P.Info("Attempt Save Arena Defense Loadout");
+
+				//Initialize Defense Hashcodes for each collection
+				foreach(var heroProfile in ChampionCollection)
+				{
+					heroProfile.arenaDefenseHashCode = arenaDefenseLoadoutSection.hashCode;
+                }
+
+
+				//Begin Client Update
+				EnableProfileSave();
+				CommandManager.SendSaveArenaDefense(OnlinePlatformComponent.Instance.Session.Name);
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareArenaDefenseSection(ArenaDefenseSection section)
+		{
+			// A hash that differs from the current one means either no defense is set or it was
+			// built with an older hashing method. In both cases the loadout is rebuilt.
+			if (section.hashCode != ArenaManager.ArenaDefenseHashCode)
+			{
+				//We have no defense set OR we are using an older hashing method
+
+				P.Info("Attempt Save Arena Defense Section");
+
+				FillArenaLoadout(section);
+				EnableProfileSave();
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareGuildwarDefenseLoadout(GuildwarDefenseLoadoutSection section)
+		{
+			var info = section.GetInfo();
+			// All of these must hold before sending: modified, non-zero hash, a non-empty heroId
+			// that is present in GuildwarDefenseLoadoutHeroes, and an existing loadout hero.
+			if (section.HasBeenModified && section.hashCode != 0 && info.heroId != "" &&
+				ContainsKey(GuildwarDefenseLoadoutHeroes, info.heroId) &&
+				GuildwarDefenseLoadoutHero.Exists(info))
+			{
+				P.Info("Attempt Save Guildwar Defense Loadout");
+				EnableProfileSave();
+				CommandManager.SendSaveGuildwarDefense(OnlinePlatformComponent.Instance.Session.Name);
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareGuildwarDefenseSection(GuildwarDefenseSection section)
+		{
+			if(section.hashCode != GuildwarManager.GuildwarDefenseHashCode)
+			{
+				//We have no defense set OR we are using an older hashing method
+				P.Info("Attempt Save Guildwar Defense Section");
+				FillGuildwarLoadout(section);
+				EnableProfileSave();
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareMobaSection(MobaSection section)
+		{
+            if (section.HasBeenModified)
+            {
+                P.Info("Attempt Save Moba Profile");
+                ChampionProfile selectedChampion = null;
+                if (ChampionCollection.TryGetValue(section.heroId, out ChampionCollection collection))
+                {
+                    selectedChampion = collection.GetBestChampion();
+                }
+
+                // The save is still sent when no champion is found. Only the hash stamp is
+                // skipped.
+                if (selectedChampion != null)
+                    selectedChampion.mobaDefenseHashCode = section.hashCode;
+                EnableProfileSave();
+                CommandManager.SendSaveMoba(OnlinePlatformComponent.Instance.Session.Name);
+            }
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void PrepareChatSection(ChatSection section)
+		{
+			if (section.HasBeenModified)
+			{
+				if (section.muterInfo != null)
+				{
+					section.muterInfo.SetNames(ChatSession.PlayersMuted);
+					EnableProfileSave();
+				}
+
+                // This is sent whenever the chat section is modified. The muter name refresh only
+                // happens when muterInfo exists.
+                CommandManager.SendPrepareSavedChats(OnlinePlatformComponent.Instance.Session.Name);// update SavedChats in case anybody is added/removed
+			}
+		}
+
+		[SyncReliable]
+		[TemplateIgnore(true)]
+		public bool NeedToRefreshCRM
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				needToRefreshCRM = value;
+			}
+		}
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void CheckNewServerDay(System.Object info)
+        {
+			// A pending datacenter change is applied first, even on a day when no date sync
+			// follows.
+			if (changeDatacenter != null)
+			{
+				SetDatacenter(changeDatacenter);//do server change if sv has ordered us to
+			}
+
+
+            // The client date is sent only when the server's date differs from the local date.
+            if (OnlinePlatformComponent.Instance.Session.ServerDeltaTime.Date == Time.Now.Date)
+                return;
+
+			CommandManager.SendClientDateTimeToServer(OnlinePlatformComponent.Instance.Session.Name, DateTime.Now.ToS());
+        }
+		#endregion
+
+		#region TimeOut Popup Variables
+		private int TransactionCountSinceLastSave
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				// The value is logged and stored only when it actually changes.
+				if (value != transactionCountSinceLastSave)
+				{
+					P.Info("Transaction Count Changed:" + transactionCountSinceLastSave + "->" + value);
+					transactionCountSinceLastSave = value;
+				}
+			}
+		}
+		#endregion
+
+		#region LOCK PROFILE SAVE
+		public string ProfileOwnerRoomId
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				//If roomID has been set, the profile has been loaded and can be saved
+				if (string.IsNullOrEmpty(profileOwnerRoomId) && string.IsNullOrEmpty(value) == false)
+				{
+					EnableProfileSave();
+				}
+
+				profileOwnerRoomId = value;
+			}
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void EnableProfileSave()
+		{
+			canSave = true;
+		}
+		#endregion
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		protected override void OnProfileLoaded()
+        {
+            // additional code not handled by the default code here
+			if ((changeDatacenter != null) && (saveHelper.OnlineSystemName != OnlinePlatformCommunicator.Instance.Component.OnlineSystemName || saveHelper.OnlineStorageName != changeDatacenter)) //if we save online we will change the saveHelper
+            {
+                SetDatacenter(changeDatacenter);//do server change if sv has ordered us to
+                changeDatacenter = null;
+            }
+
+			base.OnProfileLoaded();
+
+            // A creationVersion of -1 marks a profile needing the level-1 "demon" champion
+            // unlocked.
+            if (creationVersion == -1)
+			{
+                var cm = ChampionCollection.GetChampionCollection("demon");
+                var servant = cm.GetChampionWithLevel(1);
+                servant.Unlock();//Add Servant to prevent versus crash if player has not been assigned an enemy yet
+            }
+
+			// The tutorial transaction is written once. The key check stops duplicates on later
+			// loads.
+			if (autoSave && finishedTutorial && !CrmOfflineTransactionHolder.GetCorrectedCrmOfflineTransactionHolder().Data.ContainsKey("tutorial"))
+			{
+				if (localTempData.started_tutorial == false)
+				{
+					var holder = CrmOfflineTransactionHolder.GetCorrectedCrmOfflineTransactionHolder();
+					holder.Data["tutorial"] = CrmOfflineTransactionHolder.GetValueToAddString("1.0", false);
+					holder.Save();
+				}
+			}
+
+            if (MatchersProfile.CurrentSeasonSaveData != null && MatchersProfile.NewSeasonSaveData != null)
+            {
+                MatchersProfile.CurrentSeasonSaveData.ArenaScore = CrmMatchersManager.ARENA_SCORE;
+                MatchersProfile.NewSeasonSaveData.ArenaScore = CrmMatchersManager.ARENA_SCORE;
+            }
+			
+
+
+			// Unsubscribing first keeps a single handler when the profile is loaded more than
+			// once.
+			EventReward.OnLanguageChanged -= EventRewardOnLanguageChanged;
+			EventReward.OnLanguageChanged += EventRewardOnLanguageChanged;
+
+			CheckTriggerAutoLogin();
+
+            Manager<TicketsManager>.Instance.LocalFedID = OnlinePlatformComponent.Instance.Session.FederatedID;
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		void EventRewardOnLanguageChanged(object sender, System.EventArgs e)
+		{
+			if(CurrencyIAPManager.IsInitialized)
+				CurrencyIAPManager.Self.InitializeCurrencyIAP();
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void CheckTriggerAutoLogin()
+		{
+			OnlinePlatformComponent opc = OnlinePlatformComponent.Instance;
+			IOnlinePlatformCommunicator communicator = OnlinePlatformCommunicator.Instance;
+			bool hasSecondSession = communicator.HasAutoLoginSession();
+			AbstractRemoteSessionData remoteData = hasSecondSession == false ? null : communicator.GetData();
+			//below I will kick off Transfer if we do transfer
+			string lastStorage = localTempData.localLastStorage;
+
+			// A session left over from an external link, where the last storage is not typeToSync,
+			// is transferred instead of starting a second login.
+			if (opc.Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != typeToSync && (localTempData.localLastSystem == CloudSaveHelper.Name || localTempData.localLastStorage == region))
+			{
+				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.OnlineStorageName == region)
+				{
+					P.Warning("Already External Session - Transfering ");
+					communicator.FirstStage("isFirstLogin");
+					OnTriggerAutoLogin(null);
+					return;
+				}//using twitter no need to do another login since we are already logged in 
+				localTempData.localLastSystem = localTempData.localLastStorage = null;
+			}
+
+			// A second session is linked only when there is a last storage other than typeToSync
+			// and no current session.
+			if (string.IsNullOrEmpty(lastStorage) || (lastStorage == typeToSync) || opc.Session != null)
+				return;
+			communicator.LinkSecondSession();
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void OnTriggerAutoLogin(LegalProfile legalProfile)
+		{
+			CommandManager.SendCheckTriggerAutoLogin(OnlinePlatformComponent.Instance.Session.Name, Social.IsAuthenticated.ToBoolean());
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+		private void OnTriggerAutoLoginRemote()
+		{
+			localTempData.autoLoginTriggered = true;
+		}
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		protected override void OnProfileUnloaded()
+        {
+            // additional code not handled by the default code here
+            allDataLoaded = false;
+            EditorUIHelper.Instance.Hide();
+        }
+
+		[Ixtarex.Engine.SyncReliable]
+		public Dictionary<string, CascadeItem> CascadeItems
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				cascadeInfo = value;
+			}
+		}
+
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void AddCascadeItem(string cascadeId, DateTime endDate)
+        {
+            CascadeItem currentCascadeItem;
+            if(cascadeInfo.TryGetValue(cascadeId, out  currentCascadeItem))
+            {
+                // An end date can only be extended, never shortened. New items start at cascade
+                // index 0.
+                if (currentCascadeItem.endDate < endDate)
+                {
+                    currentCascadeItem.endDate = endDate;
+                }
+            }
+            else
+            {
+                cascadeInfo[cascadeId] = new CascadeItem()
+                {
+                    endDate = endDate,
+                    cascadeIndex = 0
+                };
+            }
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		public void SetCurrentCascadeItem(string cascadeId, int cascadeIndex)
+        {
+            CascadeItem currentCascadeItem;
+            if (cascadeInfo.TryGetValue(cascadeId, out currentCascadeItem))
+            {
+                currentCascadeItem.cascadeIndex = cascadeIndex;
+            }
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void RefreshCascadeItems(DateTime now)
+        {
+            // Keys are collected first because a Dictionary cannot be changed while it is being
+            // enumerated.
+            List<string> removeEntries = new List<string>();
+
+            // An item expires once its end date is strictly before now.
+            foreach (var cascadeItem in cascadeInfo)
+            {
+                if(cascadeItem.Value.endDate < now)
+                {
+                    removeEntries.Add(cascadeItem.Key);
+                }
+            }
+
+            foreach(var cascadeIdToRemove in removeEntries)
+            {
+                cascadeInfo.Remove(cascadeIdToRemove);
+            }
+        }
+
+        [SyncReliable]
+		public Dictionary<string, List<DateTime>> BoughtItemsWithLimitations
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				boughtItemsWithLimitations = value;
+			}
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void UpdateItemsWithLimitations(string itemId)
+        {
+            switch (itemId)
+            {
+            case ConstValues.BOOST_KEY_INFINITE_DAILY:
+                UpdateItemsWithLimitations(itemId, BuyLimitation.Daily, 1);
+                break;
+
+            case ConstValues.BOOST_KEY_INFINITE_WEEKLY:
+                UpdateItemsWithLimitations(itemId, BuyLimitation.Weekly, 1);
+                break;
+            default:
+                DebugLogger.Log("Item with id " + itemId + " is not handled in " + Time.Today);
+                break;
+            }
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void UpdateItemsWithLimitations(string itemId, BuyLimitation limitation, int limitationCount, int limitationDays = 0)
+        {
+            switch (limitation)
+            {
+                case BuyLimitation.Daily:
+                case BuyLimitation.Weekly:
+                    if (!boughtItemsWithLimitations.ContainsKey(itemId))
+                        boughtItemsWithLimitations[itemId] = new List<DateTime>();
+
+                    // Daily and weekly limits record today's date once per purchase. CrmLimit
+                    // records its expiry instead, which is today plus limitationDays.
+                    for (int i = 0; i < limitationCount; i++)
+                        boughtItemsWithLimitations[itemId].Add(Time.Today);
+                    
+                    break;
+                case BuyLimitation.CrmLimit:
+                    if (!boughtItemsWithLimitations.ContainsKey(itemId))
+                        boughtItemsWithLimitations[itemId] = new List<DateTime>();
+
+                    for (int i = 0; i < limitationCount; i++)
+                        boughtItemsWithLimitations[itemId].Add(Time.Today.AddDays((double)limitationDays));
+
+                    break;
+                default:
+                    DebugLogger.Log("Item with id " + itemId + " is not handled in " + Time.Today);
+                    break;
+            }
+
+            // Entries are refreshed right after adding, so entries already expired are pruned in
+            // the same call.
+            ResetItemsIfNeeded();
+            RefreshItemsWithLimitations(Time.Now);
+        }
+
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void RefreshItemsWithLimitations(Time now)
+        {
+            List<string> itemsToRemove = new List<string>();
+            foreach (KeyValuePair<string, List< Time>> kvp in boughtItemsWithLimitations)
+            {
+                // Items with a date limit in ShopManager expire as a whole once the end date plus
+                // CRM_GRACE_PERIOD, in milliseconds, has passed.
+                if (ShopManager.Instance.CheckForAppliedDateLimitation(kvp.Key))
+                {
+                    Time endDate = ShopManager.Instance.GetEndDate(kvp.Key);
+
+                    if (now < endDate.AddMilliseconds(ConstValues.CRM_GRACE_PERIOD))
+                        continue;
+
+                    itemsToRemove.Add(kvp.Key);
+                }
+                else
+                {
+                    // The loop runs backwards so RemoveAt does not shift entries still to be
+                    // checked. Dates earlier than now are dropped, and a key left with no dates is
+                    // removed.
+                    for (int i = kvp.Value.Count - 1; i >= 0; i--)
+                    {
+                        if (kvp.Value[i] >= now)
+                            continue;
+
+                        kvp.Value.RemoveAt(i);
+                    }
+                    if (kvp.Value.Count == 0)
+                        itemsToRemove.Add(kvp.Key);
+                }
+            }
+
+            foreach (string itemToRemove in itemsToRemove)
+                boughtItemsWithLimitations.Remove(itemToRemove);
+        }
+
+        [SyncReliable]
+        public List<FriendGift> FriendGiftSent
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				friendGiftSent = value;
+			}
+        }
+
+		[SyncReliable]
+		[TemplateIgnore(false)]
+		public bool HasNewItemsInInboxAfterRestartingApp
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				hasNewItemsInInboxAfterRestartingApp = value;
+			}
+		}
+
+        //ADS SYSTEM
+		[SyncReliable]
+		[TemplateIgnore(false)]
+        public Dictionary<string, int> AdItems
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				adItems = value;
+			}
+        }
+
+		[SyncReliable]
+		[TemplateIgnore(false)]
+		public Dictionary<string, int> ArenaListClearedReward
+		{
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				arenaListClearedReward = value;
+			}
+		}
+
+		[SyncReliable]
+		[TemplateIgnore(false)]
+		public int AdRefreshBlackMarket
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				adRefreshBlackMarket = value;
+			}
+        }
+
+		[SyncReliable]
+		[TemplateIgnore(false)]
+		public int AdSkipChallenger
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				adSkipChallenger = value;
+			}
+        }
+
+		[SyncReliable]
+		[TemplateIgnore(false)]
+		public int AdDoubleReward
+        {
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			set
+			{
+				adDoubleReward = value;
+			}
+        }
+
+		public event AdsRewardReceivedDelegate AdsRewardReceived;
+		public event AdsRewardReceivedDelegate ArenaListClearedRewardReceived;
+		public event AdRefreshBlackMarketDelegate AdRefreshBlackMarketReceived;
+        public event AdSkipChallengerReceivedDelegate AdSkipChallengerReceived;
+    }
+}

@@ -1,0 +1,1896 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System;
+using Ixtarex.Engine;
+using Ixtarex.Collections.LZF;
+using Ixtarex.Templates;
+#if USE_MORPHEME_DYNAMIC_EVENTS
+using Ixtarex.Engine.Morpheme;
+#endif
+using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Ixtarex.Engine.UI.Diagnostics;
+
+namespace Game
+{
+    using ConstantsSimple = CoreUtils.Constants;
+
+    public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider
+    {
+        public delegate void AdDoubleRewardDelegate(int fedReward, List<Reward> genericRewards);
+
+        public event AdDoubleRewardDelegate AdDoubleRewardReceived;
+
+        #region specific components orders
+        private async void IapStore_GoogleRedeemCodeClaimed(object sender, IapStoreComponent.GoogleRedeemCodeArgs e)
+        {
+            await AssignCodeForGoogleAchievementResult(new GoogleRedeemCodeResult(e.Result));
+        }
+
+        private async void IapStore_PurchaseCompleted(object sender, IapStoreComponent.PurchaseCompletedArgs e)
+        {
+            if (!IsOwner)
+                return;
+
+            PurchaseCompletedResult result = e.Result as PurchaseCompletedResult;
+            if (result == null || LastTrackingTransactionID == null)
+                return;
+
+            var deltaDNASDK = MainEngine.GetComponentAny<Ixtarex.DeltaDNA.DDNASDKDecorator>();
+            if (deltaDNASDK == null)
+                return;
+
+            deltaDNASDK.SendGameTransaction(LastTrackingTransactionID);
+            LastTrackingTransactionID = null;
+
+
+#if UNITY_EDITOR
+            if (result.ShopId != StoreKeyToShopId(result.PrivateShopId)
+                && result.IapRewardData != null)
+            {
+                for (var i = 0; i < result.IapRewardData.Items.Count; i++)
+                {
+                    // there is a bug where sometimes iap rewards are pushed 2 times
+                    // so if there are duplicates, log a warning
+                    for (var j = 0; j < i; j++)
+                    {
+                        if (result.IapRewardData.Items[i].Itemid == result.IapRewardData.Items[j].Itemid)
+                        {
+                            Debug.LogWarning("Multiple store items are being pushed!");
+                            break;
+                        }
+                    }
+                }
+            }
+#endif
+
+            UITask task = (UITask) e.Request.Tag;
+            if (task != null)
+            {
+                task.ExecutionFunction = () =>
+                {
+                    UpdateMessageBox(GetStrRes((int)StringResourcesHashes.Claiming_reward));
+                    RemoveMessageBox();
+                    return new UserInterfaceRequestResponse(null);
+                };
+
+                InvokeRedirect(task);
+            }
+
+#if UNITY_IOS
+            for (int i = 0; i < IapSkuId.Length; i++)
+            {
+                if (result.IapSku == IapSkuId[i])
+                    await AssignCodeForIosAchievementResult(new IosAchievementResult(IapSkuId[i], 1));
+            }
+#endif
+        }
+        #endregion
+
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
+        private void NotifyItemPurchasedInInbox()
+        {
+            OnInboxRefreshed();
+        }
+
+        #region ICrmStandardDataProvider members
+
+        public void OnCrmRefreshed()
+        {
+            tryInitCrmInbox();
+            tryInitCrmSocial();
+        }
+
+        #region Inbox
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
+        private void OnInboxRefreshed()
+        {
+            if (crmInboxInitialized)
+            {
+                updateCrmInboxUnreadCount();
+                if (OnCrmInboxRefreshed != null)
+                    OnCrmInboxRefreshed();
+
+                initCrmInbox();
+            }
+        }
+
+        #endregion
+
+        #region Social
+
+        public void OnSocialRefreshed()
+        {
+            if (crmSocialInitialized && OnCrmSocialRefreshed != null)
+                OnCrmSocialRefreshed();
+        }
+
+        #endregion
+
+        #endregion
+
+        #region Rewards
+
+        partial void addRewardToList( List<LevelRewardData> ls, string item, int quantity )
+        {
+            LevelRewardData levelReward = new LevelRewardData( item, quantity );
+            ls.Add( levelReward );
+        }
+
+        #endregion
+
+        public delegate void IrisRedeemTrackingDelegate(Reward[] rewards);
+
+        /// <summary>
+        /// Called during the tracking phase of iris redeem - all the rewards are copied here
+        /// </summary>
+        public event IrisRedeemTrackingDelegate IrisRedeemTracking;
+
+        #region Coupons
+
+        public delegate void TwitchRedeemTrackingDelegate(Reward[] rewards);
+
+        /// <summary>
+        /// Called during the tracking phase of twitch redeem - all the rewards are copied here
+        /// </summary>
+        public event TwitchRedeemTrackingDelegate TwitchRedeemTracking;
+
+        /// <summary>
+        /// Redeem an iris coupon with a killswitch for prepaid SIMs
+        /// </summary>
+        /// <param name="coupon">Iris coupon code</param>
+        /// <param name="callback">Callback executed after the response is received - may be null</param>
+        public void UseRedeemCoupon(string coupon, Action<IrisRedeemRequestResponse> callback)
+        {
+            IrisAddresses irisAddresses = MainEngine.GetProperty("IrisEndpoints") as IrisAddresses;
+
+            if (irisAddresses == null || irisAddresses.Addresses == null || irisAddresses.Addresses.Length == 0)
+            {
+                Debug.LogWarningFormat("[PP CALLBACK] No IRIS addresses defined");
+                return;
+            }
+
+            string newcoupon = coupon.Replace("-", string.Empty);
+
+            string parameters = "couponCode,s=" + newcoupon;
+
+            Debug.LogFormat("[PP CALLBACK] Sending Iris Bundle info (killswitch) coupon of {0} chars", coupon.Length);
+
+            string[] tokens = irisAddresses.Addresses[irisAddresses.CurrentIdx].Split(new[] { "://" }, StringSplitOptions.None);
+            string url = tokens[tokens.Length - 1] + "/ws/ixtarexRedeem.asmx/redeemBundle";
+#if UNITY_ANDROID
+            url += "?store=Google";
+#endif
+            request(url, restCommands[1], parameters, (error, response) =>
+            {
+                if (response == null)
+                {
+                    // Disconnect unexpected! Call the callback
+                    if (callback != null)
+                    {
+                        IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
+                        iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.CONNECTION_ERROR;
+                        callback(iirrr);
+                    }
+                }
+                else
+                {
+                    OnIrisConnectionSucceeded();
+
+                    Debug.LogFormat("[PP CALLBACK] Received an iris response with message : {0}", response);
+                    JObject jresponse = JObject.Parse(response);
+
+#if DEBUG
+                    if (jresponse["verbose"] == null || jresponse["verbose"].Type == JTokenType.Null)
+                        Debug.LogWarningFormat("[PP CALLBACK] Verbose message not received in iris bundle response");
+                    else
+                        Debug.LogFormat("[PP CALLBACK] Iris Bundle verbose message : {0}",
+                            (string)jresponse["verbose"]);
+#endif
+
+                    // Token processing is not required as theoretically the token can't get to an invalid state
+                    // (well, only in the moment where the a new token was received in a different thread and it's in the process of being set
+                    //  but this really needn't to be taken into account here as it's a matter of microseconds)
+
+                    if (jresponse["success"] == null || jresponse["success"].Type == JTokenType.Null)
+                    {
+                        Debug.LogFormat("[PP CALLBACK] Success message not received in iris bundle response");
+                        if (callback != null)
+                        {
+                            IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
+                            iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.CONNECTION_ERROR;
+                            callback(iirrr);
+                        }
+                    }
+
+                    else if (!(bool)jresponse["success"])
+                    {
+                        // Iris has returned a failure - determine if it's a valid coupon code 
+                        // but the device it's currently logged in disallows this code
+                        // or if it's an invalid code
+                        Debug.LogFormat("[PP CALLBACK] Response from iris was success = false, determine if it's " +
+                            "isInvalidDevice or invalidCode or already claimed");
+                        if (callback != null)
+                        {
+                            IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
+                            {
+                                if (jresponse["invalidDevice"] != null)
+                                    iirrr.Result = (bool)jresponse["invalidDevice"] ? 
+                                                    IrisRedeemRequestResponse.IrisRedeemResult.INVALID_DEVICE : 
+                                                    IrisRedeemRequestResponse.IrisRedeemResult.INVALID_CODE;
+                                if (jresponse["alreadyUsed"] != null && (bool)jresponse["alreadyUsed"])
+                                    iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.ALREADY_USED;
+                            };
+                            callback(iirrr);
+                        }
+                    }
+                    else
+                    {
+                        if (callback != null)
+                        {
+                            IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse( this,
+                                                                                             (int)jresponse["petCoins"],
+                                                                                             (int)jresponse["boosts"],
+                                                                                             (int)jresponse["freeCoins"]);
+                            EquipableData itemData = GetEquipableData(new EquipableId(
+                                                                        iirrr.BundleInfo.ItemId,
+                                                                        iirrr.BundleInfo.RarityKey,
+                                                                        iirrr.BundleInfo.LevelKey));
+                            if (itemData == null)
+                            {
+                                Debug.LogErrorFormat("[PP CALLBACK] Error showing reward interface for iris coupon," +
+                                    " no EquipableData found in the profile for itemID={0} rarity={1} level={2}",
+                                    iirrr.BundleInfo.ItemId, iirrr.BundleInfo.RarityKey, iirrr.BundleInfo.LevelKey);
+
+                                // Unfortunately nothing else can be done - the request was already consumed,
+                                // write a log message so warn the user
+                                iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.ERROR;
+                            }
+                            else
+                            {
+                                Debug.LogFormat("[PP CALLBACK] EQUIPABLE: hero={0} eq={1} r={2} lvl={3}", 
+                                    iirrr.BundleInfo.EquipableId.HeroId,
+                                    iirrr.BundleInfo.EquipableId.EquipableName, 
+                                    iirrr.BundleInfo.EquipableId.Rarity, 
+                                    iirrr.BundleInfo.EquipableId.Level);
+                                iirrr.BundleInfo.Item = (Equipable)itemData.Clone(null);
+
+                                Debug.LogFormat("[PP CALLBACK] Got item reward name={0} hero={1} eq={2} rarity={3} " +
+                                    "gId={4} gearId={5} level={6}", 
+                                    (string)GetStrRes(iirrr.BundleInfo.Item.NameResourceID), 
+                                    iirrr.BundleInfo.Item.HeroId, 
+                                    (string)iirrr.BundleInfo.Item.EquipableID, 
+                                    iirrr.BundleInfo.Item.RarityKey, 
+                                    iirrr.BundleInfo.Item.GlobalID, 
+                                    iirrr.BundleInfo.Item.ItemID, 
+                                    iirrr.BundleInfo.Item.Level);
+                            }
+
+                            // Process the list of rewards            
+                            iirrr.Result = IrisRedeemRequestResponse.IrisRedeemResult.SUCCESS;
+                            string[] rewards = ((string)jresponse["rewards"]).Split(";".ToCharArray());
+                            List<Reward> reward_post = new List<Reward>();
+
+                            // Queue as the contents will be destroyed once the data is decrypted
+                            iirrr.BundleInfo.RewardCodes.Enqueue(newcoupon);
+                            iirrr.BundleInfo.Rewards = new Reward[rewards.Length];
+                            for (int i = 0; i < rewards.Length; i++)
+                            {
+                                if (rewards[i].StartsWith("HERO_EQUIPABLE.", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    // Create hero/equipable
+                                    EquipableId eid = new EquipableId(rewards[i].Substring("HERO_EQUIPABLE.".Length));
+                                    iirrr.BundleInfo.RewardCodes.Enqueue(eid.ToString());
+                                    EquipableReward reward = new EquipableReward(eid.EquipableName, eid.Level, eid.Rarity);
+                                    iirrr.BundleInfo.Rewards[i] = reward;
+                                    reward_post.Add(reward);
+                                }
+                                else if (rewards[i].StartsWith("CHAMPION.", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    // Hero
+                                    ChampionId cid = new ChampionId(rewards[i].Substring("CHAMPION.".Length));
+                                    iirrr.BundleInfo.RewardCodes.Enqueue(cid.ToString());
+                                    ChampionReward reward = new ChampionReward(cid.Id, null, false);
+                                    iirrr.BundleInfo.Rewards[i] = reward;
+                                    reward_post.Add(reward);
+                                }
+                                else
+                                {
+                                    ItemWithQuantity item = new ItemWithQuantity(rewards[i]);;
+                                    iirrr.BundleInfo.RewardCodes.Enqueue(item.ItemId);
+                                    ResourceReward reward = new ResourceReward(item.ItemId, item.Quantity, 
+                                        item.ResourceType == ItemResourceType.Champion 
+                                            ? RewardType.Champion : RewardType.Resource);
+                                    iirrr.BundleInfo.Rewards[i] = reward;
+                                    reward_post.Add(reward);
+                                }
+                            }
+
+                            PushConsumables(reward_post.ToArray());
+
+                            // Notify external tracking systems
+                            NotifyIrisRedeemTracking(iirrr.BundleInfo.Rewards);
+
+                            callback(iirrr);
+                        }
+                    }
+                }
+            });
+        }
+
+        public void SetReadCustomerCareStatus(string ticketMask)
+        {
+
+        }
+
+        #endregion
+
+        #region BuyItem
+
+        public delegate void BuyItemFromShopDelegate(string tabName);
+
+        private BuyItemFromShopDelegate onBuyItemFromShop;
+        public event BuyItemFromShopDelegate OnBuyItemFromShop
+        {
+            add { onBuyItemFromShop += value; }
+            remove { onBuyItemFromShop -= value; }
+        }
+        public string LastTrackingTransactionID { set; private get; }
+
+        public void DispatchBuyItemFromShop(string tabName)
+        {
+            if (this.onBuyItemFromShop != null)
+            {
+                this.onBuyItemFromShop(tabName);
+            }
+        }
+
+        public void BuyItem(string shopId, Action<BuyItemUserInterfaceRequestResponse> callback, bool isIap)
+        {
+            var privateShopId = ShopIdPrivateRepresentation(shopId);
+
+            var parameters = privateShopId;
+            if (isIap)
+                parameters += "," + -1;
+
+            var gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalBuyItem",
+                response =>
+                {
+                    var resp = response as GameCmdLocalBuyItemResult;
+                    if (resp == null)
+                    {
+                        if (callback != null)
+                        {
+                            callback(new BuyItemUserInterfaceRequestResponse { ResultError = string.Format(" Null response {0}", privateShopId) });
+                        }
+                        return;
+                    }
+
+                    if (callback != null)
+                    {
+                        UserInterfaceRequestResponse ret = new BuyItemUserInterfaceRequestResponse
+                        {
+                            IapRewardData = resp.reward,
+                            ShopId = shopId,
+                            Result = resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS ? "King_LIVEOPS" : null,
+                            ResultMessage = resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS ? resp.liveops_store_id : null
+                        };
+                        
+                        if (resp.result == GameCmdLocalBuyItemResult.Result.OK)
+                        {
+                            ret.ServerOutdated = true;
+                        }
+                        
+                        callback((BuyItemUserInterfaceRequestResponse)ret);
+                    }
+
+#if UNITY_ANDROID && KING_SDK
+                    if (resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS)
+                    {
+                        LiveopsConsume(resp.liveops_store_id);
+                    }
+#endif
+
+                }, parameters, gamecmd.levelSymbolInvalidId);
+
+#if UNITY_ANDROID && KING_SDK
+            if(onBuyItemFromShop != null)
+                onBuyItemFromShop(shopId);
+#endif
+        }
+
+        public void UpdateIapLimitation (string iapId, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            string parameters = StoreKeyToShopId(iapId);
+            var gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalUpdateIapLimitation",
+                response =>
+                {
+                    Logs.Log("gameCmdLocalUpdateIapLimitation response: " + (response == null ? "(null)" : response.GetType().FullName));
+                        
+                    var resp = response as GameCmdLocalUpdateIapLimitationResult;
+                    if (resp == null)
+                    {
+                        if (callback != null)
+                        {
+                            callback(new UserInterfaceRequestResponse { ResultError = string.Format(" Null response {0}", iapId) });
+                        }
+                        return;
+                    }
+
+                    if (callback != null)
+                    {
+                        if (resp.result != GameCmdLocalUpdateIapLimitationResult.Result.OK)
+                            callback(new UserInterfaceRequestResponse { ServerOutdated = true });
+                        else
+                        {
+                            UserInterfaceRequestResponse ret = new UserInterfaceRequestResponse();
+                            ret.ServerOutdated = false;
+                            callback((UserInterfaceRequestResponse)ret);
+                        }
+                    }
+                }, parameters, gamecmd.levelSymbolInvalidId);
+        }
+
+        public void ResetHasNewItemsAfterRestartingApp(Action<UserInterfaceRequestResponse> callback = null)
+        {
+            var gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalResetHasNewItems",
+                response =>
+                {
+                    Logs.Log("gameCmdLocalResetHasNewItems response: " + (response == null ? "(null)" : response.GetType().FullName));
+                        
+                    var resp = response as GameCmdResponse;
+                    if (resp == null)
+                    {
+                        if (callback != null)
+                        {
+                            callback(new UserInterfaceRequestResponse { ResultError = string.Format(" Null response") });
+                        }
+                        return;
+                    }
+
+                    if (callback != null)
+                    {
+                        UserInterfaceRequestResponse ret = new UserInterfaceRequestResponse();   
+                        callback((UserInterfaceRequestResponse)ret);
+                    }
+                });
+        }
+            
+        #endregion
+
+
+        #region CrmConfig
+
+        public void RefreshCrmConfig(Action<UserInterfaceRequestResponse> callback, string result = null)
+        {
+            crmConfigCallback = callback;
+            NotifyCrmConfigBtnClick(result);
+        }
+        #endregion
+
+        public void AddDeferredRecruitAchievement(string achievment, Dictionary<string, string> extraData)
+        {
+            if (MainEngine.StartupRecTestMode == MainEngine.RecruitmentTestMode.DEFERRED)
+            {
+                StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
+            }
+        }
+
+        #region Gacha
+
+        public List<GachaData> VisibleGachas { private set; get; }
+
+        public void ResetVisibleGachaList()
+        {
+            VisibleGachas = new List<GachaData>();
+        }
+
+        public void GetVisibleGacha(GachaComponent gachaCmp)
+        {
+            if (gachaCmp == null)
+                return;
+
+            gachaCmp.GetVisibleGacha(FederationProfile);
+        }
+
+        public Dictionary<string, int> LootTableCurrentIndexes
+        {
+            set
+            {
+                visibleGachaIdx = 0;
+
+                if (value == null)
+                    return;
+
+                GachaQueue = new List<GachaData>();
+
+                foreach (GachaData gachaData in VisibleGachas)
+                {
+                    SetLootTableIndex(value, gachaData, 0);
+                }
+
+                VisibleGachas = GachaQueue;
+            }
+        }
+
+        public void InitLootTableCurrentIndex(GachaData gd)
+        {
+            if (gd == null)
+                gd = new GachaData();
+
+            if (GachaComponent == null)
+                return;
+
+            GachaComponent.GetLootTableCurrentIndex(this.FederationProfile, gd);
+        }
+
+        public void IncreaseLootTableCurrentIndex(GachaData gd)
+        {
+            if (gd == null)
+                gd = new GachaData();
+
+            if (GachaComponent == null)
+                return;
+
+            GachaComponent.IncreaseLootTableIndex(this.FederationProfile, gd);
+        }
+
+#pragma warning disable 67
+        public event SummonChampion OnSummonChampion;
+#pragma warning restore
+
+        [TemplateIgnoreAttribute(false)]
+        private Dictionary<string, GachaLastResults> LastGachaResults
+        {
+            set
+            {
+                if (GachaComponent == null)
+                    return;
+
+                var pool = new List<LootItem>();
+                foreach (GachaData gachaData in VisibleGachas)
+                {
+                    if (value == null)
+                        continue;
+                    if (value.Count == 0)
+                        continue;
+                    if (!value.ContainsKey(gachaData.GachaFunction))
+                        continue;
+
+                    GachaLastResults lastResults = value[gachaData.GachaFunction];
+                    if (lastResults == null)
+                        continue;
+
+                    GachaData.LootItemData[] resultsArray = new GachaData.LootItemData[1];
+                    resultsArray[0] = new GachaData.LootItemData();
+
+                    resultsArray[0].x = lastResults.x;
+                    resultsArray[0].y = lastResults.y;
+
+                    bool bFound = false;
+                    if (resultsArray[0].champions != null)
+                    {
+                        int i = 0;
+                        while (!bFound && i < resultsArray[0].champions.Count)
+                        {
+                            ChampionData matchingData = null;
+                            ChampionData championData = resultsArray[0].champions[i];
+
+                            foreach (var game in PlayerChampions)
+                            {
+                                matchingData = game.Value.Find(x => x.Id == championData.Id);
+
+                                if (matchingData != null)
+                                {
+                                    if (championData.Tier > matchingData.Tier)
+                                        bFound = true;
+
+                                    break;
+                                }
+                            }
+
+                            if (matchingData == null || (championData.Id != matchingData.Id) ||
+                                (championData.UniqueId != matchingData.UniqueId) || championData.Tier > matchingData.Tier)
+                            {
+                                bFound = true;
+                            }
+
+                            i++;
+                        }
+                    }
+
+                    LootItem lootItem = new LootItem();
+                    lootItem.iFlags = bFound ? 1u : 0u; // found a new champion which is not owned and should be animated as NEW
+                    lootItem.type = Ixtarex.ItemType.Container;
+                    lootItem.iItemId = int.Parse(gachaData.LootName);
+                    lootItem.SetItemData(resultsArray);
+                    pool.Add(lootItem);
+                }
+
+                GachaComponent.SetLastGachaRewards(pool);
+            }
+        }
+
+        public Dictionary<string, bool> FreeGachaHistory
+        {
+            set
+            {
+                if (GachaComponent == null)
+                    return;
+
+                var pool = new List<GachaHistoryInfo>();
+                foreach (GachaData gachaData in this.VisibleGachas)
+                {
+                    GachaHistoryInfo info = new GachaHistoryInfo();
+                    info.iUnclaimedFreeReward = 0;
+                    info.iGachaId = int.Parse(gachaData.GachaFunction);
+                    bool? playerKeyExists = value?.ContainsKey(((ulong)_profile.PlayerId).ToString());
+                    info.iLastUsedFreeRewardTime = ((value != null && playerKeyExists == true && value[((ulong)_profile.PlayerId).ToString()] == true) || gachaData.CooldownTime <= 0) ? 2147483647U : 0;
+                    pool.Add(info);
+                }
+
+                GachaComponent.SetFreeGachaHistory(pool);
+            }
+        }
+
+        public void StartGacha(string gachaId, int paymentId, Action<GachaUserInterfaceRequestResponse> callback = null)
+        {
+            if (GachaComponent == null)
+                return;
+
+            var gamecmd = GetComponent<GameCmdComponent>();
+            string method;
+            string strParameters = gachaId;
+            GachaData gd = GachaComponent.GetGacha(gachaId);
+            if (gd == null)
+                return;
+
+            if (gd.FeatureType == GachaData.GachaFeatureType.Shard)
+                method = "gameCmdLocalStartGacha";
+            else
+                method = "gameCmdLocalStartGachaV2";
+            
+            string championId = this.MapVisibleGearCodex.GetGachaChampionId(gd.GachaId);
+
+            if (string.IsNullOrEmpty(championId))
+            {
+                Debug.LogError("[PP CALLBACK] could not find gacha champion id, did you run Gacha Pickers?");
+                return;                
+            }
+            
+            int coin = 0;
+            int gem = 0;
+
+            // this should come from the server
+            switch (paymentId)
+            {
+                case 0:
+                    coin = MainEngine.Instance.GameData.GoldConfigs.G_GEAR_GACHA_PRICE;
+                    break;
+                case 1:
+                    coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V2_COIN;
+                    break;
+                case 2:
+                case 3:
+                case 4:
+                    // xp gacha doesn't have gems
+                    if ((GachaSelectGachaResources) paymentId == GachaSelectGachaResources.XpGemXpCoin) 
+                        coin = MainEngine.Instance.GameData.GoldConfigs.G_GEAR_GACHA_PRICE;
+                    else
+                        coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V3_COIN;
+                    break;
+                default:
+                    Debug.LogError("[PP CALLBACK] Unknown gacha selection");
+                    break;
+            }
+
+            gamecmd.CallReliable(method, response => UpdateLastGacha(response, gachaId, callback),
+                strParameters, gamecmd.levelSymbolInvalidId, coin, gem, GachaComponent.GetPlayerCurrentGachaLevel(gd));
+
+            if (callback != null)
+            {
+                Debug.Log("[PP CALLBACK] Start gacha");
+                callback(new GachaUserInterfaceRequestResponse { ResultError = "StartGacha - DEBUG", IsLoading = true });
+            }
+        }
+
+        /// <summary>
+        /// Virtual gacha, shards of champions, case sensitive championID
+        /// </summary>
+        /// <param name="championId"></param>
+        /// <param name="callback"></param>
+        public void BuyShardChampion(string championId, Action<GachaUserInterfaceRequestResponse> callback = null)
+        {
+            if (GachaComponent == null)
+                return;
+
+            var gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalStartGacha", response => UpdateLastGacha(response, championId, callback),
+                championId, gamecmd.levelSymbolInvalidId, -1, -1, GachaComponent.GetPlayerCurrentGachaLevel(championId));
+
+            if (callback != null)
+            {
+                callback(new GachaUserInterfaceRequestResponse { ResultError = "BuyShardChampion: no response", IsLoading = true });
+            }
+        }
+
+        #endregion
+
+        #region Tutorial
+
+        public void ChangeTutorialStep(string step, Action<ChangeStepResult> callback)
+        {
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            string strParameters = step + "," + MainEngine.GetName(FederationProfile);
+
+            bool b = false;
+
+            foreach (MissionData missionData in FederationProfile.Scenarios[LevelType.Story.ToString()].Scenarios[0].Missions)
+            {
+                if (missionData.StarsCount > 0)
+                {
+                    b = true;
+                    break;
+                }
+            }
+
+            if (!b && FederationProfile.Scenarios[LevelType.Story.ToString()].Scenarios[0].Missions.Count > 0)
+            {
+                gamecmd.CallReliable("gameCmdLocalChangeTutorialStep", response =>
+                {
+                var changeStepResult = response as GameCmdLocalChangeTutorialStepResult;
+
+                if (callback != null)
+                {
+                    if (changeStepResult == null)
+                        callback(new ChangeStepResult { ResultError = "Change step result null" });
+                    else
+                        callback(new ChangeStepResult { ResultMessage = changeStepResult.message });
+                }
+                }, strParameters, gamecmd.levelSymbolInvalidId);
+            }
+
+        }
+
+        public void SetTutorialSideStepStatus(string step, int status)
+        {
+        }
+
+        public void TutorialServerSideGameCmd(string method, string[] strParametersArray,
+            Action<GameCmdResponse> callback = null)
+        {
+            if (strParametersArray == null)
+                return;
+
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            string strParameters = string.Join(",", strParametersArray);
+
+            string[] earlyMethods =
+            {
+                "gameCmdLocalTutorialLineupHero", "gameCmdLocalTutorialPromoteHero", "gameCmdLocalTutorialEquipHero"
+            };
+
+            if (earlyMethods.Contains(method))
+            {
+                gamecmd.CallReliable(method, response =>
+                {
+                    if (callback != null)
+                        callback(response);
+                }, strParameters, gamecmd.levelSymbolInvalidId);
+                
+                return;
+            }
+
+            try
+            {
+                gamecmd.CallReliableAndTransaction(method, strParameters, response =>
+                {
+                    if (callback != null)
+                        callback(response);
+                });
+            }
+            catch (Exception e)
+            {
+                Debug.LogErrorFormat("[PP CALLBACK] gamecmd transaction {0} could not be done \n{1}", method, e);
+            }
+        }
+
+        #endregion // Tutorial
+
+        #region LoadLevel
+
+        public void LoadLevelTransaction(LevelArguments levelArgs, Action<LoadLevelTransactionResult> callback = null)
+        {
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            string strParameters = levelArgs.toString();
+            int paddingFor49Packets=0;
+            if(strParameters.Length < 49)
+                paddingFor49Packets = 49 - strParameters.Length;
+            for(int i=0;i<paddingFor49Packets; i++)
+                strParameters += " ";
+
+            gamecmd.CallReliableAndTransaction("gameCmdLocalLoadLevel", strParameters, response =>
+            {
+                LoadLevelTransactionResult result = (LoadLevelTransactionResult)response;
+                if (result == null || result.containerBase64 == null)
+                {
+                    if (callback != null)
+                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { ResultError = "Invalid load level handshake" }));
+                    return;
+                }
+
+                obtainIntradayEvents(response);
+
+                PlayerLevelComponent playerLevelComponent = MainEngine.GetComponent<PlayerLevelComponent>(true);
+                Item[] powerups = playerLevelComponent.ItemList.GetItemsOfCategory("INGAME_POWERUP");
+
+                byte[] decodedContainer = CLZF.base64Decoder(result.containerBase64);
+                float inGameBoostTimer;
+
+                using (ReadByteBuffer reader = new ReadByteBuffer(decodedContainer))
+                {
+                    reader.bigEndianMode = false;
+                    reader.SeekRelative(4); //skip some bytes that do not have relevancy
+
+                    reader.ReadByteArray(2);
+
+                    int cntPowerups = reader.ReadByte();
+
+                    for (int i = 0; i < cntPowerups; ++i)
+                    {
+                        byte[] powerupBytes = reader.ReadByteArray(4);
+
+                        MemoryStream mStream = new MemoryStream(4);
+                        BinaryWriter bw = new BinaryWriter(mStream);
+                        bw.Write(powerupBytes);
+                        powerupBytes = mStream.ToArray();
+
+                        if (!BitConverter.IsLittleEndian)
+                            Array.Reverse(powerupBytes);
+                        for (int j = 0; j < powerups.Length; ++j)
+                        {
+                            if (j == (int)(BitConverter.ToInt32(powerupBytes, 0)))
+                            {
+                                powerups[j].Quantity = 1;
+                            }
+                        }
+                    }
+
+                    if (reader.ByteCountToEnd < 8)
+                    {
+                        if (callback != null)
+                            callback(new LoadLevelTransactionResult { ResultError = "Handshake error! Unexpected packet size" });
+                        return;
+                    }
+                    DevConfiguration r = new DevConfiguration();
+                    r.devID = reader.ReadString();//read key
+
+                    if (r.devID == "DEV_ID")
+                    {
+                        r.valueID = reader.ReadString();//read cookie
+                    }
+                    else if (r.devID == "BST_TMR")
+                    {
+                        inGameBoostTimer = reader.ReadFloat();
+                        if (inGameBoostTimer < 0)
+                            inGameBoostTimer = 0;
+                        playerLevelComponent.UpdateInGameBoostTimerFromInGameGameCmd(inGameBoostTimer);
+                    }
+                }
+
+                PlayerLevelComponent.initItemListFirstTime = true;
+                playerLevelComponent.ItemList.Sync();
+                if (callback != null)
+                    callback((LoadLevelTransactionResult)result);
+            });
+        }
+
+        public void LoadLevelTransaction(string levelPath, Action<LoadLevelTransactionResult> callback = null)
+        {
+
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliableAndTransaction("gameCmdLocalLoadLevel", levelPath, response =>
+            {
+                LoadLevelTransactionResult result = (LoadLevelTransactionResult)response;
+                if (callback != null)
+                    callback(result);
+            });
+        }
+
+        public void LoadLevelTransactionFromIndex(int levelIndex = -1, Action<LoadLevelTransactionResult> callback = null)
+        {
+            LevelArguments levelArgs = new LevelArguments();
+            levelArgs.acceptWatcher = true;
+            levelArgs.strScenario = "1";
+            levelArgs.strMission = "LvlMission01";
+            levelArgs.intDifficulty = (int)Difficulty.Easy;
+            levelArgs.listUniqueId.Clear();
+            levelArgs.listUniqueId.AddRange(new[] { 490, 516, 536 });
+            this.LoadLevelTransaction(levelArgs, callback);
+        }
+
+        #endregion
+
+        #region Cheat
+
+        public void CheatCmd(string cheatCmd, string args = "", Action<UserInterfaceRequestResponse> callback = null)
+        {
+            StringBuilder str = new StringBuilder();
+            str.Append(cheatCmd).Append(',');
+            str.Append((args != null) ? args : String.Empty);
+
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalCheats", null, str.ToString(), gamecmd.levelSymbolInvalidId);
+
+            if (callback != null)
+                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { ResultError = "CheatCmd: no response" });
+        }
+
+        #endregion
+
+        #region Player name
+
+        public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
+        {
+            string oldName = GetName(FederationProfile);
+
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            string parameters = playername;
+
+            if (applyName)
+                parameters = StringCipher.Encrypt(oldName, masterKey) + "," + parameters;
+
+            gamecmd.CallReliable("gameCmdLocalChangePlayername", response =>
+            {
+                GameCmdLocalChangePlayernameResult result = (GameCmdLocalChangePlayernameResult)response;
+
+                ChangePlayerNameResponse resp = new ChangePlayerNameResponse
+                {
+                    result = result.result,
+                    FixedPlayername = result.valid_player_name,
+                    CallingUserInterfaceRequestResponse = null
+                };
+
+                if (applyName && result.result == "OK")
+                    SetName(ref _profile, playername);
+
+                if (callback != null)
+                    callback(resp);
+            }, parameters, gamecmd.levelSymbolInvalidId);
+        }
+
+        public void SetDefaultPlayername(Action<ChangePlayerNameResponse> callback = null)
+        {
+            CultureInfo cultureInfo = new CultureInfo("en-US", false);
+
+            int seed;
+
+            if((FederationProfile == null) || (((LevelPlayer)FederationProfile).player_network == null))
+                seed = DateTime.Now.Second;
+            else
+                seed = (int)(((LevelPlayer)FederationProfile).player_network.fed_id);
+
+            ChangePlayername(StringResourceBank.GetString(cultureInfo, 
+                MainEngine.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray[seed %
+                                        MainEngine.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray.Length]), true, response =>
+                                        {
+                                            if (callback != null)
+                                                callback(response);
+                                        });
+        }
+
+        #endregion
+
+        #region Revive
+
+        public void Revive(Action<ReviveRequestResponse> callback = null)
+        {
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalRevive", response =>
+            {
+
+                var responseData = (GameCmdLocalReviveResult)response;
+
+
+                if (callback != null)
+                    callback((ReviveRequestResponse)responseData);
+
+            }, gamecmd.strGameCmdResponseInvalidId, gamecmd.levelSymbolInvalidId);
+        }
+
+        #endregion
+
+        #region Social chest
+
+        public void CollectSocialChest(string socialChestID, Action<CollectSocialChestRequestResponse> callback = null)
+        {
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            gamecmd.CallReliable("gameCmdLocalCollectSocialChest", response =>
+            {
+                // Collect reward event (show reward pop up):
+                ((GameCmdLocalCollectSocialChestResult)response).title = StringResourceBank.GetString(CultureInfo.CurrentUICulture, "UI_SOCIAL_CHEST_COLLECTED");
+
+                if (callback != null)
+                    callback((CollectSocialChestRequestResponse)response);
+
+            }, socialChestID, gamecmd.levelSymbolInvalidId);
+        }
+
+        #endregion
+
+        #region wechat
+
+        [Debug("Online")]
+        public static void ClearMySyncCache()
+        {
+            Caching.CleanAllReadLocations();
+            Logs.LogDebugOnly("Cache Folder Cleared!");
+        }
+
+        [Debug("Multiplayer")]
+        public static void ClearMySyncCacheOnGS()
+        {
+            var player = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            player.SelfProfileInfo.tutorialStep = "";
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void ConnectToWeChat()
+        {
+            var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
+            wx.DoConnect( (error, loginData) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("登陆失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void LogoutToWeChat()
+        {
+            var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
+            wx.Logout((error, result) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("退出失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void ConnectToSinaWeibo()
+        {
+            var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
+            weiboWrapper.DoConnect( (error, loginData) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("登陆失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void LogoutToSinaWeibo()
+        {
+            var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
+            weiboWrapper.Logout((error, result) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("退出失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void ConnectToGooglePlay()
+        {
+            var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
+            google.DoConnect( (error, loginData) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("登陆失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void LogoutToGooglePlay()
+        {
+            var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
+            google.Logout((error, result) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("退出失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void ConnectToFacebook()
+        {
+            var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
+            facebook.DoConnect( (error, loginData) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("登陆失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void LogoutToFacebook()
+        {
+            var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
+            facebook.Logout((error, result) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("退出失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void ConnectToTwitch()
+        {
+            var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
+            twitch.DoConnect( (error, loginData) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("登陆失败：" + error);
+
+                // It's OK not to call further LoginCallback as the profile will be updated
+                // with the regular mechanism when the level finishes
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void LogoutToTwitch()
+        {
+            var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
+            twitch.Logout((error, result) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("退出失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void ConnectToGameCenter()
+        {
+            var gameCenter = new GameCenterWrapper();
+            gameCenter.DoConnect( (error, loginData) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("登陆失败：" + error);
+            });
+        }
+
+        [Debug("SocialNetwork_Connection")]
+        public static void LogoutToGameCenter()
+        {
+            var gameCenter = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
+            gameCenter.Logout((error, result) => {
+                if (!string.IsNullOrEmpty(error))
+                    Debug.Log("退出失败：" + error);
+            });
+        }
+
+        void DebugResolveSocialConflict(object sender, SocialComponent.ConflictEventData e)
+        {
+            new UITaskConfirm("Erase this data!", null, () => {
+                e.SolveUsingLocal();
+            }).EnqueueOnUITaskManager(); 
+        }
+
+        void ClearThrobber()
+        {
+            ThrobberComponent throbber;
+            if (!MainEngine.Instance.TryGetComponent<ThrobberComponent>(out throbber))
+                return;
+            throbber.HideAllThrobbers();
+        }
+
+        #endregion
+
+        #region Recruit handling
+
+        public delegate void RecruitPlayerDelegate();
+        public event RecruitPlayerDelegate OnRecruitPlayer;
+
+        public void RecruitPlayer()
+        {
+            Debug.Log("[PP CALLBACK] Invoking recruitment from PlayerProfileComponent");
+
+            if (OnRecruitPlayer != null)
+                OnRecruitPlayer();
+            else
+                Debug.LogWarning("[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
+        }
+
+        public delegate void RecruitAchievementDelegate(string achievementType, Newtonsoft.Json.Linq.JObject extraData, bool tracked);
+        public event RecruitAchievementDelegate OnRecruitAchievement;
+
+        public void RecruitAchievement(string achievementType, Newtonsoft.Json.Linq.JObject extraData)
+        {
+            Debug.Log("[PP CALLBACK] Invoking recruitment achievement from PlayerProfileComponent");
+
+            if (OnRecruitAchievement != null)
+                OnRecruitAchievement(achievementType, extraData, trackingEnableTimer < MainEngine.Instance.TimeSinceStartup);
+            else
+                Debug.LogWarning(
+                    "[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
+        }
+
+        #endregion
+
+        #region Clans
+
+        public void SendClanInfo()
+        {
+        }
+
+        #endregion
+
+        #region Coupon
+
+        /// <summary>
+        /// DEBUG - redeem a Twitch Coupon pool and display a redeem interface
+        /// </summary>
+        [Debug("Online")]
+        static void DebugTwitchRedeemCoupon()
+        {
+            MainEngine crit = MainEngine.Instance;
+            if (crit == null)
+                return;
+
+            PlayerProfileComponent profile = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            if (profile == null)
+                return;
+
+            string manualPools = (string)MainEngine.GetProperty("ManualCouponPool");
+            string autoPools = (string)MainEngine.GetProperty("AutoCouponPool");
+
+            if (string.IsNullOrEmpty(manualPools) && string.IsNullOrEmpty(autoPools))
+            {
+                Debug.Log("[TWITCH] No manual or auto-generated pools are defined to redeem");
+                return;
+            }
+
+            profile.RedeemTwitchCoupon("MANUAL" + (string.IsNullOrEmpty(manualPools) ? "EmPtY" : manualPools) + "." +
+                                       (string.IsNullOrEmpty(autoPools) ? "EmPtY" : autoPools));
+        }
+
+        /// <summary>
+        /// DEBUG - clear all redeemed Twitch Coupon pools
+        /// </summary>
+        [Debug("Online")]
+        static void DebugClearRedeemedTwitchCouponPools()
+        {
+            MainEngine crit = MainEngine.Instance;
+            if (crit == null)
+                return;
+
+            PlayerProfileComponent profile = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            if (profile == null)
+                return;
+
+            profile.GoodProcessedTwitchCoupon = null;
+        }
+
+
+        [Debug("Online")]
+        static void DebugGetRedeemMenuInfo()
+        {
+        }
+
+        /// <summary>
+        /// Get the required Twitch Coupons from server
+        /// </summary>
+        /// <param name="coupon"></param>
+        public void RedeemTwitchCoupon(string coupon, Action<TwitchRedeemRequestResponse> callback = null)
+        {
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (currentChannelId == Channel.Source.IOS_APPSTORE ? "JSON" : ""), response =>
+            {
+                string strResponseType = (response == null) ? "(null)" : response.GetType().FullName;
+                Debug.LogFormat("[PP CALLBACK] Twitch answer {0}", strResponseType);
+                TwitchRedeemRequestResponse resp = response as TwitchRedeemRequestResponse;
+
+                // If the scheme changes - a customer care will need to be sent to reprocess
+                if (resp != null)
+                    resp.BundleInfo.ScriptCode = coupon;
+
+                if (callback != null)
+                    callback(resp);
+            }, coupon, gamecmd.levelSymbolInvalidId);
+        }
+        #endregion
+
+        #region Rival progression system
+
+        [ComponentAttribute.GetComponentAttribute]
+        private PlayerLevelComponent playerLevel;
+
+        [SyncReliable(false, -1, default(SyncAttribute.DirtyAttributeMode))]
+        [TemplateIgnoreAttribute(false)]
+        private Dictionary<string, AllScenarios> Scenarios
+        {
+            set
+            {
+                foreach (var scenarioCategory in value)
+                {
+                    _profile.Scenarios[scenarioCategory.Key] = scenarioCategory.Value;
+                    ((AllScenarios)_profile.Scenarios[scenarioCategory.Key]).currentAdventuresUnlocked = ((AllScenarios)_profile.Scenarios[scenarioCategory.Key]).TotalUnlockedAdventureScenarios;
+                }
+            }
+        }
+
+        [System.ComponentModel.Category("Cheats")]
+        [SyncReliable(false, -1, default(SyncAttribute.DirtyAttributeMode))]
+        [TemplateIgnoreAttribute(false)]
+        public bool DebugProgressionUnlocked { private set; get; }
+
+        /// <summary>
+        /// The time when the next rival will be available, in UTC
+        /// It's the server that sets this value to inform the client.
+        /// The client may already have the new timer when this setter is called.
+        /// </summary>
+        [TemplateIgnoreAttribute(true)]
+        public RivalAvailableTimer NextRivalAvailable
+        {
+            get { return _profile.NextRivalAvailable; }
+            set
+            {
+                _profile.NextRivalAvailable = value;
+
+                // Make sure the state of the rivals menu is refreshed!
+                MainEngine.Instance.SendEvent<CheckRivalEventArgs>(ConstantsSimple.EventNames.CheckRival,
+                    new CheckRivalEventArgs {CheckOnlyTimer = true});
+            }
+        }
+
+        // Deal with timer receiver
+        private void OnCheckRivalHandler(EventArgs args)
+        {
+            // Find next timer of the next scenario that has one that is next to become available
+            ScenarioToUnlock scenarioToUnlock = new ScenarioToUnlock();
+            foreach (KeyValuePair<string, GenericScenariosToUnlock> pair in RivalSystem.ScenariosToUnlockList)
+            {
+                // Find if the scenario is in the unlocked list
+                // If it is, we can proceed with the next
+                bool isUnlocked = (pair.Value as ScenariosToUnlock).UnlockedScenarios.Contains((object) pair.Key);
+                bool isPlayed = CheckMissionPlayed(int.Parse(pair.Key));
+                bool isRivalReady = CheckRivalReady(int.Parse(pair.Key));
+
+                if (isUnlocked || isPlayed || !isRivalReady)
+                {
+                    continue;
+                }
+
+                if (NextRivalAvailable.RivalUnlockTimer.ContainsKey(pair.Key) &&
+                    NextRivalAvailable.RivalUnlockTimer[pair.Key].Scenario.Missions.Count > 0 &&
+                    CheckRivalReady(int.Parse(pair.Key)))
+                {
+                    scenarioToUnlock = NextRivalAvailable.RivalUnlockTimer[pair.Key];
+                    break;
+                }
+            }
+
+            // Set next rival
+            TimeSpan timeSpan = scenarioToUnlock.UnlockDateTime - DateTime.Now;
+            int milliseconds = (timeSpan.TotalMilliseconds < 0 ? 0 : (int)Math.Min(timeSpan.TotalMilliseconds, int.MaxValue));
+
+            // Handle negative or close to zero times
+            if (milliseconds < 1000)
+            {
+                ClaimableCharacterData rc = new ClaimableCharacterData();
+
+                foreach (string playerChampionIdx in playerChampionsOrder)
+                {
+                    if (PlayerChampions[playerChampionIdx].Any(x => x.Quantity < 0))
+                    {
+                        rc = PlayerChampions[playerChampionIdx].First(x => x.Quantity < 0);
+                        break;
+                    }
+                }
+
+                MainEngine.GetComponent<ConversionTrackingComponent>(true).SendRivalAvailableAchievement(rc.Name);
+            }
+#if DEBUG
+            NextRivalAvailable.DebugPrintDetails();
+#endif
+        }
+
+        public void ClearRivalCooldown(int missionIdx, bool isFromAds = false)
+        {
+            Debug.Log("[PROGRESSION] Mission idx " + missionIdx + " clearing cooldown");
+
+            CheckNextRivalAvailable();
+
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            string strMethodName = "gameCmdLocalScenarioUnlockNow";
+            string callingLevelSymbol = gamecmd.levelSymbolInvalidId;
+            try
+            {
+                UnityEngine.SceneManagement.Scene s = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+                string scenename = s.name;
+                callingLevelSymbol = scenename.Substring(0, scenename.IndexOf("_"));
+            }
+            catch
+            {
+                Debug.Log("[ANALYTICS] Calling level symbol for '" + callingLevelSymbol +
+                          "' set to 'Startup'");
+                callingLevelSymbol = "Startup";
+            }
+
+            string strParameters = "LEVEL_TYPE_ADVENTURE," + missionIdx + ", " + -1 + ", ItemType.PAID_CURRENCY,100,1,IN_GAME," +
+                                       callingLevelSymbol + ",";
+
+            if (isFromAds)
+            {
+                strParameters = "viewAd";
+            }
+            
+
+            gamecmd.CallReliable(strMethodName, response =>
+            {
+                GameCmdGenericResult resp = response as GameCmdGenericResult;
+                if (resp != null)
+                {
+                    if (resp.result == GameCmdGenericResult.RESULT_OK)
+                    {
+                        Debug.Log("[RivalSys] Successfully unlocked scenario idx=" + missionIdx +
+                                  " forced from client=" + true + " bySpendingItem=" + !isFromAds );
+                    }
+                    else
+                    {
+                        Debug.LogErrorFormat("[RivalSys] UnlockRivalByAds failed {0}", resp.result);
+                    }
+                }
+                else
+                {
+                    var errResp = ((response == null) ? "Server is busy error" + " - " : "Process error");
+                    Debug.Log("[RivalSys](Server error) UnlockRivalByAds failed " + errResp + ".");
+                }
+            }, strParameters, callingLevelSymbol);
+        }
+
+        public void DisableRushConfirmation(LevelType levelType)
+        {
+            MainEngine.GetComponent<ConfirmRushComponent>().DisableRushConfirmByDevice(levelType);
+        }
+
+        #region Rival
+
+        public event PlayerProfileComponent.NewScenarioReceivedEvent OnNewScenarioReceived;
+        public event PlayerProfileComponent.NewGameModeReceivedEvent NewGameModeReceived;
+
+        /*
+         * Method for unlocking Game Modes.
+         */
+
+        private void UnlockMode(LevelType levelType)
+        {
+            Debug.LogFormat("[PP CALLBACK] UnlockMode ");
+            if (levelType == LevelType.Arena)
+            {
+                Debug.LogFormat("[PP CALLBACK] Unlocking arena now!");
+                PopupNotificationQueue.AddPopupNotification(() =>
+                    MainEngine.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
+                        LevelType.Arena));
+                if (NewGameModeReceived != null) NewGameModeReceived(levelType);
+                return;
+            }
+
+            for (int i = 0; i < _profile.Scenarios[levelType.ToString()].Scenarios.Count; i++)
+            {
+                UnlockScenario(levelType, i);
+            }
+
+        }
+
+        /*
+         * Method for unlocking missions in a Scenario.
+         */
+
+        private void UnlockScenario(LevelType levelType, int scenarioIdx, Difficulty diff = Difficulty.Normal)
+        {
+            AllScenarios all = (AllScenarios)_profile.Scenarios[levelType.ToString()];
+
+            if (scenarioIdx < 0 || scenarioIdx >= all.Scenarios.Count)
+            {
+                Debug.LogErrorFormat("[PP CALLBACK] Unlock scenario failed with index bad index {0}", scenarioIdx);
+                return;
+            }
+
+            SingleScenarioData ssd = all.Scenarios[scenarioIdx];
+
+            for (int j = 0; j < ssd.Missions.Count; j++)
+                if (!ssd.Missions[j].MissionIsUnlocked)
+                {
+                    _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[j].MissionIsUnlocked = true;
+                }
+
+            if (ssd.Completed)
+            {
+                // scenario was played - player can see it
+                return;
+            }
+
+            MissionData mission = ssd.Missions[0];
+            if (!mission.MissionIsUnlocked)
+            {
+                name_bad_scenario = ssd.Name;
+                bad_scenario = scenarioIdx;
+            }
+           
+            ssd.Missions[0].MissionDifficulty = diff;
+            ssd.Missions[0].MissionIsUnlocked = true;
+            _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionDifficulty = diff;
+            _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionIsUnlocked = true;
+
+            Debug.LogFormat("[PP CALLBACK] Unlocked mission ({0}/{1}) of scenario {2} ({3}/{4})", 0, ssd.Missions.Count,
+                scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback");
+
+            if (OnNewScenarioReceived != null)
+                OnNewScenarioReceived(levelType, scenarioIdx);
+        }
+
+        /// <summary>
+        /// For testing, unlock a scenario with a callback, so progression can continue
+        /// </summary>
+        /// <param name="scenarioIdx"></param>
+        public void UnlockScenarioWithCallback(LevelType levelType, int scenarioIdx, Difficulty difficulty,
+            Action<UserInterfaceRequestResponse> callback)
+        {
+            UnlockScenario(levelType, scenarioIdx, difficulty);
+            if (callback != null)
+                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse
+                    {ResultError = "Unlockscenario" + scenarioIdx + " DEBUG"});
+        }
+
+        /// <summary>
+        /// For testing, unlock all scenarios in a mode with a callback, so progression can continue
+        /// </summary>
+        public void UnlockMode(LevelType levelType, Action<UserInterfaceRequestResponse> callback)
+        {
+            AllScenarios all = (AllScenarios)_profile.Scenarios[levelType.ToString()];
+            for (int i = 0; i < all.Scenarios.Count; i++)
+            {
+                SingleScenarioData ssd = all.Scenarios[i];
+
+                MissionData mission = ssd.Missions[0];
+                if (!mission.MissionIsUnlocked)
+                    throw new IllegalFunctionAccess("PlayerProfileComponent", "UnlockScenario",
+                        string.Format("0th Mission {0} of scenario {1} not unlocked", mission.MissionID, ssd.Name));
+
+                UnlockScenario(levelType, i);
+            }
+
+            if (callback != null)
+                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { ResultError = "Unlockmode " + levelType.ToString() + " Debug" });
+        }
+
+        /// <summary>
+        /// Unlock everything - scenarios, game modes! Leave the level state to still be 'Playable'
+        /// </summary>
+        /// <param name="unlock"></param>
+        /// <param name="callback"></param>
+        public void DebugUnlockProgression(bool unlock, Action<UserInterfaceRequestResponse> callback)
+        {
+            Debug.LogFormat("[DEBUG OPTION] Progression is {0}",
+                _profile.DebugProgressionUnlocked ? "unlocked" : "locked");
+            if (_profile.DebugProgressionUnlocked)
+            {
+                foreach (var scenario in _profile.Scenarios)
+                {
+                    foreach (var currentScenarioData in scenario.Value.Scenarios)
+                    {
+                        foreach (MissionData t in currentScenarioData.Missions)
+                        {
+                            t.MissionIsUnlocked = false;
+                            t.StarsCount = 0;
+                        }
+
+                        currentScenarioData.CurrentStarCount = 0;
+                        currentScenarioData.Completed = false;
+                    }
+
+                    scenario.Value.Scenarios[0].Missions[0].MissionIsUnlocked = true;
+
+                    LevelType levelType = LevelType.Story;
+
+                    foreach (LevelType item in Enum.GetValues(typeof(LevelType)))
+                    {
+                        string itemString = item.ToString();
+
+                        if (itemString.Equals(scenario.Key))
+                        {
+                            levelType = item;
+                            break;
+                        }
+                    }
+
+                    UnlockMode(levelType);
+                }
+
+                NextRivalAvailable.Timers.Clear();
+            }
+
+            DebugProgressionUnlocked = !_profile.DebugProgressionUnlocked;
+            Sync();
+            callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { ResultError = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
+        }
+
+        /// <summary>
+        /// If debug progression is activated, preferably unlock at player level up
+        /// but do it only once - if progression is activated and later on a level up happens
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void CheckRivalUnlockAtPlayerLevelUp(object sender, PlayerLevelUpEventArgs e)
+        {
+            if (MainEngine.Instance.AuxiliaryCmp != null &&
+                MainEngine.Instance.AuxiliaryCmp.UnlockProgressionAtStep == e.NewPlayerLevel)
+            {
+                DebugUnlockProgression(_profile.DebugProgressionUnlocked, response =>
+                {
+                });
+            }
+        }
+
+        /// <summary>
+        /// Receive a event with the new scenario
+        /// </summary>
+        public event PlayerProfileComponent.NewRivalReceivedEvent NewRivalReceived;
+
+        /// <summary>
+        /// Unlock the rivals that become unlocked at the given player level
+        /// Remember that this can be refactored to indicate a level id instead,
+        /// so if additional levels are needed in the future, it's set up already
+        /// Clients that don't understand what levelId means will still work fine
+        /// </summary>
+        /// <param name="playerLevel"></param>
+        private void UnlockRivals(int playerLevel)
+        {
+            GenericScenariosToUnlock lastUnlockedScenarioPlayerLevel = null;
+
+            foreach (KeyValuePair<string, GenericScenariosToUnlock> unlockedScenario in RivalSystem.ScenariosToUnlockList)
+            {
+                if ((unlockedScenario.Value as ScenariosToUnlock).TriggerPlayerLevels != null)
+                {
+                    foreach (int i in (unlockedScenario.Value as ScenariosToUnlock).TriggerPlayerLevels)
+                    {
+                        if (i == playerLevel)
+                        {
+                            if (((unlockedScenario.Value as ScenariosToUnlock).UnlockedScenarios.Count == 0) && ((unlockedScenario.Value as ScenariosToUnlock).TriggerPlayerLevels[0] == ConstantsSimple.TUTORIAL_FIRST_SCENARIO))
+                            {
+                                (unlockedScenario.Value as ScenariosToUnlock).UnlockedScenarios.Add(0);
+
+                                lastUnlockedScenarioPlayerLevel = (GenericScenariosToUnlock)unlockedScenario.Value;
+                            }
+                            else
+                            {
+                                for (int j = 0; j < (unlockedScenario.Value as ScenariosToUnlock).ScenariosToBeUnlocked.Count; j++)
+                                {
+                                    if (j >= (unlockedScenario.Value as ScenariosToUnlock).UnlockedScenarios.Count)
+                                    {
+                                        (unlockedScenario.Value as ScenariosToUnlock).UnlockedScenarios.Add(0);
+
+                                        lastUnlockedScenarioPlayerLevel = (GenericScenariosToUnlock)unlockedScenario.Value;
+                                        break;
+                                    }
+                                }
+                            }
+
+
+                            break;
+                        }
+                    }
+                }
+            }
+
+            if (lastUnlockedScenarioPlayerLevel != null && NewRivalReceived != null)
+                NewRivalReceived(lastUnlockedScenarioPlayerLevel);
+        }
+
+        #endregion // Rival
+
+        #region Missions
+
+        public delegate void StartMissionDelegate(string missionId);
+
+        public event StartMissionDelegate OnStartMission;
+
+        public void StartMission(LevelType levelType, string scenario, string mission, Difficulty difficulty, List<int> currentTeamUniqueIDs, string selectedFriend, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool useSpeedStone = false, bool isAutoReplay = false)
+        {
+            Debug.LogFormat("[PP CALLBACK] gameCmdLocalStartMission");
+
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            int championsCount = 0;
+
+            foreach (var id in currentTeamUniqueIDs)
+            {
+                if (id >= 0)
+                    championsCount++;
+            }
+            string strParameters = levelType + "," + scenario + "," + mission + "," + (int)difficulty + "," +
+                                   CommonUtils.ConvertIntArrayToStr(currentTeamUniqueIDs.ToArray()) + "," +
+                                   selectedFriend + "," + championsCount + "," + leaderTraitIdx + ",true" + "," + useSpeedStone + "," + isAutoReplay;
+
+            string request = isFake ? "gameCmdLocalStartFakeMission" : "gameCmdLocalStartMission";
+            gamecmd.CallReliableAndTransaction(request, strParameters, true, true, true, onSingleMissionCompleted: (response) =>
+            {
+                if (response == null)
+                {
+                    if (callback != null)
+                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, ResultError = "Null callback" });
+
+                    return;
+                }
+
+                LevelMissionStartResult resp = response as LevelMissionStartResult;
+
+                if (resp != null && resp.Result == LevelMissionStartResult.COMPLETED)
+                {
+                    if (callback != null)
+                        callback(new StartMissionResult
+                        {
+                            strMission = resp.Mission,
+                            strScenario = resp.Scenario,
+                            currentSpinsExhausted = resp.currentSpinsExhausted,
+                            isNewSave = resp.isNewSave,
+                            avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
+
+                        });
+                }
+                else if (callback != null)
+                {
+                    StartMissionResult errorResult = new StartMissionResult
+                    {
+                        ResultError =
+                            ((response == null) ? "Server is busy error" + " - " : "Process error") +
+                            ": gameCmdLocalStartMission",
+                        strScenario = scenario,
+                        avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
+                    };
+                    if (resp != null)
+                        errorResult.currentSpinsExhausted = resp.currentSpinsExhausted;
+                    callback(errorResult);
+                }
+            });
+        }
+
+        #region Profile update completed
+
+        public void ClaimScenarioMission(string scenario, string mission, Difficulty diff, Action<ClaimScenarioMissionResult> callback = null)
+        {
+            GameCmdComponent gamecmd = MainEngine.GetComponent<GameCmdComponent>();
+
+            string strParameters = scenario + "," + mission + "," + (int)diff + ",1";
+            Debug.LogFormat("[PP CALLBACK] Claim scenario mission scenario={0} mission={1} difficulty={2}", scenario,
+                mission, diff);
+
+            gamecmd.CallReliableAndTransaction("gameCmdLocalClaimScenarioMission", strParameters, response =>
+            {
+                ClaimScenarioMissionResult result = response as ClaimScenarioMissionResult;
+
+                if (callback != null)
+                    callback(result);
+            });
+        }
+
+        #endregion //Profile update completed
+
+        #endregion // Missions
+
+        #endregion
+
+        private void NewArenaLoadoutCache(GetArenaOpponentLoadoutResult response, string fed_id)
+        {
+            ArenaOpponentName = response.Name;
+            OpponentDefenseTeamId = response.TeamId;
+            ArenaSpawnInfoList = response.ArenaSpawnInfoList;
+        }
+
+        [TemplateIgnoreAttribute(true)]
+        public string ArenaOpponentName { get; private set; }
+
+        [TemplateIgnoreAttribute(true)]
+        public string OpponentDefenseTeamId { get; private set; }
+
+        [TemplateIgnoreAttribute(true)]
+        public LoadoutHeroCollection ArenaSpawnInfoList { get; private set; }
+
+        public void StartArenaMission(List<int> currentTeamUniqueIDs, string oppFedId, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool isRevenge = false, int revengeId = -1)
+        {
+            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+
+            int championsCount = 0;
+
+            foreach (var id in currentTeamUniqueIDs)
+            {
+                if (id >= 0)
+                    championsCount++;
+            }
+
+            string strParameters = CommonUtils.ConvertIntArrayToStr(currentTeamUniqueIDs.ToArray()) + "," +
+                                   oppFedId + "," + championsCount + "," + leaderTraitIdx + "," + isRevenge + "," + revengeId;
+
+            string request = isFake ? "gameCmdLocalStartFakeArenaMission" : "gameCmdLocalStartArenaMission";
+            gamecmd.CallReliableAndTransaction(request, strParameters, true, true, true, ConstantsManager.GAME_VERSION, (response) =>
+            {
+                var resp = response as LevelMissionStartResult;
+
+                if (resp != null && resp.Result == LevelMissionStartResult.COMPLETED)
+                {
+                    if (callback != null)
+                        callback(new StartMissionResult
+                        {
+                            strMission = resp.Mission,
+                            strScenario = resp.Scenario,
+                            currentSpinsExhausted = resp.currentSpinsExhausted,
+                            avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
+                            IsArena = true,
+                            IsRevenge = isRevenge,
+                            RevengeId = revengeId
+                        });
+                }
+                else if (callback != null)
+                {
+                    StartMissionResult errorResult = new StartMissionResult
+                    {
+                        avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
+                        ResultError = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
+                    };
+                    if (resp != null)
+                        errorResult.currentSpinsExhausted = resp.currentSpinsExhausted;
+                    callback(errorResult);
+                }
+            });
+        }
+
+        private ClanBonus _currentClanBonus;
+        public ClanBonus CurrentClanBonus
+        {
+            get { return _currentClanBonus; }
+        }
+
+        private ClanBonus _selectedFriendClanBonus;
+        public ClanBonus SelectedFriendClanBonus
+        {
+            get { return _selectedFriendClanBonus; }
+        }
+        
+        #region Profile update completed
+        public delegate void EndMissionDelegate(string missionId, int stars, List<Reward> rewards);
+
+        public event EndMissionDelegate OnEndMission;
+
+        #endregion
+    }
+}

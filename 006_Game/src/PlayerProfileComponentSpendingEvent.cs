@@ -1,0 +1,798 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Net.Http;
+using Ixtarex.ThirdParty.Crm.Models;
+using Ixtarex.OnlinePlatform;
+using Game.MetaEvents.Model;
+using Game.Balancing;
+using Ixtarex.DeltaDNA;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Game.Rules;
+
+namespace Game
+{
+    public partial class PlayerProfileComponent
+    {
+        public string GetEventName(string eventId)
+        {
+            return GetEvent(eventId).ui.title.value;
+        }
+
+        public string[] GetUnclaimedSpendingEventRewardsIds(string eventId)
+        {
+            SpendingEventDataState ses = GetSpendingEvent(eventId);
+            // Returns null when the player has no state for this event.
+            return ses != null ? ses.unclaimedMilestoneRewards.ToArray() : null;
+        }
+
+        public List<EventMilestoneRewardsViewModel> GetUnclaimedSpendingEventRewardsData(string eventId)
+        {
+            SpendingEventDataState ses = GetSpendingEvent(eventId);
+
+            if (ses == null || ses.unclaimedMilestoneRewards == null)
+            {
+                return null;
+            }
+
+            List<string> unclaimedRewards = GetSpendingEventTiersWithUnclaimedRewards(eventId);
+
+            List<EventMilestoneRewardsViewModel> rewardsViewModels = new List<EventMilestoneRewardsViewModel>();
+
+            for (int i = 0; i < unclaimedRewards.Count; i++)
+            {
+                rewardsViewModels.Add(new EventMilestoneRewardsViewModel(eventId, unclaimedRewards[i]));
+            }
+
+            // Get tier milestone rewards
+            for (int i = 0; i < ses.currentTierMilestonesCompleted; i++)
+            {
+                // Every entry uses the same currentTier. With three completed milestones in tier
+                // 2, this adds three identical "2" entries.
+                rewardsViewModels.Add(new EventTierRewardsViewModel(eventId, ses.currentTier.ToString()));
+            }
+
+            return rewardsViewModels;
+        }
+
+        public List<EventMilestoneRewardsViewModel> GetUnclaimedSpendingEventRewardsDataNew(string eventId, out string sessionEventId)
+        {
+            SpendingEventDataState ses = GetSpendingEvent(eventId);
+
+            if (ses == null)
+            {
+                // A missing state gives an empty sessionEventId and a null list, so callers must
+                // check for null before iterating.
+                sessionEventId = "";
+                return null;
+            }
+
+            // eventId is preferred over id, the same order GetSpendingEvent uses to match the
+            // state.
+            if (ses.eventId != null)
+            {
+                sessionEventId = ses.eventId;
+            }
+            else
+            {
+                sessionEventId = ses.id;
+            }
+
+            List<string> unclaimedMilestoneRewards = ses.unclaimedMilestoneRewards;
+            List<EventMilestoneRewardsViewModel> rewardsViewModels = new List<EventMilestoneRewardsViewModel>();
+
+            // Get milestone rewards
+            for (int i = 0; i < unclaimedMilestoneRewards.Count; i++)
+            {
+                rewardsViewModels.Add(new EventMilestoneRewardsViewModel(eventId, unclaimedMilestoneRewards[i]));
+            }
+
+            // Get tier milestone rewards
+            for (int i = 0; i < ses.currentTierMilestonesCompleted; i++)
+            {
+                // Adds one entry per completed tier milestone, each for currentTier.
+                rewardsViewModels.Add(new EventTierRewardsViewModel(eventId, ses.currentTier.ToString()));
+            }
+
+            return rewardsViewModels;
+        }
+
+        public async Task<ClaimedSpendingEventMilestoneRewards> TryClaimSpendingEventMilestone(string eventId, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            GameTimeLimitedEventData evt = _GetEventData(eventId);
+
+            // The request carries evt.id from the looked-up event data, not the eventId argument.
+            FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.id);
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SPENDING_EVENT_CLAIM_MILESTONE, requestData);
+            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            ClaimedSpendingEventMilestoneRewards rewards = null;
+            if (ctr != null)
+            {
+                if (string.IsNullOrEmpty(ctr.error))
+                {
+                    // The event data is fetched again after synchronizing so evt reflects the
+                    // state after the claim.
+                    SynchronizeInternal();
+                    evt = _GetEventData(eventId);
+                    // The callback only logs when the loaded rewards are of the wrong type. The
+                    // returned rewards come from the cast below, whatever the load outcome.
+                    RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
+                        if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
+                        {
+                            Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                        }
+                    });
+                    rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
+                    rewards.eventId = eventId;
+                }
+                else
+                {
+                    requestFailed = true;
+                }
+            }
+            else
+            {
+                requestFailed = true;
+            }
+            return rewards;
+        }
+
+        /// <summary>
+        /// As async void this cannot be awaited. The callback is the only result, and an exception
+        /// escapes to the synchronization context instead of the caller.
+        /// </summary>
+        public async void TryClaimSpendingEventMilestoneAsync(string eventId, CancellationToken ct, Action<ClaimedSpendingEventMilestoneRewards> callback)
+        {
+            ClaimedSpendingEventMilestoneRewards ctr = await TryClaimSpendingEventMilestone(eventId, ct);
+            callback(ctr);
+        }
+
+        public List<EventMilestoneRewardsViewModel> GetUnclaimedSpendingEventTaskRewardsData(string eventId)
+        {
+            SpendingEventDataState ses = GetSpendingEvent(eventId);
+
+            if (ses == null)
+            {
+                return null;
+            }
+
+            List<string> currentCompletedTasks = ses.currentTierCompletedTasks;
+
+            List<EventMilestoneRewardsViewModel> rewardsViewModels = new List<EventMilestoneRewardsViewModel>();
+
+            for (int i = 0; i < currentCompletedTasks.Count; i++)
+            {
+                // One entry per completed task in the current tier. No completed tasks give an
+                // empty list.
+                rewardsViewModels.Add(new EventTaskRewardsViewModel(ses.currentTier.ToString(), eventId, currentCompletedTasks[i]));
+            }
+
+            return rewardsViewModels;
+        }
+
+        public async Task<ClaimedSpendingEventMilestoneRewards> TryClaimSpendingEventMilestone(string eventId, int? row, int? column, string taskId, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            GameTimeLimitedEventData evt = _GetEventData(eventId);
+
+            FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.id)
+            {
+                rowIndex = row.HasValue ? row.Value : -1,
+                columnIndex = column.HasValue ? column.Value : -1,
+                taskIndex = taskId
+            };
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SPENDING_EVENT_CLAIM_TASK_MILESTONE, requestData);
+
+            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            ClaimedSpendingEventMilestoneRewards rewards = null;
+            // This variant does not look at ctr.error and never sets requestFailed. Any non-null
+            // reply is treated as a claim.
+            if (ctr != null)
+            {
+                SynchronizeInternal();
+                evt = _GetEventData(eventId);
+
+                RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
+                    if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
+                    {
+                        Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                    }
+                });
+                rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
+                rewards.eventId = eventId;
+            }
+
+            return rewards;
+        }
+
+        public async void TryClaimSpendingEventMilestoneAsync(string eventId, int? row, int? column, string taskId, CancellationToken ct, Action<ClaimedSpendingEventMilestoneRewards> callback)
+        {
+            ClaimedSpendingEventMilestoneRewards ctr = await TryClaimSpendingEventMilestone(eventId, row, column, taskId, ct);
+            callback(ctr);
+        }
+
+        public PlayerProfileComponent ApplyConvertCurrencyClientSide(string currencyId, int percentage)
+        {
+            TimeLimitedEventCurrencyEvent.EventCurrency eventCurrencyInfo = gameData.events.events.Find((TimeLimitedEventCurrencyEvent.EventCurrency currency) =>
+            {
+                return currency.id == currencyId;
+            });
+
+            // Removes floor(balance * percentage / 100) from the currency. For example, a balance
+            // of 250 at 30 percent removes 75, and 0 percent removes nothing. A missing balance
+            // uses the event's defaultValue. Find returns null when no event currency has this id,
+            // and the call here then throws, so currencyId must be a listed event currency.
+            UpdateCurrencies(eventCurrencyInfo.id, -MathUtils.FloorToInt(_Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
+
+            return this;
+        }
+
+        public async Task<ClaimedRitualMilestoneRewards> TryClaimRitualMilestone(string ritualId, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            FedRitualRequestData requestData = new FedRitualRequestData(ritualId);
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.RITUAL_CLAIM_MILESTONE, requestData);
+            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            ClaimedRitualMilestoneRewards rewards = null;
+            if(ctr != null) {
+                if (string.IsNullOrEmpty(ctr.error))
+                {
+                    SynchronizeInternal();
+                    RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
+                        if (loadedRewards is ClaimedRitualMilestoneRewards == false)
+                        {
+                            Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                        }
+                    });
+                    rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
+                    return rewards;
+                }
+                else
+                {
+                    requestFailed = true;
+                }
+            }
+            else
+            {
+                requestFailed = true;
+            }
+
+            return rewards;
+        }
+
+        public async Task<ClaimedRitualMilestoneRewards> TryClaimRitualMilestoneDDNA(string ritualId, List<int> ddnaRitualStarterConsumedHeroIDs, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            // An empty list is sent as null, so the request carries no consumed-hero list instead
+            // of an empty one.
+            if (ddnaRitualStarterConsumedHeroIDs != null && ddnaRitualStarterConsumedHeroIDs.Count <= 0)
+            {
+                ddnaRitualStarterConsumedHeroIDs = null;
+            }
+
+            FedRitualRequestData requestData = new FedRitualRequestData(ritualId, ddnaRitualStarterConsumedHeroIDs);
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.RITUAL_CLAIM_MILESTONE, requestData);
+            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            ClaimedRitualMilestoneRewards rewards = null;
+            if (ctr != null)
+            {
+                // Only a null error counts as success here. An empty-string error fails, whereas
+                // TryClaimRitualMilestone accepts it.
+                if (ctr.error == null)
+                {
+                    SynchronizeInternal();
+
+                    RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
+                        if (loadedRewards is ClaimedRitualMilestoneRewards == false)
+                        {
+                            Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                        }
+                    });
+                    rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
+                    return rewards;
+                }
+                else
+                {
+                    requestFailed = true;
+                }
+            }
+            else
+            {
+                requestFailed = true;
+            }
+
+            return rewards;
+        }
+
+        public SpendingEventDataState GetSpendingEvent(string eventId)
+        {
+            GameTimeLimitedEventData evt = _GetEventData(eventId);
+            return GetSpendingEvent(evt);
+        }
+
+        public SpendingEventDataState GetSpendingEvent(GameTimeLimitedEventData evt)
+        {
+            List<SpendingEventDataState> spendingEventList = _SpendingEventsList;
+            // Returns null when either the list or the event is null, rather than throwing.
+            if (spendingEventList == null || evt == null)
+            {
+                return null;
+            }
+            for (int i = 0; i < spendingEventList.Count; i++)
+            {
+                SpendingEventDataState ses = spendingEventList[i];
+                if (ses != null)
+                {
+                    // A state matches when either its eventId or its id equals evt.id. The first
+                    // match in list order wins.
+                    if ((ses.eventId != null) && (ses.eventId == evt.id))
+                    {
+                        return ses;
+                    }
+                    else if ((ses.id != null) && (ses.id == evt.id))
+                    {
+                        return ses;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public void MarkAsClaimedSpendingEventMilestoneRewards(string eventId)
+        {
+            SpendingEventDataState ses = GetSpendingEvent(eventId);
+            List<string> toRemove = new List<string>();
+            if (ses != null && ses.unclaimedMilestoneRewards != null)
+            {
+                // Every entry is copied and then removed, so the list ends empty but stays the
+                // same instance on ses.
+                ses.unclaimedMilestoneRewards.ForEach(s => toRemove.Add(s));
+                ses.unclaimedMilestoneRewards.RemoveAll(s => toRemove.Contains(s));
+            }
+        }
+
+        public async Task<GearSubStatsRerollResponse> TryRerollGearSubStats(int gearToRerollSubStatsUID, int costIndex, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            List<int> actualSubStatTypes = null;
+            List<int> actualSubStatValues = null;
+
+            Gear refGear = _FindGearByUID(gearToRerollSubStatsUID);
+            // Requested sub-stats take priority over the gear's current ones and are sent without
+            // values. They are cleared before the request goes out, so the next reroll falls back
+            // to subStatsTypes and subStatsValues.
+            if (refGear.requestedSubStats != null && refGear.requestedSubStats.Count > 0)
+            {
+                actualSubStatTypes = refGear.requestedSubStats;
+                actualSubStatValues = null;
+                refGear.requestedSubStats = null;
+            }
+            else
+            {
+                actualSubStatTypes = refGear.subStatsTypes;
+                actualSubStatValues = refGear.subStatsValues;
+            }
+
+            GearSubStatsRerollResponse rerollResponse = null;
+
+            ReRollGearSubStatsData data = new ReRollGearSubStatsData(refGear.gearUID, actualSubStatTypes, actualSubStatValues);
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.REROLL_GEAR_SUB_STATS, data);
+            // The cost choice travels in the message's quantity field.
+            message.quantity = costIndex;
+
+            // server may respond instantly with rewards after cost payment
+            FedRequestMessage.GenericClaimableRewardsResponse response = (FedRequestMessage.GenericClaimableRewardsResponse)await StartRequest(message, ct);
+
+            // rerollResponse stays null unless the reply carries a rewards objective. An error
+            // reply without rewards therefore reaches the caller as null, not as an object with
+            // error set.
+            if (response != null
+                && response.rewards != null
+                && response.rewards.objective != null)
+            {
+                GearSubStatsRerollParameters rerollParameters = new GearSubStatsRerollParameters();
+                rerollParameters.itemUID = gearToRerollSubStatsUID;
+                rerollParameters.subStatsCandidates = response.rewards.objective as Gear;
+                rerollParameters.rerollCost = response.rewards.costs;
+                rerollParameters.costIndex = costIndex;
+
+                rerollResponse = new GearSubStatsRerollResponse();
+                rerollResponse.rerollResult = rerollParameters;
+                rerollResponse.error = response.error;
+            }
+
+            return rerollResponse;
+        }
+
+        public async void RequestGearSubStatsRerollAsync(int gearToRerollSubStatsUID, int costIndex, CancellationToken ct, Action<GearSubStatsRerollResponse> response)
+        {
+            response(await TryRerollGearSubStats(gearToRerollSubStatsUID, costIndex, ct));
+        }
+
+        public async Task<RerolledGearSubStatsSelectionResponse> TryApplyRerolledGearSubStats(int gearToRerollSubStatsUID, bool selectsNewSubStats, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            ChoiceData choiceData = new ChoiceData(selectsNewSubStats);
+            ReRollGearSubStatsData data = new ReRollGearSubStatsData(gearToRerollSubStatsUID, choiceData);
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.REROLL_GEAR_SUB_STATS, data);
+
+            // we may need to wait for server to respond after player made the selection with a 'Sure ?' dialog
+            await StartRequest(message, ct);
+
+            Gear oldVersion = _FindGearByUID(gearToRerollSubStatsUID);
+            // The new gear is read from request.playerMessage._responseData rather than from the
+            // value returned by StartRequest. So it relies on StartRequest having stored the
+            // reroll reply there.
+            Gear newVersion = ((FedRequestMessage.GenericRerollReward)request.playerMessage._responseData).objective as Gear;
+
+            if(oldVersion == null || newVersion == null)
+            {
+                return new RerolledGearSubStatsSelectionResponse() { error = FedRequestMessage.ErrorType.SERVER_ERROR_RESPONSE };
+            }
+
+            RerolledGearSubStatsSelectionResponse response = new RerolledGearSubStatsSelectionResponse();
+            GearSubStatsRerollParameters gearSubStatsRefreshParameters = new GearSubStatsRerollParameters();
+            gearSubStatsRefreshParameters.itemUID = gearToRerollSubStatsUID;
+            gearSubStatsRefreshParameters.subStatsCandidates = newVersion;
+            // Old types and values are captured before the selection overwrites them, so the
+            // returned parameters still hold the pre-reroll sub-stats.
+            gearSubStatsRefreshParameters.actualSubStatTypes = oldVersion.subStatsTypes;
+            gearSubStatsRefreshParameters.actualSubStatValues = oldVersion.subStatsValues;
+
+            // When the old sub-stats are kept, the response has neither
+            // gearSubStatsSelectionResult nor an error.
+            if(selectsNewSubStats)
+            {
+                oldVersion.subStatsTypes = newVersion.subStatsTypes;
+                oldVersion.subStatsValues = newVersion.subStatsValues;
+
+                // The updated gear is queued so its new sub-stats can be shown later.
+                AddRerolledGearSubStatsForLaterVisual(oldVersion);
+
+                response.gearSubStatsSelectionResult = gearSubStatsRefreshParameters;
+            }
+
+            return response;
+        }
+
+        public async void RequestRerolledGearSubStatsSelectionAsync(int gearToRerollSubStatsUID, bool selectsNewSubStats, CancellationToken ct, Action<RerolledGearSubStatsSelectionResponse> response)
+        {
+            response(await TryApplyRerolledGearSubStats(gearToRerollSubStatsUID, selectsNewSubStats, ct));
+        }
+
+        public async Task<HeroVoteRequestResponse> RequestVote(string setId, string heroId, HeroVote vote, CancellationToken ct)
+        {
+            FedRequestMessage.VoteData reqData = new FedRequestMessage.VoteData();
+            reqData.id = setId;
+            reqData.heroId = heroId;
+            reqData.vote = vote;
+
+            // Server either sends response immediately, or wait for the web page
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.USER_VOTE, reqData);
+
+            FedRequestMessage.GenericServerResponse serverResponse = (FedRequestMessage.GenericServerResponse)await StartRequest(message, ct);
+
+            if (serverResponse != null && serverResponse.error == null)
+            {
+                // for now send instant result
+                VoteResult result = new VoteResult();
+                result.heroId = heroId;
+                // Counts are not taken from the server reply here; both are always 0. Only TryVote
+                // fills them from the polled web response.
+                result.updatedUpvotes = 0;
+                result.updatedDownvotes = 0;
+
+                HeroVoteRequestResponse voteRequestResponse = new HeroVoteRequestResponse();
+                voteRequestResponse.voteResult = result;
+
+                return voteRequestResponse;
+            }
+
+            return null;
+        }
+
+        public async void TryVote(string setId, string heroId, HeroVote vote, CancellationToken ct, Action<VoteResult> callback)
+        {
+            callback(await TryVote(setId, heroId, vote, ct));
+        }
+
+        public async Task<VoteResult> TryVote(string setId, string heroId, HeroVote vote, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            Ixtarex.OnlinePlatform.Session session = OnlinePlatformManager.GetActiveSession();
+
+            FedRequestMessage.VoteData reqData = new FedRequestMessage.VoteData();
+            reqData.id = setId;
+            reqData.heroId = heroId;
+            reqData.vote = vote;
+
+            FedRequestMessage requestMessage = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.USER_VOTE, reqData);
+
+            // The body for every poll is the same serialized vote request, built once before the
+            // loop.
+            string requestMessageJson = JsonConvert.SerializeObject(requestMessage);
+
+            var content = new StringContent(requestMessageJson, System.Text.Encoding.UTF8);
+
+            await StartRequest(requestMessage, ct);
+
+            string data = null;
+
+            // loop until we get final response
+            string webResponseURLStr = session.baseUrl + "/client-api/web-response";
+
+            // Posts the serialized vote message to the web-response endpoint until a non-null body
+            // comes back, waiting 2 seconds between tries. The loop has no attempt limit; only the
+            // token passed to Send and to the delay can stop it.
+            while (true)
+            {
+                Request webRequest = new Request(RequestType.Post, webResponseURLStr, content, 20);
+                string webResponseText = await webRequest.Send(ct);
+
+                if (webResponseText != null)
+                {
+                    FedWebResponse webResponseObject = JsonConvert.DeserializeObject<FedWebResponse>(webResponseText);
+                    data = webResponseObject.data;
+                    break;
+                }
+
+                await TaskUtils.DelaySeconds(GameServices.Instance, 2.0f, ct);
+            };
+
+            FedRequestMessage.VoteResultResponse webResponse = null;
+
+            // The final vote result is a JSON string inside the data field of the web response, so
+            // it is deserialized a second time.
+            webResponse = JsonConvert.DeserializeObject<FedRequestMessage.VoteResultResponse>(data);
+
+            VoteResult result = new VoteResult();
+            result.heroId = webResponse.heroId;
+            result.updatedUpvotes = webResponse.updatedUpvotes;
+            result.updatedDownvotes = webResponse.updatedDownvotes;
+
+            // Runs only after the polled result has been parsed, never on the first StartRequest
+            // alone.
+            _OnVoteCastedSuccefully();
+
+            return result;
+        }
+
+        public async Task<RefreshHeroesVoteResult> TryFetchHeroesPagesVotes(CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            Ixtarex.OnlinePlatform.Session session = OnlinePlatformManager.GetActiveSession();
+
+            FedRequestMessage.RefreshHeroesVoteData reqData = new FedRequestMessage.RefreshHeroesVoteData();
+
+            FedRequestMessage requestMessage = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.REFRESH_HEROES_VOTES, reqData);
+
+            await StartRequest(requestMessage, ct);
+
+            string data = null;
+
+            // loop until we get final response
+            do
+            {
+                data = await RequestToServer(session, ct);
+
+                // if null then wait for two seconds for server to process
+                if (data == null)
+                {
+                    await TaskUtils.DelaySeconds(GameServices.Instance, 2.0f);
+                }
+
+            } while (data == null);
+
+            FedRequestMessage.RefreshHeroesVoteResultResponse webResponse = null;
+
+            webResponse = JsonConvert.DeserializeObject<FedRequestMessage.RefreshHeroesVoteResultResponse>(data);
+
+            RefreshHeroesVoteResult result = new RefreshHeroesVoteResult();
+            result._HeroesVotes = webResponse._HeroesVotes;
+
+            _OnRefreshHeroesVoteSuccefully(result); // will get triggerd after fetching new set of heroes
+
+            return result;
+        }
+
+        public async void TryFetchHeroesPagesVotes(CancellationToken ct, Action<RefreshHeroesVoteResult> callback)
+        {
+            RefreshHeroesVoteResult votesResult = await TryFetchHeroesPagesVotes(ct);
+            callback(votesResult);
+        }
+
+        public async Task<SetHeroPropertiesResponse> TrySetHeroProperties(int heroId, bool isLocked, bool setHeroRep, bool setHeroLending, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            SetHeroPropertiesResponse actualResponse = new SetHeroPropertiesResponse();
+
+            HeroPropertiesRequestData requestData = new HeroPropertiesRequestData(heroId, isLocked, setHeroRep, setHeroLending);
+
+            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SET_HERO_PROPERTIES, requestData);
+
+            FedRequestMessage.GenericClaimableRewardsResponse r = (FedRequestMessage.GenericClaimableRewardsResponse)await StartRequest(message, ct);
+
+            if (r != null)
+            {
+                // On a reply, requestFailed is reset to match it. A null reply leaves
+                // requestFailed unchanged and returns a response with no error.
+                requestFailed = (r.error != null);
+
+                if (!requestFailed)
+                {
+                    Hero heroToBeUpdated = _heroes.managed.Find(x => { return x.uniqueId == heroId; });
+                    // isLocked is applied on every successful call, even when only the
+                    // representative or lending hero is being set. Callers must therefore pass the
+                    // hero's current lock state, or the lock changes as a side effect.
+                    heroToBeUpdated.isLocked = isLocked;
+
+                    if (setHeroRep)
+                    {
+                        // The flag is cleared on every hero in heroes.managed before it is set on
+                        // the chosen hero, so only that one stays representative.
+                        foreach (var h in heroes.managed)
+                        {
+                            h.isRepresentative = false;
+                        }
+                        heroToBeUpdated.isRepresentative = true;
+                    }
+
+                    if (setHeroLending)
+                    {
+                        // The same clear-then-set order leaves a single lending hero.
+                        foreach (var h in heroes.managed)
+                        {
+                            h.isLendingHero = false;
+                        }
+                        heroToBeUpdated.isLendingHero = true;
+                    }
+                }
+                else
+                {
+                    actualResponse.error = r.error;
+                }
+            }
+
+            return actualResponse;
+        }
+
+        public IEnumerable<Gear> GetEquippedHeroGear(int heroId)
+        {
+            Hero hero = _FindHeroByUID(heroId);
+            if (hero == null)
+            {
+                return null;
+            }
+            List<int> results = new List<int>();
+
+            for (int si = 0; si < hero.equipedGearUIDs.Length; si++)
+            {
+                // -1 marks an empty equipment slot.
+                if (hero.equipedGearUIDs[si] == -1)
+                {
+                    continue;
+                }
+
+                int gearUID = hero.equipedGearUIDs[si];
+
+                Gear gear = (Gear)_FindMergedItemByUID(gearUID);
+                // UIDs with no matching merged item are skipped, so the result can hold fewer
+                // gears than there are slots.
+                if (gear != null)
+                {
+                    results.Add(gear.uniqueId);
+                }
+            }
+            return _FindGearsByUIDs(results);
+        }
+
+        public async void TrySetHeroPropertiesAsync(int heroId, bool isLocked, bool setHeroRep, bool setHeroLending, CancellationToken ct, Action<SetHeroPropertiesResponse> callback)
+        {
+            var setHeroPropertiesResponse = await TrySetHeroProperties(heroId, isLocked, setHeroRep, setHeroLending, ct);
+            callback(setHeroPropertiesResponse);
+        }
+
+        public async Task<UnsummonRequestResponse> TryUnsummonHeroByUID(int heroId, CancellationToken ct)
+        {
+            SynchronizeInternal();
+
+            HeroDef heroDef = _FindHeroDefition(heroId);
+
+            FedRequestMessage.GenericServerResponse r = null;
+
+            if (heroDef != null)
+            {
+                // The per-star unsummon price from the hero definition is sent along with the
+                // definition id.
+                HeroUnsummonData data = new HeroUnsummonData(heroDef.id, heroDef.unsummonPricePerStar);
+
+                FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.HERO_UNSUMMON, data);
+
+                r = (FedRequestMessage.GenericServerResponse)await StartRequest(message, ct);
+            }
+
+            // requestFailed is also set when no hero definition is found, because no request is
+            // sent then.
+            if (r == null)
+            {
+                requestFailed = true;
+            }
+
+            UnsummonRequestResponse actualResponse = new UnsummonRequestResponse();
+            actualResponse.itemUID = heroId;
+            // The error comes from request.playerMessage, not from r.
+            actualResponse.error = request.playerMessage.error;
+
+            return actualResponse;
+        }
+
+        public async void RequestHeroUnsummonAsync(int heroId, CancellationToken ct, Action<UnsummonRequestResponse> response)
+        {
+            response(await TryUnsummonHeroByUID(heroId, ct));
+        }
+
+        public bool CanAddOutfit(string outfitID)
+        {
+            // True when outfitID is not yet among the unlocked outfits.
+            return (from outfit in GetUnlockedOutfitsID() where outfit.Equals(outfitID) select outfit).Count() <= 0;
+        }
+
+        public void AddUnlockedOutfit(string outfitID, bool synchronizeNow = true)
+        {
+            // An already unlocked outfit is left alone, so no second unlock message is queued.
+            if (CanAddOutfit(outfitID) == false) return;
+
+            var index = gameData.forgeShop.outfits.FindIndex(x => { return x.id == outfitID; });
+            if(index>=0) // search for default 0* outfit only
+            {
+                // outfits is indexed in the same order as gameData.forgeShop.outfits.
+                outfits[index] = true;
+            }
+            else
+            {
+                DeltaDebug.LogWarning($"AddUnlockedOutfit - {outfitID} not found!");
+                return;
+            }
+
+            // Only unlocking queues a server message; removal below changes local state and saves.
+            PostOnLocalQueue(FedRequestMessage.RequestType.UNLOCK_OUTFIT, new FedRequestMessage.UnlockableVisualData(outfitID));
+            if (synchronizeNow) Save();
+        }
+
+        public void RemoveUnlockedOutfit(string outfitID, bool synchronizeNow = true)
+        {
+            // An outfit that is not unlocked is left unchanged.
+            if (CanAddOutfit(outfitID))
+            {
+                return;
+            }
+
+            var index = gameData.forgeShop.outfits.FindIndex(x => { return x.id == outfitID; });
+            if (index >= 0) // search for default 0* outfit only
+            {
+                outfits[index] = false;
+            }
+            else
+            {
+                DeltaDebug.LogWarning($"RemoveUnlockedOutfit - {outfitID} not found!");
+                return;
+            }
+
+            if (synchronizeNow) Save();
+        }
+    }
+}

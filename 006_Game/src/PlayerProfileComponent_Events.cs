@@ -1,0 +1,889 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Collections;
+using Ixtarex.Templates;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine.Math;
+using Ixtarex.OnlinePlatform;
+
+namespace Game
+{
+	public partial class PlayerProfileComponent
+	{
+		#region Async Played
+		
+		public partial class AsyncPlayedEventArgs : EventArgs
+		{
+			public bool IsRevenge { get; private set; }
+
+			public AsyncPlayedEventArgs(int action, Game.Tracking.Result result, String fedId, String opponent, Int32 score, Boolean isRev)
+            {
+				IsRevenge = isRev;
+            }
+			
+			public AsyncPlayedEventArgs(int action, String opponent, String fedId, Int32 score, Boolean isRev, List<int> team)
+			{
+				IsRevenge = isRev;
+			}
+		}
+		
+		#endregion
+
+		#region Coop
+		#region Coop Task Availability
+		
+		public class CoopChampionInfo
+		{
+			public Dictionary<int, CoopChampionAvailability> DifficultyAvailability;
+
+			public CoopChampionInfo()
+			{
+				DifficultyAvailability = new Dictionary<int, CoopChampionAvailability>();
+			}
+			
+			/// <summary>
+			/// Creates one entry each for EASY, NORMAL and HARD, all sharing the same reset time.
+			/// The parameterless constructor leaves the dictionary empty.
+			/// </summary>
+			public CoopChampionInfo(DateTime resetTime) : this()
+			{
+				DifficultyAvailability[(int)Difficulty.EASY] = new CoopChampionAvailability() { ResetTime = resetTime };
+				DifficultyAvailability[(int)Difficulty.NORMAL] = new CoopChampionAvailability() { ResetTime = resetTime };
+				DifficultyAvailability[(int)Difficulty.HARD] = new CoopChampionAvailability() { ResetTime = resetTime };
+			}
+			
+			/// <summary>
+			/// Affects only the difficulties present in the dictionary, and an empty one changes
+			/// nothing. Each entry has its use count raised by one and the same next-use time.
+			/// </summary>
+			public void LockAllDifficulties(DateTime time)
+			{
+				foreach (var difficultyAvailability in DifficultyAvailability.Values)
+				{
+					difficultyAvailability.UseCount++;
+					difficultyAvailability.NextPossibleUse = time;
+				}
+			}
+		}
+		
+		public class CoopChampionAvailability
+		{
+			private int UseCnt;
+			private DateTime TimeIsUsed;
+			private DateTime ResetTm;
+
+			public int UseCount
+			{
+				get { return UseCnt; }
+				set { UseCnt=value; }
+			}
+
+			public DateTime NextPossibleUse
+			{
+				set { TimeIsUsed=value; }
+			}
+
+			public DateTime ResetTime
+			{
+				set { ResetTm=value; }
+			}
+		}
+		
+		#endregion
+
+		#region Coop Match report
+		
+		public class CoopPlayerReport
+		{
+			private string heroId;
+			private int heroStar;
+			private int deaths;
+			private int revives;
+			private int heroLevel;
+
+			public string HeroId
+			{
+				set { heroId=value; }
+			}
+
+			public int HeroStar
+			{
+				set { heroStar=value; }
+			}
+
+			public int HeroLevel
+			{
+				set { this.heroLevel=value; }
+			}
+
+			public int Deaths
+			{
+				set { deaths=value; }
+			}
+
+			public int Revives
+			{
+				set { revives=value; }
+			}
+		}
+		
+		#endregion
+
+		#region Coop Match results
+
+		public class CoopMatchResultEventArgs : EventArgs
+		{
+			private Difficulty difficulty;
+			private string eventId;
+			private List<LevelRewardData> rewards;
+			private List<LevelRewardData> coopCurrenciesReceived;
+			private Dictionary<string, CoopPlayerReport> matchReport;
+
+			public Difficulty Difficulty
+			{
+				set { difficulty=value; }
+			}
+
+			public string EventId
+			{
+				set { eventId=value; }
+			}
+
+			public List<LevelRewardData> Rewards
+			{
+				set { rewards=value; }
+			}
+
+			public List<LevelRewardData> CoopCurrenciesReceived
+			{
+				set { coopCurrenciesReceived=value; }
+			}
+
+			public Dictionary<string, CoopPlayerReport> MatchReport
+			{
+				set { matchReport=value; }
+			}
+		}
+
+		#endregion
+
+		#endregion
+
+		#region Coop event data
+
+		public class CoopEventDataState
+		{
+			public string Id;
+			public int Score;
+		}
+
+		#endregion
+
+		#region Loadout
+
+		public class Loadout
+		{
+			private List<int> teamIds;
+			private string friendFedId;
+			private int leaderTraitIdx;
+
+			public List<int> TeamIds
+			{
+				set { this.teamIds = value; }
+			}
+
+			public string FriendFedId
+			{
+				set { friendFedId = value; }
+			}
+
+			public int LeaderTraitIdx
+			{
+				set { leaderTraitIdx = value; }
+			}
+		}
+		
+		#endregion
+
+		#region New Gear sets
+		
+		public class NewGearSetEventArgs : EventArgs
+		{
+			public List<GearSetEffect> GearSetList;
+
+			public NewGearSetEventArgs(List<GearSetEffect> list)
+			{
+				GearSetList = list;
+			}
+		}
+		
+		#endregion
+
+		#region Milestone reached by player
+		
+		public class MilestoneEventArgs : EventArgs
+		{
+			private string eventId;
+
+			public MilestoneEventArgs(string eventId)
+			{
+				EventId = eventId;
+			}
+
+			public string EventId
+			{
+				set { this.eventId=value; }
+			}
+		}
+		
+		#endregion
+
+		#region Currency limits
+		
+		public class CurrencyLimit
+		{
+			private DateTime timestamp;
+			private int acquiredAmount;
+
+			public DateTime Timestamp
+			{
+				set { this.timestamp=value; }
+			}
+
+			public int AcquiredAmount
+			{
+				set { acquiredAmount=value; }
+			}
+		}
+		
+		#endregion
+
+		#region Energy
+
+		public class EnergyData
+		{
+			private int lastUpdatedAmount;
+			private DateTime lastUpdate;
+
+			[TemplateIgnore(false)]
+			public int LastUpdatedAmount
+			{
+				get { return lastUpdatedAmount; }
+				private set { lastUpdatedAmount = value; }
+			}
+
+			[TemplateIgnore(false)]
+			public DateTime LastUpdate
+			{
+				get { return lastUpdate; }
+				private set { lastUpdate = value; }
+			}
+			
+			
+			/// <summary> Template-override constructor</summary>
+			public EnergyData()
+			{}
+			public EnergyData(int amount, DateTime lastUpdate)
+			{
+				LastUpdatedAmount = amount;
+				LastUpdate = lastUpdate;
+			}
+			
+			
+			internal void Set(int newAmount, DateTime lastUpdate)
+			{
+				LastUpdatedAmount = newAmount;
+				LastUpdate = lastUpdate;
+			}
+			
+			/// <summary>
+			/// Converts elapsed time into whole refills and moves LastUpdate forward by exactly
+			/// those refills, so partial progress toward the next one is kept. With a 300 s
+			/// interval and 750 s elapsed, 2 energy is added, LastUpdate moves 600 s, and the
+			/// remaining 150 s still count toward the next point.
+			/// </summary>
+			internal void Refresh(int maxAmount, float refillInterval, DateTime time)
+			{
+				double secondsSinceLastRefresh = (time - this.LastUpdate).TotalSeconds;
+				// The cast truncates toward zero. A time earlier than LastUpdate gives zero or a
+				// negative count, so the amount and clock are left unchanged.
+				int energyRefilled = (int)(secondsSinceLastRefresh / refillInterval);
+				if (energyRefilled > 0)
+				{
+					this.LastUpdatedAmount += energyRefilled;
+					// The clamp runs only when at least one refill is due. An amount already above
+					// maxAmount is then lowered to maxAmount.
+					if (this.LastUpdatedAmount > maxAmount)
+						this.LastUpdatedAmount = maxAmount;
+	
+					// The clock still advances by the full refill count even when the cap absorbed
+					// some of it, so refills lost to the cap are not granted later.
+					this.LastUpdate += TimeSpan.FromSeconds(energyRefilled * refillInterval);
+				}
+			}
+		}
+		
+		#endregion
+
+		#region Point Action Event
+		private class EventDurationInfo
+		{
+			public DateTime InitialDate;
+			public int DurationMinutes;
+			public int MaintenanceDurationMinutes;
+			public int RegisterDurationMinutes;
+			public int Index;
+
+			/// <summary>
+			/// Total span in minutes across registration, run and maintenance. For example, 60 +
+			/// 1440 + 30 gives 1530.
+			/// </summary>
+			public Int32 TotalEventTime
+			{
+				get
+				{
+					return RegisterDurationMinutes + DurationMinutes + MaintenanceDurationMinutes;
+				}
+			}
+		}
+		
+		public class EventStatusResponse : UserInterfaceRequestResponse
+		{
+			private EventStatus eventStatus;
+
+			public EventStatus EventStatus
+			{
+				set { eventStatus=value; }
+			}
+		}
+
+		public class SpendingEventData
+		{
+			public string Title;
+			public string Text;
+			public string PointActionLabel;
+			public string PointActionDesc;
+			public string SpendingCurrency;
+			public string Image;
+			public string LeaderboardRewardMessageTitle;
+            public string LeaderboardRewardMessageSubitle;
+            public string LeaderboardRewardMessageDesc;
+            public TimeSpan LeaderboardResetTimeSpan;
+
+			public List<Milestone> Milestones;
+
+			private string semId;
+			private int semRevision;
+
+			public string SEMId
+			{
+				set { semId = value; }
+			}
+
+			public int SEMRevision
+			{
+				set { semRevision = value; }
+			}
+
+			public class Milestone
+			{
+				public int Objective;
+				public bool Showcased;
+				public List<Reward> Rewards;
+			}
+
+			public class PointActionInfo
+			{
+				public PointActions Action;
+				public string ExtraInfo;
+				public string Loc;
+				public int Points;
+				public int Per;
+				public int DailyLimit;
+				public int EventLimit;
+			}
+
+			public List<PointActionInfo> PointActionData;
+			public bool DisplayScore;
+			public int RewardExpiration;
+			public int Recurrence;
+			/// <summary>
+			/// A single-run event has Recurrence 1, and only values above 1 count as recurring.
+			/// </summary>
+			public bool IsRecurring => Recurrence > 1;
+		}
+		
+		public class SpendingEventDataState
+		{
+			public int Version;
+			public bool Expired;
+
+			public string Id;
+			public string CurrencyId;
+			public int Amount;
+
+			public List<int> PostedLeaderboardIndexes;
+			public int LeaderboardResetIndex;
+			public int AmountAtLeaderboardReset;
+
+			public class Action
+			{
+				public int Per;
+				public int DailyCount;
+				public DateTime LastAction;
+				public int EventCount;
+			}
+
+			public Dictionary<String, Action> Actions;
+
+			public class Milestone
+			{
+				public bool Completed;
+				public bool Displayed;
+				public bool Claimed;
+				public int Recurrence;
+				public int ClaimedRecurrence;
+			}
+
+			public List<Milestone> Milestones;
+
+			public int LastLeaderboardPostScore;
+
+			/// <summary>
+			/// Replaces any earlier milestone states with fresh ones, one per milestone and in the
+			/// same order. All Completed, Displayed and Claimed flags start false. Each milestone's
+			/// Recurrence is its reward count, so every milestone must have a non-null Rewards
+			/// list.
+			/// </summary>
+			public void Set(string id, string currencyId, List<SpendingEventData.Milestone> milestones)
+			{
+				Id = id;
+				CurrencyId = currencyId;
+
+				Milestones = new List<Milestone>();
+				foreach(var milestone in milestones)
+					Milestones
+						.Add(new Milestone {
+							Recurrence = milestone.Rewards.Count
+						});
+			}
+		}
+
+		public class RankedRewards
+		{
+			public int[] RankInterval;
+			public List<LevelRewardData> Rewards;
+		}
+
+		public class SpendingEventInfo
+		{
+			public string Id;
+			public string Title;
+			public string Text;
+			public string PointActionLabel;
+			public string PointActionDesc;
+			public string Currency;
+			public int Amount;
+			public DateTime StartDate;
+			public DateTime EndDate;
+			public string Image;
+
+			//Milestones
+			public class Milestone
+			{
+				public int Objective;
+				public bool Showcased;
+				public List<LevelRewardData> Rewards;
+				public bool Displayed;
+				public bool Claimed;
+			}
+
+			public class PointActionInfo
+			{
+				public PointActions Action;
+				public string Loc;
+				public int Points;
+				public int Per;
+				public int DailyLimit;
+				public int EventLimit;
+			}
+
+			public List<Milestone> Milestones;
+
+			//PointAction
+			public List<PointActionInfo> PointActionData;
+
+			//Leaderboard
+			public List<RankedRewards> LeaderboardRewards;
+			public string LeaderboardId;
+			public DateTime LeaderboardReset;
+			public bool IsLeaderboardResettable;
+
+			public bool DisplayScore;
+
+			//Recurring
+			public int Recurrence;
+			public int Recurrences;
+			/// <summary>
+			/// Recurrences is the total, so only an event with more than one recurrence counts as
+			/// recurring. Recurrence is the current index.
+			/// </summary>
+			public bool IsRecurring => Recurrences > 1;
+			public bool IsPointActionEvent => PointActionData != null && PointActionData.Count > 0;
+			public bool HasLeaderboardRewards => LeaderboardRewards != null && LeaderboardRewards.Count > 0;
+			public int CurrentRecurrence => Recurrence;
+			public int TotalRecurrences => Recurrences;
+			/// <summary>
+			/// Indexes Milestones by the current recurrence, so Recurrence must stay within 0 to
+			/// Milestones.Count - 1.
+			/// </summary>
+			public int RecurrenceObjective => Milestones[CurrentRecurrence].Objective;
+			public int RecurrenceAmount => Amount;
+
+			public bool CanClaim;
+		}
+		#endregion
+
+		#region Bingo event
+
+		public class BingoEventDataState
+		{
+			public int Version;
+			public bool Expired;
+
+			public string Id;
+			public string Title;
+
+			public DateTime StartDate;
+			public DateTime EndDate;
+
+			public int RowCount => Tasks.Count;
+			/// <summary>
+			/// Reads the first row, so Tasks must hold at least one row. Column width is taken from
+			/// that row alone.
+			/// </summary>
+			public int ColumnCount => Tasks[0].Count;
+
+			public class Task
+			{
+				public string TaskId;
+				public bool Completed;
+				public bool Displayed;
+				public bool Claimed;
+			}
+
+			public List<List<Task>> Tasks;
+			public List<bool> RowRewardClaimed;
+			public List<bool> ColumnRewardClaimed;
+			public bool GridRewardClaimed;
+
+			public List<bool> RowRewardDisplayed;
+			public List<bool> ColumnRewardDisplayed;
+			public bool GridRewardDisplayed;
+
+			/// <summary>
+			/// Leaves every list null. Tasks must be set before RowCount, ColumnCount or
+			/// SetDisplayed are used.
+			/// </summary>
+			public BingoEventDataState() {}
+
+			/// <summary>
+			/// Builds the task grid from GenerateRows, then one claimed and one displayed flag per
+			/// row and per column, all false. Flag lists are sized from RowCount and ColumnCount,
+			/// so the grid must be filled first.
+			/// </summary>
+			public BingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
+				StartDate = startDate;
+				EndDate = endDate;
+
+				Id = id;
+				Title = data.Title;
+				Tasks = new List<List<Task>>();
+				foreach (var row in data.GenerateRows()) {
+					var rowTaskList = new List<Task>();
+					foreach (var column in row) {
+						rowTaskList.Add(new Task { TaskId = column });
+					}
+					Tasks.Add(rowTaskList);
+				}
+				RowRewardClaimed = new List<bool>();
+				ColumnRewardClaimed = new List<bool>();
+				RowRewardDisplayed = new List<bool>();
+				ColumnRewardDisplayed = new List<bool>();
+
+				for (int i = 0; i < RowCount; i++) {
+					RowRewardClaimed.Add(false);
+				}
+				for (int i = 0; i < ColumnCount; i++) {
+					ColumnRewardClaimed.Add(false);
+				}
+				for (int i = 0; i < RowCount; i++) {
+					RowRewardDisplayed.Add(false);
+				}
+				for (int i = 0; i < ColumnCount; i++) {
+					ColumnRewardDisplayed.Add(false);
+				}
+				GridRewardClaimed = false;
+				GridRewardDisplayed = false;
+			}
+
+			/// <summary>
+			/// Marks every task and every row, column and grid reward as displayed. Claimed and
+			/// Completed flags are not touched.
+			/// </summary>
+			public void SetDisplayed()
+			{
+				foreach (var row in Tasks)
+				{
+					foreach (var task in row)
+					{
+						task.Displayed = true;
+					}
+				}
+				for (int i = 0; i < RowRewardDisplayed.Count; i++)
+				{
+					RowRewardDisplayed[i] = true;
+				}
+				for (int i = 0; i < ColumnRewardDisplayed.Count; i++)
+				{
+					ColumnRewardDisplayed[i] = true;
+				}
+				GridRewardDisplayed = true;
+			}
+		}
+		
+		public class BingoEventRewardState
+		{
+			public List<LevelRewardData> Rewards;
+			public bool Completed;
+			public bool Claimed;
+		}
+		#endregion
+		#region Tracking of Re-Roll Stats Ability
+
+		public class ClientTrackingReRollStatcAcceptedArgs : EventArgs
+		{
+			private string fedId;
+			private bool accepted;
+
+			public string FedID
+			{
+				set { this.fedId = value; }
+			}
+
+			public bool Accepted
+			{
+				set { accepted = value; }
+			}
+		}
+		
+		#endregion
+		#region Hero Voting
+
+		public class VoteResult : UserInterfaceRequestResponse
+		{
+			private string heroId;
+			private HeroVote heroVote;
+
+			public string HeroId
+			{
+				set { heroId=value; }
+			}
+
+			public HeroVote HeroVote
+			{
+				set { heroVote=value; }
+			}
+		}
+
+		public class RefreshHeroesVoteResult : UserInterfaceRequestResponse
+		{
+			private Dictionary<string, HeroVotes> heroVotes;
+
+			public Dictionary<string, HeroVotes> HeroVotes
+			{
+				set { this.heroVotes=value; }
+			}
+		}
+		
+		#endregion
+		#region Lending System
+
+		public class ChampionLendingResponse : UserInterfaceRequestResponse
+		{
+			private HeroDef championLending;
+
+			public HeroDef ChampionLending
+			{
+				set { championLending=value; }
+			}
+		}
+		
+		#endregion
+		#region MOBA Rewards
+
+		public class MobaRewardEventArgs : EventArgs
+		{
+			public readonly MOBADataComponent.MobaRewardData RewardData;
+			public readonly bool IsWin;
+			public readonly int EloModification;
+			public readonly bool NoRewards;
+			public readonly bool WasInactive;
+
+			public MobaRewardEventArgs(MOBADataComponent.MobaRewardData data, bool isWin, int eloModification, bool noRewards, bool wasInactive)
+			{
+				RewardData			= data;
+				IsWin				= isWin;
+				EloModification		= eloModification;
+				NoRewards			= noRewards;
+				WasInactive			= wasInactive;
+			}
+		}
+
+		#endregion
+		#region MOBA Replays
+
+		public class MultiplayerSetReplayInfoEventArgs : EventArgs
+		{
+			public readonly string ReplayId;
+			public readonly GameMode Mode;
+			public readonly Difficulty ReplayDifficulty;
+
+			public MultiplayerSetReplayInfoEventArgs(string replayId, GameMode mode, Difficulty difficulty)
+			{
+				ReplayId = replayId;
+				Mode = mode;
+				ReplayDifficulty = difficulty;
+			}
+		}
+
+		#endregion
+		#region Cascade/in-app-purchase sales
+
+		public class CascadeItem
+		{
+			public DateTime EndDate;
+			public int Index;
+		}
+		#endregion
+		#region Send/receive gifts between friends
+
+		public class FriendGift
+		{
+			public string credential;
+			public DateTime dateTime;
+
+			public FriendGift() {}
+			public FriendGift(Credential _credential, DateTime _dateTime)
+			{
+				// A null credential is stored as null rather than throwing.
+				credential = _credential?.ToString();
+				dateTime = _dateTime;
+			}
+		}
+
+		public class ShopBuyResponse
+		{
+			public ShopItem.BuyResult Result;
+			public List<LevelRewardData> Rewards;
+		}
+		#endregion
+		#region Deferred Recruit Achievements
+		public class DeferredRecruitAchievement
+		{
+			public string Achievment;
+			public bool Sent;
+			public Dictionary<string, string> ExtraData;
+		}
+		#endregion
+		#region Gacha system
+
+		public class GachaResult
+		{
+			private GachaStatus status;
+			private List<LevelRewardData> rewards;
+			
+			public GachaStatus Status
+			{
+				set { status=value; }
+			}
+
+			/// <summary>
+			/// Returns the first reward, or null when the list is empty. Rewards must have been
+			/// assigned before this is read.
+			/// </summary>
+			public LevelRewardData Reward
+			{
+				get
+				{
+					if (rewards.Count > 0)
+					{
+						return rewards[0];
+					}
+
+					return null;
+				}
+			}
+
+			public List<LevelRewardData> Rewards
+			{
+				set { rewards=value; }
+			}
+		}
+
+		private class GachaLastResults
+		{
+			private DateTime expiration;
+			private List<String> lastResults;
+			private Dictionary<string, int> resultCount;
+
+			[TemplateIgnore(false)]
+			internal DateTime Expiration
+			{
+				set { expiration = value; }
+			}
+
+			[TemplateIgnore(false)]
+			internal List<String> LastResults
+			{
+				set { lastResults = value; }
+			}
+
+			[TemplateIgnore(false)]
+			internal Dictionary<String, int> LastResultCounts
+			{
+				set { resultCount = value; }
+			}
+			
+			/// <summary>
+			/// Keeps a rolling window of the last 5 ids, with a per-id tally in resultCount.
+			/// LastResults and LastResultCounts must both be assigned first. With [a,b,c,d,e] in
+			/// the window, adding f lowers a's tally by one, drops a, then appends f.
+			/// </summary>
+			internal void Add(string id)
+			{
+				if (lastResults.Count == 5)
+				{
+					// The oldest entry is evicted before the append, so the window never exceeds
+					// 5. A tally can fall to zero, and its key stays in the dictionary.
+					resultCount[lastResults[0]] = resultCount[lastResults[0]] - 1;
+					lastResults.RemoveAt(0);
+				}
+
+				// A repeated id increments its existing tally. Ids appearing several times in the
+				// window are counted once per occurrence.
+				if (resultCount.ContainsKey(id))
+					resultCount[id] = resultCount[id] + 1;
+				else
+					resultCount.Add(id, 1);
+
+				lastResults.Add(id);
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game
+{
+	[Component("Gameplay/PotionManager", false)]
+	public class PotionManagerComponent : Component, IFastAccess
+	{
+		public Time PotionCooldown
+		{
+			set
+			{
+				this.potionCooldown = value;
+			}
+		}
+
+		[FileName("All", "*.tx")]
+		[PrePool(5, 5, false, false)]
+		public string HealthPotionEffectVFX
+		{
+			set
+			{
+				base.ServicesManager.GetComponent<TORCComponent>().CollectFile(value);
+			}
+		}
+
+		public bool CanUsePotions
+		{
+			get
+			{
+				// Potions can be used only after the profile and the main character manager are
+				// set, and only for the hero "cathar".
+				return this.playerProfile != null && this.mainCharacterManager != null && this.playerProfile.HeroID == "cathar";
+			}
+		}
+
+		public bool IsInCooldown
+		{
+			get
+			{
+				return this.TimePassed <= this.potionCooldown;
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public Dictionary<string, int> PotionsEarned
+		{
+			get
+			{
+				return this.potionsEarned;
+			}
+			private set
+			{
+				this.potionsEarned = value;
+			}
+		}
+
+		[TemplateIgnore(true)]
+		public Dictionary<string, int> PotionsSpent
+		{
+			get
+			{
+				return this.potionsSpent;
+			}
+			private set
+			{
+				this.potionsSpent = value;
+			}
+		}
+
+		public event EventHandler PotionsChangedEvent
+		{
+			add
+			{
+				// A handler that is added twice is subscribed only once.
+				if (this.potionsChanged == null || !this.potionsChanged.GetInvocationList().Contains(value))
+				{
+					this.potionsChanged += value;
+				}
+				// Once balances exist, every subscription raises the event immediately, so all
+				// subscribers are notified again, not only the new one.
+				if (this.PotionsEarned != null)
+				{
+					this.potionsChanged(this, EventArgs.Empty);
+				}
+			}
+			remove
+			{
+				this.potionsChanged -= value;
+			}
+		}
+
+		public override void OnStart()
+		{
+			// The dictionaries may already have been filled by the profile load, so they are
+			// created only when they are absent.
+			if (this.potionsEarned == null)
+			{
+				this.PotionsEarned = new Dictionary<string, int>();
+			}
+			if (this.potionsSpent == null)
+			{
+				this.PotionsSpent = new Dictionary<string, int>();
+			}
+		}
+
+		public override void OnPostStart()
+		{
+		}
+
+		public override void OnPostUpdate()
+		{
+			// Changes from AddPotions and SpendPotions are batched: they are saved and announced
+			// at most once per update.
+			if (this.potionBalanceChanged)
+			{
+				double num = (double)this.PotionsEarned["HealthPotion"];
+				((IEventProvider)this.playerProfile).Serialize<PotionManagerComponent>(this);
+				this.potionBalanceChanged = false;
+				if (this.potionsChanged != null)
+				{
+					this.potionsChanged(this, EventArgs.Empty);
+				}
+				if (num < (double)this.PotionsEarned["HealthPotion"])
+				{
+					GDNAAds component = base.ServicesManager.GetComponent<GDNAAds>();
+					Dictionary<string, object> eventParams = new Dictionary<string, object>();
+					eventParams["adType"] = "Revives";
+					eventParams["adAction"] = "click";
+					component.RecordEvent("adInteraction", eventParams);
+				}
+			}
+		}
+
+		public override void OnStop()
+		{
+		}
+
+		public void AddPotions(string potionType, int amount)
+		{
+			int current;
+			// A missing type reads as 0, so the first add creates the entry. With 3 earned, adding
+			// 2 stores 5.
+			this.PotionsEarned.TryGetValue(potionType, out current);
+			this.PotionsEarned[potionType] = current + amount;
+			this.potionBalanceChanged = true;
+		}
+
+		public void SpendPotions(string potionType, int amount)
+		{
+			int current;
+			// Spent potions are a separate running total and are never subtracted from the earned
+			// total.
+			this.PotionsSpent.TryGetValue(potionType, out current);
+			this.PotionsSpent[potionType] = current + amount;
+			this.potionBalanceChanged = true;
+		}
+
+		private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
+		{
+			if (e != null)
+			{
+				((ProfileComponent)sender).ProfileLoad -= this.ProfileLoaded;
+				List<RuntimeAttribute> attributes = e.GetAttributes<PotionManagerComponent>();
+				if (attributes != null && attributes.Count > 0)
+				{
+					IDeserializer deserializer = attributes[0].Deserializer;
+					// Earned is read before spent. This order must match the saved data.
+					deserializer.Deserialize<PotionManagerComponent>(ref this.potionsEarned);
+					deserializer.Deserialize<PotionManagerComponent>(ref this.potionsSpent);
+				}
+			}
+		}
+
+		public PotionManagerComponent()
+		{
+		}
+
+		private string potionCooldown;
+
+		private Dictionary<string, int> potionsEarned;
+
+		private Dictionary<string, int> potionsSpent;
+
+		private bool potionBalanceChanged;
+
+		private PlayerProfileComponent playerProfile;
+
+		private GameplayComponent gameplay;
+
+		private MetaComponent meta;
+
+		private MainCharacterManagerComponent mainCharacterManager;
+
+		private EventHandler potionsChanged;
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+	}
+}

@@ -1,0 +1,109 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Util;
+using Ixtarex.Gfw.App;
+using System.Collections.Generic;
+using Ixtarex.Shared;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Sequences;
+using Ixtarex.Sequences;
+
+namespace Game
+{
+    /// <summary>
+    /// Switches color grading on the current camera each rendering start, depending on where
+    /// "miranda_main" stands relative to the mirror plane, and applies a render-texture downscale
+    /// when menu reflections are enabled.
+    /// </summary>
+    internal class ReflectionComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
+    {
+        public static bool EnableMenusReflections = false;
+
+        GameObject go1, go2;
+        public GameObject ToRender { set { go1 = value; } }
+        public GameObject ToMirror { set { go2 = value; } }
+        float mirrorPlaneHeight;
+        public float PlaneHeight { set { mirrorPlaneHeight = value; } }
+        float reflectionIntensity = 1.0f;
+        public float ReflectionIntensity { set { reflectionIntensity = value; } }
+
+        float targetDownscale = 0;
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        public override void OnActivate()
+        {
+            // Paired with the removal in OnDestroy; both must name the same Render method or the
+            // callback stays registered after the component is destroyed.
+            VSync.AddEventCallback(VSync.Event.RenderingStarted, Render);
+        }
+
+		public override void OnPostUpdate()
+        {
+            if(EnableMenusReflections){
+                RenderTexture.Downscale = targetDownscale;
+            }
+        }
+
+        public override void OnEditorUpdate()
+        {
+            Render();
+        }
+
+        void Render()
+        {
+            if (go1 != null)
+            {
+                GameObject mirandashit = GameObject.Find("miranda_main");
+
+                // Only an object in the active world and below the plane turns grading off. If it
+                // is missing, in another world or above the plane, grading is turned back on.
+                if (mirandashit != null &&
+                    mirandashit.containingWorld == Ixtarex.Gfw.App.AppManager.instance.world &&
+                    mirandashit.absolutePosition.Y < mirrorPlaneHeight)
+                {
+                    ColorGradingComponent disabledGrading = CameraComponent.current.gameObject.GetComponent<ColorGradingComponent>();
+                    if (disabledGrading != null)
+                        disabledGrading.Enabled = false;
+                    return;
+                }
+
+                ColorGradingComponent cg = CameraComponent.current.gameObject.GetComponent<ColorGradingComponent>();
+                if (cg != null)
+                    cg.Enabled = true;
+            }
+        }
+
+        void UdpateTarget()
+        {
+            // Downscale 1 on the VERYHIGH graphics level, 2 on any other.
+            if (GameSettings.PCFXGraphicsLevel == GameSettings.PCFX_LEVEL.VERYHIGH)
+                targetDownscale = 1;
+            else
+                targetDownscale = 2;
+        }
+
+        protected override void OnDestroy()
+        {
+            VSync.RemoveEventCallback(VSync.Event.RenderingStarted, Render);
+        }
+
+		public override void OnDeactivate()
+		{
+            // Restores downscale 1 only when more than one second has passed since the level
+            // loaded.
+            if(Time.timeSinceLevelLoad > 1)
+                RenderTexture.Downscale = 1;
+		}
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new AspectException(token);
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Newtonsoft.Json;
+
+namespace Game
+{
+    /// <summary>
+    /// Adds a research-specific result on top of the base response.
+    /// </summary>
+    public class ResearchLevelUpResponse : UserInterfaceRequestResponse
+    {
+        private ResearchLevelUpResult subStatus;
+        public ResearchLevelUpResult SubStatus
+        {
+            set { }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System.ComponentModel;
+
+namespace Game
+{
+    /// <summary>
+    /// Marks a fallen player. It can be selected and targeted but has no health.
+    /// </summary>
+    class ReviveTombstoneComponent : Ixtarex.Engine.Component, ITargetable, ISelectable, IFastAccess
+    {
+        public class TombstoneEventArgs : RoutedEventArgs
+        {
+            /// <summary>
+            /// Outside code can set the tombstone on the event args but cannot read it back.
+            /// </summary>
+            public ReviveTombstoneComponent Tombstone { set; private get; }
+        }
+
+        #region Events
+
+        public static readonly RoutedEvent<TombstoneEventArgs> TombstoneSpawnedEvent = new RoutedEvent<TombstoneEventArgs>();
+        public static readonly RoutedEvent<TombstoneEventArgs> TombstoneUnspawnedEvent = new RoutedEvent<TombstoneEventArgs>();
+
+        #endregion
+
+        #region Properties
+
+        public float HitboxRadius { private get; set; }
+        
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public PlayerComponent Player { private get; set; }
+        
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public CharacterSpawnInfo SpawnInfo { private get; set; }
+
+        public TransformComponent Transform { get; private set; }
+
+        // This variable must be dirty and NOT change all the time - no use outside of the automatic synchronization
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.ALWAYS_DIRTY)]
+        public int DummyVariableToMakeSureTheGameObjectIsSynchronized { private get; set; }
+
+        #endregion
+
+        #region Methods
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+        }
+
+        public override void OnStart()
+        {
+            base.OnStart();
+
+            // This stays null before OnStart. The as-cast also leaves it null if the transform is
+            // not a TransformComponent.
+            Transform = transform as TransformComponent;
+        }
+
+        public override void OnStop()
+        {
+            base.OnStop();
+        }
+
+        #endregion
+
+        #region ISelectable Members
+
+        bool ISelectable.CanBeSelected
+        {
+            // Only the locally owning peer can select the tombstone.
+            get { return IsLocallyOwned; }
+        }
+
+        #endregion
+
+        #region ITargetable members
+
+        HealthComponent ITargetable.Health
+        {
+            // Returns null, so callers must not assume a targetable always has health.
+            get { return null; }
+        }
+
+        bool ITargetable.IsDead
+        {
+            // Always reports alive, so the tombstone never reads as dead through this interface.
+            get { return false; }
+        }
+
+        #endregion
+    }
+}

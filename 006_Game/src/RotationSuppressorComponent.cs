@@ -1,0 +1,27 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+
+using Ixtarex.Aspects;
+
+using System.Collections.Generic;
+
+namespace Game
+{
+    /// <summary>
+    /// This component has no fields, so every fast-access token is rejected with AspectException.
+    /// </summary>
+    [ComponentAttribute("Util/Rotation Suppressor", false)]
+    internal class RotationSuppressorComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
+    {
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new AspectException(token);
+            }
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Sequences;
+
+namespace Game.SequenceBlocks;
+
+[SequenceBlock("Reflect Vector3", "Action/Vector3 Operations")]
+class ReflectVector3Block : ActionBlock
+{
+    private Connection inConnection;
+    private Connection outConnection;
+    private Connection toReflectConnection;
+    private Connection normalConnection;
+    private Connection resultConnection;
+
+    public override string Text => "Reflect Vector3";
+    
+    public ReflectVector3Block()
+    {
+    }
+
+    public override void Run(Connection input, IScriptContext context, RunResult result)
+    {
+        var v = GetConnectionValue<Vector3>(toReflectConnection, context);
+        var n = GetConnectionValue<Vector3>(normalConnection, context);
+        // Mirrors v across the plane whose normal is n. Example with unit n=(0,1,0): v=(1,-1,0)
+        // gives (1,1,0).
+        var r = Vector3.Reflect(v, n);
+
+        SetConnectionValue(resultConnection, r, context);
+
+        result.Exit(outConnection);
+    }
+}

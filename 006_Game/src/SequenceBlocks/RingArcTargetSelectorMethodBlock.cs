@@ -1,0 +1,31 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Engine.Render;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Listed as "Ring Arc" under Skills/Target Selector, separate from the full "Ring" selector.
+    /// </summary>
+    [SequenceBlock("Ring Arc", "Skills/Target Selector")]
+    internal class RingArcTargetSelectorMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RingArcTargetSelectorMethodBlock()
+            : base()
+        {
+        }
+
+        #endregion
+
+
+    }
+}

@@ -1,0 +1,33 @@
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Render;
+using Ixtarex.DeltaDNA;
+using Newtonsoft.Json.Linq;
+using Ixtarex.Logs;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Listed as "Camera Shake" in the Skills category. It shares the targeting properties declared
+    /// on SkillMethodBlock.
+    /// </summary>
+    [SequenceBlock("Camera Shake", "Skills")]
+    internal class SkillCameraShakeMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillCameraShakeMethodBlock()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Registered as "Character Monitor" in Skills. The monitored component is selected through the
+    /// inherited ComponentInstanceName.
+    /// </summary>
+    [SequenceBlock("Character Monitor", "Skills")]
+    internal class SkillCharacterMonitorMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillCharacterMonitorMethodBlock()
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,34 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.DeltaDNA;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+using Newtonsoft.Json.Linq;
+
+
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Listed as "Combo" under Skills. Calling base() explicitly is equivalent to leaving it out.
+    /// </summary>
+    [SequenceBlock("Combo", "Skills")]
+    internal class SkillComboMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillComboMethodBlock()
+            : base()
+        {
+        }
+
+        #endregion
+    }
+}

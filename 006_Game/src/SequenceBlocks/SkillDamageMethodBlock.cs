@@ -1,0 +1,30 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Registered as "Damage" in Skills. Calling base() explicitly is the same as the implicit
+    /// call.
+    /// </summary>
+    [SequenceBlock("Damage", "Skills")]
+    internal class SkillDamageMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillDamageMethodBlock()
+            : base()
+        {
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,50 @@
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Sequences;
+
+namespace Game.SequenceBlocks;
+
+/// <summary>
+/// Plays the owner's recall animation at the editor-set index, then exits through OutConnection. No
+/// range check is made on the index here.
+/// </summary>
+[SequenceBlock("Play Recall Animation", "Skills")]
+public class SkillPlayRecallAnimationBlock : ActionBlock
+{
+    int recallAnimationIndex;
+
+    SkillComponent skill;
+
+    [BlockProperty]
+    public int RecallAnimationIndex 
+    { 
+        set 
+        { 
+            OnChanged();
+            recallAnimationIndex = value;
+        } 
+    }
+
+    public Connection InConnection { get; private set; }
+    public Connection OutConnection { get; private set; }
+
+    public override string Text => "Play Recall Animation";
+    
+    public SkillPlayRecallAnimationBlock() {}
+    
+    public override void Init(IScriptContext context)
+    {
+        // Resolved once at Init and cached, so Run expects the owner to already carry a
+        // SkillComponent.
+        skill = context.Owner.GetFirstComponent<SkillComponent>();
+        
+        Ixtarex.Engine.Debug.Assert(skill, $"PlayRecallAnimationBlock cannot find SkillComponent on {context.Owner.Name} - required for skill recall functionality", "Logic");
+    }
+    
+    public override void Run(Connection input, IScriptContext context, RunResult result)
+    {
+        skill.PlayRecallAnimation(recallAnimationIndex);
+        result.Exit(OutConnection);
+    }
+}

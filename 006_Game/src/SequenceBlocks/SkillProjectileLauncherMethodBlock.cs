@@ -1,0 +1,35 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.DeltaDNA;
+using Newtonsoft.Json.Linq;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Registered as "Projectile Launcher" under Skills, with its targeting properties inherited
+    /// from SkillMethodBlock.
+    /// </summary>
+    [SequenceBlock("Projectile Launcher", "Skills")]
+    internal class SkillProjectileLauncherMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillProjectileLauncherMethodBlock()
+        {
+        }
+
+        #endregion
+
+    }
+}

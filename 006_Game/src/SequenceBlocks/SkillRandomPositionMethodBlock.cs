@@ -1,0 +1,31 @@
+using System;
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Registered as "Random Position" in Skills. The rectangular variant is a separate block.
+    /// </summary>
+    [SequenceBlock("Random Position", "Skills")]
+    internal class SkillRandomPositionMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillRandomPositionMethodBlock()
+        {
+        }
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Registered as "Random Position Rect", separate from the plain "Random Position" block. Both
+    /// sit in the Skills category.
+    /// </summary>
+    [SequenceBlock("Random Position Rect", "Skills")]
+    internal class SkillRandomPositionRectMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillRandomPositionRectMethodBlock()
+        {
+        }
+
+        #endregion
+
+    }
+}

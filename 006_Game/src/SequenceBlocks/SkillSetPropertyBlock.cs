@@ -1,0 +1,86 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+
+namespace Game.SequenceBlocks
+{
+	/// <summary>
+	///  Sets a property of the SkillComponent and creates a working output for it
+	/// </summary>
+	[SequenceBlock("Skill Set Property", "Skills")]
+	internal class SkillSetPropertyBlock : SetPropertyBlock
+	{
+
+        #region Constructors and Block SetUp
+        /// <summary>
+        /// Registered as "Skill Set Property". It derives from SetPropertyBlock, not
+        /// SkillMethodBlock.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillSetPropertyBlock()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Init()
+        {
+            base.Init();
+        }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void ResolveProperty(IScriptContext context, bool throwException = true)
+		{
+			// The base resolution runs first, and the lookup below reads m_targetGameObject
+			// afterwards.
+			base.ResolveProperty(context, throwException);
+
+		    SkillComponent entityComponent = null;
+
+			if (m_targetGameObject.Value.resolvedInstance != null)
+				entityComponent = m_targetGameObject.Value.resolvedInstance.QueryComponentByName(ComponentInstanceName) as SkillComponent;
+
+			// If the target or the named SkillComponent is missing, the block unresolves and
+			// returns without throwing, whatever throwException is.
+			if (entityComponent == null)
+			{
+				m_resolvedObject.Value.UnResolve();
+				return;
+			}
+
+            // Members are matched against the runtime type of the component, which can be a
+            // subclass of SkillComponent.
+            FieldInfo fieldInfo = TypeFieldsPropertiesNames.SetValuesFromTypeMembers(m_Selectors, this, entityComponent.GetType());
+
+            // The outputs record the owning component's type, and CreatedByComponent is cleared to
+            // null.
+            this.CreatedByComponent.Value = null;
+            this.OwnerComponentType.Value = entityComponent.GetType();
+
+            // Unlike the get block, this resolve call also passes the script context.
+            m_resolvedObject.Value.InstanceResolve(context, entityComponent, null, fieldInfo);
+		}
+
+        [BlockProperty]
+        public string ComponentInstanceName
+        {
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+        #endregion
+		#region Block Output Fields
+            /// <summary>
+            /// This output is protected and write-only, so only this class and its subclasses can
+            /// set it.
+            /// </summary>
+            protected InstanceField InstanceName
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                set { }
+            }
+		#endregion
+	}
+}

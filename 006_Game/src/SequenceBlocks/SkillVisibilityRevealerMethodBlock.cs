@@ -1,0 +1,28 @@
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Engine.Render;
+using Ixtarex.Logs;
+using Game.Blackboards;
+using Game.CommandSignalSystem;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Game.Skill;
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Registered as "Visibility Revealer" under Skills. The component it targets is named by the
+    /// inherited ComponentInstanceName.
+    /// </summary>
+    [SequenceBlock("Visibility Revealer", "Skills")]
+    internal class SkillVisibilityRevealerMethodBlock : SkillMethodBlock
+    {
+        #region Constructors and Block SetUp
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SkillVisibilityRevealerMethodBlock()
+        {
+        }
+        #endregion
+
+    }
+}

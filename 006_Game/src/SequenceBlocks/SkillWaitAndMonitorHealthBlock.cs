@@ -1,0 +1,170 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+
+namespace Game.SequenceBlocks
+{
+    [SequenceBlock("Wait and Monitor Health", "Skills/Waits")]
+    internal class SkillWaitAndMonitorHealthBlock : ActionBlock
+    {
+        SkillComponent skill;
+        /// <summary>
+        /// Each entry holds the monitored game object, its delayed call and the context to trigger
+        /// with.
+        /// </summary>
+        List<Tuple<GameObject, SkillComponent.SkillDelayedCall, IScriptContext>> callsInProgress;
+        Connection inConnection;
+        Connection delayOutConnection;
+        Connection deadOutConnection;
+        SequenceProperty<float> timeProperty;
+        Connection monitorHealthInPortConnection;
+        Connection monitorHealthOutPortConnection;
+        EventTriggeredEventHandler eventTriggered;
+
+        public SkillWaitAndMonitorHealthBlock()
+        {   
+        }
+        
+        /// <summary>
+        /// Uses the same cast chain as the other skill blocks, so a behaviour of another type
+        /// throws here.
+        /// </summary>
+        public override void Init(IScriptContext context)
+        {
+            base.Init(context);
+
+            Sequence sequence = (Sequence)context.Behavior;
+
+            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+        }
+
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            if (input == inConnection)
+            {
+                result.NextToRun = delayOutConnection;
+                // The health to watch is the first old-context object on the monitor port.
+                // Anything that is not a HealthComponent becomes null.
+                HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
+
+                skill.CallAfterElapsedTime(timeProperty.Value, () => OnDelayExpired(health));
+            }
+            else
+            {
+                // On the monitor input, the health component is forwarded and OnDeathEvent is
+                // registered on its Death event. A null health forwards and registers nothing.
+                HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
+                if (health != null)
+                {
+                    result.SetOutputContext(monitorHealthOutPortConnection, health);
+                    health.Death.AddListener(OnDeathEvent);
+                }
+
+                result.NextToRun = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+            }
+        }
+
+        void OnDeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            // sender wins when it is non-null. e.ReceivingHealth is used only for a null sender,
+            // and a sender that is not a HealthComponent gives null.
+            var health = sender != null ? sender as HealthComponent : e.ReceivingHealth;
+
+            if (health != null)
+            {
+                // Obj is set before Start so the brain sees it, and the using block disposes the
+                // brain right after Start.
+                using (var killer = prototyper.CreateBrain("Game.SpawnKiller"))
+                {
+                    killer.Set("Obj", health.gameObject);
+                    killer.Start();
+                }
+
+                // Removes every pending entry for this game object, not only the newest.
+                callsInProgress.RemoveAll(tuple => tuple.Item1 == health.gameObject);
+            }
+        }
+
+        private void OnDelayExpired(HealthComponent monitoredHealth)
+        {
+            if (monitoredHealth != null)
+            {
+                // Unregistering here stops a death after the delay from spawning the killer brain.
+                monitoredHealth.Death.RemoveListener(OnDeathEvent);
+            }
+
+            // Triggers with the context of the last pending entry for the monitored object.
+            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.gameObject).Item3);
+        }
+
+        public Connection InConnection
+        {
+            get
+            {
+                return inConnection;
+            }
+            private set
+            {
+                inConnection = value;
+            }
+        }
+        public Connection DelayOutConnection
+        {
+            get
+            {
+                return delayOutConnection;
+            }
+            private set
+            {
+                delayOutConnection = value;
+            }
+        }
+        public Connection DeadOutConnection
+        {
+            get
+            {
+                return deadOutConnection;
+            }
+            private set
+            {
+                deadOutConnection = value;
+            }
+        }
+        public Connection InMonitorHealthConnection
+        {
+            get
+            {
+                return monitorHealthInPortConnection;
+            }
+            private set
+            {
+                monitorHealthInPortConnection = value;
+            }
+        }
+        public Connection OutMonitorHealthConnection
+        {
+            get
+            {
+                return monitorHealthOutPortConnection;
+            }
+            private set
+            {
+                monitorHealthOutPortConnection = value;
+            }
+        }
+        public event EventTriggeredEventHandler EventTriggered
+        {
+            add
+            {
+                eventTriggered += value;
+            }
+            remove
+            {
+                eventTriggered -= value;
+            }
+        }    
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Sequences;
+
+namespace Game.SequenceBlocks;
+
+/// <summary>
+/// Waits for the owner's skill to end, then raises EventTriggered. Only waits when
+/// SkillEndShouldInterrupt is set.
+/// </summary>
+[SequenceBlock("Simple Wait", "Skills/Waits")]
+class SkillWaitBlock : ActionBlock
+{
+    bool skillEndShouldInterrupt;
+    
+    SkillComponent skill;
+    
+    [BlockProperty]
+    public bool SkillEndShouldInterrupt 
+    { 
+        set 
+        { 
+            OnChanged();
+            skillEndShouldInterrupt = value;
+        } 
+    }
+
+    public Connection InConnection { get; private set; }
+    public Connection OutConnection { get; private set; }
+    
+
+    SequenceProperty<float> timeProperty;
+    
+    public event EventTriggeredEventHandler EventTriggered;
+    
+    public SkillWaitBlock() {}
+    
+    public override void Init(IScriptContext context)
+    {
+        skill = context.Owner.GetFirstComponent<SkillComponent>();
+    }
+
+    public override void Run(Connection input, IScriptContext context, RunResult result)
+    {
+        if (skillEndShouldInterrupt)
+        {
+            skill.SkillEnded += OnSkillEnded;
+        }
+    }
+
+    void OnSkillEnded()
+    {
+        // Unsubscribing before raising means each subscription fires once. Running twice before
+        // the skill ends adds two handlers.
+        skill.SkillEnded -= OnSkillEnded;
+        EventTriggered?.Invoke(this, new EventArgs());
+    }
+}

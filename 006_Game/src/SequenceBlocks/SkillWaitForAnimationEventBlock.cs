@@ -1,0 +1,124 @@
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+
+namespace Game.SequenceBlocks
+{
+    /// <summary>
+    /// Subscribes to the animator's DiscreteEvent on the in port and triggers once the named event
+    /// arrives for this skill's own game object. Run itself sets no NextToRun.
+    /// </summary>
+    [SequenceBlock("Wait for Animation Event", "Skills/Waits")]
+    internal class SkillWaitForAnimationEventBlock : ActionBlock
+    {
+        string animationEvent;
+        SkillComponent skill;
+        MorphemeComponent morpheme;
+        IScriptContext waitingContext;
+        Connection inConnection;
+        Connection animationEventConnection;
+        EventTriggeredEventHandler eventTriggered;
+        
+        [BlockProperty]
+        public string AnimationEvent
+        {
+            get
+            {
+                return animationEvent;
+            }
+            set
+            {
+                animationEvent = value;
+            }
+        }
+
+        public override string Text
+        {
+            get
+            {
+                return base.Text;
+            }
+        }
+        
+        public SkillWaitForAnimationEventBlock()
+        {   
+        }
+
+        public override void Init(IScriptContext context)
+        {
+            base.Init(context);
+
+            Sequence sequence = (Sequence)context.Behavior;
+
+            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+        }
+        
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            if (input == inConnection)
+            {
+
+                // Only one waiting context is held; a later run replaces it.
+                waitingContext = context;
+                 this.skill.NavigationComponent.Animator.DiscreteEvent += OnDiscreteEvent;
+            }
+        }
+
+        public override void OnStop(IScriptContext context)
+        {
+            // Only a stop of the waiting context unsubscribes, so stopping some other context
+            // leaves the wait in place.
+            if (context == waitingContext)
+            {
+                this.skill.NavigationComponent.Animator.DiscreteEvent -= OnDiscreteEvent;
+
+            }
+        }
+
+        void OnDiscreteEvent(object sender, MorphemeEventArgs e)
+        {
+            // The event name must match exactly (ordinal, case-sensitive). The sender is cast to
+            // SkillAnimationRequestExtension, and events aimed at other game objects are ignored.
+            if (AnimationEvent == e.EventName && this.skill.gameObject == ((SkillAnimationRequestExtension)sender).Target.gameObject)
+            {
+                Trigger(waitingContext);
+                // Unsubscribing after the first match makes the block fire once per wait.
+                this.skill.NavigationComponent.Animator.DiscreteEvent -= OnDiscreteEvent;
+            }
+        }
+
+        public Connection InConnection
+        {
+            get
+            {
+                return inConnection;
+            }
+            private set
+            {
+                inConnection = value;
+            }
+        }
+        public Connection AnimationEventConnection
+        {
+            get
+            {
+                return animationEventConnection;
+            }
+            private set
+            {
+                animationEventConnection = value;
+            }
+        }
+
+        public event EventTriggeredEventHandler EventTriggered
+        {
+            add
+            {
+                eventTriggered += value;
+            }
+            remove
+            {
+                eventTriggered -= value;
+            }
+        }      
+    }
+}

@@ -1,0 +1,11 @@
+using Ixtarex.OnlinePlatform;
+
+
+
+namespace Game
+{
+	public class ServerSection : ProfileSection
+	{
+		static ServerSection() { }
+	}
+}

@@ -1,0 +1,58 @@
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+
+namespace Game
+{
+    /// <summary>
+    /// Shown only while its character is visible; a dummy character never shows it.
+    /// </summary>
+    internal class ShadowBlobComponent
+    : Component, IFastAccess
+    {
+        private CharacterComponent character;
+
+        [FastToken]
+        public override void OnStart()
+        {
+            base.OnStart();
+            // A dummy is deactivated here and never subscribes, so no later visibility change can
+            // reactivate it.
+            if (!this.character.IsDummy)
+            {
+                this.character.PropertyChanged += this.OnCharacterPropertyChanged;
+                return;
+            }
+            base.Deactivate();
+        }
+
+        [FastToken]
+        public override void OnStop()
+        {
+            CharacterComponent characterComponent = this.character;
+            if (characterComponent != null)
+            {
+                characterComponent.PropertyChanged -= this.OnCharacterPropertyChanged;
+            }
+            base.OnStop();
+        }
+
+        [FastToken]
+        private void OnCharacterPropertyChanged(Component sender, string propertyName)
+        {
+            // All other property names are ignored.
+            if (propertyName == "Visible")
+            {
+                if (this.character.Visible)
+                {
+                    base.Activate();
+                    return;
+                }
+                base.Deactivate();
+            }
+        }
+    }
+}

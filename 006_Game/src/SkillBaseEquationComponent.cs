@@ -1,0 +1,141 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Ixtarex.Engine;
+using Ixtarex.Engine.Combat;
+using Ixtarex.Logs;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game
+{
+	internal static class SkillBaseEquationComponentUtil
+	{
+        private static IEnumerable<string> GetValidEquationValues<T>()
+            where T : SkillBaseEquationComponent
+        {
+            string typeName = typeof(T).Name;
+
+            TName mainEquationName = MorphemeUtils.CombineSkillValueMember(typeName, "");
+
+            foreach (TObject skillTemplate  in ClassTemplates.globalClassTemplates) 
+            {
+                TName skillTypeName = skillTemplate.GetMember("Type");
+                if (skillTypeName == null || (skillTypeName != mainEquationName && skillTypeName != "EFFECT_SKILL"))
+                    continue;
+                
+                var equations = skillTemplate.GetObjectList("Equations");
+                if (equations == null)
+                    continue;
+
+                foreach (var equationNode in equations.Where((node) =>
+                {
+                    TName key = MorphemeUtils.GetEquationFromSkillValueMember(node.Name);
+                    if (key == null)
+                        return false;
+                    TStruct value = node.AsStruct;
+                    if (value == null)
+                        return false;
+                    TName equation = value.GetMember("Key");
+                    return key != null && typeName == equation;
+                }))
+                    yield return equationNode.Name;
+            }
+        }
+		
+		public static void CheckSkillValueSetup<T>(string key) where T : SkillBaseEquationComponent
+		{
+            string typeName = typeof(T).Name;
+
+#if ENABLE_DESIGN_LOGS
+			/*
+			 * should log something like this:
+			 * Problem for skills DoOAT that uses Type=DAMAGE:
+			 *  - does not have any Value.DMG_F*[x] with Key=DAMAGE
+			 *  - values used in skills: Value.DMG_F1[0], Value.DMG_F2[0], Value.DMG_F3[0], Value.DMG_F4[0], Value.DMG_F5[0]
+			 */
+            TName mainEquationName = MorphemeUtils.CombineSkillValueMember(typeName);
+            foreach (TObject skillTemplate in ClassTemplates.globalClassTemplates)
+            {
+                TName skillTypeName = skillTemplate.GetMember("Type");
+                if (skillTypeName == null || (skillTypeName != mainEquationName && skillTypeName != "EFFECT_SKILL"))
+                    continue;
+
+                // has valid equation?
+                IEnumerable<string> validEquationValues = GetValidEquationValues<T>();
+                if (!validEquationValues.Any())
+                {
+                    // collect valid valueX members for log purpose
+                    IEnumerable<string> values = skillTemplate.GetObjectList("Equations")?
+                        .Where((n) => n.Name.StartsWith("Value."))
+                        .Select((n) => n.Name);
+
+                    DebugManager.Log(managerLogger.LogRecipient.MORPHEME, managerLogger.LogPlatform.ALL,
+                        managerLogger.LogOption.FORCE_LEVEL, managerLogger.LogLevel.ERROR,
+                        string.Format("Problem for skills {0} that uses Type={1}:\n - does not have any Value.{2}[x] with Key={1}"
+                            + (values == null ? "" : "\n - values used in skills: " + string.Join(", ", values)),
+                            skillTemplate.Name, typeName, key));
+
+                    continue;
+                }
+
+                // has non-empty equation?
+                bool hasValidEquationValue = false;
+                foreach (var equationValue in validEquationValues)
+                {
+                    TName equation = skillTemplate.GetMember("Equations").AsObject[equationValue].AsStruct.GetMember("Key");
+                    if (equation != "")
+                    {
+                        hasValidEquationValue = true;
+                        break;
+                    }
+                }
+                if (!hasValidEquationValue)
+                    DebugManager.Log(managerLogger.LogRecipient.MORPHEME, managerLogger.LogPlatform.ALL,
+                        managerLogger.LogOption.FORCE_LEVEL, managerLogger.LogLevel.ERROR,
+                        string.Format("Problem for skills {0} that uses Type={1}:\n - has Value.{2}[x] with Key={1} but those define an empty equation (Key=\"\").",
+                            skillTemplate.Name, typeName, key));
+            }
+#endif
+        }
+    }
+
+    /// <summary>
+    /// This is a wrapper over one or more equations, used
+    /// to change the equation templates based on some context.
+    /// </summary>
+    /// <remarks>
+    /// Set properties when InitCombatEquations() is called
+    /// either using reflections or static templates and
+    /// replace the write members in tmpl.
+    /// </remarks>
+    abstract class SkillBaseEquationComponent : SkillEffectComponent
+    {
+        protected Dictionary<string, string> EquationID_Values { get; private set; }
+
+        protected override void OnCreate()
+		{
+            EquationID_Values = new Dictionary<string, string>();
+            OnCombatEquationsChanged(null, null);
+        }
+
+        public override void OnStart()
+        {
+            Ixtarex.Settings.Equations.Instance.EquationsChangedEvent += OnCombatEquationsChanged;
+        }
+
+        protected abstract void InitCombatEquation();
+
+        protected override void OnDestroy()
+		{
+            SkillBaseEquationComponentUtil.CheckSkillValueSetup<SkillBaseEquationComponent>("Value.");
+            Ixtarex.Settings.Equations.Instance.EquationsChangedEvent -= OnCombatEquationsChanged;
+        }
+
+        void OnCombatEquationsChanged(object sender, EventArgs e)
+		{
+            InitCombatEquation();
+		}
+	}
+}

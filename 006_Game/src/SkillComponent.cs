@@ -1,0 +1,2296 @@
+using System;
+using Ixtarex.Aspects;
+using Game.Cameras;
+using Game.Character;
+using Ixtarex.Core.MainLoop;
+using Ixtarex.Engine;
+using Game.Components.Online;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Ixtarex.Logs;
+using Ixtarex.Analytics.ProductionProfiling;
+using Game.Controls;
+using Game.Enemies;
+using Ixtarex.Engine.Util;
+using Ixtarex.Rpc;
+using Game.Components;
+using Game.AI.Prediction;
+using Game.Pvp;
+using Game.Pvp.Servers;
+using Game.Util;
+using PreloadPhase = Game.ClientGameManager.PreloadPhase;
+using Buff = Game.Status.Buff;
+using Deferred = Ixtarex.Engine.GameDatabase.Deferred;
+using DeferredObject = Ixtarex.Engine.GameDatabase.DeferredObject;
+using Game.Movements;
+using System.Linq;
+using BeingHit = Game.Status.BeingHit;
+using Game.Slot;
+
+namespace Game
+{
+    [Scriptable]
+	[Component("Skills/Skill")]
+	public partial class SkillComponent : UserPropertyTableComponent, ISkillEffect, IRecyclableCharacterComponent, ITargetSelectorOwner, ISkillTemplateConstantProvider, IFastAccess
+	{
+        #region Fields
+		private bool targetValidated;
+		private bool targetSet;
+		private ITargetable savedTarget;
+
+        /// <summary>
+        /// Each priority level is a factor of a million below the one before.
+        /// </summary>
+        private const float prio1 = 1f;
+        private const float prio2 = 1E-06f;
+        private const float prio3 = 1E-12f;
+        private const float prio4 = 1E-18f;
+        private float previousCooldownTimer;
+        private float modifiedCooldownTimer;
+
+        private string _skillID;
+        private float weightOverride;
+        private string iconPath;
+		private SkillUpComponent _skillUp;
+        private ApplicationRole _applicationRole;
+		private float endTime;
+		private float startTime;
+		private int chargeCount;
+		private int multiCastCount;
+		private float multiCastDelay;
+		private float skillInUseDelay;
+		private float skillInUseDelayVariation;
+		private float skillInUseRandomDelay;
+		private float cooldown;
+		private float minimumCooldown;
+		private bool cooldownCanBeReduced;
+		private bool cooldownCanBeIncreased;
+
+		private float range;
+		private float threatRange;
+		private float closingRange;
+		private bool isQueued;
+		private bool isSkillLocked;
+		private SkillAnimationType animationType;
+		private bool loopingSkillHasStartClip;
+		private bool loopingSkillHasAlternativeLoop;
+		private bool isChannelingSkill;
+		private bool canInteractDuringChanneling;
+		private bool canAiInteractDuringChanneling;
+		private bool canOnlyInteractDuringLoopAnimation;
+		private bool canTargetDuringChanneling;
+		private bool canMoveDuringSkill;
+		private bool canRotateDuringSkill;
+		private bool canExitAOE;
+		private bool useSkillDuration;
+		private float skillDurationInSeconds;
+		private int numberOfLoops;
+		private int currentNumberOfLoops;
+		private float moveSpeedModifier;
+		private Curve moveSpeedModifierCurve;
+		private bool displayProgressBar;
+		private bool shouldResistToPushAndPull;
+		private bool useForcedMovementState;
+		private float rotationSpeedLimit;
+		private bool useVariableMoveSpeedModifier;
+		private bool skillDurationFinished;
+		private float circlingRadius;
+		private CirclingDirection circling;
+		private bool canTriggerWithoutTarget;
+		private float minOffsetDistance;
+		private string singleTargetNoTargetErrorMessage;
+		private string channellingInterruptedErrorMessage;
+		private float cursorDeadZone;
+		private int currentChargeCount;
+		private bool skillCouldFinish;
+		private bool pendingActivation;
+		private bool pendingFinish;
+		private bool needHudUpdate;
+		private SkillState _skillCurrentState;
+		private bool skillCanReceiveEventOnClient;
+		private bool skillCanBeSynchronized;
+		private SkillTargetType initialTargetType;
+		private SkillTargetType currentTargetType;
+		private bool mustFetchMainTargetSelector;
+		private BaseTargetSelectorComponent mainTargetSelector;
+		protected TargetFilters targetFilters;
+		private List<TargetOrderingCriteria> initialTargetOrder;
+		private Type skillType;
+		private SkillHudPositionId skillHudPosition;
+		private bool movementSkill;
+		private bool forceCanUseSkill;
+		private bool checkLoS;
+		private float cooldownTimer;
+		private float cooldownEndTime;
+		private bool frozenCooldown;
+		private float multiCastDelayTimer;
+		private int multiCastCurrentValue;
+		private GameRandom random;
+		private GameRandom syncRandom;
+		protected CharacterComponent charComp;
+		protected SkillTargetingComponent skillTargeting;
+		protected NavMeshComponent navMesh;
+		private AreaPermissionComponent areaPermission;
+		protected BlackBoardComponent BB;
+		private AITargetingComponent aiTargeting;
+		private ElementalScalerComponent elementalScaler;
+		private GameplayComponent gameplayComponent;
+		private GameDatabase gameDatabase;
+		private HudComponent hud;
+		private GridComponent grid;
+		private MainCharacterControlsComponent mainCharacterControls;
+
+		private TopDownCameraComponent topDownCamera;
+
+		private SkillStackComponent skillStack;
+		private SkillSoundComponent skillSound;
+		private static bool canAttackStrongerElement;
+		protected DateTime triggeredSkillTime;
+		private int lastTriggeredSkillLatency;
+		private SkillAnimationType currentAnimationType;
+		private int currentSkillAnimation;
+		private List<SkillDelayedCall> delayedCalls;
+
+		private MultiplayerStartRecoveryState _multiplayerStartRecoveryCurrentState = MultiplayerStartRecoveryState.None;
+		private bool passiveSkillActivationDone;
+		#endregion
+
+		#region Preview
+		[Scriptable()]
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Obsolete("Warning: use CanBeSelectedBy(CharacterComponent) instead", true)]
+		[Browsable(false)]
+		public bool IsTargetable {
+			set {}
+		}
+
+		[Scriptable()]
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool IsInvisible {
+			set {}
+		}
+
+		[Scriptable()]
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool IsInvulnerable {
+			set {}
+		}
+
+		[Scriptable()]
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool IsVisibleByTargeting {
+			set {}
+		}
+
+		[Scriptable()]
+		public bool IsMultiplayerServer { get; }
+
+		[Scriptable()]
+		public bool IsHeadless { get; }
+
+		[Ixtarex.Sequences.Scriptable()]
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool CanBeMoved {
+			set {}
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public GameMorphemeAnimatorComponent Animator { get; }
+
+		public CharacterComponent CharComponent
+		{
+			get { return charComp; }
+		}
+
+		[Scriptable()]
+        public GameObject SkillObject { get; }
+
+		[Scriptable()]
+		public float SecondsSinceLastSkillActivation { get; }
+
+		[Scriptable()]
+        public void TogglePermanentVFX(string name, bool enable) { }
+
+		[Scriptable()]
+		public void InvalidateMainTargetSelector() { }
+
+		[Scriptable()]
+		public void SwitchAdditionalSkillSet(string newSkillSet) { }
+
+		[Scriptable()]
+		public void ChangePreStartSkillTarget(GameObject target) { }
+
+		[Scriptable()]
+		public void ChangePreStartSkillOffset(Vector3 offset) { }
+
+		[Scriptable()]
+		public void ChangePreStartSkillDir(Vector3 dir) { }
+		#endregion
+
+		#region TemplateProperties
+        public float AllyMinExtraCooldown {
+			set {}
+		}
+
+		public float AllyMaxExtraCooldown {
+			set {}
+		}
+
+		private Dictionary<string, string> SkillID_Values
+		{
+			get
+			{
+                Dictionary<string, string> values = new Dictionary<string, string>();
+				return values;
+			}
+		}
+
+		[Choice("SkillID_Values")]
+		public string SkillID
+		{
+			set { _skillID = value; }
+			get { return _skillID; }
+		}
+
+		public float WeightOverride
+		{
+			set { weightOverride = value; }
+		}
+
+        public string IconPath
+		{
+			set { iconPath = value; }
+		}
+
+		public string EffectiveIconPath
+		{
+			get { return iconPath; }
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public string SkillUpTable {
+			set {}
+		}
+
+		internal SkillUpComponent SkillUp
+		{
+			get
+			{
+				// The result is cached only once a lookup returns non-null. Until then every
+				// access retries, and it needs both an ID and the database.
+				if (_skillUp == null && !string.IsNullOrEmpty(_skillID) && gameDatabase != null)
+				{
+					_skillUp = gameDatabase.Get<SkillUpComponent>(new Deferred(_skillID)).Object;
+				}
+
+				return _skillUp;
+			}
+		}
+
+        public ApplicationRole ApplicationRole
+		{
+			get { return _applicationRole; }
+		}
+
+		[Scriptable()]
+		public bool IsUsable
+		{
+			get
+			{
+				SkillState skillCondition = SkillCurrentState;
+				var character = CharComponent;
+				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
+				// checks. It still needs an active skill with a player controller.
+				return (SkillType == Type.Active && character != null && character.PlayerController != null)
+					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead() &&
+						   !IsSkillInUse && !character.IsUnderGodMode()
+						   && !character.StatusComponent.IsSilenced
+						   && !IsSkillLocked));
+			}
+		}
+
+		[Scriptable()]
+		public int ChargeCount
+		{
+			set { chargeCount = value; }
+			get { return chargeCount; }
+		}
+
+		[Scriptable()]
+		public int MultiCastCount
+		{
+			set { multiCastCount = value; }
+			get { return multiCastCount; }
+		}
+
+		public float MultiCastDelay
+		{
+			set { multiCastDelay = value; }
+			get { return multiCastDelay; }
+		}
+
+		public float SkillInUseDelay
+		{
+			set { skillInUseDelay = value; }
+		}
+
+		public float SkillInUseDelayVariation
+		{
+			set { skillInUseDelayVariation = value; }
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public float SkillInUseRandomDelay
+		{
+			set { skillInUseRandomDelay = value; }
+		}
+
+		[Scriptable()]
+		public virtual float Cooldown
+		{
+			set
+			{
+				// A zero or negative cooldown is never stored. It clears the timer and forces idle
+				// so the skill is immediately usable.
+				if (value > 0f)
+				{
+					cooldown = value;
+				}
+				else
+				{
+					CooldownTimer = 0;
+					SkillCurrentState = SkillState.SkillIdle;
+					cooldown = 0;
+				}
+			}
+			get { return cooldown; }
+		}
+
+		public float MinimumCooldown
+		{
+			set { minimumCooldown = value; }
+			get { return minimumCooldown; }
+		}
+
+		public bool CooldownCanBeReduced
+		{
+			set { cooldownCanBeReduced = value; }
+			get { return cooldownCanBeReduced; }
+		}
+
+		public bool CooldownCanBeIncreased
+		{
+			set { cooldownCanBeIncreased = value; }
+			get { return cooldownCanBeIncreased; }
+		}
+
+		[Scriptable()]
+		public virtual float Range
+		{
+			set { range = value; }
+			get { return range; }
+		}
+
+		public float ThreatRange
+		{
+			set { threatRange = value; }
+		}
+
+		public Angle TargetInRangeMaxAngleDistance {
+			set {}
+		}
+
+        [Scriptable]
+        [Obsolete("Use GetClosingRange() instead.")]
+        public virtual float ClosingRange
+        {
+            set { closingRange = value; }
+        }
+
+		public bool IsQueued
+		{
+			set { isQueued = value; }
+		}
+
+		public bool IsSkillLocked
+		{
+			set { isSkillLocked = value; }
+			get { return isSkillLocked; }
+		}
+
+		protected virtual bool CanHaveDifferentAnimationType { get { return true; } }
+
+		[VisibleIf("CanHaveDifferentAnimationType")]
+		public SkillAnimationType AnimationType
+		{
+			set { animationType = value; }
+			get { return animationType; }
+		}
+
+		private bool IsLoopingSkill
+		{
+			get
+			{
+				int clipsCount;
+				// A missing or non-numeric clip count, or a count of zero, means not looping.
+				return int.TryParse(GetAdditionalInfo("animationClipsCount_Idle"), out clipsCount) && clipsCount > 0;
+			}
+		}
+
+		[VisibleIf("IsLoopingSkill")]
+		public bool LoopingSkillHasStartClip
+		{
+			set { loopingSkillHasStartClip = value; }
+		}
+
+		[VisibleIf("IsLoopingSkill")]
+		public bool LoopingSkillHasAlternativeLoop
+		{
+			set { loopingSkillHasAlternativeLoop = value; }
+			get { return loopingSkillHasAlternativeLoop; }
+		}
+
+		public bool IsChannelingSkill
+		{
+			set { isChannelingSkill = value; }
+			get { return isChannelingSkill; }
+		}
+
+		[VisibleIf("IsChannelingSkill")]
+		public bool CanInteractDuringChanneling
+		{
+			set { canInteractDuringChanneling = value; }
+			get { return canInteractDuringChanneling; }
+		}
+
+		[VisibleIf("IsChannelingSkill")]
+		public bool CanAiInteractDuringChanneling
+		{
+			set { canAiInteractDuringChanneling = value; }
+			get { return canAiInteractDuringChanneling; }
+		}
+
+        private bool _CanInteractAndIsLoopingSkill
+        {
+            get
+            {
+                return (CanInteractDuringChanneling || CanAiInteractDuringChanneling) && IsLoopingSkill;
+            }
+        }
+
+        [VisibleIf("_CanInteractAndIsLoopingSkill")]
+        public bool CanOnlyInteractDuringLoopAnimation
+		{
+            set { canOnlyInteractDuringLoopAnimation = value; }
+		}
+
+		[VisibleIf("IsChannelingSkill")]
+		public bool CanTargetDuringChanneling
+		{
+			set { canTargetDuringChanneling = value; }
+		}
+
+		public bool CanMoveDuringSkill
+		{
+			set { canMoveDuringSkill = value; }
+		}
+
+		public bool CanRotateDuringSkill
+		{
+			set { canRotateDuringSkill = value; }
+		}
+
+		public bool CanExitAOE
+		{
+			set { canExitAOE = value; }
+		}
+
+		public bool UseSkillDuration
+		{
+			set { useSkillDuration = value; }
+			get { return useSkillDuration; }
+		}
+
+        public bool UseNumberOfLoops
+        {
+            get
+            {
+                return (!UseSkillDuration) && IsLoopingSkill;
+            }
+        }
+
+		[VisibleIf("UseSkillDuration")]
+		public float SkillDurationInSeconds
+		{
+			set { skillDurationInSeconds = value; }
+			get { return skillDurationInSeconds; }
+		}
+
+		[VisibleIf("UseNumberOfLoops")]
+		public int NumberOfLoops
+		{
+			set { numberOfLoops = value; }
+		}
+
+		[VisibleIf("UseConstantMoveSpeedModifier")]
+		public float MoveSpeedModifier
+		{
+			set { moveSpeedModifier = value; }
+		}
+
+		[VisibleIf("UseVariableMoveSpeedModifier")]
+		public Curve MoveSpeedModifierCurve
+		{
+			set { moveSpeedModifierCurve = value; }
+		}
+
+		[VisibleIf("UseSkillDuration")]
+		public bool DisplayProgressBar
+		{
+			set { displayProgressBar = value; }
+		}
+
+		public bool ShouldResistToPushAndPull
+		{
+			set { shouldResistToPushAndPull = value; }
+		}
+
+		public bool UseForcedMovementState
+		{
+			set { useForcedMovementState = value; }
+			get { return useForcedMovementState; }
+		}
+
+		[VisibleIf("CanRotateDuringSkill")]
+		public float RotationSpeedLimit
+		{
+			set { rotationSpeedLimit = value; }
+		}
+
+        public bool VariableMoveSpeedModifier
+		{
+			set { useVariableMoveSpeedModifier = value; }
+		}
+
+		private bool UseVariableMoveSpeedModifier
+		{
+			get { return useVariableMoveSpeedModifier; }
+		}
+
+		private bool UseConstantMoveSpeedModifier
+		{
+			get { return !useVariableMoveSpeedModifier; }
+		}
+
+        [Scriptable()]
+        public float UsedMoveSpeedModifier
+        {
+			get
+			{
+				// The curve is evaluated at the time since the last skill activation.
+				return UseConstantMoveSpeedModifier ? moveSpeedModifier : moveSpeedModifierCurve.Eval(SecondsSinceLastSkillActivation);
+			}
+        }
+
+		public float CirclingRadius
+		{
+			set { circlingRadius = value; }
+		}
+
+		/// <summary>
+        /// If set, the targeting component will always keep the same distance from it's target 
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public CirclingDirection Circling
+		{
+			private set { circling = value; }
+			get { return circling; }
+		}
+
+		public void StartCircling()
+		{
+			// Only starts from NotCircling, and always clockwise. A counter-clockwise circle is
+			// left as it is.
+			if (Circling == CirclingDirection.NotCircling)
+			{
+				Circling = CirclingDirection.Clockwise;
+			}
+		}
+
+        public void StopCircling()
+        {
+            if (Circling != CirclingDirection.NotCircling)
+            {
+                Circling = CirclingDirection.NotCircling;
+            }
+        }
+
+		private bool IsSingleTarget
+		{
+            get { return TargetType == SkillTargetType.SingleTarget; }
+		}
+
+		[VisibleIf("IsSingleTarget")]
+		public bool CanTriggerWithoutTarget
+		{
+			set { canTriggerWithoutTarget = value; }
+		}
+
+		public float MinOffsetDistance
+		{
+			set { minOffsetDistance = value; }
+		}
+
+		[LocalizationString()]
+		public string SingleTargetNoTargetErrorMessage
+		{
+			set { singleTargetNoTargetErrorMessage = value; }
+		}
+
+		[LocalizationString()]
+		public string ChannellingInterruptedErrorMessage
+		{
+			set { channellingInterruptedErrorMessage = value; }
+		}
+
+		public float CursorDeadZone
+		{
+			set { cursorDeadZone = value; }
+		}
+
+		/// <summary>
+		/// Starts true, so a skill that has never run reports done.
+		/// </summary>
+		[Scriptable()]
+		public bool IsSkillDone { private set; get; } = true;
+
+		[Scriptable()]
+        public bool IsSkillInUse { get; private set; }
+
+		[Scriptable()]
+        public bool IsSkillBlocked { get; }
+
+		[Scriptable()]
+		public bool IsSkillRequestedByPlayer { private set; get; }
+
+		public bool IsDirectionalSkill
+		{
+			get { return IsSingleTarget; }
+		}
+
+		public void QueueSkill(bool queued) { }
+
+		public float CooldownRemainingTimeRatio
+		{
+			get
+			{
+                // Guards the division below. A skill with no cooldown reports 1.
+                if (Cooldown == 0 || EffectiveCooldown == 0)
+                    return 1.0f;
+
+				// Clamped to 0..1. EffectiveCooldown excludes status extras, so the timer can
+				// exceed it: base 10 plus +2 from statuses gives a timer of 12, and 12/10 clamps
+				// to 1. Timer 2.5 of 10 gives 0.25.
+				return System.Math.Min(System.Math.Max(CooldownTimer / EffectiveCooldown, 0f), 1f);
+			}
+		}
+
+		public float EffectiveCooldown
+		{
+			get { return cooldown; }
+		}
+
+		public float MulticastDelayRemainingTimeRatio
+		{
+			get
+			{
+				var gs = SkillCurrentState;
+				// Idle reports no delay left and cooldown reports a full bar. Only the other
+				// states use the timer ratio.
+				if (gs == SkillState.SkillIdle)
+				{
+					return 0f;
+				}
+
+				if (gs == SkillState.SkillInCooldown)
+				{
+					return 1f;
+				}
+
+                return System.Math.Min(System.Math.Max(multiCastDelayTimer / multiCastDelay, 0f), 1f);
+			}
+		}
+
+		public float ChannelingRemainingTimeRatio { get; }
+
+		public int CurrentChargeCount
+		{
+			set { currentChargeCount = value; }
+			get { return currentChargeCount; }
+		}
+
+		[Scriptable()]
+        public bool IsSkillInMultiCastDelay
+        {
+			get { return SkillCurrentState == SkillState.SkillInMultiCastDelay; }
+        }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool WaitingForSkillAnimationToStart { private set; get; }
+
+		[Scriptable()]
+		public bool IsSkillAnimationPlaying { private set; get; }
+
+		public bool SkillCanBeInterrupted { private set; get; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool IsTargeting { protected set; get; }
+
+		[Scriptable()]
+		public SkillState SkillCurrentState
+		{
+			set { _skillCurrentState = value; }
+			get { return _skillCurrentState; }
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void SetSkillCurrentStateToIdle()
+        {
+			SkillCurrentState = SkillState.SkillIdle;
+        }
+
+        public bool SkillCanReceiveEvent { get; private set; }
+
+		public bool SkillCanBeSynchronize
+		{
+			private set { skillCanBeSynchronized = value; }
+			get { return skillCanBeSynchronized; }
+		}
+
+		[Scriptable()]
+		public SkillTargetType TargetType
+		{
+			set
+			{
+				initialTargetType = value;
+				// Setting the type also resets the current type to it, undoing any change made at
+				// runtime.
+				currentTargetType = initialTargetType;
+			}
+			get { return currentTargetType; }
+		}
+
+		private bool IsAOETargetType
+		{
+            get { return TargetType == SkillTargetType.AOE || TargetType == SkillTargetType.DirectionalAOE || TargetType == SkillTargetType.OffsetAOE; }
+		}
+
+        [VisibleIf("IsAOETargetType")]
+        public Vector2 AOETargetingOffset {
+            set {}
+        }
+
+        private bool HaveMainTargetSelector
+        {
+            get { return mainTargetSelector != null; }
+        }
+
+		private bool DoesNotHaveMainTargetSelector { get { return !HaveMainTargetSelector; } }
+
+        [Scriptable()]
+        internal BaseTargetSelectorComponent MainTargetSelector
+        {
+            get { return mainTargetSelector; }
+        }
+
+        [VisibleIf("DoesNotHaveMainTargetSelector")]
+        [Obsolete("This variable is used for template serialization only. In game, use the targetFilters struct instead.")]
+        public SkillTargetFilter TargetFilter
+        {
+            set { targetFilters.TargetFilter = value; }
+        }
+
+        [VisibleIf("DoesNotHaveMainTargetSelector")]
+        [Obsolete("This variable is used for template serialization only. In game, use the targetFilters struct instead.")]
+        public CharacterType TargetCharacterType
+        {
+            set { targetFilters.CharacterTypes = value; }
+        }
+
+        [VisibleIf("DoesNotHaveMainTargetSelector")]
+        [Obsolete("This variable is used for template serialization only. In game, use the targetFilters struct instead.")]
+        public bool TargetDestructibles
+        {
+            set { targetFilters.TargetDestructibles = value; }
+        }
+
+		public TargetFilters UsedTargetFilters
+		{
+			get
+			{
+                // The fallback order is: own filters when there is no main selector, then the
+                // selector's filters, then the area permission on the selector's owner, then any
+                // enemy including destructibles.
+                return DoesNotHaveMainTargetSelector ? targetFilters : (mainTargetSelector as SkillTargetSelectorComponent)?.UsedTargetFilters
+					?? mainTargetSelector?.OwnerObject.GetComponent<AreaPermissionComponent>()?.SkillTargetFilters
+					?? new TargetFilters(CharacterType.Enemy, true, SkillTargetFilter.AnyEnemy);
+			}
+		}
+
+        public List<TargetOrderingCriteria> InitialTargetOrder
+        {
+            set
+            {
+                this.initialTargetOrder = value;
+            }
+        }
+
+        [Scriptable()]
+        public GameObject SkillOwner
+        {
+            get { return owner; }
+		}
+
+        [Scriptable()]
+		public bool IsOwnerAI
+		{
+			get { return !this.IsSkillOnMainCharacter; }
+		}
+
+		public Type SkillType
+		{
+			set { skillType = value; }
+			get { return skillType; }
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		[Scriptable()]
+		public SkillHudPositionId SkillHudPosition
+		{
+			private set { skillHudPosition = value; }
+			get { return skillHudPosition; }
+		}
+
+		public bool MovementSkill
+		{
+			set { movementSkill = value; }
+		}
+
+		public bool ForceCanUseSkill
+		{
+			set { forceCanUseSkill = value; }
+		}
+
+		public bool CheckLoS
+		{
+			private set { checkLoS = value; }
+			get { return checkLoS; }
+		}
+
+		[Scriptable()]
+		public float CooldownTimer
+		{
+			private set { cooldownTimer = value; }
+			get { return cooldownTimer; }
+		}
+
+		public float CooldownEndTime
+		{
+			private set { cooldownEndTime = value; }
+			get { return cooldownEndTime; }
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public bool FrozenCooldown
+		{
+			set { frozenCooldown = value; }
+			get { return frozenCooldown; }
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Scriptable()]
+		public int MultiCastCurrentValue
+		{
+			private set { multiCastCurrentValue = value; }
+			get { return multiCastCurrentValue; }
+		}
+
+        public GameRandom Random
+		{
+			get { return random; }
+		}
+
+        public GameRandom SyncRandom
+		{
+			get { return syncRandom; }
+		}
+
+		internal SkillSoundComponent SkillSound
+		{
+			get { return skillSound; }
+		}
+		#endregion
+
+		#region Scriptable
+		[Scriptable()]
+		public event System.EventHandler<TargetPickedEventArgs> OnTargetPicked;
+
+		bool ISkillEffect.EffectInProgress {
+			get { return IsSkillInUse; }
+		}
+
+		GameObject ITargetSelectorOwner.OwnerObject {
+			get { return gameObject; }
+		}
+		#endregion
+
+		#region Unity Callback
+		protected override void OnCreate()
+		{
+            OnCreate_Skills(this);
+            OnCreate_SkillTemplateConstants(this);
+			OnCreate_ScriptEventHolders(this);
+			OnCreateDelayedCalls();
+		}
+
+		public override void OnStart()
+		{
+			OnStart_Skills(this);
+			OnStart_SkillTemplateConstants(this);
+			OnStart_ScriptEventHolders(this);
+            // gameplayComponent and its controls are dereferenced here, so both must be set by the
+            // time OnStart runs.
+            mainCharacterControls = gameplayComponent.MainCharacterControlsComponent;
+            topDownCamera = mainCharacterControls.MCTopDownCameraComponent;
+
+            OnStart_TriggerSetup();
+
+			if (CooldownEndTime > 0)
+			{
+				SetSkillCurrentStateToIdle();
+			}
+
+			needHudUpdate = true;
+			// The main selector is cleared on start, so UsedTargetFilters falls back to
+			// targetFilters until a selector is fetched again.
+			mainTargetSelector = null;
+		}
+		
+		public override void OnPostStart()
+		{
+			OnPostStart_Skills(this);
+			OnPostStart_SkillTemplateConstants(this);
+			OnPostStart_ScriptEventHolders(this);
+		}
+
+		protected void UpdateEnabled()
+		{
+	        // Skill sounds play only when the skill is neither in use nor in a multicast delay.
+	        SkillSound.SetSoundsEnabled((!IsSkillInUse) && (SkillCurrentState != SkillState.SkillInMultiCastDelay));
+		}
+
+		public override void OnUpdate()
+		{
+			OnUpdate_Skills(this);
+			OnUpdate_SkillTemplateConstants(this);
+			OnUpdate_ScriptEventHolders(this);
+			UpdateEnabled();
+		}
+
+		[Scriptable()]
+		public void FinishSkill()
+		{
+            if (IsChannelingSkill)
+            {
+                BroadcastFinishSkill();
+                return;
+            }
+
+			SkillSound.OnSkillFinishing(GetClosingRange());
+
+            ReleaseSkillEffects();
+
+			if (HasAnimationFinished(CurrentAnimationType))
+            {
+                CompleteSkill();
+            }
+			else
+			{
+				var skillMap = Animator.MorphemeComponent.NetworkEvents.EventMap;
+				if (skillMap != null && skillMap["!!SpellFinished"] != null)
+                {
+                    // The local handler unregisters itself before completing, so the finish runs
+                    // once even if the event repeats.
+                    void onSpellFinished(object sender, MorphemeEventArgs evt)
+                    {
+                        UnregisterFromMorphemeEvent(skillMap["!!SpellFinished"], onSpellFinished);
+                        CompleteSkillAfterAnimation();
+                    }
+
+                    // The clip is played before the finish event is registered.
+                    PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
+                    RegisterOnMorphemeEvent(skillMap["!!SpellFinished"], onSpellFinished, false);
+                }
+				else
+				{
+					// Without a finish event in the map, nothing would signal the animation's end,
+					// so it is ended and completed at once.
+					EndSkillAnimation();
+					CompleteSkillAfterAnimation();
+				}
+			}
+		}
+
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+        public void BroadcastFinishSkill()
+        {
+            if (HasAnimationFinished(CurrentAnimationType))
+            {
+                FinishSkill();
+            }
+        }
+
+        // Send currentChargeCount to client if different. 
+        private void UpdateCharge(bool force = false)
+		{
+			// Compares against the configured ChargeCount, not the last value sent. A full charge
+			// count is only sent when forced.
+			if (currentChargeCount != ChargeCount || force)
+			{
+				SyncCurrentChargeCount(currentChargeCount);
+			}
+		}
+		
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		private void SyncCurrentChargeCount(int newNumberOfCharges)
+		{
+			// Applied on every receiver, so clients and server share the same count before the
+			// changed event fires.
+			currentChargeCount = newNumberOfCharges;
+
+            PushCurrentChargeCountChangedEvent();
+        }
+
+		public override void OnStop()
+		{
+			// A skill with no cooldown is put back to idle when stopped, so it isn't left in the
+			// applying or delay state.
+			if (Cooldown <= 0)
+			{
+				SkillCurrentState = SkillState.SkillIdle;
+			}
+
+            if (IsSkillOnMainCharacter)
+            {
+                BB?.set("SkillFinished", 0);
+            }
+		}
+
+		public void StartSkillCooldown(bool skillFinished)
+		{
+			if (CooldownEndTime > -1)
+			{
+				ResetSkillCooldown(true);
+			}
+			else
+			{
+				if (skillFinished)
+				{
+					OnSkillFinished += ResetCooldownOnSkillFinished;
+				}
+				else
+				{
+					// Starts from the base cooldown and adds every AddCharacterSkillCooldown
+					// status magnitude, which may be negative. Base 10 with statuses +2 and -4
+					// gives 8.
+					var effectiveCooldown = EffectiveCooldown;
+
+					if (Game.Application.CheckStatus(gameObject, Buff.Id.AddCharacterSkillCooldown, out var statuses))
+					{
+						foreach (var status in statuses)
+						{
+							effectiveCooldown += status.Magnitude;
+						}
+					}
+
+					// A total at or below zero stores zero for both timer and end time, never a
+					// negative value.
+					if (effectiveCooldown <= 0f)
+					{
+						CooldownTimer = 0f;
+						CooldownEndTime = 0f;
+					}
+					else
+					{
+						CooldownTimer = effectiveCooldown;
+						// CooldownEndTime is an absolute game time, while CooldownTimer is a
+						// remaining duration.
+						CooldownEndTime = Time.Time + effectiveCooldown;
+					}
+		
+					PushOnCooldownStartedEvent();
+				}
+			}
+		}
+
+		public void ResetSkillCooldown(bool waitToResetAtSkillEnd)
+		{
+			// Removing before adding keeps ResetCooldownOnSkillFinished subscribed at most once
+			// however often this is called. Removing an absent handler does nothing.
+			OnSkillFinished -= ResetCooldownOnSkillFinished;
+
+			if (waitToResetAtSkillEnd)
+			{
+				OnSkillFinished += ResetCooldownOnSkillFinished;
+			}
+			else
+			{
+				SkillCurrentState = SkillState.SkillIdle;
+				CooldownTimer = 0;
+				CooldownEndTime = 0;
+
+				PushOnCooldownOverEvent();
+			}
+		}
+
+        // Call this when overriden skill ends so that we can reset override skill cooldown
+		private void ResetCooldownOnSkillFinished(object sender, SkillFinishedEventArgs e)
+		{
+			// Calls with false, which also unsubscribes this handler, so it fires only once per
+			// subscription.
+			ResetSkillCooldown(false);
+		}
+		
+		/// <summary>
+        /// Enables or disables object synchronization. Should be only used with objects who don't already have this feature activated in their template, ie SkillHolder.
+		/// </summary>
+		public void EnableSkillSynchronization(bool enable)
+		{
+			// A network identity is added on both enable and disable. Only position sync follows
+			// the flag.
+			gameObject.AddNetworkIdentity();
+			gameObject.SetPositionSyncActive(enable);
+			gameObject.SetPositionSyncImmediatelyOnEnable(enable);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public virtual void StartSkill(int rngSeed)
+		{
+			if (HasFlags(SkillPreviewState.BypassAllChecks))
+			{
+				KillPreview();
+			}
+
+			if (CanHaveDifferentAnimationType)
+			{
+				CurrentAnimationType = AnimationType;
+			}
+			else
+			{
+				CurrentAnimationType = SkillAnimationType.Normal;
+			}
+
+			Animator.PostEvent("SkillStart");
+			// On a headless instance whose animation is already finished, the apply-begin
+			// animation event is raised directly.
+			if (Application.IsHeadless && HasAnimationFinished(CurrentAnimationType))
+			{
+				SkillAnimationEvent("!!SpellStartApplyBegin");
+			}
+
+			var stackAtSelectSkillTime = BB?.get<SkillStackComponent>("skillStack");
+			// The stack on the blackboard must still be the one cached when the skill was
+			// selected.
+			Invariant.IsTrue(stackAtSelectSkillTime == skillStack);
+
+			StopTargeting(true, false, false);
+
+			charComp.forwardRequested = false;
+
+			// Filters are captured at start, so the rest of the cast uses these values even if the
+			// selector changes.
+			targetFilters = UsedTargetFilters;
+			SkillSound.OnSkillStart();
+
+			PushStartSkillEvent();
+		}
+
+		public void ModifyCooldownTimer(float time, bool forceSet, bool broadcast = true)
+		{
+			previousCooldownTimer = CooldownTimer;
+			// forceSet bypasses both permission flags. Otherwise a negative time needs
+			// CooldownCanBeReduced, and zero or positive needs CooldownCanBeIncreased.
+			if (forceSet || (time < 0 && CooldownCanBeReduced) || (time >= 0 && CooldownCanBeIncreased))
+			{
+				// The clamp also raises a timer that is below MinimumCooldown. For example, timer
+				// 0 with time 0 and increases allowed becomes MinimumCooldown. With
+				// MinimumCooldown above zero, an applied change never reaches zero.
+				CooldownTimer = System.Math.Max(CooldownTimer + time, MinimumCooldown);
+			}
+
+			// Captured after the clamp, so listeners get the real change rather than the requested
+			// one. Timer 3, time -5, minimum 0.5 gives 0.5, and the event delta is -2.5.
+			modifiedCooldownTimer = CooldownTimer;
+
+			if (broadcast)
+			{
+				// Sends the absolute timer rather than the delta, so every receiver ends on the
+				// same value whatever it held before.
+				BroadcastSyncCooldown(CooldownTimer);
+			}
+
+			// Also runs when the change was refused, so a timer already at or below zero still
+			// returns the skill to idle.
+			if (CooldownTimer <= 0)
+			{
+				SkillCurrentState = SkillState.SkillIdle;
+			}
+
+			PushCooldownModifiedEvent(modifiedCooldownTimer - previousCooldownTimer);
+		}
+		#endregion
+
+        #region Skills
+		[Ixtarex.Engine.UI.Diagnostics.Debug("AI")]
+        public static bool CanAttackStrongerElement
+	    {
+	        set { canAttackStrongerElement = value; }
+	    }
+
+        public int LastTriggeredSkilllatency
+		{
+			private set { lastTriggeredSkillLatency = value; }
+			get { return lastTriggeredSkillLatency; }
+		}
+
+		/// <summary>
+        /// To be used in an animation event to play a specific skill animation (animationIndex is the index of the clip to play)
+        /// </summary>
+		public void PlaySkillAnimation(int animationIndex)
+		{
+			CurrentSkillAnimation = animationIndex;
+			
+			if (IsChannelingSkill || LoopingSkillHasAlternativeLoop)
+			{
+				// int.Parse throws if the info is missing or not numeric. Skills with channeling
+				// or an alternative loop must therefore provide animationClipsCount_Idle.
+				int clipIndex = int.Parse(GetAdditionalInfo("animationClipsCount_Idle"));
+				// Indices at or above the clip count are mapped back into the first range. With a
+				// count of 3, index 4 maps to 1 and index 2 stays 2.
+				if (animationIndex >= clipIndex)
+				{
+					clipIndex = animationIndex - clipIndex;
+				}
+				else
+				{
+					clipIndex = animationIndex;
+				}
+
+				// Mapped clip 0 pushes no channeling interaction. With a count of 3, that applies
+				// to both index 0 and index 3.
+				if (clipIndex != 0)
+				{
+					SchedulePushChannelingInteractionEvent();
+				}
+
+				// Plays and broadcasts only when the animator is on a different clip, so repeating
+				// the current index doesn't restart it.
+				if (Animator.MorphemeComponent.ClipIndex != animationIndex)
+				{
+					PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
+					BroadcastPlaySkillAnimation(animationIndex);
+				}
+			}
+			else
+			{
+				// While a bypass preview runs, the clip is replayed only once the previous
+				// animation has finished.
+				if (!HasFlags(SkillPreviewState.BypassAllChecks) || HasAnimationFinished(CurrentAnimationType))
+				{
+					PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
+					BroadcastPlaySkillAnimation(animationIndex);
+				}
+			}
+		}
+		
+		[Scriptable]
+		public void StartSkillDurationTimer()
+		{
+			if (HasFlags(SkillPreviewState.BypassAllChecks))
+			{
+				KillPreview();
+			}
+			skillDurationFinished = false;
+			AddDelayedCall(SkillDurationInSeconds, SetSkillDurationTimerToEnd);
+		}
+
+		private void StopSkillDurationTimer()
+		{
+			skillDurationFinished = false;
+		}
+
+		[Scriptable()]
+		public void SetSkillDurationTimerToEnd()
+        {
+			skillDurationFinished = true;
+        }
+
+		/// <summary>
+		/// Interrupts the skill animation so that the character can start doing actiosn again.
+		/// </summary>
+		[Scriptable]
+		public void InterruptSkillAnimation(bool forceInterrupt = false)
+		{
+            if (HasFlags(SkillPreviewState.BypassAllChecks))
+            {
+                KillPreview();
+            }
+
+			if (IsSkillOnMainCharacter)
+			{
+                SkillSound.OnSkillInterrupted((!IsSkillInUse) && (SkillCurrentState != SkillState.SkillInMultiCastDelay));
+			}
+
+			if (IsChannelingSkill || LoopingSkillHasAlternativeLoop)
+			{
+                int clipIndex = int.Parse(GetAdditionalInfo("animationClipsCount_Idle"));
+				
+				// Only the clip whose index equals the clip count, 3 for a count of 3, makes the
+				// skill interruptible, unless forceInterrupt is set.
+				if ((clipIndex == Animator.MorphemeComponent.ClipIndex) || forceInterrupt)
+				{
+					SkillCanBeInterrupted = true;
+				}
+			}
+			// Completes early only after the skill could finish, and only when the spell isn't
+			// tagged as interruptible hits. Silence overrides that tag.
+			if (skillCouldFinish && (Animator.MorphemeComponent.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.StatusComponent.IsSilenced))
+			{
+                TraceSkillStep(nameof(InterruptSkillAnimation));
+				
+				SkillCanBeInterrupted = true;
+                CompleteSkill();
+            }
+		}
+
+        protected void EndSkillAnimation()
+        {
+			if (IsChannelingSkill || LoopingSkillHasAlternativeLoop)
+			{
+				int clipIndex = int.Parse(GetAdditionalInfo("animationClipsCount_Idle"));
+				// Channeling and alternative-loop skills report the animation finished only while
+				// on the clip whose index equals the clip count. On any other clip this returns
+				// without raising the event.
+				if (clipIndex != Animator.MorphemeComponent.ClipIndex)
+				{
+					return;
+				}
+			}
+
+            skillCouldFinish = false;
+            LogSkillEvent("SkillAnimationFinished");
+            PushSkillAnimationFinishedEvent();
+        }
+
+		protected void StartRecoveryAnimation(bool canMoveWithoutInterrupting)
+		{
+			// Recovery must not start while the skill animation is still flagged as playing.
+			Invariant.IsFalse(IsSkillAnimationPlaying);
+			LogSkillEvent("StartRecoveryAnimation");
+			TraceSkillStep(nameof(StartRecoveryAnimation));
+
+			// Branch order matters. A movable preview or a movable silenced character gets the
+			// interruptible recovery, and every other case posts the non-interruptible one.
+			if (canMoveWithoutInterrupting && HasFlags(SkillPreviewState.BypassAllChecks))
+			{
+				Animator.PostEvent("RecoveryAnimationStart");
+			}
+			else if ((canMoveWithoutInterrupting) && charComp.StatusComponent.IsSilenced)
+			{
+				Animator.PostEvent("RecoveryAnimationStart");
+			}
+            else if (HasFlags(SkillPreviewState.BypassAllChecks))
+            {
+                Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
+            }
+            else
+            {
+                // Outside a preview, the non-interruptible recovery needs the spell clip to have
+                // reached its full duration.
+                Invariant.IsTrue(Animator.MorphemeComponent.Spell.Progress >= Animator.MorphemeComponent.Spell.Duration);
+                Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
+            }
+
+            // The state goes back to idle as soon as recovery is posted, not when the recovery
+            // clip ends.
+            SkillCurrentState = SkillState.SkillIdle;
+        }
+        #endregion
+
+        #region Target Handling
+		/// <summary>
+        /// Called when a target is selected by the main target selector
+		/// </summary>
+		/// <param name="target">The selected target</param>
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void PickTarget(GameObject target)
+		{
+			// Picks arriving while the character is using a skill are ignored.
+			if (!charComp.IsUsingSkill)
+			{
+				BroadcastOnTargetPicked(target);
+			}
+		}
+
+		/// <summary>
+        /// Triggers a human player selection. Allows the player to manually pick a target
+		/// </summary>
+		public void SelectTarget(bool isPlayerSelection)
+		{
+			// Being already in targeting mode counts as success, so reselecting doesn't report a
+			// failure.
+			var startTargetingSucceeded = skillTargeting.StartTargeting(isOwnerHuman) || skillTargeting.IsInTargetingMode;
+
+			if (startTargetingSucceeded)
+			{
+				OnSkillTargetingStarted?.Invoke(this, EventArgs.Empty);
+			}
+
+			// Only a non-preview, non-headless selection is flagged as targeting.
+			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless);
+		}
+
+		/// <summary>
+        /// Called when skill is selected. Sets up all the variables which will be used when triggering the skill
+		/// </summary>
+		public virtual void SelectSkill(bool select, bool isPlayerSelection)
+		{
+			if (IsSkillOnMainCharacter)
+			{
+				PushSkillProfilingEvent("RefreshAoETarget");
+				skillTargeting.RefreshAoETarget(select, true);
+				PopSkillProfilingEvent();
+
+				if (isOwnerHuman && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless))
+				{
+					if (TargetType != SkillTargetType.Self)
+					{
+						SelectTarget(isPlayerSelection);
+					}
+				}
+			}
+			else
+			{
+				if (skillStack != null)
+				{
+                    TraceSkillStep(nameof(SelectSkill));
+					var skillStackComponent = skillStack;
+
+					// When the blackboard holds a different stack than the cached one, the cached
+					// references are checked through FinishInitialize and skillStack is read
+					// again.
+					BB.TryGetValue<SkillStackComponent>("skillStack", out var latestSkillStackComponent);
+					if (skillStackComponent != latestSkillStackComponent)
+					{
+						((IRecyclableCharacterComponent)this).FinishInitialize();
+						skillStackComponent = skillStack;
+					}
+
+					// The selector is fetched only once per request. The flag is cleared before
+					// the lookup.
+					if (mustFetchMainTargetSelector)
+					{
+						mustFetchMainTargetSelector = false;
+
+						mainTargetSelector = GetComponent<SkillTargetSelectorComponent>();
+					}
+
+					skillStackComponent.UpdateSkillTargetSelectorComponent();
+				}
+			}
+		}
+
+		protected void StartAction()
+		{
+            TraceSkillStep(nameof(StartAction));
+		}
+
+		public void StopTargeting(bool saveTargeting, bool canceled, bool locked)
+		{
+			skillTargeting?.StopTargeting(saveTargeting, true, canceled, isOwnerHuman, locked);
+		}
+
+		public void ShowTargeting(bool show)
+		{
+			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!Application.IsHeadless) && show);
+		}
+
+		public void LockOrUnlockSkill()
+		{
+			SkillState state = SkillCurrentState;
+
+			PushSkillTargetingEndedEvent(state == SkillState.SkillInCooldown, state == SkillState.SkillApplying,
+				true);
+		}
+
+		public void TriggerSkill(ITargetable target, Vector3 offset, Vector3 dir, bool isPlayerSelection)
+		{
+			// A client lagging behind the server drops the trigger entirely. No parameters are
+			// sent and nothing is executed.
+			if (IsLaggingBehindServer())
+			{
+				return;
+			}
+
+			// A bypass preview only starts the preview and stops targeting. Nothing is sent or
+			// executed.
+			if (HasFlags(SkillPreviewState.BypassAllChecks))
+			{
+                IsSkillRequestedByPlayer = isPlayerSelection;
+				StartPreview(offset, dir);
+				skillTargeting.StopTargeting(true, true, false, false, false);
+				return;
+			}
+
+			SetTriggerSkillParams(target, offset, dir, isPlayerSelection);
+
+			// A player preview stores the start parameters and returns without sending or
+			// executing.
+			if (HasFlags(SkillPreviewState.PlayerPreview))
+			{
+				ChangePreStartSkillTarget(target.gameObject);
+				ChangePreStartSkillOffset(offset);
+				ChangePreStartSkillDir(dir);
+				return;
+			}
+
+			// Parameters go to the server before the local execution, which then runs on this
+			// instance alongside the server-side RPCAll.
+			var source = new RemoteSource();
+			SendSkillParams(target, offset, dir, true, isPlayerSelection, source);
+
+			ExecuteSkill(target, offset, dir);
+		}
+
+		public void TriggerSkill(ITargetable target, bool isPlayerSelection)
+		{
+			TriggerSkill(target, Vector3.IdentityVector3, Vector3.ForwardVector, isPlayerSelection);
+		}
+
+		private void SetTriggerSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool isPlayerSelection)
+		{
+			// DateTime.Now is local wall-clock time, not game time.
+			triggeredSkillTime = DateTime.Now;
+            
+            charComp.tryChangeDirectionOnClient = false;
+
+			if (IsSkillOnMainCharacter)
+			{
+				IsSkillRequestedByPlayer = isPlayerSelection;
+				StopTargeting(true, false, true);
+            }
+		}
+
+		[Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server)]
+		private void SendSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool skillActivation,
+            bool isPlayerSelection, RemoteSource source = null)
+        {
+			if (charComp == null) //Can happen randomly
+			{
+				Debug.LogError("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
+				Debug.LogError("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
+				return;
+			}
+
+			// Under BlockSkillWithoutTarget, forwardRequested follows the target's own movement
+			// when it has a MovebleTarget. Otherwise the current flag is kept.
+			if (charComp.HasStatusEffectUsingFlag(Movements.MovementConstraint.BlockSkillWithoutTarget))
+            {
+                MovebleTarget t = target?.GetComponent<MovebleTarget>();
+                var forwardRequested = charComp.forwardRequested;
+                if (t != null)
+                {
+                    forwardRequested = t.IsMoving;
+                }
+				
+				charComp.forwardRequested = forwardRequested;
+            }
+
+            // The target saved here stays set until the channeling path below clears it.
+            savedTarget = target;
+            targetSet = true;
+
+			RPCAll(ExecuteSkill, target, offset, dir);
+		}
+
+		private void ChannelingInteraction(ITargetable target, Vector3 offset, Vector3 dir)
+		{
+			TraceSkillStep(nameof(ChannelingInteraction));
+
+			IsSkillRequestedByPlayer = false;
+
+			if (IsLaggingBehindServer())
+			{
+				return;
+			}
+
+			// Channeling interactions are sent as neither an activation nor a player selection.
+			SendSkillParams(target, offset, dir, false, false);
+            AbortInterrupt();
+            ExecuteSkill(target, offset, dir);
+
+			// When a skill doesn't interrupt channeling at all, the target is never reset
+			// This target reset allows us to trigger the skill directly to a same target without needing to go out of channeling state and press skill again
+			savedTarget = null;
+			targetSet = false;
+		}
+
+		private void ExecuteSkill(ITargetable target, Vector3 offset, Vector3 dir)
+		{
+			PushSkillProfilingEvent("TriggerSkillTarget");
+            
+			var eventArgs = new SkillTriggerEventArgs(this, target, offset, dir);
+            PushSkillActivationEvent(eventArgs);
+            PopSkillProfilingEvent();
+
+			// Any execution ends targeting mode.
+			IsTargeting = false;
+		}
+
+		public void MarkTarget(ITargetable target)
+		{
+		}
+
+		public void UnmarkTarget()
+		{
+		}
+
+        public void ForceNeedHudUpdate()
+        {
+            needHudUpdate = true;
+        }
+
+		public void ModifySkillCooldown(float duration, GameObject inflictor)
+		{
+			BroadcastModifySkillCooldown(duration, inflictor);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastModifySkillCooldown(float duration, GameObject inflictor)
+		{
+            BB.set("CooldownModified", true);
+			PushCooldownModifiedEvent(duration);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastSyncCooldown(float newCooldown)
+		{
+			// Overwrites the timer with the server value. Zero or less returns the skill to idle.
+			CooldownTimer = newCooldown;
+			if (newCooldown <= 0)
+			{
+				SkillCurrentState = SkillState.SkillIdle;
+			}
+		}
+        #endregion Target Handling
+
+		#region Handler
+		public void OnUsableStatusChanged()
+		{
+			PushSkillUpdateEvent();
+		}
+
+		public SkillAnimationType CurrentAnimationType
+		{
+			private set { currentAnimationType = value; }
+			get { return currentAnimationType; }
+		}
+
+		public int CurrentSkillAnimation
+		{
+			private set { currentSkillAnimation = value; }
+			get { return currentSkillAnimation; }
+		}
+
+		internal void RemoveDelayedCall(SkillDelayedCall delayedCall)
+		{
+			delayedCalls.Remove(delayedCall);
+		}
+
+		/// <summary>
+		/// Runs every pending delayed call in list order. An invoked call may remove entries, its
+		/// own included, while the loop is running.
+		/// </summary>
+		private void UpdateDelayedCalls()
+		{
+			for (int j = 0, n = delayedCalls.Count; j < n; ++j)
+			{
+				var invocation = delayedCalls[j]?.ActionToCall;
+
+				if (invocation != null)
+				{
+					invocation();
+					// When an invoked call changes the list size, n is re-read and j steps back
+					// one so the current slot is visited again. With [A, B, C], if A removes
+					// itself, B shifts to index 0 and runs next instead of being skipped.
+					if (n != delayedCalls.Count)
+					{
+						n = delayedCalls.Count;
+						--j;
+					}
+				}
+			}
+		}
+
+		public virtual void ResetSkill()
+		{
+			IsSkillRequestedByPlayer = false;
+			Circling = CirclingDirection.NotCircling;
+			// Only calls flagged SkillEndShouldInterrupt are dropped here. Other delayed calls
+			// outlive the reset.
+			delayedCalls.RemoveAll(delayedCall => delayedCall.SkillEndShouldInterrupt);
+			if (charComp != null && charComp.Status != null)
+			{
+				// Unsubscribes first, then feeds the handler the current state as both old and
+				// new. This resyncs it once without waiting for a real state change.
+				charComp.Status.OnCharacterStateChanged -= OnCharacterStateChanged;
+				OnCharacterStateChanged(charComp.Status.GetState(), charComp.Status.GetState());
+			}
+
+			ResetSkillState();
+
+			if (BB != null && BB.has("damageList"))
+			{
+				BB.Reset("damageList");
+			}
+
+			PushSkillUpdateEvent();
+		}
+
+		public void SetSkillTargeting(SkillTargetingComponent skillTargeting)
+		{
+			this.skillTargeting = skillTargeting;
+		}
+
+		void IRecyclableCharacterComponent.FinishInitialize()
+		{
+			// Every reference used by selection and casting must be set once the component is
+			// recycled back into use.
+			Assert(() => skillStack != null);
+			Assert(() => skillTargeting != null);
+			Assert(() => navMesh != null);
+			Assert(() => areaPermission != null);
+			Assert(() => BB != null);
+			Assert(() => gameDatabase != null);
+		}
+
+		/// <summary>
+		/// Clears the references that belong to one character. Other cached references are kept
+		/// across recycling.
+		/// </summary>
+		void IRecyclableCharacterComponent.Cleanup()
+		{
+			skillStack = null;
+			skillTargeting = null;
+			topDownCamera = null;
+			mainCharacterControls = null;
+			gameplayComponent = null;
+			charComp = null;
+			BB = null;
+		}
+
+		public void PushSkillProfilingEvent(string eventName)
+		{        
+			Profiling.Skill(this).Push(eventName);
+		}
+
+		public void PopSkillProfilingEvent()
+		{
+			Profiling.Skill(this).Pop();
+		}
+		#endregion Handler
+
+		#region Skill_Delegates
+		[Scriptable()]
+		public event EventHandler<SkillTriggerEventArgs> OnSkillActivation;
+		[Scriptable()]
+		public event EventHandler<SkillTriggerEventArgs> OnPassiveSkillActivation;
+		[Scriptable()]
+		public event EventHandler<SkillTriggerEventArgs> OnAutoAttackSkillActivation;
+		[Scriptable()]
+		public event EventHandler<SkillTriggerWithTargetEventArgs> OnSkillActivationWithTarget;
+		[Scriptable()]
+		public event EventHandler<SkillTriggerWithAreaEventArgs> OnSkillActivationWithArea;
+
+		[Scriptable()]
+		public event EventHandler<DamageReceivedSkillTriggerEventArgs> OnDamageReceivedSkillActivation;
+		[Scriptable()]
+		public event EventHandler<HealReceivedSkillTriggerEventArgs> OnHealReceivedSkillActivation;
+		[Scriptable()]
+        public event EventHandler<CriticalDamageReceivedSkillTriggerEventArgs> OnCriticalDamageReceivedSkillActivation;
+		[Scriptable()]
+        public event EventHandler<LethalDamageReceivedSkillTriggerEventArgs> OnLethalDamageReceivedSkillActivation;
+
+		[Scriptable()]
+        public event EventHandler<DamageDealtSkillTriggerEventArgs> OnSkillDamageDealt;
+		[Scriptable()]
+        public event EventHandler<CriticalDamageDealtSkillTriggerEventArgs> OnSkillCriticalDamageDealt;
+		[Scriptable()]
+        public event EventHandler<LethalDamageDealtSkillTriggerEventArgs> OnSkillLethalDamageDealt;
+
+		[Scriptable()]
+        public event EventHandler<DamageDealtSkillTriggerEventArgs> OnDamageDealtSkillActivation;
+		[Scriptable()]
+        public event EventHandler<CriticalDamageDealtSkillTriggerEventArgs> OnCriticalDamageDealtSkillActivation;
+		[Scriptable()]
+        public event EventHandler<LethalDamageDealtSkillTriggerEventArgs> OnLethalDamageDealtSkillActivation;
+		[Scriptable()]
+        public event EventHandler<HealDealtSkillTriggerEventArgs> OnSkillHealDealt;
+
+        private event EventHandler<SkillTriggerOnDeathEventArgs> onSkillTriggerCharacterDeathEvent;
+
+        [Scriptable()]
+		public event EventHandler<SkillTriggerOnDeathEventArgs> OnSkillTriggerCharacterDeathEvent
+		{
+            add { onSkillTriggerCharacterDeathEvent += value; }
+            remove { onSkillTriggerCharacterDeathEvent -= value; }
+		}
+
+		private event EventHandler<SkillTriggerOnDeathEventArgs> onSkillTriggerTargetCharacterDeathEvent;
+		
+		[Scriptable()]
+		public event EventHandler<SkillTriggerOnDeathEventArgs> OnSkillTriggerTargetCharacterDeathEvent
+		{
+			add { onSkillTriggerTargetCharacterDeathEvent += value; }
+			remove { onSkillTriggerTargetCharacterDeathEvent -= value; }
+		}
+
+        [Scriptable()]
+        public event EventHandler OnChannelingSkillInteraction;
+        [Scriptable()]
+		public event EventHandler<SkillTriggerWithTargetEventArgs> OnChannelingSkillInteractionWithTarget;
+		[Scriptable()]
+		public event EventHandler<SkillTriggerWithAreaEventArgs> OnChannelingSkillInteractionWithArea;
+        [Scriptable()]
+		public event EventHandler<SkillMorphemeEventArgs> OnDiscreteAnimationEvent;
+		[Scriptable()]
+		public event EventHandler OnSkillAnimationFinished;
+		[Scriptable()]
+		public event EventHandler<SkillUpdateEventArgs> OnSkillUpdate;
+		[Scriptable()]
+		public event EventHandler<SkillFinishedEventArgs> OnSkillFinished;
+		[Scriptable()]
+        public event EventHandler OnSkillDurationFinished;
+
+		[Scriptable()]
+		public event EventHandler CurrentChargeCountChanged;
+
+		#region EventMultiCast
+		[Scriptable()]
+		public event EventHandler MultiCastCurrentValueChanged;
+
+		[Scriptable()]
+		public event EventHandler MultiCastDelayFinished;
+		#endregion
+
+		#region EventInCooldown
+		[Scriptable()]
+		public event EventHandler OnCooldownStarted;
+
+		[Scriptable()]
+        public event EventHandler OnCooldownOver;
+        #endregion
+
+		#region EventApplyingSkill
+		[Scriptable()]
+		public event EventHandler OnStartSkill;
+
+		[Scriptable()]
+        public event EventHandler<PreStartSkillEventArgs> OnPreStartSkill;
+		#endregion
+
+		public event EventHandler OnSkillUnlocked;
+		public event EventHandler OnSkillTargetingStarted;
+		public event EventHandler<SkillTargetingEndedEventArgs> OnSkillTargetingEnded;
+		public event EventHandler<SkillCooldownChangedEventArgs> CooldownModifiedEvent;
+		#endregion Skill_Delegates
+
+		#region Skill_Trigger
+		private MultiplayerStartRecoveryState MultiplayerStartRecoveryCurrentState
+		{
+			set
+			{
+				// OnSpell is subscribed only on the change from None to another state, and
+				// unsubscribed only on the change back. The handler is therefore attached at most
+				// once.
+				if (_multiplayerStartRecoveryCurrentState != MultiplayerStartRecoveryState.None && value == MultiplayerStartRecoveryState.None)
+				{
+					Animator.MorphemeComponent.OnSpell -= OnMultiplayerStartRecoveryHit;
+				}
+				else if (_multiplayerStartRecoveryCurrentState == MultiplayerStartRecoveryState.None && value != MultiplayerStartRecoveryState.None)
+				{
+					// Without a player controller nothing is subscribed. The later removal is then
+					// a no-op.
+					if (PlayerController != null)
+					{
+						Animator.MorphemeComponent.OnSpell += OnMultiplayerStartRecoveryHit;
+					}
+				}
+
+				_multiplayerStartRecoveryCurrentState = value;
+			}
+		}
+		#endregion Skill_Trigger
+
+		#region TimingFunctions
+		private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
+		{
+            if (e.PerformedAttack)
+			{
+				PushDamageReceivedEvent(e.Source.byDamage);
+			}
+        }
+
+        private void OnHealReceived(object sender, HealReceivedEventArgs e)
+		{
+            if (e.PerformedAttack)
+			{
+				PushHealReceivedEvent(e.HealAmount);
+			}
+        }
+
+		private void OnDamageDealt(object sender, DamageDealtEventArgs e)
+        {
+            PushDamageDealtEvent(e.DamageDealt, e.TargetObject);
+        }
+
+		private void OnHealDealt(object sender, HealDealtEventArgs e)
+		{
+            PushHealDealtEvent(e.HealAmount, e.TargetObject);
+        }
+
+		private void OnCharacterDeathEvent(object sender, CharacterDeathEventArgs e)
+		{
+			// Deaths where the owner is the victim or the killer go to the owner event. All other
+			// deaths go to the target event.
+			if(e.DeadCharacter.Equals(owner) || e.Killer.Equals(owner))
+			{
+                PushCharacterDeathEvent(e.DeadCharacter, e.RespawnTime, e.WasControlledByPlayer);
+            }
+            else
+            {
+                PushTargetCharacterDeathEvent(e.DeadCharacter, e.RespawnTime, e.WasControlledByPlayer);
+            }
+        }
+
+		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
+		{
+			// Matches owners by name, not reference, so objects sharing a name both pass.
+			if (owner.name != e.owner.name)
+			{
+				return;
+			}
+
+			if (!Application.IsHeadless)
+			{
+				Debug.Log($"OnDiscreteMorphemeEvent {e.eventName} in {owner.name}");
+			}
+
+			PushDiscreteAnimationEventTriggered(e);
+		}
+
+        private void OnCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
+        {
+		}
+
+		private void OnCharacterStateFlagsChanged(object sender, CharacterState e)
+        {
+            OnCharacterStateChanged(charComp.Status.GetState(), charComp.Status.GetState());
+        }
+		#endregion TimingFunctions
+
+		#region ActionPerformed
+		protected void OnRecoveryAnimationEnded(object sender, RecoveryAnimationType e)
+		{
+			switch (e)
+			{
+				case RecoveryAnimationType.OutOfAnimatorControl:
+					{
+						break;
+					}
+				case RecoveryAnimationType.Interruptible:
+					{
+						// Interruptible recovery releases roots and restarts the nav agent only
+						// when the character can move.
+						charComp.Status.SetRecovering(false);
+
+						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
+						Animator.PostEvent("RecoverAnimationEnd");
+						// Clip start events are triggered again after the recovery ends.
+						Animator.MorphemeComponent.TriggerClipStartEvents();
+
+						charComp.Status.OnCharacterStateChanged -= charComp.OnRecoveryCharacterStateChanged;
+
+						if (charComp.Status.CanMove())
+						{
+							charComp.ReleaseReleasedRoots();
+
+							if (charComp.NavMeshAgent != null)
+							{
+								charComp.NavMeshAgent.isStopped = false;
+							}
+						}
+
+						break;
+					}
+				case RecoveryAnimationType.NonInterruptible:
+					{
+						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
+
+						charComp.Status.SetRecovering(false);
+						charComp.Status.OnCharacterStateChanged -= charComp.OnRecoveryCharacterStateChanged;
+
+						// Headless instances only clear the recovery state. Facing, agent and
+						// roots are restored only where something is rendered.
+						if (!Application.IsHeadless)
+						{
+							charComp.SetAnimatorRotationToFaceForward();
+
+							if (charComp.NavMeshAgent != null)
+							{
+								charComp.NavMeshAgent.isStopped = false;
+							}
+
+							charComp.ReleaseReleasedRoots();
+						}
+						break;
+					}
+			}
+		}
+        #endregion ActionPerformed
+
+        #region RPC
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastPassiveSkillActivation(SkillTriggerEventArgs skillTriggerEvent)
+		{
+			PushPassiveSkillActivationEvent(skillTriggerEvent);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
+		{
+			if (!HasFlags(SkillPreviewState.PlayerPreview)
+				&& skillTargeting != null)
+			{
+				skillTargeting.SetAoEPosition(position);
+			}
+
+			PushSkillActivationEvent(skillTriggerEvent);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastMulticastDelayFinished()
+		{
+			PushMultiCastDelayFinishedEvent();
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastAutoAttackSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
+		{
+			BroadcastSkillActivation(skillTriggerEvent, position);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastSkillActivationWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent, Vector3 position)
+		{
+			skillTargeting.CachedLoS = true;
+
+			if (!HasFlags(SkillPreviewState.PlayerPreview) && skillTargeting != null)
+			{
+				skillTargeting.SetAoEPosition(position);
+			}
+
+            PushSkillActivationWithTargetEvent(skillTriggerEvent);
+        }
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastSkillActivationWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent, Vector3 position)
+		{
+			if (!HasFlags(SkillPreviewState.PlayerPreview)
+				&& skillTargeting != null)
+			{
+				skillTargeting.SetAoEPosition(position);
+			}
+
+			PushSkillActivationWithAreaEvent(skillTriggerEvent);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastChannelingInteraction()
+		{
+			PushChannelingSkillInteraction();
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastChannelingInteractionWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent)
+		{
+			skillTargeting.CachedLoS = true;
+			PushChannelingSkillInteractionWithTarget(skillTriggerEvent);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		public void BroadcastChannelingInteractionWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent)
+		{
+			PushChannelingSkillInteractionWithArea(skillTriggerEvent);
+		}
+		#endregion RPC
+
+		private void AddCharacterDeathEventListener()
+		{
+			if (charComp && charComp.Status)
+			{
+				charComp.Status.OnCharacterDeath += OnCharacterDeathEvent;
+			}
+		}
+
+		private void RemoveCharacterDeathEventListener()
+		{
+			if (charComp && charComp.Status)
+			{
+				charComp.Status.OnCharacterDeath -= OnCharacterDeathEvent;
+			}
+		}
+
+		#region Events
+		public struct TargetFilters
+		{
+			public CharacterType CharacterTypes;
+			public bool TargetDestructibles;
+			public SkillTargetFilter TargetFilter;
+            public static readonly TargetFilters Default = new TargetFilters(CharacterType.Enemy, true, SkillTargetFilter.AnyEnemy);
+
+			public TargetFilters(CharacterType characterTypes, bool targetDestructibles, SkillTargetFilter targetFilter)
+			{
+				CharacterTypes = characterTypes;
+				TargetDestructibles = targetDestructibles;
+				TargetFilter = targetFilter;
+			}
+		}
+
+		internal class SkillDelayedCall
+		{
+			public bool SkillEndShouldInterrupt;
+			public Action ActionToCall;
+		}
+
+		public class TargetPickedEventArgs : SkillEventArgs
+		{
+			private GameObject target;
+
+			public GameObject Target
+			{
+				set { target = value; }
+				get { return target; }
+			}
+		}
+
+        public enum CirclingDirection
+        {
+            NotCircling,
+            Clockwise,
+            CounterClockwise
+        }
+
+        private delegate float EvaluatePriority(CharacterComponent target);
+
+        private enum MultiplayerStartRecoveryState
+        {
+            /// <summary>
+            /// With None at -1, WaitingForHitFrame is 0.
+            /// </summary>
+            None = -1,
+            WaitingForHitFrame,
+            HasPendingStartRecovery,
+            StartRecoveryOnNextUpdate
+        }
+
+		[Ixtarex.Sequences.Scriptable]
+		public enum SkillAnimationType
+		{
+			Normal,
+			Looping,
+			RunAndGun,
+			Layer
+		}
+
+		#region enum
+		[Ixtarex.Sequences.Scriptable]
+		public enum SkillHudPositionId
+		{
+			FirstSkill,
+			SecondSkill,
+			ThirdSkill,
+			FourthSkill,
+			FifthSkill,
+			AutoAttackSkill,
+			GearSetSkill,
+			LeaderSkill,
+			PassiveSkill,
+            Undefined
+		}
+		#endregion
+
+        [Ixtarex.Sequences.Scriptable]
+        public enum SkillState
+        {
+            /// <summary>
+            /// Idle is 0, the default value of an unassigned state field.
+            /// </summary>
+            SkillIdle = 0,
+            SkillApplying,
+            SkillInMultiCastDelay,
+            SkillInCooldown
+        }
+
+		public enum SkillTargetFilter
+		{
+			AnyEnemy,
+			AnyAlly,
+			SelfAndAlly,
+			Self,
+			All
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public enum SkillTargetType
+		{
+			Self,
+			SingleTarget,
+			Directional,
+			AOE,
+            DirectionalAOE,
+            OffsetAOE
+		}
+
+		public enum Type
+		{
+			Active,
+			Passive,
+		}
+		#endregion
+    }
+}

@@ -1,0 +1,13 @@
+using Ixtarex.Engine;
+
+namespace Game
+{
+    /// <summary>
+    /// Filled through an object initializer. Both properties stay writable after creation.
+    /// </summary>
+    public class SkillCooldownChangedEventArgs : SkillEventArgs
+    {
+        public Ixtarex.Engine.GameObject Inflictor { get; set; }
+        public float AddedCooldown { get; set; }
+    }
+}

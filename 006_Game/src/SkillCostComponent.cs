@@ -1,0 +1,185 @@
+using System;
+using System.Collections.Generic;
+
+using Ixtarex.Engine;
+using Ixtarex.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Engine.World;
+
+namespace Game
+{
+    internal partial class SkillCostComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
+    {
+        int untrackDelay;
+        string currentName;
+        SkillCostData currentTrack;
+        SkillCostData calibratedTrack;
+        SkillComponent currentSkill;
+        Dictionary<string, SkillCostData> trackedData;
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        public int UntrackDelay { set { untrackDelay = value; } }
+        public bool isTracking { get { return currentSkill != null; } }
+
+        /// <summary>
+        /// Closes any running track, then records a baseline named "Calibration" with no skill. The
+        /// calibrated constructor subtracts this baseline from later samples.
+        /// </summary>
+        [VerbAttribute("Calibrate")]
+        public void Calibrate()
+        {
+            FinalizeTracking();
+            BeginTracking("Calibration", null);
+            Untrack();
+        }
+
+        [VerbAttribute("Untrack")]
+        [VisibleIfAttribute("isTracking")]
+        public void Untrack()
+        {
+            // The callback arms the untrack timer only if track still equals the value captured
+            // here, so a track started in between is not cut short.
+            SynchronizeTag = track;
+            AppManager.instance.SynchThreads(() =>
+            {
+                RenderStatsType stats = RenderEngine.instance.renderStats;
+                if (track == SynchronizeTag)
+                    unTrackTimer = untrackDelay;
+            });
+        }
+
+        public override void OnPostStart()
+        {
+            // Exactly one SkillComponent is required; zero or several throw. The charges-empty
+            // event is subscribed only when a SkillAvailabilityComponent exists.
+            if (GetComponents<SkillComponent>().Length > 1)
+                throw new Exception("More than one skill");
+            SkillComponent skill = GetComponent<SkillComponent>();
+            if (skill == null)
+                throw new Exception("No skill");
+            skill.SkillStartEvent += Track;
+            skill.SkillWithAreaEvent += Track;
+            skill.SkillWithTargetEvent += Track;
+            SkillAvailabilityComponent sac = GetComponent<SkillAvailabilityComponent>();
+            if (sac != null)
+                sac.ChargesEmptyEvent += Track;
+        }
+
+        public override void OnPostUpdate()
+        {
+            // Counts down by frame time and finalizes once when crossing zero. Untrack re-arms the
+            // countdown.
+            if (unTrackTimer > 0)
+            {
+                unTrackTimer -= Time.frameDelta;
+                if (unTrackTimer <= 0)
+                    FinalizeTracking();
+            }
+        }
+
+        /// <summary>
+        /// Events from any skill other than the one being tracked are ignored.
+        /// </summary>
+        private void Track(object sender, SkillTriggerEventArgs e)
+        {
+            if (e.skill == currentSkill)
+                Untrack();
+        }
+        private void Track(object sender, SkillTriggerWithAreaEventArgs e)
+        {
+            if (e.skill == currentSkill)
+                Untrack();
+        }
+        private void Track(object sender, SkillTriggerWithTargetEventArgs e)
+        {
+            if (e.skill == currentSkill)
+                Untrack();
+        }
+
+        private struct SkillCostData
+        {
+            /// <summary>
+            /// A single sample, so max, total and average all equal it and count starts at 1.
+            /// </summary>
+            public SkillCostData(RenderStatsType stats)
+            {
+                maxDrawCalls = stats.numDrawCalls;
+                totalDrawCalls = stats.numDrawCalls;
+                avgDrawCalls = stats.numDrawCalls;
+
+                maxTriangles = stats.numTriangles;
+                totalTriangles = stats.numTriangles;
+                avgTriangles = stats.numTriangles;
+
+                count = 1;
+                emptyCount = 0;
+            }
+
+            public SkillCostData(RenderStatsType stats, SkillCostData calibrator)
+            {
+                // Subtracts the baseline average, and the result can be negative. For example, 120
+                // draw calls against a baseline average of 100 gives 20.
+                maxDrawCalls = stats.numDrawCalls - calibrator.avgDrawCalls;
+                totalDrawCalls = stats.numDrawCalls - calibrator.avgDrawCalls;
+                avgDrawCalls = stats.numDrawCalls - calibrator.avgDrawCalls;
+
+                maxTriangles = stats.numTriangles - calibrator.avgTriangles;
+                totalTriangles = stats.numTriangles - calibrator.avgTriangles;
+                avgTriangles = stats.numTriangles - calibrator.avgTriangles;
+
+                count = 1;
+                emptyCount = 0;
+            }
+
+            public int maxDrawCalls;
+            public int totalDrawCalls;
+            public int avgDrawCalls;
+
+            public int maxTriangles;
+            public int totalTriangles;
+            public int avgTriangles;
+
+            public int count;
+            public int emptyCount;
+        }
+         
+        private void SetTrack(SkillComponent skill)
+        {
+            if (!Blacklist.Contains(skill.SkillName))
+            {
+                // Later checks override earlier ones. The default is 0, a skin heroPart containing
+                // "_PTN" gives 1, "player" gives 2 and "player_PTN" gives 3, so skill X on
+                // "player" is named "X 2".
+                int chaneel = 0;
+                if (skill.skin != null && skill.skin.getTableEntry("heroPart").Contains("_PTN"))
+                    chaneel = 1;
+                if (gameObject.name == "player")
+                    chaneel = 2;
+                if (gameObject.name == "player_PTN")
+                    chaneel = 3;
+
+                currentName = skill.SkillName + " " + chaneel;
+            }
+            else
+                currentName = "Nameless";
+
+            // Logs when the average exceeds 30 draw calls per sample. A total of 310 over 10
+            // samples gives 310 > 300.
+            if (currentTrack.count > 0)
+                if(currentTrack.totalDrawCalls > 30 * currentTrack.count)
+                    Debug.LogError("Very high cost");
+        }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                default:
+                    throw new AspectException(token);
+            }
+        }
+    }
+}

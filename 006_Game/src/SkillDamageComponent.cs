@@ -1,0 +1,309 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game
+{
+	#region SkillDamageComponent.cs
+
+	[Scriptable]
+	[Component("Skills/Damage", false)]
+	class SkillDamageComponent : SkillBaseEquationComponent
+	{
+		#region attributes
+		
+		bool main = false;
+		
+		Damage.Type damageType;
+
+		float critRateElementalAdvantage = 0.0f;
+		float critRateBonus = 0.0f;
+		
+		bool ignoreShield = false;
+
+		bool ignoreInvulnerability = false;
+
+		bool considerBlind = true;
+		
+		bool ignoreEndure = false;
+
+		float forcedDamage = -1;
+
+		bool forceElementalRelation;
+		ElementalRelation forcedElementalRelation;
+
+		GameDatabase.EquationAndMultipliers damageEquation;
+		string damageEquationID;
+
+		float killingBlowAmplitude = 1;
+		bool killingBlowImplosion = false;
+		Angle killingBlowAngle = Angle.Zero;
+
+		float _knockbackDistance;
+		SkillMovementComponent knockbackMovement;
+
+		float shakeAmplitude;
+
+		bool shakeRandomize;
+
+		float damageMultiplier;
+
+		#endregion
+		
+		#region attributes getter/setter
+		
+		/// <summary>
+		/// These properties are write-only, so templates and scripts can set them but only this
+		/// class reads the values back.
+		/// </summary>
+		public bool IsMainDamage { set { main = value; } }
+		public Damage.Type DamageType { set { damageType = value; } }
+		public float CritRateElementalAdvantage { set { critRateElementalAdvantage = value; } }
+		public float CritRateBonus { set { critRateBonus = value; } }
+		public bool IgnoreShield { set { ignoreShield = value; } }
+		public bool IgnoreInvulnerability { set { ignoreInvulnerability = value; } }
+		public bool ConsiderBlind { set { considerBlind = value; } }
+		public bool IgnoreEndure { set { ignoreEndure = value; } }
+		public float DamageAmount { set { forcedDamage = value; } }
+		public bool ForceElementalRelation { set { forceElementalRelation = value; } }
+		/// <summary>
+		/// VisibleIf names ForceElementalRelation, so the forced relation is only offered in the
+		/// editor while that flag is set.
+		/// </summary>
+		[VisibleIf("ForceElementalRelation")]
+		public ElementalRelation ForcedElementalRelation { set { forcedElementalRelation = value; } }
+		[ChoiceAttribute("EquationID_Values")]
+		public string DamageEquationID { set { damageEquationID = value; } }
+		public float KillingBlowAmplitude { set { killingBlowAmplitude = value; } }
+
+		[VisibleIf("NotImplosionImpulse")]
+		public Angle KillingBlowAngle { set { killingBlowAngle = value; } }
+		public bool ImplosionImpulse { set { killingBlowImplosion = value; } }
+		/// <summary>
+		/// Exists only for the VisibleIf on KillingBlowAngle, which looks it up by name. Renaming
+		/// it breaks that link. The angle is hidden whenever the killing blow implodes.
+		/// </summary>
+		bool NotImplosionImpulse { get { return !killingBlowImplosion; } }
+
+		/// <summary>
+		/// The knockback setters write straight into knockbackMovement rather than a field, so
+		/// CreateKnockbackMovementComponent must already have run when they are assigned.
+		/// </summary>
+		[System.ComponentModel.Category("Damage Knockback")]
+		public float KnockbackDistance { set { knockbackMovement.Length = value; } }
+		
+		[System.ComponentModel.Category("Damage Knockback")]
+		public float KnockbackSpeed { set { knockbackMovement.Speed = value; } }
+		
+		/// <summary>
+		/// The rig shake settings are forwarded to controller and not stored on this component.
+		/// </summary>
+		[System.ComponentModel.Category("Rig Shake")]
+		public Vector2 Amplitude { set { controller.Amplitude = value; } }
+		
+		[System.ComponentModel.Category("Rig Shake")]
+		public Vector2 Frequency { set { controller.Frequency = value; } }
+		
+		[System.ComponentModel.Category("Rig Shake")]
+		public Time Duration { set { controller.Duration = value; } }
+		
+		[System.ComponentModel.Category("Rig Shake")]
+		public bool RandomizeAmplitude { set { controller.RandomizeAmplitude = value; } }
+		
+		#endregion
+		
+		#region component methods
+
+		public override void OnStart() {
+
+			base.OnStart();
+
+			// Damage is only applied automatically when AutoStart is on and a Skill is attached.
+			// Otherwise a script has to call one of the Apply methods.
+			if(AutoStart && Skill != null)
+				DamageSkillTarget();
+		}
+		#endregion
+
+		#region Custom methods
+
+		#region optimize performance generated text
+
+		[Remote(RemoteAttribute.Permission.Client,
+				RemoteAttribute.Permission.Server,
+				true,
+				false)]
+		public void AddDodgeText(GameObject affectedObject, StatsComponent attackerStats, StatsComponent defenderStats) {
+			// Without an owner there is nobody to attach the feedback text to.
+			if (SkillOwner == null) return;
+			// The name comes from ContentIDs[0], so an empty list shows no text or burst at all.
+			if(EnableSkillFeedback && defenderStats.ContentIDs.Count > 0) {
+				string characterName = gameDatabase.GetCharacterName(defenderStats.ContentIDs[0]);
+				
+				Stats attackerEffectiveStats = attackerStats.GetEffectiveStats(gameDatabase);
+				Stats defenderEffectiveStats = defenderStats.GetEffectiveStats(gameDatabase);
+				
+				IdTagData idTag = new IdTagData();
+				
+				// Precision not above the defender's dodge counts as a dodge. Anything else is
+				// shown as a miss.
+				if(attackerEffectiveStats.AttackPrecision <= defenderEffectiveStats.Dodge)
+					idTag = IdTagData.CreateFromResourceId("COMBAT_DODGE", characterName);
+				else {
+					
+					// For non-player attackers, an owner with an odd Seed shows no miss text. The
+					// same seed always gives the same result, so a given character either always
+					// or never shows it.
+					if (attackerStats.IsPlayer() == false && SkillOwner.GetComponent<CharacterComponent>(false).Seed % 2 == 1) {
+						return;
+					}
+					
+					idTag = IdTagData.CreateFromResourceId("COMBAT_MISS", characterName);
+					
+					if(affectedObject == SessionComponent.MySession.HeroGameObject)
+						Dodge.AnimLogger.Log("Miss by " + characterName +" vs Session Hero", 1);
+					else
+						Dodge.AnimLogger.Log("Miss by " + characterName, 2);
+				}
+				
+				// The text is pushed along the attacker's last hit direction.
+				VisualGeneratedTextComponent.AddToGameObject(SkillOwner, CommonReferences.Get("damageText"),
+				                                             affectedObject.transform.position, false, attackerStats.info.LastHitDirection.ToVector3,
+				                                             0.0f, idTag);
+				gameplay.SpawnBurstEffect(affectedObject.transform.UTPosition(), "BLOCKED", Vector3.zero);
+			}
+		}
+		#endregion
+
+
+
+		/// <summary>
+		/// Will make the SkillComponent apply its damage step on the list of affected objects
+		/// </summary>
+		/// <param name="affectedObjects">The list of objects the damage should affect</param>
+		[Scriptable]
+		public void ApplyDamageEffectOnAffectedObjects(List<GameObject> affectedObjects, Vector3? sourcePosition = null)
+		{
+			// These wrappers only expose the base behaviour to scripts under damage names.
+			base.ApplyEffectOnAffectedObjects(affectedObjects, sourcePosition);
+		}
+
+		/// <summary>
+		/// Will make the SkillComponent apply its damage step on the specified object
+		/// </summary>
+		/// <param name="affectedObject">The object that the damage should be applied to</param>
+		[Scriptable]
+		public void ApplyDamageEffectOnObject(GameObject affectedObject, Vector3? sourcePosition = null)
+		{
+			base.ApplyEffectOnObject(affectedObject, sourcePosition);
+		}
+
+		/// <summary>
+		/// Sets the multiplier for the next damage
+		/// </summary>
+		/// <param name="multiplier">Value of the next multiplier</param>
+		[Scriptable]
+		public void MultiplyNextDamage(float multiplier)
+		{
+			// Overwrites the previous multiplier rather than combining with it, so only the last
+			// call counts.
+			damageMultiplier = multiplier;
+		}
+
+		#region damage equation context
+
+		/// <summary>
+		/// Adds the crit flag and elemental scaling to the shared equation context.
+		/// </summary>
+		class DamageEquationContext : SkillEquationContext<SkillDamageComponent>
+		{
+			public bool Crit;
+			public float ElementalScaling;
+		}
+
+		#endregion
+
+		#region ReadyToDamageTarget event
+
+		public event EventHandler<ReadyToDamageTargetEventArgs> OnReadyToDamageTarget;
+
+		public class ReadyToDamageTargetEventArgs : SkillEventArgs
+		{
+			SkillDamageComponent skillDamage;
+			Damage.Type damageType;
+			GameObject skill;
+			GameObject target;
+			bool criticalHit;
+
+			public SkillDamageComponent SkillDamage { set { skillDamage = value; } }
+			public Damage.Type DamageType { set { damageType = value; } }
+			public GameObject Skill { set { skill = value; } }
+			public GameObject Target { set { target = value; } }
+			public bool IsCriticalHit { set { criticalHit = value; } }
+		}
+
+		ElementalScalerComponent elementalScaler;
+		HudHealthBarsComponent hudHealthBars;
+		GameplayComponent gameplay;
+
+		enum HitType {
+			Glancing,
+			Crit,
+			Crush,
+			Normal
+		}
+
+		/// <summary>
+		/// An empty ID and an ID with no equation both fall back to "Combat". Only the unknown-ID
+		/// case is logged.
+		/// </summary>
+		protected override void InitCombatEquation() {
+			string equationId = damageEquationID;
+
+			// Will this damage use a custom equation?
+			if(string.IsNullOrEmpty(equationId)) {
+				equationId = "Combat";
+				damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);
+			}
+			else {
+				damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);
+
+				if(damageEquation == null || damageEquation.equation == null) {
+					Logs.Log("Damage equation id not found: " + equationId);
+					equationId = "Combat";
+					damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);
+				}
+			}
+		}
+
+		#endregion
+
+		void CreateKnockbackMovementComponent() {
+			// If there is no owner, no movement component is created and knockbackMovement keeps
+			// its previous value.
+			GameObject skillOwner = SkillOwner;
+
+			if (skillOwner != null) {
+				// The movement is created on the skill owner, not on this object.
+				knockbackMovement = SkillOwner.CreateComponent<SkillMovementComponent>(false);
+				
+				/*
+				 * If the damage component has to wait for a skill animation before beeing casted (see ReadyToDamageTargetSkillAnimation)
+				 * Previously, the component would wait to cast it but the move/rotate would start instantly. With this trick, the component will wait to cast*/
+				if (ReadyToDamageTargetOnSkillAnimation)
+					knockbackMovement.StaticStart();
+
+				// Each knockback component removes itself once its effect has finished.
+				knockbackMovement.DestroyWhenTheEffectIsComplete = true;
+			}
+		}
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using Ixtarex.Common;
+using Ixtarex.Engine.Unity3D;
+using Ixtarex.Aspects;
+
+namespace Game {
+    /// <summary>
+    /// Base for skill effects. On creation it resolves the character and database, then strips or
+    /// destroys components that must not run in the current application role.
+    /// </summary>
+    public abstract class SkillEffectComponent : Component, ISkillEffect, ISkillTemplateConstantProvider {
+        protected GameDatabase gameDatabase;
+
+        CharacterComponent character;
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public CharacterComponent Character {
+            get { return character; }
+            private set { character = value; }
+        }
+        public GameObject SkillOwner {
+            // Prefers the skill's SkillSource, and uses the root of this object only when there is
+            // no skill or no source.
+            get { return skill != null && skill.SkillSource != null ? skill.SkillSource : gameObject.Root(); }
+        }
+        SkillComponent skill;
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public SkillComponent Skill
+        {
+            get
+            {
+                return skill;
+            }
+            set
+            {
+                skill = value;
+            }
+        }
+        string prePoolConditionString;
+
+        /// <summary>
+        /// Subclasses override this to hide PrePoolConditionString in the editor.
+        /// </summary>
+        protected virtual bool ShowPrePoolConditionString { get { return true; } }
+        [VisibleIf("ShowPrePoolConditionString")]
+        public string PrePoolConditionString {
+            set {
+                prePoolConditionString = value;
+            }
+        }
+        
+        public virtual bool EffectInProgress {
+            get { return false;}
+        }
+
+        Game.Util.ApplicationRole applicationRole;
+        [TemplateIgnore(true)]
+        public Game.Util.ApplicationRole ApplicationRole {
+            get { return applicationRole; }
+            private set { applicationRole = value; }
+        }
+        ObjectPrePoolComponent objectPrePool;
+
+        static HashSet<string> skillEffectTypeNames;
+
+        protected override void OnCreate()
+        {
+            // Built once and shared by every instance. It holds the names of all concrete
+            // ISkillEffect classes in the executing assembly.
+            if (skillEffectTypeNames == null) {
+                skillEffectTypeNames = new HashSet<string>(System.Reflection.Assembly.GetExecutingAssembly().GetTypes().Where(type => typeof(ISkillEffect).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract).Select(type => type.Name));
+            }
+
+            Character = gameObject.Root().GetComponent<CharacterComponent>();
+
+            // A GameDatabase on the root wins. The shared one from CommonReferences is only used
+            // when the root has none.
+            gameDatabase = gameObject.Root().GetComponent<GameDatabase>(false);
+            if (gameDatabase == null)
+                gameDatabase = Game.Common.CommonReferences.Get<GameDatabase>("GameDatabase");
+
+            GameObject ownerObject = gameObject.Root();
+
+            //Fix sync with empty GameObjects (Move and Pop settings for example)
+            if (this is SkillPopToObjectComponent) {
+                SkillPopToObjectComponent popToObject = this as SkillPopToObjectComponent;
+                if (popToObject.TargetObject == null) {
+                    popToObject.TargetObject = Skill.SkillTarget;
+                }
+
+                if (popToObject.TargetObject != null && popToObject.TargetObject.GetComponent<NetworkMirrorComponent>(false) == null) {
+                    popToObject.SettingsObject = null;
+                }
+            }
+
+            if (Skill == null) {
+                foreach (SkillComponent skillComponent in Skill.selfSkillsObjects) {
+                    if (skillComponent != null)
+                        if (skillComponent.skillName == "SkillThunderhead")
+                            continue;
+                    skillComponent.EffectInterrupt(skillComponent);
+                }
+            }
+            else
+                Skill.EffectInterrupt(Skill);
+
+            ApplicationRole = gameObject.GetApplicationRole();
+
+            objectPrePool = ownerObject.GetComponent<ObjectPrePoolComponent>(false);
+            // Only marks this client-only when a pre-pool exists and is not pre-pooling right now,
+            // the app is the client, and there is either no condition or the condition is false.
+            if (objectPrePool != null && !objectPrePool.IsPrePooling && applicationRole == Game.Util.ApplicationRole.OnClient &&
+                (string.IsNullOrEmpty(prePoolConditionString) == true || ownerObject.GetComponent<ConditionsContainerComponent>().GetCondition(prePoolConditionString) == false)) {
+                gameObject.SetExecuteFlags(ExecuteFlags.ClientOnly);
+            } else
+            if (UTLoadingScreenController.IsOn == true && this is SkillHealComponent == false){
+               // do nothing on initial loading
+            }
+            else {
+                // Role filtering only touches components that have no authority role.
+                if (Role == AuthorityRole.None) {
+                    if (applicationRole == Game.Util.ApplicationRole.OnServer) {
+                        // This check compares the type name as a string, so renaming that class
+                        // silently drops the exemption.
+                        if (GetType().Name == "SkillMirrorEffectComponent") {
+                            // do not regulate SkillMirror because it has both client and server components
+                        }
+                        else {
+                            //destroy components on server
+                            List<Component> components = new List<Component>();
+                            components.AddRange(gameObject.GetComponents<SkillChargeGroupComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillSoundfxComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCursorComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillAnimationComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillRigShakeComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillHighlightComponent>());
+                            components.AddRange(gameObject.GetComponents<VisualEffectComponent>());
+                            // The timed visual effect is kept only when the object has a
+                            // TargetedAbilityComponent.
+                            if (gameObject.GetComponent<TargetedAbilityComponent>() == null)
+                                components.AddRange(gameObject.GetComponents<VisualTimedEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillColoredParticlesEmitterComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillMovementComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillColouredPlaneComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCreateAreaComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillTextComponent>());
+                            components.AddRange(gameObject.GetComponents<HighlightComponent>());
+                            components.AddRange(gameObject.GetComponents<VisualWeaponComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCustomSoundFxComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCastingFeedbackComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillTargetMarkComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillVFXExtComponent>());
+                            components.AddRange(gameObject.GetComponents<TargetedAbilityComponent>());
+                            components.AddRange(gameObject.GetComponents<ATargetedAbilityComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCastFacingComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillChargeComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillEyeOfSauronEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillVFXCurveComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillFootprintsEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillWarChapterEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillPetalEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCastMovementComponent>());
+                            components.AddRange(gameObject.GetComponents<CreateObjectOverTimeComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillMovingEntityComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillTargetHighlightComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillTriggerEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillVFXRotationSpeedComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillFreeformMovementEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCameraEffectComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillMovementEntityComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCreateObjectComponent>());
+                            components.AddRange(gameObject.GetComponents<GemWeaponFXSpawnerComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCastingFeedbackMaterialComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillCastingFeedbackShaderComponent>());
+                            components.AddRange(gameObject.GetComponents<SkillChainDamageComponent>());
+                            // The list can include this component itself, since several of the
+                            // listed types are skill effects.
+                            for (int i = 0; i < components.Count; i++) {
+                                Destroy(components[i]);
+                            }
+                        }
+                    }
+                    // On the client, an unowned effect may not finish on its own schedule. A
+                    // moving entity loses only its first child, which must exist, and every other
+                    // effect destroys itself.
+                    if (applicationRole == Game.Util.ApplicationRole.OnClient) {
+                        // not allow effects that started on client to finish on client on their own schedule
+                        if (this is SkillMovingEntityComponent) {
+                            GameObject spawnedObject = gameObject.transform.GetChild(0).gameObject;
+                            Destroy(spawnedObject);
+                        }
+                        else
+                            Destroy(this);
+                    }
+                }
+            }
+
+
+            // Runs after the role handling, so the global Unskillable flag removes filtered
+            // effects in every role.
+            if (GlobalSkillProperties.Instance.Unskillable == true && this is ISkillEffectFilteredOnUnskillableProperties) {
+                Destroy(this);
+            }
+
+            // Applies only when both fix flags are on and the skill is locked. An effect created
+            // while an external finish is in progress is removed before it starts.
+            if(FixesInUpdate.EnqueueAutoStatureSkill == true && FixesInUpdate.SKILL_CAN_FINISH_BEFORE_ALL_EFFECTS_STARTED == true &&
+                                                                                   GameObject.GetComponent<SkillComponent>().locked == true) {
+                ExternalSkillEffectSyncing externalSync = GetComponent<ExternalSkillEffectSyncing>();
+                if(externalSync != null && externalSync.IsExternFinishing == true) {
+                    Destroy(this);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+	/// <summary>
+	/// Derives from PropertyChanger so Level changes can be reported to PropertyChanged observers.
+	/// </summary>
+	public class SkillInstance : PropertyChanger
+	{
+		int level;
+
+		public int Level
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SkillInstance()
+		{
+		}
+	}
+}

@@ -1,0 +1,925 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Logs;
+using Ixtarex.Profiling;
+using Ixtarex.Sequences;
+using Game.Util;
+using Ixtarex.Aspects;
+using System.Runtime.CompilerServices;
+using Component = Ixtarex.Engine.Component;
+
+namespace Game
+{
+    [Component("Skills/SkillManager")]
+    public partial class SkillManagerComponent : Component, IRecyclableCharacterComponent
+    {
+        #region SKILLS_members
+        /// <summary>
+        /// TargetingTemplate reads and writes skillSet. It is the key that selects the current set
+        /// in skillSets for ApplySkillUps, UpdateEnabled, ForceNextSkill and StopForceOneSkill.
+        /// </summary>
+        private string skillSet;
+        public string TargetingTemplate { get { return skillSet; } set { skillSet = value; } }
+
+        private List<string> customTargetingTemplates;
+        public List<string> CustomTargetingTemplates { get { return customTargetingTemplates; } set { customTargetingTemplates = value; } }
+
+        private string _additionalSkillSet;
+
+        private CharacterComponent charComp;
+        private CharacterInputComponent charInputComp;
+        private MainCharacterSlaveComponent mainCharacterSlave;
+        private SkillTargetingComponent skillTargeting;
+        private TacticalModeComponent tacticalModeComponent;
+        private BlackBoardComponent BB;
+
+        /// <summary>
+        /// The outer key is a skill set name and the inner key is the HUD slot, so a set holds at
+        /// most one skill per slot.
+        /// </summary>
+        private Dictionary<string, Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>> skillSets;
+        private Dictionary<SkillComponent.SkillHudPositionId, SkillComponent> activeSkills;
+        /// <summary>
+        /// Pairs are queued by AddSkillToUpdateList and consumed on the next OnUpdate. OnStop drops
+        /// them unprocessed.
+        /// </summary>
+        private List<Tuple<SkillComponent, InputAction>> updateList;
+        private List<ISkillEffect> skillEffects;
+        /// <summary>
+        /// At most one start action is pending, together with its own token.
+        /// </summary>
+        private StartSkillDelegate startNextSkillAction;
+        private StartSkillCancellationToken startNextSkillCancellationToken;
+
+        public bool IsInitialized { get; private set; }
+        /// <summary>
+        /// This lazily walks every skill of every set, so changing skillSets during enumeration
+        /// throws InvalidOperationException.
+        /// </summary>
+        public IEnumerable<SkillComponent> AllSkills
+        {
+            get
+            {
+                foreach (Dictionary<SkillComponent.SkillHudPositionId, SkillComponent> skillSet in skillSets.Values)
+                {
+                    foreach (SkillComponent skill in skillSet.Values)
+                    {
+                        yield return skill;
+                    }
+                }
+            }
+        }
+        public IEnumerable<SkillComponent> ActiveSkills { get { return activeSkills.Values; } }
+        [TemplateIgnore(true)]
+        public SkillComponent CurrentlyApplyingSkill { get { return _currentlyApplyingSkill; }
+        // CurrentlyApplyingSkillChanged is raised only on a real change, with the old and new
+        // values. Assigning the same skill again raises nothing.
+        private set
+        {
+            if (value != _currentlyApplyingSkill)
+            {
+                SkillComponent previous = _currentlyApplyingSkill;
+                _currentlyApplyingSkill = value;
+
+                if (CurrentlyApplyingSkillChanged != null)
+                {
+                    CurrentlyApplyingSkillChanged(previous, value);
+                }
+            }
+        } }
+
+        private Dictionary<SkillComponent.SkillHudPositionId, int> skillUpsToApply;
+        /// <summary>
+        /// Before initialization the dictionary is only stored. Once initialized, it is applied at
+        /// once and then dropped.
+        /// </summary>
+        internal void SetSkillUps(Dictionary<SkillComponent.SkillHudPositionId, int> skillups, bool forceApplyIfInitialized = false)
+        {
+            skillUpsToApply = skillups;
+
+            if (IsInitialized)
+            {
+                ApplySkillUps(skillUpsToApply);
+                // We empty skillUpsToApply if not doing this,
+                // any character that will use this function after it's already initialized will get skillupped multiple times
+                skillUpsToApply = null;
+            }
+        }
+
+        private bool CanMoveSkillManager;
+        public bool CanMove
+        {
+            get { return CanMoveSkillManager; }
+        }
+
+        private bool CanRotateSkillManager;
+        public bool CanRotate
+        {
+            get { return CanRotateSkillManager; }
+        }
+
+
+        private bool CanBeMovedSkillManager;
+        public bool CanBeMoved
+        {
+            get { return CanBeMovedSkillManager; }
+        }
+
+
+        private float SpeedModifierSkillManager;
+        public float SpeedModifier
+        {
+            get { return SpeedModifierSkillManager; }
+        }
+
+
+        private bool CanExitAOESkillManager;
+        public bool CanExitAOE
+        {
+            get { return CanExitAOESkillManager; }
+        }
+
+        /// <summary>
+        /// This stays true from the moment a skill becomes CurrentlyApplyingSkill until that value
+        /// is set back to null.
+        /// </summary>
+        public bool SkillsInProgress { get { return _currentlyApplyingSkill != null; } }
+
+        #endregion
+
+        #region Excluded skills members
+
+        private SkillComponent _currentlyApplyingSkill;
+        private bool _needSkillTargetingComponent;
+        [TemplateIgnore(true)]
+        public bool NeedSkillTargetingComponent { get { return _needSkillTargetingComponent; } set { _needSkillTargetingComponent = value; } }
+
+        // Events
+        public event System.EventHandler<SkillComponent> OnSkillStarted;
+        public event System.EventHandler<SkillComponent> OnSkillFinished;
+        public event System.EventHandler<SkillComponent> SkillRegisteredEvent;
+        public event System.EventHandler AdditionalSkillSetChangedEvent;
+        public event CurrentlyApplyingSkillChangedDelegate CurrentlyApplyingSkillChanged;
+
+        public delegate bool IsAuthorizedToUseSkillDelegate(SkillComponent.SkillHudPositionId hudPosition);
+        public delegate void StartSkillDelegate(bool canStart);
+        /// <summary>
+        /// Each pending start action gets a fresh token, and the previous token is marked cancelled
+        /// when the action is taken.
+        /// </summary>
+        public class StartSkillCancellationToken
+        {
+            private bool m_IsCancelled;
+            public bool IsCancelled { set { m_IsCancelled = value; } }
+        }
+        public delegate void CurrentlyApplyingSkillChangedDelegate(SkillComponent previous, SkillComponent current);
+
+        private IsAuthorizedToUseSkillDelegate isAuthorizedToUseSkillDelegate;
+
+        private Game.Util.ApplicationRole applicationRole;
+
+        private bool skillSynchronizationEnabled;
+
+        private Dictionary<SkillComponent.SkillHudPositionId, bool> previousUsableState;
+        private Dictionary<SkillComponent.SkillHudPositionId, bool> currentUsableState;
+
+        protected override void OnCreate()
+        {
+            skillSets = new Dictionary<string, Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>>();
+            activeSkills = new Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>();
+            updateList = new List<Tuple<SkillComponent, InputAction>>();
+            skillEffects = new List<ISkillEffect>();
+
+            IsInitialized = false;
+            GameObject.AnyChildComponentAdded += OnChildComponentAdded;
+            GameObject.AnyChildComponentRemoved += OnChildComponentRemoved;
+
+            applicationRole = ApplicationRole.None;
+            skillSynchronizationEnabled = false;
+
+            previousUsableState = new Dictionary<SkillComponent.SkillHudPositionId, bool>();
+            currentUsableState = new Dictionary<SkillComponent.SkillHudPositionId, bool>();
+        }
+
+        public override void OnStart()
+        {
+            // Only copies not created locally bind the remote AdditionalSkillSet mapping.
+            if (!GameObject.IsCreatedLocally)
+            {
+               RemoteBind(MapRemote<string>("AdditionalSkillSet", "OnRemote_SetSkillSetState", RemoteAttribute.Permission.AllExceptOwners, RemoteAttribute.Permission.Authority));
+            }
+        }
+
+        /// <summary>
+        /// This queues a simulated press for the next OnUpdate. skillTargeting must be non-null
+        /// here, because its targetPosition is read when the input is built.
+        /// </summary>
+        private void AddSkillToUpdateList(SkillComponent skill)
+        {
+            TargetingProperties targetingProps = new TargetingProperties
+            {
+                Range = skill.SkillLogicMaxRange,
+                TargetPattern = TargetingPattern.Unique,
+                TargetType = TargetingTarget.TargetCharacter
+            };
+
+            InputAction playerSkillEvent = new InputAction
+            {
+                ActionID = skill.ID,
+                // instead of passing the target (which only holds enemies), pass the targetPosition
+                // the skill already knows what types of entity it can target and contains logic to adjust targeted position if necessary
+                Target = skillTargeting.targetPosition,
+                TargetingProperties = targetingProps
+            };
+
+
+            updateList.Add(new Tuple<SkillComponent, InputAction>(skill, playerSkillEvent));
+        }
+
+        /// <summary>
+        /// Each queued entry is processed once and then the list is cleared. Adding to updateList
+        /// from inside UpdateSkill would modify the list during this foreach and throw
+        /// InvalidOperationException.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            foreach (Tuple<SkillComponent, InputAction> entry in updateList)
+            {
+                UpdateSkill(entry.Item1, entry.Item2);
+            }
+            updateList.Clear();
+        }
+
+        public override void OnStop()
+        {
+            updateList.Clear();
+        }
+
+        protected override void OnDestroy()
+        {
+            // Only an object tagged Constants.Original cancels its skills when destroyed.
+            if (GameObject.TagHasObject(Constants.Original, new GameObjectTag("")))
+            {
+                CancelAllSkills();
+            }
+        }
+
+        public void EnableSkillsSynchronization(bool enable)
+        {
+            skillSynchronizationEnabled = enable;
+        }
+
+        /// <summary>
+        /// A null input gives a plain tick. Otherwise the state before and after the update is
+        /// compared to trigger side effects once per transition.
+        /// </summary>
+        void UpdateSkill(SkillComponent skill, InputAction skillInput)
+        {
+            using (new LogContext(gameObject))
+            using (new ProfilingContext(P_SKILLS.P_SKILLMANAGER))
+            {
+                if (skillInput == null)
+                    skill.UpdateSkill();
+                else
+                {
+                    // The state is captured before UpdateSkill so the branches below react once,
+                    // on the transition, rather than every frame.
+                    SkillComponent.SkillState previousState = skill.State;
+                    //decrement skill usable because the character used it but the skill is still in progress
+                    if ((previousState == SkillComponent.SkillState.InProgress) && skillInput.IsPressed)
+                        skill.IsUsable = false;
+
+                    skill.UpdateSkill(skillInput);
+
+                    // Targeting starts only on entry into TargetSelected, not on every update
+                    // spent in that state.
+                    if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.TargetSelected))
+                    {
+                        // start use skill (sound only) concurently with targeting
+                        if (skill.IsThreat)
+                            SND.Play2(">> <Skill=" + skill.ID + "> <SOUND=targetSelected>", gameObject);
+
+                        // skill charge sound (new sound asset on Characters>>PC_skills and 
+                        // this auto sound trigger if skill with charge animation is selected with the same skill sound 
+                        // that is also used to charge the pet skill in Pets>>skills_montury so the sound can't be linked 
+                        // to the character animation node ant needs this auto trigger on selection to work properly.
+                        if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
+                            SND.Play2(skill.ElementType + ">> <CharacterState=AimSkill><SOUND=aimSkill>", gameObject);
+
+                        // start the target selection cursor by sending a message to SkillTargetingComponent
+                        gameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
+                    }
+                    else if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.SkillLogicInProgress))
+                    {
+                        // (re)start the skill targeting component if it's not present or if it's not active
+                        // except if another skill is currently being used
+                        if ((skillTargeting == null || !skillTargeting.enabled) && (CurrentlyApplyingSkill == null || CurrentlyApplyingSkill == skill))
+                            gameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
+
+                        // if the currently applying skill is an active skill, switch to normal skill
+                        // except if another skill is currently being used
+                        if (CurrentlyApplyingSkill == null || CurrentlyApplyingSkill == skill)
+                        {
+                            // The slot is claimed only when it is free or already held by this
+                            // skill. skillTargeting is dereferenced here and must be non-null.
+                            CurrentlyApplyingSkill = skill;
+
+                            skillTargeting.ConfirmTarget();
+                        }
+                    }
+                    else if (skill.State == SkillComponent.SkillState.NotSelected)
+                    {
+                        // Once a selected skill returns to NotSelected, a message named by the
+                        // state's hash code is sent for each listed state other than the previous
+                        // one. For example, coming from SkillAnimationInProgress, messages go for
+                        // SkillLogicInProgress and SkillInCooldown.
+                        SkillComponent.SkillState[] InterruptableState = { SkillComponent.SkillState.SkillLogicInProgress, SkillComponent.SkillState.SkillAnimationInProgress, SkillComponent.SkillState.SkillInCooldown };
+                        foreach (SkillComponent.SkillState state in InterruptableState)
+                        {
+                            if (state != previousState && previousState != SkillComponent.SkillState.NotSelected)
+                            {
+                                EventManager.SendMessage(skill, state.GetHashCode().ToString());
+                            }
+                        }
+
+                        // player has cancelled skill
+                        if (skill.IsThreat)
+                            SND.Stop(skill.SoundID, skill.gameObject);
+
+                        // skill charge sound to stop
+                        if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
+                            SND.Stop(skill.ElementType, gameObject);
+                    }
+                }
+            }
+        }
+
+        void SelectSkill(SkillComponent skill, bool isPlayerSelection)
+        {
+            // trigger skill selection input on skill object
+            SelectAutoAttack(skill as AutoAttackSkillComponent, false, isPlayerSelection);
+        }
+
+        void SelectAutoAttack(AutoAttackSkillComponent autoAttackSkill, bool buttonRelease,
+                              bool isPlayerSelection)
+        {
+            // Special case for a quick refactor, can't be bothered to rename all the components
+            SkillComponent skill = autoAttackSkill;
+            // This is never reassigned, so the delegate always takes the PrepareForEnemyTargets
+            // branch.
+            CharacterType characterTypeTargetFilterOverride = CharacterType.Enemy;
+
+            // A different skill that is still applying is exited first. Objects tagged
+            // Constants.Note pass false as the first argument and all others pass true.
+            if (CurrentlyApplyingSkill != null && CurrentlyApplyingSkill != autoAttackSkill)
+            {
+                if (gameObject.TagHasObject(Constants.Note, new GameObjectTag("")))
+                {
+                    CurrentlyApplyingSkill.ExitSkillNow(false, ForcedHitBehaviorType.DontForceHit, true);
+                }
+                else
+                {
+                    CurrentlyApplyingSkill.ExitSkillNow(true, ForcedHitBehaviorType.DontForceHit, true);
+                }
+            }
+
+            // MGP-13911 : this new flag is to discriminate if we are dealing with a player specific selection (e.i. thumb pressed on a player only skill or any selection on an auto skill)
+            // or a selection made by other means (e.i. thumb pressed on a dynamic skill while the enemy is revived)
+            skill.manualySelectSkill = isPlayerSelection;
+
+            // Restore skill selectability
+            // Mainly reset DirtyTarget and reset IsBeingSelected
+            // This function is also called to terminate the targeting phase for the AutoAttack
+            // (i.e. in INSTANT.OnFinish), so we must prevent the targeting phase from restarting
+            if (isPlayerSelection || autoAttackSkill != null) // autoAttack/CD skills are in the reselectAutoAttack list to 
+            {                                            // be continually reselected ; it should not be allowed to reset them in there, ever
+                // This runs for player selections and for any auto attack. It disables targeting,
+                // which SkillAimingInProgress reads just below.
+                if (skillTargeting != null)
+                {
+                    skillTargeting.RestoreSkillSelectability();
+                    skillTargeting.enabled = false;
+                }
+            }
+
+            // if the skill is currently being applied, the skill is already being aimed and there's no need to recompute a target
+            bool SkillAimingInProgress = (CurrentlyApplyingSkill == skill) && skillTargeting.enabled;
+
+            // The delegate may run now or later through PrepareCharacterFromNextSkillAction or
+            // CheckStopSpell. It captures skill and the flags, but reads CurrentlyApplyingSkill
+            // and skillTargeting when it runs.
+            StartSkillDelegate startNextSkillDelegate = (bool canStart) =>
+            {
+                if (canStart)
+                {
+                    using (new ProfilingContext(P_SKILLS.P_CURRENTSKILL))
+                    {
+                        SkillComponent.SkillState previousState = skill.State;
+
+                        // An already applying skill keeps the slot, and this one is only prepared.
+                        if (CurrentlyApplyingSkill == null)
+                            CurrentlyApplyingSkill = skill;
+
+                        // if we are about to interrupt another skill currently aiming, we must not recompute the target, but prepare selection on the currently aiming skill
+                        if (skillTargeting.enabled && CurrentlyApplyingSkill != skill && CurrentlyApplyingSkill != null) // "CurrentlyApplyingSkill != null" because skill could have exited now
+                            CurrentlyApplyingSkill.skillTargetingComponent.PrepareSelection();
+
+                        if (characterTypeTargetFilterOverride == CharacterType.Friendly)
+                            skill.PrepareForFriendlyTargets(buttonRelease, skillTargeting.targetPosition);
+                        else
+                            skill.PrepareForEnemyTargets(buttonRelease, skillTargeting.targetPosition);
+
+                        // special case for the rotation on target, because this autoskill doesn't contain logic
+                        if (autoAttackSkill != null && SkillAimingInProgress)
+                        {
+                            // The network id and the character reference are taken from the same
+                            // targeting result so they name the same target.
+                            skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.target); // get network target id from skill targeting computation
+                            skill.targetCharacter = skillTargeting.target; // re-apply target to this skill
+
+                            skillTargeting.RestoreSkillSelectability();     // restore target selectability so that the selection phase can be done again, otherwise the targeting would be prevented by the next forceaction message
+                            charComp.IsBeingSelected = false;
+                        }
+                        else
+                        {
+                            skillTargeting.ConfirmTarget();
+                        }
+                    }
+                }
+                else // didn't select a skill
+                {
+                    // get back to normal state - no action
+                    if (CurrentlyApplyingSkill == null)
+                    {
+                        // Targeting is cancelled only when nothing is applying, so a skill still
+                        // aiming keeps its cursor.
+                        skillTargeting.CancelTarget();
+                    }
+                }
+
+                // This is reached on both branches, so the first completed selection marks the
+                // manager initialized even when canStart is false.
+                IsInitialized = true;
+            };
+
+            PrepareCharacterFromNextSkillAction(skill, startNextSkillDelegate);
+        }
+
+        /// <summary>
+        /// If a skill is applying and has no TargetCharacterComponent, startSkillAction is not
+        /// called here. With a target, the next skill waits on CheckStopSpell only while the
+        /// current hit is the last active one.
+        /// </summary>
+        private void PrepareCharacterFromNextSkillAction(SkillComponent skill, StartSkillDelegate startSkillAction)
+        {
+            // if one skill has been registered but not applied yet, force it to be applied first
+            // TMP FIX (not pretty) Try to exit test cinematic sequence after selecting a skill requiring to stop the main target character
+            if (CurrentlyApplyingSkill != null && !skill.IsTestCinematicExit)
+            {
+                if (CurrentlyApplyingSkill.TargetCharacterComponent != null)
+                {
+                    // TMP FIX (not pretty) The dodge testing is not applied if the player select too quickly dodge and abilities, better to wait on valid last hit event 
+                    //  before applying the next ability on new enemy target
+                    if (CurrentlyApplyingSkill.currentHit.lastActiveHit)
+                    {
+                        CheckStopSpell(skill, startSkillAction);
+                    }
+                    else
+                    {
+                        startSkillAction(true);
+                    }
+                }
+            }
+            else
+            {
+                // start next skill directly
+                startSkillAction(true);
+            }
+        }
+
+        void OnCharacterDeath(object sender, DamageReceivedEventArgs e)
+        {
+            CancelAllSkills();
+        }
+
+        void OnAnySkillStarted(object sender, System.EventArgs e)
+        {
+            if (OnSkillStarted != null)
+                OnSkillStarted(sender, sender as SkillComponent);
+        }
+
+        void OnAnySkillFinished(object sender, System.EventArgs e)
+        {
+            if (OnSkillFinished != null)
+                OnSkillFinished(sender, sender as SkillComponent);
+        }
+
+        /// <summary>
+        /// Only IsUsable changes are compared, and they are compared against the last stored
+        /// snapshot.
+        /// </summary>
+        void OnAnySkillPropertyChanged(Component sender, string propertyName)
+        {
+            if (propertyName == "IsUsable")
+            {
+                CheckIfUsableStatusChanged(previousUsableState);
+            }
+        }
+
+        void CharacterPropertyChanged(Component sender, string propertyName)
+        {
+            // Listen to CharacterState changes to cancel ongoing skills in case some states are set to non editable
+            if (propertyName == "CharacterState")
+            {
+                CharacterStates currentState = charComp.CharacterState;
+                string skillStateDirListString;
+
+                // If character can't cast ability, cancel targeting
+                if (!CanCastAbility(currentState, out skillStateDirListString))
+                {
+                    EventManager.SendMessage(gameObject, "CancelPlayerSkillTargeting");
+
+                    // A full exit needs the "Safe" rules index to exist, and then either death or
+                    // a state with that rules index.
+                    if (AnimationManager.GetRulesIndexFromName("AnimationRules", "Safe", out int safeIndex))
+                    {
+                        if (currentState == CharacterStates.Dead || AnimationManager.HasRulesIndex("AnimationRules", currentState, (uint)safeIndex, out int intendedRulesIndex, false))
+                        {
+                            // Cancel current skill if forbidden (force full cancel on hit)
+                            SkillComponent.ExitLimitationType exitLimitation =
+                                (CurrentlyApplyingSkill != null && lastCinematic((CharacterStates)CurrentlyApplyingSkill.SafeAnimationType)) ? SkillComponent.ExitLimitationType.ExitAtNextEvent : SkillComponent.ExitLimitationType.DontForbidCancel;
+
+                            // The applying skill is exited only when it hits this character. The
+                            // loop then exits every caster skill hitting it, using the same
+                            // limitation.
+                            if ((CurrentlyApplyingSkill != null) && (CurrentlyApplyingSkill.hitCharacter == charComp.ID))
+                                CurrentlyApplyingSkill.ExitSkillNow(exitLimitation, ForcedHitBehaviorType.DontForceHit, true);
+
+                            // Remove all skills that are targeting character & called from other
+                            foreach (SkillComponent skillComp in CasterComponent.AllSkills)
+                            {
+                                if (skillComp.hitCharacter == charComp.ID)
+                                {
+                                    skillComp.ExitSkillNow(exitLimitation, ForcedHitBehaviorType.DontForceHit, true);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// This cancels targeting, exits every active skill and skips empty slots.
+        /// CurrentlyApplyingSkill is cleared last, so the change event fires once if a skill was
+        /// still applying.
+        /// </summary>
+        internal void CancelAllSkills()
+        {
+            EventManager.SendMessage(this, "CancelPlayerSkillTargeting");
+            foreach (SkillComponent skill in ActiveSkills)
+            {
+                if (skill != null)
+                {
+                    skill.ExitSkillNow();
+                }
+            }
+            CurrentlyApplyingSkill = null;
+        }
+
+        public void RegisterAllSkills()
+        {
+            foreach (SkillComponent skill in ActiveSkills)
+            {
+                RegisterSkill(skill);
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.AllExceptOwners, true, false)]
+        private void RegisterSkill(SkillComponent skill)
+        {
+            RegisterSkillImmediately(skill);
+        }
+
+        /// <summary>
+        /// Only copies not created locally register. The last registered skill decides
+        /// charComp.IsTargetable and IsThreat. AutoTrigger skills are selected at once as player
+        /// selections.
+        /// </summary>
+        private void RegisterSkillImmediately(SkillComponent skill)
+        {
+            if (!GameObject.IsCreatedLocally)
+            {
+                activeSkills[skill.HudPosition] = skill;
+                skill.SkillStarted += OnAnySkillStarted;
+                skill.SkillFinished += OnAnySkillFinished;
+                skill.PropertyChanged += OnAnySkillPropertyChanged;
+                charComp.IsTargetable = skill.IsTargetable;
+                charComp.IsThreat = skill.IsThreat;
+                if (skill.AutoTrigger)
+                    SelectSkill(skill, true);
+            }
+        }
+
+        private void AddActiveSkill(SkillComponent skill)
+        {
+            activeSkills[skill.HudPosition] = skill;
+        }
+
+        private void SetStartNextSkillAction(StartSkillDelegate action)
+        {
+            startNextSkillAction = action;
+            startNextSkillCancellationToken = new StartSkillCancellationToken();
+        }
+
+        /// <summary>
+        /// The pending action is cleared before it is invoked, so a re-entrant call from inside it
+        /// finds nothing to run. The old token is marked cancelled and a fresh one is stored.
+        /// canStart false still invokes the action.
+        /// </summary>
+        public void ExecuteStartNextSkillAction(bool canStart)
+        {
+            StartSkillDelegate nextSkillAction = startNextSkillAction;
+            startNextSkillAction = null;
+
+            StartSkillCancellationToken cancellationToken = startNextSkillCancellationToken;
+            startNextSkillCancellationToken = new StartSkillCancellationToken();
+
+            cancellationToken.IsCancelled = true;
+
+            if (nextSkillAction != null)
+            {
+                nextSkillAction(canStart);
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.AllExceptOwners, true, false)]
+        public void SetIsInitialized(bool isInitialized)
+        {
+            IsInitialized = isInitialized;
+        }
+
+        public void FinishInitialize()
+        {
+            IsInitialized = true;
+        }
+
+        /// <summary>
+        /// This destroys every skill in every set, then clears the sets, then destroys this
+        /// component.
+        /// </summary>
+        public void Cleanup()
+        {
+            foreach (var skillSet in skillSets.Values)
+            {
+                foreach (var skill in skillSet.Values)
+                {
+                    skill.Destroy();
+                }
+            }
+
+            skillSets.Clear();
+            CustomTargetingTemplates = null;
+            Destroy();
+        }
+
+        /// <summary>
+        /// Only the keys are used and each key counts as one point. Every key must exist in the set
+        /// for TargetingTemplate, or the assert fails.
+        /// </summary>
+        void ApplySkillUps(Dictionary<SkillComponent.SkillHudPositionId, int> skillUps)
+        {
+            // Apply one upgradepoint for each skill at startup
+            foreach (var skillToUpgradeIndex in skillUps.Keys)
+            {
+                var skill = skillSets.GetAndAssertValue(TargetingTemplate).GetAndAssertValue(skillToUpgradeIndex);
+
+                //If it's the ultra skill, check if there's not 2 ultraskill
+                if (skill.LogicSkillSlot == SkillComponent.SkillSlot.Ultra && !GameObject.TagHasObject(Constants.Fatigue, new GameObjectTag("")))
+                {
+                    var skillPointsCosts = skill.skillPointsCost;
+                    int skillPoints, level;
+
+                    GameLogics.GetSkillData(ID, (int)skill.HudPosition, out level, out skillPoints);
+
+                    //If it's the first use or after a full respec
+                    bool eligible = true;
+                    // A stored point count equal to a cost value makes the skill ineligible and
+                    // nothing is written. Otherwise the level comes from the cost that equals
+                    // points + 1.
+                    if (skillPoints.IsNotIn(skillPointsCosts))
+                    {
+                        for (int i = 0; i < skillPointsCosts.Length; ++i)
+                        {
+                            if (skillPoints + 1 == skillPointsCosts[i])
+                            {
+                                level = i + 1;
+                                break;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        eligible = false;
+                    }
+
+                    // Assuming we only have 2 ultra skills without fatigue limitation and only pass 1 ultra skill skillup
+                    if (eligible)
+                    {
+                        GameLogics.SetSkillData((int)skill.HudPosition, skillPoints + 1, level);
+                    }
+                }
+                else
+                {
+                    // Increment skill level and skill point if not maxxed
+                    var levelSet = skill.SkillLevelGlobalSet;
+                    var pointSet = skill.Cost;
+                    int skillPoints, level;
+
+                    GameLogics.GetSkillData(ID, (int)skill.HudPosition, out level, out skillPoints);
+
+                    // For example, with Cost {1,3,6} and 2 points stored, 2+1 matches Cost[1], so
+                    // 3 points and level 2 are written. If no cost matches, the level read back is
+                    // kept and the points still go up by one.
+                    if (level.IsIn(levelSet) &&
+                        (skillPoints.IsNotIn(pointSet)))
+                    {
+                        for (int i = 0; i < pointSet.Length; ++i)
+                        {
+                            if (skillPoints + 1 == pointSet[i])
+                            {
+                                level = i + 1;
+                                break;
+                            }
+                        }
+
+                        GameLogics.SetSkillData((int)skill.HudPosition, skillPoints + 1, level);
+                    }
+                }
+            }
+        }
+
+        #endregion
+
+        // Update the skills status depending on the current character state & stun
+        public void UpdateEnabled()
+        {
+            // Only the HybridController state disables anything. It disables every non-Dodge
+            // skill, and nothing here enables them again.
+            if (charComp.CharacterState == CharacterStates.HybridController) // Ugly hack end-system
+            {
+                foreach (var skillSetSlots in skillSets[TargetingTemplate])
+                {
+                    if (skillSetSlots.Value.LogicSkillSlot != SkillComponent.SkillSlot.Dodge)
+                        skillSetSlots.Value.enabled = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Set the usable status of a skill
+        /// </summary>
+        /// <param name="hudPosition">The hud position of the skill.</param>
+        /// <param name="isUsable">True if the skill should be usable.</param>
+        public void SwitchSkillUsableStatus(SkillComponent.SkillHudPositionId hudPosition, bool isUsable)
+        {
+            // The snapshot is copied before the write so the comparison sees the state from before
+            // this change.
+            Dictionary<SkillComponent.SkillHudPositionId, bool> previousState = new Dictionary<SkillComponent.SkillHudPositionId, bool>(currentUsableState);
+            currentUsableState[hudPosition] = isUsable;
+            CheckIfUsableStatusChanged(previousState);
+        }
+
+        /// <summary>
+        /// should only be used by MainCharacterManagerComponent
+        /// </summary>
+        public void EnableAllSkills()
+        {
+            // After each flag change, usable status is recomputed from skill.IsUsable, one
+            // comparison per skill.
+            foreach (var skill in AllSkills)
+            {
+                skill.IsEnabled = true;
+                SwitchSkillUsableStatus(skill.HudPosition, skill.IsUsable);
+            }
+        }
+
+        /// <summary>
+        /// should only be used by MainCharacterManagerComponent
+        /// </summary>
+        public void DisableAllSkills()
+        {
+            foreach (var skill in AllSkills)
+            {
+                skill.IsEnabled = false;
+                SwitchSkillUsableStatus(skill.HudPosition, skill.IsUsable);
+            }
+        }
+
+        /// <summary>
+        /// The slot must exist in the current set, or the assert fails.
+        /// </summary>
+        public void ForceNextSkill(SkillComponent.SkillHudPositionId hudPosition)
+        {
+            SkillComponent skill = skillSets.GetAndAssertValue(TargetingTemplate, hudPosition);
+            EventManager.SendMessage(gameObject, "NextSkillSelected", skill);
+        }
+
+        void SkillManagerComponent_OnStartSkill(object sender, System.EventArgs e)
+        {
+            LockGameState($"Skill_{ID}");
+        }
+
+        /// <summary>
+        /// This hooks the current Primary0 occupant so that starting it locks game state, then
+        /// restores Primary0 from the current set. Each call adds another subscription.
+        /// </summary>
+        public void StopForceOneSkill()
+        {
+            SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.Primary0];
+            previousActiveSkill.OnSkillStarted += SkillManagerComponent_OnStartSkill;
+
+            activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets.GetAndAssertValue(TargetingTemplate, SkillComponent.SkillHudPositionId.Primary0);
+        }
+
+        #region fatigue
+
+        /// <summary>
+        /// hasChanged is set when at least one slot's usable state, combined with its
+        /// authorization, differs from the snapshot. Every key in previousState must exist in
+        /// currentUsableState, or a KeyNotFoundException is thrown.
+        /// </summary>
+        private void CheckIfUsableStatusChanged(Dictionary<SkillComponent.SkillHudPositionId, bool> previousState)
+        {
+            bool hasChanged = false;
+
+            // Make sure we fire the event only if the state changed for at least one entry on the same frame
+            foreach (KeyValuePair<SkillComponent.SkillHudPositionId, bool> kvp in previousState)
+            {
+                // A null delegate authorizes every slot.
+                bool isAuthorized = isAuthorizedToUseSkillDelegate == null || isAuthorizedToUseSkillDelegate(kvp.Key);
+                bool isUsable = currentUsableState[kvp.Key] && isAuthorized;
+
+                if (isUsable != kvp.Value)
+                {
+                    hasChanged = true;
+                    break;
+                }
+            }
+
+            if (hasChanged)
+            {
+                previousUsableState = previousState;
+            }
+        }
+
+        // Let fatigue authorize / unauthorize the skills usable state without having to bother about knowing the skills / fatigue state implementation
+        public void SetIsAuthorizedToUseSkillDelegate(IsAuthorizedToUseSkillDelegate isAuthorizedToUseSkillDelegate)
+        {
+            this.isAuthorizedToUseSkillDelegate = isAuthorizedToUseSkillDelegate;
+        }
+
+        #endregion
+
+        #region Additional Skill Set
+
+        /// <summary>
+        /// The setter assigns directly, without the checks or the event of
+        /// BroadcastSwitchAdditionalSkillSet.
+        /// </summary>
+        public string AdditionalSkillSet
+        {
+            get
+            {
+                return _additionalSkillSet;
+            }
+            set
+            {
+                _additionalSkillSet = value;
+            }
+        }
+
+        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.AllExceptOwners, true, false)]
+        public void BroadcastSwitchAdditionalSkillSet(string newSkillSet)
+        {
+            // The switch happens only for a different name that is listed in
+            // CustomTargetingTemplates, and the event is raised only then. While the list is null,
+            // every switch is ignored.
+            if (newSkillSet != _additionalSkillSet && CustomTargetingTemplates != null && CustomTargetingTemplates.Contains(newSkillSet))
+            {
+                _additionalSkillSet = newSkillSet;
+
+                if (AdditionalSkillSetChangedEvent != null)
+                {
+                    AdditionalSkillSetChangedEvent(this, EventArgs.Empty);
+                }
+            }
+        }
+        #endregion
+    }
+}

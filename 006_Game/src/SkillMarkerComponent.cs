@@ -1,0 +1,50 @@
+using Game;
+using Game.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using Component = Ixtarex.Engine.Component;
+
+namespace Game
+{
+    /// <summary>
+    /// Component to flag if a skill is currently targeting the character
+    /// </summary>
+    internal abstract class SkillMarkerComponent : Component
+    {
+        /// <summary>
+        /// Must be removed in final version - no transfer of MainCharacterManager
+        /// </summary>
+        private CharacterRole characterRole;
+
+        /// <summary>
+        /// This is write-only, and it is overwritten by SetCharacterRole during OnCreate.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public CharacterRole CharacterRole { set { characterRole = value; } }
+
+        private MainCharacterManagerComponent mainCharacterManager;
+
+        protected override void OnCreate()
+        {
+            SetCharacterRole(GetChildComponentTopToBottom<CharacterComponent>());
+        } // End - OnCreate
+
+        /// <summary>
+        /// The role is looked up on this GameObject through
+        /// MainCharacterManagerComponent.FindCharacterRole.
+        /// </summary>
+        public void SetCharacterRole(CharacterComponent creator)
+        {
+            characterRole = MainCharacterManagerComponent.FindCharacterRole(GameObject);
+        } // End - SetCharacterRole
+
+        /// <summary>
+        /// Subclasses refresh their marker effect here.
+        /// </summary>
+        protected abstract void UpdateEffect();
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Engine.World;
+
+namespace Game
+{
+    class SkillStackComponent : Component
+    {
+        /// <summary>
+        /// A Stack is last-in-first-out, so the most recently pushed skill is always on top.
+        /// </summary>
+        Stack<SkillComponent> skillStack;
+
+        protected override void OnCreate()
+        {
+            skillStack = new Stack<SkillComponent>();
+
+            World.ExceptionOccured += this.ExceptionOccured;
+            World.SynchronizationExceptionOccured += SynchronizationExceptionOccured;
+        }
+        public override void OnStop()
+        {
+            // Removes both handlers added in OnCreate, so the world no longer holds or calls this
+            // component once it stops.
+            World.ExceptionOccured -= this.ExceptionOccured;
+            World.SynchronizationExceptionOccured -= SynchronizationExceptionOccured;
+        }
+
+        protected override void OnDestroy()
+        {
+
+        }
+
+        public void PushSkill(SkillComponent skill, String eventName)
+        {
+
+        }
+
+        public void PopSkill()
+        {
+
+        }
+
+        private void LogSkill()
+        {
+        }
+
+        private void ExceptionOccured(object sender, ExceptionOccuredArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// This event passes the raw exception rather than an ExceptionOccuredArgs, so it needs its
+        /// own handler.
+        /// </summary>
+        private void SynchronizationExceptionOccured(Exception obj)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,1058 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Physics;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+
+namespace Game
+{
+    [Component("Skills/SkillTargeting", false)]
+    public partial class SkillTargetingComponent : Component
+    {
+        /// <summary>
+        /// Types of target area markers.
+        /// </summary>
+        private enum MarkerType
+        {
+            /// <summary>
+            /// A range circle in which a targeted point can be preselected.
+            /// </summary>
+            RangeCirleMarker,
+
+            /// <summary>
+            /// A circle centered in a preselected target point.
+            /// </summary>
+            CirleAOEMarker,
+
+            /// <summary>
+            /// A line with a marker between the chest of the succat and a preselected point.
+            /// </summary>
+            LineMarker,
+
+            /// <summary>
+            /// A cone pointing towards a preselected point.
+            /// </summary>
+            ConeMarker,
+
+            /// <summary>
+            /// An arrow model pointing towards a preselected point.
+            /// </summary>
+            ArrowMarker,
+
+            /// <summary>
+            /// A line with a marker between two sides of the succat and a preselected point.
+            /// </summary>
+            PerpendicularLineMarker,
+
+            /// <summary>
+            /// Must stay last. It gives the marker count, bounds the template loop in InitMarker
+            /// and sizes the list. Each value before it is also an index into the marker list and
+            /// into SkillTargetingMarkerTemplatesPath, so the two orders must match.
+            /// </summary>
+            MarkerTypeCount
+        }
+
+        /// <summary>
+        /// Wraps one marker object and the shared meshes found on it when it is built. MarkerColor
+        /// can only be set, and it recolors just those cached meshes.
+        /// </summary>
+        private class Marker
+        {
+            public readonly GameObject GameObject;
+            private MeshComponent[] meshes;
+            public readonly CustomSkillTargetingMarkerComponent CustomMarker;
+
+            public Marker(GameObject go, CustomSkillTargetingMarkerComponent customMarker = null)
+            {
+                GameObject = go;
+                // Taken once here, so meshes added to the object later are never recolored by
+                // MarkerColor.
+                meshes = go.GetComponents<MeshComponent>(c => c.SharedMesh);
+                CustomMarker = customMarker;
+                // Runs the setter once so every mesh starts exclusive and without depth testing,
+                // even if no color is set again.
+                MarkerColor = Color.White;
+            }
+
+            public Color MarkerColor
+            {
+                set
+                {
+                    foreach (var mesh in meshes)
+                    {
+                        mesh.ChangeMaterialColor = Color.Red;
+                        mesh.MaterialColor = value;
+                        mesh.EnableExclusiveMesh = true;
+                        // With no depth test the marker is drawn even where scene geometry would
+                        // hide it.
+                        mesh.DepthTest = false;
+                        // Meshes on the BackgroundPanel layer move to Default. The layer is
+                        // compared numerically with a 0.001 tolerance.
+                        if (Math.Abs(mesh.Layer - Layer.BackgroundPanel) < .001f)
+                            mesh.Layer = Layer.Default;
+                    }
+                }
+            }
+        }
+
+        public SkillComponent CurrentSkill
+        {
+            get { return currentSkill; }
+            private set { currentSkill = value; }
+        }
+		private SkillComponent currentSkill;
+		private SkillManagerComponent skillManager;
+
+        /// <summary>
+        /// Can only be set. A non-null value moves the locked-target marker to the target's
+        /// lockedVFXBone and restarts the countdown. Null only clears the field and leaves the
+        /// marker where it is.
+        /// </summary>
+        public ITargetable CurrentLockedTarget
+        {
+            set
+            {
+                currentLockedTarget = value;
+
+                if (null != currentLockedTarget)
+                {
+                    if (null == currentLockedTargetMarkerBone)
+                    {
+                        // The parenthesis marker is used only when no bone marker exists and the
+                        // debug flag is on. InitMarker creates the bone, so after it runs the bone
+                        // branch always wins.
+                        if (UseParenthesisAsLockedVFX)
+						{
+                            currentLockedTargetMarkerParenthesis.GameObject.SetActive(true);
+                            currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Position = value.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                            if (currentLockedTargetMarkerParenthesis.CustomMarker != null)
+                                currentLockedTargetMarkerParenthesis.CustomMarker.OnPositionChanged();
+                        }
+                    }
+                    else
+                    {
+                        currentLockedTargetMarkerBone.LocalTransform.Position = value.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                        currentLockedTargetMarkerBone.LocalTransform.Scale = value.AIBehaviour.AICharacter.lockedVFXBone.Scale;
+                    }
+
+                    // UpdateLockedTargetMarker counts this down and drops the lock once it reaches
+                    // zero.
+                    currentLockedTargetTimer = lockedTargetDuration;
+                }
+            }
+        }
+
+        public float LockedTargetDuration
+        {
+            set { lockedTargetDuration = value; }
+        }
+
+        public Color MarkerValidColor { private get; set; }
+        public Color MarkerInvalidColor { private get; set; }
+        public Color MarkerLockingColor { private get; set; }
+
+        public Color LockedMarkerColor { private get; set; }
+
+        public Color AllyMarkerColor { private get; set; }
+
+        public Color EnemyMarkerColor { private get; set; }
+
+        private ITargetable currentTarget;
+        private ITargetable currentLockedTarget;
+        private GameObject currentLockedTargetMarkerBone;
+        private float lockedTargetDuration;
+        private float currentLockedTargetTimer;
+        /// <summary>
+        /// The setter moves the Die subscription from the old target to the new one, so only the
+        /// current target's death calls UnmarkTarget.
+        /// </summary>
+        public ITargetable CurrentTarget
+        {
+            get { return currentTarget; }
+            private set
+            {
+                if (CurrentTarget != null)
+                    CurrentTarget.Die -= OnCurrentLockedTargetDeath;
+                currentTarget = value;
+                if (currentTarget != null)
+                    currentTarget.Die += OnCurrentLockedTargetDeath;
+            }
+        }
+
+        private GridComponent grid;
+        private float markerOffsetDistance;
+
+        private bool isActive;
+
+        private SkillComponent savedSkill;
+        private ITargetable savedTarget;
+
+        /// <summary>
+        /// Set by UpdatePosition from the grid. While true, OnUpdate unmarks targets, reports the
+        /// aim as invalid and the marker takes the invalid color.
+        /// </summary>
+        private bool isInDeadZone;
+
+		private CharacterInputComponent charInput;
+
+		private ObservableList<ITargetable> currentTargets;
+        private List<Marker> markers;
+
+        private GameObject perpendicularLineMarkerLeftBone;
+        private GameObject perpendicularLineMarkerRightBone;
+        private EmbeddedAnimatorComponent coneAnimator;
+        private Marker currentLockedTargetMarkerParenthesis;
+        private Marker currentLockedTargetMarkerCircle;
+
+        private float coneMarkerAnimTime;
+        private GameObject arrowMakerBone;
+        private GameObject targetPositionMarker;
+
+        private static bool useParenthesisAsLockedVFX;
+
+        [Debug("Gameplay")]
+        public static bool UseParenthesisAsLockedVFX
+        {
+            get { return useParenthesisAsLockedVFX; }
+            set { useParenthesisAsLockedVFX = value; }
+        }
+
+        private string currentTargetMarkerAllyTemplate;
+        [FileName("*.tx", "*.*")][PrePool(1, 1, false, false)]
+        public string CurrentTargetMarkerAllyTemplate
+        {
+            set { currentTargetMarkerAllyTemplate = value; }
+        }
+
+        private string currentTargetMarkerEnemyTemplate;
+        [FileName("*.tx", "*.*")][PrePool(1, 1, false, false)]
+        public string CurrentTargetMarkerEnemyTemplate
+        {
+            set { currentTargetMarkerEnemyTemplate = value; }
+        }
+
+        public bool IsTargeting { get; private set; }
+
+        CharacterComponent character;
+        TacticalModeComponent tacticalModeComponent;
+
+        protected override void OnCreate()
+        {
+            currentTargets = new ObservableList<ITargetable>();
+            // Adding to this list shows a target's marker and removing from it hides them all, so
+            // code that edits it also changes marker visibility.
+            currentTargets.OnListItemChanged += TargetAddedToList;
+            currentTargets.OnListItemRemoved += TargetRemovedFromList;
+
+            markerOffsetDistance = 1.0f;
+            // Markers are built whenever the object becomes active in the hierarchy, not at
+            // creation.
+            gameObject.OnActiveInHierarchy += (sender, args) => InitMarker();
+            grid = gameObject.GetComponent<GridComponent>();
+
+            markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
+
+            character = gameObject.GetComponent<CharacterComponent>();
+    }
+
+        public override void OnStart()
+        {
+            tacticalModeComponent = gameObject.GetComponentInChildren<TacticalModeComponent>(null);
+
+            skillManager = gameObject.GetComponent<SkillManagerComponent>();
+            charInput = gameObject.GetComponent<CharacterInputComponent>();
+            // These events are static and fire for every skill, so the handlers filter by
+            // savedSkill.
+            SkillManagerComponent.OnSkillReady += OnSkillReady;
+            SkillEffectComponent.AnySkillFinished += OnAnySkillFinished;
+
+            // Assigning through the setter places the marker and restarts the timer for a lock
+            // stored before start.
+            if (currentLockedTarget != null)
+                CurrentLockedTarget = currentLockedTarget;
+        }
+
+        protected override void OnDestroy()
+        {
+            // Releases the skill update, drops any queued aim and destroys all marker objects.
+            skillManager.UnsetUpdateSkill(CurrentSkill);
+            savedSkill = null;
+            savedTarget = null;
+            RemoveMarkers();
+        }
+
+        /// <summary>
+        /// Resumes a queued aim when its skill reports ready. The saved fields are cleared
+        /// afterwards so the aim resumes only once.
+        /// </summary>
+        private void OnSkillReady(object sender, EventArgs e)
+        {
+            var skill = sender as SkillComponent;
+            if (savedSkill == skill)
+            {
+                StartSkillTargeting(savedSkill);
+                savedSkill = null;
+                savedTarget = null;
+            }
+        }
+
+        /// <summary>
+        /// Sender is compared by reference with the saved skill.
+        /// </summary>
+        private void OnAnySkillFinished(object sender, SkillComponent finishedSkill)
+        {
+            //If saved skill has been finished, means that it has been cancelled on purpose
+            //so it's not needed to keep it saved. It happens when a queued skill gets cancelled on purpose
+            //and a new skill is immediately queued.
+            if (sender == savedSkill)
+            {
+                savedSkill = null;
+            }
+        }
+
+        public void StartSkillTargeting(SkillComponent skill)
+        {
+            // The skill must not be null. The marker offset becomes its target range.
+            markerOffsetDistance = skill.SkillData.TargetRange;
+
+            IsTargeting = true;
+
+            CurrentSkill = skill;
+        }
+
+        /// <summary>
+        /// When locked is true the markers and CurrentSkill stay as they are. saveTargeting keeps
+        /// the skill so OnSkillReady can resume it.
+        /// </summary>
+        public void StopSkillTargeting(bool saveTargeting, bool canceled, bool locked)
+        {
+            if (!locked)
+            {
+                HideTargeting();
+            }
+
+            if (saveTargeting)
+                SaveTargeting();
+            else
+                DeleteSavedTargeting();
+        }
+
+        /// <summary>
+        /// Destroys every marker object and empties the list, including the extra locked-target
+        /// circle appended in InitMarker.
+        /// </summary>
+        private void RemoveMarkers()
+        {
+            foreach (var marker in markers)
+            {
+                foreach (var mesh in marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh))
+                {
+                    mesh.Template.GetInstance(marker.GameObject);
+                }
+                marker.GameObject.Destroy();
+            }
+            markers.Clear();
+        }
+
+        public void HideTargeting()
+        {
+            IsTargeting = false;
+
+            // Must run before CurrentSkill is cleared, because it returns early when no skill is
+            // set.
+            SetClosestTargetFromLine();
+            CurrentSkill = null;
+            currentTargets.Clear();
+        }
+
+        /// <summary>
+        /// Builds one marker per MarkerType from the configured template paths. A custom marker
+        /// whose Group matches an earlier custom marker is inserted at that index plus Group.
+        /// Example: a match at 2 with Group 1 goes to 3 and shifts later entries.
+        /// </summary>
+        public void InitMarker()
+        {
+            //Create all the marker gameobjects
+            for (int i = 0; i < (int)MarkerType.MarkerTypeCount; ++i)
+            {
+                var go = GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
+                    (SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[i]));
+
+                if (gameObject.LocalTransform.ParentTransform != null)
+                    go.AttachToParent(gameObject, false);
+                else
+                    go.AttachToParent(gameObject, true);
+
+                var customMarker = go.GetComponent<CustomSkillTargetingMarkerComponent>();
+                int customMarkerIndex = markers.FindIndex(x => customMarker != null && x.CustomMarker != null && x.CustomMarker.Group == customMarker.Group);
+
+                if (customMarkerIndex != -1)
+                    markers.Insert(customMarkerIndex + customMarker.Group, new Marker(go, customMarker));
+                else
+                    markers.Add(new Marker(go, customMarker));
+            }
+
+            //Setup each marker
+            for (int i = 0; i < markers.Count; ++i)
+            {
+                Marker marker = markers[i];
+                // List entries past the enum count reuse the last template path for their name.
+                int index = Mathf.Min(i, (int)MarkerType.MarkerTypeCount - 1);
+
+                // The name is the type name plus the template path up to its first ':'.
+                marker.GameObject.Name = GetType().Name + ' ' + SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[index].Split(':')[0];
+                marker.GameObject.SetActive(false);
+
+                // Custom markers only get their transform reset and a position callback. They skip
+                // the built-in setup below.
+                if (marker.CustomMarker != null)
+                {
+                    marker.GameObject.LocalTransform.Reset();
+
+                    switch (marker.CustomMarker.Method)
+                    {
+                        case CustomMarkerMethod.SetPositionToChest:
+                            // Moves the marker to the character's torso in world space. It does
+                            // nothing without a character or torso bone.
+                            marker.CustomMarker.OnPositionChanged = () =>
+                            {
+                                if (character != null && character.TorsoBone != null)
+                                    marker.GameObject.LocalTransform.Position = character.TorsoBone.WorldTransform.Position;
+                            };
+                            break;
+                        case CustomMarkerMethod.SkillParameterChange:
+                            break;
+                    }
+                    continue;
+                }
+
+                // The kind is found by comparing with the template path, so identification does
+                // not depend on list position after custom inserts.
+                if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.LineMarker])
+                {
+                    marker.GameObject.LocalTransform.Reset();
+                    marker.GameObject.LocalTransform.ParentTransform = null;
+                    var meshCs = marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
+                    // Only the first mesh is shown. The template must give at least two shared
+                    // meshes, since index 1 is used.
+                    meshCs[0].Enabled = true;
+                    meshCs[0].EnableExclusiveMesh = false;
+                    meshCs[1].Enabled = false;
+                    meshCs[0].DepthTest = false;
+                    meshCs[1].DepthTest = false;
+
+                }
+                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ConeMarker])
+                {
+                    // Detached so later LocalTransform.Position writes act as world positions.
+                    marker.GameObject.LocalTransform.ParentTransform = null;
+                    marker.GameObject.LocalTransform.Reset();
+
+                    coneAnimator = marker.GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
+                }
+                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ArrowMarker])
+                {
+                    marker.GameObject.LocalTransform.ParentTransform = null;
+                    marker.GameObject.LocalTransform.Reset();
+                    // The arrow template must contain a bone named "spin". UpdateRotation turns
+                    // that bone.
+                    arrowMakerBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("spin").GameObject;
+                }
+                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
+                {
+                    marker.GameObject.LocalTransform.Reset();
+                    marker.GameObject.LocalTransform.ParentTransform = null;
+
+                    // Both bones must exist. UpdateRotation spreads them 0.4 units to either side.
+                    perpendicularLineMarkerLeftBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Left").GameObject;
+                    perpendicularLineMarkerRightBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Right").GameObject;
+                }
+                else if (i == (int)MarkerType.CirleAOEMarker)
+                {
+                    // This wraps the same object as the AOE marker, so showing, hiding or moving
+                    // one also moves the other.
+                    currentLockedTargetMarkerParenthesis = new Marker(markers[i].GameObject);
+                    currentLockedTargetMarkerParenthesis.MarkerColor = Color.White;
+                    currentLockedTargetMarkerParenthesis.GameObject.SetActive(false);
+                    currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.ParentTransform = null;
+                    currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Reset();
+
+                    // Appended during the loop, so the loop also reaches this entry.
+                    // currentTargetMarkerEnemyTemplate must be set before the object becomes
+                    // active.
+                    markers.Add(new Marker(GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
+                    (currentTargetMarkerEnemyTemplate))));
+                    var plm = markers[markers.Count - 1];
+                    plm.GameObject.LocalTransform.ParentTransform = null;
+                    plm.GameObject.LocalTransform.Reset();
+                    plm.MarkerColor = Color.Orange;
+
+                    // Once this bone exists, the CurrentLockedTarget setter moves it instead of
+                    // the parenthesis marker.
+                    currentLockedTargetMarkerBone = plm.GameObject.GetComponentInDescendants<PoseBoneComponent>("spin").GameObject;
+                    currentLockedTargetMarkerCircle = plm;
+                    currentLockedTargetMarkerCircle.GameObject.SetActive(false);
+                    
+                    // The same AOE object again. SetTargetAreaPositionOffset and
+                    // SetTargetAreaDirection depend on it.
+                    targetPositionMarker = markers[i].GameObject;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Places the marker markerOffsetDistance ahead along forward. Example: range 6 with
+        /// forward (0,0,1) gives (0,0,6). Types past the list end are ignored.
+        /// </summary>
+        private void OffsetMarker(MarkerType type)
+        {
+            if ((int)type >= markers.Count)
+                return;
+
+            markers[(int)type].GameObject.LocalTransform.Position = transform.Forward * markerOffsetDistance;
+        }
+
+        private void SetInitialMarkerPosition()
+        {
+            for (int i = 0; i < markers.Count; ++i)
+                OffsetMarker((MarkerType)(i));
+        }
+
+        /// <summary>
+        /// Ignores duplicates and targets that are neither IEnemy nor IAlly. If InitMarker has not
+        /// run, the target is still listed but no marker is shown.
+        /// </summary>
+        public void MarkTarget(ITargetable target)
+        {
+            if (currentTargets.Contains(target))
+                return;
+
+            if (!(target is IEnemy || target is IAlly))
+                return;
+
+            var lockedMarker = UseParenthesisAsLockedVFX ? currentLockedTargetMarkerParenthesis : currentLockedTargetMarkerCircle;
+
+            //Add to markered targets' list
+            currentTargets.Add(target);
+            //Move and show the locked marker
+            if (lockedMarker == null)
+                return;
+            lockedMarker.GameObject.LocalTransform.Position = target.AIBehaviour.AICharacter.lockedVFXBone.Position;
+            if (lockedMarker.CustomMarker != null)
+                lockedMarker.CustomMarker.OnPositionChanged();
+            lockedMarker.GameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Does nothing unless CurrentTarget is set. Then it clears all marked targets and hides
+        /// both locked markers.
+        /// </summary>
+        public void UnmarkTarget()
+        {
+            if (CurrentTarget != null)
+            {
+                currentTargets.Clear();
+                if (currentLockedTargetMarkerParenthesis != null)
+                    currentLockedTargetMarkerParenthesis.GameObject.SetActive(false);
+                if (currentLockedTargetMarkerCircle != null)
+                    currentLockedTargetMarkerCircle.GameObject.SetActive(false);
+            }
+        }
+        
+        /// <summary>
+        /// pos is a 2D axis. X maps to world X and Y to negative world Z. Positions and rotations
+        /// refresh only while the range marker is not an inactive custom marker.
+        /// </summary>
+        public void UpdateCursorPosition(Vector2 pos)
+        {
+            int cursorMarkerIndex = (int)MarkerType.RangeCirleMarker;
+            if (cursorMarkerIndex >= markers.Count || cursorMarkerIndex < 0)
+                return;
+
+            if (markers[cursorMarkerIndex].CustomMarker == null || markers[cursorMarkerIndex].CustomMarker.IsActive)
+            {
+                GameObject markerGameObject = markers[cursorMarkerIndex].GameObject;
+                markerGameObject.SetActive(true);
+                var meshComponents = markerGameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
+                for (int i = 0; i < meshComponents.Length; i++)
+                {
+                    var meshComponent = meshComponents[i];
+                    meshComponent.EnableExclusiveMesh = true;
+                    // Resets the tint to the material color each call. UpdateMarkerColor may
+                    // overwrite it later.
+                    meshComponent.Color = meshComponent.MaterialColor;
+                }
+
+                UpdatePosition(pos);
+                UpdateRotation(pos);
+            }
+            else
+                markers[cursorMarkerIndex].GameObject.SetActive(false);
+        }
+
+        private void UpdatePosition(Vector2 pos)
+        {
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.SetActive(true);
+            markers[(int)MarkerType.CirleAOEMarker].GameObject.SetActive(true);
+            markers[(int)MarkerType.LineMarker].GameObject.SetActive(true);
+            // ConeMarker + 1 is the ArrowMarker slot.
+            if (markers.Count > (int)MarkerType.ConeMarker + 1)
+                markers[(int)MarkerType.ConeMarker + 1].GameObject.SetActive(true);
+            
+            //Calculate position
+            Vector3 direction = new Vector3(pos.X, 0.0f, -pos.Y);
+            // Example: pos (0.6, 0.8) with range 5 gives direction (0.6, 0, -0.8) and offset (3,
+            // 0, -4).
+            Vector3 offset = direction.Normalized * markerOffsetDistance;
+            Vector3 cursorPosition;
+
+
+            int cursorMarkerIndex = (int)MarkerType.RangeCirleMarker;
+            if (cursorMarkerIndex < markers.Count)
+            {
+                // The marker was just activated, so this returns only when a parent is inactive.
+                // No marker moves in that case.
+                if (!markers[cursorMarkerIndex].GameObject.ActiveInHierarchy)
+                    return;
+
+                // Read before the write below moves this marker to transform.Position, so it holds
+                // the character position from the previous call.
+                cursorPosition = markers[cursorMarkerIndex].GameObject.LocalTransform.Position;
+            }
+            else
+                cursorPosition = transform.Position;
+
+            //By default use offset position
+            Vector3 position = cursorPosition + offset;
+
+            if (grid != null)
+            {
+                Vector2 cell = grid.WorldToCell(position);
+                isInDeadZone = grid.IsDead(new Cell(cell));
+
+                //Calculate grid coordinates
+                int x = (int)Math.Round(cell.X);
+                int z = (int)Math.Round(cell.Y);
+
+                //In case of dead cell
+                if (isInDeadZone)
+                {
+                    // A dead cell falls back to a screen raycast. On a hit the aim is valid again;
+                    // otherwise it stays invalid at the offset point.
+                    IRay ray = (Engine as IPhysicsEngine).RaycastFromScreen(Engine.Get<ICamera>(), pos);
+                    if (ray.Hit)
+                    {
+                        position = ray.Position;
+                        isInDeadZone = false;
+                    }
+                }
+                else
+                {
+                    //Update position with the grid position, effectively aligning the marker
+                    position.X = position.X - x + cell.X;
+                    position.Z = position.Z - z + cell.Y;
+                }
+
+                //Insert Y-value for the point as provided by the grid
+                position.Y = grid.GetValue(new CellFace(cell, CellEdge.Center));
+            }
+            else
+            {
+                ICamera camera = Engine.Get<ICamera>();
+                // Only the first selected target is tested, because of the break. A dot of 0.95
+                // between unit vectors is about 18 degrees.
+                foreach (ITargetable currentTarget in Engine.Select<ITargetable>(new SelectionFilter().WithinRange(transform.Position, 5.0f).Targetable()))
+                {
+                    if (Vector3.Dot((currentTarget.GameObject.LocalTransform.WorldPosition - transform.Position).Normalized,
+                                    ((camera.GameObject.LocalTransform.Rotation * new Vector3(pos.X, -pos.Y, 1.0f)).Normalized + camera.GameObject.LocalTransform.Position - transform.Position).Normalized) > .95f)
+									currentTargets.Remove(currentTarget);
+					else
+						currentTargets.Add(currentTarget);
+
+                    break;
+                }
+
+                // Only without a grid. CurrentSkill must be set here. Normalized.Length is 1, so
+                // the point lies at most 1 unit from cursorPosition toward the target. Example: a
+                // target 4 units away gives 1 unit; one 0.5 away gives 0.5.
+                if (currentLockedTarget != null)
+                {
+                    if (CurrentSkill.SkillData.SkillType == SkillType.Targeted)
+                        position = cursorPosition + (position = currentLockedTarget.GameObject.LocalTransform.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
+                    else if (CurrentSkill.SkillData.SkillType == SkillType.Directional)
+                        position = cursorPosition + (position = currentLockedTarget.GameObject.LocalTransform.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
+                }
+            }
+
+            // These writes index by MarkerType, so the first six list entries must keep enum
+            // order.
+            markers[(int)MarkerType.LineMarker].GameObject.LocalTransform.Position = cursorPosition;
+            markers[(int)MarkerType.ArrowMarker].GameObject.LocalTransform.Position = cursorPosition;
+            markers[(int)MarkerType.ConeMarker].GameObject.LocalTransform.Position = cursorPosition;
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalTransform.Position = transform.Position;
+            markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalTransform.Position = position;
+
+            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalTransform.Position = transform.Position;
+
+            if (currentLockedTargetMarkerParenthesis != null)
+                currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Position = cursorPosition;
+
+            if (targetPositionMarker != null)
+                targetPositionMarker.LocalTransform.Position = cursorPosition;
+        }
+
+        private void UpdateRotation(Vector2 pos)
+        {
+            float angle;
+            float dirAngle;
+            Vector3 direction;
+
+            //Center marker at targeting position
+            Vector3 position;
+            int cursorMarkerIndex = (int)MarkerType.RangeCirleMarker;
+            if (cursorMarkerIndex < markers.Count && currentLockedTarget == null)
+            {
+                if (!markers[cursorMarkerIndex].GameObject.ActiveInHierarchy)
+                    return;
+
+                position = markers[cursorMarkerIndex].GameObject.LocalTransform.Position;
+            }
+            else
+                position = transform.Position;
+
+            // The tiny offset keeps the vector non-zero when the target stands exactly on the
+            // character.
+            if (CurrentSkill != null && CurrentSkill.SkillData.SkillType == SkillType.Directional && currentLockedTarget != null)
+            {
+                direction = ((currentLockedTarget.GameObject.LocalTransform.WorldPosition
+                         - transform.Position
+                         - new Vector3(.0001f, 0, .0001f)).Normalized);
+            }
+            else
+            {
+                if (Engine.HasInputManager)
+                    direction = new Vector3(pos.X, 0.0f, -pos.Y);
+                else
+                {
+                    CharacterInputComponent cic = gameObject.GetComponent<CharacterInputComponent>();
+                    direction = cic.ActiveDeviceLastAxis;
+                }
+
+                // With no input, the marker faces backwards.
+                if (direction.SquaredLength == 0)
+                    direction = -transform.Forward;
+            }
+
+            //Calculate angle
+            angle = Mathf.Atan2(direction.X, direction.Z) * Mathf.Rad2Deg;
+            dirAngle = Mathf.Wrap360(angle);
+            Rotor3 r = Rotor3.FromEuler(new Vector3(0, dirAngle, 0));
+
+            //Use calculated one for the directional kind of morphemes
+            var directionCleanMorpheme = gameObject.GetComponentInChildren<DirectionCleanMorphemeComponent>();
+            if (directionCleanMorpheme != null)
+            {
+                directionCleanMorpheme.Direction = direction;
+            }
+            else
+            {
+                //Update rotation of the bone
+                var directionalLookatMorpheme = gameObject.GetComponentInChildren<DirectionalLookatMorphemeComponent>();
+                if (directionalLookatMorpheme != null)
+                    directionalLookatMorpheme.StartLookat(angle, true, false);
+            }
+
+            //Update marker rotation
+            markers[(int)MarkerType.LineMarker].GameObject.LocalTransform.Rotation = Rotor3.FromEuler(new Vector3(90, 0, 0)) * r;
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalTransform.Rotation = r;
+            markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalTransform.Rotation = r;
+            markers[(int)MarkerType.ArrowMarker].GameObject.LocalTransform.Rotation = r;
+            markers[(int)MarkerType.ConeMarker].GameObject.LocalTransform.Rotation = r;
+
+            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalTransform.Rotation = r;
+
+            if (currentLockedTargetMarkerParenthesis != null)
+                currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Rotation = r;
+
+            //Rotate cone with the user's input
+            Vector2 posToInputAxisDifferende = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.XZ.Normalized;
+            if (character!= null)
+                character.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Mathf.Rad2Deg / 360.0f * Mathf.TwoPi;
+            if(null != tacticalModeComponent)
+                tacticalModeComponent.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Mathf.Rad2Deg / 360.0f * Mathf.TwoPi;
+            
+            //Center and rotate the model corresponding to the arrow marker
+            if (arrowMakerBone != null)
+            {
+                Vector3 direction2 = (position - transform.Position).Normalized;
+                direction2.Y = 0.0f;
+
+                // Skipped for a zero direction. This always happens with a lock, because position
+                // then equals transform.Position.
+                if (direction2.SquaredLength > 0.0f)
+                    arrowMakerBone.LocalTransform.Rotation = Rotor3.FromToRotation(Vector3.Backward, direction2);
+            }
+
+            //Center and rotate the models corresponding to the perpendicular line marker
+            if (perpendicularLineMarkerLeftBone != null)
+            {
+                // Perpendicular to the last input axis, 0.4 units each side. The right bone is
+                // assumed set whenever the left one is.
+                Vector3 direction2 = Vector3.Cross(charInput.ActiveDeviceLastAxis.Normalized, Vector3.Up) * .4f;
+
+                perpendicularLineMarkerLeftBone.LocalTransform.Position = -direction2;
+                perpendicularLineMarkerRightBone.LocalTransform.Position = direction2;
+            }
+        }
+
+        private void UpdateMarkerColor()
+        {
+            // TargetMarker is one-based. Example: 3 maps to index 2, LineMarker. 0 or no skill
+            // gives -1, so no marker is current.
+            int currentMarkerIndex = CurrentSkill != null ? (int)CurrentSkill.SkillData.TargetMarker - 1 : -1;
+            Color color = isInDeadZone ? MarkerInvalidColor : MarkerValidColor;
+
+            for (int index = 0; index < markers.Count; ++index)
+            {
+                if (markers[index].CustomMarker == null || markers[index].CustomMarker.IsActive)
+                {
+                    // Only the range circle is skipped, and only when it is the current marker. It
+                    // keeps the tint from UpdateCursorPosition. Other markers get white or the
+                    // state color.
+                    if (currentMarkerIndex != (int)MarkerType.RangeCirleMarker || index != (int)MarkerType.RangeCirleMarker)
+                    {
+                        foreach (var mesh in markers[index].GameObject.GetComponents<MeshComponent>(c => c.SharedMesh))
+                        {
+                            mesh.EnableExclusiveMesh = true;
+                            mesh.Color = index == currentMarkerIndex ? color : Color.White;
+                        }
+                    }
+                }
+            }
+
+            // Only the current marker is activated. Others are not hidden here.
+            if (currentMarkerIndex >= 0 && currentMarkerIndex < markers.Count)
+                markers[currentMarkerIndex].GameObject.SetActive(true);
+        }
+
+        /// <summary>
+        /// Needs CurrentSkill with TargetMarker at least 1. Targeted skills never show the invalid
+        /// color.
+        /// </summary>
+        public void UpdateCurrentMarkerColor(bool isValid, bool isLocking)
+        {
+            if(isValid || CurrentSkill.SkillData.SkillType == SkillType.Targeted)
+                markers[(int)CurrentSkill.SkillData.TargetMarker - 1].MarkerColor = isLocking ? MarkerLockingColor : MarkerValidColor;
+            else
+                markers[(int)CurrentSkill.SkillData.TargetMarker - 1].MarkerColor = MarkerInvalidColor;
+        }
+
+        public override void OnConstantUpdate()
+        {
+            // Each owned custom marker must have a SkillEffectComponent among its parents.
+            foreach(var customMarker in components.PickAll<CustomSkillTargetingMarkerComponent>(Selectors.Owned))
+                customMarker.GetComponentInParents<SkillEffectComponent>().OnTargetingUpdate();
+        }
+
+        public override void OnUpdate()
+        {
+            if (IsTargeting)
+            {
+                if (!isInDeadZone)
+                {
+                    int cursorMarkerIndex = (int)MarkerType.RangeCirleMarker;
+
+                    if (cursorMarkerIndex >= 0 && cursorMarkerIndex < markers.Count)
+                    {
+                        bool isValid = true;
+                        if (CurrentSkill.SkillData.SkillType == SkillType.Targeted && (cursorMarkerIndex >= markers.Count || markers[cursorMarkerIndex].CustomMarker == null ||
+                            markers[cursorMarkerIndex].CustomMarker.IsActive || cursorMarkerIndex == -1))
+                        {
+                            // Marks only the first character yielded within TargetRange that
+                            // overlaps the range marker's box.
+                            foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
+                                                                                                             .WithinRange(transform.Position, CurrentSkill.SkillData.TargetRange)
+                                                                                                             .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Position,
+                                                                                                                              markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Scale))
+                                                                                             .Targetable())
+                            {
+                                MarkTarget(currentTarget);
+                                break;
+                            }
+                        }
+
+                        UpdateMarkerColor();
+                        // Self skills never report a valid target.
+                        charInput.CurrentTargetIsValid = isValid && CurrentSkill.SkillData.SkillType != SkillType.Self;
+                    }
+                    else SetClosestTargetFromLine();
+                }
+                else
+                {
+					UnmarkTarget();
+                    charInput.CurrentTargetIsValid = false;
+                }
+            }
+
+            // Runs every frame without a skill. It is cheap because SetClosestTargetFromLine
+            // returns early.
+            if (CurrentSkill == null)
+            {
+                HideTargeting();
+            }
+
+            UpdateLockedTargetMarker();
+        }
+
+        /// <summary>
+        /// Custom markers place themselves; others snap to the target's lockedVFXBone. Example: a 2
+        /// second duration at 60 fps lasts about 120 frames.
+        /// </summary>
+        private void UpdateLockedTargetMarker()
+        {
+            if (currentLockedTarget != null)
+            {
+                if (UseParenthesisAsLockedVFX)
+                {
+                    if (currentLockedTargetMarkerParenthesis != null)
+                    {
+                        if (currentLockedTargetMarkerParenthesis.CustomMarker != null)
+                            currentLockedTargetMarkerParenthesis.CustomMarker.OnPositionChanged();
+                        else
+                            currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                    }
+
+                    if (currentLockedTargetTimer <= 0.0f)
+                    {
+                        currentLockedTargetMarkerParenthesis.GameObject.SetActive(false);
+                        currentLockedTarget = null;
+                    }
+                    else currentLockedTargetTimer -= Time.DeltaTime;
+                }
+                else
+                {
+                    if(currentLockedTargetMarkerCircle != null)
+                    {
+                        if (currentLockedTargetMarkerCircle.CustomMarker != null)
+                            currentLockedTargetMarkerCircle.CustomMarker.OnPositionChanged();
+                        else
+                            currentLockedTargetMarkerCircle.GameObject.LocalTransform.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                    }
+
+                    if (currentLockedTargetTimer <= 0.0f)
+                    {
+                        currentLockedTargetMarkerCircle.GameObject.SetActive(false);
+                        currentLockedTarget = null;
+                    }
+                    else currentLockedTargetTimer -= Time.DeltaTime;
+                }
+            }
+        }
+
+        public override void OnStop()
+        {
+			// Markers go first, then the lock is turned into an ordinary mark and cleared.
+			RemoveMarkers();
+
+            if (null != currentLockedTarget)
+            {
+                MarkTarget(currentLockedTarget);
+                currentLockedTarget = null;
+            }
+        }
+
+        private void SetClosestTargetFromLine()
+        {
+            if (CurrentSkill == null)
+                return;
+
+            // Marks the first character yielded within range that overlaps this object's box.
+            foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
+                                                                                             .WithinRange(transform.Position, CurrentSkill.SkillData.TargetRange)
+                                                                                             .WorldOBBToWorld(transform.Position, transform.Scale))
+                                                                         .Targetable())
+            {
+                MarkTarget(currentTarget);
+                break;
+            }
+        }
+
+        public void SetMarkerRotation()
+        {
+            // Needs a CharacterInputComponent among the parents.
+            ApplyRotation(CurrentSkill, gameObject.LocalTransform.Rotation * Rotor3.FromEuler(new Vector3(0, 
+                gameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Mathf.Rad2Deg, 0)));
+        }
+
+        public void SaveTargeting()
+        {
+            // OnSkillReady resumes this aim when the same skill reports ready.
+            savedSkill = CurrentSkill;
+            savedTarget = CurrentTarget;
+        }
+
+        public void DeleteSavedTargeting()
+        {
+            savedSkill = null;
+            savedTarget = null;
+        }
+
+        public void SetTargetAreaPositionOffset(Vector3 offset)
+        {
+            // Needs InitMarker to have run and a VisualScriptComponent holding a Vector3 variable
+            // named "Offset".
+            targetPositionMarker.GetComponentInChildren<VisualScriptComponent>().State.GetVariable<Vector3>("Offset").Value = offset;
+        }
+
+        public void SetTargetAreaDirection(Vector3 direction)
+        {
+            targetPositionMarker.GetComponentInChildren<VisualScriptComponent>().State.GetVariable<Vector3>("Direction").Value = direction;
+        }
+
+        /// <summary>
+        /// Wired to the Die event of CurrentTarget by its setter.
+        /// </summary>
+        void OnCurrentLockedTargetDeath(object sender, DamageReceivedEventArgs e)
+        {
+            UnmarkTarget();
+        }
+
+        private void UpdateMarker()
+        {
+            UpdateMarkerColor();
+        }
+
+        /// <summary>
+        /// May run before OnCreate, hence the lazy list. The entry goes to the end, outside the
+        /// enum indices, parented to this transform.
+        /// </summary>
+        internal void AddCustomMarker(CustomSkillTargetingMarkerComponent customMarker)
+        {
+            if (markers == null)
+                markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
+
+            markers.Add(new Marker(customMarker.GameObject, customMarker));
+            markers[markers.Count - 1].GameObject.LocalTransform.ParentTransform = transform;
+        }
+
+
+
+        private void TargetAddedToList(IndexedListItemArgs<ITargetable> e)
+        {
+            MarkTarget(e.item);
+        }
+
+        private void TargetRemovedFromList(IndexedListItemArgs<ITargetable> e)
+        {
+            UnmarkTarget();
+        }
+    }
+}

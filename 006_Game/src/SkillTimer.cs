@@ -1,0 +1,112 @@
+using Ixtarex.Engine;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Game
+{
+    internal partial class SkillTimer
+    {
+        partial class TimerData
+        {
+            /// <summary>
+            /// Write-only; set by StartTimer and StopTimer.
+            /// </summary>
+            bool _timerStarted;
+            public bool TimerStarted { set { _timerStarted = value; } }
+        }
+
+        /// <summary>
+        /// Event for when the timer hits 0
+        /// </summary>
+        public event System.EventHandler<TimerFinishedEventArgs> TimerFinishedEvent;
+
+        public string TimerName;
+        /// <summary>
+        /// Any stops at the first entry whose Update returns true, so later entries are not updated
+        /// when this is read.
+        /// </summary>
+        public bool ShouldUpdate { get { return timers.Any(x => x.Value.Update()); } }
+
+        Dictionary<GameObject, TimerData> timers;
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="defaultContext">Default context to run the timer on</param>
+        /// <param name="startValue">Start value for the timer</param>
+        public SkillTimer(GameObject defaultContext, Time startValue)
+        {
+            timers = new Dictionary<GameObject, TimerData>();
+        }
+
+        /// <summary>
+        /// Update - to be called every OnPostUpdate
+        /// </summary>
+        /// <param name="dt">Delta time</param>
+        public void Update(Time dt)
+        {
+            // Where is lazy, so each entry is updated while iterating. Handlers must not add or
+            // remove timers, or the dictionary enumeration throws.
+            foreach (var go in timers.Where(x => x.Value.Update()).Select(x => x.Key))
+                if (TimerFinishedEvent != null)
+                    TimerFinishedEvent(this, new TimerFinishedEventArgs(go));
+        }
+
+        /// <summary>
+        /// Start the timer
+        /// </summary>
+        /// <param name="context">Context to run the timer on</param>
+        public void StartTimer(GameObject context)
+        {
+            // The context must already be a key; the dictionary indexer throws
+            // KeyNotFoundException otherwise.
+            timers[context].TimerStarted = true;
+        }
+
+        /// <summary>
+        /// Stop the timer
+        /// </summary>
+        public void StopTimer(GameObject context)
+        {
+            timers[context].TimerStarted = false;
+        }
+
+        /// <summary>
+        /// Set the timer in seconds - triggers TimerFinishedEvent on the next frame
+        /// </summary>
+        /// <param name="context">Context to run the timer on</param>
+        public void SetTimer(float seconds, GameObject context)
+        {
+            DeltaTime.Value = seconds;
+        }
+
+        /// <summary>
+        /// Add x seconds
+        /// </summary>
+        /// <param name="context">Context to add the time to</param>
+        public void AddTime(float seconds, GameObject context)
+        {
+            DeltaTime.Value += seconds;
+        }
+
+        /// <summary>
+        /// Remove x seconds - triggers TimerFinishedEvent on the next frame if reaches 0
+        /// </summary>
+        /// <param name="context">Context to remove the time from</param>
+        public void RemoveTime(float seconds, GameObject context)
+        {
+            // Clamped at zero. Removing 5 seconds from 3 leaves 0, not -2.
+            DeltaTime.Value -= seconds;
+            if (DeltaTime.Value < 0)
+                DeltaTime.Value = 0;
+        }
+
+        /// <summary>
+        /// Reset the timer total time - can be used later with SetTimer/AddTime/RemoveTime
+        /// </summary>
+        /// <param name="context">Specify to reset this GameObjects uniqueID - used for local timers</param>
+        public void ResetTime(GameObject context, Time startValue)
+        {
+        }
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Util;
+
+using Ixtarex.DeltaDNA;
+
+namespace Game
+{
+    [Scriptable]
+    [Component("Skills/Skill Timer", false)]
+    class SkillTimerComponent : SkillEffectComponent
+    {
+        private bool globalTimer;
+        public bool GlobalTimer
+        {
+            set { globalTimer = value; }
+        }
+
+        private string timerName;
+
+        [VisibleIf("GlobalTimer")]
+        public string TimerName
+        {
+            set { timerName = value; }
+        }
+
+        private SkillTimer timer;
+
+        /// <summary>
+        /// Copied to the timer once in OnStart. Later changes reach the timer only through
+        /// SetStartValue.
+        /// </summary>
+        public Ixtarex.Engine.Time StartValue { private get; set; }
+
+        [Scriptable]
+        public float CurrentValueInSeconds
+        {
+            get { return timer.CurrentValueInSeconds; }
+        }
+
+        [Scriptable]
+
+        public bool TimerStarted
+        {
+            get { return timer.TimerStarted; }
+        }
+
+        [Scriptable]
+        public event EventHandler<TimerFinishedEventArgs> TimerFinishedEvent;
+        
+        /// <summary>
+        /// A global timer is shared by name. The Scriptable calls need the timer, so they fail
+        /// before OnStart or after OnStop.
+        /// </summary>
+        public override void OnStart()
+        {
+            if (globalTimer)
+                timer = gameObject.NewGlobalTimer(timerName);
+            else
+                timer = gameObject.NewTimer();
+
+            timer.StartValue = StartValue;
+            
+            // Re-enabled every update, so disabling the timer elsewhere lasts at most one frame.
+            UpdateEnabled();
+        }
+
+        public override void OnUpdate()
+        {
+            UpdateEnabled();
+        }
+
+        public override void OnStop()
+        {
+            if(timer != null)
+            {
+                if(!timer.IsDisposed)
+                    timer.Dispose();
+                // Nulled so a second OnStop does nothing.
+                timer = null;
+            }
+        }
+
+        [Scriptable]
+        public void StartTimer(GameObject context = null)
+        {
+            timer.Start();
+        }
+
+        [Scriptable]
+        public void StopTimer(GameObject context = null)
+        {
+            timer.Stop();
+        }
+
+        [Scriptable]
+        public void SetTimer(float seconds, GameObject context = null)
+        {
+            timer.Set(seconds);
+        }
+
+        [Scriptable]
+        public void SetStartValue(float seconds)
+        {
+            timer.StartValue = seconds;
+        }
+
+        [Scriptable]
+        public void AddTime(float seconds, GameObject context = null)
+        {
+            timer.Add(seconds);
+        }
+
+        [Scriptable]
+        public void RemoveTime(float seconds, GameObject context = null)
+        {
+            timer.Sub(seconds);
+        }
+
+        [Scriptable]
+        public void ResetTime(GameObject context = null)
+        {
+            timer.ResetTimer();
+        }
+
+        void OnTimerFinishedEvent(object sender, TimerFinishedEventArgs e)
+        {
+            if(TimerFinishedEvent != null)
+                TimerFinishedEvent(sender, e);
+        }
+
+        private void UpdateEnabled()
+        {
+            if (timer != null)
+            {
+                timer.Enabled = true;
+            }
+        }
+    }
+    
+    class TimerFinishedEventArgs : SkillEventArgs
+    {
+        GameObject context;
+        public GameObject Context
+        {
+            set { context = value; }
+        }
+    }
+}

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Ixtarex.Aspects;
+using Ixtarex.DB.CSharp.Structs;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+
+namespace Game
+{
+    [Component("Skills/SkillUp")]
+    class SkillUpComponent : Component, IRecyclableCharacterComponent
+    {
+        private string tableName;
+        private List<SkillUpData> skillUps;
+
+        public List<SkillUpData> SkillUps { get { return skillUps; } }
+
+        public string TableName
+        {
+            set { Console.WriteLine("WARNING: setting table name is deprecated"); }
+        }
+
+
+        [TemplateIgnoreAttribute(true)]
+        public int Level
+        {
+            set { Console.WriteLine("WARNING: using the level property in SkillUpComponent is deprecated, try using the property in SkillComponent"); }
+        }
+
+        [Browsable(false)]
+        [TemplateIgnoreAttribute(true)]
+        public float SkillUpDamageModifier
+        {
+            set { Console.WriteLine("WARNING: using SkillUpDamageModifier is deprecated, try using DamageMultiplier in Skill.cs"); }
+        }
+
+        [Browsable(false)]
+        [TemplateIgnoreAttribute(true)]
+        public float SkillUpHealModifier
+        {
+            set { Console.WriteLine("WARNING: using SkillUpHealModifier is deprecated, try using HealMultiplier in Skill.cs"); }
+        }
+        [Browsable(false)]
+        [TemplateIgnoreAttribute(true)]
+        public float SkillUpShieldModifier
+        {
+            set { Console.WriteLine("WARNING: using SkillUpShieldModifier is deprecated, try using ShieldMultiplier in Skill.cs"); }
+        }
+
+        private int _level;
+        private float modifiedDamageMultiplier;
+        private float modifiedHealMultiplier;
+        private float modifiedShieldMultiplier;
+        private bool skillUpsApplied;
+        private Ixtarex.Engine.Database database;
+
+        public void ApplySkillUp()
+        {
+            if (skillUpsApplied)
+            {
+                return;
+            }
+
+            // A null list is treated as empty, so the ability and database reads below can still
+            // add entries.
+            SkillUpData[] skillUpList = skillUps == null ? new SkillUpData[] {} : skillUps.ToArray();
+
+            AbilitiesComponent abilities = null;
+            GameObject currentGameObject = GameObject;
+
+            // Every selector up the ParentBundle chain overwrites abilities, so the outermost one
+            // decides; if its selection is not an AbilitiesComponent, abilities ends up null.
+            while (currentGameObject != null)
+            {
+                AbilitiesSelectorComponent abilitiesSelector = currentGameObject.GetComponent<AbilitiesSelectorComponent>();
+                if (abilitiesSelector != null)
+                    abilities = abilitiesSelector.selectedAbilities as AbilitiesComponent;
+
+                currentGameObject = currentGameObject.ParentBundle;
+            }
+
+
+            if (abilities != null)
+            {
+                AbilityTableScriptable abilityBonusTable = (AbilityTableScriptable)abilities.table;
+                skillUpList = abilities.ReadSkillups(abilityBonusTable, skillUpList);
+            }
+
+            // The "Abilities" database is read at most once per use of this component; Cleanup
+            // clears it for the next one.
+            if (database == null)
+            {
+                Database abilitiesDatabase = Database.Get("Abilities");
+                if (abilitiesDatabase != null)
+                {
+                    skillUpList = AbilitiesComponent.ReadSkillups(abilitiesDatabase, skillUpList);
+                    database = abilitiesDatabase;
+                }
+            }
+
+            // Additive skill-ups run before multiplicative ones. For example, cooldown 10 with +2
+            // and x1.5 gives (10 + 2) * 1.5 = 18, not 10 * 1.5 + 2 = 17.
+            ModifySkillValues(skillUpList.Where(skillUp => (!skillUp.IsMulti)), delegate (float x, SkillUpData y)
+                              {
+                                  return x + y.Amount;
+                              }
+                             );
+            ModifySkillValues(skillUpList.Where(skillUp => skillUp.IsMulti), delegate (float x, SkillUpData y)
+                              {
+                                  return x * y.Amount;
+                              }
+                             );
+
+            skillUpsApplied = true;
+        }
+
+        /// <summary>
+        /// Only clears the applied flag; values already written to the SkillComponent stay as they
+        /// are, and a later ApplySkillUp applies the bonuses again on top of them.
+        /// </summary>
+        public void RevertSkillUp()
+        {
+            if (!skillUpsApplied)
+            {
+                return;
+            }
+
+            skillUpsApplied = false;
+        }
+
+        /// <summary>
+        /// Needs a SkillComponent on this GameObject whenever the sequence is not empty. Skill-up
+        /// types not listed in the switch are ignored.
+        /// </summary>
+        private void ModifySkillValues(IEnumerable<SkillUpData> skillUpsToUse, Func<float, SkillUpData, float> modificationFunction)
+        {
+            foreach (var skillUp in skillUpsToUse)
+            {
+                var skillComponent = GameObject.GetComponent<SkillComponent>();
+                switch (skillUp.SkillUpType)
+                {
+                    case SkillUpData.SkillUpTypes.IncreaseSkillCooldown:
+                        skillComponent.localCooldown = modificationFunction(skillComponent.localCooldown, skillUp);
+                        break;
+
+                    case SkillUpData.SkillUpTypes.IncreaseSkillDamageRange:
+                        skillComponent.inMeleeRange = modificationFunction(skillComponent.inMeleeRange, skillUp);
+                        break;
+
+                    case SkillUpData.SkillUpTypes.IncreaseSkillDamage:
+                        skillComponent.damageMultiplier = modificationFunction(skillComponent.damageMultiplier, skillUp);
+                        break;
+
+                    case SkillUpData.SkillUpTypes.IncreaseSkillHeal:
+                        skillComponent.healMultiplier = modificationFunction(skillComponent.healMultiplier, skillUp);
+                        break;
+
+                    case SkillUpData.SkillUpTypes.IncreaseSkillShield:
+                        skillComponent.shieldMultiplier = modificationFunction(skillComponent.shieldMultiplier, skillUp);
+                        break;
+
+                    case SkillUpData.SkillUpTypes.IncreaseVFXDuration:
+                        skillComponent.vfxDurationMultiplier = modificationFunction(skillComponent.vfxDurationMultiplier, skillUp);
+                        break;
+
+                    case SkillUpData.SkillUpTypes.IncreaseMovementDistance:
+                        skillComponent.walkDistanceMultiplier = modificationFunction(skillComponent.walkDistanceMultiplier, skillUp);
+                        break;
+                }
+            }
+        }
+
+        void IRecyclableCharacterComponent.FinishInitialize()
+        {
+        }
+
+        /// <summary>
+        /// Resets state for reuse. The SkillComponent values changed by ApplySkillUp are not
+        /// touched here.
+        /// </summary>
+        void IRecyclableCharacterComponent.Cleanup()
+        {
+            skillUps = null;
+            _level = 1;
+            modifiedDamageMultiplier = 0;
+            modifiedHealMultiplier = 0;
+            modifiedShieldMultiplier = 0;
+            skillUpsApplied = false;
+            database = null;
+        }
+    }
+}

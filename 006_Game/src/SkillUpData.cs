@@ -1,0 +1,46 @@
+namespace Game
+{
+	/// <summary>
+	/// Keyed by an int through IHasId, unlike SkillData's string id.
+	/// </summary>
+	public class SkillUpData : IHasId<int>
+	{
+		private int skillUpLevel;
+
+		private string parameterChanged;
+
+		/// <summary>
+		/// Flat and percent bonuses are separate fields.
+		/// </summary>
+		private float bonusValueFlat;
+
+		private float bonusValuePercent;
+
+		private string stringId;
+
+		public int SkillUpLevel
+		{
+			set { }
+		}
+
+		public string ParameterChanged
+		{
+			set { }
+		}
+
+		public float BonusValue_flat
+		{
+			set { }
+		}
+
+		public float BonusValue_percent
+		{
+			set { }
+		}
+
+		public string StringID
+		{
+			set { }
+		}
+	}
+}

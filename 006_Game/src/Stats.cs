@@ -1,0 +1,320 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.Math;
+using Ixtarex.Sequences;
+using Game.Util;
+
+namespace Game
+{
+	/// <summary>
+	/// Holds one value per stat kind. Outside this assembly the values can only be read, because
+	/// every setter is internal.
+	/// </summary>
+	public class Stats : PropertyChanger
+	{
+		#region Basic Stat
+
+		/// <summary>
+		/// Each stat has a public getter and an internal setter. Code in other assemblies can read
+		/// a stat but cannot assign it.
+		/// </summary>
+		public float Health { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float HealthPerSecond { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Attack { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Defense { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float AttackSpeed { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float MoveSpeed { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Range { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float CritRate { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float CritDamage { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float CritResistance { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Accuracy { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Resistance { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DamagePerSecond { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DamageFlatIncrease { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DamageFlatReduction { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DamageReflection { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DamageDealtMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DamageReceivedMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DOTDamageReceivedMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float HealDealtMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float HealReceivedMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float HealthPassive { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Glancing { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Endure { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float EndurePassive { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float MortalWounds { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Blind { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Immunity { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Invulnerability { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float BuffBlocker { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float BuffShield { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DebuffShield { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float SkillCooldownIncreaseBlocker { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float SkillCooldownReductionBlocker { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Immobility { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Evasion { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float BuffTenacity { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DebuffTenacity { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float SkillCooldownSpeed { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float SkillCooldownSpeed_Tutorial { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float HealthLeech { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float StunRate { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float ApplyBlight { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float RemoveBlight { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float ApplyWithering { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float Silence { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float LegendaryResistance { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float MinimumResistanceProbability { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float PVECharacterAttackSpeedMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float SuperDamageMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float HyperdriveFillRate { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float BasicSkillDamageMultiplier { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float AllyDefShield { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float DelayDamage { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float SharedDamage { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public float MOBARestrictedVision { [MethodImpl(MethodImplOptions.NoInlining)]internal set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+
+		#endregion
+
+		/// <summary>
+		/// Backing storage, one slot per stat kind.
+		/// </summary>
+		private float[] stats;
+
+		/// <summary>
+		/// The order of these members is the numeric index of each stat. this[Type] casts the enum
+		/// to int and passes it to the same SetIndex as this[int]. Reordering, inserting or
+		/// removing a member therefore changes which stat an integer index writes.
+		/// </summary>
+		[ScriptableAttribute]
+		public enum Type
+		{
+			/// <summary>
+			/// Health is the first member, so its index is 0.
+			/// </summary>
+			Health,
+			HealthPerSecond,
+			Attack,
+			Defense,
+			AttackSpeed,
+			MoveSpeed,
+			Range,
+			CritRate,
+			CritDamage,
+			CritResistance,
+			Accuracy,
+			Resistance,
+			DamagePerSecond,
+			DamageFlatIncrease,
+			DamageFlatReduction,
+			DamageReflection,
+			DamageDealtMultiplier,
+			DamageReceivedMultiplier,
+			DOTDamageReceivedMultiplier,
+			HealDealtMultiplier,
+			HealReceivedMultiplier,
+			HealthPassive,
+			Glancing,
+			Endure,
+			EndurePassive,
+			MortalWounds,
+			Blind,
+			Immunity,
+			Invulnerability,
+			BuffBlocker,
+			BuffShield,
+			DebuffShield,
+			SkillCooldownIncreaseBlocker,
+			SkillCooldownReductionBlocker,
+			Immobility,
+			Evasion,
+			BuffTenacity,
+			DebuffTenacity,
+			SkillCooldownSpeed,
+			SkillCooldownSpeed_Tutorial,
+			HealthLeech,
+			StunRate,
+			ApplyBlight,
+			RemoveBlight,
+			ApplyWithering,
+			Silence,
+			LegendaryResistance,
+			MinimumResistanceProbability,
+			PVECharacterAttackSpeedMultiplier,
+			SuperDamageMultiplier,
+			HyperdriveFillRate,
+			BasicSkillDamageMultiplier,
+			AllyDefShield,
+			DelayDamage,
+			SharedDamage,
+			MOBARestrictedVision,
+			/// <summary>
+			/// Count must stay last. It is one past the final stat, so it equals the number of stat
+			/// kinds: Health at 0 through MOBARestrictedVision at 55 gives Count = 56. It is not a
+			/// real stat.
+			/// </summary>
+			Count,
+		}
+
+		/// <summary>
+		/// Static, so one array is shared by every Stats instance.
+		/// </summary>
+		private static readonly Type[] basicStats;
+
+		public static Stats Default				{ [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		/// <summary>
+		/// Exposed as IEnumerable, so callers can enumerate the basic stat kinds but cannot index
+		/// or assign into them.
+		/// </summary>
+		public static IEnumerable<Type> BasicStats	{ [MethodImpl(MethodImplOptions.NoInlining)]get; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Stats()
+		{
+		}
+
+		/// <summary>
+		/// Both indexers have only a setter. Stats are written by index or type and read back
+		/// through the named properties.
+		/// </summary>
+		public float this[int idx] { [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex(idx, value); } }
+		/// <summary>
+		/// Writing by Type is the same as writing by (int)type. stats[Type.Attack] and stats[2]
+		/// target the same slot.
+		/// </summary>
+		public float this[Type type] { [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex((int)type, value); } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetIndex(int idx, float value)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Clear()
+		{
+		}
+
+		/// <summary>
+		/// Overload that takes a raw float array rather than another Stats instance.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Set(float[] values)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Set(Stats rhs)
+		{
+		}
+
+		/// <summary>
+		/// Takes another Stats instance. The one-parameter Set overload also takes a Stats.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Add(Stats rhs)
+		{
+		}
+
+		/// <summary>
+		/// A smaller set of eleven stats taken from a full Stats instance, through the constructor
+		/// or Set.
+		/// </summary>
+		public class MainStats
+		{
+			/// <summary>
+			/// This indexer accepts only a Stats.Type, not an int, and it is write-only.
+			/// </summary>
+			public float this[Type type] { [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex(type, value); } }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private void SetIndex(Type idx, float value)
+			{
+			}
+
+			/// <summary>
+			/// Setters are private. Values change only through this class's SetIndex, its
+			/// constructors or Set.
+			/// </summary>
+			public float Health { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float Attack { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float Defense { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float AttackSpeed { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float CritRate { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float CritDamage { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float Accuracy { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float Resistance { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float MoveSpeed { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float Range { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+			public float SkillCooldownSpeed { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public MainStats()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public MainStats(Stats allStats)
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void Set(Stats allStats)
+			{
+			}
+		}
+	}
+
+	/// <summary>
+	/// One bonus for one stat kind. This type has no access modifier, so it is internal to the
+	/// assembly.
+	/// </summary>
+	class StatBonus
+	{
+		private Stats.Type type;
+		private float bonus;
+		/// <summary>
+		/// Marks whether Value is a percentage or a flat amount. The class holds only one bonus
+		/// value either way.
+		/// </summary>
+		private bool isPercent;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal StatBonus()
+		{
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal StatBonus(Stats.Type type)
+		{
+		}
+
+		internal Stats.Type Type { [MethodImpl(MethodImplOptions.NoInlining)]get { return type; } [MethodImpl(MethodImplOptions.NoInlining)]set { type = value; } }
+		internal float Value { [MethodImpl(MethodImplOptions.NoInlining)]get { return bonus; } [MethodImpl(MethodImplOptions.NoInlining)]set { bonus = value; } }
+		internal bool IsPercent { [MethodImpl(MethodImplOptions.NoInlining)]get { return isPercent; } [MethodImpl(MethodImplOptions.NoInlining)]set { isPercent = value; } }
+	}
+
+	/// <summary>
+	/// One stat kind with a flat part and a percent part, stored side by side. Unlike StatBonus, it
+	/// does not choose between them.
+	/// </summary>
+	public class StatValue
+	{
+		private Stats.Type type;
+		private float flat;
+		private float percent;
+
+		public Stats.Type Type { [MethodImpl(MethodImplOptions.NoInlining)]get { return type; } [MethodImpl(MethodImplOptions.NoInlining)]internal set { type = value; } }
+		/// <summary>
+		/// Both parts have internal setters. Other assemblies can read them but cannot assign them.
+		/// </summary>
+		public float Flat { [MethodImpl(MethodImplOptions.NoInlining)]get { return flat; } [MethodImpl(MethodImplOptions.NoInlining)]internal set { flat = value; } }
+		public float Percent { [MethodImpl(MethodImplOptions.NoInlining)]get { return percent; } [MethodImpl(MethodImplOptions.NoInlining)]internal set { percent = value; } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatValue()
+		{
+		}
+	}
+}

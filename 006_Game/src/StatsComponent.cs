@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Game.Util;
+
+namespace Game
+{
+	/// <summary>
+	/// Per-character stat state: level and star, the stat table name, computed stats, modifiers,
+	/// overrides and a change event.
+	/// </summary>
+	[Ixtarex.Sequences.Scriptable]
+	[Ixtarex.Engine.Component("Character/Stats", false)]
+	public class StatsComponent : Ixtarex.Engine.Component, IRecyclableCharacterComponent, IFastAccess
+	{
+		/// <summary>
+		/// Private setter. Level and star change only from inside this component.
+		/// </summary>
+		[Ixtarex.Sequences.Scriptable]
+		public int ZeroBasedLevel { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		[Ixtarex.Sequences.Scriptable]
+		public int ZeroBasedStar { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; }
+
+		private string statTable;
+		/// <summary>
+		/// Write-only. Assigning a different name marks the table invalid; the name is not readable
+		/// from outside.
+		/// </summary>
+		public string StatTable
+		{
+			// The string comparison makes reassigning the same name, or null when already null, a
+			// no-op. IsValidStatTable stays as it was in that case.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { if (statTable == value) return; statTable = value; IsValidStatTable = false; }
+		}
+
+		/// <summary>
+		/// Starts false, so the stat table counts as invalid until this class sets the property.
+		/// </summary>
+		[TemplateIgnore(true)]
+		public bool IsValidStatTable { [MethodImpl(MethodImplOptions.NoInlining)]private set; [MethodImpl(MethodImplOptions.NoInlining)]get; } = false;
+
+		internal Stats[] CalculatedStats;
+
+		/// <summary>
+		/// Modifiers are grouped by CalculatedStatLevel, with a separate list per level.
+		/// </summary>
+		private Dictionary<CalculatedStatLevel, List<IStatModifier>> statModifiers;
+		/// <summary>
+		/// Explicitly initialised to false.
+		/// </summary>
+		private bool combatStarted = false;
+		private EventHandler statsChanged;
+
+		/// <summary>
+		/// Per-stat override values, keyed by stat kind, so each stat holds at most one override.
+		/// </summary>
+		private Dictionary<Stats.Type, float> overriddenStats;
+
+		private GameDatabase gameDatabase;
+		private DatabaseLoader currentDatabaseLoader;
+		public static readonly int MaxNumberOfStars;
+		/// <summary>
+		/// Static and readonly, shared by every component.
+		/// </summary>
+		private static readonly Stats.Type[] zeroCapStats;
+
+		/// <summary>
+		/// Explicit accessors over the private statsChanged delegate. Adding to a null delegate is
+		/// allowed in C#, and removing a handler that was never added leaves the list unchanged.
+		/// </summary>
+		public event EventHandler StatsChangedEvent
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add { statsChanged += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove { statsChanged -= value; }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatsComponent()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnStart()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnPostStart()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnStop()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnDestroy()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void InitDatabase(bool isMOBA)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Init(int zeroBasedStar, int zeroBasedLevel)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Init(SpawnedHeroData data)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void Reset()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CalcStats(CalculatedStatLevel srcLvl, Stats srcStats, CalculatedStatLevel dstLvl, ref Stats dstStats)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CalcStats(CalculatedStatLevel srcLvl, CalculatedStatLevel dstLvl)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void CalcPreCombatStats()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void CalcCombatStats()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ApplyCaps(Stats stats)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnTableRefreshed(Database database)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ApplyBaseStat()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ApplyStats(CalculatedStatLevel dst, Stat xlsStats)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void AddStatModifier(CalculatedStatLevel statLevel, IStatModifier statModifier)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void RemoveStatModifier(CalculatedStatLevel statLevel, IStatModifier statModifier)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnStatModifierChanged(object sender, EventArgs e)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnStatsChanged()
+		{
+		}
+
+		#region IRecyclableCharacterComponent and IFastAccess implementation
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IRecyclableCharacterComponent.FinishInitialize()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IRecyclableCharacterComponent.Cleanup()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,27 @@
+namespace Game
+{
+	public class StrengthData
+	{
+		private bool useAdjective;
+
+		private QualityType minShownQualityType;
+
+		public bool UseAdjective
+		{
+			set { }
+		}
+
+		/// <summary>
+		/// Takes an int, while MinShownQualityType takes the enum; both only have setters.
+		/// </summary>
+		public int MinShownQuality
+		{
+			set { }
+		}
+
+		public QualityType MinShownQualityType
+		{
+			set { }
+		}
+	}
+}

@@ -1,0 +1,203 @@
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+
+namespace Game
+{
+	/// <summary>
+	/// Orients and stretches an effect between StartObject and TargetObject by writing _Quaternion
+	/// and a scaled parameter into each listed material.
+	/// </summary>
+	[Scriptable]
+	internal class StretchComponent : Component, IFastAccess
+	{
+		[Scriptable]
+		public enum FacingOption
+		{
+			None,
+			FaceCamera,
+			AlignedWithCamera
+		}
+		[Scriptable]
+		public class StretchData
+		{
+			private MaterialComponent material;
+			private string paramName;
+			[Scriptable]
+			public MaterialComponent Material
+			{
+				get { return this.material; }
+				set { this.material = value; }
+			}
+			[Scriptable]
+			public string ParameterName
+			{
+				get { return this.paramName; }
+				set { this.paramName = value; }
+			}
+			[Scriptable]
+			public Vector2 BaseParameterValue
+			{
+				get;
+				set;
+			}
+		}
+		private GameObject startObject;
+		private GameObject targetObject;
+		private StretchComponent.FacingOption facingMode;
+		private List<StretchComponent.StretchData> toStretch;
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+		[Category("001.Handles"), Scriptable]
+		public GameObject StartObject
+		{
+			set
+			{
+				this.startObject = value;
+			}
+		}
+		[Category("001.Handles"), Scriptable]
+		public GameObject TargetObject
+		{
+			set { this.targetObject = value; }
+		}
+		[Category("002.Behaviour"), Scriptable]
+		public StretchComponent.FacingOption FacingMode
+		{
+			set { this.facingMode = value; }
+		}
+		[Category("002.Behaviour"), Scriptable]
+		public Vector3 BaseScale
+		{
+			get;
+			set;
+		}
+		[Scriptable, Category("003.StretchData")]
+		public List<StretchComponent.StretchData> ToStretch
+		{
+			set { this.toStretch = value; }
+		}
+		public override void OnStop()
+		{
+			this.startObject = null;
+			this.targetObject = null;
+			this.toStretch.Clear();
+			this.toStretch = null;
+		}
+		public override void OnRender(RenderInfo renderInfo)
+		{
+			if (null == this.startObject || null == this.targetObject)
+			{
+				return;
+			}
+			// With both ends set but an empty list, there is nothing to write.
+			if (this.toStretch.Count < 1)
+			{
+				return;
+			}
+			Vector3 vector = new Vector3(this.startObject.Position.x, this.startObject.Position.y, this.startObject.Position.z);
+			Vector3 vector2 = new Vector3(this.targetObject.Position.x, this.targetObject.Position.y, this.targetObject.Position.z);
+			Vector3 vector3 = vector2 - vector;
+			// Coincident ends are skipped because a zero-length direction gives no usable
+			// rotation.
+			if (vector3.Dot(vector3) == 0f)
+			{
+				return;
+			}
+			float length = vector3.Length;
+			Quaternion quaternion = new Quaternion(Vector3.Up, Vector3.RightForward, Vector3.Forward);
+			Quaternion quaternion2 = new Quaternion(vector3, quaternion.Up, -quaternion.Rigth);
+			if (this.facingMode == StretchComponent.FacingOption.FaceCamera || this.facingMode == StretchComponent.FacingOption.AlignedWithCamera)
+			{
+				GameObject viewObject = GameObject.Root.GetOrCreateById(0);
+				Quaternion quaternion3 = viewObject.Orientation;
+				base.gameObject.ComputedOrientation = null;
+				Quaternion orientation = base.gameObject.Orientation;
+				Matrix matrix = Matrix.ComposeScale(this.BaseScale.x, this.BaseScale.y, length) * quaternion2.GetMatrix();
+				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
+				// ±0.966. AlignedWithCamera always takes this branch.
+				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix[2, 2] <= 0.966 && matrix[2, 2] >= -0.966))
+				{
+					Quaternion orientation2 = quaternion3 * orientation * matrix.ExtractRotationPart().UnitQuaternion;
+					Vector4 wdelta = new Vector4(0, 0, 0, 1);
+					for (int i = 0; i < this.toStretch.Count; i++)
+					{
+						StretchComponent.StretchData stretchData = this.toStretch[i];
+						Vector2 vector4 = stretchData.BaseParameterValue;
+						// Only x scales with distance. A base of (1, 0.5) over length 4 gives (4,
+						// 0.5).
+						vector4.x *= length;
+						wdelta[0] = orientation2.X;
+						wdelta[1] = orientation2.Y;
+						wdelta[2] = orientation2.Z;
+						wdelta[3] = orientation2.W;
+						stretchData.Material.SetParameter("_Quaternion", wdelta);
+						// The named parameter is written only if the material declares it.
+						// _Quaternion is written either way.
+						if (stretchData.Material.GetParameters().Contains(stretchData.ParameterName))
+						{
+							stretchData.Material.SetParameter(stretchData.ParameterName, vector4);
+						}
+					}
+					return;
+				}
+			}
+			// Used for None, and for FaceCamera outside the limit.
+			Vector4 wdelta2 = new Vector4(0, 0, 0, 1);
+			for (int j = 0; j < this.toStretch.Count; j++)
+			{
+				StretchComponent.StretchData stretchData2 = this.toStretch[j];
+				Vector2 vector5 = stretchData2.BaseParameterValue;
+				vector5.x *= length;
+				wdelta2[0] = quaternion2.X;
+				wdelta2[1] = quaternion2.Y;
+				wdelta2[2] = quaternion2.Z;
+				wdelta2[3] = quaternion2.W;
+				stretchData2.Material.SetParameter("_Quaternion", wdelta2);
+				if (stretchData2.Material.GetParameters().Contains(stretchData2.ParameterName))
+				{
+					stretchData2.Material.SetParameter(stretchData2.ParameterName, vector5);
+				}
+			}
+		}
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (level)
+			{
+				case 0:
+					switch (token)
+					{
+						case 1:
+							this.StartObject = (GameObject)value;
+							break;
+						case 2:
+							this.TargetObject = (GameObject)value;
+							break;
+					}
+					break;
+				case 1:
+					switch (token)
+					{
+						case 3:
+							this.FacingMode = (StretchComponent.FacingOption)value;
+							break;
+						case 4:
+							this.BaseScale = (Vector3)value;
+							break;
+					}
+					break;
+				case 2:
+					switch (token)
+					{
+						case 5:
+							this.ToStretch = (List<StretchComponent.StretchData>)value;
+							break;
+					}
+					break;
+			}
+		}
+	}
+}

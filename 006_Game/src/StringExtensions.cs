@@ -1,0 +1,88 @@
+using System;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+
+namespace Game
+{
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// Parses text like "(1.5,2)" to Coords(1.5, 2). Parentheses are removed and the text is
+        /// split on commas. Extra parts are ignored, and fewer than two throw.
+        /// </summary>
+        public static Coords ParseVector2(this string input)
+        {
+            Coords result = new Coords();
+
+            string tempString = input.Replace("(", "");
+            tempString = tempString.Replace(")", "");
+
+            char[] delimitator = new char[] { ',' };
+
+            string[] components = tempString.Split(delimitator);
+            // float.Parse uses the current culture, so the decimal separator follows the device
+            // locale.
+            result = new Coords(float.Parse(components[0]), float.Parse(components[1]));
+
+            return result;
+        }
+
+        /// <summary>
+        /// Same format with three parts, for example "(1,2,3)".
+        /// </summary>
+        public static Vector3 ParseVector3(this string input)
+        {
+            Vector3 result = new Vector3();
+
+            string tempString = input.Replace("(", "");
+            tempString = tempString.Replace(")", "");
+
+            char[] delimitator = new char[] { ',' };
+
+            string[] components = tempString.Split(delimitator);
+            result = new Vector3(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]));
+
+            return result;
+        }
+
+        /// <summary>
+        /// Same format with four parts.
+        /// </summary>
+        public static Vector4 ParseVector4(this string input)
+        {
+            Vector4 result = new Vector4();
+
+            string tempString = input.Replace("(", "");
+            tempString = tempString.Replace(")", "");
+
+            char[] delimitator = new char[] { ',' };
+
+            string[] components = tempString.Split(delimitator);
+            result = new Vector4(float.Parse(components[0]), float.Parse(components[1]), float.Parse(components[2]), float.Parse(components[3]));
+
+            return result;
+        }
+
+        /// <summary>
+        /// Returns defaultValue if any error is reported during deserialization.
+        /// </summary>
+        public static T DeserializeJsonString<T>(this string jsonString, T defaultValue)
+        {
+            bool success = true;
+            JsonSerializerSettings jsonSettings = new JsonSerializerSettings
+            {
+                Error = delegate (object sender, Newtonsoft.Json.Serialization.ErrorEventArgs args)
+                {
+                    success = false;
+                    // Marking the error handled lets deserialization finish instead of throwing.
+                    args.ErrorContext.Handled = true;
+                    Logger.LogWarning("[Json] Error occured in deserialize json", "EffectError");
+                }
+            };
+            T result = JsonConvert.DeserializeObject<T>(jsonString, jsonSettings);
+            return success ? result : defaultValue;
+        }
+    }
+}

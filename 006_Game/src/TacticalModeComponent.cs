@@ -1,0 +1,222 @@
+namespace Game
+{
+    using System;
+    using System.Linq;
+    using System.Collections.Generic;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI.Diagnostics;
+    using Ixtarex.Aspects;
+
+    /// <summary>
+    /// Tactical view. Leaving it sets Global_TacModeValue back to 0 on every material whose
+    /// technique map is "RimLightDM", and releases their reflection textures.
+    /// </summary>
+    [Component("Gameplay/TacticalMode")]
+    public class TacticalModeComponent : Component, IFastAccess
+    {
+        bool m_IsTacticalModeEnabled = false;
+        public bool IsTacticalModeEnabled { set { m_IsTacticalModeEnabled = value; } }
+        bool m_IsPaused = false;
+        public bool IsPaused { set { m_IsPaused = value; } }
+
+        public event EventHandler TacticalModeDisabledEvent;
+        public event EventHandler TacticalModeEnterEvent;
+        string previousTechniqueMap;
+        MaterialComponent[] materials;
+        MainCharacterManagerComponent mainCharacterManagerCmp;
+        ControlModeManager controlModeManager;
+        GameInputManagerComponent gameInputManager;
+        GridComponent grid;
+        FightManagerComponent fightManager;
+        /// <summary>
+        /// Shared by every instance and set only through the static TacticalMode property.
+        /// </summary>
+        static bool s_TacticalMode;
+        static string TechniqueName;
+
+        public override void OnStart()
+        {
+            fightManager = Owner.GetComponent<FightManagerComponent>();
+            mainCharacterManagerCmp = Owner.GetComponent<MainCharacterManagerComponent>();
+
+            // First() throws if the scene has none of these components, so the grid, input manager
+            // and control mode manager must exist by OnStart.
+            grid = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<LooseGridComponent>()).First();
+            gameInputManager = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<GameInputManagerComponent>()).First();
+
+            controlModeManager = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<ControlModeManager>()).First();
+
+            fightManager.FightOverEvent += OnFightOver;
+            fightManager.FightStartEvent += (_sender, _args) => NotifyComponents();
+        }
+
+        public override void OnStop()
+        {
+            fightManager.FightOverEvent -= OnFightOver;
+            // Stopping runs the normal exit, so material values are reset before the component
+            // goes away.
+            ExitTacticalMode();
+        }
+
+        public void ExitTacticalMode()
+        {
+            // Exit runs only when both the static switch and this instance's flag are on.
+            if (!s_TacticalMode || m_IsTacticalModeEnabled == false)
+            {
+                return;
+            }
+            controlModeManager.Remove(ControlMode.TacticalMode);
+
+            // Materials are gathered once and cached. Materials added to the scene later are never
+            // reset.
+            if (materials == null)
+            {
+                materials = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<MaterialComponent>()).Where(e => e.TechniqueMap == "RimLightDM").ToArray();
+            }
+
+            foreach (MaterialComponent material in materials)
+            {
+                Material currentMaterial = UseMaterial.GetMaterial(material.Technique, Context.Scene);
+                currentMaterial.SetValue("Global_TacModeValue", 0);
+
+                // Only reflection techniques release a texture. GetValue must return a Texture
+                // there, or the cast throws.
+                if (currentMaterial.TechniqueMap.StartsWith("RealTimeReflection"))
+                {
+                    ((Texture)currentMaterial.GetValue("Reflections_RTR")).Release();
+                }
+            }
+
+            m_IsTacticalModeEnabled = false;
+
+            TacticalModeDisabledEvent?.Invoke(this, null);
+        }
+
+        public void PlayInTacticalMode()
+        {
+            gameInputManager.EnableInput = true;
+        }
+
+        public void PauseInTacticalMode()
+        {
+            gameInputManager.EnableInput = false;
+        }
+
+        void NotifyComponents()
+        {
+            // On fight start this does something only while paused. It raises the enter event
+            // first, then resets materials whenever the static switch is on, even if this
+            // instance's flag is off.
+            if (m_IsPaused == true)
+            {
+                TacticalModeEnterEvent?.Invoke(this, null);
+                if (s_TacticalMode)
+                {
+                    controlModeManager.Remove(ControlMode.TacticalMode);
+
+                    if (materials == null)
+                    {
+                        materials = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<MaterialComponent>()).Where(e => e.TechniqueMap == "RimLightDM").ToArray();
+                    }
+
+                    foreach (MaterialComponent material in materials)
+                    {
+                        Material currentMaterial = UseMaterial.GetMaterial(material.Technique, Context.Scene);
+                        currentMaterial.SetValue("Global_TacModeValue", 0);
+
+                        if (currentMaterial.TechniqueMap.StartsWith("RealTimeReflection"))
+                        {
+                            ((Texture)currentMaterial.GetValue("Reflections_RTR")).Release();
+                        }
+                    }
+
+                    m_IsTacticalModeEnabled = false;
+
+                    TacticalModeDisabledEvent?.Invoke(this, null);
+                }
+            }
+        }
+
+        void OnFightOver(object sender, FightOverEventArgs e)
+        {
+            // When the fight ends, materials are reset whenever the static switch is on, whatever
+            // the instance flag says.
+            if (s_TacticalMode)
+            {
+                controlModeManager.Remove(ControlMode.TacticalMode);
+
+                if (materials == null)
+                {
+                    materials = Context.Scene.GameObjects.SelectMany(f => f.GetComponents<MaterialComponent>()).Where(f => f.TechniqueMap == "RimLightDM").ToArray();
+                }
+
+                foreach (MaterialComponent material in materials)
+                {
+                    Material currentMaterial = UseMaterial.GetMaterial(material.Technique, Context.Scene);
+                    currentMaterial.SetValue("Global_TacModeValue", 0);
+
+                    if (currentMaterial.TechniqueMap.StartsWith("RealTimeReflection"))
+                    {
+                        ((Texture)currentMaterial.GetValue("Reflections_RTR")).Release();
+                    }
+                }
+                m_IsTacticalModeEnabled = false;
+
+                TacticalModeDisabledEvent?.Invoke(this, null);
+            }
+        }
+
+
+        [Debug("AI")]
+        public static bool TacticalMode
+        {
+           set
+            {
+                // Takes the first object with a MainCharacterManagerComponent and expects a
+                // TacticalModeComponent on that same object.
+                GameObject mainCharacterManagerGo = Context.Scene.GameObjects.SelectMany(e => e.GetComponents<MainCharacterManagerComponent>()).First().Owner;
+                TacticalModeComponent tacticalModeCmp = mainCharacterManagerGo.GetComponent<TacticalModeComponent>();
+                if (!value)
+                {
+                    tacticalModeCmp.ExitTacticalMode();
+                }
+                else
+                {
+                    // Switching on only clears the instance flag. The view itself starts from
+                    // IsTacticalModeEnabled.
+                    tacticalModeCmp.m_IsTacticalModeEnabled = false;
+                }
+
+                // Assigned after ExitTacticalMode, so the exit still sees the old value and its
+                // guard lets it run.
+                s_TacticalMode = value;
+            }
+        }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            if (level == 0)
+                switch (token)
+                {
+                    case 0:
+                        {
+                            IsTacticalModeEnabled = Convert.ToBoolean(value);
+                            return;
+                        }
+                    case 1:
+                        {
+                            IsPaused = Convert.ToBoolean(value);
+                            return;
+                        }
+                }
+        }
+
+        /// <summary>
+        /// Maps field tokens to the SetFastValue cases: 0 is IsTacticalModeEnabled, 1 is IsPaused.
+        /// </summary>
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>() {
+            { new FastTokenKey(1737342469), 0 },
+            { new FastTokenKey(-835467487), 1 },
+        };
+    }
+}

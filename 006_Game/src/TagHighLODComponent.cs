@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Util;using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;namespace Game
+{
+	/// <summary>
+	/// HighEnd preset. The level is set before base.OnCreate, so the first UpdateState already uses
+	/// it and any earlier Level value is overwritten.
+	/// </summary>
+	[ComponentAttribute("VFX/Tag_HighEnd", false)]
+	public class TagHighLODComponent : TagLODComponent, IFastAccess
+	{
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+		{
+		};
+[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate()
+		{
+			base.level = TagLODComponent.DeviceLevel.HighEnd;
+			base.OnCreate();
+		}
+		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (token)
+			{
+			default:
+				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				break;
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Game
+{
+	internal static class TargetOrdering
+	{
+	}
+}

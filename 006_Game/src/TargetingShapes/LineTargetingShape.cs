@@ -1,0 +1,27 @@
+using Ixtarex.Engine;
+using System.Runtime.CompilerServices;
+
+namespace Game.TargetingShapes
+{
+    partial class LineTargetingShape : BaseTargetingShape
+    {
+        float length = 0.0f;
+        /// <summary>
+        /// Kept beside length, so a size change can be detected by comparing the two.
+        /// </summary>
+        float previousLength = 0.0f;
+
+        public float Length
+		{ 
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void SetNewSize()
+		{
+		}
+	}
+}

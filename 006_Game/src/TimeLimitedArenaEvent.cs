@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects.MethodBoundaryAspect;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.EntityComponentSystem;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Templates;
+
+namespace Game
+{
+	/// <summary>
+	/// Arena leaderboard event. All of its settings come from TimeLimitedLeaderboardEvent.
+	/// </summary>
+	public class TimeLimitedArenaEvent : TimeLimitedLeaderboardEvent
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TimeLimitedArenaEvent()
+		{
+		}
+	}
+}

@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects.MethodBoundaryAspect;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.EntityComponentSystem;
+using Ixtarex.Engine.Math;
+using Ixtarex.Logs;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Templates;
+
+namespace Game
+{
+	/// <summary>
+	/// Adds nothing of its own; all of its state and behavior come from TimeLimitedGachaEvent.
+	/// </summary>
+	public class TimeLimitedChampionGachaEvent : TimeLimitedGachaEvent
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public TimeLimitedChampionGachaEvent()
+		{
+		}
+	}
+}

@@ -1,0 +1,251 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using Game.Util;
+using Ixtarex.Sequences;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using Ixtarex.Engine.Collections;
+using Ixtarex.Topology;
+using Random = Game.Util.Random;
+
+namespace Game
+{
+    /// <summary>
+    /// Tracks enemy minions, enemy champions and allied characters near the tower, and picks a
+    /// target from the enemy minions.
+    /// </summary>
+    [Scriptable]
+    [Component("Gameplay/Tower", false)]
+    class TowerComponent : Component
+    {
+        #region Fields
+        private float resetRange;
+        [TemplateIgnore(true)][Browsable(false)]
+        public float Range { get; private set; }
+        [TemplateIgnore(true)][Browsable(false)]
+        public FactionComponent Faction { get; }
+        public CharacterComponent TowerCharacter { get; }
+        #endregion
+        #region Importants parameters
+
+        [Scriptable]
+        public bool EnemyChampionsDive { set => enemyChampionsDive = value; } private bool enemyChampionsDive;
+        #endregion
+        private float safeRange;
+
+        #region Private fields
+        private List<CharacterComponent>
+            enemyMinionsWithinRange, enemyChampionsWithinRange, alliedChampionsWithinRange;
+
+        private CharacterComponent towerCharacter;
+
+        private FightManagerComponent fightManager;
+
+        #endregion
+
+        public static event EventHandler<CharacterComponent.TrackProgressionDeathEventArgs>
+            TrackTowerDeathEvent;
+
+        private LaneComponent[] lanes;
+        protected ApplicationRole applicationRole;
+
+        public override void OnPostStart()
+        {
+            lanes = World.FindGameObjects("Lane").FindComponents<LaneComponent>(x => Vector2.Distance(GameObject.Position.xz, x.GameObject.Position.xz) < 10f);
+
+            fightManager = GameObject.FindComponent<FightManagerComponent>(true);
+
+            fightManager.AddActivationBlocker(GameObject);
+
+            fightManager.FightOver += OnFightOver;
+        }
+
+        public override void OnStop()
+        {
+            if (TowerCharacter != null)
+                TowerCharacter.CharacterDeathEvent -= OnDeathEvent;
+            
+            fightManager.FightOver -= OnFightOver;
+        }
+
+        private void OnDeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            EnsureTargetValidity();
+        }
+
+        private void OnFightOver(object sender, FightOverEventArgs e)
+        {
+            CharacterComponent character = GameObject.FindComponent<CharacterComponent>();
+            if(!character)
+                return;
+
+            // The removal is sent only while the Invulnerable tag is active on the tower
+            // character.
+            if (character.HasActiveModifierWithTag(Strings.Invulnerable))
+                character.SendMessage(CharacterComponent.MessageType.RemoveModifierByTag, Strings.Invulnerable,
+                    true,
+                    new[] { character },
+                    null, 1f, 1f, true);
+        }
+
+        private void ResetTargets()
+        {
+            // The reset range sits 10 units past the attack range. For example, Range 30 gives 40.
+            resetRange = Range + 10;
+        }
+
+        public void EnsureTargetValidity()
+        {
+            towerCharacter = null;
+        }
+        
+        public void AddTargetableCharacter(CharacterComponent character)
+        {
+            // Duplicates are ignored. Clearing the current target leaves selection to the next
+            // FindTarget call.
+            if (IsValidTarget(character) == false || enemyMinionsWithinRange.Contains(character))
+            {
+                return;
+            }
+
+            enemyMinionsWithinRange.Add(character);
+            towerCharacter = null;
+        }
+
+        /// <summary>
+        /// A valid target is not destroyed, is in another faction, is accepted by the tower
+        /// character, and is outside any safe zone.
+        /// </summary>
+        private bool IsValidTarget(CharacterComponent character)
+        {
+            if (character.IsDestroyed)
+                return false;
+
+            if (character.Faction == Faction)
+                return false;
+
+            if (!TowerCharacter.IsValidCharacterTarget(character))
+                return false;
+
+            if (character.InSafeZone)
+                return false;
+
+            return true;
+        }
+
+        public void RemoveTargetableCharacter(CharacterComponent character)
+        {
+            if (!enemyMinionsWithinRange.Contains(character))
+            {
+                return;
+            }
+            enemyMinionsWithinRange.Remove(character);
+
+            if (towerCharacter == character)
+            {
+                towerCharacter = null;
+                FindTarget();
+            }
+        }
+
+        private void RemoveCharactersInRange(List<CharacterComponent> list, bool isEnemy)
+        {
+            // Removals are collected first because changing a List during foreach throws
+            // InvalidOperationException.
+            List<CharacterComponent>
+                charactersToRemove = new List<CharacterComponent>();
+            foreach (CharacterComponent character in list)
+            {
+                if(IsValidTarget(character) == false || TowerCharacter.IsCharacterInRange(character, ref safeRange) == false)
+                {
+                    charactersToRemove.Add(character);
+                    if (towerCharacter == character)
+                    {
+                        towerCharacter = null;
+                    }
+                    continue;
+                }
+            }
+
+            foreach (CharacterComponent characterToRemove in charactersToRemove)
+            {
+                list.Remove(characterToRemove);
+            }
+        }
+
+        public void AddCharacterInRange(CharacterComponent character, bool isEnemy)
+        {
+            // Enemies without a PlayerComponent go to minions and enemies with one go to
+            // champions. Non-enemies use the allied list.
+            var auxList = isEnemy
+                ? (character.FindComponent<PlayerComponent>() == null ? enemyMinionsWithinRange : enemyChampionsWithinRange)
+                : alliedChampionsWithinRange;
+
+            // A player character passed as non-enemy is never added.
+            if (IsValidTarget((character)) == false || (character.FindComponent<PlayerComponent>() != null && !isEnemy))
+            {
+                return;
+            }
+            if (auxList.Contains(character) == false && TowerCharacter.IsCharacterInRange(character, ref safeRange) == true)
+            {
+                auxList.Add(character);
+            }
+        }
+
+        public void RemoveCharacterInRange(CharacterComponent character, bool isEnemy)
+        {
+            var auxList = isEnemy
+                ? (character.FindComponent<PlayerComponent>() == null ? enemyMinionsWithinRange : enemyChampionsWithinRange)
+                : alliedChampionsWithinRange;
+
+            if(auxList.Contains(character) == false)
+            {
+                return;
+            }
+            auxList.Remove(character);
+            if (towerCharacter == character)
+            {
+                towerCharacter = null;
+                FindTarget();
+            }
+        }
+
+        private void FindTarget()
+        {
+            if (!TowerCharacter)
+            {
+                return;
+            }
+
+            // An existing target is kept. A new one comes only from enemy minions, taking the
+            // first non-null entry.
+            if(towerCharacter)
+            {
+                return;
+            }
+
+            foreach (CharacterComponent character in enemyMinionsWithinRange.Where(character => character != null))
+            {
+                towerCharacter = character;
+                break;
+            }
+        }
+
+        /// <summary>
+        /// Range starts 10 units beyond MapRectifiedRange.
+        /// </summary>
+        public TowerComponent()
+        {
+            enemyMinionsWithinRange = new List<CharacterComponent>();
+            enemyChampionsWithinRange = new List<CharacterComponent>();
+            alliedChampionsWithinRange = new List<CharacterComponent>();
+            Range = Configuration.MapRectifiedRange + 10;
+            // TowerCharacter and Faction are get-only, so they can only be set here in the
+            // constructor.
+            TowerCharacter = GameObject.FindComponents<CharacterComponent>().FirstOrDefault(x => x.CharacterType == "Tower");
+            Faction = GameObject.FindComponent<FactionComponent>();
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Components;
+
+namespace Game
+{
+	/// <summary>
+	/// Forwards position and rotation to its GameObject. TemplateIgnore keeps templates from
+	/// setting them.
+	/// </summary>
+	public class TransformComponent : Component
+	{
+		#region Component implementation
+
+		public override void OnStart()
+		{
+			this.SyncFromGameObject();
+		}
+
+		#endregion
+
+
+		#region Private
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public Vector3 Position
+		{
+			set
+			{
+				this.GameObject.WorldPosition = value;
+			}
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public Quaternion Rotation
+		{
+			set
+			{
+				this.GameObject.Rotation = value;
+			}
+		}
+
+		public bool UseOptimizedPath
+		{
+			set
+			{
+				this.useOptimizedPath =value;
+			}
+		}
+
+		/// <summary>
+		/// Writes the GameObject's own values back through the setters.
+		/// </summary>
+		private void SyncFromGameObject()
+		{
+			this.Position = this.GameObject.WorldPosition;
+			this.Rotation = this.GameObject.Rotation;
+		}
+		#endregion
+
+		private bool useOptimizedPath;
+	}
+}

@@ -1,0 +1,149 @@
+namespace Game
+{
+    using System;
+    using System.Linq;
+    using System.Collections.Generic;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI.Diagnostics;
+    using Ixtarex.Sequences;
+    using Ixtarex.Aspects;
+    using Ixtarex.Templates;
+    using Ixtarex.Util;
+
+    //=========================================================================
+    [Scriptable]
+    public abstract class TriggerPlayerComponent : Component
+    {
+        //-------------------------------------------------------------------------
+        [Scriptable] public event EventHandler<TriggerZoneEventArgs> Entered { add { m_EnterEvent += value; } remove { m_EnterEvent -= value; } }
+        [Scriptable] public event EventHandler<TriggerZoneEventArgs> Exited { add { m_ExitEvent += value; } remove { m_ExitEvent -= value; } }
+        public bool TriggerOncePerTarget { set { m_TriggerOncePerTarget = value; } }
+        public bool RequiresEntireParty { set { m_RequiresEntireParty = value; } }
+        public bool TriggerOncePerParty { set { triggerOncePertyParty = value; } }
+        [Scriptable] public event EventHandler AllPlayerCharactersEntered { add { m_AllCharactersEnterEvent += value; } remove { m_AllCharactersEnterEvent -= value; } }
+        public bool AlwaysEnabled { set { m_AlwaysEnabled = value; } }
+
+        //-------------------------------------------------------------------------
+        public override void OnPostStart()
+        {
+            base.OnPostStart();
+            // A trigger zone is required. Without one, post-start fails before the enabled state
+            // is set up.
+            if ( TriggerZone == null )
+                throw new Exception("TriggerZone was not set.");
+
+            UpdateEnabled();
+        }
+
+        //-------------------------------------------------------------------------
+        public override void OnUpdate()
+        {
+            if ( Enabled == false || TriggerZone == null )
+                return;
+        }
+
+        //-------------------------------------------------------------------------
+        void UpdateEnabled()
+        {
+            // Zones marked AlwaysEnabled, or with no zone, skip the player-count check.
+            if ( m_AlwaysEnabled || TriggerZone == null )
+                return;
+            
+            // With fewer than two multiplayer characters the zone is disabled. This method never
+            // enables it again if more players join later.
+            if ( MainCharacterManager.MultiplayerCharacters.Count < 2 )
+            {
+                TriggerZone.Enabled = false;
+                return;
+            }
+        }
+
+
+        private MainCharacterManagerComponent MainCharacterManager
+        {
+            // Looked up on first use and then cached. First() throws if the scene has no
+            // MainCharacterManagerComponent.
+            get{if (mainCharacterManager==null){mainCharacterManager=Context.Scene.GameObjects.SelectMany(go => go.GetComponents<MainCharacterManagerComponent>()).First();}return mainCharacterManager;}
+        }
+
+        private EventHandler<TriggerZoneEventArgs> m_EnterEvent;
+        private EventHandler<TriggerZoneEventArgs> m_ExitEvent;
+
+        private List<GameObject> targetsAlreadyTriggeredEntered = new List<GameObject>();
+        private List<GameObject> targetsAlreadyTriggeredExited = new List<GameObject>();
+        protected HashSet<GameObject> enteredTargets = new HashSet<GameObject>();
+        private bool m_TriggerOncePerTarget = false;
+        private bool triggerOncePertyParty = false;
+        private bool m_RequiresEntireParty = false;
+
+        private EventHandler m_AllCharactersEnterEvent;
+        bool hasTriggeredAllPlayerCharactersEntered = false;
+
+        bool m_AlwaysEnabled = false;
+
+        MainCharacterManagerComponent mainCharacterManager;
+        MultiplayerComponent multiplayer;
+        Game.Util.ApplicationRole applicationRole;
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+
+    //=========================================================================
+    [Component("Scripting/Trigger Player Box")]
+    [Scriptable]
+    public class TriggerPlayerBoxComponent : TriggerPlayerComponent, IFastAccess
+    {
+        AxisBox3 m_BoundingBox;
+        public AxisBox3 Zone { set { m_BoundingBox = value; } }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            if (level == 0)
+                switch (token)
+                {
+                    case 0:
+                        {
+                            // Unboxing cast: null or a boxed value that is not an AxisBox3 throws.
+                            Zone = (AxisBox3)value;
+                            return;
+                        }
+                }
+        }
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+
+    //=========================================================================
+    [Component("Scripting/Trigger Player Radius")]
+    [Scriptable]
+    public class TriggerPlayerRadiusComponent : TriggerPlayerComponent, IFastAccess
+    {
+        //---------------------------------------------------------------------
+        [Radius]
+        public float Radius { set { radius = value; radiusSQ = value * value; } }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            if (level == 0)
+                switch (token)
+                {
+                    case 0:
+                        {
+                            // Any convertible number is accepted. Going through Radius also
+                            // updates the squared value, e.g. 3 gives 9.
+                            Radius = Convert.ToSingle(value);
+                            return;
+                        }
+                }
+        }
+
+
+        /// <summary>
+        /// radiusSQ must always equal radius squared (2 * 2 = 4). Set both through Radius.
+        /// </summary>
+        float radius = 2.0f;
+        float radiusSQ = 4.0f;
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+} // Game

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Concurrent;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Diagnostics;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Challenges;
+using Ixtarex.Util;
+using Ixtarex.Util.Advertise;
+
+namespace Game
+{
+    public class TwitchGood
+    {
+        public void ParseFromJson( Newtonsoft.Json.Linq.JToken obj )
+        {
+        }
+
+        public String SKU;
+        public TwitchGoodState NextInstruction;
+        public String ReceiptId;
+    }
+}

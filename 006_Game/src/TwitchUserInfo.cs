@@ -1,0 +1,28 @@
+using System;
+using Ixtarex.Asserts;
+using Ixtarex.Aspects;
+using Ixtarex.Battle;
+using Ixtarex.DeltaDNA;
+using Ixtarex.Engine;
+using Ixtarex.Engine.MessageNS;
+using Ixtarex.Engine.Procedures;
+using Ixtarex.Engine.Procedures.UI;
+using Ixtarex.Engine.Resources;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.Exceptions;
+using Ixtarex.Util;
+using Newtonsoft.Json.Linq;
+
+namespace Game
+{
+    public class TwitchUserInfo
+    {
+        private String _userId;
+        private String _displayName;
+        private String _accessToken;
+        public String UserId { set => _userId = value; }
+        public String DisplayName { set => _displayName = value; }
+        public String AccessToken { set => _accessToken = value; }
+    }
+}

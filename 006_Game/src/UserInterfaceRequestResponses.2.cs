@@ -1,0 +1,318 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Game
+{
+    /// <summary>
+    /// Base for every request result. Status starts as Success because that is the enum's zero
+    /// value, so a response whose status is never set reads as a success. Most members here are
+    /// write-only.
+    /// </summary>
+    public class UserInterfaceRequestResponse
+    {
+        public enum RequestStatus
+        {
+            Success,
+            Failure,
+            Timeout
+        }
+
+        private RequestStatus status;
+        public RequestStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] set { status = value; } }
+
+        private string errorMessage;
+        public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] set { errorMessage = value; } }
+
+        private bool timeoutHandled;
+        /// <summary>
+        /// Only SetTimeout writes this. It stays false unless a caller passes true.
+        /// </summary>
+        public bool TimeoutHandled { get { return timeoutHandled; } [MethodImpl(MethodImplOptions.NoInlining)] private set { timeoutHandled = value; } }
+
+        /// <summary>
+        /// Call this after ErrorMessage is set, because the current message is kept behind the
+        /// prefix. With a null message the result is just "Request timeout: ", and each further
+        /// call adds the prefix again.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetTimeout(bool timeoutHandled = false)
+        {
+            UserInterfaceRequestResponse response = this as UserInterfaceRequestResponse;
+            if (response != null)
+            {
+                response.timeoutHandled = timeoutHandled;
+                response.status = UserInterfaceRequestResponse.RequestStatus.Timeout;
+                response.errorMessage = "Request timeout: " + errorMessage;
+            }
+        }
+    }
+
+    /// <summary>
+    /// E is shaped for an enum sub-status, since enums are structs that implement IConvertible. An
+    /// unset SubStatus holds E's zero value.
+    /// </summary>
+    public class TransactionResponse<E> : UserInterfaceRequestResponse where E : struct, System.IConvertible
+    {
+        private E subStatus;
+        public E SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class GenericBuyTransactionResponse<E> : TransactionResponse<E> where E : struct, System.IConvertible
+    {
+        private List<string> missingCurrencies;
+        public List<string> MissingCurrencies { [MethodImpl(MethodImplOptions.NoInlining)] set { missingCurrencies = value; } }
+    }
+
+    public class GameCmdResponse : UserInterfaceRequestResponse
+    {
+        private object responseObject;
+        public object ResponseObject { [MethodImpl(MethodImplOptions.NoInlining)] set { responseObject = value; } }
+    }
+
+    public class UserInterfaceRequestResponseUnequipGearStatus : UserInterfaceRequestResponse
+    {
+        private UnequipGearStatus subStatus;
+        public UnequipGearStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class BuyItemUserInterfaceRequestResponse : UserInterfaceRequestResponse
+    {
+        private ShopItem.BuyResult result;
+        public ShopItem.BuyResult Result { [MethodImpl(MethodImplOptions.NoInlining)] set { result = value; } }
+
+        private string shopId;
+        public string ShopId { [MethodImpl(MethodImplOptions.NoInlining)] set { shopId = value; } }
+
+        /// <summary>
+        /// Public field, not a property, so callers assign it directly. It is null until a list is
+        /// assigned.
+        /// </summary>
+        public List<LevelRewardData> Rewards;
+
+        private bool isIAP;
+        public bool IsIAP { [MethodImpl(MethodImplOptions.NoInlining)] set { isIAP = value; } }
+    }
+
+    public class EvolutionUserInterfaceRequestResponse : UserInterfaceRequestResponse
+    {
+        private EvolutionStatus subStatus;
+        public EvolutionStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+
+        private HeroDef heroDef;
+        public HeroDef HeroDef { [MethodImpl(MethodImplOptions.NoInlining)] set { heroDef = value; } }
+
+        private List<SkillComponent.SkillHudPositionId> skillUps;
+        public List<SkillComponent.SkillHudPositionId> SkillUps { [MethodImpl(MethodImplOptions.NoInlining)] set { skillUps = value; } }
+
+        private string chatInfo;
+        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { chatInfo = value; } }
+    }
+
+    public class BlackMarketBuyItemResponse : UserInterfaceRequestResponse
+    {
+        private BlackMarketOperationResult blackMarketStatus;
+        public BlackMarketOperationResult BlackMarketStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { blackMarketStatus = value; } }
+    }
+
+    public class BlackMarketRefreshResponse : UserInterfaceRequestResponse
+    {
+        private BlackMarketRefreshResult blackMarketStatus;
+        public BlackMarketRefreshResult BlackMarketStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { blackMarketStatus = value; } }
+    }
+
+    public class PowerUpUserInterfaceRequestResponse : UserInterfaceRequestResponse
+    {
+        private PowerUpStatus subStatus;
+        public PowerUpStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+
+        private HeroDef heroDef;
+        public HeroDef HeroDef { [MethodImpl(MethodImplOptions.NoInlining)] set { heroDef = value; } }
+
+        private List<SkillComponent.SkillHudPositionId> skillUps;
+        public List<SkillComponent.SkillHudPositionId> SkillUps { [MethodImpl(MethodImplOptions.NoInlining)] set { skillUps = value; } }
+
+        private string chatInfo;
+        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { chatInfo = value; } }
+    }
+
+    public class GearPowerUpUserInterfaceRequestResponse : UserInterfaceRequestResponse
+    {
+        private GearPowerUpStatus subStatus;
+        public GearPowerUpStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+
+        private bool powerUpSuccessed;
+        public bool PowerUpSuccessed { [MethodImpl(MethodImplOptions.NoInlining)] set { powerUpSuccessed = value; } }
+
+        private int numLevelUps;
+        public int NumLevelUps { [MethodImpl(MethodImplOptions.NoInlining)] set { numLevelUps = value; } }
+
+        private GearInstance newGear;
+        public GearInstance NewGear { [MethodImpl(MethodImplOptions.NoInlining)] set { newGear = value; } }
+
+        private SubStats subStats;
+        public SubStats SubStats { [MethodImpl(MethodImplOptions.NoInlining)] set { subStats = value; } }
+
+        private string chatInfo;
+        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { chatInfo = value; } }
+    }
+
+    public class InboxMessageResponse : UserInterfaceRequestResponse
+    {
+        private InboxMessage.ClaimResult subStatus;
+        public InboxMessage.ClaimResult SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class CaptchaResponse : UserInterfaceRequestResponse
+    {
+        private ClientCaptchaResult captcha;
+        public ClientCaptchaResult Captcha { [MethodImpl(MethodImplOptions.NoInlining)] set { captcha = value; } }
+
+        private CaptchaComponent.CaptchaSessionStatus sessionStatus;
+        public CaptchaComponent.CaptchaSessionStatus SessionStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { sessionStatus = value; } }
+    }
+
+    public class CaptchaValidationResponse : UserInterfaceRequestResponse
+    {
+        private bool isValid;
+        /// <summary>
+        /// Write-only; the value is stored in isValid.
+        /// </summary>
+        public bool isValidAnswer { [MethodImpl(MethodImplOptions.NoInlining)] set { isValid = value; } }
+    }
+
+    public class ClaimInboxMessageResponse : InboxMessageResponse
+    {
+        private List<LevelRewardData> rewards;
+        public List<LevelRewardData> Rewards { [MethodImpl(MethodImplOptions.NoInlining)] set { rewards = value; } }
+    }
+
+    /// <summary>
+    /// Inherits both the ClaimResult sub-status and the Rewards list, so one response shape serves
+    /// single and batch claims.
+    /// </summary>
+    public class ClaimAllInboxMessagesResponse : ClaimInboxMessageResponse
+    {
+    }
+
+    /// <summary>
+    /// Carries only the ClaimResult sub-status and has no reward list.
+    /// </summary>
+    public class RemoveAllReadMessagesResponse : InboxMessageResponse
+    {
+    }
+
+    /// <summary>
+    /// Rewards are reported in two separate lists, so given and mailed rewards can be told apart.
+    /// Either list is null unless it is set.
+    /// </summary>
+    public class ClaimedSpendingEventMilestoneRewards : UserInterfaceRequestResponse
+    {
+        private List<LevelRewardData> givenRewards;
+        public List<LevelRewardData> GivenRewards { [MethodImpl(MethodImplOptions.NoInlining)] set { givenRewards = value; } }
+        private List<LevelRewardData> mailedRewards;
+        public List<LevelRewardData> MailedRewards { [MethodImpl(MethodImplOptions.NoInlining)] set { mailedRewards = value; } }
+    }
+
+    public class DownloadIconUserInterfaceRequestResponse : UserInterfaceRequestResponse
+    {
+        public string IconPath;
+    }
+
+    public class AwakeningUserInterfaceRequestResponse : UserInterfaceRequestResponse
+    {
+        private AwakeningStatus subStatus;
+        public AwakeningStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+
+        private HeroDef newHero;
+        public HeroDef NewHero { [MethodImpl(MethodImplOptions.NoInlining)] set { newHero = value; } }
+    }
+
+    public class ReviveRequestResponse : UserInterfaceRequestResponse
+    {
+        private ReviveStatus subStatus;
+        public ReviveStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class CollectSocialChestRequestResponse : UserInterfaceRequestResponse
+    {
+        private CollectSocialChestStatus subStatus;
+        public CollectSocialChestStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+
+        private string currencyType;
+        public string CurrencyType { [MethodImpl(MethodImplOptions.NoInlining)] set { currencyType = value; } }
+
+        private int currencyAmount;
+        public int CurrencyAmount { [MethodImpl(MethodImplOptions.NoInlining)] set { currencyAmount = value; } }
+    }
+
+    public class UnsummonRequestResponse : UserInterfaceRequestResponse
+    {
+        private UnsummonStatus subStatus;
+        public UnsummonStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class SetHeroPropertiesResponse : UserInterfaceRequestResponse
+    {
+        private SetHeroPropertiesStatus subStatus;
+        public SetHeroPropertiesStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class UpgradeOutfitResponse : UserInterfaceRequestResponse
+    {
+        /// <summary>
+        /// Success is listed first, so it is the value an unset SubStatus holds. Reordering these
+        /// members changes that default and the numeric value of every member after it.
+        /// </summary>
+        public enum UpgradeOutfitStatus
+        {
+            Success,
+            InvalidOutfit,
+            OutfitNotBought,
+            AlreadyMaxLevel,
+            NotEnoughCurrency,
+        }
+
+        private UpgradeOutfitStatus subStatus;
+        public UpgradeOutfitStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    public class EquipOutfitResponse : UserInterfaceRequestResponse
+    {
+        /// <summary>
+        /// As with outfit upgrades, Success is the zero value, so an unset SubStatus reads as
+        /// Success.
+        /// </summary>
+        public enum EquipOutfitStatus
+        {
+            Success,
+            InvalidOutfit,
+            InvalidHero,
+            LockedOutfit,
+        }
+        private EquipOutfitStatus subStatus;
+        public EquipOutfitStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+    }
+
+    /// <summary>
+    /// SoftCurrency and HardCurrency stay 0 when they are not set.
+    /// </summary>
+    public class IrisRedeemRequestResponse : UserInterfaceRequestResponse
+    {
+        private IrisRedeemStatus subStatus;
+        public IrisRedeemStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        private int softCurrency;
+        public int SoftCurrency { [MethodImpl(MethodImplOptions.NoInlining)] set { softCurrency = value; } }
+        private int hardCurrency;
+        public int HardCurrency { [MethodImpl(MethodImplOptions.NoInlining)] set { hardCurrency = value; } }
+    }
+
+    public class TwitchRedeemRequestResponse : UserInterfaceRequestResponse
+    {
+        private TwitchRedeemStatus subStatus;
+        public TwitchRedeemStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        /// <summary>
+        /// Public field; it is null until a list is assigned.
+        /// </summary>
+        public List<LevelRewardData> Rewards;
+    }
+}

@@ -1,0 +1,804 @@
+using Ixtarex.Aspects;
+using Ixtarex.Collections;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Data;
+using Ixtarex.Engine.Device;
+using Ixtarex.Engine.IO;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.Morpheme;
+using Ixtarex.Engine.Physics;
+using Ixtarex.Engine.UndoRedo;
+using Ixtarex.Json;
+using Ixtarex.Logs;
+using Ixtarex.Sequences;
+using Ixtarex.Templates;
+using Ixtarex.Util;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+
+namespace Game
+{
+	/// <summary>
+	/// Pushes a clip plane into the mesh material on every update and editor update, so a changed
+	/// PortalFloor shows in the next frame without a restart.
+	/// </summary>
+	[Component("VFX/VFXPortal", false)]
+	public class VFXPortalComponent : Component, IFastAccess
+	{
+		private float portalFloor;
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		[Scriptable]
+		public float PortalFloor
+		{
+			set { this.portalFloor = value; }
+		}
+		public override void OnEditorUpdate()
+		{
+			MeshComponent mesh = base.GetCachedComponent<MeshComponent>();
+			this.SetPortalPlane(mesh);
+		}
+		public override void OnUpdate()
+		{
+			MeshComponent mesh = base.GetCachedComponent<MeshComponent>();
+			this.SetPortalPlane(mesh);
+		}
+		private void SetPortalPlane(MeshComponent mesh)
+		{
+			// If the mesh or its material is missing, nothing is set and the material keeps its
+			// last plane.
+			if (null != mesh && null != mesh.Material)
+			{
+				// Plane as (normal xyz, offset w) with normal +Z and w = -portalFloor. A floor of
+				// 2 gives (0,0,1,-2), and the point z = 2 satisfies n·p + w = 0.
+				mesh.Material.SetParameter("_plane", new Vector4(0f, 0f, 1f, -this.portalFloor));
+			}
+		}
+		/// <summary>
+		/// Level 0 token 1 maps to PortalFloor. Any other level/token pair is ignored.
+		/// </summary>
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (level)
+			{
+				case 0:
+					switch (token)
+					{
+						case 1:
+							this.PortalFloor = (float)value;
+							break;
+					}
+					break;
+			}
+		}
+	}
+	[Component("VFX/ProjectedVFX", false)]
+	internal class ProjectedVFXComponent : Component, IFastAccess
+	{
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+		public override void OnPostStart()
+		{
+			foreach (Component comp in base.gameObject.components)
+			{
+				string name = comp.ToString();
+				if (name.Contains("MaterialComponent") || name.Contains("MeshComponent"))
+				{
+					MeshComponent mesh = base.GetCachedComponent<MeshComponent>();
+					Ixtarex.Engine.Object material = mesh.Material;
+				}
+			}
+		}
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+	/// <summary>
+	/// Adds a vision circle for its owner to the current fog every post-update. When the main
+	/// character changes, it also adds one to the fog of each allied faction.
+	/// </summary>
+	[Component("Graphics/FogOfWarItem", false)]
+	[KeepInHeadlessMode(false)]
+	internal class FogOfWarItemComponent : Component, IFastAccess
+	{
+		private float visionRadius;
+		private FogOfWarComponent manager;
+		private MainCharacterManagerComponent mainCharCmp;
+		private IFactionVisible factionVisible;
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		public float VisionRadius
+		{
+			set
+			{
+				this.visionRadius = value;
+			}
+		}
+		protected override void OnCreate()
+		{
+			// Needs MainCharacterManagerComponent on the scene root. Without it only the per-frame
+			// circle in OnPostUpdate is drawn.
+			this.mainCharCmp = base.gameObject.scene.rootGameObject.GetCachedComponent<MainCharacterManagerComponent>();
+			this.factionVisible = base.gameObject.GetComponent<IFactionVisible>();
+			if (null != this.mainCharCmp)
+			{
+				// Removed again in OnStop. Keep both sides paired so the handler does not outlive
+				// the component.
+				this.mainCharCmp.CharacterChangedEvent += this.MainCharCmp_CharacterChangedEvent;
+				return;
+			}
+			DebugConsole.LogError("FogOfWarItemComponent Can't find the MainCharacterManagerComponent on Scene Root...");
+		}
+		public override void OnPostStart()
+		{
+		}
+		private void MainCharCmp_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
+		{
+			if (null != e.NewCharacter)
+			{
+				FactionComponent component = this.mainCharCmp.Current.GetCachedComponent<FactionComponent>();
+				if (null != component)
+				{
+					FactionType[] allies = component.Allies;
+					int num = 0;
+					while (num < allies.Length)
+					{
+						FactionType faction = allies[num];
+						FogOfWarComponent fogOfWar = FogOfWarSystem.GetFogOfWarComponentByFaction(faction);
+						if (null != fogOfWar)
+						{
+							// Character circles use isPlayer true, so they get 32 segments. They
+							// are lifted one unit above the character position.
+							fogOfWar.AddItem(e.NewCharacter.Position + Vector3.Up, this.visionRadius, true);
+						}
+						num++;
+					}
+				}
+				else
+				{
+					DebugConsole.LogError("FogOfWarItemComponent Can't find the FactionComponent on MainCharacter...");
+				}
+			}
+		}
+		/// <summary>
+		/// Visible only if at least one allied faction has a fog component. It is hidden first and
+		/// left untouched when there is no IFactionVisible.
+		/// </summary>
+		public void EnableByFaction(FactionComponent faction)
+		{
+			if (null != this.factionVisible)
+			{
+				this.factionVisible.IsVisible = false;
+				FactionType[] allies = faction.Allies;
+				int num = 0;
+				while (num < allies.Length)
+				{
+					FactionType faction2 = allies[num];
+					FogOfWarComponent fogOfWar = FogOfWarSystem.GetFogOfWarComponentByFaction(faction2);
+					if (null != fogOfWar)
+					{
+						this.factionVisible.IsVisible = true;
+						break;
+					}
+					num++;
+				}
+			}
+		}
+		public override void OnPostUpdate()
+		{
+			if (null != FogOfWarSystem.CurrentFogOfWarComponent)
+			{
+				// Non-player circle with 8 segments, redrawn every frame at the owner position
+				// plus one unit up.
+				FogOfWarSystem.CurrentFogOfWarComponent.AddItem(base.gameObject.Position + Vector3.Up, this.visionRadius, false);
+			}
+		}
+		public override void OnStop()
+		{
+			if (null != this.mainCharCmp)
+			{
+				this.mainCharCmp.CharacterChangedEvent -= this.MainCharCmp_CharacterChangedEvent;
+			}
+			this.factionVisible = null;
+		}
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (level)
+			{
+				case 0:
+					switch (token)
+					{
+						case 1:
+							this.VisionRadius = (float)value;
+							break;
+					}
+					break;
+			}
+		}
+	}
+	/// <summary>
+	/// Fog mesh whose mask texture is a render target. Item circles are drawn into the shared
+	/// per-layer render state.
+	/// </summary>
+	[Component("Graphics/FogOfWar", false)]
+	[KeepInHeadlessMode(false)]
+	internal class FogOfWarComponent : MeshComponent, IFastAccess
+	{
+		private static int fogOfWarLayer = -1;
+		private CameraComponent camera;
+		private int size;
+		private MeshComponent mask;
+		private bool displayFogInEditor;
+		private CameraComponent previousCamera;
+		private MaterialComponent material;
+		private bool wasPushed;
+		private int previousCapacity;
+		private int[] indices;
+		private MainCharacterManagerComponent mainCharacterManager;
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		public static int FogOfWarLayer
+		{
+			get;
+			private set;
+		}
+		[Category("001.Debug")]
+		public bool DisplayFogInEditor
+		{
+			set
+			{
+				this.displayFogInEditor = value;
+			}
+		}
+		[Category("002.Projector")]
+		public CameraComponent Camera
+		{
+			set { this.camera = value; }
+		}
+		[Category("002.Projector")]
+		public int Size
+		{
+			set { this.size = value; }
+		}
+
+		[Category("003.Display")]
+		public Ixtarex.Engine.Color Color
+		{
+			set 
+			{
+				base.Material.SetParameter("_color", value);
+			}
+		}
+
+		[Category("003.Display")]
+		public Ixtarex.Engine.Vector2 HeightParameters
+		{
+			set
+			{
+				base.Material.SetParameter("_heightParameters", value);
+			}
+		}
+		[Category("004.AdditionalMask")]
+		public MeshComponent Mask
+		{
+			// The mask only shapes the target and is never drawn itself. Changing it rebuilds the
+			// target.
+			set
+			{
+				this.mask = value;
+				if (null != this.mask)
+				{
+					this.mask.IsVisible = false;
+				}
+				this.UdpateTarget();
+			}
+		}
+		public RenderTarget Target
+		{
+			get;
+			private set;
+		}
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			// Runs on every mesh load, so meshes swapped in later keep render order 500.
+			base.MeshLoadedEvent += delegate(MeshComponent item)
+			{
+				item.RenderOrder = 500;
+			};
+		}
+		public override void OnActivate()
+		{
+			this.material = base.GetCachedComponent<MaterialComponent>();
+			// With no camera assigned, falls back to the main character's current camera, if one
+			// exists.
+			if (this.camera == null && null != this.mainCharacterManager)
+			{
+				GameObject currentCamera = this.mainCharacterManager.CurrentCamera;
+				if (null != currentCamera)
+				{
+					this.camera = currentCamera.GetCachedComponent<CameraComponent>();
+				}
+			}
+			this.previousCamera = this.camera;
+			this.UdpateTarget();
+			if (null != base.MeshInstance)
+			{
+				MeshManager.AddLODManagerUpdater(base.MeshInstance, 100, 10f);
+			}
+			// Paired with the decrement in OnDeactivate. Keep them balanced.
+			FogOfWarSystem.ResourceCount++;
+		}
+		public override void OnStart()
+		{
+			this.mainCharacterManager = base.gameObject.scene.rootGameObject.GetCachedComponent<MainCharacterManagerComponent>();
+		}
+		protected override void OnDestroy()
+		{
+			// The target is released only on destroy. Deactivation keeps it.
+			if (null != this.Target)
+			{
+				this.Target.Destroy();
+				this.Target = null;
+			}
+		}
+		public override void OnDeactivate()
+		{
+			FogOfWarSystem.ResourceCount--;
+		}
+		public override void OnUpdate()
+		{
+			// The mesh is not rebuilt while the main menu is shown.
+			if (!MainMenuManager_C.m_inMainMenu)
+			{
+				this.UpdateMesh();
+			}
+		}
+		public override void OnRender(RenderInfo renderInfo)
+		{
+			if (null != FogOfWarSystem.CurrentFogOfWarComponent)
+			{
+				base.OnRender(renderInfo);
+			}
+		}
+		public void World_OnBeginRenderLayer(int layer)
+		{
+			if (null != this.Target)
+			{
+				// Binds the target as the mask map and empties the shared state before the layer
+				// draws. The capacity is saved so OnEndRenderLayer can restore it.
+				this.material.SetParameter("_maskMap", this.Target.ColorTexture0);
+				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
+				this.previousCapacity = perLayerRenderState.Capacity;
+				perLayerRenderState.Clear();
+			}
+		}
+		public void World_OnEndRenderLayer(int layer)
+		{
+			// Restores the saved capacity and pops the state stack only when wasPushed is set,
+			// then clears the flag.
+			if (this.wasPushed)
+			{
+				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
+				perLayerRenderState.Capacity = this.previousCapacity;
+				FogOfWarSystem.ScenePerLayerRenderStateStack.Pop();
+				this.wasPushed = false;
+			}
+		}
+		public void AddItem(Vector3 position, float radius, bool isPlayer)
+		{
+			// Circles are drawn only into a live target, with a valid material and no mask.
+			// Otherwise the call is a no-op.
+			if (null != this.Target && !this.Target.IsDestroyed && this.material.IsValid && null == this.mask)
+			{
+				// Maps world XZ to projector units relative to the camera, with z shifted by 2.
+				// For size 20, an item 10 units right of the camera gives x = 0.5. A radius of 5
+				// gives (5+15)/20 = 1.0.
+				float x = (position.x - this.camera.Position.x) / (float)this.size;
+				float z = (position.z - this.camera.Position.z - 2f) / (float)this.size;
+				float num = (radius + 15f) / (float)this.size;
+				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
+				// Grows the shared buffer by 64 whenever it is allowed to, before each circle.
+				if (perLayerRenderState.CanResize(64))
+				{
+					perLayerRenderState.Capacity += 64;
+				}
+				if (perLayerRenderState.CanCircle(32))
+				{
+					int segmentsCount = 32;
+					if (!isPlayer)
+					{
+						segmentsCount = 8;
+					}
+					Vector2 position2 = new Vector2(x, z);
+					Vector2 radius2 = new Vector2(num, num);
+					uint pack = Color.White.Pack;
+					float angle = 360f;
+					float rotate = 0f;
+					perLayerRenderState.Circle(PerLayerRenderState.CircleOption.OutSide, segmentsCount, position2, radius2, pack, angle, rotate);
+				}
+			}
+		}
+		/// <summary>
+		/// Fills the whole unit rectangle in white before items are added.
+		/// </summary>
+		private void ClearItems()
+		{
+			if (null != this.Target && !this.Target.IsDestroyed)
+			{
+				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
+				if (perLayerRenderState.CanResize(40))
+				{
+					perLayerRenderState.Capacity += 40;
+				}
+				Rectangle pressedRectangle = new Rectangle(0f, 0f, 1f, 1f);
+				Rectangle fontRectangle = new Rectangle(0f, 0f, 1f, 1f);
+				uint pack = Color.White.Pack;
+				perLayerRenderState.Rectangle(PerLayerRenderState.RectangleOption.FillUp, pressedRectangle, fontRectangle, pack, null, true, 0f);
+			}
+		}
+		/// <summary>
+		/// Rebuilds the target. The old one is destroyed first so a resize never leaves two alive.
+		/// </summary>
+		private void UdpateTarget()
+		{
+			if (null != this.Target)
+			{
+				this.Target.Destroy();
+				this.Target = null;
+			}
+			if (null != this.camera)
+			{
+				Size size;
+				if (null == this.mask)
+				{
+					// Without a mask the size is 2*size*aspect by 2*size. Size 256 at 16:9 gives
+					// 910 x 512.
+					int width = (int)(2f * (float)this.size * Screen.GetCachedSize().Aspect);
+					int height = 2 * this.size;
+					size = new Size(width, height);
+				}
+				else
+				{
+					float x = this.mask.MeshInstance.Bounds.Size.x;
+					float num = CameraUtils.ComputeWorldScreenWOverH(this.camera);
+					// With a mask the size comes from the mask bounds width, scaled by 45 and by
+					// the camera's world width/height ratio.
+					size = new Size((int)(x * 45f * num), (int)(x * 45f));
+				}
+				Format format = RenderTarget.DefaultColorFormat;
+				// A zero width or height leaves Target null. AddItem and OnBeginRenderLayer then
+				// do nothing.
+				if (size.Width != 0 && size.Height != 0)
+				{
+					this.Target = new RenderTarget(this.Name + " target", size, format, RenderTarget.DefaultDepthFormat, RenderTarget.DefaultStencilFormat);
+					this.Target.ClearMode |= 100;
+					// Reads this.material, which OnActivate assigns before calling here.
+					this.Target.ClearColor = this.material.GetParameter<Color>("_MyFogColor");
+				}
+			}
+		}
+		private void UpdateMesh()
+		{
+			if (null != this.mask)
+			{
+				base.MeshInstance = this.mask.MeshInstance;
+			}
+			else
+			{
+				Mesh mesh = null;
+				if (null != this.camera && FogOfWarComponent.FogOfWarLayer != -1)
+				{
+					GeometryData geometryData = new GeometryData();
+					int count = FogOfWarSystem.AllFogOfWarItems.Count;
+					// At most 20 items feed the mesh. Each uses 4 vertices and 6 indices, so 20
+					// items need 80 vertices and 120 indices, well inside ushort.
+					int num = 20;
+					if (num > count)
+					{
+						num = count;
+					}
+					if (count > 0)
+					{
+						ushort vertexCount = (ushort)(4 * num);
+						ushort num2 = (ushort)(6 * num);
+						geometryData.AddVertexChannel<Vector3>(vertexCount);
+						geometryData.AddVertexChannel<Vector3>(vertexCount);
+						geometryData.AddVertexChannel<Vector2>(vertexCount);
+						ushort indexCount = num2;
+						ushort num3 = (ushort)(4 * (count - 1));
+						ushort num4 = 0;
+						Vector3 position = this.camera.Position;
+						float num5 = (float)this.size;
+						Vector3 v = new Vector3(position.x - num5, position.z - 2f - num5, 0f) / num5;
+						Vector3 v2 = new Vector3(position.x + num5, position.z - 2f + num5, 0f) / num5;
+						while (0 < count)
+						{
+							FogOfWarItem fogOfWarItem = FogOfWarSystem.AllFogOfWarItems[0];
+							if (null != fogOfWarItem)
+							{
+								float num6 = fogOfWarItem.Radius + 15f;
+								Vector3 vector = new Vector3(fogOfWarItem.Position.x - num6, fogOfWarItem.Position.z - 2f - num6, 0f) / num5;
+								Vector3 vector2 = new Vector3(fogOfWarItem.Position.x + num6, fogOfWarItem.Position.z - 2f + num6, 0f) / num5;
+								if (v >= v2 && vector >= vector2)
+								{
+									geometryData.Positions[0] = new Vector3(vector.x, vector2.y, vector.z);
+									geometryData.Positions[1] = new Vector3(vector2.x, vector2.y, vector2.z);
+									geometryData.Positions[2] = new Vector3(vector2.x, vector.y, vector2.z);
+									geometryData.Positions[3] = new Vector3(vector.x, vector.y, vector.z);
+									geometryData.Coordinates[0] = new Vector3((float)fogOfWarItem.XZ.x, (float)fogOfWarItem.XZ.y, 1f);
+									geometryData.Coordinates[1] = new Vector3((float)(fogOfWarItem.XZ.x + 1), (float)fogOfWarItem.XZ.y, 1f);
+									geometryData.Coordinates[2] = new Vector3((float)(fogOfWarItem.XZ.x + 1), (float)(fogOfWarItem.XZ.y + 1), 1f);
+									geometryData.Coordinates[3] = new Vector3((float)fogOfWarItem.XZ.x, (float)(fogOfWarItem.XZ.y + 1), 1f);
+									geometryData.Indices[num4] = 0;
+									num4 += 1;
+									geometryData.Indices[num4] = 1;
+									num4 += 1;
+									geometryData.Indices[num4] = 2;
+									num4 += 1;
+									geometryData.Indices[num4] = 0;
+									num4 += 1;
+									geometryData.Indices[num4] = 2;
+									num4 += 1;
+									geometryData.Indices[num4] = 3;
+									if (num4 == num2 - 1)
+									{
+										EntityType entityType = EntityUtils.GetEntityType(this, true);
+										mesh = MeshManager.Create(this.Name + " mesh", entityType, 3, indexCount, vertexCount, 20);
+										mesh.Keep = false;
+										mesh.UndeformedBounds = new Bounds
+										{
+											Min = new Vector3(v.x, v.y, 0f),
+											Max = new Vector3(v2.x, v2.y, 0f)
+										};
+										break;
+									}
+								}
+								this.indices = new int[geometryData.Indices.Length];
+								num3 = 0;
+								while (num3 < geometryData.Indices.Length)
+								{
+									this.indices[num3] = geometryData.Indices[num3];
+									num3 += 1;
+								}
+								count--;
+							}
+							else
+							{
+								count--;
+							}
+						}
+					}
+				}
+				bool flag = false;
+				if (null != this.mainCharacterManager)
+				{
+					flag = this.mainCharacterManager.CurrentCharacterHide;
+				}
+				// The fog is hidden while the main character is hidden or the debug camera is
+				// active.
+				if (flag || DebugDraw.CameraMode == DebugDraw.CameraState.DEBUG)
+				{
+					base.MeshInstance = null;
+				}
+				else
+				{
+					if (null != mesh)
+					{
+						if (FogOfWarComponent.fogOfWarLayer == -1)
+						{
+							FogOfWarComponent.FogOfWarLayer = 1;
+							this.SetLayers(MaterialComponent.DefaultLayersConfiguration);
+						}
+						base.MeshInstance = mesh;
+						GeometryData geometryData2 = new GeometryData();
+						geometryData2.AddVertexChannel<Vector3>(4);
+						geometryData2.AddVertexChannel<Vector2>(4);
+						// Full-screen quad from -1 to 1, with UVs 0 to 1 matching the corners.
+						geometryData2.Positions[0] = new Vector3(1f, -1f, 1f);
+						geometryData2.Positions[1] = new Vector3(1f, 1f, 1f);
+						geometryData2.Positions[2] = new Vector3(-1f, 1f, 1f);
+						geometryData2.Positions[3] = new Vector3(-1f, -1f, 1f);
+						geometryData2.Coordinates[0] = new Vector3(1f, 0f, 1f);
+						geometryData2.Coordinates[1] = new Vector3(1f, 1f, 1f);
+						geometryData2.Coordinates[2] = new Vector3(0f, 1f, 1f);
+						geometryData2.Coordinates[3] = new Vector3(0f, 0f, 1f);
+						this.indices = new int[4];
+						for (int i = 0; i < this.indices.Length; i++)
+						{
+							this.indices[i] = i;
+						}
+						base.MeshInstance = MeshManager.Create(this.Name + " Empty Mesh", geometryData2, 3, null, null, 250u);
+						this.SetMaterialAndLayer();
+					}
+					else
+					{
+						base.MeshInstance = null;
+					}
+					// The shared state is emptied and refilled with the full rectangle every
+					// update. Circles from AddItem come after this.
+					FogOfWarSystem.ScenePerLayerRenderState.Clear();
+					this.ClearItems();
+				}
+			}
+		}
+		private void Disable()
+		{
+			if (null != this.mask)
+			{
+				this.mask.Destroy();
+			}
+		}
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (level)
+			{
+				case 0:
+					switch (token)
+					{
+						case 1:
+							this.DisplayFogInEditor = (bool)value;
+							break;
+					}
+					break;
+				case 1:
+					switch (token)
+					{
+						case 2:
+							this.Camera = (CameraComponent)value;
+							break;
+						case 3:
+							this.Size = (int)value;
+							break;
+					}
+					break;
+				case 2:
+					switch (token)
+					{
+						case 4:
+							this.Color = (Ixtarex.Engine.Color)value;
+							break;
+						case 5:
+							this.HeightParameters = (Ixtarex.Engine.Vector2)value;
+							break;
+					}
+					break;
+			}
+		}
+	}
+	/// <summary>
+	/// Swaps the mesh material for a clone carrying _SoftFactor. This happens only when
+	/// EnableSoftVFX is on and the material name is in VFXmatNameList.
+	/// </summary>
+	[Component("VFX/SoftVFX", false)]
+	public class SoftVFXComponent : Component, IFastAccess
+	{
+		public static bool EnableSoftVFX;
+		private float softDistance;
+		private List<string> VFXmatNameList = new List<string>
+		{
+			"VFXMaterials_light",
+			"VFXMaterials_Shiny",
+			"VFXMaterials_Soft",
+			"VFXMaterials_Shadow",
+			"VFXMaterials_Exclude",
+			"VFXMaterials_Distort"
+		};
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+		public float SoftDistance
+		{
+			set { this.softDistance = value; }
+		}
+
+		public override void OnActivate()
+		{
+			MeshComponent meshComponent = this.GetCachedComponent<MeshComponent>();
+			if (null != meshComponent)
+			{
+				// Read only at activation. Toggling EnableSoftVFX later does not affect components
+				// that are already active.
+				if (SoftVFXComponent.EnableSoftVFX)
+				{
+					this.SetSoftMaterial(meshComponent);
+				}
+			}
+			else
+			{
+				DebugConsole.LogError("CHECK THIS");
+			}
+		}
+		private void SetSoftMaterial(MeshComponent mesh)
+		{
+			if (this.VFXmatNameList.Contains(mesh.Material.Name))
+			{
+				MaterialComponent material = mesh.Material;
+				MaterialComponent material2 = mesh.Material.CloneSharedProperties();
+				if (null != material2)
+				{
+					material2.SetParameter("_SoftFactor", this.softDistance);
+					// Each pass is copied from the original material, so it must stay alive until
+					// the loop ends.
+					foreach (RenderPass current in material.RenderPasses)
+					{
+						RenderPass renderPass = material2.AddIndependentPass(material.GetRenderPassIndex(current), current);
+						if (null != renderPass)
+						{
+							RenderDescriptor.BlendMode blendMode = renderPass.RenderDescriptor.Blend;
+							ColorMask colorMask = renderPass.RenderDescriptor.ColorMask;
+							GraphicsStates global = GraphicsStates.Global;
+							bool? depthMask = current.RenderDescriptor.DepthMask;
+							// True only when the pass explicitly disables depth writes. A null
+							// DepthMask counts as writing.
+							bool? flag = (null != depthMask) ? new bool?(!depthMask.GetValueOrDefault()) : null;
+							// Depth writes are turned off for passes that do not write depth and
+							// for subtractive blending.
+							if ((flag.GetValueOrDefault() && flag.HasValue) || blendMode == RenderDescriptor.BlendMode.Subtract)
+							{
+								global.SetState(GraphicsStatesEnum.DepthMask, DepthMask.DepthMask_None, false);
+							}
+							else
+							{
+								global.SetState(GraphicsStatesEnum.DepthMask, DepthMask.DepthMask_All, false);
+							}
+							global.SetState(GraphicsStatesEnum.Blend, blendMode, false);
+							// Translucent passes that write alpha get a separate blend state.
+							if (blendMode == RenderDescriptor.BlendMode.Translucent && (colorMask & ColorMask.Alpha) == ColorMask.Alpha)
+							{
+								global.SetState(GraphicsStatesEnum.Blend, 35, false);
+							}
+							global.SetState(GraphicsStatesEnum.ColorMask, colorMask, false);
+							renderPass.RenderDescriptor.GraphicsStates = global;
+						}
+					}
+					// Destroyed only after all passes are copied into the clone.
+					mesh.Material.Destroy();
+					mesh.Material = material2;
+				}
+			}
+		}
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (level)
+			{
+				case 0:
+					switch (token)
+					{
+						case 1:
+							this.SoftDistance = (float)value;
+							break;
+					}
+					break;
+			}
+		}
+	}
+	[Component("VFX/Crowd", false)]
+	public class CrowdComponent : Component, IFastAccess
+	{
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+		public override void OnActivate()
+		{
+			// Reseeds every time the mesh loads, so each loaded instance gets its own seed.
+			this.GetCachedComponent<MeshComponent>().MeshLoadedEvent += new MeshComponent.ComponentEvent(this.OnMeshLoaded);
+		}
+
+		[Verb("Randomize")]
+		public void RandomizeShit()
+		{
+			MeshComponent cachedComponent = this.GetCachedComponent<MeshComponent>();
+			if (cachedComponent != null && cachedComponent.MeshInstance != null)
+			{
+				cachedComponent.MeshInstance.Material.SetParameter("_randomSeed", (float)Random.GetState());
+			}
+		}
+		private void OnMeshLoaded(object x)
+		{
+			this.RandomizeShit();
+		}
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}

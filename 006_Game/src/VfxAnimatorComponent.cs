@@ -1,0 +1,206 @@
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using System;
+
+namespace Game
+{
+    /// <summary>
+    /// Clip indices are compared with -1 to mean "no such clip", and with an animation's begin
+    /// frame to tell which clip finished.
+    /// </summary>
+    [ComponentAttribute("Util/Vfx Animator", false)]
+    [KeepInHeadlessMode(false)]
+    public class VfxAnimatorComponent : Component
+    {
+        public enum State
+        {
+            Start,
+            Loop,
+            WaitForLoopEnd,
+            End
+        }
+
+        EmbeddedAnimatorComponent _animator;
+        bool _waitUntilLoopEnds = false;
+        Action<VfxAnimatorComponent> _animationEndedEvent;
+        Action _destroyDelegate;
+
+
+        readonly string startClipName;
+        readonly string loopClipName;
+        readonly string endClipName;
+
+        int startClipIndex = 0;
+        int loopClipIndex = 0;
+        int endClipIndex = 0;
+
+        State currentState;
+        Action defaultDestroyDelegate;
+
+        public VfxAnimatorComponent()
+        {
+            // Cached so that Destroy can fall back to destroying the owner when no DestroyDelegate
+            // has been supplied.
+            defaultDestroyDelegate = DestroyOwner;
+        }
+
+        [TemplateIgnore(true)]
+        [System.ComponentModel.Browsable(false)]
+        public State CurrentState
+        {
+            get { return currentState; }
+            private set { currentState = value; }
+        }
+
+        public EmbeddedAnimatorComponent Animator
+        {
+            set
+            {
+                _animator = value;
+            }
+        }
+
+        public bool WaitForLoopEndToSwitchToEndClip
+        {
+            set
+            {
+                _waitUntilLoopEnds = value;
+            }
+        }
+
+        public event Action<VfxAnimatorComponent> AnimationEndedEvent
+        {
+            add
+            {
+                _animationEndedEvent += value;
+            }
+            remove
+            {
+                _animationEndedEvent -= value;
+            }
+        }
+
+        public Action DestroyDelegate
+        {
+            set
+            {
+                _destroyDelegate = value;
+            }
+        }
+
+        protected override void OnCreate()
+        {
+            // The Animator setter can replace this lookup afterwards.
+            _animator = Owner.GetNearestComponent<EmbeddedAnimatorComponent>();
+
+            CurrentState = State.Start;
+
+        }
+
+        public override void OnStart()
+        {
+            if (startClipIndex != -1)
+            {
+                // No event callback is passed here, so the start clip does not advance the state
+                // on its own.
+                _animator.Play(startClipIndex, null, startClipIndex, false);
+            }
+            else if (loopClipIndex != -1)
+            {
+                // With no start clip, the animator is paused and the loop clip begins immediately.
+                _animator.Pause();
+                TriggerStart();
+            }
+
+        }
+
+        protected override void OnDestroy()
+        {
+            
+        }
+
+        public void TriggerStart()
+        {
+            CurrentState = State.WaitForLoopEnd;
+
+            
+            // AnimatorEvent is attached so that, when there is no end clip, the loop finishing
+            // destroys the effect.
+            _animator.Play(loopClipIndex, AnimatorEvent, loopClipIndex, false, 0, 0);
+
+        }
+
+        public void TriggerEnd()
+        {
+            if (endClipIndex != -1)
+            {
+                CurrentState = State.End;
+
+                _animator.Play(endClipIndex, AnimatorEvent, endClipIndex, false);
+            }
+            else
+            {
+                _animator.StopAnimator();
+            }
+        }
+
+        private void AnimatorEvent(object sender, AnimatorEventArgs e)
+        {
+            // The finished clip is recognised by its begin frame, so each clip index must equal
+            // that clip's begin frame.
+            int beginFrame = e.Animation.Animation.BeginFrame;
+
+            if (beginFrame == startClipIndex)
+            {
+                CurrentState = State.Loop;
+
+                if (loopClipIndex != -1)
+                {
+                    _animator.Play(loopClipIndex, AnimatorEvent, loopClipIndex, false, 0, -1);
+                }
+            }
+            else if (beginFrame == loopClipIndex)
+            {
+                if (endClipIndex == -1)
+                {
+                    Destroy();
+                }
+            }
+
+            // This is a separate check rather than an else branch, so a begin frame that matches
+            // the end index always leads to Destroy.
+            if (beginFrame == endClipIndex)
+            {
+                Destroy();
+            }
+        }
+
+        private void Destroy()
+        {
+            if (_animationEndedEvent != null)
+            {
+                // Listeners run before the destroy delegate, while the owner still exists.
+                _animationEndedEvent(this);
+            }
+
+            
+            // The vfx might be destroyed without having been started or stopped properly!
+            if (_destroyDelegate == null)
+            {
+                // Setting DestroyDelegate to null therefore does not keep the owner alive; it
+                // restores the default of destroying the owner.
+                _destroyDelegate = defaultDestroyDelegate;
+            }
+
+            if (_destroyDelegate != null)
+            {
+                _destroyDelegate();
+            }
+        }
+
+        void DestroyOwner()
+        {
+            Owner.Destroy();
+        }
+    }
+}

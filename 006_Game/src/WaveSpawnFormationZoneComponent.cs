@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using System.Linq;
+using System.Threading.Tasks;
+using Ixtarex.Templates;
+using System.Threading;
+using Ixtarex.Aspects;
+using System.ComponentModel;
+using Ixtarex.Sequences;
+using Ixtarex.Logs;
+
+namespace Game
+{
+	[Component( "Gameplay/Encounter/Wave Spawn Formation Zone" , false )]
+	partial class WaveSpawnFormationZoneComponent : FormationZoneComponent , IFastAccess
+	{
+		string spawnPointTeamName;
+		bool m_IsAvailable;
+
+		GameDatabase gameDatabase;
+		FormationCalculationComponent formationCalculation;
+		List< PawnSpawner > pawnSpawners;
+
+		public string SpawnPointTeamName
+		{
+			set => this.spawnPointTeamName = value;
+		}
+
+		[TemplateIgnore( true )]
+		[Browsable( false )]
+		public bool IsAvailable
+		{
+			set => this.m_IsAvailable = value;
+		}
+
+		[Scriptable]
+		public List< GameObject > CurrentPawns
+		{
+			// Builds a new list on every read and skips spawners that have no current pawn.
+			get { return this.pawnSpawners.Where( spawner => spawner.CurrentPawn != null ).Select( spawner => spawner.CurrentPawn ).ToList(); }
+		}
+
+		public override void OnStart()
+		{
+			base.OnStart();
+		}
+
+		public override void OnStop()
+		{
+			// Stopping resets the spawners without unregistering them.
+			this.ResetSpawners( false );
+		}
+
+		public void ResetSpawners( bool unregister = true )
+		{
+			this.pawnSpawners.ForEach( spawner => spawner.ResetSpawner( unregister ) );
+		}
+
+		public WaveSpawnFormationZoneComponent()
+		{
+		}
+
+		async Task< bool > StartSpawn( bool monitorDeath , CancellationToken cancellationToken )
+		{
+			var spawnGrids = ComputeSpawnGrids();
+
+			var spawnTasks = new List< Task< bool > >();
+
+			// Spawners and grids are paired by index, and extras on either side are ignored.
+			// Example: 5 spawners and 3 grids start 3 spawners, but all 5 are stopped afterwards.
+			for ( var i = 0 ; i < ( Math.Min( this.pawnSpawners.Count, spawnGrids.Length ) ) ; i++ )
+			{
+				spawnTasks.Add( pawnSpawners[i].TwinStart( spawnGrids[i] ) );
+			}
+
+			// If any spawn task faults, WhenAll rethrows and the stop step below is skipped.
+			await Task.WhenAll( spawnTasks );
+
+			this.pawnSpawners.ForEach( spawner => spawner.PawnStopSpawning() );
+
+			return true;
+		}
+
+		void SetSpawnerPackName( PawnSpawner spawner )
+		{
+			// Copies the encounter's current pack name onto the spawner's descriptor.
+			spawner.SpawnDescriptor.encounterPackName = this.Encounter.PackageName;
+		}
+
+		void IFastAccess.SetFastValue( int token , int level , object value )
+		{
+			return;
+		}
+	}
+}

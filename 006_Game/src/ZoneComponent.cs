@@ -1,0 +1,371 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Math;
+using Random = Ixtarex.Engine.Random;
+
+namespace Game
+{
+	/// <summary>
+	/// Map zone that exposes lists of the characters and projectiles inside it. Through IValidity
+	/// it also carries a validity flag that raises a change event.
+	/// </summary>
+	internal class ZoneComponent : Component, IValidity, Ixtarex.Aspects.IFastAccess
+	{
+		public Time TickDelay
+		{
+			set
+			{
+			}
+		}
+
+		public Time DelayBeforeFirstTick
+		{
+			set
+			{
+			}
+		}
+
+		public bool TriggerOnlyOncePerObject
+		{
+			set
+			{
+			}
+		}
+
+		[Ixtarex.Util.FileName("*.tx", "*.*")]
+		[PrePool(1, 8, false, false)]
+		public string AnticipationVFXPath
+		{
+			set
+			{
+			}
+		}
+
+		[Ixtarex.Util.FileName("*.tx", "*.*")]
+		[PrePool(1, 8, false, false)]
+		public string ZoneVFXPath
+		{
+			set
+			{
+			}
+		}
+
+		public Vector3 VFXOffset
+		{
+			set
+			{
+			}
+		}
+
+		public bool ForceZoneVFXDestroyIfNoAnimator
+		{
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// Browsable(false) keeps this out of property grids. Only this class or a subclass can
+		/// assign it.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Ixtarex.Sequences.Scriptable]
+		[System.ComponentModel.Browsable(false)]
+		public GameObject ZoneVFX { get; protected set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public IZoneManager ZoneManager { get; private set; }
+
+		public float AIWeight
+		{
+			set
+			{
+			}
+		}
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public Time Duration { get; private set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public GameObject AttachedObject { get; private set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		[Ixtarex.Sequences.Scriptable]
+		public List<GameObject> ObjectsInside { get; private set; }
+
+		[Ixtarex.Sequences.Scriptable]
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public List<GameObject> ProjectilesInside { get; private set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public ITargetSelector TargetSelector { get; private set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Ixtarex.Sequences.Scriptable]
+		public int TickCount { get; private set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Ixtarex.Sequences.Scriptable]
+		[System.ComponentModel.Browsable(false)]
+		public bool Anticipation { get; private set; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Ixtarex.Sequences.Scriptable]
+		[System.ComponentModel.Browsable(false)]
+		public Time AnticipationDuration { get; private set; }
+
+		[Ixtarex.Sequences.Scriptable]
+		public bool AnyObjectsInside { get; }
+
+		[Ixtarex.Sequences.Scriptable]
+		public bool AnyProjectilesInside { get; }
+
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[System.ComponentModel.Browsable(false)]
+		public bool VariableSize { get; private set; }
+
+		private bool triggerOnlyOncePerObject;
+		/// <summary>
+		/// This is a set, so an object is recorded at most once, however often it enters.
+		/// </summary>
+		private HashSet<GameObject> triggeredObjects;
+		private string anticipationVFXPath;
+		private string zoneVFXPath;
+		private bool forceZoneVFXDestroyIfNoAnimator;
+		private GameObject zoneVFX;
+		private IZoneManager zoneManager;
+		private float aiWeight;
+		private GameObject attachedObject;
+		private GameObject.Space space;
+		private bool delayedDestroy;
+		private List<GameObject> objectsInside;
+		private List<GameObject> projectilesInside;
+		private ITargetSelector targetSelector;
+		private int tickCount;
+		private bool anticipation;
+		private bool variableSize;
+		/// <summary>
+		/// This is a set, so adding the same character twice still leaves a single entry.
+		/// </summary>
+		private HashSet<GameObject> charactersIgnoringThisZone;
+		private EventHandler zoneInitEvent;
+		private EventHandler anticipationEndEvent;
+		private EventHandler validityChangedEvent;
+
+		/// <summary>
+		/// Defaults to true. A subclass overrides this to stop tracking objects inside.
+		/// </summary>
+		protected virtual bool ShouldUpdateObjectsInside
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// Defaults to false, so only a subclass that overrides this opts in to tracking
+		/// projectiles.
+		/// </summary>
+		protected virtual bool ShouldUpdateProjectilesInside
+		{
+			get
+			{
+				return false;
+			}
+		}
+
+		protected override void OnCreate()
+		{
+		}
+
+		public override void OnStart()
+		{
+		}
+
+		public override void OnUpdate()
+		{
+		}
+
+		public override void OnPostUpdate()
+		{
+		}
+
+		public void PlaceZone(IZoneManager zoneManager, Time duration, Time anticipationDuration, bool anticipation)
+		{
+		}
+
+		public void PlaceZoneOnObject(IZoneManager zoneManager, Time duration, Time anticipationDuration, GameObject affectedObject, Vector3 offset, GameObject.Space space, bool anticipation)
+		{
+		}
+
+		/// <summary>
+		/// Takes exactly the four settings that PlaceZone and PlaceZoneOnObject share. The object,
+		/// offset and space belong to the latter only.
+		/// </summary>
+		private void SetZoneVariables(IZoneManager zoneManager, Time duration, Time anticipationDuration, bool anticipation)
+		{
+		}
+
+		public virtual void CreateZoneVisual(bool anticipation)
+		{
+		}
+
+		public void Init()
+		{
+		}
+
+		private void Tick()
+		{
+		}
+
+		private void UpdateEntitiesInside()
+		{
+		}
+
+		private void OnObjectEntered(GameObject objectWhichEntered)
+		{
+		}
+
+		private void OnObjectExited(GameObject objectWhichExited)
+		{
+		}
+
+		public void ZoneFillingCompleted(bool retracting)
+		{
+		}
+
+		public void ZoneRotationCompleted()
+		{
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public void ResetTriggeredObjectsFilter()
+		{
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public void EndAnticipationAndActivate()
+		{
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public void AddCharacterToIgnoreZoneList(GameObject character)
+		{
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public void RemoveCharacterFromIgnoreZoneList(GameObject character)
+		{
+		}
+
+		public void EmptyZone()
+		{
+		}
+
+		public void Cleanup()
+		{
+		}
+
+		protected void DestroyZoneVFX()
+		{
+		}
+
+		[Ixtarex.Sequences.Scriptable]
+		public void Destroy()
+		{
+		}
+
+		public void DestroyInternal()
+		{
+		}
+
+		/// <summary>
+		/// Virtual, so a subclass can change how immediate teardown is done.
+		/// </summary>
+		protected virtual void DestroyImmediately()
+		{
+		}
+
+		public void DestroyZone()
+		{
+		}
+
+		/// <summary>
+		/// Explicit accessors backed by a private EventHandler field.
+		/// </summary>
+		public event EventHandler ZoneInitEvent
+		{
+			add
+			{
+			}
+			remove
+			{
+			}
+		}
+
+		public event EventHandler AnticipationEndEvent
+		{
+			add
+			{
+			}
+			remove
+			{
+			}
+		}
+
+		public event EventHandler ValidityChangedEvent
+		{
+			add
+			{
+			}
+			remove
+			{
+			}
+		}
+
+		private int zoneNetworkId;
+		private bool isValid;
+
+		public int ZoneNetworkId
+		{
+			set
+			{
+			}
+		}
+
+		public bool IsValid
+		{
+			set
+			{
+			}
+		}
+
+		public ZoneComponent() : base()
+		{
+		}
+
+		private void HandleGameObject(GameObject gameObject)
+		{
+		}
+		/// <summary>
+		/// Static, so every instance of this class shares one map.
+		/// </summary>
+		private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+
+		/// <summary>
+		/// Explicit interface implementation. It can be called only through an IFastAccess
+		/// reference, not on a ZoneComponent variable.
+		/// </summary>
+		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+
+}

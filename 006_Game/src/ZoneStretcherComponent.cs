@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+using Ixtarex.Sequences;
+using Ixtarex.Util;using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;namespace Game
+{
+	/// <summary>
+	/// Stretches the zone towards EndPoint by passing it the distance to that object. The zone is
+	/// left alone while it is scripted.
+	/// </summary>
+	[Scriptable]
+	[Component("Skills/Zone Stretcher", false)]
+	internal class ZoneStretcherComponent : Component, IFastAccess
+	{
+		public GameObject EndPoint
+		{
+			set
+			{
+				this.endPoint = value;
+			}
+		}
+		private GameObject endPoint;
+
+		private ZoneComponent zone;
+
+		private ITargetSelector targetSelector;
+
+		private Action<float> stretchFunction;
+
+		private bool needReorientation;
+		
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+		{
+			{ new FastTokenKey("EndPoint"), 0 },
+		};
+[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate()
+		{
+			// EndPoint must be set before creation, or creation throws.
+			if (this.endPoint == null)
+			{
+				throw new ArgumentException("ZoneStretcherComponent missing endpoint.");
+			}
+			this.zone = this.GameObject.GetComponent<ZoneComponent>();
+			this.zone.OnInit += this.ZoneInitEvent;
+			// One handler serves both events, so the zone is re-measured at init and again when
+			// the anticipation ends.
+			this.zone.OnAnticipationEnded += this.ZoneInitEvent;
+		}
+[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnPostUpdate()
+		{
+			if (this.zone.Scripted)
+			{
+				return;
+			}
+			Vector3 position = this.endPoint.transform.Position;
+			this.endPoint.transform.Position = position;
+			// Uses the end point's world position against this object's own Position.
+			float distance = this.endPoint.transform.GetWorldProperties(true).Position.Distance(this.GameObject.transform.Position);
+			this.stretchFunction(distance);
+			if (this.needReorientation)
+			{
+				Vector3 from = -this.GameObject.transform.AxisY;
+				Vector3 worldProperties = this.endPoint.transform.GetWorldProperties(true).Position;
+				Vector3 worldProperties2 = this.GameObject.transform.GetWorldProperties(true).Position;
+				Vector3 vector = (worldProperties - worldProperties2).Normalized();
+				Quaternion rotation = Quaternion.RotationAxes(vector.Cross(from), Vector3.Right, vector);
+				this.GameObject.transform.Rotation = rotation;
+			}
+		}
+[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnStop()
+		{
+			// After stopping, the zone can no longer be stretched.
+			this.zone.Stretchable = false;
+		}
+[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnDestroy()
+		{
+			this.zone.OnInit -= this.ZoneInitEvent;
+			this.zone.OnAnticipationEnded -= this.ZoneInitEvent;
+		}
+[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ZoneInitEvent(object sender, EventArgs e)
+		{
+			if (!this.zone.Scripted)
+			{
+				this.InitZoneStretcher();
+			}
+			// The zone is made stretchable even when scripted; only the measuring is skipped.
+			this.zone.Stretchable = true;
+		}
+[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitZoneStretcher()
+		{
+			// The first stretch adds one unit, so an end point 4 units away gives 5.
+			float distance = this.endPoint.transform.GetWorldProperties(true).Position.Distance(this.GameObject.transform.Position) + 1f;
+			this.stretchFunction(distance);
+		}
+[MethodImpl(MethodImplOptions.NoInlining)]
+		private void StretchZone()
+		{
+			this.needReorientation = ((this.zone.ZoneShape.Shape == ZoneShape.Line || this.zone.ZoneShape.Shape == ZoneShape.Circle || this.zone.ZoneShape.Shape == ZoneShape.Cone) && !this.endPoint.transform.GetWorldProperties(true).Position.Equals(this.GameObject.transform.Position));
+		}
+		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			switch (token)
+			{
+			case 0:
+				this.EndPoint = (global::Ixtarex.Engine.GameObject)value;
+				break;
+			default:
+				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				break;
+			}
+		}
+	}
+}

@@ -1,0 +1,204 @@
+using System;
+using Ixtarex.Engine;
+using Console = System.Console;
+
+namespace Game
+{
+    /// <summary>
+    /// This animator changes the Field Of View of the Camera
+    /// </summary>
+    partial class ZoomAnimator: CameraAnimation
+    {
+        private enum ZoomState
+        {
+            Idle,
+            ZoomIn,
+            ZoomOut,
+            UnZoomFromZoomIn,
+            UnZoomFromZoomOut
+        }
+
+        /// <summary>
+        /// Grows by dt each Update; a zoom ends when it reaches 1, so every zoom takes the same
+        /// time whatever its distance.
+        /// </summary>
+        private float transitionProgress;
+        private ZoomState state = ZoomState.Idle;
+
+        private Action Done;
+
+        private float distance;
+        private float startingFov;
+        private float finalFov;
+
+        /// <summary>
+        /// When set, a finished zoom returns to Idle and the animator stays usable; otherwise
+        /// finishing sets IsDone.
+        /// </summary>
+        private bool persistent;
+
+        public ZoomAnimator(bool persistent)
+        {
+            this.persistent = persistent;
+        }
+
+        public override void Update(Time dt)
+        {
+            base.Update(dt);
+
+            if (state != ZoomState.Idle)
+            {
+                transitionProgress += dt;
+                // During an unzoom both endpoints are rebuilt each frame from the current field of
+                // view, offset by the stored distance.
+                if (state == ZoomState.UnZoomFromZoomIn)
+                {
+                    finalFov = camera.Camera.FieldOfView;
+                    startingFov = finalFov + distance;
+                }
+                else if (state == ZoomState.UnZoomFromZoomOut)
+                {
+                    finalFov = camera.Camera.FieldOfView;
+                    startingFov = finalFov - distance;
+                }
+            }
+            else
+            {
+                if (persistent)
+                {
+                    return;
+                }
+            }
+
+            switch (state)
+            {
+                case ZoomState.Idle:
+                    break;
+                case ZoomState.ZoomIn:
+                case ZoomState.UnZoomFromZoomIn:
+                    {
+                        Angle fov;
+                        // Zoom(10) from 60 gives start 60 and end 50; progress 0.5 writes 55, and
+                        // at progress 1 the end value is written exactly.
+                        if ((startingFov + distance) < finalFov || transitionProgress >= 1.0f)
+                        {
+                            fov = finalFov;
+                            if (persistent)
+                            {
+                                state = ZoomState.Idle;
+                            }
+                            else
+                            {
+                                IsDone = true;
+                            }
+                            // Done is only ever added to, so every callback passed to Zoom,
+                            // ZoomOut or UnZoom runs again on each later completion.
+                            if (Done != null)
+                            {
+                                Done();
+                            }
+                        }
+                        else
+                        {
+                            fov = startingFov + distance * transitionProgress;
+                        }
+
+                        camera.Camera.FieldOfView = fov;
+                    }
+                    break;
+                case ZoomState.ZoomOut:
+                case ZoomState.UnZoomFromZoomOut:
+                    {
+                        Angle fov;
+                        // ZoomOut(10) from 60 gives start 60 and end 70; progress 0.5 writes 65.
+                        if ((startingFov + distance) > finalFov || transitionProgress >= 1.0f)
+                        {
+                            fov = finalFov;
+                            if (persistent)
+                            {
+                                state = ZoomState.Idle;
+                            }
+                            else
+                            {
+                                IsDone = true;
+                            }
+                            if (Done != null)
+                            {
+                                Done();
+                            }
+                        }
+                        else
+                        {
+                            fov = startingFov + distance * transitionProgress;
+                        }
+
+                        camera.Camera.FieldOfView = fov;
+                    }
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Zoom in a field view by a distance
+        /// </summary>
+        /// <param name="distance">distance to apply</param>
+        /// <param name="done">callback called when the zoom completed</param>
+        public void Zoom(float distance, Action done)
+        {
+            if (done != null) Done += done;
+            // Negated so zooming in narrows the view; a new call restarts from the current field
+            // of view.
+            this.distance = -distance;
+            this.startingFov = camera.Camera.FieldOfView;
+            this.finalFov = this.startingFov + this.distance;
+            state = ZoomState.ZoomIn;
+            transitionProgress = 0;
+        }
+
+        /// <summary>
+        /// Reverse a Zoom operation
+        /// </summary>
+        /// <param name="done">callback called when this operation completes</param>
+        public void UnZoom(Action done)
+        {
+            // From Idle or an unzoom state the state is left as is, but the callback is still
+            // added.
+            if (state == ZoomState.ZoomIn)
+            {
+                state = ZoomState.UnZoomFromZoomIn;
+            }
+            else if (state == ZoomState.ZoomOut)
+            {
+                state = ZoomState.UnZoomFromZoomOut;
+            }
+            if (done != null) Done += done;
+        }
+
+        /// <summary>
+        /// Zoom out a field view by a distance
+        /// </summary>
+        /// <param name="distance">distance to apply</param>
+        /// <param name="done">callback called when the zoom completed</param>
+        public void ZoomOut(float distance, Action done)
+        {
+            if (done != null) Done += done;
+            this.distance = distance;
+            this.startingFov = camera.Camera.FieldOfView;
+            this.finalFov = this.startingFov + this.distance;
+            state = ZoomState.ZoomOut;
+            transitionProgress = 0;
+        }
+
+        /// <summary>
+        /// Forces an animation that is playing to end
+        /// </summary>
+        public void ForceDone()
+        {
+            // The next Update then writes the end value and completes; in Idle this does nothing.
+            if (state != ZoomState.Idle)
+            {
+                transitionProgress = 1.0f;
+            }
+        }
+    }
+}

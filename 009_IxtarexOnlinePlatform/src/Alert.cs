@@ -1,0 +1,25 @@
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System;
+
+namespace Ixtarex.OnlinePlatform {
+    /// <summary>
+    /// Base of all stream alerts. Type binds to the JSON "type" member and can only be set inside
+    /// this class.
+    /// </summary>
+    public class Alert {
+        [JsonProperty("type")]
+        public AlertType Type {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Alert"/> class.
+        /// </summary>
+        /// <param name="obj">Deserialized JSON alert payload containing a "type" member.</param>
+        public Alert(JObject obj) {
+
+        }
+    }
+}

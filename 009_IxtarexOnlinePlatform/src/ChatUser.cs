@@ -1,0 +1,57 @@
+using Newtonsoft.Json;
+using System.ComponentModel;
+
+namespace Ixtarex.OnlinePlatform {
+    /// <summary>
+    /// Chat participant. Changes to the nickname and avatar raise PropertyChanged.
+    /// </summary>
+    public class ChatUser: ICustomProperties, INotifyPropertyChanged {
+        private Credential credential;
+        private string nickname;
+        private string avatarUrl;
+
+        private CustomProperties customProperties;
+
+        [JsonProperty(PropertyName = "credential")]
+        public Credential Credential{
+            set{
+                credential = value;
+            }
+        }
+
+        [JsonProperty(PropertyName = "nickname")]
+        public string Nickname {
+            set{
+                nickname = value;
+                // PropertyChanged reports the JSON names "nickname" and "avatar", so listeners
+                // must match on those rather than on the C# property names.
+                OnPropertyChanged("nickname");
+            }
+        }
+
+        [JsonProperty(PropertyName = "avatar")]
+        public string AvatarUrl {
+            set{
+                avatarUrl = value;
+                OnPropertyChanged("avatar");
+            }
+        }
+
+        public CustomProperties CustomProperties{
+            protected set {
+                customProperties = value;
+            }
+        }
+
+        protected void OnPropertyChanged(string propertyName) {
+            // Copying the handler first means a handler removed on another thread cannot turn into
+            // a null call between the check and the invoke.
+            var handler = PropertyChanged;
+            if(handler != null) {
+                handler(this, new PropertyChangedEventArgs(propertyName));
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+    }
+}

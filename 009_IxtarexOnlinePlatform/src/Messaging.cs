@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using Ixtarex.Logs;
+using Newtonsoft.Json.Linq;
+
+namespace Ixtarex.OnlinePlatform
+{
+    public class Messaging
+    {
+        private Session session;
+        private String transport;
+
+        public class MessageList
+        {
+            private readonly List<MessageData> messages;
+
+            public List<MessageData> Messages { get; }
+            public int Count { get; }
+
+            [DebuggerStepThrough]
+            public MessageList() {
+            }
+
+            [DebuggerStepThrough]
+            public MessageList(Messaging messaging, JArray inMessages)
+            {
+            }
+        }
+
+        public class MessageData
+        {
+            private String content;
+            private String messageId;
+            private String attachment;
+            private DateTime creationDate;
+            private JObject additionalData;
+            private string from;
+            private Messaging messaging;
+            private String type;
+
+            /// <summary>
+            /// Unlike the other properties, this setter is protected, so derived types such as
+            /// GiftData can replace the message text.
+            /// </summary>
+            public string Message { protected set; get; }
+            public string Id { private set; get; }
+            public string Attachment { private set; get; }
+            public DateTime CreationDate { private set; get; }
+            public JObject AdditionalData { private set; get; }
+            public string From { private set; get; }
+            public Messaging Messaging { private set; get; }
+            public string Type { private set; get; }
+            public bool IsGift { get; }
+
+            public MessageData(Messaging messaging, JObject message)
+            {
+            }
+        }
+
+        public class GiftData : MessageData
+        {
+            private List<Gift> giftData;
+            private String giftType;
+
+            /// <summary>
+            /// The base constructor runs first, so the shared message fields are set before this
+            /// body runs.
+            /// </summary>
+            public GiftData(Messaging messaging, JObject message) : base(messaging, message)
+            {
+            }
+
+            /// <summary>
+            /// Exposed as IReadOnlyList, so callers get no Add or Remove through this property.
+            /// </summary>
+            public IReadOnlyList<Gift> Gifts { get; }
+
+            public string GiftType { private set; get; }
+
+            private void ReadGifts(JObject body)
+            {
+            }
+
+            public class Gift
+            {
+                /// <summary>
+                /// Readonly fields are assigned only in the constructor and stay fixed afterwards.
+                /// </summary>
+                public readonly string Item;
+                public readonly int Quantity;
+
+                [DebuggerStepThrough]
+                public Gift(string item, int quantity) {
+                }
+
+                public bool IsResetGift { get; }
+            }
+
+            /// <summary>
+            /// This is separate from Gift.IsResetGift, the per-gift flag with the same name.
+            /// </summary>
+            public bool IsResetGift { get; }
+        }
+
+        /// <summary>
+        /// The transport defaults to "inbox" when the caller omits it.
+        /// </summary>
+        [DebuggerStepThrough]
+        public Messaging(Session session, string transport = "inbox") {
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Net.Http.Headers;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.OnlinePlatform
+{
+	/// <summary>
+	/// Holds a reply's value with its date and entity tag; all setters are private, so only this
+	/// class can change them.
+	/// </summary>
+	public class ObjectResponse<T>
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ObjectResponse(JsonResponse response)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ObjectResponse(T defaultValue)
+		{
+		}
+
+		public T Value
+		{
+			get { return this.value; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+
+		public DateTimeOffset Date
+		{
+			get { return this.date; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+
+		/// <summary>
+		/// A reference type, so readers should allow for null.
+		/// </summary>
+		public EntityTagHeaderValue Etag
+		{
+			get { return this.etag; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			private set
+			{
+			}
+		}
+
+		private T value;
+		private DateTimeOffset date;
+		private EntityTagHeaderValue etag;
+	}
+}

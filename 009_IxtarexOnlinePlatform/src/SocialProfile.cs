@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.OnlinePlatform
+{
+    /// <summary>
+    /// Values are only assigned, never read back through these properties.
+    /// </summary>
+    public class SocialProfile
+    {
+        Credential credential;
+        string name;
+        List<string> groups;
+
+        [JsonProperty(PropertyName = "credential")]
+        public Credential Credential { [MethodImpl(MethodImplOptions.NoInlining)] set { credential = value; } }
+        [JsonProperty (PropertyName = "name")]
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
+        /// <summary>
+        /// A null "groups" value in JSON is skipped rather than assigned.
+        /// </summary>
+        [JsonProperty (PropertyName = "groups", NullValueHandling = NullValueHandling.Ignore)]
+        public List<string> Groups { [MethodImpl(MethodImplOptions.NoInlining)] set { groups = value; } }
+    }
+}

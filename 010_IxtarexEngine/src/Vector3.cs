@@ -1,0 +1,254 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using System.Runtime.InteropServices;
+using System;
+
+namespace Ixtarex.Engine
+{
+    [Serializable]
+    [FastAccess]
+    [StructLayout(LayoutKind.Explicit)]
+    public partial struct Vector3 : IEquatable<Vector3>, IFormattable, IFastAccess
+    {
+        #region Variables
+
+        #region Explicit Offset Layout
+
+        /// <summary>
+        /// Offsets 0, 4 and 8 pack X, Y and Z with no gaps, making the struct 12 bytes. Ray3 and
+        /// Segment3 place their second vector at byte 12 on that basis.
+        /// </summary>
+        [FieldOffset(0)]
+        public float X;
+
+        [FieldOffset(4)]
+        public float Y;
+
+        [FieldOffset(8)]
+        public float Z;
+        #endregion
+
+        #region Static Variables
+
+        /// <summary>
+        /// These are readonly fields, so a mutating call such as Normalize on them runs on a copy
+        /// and leaves the shared value unchanged.
+        /// </summary>
+        public static readonly Vector3 Zero = new Vector3(0f, 0f, 0f);
+        public static readonly Vector3 One = new Vector3(1f, 1f, 1f);
+        public static readonly Vector3 Up = new Vector3(0f, 1f, 0f);
+        public static readonly Vector3 Down = new Vector3(0f, -1f, 0f);
+        public static readonly Vector3 Right = new Vector3(1f, 0f, 0f);
+        public static readonly Vector3 Left = new Vector3(-1f, 0f, 0f);
+        public static readonly Vector3 Front = new Vector3(0f, 0f, 1f);
+        public static readonly Vector3 Back = new Vector3(0f, 0f, -1f);
+        /// <summary>
+        /// Every component is NaN, so IsNaN reports true and IsValid false.
+        /// </summary>
+        public static readonly Vector3 NaN = new Vector3(float.NaN, float.NaN, float.NaN);
+        #endregion
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// Enable access like: position.Sizzle.XXZ == new Vector3(posX, posX, posZ)
+        /// </summary>
+        public Vector3Sizzle Sizzle => new Vector3Sizzle() { X = this.X, Y = this.Y, Z = this.Z };
+
+
+
+        /// <summary>
+        /// magnitude of the vector
+        /// </summary>
+        public float Length
+        {
+            // The square root of the squared length: (3, 4, 0) gives 5.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (float)System.Math.Sqrt(this.GetLengthSQ()); }
+        }
+
+        /// <summary>
+        /// squared magnitude of the vector
+        /// </summary>
+        public float LengthSq
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.GetLengthSQ(); }
+        }
+
+        /// <summary>
+        /// Set-only. Indices other than 0, 1 and 2 are ignored without an exception.
+        /// </summary>
+        public float this[int index]
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                switch (index)
+                {
+                    case 0: this.X = value; break;
+                    case 1: this.Y = value; break;
+                    case 2: this.Z = value; break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// comprueba si el vector es 0
+        /// </summary>
+        public bool IsZero
+        {
+            // Each component is tested on its own with Approximately, so tiny nonzero components
+            // still count as zero.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Ixtarex.Engine.Math.Approximately(this.X, 0f) && Ixtarex.Engine.Math.Approximately(this.Y, 0f) && Ixtarex.Engine.Math.Approximately(this.Z, 0f); }
+        }
+
+        /// <summary>
+        ///comprueba si el vector es 1
+        /// </summary>
+        public bool IsUnit
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                // The band applies to the squared length, 0.98 to 1.02, so lengths from about
+                // 0.990 to 1.010 pass.
+                var num = this.LengthSq;
+                return num >= (1.0 - 0.01f * 2.0f) && num <= 1.0 + 0.01f * 2.0f;
+            }
+        }
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// New instance vector
+        /// </summary>
+        /// <param name="x">float x</param>
+        /// <param name="y">float y</param>
+        /// <param name="z">float z</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Vector3(float x, float y, float z)
+        {
+            this.X = x;
+            this.Y = y;
+            this.Z = z;
+        }
+
+        /// <summary>
+        /// New instance vector
+        /// </summary>
+        /// <param name="vector2">vector 2 para el cual se usaran las coordenadas X y Y</param>
+        /// <param name="z">CORDENADA Z</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Vector3(Vector2 vector2, float z = 0)
+        {
+            // Z defaults to 0, so the Vector2 lands on the XY plane.
+            this.X = vector2.X;
+            this.Y = vector2.Y;
+            this.Z = z;
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Is it a vector with NaN values.
+        /// </summary>
+        public bool IsNaN
+        {
+            // A NaN component already makes Length NaN.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return float.IsNaN(this.Length) || float.IsNaN(this.X) || float.IsNaN(this.Y) || float.IsNaN(this.Z); }
+        }
+
+        /// <summary>
+        /// Is it a vector with infinite values.
+        /// </summary>
+        public bool IsInfinite
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return float.IsInfinity(this.Length) || float.IsInfinity(this.X) || float.IsInfinity(this.Y) || float.IsInfinity(this.Z); }
+        }
+
+        /// <summary>
+        /// Check whether the current vector is a valid number or not.
+        /// </summary>
+        public bool IsValid
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return !(this.IsInfinite || this.IsNaN); }
+        }
+
+        /// <summary>
+        /// Scale the vector to length one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Normalize()
+        {
+            // A zero length leaves the vector as it is. A NaN length also fails the > 0 test, so
+            // no division by zero occurs. (3, 4, 0) becomes (0.6, 0.8, 0).
+            var length = this.Length;
+            if (length > 0f)
+            {
+                this.X /= length;
+                this.Y /= length;
+                this.Z /= length;
+            }
+        }
+
+        /// <summary>
+        /// Scale the vector to the given length.
+        /// </summary>
+        /// <param name="newLength">the new length</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetLength(float newLength)
+        {
+            // Normalizes first, so a zero vector stays zero for any newLength. (3, 4, 0) with 10
+            // gives (6, 8, 0).
+            this.Normalize();
+            this.X *= newLength;
+            this.Y *= newLength;
+            this.Z *= newLength;
+        }
+
+        /// <summary>
+        /// Shorten the vector when it is longer than the given length.
+        /// </summary>
+        /// <param name="maxLength">the maximum length</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClampLength(float maxLength)
+        {
+            // The squared comparison avoids a square root. A vector exactly at maxLength is left
+            // unchanged.
+            if (this.LengthSq > maxLength * maxLength)
+            {
+                this.SetLength(maxLength);
+            }
+        }
+
+        /// <summary>
+        /// Shorten the vector when it is longer than one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClampLengthOne()
+        {
+            this.ClampLength(1f);
+        }
+
+        #endregion
+
+        #region IFastAccess region setter setters variables int
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+
+        }
+
+        #endregion
+    }
+}

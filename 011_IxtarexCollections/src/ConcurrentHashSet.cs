@@ -1,0 +1,58 @@
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Collections
+{
+	/// <summary>
+	/// Represents a collection of objects which can be accessed by multiple threads concurrently.
+	/// </summary>
+	public partial class ConcurrentHashSet<T> : IEnumerable<T>
+	{
+		/// <summary>
+		/// The keys are the set's members; the bool value is only a placeholder and the range
+		/// constructor stores false for every item.
+		/// </summary>
+		private ConcurrentDictionary<T, bool> dictionary;
+		#region Constructors
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ConcurrentHashSet()
+		{
+			this.dictionary = new ConcurrentDictionary<T, bool>();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ConcurrentHashSet(IEnumerable<T> range)
+		{
+			// Each item becomes a key; a range that holds the same item twice makes the
+			// ConcurrentDictionary constructor throw ArgumentException.
+			this.dictionary = new ConcurrentDictionary<T, bool>(range.Select(item => new KeyValuePair<T, bool>(item, false)));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ConcurrentHashSet(IEqualityComparer<T> comparer)
+		{
+			this.dictionary = new ConcurrentDictionary<T, bool>(comparer);
+		}
+
+		#endregion
+
+		public int Count
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.dictionary.Count;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Clear()
+		{
+			this.dictionary.Clear();
+		}
+	}
+}

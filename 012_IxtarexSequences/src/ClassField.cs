@@ -1,0 +1,88 @@
+using System;
+using System.Reflection;
+
+using Ixtarex.Util;
+
+namespace Ixtarex.Sequences
+{
+	/// <summary>
+	/// Holds a string value that cannot be changed after construction.
+	/// </summary>
+	public class CustomField
+	{
+		#region Constructors
+
+		public CustomField(string value)
+		{
+			Value = value;
+		}
+
+		#endregion
+
+		#region properties
+
+		public string Value
+		{
+			get;
+			private set;
+		}
+
+		#endregion
+	}
+
+	public class ClassField : CustomField
+	{
+		#region Constructors
+
+		public ClassField(string value)
+			: base(value)
+		{
+		}
+
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// LoadFrom with a relative path resolves against the current directory. Any failure leaves
+		/// ClassType as it was.
+		/// </summary>
+		private void UpdateClassType()
+		{
+			try
+			{
+				Assembly theAssemblyIWant;
+
+				theAssemblyIWant = Assembly.LoadFrom("EngineStub.dll");
+
+				Type[] types = theAssemblyIWant.GetExportedTypes();
+
+				foreach (Type availableType in types)
+				{
+					// Matches by exact, case-sensitive full name. The first match wins.
+					if (availableType.FullName == Value)
+					{
+						ClassType = availableType;
+						break;
+					}
+
+				}
+			}
+			catch (Exception e)
+			{
+			}
+		}
+		#endregion
+
+		#region Properties
+
+		public Type ClassType
+		{
+			get;
+
+			private set;
+		}
+
+		#endregion
+	}
+}

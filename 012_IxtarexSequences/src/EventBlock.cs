@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Ixtarex.Util;
+using Ixtarex.Engine;
+
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// Fires Out when a named event is raised on a sender found through the EventManager. Sender
+    /// members are copied to output ports of the same name.
+    /// </summary>
+    [SequenceBlock("Event", null)]
+    public class EventBlock : ScriptBlock
+    {
+        EventField eventName;
+        ClassField senderClassName;
+        InstanceField senderInstanceName;
+
+        public event EventHandler<EventArgs> EventNameChanged;
+        public event EventHandler<EventArgs> SenderClassNameChanged;
+        public event EventHandler<EventArgs> SenderInstanceNameChanged;
+        public event EventHandler<EventArgs> StatesChanged;
+
+        Dictionary<Connection, FieldOrPropertyInfo> propertyBindings;
+
+        public event EventTriggeredEventHandler EventTriggered;
+
+        public object Sender
+        { get; private set; }
+
+        List<string> roles;
+
+        /// <summary>
+        /// Replaces roles wholesale, whereas States appends to the existing list.
+        /// </summary>
+        public List<string> StatesList
+        { set { roles = value; OnStatesChanged(); } }
+
+        System.Reflection.EventInfo eventInfo = null;
+        bool isBound = false;
+        Delegate handler = null;
+
+        protected Type senderType;
+
+        public Connection OutConnection
+        { get; private set; }
+        public Connection TimeConnection { get; private set; }
+
+        public EventBlock() : base()
+        {
+            EventNameChanged += EventBlock_Changed;
+            SenderClassNameChanged += EventBlock_Changed;
+            SenderInstanceNameChanged += EventBlock_Changed;
+        }
+
+        public override void Init()
+        {
+        }
+
+        public override void Init(IScriptContext context)
+        {
+            AddControlPort(ControlType.Out,
+                OutConnection = new Connection("Out"));
+            AddDataPort(SequencePropertyType.Output,
+                TimeConnection = new Connection("Time"));
+            // Rebuilt on each context Init. An output whose text names a field or property of
+            // senderType is bound to that member.
+            propertyBindings = new Dictionary<Connection, FieldOrPropertyInfo>();
+            OutConnections.ForEach(c =>
+            {
+                FieldOrPropertyInfo outProperty;
+                // Out already has its control port, so only the other outputs get a data port. Out
+                // can still be bound to a member.
+                if (c != OutConnection) AddDataPort(SequencePropertyType.Output, c);
+                if ((outProperty = FieldOrPropertyInfo.FindExistingField(c.Text, senderType)) != null)
+                    propertyBindings.Add(c, outProperty);
+            });
+            Bind(context);
+        }
+
+        /// <summary>
+        /// Binds at most once until Unbind. All of these are required: the event exists on
+        /// senderType, the instance name is not empty, and the manager returns a non-null sender.
+        /// If any fails, the block stays unbound without an error.
+        /// </summary>
+        public void Bind(IScriptContext context)
+        {
+            if (!isBound && (eventInfo = FieldOrPropertyInfo.FindEvent(eventName, senderType)) != null &&
+                senderInstanceName != string.Empty &&
+                (Sender = (FindScript(context) as EventManager)[senderInstanceName]) != null)
+            {
+                // The delegate targets the handler by its name string, so renaming event_Triggered
+                // breaks binding at runtime.
+                eventInfo.AddEventHandler(Sender,
+                    handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this, "event_Triggered"));
+                isBound = true;
+                Log("Binding to event: Sender = {0}, Sender class = {1}, Single event = {2}", Sender, senderType.Name,
+                    eventName);
+            }
+        }
+
+        public void Unbind()
+        {
+            if (isBound && eventInfo != null)
+            {
+                // Removes the same delegate instance that was added, since removal matches by
+                // delegate equality.
+                eventInfo.RemoveEventHandler(Sender, handler);
+                isBound = false;
+                Log("Unbinding from event: Sender = {0}, Sender class = {1}, Single event = {2}", Sender, senderType.Name,
+                    eventName);
+            }
+        }
+
+        protected void event_Triggered(object sender, EventArgs e)
+        {
+            Log("Event triggered: {0} from {1} of class {2}", eventName, Sender, senderType.Name);
+            // The first callback copies bound sender members into the existing data. The second
+            // stamps engine time on Time and sets Out's command to Continue.
+            EventTriggered(this, (old_data) =>
+            {
+                propertyBindings.ForEach(conn => old_data[conn.Key] = conn.Value.GetValue(Sender));
+                return old_data;
+            },
+            (data) =>
+            {
+                data[TimeConnection] = Engine.GameEngine.Time;
+                (data[OutConnection] as RunResult).Command = ScriptCommand.Continue;
+                return data;
+            });
+
+            // Covered events get their callback only after the trigger has been forwarded.
+            EventManager.ICoveredEvent coveredEvent = e as EventManager.ICoveredEvent;
+            if (coveredEvent != null)
+                coveredEvent.BlockCallback();
+        }
+
+        void EventBlock_Changed(object sender, EventArgs e)
+        {
+            Log(e);
+        }
+
+        /// <summary>
+        /// Unbinds before binding so a changed name never leaves the old handler attached.
+        /// </summary>
+        protected virtual void OnEventNameChanged()
+        {
+            Unbind();
+            Bind(FindContext());
+        }
+
+        protected virtual void OnSenderClassNameChanged()
+        {
+            Unbind();
+            Bind(FindContext());
+        }
+
+        protected virtual void OnSenderInstanceNameChanged()
+        {
+            Unbind();
+            Bind(FindContext());
+        }
+
+        protected virtual void OnStatesChanged()
+        {
+        }
+
+        /// <summary>
+        /// Equal values are ignored. Otherwise the block rebinds first and raises the change event
+        /// afterwards.
+        /// </summary>
+        [BlockProperty]
+        public EventField EventName { set { if (value != eventName) { eventName = value; OnEventNameChanged(); EventNameChanged(this, EventArgs.Empty); } } }
+        [BlockProperty]
+        public ClassField SenderClassName { set { if (value != senderClassName) { senderClassName = value; OnSenderClassNameChanged(); SenderClassNameChanged(this, EventArgs.Empty); } } }
+        [BlockProperty]
+        public InstanceField SenderInstanceName { set { if (value != senderInstanceName) { senderInstanceName = value; OnSenderInstanceNameChanged(); SenderInstanceNameChanged(this, EventArgs.Empty); } } }
+        /// <summary>
+        /// Adds each comma-separated entry to the existing roles; earlier entries are kept.
+        /// </summary>
+        [BlockProperty]
+        public string States { set { value.TrySplit(",").ForEach(s => roles.Add(s)); Log("Roles: " + roles); OnStatesChanged(); if (StatesChanged != null) StatesChanged(this, EventArgs.Empty); } }
+    }
+}

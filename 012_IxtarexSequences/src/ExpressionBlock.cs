@@ -1,0 +1,144 @@
+using Ixtarex.Sequences;
+using Ixtarex.Sequences.TypeExtensions;
+using Ixtarex.UI.Utils;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+
+namespace Ixtarex.Sequences
+{
+    [SequenceBlock("Expression", "Action")]
+    public class ExpressionBlock : ActionBlock
+    {
+        private string expressionString;
+        private Eval expressionResolver;
+        private List<Token> tokenizedExpression;
+        private EventHandler<EventArgs> expressionChangedEvent;
+        private Connection resultConnection;
+        private Connection inConnection;
+        private Connection outConnection;
+        private Dictionary<string, Connection> parameterConnections;
+
+        public ExpressionBlock()
+        {
+        }
+
+        public override void Init()
+        {
+        }
+
+        /// <summary>
+        /// Builds a fresh Eval on every call. It declares each definition parameter as a script
+        /// variable so expressions can name it.
+        /// </summary>
+        public override void Init(IScriptContext init)
+        {
+            expressionResolver = new Eval(init);
+            Changed += ExpressionBlock_Changed;
+            expressionResolver.ProcessSymbol += expressionResolver_ProcessSymbol;
+            // Definition may be null; then no parameter variables are declared.
+            if (Definition != null)
+            {
+                foreach (KeyValuePair<string, FieldOrPropertyInfo> param in Definition.Parameters)
+                {
+                    init.AddVariable(param.Key, param.Value.DataType);
+                }
+            }
+        }
+
+        public void RenameParam(string paramName, string newParamName)
+        {
+            // The value is read while the old entry still exists, because the accessor goes with
+            // it.
+            object val = Definition.Parameters[paramName].GetValue(this);
+            Definition.Parameters.Remove(paramName);
+            // newParamName must name a public property of ExpressionBlock.
+            Definition.Parameters.Add(newParamName, new FieldOrPropertyInfo(typeof(ExpressionBlock).GetProperty(newParamName)));
+            // Single throws unless exactly one data connection carries the old name.
+            Connection c = Connections.Where(v => (v is Connection) && (v as Connection).DataConnection && (v as Connection).Text == paramName).Single() as Connection;
+            c.Text = newParamName;
+            parameterConnections.Remove(paramName);
+            parameterConnections.Add(newParamName, c);
+        }
+
+        private void ExpressionBlock_Changed(object sender, EventArgs e)
+        {
+            OnExpressionChanged();
+        }
+
+        [BlockProperty]
+        public string ExpressionString
+        {
+            set
+            {
+                expressionString = value;
+                // Re-initialises against the current ScriptContext before listeners are told of
+                // the change.
+                Init(ScriptContext);
+                NotifyChanged();
+            }
+        }
+
+        protected virtual void OnExpressionChanged()
+        {
+            if (expressionChangedEvent != null)
+            {
+                expressionChangedEvent(this, new EventArgs());
+            }
+        }
+
+        public event EventHandler<EventArgs> ExpressionChanged
+        {
+            add
+            {
+                // Delegate.Combine and Remove accept a null list, so no prior subscriber is
+                // needed.
+                expressionChangedEvent = (EventHandler<EventArgs>)Delegate.Combine(expressionChangedEvent, value);
+            }
+            remove
+            {
+                expressionChangedEvent = (EventHandler<EventArgs>)Delegate.Remove(expressionChangedEvent, value);
+            }
+        }
+
+        public Connection InConnection { get { return inConnection; } }
+        public Connection OutConnection { get { return outConnection; } }
+        public Connection ResultConnection { get { return resultConnection; } }
+
+        /// <summary>
+        /// Locks a parameter connection against removal once the expression uses it. This needs a
+        /// context, a known variable and a matching connection.
+        /// </summary>
+        private void expressionResolver_ProcessSymbol(object sender, SymbolEventArgs e)
+        {
+            if (e.Symbol is VariableToken)
+            {
+                VariableToken variableToken = e.Symbol as VariableToken;
+                if (scriptContext != null && scriptContext.HasVariable(variableToken.Name) && parameterConnections.ContainsKey(variableToken.Name))
+                {
+                    (parameterConnections[variableToken.Name] as Connection).CanBeRemoved = false;
+                }
+            }
+        }
+
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+            // Copies each parameter's current value into the resolver context before evaluation.
+            // Without this the expression would read stale values.
+            foreach (KeyValuePair<string, FieldOrPropertyInfo> parameter in Definition.Parameters)
+            {
+                if(parameter.Value.DataType == typeof(string))
+                {
+                    expressionResolver.ScriptContext.SetVariable(parameter.Key, parameter.Value.GetValue(this));
+                }
+                else
+                {
+                   expressionResolver.ScriptContext.SetVariable(parameter.Key,parameter.Value.GetValue(this));
+                }
+            }
+                
+            result.Result = expressionResolver.Run();
+        }
+    }
+}

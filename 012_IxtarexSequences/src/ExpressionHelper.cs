@@ -1,0 +1,6 @@
+namespace Ixtarex.Sequences
+{
+    public class ExpressionHelper
+    {
+    }
+}

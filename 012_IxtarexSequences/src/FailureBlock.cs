@@ -1,0 +1,41 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// Leaf block listed as Failure. It shares that display name with the Failure decorator and
+    /// differs only in category.
+    /// </summary>
+    [SequenceBlock("Failure", "Behaviour Tree/Leaf")]
+    public class FailureBlock : ActionBlock
+    {
+        private String name;
+
+        private Connection inConnection;
+
+        private Connection outConnection;
+
+        public event PropertyChangedEventHandler NameChanged;
+
+        [BlockProperty]
+        public string Name { set { } }
+        public Connection InConnection { get; private set; }
+        public Connection OutConnection { get; private set; }
+
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+        }
+
+        /// <summary>
+        /// Protected and virtual so that subclasses can react to a rename. Receives both the old
+        /// and new name.
+        /// </summary>
+        protected virtual void OnNameChanged(string oldValue, string newValue)
+        {
+        }
+
+        public override String Text { get; }
+    }
+}

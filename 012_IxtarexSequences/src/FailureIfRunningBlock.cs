@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// Decorator listed as FailureIfRunning, with one in and one out connection, both set only
+    /// inside the class.
+    /// </summary>
+    [SequenceBlock("FailureIfRunning", "Behaviour Tree/Decorator")]
+    public class FailureIfRunningBlock : FlowBlock
+    {
+        private Connection inConnection;
+
+        private Connection outConnection;
+
+        public Connection InConnection { get; private set; }
+        public Connection OutConnection { get; private set; }
+
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Sequences
+{
+    public interface IScriptContext
+    {
+        /// <summary>
+        /// Without a context argument, variables are read and written in Sequence scope.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        object GetVariable(string name, VariableContext context = VariableContext.Sequence);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void SetVariable(string name, object value, VariableContext context = VariableContext.Sequence);
+
+        /// <summary>
+        /// The loader reads the owner's state machine through this.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        IScriptComponent GetScriptOwner();
+
+        float DeltaTime { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        IEnumerable<SubStateMachineBlock> SubStateMachineBlocksStack { [MethodImpl(MethodImplOptions.NoInlining)] get; }        
+
+        // Purposely left undocumented
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        string ToString();
+
+        // Purposely left undocumented
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void scriptContext_EventTriggered(object sender, EventTriggeredEventArgs e);
+    }
+}

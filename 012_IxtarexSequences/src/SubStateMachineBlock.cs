@@ -1,0 +1,86 @@
+using System.IO.Compression;
+
+namespace Ixtarex.Sequences
+{
+	/// <summary>
+	/// State block whose behaviour comes from a nested sequence, loaded by name or supplied
+	/// directly.
+	/// </summary>
+	[SequenceBlock("Sub state", "State machine")]
+	public class SubStateMachineBlock : StateBlock
+	{
+		#region Constructors
+
+		public SubStateMachineBlock()
+		{
+		}
+
+		#endregion
+
+		#region Event handlers
+
+		protected virtual void OnSubStateMachineNameChanged(string oldValue, string newValue)
+		{
+			// Once SetSubSequence has supplied a sequence, name changes no longer reload it.
+			if (subSequenceLoaded == false)
+			{
+				// With a file set, the name is looked up in that file. Otherwise it is loaded by
+				// name alone.
+				if (file == null)
+					subSequence = App.LoadSequence(newValue);
+				else
+					subSequence = App.LoadSequence(file, newValue);
+			}
+		}
+
+		#endregion
+
+		#region Properties
+
+		[BlockProperty]
+		public string SubStateMachine
+		{
+			set
+			{
+				if (subStateMachine != value)
+				{
+					// Captured before assignment so the hook and the event both receive the old
+					// and new names.
+					string oldValue = subStateMachine;
+					subStateMachine = value;
+					OnSubStateMachineNameChanged(oldValue, value);
+
+					if (SubStateMachineNameChanged != null)
+						SubStateMachineNameChanged(this, new PropertyChangedEventArgs(oldValue, value));
+				}
+			}
+		}
+
+		#endregion
+
+		#region Mathods
+
+		public void SetSubSequence(Sequence sequence)
+		{
+			subSequence = sequence;
+			subSequenceLoaded = true;
+		}
+
+		public Sequence SubSequence
+		{
+			get { return subSequence; }
+			private set { subSequence = value; }
+		}
+
+		#endregion
+
+		#region Connection
+
+		public event PropertyChangedEventHandler SubStateMachineNameChanged;
+
+		private string subStateMachine;
+
+		private Sequence subSequence;
+		#endregion
+	}
+}

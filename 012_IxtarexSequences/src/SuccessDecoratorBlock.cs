@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// Shares the display name "Success" with the leaf block. Only the Decorator category tells
+    /// them apart.
+    /// </summary>
+    [SequenceBlock("Success", "Behaviour Tree/Decorator")]
+    public class SuccessDecoratorBlock : FlowBlock
+    {
+        private Connection inConnection;
+
+        private Connection outConnection;
+
+        public Connection InConnection { get; private set; }
+        public Connection OutConnection { get; private set; }
+
+        public override void Run(Connection input, IScriptContext context, RunResult result)
+        {
+        }
+    }
+}

@@ -1,0 +1,62 @@
+using System;
+using Ixtarex.Engine.Math;
+using Ixtarex.Util;
+
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// Exposes a 3D vector through one Get output port. The components are set only through X, Y
+    /// and Z.
+    /// </summary>
+    [SequenceBlock("Vector3", "Value")]
+    public class Vector3Block : ValueBlock
+    {
+        private event EventHandler VectorChanged;
+        Connection getConnection;
+
+        public Vector3Block()
+        {
+        }
+
+        /// <summary>
+        /// Get is recreated on every Init, so Init(context) compares the script's default
+        /// connection with the port just made.
+        /// </summary>
+        public override void Init()
+        {
+            getConnection = new Connection("Get");
+            AddDataPort(SequencePropertyType.Output, getConnection);
+        }
+
+        public override void Init(IScriptContext context)
+        {
+            Init();
+            if (context.GetScript().DefaultConnection != getConnection)
+                VectorChanged += Vector3Block_VectorChanged;
+        }
+
+        void Vector3Block_VectorChanged(object sender, EventArgs e)
+        {
+            OnVectorChanged();
+        }
+
+        void OnVectorChanged()
+        {
+            if (VectorChanged != null) VectorChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// False keeps graph writes out, so the vector changes only through the component setters.
+        /// </summary>
+        public override bool CanWrite { get { return false; } }
+
+        [BlockProperty]
+        public float X { set { value0 = value; OnVectorChanged(); } }
+
+        [BlockProperty]
+        public float Y { set { value1 = value; OnVectorChanged(); } }
+
+        [BlockProperty]
+        public float Z { set { value2 = value; OnVectorChanged(); } }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Diagnostics;
+
+namespace Ixtarex.Logs {
+
+	/// <summary>
+	/// A basic logger that logs to the trace listeners.
+	/// </summary>
+	public class DebugLogger : ILogger {
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void EntryAdded(LogEntry entry) {
+			// Trace.WriteLine is marked Conditional("TRACE"), so this whole call, formatting
+			// included, is dropped when this assembly is built without TRACE.
+			Trace.WriteLine(String.Format("{0} - {1}: {2}",
+				entry.Time, entry.LogLevel,
+				// This explicit casting is done because if we let the underlying string.Format do the casting
+				// then ToString() will be called behind our back. This way it is nice and explicit, because 
+				// of this, ToString() is guaranteed to be called in the LogEntry class.
+				entry.ToString()));
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace Ixtarex.Logs
+{
+	/// <summary>
+	/// Ordered from None (0) to All (7). SysLogLogger adds this value to 23 for the priority.
+	/// </summary>
+	public enum LogLevel
+	{
+		None,
+		Fatal,
+		Error,
+		Warning,
+		Info,
+		Debug,
+		Server,
+		All
+	}
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace Ixtarex.Logs
+{
+	/// <summary>
+	/// Sends each entry as a single UDP datagram with a syslog version 1 header.
+	/// </summary>
+	public class SysLogLogger : ILogger
+	{
+		private enum Facility
+		{
+			Kernel,
+			User,
+			Mail,
+			Daemon,
+			Auth,
+			Syslog,
+			Lpr,
+			News,
+			UUCP,
+			Cron,
+			Local0,
+			Local1,
+			Local2,
+			Local3,
+			Local4,
+			Local5,
+			Local6,
+			Local7
+		}
+
+		private enum Level
+		{
+			Emergency,
+			Alert,
+			Critical,
+			Error,
+			Warning,
+			Notice,
+			Information,
+			Debug
+		}
+
+		/// <summary>
+		/// Exists only to expose UdpClient's protected Active flag, which is true once a default
+		/// remote host is connected.
+		/// </summary>
+		private class UdpClientEx : UdpClient
+		{
+			public bool IsActive
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				get
+				{
+					return Active;
+				}
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public UdpClientEx()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public UdpClientEx(IPEndPoint ipe)
+				: base(ipe)
+			{
+			}
+		}
+
+		private IPEndPoint ipLocalEndPoint;
+
+		private UdpClientEx udpClient;
+
+		private string serverAddress = "127.0.0.1";
+
+		private int serverPort = 514;
+
+		public bool IsActive
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// udpClient is null after Close, which reads as inactive.
+				return !ReferenceEquals(udpClient, null) && udpClient.IsActive;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SysLogLogger()
+		{
+			if (string.IsNullOrEmpty(serverAddress))
+			{
+				udpClient = new UdpClientEx();
+			}
+			else
+			{
+				// A UdpClient built from an IPEndPoint binds to it locally. IPAddress.Parse throws
+				// FormatException on an unparsable address.
+				udpClient = new UdpClientEx(new IPEndPoint(IPAddress.Parse(serverAddress), serverPort));
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void EntryAdded(LogEntry entry)
+		{
+			// Entries are dropped silently while the client is not active.
+			if (udpClient.IsActive)
+			{
+				string text = LogLogger.EntryToString(entry);
+				// The capacity guess is 23 header characters plus the message and exception stack
+				// trace. The builder grows past it when needed.
+				int num = 23;
+				int num2 = entry.Exception?.StackTrace?.Length ?? 0;
+				int length = text.Length;
+				StringBuilder stringBuilder = new StringBuilder(num + length + num2);
+				stringBuilder.Append('<');
+				// Priority is 23 plus the level, e.g. Error (2) gives <25>.
+				stringBuilder.Append(23 + (int)entry.Level);
+				stringBuilder.Append('>');
+				// Syslog protocol version.
+				stringBuilder.Append('1');
+				stringBuilder.Append(' ');
+				// UTC timestamp with seven fractional digits. K appends "Z" for a UTC value.
+				stringBuilder.Append(entry.Time.ToUniversalTime().ToString("yyyy-MM-dd'T'HH:mm:ss.fffffffK"));
+				stringBuilder.Append(' ');
+				stringBuilder.Append(LogContext.Domain);
+				stringBuilder.Append(' ');
+				stringBuilder.Append('-');
+				stringBuilder.Append(' ');
+				string text2 = LogContext.LocalIPAddress.ToStringFix('_', '-');
+				stringBuilder.Append(text2, 0, text2.Length);
+				if (!string.IsNullOrEmpty(entry.Category.ToString()))
+				{
+					string text3 = entry.Category.ToString().ToStringFix('-', '_');
+					stringBuilder.Append(text3, 0, text3.Length);
+				}
+				stringBuilder.Append(' ');
+				string text4 = entry.File.ToStringFix('_', '-');
+				stringBuilder.Append(text4, 0, text4.Length);
+				stringBuilder.Append(' ');
+				stringBuilder.Append(entry.Line);
+				stringBuilder.Append(' ');
+				string text5 = entry.Member.ToStringFix('-', '_');
+				stringBuilder.Append(text5, 0, text5.Length);
+				stringBuilder.Append(' ');
+				stringBuilder.Append(text, 0, text.Length);
+				if (entry.Exception != null && entry.Exception.StackTrace != null)
+				{
+					stringBuilder.Append(entry.Exception.StackTrace, 0, entry.Exception.StackTrace.Length);
+				}
+				// ASCII encoding turns every non-ASCII character into '?'.
+				byte[] bytes = Encoding.ASCII.GetBytes(stringBuilder.ToString());
+				stringBuilder.Length = 0;
+				// Send without an endpoint uses the connected default host. UDP gives no delivery
+				// guarantee.
+				udpClient.Send(bytes, bytes.Length);
+			}
+		}
+
+		/// <summary>
+		/// A second call finds udpClient null and does nothing.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Close()
+		{
+			if (udpClient != null)
+			{
+				udpClient.Close();
+				udpClient = null;
+			}
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using Game.PlayerProfileComponent;
+using UserInterface.Bridges.PlayerProfile.VO;
+
+namespace UserInterface.Bridges.AsyncPVP.VO
+{
+	/// <summary>
+	/// Opponent data plus the details of one revenge match. There is no constructor, so the base
+	/// runs with null data and every field starts at its default until a setter writes it.
+	/// </summary>
+	public class RevengeOpponentVO : AsyncOpponentVO
+	{
+		private int revengeId;
+		private bool isWon;
+		private string guildAlias;
+		private DateTime matchTime;
+		private int matchScore;
+		private TimeSpan matchTimeSpan;
+		private List<ChampionVO> attackLoadout;
+		private ArenaRevengeOpponent.RevengeStatus status;
+
+		public int RevengeId
+		{
+			set { revengeId = value; }
+		}
+
+		public bool IsWon
+		{
+			set { isWon = value; }
+		}
+
+		public string GuildAlias
+		{
+			set { guildAlias = value; }
+		}
+
+		public DateTime MatchTime
+		{
+			set { matchTime = value; }
+		}
+
+		public int MatchScore
+		{
+			set { matchScore = value; }
+		}
+
+		public TimeSpan MatchTimeSpan
+		{
+			set { matchTimeSpan = value; }
+		}
+
+		public List<ChampionVO> AttackLoadout
+		{
+			set { attackLoadout = value; }
+		}
+
+		public ArenaRevengeOpponent.RevengeStatus Status
+		{
+			set { status = value; }
+		}
+	}
+}

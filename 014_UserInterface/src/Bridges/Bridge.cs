@@ -1,0 +1,85 @@
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using System;
+using System.ComponentModel;
+using Game.UI;
+using Ixtarex.Engine.UI;
+using UserInterface.Managers;
+using EventDispatcher = Ixtarex.Engine.UI.Flash.Events.EventDispatcher;
+
+namespace UserInterface.Bridges
+{
+    /// \addtogroup UserInterface
+    /// @{
+
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public abstract partial class Bridge
+	{
+        /// cancellation token provide a way of canceling a tween while it's running		
+        /// for example when changing screens canceling the running tweens
+        protected TweenCancellationToken _cancellationToken;
+
+		/// <summary>
+		/// These are sentinels. Because they are public consts, changing one requires rebuilding
+		/// every caller. A real ID equal to "unassigned", or a skill ID of "generic_passive", would
+		/// read as unset.
+		/// </summary>
+		public const int UNASSIGNED_INDEX = -1;			///< Default don't care
+		public const string UNASSIGNED_ID = "unassigned";	///< Default unset
+		public const int UNASSIGNED_INVENTORY_ID = -1;	///< Default unset
+		public const string UNASSIGNED_PATH = "./";		///< Default unset
+		public const string INVALID_SKILLID = "generic_passive";	///< No skill string
+
+        private Stage _stage;
+        public Stage Stage
+        {
+            get
+            {
+                return _stage;
+            }
+
+            private set
+            {
+                _stage = value;
+            }
+        }
+
+        public RootManager Root { get; private set; }
+        public event Bridge.BridgeEventHandler BridgeDestroyed;
+
+		/// <summary>
+		/// A null root throws here as soon as root.stage is read. Stage holds the root.stage value
+		/// read at construction, so it does not follow later reassignments of root.stage.
+		/// </summary>
+		public Bridge(RootManager root)
+		{
+			Root = root;
+			Stage = root.stage;
+		}
+
+		/// Safely clean up the Bridge, typically for most sub-classes.
+		public virtual void Destroy()
+		{
+		}
+
+        protected virtual void DispatchBridgeDestroyed(BridgeEventArgs args)
+        {
+        }
+
+		// Noop for debug. Override as needed in sub-classes.
+		protected virtual void DebugChangedHandler(EventDispatcher sender, Event e)
+		{
+		}
+
+        /// Catch Tween.LoadDependenciesAsync fail events 
+		// Use for decommissioning a Bridge
+		// childs can further override this behavior for their need
+        public virtual void LoadDependenciesFailed(OperationCanceledException e)
+        {
+        }
+
+	}
+	/** @} */ // end of group
+}
+/// \endcond

@@ -1,0 +1,102 @@
+using Game;
+using UnityEngine;
+using UserInterface.Common.Text;
+using UserInterface.ToolTip;
+
+namespace UserInterface.Bridges.Mission.VO
+{
+  /// <summary>
+  /// Copies one dialog record into bindable values. Each setter stores the value in its field and
+  /// then pushes it to views under the property name.
+  /// </summary>
+  public class DialogVO : VariableObject
+  {
+    private string _id;
+    private DialogAlign _align;
+    private string _assetPath;
+    private string _titleLocId;
+    private string _assetType;
+    private string _contentLocId;
+    private float _positionX;
+    private float _positionY;
+    private float _rotationY;
+    private float _scale;
+    private bool _isBoss;
+
+    public DialogVO(
+      Game.DialogComponent.Dialog dialog,
+      bool isChina)
+    {
+      this.ID = dialog.Id;
+      this.Align = dialog.Align;
+      this.AssetPath = dialog.AssetPath;
+      this.TitleLocId = dialog.TitleLocId;
+      this.AssetType = dialog.AssetType;
+      this.ContentLocId = dialog.ContentLocId;
+      this.PositionX = dialog.PositionX;
+      this.PositionY = dialog.PositionY;
+      this.RotationY = dialog.RotationY;
+      // Scale is the only field with a regional variant: isChina picks ScaleChina, and every other
+      // field is copied as is.
+      this.Scale = isChina ? dialog.ScaleChina : dialog.Scale;
+      this.IsBoss = dialog.IsBoss;
+    }
+
+    public string ID
+    {
+      set => this.Set<string>(nameof (ID), this._id = value);
+    }
+
+    public DialogAlign Align
+    {
+      // Views receive the enum as its int value, so renumbering DialogAlign changes what bound
+      // views get.
+      set => this.Set<int>(nameof (Align), (int) (this._align = value));
+    }
+
+    public string AssetPath
+    {
+      set => this.Set<string>(nameof (AssetPath), this._assetPath = value);
+    }
+
+    public string TitleLocId
+    {
+      set => this.Set<string>(nameof (TitleLocId), this._titleLocId = value);
+    }
+
+    public string AssetType
+    {
+      set => this.Set<string>(nameof (AssetType), this._assetType = value);
+    }
+
+    public string ContentLocId
+    {
+      set => this.Set<string>(nameof (ContentLocId), this._contentLocId = value);
+    }
+
+    public float PositionX
+    {
+      set => this.Set<float>(nameof (PositionX), this._positionX = value);
+    }
+
+    public float PositionY
+    {
+      set => this.Set<float>(nameof (PositionY), this._positionY = value);
+    }
+
+    public float RotationY
+    {
+      set => this.Set<float>(nameof (RotationY), this._rotationY = value);
+    }
+
+    public float Scale
+    {
+      set => this.Set<float>(nameof (Scale), this._scale = value);
+    }
+
+    public bool IsBoss
+    {
+      set => this.Set<bool>(nameof (IsBoss), this._isBoss = value);
+    }
+  }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UserInterface.Bridges.PlayerProfile.VO;
+using Ixtarex.Util;
+
+using MatchmakingCommunications = Game.GameMatchmakingComponent;
+
+namespace UserInterface.Bridges.Multiplayer.VO
+{
+    /// <summary>
+    /// Room data shown in the party lobby. Fullness is computed from the player count and capacity.
+    /// </summary>
+    public class MobaRoomVO : VariableObject
+    {
+        private string _roomId;
+        private List<PlayerVO> _players;
+        private int _capacity;
+        private string _ownerName;
+        private string _ownerId;
+        private MatchmakingCommunications.MultiplayerLobbyState _currentLobbyState;
+        private bool _isFull;
+
+        public string RoomId
+        {
+            get
+            {
+                return _roomId;
+            }
+            set
+            {
+                _roomId = value;
+            }
+        }
+
+        public List<PlayerVO> Players
+        {
+            get
+            {
+                return _players;
+            }
+            set
+            {
+                _players = value;
+                // Capacity must be set before Players, because fullness is computed here. For
+                // example, capacity 2 with 2 players is full, and while capacity is still 0 any
+                // list counts as full. A null list throws.
+                _isFull = _players.Count >= _capacity;
+            }
+        }
+
+        public int Capacity
+        {
+            set
+            {
+                _capacity = value;
+            }
+        }
+
+        public string OwnerName
+        {
+            set
+            {
+                _ownerName = value;
+            }
+        }
+
+        public string OwnerId
+        {
+            set
+            {
+                _ownerId = value;
+            }
+        }
+
+        public string SelectedLeaderId
+        {
+            get
+            {
+                // This is the owner's champion id. It is empty when there are no players, the
+                // owner is not among them, or the owner has no champion.
+                return (_players != null && _players.Count > 0 &&
+                        _players.Find(p => p.FederatedId == _ownerId) != null &&
+                        !String.IsNullOrEmpty(_players.Find(p => p.FederatedId == _ownerId).CurrentChampion.Id))
+                    ? _players.Find(p => p.FederatedId == _ownerId).CurrentChampion.Id : string.Empty;
+            }
+        }
+
+        public int TotalLeaders
+        {
+            get
+            {
+                // Counts red and blue players who have a champion; other prefixes are not counted.
+                // For example, 2 red players with champions and 1 blue player without gives 2.
+                return (_players != null && _players.Count > 0)
+                    ? _players.Where(p => p.Prefix == Faction.TEAM_RED_PREFIX && !String.IsNullOrEmpty(p.CurrentChampion.Id)).Count() +
+                    _players.Where(p => p.Prefix == Faction.TEAM_BLUE_PREFIX && !String.IsNullOrEmpty(p.CurrentChampion.Id)).Count()
+                    : 0;
+            }
+        }
+
+        public MatchmakingCommunications.MultiplayerLobbyState CurrentLobbyState
+        {
+            set
+            {
+                _currentLobbyState = value;
+            }
+        }
+
+        public bool IsFull
+        {
+            set
+            {
+                // Overrides the computed value until Players is set again.
+                _isFull = value;
+            }
+        }
+    }
+}

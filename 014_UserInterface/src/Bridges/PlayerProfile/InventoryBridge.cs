@@ -1,0 +1,372 @@
+using System;
+using Game;
+using System.Collections.Generic;
+
+using Metrics;
+using UserInterface.Bridges.Leaderboards;
+using UserInterface.Bridges.PlayerProfile.VO;
+
+using System.Runtime.CompilerServices;
+
+namespace UserInterface.Bridges.PlayerProfile
+{
+    /// <summary>
+    /// This bridge serves the profile inventory screens for champions and gear. Requests report
+    /// back through callbacks, and many of those callbacks default to null so a caller can ignore
+    /// the result. Every member is marked NoInlining, so the JIT keeps each one as its own call and
+    /// stack frame.
+    /// </summary>
+    public class InventoryBridge : Bridge
+    {
+        int _championSelectedID;
+        /// <summary>
+        /// This property is write-only. The selected ID can be pushed in from outside but not read
+        /// back through it.
+        /// </summary>
+        public int SelectedChampionID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// Because this is async void, callers cannot await it or catch its exceptions. The outcome
+        /// is reported only through the callback.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async void GetChampionLendingTask(string fedId, Action<PlayerProfileComponent.ChampionLendingResponse> callback)
+        {
+
+        }
+
+        #region Champions
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FillChampionSkillVO(ChampionVO champion)
+        {
+            // A null champion, or one without championData, is ignored here rather than throwing.
+            // The HeroDef overload is reached only when both exist.
+            if (champion != null && champion.championData != null)
+            {
+                // The HeroDef comes from the champion's own data. Callers that need another
+                // definition, or have no championData, can call the two-argument overload
+                // directly.
+                FillChampionSkillVO(champion, champion.championData.def);
+            }
+        }
+
+        /// <summary>
+        /// This overload takes the HeroDef explicitly, so skill data can be filled from a
+        /// definition other than the champion's own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FillChampionSkillVO(ChampionVO champion, HeroDef heroDef)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OverrideChampionSkills(ChampionVO champion, List<SkillData> skills)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void FillChampionStats(ChampionVO champion)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearSelectedIndexes()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LinkToLocation(ChampionLocationData location, bool forceStack = false)
+        {
+        }
+        #endregion
+
+        #region Champions Debug Requests
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveNewTag(ChampionVO championVO)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveAllNewTags()
+        {
+
+        }
+
+        #region PowerUp
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PowerUp(int targetUniqueID, List<int> materialUniqueIDs, Action<PowerUpUserInterfaceRequestResponse> callback = null)
+        {
+        }
+        #endregion
+
+        #region Evolve
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Evolve(int targetUniqueID, List<int> materialUniqueIDs, Action<EvolutionUserInterfaceRequestResponse> callback = null)
+        {
+        }
+        #endregion
+
+        #region Awakening
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Awaken(int uniqueID, Action<AwakeningUserInterfaceRequestResponse> callback = null)
+        {
+        }
+        #endregion
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UnsummonChampion(int uniqueID, Action<UnsummonRequestResponse> callback)
+        {
+
+        }
+
+        #region SetHeroProperties
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateChampionOptions(int uniqueID, bool isLocked, bool isRep, bool isLending, Action<SetHeroPropertiesResponse> callback)
+        {
+
+        }
+        
+        #endregion
+        #endregion 
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugAddChampion(string heroId, Action<UserInterfaceRequestResponse> callback, int amount = -1)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugAddAllHeroes(Action<UserInterfaceRequestResponse> callback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugAddAllMOBACompatibleHeroes(Action<UserInterfaceRequestResponse> callback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugAddAwakenedMOBACompatibleHeroes(Action<UserInterfaceRequestResponse> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugRemoveChampionRequest(ChampionVO vo, Action<bool> callback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionLevelUpRequest(ChampionVO vo, Action<bool> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionMaxLevelRequest(ChampionVO vo, Action<bool> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionStarUpRequest(ChampionVO vo, Action<bool> callback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionStarDownRequest(ChampionVO vo, Action<bool> callback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionAwakeRequest(ChampionVO vo, Action<bool> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionMaxSkillRequest(ChampionVO vo, Action<bool> callback)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionMaxStarRequest(ChampionVO vo, Action<bool> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugChampionMaxAllRequest(ChampionVO vo, Action<bool> callback)
+        {
+            
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugResetLocalProfile()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LockChampionRequest(int uniqueId, bool isLocked, Action<UserInterfaceRequestResponse> callback = null)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugRemoveChampionAllRequest(ChampionVO champion, Action<bool> onDebugHeroRemoveAllHandler)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugUnlockChampionAllRequest(ChampionVO champion, Action<bool> onDebugHeroUnlockAllHandler)
+        {
+        }
+
+        #region Gear
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearNewGearInfos(int slotIndex = -1)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] 
+        public void EquipGear(int gearUID, int championUID, Action<UserInterfaceRequestResponse> callback = null)
+        {
+
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UnequipGear(int gearUID, int championUID, Action<UserInterfaceRequestResponseUnequipGearStatus> callback = null)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SellGear(int gearUID, Action<UserInterfaceRequestResponse> callback = null)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PowerUpGear(int gearUID, Action<GearPowerUpUserInterfaceRequestResponse> callback = null)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PowerUpGearMultipleTimes(int gearUID, int repetition, Action<List<GearPowerUpUserInterfaceRequestResponse>> callback = null)
+        {
+
+        }
+
+        #endregion
+
+        #region Gear Debug
+
+        /// <summary>
+        /// This is a get-only auto-property, so it can be assigned only from a constructor or
+        /// initializer of this class.
+        /// </summary>
+        public GameDatabase GameDataBase
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] 
+            get;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void BuildFakeGearInventory(int size)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] 
+        public void DebugAddGear(GearSetData.Type gearSet, int slotIndex, Rarity.Type rarit, int tier = 0)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugAddCustomGear(GearSetData.Type gearSet, int slotIndex, Rarity.Type rarit, int tier, int? zeroBasedLevel, MainStats mainStats, List<SubStats> subStats, Action<UserInterfaceRequestResponse> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugAddRandomGears(int quantity = 10, Action<UserInterfaceRequestResponse> callback = null)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugPowerUpGearRequest(int gearUID, Action<bool> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugFullPowerUpGearRequest(int gearUID, Action<bool> callback)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DebugRemoveGearRequest(int gearUID, Action<bool> callback)
+        {
+
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// This property has a setter only, so the list can be supplied from outside but not read
+        /// back through it.
+        /// </summary>
+        public List<string> DebugChampions
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // The caller's list is stored as the same reference, so later changes to it show
+                // through here. Null is accepted and replaces any earlier list.
+                _debugChampions = value;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Destroy()
+        {
+            // This calls the Bridge teardown. An override that leaves out this call would skip
+            // whatever the base class releases.
+            base.Destroy();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProcessMessage(string message)
+        {
+        }
+
+        #endregion
+
+        #region Internals
+        /// <summary>
+        /// These fields start as null, so any use must allow for them being unset.
+        /// </summary>
+        GearDataComponent _gearComponent = null;
+        MetaComponent _metaDatabase = null;
+        
+        List<string> _debugChampions = null;
+        #endregion
+    }
+}

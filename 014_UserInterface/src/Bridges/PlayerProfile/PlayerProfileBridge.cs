@@ -1,0 +1,547 @@
+using System;
+using System.Collections.Generic; // List, Dictionary
+using System.Linq; // Cast, OfType, Where, All, SelectMany, Distinct
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.OnlinePlatform.DataTypes;
+using Ixtarex.Util;
+using Game;
+using UserInterface;
+using UserInterface.Bridges.LeagueSelection.VO;
+using UserInterface.Bridges.Loadout;
+using UserInterface.Bridges.Loadout.VO;
+using UserInterface.Bridges.Login.VO;
+using UserInterface.Bridges.NeutralWidget.VO;
+using UserInterface.Bridges.Notifications.VO;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Managers;
+using Newtonsoft.Json;
+using MatcherPlayerProfileItem = Game.MatcherComponent.MatcherPlayerProfileItem;
+
+namespace UserInterface.Bridges.PlayerProfile
+{
+    public partial class PlayerProfileBridge : Bridge
+    {
+        public delegate void CurrencyChangedHandler(object sender, CurrencyChangedEventArgs args);
+        public delegate void EnergyChangedHandler(object sender, EnergyChangedEventArgs args);
+
+        public const int DAILY_LOGIN_INDEX = 0;
+
+        /// <summary>
+        /// Static, so the debug toggle is shared by every bridge instance.
+        /// </summary>
+        private static bool forceDailyLogin;
+
+        private List<CalendarVO> calendars;
+
+        /// <summary>
+        /// Cache of fetched profiles keyed by fedId; GetPlayerProfileRequest adds an entry on a
+        /// miss and never replaces one.
+        /// </summary>
+        public Dictionary<string, MatcherPlayerProfileItem> PlayerProfileDict;
+        private LevelUpVO _playerLevelUpData;
+        private List<int> _tutorialLoadout;
+        private string _dailyCalendarId;
+
+        #region Debug
+        [Debug("Menu")]
+        public static bool ForceDailyLogin { set => forceDailyLogin = value; }
+
+        #endregion
+
+
+        #region References
+
+        protected MetaComponent MetaComponentRef { get; }
+        protected DailyLoginRewardComponent DailyRewardComponentRef { get; }
+        protected ProfileManagerComponent ProfileManagerComponentRef { get; }
+
+        #endregion
+
+        #region Properties
+
+        /// <summary>
+        /// RegisterCalendars replaces the whole list, so the UI receives one update per
+        /// registration.
+        /// </summary>
+        public List<CalendarVO> Calendars { get => calendars; private set => SetVariable(nameof(Calendars), value, ref calendars); }
+        public LevelUpVO PlayerLevelUpData { set => SetVariable(nameof(PlayerLevelUpData), value, ref _playerLevelUpData); }
+
+        public List<string> CurrencyIDs { get; }
+        public List<string> EventCurrencyIDs { get; }
+        public List<string> EnergyIDs { get; }
+        public List<string> ChampionIDs { get; }
+        public List<int> TutorialLoadout { set => SetVariable(nameof(TutorialLoadout), value, ref _tutorialLoadout); }
+        public string DailyLoginCalendarId { set => SetVariable(nameof(DailyLoginCalendarId), value, ref _dailyCalendarId); }
+
+        #endregion
+
+        #region EventHandlers
+
+        public event CurrencyChangedHandler CurrencyChanged;
+
+        public event EnergyChangedHandler EnergyChanged;
+
+        public event EventHandler ProfileUpdate;
+
+        public event EventHandler ItemPurchasedInInbox;
+
+        #endregion
+
+        #region MonoBehaviours and Initializers
+        /// <summary>
+        /// Each handler detached here must match one attached to the same component; a handler left
+        /// attached keeps this bridge reachable after Destroy.
+        /// </summary>
+        public override void Destroy()
+        {
+            ProfileManagerComponentRef.CurrencyChanged -= ProfileCurrencyChangedHandler;
+            ProfileManagerComponentRef.EnergyChanged -= ProfileEnergyChangedHandler;
+            ProfileManagerComponentRef.ItemPurchasedInInbox -= ProfileItemPurchasedInInboxHandler;
+            PlayerProfileComponentRef.CRMRefreshed -= CrmRefreshedHandler;
+            PlayerProfileComponentRef.InboxRefreshed -= InboxRefreshedHandler;
+            PlayerProfileComponentRef.SocialRefreshed -= SocialRefreshedHandler;
+            MetaComponentRef.LevelUp -= LevelUpHandler;
+
+            base.Destroy();
+        }
+
+        #endregion
+
+        #region Internals
+
+        /// <summary>
+        /// Replaces the shared dictionary on every call. The indexer overwrites, so an id present
+        /// in more than one list keeps the last path written: energy wins over event, and event
+        /// wins over the plain currency list.
+        /// </summary>
+        private void FetchCurrenciesPaths()
+        {
+            CurrencyData.CurrencyPaths = new Dictionary<string, string>();
+
+            foreach (string id in CurrencyIDs)
+            {
+                CurrencyData.CurrencyPaths[id] = PlayerProfileComponentRef.GetWalletCurrencyPath(id);
+            }
+            foreach (string id in EventCurrencyIDs)
+            {
+                CurrencyData.CurrencyPaths[id] = PlayerProfileComponentRef.GetWalletCurrencyPath(id);
+            }
+            foreach (string id in EnergyIDs)
+            {
+                CurrencyData.CurrencyPaths[id] = PlayerProfileComponentRef.GetWalletCurrencyPath(id);
+            }
+        }
+
+        /// <summary>
+        /// Same overwrite order as the paths. The championPoints entry is written last, so it wins
+        /// over any wallet entry with that id.
+        /// </summary>
+        private void FetchCurrenciesLocIds()
+        {
+            CurrencyData.CurrencyLocIds = new Dictionary<string, string>();
+
+            foreach (string id in CurrencyIDs)
+            {
+                CurrencyData.CurrencyLocIds[id] = PlayerProfileComponentRef.GetWalletCurrencyLocId(id);
+            }
+            foreach (string id in EventCurrencyIDs)
+            {
+                CurrencyData.CurrencyLocIds[id] = PlayerProfileComponentRef.GetWalletCurrencyLocId(id);
+            }
+            foreach (string id in EnergyIDs)
+            {
+                CurrencyData.CurrencyLocIds[id] = PlayerProfileComponentRef.GetWalletCurrencyLocId(id);
+            }
+
+            CurrencyData.CurrencyLocIds["championPoints"] = root.Loc.Get("LOC_BTN_CHAMPION_POINTS_ABBR");
+        }
+
+        /// <summary>
+        /// The two fixed icon paths are written after the loops, so they always override whatever
+        /// the wallet returned for those ids.
+        /// </summary>
+        private void FetchCurrenciesLocIcons()
+        {
+            CurrencyData.CurrencyLocIcons = new Dictionary<string, string>();
+
+            foreach (string id in CurrencyIDs)
+            {
+                CurrencyData.CurrencyLocIcons[id] = PlayerProfileComponentRef.GetWalletCurrencyLocIcon(id);
+            }
+            foreach (string id in EventCurrencyIDs)
+            {
+                CurrencyData.CurrencyLocIcons[id] = PlayerProfileComponentRef.GetWalletCurrencyLocIcon(id);
+            }
+            foreach (string id in EnergyIDs)
+            {
+                CurrencyData.CurrencyLocIcons[id] = PlayerProfileComponentRef.GetWalletCurrencyLocIcon(id);
+            }
+
+            const string humanLocIconPath = "images/currency/goingbananas/icon_human_64.png";
+            const string meowCoinLocIconPath = "images/ui/champions_unit_XL/mouser/mouser_currency_XL_64.png";
+            CurrencyData.CurrencyLocIcons[CurrencyData.HUMAN_CURRENCY_ID] = humanLocIconPath;
+            CurrencyData.CurrencyLocIcons[CurrencyData.MEOW_COIN_CURRENCY_ID] = meowCoinLocIconPath;
+        }
+
+        /// <summary>
+        /// Only points, coins and meow coin get an entry; lookups for any other currency miss.
+        /// </summary>
+        private void FetchCurrenciesNECPackId()
+        {
+            CurrencyData.CurrencyNECPackIds = new Dictionary<string, string>();
+
+            CurrencyData.CurrencyNECPackIds[CurrencyData.POINTS_CURRENCY_ID] = PlayerProfileComponentRef.GetWalletCurrencyNECPackId(CurrencyData.POINTS_CURRENCY_ID);
+            CurrencyData.CurrencyNECPackIds[CurrencyData.COINS_CURRENCY_ID] = PlayerProfileComponentRef.GetWalletCurrencyNECPackId(CurrencyData.COINS_CURRENCY_ID);
+            CurrencyData.CurrencyNECPackIds[CurrencyData.MEOW_COIN_CURRENCY_ID] = PlayerProfileComponentRef.GetWalletCurrencyNECPackId(CurrencyData.MEOW_COIN_CURRENCY_ID);
+        }
+
+        /// <summary>
+        /// Capacity 3 matches the three entries each listed platform adds. A platform not listed
+        /// here leaves the dictionary empty. CPOINTS reuses the coins icon, and Mac reads the iOS
+        /// icon table.
+        /// </summary>
+        private void FetchShopCurrenciesPaths()
+        {
+            int numShopCurrencyPaths = 3;
+            CurrencyData.ShopCurrencyPaths = new Dictionary<string, string>(numShopCurrencyPaths);
+
+            switch ((Platform.Type)root.Platform.Id)
+            {
+                case Platform.Type.Android:
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, Android.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    break;
+                case Platform.Type.iOS:
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    break;
+                case Platform.Type.WP8:
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, WP8.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, WP8.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    break;
+                case Platform.Type.Mac:
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, iOS.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    break;
+                case Platform.Type.Windows:
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.PREMIUM_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.PREMIUM_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.COINS_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    CurrencyData.ShopCurrencyPaths.Add(CurrencyData.CPOINTS_CURRENCY_ID, Windows.ShopKeyIcons[CurrencyData.COINS_CURRENCY_ID]);
+                    break;
+            }
+        }
+
+        private void FetchEventCurrencyRedirections()
+        {
+            // Deferred query: Count() and the foreach below each walk the calendar list again.
+            var eventCalendars = PlayerProfileComponentRef.ProfileManagerComponent.Calendar.OfType<TimeLimitedCalendarEvent>().Where(s => s.SemID == Constants.SEM_ID_CURRENCY_ICON);
+
+            CurrencyData.EventCurrencyRedirection = new Dictionary<string, string>(eventCalendars.Count());
+            CurrencyData.EventCurrencyNECRedirection = new Dictionary<string, string>(eventCalendars.Count());
+            // CalendarIDs must be unique among these calendars, because Add throws on a duplicate
+            // key.
+            foreach (TimeLimitedCalendarEvent calendar in eventCalendars)
+            {
+                string eventRedirection = calendar.Result.Fields[Constants.FIELD_ID_EVENT_CURRENCY];
+                string eventNecRedirection = calendar.Result.Fields[Constants.FIELD_NEC_PACK_ID];
+
+                CurrencyData.EventCurrencyRedirection.Add(calendar.CalendarID, eventRedirection);
+                CurrencyData.EventCurrencyNECRedirection.Add(calendar.CalendarID, eventNecRedirection);
+            }
+        }
+        #endregion
+
+        #region EventHandlers
+
+        /// <summary>
+        /// The three handlers below re-raise the component's events with the original sender, so
+        /// subscribers see the component as the source.
+        /// </summary>
+        protected virtual void ProfileCurrencyChangedHandler(object sender, CurrencyChangedEventArgs e)
+        {
+            CurrencyChanged?.Invoke(sender, e);
+        }
+
+        protected virtual void ProfileEnergyChangedHandler(object sender, EnergyChangedEventArgs e)
+        {
+            EnergyChanged?.Invoke(sender, e);
+        }
+
+        protected virtual void ProfileItemPurchasedInInboxHandler(object sender, EventArgs e)
+        {
+            ItemPurchasedInInbox?.Invoke(sender, e);
+        }
+
+        /// <summary>
+        /// Does nothing here; subclasses may override it.
+        /// </summary>
+        protected virtual void CrmRefreshedHandler(object sender, EventArgs e)
+        {
+        }
+
+        protected virtual void InboxRefreshedHandler(object sender, EventArgs e)
+        {
+            // CRM messages
+            string lastRefreshTime = Localization.ParseDateTime(PlayerProfileComponentRef.GetCRMLastRefreshTime());
+            SendMessage("setLastCrmRefresh", lastRefreshTime);
+        }
+
+        protected virtual void SocialRefreshedHandler(object sender, EventArgs e)
+        {
+            // InviteMessages
+            string lastRefreshTime = Localization.ParseDateTime(PlayerProfileComponentRef.GetInviteMessageLastUpdated());
+            SendMessage("setLastSocialRefresh", lastRefreshTime);
+        }
+
+        /// <summary>
+        /// Builds the level-up popup data. The description shows the difference of the converted
+        /// levels, e.g. a move from level 4 to level 7 gives "3".
+        /// </summary>
+        protected virtual void LevelUpHandler(object sender, PlayerLevelUpEventArgs e)
+        {
+            int prevLevel = GetComponent<MetaComponent>(Components.META).GetPlayerLevel(e.PreviousLevel);
+            int newLevel = GetComponent<MetaComponent>(Components.META).GetPlayerLevel(e.Level);
+
+            LevelUpVO luVo = new LevelUpVO();
+            luVo.PrevLevel = prevLevel;
+            luVo.CurrentLevel = newLevel;
+            luVo.Description = root.GetLocFormattedText("LOC_POPUPS_PLAYER_AUTO_LEVEL_UP_REWARDS", new string[1] { ((luVo.CurrentLevel - luVo.PrevLevel)).ToString() });
+
+            List<RewardVO> rewards = new List<RewardVO>();
+            foreach (LevelRewardData levelRewardData in GetComponent<MetaComponent>(Components.META).GetPlayerLevelAllRewards(e.PreviousLevel + 1, e.Level + 1))
+            {
+                foreach (ItemReward item in levelRewardData.Rewards)
+                {
+                    RewardVO reward = RewardVO.PrepareLevelUpReward(root, item);
+                    rewards.Add(reward);
+
+                    if (reward.Id == "LUIWIRewardID")
+                    {
+                        sendRewardsDataPointDeltaDNA(3, 6, "Player_Level", "Rewards", "LUIWIRewardID");
+                    }
+                    if (reward.Id == "LUHRARewardID")
+                    {
+                        sendRewardsDataPointDeltaDNA(3, 6, "Player_Level", "Rewards", "LUHRARewardID");
+                    }
+                    if (reward.Id == "LUWCRewardID")
+                    {
+                        sendRewardsDataPointDeltaDNA(3, 6, "Player_Level", "Rewards", "LUWCRewardID");
+                    }
+                }
+            }
+            luVo.Rewards = rewards;
+
+            // Assigned only after Rewards is filled, so the UI receives the complete object in one
+            // update.
+            PlayerLevelUpData = luVo;
+
+            // This is a hack to solve a bug, found in the console version
+            // When there are multiple level ups that award a new slot,
+            // the loadout never get updated after the first
+            string pathBuilder = Variables.LOADOUT + ".";
+            // Refreshes game modes 0 and 1 under the loadout path. Each of them, and every hero
+            // index below MAX_HERO_COUNT, must exist as the cast type, or the dereference throws.
+            for (int gameModeIndex = 0; gameModeIndex < 2; gameModeIndex++)
+            {
+                Loadout.Domain.LoadoutBridge instance = root.GetBridge(Module.LOADOUT) as Loadout.Domain.LoadoutBridge;
+                VariableObject gameMode = instance.GetVariable(pathBuilder + gameModeIndex) as VariableObject;
+                gameMode.UpdateVariable("GameMode");
+                for (int heroIndex = 0; heroIndex < Loadout.Domain.LoadoutBridge.MAX_HERO_COUNT; heroIndex++)
+                {
+                    HeroVO hero = gameMode.GetVariable(heroIndex.ToString()) as HeroVO;
+                    hero.UpdateVariable(heroIndex.ToString());
+                    hero.UpdateVariable("GearSlots");
+                }
+            }
+        }
+
+        private void ProfileUpdateHandler(object sender, EventArgs e)
+        {
+            ProfileUpdate?.Invoke(sender, e);
+        }
+
+        #endregion EventHandlers
+
+        #region Engine Callbacks
+        /// <summary>
+        /// The whole result object is serialized to JSON for the UI.
+        /// </summary>
+        private void RefreshChampionRatingsCallback(PlayerProfileComponent.RefreshHeroesVoteResult obj)
+        {
+            SendMessage("onRateChampion", JsonConvert.SerializeObject(obj));
+        }
+
+        #endregion Engine Callbacks
+
+        #region Bridge Requests
+
+        public void SaveChineseLicenseString()
+        {
+            root.GetComponent<Game.PlayerProfileComponent>(GameDefines.Components.PLAYER_PROFILE).PlayerProfile.UpdateCurrentStringData(
+                  PlayerProfileComponent.EPlayerProfileCustomReason.SET_LICENSE_READ
+            );
+        }
+
+        public void ChangePlayerName(string playerName, Action<PlayerProfileComponent.ChangePlayerNameResponse> callback)
+        {
+            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ChangePlayerNameRequest(playerName, callback);
+        }
+
+        public void SendPushNotificationRequestAnswer(bool accepted)
+        {
+            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).SendPushNotificationRequestAnswer(accepted);
+        }
+
+        public void GetPlayerProfileRequest(string fedId, Action<MatcherPlayerProfileItem> callback)
+        {
+            // This fedId is answered at once with the local player's own profile, without a
+            // request.
+            if (fedId == "BOT0000")
+            {
+                callback(new MatcherPlayerProfileItem() { Profile = root.LocalPlayer.Profile });
+            }
+            else if (PlayerProfileDict.ContainsKey(fedId))
+            {
+                callback(PlayerProfileDict[fedId]);
+            }
+            else
+            {
+                // If profile is not found in PlayerProfileDict (e.g. BattleHistory), execute the
+                // playerprofilerequest and call back with the cached profile
+                PlayerProfileComponentRef.GetPlayerProfileRequest(fedId);
+                // The item read here is whatever the component holds right after the request call.
+                // Once stored, it is returned for every later call with this fedId.
+                PlayerProfileDict.Add(fedId, PlayerProfileComponentRef.GetPlayerProfileItem());
+                callback(PlayerProfileDict[fedId]);
+            }
+        }
+
+        public void ShowPlayerProfile(string fedId, bool showGuildDefense = false, Action<string> onGroupInvite = null)
+        {
+            // Requests the side opposite to the local player: BONUS_PLAYER1 maps to BONUS_PLAYER2,
+            // and any other side maps to BONUS_PLAYER1.
+            MatcherPlayerProfileItem.UserSide validSide = (root.LocalPlayer.MatcherProfile.Side == MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1)
+                ? MatcherPlayerProfileItem.UserSide.BONUS_PLAYER2
+                : MatcherPlayerProfileItem.UserSide.BONUS_PLAYER1;
+            PlayerProfileComponentRef.GetPlayerProfileSetViewRequest(validSide, response =>
+            {
+                ShowProfile(response, showGuildDefense, onGroupInvite);
+            }, fedId);
+        }
+
+        public void ShowRewardDetails(RewardVO reward)
+        {
+            string rewardJson = ClientUtils.SerializeObject(reward, 99);
+
+            SendMessage("showRewardDetails", rewardJson);
+        }
+
+        public void ShowCurrencyPreview(string id)
+        {
+            SendMessage("showCurrencyPreview", id);
+        }
+
+        public void TutorialSaveLoadout(string gameMode, List<int> loadout)
+        {
+            // A null response only logs, and the status in the log is empty. Otherwise hero state
+            // is refreshed before both bridges are notified, and the tutorial receives true only
+            // when Status is 1.
+            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).SaveLoadoutRequest(gameMode, loadout, response =>
+            {
+                if (response != null)
+                {
+                    PlayerProfileComponentRef.RequestHeroesStateDataStorage();
+
+                    root.GetBridge(Module.LOADOUT).SendMessage("onLoadoutChanged");
+                    root.GetBridge(Module.TUTORIAL).SendMessage("onSaveLoadout", response.Status == 1);
+                }
+                Debug.Log("RESPONSE FROM ClientSaveLoadoutRequest : " + response?.Status);
+            });
+        }
+
+        public void RateChampion(string championID, HeroVote heroVote, Action<PlayerProfileComponent.VoteResult> callback)
+        {
+            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).RateHero(championID, heroVote, callback);
+        }
+
+        /// <summary>
+        /// Order follows semIDs. A semID listed twice adds its calendars twice, and an empty list
+        /// publishes an empty Calendars.
+        /// </summary>
+        public void RegisterCalendars(List<string> semIDs)
+        {
+            List<CalendarVO> calendarVOs = new List<CalendarVO>();
+
+            foreach (string semID in semIDs)
+            {
+                List<TimeLimitedCalendarEvent> calendars = root.Game.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).GetCalendarList().Where(item => item.SemID == semID).ToList();
+
+                foreach (TimeLimitedCalendarEvent calendarData in calendars)
+                {
+                    CalendarVO calendarVO = new CalendarVO(calendarData);
+                    calendarVOs.Add(calendarVO);
+                }
+            }
+
+            Calendars = calendarVOs;
+        }
+
+        public void ClaimDailyRewards(Action<PlayerProfileComponent.CalendarResult> callback)
+        {
+            // Claims only the daily-login calendar, whatever calendars were registered.
+            root.GetComponent<PlayerProfileComponent>(Components.PLAYER_PROFILE).ClaimCalendarRewards(Constants.SEM_ID_DAILY_LOGIN, callback);
+        }
+
+        public void NeedsChatRefresh(bool refresh)
+        {
+        }
+
+        public void RefreshChats(bool forced = false)
+        {
+        }
+
+        #region DEBUG
+        [Debug("Currencies/Default")]
+        public void DebugAddCurrency(string currency, int amount, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            // Debug request names are the constant with a "DEBUG_" prefix.
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_ADD_CURRENT), new Dictionary<String, Object> { { Constants.CURRENCY_TYPE, currency }, { Constants.EVENT_VAR_NUMBER, amount } }, callback);
+        }
+
+        [Debug("Currencies/Default")]
+        public void DebugModifyElo(string action, int amount)
+        {
+            // The action string is the payload key and the amount is its value.
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_CHANGE_ELO), new Dictionary<String, Object> { { action, amount } });
+            GeneralMenuBridgeRef.ShowMessagePopup("Elo Change Notification", String.Format("Doing an action {0} of type {1}", action, amount));
+
+        }
+
+        [Debug("Currencies/Default")]
+        public void DebugResetAllCurrencies()
+        {
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.DEBUG_RESET_ALL));
+        }
+
+        [Debug("Currencies/Default")]
+        public void DebugAddPlayerLevel(int level, Action<UserInterfaceRequestResponse> callback = null)
+        {
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.ADD_PLAYER_LEVEL), new Dictionary<String, Object> { { "EventVarNumber", level } }, callback);
+        }
+
+        [Debug("War Chest")]
+        public void DebugResetChestTimer(int quantity = 10)
+        {
+            // The quantity, 10 by default, is sent as the EventPayload value.
+            PlayerProfileComponentRef.GenericUserInterfaceRequest(String.Concat("DEBUG_", Constants.GIVE_CHEST_TIMES), new Dictionary<String, Object> { { "EventPayload", quantity } });
+        }
+        #endregion
+
+
+        #endregion Bridge Requests
+    }
+}

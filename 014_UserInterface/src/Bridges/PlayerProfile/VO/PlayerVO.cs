@@ -1,0 +1,67 @@
+using System;
+
+using Game;
+using Game.CharacterComponent;
+
+using Ixtarex.Marvin.OP.amd;
+
+using UserInterface.Views;
+using UserInterface.Managers;
+using UserInterface.Controls;
+using UserInterface.Controls.Buttons;
+using UserInterface.Controls.Buttons.HeroPortraitButton;
+
+namespace UserInterface.Bridges.PlayerProfile.VO
+{
+    /// <summary>
+    /// Lobby entry for one player. Properties are write-only, and each setter passes its value to
+    /// Set under a key that can differ from the property name. For example, IsHost goes under
+    /// "amIHost" and PlayerLevel under "level", so a property can be renamed without touching its
+    /// key.
+    /// </summary>
+    public class PlayerVO : VariableObject
+    {
+        private string                          _fedId;
+        private string                          _playerName;
+        private string                          _teamName;
+        private int                             _mobaScore;
+        private int                             _playerLevel;
+        private int                             _index;
+        private ChampionVO                      _playerChampionVo;
+        private ChampionVO                      _selectedChampionVo;
+        private bool                            _isLobbyReady;
+        private bool                            _isReadyLobby;
+        private bool                            _isActivePlayer;
+        private bool                            _isReadyToPlay;
+        private bool                            _isHost;
+        private bool                            _isSelectedLeader;
+        private int                             _battleRating;
+
+
+
+
+        public string               FedId                   { set { Set("fedId", ref _fedId, value); } }
+        public string               PlayerName              { set { Set("playerName", ref _playerName, value); } }
+        public string               TeamName                { set { Set("teamName", ref _teamName, value); } }
+        public int                  MobaScore               { set { Set("MOBAScore", ref _mobaScore, value); } }
+        public int                  PlayerLevel             { set { Set("level", ref _playerLevel, value); } }
+        public int                  Index                   { set { Set("index", ref _index, value); } }
+        public ChampionVO           PlayerChampionVo        { set { Set("playerChampion", ref _playerChampionVo, value); } }
+        public ChampionVO           SelectedChampionVo      { set { Set("selectedChampion", ref _selectedChampionVo, value); } }
+        /// <summary>
+        /// Computed, with no key of its own. True while FedId is unset, null or empty, so it only
+        /// changes through FedId.
+        /// </summary>
+        public bool                 IsBot                   { get { return string.IsNullOrEmpty(_fedId);} }
+        public bool                 IsLobbyReady            { set { Set("lobbyReady", ref _isLobbyReady, value); } }
+        /// <summary>
+        /// Separate field and key from IsLobbyReady; setting one leaves the other as it was.
+        /// </summary>
+        public bool                 IsReadyLobby            { set { Set("isReadyLobby", ref _isReadyLobby, value); } }
+        public bool                 IsActivePlayer          { set { Set("isActivePlayer", ref _isActivePlayer, value); } }
+        public bool                 IsReadyToPlay           { set { Set("isReadyToPlay", ref _isReadyToPlay, value); } }
+        public bool                 IsHost                  { set { Set("amIHost", ref _isHost, value); } }
+        public bool                 IsSelectedLeader        { set { Set("isSelectedLeader", ref _isSelectedLeader, value); } }
+        public int                  BattleRating            { set { Set("battleRating", ref _battleRating, value); } }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+
+using Game;
+using Ixtarex.Marvin.AssetManagement;
+using Ixtarex.Marvin.OP.amd;
+
+using UserInterface.Bridges.PlayerProfile.VO;
+using System;
+
+namespace UserInterface.Bridges.PlayerProfile.VO
+{
+    public class RewardVO : VariableObject
+    {
+        private string          _id;
+        private RewardType      _type;
+        private int             _amount;
+        private int             _maxAmount;
+        private GearVO          _gearVO;
+        private ChampionVO      _championVO;
+        private string          _iconPath;
+        /// <summary>
+        /// Null until IsFullScreenClaim is set; the setter itself only ever stores true or false.
+        /// </summary>
+        private bool?           _isFullScreenClaim;
+
+        public string           Id                  { set { Set("id", ref _id, value); } }
+        public RewardType       Type                { set { Set("type", ref _type, value);} }
+        public int              Amount              { set { Set("amount", ref _amount, value);} }
+        public int              MaxAmount           { set { Set("maxAmount", ref _maxAmount, value);} }
+        public GearVO           GearVO              { set { Set("gearVO", ref _gearVO, value);} }
+        public ChampionVO       ChampionVO          { set { Set("championVO", ref _championVO, value);} }
+        public string           IconPath            { set { Set("iconPath", ref _iconPath, value);} }
+        public bool             IsFullScreenClaim   { set { Set("isFullScreenClaim", ref _isFullScreenClaim, value); } }
+        /// <summary>
+        /// One list shared by every instance.
+        /// </summary>
+        public static List<RewardType> SimpleRewardTypes = new List<RewardType>()
+        {
+            RewardType.RT_PLAYER_XP,
+            RewardType.RT_MINOR_CREDITS,
+            RewardType.RT_BASE_CREDITS,
+            RewardType.RT_GEMS,
+            RewardType.RT_FACTION_COINS
+        };
+        public RewardVO()
+        {
+        }
+
+        /// <summary>
+        /// Copies through the setters, so each value goes through Set under its usual key. A null
+        /// reward throws NullReferenceException on the first read.
+        /// </summary>
+        public RewardVO(RewardVO reward)
+        {
+            // An unset source flag becomes false here, so the copy always holds a value.
+            this.IsFullScreenClaim = reward._isFullScreenClaim.GetValueOrDefault();
+            this.Id = reward._id;
+            this.Type = reward._type;
+            this.Amount = reward._amount;
+            this.MaxAmount = reward._maxAmount;
+            this.GearVO = reward._gearVO;
+            this.ChampionVO = reward._championVO;
+            this.IconPath = reward._iconPath;
+        }
+    }
+}

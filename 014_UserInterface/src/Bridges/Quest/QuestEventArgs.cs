@@ -1,0 +1,21 @@
+namespace UserInterface.Bridges.Quest
+{
+	public class QuestEventArgs
+	{
+		QuestEventType _type;
+
+		/// <summary>
+		/// Can be set but not read back. The constructor sets it as well.
+		/// </summary>
+		public QuestEventType Type {
+			set {
+				_type = value;
+			}
+		}
+
+		public QuestEventArgs (QuestEventType type)
+		{
+			_type = type;
+		}
+	}
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using Game;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.PlayerProfile.VO;
+
+namespace UserInterface.Bridges.Quest.VO
+{
+	/// <summary>
+	/// Holds one quest's state for display. Every property is write-only, so callers set values
+	/// here but cannot read them back through this type.
+	/// </summary>
+	public class QuestVO : VariableObject
+	{
+		private AchievementData _rawData;
+        private string _id;
+        private QuestType _type;
+        private bool _isTheDailyCompleteAll;
+        private bool _isCompleted;
+        private bool _isClaimed;
+        private bool _isOptional;
+        /// <summary>
+        /// Progress and goal are unsigned, so neither can hold a negative value.
+        /// </summary>
+        private uint _currentCount;
+        private uint _goalCount;
+        private string _titleStrId;
+        private string _descriptionStrId;
+        /// <summary>
+        /// The setter keeps the caller's list itself rather than a copy, so later changes the
+        /// caller makes to that list show up here.
+        /// </summary>
+        private List<RewardVO> _rewards;
+        private AchievementType _achievementType;
+
+        public AchievementData RawData
+        {
+            set { _rawData = value; }
+        }
+
+        public QuestVO()
+        {
+        }
+
+        public QuestVO(AchievementData rawData, InventoryBridge inventoryBridge)
+        {
+        }
+
+        public string Id
+        {
+            set { _id = value; }
+        }
+
+        public QuestType Type
+        {
+            set { _type = value; }
+        }
+
+        public bool IsTheDailyCompleteAll
+        {
+            set { _isTheDailyCompleteAll = value; }
+        }
+
+        public bool IsCompleted
+        {
+            set { _isCompleted = value; }
+        }
+
+        public bool IsClaimed
+        {
+            set { _isClaimed = value; }
+        }
+
+        public bool IsOptional
+        {
+            set { _isOptional = value; }
+        }
+
+        public uint CurrentCount
+        {
+            set { _currentCount = value; }
+        }
+
+        public uint GoalCount
+        {
+            set { _goalCount = value; }
+        }
+
+        public string TitleStrId
+        {
+            set { _titleStrId = value; }
+        }
+
+        public string DescriptionStrId
+        {
+            set { _descriptionStrId = value; }
+        }
+
+        public List<RewardVO> Rewards
+        {
+            set { _rewards = value; }
+        }
+
+        public AchievementType AchievementType
+        {
+            set { _achievementType = value; }
+        }
+
+        public int Priority
+        {
+            set { }
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using Game;
+
+using Ixtarex.Engine.UI.Flash; 
+
+namespace UserInterface.Bridges.Research.VO
+{
+	/// <summary>
+	/// Read-only view of a Game.Building. CurrentLevel, NameStrId and LockingBuildingId can be set
+	/// but not read back.
+	/// </summary>
+	public class BuildingVO : VariableObject
+	{
+		string _id;
+		BuildingType _type;
+		List<BuildingLevel> _levels;
+		int _level;
+
+		string _nameStrId;
+		string _lockingBuildingId;
+
+		Game.PlayerStats.Type _playerStat;
+
+		Game.Element _element;
+		Game.Stats.Type _championStat;
+
+		public string Id
+		{
+			private set
+			{
+				_id = value;
+			}
+			get
+			{ 
+				return _id;
+			}
+		}
+
+		public Game.BuildingType Type
+		{
+			private set
+			{
+				_type = value;
+			}
+			get
+			{ 
+				return _type;
+			}
+		}
+
+
+		public List<Game.BuildingLevel> Levels
+		{
+			private set
+			{
+				_levels = value;
+			}
+			get
+			{ 
+				return _levels;
+			}
+		}
+
+
+		public int CurrentLevel
+		{
+			set
+			{
+				_level = value;
+			}
+		}
+
+		public string NameStrId
+		{
+			set
+			{
+				_nameStrId = value;
+			}
+		}
+
+		public string LockingBuildingId
+		{
+			set
+			{
+				_lockingBuildingId = value;
+			}
+		}
+
+		public Game.PlayerStats.Type PlayerStat
+		{
+			private set
+			{
+				_playerStat = value;
+			}
+			get
+			{
+				return _playerStat;
+			}
+		}
+
+
+		public Game.Element Element
+		{
+			private set
+			{
+				_element = value;
+			}
+			get
+			{ 
+				return _element;
+			}
+		}
+
+		public Game.Stats.Type ChampionStat
+		{
+			private set
+			{
+				_championStat = value;
+			}
+			get
+			{ 
+				return _championStat;
+			}
+		}
+		
+		
+		public BuildingVO (Game.Building instance)
+		{
+			_id = instance.Id;
+			_type = instance.Type;
+
+			// Assigns the building's list reference, so changes to one are seen by the other.
+			this.Levels = instance.Levels;
+			// Always starts at 0, whatever level the building has.
+			this.CurrentLevel = 0;
+			
+			_playerStat = instance.PlayerStat;
+			_championStat = instance.ChampStat;
+		}
+	}
+}

@@ -1,0 +1,250 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.Engine.SocialComponent;
+using Game;
+using Ixtarex.Engine;
+
+
+namespace UserInterface.Bridges.Setting
+{
+	/// <summary>
+	/// Links the settings screens to the social, Twitch, preferences, performance and customer-care
+	/// components, and forwards social-network conflict events to the UI.
+	/// </summary>
+	public class SettingBridge : Bridge
+	{
+		//----------------------------Event delegates---------------------------
+
+		public delegate void SettingsEventDelegate(object sender, object args);
+
+		public delegate void GetCustomerCareMessageEvent(object sender, object args);
+
+		//--------------------------- VARIABLES ---------------------------------
+
+		private CustomSocialComponent _socialComponent;
+		private TwitchComponent _twitchComponent;
+		private GamePreferencesComponent _settingComponent;
+		private Bridges.Setting.VO.SettingVO _settingVo;
+		private GameLegacyPerformanceProfileComponent _performanceProfile;
+		/// <summary>
+		/// Power-saving state at game start. Destroy puts the profile back to this value.
+		/// </summary>
+		private bool _starterGameWithPowerSavingOn;
+		private CustomerCareComponent _customerCareComponent;
+
+		//-------------------------- PUBLIC FUNCTIONS -----------------------------
+
+		public event SettingsEventDelegate SnsConflict;
+
+		public TwitchComponent TwitchComponent
+		{
+			get
+			{
+				return _twitchComponent;
+			}
+		}
+
+		/// <summary>
+		/// Destroys this instance.
+		/// </summary>
+		public override void Destroy ()
+		{
+			// Unsubscribe first so no conflict event reaches a bridge that is being torn down.
+			_socialComponent.EventOccurredConflict -= SocialNetworkConflictEventHandler;
+			_socialComponent.EventResolvedConflict -= SocialNetworkConflictResolvedHandler;
+
+			// Undo any power-saving change made through ChangePowerSavingMode, so the profile ends
+			// in the same state it started in.
+			if (_performanceProfile != null && _starterGameWithPowerSavingOn != _performanceProfile.PowerSaveMode) {
+
+				if (_starterGameWithPowerSavingOn) {
+					_performanceProfile.PowerSaveMode = PowerSaveMode.ENABLED;
+				} else {
+					_performanceProfile.PowerSaveMode = PowerSaveMode.DISABLED;
+				}
+			}
+
+			// Both unsubscriptions must run before the fields below are set to null.
+			TwitchComponent.OnRefreshCustomerCareProfile -= RefeshCustomerCareData;
+			CustomerCareComponent.OnReceivedRemoteMessage -= RefeshCustomerCareData;
+
+			_customerCareComponent = null;
+			_twitchComponent = null;
+			_settingComponent = null;
+			_settingVo = null;
+		}
+
+		//------------------------- PRIVATE FUNCTIONS -----------------------------
+		void SocialNetworkConflictEventHandler (object sender, ConflictEventData e)
+		{
+			if (SnsConflict != null) {
+				SnsConflict (this, e);
+			}
+		}
+
+		/// <summary>
+		/// Resolutions are raised on the same SnsConflict event as conflicts, so handlers must
+		/// check whether args is ConflictEventData or ConflictResolution.
+		/// </summary>
+		void SocialNetworkConflictResolvedHandler (object sender, ConflictResolution e)
+		{
+            if (SnsConflict != null)
+            {
+                SnsConflict(this, e);
+            }
+        }
+
+		//===============================================================================
+		// Setting
+		//===============================================================================
+
+		/// <summary>
+		/// Sets the value.
+		/// </summary>
+		/// <param name="name">Name.</param>
+		/// <param name="value">Value.</param>
+		public void SetValue (string name, object value){
+			
+		}
+
+		/// <summary>
+		/// Save the specified vo.
+		/// </summary>
+		/// <param name="vo">Vo.</param>
+		public void Save(Bridges.Setting.VO.SettingVO vo) {
+			
+		}
+
+		/// <summary>
+		/// Revert this instance.
+		/// </summary>
+		public void Revert() {
+			
+		}
+
+		public void ChangePowerSavingMode(bool value)
+		{
+			// No profile means no change at all.
+			if (_performanceProfile != null) {
+				if (value)
+				{
+
+					_performanceProfile.PowerSaveMode = PowerSaveMode.ENABLED;
+				}
+				else
+				{
+					_performanceProfile.PowerSaveMode = PowerSaveMode.DISABLED;
+				}
+			}
+		}
+
+
+		public void ChangeNotificationOption(bool value){			
+			
+		}
+
+
+		//=====================================================================================
+		// SOCIAL NETWORK
+		//=====================================================================================
+		public void SetAccessToken (Sns sns, string accessToken)
+		{
+			_socialComponent.SetAccessToken (sns.Type, accessToken); // set access token manually - needed for google
+		}
+
+		private async Task Init (CancellationToken ct)
+		{
+		}
+                           
+
+
+		/// <summary>
+		/// Async void: the caller cannot await this or catch its exceptions. The callback runs
+		/// after the await, and with a null callback the result is dropped.
+		/// </summary>
+		public async void Login(Sns sns, Action<SnsResult> callback)
+		{
+			// The method is given by name as a string, so the compiler will not catch a rename.
+			var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerLogin", parameters: sns.Type);
+
+			if (callback != null)
+			{
+				callback(SnsResult.Create(status));
+			}
+		}
+
+
+		 public async void Logout(Sns sns, Action<SnsResult> callback)
+        {
+            var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerLogout", parameters: sns.Type);
+
+            if (callback != null)
+            {
+                callback(SnsResult.Create(status));
+            }
+        }
+
+		public async void TriggerAutoLogin(Sns sns, Action<SnsResult> callback)
+		{
+			var status = await EngineHelper.ExecuteComponentMethodAsync(component: _socialComponent, methodName: "TriggerAutoLogin", parameters: sns.Type);
+
+			if (callback != null)
+			{
+				callback(SnsResult.Create(status));
+			}
+		}
+
+        /// <summary>
+        /// Unlike the login calls this runs synchronously, and the callback gets the profile
+        /// directly.
+        /// </summary>
+        public void GetConflictingProfile(string conflictingFedId, Action<GameSocialComponent.ProfileInfoResponse> callback)
+		{
+			var profile = _socialComponent.GetProfileInfo(conflictingFedId);
+			
+			if (callback != null)
+			{
+				callback(profile);
+			}
+		}
+
+
+		private void ParseMessage()
+		{
+			
+		}
+
+		// ------------------------- CUSTOMER CARE -------------------------
+		List<CustomerCareIssueVO> _customerCareIssueList;
+		public List<CustomerCareIssueVO> CustomerCareIssueList
+		{
+			set
+			{
+				_customerCareIssueList = value;
+			}
+		}
+
+		/// <summary>
+		/// Updates the customer care messages list.
+		/// </summary>
+		public void UpdateCustomerCareMessages()
+		{
+		}
+
+		private void RefeshCustomerCareData(object sender, CustomerCareArgs e)
+		{
+			UpdateCustomerCareMessages();
+		}
+
+
+
+
+		private void DebugBuildSetting()
+		{
+		}
+
+
+	}
+}

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Game;
+using Ixtarex.Engine;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.OnlinePlatform.SocialApi;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Bridges.Social.VO;
+
+namespace UserInterface.Bridges.Social
+{
+    public partial class SocialBridge : Bridge
+    {
+        public event BridgeEventHandler SocialDataRefreshed;
+
+        private GameClanComponent _gameClanComponent { get; set; }
+        private readonly List<string> _addFriendHistory = new List<string>();
+        private readonly List<Action<UserInterfaceRequestResponse>> onRefreshCallbacks = new List<Action<UserInterfaceRequestResponse>>();
+        public List<FriendVO> MobaAvailableFriends = new List<FriendVO>();
+        public List<FriendVO> MobaAvailableGuildMembers = new List<FriendVO>();
+        public List<FriendVO> PrivateChatAvailableFriends = new List<FriendVO>();
+        public List<FriendVO> PrivateChatAvailableGuildMember = new List<FriendVO>();
+        public string SearchedFriendFedId { set; private get; }
+        public GameSocialComponent SocialComponent { set; get; }
+        public bool IsForceRefreshNeeded { set; private get; }
+        public bool IsRefreshing { set; private get; }
+        public bool IsPatronageEnabled { get; }
+        
+        public override void Destroy()
+        {
+            SocialComponent.OnSocialDataRefreshed -= SocialRefreshedHandler;
+        }
+
+        private void SocialRefreshedHandler(object sender, EventArgs e)
+        {
+            IsRefreshing = false;
+            if (SocialDataRefreshed != null)
+            {
+                SocialDataRefreshed(this, new BridgeEventArgs());
+            }
+
+            if (onRefreshCallbacks.Count > 0)
+            {
+                UserInterfaceRequestResponse obj = new UserInterfaceRequestResponse
+                {
+                    ErrorStatus = new UserInterfaceMsgData()
+                    {
+                        ID = UserInterfaceStatus.NO_ERROR,
+                        Msg = ""
+                    }
+                };
+                // Every queued callback gets the same NO_ERROR response exactly once, because the
+                // list is cleared afterwards.
+                onRefreshCallbacks.ForEach(x => x(obj));
+                onRefreshCallbacks.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Queues the callback and answers it through SocialRefreshedHandler once the data is
+        /// refreshed or found fresh. Being async void, it cannot be awaited, so results arrive only
+        /// through callbacks.
+        /// </summary>
+        public async void RefreshFriends(Action<UserInterfaceRequestResponse> callback)
+        {
+            if (callback != null)
+            {
+                onRefreshCallbacks.Add(callback);
+            }
+            // Waits for the backend to start if no social component is registered yet.
+            // SocialComponent itself must already be set.
+            GameSocialComponent fedSocialComponent = await GetGameSocialComponent(CancellationToken.None);
+            // Removing first keeps the handler attached only once however often this runs.
+            // Removing an unattached handler does nothing.
+            SocialComponent.OnSocialDataRefreshed -= SocialRefreshedHandler;
+            SocialComponent.OnSocialDataRefreshed += SocialRefreshedHandler;
+            if (SocialComponent.IsStale || IsForceRefreshNeeded)
+            {
+                fedSocialComponent.RefreshAsync();
+            }
+            else
+            {
+                // The data is fresh, so listeners and queued callbacks are answered synchronously.
+                SocialRefreshedHandler(null, null);
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+        private async Task<GameSocialComponent> GetGameSocialComponent(CancellationToken ct)
+        {
+            IEnumerable<GameSocialComponent> components =
+                Game.Game.Instance.GetBackendComponents<GameSocialComponent>();
+            // Uses the first registered component when one exists. Otherwise it waits for the next
+            // successful backend run.
+            if (components != null && components.Any())
+            {
+                using (CancellationTokenRegistration registration = ct.Register(() => components = null))
+                {
+                    return components.First();
+                }
+            }
+
+            TaskCompletionSource<GameSocialComponent> t = new TaskCompletionSource<GameSocialComponent>();
+
+            void OnModuleRunSuccess(BackEndServices backEndServices)
+            {
+                // Unsubscribes before SetResult, since a later run would otherwise call SetResult
+                // again and throw.
+                Game.Game.Instance.OnBackEndModuleRunSuccess -= OnModuleRunSuccess;
+                t.SetResult(backEndServices.GetSocial());
+            }
+
+            Game.Game.Instance.OnBackEndModuleRunSuccess += OnModuleRunSuccess;
+
+            return await t.Task;
+        }
+
+        public void SendPendingRequestAnswer(RequestOperation operation, string id, Action<GameSocialComponent.SocialRequestResponse> callback)
+        {
+            SocialComponent.SendPendingRequestAnswer(operation, id, callback);
+        }
+
+        public void CancelSentRequest(string id, Action<GameSocialComponent.SocialRequestResponse> callback)
+        {
+            SocialComponent.CancelSentRequest(id, callback);
+        }
+
+        public void RemoveSentFriendRequestId(string id)
+        {
+            // do local only, no backend implementation
+            SocialComponent.RemoveSentFriendRequestId(id);
+        }
+
+        public void SendFriendRequest(string id, Action<GameSocialComponent.SocialRequestResponse> callback, string trackingSource)
+        {
+            SocialComponent.SendFriendRequest(id, callback, EventSource.OTHER, trackingSource);
+            // Recorded locally straight away, without waiting for the backend answer.
+            SocialComponent.RegisterSentRequest(id);
+        }
+
+        public void SendGift(string id, Action<GameSocialComponent.SendGiftResponse> callback)
+        {
+            SocialComponent.SendGift(id, callback);
+        }
+
+        public void SearchFriend(string id, Action<GameSocialComponent.SuggestedFriendListResponse> callback)
+        {
+            // The callback must be non-null when the response arrives.
+            SocialComponent.SearchFriend(id, response => callback(response));
+        }
+
+        public void RemoveFriend(string id, Action<GameSocialComponent.SocialRequestResponse> callback)
+        {
+            SocialComponent.RemoveFriend(id, x => callback(x));
+        }
+
+        public async void ValidateRecruitmentCode(string recruitmentCode, Action<GameSocialComponent.ValidateRecruitmentCodeResponse> callback)
+        {
+            GameSocialComponent fedSocialComponent = await GetGameSocialComponent(CancellationToken.None);
+            fedSocialComponent.ValidateRecruitmentCode(recruitmentCode, callback);
+        }
+
+        public void ConfirmRecruitment(string recruiterCredential, string recruiterName, Action<UserInterfaceRequestResponse> callback)
+        {
+            // The callback receives a new, empty response whatever the backend returned.
+            SocialComponent.ConfirmRecruitment(recruiterCredential, recruiterName, x => callback(new UserInterfaceRequestResponse()));
+        }
+        
+        public void RefreshOnlineStatus(SocialItemVO socialItemVO)
+        {
+            SocialComponent.QueryStatusMobile(new List<string>{socialItemVO.FEDId}, x => this.OnOnlineStatusQueried(x));
+            
+        }
+
+        public void RefreshPrivateChatAvailableGuildMembers(Action callback)
+        {
+            // Cleared first, so a repeat call rebuilds the list instead of appending duplicates.
+            PrivateChatAvailableGuildMember.Clear();
+            // Counts down once per response, whether it succeeds or fails. The callback fires when
+            // all RAID_WEEKLY_MAX_PARTICIPANTS queries have answered, and failed members are left
+            // out.
+            int responsesCounter = Guilds.RAID_WEEKLY_MAX_PARTICIPANTS;
+
+            for (int i = 0; i < Guilds.RAID_WEEKLY_MAX_PARTICIPANTS; i++)
+            {
+                int memberIndex = i;
+                _gameClanComponent.QueryMemberDetails(memberIndex, x =>
+                {
+                    responsesCounter--;
+                    if (x.ErrorStatus.IsSuccessful())
+                    {
+                        PrivateChatAvailableGuildMember.Add(new FriendVO(x.Data));
+                    }
+
+                    if (responsesCounter <= 0)
+                    {
+                        if (callback != null)
+                        {
+                            callback();
+                        }
+                    }
+                });
+            }
+        }
+    }
+}

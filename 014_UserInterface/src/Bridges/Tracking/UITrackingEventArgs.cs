@@ -1,0 +1,38 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Diagnostics;
+using Ixtarex.Util;
+using Ixtarex.Util.Notifications;
+
+namespace UserInterface.Bridges.Tracking
+{
+    /// <summary>
+    /// Menu, tab and button details for a UI tracking event; outside code can only write them.
+    /// </summary>
+    public class UITrackingEventArgs
+    {
+        private string _currentMenu;
+        private int _currentTab;
+        private string _buttonId;
+
+        public string CurrentMenu
+        {
+            set { _currentMenu = value; }
+        }
+
+        public int CurrentTab
+        {
+            set { _currentTab = value; }
+        }
+
+        public string ButtonId
+        {
+            set { _buttonId = value; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public UITrackingEventArgs()
+        {
+        }
+    }
+}

@@ -1,0 +1,614 @@
+#define ENABLE_ASSERTION
+
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Game;
+using Ixtarex.Engine.Assert;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using System.Linq;
+using UserInterface.Controls;
+
+namespace UserInterface.Bridges.Tutorial
+{
+    /// <summary>
+    /// Connects menus to the tutorial system. The running flag behind IsTutorialRunning is static,
+    /// so every instance of this bridge shares it.
+    /// </summary>
+    public class TutorialBridge : Bridge
+    {
+        /* Constants */
+
+        public const float DURATION_NONE = -1;
+
+        /// <summary>
+        /// Hub ids pushed with the HUB_APP state. MAIN is used when a tutorial starts and
+        /// SOCIAL_HUB when the player is sent to change their name.
+        /// </summary>
+        public const int HUB_ID_MAIN = 1;
+        public const int HUB_ID_SOCIAL_HUB = 2;
+
+        /// <summary>
+        /// Step exit types as strings. StepVO copies its ExitType unchanged from step data, so
+        /// these spellings must match that data exactly.
+        /// </summary>
+        public const string EXIT_TYPE_CLICKANYWHERE = "ClickAnywhere";
+        public const string EXIT_TYPE_CLICKTARGET = "ClickTarget";
+        public const string EXIT_TYPE_LISTSELECT = "ListSelect";
+        public const string EXIT_TYPE_ENTERVIEW = "EnterView";
+        public const string EXIT_TYPE_EXITVIEW = "ExitView";
+        public const string EXIT_TYPE_TIMEOUT = "Timeout";
+        public const string EXIT_TYPE_ACTION = "Action";
+
+        public const string TEXT_POSITION_TOP = "Top";
+        public const string TEXT_POSITION_MIDDLE = "Middle";
+        public const string TEXT_POSITION_BOTTOM = "Bottom";
+
+        public const string REDIRECTION_TYPE_GO = "Go";
+        public const string REDIRECTION_TYPE_YESNO = "YesNo";
+
+        private Dictionary<string, TutorialTarget> _targets;
+
+        /// <summary>
+        /// Set by DispatchTutorialBegin and cleared only by EndTutorial. CancelContextualTutorial
+        /// leaves it unchanged.
+        /// </summary>
+        public bool IsContextualTutorialRunning;
+
+        /**
+         * Keeps a record of all the views in the stack, starting from the first one added.
+         * 
+         * Reset when a tutorial begins.
+         **/
+        private List<string> _viewStack;
+
+        /// <summary>
+        /// Id passed to TutorialManager by _StartTutorial and EndTutorial, and to UITutorial on
+        /// skip. It must be set, either through DispatchTutorialBegin or the setter, before those
+        /// calls.
+        /// </summary>
+        private string _currentTutorialId;
+
+        /**
+         * Whether a tutorial is already running or not.
+         **/
+        private static bool _isTutoRunning = false;
+
+        /* Properties */
+
+        public bool IsTutorialRunning
+        {
+            // Reads the static flag, so this is true on any instance while any tutorial started
+            // through _StartTutorial is running.
+            get
+            {
+                return _isTutoRunning;
+            }
+        }
+
+        public List<string> ViewStack
+        {
+            set
+            {
+                _viewStack = value;
+            }
+        }
+
+        public string CurrentTutorialId
+        {
+            set
+            {
+                _currentTutorialId = value;
+            }
+        }
+
+        /// <summary>
+        /// Throws before the first DispatchTutorialBegin, because the stack is still null. It also
+        /// throws on an empty stack, since Count - 1 is then -1.
+        /// </summary>
+        public string CurrentViewId
+        {
+            get
+            {
+                // last element in the stack
+                return _viewStack[_viewStack.Count - 1];
+            }
+        }
+        
+        /// <summary>
+        /// Null until the first RegisterTarget call.
+        /// </summary>
+        public Dictionary<string, TutorialTarget> Targets
+        {
+            get
+            {
+                return _targets;
+            }
+        }
+
+        /// <summary>
+        /// When true, RegisterTarget adds a text label showing the target id onto the registered
+        /// object.
+        /// </summary>
+        [Debug("Tutorial")]
+        public static bool IsTutoDebugMode { set; private get; }
+
+        /* Events */
+        public delegate void TutorialEventHandler(object sender, UITutorialEventArgs args);
+
+        public event TutorialEventHandler TutorialIngameBegin;
+        public event TutorialEventHandler TutorialFailed;
+        public event TutorialEventHandler TutorialBegin;
+        public event TutorialEventHandler TutorialEnd;
+        public event TutorialEventHandler TutorialEnded;
+        public event TutorialEventHandler EnterView;
+        public event TutorialEventHandler ExitView;
+        public event TutorialEventHandler Action;
+        public event TutorialEventHandler TutorialStarted;
+        public event EventHandler ContextualTutorialBegin;
+
+        /* Methods */
+
+        public override void Destroy()
+        {
+            // Unsubscribes from every event this bridge listens to, so neither the component nor
+            // the manager calls into it after destruction. base.Destroy runs last.
+            TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
+            tutoComponent.TutorialIngameBegin -= TutorialIngameStepHandler;
+            tutoComponent.TutorialFailureEvent -= TutorialFailureHandler;
+            tutoComponent.TutorialReconnectionEvent -= TutorialReconnectionHandler;
+
+
+            TutorialManager tutoManager = GEngine.GetManager<TutorialManager>() as TutorialManager;
+            tutoManager.TutorialBeginEvent -= TutorialBeginHandler;
+            tutoManager.TutorialEndEvent -= TutorialEndedHandler;
+
+            GEngine.SystemEvents.ExceptionTargetRemoved -= ExceptionTargetRemovedHandler;
+
+            base.Destroy();
+        }
+
+        private void ExceptionTargetRemovedHandler(object sender, EventArgs e)
+        {
+            // An input-exception target removal ends the tutorial as failed only when the tutorial
+            // UI is current. Otherwise the removal is ignored.
+            if (StateManager.Instance.CurrentState.CurrentUI is UITutorial)
+            {
+                (StateManager.Instance.CurrentState.CurrentUI as UITutorial).EndTutorial(_currentTutorialId, false);
+            }
+        }
+
+        private void TutorialBeginHandler(object sender, TutorialEventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// A new, empty view stack is made here, so CurrentViewId only sees views entered since
+        /// this tutorial began.
+        /// </summary>
+        private void DispatchTutorialBegin(TutorialData tdata)
+        {
+            IsContextualTutorialRunning = true;
+
+            _currentTutorialId = tdata.name;
+            _viewStack = new List<string>();
+
+            if (TutorialBegin != null)
+                TutorialBegin(this, new UITutorialEventArgs(tdata.name, tdata.next, tdata.ignoreCompletion, tdata.sender));
+        }
+
+        private void DispatchContextualTutorialBegin()
+        {
+            // Raised with null EventArgs, so handlers must not read the second argument.
+            if(ContextualTutorialBegin != null)
+                ContextualTutorialBegin(this, null);
+        }
+
+        private void TutorialEndedHandler(object sender, TutorialEventArgs e)
+        {
+        }
+
+        private void TutorialIngameStepHandler(object sender, TutorialEventArgs e)
+        {
+
+        }
+
+        private void TutorialFailureHandler(object sender, TutorialEventArgs e)
+        {
+        }
+
+        private void TutorialReconnectionHandler(object sender, TutorialEventArgs e)
+        {
+        }
+
+        private void TutorialReconnectionCallback(object sender, GenericAlert.PopUpAnswer args)
+        {
+            // Only CONFIRM acts; any other answer leaves state as it is. After the fade, a
+            // maintenance state takes precedence over reconnecting with an APPEND login.
+            if (args == GenericAlert.PopUpAnswer.CONFIRM)
+            {
+                GUIManager.Instance.FadeOut(delegate ()
+                {
+                    if (ConnectionManager.Instance.IsMaintenance())
+                        ConnectionManager.Instance.HandleMaintenanceResponse();
+                    else
+                    {
+                        LoginComponent loginComponent = GameFlowManager.Instance.GetGameComponent("LoginComponent") as LoginComponent;
+                        UIEventArgs.LoginData reconnectData = new UIEventArgs.LoginData();
+                        reconnectData.loginType = UIEventArgs.LoginType.APPEND;
+
+                        loginComponent.handleLogin(reconnectData);
+                    }
+                });
+            }
+        }
+
+        public void SetMenuCondition(string key, bool value)
+        {
+            Logger.LogWarning(Logger.Module.UI, "SetMenuCondition: " + key + " - " + value, "");
+
+            UIController.Instance.SetMenuCondition(key, value);
+        }
+
+        /// <summary>
+        /// Listeners get ContextualTutorialBegin before TutorialManager starts the contextual
+        /// tutorials.
+        /// </summary>
+        public void StartTutorial()
+        {
+            DispatchContextualTutorialBegin();
+
+            TutorialManager tutoManager = GEngine.GetManager<TutorialManager>() as TutorialManager;
+            tutoManager.StartContextualTutorials(Game.Authority.LOCAL);
+        }
+
+        /// <summary>
+        /// With the debug cheat on, this only raises TutorialStarted and returns, bypassing the
+        /// running guard and the hub reset. Otherwise, a call made while a tutorial is running is
+        /// ignored.
+        /// </summary>
+        public void _StartTutorial()
+        {
+            // Start tutorial event only if we are actually starting a new tutorial
+            if (UITutorial._isTutoDebugCheatOn)
+            {
+                if (TutorialStarted != null)
+                    TutorialStarted(this, new UITutorialEventArgs(_currentTutorialId, null, false, null));
+
+                return;
+            }
+            else
+            {
+                if (_isTutoRunning)
+                    return;
+                else
+                    _isTutoRunning = true;
+
+                if (TutorialStarted != null)
+                    TutorialStarted(this, new UITutorialEventArgs(_currentTutorialId, null, false, null));
+            }
+
+            // Every state is popped and the main hub is pushed inside the fade-out callback, with
+            // the camera set to the home hub offset.
+            GUIManager.Instance.FadeOut(delegate ()
+            {
+                StateManager.Instance.PopAll(delegate ()
+                {
+                    StateManager.Instance.Push(GameStateManager.EGameState.HUB_APP, HUB_ID_MAIN);
+                    ((HUDController)HUDController.Instance).SetHubCameraPosition(Constants.HUD_HUBJoyStickOffsets[(int)HUDController.EHUDHubID.HUB_HOME]);
+                }, 0);
+            });
+
+            UIStateManager sManager = StateManager.Instance.CurrentState as UIStateManager;
+            // Resets UIMain to its first active tab. With no active tabs, the current tab is kept.
+            if (sManager.CurrentUI is UIMain)
+            {
+                List<UIMain.EUITab> activeTabs = (sManager.CurrentUI as UIMain).ActiveTabs;
+                if (activeTabs.Count > 0)
+                    (sManager.CurrentUI as UIMain).SetActiveTab(activeTabs[0]);
+            }
+
+            TutorialManager tutoManager = GEngine.GetManager<TutorialManager>() as TutorialManager;
+            tutoManager.StartTutorial(_currentTutorialId, Game.Authority.LOCAL);
+        }
+
+        /// <summary>
+        /// Atlases are unloaded before both running flags are cleared, so a following
+        /// _StartTutorial is accepted again.
+        /// </summary>
+        public void EndTutorial(string id, bool success)
+        {
+            if (success)
+                global::Game.TutorialManager.Instance.TutorialSuccessful(_currentTutorialId, Game.Authority.LOCAL);
+            else
+                global::Game.TutorialManager.Instance.TutorialFailed();
+
+            MenuAtlasManager.Instance.UnloadHUDAtlas();
+
+            MenuAtlasManager.Instance.UnloadMenuAtlas();
+
+            _isTutoRunning = false;
+
+            IsContextualTutorialRunning = false;
+        }
+
+        public void EndTutorialSideStep(string id)
+        {
+            global::Game.TutorialManager.Instance.TutorialSuccessfulSideStep(id, Game.Authority.LOCAL);
+        }
+
+        /// <summary>
+        /// Clears only the static running flag; IsContextualTutorialRunning keeps its value.
+        /// </summary>
+        public void CancelContextualTutorial()
+        {
+            TutorialManager.Instance.ContextualTutorialEnded();
+            _isTutoRunning = false;
+        }
+
+        public void SkipTutorial()
+        {
+            // The cast throws InvalidCastException unless the tutorial UI is the current UI.
+            UITutorial tutoUi = (UITutorial)StateManager.Instance.CurrentState.CurrentUI;
+            tutoUi.EndTutorial(_currentTutorialId, false);
+        }
+
+        public void NotifyEnterView(string viewId)
+        {
+            DispatchEnterView(viewId);
+        }
+
+        /// <summary>
+        /// With notifyComponent false, only the EnterView event fires and TutorialComponent is not
+        /// told.
+        /// </summary>
+        public void DispatchEnterView(string viewId, bool notifyComponent = true)
+        {
+            if (EnterView != null)
+                EnterView(this, new UITutorialEventArgs(viewId, null));
+
+            if (notifyComponent)
+            {
+                TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
+                tutoComponent.CallEnterViewDelegate(new UIEventArgs.TutorialData(viewId));
+            }
+        }
+
+        public void DispatchExitView(string viewId)
+        {
+            if (ExitView != null)
+                ExitView(this, new UITutorialEventArgs(viewId, null));
+        }
+
+        public void DispatchAction(string actionId)
+        {
+            if (Action != null)
+                Action(this, new UITutorialEventArgs(actionId, null));
+        }
+
+        /// <summary>
+        /// A null target is logged and skipped. A repeated targetId replaces the earlier entry. The
+        /// click rectangle is taken from the target's clickable bounds at registration time.
+        /// </summary>
+        public void RegisterTarget(string targetId, DisplayObject target, float offsetX = 0, float offsetY = 0, object setupParam = null)
+        {
+            if (target == null)
+            {
+                Logger.LogError(Logger.Module.TUTORIAL, string.Format("DisplayObject is null for target {0}", targetId), "asmith");
+                return;
+            }
+                
+            // CreateTargetDebugText needs a DisplayObjectContainer; for any other DisplayObject
+            // the 'as' cast passes null.
+            if(IsTutoDebugMode)
+                CreateTargetDebugText(targetId, target as DisplayObjectContainer);
+
+            TutorialTarget tt = new TutorialTarget();
+            tt.target = target;
+            tt.targetId = targetId;
+            tt.offsetX = offsetX;
+            tt.offsetY = offsetY;
+            tt.setupParam = setupParam;
+            tt.clickRect = target.GetClickableBounds();
+
+            if (_targets == null)
+                _targets = new Dictionary<string, TutorialTarget>();
+
+            _targets[targetId] = tt;
+        }
+
+        public void RegisterTarget(string targetId, DisplayObject target, float offsetX, float offsetY, Rectangle maskBounds, object setupParam = null)
+        {
+            RegisterTarget(targetId, target, offsetX, offsetY, setupParam);
+            // With a null target nothing was registered, so there is no entry to update. Otherwise
+            // maskBounds replaces the clickable bounds.
+            if (target != null)
+                _targets[targetId].clickRect = maskBounds;
+        }
+
+        /// <summary>
+        /// Stored under the target's own targetId, replacing any entry with the same id.
+        /// </summary>
+        public void RegisterTarget(TutorialTarget target)
+        {
+            if (target == null)
+            {
+                Logger.LogError(Logger.Module.TUTORIAL, string.Format("RegisterTarget target is null", ""), "jdoe");
+                return;
+            }
+
+            if (_targets == null)
+                _targets = new Dictionary<string, TutorialTarget>();
+
+            _targets[target.targetId] = target;
+        }
+
+        public void UnregisterTarget(string targetId)
+        {
+            // Throws if no target was ever registered, because the dictionary is still null. An
+            // unknown id is ignored.
+            _targets.Remove(targetId);
+        }
+
+        public void RegisterExceptionTarget(DisplayObject target)
+        {
+            GEngine.SetInputExceptionTarget(target);
+        }
+
+        public void UnregisterExceptionTarget(DisplayObject target)
+        {
+            // Clears the engine's exception target whatever target is passed.
+            GEngine.SetInputExceptionTarget(null);
+        }
+
+        /// <summary>
+        /// Moves the player to the social hub, registers the name-change buttons and shows the
+        /// social HUD. Each call adds another pair of event handlers, and this class never removes
+        /// them.
+        /// </summary>
+        public void TutorialChangePlayerName(string playerName, Action<PlayerProfileComponent.ChangePlayerNameResponse> callback = null)
+        {
+            GUIManager.Instance.FadeOut(delegate ()
+            {
+                StateManager.Instance.PopAll(delegate ()
+                {
+                    StateManager.Instance.Push(GameStateManager.EGameState.HUB_APP, HUB_ID_SOCIAL_HUB);
+                    ((HUDController)HUDController.Instance).SetHubCameraPosition(Constants.HUD_HUBJoyStickOffsets[(int)HUDController.EHUDHubID.HUB_SOCIAL_HUB]);
+                }, 0);
+            });
+
+            RegisterTarget("now_btn_userinfo", TFUtils.LoadSprite("Button_Player_BG"), 0f, -25f);
+            RegisterTarget("now_btn_change_name", TFUtils.LoadSprite("but_pencil"), 10f, -7f);
+
+            UIStateManager sManager = StateManager.Instance.CurrentState as UIStateManager;
+            if (sManager.CurrentUI is UIMain)
+            {
+                List<UIMain.EUITab> activeTabs = (sManager.CurrentUI as UIMain).ActiveTabs;
+                if (activeTabs.Count > 0)
+                    (sManager.CurrentUI as UIMain).SetActiveTab(activeTabs[0]);
+            }
+            
+            // The "TutorialHack" condition is on while user info or the edit layers are shown, and
+            // off when the username editor is hidden. Other actions leave it as it is.
+            UIHUDPlayerProfile.ActionOnUser += delegate (object o, UIEventArgs.UserData data)
+            {
+                switch (data.action)
+                {
+                    case UIEventArgs.UserData.Action.SHOW_INFO:
+                    case UIEventArgs.UserData.Action.SHOW_EDIT_LAYER:
+                    case UIEventArgs.UserData.Action.SHOW_EDIT_USERNAME:
+                        UIController.Instance.SetMenuCondition("TutorialHack", true);
+                        break;
+
+                    case UIEventArgs.UserData.Action.HIDE_EDIT_USERNAME:
+                        UIController.Instance.SetMenuCondition("TutorialHack", false);
+                        break;
+                }
+            };
+            
+            PlayerProfileComponent profileComponent = (PlayerProfileComponent)GameFlowManager.Instance.GetGameComponent("PlayerProfileComponent");
+            // Targets are unregistered first, then the callback sees the response. On failure the
+            // edit layer reopens, so the player can try another name while the condition stays on.
+            profileComponent.ChangePlayerNameFinished += delegate (object sender, PlayerProfileComponent.ChangePlayerNameResponse response)
+            {
+                UnregisterTarget("now_btn_userinfo");
+                UnregisterTarget("now_btn_change_name");
+
+                if (callback != null)
+                    callback(response);
+
+                if (response.success)
+                {
+                    UIController.Instance.SetMenuCondition("TutorialHack", false);
+                }
+                else
+                {
+                    profileComponent.OpenEditUsernameLayer();
+                }
+            };
+
+            ((HUDController)HUDController.Instance).TutorialShowSocialHudWithDelay(playerName);
+        }
+
+        public void DebugDispatchTutorialBegin(string tutorialId)
+        {
+            DispatchTutorialBegin(new TutorialData(tutorialId));
+        }
+
+        /// <summary>
+        /// Reuses the enter-view path with the tutorial id as the view id, without notifying
+        /// TutorialComponent.
+        /// </summary>
+        public void DebugDispatchTutorialEnd(string tutorialId)
+        {
+            DispatchEnterView(tutorialId, false);
+        }
+
+        private void CreateTargetDebugText(string targetId, DisplayObjectContainer target)
+        {
+            var format = new TextFormat("Arial", 16, 0xffffff);
+
+            TextField text = new TextField();
+            text.text = targetId;
+            text.autoSize = TextFieldAutoSize.Left;
+            text.setTextFormat(format);
+
+            target.addChild(text);
+        }
+
+        /// <summary>
+        /// Waits before reading the component's reason. "Exception" shows a cancel/confirm popup
+        /// and any other reason shows retry. Both answers go to TutorialReconnectionCallback.
+        /// </summary>
+        private async void HandleAssetsLoaded(object x)
+        {
+            await SDK.Instance.AwaitTask(0.1f);
+            
+            TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
+
+            switch (tutoComponent.reason as string)
+            {
+                case "Exception":
+                    GUIManager.Instance.CreateAlertPopup(
+                        ResourceUtils.GetString(Constants.STRING_FILE, "IDS_ERROR"),
+                        "There was a problem with the exception that you tried", 
+                        (GenericAlert.ButtonOptions)GenericAlert.PopUpButtons.POPUP_CANCEL_CONFIRM, TutorialReconnectionCallback);
+                    break;
+
+                default:
+                    GUIManager.Instance.CreateAlertPopup(ResourceUtils.GetString(Constants.STRING_FILE, "IDS_ERROR"), ResourceUtils.GetString(Constants.STRING_FILE, "IDS_MSG_ASSET_LOAD_FAILED"), (GenericAlert.ButtonOptions)GenericAlert.PopUpButtons.POPUP_RETRY, TutorialReconnectionCallback);
+                    break;
+            }
+        }
+
+        private void HandleReconnectionResponse(object x)
+        {
+            TutorialComponent tutoComponent = GameFlowManager.Instance.GetGameComponent("TutorialComponent") as TutorialComponent;
+
+            // "Exception" ends the tutorial as failed through the current UI, which must be
+            // UITutorial. Any other reason goes through the maintenance check or an APPEND login.
+            switch (tutoComponent.reason as string)
+            {
+                case "Exception":
+                    UITutorial tutoUi = StateManager.Instance.CurrentState.CurrentUI as UITutorial;
+                    tutoUi.EndTutorial(_currentTutorialId, false);
+                    break;
+
+                default:
+                    if (ConnectionManager.Instance.IsMaintenance())
+                        ConnectionManager.Instance.HandleMaintenanceResponse();
+                    else
+                    {
+                        LoginComponent loginComponent = GameFlowManager.Instance.GetGameComponent("LoginComponent") as LoginComponent;
+                        UIEventArgs.LoginData reconnectData = new UIEventArgs.LoginData();
+                        reconnectData.loginType = UIEventArgs.LoginType.APPEND;
+
+                        loginComponent.handleLogin(reconnectData);
+                    }
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using UserInterface.Bridges.Tutorial.VO;
+
+namespace UserInterface.Bridges.Tutorial
+{
+    /// \addtogroup UserInterface
+    /// @{
+
+	// Event parameter that is dispatched when "actions" are invoked by the UI
+	// The EventArgs parameter allows UI to communicate with the game and
+	// vice versa
+	public class UITutorialEventArgs : EventArgs
+	{
+		/// <summary>
+		/// All four properties are set-only. These fields stay null until assigned and can be read
+		/// only inside this class.
+		/// </summary>
+		private string _viewId;
+		private string _actionId;
+		private string _tutorialId;
+		private TutorialVO _tutorialVO;
+
+		public string TutorialId
+		{
+			set
+			{
+				_tutorialId = value;
+			}
+		}
+
+		public string ViewId
+		{
+			set
+			{
+				_viewId = value;
+			}
+		}
+
+		public string ActionId
+		{
+			set
+			{
+				_actionId = value;
+			}
+		}
+
+		public TutorialVO TutorialVO
+		{
+			set
+			{
+				_tutorialVO = value;
+			}
+		}
+	}
+	/** @} */ // end of group
+}
+/// \endcond

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Game;
+using Ixtarex.Engine.Assert;
+
+namespace UserInterface.Bridges.Tutorial.VO
+{
+    /// <summary>
+    /// Tutorial data for the UI; outside code can only write its values.
+    /// </summary>
+    public class TutorialVO : VariableObject
+    {
+        /** Private vars **/
+
+        private string _id;
+        private bool _isSideStep;
+        private string _debugName;
+        private string _tutorialDefName;
+        private string _icon;
+        private string _description;
+
+        private string _failureId;
+        private string _nextId;
+
+        private List<StepVO> _steps;
+
+        private int _trackingId;
+
+        /** Public vars **/
+
+        /** Properties **/
+        public string Id
+        {
+            set { _id = value; }
+        }
+
+        public bool IsSideStep
+        {
+            set { _isSideStep = value; }
+        }
+
+        public string DebugName
+        {
+            set { _debugName = value; }
+        }
+
+        public string TutorialDefName
+        {
+            set { _tutorialDefName = value; }
+        }
+
+        public string Icon
+        {
+            set { _icon = value; }
+        }
+
+        public string Description
+        {
+            set { _description = value; }
+        }
+
+        public string FailureId
+        {
+            set { _failureId = value; }
+        }
+
+        public string NextId
+        {
+            set { _nextId = value; }
+        }
+
+        public List<StepVO> Steps
+        {
+            set { _steps = value; }
+        }
+
+        public int TrackingId
+        {
+            set { _trackingId = value; }
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TutorialVO(TutorialData data = null)
+        {
+            // Null data logs an error and leaves every field at its default, with no step list.
+            if (data != null)
+            {
+                Id = data.m_tutorialID;
+                IsSideStep = data.isSideStep;
+                DebugName = data.m_debugName;
+                TutorialDefName = data.m_tutorialDefName;
+                Icon = data.m_icon;
+                Description = data.m_desc;
+                FailureId = data.m_failureID;
+                NextId = data.m_nextTutorialID;
+                TrackingId = data.TrackID;
+                Steps = new List<StepVO>();
+
+                // StepIndex is the position in data.m_steps, starting at 0, so three steps get 0,
+                // 1 and 2. TutorialID uses the Id set above.
+                var stepIndex = 0;
+                foreach (var stepData in data.m_steps)
+                {
+                    _steps.Add(new StepVO(stepData)
+                    {
+                        StepIndex = stepIndex,
+                        TutorialID = _id
+                    });
+                    stepIndex += 1;
+                }
+            }
+            else
+            {
+                Logger.LogError(Logger.Module.TUTORIAL, "Variable object can't be created from a null tutorial",
+                    "jdoe");
+            }
+        }
+    }
+}

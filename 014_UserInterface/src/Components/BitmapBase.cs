@@ -1,0 +1,78 @@
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Util.Logging;
+using System.Collections.Generic;
+namespace UserInterface.Components
+{
+    /// <summary>
+    /// Single-image control. Img and BasePath are setter-only.
+    /// </summary>
+    public class BitmapBase : Control, global::Ixtarex.Aspects.IFastAccess
+    {
+        private string _basePath;
+        private string _img;
+        private Bitmap bitmap;
+        private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+        public string BasePath
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                return;
+            }
+        }
+        /// <summary>
+        /// The only accessor is private, so outside code can neither read nor assign Bitmap through
+        /// this property.
+        /// </summary>
+        public Bitmap Bitmap
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            private set
+            {
+                return;
+            }
+        }
+        public string Img
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                return;
+            }
+        }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public BitmapBase() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public BitmapBase(string img) { }
+        /// <summary>
+        /// img is optional. Calling LoadBitmap() with no argument passes null.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void LoadBitmap(string img = null) { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void UnloadBitmap() { }
+        /// <summary>
+        /// ratio defaults to 0.5f, as it does for CenterV and CenterH.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void Center(float ratio = 0.5f) { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CenterV(float ratio = 0.5f) { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void CenterH(float ratio = 0.5f) { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
+        /// <summary>
+        /// The values are implicitly numbered from zero: NoScale 0, NoScaleCentered 1, ExactFit 2.
+        /// default(ScaleModeType) is NoScale. Reordering the values changes any number already
+        /// stored.
+        /// </summary>
+        public enum ScaleModeType
+        {
+            NoScale,
+            NoScaleCentered,
+            ExactFit
+        }
+    }
+}

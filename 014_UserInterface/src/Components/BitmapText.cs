@@ -1,0 +1,215 @@
+using System;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Text;
+
+using Ixtarex.Aspects;
+using Newtonsoft.Json;
+
+namespace UserInterface.Components
+{
+	/// <summary>
+	/// Draws a string as one sprite per character from a bitmap font atlas, loading the atlas on
+	/// first use. It then narrows the text to fit the control width and positions it.
+	/// </summary>
+	[Fast]
+	[FastAspect]
+	public class BitmapText : Control
+	{
+		private const string NOT_FOUND = "notfound";
+		private const int MIN_FONTSIZE = 30;
+		private const float FONT_TO_SCALE_RATIO = 1.008f;
+
+		/// <summary>
+		/// This set has 22 characters, so the length test in the glyph loop passes as long as it is
+		/// not shortened.
+		/// </summary>
+		private char[] _characters = "0123456789.+x-,$€£¥%:/".ToCharArray();
+
+		[FastProp]
+		public BitmapFont FontName { set { _fontName = value; RefreshText(); } }
+
+		[FastProp]
+		public int FontSize { set { _fontSize = value; RefreshText(); } }
+
+		[FastProp]
+		public TextFormatAlign Align { set { _align = value; RefreshAlignment(); } }
+
+		[FastProp]
+		public TextFormatVAlign VAlign { set { _valign = value; RefreshAlignment(); } }
+
+		/// <summary>
+		/// Each setter acts at once. Font, size and text rebuild every glyph, while the alignment,
+		/// padding and spacing setters only reposition.
+		/// </summary>
+		[FastProp]
+		public string Text { set { _text = value; RefreshText(); } }
+
+		public int MaxFontSize { get; private set; }
+
+		public string FontPath { get; private set; }
+
+		[FastProp]
+		public float LeftPadding { set { _leftPadding = value; RefreshAlignment(); } }
+
+		[FastProp]
+		public float RightPadding { set { _rightPadding = value; RefreshAlignment(); } }
+
+		[FastProp]
+		public float CharWidth { set { _charWidth = value; RefreshAlignment(); } }
+
+		[FastProp]
+		public float CharSpacing { set { _charSpacing = value; RefreshAlignment(); } }
+
+		private BitmapFont _fontName;
+		private int _fontSize;
+		private TextFormatAlign _align;
+		private TextFormatVAlign _valign;
+		private string _text;
+		private Sprite mc_holder;
+		private float _leftPadding;
+		private float _rightPadding;
+		private float _charWidth;
+		private float _charSpacing;
+
+		public BitmapText()
+		{
+		}
+
+		public void RefreshText()
+		{
+			// Records whether the holder was created in this call. Only such a holder is replaced
+			// while the atlas is still loading.
+			bool newHolder = false;
+			if (mc_holder == null)
+			{
+				mc_holder = new Sprite();
+				// Index 0 keeps the glyphs beneath any other children.
+				AddChildAt(mc_holder, 0);
+				newHolder = true;
+			}
+			// Removing from the end keeps the remaining indices valid.
+			for (var i = mc_holder.numChildren - 1; i > -1; --i)
+			{
+				mc_holder.RemoveChildAt(i);
+			}
+			var pos1 = 0f;
+			string start;
+			string text;
+			// With '@', the part before it is the texture checked below and the part after is the
+			// glyph name prefix. Without it, "gold" checks "gold", uses the prefix "gold-notfound"
+			// and loads BITMAP_FONTS_PATH + "gold.png".
+			int split = _fontName.IndexOf("@");
+			if (split != -1)
+			{
+				start = _fontName.Substring(0, split);
+				text = _fontName.Substring(split + 1);
+				FontPath = _fontName.m_atlasPath;
+			}
+			else
+			{
+				start = _fontName;
+				text = _fontName + "-notfound";
+				FontPath = ConfigDB.BITMAP_FONTS_PATH + _fontName + ".png";
+			}
+			if (!PNGManager.Instance.HasTexture(start))
+			{
+				if (newHolder)
+				{
+					mc_holder.DestroyBitmapAsset();
+					mc_holder.RemoveAllChildren(true);
+					mc_holder = new Sprite();
+					AddChildAt(mc_holder, 0);
+				}
+				// Nothing is drawn on this pass. The load callback runs RefreshText again to build
+				// the glyphs.
+				PNGManager.Instance.LoadAtlas(FontPath, new EventHandlerT<PNGManager.Atlas>(delegate
+				{
+					RefreshText();
+				}));
+				return;
+			}
+			// This is overwritten two lines down, so MaxFontSize ends as the whole part of the
+			// size actually used.
+			MaxFontSize = _fontSize;
+			float num = _fontSize / FONT_TO_SCALE_RATIO;
+			// The quotient is appended as formatted float text, so a texture must be named with
+			// that exact number. Otherwise the size falls back to MIN_FONTSIZE. For example, 60 /
+			// 1.008 is about 59.52, not a whole number.
+			float chars = (!PNGManager.Instance.HasTexture(text + num)) ? MIN_FONTSIZE : num;
+			float posLimit = (MaxFontSize = (int)chars);
+			for (int i = 0; i < _text.Length; i++)
+			{
+				var key = _text[i].ToString();
+				// Characters found in this literal get an "r" prefix on their sprite key.
+				if (_characters.Length > 17 && "1 + 3 ? ?9?%: ? $€£¥% ".IndexOf(_text[i]) > -1)
+				{
+					key = "r" + key;
+				}
+				var m = new Sprite();
+				SpriteSheetParser.Instance.ParseSingle(m, text + chars + '_' + key);
+				m.x = pos1;
+				// The advance is glyph width plus _fontSize * _rightPadding. A 20-wide glyph at
+				// size 40 with padding 0.1 moves the next glyph 24 along.
+				pos1 += m.width + _fontSize * _rightPadding;
+
+				mc_holder.AddChild(m);
+			}
+			RefreshScale();
+			RefreshAlignment();
+		}
+
+		public void RefreshScale()
+		{
+			// The control's name follows its current text.
+			name = "BitmapText_" + _text;
+			// The usable width is the control width less the left padding and _rightPadding *
+			// MaxFontSize. This only ever shrinks: a 300-wide line in a 250-wide control with left
+			// 10, right 0.1 and size 40 gets 236 / 300 ≈ 0.79.
+			if (mc_holder.width > _size.width - _leftPadding - _rightPadding * MaxFontSize)
+			{
+				mc_holder.scaleX = (_size.width - _leftPadding - _rightPadding * MaxFontSize) / mc_holder.width;
+				if (mc_holder.scaleX > 1f)
+				{
+					mc_holder.scaleX = 1f;
+				}
+			}
+		}
+
+		public void RefreshAlignment()
+		{
+			// scaleY follows scaleX but never drops below _charWidth. scaleX 0.6 with _charWidth
+			// 0.8 gives 0.8.
+			mc_holder.scaleY = (mc_holder.scaleX < _charWidth) ? _charWidth : mc_holder.scaleX;
+			mc_holder.x = _leftPadding;
+			// This is the free vertical space. Text starts centred and only BOTTOM moves it, so
+			// TOP also stays centred.
+			var num = _size.height - mc_holder.height;
+			mc_holder.y = num * 0.5f;
+			switch (_align)
+			{
+				case TextFormatAlign.RIGHT:
+					// A scaleX of zero or less skips subtracting the holder width.
+					mc_holder.x = ((mc_holder.scaleX <= 0f) ? (_size.width - _leftPadding - _rightPadding * MaxFontSize) : (_size.width - mc_holder.width - _leftPadding - _rightPadding * MaxFontSize));
+					break;
+				case TextFormatAlign.CENTER:
+					// Centring ignores the right padding.
+					mc_holder.x = (_size.width - mc_holder.width - _leftPadding) / 2f;
+					break;
+			}
+			switch (_valign)
+			{
+				case TextFormatVAlign.BOTTOM:
+					mc_holder.y = num;
+					break;
+				case TextFormatVAlign.CENTER:
+					mc_holder.y = num * 0.5f;
+					break;
+			}
+			// Every alignment whose enum value is not zero is shifted by _charSpacing, scaled with
+			// the text.
+			mc_holder.x += ((_align != 0) ? (_charSpacing * mc_holder.scaleX) : 0f);
+		}
+	}
+}

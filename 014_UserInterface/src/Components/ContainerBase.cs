@@ -1,0 +1,96 @@
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Util.Logging;
+using UserInterface.Managers;
+namespace UserInterface.Components
+{
+    /// <summary>
+    /// Base for views that can be shown and hidden, built on UIContainer. Subclasses extend it
+    /// through the virtual Init, Destroy, RegisterEventListeners and UnregisterEventListeners.
+    /// </summary>
+    public class ContainerBase : UIContainer, global::Ixtarex.Aspects.IFastAccess
+    {
+        /// <summary>
+        /// Protected, so subclasses share the token that InvokeCancellationToken exposes publicly.
+        /// </summary>
+        protected TweenCancellationToken _cancellationToken;
+        private string _viewId;
+        protected global::Ixtarex.Engine.UI.Flash.Display.Sprite mc_content;
+        private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+        /// <summary>
+        /// The only accessor is protected, so only this class and subclasses can use Root.
+        /// </summary>
+        public RootManager Root
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            protected set
+            {
+                return;
+            }
+        }
+        public string ViewId
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                return;
+            }
+        }
+        /// <summary>
+        /// Setter-only, like ViewId.
+        /// </summary>
+        public bool DebugShow
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+                return;
+            }
+        }
+        /// <summary>
+        /// Get-only auto-property: it can be assigned only in a constructor. Subclasses reach the
+        /// same content through mc_content.
+        /// </summary>
+        public global::Ixtarex.Engine.UI.Flash.Display.Sprite Content
+        {
+            [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            get;
+        }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public ContainerBase() { }
+        /// <summary>
+        /// OnAdded and OnRemoved override UIContainer's hooks. Overriders in subclasses keep the
+        /// base behaviour only by calling base.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected override void OnAdded() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected override void OnRemoved() { }
+        /// <summary>
+        /// Init pairs with Destroy, and RegisterEventListeners pairs with UnregisterEventListeners.
+        /// Overrides should keep each pair balanced.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected virtual void Init() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected virtual void Destroy() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected virtual void RegisterEventListeners() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        protected virtual void UnregisterEventListeners() { }
+        /// <summary>
+        /// Show and Hide override UIContainer's versions, so callers holding a UIContainer
+        /// reference still reach them.
+        /// </summary>
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void Show() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void Hide() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public void InvokeCancellationToken() { }
+        [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void global::Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
+    }
+}

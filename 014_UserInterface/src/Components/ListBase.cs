@@ -1,0 +1,56 @@
+namespace UserInterface.Components
+{
+	using System;
+	using System.Runtime;
+
+	using Ixtarex.Aspects;
+	using Ixtarex.Engine.UI;
+	using Ixtarex.Engine.UI.Controls.DataSource;
+	using Ixtarex.Engine.UI.Flash.Display;
+	using Ixtarex.Engine.UI.Controls;
+
+	using SoundManager = Game.Sound.SoundManagerWrapper;
+	using SfxChannel = Game.Sound.SfxChannel;
+
+	public class ListBase : ListView, IFastAccess
+	{
+		/// <summary>
+		/// Sound names are write-only strings, one for item selection and one for touch end.
+		/// </summary>
+		public string SfxItemSelect
+		{
+			set { }
+		}
+		public string SfxItemTouchEnd
+		{
+			set { }
+		}
+		protected override void Init()
+		{
+		}
+		/// <summary>
+		/// The stage added and removed handlers come as a pair, and each carries plain EventArgs.
+		/// </summary>
+		private void AddedToStageHandler(object sender, EventArgs e)
+		{
+		}
+		private void RemovedFromStageHandler(object sender, EventArgs e)
+		{
+		}
+		private void ItemSelectHandler(object sender, ListViewItemEventArgs e)
+		{
+		}
+		private void ItemTouchEndHandler(object sender, ListViewItemEventArgs e)
+		{
+		}
+		/// <summary>
+		/// Public and non-virtual, so subclasses cannot change what it does.
+		/// </summary>
+		public void ClearAllItems()
+		{
+		}
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}

@@ -1,0 +1,209 @@
+using System.Collections.Generic;
+using UserInterface.Core;
+using UserInterface.Extensions;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Core;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+
+namespace UserInterface.Components
+{
+    /// <summary>
+    /// Menu shown as a pop-up. Content is centred on the stage, and the blocker is stretched over
+    /// the whole stage.
+    /// </summary>
+    public class PopUpMenu : MenuBase, IFastAccess
+    {
+        #region Fields
+
+        private bool _UseDefaultAnimation;
+        private float _BlockerAlpha;
+        private float? _ContentY;
+        private string _SFXShow;
+        protected Sprite mc_content;
+        protected Sprite mc_blocker;
+
+        #endregion
+
+        #region Properties
+
+        public bool UseDefaultAnimation
+        {
+            set
+            {
+                if (value != _UseDefaultAnimation)
+                {
+                    _UseDefaultAnimation = value;
+                }
+            }
+        }
+
+        public float BlockerAlpha
+        {
+            set
+            {
+                if (value != _BlockerAlpha)
+                {
+                    _BlockerAlpha = value;
+
+                    if (mc_blocker != null)
+                    {
+                        mc_blocker.Alpha = _BlockerAlpha;
+                    }
+                }
+            }
+        }
+
+        public float? ContentY
+        {
+            set
+            {
+                if (value != _ContentY)
+                {
+                    _ContentY = value;
+
+                    // A null ContentY leaves the current position; Center then falls back to the
+                    // stage middle.
+                    if (mc_content != null && _ContentY != null)
+                    {
+                        mc_content.y = _ContentY.Value;
+                    }
+                }
+            }
+        }
+
+        public string SFXShow
+        {
+            set
+            {
+                if (value != _SFXShow)
+                {
+                    _SFXShow = value;
+
+                    SFX.StartSoundGroup(_SFXShow);
+                }
+            }
+        }
+
+        #endregion
+
+        #region Constructor
+
+        public PopUpMenu() : base()
+        {
+            _UseDefaultAnimation = false;
+            _BlockerAlpha = 0.5f;
+            _ContentY = null;
+            _SFXShow = null;
+        }
+
+        #endregion
+
+        #region Init method
+
+        protected override void Init()
+        {
+            base.Init();
+
+            // Subscribed after base.Init added PreparePush, so on push Center runs after
+            // PreparePush and OnPush.
+            Push += (sender, e) => Center();
+        }
+
+        #endregion
+
+        #region Event handlers
+
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+            base.OnPush(sender, e);
+
+            // Requires mc_content to exist. The negated content position gives the tutorial an
+            // offset relative to the content, the same way MENU_ROOT is registered in MenuBase.
+            RegisterTutorialTarget("MENU_ROOT", this, -mc_content.x, -mc_content.y);
+
+            Root.BackKeyPress += (s, args) => OnBackKeyPress();
+            // Each stage resize recentres the content and restretches the blocker.
+            Display.StageResize += Center;
+
+            PushAnimation();
+        }
+
+        #endregion
+
+        #region Custom methods
+
+        protected virtual void PushAnimation()
+        {
+        }
+
+        /// <summary>
+        /// On a 1280x720 stage the content goes to (640, 360), unless ContentY is set, which
+        /// replaces only the y. The blocker always covers the stage from its origin.
+        /// </summary>
+        protected virtual void Center()
+        {
+            if (mc_content != null)
+            {
+                float finalX = Display.StageWidth / 2;
+                mc_content.x = finalX;
+
+                float finalY = Display.StageHeight / 2;
+                mc_content.y = _ContentY.HasValue ? _ContentY.Value : finalY;
+            }
+
+            if (mc_blocker != null)
+            {
+                mc_blocker.x = 0;
+                mc_blocker.y = 0;
+                mc_blocker.width = Display.StageWidth;
+                mc_blocker.height = Display.StageHeight;
+            }
+        }
+
+        #endregion
+
+        #region Fast Access
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (token)
+            {
+                case 1362106395:
+				{ // useDefaultAnimation
+					UseDefaultAnimation = (bool)value;
+					break;
+				}
+                case -49598829:
+				{ // blockerAlpha
+					BlockerAlpha = (float)value;
+					break;
+				}
+                case -938635930:
+				{ // contentY
+					ContentY = (float?)value;
+					break;
+				}
+                case 164641787:
+				{ // sFXShow
+					SFXShow = (string)value;
+					break;
+				}
+                default:
+				{
+					if (!__FastAccessMap.ContainsKey(new FastTokenKey(token, level)))
+						__FastAccessMap.Add(new FastTokenKey(token, level), FastAccessBaker.Instance.GetToken(GetType().FullName, level, token));
+
+					FastAccessBridge.SetFastValue(this, __FastAccessMap[new FastTokenKey(token, level)], value);
+					break;
+				}
+            }
+        }
+
+        #endregion
+    }
+}

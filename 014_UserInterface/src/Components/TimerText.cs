@@ -1,0 +1,220 @@
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Controls;
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+
+namespace UserInterface.Components
+{
+    /// \addtogroup UserInterface
+    /// @{
+
+    // -------------------------- Doxygen-1.8.16 type aliasing bug -------------------------
+
+    /// A TextBase-derived component displaying the state of a timer value.
+    /**
+    *	Most of the parameters may be set via ActionScript, while the rest would need to be
+    *	set manually in C#.
+    */
+	public class TimerText : Control, IFastAccess
+	{
+        /// Delegate declaration for timer events
+        /**
+        *	Using the declaration is not necessary to invoke it.
+        *	Primarily used to declare the event in the XPrefab.
+        */
+        public delegate void TimerEventDelegate(object sender, object param);
+
+        /// Triggered when the timer reaches zero seconds in stop mode.
+        public event TimerEventDelegate TimerComplete;
+
+        /// <summary>
+        /// These fields back the set-only properties below. Since none of those properties has a
+        /// getter, the values can be read only inside TimerText.
+        /// </summary>
+        private bool _useAbbr;
+        private string _delimiter;
+        private bool _isPaused;
+        private float _timeModifier;
+        private string _prefix;
+        /// <summary>
+        /// When true, completion is reported through TimerComplete. Its param arrives typed as
+        /// object, so a handler must cast it to use it.
+        /// </summary>
+        private bool _stopsAtZero;
+        /// <summary>
+        /// This is separate from the get-only Textfield property, which can be assigned only during
+        /// construction.
+        /// </summary>
+        private TextBase tf_timer;
+
+        public bool UseAbbr
+        {
+			// Set-only like the other timer settings. Outside code cannot query whether
+			// abbreviations are on.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// The separator between the hours, minutes, and seconds.
+        /*
+        *   Can use ':' or '|' for the separator (can modify as needed)
+        *   As long as it is the same character length.
+        */
+        public string Delimiter
+        {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// Returns whether the timer is currently paused.
+        /**
+        *	Defaults to true until the StartTimer function is called.
+        */
+        public bool IsPaused { get { return _isPaused; } private set { _isPaused = value; } }
+
+        /// A float value that allows setting an accelerated time rate.
+        /// for accelerated beat downs, etc.
+        public float TimeModifier
+        {
+			// Set-only: a caller that changes the rate cannot read the previous rate back through
+			// this property to restore it.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// The allocated time for the timer.
+        /**
+        *	This special type structure simply provides an interface for object-oriented timers.
+        *	There are more details in the ixtarex system for this timer.
+        */
+        public Time Timer
+        {
+			// Set-only: the assigned Time cannot be fetched back through TimerText, so a caller
+			// that needs it must keep its own reference.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// The prefix to show in the front of the timer: for example "Total Time: 05:24"
+        /**
+        *	Defaults to TIMER. so, without this string setting, the result would read as:
+        *	TIMER. 05:24
+        */
+        public string Prefix
+        {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// Whether the timer is in rewind mode or not.
+        /**
+        *	IsRewinding allows an alternate style of timer where it goes from zero to a target.
+        */
+        public bool IsRewinding
+        {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// Whether the timer should stop at 0 or continue to countdown endlessly.
+        /**
+        *	If stopsAtZero = true, when the timer hits zero the following happens:
+        *	1. TimerComplete event fires
+        *	2. TimerComplete param gets the assigned _endToken;
+        *	3. Text stops refreshing
+        */
+        public bool StopsAtZero
+        {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+        }
+
+        /// Convenience descendant of standard UI TextBase for directly restyling, etc.
+        public TextBase Textfield { get; }
+
+        public TimerText()
+        {
+        }
+
+        /// Update time method
+        /**
+        *	This method handles the advancement of the timer. Note that the underlying Time type
+        *	has time advancement built into its update method. This method, however, is present because
+        *	there are checks being made on each TimerText instance to determine things such as whether the
+        *	timer should stop when it hits zero (or reaches it's MaxTime for mirrored-mode).
+        *	Another reason for this being here is that it is technically possible for the TimerText
+        *	component to have more than one Time instance.
+        */
+        public override void Advance(ref TimeSpan dt)
+        {
+        }
+
+        /// Custom override for setting who needs advancement
+        /**
+        *	Will always need advancement if another Time wasn't assigned
+        *	via the text_time property. So, by default, any TimerText will obtain
+        *	the global timer from the scene in basic applications.
+        *	If the text_time property is assigned via the atlas stylesheet, then the
+        *	text_time will be assigned - which allows for the unique situation of
+        *	having more than one active timer at once within a scene.
+        */
+        protected override void UpdateNeedsAdvance()
+        {
+        }
+
+        /// A template method that takes care of refreshing the text referenced by the \ref Textfield property.
+        private void RefreshText(string text)
+        {
+        }
+
+        /// A public method to explicitly start the timer.
+        /*
+        *   This is intended to be used to reset the timer common use case scenarios.
+        */
+        public void StartTimer()
+        {
+        }
+
+        /// A public method to explicitly stop the timer.
+        public void StopTimer()
+        {
+        }
+
+        /// A public method to explicitly pause the timer.
+        public void PauseTimer()
+        {
+        }
+
+        /// A public method to explicitly resume the timer if it was paused.
+        public void ResumeTimer()
+        {
+        }
+
+        /// <summary>
+        /// Explicit IFastAccess implementation; it can be called only through an interface
+        /// reference.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+	}
+	/** @} */ // end of group
+}
+/// \endcond

@@ -1,0 +1,65 @@
+using UnityEngine;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Media;
+using Ixtarex.Engine.UI.VFX;
+using UserInterface.Components;
+using UserInterface.Data;
+using UserInterface.Game;
+using Ixtarex.Engine.UI.Controls;
+
+namespace UserInterface.Controls.Background
+{
+    /// <summary>
+    /// Menu backdrop whose display children are looked up by name in Init, not in the constructor.
+    /// </summary>
+    public class Background : ContainerBase
+    {
+        public const float BackgroundOffset = 192f;
+
+        private BackgroundType fbx = BackgroundType.None;
+        private BitmapBase bg_mobaLoading = null;
+        private Sprite bg_seeThrough = null;
+        private WorldDisplay mc_vfxHolder = null;
+        private VFX vfx_background = null;
+
+        public Background()
+        {
+            // class initialization is done in Init()
+        }
+
+        /// <summary>
+        /// Needs children named bg_mobaLoading, bg_seeThrough and mc_vfxHolder of exactly the cast
+        /// types, or the casts throw.
+        /// </summary>
+        protected override void Init()
+        {
+            // hack to have fast pixel hit testing
+            flashHackHasGraphics = true;
+
+            // retrieve display children
+            bg_mobaLoading = (BitmapBase)getChildByName("bg_mobaLoading");
+            bg_seeThrough = (Sprite)getChildByName("bg_seeThrough");
+            mc_vfxHolder = (WorldDisplay)getChildByName("mc_vfxHolder");
+
+            // initialize background display children
+            bg_mobaLoading.visible = (false);
+
+            bg_seeThrough.graphics.clear();
+            bg_seeThrough.graphics.beginFill(0x000000, 1f);
+            // Solid black at alpha 1 over the sprite's own bounds; it starts hidden.
+            bg_seeThrough.graphics.drawRect(0, 0, bg_seeThrough.width, bg_seeThrough.height);
+            bg_seeThrough.graphics.endFill();
+            bg_seeThrough.visible = (false);
+        }
+
+        public void PlayVFX()
+        {
+            vfx_background.Play();
+        }
+
+        public void ReleaseVFX()
+        {
+            vfx_background.Release();
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Triggers;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.OnlinePlatform;
+using UserInterface.Bridges.DataProvider;
+using UserInterface.Bridges.DataProvider.VO;
+using UserInterface.Bridges.DataProvider.VO.Requests;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Components;
+using UserInterface.Utilities;
+
+
+namespace UserInterface.Controls.ChampionPortraitItem
+{
+    /// <summary>
+    /// Base hero portrait. It refreshes when ChampionVO is set and when added to the stage. Tap and
+    /// hold can open hero details.
+    /// </summary>
+    public class ChampionPortraitBase : Sprite
+    {
+        public ChampionVO ChampionVO
+        {
+            set
+            {
+                _championVO = value;
+                RefreshData();
+            }
+        }
+
+        /// <summary>
+        /// Turning this off removes the TouchTap linker by event type, not by handler.
+        /// </summary>
+        public bool UseTouchTap
+        {
+            set
+            {
+                __useTouchTap = value;
+                if (value == true)
+                    AddEventLinker(EventTypes.TouchTap, TouchTapHandler);
+                else
+                    RemoveEventLinker(EventTypes.TouchTap);
+            }
+        }
+
+        public bool UseTouchHold
+        {
+            set
+            {
+                __useTouchHold = value;
+                if (value == true)
+                    AddEventLinker(EventTypes.TouchHold, TouchHolderHandler);
+                else
+                    RemoveEventLinker(EventTypes.TouchHold);
+            }
+        }
+
+        private const string _path = "./_loaded/";
+        protected float PortraitScale;
+        protected bool AsyncPortraitLoading;
+        protected ChampionVO _championVO;
+        bool __useTouchHold;
+        bool __useTouchTap;
+
+        protected Sprite mc_content;
+        TextBase tf_debug;
+
+        public ChampionPortraitBase()
+        {
+            // Init runs each time the portrait is added to the stage.
+            AddEventLinker(EventTypes.AddedToStage, Init);
+
+            mc_content = new Sprite();
+
+            AddChild(mc_content);
+        }
+
+        public virtual void Init()
+        {
+            // Refreshes only while on the stage.
+            if (Stage != null)
+                RefreshData();
+        }
+
+        void TouchTapHandler(object sender, TouchEventArgs touchEvent)
+        {
+            ShowChampionDetails();
+        }
+
+        void TouchHolderHandler(object sender, TouchEventArgs touchEvent)
+        {
+            ShowChampionDetails();
+        }
+
+        void ShowChampionDetails()
+        {
+            Services.Audio.PlayUiEffect(AudioNames.SOUND_THAN_CHAMPION_SELECTED, false);
+            // The inventory is refreshed before the lookup. A hero not found in the player's own
+            // roster opens the friend's hero view. A failed refresh opens the Friends screen
+            // instead.
+            Game.Services.Network.RefreshInventory(
+                success: (resp) =>
+                {
+                    var champ = Game.Services.ChampionManager.GetByID(_championVO.HeroId);
+                    if (champ == null)
+                        ComesFromScreen.RequestUI(EScreenType.FriendChampionDetails, friend : _championVO.PlayerVO, hero : _championVO);
+                    else
+                        ComesFromScreen.RequestUI(EScreenType.ChampionDetails, id : champ.ID);
+                },
+                failure: (err) =>
+                {
+                    GameLog.Warning("Network.RefreshInventory", "failed", "err", err);
+                    ComesFromScreen.RequestUI(EScreenType.Friends);
+                }
+            );
+        }
+
+        /// <summary>
+        /// A null ChampionVO shows the empty text. A missing hero id, unknown hero or empty
+        /// portrait path shows the wrong-path text. Valid data adds nothing here.
+        /// </summary>
+        protected virtual void RefreshData()
+        {
+            if (_championVO == null)
+            {
+                RefreshEmptyDisplay();
+                return;
+            }
+
+            var heroData = _championVO.HeroId;
+
+            if (string.IsNullOrEmpty(heroData))
+            {
+                RefreshWrongPathDisplay();
+                return;
+            }
+
+            var heroVO = HeroDataHelper.GetHeroData(heroData);
+
+            if (heroVO == null || string.IsNullOrEmpty(heroVO.PortraitPath))
+            {
+                RefreshWrongPathDisplay();
+                return;
+            }
+        }
+
+        protected virtual void RefreshWrongPathDisplay()
+        {
+            // The debug text is created once and shared by both fallback displays.
+            if (tf_debug == null)
+            {
+                tf_debug = new TextBase("DEFAULT");
+                tf_debug.Stage.Align = AlignType.Center;
+                tf_debug.Mode = TextBase.EMode.Multiline;
+
+                AddChild(tf_debug);
+            }
+
+            tf_debug.Text = "champ.portrait_path wrong path";
+        }
+
+        protected virtual void RefreshEmptyDisplay()
+        {
+            if (tf_debug == null)
+            {
+                tf_debug = new TextBase("DEFAULT");
+                tf_debug.Stage.Align = AlignType.Center;
+                tf_debug.Mode = TextBase.EMode.Multiline;
+
+                AddChild(tf_debug);
+            }
+
+            tf_debug.Text = "champ is null";
+        }
+    }
+}

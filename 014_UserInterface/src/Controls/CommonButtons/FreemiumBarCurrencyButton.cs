@@ -1,0 +1,194 @@
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+
+using UserInterface.Components;
+using UserInterface.Components.Metrics;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Menus.MenuScreen;
+
+namespace UserInterface.Controls.CommonButtons
+{
+    /// <summary>
+    /// Counter shown in the freemium bar, 200 by 130. Setting Currency chooses the icon and what a
+    /// tap does.
+    /// </summary>
+    public class FreemiumBarCurrencyButton : ButtonBase, IFastAccess
+    {
+        Image asset_frame;
+
+        LabelValueRefillTime asset_currency;
+
+        ValueLabel asset_value;
+
+        ImageLoader asset_icon;
+
+        bool show_value = false;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FreemiumBarCurrencyButton() : base(true, 200, 130) { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FreemiumBarCurrencyButton(string currency) : base(true, 200, 130)
+        {
+            // Runs after base construction, so ButtonBase is set up before Currency registers its
+            // tap listener.
+            Currency = currency;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Init()
+        {
+            base.Init();
+
+            // The frame strip is added in Init, before any icon or value child, so it sits beneath
+            // them.
+            asset_frame = AddChild<Image>("ui_lobby_currency_strip");
+
+            // The pivot offset applies to the whole button, frame and children alike.
+            Pivot = new Ixtarex.Engine.IntPoint(-38, -52);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Destroy()
+        {
+            base.Destroy();
+        }
+
+    #region Currency Value
+
+        public string IconPath
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                SafePlace.Get(ref asset_icon);
+
+                // Anchored at its bottom-left corner at (12, -10), and scaled 1.25 in both axes
+                // below.
+                asset_icon = AddChild<ImageLoader>(pos: new ScreenPoint(12, -10),
+                                                  horizontalAlign: HorizontalAlign.LEFT,
+                                                  verticalAlign: VerticalAlign.BOTTOM,
+                                                  touchable: false);
+
+                asset_icon.LoadImage(value, false);
+
+                asset_icon.scaleX = 1.25f;
+                asset_icon.scaleY = 1.25f;
+
+                // Once an icon is set, the currency reference goes through SafePlace.Get and
+                // show_value is switched on before the refresh.
+                SafePlace.Get(ref asset_currency);
+
+                show_value = true;
+
+                RefreshDisplay();
+            }
+        }
+
+        public string Currency
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Only BANK_CHAMPION_CREDITS is handled; any other value leaves the icon and
+                // listeners unchanged. Every assignment of this value adds one more TAP listener.
+                switch(value)
+                {
+                    case CurrencyTypes.BANK_CHAMPION_CREDITS:
+                        IconPath = "ui_common_bank_cc_icon";
+                        AddEventListener<TouchEventArgs>(TouchEventArgs.TAP, (object _sender, TouchEventArgs _param) =>
+                        {
+                                // The store opens with no entry point. The callback logs that and
+                                // sends a store metric with an empty first field and the CC_SHOP
+                                // start location.
+                                Menu.ActivateMenu<StoreMenu>((menu) => 
+                                {
+                                    Logging.LogError("Currently not able to open shop with a entrypoint.");
+                                    Metric.SendMetric(new MVEventStoreInfo("", StartLocations.CC_SHOP));
+                                });
+                        });
+
+                        break;
+                }
+            }
+        }
+
+        public int CurrencyValue
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                SafePlace.Get(ref asset_value);
+
+                // Right-aligned at (0, 1) and not touchable, so taps pass to the button.
+                asset_value = AddChild<ValueLabel>(pos: new ScreenPoint(0, 1), halign: HorizontalAlign.RIGHT, touchable: false);
+
+                asset_value.Number = value;
+
+                asset_value.Align();
+            }
+        }
+
+        public int MaxEnergyValue
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        public Time EnergyRefillTime
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+            }
+        }
+
+        #region Label
+
+        #endregion
+
+        #endregion
+
+        #region Refresh
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void RefreshDisplay()
+        {
+        }
+
+        #endregion
+
+        #region Handlers
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void CurrencyTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void RefillTimerCompleteHandler(object sender, object param)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void HideRefillTimer()
+        {
+        }
+
+        #endregion
+
+        #region IFastAccess
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        #endregion
+    }
+}

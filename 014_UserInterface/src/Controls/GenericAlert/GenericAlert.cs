@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+
+using UserInterface.Components;
+using UserInterface.Components.Fonts;
+using UserInterface.Controls.Menu;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Utilities;
+
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+
+using Ixtarex.Aspects;
+
+namespace UserInterface.Controls.GenericAlert
+{
+	/// <summary>
+	/// Settings for one pop-up. This is the element type of AlertQueue and the single argument
+	/// taken by Alert and AlertUrgent.
+	/// </summary>
+	public class PopUpArgs
+	{
+        private string _messageStrID;
+        private string _titleStrID;
+        private string _confirmLabelID;
+        private string _cancelLabelID;
+        private string _iconPath;
+        private bool _showConfirmButton;
+        private bool _showCancelButton;
+        private bool _showCloseButton;
+        private bool _dismissAfter;
+        private PopUpAnswerHandler _callback;
+        private object _callbackParams;
+        private bool _isHandoverCodePopup;
+
+        public string MessageStrID
+        {
+            set
+            {
+            }
+        }
+
+        public string TitleStrID
+        {
+            set
+            {
+            }
+        }
+
+        public string ConfirmLabelID
+        {
+            set
+            {
+            }
+        }
+
+        public string CancelLabelID
+        {
+            set
+            {
+            }
+        }
+
+
+        public string IconPath
+        {
+            set
+            {
+            }
+        }
+
+        public bool ShowConfirmButton
+        {
+            set
+            {
+            }
+        }
+
+        public bool ShowCancelButton
+        {
+            set
+            {
+            }
+        }
+
+        public bool ShowCloseButton
+        {
+            set
+            {
+            }
+        }
+
+        public bool DismissAfter
+        {
+            set
+            {
+            }
+        }
+
+        public PopUpAnswerHandler Callback
+        {
+            set
+            {
+            }
+        }
+
+        public object CallbackParams
+        {
+            set
+            {
+            }
+        }
+
+        public bool IsHandoverCodePopup
+        {
+            set
+            {
+            }
+        }
+
+        public PopUpArgs()
+        {
+        }
+    }
+
+	/// <summary>
+	/// Pairs the action taken on a pop-up with an arbitrary Params object that the caller supplied.
+	/// </summary>
+	public class PopUpAnswer
+	{
+		private object _params;
+		private PopUpAnswer.PopUpAction _action;
+
+		/// <summary>
+		/// Confirm is pinned to 0, so a PopUpAnswer whose Action was never set reads as Confirm.
+		/// Cancel follows as 1 and Close as 2.
+		/// </summary>
+		public enum PopUpAction
+		{
+			Confirm = 0,
+			Cancel,
+			Close
+		};
+
+		public object Params
+		{
+			set
+			{	
+			}
+		}
+
+		public PopUpAnswer.PopUpAction Action
+		{
+			set
+			{				
+			}
+		}
+
+		public PopUpAnswer()
+		{
+		}
+	}
+
+	public class GenericAlert : PopUp
+	{
+		public bool IsMainInstance
+		{
+			set
+			{
+			}
+		}
+
+		/// <summary>
+		/// The setter is protected, so only GenericAlert and its subclasses can replace the queue.
+		/// Outside callers still get the Queue itself and can enqueue to it or clear it.
+		/// </summary>
+		public Queue<PopUpArgs> AlertQueue
+        {
+            get;
+            protected set;
+		}
+
+		public TextBase TextFieldMessage
+        {
+			get;
+			protected set;
+		}
+		public TextBase TextFieldTitle
+        {
+			get;
+			protected set;
+		}
+
+		#region Alert
+
+		protected PopUpArgs _currentPopUp;
+		protected Queue<PopUpArgs> _queue;
+		protected bool _isBusy;
+		protected float _baseY;
+		private bool _isMainInstance;
+
+		protected TextBase tf_message;
+		protected TextBase tf_title;
+		protected BitmapBase mc_icon;
+
+		#endregion
+
+		#region Initialization
+
+		public GenericAlert() : base() { } 
+
+		protected override void RegisterEventListeners()
+		{
+		}
+
+		protected override void UnregisterEventListeners()
+		{
+		}
+
+		#endregion
+	
+		#region Show/Hide
+
+		public override void Show() 
+		{
+		}
+
+		public override void Hide() 
+		{
+		}
+
+		#endregion
+
+		#region Stage Listeners
+
+		protected void StageResizedHandler(object sender, EventArgs e)
+		{
+		}
+		
+		#endregion
+
+		#region Main methods
+
+		public void Alert(PopUpArgs args) { }
+		public void AlertUrgent(PopUpArgs args) { }
+
+		/// <summary>
+		/// With only a message given, the defaults show a single confirm button with no title,
+		/// icon, callback, cancel button or close button. showConfirmButton and dismissAfter
+		/// default to true, and every other flag to false.
+		/// </summary>
+		public void Alert(
+			string message,
+			string title = "",
+			string confirmLabel = "menu.common_btn_ok",
+			string cancelLabel = "menu.common_btn_cancel",
+			PopUpAnswerHandler callback = null,
+			bool showCancelButton = false,
+			bool showCloseButton = false,
+			string iconPath = null,
+			object callbackParam = null,
+			bool showConfirmButton = true,
+			bool dismissAfter = true,
+			bool isHandoverCodePopup = false,
+			bool isUrgent = false
+			) { }
+
+
+		public void Flush() { }
+
+		#endregion
+
+
+		#region State
+
+		public PopUpArgs CurrentGenericAlert
+		{
+				set
+			{
+			}
+		}
+
+		#endregion
+
+		#region Handlers
+
+		private void TouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+
+		#endregion
+
+		#region Queue
+
+		private void ResolveQueue()
+		{
+		}
+
+		#endregion
+
+		#region Config
+		protected virtual void SetupPopUp() { }
+		#endregion Config
+	}
+}

@@ -1,0 +1,105 @@
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Controls.CommonButtons;
+using Game.Utility;
+
+namespace UserInterface.Controls.Throbber
+{
+    public class Throbber : SimpleThrobber
+    {
+        public delegate void FlushThrobberDelegate();
+
+        /// <summary>
+        /// Each constant's value equals its name, so a key seen as text maps straight back to the
+        /// constant.
+        /// </summary>
+        public const string KEY_INVALID = "KEY_INVALID";
+        public const string KEY_SYSTEM = "KEY_SYSTEM";
+
+        private bool _isSubThrobber;
+        private FlushThrobberDelegate _flushThrobber;
+        private UserInterface.Components.ContainerBase mc_stack;
+        private UserInterface.Components.TextBase tf_stack;
+
+        /// <summary>
+        /// Keyed by transaction key, so a key holds at most one flag-and-button pair at a time.
+        /// </summary>
+        public Dictionary<string, KeyValuePair<bool, SimpleButton>> KeyStack
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+    
+            }
+        }
+
+        public bool IsSubThrobber
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+ 
+            }
+        }
+
+        public FlushThrobberDelegate FlushThrobber
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Throbber()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Show()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Hide()
+        {
+
+        }
+
+        /// <summary>
+        /// Optional parameters take their defaults from the static type at the call site;
+        /// SystemThrobber's two-parameter overload does not replace this virtual.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void TransactionBegin(string key, SimpleButton button = null, bool showLogo = true)
+        {
+
+        }
+
+        /// <summary>
+        /// Virtual and overridden in SystemThrobber, so ending a transaction dispatches to the
+        /// subclass even through a Throbber reference.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void TransactionEnd(string key)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Flush()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RefreshStackText()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.Lore;
+using UserInterface.Components;
+namespace UserInterface.Loading
+{
+    public class LoadingScreen : MenuBase, IFastAccess
+    {
+        private bool _isPostActionPhase;
+        private LoadingHintsBridge _loadingHintBridge;
+        private Sprite mc_loadingHint;
+        private UserInterface.Controls.Throbber.Throbber mc_throbber;
+        /// <summary>
+        /// Static: shared by all LoadingScreen instances and separate from the map in FirstLoading.
+        /// </summary>
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        public LoadingScreen()
+        {
+        }
+        protected override void Init()
+        {
+        }
+        protected override void Destroy()
+        {
+        }
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+        }
+        protected override void OnFocusIn(object sender, EventArgs e)
+        {
+        }
+        protected override void OnFocusOut(object sender, EventArgs e)
+        {
+        }
+        public override void OnBackKeyPress()
+        {
+        }
+        /// <summary>
+        /// Explicit implementation; callers must hold an IFastAccess reference to reach it.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

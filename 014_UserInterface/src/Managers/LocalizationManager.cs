@@ -1,0 +1,47 @@
+using System;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Logging;
+using Game;
+using Ixtarex.Engine.UI.Flash.Display;
+using Newtonsoft.Json;
+using Ixtarex.Util;
+using Ixtarex.Engine.Math;
+using Ixtarex.PAPA.OnlinePlatform;
+
+namespace UserInterface.Managers
+{
+    public class ParseValue
+    {
+        public string Key { get; set; }
+        public string Value { get; set; }
+
+        public ParseValue(string key, string value)
+        {
+            Key = key;
+            Value = value;
+        }
+    }
+
+    public class LocalizationManager
+    {
+		/// <summary>
+		/// Static, so one component serves every caller until it is reassigned.
+		/// </summary>
+		public static Game.GameLocalizationComponent LocalizationComponent { get; set; }
+		public static Ixtarex.Engine.LocalizationFormatterComponent LocalizationFormatter { get; set; }
+		public static bool IsChangingLanguage { get; set; }
+
+        /// <summary>
+        /// Bit flags, so operations combine: Abs | Percent is 3 and Abs | PercentageRemainder is 5,
+        /// while None (0) sets no bit.
+        /// </summary>
+        [Flags]
+        private enum NumberOperations
+        {
+            None = 0,
+            Abs = 1 << 0,
+            Percent = 1 << 1,
+            PercentageRemainder = 1 << 2,
+        }
+    }
+}

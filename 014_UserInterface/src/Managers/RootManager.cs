@@ -1,0 +1,498 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using Game;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.VFX;
+using Ixtarex.HooverborneEngineer;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Util;
+using UserInterface.Bridges;
+using UserInterface.Bridges.Multiplayer;
+using UserInterface.Controls;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Controls.Iris.Channel;
+using UserInterface.Controls.WorldComponents;
+using UserInterface.Managers.Controls;
+using UserInterface.Menus;
+using Event = Ixtarex.Engine.UI.Flash.Events.Event;
+using DirectionTween = UserInterface.Controls.Tween.DirectionTween;
+using Game.HudComponent;
+using UserInterface.Managers.Window;
+using UserInterface.Utilities;
+
+namespace UserInterface.Managers
+{
+    public partial class RootManager : MovieClip , IFastAccess
+    {
+        /// <summary>
+        /// Single shared instance, assigned only from inside this class. It is null until the root
+        /// exists, so the static debug setters below check it before use.
+        /// </summary>
+        public static RootManager Instance { get; private set; }
+
+        /// <summary>
+        /// Each debug switch is a write-only static property tagged for the "Menu" debug category.
+        /// Setting the value is what triggers the action.
+        /// </summary>
+        [Debug("Menu")]
+        public static bool ShowHUDInterface
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // The pointcut state follows the HUD switch on both branches. It runs before any
+                // component is shown or hidden, and it is skipped when no root instance exists.
+                Instance?.SetPointcutsState(value);
+
+                // Showing and hiding mirror each other. They affect the game's components, then
+                // the main HUD, then the world UI, and each step tolerates a missing game or world
+                // manager.
+                if (value)
+                {
+                    var game = Engine.GetEngine().GetGame();
+                    game?.ShowComponents();
+
+                    Instance?.MainHudManager.Show();
+                    UiWorldManager.Instance?.Show();
+                }
+                else
+                {
+                    var game = Engine.GetEngine().GetGame();
+                    game?.HideComponents();
+
+                    Instance?.MainHudManager.Hide();
+                    UiWorldManager.Instance?.Hide();
+                }
+            }
+        }
+
+        [Debug("Menu")]
+        public static bool ShowBossHealthBar
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (Instance == null)
+                    return;
+            }
+        }
+
+        [Debug("Menu")]
+        public static bool ProducerCaptureDisplay
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                if (Instance == null)
+                    return;
+            }
+        }
+
+        [Debug("Menu")]
+        public static bool VideoCaptureDisplay
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // Debug items are added only once the root exists. Setting this earlier is
+                // ignored, not deferred.
+                if (Instance == null)
+                    return;
+
+                // Enabling passes both extra flags as true. Disabling passes only false and leaves
+                // the remaining parameters at their defaults.
+                if (value)
+                    DebugMenu.AddDebugItems(Engine.GetEngine().GetInputManager(), true, true);
+                else
+                    DebugMenu.AddDebugItems(Engine.GetEngine().GetInputManager(), false);
+            }
+        }
+
+        [Debug("Menu")]
+        public static bool ShowIphonexLoss
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                // The assigned value is not read. Any assignment on a non-PC build reapplies the
+                // screen adjustment with the same fixed arguments, and PC builds do nothing.
+                if (!Engine.IsPC)
+                    ScreenAdjustment.InitializeAsLosing(5.8f, -1);
+            }
+        }
+
+        /// <summary>
+        /// The two stacks and the bounds sprite can be replaced only by this class or a subclass.
+        /// Other code reads them.
+        /// </summary>
+        public MenuStack PopUpStack { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public MenuStack MenuStack { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public Sprite MasterBounds { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        public EnvironmentTypes Environment { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public MenuGameMode ActiveGameMode { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        public GameDatabase GameDataBase { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        /// <summary>
+        /// Lookup tables keyed by concrete type, so each control or bridge type maps to at most one
+        /// entry.
+        /// </summary>
+        public Dictionary<Type, Control> ControlsByType { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public Dictionary<Type, Bridge> BridgesByType { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        public Random Random { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public GlobalEventDispatcher GlobalEventDispatcher { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        public VFXManager VfxManager { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        public Type RootClass { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public CancellationTokenSource RootCancellationTokenSource { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// Other code can set this but cannot read it back. Only this class reads the value.
+        /// </summary>
+        public string RootMusic { [MethodImpl(MethodImplOptions.NoInlining)] set; private get; }
+
+        public PlayerProfileComponent Profile { [MethodImpl(MethodImplOptions.NoInlining)] protected set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// Public setter: any caller can flip this flag, so it does not by itself prove
+        /// initialization has finished.
+        /// </summary>
+        public bool HasBeenInitialized { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public bool IsWiderThanMaster { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        public delegate void RootEventHandler();
+
+        /// <summary>
+        /// Raised with no arguments. Handlers read whatever state they need from the root.
+        /// </summary>
+        public event RootEventHandler RootInitialized;
+
+        #region Debug
+        /// <summary>
+        /// Write-only debug pair. A number set here is formatted with StringFormat.NumberFormat and
+        /// passed to the next property, which only writes the text to debug output and stores
+        /// nothing.
+        /// </summary>
+        public double DebugNumberToFormat {[MethodImpl(MethodImplOptions.NoInlining)] set => DebugNumberFormatted = StringFormat.NumberFormat(value); }
+        public string DebugNumberFormatted {[MethodImpl(MethodImplOptions.NoInlining)] set => Debug.WriteLine(value); }
+        #endregion
+
+        /// <summary>
+        /// Both parameters default to null, so this can be called directly as well as attached as
+        /// an event handler.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void WaitForStage(object sender = null, EventArgs e = null)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RemovedFromStageHandler(object sender, EventArgs e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProfileLoaded(object sender, EventArgs e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ProfileUnloaded(object sender, EventArgs e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void WorldPlayModeChangedHandler(object sender, PlayModeChangedEventArgs e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void PreloadIrisAssets()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void Destroy()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void StageCaptureTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void DebugChangedHandler(EventDispatcher sender, Event e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AppFocusGainedHandler()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnFocusRegained(ITween tween, object param)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void OnStageResize(object sender, EventArgs e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UpdateLayoutByRequest()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void UpdateLayout()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RefreshFillerDisplay()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ShowFiller()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void CreateLayers()
+        {
+
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void CreateSystemInstances()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void CreateBridges()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void CreateControls()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void RegisterMenus()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void InitiateFlow()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnMobaMatchedHandler(MultiplayerModes mode)
+        {
+
+        }
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void InitializeBitmapCache()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnShowDebugPopUp(string title, string message, bool allowClose, List<ButtonAction> actions, string icon, bool dismissAfter)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnShowErrorPopUp(string title, string message, bool allowClose, List<ButtonAction> actions, string icon, bool dismissAfter)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnShowErrorScrollablePopUp(string title, string message, bool allowClose, List<ButtonAction> actions, string icon, bool dismissAfter)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnShowErrorPopUpCallback(object sender, PopUpAnswer args)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnShowThrobber(bool isVisible, string key, bool alwaysVisible = true)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnClearThrobber()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnShowServerConnectionThrobber(bool isVisible, GameClientComponent.ClientConnectedState state)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReleaseCachedData(string key)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetCachedData<T>(string key, T value)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CloseAlertPopup(bool isSystemAlert)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void TimeoutAlert(bool isTransaction = false, string bodyStrId = null, string titleStrId = null, bool isTimeoutHandled = false)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TimeoutCallback(object sender, PopUpAnswer args)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void UnknownAlert(bool isTransaction = false, string debugMsg = null)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ChampionInventoryFullAlert()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void championInventoryCallback(object sender, PopUpAnswer args)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SpecialShopCallback(object sender, PopUpAnswer args)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GuildShopCallback(object sender, PopUpAnswer args)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearPendingRedirections()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void GearInventoryFullAlert()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void GearInventoryCallback(object sender, PopUpAnswer args)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void KeyPressedEventHandler(object sender, KeyPressEventArgs e)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnBackKeyPress()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void OnMenuKeyPress()
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void PushDebugMenu(string category = null)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetPointcutsState(bool isEnabled)
+        {
+
+        }
+
+        /// <summary>
+        /// Forwards the token, level and value unchanged to the MovieClip helper, with this
+        /// instance as the target.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            MovieClip.fastaccess_set0(this, token, level, value);
+        }
+    }
+}

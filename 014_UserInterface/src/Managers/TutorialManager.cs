@@ -1,0 +1,916 @@
+using Game;
+using Ixtarex.Aspects;
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.Champions;
+using UserInterface.Bridges.Tutorial;
+using UserInterface.Bridges.Tutorial.VO;
+using UserInterface.Components;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Controls.String;
+using UserInterface.Controls.Tutorial;
+using UserInterface.Menus.Debug.DebugDisplayContainer.Controls;
+using UserInterface.Utilities;
+
+namespace UserInterface.Managers
+{
+	/// <summary>
+	/// Shows one scripted tutorial at a time on top of the stage. It steps through
+	/// CurrentTutorial.steps by CurrentStepIndex and ends the tutorial once the index passes the
+	/// last step.
+	/// </summary>
+	public class TutorialManager : ContainerBase
+	{
+		public const int STEP_DELAY = 350;
+		public const float BLOCKER_ALPHA = 0.75f;
+
+		public TutorialVO CurrentTutorial {get; private set;}
+		public StepVO CurrentStep {get; private set;}
+		public TutorialHighlightTarget CurrentTarget { private get; set; }
+		public List<TutorialHighlightTarget> HUDDisplayTargets { private get; set; }
+		public List<TutorialHighlightTarget> HUDLockedTargets { private get; set; }
+
+		public int CurrentStepIndex { private get; set; }
+		public bool IsStepReady { private get; set; }
+		public bool IsContextualTutorialPending { private get; set;}
+		public bool HasLockedList { private get; set; }
+		public bool AreCaptureListenersActive { get; private set; }
+
+		public bool DebugAllowInteraction
+		{
+			set { _debugAllowInteraction = value; }
+		}
+
+		public DebugDisplayText mc_debugDisplay;
+		public TutorialSkillAnimation mc_skillAnimation;
+		public TutorialHighlight mc_highlight;
+		public TutorialTip mc_tip;
+		public BitmapBase mc_hintImage;
+		public TutorialRewards mc_rewards;
+		public Sprite mc_targetHolder;
+		public Sprite mc_blocker;
+		public Sprite mc_hudDisplayHolder;
+
+		private TutorialBridge _tutorialBridge;
+		private Tween _timeoutTween;
+		private Tween _currentStepTween;
+		private ITween tween_removeListenersDelayCall;
+		private string SkillAnimationTargetId;
+		private List<string> _conditionalTargets;
+		private bool _debugAllowInteraction;
+		private string _debugTutorialId;
+
+		public TutorialManager() : base()
+		{
+
+		}
+
+		protected override void Init()
+		{
+			base.Init();
+
+			// Init adds the manager to the stage and Destroy removes it, so the two must stay
+			// paired.
+			StaticMembers.Stage.AddChild(this);
+
+			_tutorialBridge = TutorialBridge.Instance;
+			_timeoutTween = new Tween();
+
+			// The overlay itself takes no mouse input; touches are filtered by the stage capture
+			// listeners instead.
+			MouseEnabled = false;
+
+			HideHighlight();
+		}
+
+		protected override void Destroy()
+		{
+			base.Destroy();
+			StaticMembers.Stage.RemoveChild(this);
+		}
+
+		protected override void RegisterEventListeners()
+		{
+			base.RegisterEventListeners();
+
+			_tutorialBridge.TutorialBegin += TutorialBeginHandler;
+			_tutorialBridge.TutorialEnd += TutorialEndHandler;
+			_tutorialBridge.TutorialInGameBegin += TutorialIngameBeginHandler;
+			_tutorialBridge.ContextualTutorialBegin += ContextualTutorialBeginHandler;
+			_tutorialBridge.TutorialFailed += TutorialFailedHandler;
+		}
+
+		protected override void UnregisterEventListeners()
+		{
+			base.UnregisterEventListeners();
+
+			_tutorialBridge.TutorialBegin -= TutorialBeginHandler;
+			_tutorialBridge.TutorialEnd -= TutorialEndHandler;
+			_tutorialBridge.TutorialInGameBegin -= TutorialIngameBeginHandler;
+			_tutorialBridge.ContextualTutorialBegin -= ContextualTutorialBeginHandler;
+			_tutorialBridge.TutorialFailed -= TutorialFailedHandler;
+		}
+
+		public override void Show()
+		{
+			mc_tip.Visible = false;
+			mc_hintImage.Visible = false;
+			mc_skillAnimation.Alpha = 0f;
+		}
+
+		private void TutorialEndHandler(object sender, UITutorialEventArgs args)
+		{
+			ClearTutorial();
+		}
+
+		private void ContextualTutorialBeginHandler(object sender, EventArgs e)
+		{
+			var tutorialScenarioId = 1940;
+
+			// Any running tutorial is cleared first, so its listeners, tweens and moved target are
+			// undone before CurrentTutorial is replaced.
+			if (CurrentTutorial != null)
+				ClearTutorial();
+
+			CurrentTutorial = _tutorialBridge.LoadTutorialScenario(tutorialScenarioId);
+			// Unskillable tutorials use TutorialMode.All; all others only show hints.
+			_tutorialBridge.TutorialMode = CurrentTutorial.unskillable ? TutorialMode.All : TutorialMode.HintOnly;
+			_tutorialBridge.CurrentSubState = CurrentTutorial.tutorialState;
+			CurrentStepIndex = 0;
+
+			NextStep();
+		}
+
+		private void TutorialFailedHandler(object sender, UITutorialEventArgs args)
+		{
+			EndTutorial();
+		}
+
+		private void TutorialIngameBeginHandler(object sender, UITutorialEventArgs args)
+		{
+			if (args.TutorialVO == null)
+				return;
+
+			if (CurrentTutorial != null)
+				ClearTutorial();
+
+			CurrentTutorial = args.TutorialVO;
+			_tutorialBridge.TutorialMode = CurrentTutorial.unskillable ? TutorialMode.All : TutorialMode.HintOnly;
+			_tutorialBridge.CurrentSubState = CurrentTutorial.tutorialState;
+			CurrentStepIndex = 0;
+
+			// These scenario ids take their own paths; the first two return before NextStep, so no
+			// step starts from this handler for them.
+			if (CurrentTutorial.scenarioId == 1530)
+			{
+				SetPlayerNameCallback(new UserInterfaceRequestResponse());
+				return;
+			}
+
+			if (CurrentTutorial.scenarioId == 1520)
+			{
+				SetupChampionGearEmptySlot();
+
+				return;
+			}
+
+			if (CurrentTutorial.scenarioId == 2180)
+			{
+				SetupChampionLowestGearUpgrade();
+			}
+
+			NextStep();
+		}
+
+		private void TutorialBeginHandler(object sender, UITutorialEventArgs args)
+		{
+			if (args.TutorialVO == null)
+				return;
+
+			mc_highlight.mc_hintImage.Visible = false;
+
+			if (CurrentTutorial != null)
+				ClearTutorial();
+
+			CurrentTutorial = args.TutorialVO;
+			_tutorialBridge.TutorialMode = CurrentTutorial.unskillable ? TutorialMode.All : TutorialMode.HintOnly;
+			_tutorialBridge.CurrentSubState = CurrentTutorial.tutorialState;
+			CurrentStepIndex = 0;
+
+			NextStep();
+		}
+
+		private void StageCaptureTouchHandler(object sender, TouchEventArgs touchEvent)
+		{
+			// touchLockCut picks when touches are swallowed: 1 before the step is ready, 2 once it
+			// is ready, 3 in both phases. Otherwise touches are still swallowed whenever there is
+			// no current target.
+			if ((CurrentStep.touchLockCut == 1 || CurrentStep.touchLockCut == 3) && !IsStepReady)
+			{
+				touchEvent.StopImmediatePropagation();
+				touchEvent.StopPropagation();
+			}
+			else if ((CurrentStep.touchLockCut == 2 || CurrentStep.touchLockCut == 3) && IsStepReady)
+			{
+				touchEvent.StopImmediatePropagation();
+				touchEvent.StopPropagation();
+			}
+			else if (CurrentTarget == null)
+			{
+				touchEvent.StopImmediatePropagation();
+				touchEvent.StopPropagation();
+			}
+		}
+
+		/// <summary>
+		/// Runs when _timeoutTween ends. Timeout steps exit with their own exit type and value, and
+		/// an interrupt exit first hides the tutorial; input steps exit as a countdown; other step
+		/// types ignore it.
+		/// </summary>
+		private void DurationTimeoutHandler(object param)
+		{
+			if (CurrentTutorial == null)
+				return;
+
+			if (CurrentStep.type == StepVO.TYPE_TIME_OUT)
+			{
+				if (CurrentStep.exitType == StepVO.EXIT_TYPE_INTERRUPT)
+					CurrentTutorial.TutorialMode = TutorialMode.Hidden;
+
+				_tutorialBridge.ExitCurrentStep(CurrentStep.exitType, CurrentStep.exitValue);
+			}
+			else if (CurrentStep.type == StepVO.TYPE_INPUT)
+				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_COUNTDOWN);
+		}
+
+		private void ConditionTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentTarget.TargetId);
+		}
+
+		private void ConditionListItemSelectHandler(object sender, ListViewItemEventArgs e)
+		{
+			_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentTarget.TargetId);
+		}
+
+		private void ConditionEnterViewHandler(object sender, UITutorialEventArgs args)
+		{
+			if (_conditionalTargets != null && _conditionalTargets.Contains(args.TargetId))
+				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentTarget.TargetId);
+		}
+
+		private void ConditionExitViewHandler(object sender, UITutorialEventArgs args)
+		{
+			if (_conditionalTargets != null && _conditionalTargets.Contains(args.TargetId))
+				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentTarget.TargetId);
+		}
+
+		private void ConditionActionHandler(object sender, UITutorialEventArgs args)
+		{
+			_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentTarget.TargetId);
+		}
+
+		private void NextStep()
+		{
+			// Passing the last step ends the tutorial; an empty step list ends it on the first
+			// call.
+			if (CurrentStepIndex >= CurrentTutorial.steps.Count)
+			{
+				EndTutorial();
+				return;
+			}
+
+			CurrentStep = CurrentTutorial.steps[CurrentStepIndex];
+
+			// A step that points at a list item (listIndex >= 0) is not ready until the list is
+			// locked, and StageCaptureTouchHandler depends on this readiness.
+			if (CurrentStep.listIndex >= 0 && HasLockedList == false)
+				IsStepReady = false;
+			else
+				IsStepReady = true;
+
+			var cs = CachedStates;
+			var player = Player.main;
+
+			if (player != null)
+			{
+				// skillAnimation holds a champion id, with -1 meaning none. Such a step is forced
+				// to 7500 ms and plays after STEP_DELAY (350 ms) through _timeoutTween.
+				if (CurrentStep.skillAnimation > -1)
+				{
+					var champion = player.getChampionById(CurrentStep.skillAnimation);
+
+					// The cached champion is replaced only when the id differs, so the same
+					// champion keeps its existing ChampionVO.
+					if (cs.CurrentChampion == null || cs.CurrentChampion.Id != champion.intId)
+						cs.CurrentChampion = new ChampionVO(champion);
+
+					CurrentTutorial.interruptable = CurrentStep.interruptable;
+					CurrentStep.duration = 7500;
+
+					_timeoutTween.Delay = STEP_DELAY;
+					_timeoutTween.AddEventListener(Tween.TWEEN_END, PlayCurrentStep);
+					_timeoutTween.From(0f).To(1f).Play();
+				}
+				else
+					_tutorialBridge.CurrentTutorialPlayStepAnimation = null;
+			}
+			else
+			{
+				_tutorialBridge.CurrentTutorialPlayStepAnimation = null;
+			}
+
+			// false takes the preview-button path rather than the skill-button press.
+			CheckReleaseDPad(CurrentStep.TutorialTarget, false);
+
+			SetCurrentTarget();
+
+			if (CurrentTarget != null)
+			{
+				var targetParent = CurrentTarget.Parent;
+
+				if (CurrentStep.highlight)
+				{
+					ShowHighlight();
+					MoveTarget(CurrentTarget, mc_targetHolder);
+
+					// targetParent was read before MoveTarget, so this re-adds the manager to the
+					// target's former parent, except for HUD targets.
+					if (targetParent != mc_hudDisplayHolder)
+						targetParent.AddChild(this);
+				}
+				else
+					HideHighlight();
+
+				Utilities.ITween tween = null;
+
+				// With a locked list the step waits for the scroll view to reach the target, and
+				// PlayCurrentStep runs from the scroll tween's end. The target's grandparent must
+				// implement ITutorialScrollableView or the cast throws.
+				if (HasLockedList && targetParent != mc_hudDisplayHolder)
+				{
+					var scrollView = ((ITutorialScrollableView) targetParent.Parent);
+
+					tween = scrollView.ScrollToTarget(CurrentStep.TutorialTarget, null, null, CurrentStep.listIndex);
+
+					if (tween != null)
+						tween.AddListener(Utilities.ITween.TWEEN_END, new EventListenerDelegate(PlayCurrentStep));
+				}
+
+				// With no scroll tween the step plays after STEP_DELAY. The target is passed
+				// along, so PlayCurrentStep takes the list-select path.
+				if (tween == null)
+				{
+					Utilities.Waiter.CallFunctionWithDelay(STEP_DELAY, PlayCurrentStep, CurrentTarget);
+				}
+			}
+			else
+			{
+				HideHighlight();
+
+				// Battle-end steps wait for the battle UI to finish hiding instead of a fixed
+				// delay.
+				if (CurrentStep.conditionType.Equals(StepVO.CONDITION_BATTLE_END) == true)
+				{
+					BattleManager.Instance.addEventListener(EventId.HIDE_UI_FINISHED, () => {
+						PlayCurrentStep(null);
+					});
+				}
+				else
+				{
+					_currentStepTween = Tween.delayedCall(STEP_DELAY, PlayCurrentStep);
+				}
+			}
+		}
+
+		private void GameCmdCallback(GameCmdResponse response)
+		{
+			if (CurrentStep.type == StepVO.TYPE_RECEIVE_EVENT && string.IsNullOrEmpty(CurrentStep.conditionType))
+			{
+				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK,string.Empty);
+			}
+		}
+
+		private void PlayCurrentStep(object param)
+		{
+			// When called from a tween end, this handler is detached from that tween so the tween
+			// does not replay the step the next time it ends.
+			if (param is ITween)
+			{
+				var t = param as ITween;
+
+				t.RemoveEventListener(Utilities.ITween.TWEEN_END, PlayCurrentStep);
+				t.RemoveEventListener(Utilities.ITween.TWEEN_END, new EventListenerDelegate(DurationTimeoutHandler));
+			}
+
+			// "-1" marks an absent key. Text wins over subtext for ErrorMessageId; the tip shows
+			// both when both exist, otherwise whichever is set.
+			if (CurrentStep.textKey != "-1")
+				CachedStates.ErrorMessageId = CurrentStep.textKey;
+			else if (CurrentStep.subtextKey != "-1")
+				CachedStates.ErrorMessageId = CurrentStep.subtextKey;
+
+			if (CurrentStep.subtextKey != "-1" && CurrentStep.textKey != "-1")
+			{
+				mc_tip.SetText(CurrentStep.textKey);
+				mc_tip.SetSubText(CurrentStep.subtextKey);
+			}
+			else if (CurrentStep.subtextKey != "-1")
+				mc_tip.SetText(CurrentStep.subtextKey);
+			else if (CurrentStep.textKey != "-1")
+				mc_tip.SetText(CurrentStep.textKey);
+
+			var pos = CurrentStep.targetPos;
+			mc_tip.X = pos.x;
+			mc_tip.Y = pos.y;
+
+			if (CurrentStep.type == StepVO.TYPE_INPUT)
+			{
+				if (MathUtility.IsZero(CurrentStep.duration) == false)
+				{
+					_tutorialBridge.EnableInput(CurrentStep.duration);
+				}
+				else
+				{
+					_tutorialBridge.EnableInput();
+				}
+			}
+
+			if (CurrentStep.skillAnimation > -1)
+				mc_skillAnimation.Targetid = CurrentTarget.TargetId;
+
+			AddTouchCaptureListeners();
+
+			// A target argument means the step ends through list selection. Without one, a
+			// positive duration starts the timeout tween that calls DurationTimeoutHandler.
+			if (param is TutorialHighlightTarget)
+			{
+				AddListSelectConditionListener();
+			}
+			else
+			{
+				if (CurrentStep.duration > 0)
+				{
+					_timeoutTween.AddEventListener(Tween.TWEEN_END, DurationTimeoutHandler);
+					_timeoutTween.Duration = CurrentStep.duration;
+					_timeoutTween.From(0f).To(1f).Play();
+				}
+			}
+		}
+
+		private void SetCurrentTarget()
+		{
+			CurrentTarget = null;
+			// A target is looked up only when IsHardmode equals whether the tutorial's character
+			// is the normal player. Otherwise CurrentTarget stays null, and all touches are
+			// swallowed by the capture handler.
+			var normal = CachedStates.NormalPlayerId == CurrentTutorial.characterId;
+
+			if (CachedStates.IsHardmode == normal)
+			{
+				CurrentStep.TutorialTarget.CheckSiblingId = true;
+				CurrentTarget = mc_targetHolder.GetTutorialTargetById(CurrentStep.TutorialTarget);
+				_conditionalTargets = ConditionManager.Instance.GetActiveTargetId();
+			}
+		}
+
+		private void LockTargetList(bool doLock)
+		{
+			if (CurrentTarget == null)
+				return;
+
+			var lockableParent = CurrentTarget.Parent;
+
+			// Walks every ancestor so nested lockable containers are locked or unlocked together.
+			while (lockableParent != null)
+			{
+				if (lockableParent is ITutorialLockable)
+					((ITutorialLockable) lockableParent).SetTutorialLocked(doLock);
+
+				lockableParent = lockableParent.Parent;
+			}
+		}
+
+		private void RefreshSelectState(object selectedIndexes)
+		{
+			IntVector selection = null;
+			var target = CurrentTarget as TutorialButton;
+
+			if (target is ITutorialItemRendererTarget)
+			{
+				if (target is ITutorialLockable)
+					((ITutorialLockable) target).SetTutorialLocked(false);
+
+				var lockableParent = target.Parent;
+
+				while (lockableParent != null)
+				{
+					if (lockableParent is ITutorialLockable)
+						((ITutorialLockable) lockableParent).SetTutorialLocked(false);
+
+					lockableParent = lockableParent.Parent;
+				}
+			}
+			else if (selectedIndexes is List<IntVector>)
+			{
+				var indexes = selectedIndexes as List<IntVector>;
+
+				if (indexes.Count > 0)
+					selection = indexes[0];
+			}
+
+			// && binds tighter than ||: proceed when there is no selection, or when the first
+			// selection is in array 0 at the step's listIndex.
+			if (selection == null || selection.arr == 0 && selection.x == CurrentStep.listIndex)
+			{
+				var scrollId = CachedStates.CurrentScrollViewId;
+
+				// The adventure stage list is never scrolled back; the HUD holder is searched
+				// before the target holder.
+				if (scrollId != "main_list_adventure_stages" && mc_hudDisplayHolder.GetTutorialTargetById(new TutorialTarget(scrollId)) != null)
+				{
+					var scroll = mc_hudDisplayHolder.GetTutorialTargetById(new TutorialTarget(scrollId));
+
+					if (scroll is TutorialScroller)
+						((TutorialScroller)scroll).ToTutorialTarget();
+				}
+				else if (scrollId != "main_list_adventure_stages" && mc_targetHolder.GetTutorialTargetById(new TutorialTarget(scrollId)) != null)
+				{
+					var scroll = mc_targetHolder.GetTutorialTargetById(new TutorialTarget(scrollId));
+
+					if (scroll is TutorialScroller)
+						((TutorialScroller)scroll).ToTutorialTarget();
+				}
+				HideHighlight();
+				mc_skillAnimation.Alpha = 1;
+				LockTargetList(false);
+
+				target.RemoveListeners();
+
+				// The step exits before the target is put back. The delayed removal only acts if
+				// capture listeners were added again in the meantime, since removal does nothing
+				// while they are inactive.
+				_tutorialBridge.ExitCurrentStep(StepVO.EXIT_TYPE_CLICK, CurrentStep.TutorialTarget.TargetId);
+
+				if (CurrentStep.highlight || HasLockedList)
+				{
+					// targetPos moves a HUD target only when both coordinates are non-zero;
+					// otherwise the target returns to its original parent.
+					if (target.Parent == mc_hudDisplayHolder && CurrentStep.targetPos.x != 0 && CurrentStep.targetPos.y != 0)
+					{
+						target.X = CurrentStep.targetPos.x;
+						target.Y = CurrentStep.targetPos.y;
+					}
+					else
+					{
+						target.ReturnToParent();
+					}
+
+					RemoveTouchCaptureListeners();
+					DelayRemoveTouchCaptureListeners();
+				}
+			}
+		}
+
+		private void SetupHUDDisplay(bool doSetup)
+		{
+			if (CurrentTarget == null)
+				return;
+
+			// Hard mode uses only local-prefix targets and normal mode only the others. On a
+			// mismatch both HUD lists are set to empty rather than null.
+			if (CachedStates.IsHardmode == (CurrentTarget.TutorialTarget.PrefixMode != TutorialTarget.LOCAL_PREFIX))
+			{
+				HUDDisplayTargets = new List<TutorialHighlightTarget>();
+				HUDLockedTargets = new List<TutorialHighlightTarget>();
+				return;
+			}
+
+			var adventureId = CurrentTarget.GetComponent<TutorialTarget>().AdventureId;
+			HUDDisplayTargets = mc_hudDisplayHolder.GetTutorialTargetListByAdventureId(adventureId, StepVO.ACTION_DISPLAY);
+			HUDLockedTargets = mc_hudDisplayHolder.GetTutorialTargetListByAdventureId(adventureId, StepVO.ACTION_ONLOCK);
+		}
+
+		private void CheckReleaseDPad(TutorialTarget tutorialTarget, bool isSkillButton = true)
+		{
+			if (tutorialTarget == null)
+				return;
+
+			var targetParent = mc_targetHolder;
+
+			if (targetParent == null)
+			{
+				var controller = (TutorialTarget.LOCAL_PREFIX + tutorialTarget.TargetId).GetReference<UnityHomeSceneMediator>();
+				targetParent = controller.view.dPad;
+			}
+
+			if (targetParent == null)
+				return;
+
+			var dpad = targetParent.GetTutorialTargetById(new TutorialTarget("mc_skill_buttons"));
+
+			if (dpad != null)
+			{
+				// The d-pad is acted on only when its alpha is below 0.9; the press is simulated
+				// through the home scene mediator.
+				if (dpad.Alpha < 0.9f)
+				{
+					var mc_preview = targetParent.GetTutorialTargetById(new TutorialTarget("mc_preview_button"));
+					var controller = "HomeSceneMediator".GetReference<UnityHomeSceneMediator>();
+
+					if (isSkillButton)
+						controller.OnSkillButtonPressed(null);
+					else
+						controller.stageChampionButton_onClick(mc_preview);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Order matters: the skill animation and highlight attach before the target leaves its
+		/// parent, and the manager is added last so it sits above the moved target.
+		/// </summary>
+		private void MoveTarget(TutorialHighlightTarget target, DisplayObjectContainer newParent)
+		{
+			target.AddChild(mc_skillAnimation);
+			mc_skillAnimation.Alpha = 0f;
+			mc_highlight.AttachTarget(target, newParent);
+			target.RemoveSelf();
+			newParent.Children.Add(target);
+			target.SetParent(newParent);
+			newParent.AddChild(this);
+		}
+
+		private void MoveBackTarget(TutorialHighlightTarget target)
+		{
+			target.RemoveChild(mc_skillAnimation);
+			mc_highlight.AttachTarget(null);
+			target.ReturnToParent();
+		}
+
+		private void ShowHighlight(bool showBlocker = true)
+		{
+			// The blocker shows only when both the argument and the step allow it.
+			if (!showBlocker || CurrentStep.showBlocker == false)
+				mc_blocker.Alpha = 0;
+			else
+				mc_blocker.Alpha = 1;
+
+			// The highlight fades in only when IsHardmode matches whether the target id starts
+			// with the local prefix.
+			var show = CurrentStep.highlight && CachedStates.IsHardmode == (CurrentTarget.TargetId.IndexOf(TutorialTarget.LOCAL_PREFIX) == 0);
+			mc_highlight.AlphaTo(show ? 1f : 0f, 0.5f);
+		}
+
+		private void HideHighlight()
+		{
+			mc_blocker.AlphaTo(0, 0.85f, BlockerFadeOutComplete);
+		}
+
+		private void BlockerFadeOutComplete(object sender)
+		{
+			mc_blocker.Alpha = 0;
+		}
+
+		private void AddListSelectConditionListener()
+		{
+			// Zero-duration steps still run _timeoutTween, but only receive-event steps hook
+			// DurationTimeoutHandler to it.
+			if (CurrentStep.duration == 0)
+			{
+				if (CurrentStep.type == StepVO.TYPE_RECEIVE_EVENT)
+					_timeoutTween.AddEventListener(Tween.TWEEN_END, new EventListenerDelegate(DurationTimeoutHandler));
+
+				_timeoutTween.From(0f).To(1f).Play();
+			}
+
+			// With no list type the selection is resolved at once; otherwise the list is told
+			// which type to report.
+			if (string.IsNullOrEmpty(CurrentStep.TutorialTarget.ListType))
+			{
+				RefreshSelectState(null);
+				return;
+			}
+
+			GameEvent.Fire("UI_SET_SELECT_LIST", CurrentStep.TutorialTarget.ListType);
+		}
+
+		private void RemoveListItemSelectConditionListener()
+		{
+		}
+
+		private void AddTouchCaptureListeners()
+		{
+			// The flag guarantees the handlers are never added twice.
+			if (AreCaptureListenersActive == false)
+			{
+				AreCaptureListenersActive = true;
+				StaticMembers.Stage.AddEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				StaticMembers.Stage.AddEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+			}
+		}
+
+		private void RemoveTouchCaptureListeners()
+		{
+			if (AreCaptureListenersActive)
+			{
+				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				AreCaptureListenersActive = false;
+			}
+		}
+
+		private void DelayRemoveTouchCaptureListeners()
+		{
+			tween_removeListenersDelayCall = Waiter.CallFunctionWithDelay(0.35f, RemoveTouchCaptureListeners);
+		}
+
+		/// <summary>
+		/// Listeners go at once, but the bridge is told to end the tutorial only 0.35 s later.
+		/// </summary>
+		public void EndTutorial()
+		{
+			StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
+			StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+			AreCaptureListenersActive = false;
+
+			tween_removeListenersDelayCall = Waiter.CallFunctionWithDelay(0.35f, () => {
+				_tutorialBridge.EndCurrentTutorial();
+				ConditionManager.Instance.UnregisterListCallback();
+			});
+		}
+
+		/// <summary>
+		/// Undoes everything a step set up (input, capture, tweens, locks, d-pad and the moved
+		/// target) before dropping the tutorial. CurrentTutorial must be non-null here because its
+		/// unskillable flag is read.
+		/// </summary>
+		private void ClearTutorial()
+		{
+			_tutorialBridge.EnableInput();
+
+			if (AreCaptureListenersActive)
+			{
+				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_ADD_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				StaticMembers.Stage.RemoveEventListener("TUTORIAL_STAGE_REMOVE_CAPTURE_LISTENER", StageCaptureTouchHandler);
+				AreCaptureListenersActive = false;
+			}
+
+			if (_timeoutTween != null)
+			{
+				_timeoutTween.RemoveEventListener(Tween.TWEEN_END, DurationTimeoutHandler);
+				_timeoutTween.RemoveEventListener(Tween.TWEEN_END, PlayCurrentStep);
+				_timeoutTween.Stop();
+			}
+			if (_currentStepTween != null)
+				_currentStepTween.Stop();
+
+			HUDDisplayTargets = null;
+			HUDLockedTargets = null;
+
+			LockTargetList(false);
+			CheckReleaseDPad(CurrentTarget != null ? CurrentTarget.TutorialTarget : null, CurrentTutorial.unskillable);
+
+			if (CurrentTarget != null)
+			{
+				MoveBackTarget(CurrentTarget);
+				CurrentTarget = null;
+			}
+
+			CurrentTutorial = null;
+			CurrentStep = null;
+			RemoveTouchCaptureListeners();
+			HideHighlight();
+		}
+
+		private void PromptSkipTutorialCallback(object sender, PopUpAnswer args)
+		{
+			if (args == PopUpAnswer.Positive)
+				_tutorialBridge.EndCurrentTutorial();
+		}
+
+		/// <summary>
+		/// Polls every 0.25 s until Player.main exists with a username of at least two characters,
+		/// then ends the tutorial.
+		/// </summary>
+		private void SetPlayerNameCallback(UserInterfaceRequestResponse obj)
+		{
+			if (CurrentTutorial.scenarioId != 1530)
+				return;
+
+			if (Player.main == null)
+			{
+				Waiter.CallFunctionWithDelay(0.25f, SetPlayerNameCallback, obj);
+				return;
+			}
+
+			var userName = Player.main.username;
+
+			if (!string.IsNullOrEmpty(userName) && userName.Length > 1)
+			{
+				CurrentTutorial = null;
+				_tutorialBridge.EndCurrentTutorial();
+
+				return;
+			}
+
+			Waiter.CallFunctionWithDelay(0.25f, SetPlayerNameCallback, obj);
+		}
+
+		private void SetupChampionGearEmptySlot(bool? withGear = null)
+		{
+		}
+
+		private void SetupChampionLowestGearUpgrade()
+		{
+		}
+
+		private void SetupFirstPlayableChampion()
+		{
+		}
+
+		private void IngameRedirectionPopUpCallback(object sender, PopUpAnswer args)
+		{
+		}
+
+		public string DebugTutorialId
+		{
+			set { _debugTutorialId = value; }
+		}
+
+		public string DebugTarget { private get; set; }
+
+		private void DebugEndTutorial()
+		{
+			mc_debugDisplay.StopListeningTouch();
+			mc_debugDisplay.Visible = false;
+		}
+
+		private void DebugTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+
+		private void CheatTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+
+		public void ShowDebugButton(bool visible)
+		{
+			mc_targetHolder.AddChild(mc_debugDisplay);
+			mc_debugDisplay.Visible = visible;
+			_debugTutorialId = null;
+			mc_debugDisplay.DisplayText = "Click to skip\nTutorial";
+
+			if (visible)
+				mc_debugDisplay.ListenForTouch(DebugEndTutorial);
+			else
+				mc_debugDisplay.StopListeningTouch();
+		}
+
+		public void Log(string text)
+		{
+			mc_debugDisplay.Visible = true;
+			mc_debugDisplay.DisplayText = text;
+		}
+
+		private void ScrollToTargetCompleteHandler(ITween tween, object param)
+		{
+			if (param is TutorialHighlightTarget)
+			{
+				var target = param as TutorialHighlightTarget;
+				MoveTarget(target, mc_targetHolder);
+				PlayCurrentStep(target);
+
+				return;
+			}
+
+			HideHighlight();
+			PlayCurrentStep(null);
+		}
+
+		private void DebugTargetResetHandler(ITween t, object param)
+		{
+			DebugTarget = null;
+		}
+
+		private void DebugScrollToTargetCompleteHandler(ITween tween, object param)
+		{
+			if (param is TutorialHighlightTarget)
+			{
+				var target = param as TutorialHighlightTarget;
+				MoveTarget(target, mc_targetHolder);
+				PlayCurrentStep(target);
+
+				return;
+			}
+
+			HideHighlight();
+			PlayCurrentStep(null);
+
+			DebugTarget = null;
+		}
+	}
+}

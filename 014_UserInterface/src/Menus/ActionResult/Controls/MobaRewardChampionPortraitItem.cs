@@ -1,0 +1,38 @@
+using UserInterface.Controls.ChampionPortraitItem;
+using UserInterface.Components;
+using Game;
+using Game.UserInterface;
+using Game.UserInterface.Utility;
+using Ixtarex.Aspects;
+using UserInterface.Menus.ActionResult.Data;
+
+namespace UserInterface.Menus.ActionResult.Controls
+{
+    public class MobaRewardChampionPortraitItem : ChampionPortraitItem, IFastAccess
+    {
+        public string PlayerName
+        {
+            set
+            {
+                // A null name leaves the current text unchanged, so this setter cannot clear it.
+                if (value != null)
+                {
+                    SetText(value);
+                }                
+            }
+        }
+
+        public MobaRewardChampionPortraitItem()
+        {
+            SetFastName("MobaRewardsChampionWrapper");
+        }
+
+        /// <summary>
+        /// Fast-access values sent to this portrait are ignored.
+        /// </summary>
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+
+        }
+    }
+}

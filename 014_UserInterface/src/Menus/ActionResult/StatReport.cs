@@ -1,0 +1,164 @@
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using System;
+using System.Collections.Generic;
+using UserInterface.Components;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Controls;
+using UserInterface.Controls.LevelUp;
+using UserInterface.Menus.ActionResult.Controls;
+using UserInterface.Standby;
+using UserInterface.Utilities;
+using Game;
+using Ixtarex.Engine;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Controls.MyTeam;
+using UserInterface.Bridges.Mission;
+using Ixtarex.Engine.UI.XML;
+using UserInterface.Bridges.Gameplay;
+using UserInterface.Bridges.Common;
+using UserInterface.Components.Interfaces;
+using Ixtarex.Engine.UI.VFX;
+using Ixtarex.Engine.Math;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.DeltaDNA;
+
+namespace UserInterface.Menus.ActionResult
+{
+    /// <summary>
+    /// Modeless popup listing each hero's damage, healing and damage taken for the last battle.
+    /// Damage and healing are passed to each row together with the team maximum, so rows are scaled
+    /// against the best hero.
+    /// </summary>
+    class StatReport : PopUpMenu
+    {
+        // Initialization data
+        private ResultScreenParams _resultScreenArgs;
+
+        // Data
+        Dictionary<ChampionVO, BattleReportComponent.ChampionReport> BattleReport;
+        private float maxDamage;
+        private float maxHeal;
+
+        // UI Controls
+        private Sprite mc_background;
+        private BitmapBase mc_glow;
+        private TextBase tf_title;
+        private TextBase tf_endTime;
+
+        protected override void Init()
+        {
+            base.Init();
+
+            mc_background = GetElement <Sprite>("mc_background");
+            mc_glow = GetElement <BitmapBase>("mc_glow");
+            tf_title = GetElement <TextBase>("tf_title");
+            tf_endTime = GetElement <TextBase>("tf_endTime");
+
+            BattleReport = _resultScreenArgs.BattleReport;
+            // The maxima are reset on every Init so an earlier battle's peaks never carry over.
+            // With an empty report or all-zero values they stay 0, and every row gets 0 as its
+            // maximum.
+            maxDamage = 0.0f;
+            maxHeal = 0.0f;
+
+            foreach(KeyValuePair<ChampionVO, BattleReportComponent.ChampionReport> kvp in BattleReport)
+            {
+                if (maxDamage < kvp.Value.OutDamage)
+                    maxDamage = kvp.Value.OutDamage;
+
+                if (maxHeal < kvp.Value.OutHealing)
+                    maxHeal = kvp.Value.OutHealing;
+            }
+
+            tf_title.SetStringByID("IDS_STATS_MATCH_SUMMARY");
+            tf_endTime.SetStringByID("IDS_STATS_TIME");
+        }
+
+        protected override void Destroy()
+        {
+        }
+
+        protected override void RegisterFocusedListeners()
+        {
+            UnregisterFocusedListeners();
+        }
+
+        protected override void UnregisterFocusedListeners()
+        {
+            base.UnregisterFocusedListeners();
+            mc_closeBtn.Touchable = false;
+            BlockInput(false);
+        }
+
+        // Native callback (starting the View)
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+            base.OnPush(sender, e);
+
+            var loadoutData = Game.BattleReportComponent.GetPlayerBattleReport();
+            ListView championReports = GetElement <ListView>("mc_bg.mc_championReport");
+            if (championReports != null)
+            {
+                championReports.ItemDataRequested += ReportItemDataHandler;
+                championReports.ItemCount = loadoutData.Count;
+                // -1 so no row starts out selected.
+                championReports._SelectedIndex = -1;
+            }
+        }
+
+        // Native callback (exiting the View)
+        protected override void OnPop(object sender, EventArgs e)
+        {
+            base.OnPop(sender, e);
+        }
+
+        // Native callback (transition from background to foreground state)
+        protected override void OnFocusIn(object sender, EventArgs e)
+        {
+            base.OnFocusIn(sender, e);
+            RegisterFocusedListeners();     // register focused listeners (delayed)
+        }
+
+        // Native callback (transition from foreground to background state)
+        protected override void OnFocusOut(object sender, EventArgs e)
+        {
+            base.OnFocusOut(sender, e);
+            UnregisterFocusedListeners();
+        }
+
+        // Handler for ChampionReport population
+        private void ReportItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+            StatReportItem resultScreenItem = e.Item as StatReportItem;
+            // Rows are matched to heroes by index into BattleReport. ItemCount comes from
+            // GetPlayerBattleReport() in OnPush, so both sources must have the same count and
+            // order.
+            KeyValuePair<ChampionVO, BattleReportComponent.ChampionReport> reports = BattleReport.KeyValAtIndex(e.ItemIndex);
+
+            resultScreenItem.Init(reports.Key.TacticalBaseId, CommonUtils.GetChampionStarCount(reports.Key.RankId), 
+                reports.Value.OutDamage, maxDamage, reports.Value.OutHealing, maxHeal, reports.Value.DmgReceived - reports.Value.Heal);
+        }
+
+        // Handler for when the close button has been pressed
+        private void CloseBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // The button is disabled and input blocked before popping, so a second tap during the
+            // pop cannot start another Pop.
+            mc_closeBtn.Touchable = false;
+            BlockInput();
+            ViewStackManager.Pop();
+        }
+
+        public override void OnBackKeyPress()
+        {
+            // Back key behaves exactly like the close button. The handler never reads its sender
+            // or event, so nulls are fine.
+            CloseBtnTouchEndHandler(null, null);
+        }
+    }
+}

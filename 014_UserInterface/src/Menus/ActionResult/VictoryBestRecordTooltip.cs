@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using UserInterface.Components;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using UserInterface.Utilities;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Bridges.Mission;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.SubTitles;
+using UserInterface.Audio;
+using UserInterface.Utilities.Graphics;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine;
+using UserInterface.Menus.ChampionPanel;
+using UserInterface.Standby;
+
+namespace UserInterface.Menus.ActionResult
+{
+    class VictoryBestRecordTooltip : SimpleTooltip
+    {
+        /// <summary>
+        /// Must run before Show, which reads _champions.Count. The text always comes from the fixed
+        /// string ID with a fixed size.
+        /// </summary>
+        public void RefreshData(List<ChampionVO> champions, string title)
+        {
+            _champions = champions;
+            SetSimpleTooltipData("items", "IDS_STATIC_TEXT_VICTORY_SAMEGAME_TOOLTIP_BEST", 480.0f, 72.0f);       
+        }
+
+        public override void Show()
+        {
+            // Returns early while already shown, so ItemCount and the ItemDataRequested
+            // subscription are not applied twice in one showing.
+            if (IsShown == true)
+            {
+                return;
+            }
+
+            // Orthodox children setup for ListView
+            ListView champions_ListView = this.GetElement<ListView>("mc_bg.items_holder.mc_champions");
+            champions_ListView.ItemCount = _champions.Count;
+            champions_ListView.ItemDataRequested += ChampionsItemDataHandler;
+
+            base.Show();
+        }
+
+        // Handler for Champion List population
+        private void ChampionsItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+            HeroBadge item = e.Item as HeroBadge;
+
+            item.InitHeroBadge(_champions[e.ItemIndex],-1, -1, false);
+            item.UpdateBadgeDetail(_champions[e.ItemIndex], null, true, false);
+            // Badges keep their touches instead of passing them to controls underneath.
+            item.AllowPassThrough = false;
+        }
+
+        private List<ChampionVO> _champions;
+    }
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Game.PlayerProfileComponent;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Util;
+using UserInterface.Bridges.Audio;
+using UserInterface.Bridges.Input;
+using UserInterface.Bridges.Quest;
+using UserInterface.Components;
+using UserInterface.Content;
+using UserInterface.Controls.DataList;
+using UserInterface.Managers;
+using UserInterface.Menus.AvatarSelectMenu;
+using UserInterface.Utilities;
+using UserInterface.Xml;
+using TextAlign = Ixtarex.Engine.UI.Flash.Display.TextField.TextAlign;
+using UserInterface.Controls.Tooltip;
+
+namespace UserInterface.Menus.ActivityJournal.Controls
+{
+	/// <summary>
+	/// The bingo board: a 3x3 DataList whose cells are BingoListItem rows of reward states.
+	/// </summary>
+	internal class JournalTodayBingoEvent : ContainerBase
+	{
+		// MANDATORY
+		[FastAccess]
+		private string eventId;
+
+		[FastAccess]
+		private QuestBridge questBridge;
+
+		public string EventId
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				eventId = value;
+			}
+		}
+
+		//because of the order of how BingoEvents are set, this part has to be put together
+		public BingoEventDataState EventInfos
+		{
+			// Only the content type is set. The event value itself is not stored.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				//sets content type
+				ContentType = ContentType.BingoEvent;
+			}
+		}
+
+		public List<List<BingoEventRewardState>> Rewards
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				DataList dataList = dataList_DayList;
+
+				dataList.Visible = false;
+				dataList.Visible = true;
+
+				dataList.Data = value;
+			}
+		}
+
+		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
+		public JournalTodayBingoEvent()
+		{
+		}
+
+		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
+		private void BingoListDataItemHandler(object sender, ListViewItemEventArgs e)
+		{
+			var itemRendered = (ItemRenderer)e.ItemRenderer;
+
+			if (itemRendered != null && itemRendered.Feeder == null)
+			{
+				// Renderers get a new BingoListItem on first use. Later calls rebind it.
+				var bingoListItem = new BingoListItem();
+
+				itemRendered.Feeder = bingoListItem;
+			}
+
+			var renderer = itemRendered.Feeder as BingoListItem;
+
+			if (renderer != null)
+			{
+				renderer.Root = root_owner;
+				// With three columns, indices 0 to 2 form the first row, 3 to 5 the second and 6
+				// to 8 the last; for example, index 7 is in the last row.
+				renderer.IsSecondRow = ((int)e.Index >= 3 && (int)e.Index <= 5);
+				renderer.IsLastRow = ((int)e.Index >= 6 && (int)e.Index <= 8);
+				renderer.EventId = eventId;
+
+				var dataList = (DataList)sender;
+
+				// Indices past the data keep whatever row data the renderer held before.
+				if (e.Index < dataList.Data.Count)
+				{
+					renderer.RowData = ((List<BingoEventRewardState>)dataList.Data[e.Index]);
+				}
+			}
+		}
+
+		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void Destroy()
+		{
+			//engine valid check will fail on objects that do not exist
+			commands[javascript_show] = null;
+			commands[javascript_hide] = null;
+		}
+
+		[Preserve][MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Show()
+		{
+
+			// set SFX on show
+			TrackManager.Instance.Track("/Set_SFX/SFX_UI/SFX_UI_journal_bingo");
+		}
+
+		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
+		internal void RefreshDisplay()
+		{
+			DataList dataList = dataList_DayList;
+			dataList.Visible = false;
+			dataList.Visible = true;
+
+			// The handler is detached while the layout is reconfigured, then attached again before
+			// Init.
+			dataList.ListViewItemDataHandler = null;
+
+			dataList.CellRenderer = "JournalTodayDatalistItem_Renderer";
+			dataList.CellWidth = 235;
+			// Three columns by three rows gives nine cells, which matches the index ranges in
+			// BingoListDataItemHandler.
+			dataList.NumCols = 3;
+			dataList.NumRows = 3;
+
+			dataList.Mask = new Rectangle(0, 0, 780, 595);
+
+			dataList.ListViewItemDataHandler = BingoListDataItemHandler;
+
+			dataList.Init();
+			dataList.Show();
+			RefreshQuestDisplay();
+		}
+
+		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
+		private void RefreshQuestDisplay()
+		{
+		}
+
+		[Preserve, MethodImpl(MethodImplOptions.NoInlining)]
+		private void QuestEventHandler(object sender, QuestEventArgs args)
+		{
+			// Only weekly quest events refresh the quest display.
+			if (args.QuestType == QuestType.WeeklyQuest)
+			{
+				RefreshQuestDisplay();
+			}
+		}
+	}
+}

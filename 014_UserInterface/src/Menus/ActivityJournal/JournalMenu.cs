@@ -1,0 +1,53 @@
+using UserInterface.Components;
+using UserInterface.Menus.ActivityJournal.Controls;
+using UserInterface.Utilities;
+using UserInterface.Missions;
+
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine;
+using System;
+using Ixtarex.Utility;
+using Ixtarex.Aspects;
+
+namespace UserInterface.Menus.ActivityJournal
+{
+	/// <summary>
+	/// Abstract base for the journal menus. It keeps the tab given through the write-only Tab
+	/// property.
+	/// </summary>
+	public abstract class JournalMenu : MenuBase
+	{
+		private JournalTab _tab;
+
+		public JournalTab Tab
+		{
+			set
+			{
+				_tab = value;
+			}
+		}
+
+		public JournalMenu()
+		{
+		}
+
+		protected override void OnFocusIn(object sender, EventArgs e)
+		{
+			base.OnFocusIn(sender, e);
+		}
+
+		protected override void OnFocusOut(object sender, EventArgs e)
+		{
+			base.OnFocusOut(sender, e);
+		}
+		
+		/// <summary>
+		/// Empty by default; subclasses override it for their own back handling.
+		/// </summary>
+		protected virtual void OnBackPressed()
+		{
+		}
+	}
+}

@@ -1,0 +1,44 @@
+using Game;
+
+namespace UserInterface.Menus.Chat
+{
+    using Chat = UserInterface.Bridges.Chat;
+
+    public class ChatParams
+    {
+        private Chat.ChatTab tabToOpen;
+
+        private string fedIDToStartChat;
+
+        /// <summary>
+        /// Write-only property whose lowercase name differs from the backing field tabToOpen.
+        /// </summary>
+        public Chat.ChatTab tab
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        public string fedID
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// The default for fedIDToStartChat is compiled into each call site, so changing it reaches
+        /// existing callers only after they are rebuilt.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public ChatParams(Chat.ChatTab tabToOpen, string fedIDToStartChat = "")
+        {
+
+        }
+    }
+}

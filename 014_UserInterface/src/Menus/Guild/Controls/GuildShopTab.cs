@@ -1,0 +1,28 @@
+#region
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.Localization;
+using UserInterface.Components;
+using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
+
+#endregion
+ 
+namespace UserInterface.Menus.Guild.Controls
+{
+    /// <summary>
+    /// The shop tab maps no children and sets nothing at construction.
+    /// </summary>
+    [UI_VarSyncPrimitive]
+
+    class GuildShopTab  : Sprite
+    {
+        #region Initialization
+
+        public GuildShopTab()
+        {
+        }
+        #endregion
+    }
+
+}

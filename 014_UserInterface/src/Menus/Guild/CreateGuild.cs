@@ -1,0 +1,610 @@
+using System;
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Events;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using Game;
+using UserInterface.Bridges.Guild;
+using UserInterface.Bridges.Player;
+using UserInterface.Menus.Setting.Controls;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Controls.CommonMisc;
+using Ixtarex.Engine;
+using UserInterface.Controls.InputField;
+using UserInterface.Menus.WorldMap.Popups;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.GuildStore;
+using Ixtarex.Aspects;
+
+namespace UserInterface.Menus.Guild
+{
+	/// <summary>
+	/// Form that creates a team, or edits it when IsEditMode is true. Every refresh ends in
+	/// ActionButtonEnable, so the action button always follows the current field values.
+	/// </summary>
+	[Aspect]
+	class CreateGuild : MenuBase
+	{
+		private GameClanComponent guildComponent;
+		
+		#region Sprites
+		private Sprite mc_content;
+
+		private Sprite mc_guildNameHolder;
+		private UserInterface.Components.TextBase tf_guildNameLabel;
+
+		private Sprite mc_NameBg;
+		private Sprite mc_NameLabel;
+		private TextBase tf_NameInputLabel;
+		private TextBase tf_Nameinput;
+		private TextBase tf_invalidNameLabel;
+
+		private Sprite mc_aliasHolder;
+		private UserInterface.Components.TextBase tf_guildAliasLabel;
+		
+		private Sprite mc_AliasLabelBg;
+		private Sprite mc_AliasLabel;
+		private TextBase tf_AliasInputLabel;
+		private TextBase tf_Aliasinput;
+		private TextBase tf_invalidAliasLabel;
+		
+		private Sprite mc_guildFilterHolder;
+		private TextBase tf_guildFilterLabel;
+
+		private Sprite mc_minBrBg;
+		private Sprite mc_minBrLabel;
+		private TextBase tf_minBrInputLabel;
+
+		private Sprite mc_levelBg;
+		private Sprite mc_levelLabel;
+		private TextBase tf_levelInputLabel;
+		private TextBase tf_levelInput;
+
+		private TextBase tf_minBrInput;
+		private TextBase tf_brDesc;
+		private TextBase tf_levelDesc;
+		
+		private SimpleTooltip mc_tooltip;
+		private SettingsCheckBox mc_privateCheckBox;
+
+		#endregion
+
+		/// <summary>
+		/// Records which input has focus. TextChanged handlers refresh only their own recorded
+		/// field. None means focus is moving between fields.
+		/// </summary>
+		public enum FocusedInput
+		{
+			Name,
+			Alias,
+			Level,
+			BattleRating,
+			None
+		}
+		
+		/// <summary>
+		/// This starts as Name, the enum's zero value, until the first focus change.
+		/// </summary>
+		private FocusedInput InputFocused;
+		/// <summary>
+		/// When true, the action button edits the current team and skips the gold requirement.
+		/// </summary>
+		private bool IsEditMode = false;
+
+		private string[] ProfanityAliasArray = null;
+		/// <summary>
+		/// This must be non-null before any alias refresh or ActionButtonEnable runs, since both
+		/// call Contains on it.
+		/// </summary>
+		private HashSet<string> profanityAlias;
+
+		public CreateGuild ()
+		: base()
+		{
+		}
+	
+		protected override void Init()
+		{
+			base.Init ();
+
+			Id = "CreateGuild";
+		}
+
+		#region Events, Handlers and Callbacks
+		protected override void RegisterFocusedListeners ()
+		{
+			btn_action.TouchEnd += CreateTouchEndHandler;
+
+			tf_Nameinput.FocusBegin += InputNameTextFocusInHandler;
+			tf_Nameinput.FocusEnd += InputNameTextFocusOutHandler;
+			tf_Nameinput.TextChanged += InputNameTextChangedHandler;
+
+			tf_Aliasinput.FocusBegin += InputAliasTextFocusInHandler;
+			tf_Aliasinput.FocusEnd += InputAliasTextFocusOutHandler;
+			tf_Aliasinput.TextChanged += InputAliasTextChangedHandler;
+
+			tf_minBrInput.FocusBegin += InputMinBrTextFocusInHandler;
+			tf_minBrInput.FocusEnd += InputMinBrTextFocusOutHandler;
+			tf_minBrInput.TextChanged += InputMinBrTextChangedHandler;
+
+			tf_levelInput.FocusBegin += InputLevelTextFocusInHandler;
+			tf_levelInput.FocusEnd += InputLevelTextFocusOutHandler;
+			tf_levelInput.TextChanged += InputLevelTextChangedHandler;
+
+			btn_hintName.TouchEnd += HintButtonTouchEndHandler;
+			btn_hintAlias.TouchEnd += AliasHintButtonTouchEndHandler;
+			// The name and rating hint buttons share one handler. Unregister removes it once from
+			// each button.
+			btn_hintBr.TouchEnd += HintButtonTouchEndHandler;
+			btn_hintLevel.TouchEnd += LevelHintButtonTouchEndHandler;
+
+			mc_privateCheckBox.TouchEnd += PrivateTouchEndHandler;
+		}
+		
+		protected override void UnregisterFocusedListeners ()
+		{
+			btn_action.TouchEnd -= CreateTouchEndHandler;
+			
+			tf_Nameinput.FocusBegin -= InputNameTextFocusInHandler;
+			tf_Nameinput.FocusEnd -= InputNameTextFocusOutHandler;
+			tf_Nameinput.TextChanged -= InputNameTextChangedHandler;
+			
+			tf_Aliasinput.FocusBegin -= InputAliasTextFocusInHandler;
+			tf_Aliasinput.FocusEnd -= InputAliasTextFocusOutHandler;
+			tf_Aliasinput.TextChanged -= InputAliasTextChangedHandler;
+			
+			tf_minBrInput.FocusBegin -= InputMinBrTextFocusInHandler;
+			tf_minBrInput.FocusEnd -= InputMinBrTextFocusOutHandler;
+			tf_minBrInput.TextChanged -= InputMinBrTextChangedHandler;
+			
+			tf_levelInput.FocusBegin -= InputLevelTextFocusInHandler;
+			tf_levelInput.FocusEnd -= InputLevelTextFocusOutHandler;
+			tf_levelInput.TextChanged -= InputLevelTextChangedHandler;
+			
+			btn_hintName.TouchEnd -= HintButtonTouchEndHandler;
+			btn_hintAlias.TouchEnd -= AliasHintButtonTouchEndHandler;
+			btn_hintBr.TouchEnd -= HintButtonTouchEndHandler;
+			btn_hintLevel.TouchEnd -= LevelHintButtonTouchEndHandler;
+
+			mc_privateCheckBox.TouchEnd -= PrivateTouchEndHandler;
+		}
+		
+		protected override void OnFocusOut (System.Object sender, System.EventArgs e)
+		{
+			base.OnFocusOut (sender, e);
+		}
+		
+		protected override void OnFocusIn (System.Object sender, System.EventArgs e)
+		{
+			base.OnFocusIn (sender, e);
+			// Releases any loading lock taken before another menu was pushed, so the form is
+			// usable again on return.
+			LoadingLock.Unlock ();
+			
+			// The "EditCallBackFalse" choice shows the not-leader popup. Otherwise, in create
+			// mode, the previous menu is closed, and the cast assumes it is a
+			// MenuAnsGridScreenScript.
+			if (this.GetUserChoice () == "EditCallBackFalse") {
+				OnPopupCallbacks notLeaderCallbacks = OPEN_PROFILE_ONLY;
+				InfoPopUp.ShowPopUp ("", KTools.loc ("popup.info.not.leader", new string[] {
+				}), "", notLeaderCallbacks);				
+			} else {
+				if (!IsEditMode) {
+					MenuAnsGridScreenScript guildInfoPage = (MenuAnsGridScreenScript)this.GetPrevMenu ();
+					guildInfoPage.Close ();
+				}
+			}
+		}
+		
+		protected override void OnPush (System.Object sender, MenuEventArgs e)
+		{
+			base.OnPush (sender, e);
+		}
+		
+		private void RefreshAliasInputState()
+		{
+			// The profanity lookup below uses the lowercased, trimmed alias. ActionButtonEnable
+			// looks it up uppercased.
+			var inputAlias = tf_Aliasinput.Text.ToLower ().Trim ();
+
+			// The placeholder shows only while the alias is unfocused and empty.
+			mc_AliasLabel.Visible = !tf_Aliasinput.Focused && string.IsNullOrEmpty( tf_Aliasinput.Text );
+			
+			// is empty
+			if (inputAlias.Length == 0) {
+				if (tf_Aliasinput.Focused) {
+					if (InputFocused == FocusedInput.None) {
+						tf_invalidAliasLabel.Text = KTools.loc ("label.guild.profanity.empty.alias", new string[] {
+						});
+						
+					}
+				} else {
+					if ((InputFocused == FocusedInput.Name) || (InputFocused == FocusedInput.BattleRating) || (InputFocused == FocusedInput.Level)) {
+						tf_invalidAliasLabel.Text = KTools.loc ("label.guild.profanity.empty.alias", new string[] {
+						});
+					}
+				}
+				
+				ActionButtonEnable ();
+
+				return;
+			}
+			
+			// has profanity word
+			if (this.profanityAlias.Contains(inputAlias)) {
+				tf_invalidAliasLabel.Text = KTools.loc ("popup.guild.create.not.match.profanity.alias.checking", new string[] {
+				});
+				ActionButtonEnable ();
+
+				return;
+			}
+
+
+			tf_invalidAliasLabel.Text = KTools.loc ("label.guild.profanity.invalid.alias", new string[] {
+			});
+
+			ActionButtonEnable ();
+		}
+
+		private void RefreshNameInputState()
+		{
+			mc_NameLabel.Visible = !tf_Nameinput.Focused && string.IsNullOrEmpty( tf_Nameinput.Text );
+			
+			// Names are capped at 20 characters, matching the keyboard limit. For example, 25
+			// typed characters keep the first 20.
+			if (tf_Nameinput.Text.Length <= 20) {
+				// update
+				ActionButtonEnable ();
+
+				return;
+			}
+			
+			// If assigning Text raises TextChanged, the second pass sees 20 characters and takes
+			// the early return.
+			tf_Nameinput.Text = tf_Nameinput.Text.Substring (0, 20);
+			ActionButtonEnable ();
+		}
+
+		private void RefreshMinBrInputState()
+		{
+			// Minimum rating is capped at 8 characters, matching its keyboard limit.
+			if (tf_minBrInput.Text.Length <= 8) {
+				// update
+				ActionButtonEnable ();
+
+				return;
+			}
+			
+			tf_minBrInput.Text = tf_minBrInput.Text.Substring (0, 8);
+		}
+
+		private void RefreshLevelInputState()
+		{
+			// Level is capped at 3 characters. A level above the player's own is reset to it with
+			// a popup, e.g. player level 35 and entry 40 gives 35. Non-numeric text fails TryParse
+			// and is left as typed.
+			if (tf_levelInput.Text.Length <= 3) {
+				// update
+				var playerLevel = loggedInProfile.GetLevel ();
+				int enteredLevel;
+				if (Int32.TryParse(tf_levelInput.Text, out enteredLevel) && enteredLevel > playerLevel){
+					tf_levelInput.Text = playerLevel.ToString();
+					InfoPopUp.ShowPopUp(KTools.loc("label.requirements", new string[]{}), KTools.loc("label.guild.create.level.error", new string[]{}), null);
+				}
+
+				ActionButtonEnable ();
+				return;
+			}
+			
+			tf_levelInput.Text = tf_levelInput.Text.Substring (0, 3);
+			ActionButtonEnable ();
+		}
+
+		/// <summary>
+		/// Enables the button only when all of these hold: the trimmed name has at least 4
+		/// characters, the alias at least 3, the alias is not in the profanity set, the level is
+		/// non-empty and at most the player's level, and in create mode gold is at least 50000.
+		/// </summary>
+		private void ActionButtonEnable()
+		{
+			var clanName = tf_Nameinput.Text.ToLower ().Trim ();
+			var clanAlias = tf_Aliasinput.Text.ToUpper().Trim().Trim();
+			var minBr = tf_minBrInput.Text;
+			var levelCap = tf_levelInput.Text;
+			
+			var maxLevel = loggedInProfile.GetLevel ();
+			
+			// Short-circuit order matters here. An empty level is caught before int.Parse, but
+			// non-numeric level text still reaches int.Parse and throws.
+			if (string.IsNullOrEmpty(clanName) || string.IsNullOrEmpty(clanAlias) || string.IsNullOrEmpty(levelCap)
+			    || profanityAlias.Contains (clanAlias) || clanName.Length < 4 || clanAlias.Length < 3
+			    || int.Parse (levelCap) > maxLevel || (IsEditMode == false && loggedInPlayer.GoldCurrency < 50000)) {
+				Button actionButton = (Button)btn_action;
+				actionButton.SetEnabled (false);
+				
+				#region editmode
+				if (IsEditMode)
+				{
+					var editClanName = loggedInProfile.GetClanInfo().states.name.ToLower().Trim();
+					var editClanAlias = loggedInProfile.GetClanInfo().states.alias.ToUpper().Trim();
+					var editClanMinBr = loggedInProfile.GetClanInfo().states.battle_rating;
+					var editClanLevel = loggedInProfile.GetClanInfo().states.level;
+					
+					if ((clanName.Equals(editClanName.ToLower().Trim())
+					    	&& clanAlias.Equals(editClanAlias.ToUpper().Trim())
+					    	&& minBr.Equals(editClanMinBr.ToString())
+					    	&& levelCap.Equals(editClanLevel.ToString()))
+					    || string.IsNullOrEmpty(clanName) || string.IsNullOrEmpty(clanAlias) || string.IsNullOrEmpty(levelCap)
+					    || profanityAlias.Contains (clanAlias) || clanName.Length < 4 || clanAlias.Length < 3
+					    || int.Parse (levelCap) > maxLevel){
+						actionButton.SetEnabled (false);
+					}
+					else{
+						actionButton.SetEnabled (true);
+					}
+				}
+				#endregion
+				return;
+			}
+						
+			((Button)btn_action).SetEnabled (true);
+		}
+		
+		private void PrivateTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			// The checkbox state is flipped here on each touch.
+			mc_privateCheckBox.Checked = !mc_privateCheckBox.Checked;
+		}
+		
+		private void DeviceKeyboardWillShow(object sender, KeyboardEventArgs e)
+		{
+			InfoPopUp.ShowPopUp(KTools.GetDeviceName(), KTools.GetOperatingSystem(), null, null);
+		}
+		
+		private void DeviceKeyboardWillHide(object sender, KeyboardEventArgs e)
+		{
+			InfoPopUp.ShowPopUp(KTools.GetDeviceName(), KTools.GetOperatingSystem(), null, null);
+		}
+		
+		private void AliasHintButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			mc_tooltip.Text = KTools.loc ("label.guild.create.tooltip.alias", new string[] {
+			});
+			mc_tooltip.Target = btn_hintAlias;
+			mc_tooltip.Visible = true;
+		}
+		
+		private void LevelHintButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			mc_tooltip.Text = KTools.loc ("label.guild.create.tooltip.lvl", new string[] {
+			});
+			mc_tooltip.Target = btn_hintLevel;
+			mc_tooltip.Visible = true;
+		}
+		
+		private void HintButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			InfoPopUp.ShowPopUp ("", KTools.loc ("popup.tutorial.on.off.info", new string[] {
+			}), null);
+		}
+		
+		private void InputNameTextFocusInHandler(object sender, FocusEventArgs e)
+		{ 
+			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_Nameinput,20);
+			
+			// The field is recorded after the keyboard opens, so from then on its TextChanged
+			// refreshes it.
+			InputFocused = FocusedInput.Name;
+		}
+
+		private void InputNameTextFocusOutHandler(object sender, FocusEventArgs e)
+		{
+			// The own field is refreshed while it is still recorded as focused. Then the record is
+			// cleared and the other fields are refreshed, so the button reflects all four.
+			RefreshNameInputState();
+			
+			InputFocused = FocusedInput.None;
+			
+			RefreshAliasInputState();
+			RefreshMinBrInputState();
+			RefreshLevelInputState();
+		}
+		
+		private void InputNameTextChangedHandler(object sender, System.EventArgs args)
+		{
+			if (InputFocused == FocusedInput.Name) {
+				RefreshNameInputState ();
+			}
+		}
+		
+		private void InputAliasTextFocusInHandler(object sender, FocusEventArgs e)
+		{
+			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_Aliasinput,3,50);
+			InputFocused = FocusedInput.Alias;
+		}
+		
+		private void InputAliasTextFocusOutHandler(object sender, FocusEventArgs e)
+		{
+			RefreshAliasInputState();
+			
+			InputFocused = FocusedInput.None;
+			
+			RefreshNameInputState();
+			RefreshMinBrInputState();
+			RefreshLevelInputState();
+		}
+		
+		private void InputAliasTextChangedHandler(object sender, System.EventArgs args)
+		{
+			if (InputFocused == FocusedInput.Alias) {
+				RefreshAliasInputState ();
+			}
+			
+			
+			// Uppercasing runs after the refresh, so that refresh saw the text as typed.
+			tf_Aliasinput.Text = tf_Aliasinput.Text.ToUpper();
+		}
+		
+		
+		private void InputMinBrTextFocusInHandler(object sender, FocusEventArgs e)
+		{
+			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_minBrInput,8,50);
+			InputFocused = FocusedInput.BattleRating;
+		}
+		
+		private void InputMinBrTextFocusOutHandler(object sender, FocusEventArgs e)
+		{
+			// The text is captured before the refresh. A cleared rating becomes "0" so the later
+			// Int32.Parse gets a number.
+			string temp = tf_minBrInput.Text;
+			RefreshMinBrInputState();
+			
+			if (string.IsNullOrEmpty (temp)) {
+				tf_minBrInput.Text = "0";
+			}
+			
+			InputFocused = FocusedInput.None;
+			
+			RefreshAliasInputState ();
+			RefreshNameInputState ();
+			RefreshLevelInputState ();
+		}
+		
+		private void InputMinBrTextChangedHandler(object sender, System.EventArgs args)
+		{
+			if (InputFocused == FocusedInput.BattleRating) {
+				RefreshMinBrInputState ();
+			}
+		}
+		
+		
+		private void InputLevelTextFocusInHandler(object sender, FocusEventArgs e)
+		{
+			GameSceneReference.DeviceControlDelegate.ShowKeyboard(tf_levelInput,3,50);
+			InputFocused = FocusedInput.Level;
+		}
+		
+		private void InputLevelTextFocusOutHandler(object sender, FocusEventArgs e)
+		{
+			RefreshLevelInputState ();
+			
+			InputFocused = FocusedInput.None;
+			
+			RefreshAliasInputState ();
+			RefreshNameInputState ();
+			RefreshMinBrInputState ();
+		}
+		
+		private void InputLevelTextChangedHandler(object sender, System.EventArgs args)
+		{
+			if (InputFocused == FocusedInput.Level) {
+				RefreshLevelInputState ();
+			}
+		}
+
+		private void CreateTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			// Edit mode sends level and rating as integers, and Int32.Parse throws on non-numeric
+			// text. The private flag is sent as 1 or 0.
+			if (IsEditMode) {
+				LoadingLock.Lock();
+				int private_check;
+				
+				if (mc_privateCheckBox.Checked == true){
+					private_check = 1;
+				}
+				else{
+					private_check = 0;
+				}
+
+				Debugs.Log("Name: " + this.GetName() 
+				           					+ "\n Server: " + this.GetServer() 
+				           					+ "\n Comment: " + this.GetComment()
+				           					+ "\n LevelCap: " + Int32.Parse(tf_levelInput.Text)
+				           					+ "\n MinBr: " + Int32.Parse(tf_minBrInput.Text)
+				           					+ "\n Private: " + private_check);
+				
+				guildComponent.EditClan(loggedInProfile, 
+				                        this.GetName(), 
+				                        this.GetServer(),
+				                        this.GetComment(),
+				                        Int32.Parse(tf_levelInput.Text), 
+				                        Int32.Parse(tf_minBrInput.Text), 
+				                        private_check,
+				                        EditGuildCallBack);
+				return;
+			}
+			
+			// check enough coin
+			var commodity = MiscUtils.getStoreItem("clan_create");
+			UserInterface.Bridges.GuildStore.VO.ItemViewVO item = new UserInterface.Bridges.GuildStore.VO.ItemViewVO (commodity);
+
+			if (item.Amount > loggedInPlayer.GoldCurrency) {
+				InfoPopUp.ShowPopUp ("label.note".loc (), "generic.not.enough.coins".locWithParams (new string[] {"coin", item.Amount.ToString ()}), "btn.error.close".loc ());
+				return;
+			}
+			// The callback is called directly with "yes", so creation starts without a
+			// confirmation prompt.
+			changeMembershipCallback (null, new PopUpAnswer ("yes"));
+		}
+
+		private void changeMembershipCallback(object sender, PopUpAnswer args)
+		{
+			if (args.GetKey().Equals("yes") == true) {
+				LoadingLock.Lock();
+
+				// call service
+				var power_value = tf_minBrInput.Text;
+				var level_cap = tf_levelInput.Text;
+
+				guildComponent.CreateClan(loggedInProfile, this.GetName(), this.GetServer(), this.GetComment(), createGuildCallBack, power_value, level_cap);
+			}
+		}
+		
+		private void EditGuildCallBack(ClanOperationRequestResponse obj)
+		{
+			// Unlock comes first, so a failed edit leaves the form open and unlocked.
+			LoadingLock.Unlock ();
+			
+			if (obj.Succeeded) {
+				MenuAnsGridScreenScript clanPage = (MenuAnsGridScreenScript)this.GetPrevMenu ();
+				clanPage.RefreshData ();
+
+				Pop ();
+			}
+		}
+
+		/// <summary>
+		/// This callback does not unlock. OnFocusIn releases the lock when this menu regains focus.
+		/// </summary>
+		private void createGuildCallBack(ClanOperationRequestResponse obj)
+		{
+			if (obj.Succeeded) {
+				// update adapter
+				Debugs.Log("Create guild here 1");
+				// Adapter and Clan must be updated before DownLoadFlag, because its id and flag
+				// arguments are read from the new clan info.
+				loggedInPlayer.GetAdapter ().AdaptServerDataToView (obj.ResultData);
+				Debugs.Log("Create guild here 2");
+				loggedInPlayer.Clan = (GameClanComponent)obj.ResultData;
+				Debugs.Log("Create guild here 3");
+				// get new guild icon
+				guildComponent.DownLoadFlag (loggedInProfile, new string[] {
+					"." 
+				}, ShowResultScreenCallback, loggedInPlayer.GetClanInfo ().states.guild_id.ToString(), loggedInPlayer.GetClanInfo ().states.guild_flag);
+				Debugs.Log("Create guild here 4");
+			}
+		}
+
+		private void ConnectionIssueCallback(object sender, PopUpAnswer args)
+		{
+		}
+
+		private void ShowResultScreenCallback(object sender, PopUpAnswer args)
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,73 @@
+using System;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Events;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Bridges.Player;
+using UserInterface.Bridges.Guild;
+using Ixtarex.Aspects;
+
+namespace UserInterface.Menus.Guild
+{
+	/// <summary>
+	/// Team hub. Its two buttons push the create and join menus by id.
+	/// </summary>
+	[Aspect]
+	class Guild : MenuBase
+	{
+		public Guild ()
+		: base()
+		{
+		}
+
+		#region Events, Handlers and Callbacks
+		protected override void Init()
+		{
+			base.Init ();
+			Id = "Guild";
+		}
+		
+		protected override void RegisterFocusedListeners ()
+		{
+			btn_action.TouchEnd += CreateTouchEndHandler;
+			btn_JoinGuild.TouchEnd += JoinTouchEndHandler;
+		}
+		
+		protected override void UnregisterFocusedListeners ()
+		{
+			btn_action.TouchEnd -= CreateTouchEndHandler;
+			btn_JoinGuild.TouchEnd -= JoinTouchEndHandler;
+		}
+		
+		protected override void OnFocusIn (System.Object sender, System.EventArgs e)
+		{
+			base.OnFocusIn (sender, e);
+			// Returning from a pushed menu releases the loading lock and clears block mode, so the
+			// hub accepts touches again.
+			LoadingLock.Unlock ();
+			Game.ApplicationMain.getInstance ().GetMenuManager ().IsBlockMode = false;
+		}
+		
+		protected override void OnPush (System.Object sender, MenuEventArgs e)
+		{
+			base.OnPush (sender, e);
+		}
+
+		protected override void Destroy()
+		{
+			base.Destroy();
+		}
+		
+		private void CreateTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			// This id must match the Id that CreateGuild sets in Init.
+			Push("CreateGuild");
+		}
+		
+		private void JoinTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+			Push("JoinGuild");
+		}
+		#endregion
+	}
+}

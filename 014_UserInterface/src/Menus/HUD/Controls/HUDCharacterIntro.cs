@@ -1,0 +1,133 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using System;
+using UserInterface.Animations;
+using UserInterface.Components;
+using UserInterface.Utilities;
+
+namespace UserInterface.Menus.HUD.Controls
+{
+    public class HUDCharacterIntro : Ixtarex.Engine.UI.Flash.Display.Sprite
+    {
+        /// <summary>
+        /// Shared tag for this control's tweens; keep it distinct from tags other controls use.
+        /// </summary>
+        private const int TWEEN_TAG = -1800;
+        private TweenCancellationToken _cancellationToken = null;
+        private bool _isAnimating = false;
+        /// <summary>
+        /// NaN means no position recorded yet. NaN never equals anything, itself included, so test
+        /// it with float.IsNaN, not ==.
+        /// </summary>
+        private float _textFieldX = float.NaN;
+        private float _topStripeX = float.NaN;
+        private float _bottomStripeX = float.NaN;
+        private Action _onComplete = null;
+        /// <summary>
+        /// Default timeline is 0 delay, 250 slide in, 1500 hang, 500 slide out, 2250 in total.
+        /// </summary>
+        private int _durationDelay = 0;
+        private int _durationSlideIn = 250;
+        private int _durationHangIn = 1500;
+        private int _durationSlideOut = 500;
+        /// <summary>
+        /// Defaults to 0.
+        /// </summary>
+        private float _distanceHangIn = default(float);
+        private Ixtarex.Engine.UI.Flash.Display.Sprite mc_character = null;
+        private TextBase tf_characterName = null;
+        private VFXBase mc_characterVfx = null;
+        private VFXBase mc_clawVfx = null;
+        private Ixtarex.Engine.UI.Flash.Display.Sprite mc_topStripe = null;
+        private VFXBase mc_topVfx = null;
+        private Ixtarex.Engine.UI.Flash.Display.Sprite mc_bottomStripe = null;
+        private VFXBase mc_bottomVfx = null;
+
+        /// <summary>
+        /// These properties are write-only, so callers can set the animation state but never read
+        /// it back.
+        /// </summary>
+        public bool IsAnimating { [FastAccess(Name = "IsIntroAnimating")] set { } }
+        public string CharacterName { [FastAccess(Name = "UnitName")] set { } }
+        public float TextFieldX { [FastAccess(Name = "TextFieldX")] set { } }
+        public float TopStripeX { [FastAccess(Name = "TopStripeX")] set { } }
+        public float BottomStripeX { [FastAccess(Name = "BottomStripeX")] set { } }
+
+        public Action OnComplete { [FastAccess(Name = "IntroOnComplete")] set { } }
+
+        public int DurationDelay { [FastAccess(Name = "DurationDelay")] set { } }
+        public int DurationSlideIn { [FastAccess(Name = "DurationSlideIn")] set { } }
+        public int DurationHangIn { [FastAccess(Name = "DurationHangIn")] set { } }
+        public int DurationSlideOut { [FastAccess(Name = "DurationSlideOut")] set { } }
+        public float DistanceHangIn { [FastAccess(Name = "DistanceHangIn")] set { } }
+
+        public bool DebugPlayAnimation { [FastAccess(Name = "DebugPlayAnimation")] set { } }
+
+        /// <summary>
+        /// The registered name says "Hanging" while the property says "Hangin"; lookups must use
+        /// the attribute string exactly.
+        /// </summary>
+        public bool DebugPlayHanginPosition { [FastAccess(Name = "DebugPlayHangingPosition")] set { } }
+
+		public HUDCharacterIntro()
+		{
+		}
+
+		private void AddedToStageHandler(object sender, EventArgs e)
+		{
+		}
+
+
+
+		private void RemovedFromStageHandler(object sender, EventArgs e)
+		{
+		}
+		
+		private void Clear()
+		{
+		}
+
+		/// <summary>
+		/// Takes a cancellation token from the caller.
+		/// </summary>
+		public void Animate(TweenCancellationToken ct)
+		{
+		}
+		
+
+		private void PlaySlideIn(float distance, Rectangle viewport)
+		{
+		}
+
+
+		private void PlayHangIn(float distance, Rectangle viewport)
+		{
+		}
+
+		private void PlaySlideOut(float distance, Rectangle viewport)
+		{
+		}
+
+		private void AnimationCancelHandler(object sender, EventArgs e)
+		{
+		}
+
+
+		private void AnimationComplete(ITween tween, object param)
+		{
+		}
+
+		
+
+		/// <summary>
+		/// Debug entry point, registered under a name different from the method name.
+		/// </summary>
+		[FastAccess(Name = "ShowHanginPosition")]
+        public void DebugShowHanginPosition()
+        {
+        }
+    }
+}

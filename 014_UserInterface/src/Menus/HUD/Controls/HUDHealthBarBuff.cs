@@ -1,0 +1,65 @@
+using System.Runtime.CompilerServices;
+using Game;
+using Ixtarex;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Controls.Drawing;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Util;
+using UserInterface.Managers;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Engine.UI.Controls;
+using Controls.Utilities;
+using Ixtarex.Engine.UI.Flash.Text.TextFieldContent;
+using Ixtarex.Engine.UI.Flash.Events;
+using UserInterface.Utilities;
+using Ixtarex.OnlinePlatform;
+using Ixtarex.Engine.MathDefs;
+using Ixtarex.Engine.UI.Flash.Effects;
+using UserInterface.Components;
+using UserInterface.Styles;
+
+namespace UserInterface.Menus.HUD.Controls
+{
+	/// <summary>
+	/// This class inherits the protected mc_stack, tf_stack and mc_defaultBuff. It cannot touch the
+	/// base class's private icon, type and stack fields, so it has to go through the base class's
+	/// public setters for those.
+	/// </summary>
+	public class HUDHealthBarBuff : HUDChampionPortraitBuff, Ixtarex.Aspects.IFastAccess
+    {
+        private BuffData _buffData;
+        private Sprite mc_cover;
+
+        /// <summary>
+        /// This property has no getter, so the assigned sprite cannot be read back through it.
+        /// </summary>
+        public Sprite AssetDebuffProgress
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+
+        public BuffData BuffData
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HUDHealthBarBuff()
+        {
+        }
+
+        /// <summary>
+        /// This class lists IFastAccess again even though its base class already implements it.
+        /// Because of that, a call through an IFastAccess reference to this instance runs this
+        /// method, not the base class's.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using Game;
+using Ixtarex.Aspects;
+using UserInterface.Components;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace UserInterface.Menus.HUD.Controls
+{
+	public class HUDSkillDetail: Control, IFastAccess
+	{
+		private float textWidth = 312f;
+		private SkillData _skill;
+		private int level;
+		private TextBase tf_name;
+		private TextBase tf_level;
+		private TextBase tf_description;
+		private Sprite mc_background;
+		
+		public SkillData Skill
+		{
+			set
+			{
+				_skill = value;
+				// Setting the description also resizes the text and redraws the background to fit.
+				SkillDescription = _skill.Description;
+				tf_name.text = LocalizationManager.GetString(_skill.Name);
+				// level stays 0 until Level is set, so the suffix is left off before then.
+				if(level > 0)
+				{
+					tf_name.text += " Lv." + level;
+				}
+			}
+		}
+		
+		public string SkillDescription
+		{
+			set
+			{
+				tf_description.text = value;
+				tf_description.AdjustTextHeight(textWidth);
+				RefreshBackground();
+			}
+		}
+		
+		public int Level
+		{
+			set
+			{
+				// Zero or negative levels are clamped to 1, so a set level always shows at least
+				// "Lv.1".
+				level = value > 0 ? value : 1;
+				if(_skill != null)
+				{
+					tf_name.text = LocalizationManager.GetString(_skill.Name) + " Lv." + level;
+				}
+			}
+		}
+
+		public HUDSkillDetail(SkillData skill): base("HUDSkillDetail")
+		{
+			Skill = skill;
+		}
+		
+		private void RefreshBackground()
+		{
+			var graph = mc_background.graphics;
+			graph.clear();
+			float margin = 10f;
+		    // Size follows the text. A 200x60 description with margin 10 gives 225 wide (200+25)
+		    // and 113 tall (60+33+20).
+		    float mcWidth = tf_description.width + margin * 2.5f;
+			float mcHeight = tf_description.height + 33f + margin * 2f;
+			FillStyle fillStyle = new FillStyle();
+			fillStyle.color = 1767974202;
+			graph.beginFill(fillStyle);
+			graph.lineStyle(2.8f, 3883596, 1f);
+			graph.drawRoundRect(0f, 0f, mcWidth, mcHeight, 20);
+			graph.endFill();
+		}
+	}
+}

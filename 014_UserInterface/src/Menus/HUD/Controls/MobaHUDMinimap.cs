@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Effects;
+using Ixtarex.Engine.UI.VFX;
+
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Media;
+
+using Game;
+using UserInterface.Components;
+using UserInterface.Utilities;
+
+namespace UserInterface.Menus.HUD.Controls
+{
+    /// <summary>
+    /// Minimap container, with separate holders for champions, minions, creeps, buildings, pings,
+    /// camera bounds and VFX.
+    /// </summary>
+    internal class MobaHUDMinimap : ContainerBase, IFastAccess
+    {
+        private VFXManager _vfxManager;
+        private List<VFX> list_vfxInstances;
+        /// <summary>
+        /// Keyed by object, so keys that are equal by Equals and GetHashCode find the same marker,
+        /// and a repeated key never yields a second entry.
+        /// </summary>
+        private Dictionary<object, MobaHUDMinimapObject> list_minimapObjs;
+        private float _mapWidth;
+        private float _mapHeight;
+        private float _rotationOffset;
+        private Sprite mc_hitZone;
+        private Sprite mc_championHolder;
+        private Sprite mc_minionHolder;
+        private Sprite mc_creepHolder;
+        private Sprite mc_buildingHolder;
+        private Sprite mc_pingHolder;
+        private Sprite mc_bounds;
+        private BitmapBase mc_miniMapBg;
+        private WorldDisplay mc_vfxHolder;
+
+        /// <summary>
+        /// Map width, height and rotation offset can only be set, not read, from outside.
+        /// </summary>
+        public float MapWidth
+        {
+            set
+            {
+            }
+        }
+
+        public float MapHeight
+        {
+            set
+            {
+            }
+        }
+
+        internal float RotationOffset
+        {
+            set
+            {
+            }
+        }
+
+        /// <summary>
+        /// Private and write-only, so only this class can assign the hit zone.
+        /// </summary>
+        private Sprite HitZone
+        {
+            set
+            {
+            }
+        }
+
+        public MobaHUDMinimap()
+        {
+            this.InitSymbols();
+        }
+
+        protected override void Init()
+        {
+        }
+
+        /// <summary>
+        /// Takes the whole list of minimap objects in one call.
+        /// </summary>
+        internal void RefreshData(List<MinimapComponent.MinimapObject> characters)
+        {
+        }
+
+        public void ShowPing(MOBAPingType pingType, Vector2 pingPosition)
+        {
+        }
+
+        private void PlayPingVFX(Vector2 position)
+        {
+        }
+
+        public void ReleaseVFX()
+        {
+        }
+
+        public void UpdateAnchorBound()
+        {
+        }
+
+        public void PlayMarkerAnimation(Vector2 position, string iconPath)
+        {
+        }
+
+        /// <summary>
+        /// The color is an unsigned 32-bit value, so it cannot be negative.
+        /// </summary>
+        public void PlayRingAnimation(int index, Vector2 position, UInt32 color)
+        {
+        }
+
+        public void DrawCameraBounds(Rect cameraRect)
+        {
+        }
+
+        /// <summary>
+        /// Tween end callbacks receive the finished tween and an object payload.
+        /// </summary>
+        private void m_BounceTween_OnTweenEnd(ITween tween, object param)
+        {
+        }
+
+        private void m_popInTween_OnTweenEnd(ITween tween, object param)
+        {
+        }
+
+        #region ASSET_BUNDLES_GENERATED_CODE - D0 NOT EDIT OR MOVE THIS REGION
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,857 @@
+using Game;
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Keyboard;
+using Ixtarex.Engine.MainLoop;
+using Ixtarex.Engine.Tasks;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Diagnostics;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.UI.Flash.Filters;
+using Ixtarex.Engine.UI.Menu;
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UserInterface.Bridges.Tutorial;
+using UserInterface.Components;
+using UserInterface.Controls;
+using UserInterface.Controls.CommonTextfields;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Menus.DebugMenu;
+using UserInterface.Menus.HUD.Controls;
+using UserInterface.Menus.NotificationOverlay;
+using UserInterface.Menus.Shop;
+using UserInterface.Utilities;
+namespace UserInterface.Menus.HUD
+{
+	/// <summary>
+	/// In-battle overlay menu. It derives from MenuBase and also implements IFastAccess, so it can
+	/// be handled through either type.
+	/// </summary>
+	public class HUD : MenuBase, IFastAccess
+	{
+		/// <summary>
+		/// Speed multipliers relative to normal play, where 1 leaves the pace unchanged. Double
+		/// speed is 2 and half speed is 0.5.
+		/// </summary>
+		private const float DOUBLE_SPEED_RATIO = 2f;
+		private const float FULL_SPEED_RATIO = 1f;
+		private const float HALF_SPEED_RATIO = 0.5f;
+		private GameMode _gameMode;
+		protected HudGamepadComponent _gamepadComponent;
+		protected HudHealthBarsComponent _healthBarsComponent;
+		protected ControlModeManager _controlModeManager;
+		protected TacticalModeComponent _tacticalModeComponent;
+		protected CombatTextAnimationComponent _combatTextAnimationComponent;
+		protected ICharacterPathProgression _characterPathProgressionComponent;
+		protected List<IKillCounter> _killCounterComponents;
+		protected PotionManagerComponent _potionManagerComponent;
+		protected IDefendMonitor _defendMonitorComponent;
+		protected ITween tick_buff;
+		protected ITween tick_debuffChanneling;
+		protected int _touchMoveTouchID;
+		protected CharacterSpawnInfo _selectedChampion;
+		protected CharacterSpawnInfo _selectedOpponent;
+		protected Dictionary<string, TextBase> _debugTextByID;
+		protected Dictionary<GameObject, HUDHealthBar> _healthBarsByGO;
+		protected List<HUDHealthBar> _healthBarsPool;
+		protected List<HUDCombatText> _combatTextPool;
+		protected Dictionary<GameObject, HUDChampionOffScreenIndicator> _offScreenIndicators;
+		protected ITween tween_fade;
+		protected ITween tween_warning;
+		protected TweenCancellationToken _transitionCT;
+		protected Dictionary<string, string> _skillDescMap;
+		protected Dictionary<HUDTouchZone, InteractiveObject> _touchMap;
+		private string _transitionID;
+		private string _championIntroID;
+		private bool _hasBeenPaused;
+		private bool _debugHasShownTutorial;
+		private int _iphonexEdgeOffset;
+		private int _iphonexLeftInputOffset;
+		private int _iphonexRightInputOffset;
+		private int _iphonexLeftCameraOffset;
+		private int _iphonexRightCameraOffset;
+		private List<TransitionType> _transitionTypes;
+		private List<string> _touchMapVisibilityStack;
+		private float _arenaTimer;
+		/// <summary>
+		/// Static, so one value is shared by every HUD instance rather than held per overlay.
+		/// </summary>
+		private static float _victoryAnimationDelay;
+		private static bool _useTouchMap;
+		/// <summary>
+		/// Public and static, so any code can change it, and the new value applies to every HUD at
+		/// once.
+		/// </summary>
+		public static int GuildWarDeathCountTreshold;
+		private int _encounterAnimationDelay;
+		private int _encounterAnimationDuration;
+		private float _encounterAnimationScale;
+		private string _encounterText;
+		private bool _hasExitedHUD;
+		/// <summary>
+		/// Readonly fixes only the dictionary reference after construction. Entries can still be
+		/// added and removed, and are keyed by an int.
+		/// </summary>
+		private readonly Dictionary<int, HUDBossHealthBar> _bossHealthBars;
+		protected Sprite mc_touchMap;
+		protected Sprite mc_mapBlocker;
+		protected TextBase tf_encounterText;
+		protected Sprite mc_blocker;
+		protected Sprite mc_fade;
+		protected HUDCharacterIntro mc_characterIntro;
+		protected Sprite mc_interfaceHolder;
+		protected ContainerBase mc_tacticalMode;
+		protected TextBase tf_tacticalMode;
+		protected TimerText tf_timer;
+		protected TextBase tf_fps;
+		protected FadingText tf_skillError;
+		protected Sprite mc_warning;
+		protected TextBase tf_warning;
+		protected TextBase tf_loading;
+		protected HUDSkillDetail mc_skillDetail;
+		protected HUDGuildWarScore mc_guildwarScore;
+		protected ProgressBar cmp_channelingBar;
+		protected ControlBase mc_debuffBar;
+		protected Sprite mc_debuffBarFill;
+		protected TextBase tf_speed;
+		protected HUDKillCount mc_killcount;
+		protected HUDKillRaceScore mc_killRace;
+		protected HUDEscort mc_escort;
+		protected HUDObjectives mc_objectives;
+		protected HUDChaseBar mc_chaseBar;
+		protected HUDDefence mc_crystalDefence;
+		protected HUDComboText mc_comboText;
+		protected Sprite mc_inputsHolder;
+		protected HUDDragZone mc_cancelZone;
+		protected HUDDragZone mc_AILockZone;
+		protected Sprite mc_debugTextHolder;
+		protected Sprite mc_healthBarsHolder;
+		protected Sprite mc_offScreenIndicatorsHolder;
+		public string TransitionID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public string ChampionIntroID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public bool HasBeenPaused
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public bool IsTacticalModeOn
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return false;
+			}
+		}
+		/// <summary>
+		/// Static map keyed by FastTokenKey, shared by all instances.
+		/// </summary>
+		private static Dictionary<FastTokenKey, int> __FastAccessMap;
+		public bool DebugHasShownTutorial
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public Vector2 HealthBarPositionModifier
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int IphonexEdgeOffset
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int IphonexLeftInputOffset
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int IphonexRightInputOffset
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int IphonexLeftCameraOffset
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int IphonexRightCameraOffset
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		protected List<TransitionType> TransitionTypes
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		protected bool IsInTransition
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return false;
+			}
+		}
+		public List<string> TouchMapVisibilityStack
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public float MissionTimer
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return 0f;
+			}
+		}
+		[DebugAttribute("Sounds")]
+		[DebugRangeAttribute(0f, 6000f, 4000f, 250f)]
+		public static float VictoryAnimationDelay
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		[DebugAttribute("Menu")]
+		public static bool UseTouchMap
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int EncounterTextSize
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int EncounterAnimationDelay
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public int EncounterAnimationDuration
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public float EncounterAnimationScale
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public string EncounterText
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public bool HasExitedHUD
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		public Dictionary<int, HUDBossHealthBar> BossHealthBars
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return null;
+			}
+		}
+		public Sprite TouchMap
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return null;
+			}
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public HUD()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void Init()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void Destroy()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void RegisterBaseListeners()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void UnregisterBaseListeners()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void RegisterFocusedListeners()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void UnregisterFocusedListeners()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnPush(object sender, Ixtarex.Engine.UI.Controls.MenuEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnFocusIn(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnFocusOut(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnStartMultiplayerGame(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateTimer(float time)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void OnMinimizedChatTouchEnd()
+		{
+		}
+		/// <summary>
+		/// Both parameters default to null, so this can be called directly as well as passed as a
+		/// tween callback.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnRefreshDebuffsChanneling(ITween tween = null, object param = null)
+		{
+		}
+		/// <summary>
+		/// Virtual, so subclasses can replace how buffs are refreshed. The null defaults allow a
+		/// direct call without a tween.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnRefreshBuffs(ITween tween = null, object param = null)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void PotionsChangedEventHandler(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DefendMonitorChangedEventHandler(object sender, DefendMonitorChangedEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void PathProgressionUpdateEvent(object sender, CharacterPathProgressionEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void KillCounterChangedHandler(object sender, KillCounterChangedEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void PotionTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CharacterIntroEventHandler(object sender, HudComponent.CharacterIntroEventArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CharacterIntroComplete()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TutorialStartedHandler(object sender, UITutorialEventArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TutorialBegunHandler(object sender, UITutorialEventArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TutorialStepBegunHandler(object sender, UITutorialEventArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OrientationChangedEventHandler(object sender, Orientation e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void StageResizedHandler(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void RefreshAnchoring()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void UpdateLayout()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void CalculateIphonexOffsets()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void HealthBarRegisterHandler(object sender, HealthBarRegisterEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void RemoveHealthBar(HUDHealthBar healthBar)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void HealthBarUpdateHandler(object sender, HealthBarInfoChangedEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GuildwarLivesChangeHandler(object sender, HudComponent.GuildWarLivesEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateCharacterComboEventHandler(object sender, HudComponent.UpdateCharacterComboEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void playComboSfx(int comboCount, int lastComboCount)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void SkillUpdateHandler(object sender, HudComponent.SkillInfoUpdateEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SkillMeterUpdateHandler(object sender, HudComponent.SkillMeterUpdateEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SkillUsedByAIHandler(object sender, HudComponent.SkillUsedByAIEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void CharacterInfoUpdateHandler(object sender, HudComponent.PlayerCharacterInfoUpdateEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ScreenFadeHandler(object sender, HudComponent.FadeInFadeOutEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void FadeCompleteHandler(ITween tween, object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ChangeAutomodeAvailabilityHandler(object sender, HudComponent.ChangeAutomodeAvailabilityEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void TrackingTimerDisplay(object sender, bool send)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ShowResultScreenHandler(object sender, HudComponent.ResultScreenEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowResultScreenSkipHandler(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowResultScreenTimeoutCallback(object sender, PopUpAnswer args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ShowResultScreenDelayedCall(object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowVictoryScreenDelayedCall(object param = null)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowGuildwarResultScreenDelayedCall(object param = null)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowEncounterStartHandler(object sender, HudComponent.EncounterStartEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void EncounterFadeInComplete(ITween tween, object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void EncounterFadeOutComplete(ITween tween, object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ControlChangeEventHandler(object sender, ControlChangeEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void CharacterChangedHandler(object sender, GameObject e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TransitionBeginHandler(object sender, HudComponent.SkipTransitionEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TransitionEndHandler(object sender, HudComponent.SkipTransitionEventArgs e)
+		{
+		}
+		/// <summary>
+		/// Both parameters are optional, so a bare call passes a null param and leaves noDelay
+		/// false.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ShowInterface(object param = null, bool noDelay = false)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ErrorMessageHandler(object sender, HudComponent.ErrorMessageEventArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void StageTouchBeginHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void StageTouchMoveHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void StageTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SkipTransitionTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ActiveFPSTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DebugTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnlineDisconnectTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void AutoModeTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SlowModeTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SpeedTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ToggleAutomode()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TacticalModeTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ToggleTacticalMode()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ModifyTimer()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitKillCounterComponent(object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InitDefendMonitorComponent(object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void EnableTacticalMode(object param)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DisableTacticalMode()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnTacticalModeDisabled(object sender, EventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SpeedBtnsSelectHandler(object sender, ListViewItemEventArgs e)
+		{
+		}
+		/// <summary>
+		/// Overload that takes a plain item index, so a speed selection can be applied without a
+		/// list view event.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SpeedBtnsSelectHandler(int itemIndex)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnKeyPress(Key key)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void KeyPressHandler(object sender, HudComponent.KeyPressEventArgs key)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void PauseTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void MoveJoystickMoveHandler(object sender, JoystickEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void SkillJoystickChangeHandler(object sender, JoystickEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void DisplaySkillDetailHandler(object sender, HUDSkillDetailEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ChampionsItemTouchEndHandler(object sender, ListViewItemEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OpponentsItemTouchEndHandler(object sender, ListViewItemEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RemoveDebugTextHandler(string id)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ClearCharacterPortraits()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateOffScreenMarkerHandler(GameObject id, OffScreenMarkersComponent.OffscreenMarker data)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RemoveOffScreenMarkerHandler(GameObject id)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OpponentFocusChangedHandler(object sender, MainCharacterControlsComponent.FocusFireEventArgs e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AppFocusGainedHandler()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AppFocusLostHandler()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GenericAlertShowHandler(EventDispatcher sender, PopUpArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void GenericAlertHideHandler(EventDispatcher sender, PopUpArgs args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ThrobberShowHandler(EventDispatcher sender, Event e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ThrobberHideHandler(EventDispatcher sender, Event e)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void ExitHUD(Type menu, object param = null)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ArenaEventOverRedirection(object sender, PopUpAnswer args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void RefreshSelectedChampionState(GameObject character)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void ShowEncounterText(string text, string sound = null)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RefreshAutomodeDisplay()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RefreshTacticalDisplay()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RefreshPauseDisplay()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void SetInterfaceVisibility()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void Pause()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void PauseConfirmationHandler(object sender, PopUpAnswer args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void QuitConfirmationHandler(object sender, PopUpAnswer args)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Resume()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void SetMinimizedChatVisibility()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void AddSpecificGameModeUIs()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void RefreshBossHealthBars()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetBossHealthBarPosition(HUDBossHealthBar hpBar, int index)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void OnBackKeyPress()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void UnregisterTouchMapTarget(InteractiveObject target)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void RegisterTouchEvents(HUDTouchZone hitzone)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void UnregisterTouchEvents(HUDTouchZone hitzone)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void MappedTouchHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void RefreshInteractiveMap()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void ClearInteractiveMap()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetTouchMapVisibility(bool visible, string key)
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void TutorialTouchEnd(object sender, TouchEventArgs touchEvent)
+		{
+		}
+		public string DebugDrawTouchMap
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+			}
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DebugDrawTouchMapMethod()
+		{
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static HUD()
+		{
+		}
+		/// <summary>
+		/// Explicit implementation, so this is callable only through an IFastAccess reference, not
+		/// through a HUD-typed one.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}

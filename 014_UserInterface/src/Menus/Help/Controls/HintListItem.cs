@@ -1,0 +1,54 @@
+using Ixtarex.Aspects;
+using UserInterface.Components;
+using UserInterface.Debug;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace UserInterface.Menus.Help.Controls
+{
+	internal class HintListItem : Sprite, IFastAccess
+	{
+		public TextBase DescTF
+		{
+			get;
+			private set;
+		}
+		
+		public BitmapBase AssetBullet
+		{
+			get;
+			private set;
+		}
+		
+		public TextBase DescriptionTF
+		{
+			get;
+			private set;
+		}
+		private const int DEFAULT_HEIGHT = 80;
+		private const int DEFAULT_WIDTH = 1200;
+		private TextBase tf_description;
+		private BitmapBase mc_bullet;
+
+		public HintListItem() 
+		{
+		}
+		
+		public void SetText(string textId, int width = DEFAULT_WIDTH)
+		{			
+			float offset_y = 0f;
+			tf_description.AutoSize = AlignType.LEFT;
+			tf_description.width = width;
+			tf_description.TextId = textId;
+			tf_description.y = offset_y;
+			// The height must be adjusted before the bullet is placed, since the bullet position
+			// uses it.
+			tf_description.AdjustTextHeight((float)(width));
+			tf_description.x = mc_bullet.width + 20;			
+			offset_y += (float) DEFAULT_HEIGHT;
+			// The bullet is centered on the text height plus 80. For example, text 40 high and
+			// bullet 20 high give (40+80)/2 - 10 = 50.
+			mc_bullet.y = (tf_description.height + offset_y) * 0.5f - mc_bullet.height * 0.5f;
+		}
+	}
+}

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using Ixtarex.Engine.UI.Flash.Filters;
+using Ixtarex.Engine.UI.Flash.Media;
+using Ixtarex.Engine.UI.VFX;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.Util;
+using UserInterface.Components;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Utilities;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI;
+using UserInterface.Controls.FreemiumBar.Controls;
+
+namespace UserInterface.Menus.Inventory.Controls
+{
+    /// <summary>
+    /// Badge animating a battle rating change. Child fields are bound by ClassAspect.BindFields
+    /// from the menu named on Init.
+    /// </summary>
+    class BattleRatingUpgrade : ContainerBase, IFastAccess
+	{
+        public int oldBattleRating
+        {
+            set { _oldBattleRating = value; }
+        }
+
+        public int currentBattleRating
+        {
+            set { _currentBattleRating = value; }
+        }
+
+        public bool ShowPlus
+        {
+            set { _showPlus = value; }
+        }
+
+        protected VFXManager _vfxManager;
+        public VFXManager VfxManager
+        {
+            set { _vfxManager = value; }
+        }
+
+        private int _oldBattleRating;
+        private int _currentBattleRating;
+
+        private bool _showPlus;
+
+        private BattleRating mc_BattleRating;
+        private WorldDisplay mc_vfxHolder;
+        private VFX vfx_instance;
+
+        public BattleRatingUpgrade()
+        {
+            ClassAspect.BindFields(this);
+        }
+
+        /// <summary>
+        /// The layout file named here supplies mc_BattleRating and mc_vfxHolder.
+        /// </summary>
+        [FromMenu(Name="Inventory/ChampionUpgrade/BattleRatingUpgrade.xfl")]
+        protected override void Init()
+        {
+            base.Init();
+        }
+
+        protected override void Destroy()
+        {
+            base.Destroy();
+        }
+
+        /// <summary>
+        /// Waits until the clip reaches SHOW_FRAME before touching the rating widget.
+        /// </summary>
+        public void ShowAnimation()
+        {
+            UIManager.Instance.StartCoroutine(MenuUtils.GetFrame(MC, Constants.SHOW_FRAME, delegate
+            {
+                {
+                    mc_BattleRating.UseMobaStyle = _showPlus;
+
+                    // Plus style shows the new value at once and needs no tap.
+                    if (_showPlus)
+                    {
+                        mc_BattleRating.BatteRating = _currentBattleRating;
+                    }
+                    else if (_oldBattleRating != _currentBattleRating)
+                    {
+                        mc_BattleRating.scaleX = 1.5f;
+                        mc_BattleRating.scaleY = 1.5f;
+
+                        mc_BattleRating.AddTouchBeginListener(TouchBeginHandler);
+                        mc_BattleRating.BatteRating = _oldBattleRating;
+                        MC.PlaySFX("sfx_profile_ui_stat_changed");
+                    }
+                    else
+                    {
+                        // An unchanged rating has nothing to animate, so the badge hides straight
+                        // away.
+                        EndAnimation();
+                    }
+                }
+            }));
+        }
+
+        private void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // The listener is removed first so only one tap is handled.
+            mc_BattleRating.RemoveTouchBeginListener(TouchBeginHandler);
+            mc_BattleRating.BatteRating = _currentBattleRating;
+            mc_BattleRating.scaleX = 1f;
+            mc_BattleRating.scaleY = 1f;
+            ReleaseVFX();
+
+            // Sequence: at VALUE_CHANGED_FRAME the effect plays. At END_FRAME the badge waits
+            // VFX_CHANGED_TIME, then ends.
+            UIManager.Instance.StartCoroutine(MenuUtils.GetFrame(MC, Constants.VALUE_CHANGED_FRAME, delegate
+            {
+                {
+                    mc_vfxHolder.Play(Constants.VFX_CHANGED, false);;
+                    UIManager.Instance.StartCoroutine(MenuUtils.GetFrame(MC, Constants.END_FRAME, delegate
+                    {
+                        FastAction.ActionWithDelay(delegate { EndAnimation(); }, Constants.VFX_CHANGED_TIME);
+                    }));
+                }
+            }));
+        }
+
+        /// <summary>
+        /// Nulling the field makes repeat calls no-ops. _vfxManager must be set whenever
+        /// vfx_instance is non-null.
+        /// </summary>
+        public void ReleaseVFX()
+        {
+            if (vfx_instance != null)
+            {
+                vfx_instance.Stop();
+                _vfxManager.Release(vfx_instance);
+                vfx_instance = null;
+            }
+        }
+
+        public void EndAnimation()
+        {
+            // A zero delay defers hiding to FastAction instead of doing it inside the current
+            // callback.
+            FastAction.ActionWithDelay(delegate(object param) { RemoveNotification(param); }, 0f);
+        }
+
+        private void RemoveNotification(object param)
+        {
+            Hide();
+            ReleaseVFX();
+        }
+
+        void TweenCompleteHandler(ITween t, object parameter)
+        {
+            EndAnimation();
+        }
+
+        #region Fast Access Code
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+            switch (level)
+            {
+                default: break;
+            }
+        }
+
+        private static Dictionary<FastTokenKey, int> __FastAccessMap;
+        #endregion
+    }
+}

@@ -1,0 +1,29 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Configs.Controls;
+using UserInterface.Configs.Skins;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Menus.Inventory.Data;
+using UserInterface.Menus.InventoryMenu.Data;
+using UserInterface.Utilities;
+
+namespace UserInterface.Menus.Inventory.Controls
+{
+	public class ChampionInventoryPowerUpButton : RedDotButton, IFastAccess
+	{
+		/// <summary>
+		/// All arguments go straight to RedDotButton. The defaults leave it uncentered, with
+		/// ajustTextfield on, basic shadow off and heightBoundRatio at 1.
+		/// </summary>
+		public ChampionInventoryPowerUpButton(string background = "", bool isCentered = false, bool ajustTextfield = true, bool useBasicShadow = false, float heightBoundRatio = 1.0f)
+			: base(background, isCentered, ajustTextfield, useBasicShadow, heightBoundRatio)
+		{
+
+		}
+
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+		}
+	}
+}

@@ -1,0 +1,62 @@
+#region
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Presentation;
+using Ixtarex.Engine.UI.Flash.Display;
+using Starlight.Flash;
+using UserInterface.Components;
+using UserInterface.Core;
+using UserInterface.Menus.MainMenu;
+
+#endregion
+
+namespace UserInterface.Menus.Inventory.Controls
+{
+    /// <summary>
+    /// Confirmation popup opened by the outfits tab's equip button. A new instance is created for
+    /// each touch.
+    /// </summary>
+    public class EquipGearConfirmPopUp : ChampionInventoryWarningPopUp, IFastAccess
+    {
+        private int _ignoreCnt;
+
+        /// <summary>
+        /// Public fields with no initial value here, so both read 0 unless the caller sets them.
+        /// </summary>
+        public int DisplayStar;
+        public int Cost;
+
+        public EquipGearConfirmPopUp()
+        {
+        }
+
+        protected override void RegisterEventListeners()
+        {
+        }
+
+        protected override void UnregisterEventListeners()
+        {
+        }
+
+        public override void Show()
+        {
+        }
+
+
+        private void ConfirmTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+        }
+
+        private void CancelTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+        }
+
+        private void CheckBoxTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+        }
+
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

@@ -1,0 +1,237 @@
+using Game.LeaderboardsComponent;
+using Game.PlayerProfileComponent;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using System.Runtime.CompilerServices;
+using System.Collections.Generic;
+using UserInterface.Bridges.Leaderboard.Helpers;
+using UserInterface.Bridges.Leaderboard.Items;
+using UserInterface.Bridges.Leaderboard.VO;
+using UserInterface.Bridges.Leaderboards;
+using UserInterface.Components;
+using UserInterface.Components.Utilities;
+using UserInterface.Components.ZIoCC.Utilities;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Utility;
+using UserInterface.Utilities;
+using UserInterface.Helpers;
+using UserInterface.Menus.Alliances;
+using UserInterface.Popups;
+using UserInterface.Popups.Help;
+using UserInterface.Popups.Popup_Alliances;
+using UserInterface.Popups.Popup_Events;
+using Ixtarex.Util;
+using Game;
+
+namespace UserInterface.Menus.Leaderboards
+{
+    /// <summary>
+    /// Leaderboards menu with tabs. The bridge built in Init serves the list for the selected tab,
+    /// and responses for other tabs are dropped.
+    /// </summary>
+    [Aspect(Aspects.UIAspect)]
+    public class Leaderboards : MenuBase, IFastAccess
+    {
+        LeaderboardParams _pushParams;
+        LeaderboardsBridge _leaderboardBridge;
+
+        bool AroundMe = false;
+        int? currentRewardLeagueIndex = null;
+
+        private List<string> _coopEventIds;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        TextBase tf_desc;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        Sprite mc_bannerHolder;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "mc_guildInfo.tf_name")]
+        TextBase tf_playerName;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        TextBase tf_playerRankLabel;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        TextBase tf_playerRank;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "mc_bannerHolder.mc_banner")]
+        BitmapBase mc_banner;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        TimerText mc_leaderboardTimer;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        TextBase tf_alias;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        BitmapBase mc_aliasBackground;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        TextBase tf_notAvailable;
+
+        [SpriteAssetAttribute.ExportAttribute(InstanceName = "")]
+        BitmapBase mc_GuildRankLock;
+
+        private LeaderboardVO _selectedLeaderboard;
+
+        public int RewardEventCount { [MethodImpl(MethodImplOptions.NoInlining)]get;  }
+        /// <summary>
+        /// Forwards to the bridge, so Init must have run with push params first.
+        /// </summary>
+        public List<string> CoopEventIds { [MethodImpl(MethodImplOptions.NoInlining)]set { this._leaderboardBridge.SetCoopEventsActiveStatus(value); } }
+        public Dictionary<string, List<RankedRewards>> CoopRewards { [MethodImpl(MethodImplOptions.NoInlining)]set {  } }
+        public List<SpendingEventInfo> CurrencyEvents { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public LeaderboardVO CurrentLeaderboard { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Leaderboards()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Init()
+        {
+            base.RegisterBackButtonStack(base.UserInterface);
+
+            // With no push params, no bridge is created. Tab selection and CoopEventIds then have
+            // no bridge to call.
+            _pushParams = (LeaderboardParams)Params;
+
+            if (_pushParams != null)
+            {
+                _leaderboardBridge = new LeaderboardsBridge(_pushParams.LeaderboardType, _pushParams.AbsoluteIndex, _pushParams.SubIndex);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Destroy()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void RegisterFocusedListeners()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void UnregisterFocusedListeners()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnFocusIn(object sender, System.EventArgs e)
+        {
+        }
+
+        #region event handling
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void HelpBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            PopupHelp.Push(Utilities.UserInterface.Leaderboards.Leaderboards.Instance, new PopupHelpParams(LocalizationConstants.LEADERBOARD_HELP_DESC_LABEL, null, null));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void FindMeButtonTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TabsItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TabsItemSelectHandler(object sender, ListViewItemEventArgs e)
+        {
+            // The tab's VO becomes the current selection before its list is requested.
+            var tabItem = MovieClipUtils.GetControlInMovieClip<LeaderboardTabIcon>(e.Item);
+
+            if (tabItem != null)
+            {
+                _selectedLeaderboard = tabItem.LeaderboardVO;
+
+                tabItem.Setup(_selectedLeaderboard);
+
+                List<LeaderboardItemData> leaderboardData = _leaderboardBridge.GetLeaderboardList(_selectedLeaderboard);
+
+                //CURRENT SELECTION
+                this.CurrentLeaderboard = _selectedLeaderboard;
+
+                RefreshDisplay();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void TabsItemDeselectionHandler(object sender, ListViewItemEventArgs e)
+        {
+            var selectedItem = e.Item.GetChildMovieClip(LeaderboardsLuaTags.LEADERBOARD_SELECTED_TAB_INSTANCE_NAME);
+
+            if (selectedItem != null)
+            {
+                // A Sprite counts as selected when visible. Anything else is cast to MovieClip and
+                // counts as selected on frame 2.
+                bool selected = selectedItem is Sprite ? ((Sprite)selectedItem).Visible : ((Ixtarex.Engine.UI.Flash.Display.MovieClip)selectedItem).CurrentFrame == 2;
+
+                // Only a selected tab is sent the collapse event.
+                if (selected)
+                {
+                    selectedItem.DispatchEvent(LeaderboardTabState.CollapseEvent);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RankItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RankItemTapHandler(object sender, ListViewItemEventArgs e)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RewardsItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+        }
+        #endregion
+
+
+        #region communication callbacks
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnDataHandler(UILeaderboardRequestResponse obj, LeaderboardVO vo)
+        {
+            // Reference check: a late reply for a tab that is no longer selected does not refresh
+            // the display.
+            if (_selectedLeaderboard != vo)
+                return;
+
+            this.RefreshData();
+        }
+
+        #endregion
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RefreshDisplay()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RefreshData()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+
+namespace UserInterface.Menus.Loading.Controls {
+	public class LoadingHintChampionItem : Sprite {
+		private TextBase tf_text;
+
+
+		/// <summary>
+		/// The value is written as given, with no string-table lookup.
+		/// </summary>
+		public string TextStrId { set { GUIHelper.SetTextField(tf_text, value); } }
+
+		public LoadingHintChampionItem() {
+		}
+	}
+}

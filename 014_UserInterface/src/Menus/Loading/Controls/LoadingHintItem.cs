@@ -1,0 +1,41 @@
+using System;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Events;
+using UserInterface.Assets;
+using UserInterface.Components;
+
+namespace UserInterface.Menus.Loading.Controls {
+	public partial class LoadingHintItem : Sprite {
+		private string _imagePath;
+		private TextBase tf_subTitle;
+		private TextBase tf_text;
+
+
+		public string SubtitleStrId { set { GUIHelper.SetTextField(tf_subTitle, value); } }
+		public string TextStrId { set { GUIHelper.SetTextField(tf_text, value); } }
+		public string ImagePath { set { _imagePath = value; LoadImage(); } }
+
+		public LoadingHintItem() {
+		}
+
+		/// <summary>
+		/// The URL is set only after the texture loads, so an empty path or failed load leaves the
+		/// icon blank.
+		/// </summary>
+		private async void LoadImage() {
+			// Reset image first
+			mc_itemIcon.ImageUrl = string.Empty;
+
+			if (string.IsNullOrEmpty(_imagePath)) {
+				return;
+			}
+
+			// Load image
+			var image = await AssetManager.LoadUriTextureAsync(_imagePath);
+			if (image != null) {
+				mc_itemIcon.ImageUrl = _imagePath;
+			}
+		}
+	}
+}

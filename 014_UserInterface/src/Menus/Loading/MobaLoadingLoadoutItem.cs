@@ -1,0 +1,77 @@
+using Game;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Components;
+using UserInterface.Data;
+using UserInterface.Managers;
+using UserInterface.Menus.Inventory.Controls;
+using UserInterface.Bridges.Multiplayer.VO;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Controls;
+
+using UserInterface.Bridges.Multiplayer;
+
+namespace UserInterface.Menus.Loading
+{
+    class MobaLoadingLoadoutItem : Sprite
+    {
+        // MOBA_LOADING_LOADOUT_ITEM
+        private Sprite mc_background;
+        private BitmapBase mc_bgFrame;
+        private TextBase tf_playerName;
+        private TextBase tf_championName;
+        private Sprite mc_portraitFrame;
+
+        /// <summary>
+        /// async void cannot be awaited by callers. The portrait is added at 1.2 scale, shifted 15
+        /// left, whenever the load completes.
+        /// </summary>
+        public async void LoadPortrait(string imgPath)
+        {
+            Bitmap championPortraitBitmap = new Bitmap(await AssetLoaderManager.LoadAssetFromServer(imgPath, mc_portraitFrame));
+            championPortraitBitmap.Scale = 1.2f;
+            championPortraitBitmap.X = -15f;
+            mc_portraitFrame.AddChild(championPortraitBitmap);
+        }
+        
+        /// <summary>
+        /// Left is the blue side and right is the red side. The right portrait is mirrored and
+        /// rotated 10. The name offset is relative (+10 or -204), so each call moves it again.
+        /// </summary>
+        public void RefreshDisplay(bool isLeft)
+        {
+            mc_bgFrame.GotoAndStop(isLeft ? "MOBA_LOADOUT_ITEM_BLUE" : "MOBA_LOADOUT_ITEM_RED");
+
+            if (isLeft)
+            {
+                mc_portraitFrame.ScaleX = 1; // rectify flash error
+                mc_portraitFrame.X = 300;
+				tf_playerName.AlignTextMCName("right");
+                Alignment = TextAlignmentType.RIGHT;
+                tf_playerName.X += 10;
+                mc_portraitFrame.Rotation = 0;
+            }
+            else
+            {
+                mc_portraitFrame.ScaleX = -1;
+                mc_portraitFrame.X = 400;
+                Alignment = TextAlignmentType.LEFT;
+                tf_playerName.X -= 204;
+                mc_portraitFrame.Rotation = 10;
+            }
+        }
+        
+        public void RefreshData(PlayerVO playerVo)
+        {
+            tf_playerName.Text = playerVo.DisplayName;
+            tf_championName.Text = playerVo.SelectedChampionName;
+            
+            // A portrait is requested only when the champion has a small portrait path.
+            if (playerVo.SelectedChampionData.GetSmallPortraitPath() != null)
+            {
+                LoadPortrait(playerVo.SelectedChampionData.GetSmallPortraitPath());
+            }
+        }
+    }
+}

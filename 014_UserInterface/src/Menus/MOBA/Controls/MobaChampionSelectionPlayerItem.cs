@@ -1,0 +1,68 @@
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Util;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Text;
+
+using UserInterface.Bridges.VisualElementConfiguration;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Components;
+using UserInterface.DataManagers;
+using UserInterface.Configuration;
+using UserInterface.Menus.Moba;
+using UserInterface.Menus.PowerUp;
+using UserInterface.Menus.Common;
+using UserInterface.Menus.TeamSelection.Controls;
+using UserInterface.Menus.TeamSelection.Controls.cheats;
+using UserInterface.Menus.TeamSelection.Transitions;
+using UserInterface.Interactables;
+using UserInterface.Services;
+using UserInterface.Services.Impl;
+using UserInterface.UILib.Transitions;
+using UserInterface.RunTimeAssets.VO;
+using UserInterface.Menus.PopUp;
+using UserInterface.UILib.Extensions;
+
+using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
+using TextFormat = Ixtarex.Engine.UI.Text.TextFormat;
+
+using Timer = System.Timers.Timer;
+using ResourceBridge = UserInterface.Bridges.VisualElementConfiguration.ResourceBridge;
+using TextField = Ixtarex.Engine.UI.Text.TextField;
+using Prop = UserInterface.Bridges.Shop.VO.Prop;
+using Container = Ixtarex.Engine.UI.Controls.Container;
+
+namespace UserInterface.Menus.MOBA.Controls
+{
+    /// <summary>
+    /// Designer code for MobaChampionSelectionPlayerItem component.
+    /// </summary>
+    public class MobaChampionSelectionPlayerItem : MobaLobbyPlayerItem, IFastAccess
+    {
+        #region constructor
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MobaChampionSelectionPlayerItem()
+        {
+        }
+        #endregion //---- constructor ----
+
+        /// <summary>
+        /// Override, so when MobaLobbyPlayerItem creates its children, this version runs for
+        /// champion selection items.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void InstanciateChildren()
+        {
+        }
+
+        /// <summary>
+        /// Explicit interface implementation, so it is reachable only through an IFastAccess
+        /// reference.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value) { }
+    }
+}

@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Data;
+using Ixtarex.Engine.UI.Text;
+
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Controls.TeamLoadoutList;
+using UserInterface.Menus.TeamSelection.Controls.champion;
+using UserInterface.Menus.Moba;
+using UserInterface.Menus.PopUp;
+using UserInterface.Bridges.VisualElementConfiguration.Components;
+using Ixtarex.Util;
+using Ixtarex.App;
+using UserInterface.MVC.Patterns;
+using UserInterface.Services.Impl;
+using UserInterface.Services.Commands.Pvp;
+using UserInterface.Services.Commands.Party;
+using UserInterface.Services.Processes;
+using UserInterface.UILib.Transitions;
+using UserInterface.UILib.Extensions;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Data.ListItemContainer.Impl;
+
+using ResourceBridge = UserInterface.Bridges.VisualElementConfiguration.ResourceBridge;
+using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
+using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
+
+namespace UserInterface.Menus.MOBA.Controls
+{
+    /// <summary>
+    /// MobaPartyPlayerList.
+    /// </summary>
+    public class MobaPartyPlayerList : TeamLoadoutList, IFastAccess
+    {
+        /// <summary>
+        /// Players number.
+        /// </summary>
+        public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+
+        #region constructor
+        /// <summary>
+        /// Override, so member setup requested by the base list runs this version.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void InitMembers()
+        {
+        }
+
+        /// <summary>
+        /// OnAddedToStage method will be called automatically after instance is added to the display list.
+        /// </summary>
+        /// <param name="sender">object that sent the event</param>
+        /// <param name="e">Event arguments.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void AddedToStageHandler(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// OnRemovedFromStage method will be called automatically after instance is removed from the display list.
+        /// </summary>
+        /// /// <param name="sender">object that sent the event</param>
+        /// <param name="e">Event arguments.</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void RemovedFromStageHandler(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Override of the TeamLoadoutList layout hook; MobaCustomPartyPlayerList replaces it
+        /// again.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void RefreshItemsLayout()
+        {
+        }
+
+        /// <summary>
+        /// Protected rather than private, so subclasses such as MobaCustomPartyPlayerList can reach
+        /// this handler.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void KickBtnsTouchEndHandler(object sender, Ixtarex.Engine.UI.Flash.Display.TouchEventArgs touchEvent)
+        {
+        }
+
+        /// <summary>
+        /// Virtual so that MobaCustomPartyPlayerList can replace removal, and calls through this
+        /// type then reach the override.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void RemovePlayer(int index)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearPlayers()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MobaPartyPlayerList()
+        {
+        }
+
+        #endregion //---- constructor ----x
+
+        /// <summary>
+        /// Explicit interface implementation, so it is reachable only through an IFastAccess
+        /// reference.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value) { }
+    }
+}

@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Data;
+
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Bridges.Shop.VO;
+using UserInterface.Bridges.VisualElementConfiguration.Components;
+using UserInterface.Components;
+using UserInterface.Controls.ChampionPortraitItem;
+using UserInterface.Controls.ListView;
+using UserInterface.Controls.TeamLoadoutList;
+using UserInterface.Menus.Moba;
+using UserInterface.Menus.TeamSelection.Controls.champion;
+using UserInterface.Services.Impl;
+using UserInterface.Services.TimeLine;
+using UserInterface.UILib.Extensions;
+using UserInterface.UILib.Transitions;
+
+using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
+using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
+using Ixtarex.Util;
+using UserInterface.Menus.Common;
+using Ixtarex.Engine.UI.Text;
+using Ixtarex.Engine.UI.Data.ListItemContainer.Impl;
+
+namespace UserInterface.Menus.MOBA.Controls
+{
+    /// <summary>
+    /// Designer code for MobaTeamLoadoutList component.
+    /// </summary>
+    public class MobaTeamLoadoutList : TeamLoadoutList, IFastAccess
+    {
+        /// <summary>
+        /// The private setter stops callers from swapping out the list, but List&lt;T&gt; still
+        /// lets them add, remove or reorder its items.
+        /// </summary>
+        public List<TextBase> list_names { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
+        /// <summary>
+        /// Same rule as list_names: the list reference is fixed from outside, but its contents are
+        /// not.
+        /// </summary>
+        public List<TextBase> list_qMark { [MethodImpl(MethodImplOptions.NoInlining)] private set; get; }
+
+        #region constructor
+
+        /// <summary>
+        /// Override of the TeamLoadoutList layout hook, so the base list's layout calls reach this
+        /// version.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void RefreshItemsLayout()
+        {
+        }
+
+        /// <summary>
+        /// Sets list items locked + locked for 5v5.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetFiveVsFiveLayout()
+        {
+        }
+
+        /// <summary>
+        /// Private, like SetFiveVsFiveLayout, so this layout is only chosen from inside this class.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetOneVsOneLayout()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public MobaTeamLoadoutList()
+        {
+        }
+
+        #endregion //---- constructor ----
+
+        /// <summary>
+        /// Draws locks for each champion portrait item.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void DrawLocks()
+        {
+        }
+
+        /// <summary>
+        /// Not virtual, so which RemovePlayer runs is decided by the static type of the reference
+        /// used.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemovePlayer(int index)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearPlayers()
+        {
+        }
+
+        /// <summary>
+        /// Explicit interface implementation, so it is reachable only through an IFastAccess
+        /// reference.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value) { }
+    }
+}

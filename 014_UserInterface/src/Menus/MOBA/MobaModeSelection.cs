@@ -1,0 +1,449 @@
+using System.Collections.Generic;
+using Game;
+using Game.PlayerProfileComponent;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Bridges.AsyncPVP;
+using UserInterface.Bridges.Gameplay;
+using UserInterface.Bridges.Multiplayer;
+using UserInterface.Components;
+using UserInterface.Controls;
+using UserInterface.Menus.Inventory.Controls;
+using UserInterface.Utilities;
+using UserInterface.Utilities.Tween.FTween;
+
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash;
+using Ixtarex.Util;
+using UserInterface.Bridges.Core;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Menus.MOBA.Controls;
+
+namespace UserInterface.Menus.MOBA
+{
+    public partial class MobaModeSelection : MenuBase
+    {
+        private GameplayBridge _gameplayBridge;
+        private MultiplayerBridge _mobaBridge;
+
+        private TweenLite tween_tick;
+
+        private BaitAds mc_cowboyAds;
+        
+        /// <summary>
+        /// Bridges are cached once here. The handlers below mix the cached _mobaBridge with fresh
+        /// GetInstance lookups of the same bridge type.
+        /// </summary>
+        protected override void Init()
+        {
+            _gameplayBridge = (GameplayBridge)dataMediatorManager.GetInstance<GameplayBridge>();
+            _mobaBridge = (MultiplayerBridge)dataMediatorManager.GetInstance<MultiplayerBridge>();
+        }
+        
+        protected override void Destroy()
+        {            
+        }
+
+        /// <summary>
+        /// tween_tick may be null, and then no per-tick refresh is attached while focused.
+        /// </summary>
+        protected override void RegisterFocusedListeners()
+        {
+            if (tween_tick != null)
+            {
+                tween_tick.OnTweenUpdate += OnTick;
+            }
+        }
+
+        protected override void UnregisterFocusedListeners()
+        {
+            if (tween_tick != null)
+            {
+                tween_tick.OnTweenUpdate -= OnTick;
+            }
+        }
+
+        /// <summary>
+        /// The app-focus subscription lives only while this menu has focus. Regaining app focus
+        /// pops this menu.
+        /// </summary>
+        protected override void OnFocusIn(object sender, System.EventArgs e)
+        {
+            base.OnFocusIn(sender, e);
+            dataMediatorManager.GetInstance<SessionBridge>().HandleAppFocusGainedEvent += AppFocusGainedHandler;
+        }
+
+        protected override void OnFocusOut(object sender, System.EventArgs e)
+        {
+            base.OnFocusOut(sender, e);
+            dataMediatorManager.GetInstance<SessionBridge>().HandleAppFocusGainedEvent -= AppFocusGainedHandler;
+        }
+
+        protected override void OnPush(object sender, MenuEventArgs e)
+        {
+            base.OnPush(sender, e);
+
+            if (pushParams.ContainsKey("championVO"))
+            {
+                ChampionVO championVO = pushParams["championVO"] as ChampionVO;
+
+                // The background asset is wrapped only when the push carries a "championVO" key.
+                mc_cowboyAds.AssetBackground = new AssetBase((Sprite) mc_cowboyAds.GetChildByName("mc_background"));
+            }            
+        }
+
+        private void AppFocusGainedHandler()
+        {
+            rootManager.routerManager.Pop(this);
+        }
+
+        /// <summary>
+        /// Refreshing stops once the viewed arena season has been flagged as ended. The tap
+        /// handlers set that flag before season-end routing.
+        /// </summary>
+        private void OnTick(ITween tween, object param)
+        {
+            if (dataMediatorManager.GetInstance<MultiplayerBridge>().ViewedArenaSeasonEnded)
+            {
+                return;
+            }
+
+            RefreshDispay();         
+        }
+    
+
+        /// <summary>
+        /// Arena tap branches on the cached arena status. Any status other than not-started or
+        /// waiting-for-players asks the server and continues in ArenaStatusCheckCallback.
+        /// </summary>
+        private void ArenaTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            switch (_mobaBridge.ArenaStatus)
+            {
+                case EventStatus.NOT_STARTED:
+                    // no message for opening from here; go to home screen
+                    rootManager.routerManager.RouteHomeMobile();
+                    break;
+                case EventStatus.WAITING_FOR_PLAYERS:
+                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().FindArenaBattle(null);
+                    break;
+                default:
+                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().GetPlayerArenaWon(ArenaStatusCheckCallback);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// For not-initialized, rewards-only and not-started, each response re-issues the same
+        /// request with this callback. Polling therefore continues until the status leaves those
+        /// three values.
+        /// </summary>
+        private void ArenaStatusCheckCallback(EventStatusResponse obj)
+        {
+            switch (_mobaBridge.ArenaStatus)
+            {
+                case EventStatus.NOT_INITIALIZED:
+                case EventStatus.ONLY_REWARDS:
+                case EventStatus.NOT_STARTED:                    
+                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().GetPlayerArenaWon(ArenaStatusCheckCallback);
+                    break;
+                case EventStatus.WAITING_FOR_PLAYERS:
+                    rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().FindArenaBattle(null);
+                    break;
+                default:
+                    // Any remaining status opens the progression modal with the server response
+                    // passed along.
+                    rootManager.routerManager.RoutePage(new[] { "router" }, new[] { "pages" },"PVP_Progression_Modal", false, new Dictionary<string, object> { { "eventStatusResponse", obj } });
+                    break;
+            }
+        }
+
+        private void MobaTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // The button clip may sit at either of two nesting depths. The first one found with a
+            // responsive clip plays.
+            if (dataMediatorManager.GetInstance<GameplayBridge>().SGV.EnabledNewResultScreen)
+            {
+                if (mc_selectionPanel.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC != null)
+                {
+                    mc_selectionPanel.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC.PlayClip("moba");
+                }
+                else if (mc_selectionPanel.mc_moba.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC != null)
+                {
+                    mc_selectionPanel.mc_moba.mc_moba.mc_moba.directionBtn.ResponsivelyControlMC.PlayClip("moba");
+                }
+            }
+
+            // During cooldown the tooltip reads countdown text, then the seconds, then the seconds
+            // suffix. The button is unregistered, so further taps on it are not handled.
+            if(_mobaBridge.IsMobaInCooldown())
+            {
+                tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_ROOM_TIME_COUNTDOWN") + _mobaBridge.GetSecondsUntilMobaCreationAllowed() + UITextMapper.STRING_SEC);
+                InputManager.UnregisterControl(mc_contentHolder.mc_selectionPanel.mc_moba.directionBtn);
+                return;
+            }
+
+            dataMediatorManager.GetInstance<GameplayBridge>().SetProgressionFocusActive();
+
+
+            // The season-ended flag is set before routing, and it also stops OnTick refreshes.
+            if (dataMediatorManager.SharedData().IsMobaSeasonEnded)
+            {
+                InputManager.UnregisterControl(mc_contentHolder.mc_selectionPanel.mc_moba.directionBtn);
+                rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().ViewedArenaSeasonEnded = true;
+                OnMobaSeasonEnd(this, null);
+            }
+            else
+            {
+                // An ongoing search for an existing match blocks routing and leaves the button
+                // registered.
+                if(_mobaBridge.IsSearchingForExistingMoba)
+                {
+                    tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_SEARCH_IN_PROGRESS"));
+                    return;
+                }
+
+                // Only these two tutorial stages are replayed. The repeat flag is cleared only
+                // when one of them is the current stage, otherwise it stays set for a later tap.
+                if (dataMediatorManager.SettingsData().DailyTutorialRepeat)
+                {
+                    switch (FTUEManager.currentStage)
+                    {
+                        case FTUEManager.FTUEStage.FTUE_INGAME_DAILY_EVENT_MOBA:
+                            FTUEManager.reInitStage(FTUEManager.FTUEStage.FTUE_INGAME_DAILY_EVENT_MOBA);
+                            FTUEManager.startStage(FTUEManager.FTUEStage.FTUE_INGAME_DAILY_EVENT_MOBA);
+                            dataMediatorManager.SettingsData().DailyTutorialRepeat = false;
+                            break;
+                        case FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER:
+                            FTUEManager.reInitStage(FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER);
+                            FTUEManager.startStage(FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER);
+                            dataMediatorManager.SettingsData().DailyTutorialRepeat = false;
+                            break;
+                    }
+                }
+
+                // When cavan is set, the stage is forced to training road and the stage switch
+                // below is skipped.
+                if (FTUEManager.cavan != null)
+                {
+                    FTUEManager.currentStage = FTUEManager.FTUEStage.FTUE_TRAINING_ROAD;
+                }
+                else
+                {
+                    switch (FTUEManager.currentStage)
+                    {
+                        // This stage opens the room list instead and returns without routing to
+                        // gameplay.
+                        case FTUEManager.FTUEStage.FTUE_OPEN_MOBA:
+                            rootManager.routerManager.RoutePage(new[] { "router" }, new[] { "pages" }, "OS_MOBA_Room_List_Modal");
+                            return;
+                        case FTUEManager.FTUEStage.FTUE_BLOCK_WIN_MOBA:
+                            FTUEManager.skip(true, FTUEManager.FTUEStage.FTUE_BLOCK_WIN_MOBA);                            
+                            break;
+                        case FTUEManager.FTUEStage.FTUE_BLOCK_GOLEM_INCOMING_EVENT:
+                            FTUEManager.skip(true, FTUEManager.FTUEStage.FTUE_BLOCK_GOLEM_INCOMING_EVENT);                            
+                            break;
+                        case FTUEManager.FTUEStage.FTUE_BLOCK_KALI_INCOMING_EVENT:
+                            FTUEManager.skip(true, FTUEManager.FTUEStage.FTUE_BLOCK_KALI_INCOMING_EVENT);
+                            break;
+                    }
+                }
+
+                // Every path that reaches here routes MOBA gameplay with the current push params.
+                rootManager.routerManager.RouteGameplayContext(GameplayContext.MOBA, pushParams);
+            }
+        }
+
+        private void GuildWarTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // Missing tournament data, non-member status or no guild only marks the guild war
+            // season as viewed-ended. Execution still continues into the checks below.
+            if (dataMediatorManager.SharedData().Tournaments == null || 
+			    dataMediatorManager.SharedData().Tournaments[0] == null || 
+				dataMediatorManager.SharedData().LocalPlayer.GuildMemberStatus != GuildMemberStatusEnum.MEMBER || 
+				dataMediatorManager.SharedData().LocalPlayer.Guild == null)
+            {
+                rootManager.dataMediatorManager.GetInstance<PlayerProfileBridge>().ViewedGuildWarSeasonEnded = true;
+            }
+            
+            if(_mobaBridge.IsMobaInCooldown())
+            {
+                tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_ROOM_TIME_COUNTDOWN") + _mobaBridge.GetSecondsUntilMobaCreationAllowed() + UITextMapper.STRING_SEC);
+                return;
+            }
+
+            dataMediatorManager.GetInstance<GameplayBridge>().SetProgressionFocusActive();
+
+            if (dataMediatorManager.SharedData().IsMobaSeasonEnded)
+            {
+                rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().ViewedArenaSeasonEnded = true;
+                OnMobaSeasonEnd(this, null);
+            }
+            else
+            {
+                if(_mobaBridge.IsSearchingForExistingMoba)
+                {
+                    tooltipPopupController.OpenTooltipPopup(rootManager.localizationManager.getLocalizedText("MOBA_SEARCH_IN_PROGRESS"));
+                    return;
+                }
+
+                // Statuses not listed here take no action.
+                switch (dataMediatorManager.SharedData().Tournaments[0].EventStatus)
+                {
+                    case EventStatus.NOT_INITIALIZED:
+                    case EventStatus.NOT_STARTED:
+                        // The confirm button offers to skip the guild war cooldown through
+                        // OnGuildwarsPopUpConfirm.
+                        OpenGenericAlertPopup(rootManager.localizationManager.getLocalizedText("GUILD_WAR_NOT_IN_SEASON"), 
+                            new LabelButton(rootManager.localizationManager.getLocalizedText("GUILD_WAR_PERIODIC_REWARD_SKIP_CONFIRM"), OnGuildwarsPopUpConfirm),
+                            new LabelButton(rootManager.localizationManager.getLocalizedText("MOBA_LOBBY_ALERT_TEXT_BTN"))
+                        );
+                        break;
+					case EventStatus.SEARCHING_FOR_GUILD_MATCH:
+                        rootManager.routerManager.RouteMultiplayerMatch(rootManager.localizationManager.getLocalizedText("EVENT_GUILD_FINDING_MATCH"), pushParams, false, MatchStatus.WAITING_TO_JOIN_GUILD_MATCH);
+						break;
+					case EventStatus.IN_MATCH_SELECTION:
+					case EventStatus.IN_MATCH_GAMEPLAY:
+						rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().LoadRoomMatch(new GuildCallback(FindGuildMatchResponse, rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>()));
+						break;
+					case EventStatus.ONLY_REWARDS:
+						rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().GetPlayerGuildWon(GuildStatusCheckCallback);
+						break;
+                }
+            }
+        }
+        
+        /// <summary>
+        /// At least one diamond is required. With fewer than one, the player is routed to the store
+        /// instead of skipping.
+        /// </summary>
+        private void OnGuildwarsPopUpConfirm(object sender, PopUpAnswer args)
+        {
+            if (dataMediatorManager.SharedData().UserCurrency.DiamondCurrency < 1)
+            {
+                rootManager.routerManager.RouteIAP(pushParams);
+                return;
+            }
+            
+            rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().PlayerSkipGuildWarCooldown(SkipGuildWarCooldownCallback);
+        }
+        
+        private void ShowKickedPopup()
+        {
+            OpenGenericAlertPopup(rootManager.localizationManager.getLocalizedText("GUILD_MEMBER_KICKED_CONTENT"),
+                new LabelButton(rootManager.localizationManager.getLocalizedText("APPROVE"), KickedFromGuildPopUpCloseHandler),
+                new LabelButton(rootManager.localizationManager.getLocalizedText("REQUEST_GUILD_POPUP_CANCEL")));
+        }
+        
+        /// <summary>
+        /// The kicked popup is recorded as shown only when the approve button closes it.
+        /// </summary>
+        private void KickedFromGuildPopUpCloseHandler(object sender, PopUpAnswer args)
+        {
+            rootManager.dataMediatorManager.SharedData().GuildShownKickedPopup = true;
+        }
+
+        /// <summary>
+        /// Events without a payload are ignored. Rewards-only refreshes only when the cached arena
+        /// status agrees.
+        /// </summary>
+        private void ArenaStateUpdateHandler(object sender, ArenaEventArgs args)
+        {
+            if(args.Event == null)
+            {
+                return;
+            }
+            switch (args.Event.Status)
+            {
+                case EventStatus.WAITING_FOR_PLAYERS:
+                case EventStatus.IN_MATCH_SELECTION:
+                case EventStatus.IN_MATCH_GAMEPLAY:
+                    RefreshDispay();
+                    break;
+                case EventStatus.ONLY_REWARDS:
+                    if (_mobaBridge.ArenaStatus == EventStatus.ONLY_REWARDS)
+                    {
+                        RefreshDispay();                        
+                    }
+                    break;
+                default:
+                    break;
+            }
+        }
+        /// <summary>
+        /// During gameplay in the win-build-power tutorial stage the mode button is re-enabled. The
+        /// shine clip starts only when the local player has a match result.
+        /// </summary>
+        private void RefreshDispay()
+        {
+
+            string matchResult = rootManager.dataMediatorManager.GetInstance<MultiplayerBridge>().LocalPlayerRewards().Result;
+
+            switch (dataMediatorManager.GetInstance<MultiplayerBridge>().ArenaStatus)
+            {
+                case EventStatus.IN_MATCH_GAMEPLAY:
+                    if (FTUEManager.currentStage == FTUEManager.FTUEStage.FTUE_BLOCK_WIN_BUILD_POWER)
+                    {
+                        mc_selectionPanel.mc_moba.mc_moba.directionBtn.Enabled = true;
+                        mc_selectionPanel.mc_moba.mc_moba.directionBtn.SetActiveState(IControlStates.NORMAL);
+                    }
+                    break;
+                default:
+                    break;
+            }
+
+            if (matchResult == null)
+            {
+                return;
+            }
+
+            mc_selectionPanel.mc_enterFight.mc_flashCTA.CTAStateShine.StartClip("Form1_loop");
+        }
+
+        /// <summary>
+        /// Order: the route-cache flag is added before routing home, then the promo shows, then the
+        /// reset is scheduled.
+        /// </summary>
+        private void OnMobaSeasonEnd(object sender, object param)
+        {
+            pushParams.Add("wantRouteCache", 1);
+            rootManager.routerManager.RouteHomeMobile();
+            ShowLoginPromo(rootManager.localizationManager.getLocalizedText("MOBA_SEASON_END_CONTENT"));
+            
+            // The null-target tween serves only as a timer. OnDelayForReset fires after the 1.5 s
+            // delay plus the 0.9 s duration, about 2.4 s.
+            TweenLite.To(null, 0.9f, new TweenLiteOptions().Delay(1.5f).OnComplete(OnDelayForReset).SetUseFastTicker());
+        }
+        
+        /// <summary>
+        /// A reset is requested only if the root is still active in the hierarchy when the timer
+        /// fires.
+        /// </summary>
+        private void OnDelayForReset(object param)
+        {
+            pushParams.Add("isMobaSeasonalEnd", true);
+
+            if (rootManager.root.activeInHierarchy)
+            {
+                rootManager.dataMediatorManager.SharedData().StartReset = true;
+            }
+        }
+
+        /// <summary>
+        /// The enter-fight button stays disabled while the arena is not initialized or not started.
+        /// </summary>
+        private void RefreshOnlineGameModesDisplay()
+        {
+            EventStatus status = dataMediatorManager.GetInstance<MultiplayerBridge>().ArenaStatus;
+
+            if (status == EventStatus.NOT_INITIALIZED || status == EventStatus.NOT_STARTED)
+            {
+                DisableScriptedButton(ref mc_selectionPanel.mc_enterFight.linkBtn, mc_selectionPanel.mc_enterFight.mc_flashCTA);
+            }
+            else
+            {
+                EnableScriptedButton(ref mc_selectionPanel.mc_enterFight.linkBtn, mc_selectionPanel.mc_enterFight.mc_flashCTA, isFluid: false, hasButtonClipToPlay: false, hasRespondClipToPlay: false);
+            }
+        }
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Flow;
+using Ixtarex.Engine.Flow.Commands;
+using Ixtarex.Engine.UI.States;
+using Game;
+using Status = Game.MissionResult.Status;
+using Ixtarex.Engine.UI.Animation;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Ui;
+using Ixtarex.Engine.UI.Controls;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Components;
+using UserInterface.Controls.Behaviours;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Bridges.PlayerProfile.Controls;
+using UserInterface.Bridges.LevelMap;
+using UserInterface.Bridges.LevelMap.VO;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Bridges.RewardPopUp;
+using UserInterface.Components.CommonMisc;
+using UserInterface.Bridges.BuyLagacy;
+using UserInterface.Bridges.Battle;
+
+namespace UserInterface.Menus.MockActionPhase
+{
+    /// <summary>
+    /// Test screen that starts the current mission, or settles it as a victory or a defeat without
+    /// playing it.
+    /// </summary>
+    public class MockActionPhase : MenuBase
+    {
+
+        #region Members
+
+        TextBase tf_actionPhase = null;
+        Sprite mc_background = null;
+
+        private TextBase _timerText = null;
+
+        private TextBase _timeLeftText = null;
+
+        // Field for delayed calls
+        private Tween _delayedCall;
+
+        // Current seconds
+        private int _currentSeconds;
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region Cosntructors
+        //-----------------------------------------------------------------------
+
+        public MockActionPhase()
+        { }
+
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region MenuBase Overriden Methods
+        //-----------------------------------------------------------------------
+
+        protected override void Init()
+        {
+            tf_actionPhase = this.GetAS3Member<TextBase>("tf_actionPhase");
+            // The text and the background start fully transparent. Their button behaviours are
+            // still enabled below.
+            tf_actionPhase.Alpha = 0.0f;
+            mc_background = this.GetAS3Member<Sprite>("mc_background");
+            mc_background.Alpha = 0.0f;
+
+
+            var playBtn = tf_actionPhase.AddBehaviour<ButtonBehaviour>();
+            playBtn.TouchEndHandler = PlayTouchEndHandler;
+            playBtn.DelayPress = false;
+            playBtn.Enabled = true;
+
+            // The win behaviour is added to mc_background. The lose behaviour below is added to
+            // the same sprite.
+            var winBtn = mc_background.AddBehaviour<ButtonBehaviour>();
+            winBtn.TouchEndHandler = WinTouchEndHandler;
+            winBtn.DelayPress = false;
+            winBtn.Enabled = true;
+
+            var loseBtn = mc_background.AddBehaviour<ButtonBehaviour>();
+            loseBtn.TouchEndHandler = LoseTouchEndHandler;
+            loseBtn.DelayPress = false;
+            loseBtn.Enabled = true;
+        }
+
+        protected override void RegisterFocusedListeners()
+        {
+
+        }
+
+        protected override void UnregisterFocusedListeners()
+        {
+
+        }
+
+        protected override void OnFocusIn(object sender, EventArgs e)
+        {
+            base.OnFocusIn(sender, e);
+
+            RegisterFocusedListeners();
+        }
+
+        #endregion
+
+        protected virtual void LoseTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            DebugBeatLevelCallback(MissionResult.Defeat);
+        }
+
+        private void PlayTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            var playBtn = tf_actionPhase.GetBehaviour<ButtonBehaviour>();
+
+            // Play and the background are both disabled before the energy check, so no second
+            // start and no win or loss can be sent while the start request is pending.
+            playBtn.Enabled = false;
+
+            mc_background.Enabled = false;
+
+            // Energy is checked for the current mission index. Without enough energy only the play
+            // button is enabled again; the background stays disabled until the start callback or
+            // the end of the countdown enables it.
+            if (GameManager.Instance.ProfileManager.CheckEnergy(Profile.Instance.CurrentMissionIndex))
+            {
+                Profile.Instance.StartMission(PlayLevelCallback);
+
+                playBtn.Enabled = false;
+            }
+            else
+            {
+                playBtn.Enabled = true;
+            }
+        }
+
+        private void PlayLevelCallback(StartMissionResult obj)
+        {
+            // Runs when the start completes. Both controls are enabled again whatever the result
+            // holds.
+            tf_actionPhase.GetBehaviour<ButtonBehaviour>().Enabled = true;
+
+            mc_background.Enabled = true;
+        }
+
+        protected virtual void WinTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            DebugBeatLevelCallback(MissionResult.Victory);
+        }
+
+        //-----------------------------------------------------------------------
+        #region PersistentHandlers
+        //-----------------------------------------------------------------------
+        /// <summary>
+        /// Reduce
+        /// </summary>
+        /// <param name="param"></param>
+        private void ReduceSeconds(object param)
+        {
+            // Each call lowers the count by one while it is above zero and shows the new value.
+            // The call that finds zero hides both timer texts, resets and drops the tween, and
+            // enables play and the background. Starting at 3, calls show 2, 1 and 0, and the
+            // fourth call ends the countdown. _timerText, _timeLeftText and _delayedCall must be
+            // set before the first call.
+            if (_currentSeconds > 0)
+            {
+                _currentSeconds--;
+                _timerText.Text = _currentSeconds.ToString();
+            }
+            else
+            {
+                _timerText.Visible = false;
+                _timeLeftText.Visible = false;
+                _delayedCall.Reset();
+                // Cleared after Reset so the finished tween is not used again.
+                _delayedCall = null;
+
+                tf_actionPhase.GetBehaviour<ButtonBehaviour>().Enabled = true;
+                mc_background.Enabled = true;
+            }
+
+        }
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region TouchHandlers
+
+
+
+        private void DebugBeatLevelCallback(MissionResult result)
+        {
+        }
+
+        #endregion
+    }
+}

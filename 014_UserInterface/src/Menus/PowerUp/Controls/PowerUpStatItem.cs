@@ -1,0 +1,187 @@
+namespace UserInterface.Menus.PowerUp.Controls
+{
+    using System;
+    using Game;
+    using Game.Stats;
+    using Ixtarex.Aspects;
+    using Ixtarex.Engine;
+    using Ixtarex.Engine.UI.Flash.Display;
+    using UserInterface.Components;
+    using UserInterface.Images;
+
+    /// <summary>
+    /// Stat row that centres either the value alone, or the value, arrow and upgraded value as one
+    /// group. Every setter that changes text or state redoes the layout.
+    /// </summary>
+    public class PowerUpStatItem : Sprite
+    {
+        private float _padding= 30;
+        private float _arrowPadding = 20;
+
+        private string _statName;
+        private float _statValue;
+        private float _statPoweredUp;
+        private bool _hasIncreased;
+        private Game.Stats.Type _statType;
+
+        private TextBase tf_statName;
+        private TextBase tf_statValue;
+        private TextBase tf_statPoweredUp;
+        private BitmapBase mc_arrow;
+        private Sprite mc_background;
+
+        public Sprite BackgroundAsset
+        {
+            private set
+            {
+                mc_background = value;
+            }
+        }
+
+        public TextBase StatNameAsset
+        {
+            private set
+            {
+                tf_statName = value;
+            }
+        }
+
+        public TextBase StatValueAsset
+        {
+            private set
+            {
+                tf_statValue = value;
+            }
+        }
+
+        public TextBase StatPoweredUpAsset
+        {
+            private set
+            {
+                tf_statPoweredUp = value;
+            }
+        }
+
+        public Sprite ArrowAsset
+        {
+            private set
+            {
+                // The value must really be a BitmapBase, or the cast throws InvalidCastException.
+                mc_arrow = (BitmapBase)value;
+            }
+        }
+
+        [Observers.Setter]
+        public string StatName
+        {
+            set
+            {
+                _statName = value;
+                tf_statName.text = value;
+                RefreshDisplay();
+            }
+        }
+
+        [Observers.Setter]
+        public float StatValue
+        {
+            set
+            {
+                _statValue = value;
+                StatValueStr = string.Format("{0:##0.##}", value);
+            }
+        }
+
+        [Observers.Setter]
+        public float StatPoweredUp
+        {
+            set
+            {
+                _statPoweredUp = value;
+                StatPoweredUpStr = string.Format("{0:##0.##}", value);
+                RefreshDisplay();
+            }
+        }
+
+        public string StatValueStr
+        {
+            set
+            {
+                tf_statValue.text = value;
+                RefreshDisplay();
+            }
+        }
+
+        public string StatPoweredUpStr
+        {
+            set
+            {
+                // These visibility flags are overridden by RefreshDisplay just below, so the arrow
+                // and upgraded value only show when HasIncreased is true.
+                tf_statPoweredUp.visible = true;
+                mc_arrow.visible = true;
+                tf_statPoweredUp.text = value;
+                RefreshDisplay();
+            }
+        }
+
+        [Observers.Setter]
+        public bool HasIncreased
+        {
+            set
+            {
+                _hasIncreased = value;
+                RefreshDisplay();
+            }
+        }
+
+        public Game.Stats.Type StatType
+        {
+            set
+            {
+                _statType = value;
+            }
+        }
+
+        public PowerUpStatItem() : base()
+        {
+
+        }
+
+        /// <summary>
+        /// mc_background must already be assigned when this constructor runs, or the resize throws.
+        /// </summary>
+        public PowerUpStatItem(float bgWidth, float bgHeight)
+            : base()
+        {
+            mc_background.width = bgWidth;
+            mc_background.height = bgHeight;
+            RefreshDisplay();
+        }
+
+        /// <summary>
+        /// Centres the group around half of _padding. Example: value 40 wide, arrow 30, upgraded
+        /// value 50 gives howMuch = 40 + 2*20 + 30 + 50 = 160, so the value starts at 15 - 80 =
+        /// -65. With no increase, a value 40 wide starts at 15 - 20 = -5.
+        /// </summary>
+        private void RefreshDisplay()
+        {
+            tf_statPoweredUp.visible = _hasIncreased;
+            mc_arrow.visible = _hasIncreased;
+            float dim1, dim2, howMuch;
+            if (tf_statPoweredUp.visible)
+            {
+                dim1 = tf_statValue.x + tf_statValue.width + _arrowPadding;
+                dim2 = dim1 + mc_arrow.width + _arrowPadding;
+
+                howMuch = tf_statValue.width + 2 * _arrowPadding + mc_arrow.width + tf_statPoweredUp.width;
+                tf_statValue.x = 0.5f * _padding - 0.5f * howMuch;
+
+                mc_arrow.x = dim1;
+                tf_statPoweredUp.x = dim2;
+            }
+            else
+                tf_statValue.x = 0.5f * _padding - 0.5f * tf_statValue.width;
+        }
+    }
+}

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using UserInterface.Bridges.Mission.VO;
+using UserInterface.Events;
+using UserInterface.Components;
+using UserInterface.Components.Interfaces;
+using UserInterface.Utilities;
+using UserInterface.Bridges;
+using UserInterface.Bridges.Mission;
+using Game;
+
+namespace UserInterface.Menus.SOLO.Adventure
+{
+    public partial class AdventureMap : ContainerBase
+    {
+        #region CALLBACKS
+        private UpdateMenuState _updateMenu;
+        internal UpdateMenuState UpdateMenuState { set { _updateMenu = value; } }
+
+        private GetCurrentMenuState _getCurrentMenu;
+        internal GetCurrentMenuState GetCurrentMenuState { set { _getCurrentMenu = value; } }
+        #endregion
+
+        #region MEMBERS
+
+        private ScenarioVO _scenarioVo;
+        private AdventureMapVO _mapVo;
+        private Difficulty _difficulty;
+        public AdventureMapNode PrevNode = null;
+
+        private Sprite mc_pathwayMask;
+        private Sprite mc_pathwaysHolder;
+        private Sprite mc_nodesHolder;
+
+        private List<AdventureMapNode> list_nodes;
+        private List<AdventureMapPathway> list_pathways;
+
+        /// <summary>
+        /// Defaults to 0, so the edit button selects the first node before any UpdateSelection
+        /// call.
+        /// </summary>
+        private int currentlySelectedNode;
+        private float[,,] beziers;
+
+        #endregion
+
+        #region PUBLIC PROPERTIES
+        public ScenarioVO ScenarioVO { set { _scenarioVo = value; } }
+        public AdventureMapVO AdventureMapVO { set { _mapVo = value; } }
+        public Difficulty Difficulty { set { _difficulty = value; } }
+
+        public ScrollPaneBase BackgroundPane { get; private set; }
+        #endregion
+
+        #region CONSTRUCTOR
+        public AdventureMap()
+        {
+        }
+        #endregion
+
+        #region FUNCTIONS
+
+        protected override void Init()
+        {
+            mc_pathwaysHolder = GetChild< Sprite> ( "mc_pathwaysHolder" );
+            mc_pathwayMask = GetChild< Sprite> ( "mc_pathwayMask" );
+            mc_nodesHolder = GetChild< Sprite> ( "mc_nodesHolder" );
+
+            list_nodes = new  List<AdventureMapNode>();
+            list_pathways = new  List<AdventureMapPathway>();
+        }
+
+        protected override void Destroy()
+        {
+            // The pane is detached first and disposed last, after every other reference is
+            // cleared.
+            var scrollablePane=  BackgroundPane;
+            BackgroundPane = null;
+
+            list_nodes = null;
+            list_pathways = null;
+
+            assetBase = null;
+            mc_pathwaysHolder = null;
+            mc_pathwayMask = null;
+            mc_nodesHolder = null;
+
+            _scenarioVo = null;
+            _mapVo = null;
+            PrevNode = null;
+
+            if (scrollablePane != null)
+                scrollablePane.Dispose();
+        }
+
+        protected override void RegisterEventListeners()
+        {
+            // Buttons are wired only when assetMc is a Sprite. A missing button is skipped.
+            if (assetMc is Sprite)
+            {
+                Sprite clipboardMc = GetChild<Sprite>("btn_scenarioClipboard");
+                if (clipboardMc != null)
+                {
+                    RegisterListener(EventType.END, ClipboardBtnTouchEndHandler, clipboardMc, false, 0);
+                }
+
+                Sprite editMc = GetChild<Sprite>("btn_scenarioEdit");
+                if (editMc != null)
+                {
+                    RegisterListener(EventType.END, EditBtnTouchEndHandler, editMc);
+                }
+            }
+        }
+
+        protected override void UnregisterEventListeners()
+        {
+        }
+
+        private void ClipboardBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            touchEvent.StopImmediatePropagation();
+
+            if (_updateMenu == null)
+                return;
+
+            _updateMenu();
+        }
+
+        private void EditBtnTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            touchEvent.StopImmediatePropagation(); 
+
+            // Reapplies the stored index. This deselects and reselects the same node and refreshes
+            // the display.
+            UpdateSelection(currentlySelectedNode);
+        }
+
+        //Display Itself methods
+        public override void Show()
+        {
+            // RefreshDisplay runs only until BackgroundPane exists. Later Show calls reuse the
+            // pane as it is.
+            if (BackgroundPane == null)
+            {
+                RefreshDisplay();
+            }
+
+            if (BackgroundPane != null)
+            {
+                // These fields are set by name, so the strings must match the pane's field names.
+                BackgroundPane.UnsafeSetField<bool>("horizontalPaneEnabled", true);
+                BackgroundPane.UnsafeSetField<bool>("verticalPaneEnabled", true);
+                BackgroundPane.UnsafeSetField<bool>("currVerticalDrag", false);
+                // Puts the current mission node last. List.Sort is unstable, so other nodes may
+                // also change order, and with them the indices that UpdateSelection and
+                // DrawPathways use.
+                list_nodes.Sort(( x, y) => { 
+                    var a = x.IsCurrentMission ? 1 : 0;
+                    var b = y.IsCurrentMission ? 1 : 0;
+
+                return a.CompareTo(b);
+            });  
+            }
+
+            base.Show();
+        }
+
+        public void HideNodeVFXs()
+        {
+            list_nodes.ForEach(delegate(AdventureMapNode x) {
+                x.HideVFXs();
+            });
+        }
+
+        public void ShowNodeVFXs()
+        {
+            list_nodes.ForEach(delegate(AdventureMapNode x) {
+                x.ShowVFXs();
+            });
+        }
+
+        /// <summary>
+        /// param is a node index as a string, and null means 0. Int32.Parse throws on text that
+        /// isn't a number. Both list_nodes[i + 1] and list_pathways[i] must exist.
+        /// </summary>
+        private void DrawPathways(object param = null)
+        {
+            int i = 0;
+            if (param != null)
+            {
+                string str = param as string;
+                i = Int32.Parse(str);
+            }
+
+            AdventureMapNode firstNodeVo  = list_nodes[i];
+            AdventureMapNode secondNodeVo = list_nodes[i + 1];
+
+            if (firstNodeVo == null)
+                return;
+
+            if (secondNodeVo == null)
+                return;
+
+            // The path is drawn only when the first node of the pair is current or unlocked.
+            if (firstNodeVo.IsCurrentMission == false && firstNodeVo.IsUnlockedMission == false)
+                return;
+
+            AdventureMapPathway pathway = list_pathways[i];
+
+            pathway.AnimationController.Update();
+            pathway.DrawPath();
+        }
+
+        /// <summary>
+        /// Tween update callback. Params that are null or not strings are ignored.
+        /// </summary>
+        private void OnPathwayUpdate(ITween tween, object param)
+        {
+            if (param == null)
+                return;
+
+            string str = param as string;
+            if (str == null)
+                return;
+
+            DrawPathways(str);
+        }
+
+        /// <summary>
+        /// An out-of-range index is stored but selects nothing. The old node is deselected before
+        /// RefreshDisplay and the new one selected after it.
+        /// </summary>
+        public void UpdateSelection(int index)
+        {
+            if (currentlySelectedNode >= 0 && currentlySelectedNode < list_nodes.Count)
+                list_nodes[currentlySelectedNode].Deselect();
+
+            currentlySelectedNode = index;
+
+            RefreshDisplay();
+
+            if (index >= 0 && index < list_nodes.Count)
+                list_nodes[index].Select();
+        }
+
+        protected void InitBezierProp(float startX, float startY, float[,] beziers)
+        {
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,64 @@
+using GameObjects = Game.GameObjects;
+using Npgl_Model = UserInterface.Bridges.PlayerProfile.VO;
+using Mission_Model = UserInterface.Bridges.Mission.VO;
+
+using Ixtarex.Aspects;
+using Engine = Ixtarex.Engine;
+using Engine_Math = Ixtarex.Engine.Math;
+using Engine_UI = Ixtarex.Engine.UI;
+
+using Collections = System.Collections.Generic;
+using Diag = System.Diagnostics;
+using Linq = System.Linq;
+using System;
+using Flash = Ixtarex.Engine.UI.Flash.Display;
+using Components = UserInterface.Components;
+
+namespace UserInterface.Menus.SOLO.Controls
+{
+using Components;
+[FastAccess]
+public partial class DropInfosUnknownChampionShardsItem : Flash.Sprite
+{
+#region Variables
+
+private UserInterface.Controls.StarComponent.CenteredStarComponent mc_starComponent;
+
+#endregion
+
+#region Constructors
+
+/// <summary>
+/// Placeholder entry for an unrevealed champion. Its star component starts focused, and tapping it
+/// opens the UNKNOWN champion info.
+/// </summary>
+public DropInfosUnknownChampionShardsItem(string args)
+{
+    InitializeFastAccess();
+
+    mc_starComponent.AddEventListener(Flash.TouchEvent.TOUCH_END, TouchEndHandler);
+    mc_starComponent.IsFocused = true;
+}
+#endregion
+
+#region Methods
+
+/// <summary>
+/// Exceptions from the popup are logged and not rethrown.
+/// </summary>
+private void TouchEndHandler(object sender, Flash.TouchEventArgs touchEvent)
+{
+    try
+    {
+        new Components.AlertPopUp(MyParent).ShowInfo(Mission_Model.Resource.ResourceType.CHAMPION, "UNKNOWN");
+    }
+    catch(Exception e)
+    {
+        Console.LogException(e);
+    }
+
+}
+
+#endregion
+}
+}

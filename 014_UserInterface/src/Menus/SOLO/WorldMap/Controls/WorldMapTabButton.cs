@@ -1,0 +1,63 @@
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Devices;
+using Ixtarex.Engine.UI.Flash.Display;
+
+using UserInterface.Controls.Icons;
+using UserInterface.Components;
+using UserInterface.Controls.ProgressBar;
+using UserInterface.Menus.Controls.CommonButtons;
+using Ixtarex.Engine.UI.ComponentManager;
+using UserInterface.Menus.WorldMap.Controls;
+
+using Ixtarex.Engine.UI.Flash.Events;
+using Ixtarex.Engine.Math;
+using UserInterface.Menus.WorldMap;
+using System.Runtime.CompilerServices;
+using M = System.Runtime.CompilerServices.MethodImplAttribute;
+using O = System.Runtime.CompilerServices.MethodImplOptions;
+
+namespace UserInterface.Menus.SOLO.WorldMap.Controls
+{
+    /// <summary>
+    /// global:: keeps ButtonBase bound to UserInterface.Components among the imported namespaces.
+    /// </summary>
+    public class WorldMapTabButton : global::UserInterface.Components.ButtonBase, IFastAccess
+    {
+        #region --- MEMBERS ---
+
+        private Ixtarex.Engine.UI.Flash.Display.Sprite icon;
+
+        private bool isSelected;
+
+        #endregion
+
+        #region --- PROPERTIES ---
+
+        /// <summary>
+        /// Assigning Icon only swaps the stored reference. The previous sprite is not removed here.
+        /// </summary>
+        public Ixtarex.Engine.UI.Flash.Display.Sprite Icon { [M(O.NoInlining)] set { icon = value; } }
+
+        /// <summary>
+        /// Stored only. Setting it triggers no redraw in this class.
+        /// </summary>
+        public bool IsSelected { [M(O.NoInlining)] set { isSelected = value; } }
+
+        #endregion
+
+        #region --- CONSTRUCTORS ---
+
+        [M(O.NoInlining)]
+        public WorldMapTabButton(string iconPath)
+        {
+
+        }
+
+        #endregion
+
+        [M(O.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

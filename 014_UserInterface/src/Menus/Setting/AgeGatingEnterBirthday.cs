@@ -1,0 +1,374 @@
+using Game;
+using Ixtarex.Engine;
+using Ixtarex.Engine.Net;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using System;
+using UserInterface.Components;
+using UserInterface.Components.Interfaces;
+using UserInterface.Controls;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
+using UserInterface.Utilities;
+
+namespace UserInterface.Menus.Setting
+{
+    partial class AgeGatingEnterBirthday : PopUpMenu
+    {
+        private TextBase tf_title;
+        private TextBase tf_message;
+
+        private Sprite mc_monthHolder;
+        private TextBase tf_enterMonth;
+        private TextBase tf_monthInput;
+        private Sprite mc_inputMonthBox;
+        private BitmapBase mc_monthGlow;
+        private TextBase tf_invalidMonth;
+        /// <summary>
+        /// tween1 pulses the month glow and tween2 the year glow; focusing either input destroys
+        /// its tween to stop the pulse.
+        /// </summary>
+        private TweenMax tween1;
+
+        private Sprite mc_yearHolder;
+        private TextBase tf_enterYear;
+        private TextBase tf_yearInput;
+        private Sprite mc_inputYearBox;
+        private BitmapBase mc_yearGlow;
+        private TweenMax tween2;
+
+        /// <summary>
+        /// Builds the month and year inputs. Both inputs share InputTextChangedHandler, so a change
+        /// to either one rechecks the whole date.
+        /// </summary>
+        protected override void Init()
+        {
+            base.Init();
+
+            Animated = true;
+            AutomaticAddRemoveContextLayer = false;
+
+            tf_title = new TextBase();
+            tf_title.label = Contents.getChildByName("tf_title") as TextField;
+            GameApp.UpdateTextField(ref tf_title, "TXT_YOUR_AGE");
+
+            tf_message = new TextBase();
+            tf_message.label = Contents.getChildByName("tf_message") as TextField;
+            GameApp.UpdateTextField(ref tf_message, "TXT_DATE_OF_BIRTH");
+
+            ButtonBase btnConfirm = new ButtonBase();
+            btnConfirm.TouchEnd += ConfirmTouchEndHandler;
+            btnConfirm.mouseEnabled = true;
+            btnConfirm.mouseChildren = true;
+            btnConfirm.label = (Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("tf_label") as TextField;
+            btnConfirm.addChild((Contents.getChildByName("btn_confirm") as MovieClip).getChildByName("mc_touchArea") as DisplayObject);
+            GameApp.UpdateTextField(ref btnConfirm.label, "TXT_PROCEED");
+
+            this.mc_monthHolder = this.Contents.getChildByName("mc_month") as Sprite;
+
+            tf_enterMonth = new TextBase();
+            tf_enterMonth.label = this.mc_monthHolder.getChildByName("tf_labelInputMonth") as TextField;
+            GameApp.UpdateTextField(ref tf_enterMonth, "TXT_ENTER_MONTH_FORMAT");
+
+            tf_monthInput = new TextBase();
+            tf_monthInput.label = this.mc_monthHolder.getChildByName("tf_inputMonth") as TextField;
+            tf_monthInput.label.mouseEnabled = true;
+            tf_monthInput.label.focusRect = false;
+            // Two characters allow values up to 99, so a month above 12 can still be typed; the
+            // focus-out and text-changed handlers flag it.
+            tf_monthInput.label.maxChars = 2;
+
+            tf_monthInput.label.addEventListener(FocusEvent.FOCUS_IN, InputMonthFocusInHandler);
+            tf_monthInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputMonthFocusOutHandler);
+            tf_monthInput.label.textChanged += this.InputTextChangedHandler;
+
+            this.mc_inputMonthBox = this.mc_monthHolder.getChildByName("mc_inputMonthBox") as Sprite;
+
+            mc_monthGlow = new BitmapBase();
+            mc_monthGlow.sprite = this.mc_inputMonthBox.getChildByName("mc_monthGlow") as Sprite;
+            mc_monthGlow.sprite.addEventListener(TweenEvent.FADE_IN, GlowMonthFadeIn);
+            mc_monthGlow.sprite.addEventListener(TweenEvent.FADE_OUT, GlowMonthFadeOut);
+            // The glow starts hidden and only starts pulsing from RegisterFocusedListeners or when
+            // an empty input loses focus.
+            mc_monthGlow.sprite.visible = false;
+
+            tf_invalidMonth = new TextBase();
+            tf_invalidMonth.label = this.mc_monthHolder.getChildByName("tf_invalidMonth") as TextField;
+            GameApp.UpdateTextField(ref tf_invalidMonth, "TXT_MONTH_INVALID");
+            tf_invalidMonth.visible = false;
+
+            this.tween1 = new TweenMax();
+
+            // YEAR
+
+            this.mc_yearHolder = this.Contents.getChildByName("mc_year") as Sprite;
+
+            tf_enterYear = new TextBase();
+            tf_enterYear.label = this.mc_yearHolder.getChildByName("tf_labelInputYear") as TextField; ;
+            GameApp.UpdateTextField(ref tf_enterYear, "TXT_ENTER_YEAR_FORMAT");
+            tf_yearInput = new TextBase();
+            tf_yearInput.label = this.mc_yearHolder.getChildByName("tf_inputYear") as TextField;
+            tf_yearInput.label.mouseEnabled = true;
+            tf_yearInput.label.focusRect = false;
+            tf_yearInput.label.maxChars = 4;
+
+            tf_yearInput.label.addEventListener(FocusEvent.FOCUS_IN, InputYearFocusInHandler);
+            tf_yearInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputYearFocusOutHandler);
+            tf_yearInput.label.textChanged += this.InputTextChangedHandler;
+
+            this.mc_inputYearBox = this.mc_yearHolder.getChildByName("mc_inputYearBox") as Sprite;
+
+            mc_yearGlow = new BitmapBase();
+            mc_yearGlow.sprite = this.mc_inputYearBox.getChildByName("mc_yearGlow") as Sprite;
+            mc_yearGlow.sprite.addEventListener(TweenEvent.FADE_IN, GlowYearFadeIn);
+            mc_yearGlow.sprite.addEventListener(TweenEvent.FADE_OUT, GlowYearFadeOut);
+            mc_yearGlow.sprite.visible = false;
+
+            this.tween2 = new TweenMax();
+
+            // These handlers move the popup up by 100 while the device keyboard is shown and back
+            // to 0 when it hides.
+            UserInterfaceManager.Instance.RegisterKeyboardWillShow(this, DeviceKeyboardWillShow);
+            UserInterfaceManager.Instance.RegisterKeyboardWillHide(this, DeviceKeyboardWillHide);
+        }
+
+        /// <summary>
+        /// Only empty inputs get the pulsing glow, so a field the user already filled is not
+        /// highlighted again when focus comes back.
+        /// </summary>
+        protected override void RegisterFocusedListeners()
+        {
+            if (this.tf_monthInput.text == string.Empty)
+            {
+                GlowMonthFadeIn(null, null);
+            }
+
+            if (this.tf_yearInput.text == string.Empty)
+            {
+                GlowYearFadeIn(null, null);
+            }
+
+            base.RegisterFocusedListeners();
+        }
+
+        protected override void UnregisterFocusedListeners()
+        {
+            base.UnregisterFocusedListeners();
+        }
+
+        protected override void OnFocusIn(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// The fade-in and fade-out each set the other as onComplete, so the glow loops 0→30→0 once
+        /// a second (two 0.5 s legs) until the tween is destroyed.
+        /// </summary>
+        private void GlowMonthFadeIn(ITween tween, object param)
+        {
+            this.tween1.positionInit = 0;
+            this.tween1.positionEnd = 30;
+            this.tween1.target = this.mc_monthGlow;
+            this.tween1.duration = 0.5f;
+            this.tween1.userData = null;
+            this.tween1.removeTweenOnComplete = true;
+            this.tween1.onComplete = GlowMonthFadeOut;
+        }
+
+        private void GlowMonthFadeOut(ITween tween, object param)
+        {
+            this.tween1.positionInit = 30;
+            this.tween1.positionEnd = 0;
+            this.tween1.target = this.mc_monthGlow;
+            this.tween1.duration = 0.5f;
+            this.tween1.userData = null;
+            this.tween1.removeTweenOnComplete = true;
+            this.tween1.onComplete = GlowMonthFadeIn;
+        }
+
+        private void GlowYearFadeIn(ITween tween, object param)
+        {
+            this.tween2.positionInit = 0;
+            this.tween2.positionEnd = 30;
+            this.tween2.target = this.mc_yearGlow;
+            this.tween2.duration = 0.5f;
+            this.tween2.userData = null;
+            this.tween2.removeTweenOnComplete = true;
+            this.tween2.onComplete = GlowYearFadeOut;
+        }
+
+        private void GlowYearFadeOut(ITween tween, object param)
+        {
+            this.tween2.positionInit = 30;
+            this.tween2.positionEnd = 0;
+            this.tween2.target = this.mc_yearGlow;
+            this.tween2.duration = 0.5f;
+            this.tween2.userData = null;
+            this.tween2.removeTweenOnComplete = true;
+            this.tween2.onComplete = GlowYearFadeIn;
+        }
+
+        /// <summary>
+        /// GenericAlert is a shared instance, so this handler unsubscribes first; otherwise a later
+        /// alert's OK would call it again. On YES the menu stack is popped twice, on any other
+        /// answer once.
+        /// </summary>
+        private void ShowResultScreenCallback(object sender, PopUpAnswer args)
+        {
+            this.mouseEnabled = true;
+            this.mouseChildren = true;
+
+            GenericAlert.Instance.OkButtonTouchEnd -= this.ShowResultScreenCallback;
+
+            if (args == PopUpAnswer.YES)
+            {
+                ScreensManager.Instance.ScreenSettingDetailAgeGate.AgeGatingHandler = UserInterfaceManager.Instance.SettingMenuInstance.SettingTabGeneral;
+
+                ScreensManager.Instance.ShowSettingDetailAgeGateResult(GameApp.UserProfile.UserDetails.age);
+
+                UserInterfaceManager.Instance.PopMenu();
+            }
+
+            UserInterfaceManager.Instance.PopMenu();
+        }
+
+        public override void OnBackKeyPress()
+        {
+            base.OnBackKeyPress();
+        }
+
+        private void DeviceKeyboardWillShow(object sender, KeyboardEventArgs e)
+        {
+            this.Y = -100;
+        }
+
+        private void DeviceKeyboardWillHide(object sender, KeyboardEventArgs e)
+        {
+            this.Y = 0;
+        }
+
+        private void ConfirmTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            Sound.instance.PlayDefault();
+            ToggleWait(true);
+
+            // TryParse leaves 0 when the text is empty or not numeric, so such input reaches
+            // GetAgeRange as 0.
+            int month, year;
+            int.TryParse(this.tf_monthInput.text, out month);
+            int.TryParse(this.tf_yearInput.text, out year);
+
+            // -2 takes the invalid-date path; any other result is sent to analytics and reported
+            // as the age range.
+            int result = this.GetAgeRange(year, month);
+
+            if (result != -2)
+            {
+                // Both events carry the same range and are sent before the report, so they go out
+                // even if reportBirthDate later fails.
+                Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("clicked_ageGating_inputDOB", new System.Collections.Generic.Dictionary<string, object>
+                {
+                    {"param_age_range", result}
+                });
+                Ixtarex.DeltaDNA.DeltaDNASdk.SendEvent("completed_ageGating_inputDOB", new System.Collections.Generic.Dictionary<string, object>
+                {
+                    {"param_age_range", result}
+                });
+                SDKAgeGating.instance.reportBirthDate(GameApp.UserProfile.Id, result, AgeGatingCallback);
+            }
+            else
+            {
+                // Stops and hides both glow pulses before the alert covers the popup.
+                mc_inputYearBox.getChildByName("mc_yearGlow").visible = false;
+                this.tween2.Destroy();
+                this.tween2.removeTweenOnComplete = true;
+                mc_inputMonthBox.getChildByName("mc_monthGlow").visible = false;
+                this.tween1.Destroy();
+                this.tween1.removeTweenOnComplete = true;
+
+
+                // Popup - menu         
+                GenericAlert.Instance.UpdateContent(String.Empty, "TXT_DATE_OF_BIRTH_INVALID");
+                // Removed again in ShowResultScreenCallback.
+                GenericAlert.Instance.OkButtonTouchEnd += this.ShowResultScreenCallback;
+                UserInterfaceManager.Instance.PushMenu("GenericAlert");
+            }
+        }
+
+        /// <summary>
+        /// On success this popup is popped before the message screen is shown. On failure it stays
+        /// open behind the connection error.
+        /// </summary>
+        private void AgeGatingCallback(SetUserDetailsResponse obj)
+        {
+            if (obj.errorCode == SDKRequestResult.Success)
+            {
+                UserInterfaceManager.Instance.PopMenu();
+                ScreensManager.Instance.ShowMessageScreen("TXT_MENU_NET_POPUP_SUCCESS",
+                    "TXT_BIRTHDAY_CHANGED", null);
+            }
+            else
+            {
+                ScreensManager.Instance.ShowMessageScreen("TXT_NETGATE_POINTLIST_TITLE2",
+                    "TXT_PREGAME_LOADING_POPUP_CONNECTION_ERROR", null);
+            }
+        }
+
+        /// <summary>
+        /// Focusing the year stops its pulse; losing focus restarts it only if the field is still
+        /// empty.
+        /// </summary>
+        private void InputYearFocusInHandler(object sender, FocusEventArgs e)
+        {
+            this.tween2.Destroy();
+            this.mc_yearGlow.visible = false;
+        }
+
+        private void InputYearFocusOutHandler(object sender, FocusEventArgs e)
+        {
+            if (this.tf_yearInput.text == string.Empty)
+            {
+                this.GlowYearFadeIn(null, null);
+            }
+        }
+
+        private void InputMonthFocusInHandler(object sender, FocusEventArgs e)
+        {
+            this.tween1.Destroy();
+            this.mc_monthGlow.visible = false;
+        }
+
+        /// <summary>
+        /// With text present, only a parsed month above 12 changes the invalid label. Text that
+        /// does not parse leaves the label as it was.
+        /// </summary>
+        private void InputMonthFocusOutHandler(object sender, FocusEventArgs e)
+        {
+            if (this.tf_monthInput.text == string.Empty)
+            {
+                this.GlowMonthFadeIn(null, null);
+            }
+            else
+            {
+                int month = 0;
+
+                if (int.TryParse(this.tf_monthInput.text, out month))
+                {
+                    this.tf_invalidMonth.visible = month > 12;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The string overload of GetAgeRange returns -1 for the case shown as an invalid month.
+        /// Since this runs on every change, it can hide a label the focus-out check showed.
+        /// </summary>
+        private void InputTextChangedHandler(object sender, EventArgs args)
+        {
+            if (this.GetAgeRange(this.tf_yearInput.text, this.tf_monthInput.text) == -1)
+                this.tf_invalidMonth.visible = true;
+            else
+                this.tf_invalidMonth.visible = false;
+        }
+    }
+}

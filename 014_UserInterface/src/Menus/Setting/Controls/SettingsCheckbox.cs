@@ -1,0 +1,26 @@
+using Ixtarex.Engine.UI.Controls;
+using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Display;
+
+namespace UserInterface.Menus.Setting.Controls
+{
+    internal class SettingsCheckBox : Sprite
+    {
+        private BitmapBase checkMark;
+        private BitmapBase emptyBox;
+        private TextBase tf_label;
+		/// <summary>
+		/// This property is write-only, so callers can set the checked state but cannot read it
+		/// back through it.
+		/// </summary>
+		public bool Value {set {} }
+		public TextBase TextField {get {return default(TextBase);} }
+		
+		/// <summary>
+		/// labelID is an identifier for the label, not the label text itself.
+		/// </summary>
+		public SettingsCheckBox(string labelID)
+        {
+		}
+    }
+}

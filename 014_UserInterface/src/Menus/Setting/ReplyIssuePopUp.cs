@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using Game;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Components;
+using UserInterface.Controls;
+using UserInterface.Core;
+using UserInterface.Managers;
+
+namespace UserInterface.Menus.Setting
+{
+    /// <summary>
+    /// Popup for replying to a ticket. CurrentIssue is optional; without it the reply goes to the
+    /// last ticket in the list.
+    /// </summary>
+    internal class ReplyIssuePopUp : PopUp
+    {
+        private Sprite mc_background;
+        private Sprite mc_replyBg;
+        private TextBase tf_replyInput;
+        private TextBase tf_replyLabel;
+        private TextBase tf_title;
+
+        private CustomerCareIssueVO currentIssue;
+        public CustomerCareIssueVO CurrentIssue
+        {
+            set { currentIssue = value; }
+        }
+
+        public ReplyIssuePopUp()
+        {
+        }
+
+        /// <summary>
+        /// Every handler added here is removed in UnregisterEventListeners, in the same pairs.
+        /// </summary>
+        protected override void RegisterEventListeners()
+        {
+            base.RegisterEventListeners();
+            (this.getChildByName("btn_close") as Button).TouchEnd += this.CloseTouchEndHandler;
+            (this.mc_replyBg.getChildByName("btnSend") as Button).TouchEnd += this.BtnReplyEndtouchHandler;
+
+            this.tf_replyInput.label.addEventListener(FocusEvent.FOCUS_IN, InputTextFocusInHandler);
+            this.tf_replyInput.label.addEventListener(FocusEvent.FOCUS_OUT, InputTextFocusOutHandler);
+        }
+
+        protected override void UnregisterEventListeners()
+        {
+            (this.getChildByName("btn_close") as Button).TouchEnd -= this.CloseTouchEndHandler;
+            (this.mc_replyBg.getChildByName("btnSend") as Button).TouchEnd -= this.BtnReplyEndtouchHandler;
+
+            this.tf_replyInput.label.removeEventListener(FocusEvent.FOCUS_IN, InputTextFocusInHandler);
+            this.tf_replyInput.label.removeEventListener(FocusEvent.FOCUS_OUT, InputTextFocusOutHandler);
+
+            base.UnregisterEventListeners();
+        }
+
+
+        private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            Sound.instance.PlayDefault();
+            this.Close();
+        }
+
+        /// <summary>
+        /// The reply text is sent as typed.
+        /// </summary>
+        private void BtnReplyEndtouchHandler(object sender, TouchEventArgs touchEvent)
+        {
+            Sound.instance.PlayDefault();
+            string ticketID = "";
+            string ticketMask = "";
+            if (this.currentIssue != null)
+            {
+                ticketID = currentIssue.issueId;
+                ticketMask = currentIssue.ticketMask;
+            }
+            else
+            {
+                // get last ticket
+                List<string> keys = new List<string>(GameApp.CustomerCareListIssue.Keys);
+
+                // Takes the last key in the order the dictionary enumerates. With an empty issue
+                // list keys.Count - 1 is -1 and the indexer throws.
+                ticketID = keys[keys.Count - 1];
+                ticketMask = GameApp.CustomerCareListIssue[ticketID].ticketMask;
+            }
+
+            ReplyIssue(ticketID, ticketMask, tf_replyInput.text);
+        }
+
+
+        /// <summary>
+        /// Reply a support ticket to the server
+        /// <param name="ticketID">Ticket id you ware going to reply </param>
+        /// <param name="ticketMask">Ticket Mark you ware going to reply </param>
+        /// <param name="userComment">Message reply</param>
+        /// </summary>        
+        private void ReplyIssue(string ticketID, string ticketMask, string userComment)
+        {
+            CustomerCareReplyParameters param = new CustomerCareReplyParameters();
+            param.ticketId = ticketID;
+            param.ticketMask = ticketMask;
+            param.comment = userComment;
+            // The request descriptor is picked from SDKMessagesManager by its NetRequests index.
+            GameApp.Instance.ReplyIssue(SDKMessagesManager.Instance.Requests[(int)NetRequests.REQUEST_CUSTOMER_CARE_REPLY], param, this.ReplyIssueCallback);
+        }
+
+        /// <summary>
+        /// When a customer care server call returns
+        /// </summary>
+        /// <param name="response">the server response</param>
+        private void ReplyIssueCallback(CustomerCareResponse response)
+        {
+            // Only result "1" closes the popup and pushes the alert. Any other result leaves the
+            // popup open with nothing shown.
+            string result = response.result;
+            if (result == "1")
+            {
+                Close();
+
+                int di = GameApp.GetDialogIndex("ReplyIssueSuccess");
+                string title = GameApp.Instance.GetDialog(di).title;
+                string content = GameApp.Instance.GetDialog(di).content;
+                UserInterfaceManager.Instance.PushMenu("GenericAlert");
+            }
+        }
+
+        /// <summary>
+        /// The placeholder label shows only when the input is left empty; focusing the input always
+        /// hides it.
+        /// </summary>
+        private void InputTextFocusOutHandler(object sender, FocusEventArgs e)
+        {
+            if (this.tf_replyInput.text == string.Empty)
+            {
+                this.tf_replyLabel.visible = true;
+            }
+            else
+            {
+                this.tf_replyLabel.visible = false;
+            }
+        }
+
+        private void InputTextFocusInHandler(object sender, FocusEventArgs e)
+        {
+            this.tf_replyLabel.visible = false;
+        }
+
+    }
+}

@@ -1,0 +1,37 @@
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Display;
+using Core.Utils;
+using DataProfile;
+using Core.HelpersImplementations;
+using Ixtarex.Engine.UI;
+using Core;
+using UserInterface.Utilities;
+using Core.Localization;
+using Data;
+using Core.Commands;
+using UserInterface.Components.Buffs;
+using Core.DataInterpretation;
+using Game;
+using Core.Utils.SaveLoadSystem;
+using Ixtarex.Engine.UI.Flash.Display.Filters;
+using UserInterface.Menus.Wardrobe.Controls;
+using Ixtarex.Engine.UI.Flash.Geom.Transform;
+using Ixtarex.Engine.UI.Controls;
+using UserInterface.Bridges.PlayerProfile.VO;
+using Ixtarex.Aspects;
+using UserInterface.Menus.SOLO.Controls;
+using UserInterface.Components;
+using UserInterface.Menus.Inventory.Controls;
+namespace UserInterface.Menus.Shop.Controls
+{
+    /// <summary>
+    /// Internal, so only this assembly can create it. It reuses the inventory gear detail and
+    /// changes only how a close touch is handled.
+    /// </summary>
+    internal class ShopGearDetailBody : ChampionInventoryGearDetail
+	{
+		override protected void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
+		{
+		}
+	}
+}

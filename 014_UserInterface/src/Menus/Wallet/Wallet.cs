@@ -1,0 +1,169 @@
+using System;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.States;
+using Ixtarex.Engine.UI.Controls;
+using UserInterface.Bridges.PlayerProfile;
+using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Components;
+using Ixtarex.Engine.UI.Flash.Display;
+using Game;
+using UserInterface.Utilities;
+namespace UserInterface.Menus.Wallet
+{
+    public partial class Wallet : UserInterface.Components.PopUpMenu, IFastAccess
+    {
+        #region Members
+
+        /// <summary>
+        /// Attached in Init after the currency list has been refreshed but before the champion
+        /// list.
+        /// </summary>
+        private PlayerProfileBridge _playerProfile = null;
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region Display Fields
+        //-----------------------------------------------------------------------
+
+        private TextBase tf_title;
+
+        /// <summary>
+        /// Six fixed name constants, in order from ZERO to FIVE.
+        /// </summary>
+        private String[] championsThatCanBeAcquired = { ConstantNameHolder.ZERO, ConstantNameHolder.ONE, ConstantNameHolder.TWO, ConstantNameHolder.THREE, ConstantNameHolder.FOUR, ConstantNameHolder.FIVE };
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region Cosntructors
+        //-----------------------------------------------------------------------
+
+        public Wallet()
+        { }
+
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region MenuBase Overriden Methods
+        //-----------------------------------------------------------------------
+        protected override void Init()
+        {
+            // The currency handlers are set before the refresh so the refresh can render items
+            // through them.
+            currencies_il.ItemDataHandler = CurrenciesItemDataHandler;
+            currencies_il.ItemTapHandler = CurrenciesItemTapHandler;
+
+            RefreshCurrencyList();
+
+            champions_il.ItemDataHandler = ChampionsItemDataHandler;
+            champions_il.ItemTapHandler = ChampionsItemTapHandler;
+
+            // The profile bridge is attached just before the champion refresh, so that refresh can
+            // use it.
+            _playerProfile = AttachBridge<PlayerProfileBridge>();
+            RefreshChampionList();
+        }
+
+        protected override void Destroy()
+        {
+        }
+
+        protected override void RegisterFocusedListeners()
+        {
+
+        }
+
+        protected override void UnregisterFocusedListeners()
+        {
+
+        }
+
+        /// <summary>
+        /// Listeners are registered both on push and on focus, so RegisterFocusedListeners may run
+        /// twice in a row.
+        /// </summary>
+        protected override void OnPush(object sender, Ixtarex.Engine.UI.Controls.MenuEventArgs e)
+        {
+            base.OnPush(sender, e);
+
+            RegisterFocusedListeners();
+        }
+        protected override void OnFocusIn(object sender, EventArgs e)
+        {
+            base.OnFocusIn(sender, e);
+
+            RegisterFocusedListeners();
+        }
+
+        #endregion
+
+
+
+
+        //-----------------------------------------------------------------------
+        #region TouchHandlers
+
+        private void CloseTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // The popup is popped first, then the menu combination is applied for whatever menu is
+            // now on top. Without a combination system only a warning is logged.
+            MenuStackingSystem.Instance.Pop();
+            if (MenuCombinationSystem.Instance != null)
+            {
+                MenuCombinationSystem.Instance.ApplyMenuCombination();
+            }
+            else
+            {
+                Debug.LogWarning("MENU COMBINATION SYSTEM REQUIRED");
+            }
+        }
+
+        private void TakeTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            // The sender is the take button. Its parent must be the ListViewItem whose Data is a
+            // ChampionsVO.
+            var obj = ((Sprite)sender).Parent;
+            var vo = (ChampionsVO)((ListViewItem)obj).Data;
+            Debug.Log("Taking the champion " + vo.HeroData.Sku);
+            MenuController.Instance.Catch(vo.HeroData.Sku, HeroCatchCallback);
+        }
+
+        private void ResetTouchEndHandler(object sender, TouchEventArgs touchEvent)
+        {
+            MenuController.Instance.DebugResetGame(DebugResetCallback);
+        }
+
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region ChampionItemHandlers
+        //-----------------------------------------------------------------------
+        private void CurrenciesItemDataHandler(object sender, ListViewItemEventArgs e)
+        {
+        }
+        private void CurrenciesItemTapHandler(object sender, ListViewItemEventArgs e)
+        {
+        }
+
+
+        #endregion
+
+        //-----------------------------------------------------------------------
+        #region Helpers
+        //-----------------------------------------------------------------------
+
+        private void RefreshCurrencyList()
+        {
+        }
+
+        #endregion
+
+        /// <summary>
+        /// The back key only pops the menu. Unlike the close button, it does not apply the menu
+        /// combination again.
+        /// </summary>
+        public override void OnBackKeyPress()
+        {
+            MenuStackingSystem.Instance.Pop();
+        }
+    }
+}

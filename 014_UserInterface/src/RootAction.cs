@@ -1,0 +1,128 @@
+#region --- IMPORTS ---
+
+using System.Collections.Generic;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Behaviors;
+using Ixtarex.Engine.Debug;
+using Ixtarex.Engine.Factories;
+using Ixtarex.Engine.UI.Flash.Data;
+using CustomEnums;
+using Ixtarex.Engine.BlueMarble;
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flex.Core;
+using Ixtarex.Engine.UI.States;
+using Ixtarex.Engine.UI.Transitions;
+using UserInterface.Components;
+using UserInterface.Components.Cache;
+using Ixtarex.Engine.UI.Factories.BitmapDataManagers;
+using UserInterface.Controls.CommonButtons;
+using UserInterface.Flows;
+using UserInterface.Managers;
+using UserInterface.Resources;
+using M = System.Runtime.CompilerServices.MethodImplAttribute;
+using O = System.Runtime.CompilerServices.MethodImplOptions;
+
+
+#endregion
+
+namespace UserInterface
+{
+    /// <summary>
+    /// Holds all action managers and controls the flow of the UI.
+    /// </summary>
+    public class RootAction : RootManager, IFastAccess
+    {
+
+        #region --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// Constructs a new instance of RootAction.
+        /// </summary>
+        [M(O.NoInlining)]
+        public RootAction()
+            : base()
+        {
+        }
+
+        #endregion
+        #region --- METHODS (PROTECTED) ---
+
+        /// <summary>
+        /// Creates the controls for this manager.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void CreateControls()
+        {
+        }
+
+        /// <summary>
+        /// Public, unlike CreateControls, so code outside this class decides when these controls
+        /// are built.
+        /// </summary>
+        [M(O.NoInlining)]
+        public void CreateDelayedControls()
+        {
+        }
+
+        /// <summary>
+        /// Registers event handlers.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void InitiateFlow()
+        {
+        }
+
+        /// <summary>
+        /// Registers Menus.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void RegisterMenus()
+        {
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Public counterpart to the private preload methods below.
+        /// </summary>
+        [M(O.NoInlining)]
+        public void ClearPreloaded()
+        {
+        }
+        [M(O.NoInlining)]
+        private void PreloadImage(string path)
+        {
+        }
+
+        /// <summary>
+        /// The PreloadImages overloads differ by parameter list. A single null argument binds to
+        /// the string[] overload, the only one-parameter one.
+        /// </summary>
+        [M(O.NoInlining)]
+        private void PreloadImages(string root, string folder)
+        {
+        }
+
+        [M(O.NoInlining)]
+        private void PreloadImages(string[] list)
+        {
+        }
+
+        /// <summary>
+        /// The loadout is a list of int values, unlike the path-based overloads above.
+        /// </summary>
+        [M(O.NoInlining)]
+        private void PreloadImagesForActionPhase(List<int> loadout)
+        {
+        }
+
+        /// <summary>
+        /// Explicit implementation, reachable only through an IFastAccess reference.
+        /// </summary>
+        [M(O.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+    }
+}

@@ -1,0 +1,127 @@
+#region --- IMPORTS ---
+
+using System.Runtime.CompilerServices;
+using Ixtarex.Aspects;
+using Ixtarex.Engine.Factories;
+using Ixtarex.Engine.Math;
+using Ixtarex.Engine.UI;
+using Ixtarex.Engine.UI.Bridge;
+using Ixtarex.Engine.UI.ComponentManager;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flex.Core;
+using Ixtarex.Engine.UI.States;
+using Ixtarex.Engine.UI.Transitions;
+using UserInterface.Components;
+using UserInterface.Componentsbase.Controls.ViewInfo;
+using UserInterface.Controls.CommonMisc;
+using UserInterface.Flows;
+using UserInterface.Managers;
+using UserInterface.Menus.Archives;
+using UserInterface.Menus.CampaignChapter;
+using UserInterface.Menus.Controls.CommonBackground;
+using UserInterface.Menus.Controls.Confirmation;
+using UserInterface.Menus.COOP.Controls;
+using UserInterface.Menus.COOP.Controls.Tutorial;
+using UserInterface.Menus.FriendList;
+using UserInterface.Menus.HelperMenus.Confirmation;
+using UserInterface.Menus.Main.Controls;
+using UserInterface.Menus.OnlinePlatform;
+using UserInterface.Menus.ResourcePurchase;
+using UserInterface.Menus.Setting;
+using UserInterface.Menus.SOLO.Adventure.Controls;
+using UserInterface.Options;
+using UserInterface.Utilities;
+using Ixtarex.DeltaDNA;
+using System;
+using M = System.Runtime.CompilerServices.MethodImplAttribute;
+using O = System.Runtime.CompilerServices.MethodImplOptions;
+
+#endregion
+
+namespace UserInterface
+{
+    /// <summary>
+    /// Holds all meta managers and controls the flow of the UI.
+    /// </summary>
+    public class RootMeta : RootManager, IFastAccess
+    {
+        #region --- MEMBERS ---
+
+        #endregion
+
+        #region --- CONSTRUCTORS ---
+
+        /// <summary>
+        /// Constructs a new instance of RootMeta.
+        /// </summary>
+        [M(O.NoInlining)]
+        public RootMeta()
+            : base()
+        {
+        }
+
+        #endregion
+
+        #region --- METHODS (PROTECTED) ---
+
+        /// <summary>
+        /// Creates the bridges for this manager.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void CreateBridges()
+        {
+        }
+
+        /// <summary>
+        /// Regitsters event handlers.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void InitiateFlow()
+        {
+        }
+
+        /// <summary>
+        /// Registers Menus.
+        /// </summary>
+        [M(O.NoInlining)]
+        protected override void RegisterMenus()
+        {
+        }
+
+        #endregion
+
+        #region --- METHODS (PRIVATE) ---
+
+        /// <summary>
+        /// Takes one object argument, not the (object, EventArgs) shape, so it cannot be attached
+        /// as a standard EventHandler. NoInlining keeps it as its own stack frame instead of being
+        /// folded into callers.
+        /// </summary>
+        [M(O.NoInlining)]
+        private void OnCOOPEventInitialized(object param)
+        {
+        }
+
+        /// <summary>
+        /// Has the (object, EventArgs) shape, so it can be subscribed as a standard EventHandler.
+        /// </summary>
+        [M(O.NoInlining)]
+        private void CrmRefreshedHandler(object sender, EventArgs e)
+        {
+            // Each run adds another subscription. If this handler fires twice, one confirmation
+            // calls OpenCoopMenu twice. If CrmReday is null, the += throws NullReferenceException.
+            ConfirmationsMenu.CrmReday.ActionConfirmed += OpenCoopMenu;
+        }
+
+        /// <summary>
+        /// Explicit implementation, callable only through an IFastAccess reference. RootSocialHub
+        /// lists the interface again, so calls on a RootSocialHub reach its own method instead.
+        /// </summary>
+        [M(O.NoInlining)]
+        void IFastAccess.SetFastValue(int token, int level, object value)
+        {
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+namespace UserInterface
+{
+	/// <summary>
+	/// Empty body: no fields, properties or methods are declared.
+	/// </summary>
+	public class UserInterfaceDll
+	{
+	}
+}

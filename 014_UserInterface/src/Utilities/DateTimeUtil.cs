@@ -1,0 +1,9 @@
+namespace UserInterface.Utilities
+{
+	/// <summary>
+	/// Empty body: no fields, properties or methods are declared.
+	/// </summary>
+	internal class DateTimeUtil
+	{
+	}
+}

@@ -1,0 +1,30 @@
+using Ixtarex.Engine.UI.Flash.Text;
+
+namespace UserInterface.Utilities
+{
+	public static class TextUtilities
+	{ 
+		// Text to be replaced
+		private static string[] htmlCodesUpper = new string[]{ 
+			"&LT;", 
+			"&GT;",
+			"&EURO;",
+			"&SYMP;",
+			"&COPY;",
+			"&DEG;",
+			"&ASYMP;"
+		};
+		
+		// What the text is being replaced by
+		private static string[] htmlCodes = new string[]{ 
+			"<", 
+			">",
+			"€",
+			"≈",
+			"©",
+			"°",
+			"≈"
+		};
+	
+	}
+}
