@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -23,11 +24,66 @@ namespace Ixtarex.Aspects
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetFastValue(this IFastAccess fastAccess, int token, object value)
         {
+            fastAccess.SetFastValue(token, 0, value);
+        }
+
+        /// <summary>
+        /// Sets a member by its token, as PropertyReference does for fast-access instances.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetFast(this IFastAccess fastAccess, int token, object value)
+        {
+            fastAccess.SetFastValue(token, value);
+        }
+
+        /// <summary>
+        /// The token of a member of a fast-access type, read from the static __FastAccessMap of the
+        /// type or of one of its bases (built first through InitFastAccess where the type builds it
+        /// lazily); 0 when no map names the member.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static int GetFastTokenFor(Type type, string memberName)
+        {
+            var members = type.GetMember(memberName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+            if (members.Length == 0)
+                return 0;
+
+            return fastTokens.GetOrAdd(new TypeMemberInfo(type, members[0]), FindFastToken);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static int FindFastToken(TypeMemberInfo key)
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+            for (var type = key.Type; type != null; type = type.BaseType)
+            {
+                var mapField = type.GetField("__FastAccessMap", flags);
+                if (mapField == null)
+                    continue;
+
+                if (mapField.GetValue(null) == null)
+                    getFastTokenMethods.GetOrAdd(type, t => t.GetMethod("InitFastAccess", flags, null, Type.EmptyTypes, null))?.Invoke(null, null);
+
+                var map = mapField.GetValue(null) as IDictionary<FastTokenKey, int>;
+                if (map == null)
+                    continue;
+
+                foreach (var pair in map)
+                {
+                    if (pair.Key.MemberName == key.MemberInfo.Name)
+                        return pair.Value;
+                }
+            }
+
+            return 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static FastAccess()
         {
+            getFastTokenMethods = new ConcurrentDictionary<Type, MethodInfo>();
+            fastTokens = new ConcurrentDictionary<TypeMemberInfo, int>();
         }
 
         partial struct TypeMemberInfo : IEquatable<TypeMemberInfo>
@@ -57,6 +113,24 @@ namespace Ixtarex.Aspects
                 get { return memberInfo; }
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 private set { }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool Equals(TypeMemberInfo other)
+            {
+                return type == other.type && Equals(memberInfo, other.memberInfo);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public override bool Equals(object obj)
+            {
+                return obj is TypeMemberInfo && Equals((TypeMemberInfo)obj);
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public override int GetHashCode()
+            {
+                return ((type?.GetHashCode() ?? 0) * 397) ^ (memberInfo?.GetHashCode() ?? 0);
             }
         }
     }

@@ -14,14 +14,22 @@ namespace Ixtarex.Aspects
         int token;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public FastAccessException(int token)
+        public FastAccessException()
         {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastAccessException(int token)
+            : base("unknown fast token 0x" + token.ToString("x"))
+        {
+            this.token = token;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FastAccessException(string message, int token)
             : base(message)
         {
+            this.token = token;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,12 +48,14 @@ namespace Ixtarex.Aspects
         public FastAccessException(string message, int token, Exception inner)
             : base(message, inner)
         {
+            this.token = token;
         }
 
         public int Token
         {
+            get { return token; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { token = value; }
         }
 
         /// <summary>

@@ -12,12 +12,54 @@ namespace Ixtarex.Aspects
     {
         public string TypeName;
         public string MemberName;
+        public int Token;
+        public int Level;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FastTokenKey(string typeName, string memberName)
         {
             TypeName = typeName;
             MemberName = memberName;
+        }
+
+        /// <summary>
+        /// Names a member by its name alone.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(string memberName)
+            : this(null, memberName)
+        {
+        }
+
+        /// <summary>
+        /// Names a member by its name and the class level that declares it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(string memberName, int level)
+            : this(null, memberName)
+        {
+            Level = level;
+        }
+
+        /// <summary>
+        /// Names a member by its token and its decorated name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(int token, string memberName)
+            : this(null, memberName)
+        {
+            Token = token;
+        }
+
+        /// <summary>
+        /// Names a member by its token and the class level that declares it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastTokenKey(int token, int level)
+            : this(null, null)
+        {
+            Token = token;
+            Level = level;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Ixtarex.DeltaDNA;
 
 
 namespace XamariniOSLauncher{
