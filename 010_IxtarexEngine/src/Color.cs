@@ -1,4 +1,5 @@
 using Ixtarex.Aspects;
+using System;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
@@ -10,6 +11,59 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		unsafe void ToBytes(PixelFormat pixelFormat, byte* bytes);
+	}
+
+	/// <summary>
+	/// A colour packed as 0xAARRGGBB, one byte a channel. Float channels are read in [0, 1] and
+	/// clamped there, so (1, 0, 1) and (255, 0, 255) both give magenta.
+	/// </summary>
+	[Serializable]
+	public struct Color
+	{
+		public byte R;
+		public byte G;
+		public byte B;
+		public byte A;
+
+		public static readonly Color White = new Color(1f, 1f, 1f, 1f);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Color(float r, float g, float b, float a = 1f)
+		{
+			this.R = ToByte(r);
+			this.G = ToByte(g);
+			this.B = ToByte(b);
+			this.A = ToByte(a);
+		}
+
+		/// <summary>
+		/// The colour as 0xAARRGGBB: opaque red gives 0xFFFF0000.
+		/// </summary>
+		public uint Pack
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return (uint)this.A << 24 | (uint)this.R << 16 | (uint)this.G << 8 | this.B; }
+		}
+
+		private static byte ToByte(float channel)
+		{
+			return (byte)System.Math.Round(Ixtarex.Engine.Math.Clamp(channel, 0f, 1f) * 255f);
+		}
+
+		public static explicit operator Color(uint argb)
+		{
+			return new Color { A = (byte)(argb >> 24), R = (byte)(argb >> 16), G = (byte)(argb >> 8), B = (byte)argb };
+		}
+
+		public static explicit operator uint(Color color) => color.Pack;
+
+		/// <summary>
+		/// The complementary colour: each of R, G and B becomes 255 minus itself; A is kept.
+		/// </summary>
+		public static Color operator ~(Color color)
+		{
+			return new Color { R = (byte)(255 - color.R), G = (byte)(255 - color.G), B = (byte)(255 - color.B), A = color.A };
+		}
 	}
 
 	public enum PixelFormat

@@ -305,10 +305,105 @@ namespace Ixtarex.Engine
             var length = this.Length;
             var l = (float)(1.0 / length);
 
-            this.X /= l;
-            this.Y /= l;
-            this.Z /= l;
-            this.W /= l;
+            this.X *= l;
+            this.Y *= l;
+            this.Z *= l;
+            this.W *= l;
+        }
+
+        /// <summary>
+        /// The rotation by angle about axis; the axis need not be unit. The inverse of
+        /// ToAngleAxis: a quarter turn about Up maps Right to Back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Quaternion FromAngleAxis(Angle angle, Vector3 axis)
+        {
+            axis.Normalize();
+            var half = angle.Raw * 0.5;
+            var s = (float)System.Math.Sin(half);
+            return new Quaternion(axis.X * s, axis.Y * s, axis.Z * s, (float)System.Math.Cos(half));
+        }
+
+        /// <summary>
+        /// Spherical interpolation along the shorter arc: a at t = 0, b at t = 1. Nearly equal
+        /// rotations are blended linearly and normalized.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
+        {
+            var cos = a.X * b.X + a.Y * b.Y + a.Z * b.Z + a.W * b.W;
+            if (cos < 0)
+            {
+                cos = -cos;
+                b = new Quaternion(-b.X, -b.Y, -b.Z, -b.W);
+            }
+
+            double wa, wb;
+            if (cos > 1 - EPS)
+            {
+                wa = 1 - t;
+                wb = t;
+            }
+            else
+            {
+                var theta = System.Math.Acos(cos);
+                var sin = System.Math.Sin(theta);
+                wa = System.Math.Sin((1 - t) * theta) / sin;
+                wb = System.Math.Sin(t * theta) / sin;
+            }
+
+            var q = new Quaternion((float)(wa * a.X + wb * b.X), (float)(wa * a.Y + wb * b.Y), (float)(wa * a.Z + wb * b.Z), (float)(wa * a.W + wb * b.W));
+            q.Normalize();
+            return q;
+        }
+
+        /// <summary>
+        /// The rotation b followed by a.
+        /// </summary>
+        public static Quaternion operator *(Quaternion a, Quaternion b)
+        {
+            return new Quaternion(
+                a.W * b.X + a.X * b.W + a.Y * b.Z - a.Z * b.Y,
+                a.W * b.Y - a.X * b.Z + a.Y * b.W + a.Z * b.X,
+                a.W * b.Z + a.X * b.Y - a.Y * b.X + a.Z * b.W,
+                a.W * b.W - a.X * b.X - a.Y * b.Y - a.Z * b.Z);
+        }
+
+        /// <summary>
+        /// v rotated by the unit quaternion q.
+        /// </summary>
+        public static Vector3 operator *(Quaternion q, Vector3 v)
+        {
+            var u = new Vector3(q.X, q.Y, q.Z);
+            var t = Vector3.Cross(u, v) * 2f;
+            return v + t * q.W + Vector3.Cross(u, t);
+        }
+
+        public static bool operator ==(Quaternion a, Quaternion b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W;
+        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Equals(Quaternion other)
+        {
+            return this.X.Equals(other.X) && this.Y.Equals(other.Y) && this.Z.Equals(other.Z) && this.W.Equals(other.W);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj)
+        {
+            return obj is Quaternion && this.Equals((Quaternion)obj);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            return ((this.X.GetHashCode() * 397 ^ this.Y.GetHashCode()) * 397 ^ this.Z.GetHashCode()) * 397 ^ this.W.GetHashCode();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}", this.X, this.Y, this.Z, this.W);
         }
 
         #endregion
@@ -318,6 +413,14 @@ namespace Ixtarex.Engine
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
 
+        }
+
+        /// <summary>
+        /// No member of a quaternion has a fast token, so every token is unknown.
+        /// </summary>
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            throw new FastAccessException(token);
         }
 
         #endregion

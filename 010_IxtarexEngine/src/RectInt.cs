@@ -45,5 +45,26 @@ namespace Ixtarex.Engine
 
         /// <summary>The bottom coordinate of the Rect.</summary>
         public int Bottom => this.Y + this.Height;
+
+        public static bool operator ==(RectInt a, RectInt b) => a.Equals(b);
+        public static bool operator !=(RectInt a, RectInt b) => !a.Equals(b);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Equals(RectInt other)
+        {
+            return this.X == other.X && this.Y == other.Y && this.Width == other.Width && this.Height == other.Height;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj)
+        {
+            return obj is RectInt && this.Equals((RectInt)obj);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            return ((this.X * 397 ^ this.Y) * 397 ^ this.Width) * 397 ^ this.Height;
+        }
     }
 }

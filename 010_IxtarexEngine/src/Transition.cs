@@ -18,8 +18,10 @@ namespace Ixtarex.Engine
             Quadratic,
         }
         
-        private Transition.Smoothing EaseIn
+        public Transition.Smoothing EaseIn
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this._easeInParam; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
@@ -28,8 +30,10 @@ namespace Ixtarex.Engine
             }
         }
 
-        private Transition.Smoothing EaseOut
+        public Transition.Smoothing EaseOut
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this._easeOutParam; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
@@ -38,8 +42,10 @@ namespace Ixtarex.Engine
             }
         }
 
-        private float Duration
+        public float Duration
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.mDuration; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
@@ -51,20 +57,26 @@ namespace Ixtarex.Engine
             }
         }
 
-        private float StartValue
+        public float StartValue
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.mStartValue; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set { this.mStartValue = value; }
         }
 
-        private float EndValue
+        public float EndValue
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.mEndValue; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set { this.mEndValue = value; }
         }
 
-        private float StartDelay
+        public float StartDelay
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.mStartDelay; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set { this.mStartDelay = value; }
         }

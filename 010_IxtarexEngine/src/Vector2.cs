@@ -208,10 +208,78 @@ namespace Ixtarex.Engine
             get { return new Vector2(-this.Y, this.X); }
         }
 
+        /// <summary>
+        /// squared magnitude: (3, 4) gives 25.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public float GetLengthSQ()
+        {
+            return this.X * this.X + this.Y * this.Y;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float Dot(Vector2 a, Vector2 b)
+        {
+            return a.X * b.X + a.Y * b.Y;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float Distance(Vector2 a, Vector2 b)
+        {
+            return (a - b).Length;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float DistanceSq(Vector2 a, Vector2 b)
+        {
+            return (a - b).GetLengthSQ();
+        }
+
+        public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.X + b.X, a.Y + b.Y);
+        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.X - b.X, a.Y - b.Y);
+        public static Vector2 operator -(Vector2 a) => new Vector2(-a.X, -a.Y);
+        public static Vector2 operator *(Vector2 a, float f) => new Vector2(a.X * f, a.Y * f);
+        public static Vector2 operator *(float f, Vector2 a) => new Vector2(a.X * f, a.Y * f);
+        public static Vector2 operator /(Vector2 a, float f) => new Vector2(a.X / f, a.Y / f);
+        public static bool operator ==(Vector2 a, Vector2 b) => a.X == b.X && a.Y == b.Y;
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Equals(Vector2 other)
+        {
+            return this.X.Equals(other.X) && this.Y.Equals(other.Y);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj)
+        {
+            return obj is Vector2 && this.Equals((Vector2)obj);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            return this.X.GetHashCode() * 397 ^ this.Y.GetHashCode();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}", this.X, this.Y);
+        }
+
         #region IFastAccess region setter setters variables int
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
 
+        }
+
+        /// <summary>
+        /// No member of a vector has a fast token, so every token is unknown.
+        /// </summary>
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            throw new FastAccessException(token);
         }
         #endregion
 

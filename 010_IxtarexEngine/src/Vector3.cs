@@ -240,6 +240,103 @@ namespace Ixtarex.Engine
             this.ClampLength(1f);
         }
 
+        /// <summary>
+        /// squared magnitude: (1, 2, 2) gives 9.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public float GetLengthSQ()
+        {
+            return this.X * this.X + this.Y * this.Y + this.Z * this.Z;
+        }
+
+        /// <summary>
+        /// A copy of v scaled to length one; a zero vector stays zero.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Vector3 Normalize(Vector3 v)
+        {
+            v.Normalize();
+            return v;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float Dot(Vector3 a, Vector3 b)
+        {
+            return a.X * b.X + a.Y * b.Y + a.Z * b.Z;
+        }
+
+        /// <summary>
+        /// Right-handed: Cross(Right, Up) gives Front.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Vector3 Cross(Vector3 a, Vector3 b)
+        {
+            return new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
+        }
+
+        /// <summary>
+        /// a at t = 0, b at t = 1; t is not clamped.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
+        {
+            return a + (b - a) * t;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float Distance(Vector3 a, Vector3 b)
+        {
+            return (a - b).Length;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float DistanceSq(Vector3 a, Vector3 b)
+        {
+            return (a - b).GetLengthSQ();
+        }
+
+        public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
+        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
+        public static Vector3 operator -(Vector3 a) => new Vector3(-a.X, -a.Y, -a.Z);
+        public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.X * f, a.Y * f, a.Z * f);
+        public static Vector3 operator *(float f, Vector3 a) => new Vector3(a.X * f, a.Y * f, a.Z * f);
+        public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.X / f, a.Y / f, a.Z / f);
+        public static bool operator ==(Vector3 a, Vector3 b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Equals(Vector3 other)
+        {
+            return this.X.Equals(other.X) && this.Y.Equals(other.Y) && this.Z.Equals(other.Z);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj)
+        {
+            return obj is Vector3 && this.Equals((Vector3)obj);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode()
+        {
+            return (this.X.GetHashCode() * 397 ^ this.Y.GetHashCode()) * 397 ^ this.Z.GetHashCode();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            return this.ToString(null, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// The components with the given number format, joined by ", ": "1, 2.5, 3".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            return this.X.ToString(format, formatProvider) + ", " + this.Y.ToString(format, formatProvider) + ", " + this.Z.ToString(format, formatProvider);
+        }
+
         #endregion
 
         #region IFastAccess region setter setters variables int
@@ -247,6 +344,14 @@ namespace Ixtarex.Engine
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
 
+        }
+
+        /// <summary>
+        /// No member of a vector has a fast token, so every token is unknown.
+        /// </summary>
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            throw new FastAccessException(token);
         }
 
         #endregion

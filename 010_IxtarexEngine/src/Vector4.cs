@@ -27,8 +27,57 @@ namespace Ixtarex.Engine
 
 		public static readonly Vector4 Zero;
 
-		public static readonly Vector4 One;
+		public static readonly Vector4 One = new Vector4(1f, 1f, 1f, 1f);
 
-		public static readonly Vector4 NaN;
+		public static readonly Vector4 NaN = new Vector4(float.NaN, float.NaN, float.NaN, float.NaN);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Vector4(float x, float y, float z, float w)
+		{
+			this.X = x;
+			this.Y = y;
+			this.Z = z;
+			this.W = w;
+		}
+
+		public static bool operator ==(Vector4 a, Vector4 b) => a.Equals(b);
+		public static bool operator !=(Vector4 a, Vector4 b) => !a.Equals(b);
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Equals(Vector4 other)
+		{
+			return this.X.Equals(other.X) && this.Y.Equals(other.Y) && this.Z.Equals(other.Z) && this.W.Equals(other.W);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Equals(object obj)
+		{
+			return obj is Vector4 && this.Equals((Vector4)obj);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override int GetHashCode()
+		{
+			return ((this.X.GetHashCode() * 397 ^ this.Y.GetHashCode()) * 397 ^ this.Z.GetHashCode()) * 397 ^ this.W.GetHashCode();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override string ToString()
+		{
+			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}", this.X, this.Y, this.Z, this.W);
+		}
+
+		/// <summary>
+		/// No member of a vector has a fast token, so every token is unknown.
+		/// </summary>
+		void IFastAccess.SetFastValue(int token, int level, object value)
+		{
+			throw new FastAccessException(token);
+		}
+
+		object IFastAccess.GetFastValue(int token, int level)
+		{
+			throw new FastAccessException(token);
+		}
 	}
 }

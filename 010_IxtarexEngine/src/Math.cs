@@ -1,0 +1,51 @@
+using System.Runtime.CompilerServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// Float helpers of the engine. System.Math stays the source of the trigonometry.
+    /// </summary>
+    public static class Math
+    {
+        /// <summary>
+        /// The tolerance Approximately allows between two values.
+        /// </summary>
+        public const float Epsilon = 1e-5f;
+
+        /// <summary>
+        /// value limited to [min, max]: Clamp(1.2, -1, 1) gives 1.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float Clamp(float value, float min, float max)
+        {
+            if (value < min)
+                return min;
+            if (value > max)
+                return max;
+            return value;
+        }
+
+        /// <summary>
+        /// True when a and b differ by at most Epsilon.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool Approximately(float a, float b)
+        {
+            return System.Math.Abs(a - b) <= Epsilon;
+        }
+
+        /// <summary>
+        /// Maps value from [fromMin, fromMax] onto [toMin, toMax]: 5 in [0, 10] onto [0, 100] gives
+        /// 50. With clamp the result stays inside [toMin, toMax]; without it values outside the
+        /// source range extrapolate.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static float MapValue(float value, float fromMin, float fromMax, float toMin, float toMax, bool clamp)
+        {
+            var t = (value - fromMin) / (fromMax - fromMin);
+            if (clamp)
+                t = Clamp(t, 0f, 1f);
+            return toMin + (toMax - toMin) * t;
+        }
+    }
+}
