@@ -358,6 +358,60 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The rotation that undoes q: the conjugate scaled by the squared length, so q *
+        /// Inverse(q) is Identity.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Quaternion Inverse(Quaternion q)
+        {
+            var lengthSq = q.LengthSq;
+            return new Quaternion(-q.X / lengthSq, -q.Y / lengthSq, -q.Z / lengthSq, q.W / lengthSq);
+        }
+
+        /// <summary>
+        /// The rotation that turns Front towards direction, keeping up as near Up as it can:
+        /// LookAt(Right) is a quarter turn about Up. direction must not be parallel to up.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Quaternion LookAt(Vector3 direction, Vector3 up)
+        {
+            var f = Vector3.Normalize(direction);
+            var r = Vector3.Normalize(Vector3.Cross(up, f));
+            var u = Vector3.Cross(f, r);
+
+            // Columns r, u and f form the rotation matrix; it is read into a quaternion from its
+            // largest diagonal term, which keeps the division well away from zero.
+            var trace = r.X + u.Y + f.Z;
+            double s;
+            if (trace > 0)
+            {
+                s = System.Math.Sqrt(trace + 1.0) * 2;
+                return new Quaternion((float)((u.Z - f.Y) / s), (float)((f.X - r.Z) / s), (float)((r.Y - u.X) / s), (float)(0.25 * s));
+            }
+            if (r.X > u.Y && r.X > f.Z)
+            {
+                s = System.Math.Sqrt(1.0 + r.X - u.Y - f.Z) * 2;
+                return new Quaternion((float)(0.25 * s), (float)((u.X + r.Y) / s), (float)((f.X + r.Z) / s), (float)((u.Z - f.Y) / s));
+            }
+            if (u.Y > f.Z)
+            {
+                s = System.Math.Sqrt(1.0 + u.Y - r.X - f.Z) * 2;
+                return new Quaternion((float)((u.X + r.Y) / s), (float)(0.25 * s), (float)((f.Y + u.Z) / s), (float)((f.X - r.Z) / s));
+            }
+            s = System.Math.Sqrt(1.0 + f.Z - r.X - u.Y) * 2;
+            return new Quaternion((float)((f.X + r.Z) / s), (float)((f.Y + u.Z) / s), (float)(0.25 * s), (float)((r.Y - u.X) / s));
+        }
+
+        /// <summary>
+        /// LookAt with Up as the up vector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Quaternion LookAt(Vector3 direction)
+        {
+            return LookAt(direction, Vector3.Up);
+        }
+
+        /// <summary>
         /// The rotation b followed by a.
         /// </summary>
         public static Quaternion operator *(Quaternion a, Quaternion b)

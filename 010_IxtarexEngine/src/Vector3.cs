@@ -259,6 +259,15 @@ namespace Ixtarex.Engine
             return v;
         }
 
+        /// <summary>
+        /// A copy scaled to length one; this vector is left as it is.
+        /// </summary>
+        public Vector3 Normalized
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Normalize(this); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static float Dot(Vector3 a, Vector3 b)
         {
@@ -300,6 +309,10 @@ namespace Ixtarex.Engine
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.X, -a.Y, -a.Z);
         public static Vector3 operator *(Vector3 a, float f) => new Vector3(a.X * f, a.Y * f, a.Z * f);
         public static Vector3 operator *(float f, Vector3 a) => new Vector3(a.X * f, a.Y * f, a.Z * f);
+        /// <summary>
+        /// Component by component: (1, 2, 3) * (2, 2, 0) gives (2, 4, 0).
+        /// </summary>
+        public static Vector3 operator *(Vector3 a, Vector3 b) => new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z);
         public static Vector3 operator /(Vector3 a, float f) => new Vector3(a.X / f, a.Y / f, a.Z / f);
         public static bool operator ==(Vector3 a, Vector3 b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);

@@ -40,6 +40,24 @@ namespace Ixtarex.Engine
 			this.W = w;
 		}
 
+		/// <summary>
+		/// Set-only, like the indexers of Vector2 and Vector3. Indices other than 0 to 3 are ignored.
+		/// </summary>
+		public float this[int index]
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				switch (index)
+				{
+					case 0: this.X = value; break;
+					case 1: this.Y = value; break;
+					case 2: this.Z = value; break;
+					case 3: this.W = value; break;
+				}
+			}
+		}
+
 		public static bool operator ==(Vector4 a, Vector4 b) => a.Equals(b);
 		public static bool operator !=(Vector4 a, Vector4 b) => !a.Equals(b);
 
