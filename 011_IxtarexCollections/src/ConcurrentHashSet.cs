@@ -54,5 +54,20 @@ namespace Ixtarex.Collections
 		{
 			this.dictionary.Clear();
 		}
+
+		/// <summary>
+		/// Enumerates a snapshot of the members, so other threads may change the set meanwhile.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<T> GetEnumerator()
+		{
+			return this.dictionary.Keys.GetEnumerator();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
+		}
 	}
 }

@@ -39,5 +39,20 @@ namespace Ixtarex.Collections
 		{
 
 		}
+
+		/// <summary>
+		/// The untyped add and remove of ISet; item must be a T.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool AddItem(object item)
+		{
+			return this.Add((T)item);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool RemoveItem(object item)
+		{
+			return this.Remove((T)item);
+		}
 	}
 }

@@ -52,11 +52,53 @@ namespace Ixtarex.Collections
 			}
 		}
 
+		/// <summary>
+		/// Adds the item at the end, or moves it there when it is already in the set.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddLast(T item)
+		{
+			((ICollection<T>)this).Add(item);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Contains(T item)
+		{
+			return this.dictionary.ContainsKey(item);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Remove(T item)
+		{
+			LinkedListNode<T> node;
+			if (!this.dictionary.TryGetValue(item, out node))
+				return false;
+
+			this.dictionary.Remove(item);
+			this.list.Remove(node);
+			return true;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
 			this.dictionary.Clear();
 			this.list.Clear();
+		}
+
+		/// <summary>
+		/// Yields the items in insertion order.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<T> GetEnumerator()
+		{
+			return this.list.GetEnumerator();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

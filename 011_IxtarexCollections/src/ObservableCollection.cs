@@ -22,17 +22,21 @@ namespace Ixtarex.Collections
 		}
 
 		/// <summary>
-		/// These hooks do nothing here; subclasses override them to learn the item and the index it
-		/// was added at.
+		/// These hooks hand the item and its index on to the observer, if one was given;
+		/// subclasses override them and call them.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnItemAdded(T item, int index)
 		{
+			if (this.observer != null)
+				this.observer.OnItemAdded(this, item, index);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnItemRemoved(T item, int index)
 		{
+			if (this.observer != null)
+				this.observer.OnItemRemoved(this, item, index);
 		}
 
 		/// <summary>
@@ -42,11 +46,15 @@ namespace Ixtarex.Collections
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnBeforeItemAdded(T item, int index)
 		{
+			if (this.observer != null)
+				this.observer.OnBeforeItemAdded(this, item, index);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnBeforeItemRemoved(T item, int index)
 		{
+			if (this.observer != null)
+				this.observer.OnBeforeItemRemoved(this, item, index);
 		}
 	}
 }

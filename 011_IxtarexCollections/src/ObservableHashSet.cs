@@ -190,6 +190,86 @@ namespace Ixtarex.Collections
 			this.OnChanged();
 		}
 
+		/// <summary>
+		/// Adds the item and raises no event: ReplaceWith and SymmetricExceptWith raise ItemAdded
+		/// themselves around it. Add through ICollection to have the events raised.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Add(T item)
+		{
+			return this.set.Add(item);
+		}
+
+		/// <summary>
+		/// Order is Changing, ItemRemoved, removal, Changed; an item not in the set raises nothing.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Remove(T item)
+		{
+			if (!this.set.Contains(item))
+				return false;
+
+			this.OnChanging();
+			this.OnItemRemoved(item);
+			this.set.Remove(item);
+			this.OnChanged();
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Contains(T item)
+		{
+			return this.set.Contains(item);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsProperSubsetOf(IEnumerable<T> other)
+		{
+			return this.set.IsProperSubsetOf(other);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsProperSupersetOf(IEnumerable<T> other)
+		{
+			return this.set.IsProperSupersetOf(other);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsSubsetOf(IEnumerable<T> other)
+		{
+			return this.set.IsSubsetOf(other);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsSupersetOf(IEnumerable<T> other)
+		{
+			return this.set.IsSupersetOf(other);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Overlaps(IEnumerable<T> other)
+		{
+			return this.set.Overlaps(other);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool SetEquals(IEnumerable<T> other)
+		{
+			return this.set.SetEquals(other);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<T> GetEnumerator()
+		{
+			return this.set.GetEnumerator();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ICollection<T>.Add(T item)
 		{

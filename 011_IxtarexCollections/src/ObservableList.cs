@@ -28,7 +28,11 @@ namespace Ixtarex.Collections
 
 		private List<T> list;
 
-		private partial struct SafeEnumerator : IEnumerator<T>
+		/// <summary>
+		/// A class, not a struct: the handlers it attaches to the list must move this very
+		/// enumerator's index, not a boxed copy of it.
+		/// </summary>
+		private partial class SafeEnumerator : IEnumerator<T>
 		{
 			public int index;
 
@@ -82,6 +86,18 @@ namespace Ixtarex.Collections
 			public void Reset()
 			{
 				this.index = -1;
+			}
+
+			/// <summary>
+			/// Steps to the next index; items inserted behind the current one are met, items
+			/// removed before they are met are not.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool MoveNext()
+			{
+				if (this.index < this.list.Count)
+					this.index++;
+				return this.index < this.list.Count;
 			}
 
 			#endregion
@@ -154,6 +170,12 @@ namespace Ixtarex.Collections
 			this.OnChanged();
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int IndexOf(T item)
+		{
+			return this.list.IndexOf(item);
+		}
+
 		public T this[int index]
 		{
 			get
@@ -205,6 +227,27 @@ namespace Ixtarex.Collections
 		public void CopyTo(T[] array, int arrayIndex)
 		{
 			this.list.CopyTo(array, arrayIndex);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Contains(T item)
+		{
+			return this.list.Contains(item);
+		}
+
+		/// <summary>
+		/// Removes the first occurrence through RemoveAt, with its events; false when the item is
+		/// not in the list.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Remove(T item)
+		{
+			int index = this.IndexOf(item);
+			if (index < 0)
+				return false;
+
+			this.RemoveAt(index);
+			return true;
 		}
 
 		public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.list.Count; } }
@@ -269,6 +312,22 @@ namespace Ixtarex.Collections
 
 		bool ICollection<T>.IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get { return false; } }
 
+		/// <summary>
+		/// The list may change while it is enumerated: the enumerator follows inserts and removals
+		/// until it is disposed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<T> GetEnumerator()
+		{
+			return new SafeEnumerator(this);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
+		}
+
 		#region IList impl
 
 		bool IList.IsReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] get { return false; } }
@@ -281,6 +340,25 @@ namespace Ixtarex.Collections
 		}
 
 		bool IList.IsFixedSize { [MethodImpl(MethodImplOptions.NoInlining)] get { return false; } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		int IList.Add(object value)
+		{
+			this.Add((T)value);
+			return this.Count - 1;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		bool IList.Contains(object value)
+		{
+			return this.Contains((T)value);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		int IList.IndexOf(object value)
+		{
+			return this.IndexOf((T)value);
+		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IList.Remove(object value)
 		{

@@ -143,5 +143,54 @@ namespace Ixtarex.Collections
             componentNodes.Clear();
         }
 
+        /// <summary>
+        /// Adds the item at its sorted place; false when the set holds an item that compares
+        /// equal. The tracking comparer finds the item just below it while the sorted set
+        /// searches, and the new node goes after that one's node.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Add(T item)
+        {
+            comparer.SetTrackedItem(item);
+            bool added = components.Add(item);
+            comparer.ClearTrackedItem();
+
+            if (!added)
+                return false;
+
+            componentNodes[item] = comparer.HasLower ? list.AddAfter(componentNodes[comparer.LastLower], item) : list.AddFirst(item);
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Remove(T item)
+        {
+            LinkedListNode<T> node;
+            if (!componentNodes.TryGetValue(item, out node))
+                return false;
+
+            components.Remove(item);
+            componentNodes.Remove(item);
+            LinkedList<T>.StepBack(previousNodes, node);
+            list.Remove(node);
+            return true;
+        }
+
+        /// <summary>
+        /// Yields the items in order while the set may change: an item added after the current
+        /// one is met, one removed before it is met is not, and Clear ends the enumeration.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerator<T> GetEnumerator()
+        {
+            return list.GetSafeEnumerator(previousNodes);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+
     }
 }

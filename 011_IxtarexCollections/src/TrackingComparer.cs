@@ -42,6 +42,9 @@ namespace Ixtarex.Collections
         {
             trackedItem = value;
             track = true;
+            // Each tracking starts with no lower item found yet.
+            lastLower = default(T);
+            hasLower = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -50,6 +53,35 @@ namespace Ixtarex.Collections
             // Resetting to default lets go of the tracked item's reference.
             trackedItem = default(T);
             track = default(bool);
+        }
+
+        /// <summary>
+        /// Compares with the given comparer, or the default one. While an item is tracked, every
+        /// item compared with it and found lower becomes LastLower: in a search down a sorted
+        /// tree that ends as the greatest item below the tracked one.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Compare(T x, T y)
+        {
+            int result = (comparer ?? Comparer<T>.Default).Compare(x, y);
+
+            if (track)
+            {
+                IEqualityComparer<T> equality = equalityComparer ?? EqualityComparer<T>.Default;
+
+                if (result > 0 && equality.Equals(x, trackedItem))
+                {
+                    lastLower = y;
+                    hasLower = true;
+                }
+                else if (result < 0 && equality.Equals(y, trackedItem))
+                {
+                    lastLower = x;
+                    hasLower = true;
+                }
+            }
+
+            return result;
         }
 
         public T LastLower

@@ -36,9 +36,9 @@ namespace Ixtarex.Collections
 		public UnorderedSet(IEnumerable<T> items)
 			: this()
 		{
-			// Items go only into list, not componentNodes, so duplicates are kept and counted.
+			// Added one by one, so an item given twice is kept once, at its last place.
 			foreach (T i in items)
-				this.list.AddLast(i);
+				this.Add(i);
 		}
 
 		#endregion
@@ -74,6 +74,56 @@ namespace Ixtarex.Collections
 			this.nextNodes.Clear();
 			this.previousNodes.Clear();
 			this.componentNodes.Clear();
+		}
+
+		/// <summary>
+		/// Adds the item at the back, or moves it there when it is already present; true when it
+		/// was new.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Add(T item)
+		{
+			LinkedListNode<T> node;
+			if (this.componentNodes.TryGetValue(item, out node))
+			{
+				LinkedList<T>.StepBack(this.previousNodes, node);
+				this.list.Remove(node);
+				this.list.AddLast(node);
+				return false;
+			}
+
+			this.componentNodes.Add(item, this.list.AddLast(item));
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Remove(T item)
+		{
+			LinkedListNode<T> node;
+			if (!this.componentNodes.TryGetValue(item, out node))
+				return false;
+
+			this.componentNodes.Remove(item);
+			LinkedList<T>.StepBack(this.previousNodes, node);
+			this.list.Remove(node);
+			return true;
+		}
+
+		/// <summary>
+		/// Yields the items front to back while the set may change: an item added or moved to the
+		/// back is met (again), one removed before it is met is not, and Clear ends the
+		/// enumeration.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<T> GetEnumerator()
+		{
+			return this.list.GetSafeEnumerator(this.previousNodes);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
 		}
 
 	}
