@@ -73,8 +73,8 @@ namespace Ixtarex.Collections
 		/// <summary>
 		/// Yields the items while the list may change. previousNodes holds the node each running
 		/// enumeration met last (null before the first); whoever removes or moves a node first
-		/// calls StepBack. An item added behind the current one is met, one removed before it is
-		/// met is not.
+		/// calls StepBack. The enumeration goes on after the last item it met that is still in the
+		/// list: items added after that one are met, items removed before they are met are not.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal IEnumerator<T> GetSafeEnumerator(LinkedList<LinkedListNode<T>> previousNodes)

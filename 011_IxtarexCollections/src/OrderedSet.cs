@@ -177,8 +177,9 @@ namespace Ixtarex.Collections
         }
 
         /// <summary>
-        /// Yields the items in order while the set may change: an item added after the current
-        /// one is met, one removed before it is met is not, and Clear ends the enumeration.
+        /// Yields the items in order while the set may change. It goes on after the last item it
+        /// met that is still in the set: items added after that one are met, items removed before
+        /// they are met are not, and Clear ends the enumeration.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IEnumerator<T> GetEnumerator()

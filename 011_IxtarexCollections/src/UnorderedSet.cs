@@ -110,9 +110,9 @@ namespace Ixtarex.Collections
 		}
 
 		/// <summary>
-		/// Yields the items front to back while the set may change: an item added or moved to the
-		/// back is met (again), one removed before it is met is not, and Clear ends the
-		/// enumeration.
+		/// Yields the items front to back while the set may change. It goes on after the last item
+		/// it met that is still in the set: an item added or moved to the back is met (again), one
+		/// removed before it is met is not, and Clear ends the enumeration.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IEnumerator<T> GetEnumerator()
