@@ -12,7 +12,7 @@ namespace Ixtarex.Logs {
 			// Passing the entry as object lets the format call LogEntry.ToString for the message
 			// text.
 			Console.Out.WriteLine("{0} - {1}: {2}",
-				entry.Time, entry.LogLevel,
+				entry.Time, entry.Level,
 				entry as object);
 		}
 	}

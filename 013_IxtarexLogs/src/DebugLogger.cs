@@ -13,7 +13,7 @@ namespace Ixtarex.Logs {
 			// Trace.WriteLine is marked Conditional("TRACE"), so this whole call, formatting
 			// included, is dropped when this assembly is built without TRACE.
 			Trace.WriteLine(String.Format("{0} - {1}: {2}",
-				entry.Time, entry.LogLevel,
+				entry.Time, entry.Level,
 				// This explicit casting is done because if we let the underlying string.Format do the casting
 				// then ToString() will be called behind our back. This way it is nice and explicit, because 
 				// of this, ToString() is guaranteed to be called in the LogEntry class.

@@ -78,7 +78,7 @@ namespace Ixtarex.Logs {
 			if (this.any != null)
 				this.any(entry);
 
-			switch (entry.LogLevel) {
+			switch (entry.Level) {
 				case LogLevel.Fatal:
 					if (this.fatal != null)
 						this.fatal(entry);

@@ -1,3 +1,5 @@
+using System;
+using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Logs
@@ -24,6 +26,17 @@ namespace Ixtarex.Logs
 		private static readonly LogCategory physic = new LogCategory("Physics");
 		private static readonly LogCategory ai = new LogCategory("AI");
 		private static readonly LogCategory game = new LogCategory("GAME");
+		/// <summary>
+		/// The categories Log keeps a per-category filter for, matched by name in
+		/// DisableLogLevelsForCategories; Core is the channel 009 logs on.
+		/// </summary>
+		private static readonly LogCategory custom = new LogCategory("Custom");
+		private static readonly LogCategory ui = new LogCategory("UI");
+		private static readonly LogCategory gameplay = new LogCategory("Gameplay");
+		private static readonly LogCategory debugging = new LogCategory("Debugging");
+		private static readonly LogCategory ixtarex = new LogCategory("Ixtarex");
+		private static readonly LogCategory tutorial = new LogCategory("Tutorial");
+		private static readonly LogCategory core = new LogCategory("Core");
 		private string category;
 
 		public static LogCategory Server
@@ -131,6 +144,55 @@ namespace Ixtarex.Logs
 			{
 				return game;
 			}
+		}
+
+		public static LogCategory Custom { [MethodImpl(MethodImplOptions.NoInlining)] get { return custom; } }
+
+		public static LogCategory UI { [MethodImpl(MethodImplOptions.NoInlining)] get { return ui; } }
+
+		public static LogCategory Gameplay { [MethodImpl(MethodImplOptions.NoInlining)] get { return gameplay; } }
+
+		public static LogCategory Debugging { [MethodImpl(MethodImplOptions.NoInlining)] get { return debugging; } }
+
+		public static LogCategory Ixtarex { [MethodImpl(MethodImplOptions.NoInlining)] get { return ixtarex; } }
+
+		public static LogCategory Tutorial { [MethodImpl(MethodImplOptions.NoInlining)] get { return tutorial; } }
+
+		public static LogCategory Core { [MethodImpl(MethodImplOptions.NoInlining)] get { return core; } }
+
+		/// <summary>
+		/// Logs data (its ToString is the message) at the given level on this category, through the
+		/// Log facade, so the level whitelist and this category's disabled levels apply.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_LOGGER")]
+		public void Log(LogLevel level, object data, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0)
+		{
+			global::Ixtarex.Log.AddEntry(level, this, data, file, member, line);
+		}
+
+		/// <summary>
+		/// Categories are equal when their strings are (ordinal); Log keys its per-category filter on them.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool Equals(object obj)
+		{
+			return obj is LogCategory && string.Equals(category, ((LogCategory)obj).category, StringComparison.Ordinal);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override int GetHashCode()
+		{
+			return category == null ? 0 : category.GetHashCode();
+		}
+
+		/// <summary>
+		/// The display string; null for default(LogCategory).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override string ToString()
+		{
+			return category;
 		}
 
 		/// <summary>

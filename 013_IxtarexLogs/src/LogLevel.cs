@@ -1,7 +1,8 @@
 namespace Ixtarex.Logs
 {
 	/// <summary>
-	/// Ordered from None (0) to All (7). SysLogLogger adds this value to 23 for the priority.
+	/// Ordered from None (0) to All (7); Verbose (8) comes last and, like Server, is not in Log's
+	/// default whitelist. SysLogLogger adds this value to 23 for the priority.
 	/// </summary>
 	public enum LogLevel
 	{
@@ -12,6 +13,7 @@ namespace Ixtarex.Logs
 		Info,
 		Debug,
 		Server,
-		All
+		All,
+		Verbose
 	}
 }

@@ -76,9 +76,9 @@ namespace Ixtarex.Logs
 
 		private UdpClientEx udpClient;
 
-		private string serverAddress = "127.0.0.1";
+		private string serverAddress;
 
-		private int serverPort = 514;
+		private int serverPort;
 
 		public bool IsActive
 		{
@@ -90,18 +90,25 @@ namespace Ixtarex.Logs
 			}
 		}
 
+		/// <summary>
+		/// serverAddress and serverPort name the syslog server the datagrams go to.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SysLogLogger()
+		public SysLogLogger(string serverAddress = "127.0.0.1", int serverPort = 514)
 		{
+			this.serverAddress = serverAddress;
+			this.serverPort = serverPort;
 			if (string.IsNullOrEmpty(serverAddress))
 			{
 				udpClient = new UdpClientEx();
 			}
 			else
 			{
-				// A UdpClient built from an IPEndPoint binds to it locally. IPAddress.Parse throws
-				// FormatException on an unparsable address.
-				udpClient = new UdpClientEx(new IPEndPoint(IPAddress.Parse(serverAddress), serverPort));
+				// Connect makes the server the default remote host that Send uses (binding to its
+				// endpoint would only listen there). IPAddress.Parse throws FormatException on an
+				// unparsable address.
+				udpClient = new UdpClientEx();
+				udpClient.Connect(new IPEndPoint(IPAddress.Parse(serverAddress), serverPort));
 			}
 		}
 

@@ -15,8 +15,8 @@ namespace Ixtarex {
 	public static class Log {
 
 		/// <summary>
-		/// Only assigned through the StackTraceProvider setter. Both public AddEntry overloads call
-		/// GetStackTrace on it for every entry, so it has to be set before the first log call.
+		/// A DefaultStackTraceProvider from the static constructor on, replaced through the
+		/// StackTraceProvider setter. Both public AddEntry overloads read its StackTrace for every entry.
 		/// </summary>
 		private static Ixtarex.Logs.IStackTraceProvider stackTraceProvider;
 		/// <summary>
@@ -78,6 +78,7 @@ namespace Ixtarex {
 			// The factory runs once per thread on first access, so every thread starts with its
 			// own empty stack.
 			tagStack = new ThreadLocal<TagStack>(() => new TagStack());
+			stackTraceProvider = new DefaultStackTraceProvider();
 
 			// Server is left out of the default set. Server entries are dropped until
 			// EnableLogCategory(LogLevel.Server), EnableAllLogCategoryFilter or a matching
@@ -206,7 +207,7 @@ namespace Ixtarex {
 				String catToken = token.Substring(0, index);
 				String levToken = token.Substring(index+1);
 
-				foreach(LogCategory cat in Enum.GetValues(typeof(LogCategory)))
+				foreach(LogCategory cat in disabledLogLevelPerCategory.Keys.ToList())
 				{
 					if(catToken.ToUpper() == cat.ToString().ToUpper()){
 						// The list is created even when the level part matches nothing. AddEntry
@@ -853,6 +854,58 @@ namespace Ixtarex {
 					 line);
 		}
 		/// <summary>
+		/// Logs message at the level severity names.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_LOGGER")]
+		public static void Append(string message,
+								  LogSeverity severity,
+								  [CallerFilePath]    string file = "",
+								  [CallerMemberName]  string member = "",
+								  [CallerLineNumber]  int line = 0) {
+			AddEntry((LogLevel)severity, message, null, null, null, file, member, line);
+		}
+
+		/// <summary>
+		/// Logs message as an error when error is true, else as info.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		[Conditional("ENABLE_LOGGER")]
+		public static void Append(string message,
+								  bool error = false,
+								  [CallerFilePath]    string file = "",
+								  [CallerMemberName]  string member = "",
+								  [CallerLineNumber]  int line = 0) {
+			AddEntry(error ? LogLevel.Error : LogLevel.Info, message, null, null, null, file, member, line);
+		}
+
+		/// <summary>
+		/// Logs data on a category (LogCategory.Log): the entry carries that category for the
+		/// per-category filter, and data's ToString as its message.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void AddEntry(LogLevel level, LogCategory category, object data, string file, string member, int line) {
+			AddEntry(
+				new LogEntry(
+					level,
+					category,
+					null,
+					data,
+					data?.ToString(),
+					null,
+					stackTraceProvider.StackTrace,
+					settings.StackTraceEnabled,
+					Log.Tags,
+					new LogContext(),
+					file,
+					member,
+					line),
+				file,
+				member,
+				line);
+		}
+
+		/// <summary>
 		/// This is used internally to log a log message. All other log functions eventually call this function to log messages.
 		/// </summary>
 		/// <param name="level">Log level for message</param>
@@ -887,7 +940,7 @@ namespace Ixtarex {
 					data,
 					message,
 					exception,
-					stackTraceProvider.GetStackTrace(),
+					stackTraceProvider.StackTrace,
 					settings.StackTraceEnabled,
 					Log.Tags,
 					new LogContext(),
@@ -929,7 +982,7 @@ namespace Ixtarex {
 					data,
 					message,
 					exception,
-					stackTraceProvider.GetStackTrace(),
+					stackTraceProvider.StackTrace,
 					settings.StackTraceEnabled,
 					Log.Tags,
 					context,
@@ -956,16 +1009,16 @@ namespace Ixtarex {
 						         [CallerLineNumber]int line = 0) {
 
 			// Per-category disables are checked first and win over the global whitelist. A level
-			// disabled for a category is dropped even when it is enabled globally. The "as
-			// LogCategory?" test yields null when FilterCategory holds no LogCategory, and then
-			// this check is skipped.
-			var category = entry.FilterCategory as LogCategory?;
+			// disabled for a category is dropped even when it is enabled globally. A category
+			// without a key here (every preset but the six in the static constructor) is not
+			// checked.
+			var category = entry.Category as LogCategory?;
 			if (category != null)
 				if (disabledLogLevelPerCategory.ContainsKey((LogCategory)category))
 					if (disabledLogLevelPerCategory[(LogCategory)category] != null)
-						if (disabledLogLevelPerCategory[(LogCategory)category].Contains(entry.LogLevel)) return;
+						if (disabledLogLevelPerCategory[(LogCategory)category].Contains(entry.Level)) return;
 
-			if (enabledLogLevel.Contains(entry.LogLevel)) {
+			if (enabledLogLevel.Contains(entry.Level)) {
 
 				if (disableLogFileMemberLine) {
 					// These fields are cleared on the one entry object that every logger receives,
@@ -1086,6 +1139,22 @@ namespace Ixtarex {
 		public static char[] DirectorySeparators = new char[] { System.IO.Path.DirectorySeparatorChar,
 			System.IO.Path.AltDirectorySeparatorChar };
 		public static char ExtensionSeparators = '.';
+
+		/// <summary>
+		/// Makes a string one syslog header token: null or empty gives the single character empty,
+		/// and every white-space character becomes space.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static string ToStringFix(this string value, char space, char empty)
+		{
+			if (string.IsNullOrEmpty(value))
+				return empty.ToString();
+			char[] chars = value.ToCharArray();
+			for (int i = 0; i < chars.Length; i++)
+				if (char.IsWhiteSpace(chars[i]))
+					chars[i] = space;
+			return new string(chars);
+		}
 	}
 
 	/// <summary>
@@ -1139,9 +1208,12 @@ namespace Ixtarex {
 		}
 
 		/// <summary>
-		/// Set-only. Assigning overwrites an existing key instead of throwing as Add does.
+		/// Assigning overwrites an existing key instead of throwing as Add does; reading a missing
+		/// key throws KeyNotFoundException.
 		/// </summary>
 		public object this [string key] {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return fields [key]; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { fields [key] = value; }
 		}
