@@ -885,24 +885,9 @@ namespace Ixtarex {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void AddEntry(LogLevel level, LogCategory category, object data, string file, string member, int line) {
-			AddEntry(
-				new LogEntry(
-					level,
-					category,
-					null,
-					data,
-					data?.ToString(),
-					null,
-					stackTraceProvider.StackTrace,
-					settings.StackTraceEnabled,
-					Log.Tags,
-					new LogContext(),
-					file,
-					member,
-					line),
-				file,
-				member,
-				line);
+			AddEntry(new LogEntry(level, category, null, data, data?.ToString(), null, stackTraceProvider.StackTrace,
+								  settings.StackTraceEnabled, Log.Tags, new LogContext(), file, member, line),
+					 file, member, line);
 		}
 
 		/// <summary>
