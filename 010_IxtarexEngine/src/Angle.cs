@@ -8,9 +8,8 @@ namespace Ixtarex.Engine
     /// radians back.
     /// </summary>
     [Serializable]
-    public struct Angle : IEquatable<Angle>, IComparable<Angle>
+    public struct Angle : IEquatable<Angle>
     {
-        public const float Pi = (float)System.Math.PI;
         public const float Pi2 = (float)(System.Math.PI * 2.0);
         public const float Deg2Rad = (float)(System.Math.PI / 180.0);
         public const float Rad2Deg = (float)(180.0 / System.Math.PI);
@@ -53,9 +52,6 @@ namespace Ixtarex.Engine
 
         public static Angle operator +(Angle a, Angle b) => new Angle(a.Raw + b.Raw);
         public static Angle operator -(Angle a, Angle b) => new Angle(a.Raw - b.Raw);
-        public static Angle operator -(Angle a) => new Angle(-a.Raw);
-        public static Angle operator *(Angle a, float f) => new Angle(a.Raw * f);
-        public static Angle operator /(Angle a, float f) => new Angle(a.Raw / f);
 
         public static bool operator ==(Angle a, Angle b) => a.Raw == b.Raw;
         public static bool operator !=(Angle a, Angle b) => a.Raw != b.Raw;
@@ -80,18 +76,6 @@ namespace Ixtarex.Engine
         public override int GetHashCode()
         {
             return this.Raw.GetHashCode();
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public int CompareTo(Angle other)
-        {
-            return this.Raw.CompareTo(other.Raw);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string ToString()
-        {
-            return this.Degrees.ToString(System.Globalization.CultureInfo.InvariantCulture) + "°";
         }
     }
 }

@@ -454,12 +454,6 @@ namespace Ixtarex.Engine
             return ((this.X.GetHashCode() * 397 ^ this.Y.GetHashCode()) * 397 ^ this.Z.GetHashCode()) * 397 ^ this.W.GetHashCode();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}", this.X, this.Y, this.Z, this.W);
-        }
-
         #endregion
 
         #region IFastAccess region setter setters variables int

@@ -9,8 +9,8 @@ namespace Tests.Engine.Math
         [Fact]
         public void AngleFromDegrees()
         {
-            Assert.Equal(Angle.Pi, Angle.FromDegrees(180).Raw, 5);
-            Assert.Equal(90f, new Angle(Angle.Pi / 2).Degrees, 4);
+            Assert.Equal(Angle.Pi2 / 2, Angle.FromDegrees(180).Raw, 5);
+            Assert.Equal(90f, new Angle(Angle.Pi2 / 4).Degrees, 4);
             Assert.True(Angle.FromDegrees(10) < Angle.FromDegrees(20));
         }
 
