@@ -15,6 +15,21 @@ namespace Ixtarex.Util {
         }
 
         /// <summary>
+        /// Waits for the lock; dispose the releaser to let the next waiter in. An uncontended
+        /// lock completes at once with a cached task.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task<Releaser> LockAsync() {
+            var wait = semaphore.WaitAsync();
+
+            if (wait.IsCompleted)
+                return releaser;
+
+            return wait.ContinueWith((_, state) => new Releaser((AsyncLock)state), this,
+                CancellationToken.None, TaskContinuationOptions.ExecuteSynchronously, TaskScheduler.Default);
+        }
+
+        /// <summary>
         /// Each Dispose releases the semaphore once, so dispose it exactly once per acquisition. A
         /// default(Releaser) holds no lock and releases nothing.
         /// </summary>

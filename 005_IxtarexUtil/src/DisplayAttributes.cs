@@ -558,6 +558,26 @@ namespace Ixtarex.Util
       }
    }
    /// <summary>
+   /// For verbs, FieldName must name a field on the object the method runs on; the verb is enabled
+   /// while that field holds a non-empty value.
+   /// </summary>
+   [AttributeUsage(AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field)]
+   public class StringValidAttribute : Attribute
+   {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public StringValidAttribute(string fieldName)
+      {
+         FieldName = fieldName;
+      }
+
+      public string FieldName
+      {
+         get;
+         [MethodImpl(MethodImplOptions.NoInlining)]
+         set;
+      }
+   }
+   /// <summary>
    /// For verbs, a missing property hides the target, while a property of a non-bool type leaves it
    /// visible.
    /// </summary>

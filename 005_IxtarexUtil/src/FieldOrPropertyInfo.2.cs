@@ -138,6 +138,11 @@ namespace Ixtarex.Util
 		{
 			Field.SetValue(obj, value);
 		}
+
+		public override object GetValue(object obj)
+		{
+			return Field.GetValue(obj);
+		}
 	}
 
 	/// <summary>
@@ -274,6 +279,11 @@ namespace Ixtarex.Util
 			// index values here.
 			Property.SetValue(obj, value, null);
 		}
+
+		public override object GetValue(object obj)
+		{
+			return Property.GetValue(obj, null);
+		}
 	}
 
 	public class FieldOrPropertyInfo_FastField : FieldOrPropertyInfo_Field
@@ -287,7 +297,7 @@ namespace Ixtarex.Util
 
 		public override void SetValue(object obj, object value)
 		{
-			Logs.LogWarning("Not supported in Mobile as NativeFastField has dependencies that doesn't exist on Mobile");
+			Log.Warning("Not supported in Mobile as NativeFastField has dependencies that doesn't exist on Mobile");
 		}
 	}
 
@@ -302,7 +312,7 @@ namespace Ixtarex.Util
 
 		public override void SetValue(object obj, object value)
 		{
-			Logs.LogWarning("Not supported in Mobile as NativeFastField has dependencies that doesn't exist on Mobile");
+			Log.Warning("Not supported in Mobile as NativeFastField has dependencies that doesn't exist on Mobile");
 		}
 	}
 
@@ -329,6 +339,15 @@ namespace Ixtarex.Util
 				Compile();
 			}
 			setValue(obj, value);
+		}
+
+		public override object GetValue(object obj)
+		{
+			if (!compiled)
+			{
+				Compile();
+			}
+			return getValue(obj);
 		}
 
 		void Compile()
@@ -360,6 +379,15 @@ namespace Ixtarex.Util
 				Compile();
 			}
 			setValue(obj, value);
+		}
+
+		public override object GetValue(object obj)
+		{
+			if (!compiled)
+			{
+				Compile();
+			}
+			return getValue(obj);
 		}
 
 		void Compile()

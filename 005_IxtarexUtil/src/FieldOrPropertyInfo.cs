@@ -69,5 +69,32 @@ namespace Ixtarex.Util {
         public virtual void SetValue(object obj, object value)
         {
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public abstract object GetValue(object obj);
+
+        /// <summary>
+        /// Wraps a property, with compiled accessors where emit is supported.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static FieldOrPropertyInfo GetFieldOrPropertyFrom(PropertyInfo property)
+        {
+            if (MoreReflection.IsEmitSupported && property.CanRead && property.CanWrite && property.GetIndexParameters().Length == 0)
+                return new FieldOrPropertyInfo_PropertyExpression(property);
+
+            return new FieldOrPropertyInfo_Property(property);
+        }
+
+        /// <summary>
+        /// Wraps a field, with compiled accessors where emit is supported.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static FieldOrPropertyInfo GetFieldOrPropertyFrom(FieldInfo field)
+        {
+            if (MoreReflection.IsEmitSupported && !field.IsInitOnly && !field.IsLiteral)
+                return new FieldOrPropertyInfo_FieldExpression(field);
+
+            return new FieldOrPropertyInfo_Field(field);
+        }
     }
 }

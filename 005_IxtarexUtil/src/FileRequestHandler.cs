@@ -53,8 +53,8 @@ namespace Ixtarex.Util
 
         public override void RequestStarted(HttpWebResponse response)
         {
-            // ContentLength is -1 when the server sends no length. Then no local file counts as
-            // shorter, and the file is overwritten.
+            // ContentLength is -1 when the server sends no length. For a resumed download it is
+            // the length of the rest only.
             TotalSize = response.ContentLength;
 
             // Check if file exists
@@ -62,15 +62,14 @@ namespace Ixtarex.Util
             {
                 // If it does exist check its size and continue downloading if partially downloaded
                 long localFileSize = new FileInfo(LocalPath).Length;
-                // Only a local file shorter than the remote one counts as a partial download.
-                if (localFileSize < TotalSize)
+                // The request asked for the bytes past the local file (see MoreWebClient.DownloadFile);
+                // a server that sends just those answers 206 Partial Content.
+                if (response.StatusCode == HttpStatusCode.PartialContent)
                 {
                     outputFileStream = File.Open(LocalPath, FileMode.Append);
-                    Request.AddRange((int)localFileSize);
                     DownloadedSize = localFileSize;
-                    // TotalSize now holds only the bytes still to come. For example, remote 1000
+                    // TotalSize holds only the bytes still to come. For example, remote 1000
                     // and local 400 give DownloadedSize 400 and TotalSize 600.
-                    TotalSize -= localFileSize;
                 }
                 else // Otherwise overwrite the local file
                 {
@@ -125,7 +124,7 @@ namespace Ixtarex.Util
         /// <summary>
         /// On error both streams are closed but DownloadEnded is not raised.
         /// </summary>
-        protected override void ExceptionReceived()
+        protected internal override void ExceptionReceived()
         {
             CloseStream();
             if (outputFileStream != null)

@@ -17,6 +17,23 @@ namespace Ixtarex.Util
         public float TotalTime { get; private set; }
 
         /// <summary>
+        /// Adds DeltaTime to TotalTime and returns how many frames at FrameRate fell due since the
+        /// last update, at most MaxFramesPerUpdate; frames held back by that limit come on later
+        /// updates.
+        /// </summary>
+        public int Update()
+        {
+            TotalTime += deltaTime;
+            targetTime = TotalTime * targetFps;
+
+            var frames = System.Math.Min((int)targetTime - TotalFrames, targetFrames);
+
+            TotalFrames += frames;
+
+            return frames;
+        }
+
+        /// <summary>
         /// Clears the counters only; the configured rate and limits stay.
         /// </summary>
         public void Reset()

@@ -34,6 +34,11 @@ namespace Ixtarex.Util
 			{
 				this.compare = compare;
 			}
+
+			public int Compare(T x, T y)
+			{
+				return compare(x, y);
+			}
 		}
 
 		/// <summary>

@@ -26,6 +26,18 @@ namespace Ixtarex.Util {
         private partial struct TypeAndBindingFlags : System.IEquatable<TypeAndBindingFlags> {
             public Type Type;
             public BindingFlags BindingFlags;
+
+            public bool Equals(TypeAndBindingFlags other) {
+                return Type == other.Type && BindingFlags == other.BindingFlags;
+            }
+
+            public override bool Equals(object obj) {
+                return obj is TypeAndBindingFlags && Equals((TypeAndBindingFlags)obj);
+            }
+
+            public override int GetHashCode() {
+                return ((Type?.GetHashCode() ?? 0) * 397) ^ (int)BindingFlags;
+            }
         }
 
         static ConcurrentDictionary<TypeAndBindingFlags, List<MethodInfo>> methodsCache;
@@ -90,6 +102,19 @@ namespace Ixtarex.Util {
                 qq => qq.Type.Fold(qq.BindingFlags).ToList()
             );
             return set;
+        }
+
+        /// <summary>
+        /// The methods declared on the type and on each of its bases, so non-public methods of a
+        /// base are listed too.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static IEnumerable<MethodInfo> Fold(this Type type, BindingFlags bindingFlags) {
+            for (var declaring = type; declaring != null; declaring = declaring.BaseType) {
+                foreach (var method in declaring.GetMethods(bindingFlags | BindingFlags.DeclaredOnly)) {
+                    yield return method;
+                }
+            }
         }
 
         public static IEnumerable<MethodInfo> GetAllMethods(this Type type) {
@@ -199,6 +224,17 @@ namespace Ixtarex.Util {
         public static IEnumerable<Assembly> AppDomainAssemblies() {
             foreach (var asm in System.AppDomain.CurrentDomain.GetAssemblies()) {
                 yield return asm;
+            }
+        }
+        /// <summary>
+        /// The assembly's types; when some fail to load, the ones that did load.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Type> AllTypes(this Assembly assembly) {
+            try {
+                return assembly.GetTypes();
+            } catch (ReflectionTypeLoadException e) {
+                return e.Types.Where(type => type != null);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -20,6 +20,9 @@ namespace Ixtarex.Util
         // Asyncwise finished request
         private async void RespCallback(IAsyncResult asynchronousResult)
         {
+            // A failure (an error status, an abort) is kept on the handler, and the handler's
+            // ExceptionReceived closes what it opened; allDone is set either way.
+            try {
             // AsyncState is the handler that was passed to BeginGetResponse.
             var response = (HttpWebResponse)((RequestHandler)asynchronousResult.AsyncState).Request.EndGetResponse(asynchronousResult);
 
@@ -38,6 +41,14 @@ namespace Ixtarex.Util
             }
 
             ((RequestHandler)asynchronousResult.AsyncState).RequestEnded();
+            }
+            catch (Exception ex) {
+                ((RequestHandler)asynchronousResult.AsyncState).Exception = ex;
+                ((RequestHandler)asynchronousResult.AsyncState).ExceptionReceived();
+            }
+            finally {
+                allDone.Set();
+            }
         }
 
 
@@ -59,7 +70,7 @@ namespace Ixtarex.Util
             var response = "";
 
             await Task.Factory.StartNew(() => {
-                var task = GetStringAsync(url, requestHandler);
+                var task = GetString(url, requestHandler);
                 task.Wait();
                 response = task.Result;
             });
@@ -71,7 +82,7 @@ namespace Ixtarex.Util
             var response = "";
 
             await Task.Factory.StartNew(() => {
-                var task = PostStringAsync(url, requestHandler);
+                var task = PostString(url, requestHandler);
                 task.Wait();
                 response = task.Result;
             });
@@ -80,10 +91,63 @@ namespace Ixtarex.Util
         }
 
 
+        /// <summary>
+        /// GETs url; the task gives the body as text once the whole response has arrived. One
+        /// request at a time per client.
+        /// </summary>
+        public Task<string> GetString(string url, RequestHandler requestHandler)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            requestHandler.Request = request;
+            allDone = new ManualResetEvent(false);
+
+            request.BeginGetResponse(new AsyncCallback(this.RespCallback), requestHandler);
+
+            return WhenDone(requestHandler);
+        }
+
+        /// <summary>
+        /// POSTs the handler's Parameters form-encoded to url; the task gives the response body.
+        /// </summary>
+        public Task<string> PostString(string url, POSTRequestHandler requestHandler)
+        {
+            var request = (HttpWebRequest)WebRequest.Create(url);
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            requestHandler.Request = request;
+            allDone = new ManualResetEvent(false);
+
+            request.BeginGetRequestStream(new AsyncCallback(this.RequestCallback), requestHandler);
+
+            return WhenDone(requestHandler);
+        }
+
+        /// <summary>
+        /// Ends with the response text, or with the error kept on the handler.
+        /// </summary>
+        private Task<string> WhenDone(RequestHandler requestHandler)
+        {
+            var done = allDone;
+
+            return Task.Run(() => {
+                done.WaitOne();
+                if (requestHandler.Exception != null)
+                    throw requestHandler.Exception;
+                return requestHandler.Response;
+            });
+        }
+
+        /// <summary>
+        /// Downloads RemotePath to LocalPath. A shorter file already at LocalPath is resumed: only
+        /// the bytes past its end are requested and appended.
+        /// </summary>
         public void DownloadFile(FileRequestHandler downloadedFile)
         {
             var request = (HttpWebRequest)WebRequest.Create(downloadedFile.RemotePath);
             downloadedFile.Request = request;
+            allDone = new ManualResetEvent(false);
+            if (File.Exists(downloadedFile.LocalPath))
+                request.AddRange(new FileInfo(downloadedFile.LocalPath).Length);
 
             // Start an asynchronous request to a web resource
             request.BeginGetResponse(new AsyncCallback(this.RespCallback), downloadedFile);
@@ -136,6 +200,7 @@ namespace Ixtarex.Util
                 // The error is kept on the handler, because an exception thrown from an async void
                 // method cannot be observed by a caller.
                 postRequestHandler.Exception = ex;
+                allDone.Set();
             }
         }
     }

@@ -7,6 +7,11 @@ namespace Ixtarex.Util
 {
     public static class NetworkUtils
     {
+        /// <summary>
+        /// The page whose answer counts as being online.
+        /// </summary>
+        public static string InternetCheckUrl { get; set; } = "https://www.google.com";
+
         public static async Task<bool> ConnectedToInternetAsync()
         {
             using (CancellationTokenSource cts = new CancellationTokenSource())
@@ -14,7 +19,7 @@ namespace Ixtarex.Util
                 try
                 {
                     HttpClient client = new HttpClient();
-                    string url = "https://www.google.com";
+                    string url = InternetCheckUrl;
 
                     // ResponseHeadersRead completes once the headers arrive, so the page body is
                     // not downloaded just to test connectivity.

@@ -27,6 +27,14 @@ namespace Ixtarex.Util
 		}
 
 		/// <summary>
+		/// The address of the pinned object's data.
+		/// </summary>
+		public IntPtr IntPtr
+		{
+			get { return this.handle.AddrOfPinnedObject(); }
+		}
+
+		/// <summary>
 		/// Releases all resource used by the <see cref="Ixtarex.Util.PinnedPointer"/> object.
 		/// </summary>
 		public void Dispose()

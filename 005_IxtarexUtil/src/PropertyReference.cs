@@ -59,7 +59,7 @@ namespace Ixtarex.Util
             if (parentValue == null && !parent.IsNullAllowed)
                 throw new Exception("Can't set the property of a null reference");
 
-            SetValue(parentValue, value);
+            SetValue(Root.Instance, value);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -67,7 +67,9 @@ namespace Ixtarex.Util
         {
             var instance = GetInstance(rootInstance);
 
-            if (PropertyInfo != null)
+            if (IsFast)
+                SetFastValue(fastToken, (IFastAccess)instance, value);
+            else if (PropertyInfo != null)
                 SetProperty(PropertyInfo, instance, value, index as object[]);
             else if (FieldInfo != null)
                 SetField(FieldInfo, instance, value);
@@ -94,7 +96,9 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetLocalValue(object instance, object value)
         {
-            if (PropertyInfo != null)
+            if (IsFast)
+                SetFastValue(fastToken, (IFastAccess)instance, value);
+            else if (PropertyInfo != null)
                 SetProperty(PropertyInfo, instance, value, index as object[]);
             else if (FieldInfo != null)
                 SetField(FieldInfo, instance, value);
@@ -136,6 +140,59 @@ namespace Ixtarex.Util
         private static void SetFastValue(int fastToken, IFastAccess instance, object value)
         {
             instance.SetFast(fastToken, value);
+        }
+
+        /// <summary>
+        /// The member's current value, read from the root's instance down the parent chain.
+        /// </summary>
+        public object Value
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return GetLocalValue(GetInstance(Root.Instance));
+            }
+        }
+
+        /// <summary>
+        /// The object that holds this member, reached from rootInstance through the parents'
+        /// values; rootInstance itself for a root.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetInstance(object rootInstance)
+        {
+            if (parent == null)
+                return rootInstance;
+
+            return parent.GetLocalValue(parent.GetInstance(rootInstance));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private object GetLocalValue(object instance)
+        {
+            if (IsFast)
+                return ((IFastAccess)instance).GetFastValue(fastToken, 0);
+            else if (PropertyInfo != null)
+                return PropertyInfo.GetValue(instance, index as object[]);
+            else if (FieldInfo != null)
+                return FieldInfo.GetValue(instance);
+
+            throw new ArgumentNullException("FieldInfo and PropertyInfo are null");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int GetFastTokenFor(Type type, string memberName)
+        {
+            return FastAccess.GetFastTokenFor(type, memberName);
+        }
+
+        /// <summary>
+        /// FullName is the parents' names and this one joined by dots, root first.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void UpdateFullName()
+        {
+            FullName = parent == null ? name : parent.FullName + "." + name;
         }
 
         public bool Browsable
@@ -188,7 +245,7 @@ namespace Ixtarex.Util
                 var index3 = (SerializeAttribute)memberInfo.GetCustomAttribute(typeof(SerializeAttribute));
                 var index4 = (SerializeIgnoreAttribute)memberInfo.GetCustomAttribute(typeof(SerializeIgnoreAttribute));
 
-                if (index3 != null && !index3.Ignore && index4 == null)
+                if (index3 != null && !index3.Ignore && (index4 == null || index4 is SerializeAttribute))
                 {
                     this.fastToken = GetFastTokenFor(type, memberInfo.Name);
                 }
@@ -197,11 +254,6 @@ namespace Ixtarex.Util
             this.memberInfo = memberInfo;
 
             this.Name = this.memberInfo.Name;
-
-            if (HasFlag)
-            {
-                OptimizeFlags();
-            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -488,6 +540,8 @@ namespace Ixtarex.Util
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private set;
         }
 
         public PropertyReference Root

@@ -55,7 +55,7 @@ namespace Ixtarex.Util
         }
 
 
-        protected virtual void ExceptionReceived()
+        protected internal virtual void ExceptionReceived()
         {
         }
         public virtual void RequestEnded()

@@ -21,6 +21,16 @@ namespace Ixtarex.Util
         Stack<ChunkInfo> chunkStack;
         BinaryWriter currentWriter;
 
+        /// <summary>
+        /// Writes chunks to stream, which must be seekable so each chunk's size can be patched.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public RiffWriter(Stream stream, bool leaveOpen = false)
+            : base(stream, Encoding.ASCII, leaveOpen)
+        {
+            chunkStack = new Stack<ChunkInfo>();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BeginChunk(string id)
         {

@@ -55,7 +55,7 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void DirectRaise(T args)
         {
-            var handlers = args.Source.Handlers;
+            var handlers = args.Source.GetRoutedEventNodeHandlers(false);
 
             if (handlers != null)
             {
@@ -70,7 +70,7 @@ namespace Ixtarex.Util
 
             while (node != null)
             {
-                var handlers = node.Handlers;
+                var handlers = node.GetRoutedEventNodeHandlers(false);
 
                 if (handlers != null)
                 {

@@ -12,6 +12,19 @@ namespace Ixtarex.Util
         /// </summary>
         Dictionary<object, LinkedHashSet<Delegate>> routedEvents;
 
+        /// <summary>
+        /// The handlers of routedEvent in the order they were added; none for an unknown event.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerable<Delegate> GetHandlers(object routedEvent)
+        {
+            LinkedHashSet<Delegate> handlers = null;
+
+            routedEvents?.TryGetValue(routedEvent, out handlers);
+
+            return (IEnumerable<Delegate>)handlers ?? Array.Empty<Delegate>();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddHandler(object routedEvent, Delegate handler)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Util
@@ -10,14 +11,8 @@ namespace Ixtarex.Util
             where T : RoutedEventArgs
         {
             // Handler storage is created on the first add, so nodes that never register keep
-            // Handlers null.
-            var routedEventNodeHandlers = node.Handlers;
-
-            if (routedEventNodeHandlers == null)
-            {
-                routedEventNodeHandlers = new RoutedEventNodeHandlers();
-                node.Handlers = routedEventNodeHandlers;
-            }
+            // no handlers.
+            var routedEventNodeHandlers = node.GetRoutedEventNodeHandlers(true);
 
             routedEventNodeHandlers.AddHandler(routedEvent, handler);
         }
@@ -30,10 +25,7 @@ namespace Ixtarex.Util
                 throw new ArgumentNullException(nameof(node));
 
             // Removing from a node with no handlers is a no-op.
-            if (node.Handlers == null)
-                return;
-
-            node.Handlers.RemoveHandler(routedEvent, handler);
+            node.GetRoutedEventNodeHandlers(false)?.RemoveHandler(routedEvent, handler);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -46,6 +38,18 @@ namespace Ixtarex.Util
             // A null routedEvent raises nothing. Args must be non-null for Bubble and Direct,
             // because Raise assigns its Source.
             routedEvent?.Raise(node, args);
+        }
+
+        /// <summary>
+        /// Calls the node's handlers of routedEvent in the order they were added, with the source
+        /// as sender. Handlers added or removed meanwhile take effect at the next raise.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static void Process<T>(this IRoutedEventNodeHandlers handlers, RoutedEvent<T> routedEvent, T args)
+            where T : RoutedEventArgs
+        {
+            foreach (RoutedEventHandler<T> handler in handlers.GetHandlers(routedEvent).ToArray())
+                handler(args.Source, args);
         }
     }
 }

@@ -13,7 +13,8 @@ namespace Ixtarex.Util
 
         string output;
         public string Output { [MethodImpl(MethodImplOptions.NoInlining)]
-            set => output = value; }
+            set => output = value; [MethodImpl(MethodImplOptions.NoInlining)]
+            get => output; }
         public event ItemEventHandler<string> OutputDataReceived;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -42,6 +43,40 @@ namespace Ixtarex.Util
             process.OutputDataReceived += process_OutputDataReceived;
             // Lets the Process raise Exited when the child ends.
             process.EnableRaisingEvents = true;
+        }
+
+        /// <summary>
+        /// A start that shows no window and leaves the output to the caller.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static ProcessStartInfo GetHiddenProcess(string processPath, string arguments)
+        {
+            var startInfo = new ProcessStartInfo(processPath, arguments ?? "");
+
+            startInfo.UseShellExecute = false;
+            startInfo.CreateNoWindow = true;
+            startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+
+            return startInfo;
+        }
+
+        /// <summary>
+        /// Starts the process and waits for it to end. Each output line goes to OutputDataReceived,
+        /// to the console when outputConsole is set and to Output when saveOutput is set.
+        /// </summary>
+        /// <returns>The exit code.</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Run(bool outputConsole = false, bool saveOutput = true)
+        {
+            this.outputConsole = outputConsole;
+            this.saveOutput = saveOutput;
+            output = "";
+
+            process.Start();
+            process.BeginOutputReadLine();
+            process.WaitForExit();
+
+            return process.ExitCode;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -82,6 +117,16 @@ namespace Ixtarex.Util
         [MethodImpl(MethodImplOptions.NoInlining)]
         void process_OutputDataReceived(object sender, DataReceivedEventArgs e)
         {
+            // A null line marks the end of the output.
+            if (e.Data == null)
+                return;
+
+            if (outputConsole)
+                Console.WriteLine(e.Data);
+            if (saveOutput)
+                output += e.Data + Environment.NewLine;
+
+            OutputDataReceived?.Invoke(this, new ItemEventArgs<string>(e.Data));
         }
     }
 }

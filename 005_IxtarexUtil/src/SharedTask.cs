@@ -67,5 +67,24 @@ namespace Ixtarex.Util {
             tcs = completion;
             return await tcs.Task;
         }
+
+        /// <summary>
+        /// Stores result as the newest completed run, as a successful TaskFunc does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetResult(T result) {
+            var completion = new TaskCompletionSource<T>();
+            completion.SetResult(result);
+            tcs = completion;
+        }
+
+        /// <summary>
+        /// SetResult that hands back this task, for use in update factories.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SharedTask<T> SetTaskResult(T result) {
+            SetResult(result);
+            return this;
+        }
     }
 }

@@ -34,6 +34,19 @@ namespace Ixtarex.Util {
                 }, TaskCreationOptions.LongRunning).Start();
         }
 
+        /// <summary>
+        /// Queues work for the workers. Each priority has its queue (the last queue serves the
+        /// priorities past the pool's count), and a free worker takes from the first non-empty
+        /// queue, so higher priorities go first. The returned task ends when the work has run.
+        /// </summary>
+        public Task Enqueue(Action work, Priority priority = Priority.Normal) {
+            var task = new Task(work);
+
+            workQueues[Math.Min((int)priority, workQueues.Length - 1)].Add(task);
+
+            return task;
+        }
+
         public void Dispose() {
             // Only signals the workers; tasks still queued and not yet taken are never run.
             cancellation.Cancel();

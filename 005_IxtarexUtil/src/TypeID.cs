@@ -81,14 +81,46 @@ namespace Ixtarex.Util {
             enabledAssemblies = new HashSet<Assembly>();
 
             EnableAssembly(typeof(int).GetTypeInfo().Assembly);
-            EnableAssembly(typeof(IVector4<int>).GetTypeInfo().Assembly);
-            EnableAssembly(typeof(Value<int>).GetTypeInfo().Assembly);
-            EnableAssembly(typeof(InheritableValue<int, int>).GetTypeInfo().Assembly);
             EnableAssembly(Assembly.GetEntryAssembly());
 
             EnableType(typeof(List<>), false);
-            EnableType(typeof(Puts.List<>), false);
-            EnableType(typeof(Puts.Value<>), false);
+        }
+
+        /// <summary>
+        /// The ID of a type, registering the type first when it has none yet.
+        /// </summary>
+        public static TypeID GetTypeID(Type type) {
+            TypeID typeID;
+
+            if (!typeIDs.TryGetValue(type, out typeID)) {
+                EnableType(type);
+                typeID = typeIDs[type];
+            }
+
+            return typeID;
+        }
+
+        /// <summary>
+        /// Equal when Value and every argument match.
+        /// </summary>
+        public bool Equals(TypeID other) {
+            return Value == other.Value && Arguments.SequenceEqual(other.Arguments);
+        }
+
+        public override bool Equals(object obj) {
+            return obj is TypeID && Equals((TypeID)obj);
+        }
+
+        public override int GetHashCode() {
+            return Arguments.Aggregate(Value, (hash, argument) => hash * 397 ^ argument.GetHashCode());
+        }
+
+        public static bool operator ==(TypeID a, TypeID b) {
+            return a.Equals(b);
+        }
+
+        public static bool operator !=(TypeID a, TypeID b) {
+            return !a.Equals(b);
         }
     }
 }

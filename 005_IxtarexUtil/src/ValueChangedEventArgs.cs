@@ -15,6 +15,8 @@ namespace Ixtarex.Util
       [MethodImpl(MethodImplOptions.NoInlining)]
       public ValueChangedEventArgs(T oldValue, T newValue)
       {
+         OldValue = oldValue;
+         NewValue = newValue;
       }
 
       public T OldValue

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Util
@@ -14,6 +15,26 @@ namespace Ixtarex.Util
       [MethodImpl(MethodImplOptions.NoInlining)]
       public static void ChangeValue<T>(ref T currentValue, T newValue, object sender = null, ValueChangingEventHandler<T> changing = null, ValueChangedEventHandler<T> changed = null)
       {
+         // An equal value changes nothing and fires nothing. A changing handler may cancel, or
+         // put another value in AdjustedValue.
+         if (EqualityComparer<T>.Default.Equals(currentValue, newValue))
+            return;
+
+         if (changing != null)
+         {
+            var args = new ValueChangingEventArgs<T>(currentValue, newValue);
+
+            changing(sender, args);
+            if (args.Cancel)
+               return;
+
+            newValue = args.AdjustedValue;
+         }
+
+         var oldValue = currentValue;
+
+         currentValue = newValue;
+         changed?.Invoke(sender, new ValueChangedEventArgs<T>(oldValue, newValue));
       }
    }
 
@@ -27,6 +48,9 @@ namespace Ixtarex.Util
       [MethodImpl(MethodImplOptions.NoInlining)]
       public ValueChangingEventArgs(T oldValue, T newValue)
       {
+         OldValue = oldValue;
+         NewValue = newValue;
+         AdjustedValue = newValue;
       }
 
       public T OldValue
@@ -74,6 +98,7 @@ namespace Ixtarex.Util
       [MethodImpl(MethodImplOptions.NoInlining)]
       public ItemEventArgs(T item)
       {
+         Item = item;
       }
 
       /// <summary>

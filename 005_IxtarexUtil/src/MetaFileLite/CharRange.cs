@@ -30,5 +30,27 @@ namespace Ixtarex.Util.MetaFileLite {
                 _c2 = c1;
             }
         }
+
+        /// <summary>
+        /// 0 when c lies in the range, otherwise the side of c the range lies on.
+        /// </summary>
+        public int CompareTo(char c) {
+            if (_c2 < c)
+                return -1;
+            if (_c1 > c)
+                return 1;
+            return 0;
+        }
+
+        /// <summary>
+        /// Ordered by position; overlapping ranges compare equal.
+        /// </summary>
+        public int CompareTo(CharRange other) {
+            if (_c2 < other._c1)
+                return -1;
+            if (_c1 > other._c2)
+                return 1;
+            return 0;
+        }
     }
 }

@@ -22,5 +22,12 @@ namespace Ixtarex.Util.MetaFileLite {
             Header = header;
             LookupTables = ranges;
         }
+
+        /// <summary>
+        /// True when any lookup table has a range holding code.
+        /// </summary>
+        public bool IsCharInFont(char code) {
+            return LookupTables.Values.Any(ranges => ranges.Any(range => range.CompareTo(code) == 0));
+        }
     }
 }

@@ -13,6 +13,7 @@ namespace Ixtarex.Util.MetaFileLite {
         /// </summary>
         public MetaFileHeader Header {
             set { _Header = value; }
+            get { return _Header; }
         }
 
         public Dictionary<UInt16, List<CharRange>> LookupTables { get; private set; }
@@ -27,6 +28,13 @@ namespace Ixtarex.Util.MetaFileLite {
         /// </summary>
         public TTFMetaFileData(Dictionary<UInt16, List<CharRange>> lookupTables) {
             LookupTables = lookupTables;
+        }
+
+        /// <summary>
+        /// True when any lookup table has a range holding code.
+        /// </summary>
+        public bool IsCharInFont(char code) {
+            return LookupTables.Values.Any(ranges => ranges.Any(range => range.CompareTo(code) == 0));
         }
     }
 }
