@@ -8,5 +8,14 @@ namespace Ixtarex.Sequences
         public virtual void Run(Connection input, IScriptContext context, RunResult result)
         {
         }
+
+        /// <summary>
+        /// Runs again a block that was left pending (<see cref="RunResult.setPending"/>) on the
+        /// fiber's next update. By default it runs anew.
+        /// </summary>
+        public virtual void Resume(Connection input, IScriptContext context, RunResult result)
+        {
+            Run(input, context, result);
+        }
     }
 }

@@ -26,7 +26,7 @@ namespace Ixtarex.Sequences
             // A null text prints an empty line; the input connection and context are not used.
             Console.WriteLine(text);
             // Always reports SUCCESS.
-            SetResult(result, BehaviorTreeFlowResult.SUCCESS);
+            SetResult(result, BehaviorTreeFlowResult.Success);
         }
     }
 }

@@ -41,18 +41,21 @@ namespace Ixtarex.Sequences
         public BT_NodeBlock() : base() {}
 
         /// <summary>
-        /// Stores the result under Id + "_FlowResult" (Id 7 gives "7_FlowResult") in the nearest
-        /// BehaviorTreeContext. Nothing is stored when result, its context or that parent context
-        /// is null.
+        /// Reports the result to the parent node and stores it under Id + "_FlowResult" (Id 7 gives
+        /// "7_FlowResult") in the nearest BehaviorTreeContext. Nothing is stored when result, its
+        /// context or that parent context is null.
         /// </summary>
         protected void SetResult(RunResult result, BehaviorTreeFlowResult value)
         {
+            if (result != null)
+                result.FlowResult = value;
+
             if (result != null && result.Context != null)
             {
                 BehaviorTreeContext context = (BehaviorTreeContext)result.Context.GetParentContextOfType(typeof(BehaviorTreeContext));
 
                 if (context != null)
-                    context.Variables.Set(this.Id + "_FlowResult", value);
+                    context.Variables[this.Id + "_FlowResult"] = value;
             }
         }
     }

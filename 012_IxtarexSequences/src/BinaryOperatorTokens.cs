@@ -32,6 +32,16 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// Adds two numbers; with a string on either side, joins the two as text.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            if (left.Value is string || right.Value is string)
+                return new StringToken(string.Concat(left.Value, right.Value));
+            return new DecimalToken(TokenValues.Decimal(left) + TokenValues.Decimal(right));
+        }
     }
 
     [Operator("-")]
@@ -55,6 +65,14 @@ namespace Ixtarex.Sequences
         public int Priority
         {
             get { return priority; }
+        }
+
+        /// <summary>
+        /// Subtracts the right number from the left.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new DecimalToken(TokenValues.Decimal(left) - TokenValues.Decimal(right));
         }
     }
 
@@ -80,6 +98,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// Multiplies two numbers.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new DecimalToken(TokenValues.Decimal(left) * TokenValues.Decimal(right));
+        }
     }
 
     [Operator("/")]
@@ -101,6 +127,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// Divides the left number by the right (floating point: by zero gives infinity).
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new DecimalToken(TokenValues.Decimal(left) / TokenValues.Decimal(right));
+        }
     }
 
     [Operator("%")]
@@ -121,6 +155,14 @@ namespace Ixtarex.Sequences
         public int Priority
         {
             get { return priority; }
+        }
+
+        /// <summary>
+        /// The remainder of the left number divided by the right.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new DecimalToken(TokenValues.Decimal(left) % TokenValues.Decimal(right));
         }
     }
 
@@ -150,6 +192,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority;}
         }
+
+        /// <summary>
+        /// True when the left number is smaller.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.Decimal(left) < TokenValues.Decimal(right));
+        }
     }
 
     [Operator("<=")]
@@ -171,6 +221,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// True when the left number is smaller or equal.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.Decimal(left) <= TokenValues.Decimal(right));
+        }
     }
     [Operator(">")]
     public class OperatorGreaterThan : OperatorToken, Token
@@ -190,6 +248,14 @@ namespace Ixtarex.Sequences
         public int Priority
         {
             get { return priority; }
+        }
+
+        /// <summary>
+        /// True when the left number is greater.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.Decimal(left) > TokenValues.Decimal(right));
         }
     }
 
@@ -212,6 +278,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// True when the left number is greater or equal.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.Decimal(left) >= TokenValues.Decimal(right));
+        }
     }
 
     [Operator("==")]
@@ -233,6 +307,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// True when both values are equal (numbers of any type compare by value).
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.AreEqual(left, right));
+        }
     }
 
     [Operator("!=")]
@@ -253,6 +335,14 @@ namespace Ixtarex.Sequences
         public int Priority
         {
             get { return priority; }
+        }
+
+        /// <summary>
+        /// True when the values differ.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(!TokenValues.AreEqual(left, right));
         }
     }
 
@@ -279,6 +369,14 @@ namespace Ixtarex.Sequences
         {
             get { return priority; }
         }
+
+        /// <summary>
+        /// Logical and of two booleans.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.Bool(left) && TokenValues.Bool(right));
+        }
     }
 
     [Operator("||")]
@@ -299,6 +397,14 @@ namespace Ixtarex.Sequences
         public int Priority
         {
             get { return priority; }
+        }
+
+        /// <summary>
+        /// Logical or of two booleans.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(TokenValues.Bool(left) || TokenValues.Bool(right));
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Ixtarex.Util;
-using Ixtarex.Util.Events;
 using System.Collections;
 
 namespace Ixtarex.Sequences
@@ -79,9 +78,9 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// In the base class setting Text does nothing; subclasses must override to use it.
+        /// In the base class Text is the block's name; subclasses override it to show more.
         /// </summary>
-        public virtual string Text { set { } }
+        public virtual string Text { get { return Name; } }
 
         /// <summary>
         /// A full list of <see cref="Connection"/>s. This includes inputs and outputs
@@ -200,8 +199,8 @@ namespace Ixtarex.Sequences
         }
 
         Connection infoConnection;
-        List<Connection> connections;
-        Dictionary<string, SequenceProperty> properties;
+        List<Connection> connections = new List<Connection>();
+        Dictionary<string, SequenceProperty> properties = new Dictionary<string, SequenceProperty>();
         private SerialHints serialHints;
     }
 }

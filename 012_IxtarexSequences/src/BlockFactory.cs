@@ -45,20 +45,22 @@ namespace Ixtarex.Sequences
                 if (!type.IsClass)
                     continue;
 
-                if (!ReflectionExtensions.HasAttribute<SequenceBlockAttribute>(type))
+                if (!type.HasAttribute<SequenceBlockAttribute>())
                     continue;
 
                 var factory = new BlockFactory(type, false);
 
-                // Dictionary.Add throws ArgumentException on a duplicate type or block name. The
-                // scan then stops for the rest of this assembly, but the assembly is already
-                // marked as loaded.
                 factories.Add(type, factory);
 
                 // The constructor already maps a null attribute name to the type name; this also
                 // maps "" for the lookup key. So [SequenceBlock("")] on class Foo is keyed "Foo",
-                // while factory.Name stays "".
-                names.Add(factory.Name == "" ? type.Name : factory.Name, factory);
+                // while factory.Name stays "". Blocks sharing a name (the Success leaf and the
+                // Success decorator) keep the first under the plain name; "Category/Name" and the
+                // type's full name tell every block apart.
+                string key = factory.Name == "" ? type.Name : factory.Name;
+                names.TryAdd(key, factory);
+                names[factory.Category + "/" + key] = factory;
+                names[type.FullName] = factory;
             }
         }
 
@@ -75,7 +77,7 @@ namespace Ixtarex.Sequences
             Simple = simple;
             BlockType = type;
 
-            var attribute = type.GetAttributes<SequenceBlockAttribute>().FirstOrDefault();
+            var attribute = type.GetCustomAttributes<SequenceBlockAttribute>().FirstOrDefault();
 
         	if (attribute != null)
         	{
@@ -92,5 +94,42 @@ namespace Ixtarex.Sequences
         }
 
         public string Category { get; private set; }
+
+        Action<Block, IScriptContext, object> initializer;
+
+        /// <summary>
+        /// A factory that prepares blocks made elsewhere (a template's presets), through <see cref="Initialize"/>.
+        /// </summary>
+        public BlockFactory(Action<Block, IScriptContext, object> initializer)
+        {
+            this.initializer = initializer;
+        }
+
+        /// <summary>
+        /// Applies the factory's presets to a block; a factory without presets leaves it as it is.
+        /// </summary>
+        public void Initialize(Block block, IScriptContext context = null, object status = null)
+        {
+            if (initializer != null)
+                initializer(block, context, status);
+        }
+
+        /// <summary>
+        /// The factory registered under a block name ("Name", "Category/Name" or the type's full
+        /// name), null when none is.
+        /// </summary>
+        public static BlockFactory Find(string name)
+        {
+            BlockFactory factory;
+            return name != null && names.TryGetValue(name, out factory) ? factory : null;
+        }
+
+        /// <summary>
+        /// A new block of this factory's type, with its default properties.
+        /// </summary>
+        public Block Create()
+        {
+            return (Block)Activator.CreateInstance(BlockType);
+        }
     }
 }

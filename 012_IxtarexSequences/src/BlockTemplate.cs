@@ -21,6 +21,14 @@ namespace Ixtarex.Sequences
 			this.m_InitializationList = initializationList;
         }
   
+        /// <summary>
+        /// The plain template of a block kind: the factory's name, no preset values.
+        /// </summary>
+        public BlockTemplate(BlockFactory factory)
+            : this(factory.Name, factory.Name, new Dictionary<String, String>())
+        {
+        }
+
         public BlockFactory Factory
 		{
 			get {

@@ -45,6 +45,7 @@ namespace Ixtarex.Sequences
 
 		public bool Enabled
 		{
+			get { return enabled; }
 			set 
 			{ 
 				enabled = value;
@@ -54,6 +55,7 @@ namespace Ixtarex.Sequences
 
 		public string Condition
 		{
+			get { return condition; }
 			set 
 			{ 
 				condition = value;

@@ -28,6 +28,22 @@ namespace Ixtarex.Sequences
 		}
 
 		#endregion
+
+		/// <summary>
+		/// True once the field names something.
+		/// </summary>
+		public bool IsInitialized
+		{
+			get { return !string.IsNullOrEmpty(Value); }
+		}
+
+		/// <summary>
+		/// A field reads as its value wherever a string is expected; a null field as null.
+		/// </summary>
+		public static implicit operator string(CustomField field)
+		{
+			return field != null ? field.Value : null;
+		}
 	}
 
 	public class ClassField : CustomField
@@ -73,6 +89,14 @@ namespace Ixtarex.Sequences
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// A class name written where a class field is expected.
+		/// </summary>
+		public static implicit operator ClassField(string value)
+		{
+			return value != null ? new ClassField(value) : null;
+		}
 
 		#region Properties
 

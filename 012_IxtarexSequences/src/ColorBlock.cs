@@ -1,4 +1,3 @@
-using Ixtarex.Sequences.ValueTypes;
 using System;
 
 namespace Ixtarex.Sequences

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 
@@ -17,6 +18,8 @@ namespace Ixtarex.Sequences
 	  private Type m_DataType;
 	  private Block m_Block;
 	  private List<Link> links;
+	  private object m_Value;
+	  private List<Tuple<string, object>> m_SetVariables = new List<Tuple<string, object>>();
 
       #region Initialize
 	  /// <summary>
@@ -31,6 +34,13 @@ namespace Ixtarex.Sequences
 	    this.Type = type;
 	    this.Name = name;
 	  }
+
+	  /// <summary>
+	  /// A port not yet on a block: AddControlPort or AddDataPort gives it its block and type.
+	  /// </summary>
+	  public Connection(string name) : this(name, null, ConnectionType.Input)
+	  {
+	  }
 	  #endregion
 
 	  protected virtual void OnChanged()
@@ -44,13 +54,31 @@ namespace Ixtarex.Sequences
       #region Getters/Setters
       public string Name
 	  {
+	    get { return m_Name; }
 	    set { m_Name = value; }
+	  }
+
+	  /// <summary>
+	  /// The text shown on the port; it is the connection's name.
+	  /// </summary>
+	  public string Text
+	  {
+	    get { return Name; }
+	    set { Name = value; }
+	  }
+
+	  /// <summary>
+	  /// Unique within the block: the loader and the links name connections by it.
+	  /// </summary>
+	  public string Id
+	  {
+	    get { return m_Name; }
 	  }
 
 	  public ConnectionType Type
 	  {
 	    get {	return m_ConnectionType; }
-        private set { m_ConnectionType = value; }
+        internal set { m_ConnectionType = value; }
 	  }
 
 	  public bool IsOutput
@@ -65,7 +93,15 @@ namespace Ixtarex.Sequences
 
       public bool IsData
       {
-		get { return this.Type == ConnectionType.Data; }
+		get { return this.Type == ConnectionType.Input || this.Type == ConnectionType.Output || this.Type == ConnectionType.Parameter || this.Type == ConnectionType.Result; }
+      }
+
+      /// <summary>
+      /// True for the ports a link arrives at.
+      /// </summary>
+      public bool IsIncoming
+      {
+		get { return this.Type == ConnectionType.Input || this.Type == ConnectionType.FlowInput || this.Type == ConnectionType.Parameter || this.Type == ConnectionType.Instance; }
       }
 
 	  public event EventHandler Changed
@@ -93,8 +129,84 @@ namespace Ixtarex.Sequences
 	  }
 
 
+	  /// <summary>
+	  /// The value on this port. An incoming port that is linked reads the value of the port its
+	  /// first link comes from; any other port reads what was last set on it.
+	  /// </summary>
+	  public object Value
+	  {
+	    get
+	    {
+	      Connection output = Output;
+	      return output != null ? output.Value : m_Value;
+	    }
+	    set { m_Value = value; }
+	  }
+
+	  /// <summary>
+	  /// Copies the value into <paramref name="value"/> when it holds a T; otherwise leaves it as it was.
+	  /// </summary>
+	  public void Get<T>(out T value, Block block)
+	  {
+	    object current = Value;
+	    value = current is T ? (T)current : default(T);
+	  }
+
+	  /// <summary>
+	  /// A data port: one that carries a value rather than the flow.
+	  /// </summary>
+	  public bool DataConnection
+	  {
+	    get { return IsData; }
+	  }
+
+	  /// <summary>
+	  /// False once something relies on the port (an expression naming it), so the editor keeps it.
+	  /// </summary>
+	  public bool CanBeRemoved { get; set; } = true;
+
+	  /// <summary>
+	  /// The position of the port on its block.
+	  /// </summary>
+	  public int ID
+	  {
+	    get { return m_Block != null ? m_Block.ConnectionsList.IndexOf(this) : -1; }
+	  }
+
+	  /// <summary>
+	  /// The port the first link into this incoming port comes from, or null.
+	  /// </summary>
+	  public Connection Output
+	  {
+	    get
+	    {
+	      if (!IsIncoming)
+	        return null;
+	      Link link = links.FirstOrDefault(l => l.Target == this);
+	      return link != null ? link.Source : null;
+	    }
+	  }
+
+	  /// <summary>
+	  /// The first link of this port, or null.
+	  /// </summary>
+	  public Link Link
+	  {
+	    get { return links.FirstOrDefault(); }
+	  }
+
+	  /// <summary>
+	  /// Variables set when this port fires (name, value), after the event's own values.
+	  /// </summary>
+	  public List<Tuple<string, object>> SetVariables
+	  {
+	    get { return m_SetVariables; }
+	  }
+
 	  public void SetValue(Object value, IScriptContext context)
 	  {
+	    m_Value = value;
+
         // Once inferred, the type is kept. Later values of other types do not change it.
         if(this.m_DataType == null && value != null)
         {
@@ -149,7 +261,7 @@ namespace Ixtarex.Sequences
 	  public Block Block
 	  {
 		get { return m_Block; }
-        private set
+        internal set
         {
 			m_Block = value;
         }

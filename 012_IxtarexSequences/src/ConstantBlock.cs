@@ -1,5 +1,3 @@
-using Ixtarex.Sequences.TypeExtensions;
-using Ixtarex.UI.Utils;
 using System;
 using System.Xml.Serialization;
 
@@ -20,9 +18,37 @@ namespace Ixtarex.Sequences
 
         public override void Init()
         {
+            ValueConnection = AddDataPort(SequencePropertyType.Output, new Connection("Value"));
             Changed += ConstantBlock_Changed;
             Init(constantValueStr);
         }
+
+        /// <summary>
+        /// Parses the constant: "true"/"false" give a bool, a number (invariant culture) a float,
+        /// anything else stays a string. The value is put on the Value port.
+        /// </summary>
+        private void Init(string valueStr)
+        {
+            bool boolValue;
+            float floatValue;
+
+            if (valueStr == null)
+                constantValue = null;
+            else if (bool.TryParse(valueStr, out boolValue))
+                constantValue = boolValue;
+            else if (float.TryParse(valueStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatValue))
+                constantValue = floatValue;
+            else
+                constantValue = valueStr;
+
+            if (ValueConnection != null)
+                ValueConnection.Value = constantValue;
+        }
+
+        /// <summary>
+        /// The port the constant is read from.
+        /// </summary>
+        public Connection ValueConnection { get; private set; }
 
         private void ConstantBlock_Changed(object sender, EventArgs e)
         {

@@ -28,11 +28,31 @@ namespace Ixtarex.Sequences
 			
 			// The output is typed Object until an enum type is chosen.
 			getConnection = new Connection("Value", this, ConnectionType.Output, typeof(Object));
-			Connections.Add(getConnection);
+			AddPort(getConnection, ConnectionType.Output);
 	
 			OnValueChanged(this, null);
 		}
 		#endregion
+
+		/// <summary>
+		/// The enum type chosen, null while none is.
+		/// </summary>
+		public Type ValueType
+		{
+			get { return enumType != null ? enumType.EnumType : null; }
+		}
+
+		/// <summary>
+		/// Puts the chosen member on the Value port.
+		/// </summary>
+		protected virtual void OnValueChanged(Object sender, EventArgs e)
+		{
+			if (enumValue != null && enumType != null)
+				enumValue.Source = ValueType;
+			objectValue = enumValue != null ? enumValue.ObjectValue : null;
+			if (getConnection != null)
+				getConnection.Value = objectValue;
+		}
 
 		public override Type DataType
         {

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 
 
 namespace Ixtarex.Sequences
@@ -43,23 +45,32 @@ namespace Ixtarex.Sequences
 
 		public string Name
 		{
+			get { return m_Name; }
 			set { m_Name = value; }
 		}
 
 		public object Result
 		{
+			get { return m_Result; }
 			set { m_Result = value; }
 		}
 
 		public SymbolStatus Status
 		{
+			get { return m_Status; }
 			set { m_Status = value; }
 		}
 
 		public IScriptContext Context
 		{
+			get { return m_Context; }
 			set { m_Context = value; }
 		}
+
+		/// <summary>
+		/// The token naming the symbol.
+		/// </summary>
+		public Token Symbol { get; set; }
 
 	}
 
@@ -75,21 +86,25 @@ namespace Ixtarex.Sequences
 
 		public string Name
 		{
+			get { return m_Name; }
 			set { m_Name = value; }
 		}
 
 		public List<object> Parameters
 		{
+			get { return m_Parameters; }
 			set { m_Parameters = value; }
 		}
 
 		public float Result
 		{
+			get { return m_Result; }
 			set { m_Result = value; }
 		}
 
 		public FunctionStatus Status
 		{
+			get { return m_Status; }
 			set { m_Status = value; }
 		}
 
@@ -178,6 +193,289 @@ namespace Ixtarex.Sequences
 		protected string ErrNoneBooleanValue = 
 			"Error at position {0}: Expression must return a boolean value";
 
+		public Eval()
+		{
+		}
 
+		/// <summary>
+		/// Symbols the handlers leave unresolved are read as variables of <paramref name="scriptContext"/>.
+		/// </summary>
+		public Eval(IScriptContext scriptContext)
+		{
+			ScriptContext = scriptContext;
+		}
+
+		public IScriptContext ScriptContext { get; set; }
+
+		/// <summary>
+		/// The expression <see cref="Run"/> evaluates.
+		/// </summary>
+		public string Expression { get; set; }
+
+		/// <summary>
+		/// Evaluates <see cref="Expression"/>.
+		/// </summary>
+		public object Run()
+		{
+			return Evaluate(Expression);
+		}
+
+		List<Token> tokens;
+		List<int> positions;
+		int current;
+
+		/// <summary>
+		/// Evaluates an expression of numbers, quoted strings, true/false, variables, function
+		/// calls and the registered operators, binding tighter operators (higher priority) first.
+		/// Gives a float, bool, string, enum or vector; throws EvalException on a malformed expression.
+		/// </summary>
+		public object Evaluate(string expression)
+		{
+			Tokenize(expression ?? "");
+			current = 0;
+
+			ValueToken result = ParseExpression(0);
+
+			if (current < tokens.Count)
+			{
+				GenericToken generic = tokens[current] as GenericToken;
+				throw Error(generic != null && generic.Name == ")" ? ErrUnmatchedClosingParen : ErrOperatorExpected, positions[current]);
+			}
+			return result.Value;
+		}
+
+		/// <summary>
+		/// Splits an expression into tokens.
+		/// </summary>
+		public List<Token> Tokenize(string expression)
+		{
+			tokens = new List<Token>();
+			positions = new List<int>();
+
+			TextParser parser = new TextParser(expression);
+			State state = State.None;
+
+			for (parser.MovePastWhitespace(); !parser.EndOfText; parser.MovePastWhitespace())
+			{
+				int start = parser.Position;
+				char c = parser.Peek();
+
+				if (char.IsDigit(c) || (c == '.' && char.IsDigit(parser.Peek(1))))
+				{
+					string number = "";
+					while (char.IsDigit(parser.Peek()) || parser.Peek() == '.')
+					{
+						if (parser.Peek() == '.' && number.Contains("."))
+							throw Error(ErrMultipleDecimalPoints, parser.Position);
+						number += parser.Peek();
+						parser.MoveAhead();
+					}
+					Add(new DecimalToken(float.Parse(number, CultureInfo.InvariantCulture)), start);
+					state = State.Operand;
+				}
+				else if (c == '"' || c == '\'')
+				{
+					parser.MoveAhead();
+					string text = "";
+					while (parser.Peek() != c)
+					{
+						if (parser.EndOfText)
+							throw Error(ErrQuoteNotClosed, start);
+						text += parser.Peek();
+						parser.MoveAhead();
+					}
+					parser.MoveAhead();
+					Add(new StringToken(text), start);
+					state = State.Operand;
+				}
+				else if (char.IsLetter(c) || c == '_')
+				{
+					string name = "";
+					while (char.IsLetterOrDigit(parser.Peek()) || parser.Peek() == '_' || parser.Peek() == '.')
+					{
+						name += parser.Peek();
+						parser.MoveAhead();
+					}
+					parser.MovePastWhitespace();
+
+					if (name == "true" || name == "false")
+						Add(new BoolToken(name == "true"), start);
+					else if (parser.Peek() == '(')
+						Add(new GenericToken(name), start);
+					else
+						Add(new VariableToken(name), start);
+					state = State.Operand;
+				}
+				else if (c == '(' || c == ')' || c == ',')
+				{
+					parser.MoveAhead();
+					Add(new GenericToken(c.ToString()), start);
+					state = c == ')' ? State.Operand : State.None;
+				}
+				else
+				{
+					// After an operand an operator is binary; elsewhere '-' and '!' are unary.
+					if (state != State.Operand && (c == '-' || (c == '!' && parser.Peek(1) != '=')))
+					{
+						parser.MoveAhead();
+						Add(c == '-' ? (Token)new OperatorUnaryMinus() : new OperatorUnaryNot(), start);
+						state = State.UnaryOperator;
+						continue;
+					}
+
+					string remaining = parser.Remaining;
+					string symbol = TokenFactory.Symbols.FirstOrDefault(s => remaining.StartsWith(s, StringComparison.Ordinal));
+
+					if (symbol == null)
+						throw Error(ErrUnexpectedCharacter, start);
+
+					for (int i = 0; i < symbol.Length; i++)
+						parser.MoveAhead();
+					Add(TokenFactory.Create(symbol), start);
+					state = State.Operator;
+				}
+			}
+			return tokens;
+		}
+
+		void Add(Token token, int position)
+		{
+			tokens.Add(token);
+			positions.Add(position);
+		}
+
+		int Position
+		{
+			get { return current < positions.Count ? positions[current] : (positions.Count > 0 ? positions[positions.Count - 1] + 1 : 0); }
+		}
+
+		ValueToken ParseExpression(int minPriority)
+		{
+			ValueToken left = ParseOperand();
+
+			while (current < tokens.Count)
+			{
+				OperatorToken op = tokens[current] as OperatorToken;
+
+				if (op == null || op.Type == OperatorType.Unary || op.Priority < minPriority)
+					break;
+
+				int position = Position;
+				current++;
+				// Operators of equal priority group from the left: a - b + c is (a - b) + c.
+				ValueToken right = ParseExpression(op.Priority + 1);
+				left = Apply(op, left, right, position);
+			}
+			return left;
+		}
+
+		ValueToken ParseOperand()
+		{
+			if (current >= tokens.Count)
+				throw Error(ErrOperandExpected, Position);
+
+			int position = Position;
+			Token token = tokens[current++];
+
+			if (token is ValueToken)
+				return (ValueToken)token;
+
+			if (token is VariableToken)
+				return ResolveSymbol((VariableToken)token, position);
+
+			OperatorToken op = token as OperatorToken;
+			if (op != null && op.Type == OperatorType.Unary)
+				return Apply(op, ParseExpression(op.Priority), null, position);
+
+			GenericToken generic = token as GenericToken;
+			if (generic != null && generic.Name == "(")
+			{
+				ValueToken value = ParseExpression(0);
+				Expect(")");
+				return value;
+			}
+
+			if (generic != null && generic.Name != ")" && generic.Name != ",")
+				return CallFunction(generic.Name, position);
+
+			throw Error(ErrOperandExpected, position);
+		}
+
+		void Expect(string name)
+		{
+			GenericToken generic = current < tokens.Count ? tokens[current] as GenericToken : null;
+			if (generic == null || generic.Name != name)
+				throw Error(ErrClosingParenExpected, Position);
+			current++;
+		}
+
+		ValueToken Apply(OperatorToken op, ValueToken left, ValueToken right, int position)
+		{
+			try
+			{
+				return op.Eval(left, right);
+			}
+			catch (InvalidCastException)
+			{
+				throw Error(ErrLogicalWithNumerical, position);
+			}
+		}
+
+		/// <summary>
+		/// ProcessSymbol handlers may resolve the symbol (Status OK and Result); otherwise it is
+		/// read as a variable of the script context.
+		/// </summary>
+		ValueToken ResolveSymbol(VariableToken token, int position)
+		{
+			SymbolEventArgs e = new SymbolEventArgs { Name = token.Name, Symbol = token, Context = ScriptContext, Status = SymbolStatus.UndefinedSymbol };
+
+			if (m_ProcessSymbol != null)
+				m_ProcessSymbol(this, e);
+
+			if (e.Status == SymbolStatus.OK)
+				return TokenValues.From(e.Result);
+
+			object value = ScriptContext != null ? ScriptContext.GetVariable(token.Name) : null;
+			if (value == null)
+				throw Error(ErrUndefinedSymbol, position);
+			return TokenValues.From(value);
+		}
+
+		/// <summary>
+		/// Functions are left to the ProcessFunction handlers.
+		/// </summary>
+		ValueToken CallFunction(string name, int position)
+		{
+			Expect("(");
+			List<object> parameters = new List<object>();
+
+			GenericToken next = current < tokens.Count ? tokens[current] as GenericToken : null;
+			if (next == null || next.Name != ")")
+			{
+				parameters.Add(ParseExpression(0).Value);
+				while (current < tokens.Count && tokens[current] is GenericToken && ((GenericToken)tokens[current]).Name == ",")
+				{
+					current++;
+					parameters.Add(ParseExpression(0).Value);
+				}
+			}
+			Expect(")");
+
+			FunctionEventArgs e = new FunctionEventArgs { Name = name, Parameters = parameters, Status = FunctionStatus.UndefinedFunction };
+
+			if (m_ProcessFunction != null)
+				m_ProcessFunction(this, e);
+
+			if (e.Status == FunctionStatus.UndefinedFunction)
+				throw Error(ErrUndefinedFunction, position);
+			if (e.Status == FunctionStatus.WrongParameterCount)
+				throw Error(ErrWrongParamCount, position);
+			return new DecimalToken(e.Result);
+		}
+
+		EvalException Error(string template, int position)
+		{
+			return new EvalException(string.Format(template, position), position);
+		}
 	}
 }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Ixtarex.Util;
 using Ixtarex.Engine;
+using Ixtarex;
 
 namespace Ixtarex.Sequences
 {
@@ -30,7 +31,7 @@ namespace Ixtarex.Sequences
         public object Sender
         { get; private set; }
 
-        List<string> roles;
+        List<string> roles = new List<string>();
 
         /// <summary>
         /// Replaces roles wholesale, whereas States appends to the existing list.
@@ -47,6 +48,31 @@ namespace Ixtarex.Sequences
         public Connection OutConnection
         { get; private set; }
         public Connection TimeConnection { get; private set; }
+
+        /// <summary>
+        /// When the event fires, for event blocks ordered in time (Sequence.SortEventBlocks).
+        /// </summary>
+        [BlockProperty]
+        public float Time { get; set; }
+
+        /// <summary>
+        /// True for a block that listens to the exit of its state rather than to its event.
+        /// </summary>
+        [BlockProperty]
+        public bool ListenForExitEvent { get; set; }
+
+        /// <summary>
+        /// The state block this event belongs to, null outside a state machine.
+        /// </summary>
+        public StateBlock TheState { get; set; }
+
+        /// <summary>
+        /// Binds to the sender's event with the context the block was initialised with.
+        /// </summary>
+        public void BindEvent()
+        {
+            Bind(FindContext());
+        }
 
         public EventBlock() : base()
         {
@@ -74,7 +100,7 @@ namespace Ixtarex.Sequences
                 // Out already has its control port, so only the other outputs get a data port. Out
                 // can still be bound to a member.
                 if (c != OutConnection) AddDataPort(SequencePropertyType.Output, c);
-                if ((outProperty = FieldOrPropertyInfo.FindExistingField(c.Text, senderType)) != null)
+                if (senderType != null && (outProperty = senderType.GetAllFieldsOrProperties().FirstOrDefault(f => f.Name == c.Text)) != null)
                     propertyBindings.Add(c, outProperty);
             });
             Bind(context);
@@ -87,9 +113,9 @@ namespace Ixtarex.Sequences
         /// </summary>
         public void Bind(IScriptContext context)
         {
-            if (!isBound && (eventInfo = FieldOrPropertyInfo.FindEvent(eventName, senderType)) != null &&
+            if (!isBound && senderType != null && eventName != null && (eventInfo = senderType.GetEvent(eventName.Value)) != null &&
                 senderInstanceName != string.Empty &&
-                (Sender = (FindScript(context) as EventManager)[senderInstanceName]) != null)
+                (Sender = (FindScript(context) as EventManager)?[senderInstanceName]) != null)
             {
                 // The delegate targets the handler by its name string, so renaming event_Triggered
                 // breaks binding at runtime.
@@ -117,19 +143,12 @@ namespace Ixtarex.Sequences
         protected void event_Triggered(object sender, EventArgs e)
         {
             Log("Event triggered: {0} from {1} of class {2}", eventName, Sender, senderType.Name);
-            // The first callback copies bound sender members into the existing data. The second
-            // stamps engine time on Time and sets Out's command to Continue.
-            EventTriggered(this, (old_data) =>
-            {
-                propertyBindings.ForEach(conn => old_data[conn.Key] = conn.Value.GetValue(Sender));
-                return old_data;
-            },
-            (data) =>
-            {
-                data[TimeConnection] = Engine.GameEngine.Time;
-                (data[OutConnection] as RunResult).Command = ScriptCommand.Continue;
-                return data;
-            });
+            // Bound sender members are copied to their ports, and the engine time is stamped on Time.
+            var data = new Dictionary<Connection, object>();
+            propertyBindings.ForEach(conn => data[conn.Key] = conn.Value.GetValue(Sender));
+            data[TimeConnection] = Engine.GameEngine.Time;
+            if (EventTriggered != null)
+                EventTriggered(this, new EventTriggeredEventArgs(OutConnection, TimeConnection, data));
 
             // Covered events get their callback only after the trigger has been forwarded.
             EventManager.ICoveredEvent coveredEvent = e as EventManager.ICoveredEvent;
@@ -153,6 +172,7 @@ namespace Ixtarex.Sequences
 
         protected virtual void OnSenderClassNameChanged()
         {
+            senderType = senderClassName != null ? senderClassName.ClassType : null;
             Unbind();
             Bind(FindContext());
         }
@@ -181,6 +201,6 @@ namespace Ixtarex.Sequences
         /// Adds each comma-separated entry to the existing roles; earlier entries are kept.
         /// </summary>
         [BlockProperty]
-        public string States { set { value.TrySplit(",").ForEach(s => roles.Add(s)); Log("Roles: " + roles); OnStatesChanged(); if (StatesChanged != null) StatesChanged(this, EventArgs.Empty); } }
+        public string States { set { (value ?? "").Split(',').ForEach(s => roles.Add(s)); Log("Roles: " + roles); OnStatesChanged(); if (StatesChanged != null) StatesChanged(this, EventArgs.Empty); } }
     }
 }

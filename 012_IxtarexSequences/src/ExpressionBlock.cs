@@ -1,6 +1,5 @@
 using Ixtarex.Sequences;
-using Ixtarex.Sequences.TypeExtensions;
-using Ixtarex.UI.Utils;
+using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +25,19 @@ namespace Ixtarex.Sequences
 
         public override void Init()
         {
+            inConnection = AddControlPort(ControlType.In, new Connection("In"));
+            outConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+            resultConnection = AddDataPort(SequencePropertyType.Output, new Connection("Result"));
+            if (parameterConnections == null)
+                parameterConnections = new Dictionary<string, Connection>();
+        }
+
+        /// <summary>
+        /// The parameters and results of this block type, as reflection finds them.
+        /// </summary>
+        SimpleBlockDefinition Definition
+        {
+            get { return SimpleBlockDefinition.Find(GetType()); }
         }
 
         /// <summary>
@@ -35,6 +47,7 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext init)
         {
             expressionResolver = new Eval(init);
+            expressionResolver.Expression = expressionString;
             Changed += ExpressionBlock_Changed;
             expressionResolver.ProcessSymbol += expressionResolver_ProcessSymbol;
             // Definition may be null; then no parameter variables are declared.
@@ -42,7 +55,7 @@ namespace Ixtarex.Sequences
             {
                 foreach (KeyValuePair<string, FieldOrPropertyInfo> param in Definition.Parameters)
                 {
-                    init.AddVariable(param.Key, param.Value.DataType);
+                    init.AddVariable(param.Key, param.Value.FieldOrPropertyType);
                 }
             }
         }
@@ -54,7 +67,7 @@ namespace Ixtarex.Sequences
             object val = Definition.Parameters[paramName].GetValue(this);
             Definition.Parameters.Remove(paramName);
             // newParamName must name a public property of ExpressionBlock.
-            Definition.Parameters.Add(newParamName, new FieldOrPropertyInfo(typeof(ExpressionBlock).GetProperty(newParamName)));
+            Definition.Parameters.Add(newParamName, FieldOrPropertyInfo.GetFieldOrPropertyFrom(typeof(ExpressionBlock).GetProperty(newParamName)));
             // Single throws unless exactly one data connection carries the old name.
             Connection c = Connections.Where(v => (v is Connection) && (v as Connection).DataConnection && (v as Connection).Text == paramName).Single() as Connection;
             c.Text = newParamName;
@@ -70,12 +83,15 @@ namespace Ixtarex.Sequences
         [BlockProperty]
         public string ExpressionString
         {
+            get { return expressionString; }
             set
             {
                 expressionString = value;
                 // Re-initialises against the current ScriptContext before listeners are told of
-                // the change.
-                Init(ScriptContext);
+                // the change; before its sequence starts the block has no context yet, and
+                // Init(context) runs when it does.
+                if (ScriptContext != null)
+                    Init(ScriptContext);
                 NotifyChanged();
             }
         }
@@ -115,7 +131,7 @@ namespace Ixtarex.Sequences
             if (e.Symbol is VariableToken)
             {
                 VariableToken variableToken = e.Symbol as VariableToken;
-                if (scriptContext != null && scriptContext.HasVariable(variableToken.Name) && parameterConnections.ContainsKey(variableToken.Name))
+                if (ScriptContext != null && ScriptContext.HasVariable(variableToken.Name) && parameterConnections.ContainsKey(variableToken.Name))
                 {
                     (parameterConnections[variableToken.Name] as Connection).CanBeRemoved = false;
                 }
@@ -128,7 +144,7 @@ namespace Ixtarex.Sequences
             // Without this the expression would read stale values.
             foreach (KeyValuePair<string, FieldOrPropertyInfo> parameter in Definition.Parameters)
             {
-                if(parameter.Value.DataType == typeof(string))
+                if(parameter.Value.FieldOrPropertyType == typeof(string))
                 {
                     expressionResolver.ScriptContext.SetVariable(parameter.Key, parameter.Value.GetValue(this));
                 }
@@ -139,6 +155,7 @@ namespace Ixtarex.Sequences
             }
                 
             result.Result = expressionResolver.Run();
+            resultConnection.Value = result.Result;
         }
     }
 }

@@ -20,12 +20,33 @@ namespace Ixtarex.Sequences
         public event PropertyChangedEventHandler NameChanged;
 
         [BlockProperty]
-        public string Name { set { } }
+        public string Name
+        {
+            set
+            {
+                if (name != value)
+                {
+                    string oldValue = name;
+                    name = value;
+                    OnNameChanged(oldValue, value);
+                }
+            }
+        }
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// A leaf that always gives Failure.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            result.FlowResult = BehaviorTreeFlowResult.Failure;
         }
 
         /// <summary>
@@ -34,6 +55,8 @@ namespace Ixtarex.Sequences
         /// </summary>
         protected virtual void OnNameChanged(string oldValue, string newValue)
         {
+            if (NameChanged != null)
+                NameChanged(this, new PropertyChangedEventArgs(oldValue, newValue));
         }
 
         public override String Text { get; }

@@ -40,6 +40,15 @@ namespace Ixtarex.Sequences
 			variables.Clear();
 
 			pendingConnections.Add(startConnection);
+
+			// The start connection is the root of the fiber graph: every node reached hangs below it.
+			FiberNode rootNode;
+			if (!fiberNodesCache.TryGetValue(startConnection, out rootNode))
+			{
+				rootNode = new FiberNode(startConnection);
+				fiberNodesCache[startConnection] = rootNode;
+			}
+			fiberNodes.Add(rootNode);
 			
 			// Only the first entry of the parent's stack is used. When the stack is empty this is
 			// null, and proxy port handling is skipped.
@@ -197,6 +206,8 @@ namespace Ixtarex.Sequences
 					}
 				}
 			}
+
+			Start(startConnection);
 		}
 
         /// <summary>
@@ -246,6 +257,31 @@ namespace Ixtarex.Sequences
 		/// <summary>
 		/// Forwards to the parent context, so it needs Init to have run first.
 		/// </summary>
+		/// <summary>
+		/// Sequence scope reads this fiber's variables first, then the parent's; every other scope
+		/// reads the parent's.
+		/// </summary>
+		public object GetVariable(string name, VariableContext context = VariableContext.Sequence)
+		{
+			object value;
+			if (context == VariableContext.Sequence && variables.TryGetValue(name, out value))
+				return value;
+			return parentContext.GetVariable(name, context);
+		}
+
+		public IScriptComponent GetScriptOwner()
+		{
+			return parentContext.GetScriptOwner();
+		}
+
+		/// <summary>
+		/// The context this fiber runs under (the host, usually).
+		/// </summary>
+		public IScriptContext ParentContext
+		{
+			get { return parentContext; }
+		}
+
 		public float DeltaTime
 		{
 			get { return parentContext.DeltaTime; }
@@ -275,7 +311,16 @@ namespace Ixtarex.Sequences
 			
 			public DefaultFiberNodeController(Connection connection)
 			{
-				
+				// The node steps through the flow inputs of the block it stands for.
+				inputsList = connection.Block != null ? connection.Block.InConnections : new List<Connection> { connection };
+			}
+
+			/// <summary>
+			/// The connection at the current position, null past the last one.
+			/// </summary>
+			public Connection GetCurrent()
+			{
+				return index < inputsList.Count ? inputsList[index] : null;
 			}
 
             public void Reset()
@@ -302,12 +347,14 @@ namespace Ixtarex.Sequences
 			
 			public FiberNode(Connection connection)
 			{
-				
+				Block = connection.Block;
+				fiberNodeController = new DefaultFiberNodeController(connection);
 			}
 			
 			public void Init(FiberNode parent)
 			{
-			
+				Parent = parent;
+				fiberNodeController.Reset();
 			}
 
             public void MoveToNextConnection()

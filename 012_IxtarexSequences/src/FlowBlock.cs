@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Ixtarex.Sequences
 {
     /// <summary>
@@ -8,10 +11,66 @@ namespace Ixtarex.Sequences
         private string description;
 
         [BlockProperty]
-        public string Description { set { } }
+        public string Description { set { description = value; } }
+
+        /// <summary>
+        /// Where the flow through this block splits into several branches, and where they meet again.
+        /// </summary>
+        public Connection SplitConnection { get; set; }
+
+        public Connection ConvergenceConnection { get; set; }
 
         public override void Init()
         {
+        }
+
+        /// <summary>
+        /// The links from a port to the children of this node, lower priority first.
+        /// </summary>
+        protected List<Link> Children(Connection outConnection)
+        {
+            return outConnection.LinksList.Where(l => l.Source == outConnection).OrderBy(l => l.Priority).ToList();
+        }
+
+        /// <summary>
+        /// Runs one child in the tree's context and gives its outcome: a child still pending is
+        /// running, and a block that reports no outcome has succeeded.
+        /// </summary>
+        protected BehaviorTreeFlowResult RunChild(Link link, IScriptContext context, RunResult result)
+        {
+            BehaviorTreeContext treeContext = BehaviorTreeContext.Of(result.Context ?? context);
+            RunResult childResult = new RunResult(null) { Context = treeContext };
+
+            if (Sequence != null)
+                Sequence.DebugContext.OnLinkUsed(link, context);
+
+            ActionBlock child = link.Target.Block as ActionBlock;
+            if (child != null)
+                child.Run(link.Target, treeContext, childResult);
+
+            if (!childResult.Completed)
+                return BehaviorTreeFlowResult.Running;
+            return childResult.FlowResult == BehaviorTreeFlowResult.Undefined ? BehaviorTreeFlowResult.Success : childResult.FlowResult;
+        }
+
+        /// <summary>
+        /// Runs the decorated child; a decorator without a child fails.
+        /// </summary>
+        protected BehaviorTreeFlowResult RunSingleChild(Connection outConnection, IScriptContext context, RunResult result)
+        {
+            Link child = Children(outConnection).FirstOrDefault();
+            return child != null ? RunChild(child, context, result) : BehaviorTreeFlowResult.Failure;
+        }
+
+        /// <summary>
+        /// Reports the node's outcome; a running node stays pending, so its fiber runs it again on
+        /// the next update.
+        /// </summary>
+        protected static void Report(RunResult result, BehaviorTreeFlowResult value)
+        {
+            result.FlowResult = value;
+            if (value == BehaviorTreeFlowResult.Running)
+                result.setPending();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Ixtarex.Util;
 
@@ -59,7 +60,7 @@ namespace Ixtarex.Sequences
 			// Without a resolved property the result is set to null rather than keeping an earlier
 			// value.
 			if (property != null)
-				ResultConnection.Value = property.GetValue(context, obj);
+				ResultConnection.Value = property.GetValue(obj);
 			else
 				ResultConnection.Value = null;
 		}
@@ -89,7 +90,7 @@ namespace Ixtarex.Sequences
 						if (throwException)
 							throw new InvalidOperationException(String.Format("[{0}] Type {1} can't be resolved.", Id, className.Value));
 						else
-							context.GameInstance.LogWarning("[{0}] Type {1} can't be resolved.", Id, className.Value);
+							Ixtarex.Log.Warning(String.Format("[{0}] Type {1} can't be resolved.", Id, className.Value));
 					}
 				}
 				else
@@ -100,7 +101,7 @@ namespace Ixtarex.Sequences
 						if (throwException)
 							throw new InvalidOperationException(String.Format("[{0}] No instance {1}.", Id, instanceName.Value));
 						else
-							context.GameInstance.LogWarning("[{0}] No instance {1}.", Id, instanceName.Value);
+							Ixtarex.Log.Warning(String.Format("[{0}] No instance {1}.", Id, instanceName.Value));
 					}
 					else
 					{
@@ -115,7 +116,7 @@ namespace Ixtarex.Sequences
 				// then property keeps its previous value.
 				if (propertyName.IsInitialized)
 				{
-					property = new FieldOrPropertyInfo(propertyName.Value, obj.GetType());
+					property = obj.GetType().GetAllFieldsOrProperties().FirstOrDefault(f => f.Name == propertyName.Value);
 				}
 			}
 			else
@@ -127,14 +128,14 @@ namespace Ixtarex.Sequences
 					if (throwException)
 						throw new InvalidOperationException(String.Format("[{0}] No name specified.", Id));
 					else
-						context.GameInstance.LogWarning("[{0}] No name specified.", Id);
+						Ixtarex.Log.Warning(String.Format("[{0}] No name specified.", Id));
 				}
 				else if (obj == null)
 				{
 					if (throwException)
 						throw new InvalidOperationException(String.Format("[{0}] No object specified.", Id));
 					else
-						context.GameInstance.LogWarning("[{0}] No object specified.", Id);
+						Ixtarex.Log.Warning(String.Format("[{0}] No object specified.", Id));
 				}
 			}
 		}

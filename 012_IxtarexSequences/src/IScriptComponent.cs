@@ -42,5 +42,11 @@ namespace Ixtarex.Sequences
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void GameLog(string message);
+
+        /// <summary>
+        /// Called by the host once the owner's sequence is set and initialised.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ScriptComponentInitialized();
     }
 }

@@ -22,6 +22,11 @@ namespace Ixtarex.Sequences
 
         float DeltaTime { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+        /// <summary>
+        /// The context this one runs under, null for the outermost (the host).
+        /// </summary>
+        IScriptContext ParentContext { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
         IEnumerable<SubStateMachineBlock> SubStateMachineBlocksStack { [MethodImpl(MethodImplOptions.NoInlining)] get; }        
 
         // Purposely left undocumented

@@ -1,5 +1,3 @@
-using Ixtarex.Sequences.TypeExtensions;
-using Ixtarex.UI.Utils;
 using System;
 using System.Linq;
 using System.Xml.Serialization;
@@ -18,24 +16,29 @@ namespace Ixtarex.Sequences
         {
         }
 
+        public override void Init()
+        {
+            ifConnection = AddControlPort(ControlType.In, new Connection("In"));
+            boolConnection = AddDataPort(SequencePropertyType.Input, new Connection("Bool"));
+            trueConnection = AddControlPort(ControlType.Out, new Connection("True"));
+            falseConnection = AddControlPort(ControlType.Out, new Connection("False"));
+        }
+
         /// <summary>
-        /// Uses the result already stored on the first block wired to the bool input, without
-        /// running that block. A null or non-bool result makes the cast throw.
+        /// Uses the value already on the bool input (the port wired to it), without running the
+        /// block it comes from. A null or non-bool value makes the cast throw.
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            if ((bool)boolConnection.First().BlockInterface.Result.Result)
+            if ((bool)boolConnection.Value)
             {
-                // Only the first block on the chosen branch runs. First throws if the branch has
-                // no block.
-                Block connected = trueConnection.First();
-                connected.BlockInterface.Run(trueConnection, context, result);
+                // The fiber goes on along the true branch, in the same context.
+                result.NextConnection = trueConnection;
             }
             else
             {
-                Block connected = falseConnection.First();
-                // Same as the true branch: the same context and result are passed on.
-                connected.BlockInterface.Run(falseConnection, context, result);
+                // Same as the true branch, along the false one.
+                result.NextConnection = falseConnection;
             }
         }
 

@@ -16,8 +16,23 @@ namespace Ixtarex.Sequences
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// Success and failure of the child swap; running stays running.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            BehaviorTreeFlowResult childResult = RunSingleChild(OutConnection, context, result);
+            if (childResult == BehaviorTreeFlowResult.Success)
+                childResult = BehaviorTreeFlowResult.Failure;
+            else if (childResult == BehaviorTreeFlowResult.Failure)
+                childResult = BehaviorTreeFlowResult.Success;
+            Report(result, childResult);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Sequences;
 
 namespace Ixtarex.Sequences
@@ -49,7 +50,7 @@ namespace Ixtarex.Sequences
                 // The event fires before the index is incremented, so handlers still see the old
                 // index.
                 if( EventTriggered != null )
-                    EventTriggered(this, new EventTriggeredEventArgs(loopConnection.Id));
+                    EventTriggered(this, new EventTriggeredEventArgs(loopConnection, null, new Dictionary<Connection, object>()));
 
 				loopConnection.Value = true;
 				indexConnection.Value = (int)indexConnection.Value + 1;

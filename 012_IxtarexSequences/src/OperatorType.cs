@@ -11,6 +11,8 @@ namespace Ixtarex.Sequences
         Comparison,
         Logical,
         Decimal,
-        UnaryDecimal
+        UnaryDecimal,
+        Binary,
+        Unary
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Util;
 
@@ -23,6 +24,15 @@ namespace Ixtarex.Sequences
 
         object obj = null;
         FieldOrPropertyInfo property;
+        List<string> violations = new List<string>();
+
+        /// <summary>
+        /// The problems met writing through the block.
+        /// </summary>
+        public IEnumerable<string> Violations
+        {
+            get { return violations; }
+        }
 
         public PropertyBlock()
         {
@@ -56,8 +66,8 @@ namespace Ixtarex.Sequences
 
         public override Type DataType
         {
-            // While no member is resolved, the block's own Type decides the data type.
-            get { return Ixtarex.Sequences.SequenceProperty.GetPropertyType(property == null ? Type : property.VarType); }
+            // While no member is resolved, the data type is object.
+            get { return Ixtarex.Sequences.SequenceProperty.GetPropertyType(property == null ? typeof(object) : property.FieldOrPropertyType); }
         }
 
         /// <summary>

@@ -15,8 +15,28 @@ namespace Ixtarex.Sequences
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// Runs the children in order until one does not fail: the first success or running child
+        /// gives the result; when every child fails, so does the selector.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            foreach (Link child in Children(OutConnection))
+            {
+                BehaviorTreeFlowResult childResult = RunChild(child, context, result);
+                if (childResult != BehaviorTreeFlowResult.Failure)
+                {
+                    Report(result, childResult);
+                    return;
+                }
+            }
+            Report(result, BehaviorTreeFlowResult.Failure);
         }
     }
 }

@@ -33,20 +33,55 @@ namespace Ixtarex.Sequences
 		{
 		}
 		
+		/// <summary>
+		/// Gives every script block the context it runs in.
+		/// </summary>
 		public void Init(IScriptContext context)
 		{
+			foreach (ScriptBlock block in blocks.OfType<ScriptBlock>().ToList())
+			{
+				block.ScriptContext = context;
+				block.Init(context);
+				block.IsInitialized = true;
+			}
 		}
 
         public void OnStop(IScriptContext context)
         {
+			foreach (Block block in blocks.ToList())
+			{
+				block.OnStop(context);
+			}
         }
 
+        /// <summary>
+        /// The action blocks a run starts at: those with a flow input that no link reaches. Event
+        /// blocks start only when their event fires.
+        /// </summary>
         public IEnumerable<Block> EntryPoints
         {
             get
             {
-				yield break;
+				foreach (Block block in blocks.OfType<ActionBlock>())
+				{
+					List<Connection> flowInputs = block.InConnections.Where(c => c.Type == ConnectionType.FlowInput).ToList();
+					if (flowInputs.Count > 0 && flowInputs.All(c => !c.LinksList.Any(l => l.Target == c)))
+						yield return block;
+				}
             }
+        }
+
+        /// <summary>
+        /// The event blocks, in the order SortEventBlocks leaves them.
+        /// </summary>
+        public IEnumerable<Block> EventBlocks
+        {
+            get { return eventBlocks; }
+        }
+
+        public string FilePath
+        {
+            get { return filePath; }
         }
 
 		#region Graph content manipulation
@@ -56,10 +91,18 @@ namespace Ixtarex.Sequences
 		/// </summary>
 		public void AddBlock(Block block, bool keepSerialHints = false)
 		{
+			block.Init();
+			if (block.Id == null)
+				block.Id = (++lastBlockId).ToString();
 			blocks.Add(block);
+			if (block is EventBlock)
+				eventBlocks.Add(block);
 			block.Sequence = this;
+			block.Changed += block_Changed;
             OnBlockAdded(block);
 		}
+
+		int lastBlockId;
 
         /// <summary>
         /// Nothing is raised for a block that is not in the list.
@@ -68,13 +111,20 @@ namespace Ixtarex.Sequences
         {
             if (blocks.Contains(block))
             {
+                foreach (Link link in block.InLinks.Concat(block.OutLinks).Distinct().ToList())
+                {
+                    RemoveLink(link);
+                }
                 blocks.Remove(block);
+                eventBlocks.Remove(block);
+                block.Changed -= block_Changed;
                 OnBlockRemoved(block);
             }
         }
 
         private void link_Changed(object sender, EventArgs e)
         {
+            OnLinkChanged(sender as Link);
         }
 
         void block_Changed(object sender, EventArgs e)
@@ -87,6 +137,8 @@ namespace Ixtarex.Sequences
 		/// </summary>
 		public void AddLink(Link link, bool keepSerialHints = false)
         {
+	        link.Source.AddLink(link);
+	        link.Target.AddLink(link);
 	        link.Changed += link_Changed;
 	        OnLinkAdded(link);
         }
@@ -95,6 +147,9 @@ namespace Ixtarex.Sequences
         {
 			if (link != null)
 			{
+				link.Source.RemoveLink(link);
+				link.Target.RemoveLink(link);
+				link.Changed -= link_Changed;
 				OnLinkRemoved(link);
 			}
         }
@@ -223,7 +278,7 @@ namespace Ixtarex.Sequences
         {
             if (blockAddedImpl != null)
             {
-                blockAddedImpl(this, new BlockEventArgs() { Block = block });
+                blockAddedImpl(this, new BlockEventArgs(block));
             }
             OnChanged();
         }
@@ -232,7 +287,7 @@ namespace Ixtarex.Sequences
         {
             if (blockChangedImpl != null)
             {
-                blockChangedImpl(this, new BlockEventArgs() { Block = block });
+                blockChangedImpl(this, new BlockEventArgs(block));
             }
             OnChanged();
         }
@@ -241,7 +296,7 @@ namespace Ixtarex.Sequences
         {
             if (blockRemovedImpl != null)
             {
-                blockRemovedImpl(this, new BlockEventArgs() { Block = block });
+                blockRemovedImpl(this, new BlockEventArgs(block));
             }
             OnChanged();
         }
@@ -250,7 +305,7 @@ namespace Ixtarex.Sequences
         {
             if (linkAddedImpl != null)
             {
-                linkAddedImpl(this, new LinkEventArgs() { Link = link });
+                linkAddedImpl(this, new LinkEventArgs(link));
             }
             OnChanged();
         }
@@ -259,7 +314,7 @@ namespace Ixtarex.Sequences
         {
             if (linkChangedImpl != null)
             {
-                linkChangedImpl(this, new LinkEventArgs() { Link = link });
+                linkChangedImpl(this, new LinkEventArgs(link));
             }
             OnChanged();
         }
@@ -268,7 +323,7 @@ namespace Ixtarex.Sequences
         {
             if (linkRemovedEventHandlerImpl != null)
             {
-                linkRemovedEventHandlerImpl(this, new LinkEventArgs() { Link = link });
+                linkRemovedEventHandlerImpl(this, new LinkEventArgs(link));
             }
             OnChanged();
         }
@@ -311,6 +366,13 @@ namespace Ixtarex.Sequences
             {
             }
         }
+
+        /// <summary>
+        /// The state a state machine sequence starts in, and the one it ends in.
+        /// </summary>
+        public StateBlock EntryState { get; set; }
+
+        public StateBlock ExitState { get; set; }
 
         public SequenceDebugContext DebugContext
         {

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Ixtarex.Sequences
 {
     /// <summary>
@@ -7,6 +9,14 @@ namespace Ixtarex.Sequences
     {
         public SequenceFileManager()
         {
+        }
+
+        /// <summary>
+        /// Opens the file at <paramref name="path"/> for reading.
+        /// </summary>
+        public Stream GetFileStreamRead(string path)
+        {
+            return File.OpenRead(path);
         }
     }
 }

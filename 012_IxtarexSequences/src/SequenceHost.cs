@@ -37,6 +37,11 @@ namespace Ixtarex.Sequences
         {
             this.owner = owner;
             this.stateMachine = stateMachine;
+
+            if (this.stateMachine != null)
+            {
+                this.stateMachine.ChangingState += stateMachine_StateChanging;
+            }
         }
 		
 		public void Dispose()
@@ -53,6 +58,17 @@ namespace Ixtarex.Sequences
             if (this.sequence != null)
             {
                 this.sequence.Init(this);
+                BindEvents(null, stateMachine != null ? stateMachine.State : "");
+                AddDebugContext(this.sequence.DebugContext);
+
+                // The run starts at the sequence's entry points, on the next update.
+                foreach (Block entryPoint in this.sequence.EntryPoints.ToList())
+                {
+                    Fiber fiber = new Fiber(this.sequence);
+                    fiber.Init(this, entryPoint.InConnections.First(c => c.Type == ConnectionType.FlowInput));
+                    currentFibers.Add(fiber);
+                }
+
                 owner.ScriptComponentInitialized();
             }
         }
@@ -118,7 +134,7 @@ namespace Ixtarex.Sequences
 
             foreach (var subStateMachineBlock in subStateStack)
             {
-                BindEvents(subStateMachineBlock.Sequence, subStateMachineBlock.Action);
+                BindEvents(subStateMachineBlock.SubSequence, subStateMachineBlock.Action);
             }
         }
 
@@ -182,9 +198,13 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            // pendingFibers must not be empty here; Last() throws InvalidOperationException on an
-            // empty list.
+            // The event's fiber starts at the connection that fired.
+            Fiber eventFiber = new Fiber(Sequence);
+            eventFiber.Init(this, e.OutConnection);
+            pendingFibers.Add(eventFiber);
+
             currentFibers.Add(pendingFibers.Last());
+            pendingFibers.Remove(eventFiber);
             
             Resume();
         }
@@ -220,7 +240,7 @@ namespace Ixtarex.Sequences
 
             foreach (var subStateMachineBlock in SubStateMachineBlocksStack)
             {
-                UnbindEvents(subStateMachineBlock.Sequence);
+                UnbindEvents(subStateMachineBlock.SubSequence);
             }
         }
 
@@ -240,6 +260,71 @@ namespace Ixtarex.Sequences
 			// timer grows by DeltaTime on every call, including calls from event handling.
 			// Update(0.016) followed by one accepted trigger in the same frame adds 0.032.
 			timer += DeltaTime;
+
+			// A fiber stopped at a breakpoint waits for the debugger to continue or step.
+			foreach (Fiber fiber in currentFibers.ToList())
+			{
+				if (fiber != currentDebugFiber)
+					RunFiber(fiber);
+			}
+		}
+
+		void RunFiber(Fiber fiber)
+		{
+			CurrentSequenceExecuted = fiber.Sequence;
+
+			switch (fiber.Run())
+			{
+				case FiberResult.Completed:
+					currentFibers.Remove(fiber);
+					break;
+				case FiberResult.Breakpoint:
+					currentDebugFiber = fiber;
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Registers this host with a sequence's debugger once, and follows its continue and step orders.
+		/// </summary>
+		void AddDebugContext(SequenceDebugContext debugContext)
+		{
+			if (debugContextsAdded.Add(debugContext))
+			{
+				debugContext.AddScriptContext(owner.GetGameObjectName(), this);
+				debugContext.Continue += debugContext_Continue;
+				debugContext.Step += debugContext_Step;
+			}
+		}
+
+		void debugContext_Continue(object sender, EventArgs e)
+		{
+			Fiber fiber = currentDebugFiber;
+			if (fiber != null)
+			{
+				currentDebugFiber = null;
+				fiber.Continue();
+				RunFiber(fiber);
+			}
+		}
+
+		void debugContext_Step(object sender, EventArgs e)
+		{
+			Fiber fiber = currentDebugFiber;
+			if (fiber != null)
+			{
+				currentDebugFiber = null;
+				fiber.Step();
+				RunFiber(fiber);
+			}
+		}
+
+		/// <summary>
+		/// The fiber stopped at a breakpoint, null when none is.
+		/// </summary>
+		public Fiber CurrentDebugFiber
+		{
+			get { return currentDebugFiber; }
 		}
 
 		void RunEvent(Block eventBlock)
@@ -249,6 +334,7 @@ namespace Ixtarex.Sequences
 			{
 				Fiber fiber = new Fiber(Sequence);
 				fiber.Init(this, connection);
+				currentFibers.Add(fiber);
 				
 				Resume();
 			}
@@ -270,6 +356,40 @@ namespace Ixtarex.Sequences
             {
                 variables[name] = value;
             }
+        }
+
+        /// <summary>
+        /// SubStateMachine scope reads the first running fiber's variables; every other scope reads
+        /// the host's. An unknown name reads null.
+        /// </summary>
+        public object GetVariable(string name, VariableContext context = VariableContext.Sequence)
+        {
+            if (context == VariableContext.SubStateMachine)
+            {
+                return currentFibers.Count > 0 ? currentFibers.First().GetVariable(name, VariableContext.Sequence) : null;
+            }
+
+            object value;
+            variables.TryGetValue(name, out value);
+            return value;
+        }
+
+        /// <summary>
+        /// The host is the outermost context.
+        /// </summary>
+        public IScriptContext ParentContext
+        {
+            get { return null; }
+        }
+
+        public IScriptComponent GetScriptOwner()
+        {
+            return owner;
+        }
+
+        public override string ToString()
+        {
+            return owner != null ? owner.GetGameObjectName() : base.ToString();
         }
 
         public float DeltaTime
@@ -365,6 +485,24 @@ namespace Ixtarex.Sequences
         {
             this.Source = source;
             this.Target = target; 
+            this.guid = Guid.NewGuid().ToString();
+        }
+
+        /// <summary>
+        /// Names the link for the debugger's link-used events; the loader may give it the file's id.
+        /// </summary>
+        public string Id
+        {
+            get { return guid; }
+            set { guid = value; }
+        }
+
+        /// <summary>
+        /// The end the link arrives at.
+        /// </summary>
+        public Connection Input
+        {
+            get { return target; }
         }
 
         public Connection Source
@@ -380,10 +518,16 @@ namespace Ixtarex.Sequences
         }
 
         int priority;
+        /// <summary>
+        /// Orders the links leaving one connection: lower runs first.
+        /// </summary>
         public int Priority
         {
+            get { return priority; }
             set
             {
+                priority = value;
+                OnChanged();
             }
         }
 
@@ -398,14 +542,17 @@ namespace Ixtarex.Sequences
         string text;
         public string Text
         {
+            get { return text; }
             set
             {
+                text = value;
+                OnChanged();
             }
         }
 
         public SerialHints SerialHints
         {
-            set{}
+            set { serialHints = value; }
         }
     
     

@@ -59,9 +59,13 @@ namespace Ixtarex.Sequences
 
         #region Properties
 
+        /// <summary>
+        /// Opens the files sequences are read from; plain files unless another manager is set.
+        /// </summary>
         public static ISequenceFileManager SequenceFileManager
         {
-            get { return sequenceFileManager; }
+            get { return sequenceFileManager ?? (sequenceFileManager = new SequenceFileManager()); }
+            set { sequenceFileManager = value; }
         }
 
         public bool LoadBlockSerialHints
@@ -97,6 +101,174 @@ namespace Ixtarex.Sequences
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Loads the sequence of a file.
+        /// </summary>
+        public static Sequence LoadSequence(string path)
+        {
+            return LoadSequence(path, null);
+        }
+
+        /// <summary>
+        /// Loads the sequence called <paramref name="name"/> from a file holding several; a null
+        /// name takes the file's first sequence.
+        /// </summary>
+        public static Sequence LoadSequence(string file, string name)
+        {
+            using (Stream stream = SequenceFileManager.GetFileStreamRead(file))
+            {
+                return Load(stream, file, name);
+            }
+        }
+
+        /// <summary>
+        /// Reads a sequence file:
+        /// <code>
+        /// &lt;Sequence Name="…" EntryState="block id" ExitState="block id"&gt;
+        ///   &lt;Block Id="1" Type="Set variable" Name="…"&gt;&lt;Property Name="…" Value="…"/&gt;&lt;/Block&gt;
+        ///   &lt;Link Id="…" OriginBlockId="1" OriginConnectionId="Out" DestinationBlockId="2" DestinationConnectionId="In" Priority="0" Text="…"/&gt;
+        /// &lt;/Sequence&gt;
+        /// </code>
+        /// Several sequences may stand under one &lt;Sequences&gt; root. Block types are the names
+        /// the <see cref="SequenceBlockAttribute"/>s give ("Category/Name" tells apart blocks
+        /// sharing a name); property values are read with the property's type.
+        /// </summary>
+        public static Sequence Load(Stream stream, string filePath, string name = null, bool loadStyles = false)
+        {
+            XElement root = XDocument.Load(stream).Root;
+            XElement element = root.Name.LocalName == "Sequence" ? root
+                : root.Elements("Sequence").FirstOrDefault(e => name == null || (string)e.Attribute("Name") == name);
+
+            if (element == null || (name != null && element == root && (string)root.Attribute("Name") != null && (string)root.Attribute("Name") != name))
+                throw new SequenceException(string.Format("No sequence {0} in {1}", name, filePath));
+
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                BlockFactory.CreateAssemblyFactories(assembly);
+            }
+
+            var loader = new SequenceLoader { FilePath = filePath, LoadStyles = loadStyles };
+            return loader.Read(element);
+        }
+
+        Sequence Read(XElement element)
+        {
+            sequence = new Sequence(filePath);
+            blockIds = new Dictionary<string, Block>();
+
+            foreach (XElement blockElement in element.Elements("Block"))
+            {
+                string type = (string)blockElement.Attribute("Type");
+                BlockFactory factory = BlockFactory.Find(type);
+
+                if (factory == null)
+                    throw new SequenceException(string.Format("{0}: unknown block type {1}", filePath, type));
+
+                Block block = factory.Create();
+                block.Id = (string)blockElement.Attribute("Id");
+
+                if (blockElement.Attribute("Name") != null)
+                    block.Name = (string)blockElement.Attribute("Name");
+
+                // Class properties are set before the block is added (its Init may read them); the
+                // sequence properties its Init declares (the ports' values) after.
+                var sequenceProperties = new List<XElement>();
+
+                foreach (XElement property in blockElement.Elements("Property"))
+                {
+                    if (!SetBlockProperty(block, (string)property.Attribute("Name"), (string)property.Attribute("Value") ?? property.Value))
+                        sequenceProperties.Add(property);
+                }
+
+                sequence.AddBlock(block);
+                blockIds[block.Id] = block;
+
+                foreach (XElement property in sequenceProperties)
+                {
+                    string propertyName = (string)property.Attribute("Name");
+                    SequenceProperty sequenceProperty = block.GetBlockProperty(propertyName);
+
+                    if (sequenceProperty == null)
+                        throw new SequenceException(string.Format("{0}: block {1} has no property {2}", filePath, block.Id, propertyName));
+
+                    sequenceProperty.Value = ParseValue(sequenceProperty.PropertyType, (string)property.Attribute("Value") ?? property.Value);
+                }
+
+                if (LoadStyles)
+                    CreateDefaultBlockStyle(block);
+            }
+
+            foreach (XElement linkElement in element.Elements("Link"))
+            {
+                Connection source = FindConnection((string)linkElement.Attribute("OriginBlockId"), (string)linkElement.Attribute("OriginConnectionId"), ConnectionType.FlowOutput);
+                Connection target = FindConnection((string)linkElement.Attribute("DestinationBlockId"), (string)linkElement.Attribute("DestinationConnectionId"), ConnectionType.FlowInput);
+
+                var link = new Link(source, target);
+
+                if (linkElement.Attribute("Id") != null)
+                    link.Id = (string)linkElement.Attribute("Id");
+                if (linkElement.Attribute("Priority") != null)
+                    link.Priority = (int)linkElement.Attribute("Priority");
+                if (linkElement.Attribute("Text") != null)
+                    link.Text = (string)linkElement.Attribute("Text");
+
+                sequence.AddLink(link);
+            }
+
+            sequence.EntryState = FindState((string)element.Attribute("EntryState"));
+            sequence.ExitState = FindState((string)element.Attribute("ExitState"));
+
+            return sequence;
+        }
+
+        /// <summary>
+        /// A port the block does not have yet (one its Init(context) adds) is added now with the
+        /// given type; the block's own port of that name later takes over its links.
+        /// </summary>
+        Connection FindConnection(string blockId, string connectionId, ConnectionType type)
+        {
+            Block block;
+
+            if (blockId == null || !blockIds.TryGetValue(blockId, out block))
+                throw new SequenceException(string.Format("{0}: a link names the unknown block {1}", filePath, blockId));
+
+            return block.FindConnectionByName(connectionId) ?? block.AddPort(new Connection(connectionId), type);
+        }
+
+        StateBlock FindState(string blockId)
+        {
+            Block block;
+            return blockId != null && blockIds.TryGetValue(blockId, out block) ? block as StateBlock : null;
+        }
+
+        /// <summary>
+        /// Sets a [BlockProperty] of the block from its text; false when the block has none of that name.
+        /// </summary>
+        bool SetBlockProperty(Block block, string propertyName, string text)
+        {
+            var property = block.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
+                .FirstOrDefault(p => p.Name == propertyName && p.CanWrite && p.IsDefined(typeof(BlockPropertyAttribute), true));
+
+            if (property == null)
+                return false;
+
+            property.SetValue(block, ParseValue(property.PropertyType, text));
+            return true;
+        }
+
+        static object ParseValue(Type type, string text)
+        {
+            Type target = Nullable.GetUnderlyingType(type) ?? type;
+
+            if (target == typeof(string) || text == null)
+                return text;
+            if (target.IsEnum)
+                return Enum.Parse(target, text, true);
+            if (typeof(CustomField).IsAssignableFrom(target) || target.GetConstructor(new[] { typeof(string) }) != null)
+                return Activator.CreateInstance(target, text);
+            return Convert.ChangeType(text, target, System.Globalization.CultureInfo.InvariantCulture);
+        }
 
         /// <summary>
         /// Each block type gets its own opaque background colour and a layer: State 1, Event 2,
@@ -136,6 +308,10 @@ namespace Ixtarex.Sequences
             }
         }
 
+#if STATE_MACHINE_FLATTENING
+        // Link styling and the flattening of state machines into one sequence work on a graph model
+        // (block infos, border hints, state machine references, flow operator and and-blocks,
+        // cloners, scene properties) that this project does not hold; they stay out of the build.
         /// <summary>
         /// Both connection ids must exist on their blocks. FirstOrDefault returns null for a
         /// missing one, and the colour reads below would then throw.
@@ -913,6 +1089,7 @@ namespace Ixtarex.Sequences
                 }
             }
         }
+#endif
         #endregion
     }
 }

@@ -10,6 +10,40 @@ namespace Ixtarex.Sequences
     /// </summary>
     public class SequenceProperty<T> : SequenceProperty
     {
+        public SequenceProperty(string name) : base(typeof(T), name)
+        {
+        }
+
+        /// <summary>
+        /// The property's value as a T: the linked port's value when it has one, else the
+        /// immediate value; the default of T when neither converts.
+        /// </summary>
+        public T Evaluate()
+        {
+            object value = Value;
+            if (value is T)
+                return (T)value;
+            if (value == null)
+                return default(T);
+            Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            try
+            {
+                return (T)Convert.ChangeType(value, target, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception e) when (e is InvalidCastException || e is FormatException || e is OverflowException)
+            {
+                return default(T);
+            }
+        }
+
+        /// <summary>
+        /// The value as read while <paramref name="context"/> runs the block.
+        /// </summary>
+        public T GetValueFromContext(IScriptContext context)
+        {
+            return Evaluate();
+        }
+
         public T ImmediateValue
         {
             set
@@ -72,9 +106,45 @@ namespace Ixtarex.Sequences
             this.instance = instance;
         }
 
+        /// <summary>
+        /// Ties the property to the block's port it reads through; used by Block.AddDataPort.
+        /// </summary>
+        internal void Bind(string propertyName, Connection propertyConnection, Block owner)
+        {
+            if (name == null)
+                Name = propertyName;
+            connection = propertyConnection;
+            instance = owner;
+            useConnection = true;
+        }
+
         #endregion
 
+        /// <summary>
+        /// The type a property of a member of type <paramref name="memberType"/> holds: a nullable
+        /// holds its underlying type.
+        /// </summary>
+        public static Type GetPropertyType(Type memberType)
+        {
+            return memberType == null ? typeof(object) : (Nullable.GetUnderlyingType(memberType) ?? memberType);
+        }
+
         #region Properties
+
+        /// <summary>
+        /// The value in use: the port's when the property reads through a linked port, else the
+        /// immediate value. Setting it sets the immediate value.
+        /// </summary>
+        public object Value
+        {
+            get
+            {
+                if (useConnection && connection != null && connection.Output != null)
+                    return connection.Value;
+                return immediateValue;
+            }
+            set { ImmediateValue = value; }
+        }
 
         public string Name
         {

@@ -15,8 +15,28 @@ namespace Ixtarex.Sequences
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// Runs the children in order until one does not succeed: the first failing or running
+        /// child gives the result; when every child succeeds, so does the sequencer.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            foreach (Link child in Children(OutConnection))
+            {
+                BehaviorTreeFlowResult childResult = RunChild(child, context, result);
+                if (childResult != BehaviorTreeFlowResult.Success)
+                {
+                    Report(result, childResult);
+                    return;
+                }
+            }
+            Report(result, BehaviorTreeFlowResult.Success);
         }
     }
 }

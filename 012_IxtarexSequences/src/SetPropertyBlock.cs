@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Ixtarex.Util;
 
@@ -49,7 +50,7 @@ namespace Ixtarex.Sequences
 
 			// Without a property the incoming value is cleared to null.
 			if (property != null)
-				property.SetValue(context, obj, ValueConnection.Value);
+				property.SetValue(obj, ValueConnection.Value);
 			else
 				ValueConnection.Value = null;
 
@@ -83,7 +84,7 @@ namespace Ixtarex.Sequences
 					if (throwException)
 						throw new InvalidOperationException(String.Format("[{0}] Type {1} can't be resolved.", Id, typeName));
 					else
-						context.GameInstance.LogWarning("[{0}] Type {1} can't be resolved.", Id, typeName);
+						Ixtarex.Log.Warning(String.Format("[{0}] Type {1} can't be resolved.", Id, typeName));
 				}
 				else
 				{
@@ -101,14 +102,14 @@ namespace Ixtarex.Sequences
 						if (throwException)
 							throw new InvalidOperationException(String.Format("[{0}] No instance {1}.", Id, instanceName.Value));
 						else
-							context.GameInstance.LogWarning("[{0}] No instance {1}.", Id, instanceName.Value);
+							Ixtarex.Log.Warning(String.Format("[{0}] No instance {1}.", Id, instanceName.Value));
 					}
 					else
 					{
 						classType = obj.GetType();
 						// Built against the runtime type of the resolved instance. propertyName
 						// must be set by then, or this throws NullReferenceException.
-						property = new FieldOrPropertyInfo(propertyName.Value, obj.GetType());
+						property = obj.GetType().GetAllFieldsOrProperties().FirstOrDefault(f => f.Name == propertyName.Value);
 					}
 				}
 			}

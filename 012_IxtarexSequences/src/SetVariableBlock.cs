@@ -15,6 +15,10 @@ namespace Ixtarex.Sequences
 
 		public override void Init()
 		{
+			InConnection = AddControlPort(ControlType.In, new Connection("In"));
+			OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+			VariableConnection = AddDataPort(SequencePropertyType.Input, new Connection("Variable"));
+			ValueConnection = AddDataPort(SequencePropertyType.Input, new Connection("Value"));
 		}
 
 		public override void Init(IScriptContext context)

@@ -28,14 +28,14 @@ namespace Ixtarex.Sequences
 		/// </summary>
 		public SimpleBlock(string name)
 		{
-			App.Log(String.Format("Created new simple block with name '{0}'", name));
-			definition = App.LoadSimpleBlock(name);
+			Log(String.Format("Created new simple block with name '{0}'", name));
+			definition = SimpleBlockDefinition.Find(name);
 		}
 
 		public SimpleBlock(string name, object instance)
 		{
-			App.Log(String.Format("Created new simple block with name '{0}'", name));
-			definition = App.LoadSimpleBlock(name);
+			Log(String.Format("Created new simple block with name '{0}'", name));
+			definition = SimpleBlockDefinition.Find(name);
 			this.instance = instance;
 		}
 
@@ -46,16 +46,16 @@ namespace Ixtarex.Sequences
 		private void CreateConnections()
 		{
 			// Only the first void connection is used, or null when there is none.
-			voidConnection = (from connection in Connections where connection.Type == typeof(void) select connection).FirstOrDefault();
+			voidConnection = (from connection in Connections where connection.DataType == typeof(void) select connection).FirstOrDefault();
 
 			// ToDictionary throws ArgumentException when two string connections share a name.
-			stringConnections = (from connection in Connections where connection.Type == typeof(string) select connection).ToDictionary(c => c.Name);
+			stringConnections = (from connection in Connections where connection.DataType == typeof(string) select connection).ToDictionary(c => c.Name);
 
 			enumConnections = new Dictionary<int, Connection>();
 			// Each enum value maps to its connection. When two enum types share a numeric value,
 			// the later connection replaces the earlier one.
-			foreach (Connection connection in (from connection in Connections where connection.Type.IsEnum select connection))
-				foreach (int value in connection.Type.GetEnumValues())
+			foreach (Connection connection in (from connection in Connections where connection.DataType != null && connection.DataType.IsEnum select connection))
+				foreach (int value in connection.DataType.GetEnumValues())
 					enumConnections[value] = connection;
 		}
 

@@ -1,6 +1,4 @@
-using Ixtarex.UI.Qt;
 using Ixtarex.Util;
-using Ixtarex.Util.TypeUtils;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,22 +30,22 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void CreateAssemblyDefinitions(Assembly assembly)
         {
-            // GetTypes throws if any type in the assembly cannot load. Here that surfaces as a
-            // TypeInitializationException for the whole class.
-            foreach (Type t in assembly.GetTypes())
+            // Types that cannot load are skipped.
+            foreach (Type t in Utils.GetAllTypes(assembly))
             {
                 // IsSubclassOf is strict, so Block itself is never registered.
                 if (t.IsSubclassOf(typeof(Block)))
                 {
                     // Inherit is false, so a block type must carry SequenceBlock itself. Marked
                     // base classes do not register their subclasses.
-                    SequenceBlock sb = Attribute.GetCustomAttribute(t, typeof(SequenceBlock), false) as SequenceBlock;
-                    if (sb != null && !sb.IsAbstract)
+                    SequenceBlockAttribute sb = Attribute.GetCustomAttribute(t, typeof(SequenceBlockAttribute), false) as SequenceBlockAttribute;
+                    if (sb != null && !t.IsAbstract)
                     {
-                        SimpleBlockDefinition blockFunc = new SimpleBlockDefinition(sb.Name, t);
-                        // Add throws on a duplicate name, so two block types named alike stop type
-                        // initialization.
-                        definitions.Add(blockFunc.Name, blockFunc);
+                        SimpleBlockDefinition blockFunc = new SimpleBlockDefinition(sb.Name ?? t.Name, t);
+                        // Of two block types named alike (the Success leaf and decorator) the first
+                        // keeps the name; each type is found by its own type.
+                        definitions.TryAdd(blockFunc.Name, blockFunc);
+                        byType[t] = blockFunc;
                         // Inherit is true here, so outputs declared on base classes count too.
                         // Union drops repeats: {"Out"} with {"Out","Done"} gives Out, Done.
                         foreach (BlockOutputsAttribute outputs in t.GetCustomAttributes(typeof(BlockOutputsAttribute), true))
@@ -75,6 +73,26 @@ namespace Ixtarex.Sequences
         /// </summary>
         private static Dictionary<string, SimpleBlockDefinition> definitions = new Dictionary<string, SimpleBlockDefinition>();
 
+        private static Dictionary<Type, SimpleBlockDefinition> byType = new Dictionary<Type, SimpleBlockDefinition>();
+
+        /// <summary>
+        /// The definition registered under a block name, null when none is.
+        /// </summary>
+        public static SimpleBlockDefinition Find(string name)
+        {
+            SimpleBlockDefinition definition;
+            return name != null && definitions.TryGetValue(name, out definition) ? definition : null;
+        }
+
+        /// <summary>
+        /// The definition of a block type, null for a type without [SequenceBlock].
+        /// </summary>
+        public static SimpleBlockDefinition Find(Type type)
+        {
+            SimpleBlockDefinition definition;
+            return byType.TryGetValue(type, out definition) ? definition : null;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SimpleBlockDefinition(string name, Type type)
         {
@@ -100,7 +118,7 @@ namespace Ixtarex.Sequences
 
                 // GetMethods returns public methods, including inherited ones. Two marked
                 // overloads with one name make Add throw.
-                if (m.GetCustomAttributes(typeof(BlockMethodEntrypoint), false).Any())
+                if (m.GetCustomAttributes(typeof(BlockEntryAttribute), false).Any())
                 {
                     entrypoints.Add(m.Name, m);
                 }
@@ -109,27 +127,27 @@ namespace Ixtarex.Sequences
             // Only public properties are seen. One member may land in both Results and Parameters.
             foreach (PropertyInfo p in ClassType.GetProperties())
             {
-                if (p.GetCustomAttributes(typeof(BlockValueGetter), false).Any())
+                if (p.GetCustomAttributes(typeof(BlockResultAttribute), false).Any())
                 {
-                    results.Add(p.Name, new FieldOrPropertyInfo((PropertyInfo)p));
+                    results.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((PropertyInfo)p));
                 }
 
-                if (p.GetCustomAttributes(typeof(BlockProperty), false).Any())
+                if (p.GetCustomAttributes(typeof(BlockPropertyAttribute), false).Any())
                 {
-                    parameters.Add(p.Name, new FieldOrPropertyInfo((PropertyInfo)p));
+                    parameters.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((PropertyInfo)p));
                 }
             }
 
             foreach (FieldInfo p in ClassType.GetFields())
             {
-                if (p.GetCustomAttributes(typeof(BlockValueGetter), false).Any())
+                if (p.GetCustomAttributes(typeof(BlockResultAttribute), false).Any())
                 {
-                    results.Add(p.Name, new FieldOrPropertyInfo((FieldInfo)p));
+                    results.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((FieldInfo)p));
                 }
 
-                if (p.GetCustomAttributes(typeof(BlockProperty), false).Any())
+                if (p.GetCustomAttributes(typeof(BlockPropertyAttribute), false).Any())
                 {
-                    parameters.Add(p.Name, new FieldOrPropertyInfo((FieldInfo)p));
+                    parameters.Add(p.Name, FieldOrPropertyInfo.GetFieldOrPropertyFrom((FieldInfo)p));
                 }
             }
         }
@@ -142,6 +160,20 @@ namespace Ixtarex.Sequences
         public Dictionary<string, MethodInfo> Entrypoints { get { return entrypoints; } private set { entrypoints = value; } }
         public Dictionary<string, FieldOrPropertyInfo> Parameters { get { return parameters; } private set { parameters = value; } }
         public Dictionary<string, FieldOrPropertyInfo> Results { get { return results; } private set { results = value; } }
+        /// <summary>
+        /// The entry-point methods marked [BlockEntry("Begin")], [BlockEntry("Next")] and
+        /// [BlockEntry("End")], by method name; null when the block has none.
+        /// </summary>
+        public string Begin { get { return EntrypointNamed("Begin"); } }
+        public string Next { get { return EntrypointNamed("Next"); } }
+        public string End { get { return EntrypointNamed("End"); } }
+
+        string EntrypointNamed(string entryName)
+        {
+            return entrypoints.Values.Where(m => m.GetCustomAttributes(typeof(BlockEntryAttribute), false).Cast<BlockEntryAttribute>().Any(a => a.Name == entryName))
+                .Select(m => m.Name).FirstOrDefault();
+        }
+
         public IEnumerable<string> OutputNames { get { return outputNames; } private set { outputNames = value; } }
         /// <summary>
         /// The same live collection of every registered definition, whichever instance is asked.

@@ -1,6 +1,3 @@
-using Ixtarex.CoreTools;
-using Ixtarex.Sequences.TypeExtensions;
-using Ixtarex.UI.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -25,7 +22,7 @@ namespace Ixtarex.Sequences
         {
             if (stateNameChanged != null)
             {
-                stateNameChanged(this, new PropertyChangedEventArgs("StateName"));
+                stateNameChanged(this, new PropertyChangedEventArgs(oldValue, newValue));
             }
         }
 
@@ -45,6 +42,7 @@ namespace Ixtarex.Sequences
         [BlockProperty]
         public string State 
         {
+            get { return state; }
             set {
                 if (this.state != value)
                 {
@@ -66,12 +64,12 @@ namespace Ixtarex.Sequences
                         {
                             state = "State happy";
                             // Only the default-name branch raises TextChanged here.
-                            OnTextChanged();
+                            OnChanged();
                         }
                     }
 
-                    // Fires for every real change, including the default replacement. The
-                    // arguments name "StateName" and carry neither old nor new value.
+                    // Fires for every real change, including the default replacement, with the old
+                    // and new names.
                     OnStateNameChanged(old, state);
                 } 
             }
@@ -123,12 +121,12 @@ namespace Ixtarex.Sequences
 
         public bool IsEntry
         {
-            get { return this.Equals(SequenceAsset.EntryState); }
+            get { return Sequence != null && this.Equals(Sequence.EntryState); }
         }
 
         public bool IsExit
         {
-            get { return this.Equals(SequenceAsset.ExitState); }
+            get { return Sequence != null && this.Equals(Sequence.ExitState); }
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Util;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Sequences
@@ -91,7 +90,7 @@ namespace Ixtarex.Sequences
                 {
                     if (i.Target is StateListener)
                     {
-                        if ((i.Target as StateListener).stateMethodMap.ContainsKey(oldState))
+                        if (oldState != null && (i.Target as StateListener).stateMethodMap.ContainsKey(oldState))
                         {
                             StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
                             (i.Target as StateListener).stateMethodMap[oldState].ExitState(this, eventArgs);
@@ -109,7 +108,7 @@ namespace Ixtarex.Sequences
                 {
                     if (i.Target is StateListener)
                     {
-                        if ((i.Target as StateListener).stateMethodMap.ContainsKey(state))
+                        if (state != null && (i.Target as StateListener).stateMethodMap.ContainsKey(state))
                         {
                             StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
                             (i.Target as StateListener).stateMethodMap[state].EnterState(this, eventArgs);
@@ -123,7 +122,7 @@ namespace Ixtarex.Sequences
                 {
                     if (i.Target is StateListener)
                     {
-                        if ((i.Target as StateListener).stateMethodMap.ContainsKey(state))
+                        if (state != null && (i.Target as StateListener).stateMethodMap.ContainsKey(state))
                         {
                             StateChangedEventArgs eventArgs = new StateChangedEventArgs(oldState, newState);
                             (i.Target as StateListener).stateMethodMap[state].PostEnterState(this, eventArgs);

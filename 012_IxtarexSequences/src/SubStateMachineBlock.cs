@@ -27,9 +27,9 @@ namespace Ixtarex.Sequences
 				// With a file set, the name is looked up in that file. Otherwise it is loaded by
 				// name alone.
 				if (file == null)
-					subSequence = App.LoadSequence(newValue);
+					subSequence = SequenceLoader.LoadSequence(newValue);
 				else
-					subSequence = App.LoadSequence(file, newValue);
+					subSequence = SequenceLoader.LoadSequence(file, newValue);
 			}
 		}
 
@@ -77,6 +77,24 @@ namespace Ixtarex.Sequences
 		#region Connection
 
 		public event PropertyChangedEventHandler SubStateMachineNameChanged;
+
+		/// <summary>
+		/// The file the sub state machine is looked up in; null loads it by name alone.
+		/// </summary>
+		[BlockProperty]
+		public string File
+		{
+			set { file = value; }
+		}
+
+		/// <summary>
+		/// The state the sub state machine is in; the host binds that state's events.
+		/// </summary>
+		public string Action { get; set; }
+
+		private string file;
+
+		private bool subSequenceLoaded;
 
 		private string subStateMachine;
 

@@ -16,8 +16,19 @@ namespace Ixtarex.Sequences
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// Succeeds once the child has run, whatever it gave; a running child keeps it running.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            BehaviorTreeFlowResult childResult = RunSingleChild(OutConnection, context, result);
+            Report(result, childResult == BehaviorTreeFlowResult.Running ? childResult : BehaviorTreeFlowResult.Success);
         }
     }
 }

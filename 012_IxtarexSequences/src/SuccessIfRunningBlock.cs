@@ -16,8 +16,19 @@ namespace Ixtarex.Sequences
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
+        public override void Init()
+        {
+            InConnection = AddControlPort(ControlType.In, new Connection("In"));
+            OutConnection = AddControlPort(ControlType.Out, new Connection("Out"));
+        }
+
+        /// <summary>
+        /// A running child counts as a success; success and failure pass through.
+        /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            BehaviorTreeFlowResult childResult = RunSingleChild(OutConnection, context, result);
+            Report(result, childResult == BehaviorTreeFlowResult.Running ? BehaviorTreeFlowResult.Success : childResult);
         }
     }
 }

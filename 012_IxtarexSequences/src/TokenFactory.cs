@@ -29,7 +29,7 @@ namespace Ixtarex.Sequences
 
         private static void CreateAssemblyFactories(Assembly assembly)
         {
-            foreach (Type type in assembly.GetTypes())
+            foreach (Type type in Utils.GetAllTypes(assembly))
             {
                 if (type.GetCustomAttributes(typeof(OperatorAttribute), false).Any())
                 {
@@ -49,6 +49,23 @@ namespace Ixtarex.Sequences
             // carrying it.
             OperatorAttribute operatorAtt = attributes.Where(a => a is OperatorAttribute).Single() as OperatorAttribute;
             Name = operatorAtt.Name;
+        }
+
+        /// <summary>
+        /// The operator registered under <paramref name="symbol"/>, null when none is.
+        /// </summary>
+        public static OperatorToken Create(string symbol)
+        {
+            TokenFactory factory;
+            return names.TryGetValue(symbol, out factory) ? (OperatorToken)Activator.CreateInstance(factory.TokenType) : null;
+        }
+
+        /// <summary>
+        /// Every operator symbol, longest first, so "&lt;=" is matched before "&lt;".
+        /// </summary>
+        public static IEnumerable<string> Symbols
+        {
+            get { return names.Keys.OrderByDescending(k => k.Length); }
         }
 
         public Type TokenType { get; private set; }

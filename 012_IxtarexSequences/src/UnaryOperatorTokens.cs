@@ -29,6 +29,14 @@ namespace Ixtarex.Sequences
                 return priority; 
             } 
         }
+
+        /// <summary>
+        /// Negates the number; a unary operator takes its operand as left and ignores right.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new DecimalToken(-TokenValues.Decimal(left));
+        }
     }
 
     /// <summary>
@@ -54,6 +62,14 @@ namespace Ixtarex.Sequences
             {
                 return priority;
             }
+        }
+
+        /// <summary>
+        /// Negates the boolean; a unary operator takes its operand as left and ignores right.
+        /// </summary>
+        public ValueToken Eval(ValueToken left, ValueToken right)
+        {
+            return new BoolToken(!TokenValues.Bool(left));
         }
     }
 }

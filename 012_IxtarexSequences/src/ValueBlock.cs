@@ -1,4 +1,3 @@
-using Ixtarex.Sequences.ValueTypes;
 using System;
 
 namespace Ixtarex.Sequences
@@ -10,6 +9,18 @@ namespace Ixtarex.Sequences
     {
         public virtual bool CanWrite { get; set; }
         public virtual Type DataType { get; }
+
+        /// <summary>
+        /// The value the block's ports start with: the default of its data type.
+        /// </summary>
+        protected object DefaultValue
+        {
+            get
+            {
+                Type type = DataType;
+                return type != null && type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
+            }
+        }
 
         public virtual void Set(IScriptContext context, object value)
         {

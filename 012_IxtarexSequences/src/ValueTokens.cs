@@ -13,6 +13,7 @@ namespace Ixtarex.Sequences
 
         public object Value
         {
+            get { return this.value; }
             // A non-string value is stored as null through the as-cast.
             set { this.value = value as string; }
         }
@@ -28,6 +29,7 @@ namespace Ixtarex.Sequences
 
         public object Value
         {
+            get { return this.value; }
             // Unboxing needs a boxed float exactly. A boxed double or int throws
             // InvalidCastException.
             set { this.value = (float)value; }
@@ -36,6 +38,8 @@ namespace Ixtarex.Sequences
 
     public class Vector3Token : ValueToken, Token
     {
+        private Vector3 value;
+
         public Vector3Token(Vector3 value)
         {
             Value = value;
@@ -43,7 +47,8 @@ namespace Ixtarex.Sequences
 
         public object Value
         {
-            set {}
+            get { return this.value; }
+            set { this.value = (Vector3)value; }
         }
     }
 
@@ -57,6 +62,7 @@ namespace Ixtarex.Sequences
 
         public object Value
         {
+            get { return this.value; }
             // Unboxing needs a boxed bool. Null throws.
             set { this.value = (bool)value; }
         }
@@ -72,6 +78,7 @@ namespace Ixtarex.Sequences
 
         public object Value
         {
+            get { return this.value; }
             // Any enum type is accepted, and null passes through.
             set { this.value = (Enum)value; }
         }

@@ -11,6 +11,9 @@ namespace Ixtarex.Sequences
         Extern,
         Global,
         Sequence,
-        Fiber
+        Fiber,
+        SubStateMachine,
+        Local,
+        Script
     }
 }

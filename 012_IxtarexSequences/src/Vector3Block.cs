@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Ixtarex.Sequences

@@ -44,9 +44,43 @@ namespace Ixtarex.Sequences
             Run(context, input, result, timeProperty.GetValueFromContext(context));
         }
 
+        /// <summary>
+        /// Each update of the waiting fiber adds its frame time to the elapsed time.
+        /// </summary>
+        public override void Resume(Connection input, IScriptContext context, RunResult result)
+        {
+            this.SetTimeElapsed(context, GetTimeElapsed(context) + context.DeltaTime);
+            Run(context, input, result, timeProperty.GetValueFromContext(context));
+        }
+
+        /// <summary>
+        /// Stays pending until the elapsed time reaches the wait, then goes on through Out.
+        /// </summary>
+        private void Run(IScriptContext context, Connection input, RunResult result, float time)
+        {
+            if (GetTimeElapsed(context) < time)
+                result.setPending();
+            else
+                result.NextConnection = OutConnection;
+        }
+
+        /// <summary>
+        /// A wait with no Time set or linked lasts no time.
+        /// </summary>
+        private void InitTimers()
+        {
+            timeProperty.DefaultValue = 0f;
+        }
+
+        private float GetTimeElapsed(IScriptContext context)
+        {
+            object timeElapsed = context.GetVariable(timeElapsedVarName);
+            return timeElapsed is float ? (float)timeElapsed : 0f;
+        }
+
         private void SetTimeElapsed(IScriptContext context, float timeElapsed)
         {
-            context.Set(timeElapsedVarName, timeElapsed);
+            context.SetVariable(timeElapsedVarName, timeElapsed);
         }
     }
 }

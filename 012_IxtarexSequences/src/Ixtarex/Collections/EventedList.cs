@@ -64,6 +64,7 @@ namespace Ixtarex.Collections
 
         public T this[int index]
         {
+            get { return list[index]; }
             set
             {
                 // ItemChanged reports the replaced (old) value, not the new one.
@@ -96,6 +97,40 @@ namespace Ixtarex.Collections
 
             list.Clear();
             OnChanged();
+        }
+
+        /// <summary>
+        /// Removes the first occurrence; nothing is raised when the item is not in the list.
+        /// </summary>
+        public bool Remove(T item)
+        {
+            int index = list.IndexOf(item);
+
+            if (index < 0)
+                return false;
+
+            RemoveAt(index);
+            return true;
+        }
+
+        public bool Contains(T item)
+        {
+            return list.Contains(item);
+        }
+
+        public int IndexOf(T item)
+        {
+            return list.IndexOf(item);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return list.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return list.GetEnumerator();
         }
 
         public void CopyTo(T[] array, int arrayIndex)

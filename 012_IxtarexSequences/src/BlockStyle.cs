@@ -1,0 +1,15 @@
+namespace Ixtarex.Sequences
+{
+    /// <summary>
+    /// How the editor draws a block; a hint only. Colours are 0xAARRGGBB.
+    /// </summary>
+    public class BlockStyle
+    {
+        public uint BackgroundColor;
+
+        /// <summary>
+        /// Drawing order: lower layers are drawn first.
+        /// </summary>
+        public int Layer;
+    }
+}
