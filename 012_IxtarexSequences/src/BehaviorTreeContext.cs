@@ -51,6 +51,26 @@ namespace Ixtarex.Sequences
             return parent.GetScriptOwner();
         }
 
+        public Script GetScript()
+        {
+            return parent.GetScript();
+        }
+
+        public SequenceVariables GlobalVariables
+        {
+            get { return parent.GlobalVariables; }
+        }
+
+        public Func<SequenceVariables> Local
+        {
+            get { return parent.Local; }
+        }
+
+        public object GetValue(Connection connection)
+        {
+            return parent.GetValue(connection);
+        }
+
         public float DeltaTime
         {
             get { return parent.DeltaTime; }
@@ -85,13 +105,11 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// The instance of that name, as the script's owner (an <see cref="EventManager"/>) knows
-        /// it; null when it knows none.
+        /// The instance of that name, as the context's script knows it; null when it knows none.
         /// </summary>
         public static object ResolveInstance(this IScriptContext context, string instanceName)
         {
-            EventManager manager = context.GetScriptOwner() as EventManager;
-            return manager != null ? manager[new InstanceField(instanceName)] : null;
+            return context.GetScript()[new InstanceField(instanceName)];
         }
 
         /// <summary>

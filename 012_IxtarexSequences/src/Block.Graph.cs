@@ -85,6 +85,14 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// The flow outputs of the block, in the order they were added.
+        /// </summary>
+        public IEnumerable<Connection> Outputs
+        {
+            get { return connections.Where(c => c.Type == ConnectionType.FlowOutput); }
+        }
+
+        /// <summary>
         /// Links arriving at this block.
         /// </summary>
         public IEnumerable<Link> InLinks
@@ -106,11 +114,38 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// The port of that name on one side: incoming (links arrive) or outgoing.
+        /// </summary>
+        public Connection FindConnectionByName(string connectionName, bool incoming)
+        {
+            return connections.FirstOrDefault(c => c.Name == connectionName && c.IsIncoming == incoming);
+        }
+
+        /// <summary>
+        /// The port named like <paramref name="connection"/> on the other side of the block (the
+        /// data input holding a switch output's case value, for one); null when there is none.
+        /// </summary>
+        public Connection FindConnection(Connection connection)
+        {
+            return connections.FirstOrDefault(c => c.Name == connection.Name && c != connection);
+        }
+
+        /// <summary>
         /// Adds a flow port: In enters the block, Out leaves it.
         /// </summary>
         public Connection AddControlPort(ControlType type, Connection connection)
         {
             return AddPort(connection, type == ControlType.In ? ConnectionType.FlowInput : ConnectionType.FlowOutput);
+        }
+
+        /// <summary>
+        /// Adds flow ports, each as <see cref="AddControlPort(ControlType, Connection)"/> does.
+        /// </summary>
+        public IEnumerable<Connection> AddControlPort(ControlType type, IEnumerable<Connection> connections)
+        {
+            foreach (Connection connection in connections)
+                AddControlPort(type, connection);
+            return connections;
         }
 
         /// <summary>
@@ -144,15 +179,15 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// A port added again under a name the block already has replaces the old port and takes
-        /// over its links, so blocks may build their ports anew on each Init.
+        /// A port added again under a name the block already has on the same side replaces the
+        /// old port and takes over its links, so blocks may build their ports anew on each Init.
         /// </summary>
         public Connection AddPort(Connection connection, ConnectionType type)
         {
             connection.Block = this;
             connection.Type = type;
 
-            int index = connections.FindIndex(c => c.Name == connection.Name);
+            int index = connections.FindIndex(c => c.Name == connection.Name && c.IsIncoming == connection.IsIncoming);
             if (index < 0)
             {
                 connections.Add(connection);
@@ -224,11 +259,11 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// The script a context runs for: the component owning it; null without a context.
+        /// The script a context runs; null without a context.
         /// </summary>
-        protected object FindScript(IScriptContext context)
+        protected Script FindScript(IScriptContext context)
         {
-            return context != null ? context.GetScriptOwner() : null;
+            return context != null ? context.GetScript() : null;
         }
 
         /// <summary>

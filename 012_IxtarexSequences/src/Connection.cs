@@ -153,6 +153,24 @@ namespace Ixtarex.Sequences
 	  }
 
 	  /// <summary>
+	  /// The value on this port, as a variable named like the port.
+	  /// </summary>
+	  public object GetProperty(IScriptContext context)
+	  {
+	    return context.GetValue(this);
+	  }
+
+	  /// <summary>
+	  /// Types the port like the value block <paramref name="block"/> when it is one.
+	  /// </summary>
+	  public void InitType(Block block)
+	  {
+	    ValueBlock valueBlock = block as ValueBlock;
+	    if (valueBlock != null && valueBlock.DataType != null)
+	      DataType = valueBlock.DataType;
+	  }
+
+	  /// <summary>
 	  /// A data port: one that carries a value rather than the flow.
 	  /// </summary>
 	  public bool DataConnection
@@ -238,6 +256,11 @@ namespace Ixtarex.Sequences
 	  }
 
 	  public bool Connected { get { return links.Count > 0; } }
+
+	  /// <summary>
+	  /// How many links the port has.
+	  /// </summary>
+	  public int Count { get { return links.Count; } }
 
 	  public bool IsOptional
 	  {

@@ -77,7 +77,7 @@ namespace Ixtarex.Sequences
 
                 // Behaviour-tree nodes run their children themselves; other blocks go on through
                 // their first flow output unless they name another.
-                Connection next = result.NextConnection;
+                Connection next = result.NextConnection ?? result.Out.FirstOrDefault() ?? result.Default.FirstOrDefault();
                 if (next == null && result.FlowResult == BehaviorTreeFlowResult.Undefined)
                     next = block.OutConnections.FirstOrDefault(c => c.Type == ConnectionType.FlowOutput);
 

@@ -274,6 +274,31 @@ namespace Ixtarex.Sequences
 			return parentContext.GetScriptOwner();
 		}
 
+		public Script GetScript()
+		{
+			return parentContext.GetScript();
+		}
+
+		public SequenceVariables GlobalVariables
+		{
+			get { return parentContext.GlobalVariables; }
+		}
+
+		SequenceVariables localVariables = new SequenceVariables();
+
+		/// <summary>
+		/// Gives this fiber's own variables.
+		/// </summary>
+		public System.Func<SequenceVariables> Local
+		{
+			get { return () => localVariables; }
+		}
+
+		public object GetValue(Connection connection)
+		{
+			return parentContext.GetValue(connection);
+		}
+
 		/// <summary>
 		/// The context this fiber runs under (the host, usually).
 		/// </summary>

@@ -23,6 +23,28 @@ namespace Ixtarex.Sequences
         float DeltaTime { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         /// <summary>
+        /// The script the context runs: its variables and named instances.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Script GetScript();
+
+        /// <summary>
+        /// Variables shared by every script.
+        /// </summary>
+        SequenceVariables GlobalVariables { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// Gives the variables local to the running fiber; null where there is no fiber.
+        /// </summary>
+        System.Func<SequenceVariables> Local { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        /// <summary>
+        /// The value on a port, as a variable named like the port.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        object GetValue(Connection connection);
+
+        /// <summary>
         /// The context this one runs under, null for the outermost (the host).
         /// </summary>
         IScriptContext ParentContext { [MethodImpl(MethodImplOptions.NoInlining)] get; }

@@ -73,6 +73,21 @@ namespace Ixtarex.Sequences
 
 		#endregion
 
+		/// <summary>
+		/// The output holding 1 (the one picked last), -1 when none does.
+		/// </summary>
+		private int getActiveIndex()
+		{
+			int i = 0;
+			foreach (Connection outConnection in outConnections)
+			{
+				if (outConnection.Value is int && (int)outConnection.Value == 1)
+					return i;
+				i++;
+			}
+			return -1;
+		}
+
 		#region Properties
 
 		[BlockProperty]

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Ixtarex.Sequences
 {
     public class RunResult
@@ -19,6 +21,12 @@ namespace Ixtarex.Sequences
         /// The value a block computed (an expression's result, for one).
         /// </summary>
         public object Result;
+
+        /// <summary>
+        /// The outputs to go on through (a switch's matching case), and the fallback ones.
+        /// </summary>
+        public List<Connection> Out = new List<Connection>();
+        public List<Connection> Default = new List<Connection>();
 
         /// <summary>
         /// Shorthands for the behaviour-tree outcomes, for <see cref="Return"/>.

@@ -374,6 +374,37 @@ namespace Ixtarex.Sequences
             return value;
         }
 
+        static SequenceVariables globalVariables = new SequenceVariables();
+
+        Script script;
+
+        /// <summary>
+        /// The owner's script, made with the host.
+        /// </summary>
+        public Script GetScript()
+        {
+            return script ?? (script = new Script(owner));
+        }
+
+        public SequenceVariables GlobalVariables
+        {
+            get { return globalVariables; }
+        }
+
+        /// <summary>
+        /// The host runs no fiber of its own.
+        /// </summary>
+        public Func<SequenceVariables> Local
+        {
+            get { return null; }
+        }
+
+        public object GetValue(Connection connection)
+        {
+            object value = connection.Value;
+            return new SequenceVariable(connection.Name, connection.DataType ?? (value != null ? value.GetType() : null), value);
+        }
+
         /// <summary>
         /// The host is the outermost context.
         /// </summary>

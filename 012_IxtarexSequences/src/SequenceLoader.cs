@@ -192,7 +192,7 @@ namespace Ixtarex.Sequences
                     if (sequenceProperty == null)
                         throw new SequenceException(string.Format("{0}: block {1} has no property {2}", filePath, block.Id, propertyName));
 
-                    sequenceProperty.Value = ParseValue(sequenceProperty.PropertyType, (string)property.Attribute("Value") ?? property.Value);
+                    sequenceProperty.Value = SequenceProperty.ParseValue(sequenceProperty.PropertyType, (string)property.Attribute("Value") ?? property.Value);
                 }
 
                 if (LoadStyles)
@@ -233,7 +233,8 @@ namespace Ixtarex.Sequences
             if (blockId == null || !blockIds.TryGetValue(blockId, out block))
                 throw new SequenceException(string.Format("{0}: a link names the unknown block {1}", filePath, blockId));
 
-            return block.FindConnectionByName(connectionId) ?? block.AddPort(new Connection(connectionId), type);
+            bool incoming = type == ConnectionType.FlowInput;
+            return block.FindConnectionByName(connectionId, incoming) ?? block.AddPort(new Connection(connectionId), type);
         }
 
         StateBlock FindState(string blockId)
@@ -253,21 +254,8 @@ namespace Ixtarex.Sequences
             if (property == null)
                 return false;
 
-            property.SetValue(block, ParseValue(property.PropertyType, text));
+            property.SetValue(block, SequenceProperty.ParseValue(property.PropertyType, text));
             return true;
-        }
-
-        static object ParseValue(Type type, string text)
-        {
-            Type target = Nullable.GetUnderlyingType(type) ?? type;
-
-            if (target == typeof(string) || text == null)
-                return text;
-            if (target.IsEnum)
-                return Enum.Parse(target, text, true);
-            if (typeof(CustomField).IsAssignableFrom(target) || target.GetConstructor(new[] { typeof(string) }) != null)
-                return Activator.CreateInstance(target, text);
-            return Convert.ChangeType(text, target, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>

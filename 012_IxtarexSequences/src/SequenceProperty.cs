@@ -121,6 +121,44 @@ namespace Ixtarex.Sequences
         #endregion
 
         /// <summary>
+        /// Reads a value of <paramref name="type"/> from its text: enums by member name, types
+        /// built from a string (the block fields) through that constructor, others as
+        /// invariant-culture conversions. Throws when the text is not such a value.
+        /// </summary>
+        public static object ParseValue(Type type, string text)
+        {
+            if (type == null)
+                return text;
+
+            Type target = Nullable.GetUnderlyingType(type) ?? type;
+
+            if (target == typeof(string) || target == typeof(object) || text == null)
+                return text;
+            if (target.IsEnum)
+                return Enum.Parse(target, text, true);
+            if (typeof(CustomField).IsAssignableFrom(target) || target.GetConstructor(new[] { typeof(string) }) != null)
+                return Activator.CreateInstance(target, text);
+            return Convert.ChangeType(text, target, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads a value with the type of <paramref name="info"/> (a member of the class that
+        /// types a variable); without a member the text is the value.
+        /// </summary>
+        public static object ParseValue(FieldOrPropertyInfo info, string text)
+        {
+            return info == null ? text : ParseValue(info.FieldOrPropertyType, text);
+        }
+
+        /// <summary>
+        /// A script variable holding <paramref name="value"/>, typed <paramref name="type"/>.
+        /// </summary>
+        public static AbstractSequenceProperty<object> CreateProperty(string name, Type type, object value)
+        {
+            return new SequenceVariable(name, type, value);
+        }
+
+        /// <summary>
         /// The type a property of a member of type <paramref name="memberType"/> holds: a nullable
         /// holds its underlying type.
         /// </summary>

@@ -47,9 +47,9 @@ namespace Ixtarex.Sequences
 
             // The first public static field or property of the named class is used to type and
             // parse the initial value.
-            FieldOrPropertyInfo systemInfo = Utility.FindMember(valueType.ClassName, MemberTypes.Field | MemberTypes.Property).FirstOrDefault(
+            FieldOrPropertyInfo systemInfo = Utility.FindMember(valueType.Value, MemberTypes.Field | MemberTypes.Property).FirstOrDefault(
                     vp => vp.IsPublic && vp.IsStatic);
-            Type systemType = systemInfo.NullCheck(s => s.VarType, valueType, s => s == null ? Utility.FindType(valueType.ClassName) : null);
+            Type systemType = systemInfo != null ? systemInfo.FieldOrPropertyType : Utility.FindType(valueType.Value);
                 
             AbstractSequenceProperty<object> p;
             switch (this.context)
@@ -58,7 +58,7 @@ namespace Ixtarex.Sequences
                     if (property == null)
                     {
                         ConnectionGet.DataType =
-                            Reflection.FindType(valueType);
+                            Utility.FindType(valueType);
                         FindScript(context).LocalVariables.Add(variableName, Sequences.SequenceProperty.CreateProperty(variableName,
                             systemType,
                             Sequences.SequenceProperty.ParseValue(systemInfo, initialValueStr)));
@@ -70,7 +70,7 @@ namespace Ixtarex.Sequences
                     if (context.GlobalVariables.GetProperty(variableName) == null)
                     {
                         ConnectionGet.DataType =
-                            Reflection.FindType(valueType);
+                            Utility.FindType(valueType);
                         context.GlobalVariables.Add(variableName, Sequences.SequenceProperty.CreateProperty(variableName,
                             systemType,
                             Sequences.SequenceProperty.ParseValue(systemInfo, initialValueStr)));
@@ -83,7 +83,7 @@ namespace Ixtarex.Sequences
                     if (property == null)
                     {
                         if (initialValue != null) Log("Adding script variable {0} with value {1}",
-                            variableName, initialValue.AssignmentString(v => v));
+                            variableName, initialValue);
                         else Log("Initial value is null");
                         // The name is taken from the block text before the first '=', trimmed,
                         // e.g. "score = 0" gives "score". This also replaces variableName.
@@ -104,7 +104,7 @@ namespace Ixtarex.Sequences
             // variable already existed.
             ConnectionGet.DataType = setConnection.DataType = p.Type;
 
-            initialValueStr.FromString(Reflection.FindType(valueType));
+            initialValue = Sequences.SequenceProperty.ParseValue(Utility.FindType(valueType), initialValueStr);
 
             Log("SCRIPT BLOCK '" + Text + "' of DType: " + DataType + ", initialValue: " + initialValueStr);
         }

@@ -1,5 +1,6 @@
 using System;
 using Ixtarex.Util;
+using Ixtarex.Engine;
 
 namespace Ixtarex.Sequences
 {
@@ -12,6 +13,8 @@ namespace Ixtarex.Sequences
     {
         private event EventHandler VectorChanged;
         Connection getConnection;
+
+        float value0, value1, value2;
 
         public Vector3Block()
         {
@@ -32,11 +35,15 @@ namespace Ixtarex.Sequences
             Init();
             if (context.GetScript().DefaultConnection != getConnection)
                 VectorChanged += Vector3Block_VectorChanged;
+            OnVectorChanged();
         }
 
+        /// <summary>
+        /// Puts the vector the components make on Get.
+        /// </summary>
         void Vector3Block_VectorChanged(object sender, EventArgs e)
         {
-            OnVectorChanged();
+            getConnection.Value = new Vector3(value0, value1, value2);
         }
 
         void OnVectorChanged()
