@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Ixtarex.Sequences
 {
@@ -99,9 +98,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public static Type ResolveType(this IScriptContext context, string className)
         {
-            if (className == null)
-                return null;
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className, false)).FirstOrDefault(t => t != null);
+            return Utility.FindType(className);
         }
 
         /// <summary>

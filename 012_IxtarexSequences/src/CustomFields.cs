@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace Ixtarex.Sequences
 {
@@ -46,19 +45,19 @@ namespace Ixtarex.Sequences
     }
 
     /// <summary>
-    /// The full name of the enum type an enum block gives members of.
+    /// A block field whose text may change, raising Changed each time it is set.
     /// </summary>
-    public class EnumTypeField
+    public class ChangingField
     {
         string value;
 
         public event EventHandler<EventArgs> Changed;
 
-        public EnumTypeField()
+        public ChangingField()
         {
         }
 
-        public EnumTypeField(string value)
+        public ChangingField(string value)
         {
             this.value = value;
         }
@@ -72,6 +71,21 @@ namespace Ixtarex.Sequences
                 if (Changed != null)
                     Changed(this, EventArgs.Empty);
             }
+        }
+    }
+
+    /// <summary>
+    /// The full name of the enum type an enum block gives members of.
+    /// </summary>
+    public class EnumTypeField : ChangingField
+    {
+        public EnumTypeField()
+        {
+        }
+
+        public EnumTypeField(string value)
+            : base(value)
+        {
         }
 
         /// <summary>
@@ -81,7 +95,8 @@ namespace Ixtarex.Sequences
         {
             get
             {
-                return value == null ? null : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(value, false)).FirstOrDefault(t => t != null && t.IsEnum);
+                Type type = Utility.FindType(Value);
+                return type != null && type.IsEnum ? type : null;
             }
         }
     }
@@ -89,30 +104,15 @@ namespace Ixtarex.Sequences
     /// <summary>
     /// The name of a member of the enum type <see cref="Source"/>.
     /// </summary>
-    public class EnumValueField
+    public class EnumValueField : ChangingField
     {
-        string value;
-
-        public event EventHandler<EventArgs> Changed;
-
         public EnumValueField()
         {
         }
 
         public EnumValueField(string value)
+            : base(value)
         {
-            this.value = value;
-        }
-
-        public string Value
-        {
-            get { return value; }
-            set
-            {
-                this.value = value;
-                if (Changed != null)
-                    Changed(this, EventArgs.Empty);
-            }
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace Ixtarex.Sequences
             get
             {
                 object member;
-                return Source != null && value != null && Enum.TryParse(Source, value, out member) ? member : null;
+                return Source != null && Value != null && Enum.TryParse(Source, Value, out member) ? member : null;
             }
         }
     }

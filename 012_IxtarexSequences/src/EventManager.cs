@@ -11,11 +11,6 @@ namespace Ixtarex.Sequences
         object this[InstanceField instanceName] { get; }
 
         /// <summary>
-        /// The text of the connection a method block fires its trigger through.
-        /// </summary>
-        const string TriggerConnectionText = "Trigger";
-
-        /// <summary>
         /// Event arguments that want to know when the event block has handed their event on.
         /// </summary>
         public interface ICoveredEvent

@@ -54,6 +54,24 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// Runs the children in order while they give <paramref name="passOn"/>: the first child
+        /// giving anything else gives the node's result; when all give it, so does the node.
+        /// </summary>
+        protected void RunChildrenWhile(BehaviorTreeFlowResult passOn, Connection outConnection, IScriptContext context, RunResult result)
+        {
+            foreach (Link child in Children(outConnection))
+            {
+                BehaviorTreeFlowResult childResult = RunChild(child, context, result);
+                if (childResult != passOn)
+                {
+                    Report(result, childResult);
+                    return;
+                }
+            }
+            Report(result, passOn);
+        }
+
+        /// <summary>
         /// Runs the decorated child; a decorator without a child fails.
         /// </summary>
         protected BehaviorTreeFlowResult RunSingleChild(Connection outConnection, IScriptContext context, RunResult result)

@@ -27,16 +27,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            foreach (Link child in Children(OutConnection))
-            {
-                BehaviorTreeFlowResult childResult = RunChild(child, context, result);
-                if (childResult != BehaviorTreeFlowResult.Failure)
-                {
-                    Report(result, childResult);
-                    return;
-                }
-            }
-            Report(result, BehaviorTreeFlowResult.Failure);
+            RunChildrenWhile(BehaviorTreeFlowResult.Failure, OutConnection, context, result);
         }
     }
 }

@@ -299,22 +299,24 @@ namespace Ixtarex.Sequences
 
 		void debugContext_Continue(object sender, EventArgs e)
 		{
-			Fiber fiber = currentDebugFiber;
-			if (fiber != null)
-			{
-				currentDebugFiber = null;
-				fiber.Continue();
-				RunFiber(fiber);
-			}
+			RunDebugFiber(f => f.Continue());
 		}
 
 		void debugContext_Step(object sender, EventArgs e)
+		{
+			RunDebugFiber(f => f.Step());
+		}
+
+		/// <summary>
+		/// Gives the stopped fiber the debugger's order and runs it on.
+		/// </summary>
+		void RunDebugFiber(Action<Fiber> order)
 		{
 			Fiber fiber = currentDebugFiber;
 			if (fiber != null)
 			{
 				currentDebugFiber = null;
-				fiber.Step();
+				order(fiber);
 				RunFiber(fiber);
 			}
 		}

@@ -27,16 +27,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            foreach (Link child in Children(OutConnection))
-            {
-                BehaviorTreeFlowResult childResult = RunChild(child, context, result);
-                if (childResult != BehaviorTreeFlowResult.Success)
-                {
-                    Report(result, childResult);
-                    return;
-                }
-            }
-            Report(result, BehaviorTreeFlowResult.Success);
+            RunChildrenWhile(BehaviorTreeFlowResult.Success, OutConnection, context, result);
         }
     }
 }

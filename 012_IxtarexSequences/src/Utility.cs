@@ -49,10 +49,5 @@ namespace Ixtarex.Sequences
         {
             return value ?? fallback;
         }
-
-        public static bool ClassImplementsInterface(Type type, Type interfaceType)
-        {
-            return type != null && interfaceType.IsAssignableFrom(type);
-        }
     }
 }
