@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Templates.Serialization;
-using Ixtarex.Templates.Mapping;
 
 namespace Ixtarex.Templates
 {

@@ -360,7 +360,7 @@ namespace Ixtarex.Templates
 			if (currBase != null)
 			{
 				// Walks the base's children from last to first.
-				for (var i = currBase.nodes.Count - 1; i >= 0; i--)
+				for (var i = currBase.Count - 1; i >= 0; i--)
 				{
 					var node = currBase.nodes[i];
 					// An index item named "0" counts as unnamed when matching.
@@ -434,7 +434,7 @@ namespace Ixtarex.Templates
 								{
 									var parentBase = node.Base;
 									var parentExtendType = parentBase.GetValue(TNode.TypeName, currBase.Root);
-									var parentDomain = (parentBase as TObject)?.GetAnnotation(Constants.DomainAnnotation, Constants.Base);
+									var parentDomain = (parentBase as TObject)?.GetAnnotation(Constants.DomainAnnotation, Constants.Base) as string;
 
 									if (!parentExtendType.IsEmpty)
 									{
@@ -688,7 +688,7 @@ namespace Ixtarex.Templates
 			{
 				if (value)
 				{
-					this.Add(new TName("Sealed", TNameType.Boolean) { Value = new TValue(true) });
+					this.Add(SealedName + new TValue(true));
 				}
 				else
 				{

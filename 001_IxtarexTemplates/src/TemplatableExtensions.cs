@@ -32,7 +32,22 @@ namespace Ixtarex.Templates
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void SetPropertyValue<T> (this ITemplatable instance, String name, T value)
-		{ }
+		{
+			var memberName = new TName (name);
+
+			// The value goes into the instance's own template, so applying it again keeps it.
+			instance.BreakTopLevelTemplate ();
+
+			var node = instance.Template[memberName];
+
+			if (node != null)
+				node.SetValue (value);
+			else
+				instance.Template[memberName] = TObject.From (value);
+
+			TemplateActivator.GetBinder (instance.GetType (), null).SetNodeValue (instance, memberName, value);
+			instance.SetTemplateOverride (memberName, true);
+		}
 
 		/// <summary>
 		/// Sets the property overriden, its value will be sealed after calling this method and calling <see cref="ITemplatable.ApplyTemplate()"/>.
@@ -41,28 +56,64 @@ namespace Ixtarex.Templates
 		/// <param name="value"></param>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void SetPropertyOverriden (this ITemplatable instance, String name, Boolean value)
-		{ }
+		{
+			instance.SetTemplateOverride (new TName (name), value);
+		}
 
 		/// <summary>
 		/// Resets the specified property name, if current template has a property specified this will be used in the next <see cref="ITemplatable.ApplyTemplate()"/> call.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void ResetProperty (this ITemplatable instance, String name)
-		{ }
+		{
+			var memberName = new TName (name);
+			var template = instance.Template;
+
+			instance.SetTemplateOverride (memberName, false);
+
+			if (template == null)
+				return;
+
+			// Only the instance's own template loses the value; a shared one stays as it is.
+			if (template.GetAnnotation (Constants.InstanceAnnotation) != null)
+				template[memberName] = null;
+
+			var inherited = template.ExtendsNodes (instance.TemplateLayer).FirstOrDefault (n => n.Name.Equals (memberName));
+
+			if (inherited != null)
+				TemplateActivator.GetBinder (instance.GetType (), null).ApplyMember (instance, inherited, new TemplateContext ());
+		}
 
 		/// <summary>
 		/// Sets the template layer, layer can be removed from list and if "null" value will be ignored.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void SetTemplateLayer (this ITemplatable instance, String layer)
-		{ }
+		{
+			if (layer == null)
+				return;
+
+			instance.TemplateLayer = layer;
+			instance.Template?.ApplyTo (instance);
+		}
 
 		/// <summary>
 		/// Breaks the top level template.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void BreakTopLevelTemplate (this ITemplatable instance)
-		{ }
+		{
+			var template = instance.Template;
+
+			if (template != null && template.GetAnnotation (Constants.InstanceAnnotation) != null)
+				return;
+
+			var own = new TObject ();
+
+			own.SetAnnotation (Constants.InstanceAnnotation, true);
+			own.DeclaredBase = template;
+			instance.Template = own;
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static void BreakTree (this ITemplatable instance)
@@ -88,7 +139,9 @@ namespace Ixtarex.Templates
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void ApplyTo (this ITemplatable instance, TObject template)
-		{ }
+		{
+			template.ApplyTo (instance);
+		}
 
 		/// <summary>
 		/// Warns that an instance has changed and propagates the changes to the instances that uses this template recursively.
@@ -109,7 +162,11 @@ namespace Ixtarex.Templates
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void UnbindTemplate (this ITemplatable instance)
-		{ }
+		{
+			// The members keep the values they have.
+			instance.Template = null;
+			instance.TemplateConverter = null;
+		}
 		#endregion
 
 		#region XDocTemplate object
@@ -124,7 +181,12 @@ namespace Ixtarex.Templates
 			ITemplatable instance,
 			ApplyOptions options = ApplyOptions.Default,
 			TemplateContext context = null)
-		{ }
+		{
+			context = context ?? new TemplateContext ();
+
+			TemplateActivator.GetBinder (instance.GetType (), context).Apply (instance, template, context);
+			context.LateResolveReferences ();
+		}
 		#endregion
 	}
 }

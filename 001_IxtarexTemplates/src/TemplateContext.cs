@@ -31,7 +31,14 @@ namespace Ixtarex.Templates
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public TemplateContext (TemplateContext baseContext)
-		{ }
+		{
+			this.baseContext = baseContext;
+			this.converters = new List<ITemplateConverter> ();
+			this.resolvers = new List<ITemplateTypeResolver> ();
+			this.unresolvedReferences = new List<UnresolvedReference> ();
+			this.data = new Dictionary<String, Object> ();
+			this.instances = new Stack<Object> ();
+		}
 		
 		/// <summary>
 		/// With defaultBase true the new context chains to TemplateActivator.DefaultContext; false
@@ -44,16 +51,34 @@ namespace Ixtarex.Templates
 
 		public Object this [String key] {
 			[MethodImpl (MethodImplOptions.NoInlining)]
-			set { }
+			set { Set (key, value); }
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Set (String key, Object value)
-		{ }
+		{
+			data[key] = value;
+		}
+
+		/// <summary>
+		/// Gets the value set under the key here, else in the base chain; default when none.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public T Get<T> (String key)
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				if (context.data.TryGetValue (key, out var value))
+					return value is T typed ? typed : default (T);
+			}
+
+			return default (T);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void PushInstance (Object instance)
-		{ }
+		{
+			instances.Push (instance);
+		}
 
 		/// <summary>
 		/// Yields this context's instances before those of its base chain. A stack enumerates
@@ -87,7 +112,9 @@ namespace Ixtarex.Templates
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddConverter (ITemplateConverter converter)
-		{ }
+		{
+			this.converters.Add (converter);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddTypeResolver (ITemplateTypeResolver resolver)
@@ -95,9 +122,77 @@ namespace Ixtarex.Templates
 			this.resolvers.Add (resolver);
 		}
 
+		/// <summary>
+		/// The type of the nodes that name none and whose target type says nothing; unset here, the
+		/// base chain's.
+		/// </summary>
 		public String DefaultTypeName {
 			[MethodImpl (MethodImplOptions.NoInlining)]
-			set { }
+			get { return defaultTypeName ?? baseContext?.DefaultTypeName; }
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set { defaultTypeName = value; }
+		}
+
+		/// <summary>
+		/// The first converter of this context, then of the base chain, that handles the type.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal ITemplateConverter FindConverter (Type type)
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				// The latest added wins.
+				for (var i = context.converters.Count - 1; i >= 0; i--) {
+					if (context.converters[i].CanConvert (type))
+						return context.converters[i];
+				}
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Resolves a type name through the resolvers of this context and its base chain; then,
+		/// as a full name, through the loaded assemblies.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal Type ResolveType (String typeName)
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				for (var i = context.resolvers.Count - 1; i >= 0; i--) {
+					var type = context.resolvers[i].ResolveType (typeName);
+					if (type != null)
+						return type;
+				}
+			}
+
+			var found = Type.GetType (typeName);
+			if (found != null)
+				return found;
+
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies ()) {
+				found = assembly.GetType (typeName);
+				if (found != null)
+					return found;
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// The name a template gives the type: a resolver's, else the full name.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal String GetTypeName (Type type)
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				for (var i = context.resolvers.Count - 1; i >= 0; i--) {
+					var name = context.resolvers[i].GetTypeName (type);
+					if (name != null)
+						return name;
+				}
+			}
+
+			return type.FullName;
 		}
 	}
 }

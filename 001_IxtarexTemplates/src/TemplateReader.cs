@@ -40,6 +40,28 @@ namespace Ixtarex.Templates
 		public abstract IEnumerable<string> GetLayerNames();
 
 		/// <summary>
+		/// Creates the reader registered for the extension, else the default reader, on the stream.
+		/// </summary>
+		/// <param name="extension">The extension, with its dot.</param>
+		/// <param name="stream">The stream.</param>
+		/// <param name="sourceName">The name of the source file.</param>
+		/// <returns>TemplateReader.</returns>
+		/// <exception cref="Ixtarex.Templates.TemplateException">No reader for the extension.</exception>
+		public static TemplateReader CreateReader(string extension, Stream stream, string sourceName = null)
+		{
+			if (!readers.TryGetValue(extension ?? string.Empty, out var type))
+			{
+				type = defaultReader;
+			}
+			if (type == null)
+			{
+				throw new TemplateException(TemplateErrors.E0302_NO_READER(extension));
+			}
+
+			return (TemplateReader)Activator.CreateInstance(type, stream, sourceName);
+		}
+
+		/// <summary>
 		/// Registers the default reader.
 		/// </summary>
 		/// <param name="type">The type.</param>

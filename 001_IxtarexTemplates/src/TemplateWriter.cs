@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using Ixtarex.Templates.Serialization;
 
 namespace Ixtarex.Templates
 {
@@ -31,6 +30,28 @@ namespace Ixtarex.Templates
 		/// <param name="template">The template to write.</param>
 		/// <param name="declaredLayers">The list of resolved layers.</param>
 		public abstract void WriteDefaultTemplate(TObject template, IEnumerable<string> declaredLayers = null);
+
+		/// <summary>
+		/// Creates the writer registered for the extension, else the default writer, on the stream.
+		/// </summary>
+		/// <param name="extension">The extension, with its dot.</param>
+		/// <param name="stream">The stream.</param>
+		/// <param name="targetName">The name of the target file.</param>
+		/// <returns>TemplateWriter.</returns>
+		/// <exception cref="Ixtarex.Templates.TemplateException">No writer for the extension.</exception>
+		public static TemplateWriter CreateWriter(string extension, Stream stream, string targetName = null)
+		{
+			if (!writers.TryGetValue(extension ?? string.Empty, out var type))
+			{
+				type = defaultWriter;
+			}
+			if (type == null)
+			{
+				throw new TemplateException(TemplateErrors.E0301_NO_WRITER(extension));
+			}
+
+			return (TemplateWriter)Activator.CreateInstance(type, stream, targetName);
+		}
 
 		/// <summary>
 		/// Registers the default writer.
