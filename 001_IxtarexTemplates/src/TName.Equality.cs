@@ -59,10 +59,5 @@ namespace Ixtarex.Templates
 		{
 			return new TName(name);
 		}
-
-		public override string ToString()
-		{
-			return type == TNameType.ME ? name : name + "|" + type;
-		}
 	}
 }

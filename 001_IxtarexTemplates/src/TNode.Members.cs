@@ -321,10 +321,5 @@ namespace Ixtarex.Templates
 		{
 			return new TEntry(name);
 		}
-
-		public override string ToString()
-		{
-			return Path;
-		}
 	}
 }

@@ -460,7 +460,8 @@ namespace Ixtarex.Templates
 									node = parentBase;
 								}
 
-								tempNode.DeclaredBase = node.Count > 0 ? node : null;
+								// With no base chain climbed, node is tempNode itself, which is not its own base.
+								tempNode.DeclaredBase = node != tempNode && node.Count > 0 ? node : null;
 							}
 
 							if (validNodes > TNameType.Empty)

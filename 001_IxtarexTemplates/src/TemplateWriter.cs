@@ -14,7 +14,7 @@ namespace Ixtarex.Templates
 		/// <summary>
 		/// The function that creates a stream for the specified file name.
 		/// </summary>
-		public static Func<string, Stream> FileOpenWrite = File.OpenWrite;
+		public static Func<string, Stream> FileOpenWrite = File.Create;
 		/// <summary>
 		/// The default writer type.
 		/// </summary>
