@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Util;
@@ -157,25 +158,8 @@ namespace Ixtarex.Templates
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal Type ResolveType (String typeName)
 		{
-			for (var context = this; context != null; context = context.baseContext) {
-				for (var i = context.resolvers.Count - 1; i >= 0; i--) {
-					var type = context.resolvers[i].ResolveType (typeName);
-					if (type != null)
-						return type;
-				}
-			}
-
-			var found = Type.GetType (typeName);
-			if (found != null)
-				return found;
-
-			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies ()) {
-				found = assembly.GetType (typeName);
-				if (found != null)
-					return found;
-			}
-
-			return null;
+			return AskResolvers (resolver => resolver.ResolveType (typeName)) ?? Type.GetType (typeName) ??
+				AppDomain.CurrentDomain.GetAssemblies ().Select (assembly => assembly.GetType (typeName)).FirstOrDefault (type => type != null);
 		}
 
 		/// <summary>
@@ -184,15 +168,25 @@ namespace Ixtarex.Templates
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal String GetTypeName (Type type)
 		{
+			return AskResolvers (resolver => resolver.GetTypeName (type)) ?? type.FullName;
+		}
+
+		/// <summary>
+		/// The first answer of the resolvers of this context, then of the base chain; the latest
+		/// added is asked first.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		T AskResolvers<T> (Func<ITemplateTypeResolver, T> ask) where T : class
+		{
 			for (var context = this; context != null; context = context.baseContext) {
 				for (var i = context.resolvers.Count - 1; i >= 0; i--) {
-					var name = context.resolvers[i].GetTypeName (type);
-					if (name != null)
-						return name;
+					var answer = ask (context.resolvers[i]);
+					if (answer != null)
+						return answer;
 				}
 			}
 
-			return type.FullName;
+			return null;
 		}
 	}
 }
