@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Util;
@@ -31,7 +32,14 @@ namespace Ixtarex.Templates
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public TemplateContext (TemplateContext baseContext)
-		{ }
+		{
+			this.baseContext = baseContext;
+			this.converters = new List<ITemplateConverter> ();
+			this.resolvers = new List<ITemplateTypeResolver> ();
+			this.unresolvedReferences = new List<UnresolvedReference> ();
+			this.data = new Dictionary<String, Object> ();
+			this.instances = new Stack<Object> ();
+		}
 		
 		/// <summary>
 		/// With defaultBase true the new context chains to TemplateActivator.DefaultContext; false
@@ -44,16 +52,34 @@ namespace Ixtarex.Templates
 
 		public Object this [String key] {
 			[MethodImpl (MethodImplOptions.NoInlining)]
-			set { }
+			set { Set (key, value); }
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Set (String key, Object value)
-		{ }
+		{
+			data[key] = value;
+		}
+
+		/// <summary>
+		/// Gets the value set under the key here, else in the base chain; default when none.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public T Get<T> (String key)
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				if (context.data.TryGetValue (key, out var value))
+					return value is T typed ? typed : default (T);
+			}
+
+			return default (T);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void PushInstance (Object instance)
-		{ }
+		{
+			instances.Push (instance);
+		}
 
 		/// <summary>
 		/// Yields this context's instances before those of its base chain. A stack enumerates
@@ -87,7 +113,9 @@ namespace Ixtarex.Templates
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddConverter (ITemplateConverter converter)
-		{ }
+		{
+			this.converters.Add (converter);
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddTypeResolver (ITemplateTypeResolver resolver)
@@ -95,9 +123,70 @@ namespace Ixtarex.Templates
 			this.resolvers.Add (resolver);
 		}
 
+		/// <summary>
+		/// The type of the nodes that name none and whose target type says nothing; unset here, the
+		/// base chain's.
+		/// </summary>
 		public String DefaultTypeName {
 			[MethodImpl (MethodImplOptions.NoInlining)]
-			set { }
+			get { return defaultTypeName ?? baseContext?.DefaultTypeName; }
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set { defaultTypeName = value; }
+		}
+
+		/// <summary>
+		/// The first converter of this context, then of the base chain, that handles the type.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal ITemplateConverter FindConverter (Type type)
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				// The latest added wins.
+				for (var i = context.converters.Count - 1; i >= 0; i--) {
+					if (context.converters[i].CanConvert (type))
+						return context.converters[i];
+				}
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Resolves a type name through the resolvers of this context and its base chain; then,
+		/// as a full name, through the loaded assemblies.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal Type ResolveType (String typeName)
+		{
+			return AskResolvers (resolver => resolver.ResolveType (typeName)) ?? Type.GetType (typeName) ??
+				AppDomain.CurrentDomain.GetAssemblies ().Select (assembly => assembly.GetType (typeName)).FirstOrDefault (type => type != null);
+		}
+
+		/// <summary>
+		/// The name a template gives the type: a resolver's, else the full name.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		internal String GetTypeName (Type type)
+		{
+			return AskResolvers (resolver => resolver.GetTypeName (type)) ?? type.FullName;
+		}
+
+		/// <summary>
+		/// The first answer of the resolvers of this context, then of the base chain; the latest
+		/// added is asked first.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		T AskResolvers<T> (Func<ITemplateTypeResolver, T> ask) where T : class
+		{
+			for (var context = this; context != null; context = context.baseContext) {
+				for (var i = context.resolvers.Count - 1; i >= 0; i--) {
+					var answer = ask (context.resolvers[i]);
+					if (answer != null)
+						return answer;
+				}
+			}
+
+			return null;
 		}
 	}
 }
