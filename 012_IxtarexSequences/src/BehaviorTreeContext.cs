@@ -94,14 +94,6 @@ namespace Ixtarex.Sequences
     public static class ScriptContextExtensions
     {
         /// <summary>
-        /// The type of that full name among the loaded assemblies, null when none has it.
-        /// </summary>
-        public static Type ResolveType(this IScriptContext context, string className)
-        {
-            return Utility.FindType(className);
-        }
-
-        /// <summary>
         /// The instance of that name, as the context's script knows it; null when it knows none.
         /// </summary>
         public static object ResolveInstance(this IScriptContext context, string instanceName)

@@ -83,7 +83,7 @@ namespace Ixtarex.Sequences
 				// below reports that no object is specified.
 				if (instanceName == null || instanceName.Value == null)
 				{
-					classType = context.ResolveType(className.Value);
+					classType = Utility.FindType(className.Value);
 
 					if (classType == null)
 					{

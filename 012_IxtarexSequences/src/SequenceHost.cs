@@ -201,10 +201,7 @@ namespace Ixtarex.Sequences
             // The event's fiber starts at the connection that fired.
             Fiber eventFiber = new Fiber(Sequence);
             eventFiber.Init(this, e.OutConnection);
-            pendingFibers.Add(eventFiber);
-
-            currentFibers.Add(pendingFibers.Last());
-            pendingFibers.Remove(eventFiber);
+            currentFibers.Add(eventFiber);
             
             Resume();
         }
