@@ -1,7 +1,17 @@
 namespace Ixtarex.Sequences
 {
-    public abstract class ActionBlock : ScriptBlock
+    public class ActionBlock : ScriptBlock
     {
+        /// <summary>
+        /// The action the block stands for ("instance.action" once a state machine is flattened).
+        /// </summary>
+        public string Action { get; set; }
+
+        /// <summary>
+        /// The name of the instance the action runs on.
+        /// </summary>
+        public new string Instance { get; set; }
+
         /// <summary>
         /// Run gets the incoming connection and writes its outcome into the result it is given.
         /// </summary>

@@ -175,6 +175,8 @@ namespace Ixtarex.Sequences
             Connection connection = AddDataPort(type, new Connection(portName));
             property.Bind(portName, connection, this);
             properties[portName] = property;
+            propertiesList.RemoveAll(p => p.Name == property.Name);
+            propertiesList.Add(property);
             return connection;
         }
 

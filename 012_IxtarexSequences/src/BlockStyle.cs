@@ -11,5 +11,10 @@ namespace Ixtarex.Sequences
         /// Drawing order: lower layers are drawn first.
         /// </summary>
         public int Layer;
+
+        /// <summary>
+        /// The rows of ports the block is drawn with.
+        /// </summary>
+        public int Rows;
     }
 }

@@ -41,6 +41,13 @@ namespace Ixtarex.Sequences
 	  public Connection(string name) : this(name, null, ConnectionType.Input)
 	  {
 	  }
+
+	  /// <summary>
+	  /// A port whose name, type and owner are set by an initializer.
+	  /// </summary>
+	  public Connection() : this(null)
+	  {
+	  }
 	  #endregion
 
 	  protected virtual void OnChanged()
@@ -289,5 +296,29 @@ namespace Ixtarex.Sequences
 			m_Block = value;
         }
 	  }
+
+	  /// <summary>
+	  /// The block the port belongs to.
+	  /// </summary>
+	  public Block Owner
+	  {
+		get { return Block; }
+		set { Block = value; }
+	  }
+
+	  /// <summary>
+	  /// A port the editor does not show.
+	  /// </summary>
+	  public bool Hidden { get; set; }
+
+	  /// <summary>
+	  /// The colour the editor draws the port in, 0xAARRGGBB; the loader's link styles take it.
+	  /// </summary>
+	  public uint Color { get; set; }
+
+	  /// <summary>
+	  /// What the editor knows of the port's kind; null for a plain port.
+	  /// </summary>
+	  public BlockInfo Info { get; set; }
 	}
 }

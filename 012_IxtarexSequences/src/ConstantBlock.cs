@@ -11,6 +11,7 @@ namespace Ixtarex.Sequences
     {
         private string constantValueStr;
         private object constantValue;
+        private SequenceProperty value = new StringProperty();
 
         public ConstantBlock()
         {   
@@ -20,7 +21,16 @@ namespace Ixtarex.Sequences
         {
             ValueConnection = AddDataPort(SequencePropertyType.Output, new Connection("Value"));
             Changed += ConstantBlock_Changed;
-            Init(constantValueStr);
+            Init(constantValueStr ?? value.Value as string);
+        }
+
+        /// <summary>
+        /// The constant as a property; its text stands when no <see cref="ConstantValue"/> is set.
+        /// </summary>
+        public SequenceProperty Value
+        {
+            get { return value; }
+            set { this.value = value; }
         }
 
         /// <summary>

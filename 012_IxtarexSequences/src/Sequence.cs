@@ -372,6 +372,14 @@ namespace Ixtarex.Sequences
         /// </summary>
         public StateBlock EntryState { get; set; }
 
+        /// <summary>
+        /// The blocks of the sequence that act on an instance.
+        /// </summary>
+        public List<Block> InstancesList
+        {
+            get { return blocks.Where(b => b.Instance != null).ToList(); }
+        }
+
         public StateBlock ExitState { get; set; }
 
         public SequenceDebugContext DebugContext

@@ -503,7 +503,7 @@ namespace Ixtarex.Sequences
     /// <summary>
     /// Source and Target can only be set inside this assembly. Sequence.ChangeLink relies on this.
     /// </summary>
-    public class Link
+    public partial class Link
     {
         public event EventHandler Changed;
         SerialHints serialHints;

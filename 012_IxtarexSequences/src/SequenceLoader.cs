@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Util;
+using Ixtarex.Engine;
 
 namespace Ixtarex.Sequences
 {
@@ -296,10 +297,18 @@ namespace Ixtarex.Sequences
             }
         }
 
-#if STATE_MACHINE_FLATTENING
-        // Link styling and the flattening of state machines into one sequence work on a graph model
-        // (block infos, border hints, state machine references, flow operator and and-blocks,
-        // cloners, scene properties) that this project does not hold; they stay out of the build.
+        /// <summary>
+        /// A styled block is drawn with as many rows as it has shown ports on its fuller side.
+        /// </summary>
+        void UpdateBlockSizeData(Block block)
+        {
+            if (block.Style != null)
+            {
+                var shown = block.ConnectionsList.Where(c => !c.Hidden).ToList();
+                block.Style.Rows = System.Math.Max(shown.Count(c => c.IsIncoming), shown.Count(c => !c.IsIncoming));
+            }
+        }
+
         /// <summary>
         /// Both connection ids must exist on their blocks. FirstOrDefault returns null for a
         /// missing one, and the colour reads below would then throw.
@@ -360,7 +369,7 @@ namespace Ixtarex.Sequences
                     // With instance "Door", state "Open" and value "count" this gives
                     // "_Door_Open_count", so values from different states stay distinct once
                     // merged into one parent.
-                    return "_" + state.Instance.Name + "_" + state.StateName + "_" + valueName;
+                    return "_" + state.Instance.Value + "_" + state.StateName + "_" + valueName;
                 };
 
                 // The state machine must be a StateMachineReference; any other type yields null
@@ -483,7 +492,7 @@ namespace Ixtarex.Sequences
 
                         stateMachine.AddBlock(ScriptCurrentState);
 
-                        var OperatorEqual = FlowOperatorBlock.Operator(FlowOperatorBlock.EQUAL);
+                        var OperatorEqual = FlowOperatorBlock.CreateOperatorBlock(FlowOperatorBlock.EQUAL);
 
                         stateMachine.AddBlock(OperatorEqual);
 
@@ -622,7 +631,7 @@ namespace Ixtarex.Sequences
 
                             if (block.Instance != null)
                             {
-                                instanceName = block.Instance.Name;
+                                instanceName = block.Instance.Value;
 
                                 // A property on the block may override the instance name.
                                 block.FindPropertyValueByName(ref instanceName);
@@ -671,7 +680,7 @@ namespace Ixtarex.Sequences
                                 // remove hidden connection
                                 else if (connection.Hidden)
                                 {
-                                    foreach (var link in block.LinksList.Where(e => e.OriginConnection == connection || e.DestinationConnection == connection))
+                                    foreach (var link in block.LinksList.Where(e => e.OriginConnection == connection || e.DestinationConnection == connection).ToArray())
                                     {
                                         // Both link ends are cleared before the link is deleted.
                                         link.OriginConnection = null;
@@ -781,7 +790,7 @@ namespace Ixtarex.Sequences
                                     // item type.
                                     if (e.PropertyInfo == null)
                                     {
-                                        e.PropertyInfo = FieldOrPropertyInfo.Create(e.PropertyName, e.PropertyItemType);
+                                        e.PropertyInfo = e.PropertyItemType.GetAllFieldsOrProperties().FirstOrDefault(m => m.Name == e.PropertyName);
                                     }
 
                                     // Writes the signature value into the instance before its
@@ -908,7 +917,7 @@ namespace Ixtarex.Sequences
                         else
                             state.DeleteChildLink(link);
 
-                        state.AddChildLink(link);
+                        state.AddLink(link);
                     }
 
                     // passes substate machine variable to its parent
@@ -1077,7 +1086,6 @@ namespace Ixtarex.Sequences
                 }
             }
         }
-#endif
         #endregion
     }
 }

@@ -72,7 +72,7 @@ namespace Ixtarex.Sequences
 
         FieldOrPropertyInfo propertyInfo;
 
-        Block instance;
+        internal Block instance;
 
         bool useConnection;
 
@@ -204,7 +204,7 @@ namespace Ixtarex.Sequences
         public FieldOrPropertyInfo PropertyInfo
         {
             get { return propertyInfo; }
-            private set { propertyInfo = value; }
+            set { propertyInfo = value; }
         }
 
         /// <summary>
@@ -230,7 +230,48 @@ namespace Ixtarex.Sequences
         public Connection Connection
         {
             get { return connection; }
-            private set { connection = value; }
+            set { connection = value; }
+        }
+
+        /// <summary>
+        /// A property stands for the port it is bound to wherever a port is expected.
+        /// </summary>
+        public static implicit operator Connection(SequenceProperty property)
+        {
+            return property != null ? property.Connection : null;
+        }
+
+        /// <summary>
+        /// The property's name, as <see cref="Name"/> holds it.
+        /// </summary>
+        public string PropertyName
+        {
+            get { return Name; }
+        }
+
+        /// <summary>
+        /// The object the property holds, as <see cref="Value"/> does.
+        /// </summary>
+        public object PropertyValue
+        {
+            get { return Value; }
+            set { Value = value; }
+        }
+
+        /// <summary>
+        /// The type of the object the property holds.
+        /// </summary>
+        public Type PropertyItemType
+        {
+            get { return PropertyType; }
+        }
+
+        /// <summary>
+        /// The type of the default value; null without one.
+        /// </summary>
+        public Type DefaultValueType
+        {
+            get { return defaultValue != null ? defaultValue.GetType() : null; }
         }
 
         /// <summary>

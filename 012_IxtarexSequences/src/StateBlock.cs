@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 namespace Ixtarex.Sequences
 {
     [SequenceBlock("State", "State machine")]
-    public class StateBlock : Block
+    public partial class StateBlock : Block
     {
         private string state;
         private Connection inCon;

@@ -66,7 +66,7 @@ namespace Ixtarex.Sequences
 			subSequenceLoaded = true;
 		}
 
-		public Sequence SubSequence
+		public new Sequence SubSequence
 		{
 			get { return subSequence; }
 			private set { subSequence = value; }

@@ -33,6 +33,15 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// The text without <paramref name="start"/> at its beginning ("$Idle" gives "Idle");
+        /// other texts as they are.
+        /// </summary>
+        public static string RemoveFromStart(this string text, string start)
+        {
+            return text != null && text.StartsWith(start) ? text.Substring(start.Length) : text;
+        }
+
+        /// <summary>
         /// A new list: the items, then <paramref name="item"/> (a null list counts as empty).
         /// </summary>
         public static List<T> CloneList<T>(this IEnumerable<T> list, T item)
