@@ -45,9 +45,9 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// What the editor knows of the block's kind; null for a plain block.
+        /// What the editor knows of the block's kind; none of its flags for a plain block.
         /// </summary>
-        public BlockInfo Info { get; set; }
+        public BlockInfo Info { get; set; } = new BlockInfo();
 
         /// <summary>
         /// The instance the block acts on, null when it acts on none.

@@ -317,8 +317,8 @@ namespace Ixtarex.Sequences
 	  public uint Color { get; set; }
 
 	  /// <summary>
-	  /// What the editor knows of the port's kind; null for a plain port.
+	  /// What the editor knows of the port's kind; none of its flags for a plain port.
 	  /// </summary>
-	  public BlockInfo Info { get; set; }
+	  public BlockInfo Info { get; set; } = new BlockInfo();
 	}
 }

@@ -215,6 +215,9 @@ namespace Ixtarex.Sequences
                     link.Text = (string)linkElement.Attribute("Text");
 
                 sequence.AddLink(link);
+
+                if (LoadStyles)
+                    CreateDefaultLinkStyle(link);
             }
 
             sequence.EntryState = FindState((string)element.Attribute("EntryState"));

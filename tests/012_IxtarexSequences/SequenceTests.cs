@@ -65,6 +65,27 @@ namespace Tests.Sequences
         }
 
         [Fact]
+        public void LoadingWithStylesStylesEveryBlockByItsKindAndEveryLink()
+        {
+            Sequence sequence;
+            using (var stream = System.IO.File.OpenRead(Samples.Path()))
+            {
+                sequence = SequenceLoader.Load(stream, Samples.Path(), loadStyles: true);
+            }
+
+            Block constant = sequence.Blocks.Single(b => b.Id == "2");
+            Block wait = sequence.Blocks.Single(b => b.Id == "4");
+            Assert.Equal(0xFF808000u, constant.Style.BackgroundColor);
+            Assert.Equal(4, constant.Style.Layer);
+            Assert.Equal(0xFF008000u, wait.Style.BackgroundColor);
+            Assert.Equal(3, wait.Style.Layer);
+
+            // The ports carry no colour: the lines are drawn in it, with the text in white.
+            Assert.Equal(4, sequence.Links.Count());
+            Assert.All(sequence.Links, l => Assert.Equal(0xFFFFFFFFu, l.Style.TextColor));
+        }
+
+        [Fact]
         public void LoadingRefusesAnUnknownBlockType()
         {
             var xml = "<Sequence><Block Id=\"1\" Type=\"No such block\" /></Sequence>";
