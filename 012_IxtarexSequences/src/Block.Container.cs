@@ -21,6 +21,14 @@ namespace Ixtarex.Sequences
         public Block Owner { get; set; }
 
         /// <summary>
+        /// The script block holding this one, null at the top of a sequence.
+        /// </summary>
+        public ScriptBlock ParentScriptBlock
+        {
+            get { return Owner as ScriptBlock; }
+        }
+
+        /// <summary>
         /// The blocks inside this one, in the order they were added.
         /// </summary>
         public List<Block> BlocksList

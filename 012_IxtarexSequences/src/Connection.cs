@@ -43,6 +43,22 @@ namespace Ixtarex.Sequences
 	  }
 
 	  /// <summary>
+	  /// A port of <paramref name="block"/> that results leave through.
+	  /// </summary>
+	  public Connection(string name, Block block) : this(name, block, ConnectionType.Output)
+	  {
+	  }
+
+	  /// <summary>
+	  /// A port standing for a property: it holds the property's value.
+	  /// </summary>
+	  public Connection(string name, SequenceProperty property) : this(name)
+	  {
+	    m_Value = property.Value;
+	    m_DataType = property.PropertyType;
+	  }
+
+	  /// <summary>
 	  /// A port whose name, type and owner are set by an initializer.
 	  /// </summary>
 	  public Connection() : this(null)
@@ -304,6 +320,37 @@ namespace Ixtarex.Sequences
 	  {
 		get { return Block; }
 		set { Block = value; }
+	  }
+
+	  /// <summary>
+	  /// The port whose value this one stands for (an output carrying a parameter out), or null.
+	  /// </summary>
+	  public Connection RequiredConnection { get; set; }
+
+	  /// <summary>
+	  /// The port this one requires: its own, else the output of its block requiring a port of its name.
+	  /// </summary>
+	  public Connection GetRequiredConnection()
+	  {
+	    if (RequiredConnection != null || m_Block == null)
+	      return RequiredConnection;
+	    return m_Block.OutConnections.FirstOrDefault(o => o.RequiredConnection != null && o.RequiredConnection.Name == Name);
+	  }
+
+	  /// <summary>
+	  /// The port itself, where ports are walked as (port, value) pairs.
+	  /// </summary>
+	  public Connection Key
+	  {
+	    get { return this; }
+	  }
+
+	  /// <summary>
+	  /// The value on the port; without one, the variable of its name in the context.
+	  /// </summary>
+	  public object Get(IScriptContext context)
+	  {
+	    return Value ?? context.GetVariable(Name);
 	  }
 
 	  /// <summary>

@@ -14,6 +14,17 @@ namespace Ixtarex.Sequences
     }
 
     /// <summary>
+    /// The name of a public static method of the class a method block calls.
+    /// </summary>
+    public class MethodField : CustomField
+    {
+        public MethodField(string value)
+            : base(value)
+        {
+        }
+    }
+
+    /// <summary>
     /// The name of a field or property of the instance or class a block works on.
     /// </summary>
     public class PropertyField : CustomField

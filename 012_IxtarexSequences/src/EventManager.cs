@@ -11,6 +11,11 @@ namespace Ixtarex.Sequences
         object this[InstanceField instanceName] { get; }
 
         /// <summary>
+        /// The name of the parameter a called method is triggered through; it gets no port.
+        /// </summary>
+        public const string TriggerConnectionText = "trigger";
+
+        /// <summary>
         /// Event arguments that want to know when the event block has handed their event on.
         /// </summary>
         public interface ICoveredEvent

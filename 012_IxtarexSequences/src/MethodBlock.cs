@@ -14,7 +14,7 @@ namespace Ixtarex.Sequences
     /// ports, and its result is routed to outputs.
     /// </summary>
     [SequenceBlock("Method", "Action")]
-    public class MethodBlock : ActionBlock
+    public partial class MethodBlock : ActionBlock
     {
         ClassField className;
         MethodField methodName;
@@ -120,7 +120,7 @@ namespace Ixtarex.Sequences
         public void EventOutFunction(EventTriggeredEventHandler EventTriggered, Connection eventOutConnection, object resultObject = null, Connection resultConnection = null)
         {
             Log("EventOutFunction called {0}", resultObject);
-            EventTriggered(this, (data) =>
+            this.EventTriggered(this, (data) =>
             {
                 if (!isUsed && OutConnections.Contains(eventOutConnection))
                 {
@@ -154,18 +154,18 @@ namespace Ixtarex.Sequences
 
             // The first parameter picks the mode. A non-void, non-string, non-enum method type, or
             // any property member, selects instance mode.
-            FieldOrPropertyInfo c = method.GetParameters()[0];
+            MethodParameter c = method.GetParameters()[0];
             if ((c.MemberType == MemberTypes.Method && c.VarType != typeof(void)
-                && Type.GetTypeCode(c.VarType) != TypeCode.String &&  !c.VarType.IsEnum) || c.MemberType == MemberTypes.Property)
+                && System.Type.GetTypeCode(c.VarType) != TypeCode.String &&  !c.VarType.IsEnum) || c.MemberType == MemberTypes.Property)
             {
                 useInstanceConnection = true;
 
-                IEnumerable<FieldOrPropertyInfo> result = method.GetParameters().Select(p => (FieldOrPropertyInfo)p);
+                IEnumerable<MethodParameter> result = method.GetParameters().Select(p => (MethodParameter)p);
 
                 // A non-void method type also gets a port for the return value, appended after the
                 // parameters.
                 if ((c.MemberType == MemberTypes.Method && c.VarType != typeof(void)))
-                    result = result.CloneList(new FieldOrPropertyInfo(method.ReturnParameter, MemberTypes.Custom));
+                    result = result.CloneList(new MethodParameter(method.ReturnParameter, MemberTypes.Custom));
 
                 Log("Result: {0}", result.OrderedString());
 
@@ -182,9 +182,9 @@ namespace Ixtarex.Sequences
             // Only outputs whose required connection already has a default entry overwrite that
             // default with the context value.
             foreach (Connection connectionInRunResult in OutConnections.Where(o => o.RequiredConnection != null &&
-                methodDefaultValues.ContainsKey(o.RequiredConnection)))
+                methodDefaultValues.ContainsKey(o.RequiredConnection.Text)))
             {
-                methodDefaultValues[connectionInRunResult.RequiredConnection] = context.GetValue(connectionInRunResult) as ValueBlock;
+                methodDefaultValues[connectionInRunResult.RequiredConnection.Text] = context.GetValue(connectionInRunResult) as ValueBlock;
             }
 
             // A parameter becomes an input unless one of this block's outputs requires it. In that
@@ -214,7 +214,7 @@ namespace Ixtarex.Sequences
                     {
                         // Prefers this block's output that requires the parameter, then the result
                         // connection registered for the required connection.
-                        Connection ownConnection = OutConnections.Where(o => o.RequiredConnection == connection.Text).
+                        Connection ownConnection = OutConnections.Where(o => o.RequiredConnection?.Text == connection.Text).
                             NullCheck(o => o, () => eventOutResultConn.GetValueOrDefault(requiredConnection));
                         if (ownConnection == null)
                         {
@@ -230,7 +230,7 @@ namespace Ixtarex.Sequences
                     }
                 });
 
-            (context as ScriptContext)[instanceName] = instance;
+            context.GetScript()[instanceName] = instance;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -242,18 +242,16 @@ namespace Ixtarex.Sequences
                 context.GetScript().Log(this, "Instance connection: {0}", instanceName);
             }
 
-            // Arguments are the last numParametersMethodCalled parameter connections in reverse
-            // order, followed by the defaults. Entries without a value are read from the context.
-            object[] pars = parameterConnections.Reverse().Take(numParametersMethodCalled).
-                ForConcat(methodDefaultValues).Convert(
+            // Arguments are the last numParametersMethodCalled parameter connections, in the
+            // method's order, followed by the defaults. Entries without a value are read from the context.
+            object[] pars = parameterConnections.TakeLast(numParametersMethodCalled).
+                ForConcat(methodDefaultValues).Select(
                     p => p.Value == null ?
                             context.GetValue(p) : p).
                 PointerArray();
 
             // Builds a location text used only in the log and the error message.
-            string loc = this.TryCase(t => t.Script == this.ParentScriptBlock ? "locally in script" : "globally in static runner class",
-                t => string.Format("script '{0}'", (t.ParentScriptBlock ?? t.Script).TryCase(s => s.Title, s => s.Text))).
-                TryCase(t => string.Format("{0} in {1}", t, t.ParentElement ?? "Block"), t => t);
+            string loc = string.Format("{0} in {1}", ParentScriptBlock != null ? string.Format("locally in script '{0}'", ParentScriptBlock.Text) : "globally in static runner class", Owner != null ? Owner.Name : "Block");
 
             ScriptCommand command = ScriptCommand.Continue;
 
@@ -274,6 +272,7 @@ namespace Ixtarex.Sequences
             {
                 try
                 {
+                    isUsed = true;
                     res = method.Invoke(useInstanceConnection ? null : instance,
                             pars);
                 }
@@ -284,9 +283,13 @@ namespace Ixtarex.Sequences
                     throw new AggregateException(string.Format("Error calling {0} ({1} library) with parameters '{2}'" + Environment.NewLine + "Cause: {3}", methodName, loc, string.Join(", ", pars),
                         (e.InnerException ?? e).Message), e);
                 }
+                finally
+                {
+                    isUsed = false;
+                }
             }
 
-            object[] parameters = method.GetParameters().Convert(p => (object)p.Name).ToArray();
+            object[] parameters = method.GetParameters().Select(p => (object)p.Name).ToArray();
             // Only parameter connections up to the first one with empty text are visited.
             parameterConnections.Reverse().TakeWhile(se => se.Text != string.Empty).ForEach(tup =>
             {
@@ -319,8 +322,8 @@ namespace Ixtarex.Sequences
                 }
                 else
                 {
-                    AbstractSequenceProperty prop = tup.Key.GetProperty(context),
-                        value = tup.Value((string)tup.Key.Get(context));
+                    AbstractSequenceProperty<object> prop = tup.Key.GetProperty(context) as AbstractSequenceProperty<object>;
+                    object value = tup.Value;
                     prop.SetValue(context, value);
                     context.GetScript().Log(this, "Setting method parameter: {0} with value '{1}'", tup.Key, value);
                 }
@@ -334,9 +337,9 @@ namespace Ixtarex.Sequences
                     // otherwise by predicates built from the default names. The registered event
                     // result connections are used when nothing matches.
                     IEnumerable<Connection> conns = OutConnections.WhereAll(ParentScriptBlock == null ? SwitchControl :
-                        new Func<Predicate<Connection>>(() =>
+                        new Func<IEnumerable<Predicate<Connection>>>(() =>
                         {
-                            Predicate<Connection>[] predicates = methodDefaultValues.Keys.Convert<string, Predicate<Connection>>(
+                            Predicate<Connection>[] predicates = methodDefaultValues.Keys.Select<string, Predicate<Connection>>(
                                 t => c => c.Text == t).Cast<Predicate<Connection>>().ToArray();
                             return predicates.CloneList(c => c.RequiredConnection != null);
                         })()).NullCheck(c => c.Any(), () => eventOutResultConn.Values);
@@ -353,7 +356,7 @@ namespace Ixtarex.Sequences
                             // output.
                             if (conn.RequiredConnection != null || parameterConnections.Contains(conn))
                             {
-                                context.GetValue(conn).SetValue(context, res);
+                                conn.SetValue(res, context);
                                 context.GetScript().Log(this, "Setting result: {0} to connection {1}", res, conn.Text);
                                 context.GetScript().Log(this, "At the moment the value of the result is {0}", context.GetValue(conn));
                             }
@@ -365,10 +368,10 @@ namespace Ixtarex.Sequences
                                     data[conn2 = res is RunResult ? cc :
                                         new Connection(conn.Text, this)] = RunResult.CreateMemberRunResult(Sequence,
                                         res is RunResult ? (RunResult)res : new RunResult(ScriptCommand.Continue,
-                                            OutConnections.Where(c => c.RequiredConnection == cc.Text)));
+                                            OutConnections.Where(c => c.RequiredConnection?.Text == cc.Text)));
                                     return data;
                                 });
-                                context.GetScript().Log(context.GetScript(),
+                                context.GetScript().Log(this,
                                     "Setting method result output: {0} on connection {1}", res, conn2.Text);
                             }
                         }
@@ -377,9 +380,9 @@ namespace Ixtarex.Sequences
                     {
                         // Second pass: outputs whose required connection names a parameter or a
                         // default.
-                        IEnumerable<Connection> c = OutConnections.Where(conn => parameterConnections.Concat(methodDefaultValues.Keys.Convert(
+                        IEnumerable<Connection> c = OutConnections.Where(conn => parameterConnections.Concat(methodDefaultValues.Keys.Select(
                             name => new Connection(name, new SequenceProperty<object>(name))))
-                            .Any(p => p.Text == conn.RequiredConnection)).CombineWhile(x => x.RequiredConnection);
+                            .Any(p => p.Text == conn.RequiredConnection?.Text)).CombineWhile(x => x.RequiredConnection);
                         if (c.Any())
                         {
                             foreach (Connection con in c)
@@ -391,7 +394,7 @@ namespace Ixtarex.Sequences
                                     // RunResult is forwarded to the required connection.
                                     if (res is RunResult && con.Text == "Result")
                                     {
-                                        context.GetValue(con).SetValue(context, ((RunResult)res).First());
+                                        con.SetValue(((RunResult)res).First(), context);
                                         EventTriggered(this, data =>
                                         {
                                             data[con.RequiredConnection] = RunResult.CreateMemberRunResult(Sequence, (RunResult)res);
@@ -401,9 +404,9 @@ namespace Ixtarex.Sequences
                                     else
                                     {
                                         if (con.Text == "Result")
-                                            context.Set((string)con.RequiredConnection.Get(context), res);
+                                            context.SetVariable((string)con.RequiredConnection.Get(context), res);
                                         else
-                                            context.GetValue(con).SetValue(context, res);
+                                            con.SetValue(res, context);
                                         EventTriggered(this, data =>
                                         {
                                             data[con.RequiredConnection] = RunResult.CreateMemberRunResult(Sequence,
@@ -429,7 +432,7 @@ namespace Ixtarex.Sequences
                                     else
                                     {
                                         context.GetScript().Log(this, ". > Setting output value {0} on connection '{1}'", res, con);
-                                        context.GetValue(con).SetValue(context, res);
+                                        con.SetValue(res, context);
                                     }
                                 }
                             }
@@ -438,7 +441,7 @@ namespace Ixtarex.Sequences
                         {
                             // With no matching output, the result is stored on Out itself.
                             context.GetScript().Log(this, "No output property connection found, setting result value {0} as output connection's value.", res);
-                            result.Add(OutConnection).SetValue(context, res);
+                            result.Add(OutConnection).SetValue(res, context);
                         }
                     }
                 }
@@ -457,24 +460,30 @@ namespace Ixtarex.Sequences
 
         protected virtual void OnClassNameChanged()
         {
+            if (ClassNameChanged != null)
+                ClassNameChanged(this, EventArgs.Empty);
         }
 
         protected virtual void OnMethodNameChanged()
         {
+            if (MethodNameChanged != null)
+                MethodNameChanged(this, EventArgs.Empty);
         }
 
         protected virtual void OnInstanceNameChanged()
         {
+            if (InstanceNameChanged != null)
+                InstanceNameChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
-        /// Re-resolves both type and method. The lookup is public static and case-insensitive, so
-        /// instance methods are not found.
+        /// Re-resolves both type and method once both are named. The lookup is public static and
+        /// case-insensitive, so instance methods are not found.
         /// </summary>
         void MethodBlock_Changed(object sender, EventArgs e)
         {
             classType = Utility.FindType(className);
-            method = classType.GetMethod(methodName,
+            method = classType == null || methodName == null ? null : classType.GetMethod(methodName,
                 BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
         }
 

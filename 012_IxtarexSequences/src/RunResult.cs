@@ -35,8 +35,62 @@ namespace Ixtarex.Sequences
         public const BehaviorTreeFlowResult Failure = BehaviorTreeFlowResult.Failure;
         public const BehaviorTreeFlowResult Running = BehaviorTreeFlowResult.Running;
 
+        /// <summary>
+        /// What the block running next is told: a method block calls its method only on Continue.
+        /// </summary>
+        public ScriptCommand Command;
+
+        /// <summary>
+        /// No result: a method handing it back routes nothing.
+        /// </summary>
+        public static readonly RunResult Empty = new RunResult();
+
         public RunResult()
         {
+        }
+
+        /// <summary>
+        /// A result telling the next block <paramref name="command"/>, with the value (or the
+        /// outputs) it carries.
+        /// </summary>
+        public RunResult(ScriptCommand command, object result = null)
+        {
+            Command = command;
+            Result = result;
+            Completed = true;
+        }
+
+        /// <summary>
+        /// The result of a member (a called method) handed on within <paramref name="sequence"/>:
+        /// a completed copy of it.
+        /// </summary>
+        public static RunResult CreateMemberRunResult(Sequence sequence, RunResult result)
+        {
+            var memberResult = new RunResult(result.Command, result.Result) { Context = result.Context };
+            memberResult.Out.AddRange(result.Out);
+            return memberResult;
+        }
+
+        /// <summary>
+        /// The first value the result carries: the first item of a collection, else the value itself.
+        /// </summary>
+        public object First()
+        {
+            var items = Result as System.Collections.IEnumerable;
+            if (items == null || Result is string)
+                return Result;
+            foreach (object item in items)
+                return item;
+            return null;
+        }
+
+        /// <summary>
+        /// Goes on through <paramref name="connection"/> too; the port is handed back to take a value.
+        /// </summary>
+        public Connection Add(Connection connection)
+        {
+            Out.Add(connection);
+            return connection;
         }
 
         /// <summary>

@@ -100,7 +100,17 @@ namespace Ixtarex.Sequences
                     return instance;
                 return owner != null && owner.GetGameObjectName() == instanceName.Value ? owner.GetGameObject() : null;
             }
+            set
+            {
+                if (instanceName != null && instanceName.Value != null)
+                    RegisterInstance(instanceName.Value, value);
+            }
         }
+
+        /// <summary>
+        /// The ports results leave the script through.
+        /// </summary>
+        public List<Connection> OutConnections { get; } = new List<Connection>();
 
         /// <summary>
         /// Logs for a block of this script.
