@@ -170,13 +170,13 @@ namespace Ixtarex.Sequences
                 Log("Result: {0}", result.OrderedString());
 
                 parameterConnections = result.Select(p => 
-                    new Connection(p.Name));
+                    new Connection(p.Name)).ToList();
             }
             else
             {
                 useInstanceConnection = false;
                 parameterConnections = method.GetParameters().
-                Select(p => new Connection(p.Name));
+                Select(p => new Connection(p.Name)).ToList();
             }
 
             // Only outputs whose required connection already has a default entry overwrite that

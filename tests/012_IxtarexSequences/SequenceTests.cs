@@ -86,6 +86,30 @@ namespace Tests.Sequences
         }
 
         [Fact]
+        public void AMethodBlockCallsItsMethodWithItsPortsInOrderAndPutsTheResultOnOut()
+        {
+            var xml = "<Sequence>"
+                + "<Block Id=\"1\" Type=\"Method\"><Property Name=\"ClassName\" Value=\"Tests.Sequences.Texts\" /><Property Name=\"MethodName\" Value=\"Repeat\" /></Block>"
+                + "<Block Id=\"2\" Type=\"Constant\"><Property Name=\"ConstantValue\" Value=\"ab\" /></Block>"
+                + "<Block Id=\"3\" Type=\"Constant\"><Property Name=\"ConstantValue\" Value=\"3\" /></Block>"
+                + "<Link OriginBlockId=\"2\" OriginConnectionId=\"Value\" DestinationBlockId=\"1\" DestinationConnectionId=\"text\" />"
+                + "<Link OriginBlockId=\"3\" OriginConnectionId=\"Value\" DestinationBlockId=\"1\" DestinationConnectionId=\"times\" />"
+                + "</Sequence>";
+            Sequence sequence;
+            using (var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
+            {
+                sequence = SequenceLoader.Load(stream, "inline");
+            }
+            var method = (MethodBlock)sequence.Blocks.Single(b => b.Id == "1");
+            var host = new SequenceHost(new TestOwner());
+
+            host.SetSequence(sequence);
+            host.Update(0.1f);
+
+            Assert.Equal("ababab", method.OutConnection.Value);
+        }
+
+        [Fact]
         public void LoadingRefusesAnUnknownBlockType()
         {
             var xml = "<Sequence><Block Id=\"1\" Type=\"No such block\" /></Sequence>";

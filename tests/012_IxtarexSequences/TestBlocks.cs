@@ -51,6 +51,17 @@ namespace Tests.Sequences
         public void ScriptComponentInitialized() { Initialized++; }
     }
 
+    /// <summary>
+    /// A method a method block calls.
+    /// </summary>
+    public static class Texts
+    {
+        public static string Repeat(string text, float times)
+        {
+            return string.Concat(System.Linq.Enumerable.Repeat(text, (int)times));
+        }
+    }
+
     static class Samples
     {
         public static string Path([CallerFilePath] string here = "")
