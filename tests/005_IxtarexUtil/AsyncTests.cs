@@ -64,9 +64,9 @@ namespace Tests.Util
                 var held = new ManualResetEventSlim();
                 var freed = new ManualResetEventSlim();
                 var order = new List<string>();
-                pool.Enqueue(() => held.Wait());
-                pool.Enqueue(() => held.Wait());
-                pool.Enqueue(() => freed.Wait());
+                _ = pool.Enqueue(() => held.Wait());
+                _ = pool.Enqueue(() => held.Wait());
+                _ = pool.Enqueue(() => freed.Wait());
                 await Task.Delay(100);
 
                 var low = pool.Enqueue(() => order.Add("low"), Ixtarex.Util.ThreadPool.Priority.Low);
