@@ -37,6 +37,11 @@ namespace Ixtarex.Sequences
         {
             this.owner = owner;
             this.stateMachine = stateMachine;
+
+            if (this.stateMachine != null)
+            {
+                this.stateMachine.ChangingState += stateMachine_StateChanging;
+            }
         }
 		
 		public void Dispose()
@@ -53,6 +58,17 @@ namespace Ixtarex.Sequences
             if (this.sequence != null)
             {
                 this.sequence.Init(this);
+                BindEvents(null, stateMachine != null ? stateMachine.State : "");
+                AddDebugContext(this.sequence.DebugContext);
+
+                // The run starts at the sequence's entry points, on the next update.
+                foreach (Block entryPoint in this.sequence.EntryPoints.ToList())
+                {
+                    Fiber fiber = new Fiber(this.sequence);
+                    fiber.Init(this, entryPoint.InConnections.First(c => c.Type == ConnectionType.FlowInput));
+                    currentFibers.Add(fiber);
+                }
+
                 owner.ScriptComponentInitialized();
             }
         }
@@ -118,7 +134,7 @@ namespace Ixtarex.Sequences
 
             foreach (var subStateMachineBlock in subStateStack)
             {
-                BindEvents(subStateMachineBlock.Sequence, subStateMachineBlock.Action);
+                BindEvents(subStateMachineBlock.SubSequence, subStateMachineBlock.Action);
             }
         }
 
@@ -182,9 +198,10 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            // pendingFibers must not be empty here; Last() throws InvalidOperationException on an
-            // empty list.
-            currentFibers.Add(pendingFibers.Last());
+            // The event's fiber starts at the connection that fired.
+            Fiber eventFiber = new Fiber(Sequence);
+            eventFiber.Init(this, e.OutConnection);
+            currentFibers.Add(eventFiber);
             
             Resume();
         }
@@ -220,7 +237,7 @@ namespace Ixtarex.Sequences
 
             foreach (var subStateMachineBlock in SubStateMachineBlocksStack)
             {
-                UnbindEvents(subStateMachineBlock.Sequence);
+                UnbindEvents(subStateMachineBlock.SubSequence);
             }
         }
 
@@ -240,6 +257,73 @@ namespace Ixtarex.Sequences
 			// timer grows by DeltaTime on every call, including calls from event handling.
 			// Update(0.016) followed by one accepted trigger in the same frame adds 0.032.
 			timer += DeltaTime;
+
+			// A fiber stopped at a breakpoint waits for the debugger to continue or step.
+			foreach (Fiber fiber in currentFibers.ToList())
+			{
+				if (fiber != currentDebugFiber)
+					RunFiber(fiber);
+			}
+		}
+
+		void RunFiber(Fiber fiber)
+		{
+			CurrentSequenceExecuted = fiber.Sequence;
+
+			switch (fiber.Run())
+			{
+				case FiberResult.Completed:
+					currentFibers.Remove(fiber);
+					break;
+				case FiberResult.Breakpoint:
+					currentDebugFiber = fiber;
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Registers this host with a sequence's debugger once, and follows its continue and step orders.
+		/// </summary>
+		void AddDebugContext(SequenceDebugContext debugContext)
+		{
+			if (debugContextsAdded.Add(debugContext))
+			{
+				debugContext.AddScriptContext(owner.GetGameObjectName(), this);
+				debugContext.Continue += debugContext_Continue;
+				debugContext.Step += debugContext_Step;
+			}
+		}
+
+		void debugContext_Continue(object sender, EventArgs e)
+		{
+			RunDebugFiber(f => f.Continue());
+		}
+
+		void debugContext_Step(object sender, EventArgs e)
+		{
+			RunDebugFiber(f => f.Step());
+		}
+
+		/// <summary>
+		/// Gives the stopped fiber the debugger's order and runs it on.
+		/// </summary>
+		void RunDebugFiber(Action<Fiber> order)
+		{
+			Fiber fiber = currentDebugFiber;
+			if (fiber != null)
+			{
+				currentDebugFiber = null;
+				order(fiber);
+				RunFiber(fiber);
+			}
+		}
+
+		/// <summary>
+		/// The fiber stopped at a breakpoint, null when none is.
+		/// </summary>
+		public Fiber CurrentDebugFiber
+		{
+			get { return currentDebugFiber; }
 		}
 
 		void RunEvent(Block eventBlock)
@@ -249,6 +333,7 @@ namespace Ixtarex.Sequences
 			{
 				Fiber fiber = new Fiber(Sequence);
 				fiber.Init(this, connection);
+				currentFibers.Add(fiber);
 				
 				Resume();
 			}
@@ -270,6 +355,71 @@ namespace Ixtarex.Sequences
             {
                 variables[name] = value;
             }
+        }
+
+        /// <summary>
+        /// SubStateMachine scope reads the first running fiber's variables; every other scope reads
+        /// the host's. An unknown name reads null.
+        /// </summary>
+        public object GetVariable(string name, VariableContext context = VariableContext.Sequence)
+        {
+            if (context == VariableContext.SubStateMachine)
+            {
+                return currentFibers.Count > 0 ? currentFibers.First().GetVariable(name, VariableContext.Sequence) : null;
+            }
+
+            object value;
+            variables.TryGetValue(name, out value);
+            return value;
+        }
+
+        static SequenceVariables globalVariables = new SequenceVariables();
+
+        Script script;
+
+        /// <summary>
+        /// The owner's script, made with the host.
+        /// </summary>
+        public Script GetScript()
+        {
+            return script ?? (script = new Script(owner));
+        }
+
+        public SequenceVariables GlobalVariables
+        {
+            get { return globalVariables; }
+        }
+
+        /// <summary>
+        /// The host runs no fiber of its own.
+        /// </summary>
+        public Func<SequenceVariables> Local
+        {
+            get { return null; }
+        }
+
+        public object GetValue(Connection connection)
+        {
+            object value = connection.Value;
+            return new SequenceVariable(connection.Name, connection.DataType ?? (value != null ? value.GetType() : null), value);
+        }
+
+        /// <summary>
+        /// The host is the outermost context.
+        /// </summary>
+        public IScriptContext ParentContext
+        {
+            get { return null; }
+        }
+
+        public IScriptComponent GetScriptOwner()
+        {
+            return owner;
+        }
+
+        public override string ToString()
+        {
+            return owner != null ? owner.GetGameObjectName() : base.ToString();
         }
 
         public float DeltaTime
@@ -365,6 +515,24 @@ namespace Ixtarex.Sequences
         {
             this.Source = source;
             this.Target = target; 
+            this.guid = Guid.NewGuid().ToString();
+        }
+
+        /// <summary>
+        /// Names the link for the debugger's link-used events; the loader may give it the file's id.
+        /// </summary>
+        public string Id
+        {
+            get { return guid; }
+            set { guid = value; }
+        }
+
+        /// <summary>
+        /// The end the link arrives at.
+        /// </summary>
+        public Connection Input
+        {
+            get { return target; }
         }
 
         public Connection Source
@@ -380,10 +548,16 @@ namespace Ixtarex.Sequences
         }
 
         int priority;
+        /// <summary>
+        /// Orders the links leaving one connection: lower runs first.
+        /// </summary>
         public int Priority
         {
+            get { return priority; }
             set
             {
+                priority = value;
+                OnChanged();
             }
         }
 
@@ -398,14 +572,17 @@ namespace Ixtarex.Sequences
         string text;
         public string Text
         {
+            get { return text; }
             set
             {
+                text = value;
+                OnChanged();
             }
         }
 
         public SerialHints SerialHints
         {
-            set{}
+            set { serialHints = value; }
         }
     
     
