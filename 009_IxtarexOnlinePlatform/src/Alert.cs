@@ -19,7 +19,7 @@ namespace Ixtarex.OnlinePlatform {
         /// </summary>
         /// <param name="obj">Deserialized JSON alert payload containing a "type" member.</param>
         public Alert(JObject obj) {
-
+            Type = AlertType.FromName((string)obj["type"]);
         }
     }
 }

@@ -5,7 +5,7 @@ namespace Ixtarex.OnlinePlatform {
     /// <summary>
     /// Defines the possible filter values when using the alert stream.
     /// </summary>
-    public struct AlertType {
+    public partial struct AlertType {
         /// <summary>
         /// Filter values for the alert stream. Each instance wraps one name string in alertType.
         /// </summary>

@@ -29,6 +29,14 @@ namespace Ixtarex.OnlinePlatform
         [JsonProperty]
         public JObject BanAssets { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        /// <summary>
+        /// A ban from "all" shuts the player out of the whole game, not one feature.
+        /// </summary>
+        public bool IsFullyBanned
+        {
+            get { return string.Equals(From, "all", System.StringComparison.OrdinalIgnoreCase); }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BannedFrom()
         {

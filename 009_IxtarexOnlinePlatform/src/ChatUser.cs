@@ -38,6 +38,9 @@ namespace Ixtarex.OnlinePlatform {
         }
 
         public CustomProperties CustomProperties{
+            get {
+                return customProperties;
+            }
             protected set {
                 customProperties = value;
             }

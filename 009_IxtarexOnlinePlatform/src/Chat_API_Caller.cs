@@ -1,6 +1,5 @@
 using Ixtarex;
 using Ixtarex.Util;
-using Ixtarex.Log;
 using Ixtarex.Collections;
 
 using System.Net.Http;
@@ -8,7 +7,6 @@ using System.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using IABuildType = Ixtarex.Compatibility.Diagnostics.BuildType;
 using System.Runtime.CompilerServices;
 
 
@@ -32,6 +30,8 @@ namespace Ixtarex.OnlinePlatform
         {
             message,
             game,
+            MESG,
+            PRIV,
         }
     }
 }

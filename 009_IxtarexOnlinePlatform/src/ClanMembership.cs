@@ -23,7 +23,13 @@ namespace Ixtarex.OnlinePlatform {
 
         private ClanMembership() { }
 
+        static ClanMembership() {
+            Open = new ClanMembership("open");
+            OwnerApproved = new ClanMembership("owner_approved");
+        }
+
         private ClanMembership(string membership) {
+            Membership = membership;
         }
     }
 }

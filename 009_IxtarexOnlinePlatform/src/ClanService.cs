@@ -91,7 +91,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddField("customParams", JsonConvert.SerializeObject(customParams));
 
             var response = await SendAsObjectAsync<Clan>(requestMessage, ct);
-            return response.Content;
+            return response.Value;
         }
         
         /// <summary>
@@ -111,7 +111,7 @@ namespace Ixtarex.OnlinePlatform
             FedRequestMessage requestMessage = new FedRequestMessage(HttpMethod.Get, this, string.Format("clan/{0}", clanId));
 
             var response = await SendAsObjectAsync<Clan>(requestMessage, ct);
-            return response.Content;
+            return response.Value;
         }
         
         /// <summary>
@@ -133,7 +133,7 @@ namespace Ixtarex.OnlinePlatform
 
             // The raw HttpResponseMessage is returned so callers can read codes such as 640
             // themselves.
-            return await base.SendAsync(requestMessage, ct);
+            return (await base.SendAsync(requestMessage, ct)).HttpResponseMessage;
         }
         
         /// <summary>
@@ -270,7 +270,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddQueryParameterString("offset", offset.ToString());
 
             var response = await SendAsync(requestMessage, ct);
-            return response.ContentAsJObject.ToObject<List<Clan>>();
+            return response.Content.ToObject<List<Clan>>();
         }
 
         /// <summary>
@@ -296,7 +296,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddQueryParameterString("score", score.ToString());
 
             var response = await SendAsync(requestMessage, ct);
-            return response.ContentAsJObject.ToObject<List<Clan>>();
+            return response.Content.ToObject<List<Clan>>();
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddQueryParameterString("filter", filter);
 
             var response = await SendAsync(requestMessage, ct);
-            return response.ContentAsJObject.ToObject<List<Clan>>();
+            return response.Content.ToObject<List<Clan>>();
         }
 
     }

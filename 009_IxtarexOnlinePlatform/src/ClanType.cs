@@ -22,7 +22,13 @@ namespace Ixtarex.OnlinePlatform {
 
         private ClanType() { }
 
+        static ClanType() {
+            Group = new ClanType("group");
+            Clan = new ClanType("clan");
+        }
+
         private ClanType(string type) {
+            Type = type;
         }
     }
 }

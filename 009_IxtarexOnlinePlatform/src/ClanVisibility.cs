@@ -22,7 +22,15 @@ namespace Ixtarex.OnlinePlatform {
 
         private ClanVisibility() { }
 
+        static ClanVisibility() {
+            Open = new ClanVisibility("open");
+            Owner = new ClanVisibility("owner");
+            Member = new ClanVisibility("member");
+            Restricted = new ClanVisibility("restricted");
+        }
+
         private ClanVisibility(string visibility) {
+            Visibility = visibility;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace Ixtarex.OnlinePlatform
 	/// <summary>
 	/// Class used to deserialize eve_config response from online server.
 	/// </summary>
-	public class Configuration
+	public partial class Configuration
 	{
 		readonly JObject config;
 		Dictionary<string, string> services;
@@ -30,6 +30,7 @@ namespace Ixtarex.OnlinePlatform
 		{
 			// Throws if eveConfig is not JSON with an object at the root.
 			config = JObject.Parse(eveConfig);
+			Status = ReadStatus(config);
 		}
 
 		public JObject Config
@@ -95,6 +96,7 @@ namespace Ixtarex.OnlinePlatform
 			Required,
 			UpgradeRequired,
 			UpgradeRequiredWithWifi,
+			InstanceClosed,
 		}
 	}
 }

@@ -236,7 +236,7 @@ namespace Ixtarex.OnlinePlatform
 	/// <summary>
 	/// Provide user basic indentification for new CRM
 	/// </summary>
-	public struct Credential
+	public partial struct Credential
 	{
 		/// <summary>
 		/// Built with the private constructor, so its username is "" and its formatted form is

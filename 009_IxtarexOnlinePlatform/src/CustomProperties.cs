@@ -6,7 +6,7 @@ using Ixtarex.Util;
 
 namespace Ixtarex.OnlinePlatform
 {
-	public class CustomProperties : IEnumerable<KeyValuePair<string, object>>, System.ComponentModel.INotifyPropertyChanged
+	public partial class CustomProperties : IEnumerable<KeyValuePair<string, object>>, System.ComponentModel.INotifyPropertyChanged
 	{
 		private PropertyChangedEventHandler propertyChanged;
 

@@ -16,6 +16,11 @@ namespace Ixtarex.OnlinePlatform
 	{
 		private Federation fed;
 
+		public FedRequestHandler(Federation fed)
+		{
+			this.fed = fed;
+		}
+
 		protected async override System.Threading.Tasks.Task<HttpResponseMessage> SendAsync(
 			HttpRequestMessage request, CancellationToken ct)
 		{
@@ -28,7 +33,7 @@ namespace Ixtarex.OnlinePlatform
 			if (fedrequest != null)
 			{
 				// The linked token cancels when either the whole action or the caller cancels.
-				cts = CancellationTokenSource.CreateLinkedTokenSource(fedrequest.CancelWholeAction.Token, ct);
+				cts = CancellationTokenSource.CreateLinkedTokenSource(fedrequest.CancellationToken, ct);
 				stopwatch = fedrequest.Stopwatch;
 
 				// The URI is built on the first send and then reused on every retry.

@@ -7,7 +7,6 @@ using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using Ixtarex.Logs;
-using Ixtarex.Json;
 using Ixtarex.Util;
 
 namespace Ixtarex.OnlinePlatform
@@ -366,7 +365,7 @@ namespace Ixtarex.OnlinePlatform
             {
                 // Requires a service. The URI is rebuilt from the current Path, session, scopes,
                 // clientId and datacenter, replacing any URI already set.
-                if (this.service != null)
+                if (this.service.Name != null)
                 {
                     this.requestUri = this.service.GetPath(this.Path, this.Session, this.Scopes, this.clientId, this.datacenter, value);
                     this.protocol = value;
@@ -403,7 +402,7 @@ namespace Ixtarex.OnlinePlatform
             get
             {
                 // Null when no service is set; otherwise the first of the service log's contexts.
-                return this.service?.Log.LogContexts.FirstOrDefault();
+                return this.service.Name == null ? null : this.service.Log.LogContexts.FirstOrDefault();
             }
         }
     }

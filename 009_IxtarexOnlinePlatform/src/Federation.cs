@@ -16,9 +16,9 @@ namespace Ixtarex.OnlinePlatform
 {
     /// <summary>
     /// Sends requests through one RequestHandler, tracks every in-flight FedRequestMessage so it
-    /// can be cancelled, and caches service URLs keyed by the service's runtime type name.
+    /// can be cancelled, and caches service URLs keyed by the service's name.
     /// </summary>
-    public class Federation : IDisposable, IResponseInspector
+    public partial class Federation : IDisposable, IResponseInspector
     {
         private string datacenterName;
         private int requestRetryCount;
@@ -49,8 +49,6 @@ namespace Ixtarex.OnlinePlatform
             new Configuration.StatusInspector().Register();
             new FedRetryInspector(this);
 
-            CreateRequestHandler();
-
             // When configuration reports InstanceClosed, each pending request's own token source
             // is cancelled; requests added after this loop are not affected.
             ConfigurationReceived += (obj, configuration) =>
@@ -74,6 +72,9 @@ namespace Ixtarex.OnlinePlatform
             EnvironmentSwitcher = environmentSwitcher;
             DefaultProtocol = defaultProtocol;
             RequestRetryCount = defaultRequestRetryCount;
+
+            // Created last, so the handler gets the retry count set above.
+            CreateRequestHandler();
         }
 
         #region events
@@ -103,10 +104,11 @@ namespace Ixtarex.OnlinePlatform
 
         #region properties
 
-        public string ClientId { private get; set; }
+        public string ClientId { get; set; }
 
         private string DatacenterName
         {
+            get { return datacenterName; }
             set { datacenterName = value; }
         }
 
@@ -164,8 +166,8 @@ namespace Ixtarex.OnlinePlatform
         /// <summary>
         /// The request is registered before sending so CancellAllRequests and InstanceClosed can
         /// reach it while it is in flight. The caller-info parameters are filled in by the compiler
-        /// and are used only for logging. OnRequestStarted is handed to the RequestHandler as its
-        /// callback.
+        /// and are used only for logging. RequestStarted fires once the URI and token are set,
+        /// just before the RequestHandler sends.
         /// </summary>
         public async Task<HttpResponseMessage> SendRequestAsync(FedRequestMessage requestMessage,
                                                                 CancellationToken ct,
@@ -180,13 +182,15 @@ namespace Ixtarex.OnlinePlatform
                 // already pending does nothing.
                 PendingRequest?.TryAdd(requestMessage, true);
 
-                httpResponse = await requestHandler.sendAsync(requestMessage, ct, file, line);
+                await PrepareAsync(requestMessage, ct);
+                OnRequestStarted(requestMessage);
+                httpResponse = await requestHandler.SendAsync(requestMessage, ct);
 
                 // Logging runs only after a successful send; an exception goes straight to the
                 // finally block.
                 Logger.LogDebug(
                     $"Request: HttpRequestMessage \n{new Request(requestMessage, file, member)}");
-                Logger.LogInfo("Original response: HttpResponseMessage \n" + httpResponse.ToString(false));
+                Logger.LogInfo("Original response: HttpResponseMessage \n" + httpResponse.ToString());
             }
             finally
             {
@@ -247,17 +251,17 @@ namespace Ixtarex.OnlinePlatform
 
         internal void DropCachedService(OnlineService service)
         {
-            // The key must match the one CacheService uses, the runtime type's full name. A
-            // missing key is a no-op.
-            ServicesCache?.TryRemove(service.GetType().FullName, out _);
+            // The key must match the one CacheService uses, the service's name. A missing key is a
+            // no-op.
+            ServicesCache?.TryRemove(service.Name, out _);
         }
 
         public void CacheService(OnlineService service, string url)
         {
-            var type = service.GetType();
+            OnlineService.SetUrl(service.Name, url);
             // A new entry gets a task that is already completed with the URL. An existing entry is
             // replaced by whatever SetTaskResult returns.
-            ServicesCache.AddOrUpdate(type.FullName, s =>
+            ServicesCache.AddOrUpdate(service.Name, s =>
             {
                 var task = new SharedTask<string>();
                 task.SetResult(url);
@@ -267,7 +271,9 @@ namespace Ixtarex.OnlinePlatform
         
         private void CreateRequestHandler()
         {
-            requestHandler = new RequestHandler(OnRequestStarted);
+            var handler = new FedRequestHandler(this) { InnerHandler = new HttpClientHandler() };
+            requestHandler = new RequestHandler(new HttpClient(handler), ResponseInspector.Registered, RequestRetryCount + 1);
+            IxtarexOnline.CurrentSession.RequestHandler = requestHandler;
         }
     }
 }

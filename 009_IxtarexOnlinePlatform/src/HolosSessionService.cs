@@ -38,7 +38,7 @@ namespace Ixtarex.OnlinePlatform
 			var response = await IxtarexOnline.CurrentSession.RequestHandler.SendAsync(request, ct);
 			var jsonResponse = await JsonResponse.ReadFromHttpResponse(response);
 
-			return new Room(jsonResponse.Result, null);
+			return new Room(jsonResponse.Result);
 		}
 
 		public async Task<List<Credential>> Join(string serverType,

@@ -11,7 +11,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 
 using Ixtarex.Collections;
-using Ixtarex.OnlinePlatform.Fed;
+using Ixtarex.Util;
 using Ixtarex.Logs;
 
 using Newtonsoft.Json.Linq;
@@ -365,7 +365,7 @@ namespace Ixtarex.OnlinePlatform
 		}
 	}
 
-	public class RoomUser
+	public partial class RoomUser
 	{
 		JObject json;
 
@@ -457,7 +457,7 @@ namespace Ixtarex.OnlinePlatform
 			{
 				// A user counts as valid if either credential is valid or an account name is
 				// present.
-				return (Credential.Valid() || FedId.Valid()) || (Account != null );
+				return (Credential.IsValid || FedId.IsValid) || (Account != null );
 			}
 		}
 

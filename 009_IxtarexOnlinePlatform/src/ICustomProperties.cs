@@ -1,6 +1,5 @@
 using Ixtarex;
 using Ixtarex.Util;
-using Ixtarex.Log;
 using Ixtarex.Collections;
 
 using System.Net.Http;
@@ -9,7 +8,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 
-using IABuildType = Ixtarex.Compatibility.Diagnostics.BuildType;
 using Ixtarex.Collections;
 
 

@@ -1,6 +1,5 @@
 using Ixtarex;
 using Ixtarex.Util;
-using Ixtarex.Log;
 
 using System.Net.Http;
 
@@ -8,7 +7,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 
-using IABuildType = Ixtarex.Compatibility.Diagnostics.BuildType;
 using Ixtarex.Collections;
 using System.Collections.Generic;
 

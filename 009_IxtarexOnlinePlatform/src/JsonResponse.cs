@@ -10,7 +10,7 @@ namespace Ixtarex.OnlinePlatform
     /// This holds a parsed JSON body together with the response's Date and ETag headers. All
     /// setters are private, so the values are fixed after construction.
     /// </summary>
-    public class JsonResponse
+    public partial class JsonResponse
     {
         private JToken token;
         private DateTimeOffset date;

@@ -8,16 +8,20 @@ namespace Ixtarex.OnlinePlatform
 	/// Holds a reply's value with its date and entity tag; all setters are private, so only this
 	/// class can change them.
 	/// </summary>
-	public class ObjectResponse<T>
+	public partial class ObjectResponse<T>
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObjectResponse(JsonResponse response)
 		{
+			this.Value = response.GetContentAsObject<T>();
+			this.Date = response.Date;
+			this.Etag = response.Etag;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ObjectResponse(T defaultValue)
 		{
+			this.Value = defaultValue;
 		}
 
 		public T Value
@@ -26,6 +30,7 @@ namespace Ixtarex.OnlinePlatform
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				this.value = value;
 			}
 		}
 
@@ -35,6 +40,7 @@ namespace Ixtarex.OnlinePlatform
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				this.date = value;
 			}
 		}
 
@@ -47,6 +53,7 @@ namespace Ixtarex.OnlinePlatform
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
+				this.etag = value;
 			}
 		}
 

@@ -6,7 +6,7 @@ namespace Ixtarex.OnlinePlatform
     /// A struct: every static property returns a copy of its readonly field, so changing a returned
     /// value never alters the stored instance.
     /// </summary>
-    public struct OnlineService
+    public partial struct OnlineService
     {
         private static readonly OnlineService environmentSwitcher;
         private static readonly OnlineService discovery;

@@ -73,7 +73,7 @@ namespace Ixtarex.OnlinePlatform
 
 			foreach (IResponseInspector i in this.Inspectors)
 			{
-				previousStates[i] = i.CreateState(request);
+				previousStates[i] = i.GetInitialState();
 			}
 
 			HttpResponseMessage response = null;
@@ -94,7 +94,7 @@ namespace Ixtarex.OnlinePlatform
 					// state sees every attempt.
 					foreach (IResponseInspector i in this.Inspectors)
 					{
-						needsRetry |= (await i.ShouldRetryAsync(request, response, previousStates[i], ct));
+						needsRetry |= i.Inspect(previousStates[i], request, response, null) == InspectionResult.Retry;
 					}
 
 					if (needsRetry == false)
@@ -138,7 +138,7 @@ namespace Ixtarex.OnlinePlatform
 
 					foreach (IResponseInspector i in this.Inspectors)
 					{
-						needsRetry |= (await i.ShouldRetryAsync(request, ex, previousStates[i], ct));
+						needsRetry |= i.Inspect(previousStates[i], request, null, ex) == InspectionResult.Retry;
 					}
 
 					if (needsRetry == false)

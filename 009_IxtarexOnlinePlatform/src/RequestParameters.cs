@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
-using Ixtarex.Json;
 using Ixtarex.Util;
 using System.Text;
 
@@ -260,7 +259,7 @@ namespace Ixtarex.OnlinePlatform
                 if (StringValidation.ValidateCustomPropertyKey(param.Key, enforceUnderscorePrefix))
                 {
                     // A later duplicate key overwrites the earlier value.
-                    this[param.Key] = converter.Convert(param.Value);
+                    this[param.Key] = new RequestValue(param.Value, converter.Convert(param.Value));
                 }
                 else
                 {
@@ -283,6 +282,15 @@ namespace Ixtarex.OnlinePlatform
         public DefaultCustomPropertiesValueConverter()
         {
         }
+
+        /// <summary>
+        /// The value's plain string form (see RequestValue).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Convert(object value)
+        {
+            return RequestValue.GetValueAsString(value);
+        }
     }
 
     public class JsonInterpretedConverter : ICustomPropertiesValueConverter
@@ -295,6 +303,16 @@ namespace Ixtarex.OnlinePlatform
         [MethodImpl(MethodImplOptions.NoInlining)]
         public JsonInterpretedConverter()
         {
+        }
+
+        /// <summary>
+        /// The value as JSON behind the prefix, so the server reads it back as JSON:
+        /// {"a":1} gives "_json_:{\"a\":1}".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Convert(object value)
+        {
+            return Prefix + Newtonsoft.Json.JsonConvert.SerializeObject(value);
         }
     }
 }

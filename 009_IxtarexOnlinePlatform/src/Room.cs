@@ -115,7 +115,7 @@ namespace Ixtarex.OnlinePlatform
         /// because the string and JObject overloads are equally good matches.
         /// </summary>
         [DebuggerStepThrough]
-        public Room(String roomObj) {
+        public Room(String roomObj) : this(JObject.Parse(roomObj)) {
         }
 
         /// <summary>
@@ -124,10 +124,16 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         [DebuggerStepThrough]
         public Room(JObject roomObj) {
+            this.json = new JObject();
+            this.Members = new List<RoomUser>();
+            this.Reservations = new List<string>();
+            Update(roomObj ?? new JObject());
+            this.ControllerHost = (string)this.json["controller_host"];
+            this.IsValid = !string.IsNullOrEmpty(this.Id);
         }
 
         [DebuggerStepThrough]
-        public Room(JToken roomObj) {
+        public Room(JToken roomObj) : this(roomObj as JObject) {
         }
 
         /// <summary>
@@ -203,6 +209,18 @@ namespace Ixtarex.OnlinePlatform
 
         [DebuggerStepThrough]
         public void Update(JObject roomInfo) {
+            // Later values replace earlier ones key by key; the counts are read again each time.
+            this.json.Merge(roomInfo, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+            this.Id = (string)this.json["id"];
+            this.Name = (string)this.json["name"];
+            this.ServerType = (string)this.json["server_type"];
+            this.Capacity = this.json.Value<int?>("capacity") ?? 0;
+            this.MemberCount = this.json.Value<int?>("member_count") ?? 0;
+            this.MatchmakeScore = this.json.Value<int?>("matchmake_score") ?? 0;
+            this.ControllerPort = this.json.Value<int?>("controller_port") ?? 0;
+            this.AvailableSlots = Math.Max(0, this.Capacity - this.MemberCount);
+            this.Full = this.Capacity > 0 && this.AvailableSlots == 0;
+            this.Empty = this.MemberCount == 0;
         }
 
         [DebuggerStepThrough]

@@ -1,5 +1,3 @@
-using Ixtarex.Collections;
-using Ixtarex.Logging;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using System;
@@ -54,8 +52,8 @@ namespace Ixtarex.OnlinePlatform {
             }
         }
  
-        private Credential credential = null;
-        private Credential fedId = null;
+        private Credential credential;
+        private Credential fedId;
         private string password = null;
         private string userAgent = null;
         private string deviceId = null;
@@ -154,6 +152,15 @@ namespace Ixtarex.OnlinePlatform {
             Credential = credential;
             Password = password;
             DeviceId = deviceId;
+
+            CancellationToken = cancellationTokenSource.Token;
+            ClientId = fed == null ? null : fed.ClientId;
+            IsGameServer = credential.IsGameServer;
+            LogContext = new LogContext("credential", credential.FormattedCredential);
+            accesstokens = new HashSet<AccessTokenRecord>();
+            bannedfroms = new List<BannedFrom>();
+            services = new Dictionary<Type, Service>();
+            accountInfoCache = new Dictionary<Credential, Task<AccountInfo>>();
         }
         public void Close() {
             Close(false);

@@ -27,7 +27,8 @@ namespace Ixtarex.OnlinePlatform {
             PublicWrite,
             Restricted,
             PrivateRestricted,
-            Hidden
+            Hidden,
+            Protected
         }
 
         /// <summary>
@@ -64,7 +65,8 @@ namespace Ixtarex.OnlinePlatform {
             /// </summary>
             BatchSet,
             Delete,
-            BatchDelete
+            BatchDelete,
+            updateVisibility
         }
 
         /// <summary>

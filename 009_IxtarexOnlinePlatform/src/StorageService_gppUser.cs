@@ -338,7 +338,7 @@ namespace Ixtarex.OnlinePlatform
                 this, "/blob/" + getGPPUserId (credential) + "/" + getFullScopeName (credential, scope) + "/" + key,
                 credential);
             // The visibility is always set to "protected" here.
-            message.setValue ("visibility", "protected");
+            message.AddField ("visibility", "protected");
             
             // The raw response is returned with no status check.
             return await request (message, ct);
@@ -353,7 +353,7 @@ namespace Ixtarex.OnlinePlatform
         public async Task<String> getBlobListEntry (string category, CancellationToken ct = default (CancellationToken))
         {
             // Delegates with a null credential.
-            return await getBlobListEntry (category, null, ct);
+            return await getBlobListEntry (category, Credential.Me, ct);
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace Ixtarex.OnlinePlatform
                 message.setQueryParam ("c", category);
             }
             HttpResponseMessage httpResponseMessage = await request (message, ct);
-            if (httpResponseMessage.isSuccessStatusCode ())
+            if (httpResponseMessage.IsSuccessStatusCode)
             {
                 return await httpResponseMessage.Content.ReadAsStringAsync ();
             }
@@ -407,7 +407,7 @@ namespace Ixtarex.OnlinePlatform
                 message.setQueryParam ("scope", scope);
             }
             HttpResponseMessage httpResponseMessage = await request (message, ct);
-            if (httpResponseMessage.isSuccessStatusCode ())
+            if (httpResponseMessage.IsSuccessStatusCode)
             {
                 return await httpResponseMessage.Content.ReadAsStringAsync ();
             }
@@ -423,7 +423,7 @@ namespace Ixtarex.OnlinePlatform
         {
             // Uses the relative-path overload of request with every optional slot empty.
             HttpResponseMessage httpResponseMessage = await request (HttpMethod.Delete, "blob", null, null, null, null, null, null, default (StorageApi.Operation), ct);
-            if (!httpResponseMessage.isSuccessStatusCode ())
+            if (!httpResponseMessage.IsSuccessStatusCode)
             {
                 throw throwError (httpResponseMessage);
             }
@@ -440,7 +440,7 @@ namespace Ixtarex.OnlinePlatform
             // path.
             FedRequestMessage message = FedRequestMessage.createFedMessageV2WithHeader (Ixtarex.OnlinePlatform.HttpMethod.Delete, this, "/blob", credential);
             HttpResponseMessage httpResponseMessage = await request (message, ct);
-            if (!httpResponseMessage.isSuccessStatusCode ())
+            if (!httpResponseMessage.IsSuccessStatusCode)
             {
                 throw throwError (httpResponseMessage);
             }
@@ -472,7 +472,7 @@ namespace Ixtarex.OnlinePlatform
             }
 
             HttpResponseMessage httpResponseMessage = await request(message, ct);
-            if (httpResponseMessage.isSuccessStatusCode())
+            if (httpResponseMessage.IsSuccessStatusCode)
             {
                 String dString = await httpResponseMessage.Content.ReadAsStringAsync();
                 // JArray.Parse throws if the body is not a JSON array. An empty array gives an

@@ -10,6 +10,14 @@ namespace Ixtarex.OnlinePlatform
 	public class UpgradeRequiredException
 		: Exception, IOnlineRequestException
 	{
+		public UpgradeRequiredException(string reason, FedRequestMessage fedRequest, HttpResponseMessage response)
+			: base(reason)
+		{
+			this.Reason = reason;
+			this.FedRequest = fedRequest;
+			this.Responses = new List<HttpResponseMessage>() { response };
+		}
+
 		/// <summary>
 		/// Gets the sequence of responses that lead to the reason for this exception.
 		/// </summary>

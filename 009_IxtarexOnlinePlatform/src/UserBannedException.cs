@@ -10,5 +10,11 @@ namespace Ixtarex.OnlinePlatform
     public class UserBannedException : OnlineRequestFailedException
     {
         public BannedFrom BanInfo { get; [MethodImpl(MethodImplOptions.NoInlining)] protected set; }
+
+        public UserBannedException(BannedFrom banInfo)
+        {
+            BanInfo = banInfo;
+            Reason = banInfo.TextId;
+        }
     }
 }

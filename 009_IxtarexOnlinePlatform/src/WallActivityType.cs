@@ -13,6 +13,11 @@ namespace Ixtarex.OnlinePlatform
         /// An action from the app/game
         public static WallActivityType GamePost = new WallActivityType("app_post");
 
+        /// <summary>
+        /// No type of its own: a post sent with it carries an empty type.
+        /// </summary>
+        public static WallActivityType Default = new WallActivityType("default");
+
         /// The type, directly as given by the server
         [JsonProperty(PropertyName = "activity_type")]
         public string Type { get; private set; }
@@ -28,6 +33,14 @@ namespace Ixtarex.OnlinePlatform
         private WallActivityType(string type)
         {
             Type = type;
+        }
+
+        /// <summary>
+        /// The type's name, as a post sends it.
+        /// </summary>
+        public override string ToString()
+        {
+            return Type;
         }
     }
 }

@@ -18,6 +18,8 @@ namespace Ixtarex.OnlinePlatform {
 		/// A Game Object (ex: gift)
 		public static WallObjectType GameObjects = new WallObjectType("game_objects");
 
+		public static WallObjectType Conversation = new WallObjectType("conversation");
+
 		/// The type of the object, directly as presented by the server
 		[JsonProperty(PropertyName="object_type")]
 		public string ObjectType { get; private set; }

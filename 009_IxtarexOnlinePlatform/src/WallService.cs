@@ -70,7 +70,7 @@ namespace Ixtarex.OnlinePlatform
 			var response = await IxtarexOnline.CurrentSession.RequestHandler.SendAsync(request, ct);
 			var jsonResponse = await ObjectResponse<List<Wall>>.ReadFromHttpResponse(response);
 
-			return jsonResponse.Result;
+			return jsonResponse.Value;
 		}
 	}
 }

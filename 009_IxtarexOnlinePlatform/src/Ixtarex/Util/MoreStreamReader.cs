@@ -24,5 +24,18 @@ namespace Ixtarex.Util {
             ct.ThrowIfCancellationRequested();
             return content;
         }
+
+        /// <summary>
+        /// Asynchronously reads one line; null at the end of the stream.
+        /// </summary>
+        /// <param name="reader">The stream reader.</param>
+        /// <param name="ct">Cancellation token to abort the wait.</param>
+        public static async Task<string> ReadLineAsyncD(this StreamReader reader, CancellationToken ct)
+        {
+            // Unlike ReadToEndAsyncD the wait itself is cancelled, since a long-lived stream may
+            // send nothing for a long time.
+            ct.ThrowIfCancellationRequested();
+            return await reader.ReadLineAsync(ct);
+        }
     }
 }

@@ -1,0 +1,79 @@
+using System;
+
+namespace Ixtarex.OnlinePlatform
+{
+    public abstract partial class Service
+    {
+        /// <summary>
+        /// Who the service's requests act for: the session's credential.
+        /// </summary>
+        protected ServiceAuth Auth
+        {
+            get { return new ServiceAuth(this); }
+        }
+
+        /// <summary>
+        /// The id a user's data is filed under: the credential ("me" stands for the session's own),
+        /// escaped for a path.
+        /// </summary>
+        protected string getGPPUserId(Credential credential)
+        {
+            if (credential.IsMe && Session != null)
+            {
+                credential = Session.Credential;
+            }
+            return Uri.EscapeDataString(credential.FormattedCredential ?? string.Empty);
+        }
+
+        /// <summary>
+        /// A scope as the storage files it: the game's client id and the scope ("user" unless
+        /// named), e.g. "game-client:user".
+        /// </summary>
+        protected string getFullScopeName(Credential credential, string scope)
+        {
+            var clientId = Session == null ? null : Session.ClientId;
+            return Uri.EscapeDataString((clientId == null ? string.Empty : clientId + ":") + (string.IsNullOrEmpty(scope) ? "user" : scope));
+        }
+
+        /// <summary>
+        /// The session's credential and the ids built from it.
+        /// </summary>
+        protected class ServiceAuth
+        {
+            private readonly Service service;
+
+            internal ServiceAuth(Service service)
+            {
+                this.service = service;
+            }
+
+            /// <summary>
+            /// The credential, or null without a session.
+            /// </summary>
+            public Credential? Value
+            {
+                get { return service.Session == null ? (Credential?)null : service.Session.Credential; }
+            }
+
+            public Credential getCredential()
+            {
+                return Value ?? Credential.Me;
+            }
+
+            public string getGppId()
+            {
+                return service.getGPPUserId(getCredential());
+            }
+
+            public string getFullScopeName()
+            {
+                return service.getFullScopeName(getCredential(), null);
+            }
+
+            public string getFullScopeName(Credential credential, string scope)
+            {
+                return service.getFullScopeName(credential, scope);
+            }
+        }
+    }
+}

@@ -1,0 +1,528 @@
+// Stand-in for the game's online services (the federation's config and datacenters, login, clans,
+// chat, matchmaker, lobby, holos-sessions, wall, storage and the BanTool). A small HTTP server on
+// 127.0.0.1 that keeps its state in memory and computes every reply from the requests it got; each
+// reply carries a Date header, as the real services' did. It answers the paths that
+// 009_IxtarexOnlinePlatform builds; the program reaches it through the environment switcher URL
+// given to Federation (the config's services map points every service here), the NP_*_SERVICE_URL
+// variables and BanToolApi.BanToolUrl.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+
+namespace StandIn.Services
+{
+    public class ServicesServer : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly List<Route> routes = new List<Route>();
+        private readonly object state = new object();
+
+        private readonly Dictionary<string, string> passwords = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
+        private readonly Dictionary<string, JObject> clans = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, int> channels = new Dictionary<string, int>();
+        private readonly Dictionary<string, JObject> rooms = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, byte[]> storage = new Dictionary<string, byte[]>();
+        private readonly Dictionary<string, JObject> campaigns = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, List<string>> sessions = new Dictionary<string, List<string>>();
+        private readonly List<JObject> wall = new List<JObject>();
+        private readonly Dictionary<string, JObject> lobbyRooms = new Dictionary<string, JObject>();
+        private int lastId;
+
+        /// <summary>
+        /// Port 0 takes a free one.
+        /// </summary>
+        public ServicesServer(int port = 0)
+        {
+            if (port == 0)
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+            }
+            Port = port;
+            BaseUrl = "http://127.0.0.1:" + port;
+            ConfigStatus = "none";
+            Banned = new HashSet<string>();
+            Requests = new List<string>();
+            AddRoutes();
+            listener.Prefixes.Add(BaseUrl + "/");
+            listener.Start();
+            Task.Run(Serve);
+        }
+
+        public int Port { get; private set; }
+
+        public string BaseUrl { get; private set; }
+
+        /// <summary>
+        /// The "status" the config reports (none, maintenance_block, instance_closed, …).
+        /// </summary>
+        public string ConfigStatus { get; set; }
+
+        /// <summary>
+        /// Usernames ("type:user") whose login reports a ban from everything.
+        /// </summary>
+        public HashSet<string> Banned { get; private set; }
+
+        /// <summary>
+        /// "METHOD /path?query" of every request, in order.
+        /// </summary>
+        public List<string> Requests { get; private set; }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+
+        private class Route
+        {
+            public string Method;
+            public Regex Path;
+            public Func<Call, Reply> Handle;
+        }
+
+        /// <summary>
+        /// One request as the handlers see it: the path's groups, the query, and the body read as
+        /// form fields or JSON.
+        /// </summary>
+        public class Call
+        {
+            public Match Match;
+            public Dictionary<string, string> Query;
+            public Dictionary<string, string> Form;
+            public JToken Json;
+            public byte[] Body;
+            public string Authorization;
+            public string this[string group] { get { return Uri.UnescapeDataString(Match.Groups[group].Value); } }
+
+            public string Field(string key)
+            {
+                string value;
+                if (Form.TryGetValue(key, out value) || Query.TryGetValue(key, out value))
+                {
+                    return value;
+                }
+                var obj = Json as JObject;
+                return obj != null && obj[key] != null ? obj[key].ToString() : null;
+            }
+        }
+
+        public class Reply
+        {
+            public int Status = 200;
+            public byte[] Body;
+            public string ContentType = "application/json";
+
+            public static Reply Json(JToken json, int status = 200)
+            {
+                return new Reply { Status = status, Body = Encoding.UTF8.GetBytes(json.ToString()) };
+            }
+
+            public static Reply Error(int status, string message)
+            {
+                return Json(new JObject { { "error", message }, { "message", message } }, status);
+            }
+        }
+
+        private void On(string method, string pattern, Func<Call, Reply> handle)
+        {
+            routes.Add(new Route { Method = method, Path = new Regex("^" + pattern + "$"), Handle = handle });
+        }
+
+        private string NextId(string prefix)
+        {
+            return prefix + Interlocked.Increment(ref lastId);
+        }
+
+        private async Task Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await listener.GetContextAsync();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                _ = Task.Run(() => Answer(context));
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            Reply reply;
+            try
+            {
+                var request = context.Request;
+                var path = request.Url.AbsolutePath;
+                lock (state)
+                {
+                    Requests.Add(request.HttpMethod + " " + request.Url.PathAndQuery);
+                }
+                var call = Read(request);
+                var route = routes.FirstOrDefault(r => r.Method == request.HttpMethod && r.Path.IsMatch(path));
+                if (route == null)
+                {
+                    reply = Reply.Error(404, "no route for " + request.HttpMethod + " " + path);
+                }
+                else
+                {
+                    call.Match = route.Path.Match(path);
+                    lock (state)
+                    {
+                        reply = route.Handle(call);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                reply = Reply.Error(500, e.Message);
+            }
+            var response = context.Response;
+            response.StatusCode = reply.Status;
+            response.ContentType = reply.ContentType;
+            response.Headers["Date"] = DateTime.UtcNow.ToString("R");
+            response.ContentLength64 = reply.Body.Length;
+            response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
+            response.Close();
+        }
+
+        private static Call Read(HttpListenerRequest request)
+        {
+            var call = new Call
+            {
+                Query = Pairs(request.Url.Query.TrimStart('?')),
+                Form = new Dictionary<string, string>(),
+                Authorization = request.Headers["Authorization"],
+            };
+            using (var memory = new MemoryStream())
+            {
+                request.InputStream.CopyTo(memory);
+                call.Body = memory.ToArray();
+            }
+            var text = Encoding.UTF8.GetString(call.Body);
+            var type = request.ContentType ?? string.Empty;
+            if (type.StartsWith("application/x-www-form-urlencoded"))
+            {
+                call.Form = Pairs(text);
+            }
+            else if (type.StartsWith("application/json") && text.Length > 0)
+            {
+                call.Json = JToken.Parse(text);
+            }
+            return call;
+        }
+
+        private static Dictionary<string, string> Pairs(string text)
+        {
+            var pairs = new Dictionary<string, string>();
+            foreach (var pair in text.Split('&', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var at = pair.IndexOf('=');
+                var key = Uri.UnescapeDataString((at < 0 ? pair : pair.Substring(0, at)).Replace('+', ' '));
+                pairs[key] = at < 0 ? string.Empty : Uri.UnescapeDataString(pair.Substring(at + 1).Replace('+', ' '));
+            }
+            return pairs;
+        }
+
+        private string UserOf(Call call)
+        {
+            string user = null;
+            if (call.Authorization != null && call.Authorization.StartsWith("Bearer "))
+            {
+                tokens.TryGetValue(call.Authorization.Substring(7), out user);
+            }
+            return user;
+        }
+
+        private void AddRoutes()
+        {
+            // The environment switcher: the eve_config and the datacenters.
+            On("GET", "/config/(?<client>[^/]+)", call =>
+            {
+                var services = new JObject();
+                foreach (var name in new[] { "gameportal", "ads", "marketing", "ecommerce", "crm_iap", "tracking", "leaderboard", "alert", "config", "lobby", "lobby_https", "session", "message", "social", "asset", "game_stats" })
+                {
+                    services[name] = BaseUrl + "/" + name;
+                }
+                services["gameportal"] = BaseUrl;
+                services["storage"] = BaseUrl;
+                services["auth"] = BaseUrl + "/auth";
+                services["matchmaker"] = BaseUrl + "/matchmaker";
+                services["chat"] = BaseUrl + "/chat";
+                services["lps"] = BaseUrl + "/lps";
+                services["prefix_crm"] = BaseUrl + "/crm/";
+                services["crm_required"] = call["client"];
+                services["postfix_crm"] = "/" + (call.Query.ContainsKey("datacenter") ? call.Query["datacenter"] : "default");
+                return Reply.Json(new JObject { { "services", services }, { "status", ConfigStatus }, { "project_id", 7 } });
+            });
+            On("GET", "/datacenters/(?<client>[^/]+)", call => Reply.Json(new JArray
+            {
+                new JObject { { "status", "up" }, { "dc-preferred", false }, { "dc-name", "backup" }, { "dc-country", "CA" } },
+                new JObject { { "status", "up" }, { "dc-preferred", true }, { "dc-name", "main" }, { "dc-country", "FR" } },
+            }));
+
+            // Login: the first login of a username sets its password.
+            On("POST", "/auth/authorize", call =>
+            {
+                var user = call.Field("username");
+                var password = call.Field("password") ?? string.Empty;
+                string known;
+                if (passwords.TryGetValue(user, out known) && known != password)
+                {
+                    return Reply.Error(401, "wrong password");
+                }
+                passwords[user] = password;
+                var token = "token-" + NextId(string.Empty);
+                tokens[token] = user;
+                var bans = new JArray();
+                if (Banned.Contains(user))
+                {
+                    bans.Add(new JObject { { "From", "all" }, { "AssetName", "ban" }, { "TextId", "BANNED_ALL" } });
+                }
+                return Reply.Json(new JObject
+                {
+                    { "access_token", token }, { "scope", call.Field("scope") },
+                    { "fed_id", "fed_id:" + (uint)user.GetHashCode() }, { "silo", "main" }, { "banned_from", bans },
+                });
+            });
+
+            // Clans, under the GamePortal's host.
+            On("POST", "/clan", call =>
+            {
+                var clan = new JObject { { "clanId", NextId(string.Empty) }, { "memberCount", 1 } };
+                foreach (var pair in call.Form)
+                {
+                    clan[pair.Key] = int.TryParse(pair.Value, out var number) ? (JToken)number : pair.Value;
+                }
+                clans[(string)clan["clanId"]] = clan;
+                return Reply.Json(clan);
+            });
+            On("GET", "/clan/(?<id>[^/]+)", call => clans.TryGetValue(call["id"], out var clan) ? Reply.Json(clan) : Reply.Error(640, "Clan ID Incorrect"));
+            On("DELETE", "/clan/(?<id>[^/]+)", call => clans.Remove(call["id"]) ? Reply.Json(new JObject()) : Reply.Error(640, "Clan ID Incorrect"));
+            On("POST", "/clan/(?<id>[^/]+)", call =>
+            {
+                if (!clans.TryGetValue(call["id"], out var clan))
+                {
+                    return Reply.Error(640, "Clan ID Incorrect");
+                }
+                var field = call.Field("clanField");
+                clan[field] = (clan.Value<int?>(field) ?? 0) + int.Parse(call.Field("clanFieldIncrementBy"));
+                return Reply.Json(clan);
+            });
+            On("GET", "/clans", call => Reply.Json(new JObject { { "clans", Page(Clans(call), call) } }));
+            On("GET", "/clans/search/(?<keywords>[^/]+)", call =>
+                Reply.Json(Page(Clans(call).Where(c => ((string)c["clanName"] ?? string.Empty).IndexOf(call["keywords"], StringComparison.OrdinalIgnoreCase) >= 0), call)));
+            On("GET", "/clans/(matchmaking|recommendation)", call =>
+            {
+                var score = int.TryParse(call.Field("score"), out var s) ? s : 0;
+                return Reply.Json(Page(Clans(call).OrderBy(c => Math.Abs((c.Value<int?>("score") ?? 0) - score)), call));
+            });
+
+            // Chat: joining a channel gives the room's command and listen URLs.
+            On("POST", "/chat/(?<channel>[^/]+)", call =>
+            {
+                var channel = call["channel"] == "private_room" ? "private/" + call.Field("room") : call["channel"];
+                channels[channel] = (channels.TryGetValue(channel, out var count) ? count : 0) + 1;
+                var room = BaseUrl + "/chat/rooms/" + Uri.EscapeDataString(channel) + "/" + call.Field("language");
+                return Reply.Json(new JObject
+                {
+                    { "cmd_url", room + "/cmd" }, { "listen_url", room + "/listen" }, { "status", "enabled" },
+                    { "send_quota", 5 }, { "quota_period", 10 }, { "reconnect_key", call.Field("reconnectKey") ?? NextId("rk") },
+                    { "num_members", channels[channel] }, { "motd", "welcome to " + channel },
+                });
+            });
+            On("DELETE", "/chat/close", call => Reply.Json(new JObject()));
+            On("GET", "/chat/latency", call => Reply.Json(new JObject { { "time", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() } }));
+
+            // Matchmaker rooms.
+            On("POST", "/matchmaker/(?<what>rooms/server|findorcreate|update)", call =>
+            {
+                var body = (JObject)call.Json;
+                JObject room;
+                var type = (string)body["match_type"];
+                if (call["what"] == "rooms/server")
+                {
+                    room = NewRoom(type, body);
+                }
+                else
+                {
+                    room = rooms.Values.FirstOrDefault(r => (string)r["server_type"] == type && (int)r["member_count"] < (int)r["capacity"]);
+                    if (room == null)
+                    {
+                        room = NewRoom(type, body);
+                    }
+                    else if (call["what"] == "findorcreate")
+                    {
+                        room["member_count"] = (int)room["member_count"] + 1;
+                    }
+                    if (body["score"] != null)
+                    {
+                        room["matchmake_score"] = body["score"];
+                    }
+                }
+                return Reply.Json(new JObject { { "room", room } });
+            });
+            On("POST", "/matchmaker/rooms/list", call =>
+            {
+                var body = (JObject)call.Json;
+                var list = rooms.Values.Where(r => (string)r["server_type"] == (string)body["match_type"]).Take(body.Value<int?>("limit") ?? 10);
+                return Reply.Json(new JObject { { "rooms", new JArray(list) } });
+            });
+            On("GET", "/search/status", call => Reply.Json(new JObject
+            {
+                { "match_type", call.Field("match_type") }, { "rooms", rooms.Values.Count(r => (string)r["server_type"] == call.Field("match_type")) },
+            }));
+
+            // holos-sessions and the wall, under the "lps" service.
+            On("POST", "/lps/holos-sessions/json", call =>
+            {
+                var body = (JObject)call.Json;
+                var type = (string)body["session_type"] ?? "default";
+                var user = UserOf(call) ?? "anonymous:guest";
+                if (!sessions.TryGetValue(type, out var members))
+                {
+                    sessions[type] = members = new List<string>();
+                }
+                if ((string)body["njwc"] == "join-session")
+                {
+                    members.Add(user);
+                    return Reply.Json(new JObject { { "result", string.Join(",", members.Select(m => m + "," + user + "," + type)) } });
+                }
+                members.Remove(user);
+                return Reply.Json(new JObject { { "result", new JObject { { "id", type }, { "server_type", type }, { "member_count", members.Count } } } });
+            });
+            On("POST", "/lps/wall/json", call =>
+            {
+                var body = (JObject)call.Json;
+                if ((string)body["njwc"] == "post")
+                {
+                    wall.Add(body);
+                }
+                return Reply.Json(new JObject { { "result", new JArray(wall) } });
+            });
+
+            // Storage: plists and blobs, by user and scope.
+            On("GET", "/ba/storage/v1/(?<key>(plist|blob)/.+)", call =>
+            {
+                var key = call["key"];
+                if (storage.TryGetValue(key, out var data))
+                {
+                    return new Reply { Body = data, ContentType = "application/octet-stream" };
+                }
+                var prefix = key.TrimEnd('/') + "/";
+                var entries = storage.Keys.Where(k => k.StartsWith(prefix)).Select(k => k.Substring(prefix.Length)).ToList();
+                return entries.Count > 0 ? Reply.Json(new JArray(entries)) : Reply.Error(404, "no entry " + key);
+            });
+            On("PUT", "/ba/storage/v1/(?<key>(plist|blob)/.+)", call =>
+            {
+                storage[call["key"]] = call.Body;
+                return Reply.Json(new JObject { { "key", call["key"] }, { "size", call.Body.Length } });
+            });
+            On("DELETE", "/ba/storage/v1/(?<key>(plist|blob)(/.*)?)", call =>
+            {
+                var removed = storage.Keys.Where(k => k.StartsWith(call["key"])).ToList();
+                removed.ForEach(k => storage.Remove(k));
+                return Reply.Json(new JObject { { "deleted", removed.Count } });
+            });
+
+            // The lobby: one URL, the command named by the body's "cmd".
+            On("POST", "/lobby", call =>
+            {
+                var command = JObject.Parse(Encoding.UTF8.GetString(call.Body));
+                var id = (string)command["roomId"];
+                JObject room = null;
+                if (id != null)
+                {
+                    lobbyRooms.TryGetValue(id, out room);
+                }
+                switch ((string)command["cmd"])
+                {
+                    case "createRoom":
+                    case "createRoomDedicatedServer":
+                        id = string.IsNullOrEmpty(id) ? NextId("lobby-room-") : id;
+                        room = new JObject { { "roomId", id }, { "roomInfo", command["roomInfo"] ?? new JObject() }, { "users", new JArray() }, { "reservations", command["reservationCodes"] ?? new JArray() } };
+                        lobbyRooms[id] = room;
+                        return Reply.Json(room);
+                    case "sysMgmt/rooms":
+                        return Reply.Json(new JObject { { "rooms", new JArray(lobbyRooms.Values) } });
+                }
+                if (room == null)
+                {
+                    return Reply.Error(404, "no room " + id);
+                }
+                switch ((string)command["cmd"])
+                {
+                    case "joinRoom":
+                        ((JArray)room["users"]).Add(new JObject { { "credential", command["credential"] }, { "roomUserInfo", command["roomUserInfo"] } });
+                        break;
+                    case "leaveRoom":
+                        var user = UserOf(call);
+                        foreach (var member in ((JArray)room["users"]).Where(u => (string)u["credential"] == user).ToList())
+                        {
+                            member.Remove();
+                        }
+                        break;
+                    case "mergeRoomInfo":
+                        ((JObject)room["roomInfo"]).Merge(command["roomInfo"]);
+                        break;
+                    case "deleteRoom":
+                        lobbyRooms.Remove(id);
+                        break;
+                }
+                return Reply.Json(room);
+            });
+
+            // BanTool campaigns.
+            On("POST", "/v2.0/0/BanTool/campaign", call =>
+            {
+                var campaign = new JObject { { "id", NextId("campaign-") } };
+                foreach (var pair in call.Form)
+                {
+                    campaign[pair.Key] = pair.Value;
+                }
+                campaigns[(string)campaign["id"]] = campaign;
+                return Reply.Json(campaign);
+            });
+            On("GET", "/v2.0/0/BanTool/campaign/search", call => Reply.Json(new JArray(campaigns.Values)));
+            On("GET", "/v2.0/0/BanTool/campaign/(?<id>[^/]+)", call => campaigns.TryGetValue(call["id"], out var c) ? Reply.Json(c) : Reply.Error(404, "no campaign"));
+        }
+
+        private JObject NewRoom(string type, JObject body)
+        {
+            var room = new JObject
+            {
+                { "id", NextId("room-") }, { "name", type }, { "server_type", type }, { "capacity", body.Value<int?>("fill") ?? 10 },
+                { "member_count", 1 }, { "controller_host", (string)body["host_name"] ?? "127.0.0.1" }, { "controller_port", body.Value<int?>("port") ?? Port },
+            };
+            rooms[(string)room["id"]] = room;
+            return room;
+        }
+
+        private IEnumerable<JObject> Clans(Call call)
+        {
+            var category = call.Field("category");
+            return clans.Values.Where(c => string.IsNullOrEmpty(category) || (string)c["clanCategory"] == category);
+        }
+
+        private static JArray Page(IEnumerable<JObject> items, Call call)
+        {
+            var offset = int.TryParse(call.Field("offset"), out var o) ? o : 0;
+            var limit = int.TryParse(call.Field("limit"), out var l) ? l : 100;
+            return new JArray(items.Skip(offset).Take(limit));
+        }
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.OnlinePlatform;
+using Xunit;
+
+namespace Tests.OnlinePlatform
+{
+    [Collection("services")]
+    public class SessionTests
+    {
+        private readonly ServicesFixture services;
+
+        public SessionTests(ServicesFixture services)
+        {
+            this.services = services;
+        }
+
+        [Fact]
+        public void LoginOpensTheSessionWithItsFederationId()
+        {
+            var session = services.OpenSession("alice");
+
+            Assert.True(session.IsOpen);
+            Assert.Equal(CredentialType.fed_id, session.FedId.CredentialType);
+            Assert.True(session.FedId.IsValid);
+            Assert.False(session.IsFullyBanned);
+        }
+
+        [Fact]
+        public async Task AWrongPasswordIsRefused()
+        {
+            services.OpenSession("bob");
+            await Assert.ThrowsAsync<RequestException>(() =>
+                Session.OpenAsync(new Credential("anonymous:bob"), "other", services.Federation, "device-1"));
+        }
+
+        [Fact]
+        public void ABanFromEverythingKeepsTheSessionClosed()
+        {
+            services.Server.Banned.Add("anonymous:carol");
+
+            var session = services.OpenSession("carol");
+
+            Assert.False(session.IsOpen);
+            Assert.True(session.IsFullyBanned);
+        }
+
+        [Fact]
+        public void CredentialStringsParseByType()
+        {
+            var facebook = new Credential("facebook:42");
+            Assert.Equal(CredentialType.facebook, facebook.CredentialType);
+            Assert.Equal("42", facebook.Username);
+            Assert.Equal("facebook:42", facebook.ToString());
+            Assert.True(new Credential(" ").IsMe);
+            Assert.False(new Credential("unknown:1").IsValid);
+        }
+    }
+}
