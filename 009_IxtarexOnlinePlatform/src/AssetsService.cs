@@ -2,7 +2,6 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Runtime.CompilerServices;
 using Ixtarex.Logs;
-using Ixtarex.Json;
 using Ixtarex.Util;
 
 namespace Ixtarex.OnlinePlatform

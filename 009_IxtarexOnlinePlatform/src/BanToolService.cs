@@ -44,7 +44,11 @@ namespace Ixtarex.OnlinePlatform
                               headerKey: "X-Ixtarex-API-Key",           // assign api key
                               headerValue: "<API_KEY>" // value for api key
             )
-        {}
+        {
+            // The base path sits on the host of BanToolApi.BanToolUrl, the setting that points
+            // the tool at its server.
+            this.url = new Uri(BanToolApi.BanToolUrl, BaseUrl).ToString();
+        }
 
 
         /// <summary>

@@ -231,6 +231,21 @@ namespace Ixtarex.OnlinePlatform
             this.queryParameters.Add(new KeyValuePair<string, string>(key, value));
         }
 
+        /// <summary>
+        /// One query parameter a value of the list ("t=a&amp;t=b"); a null list adds none.
+        /// </summary>
+        public void AddQueryParameterListString(string key, IEnumerable<string> values)
+        {
+            if (values == null)
+            {
+                return;
+            }
+            foreach (var value in values)
+            {
+                AddQueryParameterString(key, value);
+            }
+        }
+
         public void setQueryParam(string key, object value)
         {
             AddQueryParameterString(key, new RequestValue(value).StringValue);

@@ -4,7 +4,6 @@ using System.Timers;
 using Newtonsoft.Json;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using Ixtarex.OnlinePlatform.Logs;
 
 namespace Ixtarex.OnlinePlatform {
     /// <summary>

@@ -11,6 +11,11 @@ namespace Ixtarex.OnlinePlatform
 	public class Profanity
 	{
 		SortedDictionary<string, ProfanityWords> languages = new SortedDictionary<string, ProfanityWords>();
+
+		/// <summary>
+		/// Whether the service checks words at all.
+		/// </summary>
+		public bool enabled { get; internal set; }
 		public Profanity(JObject json)
 		{
 			Parse(json);

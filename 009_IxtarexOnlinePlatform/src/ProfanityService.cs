@@ -127,12 +127,11 @@ namespace Ixtarex.OnlinePlatform
 			else
 			{
 				// Process result
-				result = new FilteredMessage();
-
-				// The text is read from the message field nested under filtered_message. If that
-				// field is absent, the ToString call throws a NullReferenceException.
+				// The result is read from the object under filtered_message (language, hasBadWords,
+				// unfiltered, filtered). If that object is absent, the cast gives null and parsing
+				// throws a NullReferenceException.
 				json = response.getJToken("filtered_message", true);
-				result._message = json["message"].ToString();
+				result = new FilteredMessage((Newtonsoft.Json.Linq.JObject)json, language, message);
 			}
 
 			return result;
@@ -158,8 +157,8 @@ namespace Ixtarex.OnlinePlatform
 			}
 			else
 			{
-				// Process result
-				result = new Profanity();
+				// Process result: the word lists by language sit under "languages".
+				result = new Profanity(response.getJToken("languages", false) as Newtonsoft.Json.Linq.JObject ?? new Newtonsoft.Json.Linq.JObject());
 				
 				result.enabled = response.getBool("enabled", false);
 			}

@@ -76,6 +76,14 @@ namespace Ixtarex.OnlinePlatform
 				previousStates[i] = i.GetInitialState();
 			}
 
+			// HttpClient refuses a request without a URI before any handler runs, so a
+			// FedRequestMessage gets its full URI here.
+			FedRequestMessage fedRequest = request as FedRequestMessage;
+			if (fedRequest != null && fedRequest.RequestUri == null)
+			{
+				fedRequest.RequestUri = new Uri(await fedRequest.GetRequestString());
+			}
+
 			HttpResponseMessage response = null;
 			Exception previousException = null; // null when there is no previous exception
 			bool needsRetry = false;

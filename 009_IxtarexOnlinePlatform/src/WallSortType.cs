@@ -29,5 +29,13 @@ namespace Ixtarex.OnlinePlatform
         {
             Type = type;
         }
+
+        /// <summary>
+        /// The order's name, as a wall request sends it.
+        /// </summary>
+        public override string ToString()
+        {
+            return Type;
+        }
     }
 }

@@ -35,6 +35,7 @@ namespace StandIn.Services
         private readonly Dictionary<string, List<string>> sessions = new Dictionary<string, List<string>>();
         private readonly List<JObject> wall = new List<JObject>();
         private readonly Dictionary<string, JObject> lobbyRooms = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, HashSet<string>> badWords = new Dictionary<string, HashSet<string>>();
         private int lastId;
 
         /// <summary>
@@ -54,6 +55,7 @@ namespace StandIn.Services
             ConfigStatus = "none";
             Banned = new HashSet<string>();
             Requests = new List<string>();
+            Alerts = new List<JObject>();
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
@@ -73,6 +75,11 @@ namespace StandIn.Services
         /// Usernames ("type:user") whose login reports a ban from everything.
         /// </summary>
         public HashSet<string> Banned { get; private set; }
+
+        /// <summary>
+        /// The alerts the alert stream sends, to everyone.
+        /// </summary>
+        public List<JObject> Alerts { get; private set; }
 
         /// <summary>
         /// "METHOD /path?query" of every request, in order.
@@ -400,7 +407,7 @@ namespace StandIn.Services
                 if ((string)body["njwc"] == "join-session")
                 {
                     members.Add(user);
-                    return Reply.Json(new JObject { { "result", string.Join(",", members.Select(m => m + "," + user + "," + type)) } });
+                    return Reply.Json(new JObject { { "result", string.Join(",", members.Select(m => m.Substring(0, m.IndexOf(':')) + "," + m.Substring(m.IndexOf(':') + 1) + "," + type)) } });
                 }
                 members.Remove(user);
                 return Reply.Json(new JObject { { "result", new JObject { { "id", type }, { "server_type", type }, { "member_count", members.Count } } } });
@@ -408,11 +415,16 @@ namespace StandIn.Services
             On("POST", "/lps/wall/json", call =>
             {
                 var body = (JObject)call.Json;
-                if ((string)body["njwc"] == "post")
+                if (((string)body["njwc"]).StartsWith("post-wall"))
                 {
-                    wall.Add(body);
+                    wall.Add(new JObject
+                    {
+                        { "id", NextId("post-") }, { "text", body["text"] }, { "language", body["language"] }, { "target_id", body["id"] },
+                        { "creation", DateTimeOffset.UtcNow }, { "votes", 0 },
+                    });
+                    return Reply.Json(new JObject());
                 }
-                return Reply.Json(new JObject { { "result", new JArray(wall) } });
+                return Reply.Json(new JArray(wall.Where(p => (string)p["target_id"] == (string)body["id"]).Reverse().Take(body.Value<int?>("nb") ?? 10)));
             });
 
             // Storage: plists and blobs, by user and scope.
@@ -486,6 +498,54 @@ namespace StandIn.Services
                 return Reply.Json(room);
             });
 
+            // Alerts: the queued ones of the asked types, one JSON object a line.
+            On("GET", "/alert/alerts", call =>
+            {
+                var types = call.Query.Keys.Contains("type") ? call.Query["type"] : null;
+                var lines = Alerts.Where(a => types == null || (string)a["type"] == types).Select(a => a.ToString(Newtonsoft.Json.Formatting.None) + "\n\n");
+                return new Reply { Body = Encoding.UTF8.GetBytes(string.Concat(lines)), ContentType = "application/x-ndjson" };
+            });
+
+            // Profanity (NP_PROFANITY_MANAGEMENT_SERVICE_URL): words by language, a filter.
+            On("GET", "/api/v1", call =>
+            {
+                var languages = new JObject();
+                foreach (var language in badWords.Keys)
+                {
+                    languages[language] = new JObject { { "list", new JArray(badWords[language]) }, { "unlist", new JArray() } };
+                }
+                return Reply.Json(new JObject { { "enabled", true }, { "languages", languages } });
+            });
+            On("POST", "/api/v1/profanity/words", call =>
+            {
+                var language = call.Field("language");
+                if (!badWords.TryGetValue(language, out var words))
+                {
+                    badWords[language] = words = new HashSet<string>();
+                }
+                if ((bool)call.Json["is_bad_word"])
+                {
+                    words.Add(call.Field("word").ToLowerInvariant());
+                }
+                else
+                {
+                    words.Remove(call.Field("word").ToLowerInvariant());
+                }
+                return Reply.Json(new JObject());
+            });
+            On("POST", "/api/v1/profanity/bad_word/query", call =>
+                BadWords(call.Field("language")).Contains(call.Field("word").ToLowerInvariant()) ? Reply.Json(new JObject { { "bad_word", true } }) : Reply.Error(404, "not a bad word"));
+            On("POST", "/api/v1/profanity/filter", call =>
+            {
+                var words = BadWords(call.Field("language"));
+                var message = call.Field("message");
+                var filtered = string.Join(" ", message.Split(' ').Select(w => words.Contains(w.ToLowerInvariant()) ? new string('*', w.Length) : w));
+                return Reply.Json(new JObject { { "filtered_message", new JObject
+                {
+                    { "language", call.Field("language") }, { "hasBadWords", filtered != message }, { "unfiltered", message }, { "filtered", filtered },
+                } } });
+            });
+
             // BanTool campaigns.
             On("POST", "/v2.0/0/BanTool/campaign", call =>
             {
@@ -499,6 +559,11 @@ namespace StandIn.Services
             });
             On("GET", "/v2.0/0/BanTool/campaign/search", call => Reply.Json(new JArray(campaigns.Values)));
             On("GET", "/v2.0/0/BanTool/campaign/(?<id>[^/]+)", call => campaigns.TryGetValue(call["id"], out var c) ? Reply.Json(c) : Reply.Error(404, "no campaign"));
+        }
+
+        private HashSet<string> BadWords(string language)
+        {
+            return badWords.TryGetValue(language ?? string.Empty, out var words) ? words : new HashSet<string>();
         }
 
         private JObject NewRoom(string type, JObject body)

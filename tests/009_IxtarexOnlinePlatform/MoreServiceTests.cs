@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests.OnlinePlatform
+{
+    [Collection("services")]
+    public class MoreServiceTests
+    {
+        private readonly ServicesFixture services;
+
+        public MoreServiceTests(ServicesFixture services)
+        {
+            this.services = services;
+        }
+
+        [Fact]
+        public async Task APostOnTheWallIsReadBack()
+        {
+            var wall = services.OpenSession().GetService<WallService>();
+
+            await wall.Post(WallObjectType.Accounts, "wall-1", "hello", "en", WallActivityType.UserPost, false, CancellationToken.None);
+            var posts = await wall.Get(WallObjectType.Accounts, "wall-1", WallSortType.Chronological, "en", 10, CancellationToken.None);
+
+            Assert.Equal("hello", Assert.Single(posts).Message);
+        }
+
+        [Fact]
+        public async Task JoiningAHolosSessionListsItsMembers()
+        {
+            var holos = services.OpenSession().GetService<HolosSessionService>();
+
+            var members = await holos.Join("raid");
+
+            var member = Assert.Single(members);
+            Assert.Equal(CredentialType.anonymous, member.CredentialType);
+            Assert.Equal("guest", member.Username);
+        }
+
+        [Fact]
+        public async Task AlertsArriveOneALine()
+        {
+            services.Server.Alerts.Add(new JObject { { "type", "invitation" }, { "room", "r1" } });
+            var listener = new AlertListener(services.OpenSession());
+            var received = new TaskCompletionSource<Alert>();
+            listener.AlertReceived += (sender, alert) => received.TrySetResult(alert);
+
+            listener.StartListening(new[] { AlertType.Invitation });
+
+            var first = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(AlertType.Invitation, first.Type);
+            Assert.Throws<InvalidOperationException>(() => listener.StartListening());
+        }
+
+        [Fact]
+        public async Task ProfanityFiltersTheWordsItWasGiven()
+        {
+            var profanity = services.OpenSession().GetService<ProfanityService>();
+
+            await profanity.WordCreate("darn", "en", true);
+            await profanity.IsBadWord("darn", "en");
+            var filtered = await profanity.ProfanityFilter("en", "oh darn it");
+            var info = await profanity.Info();
+
+            Assert.True(filtered.HasBadWords);
+            Assert.Equal("oh **** it", filtered.CensoredMessage);
+            Assert.True(info.enabled);
+            await Assert.ThrowsAsync<RequestException>(() => profanity.IsBadWord("fine", "en"));
+        }
+
+        [Fact]
+        public async Task ABanToolCampaignIsPostedThenRead()
+        {
+            var banTool = services.OpenSession().GetService<BanToolService>();
+
+            var posted = JObject.Parse(await banTool.PostCampaignAsync(new List<string> { "fed_id" }, "cheating", null, null));
+            var read = JObject.Parse(await banTool.GetCampaignAsync((string)posted["id"]));
+
+            Assert.Equal("cheating", (string)read["comment"]);
+            Assert.Contains(services.Server.Requests, r => r.StartsWith("POST /v2.0/0/BanTool/campaign"));
+        }
+    }
+}
