@@ -7,9 +7,7 @@ using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Collections;
-using Ixtarex.Common;
 using Ixtarex.Logs;
-using Ixtarex.Platforms;
 using System.Threading;
 
 namespace Ixtarex.OnlinePlatform
@@ -72,7 +70,7 @@ public class ClanMember : ICustomProperties
     public int Score { set { _score = value; } }
 
     private string _rank;
-    public string Rank { set { _rank = value; } }
+    public string Rank { get { return _rank; } set { _rank = value; } }
 
     private CustomProperties customProperties;
     public CustomProperties CustomProperties
@@ -108,6 +106,25 @@ public partial class SortMembersByClanRank : IComparer<ClanMember>
     public SortMembersByClanRank(Type clanRankType)
     {
         this.clanRankType = clanRankType;
+    }
+
+    /// <summary>
+    /// Orders by the value the rank names in the rank type (an enum); a rank it does not name
+    /// counts as DefaultValue.
+    /// </summary>
+    public int Compare(ClanMember x, ClanMember y)
+    {
+        return RankValue(x).CompareTo(RankValue(y));
+    }
+
+    private int RankValue(ClanMember member)
+    {
+        object value;
+        if (member == null || string.IsNullOrEmpty(member.Rank) || !Enum.TryParse(clanRankType, member.Rank, true, out value))
+        {
+            return DefaultValue;
+        }
+        return Convert.ToInt32(value);
     }
 }
 

@@ -99,6 +99,16 @@ namespace Ixtarex.OnlinePlatform
             return await GetAccessTokenAsync(wanted, ct);
         }
 
+        private Crm crm;
+
+        /// <summary>
+        /// The CRM sections of the session's user, created on first use.
+        /// </summary>
+        public Crm Crm
+        {
+            get { return crm ?? (crm = new Crm(this, Credential)); }
+        }
+
         /// <summary>
         /// Who the session is, as rooms and lobbies list their users.
         /// </summary>

@@ -129,6 +129,7 @@ namespace StandIn.Services
             public int Status = 200;
             public byte[] Body;
             public string ContentType = "application/json";
+            public string ETag;
 
             public static Reply Json(JToken json, int status = 200)
             {
@@ -202,6 +203,10 @@ namespace StandIn.Services
             response.StatusCode = reply.Status;
             response.ContentType = reply.ContentType;
             response.Headers["Date"] = DateTime.UtcNow.ToString("R");
+            if (reply.ETag != null)
+            {
+                response.Headers["ETag"] = reply.ETag;
+            }
             response.ContentLength64 = reply.Body.Length;
             response.OutputStream.Write(reply.Body, 0, reply.Body.Length);
             response.Close();
@@ -544,6 +549,17 @@ namespace StandIn.Services
                 {
                     { "language", call.Field("language") }, { "hasBadWords", filtered != message }, { "unfiltered", message }, { "filtered", filtered },
                 } } });
+            });
+
+            // CRM sections, under the URL the config composes; the ETag is the section's version.
+            On("GET", "/crm/(?<client>[^/]+)/(?<dc>[^/]+)/(?<section>[^/]+)", call =>
+            {
+                var section = new JObject
+                {
+                    { "crm", new JObject { { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") }, { "points_cut_actions", new JArray() } } },
+                    { "client", call["client"] }, { "datacenter", call["dc"] }, { "credential", call.Field("credential") },
+                };
+                return new Reply { Body = Encoding.UTF8.GetBytes(section.ToString()), ETag = "\"crm-v1\"" };
             });
 
             // BanTool campaigns.
