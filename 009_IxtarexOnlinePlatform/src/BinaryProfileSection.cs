@@ -15,6 +15,11 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		public const int ProfileSizeLimit = 1048576; // 1MB
 
+		protected BinaryProfileSection(Profile profile, string selector)
+			: base(profile, selector)
+		{
+		}
+
 		/// <summary>
 		/// The scope within Verak on which the profile section applies ("GAME", "USER", etc)
 		/// </summary>

@@ -1,9 +1,5 @@
 using System;
 using System.Linq;
-using Tordenix.Net;
-using Tordenix.Time;
-using StorageApi;
-using Tordenix.Security;
 using System.Threading;
 using Ixtarex.Util;
 using Ixtarex.Logs;
@@ -12,7 +8,6 @@ using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Collections;
 using System.Collections.Generic;
-using ServiceError = Ixtarex.Net.Http.HttpClientServiceExtensions.ServiceError;
 
 namespace Ixtarex.OnlinePlatform
 {

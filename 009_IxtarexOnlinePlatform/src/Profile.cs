@@ -1,4 +1,3 @@
-using StorageApi;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -25,6 +24,8 @@ namespace Ixtarex.OnlinePlatform
 		private Credential credential;
 		internal Profile(Session session, Credential credential)
 		{
+			this.Session = session;
+			this.Credential = credential;
 		}
 		public Session Session
 		{

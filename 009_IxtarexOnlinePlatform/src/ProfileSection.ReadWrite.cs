@@ -1,17 +1,9 @@
-using Tordenix;
-using Tordenix.Net;
-using Tordenix.Time;
-using StorageApi;
-using Tordenix.Security;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using Ixtarex.Util;
 using Ixtarex.Logs;
 using Ixtarex.Collections;
-using Ixtarex.Json;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Net.Http;
-using ServiceError = Ixtarex.Net.Http.HttpClientServiceExtensions.ServiceError;
 namespace Ixtarex.OnlinePlatform
 {
 	public abstract partial class ProfileSection
@@ -28,6 +20,11 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		protected void SetProfile(string profile, EntityTagHeaderValue etag)
 		{
+			// The text is kept as saved, so IsModified compares against what the server holds.
+			this.ProfileString = profile;
+			this.SavedProfileString = profile;
+			this.Etag = etag;
+			this.IsLoaded = true;
 		}
 	}
 }

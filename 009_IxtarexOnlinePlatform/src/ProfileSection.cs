@@ -1,8 +1,7 @@
-using StorageApi;
+using static Ixtarex.OnlinePlatform.StorageApi;
 using System.Net.Http;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Ixtarex.Json;
 using Newtonsoft.Json.Linq;
 using System.Net.Http.Headers;
 using System.Collections.Generic;
@@ -72,6 +71,12 @@ namespace Ixtarex.OnlinePlatform
 
 		protected ProfileSection(Profile profile, string selector)
 		{
+			this.Profile = profile;
+			this.Selector = selector;
+			this.Session = profile.Session;
+			this.Credential = profile.Credential;
+			this.includeFields = new List<Field>();
+			this.loadTask = new SharedTask(true);
 		}
 
 		public Session Session
@@ -122,6 +127,10 @@ namespace Ixtarex.OnlinePlatform
 		/// </summary>
 		protected virtual EntityTagHeaderValue Etag
 		{
+			get
+			{
+				return this.etag;
+			}
 			set
 			{
 				this.etag = value;

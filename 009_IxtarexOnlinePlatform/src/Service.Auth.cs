@@ -16,7 +16,7 @@ namespace Ixtarex.OnlinePlatform
         /// The id a user's data is filed under: the credential ("me" stands for the session's own),
         /// escaped for a path.
         /// </summary>
-        protected string getGPPUserId(Credential credential)
+        protected internal string getGPPUserId(Credential credential)
         {
             if (credential.IsMe && Session != null)
             {

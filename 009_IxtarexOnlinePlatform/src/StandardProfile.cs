@@ -24,6 +24,13 @@ namespace Ixtarex.OnlinePlatform
     /// </summary>
     public class StandardProfile : ProfileSection
     {
+        public const string SectionSelector = "standard";
+
+        internal StandardProfile(Profile profile, string scope)
+            : base(profile, SectionSelector)
+        {
+        }
+
         /// <summary>
         /// Read-only value type. A Device is copied on assignment, so holding one does not track
         /// later profile changes.

@@ -433,6 +433,11 @@ namespace StandIn.Services
             });
 
             // Storage: plists and blobs, by user and scope.
+            On("GET", "/ba/storage/v1/profile/(?<user>[^/]+)/(?<section>[^/]+)", call =>
+            {
+                var key = "profile/" + call["user"] + "/" + call["section"];
+                return new Reply { Body = storage.TryGetValue(key, out var data) ? data : Encoding.UTF8.GetBytes("{}"), ETag = "\"" + key.Length + "\"" };
+            });
             On("GET", "/ba/storage/v1/(?<key>(plist|blob)/.+)", call =>
             {
                 var key = call["key"];
