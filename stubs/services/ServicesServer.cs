@@ -35,6 +35,7 @@ namespace StandIn.Services
         private readonly Dictionary<string, List<string>> sessions = new Dictionary<string, List<string>>();
         private readonly List<JObject> wall = new List<JObject>();
         private readonly Dictionary<string, JObject> lobbyRooms = new Dictionary<string, JObject>();
+        private readonly Dictionary<string, Dictionary<string, JObject>> leaderboards = new Dictionary<string, Dictionary<string, JObject>>();
         private readonly Dictionary<string, HashSet<string>> badWords = new Dictionary<string, HashSet<string>>();
         private int lastId;
 
@@ -567,6 +568,34 @@ namespace StandIn.Services
                 return new Reply { Body = Encoding.UTF8.GetBytes(section.ToString()), ETag = "\"crm-v1\"" };
             });
 
+            // Leaderboards: entries by name ("me" is the caller), ranked by score.
+            On("POST", "/leaderboard/leaderboards/(?<board>[^/]+)/entries/(?<entry>[^/]+)", call =>
+            {
+                var board = Board(call["board"]);
+                var name = call["entry"] == "me" ? UserOf(call) : call["entry"];
+                var score = int.Parse(call.Field("score"));
+                var replace = call.Field("replace_when");
+                if (board.TryGetValue(name, out var entry))
+                {
+                    var old = (int)entry["score"];
+                    if (replace == "higher" && score <= old || replace == "lower" && score >= old)
+                    {
+                        return Reply.Json(new JObject { { "leaderboardEntry", entry } });
+                    }
+                }
+                board[name] = entry = new JObject { { "name", name }, { "score", score }, { "displayName", call.Field("display_name") } };
+                return Reply.Json(new JObject { { "leaderboardEntry", entry } });
+            });
+            On("GET", "/leaderboard/leaderboards/(?<board>[^/]+)/entries/me", call =>
+                Board(call["board"]).TryGetValue(UserOf(call) ?? string.Empty, out var entry) ? Reply.Json(new JObject { { "leaderboardEntry", Ranked(call["board"]).First(e => (string)e["name"] == (string)entry["name"]) } }) : Reply.Error(404, "no entry"));
+            On("GET", "/leaderboard/leaderboards/(?<board>[^/]+)/entries", call =>
+            {
+                var ranked = Ranked(call["board"]);
+                var me = ranked.FirstOrDefault(e => (string)e["name"] == UserOf(call));
+                return Reply.Json(new JObject { { "entries", Page(ranked, call) }, { "myEntry", me }, { "totalEntries", ranked.Count } });
+            });
+            On("DELETE", "/leaderboard/leaderboards/(?<board>[^/]+)", call => leaderboards.Remove(call["board"]) ? Reply.Json(new JObject()) : Reply.Error(404, "no leaderboard"));
+
             // BanTool campaigns.
             On("POST", "/v2.0/0/BanTool/campaign", call =>
             {
@@ -580,6 +609,21 @@ namespace StandIn.Services
             });
             On("GET", "/v2.0/0/BanTool/campaign/search", call => Reply.Json(new JArray(campaigns.Values)));
             On("GET", "/v2.0/0/BanTool/campaign/(?<id>[^/]+)", call => campaigns.TryGetValue(call["id"], out var c) ? Reply.Json(c) : Reply.Error(404, "no campaign"));
+        }
+
+        private Dictionary<string, JObject> Board(string name)
+        {
+            if (!leaderboards.TryGetValue(name, out var board))
+            {
+                leaderboards[name] = board = new Dictionary<string, JObject>();
+            }
+            return board;
+        }
+
+        private List<JObject> Ranked(string name)
+        {
+            var rank = 0;
+            return Board(name).Values.OrderByDescending(e => (int)e["score"]).Select(e => new JObject(e) { ["rank"] = ++rank }).ToList();
         }
 
         private HashSet<string> BadWords(string language)
