@@ -274,6 +274,7 @@ namespace Ixtarex.OnlinePlatform
             var handler = new FedRequestHandler(this) { InnerHandler = new HttpClientHandler() };
             requestHandler = new RequestHandler(new HttpClient(handler), ResponseInspector.Registered, RequestRetryCount + 1);
             IxtarexOnline.CurrentSession.RequestHandler = requestHandler;
+            IxtarexOnline.CurrentSession.Federation = this;
         }
     }
 }

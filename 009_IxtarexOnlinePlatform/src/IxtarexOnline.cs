@@ -38,6 +38,11 @@ namespace Ixtarex.OnlinePlatform
 		public RequestHandler RequestHandler { get; internal set; }
 
 		/// <summary>
+		/// The Federation created last.
+		/// </summary>
+		public Federation Federation { get; internal set; }
+
+		/// <summary>
 		/// The session opened last, or null before any is open.
 		/// </summary>
 		public Session Session { get; internal set; }

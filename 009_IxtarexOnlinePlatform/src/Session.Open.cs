@@ -31,7 +31,27 @@ namespace Ixtarex.OnlinePlatform
         {
             await Federation.GetServiceUrlAsync(OnlineService.Authentication, ct);
             var reply = await AuthorizeAsync(scopes, ct);
+            Opened(reply);
+        }
 
+        /// <summary>
+        /// Logs in with credential for another player (forUser; Me is the credential's own):
+        /// the token then acts for that player, whose federation id becomes FedId.
+        /// </summary>
+        protected async Task OpenWithForUserCoreAsync(Credential credential, string deviceId, Credential forUser, List<string> scopes, CancellationToken ct)
+        {
+            Credential = credential;
+            DeviceId = deviceId;
+            Password = Password ?? (this as SessionForUser)?.SuperPassword;
+            this.forUser = forUser.IsMe ? null : forUser.FormattedCredential;
+            await Federation.GetServiceUrlAsync(OnlineService.Authentication, ct);
+            Opened(await AuthorizeAsync(scopes ?? new List<string>(), ct));
+        }
+
+        private string forUser;
+
+        private void Opened(JObject reply)
+        {
             FedId = new Credential(reply.Value<string>("fed_id"));
             silo = reply.Value<string>("silo");
             var bans = reply["banned_from"] as JArray;
@@ -67,6 +87,10 @@ namespace Ixtarex.OnlinePlatform
                     request.AddField("password", Password);
                     request.AddField("device_id", DeviceId);
                     request.AddField("scope", string.Join(" ", scopeList));
+                    if (forUser != null)
+                    {
+                        request.AddField("for_user", forUser);
+                    }
                     var response = await JsonResponse.ReadFromHttpResponse(await Federation.SendRequestAsync(request, ct), ct);
                     if (!response.IsSuccessful)
                     {

@@ -12,12 +12,22 @@ namespace Ixtarex.OnlinePlatform
     public class SessionForUser : Session
     {
         public Credential Super { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        /// <summary>
+        /// The player the session acts for, known once it is open.
+        /// </summary>
+        public User User { get; private set; }
+
+        private SessionForUser(Federation fed)
+            : base(fed, Credential.Me, null, null)
+        {
+        }
         public string SuperPassword { get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Task<SessionForUser> OpenAsync(Credential credential, string password, Federation fed, string deviceId,
             List<string> initialScopes = null, CancellationToken ct = default(CancellationToken))
         {
-            return OpenAsync(credential, null, password, fed, deviceId, null, initialScopes, ct);
+            return OpenAsync(credential, Credential.Me, password, fed, deviceId, null, initialScopes, ct);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,7 +46,7 @@ namespace Ixtarex.OnlinePlatform
         public static async Task<SessionForUser> OpenAsync(Credential credential, Credential forUser, string password, Federation fed,
             string deviceId, IReadOnlyDictionary<string, object> deviceArgs, List<string> initialScopes, CancellationToken ct)
         {
-            var session = new SessionForUser();
+            var session = new SessionForUser(fed ?? IxtarexOnline.CurrentSession.Federation);
             session.Super = credential;
             session.SuperPassword = password;
             await session.OpenWithForUserCoreAsync(credential, deviceId, forUser, initialScopes, ct);

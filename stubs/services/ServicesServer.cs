@@ -309,7 +309,7 @@ namespace StandIn.Services
                 return Reply.Json(new JObject
                 {
                     { "access_token", token }, { "scope", call.Field("scope") },
-                    { "fed_id", "fed_id:" + (uint)user.GetHashCode() }, { "silo", "main" }, { "banned_from", bans },
+                    { "fed_id", FedIdOf(call.Field("for_user") ?? user) }, { "silo", "main" }, { "banned_from", bans },
                 });
             });
 
@@ -609,6 +609,20 @@ namespace StandIn.Services
             });
             On("GET", "/v2.0/0/BanTool/campaign/search", call => Reply.Json(new JArray(campaigns.Values)));
             On("GET", "/v2.0/0/BanTool/campaign/(?<id>[^/]+)", call => campaigns.TryGetValue(call["id"], out var c) ? Reply.Json(c) : Reply.Error(404, "no campaign"));
+        }
+
+        private readonly Dictionary<string, string> fedIds = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Each username gets the next federation id the first time it is seen.
+        /// </summary>
+        private string FedIdOf(string user)
+        {
+            if (!fedIds.TryGetValue(user, out var fedId))
+            {
+                fedIds[user] = fedId = "fed_id:" + (1000 + fedIds.Count);
+            }
+            return fedId;
         }
 
         private Dictionary<string, JObject> Board(string name)

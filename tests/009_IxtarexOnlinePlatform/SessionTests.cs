@@ -48,6 +48,19 @@ namespace Tests.OnlinePlatform
         }
 
         [Fact]
+        public async Task ASessionForAnotherUserTakesThatUsersFederationId()
+        {
+            var target = services.OpenSession("dave");
+
+            var forDave = await SessionForUser.OpenAsync(new Credential("system:admin"), new Credential("anonymous:dave"), "admin-pw",
+                services.Federation, "device-2", null, null, CancellationToken.None);
+
+            Assert.True(forDave.IsOpen);
+            Assert.Equal(target.FedId, forDave.User.FedId);
+            Assert.Equal("system:admin", forDave.Super.FormattedCredential);
+        }
+
+        [Fact]
         public void CredentialStringsParseByType()
         {
             var facebook = new Credential("facebook:42");
