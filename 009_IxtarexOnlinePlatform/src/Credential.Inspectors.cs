@@ -35,6 +35,14 @@ namespace Ixtarex.OnlinePlatform
 			return formattedCredential ?? string.Empty;
 		}
 
+		/// <summary>
+		/// "type:username" in base64.
+		/// </summary>
+		public string ToBase64()
+		{
+			return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(FormattedCredential ?? string.Empty));
+		}
+
 		private class RetriedOnceState : ResponseInspectorState
 		{
 			internal bool Retried;

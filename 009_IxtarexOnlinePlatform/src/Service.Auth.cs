@@ -48,16 +48,27 @@ namespace Ixtarex.OnlinePlatform
             }
 
             /// <summary>
-            /// The credential, or null without a session.
+            /// The session's credential; without a session it throws InvalidOperationException,
+            /// as Nullable.Value does.
             /// </summary>
-            public Credential? Value
+            public Credential Value
             {
-                get { return service.Session == null ? (Credential?)null : service.Session.Credential; }
+                get
+                {
+                    if (service.Session == null)
+                    {
+                        throw new InvalidOperationException(service.GetType().Name + " has no session, so no credential.");
+                    }
+                    return service.Session.Credential;
+                }
             }
 
+            /// <summary>
+            /// The session's credential, or Me without a session.
+            /// </summary>
             public Credential getCredential()
             {
-                return Value ?? Credential.Me;
+                return service.Session == null ? Credential.Me : service.Session.Credential;
             }
 
             public string getGppId()

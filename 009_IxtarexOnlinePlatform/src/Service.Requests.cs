@@ -104,6 +104,19 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
+        /// Sends a social request; a status outside 200–299 throws a RequestException.
+        /// </summary>
+        protected async Task<JsonResponse> SocialSendAsync(FedRequestMessage request, CancellationToken ct)
+        {
+            var response = await SendAsync(request, ct);
+            if (!response.IsSuccessful)
+            {
+                throw new RequestException(response.statusCode, response.statusText, response.Message);
+            }
+            return response;
+        }
+
+        /// <summary>
         /// Sends the request and reads the reply's body as a T; a failed request throws a
         /// RequestException.
         /// </summary>

@@ -10,8 +10,25 @@ namespace Ixtarex.OnlinePlatform
     public class SocialProfile
     {
         Credential credential;
-        string name;
+        internal string name;
         List<string> groups;
+
+        /// <summary>
+        /// The profile another one was merged into; its fields stay null when there is none.
+        /// </summary>
+        public class MergedTo
+        {
+            public string id;
+            public string platform_thid;
+        }
+
+        public string id;
+        public string platform_thid;
+        public string created_at;
+        public string updated_at;
+        public MergedTo merged_to = new MergedTo();
+        public bool deleted;
+        public Credential credentials;
 
         [JsonProperty(PropertyName = "credential")]
         public Credential Credential { [MethodImpl(MethodImplOptions.NoInlining)] set { credential = value; } }

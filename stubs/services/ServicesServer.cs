@@ -596,6 +596,23 @@ namespace StandIn.Services
             });
             On("DELETE", "/leaderboard/leaderboards/(?<board>[^/]+)", call => leaderboards.Remove(call["board"]) ? Reply.Json(new JObject()) : Reply.Error(404, "no leaderboard"));
 
+            // Social profiles (NP_SOCIAL_PROFILE_SERVICE_URL), by the base64url credential.
+            On("GET", "/api/v1/game/(?<who>[^/]+)/api/profile/me", call => Reply.Json(SocialProfile(call["who"])));
+            On("POST", "/api/v1/game/(?<who>[^/]+)/api/profile/(?<what>name|status_line)", call =>
+            {
+                var profile = SocialProfile(call["who"]);
+                if (call["what"] == "name")
+                {
+                    profile["name"] = call.Field("name");
+                }
+                else
+                {
+                    profile["status_line"] = call.Field("message");
+                }
+                profile["updated_at"] = DateTime.UtcNow.ToString("o");
+                return Reply.Json(profile);
+            });
+
             // BanTool campaigns.
             On("POST", "/v2.0/0/BanTool/campaign", call =>
             {
@@ -611,6 +628,7 @@ namespace StandIn.Services
             On("GET", "/v2.0/0/BanTool/campaign/(?<id>[^/]+)", call => campaigns.TryGetValue(call["id"], out var c) ? Reply.Json(c) : Reply.Error(404, "no campaign"));
         }
 
+        private readonly Dictionary<string, JObject> socialProfiles = new Dictionary<string, JObject>();
         private readonly Dictionary<string, string> fedIds = new Dictionary<string, string>();
 
         /// <summary>
@@ -623,6 +641,19 @@ namespace StandIn.Services
                 fedIds[user] = fedId = "fed_id:" + (1000 + fedIds.Count);
             }
             return fedId;
+        }
+
+        private JObject SocialProfile(string who)
+        {
+            if (!socialProfiles.TryGetValue(who, out var profile))
+            {
+                var created = DateTime.UtcNow.ToString("o");
+                socialProfiles[who] = profile = new JObject
+                {
+                    { "id", NextId("profile-") }, { "platform_thid", who }, { "name", null }, { "created_at", created }, { "updated_at", created }, { "deleted", false },
+                };
+            }
+            return profile;
         }
 
         private Dictionary<string, JObject> Board(string name)

@@ -74,6 +74,21 @@ namespace Tests.OnlinePlatform
         }
 
         [Fact]
+        public async Task ASocialProfileIsReadForTheCredential()
+        {
+            var session = services.OpenSession();
+            var social = session.GetService<SocialProfileService>();
+
+            await social.SocialUpdateName("Zed", "en", "FR");
+            var profile = await social.SocialGetSelf(session.Credential);
+
+            Assert.Equal(CredConv.Base64Url(session.Credential), profile.platform_thid);
+            Assert.NotNull(profile.id);
+            Assert.Contains(services.Server.Requests, r => r == "POST /api/v1/game/" + profile.platform_thid + "/api/profile/name");
+            Assert.Equal(session.Credential, profile.credentials);
+        }
+
+        [Fact]
         public async Task ABanToolCampaignIsPostedThenRead()
         {
             var banTool = services.OpenSession().GetService<BanToolService>();

@@ -17,6 +17,7 @@ namespace Tests.OnlinePlatform
             Server = new ServicesServer();
             Environment.SetEnvironmentVariable("NP_CHAT_SERVICE_URL", Server.BaseUrl + "/chat");
             Environment.SetEnvironmentVariable("NP_PROFANITY_MANAGEMENT_SERVICE_URL", Server.BaseUrl);
+            Environment.SetEnvironmentVariable("NP_SOCIAL_PROFILE_SERVICE_URL", Server.BaseUrl);
             BanToolApi.BanToolUrl = new Uri(Server.BaseUrl + "/user-private/1.0/");
             Federation = NewFederation();
         }
