@@ -1,4 +1,6 @@
+using Ixtarex.Util;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.OnlinePlatform
@@ -13,5 +15,15 @@ namespace Ixtarex.OnlinePlatform
 
         public string Item { [MethodImpl(MethodImplOptions.NoInlining)] set { item = value; } }
         public int Quantity { [MethodImpl(MethodImplOptions.NoInlining)] set { quantity = value; } }
+
+        /// <summary>
+        /// A reward from its JSON, read with the same keys Json.NET fills: "Item", "Quantity".
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Reward(JToken json)
+        {
+            item = json.GetAsOrDefault<string>("Item");
+            quantity = json.GetAsOrDefault<int>("Quantity");
+        }
     }
 }

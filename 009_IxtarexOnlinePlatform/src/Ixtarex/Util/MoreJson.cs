@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace Ixtarex.Util {
+    /// <summary>
+    /// Contains extension methods for reading Json.NET tokens.
+    /// </summary>
+    public static class MoreJson
+    {
+        /// <summary>
+        /// The value under key as a T; the default value when the token is not an object, the key
+        /// is missing or its value is null.
+        /// </summary>
+        public static T GetAsOrDefault<T>(this JToken token, string key, T defaultValue = default(T))
+        {
+            var value = (token as JObject)?[key];
+            return value == null || value.Type == JTokenType.Null ? defaultValue : value.ToObject<T>();
+        }
+
+        /// <summary>
+        /// Every element as its string form.
+        /// </summary>
+        public static string[] ToStringArray(this JArray array)
+        {
+            return array.Select(x => x.Type == JTokenType.Null ? null : x.ToString()).ToArray();
+        }
+
+        /// <summary>
+        /// Every element as a T, through converter when one is given.
+        /// </summary>
+        public static List<T> ConvertToList<T>(this JArray array, Func<JToken, T> converter = null)
+        {
+            return array.Select(x => converter == null ? x.ToObject<T>() : converter(x)).ToList();
+        }
+    }
+}
