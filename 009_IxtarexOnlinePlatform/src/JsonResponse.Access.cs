@@ -122,10 +122,33 @@ namespace Ixtarex.OnlinePlatform
             return array == null ? new List<T>() : array.Select(ToObject<T>).ToList();
         }
 
-        private static T ToObject<T>(JToken token)
+        internal static T ToObject<T>(JToken token)
         {
             var fromToken = typeof(T).GetConstructor(new[] { typeof(JToken) });
             return fromToken == null ? token.ToObject<T>() : (T)fromToken.Invoke(new object[] { token });
+        }
+
+        /// <summary>
+        /// Conversions of the simple values a reply holds.
+        /// </summary>
+        public static class Conv
+        {
+            /// <summary>
+            /// A string as a T: an enum by name (case aside), else a Json.NET conversion; null
+            /// gives default(T).
+            /// </summary>
+            public static T ToSimpleObject<T>(string value)
+            {
+                if (value == null)
+                {
+                    return default(T);
+                }
+                if (typeof(T).IsEnum)
+                {
+                    return (T)Enum.Parse(typeof(T), value, true);
+                }
+                return new JValue(value).ToObject<T>();
+            }
         }
 
         /// <summary>

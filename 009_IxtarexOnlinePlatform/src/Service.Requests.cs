@@ -74,6 +74,21 @@ namespace Ixtarex.OnlinePlatform
             }
         }
 
+        /// <summary>
+        /// How the social services read whole objects: nulls and unknown members are ignored.
+        /// </summary>
+        protected Newtonsoft.Json.JsonSerializerSettings DefaultSimpleJsonSettings
+        {
+            get
+            {
+                return new Newtonsoft.Json.JsonSerializerSettings
+                {
+                    NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore,
+                    MissingMemberHandling = Newtonsoft.Json.MissingMemberHandling.Ignore,
+                };
+            }
+        }
+
         protected string BaseUrl
         {
             get { return baseUrl; }

@@ -11,7 +11,7 @@ namespace Ixtarex.OnlinePlatform
     /// <summary>
     /// An event built from a JSON string, a JSON token, or plain values.
     /// </summary>
-    public class SocialEvent
+    public partial class SocialEvent
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SocialEvent(string roomObj)

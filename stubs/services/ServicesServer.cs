@@ -613,6 +613,11 @@ namespace StandIn.Services
                 return Reply.Json(profile);
             });
 
+            // Social events: each id describes an event running on iOS from now for a day.
+            On("GET", "/api/v1/events/(?<id>[^/]+)", call => Reply.Json(SocialEvent(call["id"])));
+            On("GET", "/api/v1/events", call =>
+                Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent))));
+
             // BanTool campaigns.
             On("POST", "/v2.0/0/BanTool/campaign", call =>
             {
@@ -641,6 +646,24 @@ namespace StandIn.Services
                 fedIds[user] = fedId = "fed_id:" + (1000 + fedIds.Count);
             }
             return fedId;
+        }
+
+        private static JObject SocialEvent(string id)
+        {
+            var start = DateTime.UtcNow.Date;
+            return new JObject
+            {
+                { "id", id }, { "name", "event " + id }, { "simple_event_key", id + "-key" }, { "event_key", "events/" + id },
+                { "data_version", "3" }, { "com_version", "1" }, { "language_iso", "en" }, { "service_generated", true }, { "status", "live" },
+                { "created_date", start }, { "start", 0 }, { "duration", 86400 },
+                { "destinations", new JObject { { "platforms", new JArray("ios") } } },
+                { "ios", new JObject
+                {
+                    { "platform", "ios" }, { "start_date", start }, { "end_date", start.AddDays(1) }, { "current", true },
+                    { "language_codes", new JObject { { "language_code", new JArray("en", "fr") } } },
+                } },
+                { "attachments", new JArray("banner.png") },
+            };
         }
 
         private JObject SocialProfile(string who)

@@ -89,6 +89,21 @@ namespace Tests.OnlinePlatform
         }
 
         [Fact]
+        public async Task ASocialEventIsReadWithItsPlatforms()
+        {
+            var social = services.OpenSession().GetService<SocialService>();
+
+            var socialEvent = await social.GetEvent("summer");
+
+            Assert.Equal("summer-key", socialEvent.simple_event_key);
+            Assert.True(socialEvent.service_generated);
+            Assert.Equal(SocialEvent.Platform.EnumPlatform.ios, socialEvent.ios.platform);
+            Assert.True(socialEvent.ios.current);
+            Assert.Null(socialEvent.android);
+            Assert.Equal(new[] { "banner.png" }, socialEvent.attachments);
+        }
+
+        [Fact]
         public async Task ABanToolCampaignIsPostedThenRead()
         {
             var banTool = services.OpenSession().GetService<BanToolService>();
