@@ -8,6 +8,14 @@ namespace Ixtarex.OnlinePlatform
     public partial class RequestValue
     {
         /// <summary>
+        /// A string stands for itself.
+        /// </summary>
+        public static implicit operator RequestValue(string value)
+        {
+            return new RequestValue(value);
+        }
+
+        /// <summary>
         /// The form a value travels in: null stays null, strings as they are, booleans as
         /// "true"/"false", numbers and dates in the invariant culture, enums by name, and
         /// collections, dictionaries and other objects as JSON.

@@ -13,6 +13,48 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
+        /// The player's language and the session's token, as the portal asks for them.
+        /// </summary>
+        protected AuthInfo AuthService
+        {
+            get { return new AuthInfo(this); }
+        }
+
+        /// <summary>
+        /// The platform the game runs on ("unix", "win32nt", …).
+        /// </summary>
+        protected string Platform
+        {
+            get { return Environment.OSVersion.Platform.ToString().ToLowerInvariant(); }
+        }
+
+        protected class AuthInfo
+        {
+            private readonly Service service;
+
+            internal AuthInfo(Service service)
+            {
+                this.service = service;
+            }
+
+            /// <summary>
+            /// The current UI language in ISO 639-2 ("eng").
+            /// </summary>
+            public string Language
+            {
+                get { return System.Globalization.CultureInfo.CurrentUICulture.ThreeLetterISOLanguageName; }
+            }
+
+            /// <summary>
+            /// The session's token once it has one, else null.
+            /// </summary>
+            public string ClientToken
+            {
+                get { return service.Session == null ? null : service.Session.CurrentAccessToken; }
+            }
+        }
+
+        /// <summary>
         /// The id a user's data is filed under: the credential ("me" stands for the session's own),
         /// escaped for a path.
         /// </summary>

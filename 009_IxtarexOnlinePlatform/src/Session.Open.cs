@@ -149,6 +149,18 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
+        /// The token of the first login that has completed, or null.
+        /// </summary>
+        internal string CurrentAccessToken
+        {
+            get
+            {
+                var record = accesstokens.FirstOrDefault(x => x.AccessToken.IsCompletedSuccessfully);
+                return record == null ? null : record.AccessToken.Result;
+            }
+        }
+
+        /// <summary>
         /// The session's instance of a service, created on first use.
         /// </summary>
         public T GetService<T>() where T : Service, new()

@@ -618,6 +618,13 @@ namespace StandIn.Services
             On("GET", "/api/v1/events", call =>
                 Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent))));
 
+            // The game portal's classic query: answers what it was asked, with who asked.
+            On("POST", "/api/v1/query/classic", call => Reply.Json(new JObject
+            {
+                { "q", call.Json["q"] }, { "lang", call.Json["lang"] }, { "authorized", call.Json.Value<string>("token") != null && tokens.ContainsKey((string)call.Json["token"]) },
+                { "cred", call.Json["pf"]?["cred"]?["StringValue"] },
+            }));
+
             // BanTool campaigns.
             On("POST", "/v2.0/0/BanTool/campaign", call =>
             {

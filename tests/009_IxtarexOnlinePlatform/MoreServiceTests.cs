@@ -104,6 +104,19 @@ namespace Tests.OnlinePlatform
         }
 
         [Fact]
+        public async Task APortalQueryCarriesTheTokenAndCredential()
+        {
+            var session = services.OpenSession();
+            var portal = session.GetService<GamePortalService>();
+
+            var reply = await portal.Query("top players", new RequestParameters());
+
+            Assert.Equal("top players", reply.getString("q", true));
+            Assert.True(reply.getBool("authorized", false));
+            Assert.Equal(session.Credential.ToBase64(), reply.getString("cred", true));
+        }
+
+        [Fact]
         public async Task ABanToolCampaignIsPostedThenRead()
         {
             var banTool = services.OpenSession().GetService<BanToolService>();
