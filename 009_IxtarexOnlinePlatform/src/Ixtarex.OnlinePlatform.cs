@@ -612,7 +612,7 @@ public class IapStoreItem
     }
 }
 
-public class IapStoreData
+public partial class IapStoreData
 {
     protected List<IapStoreItem> mItems;
     /// <summary>

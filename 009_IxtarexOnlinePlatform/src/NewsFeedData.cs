@@ -11,7 +11,7 @@ namespace Ixtarex.OnlinePlatform
     /// The news feed, parsed once when the object is constructed.
     /// </summary>
     [ObfuscationUntouchable]
-    public class NewsFeedData
+    public partial class NewsFeedData
     {
         public List<NewsFeedItem> Items
         {

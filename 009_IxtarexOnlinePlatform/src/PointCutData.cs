@@ -141,7 +141,7 @@ namespace Ixtarex.OnlinePlatform
     /// read from one JSON object.
     /// </summary>
     [ObfuscationUntouchable]
-    public class PointCutAction
+    public partial class PointCutAction
     {
         public List<PointCutLimit> Limits
         {

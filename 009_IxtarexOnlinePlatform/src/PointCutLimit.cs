@@ -9,7 +9,7 @@ namespace Ixtarex.OnlinePlatform
     /// One limit on an action: a count Max paired with a time span Interval.
     /// </summary>
     [ObfuscationUntouchable]
-    public class PointCutLimit
+    public partial class PointCutLimit
     {
         public int Max
         {

@@ -8,7 +8,8 @@ namespace Ixtarex.OnlinePlatform
 	/// <summary>
 	/// Loading the standard CRM section: GET {crm_required}/standard, the CRM URL the
 	/// configuration composes (prefix_crm, crm_required, postfix_crm). The section's entity tag
-	/// goes with the request, so an unchanged section (304) is kept as it is.
+	/// goes with the request, so an unchanged section (304) is kept as it is; a changed one is
+	/// read into Content.
 	/// </summary>
 	public partial class StandardCrm : CrmSection
 	{
@@ -18,6 +19,12 @@ namespace Ixtarex.OnlinePlatform
 			: base(crm, SectionSelector)
 		{
 		}
+
+		/// <summary>
+		/// The section read: its actions, store, news feed and limits. Built anew each time a
+		/// changed section is loaded.
+		/// </summary>
+		public Data Content { get; private set; }
 
 		public async Task LoadAsync(CancellationToken ct)
 		{
@@ -40,7 +47,9 @@ namespace Ixtarex.OnlinePlatform
 					return;
 				}
 				response.EnsureSuccessStatusCode();
-				SetConfig(await response.Content.AsString(), response.Headers.ETag);
+				var text = await response.Content.AsString();
+				SetConfig(text, response.Headers.ETag);
+				Content = new Data(text);
 			}
 		}
 	}

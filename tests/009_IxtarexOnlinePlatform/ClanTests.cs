@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
@@ -54,6 +55,24 @@ namespace Tests.OnlinePlatform
             Assert.True(standard.IsLoaded);
             Assert.Equal("game-client", (string)standard.JsonConfig["client"]);
             Assert.Equal(session.Credential.FormattedCredential, (string)standard.JsonConfig["credential"]);
+        }
+
+        [Fact]
+        public async Task TheCrmSectionIsReadIntoStoreNewsFeedActionsAndAdCaps()
+        {
+            var standard = await services.OpenSession().Crm.Standard(false, CancellationToken.None);
+            var crm = standard.Content;
+
+            Assert.Equal(new[] { "payer" }, crm.Tags);
+            Assert.True(crm.IapStore.Products["starter"].LimitationOnce);
+            Assert.Equal("gems_100", crm.IapStore.Categories["gems"].Products.Single().ProductId);
+            Assert.Equal(new[] { "small" }, crm.IapStore.Categories["gems"].SubCategories);
+            // The running segment wins over a past one of higher priority.
+            Assert.Equal("now", crm.NewsFeed.ID);
+            var action = crm.PointCutActions.Single();
+            Assert.True(action.BanClient);
+            Assert.False(action.BanServer);
+            Assert.Equal(3, crm.FatigueGroups["video"].Single().Max);
         }
     }
 }

@@ -20,6 +20,23 @@ namespace Ixtarex.Util {
         }
 
         /// <summary>
+        /// A dictionary of the object's properties, each value the object select picks, read as
+        /// the dictionary's value type.
+        /// </summary>
+        public static TDictionary ConvertToDictionary<TDictionary>(this JObject obj, Func<KeyValuePair<string, JToken>, JObject> select)
+            where TDictionary : System.Collections.IDictionary, new()
+        {
+            var dictionary = new TDictionary();
+            var valueType = typeof(TDictionary).GetGenericArguments()[1];
+            foreach (var property in obj)
+            {
+                var value = select(property);
+                dictionary[property.Key] = value == null ? null : value.ToObject(valueType);
+            }
+            return dictionary;
+        }
+
+        /// <summary>
         /// Every element as its string form.
         /// </summary>
         public static string[] ToStringArray(this JArray array)
