@@ -73,7 +73,15 @@ namespace Ixtarex.OnlinePlatform
 
 			foreach (IResponseInspector i in this.Inspectors)
 			{
-				previousStates[i] = i.CreateState(request);
+				previousStates[i] = i.GetInitialState();
+			}
+
+			// HttpClient refuses a request without a URI before any handler runs, so a
+			// FedRequestMessage gets its full URI here.
+			FedRequestMessage fedRequest = request as FedRequestMessage;
+			if (fedRequest != null && fedRequest.RequestUri == null)
+			{
+				fedRequest.RequestUri = new Uri(await fedRequest.GetRequestString());
 			}
 
 			HttpResponseMessage response = null;
@@ -94,7 +102,7 @@ namespace Ixtarex.OnlinePlatform
 					// state sees every attempt.
 					foreach (IResponseInspector i in this.Inspectors)
 					{
-						needsRetry |= (await i.ShouldRetryAsync(request, response, previousStates[i], ct));
+						needsRetry |= i.Inspect(previousStates[i], request, response, null) == InspectionResult.Retry;
 					}
 
 					if (needsRetry == false)
@@ -138,7 +146,7 @@ namespace Ixtarex.OnlinePlatform
 
 					foreach (IResponseInspector i in this.Inspectors)
 					{
-						needsRetry |= (await i.ShouldRetryAsync(request, ex, previousStates[i], ct));
+						needsRetry |= i.Inspect(previousStates[i], request, null, ex) == InspectionResult.Retry;
 					}
 
 					if (needsRetry == false)
