@@ -28,7 +28,8 @@ namespace Ixtarex.Sequences
         public LinkStyle Style { get; set; }
 
         /// <summary>
-        /// The kind of the block the link leaves; State for a link between two states.
+        /// The kind of the block the link leaves (State for a link leaving a state); None while
+        /// its origin is not found.
         /// </summary>
         public BlockType Type
         {
