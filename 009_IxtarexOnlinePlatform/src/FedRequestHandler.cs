@@ -42,6 +42,14 @@ namespace Ixtarex.OnlinePlatform
 					fedrequest.RequestUri = new Uri(await fedrequest.GetRequestString());
 				}
 
+				// An open session's token for the request's scopes, asked for on each attempt, so a
+				// retry after the token was dropped (TokenInspector) carries a new one.
+				if (fedrequest.Session != null && fedrequest.Session.IsOpen && request.Headers.Authorization == null)
+				{
+					var token = await fedrequest.Session.GetAccessTokenAsync(fedrequest.Scopes, cts.Token);
+					request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
+				}
+
 				ct = cts.Token;
 			}
 

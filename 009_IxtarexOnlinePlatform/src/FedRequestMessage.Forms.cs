@@ -128,6 +128,21 @@ namespace Ixtarex.OnlinePlatform
             this.boundedRequests.ForEach(x => x.Cancel());
         }
 
+        private static readonly System.Reflection.FieldInfo sendStatus =
+            typeof(HttpRequestMessage).GetField("_sendStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
+        /// <summary>
+        /// HttpClient marks a message as sent and refuses it a second time; the retries of
+        /// RequestHandler send the same message again, so the mark is cleared before each.
+        /// </summary>
+        internal void AllowResend()
+        {
+            if (sendStatus != null)
+            {
+                sendStatus.SetValue(this, 0);
+            }
+        }
+
         /// <summary>
         /// The service the request was built for; default when it was built from a URI.
         /// </summary>

@@ -188,8 +188,8 @@ namespace Ixtarex.OnlinePlatform
 
         /// <summary>
         /// A relative path ("/matchmaker/rooms/list") goes to the service its first segment names
-        /// in the configuration, else under the environment switcher. An open session adds its
-        /// token for the request's scopes.
+        /// in the configuration, else under the environment switcher. The session's token is added
+        /// by FedRequestHandler, on each attempt.
         /// </summary>
         private async Task PrepareAsync(FedRequestMessage request, CancellationToken ct)
         {
@@ -215,11 +215,6 @@ namespace Ixtarex.OnlinePlatform
             if (ClientId != null && !request.Headers.Contains("X-Client-Id"))
             {
                 request.Headers.TryAddWithoutValidation("X-Client-Id", ClientId);
-            }
-            if (request.Session != null && request.Session.IsOpen && request.Headers.Authorization == null)
-            {
-                var token = await request.Session.GetAccessTokenAsync(request.Scopes, ct);
-                request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token);
             }
         }
 

@@ -94,6 +94,11 @@ namespace Ixtarex.OnlinePlatform
 			{
 				try
 				{
+					// HttpClient sends a message once; a retry resends the same one.
+					if (retriesCount > 0 && request is FedRequestMessage)
+					{
+						((FedRequestMessage)request).AllowResend();
+					}
 					response = await httpclient.SendAsync(request, option, ct);
 
 					needsRetry = false;

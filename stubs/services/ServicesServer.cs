@@ -87,6 +87,17 @@ namespace StandIn.Services
         /// </summary>
         public List<string> Requests { get; private set; }
 
+        /// <summary>
+        /// Every token handed out so far stops being accepted (401).
+        /// </summary>
+        public void ExpireTokens()
+        {
+            lock (state)
+            {
+                tokens.Clear();
+            }
+        }
+
         public void Dispose()
         {
             listener.Close();
@@ -183,7 +194,16 @@ namespace StandIn.Services
                 }
                 var call = Read(request);
                 var route = routes.FirstOrDefault(r => r.Method == request.HttpMethod && r.Path.IsMatch(path));
-                if (route == null)
+                bool expired;
+                lock (state)
+                {
+                    expired = call.Authorization != null && call.Authorization.StartsWith("Bearer ") && !tokens.ContainsKey(call.Authorization.Substring(7));
+                }
+                if (expired)
+                {
+                    reply = Reply.Error(401, "token expired");
+                }
+                else if (route == null)
                 {
                     reply = Reply.Error(404, "no route for " + request.HttpMethod + " " + path);
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
@@ -58,6 +59,20 @@ namespace Tests.OnlinePlatform
             Assert.True(forDave.IsOpen);
             Assert.Equal(target.FedId, forDave.User.FedId);
             Assert.Equal("system:admin", forDave.Super.FormattedCredential);
+        }
+
+        [Fact]
+        public async Task AnExpiredTokenIsRenewedAndTheRequestRetried()
+        {
+            var session = services.OpenSession();
+            var chat = session.GetService<ChatService>();
+            await chat.JoinChannelAsync("before", "en");
+
+            services.Server.ExpireTokens();
+            var room = await chat.JoinChannelAsync("after", "en");
+
+            Assert.NotNull(room);
+            Assert.Equal(2, services.Server.Requests.Count(r => r.StartsWith("POST /chat/after")));
         }
 
         [Fact]
