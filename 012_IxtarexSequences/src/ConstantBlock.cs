@@ -1,5 +1,3 @@
-using Ixtarex.Sequences.TypeExtensions;
-using Ixtarex.UI.Utils;
 using System;
 using System.Xml.Serialization;
 
@@ -13,6 +11,7 @@ namespace Ixtarex.Sequences
     {
         private string constantValueStr;
         private object constantValue;
+        private SequenceProperty value = new StringProperty();
 
         public ConstantBlock()
         {   
@@ -20,9 +19,46 @@ namespace Ixtarex.Sequences
 
         public override void Init()
         {
+            ValueConnection = AddDataPort(SequencePropertyType.Output, new Connection("Value"));
             Changed += ConstantBlock_Changed;
-            Init(constantValueStr);
+            Init(constantValueStr ?? value.Value as string);
         }
+
+        /// <summary>
+        /// The constant as a property; its text stands when no <see cref="ConstantValue"/> is set.
+        /// </summary>
+        public SequenceProperty Value
+        {
+            get { return value; }
+            set { this.value = value; }
+        }
+
+        /// <summary>
+        /// Parses the constant: "true"/"false" give a bool, a number (invariant culture) a float,
+        /// anything else stays a string. The value is put on the Value port.
+        /// </summary>
+        private void Init(string valueStr)
+        {
+            bool boolValue;
+            float floatValue;
+
+            if (valueStr == null)
+                constantValue = null;
+            else if (bool.TryParse(valueStr, out boolValue))
+                constantValue = boolValue;
+            else if (float.TryParse(valueStr, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatValue))
+                constantValue = floatValue;
+            else
+                constantValue = valueStr;
+
+            if (ValueConnection != null)
+                ValueConnection.Value = constantValue;
+        }
+
+        /// <summary>
+        /// The port the constant is read from.
+        /// </summary>
+        public Connection ValueConnection { get; private set; }
 
         private void ConstantBlock_Changed(object sender, EventArgs e)
         {

@@ -5,6 +5,7 @@ using System.Xml.Linq;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Util;
+using Ixtarex.Engine;
 
 namespace Ixtarex.Sequences
 {
@@ -59,9 +60,13 @@ namespace Ixtarex.Sequences
 
         #region Properties
 
+        /// <summary>
+        /// Opens the files sequences are read from; plain files unless another manager is set.
+        /// </summary>
         public static ISequenceFileManager SequenceFileManager
         {
-            get { return sequenceFileManager; }
+            get { return sequenceFileManager ?? (sequenceFileManager = new SequenceFileManager()); }
+            set { sequenceFileManager = value; }
         }
 
         public bool LoadBlockSerialHints
@@ -99,6 +104,165 @@ namespace Ixtarex.Sequences
         #region Methods
 
         /// <summary>
+        /// Loads the sequence of a file.
+        /// </summary>
+        public static Sequence LoadSequence(string path)
+        {
+            return LoadSequence(path, null);
+        }
+
+        /// <summary>
+        /// Loads the sequence called <paramref name="name"/> from a file holding several; a null
+        /// name takes the file's first sequence.
+        /// </summary>
+        public static Sequence LoadSequence(string file, string name)
+        {
+            using (Stream stream = SequenceFileManager.GetFileStreamRead(file))
+            {
+                return Load(stream, file, name);
+            }
+        }
+
+        /// <summary>
+        /// Reads a sequence file:
+        /// <code>
+        /// &lt;Sequence Name="…" EntryState="block id" ExitState="block id"&gt;
+        ///   &lt;Block Id="1" Type="Set variable" Name="…"&gt;&lt;Property Name="…" Value="…"/&gt;&lt;/Block&gt;
+        ///   &lt;Link Id="…" OriginBlockId="1" OriginConnectionId="Out" DestinationBlockId="2" DestinationConnectionId="In" Priority="0" Text="…"/&gt;
+        /// &lt;/Sequence&gt;
+        /// </code>
+        /// Several sequences may stand under one &lt;Sequences&gt; root. Block types are the names
+        /// the <see cref="SequenceBlockAttribute"/>s give ("Category/Name" tells apart blocks
+        /// sharing a name); property values are read with the property's type.
+        /// </summary>
+        public static Sequence Load(Stream stream, string filePath, string name = null, bool loadStyles = false)
+        {
+            XElement root = XDocument.Load(stream).Root;
+            XElement element = root.Name.LocalName == "Sequence" ? root
+                : root.Elements("Sequence").FirstOrDefault(e => name == null || (string)e.Attribute("Name") == name);
+
+            if (element == null || (name != null && element == root && (string)root.Attribute("Name") != null && (string)root.Attribute("Name") != name))
+                throw new SequenceException(string.Format("No sequence {0} in {1}", name, filePath));
+
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                BlockFactory.CreateAssemblyFactories(assembly);
+            }
+
+            var loader = new SequenceLoader { FilePath = filePath, LoadStyles = loadStyles };
+            return loader.Read(element);
+        }
+
+        Sequence Read(XElement element)
+        {
+            sequence = new Sequence(filePath);
+            blockIds = new Dictionary<string, Block>();
+
+            foreach (XElement blockElement in element.Elements("Block"))
+            {
+                string type = (string)blockElement.Attribute("Type");
+                BlockFactory factory = BlockFactory.Find(type);
+
+                if (factory == null)
+                    throw new SequenceException(string.Format("{0}: unknown block type {1}", filePath, type));
+
+                Block block = factory.Create();
+                block.Id = (string)blockElement.Attribute("Id");
+
+                if (blockElement.Attribute("Name") != null)
+                    block.Name = (string)blockElement.Attribute("Name");
+
+                // Class properties are set before the block is added (its Init may read them); the
+                // sequence properties its Init declares (the ports' values) after.
+                var sequenceProperties = new List<XElement>();
+
+                foreach (XElement property in blockElement.Elements("Property"))
+                {
+                    if (!SetBlockProperty(block, (string)property.Attribute("Name"), (string)property.Attribute("Value") ?? property.Value))
+                        sequenceProperties.Add(property);
+                }
+
+                sequence.AddBlock(block);
+                blockIds[block.Id] = block;
+
+                foreach (XElement property in sequenceProperties)
+                {
+                    string propertyName = (string)property.Attribute("Name");
+                    SequenceProperty sequenceProperty = block.GetBlockProperty(propertyName);
+
+                    if (sequenceProperty == null)
+                        throw new SequenceException(string.Format("{0}: block {1} has no property {2}", filePath, block.Id, propertyName));
+
+                    sequenceProperty.Value = SequenceProperty.ParseValue(sequenceProperty.PropertyType, (string)property.Attribute("Value") ?? property.Value);
+                }
+
+                if (LoadStyles)
+                    CreateDefaultBlockStyle(block);
+            }
+
+            foreach (XElement linkElement in element.Elements("Link"))
+            {
+                Connection source = FindConnection((string)linkElement.Attribute("OriginBlockId"), (string)linkElement.Attribute("OriginConnectionId"), ConnectionType.FlowOutput);
+                Connection target = FindConnection((string)linkElement.Attribute("DestinationBlockId"), (string)linkElement.Attribute("DestinationConnectionId"), ConnectionType.FlowInput);
+
+                var link = new Link(source, target);
+
+                if (linkElement.Attribute("Id") != null)
+                    link.Id = (string)linkElement.Attribute("Id");
+                if (linkElement.Attribute("Priority") != null)
+                    link.Priority = (int)linkElement.Attribute("Priority");
+                if (linkElement.Attribute("Text") != null)
+                    link.Text = (string)linkElement.Attribute("Text");
+
+                sequence.AddLink(link);
+
+                if (LoadStyles)
+                    CreateDefaultLinkStyle(link);
+            }
+
+            sequence.EntryState = FindState((string)element.Attribute("EntryState"));
+            sequence.ExitState = FindState((string)element.Attribute("ExitState"));
+
+            return sequence;
+        }
+
+        /// <summary>
+        /// A port the block does not have yet (one its Init(context) adds) is added now with the
+        /// given type; the block's own port of that name later takes over its links.
+        /// </summary>
+        Connection FindConnection(string blockId, string connectionId, ConnectionType type)
+        {
+            Block block;
+
+            if (blockId == null || !blockIds.TryGetValue(blockId, out block))
+                throw new SequenceException(string.Format("{0}: a link names the unknown block {1}", filePath, blockId));
+
+            bool incoming = type == ConnectionType.FlowInput;
+            return block.FindConnectionByName(connectionId, incoming) ?? block.AddPort(new Connection(connectionId), type);
+        }
+
+        StateBlock FindState(string blockId)
+        {
+            Block block;
+            return blockId != null && blockIds.TryGetValue(blockId, out block) ? block as StateBlock : null;
+        }
+
+        /// <summary>
+        /// Sets a [BlockProperty] of the block from its text; false when the block has none of that name.
+        /// </summary>
+        bool SetBlockProperty(Block block, string propertyName, string text)
+        {
+            var property = block.GetType().GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
+                .FirstOrDefault(p => p.Name == propertyName && p.CanWrite && p.IsDefined(typeof(BlockPropertyAttribute), true));
+
+            if (property == null)
+                return false;
+
+            property.SetValue(block, SequenceProperty.ParseValue(property.PropertyType, text));
+            return true;
+        }
+
+        /// <summary>
         /// Each block type gets its own opaque background colour and a layer: State 1, Event 2,
         /// Action 3, Value 4. None matches no case and keeps the BlockStyle defaults.
         /// </summary>
@@ -133,6 +297,18 @@ namespace Ixtarex.Sequences
                 // The ref lets a matching property value on the block replace the default layer
                 // chosen above.
                 block.FindPropertyValueByName(ref style.Layer);
+            }
+        }
+
+        /// <summary>
+        /// A styled block is drawn with as many rows as it has shown ports on its fuller side.
+        /// </summary>
+        void UpdateBlockSizeData(Block block)
+        {
+            if (block.Style != null)
+            {
+                var shown = block.ConnectionsList.Where(c => !c.Hidden).ToList();
+                block.Style.Rows = System.Math.Max(shown.Count(c => c.IsIncoming), shown.Count(c => !c.IsIncoming));
             }
         }
 
@@ -196,7 +372,7 @@ namespace Ixtarex.Sequences
                     // With instance "Door", state "Open" and value "count" this gives
                     // "_Door_Open_count", so values from different states stay distinct once
                     // merged into one parent.
-                    return "_" + state.Instance.Name + "_" + state.StateName + "_" + valueName;
+                    return "_" + state.Instance.Value + "_" + state.StateName + "_" + valueName;
                 };
 
                 // The state machine must be a StateMachineReference; any other type yields null
@@ -319,7 +495,7 @@ namespace Ixtarex.Sequences
 
                         stateMachine.AddBlock(ScriptCurrentState);
 
-                        var OperatorEqual = FlowOperatorBlock.Operator(FlowOperatorBlock.EQUAL);
+                        var OperatorEqual = FlowOperatorBlock.CreateOperatorBlock(FlowOperatorBlock.EQUAL);
 
                         stateMachine.AddBlock(OperatorEqual);
 
@@ -458,7 +634,7 @@ namespace Ixtarex.Sequences
 
                             if (block.Instance != null)
                             {
-                                instanceName = block.Instance.Name;
+                                instanceName = block.Instance.Value;
 
                                 // A property on the block may override the instance name.
                                 block.FindPropertyValueByName(ref instanceName);
@@ -507,7 +683,7 @@ namespace Ixtarex.Sequences
                                 // remove hidden connection
                                 else if (connection.Hidden)
                                 {
-                                    foreach (var link in block.LinksList.Where(e => e.OriginConnection == connection || e.DestinationConnection == connection))
+                                    foreach (var link in block.LinksList.Where(e => e.OriginConnection == connection || e.DestinationConnection == connection).ToArray())
                                     {
                                         // Both link ends are cleared before the link is deleted.
                                         link.OriginConnection = null;
@@ -617,7 +793,7 @@ namespace Ixtarex.Sequences
                                     // item type.
                                     if (e.PropertyInfo == null)
                                     {
-                                        e.PropertyInfo = FieldOrPropertyInfo.Create(e.PropertyName, e.PropertyItemType);
+                                        e.PropertyInfo = e.PropertyItemType.GetAllFieldsOrProperties().FirstOrDefault(m => m.Name == e.PropertyName);
                                     }
 
                                     // Writes the signature value into the instance before its
@@ -744,7 +920,7 @@ namespace Ixtarex.Sequences
                         else
                             state.DeleteChildLink(link);
 
-                        state.AddChildLink(link);
+                        state.AddLink(link);
                     }
 
                     // passes substate machine variable to its parent
