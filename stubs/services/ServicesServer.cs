@@ -311,6 +311,11 @@ namespace StandIn.Services
             // Login: the first login of a username sets its password.
             On("POST", "/auth/authorize", call =>
             {
+                // A client the config asks to upgrade is refused until it does.
+                if (ConfigStatus == "upgrade_required")
+                {
+                    return Reply.Error(426, "upgrade required");
+                }
                 var user = call.Field("username");
                 var password = call.Field("password") ?? string.Empty;
                 string known;

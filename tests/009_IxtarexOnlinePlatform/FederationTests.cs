@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -43,6 +44,26 @@ namespace Tests.OnlinePlatform
             {
                 var config = await services.NewFederation().LoadConfigurationAsync(CancellationToken.None);
                 Assert.Equal(Configuration.ConfigStatus.MaintenanceBlock, config.Status);
+            }
+            finally
+            {
+                services.Server.ConfigStatus = "none";
+            }
+        }
+
+        [Fact]
+        public async Task AnUpgradeRequiredReplyIsThrownWithoutRetrying()
+        {
+            services.Server.ConfigStatus = "upgrade_required";
+            try
+            {
+                var federation = services.NewFederation();
+                var before = services.Server.Requests.Count(r => r.StartsWith("POST /auth/authorize"));
+
+                await Assert.ThrowsAsync<UpgradeRequiredException>(() =>
+                    Session.OpenAsync(new Credential("anonymous:old-client"), "pw", federation, "device-1"));
+
+                Assert.Equal(before + 1, services.Server.Requests.Count(r => r.StartsWith("POST /auth/authorize")));
             }
             finally
             {
