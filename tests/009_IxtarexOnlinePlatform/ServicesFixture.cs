@@ -47,7 +47,11 @@ namespace Tests.OnlinePlatform
         }
     }
 
-    [CollectionDefinition("services")]
+    /// <summary>
+    /// Run apart from the other collections: the platform logs every request through the shared
+    /// Log, whose logger list other tests change while they run.
+    /// </summary>
+    [CollectionDefinition("services", DisableParallelization = true)]
     public class ServicesCollection : ICollectionFixture<ServicesFixture>
     {
     }
