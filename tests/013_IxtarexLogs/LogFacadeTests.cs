@@ -7,8 +7,9 @@ using Xunit;
 
 namespace Tests.Logs
 {
-    // Log's state is static: every test touching it runs in this one collection.
-    [CollectionDefinition("Log")]
+    // Log's state is static: every test touching it runs in this one collection, apart from the
+    // other tests, which log while it adds and removes loggers.
+    [CollectionDefinition("Log", DisableParallelization = true)]
     public class LogCollection { }
 
     [Collection("Log")]
