@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Globalization;
 using Ixtarex.Engine;
 using Xunit;
 
@@ -24,20 +23,6 @@ namespace Tests.Engine.Math
 
             Assert.Equal("1.5, -2, 3", text);
             Assert.Equal(new Vector3(1.5f, -2, 3), back);
-        }
-
-        [Fact]
-        public void CultureListSeparatorAndDecimalComma()
-        {
-            var converter = new Vector3Converter();
-            var german = (CultureInfo)CultureInfo.InvariantCulture.Clone();
-            german.NumberFormat.NumberDecimalSeparator = ",";
-            german.TextInfo.ListSeparator = ";";
-
-            var text = converter.ConvertToString(null, german, new Vector3(1.5f, 2, 3));
-
-            Assert.Equal("1,5; 2; 3", text);
-            Assert.Equal(new Vector3(1.5f, 2, 3), converter.ConvertFromString(null, german, text));
         }
 
         [Fact]

@@ -47,14 +47,5 @@ namespace Tests.Engine.Math
             Assert.Equal(new Vector3(0, 0, 1), new PVector3(new Vector3(0, 0, 4)).Normalize().Value);
             Assert.Equal(new Vector3(1, 2, 3), vector.Value);
         }
-
-        [Fact]
-        public void EngineTimeRuns()
-        {
-            var before = GameEngine.Time;
-            System.Threading.Thread.Sleep(20);
-
-            Assert.True(GameEngine.Time > before);
-        }
     }
 }

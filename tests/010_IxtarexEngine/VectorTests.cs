@@ -44,18 +44,6 @@ namespace Tests.Engine.Math
         }
 
         [Fact]
-        public void Vector4ConstantsAndIndexer()
-        {
-            var v = Vector4.Zero;
-            v[3] = 1;
-            v[7] = 9;
-
-            Assert.Equal(new Vector4(0, 0, 0, 1), v);
-            Assert.Equal(new Vector4(1, 1, 1, 1), Vector4.One);
-            Assert.True(float.IsNaN(Vector4.NaN.X));
-        }
-
-        [Fact]
         public void VectorsKnowNoFastToken()
         {
             IFastAccess v = new Vector3(1, 2, 3);

@@ -91,9 +91,8 @@ namespace Ixtarex {
 			enabledLogLevel.Add(LogLevel.Debug);
 
 			// Every category starts as null, meaning nothing is disabled.
-			// DisableLogLevelsForCategories indexes this dictionary directly for any LogCategory
-			// whose name matches, so a category without a key here makes that call throw
-			// KeyNotFoundException.
+			// DisableLogLevelsForCategories matches names against these keys only, so a category
+			// without a key here cannot be disabled by name.
 			disabledLogLevelPerCategory = new Dictionary<LogCategory, List<LogLevel>>();
 			disabledLogLevelPerCategory[LogCategory.Custom]   = null;
 			disabledLogLevelPerCategory[LogCategory.UI]       = null;
