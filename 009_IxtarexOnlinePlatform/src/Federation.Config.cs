@@ -18,7 +18,6 @@ namespace Ixtarex.OnlinePlatform
     public partial class Federation
     {
         private Configuration configuration;
-        private Datacenters datacenters;
 
         /// <summary>
         /// The encoding replies are decoded with.
@@ -26,19 +25,6 @@ namespace Ixtarex.OnlinePlatform
         public static readonly Encoding Encoding = new UTF8Encoding(false);
 
         public static readonly string ProductVersion = typeof(Federation).Assembly.GetName().Version.ToString();
-
-        /// <summary>
-        /// The configuration received last, or null before LoadConfigurationAsync.
-        /// </summary>
-        public Configuration Configuration
-        {
-            get { return configuration; }
-        }
-
-        public Datacenters Datacenters
-        {
-            get { return datacenters; }
-        }
 
         /// <summary>
         /// The project the game is registered under, from the configuration's "project_id".
@@ -98,7 +84,7 @@ namespace Ixtarex.OnlinePlatform
             {
                 var response = await SendRequestAsync(request, ct);
                 response.EnsureSuccessStatusCode();
-                datacenters = new Datacenters(await response.Content.AsString());
+                var datacenters = new Datacenters(await response.Content.AsString());
                 OnDatacentersReceived(datacenters);
                 if (datacenterName == null || UseDefaultDatacenter)
                 {

@@ -57,11 +57,6 @@ namespace Ixtarex.OnlinePlatform
             get { return service; }
         }
 
-        public bool IsFed
-        {
-            get { return !notFedService; }
-        }
-
         /// <summary>
         /// The log contexts of requests sent to this service name it.
         /// </summary>
@@ -122,26 +117,6 @@ namespace Ixtarex.OnlinePlatform
         {
             var baseUri = GetBaseUri(protocol).ToString().TrimEnd('/');
             return new Uri(string.IsNullOrEmpty(path) ? baseUri : baseUri + "/" + path.TrimStart('/'));
-        }
-
-        public static bool operator ==(OnlineService a, OnlineService b)
-        {
-            return a.service == b.service && a.notFedService == b.notFedService;
-        }
-
-        public static bool operator !=(OnlineService a, OnlineService b)
-        {
-            return !(a == b);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is OnlineService && this == (OnlineService)obj;
-        }
-
-        public override int GetHashCode()
-        {
-            return service == null ? 0 : service.GetHashCode();
         }
 
         public override string ToString()

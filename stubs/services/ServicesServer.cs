@@ -57,6 +57,8 @@ namespace StandIn.Services
             Banned = new HashSet<string>();
             Requests = new List<string>();
             Alerts = new List<JObject>();
+            Datacenters = new JArray();
+            CrmSection = new JObject { { "crm", new JObject() } };
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
@@ -81,6 +83,16 @@ namespace StandIn.Services
         /// The alerts the alert stream sends, to everyone.
         /// </summary>
         public List<JObject> Alerts { get; private set; }
+
+        /// <summary>
+        /// The datacenters the environment switcher lists.
+        /// </summary>
+        public JArray Datacenters { get; set; }
+
+        /// <summary>
+        /// The CRM's standard section, as its operators set it.
+        /// </summary>
+        public JObject CrmSection { get; set; }
 
         /// <summary>
         /// "METHOD /path?query" of every request, in order.
@@ -302,11 +314,7 @@ namespace StandIn.Services
                 services["postfix_crm"] = "/" + (call.Query.ContainsKey("datacenter") ? call.Query["datacenter"] : "default");
                 return Reply.Json(new JObject { { "services", services }, { "status", ConfigStatus }, { "project_id", 7 } });
             });
-            On("GET", "/datacenters/(?<client>[^/]+)", call => Reply.Json(new JArray
-            {
-                new JObject { { "status", "up" }, { "dc-preferred", false }, { "dc-name", "backup" }, { "dc-country", "CA" } },
-                new JObject { { "status", "up" }, { "dc-preferred", true }, { "dc-name", "main" }, { "dc-country", "FR" } },
-            }));
+            On("GET", "/datacenters/(?<client>[^/]+)", call => Reply.Json(Datacenters));
 
             // Login: the first login of a username sets its password.
             On("POST", "/auth/authorize", call =>
@@ -582,33 +590,15 @@ namespace StandIn.Services
                 } } });
             });
 
-            // CRM sections, under the URL the config composes; the ETag is the section's version.
+            // CRM sections, under the URL the config composes: the section as set, with whom it was
+            // asked for; the ETag follows its content.
             On("GET", "/crm/(?<client>[^/]+)/(?<dc>[^/]+)/(?<section>[^/]+)", call =>
             {
-                var section = new JObject
-                {
-                    { "crm", new JObject
-                    {
-                        { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
-                        { "points_cut_actions", new JArray(new JObject { { "action_id", "welcome" }, { "text", "Welcome back" }, { "ban_info", new JObject { { "client", true }, { "server", false } } } }) },
-                        { "tags", new JObject { { "payer", true } } },
-                        { "iap", new JObject
-                        {
-                            { "store_platforms", new JObject { { "google_play", new JObject { { "products", new JObject
-                            {
-                                { "gems_100", new JObject { { "price", "0.99" }, { "active", true }, { "show_ad", false }, { "purchase_limit_once", false }, { "categories", new JArray("gems") } } },
-                                { "starter", new JObject { { "price", "4.99" }, { "active", true }, { "show_ad", false }, { "purchase_limit_once", true }, { "categories", new JArray("packs") } } },
-                            } } } } } },
-                            { "categories", new JObject { { "gems", new JObject { { "items", new JArray("small") } } }, { "packs", new JObject() } } },
-                        } },
-                        { "news_feed", new JObject { { "feed_list", new JArray(
-                            new JObject { { "old", new JObject { { "title", "Past" }, { "priority", 9 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2000-02-01T00:00:00Z" } } } },
-                            new JObject { { "now", new JObject { { "title", "Running" }, { "priority", 1 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2999-01-01T00:00:00Z" } } } }) } } },
-                        { "ads", new JObject { { "point_cut_limit_groups", new JObject { { "video", new JArray(new JObject { { "Max", 3 }, { "Interval", "1.00:00:00" } }) } } } } },
-                    } },
-                    { "client", call["client"] }, { "datacenter", call["dc"] }, { "credential", call.Field("credential") },
-                };
-                return new Reply { Body = Encoding.UTF8.GetBytes(section.ToString()), ETag = "\"crm-v1\"" };
+                var section = (JObject)CrmSection.DeepClone();
+                section["client"] = call["client"];
+                section["datacenter"] = call["dc"];
+                section["credential"] = call.Field("credential");
+                return new Reply { Body = Encoding.UTF8.GetBytes(section.ToString()), ETag = "\"" + CrmSection.ToString().GetHashCode().ToString("x") + "\"" };
             });
 
             // Leaderboards: entries by name ("me" is the caller), ranked by score.

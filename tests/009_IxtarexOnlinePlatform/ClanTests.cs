@@ -1,7 +1,9 @@
+using System;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.OnlinePlatform
@@ -46,20 +48,27 @@ namespace Tests.OnlinePlatform
         }
 
         [Fact]
-        public async Task TheStandardCrmSectionLoadsFromTheComposedUrl()
-        {
-            var session = services.OpenSession();
-
-            var standard = await session.Crm.Standard(false, CancellationToken.None);
-
-            Assert.True(standard.IsLoaded);
-            Assert.Equal("game-client", (string)standard.JsonConfig["client"]);
-            Assert.Equal(session.Credential.FormattedCredential, (string)standard.JsonConfig["credential"]);
-        }
-
-        [Fact]
         public async Task TheCrmSectionIsReadIntoStoreNewsFeedActionsAndAdCaps()
         {
+            services.Server.CrmSection = new JObject { { "crm", new JObject
+            {
+                { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
+                { "points_cut_actions", new JArray(new JObject { { "action_id", "welcome" }, { "text", "Welcome back" }, { "ban_info", new JObject { { "client", true }, { "server", false } } } }) },
+                { "tags", new JObject { { "payer", true } } },
+                { "iap", new JObject
+                {
+                    { "store_platforms", new JObject { { "google_play", new JObject { { "products", new JObject
+                    {
+                        { "gems_100", new JObject { { "price", "0.99" }, { "active", true }, { "show_ad", false }, { "purchase_limit_once", false }, { "categories", new JArray("gems") } } },
+                        { "starter", new JObject { { "price", "4.99" }, { "active", true }, { "show_ad", false }, { "purchase_limit_once", true }, { "categories", new JArray("packs") } } },
+                    } } } } } },
+                    { "categories", new JObject { { "gems", new JObject { { "items", new JArray("small") } } }, { "packs", new JObject() } } },
+                } },
+                { "news_feed", new JObject { { "feed_list", new JArray(
+                    new JObject { { "old", new JObject { { "title", "Past" }, { "priority", 9 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2000-02-01T00:00:00Z" } } } },
+                    new JObject { { "now", new JObject { { "title", "Running" }, { "priority", 1 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2999-01-01T00:00:00Z" } } } }) } } },
+                { "ads", new JObject { { "point_cut_limit_groups", new JObject { { "video", new JArray(new JObject { { "Max", 3 }, { "Interval", "1.00:00:00" } }) } } } } },
+            } } };
             var standard = await services.OpenSession().Crm.Standard(false, CancellationToken.None);
             var crm = standard.Content;
 

@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.OnlinePlatform;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests.OnlinePlatform
@@ -74,6 +75,11 @@ namespace Tests.OnlinePlatform
         [Fact]
         public async Task DatacentersPickThePreferredOne()
         {
+            services.Server.Datacenters = new JArray
+            {
+                new JObject { { "status", "up" }, { "dc-preferred", false }, { "dc-name", "backup" }, { "dc-country", "CA" } },
+                new JObject { { "status", "up" }, { "dc-preferred", true }, { "dc-name", "main" }, { "dc-country", "FR" } },
+            };
             var federation = services.NewFederation();
             string changedTo = null;
             federation.DatacenterChanged += (sender, name) => changedTo = name;
