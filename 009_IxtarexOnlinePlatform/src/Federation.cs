@@ -166,7 +166,7 @@ namespace Ixtarex.OnlinePlatform
         /// <summary>
         /// The request is registered before sending so CancellAllRequests and InstanceClosed can
         /// reach it while it is in flight. The caller-info parameters are filled in by the compiler
-        /// and are used only for logging. RequestStarted fires once the URI and token are set,
+        /// and are used only for logging. RequestStarted fires once the URI is set,
         /// just before the RequestHandler sends.
         /// </summary>
         public async Task<HttpResponseMessage> SendRequestAsync(FedRequestMessage requestMessage,

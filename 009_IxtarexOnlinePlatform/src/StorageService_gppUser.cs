@@ -352,7 +352,7 @@ namespace Ixtarex.OnlinePlatform
         /// <param name="ct">CancellationToken</param>
         public async Task<String> getBlobListEntry (string category, CancellationToken ct = default (CancellationToken))
         {
-            // Delegates with a null credential.
+            // Delegates with Credential.Me, the session's own.
             return await getBlobListEntry (category, Credential.Me, ct);
         }
 
