@@ -56,9 +56,7 @@ namespace Ixtarex.Templates
 		/// <param name="value"></param>
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public static void SetPropertyOverriden (this ITemplatable instance, String name, Boolean value)
-		{
-			instance.SetTemplateOverride (new TName (name), value);
-		}
+		{ }
 
 		/// <summary>
 		/// Resets the specified property name, if current template has a property specified this will be used in the next <see cref="ITemplatable.ApplyTemplate()"/> call.

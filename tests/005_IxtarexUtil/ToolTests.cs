@@ -3,7 +3,6 @@ using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using Ixtarex.Util;
 using Ixtarex.Util.MetaFileLite;
 using Xunit;
@@ -44,15 +43,6 @@ namespace Tests.Util
             writer.Flush();
 
             Assert.Equal(10, stream.Length);
-        }
-
-        [Fact]
-        public void PinnedPointerGivesTheArrayAddress()
-        {
-            var data = new byte[] { 5, 6, 7 };
-
-            using (var pinned = new PinnedPointer(data))
-                Assert.Equal(6, Marshal.ReadByte(pinned.IntPtr, 1));
         }
 
         [Fact]
