@@ -113,19 +113,13 @@ namespace Ixtarex.OnlinePlatform
         public T GetObject<T>(string key)
         {
             var token = getJToken(key, true);
-            return token == null || token.Type == JTokenType.Null ? default(T) : ToObject<T>(token);
+            return token == null || token.Type == JTokenType.Null ? default(T) : token.ToSimpleObject<T>(null);
         }
 
         public List<T> GetObjects<T>(string key)
         {
             var array = getJToken(key, true) as JArray;
-            return array == null ? new List<T>() : array.Select(ToObject<T>).ToList();
-        }
-
-        internal static T ToObject<T>(JToken token)
-        {
-            var fromToken = typeof(T).GetConstructor(new[] { typeof(JToken) });
-            return fromToken == null ? token.ToObject<T>() : (T)fromToken.Invoke(new object[] { token });
+            return array == null ? new List<T>() : array.Select(x => x.ToSimpleObject<T>(null)).ToList();
         }
 
         /// <summary>

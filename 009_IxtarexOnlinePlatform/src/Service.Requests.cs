@@ -137,12 +137,7 @@ namespace Ixtarex.OnlinePlatform
         /// </summary>
         protected async Task<ObjectResponse<T>> SendAsObjectAsync<T>(FedRequestMessage request, CancellationToken ct)
         {
-            var response = await SendAsync(request, ct);
-            if (!response.IsSuccessful)
-            {
-                throw new RequestException(response.statusCode, response.statusText, response.Message);
-            }
-            return new ObjectResponse<T>(response);
+            return new ObjectResponse<T>(await SocialSendAsync(request, ct));
         }
 
         /// <summary>

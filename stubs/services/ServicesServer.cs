@@ -1,10 +1,10 @@
 // Stand-in for the game's online services (the federation's config and datacenters, login, clans,
 // chat, matchmaker, lobby, holos-sessions, wall, storage and the BanTool). A small HTTP server on
-// 127.0.0.1 that keeps its state in memory and computes every reply from the requests it got; each
-// reply carries a Date header, as the real services' did. It answers the paths that
-// 009_IxtarexOnlinePlatform builds; the program reaches it through the environment switcher URL
-// given to Federation (the config's services map points every service here), the NP_*_SERVICE_URL
-// variables and BanToolApi.BanToolUrl.
+// 127.0.0.1 that keeps its state in memory and computes every reply from the requests it got and
+// what a test set (alerts, datacenters, the CRM section); each reply carries a Date header, as the
+// real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
+// reaches it through the environment switcher URL given to Federation (the config's services map
+// points every service here), the NP_*_SERVICE_URL variables and BanToolApi.BanToolUrl.
 using System;
 using System.Collections.Generic;
 using System.IO;
