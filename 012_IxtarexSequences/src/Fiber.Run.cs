@@ -24,7 +24,6 @@ namespace Ixtarex.Sequences
             passBreakpoint = false;
             stepping = false;
             resuming = false;
-            BreakpointBlock = null;
 
             if (startConnection.Type == ConnectionType.FlowInput)
                 toRun.Add(startConnection);
@@ -45,12 +44,10 @@ namespace Ixtarex.Sequences
                 if (!passBreakpoint && (stepping || HasBreakpoint(block)))
                 {
                     stepping = false;
-                    BreakpointBlock = block;
                     Sequence.DebugContext.OnBreak(InstanceName, block.Id);
                     return FiberResult.Breakpoint;
                 }
                 passBreakpoint = false;
-                BreakpointBlock = null;
                 toRun.RemoveAt(0);
 
                 RunResult result = new RunResult(null) { Context = this };
@@ -131,11 +128,6 @@ namespace Ixtarex.Sequences
             passBreakpoint = true;
             stepping = true;
         }
-
-        /// <summary>
-        /// The block the fiber is stopped at, null when it is not stopped.
-        /// </summary>
-        public Block BreakpointBlock { get; private set; }
 
         /// <summary>
         /// What the last block run left.

@@ -11,7 +11,7 @@ namespace Ixtarex.Sequences
         private string description;
 
         [BlockProperty]
-        public string Description { set { description = value; } }
+        public string Description { set { } }
 
         /// <summary>
         /// Where the flow through this block splits into several branches, and where they meet again.

@@ -26,14 +26,6 @@ namespace Ixtarex.Sequences
         FieldOrPropertyInfo property;
         List<string> violations = new List<string>();
 
-        /// <summary>
-        /// The problems met writing through the block.
-        /// </summary>
-        public IEnumerable<string> Violations
-        {
-            get { return violations; }
-        }
-
         public PropertyBlock()
         {
             InstanceNameChanged += PropertyBlock_Changed;

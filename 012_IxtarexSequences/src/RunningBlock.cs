@@ -18,18 +18,7 @@ namespace Ixtarex.Sequences
         public event PropertyChangedEventHandler NameChanged;
 
         [BlockProperty]
-        public string Name
-        {
-            set
-            {
-                if (name != value)
-                {
-                    string oldValue = name;
-                    name = value;
-                    OnNameChanged(oldValue, value);
-                }
-            }
-        }
+        public string Name { set { } }
         public Connection InConnection { get; private set; }
         public Connection OutConnection { get; private set; }
 
@@ -53,8 +42,6 @@ namespace Ixtarex.Sequences
         /// </summary>
         protected virtual void OnNameChanged(string oldValue, string newValue)
         {
-            if (NameChanged != null)
-                NameChanged(this, new PropertyChangedEventArgs(oldValue, newValue));
         }
 
         public override String Text { get; }

@@ -71,14 +71,6 @@ namespace Ixtarex.Sequences
             }
         }
 
-        /// <summary>
-        /// The event blocks, in the order SortEventBlocks leaves them.
-        /// </summary>
-        public IEnumerable<Block> EventBlocks
-        {
-            get { return eventBlocks; }
-        }
-
         public string FilePath
         {
             get { return filePath; }

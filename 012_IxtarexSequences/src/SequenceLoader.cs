@@ -66,7 +66,6 @@ namespace Ixtarex.Sequences
         public static ISequenceFileManager SequenceFileManager
         {
             get { return sequenceFileManager ?? (sequenceFileManager = new SequenceFileManager()); }
-            set { sequenceFileManager = value; }
         }
 
         public bool LoadBlockSerialHints

@@ -63,7 +63,7 @@ namespace Ixtarex.Sequences
                         else
                         {
                             state = "State happy";
-                            // Only the default-name branch raises TextChanged here.
+                            // Only the default-name branch raises Changed here.
                             OnChanged();
                         }
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using Ixtarex.Util;
 
 namespace Ixtarex.Sequences
 {
@@ -14,14 +15,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public static Type[] GetAllTypes(Assembly assembly)
         {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null).ToArray();
-            }
+            return assembly.AllTypes().ToArray();
         }
     }
 }
