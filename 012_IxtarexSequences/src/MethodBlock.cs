@@ -54,7 +54,7 @@ namespace Ixtarex.Sequences
 
         /// <summary>
         /// Counts parameters added as input ports. Run takes this many connections from the
-        /// reversed parameter list as call arguments.
+        /// end of the parameter list as call arguments.
         /// </summary>
         int numParametersMethodCalled = 0;
 
