@@ -20,11 +20,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public static AndBlock CreateAndBlock()
         {
-            var block = new AndBlock();
-            block.Init();
-            block.AddBlock(new OperandBlock());
-            block.AddBlock(new OperandBlock());
-            return block;
+            return OperandBlock.AddTwoTo(new AndBlock());
         }
 
         public override void Init()

@@ -24,11 +24,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         public static FlowOperatorBlock CreateOperatorBlock(Operator op)
         {
-            var block = new FlowOperatorBlock { op = op };
-            block.Init();
-            block.AddBlock(new OperandBlock());
-            block.AddBlock(new OperandBlock());
-            return block;
+            return OperandBlock.AddTwoTo(new FlowOperatorBlock { op = op });
         }
 
         public override void Init()

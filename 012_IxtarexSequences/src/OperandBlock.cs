@@ -7,6 +7,17 @@ namespace Ixtarex.Sequences
     {
         Connection valueConnection;
 
+        /// <summary>
+        /// Initialises an operator block and gives it its two operands.
+        /// </summary>
+        internal static T AddTwoTo<T>(T block) where T : Block
+        {
+            block.Init();
+            block.AddBlock(new OperandBlock());
+            block.AddBlock(new OperandBlock());
+            return block;
+        }
+
         public override void Init()
         {
             valueConnection = AddDataPort(SequencePropertyType.Input, new Connection("Value"));
