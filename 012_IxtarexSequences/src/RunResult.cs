@@ -33,7 +33,6 @@ namespace Ixtarex.Sequences
         /// </summary>
         public const BehaviorTreeFlowResult Success = BehaviorTreeFlowResult.Success;
         public const BehaviorTreeFlowResult Failure = BehaviorTreeFlowResult.Failure;
-        public const BehaviorTreeFlowResult Running = BehaviorTreeFlowResult.Running;
 
         /// <summary>
         /// What the block running next is told: a method block calls its method only on Continue.
