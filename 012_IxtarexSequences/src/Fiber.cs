@@ -255,9 +255,6 @@ namespace Ixtarex.Sequences
 		}
 
 		/// <summary>
-		/// Forwards to the parent context, so it needs Init to have run first.
-		/// </summary>
-		/// <summary>
 		/// Sequence scope reads this fiber's variables first, then the parent's; every other scope
 		/// reads the parent's.
 		/// </summary>
@@ -307,6 +304,9 @@ namespace Ixtarex.Sequences
 			get { return parentContext; }
 		}
 
+		/// <summary>
+		/// Forwards to the parent context, so it needs Init to have run first.
+		/// </summary>
 		public float DeltaTime
 		{
 			get { return parentContext.DeltaTime; }
