@@ -1,14 +1,30 @@
+using Ixtarex.Engine.Physics;
+
 namespace Ixtarex.Engine
 {
     public class CollisionMatrix
     {
-        [Templates.TemplateIgnore(false)]
+        /// <summary>
+        /// One mask a layer: bit n of Data[layer] set means that layer collides with layer n.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(false)]
         public int[] Data;
-        public CollisionMask this[CollisionLayer index] { set {} }
-        public bool this[CollisionLayer indexA, CollisionLayer indexB] { set {} }
+        public CollisionMask this[CollisionLayer index] { set { Data[(int)index] = (int)value; } }
+        public bool this[CollisionLayer indexA, CollisionLayer indexB]
+        {
+            get { return (Data[(int)indexA] & (1 << (int)indexB)) != 0; }
+            set
+            {
+                if (value)
+                    Data[(int)indexA] |= 1 << (int)indexB;
+                else
+                    Data[(int)indexA] &= ~(1 << (int)indexB);
+            }
+        }
 
         public CollisionMatrix()
         {
+            Data = new int[32];
         }
     }
 }

@@ -6,7 +6,6 @@ namespace Ixtarex.Engine
     using System.Text.RegularExpressions;
 
     using Ixtarex.Util;
-    using Ixtarex.Util.Extensions;
 
     public class PathQuery
     {
@@ -40,6 +39,16 @@ namespace Ixtarex.Engine
                     this.Value = value;
                 }
             }
+        }
+
+        /// <summary>
+        /// What a compiled path starts from and ends on.
+        /// </summary>
+        private enum PathObjectType
+        {
+            GameObject,
+            Component,
+            Property
         }
 
         /// <summary>

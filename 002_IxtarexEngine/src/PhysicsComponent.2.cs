@@ -8,10 +8,7 @@ namespace Ixtarex.Engine
     /// Implements IDisposable, so whoever owns an instance should call Dispose when finished with
     /// it.
     /// </summary>
-    [ComponentAttribute("Global Components/Physics", true)]
-    [Ixtarex.Engine.KeepInHeadlessMode(true)]
-    [Ixtarex.Sequences.Scriptable]
-    public class PhysicsComponent : Ixtarex.Engine.Component, Ixtarex.Engine.ICollisionHandler, System.IDisposable, Ixtarex.Engine.INativeReference, Ixtarex.Aspects.IFastAccess
+    public partial class PhysicsComponent : Ixtarex.Engine.Component, Ixtarex.Engine.ICollisionHandler, System.IDisposable, Ixtarex.Engine.INativeReference, Ixtarex.Aspects.IFastAccess
     {
     }
 }

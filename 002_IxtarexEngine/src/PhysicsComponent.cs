@@ -1,6 +1,7 @@
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.Physics;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ namespace Ixtarex.Engine {
 	[Scriptable]
 	public unsafe partial class PhysicsComponent : Component, ICollisionHandler, IDisposable, INativeReference, IFastAccess {
 
-		public List<string> GameLayers { set { } }
+		public List<string> GameLayers { set { gameLayers = value; } }
 		public IEnumerable<string> Layers {
 			get {
 				// Yields lazily, so the list is read at enumeration time, and changing gameLayers
@@ -29,7 +30,7 @@ namespace Ixtarex.Engine {
 				collisionMatrix = value;
 				// Before start the matrix is only stored. After start it is pushed to native code
 				// at once.
-				if (IsStarted)
+				if (Started)
 					ApplyCollisionMatrix();
 			}
 		}
@@ -172,6 +173,7 @@ namespace Ixtarex.Engine {
 		{
 			base.OnStart();
 			OnStart_private();
+			ApplyCollisionMatrix();
 		}
 
 		public static bool DefaultDeferred { set { defaultDeferred = value; } }
@@ -209,7 +211,7 @@ namespace Ixtarex.Engine {
 				// The step runs on a pool thread while parallelWork runs on the caller. The task
 				// is left running, so WaitDeferred must be called before the world is touched
 				// again.
-				DeferredTask = ThreadPool.CreateAndStart(() => {
+				DeferredTask = Task.Run(() => {
 					PhysicsComponent_UpdateStep_private(self, dt);
 				});
 
@@ -219,7 +221,7 @@ namespace Ixtarex.Engine {
 			{
 				// Same overlap as the deferred path, but the step is finished before returning.
 				// parallelWork is invoked unconditionally, so it must be set before any update.
-				var task = ThreadPool.CreateAndStart(() => {
+				var task = Task.Run(() => {
 					PhysicsComponent_UpdateStep_private(self, dt);
 				});
 
@@ -232,7 +234,8 @@ namespace Ixtarex.Engine {
 		{
 			// Native registration happens before the managed entry. Registering the same Id again
 			// replaces the map entry.
-			PhysicsComponent_RegisterMaterial_private(self, materialComp.Id, ColorPool.Take(materialComp.ColorSkidStart, materialComp.ColorSkidEnd, materialComp.ColorSandStart, materialComp.ColorSandEnd, materialComp.ColorMudStart, materialComp.ColorMudEnd));
+			fixed (Color* colors = new[] { materialComp.ColorSkidStart, materialComp.ColorSkidEnd, materialComp.ColorSandStart, materialComp.ColorSandEnd, materialComp.ColorMudStart, materialComp.ColorMudEnd })
+				PhysicsComponent_RegisterMaterial_private(self, materialComp.Id, (IntPtr)colors);
 			materialMap[materialComp.Id] = materialComp;
 		}
 
@@ -245,6 +248,7 @@ namespace Ixtarex.Engine {
 
 		public void SetCollisionBetweenLayers(CollisionLayer firstLayer, CollisionLayer secondLayer, bool collisionEnabled)
 		{
+			collisionMatrix[firstLayer, secondLayer] = collisionEnabled;
 			ApplyCollisionMatrix();
 		}
 
@@ -272,11 +276,11 @@ namespace Ixtarex.Engine {
 					var bit2 = layerNameToIndex[layer2];
 
 					// A pair counts as colliding when either lookup order, (layer, layer2) or
-					// (layer2, layer), holds an entry whose Check accepts this layer.
-					var testA = (Layer32)collisionMatrix.GetValue(layer, layer2);
-					var testB = (Layer32)collisionMatrix.GetValue(layer2, layer);
+					// (layer2, layer), is marked in the matrix.
+					var testA = collisionMatrix[(CollisionLayer)bit, (CollisionLayer)bit2];
+					var testB = collisionMatrix[(CollisionLayer)bit2, (CollisionLayer)bit];
 
-					if ((testA != null && testA.Check(layer)) || (testB != null && testB.Check(layer))) {
+					if (testA || testB) {
 						// Each layer's mask is an int with one bit per layer position, so masks
 						// can describe at most 32 layers. For layers Default, Car and Wall, a
 						// colliding Car/Wall pair sets layerBits[1] |= 1 << 2, which is 4.
@@ -299,13 +303,13 @@ namespace Ixtarex.Engine {
 		internal static void Register(PhysicsObjectComponent o) {
 			// Keyed by native handle. Registering again with the same handle replaces the previous
 			// component.
-			PhysicsComponent.physicsObjectsByHandles[o.Self] = o;
+			PhysicsComponent.physicsObjectsByHandles[((INativeReference)o).Self] = o;
 		}
 
 		internal static void Unregister(PhysicsObjectComponent o) {
 			// o is reused as the out target. A handle that is not present is ignored without
 			// error.
-			PhysicsComponent.physicsObjectsByHandles.TryRemove(o.Self, out o);
+			PhysicsComponent.physicsObjectsByHandles.TryRemove(((INativeReference)o).Self, out o);
 		}
 
 		public static void SystemQuit() {
@@ -337,7 +341,7 @@ namespace Ixtarex.Engine {
 		}
 
 		protected void RegisterMaterial_private(int materialTypeId, Ixtarex.Engine.Color colors) {
-			PhysicsComponent_RegisterMaterial_private(self,materialTypeId,ColorPool.Take(colors));
+			PhysicsComponent_RegisterMaterial_private(self,materialTypeId,(IntPtr)(&colors));
 		}
 
 		protected void UnregisterMaterial_private(int materialTypeId) {
@@ -352,6 +356,29 @@ namespace Ixtarex.Engine {
 			get {
 				return GetActiveRigidBodies(null);
 			}
+		}
+
+		/// <summary>
+		/// Counts the physics objects of this component's world that are active and have a rigid
+		/// body, adding them to activeBodies when it is given.
+		/// </summary>
+		int GetActiveRigidBodies(ICollection<PhysicsObjectComponent> activeBodies) {
+			int count = 0;
+			foreach (var physicsObject in physicsObjectsByHandles.Values) {
+				if (physicsObject.World != World || !physicsObject.Active || !physicsObject.IsInternalRigidBodyValid)
+					continue;
+				count++;
+				activeBodies?.Add(physicsObject);
+			}
+			return count;
+		}
+
+		/// <summary>
+		/// Native collision callbacks name the physics component by its handle.
+		/// </summary>
+		void InitSceneHandlers(IntPtr handle) {
+			if (handle != IntPtr.Zero)
+				physicsComponentByHandles[handle] = this;
 		}
 
 		[TemplateIgnore(true)]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Ixtarex.Engine.Physics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 
@@ -52,7 +53,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public virtual bool IsInternalShapeValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-    public virtual bool IsInternalRigidBodyValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    public virtual bool IsInternalRigidBodyValid { [MethodImpl(MethodImplOptions.NoInlining)] get { return self != IntPtr.Zero && PhysicsObjectComponent_HasRigidBody_private(self); } }
 
     protected MotionType Motion_private { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
 
