@@ -16,7 +16,6 @@ using Ixtarex.Sequences;
 using BitStream;
 using System.IO;
 using System.Xml.Linq;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 
 namespace Ixtarex.Engine

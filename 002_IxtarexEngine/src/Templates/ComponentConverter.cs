@@ -1,7 +1,7 @@
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
 
-namespace Ixtarex.Engine.Templates
+namespace Ixtarex.Engine
 {
     internal class ComponentConverter : Ixtarex.Templates.DefaultConverter
     {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
-namespace Ixtarex.Engine.Templates
+namespace Ixtarex.Engine
 {
     internal partial class GameObjectConverter : Ixtarex.Templates.DefaultConverter
     {

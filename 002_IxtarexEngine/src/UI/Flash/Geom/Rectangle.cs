@@ -1,0 +1,53 @@
+namespace Ixtarex.Engine.UI.Flash.Geom
+{
+    /// <summary>
+    /// A rectangle of the display list: its top-left corner (X, Y) and its size.
+    /// </summary>
+    public class Rectangle
+    {
+        /// <summary>
+        /// Twips per pixel in movie coordinates.
+        /// </summary>
+        private const float TwipsPerPixel = 20f;
+
+        public static Rectangle Empty
+        {
+            get { return new Rectangle(); }
+        }
+
+        public Rectangle()
+        {
+        }
+
+        public Rectangle(float x, float y, float width, float height)
+        {
+            SetTo(x, y, width, height);
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+
+        public void SetTo(float x, float y, float width, float height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public float GetArea()
+        {
+            return Width * Height;
+        }
+
+        /// <summary>
+        /// The same rectangle with twip coordinates turned into pixels.
+        /// </summary>
+        public static Rectangle TwipsToPixels(Rectangle twips)
+        {
+            return new Rectangle(twips.X / TwipsPerPixel, twips.Y / TwipsPerPixel, twips.Width / TwipsPerPixel, twips.Height / TwipsPerPixel);
+        }
+    }
+}
