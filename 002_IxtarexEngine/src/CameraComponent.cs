@@ -5,18 +5,12 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using System;
 using System.Collections.Generic;
-using Ixtarex.Logging;
 using Ixtarex.Collections;
-using Ixtarex.Serialization;
-using Ixtarex.Units.TimeUnits;
-using Ixtarex.Units.DistanceUnits;
-using Ixtarex.Reflection;
-using Ixtarex.Diagnostics;
 
 namespace Ixtarex.Engine {
     /// <summary>
     /// Managed face of a native camera. Nearly every member forwards to an exported native function
-    /// through the handle from Native.ToNative(this), so the camera state lives on the native side
+    /// through the handle from ((INativeReference)this).Self, so the camera state lives on the native side
     /// and this class holds no copy of it.
     /// </summary>
     [KeepInHeadlessMode(false)]
@@ -85,13 +79,11 @@ namespace Ixtarex.Engine {
         private static extern nint CameraComponent_Construct();
 
         /// <summary>
-        /// SelfPtr is assigned before the release hook is registered, so the registration already
-        /// sees the native object this component holds.
+        /// The camera owns its native object, which CloseHandle destructs.
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected override void ConstructNative() {
-            this.SelfPtr = CameraComponent_Construct();
-            Native.RegisterReleaseHook(this);
+            InitSelf(CameraComponent_Construct());
         }
 
         [DllImport("__Internal",
@@ -107,7 +99,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetRenderCameraSceneNode_private(Native.ToNative(this));
+                return CameraComponent.CameraComponent_GetRenderCameraSceneNode_private(((INativeReference)this).Self);
             }
         }
 
@@ -120,7 +112,7 @@ namespace Ixtarex.Engine {
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         protected void OnBeforeRender_private() {
-            CameraComponent.CameraComponent_OnBeforeRender_private(Native.ToNative(this));
+            CameraComponent.CameraComponent_OnBeforeRender_private(((INativeReference)this).Self);
         }
 
 
@@ -136,7 +128,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void RecalculateMatrices () {
-            CameraComponent.CameraComponent_RecalculateMatrices(Native.ToNative(this));
+            CameraComponent.CameraComponent_RecalculateMatrices(((INativeReference)this).Self);
         }
 
         [DllImport("__Internal",
@@ -159,7 +151,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetNear_private(Native.ToNative(this), (value));
+                CameraComponent.CameraComponent_SetNear_private(((INativeReference)this).Self, (value));
             }
         }
 
@@ -179,7 +171,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetFar_private(Native.ToNative(this), (value));
+                CameraComponent.CameraComponent_SetFar_private(((INativeReference)this).Self, (value));
             }
         }
 
@@ -199,7 +191,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetAspectRatio(Native.ToNative(this), (value));
+                CameraComponent.CameraComponent_SetAspectRatio(((INativeReference)this).Self, (value));
             }
         }
 
@@ -223,7 +215,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetFOVMode(Native.ToNative(this), (value));
+                CameraComponent.CameraComponent_SetFOVMode(((INativeReference)this).Self, (value));
             }
         }
 
@@ -243,7 +235,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetFOV_private(Native.ToNative(this), (value));
+                CameraComponent.CameraComponent_SetFOV_private(((INativeReference)this).Self, (value));
             }
         }
 
@@ -268,14 +260,13 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetClear(Native.ToNative(this), value);
+                CameraComponent.CameraComponent_SetClear(((INativeReference)this).Self, value);
             }
         }
 
 
         /// <summary>
-        /// The colour is passed as a pointer produced by Native.ToNative(value), not as a struct by
-        /// value.
+        /// The colour is passed as a pointer to a copy of the value, not as a struct by value.
         /// </summary>
         [DllImport("__Internal",
         EntryPoint = "CameraComponent_SetClearColor",
@@ -296,7 +287,10 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetClearColor(Native.ToNative(this), Native.ToNative(value));
+                unsafe {
+                    Ixtarex.Engine.Color color = value;
+                    CameraComponent.CameraComponent_SetClearColor(((INativeReference)this).Self, (IntPtr)(&color));
+                }
             }
         }
 
@@ -321,7 +315,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetIsOrthogonal(Native.ToNative(this), value);
+                CameraComponent.CameraComponent_SetIsOrthogonal(((INativeReference)this).Self, value);
             }
         }
 
@@ -341,7 +335,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetMagnification(Native.ToNative(this), (value));
+                CameraComponent.CameraComponent_SetMagnification(((INativeReference)this).Self, (value));
             }
         }
 
@@ -362,7 +356,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetProjection(Native.ToNative(this));
+                return CameraComponent.CameraComponent_GetProjection(((INativeReference)this).Self);
             }
         }
 
@@ -376,7 +370,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetView(Native.ToNative(this));
+                return CameraComponent.CameraComponent_GetView(((INativeReference)this).Self);
             }
         }
 
@@ -390,7 +384,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetViewProjection(Native.ToNative(this));
+                return CameraComponent.CameraComponent_GetViewProjection(((INativeReference)this).Self);
             }
         }
 
@@ -408,7 +402,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetViewProjectionInverse(Native.ToNative(this));
+                return CameraComponent.CameraComponent_GetViewProjectionInverse(((INativeReference)this).Self);
             }
         }
 
@@ -422,7 +416,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             get {
-                return CameraComponent.CameraComponent_GetProjectionInverse(Native.ToNative(this));
+                return CameraComponent.CameraComponent_GetProjectionInverse(((INativeReference)this).Self);
             }
         }
 
@@ -592,13 +586,13 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void BeginFirstPersonView (float fov) {
-            CameraComponent.CameraComponent_BeginFirstPersonView(Native.ToNative(this), fov);
+            CameraComponent.CameraComponent_BeginFirstPersonView(((INativeReference)this).Self, fov);
         }
 
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void EndFirstPersonView () {
-            CameraComponent.CameraComponent_EndFirstPersonView(Native.ToNative(this));
+            CameraComponent.CameraComponent_EndFirstPersonView(((INativeReference)this).Self);
         }
 
 
@@ -607,13 +601,13 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void BeginIsometricView (float width, float height) {
-            CameraComponent.CameraComponent_BeginIsometricView(Native.ToNative(this), width, height);
+            CameraComponent.CameraComponent_BeginIsometricView(((INativeReference)this).Self, width, height);
         }
 
 
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void EndIsometricView () {
-            CameraComponent.CameraComponent_EndIsometricView(Native.ToNative(this));
+            CameraComponent.CameraComponent_EndIsometricView(((INativeReference)this).Self);
         }
 
         [DllImport("__Internal",
@@ -640,14 +634,16 @@ namespace Ixtarex.Engine {
         private static extern nint CameraComponent_GetFrustumCoord_private(nint self);
 
         /// <summary>
-        /// The Vector2 crosses as a pointer from Native.ToNative(value), the same way ClearColor
-        /// does.
+        /// The Vector2 crosses as a pointer to a copy of the value, the same way ClearColor does.
         /// </summary>
         protected Ixtarex.Engine.Vector2 ProjectionOffset_private
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
-                CameraComponent.CameraComponent_SetProjectionOffset_private(Native.ToNative(this), Native.ToNative(value));
+                unsafe {
+                    Ixtarex.Engine.Vector2 offset = value;
+                    CameraComponent.CameraComponent_SetProjectionOffset_private(((INativeReference)this).Self, (IntPtr)(&offset));
+                }
             }
         }
 
@@ -666,7 +662,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)]
         public void ApplyTransform (CameraComponent.CameraTransformBit transformBits) {
-            CameraComponent.CameraComponent_ApplyTransform(Native.ToNative(this), transformBits);
+            CameraComponent.CameraComponent_ApplyTransform(((INativeReference)this).Self, transformBits);
         }
 
 

@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
       /// <summary>
       /// Default outline: depth test on, width 2.
       /// </summary>
-      public static readonly SOutlineInfo Default=new SOutlineInfo(0xff0000ff, true, 2);
+      public static readonly SOutlineInfo Default=new SOutlineInfo((Color)0xff0000ff, true, 2);
 
       public SOutlineInfo (Color color, bool depthTestEnabled = true, float width = 1.0f)
 
@@ -183,18 +183,6 @@ namespace Ixtarex.Engine
     // Additional outline setup, including materials setup
     void SetupMaterials (MeshComponent mesh, SOutlineInfo info, bool enable)
     {
-      SetupRenderLayers (mesh, enable);
-    }
-
-    // Setup mesh render layers
-    static void SetupRenderLayers (MeshComponent mesh, bool enable)
-    {
-      RenderLayer renderLayer = mesh.RenderLayer;
-      // Lightmap compositing is switched off both when enabling and disabling. Only the write bit
-      // follows enable.
-      renderLayer.EnableStencilOutlineCompositingLightMap = false;
-      renderLayer.EnableWriteStencilOutlineCompositingBit = enable;
-      mesh.RenderLayer = renderLayer;
     }
 
     #endregion
@@ -218,12 +206,6 @@ namespace Ixtarex.Engine
     static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
     void IFastAccess.SetFastValue(int token,int level,object value)
     {
-      // Higher levels are only recorded. Lower levels are not forwarded anywhere.
-      if((level>_SerializableLevel))
-      {
-        __FastAccessMap[new FastTokenKey(token,level)]=0;return;
-      }
-
     }
     #endregion
   };

@@ -32,8 +32,6 @@ namespace Ixtarex.Engine
             // the field to null.
             CancellationTokenSource cancellationReference = cancellation;
 
-            ResolvedEffect.m_sRenderThread = GameApplication.Instance.RenderThread;
-
             thread = new Thread((_) => {
                 try
                 {
@@ -91,8 +89,6 @@ namespace Ixtarex.Engine
             {
                 Context.Post(delegate
                 {
-                    GameApplication.Instance.GraphicsDevice.ContextRestore();
-                    DeviceDepdendantResourceProxy.ContextRestore();
                     signal.Set();
                 }, null);
 
@@ -124,7 +120,7 @@ namespace Ixtarex.Engine
                 finally
                 {
                     // runs on every pass, even when the render update throws.
-                    Context.Update();
+                    Context.ExecuteItems();
                 }
             }
         }

@@ -18,11 +18,20 @@ namespace Ixtarex.Engine
     {
         #region Constructor  /// <sigh>SceneNodeComponent.SceneNodeComponent</sigh>
         /// <summary>
-        /// The handle goes to the Component base. The private handle used by the P/Invoke calls is
-        /// set only through InitSelf.
+        /// The native object is made at once, through ConstructNative, so subclasses that replace
+        /// it get their own native object.
         /// </summary>
-        public SceneNodeComponent(IntPtr sceneNode) : base(sceneNode)
+        public SceneNodeComponent()
         {
+            ConstructNative();
+        }
+
+        /// <summary>
+        /// Binds the new native object to an existing scene node.
+        /// </summary>
+        public SceneNodeComponent(IntPtr sceneNode) : this()
+        {
+            BindToExistingSceneNode_private(sceneNode);
         }
         #endregion
 
@@ -82,7 +91,7 @@ namespace Ixtarex.Engine
             {
                 // The raw pointer is read again from native on every access, so it tracks the
                 // current native node.
-                userData.raw = UserData_private;
+                userData = new SceneNodeUserData(UserData_private);
 
                 return userData;
             }
@@ -202,15 +211,6 @@ namespace Ixtarex.Engine
                 Disposing();
             }
 
-            // commit the properties
-            for (int i = owned2managedProperties.Count - 1; i >= 0; --i)
-            {
-                // Walked from last to first. Each getter runs before the native object is
-                // destroyed below, and its value is passed to the matching setter.
-                property_owned2managed prop = owned2managedProperties[i];
-                prop.setter(prop.get_property());
-            }
-            
             if (self != IntPtr.Zero)
             {
                 // The handle is zeroed after destruction, so later reads of Self see IntPtr.Zero.
@@ -285,6 +285,9 @@ namespace Ixtarex.Engine
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern void SceneNodeComponent_GetWorldBoundingBox_private(IntPtr self, IntPtr ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void SceneNodeComponent_SetCullMode(IntPtr self, SceneNodeCullMode value);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern void SceneNodeComponent_SetRenderingLayer(IntPtr self, Int32 value);

@@ -115,7 +115,7 @@ namespace Ixtarex.Engine
         private static extern bool SceneNodeUserData_HasPvs(IntPtr self);
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private SceneNodeUserData(IntPtr self) { }
+        internal SceneNodeUserData(IntPtr self) { InitSelf(self, false); }
         
         
         #region Public properties
@@ -137,14 +137,18 @@ namespace Ixtarex.Engine
         IntPtr INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         /// <summary>
         /// autoDestroy defaults to true when the caller passes only the pointer.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+            self = _self;
+            this.autoDestroy = autoDestroy;
+        }
 
         
         [MethodImpl(MethodImplOptions.NoInlining)]

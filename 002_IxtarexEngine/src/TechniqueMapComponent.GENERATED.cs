@@ -32,6 +32,8 @@ namespace Ixtarex.Engine
         public string FileName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => this.fileName;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.fileName = value;
@@ -70,6 +72,8 @@ namespace Ixtarex.Engine
 
         public TechniqueMapModule Module
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => this.__local_Module;
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {

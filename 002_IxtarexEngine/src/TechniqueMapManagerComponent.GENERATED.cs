@@ -5,13 +5,11 @@ using System.Runtime.InteropServices;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Collections;
-using FFloat4 = Ixtarex.Engine.Math.FFloat4;
 
 namespace Ixtarex.Engine
 {
@@ -127,7 +125,7 @@ namespace Ixtarex.Engine
             get
             {
                 System.Collections.Generic.Dictionary<string, string> __state = new Dictionary<string, string>();
-                foreach (KeyValuePair<string, TechniqueMap> pair in this.__local_Module.TechniquesMaps)
+                foreach (KeyValuePair<string, TechniqueMap> pair in this.__local_Module.Maps)
                 {
                     // Each key maps to itself, so the choice the editor stores is the exact name
                     // that Current later looks up.
@@ -172,6 +170,8 @@ namespace Ixtarex.Engine
 
         public TechniqueMapModule Module
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => this.__local_Module;
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {

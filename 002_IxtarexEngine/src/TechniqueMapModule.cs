@@ -8,6 +8,11 @@ namespace Ixtarex.Engine
 {
 	public class TechniqueMapModule
 	{
+		/// <summary>
+		/// The map of the default render state, which takes the rules written outside any map.
+		/// </summary>
+		public const string DefaultMap = "Default";
+
 		private Dictionary<string, TechniqueMap> maps;
 
 		public Dictionary<string, TechniqueMap> Maps { [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] get { return maps; } [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] private set { maps = value; } }
@@ -26,7 +31,18 @@ namespace Ixtarex.Engine
 			// Each map gets its own rule list, but the rule objects are the same instances as in
 			// the source module.
 			foreach (var map in module.Maps)
-				Templates.Element.TryAdd(Maps, map.Key, new TechniqueMap(map.Value));
+				Maps.TryAdd(map.Key, new TechniqueMap(map.Value));
+		}
+
+		/// <summary>
+		/// Reads a technique map file: maps, renderers and groups around the rules.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static TechniqueMapModule Load(string fileName)
+		{
+			TechniqueMapModule module = new TechniqueMapModule();
+			LoadElement(XDocument.Load(fileName).Root, module, null, null, null);
+			return module;
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -36,17 +52,17 @@ namespace Ixtarex.Engine
 			// Element returns only the first child of each name, and the branches are exclusive in
 			// the order map, renderer, group, rule, rules.
 			if ((child = element.Element("map")) != null)
-				LoadElement(child, module, child.GetAttributeValueString("Name"), currentRenderer, currentGroup);
+				LoadElement(child, module, (string)child.Attribute("Name"), currentRenderer, currentGroup);
 			else if ((child = element.Element("renderer")) != null)
-				LoadElement(child, module, currentMap, child.GetAttributeValueString("Name"), currentGroup);
+				LoadElement(child, module, currentMap, (string)child.Attribute("Name"), currentGroup);
 			else if ((child = element.Element("group")) != null)
-				LoadElement(child, module, currentMap, currentRenderer, child.GetAttributeValueString("Name"));
+				LoadElement(child, module, currentMap, currentRenderer, (string)child.Attribute("Name"));
 			else if ((child = element.Element("rule")) != null)
 			{
 				// With no map name, the rule goes to the map keyed by the default render state;
 				// the indexer throws if that map does not exist.
 				if (currentMap == null)
-					module.Maps[ShaderProperties.Instance.IDToString(Properties.GetInteger("techniques.defaultRenderState"))].Rules.Add(new TechniqueMapRule(child, currentRenderer, currentGroup));
+					module.Maps[DefaultMap].Rules.Add(new TechniqueMapRule(child, currentRenderer, currentGroup));
 				else
 					module.Maps[currentMap].Rules.Add(new TechniqueMapRule(child, currentRenderer, currentGroup));
 			}
@@ -54,9 +70,9 @@ namespace Ixtarex.Engine
 			{
 				// The map is created before recursing so the rule branch can index it.
 				if (currentMap == null)
-					Templates.Element.TryAdd(module.Maps, ShaderProperties.Instance.IDToString(Properties.GetInteger("techniques.defaultRenderState")), new TechniqueMap());
+					module.Maps.TryAdd(DefaultMap, new TechniqueMap());
 				else
-					Templates.Element.TryAdd(module.Maps, currentMap, new TechniqueMap());
+					module.Maps.TryAdd(currentMap, new TechniqueMap());
 
 				LoadElement(child, module, currentMap, currentRenderer, currentGroup);
 			}
@@ -68,7 +84,10 @@ namespace Ixtarex.Engine
 			// Rules are merged into this module's map of the same name, which is created empty
 			// when missing.
 			foreach (var map in module.Maps)
-				Templates.Element.TryAdd(Maps, map.Key, new TechniqueMap()).MergeWith(map.Value);
+			{
+				Maps.TryAdd(map.Key, new TechniqueMap());
+				Maps[map.Key].MergeWith(map.Value);
+			}
 		}
 	}
 }
