@@ -22,16 +22,22 @@ namespace Ixtarex.Engine
         public LanguageInfo Language
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return language; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                language = value;
             }
         }
 
         public string Country
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return country; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                country = value;
             }
         }
 
@@ -44,6 +50,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Culture(LanguageInfo language, string country, CultureInfo info = null)
         {
+            this.language = language;
+            this.country = country;
+            CultureCode = country == null || country == InvariantCountry ? language.LanguageCode : language.LanguageCode + "-" + country;
+            cultureInfo = info ?? CultureInfo.GetCultureInfo(CultureCode);
+            CultureInfo = cultureInfo;
         }
 
         /// <summary>
@@ -52,12 +63,33 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Culture(string cultureCode)
         {
+            CultureCode = cultureCode;
+            cultureInfo = CultureInfo.GetCultureInfo(cultureCode);
+            CultureInfo = cultureInfo;
+            language = new LanguageInfo(cultureCode);
+            // A code that names no country ("en") has the invariant one.
+            country = cultureInfo.IsNeutralCulture || cultureInfo.Name.Length == 0 ? InvariantCountry : new RegionInfo(cultureInfo.Name).TwoLetterISORegionName;
         }
 
         public CultureInfo CultureInfo
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
+        }
+
+        /// <summary>
+        /// Orders cultures by their code, ordinal.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int CompareTo(Culture other)
+        {
+            return string.CompareOrdinal(CultureCode, other.CultureCode);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        int IComparable.CompareTo(object obj)
+        {
+            return CompareTo((Culture)obj);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Ixtarex.Engine
 	[DebuggerDisplay("Language={Exonym}")]
 	public class LanguageInfo
 	{
-		public static string NBSP = " ";
+		public static string NBSP = "\u00A0";
 		/// <summary>
 		/// Field initializers run in textual order before the static constructor body, so Any and
 		/// Languages exist before it runs. The named languages stay null until assigned.
@@ -151,7 +151,68 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// Takes a culture code ("fr", "en-US") or a language's English or native name ("French").
+		/// The language is the neutral culture above it, so "en" and "en-US" are one language.
+		/// </summary>
+		public LanguageInfo(string language) : this()
+		{
+			CultureInfo = FindCulture(language);
+			CultureInfo neutral = CultureInfo;
+			while (!neutral.IsNeutralCulture && !neutral.Parent.Equals(CultureInfo.InvariantCulture))
+				neutral = neutral.Parent;
+			languageCode = neutral.Name.Length > 0 ? neutral.Name : neutral.TwoLetterISOLanguageName;
+			exonym = neutral.EnglishName;
+			endonym = neutral.NativeName;
+			numberFormatDouble = CultureInfo.NumberFormat;
+			numberFormatInteger = (NumberFormatInfo)CultureInfo.NumberFormat.Clone();
+			numberFormatInteger.NumberDecimalDigits = 0;
+			numberFormatTimeSeparator = CultureInfo.DateTimeFormat.TimeSeparator;
+			supported = true;
+			direction = CultureInfo.TextInfo.IsRightToLeft ? LocDirection.RightToLeft : LocDirection.LeftToRight;
+			alignment = CultureInfo.TextInfo.IsRightToLeft ? LocAlignment.Right : LocAlignment.Left;
+			rules = new GrammaticalRules();
+			switch (neutral.TwoLetterISOLanguageName)
+			{
+				case "fr":
+					rules.Add(new FrenchNonBreakingSpaceGrammaticalRule());
+					break;
+				case "zh":
+					rules.Add(new ChineseCommaAndExclamationMarkGrammaticalRule());
+					break;
+				case "th":
+					rules.Add(new ThaiNonBreakingSpaceBeforeMaiyamokRule());
+					rules.Add(new ThaiForeignWordsGrammaticalRule());
+					break;
+			}
+			DefaultLocParams = new LocParams(alignment, direction, LocFormattingType.Default);
+		}
+
+		private static CultureInfo FindCulture(string language)
+		{
+			foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.NeutralCultures))
+			{
+				if (string.Equals(culture.EnglishName, language, System.StringComparison.OrdinalIgnoreCase) ||
+					string.Equals(culture.NativeName, language, System.StringComparison.OrdinalIgnoreCase))
+					return culture;
+			}
+			return CultureInfo.GetCultureInfo(language, true);
+		}
+
 		public CultureInfo CultureInfo { get; }
+
+		/// <summary>
+		/// Two infos are one language when their language codes match, whatever the country.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			return obj is LanguageInfo other && string.Equals(languageCode, other.languageCode, System.StringComparison.OrdinalIgnoreCase);
+		}
+
+		public override int GetHashCode()
+		{
+			return languageCode == null ? 0 : languageCode.ToLowerInvariant().GetHashCode();
+		}
 
 		/// <summary>
 		/// Runs once, before the first use of any static member or instance.

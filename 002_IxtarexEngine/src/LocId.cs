@@ -146,7 +146,7 @@ namespace Ixtarex.Engine
         {
             get
             {
-                return Math.Floor(number) == number;
+                return System.Math.Floor(number) == number;
             }
             internal set
             {
@@ -233,6 +233,19 @@ namespace Ixtarex.Engine
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Orders ids by their full id, ordinal.
+        /// </summary>
+        public int CompareTo(LocId other)
+        {
+            return string.CompareOrdinal(FullId, other.FullId);
+        }
+
+        int IComparable.CompareTo(object obj)
+        {
+            return CompareTo((LocId)obj);
         }
         #endregion
     }

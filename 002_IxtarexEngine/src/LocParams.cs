@@ -65,6 +65,20 @@ namespace Ixtarex.Engine
             Alignment = alignment;
         }
     }
+    /// <summary>
+    /// How numbers and dates in a string are formatted; Default follows the language.
+    /// </summary>
+    public class LocFormattingType
+    {
+        public static readonly LocFormattingType Default = new LocFormattingType() { FormattingType = "Default" };
+
+        public string FormattingType { get; private set; }
+
+        private LocFormattingType()
+        {
+        }
+    }
+
     public class LocParams
     {
         /// <summary>

@@ -18,6 +18,15 @@ namespace Ixtarex.Engine
 		public FrenchNonBreakingSpaceGrammaticalRule() 
 		{
 		}
+
+		/// <summary>
+		/// The space before the punctuation becomes a non-breaking one, so the mark never starts a
+		/// line.
+		/// </summary>
+		public string Apply(string text)
+		{
+			return Regex.Replace(text, match => LanguageInfo.NBSP + match.Value.Substring(1));
+		}
 	}
 
 	public class ChineseCommaAndExclamationMarkGrammaticalRule : IGramticalRule
@@ -35,6 +44,16 @@ namespace Ixtarex.Engine
 		public ChineseCommaAndExclamationMarkGrammaticalRule() 
 		{
 		}
+
+		/// <summary>
+		/// Chinese sets no space before punctuation, and writes comma and exclamation mark in their
+		/// full-width forms.
+		/// </summary>
+		public string Apply(string text)
+		{
+			text = Regex.Replace(text, match => match.Value.Substring(1));
+			return text.Replace(',', Comma).Replace('!', ExclamationMark);
+		}
 	}
 
 	public class ThaiNonBreakingSpaceBeforeMaiyamokRule : IGramticalRule
@@ -49,6 +68,14 @@ namespace Ixtarex.Engine
 		public ThaiNonBreakingSpaceBeforeMaiyamokRule() 
 		{
 		}
+
+		/// <summary>
+		/// The repetition mark stays on the line of the word it repeats.
+		/// </summary>
+		public string Apply(string text)
+		{
+			return Regex.Replace(text, match => LanguageInfo.NBSP + match.Value.Substring(1));
+		}
 	}
 
 	public class ThaiForeignWordsGrammaticalRule : IGramticalRule
@@ -56,6 +83,17 @@ namespace Ixtarex.Engine
 		public ThaiForeignWordsGrammaticalRule() 
 		{
 		}
+
+		/// <summary>
+		/// Thai writes no space between words, so a line can only break where the text says so: a
+		/// zero-width space goes between a Thai letter and a foreign word beside it.
+		/// </summary>
+		public string Apply(string text)
+		{
+			return Boundary.Replace(text, "\u200B");
+		}
+
+		private static Regex Boundary = new Regex(@"(?<=[\u0E00-\u0E7F])(?=[A-Za-z0-9])|(?<=[A-Za-z0-9])(?=[\u0E00-\u0E7F])", RegexOptions.Compiled);
 	}
 
 	public class UnicodeRange

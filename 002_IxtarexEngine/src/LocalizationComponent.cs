@@ -30,24 +30,30 @@ namespace Ixtarex.Engine
 		private LanguageChangedAsyncHandler languageChangedAsyncHandler;
 		public event LanguageChangedHandler LanguageChanged {
 			add {
+				languageChangedHandler += value;
 			}
 			remove {
+				languageChangedHandler -= value;
 			}
 		}
 
 		internal event LanguageChangedAsyncHandler LanguageChangedAsync {
 			add {
+				languageChangedAsyncHandler += value;
 			}
 			remove {
+				languageChangedAsyncHandler -= value;
 			}
 		}
 
 		private LanguageInfo language;
 		public LanguageInfo Language {
+			get { return language; }
 			set {
+				SetLanguage(value);
 			}
 		}
-		public Culture Culture { get; }
+		public Culture Culture { get; private set; }
 		private bool languagePromptNeeded;
 		public bool LanguagePromptNeeded {
 			get { return languagePromptNeeded; }
@@ -78,19 +84,27 @@ namespace Ixtarex.Engine
 		private Action disposing;
 		protected event Action Disposing {
 			add {
+				disposing += value;
 			}
 
 			remove {
+				disposing -= value;
 			}
 		}
 
 		private bool autoDestroy;
 		private bool disposed;
 
+		/// <summary>
+		/// Starts in the formatter's default language: the first supported one.
+		/// </summary>
 		protected override void OnCreate() {
+			ConstructNative();
+			SetLanguage(World.LocalizationFormatter.DefaultLanguage);
 		}
 
 		protected override void OnDestroy() {
+			Dispose();
 		}
 
 		#region Profile
@@ -108,9 +122,23 @@ namespace Ixtarex.Engine
 		}
 
 		public void SetLanguage(string languageCode) {
+			SetLanguage(new LanguageInfo(languageCode));
 		}
 
 		public void SetLanguage(LanguageInfo lang) {
+			_ = SetLanguageAsyncImpl(lang);
+		}
+
+		public Task<SetLanguageResult> SetLanguageAsync(string languageCode, CancellationToken ct = default(CancellationToken)) {
+			return SetLanguageAsyncImpl(new LanguageInfo(languageCode), ct);
+		}
+
+		/// <summary>
+		/// The localized text of an id ("Table.String") in the current language, its {name}
+		/// parameters replaced by the given values.
+		/// </summary>
+		public string Get(string fullId, Dictionary<string, object> parameters = null) {
+			return World.LocalizationFormatter.Format(language, new LocId(fullId), parameters ?? emptyDict);
 		}
 
 		#endregion
@@ -120,10 +148,23 @@ namespace Ixtarex.Engine
 		/// task. A default token is never cancelled.
 		/// </summary>
 		private async Task<SetLanguageResult> SetLanguageAsyncImpl(LanguageInfo lang, CancellationToken ct = default(CancellationToken)) {
+			if (ct.IsCancellationRequested)
+				return SetLanguageResult.Cancelled;
+			if (!World.LocalizationFormatter.HasTables(lang))
+				return SetLanguageResult.UnsupportedLanguage;
+			Culture? from = language == null ? (Culture?)null : Culture;
+			language = lang;
+			Culture = new Culture(lang, null, lang.CultureInfo);
+			SetGlueLanguageThreadSafe(lang.LanguageCode);
+			languageChangedHandler?.Invoke(from, Culture);
+			if (languageChangedAsyncHandler != null)
+				foreach (LanguageChangedAsyncHandler handler in languageChangedAsyncHandler.GetInvocationList())
+					await handler(Culture);
 			return SetLanguageResult.Success;
 		}
 
 		private void SetGlueLanguageThreadSafe(string language) {
+			SetGlueLanguage_private(language);
 		}
 
 #region Native
@@ -131,14 +172,20 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		nint INativeReference.Self {
 			get {
-				return default(IntPtr);
+				return self;
 			}
 		}
 
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true) {
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		private void CloseHandle() {
+			if (self != IntPtr.Zero) {
+				LocalizationComponent_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 
 		/// <summary>
@@ -146,10 +193,17 @@ namespace Ixtarex.Engine
 		/// public Dispose below. Keep both in step.
 		/// </summary>
 		void IDisposable.Dispose() {
+			Dispose();
 		}
 
 
 		public void Dispose() {
+			if (!disposed) {
+				if (autoDestroy && disposing != null)
+					disposing();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		/// <summary>
@@ -166,6 +220,10 @@ namespace Ixtarex.Engine
 		private static extern IntPtr LocalizationComponent_Construct();
 
 		protected virtual void ConstructNative() {
+			if (self == IntPtr.Zero) {
+				InitSelf(LocalizationComponent_Construct());
+				Disposing += CloseHandle;
+			}
 		}
 
 		/// <summary>
@@ -183,6 +241,7 @@ namespace Ixtarex.Engine
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value) {
+			base.SetFastValue(token, level, value);
 		}
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{
@@ -199,6 +258,7 @@ namespace Ixtarex.Engine
 		private static extern void LocalizationComponent_SetGlueLanguage_private(IntPtr self, string language);
 
 		protected void SetGlueLanguage_private(string language) {
+			LocalizationComponent_SetGlueLanguage_private(self, language);
 		}
 	}
 

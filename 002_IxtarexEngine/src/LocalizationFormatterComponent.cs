@@ -8,6 +8,8 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Content;
 using Ixtarex.Logs;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Ixtarex.Engine
 {
@@ -89,6 +91,11 @@ namespace Ixtarex.Engine
         public string NumberedStringSeparator { set { _NumberedStringSeparator = value; } }
 
         static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Seconds spent formatting text since the component was created.
+        /// </summary>
+        private float perfTotalTextCoding;
         
         protected override void OnCreate()
         {
@@ -101,9 +108,9 @@ namespace Ixtarex.Engine
             DefaultCulture = new Culture(DefaultLanguageCode);
 
             if (_SupportedLanguages == null)
-                Log.Error(LogCategory, "SupportedLanguages must be specified");
+                Log.Error("SupportedLanguages must be specified", LocalizationLogCategory);
             if (_SupportedLanguages.Count == 0)
-                Log.Error(LogCategory, "At least one SupportedLanguages must be specified");
+                Log.Error("At least one SupportedLanguages must be specified", LocalizationLogCategory);
 
             // One key per supported entry. Add throws if two entries produce equal LanguageInfo
             // keys.
@@ -119,9 +126,9 @@ namespace Ixtarex.Engine
             // Example: ["en","fr"] on a French device with default "en" yields "en", since it
             // comes first.
             var defaultLangInfo = _SupportedLanguages.
-                Where(str => str == DefaultLanguageCode || str == currentLangInfo.Code ||
-                (str == currentLangInfo.ISO3Code && currentCulture.Code.StartsWith(DefaultLanguageCode)) ||
-                str == currentLangInfo.Name || str == currentLangInfo.LocalizedName).
+                Where(str => str == DefaultLanguageCode || str == currentLangInfo.LanguageCode ||
+                (str == currentLangInfo.CultureInfo.ThreeLetterISOLanguageName && currentCulture.CultureCode.StartsWith(DefaultLanguageCode)) ||
+                str == currentLangInfo.Exonym || str == currentLangInfo.Endonym).
                 Select(x => new LanguageInfo(x)).
                 GroupBy(x => x). // This will discard same language detected for multiple reasons (i.e. en and English)
                 Select(x => x.First()). // Since GroupBy doesn't guarantee order, we should select first element from each group to perhaps have en selected from [en, en-US] array
@@ -149,34 +156,34 @@ namespace Ixtarex.Engine
         {
             if(_RemapFileName != null)
             {
-                string mailFilePath = Util.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
+                string mailFilePath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, _RemapFileName) + LocFileExtension;
 
-                if (FileExists.Invoke(mailFilePath))
+                if (TemplateReader.FileExists.Invoke(mailFilePath))
                 {
-                    Log.Debug(LogCategory, "Found '{0}'", mailFilePath);
+                    Log.Debug($"Found '{mailFilePath}'", LocalizationLogCategory);
                     // Created before parsing, so a found file yields an empty, non-null map even
                     // without a "Remap" array.
                     remapDictionary = new Dictionary<LocId, LocId>();
-                    if (FileExists.Invoke(mailFilePath + ".local"))
+                    if (TemplateReader.FileExists.Invoke(mailFilePath + ".local"))
                     {
                         mailFilePath += ".local";
                     }
 
-                    AsyncTextReader FileReader = OpenTextReader.Invoke(mailFilePath);
+                    StreamReader FileReader = new StreamReader(TemplateReader.FileOpenRead(mailFilePath));
                     string JSCode = FileReader.ReadToEnd();
 
-                    JSONObject jsRemapObj = JSONObject.Create(JSCode);
-                    JSONObject jsRemapArr = jsRemapObj["Remap"];
+                    JObject jsRemapObj = JObject.Parse(JSCode);
+                    JToken jsRemapArr = jsRemapObj["Remap"];
 
                     if (jsRemapArr != null)
                     {
-                        for (int i = 0; i < jsRemapArr.Count; i++)
+                        for (int i = 0; i < jsRemapArr.Count(); i++)
                         {
-                            JSONObject jsonToStringIdMap = jsRemapArr[i];
-                            string from = jsonToStringIdMap["FromTable"].str;
-                            from += "." + jsonToStringIdMap["From"].str;
-                            string to = jsonToStringIdMap["ToTable"].str;
-                            to += "." + jsonToStringIdMap["To"].str;
+                            JToken jsonToStringIdMap = jsRemapArr[i];
+                            string from = (string)jsonToStringIdMap["FromTable"];
+                            from += "." + (string)jsonToStringIdMap["From"];
+                            string to = (string)jsonToStringIdMap["ToTable"];
+                            to += "." + (string)jsonToStringIdMap["To"];
 
                             // Keys and values are "Table.String"; for example, FromTable "Menu"
                             // with From "Play" gives "Menu.Play". A repeated source id overwrites
@@ -188,6 +195,104 @@ namespace Ixtarex.Engine
                 }
             }
         }
+        /// <summary>
+        /// Reads the string tables of every language from RootFolder/TablesLocation/code.json: an
+        /// object of tables, each an object of strings, {"Menu": {"Play": "Jouer"}}. A language
+        /// whose file is absent keeps no tables.
+        /// </summary>
+        private void ReloadTables()
+        {
+            foreach (LanguageInfo language in mTables.Keys.ToList())
+            {
+                string tablesPath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, language.LanguageCode) + LocFileExtension;
+                if (!TemplateReader.FileExists.Invoke(tablesPath))
+                {
+                    Log.Warning($"No string tables for '{language.LanguageCode}' at '{tablesPath}'", LocalizationLogCategory);
+                    continue;
+                }
+                var tables = new Dictionary<string, StringTable>();
+                using (StreamReader reader = new StreamReader(TemplateReader.FileOpenRead(tablesPath)))
+                {
+                    foreach (JProperty table in JObject.Parse(reader.ReadToEnd()).Properties())
+                        tables[table.Name] = new StringTable { TableId = table.Name, StringMap = table.Value.ToObject<Dictionary<string, string>>() };
+                }
+                mTables[language] = tables;
+                foreach (StringTable table in tables.Values)
+                    StringTableChanged?.Invoke(language, table);
+            }
+        }
+
+        public bool HasTables(LanguageInfo language)
+        {
+            return language != null && mTables.TryGetValue(language, out var tables) && tables != null;
+        }
+
+        /// <summary>
+        /// The text of an id in a language: a number id is the number written the language's way;
+        /// any other goes through the remap and is looked up in the language's tables, then in the
+        /// default language's. Each {name} is replaced by its parameter (a LocId is localized, a
+        /// number written the language's way) and the language's grammatical rules are applied.
+        /// A missing id is reported once and comes back as its full id.
+        /// </summary>
+        public string Format(LanguageInfo language, LocId id, Dictionary<string, object> parameters = null)
+        {
+            string text = id.IsNumber ? FormatNumber(language, id.Number) : Lookup(language, id);
+            if (parameters != null)
+            {
+                foreach (var parameter in parameters)
+                    text = text.Replace("{" + parameter.Key + "}", FormatParameter(language, parameter.Value));
+            }
+            if (_DisableFormating || language.Rules == null)
+                return text;
+            return language.Rules.Apply(text);
+        }
+
+        private string Lookup(LanguageInfo language, LocId id)
+        {
+            if (remapDictionary != null && remapDictionary.TryGetValue(id, out LocId remapped))
+                id = remapped;
+            int dot = id.FullId.IndexOf('.');
+            string tableId = dot < 0 ? null : id.FullId.Substring(0, dot);
+            string stringId = id.FullId.Substring(dot + 1);
+            foreach (LanguageInfo lang in new[] { language, DefaultLanguage })
+            {
+                if (!HasTables(lang))
+                    continue;
+                foreach (StringTable table in mTables[lang].Values)
+                {
+                    if ((tableId == null || table.TableId == tableId) && table.StringMap.TryGetValue(stringId, out string text))
+                        return text;
+                }
+            }
+            if (mInvalidLocIds.Add(id))
+                Log.Warning($"Missing localized string '{id.FullId}'", LocalizationLogCategory);
+            return id.FullId;
+        }
+
+        private string FormatParameter(LanguageInfo language, object value)
+        {
+            switch (value)
+            {
+                case LocId locId:
+                    return Format(language, locId);
+                case int or long or float or double:
+                    return FormatNumber(language, Convert.ToDouble(value));
+                default:
+                    return value?.ToString();
+            }
+        }
+
+        /// <summary>
+        /// A number within DecimalEpsilon of a whole one is written whole, others with DecimalFormat.
+        /// </summary>
+        private string FormatNumber(LanguageInfo language, double number)
+        {
+            double whole = System.Math.Round(number);
+            if (System.Math.Abs(number - whole) <= _DecimalEpsilon)
+                return whole.ToString("N0", language.IntegerNumberFormat);
+            return number.ToString(_DecimalFormat ?? "N", language.DoubleNumberFormat);
+        }
+
         /// <summary>
         /// Forgets invalid ids and re-reads the remap file from disk. String tables and fonts are
         /// left as they are.
@@ -211,7 +316,7 @@ namespace Ixtarex.Engine
 
             foreach (LanguageInfo lang in mTables.Keys)
             {
-                if (lang.Code == currentlyUsedLanguage.Code)
+                if (lang.LanguageCode == currentlyUsedLanguage.LanguageCode)
                 {
                     languageFound = true;
                 }
@@ -223,7 +328,7 @@ namespace Ixtarex.Engine
 
             if (languageFound == false)
             {
-                Log.Warning(LogCategory, "Language " + currentlyUsedLanguage.Code + " was not found in mTables !");
+                Log.Warning("Language " + currentlyUsedLanguage.LanguageCode + " was not found in mTables !", LocalizationLogCategory);
                 return;
             }
 
@@ -243,62 +348,62 @@ namespace Ixtarex.Engine
         private void LoadFonts()
         {
             // Try to load the fontDescriptor for default files.
-            string fontDescPath = Util.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
-            if (!FileExists.Invoke(fontDescPath))
+            string fontDescPath = System.IO.Path.Combine(World.RootFolder, _TablesLocation, "Fonts.json");
+            if (!TemplateReader.FileExists.Invoke(fontDescPath))
                 return;
 
-            AsyncTextReader FileReader = OpenTextReader.Invoke(fontDescPath);
+            StreamReader FileReader = new StreamReader(TemplateReader.FileOpenRead(fontDescPath));
             // The ".local" override is used only when the base file exists. The first reader is
             // closed before switching.
-            if (FileExists.Invoke(fontDescPath + ".local"))
+            if (TemplateReader.FileExists.Invoke(fontDescPath + ".local"))
             {
                 FileReader.Close();
-                FileReader = OpenTextReader.Invoke(fontDescPath + ".local");
+                FileReader = new StreamReader(TemplateReader.FileOpenRead(fontDescPath + ".local"));
             }
 
             string JSCode = FileReader.ReadToEnd();
 
             LanguageInfo currentLanguageInfo = LocalizationManager.Platform.CurrentLanguageInfo;
-            JSONObject jsObj = JSONObject.Create(JSCode); // Load the json file (throws error if invalid).
+            JObject jsObj = JObject.Parse(JSCode); // Load the json file (throws error if invalid).
             // List order is priority: "Default" is tried first and wins over any language-specific
             // set. Example: Characters {"Default": A, "ja": B} picks A even on a Japanese device.
-            List<string> lookupKeys = new List<string> { "Default", currentLanguageInfo.Code, currentLanguageInfo.ISO3Code, currentLanguageInfo.Name, currentLanguageInfo.LocalizedName };
+            List<string> lookupKeys = new List<string> { "Default", currentLanguageInfo.LanguageCode, currentLanguageInfo.CultureInfo.ThreeLetterISOLanguageName, currentLanguageInfo.Exonym, currentLanguageInfo.Endonym };
 
             // Load the definitions of all fonts defined in the file.
-            JSONObject jsFonts = jsObj["Fonts"];
-            Dictionary<string, JSONObject> customJsFont = new Dictionary<string, JSONObject>();
+            JArray jsFonts = (JArray)jsObj["Fonts"];
+            Dictionary<string, JObject> customJsFont = new Dictionary<string, JObject>();
             for (int i = 0; i < jsFonts.Count; ++i)
             { // Build a list of JSObj defining the fonts.
-                var fontId = jsFonts[i]["FontId"].str;
-                JSONObject jsFont = jsFonts[i];
+                var fontId = (string)jsFonts[i]["FontId"];
+                JObject jsFont = (JObject)jsFonts[i];
 
                 // LocalizationFormatterComponent only deals with custom fonts
-                if (jsFonts[i]["Type"].str != "JFont")
+                if ((string)jsFonts[i]["Type"] != "JFont")
                 {
                     // Non-JFont entries get null Culture, Meta and Links. Add throws if the entry
                     // already defines one of these keys.
-                    jsFonts[i].hashtable.Add("Culture", new JSONObject(JSONObject.Type.NULL));
-                    jsFonts[i].hashtable.Add("Meta", new JSONObject(JSONObject.Type.NULL));
-                    jsFonts[i].hashtable.Add("Links", new JSONObject(JSONObject.Type.NULL));
+                    jsFont.Add("Culture", JValue.CreateNull());
+                    jsFont.Add("Meta", JValue.CreateNull());
+                    jsFont.Add("Links", JValue.CreateNull());
 
                     // Add throws on a repeated FontId among non-JFont entries.
-                    customJsFont.Add(fontId, jsFonts[i]);
+                    customJsFont.Add(fontId, jsFont);
                     continue;
                 }
 
-                JSONObject jsFontMap = jsFont["Characters"];
+                JObject jsFontMap = (JObject)jsFont["Characters"];
 
                 // Select the relevant character set to use for the font.
                 string selectedKey = null;
                 for (int index = 0; index < lookupKeys.Count; ++index)
                 {
-                    if (!jsFontMap.hashtable.ContainsKey(lookupKeys[index]))
+                    if (!jsFontMap.ContainsKey(lookupKeys[index]))
                         continue;
 
                     selectedKey = lookupKeys[index];
                     // Update the font definition to point to the relevant characters.
-                    jsFont["Path"] = jsFont["Path"].str.Replace("${Characters}",
-                        jsFontMap[selectedKey].str);
+                    jsFont["Path"] = ((string)jsFont["Path"]).Replace("${Characters}",
+                        (string)jsFontMap[selectedKey]);
                     break;
                 }
 
@@ -312,28 +417,28 @@ namespace Ixtarex.Engine
                         $"with the \'{fontId}\' ID, but with no matching character set : " +
                         $"for this language, the descriptor only defines character sets " +
                         $"with the following IDs : " +
-                        $"{string.Join(", ", jsFontMap.hashtable.Keys)}");
+                        $"{string.Join(", ", jsFontMap.Properties().Select(p => p.Name))}");
                     continue;
                 }
 
                 // Lets a later font fall back to a character set named after this already loaded
                 // FontId when no language key matches.
                 lookupKeys.Add(fontId);
-                JSONObject meta = jsFont["Meta"];
-                jsFont.hashtable.Remove("Meta");
-                jsFont.hashtable.Remove("Type");
-                jsFont.hashtable.Remove("Characters");
+                JToken meta = jsFont["Meta"];
+                jsFont.Remove("Meta");
+                jsFont.Remove("Type");
+                jsFont.Remove("Characters");
                 // The descriptor handed to the platform excludes Meta, Type and Characters but
                 // still holds the resolved Path. Meta is put back right after.
-                string fontDescriptor = jsFont.ToString();
-                jsFont.hashtable.Add("Meta", meta);
-                jsFonts[i]["Path"] = new JSONObject(jsFont["Path"].str); // Needed so that IFE can load files.
-                jsFont.hashtable.Remove("Path");
+                string fontDescriptor = jsFont.ToString(Formatting.None);
+                jsFont.Add("Meta", meta);
+                string fontPath = (string)jsFont["Path"]; // Needed so that IFE can load files.
+                jsFont.Remove("Path");
 
                 Ixtarex.Engine.Content.Font.PlatformAsset font = new Ixtarex.Engine.Content.Font.PlatformAsset();
                 font.fontDescriptor = fontDescriptor;
-                font.texturePath = Util.Path.Combine(World.RootFolder, jsFonts[i]["Path"].str);
-                font.textureCoordsPath = Util.Path.Combine(World.RootFolder, jsFonts[i]["Path"].str);
+                font.texturePath = System.IO.Path.Combine(World.RootFolder, fontPath);
+                font.textureCoordsPath = System.IO.Path.Combine(World.RootFolder, fontPath);
 
                 Ixtarex.Engine.Content.Font uiFont = LocalizationManager.Platform.ImportFont(font);
                 uiFont.File = new DataSource(font.texturePath);
@@ -341,7 +446,7 @@ namespace Ixtarex.Engine
                 // This is used for logging. (as the processing may change the format)
                 var originalDescriptor = fontDescriptor;
 
-                switch (uiFont.FontType)
+                switch (uiFont.Type)
                 {
                     case Ixtarex.Engine.Content.Font.FontType.UITypeTable:
                         {
@@ -410,7 +515,7 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-
+            base.SetFastValue(token, level, value);
         }
     }
 }

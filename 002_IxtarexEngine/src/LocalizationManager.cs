@@ -1,5 +1,6 @@
 using Ixtarex.Util;
 using Ixtarex.Templates;
+using System.Globalization;
 
 namespace Ixtarex.Engine
 {
@@ -8,5 +9,25 @@ namespace Ixtarex.Engine
     /// </summary>
     internal class LocalizationManager
     {
+        /// <summary>
+        /// The device the program runs on: its language and culture are the user interface culture
+        /// of the process.
+        /// </summary>
+        public static LocalizationManager Platform { get; } = new LocalizationManager();
+
+        public LanguageInfo CurrentLanguageInfo
+        {
+            get { return new LanguageInfo(CurrentCulture.CultureCode); }
+        }
+
+        public Culture CurrentCulture
+        {
+            get { return new Culture(CultureInfo.CurrentUICulture.Name); }
+        }
+
+        public Content.Font ImportFont(Content.Font.PlatformAsset asset)
+        {
+            return new Content.Font(asset);
+        }
     }
 }

@@ -6,7 +6,9 @@ namespace Ixtarex.Engine
 	{
 		private string tableId;
 		public string TableId {
+			get { return tableId; }
 			set {
+				tableId = value;
 			}
 		}
 		/// <summary>
@@ -14,7 +16,9 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private Dictionary<string, string> stringMap;
 		public Dictionary<string, string> StringMap {
+			get { return stringMap; }
 			set {
+				stringMap = value;
 			}
 		}
 	}
