@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
         };
         private static bool cacheParameters = false;
 
-        private ResourceHandle resourceHandle = null;
+        private ResourceHandle? resourceHandle = null;
         private Dictionary<string, IMaterialParameter> parameters = new Dictionary<string, IMaterialParameter>();
 
         private Action dataChangedHandlers = null;
@@ -123,14 +123,19 @@ namespace Ixtarex.Engine
         /// Shader names are cached per material file, so all materials loaded from one file share
         /// one array. A null result from the loader means the native side returned no list.
         /// </summary>
-        private static Ixtarex.Util.Cache<string, string[]> shaderNamesPerFile = new Ixtarex.Util.Cache<string, string[]>(100, file => 
+        private static Dictionary<string, string[]> shaderNamesPerFile = new Dictionary<string, string[]>();
+        private static Func<string, string[]> shaderNamesLoader = file =>
         {
             IntPtr handle = Material_GetMaterialShaders_private(file);
             if (handle == IntPtr.Zero)
                 return null;
 
-            return Util.MarshalToCSharp.IntPtrToCSharpStringArray(handle);
-        });
+            // The native list is an array of string pointers that ends with a null pointer.
+            List<string> names = new List<string>();
+            for (IntPtr name; (name = Marshal.ReadIntPtr(handle, names.Count * IntPtr.Size)) != IntPtr.Zero;)
+                names.Add(Marshal.PtrToStringAnsi(name));
+            return names.ToArray();
+        };
         /// <summary>
         /// Retrieves all shader names used by this material as defined in the library.
         /// Those can just be "generic" shader names. User has to resolve them using the active shader library
@@ -141,7 +146,9 @@ namespace Ixtarex.Engine
             // is the shared cached one.
             get
             {
-                string[] names = shaderNamesPerFile[FileName];
+                string[] names;
+                if (!shaderNamesPerFile.TryGetValue(FileName, out names))
+                    shaderNamesPerFile[FileName] = names = shaderNamesLoader(FileName);
                 if (names == null)
                     return Enumerable.Empty<string>();
 
@@ -433,6 +440,14 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr Material_GetMetadata_private([MarshalAs(UnmanagedType.LPStr)] string fileName);
 
+        /// <summary>
+        /// The metadata (JSON) of a material file, or an empty string when it has none.
+        /// </summary>
+        private static string GetMetadata(string fileName)
+        {
+            return Marshal.PtrToStringAnsi(Material_GetMetadata_private(fileName)) ?? "";
+        }
+
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
         private static extern bool Material_GetBlendEnabled_private(IntPtr material);
@@ -723,8 +738,8 @@ namespace Ixtarex.Engine
                     case BlendMode.NORMAL:
                         BlendEnabled = true;
                         BlendFunction = BlendFunction.BF_ADD;
-                        SourceBlend = Blend.SrcAlpha;
-                        DestBlend = Blend.InverseSrcAlpha;
+                        SourceBlend = Blend.SourceAlpha;
+                        DestBlend = Blend.InverseSourceAlpha;
                         break;
                     // Result = src + dst. Source alpha is ignored, so 0.6 added to 0.5 gives 1.1
                     // before any clamping.
@@ -737,15 +752,15 @@ namespace Ixtarex.Engine
 					case BlendMode.NORMAL_NON_PRE_MULT_ALPHA:
 						BlendEnabled = true;
 						BlendFunction = BlendFunction.BF_ADD;
-						SourceBlend = Blend.SrcAlpha;
-						DestBlend = Blend.InverseSrcAlpha;
+						SourceBlend = Blend.SourceAlpha;
+						DestBlend = Blend.InverseSourceAlpha;
 						break;
 					// Result = src * srcAlpha + dst. With srcAlpha 0.5 and src 0.8, this adds 0.4
 					// on top of dst.
 					case BlendMode.ADDITIVE_NON_PRE_MULT_ALPHA:
 						BlendEnabled = true;
 						BlendFunction = BlendFunction.BF_ADD;
-						SourceBlend = Blend.SrcAlpha;
+						SourceBlend = Blend.SourceAlpha;
 						DestBlend = Blend.One;
 						break;
 				}
@@ -905,12 +920,7 @@ namespace Ixtarex.Engine
 			get
 			{
 				if (userData == null)
-					userData = MaterialUserData.GetWithInit(this, (item, data) =>
-					{
-						item.userData = data;
-					},
-					() => (MaterialUserData)Marshal.PtrToStructure(Material_GetUserData(Handle), typeof(MaterialUserData)),
-					Material_Compare);
+					userData = new MaterialUserData(Material_GetUserData(Handle), false);
 
 				return userData;
 			}
@@ -997,7 +1007,7 @@ namespace Ixtarex.Engine
                 {
                     if (disposing && resourceHandle != null)
                     {
-                        resourceHandle.Dispose();
+                        resourceHandle.Value.Release();
                         resourceHandle = null;
                     }
 
@@ -1006,14 +1016,9 @@ namespace Ixtarex.Engine
                     {
                         if (parameters != null)
                         {
-                            foreach (var parameter in parameters)
-                            {
-                                if (!parameter.Value.IsGlobal)
-                                    MaterialParameterPool.Release((MaterialParameter)parameter.Value);
-                            }
                             // Setting the dictionary to null means later parameter lookups on this
-                            // instance find no dictionary, rather than reaching parameters already
-                            // returned to the pool.
+                            // instance find no dictionary, rather than reaching parameters of a
+                            // released material.
                             parameters = null;
                         }
                     }
@@ -1086,13 +1091,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector2_private(IntPtr material, int id, Ixtarex.Engine.Vector2 value)
         {
-            Material_SetValueVector2_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueVector2_private(material, id, (IntPtr)(&value));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector3_private(IntPtr material, int id, Ixtarex.Engine.Vector3 value)
         {
-            Material_SetValueVector3_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueVector3_private(material, id, (IntPtr)(&value));
+            }
         }
 
         /// <summary>
@@ -1103,10 +1114,10 @@ namespace Ixtarex.Engine
         protected static void SetValueVector4_private(IntPtr material, int id, Ixtarex.Engine.Vector4 value)
         {
             IntPtr valueP;
-            valueP = Memory.System.Malloc((uint)Marshal.SizeOf(value));
+            valueP = Marshal.AllocHGlobal(Marshal.SizeOf(value));
             Marshal.StructureToPtr(value, valueP, false);
             Material_SetValueMatrix4_private0(material, id, valueP);
-            Memory.System.Free(valueP);
+            Marshal.FreeHGlobal(valueP);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1118,13 +1129,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor_private(IntPtr material, int id, Ixtarex.Engine.Color value)
         {
-            Material_SetValueColor_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueColor_private(material, id, (IntPtr)(&value));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor32_private(IntPtr material, int id, Ixtarex.Engine.Color32 value)
         {
-            Material_SetValueColor32_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueColor32_private(material, id, (IntPtr)(&value));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1441,73 +1458,81 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
             {
-                material.SetValueInt(id, value);
+                SetValueInt_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float value)
             {
-                material.SetValueFloat(id, value);
+                SetValueFloat_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector2 value)
             {
-                material.SetValueVector2(id, value);
+                SetValueVector2_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector3 value)
             {
-                material.SetValueVector3(id, value);
+                SetValueVector3_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector4 value)
             {
-                material.SetValueVector4(id, value);
+                SetValueVector4_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Color value)
             {
-                material.SetValueColor(id, value);
+                SetValueColor_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Color32 value)
             {
-                material.SetValueColor32(id, value);
+                SetValueColor32_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Texture value)
             {
-                material.SetValueTexture(id, value);
+                SetValueTexture_private(materialHandle, id, value != null ? value.Handle : IntPtr.Zero);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float[] value)
             {
-                material.SetValueFloatArray(id, value);
+                unsafe
+                {
+                    fixed (float* values = value)
+                        SetValueFloatArray_private(materialHandle, id, (IntPtr)values, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4 value)
             {
-                material.SetValueMatrix4(id, value);
+                SetValueMatrix4_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4[] value)
             {
-                material.SetValueMatrix4Array(id, value);
+                unsafe
+                {
+                    fixed (Matrix4* values = value)
+                        SetValueMatrix4Array_private(materialHandle, id, (IntPtr)values, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value)
             {
-                material.SetValueTexture(id, value);
+                SetValueTexture_private(materialHandle, id, value);
             }
 
             /// <summary>

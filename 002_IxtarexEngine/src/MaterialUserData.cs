@@ -32,13 +32,13 @@ namespace Ixtarex.Engine
         private static extern void MaterialUserData_SetSortByMaterial(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool sortByMaterial);
 		
 		/// <summary>
-		/// private, so only this class can wrap a pointer. autoDestroy defaults to true, so
-		/// disposing the wrapper also destroys the native object it was given.
+		/// Wraps the user data of a native material; with autoDestroy, disposing the wrapper also
+		/// destroys the native object it was given.
 		/// </summary>
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        private MaterialUserData(IntPtr self)
+        internal MaterialUserData(IntPtr self, bool autoDestroy = true)
         {
-            this.InitSelf(self);
+            this.InitSelf(self, autoDestroy);
         }
 
         #region Ixtarex.Templates in DO_NOT_EDIT_ME_DEBUG_ RUNTIME_DEBUG
@@ -47,7 +47,6 @@ namespace Ixtarex.Engine
         IntPtr INativeReference.Self
         { 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            [TemplateIgnore(true)]
             get { return self; }
         }
         
@@ -60,7 +59,6 @@ namespace Ixtarex.Engine
                 this.CloseHandle();
             this.self = _self;
             this.autoDestroy = autoDestroy;
-            UnsafeTable.PutCSharpObject(this.self, this);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -74,9 +72,6 @@ namespace Ixtarex.Engine
                     // cleared before the destroy, so repeat calls do nothing and the pointer is
                     // never destroyed twice.
                     this.self = IntPtr.Zero;
-                    // unmapped first, so lookups by pointer stop returning this wrapper before its
-                    // native side goes.
-                    UnsafeTable.RemoveCSharpObject(_self);
 
 				    MaterialUserData_Destruct(_self);
 			    }

@@ -31,6 +31,19 @@ namespace Ixtarex.Engine
 			set { logEnabled = value; }
 		}
 
+		/// <summary>
+		/// Registers an engine resource under a new id and gives back the resource to use.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal IntPtr InitGlichResource(IntPtr resource, bool autoRelease)
+		{
+			id = ++handleCount;
+			if (logEnabled)
+				stackTrace = new StackTrace();
+			handles.Add(this);
+			return resource;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Release()
 		{

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 
 using Ixtarex.Logs;
 using Ixtarex.Templates;
@@ -447,6 +446,16 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Constructor with a native glitch object.
         /// </summary>
+        /// <summary>
+        /// Loads a texture file through the engine; null when the engine has no such file.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Texture Load(string fileName, CreateOptions options = CreateOptions.Default)
+        {
+            System.IntPtr glitchTexture = Texture_LoadGlitchTexture_private(fileName, options);
+            return glitchTexture == System.IntPtr.Zero ? null : new Texture(glitchTexture, true);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected Texture(System.IntPtr glitchTexture, bool autoRelease)
         {
@@ -501,7 +510,7 @@ namespace Ixtarex.Engine
         /// Texture
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected Texture(PixelFormat pixelFormat = PixelFormat.Auto)
+        protected Texture(PixelFormat pixelFormat = PixelFormat.Default)
         {
             // The object starts with no native texture. The two virtual calls below run from the
             // base constructor, before any derived constructor body, so an override must not
@@ -537,6 +546,15 @@ namespace Ixtarex.Engine
             // The native call returns void, so no success or failure result reaches the caller
             // from here.
             Texture_Save_private(Handle, fileName);
+        }
+
+        /// <summary>
+        /// The name the engine gave the texture: the file it was loaded from.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private string SourceFileNameImpl()
+        {
+            return Marshal.PtrToStringAnsi(Texture_GetName_private(Handle));
         }
 
         /// <summary>

@@ -1,5 +1,3 @@
-using Ixtarex.Engine.UI.Flash.Display;
-
 namespace Ixtarex.Engine.Graphics
 {
     /// <summary>

@@ -1,0 +1,18 @@
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// How a texture is filtered: the engine's filter type, used for both magnification and
+    /// minification, and the anisotropy.
+    /// </summary>
+    public struct TextureFilter
+    {
+        public glitch.video.E_TEXTURE_FILTER_TYPE GLTextureFilter;
+        public float Anisotropy;
+
+        public TextureFilter(glitch.video.E_TEXTURE_FILTER_TYPE filter, float anisotropy)
+        {
+            GLTextureFilter = filter;
+            Anisotropy = anisotropy;
+        }
+    }
+}
