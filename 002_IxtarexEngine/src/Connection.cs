@@ -16,7 +16,6 @@ using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Ixtarex.Engine.Math;
 using System.Net;
 
 namespace Ixtarex.Engine

@@ -43,8 +43,8 @@ namespace Ixtarex.Engine
             {
                 lock (connections)
                 {
-                    // IsConnectionOpen runs on each connection while the lock is held.
-                    return connections.Count(c => c.IsConnectionOpen());
+                    // IsConnected is read on each connection while the lock is held.
+                    return connections.Count(c => c.IsConnected);
                 }
             }
         }

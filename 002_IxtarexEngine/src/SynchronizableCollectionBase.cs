@@ -1,4 +1,4 @@
-using Ixtarex.OnlinePlatform.Util;
+using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -16,11 +16,13 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				collectionChangedSyncHandler += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				collectionChangedSyncHandler -= value;
 			}
 		}
 
@@ -33,11 +35,13 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				collectionChangedSync += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				collectionChangedSync -= value;
 			}
 		}
 
@@ -46,11 +50,13 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				collectionChangedHandler += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				collectionChangedHandler -= value;
 			}
 		}
 
@@ -59,11 +65,13 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				collectionElementPropertyChangedHandler += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				collectionElementPropertyChangedHandler -= value;
 			}
 		}
 
@@ -72,11 +80,13 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				propertyChangedHandler += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				propertyChangedHandler -= value;
 			}
 		}
 
@@ -87,21 +97,69 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnCollectionElementPropertyChanged(object element, PropertyChangedEventArgs args)
 		{
+			collectionElementPropertyChangedHandler?.Invoke(element, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnPropertyChanged(PropertyChangedEventArgs args)
 		{
+			propertyChangedHandler?.Invoke(this, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnPropertyChanged(string propertyName)
 		{
+			OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnCollectionChanged(NotifyCollectionChangedEventArgs args)
 		{
+			collectionChangedSyncHandler?.Invoke(this, args);
+			collectionChangedHandler?.Invoke(this, args);
+		}
+
+		/// <summary>
+		/// Set by the derived collection from its element type: whether elements report their own
+		/// property or collection changes.
+		/// </summary>
+		protected bool ElementsImplementINotifyPropertyChanged { get; set; }
+		protected bool ElementsImplementINotifyCollectionChanged { get; set; }
+
+		/// <summary>
+		/// The element count changed: Count is reported as a changed property.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InstanceAdded(object item)
+		{
+			OnPropertyChanged("Count");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InstanceAddedRange(IEnumerable items)
+		{
+			OnPropertyChanged("Count");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InstanceRemoved()
+		{
+			OnPropertyChanged("Count");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InstanceRemovedRange(IEnumerable items)
+		{
+			OnPropertyChanged("Count");
+		}
+
+		/// <summary>
+		/// An element raised PropertyChanged: passed on as CollectionElementPropertyChanged.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InstancePropertyChanged(object element)
+		{
+			OnCollectionElementPropertyChanged(element, new PropertyChangedEventArgs(string.Empty));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

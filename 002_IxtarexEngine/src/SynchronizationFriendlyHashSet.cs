@@ -237,6 +237,71 @@ namespace Ixtarex.Engine
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
         /// <summary>
+        /// An item already in the set changes nothing and raises no event.
+        /// </summary>
+        public bool Add(T item)
+        {
+            if (!this.hashSet.Add(item))
+                return false;
+            this.InstanceAdded(item);
+            this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item));
+            return true;
+        }
+
+        public bool Remove(T item)
+        {
+            if (!this.hashSet.Remove(item))
+                return false;
+            this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item));
+            return true;
+        }
+
+        public bool Contains(T item)
+        {
+            return this.hashSet.Contains(item);
+        }
+
+        public bool IsProperSubsetOf(IEnumerable<T> other)
+        {
+            return this.hashSet.IsProperSubsetOf(other);
+        }
+
+        public bool IsProperSupersetOf(IEnumerable<T> other)
+        {
+            return this.hashSet.IsProperSupersetOf(other);
+        }
+
+        public bool IsSubsetOf(IEnumerable<T> other)
+        {
+            return this.hashSet.IsSubsetOf(other);
+        }
+
+        public bool IsSupersetOf(IEnumerable<T> other)
+        {
+            return this.hashSet.IsSupersetOf(other);
+        }
+
+        public bool Overlaps(IEnumerable<T> other)
+        {
+            return this.hashSet.Overlaps(other);
+        }
+
+        public bool SetEquals(IEnumerable<T> other)
+        {
+            return this.hashSet.SetEquals(other);
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return this.hashSet.GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+
+        /// <summary>
         /// Forwards to the class's own Add so callers using the interface take the same path.
         /// </summary>
         void ICollection<T>.Add(T item)

@@ -1,7 +1,10 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Engine
 {
@@ -19,41 +22,44 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public TcpSocket(Socket socket = null)
 		{
+			this.socket = socket;
 		}
 
 		public override EndPoint LocalEndPoint
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket?.LocalEndPoint; }
 		}
 
 		public override EndPoint RemoteEndPoint
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket?.RemoteEndPoint; }
 		}
 
 		public override bool HasSocket
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket != null; }
 		}
 
 		public override bool IsConnected
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket != null && socket.Connected; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Close()
 		{
+			base.Close();
+			ReleaseSocket();
 		}
 
 		public override int Available
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket != null ? socket.Available : 0; }
 		}
 
 		/// <summary>
@@ -64,17 +70,66 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				socket = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			ReleaseSocket();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ReleaseSocket()
 		{
+			if (socket == null)
+				return;
+			var released = socket;
+			socket = null;
+			try
+			{
+				if (released.Connected)
+					released.Shutdown(SocketShutdown.Both);
+			}
+			catch (SocketException)
+			{
+			}
+			released.Close();
+			OnDisconnected();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool PollWrite(int microseconds)
+		{
+			return socket != null && socket.Poll(microseconds, SelectMode.SelectWrite);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override int Receive(byte[] buffer, int offset, int size)
+		{
+			return socket.Receive(buffer, offset, size, SocketFlags.None);
+		}
+
+		/// <summary>
+		/// Sends every queued segment and empties the queue; nothing is sent without a socket.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override int _Send(List<ArraySegment<byte>> buffers)
+		{
+			if (socket == null || buffers == null || buffers.Count == 0)
+				return 0;
+			int sent = socket.Send(buffers);
+			buffers.Clear();
+			OnSendBufferEmpty();
+			return sent;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override Task CloseAsync(CancellationToken ct)
+		{
+			Close();
+			return Task.CompletedTask;
 		}
 	}
 }

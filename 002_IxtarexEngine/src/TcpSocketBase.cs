@@ -62,7 +62,7 @@ namespace Ixtarex.Engine
 			}
 			catch (Exception ex)
 			{
-				LogSystem.Log(LogSystem.Error, "Trying to close an already closed TCPSocket. Exeption: " + ex.ToString());
+				Log.Error("Trying to close an already closed TCPSocket. Exeption: " + ex.ToString());
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void OnDataReceived( MessageReader.Message message )
 		{
-			DataReceived( this, message.Payload );
+			DataReceived( this, new Util.ItemEventArgs<ArraySegment<byte>>( message.Data ) );
 		}
 	}
 }
