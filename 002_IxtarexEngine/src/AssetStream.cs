@@ -7,6 +7,14 @@ namespace Ixtarex.Engine
     public class AssetStream : TalrolinStream
     {
         /// <summary>
+        /// Opens an asset for reading, relative to the data paths.
+        /// </summary>
+        public AssetStream(string relativePath)
+            : base(relativePath, TalrolinStream_private.LocationType.Asset, TalrolinStream_private.OpenMode.Read)
+        {
+        }
+
+        /// <summary>
         /// asset stream can read every time
         /// </summary>
         public override bool CanRead

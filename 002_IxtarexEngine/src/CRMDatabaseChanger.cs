@@ -121,7 +121,58 @@ namespace Ixtarex.Engine {
             }
         }
 
+        /// <summary>
+        /// The changed row, counted from 1.
+        /// </summary>
+        public int Row { get; private set; }
+
+        /// <summary>
+        /// The table's new name, null to keep it.
+        /// </summary>
+        public string NewName { get; private set; }
+
+        public bool DeletedRow { get; private set; }
+
+        public List<int> DeletedColumns { get; private set; }
+
+        /// <summary>
+        /// The new cell values of the row, by column index.
+        /// </summary>
+        public Dictionary<int, object> AddedOrUpdatedColumnValues { get; private set; }
+
+        /// <summary>
+        /// Reads one row's change: {"Row": 2, "NewName": "…", "DeletedRow": false,
+        /// "DeletedColumns": [3], "AddedOrUpdatedColumnValues": {"1": 10}}; every key but Row may be left out.
+        /// </summary>
         public CRMTableChanger(string tablename, JObject jsonTable) {
+            this.TableName = tablename;
+            this.Row = (int)jsonTable["Row"];
+            this.NewName = (string)jsonTable["NewName"];
+            this.DeletedRow = (bool?)jsonTable["DeletedRow"] ?? false;
+            this.DeletedColumns = new List<int>();
+            foreach (JToken column in (JArray)jsonTable["DeletedColumns"] ?? new JArray()) {
+                this.DeletedColumns.Add((int)column);
+            }
+            this.AddedOrUpdatedColumnValues = new Dictionary<int, object>();
+            foreach (JProperty cell in ((JObject)jsonTable["AddedOrUpdatedColumnValues"] ?? new JObject()).Properties()) {
+                this.AddedOrUpdatedColumnValues[int.Parse(cell.Name, System.Globalization.CultureInfo.InvariantCulture)] = CellValue(cell.Value);
+            }
+        }
+
+        /// <summary>
+        /// JSON numbers become the int and float cells a loaded table holds.
+        /// </summary>
+        private static object CellValue(JToken value) {
+            switch (value.Type) {
+                case JTokenType.Null:
+                    return null;
+                case JTokenType.Integer:
+                    return (int)value;
+                case JTokenType.Float:
+                    return (float)value;
+                default:
+                    return (string)value;
+            }
         }
     }
 
@@ -142,19 +193,33 @@ namespace Ixtarex.Engine {
         }
 
         public CRMDatabaseChanger() {
+            this.tableChangers = new List<CRMTableChanger>();
         }
 
         /// <summary>
         /// With no argument this overload and the parameterless one both fit; C# picks the
         /// parameterless one because it needs no default filled in.
         /// </summary>
-        public CRMDatabaseChanger(JObject overrideTables = null) {
+        public CRMDatabaseChanger(JObject overrideTables = null) : this() {
+            if (overrideTables != null) {
+                ParseTableChangers(overrideTables);
+            }
         }
 
+        /// <summary>
+        /// Each property names a table and holds one row's change, or an array of them applied in order.
+        /// </summary>
         public void ParseTableChangers(JObject overrideTables) {
+            foreach (JProperty table in overrideTables.Properties()) {
+                JArray changes = table.Value as JArray ?? new JArray(table.Value);
+                foreach (JObject change in changes) {
+                    this.tableChangers.Add(new CRMTableChanger(table.Name, change));
+                }
+            }
         }
 
         public void Clear() {
+            this.tableChangers.Clear();
         }
     }
 }

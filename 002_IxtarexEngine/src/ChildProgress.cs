@@ -5,5 +5,9 @@ namespace Ixtarex.Engine
     /// </summary>
     public class ChildProgress : ActionProgress<float>
     {
+        public ChildProgress(System.Action<float> action)
+            : base(action)
+        {
+        }
     }
 }

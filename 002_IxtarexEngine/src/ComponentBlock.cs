@@ -101,7 +101,7 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get {
-                var scriptableAttribute = typeof(IScriptable);
+                var scriptableAttribute = typeof(ScriptableAttribute);
                 // Keys are full type names, which are unique within one assembly, so ToDictionary
                 // cannot hit a duplicate key. Every value is null.
                 return Assembly.GetExecutingAssembly().GetTypes()

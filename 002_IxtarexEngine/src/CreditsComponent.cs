@@ -88,6 +88,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
     }
 }

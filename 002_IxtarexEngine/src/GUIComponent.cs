@@ -101,6 +101,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+			base.SetFastValue(token, level, value);
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public static class LinqExtensions
     {
-        public static IEnumerable<T> Pairs<T>(this IEnumerable<T> source, int chunkSize = 4)
+        public static IEnumerable<T[]> Pairs<T>(this IEnumerable<T> source, int chunkSize = 4)
         {
             return source.Chunk(2);
         }
@@ -22,7 +22,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public static IEnumerable<TSource> Distinct<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)
         {
-            var known = new HashSet<TKey>();
+            var known = new System.Collections.Generic.HashSet<TKey>();
             foreach(TSource value in source)
             {
                 var key = keySelector(value);

@@ -16,6 +16,30 @@ namespace Ixtarex.Engine
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void MoreMarshal_Destruct(global::System.IntPtr self);
 
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		global::System.IntPtr INativeReference.Self
+		{
+			get { return self; }
+		}
+
+		public void Dispose()
+		{
+			if (disposed)
+			{
+				return;
+			}
+			if (_Disposing != null)
+			{
+				_Disposing();
+			}
+			if (self != global::System.IntPtr.Zero && autoDestroy)
+			{
+				MoreMarshal_Destruct(self);
+			}
+			self = global::System.IntPtr.Zero;
+			disposed = true;
+		}
+
 		/// <summary>
 		/// The input is marshalled as a temporary ANSI copy; the returned pointer refers to native
 		/// memory.

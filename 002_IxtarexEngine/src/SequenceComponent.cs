@@ -322,6 +322,7 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
     }
 
@@ -372,6 +373,7 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
     }
 }

@@ -95,6 +95,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Ixtarex.Aspects.IFastAccess.SetFastValue(Int32 token, Int32 level, System.Object value)
         {
+            base.SetFastValue(token, level, value);
         }
     }
 }

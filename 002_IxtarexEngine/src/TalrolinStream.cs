@@ -34,6 +34,11 @@ namespace Ixtarex.Engine
         {
             public string RelativePath;
             public TalrolinStream_private.LocationType Location;
+
+            public override string ToString()
+            {
+                return RelativePath + " (" + Location + ")";
+            }
         }
 
         #endregion Zip Management
@@ -49,6 +54,39 @@ namespace Ixtarex.Engine
         internal static void InvalidateExistsCache()
         {
             existsCache = new ConcurrentDictionary<string, bool>();
+        }
+
+        /// <summary>
+        /// Whether a file stands under the data paths or in a mounted zip. Answers are cached
+        /// until a file changes.
+        /// </summary>
+        public static bool Exists(string path)
+        {
+            return existsCache.GetOrAdd(path, TalrolinStream_private.Exists);
+        }
+
+        /// <summary>
+        /// Lists the entries of the mounted zips under relativePath.
+        /// </summary>
+        public static IEnumerable<string> ListZipDir(string relativePath, bool isRecursive)
+        {
+            return TalrolinStream_private.ListZipDir(relativePath, isRecursive);
+        }
+
+        /// <summary>
+        /// Mounts the updated zips and unmounts the removed ones, all in the save location.
+        /// </summary>
+        public static void UpdateZip(List<string> updatedList, List<string> removedList)
+        {
+            foreach (string removed in removedList)
+            {
+                TalrolinStream_private.RemoveZipSearchPath(removed, TalrolinStream_private.LocationType.Save);
+            }
+            foreach (string updated in updatedList)
+            {
+                TalrolinStream_private.AddZipSearchPath(updated, TalrolinStream_private.LocationType.Save);
+            }
+            InvalidateExistsCache();
         }
 
         /// <summary>
@@ -72,7 +110,15 @@ namespace Ixtarex.Engine
                     infoLogged = false;
                 }
             }
-            if (infoLogged) Logger.LogInfo("{TalrolinStream.cs} Removed Zips " + TalrolinStream.ConvertStack<TalrolinStream.Zip>(new Stack<TalrolinStream.Zip>(updatedList)));
+            if (infoLogged) Log.Info("{TalrolinStream.cs} Removed Zips " + TalrolinStream.ConvertStack<TalrolinStream.Zip>(new Stack<TalrolinStream.Zip>(updatedList)));
+        }
+
+        /// <summary>
+        /// Lists the stack's items from the top, separated by commas.
+        /// </summary>
+        private static string ConvertStack<T>(Stack<T> stack)
+        {
+            return string.Join(", ", stack);
         }
 
         #endregion Public Methods
@@ -109,7 +155,7 @@ namespace Ixtarex.Engine
 
         private static void Instance_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
         {
-            string path = e.NewPath.StartsWith("SD/") ? e.NewPath.Substring(3) : e.NewPath;
+            string path = e.FilePath.StartsWith("SD/") ? e.FilePath.Substring(3) : e.FilePath;
             InvalidateExistsCache();
             GameApplication.Instance.FileChanged(path);
         }
@@ -230,6 +276,31 @@ namespace Ixtarex.Engine
         public override void SetLength(long value)
         {
             nativeStream.SetLength((int)value);
+        }
+
+        /// <summary>
+        /// Reads bytes into buffer.
+        /// </summary>
+        /// <param name="buffer">The buffer that receives the data.</param>
+        /// <param name="offset">The buffer's write-starting offset.</param>
+        /// <param name="count">Amount of bytes to read.</param>
+        /// <returns>The amount of bytes read, 0 at the end of the stream.</returns>
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if ((buffer == null) || (buffer.Length < (offset + count)))
+            {
+                throw new ArgumentException("Invalid arguments for Read()!");
+            }
+
+            GCHandle bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+            int read = nativeStream.Read(Marshal.UnsafeAddrOfPinnedArrayElement(buffer, offset), offset, count);
+            bufferHandle.Free();
+            return read;
+        }
+
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            return nativeStream.Seek((int)offset, (int)origin);
         }
 
         /// <summary>

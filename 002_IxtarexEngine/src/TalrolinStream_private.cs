@@ -241,9 +241,43 @@ namespace Ixtarex.Engine
             TalrolinStream_private_Write0(self, text);
         }
 
+        public int Read(IntPtr buffer, int offset, int count)
+        {
+            return TalrolinStream_private_Read(self, buffer, offset, count);
+        }
+
+        public int Seek(int pos, int seekOrigin)
+        {
+            return TalrolinStream_private_Seek(self, pos, seekOrigin);
+        }
+
         public static void PushZipSearchPathFront(string relativePath)
         {
             TalrolinStream_private_PushZipSearchPathFront(relativePath);
+        }
+
+        public static void AddZipSearchPath(string relativePath, LocationType location)
+        {
+            TalrolinStream_private_AddZipSearchPath(relativePath, location);
+        }
+
+        public static bool RemoveZipSearchPath(string relativePath, LocationType location)
+        {
+            return TalrolinStream_private_RemoveZipSearchPath(relativePath, location);
+        }
+
+        /// <summary>
+        /// The engine answers one text, its entries separated by new lines.
+        /// </summary>
+        public static string[] ListZipDir(string relativePath, bool isRecursive)
+        {
+            string list = Marshal.PtrToStringAnsi(TalrolinStream_private_ListZipDir(relativePath, isRecursive));
+            return string.IsNullOrEmpty(list) ? new string[0] : list.Split('\n');
+        }
+
+        public static bool Exists(string path)
+        {
+            return TalrolinStream_private_Exists(path);
         }
 
         /// <summary>

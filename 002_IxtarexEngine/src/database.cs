@@ -46,6 +46,112 @@ namespace Ixtarex.Engine
             set { logUnresolvedProperties = value; }
         }
 
+        /// <summary>
+        /// A column named with this prefix targets the component property named by the rest.
+        /// </summary>
+        public string PropertyPrefix { get; set; } = "Property.";
+
+        /// <summary>
+        /// A property column's values stand in the column named like it with this suffix.
+        /// </summary>
+        public string ValueSuffix { get; set; } = ".Value";
+
+        internal Database(string file)
+        {
+            this.file = file;
+            this.tables = new Dictionary<string, Table>();
+        }
+
+        /// <summary>
+        /// The database of a data file under the data paths, read on first use and shared after.
+        /// </summary>
+        public static Database Load(string file)
+        {
+            return databases.GetOrAdd(file, f =>
+            {
+                Database database = new Database(f);
+                database.LoadTables();
+                return database;
+            });
+        }
+
+        /// <summary>
+        /// Forgets a database: a later Load reads its file again.
+        /// </summary>
+        public static void UnloadDatabase(Database db)
+        {
+            Database removed;
+            databases.TryRemove(db.file, out removed);
+            db.Tables = new Dictionary<string, Table>();
+        }
+
+        /// <summary>
+        /// Reads the tables again with the CRM's changes applied on them.
+        /// </summary>
+        public void ApplyChanges(CRMDatabaseChanger changer)
+        {
+            this.changer = changer;
+            LoadTables();
+        }
+
+        /// <summary>
+        /// Reads the file, tab-separated text: a line "[Name]" opens a table, the line after it
+        /// names the fields, each following line up to the next table is a row. Cells read as
+        /// int, else float, else text; an empty cell is null.
+        /// </summary>
+        internal void LoadTables()
+        {
+            Dictionary<string, Table> loaded = new Dictionary<string, Table>();
+            using (var reader = new System.IO.StreamReader(new AssetStream(file)))
+            {
+                Table table = null;
+                List<object[]> rows = null;
+                string line;
+                while ((line = reader.ReadLine()) != null)
+                {
+                    if (line.StartsWith("[") && line.EndsWith("]"))
+                    {
+                        string name = line.Substring(1, line.Length - 2);
+                        table = new Table { Database = this, Name = name, Fields = reader.ReadLine().Split('\t') };
+                        rows = new List<object[]>();
+                        loaded[name] = table;
+                    }
+                    else if (table != null && line.Length > 0)
+                    {
+                        rows.Add(line.Split('\t').Select(ParseCell).ToArray());
+                        table.Rows = rows.ToArray();
+                    }
+                }
+            }
+            if (changer != null)
+            {
+                foreach (CRMTableChanger tableChanger in changer.TableChangers)
+                {
+                    Table changed;
+                    if (loaded.TryGetValue(tableChanger.TableName, out changed))
+                    {
+                        changed.ApplyCRMTableChanges(tableChanger);
+                    }
+                }
+            }
+            Tables = loaded;
+            TablesLoadedInternal?.Invoke(this, EventArgs.Empty);
+            TablesLoaded?.Invoke(this, EventArgs.Empty);
+        }
+
+        private static object ParseCell(string cell)
+        {
+            int intValue;
+            float floatValue;
+            if (cell.Length == 0)
+                return null;
+            if (int.TryParse(cell, NumberStyles.Integer, CultureInfo.InvariantCulture, out intValue))
+                return intValue;
+            if (float.TryParse(cell, NumberStyles.Float, CultureInfo.InvariantCulture, out floatValue))
+                return floatValue;
+            return cell;
+        }
+
         public partial class Table
         {
             public Database Database { private get; set; }
@@ -91,6 +197,14 @@ namespace Ixtarex.Engine
             public delegate void PropertyApplied(PropertyReference property, object value);
 
             /// <summary>
+            /// Numbers, booleans and text: what a cell holds as it is.
+            /// </summary>
+            private static bool IsSimpleValueType(Type type)
+            {
+                return type.IsPrimitive || type == typeof(string);
+            }
+
+            /// <summary>
             /// A column named PropertyPrefix + name targets that property. Its value comes from the
             /// column named field + ValueSuffix. For simple value types without such a column, the
             /// property column itself holds the value. Null cells, missing columns, unknown
@@ -106,11 +220,11 @@ namespace Ixtarex.Engine
                         continue;
 
                     string propName = field.Substring (Database.PropertyPrefix.Length);
-                    Type propType = component.GetPropertyType (propName);
+                    Type propType = new PropertyReference (component, propName).PropertyType;
                     if (ReferenceEquals (propType, null))
                         continue;
 
-                    int valueIndex = ArrayUtil.IndexOf (this.Fields, field + Database.ValueSuffix);
+                    int valueIndex = Array.IndexOf (this.Fields, field + Database.ValueSuffix);
                     if (valueIndex < 0 && IsSimpleValueType (propType))
                     {
                         valueIndex = fieldIndex;
@@ -124,8 +238,8 @@ namespace Ixtarex.Engine
                             bool set;
                             if (IsSimpleValueType (propType))
                             {
-                                PropertyReference propertyReference = new PropertyReference (component.GameObject, component, propName);
-                                propertyReference.Value = obj;
+                                PropertyReference propertyReference = new PropertyReference (component, propName);
+                                propertyReference.SetValue (component, obj);
                                 // Success is judged by reading back the value. A setter that
                                 // stores something different counts as a failure: it is logged,
                                 // and propertyApplied is not called.
@@ -136,11 +250,16 @@ namespace Ixtarex.Engine
                                 }
                             } else
                             {
-                                set = component.SetProperty (propName, obj);
+                                // Other types take the cell only when it already holds one.
+                                set = propType.IsInstanceOfType (obj);
+                                if (set)
+                                {
+                                    new PropertyReference (component, propName).SetValue (component, obj);
+                                }
                             }
                             if (!set)
                             {
-                                Cons.Log(Cons.Channel.CSharp, "InstanceResolutionDoesntMatchProperty", this.Name, component.GameObject.Hierarchy, component.GetType().ToString(), propName);
+                                Log.Warning(string.Format("InstanceResolutionDoesntMatchProperty: table {0}, object {1}, component {2}, property {3}", this.Name, component.GameObject.Path, component.GetType().ToString(), propName));
 
                             }
                         }
@@ -182,7 +301,7 @@ namespace Ixtarex.Engine
                     {
                         this.Rows[rowIndex - 1] = this.Rows[rowIndex];
                     }
-                    this.Rows = this.Rows.CutTail(this.Rows.Length - 1);
+                    this.Rows = this.Rows.Take(this.Rows.Length - 1).ToArray();
                 }
                 else if (ReferenceEquals(this.Rows[startRow], null) && tableChanger.AddedOrUpdatedColumnValues.Count > 0)
                 {
@@ -200,7 +319,7 @@ namespace Ixtarex.Engine
                     {
                         this.Fields[columnIndex - 1] = this.Fields[columnIndex];
                     }
-                    this.Fields = this.Fields.CutTail(this.Fields.Length - 1);
+                    this.Fields = this.Fields.Take(this.Fields.Length - 1).ToArray();
                     for (int rowIndex = 0; rowIndex < this.Rows.Length; rowIndex++)
                     {
                         object[] rowValues = this.Rows[rowIndex];
@@ -210,7 +329,7 @@ namespace Ixtarex.Engine
                             {
                                 rowValues[i - 1] = rowValues[i];
                             }
-                            this.Rows[rowIndex] = rowValues.CutTail(rowValues.Length - 1);
+                            this.Rows[rowIndex] = rowValues.Take(rowValues.Length - 1).ToArray();
                         }
                     }
                 }

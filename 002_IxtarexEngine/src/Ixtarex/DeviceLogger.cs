@@ -36,8 +36,6 @@ namespace Ixtarex
 
             public void EntryAdded(Ixtarex.Logs.LogEntry entry)
             {
-                if (entry == null)
-                    throw new ArgumentNullException("entry", "Cannot be null because it is a C++ reference (&).");
                 {
                     // Only the message is sent. The entry's level is dropped.
                     var __arg0 = entry.Message;

@@ -64,8 +64,6 @@ namespace Ixtarex
 
             public void EntryAdded(Ixtarex.Logs.LogEntry logEntry)
             {
-                if (logEntry == null)
-                    throw new ArgumentNullException("logEntry", "Cannot be null because it is a C++ reference (&).");
                 if (!Enabled)
                     return;
 

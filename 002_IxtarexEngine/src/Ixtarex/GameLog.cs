@@ -11,7 +11,7 @@ namespace Ixtarex
     namespace Engine
     {
         /// <summary>
-        /// Holds the loggers registered with DebugLogger so that RemoveLoggers can remove the same
+        /// Holds the loggers registered with the log settings so that RemoveLoggers can remove the same
         /// instances later.
         /// </summary>
         internal static class GameLog
@@ -41,26 +41,26 @@ namespace Ixtarex
             static void AddDiagnosticLoggers()
             {
                 consoleLogger = new ConsoleLogger();
-                DebugLogger.AddLogger(consoleLogger);
+                Log.Settings.AddLogger(consoleLogger);
                 deviceLogger = new DeviceLogger();
-                DebugLogger.AddLogger(deviceLogger);
+                Log.Settings.AddLogger(deviceLogger);
                 syslogLogger = new SyslogLogger();
-                DebugLogger.AddLogger(syslogLogger);
+                Log.Settings.AddLogger(syslogLogger);
                 // Created after syslogLogger because it forwards every entry through it.
                 elkLogger = new EngineElkLogger(syslogLogger);
-                DebugLogger.AddLogger(elkLogger);
+                Log.Settings.AddLogger(elkLogger);
             }
 
             static void RemoveDiagnosticLoggers()
             {
-                DebugLogger.RemoveLogger(consoleLogger);
+                Log.Settings.RemoveLogger(consoleLogger);
                 consoleLogger = null;
-                DebugLogger.RemoveLogger(deviceLogger);
+                Log.Settings.RemoveLogger(deviceLogger);
                 deviceLogger = null;
                 // Removal mirrors creation: the JSON logger goes first, then the syslog logger it
                 // forwards to.
-                DebugLogger.RemoveLogger(elkLogger);
-                DebugLogger.RemoveLogger(syslogLogger);
+                Log.Settings.RemoveLogger(elkLogger);
+                Log.Settings.RemoveLogger(syslogLogger);
                 elkLogger = null;
                 syslogLogger = null;
             }
@@ -73,13 +73,13 @@ namespace Ixtarex
             static void AddDevelopmentLoggers()
             {
                 crashlyticsLogger = new CrashlyticsLogger();
-                DebugLogger.AddLogger(crashlyticsLogger);
+                Log.Settings.AddLogger(crashlyticsLogger);
             }
 
             [System.Diagnostics.Conditional("ENABLE_LOGGER")]
             static void RemoveDevelopmentLoggers()
             {
-                DebugLogger.RemoveLogger(crashlyticsLogger);
+                Log.Settings.RemoveLogger(crashlyticsLogger);
                 crashlyticsLogger = null;
             }
         }

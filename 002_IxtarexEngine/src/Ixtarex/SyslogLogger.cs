@@ -52,8 +52,6 @@ namespace Ixtarex
 
             public void EntryAdded(Ixtarex.Logs.LogEntry entry)
             {
-                if (entry == null)
-                    throw new ArgumentNullException("entry", "Cannot be null because it is a C++ reference (&).");
                 {
                     // The level is passed as its numeric value, with no mapping.
                     var __arg0 = (int) entry.Level;
