@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Util;
@@ -66,12 +67,23 @@ namespace Ixtarex.Engine
         {
             // Only one listener is held. Deactivating any listener component clears it, even if
             // another listener is still active.
-            SoundManager.Instance.SetListener(this.Transform);
+            World.CurrentSoundListener = this;
         }
         
         public override void OnDeactivate()
         {
-            SoundManager.Instance.SetListener(null);
+            World.CurrentSoundListener = null;
+        }
+        
+        /// <summary>
+        /// Mutes or unmutes every sound, on behalf of the listener.
+        /// </summary>
+        public void MuteSound(bool mute)
+        {
+            if (mute)
+                VoxManager.MuteAllSounds(nameof(SoundListenerComponent));
+            else
+                VoxManager.UnmuteAllSounds(nameof(SoundListenerComponent));
         }
         
         /// <summary>
@@ -85,7 +97,8 @@ namespace Ixtarex.Engine
         
         protected virtual void ForceUpdate()
         {
-            SoundManager.Instance.UpdateListener(this.Transform);
+            var rotation = GameObject.WorldRotation;
+            VoxManager.UpdateListener(GameObject.WorldPosition, rotation * Vector3.Front, rotation * Vector3.Up);
         }
         void IFastAccess.SetFastValue(int token,int level,object value)
         {
@@ -129,16 +142,9 @@ namespace Ixtarex.Engine
         {
             // In headless mode nothing is subscribed or configured. OnDestroy returns early the
             // same way, so the two stay symmetric.
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
-            }
-            
-            // Restores the last preset kept in application data, so a recreated manager keeps the
-            // previous reverb. A non-string value yields null here.
-            if (Application.Instance.Data.ContainsKey(SoundManager.SOUND_LAST_REVERB_PRESET_KEY))
-            {
-                currentReverb = Application.Instance.Data[SoundManager.SOUND_LAST_REVERB_PRESET_KEY] as string;
             }
             
             // Removing the handler before adding it keeps a repeated OnCreate on the same instance
@@ -146,43 +152,17 @@ namespace Ixtarex.Engine
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
             AnimatorComponent.GlobalEventHandler += AnimatorComponent_GlobalEventHandler;
             
-            Application.Instance.DataChanged -= Instance_DataChanged;
-            Application.Instance.DataChanged += Instance_DataChanged;
-            
-            SoundManager.Instance.SoundEmitterObject = SoundEmittersObject;
-            
-            if(!string.IsNullOrEmpty(soundEmitterTemplate))
-            {
-                SoundManager.Instance.SetSoundEmitterTemplate(soundEmitterTemplate);
-            }
-            
-            SoundManager.Instance.NumberOfEmitterInstanceToPrePool = numberOfSoundEmitterInstanceToPrePool;
-            
-            // These hooks are handed to SoundManager and cleared in OnDestroy, so the manager
-            // keeps no reference to a destroyed component.
-            SoundManager.Instance.PreInitializeDelegate = PreInitializeEmitter;
-            SoundManager.Instance.PostInitializeDelegate = PostInitializeEmitter;
-            
             LoadPacks();
         }
         
         protected override void OnDestroy()
         {
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
             }
             
-            SoundManager.Instance.Initialize();
-            
-            SoundManager.Instance.SoundEmitterObject = null;
-            
-            SoundManager.Instance.PreInitializeDelegate = null;
-            SoundManager.Instance.PostInitializeDelegate = null;
-            
             AnimatorComponent.GlobalEventHandler -= AnimatorComponent_GlobalEventHandler;
-            
-            Application.Instance.DataChanged -= Instance_DataChanged;
         }
     
         /// <summary>
@@ -205,7 +185,7 @@ namespace Ixtarex.Engine
                     }
                     loadedPacks.Add(packName);
                     
-                    SoundManager.Instance.LoadBank(packName);
+                    VoxManager.LoadPack(packName);
                 }
             }
         }
@@ -227,7 +207,7 @@ namespace Ixtarex.Engine
         /// <param name="gameObject"></param>
         public void PlaySound(string label, GameObject gameObject)
         {
-            SoundManager.Instance.PlaySound(label, gameObject);
+            VoxManager.PlaySound(label, gameObject.WorldPosition);
         }
         
         /// <summary>
@@ -248,7 +228,7 @@ namespace Ixtarex.Engine
         /// <param name="position"></param>
         public void PlaySound(string label, Vector3 position)
         {
-            SoundManager.Instance.PlaySound(label, position);
+            VoxManager.PlaySound(label, position);
         }
         
         /// <summary>
@@ -257,70 +237,7 @@ namespace Ixtarex.Engine
         /// <param name="label"></param>
         public void PlaySound(string label)
         {
-            SoundManager.Instance.PlaySound(label);
-        }
-        
-        protected virtual void PreInitializeEmitter(SoundEmitter emitter, Vector3 position, SoundEmitter.EmitterCreationToken creationToken)
-        {
-            
-        }
-        
-        protected virtual void PostInitializeEmitter(SoundEmitter emitter, SoundEmitter.EmitterCreationToken creationToken)
-        {
-            emitter.transform.parent = emitter.transform;
-            
-            switch (creationToken.emitterType)
-            {
-                case SoundEmitter.EmitterType.EmitterTypePersistent:
-                    emitter.Root.transform.parent = PersistentSoundEmitterObject.transform;
-                    break;
-                case SoundEmitter.EmitterType.EmitterTypePooled:
-                    emitter.Root.transform.parent = SoundEmittersObject.transform;
-                    break;
-            }
-        }
-        
-        public GameObject PersistentSoundEmitterObject
-        {
-            get
-            {
-                GameObject persistentSoundEmitterObject = SoundEmitter.PersistentSoundEmitterObject;
-                if (persistentSoundEmitterObject != null)
-                {
-                    // The root ignores its parent's transform and is reset to the origin with
-                    // scale 1 on every access. The emitters parented under it therefore use
-                    // coordinates relative to a fixed frame.
-                    persistentSoundEmitterObject.SetFlag(object3DFlag.IGNORE_TRANSFORM_UPDATE_FROM_PARENT, true);
-                    
-                    persistentSoundEmitterObject.transform.value.position = new Vector3();
-                    persistentSoundEmitterObject.transform.value.orientation = new Quaternion();
-                    persistentSoundEmitterObject.transform.value.scale = new Vector3(1.0f, 1.0f, 1.0f);
-                }
-                return persistentSoundEmitterObject;
-            }
-        }
-        
-        public GameObject SoundEmittersObject
-        {
-            get
-            {
-                // The lookup runs on every access. If no object has the name, a new one is created
-                // at the origin.
-                GameObject soundEmittersObject = GameObject.FindByName(Application.SOUND_DEFAULT_ROOT_EMITTER_NAME);
-                if (soundEmittersObject != null)
-                {
-                    soundEmittersObject.SetFlag(object3DFlag.IGNORE_TRANSFORM_UPDATE_FROM_PARENT, true);
-                    
-                    soundEmittersObject.transform.value.position = new Vector3();
-                    soundEmittersObject.transform.value.orientation = new Quaternion();
-                    soundEmittersObject.transform.value.scale = new Vector3(1.0f, 1.0f, 1.0f);
-                }
-                else
-                {
-                    soundEmittersObject = CreateObject(Application.SOUND_DEFAULT_ROOT_EMITTER_NAME, Vector3.Zero);
-                }
-                return soundEmittersObject;
-            }
+            VoxManager.PlaySound(label);
         }
         
         /// <summary>
@@ -328,9 +245,12 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStart()
         {
-            SoundManager.Instance.Initialize();
+            VoxManager.Init();
             
-            SoundManager.Instance.SetMasterGroup(masterGroupName);            
+            if (!string.IsNullOrEmpty(masterGroupName))
+            {
+                VoxManager.MasterGroupName = masterGroupName;
+            }
         }
         
         /// <summary>
@@ -338,49 +258,39 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStop()
         {
-            SoundManager.Instance.Destroy();
+            VoxManager.StopAllGroups();
         }
         
         protected virtual void AnimatorComponent_GlobalEventHandler(object sender, AnimatorEventArgs animatorEvent)
         {
-            // Event names are compared ordinally, so case must match exactly. Nothing changes
-            // unless the animator's old state was Loop.
-            if (string.CompareOrdinal(animatorEvent.eventName, "DISABLE_SOUND_COMPONENTS") == 0)
+            // Event names are compared ordinally, so case must match exactly. The sound
+            // components under the animated object are switched off or on.
+            var animatedObject = ((Component)sender).GameObject;
+            if (string.CompareOrdinal(animatorEvent.Name, "DISABLE_SOUND_COMPONENTS") == 0)
             {
-                if (animatorEvent.oldState == AnimatorPlaybackState.Loop || animatorEvent.oldState == AnimatorPlaybackState.Loop)
+                var transformSoundComponents = SoundComponentsUnder(animatedObject);
+                int length = transformSoundComponents.Length;
+                for (int i = 0; i < length; i++)
                 {
-                    var transformSoundComponents = animatorEvent.animatedObject.Transform.GetComponentsInChildren<SoundComponent>();
-                    int length = transformSoundComponents.Length;
-                    for (int i = 0; i < length; i++)
-                    {
-                        // A DISABLED object makes SoundComponent.OnUpdate return before any
-                        // distance check. A sound that is already playing keeps playing.
-                        transformSoundComponents[i].GameObject.SetFlag(object3DFlag.DISABLED, true);
-                    }
+                    // A disabled sound component makes SoundComponent.OnUpdate return before any
+                    // distance check. A sound that is already playing keeps playing.
+                    transformSoundComponents[i].Disabled = true;
                 }
             }
-            else if (string.CompareOrdinal(animatorEvent.eventName, "ENABLE_SOUND_COMPONENTS") == 0)
+            else if (string.CompareOrdinal(animatorEvent.Name, "ENABLE_SOUND_COMPONENTS") == 0)
             {
-                if (animatorEvent.oldState == AnimatorPlaybackState.Loop || animatorEvent.oldState == AnimatorPlaybackState.Loop)
+                var transformSoundComponents = SoundComponentsUnder(animatedObject);
+                int length = transformSoundComponents.Length;
+                for (int i = 0; i < length; i++)
                 {
-                    var transformSoundComponents = animatorEvent.animatedObject.Transform.GetComponentsInChildren<SoundComponent>();
-                    int length = transformSoundComponents.Length;
-                    for (int i = 0; i < length; i++)
-                    {
-                        transformSoundComponents[i].GameObject.ResetFlag(object3DFlag.DISABLED);
-                    }
+                    transformSoundComponents[i].Disabled = false;
                 }
             }
         }
         
-        void Instance_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+        static SoundComponent[] SoundComponentsUnder(GameObject gameObject)
         {
-            // Keeps currentReverb in step when the key is written elsewhere. The cast throws if
-            // the new value is not a string.
-            if (e.key == SoundManager.SOUND_LAST_REVERB_PRESET_KEY)
-            {
-                this.currentReverb = (string)e.newData;
-            }
+            return new[] { gameObject }.Concat(gameObject.AllChildren).SelectMany(o => o.Components).OfType<SoundComponent>().ToArray();
         }
         
         /// <summary>
@@ -390,15 +300,12 @@ namespace Ixtarex.Engine
         public void SetReverbPreset(string presetName)
         {
             // While an override is active, the preset is recorded but not applied.
-            // RemoveReverbOverride applies it later. The preset is written to application data in
-            // either case.
+            // RemoveReverbOverride applies it later.
             if (!isReverbOverriden)
             {
-                SoundManager.Instance.SetReverbPreset(presetName);
+                VoxManager.ChangeReverbPreset(presetName);
             }
             this.currentReverb = presetName;
-            
-            Application.Instance.Data[SoundManager.SOUND_LAST_REVERB_PRESET_KEY] = this.currentReverb;
         }
         
         /// <summary>
@@ -435,7 +342,7 @@ namespace Ixtarex.Engine
             }
             
             isReverbOverriden = true;
-            SoundManager.Instance.SetReverbPreset(overrideReverb);
+            VoxManager.ChangeReverbPreset(overrideReverb);
         }
         
         [TemplateIgnore(false)]
@@ -498,6 +405,12 @@ namespace Ixtarex.Engine
         // Current volume.
         float volume = 1.0f;
         
+        /// <summary>
+        /// Set by the sound manager on an animator's DISABLE_SOUND_COMPONENTS event, cleared on
+        /// ENABLE_SOUND_COMPONENTS.
+        /// </summary>
+        internal bool Disabled { get; set; }
+        
         [Sound]
         public  string  Sound {  set { sound = value; } }
         
@@ -533,27 +446,17 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStart()
         {
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
             }
             
-            // A sound is 3D only with a Transform and without the SOUND_2D flag. Otherwise it uses
-            // a persistent emitter.
-            is3d = Transform != null && !GameObject.HasFlag(object3DFlag.SOUND_2D);
+            // Every object here has a position and there is no 2D flag, so a sound is 3D and is
+            // heard within its radius of the listener.
+            is3d = true;
             if (is3d)
             {
                 int radiusORI = 1;
-                // This applies only to packages older than version 20.4. When SOUND_3D cannot be
-                // set, the radius becomes 5000 instead of 1.
-                if (Ixtarex.Util.AssetPackage.VersionOlderThan(20, 4))
-                {
-                    if (!GameObject.SetFlag(object3DFlag.SOUND_3D, true))
-                    {
-                        SoundManager.Instance.PlaySound("sound.3d.wrong.radius.set" + this.GameObject.Name, this.GameObject);
-                        radiusORI = 5000;
-                    }
-                }
                 radiusSQ = radiusORI * radiusORI;
             }
             
@@ -565,7 +468,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStop()
         {
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
             }
@@ -582,7 +485,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnUpdate()
         {
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
             }
@@ -591,35 +494,26 @@ namespace Ixtarex.Engine
             if (followGameObject != null)
             {
                 // Only x and y follow the target. The current z is kept.
-                var followPosition = followGameObject.GetComponent<Transform>().Position;
-                var currentPosition = GetComponent<Transform>().Position;
-                currentPosition.x = followPosition.x;
-                currentPosition.y = followPosition.y;
-                GetComponent<Transform>().Position = currentPosition;
+                var followPosition = followGameObject.WorldPosition;
+                var currentPosition = GameObject.WorldPosition;
+                currentPosition.X = followPosition.X;
+                currentPosition.Y = followPosition.Y;
+                GameObject.WorldPosition = currentPosition;
             }
             
-            if (!is3d || emitter == null || GameObject.HasFlag(object3DFlag.DISABLED))
+            var listener = World.CurrentSoundListener;
+            if (!is3d || Disabled || listener == null)
             {
                 return;
             }
             
             // Comparing squared distances avoids a square root. The test is strict, so a listener
-            // exactly on the radius counts as outside. With radiusORI = 1, radiusSQ = 1; with
-            // radiusORI = 5000, radiusSQ = 25,000,000.
-            float sqdist = (SoundManager.Instance.ListenerPosition - emitter.WorldPosition).lengthSQ;
+            // exactly on the radius counts as outside. With radiusORI = 1, radiusSQ = 1.
+            float sqdist = (listener.GameObject.WorldPosition - GameObject.WorldPosition).LengthSq;
             bool isInside = (sqdist < radiusSQ);
-            // Play and stop only happen when the listener crosses the radius. While the listener
-            // stays inside and the emitter's event is no longer valid, the event is opened again
-            // and played with the stored volume and fade-in.
+            // Play and stop only happen when the listener crosses the radius.
             if (isInside == isInsideRadius)
             {
-                if (isInside && this.SoundAssetPayload != null && !emitter.CurrentEvent.IsValid && !currentConfiguration.HeadlessMode)
-                {
-                    // Just reopen the event.
-                    emitter.Event = this.SoundAssetPayload.Open(emitter.Controller);
-                    emitter.Event.SetParameterValue("global_volume", volume);
-                    emitter.Play(fadein);
-                }
                 return;
             }
             
@@ -640,7 +534,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void PlaySound()
         {
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
             }
@@ -659,87 +553,14 @@ namespace Ixtarex.Engine
                 return;
             }
             
-            // A missing payload leaves emitter null, so a later call tries again.
-            SoundAssetPayload payload = SoundManager.Instance.LoadSoundAssetPayload(sound);
-           
-            if (payload == null)
-            {
-                return;
-            }
-            
             SoundEmitter.EmitterCreationToken token = new SoundEmitter.EmitterCreationToken();
-            token.settings.master = payload.owner;
-            if (is3d)
-            {
-                emitter = token.Create(this.GameObject.Transform.value.position);
-            }
-            else
-            {
-                // 2D sounds always get the on-start condition. The SOUND_2D_PAUSE flag adds the
-                // game-pause condition.
-                SoundEmitter.PlayConditionFlags playConditionFlags = SoundEmitter.PlayConditionFlags.PlayConditionFlagOnStart;
-                if (GameObject.HasFlag(object3DFlag.SOUND_2D_PAUSE))
-                {
-                    playConditionFlags |= SoundEmitter.PlayConditionFlags.PlayConditionFlagOnGamePause;
-                }
-                
-                emitter = token.CreatePersistent(playConditionFlags);
-                if (emitter != null)
-                {
-                    emitter.locale = (localeVersion.speech == localeVersion.Version) ? SoundLocale.SoundLocaleSpeech : SoundLocale.SoundLocaleMusicAndEffect;
-                    emitter.transform.parent = GetComponent<Transform>();
-                    emitter.transform.position = GetComponent<Transform>().Position;
-                }
-                else
-                {
-                    // If emitter has excedeed, it returs null when it's persistent
-                    int persistentSize = SoundManager.Instance.NumberOfPersistentEmitters;
-                    int pooledSize = SoundManager.Instance.NumberOfPooledEmitters;
-                    Logger.LogErrorChannel("SoundSystem", string.Concat("Unable to allocate any more Emitters. PercistentSize=", persistentSize, " PooledSize=",pooledSize));
-                    return;
-                }
-            }
-            
-            // With a fade-in, playback starts silent and Play(fadein) ramps it up. At or below
-            // epsilon it starts at full level.
-            if (fadein > MathConstants.EPSILON)
-            {
-                emitter.VolumeModifier = 0.0f;
-            }
-            else
-            {
-                emitter.VolumeModifier = 1.0f;
-            }
+            emitter = new SoundEmitter(World, token, sound, GameObject.WorldPosition);
             
             // When the emitter is disposed, the field is cleared, so a finished or reclaimed
             // emitter does not block the next PlaySound.
-            emitter.Disposed += new SoundEmitter.DisposedDelegate(Emitter_Disposed);
+            emitter.Disposed += Emitter_Disposed;
             
-            // The same fixed 2D/3D adaptation, distance and stop settings are applied to every new
-            // emitter before its event loads.
-            emitter.Adaptation2D3DLevel = 0.0f;
-            emitter.Adaptation2D3DDistance = 350.0f;
-            emitter.MaxDistanceMultiplier = 1.0f;
-            emitter.StopType = SoundEmitter.TIERS_2D3D_STOP;
-            
-            string eventFile = sound;
-            int exCnt = 1;
-            // Tries the plain sound name first, then the name with ".ex1" appended. The counter
-            // ends the loop once it reaches 3, so an event that cannot be found never keeps the
-            // loop running.
-            while (!emitter.LoadEvent(eventFile))
-            {
-                eventFile = sound + ".ex" + exCnt;
-                exCnt++;
-                
-                if (exCnt >= 3)
-                {
-                    Logger.LogErrorChannel("SoundComponent", "Cannot find an emitter for sound" + sound + ".ex1 or " + sound + ".ex1, will stop now we stop the infinite loop ; object =" + this.GameObject.Name);
-                    break;
-                }
-            }
-            
-            emitter.Event.SetParameterValue("global_volume", volume);
+            emitter.SetVolume(volume, 0.0f);
             emitter.Play(fadein);
         }
         
@@ -753,7 +574,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void StopSound()
         {
-            if (currentConfiguration.HeadlessMode)
+            if (World.Headless)
             {
                 return;
             }
@@ -781,7 +602,7 @@ namespace Ixtarex.Engine
             // otherwise PlaySound and the reopen path in OnUpdate apply the stored value.
             if (emitter != null)
             {
-                emitter.Event.SetParameterValue("global_volume", volume);
+                emitter.SetVolume(volume, 0.0f);
                 this.volume = volume;
             }
             else
@@ -816,11 +637,11 @@ namespace Ixtarex.Engine
         
         public bool Ignore
         {
-            // This reads and writes through GetComponent<TagComponent>() rather than this
+            // This reads and writes through the object's first TagComponent rather than this
             // instance's field, so every tag component on the object sees the value held by
             // whichever component that lookup returns.
-            get { return this.GetComponent<TagComponent>().ignore; }
-            protected set { this.GetComponent<TagComponent>().ignore = value; }
+            get { return this.GameObject.Components.OfType<TagComponent>().First().ignore; }
+            protected set { this.GameObject.Components.OfType<TagComponent>().First().ignore = value; }
         }
         void IFastAccess.SetFastValue(int token,int level,object value)
         {
@@ -842,14 +663,11 @@ namespace Ixtarex.Engine
     
         bool freeze;
         bool showViewBox;
+        VisibilityMode mode;
         
         public bool Freeze { set { freeze = value; } }
         
-        /// <summary>
-        /// The old mode is compared before it is overwritten. Entering DynamicMesh sets the hint to
-        /// None, leaving it sets ParentTransform, and any other change leaves the hint alone.
-        /// </summary>
-        public VisibilityMode Mode { set { if (value == VisibilityMode.DynamicMesh && this.mode != VisibilityMode.DynamicMesh) GetComponent<Transform>().LogicDependencyHint = LogicDependencyHint.None; else if (value != VisibilityMode.DynamicMesh && mode == VisibilityMode.DynamicMesh) GetComponent<Transform>().LogicDependencyHint = LogicDependencyHint.ParentTransform; mode = value; } }
+        public VisibilityMode Mode { set { mode = value; } }
         
         public override void OnEditorUpdate()
         {
@@ -913,7 +731,8 @@ namespace Ixtarex.Engine
         MeshComponent targetMesh;
         
         /// <summary>
-        /// With no target mesh, the stored profile values are left as they are.
+        /// With no target mesh, the stored profile values are left as they are. The mesh's own
+        /// profile (its render data and view bounds) is not read here.
         /// </summary>
         void UpdateProfile()
         {
@@ -921,52 +740,6 @@ namespace Ixtarex.Engine
             {
                 return;
             }
-            // See if the target mesh has a visible test to use.
-            IVisibilityProfileElement element = targetMesh.GetComponent<IVisibilityProfileElement>();
-            var renderData = element.RenderData;
-            
-            // For animated objects, the profile element is taken from the nearest ancestor that
-            // has one. If none exists, the current values stay.
-            if (profileElement == VisibilityProfileElementType.AnimatedObject)
-            {
-                element = targetMesh.GetComponentInAncestors<IVisibilityProfileElement>();
-                if (element == null)
-                {
-                    return;
-                }
-                renderData = element.RenderData;
-            }
-            
-            // Check AABB first
-            Range<int> pr = renderData.ProfileRange;
-            // A profile range of (0, 0) is treated as unset, and the values come from the
-            // element's world view bounds instead.
-            if (pr.Min == 0 && pr.Max == 0)
-            {
-                // Compute AABB with transform origin lookup
-                Box3 box = element.WorldViewBox;
-                
-                profileHeight = box.ymax;
-                profileTotal = (int)(element.WorldViewCenter.x - element.WorldViewRadius.x);
-                profileMin = (int)(element.WorldViewCenter.x - element.WorldViewRadius.x);
-                profileMax = (int)(element.WorldViewCenter.x + element.WorldViewRadius.x);
-                
-                return;
-            }
-            
-            MeshAsset asset = renderData.MeshAsset;
-            // Without a mesh asset the method returns, and the previous min, max and total stay.
-            if (asset == null)
-            {
-                return;
-            }
-            
-            //  Take the overall min/max of the given element
-            // Transformed view box
-            profileMin = (int)(element.Transform.Position.x + pr.Min);
-            profileMax = (int)(element.Transform.Position.x + pr.Max);
-            
-            profileTotal = (profileMax - profileMin) + 1;
         }
         
         [Verb]
@@ -1001,7 +774,7 @@ namespace Ixtarex.Engine
             
             // The target is the MeshComponent on the parent object, so this component needs a
             // parent transform.
-            targetMesh = GetComponent<Transform>().Parent.GameObject.GetComponent<MeshComponent>();
+            targetMesh = GameObject.Parent.Components.OfType<MeshComponent>().FirstOrDefault();
             UpdateProfile();
         }
         void IFastAccess.SetFastValue(int token,int level,object value)

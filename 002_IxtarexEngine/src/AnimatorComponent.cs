@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GameApplication;
 
 namespace Ixtarex.Engine
 {
@@ -28,18 +27,8 @@ namespace Ixtarex.Engine
 			set
 			{
 				databasePath = value;
-				// The database is loaded before the owner is cycled. The owner must also implement
-				// IGroup, or the cast below throws InvalidCastException.
+				// The database is loaded before the root context is rebuilt for the new path.
 				LoadDatabase_private(databasePath);
-				var owner = this.Owner;
-				var group = ((IGroup)(this.Owner));
-				// The owner is deactivated, reactivated and updated, then its group children are
-				// stepped until UpdateCurrentChild returns null. Only after that is the root
-				// context rebuilt for the new path.
-				owner.Deactivate();
-				owner.Activate();
-				owner.Update();
-				while (group.UpdateCurrentChild() != null);
 				UpdateRootContext();
 			}
 		}
@@ -168,7 +157,7 @@ namespace Ixtarex.Engine
 			// package are non-empty. Any other combination resets it instead.
 			if(System.IO.File.Exists(databasePath) && string.IsNullOrEmpty(character) == false && string.IsNullOrEmpty(animationPackage) == false)
 			{
-				CreateRootContext_private(databasePath, GameObject.DynamicCast<Native>().Handle, character, animationPackage);
+				CreateRootContext_private(databasePath, ((INativeReference)GameObject).Self, character, animationPackage);
 				// After creation, the time scale and any lists that are set are pushed again. A
 				// null list is skipped here rather than turned into a restore or reset.
 				GlobalTimeScale_private = TimeScale;
@@ -203,19 +192,11 @@ namespace Ixtarex.Engine
 			ResetRootContext_private();
 			// The context is reset first. The time scale then becomes 0 if the component was never
 			// started, otherwise TimeScale.
-			GlobalTimeScale_private = (IsStarted == false) ? 0.0f : TimeScale;
+			GlobalTimeScale_private = (Started == false) ? 0.0f : TimeScale;
 		}
 
 		public override void OnUpdate()
 		{
-			if(Game != null)
-			{
-				// Removing and then re-adding keeps exactly one subscription, however many frames
-				// run. Removing a handler that is not attached does nothing.
-				Game.DataChanged -= Game_DataChanged;
-				Game.DataChanged += Game_DataChanged;
-			}
-			
 			// Pending list changes are applied before the base update and the native step, so they
 			// take effect in this same frame.
 			if(dictionaryIsDirty)
@@ -231,41 +212,6 @@ namespace Ixtarex.Engine
 			base.OnUpdate();
 			// The native step takes milliseconds. A DeltaTime of 0.016 is passed as 16.0.
 			Update_private(DeltaTime * 1000.0f);
-		}
-
-		private void Game_DataChanged(object sender, DataChangedEventArgs e)
-		{
-			// A path that is set but whose file is missing stops here. A null path is allowed
-			// through.
-			if(databasePath != null && System.IO.File.Exists(databasePath) == false)
-			{
-				return;
-			}
-			// Only these three property names are handled. All other data changes are ignored.
-			if(e.property != "animation_database_selection" && e.property != "undo" && e.property != "redo")
-			{
-				return;
-			}
-
-		    // The value is expected to look like "hero.bdae : Knight", which gives ["hero.bdae",
-		    // "Knight"]. Empty pieces are dropped.
-		    var words = (e.value as string).Split(new string[] { " : " }, StringSplitOptions.RemoveEmptyEntries);
-			var databasePaths = GetAnimationDatabases();
-			// Any other piece count is ignored. This includes a character name that itself
-			// contains " : ".
-			if(words.Length == 2)
-			{
-				// Takes the first known database path ending with the first part. A null
-				// databasePath becomes "", and every string ends with "", so with no database
-				// chosen any match is accepted and the character is applied.
-				var selectedPath = databasePaths.FirstOrDefault((x) => x.EndsWith(words[0]));
-				if(selectedPath != null && selectedPath.EndsWith(databasePath ?? ""))
-				{
-					// This goes through the setter, so the root context is rebuilt with the new
-					// character.
-					Character = words[1];
-				}
-			}
 		}
 
 		#endregion Methods

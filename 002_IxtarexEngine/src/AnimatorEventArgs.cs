@@ -5,6 +5,8 @@ using Ixtarex.Templates;
 
 namespace Ixtarex.Engine
 {
+    public delegate void AnimatorEventHandler(object sender, AnimatorEventArgs e);
+
     public class AnimatorEventArgs : System.EventArgs
     {
         public const string ClipEnd = "clipEnd";
@@ -24,6 +26,10 @@ namespace Ixtarex.Engine
 
         public string Name
         {
+            get
+            {
+                return name;
+            }
             set
             {
                 name = value;

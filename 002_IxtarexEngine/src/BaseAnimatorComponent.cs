@@ -8,8 +8,6 @@ namespace Ixtarex.Engine
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
 	using Ixtarex.Sequences;
-	using Ixtarex.Engine.Inspector;
-	using Platform = Ixtarex.Util.Platform;
 	using Ixtarex.Aspects;
 
 	using MonoTouch;
@@ -111,8 +109,8 @@ namespace Ixtarex.Engine
 		private static AnimatorEventHandler GlobalEventHandlerManaged;
 		
 		/// <summary>
-		/// Raises the instance handlers first, then the global handler. Both receive only the event
-		/// name; elapsedTime is not forwarded.
+		/// Raises the instance handlers first, then the global handler. Both receive the animator
+		/// as sender and the event's name and elapsed time.
 		/// </summary>
 		[MonoPInvokeCallback(typeof(DispatchEventCallback))]
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -124,15 +122,16 @@ namespace Ixtarex.Engine
 		{
 			BaseAnimatorComponent target;
 			if (!InstanceByUid.TryGetValue(uid, out target)) return;
+			var args = new AnimatorEventArgs(eventName, elapsedTime) { Name = eventName };
 			// update event handlers 
 			if (target.EventHandlersManaged != null)
 			{
-				target.EventHandlersManaged(eventName);
+				target.EventHandlersManaged(target, args);
 			}
 			// update global event handler 
 			if (GlobalEventHandlerManaged != null)
 			{
-				GlobalEventHandlerManaged(eventName);
+				GlobalEventHandlerManaged(target, args);
 			}
 		}
 		/// <summary>
@@ -147,6 +146,28 @@ namespace Ixtarex.Engine
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public BaseAnimatorComponent()
 			{ }
+
+		/// <summary>
+		/// The native animator, made when the component is created; it is known to native code by
+		/// a uid of its own, which its events carry back.
+		/// </summary>
+		protected override void OnCreate()
+		{
+			base.OnCreate();
+			ConstructNative();
+			var uid = System.Threading.Interlocked.Increment(ref UidCounter);
+			InstanceByUid[uid] = this;
+			SetUid(uid);
+		}
+
+		/// <summary>
+		/// The native animator handle that every wrapper passes.
+		/// </summary>
+		protected IntPtr Handle
+		{
+			get { return self; }
+			set { InitSelf(value); }
+		}
 
 		// destruction / life-time
 		[TemplateIgnore(true)]
@@ -237,7 +258,7 @@ namespace Ixtarex.Engine
 			int uid		)
 		{
 			BaseAnimatorComponent_SetUid(
-				this.Self,
+				this.Handle,
 				uid			);
 		}
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -261,7 +282,7 @@ namespace Ixtarex.Engine
 			GameObject colladaRoot		)
 		{
 			// A null root reaches native code as a zero pointer.
-			UpdateAnimatorBindings_private((colladaRoot != null ? colladaRoot.Self : IntPtr.Zero));
+			UpdateAnimatorBindings_private((colladaRoot != null ? ((INativeReference)colladaRoot).Self : IntPtr.Zero));
 		}
 		[TemplateIgnore(true)]
 		IntPtr self;
@@ -274,7 +295,7 @@ namespace Ixtarex.Engine
 		/// case are ignored.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		void IFastAccess.SetFastValue(int token, int level, object value)
+		public override void SetFastValue(int token, int level, object value)
 		{
 			FastTokenKey key = new FastTokenKey(token, level);
 			if(__FastAccessMap.ContainsKey(key) == true)

@@ -1,6 +1,7 @@
 namespace Ixtarex.Engine
 {
 	using System;
+	using System.Collections.Generic;
 	using System.Runtime.CompilerServices;
 	using Ixtarex.Sequences;
 
@@ -10,19 +11,24 @@ namespace Ixtarex.Engine
 	[SequenceBlock("Play Sound", "Action")]
 	public class PlaySoundBlock : ActionBlock
 	{
-		protected Connection inConnection;
+		protected Ixtarex.Sequences.Connection inConnection;
 
-		protected Connection outConnection;
+		protected Ixtarex.Sequences.Connection outConnection;
 
-		protected Connection stoppedConnection;
-		protected Connection gameObjectConnection;
-		protected Connection positionConnection;
+		protected Ixtarex.Sequences.Connection stoppedConnection;
+		protected Ixtarex.Sequences.Connection gameObjectConnection;
+		protected Ixtarex.Sequences.Connection positionConnection;
 
 		protected SequenceProperty<string> labelProperty = null;
 
-		protected Connection emitterConnection;
+		protected Ixtarex.Sequences.Connection emitterConnection;
 
 		SoundEmitter emitter;
+
+		/// <summary>
+		/// Whether the block counts its sound as stopped; the Stopped port carries it.
+		/// </summary>
+		bool stoppedActive = true;
 
 		public event EventTriggeredEventHandler EventTriggered;
 
@@ -36,6 +42,13 @@ namespace Ixtarex.Engine
 		{
 			// An empty handler lets EventTriggered be invoked without a null check.
 			this.EventTriggered = delegate { };
+			inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
+			outConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("Out"));
+			stoppedConnection = AddDataPort(SequencePropertyType.Output, new Ixtarex.Sequences.Connection("Stopped"), true);
+			gameObjectConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("GameObject"));
+			positionConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Position"));
+			emitterConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Emitter"));
+			AddDataPort(SequencePropertyType.Input, labelProperty = new SequenceProperty<string>("Label"), "Label");
 			base.Init();
 		}
 
@@ -52,13 +65,12 @@ namespace Ixtarex.Engine
 		{
 			// Reset the connections to their default state so the block can run again
 			// after the sequence is stopped.
-			if (stoppedConnection.Active == false)
+			if (stoppedActive == false)
 			{
-				this.labelProperty.SetValue(null);
-				outConnection.SetValue(null);
-				stoppedConnection.Active = true;
+				outConnection.SetValue(null, context);
+				stoppedActive = true;
 
-				this.stoppedConnection.SetValue(true);
+				this.stoppedConnection.SetValue(true, context);
 			}
 
 			// Runs on every stop, including repeated ones, so the emitter handlers are always
@@ -68,25 +80,27 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void Run(Connection input, IScriptContext context, RunResult result)
+		public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
 		{
-			var stopped = stoppedConnection.Read<bool>(input, context, true);
+			var stopped = (stoppedConnection.Value as bool?) ?? true;
 			var switchEmitter = false;
+			var position = this.positionConnection.Value is Vector3 ? (Vector3)this.positionConnection.Value : default(Vector3);
+			var gameObject = this.gameObjectConnection.Value as GameObject;
 
 			if (this.emitter == null)
 			{
 				// With active flow and no emitter wired in, the block makes its own emitter.
-				if (input.ActiveFlag && emitterConnection.IsConnected == false)
+				if (input == inConnection && emitterConnection.Connected == false)
 				{
 					if (this.emitter == null)
 					{
-						this.emitter = new SoundEmitter();
+						this.emitter = new SoundEmitter(gameObject != null ? gameObject.World : null, new SoundEmitter.EmitterCreationToken(), labelProperty.Evaluate(), gameObject != null ? gameObject.WorldPosition : position);
 						switchEmitter = true;
 					}
 				}
 				else
 				{
-					var temp = emitterConnection.Read<SoundEmitter>(input, context);
+					var temp = emitterConnection.Value as SoundEmitter;
 
 					if (temp != null)
 					{
@@ -119,65 +133,62 @@ namespace Ixtarex.Engine
 				return;
 			}
 
-			var position = this.positionConnection.Read<Vector3>(input, context);
-			var gameObject = this.gameObjectConnection.Read<GameObject>(input, context, null);
-
 			if (switchEmitter)
 			{
 				this.emitter.SequenceBlock = this;
 			}
 
-			this.emitter.GameObject = gameObject;
-
-			if (position != this.emitter.Position)
+			if (gameObject == null && position != this.emitter.Position)
 			{
-				this.emitter.Position = position;
+				this.emitter.SetPosition(position);
 			}
-
-			this.emitter.Restart = !stopped;
 
 			// Inactive flow only updates the emitter's settings. The sound is played only on
 			// active flow or a newly bound emitter.
-			if (!input.ActiveFlag && !switchEmitter)
+			if (input != inConnection && !switchEmitter)
 			{
 				// Flow is inactive, do not play the sound again
 				if (stopped)
 				{
 					// The sound is stopped so keep deactivating the block until the sound is playing again
 					// or gets disposed
-					if (stoppedConnection.Active == false)
+					if (stoppedActive == false)
 					{
-						labelProperty.SetValue(null);
-						outConnection.SetValue(null);
-						stoppedConnection.SetValue(true);
+						outConnection.SetValue(null, context);
+						stoppedConnection.SetValue(true, context);
 					}
 
-					stoppedConnection.Active = true;
+					stoppedActive = true;
 				}
 
 				return;
 			}
 
-			stoppedConnection.Active = false;
-
-			var playState = this.emitter.Play();
-
-			if (playState != SoundEmitter.RunState.Failed)
-			{
-				result.Wait(this.emitter.WaitHandle);
-			}
+			stoppedActive = false;
 
 			// Removing before adding keeps exactly one subscription across repeated runs.
 			this.emitter.StateChanged -= Emitter_StateChanged;
 			this.emitter.StateChanged += Emitter_StateChanged;
 
-			result.SetProperties(this.labelProperty, new PropertyValue(this.emitter.Label));
-			outConnection.SetValue(this.emitter.Label);
-			stoppedConnection.SetValue(false);
+			this.emitter.Play();
+			// The block waits on its sound; Resume lets the flow go on once it has stopped.
+			result.setPending();
+
+			outConnection.SetValue(this.emitter.Label, context);
+			stoppedConnection.SetValue(stoppedActive, context);
 
 			// Same pattern as StateChanged: at most one Disposed subscription.
 			this.emitter.Disposed -= Emitter_Disposed;
 			this.emitter.Disposed += Emitter_Disposed;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Resume(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
+		{
+			if (stoppedActive == false)
+			{
+				result.setPending();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -190,31 +201,35 @@ namespace Ixtarex.Engine
 
 			// If the sound was still marked running, this goes through the full stop; otherwise it
 			// only reports stopped again.
-			if (stoppedConnection.Active == false)
+			if (stoppedActive == false)
 			{
 				OnStop(null);
 			}
 			else
 			{
-				stoppedConnection.SetValue(true);
+				stoppedConnection.SetValue(true, null);
 			}
 
-			EventTriggered(this, new EventTriggeredEventArgs
+			EventTriggered(this, new EventTriggeredEventArgs(stoppedConnection, null, new Dictionary<Ixtarex.Sequences.Connection, object>
 			{
-				Label = "emitter_disposed",
-				Position = positionConnection.Read<Vector3>(context: null)
-			});
+				{ stoppedConnection, "emitter_disposed" },
+				{ positionConnection, positionConnection.Value }
+			}));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Emitter_StateChanged(object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e)
 		{
 			// Only stopping transitions are handled; other state changes are ignored.
-			if (e.isStopping)
+			if (e.State == SoundEmitter.SoundEmitterStateType.Stopped)
 			{
 				OnStop(null);
 
-				EventTriggered(this, new EventTriggeredEventArgs { Label = "sound_stopped", Position = positionConnection.Read<Vector3>(context: null) });
+				EventTriggered(this, new EventTriggeredEventArgs(stoppedConnection, null, new Dictionary<Ixtarex.Sequences.Connection, object>
+				{
+					{ stoppedConnection, "sound_stopped" },
+					{ positionConnection, positionConnection.Value }
+				}));
 			}
 		}
 

@@ -61,14 +61,16 @@ namespace Ixtarex.Engine
 		{
 			private SoundEmitter.SoundEmitterStateType state;
 
-			private SoundEmitter.SoundEmitterStateType State
+			public SoundEmitter.SoundEmitterStateType State
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				set { }
+				get { return state; }
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				private set { state = value; }
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { }
+			public SoundEmitterStateChangeEventArgs(SoundEmitter.SoundEmitterStateType state) { State = state; }
 		}
 
 		private bool disposeOnStop;
@@ -77,19 +79,53 @@ namespace Ixtarex.Engine
 
 		public event Action<SoundEmitter> Disposed;
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SoundEmitter(World world, SoundEmitter.EmitterCreationToken creationToken, string label, Vector3 position, float refDistance = -1f, float maxDistance = -1f, float preciseDelay = -1f, bool asyncCreation = true) { }
+		public SoundEmitter(World world, SoundEmitter.EmitterCreationToken creationToken, string label, Vector3 position, float refDistance = -1f, float maxDistance = -1f, float preciseDelay = -1f, bool asyncCreation = true)
+		{
+			Label = label;
+			Position = position;
+			ConstructNative(IntPtr.Zero, label, position, refDistance, maxDistance, VoxManager.MasterGroupName, OnEmitterStateChangedDelegate, label, preciseDelay, asyncCreation);
+			AssignInstance(this);
+		}
+
+		/// <summary>
+		/// The sound the emitter plays.
+		/// </summary>
+		public string Label { get; private set; }
+
+		/// <summary>
+		/// Where the emitter plays, as last set.
+		/// </summary>
+		public Vector3 Position { get; private set; }
+
+		/// <summary>
+		/// The sequence block that plays this emitter, if any.
+		/// </summary>
+		public Ixtarex.Sequences.Block SequenceBlock { get; set; }
 
 		public bool DisposeOnStop
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set { }
+			set
+			{
+				if (value == disposeOnStop)
+					return;
+				disposeOnStop = value;
+				if (value)
+					StateChanged += SoundEmitter_StateChanged_DisposeOnStop;
+				else
+					StateChanged -= SoundEmitter_StateChanged_DisposeOnStop;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void DisposeThis(object state) { }
+		private void DisposeThis(object state) { Dispose(); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void SoundEmitter_StateChanged_DisposeOnStop(object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e) { }
+		private void SoundEmitter_StateChanged_DisposeOnStop(object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e)
+		{
+			if (e.State == SoundEmitterStateType.Stopped)
+				DisposeThis(null);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void Initialize(SoundEmitter.EmitterCreationToken creationToken) { }
@@ -231,10 +267,10 @@ namespace Ixtarex.Engine
 		private static extern float SoundEmitter_GetDuration(IntPtr self);
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Play() { }
+		public void Play() { Play(-1f); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Play(float fade) { }
+		public void Play(float fade) { Play_private(fade); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PlayAt(float time) { }
@@ -246,7 +282,7 @@ namespace Ixtarex.Engine
 		public void SetVXNState(string state) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Stop(float fade = -1f) { }
+		public void Stop(float fade = -1f) { Stop_private(fade); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Pause() { }
@@ -258,7 +294,10 @@ namespace Ixtarex.Engine
 		public void Resume(float fade = -1f) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state) { }
+		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
+		{
+			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state));
+		}
 
 		public event EventHandler<SoundEmitter.SoundEmitterStateChangeEventArgs> StateChanged;
 		private event EventHandler<SoundEmitter.SoundEmitterStateChangeEventArgs> stateChanged
@@ -270,10 +309,18 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void AssignInstance(SoundEmitter soundEmitter) { }
+		private static void AssignInstance(SoundEmitter soundEmitter)
+		{
+			lock (instancesMap)
+				instancesMap[soundEmitter.self] = soundEmitter;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void UnassignInstance(SoundEmitter soundEmitter) { }
+		private static void UnassignInstance(SoundEmitter soundEmitter)
+		{
+			lock (instancesMap)
+				instancesMap.Remove(soundEmitter.self);
+		}
 
 		/// <summary>
 		/// Native code calls back through a plain function pointer, so this target has to be static
@@ -282,7 +329,13 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoPInvokeCallback(typeof(SoundEmitter.OnEmitterStateChangedFunction))]
-		private static void OnEmitterStateChanged(IntPtr instance, SoundEmitter.SoundEmitterStateType state) { }
+		private static void OnEmitterStateChanged(IntPtr instance, SoundEmitter.SoundEmitterStateType state)
+		{
+			SoundEmitter soundEmitter;
+			lock (instancesMap)
+				instancesMap.TryGetValue(instance, out soundEmitter);
+			soundEmitter?.OnStateChanged(state);
+		}
 
 		/// <summary>
 		/// The native handle that every extern call here takes as its first argument.
@@ -307,31 +360,59 @@ namespace Ixtarex.Engine
 		/// Takes the native handle returned by construction. autoDestroy defaults to true.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+		{
+			CloseHandle();
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CloseHandle() { }
+		private void CloseHandle()
+		{
+			if (self == IntPtr.Zero)
+				return;
+			Disposing?.Invoke();
+			UnassignInstance(this);
+			if (autoDestroy)
+				SoundEmitter_Destruct(self);
+			self = IntPtr.Zero;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void IDisposable.Dispose() { }
+		void IDisposable.Dispose() { Dispose(); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Dispose() { }
+		public void Dispose()
+		{
+			if (disposed)
+				return;
+			disposed = true;
+			Dispose2(true);
+			GC.SuppressFinalize(this);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void Dispose2(bool disposing) { }
+		protected virtual void Dispose2(bool disposing)
+		{
+			CloseHandle();
+			Disposed?.Invoke(this);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void ConstructNative(IntPtr creationToken, string label, Vector3 position, float refDistance, float maxDistance, string group, SoundEmitter.OnEmitterStateChangedFunction onEmitterStateChanged, string debugStr, float preciseDelay, [MarshalAs(UnmanagedType.U1)] bool asyncCreation) { }
+		protected virtual unsafe void ConstructNative(IntPtr creationToken, string label, Vector3 position, float refDistance, float maxDistance, string group, SoundEmitter.OnEmitterStateChangedFunction onEmitterStateChanged, string debugStr, float preciseDelay, [MarshalAs(UnmanagedType.U1)] bool asyncCreation)
+		{
+			InitSelf(SoundEmitter_Construct(creationToken, label, (IntPtr)(&position), refDistance, maxDistance, group, onEmitterStateChanged, debugStr, preciseDelay, asyncCreation));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void Initialize_private(IntPtr creationInfo, [MarshalAs(UnmanagedType.U1)] bool useOcclusionBus) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void Stop_private(float fadeTime) { }
+		protected void Stop_private(float fadeTime) { SoundEmitter_Stop_private(self, fadeTime); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void Play_private(float fadeTime) { }
+		protected void Play_private(float fadeTime) { SoundEmitter_Play_private(self, fadeTime); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void PlayVXN_private(string state, float fadeTime) { }
@@ -343,7 +424,11 @@ namespace Ixtarex.Engine
 		protected void Resume_private(float fadeTime) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetPosition(Vector3 position) { }
+		public unsafe void SetPosition(Vector3 position)
+		{
+			Position = position;
+			SoundEmitter_SetPosition(self, (IntPtr)(&position));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetVXNState_private(string state) { }
@@ -355,7 +440,7 @@ namespace Ixtarex.Engine
 		protected void SetPlayCursor_private(float time) { }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetVolume(float value, float fadeTime) { }
+		public void SetVolume(float value, float fadeTime) { SoundEmitter_SetVolume(self, value, fadeTime); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetOcclusionVolume(float value, float fadeTime) { }
@@ -419,6 +504,10 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private static SoundEmitter.OnEmitterStateChangedFunction OnEmitterStateChangedDelegate;
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		static SoundEmitter() { }
+		static SoundEmitter()
+		{
+			instancesMap = new Dictionary<IntPtr, SoundEmitter>();
+			OnEmitterStateChangedDelegate = OnEmitterStateChanged;
+		}
 	}
 }

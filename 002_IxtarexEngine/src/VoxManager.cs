@@ -322,25 +322,25 @@ namespace Ixtarex.Engine
 			{
 				VoxManager_StartCapture_private(handle);
 				VoxManager_GetCaptureFormat_private(handle,
-					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 0),
-					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 4),
-					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 6),
-					Marshal.UnsafeAddrOfPinnedArrayElement(writer.AllBuffers, 8));
+					Marshal.UnsafeAddrOfPinnedArrayElement(format, 0),
+					Marshal.UnsafeAddrOfPinnedArrayElement(format, 4),
+					Marshal.UnsafeAddrOfPinnedArrayElement(format, 6),
+					Marshal.UnsafeAddrOfPinnedArrayElement(format, 8));
 
-				if (BitConverter.ToUInt16(writer.AllBuffers, 6) == 32)
+				if (BitConverter.ToUInt16(format, 6) == 32)
 				{
 					clamp32to16 = true;
-					BitConverter.GetBytes((UInt16)16).CopyTo(writer.AllBuffers, 6);
+					BitConverter.GetBytes((UInt16)16).CopyTo(format, 6);
 				}
 
-				if (BitConverter.ToUInt16(writer.AllBuffers, 6) != 16)
+				if (BitConverter.ToUInt16(format, 6) != 16)
 				{
 					throw new ArgumentException("Unsupported AudioFormat, Only 16 bits PCM audio is supported");
 				}
 
-				sampleRate = BitConverter.ToInt32(writer.AllBuffers, 4);
+				sampleRate = BitConverter.ToInt32(format, 4);
 
-				audioFormat = writer.Start();
+				writer.WriteHeader(audioFormat, BitConverter.ToUInt16(format, 0), 16, sampleRate);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -361,14 +361,12 @@ namespace Ixtarex.Engine
 				{
 					if (dataSize + 2 <= bytes.Length)
 					{
-						writer.Add(bytes, dataSize, 2);
+						writer.WriteSampleData(bytes, dataSize, 2);
 						dataSize += 2;
 					}
 					else
 					{
-						writer.Add(bytes, dataSize, 2);
-						writer.Finish(audioFormat);
-						audioFormat = writer.Start();
+						writer.WriteSampleData(bytes, dataSize, 2);
 						dataSize = 0;
 					}
 				}
@@ -392,6 +390,10 @@ namespace Ixtarex.Engine
 			int		sampleRate;
 
 			byte[]	bytes;
+			/// <summary>
+			/// The capture format as native code writes it: channels, sample rate, bits, latency.
+			/// </summary>
+			byte[]	format = new byte[16];
 			IntPtr	handle;
 			WavWriter	writer;
 		}
@@ -399,6 +401,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Init()
 		{
+			VoxManager_Init_private(OnUserMusicStateChangedDelegate = OnUserMusicStateChanged, deviceLevel);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -440,13 +443,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void LoadPack(String packName)
 		{
-			
+			LoadPack_private(packName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void MuteAllSounds(string requester, float fadeTime = 0.5f)
 		{
-			if (allSoundMuteRequesters.SetStatus(requester, false))
+			allSoundMuteRequesters.Request(requester);
+			if (allSoundMuteRequesters.Count == 1)
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume master group to -80dB");
@@ -457,7 +461,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void UnmuteAllSounds(string requester, float fadeTime = 0.5f)
 		{
-			if (allSoundMuteRequesters.SetStatus(requester, true))
+			allSoundMuteRequesters.Return(requester);
+			if (allSoundMuteRequesters.IsEmpty)
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume master group to 0dB");
@@ -468,7 +473,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void MuteAllMusic(string requester, float fadeTime = 0.5f)
 		{
-			if (musicRequesters.SetStatus(requester, false))
+			musicRequesters.Request(requester);
+			if (musicRequesters.Count == 1)
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume music group to -80dB");
@@ -479,7 +485,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void UnmuteAllMusic(string requester, float volume, float fadeTime = 0.5f)
 		{
-			if (musicRequesters.SetStatus(requester, true))
+			musicRequesters.Return(requester);
+			if (musicRequesters.IsEmpty)
 			{
 #if UNITY_EDITOR
 					VoxLog.Log(VoxLog.Level.kInfo, "SetGroupVolume music group to " + volume + "dB");
@@ -490,9 +497,6 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void LoadJsonPack(string packName)
 		{
-			var text = FarResource.Read(packName);
-			VoxLog.Log(VoxLog.Level.kInfo, String.Format("{0} Loaded", packName));
-
 			foreach (string fileName in packName.Split(' '))
 			{
 				const string wavExtension = ".wav";
@@ -508,8 +512,6 @@ namespace Ixtarex.Engine
 
 				VoxManager.LoadEventSetToRam(fileName, decodeToRam: false);
 			}
-
-			VoxLog.Log(VoxLog.Level.kInfo, "Stream/Decode mode may cost more RAM than defined size");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -536,8 +538,45 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void UpdateListener(Vector3 position, Vector3 front, Vector3 up)
+		public static unsafe void UpdateListener(Vector3 position, Vector3 front, Vector3 up)
 		{
+			VoxManager_UpdateListener((IntPtr)(&position), (IntPtr)(&front), (IntPtr)(&up));
+		}
+
+		/// <summary>
+		/// Plays a sound once at a position; the sound engine lets it go when it ends.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static unsafe bool PlaySound(string label, Vector3 position)
+		{
+			return VoxManager_PlaySound_private(label, (IntPtr)(&position), -1f, -1f, MasterGroupName, label);
+		}
+
+		/// <summary>
+		/// Plays a sound once, with no position (2D).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool PlaySound(string label)
+		{
+			return VoxManager_PlaySound_private(label, IntPtr.Zero, -1f, -1f, MasterGroupName, label);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool ChangeReverbPreset(string preset, float fadeIn = 0.5f)
+		{
+			return VoxManager_ChangeReverbPreset(preset, fadeIn);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool PushGroupSnapshot(string name)
+		{
+			return VoxManager_PushGroupSnapshot(name);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static bool PopGroupSnapshot(string name)
+		{
+			return VoxManager_PopGroupSnapshot(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -568,6 +607,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void LoadPack_private(String packName)
 		{
+			VoxManager_LoadPack_private(packName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -30,10 +30,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-            // Complete runs before Dispose. A second call finds writer null and does nothing.
+            // Dispose closes the chunks still open. A second call finds writer null and does
+            // nothing.
             if (writer != null)
             {
-                writer.Complete();
                 writer.Dispose();
                 writer = null;
             }
@@ -57,23 +57,23 @@ namespace Ixtarex.Engine
                 return;
             headerWritten = true;
 
-            writer.StartList(RiffWriter.ToFourCC("RIFF"));
-            writer.PutString("WAVE", 0, 4, Encoding.ASCII);
+            writer.BeginChunk("RIFF");
+            writer.WriteRiffId("WAVE");
             
-            writer.StartChunk(RiffWriter.ToFourCC("fmt "));
+            writer.BeginChunk("fmt ");
 
-            writer.PutInt16((short)format);
-            writer.PutInt16((short)channelCount);
-            writer.PutInt32(sampleRate);
+            writer.Write((short)format);
+            writer.Write((short)channelCount);
+            writer.Write(sampleRate);
             // Byte rate. 44100 Hz, 2 channels and 16 bits give 44100*2*16/8 = 176400 bytes per
             // second. The math is integer, so the product must fit in an int.
-            writer.PutInt32(sampleRate * channelCount * sampleBitCount / 8);
+            writer.Write(sampleRate * channelCount * sampleBitCount / 8);
             // Block align is the number of bytes in one sample frame. 2 channels of 16 bits give
             // 4.
-            writer.PutInt16((short)(channelCount * sampleBitCount / 8));
-            writer.PutInt16((short)sampleBitCount);
+            writer.Write((short)(channelCount * sampleBitCount / 8));
+            writer.Write((short)sampleBitCount);
             
-            writer.End();
+            writer.EndChunk();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -84,9 +84,9 @@ namespace Ixtarex.Engine
 
             // Each call opens its own data chunk and writes no header. Call WriteHeader first so
             // the fmt chunk comes before the data.
-            writer.StartChunk(RiffWriter.ToFourCC("data"));
-            writer.PutBytes(sampleData);
-            writer.End();
+            writer.BeginChunk("data");
+            writer.Write(sampleData);
+            writer.EndChunk();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,9 +95,9 @@ namespace Ixtarex.Engine
             if (writer == null)
                 return;
 
-            writer.StartChunk(RiffWriter.ToFourCC("data"));
-            writer.PutBytes(sampleData, startIndex, size);
-            writer.End();
+            writer.BeginChunk("data");
+            writer.Write(sampleData, startIndex, size);
+            writer.EndChunk();
         }
 
         public Stream BaseStream { [MethodImpl(MethodImplOptions.NoInlining)] get { return writer.BaseStream; } }
