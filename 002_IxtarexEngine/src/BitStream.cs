@@ -31,6 +31,10 @@ namespace Ixtarex.Engine
         private int length;
         public int Length { get => length; private set => length = value; }
         private const int bitsPerByte = 8;
+        /// <summary>
+        /// Width argument meaning "the type's own width".
+        /// </summary>
+        public const int undefinedBitSize = -1;
 
         private AccessMode mode;
         public AccessMode Mode { get => mode; private set => mode = value; }
@@ -296,7 +300,7 @@ namespace Ixtarex.Engine
             for (int i = 0; i < bytesCount; i++)
             {
                 int bitNum  = i * bitsPerByte;
-                int bitsNum = Math.Min(bitsPerByte, bitsCount - bitNum);
+                int bitsNum = System.Math.Min(bitsPerByte, bitsCount - bitNum);
                 buffer[i] = (byte)stream.PeekBits((ushort)bitsNum);
                 stream.SkipMSB((ushort)bitsNum);
             }
@@ -578,7 +582,7 @@ namespace Ixtarex.Engine
             if (Length + (bytesLength * bitsPerByte) >= Capacity * bitsPerByte)
             {
                 //Resize
-                ArrayResize(ref streamBuffer, Math.Max(Capacity * 2, (Length / bitsPerByte) + bytesLength + 1));
+                ArrayResize(ref streamBuffer, System.Math.Max(Capacity * 2, (Length / bitsPerByte) + bytesLength + 1));
             }
 
             // The byte copy needs both the source bit count and the current Length on byte
@@ -643,8 +647,7 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The first match wins, so the order of these checks decides the format of any type that
-        /// matches more than one. IsSubclassOf is strict: the RPC, RemoteRequest, RemoteResponse
-        /// and JSONData types themselves, and the two Unresolved base types, fall through to
+        /// matches more than one. IsSubclassOf is strict: the RPC type itself falls through to
         /// ObjectSerializer.
         /// </summary>
         private void WriteObject(object value, Type type, int? bits)
@@ -731,11 +734,11 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new QuaternionSerializer();
                 }
-                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.Component.Unresolved)))
+                else if (type == typeof(UnresolvedComponent))
                 {
                     objectSerializer = new UnresolvedComponentSerializer();
                 }
-                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.GameObject.Unresolved)))
+                else if (type == typeof(UnresolvedGameObject))
                 {
                     objectSerializer = new UnresolvedGameObjectSerializer();
                 }
@@ -743,11 +746,11 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new RPCSerializer();
                 }
-                else if (type.IsSubclassOf(typeof(RemoteRequest)) || type.IsSubclassOf(typeof(RemoteResponse)))
+                else if (type == typeof(RemoteRequestContext.Response))
                 {
                     objectSerializer = new RemoteRequestResponseSerializer();
                 }
-                else if (type == typeof(Frame))
+                else if (typeof(CommanderComponent.Frame).IsAssignableFrom(type))
                 {
                     objectSerializer = new FrameSerializer();
                 }
@@ -755,7 +758,7 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new ServerDataSerializer();
                 }
-                else if (type.IsSubclassOf(typeof(JSONData)))
+                else if (typeof(Newtonsoft.Json.Linq.JToken).IsAssignableFrom(type))
                 {
                     objectSerializer = new JsonSerializer();
                 }
@@ -793,10 +796,10 @@ namespace Ixtarex.Engine
         internal void Seek(int pos)
         {
             // pos has to lie within 0..Length.
-            Logger.Assert(pos >= 0 && pos <= Length);
+            Log.Assert(pos >= 0 && pos <= Length);
 
             // At most 32 bits, the width of an int, are handled per call.
-            int remainingBitsToSeek = Math.Min(Math.Abs(Position - pos), sizeof(int) * bitsPerByte);
+            int remainingBitsToSeek = System.Math.Min(System.Math.Abs(Position - pos), sizeof(int) * bitsPerByte);
             int bitOffset = (pos - Position) % (bitsPerByte);
             // C# division and remainder truncate toward zero, so a backward move needs one byte
             // less. For example, a move of -11 bits gives bitOffset -3 and byteOffset -2.
@@ -805,18 +808,18 @@ namespace Ixtarex.Engine
 
             if (bitOffset >= 0)
             {
-                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 3] << (Math.Min(bitOffset, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (Math.Min(bitOffset + bitsPerByte, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (Math.Min((bitOffset + bitsPerByte * 2), remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 0] << (Math.Min((bitOffset + bitsPerByte * 3), remainingBitsToSeek));
+                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 3] << (System.Math.Min(bitOffset, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (System.Math.Min(bitOffset + bitsPerByte, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (System.Math.Min((bitOffset + bitsPerByte * 2), remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 0] << (System.Math.Min((bitOffset + bitsPerByte * 3), remainingBitsToSeek));
                 lastByte = (lastByte << bitOffset) >> (bitOffset);
             }
             else
             {
-                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 0] >> (Math.Min(-bitOffset, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (Math.Min(-bitOffset + bitsPerByte, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (Math.Min(-bitOffset + bitsPerByte * 2, remainingBitsToSeek));
-                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 3] << (Math.Min(-bitOffset + bitsPerByte * 3, remainingBitsToSeek));
+                lastByte = streamBuffer[Position / bitsPerByte + byteOffset + 0] >> (System.Math.Min(-bitOffset, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 1] << (System.Math.Min(-bitOffset + bitsPerByte, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 2] << (System.Math.Min(-bitOffset + bitsPerByte * 2, remainingBitsToSeek));
+                lastByte |= streamBuffer[Position / bitsPerByte + byteOffset + 3] << (System.Math.Min(-bitOffset + bitsPerByte * 3, remainingBitsToSeek));
                 lastByte = (lastByte << (bitsPerByte + bitOffset)) >> (bitsPerByte + bitOffset);
             }
 
@@ -905,7 +908,7 @@ namespace Ixtarex.Engine
         /// </summary>
         private void WriteBits(byte[] buffer, int length, int offset = 0, bool aligned = true)
         {
-            int maxLength = Math.Max(Length, offset + length);
+            int maxLength = System.Math.Max(Length, offset + length);
             // One spare byte past the last bit is always reserved. For example, maxLength 20 needs
             // maxSize 3, and growth then allocates 4 bytes (maxSize plus half of it).
             int maxSize = (maxLength / bitsPerByte) + 1;
@@ -917,7 +920,9 @@ namespace Ixtarex.Engine
 
             for (int i = 0; i < length; ++i)
             {
-                if (Logger.Verify(Length + i <= Capacity * bitsPerByte, "Memory allocation failed"))
+                bool verified = Length + i <= Capacity * bitsPerByte;
+                Log.Assert(verified, "Memory allocation failed");
+                if (verified)
                 {
                     int bit = (buffer[(aligned ? i : length - i) / bitsPerByte] >> ((int)(aligned ? i : length - i) & ((bitsPerByte)-1))) & (0x1);
                     streamBuffer[(offset + i) / bitsPerByte] |= (byte)(bit << ((offset + i) % bitsPerByte));
@@ -937,12 +942,14 @@ namespace Ixtarex.Engine
         /// </summary>
         private void ReadBits(int length, int bufferSize, BitSegment segment, bool aligned = true)
         {
-            bufferSize = Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
+            bufferSize = System.Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
 
             int readableBits = Length - Position;
 
-            int bitsRead = Math.Min(length, bufferSize * bitsPerByte);
-            if (Logger.Verify(bitsRead <= readableBits, "Not enough bits remaining in bitstream."))
+            int bitsRead = System.Math.Min(length, bufferSize * bitsPerByte);
+            bool verified = bitsRead <= readableBits;
+            Log.Assert(verified, "Not enough bits remaining in bitstream.");
+            if (verified)
             {
                 segment.Bits = streamBuffer;
 
@@ -964,12 +971,14 @@ namespace Ixtarex.Engine
         /// </summary>
         private void PeekBits(int length, int bufferSize, BitSegment segment, bool aligned = true)
         {
-            bufferSize = Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
+            bufferSize = System.Math.Min(streamBuffer.Length - Position / bitsPerByte, bufferSize);
 
             int readableBits = Length - Position;
 
-            int bitsRead = Math.Min(length, bufferSize * bitsPerByte);
-            if (Logger.Verify(bitsRead <= readableBits, "Not enough bits remaining in bitstream."))
+            int bitsRead = System.Math.Min(length, bufferSize * bitsPerByte);
+            bool verified = bitsRead <= readableBits;
+            Log.Assert(verified, "Not enough bits remaining in bitstream.");
+            if (verified)
             {
                 segment.Bits = streamBuffer;
 
@@ -1012,7 +1021,7 @@ namespace Ixtarex.Engine
 
                 for (int i = 0; i <= size; i++)
                 {
-                    for (int j = 0; j < Math.Min(bitsPerByte, remainderBits + (i < size ? bitsPerByte : 0)); j++)
+                    for (int j = 0; j < System.Math.Min(bitsPerByte, remainderBits + (i < size ? bitsPerByte : 0)); j++)
                     {
                         byte bit = (byte)((Bits[ByteIndex + (j + BitIndex) / bitsPerByte] >> ((j + BitIndex) % bitsPerByte)) & 1);
                         byteArray[i] |= (byte)(bit << j);
@@ -1078,6 +1087,13 @@ namespace Ixtarex.Engine
                 MaxBitSize = maxBitSize;
             }
 
+            /// <summary>
+            /// A serializer whose width comes from the value: the type's own width by default, no upper bound.
+            /// </summary>
+            protected Serializer() : this(undefinedBitSize, int.MaxValue)
+            {
+            }
+
             public virtual bool SupportsDeltaSynchronization => false;
 
             public virtual void Write(BitStream stream, object value) 
@@ -1092,7 +1108,7 @@ namespace Ixtarex.Engine
                 if (bits == undefinedBitSize)
                     bits = DefaultBitSize;
 
-                Logger.Assert(bits <= MaxBitSize);
+                Log.Assert(bits <= MaxBitSize);
 
                 var stream2 = new BitStream();
                 stream2.EnableForceAlign = ForceAlign;
@@ -1104,7 +1120,7 @@ namespace Ixtarex.Engine
 
                 while (bits > 0)
                 {
-                    int bitsToCopy = (int)Math.Min((uint)bits, (uint)(bytes.Length * bitsPerByte - bitIndex));
+                    int bitsToCopy = (int)System.Math.Min((uint)bits, (uint)(bytes.Length * bitsPerByte - bitIndex));
                     stream2.WriteBits(bytes, bitsToCopy, byteIndex * bitsPerByte + bitIndex);
                     bits -= bitsToCopy;
                     bitIndex = 0;
@@ -1115,7 +1131,8 @@ namespace Ixtarex.Engine
 
                 // An object is expected to fill whole bytes unless ForceAlign is set. Otherwise
                 // Verify reports it, but the bits are still appended.
-                Logger.Verify(lengthBit % bitsPerByte == 0 || ForceAlign, "A BitStream should be align before and after an object is written");
+                if (!(lengthBit % bitsPerByte == 0 || ForceAlign))
+                    Log.Error("A BitStream should be align before and after an object is written");
 
                 stream.Write(stream2);
             }
@@ -1133,8 +1150,19 @@ namespace Ixtarex.Engine
                 Write(stream, value, bits);
             }
 
-            protected abstract object FromBitSegment(byte[] byteCache, BitSegment segment);
-            protected abstract byte[] ToByteArray(object value);
+            /// <summary>
+            /// The byte form of a value, for the serializers that have one; the others write and read
+            /// their members themselves.
+            /// </summary>
+            protected virtual object FromBitSegment(byte[] byteCache, BitSegment segment)
+            {
+                throw new NotSupportedException(GetType().Name + " has no byte form");
+            }
+
+            protected virtual byte[] ToByteArray(object value)
+            {
+                throw new NotSupportedException(GetType().Name + " has no byte form");
+            }
         }
 
         private abstract partial class PrimitiveSerializer : Serializer
@@ -1165,7 +1193,8 @@ namespace Ixtarex.Engine
 
                 // A width other than 1 is reported, and the write below still uses it.
                 // BitConverter gives one byte, 1 for true and 0 for false.
-                Logger.Verify(bits == 1, "Bits to serialize for a BoolSerializer should be 1, skipping bit operation");            
+                if (!(bits == 1))
+                    Log.Error("Bits to serialize for a BoolSerializer should be 1, skipping bit operation");            
 
                 WritePrimitive(stream, BitConverter.GetBytes((bool)value), bits);
             }
@@ -1373,7 +1402,8 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 // A width other than undefinedBitSize is reported and then ignored.
-                Logger.Verify(bits == undefinedBitSize, "Bits are a not supported for binary serialization and should be undefined, skipping");
+                if (!(bits == undefinedBitSize))
+                    Log.Error("Bits are a not supported for binary serialization and should be undefined, skipping");
 
                 BitStream bs = (BitStream)value;
 
@@ -1402,7 +1432,7 @@ namespace Ixtarex.Engine
                 Type type = value.GetType();
                 Type runtimeType = GetRuntimeType(type);
 
-                Logger.Assert(type.IsArraySegment());
+                Log.Assert(type.IsArraySegment());
 
                 int arrayLength = (int)type.GetProperty(nameof(ArraySegment<sbyte>.Count)).GetValue(value);
                 int arrayOffset = (int)type.GetProperty(nameof(ArraySegment<sbyte>.Offset)).GetValue(value);
@@ -1448,7 +1478,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value.GetType();
-                Logger.Assert(type.IsGenericList());
+                Log.Assert(type.IsGenericList());
                 Type elementType = type.GenericTypeArguments[0];
                 MethodInfo getCountMethod = type.GetProperty(nameof(List<sbyte>.Count)).GetGetMethod();
                 MethodInfo getItemMethod = type.GetProperty("Item").GetGetMethod();
@@ -1470,7 +1500,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value.GetType();
-                Logger.Assert(type.IsGenericLinkedList());
+                Log.Assert(type.IsGenericLinkedList());
                 Type elementType = type.GenericTypeArguments[0];
                 MethodInfo getCountMethod = type.GetProperty(nameof(List<sbyte>.Count)).GetGetMethod();
                 int count = (int)getCountMethod.Invoke(value, null);
@@ -1489,101 +1519,12 @@ namespace Ixtarex.Engine
         {
             public override bool SupportsDeltaSynchronization => true;
 
-            /// <summary>
-            /// The output starts with a 1-bit flag. The flag is true only when both the current and
-            /// the previous entry counts are zero, and then a 32-bit zero count follows. Otherwise
-            /// the change list goes out when synchronizing, or else a full 32-bit count and all
-            /// entries.
-            /// </summary>
-            public override void WriteDelta(BitStream stream, object value, ISerializationContext context, int bits)
-            {
-                var dictionary = value as IDictionary;
-
-                Type type = value.GetType();
-                Logger.Assert(type.IsGenericDictionary());
-                var keyValueTypes = type.GenericTypeArguments;
-                var keysType = keyValueTypes[0];
-                var valuesType = keyValueTypes[1];
-                var elementsSameType = keysType == valuesType;
-                // Delta sync is used only when the context is not yet synchronized and the
-                // synchronizer allows this dictionary with its key and value types.
-                var shouldSynchronize = !context.Synchronized() && BorderlandsDictionaryDeltaSynchronizer.SynchronizationAllowed(dictionary, keysType, valuesType);
-                var previousDictionary = shouldSynchronize ? new BorderlandsDictionaryDeltaSynchronizer(dictionary, keysType, valuesType).Previous : null;
-
-                int previousCount = previousDictionary == null ? 0 : previousDictionary.Count;
-                int count = dictionary.Count;
-                int sum = previousCount + count;
-
-                var reset = sum == 0;
-
-                stream.Write(reset);
-                if (reset)
-                {
-                    stream.Write(count, IntSerializer.IntBitSize);
-                    Utils.ForEach(dictionary, x => WriteDictionaryElement(stream, dictionary, elementsSameType, x));
-                }
-                else
-                {
-                    if (shouldSynchronize)
-                    {
-                        // Sized from the sum of both counts; for example, 3 current and 2 previous
-                        // entries give 5.
-                        var changes = BorderlandsDictionaryAlgorithms.CalculateDeltaChanges(sum);
-                        changes.ClearRemovalList();
-
-                        // Every key of either dictionary is visited once and classed as added,
-                        // changed or removed.
-                        Utils.ForEach(Utils.DictionaryUnion(dictionary, previousDictionary), x =>
-                        {
-                            bool found = dictionary.Contains(x);
-                            bool foundPrevious = Utils.DictionaryContains(previousDictionary, x);
-
-                            // element was added
-                            if (found && !foundPrevious)
-                            {
-                                changes.Add(BorderlandsDictionaryChange.Add, x);
-                            }
-
-                            // element was changed
-                            else if (found)
-                            {
-                                var currentValue = dictionary.Get(x);
-                                var previous = Utils.DictionaryGet(previousDictionary, x);
-                                // A value counts as changed only when its byte hash differs from
-                                // the previous one. A change that leaves the hash equal produces
-                                // no entry.
-                                var hashCode1 = currentValue.GetHashCodeFromBytes();
-                                var hashCode2 = previous.GetHashCodeFromBytes();
-                                bool valueHasChanged = hashCode1 != hashCode2;
-                                if (valueHasChanged)
-                                {
-                                    changes.Add(BorderlandsDictionaryChange.Modify, x, currentValue);
-                                }
-                            }
-
-                            // element was removed
-                            else if (foundPrevious)
-                            {
-                                changes.Add(BorderlandsDictionaryChange.Remove, x);
-                            }
-                        });
-
-                        changes.CopyToBitstream(stream);
-                    }
-                    else
-                    {
-                        stream.Write(count, IntSerializer.IntBitSize);
-                        Utils.ForEach(dictionary, x => WriteDictionaryElement(stream, dictionary, elementsSameType, x));
-                    }
-                }
-            }
-
             public override void Write(BitStream stream, object value, int bits)
             {
                 IDictionary dictionary = value as IDictionary;
 
                 Type type = value.GetType();
-                Logger.Assert(type.IsGenericDictionary());
+                Log.Assert(type.IsGenericDictionary());
                 var keyValueTypes = type.GenericTypeArguments;
                 var keysType = keyValueTypes[0];
                 var valuesType = keyValueTypes[1];
@@ -1591,7 +1532,8 @@ namespace Ixtarex.Engine
 
                 // A 32-bit count, then each entry.
                 stream.Write(dictionary.Count, IntSerializer.IntBitSize);
-                Utils.ForEach(dictionary, x => WriteDictionaryElement(stream, dictionary, elementsSameType, x));
+                foreach (var x in dictionary.Keys)
+                    WriteDictionaryElement(stream, dictionary, elementsSameType, x);
             }
 
             /// <summary>
@@ -1600,7 +1542,7 @@ namespace Ixtarex.Engine
             /// </summary>
             private static void WriteDictionaryElement(BitStream stream, System.Collections.IDictionary dictionary, bool elementsSameType, object key)
             {
-                object value = dictionary.Get(key);
+                object value = dictionary[key];
 
                 if (elementsSameType)
                 {
@@ -1623,25 +1565,8 @@ namespace Ixtarex.Engine
             /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
-                Utils.ForEach(value as Ixtarex.Collections.ISet, x => stream.Write(x));
-            }
-
-            public override void WriteDelta(BitStream stream, object value, ISerializationContext serializationContext, int bits)
-            {
-                var set = value as Ixtarex.Collections.ISet;
-                var previousSet = serializationContext.Bitstream.ResolvedSerializersCache.ContainsKey(value.GetType()) ? serializationContext.Bitstream.ResolvedSerializersCache[value.GetType()] : null;
-
-                if (previousSet != null)
-                {
-                    Utils.ForEach(set, x => stream.Write(x));
-                }
-                else
-                {
-                    var hashset = new BorderlandsHashSetDeltaSynchronizer(set);
-                    hashset.Save();
-
-                    Utils.ForEach(set, x => stream.Write(x));
-                }
+                foreach (var x in (IEnumerable)value)
+                    stream.Write(x);
             }
         }
 
@@ -1668,10 +1593,11 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value.GetType();
-                Logger.Assert(type.IsGenericHashSet());
+                Log.Assert(type.IsGenericHashSet());
                 Type elementsType = type.GetGenericArguments()[0];
                 // No count precedes the elements; each is written with the set's element type.
-                Utils.ForEach(value as IEnumerable, x => stream.Write(x, elementsType));
+                foreach (var x in (IEnumerable)value)
+                    stream.Write(x, elementsType);
             }
         }
 
@@ -1679,15 +1605,12 @@ namespace Ixtarex.Engine
         {
             public override void Write(BitStream stream, object value, int bits)
             {
-                var serializableProperties = value.GetType()
-                    .GetFieldsAndPropertiesInfo()
-                    .Filter(x => Utils.IsFieldOrPropertySerializable(value.GetType(), x))
-                    .Filter(x => !x.Ignored);
-
-                foreach (FieldOrPropertyInfo info in serializableProperties)
+                Type type = value.GetType();
+                foreach (string name in new[] { "Key", "Value" })
                 {
-                    int propertyLength = bits; // takes the entire struct.                    
-                    stream.Write(info.GetValue(value), info.Type, propertyLength);
+                    PropertyInfo info = type.GetProperty(name);
+                    int propertyLength = bits; // takes the entire struct.
+                    stream.Write(info.GetValue(value), info.PropertyType, propertyLength);
                 }
             }
         }
@@ -1695,21 +1618,12 @@ namespace Ixtarex.Engine
         private partial class TypeSerializer : Serializer
         {
             /// <summary>
-            /// StaticID first, then InstanceID, each at its default width.
+            /// The assembly-qualified name, which names the same type in another process.
             /// </summary>
-            private void Write(BitStream stream, TypeID typeID)
-            {
-                stream.Write(typeID.StaticID);
-                stream.Write(typeID.InstanceID);
-            }
-
             public override void Write(BitStream stream, object value, int bits)
             {
                 Type type = value as Type;
-                // Needs a context with a World, where the TypeID is looked up.
-                TypeID typeID = type.GetTypeID(stream.context.World);
-
-                Write(stream, typeID);
+                stream.Write(type.AssemblyQualifiedName);
             }
         }
 
@@ -1757,9 +1671,9 @@ namespace Ixtarex.Engine
                 var data  = ((Vector3)value);
 
                 // 96 bits in all, in x, y, z order.
-                stream.Write(data.x, sizeof(float) * bitsPerByte);
-                stream.Write(data.y, sizeof(float) * bitsPerByte);
-                stream.Write(data.z, sizeof(float) * bitsPerByte);
+                stream.Write(data.X, sizeof(float) * bitsPerByte);
+                stream.Write(data.Y, sizeof(float) * bitsPerByte);
+                stream.Write(data.Z, sizeof(float) * bitsPerByte);
             }
         }
 
@@ -1783,7 +1697,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 Time time = (Time)value;
-                stream.WriteDouble(time.Milliseconds, 64);
+                stream.WriteDouble(time.Seconds, 64);
             }
         }
 
@@ -1802,10 +1716,10 @@ namespace Ixtarex.Engine
             {
                 Quaternion quaternion = (Quaternion)value;
                 // 128 bits in all, in x, y, z, w order.
-                stream.WriteFloat(quaternion.x, 32);
-                stream.WriteFloat(quaternion.y, 32);
-                stream.WriteFloat(quaternion.z, 32);
-                stream.WriteFloat(quaternion.w, 32);
+                stream.WriteFloat(quaternion.X, 32);
+                stream.WriteFloat(quaternion.Y, 32);
+                stream.WriteFloat(quaternion.Z, 32);
+                stream.WriteFloat(quaternion.W, 32);
             }
         }
 
@@ -1840,9 +1754,7 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    serializableProperties = type.GetFieldsAndPropertiesInfo()
-                        .Where(x => Utils.IsFieldOrPropertySerializable(value.GetType(), x))
-                        .Where(x => x.Ignored == false).ToList();
+                    serializableProperties = type.GetFieldsAndPropertiesInfo();
                     serializablePropertiesCache.Add(type, serializableProperties);
                 }
 
@@ -1850,53 +1762,36 @@ namespace Ixtarex.Engine
                 {
                     // A member's own Length wins; otherwise the object's width passes down,
                     // undefinedBitSize included.
-                    int propertyLength = info.Length == undefinedBitSize ? bits : info.Length;
-                    stream.Write(info.GetValue(value), info.Type, propertyLength);
+                    int propertyLength = info.GetBitLength() == undefinedBitSize ? bits : info.GetBitLength();
+                    stream.Write(info.GetValue(value), info.FieldOrPropertyType, propertyLength);
                 }
             }
         }
 
         public partial class UnresolvedGameObjectSerializer : Serializer
         {
+            /// <summary>
+            /// The id, then the path ("" when the object is named by id).
+            /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
-                var unresolved = value as Ixtarex.Engine.GameObject.Unresolved;
-
-                // A leading bit tells which form follows: false for the assembly and class names
-                // as strings, true for the resolved type.
-                if(unresolved.Type == null)
-                {
-                    stream.Write(false);
-                    stream.Write(unresolved.AssemblyName);
-                    stream.Write(unresolved.ClassName);
-                }
-                else
-                {
-                    stream.Write(true);
-                    stream.Write(unresolved.Type, stream.context?.World?.MetaInfo.Types);
-                }
+                var unresolved = (UnresolvedGameObject)value;
+                stream.Write(unresolved.Id, IntSerializer.IntBitSize);
+                stream.Write(unresolved.Path ?? string.Empty);
             }
         }
 
         public partial class UnresolvedComponentSerializer : Serializer
         {
+            /// <summary>
+            /// The owner, then the component's type and id.
+            /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
-                var unresolved = value as Ixtarex.Engine.Component.Unresolved;
-
-                // A leading bit tells which form follows: false for the assembly and class names
-                // as strings, true for the resolved type.
-                if (unresolved.Type == null)
-                {
-                    stream.Write(false);
-                    stream.Write(unresolved.AssemblyName);
-                    stream.Write(unresolved.ClassName);
-                }
-                else
-                {
-                    stream.Write(true);
-                    stream.Write(unresolved.Type, stream.context?.World?.MetaInfo.Types);
-                }
+                var unresolved = (UnresolvedComponent)value;
+                stream.Write(unresolved.Owner, typeof(UnresolvedGameObject));
+                stream.Write(unresolved.ComponentType, typeof(Type));
+                stream.Write(unresolved.Id, IntSerializer.IntBitSize);
             }
         }
 
@@ -1918,14 +1813,20 @@ namespace Ixtarex.Engine
             {
                 var rpc = value as Ixtarex.Engine.RPC;
 
-                // Fixed order: player and play IDs as 32-bit ints, then component index, function
-                // index, parameter count and parameter bytes, each at its default width.
-                stream.Write(rpc.PlayerID, IntSerializer.IntBitSize);
-                stream.Write(rpc.PlayID, IntSerializer.IntBitSize);
-                stream.Write(rpc.ComponentIndex);
-                stream.Write(rpc.FunctionIndex);
-                stream.Write(rpc.ParametersCount);
-                stream.Write(rpc.ParametersBinary);
+                // Fixed order: the method id as a 32-bit int, the target component, the argument
+                // count, then each argument behind a bit that tells whether it is null.
+                stream.Write(rpc.MethodId, IntSerializer.IntBitSize);
+                stream.Write(rpc.UnresolvedComponent, typeof(UnresolvedComponent));
+                stream.Write(rpc.UnresolvedArguments.Count, IntSerializer.IntBitSize);
+                foreach (var argument in rpc.UnresolvedArguments)
+                {
+                    stream.WriteBool(argument != null);
+                    if (argument != null)
+                    {
+                        stream.Write(argument.GetType(), typeof(Type));
+                        stream.Write(argument);
+                    }
+                }
             }
         }
 
@@ -1933,12 +1834,16 @@ namespace Ixtarex.Engine
         {
             public override void Write(BitStream stream, object value, int bits)
             {
-                var rrr = value as Ixtarex.Engine.RemoteRequest;
-                // Request ID, player and play IDs as 32-bit ints, then the bytes, in that order.
-                stream.Write(rrr.RequestID);
-                stream.Write(rrr.PlayerID, IntSerializer.IntBitSize);
-                stream.Write(rrr.PlayID, IntSerializer.IntBitSize);
-                stream.Write(rrr.Bytes);
+                var response = (RemoteRequestContext.Response)value;
+                // Request id, result, then the value behind a bit that tells whether there is one.
+                stream.Write(response.Id);
+                stream.Write(response.Result);
+                stream.WriteBool(response.Value != null);
+                if (response.Value != null)
+                {
+                    stream.Write(response.Value.GetType(), typeof(Type));
+                    stream.Write(response.Value);
+                }
             }
         }
 
@@ -1946,10 +1851,10 @@ namespace Ixtarex.Engine
         {
             public override void Write(BitStream stream, object value, int bits)
             {
-                var frame = (value as Ixtarex.Engine.Frame);
-                // Number first, then Data.
-                stream.Write(frame.Number);
-                stream.Write(frame.Data);
+                var frame = (value as CommanderComponent.Frame);
+                // Frame id first, then its commands.
+                stream.Write(frame.FrameId, IntSerializer.IntBitSize);
+                stream.Write(frame.Commands.ToList(), typeof(List<RPC>));
             }
         }
         
@@ -1958,7 +1863,7 @@ namespace Ixtarex.Engine
             public override void Write(BitStream stream, object value, int bits)
             {
                 var serverData = (value as Ixtarex.Engine.ServerData);
-                stream.Write(serverData.Binary);
+                stream.Write(serverData.ID, IntSerializer.IntBitSize);
             }
         }
 
@@ -1966,8 +1871,8 @@ namespace Ixtarex.Engine
         {
             public override void Write(BitStream stream, object value, int bits)
             {
-                var json = (value as Ixtarex.Engine.JSONData);
-                stream.Write(json.Json);
+                var json = (value as Newtonsoft.Json.Linq.JToken);
+                stream.Write(json.ToString(Newtonsoft.Json.Formatting.None));
             }
         }
 

@@ -33,7 +33,7 @@ namespace Ixtarex.Engine
 
             public Queue<RPC> Commands {
                 set;
-                private get;
+                get;
             }
         }
 

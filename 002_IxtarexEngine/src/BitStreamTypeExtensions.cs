@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using Ixtarex.Util;
+
+namespace Ixtarex.Engine
+{
+	/// <summary>
+	/// The type tests with which BitStream picks a serializer, and the members it writes of other objects.
+	/// </summary>
+	public static class BitStreamTypeExtensions
+	{
+		static bool IsGeneric(Type type, Type definition)
+		{
+			return type.IsGenericType && type.GetGenericTypeDefinition() == definition;
+		}
+
+		public static bool IsArraySegment(this Type type) => IsGeneric(type, typeof(ArraySegment<>));
+		public static bool IsGenericList(this Type type) => IsGeneric(type, typeof(List<>));
+		public static bool IsGenericLinkedList(this Type type) => IsGeneric(type, typeof(LinkedList<>));
+		public static bool IsGenericDictionary(this Type type) => IsGeneric(type, typeof(Dictionary<,>));
+		public static bool IsGenericHashSet(this Type type) => IsGeneric(type, typeof(HashSet<>));
+		public static bool IsKeyValuePair(this Type type) => IsGeneric(type, typeof(KeyValuePair<,>));
+		public static bool IsGenericSet(this Type type) => typeof(Ixtarex.Collections.ISet).IsAssignableFrom(type);
+		public static bool IsGenericSerializableCollection(this Type type) => type.IsGenericType && typeof(ISerializableCollection).IsAssignableFrom(type);
+
+		/// <summary>
+		/// The instance fields and the readable and writable properties of a type, in declaration
+		/// order, less those marked [TemplateIgnore], [Browsable(false)] or [NonSerialized].
+		/// </summary>
+		public static List<FieldOrPropertyInfo> GetFieldsAndPropertiesInfo(this Type type)
+		{
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
+			return type.GetFieldsOrProperties(flags)
+				.Where(x => x.Gettable && x.Settable && !x.IsIndexedProperty)
+				.Where(x => !x.MemberInfo.IsDefined(typeof(Ixtarex.Templates.TemplateIgnoreAttribute), true)
+					&& !x.MemberInfo.IsDefined(typeof(NonSerializedAttribute), true)
+					&& x.MemberInfo.GetCustomAttribute<BrowsableAttribute>()?.Browsable != false)
+				.OrderBy(x => x.MemberInfo.MetadataToken)
+				.ToList();
+		}
+
+		/// <summary>
+		/// The width a [Sync] attribute gives a member, or BitStream.undefinedBitSize.
+		/// </summary>
+		public static int GetBitLength(this FieldOrPropertyInfo info)
+		{
+			return info.MemberInfo.GetCustomAttribute<SyncAttribute>(true)?.Bits ?? BitStream.undefinedBitSize;
+		}
+	}
+}
