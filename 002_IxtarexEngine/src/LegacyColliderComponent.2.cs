@@ -6,7 +6,7 @@ namespace Ixtarex.Engine
     /// Abstract, so only subclasses are instantiated. It acts as both a collision handler and a
     /// collider.
     /// </summary>
-    public abstract class LegacyColliderComponent : Component, ICollisionHandler, ICollider, Ixtarex.Aspects.IFastAccess
+    public abstract partial class LegacyColliderComponent : Component, ICollisionHandler, ICollider, Ixtarex.Aspects.IFastAccess
     {
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.Physics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 
@@ -10,7 +11,7 @@ namespace Ixtarex.Engine
     /// Base for the legacy colliders. It holds the collision layer shared by the box and mesh
     /// variants.
     /// </summary>
-    public abstract class LegacyColliderComponent : Component, ICollisionHandler, ICollider, IFastAccess
+    public abstract partial class LegacyColliderComponent : Component, ICollisionHandler, ICollider, IFastAccess
     {
         CollisionLayer collisionLayer;
         static Dictionary<FastTokenKey, int> __FastAccessMap;
