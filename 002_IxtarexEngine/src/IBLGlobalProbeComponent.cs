@@ -17,6 +17,14 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// The global probe reaches everywhere.
+        /// </summary>
+        public override float GetInfluenceFactor(Vector3 position)
+        {
+            return 1f;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {

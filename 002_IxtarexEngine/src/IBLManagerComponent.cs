@@ -1,13 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.Rendering;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.Util.RP;
 using static Ixtarex.Engine.Material;
 
 namespace Ixtarex.Engine
@@ -42,9 +42,6 @@ namespace Ixtarex.Engine
             set
             {
                 lowEndMode = value;
-                // Low-end mode turns off SampleIBLEnvMap in the lighting properties; turning it
-                // off enables sampling again.
-                _properties.Get<LightingProperties>().SampleIBLEnvMap = value == false;
             }
         }
 
@@ -53,9 +50,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static IBLManagerComponent()
         {
-            // Resolved once per AppDomain from the current context. Later context changes do not
-            // affect it.
-            EnvMapConfig = Contexts<IEnvMapConfig>.currents.Get();
+            // Made once per AppDomain.
+            EnvMapConfig = new EnvMapConfig();
         }
 
         private Material envMapBlendMaterial;
@@ -75,24 +71,21 @@ namespace Ixtarex.Engine
         {
             if (envMapBlendMaterial == null)
             {
-                envMapBlendMaterial =
-                    new Material("envmap_blend.material_set", new string[1] { $"BlendEnvMap{1 + K}" });
-                // One-pass mode is chosen only when the material also has BlendEnvMap5. Otherwise
-                // the mipmap-technique set is tried.
-                if (envMapBlendMaterial != null && envMapBlendMaterial.HasTech($"BlendEnvMap{2 + K}"))
+                envMapBlendMaterial = Material.Load("envmap_blend.material_set");
+                // One-pass mode is chosen only when the material has BlendEnvMap5. Otherwise
+                // the mipmap technique is tried.
+                if (envMapBlendMaterial != null && envMapBlendMaterial.Techniques.Contains($"BlendEnvMap{2 + K}"))
                     envMapBlendMode = EnvMapBlendMode.OnePassPerMipmapLevel;
                 else
                 {
-                    envMapBlendMaterial = new Material("envmap_blend.material_set",
-                        new string[] { $"BlendEnvMipmap{1 + K}", $"BlendEnvMap{2}" });
-                    if (envMapBlendMaterial != null && envMapBlendMaterial.HasTech($"BlendEnvMipmap{2 + K}"))
+                    if (envMapBlendMaterial != null && envMapBlendMaterial.Techniques.Contains($"BlendEnvMipmap{2 + K}"))
                         envMapBlendMode = EnvMapBlendMode.TwoPassPerMipmapLevel;
                     else
                         return;
                 }
 
-                posFacesTechMod = new TechniqueModifier("POSITIVE_FACES");
-                negFacesTechMod = new TechniqueModifier("NEGATIVE_FACES");
+                posFacesTechMod = new TechniqueModifier(envMapBlendMaterial, "POSITIVE_FACES");
+                negFacesTechMod = new TechniqueModifier(envMapBlendMaterial, "NEGATIVE_FACES");
             }
         }
 
@@ -103,9 +96,7 @@ namespace Ixtarex.Engine
             // three.
             if (posFacesTechMod != null)
             {
-                posFacesTechMod.ReleaseAll();
-                negFacesTechMod.ReleaseAll();
-                envMapBlendMaterial.ReleaseAll();
+                envMapBlendMaterial.Dispose();
 
                 posFacesTechMod = null;
                 negFacesTechMod = null;
@@ -127,22 +118,13 @@ namespace Ixtarex.Engine
                 for (int i = 0; i < 2; i++)
                 {
                     // Depends on envMapBlendMode, so UpdateMaterials must run first. One-pass mode
-                    // uses a square 2D RGBA_32 texture, two-pass mode a cube map, both
-                    // blendedEnvMapSize on a side.
+                    // uses a square 2D RGBA texture, two-pass mode a cube map, both
+                    // blendedEnvMapSize on a side, with mipmaps.
                     Texture texture = envMapBlendMode == EnvMapBlendMode.OnePassPerMipmapLevel
-                        ? new Texture(blendedEnvMapSize, blendedEnvMapSize, true, FORMAT.RGBA_32)
-                        : new Texture(blendedEnvMapSize, blendedEnvMapSize, TextureFormat.CUBE_MAP);
-
-                    texture.minFilter = FILTER.LINEAR_MIPMAP_LINEAR;
+                        ? Texture.Create("envMapBlend" + i, blendedEnvMapSize, blendedEnvMapSize, PixelFormat.R8G8B8A8, true)
+                        : Texture.CreateCube("envMapBlend" + i, blendedEnvMapSize, blendedEnvMapSize, PixelFormat.R8G8B8A8, true);
 
                     RenderTarget renderTarget = new RenderTarget(texture);
-
-                    // Only cube textures get a depth-stencil attachment.
-                    if (texture.type == TextureType2D.CUBE)
-                        renderTarget.AddDepthStencilAttachment();
-
-                    ((IHardwareRenderTarget)renderTarget).ApplyCreateEvents(7);
-                    ((IHardwareRenderTarget)renderTarget).ApplySetEvents(7);
                     envMapBlendTargets.Add(renderTarget);
                 }
             }
@@ -252,14 +234,14 @@ namespace Ixtarex.Engine
                 foreach (IBLProbeComponent probe in Probes)
                 {
                     // Probes with zero or negative influence are left out.
-                    float influenceWeight = probe.GetInfluenceFactor(renderInfo.TrueCamera);
+                    float influenceWeight = probe.GetInfluenceFactor(renderInfo.Camera);
                     if (influenceWeight > 0.0f)
                     {
                         // Distance is measured from the POI when one is set, otherwise from the
                         // camera eye.
                         Vector3 position =
-                            poi != null ? poi.globalTransform.position : renderInfo.TrueCamera.globalEyePosition;
-                        float distance = Vector3.Distance(position, probe.globalTransform.position);
+                            poi != null ? poi.WorldPosition : renderInfo.Camera.GameObject.WorldPosition;
+                        float distance = Vector3.Distance(position, probe.GameObject.WorldPosition);
                         if (list == null)
                             list = new List<EnvMapBlendEntry>(K + 1);
                         list.Add(new EnvMapBlendEntry(probe, distance, influenceWeight));
@@ -286,6 +268,30 @@ namespace Ixtarex.Engine
 
                 BlendEnvMaps(list);
             }
+        }
+
+        /// <summary>
+        /// Nearest first, each probe covers what the probes before it left uncovered by its
+        /// influence; the last one takes the rest, so the weights add up to 1. At most K + 1 maps
+        /// blend. The heaviest one is the environment map in use.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void BlendEnvMaps(List<EnvMapBlendEntry> list)
+        {
+            int count = System.Math.Min(list.Count, K + 1);
+            float uncovered = 1.0f;
+            EnvMapBlendEntry heaviest = null;
+            for (int i = 0; i < count; i++)
+            {
+                EnvMapBlendEntry entry = list[i];
+                entry.BlendWeight = i == count - 1 ? uncovered : uncovered * entry.InfluenceWeight;
+                uncovered -= entry.BlendWeight;
+                if (heaviest == null || entry.BlendWeight > heaviest.BlendWeight)
+                    heaviest = entry;
+            }
+
+            if (heaviest != null && heaviest.Probe != null)
+                ApplyEnvMap(heaviest.Probe.EnvMap, heaviest.Probe.EnvMapAverageColor);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -319,14 +325,12 @@ namespace Ixtarex.Engine
         {
             if (envMapBlendTargets == null)
             {
-                Texture.OnFramesToLoad -= SupersampleForIBL;
                 return;
             }
 
             envMapBlendTargets[0].Dispose();
             envMapBlendTargets[1].Dispose();
             envMapBlendTargets = null;
-            Texture.OnFramesToLoad -= SupersampleForIBL;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -336,7 +340,6 @@ namespace Ixtarex.Engine
             // blend mode.
             UpdateMaterials();
             UpdateTargets();
-            Texture.OnFramesToLoad += SupersampleForIBL;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,20 +2,17 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Rendering;
 using Ixtarex.Util;
-using Ixtarex.Util.Configuration;
-using static Ixtarex.Engine.Material;
 
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Base for lighting probes. The environment map is loaded on activation and stops being
-    /// sampled on deactivation.
+    /// Base for lighting probes. The environment map is loaded on activation.
     /// </summary>
     public abstract class IBLProbeComponent : VolumeComponent, IDisposable, IFastAccess
     {
         private Texture envMap;
+        private Color envMapAverageColor;
         protected string envMapPath;
         private int envMapSize;
         private int envMapSupersamplingOrder;
@@ -25,7 +22,6 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
-            // Goes through the setter so that _refreshableCount is decremented.
             EnvMap = null;
         }
 
@@ -35,38 +31,20 @@ namespace Ixtarex.Engine
             LoadEnvMap();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void OnDeactivate()
-        {
-            // The texture stays loaded but is not sampled. Activation loads it again through
-            // LoadEnvMap.
-            envMap?.EnableSampling(false);
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void LoadEnvMap()
         {
-            EnvMap = Texture.LoadAsset(envMapPath, new LoadParams(false, false, true));
-
-            // The mip count comes from envMapSize, not from the loaded texture's dimensions.
-            if (envMap != null)
-                envMap.mipmapLevelsCount = envMap.ComputeMipmapLevelsCount(envMapSize, envMapSize);
+            EnvMap = Texture.Load(envMapPath);
         }
 
         [Browsable(false)]
         public Texture EnvMap
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => envMap;
             set
             {
-                // Keeps _refreshableCount at one per held map. For example, null to A adds 1, A to
-                // B nets 0, A to null subtracts 1, and reassigning A changes nothing.
-                if (envMap != null && envMap != value)
-                    _refreshableCount--;
-
-                if (value != null && value != envMap)
-                    _refreshableCount++;
-
                 envMap = value;
             }
         }
@@ -96,8 +74,9 @@ namespace Ixtarex.Engine
         [EnabledIf("False")]
         public Color EnvMapAverageColor
         {
+            get => envMapAverageColor;
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set => Load("envMapAvgColor", value);
+            set => envMapAverageColor = value;
         }
 
         public int EnvMapSize
@@ -106,11 +85,6 @@ namespace Ixtarex.Engine
             set
             {
                 envMapSize = value;
-
-                // A map that is already loaded gets its mip count recomputed immediately;
-                // otherwise the new size applies at the next load.
-                if (envMap != null)
-                    envMap.mipmapLevelsCount = envMap.ComputeMipmapLevelsCount(value, value);
             }
         }
 

@@ -830,6 +830,22 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Loads a material file ("file#material") through the engine; null when the engine has
+        /// no such material.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Material Load(string fileName)
+        {
+            IntPtr glitchMaterial = Material_CreateMaterialFromFile_private(fileName);
+            if (glitchMaterial == IntPtr.Zero)
+                return null;
+
+            Material material = new Material(glitchMaterial, true);
+            material.InitModifiers();
+            return material;
+        }
+
+        /// <summary>
         /// Takes an existing native pointer without calling AddRef. Pass autoRelease true only when
         /// the caller hands over a reference that this wrapper should release on Dispose.
         /// InitModifiers is not called here, so TechniqueModifiers stays empty until a derived

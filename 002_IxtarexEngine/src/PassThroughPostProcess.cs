@@ -8,6 +8,13 @@ namespace Ixtarex.Engine
     [Component("Graphics/Post Process/Pass Through", false)]
     public class PassThroughPostProcess : PostProcessComponent, IFastAccess
     {
+        /// <summary>
+        /// No material: the source goes through as it is.
+        /// </summary>
+        public PassThroughPostProcess() : base(null)
+        {
+        }
+
         #region Fast Access
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 

@@ -42,8 +42,6 @@ namespace Ixtarex.Engine
             {
                 // Subclass parameters are applied again whenever the material data changes.
                 material.DataChanged += material_DataChanged;
-                material.SRGB = true;
-                material.Use(parent);
             }
         }
 
@@ -70,8 +68,8 @@ namespace Ixtarex.Engine
 
         public virtual int PostProcessPassCount
         {
-            // Zero with no material, and zero when the material reports no passes.
-            get { return material != null && material.PassCount > 0 ? material.PassCount : 0; }
+            // One pass while enabled, none without a material.
+            get { return PostProcessEnabled ? 1 : 0; }
         }
 
         protected virtual void UpdateMaterialParameters(Material material)

@@ -87,6 +87,14 @@ namespace Ixtarex.Engine
 			internal set { this.width = value; }
 		}
 
+		/// <summary>
+		/// The device that the view is drawn with.
+		/// </summary>
+		public GraphicsDevice GraphicsDevice
+		{
+			get { return GraphicsDevice.Instance; }
+		}
+
 		public int Height
 		{
 			get { return this.height; }

@@ -447,6 +447,24 @@ namespace Ixtarex.Engine
         /// Constructor with a native glitch object.
         /// </summary>
         /// <summary>
+        /// Creates an empty 2D texture in the engine, as render targets draw into.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Texture Create(string name, int width, int height, PixelFormat format, bool mipMaps)
+        {
+            return new Texture(Texture_CreateGlitchTexture_private(name, width, height, (glitch.video.E_PIXEL_FORMAT)format, mipMaps, false), true);
+        }
+
+        /// <summary>
+        /// Creates an empty cube map in the engine.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Texture CreateCube(string name, int width, int height, PixelFormat format, bool mipMaps)
+        {
+            return new Texture(Texture_CreateGlitchTextureCube_private(name, width, height, (glitch.video.E_PIXEL_FORMAT)format, mipMaps), true);
+        }
+
+        /// <summary>
         /// Loads a texture file through the engine; null when the engine has no such file.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine
@@ -12,7 +11,7 @@ namespace Ixtarex.Engine
     public abstract class VolumeComponent : Component, Volume, IFastAccess
     {
         /// <summary>
-        /// All setters here skip writes that Mathf.Approx deems equal to the current value.
+        /// All setters here skip writes that Math.Approximately deems equal to the current value.
         /// </summary>
         private float transitionLength;
 
@@ -22,10 +21,32 @@ namespace Ixtarex.Engine
             get { return transitionLength; }
             set
             {
-                if (Mathf.Approx (transitionLength, value))
+                if (Math.Approximately (transitionLength, value))
                     return;
                 transitionLength = value;
             }
+        }
+
+        public abstract float GetInfluenceFactor (Vector3 position);
+
+        /// <summary>
+        /// The influence on what a camera sees, taken at the camera's position.
+        /// </summary>
+        public float GetInfluenceFactor (CameraComponent camera)
+        {
+            return GetInfluenceFactor (camera.GameObject.WorldPosition);
+        }
+
+        /// <summary>
+        /// 1 up to the inner distance, 0 from the outer distance on, linear in between.
+        /// </summary>
+        protected static float Falloff (float distance, float inner, float outer)
+        {
+            if (distance <= inner)
+                return 1f;
+            if (distance >= outer)
+                return 0f;
+            return (outer - distance) / (outer - inner);
         }
     }
 
@@ -41,7 +62,7 @@ namespace Ixtarex.Engine
         {
             set
             {
-                if (Mathf.Approx (innerRadius, value))
+                if (Math.Approximately (innerRadius, value))
                     return;
                 innerRadius = value;
             }
@@ -52,16 +73,21 @@ namespace Ixtarex.Engine
         {
             set
             {
-                if (Mathf.Approx (radius, value))
+                if (Math.Approximately (radius, value))
                     return;
                 radius = value;
 
                 // If TransitionLength exceeds innerRadius, innerRadius is raised to it, capped at
                 // the new radius. Example: TransitionLength 2 and innerRadius 1 give innerRadius 2
                 // after setting radius 5, and 1.5 after setting radius 1.5.
-                if (Mathf.Greater (TransitionLength, innerRadius))
-                    innerRadius = Mathf.Min (TransitionLength, radius);
+                if (TransitionLength > innerRadius)
+                    innerRadius = System.Math.Min (TransitionLength, radius);
             }
+        }
+
+        public override float GetInfluenceFactor (Vector3 position)
+        {
+            return Falloff (Vector3.Distance (position, GameObject.WorldPosition), innerRadius, radius);
         }
     }
 
@@ -77,7 +103,7 @@ namespace Ixtarex.Engine
         {
             set
             {
-                if (Mathf.Approx (innerBoxRatio, value))
+                if (Math.Approximately (innerBoxRatio, value))
                     return;
                 innerBoxRatio = value;
             }
@@ -88,11 +114,24 @@ namespace Ixtarex.Engine
         {
             set
             {
-                // Uses the AxisBox3 overload of Mathf.Approx.
-                if (Mathf.Approx (box, value))
+                if (box.Equals (value))
                     return;
                 box = value;
             }
+        }
+
+        /// <summary>
+        /// The box is around the object's position; the inner box is the box scaled by
+        /// InnerBoxRatio about its centre. The distance is taken along the axis where the point
+        /// is farthest out, as a share of the box's half size.
+        /// </summary>
+        public override float GetInfluenceFactor (Vector3 position)
+        {
+            Vector3 center = GameObject.WorldPosition + (box.Min + box.Max) * 0.5f;
+            Vector3 half = (box.Max - box.Min) * 0.5f;
+            Vector3 offset = position - center;
+            float distance = System.Math.Max (System.Math.Abs (offset.X) / half.X, System.Math.Max (System.Math.Abs (offset.Y) / half.Y, System.Math.Abs (offset.Z) / half.Z));
+            return Falloff (distance, innerBoxRatio, 1f);
         }
     }
 

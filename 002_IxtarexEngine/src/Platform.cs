@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// The platform's views as the engine knows them.
+    /// </summary>
+    public static class Platform
+    {
+        [DllImport("__Internal", EntryPoint = "Platform_GetMainViewHandle", CallingConvention = CallingConvention.Cdecl)]
+        private static extern IntPtr Platform_GetMainViewHandle();
+
+        /// <summary>
+        /// The native handle of the view the game is shown in.
+        /// </summary>
+        public static IntPtr MainViewHandle
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return Platform_GetMainViewHandle(); }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtarex.Engine.Rendering
+{
+    /// <summary>
+    /// The environment map settings of the image based lighting.
+    /// </summary>
+    public interface IEnvMapConfig
+    {
+    }
+}
