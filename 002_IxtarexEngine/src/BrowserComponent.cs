@@ -3,11 +3,9 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using System.ComponentModel;
-using Ixtarex.Native;
 using Ixtarex.Util;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Synchronization;
 
 namespace Ixtarex.Engine
 {
@@ -210,31 +208,6 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
-			{
-				// The browser is set up only after the ads network is in a known state. If it is
-				// already running, it is deinitialised first and the browser starts from that
-				// callback. Otherwise this waits for NetworkState to change. With no game or no
-				// ads component, the browser is never initialised from here.
-				var game=GameManager._Instance;
-				if(game!=null)
-				{
-					var ads=game._Ads;
-					if(ads!=null)
-					{
-						if(ads.NetworkState==NetworkState.Running)
-						{
-							GameManager.deInitCustomNetwork(DeinitAdsCallback);
-						} else
-						{
-							if(XDebug.logAll)
-								ads.Log("BrowserComponent.Ads waiting for PropertyChanged...");
-							// This handler removes itself once NetworkState reaches Running, so
-							// initInGameBrowser runs once along this path.
-							ads.PropertyChanged+=Ads_PropertyChanged;
-						}
-					}
-				}
-			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -245,56 +218,16 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			if(XDebug.logAll)
-				Log("BrowserComponent.dtor");
-			// After this the native callbacks stop raising events, but calls through (nint)this
+			// After this the native callbacks stop raising events, but calls through self
 			// are not guarded by the disposed flag.
 			Dispose2(true);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		void Ads_PropertyChanged(Component sender, string propertyName)
-		{
-			if(XDebug.logAll)
-				Log("BrowserComponent.Ads_PropertyChanged sender {}, propertyName {}", sender, propertyName);
-			if(propertyName=="NetworkState")
-			{
-				// The sender may not be an AdsComponent, so the game's ads component is used
-				// instead. This assumes GameManager._Instance is set.
-				var ads=(sender as AdsComponent)??GameManager._Instance._Ads;
-				if(ads!=null)
-				{
-					var nstate=ads.NetworkState;
-					if(XDebug.logAll)
-						Log("BrowserComponent.Ads_PropertyChanged ads.NetworkState {}", nstate);
-					if(nstate==NetworkState.Running)
-					{
-						// Unsubscribe before init, so a further NetworkState change during init
-						// cannot start the browser a second time.
-						ads.PropertyChanged-=Ads_PropertyChanged;
-						initInGameBrowser();
-					}
-				}
-			}
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		void DeinitAdsCallback()
-		{
-			if(XDebug.logAll)
-				Log("BrowserComponent.DeinitAdsCallback");
-			initInGameBrowser();
-		}
 		#endregion
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
 		{
-			if(XDebug.logAll)
-				sender.Log("BrowserComponent.Authentication.OpenSessionSucceded userId {}, session {}", session.userId, session);
-			// Every successful session open runs the ban and marketing-site check again, not just
-			// the first.
-			checkBanStateAndArchivedMarketingSite(session);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -316,10 +249,7 @@ namespace Ixtarex.Engine
 			{
 				// The native setter runs only from the callback, with the index it produces for
 				// the culture name.
-				Utils.parseIndexForNativeIGB(to.ToString(), (index) =>
-				{
-					SetGameLanguage_private(to.ToString(), index);
-				});
+				SetGameLanguage_private(to.ToString(), World.Localization.Language.LanguageIndex);
 			}
 		}
 
@@ -341,10 +271,7 @@ namespace Ixtarex.Engine
 		{
 			// More-games is shown only once a language index is produced for the current language.
 			// The call uses the game library's version parameter.
-			Utils.parseIndexForNativeIGB(Localization.Language.ToString(), (index) =>
-			{
-				ShowMoreGames_private(gameLibrary.APP_ParamVersion, index);
-			});
+			ShowMoreGames_private(GameApplication.IgpVersion, World.Localization.Language.LanguageIndex);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -352,7 +279,7 @@ namespace Ixtarex.Engine
 		{
 			// The native store review prompt is preferred where native code allows it. Otherwise
 			// the review page opens in the in-game browser, not the external one.
-			if(BrowserComponent_CanShowNativeReviewPrompt((nint)this))
+			if(BrowserComponent_CanShowNativeReviewPrompt(self))
 				ShowNativeReviewPrompt();
 			else
 				ShowGameReview(false);
@@ -396,10 +323,8 @@ namespace Ixtarex.Engine
 			// Native code passes back the instance id given at construction, which must be a
 			// GCHandle to this component; the cast fails if the handle targets another type.
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnRefreshNews unreadNews {}, url {}, instance {}, impl {}, impl._NewsRefreshed {}", unreadNews, impl.lastOnRefreshNewsUrl, instance, impl, (!impl.disposed?impl._NewsRefreshed+"":""));
 			// Events are dropped once disposed, because native code can still call back after
-			// OnDestroy; the log line above reads the instance whether or not it is disposed.
+			// OnDestroy.
 			if(!impl.disposed)
 				impl._NewsRefreshed?.Invoke(unreadNews);
 		}
@@ -411,8 +336,6 @@ namespace Ixtarex.Engine
 		static void OnFacebookShareLink(int instance, string p1)
 		{
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnFacebookShareLink p1 {}, instance {}, impl {}, impl._FacebookShareLink {}", p1, instance, impl, (!impl.disposed?impl._FacebookShareLink+"":""));
 			if(!impl.disposed)
 				impl._FacebookShareLink?.Invoke(p1);
 		}
@@ -424,8 +347,6 @@ namespace Ixtarex.Engine
 		static void OnModalWebView(int instance, string p1, string p2)
 		{
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnModalWebView p1 {}, p2 {}, instance {}, impl {}, impl._ModalWebView {}", p1, p2, instance, impl, (!impl.disposed?impl._ModalWebView+"":""));
 			if(!impl.disposed)
 				impl._ModalWebView?.Invoke(p1, p2);
 		}
@@ -437,8 +358,6 @@ namespace Ixtarex.Engine
 		static void OnReward(int instance, string rewardType, bool delivered)
 		{
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnReward rewardType {}, delivered {}, instance {}, impl {}, impl._RewardReceived {}", rewardType, delivered, instance, impl, (!impl.disposed?impl._RewardReceived+"":""));
 			if(!impl.disposed)
 				impl._RewardReceived?.Invoke(rewardType, delivered);
 		}
@@ -454,8 +373,6 @@ namespace Ixtarex.Engine
 		static void OnIgbStart(int instance)
 		{
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnIgbStart instance {}, impl {}, impl._IgbStarted {}", instance, impl, (!impl.disposed?impl._IgbStarted+"":""));
 			if(!impl.disposed)
 				impl._IgbStarted?.Invoke();
 		}
@@ -467,8 +384,6 @@ namespace Ixtarex.Engine
 		static void OnIgbExit(int instance)
 		{
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnIgbExit instance {}, impl {}, impl._IgbExited {}", instance, impl, (!impl.disposed?impl._IgbExited+"":""));
 			if(!impl.disposed)
 				impl._IgbExited?.Invoke();
 		}
@@ -480,8 +395,6 @@ namespace Ixtarex.Engine
 		static void OnFreemiumIgpStateChanged(int instance, bool onScreen)
 		{
 			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
-			if(XDebug.logAll)
-				impl.Log("BrowserComponent.OnFreemiumIgpStateChanged onScreen {}, instance {}, impl {}, impl._FreemiumIgpStateChanged {}", onScreen, instance, impl, (!impl.disposed?impl._FreemiumIgpStateChanged+"":""));
 			if(!impl.disposed)
 				impl._FreemiumIgpStateChanged?.Invoke(onScreen);
 		}
@@ -501,7 +414,7 @@ namespace Ixtarex.Engine
 				// so callers never see the exception.
 				try { SetUserAge_private(userAge); }
 				catch(Exception iexc)
-				{ Log(new Error("Badly formatted user age {}", userAge), iexc); }
+				{ Ixtarex.Log.Error("Badly formatted user age " + userAge, exception: iexc); }
 			}
 		}
 		#endregion
@@ -516,7 +429,7 @@ namespace Ixtarex.Engine
 			{
 				try { SetUserGender_private(gender); }
 				catch(Exception iexc)
-				{ Log(new Error("Badly formatted user gender {}", gender), iexc); }
+				{ Ixtarex.Log.Error("Badly formatted user gender " + gender, exception: iexc); }
 			}
 		}
 		#endregion
@@ -589,8 +502,6 @@ namespace Ixtarex.Engine
 					{
 						if(disposing)
 						{
-							if(XDebug.logAll)
-								Log("BrowserComponent.Dispose2");
 							// Disposing handlers run only for explicit disposal, and before the
 							// native object is destroyed, so they can still call into it.
 							this.disposing?.Invoke();
@@ -629,7 +540,7 @@ namespace Ixtarex.Engine
 			// All values go to native code in this order, with gameLanguageIndex paired with
 			// gameLanguage. Reordering the parameters here or in the extern breaks the call
 			// without a compile error.
-			BrowserComponent_InitInGameBrowser_private((nint)this, gameCode, gameVersion, gameLanguage, gameLanguageIndex, clientId, baseUrl, anonymous, userAge, apiKey, domainName, appId, hdidfv, xboxID);
+			BrowserComponent_InitInGameBrowser_private(self, gameCode, gameVersion, gameLanguage, gameLanguageIndex, clientId, baseUrl, anonymous, userAge, apiKey, domainName, appId, hdidfv, xboxID);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_Construct")]
@@ -644,7 +555,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OpenURL_private(string url, [MarshalAs(UnmanagedType.U1)] bool ingame)
 		{
-			BrowserComponent_OpenURL_private((nint)this, url, ingame);
+			BrowserComponent_OpenURL_private(self, url, ingame);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_OpenURL_private")]
@@ -654,7 +565,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowCustomerCare()
 		{
-			BrowserComponent_ShowCustomerCare((nint)this);
+			BrowserComponent_ShowCustomerCare(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowCustomerCare")]
@@ -664,7 +575,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowCustomerCareWithBanType(int type)
 		{
-			BrowserComponent_ShowCustomerCareWithBanType((nint)this, type);
+			BrowserComponent_ShowCustomerCareWithBanType(self, type);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowCustomerCareWithBanType")]
@@ -674,7 +585,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowNews()
 		{
-			BrowserComponent_ShowNews((nint)this);
+			BrowserComponent_ShowNews(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowNews")]
@@ -684,7 +595,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowForum()
 		{
-			BrowserComponent_ShowForum((nint)this);
+			BrowserComponent_ShowForum(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowForum")]
@@ -694,7 +605,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowTermsOfUse_private()
 		{
-			BrowserComponent_ShowTermsOfUse_private((nint)this);
+			BrowserComponent_ShowTermsOfUse_private(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowTermsOfUse_private")]
@@ -704,7 +615,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowPrivacyPolicy_private()
 		{
-			BrowserComponent_ShowPrivacyPolicy_private((nint)this);
+			BrowserComponent_ShowPrivacyPolicy_private(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowPrivacyPolicy_private")]
@@ -714,7 +625,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowEULA_private()
 		{
-			BrowserComponent_ShowEULA_private((nint)this);
+			BrowserComponent_ShowEULA_private(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowEULA_private")]
@@ -724,7 +635,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowFacebookShare([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowFacebookShare((nint)this, showInExternalBrowser);
+			BrowserComponent_ShowFacebookShare(self, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowFacebookShare")]
@@ -734,7 +645,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowFacebookPage([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowFacebookPage((nint)this, showInExternalBrowser);
+			BrowserComponent_ShowFacebookPage(self, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowFacebookPage")]
@@ -744,7 +655,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowGameUpdate([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowGameUpdate((nint)this, showInExternalBrowser);
+			BrowserComponent_ShowGameUpdate(self, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowGameUpdate")]
@@ -754,7 +665,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowGameReview([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_ShowGameReview((nint)this, showInExternalBrowser);
+			BrowserComponent_ShowGameReview(self, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowGameReview")]
@@ -764,7 +675,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ShowNativeReviewPrompt()
 		{
-			BrowserComponent_ShowNativeReviewPrompt((nint)this);
+			BrowserComponent_ShowNativeReviewPrompt(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowNativeReviewPrompt")]
@@ -779,7 +690,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowMoreGames_private(string version, int langIndex)
 		{
-			BrowserComponent_ShowMoreGames_private((nint)this, version, langIndex);
+			BrowserComponent_ShowMoreGames_private(self, version, langIndex);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowMoreGames_private")]
@@ -790,7 +701,7 @@ namespace Ixtarex.Engine
 		public void RefreshNews()
 		{
 			// The unread count is delivered later through NewsRefreshed, not returned.
-			BrowserComponent_RefreshNews((nint)this);
+			BrowserComponent_RefreshNews(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_RefreshNews")]
@@ -803,7 +714,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GetFacebookShareLink([MarshalAs(UnmanagedType.U1)] bool showInExternalBrowser)
 		{
-			BrowserComponent_GetFacebookShareLink((nint)this, showInExternalBrowser);
+			BrowserComponent_GetFacebookShareLink(self, showInExternalBrowser);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_GetFacebookShareLink")]
@@ -813,7 +724,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void QuitIGB()
 		{
-			BrowserComponent_QuitIGB((nint)this);
+			BrowserComponent_QuitIGB(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_QuitIGB")]
@@ -825,7 +736,7 @@ namespace Ixtarex.Engine
 		{
 			// webView is a native view handle passed through unchanged. The result comes back
 			// later through the ModalWebView event.
-			BrowserComponent_ShowModalWebView((nint)this, jsonParams, webView);
+			BrowserComponent_ShowModalWebView(self, jsonParams, webView);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_ShowModalWebView")]
@@ -835,7 +746,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CancelModalWebView()
 		{
-			BrowserComponent_CancelModalWebView((nint)this);
+			BrowserComponent_CancelModalWebView(self);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_CancelModalWebView")]
@@ -845,7 +756,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetGameLanguage_private(string language, int languageIndex)
 		{
-			BrowserComponent_SetGameLanguage_private((nint)this, language, languageIndex);
+			BrowserComponent_SetGameLanguage_private(self, language, languageIndex);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetGameLanguage_private")]
@@ -855,7 +766,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetBaseURL_private(string baseURL)
 		{
-			BrowserComponent_SetBaseURL_private((nint)this, baseURL);
+			BrowserComponent_SetBaseURL_private(self, baseURL);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetBaseURL_private")]
@@ -865,7 +776,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetUserAge_private(int userAge)
 		{
-			BrowserComponent_SetUserAge_private((nint)this, userAge);
+			BrowserComponent_SetUserAge_private(self, userAge);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetUserAge_private")]
@@ -875,7 +786,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetUserGender_private(string gender)
 		{
-			BrowserComponent_SetUserGender_private((nint)this, gender);
+			BrowserComponent_SetUserGender_private(self, gender);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetUserGender_private")]
@@ -885,7 +796,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetCredential_private(string type, string id)
 		{
-			BrowserComponent_SetCredential_private((nint)this, type, id);
+			BrowserComponent_SetCredential_private(self, type, id);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetCredential_private")]
@@ -895,7 +806,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetHelpShiftButtonState_private([MarshalAs(UnmanagedType.U1)] bool isChatButtonActive)
 		{
-			BrowserComponent_SetHelpShiftButtonState_private((nint)this, isChatButtonActive);
+			BrowserComponent_SetHelpShiftButtonState_private(self, isChatButtonActive);
 		}
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint = "BrowserComponent_SetHelpShiftButtonState_private")]
@@ -922,19 +833,19 @@ namespace Ixtarex.Engine
 		public int NumberOfUnreadNews
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return BrowserComponent_GetNumberOfUnreadNews((nint)this); }
+			get { return BrowserComponent_GetNumberOfUnreadNews(self); }
 		}
 
 		public bool IsInGameBrowserInitialized
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return BrowserComponent_GetIsInGameBrowserInitialized((nint)this); }
+			get { return BrowserComponent_GetIsInGameBrowserInitialized(self); }
 		}
 
 		public bool IsInGameBrowserDisplayed
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return BrowserComponent_GetIsInGameBrowserDisplayed((nint)this); }
+			get { return BrowserComponent_GetIsInGameBrowserDisplayed(self); }
 		}
 	}
 }

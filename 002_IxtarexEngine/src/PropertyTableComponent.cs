@@ -1,6 +1,7 @@
 using Ixtarex.Templates;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.Util;
@@ -30,9 +31,13 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The owning object takes the values of the table's row whose first cell is its name.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            RefreshTable();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,43 +45,31 @@ namespace Ixtarex.Engine
         {
             // Base refresh runs before anything the subclass adds.
             base.RefreshTable();
+            table = null;
+            if (Database != null && tableName != null)
+            {
+                Database.Tables.TryGetValue(tableName, out table);
+            }
+            if (table != null)
+            {
+                ApplyPropertiesFromRow(table.Rows.FirstOrDefault(row => row != null && row.Length > 0 && Equals(row[0], GameObject.Name)));
+            }
         }
 
         public event Database.Table.PropertyApplied OnPropertyApplied;
 
         /// <summary>
-        /// Does nothing when table or row is null. The row's last Properties.Count entries line up
-        /// with the table properties. For example, a 5-entry row and 3 properties skips entries 0
-        /// and 1 and maps entries 2, 3 and 4 to properties 0, 1 and 2. A row shorter than
-        /// Properties.Count leaves the first properties unset.
+        /// Does nothing when table or row is null. Each component of the owning object takes the
+        /// row's values in the table's property columns (see Database.Table.ApplyRowToComponentProperties).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ApplyPropertiesFromRow(System.Object[] row)
         {
             if (table != null && row != null)
             {
-                int cur_propOffset = 0;
-                int row_Length = row.Length;
-
-                for (int i = 0; i < row_Length; i++)
+                foreach (Component component in GameObject.Components)
                 {
-                    int prop_Index = i - row_Length + table.Properties.Count;
-                    if (prop_Index < 0 || prop_Index >= table.Properties.Count)
-                        continue;
-
-                    // cur_propOffset never moves backwards. The object's properties must therefore
-                    // appear in the same order as the table's, or later names are not found.
-                    while (cur_propOffset < gameObject.properties.Count)
-                    {
-                        if (table.Properties[prop_Index].name == gameObject.properties[cur_propOffset].Name)
-                        {
-                            // Every row entry must be a string or null. Any other type throws
-                            // InvalidCastException.
-                            gameObject.properties[cur_propOffset].ValueString = (String)row[i];
-                            break;
-                        }
-                        cur_propOffset++;
-                    }
+                    table.ApplyRowToComponentProperties(row, component, OnPropertyApplied);
                 }
             }
         }

@@ -56,16 +56,31 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void database_TablesLoaded(object sender, EventArgs e)
         {
+            RefreshTable();
+            OnTableRefreshed();
         }
 
+        /// <summary>
+        /// Reads the database of DatabasePath and follows its reloads.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            if (!String.IsNullOrEmpty(this.databasePath))
+            {
+                Database = Database.Load(this.databasePath);
+                Database.TablesLoaded += database_TablesLoaded;
+                RefreshTable();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            if (Database != null)
+            {
+                Database.TablesLoaded -= database_TablesLoaded;
+            }
         }
 
         /// <summary>
@@ -75,7 +90,18 @@ namespace Ixtarex.Engine
         public System.Collections.Generic.Dictionary<System.String, System.String> Table_Values
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get
+            {
+                var values = new System.Collections.Generic.Dictionary<System.String, System.String>();
+                if (Database != null)
+                {
+                    foreach (System.String name in Database.Tables.Keys)
+                    {
+                        values[name] = name;
+                    }
+                }
+                return values;
+            }
         }
 
         /// <summary>
@@ -84,6 +110,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void RefreshTable()
         {
+            // Typed views of the old tables no longer hold.
+            tableCache = new System.Collections.Generic.Dictionary<System.String, Ixtarex.Engine.TableLoader.TableBase>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -76,12 +76,11 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Forgets a database: a later Load reads its file again.
+        /// Empties a database and drops it from the shared ones: a later Load reads its file again.
         /// </summary>
         public static void UnloadDatabase(Database db)
         {
-            Database removed;
-            databases.TryRemove(db.file, out removed);
+            databases.TryRemove(new KeyValuePair<string, Database>(db.file, db));
             db.Tables = new Dictionary<string, Table>();
         }
 

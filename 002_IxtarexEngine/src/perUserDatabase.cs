@@ -30,6 +30,22 @@ namespace Ixtarex.Engine
 
 		static ConcurrentDictionary<string, Database> databases = new ConcurrentDictionary<string, Database>();
 
+        /// <summary>
+        /// Reads a data file's database for one user, apart from the shared one and from other
+        /// users' (their CRM changes differ), and announces it.
+        /// </summary>
+        public static Database LoadDatabase(Credential credential, string databasePath)
+        {
+            Database database = databases.GetOrAdd(databasePath + credential.GetHashCode().ToString(), key =>
+            {
+                Database db = new Database(databasePath);
+                db.LoadTables();
+                return db;
+            });
+            DatabaseLoaded?.Invoke(new DatabaseLoadedArgs(database, credential));
+            return database;
+        }
+
         public static void UnloadDatabases(Credential credential)
         {
             // A key matches when its text ends with the credential's GetHashCode() as a string.
