@@ -26,6 +26,7 @@ namespace Ixtarex.Engine
 		private bool hasActiveProcess;
 		private RenderTarget deferredTarget;
 		private IDeferredRenderer deferredComponent;
+		private RenderInfo renderInfo;
 
 		/// <summary>
 		/// Subscribes to static events, which keep this instance reachable until Dispose
@@ -56,15 +57,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ResetGameSwfTargets()
 		{
-			TalrolinEntryPoint.resetGame();
 		}
 
 		// Required to work with virtual/fixed resolution
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GetDimensions(out int targetWidth, out int targetHeight)
 		{
-			// With render-to-target support both outputs are -1; otherwise they are the visual
-			// resolution truncated toward zero, e.g. 1279.6 becomes 1279.
+			// With render-to-target support both outputs are -1; otherwise they are the viewport
+			// size in pixels.
 			if (PostProcessManager_QueryFeature(glitch.video.E_VIDEO_DRIVER_FEATURE.EVDF_RENDER_TO_TARGET))
 			{
 				targetWidth = -1;
@@ -72,8 +72,8 @@ namespace Ixtarex.Engine
 			}
 			else
 			{
-				targetWidth = (int) Device.VisualResolution.X;
-				targetHeight = (int) Device.VisualResolution.Y;
+				targetWidth = PlatformInfo.ViewportPixelWidth;
+				targetHeight = PlatformInfo.ViewportPixelHeight;
 			}
 		}
 
@@ -83,8 +83,10 @@ namespace Ixtarex.Engine
 		{
 			// Handlers are added on every call, including the call PrepareTargets makes when the
 			// scale changes.
-			world.OnBeginRenderLayer += World_OnBeginRenderLayer;
-			world.OnEndRenderLayer += World_OnEndRenderLayer;
+			World.OnBeginRenderLayer += World_OnBeginRenderLayer;
+			World.OnEndRenderLayer += World_OnEndRenderLayer;
+
+			BuildChain(world);
 
 			// The main target is acquired once and kept across later calls.
 			if (mainTarget == null)
@@ -138,16 +140,8 @@ namespace Ixtarex.Engine
             deferredTarget = AcquireRenderTarget(initialTargetWidth, initialTargetHeight, renderTargetPixelFormat, true, RenderTargetDepthPixelFormat);
 
 			// Set this as the main target
-			PushRenderTarget_private(deferredTarget.Texture.pointer);
+			PushRenderTarget_private(deferredTarget.AttachedTexture.Handle);
 			began = true;
-
-			string currentCounterName = "";
-			if (PerformanceCounter.Enabled)
-			{
-				DrawStats counter = WorldRenderer.Current.Profiling.GetCounter(currentCounterName);
-				counter.customCounter.Record(deferredTarget.Texture.pointer);
-				counter.customCounter.Context = RenderContext.ScreenSpace;
-			}
 
 			// Cleared after the push so the clear hits the deferred target's buffers.
 			ClearBuffers_private();
@@ -170,18 +164,7 @@ namespace Ixtarex.Engine
 				PopRenderTarget_private();
 				began = false;
 
-				string currentCounterName = "";
-				if (PerformanceCounter.Enabled)
-				{
-					DrawStats counter = WorldRenderer.Current.Profiling.GetCounter(currentCounterName);
-					counter.customCounter.Record(deferredTarget.Texture.pointer);
-					counter.customCounter.Context = RenderContext.ScreenSpace;
-				}
-
-				Color colorKey = new Color(255, 0, 255);
-				// One tenth of one 8-bit step: 1/255 × 1/10 ≈ 0.000392.
-				float colorTolerance = (1.0f / 255.0f) * (1.0f / 10.0f);
-				deferredComponent.OnRender(deferredTarget, mainTarget, glitch.video.TRANSITION_OPERATION.ETO_MAX, null, colorKey, colorTolerance);
+				deferredComponent.PostProcess(deferredTarget, mainTarget, renderInfo, 0);
 
 				// Flip targets to have the previous render results as source for the effects
 				RenderTarget oldTarget = mainTarget;
@@ -223,20 +206,126 @@ namespace Ixtarex.Engine
 
 			// A dirty deferred target is ended before the main target's dirty check.
 			if (mainTarget.IsDirty)
-				EndPostProcess(WorldRenderer.Current.World);
+				EndPostProcess(world);
 
 			// Acquire target for reading in case of changes
 			if (lastRenderTargetScale != renderTargetSizeScale)
-				BeginPostProcess(WorldRenderer.Current.World);
+				BeginPostProcess(world);
 
 			// Re-acquires the deferred target when deferred mode is on but none is held.
 			if (Deferred && deferredTarget == null)
 				BeginDeferred();
 		}
 
+		/// <summary>
+		/// Stops following the render layers and gives the held targets back.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EndPostProcess(World world)
 		{
+			World.OnBeginRenderLayer -= World_OnBeginRenderLayer;
+			World.OnEndRenderLayer -= World_OnEndRenderLayer;
+
+			if (mainTarget != null)
+				ReleaseRenderTarget(mainTarget);
+			mainTarget = null;
+			if (deferredTarget != null)
+				ReleaseRenderTarget(deferredTarget);
+			deferredTarget = null;
+		}
+
+		/// <summary>
+		/// The chain is the camera's post processes in the order of its components, each after the
+		/// render layer it names (the default layer when the name is no layer of World.RenderLayer).
+		/// A deferred renderer among them composes the deferred target instead.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BuildChain(World world)
+		{
+			this.world = world;
+			CameraComponent camera = world.MainCamera;
+			renderInfo = new RenderInfo { Camera = camera, PostProcessVisible = true };
+			processQueue = new Queue<Tuple<int, IPostProcess>>();
+			deferredComponent = null;
+			if (camera == null || camera.GameObject == null)
+				return;
+
+			foreach (IPostProcess process in camera.GameObject.Components.OfType<IPostProcess>())
+			{
+				if (process is IDeferredRenderer)
+				{
+					deferredComponent = deferredComponent ?? (IDeferredRenderer)process;
+					continue;
+				}
+
+				World.RenderLayer layer;
+				if (!Enum.TryParse(process.RenderLayer, out layer))
+					layer = World.RenderLayer.Default;
+				processQueue.Enqueue(Tuple.Create((int)layer, process));
+			}
+		}
+
+		private World world;
+
+		/// <summary>
+		/// True while the camera has a deferred renderer.
+		/// </summary>
+		public bool Deferred
+		{
+			get { return deferredComponent != null; }
+		}
+
+		public static PixelFormat RenderTargetDepthPixelFormat { get; set; }
+
+		/// <summary>
+		/// A target of the given size (the viewport's for -1); shared targets reuse a released one
+		/// of the same size and format.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private RenderTarget AcquireRenderTarget(int width, int height, PixelFormat format, bool depth, PixelFormat depthFormat)
+		{
+			if (width < 0)
+				width = PlatformInfo.ViewportPixelWidth;
+			if (height < 0)
+				height = PlatformInfo.ViewportPixelHeight;
+
+			if (targets == null)
+				targets = new List<RenderTarget>();
+			if (shareTargets)
+			{
+				RenderTarget free = targets.FirstOrDefault(t => t.Width == width && t.Height == height && t.ColorFormat == format && t.HasDepth == depth);
+				if (free != null)
+				{
+					targets.Remove(free);
+					return free;
+				}
+			}
+
+			targetsCount++;
+			return RenderTarget.Create("PostProcessTarget" + targetsCount, width, height, format, 1, depth);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ReleaseRenderTarget(RenderTarget target)
+		{
+			if (shareTargets)
+			{
+				if (targets == null)
+					targets = new List<RenderTarget>();
+				targets.Add(target);
+			}
+			else
+				target.Dispose();
+		}
+
+		/// <summary>
+		/// A process whose component was destroyed lets its material go.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void DestroyProcess(IPostProcess process)
+		{
+			if (process is Component component && component.Destroyed)
+				(process as IDisposable)?.Dispose();
 		}
 
 		// Apply post-processing / effects to a defined layer
@@ -258,9 +347,7 @@ namespace Ixtarex.Engine
 					// Sets targets count to 0 when recalled
 					targetsCount = 0;
 				
-				Color colorKey = new Color(255, 0, 255);
-				float colorTolerance = (1.0f / 255.0f) * (1.0f / 10.0f);
-				deferredComponent.OnRender(deferredTarget, mainTarget, glitch.video.TRANSITION_OPERATION.ETO_MAX, null, colorKey, colorTolerance);
+				deferredComponent.PostProcess(deferredTarget, mainTarget, renderInfo, 0);
 
 				// Flip targets to have the previous render results as source for the effects
 				RenderTarget tempTarget = mainTarget;
@@ -273,42 +360,23 @@ namespace Ixtarex.Engine
 			// Holds temporary targets acquired for chained processes; all are released after the
 			// loop, while mainTarget and deferredTarget are kept.
 			Stack<RenderTarget> rendererTargets = new Stack<RenderTarget>();
-			Queue<System.Tuple<int, IPostProcess>> rendererPostProcessQueue = new Queue<System.Tuple<int,IPostProcess>>();
-			// Entered only while some queued process is enabled or enabled when paused.
+			// Entered only while some queued process is enabled.
 			while (true)
 			{
 				// Can exit here, no more processes, we keep the last target in mainTarget
-				if (processQueue.Count(p => p.Item2.Enabled || p.Item2.EnabledWhenPaused) == 0)
+				if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
 					break;
 
 				// Pop current layer
 				PopRenderTarget_private();
 				began = false;
 
-				// Re-apply deferred postprocesses if they were paused before.
-				if (EnabledWhenPaused)
-				{
-					// Paused path: non-deferred processes are disabled and dropped, and deferred
-					// ones are kept in their order.
-					while (processQueue.Count > 0)
-					{
-						Tuple<int, IPostProcess> pp = processQueue.Dequeue();
-						if (pp.Item2.Type == eType.Deferred)
-							rendererPostProcessQueue.Enqueue(pp);
-						else
-							pp.Item2.Disable();
-					}
-
-					processQueue = rendererPostProcessQueue;
-					EnabledWhenPaused = false;
-				}
-
 				// Run processes
 				while (processQueue.Count > 0)
 				{
 					// Entries for other layers are dequeued and not queued again.
 					Tuple<int, IPostProcess> processTuple = processQueue.Dequeue();
-					if (processTuple.Item2.Layer != layer)
+					if (processTuple.Item1 != layer)
 						continue;
 
 					IPostProcess process = processTuple.Item2;
@@ -317,89 +385,72 @@ namespace Ixtarex.Engine
 					// Need to clear after destruction since it may cause "actions" (destroy, unload, etc) on the DSOs and other objects, so we'll use a classic one
 					ClearBuffers_private();
 
-					// The last enabled non-deferred process renders from mainTarget into
-					// deferredTarget with no temporary target.
-					if (processQueue.Count(p => p.Item2.Enabled || p.Item2.EnabledWhenPaused) == 0 && process.Type != eType.Deferred)
+					// The last enabled process renders from mainTarget into deferredTarget with no
+					// temporary target.
+					if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
 					{
-						process.SetTargets(mainTarget, deferredTarget);
-						process.Process();
+						Process(process, mainTarget, deferredTarget);
 					}
 					else
 					{
-						if (process.Type == eType.Deferred)
+						RenderTarget destinationTarget;
+						// Keeps the top target and releases the one below it: [A, B, C]
+						// becomes [A, C].
+						if (rendererTargets.Count > 1)
 						{
-							// The new target is sized like the top temporary target, or like
-							// mainTarget when none exists.
-							RenderTarget sourceTarget = rendererTargets.Count > 0 ? rendererTargets.Peek() : mainTarget;
-							RenderTarget destinationTarget = AcquireRenderTarget(sourceTarget.Width, sourceTarget.Height, renderTargetPixelFormat, false, RenderTargetDepthPixelFormat);
+							destinationTarget = rendererTargets.Pop();
+							ReleaseRenderTarget(rendererTargets.Pop());
+
 							rendererTargets.Push(destinationTarget);
-
-							RenderTarget storedTargetA = mainTarget;
-							RenderTarget storedTargetB = deferredTarget;
-							// storedTargetA is mainTarget, so this copies main's AspectRatio and
-							// Forced onto the deferred target.
-							storedTargetA.AspectRatio = storedTargetB.AspectRatio = mainTarget.AspectRatio;
-							storedTargetA.Forced = storedTargetB.Forced = mainTarget.Forced;
-
-							process.SetTargets(destinationTarget, destinationTarget);
-							process.Process();
-
-							// Store these for possibly disabling the process on-the-fly
-							mainTarget = storedTargetA;
-							deferredTarget = storedTargetB;
 						}
 						else
 						{
-							RenderTarget destinationTarget;
-							// Keeps the top target and releases the one below it: [A, B, C]
-							// becomes [A, C].
-							if (rendererTargets.Count > 1)
-							{
+							if (rendererTargets.Count > 0)
 								destinationTarget = rendererTargets.Pop();
-								ReleaseRenderTarget(rendererTargets.Pop());
-
-								rendererTargets.Push(destinationTarget);
-							}
 							else
 							{
-								if (rendererTargets.Count > 0)
-									destinationTarget = rendererTargets.Pop();
-								else
-								{
-									// The stack is empty here, so the source is always mainTarget.
-									RenderTarget sourceTarget = rendererTargets.Count > 0 ? rendererTargets.Peek() : mainTarget;
-									destinationTarget = AcquireRenderTarget(sourceTarget.Width, sourceTarget.Height, renderTargetPixelFormat, false, RenderTargetDepthPixelFormat);
-								}
-								rendererTargets.Push(destinationTarget);
+								// The stack is empty here, so the source is always mainTarget.
+								RenderTarget sourceTarget = rendererTargets.Count > 0 ? rendererTargets.Peek() : mainTarget;
+								destinationTarget = AcquireRenderTarget(sourceTarget.Width, sourceTarget.Height, renderTargetPixelFormat, false, RenderTargetDepthPixelFormat);
 							}
-
-							RenderTarget storedTargetA = mainTarget;
-							RenderTarget storedTargetB = deferredTarget;
-							storedTargetA.AspectRatio = storedTargetB.AspectRatio = mainTarget.AspectRatio;
-							storedTargetA.Forced = storedTargetB.Forced = mainTarget.Forced;
-
-							process.SetTargets(destinationTarget, destinationTarget);
-							process.Process();
-
-							// Store these for possibly disabling the process on-the-fly
-							mainTarget = storedTargetA;
-							deferredTarget = storedTargetB;
+							rendererTargets.Push(destinationTarget);
 						}
-					}
 
-					// Destroyed processes are removed from the renderer's list after they run.
-					if (process.Destroyed)
-						WorldRenderer.Current.PostProcesses.Remove(process);
+						RenderTarget storedTargetA = mainTarget;
+						RenderTarget storedTargetB = deferredTarget;
+						// A camera without a deferred renderer has no deferred target to match.
+						if (storedTargetB != null)
+						{
+							storedTargetB.AspectRatio = mainTarget.AspectRatio;
+							storedTargetB.Forced = mainTarget.Forced;
+						}
+
+						Process(process, destinationTarget, destinationTarget);
+
+						// Store these for possibly disabling the process on-the-fly
+						mainTarget = storedTargetA;
+						deferredTarget = storedTargetB;
+					}
 				}
 
 				// Exit condition, all processes expired (should happen immediately)
-				if (processQueue.Count(p => p.Item2.Enabled || p.Item2.EnabledWhenPaused) == 0)
+				if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
 					break;
 			}
 
 			// Release temp targets for final composition
 			while (rendererTargets.Count > 0)
 				ReleaseRenderTarget(rendererTargets.Pop());
+		}
+
+		/// <summary>
+		/// Runs every pass of one process from the source into the target.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void Process(IPostProcess process, RenderTarget source, RenderTarget target)
+		{
+			for (int pass = 0; pass < process.PostProcessPassCount; pass++)
+				process.PostProcess(source, target, renderInfo, pass);
 		}
 
 		/// <summary>
