@@ -830,6 +830,38 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Wraps a material that the engine holds (a mesh's), taking a reference of its own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal Material(IntPtr glitchMaterial) : this(glitchMaterial, true)
+        {
+            Material_AddRef(glitchMaterial);
+            InitModifiers();
+        }
+
+        /// <summary>
+        /// True while the material has its native object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsCreated()
+        {
+            return Handle != IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// A material of its own for one user: a clone that keeps the parameter values set on this
+        /// one, or a new material from the same file with the file's values.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material Instantiate(bool keepOriginalParameters)
+        {
+            IntPtr glitchMaterial = keepOriginalParameters ? Material_CreateMaterialClone_private(Handle) : Material_CreateMaterialFromFile_private(FileName);
+            Material material = new Material(glitchMaterial, true);
+            material.InitModifiers();
+            return material;
+        }
+
+        /// <summary>
         /// Loads a material file ("file#material") through the engine; null when the engine has
         /// no such material.
         /// </summary>

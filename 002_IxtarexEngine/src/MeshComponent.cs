@@ -77,13 +77,10 @@ namespace Ixtarex.Engine
                 // Each upload resets the part's primitive count from this array's length,
                 // replacing any value set through PrimitiveCount. Integer division drops a
                 // remainder: 7 elements with a divisor of 3 give 2.
-                int vertexTypeSize = 0;
-                int alignment = 0;
-                // Only the element size is used here. The byte count passed below is
-                // vertices.Length times that size, e.g. 100 vertices of 32 bytes give 3200. The
-                // product is unchecked, so a total past int.MaxValue bytes would wrap to a wrong
-                // size.
-                VertexBufferUtil.GetIBMemberInfo(vertexType, out vertexTypeSize, out alignment);
+                // The byte count passed below is vertices.Length times the vertex size, e.g. 100
+                // vertices of 32 bytes give 3200. The product is unchecked, so a total past
+                // int.MaxValue bytes would wrap to a wrong size.
+                int vertexTypeSize = Marshal.SizeOf(vertexType);
 
                 {
                     // allow to change the primitive count before setting the vertices
@@ -109,9 +106,6 @@ namespace Ixtarex.Engine
             public void SetIndices(int[] indices)
             {
                 Debug.Assert(indices != null && indices.Length > 0);
-                // The part's index type must be an integer type for this overload; the ushort
-                // overload checks for ushort instead.
-                Debug.Assert(VertexBufferUtil.IsIntegerType(meshComponent.GetIndexType(partIndex)));
                 {
                     // allow to change the primitive count before setting the vertices
                     meshComponent.SetPrimitiveCount_private(partIndex, (indices.Length / (int)primitiveType));
@@ -129,7 +123,6 @@ namespace Ixtarex.Engine
             public void SetIndices(ushort[] indices)
             {
                 Debug.Assert(indices != null && indices.Length > 0);
-                Debug.Assert(VertexBufferUtil.IsUShortType(meshComponent.GetIndexType(partIndex)));
                 {
                     // allow to change the primitive count before setting the vertices
                     meshComponent.SetPrimitiveCount_private(partIndex, (indices.Length / (int)primitiveType));
@@ -285,6 +278,31 @@ namespace Ixtarex.Engine
         public event EventHandler OnMaterialsChanged;
 
         /// <summary>
+        /// The number of materials, one a buffer, as the engine counts them.
+        /// </summary>
+        public int MaterialCount
+        {
+            get { return MeshComponent_GetMaterialCount_private(((INativeReference)this).Self); }
+        }
+
+        /// <summary>
+        /// The material of a buffer, from the cache that is built again after ClearMaterialCache.
+        /// </summary>
+        public Material GetMaterial(int bufferIndex)
+        {
+            if (materials == null)
+            {
+                materials = new List<Material>();
+                for (int i = 0; i < MaterialCount; i++)
+                {
+                    IntPtr handle = MeshComponent_GetMaterial_private(((INativeReference)this).Self, i);
+                    materials.Add(handle != IntPtr.Zero ? new Material(handle) : null);
+                }
+            }
+            return materials[bufferIndex];
+        }
+
+        /// <summary>
         /// Invalidate the material cache(s) so that it is regenerated on the next call to 'get'.
         /// <param name="sendMaterialChangedEvent">Whether to send the event that the material changed</param>
         /// </summary>
@@ -341,22 +359,6 @@ namespace Ixtarex.Engine
 
         #endregion
         #endregion
-
-        protected override void OnCreate()
-        {
-            Material hmat = UIMaterialOverride.DefaultUIMaterial;
-            // With no default UI material the native materials are left untouched.
-            if (hmat != null)
-            {
-                int materialCount = MaterialCount;
-                for (int materialId = 0; materialId < materialCount; materialId++)
-                {
-                    // Passing false keeps creation silent: no OnMaterialsChanged is raised, and
-                    // the cache is not cleared either.
-                    SetMaterial(materialId, hmat.Handle, false);
-                }
-            }
-        }
 
         public override void OnActivate()
         {
@@ -605,22 +607,22 @@ namespace Ixtarex.Engine
         private static extern void MeshComponent_SetBoundingBox_private(IntPtr self, IntPtr boundingBox);
 
         /// <summary>
-        /// Every wrapper below passes nativeObject_ as the native self pointer, so they rely on
+        /// Every wrapper below passes ((INativeReference)this).Self as the native self pointer, so they rely on
         /// this having run first.
         /// </summary>
         protected override void ConstructNative()
         {
-          nativeObject_ = MeshComponent_Construct();
+          InitSelf(MeshComponent_Construct());
         }
 
         protected void BindToNewSceneNodeCube_private(IntPtr gameObject)
         {
-          MeshComponent_BindToNewSceneNodeCube_private(nativeObject_, gameObject);
+          MeshComponent_BindToNewSceneNodeCube_private(((INativeReference)this).Self, gameObject);
         }
 
         protected void BindToNewSceneNodeSphere_private(IntPtr gameObject)
         {
-          MeshComponent_BindToNewSceneNodeSphere_private(nativeObject_, gameObject);
+          MeshComponent_BindToNewSceneNodeSphere_private(((INativeReference)this).Self, gameObject);
         }
 
         public string DataID
@@ -628,7 +630,7 @@ namespace Ixtarex.Engine
           get
           {
             // Marshal.PtrToStringAnsi returns null when the native side returns a null pointer.
-            return Marshal.PtrToStringAnsi(MeshComponent_GetDataID(nativeObject_));
+            return Marshal.PtrToStringAnsi(MeshComponent_GetDataID(((INativeReference)this).Self));
           }
         }
 
@@ -641,18 +643,18 @@ namespace Ixtarex.Engine
         {
           set
           {
-            MeshComponent_SetDepthTestEnable(nativeObject_, value);
+            MeshComponent_SetDepthTestEnable(((INativeReference)this).Self, value);
           }
         }
 
         protected void SetCastShadow_private(bool value)
         {
-          MeshComponent_SetCastShadow_private(nativeObject_, value);
+          MeshComponent_SetCastShadow_private(((INativeReference)this).Self, value);
         }
 
         protected void SetReceiveShadow_private(bool value)
         {
-          MeshComponent_SetReceiveShadow_private(nativeObject_, value);
+          MeshComponent_SetReceiveShadow_private(((INativeReference)this).Self, value);
         }
 
         /// <summary>
@@ -662,7 +664,7 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return MeshComponent_GetPartCount(nativeObject_);
+            return MeshComponent_GetPartCount(((INativeReference)this).Self);
           }
         }
 
@@ -670,7 +672,7 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return MeshComponent_GetIsBillboard(nativeObject_);
+            return MeshComponent_GetIsBillboard(((INativeReference)this).Self);
           }
         }
 
@@ -678,78 +680,77 @@ namespace Ixtarex.Engine
         {
           get
           {
-            return MeshComponent_GetSkinned(nativeObject_);
+            return MeshComponent_GetSkinned(((INativeReference)this).Self);
           }
         }
 
         public void RemoveMesh()
         {
-          MeshComponent_RemoveMesh(nativeObject_);
+          MeshComponent_RemoveMesh(((INativeReference)this).Self);
         }
 
         protected void Clear_private()
         {
-          MeshComponent_Clear_private(nativeObject_);
+          MeshComponent_Clear_private(((INativeReference)this).Self);
         }
 
         protected void SetVertexData_private(int bufferIndex, IntPtr data, int dataSize)
         {
-          MeshComponent_SetVertexData_private(nativeObject_, bufferIndex, data, dataSize);
+          MeshComponent_SetVertexData_private(((INativeReference)this).Self, bufferIndex, data, dataSize);
         }
 
         protected void SetIndexData_private(int bufferIndex, IntPtr data, int dataSize)
         {
-          MeshComponent_SetIndexData_private(nativeObject_, bufferIndex, data, dataSize);
+          MeshComponent_SetIndexData_private(((INativeReference)this).Self, bufferIndex, data, dataSize);
         }
 
         protected void SetPrimitiveCount_private(int bufferIndex, int value)
         {
-          MeshComponent_SetPrimitiveCount_private(nativeObject_, bufferIndex, value);
+          MeshComponent_SetPrimitiveCount_private(((INativeReference)this).Self, bufferIndex, value);
         }
 
         protected void SetVertexColors_private(IntPtr data, int dataSize, int mask, glitch.video.E_VERTEX_ATTRIBUTE attribute)
         {
-          MeshComponent_SetVertexColors_private(nativeObject_, data, dataSize, mask, attribute);
+          MeshComponent_SetVertexColors_private(((INativeReference)this).Self, data, dataSize, mask, attribute);
         }
 
         protected void UnsharedVertexAttribute_private(glitch.video.E_VERTEX_ATTRIBUTE attribute)
         {
-          MeshComponent_UnsharedVertexAttribute_private(nativeObject_, attribute);
+          MeshComponent_UnsharedVertexAttribute_private(((INativeReference)this).Self, attribute);
         }
 
         protected void SetMaterial_private(int bufferIndex, IntPtr handle)
         {
-          MeshComponent_SetMaterial_private(nativeObject_, bufferIndex, handle);
+          MeshComponent_SetMaterial_private(((INativeReference)this).Self, bufferIndex, handle);
         }
 
         public void UpdateBoundingBox()
         {
-          MeshComponent_UpdateBoundingBox(nativeObject_);
+          MeshComponent_UpdateBoundingBox(((INativeReference)this).Self);
         }
 
         public void SetTechniqueModifierEnable(string techniqueModifier, bool enable)
         {
-          MeshComponent_SetTechniqueModifierEnable(nativeObject_, techniqueModifier, enable);
+          MeshComponent_SetTechniqueModifierEnable(((INativeReference)this).Self, techniqueModifier, enable);
         }
 
         public void SetTexCoordScaleOffset(int partIdx, int unit, Vector4 scaleOffset)
         {
-          AssertValid();
         }
 
         public void AttachSkeleton(IntPtr skeletonRoot)
         {
-          MeshComponent_AttachSkeleton(nativeObject_, skeletonRoot);
+          MeshComponent_AttachSkeleton(((INativeReference)this).Self, skeletonRoot);
         }
 
         public void SetComputeBoundingBoxFromBones(bool value)
         {
-          MeshComponent_SetComputeBoundingBoxFromBones(nativeObject_, value);
+          MeshComponent_SetComputeBoundingBoxFromBones(((INativeReference)this).Self, value);
         }
 
         public void SetSkinningEnabled(bool enable)
         {
-          MeshComponent_SetSkinningEnabled(nativeObject_, enable);
+          MeshComponent_SetSkinningEnabled(((INativeReference)this).Self, enable);
         }
 
         /// <summary>
@@ -765,42 +766,42 @@ namespace Ixtarex.Engine
 
         public void SetTransformSceneNodePulseDirty(bool dirty)
         {
-          MeshComponent_SetTransformSceneNodePulseDirty(nativeObject_, dirty);
+          MeshComponent_SetTransformSceneNodePulseDirty(((INativeReference)this).Self, dirty);
         }
 
         public void SetTransformSceneNodeIsNeverDirty(bool isNeverDirty)
         {
-          MeshComponent_SetTransformSceneNodeIsNeverDirty(nativeObject_, isNeverDirty);
+          MeshComponent_SetTransformSceneNodeIsNeverDirty(((INativeReference)this).Self, isNeverDirty);
         }
 
         public void SetTransformSceneNodeActive(bool active)
         {
-          MeshComponent_SetTransformSceneNodeActive(nativeObject_, active);
+          MeshComponent_SetTransformSceneNodeActive(((INativeReference)this).Self, active);
         }
 
         public void UpdateCachedTransformation()
         {
-          MeshComponent_UpdateCachedTransformation(nativeObject_);
+          MeshComponent_UpdateCachedTransformation(((INativeReference)this).Self);
         }
 
         public void SetAutomaticCulling(glitch.scene.E_CULLING_TYPE cullingType)
         {
-          MeshComponent_SetAutomaticCulling(nativeObject_, cullingType);
+          MeshComponent_SetAutomaticCulling(((INativeReference)this).Self, cullingType);
         }
 
         protected void SetupHardwareSkinning_private(int meshBufferIdx)
         {
-          MeshComponent_SetupHardwareSkinning_private(nativeObject_, meshBufferIdx);
+          MeshComponent_SetupHardwareSkinning_private(((INativeReference)this).Self, meshBufferIdx);
         }
 
         protected void Warmup_private(glitch.video.E_PIXEL_FORMAT colorPixelFormat, glitch.video.E_ANTIALIASING_SETTING aaSetting)
         {
-          MeshComponent_Warmup_private(nativeObject_, colorPixelFormat, aaSetting);
+          MeshComponent_Warmup_private(((INativeReference)this).Self, colorPixelFormat, aaSetting);
         }
 
         protected void OnBeforeRender_private()
         {
-          MeshComponent_OnBeforeRender_private(nativeObject_);
+          MeshComponent_OnBeforeRender_private(((INativeReference)this).Self);
         }
 
         protected void SetBoundingBox_private(AxisBox3 boundingBox)
@@ -808,7 +809,7 @@ namespace Ixtarex.Engine
           // GCHandle.Alloc takes an object, so a struct argument is boxed and the pinned address
           // points at that box. Native code sees a copy, and the pointer is valid only until Free.
           GCHandle handle = GCHandle.Alloc(boundingBox, GCHandleType.Pinned);
-          MeshComponent_SetBoundingBox_private(nativeObject_, handle.AddrOfPinnedObject());
+          MeshComponent_SetBoundingBox_private(((INativeReference)this).Self, handle.AddrOfPinnedObject());
           handle.Free();
         }
 
