@@ -38,6 +38,8 @@ namespace Ixtarex.Engine
         static FileSystemManager()
         {
             #region ASPECTS_ONLY
+            FileOpenedDelegate = OnFileOpened;
+            Setup_private(FileOpenedDelegate);
             #endregion ASPECTS_ONLY
         }
 
@@ -65,6 +67,16 @@ namespace Ixtarex.Engine
         static private void OnFileOpened(string path, OpenMode openMode, long size)
         {
             #region ASPECTS_ONLY
+            var info = new OpenedFileInfo(path, openMode, size);
+            var list = openedFiles;
+            if (list != null)
+            {
+                lock (list)
+                {
+                    list.Add(info);
+                }
+            }
+            fileOpenedHandlers?.Invoke(info);
             #endregion ASPECTS_ONLY
         }
 
@@ -78,6 +90,7 @@ namespace Ixtarex.Engine
         protected static void Setup_private(FileOpenedFunc fileOpened)
         {
             #region ASPECTS_ONLY
+            FileSystemManager_Setup_private(fileOpened);
             #endregion ASPECTS_ONLY
         }
 
@@ -91,11 +104,33 @@ namespace Ixtarex.Engine
             get
             {
                 #region ASPECTS_ONLY
-                yield break;
+                // The engine answers one text, one path a line.
+                string paths = Marshal.PtrToStringAnsi(FileSystemManager_GetSearchPaths_private());
+                if (string.IsNullOrEmpty(paths))
+                    yield break;
+                foreach (string path in paths.Split('\n'))
+                    yield return path;
                 #endregion ASPECTS_ONLY
             }
         }
         
+        /// <summary>
+        /// A game file name as found in a data file: resolved against the first search path that
+        /// holds it, else left as it is.
+        /// </summary>
+        public static string ProcessGameFileName(string fileName)
+        {
+            foreach (string searchPath in SearchPaths)
+            {
+                string path = System.IO.Path.Combine(searchPath, fileName);
+                if (System.IO.File.Exists(path))
+                {
+                    return path;
+                }
+            }
+            return fileName;
+        }
+
         public struct OpenedFileInfo
         {
             readonly string path;
@@ -107,7 +142,7 @@ namespace Ixtarex.Engine
                 get
                 {
                     #region ASPECTS_ONLY
-                    return default;
+                    return path;
                     #endregion ASPECTS_ONLY
                 }
             }
@@ -117,7 +152,7 @@ namespace Ixtarex.Engine
                 get
                 {
                     #region ASPECTS_ONLY
-                    return default;
+                    return openMode;
                     #endregion ASPECTS_ONLY
                 }
             }
@@ -127,7 +162,7 @@ namespace Ixtarex.Engine
                 get
                 {
                     #region ASPECTS_ONLY
-                    return default;
+                    return size;
                     #endregion ASPECTS_ONLY
                 }
             }
@@ -152,7 +187,16 @@ namespace Ixtarex.Engine
             get
             {
                 #region ASPECTS_ONLY
-                yield break;
+                var list = openedFiles;
+                if (list == null)
+                    yield break;
+                OpenedFileInfo[] files;
+                lock (list)
+                {
+                    files = list.ToArray();
+                }
+                foreach (var file in files)
+                    yield return file;
                 #endregion ASPECTS_ONLY
             }
         }
@@ -163,6 +207,8 @@ namespace Ixtarex.Engine
             set
             {
                 #region ASPECTS_ONLY
+                // Opened files are kept only while listing.
+                openedFiles = value ? new List<OpenedFileInfo>() : null;
                 #endregion ASPECTS_ONLY
             }
         }
@@ -177,12 +223,14 @@ namespace Ixtarex.Engine
             add
             {
                 #region ASPECTS_ONLY
+                fileOpenedHandlers += value;
                 #endregion ASPECTS_ONLY
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
                 #region ASPECTS_ONLY
+                fileOpenedHandlers -= value;
                 #endregion ASPECTS_ONLY
             }
         }

@@ -127,6 +127,15 @@ namespace Ixtarex.Engine
         
         #region Methods - public static
         /// <summary>
+        /// Opens a file under the data paths. The handle is zero when no such file exists.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IntPtr OpenFile(String filename, Int32 openMode)
+        {
+            return NativeFileSystem_OpenFile(filename, openMode);
+        }
+
+        /// <summary>
         /// The handle goes to the engine unchecked, and no record of open files is kept here.
         /// Closing each handle exactly once is left to the caller.
         /// </summary>
