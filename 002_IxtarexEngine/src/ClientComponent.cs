@@ -47,8 +47,14 @@ namespace Ixtarex.Engine
         public EnetSocket EnetSocket
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return enetSocket;
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                enetSocket = value;
             }
         }
 
@@ -81,8 +87,14 @@ namespace Ixtarex.Engine
         public ClientLink CurrentClientLink
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return currentClientLink;
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
             protected set
             {
+                currentClientLink = value;
             }
         }
 
@@ -457,6 +469,16 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void OnEnterForeground()
         {
+        }
+
+        /// <summary>
+        /// A server error reported through a control message ends the connection it came on.
+        /// </summary>
+        public System.Threading.Tasks.Task PostProcessControlMessage(Connection connection, Connection.ControlMessageData request, System.Threading.CancellationToken ct)
+        {
+            if (request.Action == Connection.RequestName.ServerError.ToString())
+                connection.Close();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private List<ClientLink> links;

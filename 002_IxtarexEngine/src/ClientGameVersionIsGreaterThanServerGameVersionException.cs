@@ -16,6 +16,7 @@ namespace Ixtarex.Engine {
       get { return this.clientVersion; }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set {
+        this.clientVersion = value;
       }
     }
 
@@ -26,6 +27,7 @@ namespace Ixtarex.Engine {
       get { return this.serverVersion; }
       [MethodImpl(MethodImplOptions.NoInlining)]
       private set {
+        this.serverVersion = value;
       }
     }
 
@@ -33,7 +35,10 @@ namespace Ixtarex.Engine {
     /// The inner exception is optional and defaults to null.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public ClientGameVersionIsGreaterThanServerGameVersionException(string message, GameVersion clientVersion, GameVersion serverVersion, System.Exception innerException = null) {
+    public ClientGameVersionIsGreaterThanServerGameVersionException(string message, GameVersion clientVersion, GameVersion serverVersion, System.Exception innerException = null)
+      : base(message, innerException) {
+      this.ClientVersion = clientVersion;
+      this.ServerVersion = serverVersion;
     }
   }
 }

@@ -25,8 +25,7 @@ namespace Ixtarex.Engine
             public void AddCommand( string name, Component component, params
             object[] args)
             {
-                this.Commands.Enqueue( new RPC(name, new Reference(component
-                ), args.Length == 0 ? null : args) );
+                this.Commands.Enqueue( new RPC(name, component, args) );
             }
 
             public int FrameId { get; private set; }
@@ -73,10 +72,6 @@ namespace Ixtarex.Engine
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
         public void LoadLevelFromStream(byte[] data, CancellationToken ct, RemoteSource context = null)
         {
-            GameInstance instance;
-            Game.Instance.TryGetInstance(this.InstanceId, out instance);
-
-            instance.LoadBinaryLevel(data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Engine.Net;
 
 namespace Ixtarex.Engine
 {

@@ -30,7 +30,7 @@ namespace Ixtarex.Engine {
       get { return this.fullVersion; }
       // The setters are private, so the parts can be set only from inside the class.
       [MethodImpl(MethodImplOptions.NoInlining)]
-      private set {}
+      private set { this.fullVersion = value; }
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ namespace Ixtarex.Engine {
     public int MajorVersion {
       get { return this.majorVersion; }
       [MethodImpl(MethodImplOptions.NoInlining)]
-      private set {}
+      private set { this.majorVersion = value; }
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ namespace Ixtarex.Engine {
     public int MinorVersion {
       get { return this.minorVersion; }
       [MethodImpl(MethodImplOptions.NoInlining)]
-      private set {}
+      private set { this.minorVersion = value; }
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ namespace Ixtarex.Engine {
     public int Hotfix {
       get { return this.hotfix; }
       [MethodImpl(MethodImplOptions.NoInlining)]
-      private set {}
+      private set { this.hotfix = value; }
     }
 
     /// <summary>
@@ -70,7 +70,7 @@ namespace Ixtarex.Engine {
     public string TrailingLetters {
       get { return this.trailingLetters; }
       [MethodImpl(MethodImplOptions.NoInlining)]
-      private set {}
+      private set { this.trailingLetters = value; }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,6 +80,44 @@ namespace Ixtarex.Engine {
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    private void Parse(string version) {}
+    private void Parse(string version) {
+      // "3.0.28_LA_2338_FW": the numbers before the first '_', the rest after it. A missing or
+      // unreadable number counts as 0.
+      this.FullVersion = version ?? string.Empty;
+      int separator = this.FullVersion.IndexOf('_');
+      string numbers = separator < 0 ? this.FullVersion : this.FullVersion.Substring(0, separator);
+      this.TrailingLetters = separator < 0 ? string.Empty : this.FullVersion.Substring(separator + 1);
+      string[] parts = numbers.Split('.');
+      this.MajorVersion = Number(parts, 0);
+      this.MinorVersion = Number(parts, 1);
+      this.Hotfix = Number(parts, 2);
+    }
+
+    private static int Number(string[] parts, int index) {
+      int value;
+      return index < parts.Length && int.TryParse(parts[index], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : 0;
+    }
+
+    /// <summary>
+    /// Orders by major, minor and hotfix; the trailing letters take no part.
+    /// </summary>
+    public int CompareTo(GameVersion other) {
+      if (other == null)
+        return 1;
+      int result = this.MajorVersion.CompareTo(other.MajorVersion);
+      if (result == 0)
+        result = this.MinorVersion.CompareTo(other.MinorVersion);
+      if (result == 0)
+        result = this.Hotfix.CompareTo(other.Hotfix);
+      return result;
+    }
+
+    public int CompareTo(object obj) {
+      return this.CompareTo(obj as GameVersion);
+    }
+
+    public override string ToString() {
+      return this.FullVersion;
+    }
   }
 }

@@ -13,12 +13,14 @@ namespace Ixtarex.Engine
 		public string MethodName
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return methodName; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public InvalidRemoteContextException(string message, string methodName)
+			: base(message)
 		{
+			this.methodName = methodName;
 		}
 	}
 }

@@ -128,22 +128,25 @@ namespace Ixtarex.Engine
 
     public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 
-    bool IsCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return RPC.Method(name).IsCommand; } }
+    /// <summary>
+    /// The world's SynchronizationComponent carries remote calls.
+    /// </summary>
+    SynchronizationComponent Manager { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Synchronization; } }
 
     /// <summary>
-    /// ShouldInvokeCommand is !IsRemote || connected-to-server, while ShouldInvokeCall is !IsRemote
+    /// ShouldInvokeCommand is !IsClient || connected-to-server, while ShouldInvokeCall is !IsClient
     /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
-    /// only. Remote and not connected: neither. Remote and connected: command only.
+    /// only. Client and not connected: neither. Client and connected: command only.
     /// </summary>
-    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance); } }
-    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(component.Manager.IsRemote || component.Network.Channels.Contains(ServerChannel.Instance)); } }
+    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsClient || Manager.IsConnected; } }
+    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsClient || Manager.IsConnected); } }
 
     #region Invoke
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Invoke(params object[] args)
     {
       // With remote calls disabled and queue false, nothing is sent and ShouldInvoke stays false.
-      if (component.Manager.RemoteCallsEnabled)
+      if (Manager.RemoteCallsEnabled)
       {
         if (isCommand)
         {
@@ -172,42 +175,15 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void InvokeCall(RemoteSource source, params object[] args)
     {
-      var asyncid = 0;
-      // Methods with an async caller always go through the async scheduler and return early. The
-      // queue flag and the remote check do not apply to them.
-      if (RPC.HasAsyncCaller(name))
-      {
-        var state = component.Manager.Connection.Scheduler.Async.StoreDefault(SendRequests.MULTITHREADED);
-        var request = new SyncAsyncRequestReply(state, component, methodId, args);
-        asyncid = component.Manager.Connection.Scheduler.Async.AddToSend(request, source);
-        return;
-      }
-
+      var rpc = new RPC(methodId, component, args);
       if (queue)
       {
-        var request = new SyncRequestReply(component, methodId, args);
-        // On the remote side the request always goes to the server channel, and the given source
-        // is ignored.
-        if (component.Manager.IsRemote)
-        {
-          component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance, false);
-        }
-        else
-        {
-          component.Manager.Connection.Scheduler.Send.AddToQueue(request, source);
-        }
+        // On the client side the call always goes to the server, and the given source is ignored.
+        Manager.QueueRPC(rpc, Manager.IsClient ? null : source);
       }
       else
       {
-        var rpc = new RPC(methodId, component, args);
-        if (component.Manager.IsRemote)
-        {
-          component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
-        }
-        else
-        {
-          component.Manager.Connection.Scheduler.Send.Add(rpc, source, false);
-        }
+        Manager.SendRPC(rpc, Manager.IsClient ? null : source);
       }
     }
 
@@ -227,39 +203,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void InvokeCall(params object[] args)
     {
-      var asyncid = 0;
-      if (RPC.HasAsyncCaller(name))
-      {
-        var state = component.Manager.Connection.Scheduler.Async.StoreDefault(SendRequests.MULTITHREADED);
-        var request = new SyncAsyncRequestReply(state, component, methodId, args);
-        asyncid = component.Manager.Connection.Scheduler.Async.AddToSend(request, null);
-        return;
-      }
-
-      if (queue)
-      {
-        var request = new SyncRequestReply(component, methodId, args);
-        if (component.Manager.IsRemote)
-        {
-          component.Manager.Connection.Scheduler.Send.Add(request, ServerChannel.Instance);
-        }
-        else
-        {
-          component.Manager.Connection.Scheduler.Send.AddToQueue(request, null);
-        }
-      }
-      else
-      {
-        var rpc = new RPC(methodId, component, args);
-        if (component.Manager.IsRemote)
-        {
-          component.Manager.Connection.Scheduler.Send.Add(rpc, ServerChannel.Instance, false);
-        }
-        else
-        {
-          component.Manager.Connection.Scheduler.Send.Add(rpc, null, false);
-        }
-      }
+      InvokeCall(null, args);
     }
 
     #endregion
@@ -291,7 +235,7 @@ namespace Ixtarex.Engine
     /// The first stored argument is never passed to the method; Args and Execute both skip it.
     /// </summary>
     public IEnumerable<object> Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments.Skip(1); } }
-    public virtual Type ComponentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent.Type; } }
+    public virtual Type ComponentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent.ComponentType; } }
     public virtual Component Component { [MethodImpl(MethodImplOptions.NoInlining)] set { UnresolvedComponent = new UnresolvedComponent(value); } }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -327,7 +271,7 @@ namespace Ixtarex.Engine
           var parameter = parameters[i];
           if (!parameter.IsOptional && parameter.ParameterType.IsValueType && Nullable.GetUnderlyingType(parameter.ParameterType) == null)
           {
-            Log.Hacks($"Remote call {Name} is invoked with invalid number of arguments.");
+            Log.Warning($"Remote call {Name} is invoked with invalid number of arguments.");
           }
         }
       }
@@ -360,7 +304,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Execute(IChannel source)
     {
-      var component = this.UnresolvedComponent.Resolve(Name, source);
+      var component = this.UnresolvedComponent.Resolve();
       // A target that cannot be resolved drops the call silently.
       if (component == null)
       {
@@ -371,7 +315,7 @@ namespace Ixtarex.Engine
 
       // UnresolvedComponent arguments are resolved against the target's local manager; other
       // arguments pass through unchanged.
-      method.Execute(component, unresolvedArguments.Skip(1).Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve(component.Manager.LocalManager) : arg).ToArray());
+      method.Execute(component, unresolvedArguments.Skip(1).Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve() : arg).ToArray());
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -13,17 +13,20 @@ namespace Ixtarex.Engine
 		public string MethodName
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return methodName; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RemoteAttributeMissingException(string methodName)
+			: this($"No [Remote] method named {methodName}", methodName)
 		{
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RemoteAttributeMissingException(string message, string methodName)
+			: base(message)
 		{
+			this.methodName = methodName;
 		}
 	}
 }

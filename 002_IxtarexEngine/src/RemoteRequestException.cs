@@ -10,6 +10,7 @@ namespace Ixtarex.Engine
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RemoteRequestException(string message)
+			: base(message)
 		{
 		}
 	}

@@ -2,12 +2,13 @@ using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Protocols;
 using System;
 using System.Collections.Generic;
 using Ixtarex.OnlinePlatform;
+using Ixtarex.Engine.LocalAnubis;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Ixtarex.Logs;
 using Newtonsoft.Json.Linq;
 
@@ -38,7 +39,8 @@ namespace Ixtarex.Engine
         private EnetSocket enetSocket;
         public EnetSocket EnetSocket
         {
-            set { }
+            get { return enetSocket; }
+            set { enetSocket = value; }
         }
 
         private bool isPaused = false;
@@ -79,8 +81,6 @@ namespace Ixtarex.Engine
 
         public int DisconnectionDetectedTimeout { set { } }
         public TimeSpan RoomPoolingDelay { set { } }
-
-        protected Geolocalization Geolocalization { get; private set; }
 
         public Room Room { set { } }
 
@@ -226,6 +226,16 @@ namespace Ixtarex.Engine
 
         private void PollRoomDisconnection()
         {
+        }
+
+        /// <summary>
+        /// After a connection's CloseConnection request has been answered, the connection leaves the server.
+        /// </summary>
+        public Task PostProcessControlMessage(Connection connection, Connection.ControlMessageData request, CancellationToken ct)
+        {
+            if (request.Action == Connection.RequestName.CloseConnection.ToString())
+                RemoveConnection(connection);
+            return Task.CompletedTask;
         }
 
         /// <summary>

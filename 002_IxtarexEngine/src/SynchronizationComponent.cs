@@ -19,7 +19,7 @@ namespace Ixtarex.Engine
 	/// Every member carries MethodImplOptions.NoInlining, so the JIT never inlines them and each
 	/// call keeps its own stack frame.
 	/// </summary>
-	[KeepInHeadlessMode]
+	[KeepInHeadlessMode(true)]
 	[Component("Network/Synchronization")]
 	public class SynchronizationComponent : Component, Ixtarex.Aspects.IFastAccess
 	{
@@ -698,6 +698,8 @@ namespace Ixtarex.Engine
 			public QueuedRPC(RPC rpc, RemoteSource source = null)
 				: this()
 			{
+				this.rpc = rpc;
+				this.source = source;
 			}
 
 			public RPC RPC { get ; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
@@ -947,6 +949,23 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// Remote calls are sent once synchronization has started with RPC enabled.
+		/// </summary>
+		public bool RemoteCallsEnabled { get; private set; }
+
+		/// <summary>
+		/// RPCs waiting for the next SendRPCNetworkPacket; a null source means every connection (on
+		/// the client: the server).
+		/// </summary>
+		List<QueuedRPC> rpcToSend = new List<QueuedRPC>();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void SendRPC(RPC rpc, RemoteSource source = null)
+		{
+			rpcToSend.Add(new QueuedRPC(rpc, source));
+		}
+
 		#region Request/Response
 		[Remote(RemoteAttribute.Permission.Any)]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1093,6 +1112,11 @@ namespace Ixtarex.Engine
 
 		public class InitializationFrame : CommanderComponent.Frame
 		{
+			public InitializationFrame(int frameId)
+				: base(frameId)
+			{
+			}
+
 			/// <summary>
 			/// For params object[], passing one object[] spreads it into separate arguments.
 			/// Passing a lone null gives a null array, not an array holding null. Wrap such a value

@@ -7,6 +7,7 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.OnlinePlatform;
+using Ixtarex.Engine.LocalAnubis;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -349,7 +350,7 @@ namespace Ixtarex
         /// <summary>
         /// This exception is thrown when a request timed out.
         /// </summary>
-        public class AnubisRequestTimeoutException : TimeoutException, IAnubisRequestException
+        public class AnubisRequestTimeoutException : TimeoutException, IControlRequestException
         {
             /// <summary>
             /// The sent request data.
@@ -382,7 +383,7 @@ namespace Ixtarex
         /// <summary>
         /// This exception is thrown when the server returns an error.
         /// </summary>
-        public class AnubisRequestFailedException : Exception, IAnubisRequestException
+        public class AnubisRequestFailedException : Exception, IControlRequestException
         {
             /// <summary>
             /// The AnubisRequestFailedException constructor.
