@@ -71,8 +71,8 @@ namespace Ixtarex.Engine
             {
                 // A zero or negative TimeSpeed is clamped up to 0.0001. For example, a 0.016 delta
                 // at speed 0 still steps by 0.0001, so properties keep being applied.
-                time = new Time((float)this.Time.DeltaTime * TimeSpeed);
-                if (time.DeltaTime < 0.0001f)
+                time = new Time((float)this.Time.Seconds * TimeSpeed);
+                if (time.Seconds < 0.0001f)
                 {
                     time = new Time(0.0001f);
                 }
@@ -94,21 +94,21 @@ namespace Ixtarex.Engine
             {
                 foreach (var track in Tracks)
                 {
-                    track.Update(this, new Time(time.DeltaTime));
+                    track.Update(this, new Time(time.Seconds));
                 }
 
                 // The last track's curve duration and Loop flag govern the whole component. Tracks
                 // must not be empty, or this index throws.
                 var lastTrack = Tracks[Tracks.Count - 1];
                 var duration = lastTrack.Curve.Duration;
-                this.time += time.DeltaTime;
+                this.time += time.Seconds;
                 if (this.time > duration)
                 {
                     if (lastTrack.Loop)
                     {
                         // Example: duration 2 and time 5.3 give count 2 and originalTime 1.3. Each
                         // track then receives -1.3.
-                        var count = (float)Math.Floor(this.time / (float)duration);
+                        var count = (float)System.Math.Floor(this.time / (float)duration);
                         var originalTime = this.time - ((float)(double)duration * count);
                         foreach (var track in Tracks)
                         {
@@ -134,11 +134,11 @@ namespace Ixtarex.Engine
             {
                 foreach (var track in Tracks)
                 {
-                    track.Update(this, new Time(time.DeltaTime));
+                    track.Update(this, new Time(time.Seconds));
                 }
 
                 var duration = Tracks[Tracks.Count - 1].Curve.Duration;
-                this.time += time.DeltaTime;
+                this.time += time.Seconds;
                 if (this.time > duration)
                 {
                     this.time = duration;
@@ -153,14 +153,6 @@ namespace Ixtarex.Engine
 
                 this.time = -1;
             }
-
-            #pragma warning disable 612
-            // Update or transforms
-            if (parent != null)
-            {
-                parent.ForceTransformChanged();
-            }
-            #pragma warning restore 612
         }
   
         [Verb]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine
@@ -45,15 +46,14 @@ namespace Ixtarex.Engine
                 // or the setter propagates.
                 try
                 {
-                    // The curve is sampled at the delta passed in, and its first component scales
-                    // into Values. Example: Low 10, Range 5 and sample 0.4 give 12.
-                    var frameValue = curve.GetValue((float)time.DeltaTime, Loop);
+                    // The curve moves on by the delta passed in, and its value scales into Values.
+                    // Example: Min 10, Max 15 and sample 0.4 give 12.
+                    var frameValue = curve.GetValue(time.Seconds, Loop);
                     foreach (var property in properties)
                     {
-                        property.Property.SetValue(
-                            property.Component,
-                            Values.Low.Value + (Values.Range.Value * frameValue[0]),
-                            null);
+                        property.SetValue(
+                            property.Root.Instance,
+                            Values.Min + ((Values.Max - Values.Min) * frameValue));
                     }
                 }
                 catch (InvalidOperationException)
@@ -80,7 +80,11 @@ namespace Ixtarex.Engine
                 }
                 else
                 {
-                    properties = PropertyReference.ResolveProperty(component, splitted);
+                    // Every component of the object that has the property is animated.
+                    properties = component.GameObject.Components
+                        .Where(c => c.GetType().GetProperty(splitted[0]) != null)
+                        .Select(c => new PropertyReference(c, splitted[0]))
+                        .ToList();
                 }
             }
         }
@@ -92,13 +96,12 @@ namespace Ixtarex.Engine
             {
                 try
                 {
-                    var frameValue = curve.GetValue((float)time.DeltaTime, Loop);
+                    var frameValue = curve.GetValue(time.Seconds, Loop);
                     foreach (var property in properties)
                     {
-                        property.Property.SetValue(
-                            property.Component,
-                            Values.Low.Value + (Values.Range.Value * frameValue[0]),
-                            null);
+                        property.SetValue(
+                            property.Root.Instance,
+                            Values.Min + ((Values.Max - Values.Min) * frameValue));
                     }
                 }
                 catch (InvalidOperationException)

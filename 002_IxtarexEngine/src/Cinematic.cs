@@ -288,12 +288,12 @@ namespace Ixtarex.Engine
                         // from the property's array, so both keyframe arrays must be at least that
                         // long. Any other type throws InvalidOperationException.
                         if ((Property.Value is float || Property.Value is Angle) && (SubProperty == null || SubProperty.Value is float || SubProperty.Value is Angle))
-                            Property.Value = SubProperty == null ? cubicBezier.Bezier((float)keyframeMin.Value, (float)keyframeNext.Value, position)
-                                : cubicBezier.Bezier((SubPropertyPath == "" ? (float)keyframeMin.Value : (float)SubProperty.Value), (SubPropertyPath == "" ? (float)keyframeNext.Value : (float)keyframeNext.Value), position);
+                            Property.SetValue(ActorGroup.GameObject, SubProperty == null ? cubicBezier.Bezier((float)keyframeMin.Value, (float)keyframeNext.Value, position)
+                                : cubicBezier.Bezier((SubPropertyPath == "" ? (float)keyframeMin.Value : (float)SubProperty.Value), (SubPropertyPath == "" ? (float)keyframeNext.Value : (float)keyframeNext.Value), position));
                         else if (Property.Value is string)
-                            Property.Value = (string)keyframeMin.Value;
+                            Property.SetValue(ActorGroup.GameObject, (string)keyframeMin.Value);
                         else if (Property.Value is Boolean)
-                            Property.Value = (Boolean)keyframeMin.Value;
+                            Property.SetValue(ActorGroup.GameObject, (Boolean)keyframeMin.Value);
                         else if (Property.Value is float[])
                             for (var i = 0; i < (Property.Value as float[]).Length; i++)
                                 (Property.Value as float[])[i] = cubicBezier.Bezier(((float[])keyframeMin.Value)[i], ((float[])keyframeNext.Value)[i], position);
@@ -366,49 +366,6 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void PlayNonInterpolableAt(float time)
         {
-            // If the object's material is still the same instance as RootModel's, it is replaced
-            // with a clone in this object's array before the write. That way the write does not
-            // reach the root model's material.
-            if (PropertyPath.IndexOf("materials[") != -1)
-            {
-                int materialIndex = 0;
-                // "materials[" is 10 characters long, so "materials[2].Color" leaves "2].Color"
-                // and parses index 2. Without "]." the index stays 0. Non-numeric text makes
-                // int.Parse throw.
-                string materialValue = PropertyPath.Substring(PropertyPath.IndexOf("materials[") + 10);
-                if (materialValue.IndexOf("].") != -1)
-                {
-                    materialIndex = int.Parse(materialValue.Substring(0, materialValue.IndexOf("].")));
-                }
-                // An out-of-range index or an empty slot skips the value write entirely.
-                // RootModel's array is read with the same index, so it must be at least as long.
-                if (ActorGroup.GameObject.RenderableData.Materials.Length <= materialIndex)
-                    return;
-                Material material = ActorGroup.GameObject.RenderableData.Materials[materialIndex];
-                if (material == null)
-                    return;
-                if (material == ActorGroup.GameObject.RenderableData.RootModel.Materials[materialIndex])
-                    material = ActorGroup.GameObject.RenderableData.Materials[materialIndex] = ActorGroup.GameObject.RenderableData.RootModel.Materials[materialIndex].Clone(ActorGroup.GameObject.RenderableData.RootModel);
-            }
-
-            // The same copy-on-write is applied to meshes. "meshes[" is 7 characters long.
-            if (PropertyPath.IndexOf("meshes[") != -1)
-            {
-                int meshIndex = 0;
-                string meshValue = PropertyPath.Substring(PropertyPath.IndexOf("meshes[") + 7);
-                if (meshValue.IndexOf("].") != -1)
-                {
-                    meshIndex = int.Parse(meshValue.Substring(0, meshValue.IndexOf("].")));
-                }
-                if (ActorGroup.GameObject.RenderableData.Meshes.Length <= meshIndex)
-                    return;
-                Mesh mesh = ActorGroup.GameObject.RenderableData.Meshes[meshIndex];
-                if (mesh == null)
-                    return;
-                if (mesh == ActorGroup.GameObject.RenderableData.RootModel.Meshes[meshIndex])
-                    mesh = ActorGroup.GameObject.RenderableData.Meshes[meshIndex] = mesh.Clone(ActorGroup.GameObject.RenderableData.RootModel);
-            }
-
             foreach (var kf in Keyframes)
             {
                 if (kf.IsClip == true)
@@ -420,7 +377,7 @@ namespace Ixtarex.Engine
                     CurrentKeyframe = kf;
                     if (Property == null)
                         Property = new PropertyReference(ActorGroup.GameObject, PropertyPath, SubPropertyPath);
-                    Property.Value = kf.Value;
+                    Property.SetValue(ActorGroup.GameObject, kf.Value);
                     return;
                 }
             }
@@ -429,7 +386,8 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Keeps Keyframes ordered by TimeBegin, assuming the list is already ordered. A key at the
         /// same time is replaced, and kf takes over its previous and next links. Otherwise kf goes
-        /// before the first later key, or at the end. No events are raised here.
+        /// before the first later key, or at the end, linked with its neighbours. No events are
+        /// raised here.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void InsertKeyframe(Keyframe kf, float time, bool fixFirstKey = false)
@@ -458,11 +416,27 @@ namespace Ixtarex.Engine
                     else
                     {
                         Keyframes.Insert(i, kf);
+                        LinkKeyframeAt(i);
                         return;
                     }
                 }
             }
             Keyframes.Add(kf);
+            LinkKeyframeAt(Keyframes.Count - 1);
+        }
+
+        /// <summary>
+        /// Links the keyframe at index with its neighbours in the list, both ways.
+        /// </summary>
+        private void LinkKeyframeAt(int index)
+        {
+            Keyframe kf = Keyframes[index];
+            kf.PreviousKeyframe = index > 0 ? Keyframes[index - 1] : null;
+            kf.NextKeyframe = index + 1 < Keyframes.Count ? Keyframes[index + 1] : null;
+            if (kf.PreviousKeyframe != null)
+                kf.PreviousKeyframe.NextKeyframe = kf;
+            if (kf.NextKeyframe != null)
+                kf.NextKeyframe.PreviousKeyframe = kf;
         }
     }
     #endregion

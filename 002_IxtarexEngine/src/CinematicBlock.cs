@@ -24,14 +24,15 @@ namespace Ixtarex.Engine
         private EventHandler<EventArgs> instanceNameChangedHandler;
         private EventTriggeredEventHandler eventTriggeredHandler;
 
-        Connection inConnection;
-        Connection inputInstanceConnection;
-        Connection outConnection;
-        Connection endOfClipConnection;
-        Connection outInstanceConnection;
+        Ixtarex.Sequences.Connection inConnection;
+        Ixtarex.Sequences.Connection inputInstanceConnection;
+        Ixtarex.Sequences.Connection outConnection;
+        Ixtarex.Sequences.Connection endOfClipConnection;
+        Ixtarex.Sequences.Connection outInstanceConnection;
 
         private String clipName = null;
         private Boolean isPlaying = false;
+        private Boolean? loop = null;
 
         public event EventHandler<EventArgs> ClassNameChanged
         {
@@ -103,17 +104,8 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected set
             {
-                // Order matters: detach the handler from the old field, store the new one, attach
-                // to it, rebuild ports, then raise the event. The field gets the handler delegate
-                // as it stands now, so ClassNameChanged subscribers added later reach the field
-                // only on the next set.
-                this.RemoveReferenceToEvents();
-
-                if (this.className != null)
-                    this.className.ValueChanged -= this.classNameChangedHandler;
+                // Order matters: store the new field, rebuild ports, then raise the event.
                 this.className = value;
-                if (this.className != null)
-                    this.className.ValueChanged += this.classNameChangedHandler;
 
                 OnClassNameChanged();
                 if (this.classNameChangedHandler != null)
@@ -128,15 +120,9 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected set
             {
-                // Same order as ClassName: detach from the old field, attach to the new one,
-                // rebuild, then raise InstanceNameChanged with the handler as it stands now.
-                this.RemoveReferenceToEvents();
-
-                if (this.instanceName != null)
-                    this.instanceName.ValueChanged -= this.instanceNameChangedHandler;
+                // Same order as ClassName: store the new field, rebuild, then raise
+                // InstanceNameChanged.
                 this.instanceName = value;
-                if (this.instanceName != null)
-                    this.instanceName.ValueChanged += this.instanceNameChangedHandler;
 
                 OnInstanceNameChanged();
                 if (this.instanceNameChangedHandler != null)
@@ -151,36 +137,15 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                // Clip ports are found by connection identity, so repeated sets replace them
-                // instead of piling up. While a connection is null, every port whose connection is
-                // null matches.
-                this.Outputs.RemoveAll(delegate (Output o) { return o.OutConnection == this.outConnection; });
-                this.Inputs.RemoveAll(delegate (Input i) { return i.InConnection == this.inConnection; });
-
                 if (this.cinematicComponent != null)
                 {
                     // Unhook the old component first, so a later stop from it cannot clear
                     // isPlaying for the new clip.
-                    this.cinematicComponent.Stop -= this.Cinematic_Stop;
+                    this.cinematicComponent.CinematicStop -= this.Cinematic_Stop;
                 }
 
+                // The clip is looked up on the component when the block runs.
                 this.clipName = value;
-                if (this.clipName != null)
-                {
-                    // The name must be a clip of the current component, or the lookup throws
-                    // KeyNotFoundException. The block then switches to that clip's instance.
-                    Clip clip = (Clip)this.Clip_Values[this.clipName];
-                    this.cinematicComponent = (CinematicComponent)clip.Instance;
-
-                    // The instance input is offered only while the component has no Parent. Run
-                    // then sets Parent from whatever is linked there.
-                    if (this.cinematicComponent.Parent == null)
-                    {
-                        this.Inputs.Add(new Input(this.inConnection, new Type[] { typeof(ComponentBlock) }, "ComponentClipName", false));
-                    }
-                    this.Outputs.Add(new Output(this.outConnection, new Type[] { typeof(ComponentBlock) }, "ComponentClipName"));
-                    this.cinematicComponent.Stop += this.Cinematic_Stop;
-                }
                 // Any clip change, including null, drops the playing flag, so OnStop will not stop
                 // the new clip.
                 this.isPlaying = false;
@@ -193,46 +158,44 @@ namespace Ixtarex.Engine
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
-                // Loop is not stored on the block. It is written straight to the selected clip's
-                // component and ignored while no clip is chosen.
+                // Loop is written to the component the block plays, and ignored while no clip is
+                // chosen.
                 if (this.clipName != null)
                 {
-                    Clip clip = (Clip)this.Clip_Values[this.clipName];
-                    this.cinematicComponent = (CinematicComponent)clip.Instance;
-                    this.cinematicComponent.Loop = value;
+                    this.loop = value;
                 }
             }
         }
 
-        public Connection InConnection
+        public Ixtarex.Sequences.Connection InConnection
         {
             get { return this.inConnection; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set { this.inConnection = value; }
         }
 
-        public Connection InputInstanceConnection
+        public Ixtarex.Sequences.Connection InputInstanceConnection
         {
             get { return this.inputInstanceConnection; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set { this.inputInstanceConnection = value; }
         }
 
-        public Connection OutConnection
+        public Ixtarex.Sequences.Connection OutConnection
         {
             get { return this.outConnection; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set { this.outConnection = value; }
         }
 
-        public Connection EndOfClipConnection
+        public Ixtarex.Sequences.Connection EndOfClipConnection
         {
             get { return this.endOfClipConnection; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             private set { this.endOfClipConnection = value; }
         }
 
-        public Connection OutInstanceConnection
+        public Ixtarex.Sequences.Connection OutInstanceConnection
         {
             get { return this.outInstanceConnection; }
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -265,42 +228,53 @@ namespace Ixtarex.Engine
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public override void Run(Connection input, IScriptContext context, RunResult result)
+        public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
         {
             if (input == this.inConnection)
             {
-                // Each run on In gets a new context, kept so the end-of-clip command and the
-                // parent lookup share it.
-                this.eventContext = context.CreateNext();
-                if (input.LinkedInput != null)
+                // Each run on In keeps its context, so the end of the clip goes on in it.
+                this.eventContext = context;
+                // The component comes from the instance input when one is linked, else it is the
+                // component named by InstanceName on the script's owner.
+                CinematicComponent cinematicComponent = this.inputInstanceConnection.Value as CinematicComponent;
+                if (cinematicComponent == null && this.instanceName != null)
                 {
-                    // The parent comes from the component block on the other end of the link,
-                    // resolved in the new context.
-                    ComponentBlock block = (ComponentBlock)input.LinkedInput.LinkedOutput.ToObject(this.eventContext);
-                    this.cinematicComponent.Parent = (Component)block.Instance;
+                    cinematicComponent = context.GetScriptOwner().GetGameObjectComponent(this.instanceName.Value, typeof(CinematicComponent).Name) as CinematicComponent;
                 }
 
-                Clip clip = (Clip)this.Clip_Values[this.clipName];
-                GameObject gameObject = (GameObject)clip.Entity.ToObject(this.eventContext);
-                CinematicComponent cinematicComponent = gameObject.GetComponent<CinematicComponent>(this.cinematicComponent.Name);
-
-                if (this.cinematicComponent == null)
+                if (cinematicComponent == null)
                 {
-                    Platform.LogWarning(this, "ScriptInstance set", "CinematicComponent " + this.cinematicComponent.Name + " not found on entity " + gameObject.Name);
+                    Ixtarex.Log.Warning("CinematicComponent " + (this.instanceName != null ? this.instanceName.Value : "") + " not found");
                 }
                 else
                 {
+                    if (this.cinematicComponent != null)
+                        this.cinematicComponent.CinematicStop -= this.Cinematic_Stop;
+                    this.cinematicComponent = cinematicComponent;
+                    this.cinematicComponent.CinematicStop += this.Cinematic_Stop;
+                    if (this.loop.HasValue)
+                        this.cinematicComponent.Loop = this.loop.Value;
+                    this.outInstanceConnection.SetValue(this.cinematicComponent, context);
+
                     // isPlaying is set only after Play, and OnStop relies on it.
-                    this.cinematicComponent.Play();
+                    this.cinematicComponent.Play(this.clipName);
                     this.isPlaying = true;
                 }
             }
 
-            // Only one end-of-clip command is queued per result: if one for endOfClipConnection
-            // already exists, none is added. This runs for every input, not just In, and reuses
-            // the context from the last run on In.
-            if (result.Commands.Where(delegate (Command c) { return c.Connection == this.endOfClipConnection; }).Count<Command>() == 0)
-                result.CreateCommand(this.endOfClipConnection, this.eventContext);
+            Resume(input, context, result);
+        }
+
+        /// <summary>
+        /// The block waits while its clip plays, then goes on through End of clip.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public override void Resume(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
+        {
+            if (this.isPlaying)
+                result.setPending();
+            else
+                result.NextConnection = this.endOfClipConnection;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -325,41 +299,25 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void OnClassNameChanged()
         {
-            // Clears every connection, then ClipName = null drops the clip ports and unhooks Stop
-            // before any ports are rebuilt.
+            // Clears every connection, then ClipName = null unhooks Stop before any ports are
+            // rebuilt.
             this.inConnection = null;
             this.inputInstanceConnection = null;
             this.outConnection = null;
             this.endOfClipConnection = null;
             this.outInstanceConnection = null;
             this.ClipName = null;
-            if (this.className != null && this.className.Value != null)
+            if (this.className != null && this.className.ClassType != null)
             {
-                // An instance whose Type does not accept the new class value is dropped. It is
-                // written to the field directly, so InstanceNameChanged is not raised.
-                if (this.instanceName != null && this.instanceName.Value != null
-                    && this.instanceName.Type != null && !this.instanceName.Type.IsInstanceOfType(this.className.Value))
-                {
-                    this.instanceName = null;
-                }
                 // Ports exist only when the class value is ComponentBlock or derives from it.
                 // Otherwise the block has no ports.
-                if (typeof(ComponentBlock).IsAssignableFrom(this.className.Value))
+                if (typeof(ComponentBlock).IsAssignableFrom(this.className.ClassType))
                 {
-                    this.inConnection = new Connection(this, "In");
-                    Inputs.Add(new Input(this.inConnection, new Type[] { typeof(ActionBlock) }, "In"));
-
-                    this.inputInstanceConnection = new Connection(this, "Input Instance");
-                    Inputs.Add(new Input(this.inputInstanceConnection, new Type[] { typeof(ComponentBlock) }, "Input Instance"));
-
-                    this.outConnection = new Connection(this, "Out");
-                    Outputs.Add(new Output(this.outConnection, new Type[] { typeof(ActionBlock) }, "Out"));
-
-                    this.endOfClipConnection = new Connection(this, "End of clip");
-                    Outputs.Add(new Output(this.endOfClipConnection, new Type[] { typeof(ActionBlock) }, "End of clip"));
-
-                    this.outInstanceConnection = new Connection(this, "Output Instance");
-                    Outputs.Add(new Output(this.outInstanceConnection, new Type[] { typeof(ComponentBlock) }, "Output Instance"));
+                    this.inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
+                    this.inputInstanceConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Input Instance"));
+                    this.outConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("Out"));
+                    this.endOfClipConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("End of clip"));
+                    this.outInstanceConnection = AddDataPort(SequencePropertyType.Output, new Ixtarex.Sequences.Connection("Output Instance"));
                 }
             }
         }
@@ -367,44 +325,10 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected virtual void OnInstanceNameChanged()
         {
-            // Null type lists are accepted. Otherwise a list must contain the chosen class value.
-            this.instanceName.ChoiceHint = delegate (IEnumerable<Type> types) {
-                return types == null
-                    || (this.className != null && this.className.Value != null && types.Contains(this.className.Value));
-            };
-            // Cleared up front, so a failed lookup leaves no component rather than the previous
-            // one.
+            // Cleared up front: the component is looked up by the instance name when the block
+            // runs.
             this.cinematicComponent = null;
-            if (this.className != null && this.className.Value != null && this.instanceName != null && this.instanceName.Object != null && this.instanceName.Value != null)
-            {
-                if (typeof(ComponentBlock).IsAssignableFrom(this.className.Value))
-                {
-                    this.cinematicComponent = null;
-                    GameObject gameObject = (GameObject)this.instanceName.Object;
-                    if (gameObject != null)
-                    {
-                        var id = this.instanceName.Value;
-                        Component[] components = gameObject.Components;
-                        for (Int32 i = 0; i < components.Length; i++)
-                        {
-                            Component component = components[i];
-                            // Takes the first component with a matching id. The cast throws
-                            // InvalidCastException if that component is not a CinematicComponent.
-                            if (component.id == id)
-                            {
-                                this.cinematicComponent = (CinematicComponent)component;
-                                break;
-                            }
-                        }
-                        if (this.cinematicComponent == null)
-                        {
-                            // No match is only logged, and the component stays null.
-                            Platform.Log(gameObject.Name + " ( " + gameObject.Id + "): No Component with id " + id.Id);
-                        }
-                    }
-                }
-            }
-            // Clears the clip, removing its ports, after every instance change.
+            // Clears the clip after every instance change.
             this.ClipName = null;
         }
     }

@@ -10,33 +10,40 @@ namespace Ixtarex.Engine
     public class CinematicComponent : Component, Ixtarex.Aspects.IFastAccess
     {
         [Ixtarex.Sequences.Scriptable, Ixtarex.Templates.TemplateIgnore(true)]
-        public float Time { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public float Time { [MethodImpl( MethodImplOptions.NoInlining )] set { Play(value); } }
 
         [Ixtarex.Sequences.Scriptable, Ixtarex.Templates.TemplateIgnore(true)]
-        public float TimeRatio { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public float TimeRatio { [MethodImpl( MethodImplOptions.NoInlining )] set { Play(timeBegin + (timeEnd - timeBegin) * value); } }
 
         public event System.EventHandler CinematicStart {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { cinematicStart += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { cinematicStart -= value; }
         }
 
         public event System.EventHandler CinematicStop {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { cinematicStop += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { cinematicStop -= value; }
         }
 
         [Browsable(false)]
-        public Ixtarex.Engine.Cinematic Cinematic { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public Ixtarex.Engine.Cinematic Cinematic { [MethodImpl( MethodImplOptions.NoInlining )] get { return cinematic; } [MethodImpl( MethodImplOptions.NoInlining )] set { cinematic = value; RefreshCinematic(); } }
+
+        /// <summary>
+        /// The clips of the cinematic, none without one.
+        /// </summary>
+        public System.Collections.Generic.List<Clip> Clips { get { return cinematic != null ? cinematic.Clips : new System.Collections.Generic.List<Clip>(); } }
+
+        public bool IsPlaying { get { return isPlaying; } }
 
         [Ixtarex.Templates.TemplateIgnore(true)]
-        public float TimeBegin { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public float TimeBegin { [MethodImpl( MethodImplOptions.NoInlining )] set { timeBegin = value; } }
 
         [Ixtarex.Templates.TemplateIgnore(true)]
-        public float TimeEnd { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public float TimeEnd { [MethodImpl( MethodImplOptions.NoInlining )] set { timeEnd = value; } }
 
         private float time;
 
@@ -49,14 +56,14 @@ namespace Ixtarex.Engine
         private System.Action Replay;
 
         [Ixtarex.Templates.TemplateIgnore(true)]
-        public string CurrentClip { [MethodImpl( MethodImplOptions.NoInlining )] private set { } }
+        public string CurrentClip { [MethodImpl( MethodImplOptions.NoInlining )] get { return currentClip; } [MethodImpl( MethodImplOptions.NoInlining )] private set { currentClip = value; } }
 
         [Ixtarex.Templates.TemplateIgnore(true)]
         public bool ShowTrajectories { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
 
-        public bool Loop { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public bool Loop { [MethodImpl( MethodImplOptions.NoInlining )] set { loop = value; } }
 
-        public bool AutoPlay { [MethodImpl( MethodImplOptions.NoInlining )] set { } }
+        public bool AutoPlay { [MethodImpl( MethodImplOptions.NoInlining )] set { autoPlay = value; } }
 
         private Ixtarex.Engine.Cinematic cinematic;
 
@@ -95,48 +102,109 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            RefreshCinematic();
+            if (autoPlay)
+                Play(currentClip == "" ? null : currentClip);
         }
 
+        /// <summary>
+        /// A playing cinematic moves on by the frame's time; at the end of its clip it loops or
+        /// stops.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            if (!isPlaying)
+                return;
+            time += World.DeltaTime.Seconds;
+            if (time >= timeEnd)
+            {
+                if (loop)
+                    time = timeBegin + (timeEnd > timeBegin ? (time - timeBegin) % (timeEnd - timeBegin) : 0f);
+                else
+                {
+                    Play(timeEnd);
+                    EndPlay();
+                    return;
+                }
+            }
+            Play(time);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            if (isPlaying)
+                EndPlay();
         }
 
+        /// <summary>
+        /// Plays the named clip, or the whole cinematic when no name is given.
+        /// </summary>
         [Ixtarex.Sequences.Scriptable]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Play(string clipName = null)
         {
+            Clip clip = clipName == null ? null : Clips.Find(c => c.Name == clipName);
+            CurrentClip = clip != null ? clip.Name : "";
+            timeBegin = clip != null ? clip.TimeBegin : (cinematic != null ? cinematic.TimeBegin : 0f);
+            timeEnd = clip != null ? clip.TimeEnd : (cinematic != null ? cinematic.TimeEnd : 0f);
+            BeginPlay();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BeginPlay()
         {
+            isPlaying = true;
+            Play(timeBegin);
+            cinematicStart?.Invoke(this, System.EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EndPlay()
         {
+            isPlaying = false;
+            cinematicStop?.Invoke(this, System.EventArgs.Empty);
         }
 
         [Ixtarex.Sequences.Scriptable]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Stop(bool skipToEndOfClip = false)
         {
+            if (skipToEndOfClip)
+                Play(timeEnd);
+            if (isPlaying)
+                EndPlay();
         }
 
+        /// <summary>
+        /// Puts every actor group of the cinematic at time.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Play(float time)
         {            
+            this.time = time;
+            if (cinematic == null)
+                return;
+            foreach (ActorGroup actorGroup in cinematic.ActorGroups)
+                actorGroup.Play(time);
         }
 
+        /// <summary>
+        /// The cinematic belongs to this component; its actor groups without an object play on this
+        /// component's object.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RefreshCinematic()
         {
+            if (cinematic == null)
+                return;
+            cinematic.Owner = this;
+            foreach (ActorGroup actorGroup in cinematic.ActorGroups)
+            {
+                if (actorGroup.GameObject == null)
+                    actorGroup.GameObject = GameObject;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,6 +7,11 @@ namespace Ixtarex.Engine
     public partial class Keyframe
     {
         public Track Track { [MethodImpl(MethodImplOptions.NoInlining)] set { track = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return track; } }
+        /// <summary>
+        /// The neighbouring keyframes of the track, linked as the track inserts them.
+        /// </summary>
+        public Keyframe PreviousKeyframe { get; set; }
+        public Keyframe NextKeyframe { get; set; }
         private Track track;
         public float TimeBegin { [MethodImpl(MethodImplOptions.NoInlining)] set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
         public object Value;
