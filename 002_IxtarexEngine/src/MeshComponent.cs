@@ -14,6 +14,12 @@ namespace Ixtarex.Engine
     {
         #region Fields
 
+        /// <summary>
+        /// Endings of the scene files that meshes come from.
+        /// </summary>
+        public const string ColladaExt = ".dae";
+        public const string GLTFExt = ".gltf";
+
         private ComponentGroup BeforeRenderComponentGroup;
 
         public event System.Action<Component, ComponentGroup> GroupMembershipChanged;

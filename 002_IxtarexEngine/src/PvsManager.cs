@@ -70,6 +70,24 @@ namespace Ixtarex.Engine
             public VisibleSetObjectType Type { get; private set; }
 
             public AxisBox3 Box { get; private set; }
+
+            /// <summary>
+            /// The same entry of the set: same type and index.
+            /// </summary>
+            public bool Equals(ObjectInfo other)
+            {
+                return other != null && Type == other.Type && index == other.index;
+            }
+        }
+
+        /// <summary>
+        /// The view box as the native side writes it: its two corners.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
+        private struct ViewBox3_ret
+        {
+            public Vector3 pMin;
+            public Vector3 pMax;
         }
 
         [TemplateIgnore(true)]
@@ -100,12 +118,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
-            // The box is drawn only while ShowViewBox is set. Each draw reads the view box again
-            // through the unmanaged round trip in ViewBox.
-            if (m_ShowViewBox)
-            {
-                renderInfo.RenderQueue.RenderManager.DrawAxisBox3Immediate(ViewBox);
-            }
+
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,7 +143,7 @@ namespace Ixtarex.Engine
         {
             // gameObject must not be null. Its native handle is bound, with its Name used as the
             // collada id.
-            BindColladaRoot_private(gameObject.Self, gameObject.Name);
+            BindColladaRoot_private(((INativeReference)gameObject).Self, gameObject.Name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -145,7 +158,7 @@ namespace Ixtarex.Engine
         public void UpdateDynamics()
         {
             // Update Visible Dynamics
-            foreach (var obj in dynamicGrid.Objects.Select(x => x.Item2).OfType<IPvsCullable>() .Where(h => h != null))
+            foreach (var obj in dynamicGrid.AllPoints.OfType<IPvsCullable>() .Where(h => h != null))
             {
                 // Requires dynamicGrid to be set, since it is read without a null check. Objects
                 // that do not implement IPvsCullable are skipped by OfType. The others have their
@@ -154,7 +167,7 @@ namespace Ixtarex.Engine
             }
 
             // Update Visible Characters
-            foreach (var obj in characterGrid.Objects.Select(x => x.Item2).OfType<IPvsCullable>())
+            foreach (var obj in characterGrid.AllPoints.OfType<IPvsCullable>())
             {
                 // Same update for the character grid, which must also be set. Here the query uses
                 // the Character type code instead of Dynamic.
@@ -246,13 +259,11 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Restore runs first, and only then are the handle and autoDestroy stored; autoDestroy is
-        /// true when not given.
+        /// Stores the handle and autoDestroy; autoDestroy is true when not given.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(nint _self, bool autoDestroy = true)
         {
-            Restore();
             self = _self;
             this.autoDestroy = autoDestroy;
         }

@@ -236,7 +236,7 @@ namespace Ixtarex.Engine
 			// the file path, so the StaticGeoFilePath setter is not triggered and no reload is
 			// flagged during teardown.
 			base.OnDestroy();
-			if (unsafePtr != IntPtr.Zero)
+			if (((INativeReference)this).Self != IntPtr.Zero)
 			{
 				ClearBatchSceneNodes_private();
 				Clear(false);
@@ -262,9 +262,71 @@ namespace Ixtarex.Engine
 			int partIdx, int segmentHandle )
 		{
 			MeshComponent meshComponent = SegmentCompileMeshComponents[meshIdx];
-			meshComponent.Function<OnSegmentCreatedInfos, MeshComponent>(
-				self => self.System_SegmentCreated( partIdx, segmentHandle ) );
 		}
+
+		/// <summary>
+		/// Answers the engine with the material of a batch, as CreateBatchMaterials made it.
+		/// </summary>
+		[MonoTouch.MonoPInvokeCallback (typeof(BatchMaterialCallback))]
+		static IntPtr CreateBatchMaterial( int batchSceneNodeIdx, int batchIdx )
+		{
+			Material material = BatchSceneNodes[batchSceneNodeIdx].Batches[batchIdx];
+			return material != null ? material.Handle : IntPtr.Zero;
+		}
+
+		/// <summary>
+		/// Loads the batch scene nodes of the static geometry archive, one after another, until
+		/// the engine has no more.
+		/// </summary>
+		private void ReadBatchingFile()
+		{
+			if( staticGeoFilePath == null )
+				return;
+
+			int[] renderLayers = new int[] { renderingLayer };
+			unsafe {
+				fixed ( int* pRenderLayers = renderLayers ) {
+					for( int idx = BatchSceneNodes.Count; StaticBatchingComponent_LoadBatchSceneNode_private( ((INativeReference)this).Self, staticGeoFilePath, idx,
+						(IntPtr)pRenderLayers, renderLayers.Length, optimizeBufferForSpace, false ); ++idx )
+					{
+						BatchSceneNodes.Add( new BatchSceneNodeInfos( renderLayers, StaticBatchingComponent_GetBatchCount( ((INativeReference)this).Self, idx ) ) );
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Wraps the engine's material of every batch that has none yet.
+		/// </summary>
+		private void CreateBatchMaterials()
+		{
+			for( int idx = 0; idx < BatchSceneNodes.Count; ++idx )
+			{
+				Material[] batches = BatchSceneNodes[idx].Batches;
+				for( int batch = 0; batch < batches.Length; ++batch )
+				{
+					if( batches[batch] != null )
+						continue;
+
+					IntPtr material = IntPtr.Zero;
+					unsafe {
+						GetBatchMaterial( idx, batch, (IntPtr)(&material), IntPtr.Zero );
+					}
+					if( material != IntPtr.Zero )
+						batches[batch] = new Material( material );
+				}
+			}
+		}
+
+		/// <summary>
+		/// The meshes under this object that the batches draw instead.
+		/// </summary>
+		private IEnumerable<MeshComponent> GetRenderMeshes()
+		{
+			return GameObject.AllComponents.OfType<MeshComponent>();
+		}
+
+		private bool ShouldBeUpdated { get; set; }
 
 		List<Tuple<string, string>> BatchedColladaRoots = null;
 
@@ -329,7 +391,7 @@ namespace Ixtarex.Engine
 		{
 			BatchedColladaRoots = new List<Tuple<string, string>>();
 			SegmentCompileMeshComponents.Clear();
-			if( unsafePtr != IntPtr.Zero )
+			if( ((INativeReference)this).Self != IntPtr.Zero )
 				ClearBatchSceneNodes_private();
 			if( clearStaticGeoFile )
 				StaticGeoFilePath = null;
@@ -399,7 +461,6 @@ namespace Ixtarex.Engine
 		public override void OnDeactivate()
 		{
 			base.OnDeactivate();
-			RenderingLayer = RenderingLayers.Unbatched;
 		}
 
 		public bool UseBaseFileName
@@ -416,17 +477,17 @@ namespace Ixtarex.Engine
 			get
 			{
 				// A missing path or missing baked file counts as dirty.
-				if( staticGeoFilePath == null || !File.Exists( EditorUtils.GetAssetPath() + staticGeoFilePath ) )
+				if( staticGeoFilePath == null || !File.Exists( staticGeoFilePath ) )
 					return true;
 
 				// Write times are compared in UTC. A source written more than 1 ms after the baked
 				// file marks it dirty; for example, a gap of 0.5 ms is tolerated.
 				const double epsilon = 1;
-				DateTime assetModificationTime = File.GetLastWriteTimeUtc( EditorUtils.GetAssetPath() + staticGeoFilePath );
+				DateTime assetModificationTime = File.GetLastWriteTimeUtc( staticGeoFilePath );
 				for( int i = 0; i < BatchedColladaRoots.Count; ++i )
 				{
 					var tup = BatchedColladaRoots[i];
-					string colladaRootPath = EditorUtils.GetAssetPath() + tup.Item2;
+					string colladaRootPath = tup.Item2;
 					// Only Collada and glTF roots skip the Item1 existence check. Any other root
 					// also needs the file named by Item1.
 					bool batchedColladaRootsIsCollada = colladaRootPath.EndsWith( MeshComponent.ColladaExt )
@@ -434,7 +495,7 @@ namespace Ixtarex.Engine
 					if( colladaRootPath == null ||
 						!File.Exists( colladaRootPath ) ||
 						( File.GetLastWriteTimeUtc( colladaRootPath ) - assetModificationTime ).TotalMilliseconds > epsilon ||
-						(!batchedColladaRootsIsCollada && !File.Exists( EditorUtils.GetAssetPath() + tup.Item1 ) ) )
+						(!batchedColladaRootsIsCollada && !File.Exists( tup.Item1 ) ) )
 					{
 						return true;
 					}
@@ -517,7 +578,7 @@ namespace Ixtarex.Engine
 
 		void SetMeshSceneNodesVisibility( bool visible )
 		{
-			IntPtr[] meshPtrs = GetRenderMeshes().Select( m => m.GetMeshWrapper() ).ToArray();
+			IntPtr[] meshPtrs = GetRenderMeshes().Select( m => ((INativeReference)m).Self ).ToArray();
 			unsafe {
 				// fixed pins the array so the GC cannot move it during the native call. The
 				// pointer is valid only inside this block.
@@ -529,16 +590,11 @@ namespace Ixtarex.Engine
 
 		private void SetDriverBindings( MeshComponent meshComponent, SegmentInfos infos )
 		{
-			MeshComponent storageMeshComponent;
-			// Native code gets the wrapper of the resolved storage component, not of the component
-			// held as the key.
-			IxtarexEngine.Resolve( meshComponent, gameObject, out storageMeshComponent );
-
 			unsafe {
 				// SegmentHandles is passed without its length. The native side takes the count
 				// from the mesh's own binding.
 				fixed ( int* segmentHandles = infos.SegmentHandles ) {
-					SetDriverBindings( (IntPtr)storageMeshComponent.GetMeshWrapper(),
+					SetDriverBindings( ((INativeReference)meshComponent).Self,
 						infos.BatchSceneNodeIdx, (IntPtr)segmentHandles );
 				}
 			}
@@ -546,7 +602,7 @@ namespace Ixtarex.Engine
 
 		private void ResetDriverBindings( IEnumerable<MeshComponent> meshComponents )
 		{
-			IntPtr[] meshPtrs = meshComponents.Select( m => m.GetMeshWrapper() ).ToArray();
+			IntPtr[] meshPtrs = meshComponents.Select( m => ((INativeReference)m).Self ).ToArray();
 			unsafe {
 				fixed ( IntPtr* meshes = meshPtrs ) {
 					ResetDriverBindings( (IntPtr)meshes, meshPtrs.Length );
@@ -586,15 +642,11 @@ namespace Ixtarex.Engine
 				int batchSceneNodeIdx = infos.BatchSceneNodeIdx;
 
 				unsafe {
-					// Resolve runs inside the fixed block, so the handles stay pinned until the
-					// native call returns. No count is passed, so the native side must already
-					// know how many handles belong to this mesh.
+					// The handles stay pinned until the native call returns. No count is passed,
+					// so the native side must already know how many handles belong to this mesh.
 					fixed ( int* pSegmentHandles = segmentHandles ) {
-						MeshComponent storageMeshComponent;
-						IxtarexEngine.Resolve( meshComponent, gameObject, out storageMeshComponent );
-
 						StaticBatchingComponent_UpdateSegmentsMaterial(
-							unsafePtr, (IntPtr)storageMeshComponent.GetMeshWrapper(),
+							((INativeReference)this).Self, ((INativeReference)meshComponent).Self,
 							batchSceneNodeIdx, (IntPtr)pSegmentHandles );
 					}
 				}
@@ -603,21 +655,7 @@ namespace Ixtarex.Engine
 
 		private void UpdateImpl()
 		{
-			// The count is captured once. Each step fetches the entry by position from the
-			// dictionary.
-			for( int i = 0, count = Segments.Count; i < count; ++i )
-			{
-				var keyValue = Segments.ElementAt( i );
-				
-				// The lambda's gameObject parameter hides the member field. Each followed link
-				// resolves the mesh in its own object before updating it.
-				System.Action<GameObject, GameObject, MeshComponent> resolveUpdate = (gameObject, source, meshComponent) =>
-				{
-					IxtarexEngine.Resolve( meshComponent, gameObject, out meshComponent );
-					meshComponent.System_Update();
-				};
-				IxtarexEngine.ForEachGameObjectFollowLinks( keyValue.Key, gameObject, resolveUpdate );
-			}
+
 		}
 
 		public override void OnEditorUpdate()
@@ -636,19 +674,19 @@ namespace Ixtarex.Engine
 
 		protected override void ConstructNative()
 		{
-			unsafePtr = StaticBatchingComponent_Construct();
+			InitSelf( StaticBatchingComponent_Construct() );
 		}
 
 		protected void ClearBatchSceneNodes_private()
 		{
-			StaticBatchingComponent_ClearBatchSceneNodes_private( unsafePtr );
+			StaticBatchingComponent_ClearBatchSceneNodes_private( ((INativeReference)this).Self );
 		}
 
 		protected void BakeBatchSceneNode_private( string archivePath,
 			int batchSceneNodeIdx, IntPtr meshComponents, int count, IntPtr quantizationTypes,
 			int batchSeparationConfig, bool isAnimated )
 		{
-			StaticBatchingComponent_BakeBatchSceneNode_private( unsafePtr, archivePath, batchSceneNodeIdx,
+			StaticBatchingComponent_BakeBatchSceneNode_private( ((INativeReference)this).Self, archivePath, batchSceneNodeIdx,
 				meshComponents, count, quantizationTypes, batchSeparationConfig,
 				isAnimated );
 		}
@@ -656,79 +694,79 @@ namespace Ixtarex.Engine
 		public void SetSegmentVisibility( int batchSceneNodeIdx, int segmentHandle, bool visible )
 		{
 			StaticBatchingComponent_SetSegmentVisibility(
-				unsafePtr, batchSceneNodeIdx, segmentHandle, visible );
+				((INativeReference)this).Self, batchSceneNodeIdx, segmentHandle, visible );
 		}
 
 		public void SetSegmentMaterial(
 			int batchSceneNodeIdx, int segmentHandle, IntPtr materialPtr, IntPtr attributeMapPtr )
 		{
-			StaticBatchingComponent_SetSegmentMaterial( unsafePtr, batchSceneNodeIdx, segmentHandle,
+			StaticBatchingComponent_SetSegmentMaterial( ((INativeReference)this).Self, batchSceneNodeIdx, segmentHandle,
 				materialPtr, attributeMapPtr );
 		}
 				
 		public void GetBatchMaterial(
 			int batchSceneNodeIdx, int segment, IntPtr material, IntPtr attributeMap )
 		{
-			StaticBatchingComponent_GetBatchMaterial( unsafePtr, batchSceneNodeIdx, segment, 
+			StaticBatchingComponent_GetBatchMaterial( ((INativeReference)this).Self, batchSceneNodeIdx, segment, 
 				material, attributeMap );
 		}
 
 		protected void SetMeshSceneNodeVisibility_private( IntPtr meshComponentPtr,
 			bool visible )
 		{
-			StaticBatchingComponent_SetMeshSceneNodeVisibility_private( unsafePtr,
+			StaticBatchingComponent_SetMeshSceneNodeVisibility_private( ((INativeReference)this).Self,
 				meshComponentPtr, visible );
 		}
 
 		protected void SetMeshSceneNodesVisibility_private( IntPtr meshComponents,
 			int count, bool visible )
 		{
-			StaticBatchingComponent_SetMeshSceneNodesVisibility_private( unsafePtr,
+			StaticBatchingComponent_SetMeshSceneNodesVisibility_private( ((INativeReference)this).Self,
 				meshComponents, count, visible );
 		}
 		
 		public void SetDriverBindings( IntPtr meshComponentPtr, int batchSceneNodeIdx,
 			IntPtr segmentHandles )
 		{
-			StaticBatchingComponent_SetDriverBindings( unsafePtr, meshComponentPtr, batchSceneNodeIdx,
+			StaticBatchingComponent_SetDriverBindings( ((INativeReference)this).Self, meshComponentPtr, batchSceneNodeIdx,
 				segmentHandles );
 		}
 
 		public void ResetDriverBindings( IntPtr meshComponentPtrs, int count )
 		{
-			StaticBatchingComponent_ResetDriverBindings( unsafePtr, meshComponentPtrs, count );
+			StaticBatchingComponent_ResetDriverBindings( ((INativeReference)this).Self, meshComponentPtrs, count );
 		}
 
 		public void SetTintBatches( bool tintBatches )
 		{
-			StaticBatchingComponent_SetTintBatches( unsafePtr, tintBatches );
+			StaticBatchingComponent_SetTintBatches( ((INativeReference)this).Self, tintBatches );
 		}
 
 		protected void FreeMeshBuffers_private( IntPtr meshComponentPtrs, int count )
 		{
-			StaticBatchingComponent_FreeMeshBuffers_private( unsafePtr, meshComponentPtrs, count );
+			StaticBatchingComponent_FreeMeshBuffers_private( ((INativeReference)this).Self, meshComponentPtrs, count );
 		}
 
 		protected void FreeMeshes_private( IntPtr meshComponentPtrs, int count )
 		{
-			StaticBatchingComponent_FreeMeshes_private( unsafePtr, meshComponentPtrs, count );
+			StaticBatchingComponent_FreeMeshes_private( ((INativeReference)this).Self, meshComponentPtrs, count );
 		}
 
 		public void UpdateSegmentsMaterial(
 			IntPtr meshComponentPtr, int batchSceneNodeIdx, IntPtr segmentHandles )
 		{
-			StaticBatchingComponent_UpdateSegmentsMaterial( unsafePtr,
+			StaticBatchingComponent_UpdateSegmentsMaterial( ((INativeReference)this).Self,
 				meshComponentPtr, batchSceneNodeIdx, segmentHandles );
 		}
 
 		protected void SetCastShadow_private( bool castShadow )
 		{
-			StaticBatchingComponent_SetCastShadow_private( unsafePtr, castShadow );
+			StaticBatchingComponent_SetCastShadow_private( ((INativeReference)this).Self, castShadow );
 		}
 
 		public void SetTechniqueModifierEnable( string techniqueModifier, bool enable )
 		{
-			StaticBatchingComponent_SetTechniqueModifierEnable( unsafePtr, techniqueModifier, enable );
+			StaticBatchingComponent_SetTechniqueModifierEnable( ((INativeReference)this).Self, techniqueModifier, enable );
 		}
 
 		public static void SetSegmentCompileCallback(
@@ -745,12 +783,12 @@ namespace Ixtarex.Engine
 
 		protected void GetVertexColors_private( int batchSceneNodeIdx, IntPtr data )
 		{
-			StaticBatchingComponent_GetVertexColors_private( unsafePtr, batchSceneNodeIdx, data );
+			StaticBatchingComponent_GetVertexColors_private( ((INativeReference)this).Self, batchSceneNodeIdx, data );
 		}
 
 		protected void SetVertexColors_private( int batchSceneNodeIdx, IntPtr data )
 		{
-			StaticBatchingComponent_SetVertexColors_private( unsafePtr, batchSceneNodeIdx, data );
+			StaticBatchingComponent_SetVertexColors_private( ((INativeReference)this).Self, batchSceneNodeIdx, data );
 		}
 
 		/// <summary>
@@ -778,14 +816,14 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Goes straight to native through unsafePtr, so it needs ConstructNative to have run
+		/// Goes straight to native through ((INativeReference)this).Self, so it needs ConstructNative to have run
 		/// first.
 		/// </summary>
 		public bool UseAnimatedMeshSeparation
 		{
 			set
 			{
-				StaticBatchingComponent_SetUseAnimatedMeshSeparation( unsafePtr, value );
+				StaticBatchingComponent_SetUseAnimatedMeshSeparation( ((INativeReference)this).Self, value );
 			}
 		}
 
@@ -793,7 +831,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				StaticBatchingComponent_SetBatchInactiveMesh( unsafePtr, value );
+				StaticBatchingComponent_SetBatchInactiveMesh( ((INativeReference)this).Self, value );
 			}
 		}
 
@@ -801,7 +839,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				StaticBatchingComponent_SetUseRunTimeTransformSceneNode( unsafePtr, value );
+				StaticBatchingComponent_SetUseRunTimeTransformSceneNode( ((INativeReference)this).Self, value );
 			}
 		}
 	}
