@@ -224,6 +224,52 @@ namespace Ixtarex.Engine
 
         public void SetPropertyValue(string name, object value)
         {
+            this.propertyValues[name] = value;
+        }
+
+        private Dictionary<string, object> propertyValues = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The menu provides the properties of its reflected class.
+        /// </summary>
+        private System.Reflection.PropertyInfo ReflectedProperty(string name)
+        {
+            Type type = this.reflectedClass == null ? null : Type.GetType(this.reflectedClass);
+            return type == null ? null : type.GetProperty(name);
+        }
+
+        public IEnumerable<string> GetPropertyNames()
+        {
+            Type type = this.reflectedClass == null ? null : Type.GetType(this.reflectedClass);
+            return type == null ? Enumerable.Empty<string>() : type.GetProperties().Select(p => p.Name);
+        }
+
+        public bool ProvidesAllUnknownProperties()
+        {
+            return false;
+        }
+
+        public bool HasProperty(string name)
+        {
+            return ReflectedProperty(name) != null;
+        }
+
+        public Type GetPropertyType(string name)
+        {
+            return ReflectedProperty(name)?.PropertyType;
+        }
+
+        public object GetPropertyValue(string name)
+        {
+            object value;
+            this.propertyValues.TryGetValue(name, out value);
+            return value;
+        }
+
+        public IEnumerable<Attribute> GetPropertyAttributes(string name)
+        {
+            System.Reflection.PropertyInfo property = ReflectedProperty(name);
+            return property == null ? Enumerable.Empty<Attribute>() : property.GetCustomAttributes(true).Cast<Attribute>();
         }
 
         public event EventHandler PropertyProviderChanged
@@ -501,13 +547,13 @@ namespace Ixtarex.Engine
         /// </summary>
         void IDisposable.Dispose()
         {
-            this.Dispose(true);
+            this.Dispose2(true);
             GC.SuppressFinalize(this);
         }
 
         public void Dispose()
         {
-            this.Dispose(true);
+            this.Dispose2(true);
             GC.SuppressFinalize(this);
         }
 
@@ -551,7 +597,12 @@ namespace Ixtarex.Engine
             this.InitSelf(MenuComponent_Construct());
             // Uses the root class of the runtime type rather than MenuComponent itself, so a
             // subclass reports its root class's name.
-            this.NativeClass = this.GetType().GetRootClass().FullName;
+            Type rootClass = this.GetType();
+            while (rootClass.BaseType != typeof(Component))
+            {
+                rootClass = rootClass.BaseType;
+            }
+            this.NativeClass = rootClass.FullName;
         }
 
         protected void LoadFromFile_private(string fileName)
