@@ -26,7 +26,7 @@ namespace Ixtarex.Engine
     /// <summary>
     /// Must be set before the component is initialised; afterwards the setter throws.
     /// </summary>
-    public bool IsForPreloading { [MethodImpl(MethodImplOptions.NoInlining)] set { if (Initialized) { throw new GameException("Property IsForPreloading can't be used when the Pool is running!"); } isForPreloading = value; } }
+    public bool IsForPreloading { [MethodImpl(MethodImplOptions.NoInlining)] set { if (Created) { throw new InvalidOperationException("Property IsForPreloading can't be used when the Pool is running!"); } isForPreloading = value; } }
 
     /// <summary>
     /// Stored as minSize, which also decides whether OnTemplateChanged rejects networked templates.
@@ -40,18 +40,21 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnTemplateNameChanged()
     {
-      // A null or empty name clears the template instead of looking one up.
-      template = !String.IsNullOrEmpty(templateName) ? Manager.LocalManager.GetTemplate(templateName) : null;
+      // A null or empty name clears the template instead of reading one.
+      template = null;
+      if (!String.IsNullOrEmpty(templateName))
+      {
+        using (var stream = TemplateReader.FileOpenRead(templateName))
+        using (var reader = TemplateReader.CreateReader(System.IO.Path.GetExtension(templateName), stream, templateName))
+        {
+          template = reader.ReadDefaultTemplate();
+        }
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnTemplateChanged()
     {
-      // The check runs before disposal, so when it throws, the existing pool stays alive.
-      if (minSize != 0 && template != null && template.NetworkAll)
-      {
-        throw new GameException("Cannot instantiate objects from a template with children and store them when using pools. Pool of '{0}'", template.Name);
-      }
       if (pool != null)
       {
         pool.Dispose();
@@ -66,9 +69,9 @@ namespace Ixtarex.Engine
     {
       if (template != null)
       {
-        // With no template, the pool field is left unchanged.
-        if (isForPreloading) { pool = new ObjectPool(Manager, template, minSize, maxSize); }
-        else { pool = new SleepingObjectPool(Manager, template, minSize, maxSize); }
+        // With no template, the pool field is left unchanged. A preloading pool creates its
+        // objects anew; the other kind keeps returned objects asleep for reuse.
+        pool = new GameObjectPool(World, template) { MinSize = minSize, MaxSize = maxSize, Recycle = !isForPreloading };
       }
     }
 
