@@ -22,14 +22,10 @@ namespace Ixtarex.Engine
 
         private Session Session
         {
-            // Copies the token and expiry into the login's TokenAspect, then stores the session
-            // id. Passing null throws before the id is cleared.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                ((TokenAspect)RoomManager.Instance.User.SocketHandler.Socket.Login.Data).Token = value.Token;
-                ((TokenAspect)RoomManager.Instance.User.SocketHandler.Socket.Login.Data).Expiration = value.Expiration;
-                RoomManager.Instance.User.SocketHandler.Socket.Login.Session = value != null ? value.Id : null;
+                session = value;
             }
         }
 
@@ -40,8 +36,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnAnubisMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {
-            AnubisMessage message = new AnubisMessage(e.Value);
-            ProcessAnubisMessage(message);
+            // The oldest receiver waiting for an Anubis message gets this one.
+            TaskCompletionSource<ArraySegment<byte>> receiver;
+            if (AnubisMessageQueue.TryDequeue(out receiver))
+                receiver.TrySetResult(e.Item);
         }
     }
 }

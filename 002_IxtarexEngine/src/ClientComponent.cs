@@ -95,6 +95,7 @@ namespace Ixtarex.Engine
             protected set
             {
                 currentClientLink = value;
+                ClientLink.Instance = value;
             }
         }
 
@@ -336,6 +337,25 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+        }
+
+        /// <summary>
+        /// The settings a link connects with: the server and port given on the command line
+        /// (RemoteIp, Port), the server location and whether P2P is allowed.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public ClientSettings GetClientSettings()
+        {
+            var arguments = GameApplication.Instance?.Args;
+            var settings = new ClientSettings();
+            if (arguments != null)
+            {
+                settings.Host = arguments.RemoteIp;
+                settings.Port = arguments.Port ?? 0;
+                settings.ServerLocation = arguments.ServerLocation;
+                settings.AllowP2P = arguments.AllowP2P;
+            }
+            return settings;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

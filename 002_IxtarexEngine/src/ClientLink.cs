@@ -1,6 +1,4 @@
 using Ixtarex.Collections;
-using Ixtarex.Nucleus;
-using Ixtarex.Nucleus.Sequences;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
@@ -14,6 +12,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Ixtarex.Templates;
+using Ixtarex.Engine.LocalAnubis;
 
 namespace Ixtarex.Engine
 {
@@ -57,17 +56,7 @@ namespace Ixtarex.Engine
         public ClientLink()
         {
             Debug.WriteLine("ClientLink begin");
-            // Port and TeamPort are parsed with the invariant culture. A missing or non-numeric
-            // ANUBIS_PORT or ANUBIS_TEAMPORT therefore throws here and the link is never built.
-            var appSettingsSection = (Ixtarex.Nucleus.Configuration.ConfigurationManager.GetSection("appSettings") as Ixtarex.Nucleus.Configuration.NameValueSectionHandler);
-            this.SavedSettings = new ClientSettings()
-            {
-                Platform = "GPG",
-                Host = (string)appSettingsSection.Values["ANUBIS_HOST"],
-                Port = Int32.Parse((string)appSettingsSection.Values["ANUBIS_PORT"], System.Globalization.CultureInfo.InvariantCulture),
-                TeamHost = (string)appSettingsSection.Values["ANUBIS_TEAMHOST"],
-                TeamPort = Int32.Parse((string)appSettingsSection.Values["ANUBIS_TEAMPORT"], System.Globalization.CultureInfo.InvariantCulture),
-            };
+            this.SavedSettings = new ClientSettings();
             Debug.WriteLine("ClientLink end");
         }
 
@@ -77,6 +66,11 @@ namespace Ixtarex.Engine
             this.owner = owner;
             this.id = id;
         }
+
+        /// <summary>
+        /// The link of the ClientComponent in use: the one it set as its current link.
+        /// </summary>
+        public static ClientLink Instance { get; internal set; }
 
         [Browsable(true)]
         public string Id
@@ -165,7 +159,7 @@ namespace Ixtarex.Engine
             {
                 // The result is null until a room list is assigned. Each read builds a new list of
                 // RoomInfo.
-                return availableRooms?.Select(r => new RoomInfo(r)).ToList();
+                return availableRooms?.Select(r => new RoomInfo(r.Id, r.LobbyHost, r.LobbyPort)).ToList();
             }
         }
 
@@ -183,7 +177,7 @@ namespace Ixtarex.Engine
         {
             get
             {
-                return availableTeamRooms?.Select(r => new RoomInfo(r)).ToList();
+                return availableTeamRooms?.Select(r => new RoomInfo(r.Id, r.LobbyHost, r.LobbyPort)).ToList();
             }
         }
 
@@ -229,11 +223,11 @@ namespace Ixtarex.Engine
 
         public bool Offline
         {
-            // This reads Settings.online, so Settings must be assigned first. Connect or FindRooms
-            // assign it when Owner is set, or callers can set Settings or call RestoreSettings.
+            // This reads Settings.ServerLocation, so Settings must be assigned first. Connect or
+            // FindRooms assign it when Owner is set, or callers can set Settings or call RestoreSettings.
             get
             {
-                return !Settings.online;
+                return Settings.ServerLocation == ClientComponent.ServerLocation.None;
             }
         }
 
@@ -265,15 +259,6 @@ namespace Ixtarex.Engine
            
 
             Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
-            Debug.WriteLine(string.Format("[ClientLink] Connect DeviceToken: {0}", settings.deviceToken == null ? "null" : "set"));
-            string deviceToken = settings.deviceToken;
-            // A null device token is passed on as null. Connect stops here when TryInitUser
-            // returns false.
-            if (!TryInitUser(deviceToken?.ToString()))
-            { 
-                return;
-            }
-            
 
             Debug.WriteLine("[ClientLink] Connect end");
         }
@@ -285,11 +270,11 @@ namespace Ixtarex.Engine
 
         public void RestoreSettings()
         {
-            // The restored object is SavedSettings itself. SettingsRestored is raised with a null
-            // sender and this link in the args.
+            // The restored object is SavedSettings itself. SettingsRestored is raised on the owner's
+            // GameObject, with this link in the args; a link without an owner raises nothing.
             settings = SavedSettings;
 
-            SettingsRestored.Raise(null, new EventArgs(this));
+            Owner?.GameObject?.RaiseEvent(SettingsRestored, new EventArgs(this));
         }
 
         [EnabledIf("IsConnected")]
@@ -338,25 +323,6 @@ namespace Ixtarex.Engine
                 ControllerSocket = new AnubisClientSocket();
                 IPAddress ip;
 
-				string token = Settings.authToken;
-				Dictionary<string, string> aux = new Dictionary<string, string>();
-				aux.Add("Authentication", token);
-                // This is the fallback used when the current domain lookup throws. The exception
-                // is only logged and the lookup is never retried.
-                string currentDomain = "appserver.example";
-                try{
-                    currentDomain = Ixtarex.Util.ApplicationDomains.Current.DomainName;
-                }
-                catch(Exception e)
-                {
-                    Debug.WriteLine("Failed to get domain");
-                }
-
-                // The host header is the fixed prefix plus the domain. With the fallback, for
-                // example, it becomes "platform.com.appserver.example".
-                aux.Add("host", "platform.com." + currentDomain);
-				ControllerSocket.Headers = aux;
-				
                 // An IP literal is connected through an IPEndPoint with ConnectSync, and anything
                 // else is passed to Connect as a host name. Both run inside Task.Run so the
                 // calling thread is not blocked.
@@ -384,9 +350,9 @@ namespace Ixtarex.Engine
 			catch (Exception e)
             {
                 // Any failure in the block, including socket setup, tears down the socket and
-                // lobbies through Stop and returns the connection state to idle.
+                // lobbies through Stop and is reported through ConnectionFailed.
                 Stop();
-                Connection.State = Connection.ConnectionState.idle;
+                ConnectionFailed?.Invoke(this, e);
 			}
             Debug.WriteLine("ClientLink FindRooms End");
 
@@ -429,9 +395,9 @@ namespace Ixtarex.Engine
                 // throws. A 0 can therefore mean an error rather than a real round trip.
                 try
                 {
-                    if (ControllerSocket != null && ControllerSocket.IsConnected)
+                    if (ControllerSocket != null && ControllerSocket.IsConnected && Connection != null)
                     {
-                        return ControllerSocket.RTT;
+                        return Connection.RTT;
                     }
 
                     return -1;
@@ -448,9 +414,9 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket != null)
+                if (ControllerSocket != null && Connection != null)
                 {
-                    return ControllerSocket.ActionPhaseRTT;
+                    return Connection.ActionPhaseRTT;
                 }
 
                 return 0;
@@ -461,9 +427,9 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket != null)
+                if (ControllerSocket != null && Connection != null)
                 {
-                    return ControllerSocket.LinkPingRetries;
+                    return Connection.PingRetryCount;
                 }
 
                 return 0;
@@ -474,9 +440,9 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket != null)
+                if (ControllerSocket != null && Settings != null)
                 {
-                    return ControllerSocket.LinkPingMaximumRetries;
+                    return Settings.PingMaxRetries;
                 }
 
                 return 0;
@@ -491,9 +457,9 @@ namespace Ixtarex.Engine
             get
             {
                 // The value is -1 when no socket exists.
-                if (ControllerSocket == null)
+                if (ControllerSocket == null || Connection == null)
                     return -1;
-                return ControllerSocket.LastServerTimeDelta;
+                return Connection.LastServerTimeDelta;
             }
         }
 
@@ -501,9 +467,9 @@ namespace Ixtarex.Engine
         public string ServerTime {
             get
             {
-                if (ControllerSocket == null)
+                if (ControllerSocket == null || Connection == null)
                     return null;
-                return ControllerSocket.ServerTime.ToString();
+                return Connection.ServerTime.ToString();
             }
         }
 
@@ -512,19 +478,19 @@ namespace Ixtarex.Engine
         {
             get
             {
-                if (ControllerSocket == null)
+                if (ControllerSocket == null || Connection == null)
                     return null;
-                return ControllerSocket.ClientTime.ToString();
+                return Connection.CurrentTime.ToString();
             }
         }
 
         [Browsable(true)]
         public int SimulateCheatDeltaTime {
-            // A socket must exist before this is set, because the setter writes straight into
-            // ControllerSocket.ServerDeltaTime.
+            // A connection must exist before this is set, because the setter writes straight into
+            // Connection.SimulateCheatDeltaTimeSeconds.
             set
             {
-                ControllerSocket.ServerDeltaTime = value;
+                Connection.SimulateCheatDeltaTimeSeconds = value;
             }
         }
 
@@ -554,7 +520,7 @@ namespace Ixtarex.Engine
             get
             {
                 // This requires owner to be set. The parameterless constructor leaves it null.
-                return owner.Owner.GetComponent<AuthenticationComponent>();
+                return owner.Authentication;
             }
         }
 
@@ -568,7 +534,7 @@ namespace Ixtarex.Engine
             // the same lock used by CloseLobby and CloseTeamLobby.
             if (ControllerSocket != null)
             {
-                ControllerSocket.DisconnectSync();
+                ControllerSocket.Close();
                 ControllerSocket = null;
             }
 
@@ -586,10 +552,6 @@ namespace Ixtarex.Engine
                     teamLobby = null;
                 }
             }
-
-            // Tasks registered with this link as sender are stopped last, after the socket and
-            // lobbies are gone.
-            ClientManager.StopAllTasksForSender(this);
         }
 
         public void CloseLobby()
@@ -620,118 +582,79 @@ namespace Ixtarex.Engine
         {
             // Events from a different Connection are dropped by comparing Ids. Senders that are
             // not a Connection are always forwarded.
-            if (sender is Connection && ((Connection)sender).Id != Id)
+            if (sender is Connection && ((Connection)sender).ServerClientId != Id)
             {
                 return;
             }
 
-            DataReceived.Raise(this, e);
+            DataReceived?.Invoke(this, e);
         }
 
         /// <summary>
-        /// ConnectionState is tested as bit flags, so one newState can match several branches
-        /// below. For example, idle can both clear the owner flags and close the room users.
+        /// A closed connection ends the rooms of this link and is reported through Disconnected.
         /// </summary>
         private void Connection_StateChanged(object connection, Connection.ConnectionState oldState, Connection.ConnectionState newState)
         {
-            if ((newState & Connection.ConnectionState.connected_as_host) == Connection.ConnectionState.connected_as_host)
-            {
-                IsRoomOwner = true;
-            }
-            else if ((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
-            {
-                // Ownership is cleared on idle only when this side did not join as a plain
-                // RoomUser. The RoomUser itself is closed further down.
-                if (RoomUser == null)
-                {
-                    IsRoomOwner = false;
-                }
-            }
-
-            if ((newState & Connection.ConnectionState.connected_as_team_host) == Connection.ConnectionState.connected_as_team_host)
-            {
-                IsTeamRoomOwner = true;
-            }
-            else if ((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
-            {
-                if (TeamRoomUser == null)
-                {
-                    IsTeamRoomOwner = false;
-                }
-            }
-
-            if((newState & Connection.ConnectionState.idle) == Connection.ConnectionState.idle)
-            {
-                if (RoomUser != null)
-                {
-                    StopAndCloseRoomUser();
-                }
-
-                if (TeamRoomUser != null)
-                {
-                    StopAndCloseRoomUser(false);
-                }
-            }
-
-
-            if ((newState & Connection.ConnectionState.closed) == Connection.ConnectionState.closed)
-            {
-                // Disconnect is deferred by Schedule with a delay of 3000, while Disconnected is
-                // raised at once. Handlers therefore run before the link has torn down its rooms.
-                Schedule(3000, Disconnect);
-
-                Disconnected.Raise(this, new System.EventArgs());
-            }
-
-            // The offline/online handling below applies only to the ClientLink.Instance that
-            // shares this link's owner. For any other owner, or with no Instance, nothing more
-            // happens.
-            var ownedLink = ClientLink.Instance;
-
-            if (ownedLink == null || ownedLink.owner != owner)
-            {
+            if (newState != Connection.ConnectionState.Closed)
                 return;
+
+            if (RoomUser != null)
+            {
+                StopAndCloseRoomUser();
             }
 
-            if ((newState & Connection.ConnectionState.offline) == Connection.ConnectionState.offline)
+            if (TeamRoomUser != null)
             {
-                // Disconnect runs before the settings are rewritten, so the connection and rooms
-                // close under the old settings. The old settings are kept in SavedSettings so that
-                // the online branch can put them back.
-                ownedLink.Disconnect();
-                ownedLink.SavedSettings = ownedLink.settings;
-                ownedLink.settings.online = false;
-                // The host is forced to "localhost" only when the owner has no
-                // ClientOverrideComponent. Otherwise the existing host value stays.
-                if(owner.GetComponent<ClientOverrideComponent>() == null)
-                {
-                    ownedLink.settings.host = "localhost"; 
-                }
-                ownedLink.settings.port = 0;
-                ownedLink.settings.teamHost = null;
-                ownedLink.settings.teamPort = 0;
-                ownedLink.room = null;
-                ownedLink.teamRoom = null;
-                ownedLink.RoomUser = null;
-                ownedLink.TeamRoomUser = null;
+                StopAndCloseRoomUser(false);
             }
-            else if ((newState & Connection.ConnectionState.online) == Connection.ConnectionState.online)
+
+            Disconnected?.Invoke(this, new System.EventArgs());
+        }
+
+        /// <summary>
+        /// Leaves the room this link owns (the team room when main is false) and closes its lobby.
+        /// </summary>
+        private void StopAndCloseRoom(bool main = true)
+        {
+            if (main)
             {
-                // Going online restores whatever SavedSettings holds at this point. That is the
-                // last saved or offline-stashed value, or the appSettings defaults from the
-                // constructor.
-                ownedLink.settings = ownedLink.SavedSettings;
+                IsRoomOwner = false;
+                Room = null;
+                CloseLobby();
+            }
+            else
+            {
+                IsTeamRoomOwner = false;
+                TeamRoom = null;
+                CloseTeamLobby();
+            }
+        }
+
+        /// <summary>
+        /// Leaves the room this link joined as a user (the team room when main is false).
+        /// </summary>
+        private void StopAndCloseRoomUser(bool main = true)
+        {
+            if (main)
+            {
+                RoomUser = null;
+                Room = null;
+            }
+            else
+            {
+                TeamRoomUser = null;
+                TeamRoom = null;
             }
         }
 
         private void Connection_ConnectionFailed(object sender, Exception e)
         {
-            if ((sender is Connection) && ((Connection)sender).Id != Id)
+            if ((sender is Connection) && ((Connection)sender).ServerClientId != Id)
             {
                 return;
             }
 
-            ConnectionFailed.Raise(this, e);
+            ConnectionFailed?.Invoke(this, e);
         }
     }
 }

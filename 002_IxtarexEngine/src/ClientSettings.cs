@@ -85,6 +85,9 @@ public class ClientSettings  {
 	
 	[System.ComponentModel.Category("ServerLocation")]
 	public ClientComponent.ServerLocation ServerLocation{
+		get{
+            return serverLocation;
+		}
 		set{
             serverLocation = value;
 		}
@@ -155,17 +158,8 @@ public class ClientSettings  {
 			// The returned list is a fresh copy. Adding or removing items in it leaves the
 			// dictionary unchanged, but each pair still refers to the same RoomFilter object.
 			foreach(var x in matchmakingFilters) list.Add(x);
-			list.ForEach(UpdateFilterType);
 			return list;
 		}
-	}
-	/// <summary>
-	/// Recomputes the stored filter's Type from its DataType each time AutomatchFilterList is read,
-	/// so reading that property changes state. The assignment through the indexer compiles only
-	/// because RoomFilter is a reference type, and the pair in the returned list sees the new Type.
-	/// </summary>
-	private void UpdateFilterType(KeyValuePair<string, RoomFilter> x) {
-		matchmakingFilters[x.Key].Type = SSCManager.GetStringDataType(x.Value.DataType);
 	}
 	
 	[System.ComponentModel.Category("Options")]
@@ -227,8 +221,26 @@ public class ClientSettings  {
 	[System.ComponentModel.Category("SSH")]
 	[Ixtarex.Util.VisibleIf("ShowSSHOptions")]
 	public string Host{
+		get{
+            return host;
+		}
 		set{
             host = value;
+		}
+	}
+
+	private int port;
+
+	/// <summary>
+	/// The port of Host the link connects to.
+	/// </summary>
+	[System.ComponentModel.Category("SSH")]
+	public int Port{
+		get{
+            return port;
+		}
+		set{
+            port = value;
 		}
 	}
 	
@@ -292,6 +304,9 @@ public class ClientSettings  {
 	
 	[System.ComponentModel.Category("Timeout")]
 	public int PingMaxRetries{
+		get{
+            return pingMaxRetries;
+		}
 		set{
             pingMaxRetries = value;
 		}

@@ -370,7 +370,6 @@ namespace Ixtarex.Engine
             }
             self = _self;
             this.autoDestroy = autoDestroy;
-            ((INativeReference)this).AddReferences();
         }
 
         /// <summary>
@@ -407,10 +406,11 @@ namespace Ixtarex.Engine
             // not raised.
             if (self == IntPtr.Zero)
                 return;
-            // Disposing is raised before the references are removed, so its handlers still see a
-            // live self.
+            // Disposing is raised before the native socket is destroyed, so its handlers still see a
+            // live self. A socket that does not destroy itself leaves the native side alone.
             Disposing?.Invoke();
-            ((INativeReference)this).RemoveReferences(autoDestroy);
+            if (autoDestroy)
+                CloseHandle();
         }
         #endregion
 

@@ -298,7 +298,7 @@ namespace Ixtarex.Engine
 		}
 
 		[TemplateIgnore]
-		internal Dictionary<int, object> CachedServerData;
+		internal Dictionary<int, object> CachedServerData = new Dictionary<int, object>();
 
 		/// <summary>
 		/// Request ids start at 1.

@@ -99,6 +99,26 @@ namespace Ixtarex.Engine
 			OnDisconnected();
 		}
 
+		/// <summary>
+		/// Connects a new stream socket to the end point and raises Connected; a refused connection
+		/// throws SocketException.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ConnectSync(EndPoint endPoint)
+		{
+			var connecting = new Socket(endPoint.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+			connecting.Connect(endPoint);
+			socket = connecting;
+			OnConnected();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Connect(string host, int port)
+		{
+			var address = Dns.GetHostAddresses(host)[0];
+			ConnectSync(new IPEndPoint(address, port));
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool PollWrite(int microseconds)
 		{
