@@ -124,20 +124,81 @@ namespace Ixtarex.Engine {
 		private static void GameApplication_AppResumed() {}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void LoadPreferences() {}
+		public static void LoadPreferences() {
+			foreach (AbstractSettingsComponent comp in PreferenceComponents()) {
+				foreach (PropertyInfo property in comp.GetType().GetProperties()) {
+					if (property.GetCustomAttribute<AppPreferencesPropertyAttribute>() != null)
+						LoadProperty(comp.GetType(), property);
+				}
+			}
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SavePreferences() {}
+		public static void SavePreferences() {
+			foreach (AbstractSettingsComponent comp in PreferenceComponents()) {
+				foreach (PropertyInfo property in comp.GetType().GetProperties()) {
+					if (property.GetCustomAttribute<AppPreferencesPropertyAttribute>() != null)
+						SaveProperty(comp, comp.GetType(), property);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The settings components of the game definition whose class carries AppPreferencesClass.
+		/// </summary>
+		private static System.Collections.Generic.IEnumerable<AbstractSettingsComponent> PreferenceComponents() {
+			foreach (Component comp in GameApplication.Instance.Settings.Components) {
+				if (comp is AbstractSettingsComponent && comp.GetType().GetCustomAttribute<AppPreferencesClassAttribute>() != null)
+					yield return (AbstractSettingsComponent)comp;
+			}
+		}
+
+		private static bool IsSecure(PropertyInfo property) {
+			var textBox = property.GetCustomAttribute<AppPreferencesTextBoxPropertyAttribute>();
+			return textBox != null && textBox.IsSecure;
+		}
 
 		/// <summary>
 		/// Works one reflected property at a time, taking the property's declaring type along with
 		/// it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void SaveProperty(AbstractSettingsComponent comp, Type classType, PropertyInfo property) {}
+		private static void SaveProperty(AbstractSettingsComponent comp, Type classType, PropertyInfo property) {
+			string key = property.GetCustomAttribute<AppPreferencesPropertyAttribute>().Key;
+			bool secure = IsSecure(property);
+			object value = property.GetValue(comp);
+			if (value is bool) {
+				if (secure) SetSecurePreference(key, (bool)value); else SetPreference(key, (bool)value);
+			} else if (value is int) {
+				if (secure) SetSecurePreference(key, (int)value); else SetPreference(key, (int)value);
+			} else if (value is float) {
+				if (secure) SetSecurePreference(key, (float)value); else SetPreference(key, (float)value);
+			} else {
+				if (secure) SetSecurePreference(key, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)); else SetPreference(key, Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+			}
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void LoadProperty(Type classType, PropertyInfo property) {}
+		private static void LoadProperty(Type classType, PropertyInfo property) {
+			string key = property.GetCustomAttribute<AppPreferencesPropertyAttribute>().Key;
+			if (!AppPreferences_PreferenceExists(key))
+				return;
+			bool secure = IsSecure(property);
+			Component comp = System.Linq.Enumerable.First(PreferenceComponents(), c => c.GetType() == classType);
+			object current = property.GetValue(comp);
+			object value;
+			if (property.PropertyType == typeof(bool))
+				value = secure ? AppPreferences_GetSecurePreferenceAsBool(key, (bool)current) : AppPreferences_GetPreferenceAsBool(key, (bool)current);
+			else if (property.PropertyType == typeof(int))
+				value = secure ? AppPreferences_GetSecurePreferenceAsInt(key, (int)current) : AppPreferences_GetPreferenceAsInt(key, (int)current);
+			else if (property.PropertyType == typeof(float))
+				value = secure ? AppPreferences_GetSecurePreferenceAsFloat(key, (float)current) : AppPreferences_GetPreferenceAsFloat(key, (float)current);
+			else {
+				string text = Marshal.PtrToStringAnsi(secure ? AppPreferences_GetSecurePreferenceAsString(key, null) : AppPreferences_GetPreferenceAsString(key, null));
+				value = Convert.ChangeType(text, property.PropertyType, System.Globalization.CultureInfo.InvariantCulture);
+			}
+			property.SetValue(comp, value);
+		}
 
 		/// <summary>
 		/// Hands the wrapper its native pointer; callers that pass no flag get autoDestroy set to
@@ -168,7 +229,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue) {}
+		public static void SetPreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue) {
+			AppPreferences_SetPreference(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -176,7 +239,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetPreference(string key, int defaultValue) {}
+		public static void SetPreference(string key, int defaultValue) {
+			AppPreferences_SetPreference0(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -184,7 +249,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetPreference(string key, float defaultValue) {}
+		public static void SetPreference(string key, float defaultValue) {
+			AppPreferences_SetPreference1(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -192,7 +259,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetPreference(string key, string defaultValue) {}
+		public static void SetPreference(string key, string defaultValue) {
+			AppPreferences_SetPreference2(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -200,7 +269,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetSecurePreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue) {}
+		public static void SetSecurePreference(string key, [MarshalAs(UnmanagedType.U1)] bool defaultValue) {
+			AppPreferences_SetSecurePreference(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -208,7 +279,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetSecurePreference(string key, int defaultValue) {}
+		public static void SetSecurePreference(string key, int defaultValue) {
+			AppPreferences_SetSecurePreference0(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -216,7 +289,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetSecurePreference(string key, float defaultValue) {}
+		public static void SetSecurePreference(string key, float defaultValue) {
+			AppPreferences_SetSecurePreference1(key, defaultValue);
+		}
 
 		/**
 		 * Saves a key
@@ -224,7 +299,9 @@ namespace Ixtarex.Engine {
 		 * @param defaultValue Value to be saved
 		 */
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static void SetSecurePreference(string key, string defaultValue) {}
+		public static void SetSecurePreference(string key, string defaultValue) {
+			AppPreferences_SetSecurePreference2(key, defaultValue);
+		}
 
 	} //class AppPreferences
 

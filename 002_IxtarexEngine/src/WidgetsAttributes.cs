@@ -162,6 +162,8 @@ namespace Ixtarex.Engine
 
         public String Key { [MethodImpl(MethodImplOptions.NoInlining)] set {
             mKey = value;
+        } [MethodImpl(MethodImplOptions.NoInlining)] get {
+            return mKey;
         } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -243,6 +245,8 @@ namespace Ixtarex.Engine
 
         public bool IsSecure { [MethodImpl(MethodImplOptions.NoInlining)] set {
             mIsSecure = value;
+        } [MethodImpl(MethodImplOptions.NoInlining)] get {
+            return mIsSecure;
         } }
 
         public AppPreferencesKeyboardType KeyboardType { [MethodImpl(MethodImplOptions.NoInlining)] set {
