@@ -1,0 +1,249 @@
+/* Stand-in for the native engine's file layer and preferences store, as 002's data and file code
+ * reaches them through DllImport("__Internal"): TALROLIN streams, the native file system, the file
+ * system manager (search paths, opened-file reports) and the application preferences.
+ * Files are read with stdio from the data paths the application was constructed with (an absolute
+ * path is taken as it is); every file opened is reported to the managed callback. Preferences are
+ * kept in memory for the life of the process. */
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <stdbool.h>
+#include <sys/stat.h>
+
+/* The dataPaths string given to GameApplication_Construct (core.c), paths separated by ';'. */
+const char *engine_data_paths(void) __attribute__((weak));
+
+typedef void (*FileOpenedFunc)(const char *path, int openMode, long long size);
+static FileOpenedFunc file_opened;
+
+static bool file_exists(const char *path)
+{
+    struct stat st;
+    return stat(path, &st) == 0 && S_ISREG(st.st_mode);
+}
+
+/* Finds relative under the data paths, in their order; out receives the full path. */
+static bool resolve(const char *relative, char *out, size_t size)
+{
+    if (relative[0] == '/') {
+        snprintf(out, size, "%s", relative);
+        return file_exists(out);
+    }
+    const char *paths = engine_data_paths ? engine_data_paths() : NULL;
+    while (paths && *paths) {
+        size_t len = strcspn(paths, ";");
+        snprintf(out, size, "%.*s/%s", (int)len, paths, relative);
+        if (len > 0 && file_exists(out))
+            return true;
+        paths += len + (paths[len] == ';');
+    }
+    return false;
+}
+
+static FILE *open_reported(const char *relative, char *path, size_t size)
+{
+    if (!resolve(relative, path, size))
+        return NULL;
+    FILE *file = fopen(path, "rb");
+    if (file && file_opened) {
+        struct stat st;
+        stat(path, &st);
+        file_opened(path, 0, (long long)st.st_size);
+    }
+    return file;
+}
+
+/* FileSystemManager */
+
+void FileSystemManager_Setup_private(FileOpenedFunc fileOpened) { file_opened = fileOpened; }
+
+const char *FileSystemManager_GetSearchPaths_private(void)
+{
+    static char list[4096];
+    const char *paths = engine_data_paths ? engine_data_paths() : "";
+    size_t i = 0;
+    for (; paths && paths[i] && i < sizeof list - 1; i++)
+        list[i] = paths[i] == ';' ? '\n' : paths[i];
+    list[i] = 0;
+    return list;
+}
+
+/* NativeFileSystem: a file handle is the FILE itself, zero when there is no such file. */
+
+void *NativeFileSystem_OpenFile(const char *filename, int openMode)
+{
+    char path[1024];
+    (void)openMode;
+    return open_reported(filename, path, sizeof path);
+}
+
+void NativeFileSystem_CloseFile(void *file)
+{
+    if (file)
+        fclose(file);
+}
+
+/* TalrolinStream_private: the handle is never zero; IsOpen tells whether the file was found. */
+
+typedef struct { FILE *file; int mode; } Stream;
+
+void *TalrolinStream_private_Construct(const char *relativePath, int location, int mode)
+{
+    char path[1024];
+    Stream *stream = calloc(1, sizeof *stream);
+    (void)location;
+    stream->mode = mode;
+    if (mode == 0)
+        stream->file = open_reported(relativePath, path, sizeof path);
+    return stream;
+}
+
+void TalrolinStream_private_Destruct(Stream *self)
+{
+    if (self->file)
+        fclose(self->file);
+    free(self);
+}
+
+bool TalrolinStream_private_GetIsOpen(Stream *self) { return self->file != NULL; }
+bool TalrolinStream_private_GetCanRead(Stream *self) { return self->file != NULL && self->mode == 0; }
+bool TalrolinStream_private_GetCanSeek(Stream *self) { return self->file != NULL; }
+bool TalrolinStream_private_GetCanWrite(Stream *self) { (void)self; return false; }
+
+int TalrolinStream_private_GetLength(Stream *self)
+{
+    struct stat st;
+    return self->file && fstat(fileno(self->file), &st) == 0 ? (int)st.st_size : 0;
+}
+
+int TalrolinStream_private_GetPosition(Stream *self) { return self->file ? (int)ftell(self->file) : 0; }
+
+void TalrolinStream_private_SetPosition(Stream *self, int pos)
+{
+    if (self->file)
+        fseek(self->file, pos, SEEK_SET);
+}
+
+/* seekOrigin is .NET's SeekOrigin: 0 begin, 1 current, 2 end. */
+int TalrolinStream_private_Seek(Stream *self, int pos, int seekOrigin)
+{
+    if (!self->file)
+        return 0;
+    fseek(self->file, pos, seekOrigin == 2 ? SEEK_END : seekOrigin == 1 ? SEEK_CUR : SEEK_SET);
+    return (int)ftell(self->file);
+}
+
+/* The managed side hands the buffer already moved to offset. */
+int TalrolinStream_private_Read(Stream *self, void *buffer, int offset, int count)
+{
+    (void)offset;
+    return self->file && self->mode == 0 ? (int)fread(buffer, 1, (size_t)count, self->file) : 0;
+}
+
+bool TalrolinStream_private_Exists(const char *path)
+{
+    char full[1024];
+    return resolve(path, full, sizeof full);
+}
+
+/* AppPreferences: one store for plain and one for secure preferences, values kept as text. */
+
+typedef struct Pref { char *key; char *value; struct Pref *next; } Pref;
+static Pref *plain_prefs, *secure_prefs;
+
+static Pref *find_pref(Pref *list, const char *key)
+{
+    for (; list; list = list->next)
+        if (strcmp(list->key, key) == 0)
+            return list;
+    return NULL;
+}
+
+static void set_pref(Pref **list, const char *key, const char *value)
+{
+    Pref *pref = find_pref(*list, key);
+    if (!pref) {
+        pref = calloc(1, sizeof *pref);
+        pref->key = strdup(key);
+        pref->next = *list;
+        *list = pref;
+    }
+    free(pref->value);
+    pref->value = strdup(value ? value : "");
+}
+
+static const char *get_pref(Pref *list, const char *key)
+{
+    Pref *pref = find_pref(list, key);
+    return pref ? pref->value : NULL;
+}
+
+static void set_number(Pref **list, const char *key, double value)
+{
+    char text[64];
+    snprintf(text, sizeof text, "%.9g", value);
+    set_pref(list, key, text);
+}
+
+bool AppPreferences_PreferenceExists(const char *key)
+{
+    return find_pref(plain_prefs, key) || find_pref(secure_prefs, key);
+}
+
+const char *AppPreferences_GetPreferenceAsString(const char *key, const char *defaultValue)
+{
+    const char *value = get_pref(plain_prefs, key);
+    return value ? value : defaultValue;
+}
+
+int AppPreferences_GetPreferenceAsInt(const char *key, int defaultValue)
+{
+    const char *value = get_pref(plain_prefs, key);
+    return value ? atoi(value) : defaultValue;
+}
+
+float AppPreferences_GetPreferenceAsFloat(const char *key, float defaultValue)
+{
+    const char *value = get_pref(plain_prefs, key);
+    return value ? strtof(value, NULL) : defaultValue;
+}
+
+bool AppPreferences_GetPreferenceAsBool(const char *key, bool defaultValue)
+{
+    const char *value = get_pref(plain_prefs, key);
+    return value ? atoi(value) != 0 : defaultValue;
+}
+
+void AppPreferences_SetPreference(const char *key, bool value) { set_number(&plain_prefs, key, value); }
+void AppPreferences_SetPreference0(const char *key, int value) { set_number(&plain_prefs, key, value); }
+void AppPreferences_SetPreference1(const char *key, float value) { set_number(&plain_prefs, key, value); }
+void AppPreferences_SetPreference2(const char *key, const char *value) { set_pref(&plain_prefs, key, value); }
+
+const char *AppPreferences_GetSecurePreferenceAsString(const char *key, const char *defaultValue)
+{
+    const char *value = get_pref(secure_prefs, key);
+    return value ? value : defaultValue;
+}
+
+int AppPreferences_GetSecurePreferenceAsInt(const char *key, int defaultValue)
+{
+    const char *value = get_pref(secure_prefs, key);
+    return value ? atoi(value) : defaultValue;
+}
+
+float AppPreferences_GetSecurePreferenceAsFloat(const char *key, float defaultValue)
+{
+    const char *value = get_pref(secure_prefs, key);
+    return value ? strtof(value, NULL) : defaultValue;
+}
+
+bool AppPreferences_GetSecurePreferenceAsBool(const char *key, bool defaultValue)
+{
+    const char *value = get_pref(secure_prefs, key);
+    return value ? atoi(value) != 0 : defaultValue;
+}
+
+void AppPreferences_SetSecurePreference(const char *key, bool value) { set_number(&secure_prefs, key, value); }
+void AppPreferences_SetSecurePreference0(const char *key, int value) { set_number(&secure_prefs, key, value); }
+void AppPreferences_SetSecurePreference1(const char *key, float value) { set_number(&secure_prefs, key, value); }
+void AppPreferences_SetSecurePreference2(const char *key, const char *value) { set_pref(&secure_prefs, key, value); }
