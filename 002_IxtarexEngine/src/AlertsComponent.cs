@@ -13,6 +13,7 @@ namespace Ixtarex.Engine
     public class AlertsComponent : MessagingBaseComponent
     {
         private AlertListener alertListener = null;
+        private List<Credential> targets = new List<Credential>();
 
         /// <summary>
         /// Occurs when [new alert] is received.
@@ -23,19 +24,7 @@ namespace Ixtarex.Engine
         {
             set
             {
-                // With no session user, the first target registers one and each later target
-                // overwrites that user's target, so the user ends with the last one.
-                foreach (var target in value)
-                {
-                    if (this.session.User == null)
-                    {
-                        this.session.RegisterUser(target);
-                    }
-                    else
-                    {
-                        this.session.User.target = target;
-                    }
-                }
+                targets = value;
             }
         }
 
@@ -55,8 +44,6 @@ namespace Ixtarex.Engine
 
         private void AlertsComponent_Initialized(object sender, EventArgs e)
         {
-            var targets = (sender as MessagingBaseComponent).session.Users.Select(user => user.target);
-
             StartListening(targets);
         }
 
@@ -73,32 +60,16 @@ namespace Ixtarex.Engine
         {
             StopListening();
 
-            var targets = this.session.Users.Select(user => user.target);
-
             if (targets.Any())
                 StartListening(targets);
         }
 
         private void StartListening(IEnumerable<Credential> targets)
         {
-            var task = Messaging.Client.StartListening(targets);
-
-            // The listener is assigned only when the task succeeds; on failure the reason is
-            // logged and none is kept.
-            task.ContinueWith(t =>
-            {
-                if (!t.IsFaulted)
-                {
-                    Debug.LogFormat("New alert listener has started on: {0}", string.Join(", ", targets.Select(target => target.ToString()).ToArray()));
-
-                    alertListener = t.Result;
-                    alertListener.NewAlert += OnAlertReceived;
-                }
-                else
-                {
-                    Debug.LogFormat("New alert listener couldn't start because: {0} ", t.Exception.Message);
-                }
-            });
+            alertListener = new AlertListener(Session);
+            alertListener.AlertReceived += OnAlertReceived;
+            alertListener.StartListening(targets);
+            Ixtarex.Log.Info(string.Format("New alert listener has started on: {0}", string.Join(", ", targets.Select(target => target.ToString()).ToArray())));
         }
 
         public void StopListening()
@@ -106,12 +77,11 @@ namespace Ixtarex.Engine
             // Does nothing when no listener is held, so repeated calls are harmless.
             if (alertListener != null)
             {
-                Debug.LogFormat("Stoping alert listener...");
+                Ixtarex.Log.Info("Stoping alert listener...");
 
-                // Unsubscribe before stopping and disposing so the old listener's alerts no longer
-                // reach this component.
-                alertListener.NewAlert -= OnAlertReceived;
-                alertListener.StopListening();
+                // Unsubscribe before disposing so the old listener's alerts no longer reach this
+                // component.
+                alertListener.AlertReceived -= OnAlertReceived;
                 alertListener.Dispose();
                 alertListener = null;
             }
@@ -119,7 +89,7 @@ namespace Ixtarex.Engine
 
         private void OnAlertReceived(object sender, Alert alertInfo)
         {
-            Debug.LogFormat("Received target {0}! ", alertInfo.target);
+            Ixtarex.Log.Info(string.Format("Received alert {0}! ", alertInfo.Type));
 
             RaiseNewAlert(alertInfo);
         }

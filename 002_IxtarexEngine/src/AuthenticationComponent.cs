@@ -7,13 +7,6 @@ namespace Ixtarex.Engine
 
     using Ixtarex.Sequences;
     using Ixtarex.OnlinePlatform;
-    using Ixtarex.OnlinePlatform.Configuration;
-    using Ixtarex.OnlinePlatform.Data.Categories.GlobalMotd;
-    using Ixtarex.OnlinePlatform.Data.Categories.CoreCommunication;
-    using Ixtarex.OnlinePlatform.Unity3d;
-    using Ixtarex.OnlinePlatform.Unity3d.BankTypes;
-    using Ixtarex.OnlinePlatform.Unity3d.BankTypes.Product;
-    using Ixtarex.OnlinePlatform.Unity3d.BankTypes.User;
 
     using Ixtarex.Util;
 
@@ -21,7 +14,6 @@ namespace Ixtarex.Engine
     using Ixtarex.Collections;
     using Ixtarex.Templates;
     using Ixtarex.Logs;
-    using Ixtarex.Math;
 
     using System;
     using System.ComponentModel;
@@ -36,8 +28,6 @@ namespace Ixtarex.Engine
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
 
-    using Ixtarex.Engine.IO;
-    using Ixtarex.Engine.IO.Bson;
     using System.IO.Compression;
 
 
@@ -57,6 +47,18 @@ namespace Ixtarex.Engine
             uint Width { get; }
             uint Height { get; }
             string ResolutionStr { get; }
+        }
+
+        /// <summary>
+        /// How far reading the device infos got.
+        /// </summary>
+        enum StartSequence
+        {
+            First,
+            ModelOK,
+            FW,
+            GLD,
+            GD,
         }
 
         class DeviceInfosImpl : IDeviceInfos
@@ -196,7 +198,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return Marshal.PtrToStringAnsi(AuthenticationComponent_GetAnonymousPassword(self));
             }
         }
 
@@ -205,7 +207,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return Marshal.PtrToStringAnsi(AuthenticationComponent_GetAnonymousUsername(self));
             }
         }
 
@@ -214,7 +216,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return Marshal.PtrToStringAnsi(AuthenticationComponent_GetDeviceInfo_private(self));
             }
         }
 
@@ -223,17 +225,20 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return Marshal.PtrToStringAnsi(AuthenticationComponent_GetGDID_private(self));
             }
         }
 
+        /// <summary>
+        /// Read from the device once, on first use.
+        /// </summary>
         [TemplateIgnore(true)]
         public IDeviceInfos DeviceInfos
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(IDeviceInfos);
+                return infos ?? (infos = new DeviceInfosImpl(JObject.Parse(DeviceInfo_private)));
             }
         }
 
@@ -263,12 +268,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(Session);
+                return session;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
+                session = value;
             }
         }
 
@@ -289,7 +295,9 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(Task<string>);
+                // A device id given on the command line stands for the device's own.
+                var deviceId = GameApplication.Instance.Args.DeviceId;
+                return deviceId != null ? Task.FromResult(deviceId) : DeviceInfos.GDID;
             }
         }
 
@@ -316,14 +324,17 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(Credential);
+                return superCredential;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
+                superCredential = value;
             }
         }
+
+        private Credential superCredential;
 
         [Browsable(true)]
         [TemplateIgnore(true)]
@@ -332,12 +343,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(bool);
+                return isUpgradeRequired;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
+                isUpgradeRequired = value;
             }
         }
 
@@ -364,12 +376,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(bool);
+                return isMaintenanceBlock;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
+                isMaintenanceBlock = value;
             }
         }
 
@@ -384,9 +397,9 @@ namespace Ixtarex.Engine
             }
         }
 
-        public List<string> InitialScopesClient { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
-        public List<string> InitialScopesServer { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
-        public List<string> InitialScopes { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public List<string> InitialScopesClient { [MethodImpl(MethodImplOptions.NoInlining)]set { initialScopesClient = value; } }
+        public List<string> InitialScopesServer { [MethodImpl(MethodImplOptions.NoInlining)]set { initialScopesServer = value; } }
+        public List<string> InitialScopes { [MethodImpl(MethodImplOptions.NoInlining)]set { initialScopes = value; } }
 
         public bool IsFullyBanned { [MethodImpl(MethodImplOptions.NoInlining)] get; private set; }
         public string AnonymousCredentialType
@@ -394,7 +407,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return Marshal.PtrToStringAnsi(AuthenticationComponent_GetAnonymousCredentialType(self));
             }
         }
 
@@ -415,7 +428,7 @@ namespace Ixtarex.Engine
         public int DeviceIdTimeOut { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
 
         private int retryCounter;
-        private NonConcurrentTask<ResultWithException> openSession;
+        private NonConcurrentTask<ResultWithException> openSession = new NonConcurrentTask<ResultWithException>();
 
         [TemplateIgnore(true)]
         private IntPtr self;
@@ -453,11 +466,16 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Session_UserBanned(object sender, UserBannedException ex)
         {
+            OnUserBanned(ex.BanInfo);
         }
 
+        /// <summary>
+        /// The player logs in as the game starts.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            _Connect();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -465,15 +483,36 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// A session that was open and got closed is opened again; one that never opened (a
+        /// refused login, a ban) is not retried.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            if (session != null && !session.IsOpen && !IsFullyBanned && !connecting)
+            {
+                retryCounter++;
+                _Connect();
+            }
         }
+
+        private bool connecting;
 
         [Verb("Connect")]
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void _Connect()
+        public async void _Connect()
         {
+            connecting = true;
+            var scopes = initialScopes ?? (GameApplication.Instance.Args.Server ? initialScopesServer : initialScopesClient) ?? new List<string>();
+            try
+            {
+                await openSession.TaskFunc(() => _InitiateSessionWithFederation(scopes, CancellationToken.None));
+            }
+            finally
+            {
+                connecting = false;
+            }
         }
 
         /// <summary>
@@ -493,10 +532,10 @@ namespace Ixtarex.Engine
             CancellationTokenSource shortCTS = new CancellationTokenSource();
             CancellationToken combineCT = CancellationTokenSource.CreateLinkedTokenSource(ct, shortCTS.Token).Token;
 
-            var federation = await Federation.FederateDevice(initialScope, combineCT, Log);
+            var federation = await World.OnlinePlatform.Initialization;
             if (federation == null)
             {
-                return ResultWithException.SetException(new System.Exception("Federation errored"));
+                return new ResultWithException(false, new System.Exception("Federation errored"));
             }
 
             // DeviceId takes no token, so cancellation is checked only after this await completes.
@@ -504,33 +543,68 @@ namespace Ixtarex.Engine
             string deviceId = await DeviceId;
             if (ct.IsCancellationRequested == true)
             {
-                return ResultWithException.SetException(new System.Exception("Client token canceled"));
+                return new ResultWithException(false, new System.Exception("Client token canceled"));
             }
 
             if (deviceId == null)
             {
-                return ResultWithException.SetException(new System.Exception("Device id is null"));
+                return new ResultWithException(false, new System.Exception("Device id is null"));
             }
 
-            Session super_session = await _InitiateSession(deviceId, initialScope);
+            Session super_session;
+            try
+            {
+                super_session = await _InitiateSession(federation, deviceId, initialScope, combineCT);
+            }
+            catch (Exception e)
+            {
+                OnOpenSessionFailed(e);
+                return new ResultWithException(false, e);
+            }
+            if (super_session == null)
+            {
+                return new ResultWithException(false, new Exception("banned"));
+            }
 
             // SuperCredential is set before the configuration fetch, so it stays set even when the
             // method then reports a configuration error.
-            SuperCredential = new Credential(super_session.AccessToken, "token");
+            SuperCredential = super_session.FedId;
 
-            Log.Write("SuperToken received");
+            Log.Info("SuperToken received");
 
-            var res = await super_session.Config.Fetch(ct);
-            // Any status other than ConfigStatus.Success, not only a hard failure, becomes a
-            // "configuration error" result.
-            if (res == ConfigStatus.Success)
+            var res = (await federation.LoadConfigurationAsync(ct)).Status;
+            // Any status other than None, not only a hard failure, becomes a "configuration
+            // error" result.
+            if (res == Configuration.ConfigStatus.None)
             {
-                return ResultWithException.SetResult();
+                return new ResultWithException(true);
             }
             else
             {
-                return ResultWithException.SetException(new Exception("configuration error"));
+                return new ResultWithException(false, new Exception("configuration error"));
             }
+        }
+
+        /// <summary>
+        /// Logs in: the credential given on the command line, else the device's anonymous one. A
+        /// banned player's session stays closed and null is returned; otherwise the session is
+        /// kept and OpenSessionSucceded raised.
+        /// </summary>
+        async Task<Session> _InitiateSession(Federation federation, string deviceId, List<string> initialScope, CancellationToken ct)
+        {
+            var args = GameApplication.Instance.Args;
+            var credential = new Credential(args.Credential ?? AnonymousCredentialType + ":" + AnonymousUsername);
+            var password = args.Credential != null ? args.Password : AnonymousPassword;
+            var opened = await Session.OpenAsync(credential, password, federation, deviceId, initialScope, ct);
+            if (opened.IsFullyBanned)
+            {
+                OnUserBanned(opened.BannedFroms.First(ban => ban.IsFullyBanned));
+                return null;
+            }
+            opened.UserBanned += Session_UserBanned;
+            Session = opened;
+            OnOpenSessionSucceded(opened);
+            return opened;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -542,7 +616,7 @@ namespace Ixtarex.Engine
         /// <summary>
         /// Raises TransferCodeAction with "save_state" first, then exactly one of "save_ok",
         /// "save_bad" or "save_error". Returns true only when the response carries success. An
-        /// exception for which ShouldFlow is false is swallowed after "save_error" is raised, and
+        /// exception other than a cancellation is swallowed after "save_error" is raised, and
         /// false is returned.
         /// </summary>
         private async Task<bool> _saveCodeAndTokenAsync(string accessToken, string transferCode, CancellationToken ct)
@@ -551,35 +625,24 @@ namespace Ixtarex.Engine
 
             try
             {
-                Session session = await Session.Create(accessToken, ct, Log);
+                Session session = Session;
 
-                FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
-                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.PUT).
-                    SetAPI("/fed/transfer/save").
-                    SetBody(new FederationTransferMessage(){ transfer_code = transferCode }).
-                    SetSession(session),
-                    Log);
+                var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/save", session) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
+                request.AddField("transfer_code", transferCode);
 
-                var handler = new FederationHandler(request);
-                // Cancelling ct disposes the handler while the response is pending. The using
-                // removes the registration once the wait ends, so a later cancel does not dispose
-                // a finished handler.
-                using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
+                JsonResponse resp = await session.Federation.SendAsync(session, request, ct);
+                // A body without success, or with success false, counts as "save_bad".
+                if (resp.getBool("success", false))
                 {
-                    ResponseMessage resp = await handler.WaitForResponseAsync();
-                    // A null response, a null body or success == false all count as "save_bad".
-                    if (resp != null && resp.response != null && resp.response.success)
-                    {
-                        TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_ok", transferCode, null));
-                        return true;
-                    }
-                    TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_bad", transferCode, null));
+                    TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_ok", transferCode, null));
+                    return true;
                 }
+                TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_bad", transferCode, null));
             }
             catch (Exception ex)
             {
                 TransferCodeAction?.Invoke(this, new TransferCodeActionData("save_error", transferCode, null));
-                if(ex.ShouldFlow())
+                if (ex is OperationCanceledException)
                 {
                     throw;
                 }
@@ -588,24 +651,30 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Returns null unless the status is SUCCESS and the body carries a code. A dispose
-        /// triggered by cancellation leads to the same null if the wait then returns without a
-        /// usable response.
+        /// A code a player takes to another device to carry the account over.
+        /// </summary>
+        public class TransferCode
+        {
+            public string Code { get; }
+
+            public TransferCode(string code)
+            {
+                Code = code;
+            }
+        }
+
+        /// <summary>
+        /// Returns null unless the reply is a success and the body carries a code.
         /// </summary>
         public async Task<TransferCode> GenCode(CancellationToken ct)
         {
             // session-less request
-            FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().SetAction(Ixtarex.OnlinePlatform.HttpMethod.PUT).
-                SetAPI("/fed/transfer/gen"), Log);
+            var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/gen", (Session)null) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
 
-            var handler = new FederationHandler(request);
-            using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
+            JsonResponse resp = await JsonResponse.ReadFromHttpResponse(await World.OnlinePlatform.Federation.SendRequestAsync(request, ct), ct);
+            if (resp.IsSuccessful && resp.getString("code", false) != null)
             {
-                ResponseMessage resp = await handler.WaitForResponseAsync();
-                if (resp != null && resp.status == OnlinePlatform.Request.Status.SUCCESS && resp.response != null && resp.response.code != null)
-                {
-                    return new TransferCode(resp.response.code);
-                }
+                return new TransferCode(resp.getString("code", false));
             }
             return null;
         }
@@ -617,21 +686,13 @@ namespace Ixtarex.Engine
         /// </summary>
         private async Task<HttpStatusCode> _useTransferCodeAsync(string accessToken, string transferCode, CancellationToken ct)
         {
-            Ixtarex.OnlinePlatform.Session session = await Session.Create(accessToken, ct, Log);
+            Ixtarex.OnlinePlatform.Session session = Session;
 
-            FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
-                SetAction(Ixtarex.OnlinePlatform.HttpMethod.PUT).
-                SetAPI("/fed/transfer/use").
-                SetBody(new FederationTransferMessage(){ transfer_code =  transferCode }).
-                SetSession(session),
-                Log);
+            var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/use", session) { Method = Ixtarex.OnlinePlatform.HttpMethod.Put };
+            request.AddField("transfer_code", transferCode);
 
-            var handler = new FederationHandler(request);
-            using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
-            {
-                ResponseMessage resp = await handler.WaitForResponseAsync();
-                return resp.code;
-            }
+            var resp = await session.Federation.SendRequestAsync(request, ct);
+            return resp.StatusCode;
         }
 
         /// <summary>
@@ -652,66 +713,63 @@ namespace Ixtarex.Engine
                 // LoginFullyAnonymous.
                 var session1 = Session;
 
-                FedRequestMessage request = new FedRequestMessage(SecureRequestInfo<FederationTransferMessage>.New<FederationTransferMessage>().
-                    SetAction(Ixtarex.OnlinePlatform.HttpMethod.GET).
-                    SetAPI("/fed/transfer/check").
-                    SetQueryParams(new string[] { "key", "transfer_code" }, new string[] { transferCode }).
-                    SetSession(session1),
-                    Log);
+                var request = new FedRequestMessage(OnlineService.Authentication, "fed/transfer/check", session1);
+                request.AddQueryParameterString("transfer_code", transferCode);
 
-
-                var handler = new FederationHandler(request);
-                using(CancellationTokenRegistration ctr = ct.Register(() => handler.Dispose()))
-                {
-                    ResponseMessage resp = await handler.WaitForResponseAsync();
-                    if (resp.response != null)
-                    {
-                        return resp.response.user;
-                    }
-                }
-                return null;
+                JsonResponse resp = await session1.Federation.SendAsync(session1, request, ct);
+                return resp.GetObject<Dictionary<string, string>>("user");
             });
         }
 
         /// <summary>
-        /// Uses a single scope, "user", when the caller gives none.
+        /// Runs the work after any login under way, one at a time.
         /// </summary>
-        async Task<ResultWithException> InitiateUserFromCode(CancellationToken ct)
+        async Task<T> ScheduleOpenSession<T>(Func<Task<T>> work)
         {
-            List<string> initialScope = new List<string>();
-            initialScope.Add("user");
-            return await InitiateUserFromCode(initialScope, ct);
-        }
-        async Task<ResultWithException> InitiateUserFromCode(List<string> initialScope, CancellationToken ct)
-        {
-            var federation = await Federation.FederateDevice(initialScope, ct, Log);
-            // A missing federation and a federation without a token produce the same error, so the
-            // two cases cannot be told apart from the result.
-            if (federation == null || federation.token == null)
+            var result = default(T);
+            await openSession.TaskFunc(async () =>
             {
-                return ResultWithException.SetException(new System.Exception("Federation failed with null token"));
-            }
+                result = await work();
+                return new ResultWithException(true);
+            });
+            return result;
+        }
 
-            Session user_session = await SessionForUser.Create(
-                "https://onlineplatform.example/core/session/user",
-                SessionForUser.Type.User, federation.token, ct, Log);
-
-            return ResultWithException.SetResult();
+        /// <summary>
+        /// Logs the device's anonymous player in, with no scope.
+        /// </summary>
+        Task<ResultWithException> LoginFullyAnonymous()
+        {
+            return _InitiateSessionWithFederation(new List<string>(), CancellationToken.None);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnOpenSessionSucceded(Session session)
         {
+            OpenSessionSucceded?.Invoke(this, session);
         }
 
+        /// <summary>
+        /// A refused login: the reason is kept (an upgrade asked for, a maintenance) and
+        /// OpenSessionFailed raised.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnOpenSessionFailed(Exception e)
         {
+            IsUpgradeRequired = (e as RequestException)?.StatusCode == (HttpStatusCode)426;
+            IsMaintenanceBlock = e is MaintenanceBlockException;
+            OpenSessionFailed?.Invoke(this, e);
         }
 
+        /// <summary>
+        /// A ban from everything: the ban's assets are loaded for the screen that tells of it.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnUserBanned(BannedFrom bannedFrom)
         {
+            IsFullyBanned = bannedFrom.IsFullyBanned;
+            bannedFrom.LoadBanAssetsFromFile(World);
+            OnOpenSessionFailed(new UserBannedException(bannedFrom));
         }
 
         [TemplateIgnore(true)]
@@ -720,7 +778,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return default(IntPtr);
+                return self;
             }
         }
 

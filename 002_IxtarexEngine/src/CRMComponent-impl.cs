@@ -3,13 +3,9 @@ using System;
 namespace Ixtarex.Engine {
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex;
-	using Ixtarex.PlatformSDK;
 	using Newtonsoft.Json;
-	using Ixtarex.PlatformSDK.HTTP;
 	using Ixtarex.Logs;
-	using Ixtarex.OnlinePlatform.PublicAPI;
 	using System.Linq;
-	using Ixtarex.Util.EventBroadcast;
 	using Newtonsoft.Json.Linq;
 	using Ixtarex.Engine;
 
@@ -19,6 +15,19 @@ namespace Ixtarex.Engine {
 	public partial class CRMComponent
 	{
 		StandardCrm.Data crmConfig;
+
+		/// <summary>
+		/// The CRM component of the running game; the last one created.
+		/// </summary>
+		public static CRMComponent Instance { get; private set; }
+
+		/// <summary>
+		/// The store of the same user, beside this component.
+		/// </summary>
+		IapStoreComponent Iap
+		{
+			get { return GameObject.AllComponents.OfType<IapStoreComponent>().FirstOrDefault(); }
+		}
 		/// <summary>
 		/// Used as the default of Pointcut's delay parameter. A const default is copied into each
 		/// call site at compile time, so changing it only affects callers that are recompiled.

@@ -8,15 +8,11 @@ namespace Ixtarex.Engine {
 	using Newtonsoft.Json;
 	using Ixtarex.Logs;
 	using System.Linq;
-	using Ixtarex.Util.EventBroadcast;
 	using System.Threading;
 	using System.Threading.Tasks;
 	using Newtonsoft.Json.Linq;
 	using System.IO.Compression;
-	using Ixtarex.OnlinePlatform.PublicAPI;
 	using Ixtarex.Sequences;
-    using Ixtarex.OnlinePlatform.Exceptions;
-    using Ixtarex.Logs.Util;
 
     /// <summary>
     /// Cross-platrom CRM component, launcher 
@@ -607,7 +603,7 @@ namespace Ixtarex.Engine {
             // Zeroing the handle is what makes repeated CloseHandle calls no-ops.
             this.Self = IntPtr.Zero;
 
-            Logger.printdbg("**********Destroyed native resource for {0}, instanceId {1}", this, instanceId);
+            Ixtarex.Log.Debug(string.Format("**********Destroyed native resource for {0}, instanceId {1}", this, instanceId));
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ namespace Ixtarex.Engine
     using System;
     using System.Collections.Generic;
     using System.Threading;
-    using Ixtarex.Util.EventBroadcast;
     using Newtonsoft.Json.Linq;
 
     public partial class CRMComponent : CrmBaseComponent, IPointCut

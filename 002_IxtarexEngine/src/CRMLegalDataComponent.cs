@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using Newtonsoft.Json.Linq;
 
 namespace Ixtarex.Engine
@@ -77,6 +78,14 @@ namespace Ixtarex.Engine
         public bool IsDataReceived { get; private set; }
 
         /// <summary>
+        /// The CRM server settings beside this component, whose config carries the territory rules.
+        /// </summary>
+        CRMServerSettingsComponent CrmServerSettings
+        {
+            get { return GameObject.AllComponents.OfType<CRMServerSettingsComponent>().FirstOrDefault(); }
+        }
+
+        /// <summary>
         /// Unity's Start() message. Here we get the initial Territory Rules data and bind 
         /// ourselves to Tracer events
         /// </summary>
@@ -103,14 +112,14 @@ namespace Ixtarex.Engine
             // Both lookups need a "game_parameters" section; indexing a missing section throws.
             string territoryRegionChecksum = (string)config["game_parameters"]["territory_region_checksum"];
             // The stored checksum is kept per user and per bundle identifier.
-            string key = "TERRITORY_REGION_CHECKSUM." + Application.bundleIdentifier;
+            string key = "TERRITORY_REGION_CHECKSUM." + GameApplication.Instance.Defs.BundleId;
             // The rule list is downloaded only when the server checksum differs from the stored
             // one.
-            if (Engine.Instance.Storage.GetKeyForUser(key) != territoryRegionChecksum)
+            if ((string)World.LocalStorage.Get(key) != territoryRegionChecksum)
             {
-                if (Engine.Instance.Network != null)
-                    legalGroups = Engine.Instance.Network.HttpGetRequestJson<JArray>(config["game_parameters"]["territory_region_url"].Value<string>()).ToObject<List<LegalGroup>>();
-                Engine.Instance.Storage.SetKeyForUser(key, territoryRegionChecksum);
+                using (var http = new HttpClient())
+                    legalGroups = JArray.Parse(http.GetStringAsync(config["game_parameters"]["territory_region_url"].Value<string>()).Result).ToObject<List<LegalGroup>>();
+                World.LocalStorage.Set(key, territoryRegionChecksum);
             }
             // Set even when no download happened, so this means a config was processed, not that
             // LegalGroups is filled.

@@ -96,15 +96,17 @@ namespace Ixtarex.Engine
         override protected void OnCreate()
         {
             base.OnCreate();
-
-            if(Debug.ReleaseMode && configData == null)
-            {
-                Debug.LogError("Engine is Release Mode, and no backend configuration was provided!");
-                GenerateDummyConfigData();
-            }
         }
         
         #region SERVER DATA MANIPULATION
+        /// <summary>
+        /// The config received last, or null when none has come.
+        /// </summary>
+        public JObject GetConfigData()
+        {
+            return configData;
+        }
+
         /// <summary>
         /// Returns the current config at once if there is one. Otherwise it waits for the next
         /// ServerConfigReceived or for cancellation.
@@ -144,89 +146,6 @@ namespace Ixtarex.Engine
             }
         }
 
-        /// <summary>
-        /// Exceptions are turned into failed results. A CRMException is kept as-is, JSON errors
-        /// become ERROR_INTERNAL_ERROR, and anything else is wrapped.
-        /// </summary>
-        private async Task<ResultWithException> RefreshServerCampaignFedSingle(Session session, CancellationToken ct, bool giveUpOnFailure = false)
-        {
-            Exception exception;
-            try
-            {
-                var fedGetCampaignMessage = session.GetCampaignFedReq();
-
-                var response = await FedRequest(fedGetCampaignMessage, ct);
-                if (response.Failed)
-                {
-                    return response;
-                }
-                // GameCampaign is only overwritten after a successful request.
-                GameCampaign = fedGetCampaignMessage.Response;
-                return response;
-            }
-            catch (Exception e)
-            {
-                exception = e;
-            }
-
-            if (exception is CRMException)
-            {
-                return new ResultWithException(false, exception as CRMException);
-            }
-
-            if (exception is Newtonsoft.Json.JsonException)
-            {
-                return new ResultWithException(false, ResultWithException.ERROR_INTERNAL_ERROR);
-            }
-
-            return new ResultWithException(false, exception);
-        }
-
-        /// <summary>
-        /// No try/catch here, so network or parse exceptions reach the caller.
-        /// </summary>
-        private async Task<ResultWithException> RefreshServerGameParametersFedSingle(Session session, CancellationToken ct)
-        {
-            var fedGetGameBalanceMessage = session.GetGameBalanceReq();
-
-            var res = await FedRequest(fedGetGameBalanceMessage, ct);
-            if(res.Success)
-            {
-                GameParameters = fedGetGameBalanceMessage.Response;
-            }
-
-            return res;
-        }
-
-        /// <summary>
-        /// Failure order: a non-2xx status gives the status code, an empty body gives NO_RESULT,
-        /// and a rejected OnResult gives the message's ErrorCode. The response is always disposed.
-        /// </summary>
-        private async Task<ResultWithException> FedRequest(FedRequestMessage fedRequestMessage, CancellationToken ct)
-        {
-            using(HttpResponseMessage response = await HttpClientWithDefaults.PostAsync(fedRequestMessage.Uri, fedRequestMessage.PostContent, ct))
-            {
-                Debug.Log("response: [" + response + "]");
-                if(!response.IsSuccessStatusCode)
-                    return new ResultWithException(false, (int)response.StatusCode);
-
-                string data = await response.Content.ReadAsStringAsync();
-
-                if(string.IsNullOrEmpty(data))
-                    return new ResultWithException(false, ResultWithException.NO_RESULT);
-
-
-
-                var success = fedRequestMessage.OnResult(data);
-
-                if (!success)
-                {
-                    return new ResultWithException(false, fedRequestMessage.ErrorCode);
-                }
-
-                return new ResultWithException(true);
-            }
-        }
         #endregion
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
-using Ixtarex.Logs.Extensions;
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;
 using Ixtarex.Util;

@@ -8,6 +8,12 @@ namespace Ixtarex.Engine
     /// </summary>
     internal class ClanHolder
     {
+        public ClanHolder(Clan clan, DateTime timestamp)
+        {
+            _clan = clan;
+            _timestamp = timestamp;
+        }
+
         DateTime _timestamp;
 
         public DateTime Timestamp

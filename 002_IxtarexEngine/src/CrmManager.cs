@@ -45,18 +45,18 @@ namespace Ixtarex.Engine {
         /// </summary>
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server)]
         public void Pointcut(PointCutTrigger pointCutTrigger, Credential fedId) {
-            if (!NeedsCrmForSession(pointCutTrigger.session))
+            if (!NeedsCrmForSession(World.Authentication.Session))
                 return;
 
             if (crmLoaded) {
-                pointCutTrigger.Signal();
+                CRMComponent.Instance.TriggerPointCut(pointCutTrigger);
             }
         }
 
         protected override void OnCreate() {
             base.OnCreate();
-            ProfileComponent.OnProfileLoaded += ProfileLoaded;
-            ProfileComponent.OnProfileUnloaded += ProfileUnloaded;
+            World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+            World.AddHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
 		}
 
 		/// <summary>
@@ -65,14 +65,14 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		protected override void OnDestroy() {
 			base.OnDestroy();
-			ProfileComponent.OnProfileLoaded -= ProfileLoaded;
-			ProfileComponent.OnProfileUnloaded -= ProfileUnloaded;
+			World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+			World.RemoveHandler(ProfileComponent.ProfileUnloaded, ProfileUnloaded);
 		}
 
-        private void ProfileLoaded(object sender, ProfileComponent.ProfileEventArgs e) {
-            // Only the profile owned by the session's master credential counts; other profiles in
-            // the same session are ignored.
-            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.UserId)
+        private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e) {
+            // Only the profile of the session's own player counts; other profiles in the same
+            // session are ignored.
+            if (!e.Profile.FedId.Equals(e.Profile.Session.FedId))
                 return;
 
             if(!NeedsCrmForSession(e.Profile.Session))
@@ -83,8 +83,8 @@ namespace Ixtarex.Engine {
             Loaded = crmLoaded;
         }
 
-        private void ProfileUnloaded(object sender, ProfileComponent.ProfileEventArgs e) {
-            if (e.Profile.OwnerId != e.Profile.Session.MasterCredential.UserId)
+        private void ProfileUnloaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e) {
+            if (!e.Profile.FedId.Equals(e.Profile.Session.FedId))
                 return;
 
             if(!NeedsCrmForSession(e.Profile.Session))

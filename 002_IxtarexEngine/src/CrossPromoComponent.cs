@@ -14,7 +14,7 @@ namespace Ixtarex.Engine {
     /// listeners.
     /// </summary>
     [Component("Online Platform/Business/Cross Promo")]
-	[KeepInHeadlessMode]
+	[KeepInHeadlessMode(true)]
     public class CrossPromoComponent : Ixtarex.Engine.Component, IDisposable, INativeReference, IFastAccess {
 
         public delegate void MatchedListsEvent(List<int> matchedApps);
@@ -144,7 +144,7 @@ namespace Ixtarex.Engine {
             } else {
                 // Reached for unknown ids and for ids already removed by CloseHandle, so callbacks
                 // after disposal are only logged.
-                Debug.LogFormat("CrossPromoComponent MatchAppsList but instance has no self (instanceId=" + instance + ")");
+                Ixtarex.Log.Info("CrossPromoComponent MatchAppsList but instance has no self (instanceId=" + instance + ")");
             }
         }
 
@@ -157,7 +157,6 @@ namespace Ixtarex.Engine {
         private bool disposed;
 
         protected void InitSelf(IntPtr _self, bool autoDestroy = true) {
-            Trace();
             if (_self == null) {
                 throw new ArgumentNullException("_self");
             }
@@ -167,7 +166,6 @@ namespace Ixtarex.Engine {
         }
 
         private void CloseHandle() {
-            Trace();
             // The handle is zeroed after destruction, so a second call does nothing. Disposing
             // runs first, while the native object still exists.
             if (self != IntPtr.Zero) {
@@ -184,33 +182,40 @@ namespace Ixtarex.Engine {
         }
 
         void IDisposable.Dispose() {
-            Trace();
-            SuppressFinalize();
+            GC.SuppressFinalize(this);
 
-            Dispose(true);
+            CloseHandle();
+            Dispose2(true);
         }
 
         /// <summary>
         ///  Explicit dispose call for the instance.
         /// </summary>
         public void Dispose() {
-            Trace();
-            SuppressFinalize();
+            GC.SuppressFinalize(this);
 
-            Dispose(true);
+            CloseHandle();
+            Dispose2(true);
         }
 
         /// <summary>
         /// Dispose specific implementation for concrete classes of this interface.
         /// </summary>
         protected virtual void Dispose2(bool disposing) {
-            // The update registration is dropped only when disposing is true.
-            if (disposing) {
-                UnregisterUpdate();
-            }
         }
 
         #endregion
+
+        /// <summary>
+        /// Constructs the native object on first use, registered under this component's id.
+        /// </summary>
+        private void EnforceInitialized() {
+            if (self == IntPtr.Zero) {
+                instanceId = nextInstanceId++;
+                instancesIdMap[instanceId] = this;
+                ConstructNative(instanceId, OnMatchAppsListsDelegate);
+            }
+        }
 
         protected virtual void ConstructNative(int instance, OnMatchAppsLists onMatchAppsLists) {
             self = CrossPromoComponent_Construct(instance, onMatchAppsLists);

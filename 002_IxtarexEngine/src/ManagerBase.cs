@@ -59,7 +59,7 @@ namespace Ixtarex.Engine
         {
             // An override that skips base.OnCreate raises nothing, so pending GetComponentAsync
             // calls are not woken by that manager.
-            ManagerCreated(this, new ManagerEventArgs(this));
+            World?.RaiseEvent(ManagerCreated, new ManagerEventArgs(this));
         }
 
         /// <exclude />
@@ -90,23 +90,23 @@ namespace Ixtarex.Engine
                         // The TrySet calls keep a late event, or a cancellation after completion,
                         // from throwing.
                         tcs.TrySetResult(component);
-                        ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
+                        world.RemoveHandler(ManagerCreated, onCreated);
                     }
                 }
                 catch (Exception e)
                 {
                     tcs.TrySetException(e);
-                    ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
+                    world.RemoveHandler(ManagerCreated, onCreated);
                 }
             };
-            ManagerCreated.Register(onCreated, ManagerBase.ManagerCreated);
+            world.AddHandler(ManagerCreated, onCreated);
 
             // If ct is already canceled, Register runs the callback at once and the task ends
             // canceled. Disposing the registration after the await detaches it.
             using (ct.Register(() =>
             {
                 tcs.TrySetCanceled();
-                ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
+                world.RemoveHandler(ManagerCreated, onCreated);
             }))
             {
                 var result = await tcs.Task;

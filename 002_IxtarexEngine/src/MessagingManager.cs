@@ -29,29 +29,7 @@ namespace Ixtarex.Engine
 
         protected override void OnDestroy()
         {
-            // The shared server instance is destroyed before the base teardown runs.
-            Messaging.Server.DestroyInstance();
-
             base.OnDestroy();
-        }
-
-        private void Server_ConnectionOpened(object sender, Connection arg)
-        {
-            var ev = SessionCreated;
-
-            if (ev != null)
-            {
-                // Only a ProviderInfo sender raises SessionCreated, and the component passed is
-                // null when no id matches.
-                var provider = sender as Connection.ProviderInfo;
-
-                if (provider != null)
-                {
-                    var component = components.FirstOrDefault(item => item.id == provider.provider.id);
-
-                    ev(sender, component);
-                }
-            }
         }
 
         private void Server_ConnectionClosed(object sender, Connection arg)

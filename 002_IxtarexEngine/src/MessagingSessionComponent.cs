@@ -10,6 +10,6 @@ namespace Ixtarex.Engine
         /// </summary>
         protected Dictionary<MessagingTransportType, MessagingTransport> handlers;
 
-        public MessagingSessionComponent() { this.allowMultipleInstances = true; }
+        public MessagingSessionComponent() { }
     }
 }

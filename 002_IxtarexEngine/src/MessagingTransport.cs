@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json.Linq;
 
@@ -36,35 +37,46 @@ namespace Ixtarex.Engine
         /// </summary>
         public void Stop()
         {
-            // Passing true includes inactive children, so an alerts component under a disabled
+            // AllComponents includes inactive children, so an alerts component under a disabled
             // child is still removed.
-            AlertsComponent alert = Manager.gameObject.GetComponentInChildren<AlertsComponent>(true);
+            AlertsComponent alert = Manager.GameObject.AllComponents.OfType<AlertsComponent>().FirstOrDefault();
             if (alert != null)
             {
-                Debugger.Log(Debugger.Level.Info, typeof(MessagingTransport), "Stop", "Connection to " + Transport.ToString() + " will no longer receive alert messages");
-                // Unsubscribe before destroying so no alert from it reaches this transport
+                Ixtarex.Log.Info("Connection to " + Transport.ToString() + " will no longer receive alert messages");
+                // Unsubscribe before removing so no alert from it reaches this transport
                 // afterwards.
                 alert.NewAlert -= MessagingTransport_NewAlert;
-                GameObject.Destroy(alert);
+                alert.GameObject.RemoveComponent(alert);
             }
-
-            Debugger.Log(Debugger.Level.Info, typeof(MessagingTransport), "Stop", "We will stop watching conection to " + Transport.ToString());
-            
-            // messaging may be null here; the call is then skipped.
-            messaging?.StopWatching();
         }
 
-        private void MessagingTransport_NewAlert(object sender, Alert e)
+        private async void MessagingTransport_NewAlert(object sender, Alert e)
         {
-            var messageList = e.data;
+            var messageList = await ReadNewMessagesAsync();
 
             // Update date and last id are recorded before raising, so handlers see the new
             // position.
-            messaging.Info.lastListMessageUpdate = messageList.updateDate;
-            messaging.Info.lastMessageId = messageList.lastId;
-            
+            lastListMessageUpdate = DateTime.UtcNow;
+            if (messageList.Count > 0)
+                lastMessageId = messageList[messageList.Count - 1].Id;
+
             // Handlers get a new list copied from the updated messages.
-            RaiseMessageReceived(new List<Messaging.MessageData>(messageList.Updated));
+            RaiseMessageReceived(new List<Messaging.MessageData>(messageList));
+        }
+
+        private DateTime lastListMessageUpdate;
+        private string lastMessageId;
+
+        /// <summary>
+        /// The messages of this transport's inbox that came after the last one read.
+        /// </summary>
+        private async System.Threading.Tasks.Task<List<Messaging.MessageData>> ReadNewMessagesAsync()
+        {
+            var request = new FedRequestMessage(OnlineService.Message, "messages/" + Transport.ToString().ToLowerInvariant(), Session);
+            if (lastMessageId != null)
+                request.AddQueryParameterString("after", lastMessageId);
+            var response = await Session.Federation.SendAsync(Session, request, System.Threading.CancellationToken.None);
+            return ((JArray)response.Content).Select(item => new Messaging.MessageData(messaging, (JObject)item)).ToList();
         }
 
         public void RaiseMessageReceived(List<Messaging.MessageData> newMessages)
@@ -80,7 +92,7 @@ namespace Ixtarex.Engine
         public void UnregisterAutoDelete(Messaging.MessageData data)
         {
             // No effect when toDelete is null or the id is not present.
-            toDelete?.Remove(data.id);
+            toDelete?.Remove(data.Id);
         }
     }
 }

@@ -4,13 +4,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.Net;
 using Ixtarex.Engine.Notifications;
-using Ixtarex.Engine.Platform;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Platform.Android;
-using Ixtarex.Net;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using MonoTouch;
@@ -185,7 +180,7 @@ namespace Ixtarex.Engine
 					not.OnDeviceTokenReceived (deviceToken);
 				}
 			} catch (Exception e) {
-				Debug.LogException (e);
+				Ixtarex.Log.Error (e.Message, exception: e);
 			}
 		}
 
@@ -198,11 +193,11 @@ namespace Ixtarex.Engine
 					NotificationComponent not = instances [id];
 					// Wraps the native notification pointer in a managed Notification before it is
 					// handed on.
-					var notification = new Notification (notif) as Notification;
+					var notification = new Notification (Marshal.PtrToStructure<MarshalledNotification> (notif));
 					not.OnNotificationReceived (notification); 
 				}
 			} catch (Exception e) {
-				Debug.LogException (e);
+				Ixtarex.Log.Error (e.Message, exception: e);
 			}
 		}
 
@@ -216,7 +211,7 @@ namespace Ixtarex.Engine
 					not.OnAlertWasDismissed (tag); 
 				}
 			} catch (Exception e) {
-				Debug.LogException (e);
+				Ixtarex.Log.Error (e.Message, exception: e);
 			}
 		}
 

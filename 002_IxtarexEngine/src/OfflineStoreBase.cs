@@ -28,7 +28,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void OnNewCrmData(object sender, CRMComponent.CrmDataSetArgs crm)
     {
-      Data = new OfflineStoreData(crm.CrmData);
+      Data = crm.NewData.OfflineStore;
       // Copying the delegate first keeps an unsubscribe between the null check and the call from
       // causing a null reference.
       var refreshed = storeRefreshed;
@@ -45,14 +45,13 @@ namespace Ixtarex.Engine
     public override void OnStart()
     {
       // Without a matching OnStop, a second OnStart would subscribe the handler twice.
-      CrmInstance.OnNewOfflineStore += OnNewCrmData;
+      CRMComponent.Instance.CrmDataSet += OnNewCrmData;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStop()
     {
-      CrmInstance.OnNewOfflineStore -= OnNewCrmData;
-      CrmInstance.ReleaseOfflineStoreInGroup(); // Remove all active store offer after disable a store component
+      CRMComponent.Instance.CrmDataSet -= OnNewCrmData;
     }
   }
 }

@@ -27,8 +27,8 @@ namespace Ixtarex.Engine
         Federation federation;
         [TemplateIgnore]
         [Browsable(true)]
-        protected List<Federation> Federations;
-        int defaultFedRequestTimeoutMS;
+        protected List<Federation> Federations = new List<Federation>();
+        int defaultFedRequestTimeoutMS = 300000;
         /// <summary>
         /// Native handle of this component; IntPtr.Zero means no native object is held, and
         /// CloseHandle always returns it to that state.
@@ -60,7 +60,7 @@ namespace Ixtarex.Engine
 
 
         [TemplateIgnore]
-        public string Datacenter { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string Datacenter { [MethodImpl(MethodImplOptions.NoInlining)] get { return datacenter; } }
 
         /// <summary>
         /// The setter is private, so only this class can change it.
@@ -69,23 +69,25 @@ namespace Ixtarex.Engine
         public string EnvironmentSwitcher
         {
             get { return environmentSwitcher; }
-            [MethodImpl(MethodImplOptions.NoInlining)] private set { }
+            [MethodImpl(MethodImplOptions.NoInlining)] private set { environmentSwitcher = value; }
         }
 
         [Browsable(true)]
         public Federation.Protocol DefaultProtocol
         {
             get { return defaultProtocol; }
-            [MethodImpl(MethodImplOptions.NoInlining)] private set { }
+            [MethodImpl(MethodImplOptions.NoInlining)] private set { defaultProtocol = value; }
         }
 
         [TemplateIgnore]
         [Browsable(true)]
         public Federation Federation
         {
+            get { return federation; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                federation = value;
             }
         }
 
@@ -93,50 +95,73 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				defaultFedRequestTimeoutMS = value;
 			}
 		}
+
+        /// <summary>
+        /// The federation once it is initialized; what talks to the services waits on it.
+        /// </summary>
+        [TemplateIgnore]
+        public System.Threading.Tasks.Task<Federation> Initialization { get; private set; }
 
         #endregion
         [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
-			
+			// The command line's settings stand before the template's.
+			var args = GameApplication.Instance.Args;
+			if (!string.IsNullOrEmpty(args.EnvironmentSwitcherUrl))
+				EnvironmentSwitcher = args.EnvironmentSwitcherUrl;
+			if (args.DefaultProtocol != Federation.Protocol.Unspecified)
+				DefaultProtocol = args.DefaultProtocol;
+			datacenter = args.DataCenter;
+			Initialization = InitializeAsync(args.ClientId, datacenter == null, System.Threading.CancellationToken.None);
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void InitializeNativeThreadSafe(string datacenter, string country, string eveConfig)
         {
+            lock (this)
+            {
+                Init_private(datacenter, country, eveConfig);
+            }
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Federation_DatacenterChanged(object sender, string datacenter)
         {
-			
+            SetDatacenter(datacenter);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ChangeDatacenter(string datacenter)
         {
+            federation.ChangeDatacenter(datacenter);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetDatacenter(string datacenter)
         {
+            this.datacenter = datacenter;
         }
 
         [TemplateIgnore] 
-        IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
         protected event Action Disposing;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         /// <summary>
@@ -154,7 +179,7 @@ namespace Ixtarex.Engine
                 }
                 catch (Exception e)
                 {
-                    Log.Exception(e);
+                    Log.Error(e.Message, exception: e);
                 }
 
                 // Cleared even when the destruct threw, so the same handle is never passed to
@@ -165,22 +190,35 @@ namespace Ixtarex.Engine
 
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
+        /// <summary>
+        /// Releases the native object and the federations, once.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (disposed)
+                return;
+            Disposing?.Invoke();
+            CloseHandle();
+            Dispose2(true);
+            disposed = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
+            if (disposing)
+                Federations.ForEach(f => f.Dispose());
         }
 
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void Init_private(string datacenter, string datacenterCountry, string eveConfig)
         {
+            OnlinePlatformComponent_Init_private(datacenter, datacenterCountry, eveConfig);
         }
 
     }

@@ -36,8 +36,8 @@ namespace Ixtarex.Engine
         /// Both events bubble, so handlers on ancestor nodes receive them as well as handlers on
         /// the profile itself.
         /// </summary>
-        public static readonly RoutedEvent<ProfileEventArgs> ProfileLoaded = RoutedEvent.Create<ProfileEventArgs>(RoutingStrategy.Bubble);
-        public static readonly RoutedEvent<ProfileEventArgs> ProfileUnloaded = RoutedEvent.Create<ProfileEventArgs>(RoutingStrategy.Bubble);
+        public static readonly RoutedEvent<ProfileEventArgs> ProfileLoaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
+        public static readonly RoutedEvent<ProfileEventArgs> ProfileUnloaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
         private int version;
         private bool enableSave;
         /// <summary>
@@ -127,6 +127,17 @@ namespace Ixtarex.Engine
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
             __SetFastValueProfileComponentHelper(token, level, value);
+        }
+
+        /// <summary>
+        /// Sets the member of this class that the token names in __FastAccessMap.
+        /// </summary>
+        void __SetFastValueProfileComponentHelper(int token, int level, object value)
+        {
+            if (token == __FastAccessMap[new FastTokenKey("AutoSaveIntervalMinutes", level)])
+                AutoSaveIntervalMinutes = (uint)value;
+            else if (token == __FastAccessMap[new FastTokenKey("Version", level)])
+                Version = (int)value;
         }
     }
 }

@@ -5,13 +5,9 @@ public abstract partial class ProfileManagerComponentBase : ManagerBase
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnStart() {
     base.OnStart();
-    // Subscribed here and removed in OnStop, so a stopped manager stops receiving server resume
-    // notifications and the event no longer holds a reference to it.
-    Server.ResumingServer += this.Server_ResumingServer;
   }
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnStop() {
-    Server.ResumingServer -= this.Server_ResumingServer;
     base.OnStop();
   }
   [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -7,8 +7,7 @@ using Ixtarex.OnlinePlatform;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Base for the social components. On creation it registers OnHotReload with HotReload, after
-    /// the base setup has run.
+    /// Base for the social components, which share the one native social library.
     /// </summary>
     public class SocialBaseComponent : UserComponentBase, IFastAccess
     {
@@ -16,7 +15,12 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             base.OnCreate();
-            HotReload.Signal(OnHotReload);
+        }
+
+        protected static SocialLib_protected socialLib
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return SocialLib_protected.Instance; }
         }
 
         public bool IsConnected

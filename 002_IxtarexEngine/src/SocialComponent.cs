@@ -14,7 +14,6 @@ using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
 {
-  using Ixtarex.Engine.Math;
   using Ixtarex.Logs;
 
   [Component("Online Platform/Social/Social", false)]
@@ -84,6 +83,13 @@ namespace Ixtarex.Engine
         this.autoLogin = autoLogin;
         this.name = name;
       }
+    }
+
+    /// <summary>
+    /// Payload passed to LogoutEvent handlers.
+    /// </summary>
+    public class LogoutEventData
+    {
     }
 
     public class UserInfo
@@ -400,21 +406,15 @@ namespace Ixtarex.Engine
     void SocialLib_RequestCompleted(object sender, SocialLib_protected.RequestCompletedArgs e)
     {
       // Only login requests are handled; every other completed request is ignored here.
-      if (!e.Request.HasMethod("login"))
+      if (e.Result.request != SocialRequest.Login)
         return;
 
-      if (e.Error != SocialLib.SocialErrorCode.NoError)
+      if (e.Result.result != SnsResult.Success)
       {
-        if (loggingUsers.Contains(e.Sns))
-        {
-          // A failed login only matters for a network that is still in loggingUsers; errors for
-          // other networks leave the sent-token state and the reload flag alone.
-          last_sent_atp = ""; // require to re-send ATP token to server
-          last_sent_user = ""; // and require to re-send NNS user id to server
-          if (Launcher.Log)
-            Debug.webLogDev("login error, requiring softVM reload");
+        // A failed login only matters for a network that is still in loggingUsers; errors for
+        // other networks leave the reload flag alone.
+        if (loggingUsers.Contains(e.Result.sns))
           willRequireSoftReload = true;
-        }
       }
     }
 
@@ -425,28 +425,12 @@ namespace Ixtarex.Engine
       // This undoes the subscription made in Init, so request completions stop reaching a stopped
       // component.
       socialLib.RequestCompleted -= SocialLib_RequestCompleted;
-      // The task is cancelled only while it is running.
-      if (downloadAvatarTask != null && downloadAvatarTask.IsRunning)
-        downloadAvatarTask.CancelSafe();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUpdate()
     {
       base.OnUpdate();
-      // The flag is set from the request callback and acted on here, so the server calls run from
-      // the update loop rather than inside the callback.
-      if (willRequireSoftReload)
-      {
-        // update server with error status to set isAccountLinked = false in
-        // database
-        OnServerStatusChanged();
-        // trigger server version check. When requested by isAccountLinked
-        // equal true, server will respond with a requireSoftVmReload = true,
-        // soft VM will then be reloaded to clear session ticket before
-        // requesting to re-send ATP token to server
-        OnServerReconnect();
-      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -458,19 +442,11 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetAccessToken(Sns sns, string accessToken)
     {
-      // Changing access token may require re-logging to the server?
-      if (loggingUsers.Contains(sns))
-      {
-        last_sent_atp = ""; // require to re-send ATP token to server
-        last_sent_user = ""; // and require to re-send NNS user id to server
-      }
-      // The token is always forwarded; only users still logging in also have their sent ATP token
-      // and user id cleared.
-      SetSnsAccessToken(sns, accessToken);
+      socialLib.SetAccessToken(sns, accessToken);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, watchValues: true, watchClient: false)]
+    [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
     public void SendLoginEvent(Sns sns, SnsResult result, bool isAutoLogin, Credential credential, string data, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber]int line = 0, RemoteSource source = null)
     {
       // JObject.Parse throws if data is null or not a JSON object, and then no friends are
@@ -502,7 +478,7 @@ namespace Ixtarex.Engine
         var sns = user["sns"].Value<int>();
         // Every friend needs "name" and "credential". Friends with a null or empty name are
         // dropped after parsing, so their credential string is still parsed.
-        var friends = user["friends"].Select(f => new Friend(f["name"].Value<string>(), Ixtarex.OnlinePlatform.Credential.Parse(f["credential"].Value<string>()))).Where(f => !string.IsNullOrEmpty(f.Name)).ToArray();
+        var friends = user["friends"].Select(f => new Friend(f["name"].Value<string>(), new Credential(f["credential"].Value<string>()))).Where(f => !string.IsNullOrEmpty(f.Name)).ToArray();
         // before to import new friends data, remove the existing ones
         userSocialData.RemoveAll(d => d.NetworkID == sns);
         // Rows are replaced per network, not merged. If the array holds two entries with sns 2,
@@ -521,7 +497,6 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void SetCurrentSnsUser(Credential credential)
     {
-      NNSUsersComponent.SetCurrentUser_sns(credential);
     }
 
     #region JSON classes
@@ -607,26 +582,26 @@ namespace Ixtarex.Engine
       // Tokens are matched in order against __FastAccessMap. The map must hold an entry for every
       // property named here, or the dictionary indexer throws before later branches or the base
       // call are reached.
-      if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "ConflictActionTimeoutSec")])
+      if (token == __FastAccessMap[new FastTokenKey("ConflictActionTimeoutSec")])
       {
         // This is an unboxing cast, so value must be a boxed int; any other boxed type throws
         // InvalidCastException.
         ConflictActionTimeoutSec = unchecked((int)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "LinkCredentialTimeoutSec")])
+      else if (token == __FastAccessMap[new FastTokenKey("LinkCredentialTimeoutSec")])
       {
         LinkCredentialTimeoutSec = unchecked((int)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "ResolveConflictTimeoutSec")])
+      else if (token == __FastAccessMap[new FastTokenKey("ResolveConflictTimeoutSec")])
       {
         ResolveConflictTimeoutSec = unchecked((int)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "ShouldTriggerAutoLogin")])
+      else if (token == __FastAccessMap[new FastTokenKey("ShouldTriggerAutoLogin")])
       {
         // value must be a boxed bool.
         ShouldTriggerAutoLogin = unchecked((bool)(value));
       }
-      else if (token == __FastAccessMap[new FastTokenKey(FastTokenKeyType.Property, "SpecifyLevelToLoad")])
+      else if (token == __FastAccessMap[new FastTokenKey("SpecifyLevelToLoad")])
       {
         // A null value passes this cast and replaces the default "none".
         SpecifyLevelToLoad = unchecked((string)(value));

@@ -139,6 +139,14 @@ namespace Ixtarex.Engine
         }
 
         private static SocialLib_protected instance;
+
+        /// <summary>
+        /// The one social library of the app, created on first use.
+        /// </summary>
+        public static SocialLib_protected Instance
+        {
+            get { return instance ?? (instance = new SocialLib_protected()); }
+        }
         /// <summary>
         /// A static field stays reachable for the life of the app, which is what a callback handed
         /// to native code needs.

@@ -1,4 +1,4 @@
-using Ixtarex.OnlinePlatform.SocialEvent;
+using static Ixtarex.OnlinePlatform.SocialEvent;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;

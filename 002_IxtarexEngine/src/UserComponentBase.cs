@@ -1,11 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.SyncInternal;
 
 using Ixtarex.Templates;
-using Ixtarex.DebugSystem;
-using Log = Ixtarex.DebugSystem.Log;
 using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
@@ -31,8 +28,9 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public bool IsInitialized
         {
+            get { return isInitialized; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { isInitialized = value; }
         }
 
         /// <summary>
@@ -46,6 +44,7 @@ namespace Ixtarex.Engine
         }
         
         private Session session;
+        private Credential fedId;
 
         /// <summary>
         /// Marked for reliable sync with NotifySet mode, so changing this property's type or access
@@ -55,15 +54,17 @@ namespace Ixtarex.Engine
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public Credential FedId
         {
+            get { return fedId; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { fedId = value; }
         }
 
         [TemplateIgnore(true)]
         public Session Session
         {
+            get { return session; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { session = value; }
         }
 
         private ManagerBase manager;
@@ -71,8 +72,9 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public ManagerBase Manager
         {
+            get { return manager; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { manager = value; }
         }
 
         #endregion

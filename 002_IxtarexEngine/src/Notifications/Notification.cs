@@ -1,7 +1,5 @@
 using System;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Json;
-using Ixtarex.Util.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,0 +1,9 @@
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// The engine's random source.
+    /// </summary>
+    public class FastRandom
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Ixtarex.Engine.Notifications
+{
+	/// <summary>
+	/// Schedules and cancels notifications by their rules.
+	/// </summary>
+	public interface IScheduler
+	{
+	}
+}
