@@ -11,6 +11,15 @@ namespace Ixtarex.Engine
     public static class IMaterialProviderExtension
     {
         /// <summary>
+        /// The provider's materials that match the predicate.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Material> GetMaterials(this IMaterialProvider provider, System.Func<Material, bool> predicate)
+        {
+            return System.Linq.Enumerable.Where(provider.Materials, m => m != null && predicate(m));
+        }
+
+        /// <summary>
         /// Because these are extension methods, a call on a null sequence arrives here with null
         /// instead of throwing at the call site.
         /// </summary>

@@ -222,7 +222,7 @@ namespace Ixtarex.Engine
         {
             if (component == null)
             {
-                Debug.Log("IrradianceManagerComponent.RemoveProvider ERROR Component is null!");
+                Log.Error("IrradianceManagerComponent.RemoveProvider ERROR Component is null!");
             }
             else
             {
@@ -323,19 +323,20 @@ namespace Ixtarex.Engine
                     // stored in samplePoints.
                     var samplePoint = new SamplePoint(Parent.globalProbePosition);
 
-                    foreach (var component in Parent.Root.Components)
+                    foreach (var component in Parent.World.Root.Components)
                     {
                         if (component is IMaterialProvider)
                         {
                             samplePoint.AddIrradianceComponent(component);
                         }
                     }
-                    Parent.Root.OnComponentAdded += samplePoint.AddIrradianceComponent;
                 }
             }
 
             private GameObject myObject;
             public GameObject GameObject {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get { return myObject; }
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 private set { myObject = value; }
             }
@@ -344,10 +345,9 @@ namespace Ixtarex.Engine
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 set
                 {
-                    Computation.Module.Sample3.Position = value;
                     // Moving the probe refreshes the cached coefficients that Update passes to the
                     // entries.
-                    FoldedParameters = Computation.FoldedParameters;
+                    FoldedParameters = Parent.Manager.Sample(value);
                 }
             }
 
@@ -361,7 +361,7 @@ namespace Ixtarex.Engine
                     private set;
                 }
 
-                public IMaterialParameter[] Parameters
+                public IrradianceBasedParameter[] Parameters
                 {
                     [MethodImpl(MethodImplOptions.NoInlining)]
                     get; 
@@ -399,12 +399,12 @@ namespace Ixtarex.Engine
                             {
                                 for (int channel = 0; channel < 3; channel++)
                                 {
-                                    Debug.Assert(i < Parameters.Length);
+                                    System.Diagnostics.Debug.Assert(i < Parameters.Length);
 
                                     // The index is material*27 + band*9 + exponent*3 + channel.
                                     // Example: material 1, band 2, exponent 0, channel 1 gives 27
                                     // + 18 + 0 + 1 = 46.
-                                    Parameters[i] = new IrradianceBasedParameter(material, (Exponent)exponent, (Channel)channel);
+                                    Parameters[i] = new IrradianceBasedParameter(material, (Exponent)exponent, (Irradiance.Channel)channel);
 
                                     i++;
                                 }
@@ -427,18 +427,18 @@ namespace Ixtarex.Engine
                         // A mask that is neither null nor white selects masked mode. In that mode
                         // the base colour is white and coefficients are divided by 255 instead of
                         // going through Computation.Apply.
-                        bool isMasked = material.ChannelMask != null && material.ChannelMask != new Color(1, 1, 1, 1);
+                        bool isMasked = material.ChannelMask != null && !material.ChannelMask.Equals(new Color(1, 1, 1, 1));
                         Color maskElseWhite = isMasked ? Color.White : material.RandomizedColor;
 
-                        Color computedIntensity = maskElseWhite * intensity;
+                        Color computedIntensity = Computation.Multiply(maskElseWhite, intensity);
                         // Alpha is forced to 1, so only the colour channels scale the
                         // coefficients.
-                        computedIntensity.a = 1f;
+                        computedIntensity.A = 255;
 
                         // These sets are reset per material, so zero tracking does not carry over
                         // between materials.
                         var nonZeroBands = new HashSet<int>();
-                        var nonZeroChannels = new HashSet<Channel>();
+                        var nonZeroChannels = new HashSet<Irradiance.Channel>();
 
                         for (int band = 0; band < 3; band++)
                         {
@@ -446,7 +446,7 @@ namespace Ixtarex.Engine
                             {
                                 for (int exponent = 0; exponent < 3; exponent++)
                                 {
-                                    Debug.Assert(i < Parameters.Length);
+                                    System.Diagnostics.Debug.Assert(i < Parameters.Length);
 
                                     // check if this channel is zero enough to be treated as zero
                                     float coefficient = foldedParameters[i];
@@ -511,7 +511,7 @@ namespace Ixtarex.Engine
                                         else
                                         {
                                             // check if the whole channel is zero
-                                            if (!nonZeroChannels.Contains((Channel)channel))
+                                            if (!nonZeroChannels.Contains((Irradiance.Channel)channel))
                                             {
                                                 // The first time a channel is found non-zero, every
                                                 // later band is marked so that its parameters get
@@ -524,7 +524,7 @@ namespace Ixtarex.Engine
                                             }
 
                                             // mark the channel as non-zero
-                                            nonZeroChannels.Add((Channel)channel);
+                                            nonZeroChannels.Add((Irradiance.Channel)channel);
                                         }
                                     }
 
@@ -544,7 +544,7 @@ namespace Ixtarex.Engine
                                     // dominantMultiplier. Example: a multiplier of 0.25 keeps only
                                     // parameters whose dot product is at least 1.5.
                                     if (
-                                        ((Vector3.DotProduct(location, dir) + 3.0f)/6.0f)
+                                        ((Vector3.Dot(location, dir) + 3.0f)/6.0f)
                                         >= (1 - Parent.dominantMultiplier))
                                     {
                                         if(isMasked == false)
@@ -584,17 +584,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Update()
             {
-                // Returns early when nothing is marked dirty. The flag is cleared only after every
-                // entry has been written.
-                if (MightUpdateDirty.Dirty == false) return;
-                Parent.Manager.Computation.Update();
+                // Returns early while nothing has been sampled at the point's position.
+                if (FoldedParameters == null) return;
 
                 foreach (var entry in Entries)
                 {
-                    entry.SetParametersValue(FoldedParameters, Parent.Manager.DominantDirection, Parent.Manager.Computation.Gray(Parent.Manager.DominantColor));
+                    entry.SetParametersValue(FoldedParameters, Parent.Manager.DominantDirection, Computation.Gray(Parent.Manager.DominantColor));
                 }
-
-                MightUpdateDirty.Clear();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -608,6 +604,17 @@ namespace Ixtarex.Engine
                         return e.MaterialProvider == component;
                     }
                 ).UpdateParameters();
+            }
+
+            public int ComponentCount
+            {
+                get { return Entries.Count; }
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void RemoveIrradianceComponent(Component component)
+            {
+                Entries.RemoveAll(e => e.MaterialProvider == component);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -95,6 +95,93 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The shader parameters of the material by name, as the engine lists them (a parameter's
+        /// id is its place in that list).
+        /// </summary>
+        public IReadOnlyDictionary<string, IMaterialParameter> Parameters
+        {
+            get
+            {
+                if (parameters.Count == 0)
+                {
+                    int count = Material_GetParameterCount_private(Handle);
+                    for (int id = 0; id < count; id++)
+                        parameters[Marshal.PtrToStringAnsi(Material_GetParameterName_private(Handle, id))] = new MaterialParameter(this, id);
+                }
+                return parameters;
+            }
+        }
+
+        /// <summary>
+        /// The parameter of that name, or a parameter that ignores every value when the material
+        /// has none of that name.
+        /// </summary>
+        public IMaterialParameter GetParameter(string name)
+        {
+            IMaterialParameter parameter;
+            return Parameters.TryGetValue(name, out parameter) ? parameter : MaterialParameter.NullParameter;
+        }
+
+        /// <summary>
+        /// True when the material takes the irradiance parameters that the irradiance manager
+        /// sets.
+        /// </summary>
+        public bool UsesIrradianceManager
+        {
+            get { return Parameters.ContainsKey("_IrradianceParameters"); }
+        }
+
+        /// <summary>
+        /// The colour of the material's ChannelMask parameter; null when it has none.
+        /// </summary>
+        public Color? ChannelMask
+        {
+            get { return GetColorParameter("ChannelMask"); }
+        }
+
+        /// <summary>
+        /// The colour of the material's RandomizedColor parameter; white when it has none.
+        /// </summary>
+        public Color RandomizedColor
+        {
+            get { return GetColorParameter("RandomizedColor") ?? Color.White; }
+        }
+
+        private Color? GetColorParameter(string name)
+        {
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id == -1)
+                return null;
+
+            Color color = new Color();
+            unsafe
+            {
+                Material_GetValueColor_private(Handle, id, (IntPtr)(&color));
+            }
+            return color;
+        }
+
+        public void SetParameter(string name, float value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Vector3 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Texture value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, float[] value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        /// <summary>
         /// Name of the material.
         /// </summary>
         public string Name

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Ixtarex.Engine.Irradiance
 {
@@ -29,6 +30,16 @@ namespace Ixtarex.Engine.Irradiance
             module = IrradianceModule.Load(fileName);
         }
 
+        /// <summary>
+        /// How much of each sampled colour is kept against its luminance (1 keeps the colour).
+        /// </summary>
+        public float ColorSaturation { get; set; } = 1f;
+
+        /// <summary>
+        /// The factor that sampled coefficients are scaled by.
+        /// </summary>
+        public float IntensityScale { get; set; } = 1f;
+
         static public void SetMaterialParameters(Material material, IrradiancePoint irradiancePoint)
         {
             // With no flat Parameters array, A is flattened so that coefficient i, channel c lands
@@ -43,12 +54,44 @@ namespace Ixtarex.Engine.Irradiance
                     }
                 }
 
-                material.SetArray("_IrradianceParameters", paramArray);
+                material.SetParameter("_IrradianceParameters", paramArray);
                 return;
             }
 
             // Here the point's own array is passed in place of the shared buffer.
-            material.SetArray("_IrradianceParameters", irradiancePoint.Parameters);
+            material.SetParameter("_IrradianceParameters", irradiancePoint.Parameters);
+        }
+
+        /// <summary>
+        /// The coefficients at a position: those of the module's nearest point, saturated and
+        /// scaled by the adjustments. Zeros without a module or points.
+        /// </summary>
+        public float[] Sample(Vector3 position)
+        {
+            IrradiancePoint nearest = module?.AllPoints.OrderBy(p => Vector3.DistanceSq(p.Position, position)).FirstOrDefault(p => p.Data != null);
+            if (nearest == null)
+                return new float[order * order * channels];
+
+            nearest.CopyDataTo(cachedPointFinal);
+            cachedPointFinal.InPlaceSaturate(ColorSaturation);
+            cachedPointFinal.InPlaceScale(IntensityScale);
+            return (float[])cachedPointFinal.Data.Clone();
+        }
+
+        /// <summary>
+        /// The dominant direction of the module's global point.
+        /// </summary>
+        public Vector3 DominantDirection
+        {
+            get { return module?.GlobalPoint?.DominantDirection ?? Vector3.Zero; }
+        }
+
+        /// <summary>
+        /// The dominant colour of the module's global point.
+        /// </summary>
+        public Color DominantColor
+        {
+            get { return module?.GlobalPoint?.DominantColor ?? Color.White; }
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace Ixtarex.Engine.Irradiance
         /// <summary>
         /// Assigning a non-null point re-buckets every point with the current cellSize.
         /// </summary>
-        public IrradiancePoint GlobalPoint { set { globalPoint = value; Recell(); } }
+        public IrradiancePoint GlobalPoint { get { return globalPoint; } set { globalPoint = value; Recell(); } }
 
         public void Save(string fileName)
         {
@@ -225,6 +225,40 @@ namespace Ixtarex.Engine.Irradiance
                 // Going through the property runs Recell on the module's current points.
                 module.GlobalPoint = new IrradiancePoint { DominantDirection = direction };
             }
+        }
+
+        /// <summary>
+        /// Reads a module as Save writes it: the header, the global block, then the points'
+        /// coefficients (Save keeps no positions, so the points are read at the origin).
+        /// </summary>
+        public static IrradianceModule Load(string fileName)
+        {
+            var module = new IrradianceModule();
+            using (var dataStream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+            {
+                using (var stream = new DeflateStream(dataStream, CompressionMode.Decompress))
+                {
+                    using (var reader = new BinaryReader(stream))
+                    {
+                        if (reader.ReadInt32() != fileCode || reader.ReadInt32() != version)
+                            throw new InvalidDataException("Not an irradiance module of version " + version + ": " + fileName);
+
+                        int order = reader.ReadInt32();
+                        int channels = reader.ReadInt32();
+                        module.cellSize = reader.ReadSingle();
+                        int count = reader.ReadInt32();
+                        LoadCell0(reader, module, false);
+                        for (int i = 0; i < count; i++)
+                        {
+                            var coefficients = new float[order * order * channels];
+                            for (int c = 0; c < coefficients.Length; c++)
+                                coefficients[c] = reader.ReadSingle();
+                            module.AddCellPoint(new IrradiancePoint(Vector3.Zero, order, channels, coefficients));
+                        }
+                    }
+                }
+            }
+            return module;
         }
 
         private void Recell()

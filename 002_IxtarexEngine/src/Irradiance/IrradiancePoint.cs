@@ -3,9 +3,6 @@ using System.Globalization;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Irradiance.Exceptions;
-using Ixtarex.Util;
-
-using U = Ixtarex.Util.Util;
 
 namespace Ixtarex.Engine.Irradiance
 {
@@ -17,7 +14,7 @@ namespace Ixtarex.Engine.Irradiance
 		/**
 		 * Default IrradiancePoint.
 		 */
-		public static readonly IrradiancePoint Default = new IrradiancePoint( Vector3.zero, 3, 1, (float[])null, Color.black, Vector3.zero );
+		public static readonly IrradiancePoint Default = new IrradiancePoint( Vector3.Zero, 3, 1, (float[])null, new Color(0f, 0f, 0f), Vector3.Zero );
 
 		/// <summary>
 		/// A small four-float value with public fields, filled in through its constructor.
@@ -41,6 +38,15 @@ namespace Ixtarex.Engine.Irradiance
 		/// as its luminance.
 		/// </summary>
 		private static readonly float[] LumWeights = new float[] { 0.299f, 0.587f, 0.114f };
+
+		/// <summary>
+		/// A point at the origin with the fixed order and channels, and no data yet.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IrradiancePoint()
+			: this(Vector3.Zero, order, channels)
+		{
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IrradiancePoint(Vector3 position, int order, int channels, Color dominantColor = default(Color), Vector3 dominantDirection = default(Vector3))
@@ -170,7 +176,7 @@ namespace Ixtarex.Engine.Irradiance
 		public void PremultiplyConstants()
 		{
 			if(data == null) {
-				Ixtarex.System.Logging.Error("Irradiance data is null");
+				Log.Error("Irradiance data is null");
 				return;
 			}
 		}
@@ -194,14 +200,14 @@ namespace Ixtarex.Engine.Irradiance
 			}
 
 			// The direction is built only from the blue channel's first four coefficients.
-			var direction = new Vector3 { x = blue[3] - blue[1], y = blue[0] - blue[2], z = blue[3] };
+			var direction = new Vector3 { X = blue[3] - blue[1], Y = blue[0] - blue[2], Z = blue[3] };
 			direction.Normalize();
 			// Both setters write into the coefficient array: direction into 3..5, color into
 			// 0..Channels-1. The inputs were already copied to locals, so these writes don't
 			// affect this computation.
 			DominantDirection = direction;
 
-			DominantColor = new Color { r = red[3] - red[1], g = green[3] - green[1], b = blue[3] - blue[1], a = 1 };
+			DominantColor = new Color(red[3] - red[1], green[3] - green[1], blue[3] - blue[1], 1);
 		}
 
 		/**
@@ -240,7 +246,7 @@ namespace Ixtarex.Engine.Irradiance
 		{
 			if (data == null)
 			{
-				Ixtarex.System.Logging.Error("Saturation applied to an empty IrradiancePoint.");
+				Log.Error("Saturation applied to an empty IrradiancePoint.");
 				return;
 			}
 			var lum = 0f;
@@ -277,7 +283,7 @@ namespace Ixtarex.Engine.Irradiance
 		{
 			if (data == null)
 			{
-				Ixtarex.System.Logging.Error("Scaled applied to an empty IrradiancePoint.");
+				Log.Error("Scaled applied to an empty IrradiancePoint.");
 				return;
 			}
 			for (int i = 0; i < data.Length; i++)
@@ -314,7 +320,7 @@ namespace Ixtarex.Engine.Irradiance
 			// a and b must have at least as many coefficients as this point.
 			for (int i = 0; i < this.Data.Length; i++)
 			{
-				this[i] = U.Lerp(a.Data[i], b.Data[i], f);
+				this[i] = a.Data[i] + (b.Data[i] - a.Data[i]) * f;
 			}
 		}
 
@@ -347,7 +353,7 @@ namespace Ixtarex.Engine.Irradiance
 			// a, b, c and d must each have at least as many coefficients as this point.
 			for (int i = 0; i < this.Data.Length; i++)
 			{
-				this[i] = U.SquareLerp(a.Data[i], b.Data[i], c.Data[i], d.Data[i], mx, mz);
+				this[i] = (a.Data[i] * (1 - mx) + b.Data[i] * mx) * (1 - mz) + (c.Data[i] * (1 - mx) + d.Data[i] * mx) * mz;
 			}
 		}
 
@@ -372,6 +378,8 @@ namespace Ixtarex.Engine.Irradiance
 		public Color DominantColor
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return data == null ? new Color(0f, 0f, 0f) : new Color(data[0], data[1], data[2]); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			
 			set
 			{
@@ -380,13 +388,14 @@ namespace Ixtarex.Engine.Irradiance
 					data = new float[Order * Order * Order * Channels];
 				}
 				// Overwrites the first Channels coefficients.
-				Array.Copy(value.ToArray(), data, Channels);
+				Array.Copy(new float[] { value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f }, data, Channels);
 			}
 		}
 		public Vector3 DominantDirection
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			
+			get { return data == null ? Vector3.Zero : new Vector3(data[3], data[4], data[5]); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				if (data == null)
@@ -394,16 +403,48 @@ namespace Ixtarex.Engine.Irradiance
 					data = new float[Order * Order * Order * Channels];
 				}
 				// Overwrites coefficients 3 to 5.
-				data[3] = value.x;
-				data[4] = value.y;
-				data[5] = value.z;
+				data[3] = value.X;
+				data[4] = value.Y;
+				data[5] = value.Z;
 			}
 		}
 		public float[] Data {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			
 			get { return data; }
 		}
+
+		/// <summary>
+		/// The coefficients as the shaders take them, channels interleaved: coefficient i, channel
+		/// c at i * Channels + c. Null while the point has no data.
+		/// </summary>
+		public float[] Parameters {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return data; }
+		}
+
+		/// <summary>
+		/// The coefficients as a matrix, one row a coefficient and one column a channel; zeros
+		/// while the point has no data.
+		/// </summary>
+		public float[,] A {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				var a = new float[Order * Order, Channels];
+				for (int i = 0; data != null && i < Order * Order; i++)
+					for (int c = 0; c < Channels; c++)
+						a[i, c] = data[i * Channels + c];
+				return a;
+			}
+		}
+
+		/// <summary>
+		/// The dominant directions of the point's cells, Order by Order.
+		/// </summary>
+		public Vector3[,] DominantA {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		} = new Vector3[order, order];
 		//
 		// Variables
 		//
