@@ -1,11 +1,11 @@
 namespace Ixtarex.Engine {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Runtime.CompilerServices;
     using Ixtarex.Collections;
     using Ixtarex.Util;
     using Ixtarex.Aspects;
-    using Ixtarex.Engine.Math;
     using Ixtarex.Sequences;
     using Ixtarex.Templates;
 
@@ -32,6 +32,10 @@ namespace Ixtarex.Engine {
         /// </summary>
         protected SequenceCacheComponent sequenceCache;
         /// <summary>
+        /// Seconds the sequence has run, paused frames left out.
+        /// </summary>
+        private float time;
+        /// <summary>
         /// Static, so one token map serves every SequenceComponent. It is a separate map from the
         /// one held by SequenceCacheComponent.
         /// </summary>
@@ -43,19 +47,19 @@ namespace Ixtarex.Engine {
             // same way, into its callers. Each one stays a separate call frame.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
-                {}
+                { sequencePath = value; }
         }
 
         public bool KeepInHeadless {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
-                {}
+                { keepInHeadless = value; }
         }
 
         public bool KeepOnServerOnly {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
-                {}
+                { keepOnServerOnly = value; }
         }
 
         /// <summary>
@@ -67,7 +71,7 @@ namespace Ixtarex.Engine {
         public int stateNum {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
-                {}
+                { stateNumber = value; }
         }
 
         [Scriptable]
@@ -75,8 +79,11 @@ namespace Ixtarex.Engine {
         [System.ComponentModel.Browsable(false)]
         public float StateTime {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+                { return stateTime; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             private set
-                {}
+                { stateTime = value; }
         }
 
         [Scriptable]
@@ -84,15 +91,18 @@ namespace Ixtarex.Engine {
         [System.ComponentModel.Browsable(false)]
         public float StateRandomNumber {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+                { return stateRandomNumber; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             private set
-                {}
+                { stateRandomNumber = value; }
         }
 
         [Scriptable]
         [TemplateIgnore(true)]
         [System.ComponentModel.Browsable(false)]
         public float RandomNumber {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get { return (float)random.NextDouble(); }
         }
         
         /// <summary>
@@ -106,6 +116,9 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SequenceComponent()
         {   
+            random = new Random();
+            stateMachine = new StateMachine(this);
+            stateMachine.EnterState += stateMachine_EnterState;
         }
 
         /// <summary>
@@ -114,11 +127,17 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void LoadSequence()
         {
+            if (String.IsNullOrEmpty(sequencePath))
+                return;
+            CreateHost();
+            // A relative path is read under the game's data path.
+            host.SetSequence(SequenceLoader.LoadSequence(System.IO.Path.Combine(((IGame)GameApplication.Instance).GetDataPath(), sequencePath)));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateHost()
         {
+            host = new SequenceHost(this, stateMachine);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -144,27 +163,37 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Resume()
         {
+            host?.Resume();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            host?.Dispose();
+            host = null;
         }
 
+        /// <summary>
+        /// A new state starts its clock at zero and draws its own random number.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void stateMachine_EnterState(object sender, StateChangedEventArgs e)
         {
+            StateTime = 0f;
+            StateRandomNumber = (float)random.NextDouble();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void Log(string message)
         {
+            Ixtarex.Log.Info(message, GameObject.Name);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GameLog(string message)
         {
+            Ixtarex.Log.Info(message);
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -176,31 +205,37 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            OnUpdateSequence();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            Load();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Load()
         {
+            LoadSequence();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnActivate()
         {
+            sequenceEnabledHandlers?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
+            sequenceDisabledHandlers?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -209,46 +244,52 @@ namespace Ixtarex.Engine {
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnUpdateSequence()
         {
+            if (host == null || IsPaused)
+                return;
+            float dt = World.DeltaTime.Seconds;
+            time += dt;
+            stateTime += dt;
+            host.Update(dt);
         }
 
         public event StateChangedDelegate EnterState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { stateMachine.EnterState += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { stateMachine.EnterState -= value; }
         }
 
         public event StateChangedDelegate PostEnterState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { stateMachine.PostEnterState += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { stateMachine.PostEnterState -= value; }
         }
 
         public event StateChangedDelegate ChangingState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { stateMachine.ChangingState += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { stateMachine.ChangingState -= value; }
         }
 
         public event StateChangedDelegate ExitState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { stateMachine.ExitState += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { stateMachine.ExitState -= value; }
         }
 
         [Scriptable]
@@ -256,10 +297,10 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { sequenceStartHandlers += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { sequenceStartHandlers -= value; }
         }
 
         [Scriptable]
@@ -267,10 +308,10 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { sequenceEnabledHandlers += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { sequenceEnabledHandlers -= value; }
         }
 
         [Scriptable]
@@ -278,17 +319,17 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
-                {}
+                { sequenceDisabledHandlers += value; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
-                {}
+                { sequenceDisabledHandlers -= value; }
         }
 
         [Scriptable]
         [TemplateIgnore(true)]
         [System.ComponentModel.Browsable(false)]
         public string State {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get { return stateMachine.State; }
         }
 
         [Scriptable]
@@ -303,11 +344,69 @@ namespace Ixtarex.Engine {
         }
 
         public float Time {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get { return time; }
         }
         
         public bool IsPaused {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get { return World.Paused; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IStateMachine GetStateMachine()
+        {
+            return stateMachine;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetGameObject()
+        {
+            return GameObject;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetGameObjectName()
+        {
+            return GameObject.Name;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object[] GetGameObjectComponents()
+        {
+            return GameObject.Components.ToArray<object>();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetGameObjectComponent(string type)
+        {
+            return GetGameObjectComponent(GameObject, type);
+        }
+
+        /// <summary>
+        /// The object is found by its path from the world's root.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetGameObjectComponent(string gameObjectName, string type)
+        {
+            GameObject gameObject = World.Root.Find(gameObjectName);
+            return gameObject == null ? null : GetGameObjectComponent(gameObject, type);
+        }
+
+        /// <summary>
+        /// type is the component class's name, short or full.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetGameObjectComponent(object gameObject, string type)
+        {
+            return ((GameObject)gameObject).Components.FirstOrDefault(c => c.GetType().Name == type || c.GetType().FullName == type);
+        }
+
+        /// <summary>
+        /// The host calls this once the sequence is set: its run starts.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ScriptComponentInitialized()
+        {
+            sequenceStartHandlers?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
