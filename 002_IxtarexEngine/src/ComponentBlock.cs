@@ -21,7 +21,7 @@ namespace Ixtarex.Engine
         private string componentTypeName;
         private Type componentType;
 
-        private Connection getConnection;
+        private Ixtarex.Sequences.Connection getConnection;
 
         private Component obj;
 
@@ -36,25 +36,39 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init()
         {
-            
+            PathChanged = ComponentBlock_PathChanged;
+            base.Init();
+            getConnection = AddDataPort(SequencePropertyType.Output, new Ixtarex.Sequences.Connection("Component"));
+            // Path and type set before Init are looked up now.
+            OnPathChanged();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-           
+            base.Init(context);
         }
 
+        /// <summary>
+        /// Finds the object by its path from the roots of the application's worlds, then its
+        /// component of the type named (short or full name), and puts it on the block's port.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ComponentBlock_PathChanged(object sender, EventArgs e)
         {
-            
+            componentType = componentTypeName == null ? null : AppDomain.CurrentDomain.GetAssemblies()
+                .Select(assembly => assembly.GetType(componentTypeName)).FirstOrDefault(type => type != null);
+            GameObject gameObject = path == null ? null : GameApplication.Instance.Worlds
+                .Select(world => world.Root.Find(path)).FirstOrDefault(found => found != null);
+            obj = gameObject == null || componentTypeName == null ? null : gameObject.Components
+                .FirstOrDefault(c => c.GetType().FullName == componentTypeName || c.GetType().Name == componentTypeName);
+            getConnection.Value = obj;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnPathChanged()
         {
-           
+            PathChanged?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 namespace Ixtarex.Engine
 {
 	using System;
+	using System.Linq;
 	using System.Runtime.CompilerServices;
 	using Ixtarex.Sequences;
 
@@ -12,7 +13,7 @@ namespace Ixtarex.Engine
 	{
 		private String path = String.Empty;
 
-		private Connection getConnection = null;
+		private Ixtarex.Sequences.Connection getConnection = null;
 
 		private GameObject obj = null;
 
@@ -74,6 +75,11 @@ namespace Ixtarex.Engine
 			this.PathChanged += this.GameObjectBlock_PathChanged;
 
 			base.Init();
+
+			this.getConnection = this.AddDataPort(SequencePropertyType.Output, new Ixtarex.Sequences.Connection("Game Object"));
+
+			// The Path set before Init is looked up now.
+			this.OnPathChanged();
 		}
 
 		/// <summary>
@@ -101,6 +107,21 @@ namespace Ixtarex.Engine
 			this.obj = null;
 
 			this.SetGameObject();
+		}
+
+		/// <summary>
+		/// Looks the object up by its path from the roots of the application's worlds and puts it
+		/// on the block's port; null when no world holds it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetGameObject()
+		{
+			if (this.obj == null && this.path.Length > 0)
+			{
+				this.obj = GameApplication.Instance.Worlds.Select(world => world.Root.Find(this.path)).FirstOrDefault(found => found != null);
+			}
+
+			this.getConnection.Value = this.obj;
 		}
 
 		/// <summary>

@@ -45,9 +45,9 @@ namespace Ixtarex.Engine
     {
         protected SequenceProperty<String> vxnStateProperty;
 
-        private Connection inConnection;
-        private Connection outConnection;
-        private Connection emitterConnection;
+        private Ixtarex.Sequences.Connection inConnection;
+        private Ixtarex.Sequences.Connection outConnection;
+        private Ixtarex.Sequences.Connection emitterConnection;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SetVXNStateBlock()
@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void Run(Connection input, IScriptContext context, RunResult result)
+        public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
         {
             
         }
