@@ -1,7 +1,6 @@
 namespace Ixtarex.Engine
 {
 	using Ixtarex.Aspects;
-	using Ixtarex.Engine.Math;
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -47,14 +46,15 @@ namespace Ixtarex.Engine
 		internal override void RecreateInternalShape() => CreateCapsuleShape_private(start, end, radius);
 
 		[Category("Shape Generation")]
-		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Containment), value); }
+		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => containment = value; }
 		[Category("Shape Generation")]
-		public float Roundness { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Roundness), value); }
+		public float Roundness { [MethodImpl(MethodImplOptions.NoInlining)] set => roundness = value; }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetShapeFromMeshes()
 		{
-			GetOwnedMeshes().Select(m => m.Self).ToArray((arr, len) =>
+			var arr = GetOwnedMeshes().Select(m => m.Self).ToArray();
+			var len = arr.Length;
 			{
 				// When fitting fails, the fields and the current shape are left as they were.
 				if (!GetCapsuleShapeFromMeshes_private(Self, arr, len, roundness, containment, out Vector3 start, out Vector3 end, out float radius))
@@ -64,7 +64,7 @@ namespace Ixtarex.Engine
 				Start = start;
 				End = end;
 				Radius = radius;
-			});
+			}
 		}
 	}
 }

@@ -1,7 +1,6 @@
 namespace Ixtarex.Engine
 {
 	using Ixtarex.Aspects;
-	using Ixtarex.Engine.Math;
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -22,7 +21,7 @@ namespace Ixtarex.Engine
         static extern IntPtr ColliderComponent_Construct(IntPtr gameObject);
 
 		[VisibleIf(nameof(IsInternalRigidBodyValid))]
-		public bool Animated { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Animated), value); }
+		public bool Animated { [MethodImpl(MethodImplOptions.NoInlining)] set => animated = value; }
 		bool animated = false;
         
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -38,6 +37,10 @@ namespace Ixtarex.Engine
 		IntPtr self;
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get => self; }
+		/// <summary>
+		/// The native collider, for the wrappers of this class and of the shapes built on it.
+		/// </summary>
+		protected IntPtr Self { [MethodImpl(MethodImplOptions.NoInlining)] get => self; }
 
 		Action onDisposing;
 		/// <summary>
@@ -83,12 +86,9 @@ namespace Ixtarex.Engine
 		void World_AnyComponentAddedOrRemoved(ComponentListItemArgs e)
 		{
 			// Only rigid bodies added to or removed from this collider's own object matter.
-			if (e.item is RigidBodyComponent && e.item.GameObject == GameObject)
+			if (e.Component is RigidBodyComponent && e.Component.GameObject == GameObject)
 			{
-				NotifyOfChanges_internal();
-				// Animated is visible only while IsInternalRigidBodyValid, so its visibility is
-				// refreshed when a rigid body comes or goes.
-				VisibilityChanged();
+				OnPhysicsChanged();
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace Ixtarex.Engine
 		internal bool IsOwnedByRigidBody
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get => GameObject.IsValid && GameObject.GetComponents<RigidBodyComponent>().Any(r => r != null);
+			get => !GameObject.Destroyed && GameObject.Components.OfType<RigidBodyComponent>().Any(r => r != null);
         }
 
 
@@ -293,6 +293,61 @@ namespace Ixtarex.Engine
 		public string InternalShapeType { [MethodImpl(MethodImplOptions.NoInlining)] get => $"Ixtarex.Engine.{Marshal.PtrToStringAnsi(ColliderComponent_GetInternalShapeType(Self))}, Ixtarex.RigidBodyEngine"; }
 
 		/// <summary>
+		/// Fits a capsule to the native meshes; false when no fit is found.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static unsafe bool GetCapsuleShapeFromMeshes_private(IntPtr self, IntPtr[] meshes, int count, float roundness, float containment, out Vector3 start, out Vector3 end, out float radius)
+		{
+			Vector3 s, e;
+			float r;
+			bool found;
+			fixed (IntPtr* m = meshes)
+				found = ColliderComponent_GetCapsuleShapeFromMeshes_private(self, (IntPtr)m, count, roundness, containment, (IntPtr)(&s), (IntPtr)(&e), (IntPtr)(&r));
+			start = s;
+			end = e;
+			radius = r;
+			return found;
+		}
+
+		/// <summary>
+		/// Fits a cylinder to the native meshes; false when no fit is found.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static unsafe bool GetCylinderShapeFromMeshes_private(IntPtr self, IntPtr[] meshes, int count, float containment, out Vector3 start, out Vector3 end, out float radius)
+		{
+			Vector3 s, e;
+			float r;
+			bool found;
+			fixed (IntPtr* m = meshes)
+				found = ColliderComponent_GetCylinderShapeFromMeshes_private(self, (IntPtr)m, count, containment, (IntPtr)(&s), (IntPtr)(&e), (IntPtr)(&r));
+			start = s;
+			end = e;
+			radius = r;
+			return found;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static unsafe bool CreateConvexMeshShape_private(IntPtr self, IntPtr[] meshes, int count)
+		{
+			fixed (IntPtr* m = meshes)
+				return ColliderComponent_CreateConvexMeshShape_private(self, (IntPtr)m, count);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static unsafe bool CreateCompressedMeshShape_private(IntPtr self, IntPtr[] meshes, int count)
+		{
+			fixed (IntPtr* m = meshes)
+				return ColliderComponent_CreateCompressedMeshShape_private(self, (IntPtr)m, count);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected static unsafe bool CreateStaticCompoundMeshShape_private(IntPtr self, IntPtr[] meshes, int count)
+		{
+			fixed (IntPtr* m = meshes)
+				return ColliderComponent_CreateStaticCompoundMeshShape_private(self, (IntPtr)m, count);
+		}
+
+		/// <summary>
 		/// These values are passed to native code as integers, so the numbers must not change.
 		/// </summary>
 		public enum ShapeCollisionFlags { None = 0, EnableInsideHits = 1 }
@@ -320,6 +375,14 @@ namespace Ixtarex.Engine
 			// Cleared even when fitting did nothing, so a deferred request runs at most once.
 			setShapeFromMeshOnCreate = false;
 
+		}
+
+		/// <summary>
+		/// The meshes of the collider's object, as native references.
+		/// </summary>
+		protected System.Collections.Generic.IEnumerable<INativeReference> GetOwnedMeshes()
+		{
+			return GameObject.Components.OfType<MeshComponent>();
 		}
 
 		/// <summary>

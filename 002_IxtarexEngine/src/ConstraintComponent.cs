@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 
 namespace Ixtarex.Engine
@@ -124,7 +123,8 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Recomputes both bodies from the rigid bodies found by GameObject.GetWorldComponents.
+		/// Recomputes both bodies from the rigid bodies of the object and of its parents, nearest
+		/// first.
 		/// Body takes the first one, and ParentBody takes the first one that is not Body. With one
 		/// rigid body, ParentBody is null. With none, both are null. With three, the third is
 		/// ignored.
@@ -141,11 +141,16 @@ namespace Ixtarex.Engine
 			
 				// ParentBody was just cleared, so this picks the first rigid body. Body must be
 				// chosen before ParentBody so that the second query can exclude it.
-				Body = GameObject.GetWorldComponents<RigidBodyComponent>()
+				Body = WorldRigidBodies()
 					.Where(rb => rb != ParentBody).FirstOrDefault();
 			
-				ParentBody = GameObject.GetWorldComponents<RigidBodyComponent>()
+				ParentBody = WorldRigidBodies()
 					.Where(rb => rb != Body).FirstOrDefault();
+		}
+
+		private System.Collections.Generic.IEnumerable<RigidBodyComponent> WorldRigidBodies()
+		{
+			return GameObject.ParentsAndSelf.SelectMany(o => o.Components.OfType<RigidBodyComponent>());
 		}
 
 		private void Body_AnimationModeChanged(object sender, RigidBodyAnimationMode previous)
@@ -214,7 +219,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void World_AnyComponentAddedOrRemoved(ComponentListItemArgs e)
 		{
-			if (this.Deleted)
+			if (this.Destroyed)
 			{
 				return;
 			}

@@ -1,7 +1,6 @@
 namespace Ixtarex.Engine
 {
 	using Ixtarex.Aspects;
-	using Ixtarex.Engine.Math;
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -48,12 +47,13 @@ namespace Ixtarex.Engine
 		internal override void RecreateInternalShape() => CreateCylinderShape_private(start, end, radius);
 
 		[Category("Shape Generation")]
-		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(Containment), value); }
+		public float Containment { [MethodImpl(MethodImplOptions.NoInlining)] set => containment = value; }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void SetShapeFromMeshes()
 		{
-			GetOwnedMeshes().Select(m => m.Self).ToArray((arr, len) =>
+			var arr = GetOwnedMeshes().Select(m => m.Self).ToArray();
+			var len = arr.Length;
 			{
 				// When fitting fails, the fields and the current shape are left unchanged. On
 				// success, each setter below rebuilds the shape once more.
@@ -62,7 +62,7 @@ namespace Ixtarex.Engine
 				Start = start;
 				End = end;
 				Radius = radius;
-			});
+			}
 		}
 	}
 }

@@ -1,7 +1,6 @@
 namespace Ixtarex.Engine
 {
 	using Ixtarex.Aspects;
-	using Ixtarex.Engine.Math;
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -14,7 +13,7 @@ namespace Ixtarex.Engine
 	{
 		byte[] serializationData;
 		[Category("Shape")]
-		public string SerializationData { [MethodImpl(MethodImplOptions.NoInlining)] set => SetFastValue(nameof(SerializationData), value); }
+		public string SerializationData { [MethodImpl(MethodImplOptions.NoInlining)] set => serializationData = value != null ? System.Convert.FromBase64String(value) : null; }
 
 		/// <summary>
 		/// Serialized data counts as a valid shape before any native shape exists.
@@ -26,9 +25,11 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Static means no rigid body on the object, a null RigidBody or zero mass.
+		/// Static means no rigid body on the object.
 		/// </summary>
-		bool isStatic { [MethodImpl(MethodImplOptions.NoInlining)] get => !IsOwnedByRigidBody || RigidBody == null || RigidBody.Mass == 0; }
+		bool isStatic { [MethodImpl(MethodImplOptions.NoInlining)] get => !IsOwnedByRigidBody || RigidBody == null; }
+
+		RigidBodyComponent RigidBody { [MethodImpl(MethodImplOptions.NoInlining)] get => GameObject.Components.OfType<RigidBodyComponent>().FirstOrDefault(); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal override void RecreateInternalShape()
@@ -38,9 +39,9 @@ namespace Ixtarex.Engine
 			if (meshes == null || meshes.Length == 0)
 				return;
 
-			// The MOPP is built only if the compound shape was created. Dynamic or lower-accuracy
-			// bodies try a convex shape and fall back to a compressed mesh.
-			if (isStatic && PhysicsWindow.Accuracy == PhysicsWindow.Mode.HighAccuracy)
+			// The MOPP is built only if the compound shape was created. Dynamic bodies try a convex
+			// shape and fall back to a compressed mesh.
+			if (isStatic)
 			{
 				if (CreateStaticCompoundMeshShape_private(Self, meshes, meshes.Length))
 					BuildMOPP_private();

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Math;
 using Ixtarex.Collections;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;

@@ -6,7 +6,6 @@ using Ixtarex.Collections;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine
 {

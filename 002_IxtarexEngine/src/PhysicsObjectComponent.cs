@@ -57,7 +57,15 @@ namespace Ixtarex.Engine
 
     protected MotionType Motion_private { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
 
-    public FilterInfo CollisionFilterInfo { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+    public FilterInfo CollisionFilterInfo
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return collisionFilterInfo; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set
+      {
+        collisionFilterInfo = value;
+        SetCollisionFilterInfo_private(value.Layer, value.SystemGroup, value.SubSystemId, value.SubSystemDontCollideWith);
+      }
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnPropertyChanged(string propertyName)
@@ -337,6 +345,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void SetCollisionFilterInfo_private(int layer, int systemGroup, int subSystemId, int subSystemDontCollideWith)
     {
+      PhysicsObjectComponent_SetCollisionFilterInfo_private(self, layer, systemGroup, subSystemId, subSystemDontCollideWith);
     }
 
     [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]

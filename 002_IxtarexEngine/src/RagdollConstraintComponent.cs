@@ -1,8 +1,6 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Ixtarex.Engine.MathInternals;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.ComponentModel;

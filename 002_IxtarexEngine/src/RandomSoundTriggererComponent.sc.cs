@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;

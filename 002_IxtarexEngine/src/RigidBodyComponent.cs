@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Logs;
@@ -13,7 +14,7 @@ using Ixtarex.Util;
 namespace Ixtarex.Engine
 {
     [Component("Physics/Rigid Body", false)]
-    public partial class RigidBodyComponent : PhysicsObjectComponent, IDisposable, INativeReference, IFastAccess
+    public unsafe partial class RigidBodyComponent : PhysicsObjectComponent, IDisposable, INativeReference, IFastAccess
     {
         //-------------------------------------------------------
         public class PhysicsContactEventArgs
@@ -194,17 +195,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnPhysicsContact(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, IntPtr contactPointPtr, float seperatingVelocity, IntPtr contactPointNormalPtr, int materialId)
         {
-            Schedule.OnMainThreadOnce(x => OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId));
+            OnPhysicsContactImpl(rigidBodyPtr, physicsObjectPtr, default(Vector3), seperatingVelocity, default(Vector3), materialId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void OnPhysicsContactImpl(IntPtr rigidBodyPtr, IntPtr physicsObjectPtr, Vector3 contactPoint, float seperatingVelocity, Vector3 contactPointNormal, int materialId)
         {
-            var rigidBody = (RigidBodyComponent) World.GetEntityBySelf(rigidBodyPtr);
+            var rigidBody = (RigidBodyComponent) PhysicsComponent.FindPhysicsObject(rigidBodyPtr);
             if (rigidBody.PhysicsContactEventInternal == null)
                 return;
 
-            var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? (PhysicsObjectComponent)World.GetEntityBySelf(physicsObjectPtr) : null;
+            var physicsObject = (physicsObjectPtr != IntPtr.Zero) ? PhysicsComponent.FindPhysicsObject(physicsObjectPtr) : null;
             var eventArgs = new PhysicsContactEventArgs(physicsObject, contactPoint, seperatingVelocity, contactPointNormal,
                                                         PhysicsMaterialComponent.GetMaterial(materialId));
 
@@ -216,7 +217,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                using (SyncImpl.Lock(this))
+                lock (this)
                 {
                     var wasAdded = PhysicsContactEventInternal != null;
                     PhysicsContactEventInternal += value;
@@ -229,7 +230,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
-                using (SyncImpl.Lock(this))
+                lock (this)
                 {
                     PhysicsContactEventInternal -= value;
                     if (PhysicsContactEventInternal == null)
@@ -243,7 +244,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
-            onDestroy();
+            base.OnDestroy();
 
             RecreateInternalShape();
         }
@@ -251,7 +252,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
-            onDeactivate();
+            base.OnDeactivate();
 
             RecreateInternalShape();
         }
@@ -265,26 +266,19 @@ namespace Ixtarex.Engine
             foreach (var collider in Colliders)
             {
                 // Update colliders
-                collider.Update();
+                collider.OnPhysicsUpdate();
             }
 
-            if (postEnableTransformSignature != TransformChangeSignature)
-            {
-                PostEnableEvent -= RigidBodyComponent_ExitedBroadPhase;
-                postEnableTransformSignature = TransformChangeSignature;
-            }
-            else
-            {
-                RigidBodyComponent_ExitedBroadPhase();
-            }
+            if (subSystemInertiaDirty)
+                RefreshSubSystems();
 
-            onPhysicsUpdate();
+            base.OnPhysicsUpdate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnPostUpdate()
         {
-            onPostUpdate();
+            base.OnPostUpdate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -317,7 +311,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal override void RecreateInternalRigidBody()
         {
-            RigidBodyComponent_Construct(GameObjectNativeReference.Self);
+            RigidBodyComponent_Construct(((INativeReference)GameObject).Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -325,7 +319,7 @@ namespace Ixtarex.Engine
         {
             foreach (var c in colliders)
             {
-                c.Refresh();
+                c.RecreateInternalShape();
             }
         }
 
@@ -422,7 +416,7 @@ namespace Ixtarex.Engine
                     newQuality = RigidBodyQualityType.Moving;
                     break;
                 case DynamicQualityType.Stable:
-                    newQuality = (forceUseSimpleTOI || !Physics.UseContinuousPhysicsDefault) ? RigidBodyQualityType.Debris_Simple_TOI : RigidBodyQualityType.Debris;
+                    newQuality = forceUseSimpleTOI ? RigidBodyQualityType.Debris_Simple_TOI : RigidBodyQualityType.Debris;
                     break;
             }
             if (RigidBodyComponent_GetQuality_private(self) != newQuality)
@@ -439,7 +433,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Entity.GetComponentsInChildren<ColliderComponent>(true);
+                return new[] { GameObject }.Concat(GameObject.AllChildren).SelectMany(o => o.Components).OfType<ColliderComponent>();
             }
         }
 
@@ -474,18 +468,14 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void OnSubSystemsChanged()
         {
-            if (!subSystemInertiaDirty)
-            {
-                subSystemInertiaDirty = true;
-                PrePhysicsUpdateEvent += RefreshSubSystems;
-            }
+            // The inertias are refreshed once, at the next physics update.
+            subSystemInertiaDirty = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RefreshSubSystems()
         {
             RigidBodyComponent_OptimizeInertiasOfConstraintTree_private(self);
-            PrePhysicsUpdateEvent -= RefreshSubSystems;
             subSystemInertiaDirty = false;
         }
 
@@ -497,14 +487,16 @@ namespace Ixtarex.Engine
 
             foreach (var constraint in subSystems)
             {
-                var subBody = constraint.ChildBody;
+                var subBody = constraint.Body;
                 if (subBody == null) continue;
 
-                if (subBody.CollisionInfo.SystemGroup != 0)
+                var collisionInfo = subBody.CollisionFilterInfo;
+                if (collisionInfo.SystemGroup != 0)
                     throw new InvalidOperationException("RigidBody already has a SystemGroup. Please, call CreateVehicle3DSystems before CreateConstraintSystems");
 
-                subBody.CollisionInfo.SystemGroup = systemGroup;
-                subBody.CollisionInfo.SubSystemID = subSystemId++;
+                collisionInfo.SystemGroup = systemGroup;
+                collisionInfo.SubSystemId = subSystemId++;
+                subBody.CollisionFilterInfo = collisionInfo;
                 subBody.AssignSubSystemsCollisionInfo(systemGroup, ref subSystemId);
             }
         }
@@ -537,7 +529,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception e)
             {
-                Logger.Get("User").Log(e.ToString());
+                Log.Error(e.ToString());
             }
         }
 
@@ -598,42 +590,42 @@ namespace Ixtarex.Engine
         [Scriptable]
         public void ApplyLinearImpulse(Vector3 impulse)
         {
-            RigidBodyComponent_ApplyLinearImpulse(self, Serializations.Squash(impulse));
+            RigidBodyComponent_ApplyLinearImpulse(self, (IntPtr)(&impulse));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyPointImpulse(Vector3 impulse, Vector3 point)
         {
-            RigidBodyComponent_ApplyPointImpulse(self, Serializations.Squash(impulse), Serializations.Squash(point));
+            RigidBodyComponent_ApplyPointImpulse(self, (IntPtr)(&impulse), (IntPtr)(&point));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyAngularImpulse(Vector3 impulse)
         {
-            RigidBodyComponent_ApplyAngularImpulse(self, Serializations.Squash(impulse));
+            RigidBodyComponent_ApplyAngularImpulse(self, (IntPtr)(&impulse));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyForce(float deltaTime, Vector3 force)
         {
-            RigidBodyComponent_ApplyForce(self, deltaTime, Serializations.Squash(force));
+            RigidBodyComponent_ApplyForce(self, deltaTime, (IntPtr)(&force));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyForce(float deltaTime, Vector3 force, Vector3 point)
         {
-            RigidBodyComponent_ApplyForce0(self, deltaTime, Serializations.Squash(force), Serializations.Squash(point));
+            RigidBodyComponent_ApplyForce0(self, deltaTime, (IntPtr)(&force), (IntPtr)(&point));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Scriptable]
         public void ApplyTorque(float deltaTime, Vector3 torque)
         {
-            RigidBodyComponent_ApplyTorque(self, deltaTime, Serializations.Squash(torque));
+            RigidBodyComponent_ApplyTorque(self, deltaTime, (IntPtr)(&torque));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -647,7 +639,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                RigidBodyComponent_SetLinearVelocity(self, Serializations.Squash(value));
+                RigidBodyComponent_SetLinearVelocity(self, (IntPtr)(&value));
             }
         }
 
@@ -728,7 +720,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                RigidBodyComponent_SetAngularVelocity(self, Serializations.Squash(value));
+                RigidBodyComponent_SetAngularVelocity(self, (IntPtr)(&value));
             }
         }
 

@@ -5,7 +5,6 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine

@@ -1,8 +1,6 @@
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.MathInternals;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine

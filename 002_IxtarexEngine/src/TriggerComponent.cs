@@ -4,7 +4,6 @@ using System;
 using Ixtarex.Engine;
 using System.ComponentModel;
 using Ixtarex.Aspects;
-using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 
@@ -122,6 +121,10 @@ namespace Ixtarex.Engine
         
         static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
         /// <summary>
+        /// The level of this class's own properties: the first below Component.
+        /// </summary>
+        const int _SerializableLevel=1;
+        /// <summary>
         /// Levels above _SerializableLevel are only recorded in the map. Lower levels go to the
         /// base component.
         /// </summary>
@@ -132,7 +135,7 @@ namespace Ixtarex.Engine
                 __FastAccessMap[new FastTokenKey(token,level)]=0;return;
             }
             {
-                Ixtarex.Engine.Component.SetFastValue(token,level,value);
+                base.SetFastValue(token,level,value);
             }
         }
     };

@@ -20,5 +20,20 @@ namespace Ixtarex.Engine
         }
 
         private AxisBox3 _zone;
+
+        /// <summary>
+        /// The targets whose position, taken from the zone object's, lies in the box (bounds
+        /// included).
+        /// </summary>
+        protected override System.Collections.Generic.IEnumerable<GameObject> GetTargets()
+        {
+            foreach (var t in targets)
+            {
+                Vector3 p = t.WorldPosition - GameObject.WorldPosition;
+                if (p.X >= _zone.Min.X && p.Y >= _zone.Min.Y && p.Z >= _zone.Min.Z
+                    && p.X <= _zone.Max.X && p.Y <= _zone.Max.Y && p.Z <= _zone.Max.Z)
+                    yield return t;
+            }
+        }
     }
 }

@@ -33,7 +33,16 @@ namespace Ixtarex.Engine
             targets=targetPaths.Select(path=>ObjectFactory(path)).Where(_=>_!=null).ToList();
         }
 
+        /// <summary>
+        /// The object at path in this component's world, null when there is none.
+        /// </summary>
+        GameObject ObjectFactory(String path)
+        {
+            return World == null || World.Root == null ? null : World.Root.AllChildren.FirstOrDefault(o => o.Path == path);
+        }
+
         static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+        const int _SerializableLevel=2;
         void IFastAccess.SetFastValue(int token,int level,object value)
         {
             // TargetPaths is this level's only property. Any value that is not a List<string>
@@ -49,7 +58,7 @@ namespace Ixtarex.Engine
                 throw new System.ArgumentException("unknown prop id, property name:''TargetPaths'', prop token:0x6fc6cc7a , prop type hash:0x"+(value!=null?value.GetType().GetHashCode():0).ToString("x")+" , component type hash:0x"+this.GetType().GetHashCode().ToString("x"));
             }
             {
-                Ixtarex.Engine.TriggerComponent.SetFastValue(token,level,value);return;
+                base.SetFastValue(token,level,value);return;
             }
         }
     };

@@ -13,5 +13,11 @@ namespace Ixtarex.Engine
         }
         
         public GameObject GameObject { get; private set; }
+
+        /// <summary>
+        /// Set by a handler so that, with TriggerOncePerTarget, the target is not recorded and the
+        /// event can fire for it again.
+        /// </summary>
+        public bool cancelNextCalls;
     }
 }

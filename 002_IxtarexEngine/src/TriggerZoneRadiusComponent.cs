@@ -41,14 +41,15 @@ namespace Ixtarex.Engine
             // Check all defined targets to see if they are inside the zone
             foreach(var t in targets)
             {
-                Vector3 w = (t as Node).WorldPosition;
-                Vector3 worldPosition=(gameObject as Node).WorldPosition;
-                if((w - worldPosition).sqrMagnitude <= radiusSQ)
+                Vector3 w = t.WorldPosition;
+                Vector3 worldPosition=GameObject.WorldPosition;
+                if((w - worldPosition).LengthSq <= radiusSQ)
                     yield return t;                  
             }
         }
 
         static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+        const int _SerializableLevel=3;
         void IFastAccess.SetFastValue(int token,int level,object value)
         {
             if((level>_SerializableLevel))
@@ -63,7 +64,7 @@ namespace Ixtarex.Engine
                 throw new System.ArgumentException("unknown prop id, property name:''Radius'', prop token:0x53cb0dc4 , prop type hash:0x"+(value!=null?value.GetType().GetHashCode():0).ToString("x")+" , component type hash:0x"+this.GetType().GetHashCode().ToString("x"));
             }
             {
-                Ixtarex.Engine.TriggerZoneComponent.SetFastValue(token,level,value);return;
+                base.SetFastValue(token,level,value);return;
             }
         }
     };
