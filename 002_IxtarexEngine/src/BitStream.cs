@@ -652,6 +652,21 @@ namespace Ixtarex.Engine
         /// </summary>
         private void WriteObject(object value, Type type, int? bits)
         {
+            var objectSerializer = ResolveSerializer(type);
+
+            // ForceAlign lives on the cached instance shared by every write of this type through
+            // the context. It is set for this call only and cleared afterwards; an exception from
+            // Write skips the reset and leaves it set.
+            objectSerializer.ForceAlign = context.EnableForceAlign;
+            objectSerializer.Write(this, value, bits == null ? undefinedBitSize : (int)bits);
+            objectSerializer.ForceAlign = false;
+        }
+
+        /// <summary>
+        /// The serializer of a type for this stream's context, resolved once per context and type.
+        /// </summary>
+        private Serializer ResolveSerializer(Type type)
+        {
             if (!context.ResolvedSerializersCache.TryGetValue(type, out var objectSerializer))
             {
                 if (type.IsArray && !type.IsArraySegment())
@@ -784,12 +799,7 @@ namespace Ixtarex.Engine
                 context.ResolvedSerializersCache.Add(type, objectSerializer);
             }
 
-            // ForceAlign lives on the cached instance shared by every write of this type through
-            // the context. It is set for this call only and cleared afterwards; an exception from
-            // Write skips the reset and leaves it set.
-            objectSerializer.ForceAlign = context.EnableForceAlign;
-            objectSerializer.Write(this, value, bits == null ? undefinedBitSize : (int)bits);
-            objectSerializer.ForceAlign = false;
+            return objectSerializer;
         }
 
         //Retrieve bits if seek forward; clear bits if seek backward
@@ -1162,6 +1172,14 @@ namespace Ixtarex.Engine
             protected virtual byte[] ToByteArray(object value)
             {
                 throw new NotSupportedException(GetType().Name + " has no byte form");
+            }
+
+            /// <summary>
+            /// Reads back a value of the given type as Write wrote it.
+            /// </summary>
+            public virtual object Read(BitStream stream, Type type, int bits)
+            {
+                throw new NotSupportedException(GetType().Name + " cannot read a " + type.Name);
             }
         }
 
@@ -1537,22 +1555,14 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
-            /// When the key and value types differ, the value is written before the key. Each is
-            /// written by its runtime type.
+            /// The value is written before the key, each by its runtime type.
             /// </summary>
             private static void WriteDictionaryElement(BitStream stream, System.Collections.IDictionary dictionary, bool elementsSameType, object key)
             {
                 object value = dictionary[key];
 
-                if (elementsSameType)
-                {
-                    stream.Write(value, value.GetType());
-                }
-                else
-                {
-                    stream.Write(value, value.GetType());
-                    stream.Write(key, key.GetType());
-                }
+                stream.Write(value, value.GetType());
+                stream.Write(key, key.GetType());
             }
         }
 
@@ -1574,13 +1584,29 @@ namespace Ixtarex.Engine
         {
             public override bool SupportsDeltaSynchronization => true;
 
+            /// <summary>
+            /// A 32-bit count, then the elements with the collection's element type.
+            /// </summary>
             public override void Write(BitStream stream, object value, int bits)
             {
-                base.Write(stream, value, bits);
+                var elements = ((IEnumerable)value).Cast<object>().ToList();
+                Type elementType = ElementType(value.GetType());
+                stream.Write(elements.Count, IntSerializer.IntBitSize);
+                foreach (var element in elements)
+                    stream.Write(element, elementType);
             }
 
             /// <summary>
-            /// The delta path writes the full collection through the base byte-array fallback.
+            /// T of a collection of T, KeyValuePair&lt;TKey, TValue&gt; of a dictionary.
+            /// </summary>
+            internal static Type ElementType(Type collectionType)
+            {
+                var arguments = collectionType.GetGenericArguments();
+                return arguments.Length == 2 ? typeof(KeyValuePair<,>).MakeGenericType(arguments) : arguments[0];
+            }
+
+            /// <summary>
+            /// The delta path writes the full collection.
             /// </summary>
             public override void WriteDelta(BitStream stream, object value, ISerializationContext serializationContext, int bits)
             {
@@ -1595,7 +1621,8 @@ namespace Ixtarex.Engine
                 Type type = value.GetType();
                 Log.Assert(type.IsGenericHashSet());
                 Type elementsType = type.GetGenericArguments()[0];
-                // No count precedes the elements; each is written with the set's element type.
+                // A 32-bit count precedes the elements; each is written with the set's element type.
+                stream.Write((int)type.GetProperty("Count").GetValue(value), IntSerializer.IntBitSize);
                 foreach (var x in (IEnumerable)value)
                     stream.Write(x, elementsType);
             }
