@@ -8,19 +8,18 @@ namespace Ixtarex.Engine
     {
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
         /// <summary>
-        /// Keeps only meshes whose type is exactly MeshComponent, dropping its other subclasses,
-        /// plus any SpeedTree mesh type, subclasses included. The query is deferred and re-reads
-        /// the components on each enumeration.
+        /// Keeps only meshes whose type is exactly MeshComponent, dropping its other subclasses.
+        /// The query is deferred and re-reads the components on each enumeration.
         /// </summary>
         public IEnumerable<MeshComponent> MeshComponents
         {
             get
             {
-                // An unassigned entity yields an empty sequence, never null.
-                if (!(base.Entity is UnassignedEntity))
+                // A component on no game object yields an empty sequence, never null.
+                if (base.GameObject != null)
                 {
-                    return (from mesh in base.Entity.GetComponents<MeshComponent>(true)
-                            where mesh.GetType() == typeof(MeshComponent) || typeof(MeshSpeedTreeComponent).IsAssignableFrom(mesh.GetType())
+                    return (from mesh in base.GameObject.Components.OfType<MeshComponent>()
+                            where mesh.GetType() == typeof(MeshComponent)
                             select mesh);
                 }
                 return Enumerable.Empty<MeshComponent>();
@@ -29,7 +28,7 @@ namespace Ixtarex.Engine
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            Fast.FastAccess.SetValue(this, token, level, value, __FastAccessMap);
+            base.SetFastValue(token, level, value);
         }
     }
 }

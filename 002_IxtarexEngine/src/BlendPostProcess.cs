@@ -16,6 +16,11 @@ namespace Ixtarex.Engine
         /// </summary>
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+        public BlendPostProcess()
+            : base("Blend")
+        {
+        }
+
         public override bool PostProcessEnabled
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Injections;
 
 namespace Ixtarex.Engine
 {
@@ -21,18 +20,18 @@ namespace Ixtarex.Engine
         {
             get
             {
-                var cameraComponents = GetComponents<CameraComponent>();
+                var cameraComponents = GameObject?.Components.OfType<CameraComponent>();
                 var dictionary = new Dictionary<string, CameraComponent>();
                 // Null option
                 dictionary.Add("", null);
 
                 if (cameraComponents != null)
                 {
-                    // Every key added here is this.Owner.Name. Dictionary.Add throws
+                    // Every key added here is this.GameObject.Name. Dictionary.Add throws
                     // ArgumentException if a second camera matches.
-                    foreach (var cameraComponentOnGameObject in cameraComponents.Where(component => component.Owner == this.Owner))
+                    foreach (var cameraComponentOnGameObject in cameraComponents.Where(component => component.GameObject == this.GameObject))
                     {
-                        dictionary.Add(cameraComponentOnGameObject.Owner.Name, cameraComponentOnGameObject);
+                        dictionary.Add(cameraComponentOnGameObject.GameObject.Name, cameraComponentOnGameObject);
                     }
                 }
 

@@ -19,8 +19,9 @@ namespace Ixtarex.Engine
 
         private void UpdateTexture()
         {
-            // A null file name clears the texture instead of loading one.
-            Texture = textureFileName != null ? Texture.Load(textureFileName) : null;
+            // A null file name clears the texture instead of loading one. The table is loaded
+            // as sRGB, without mipmaps.
+            Texture = textureFileName != null ? Texture.Load(textureFileName, Texture.CreateOptions.SRGB) : null;
         }
 
         public Texture Texture
@@ -33,14 +34,6 @@ namespace Ixtarex.Engine
                 if (_Texture == value)
                     return;
                 _Texture = value;
-
-                if (_Texture != null)
-                {
-                    _Texture.SRGB = true;
-                    _Texture.Mipmap = false;
-                    // When the texture's data changes, it is loaded again by file name.
-                    _Texture.DataChanged += (d) => { UpdateTexture(); };
-                }
             }
         }
     }

@@ -22,16 +22,17 @@ namespace Ixtarex.Engine
 
         protected override void OnCreate()
         {
-            colorTableMaterial = new Material(RenderTechniqueLibrary.Find("ColorTable"));
-            mixMaterial = new Material(RenderTechniqueLibrary.Find("Default_2Texture_Mix"));
+            colorTableMaterial = Material.Load("ColorTable");
+            mixMaterial = Material.Load("Default_2Texture_Mix");
+            colorTables = GameObject.AllComponents.OfType<ColorTableComponent>().ToList();
         }
 
         protected override void OnDestroy()
         {
-            colorTableMaterial.Dispose();
+            colorTableMaterial?.Dispose();
             colorTableMaterial = null;
 
-            mixMaterial.Dispose();
+            mixMaterial?.Dispose();
             mixMaterial = null;
         }
 
@@ -41,12 +42,12 @@ namespace Ixtarex.Engine
             renderInfo.GraphicsDevice.PopRenderTarget();
             foreach(var colorTable in ColorTables) {
                 renderInfo.GraphicsDevice.PushRenderTarget(target);
-                colorTableMaterial.SetParameter("ColorTable", colorTable.Texture, null, "mediump");
+                colorTableMaterial.SetParameter("ColorTable", colorTable.Texture);
                 renderInfo.GraphicsDevice.PostProcess(source, colorTableMaterial, 0);
             }
         }
 
-        public string RenderLayer { set { _RenderLayerName = value; } }
+        public string RenderLayer { get { return _RenderLayerName; } set { _RenderLayerName = value; } }
         public bool PostProcessEnabled
         {
             // Off when the global switch is off, or the list is null or empty; the pass count
@@ -63,7 +64,7 @@ namespace Ixtarex.Engine
         private IEnumerable<ColorTableComponent> ColorTables
         {
             // Only tables with no children are drawn.
-            get { return colorTables.Where((c) => c.ChildCount == 0); }
+            get { return colorTables.Where((c) => !c.GameObject.Children.Any()); }
         }
     }
 }

@@ -55,7 +55,8 @@ namespace Ixtarex.Engine
             {
                 // Write-only; the values go into the current irradiancePoint and are read back
                 // through IrradiancePoint.
-                irradiancePoint.Coefficients = value;
+                for (int i = 0; i < value.Length; i++)
+                    irradiancePoint[i] = value[i];
             }
         }
     }

@@ -8,10 +8,8 @@ namespace Ixtarex.Engine
     [Component("Graphics/Post Process/Pass Through", false)]
     public class PassThroughPostProcess : PostProcessComponent, IFastAccess
     {
-        /// <summary>
-        /// No material: the source goes through as it is.
-        /// </summary>
-        public PassThroughPostProcess() : base(null)
+        public PassThroughPostProcess()
+            : base("PassThrough")
         {
         }
 

@@ -15,6 +15,11 @@ namespace Ixtarex.Engine
         /// </summary>
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+        public SaturationPostProcess()
+            : base("Saturation")
+        {
+        }
+
         public override bool PostProcessEnabled
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -109,7 +109,7 @@ namespace Ixtarex.Engine
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
-            Fast.FastAccess.SetValue(this, token, level, value, __FastAccessMap);
+            base.SetFastValue(token, level, value);
         }
     }
 }

@@ -3,10 +3,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
-using glitch.assets;
-using glitch.data;
-using glitch.graphics;
-using glitch.util;
 
 namespace Ixtarex.Engine
 {
