@@ -34,5 +34,15 @@ namespace Ixtarex.Engine
         }
 
         #endregion
+
+        /// <summary>
+        /// Turns the object toward its target; nothing happens without a target.
+        /// </summary>
+        private void UpdateLookAt()
+        {
+            if (_targetGameObject == null)
+                return;
+            GameObject.WorldRotation = Quaternion.LookAt(_targetGameObject.WorldPosition - GameObject.WorldPosition);
+        }
     }
 }

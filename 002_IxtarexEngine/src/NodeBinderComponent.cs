@@ -90,7 +90,7 @@ namespace Ixtarex.Engine
             base.OnCreate();
             // ConstructNative does nothing while a handle is held, so repeated calls keep one
             // native object.
-            ConstructNative(GameObject.Self);
+            ConstructNative(((INativeReference)GameObject).Self);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -100,7 +100,7 @@ namespace Ixtarex.Engine
 
             // savedParent is set only after UpdateBindings has reparented the object, so a
             // non-null value means bindings were already applied.
-            if (!savedParent)
+            if (savedParent == null)
                 UpdateBindings();
         }
 
@@ -117,7 +117,7 @@ namespace Ixtarex.Engine
         public override void OnStop()
         {
             // Puts the object back under the parent it had before being moved under RootOverride.
-            if (savedParent)
+            if (savedParent != null)
             {
                 GameObject.Parent = savedParent;
                 savedParent = null;
@@ -149,7 +149,7 @@ namespace Ixtarex.Engine
 
             for (var i = 0; i < numBindings; ++i)
             {
-                var nodePath = NativeUtils.PtrToString(NodeBinderComponent_GetNodeBindingName_private(self, i));
+                var nodePath = Marshal.PtrToStringAnsi(NodeBinderComponent_GetNodeBindingName_private(self, i));
                 var numBindingData = NodeBinderComponent_GetNumberOfBindingData_private(self, i);
 
                 NodeBinding binding;
@@ -187,8 +187,8 @@ namespace Ixtarex.Engine
                     }
                     else
                     {
-                        var url = NativeUtils.PtrToString(NodeBinderComponent_GetBindingDataURL_private(self, i, j));
-                        var tag = NativeUtils.PtrToString(NodeBinderComponent_GetBindingDataTag_private(self, i, j));
+                        var url = Marshal.PtrToStringAnsi(NodeBinderComponent_GetBindingDataURL_private(self, i, j));
+                        var tag = Marshal.PtrToStringAnsi(NodeBinderComponent_GetBindingDataTag_private(self, i, j));
                         // The tag alone when there is no URL, otherwise "url#tag"; URL "a" and tag
                         // "b" give "a#b".
                         var path = string.IsNullOrEmpty(url) ? tag : url + "#" + tag;
@@ -223,8 +223,6 @@ namespace Ixtarex.Engine
                 var aggregatedTranslation = new Vector3();
                 var aggregatedRotation = new Quaternion();
                 var aggregatedScale = new Vector3();
-                var selfXform = child.Transform;
-                var selfXformLocal = child.TransformLocal;
                 var aggregatedWeight = 0.0f;
 
                 // Slots with a null anchor add nothing to the sums or to the total weight.
@@ -232,9 +230,13 @@ namespace Ixtarex.Engine
                 {
                     if (b.Anchor == null)
                         continue;
-                    aggregatedTranslation += b.Weight * b.Anchor.Transform.Translation;
-                    aggregatedRotation += b.Weight * b.Anchor.Transform.Rotation;
-                    aggregatedScale += b.Weight * b.Anchor.Transform.Scale;
+                    aggregatedTranslation += b.Weight * b.Anchor.WorldPosition;
+                    var rotation = b.Anchor.WorldRotation;
+                    aggregatedRotation.X += b.Weight * rotation.X;
+                    aggregatedRotation.Y += b.Weight * rotation.Y;
+                    aggregatedRotation.Z += b.Weight * rotation.Z;
+                    aggregatedRotation.W += b.Weight * rotation.W;
+                    aggregatedScale += b.Weight * b.Anchor.LocalScale;
                     aggregatedWeight += b.Weight;
                 }
 
@@ -245,30 +247,30 @@ namespace Ixtarex.Engine
                     // (4,0,0) give (3,0,0).
                     aggregatedTranslation *= 1.0f / aggregatedWeight;
                     aggregatedScale *= 1.0f / aggregatedWeight;
-                    selfXform.Set(aggregatedTranslation, aggregatedRotation, aggregatedScale);
                 }
                 else
                 {
                     // No weight at all, for instance every anchor missing, puts the node at the
                     // origin with a default rotation and unit scale.
-                    selfXform.Set(new Vector3(0.0f), new Quaternion(), new Vector3(1.0f));
+                    aggregatedTranslation = Vector3.Zero;
+                    aggregatedRotation = new Quaternion();
+                    aggregatedScale = Vector3.One;
                 }
-                child.Transform = selfXform;
+                child.WorldPosition = aggregatedTranslation;
+                child.WorldRotation = aggregatedRotation;
+                child.LocalScale = aggregatedScale;
             }
         }
 
         /// <summary>
-        /// Restores the saved parent, clears the offsets and makes sure a native object exists; an
+        /// Restores the saved parent and makes sure a native object exists; an
         /// existing handle is kept.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void OnGameObjectChanged(object sender, EventArgs e)
         {
             GameObject.Parent = savedParent;
-            GameObject.PositionOffset = new Vector3();
-            GameObject.RotationOffset = new Quaternion();
-            GameObject.ScaleOffset = new Vector3(1.0f);
-            ConstructNative(GameObject.Self);
+            ConstructNative(((INativeReference)GameObject).Self);
             savedParent = null;
         }
 

@@ -56,10 +56,6 @@ namespace Ixtarex.Engine
         {
             // The disposed flag makes repeat calls do nothing.
             if (disposed) return;
-            VectorComponent.FreeTempVec3();
-            VectorComponent.FreeTempVec4();
-            VectorComponent.FreeTempColor();
-            
             disposed = true;
         }
 
@@ -92,9 +88,6 @@ namespace Ixtarex.Engine
                 Delegate d = Disposing.GetInvocationList()[0];
                 Disposing -= (System.Action)d;
             }
-            VectorComponent.FreeTempVec3();
-            VectorComponent.FreeTempVec4();
-            VectorComponent.FreeTempColor();
 
         }
 
@@ -129,7 +122,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            OnStart(gameObject.pointer);
+            OnStart(((INativeReference)GameObject).Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -137,7 +130,7 @@ namespace Ixtarex.Engine
         {
             // Sends both the real frame delta and the constant-framerate delta every frame, so the
             // native side can choose between them.
-            OnPostUpdate(gameObject.pointer, TimeManager.DeltaTime, TimeManager.ConstantFramerateDeltaTime, smoothRotation);
+            OnPostUpdate(((INativeReference)GameObject).Self, World.DeltaTime, World.ConstantDeltaTime, smoothRotation);
         }
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
     private static extern void PositionSmootherComponent_OnStart(IntPtr self, IntPtr gameObject);

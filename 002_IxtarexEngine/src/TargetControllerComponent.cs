@@ -22,17 +22,19 @@ namespace Ixtarex.Engine
 		public void Update()
 		{
 			// Target must be set first; with no target, the member access throws on every update.
-			this.LookAt(this._target.Transform.Position);
+			this.LookAt(this._target.WorldPosition);
 		}
 
 		private void LookAt(Vector3 point)
 		{
 			// The look direction runs from the target toward this object, normalized, with the
 			// object's current Up as the up vector.
-			Quaternion toRotation = Quaternion.LookRotation(Vector3.Normalize(this.GameObject.Transform.Position - point), this.GameObject.Transform.Up);
+			Vector3 direction = this.GameObject.WorldPosition - point;
+			direction.Normalize();
+			Quaternion toRotation = Quaternion.LookAt(direction, this.GameObject.WorldRotation * Vector3.Up);
 
 
-			this.GameObject.Transform.Rotation = toRotation;
+			this.GameObject.WorldRotation = toRotation;
 		}
 		public GameObject Target { set { this._target = value; } }
 	}
