@@ -38,7 +38,10 @@ namespace Ixtarex.Engine {
 		IntPtr INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.self; } }
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		internal ASCharacter(MenuComponent owner, IntPtr nativeSelf) { }
+		internal ASCharacter(MenuComponent owner, IntPtr nativeSelf) {
+			this.owner = owner;
+			this.InitSelf(nativeSelf);
+		}
 		
 		/// <summary>
 		/// Assigns self before reading the character reference, because that native call reads it.
@@ -344,20 +347,20 @@ namespace Ixtarex.Engine {
 		/// Only the Vector2's native pointer is passed, so the value must still be alive during the
 		/// call.
 		/// </summary>
-		public Vector2 Position { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetPosition(this.self, value.self); } }
-		public Vector2 Scale { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetScale(this.self, value.self); } }
+		public unsafe Vector2 Position { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetPosition(this.self, (IntPtr)(&value)); } }
+		public unsafe Vector2 Scale { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetScale(this.self, (IntPtr)(&value)); } }
 		public float Rotation { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetRotation(this.self, value); } }
 		public float Alpha { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetAlpha(this.self, value); } }
 		public bool IsVisible { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetIsVisible(this.self, value); } }
 		public bool IsEnabled { [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetIsEnabled(this.self, value); } }
-		public string Text { [MethodImpl(MethodImplOptions.NoInlining)] set { }}
+		public string Text { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringUTF8(ASCharacter_GetText(this.self)); } [MethodImpl(MethodImplOptions.NoInlining)] set { ASCharacter_SetText(this.self, value); } }
 		
 		//getter
 		public bool IsValid { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsValid(this.self); } }
 		public bool IsSprite { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsSprite(this.self); } }
 		public bool IsTextField { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsTextField(this.self); } }
-		public string FullName { [MethodImpl(MethodImplOptions.NoInlining)] get { return IOSBinding.stringFromNative(ASCharacter_GetFullName(this.self)); } }
-		public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return IOSBinding.stringFromNative(ASCharacter_GetName(this.self)); } }
+		public string FullName { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringUTF8(ASCharacter_GetFullName(this.self)); } }
+		public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return Marshal.PtrToStringUTF8(ASCharacter_GetName(this.self)); } }
 		public bool IsPlaying { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetIsPlaying(this.self); } }
 		public int TotalFrames { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetTotalFrames(this.self); } }
 		public int CurrentFrame { [MethodImpl(MethodImplOptions.NoInlining)] get { return ASCharacter_GetCurrentFrame(this.self); } }
@@ -365,12 +368,17 @@ namespace Ixtarex.Engine {
 		/// A fresh AxisBox2 serves as the output buffer that the native call fills through
 		/// ret.self. Each read allocates a new box.
 		/// </summary>
-		public AxisBox2 WorldBound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetWorldBound(this.self, ret.self); return ret; } }
+		public unsafe AxisBox2 WorldBound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetWorldBound(this.self, (IntPtr)(&ret)); return ret; } }
 		/// <summary>
 		/// Same as WorldBound, but in the element's own space rather than world space.
 		/// </summary>
-		public AxisBox2 Bound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetBound(this.self, ret.self); return ret; } }
+		public unsafe AxisBox2 Bound { [MethodImpl(MethodImplOptions.NoInlining)] get { AxisBox2 ret = new AxisBox2(); ASCharacter_GetBound(this.self, (IntPtr)(&ret)); return ret; } }
 		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected long GetGamwSwfCharacterRef_private() {
+			return ASCharacter_GetGamwSwfCharacterRef_private(this.self);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetMember_private(string name, IntPtr value) {
 			ASCharacter_SetMember_private(this.self, name, value);
@@ -428,6 +436,14 @@ namespace Ixtarex.Engine {
 		/// The owner turns the CLR value into a native value first; the member is then set with
 		/// that native pointer.
 		/// </summary>
+		/// <summary>
+		/// The ActionScript member of the character, read as the managed side reads values.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public object GetMember(string name) {
+			return new ASValue(this.owner, ASCharacter_GetMember_private(this.self, name), false).ToObject();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetMember(string name, object value) {
 			IntPtr nativeValue = this.owner.getNativeValueFromCLRValue(value);

@@ -54,11 +54,24 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal ASClass(MenuComponent owner, nint nativeSelf)
 		{
+			this.owner = owner;
+			InitSelf(nativeSelf);
+			Disposing += CloseHandle;
+		}
+
+		/// <summary>
+		/// The ActionScript member of the class, read as the managed side reads values.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public object GetMember(string name)
+		{
+			return new ASValue(owner, ASClass_GetMember_private(self, name), false).ToObject();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetMember(string name, object value)
 		{
+			SetMember_private(name, ((INativeReference)new ASValue(owner, value)).Self);
 		}
 
 		/// <summary>
@@ -66,18 +79,25 @@ namespace Ixtarex.Engine
 		/// not on ASClass itself.
 		/// </summary>
 		[TemplateIgnore(true)]
-		nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
-		protected event system.Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { } [MethodImpl(MethodImplOptions.NoInlining)] remove { } }
+		protected event system.Action Disposing { [MethodImpl(MethodImplOptions.NoInlining)] add { disposingHandlers += value; } [MethodImpl(MethodImplOptions.NoInlining)] remove { disposingHandlers -= value; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(nint _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void CloseHandle()
 		{
+			if (self != 0)
+			{
+				ASClass_Destruct(self);
+				self = 0;
+			}
 		}
 
 		/// <summary>
@@ -87,11 +107,19 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void system.IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed)
+			{
+				if (autoDestroy && disposingHandlers != null)
+					disposingHandlers();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		/// <summary>
@@ -105,6 +133,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetMember_private(string name, nint value)
 		{
+			ASClass_SetMember_private(self, name, value);
 		}
 	}
 }

@@ -7,6 +7,24 @@ using Ixtarex.Util;
 namespace Ixtarex.Engine
 {
 	/// <summary>
+	/// What an ActionScript value holds (the player's numbering).
+	/// </summary>
+	public enum ASValueType
+	{
+		Undefined,
+		Null,
+		Bool,
+		Int,
+		UInt,
+		Float,
+		String,
+		Array,
+		Dictionary,
+		Character,
+		ManagedObject,
+	}
+
+	/// <summary>
 	/// Managed wrapper around a native menu value reached through the pointer in self. It is
 	/// disposable so the native value can be released explicitly rather than left to the garbage
 	/// collector.
@@ -167,61 +185,114 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ASValue(MenuComponent owner)
 		{
+			this.owner = owner;
+			ConstructNative(owner == null ? 0 : ((INativeReference)owner).Self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ASValue(MenuComponent owner, nint nativeSelf, bool autoDestroy = true)
 		{
+			this.owner = owner;
+			InitSelf(nativeSelf, autoDestroy);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ASValue(MenuComponent owner, object obj)
 		{
+			this.owner = owner;
+			ConstructNative(owner == null ? 0 : ((INativeReference)owner).Self);
+			SetObject(obj);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetArrayElement(int i, ASValue element)
 		{
+			SetArrayElement_private(i, element.self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetArray(IList value)
 		{
+			SetAsArray();
+			for (int i = 0; i < value.Count; i++)
+				SetArrayElement(i, new ASValue(owner, value[i]));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetDictionaryElement(string key, ASValue element)
 		{
+			SetDictionaryElement_private(key, element.self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetDictionary(IDictionary value)
 		{
+			SetAsDictionary();
+			foreach (DictionaryEntry entry in value)
+				SetDictionaryElement(entry.Key.ToString(), new ASValue(owner, entry.Value));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetDictionaryFromReflection(object value, Type type = null)
 		{
+			// The public fields and properties of the object (or of the given type) by name.
+			SetAsDictionary();
+			type = type ?? value.GetType();
+			foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+				SetDictionaryElement(field.Name, new ASValue(owner, field.GetValue(value)));
+			foreach (System.Reflection.PropertyInfo property in type.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+			{
+				if (property.CanRead && property.GetIndexParameters().Length == 0)
+					SetDictionaryElement(property.Name, new ASValue(owner, property.GetValue(value)));
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetCharacter(ASCharacter value)
 		{
+			SetCharacter_private(((INativeReference)value).Self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetManagedObject(object value)
 		{
+			SetManagedObject_private(((INativeReference)new ASManagedObject(owner, value)).Self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetObject(object obj)
 		{
+			// Numbers, strings, lists and dictionaries are copied into the player; characters go
+			// by reference; any other object stays managed and the player reads it through its
+			// handle.
+			switch (obj)
+			{
+				case null: SetAsNull(); break;
+				case bool b: SetBool(b); break;
+				case int i: SetInt(i); break;
+				case uint u: SetUInt(u); break;
+				case float f: SetFloat(f); break;
+				case double d: SetFloat((float)d); break;
+				case string str: SetString(str); break;
+				case ASCharacter character: SetCharacter(character); break;
+				case IDictionary dictionary: SetDictionary(dictionary); break;
+				case IList list: SetArray(list); break;
+				default: SetManagedObject(obj); break;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetString(string str)
 		{
+			nint value = Marshal.StringToCoTaskMemUTF8(str);
+			try
+			{
+				SetString_private(value);
+			}
+			finally
+			{
+				Marshal.FreeCoTaskMem(value);
+			}
 		}
 
 		/// <summary>
@@ -232,7 +303,7 @@ namespace Ixtarex.Engine
 		nint INativeReference.Self
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		protected event Action Disposing
@@ -240,26 +311,36 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				disposingHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				disposingHandler -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(nint _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			if (self != 0)
+			{
+				ASValue_Destruct(self);
+				self = 0;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
 		}
 
 		/// <summary>
@@ -269,6 +350,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			if (!disposed)
+			{
+				if (autoDestroy && disposingHandler != null)
+					disposingHandler();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		/// <summary>
@@ -287,31 +375,41 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(nint owner)
 		{
+			if (self == 0)
+			{
+				InitSelf(ASValue_Construct(owner));
+				Disposing += CloseHandle;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetAsNull()
 		{
+			ASValue_SetAsNull(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetBool([MarshalAs(UnmanagedType.U1)] bool value)
 		{
+			ASValue_SetBool(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetInt(int value)
 		{
+			ASValue_SetInt(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetUInt(uint value)
 		{
+			ASValue_SetUInt(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetFloat(float value)
 		{
+			ASValue_SetFloat(self, value);
 		}
 
 		/// <summary>
@@ -320,6 +418,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetString_private(nint value)
 		{
+			ASValue_SetString_private(self, value);
 		}
 
 		/// <summary>
@@ -328,42 +427,99 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void GetString_private(nint value)
 		{
+			ASValue_GetString_private(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetAsArray()
 		{
+			ASValue_SetAsArray(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetArrayElement_private(int index, nint value)
 		{
+			ASValue_SetArrayElement_private(self, index, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetAsDictionary()
 		{
+			ASValue_SetAsDictionary(self);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetDictionaryElement_private(string key, nint value)
 		{
+			ASValue_SetDictionaryElement_private(self, key, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetCharacter_private(nint value)
 		{
+			ASValue_SetCharacter_private(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetManagedObject_private(nint value)
 		{
+			ASValue_SetManagedObject_private(self, value);
 		}
 
 		public ASValueType InternalType
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return ASValue_GetInternalType(self); }
+		}
+
+		/// <summary>
+		/// The value as the managed side reads it: a bool, int, uint, float or string; an object[]
+		/// for an array, a Dictionary&lt;string, object&gt; for a dictionary, the ASCharacter of a
+		/// character, the object itself for a managed one; null otherwise.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public object ToObject()
+		{
+			switch (InternalType)
+			{
+				case ASValueType.Bool:
+					return ASValue_GetBool(self);
+				case ASValueType.Int:
+					return ASValue_GetInt(self);
+				case ASValueType.UInt:
+					return ASValue_GetUInt(self);
+				case ASValueType.Float:
+					return ASValue_GetFloat(self);
+				case ASValueType.String:
+					return GetString();
+				case ASValueType.Array:
+					object[] array = new object[ASValue_GetArraySize(self)];
+					for (int i = 0; i < array.Length; i++)
+						array[i] = new ASValue(owner, ASValue_GetArrayElement_private(self, i), false).ToObject();
+					return array;
+				case ASValueType.Dictionary:
+					var dictionary = new System.Collections.Generic.Dictionary<string, object>();
+					for (int i = 0; i < ASValue_GetDictionaryKeyCount(self); i++)
+					{
+						string key = Marshal.PtrToStringUTF8(ASValue_GetDictionaryKey(self, i));
+						dictionary[key] = new ASValue(owner, ASValue_GetDictionaryElement_private(self, key), false).ToObject();
+					}
+					return dictionary;
+				case ASValueType.Character:
+					return new ASCharacter(owner, ASValue_GetCharacter_private(self));
+				case ASValueType.ManagedObject:
+					return new ASManagedObject(owner, ASValue_GetManagedObject_private(self)).Object;
+				default:
+					return null;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private unsafe string GetString()
+		{
+			nint value = 0;
+			GetString_private((nint)(&value));
+			return Marshal.PtrToStringUTF8(value);
 		}
 	}
 }

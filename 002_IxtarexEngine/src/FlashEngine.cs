@@ -1,9 +1,7 @@
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Util.IO;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

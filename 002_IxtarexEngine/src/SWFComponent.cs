@@ -4,18 +4,13 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Logs;
-using GameApplication;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.External;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.System;
-using Ixtarex.Engine.UI.Flash.Ui;
 
 namespace Ixtarex.Engine
 {
@@ -24,7 +19,7 @@ namespace Ixtarex.Engine
     /// </summary>
     [KeepInHeadlessMode(false)]
     [Component("UI/SWF Component", false)]
-    public class SWFComponent: Component, ILoadingScreenProvider
+    public class SWFComponent: Component
     {
         SWFFile swfFile;
         protected Stage stage;
@@ -59,16 +54,7 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             swfFile = new SWFFile();
-            stage = new Stage(swfFile);
-            stage.EmbedFonts = true;
-            stage.QualityLevel = (RenderService.FastMode == true) ? QualityLevel.LQ : QualityLevel.HQ;
-
-            // The overlay surface is recorded only when a file is already set. Otherwise the File
-            // setter records it later.
-            if (RenderService.FastMode == false && this.file != null)
-            {
-                RecordSurface3D(GameApp.GetOverlaySurface());
-            }
+            stage = new Stage(this);
         }
 
         protected override void OnDestroy()
@@ -94,18 +80,13 @@ namespace Ixtarex.Engine
             {
                 if (value == null)
 	                return;
-                if (Path.GetExtension(value).Equals(".swf") == false)
+                if (System.IO.Path.GetExtension(value).Equals(".swf") == false)
                     return;
 
                 // Stored lowercased. Setting a file asks for a new root, which CreateRoot builds
                 // on the next RootCreated subscription.
                 file = value.ToLowerInvariant();
                 shouldCreate = true;
-
-                if (RenderService.FastMode == false)
-                {
-                    RecordSurface3D(this.CurrentSurface3D);
-                }
             }
         }
 
@@ -262,18 +243,7 @@ namespace Ixtarex.Engine
             {
                 if (swfFile.Load(file))
                 {
-                    MovieClip.MULTI_TOUCH = multiTouch;
-                    SimpleButton.MULTI_TOUCH = multiTouch;
-
-                    // Handlers left by a previously loaded movie must not receive calls from the
-                    // new one.
-                    ExternalInterface.ResetHandlers();
-                    RecorderController.LoadFlashLogTest(swfFile);
-
-                    // An unset size falls back to the stage height in device pixels, e.g. 720 ×
-                    // 1.5 = 1080.
-                    SWFResource.GlyphTextureCacheSize = (glyphTextureSize == 0)? (int)(stage.StageHeight * stage.ContentsScaleFactor) : glyphTextureSize;
-                    SWFResource.BitmapTextureCacheSize = (bitmapTextureSize == 0)? (int)(stage.StageHeight * stage.ContentsScaleFactor) : bitmapTextureSize;
+                    stage.SetMultiTouch(multiTouch);
 
                     // Multiplies rather than assigns, so FontScale set earlier is kept and scaled
                     // again on each load.
@@ -284,14 +254,11 @@ namespace Ixtarex.Engine
                     if (rootClassName == null)
                         rootClassName = swfFile.MainClass;
 
-                    root = (MovieClip)Library.CreateInstance(rootClassName, null);
+                    root = (MovieClip)Library.CreateInstance(rootClassName, swfFile);
                     if (root != null)
                     {
                         stage.AddChild(root);
-                        // Without a level layer of its own, the root would be drawn in every view.
-                        if (visibleInAllViews == false)
-                            stage.AddLevelLayer(EntityLevel);
-                       
+
                         if (rootCreated != null)
                             rootCreated(this, null);
                     }
@@ -301,7 +268,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception ex)
             {
-                LogsManager.Log(LogTypes.FLASH, LogLevel.ERROR, ex.ToString());
+                Log.Error(ex.ToString(), "Flash");
                 // Any load or instantiation failure leaves no root and releases the AVM resources,
                 // so later frames run against an empty stage.
                 DestroyRoot();
@@ -334,204 +301,40 @@ namespace Ixtarex.Engine
                 if (stage.Contains(root) == true)
                 {
                     stage.RemoveChild(root);
-                    stage.RemoveLevelLayer(EntityLevel);
                 }
             }
-
-            // Runs even when no root exists, e.g. after CreateInstance returned null.
-            swfFile.ReleaseAvmResources();
 
             root = null;
         }
 
         protected void Advance()
         {
-            // While the owner is paused, no ENTER_FRAME is broadcast and Flash time does not
+            // While the world is paused, no ENTER_FRAME is broadcast and Flash time does not
             // advance.
-            if (Owner.OnPause == true)
+            if (World.Paused == true)
                 return;
 
-            double elapsed = GameThread.ElapsedTime;
-            stage.ElapsedTimeInSec = (float)elapsed;
-            stage.BroadcastEvent(new Events.Event(Events.Event.ENTER_FRAME));
+            FlashEngine.Instance.ProcessTouches(this);
+            stage.ElapsedTimeInSec = World.ConstantDeltaTime.Seconds;
+            stage.BroadcastEvent(new UI.Flash.Events.Event(UI.Flash.Events.Event.ENTER_FRAME));
         }
 
+        /// <summary>
+        /// The movie takes the touches and advances one frame each update.
+        /// </summary>
         public override void OnUpdate()
         {
-            if (visibleInAllViews == true)
-                stage.SetAllLevelLayer();
-            else
-                stage.SetLevelLayer(EntityLevel);
-            stage.BeginTransform(Owner);
             stage.SetMultiTouch(multiTouch);
-            // High framerate is on exactly when multithreaded rendering is off.
-            stage.HighFramerate = (multiThreadedRender == true) ? false : true;
-
-            // In fast mode the movie advances here. Otherwise it advances from OnBefore3DRender.
-            if (RenderService.FastMode == true)
-                Advance();
+            Advance();
         }
         public override void OnEditorUpdate()
         {
-            Create();
+            CreateRoot();
         }
-
-        public override void OnBefore3DRender(RenderInfo renderInfo)
-        {
-            if (RenderService.FastMode == false)
-            {
-                // On a frame where the surface changes, the component only moves to the new
-                // surface and does not advance. Advancing starts on the next frame for that
-                // surface.
-                if (this.CurrentSurface3D != renderInfo.Surface)
-                {
-                    if (this.CurrentSurface3D != null)
-                    {
-                        this.CurrentSurface3D.Remove(this);
-                    }
-
-                    renderInfo.Surface.Add(this);
-                }
-                else if (renderInfo.Surface is SurfaceFromIntRectangle)
-                {
-                    SurfaceFromIntRectangle surface = renderInfo.Surface as SurfaceFromIntRectangle;
-
-                    // Rendering is clipped to the surface rectangle before the frame is advanced.
-                    SWFRenderingServices.SetTextureRectangle(surface.Rectangle);
-                    Advance();
-                }
-            }
-        }
-
-        public override void OnAfter3DRender(RenderInfo renderInfo)
-        {
-        }
-
 
         private void AppFocusGainedHandler()
         {
         }
 
-        #region Localization
-        private void Localization_LanguageChanged(Culture? from, Culture to)
-        {
-            string tag;
-
-            // Maps the engine culture to a language tag for the movie. Casing differs between
-            // entries and is passed on as written.
-            switch (to)
-            {
-                case Culture.BRAZILIAN_PORTUGUESE:
-                    tag = "pt-BR";
-                    break;
-
-                case Culture.CHINESE_SIMPLIFIED:
-                    tag = "zh-CN";
-                    break;
-
-                case Culture.CROATIAN:
-                    tag = "hr-HR";
-                    break;
-
-                case Culture.CZECH:
-                    tag = "cs-cz";
-                    break;
-
-                case Culture.DANISH:
-                    tag = "da-DK";
-                    break;
-
-                case Culture.DUTCH:
-                    tag = "nl-NL";
-                    break;
-
-                case Culture.ENGLISH:
-                    tag = "en-GB";
-                    break;
-
-                case Culture.FINNISH:
-                    tag = "fi-FI";
-                    break;
-
-                case Culture.FRENCH:
-                    tag = "fr-FR";
-                    break;
-
-                case Culture.GERMAN:
-                    tag = "de-DE";
-                    break;
-
-                case Culture.GREEK:
-                    tag = "el-gr";
-                    break;
-
-                case Culture.HUNGARIAN:
-                    tag = "hu-HU";
-                    break;
-
-                case Culture.ITALIAN:
-                    tag = "it-IT";
-                    break;
-
-                case Culture.JAPANESE:
-                    tag = "ja-JP";
-                    break;
-
-                case Culture.NORWEGIAN:
-                    tag = "no-NO";
-                    break;
-
-                case Culture.POLISH:
-                    tag = "pl-PL";
-                    break;
-
-                case Culture.PORTUGUESE:
-                    tag = "pt-PT";
-                    break;
-
-                case Culture.ROMANIAN:
-                    tag = "ro-RO";
-                    break;
-
-                case Culture.RUSSIAN:
-                    tag = "ru-RU";
-                    break;
-
-                case Culture.SIMPLIFIED_CHINESE:
-                    tag = "zh-cn";
-                    break;
-
-                case Culture.SLOVENIAN:
-                    tag = "sl-si";
-                    break;
-
-                case Culture.SPANISH:
-                    tag = "es-ES";
-                    break;
-
-                case Culture.SWEDISH:
-                    tag = "sv-SE";
-                    break;
-
-                case Culture.TRADITIONAL_CHINESE:
-                    tag = "zh-hk";
-                    break;
-
-                case Culture.TURKISH:
-                    tag = "tr-TR";
-                    break;
-
-                default:
-                    // The assert only stops debug builds; release builds send the fallback tag
-                    // below.
-                    Debug.Assert(false, "Unknown culture");
-
-                    tag = "ro-RO";
-                    break;
-            }
-
-            stage.SendLanguageTag(tag);
-        }
-        #endregion
     }
 }

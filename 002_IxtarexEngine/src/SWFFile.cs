@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
-using Ixtarex.Math;
 using Ixtarex.Templates;
 
 namespace Ixtarex.Engine
@@ -91,25 +90,27 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]add
             {
+                onDisposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]remove
             {
+                onDisposing -= value;
             }
         }
         private bool autoDestroy;
         private bool disposed;
-        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { self = _self; this.autoDestroy = autoDestroy; }
+        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { if (self != IntPtr.Zero) { SWFFile_Destruct(self); self = IntPtr.Zero; } }
+        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { Dispose(); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { if (!disposed) { if (autoDestroy && onDisposing != null) onDisposing(); Dispose2(true); disposed = true; } }
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void load(String fname) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { if (self == IntPtr.Zero) { InitSelf(SWFFile_Construct()); Disposing += CloseHandle; } }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void load(String fname) { SWFFile_load(self, fname); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void getCharacterIds(IntPtr ids) { }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void getCharacterTypes(IntPtr types) { }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void getFrameLabel(int id, int frame, IntPtr label) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void getSymbols(IntPtr s) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void getSymbol(int id, [MarshalAs(UnmanagedType.LPStr)] StringBuilder symb, int length) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void getSymbols(IntPtr s) { SWFFile_getSymbols(self, s); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void getSymbol(int id, [MarshalAs(UnmanagedType.LPStr)] StringBuilder symb, int length) { SWFFile_getSymbol(self, id, symb, length); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void BeginRender() { }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void EndRender() { }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void BeginPreRender() { }
@@ -130,15 +131,57 @@ namespace Ixtarex.Engine
 
 
 
+        /// <summary>
+        /// The class name the movie gives its main timeline (the symbol of character 0); null for
+        /// a movie that names none, such as the blank placeholder of a movie that isn't there.
+        /// </summary>
+        public string MainClass
+        {
+            get { return symbolMapping.TryGetValue(0, out string name) ? name : null; }
+        }
+
+        /// <summary>
+        /// Loads the movie in the player and reads what it holds; true once the player has it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Load(String fname) {
+            filename = fname;
+            load(fname);
+            GetSWFDataFromNative();
+            return self != IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Reads the symbol names of the movie's characters.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetSWFDataFromNative() {
+            symbolMapping.Clear();
+            int count = SWFFile_getSymbolCount(self);
+            int[] ids = new int[count];
+            GCHandle handle = GCHandle.Alloc(ids, GCHandleType.Pinned);
+            try {
+                getSymbols(handle.AddrOfPinnedObject());
+            } finally {
+                handle.Free();
+            }
+            foreach (int id in ids) {
+                StringBuilder name = new StringBuilder(256);
+                getSymbol(id, name, name.Capacity);
+                symbolMapping[id] = name.ToString();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Render(RenderShapeData data) {
         }
         
-        [MethodImpl(MethodImplOptions.NoInlining)] public SWFFile(String file) {
+        [MethodImpl(MethodImplOptions.NoInlining)] public SWFFile(String file = null) {
+            definitions = new Dictionary<int, UI.Flash.CharacterDefinition>();
+            symbolMapping = new Dictionary<int, string>();
+            ConstructNative();
+            if (file != null)
+                Load(file);
         }
     }
 }

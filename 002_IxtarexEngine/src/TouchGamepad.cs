@@ -7,6 +7,31 @@ namespace Ixtarex.Engine
 	public partial class TouchGamepad : IDisposable, INativeReference
 	{
 		/// <summary>
+		/// How far a touch has gone (the device's numbering).
+		/// </summary>
+		public enum TouchPhase
+		{
+			Began,
+			Moved,
+			Stationary,
+			Ended,
+			Cancelled,
+		}
+
+		/// <summary>
+		/// One finger on the screen as the device reports it: its number, where it is in screen
+		/// pixels, how far it has gone and when (seconds).
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
+		public struct TouchInfo
+		{
+			public ulong Id;
+			public Vector2 Position;
+			public TouchPhase Phase;
+			public double Time;
+		}
+
+		/// <summary>
 		/// Partial type wrapping a native gamepad handle.
 		/// </summary>
 		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]

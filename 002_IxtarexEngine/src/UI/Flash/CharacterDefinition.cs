@@ -6,16 +6,18 @@ namespace Ixtarex.Engine.UI.Flash
     /// </summary>
     public abstract class CharacterDefinition
     {
-        private Ixtarex.Engine.UI.Flash.SWFFile swfFile;
+        private Ixtarex.Engine.SWFFile swfFile;
         /// <summary>
         /// A public field, so it can change after construction.
         /// </summary>
         public int CharacterID;
         public abstract Ixtarex.Engine.UI.Flash.Display.DisplayObject CreateInstance();
-        public CharacterDefinition(Ixtarex.Engine.UI.Flash.SWFFile swfFile, int charID)
+        public CharacterDefinition(Ixtarex.Engine.SWFFile swfFile, int charID)
         {
+            SwfFile = swfFile;
+            CharacterID = charID;
         }
-        public Ixtarex.Engine.UI.Flash.SWFFile SwfFile
+        public Ixtarex.Engine.SWFFile SwfFile
         { get; private set; }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Ixtarex.Engine.Util;
-
-using Logger = Ixtarex.Engine.Log.Log;
 
 namespace Ixtarex.Engine.UI.Flash
 {
@@ -17,6 +14,33 @@ namespace Ixtarex.Engine.UI.Flash
 		private Dictionary<int, string> m_frameToLabel;
 		private Dictionary<string, int> m_labelToFrame;
 		private Type m_classType;
+		private object m_ClassObj;
+
+		/// <summary>
+		/// A timeline of the movie: the tags of each frame and the labels it gives frames.
+		/// </summary>
+		public MovieClipDefinition(SWFFile swfFile, int charID, PlaylistData[][] tags, FrameLabel[] labels)
+			: base(swfFile, charID)
+		{
+			Tags = tags;
+			Labels = labels;
+			FrameToLabel = new Dictionary<int, string>();
+			LabelToFrame = new Dictionary<string, int>();
+			foreach (FrameLabel label in labels)
+			{
+				FrameToLabel[label.Frame] = label.Name;
+				LabelToFrame[label.Name] = label.Frame;
+			}
+		}
+
+		/// <summary>
+		/// A movie clip of this timeline, of the class the movie gives it when it names one.
+		/// </summary>
+		public override Ixtarex.Engine.UI.Flash.Display.DisplayObject CreateInstance()
+		{
+			Type type = m_classType ?? typeof(Ixtarex.Engine.UI.Flash.Display.MovieClip);
+			return (Ixtarex.Engine.UI.Flash.Display.DisplayObject)Activator.CreateInstance(type, this);
+		}
 
 		public PlaylistData[][] Tags
 		{

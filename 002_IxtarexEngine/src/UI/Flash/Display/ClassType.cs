@@ -13,6 +13,13 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// </summary>
         public ClassType(Type type) {
             this.type = type;
+            if (type.BaseType != null && typeof(DisplayObject).IsAssignableFrom(type.BaseType)) {
+                this.BaseType = new ClassType(type.BaseType);
+            }
+        }
+
+        public string Name {
+            get { return this.type.Name; }
         }
     }
 }

@@ -38,31 +38,18 @@ namespace Ixtarex.Engine.UI.Flash.Display
             get
             {
                 // Templates are cached per concrete runtime type, which all instances of that type
-                // share. A null result from the loader is not cached, so the loader is asked again
-                // on the next call.
+                // share; a type without one has none.
                 Type type = base.GetType();
-                if (!defaultTemplates.ContainsKey(type))
-                {
-                    TObject template = DrawableTemplateLoader.Intance.GetTemplate(type);
-                    if (template != null)
-                    {
-                        defaultTemplates.Add(type, template);
-                    }
-                    else
-                    {
-                        return null;
-                    }
-                }
-                return defaultTemplates[type];
+                return defaultTemplates.TryGetValue(type, out TObject template) ? template : null;
             }
         }
 
         [Browsable(false), TemplateIgnore(true)]
-        TObject ITemplatable.Template { [MethodImpl(MethodImplOptions.NoInlining)] set { this.template = value; } }
+        TObject ITemplatable.Template { get { return this.template; } [MethodImpl(MethodImplOptions.NoInlining)] set { this.template = value; } }
         [Browsable(false), TemplateIgnore(true)]
-        ITemplateConverter ITemplatable.TemplateConverter { [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateConverter = value; } }
+        ITemplateConverter ITemplatable.TemplateConverter { get { return this.templateConverter; } [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateConverter = value; } }
         [Browsable(false), TemplateIgnore(true)]
-        string ITemplatable.TemplateLayer { [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateLayer = value; } }
+        string ITemplatable.TemplateLayer { get { return this.templateLayer; } [MethodImpl(MethodImplOptions.NoInlining)] set { this.templateLayer = value; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetTemplateOverride(TName name, bool value)
         {
@@ -88,15 +75,42 @@ namespace Ixtarex.Engine.UI.Flash.Display
             this.SetAsTemplateChild(name, child);
         }
 
+        /// <summary>
+        /// A display object that a template names as a member of a container becomes its child,
+        /// under that name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected virtual void SetAsTemplateChild(string name, ITemplatable child)
+        {
+            DisplayObject displayObject = child as DisplayObject;
+            DisplayObjectContainer container = this as DisplayObjectContainer;
+            if (displayObject != null && container != null)
+            {
+                displayObject.Name = name;
+                container.AddChild(displayObject);
+            }
+        }
+
+        /// <summary>
+        /// A new object is visible, opaque, unscaled and at its parent's origin.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected DisplayObject()
+        {
+            this.matrix = Matrix.Identity;
+            this.visible = true;
+            this.Alpha = 1f;
+        }
+
         public ClassType ClassType { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get; internal set; }
         private DisplayObjectContainer parent;
         public DisplayObjectContainer Parent { get { return this.parent; } [MethodImpl(MethodImplOptions.NoInlining)]
         internal set { this.parent = value; } }
         private Matrix matrix;
         public Matrix Matrix { get { return this.matrix; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.matrix = value; } }
-        public ColorTransform ColorTransform { get; [MethodImpl(MethodImplOptions.NoInlining)]
+        public ColorTransform? ColorTransform { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
         private Stage stage;
         public Stage Stage { get { return this.stage; } [MethodImpl(MethodImplOptions.NoInlining)]
@@ -127,14 +141,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         set; }
         [Category("Display")]
         public float AbsoluteAlpha { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get { return this.parent == null ? this.Alpha : this.Alpha * this.parent.AbsoluteAlpha; } }
         private bool cacheAsBitmap;
         [Category("Display")]
         public bool Visible { get { return this.visible; } [MethodImpl(MethodImplOptions.NoInlining)]
         set { this.visible = value; } }
         [Category("Display")]
         public bool AbsoluteVisible { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get { return this.visible && (this.parent == null || this.parent.AbsoluteVisible); } }
 
         [Category("Size")]
         public virtual float Width { get; [MethodImpl(MethodImplOptions.NoInlining)]
@@ -151,20 +165,20 @@ namespace Ixtarex.Engine.UI.Flash.Display
         internal bool ImplementsPreRender { [MethodImpl(MethodImplOptions.NoInlining)]
         get; }
         [Browsable(false)]
-        public float X { get; [MethodImpl(MethodImplOptions.NoInlining)]
-        set; }
+        public float X { get { return this.matrix.Tx; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.matrix.Tx = value; this.InvalidateCache(); } }
         [Browsable(false)]
-        public float Y { get; [MethodImpl(MethodImplOptions.NoInlining)]
-        set; }
+        public float Y { get { return this.matrix.Ty; } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.matrix.Ty = value; this.InvalidateCache(); } }
         [Browsable(false)]
         public float Z { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
         [Browsable(false)]
-        public float ScaleX { get; [MethodImpl(MethodImplOptions.NoInlining)]
-        set; }
+        public float ScaleX { get { return (float)System.Math.Sqrt(this.matrix.A * this.matrix.A + this.matrix.B * this.matrix.B); } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.SetScaleRotation(value, this.ScaleY, this.RotationZ); } }
         [Browsable(false)]
-        public float ScaleY { get; [MethodImpl(MethodImplOptions.NoInlining)]
-        set; }
+        public float ScaleY { get { return (float)System.Math.Sqrt(this.matrix.C * this.matrix.C + this.matrix.D * this.matrix.D); } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.SetScaleRotation(this.ScaleX, value, this.RotationZ); } }
         [Browsable(false)]
         public float ScaleZ { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
@@ -174,9 +188,25 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Browsable(false)]
         public float RotationY { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
+        /// <summary>
+        /// Degrees, clockwise on the screen (y points down).
+        /// </summary>
         [Browsable(false)]
-        public float RotationZ { get; [MethodImpl(MethodImplOptions.NoInlining)]
-        set; }
+        public float RotationZ { get { return (float)(System.Math.Atan2(this.matrix.B, this.matrix.A) * 180.0 / System.Math.PI); } [MethodImpl(MethodImplOptions.NoInlining)]
+        set { this.SetScaleRotation(this.ScaleX, this.ScaleY, value); } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetScaleRotation(float scaleX, float scaleY, float rotation)
+        {
+            double radians = rotation * System.Math.PI / 180.0;
+            float cos = (float)System.Math.Cos(radians);
+            float sin = (float)System.Math.Sin(radians);
+            this.matrix.A = scaleX * cos;
+            this.matrix.B = scaleX * sin;
+            this.matrix.C = -scaleY * sin;
+            this.matrix.D = scaleY * cos;
+            this.InvalidateCache();
+        }
         [Category("Transform")]
         public Vector3 Translation { get; [MethodImpl(MethodImplOptions.NoInlining)]
         set; }
@@ -221,6 +251,38 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 this.indices1 = new int[0x80];
                 this.indicesCount2 = 0;
                 this.indices2 = new int[0x80];
+            }
+
+            /// <summary>
+            /// Draw order: an object comes after its parent, and after everything its lower
+            /// siblings hold. Objects of different trees compare equal.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public int Compare(DisplayObject x, DisplayObject y)
+            {
+                this.indicesCount1 = Fill(x, this.indices1);
+                this.indicesCount2 = Fill(y, this.indices2);
+                int count = System.Math.Min(this.indicesCount1, this.indicesCount2);
+                for (int i = 0; i < count; i++)
+                {
+                    if (this.indices1[i] != this.indices2[i])
+                        return this.indices1[i].CompareTo(this.indices2[i]);
+                }
+                return this.indicesCount1.CompareTo(this.indicesCount2);
+            }
+
+            /// <summary>
+            /// The child indices from the top of the tree down to the object.
+            /// </summary>
+            private static int Fill(DisplayObject obj, int[] indices)
+            {
+                int depth = 0;
+                for (DisplayObject o = obj; o.Parent != null && depth < MaxDepth; o = o.Parent)
+                    depth++;
+                int i = depth;
+                for (DisplayObject o = obj; o.Parent != null && i > 0; o = o.Parent)
+                    indices[--i] = o.Parent.GetChildIndex(o);
+                return depth;
             }
         }
 
@@ -291,48 +353,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void DisplayBitmapCache(DisplayParams displayParams)
-        {
-            GLManager manager = GLManager.GLMana;
-            if (manager != null)
-            {
-                if (bitmapCache == null)
-                {
-                    // The cache is sized once, when it is still null, from LocalBounds rounded up.
-                    // For example, a width of 10.2 gives 11 pixels. Later bound changes do not
-                    // reallocate it here.
-                    bitmapCache = new BitmapData((int)Math.Ceiling((double)this.LocalBounds.width), (int)Math.Ceiling((double)this.LocalBounds.height));
-                }
-                DisplayParams renderParams = DisplayParams.GetRenderParams();
-                renderParams.SetParameters(bitmapCache, Matrix.Identity);
-                renderParams.SetMask(mask);
-                renderParams.transform.ColorTransform = displayParams.transform.ColorTransform;
-                // The render target must be set before DisplayRender so the content lands in the
-                // cache. Content is redrawn only after InvalidateCache, so an unchanged object
-                // reuses the cached pixels.
-                manager.SetRenderTarget(bitmapCache);
-                {
-                    if (bitmapContentChanged != false)
-                    {
-                        this.DisplayRender(renderParams);
-                        bitmapContentChanged = false;
-                    }
-                }
-                manager.UnsetRenderTarget(bitmapCache);
-                // The caller's params are pointed at the cache bitmap with this object's matrix.
-                // The pooled renderParams is returned only after this step.
-                displayParams.SetParameters(bitmapCache, this.matrix);
-                renderParams.FreeRenderParams();
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Display(DisplayParams displayParams)
         {
-            // The transform is composed before the mask and draw steps so that both use the
-            // accumulated parent-times-own transform.
-            this.matrix.Concat(displayParams.transform.Matrix);
-            displayParams.transform.Matrix = this.matrix;
+            // The transform is composed before the draw step: the object's matrix concatenated
+            // onto the accumulated parent transform.
+            Matrix world = this.matrix;
+            world.Concat(displayParams.transform.Matrix);
+            displayParams.transform.Matrix = world;
             // Alpha multiplies down the tree. For example, a parent at 0.5 and a child at 0.5 draw
             // at 0.25. The color transform replaces the inherited one instead of combining with
             // it.
@@ -344,71 +371,6 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if ((num & BlendMode.Overlay) != 0)
             {
                 displayParams.transform.BlendMode = num;
-            }
-
-            // An own mask takes two passes against the pure white target, with bitmap caching off
-            // so neither pass goes through DisplayBitmapCache. The first pass draws this object.
-            // The second draws the mask with its own matrix concatenated onto this object's
-            // already composed one, plus its own color transform, alpha and blend mode. The mask
-            // is cleared from displayParams at the end.
-            if (this.mask != null)
-            {
-                DisplayParams renderParams = DisplayParams.GetRenderParams();
-                renderParams.SetParameters(BitmapData.pureWhiteBitmapData, Matrix.Identity);
-                renderParams.SetUseBitmapCache(false);
-                renderParams.SetMask(displayParams.transform.Mask);
-                displayParams.SetMask(renderParams.transform.BitmapData);
-                DisplayRender(renderParams);
-
-                renderParams.SetParameters(BitmapData.pureWhiteBitmapData, Matrix.Identity);
-                renderParams.SetUseBitmapCache(false);
-                renderParams.SetMask(null);
-                this.mask.matrix.Concat(displayParams.transform.Matrix);
-                renderParams.transform.Matrix = this.mask.matrix;
-                renderParams.transform.ColorTransform = this.mask.ColorTransform;
-                renderParams.transform.Alpha *= this.mask.Alpha;
-
-                BlendMode maskBlendMode = SwfTransform.CombineBlendModes(displayParams.transform.BlendMode, this.mask.BlendMode);
-                if ((maskBlendMode & BlendMode.Overlay) != 0)
-                {
-                    renderParams.transform.BlendMode = maskBlendMode;
-                }
-
-                mask.DisplayRender(renderParams);
-                renderParams.FreeRenderParams();
-                displayParams.SetMask(null);
-            }
-            else
-            {
-                // An inherited mask is drawn through a separate pass only for an object with no
-                // filters, no bitmap cache and no role as a mask. In every other case the
-                // inherited mask is dropped from displayParams before this object draws.
-                if (((displayParams.transform.Mask != null) && (this.filters == null)) && ((this.bitmapCache == null) && (this.IsMask == false)))
-                {
-                    displayParams.transform.BitmapData.Bind(false);
-                    DisplayParams renderParams = DisplayParams.GetRenderParams();
-                    renderParams.SetParameters(BitmapData.pureWhiteBitmapData, Matrix.Identity);
-                    renderParams.SetUseBitmapCache(false);
-                    renderParams.SetMask(displayParams.transform.Mask);
-                    DisplayRender(renderParams);
-                    renderParams.FreeRenderParams();
-                }
-                else
-                {
-                    displayParams.transform.Mask = null;
-                }
-            }
-
-            // The cache path is taken only if the caller allows caching and a cache already exists
-            // or CacheAsBitmap is set. The early return stops the object being drawn a second time
-            // directly.
-            if (displayParams.useBitmapCache != false)
-            {
-                if ((this.bitmapCache != null) || (this.cacheAsBitmap != false))
-                {
-                    this.DisplayBitmapCache(displayParams);
-                    return;
-                }
             }
             DisplayRender(displayParams);
         }
@@ -435,33 +397,19 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void DoHitShape(DisplayParams displayParams)
         {
-            // This only updates the GL transform state for bounds that are not rejected. Nothing
-            // is drawn.
-            Rectangle worldBounds = this.WorldBounds;
-            if (displayParams.Reject(worldBounds) == false)
-            {
-                GLRenderer.ModifyTransform(Nice30.DisplayState.GetState(), displayParams.transform);
-            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void DoDisplay(DisplayParams displayParams)
         {
-            Rectangle worldBounds = this.WorldBounds;
-            // The base draws its world bounds converted from twips to pixels. Rejected bounds draw
-            // nothing.
-            if (displayParams.Reject(worldBounds) == false)
-            {
-                GLRenderer.ModifyTransform(Nice30.DisplayState.GetState(), displayParams.transform);
-                BitmapData.DrawRectangle(Rectangle.TwipsToPixels(worldBounds), displayParams.transform);
-            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal virtual void Trace(string padding)
         {
+            // A plain display object holds no children; containers list theirs.
             // Each tree level adds four spaces of indent.
-            IEnumerator enumerator = this.Children;
+            IEnumerator enumerator = Array.Empty<DisplayObject>().GetEnumerator();
             try
             {
                 while (enumerator.MoveNext() != false)
@@ -474,16 +422,88 @@ namespace Ixtarex.Engine.UI.Flash.Display
             }
         }
 
+        /// <summary>
+        /// The transform from this object's space to the stage's: its matrix, then each parent's.
+        /// </summary>
         protected internal MatrixCache AbsoluteMatrixCache { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get {
+                Matrix world = this.matrix;
+                for (DisplayObject p = this.parent; p != null; p = p.parent)
+                {
+                    world.Concat(p.matrix);
+                }
+                MatrixCache cache = new MatrixCache();
+                cache.Matrix = world;
+                return cache;
+            } }
         private Matrix AbsoluteMatrixInverseCache { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get { return this.AbsoluteMatrixCache.Matrix.Invert(); } }
 
+        /// <summary>
+        /// The object's own area (0, 0, Width, Height) joined with its children's bounds, in its
+        /// own space.
+        /// </summary>
         [Category("Size")]
         public Rectangle LocalBounds { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get {
+                Rectangle bounds = new Rectangle(0f, 0f, this.Width, this.Height);
+                DisplayObjectContainer container = this as DisplayObjectContainer;
+                if (container != null)
+                {
+                    foreach (DisplayObject child in container.Children)
+                    {
+                        bounds = Union(bounds, Transform(child.LocalBounds, child.matrix));
+                    }
+                }
+                return bounds;
+            } }
+        /// <summary>
+        /// LocalBounds on the stage: the box around its four corners once transformed.
+        /// </summary>
         public Rectangle WorldBounds { [MethodImpl(MethodImplOptions.NoInlining)]
-        get; }
+        get { return Transform(this.LocalBounds, this.AbsoluteMatrixCache.Matrix); } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Rectangle Transform(Rectangle r, Matrix m)
+        {
+            Vector2 p1 = m.TransformPoint(new Vector2(r.X, r.Y));
+            Vector2 p2 = m.TransformPoint(new Vector2(r.X + r.Width, r.Y));
+            Vector2 p3 = m.TransformPoint(new Vector2(r.X, r.Y + r.Height));
+            Vector2 p4 = m.TransformPoint(new Vector2(r.X + r.Width, r.Y + r.Height));
+            float minX = System.Math.Min(System.Math.Min(p1.X, p2.X), System.Math.Min(p3.X, p4.X));
+            float minY = System.Math.Min(System.Math.Min(p1.Y, p2.Y), System.Math.Min(p3.Y, p4.Y));
+            float maxX = System.Math.Max(System.Math.Max(p1.X, p2.X), System.Math.Max(p3.X, p4.X));
+            float maxY = System.Math.Max(System.Math.Max(p1.Y, p2.Y), System.Math.Max(p3.Y, p4.Y));
+            return new Rectangle(minX, minY, maxX - minX, maxY - minY);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Rectangle Union(Rectangle a, Rectangle b)
+        {
+            if (a.GetArea() == 0f)
+                return b;
+            if (b.GetArea() == 0f)
+                return a;
+            float minX = System.Math.Min(a.X, b.X);
+            float minY = System.Math.Min(a.Y, b.Y);
+            return new Rectangle(minX, minY, System.Math.Max(a.X + a.Width, b.X + b.Width) - minX, System.Math.Max(a.Y + a.Height, b.Y + b.Height) - minY);
+        }
+
+        /// <summary>
+        /// Whether a stage point falls on the object: inside its bounds, and on its mask when it
+        /// has one. A hidden object is never hit.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HitTestPoint(float x, float y)
+        {
+            if (!this.AbsoluteVisible)
+                return false;
+            Vector2 local = this.AbsoluteMatrixInverseCache.TransformPoint(new Vector2(x, y));
+            Rectangle bounds = this.LocalBounds;
+            if (local.X < bounds.X || local.Y < bounds.Y || local.X > bounds.X + bounds.Width || local.Y > bounds.Y + bounds.Height)
+                return false;
+            return this.mask == null || this.mask.HitTestPoint(x, y);
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void DispatchCaptureEvent(FunctionDelegate captureFunc, FunctionDelegate bubbleFunc, object sender, Event e)
         {
@@ -503,9 +523,9 @@ namespace Ixtarex.Engine.UI.Flash.Display
                     obj3.DispatchEvent(captureFunc, sender, e);
                     // If the target is still unset after an ancestor's handler, it becomes that
                     // ancestor, which on the first pop is the outermost one.
-                    if (e.target == null)
+                    if (e.Target == null)
                     {
-                        e.target = obj3;
+                        e.Target = obj3;
                     }
                 }
             }
@@ -538,11 +558,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
             if (this.stage != value)
             {
                 this.stage = value;
-                this.advancingStage = value;
+                this.UpdateAdvancing();
                 this.OnAdvancingChanged();
                 if (this.stage != null)
                 {
-                    this.Stage.InvalidateView();
                     if (this.addedToStage != null)
                     {
                         this.addedToStage(this, EventArgs.Empty);
@@ -605,41 +624,34 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateAdvancing()
         {
-            // This acts only when Advancing disagrees with whether an advancing stage is held. It
-            // either unregisters from the held stage or registers with the current stage, if there
-            // is one.
-            if (this.Advancing != (this.advancingStage != null))
+            // An object advances while it needs to and is on a stage. This acts only when that
+            // disagrees with whether an advancing stage is held: it either unregisters from the
+            // held stage or registers with the current stage.
+            bool shouldAdvance = this.needsAdvance && this.stage != null;
+            if (shouldAdvance != (this.advancingStage != null))
             {
-                if (this.Advancing != false)
+                if (this.advancingStage != null)
                 {
-                    this.advancingStage.StopAdvancing(this);
+                    this.advancingStage.OnDisplayObjectAdvancingStatusChanged(this, false);
                     this.advancingStage = null;
                 }
                 else
                 {
                     this.advancingStage = this.stage;
-                    if (this.advancingStage != null)
-                    {
-                        this.advancingStage.StartAdvancing(this);
-                    }
+                    this.advancingStage.OnDisplayObjectAdvancingStatusChanged(this, true);
                 }
             }
+            this.Advancing = this.advancingStage != null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnAdvancingChanged()
         {
-            // The flag is true while advance is requested or the object is on a stage. The parent
-            // is notified on every call, even when the flag did not change.
+            // The flag is true while advance is requested or the object is on a stage.
             bool flag = (this.needsAdvance != false) || (this.stage != null);
             if (this.shouldAdvance != flag)
             {
                 this.shouldAdvance = flag;
-            }
-
-            if (this.parent != null)
-            {
-                this.parent.OnChildAdvancingChanged();
             }
         }
 
@@ -691,6 +703,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         private bool worldBoundChanged;
         private bool matrixIsDirty;
         private bool isMask;
+
+        /// <summary>
+        /// Whether the object is in the tree under a stage.
+        /// </summary>
+        internal bool IsOnStage { get; set; }
 
         internal bool IsMask { [MethodImpl(MethodImplOptions.NoInlining)]
         get {

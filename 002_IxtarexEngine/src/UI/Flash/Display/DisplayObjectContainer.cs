@@ -68,6 +68,28 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             }
         }
 
+        public DisplayObject GetChildAt(int index) {
+            return this.children[index];
+        }
+
+        /// <summary>
+        /// The child's position in draw order, or -1 when it is no child of this container.
+        /// </summary>
+        public int GetChildIndex(DisplayObject child) {
+            return this.children.IndexOf(child);
+        }
+
+        /// <summary>
+        /// The first child, in draw order, with that name; null when none has it.
+        /// </summary>
+        public DisplayObject GetChildByName(string name) {
+            return this.children.Find(x => x.Name == name);
+        }
+
+        public bool Contains(DisplayObject child) {
+            return this.children.Contains(child);
+        }
+
         public void SetChildIndex(DisplayObject child, int index) {
             if (child != null) {
                 // The index applies to the list after removal, so it must be within
@@ -116,7 +138,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                     child.Matrix   = matrix.Value;
                 }
                 if (cxform.HasValue) {
-                    child.CxAdd    = cxform.Value;
+                    child.ColorTransform = cxform.Value;
                 }
                 child.Depth    = depth;
                 child.ClipDepth = clipDepth;
@@ -125,17 +147,18 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                     this.UpdateIndexes();
                 }
                 child.SetStage(base.Stage);
+                base.Stage?.OnHierarchyChanged(child, true);
             }
         }
 
         protected void MoveDisplayObject(int depth, Matrix? matrix, ColorTransform? cxform, float ratio, int clipDepth) {
-            DisplayObject child = this.children.Find(x => x.Id == ((int) this.Depth));
+            DisplayObject child = this.children.Find(x => x.ID == ((int) this.Depth));
             if (child != null) {
                 if (matrix.HasValue) {
                     child.Matrix    = matrix.Value;
                 }
                 if (cxform.HasValue) {
-                    child.CxAdd     = cxform.Value;
+                    child.ColorTransform = cxform.Value;
                 }
                 child.ClipDepth = clipDepth;
             }
@@ -145,7 +168,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// Drops any child with the same Id at this depth, then re-adds in depth order.
         /// </summary>
         protected void ReplaceDisplayObject(DisplayObject child, int depth, Matrix? matrix, ColorTransform? cxform, BlendMode blendMode, float ratio, int clipDepth) {
-            this.RemoveDisplayObject(depth, child.Id);
+            this.RemoveDisplayObject(depth, child.ID);
             this.AddDisplayObject(child, depth, false, matrix, cxform, blendMode, ratio, clipDepth, null);
         }
 
@@ -155,6 +178,7 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         /// </summary>
         protected void RemoveDisplayObject(DisplayObject child) {
             if (child != null) {
+                base.Stage?.OnHierarchyChanged(child, false);
                 child.SetStage(null);
                 this.children.Remove(child);
                 child.Parent  = null;
@@ -165,37 +189,28 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         protected void RemoveDisplayObject(int depth, int id) {
             // Matches on Depth shifted by ADJUST_DEPTH_VALUE: a child at Depth -16381 matches
             // depth 3.
-            this.children.RemoveAll(x => (x.Id == id) && ((ADJUST_DEPTH_VALUE + x.Depth) == depth));
+            this.children.RemoveAll(x => (x.ID == id) && ((ADJUST_DEPTH_VALUE + x.Depth) == depth));
         }
 
         protected void RemoveDisplayObjectAtIndex(int index) {
             DisplayObject child = this.children[index];
+            base.Stage?.OnHierarchyChanged(child, false);
+            child.SetStage(null);
             this.children.RemoveAt(index);
             child.Parent  = null;
             child.Visible = false;
         }
 
         /// <summary>
-        /// Does nothing when hidden. Each child gets fresh params combining its own matrix and
-        /// colour transforms with the inherited ones; Scale9Grid is reset so it never passes to
-        /// children. An empty container pushes a zero-size scissor rectangle.
+        /// Does nothing when hidden. Each child gets fresh params, a copy of the inherited ones,
+        /// and composes its own matrix, alpha and colour transform onto them.
         /// </summary>
         internal override void DoDisplay(DisplayParams displayParams) {
             if (base.Visible) {
-                if (this.children.Count > 0) {
-                    this.children[0].SetScissorRect();
-                    for (int i = 0; i < this.children.Count; i++) {
-                        DisplayObject child      = this.children[i];
-                        DisplayParams childParams = new DisplayParams(displayParams.Params);
-                        childParams.Scale9Grid = Ixtarex.Engine.UI.Flash.Geom.Rectangle.Empty;
-                        childParams.Matrix     = Matrix.Concat(child.Matrix, displayParams.Matrix);
-                        childParams.CxMul      = ColorTransform.Combine(child.CxMul, displayParams.CxMul);
-                        childParams.CxAdd      = ColorTransform.Combine(child.CxAdd, displayParams.CxAdd);
-                        childParams.Mask       = child.Mask;
-                        child.DoDisplay(childParams);
-                    }
-                } else {
-                    RenderManager.ScissorStack.Push(new Ixtarex.Engine.UI.Flash.Geom.Rectangle(0, 0, 0, 0));
+                for (int i = 0; i < this.children.Count; i++) {
+                    DisplayObject child      = this.children[i];
+                    DisplayParams childParams = new DisplayParams(displayParams.Params);
+                    child.Display(childParams);
                 }
             }
         }
@@ -226,6 +241,9 @@ namespace Ixtarex.Engine.UI.Flash.Display {
                 ExecuteOnAllChildren(this, x => x.IsOnStage = false, false);
             }
             base.SetStage(value);
+            foreach (DisplayObject child in this.children) {
+                child.SetStage(value);
+            }
         }
 
         /// <summary>
@@ -260,23 +278,10 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         }
 
         /// <summary>
-        /// The map is static and shared, keyed by token and runtime type. Lookups keep calling
-        /// TypeController until it returns a non-zero token; the result is cached.
+        /// The token names the member that is set.
         /// </summary>
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) {
-            if(__FastAccessMap == null) {
-                __FastAccessMap = new Dictionary<FastTokenKey, int>();
-            }
-            int functionToken;
-            if(!__FastAccessMap.TryGetValue(new FastTokenKey(token, GetType()), out functionToken)) {
-                while (functionToken == 0) {
-                    object function;
-                    TypeController.GetFunction(GetType(), token, out function);
-                    functionToken = (int) function;
-                }
-                __FastAccessMap.Add(new FastTokenKey(token, GetType()), functionToken);
-            }
-            switch(functionToken) {
+            switch(token) {
                 case 0x12000a6: {
                     this.mouseChildren = ((bool) value);
                     break;

@@ -4,8 +4,79 @@ using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine.UI.Flash.Display
 {
+    /// <summary>
+    /// How a display object is blended over what is below it (the values of the SWF format).
+    /// </summary>
+    public enum BlendMode
+    {
+        Normal = 1,
+        Layer,
+        Multiply,
+        Screen,
+        Lighten,
+        Darken,
+        Difference,
+        Add,
+        Subtract,
+        Invert,
+        Alpha,
+        Erase,
+        Overlay,
+        HardLight,
+    }
+
+    internal enum DisplayMode
+    {
+        Normal,
+    }
+
+    /// <summary>
+    /// The state a display object is drawn with, composed down the tree: each object concatenates
+    /// its matrix onto its parent's, multiplies its alpha and sets its colour transform and blend
+    /// mode.
+    /// </summary>
+    internal class SwfTransform
+    {
+        internal Matrix Matrix = Matrix.Identity;
+        internal float Alpha = 1f;
+        internal ColorTransform? ColorTransform;
+        internal BlendMode BlendMode = BlendMode.Normal;
+        internal BitmapData Mask;
+        internal BitmapData BitmapData;
+        internal int idMatrix;
+        internal Vector2 minCoords;
+        internal Vector2 maxCoords;
+        internal bool useState = true;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal SwfTransform Clone()
+        {
+            return (SwfTransform)MemberwiseClone();
+        }
+
+        /// <summary>
+        /// An object's own blend mode wins over the inherited one, unless it is Normal.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static BlendMode CombineBlendModes(BlendMode inherited, BlendMode own)
+        {
+            return own == BlendMode.Normal || own == 0 ? inherited : own;
+        }
+    }
+
     internal partial struct DisplayParams
     {
+        private Matrix matrix;
+        private ColorTransform colorTransform;
+        private BlendMode blendMode;
+        private bool matrixHasChanged;
+        private List<DisplayCallback> displayCallbackList;
+        private DisplayMode displayMode;
+
+        internal SwfTransform transform;
+        internal bool useBitmapCache;
+        internal bool forceRender;
+
         /// <summary>
         /// The last two parameters default to a null callback list and Normal mode, so callers need
         /// pass only matrix, color transform, blend mode and change flag.
@@ -19,11 +90,41 @@ namespace Ixtarex.Engine.UI.Flash.Display
             this.matrixHasChanged = matrixHasChanged;
             this.displayCallbackList = displayCallbackList;
             this.displayMode = displayMode;
+            this.transform = new SwfTransform { Matrix = matrix, ColorTransform = colorTransform, BlendMode = blendMode };
+            this.useBitmapCache = true;
+            this.forceRender = false;
+        }
+
+        /// <summary>
+        /// Params of a child, starting from a copy of its parent's state.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal DisplayParams(SwfTransform transform) : this(transform.Matrix, transform.ColorTransform ?? default(ColorTransform), transform.BlendMode, false)
+        {
+            this.transform = transform;
+        }
+
+        /// <summary>
+        /// A copy of the state, for a child to compose its own onto.
+        /// </summary>
+        internal SwfTransform Params
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return transform.Clone(); }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void SetMask(BitmapData mask)
+        {
+            transform.Mask = mask;
         }
     }
 
 	internal partial struct DisplayCallback
     {
+        private DisplayObject displayObject;
+        private DisplayParams displayParams;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal DisplayCallback(DisplayObject displayObject, DisplayParams displayParams)
         {

@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Math.Geom;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Aspects;
@@ -33,7 +32,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public MultitouchMode Multitouch
         {
-            set { }
+            set { __multitouchMode = value; }
         }
 
         /// <summary>
@@ -41,7 +40,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public bool MouseEnabled
         {
-            set { }
+            get { return __mouseEnabled; }
+            set { __mouseEnabled = value; }
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Rectangle HitRect
         {
-            set { }
+            set { __hitRect = value; }
         }
         /// <summary>
         /// This field is a separate store from the HitShape property below. Assigning it does not
@@ -130,6 +130,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchBeginTouch(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchBegin?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchBegin?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -147,6 +148,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchTouchEnd(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchEnd?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchEnd?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -164,6 +166,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchTouchMove(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchMove?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchMove?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -181,6 +184,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchTouchTap(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchTap?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchTap?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -198,6 +202,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchTouchHold(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchHold?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchHold?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -215,6 +220,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchTouchOver(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchOver?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchOver?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -232,6 +238,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchTouchOut(TouchEventArgs touchEvent)
         {
+            DispatchTouch(touchEvent, (t, s, e) => (t as InteractiveObject)?.CaptureTouchOut?.Invoke(s, (TouchEventArgs)e), (t, s, e) => (t as InteractiveObject)?.TouchOut?.Invoke(s, (TouchEventArgs)e));
         }
 
         /// <summary>
@@ -244,6 +251,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchFocusIn(FocusEventArgs focusEvent)
         {
+            FocusIn?.Invoke(this, focusEvent);
         }
 
         /// <summary>
@@ -256,6 +264,29 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void DispatchFocusOut(FocusEventArgs focusEvent)
         {
+            FocusOut?.Invoke(this, focusEvent);
+        }
+
+        /// <summary>
+        /// Capture runs on the ancestors below the stage, outermost first; then the target's own
+        /// handlers; then, for a bubbling event, each parent's up to the stage. A handler that
+        /// stops the event ends it.
+        /// </summary>
+        private void DispatchTouch(TouchEventArgs touchEvent, FunctionDelegate capture, FunctionDelegate handler)
+        {
+            touchEvent.Target = this;
+            touchEvent.Phase = EventPhase.Capturing;
+            DispatchCaptureEvent(capture, null, this, touchEvent);
+            touchEvent.Phase = EventPhase.AtTarget;
+            DispatchEvent(handler, this, touchEvent);
+            if (touchEvent.Bubbles)
+            {
+                touchEvent.Phase = EventPhase.Bubbling;
+                for (DisplayObject parent = Parent; parent != null; parent = parent.Parent)
+                {
+                    parent.DispatchEvent(handler, this, touchEvent);
+                }
+            }
         }
         /// <summary>
         /// Performs the display.
@@ -278,6 +309,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+        }
+
+        /// <summary>
+        /// No member of a display object is read by token.
+        /// </summary>
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            return null;
         }
     }
 }

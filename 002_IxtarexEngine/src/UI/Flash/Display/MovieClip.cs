@@ -64,6 +64,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // playhead through the public Goto, NextFrame and PrevFrame methods.
             internal set
             {
+                currentFrame = value;
             }
         }
 
@@ -79,6 +80,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // Internal, so outside code cannot change the frame count directly.
             internal set
             {
+                totalFrames = value;
             }
         }
 
@@ -88,9 +90,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Category("MovieClip")]
         public string CurrentFrameLabel
         {
-            // Get-only auto-property: it can be set only in a MovieClip constructor and is null if
-            // none sets it.
-            get;
+            // Null on a frame that has no label of its own.
+            get { return FrameToLabel.TryGetValue(currentFrame, out string label) ? label : null; }
         }
 
         /// <summary>
@@ -99,7 +100,16 @@ namespace Ixtarex.Engine.UI.Flash.Display
         [Category("MovieClip")]
         public string CurrentLabel
         {
-            get;
+            // The label of the current frame, or of the nearest labelled frame before it.
+            get
+            {
+                for (int frame = currentFrame; frame > 0; frame--)
+                {
+                    if (FrameToLabel.TryGetValue(frame, out string label))
+                        return label;
+                }
+                return null;
+            }
         }
 
         /// <summary>
@@ -111,6 +121,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
             // Each read returns the same array instance, so a caller that changes an element
             // changes it for every other reader.
             get;
+            private set;
         }
 
         /// <summary>
@@ -124,7 +135,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
             get { return isPlaying; }
             // Internal, so outside code starts and stops playback through Play and Stop rather
             // than through this property.
-            internal set{}
+            internal set
+            {
+                isPlaying = value;
+                UpdateNeedsAdvance();
+            }
         }
 
         #endregion
@@ -138,6 +153,14 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public MovieClip(MovieClipDefinition movieDef = null)
             : base(movieDef)
         {
+            // A clip of no timeline, like one of a movie that isn't there, holds one empty frame.
+            totalFrames = movieDef == null ? 1 : System.Math.Max(1, movieDef.FrameCount);
+            FrameToLabel = movieDef == null ? new Dictionary<int, string>() : movieDef.FrameToLabel;
+            LabelToFrame = movieDef == null ? new Dictionary<string, int>() : movieDef.LabelToFrame;
+            CurrentLabels = movieDef == null ? new FrameLabel[0] : movieDef.Labels;
+            currentFrame = 1;
+            isPlaying = true;
+            UpdateNeedsAdvance();
         }
 
         #endregion
@@ -151,6 +174,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
               int frame // number: the frame number to go to
             )
         {
+            GotoFrame(frame);
+            Play();
         }
 
         /// <summary>
@@ -159,6 +184,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="label">The frame to go to</param>
         public void GotoAndPlay(string label)
         {
+            GotoAndPlay(FrameOf(label));
         }
 
         /// <summary>
@@ -167,6 +193,8 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="frame">The frame number to go to</param>
         public void GotoAndStop(int frame)
         {
+            Stop();
+            GotoFrame(frame);
         }
 
         /// <summary>
@@ -175,6 +203,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="label">The frame number to go to</param>
         public void GotoAndStop(string label)
         {
+            GotoAndStop(FrameOf(label));
         }
 
         /// <summary>
@@ -182,6 +211,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void NextFrame()
         {
+            GotoAndPlay(currentFrame % totalFrames + 1);
         }
 
         /// <summary>
@@ -189,6 +219,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void PrevFrame()
         {
+            GotoAndStop(System.Math.Max(1, currentFrame - 1));
         }
 
         /// <summary>
@@ -196,6 +227,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void Play()
         {
+            IsPlaying = true;
         }
 
         /// <summary>
@@ -203,6 +235,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public void Stop()
         {
+            IsPlaying = false;
         }
 
         /// <summary>
@@ -211,6 +244,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="movie">The movie to stop</param>
         public static void StopScript(MovieClip movie)
         {
+            movie.Stop();
         }
 
         /// <summary>
@@ -220,6 +254,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="frameScript">the script to associate to the frame</param>
         public void AddFrameScript(int frame, FrameScript frameScript)
         {
+            frameScripts[frame] = frameScript;
         }
 
         /// <summary>
@@ -229,6 +264,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="frameScript">The script to associate with that frame</param>
         public void AddFrameScript(string label, FrameScript frameScript)
         {
+            AddFrameScript(FrameOf(label), frameScript);
         }
 
         /// <summary>
@@ -237,6 +273,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="scripts">the Dictionary of scripts</param>
         public void AddFrameScripts(Dictionary<string, FrameScript> scripts)
         {
+            foreach (var script in scripts)
+            {
+                AddFrameScript(script.Key, script.Value);
+            }
         }
 
         /// <summary>
@@ -245,6 +285,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="frame">the frame number</param>
         public void RemoveFrameScript(int frame)
         {
+            frameScripts.Remove(frame);
         }
 
         #endregion
@@ -282,6 +323,32 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="frame">the frame number</param>
         internal void SetFrameScript(int frame)
         {
+            currentFrameScript = frameScripts.TryGetValue(frame, out FrameScript script) ? script : null;
+        }
+
+        /// <summary>
+        /// Moves the playhead and runs the script of the frame it lands on. Frames count from 1; a
+        /// frame past the end is the last one.
+        /// </summary>
+        private void GotoFrame(int frame)
+        {
+            currentFrame = System.Math.Min(System.Math.Max(1, frame), totalFrames);
+            SetFrameScript(currentFrame);
+            gotoFrameScript = currentFrameScript;
+            if (gotoFrameScript != null)
+            {
+                gotoFrameScript(this);
+            }
+        }
+
+        /// <summary>
+        /// The frame of a label; a label the timeline doesn't have is an error, as in Flash.
+        /// </summary>
+        private int FrameOf(string label)
+        {
+            if (!LabelToFrame.TryGetValue(label, out int frame))
+                throw new ArgumentException("Frame label " + label + " not found", nameof(label));
+            return frame;
         }
 
         #endregion MovieClip methods
@@ -294,6 +361,10 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="dt">Delta time (time between each call to this method.)</param>
         public override void Advance(ref TimeSpan dt)
         {
+            if (isPlaying)
+            {
+                GotoFrame(currentFrame % totalFrames + 1);
+            }
         }
 
         /// <summary>
@@ -304,6 +375,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         protected virtual void UpdateNeedsAdvance()
         {
+            NeedsAdvance = isPlaying && totalFrames > 1;
         }
 
         #endregion Overriding Sprite class

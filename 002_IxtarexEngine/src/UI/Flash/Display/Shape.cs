@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Math.Geom;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Aspects;
 

@@ -1,9 +1,6 @@
-using Ixtarex.Engine.Math.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Linq;
-using Newtonsoft.Json;
-using JsonSerializer = Utils.Serialization.JsonSerializer;
 using Ixtarex.Aspects;
 
 
@@ -57,6 +54,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public override void Dispose()
         {
+            base.Dispose();
         }
         /// <summary>
         /// Constructor
@@ -71,6 +69,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="movieDef">Movie definition they should use</param>
         public Sprite(MovieClipDefinition movieDef)
         {
+            InitializeMovieDef(movieDef);
         }
         /// <summary>
         /// Sets a movieDef
@@ -79,11 +78,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             set
             {
+                InitializeMovieDef(value);
             }
         }
 
         void InitializeMovieDef(MovieClipDefinition movieDef)
         {
+            this.movieDef = movieDef;
         }
 
         /// <summary>
@@ -187,6 +188,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <param name="displayParams">Display parameters.</param>
         internal override void DoDisplay(DisplayParams displayParams)
         {
+            base.DoDisplay(displayParams);
         }
 
         /// <summary>

@@ -19,9 +19,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             add
             {
+                mStageResizedDelegate += value;
             }
             remove
             {
+                mStageResizedDelegate -= value;
             }
         }
 
@@ -31,9 +33,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             add
             {
+                mHierarchyChangedDelegate += value;
             }
             remove
             {
+                mHierarchyChangedDelegate -= value;
             }
         }
 
@@ -51,16 +55,18 @@ namespace Ixtarex.Engine.UI.Flash.Display
         public int StageWidth
         {
             get;
+            private set;
         }
 
         public int StageHeight
         {
             get;
+            private set;
         }
 
         public World World
         {
-            get;
+            get { return Component.World; }
         }
 
         /// <summary>
@@ -72,9 +78,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
             private set;
         }
 
+        /// <summary>
+        /// A stage is the root of its tree.
+        /// </summary>
         public override bool Rooted
         {
-            get;
+            get { return true; }
         }
         #endregion Properties
 
@@ -82,8 +91,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// Passes 0 to the DisplayObjectContainer base constructor.
         /// </summary>
         internal Stage(SWFComponent component)
-            : base(0)
+            : base()
         {
+            Component = component;
+            advanceList = new OrderedSet<DisplayObject>(new DisplayObjectOrderComparer());
+            preRenderList = new System.Collections.Generic.HashSet<DisplayObject>();
+            SetStage(this);
         }
 
         /// <summary>
@@ -91,10 +104,74 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal void Resize(int width, int height)
         {
+            StageWidth = width;
+            StageHeight = height;
+            StageRect = new Rectangle(0, 0, width, height);
+            Width = width;
+            Height = height;
+            mStageResizedDelegate?.Invoke(this, EventArgs.Empty);
         }
 
         internal void OnHierarchyChanged(DisplayObject displayObject, bool added)
         {
+            mHierarchyChangedDelegate?.Invoke(this, new HierarchyChangedEventArgs(displayObject, added));
+        }
+
+        private float fontScale = 1f;
+        /// <summary>
+        /// Scale of the text of the movie, handed to the player.
+        /// </summary>
+        public float FontScale
+        {
+            get { return fontScale; }
+            set
+            {
+                fontScale = value;
+                FlashEngine.Instance.SetFontScale(value);
+            }
+        }
+
+        public float FontMaxScale
+        {
+            set { FlashEngine.Instance.SetFontMaxScale(value); }
+        }
+
+        public void SetGlyphTextureCacheSize(int width, int height)
+        {
+            FlashEngine.Instance.SetGlyphTextureCacheSize(new Vector2(width, height));
+        }
+
+        public void SetBitmapTextureCacheSize(int width, int height)
+        {
+            FlashEngine.Instance.SetBitmapTextureCacheSize(new Vector2(width, height));
+        }
+
+        /// <summary>
+        /// Whether every finger is dispatched, or the first one only.
+        /// </summary>
+        public bool MultiTouch { get; private set; }
+
+        public void SetMultiTouch(bool multiTouch)
+        {
+            MultiTouch = multiTouch;
+        }
+
+        /// <summary>
+        /// Seconds since the previous frame of the movie.
+        /// </summary>
+        public float ElapsedTimeInSec { get; set; }
+
+        /// <summary>
+        /// Sends an event to the whole tree: ENTER_FRAME advances, by ElapsedTimeInSec, every
+        /// object that needs it.
+        /// </summary>
+        public void BroadcastEvent(Ixtarex.Engine.UI.Flash.Events.Event e)
+        {
+            if (e.Type == Ixtarex.Engine.UI.Flash.Events.Event.ENTER_FRAME)
+            {
+                TimeSpan dt = TimeSpan.FromSeconds(ElapsedTimeInSec);
+                DoAdvance(ref dt);
+            }
         }
 
         #region Advance
@@ -102,17 +179,28 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// <summary>
         /// A HashSet holds each display object at most once and has no defined iteration order.
         /// </summary>
-        private HashSet<DisplayObject> preRenderList;
+        private System.Collections.Generic.HashSet<DisplayObject> preRenderList;
 
         internal void OnDisplayObjectAdvancingStatusChanged(DisplayObject displayObject, bool added)
         {
+            if (added)
+                advanceList.Add(displayObject);
+            else
+                advanceList.Remove(displayObject);
         }
 
         /// <summary>
-        /// dt is passed by ref, so this method can change the caller's time value.
+        /// Advances every object that needs it, in draw order; an object that stops advancing
+        /// meanwhile is left out. dt is passed by ref, so this method can change the caller's time
+        /// value.
         /// </summary>
         public void DoAdvance(ref TimeSpan dt)
         {
+            foreach (DisplayObject displayObject in new List<DisplayObject>(advanceList))
+            {
+                if (displayObject.Advancing)
+                    displayObject.Advance(ref dt);
+            }
         }
         #endregion Advance
 

@@ -1,16 +1,40 @@
 using System;
 
-using Ixtarex.Engine.Util;
-using Ixtarex.Engine.IO;
-
 namespace Ixtarex.Engine.UI.Flash.Events
 {
+    /// <summary>
+    /// Where an event is on its way: from the stage down to the target's parent (capture), at the
+    /// target, or from the target's parent back up (bubbling).
+    /// </summary>
+    public enum EventPhase
+    {
+        None,
+        Capturing,
+        AtTarget,
+        Bubbling,
+    }
+
+    /// <summary>
+    /// Runs one dispatcher's handlers of an event.
+    /// </summary>
+    internal delegate void FunctionDelegate(EventDispatcher target, object sender, Event e);
+
     /// <summary>
     /// Flash-style event. Consumed records that propagation was stopped.
     /// </summary>
     public class Event
     {
+        /// <summary>
+        /// Sent to the whole tree once a frame, before it is drawn.
+        /// </summary>
+        public const string ENTER_FRAME = "enterFrame";
+
         public readonly Boolean Cancelable;
+
+        /// <summary>
+        /// What happened, for an event that names it (ENTER_FRAME).
+        /// </summary>
+        public string Type { get; }
 
         private Boolean m_bubbles;
         private Boolean m_consumed;
@@ -91,6 +115,12 @@ namespace Ixtarex.Engine.UI.Flash.Events
         {
             Bubbles = bubbles;
             Cancelable = cancelable;
+        }
+
+        public Event(string type, Boolean bubbles = false, Boolean cancelable = false)
+            : this(bubbles, cancelable)
+        {
+            Type = type;
         }
 
         public void StopPropaggation()

@@ -1,0 +1,53 @@
+using Ixtarex.Engine.UI.Flash.Events;
+
+namespace Ixtarex.Engine.UI.Flash.Display
+{
+    public delegate void TouchEventHandler(object sender, TouchEventArgs e);
+
+    /// <summary>
+    /// A touch of one finger on the stage, dispatched to the interactive object under it. It
+    /// bubbles: after the target, each parent up to the stage gets it, unless a handler stops it.
+    /// </summary>
+    public class TouchEventArgs : Event
+    {
+        public enum TouchType
+        {
+            TYPE_TOUCHBEGIN,
+            TYPE_TOUCHMOVE,
+            TYPE_TOUCHEND,
+            TYPE_TOUCHTAP,
+            TYPE_TOUCHHOLD,
+            TYPE_TOUCHOVER,
+            TYPE_TOUCHOUT,
+        }
+
+        public new TouchType Type { get; }
+
+        /// <summary>
+        /// The finger, as the device numbers it; it stays the same from begin to end.
+        /// </summary>
+        public ulong TouchId { get; }
+
+        /// <summary>
+        /// Where the finger is, in stage pixels.
+        /// </summary>
+        public Vector2 LocationInStage { get; }
+
+        public TouchEventArgs(TouchType type, ulong touchId, Vector2 locationInStage)
+            : base(true, true)
+        {
+            Type = type;
+            TouchId = touchId;
+            LocationInStage = locationInStage;
+        }
+    }
+
+    public delegate void FocusEventHandler(object sender, FocusEventArgs e);
+
+    /// <summary>
+    /// An interactive object gains or loses the focus of the touches.
+    /// </summary>
+    public class FocusEventArgs : Event
+    {
+    }
+}
