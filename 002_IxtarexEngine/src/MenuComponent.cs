@@ -494,9 +494,36 @@ namespace Ixtarex.Engine
             private ASCharacter characterHandle;
             private List<object> @params = new List<object>();
 
-            public ASCharacter CharacterHandle { set { } }
+            public ASCharacter CharacterHandle { set { characterHandle = value; } get { return characterHandle; } }
 
             public List<object> Params { get; private set; }
+        }
+
+        /// <summary>
+        /// A character that closes takes the string formats registered on it along.
+        /// </summary>
+        internal void RemoveCharacter(long characterRef, ASCharacter character)
+        {
+            foreach (List<StringFormatHolder> holders in mRegisteredStrings.Values)
+            {
+                holders.RemoveAll(holder => holder.CharacterHandle == character);
+            }
+        }
+
+        /// <summary>
+        /// A screen point as the movie sees it: relative to the menu's viewport.
+        /// </summary>
+        internal Vector2 position2WorldPosition(Vector2 screenPosition)
+        {
+            return screenPosition - Viewport.Min;
+        }
+
+        /// <summary>
+        /// A CLR value as a native ActionScript value of this menu.
+        /// </summary>
+        internal IntPtr getNativeValueFromCLRValue(object value)
+        {
+            return ((INativeReference)new ASValue(this, value)).Self;
         }
 
         private void CleanDeadCharacterHandles(List<StringFormatHolder> holders)
@@ -694,7 +721,22 @@ namespace Ixtarex.Engine
         {
         }
 
-        public AxisBox2 Viewport { get; }
+        public AxisBox2 Viewport
+        {
+            get
+            {
+                IntPtr ret = Marshal.AllocHGlobal(Marshal.SizeOf<AxisBox2>());
+                try
+                {
+                    MenuComponent_GetViewport(this.self, ret);
+                    return Marshal.PtrToStructure<AxisBox2>(ret);
+                }
+                finally
+                {
+                    Marshal.FreeHGlobal(ret);
+                }
+            }
+        }
 
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
