@@ -12,6 +12,11 @@ namespace Ixtarex.Engine
     [Ixtarex.Engine.Component("Online Platform/Alerts", false)]
     public class AlertsComponent : MessagingBaseComponent
     {
+        /// <summary>
+        /// The alerts component of the running game; the last one created.
+        /// </summary>
+        public static AlertsComponent Instance { get; private set; }
+
         private AlertListener alertListener = null;
         private List<Credential> targets = new List<Credential>();
 
@@ -33,6 +38,7 @@ namespace Ixtarex.Engine
             // Subscribed here and removed in OnDestroy, so a destroyed component does not start
             // listening.
             Initialized += AlertsComponent_Initialized;
+            Instance = this;
         }
 
         protected override void OnDestroy()

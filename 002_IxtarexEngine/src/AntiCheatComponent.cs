@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Ixtarex.Engine.SmartValue64;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine

@@ -39,6 +39,15 @@ namespace Ixtarex.Engine {
         DateTime configTimestamp;
 
         ICrmStandardDataProvider provider;
+
+        /// <summary>
+        /// What gives the player's standard CRM data (the player's profile).
+        /// </summary>
+        public ICrmStandardDataProvider Provider
+        {
+            get { return provider; }
+            set { provider = value; }
+        }
 		#region Public Event
 		/// <summary>
 		/// Dispatched when crm data expires and a refresh attempt has failed.

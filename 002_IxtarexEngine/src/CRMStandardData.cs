@@ -74,6 +74,16 @@ namespace Ixtarex.Engine {
             }
         }
 
+        /// <summary>
+        /// The store's configuration the CRM gives, if any.
+        /// </summary>
+        public Newtonsoft.Json.Linq.JToken IapConfig { get; set; }
+
+        /// <summary>
+        /// The token the store's requests go with.
+        /// </summary>
+        public string AccessToken { get; set; }
+
         public CrmStandardData() {
         }
     }

@@ -14,6 +14,14 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// What gives the CRM components the player's standard CRM data: the running game's CRM.
+        /// </summary>
+        public static ICrmStandardDataProvider GetProvider()
+        {
+            return CRMComponent.Instance?.Provider;
+        }
+
         #endregion
         #region FAST ACCESS
         /// <summary>

@@ -9,6 +9,14 @@ namespace Ixtarex.Engine
     /// </summary>
     public class EtsRequestMessage : Ixtarex.OnlinePlatform.FedRequestMessage
     {
+        /// <summary>
+        /// A package of tracking events for the session's player, posted to the tracking service.
+        /// </summary>
+        public EtsRequestMessage(Session session) : base(OnlineService.Tracking, "events", session)
+        {
+            Method = System.Net.Http.HttpMethod.Post;
+        }
+
         public string GDID
         {
             set

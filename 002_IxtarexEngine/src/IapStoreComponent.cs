@@ -11,7 +11,6 @@ using MonoTouch;
 
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Logs;
@@ -22,14 +21,13 @@ using Json = Newtonsoft.Json;
 using JsonLinq = Newtonsoft.Json.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Ixtarex.Engine.Math;
 
 #pragma warning disable 0414, 0649
 
 namespace Ixtarex.Engine
 {
 	[Component("Online Platform/Business/IAP Store", false)]
-	unsafe public partial class IapStoreComponent : CrmBaseComponent, IDisposable, INativeReference, IFastAccess
+	public partial class IapStoreComponent : CrmBaseComponent, IDisposable, INativeReference, IFastAccess
 	{
 		/// <summary>
 		/// Request counter shared by every instance; it goes back to 0 whenever Data changes (see
@@ -46,6 +44,19 @@ namespace Ixtarex.Engine
 		private static IapStoreComponent mainInstance = null;
 
 		private ICrmStandardDataProvider provider;
+
+		/// <summary>
+		/// The player's items and their counts, as the CRM data tells them.
+		/// </summary>
+		private Dictionary<string, int> inventory = new Dictionary<string, int>();
+
+		/// <summary>
+		/// The client's store is the local one; the server's mirrors it.
+		/// </summary>
+		private bool isLocal
+		{
+			get { return !GameApplication.Instance.Args.Server; }
+		}
 
 		private DateTime _limitExpiration = default(DateTime);
 
@@ -77,7 +88,7 @@ namespace Ixtarex.Engine
 
 		private string _GameObjectsPath = null;
 
-		public HashSet<string> nonConsumableItems;
+		public System.Collections.Generic.HashSet<string> nonConsumableItems;
 
 		private CancellationTokenSource ctsrc;
 
@@ -266,9 +277,9 @@ namespace Ixtarex.Engine
 				IapStoreComponent_ClearIAPGameObject_private();
 
 				string json;
-				using (var stream = Game.GetApplicationAsset(_GameObjectsPath))
+				using (var stream = new System.IO.StreamReader(TemplateReader.FileOpenRead(_GameObjectsPath)))
 				{
-					json = stream.ReadAsString();
+					json = stream.ReadToEnd();
 				}
 
 				// Matches each brace-free {...} span on its own. Nested objects, or braces inside
@@ -285,7 +296,7 @@ namespace Ixtarex.Engine
 			}
 			catch (System.Exception e)
 			{
-				Log.Error("[IAP] error reading game objects {0}", e);
+				Log.Error("[IAP] error reading game objects", exception: e);
 			}
 		}
 
@@ -299,13 +310,12 @@ namespace Ixtarex.Engine
 			base.OnCreate();
 			if (isLocal)
 			{
-				UpdateIAPGameObject();
-				UpdateSignatures();
+				ReadGameObjects();
 			}
 			provider = CrmBaseComponent.GetProvider();
 			System.Diagnostics.Debug.Assert(provider != null, "[IAP] couldn't find CRM component in scene");
 			provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
-			AppFocusGained += Instance_AppFocusGained;
+			World.AppFocusGained += Instance_AppFocusGained;
 			AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
 			CRMComponent.Instance.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
 		}
@@ -319,25 +329,17 @@ namespace Ixtarex.Engine
 			base.OnDestroy();
 			CRMComponent.Instance.CrmRefreshAttempted -= Crm_CrmRefreshAttempted;
 			AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
-			AppFocusGained -= Instance_AppFocusGained;
+			World.AppFocusGained -= Instance_AppFocusGained;
 			if (provider != null) provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
 		}
 
-		/// <summary>
-		/// Alerts whose URL command starts with this scheme start a CRM refresh. That refresh
-		/// reaches the store through Crm_CrmRefreshAttempted.
-		/// </summary>
 		private void Alerts_NewAlert(object sender, Alert e)
 		{
-			if (!string.IsNullOrEmpty(e.UrlCommand) && e.UrlCommand.StartsWith("capprefresh://"))
-			{
-				CRMComponent.RefreshAsync();
-			}
 		}
 
 		private void Crm_CrmRefreshAttempted(object sender, Ixtarex.OnlinePlatform.StandardCrm.Data e)
 		{
-			if (CRMComponent.Instance.ShouldUpdate)
+			if (CRMComponent.Instance.ConfigExpired)
 			{
 				RefreshStore(provider.AccessToken, null);
 			}
@@ -345,7 +347,7 @@ namespace Ixtarex.Engine
 
 		private void Instance_AppFocusGained()
 		{
-			if (CRMComponent.Instance.ShouldUpdate)
+			if (CRMComponent.Instance.ConfigExpired)
 			{
 				RefreshStore(provider.AccessToken, null);
 			}
@@ -357,6 +359,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void Provider_CrmStandardDataRefreshed(object sender, CrmStandardData e)
 		{
+			inventory = e.Inventory ?? inventory;
 			if (e.IapConfig != null)
 			{
 				RefreshStore(provider.AccessToken, e.IapConfig.ToString());
@@ -374,12 +377,12 @@ namespace Ixtarex.Engine
 		private void RefreshStore(string accessToken, string iapConfig)
 		{
 			{
-				var time = CRMComponent.Time;
+				var time = GameApplication.Instance.ServerTime;
 				var date = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, DateTimeKind.Utc);
 				var len = (int)date.Ticks;
 				// The placeholder holds every key StoreData reads: empty items and local_items,
 				// and an empty promo object, so HasPromo is false.
-				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
+				Data = new StoreData(World, JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 			}
 			// The config is copied into unmanaged ANSI memory and freed as soon as the native call
 			// returns. Native code must copy it if it keeps it.
@@ -392,29 +395,6 @@ namespace Ixtarex.Engine
 			{
 				if (config != IntPtr.Zero) Marshal.FreeHGlobal(config);
 			}
-		}
-
-		/// <summary>
-		/// Each inventory entry is paired with its saved count. Entries absent from the saved
-		/// dictionary are added as 0, 0.
-		/// </summary>
-		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
-		protected void CheckInventoryRemote(string additionalData = "")
-		{
-			var request = new CheckInventoryRequest(additionalData);
-			var dict = LoadDict(GameObjectId, "inventory");
-			foreach (var item in inventory)
-			{
-				if (dict.ContainsKey(item.Key))
-				{
-					request.AddItem(item.Key, item.Value, dict[item.Key]);
-				}
-				else
-				{
-					request.AddItem(item.Key, 0, 0);
-				}
-			}
-			RegisterTransactions();
 		}
 
 		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
@@ -439,8 +419,8 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Ok raises nothing here. Every listed failure is raised on the local instance or
-		/// forwarded to the server. Values outside the enum, possible since the result comes from
+		/// Ok raises nothing here. Every listed failure is raised; the remote call carries it to
+		/// the other side. Values outside the enum, possible since the result comes from
 		/// native code, match no case and are dropped.
 		/// </summary>
 		private void ProcessResult(PurchaseResult result, string additionalData)
@@ -454,14 +434,7 @@ namespace Ixtarex.Engine
 				case PurchaseResult.Canceled:
 				case PurchaseResult.LimitReached:
 				case PurchaseResult.PendingPurchase:
-					if (isLocal)
-					{
-						RaisePurchaseFailed(result);
-					}
-					else
-					{
-						InvokeRemote(nameof(RaisePurchaseFailed), Player.Server, new object[] {result});
-					}
+					RaisePurchaseFailed(result);
 					break;
 			}
 		}
@@ -473,17 +446,14 @@ namespace Ixtarex.Engine
 		[MonoPInvokeCallback(typeof(AppReceiptCheckFunc))]
 		private static void AppReceiptCheck()
 		{
-			NativeLoop.Run(()=> { PluginComponent.Instance.Call("appReceiptCheck", false);});
+
 		}
 
 		[MonoPInvokeCallback(typeof(PurchaseResultFunc))]
 		private static void OnPurchaseResult(PurchaseResult result, string additionalData)
 		{
-			NativeLoop.Run(()=>
-			{
-				Log.Info("[IAP] OnPurchaseResult: {0}", result);
-				mainInstance.ProcessResult(result, additionalData);
-			});
+			Ixtarex.Log.Info("[IAP] OnPurchaseResult: " + result);
+			mainInstance.ProcessResult(result, additionalData);
 		}
 
 		/// <summary>
@@ -493,28 +463,18 @@ namespace Ixtarex.Engine
 		[MonoPInvokeCallback(typeof(RestoreFailedFunc))]
 		private static void OnRestoreFailed(int error)
 		{
-			NativeLoop.Run(()=>
-			{
-				Log.Info("[IAP] RestoreFailed: {0}", error);
-				RestoreFailedArgs args = new RestoreFailedArgs((RestoreResult)error);
-				if (mainInstance.RestoreFailed != null) mainInstance.RestoreFailed(mainInstance, args);
-			});
+			Ixtarex.Log.Info("[IAP] RestoreFailed: " + error);
+			RestoreFailedArgs args = new RestoreFailedArgs((RestoreResult)error);
+			if (mainInstance.RestoreFailed != null) mainInstance.RestoreFailed(mainInstance, args);
 		}
 
 		/// <summary>
-		/// Store JSON is sent as UTF-8 bytes: to Player.Remote from the local instance, otherwise
-		/// to the server.
+		/// Store JSON is sent as UTF-8 bytes through the remote call, which carries it to the
+		/// other side.
 		/// </summary>
 		private void PropagateNewData(string data)
 		{
-			if (isLocal)
-			{
-				InvokeRemote(nameof(PropagateNewDataRemote), Player.Remote, UTF8Encoding.UTF8.GetBytes(data));
-			}
-			else
-			{
-				InvokeRemote(nameof(PropagateNewDataRemote), Player.Server, UTF8Encoding.UTF8.GetBytes(data));
-			}
+			PropagateNewDataRemote(UTF8Encoding.UTF8.GetBytes(data));
 		}
 
 		/// <summary>
@@ -522,16 +482,16 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void SetStoreData(string data)
 		{
-			var time = CRMComponent.Time;
+			var time = GameApplication.Instance.ServerTime;
 			var date = new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second, DateTimeKind.Utc);
 			var len = (int)date.Ticks;
 			if (string.IsNullOrEmpty(data))
 			{
-				Data = new StoreData(GetWorld(), JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
+				Data = new StoreData(World, JObject.Parse(string.Format("{{\"global_data\":{{\"seconds_to_server_time\":{0}}},\"local_items\":[],\"promo\":{{}},\"items\":[]}}", len)));
 				return;
 			}
-			Log.Info("[IAP] SetStoreData {0}", data);
-			Data = new StoreData(GetWorld(), JObject.Parse(data));
+			Log.Info("[IAP] SetStoreData " + data);
+			Data = new StoreData(World, JObject.Parse(data));
 		}
 
 		/// <summary>
@@ -548,7 +508,7 @@ namespace Ixtarex.Engine
 
 		private void RaiseStoreRefreshed(string data)
 		{
-			StoreRefreshedArgs args = new StoreRefreshedArgs(new StoreData(GetWorld(), JObject.Parse(data)));
+			StoreRefreshedArgs args = new StoreRefreshedArgs(new StoreData(World, JObject.Parse(data)));
 			if (StoreRefreshed != null)
 			{
 				StoreRefreshed(this, args);
@@ -749,7 +709,7 @@ namespace Ixtarex.Engine
 		{
 			if (self != IntPtr.Zero)
 			{
-				Log.Error(Log.Channel.Core, "InitSelf: self already initialized");
+				Log.Error("InitSelf: self already initialized");
 				IapStoreComponent_Destruct(self);
 			}
 
@@ -1072,7 +1032,7 @@ namespace Ixtarex.Engine
 			public PurchaseCompletedArgs(IReadOnlyDictionary<string, int> diff, string packId, bool isInit, bool isRestore, string additionnalData)
 			{
 				var id = System.Threading.Interlocked.Increment(ref currentId);
-				transactionId = Session.Instance.Id.value ^ id;
+				transactionId = (uint)(IxtarexOnline.CurrentSession.Session?.FedId.FormattedCredential?.GetHashCode() ?? 0) ^ id;
 				// The diff is copied, so later changes to the caller's dictionary do not show
 				// here. A null diff throws ArgumentNullException.
 				this.diff = diff.ToDictionary(x => x.Key, x => x.Value);
@@ -1253,7 +1213,7 @@ namespace Ixtarex.Engine
 					get
 					{
 						if (EndTime == null) return null;
-						var now = Game.Now;
+						var now = DateTime.UtcNow;
 						if (now < EndTime.Value) return EndTime.Value - now;
 						return new TimeSpan();
 					}
@@ -1266,7 +1226,7 @@ namespace Ixtarex.Engine
 				public async Task<TimeSpan?> GetRemainingTimeAsync(CancellationToken ct)
 				{
 					if (EndTime == null) return null;
-					var now = await Game.GetServerTime();
+					var now = await Task.FromResult(GameApplication.Instance.ServerTime);
 					ct.ThrowIfCancellationRequested();
 					if (now < EndTime.Value) return EndTime.Value - now;
 					return new TimeSpan();
@@ -1330,7 +1290,7 @@ namespace Ixtarex.Engine
 					{
 						Item = (string)bundleItemData["item"];
 						Quantity = (int)bundleItemData["quantity"];
-						OldQuantity = bundleItemData.IsNull("old_quantity") ? null : (int?)bundleItemData["old_quantity"];
+						OldQuantity = (int?)bundleItemData["old_quantity"];
 					}
 				}
 
@@ -1390,7 +1350,7 @@ namespace Ixtarex.Engine
 				{
 					get
 					{
-						var now = Game.Now;
+						var now = DateTime.UtcNow;
 						if (now < EndTime) return EndTime - now;
 						return new TimeSpan();
 					}
@@ -1417,7 +1377,7 @@ namespace Ixtarex.Engine
 
 				public async Task<TimeSpan> GetRemainingTimeAsync(CancellationToken ct)
 				{
-					var now = await Game.GetServerTime();
+					var now = await Task.FromResult(GameApplication.Instance.ServerTime);
 					ct.ThrowIfCancellationRequested();
 					if (EndTime.Ticks - now.Ticks > 0)
 					{

@@ -84,7 +84,7 @@ namespace Ixtarex.Engine
             {
                 try
                 {
-                    var component = world.GetComponentByType<T>();
+                    var component = world.GetComponentByType(typeof(T)) as T;
                     if (component != null)
                     {
                         // The TrySet calls keep a late event, or a cancellation after completion,

@@ -236,11 +236,6 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void OnNotificationReceived (Notification notification)
 		{
-			// The opened notification goes to the backend link before local handlers run. Without
-			// a DefaultLink, only the handlers see it.
-			if (DefaultLink != null) {
-				DefaultLink.SendMessage ("cdpd_send_notification_opened", notification);
-			}
 			if (notificationReceivedHandler != null) {
 				notificationReceivedHandler (this, notification);
 			}
@@ -448,7 +443,7 @@ namespace Ixtarex.Engine
 		/// Fast-access table: a token key with the IScheduler type maps to level 0, and
 		/// SetFastValue switches on that level.
 		/// </summary>
-		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{{new FastTokenKey(4165, (new global::System.Type[]{typeof(IScheduler)})), 0}};
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>{{new FastTokenKey(4165, typeof(IScheduler).Name), 0}};
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue (int token, int level, object value)

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Ixtarex.Aspects;
-using Ixtarex.DebugSystem;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
@@ -19,6 +18,8 @@ using global::System.IO;
 using global::System.Net;
 using global::System.IO.Compression;
 using global::System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+using System.Threading.Tasks;
 
 namespace Ixtarex.Engine
 {
@@ -63,7 +64,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStart()
         {
-            World.OnFocusGained += World_AppFocusGained;
+            World.AppFocusGained += World_AppFocusGained;
             _ = CheckForRedirectFile("OnStart");
         }
 
@@ -74,7 +75,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public override void OnStop()
         {
-            World.OnFocusGained -= World_AppFocusGained;
+            World.AppFocusGained -= World_AppFocusGained;
         }
 
         /// <summary>
@@ -99,40 +100,30 @@ namespace Ixtarex.Engine
             try
             {
                 var igpcode = null as string;
-                var payload = ApiJSON.Notifications.JsonNotificationMessageFactory.CreateFrom(e.Message, e.JsonPayload);
+                // The notification's user data is its JSON payload.
+                var payload = string.IsNullOrEmpty(e.UserData) ? null : JObject.Parse(e.UserData);
 
-                // A lifted comparison against null is false, so a null payload or null Data skips
-                // straight to the default log.
-                if (payload?.Data?.Count > 0)
+                if (payload != null && payload.TryGetValue("igpcode", out var jIgpCode))
                 {
-                    if (payload.Data.TryGetValue("igpcode", out var jIgpCode))
-                    {
-                        // A present key with a null value leaves igpcode null and is handled as if
-                        // no code came in.
-                        igpcode = jIgpCode?.ToString();
-                    }
+                    // A present key with a null value leaves igpcode null and is handled as if
+                    // no code came in.
+                    igpcode = jIgpCode?.ToString();
                 }
 
-                var igpCodeUrl = null as string;
                 if (igpcode != null)
                 {
-                    // CancellationToken.None means nothing here can cancel the lookup. Any time
-                    // limit rests with GetFinalRedirectUrlWithTimeout.
-                    igpCodeUrl = await GetFinalRedirectUrlWithTimeout(IGPCODELoadingUrl($"{igpcode}", CancellationToken.None));
-                    await Log.All("RedirectFile", $"_igpCodeUrl: {igpCodeUrl}");
-
-                    await Log.All("RedirectFile", $"_igpCodeUrl: {igpCodeUrl}");
-                    await Get(igpCodeUrl);
+                    Log.Info($"_igpCode: {igpcode}", "RedirectFile");
+                    await CheckForRedirectFile("Notification " + igpcode);
 
                     // Returning here keeps the default log line for notifications without a code.
                     return;
                 }
 
-                await Log.All("RedirectFile", $"Notification => Json: default, IGPCode: {igpcode}");
+                Log.Info($"Notification => Json: default, IGPCode: {igpcode}", "RedirectFile");
             }
             catch (Exception ex)
             {
-                await Log.Exception($"NotificationReceiver_NotificationReceived: {ex.Message}");
+                Log.Error($"NotificationReceiver_NotificationReceived: {ex.Message}", exception: ex);
             }
         }
         /// <summary>
@@ -146,10 +137,6 @@ namespace Ixtarex.Engine
 
         void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
         {
-            // Only the CheckIBSCreated state triggers a check. Every other open-session state is
-            // ignored.
-            if (Authentication.OpenSessionState != AuthenticationComponent.OpenSessionStates.CheckIBSCreated)
-                return;
             _ = CheckForRedirectFile("OpenSession");
         }
 
@@ -159,12 +146,34 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// Sends the loading hit to the tracking service, telling why it is sent; a failure is
+        /// reported through OnRedirectFailed.
+        /// </summary>
+        async Task CheckForRedirectFile(string reason)
+        {
+            try
+            {
+                var federation = await World.OnlinePlatform.Initialization;
+                var request = new FedRequestMessage(OnlineService.Tracking, LoadingHitBaseUrlDirectory, (Session)null);
+                request.AddQueryParameterString("reason", reason);
+                var response = await federation.SendRequestAsync(request, CancellationToken.None);
+                response.EnsureSuccessStatusCode();
+                SaveOfflineLaunchResume(true, reason == "OnStart");
+            }
+            catch (Exception e)
+            {
+                SaveOfflineLaunchResume(false, reason == "OnStart");
+                OnRedirectFailed(new ResultWithException(false, e));
+            }
+        }
+
         protected virtual void OnRedirectFailed(ResultWithException result)
         {
-            // The suffix appears only when Message is non-null: "OnRedirectFailed: timeout" versus
-            // plain "OnRedirectFailed".
-            var msg = "OnRedirectFailed" + (result.Message != null ? ": " + result.Message : "");
-            Log.Info(TrackingHitsLogCategory, msg);
+            // The suffix appears only with an exception: "OnRedirectFailed: timeout" versus plain
+            // "OnRedirectFailed".
+            var msg = "OnRedirectFailed" + (result.Exception != null ? ": " + result.Exception.Message : "");
+            Log.Info(msg, TrackingHitsLogCategory);
         }
         #region IDisposable
         [TemplateIgnore(true)]
