@@ -647,8 +647,7 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The first match wins, so the order of these checks decides the format of any type that
-        /// matches more than one. IsSubclassOf is strict: the RPC type itself falls through to
-        /// ObjectSerializer.
+        /// matches more than one.
         /// </summary>
         private void WriteObject(object value, Type type, int? bits)
         {
@@ -709,7 +708,7 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new KeyValuePairSerializer();
                 }
-                else if (type == typeof(Type))
+                else if (typeof(Type).IsAssignableFrom(type))
                 {
                     objectSerializer = new TypeSerializer();
                 }
@@ -757,7 +756,7 @@ namespace Ixtarex.Engine
                 {
                     objectSerializer = new UnresolvedGameObjectSerializer();
                 }
-                else if (type.IsSubclassOf(typeof(Ixtarex.Engine.RPC)))
+                else if (typeof(Ixtarex.Engine.RPC).IsAssignableFrom(type))
                 {
                     objectSerializer = new RPCSerializer();
                 }
@@ -931,7 +930,8 @@ namespace Ixtarex.Engine
             for (int i = 0; i < length; ++i)
             {
                 bool verified = Length + i <= Capacity * bitsPerByte;
-                Log.Assert(verified, "Memory allocation failed");
+                if (!verified)
+                    Log.Error("Memory allocation failed");
                 if (verified)
                 {
                     int bit = (buffer[(aligned ? i : length - i) / bitsPerByte] >> ((int)(aligned ? i : length - i) & ((bitsPerByte)-1))) & (0x1);
@@ -958,7 +958,8 @@ namespace Ixtarex.Engine
 
             int bitsRead = System.Math.Min(length, bufferSize * bitsPerByte);
             bool verified = bitsRead <= readableBits;
-            Log.Assert(verified, "Not enough bits remaining in bitstream.");
+            if (!verified)
+                Log.Error("Not enough bits remaining in bitstream.");
             if (verified)
             {
                 segment.Bits = streamBuffer;
@@ -987,7 +988,8 @@ namespace Ixtarex.Engine
 
             int bitsRead = System.Math.Min(length, bufferSize * bitsPerByte);
             bool verified = bitsRead <= readableBits;
-            Log.Assert(verified, "Not enough bits remaining in bitstream.");
+            if (!verified)
+                Log.Error("Not enough bits remaining in bitstream.");
             if (verified)
             {
                 segment.Bits = streamBuffer;
