@@ -161,7 +161,77 @@ namespace Ixtarex.Engine
             return color;
         }
 
+        /// <summary>
+        /// The technique a material is drawn with until another is chosen.
+        /// </summary>
+        public const string DefaultTechnique = "Default";
+
+        /// <summary>
+        /// The value of a parameter as the engine's material holds it, by the type the engine
+        /// reports for it; null when the material has no such parameter.
+        /// </summary>
+        public object GetValue(string name)
+        {
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id == -1)
+                return null;
+
+            unsafe
+            {
+                switch (Material_GetValueType_private(Handle, id))
+                {
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_INT:
+                        return Material_GetValueInt_private(Handle, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_FLOAT:
+                        return Material_GetValueFloat_private(Handle, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR2:
+                        Vector2 vector2;
+                        Material_GetValueVector2_private(Handle, id, (IntPtr)(&vector2));
+                        return vector2;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR3:
+                        Vector3 vector3;
+                        Material_GetValueVector3_private(Handle, id, (IntPtr)(&vector3));
+                        return vector3;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_MATRIX4:
+                        return Material_GetValueMatrix4_private(Handle, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_COLOR:
+                        Color color;
+                        Material_GetValueColor_private(Handle, id, (IntPtr)(&color));
+                        return color;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_COLOR32:
+                        Color32 color32;
+                        Material_GetValueColor32_private(Handle, id, (IntPtr)(&color32));
+                        return color32;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_TEXTURE:
+                        IntPtr texture = Material_GetValueTexture_private(Handle, id);
+                        return texture == IntPtr.Zero ? null : new Texture(texture);
+                    default:
+                        return null;
+                }
+            }
+        }
+
+        public void SetParameter(string name, int value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
         public void SetParameter(string name, float value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Vector2 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Vector4 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Matrix4 value)
         {
             GetParameter(name).SetValue(value);
         }
@@ -1248,8 +1318,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector4_private(IntPtr material, int id, Ixtarex.Engine.Vector4 value)
         {
+            // The native matrix setter reads a whole matrix: the buffer is matrix-sized, with the
+            // vector in its first row.
             IntPtr valueP;
-            valueP = Marshal.AllocHGlobal(Marshal.SizeOf(value));
+            valueP = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Matrix4)));
             Marshal.StructureToPtr(value, valueP, false);
             Material_SetValueMatrix4_private0(material, id, valueP);
             Marshal.FreeHGlobal(valueP);

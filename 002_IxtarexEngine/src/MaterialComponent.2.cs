@@ -3,6 +3,7 @@ namespace Ixtarex.Engine
 	using System;
 	using System.ComponentModel;
 	using System.Collections.Generic;
+	using System.Linq;
 	using Ixtarex.Sequences;
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
@@ -65,6 +66,52 @@ namespace Ixtarex.Engine
 			SetParameterValue(name, value);
 		}
 
+		/// <summary>
+		/// The parameters set on this component, and the material's own once it is loaded.
+		/// </summary>
+		public IEnumerable<string> GetPropertyNames()
+		{
+			IEnumerable<string> names = parameters != null ? parameters.Keys : Enumerable.Empty<string>();
+			return material != null ? names.Union(material.Parameters.Keys) : names;
+		}
+
+		/// <summary>
+		/// Any name can be set: it is kept until a material with that parameter is loaded.
+		/// </summary>
+		public bool ProvidesAllUnknownProperties()
+		{
+			return true;
+		}
+
+		public bool HasProperty(string name)
+		{
+			return GetPropertyNames().Contains(name);
+		}
+
+		public Type GetPropertyType(string name)
+		{
+			return GetPropertyValue(name)?.GetType();
+		}
+
+		/// <summary>
+		/// The value as the engine's material holds it once loaded; before that, the value set
+		/// here.
+		/// </summary>
+		public object GetPropertyValue(string name)
+		{
+			object value = null;
+			if (material != null && material.Parameters.ContainsKey(name))
+				return material.GetValue(name);
+			if (parameters != null)
+				parameters.TryGetValue(name, out value);
+			return value;
+		}
+
+		public IEnumerable<Attribute> GetPropertyAttributes(string name)
+		{
+			return Enumerable.Empty<Attribute>();
+		}
+
 		#endregion
 
 		#region Private methods
@@ -99,39 +146,31 @@ namespace Ixtarex.Engine
 		{
 			if (value is Vector4) 
 			{
-				material.SetFloat4(name, (Vector4)value);
+				material.SetParameter(name, (Vector4)value);
 			} 
 			else if (value is Vector3) 
 			{
-				material.SetFloat3(name, (Vector3)value);
+				material.SetParameter(name, (Vector3)value);
 			} 
 			else if (value is Vector2) 
 			{
-				material.SetFloat2(name, (Vector2)value);
-			} 
-			else if (value is Matrix3) 
-			{
-				material.SetMatrix3(name, (Matrix3)value);
+				material.SetParameter(name, (Vector2)value);
 			} 
 			else if (value is Matrix4) 
 			{
-				material.SetMatrix4(name, (Matrix4)value);
+				material.SetParameter(name, (Matrix4)value);
 			} 
-			else if (value is Texture2D) 
+			else if (value is Texture) 
 			{
-				material.SetTexture2D(name, (Texture2D)value);
-			} 
-			else if (value is TextureCube) 
-			{
-				material.SetTextureCube(name, (TextureCube)value);
+				material.SetParameter(name, (Texture)value);
 			} 
 			else if (value is float) 
 			{
-				material.SetFloat(name, (float)value);
+				material.SetParameter(name, (float)value);
 			} 
 			else if (value is int) 
 			{
-				material.SetInt(name, (int)value);
+				material.SetParameter(name, (int)value);
 			} 
 		}
 		
@@ -222,6 +261,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void ApplyMaterial()
 		{
+			Create();
 			if (material == null)
 				return;
 			if (applyTechniqueOnCreate)
@@ -231,59 +271,15 @@ namespace Ixtarex.Engine
 			applyParametersOnCreate = false;
 			ApplyParameters();
 
-			// rebind to parent node when material is applied
-			GameObject gameObject;
-			// Relies on GameObject converting to bool; a false result skips rebinding entirely.
-			if (gameObject = GameObject as GameObject)
+			// rebind to the mesh when the material is applied: the mesh of this object, or of the
+			// nearest ancestor that has one, draws every buffer with it.
+			GameObject root = ColladaRoot;
+			if (root != null)
 			{
-				MeshGeometryComponent meshGeometryComponent;
-				
-				if ((meshGeometryComponent = gameObject.GetComponent<MeshGeometryComponent>()))
+				MeshComponent mesh = root.Components.OfType<MeshComponent>().First();
+				for (int i = 0; i < mesh.MaterialCount; i++)
 				{
-					// Rebinds only when this component is the mesh's override.
-					if (meshGeometryComponent.MaterialOverride == this)
-					{
-						meshGeometryComponent.MaterialOverride.BindToNode(meshGeometryComponent.Self);
-					}
-				}
-				else
-				{
-					// Otherwise walks up to the nearest ancestor that has a mesh, and stops there
-					// whether or not anything was bound.
-					GameObject ancestor = gameObject.Parent<GameObject>();
-					
-					while (ancestor)
-					{
-						if (meshGeometryComponent = ancestor.GetComponent<MeshGeometryComponent>())
-						{
-							MaterialComponent materialComponent;
-							
-							if ((materialComponent = meshGeometryComponent.MaterialOverride as MaterialComponent))
-							{
-								IColladaNodeComponent[] mgcComps = ancestor.GetComponents<IColladaNodeComponent>();
-								Material mat = materialComponent.Material;
-								if (mat != null)
-								{
-									// Uses BaseMaterialFile when it does not end with BaseFile,
-									// otherwise the material name. The result is compared with
-									// each sibling's BaseFile.
-									var materialName = (!mat.BaseMaterialFile.EndsWith(mat.BaseFile)) ? mat.BaseMaterialFile : mat.Name;
-									foreach (var comp in mgcComps)
-									{
-										MaterialComponent targetMatComp = comp as MaterialComponent;
-										// Components that have no material yet are bound as well.
-										if (targetMatComp && 
-											(targetMatComp.material == null || targetMatComp.material.BaseFile == materialName))
-										{
-											((IColladaNodeComponent)targetMatComp).BindToNode(meshGeometryComponent.Self);
-										}
-									}
-								}
-							}
-							break;
-						}
-						ancestor = ancestor.Parent<GameObject>();
-					}
+					mesh.SetMaterial(i, material.Handle);
 				}
 			}
 		}
@@ -291,25 +287,39 @@ namespace Ixtarex.Engine
 		#endregion
 
 		/// <summary>
-		/// Nearest GameObject, starting with this one, that has a MeshGeometryComponent, or null if
-		/// there is none.
+		/// Nearest GameObject, starting with this one, that has a MeshComponent, or null if there
+		/// is none.
 		/// </summary>
 		private GameObject ColladaRoot
 		{
 			get
 			{
-				GameObject root = GameObject as GameObject;
-				while (root != null && root.GetComponent<MeshGeometryComponent>() == null)
+				GameObject root = GameObject;
+				while (root != null && !root.Components.OfType<MeshComponent>().Any())
 				{
-					root = root.Parent<GameObject>();
+					root = root.Parent;
 				}
 				return root;
 			}
 		}
 
+		/// <summary>
+		/// Loads the material of FileName once, before its render states and parameters are set.
+		/// </summary>
+		private void Create()
+		{
+			if (material != null || string.IsNullOrEmpty(fileName))
+				return;
+
+			material = Material.Load(fileName);
+			if (material != null)
+				material.DataChanged += Material_DataChanged;
+		}
+
 		[FileName("Effect Library", "*.bdae")]
 		public string FileName
 		{
+			get { return fileName; }
 			set { fileName = value; }
 		}
 
@@ -322,7 +332,7 @@ namespace Ixtarex.Engine
 		[Category("Render States")]
 		public CullMode CullMode
 		{
-			set { Create(); }
+			set { Create(); if (material != null) material.CullMode = value; }
 		}
 
 		[Category("Render States")]
@@ -336,27 +346,27 @@ namespace Ixtarex.Engine
 		[VisibleIf("Advanced")]
 		public bool DepthTestEnabled
 		{
-			set { Create(); }
+			set { Create(); if (material != null) material.DepthTestEnabled = value; }
 		}
 
 		[Category("Render States")]
 		[VisibleIf("Advanced")]
 		public bool DepthWriteEnabled
 		{
-			set { Create(); }
+			set { Create(); if (material != null) material.DepthWriteEnabled = value; }
 		}
 
 		[Category("Render States")]
 		[VisibleIf("Advanced")]
 		public StencilMode Stencil
 		{
-			set { Create(); }
+			set { Create(); if (material != null) material.Stencil = value; }
 		}
 
 		[Category("Transparent Batching Optimization")]
 		public bool SortByMaterial
 		{
-			set { Create(); }
+			set { Create(); if (material != null) material.UserData.SortByMaterial = value; }
 		}
 
 		public Material Material

@@ -6,8 +6,6 @@ namespace Ixtarex.Engine
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
 	using Ixtarex.Sequences;
-	using Ixtarex.Engine.Inspector;
-	using Platform = Ixtarex.Util.Platform;
 	using Ixtarex.Aspects;
 	#pragma warning disable 108
 	partial class MaterialComponent : IFastAccess

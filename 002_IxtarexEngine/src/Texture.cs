@@ -474,6 +474,14 @@ namespace Ixtarex.Engine
             return glitchTexture == System.IntPtr.Zero ? null : new Texture(glitchTexture, true);
         }
 
+        /// <summary>
+        /// Wraps a texture that the engine holds (a material's), which it keeps.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal Texture(System.IntPtr glitchTexture) : this(glitchTexture, false)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected Texture(System.IntPtr glitchTexture, bool autoRelease)
         {

@@ -25,6 +25,14 @@ namespace glitch.video
 
     public enum E_SHADER_PARAMETER_VALUE_TYPE
     {
+        ESPVT_INT,
+        ESPVT_FLOAT,
+        ESPVT_VECTOR2,
+        ESPVT_VECTOR3,
+        ESPVT_MATRIX4,
+        ESPVT_COLOR,
+        ESPVT_COLOR32,
+        ESPVT_TEXTURE
     }
 
     public enum E_MATERIAL_TYPE
