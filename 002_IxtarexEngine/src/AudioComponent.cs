@@ -1,10 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.Aspects.Injections;
-using CouchAttribute = Ixtarex.Engine.Layout.CouchAttribute;
-using LayoutClientAttribute = Ixtarex.Engine.Layout.LayoutClientAttribute;
-using HideInInspectorAttribute = Ixtarex.Engine.Layout.HideInInspectorAttribute;
-using AliasAttribute = Ixtarex.Engine.Layout.AliasAttribute;
-using RemoteAttribute = Ixtarex.Engine.Layout.RemoteAttribute;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -40,16 +34,17 @@ namespace Ixtarex.Engine
                     }
 
                     if (emitter != null)
-                        Layout.Services.SoundService.Stop(emitter);
+                        emitter.Stop();
 
                     soundId = value;
-                    emitter = Layout.Services.SoundService.Play(soundId, go);
+                    emitter = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), soundId, go.WorldPosition);
+                    emitter.Play();
 
-                    // Play may return null. The stored volume is applied to the new emitter, so a
-                    // Volume set earlier is kept.
+                    // The stored volume is applied to the new emitter, so a Volume set earlier is
+                    // kept.
                     if (emitter != null)
                     {
-                        emitter.SetVolume(volume);
+                        emitter.SetVolume(volume, 0.0f);
                     }
                 }
             }
@@ -63,7 +58,7 @@ namespace Ixtarex.Engine
                 // The volume is stored even with no emitter, so the next sound uses it.
                 volume = value;
                 if (emitter != null)
-                    emitter.SetVolume(volume);
+                    emitter.SetVolume(volume, 0.0f);
             }
         }
 
@@ -77,8 +72,6 @@ namespace Ixtarex.Engine
         
         public void Stop()
         {
-            NetLog.Log();
-
             if (emitter != null)
             {
                 emitter.Stop();

@@ -10,20 +10,38 @@ namespace Ixtarex.Engine
 	public class PopSoundGroupSnapshotBlock : ActionBlock
 	{
 		string label;
-		private Connection inConnection;
-		private Connection outConnection;
-		private Connection labelConnection;
+		private Ixtarex.Sequences.Connection inConnection;
+		private Ixtarex.Sequences.Connection outConnection;
+		private Ixtarex.Sequences.Connection labelConnection;
 
 		public PopSoundGroupSnapshotBlock()
 		{
 		}
 
-		public override void Run(Connection input, IScriptContext context, RunResult result)
+		public override void Init()
 		{
+			inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
+			outConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("Out"));
+			labelConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Label"), label);
 		}
 
+		/// <summary>
+		/// Pops the snapshot named on the Label port.
+		/// </summary>
+		public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
+		{
+			VoxManager.PopGroupSnapshot(labelConnection.Value as string);
+		}
+
+		/// <summary>
+		/// The property is copied into the connection only while nothing is wired to it.
+		/// </summary>
 		void OnLabelChanged()
 		{
+			if (labelConnection != null && labelConnection.Connected == false)
+			{
+				labelConnection.Value = this.label;
+			}
 		}
 
 		[BlockProperty]

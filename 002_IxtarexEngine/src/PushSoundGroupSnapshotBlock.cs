@@ -11,9 +11,9 @@ namespace Ixtarex.Engine
 	public class PushSoundGroupSnapshotBlock : ActionBlock
 	{
 		private string label;
-		private Connection inConnection;
-		private Connection outConnection;
-		private Connection labelConnection;
+		private Ixtarex.Sequences.Connection inConnection;
+		private Ixtarex.Sequences.Connection outConnection;
+		private Ixtarex.Sequences.Connection labelConnection;
 
 		[BlockProperty]
 		public string Label
@@ -32,26 +32,29 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public override void Run(Connection input, IScriptContext context, RunResult result)
+		public override void Init()
 		{
-			if (Level.Current == null)
-			{
-				// Throws rather than skipping, so the sequence fails when no level is loaded.
-				throw new Exception(this.Name + " is supported only when running in a level. Make sure you run this on a GameObject in the scene or a child of it.");
-			}
+			inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
+			outConnection = AddControlPort(ControlType.Out, new Ixtarex.Sequences.Connection("Out"));
+			labelConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Label"), label);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Run(Ixtarex.Sequences.Connection input, IScriptContext context, RunResult result)
+		{
 			// Reads the connection, not the field, so a wired input takes precedence over the
 			// Label property.
-			var label = labelConnection.Read<string>(input, context);
-			Level.Current.SoundSnapshotsManager.Push(label);
+			var label = labelConnection.Value as string;
+			VoxManager.PushGroupSnapshot(label);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnLabelChanged()
 		{
 			// The property is copied into the connection only while nothing is wired to it.
-			if (labelConnection.IsConnected == false)
+			if (labelConnection != null && labelConnection.Connected == false)
 			{
-				labelConnection.SetValue(this.label);
+				labelConnection.Value = this.label;
 			}
 		}
 	}

@@ -44,7 +44,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				delayMin = value;
-				// Keeps delayMin <= delayMax so rand.Float gets an ordered range. Raising the
+				// Keeps delayMin <= delayMax so RandomFloat gets an ordered range. Raising the
 				// minimum above the maximum pulls the maximum up with it.
 				if( delayMin > delayMax ) delayMax = value;
 			}
@@ -89,9 +89,17 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// The first sound waits its delay like the next ones.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
+			rand = new Random();
+			if( noRepeatSounds == null )
+				noRepeatSounds = new Queue<SoundToTrigger>();
+			waitingTime = RandomFloat( delayMin, delayMax );
+			waiting = true;
 		}
 
 		public override void OnDeactivate()
@@ -107,13 +115,13 @@ namespace Ixtarex.Engine
 		{
 			// Distances are compared squared on the XZ plane, so height is ignored. radiusSQ is
 			// kept by the Radius setter.
-			isInsideRadius = GameOverseer.SoundDevice.HearingPosition.DistSQ( followGameObject.position.XZ ) < radiusSQ;
+			isInsideRadius = HearingDistanceSquared() < radiusSQ;
 
 			// waiting is set only by Emitter_Disposed. While the listener is outside the radius
 			// the countdown pauses rather than resets.
 			if( waiting && isInsideRadius )
 			{
-				waitingTime -= GameOverseer.Time.DeltaTime;
+				waitingTime -= World.DeltaTime.Seconds;
 				if( waitingTime < 0.0f )
 				{
 					PlayNext();
@@ -130,7 +138,7 @@ namespace Ixtarex.Engine
 		{
 			readyToPlaySounds.Clear();
 
-			float distSQ = GameOverseer.SoundDevice.HearingPosition.DistSQ( followGameObject.position.XZ );
+			float distSQ = HearingDistanceSquared();
 
 			// Make list of sounds that are not forbidden to play because no-repeat
 			bool IsValidSound( SoundToTrigger st )
@@ -139,7 +147,7 @@ namespace Ixtarex.Engine
 				// example, 2 and 10 accept distSQ from 4 up to but not including 100.
 				return st.DistanceMin * st.DistanceMin <= distSQ && st.DistanceMax * st.DistanceMax > distSQ && !noRepeatSounds.Contains( st );
 			}
-			sounds.Where( IsValidSound ).CopyTo( readyToPlaySounds );
+			readyToPlaySounds.AddRange( sounds.Where( IsValidSound ) );
 
 			//Drop the no-repeat forbidden
 			if( readyToPlaySounds.Count == 0 && sounds.Count > 0 )
@@ -147,7 +155,7 @@ namespace Ixtarex.Engine
 				// Every in-range sound was excluded by no-repeat, so the history is cleared and
 				// only the distance band is used. The list stays empty if nothing is in range.
 				noRepeatSounds.Clear();
-				sounds.Where( st => st.DistanceMin * st.DistanceMin <= distSQ && st.DistanceMax * st.DistanceMax > distSQ ).CopyTo( readyToPlaySounds );
+				readyToPlaySounds.AddRange( sounds.Where( st => st.DistanceMin * st.DistanceMin <= distSQ && st.DistanceMax * st.DistanceMax > distSQ ) );
 			}
 
 			// Chose randomly a sounds to be played in the latest list created
@@ -159,13 +167,13 @@ namespace Ixtarex.Engine
 			SoundEmitter emitter = null;
 			// Each sound owns a run of values as long as its weight. Weights 1 and 3 give a total
 			// of 4, and result 0 picks the first while 1 to 3 pick the second.
-			int randomResult = rand.Int( totalProb );
+			int randomResult = rand.Next( totalProb );
 			foreach( SoundToTrigger tp in readyToPlaySounds )
 			{
 				probIndex += tp.ProbabilityWeight;
 				if( randomResult < probIndex )
 				{
-					emitter = tp.Label.RequestSoundEmitter();
+					emitter = new SoundEmitter( World, new SoundEmitter.EmitterCreationToken(), tp.Label, followGameObject.WorldPosition );
 					noRepeatSounds.Enqueue( tp );
 					// Oldest entries leave first. A count of 0 keeps the history empty after each
 					// pick.
@@ -187,20 +195,39 @@ namespace Ixtarex.Engine
 			if( emitter == null )
 				return;
 
-			emitter.Volume = 1.0f;
-			emitter.Loop = 0;
+			emitter.SetVolume( 1.0f, 0.0f );
 
 			// Removing before adding keeps a single handler if the same emitter is handed out
-			// again.
+			// again. The emitter goes when its sound stops, which starts the next delay.
 			emitter.Disposed -= Emitter_Disposed;
 			emitter.Disposed += Emitter_Disposed;
+			emitter.DisposeOnStop = true;
+			emitter.Play();
 		}
 
 		private void Emitter_Disposed( SoundEmitter emitter )
 		{
 			// A fresh delay is drawn each time a played sound ends.
-			waitingTime = rand.Float( delayMin, delayMax );
+			waitingTime = RandomFloat( delayMin, delayMax );
 			waiting = true;
+		}
+
+		float RandomFloat( float min, float max )
+		{
+			return min + (float)rand.NextDouble() * ( max - min );
+		}
+
+		/// <summary>
+		/// The squared distance, on the XZ plane, from the sound listener to the followed object;
+		/// with no listener nothing is within hearing.
+		/// </summary>
+		float HearingDistanceSquared()
+		{
+			var listener = World.CurrentSoundListener;
+			if( listener == null )
+				return float.MaxValue;
+			Vector3 offset = listener.GameObject.WorldPosition - followGameObject.WorldPosition;
+			return offset.X * offset.X + offset.Z * offset.Z;
 		}
 
 		public class SoundToTrigger

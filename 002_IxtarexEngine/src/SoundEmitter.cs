@@ -296,8 +296,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnStateChanged(SoundEmitter.SoundEmitterStateType state)
 		{
+			State = state;
 			StateChanged?.Invoke(this, new SoundEmitterStateChangeEventArgs(state));
 		}
+
+		/// <summary>
+		/// The state native code last reported; fading in until it reports one.
+		/// </summary>
+		public SoundEmitter.SoundEmitterStateType State { get; private set; } = SoundEmitterStateType.FadingIn;
 
 		public event EventHandler<SoundEmitter.SoundEmitterStateChangeEventArgs> StateChanged;
 		private event EventHandler<SoundEmitter.SoundEmitterStateChangeEventArgs> stateChanged

@@ -40,16 +40,16 @@ namespace Ixtarex.Engine
 		{
 			// A dispose arriving while a stop is pending is recorded as STOPPED.
 			if( mustDispose )
-				currentState = SoundEmitter.SoundEmitterStateType.STOPPED;
+				currentState = SoundEmitter.SoundEmitterStateType.Stopped;
 		}
 
 		void SoundEmitter_StateChanged( object sender, SoundEmitter.SoundEmitterStateChangeEventArgs e )
 		{
-			// Any transition out of STARTING clears mustDispose.
-			if( e.oldState == SoundEmitter.SoundEmitterStateType.STARTING )
+			// Any transition out of fading in (starting) clears mustDispose.
+			if( currentState == SoundEmitter.SoundEmitterStateType.FadingIn )
 				mustDispose = false;
 
-			currentState = SoundEmitter.State;
+			currentState = e.State;
 		}
 
 		/// <summary>
@@ -58,7 +58,7 @@ namespace Ixtarex.Engine
 		public override void OnStart()
 		{
 			// StateChanged is subscribed only while the emitter is still starting.
-			if( SoundEmitter.State == SoundEmitter.SoundEmitterStateType.STARTING )
+			if( SoundEmitter.State == SoundEmitter.SoundEmitterStateType.FadingIn )
 			{
 				mustDispose = false;
 				SoundEmitter.StateChanged += SoundEmitter_StateChanged;
@@ -78,8 +78,8 @@ namespace Ixtarex.Engine
 
 		protected override void OnDestroy()
 		{
-			// An emitter still STARTING is not flagged for stopping here.
-			if( SoundEmitter.State != SoundEmitter.SoundEmitterStateType.STARTING )
+			// An emitter still fading in (starting) is not flagged for stopping here.
+			if( SoundEmitter.State != SoundEmitter.SoundEmitterStateType.FadingIn )
 				mustDispose = true;
 		}
 
@@ -90,9 +90,8 @@ namespace Ixtarex.Engine
 			// The stop is requested only in these states. In any other state mustDispose stays set
 			// and is checked again every post-update.
 			if( mustDispose &&
-				( currentState == SoundEmitter.SoundEmitterStateType.RUNNING ||
-				currentState == SoundEmitter.SoundEmitterStateType.STOPPING ||
-				currentState == SoundEmitter.SoundEmitterStateType.LOCAL_STOPPING ) )
+				( currentState == SoundEmitter.SoundEmitterStateType.Playing ||
+				currentState == SoundEmitter.SoundEmitterStateType.FadingOut ) )
 			{
 				DisposeEmitter();
 			}
@@ -100,7 +99,7 @@ namespace Ixtarex.Engine
 
 		void DisposeEmitter()
 		{
-			SoundEmitter.RequestStop();
+			SoundEmitter.Stop();
 		}
 
 		/// <summary>
@@ -109,13 +108,10 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void UpdatePosition()
 		{
-			// Does nothing without a follow object or when the sound device is not a
-			// SoundEmittersDevice.
+			// Does nothing without a follow object.
 			if( FollowGameObject != null )
 			{
-				var emittersComp = GameOverseer.SoundDevice as SoundEmittersDevice;
-				if( emittersComp != null )
-					emittersComp.SetEmitterPosition( SoundEmitter, FollowGameObject.position, FollowGameObject.orientation );
+				SoundEmitter.SetPosition( FollowGameObject.WorldPosition );
 			}
 		}
 

@@ -24,7 +24,7 @@ namespace Ixtarex.Engine
 		public override void OnStart()
 		{
 			// Every start pushes one snapshot.
-			AudioManager.Instance.PushStoreSnapshot( snapshot );
+			VoxManager.PushGroupSnapshot( snapshot );
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace Ixtarex.Engine
 		{
 			// With PopOnStop false, the pushed snapshot stays after stop.
 			if( popOnStop )
-				AudioManager.Instance.PopRestoreSnapshot();
+				VoxManager.PopGroupSnapshot( snapshot );
 		}
 
 		string snapshot;
