@@ -11,7 +11,6 @@ namespace Ixtarex.Engine
     using System.Runtime.CompilerServices;
     using System.Threading;
     using Aspects;
-    using Ixtarex.Utilities;
     using Ixtarex.Util;
     using Templates;
 
@@ -66,11 +65,7 @@ namespace Ixtarex.Engine
             private static void TryBreakBeforeEvent(Component component, ComponentEventType eventType)
             {
                 if (debugBeforeEvent != null)
-                {
-                    var list = FastDelegateExtensions.GetList(debugBeforeEvent);
-                    foreach (var item in list)
-                        ((Action<Component, ComponentEventType>)item.Target)(component, eventType);
-                }
+                    debugBeforeEvent(component, eventType);
             }
 
             public static event Action<Component, ComponentEventType> DebugBeforeEvent
@@ -135,9 +130,6 @@ namespace Ixtarex.Engine
                 TryBreakBeforeEvent(c, ComponentEventType.EditorUpdate);
 #endif
                 c.OnEditorUpdate();
-#if !WINDOWS || NETFX_CORE
-                Actions.OnEditorUpdate(c);
-#endif
             };
 
             public static readonly Action<Component> ConstantUpdate = c =>
@@ -169,7 +161,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.BeforeRender);
 #endif
-                c.OnBeforeRender(Engine.Instance.GraphicsContext.RenderInfo);
+                c.OnBeforeRender(c.World.RenderInfo);
             };
 
             public static readonly Action<Component> Render = c =>
@@ -177,7 +169,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.Render);
 #endif
-                c.OnRender(Engine.Instance.GraphicsContext.RenderInfo);
+                c.OnRender(c.World.RenderInfo);
             };
 
             public static readonly Action<Component> Before3DRender = c =>
@@ -185,7 +177,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.Before3DRender);
 #endif
-                c.OnBefore3DRender(Engine.Instance.GraphicsContext.RenderInfo);
+                c.OnBefore3DRender(c.World.RenderInfo);
             };
 
             public static readonly Action<Component> After3DRender = c =>
@@ -193,7 +185,7 @@ namespace Ixtarex.Engine
 #if ENABLE_LOGGER
                 TryBreakBeforeEvent(c, ComponentEventType.After3DRender);
 #endif
-                c.OnAfter3DRender(Engine.Instance.GraphicsContext.RenderInfo);
+                c.OnAfter3DRender(c.World.RenderInfo);
             };
 
             public static readonly Action<Component> Stop = c =>
@@ -239,6 +231,7 @@ namespace Ixtarex.Engine
         ITemplateConverter templateConverter;
         string templateLayer;
         HashSet<TName> overrides = new HashSet<TName>();
+        ComponentLog log;
 
         public class ComponentLog
         {
@@ -252,27 +245,27 @@ namespace Ixtarex.Engine
             }
 
             [Conditional("ENABLE_LOGGER")]
-            public void Assert(bool test, string text = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Assert(this.dataRef, test, text, file, member, line);
+            public void Assert(bool test, string text = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Assert(test, text, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Debug(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Debug(this.dataRef, message, category, exception, file, member, line);
+            public void Debug(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Debug(message, category, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Debug<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Debug<T>(this.dataRef, message, category, exception, file, member, line);
+            public void Debug<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Debug(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Server(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Server(this.dataRef, message, category, exception, file, member, line);
+            public void Server(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Server(message, category, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Server<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Server<T>(this.dataRef, message, category, exception, file, member, line);
+            public void Server<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Server(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Info(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Info(this.dataRef, message, category, exception, file, member, line);
+            public void Info(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Info(message, category, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Info<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Info<T>(this.dataRef, message, category, exception, file, member, line);
+            public void Info<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Info(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Warning(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Warning(this.dataRef, message, category, exception, file, member, line);
+            public void Warning(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Warning(message, category, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Warning<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Warning<T>(this.dataRef, message, category, exception, file, member, line);
+            public void Warning<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Warning(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Error(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this.dataRef, message, category, exception, file, member, line);
+            public void Error(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, category, this.dataRef, exception, file, member, line);
             [Conditional("ENABLE_LOGGER")]
-            public void Error<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error<T>(this.dataRef, message, category, exception, file, member, line);
+            public void Error<T>(string message, string category = null, Exception exception = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error(message, category ?? typeof(T).Name, this.dataRef, exception, file, member, line);
         }
 
         /// <summary>
@@ -339,31 +332,30 @@ namespace Ixtarex.Engine
             get
             {
                 yield return this.GameObject;
-                foreach(Prefab prefab in this.GameObject.Parents)
-                    yield return prefab;
+                foreach(GameObject parent in this.GameObject.Parents)
+                    yield return parent;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void IEngineFriendComponent.Attach() { this.GroupTable.Attach(this.World.Bus); }
+        void IEngineFriendComponent.Attach() { this.World.AttachComponent(this); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void IEngineFriendComponent.Detach() { this.GroupTable.Detach(this.World.Bus); }
+        void IEngineFriendComponent.Detach() { this.World.DetachComponent(this); }
 
-        public World World { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public World World { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] internal set; }
 
         [Category("000.Component")]
         public bool Enabled
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return this.status.HasFlag(StatusFlags.Enabled); }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetStatus(StatusFlags.Enabled, value); }
         }
 
         [PassCheckSum]
-        public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal void OnLockedChanged() => (this as IEngineFriendComponent)?.OnLockedChanged();
+        public string Path { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.GameObject != null ? this.GameObject.Path + ":" + this.Name : this.Name; } }
 
         /// <summary>
         /// Is this component only for the current game.
@@ -402,6 +394,15 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnEditorUpdate() { }
+
+        /// <summary>
+        /// Called when the world pauses, and when it resumes.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnPause() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void OnResume() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void OnUpdate() { }
@@ -475,7 +476,7 @@ namespace Ixtarex.Engine
             var target = this.referenceChanged?.Target;
             if (target != null)
             {
-                this.referenceChanged.Invoke(target as IVolatileObject, newReference);
+                this.referenceChanged.Invoke(target as IVolatileObject, new ValueChangedEventArgs<object>(this, newReference));
             }
         }
         #endregion
@@ -600,7 +601,15 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
-            where T : RoutedEventArgs => (this.handlers ?? (this.handlers = new RoutedEventNodeHandlers())).RaiseEvent(routedEvent, args);
+            where T : RoutedEventArgs => RoutedEvents.RaiseEvent(this, routedEvent, args);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        IRoutedEventNodeHandlers IRoutedEventNode.GetRoutedEventNodeHandlers(bool create)
+        {
+            if (create && this.handlers == null)
+                this.handlers = new RoutedEventNodeHandlers();
+            return this.handlers;
+        }
 
         public CancellationToken CancellationToken
         {
@@ -635,21 +644,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeGroupTable()
         {
-            ComponentGroupTable table = this.GetType().GetCustomAttribute<ComponentGroupTableAttribute>(true)?.GroupTable
-                ?? this.GetType().GetCustomAttribute<EngineManagerAttribute>()?.GroupTable
-                ?? ComponentGroupTable.Default;
-
-            if (table.IsGroupMultiCluster)
-            {
-                GroupTable = null;
-                throw new InvalidOperationException("GroupTable can't be multicluster");
-            }
-            else
-            {
-                GroupTable = table;
-                if (!this.GroupTable.IsEmpty)
-                    GroupTable.Init(this);
-            }
+            // The table of this component's type in its world: the groups that take the type.
+            GroupTable = this.World?.GetGroupTable(this.GetType());
         }
 
         public ComponentGroupTable GroupTable
@@ -663,20 +659,20 @@ namespace Ixtarex.Engine
 
         #region Log
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LogGeneric([CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this, "Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", null, file, member, line);
+        private void LogGeneric([CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error("Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", this, null, file, member, line);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void LogGeneric(Exception ex, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this, $"Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", ex, file, member, line);
+        protected void LogGeneric(Exception ex, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error($"Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", this, ex, file, member, line);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void LogGeneric(string message = null, Exception ex = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => FpsWatcher.Log.Error(this, $"Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", ex, file, member, line);
+        protected void LogGeneric(string message = null, Exception ex = null, [CallerFilePath] string file = "", [CallerMemberName] string member = "", [CallerLineNumber] int line = 0) => global::Ixtarex.Log.Error($"Your are using Component.LogGeneric! Edit your LogConfig so it doesn't appear again", "Ixtarex.Unknown", this, ex, file, member, line);
 
 
         /// <summary>
-        /// Contains methods that will add logs to FpsWatcher.Log
+        /// Contains methods that will add logs to Log
         /// </summary>
         [PassCheckSum]
-        public ComponentLog Log { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public ComponentLog Log { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.log ?? (this.log = new ComponentLog(this)); } }
         #endregion
 
         #region Internal functions
@@ -702,6 +698,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnActiveChanged()
         {
+            this.World?.OnGroupComponentActiveChanged(this);
             if (this.Active)
                 Events.Activate.Invoke(this);
             else
@@ -715,10 +712,7 @@ namespace Ixtarex.Engine
 
             this.SetStatus(StatusFlags.Created, true);
             this.source = null;
-#if !WINDOWS || NETFX_CORE
-            if (Tools.Instance?.DataManager == null)
-#endif
-                Events.Create(this);
+            Events.Create(this);
 
             if (this.Name == null)
                 this.Name = this.GetType().Name;
@@ -736,10 +730,7 @@ namespace Ixtarex.Engine
             this.destroying = null;
             this.DetachFromObject();
             this.SetStatus(StatusFlags.Destroyed, true);
-#if !WINDOWS || NETFX_CORE
-            if (Tools.Instance?.DataManager == null)
-#endif
-                Events.Destroy(this);
+            Events.Destroy(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -855,8 +846,7 @@ namespace Ixtarex.Engine
                 {
                     defaultTobj = new TObject
                     {
-                        [nameof(Component.Name)] = typeof(Component).IsEquivalentTo(this.GetType()) ? null : this.GetType().Name,
-                        [nameof(ISerializableComponent.GroupTable)] = this.GroupTable != null ? this.GroupTable.ToTemplate() : new TValue("NoUpdate")
+                        [nameof(Component.Name)] = TObject.From(typeof(Component).IsEquivalentTo(this.GetType()) ? null : this.GetType().Name)
                     };
                     defaultTemplates.AddOrUpdate(dt, defaultTobj, (k, v) => defaultTobj);
                 }
@@ -872,7 +862,7 @@ namespace Ixtarex.Engine
 
                     foreach(var kvp in defaultTobj)
                     {
-                        this.template[kvp.Key] = kvp.Value;
+                        this.template[kvp.Name] = kvp;
                     }
 
                     if (extensions != null)
@@ -901,7 +891,11 @@ namespace Ixtarex.Engine
             this.Notify(args.NewFlags.HasFlag(StatusFlags.Enabled), $"{nameof(this.Enabled)}");
         }
 
-        void IFastAccess.SetFastValue(int token, int level, object value)
+        /// <summary>
+        /// Public and virtual, so a subclass that lists IFastAccess again reaches it through base.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void SetFastValue(int token, int level, object value)
         {
             switch(token)
             {
@@ -916,6 +910,37 @@ namespace Ixtarex.Engine
                     break;
                 }
             }
+        }
+            /// <summary>
+        /// The member that SetFastValue sets under the same token and level; null for any other.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual object GetFastValue(int token, int level)
+        {
+            if (token == 0x7445 && level == 0x2e5f65)
+                return this.Name;
+            return null;
+        }
+
+        /// <summary>
+        /// Takes the component off its game object's list, which detaches it from the world.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void DetachFromObject()
+        {
+            if (this.GameObject != null)
+                ((IEngineFriendObject)this.GameObject).DetachComponent(this);
+        }
+
+        /// <summary>
+        /// Told by the component list it joins or leaves: the owner is the game object of the
+        /// list, null once the component is off it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnNotifyParent(IComponentCollectionObserver owner)
+        {
+            this.GameObject = owner as GameObject;
+            this.source = null;
         }
     }
 }

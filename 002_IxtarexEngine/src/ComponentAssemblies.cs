@@ -1,4 +1,3 @@
-using Ixtarex.Runner.Core;
 using System;
 using System.Collections.Generic;
 using System.Collections.Concurrent;
@@ -7,9 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Diagnostics;
 using System.IO.Compression;
-using Ixtarex.Runner.Core.VersionControl;
 using System.ComponentModel;
-using Ixtarex.CustomOP;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 
@@ -43,15 +40,11 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                // Assemblies load on demand only in editor play mode. Elsewhere the list is
-                // returned as it stands, and it stays empty until ReloadGameAssembly is called.
-                if (EngineInfo.InEditorPlayMode)
-                {
-                    // An empty list means nothing has loaded yet. With no configured assemblies it
-                    // stays empty, so each read reloads and raises the events again.
-                    if (gameAssemblies.Count == 0)
-                        ReloadGameAssembly();
-                }
+                // Assemblies load on demand. An empty list means nothing has loaded yet. With no
+                // configured assemblies it stays empty, so each read reloads and raises the
+                // events again.
+                if (gameAssemblies.Count == 0)
+                    ReloadGameAssembly();
                 return gameAssemblies;
             }
         }
@@ -118,6 +111,29 @@ namespace Ixtarex.Engine
                 // repeat the reflection, and possibly a reload, on every pass.
                 return exportedTypes.ToArray();
             }
+        }
+
+        /// <summary>
+        /// The game assemblies are project references of the program, so they sit beside it and
+        /// load by name.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Assembly LoadProjAssembly(GameAssemblyInfo info)
+        {
+            return Assembly.Load(new AssemblyName(info.AssemblyName));
+        }
+
+        /// <summary>
+        /// The exported types of the assembly in the namespace, or in the default namespace the
+        /// configuration gives the assembly (the game's own components), sub-namespaces included.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static IEnumerable<Type> GetTypesFromAssembly(string ns, Assembly assembly)
+        {
+            string defaultNamespace = AssemblyInfos.FirstOrDefault(info => info.AssemblyName == assembly.GetName().Name)?.DefaultNamespace;
+            Func<string, bool> inNamespace = n => n != null && ((n == ns || n.StartsWith(ns + ".")) ||
+                (defaultNamespace != null && (n == defaultNamespace || n.StartsWith(defaultNamespace + "."))));
+            return assembly.GetExportedTypes().Where(t => inNamespace(t.Namespace));
         }
 
         #endregion
@@ -233,6 +249,19 @@ namespace Ixtarex.Engine
             public bool DoNotRecompile { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
             public string BuildPlatform { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
             public string DefaultNamespace { [MethodImpl(MethodImplOptions.NoInlining)] private set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+            /// <summary>
+            /// The assembly loaded for this entry; null before the first load.
+            /// </summary>
+            public Assembly Assembly
+            {
+                [MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    Assembly assembly;
+                    return cachedAssemblies.TryGetValue(AssemblyName, out assembly) ? assembly : null;
+                }
+            }
 
         }
 

@@ -41,6 +41,19 @@ namespace Ixtarex.Engine
             Ordered = options.HasFlag(ComponentGroupOptions.Ordered);
             KeyObject = key;
             World = world;
+            orderedComponents = new OrderedSet<Component>(new GameObject.ComponentSceneOrderComparer());
+            unorderedComponents = new UnorderedSet<Component>();
+        }
+
+        /// <summary>
+        /// A group of the components of all the types given (a type, its subtypes, or the
+        /// implementers of an interface), not yet of any world: a world takes in its own group of
+        /// the same key when it is given this one (IComponentSystem.Group).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        public static ComponentGroup Create(params Type[] types)
+        {
+            return new ComponentGroup(null, type => types.All(t => t.IsAssignableFrom(type)), types, ComponentGroupOptions.None);
         }
 
         /// <summary>
@@ -59,7 +72,7 @@ namespace Ixtarex.Engine
                 // of the call.
                 if (ActiveOnly)
                 {
-                    components = components.Where(component => component.IsActive);
+                    components = components.Where(component => component.Active);
                 }
 
                 foreach (var component in components)
@@ -72,6 +85,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal void OnComponentAdded(Component component)
         {
+            // An active-only group takes the component once it is active; a component already
+            // in the group is not added twice.
+            if (ActiveOnly && !component.Active)
+                return;
+            if (!(Ordered ? orderedComponents.Add(component) : unorderedComponents.Add(component)))
+                return;
+
             // With no subscriber the delegate field is null, so the call is skipped rather than
             // throwing.
             if (componentAdded != null)
@@ -83,10 +103,37 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal void OnComponentRemoved(Component component)
         {
+            if (!(Ordered ? orderedComponents.Remove(component) : unorderedComponents.Remove(component)))
+                return;
+
             if (componentRemoved != null)
             {
                 componentRemoved(component, this);
             }
+        }
+
+        /// <summary>
+        /// An active-only group follows a change of the component's active state.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal void UpdateMembership(Component component)
+        {
+            if (!ActiveOnly)
+                return;
+            if (component.Active)
+                OnComponentAdded(component);
+            else
+                OnComponentRemoved(component);
+        }
+
+        /// <summary>
+        /// Empties the group; the removed events are not raised.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.AggressiveInlining)]
+        internal void Clear()
+        {
+            orderedComponents.Clear();
+            unorderedComponents.Clear();
         }
 
         public IEnumerable<Component> Components
@@ -261,5 +308,26 @@ namespace Ixtarex.Engine
                 this.activeOnly = activeOnly;
             }
         }
+    }
+
+    /// <summary>
+    /// How a group keeps its components.
+    /// </summary>
+    [Flags]
+    public enum ComponentGroupOptions
+    {
+        None = 0,
+        /// <summary>
+        /// Only the components that are active.
+        /// </summary>
+        ActiveOnly = 1,
+        /// <summary>
+        /// Filled with the world's components when made.
+        /// </summary>
+        Permanent = 2,
+        /// <summary>
+        /// Kept in scene order.
+        /// </summary>
+        Ordered = 4,
     }
 }

@@ -70,8 +70,8 @@ namespace Ixtarex.Engine
             private set
             {
                 type = value;
-                // Components of dynamic or delegate types never join any group.
-                isUngroupableComponent = typeof(DynamicComponent).IsAssignableFrom(type) || typeof(System.Delegate).IsAssignableFrom(type);
+                // Components of delegate types never join any group.
+                isUngroupableComponent = typeof(System.Delegate).IsAssignableFrom(type);
             }
         }
 
@@ -85,6 +85,9 @@ namespace Ixtarex.Engine
                 world = value;
                 world.ComponentGroupAdded += World_ComponentGroupAdded;
                 world.ComponentGroupRemoved += World_ComponentGroupRemoved;
+                // The groups the world made before this table are taken in as well.
+                foreach (var group in world.Groups)
+                    World_ComponentGroupAdded(group);
             }
         }
 

@@ -203,8 +203,6 @@ namespace Ixtarex.Engine
 				var item = new WorkItem(callback, state, reset);
 				if (WorkItemAdded != null)
 					WorkItemAdded();
-                HorsePowerExternalEvent.schedule(reset.Wait);
-                HorsePowerExternalEvent.Release();
 				delayedWorkItems.Enqueue(item);
 			}
 			else
@@ -213,8 +211,6 @@ namespace Ixtarex.Engine
 				workItems.Enqueue(new WorkItem(callback, state, resetEvent));
 				if (WorkItemAdded != null)
 					WorkItemAdded();
-				HorsePowerExternalEvent.schedule(resetEvent.Wait);
-				HorsePowerExternalEvent.Release();
 			}
 		}
 

@@ -1,19 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.IO.Compression;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Threading;
 
 using Ixtarex.Collections;
-using Ixtarex.Engine.Integration;
-using Ixtarex.OnlinePlatform.Federation;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.Util.Json;
 using Math = Ixtarex.Engine.Math;
-using FileSystem = Ixtarex.Engine.FS;
 
 using Ixtarex.OnlinePlatform;
 
@@ -306,7 +304,7 @@ namespace Ixtarex.Engine
 
 		private GameDefinitionComponent defs;
 		public GameDefinitionComponent Defs
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return defs; } }
 
 		private GameObject gameDefinition;
 		public int Age
@@ -591,15 +589,23 @@ namespace Ixtarex.Engine
 			get { return instance; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ instance = value; }
 		}
 
 		private World world;
+		/// <summary>
+		/// The active world: the one native renders and plays.
+		/// </summary>
 		public World World
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return world; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
-			{ }
+			{
+				world = value;
+				ActiveWorld = value != null ? ((INativeReference)value).Self : IntPtr.Zero;
+			}
 		}
 
 		private World gameDefinitionWorld;
@@ -608,7 +614,7 @@ namespace Ixtarex.Engine
 			get { return gameDefinitionWorld; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ gameDefinitionWorld = value; }
 		}
 
 		/// <summary>
@@ -616,7 +622,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private readonly GameSynchronizationContext context;
 		public GameSynchronizationContext Context
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return context; } }
 
 		public ObservableList<World> Worlds;
 
@@ -625,11 +631,15 @@ namespace Ixtarex.Engine
 			get { return gameDefinition; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ gameDefinition = value; }
 		}
 
+		private GameObject settings;
+		/// <summary>
+		/// The "Settings" object of the game definition, holding the settings components.
+		/// </summary>
 		public GameObject Settings
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return settings; } }
 
 		private string rootPath;
 		public string RootPath
@@ -637,11 +647,14 @@ namespace Ixtarex.Engine
 			get { return rootPath; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ rootPath = value; }
 		}
 
+		/// <summary>
+		/// The first data path: the "Data" folder under the root.
+		/// </summary>
 		public string DataPath
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return dataPathInfos[0].DataPath; } }
 
 		private string rootPathLeaf;
 		public string RootPathLeaf
@@ -670,7 +683,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private readonly Thread gameApplicationThread;
 		public Thread GameApplicationThread
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return gameApplicationThread; } }
 
 		/// <summary>
 		/// Written out in full because both System.Threading and Ixtarex.Util are imported, which
@@ -688,11 +701,27 @@ namespace Ixtarex.Engine
 			get { return dataPathInfos; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ dataPathInfos = value; }
 		}
 
 		public IEnumerable<string> DataPaths
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return dataPathInfos.Select(info => info.DataPath); } }
+
+		/// <summary>
+		/// The file of that name (or relative path) in the first data path that holds it, as a
+		/// full path; an existing absolute path is given back; null when no data path has it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static string FindDataFile(string name)
+		{
+			if (string.IsNullOrEmpty(name))
+				return null;
+			if (Path.IsPathRooted(name))
+				return File.Exists(name) ? name : null;
+			if (instance == null)
+				return null;
+			return instance.DataPaths.Select(path => Path.Combine(path, name)).FirstOrDefault(File.Exists);
+		}
 
 		private Arguments args;
 		public Arguments Args
@@ -700,7 +729,7 @@ namespace Ixtarex.Engine
 			get { return args; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ args = value; }
 		}
 
 		public string GameName
@@ -714,10 +743,10 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ worldAdded += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ worldAdded -= value; }
 		}
 
 		private ItemEventHandler<World> worldRemoved;
@@ -725,15 +754,19 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ worldRemoved += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ worldRemoved -= value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Destroy()
-		{ }
+		{
+			// The application and its worlds go; the process may build a new one afterwards.
+			if (instance != null)
+				instance.Dispose();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void GameApplication_Disposing()
@@ -746,7 +779,27 @@ namespace Ixtarex.Engine
 		[MonoTouch.MonoPInvokeCallback(typeof(Logger.LogFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void NativeLog(Logger.LogLevel logLevel, string category, string log)
-		{ }
+		{
+			// The engine's messages go to the same log as the managed ones, at their level.
+			switch (logLevel)
+			{
+				case Logger.LogLevel.Fatal:
+					Log.Fatal(log, category);
+					break;
+				case Logger.LogLevel.Error:
+					Log.Error(log, category);
+					break;
+				case Logger.LogLevel.Warning:
+					Log.Warning(log, category);
+					break;
+				case Logger.LogLevel.Info:
+					Log.Info(log, category);
+					break;
+				default:
+					Log.Debug(log, category);
+					break;
+			}
+		}
 
 		/// <summary>
 		/// This reference has to outlive every native log call that may still arrive through it.
@@ -757,7 +810,10 @@ namespace Ixtarex.Engine
 		private string crashesLogDir;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitGameAssemblies(string configFile)
-		{ }
+		{
+			Log.Info("GameApplication: loading the game assemblies");
+			ComponentAssemblies.InitGameAssemblies(configFile);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitAndroidTemplates()
@@ -765,7 +821,18 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitTemplates()
-		{ }
+		{
+			// Template type names resolve in the engine's namespace, then in each game assembly's;
+			// game objects and components are read and written by their own converters.
+			Log.Info("GameApplication: registering the template types and converters");
+			TemplateActivator.AddTypeResolver(new DefaultTemplateTypeResolver(typeof(GameApplication).Assembly, typeof(GameApplication).Namespace));
+			ComponentAssemblies.ReloadGameAssembly();
+			foreach (var info in ComponentAssemblies.GameAssembliesInfo)
+				TemplateActivator.AddTypeResolver(new DefaultTemplateTypeResolver(info.Assembly, info.DefaultNamespace));
+			TemplateActivator.AddConverter(new ComponentConverter());
+			TemplateActivator.AddConverter(new GameObjectConverter());
+			templateInitalized = true;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetupDlcSearchPath()
@@ -780,9 +847,82 @@ namespace Ixtarex.Engine
 		/// Private, so only code inside this class can create an instance, and other code reaches
 		/// it through the static Instance.
 		/// </summary>
+		/// <summary>
+		/// The application of the process, on the native engine: the data paths are the "Data"
+		/// folder under the root, the native application is built with the frame callback, and
+		/// the game assemblies and templates are set up.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private GameApplication(Arguments arguments)
-		{ }
+		public GameApplication(Arguments arguments)
+		{
+			Log.Info("GameApplication: constructing");
+			Instance = this;
+			Args = arguments;
+			gameApplicationThread = Thread.CurrentThread;
+			context = new GameSynchronizationContext();
+			context.Enabled = true;
+
+			RootPath = AppContext.BaseDirectory;
+			DataPathInfos = new List<DataPathInfo> { new DataPathInfo(Path.Combine(RootPath, "Data"), false) };
+
+			Worlds = new ObservableList<World>();
+			Worlds.ItemAdded += Worlds_ItemAdded;
+			Worlds.ItemRemoved += Worlds_ItemRemoved;
+
+			InitializeCallbacks();
+			ConstructNative(_UpdateWorldsDelegate, _AppMinimizedDelegate, _OnAppResumedDelegate, _OnAppFocusLostDelegate, _OnAppFocusGainedDelegate,
+				RootPath, string.Join(";", DataPaths), arguments.Features, arguments.UseDlc);
+			SetSignalTask_private(_SignalTaskDelegate);
+
+			InitGameAssemblies(arguments.GameAssembliesFile);
+			InitTemplates();
+		}
+
+		/// <summary>
+		/// One frame, called by the native main loop: the native tasks, the work posted to the
+		/// application, then every world's update between the native managers', then the render
+		/// (not on a null driver). False once the application is gone.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private bool UpdateWorlds(double frameTime, double dt)
+		{
+			if (disposed)
+				return false;
+
+			using (new AutoReleasePool())
+			{
+				if (GameApplication_CanConsumeNativeTasks(self))
+					GameApplication_ConsumeNativeTasks(self, frameTime);
+				context.ExecuteItems();
+
+				PreUpdateManagers(dt);
+				foreach (World world in Worlds.ToArray())
+					world.Update(dt);
+				UpdateManagers(dt);
+
+				totalTime = frameTime;
+				time = dt;
+				if (!IsNullDriver)
+					Render(frameTime);
+			}
+			return true;
+		}
+
+		[MonoTouch.MonoPInvokeCallback(typeof(UpdateWorldsFunction))]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static bool _UpdateWorlds(double frameTime, double dt)
+		{
+			return instance != null && instance.UpdateWorlds(frameTime, dt);
+		}
+
+		/// <summary>
+		/// True when the native engine draws nothing (no graphics device): the render is skipped.
+		/// </summary>
+		public bool IsNullDriver
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return GameApplication_IsNullDriver(self); }
+		}
 
 		/// <summary>
 		/// Holds the update callback handed to native code. If this field is cleared or overwritten
@@ -790,6 +930,38 @@ namespace Ixtarex.Engine
 		/// and the next native call would jump into a freed thunk.
 		/// </summary>
 		private static UpdateWorldsFunction _UpdateWorldsDelegate;
+
+		/// <summary>
+		/// The game definition read when the arguments name no setup file.
+		/// </summary>
+		public const string DefaultGameDefinitionFile = "GameDefinition.template";
+
+		/// <summary>
+		/// One frame of the render thread: the render of the last frame's time.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void RenderUpdateInternal(RenderThread renderThread)
+		{
+			Render(totalTime);
+		}
+
+		/// <summary>
+		/// The paths of the active world's objects that hold a component of the type named.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerable<string> GetInstancesList(string type)
+		{
+			if (world == null)
+				return Enumerable.Empty<string>();
+			return world.Components.Where(component => component.GetType().Name == type && component.GameObject != null)
+				.Select(component => component.GameObject.Path).Distinct().ToArray();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetDataPath()
+		{
+			return DataPath;
+		}
 		private double totalTime = 0;
 		private double time = 0;
 		/// <summary>
@@ -817,23 +989,55 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void World_PlayModeChanged(object sender, PlayModeChangedEventArgs e)
-		{ }
+		{
+			if (sender == world)
+				SetPlayMode_private(e.PlayMode);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateFramerateLimit()
-		{ }
+		{
+			// The limit of the game settings: the headless one without a display.
+			var gameSettings = settings?.FindComponent(component => component is GameSettingsComponent) as GameSettingsComponent;
+			if (gameSettings != null)
+				FramerateLimit = (args.Headless || IsNullDriver) ? gameSettings.HeadlessFramerateLimit : gameSettings.FramerateLimit;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Worlds_ItemAdded(IndexedListItemArgs<World> e)
-		{ }
+		{
+			// A world added becomes the active one.
+			e.Item.PlayModeChanged += World_PlayModeChanged;
+			World = e.Item;
+			worldAdded?.Invoke(this, new ItemEventArgs<World>(e.Item));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Worlds_ItemRemoved(IndexedListItemArgs<World> e)
-		{ }
+		{
+			e.Item.PlayModeChanged -= World_PlayModeChanged;
+			if (world == e.Item)
+				World = Worlds.LastOrDefault();
+			worldRemoved?.Invoke(this, new ItemEventArgs<World>(e.Item));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void LoadGameDefinition()
-		{ }
+		{
+			// The definition is a game object template in the data paths (the setup file of the
+			// arguments, else GameDefinition.template), made in a world of its own that never runs.
+			string file = FindDataFile(args.SetupFile ?? DefaultGameDefinitionFile);
+			if (file == null)
+				throw new FileNotFoundException("Game definition not found in the data paths: " + (args.SetupFile ?? DefaultGameDefinitionFile));
+			Log.Info("GameApplication: loading the game definition " + file);
+
+			GameDefinitionWorld = new World(true, false, args.Server);
+			using (Stream stream = Ixtarex.Templates.TemplateReader.FileOpenRead(file))
+				GameDefinition = GameDefinitionWorld.Instantiate(World.ReadTemplate(stream, file), GameDefinitionWorld.Root);
+			defs = GameDefinition.FindComponent(component => component is GameDefinitionComponent) as GameDefinitionComponent;
+			settings = GameDefinition.Find("Settings");
+			UpdateFramerateLimit();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SaveGameDefinition()
@@ -924,10 +1128,10 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ appMinimized += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ appMinimized -= value; }
 		}
 
 		/// <summary>
@@ -943,21 +1147,25 @@ namespace Ixtarex.Engine
 		[MonoTouch.MonoPInvokeCallback(typeof(AppMinimizedFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void _OnAppMinimized()
-		{ }
+		{
+			instance?.OnAppMinimized();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAppMinimized()
-		{ }
+		{
+			appMinimized?.Invoke();
+		}
 
 		private Action appResumed;
 		public event Action AppResumed
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ appResumed += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ appResumed -= value; }
 		}
 
 		/// <summary>
@@ -967,21 +1175,25 @@ namespace Ixtarex.Engine
 		[MonoTouch.MonoPInvokeCallback(typeof(AppResumedFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void _OnAppResumed()
-		{ }
+		{
+			instance?.OnAppResumed();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAppResumed()
-		{ }
+		{
+			appResumed?.Invoke();
+		}
 
 		private Action appFocusLost;
 		public event Action AppFocusLost
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ appFocusLost += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ appFocusLost -= value; }
 		}
 
 		/// <summary>
@@ -991,21 +1203,25 @@ namespace Ixtarex.Engine
 		[MonoTouch.MonoPInvokeCallback(typeof(AppFocusLostFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void _OnAppFocusLost()
-		{ }
+		{
+			instance?.OnAppFocusLost();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAppFocusLost()
-		{ }
+		{
+			appFocusLost?.Invoke();
+		}
 
 		private Action appFocusGained;
 		public event Action AppFocusGained
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ appFocusGained += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ appFocusGained -= value; }
 		}
 
 		/// <summary>
@@ -1015,11 +1231,15 @@ namespace Ixtarex.Engine
 		[MonoTouch.MonoPInvokeCallback(typeof(AppFocusGainedFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void _OnAppFocusGained()
-		{ }
+		{
+			instance?.OnAppFocusGained();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAppFocusGained()
-		{ }
+		{
+			appFocusGained?.Invoke();
+		}
 
 		private Action nativeTaskAddedHandler;
 		private event Action nativeTaskAdded
@@ -1036,10 +1256,10 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ nativeTaskAddedHandler += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ nativeTaskAddedHandler -= value; }
 		}
 
 		/// <summary>
@@ -1050,11 +1270,15 @@ namespace Ixtarex.Engine
 		[MonoTouch.MonoPInvokeCallback(typeof(AppFocusGainedFunction))]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void _SignalTask()
-		{ }
+		{
+			instance?.SignalTask();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SignalTask()
-		{ }
+		{
+			nativeTaskAddedHandler?.Invoke();
+		}
 
 		private bool autoMake;
 		public bool AutoMake
@@ -1096,40 +1320,77 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
 		private Action disposing;
 		protected event Action Disposing
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
-			{ }
+			{ disposing += value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
-			{ }
+			{ disposing -= value; }
 		}
 
 		private bool autoDestroy;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
-		{ }
+		{
+			// A zero handle is refused, and an earlier native object is released first.
+			if (_self == IntPtr.Zero)
+				throw new ArgumentException("self");
+			if (self != IntPtr.Zero && this.autoDestroy)
+				CloseHandle();
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
-		{ }
+		{
+			GameApplication_Destruct(self);
+			self = IntPtr.Zero;
+		}
 
 		private bool disposed;
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
-		{ }
+		{
+			Dispose();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
-		{ }
+		{
+			Dispose2(true);
+			GC.SuppressFinalize(this);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
-		{ }
+		{
+			// The worlds go last-added first, then the game definition, then the native
+			// application; Instance is cleared.
+			if (disposed)
+				return;
+			disposed = true;
+			Log.Info("GameApplication: disposing the worlds");
+			this.disposing?.Invoke();
+			foreach (World w in Worlds.Reverse().ToArray())
+			{
+				Worlds.Remove(w);
+				w.Dispose();
+			}
+			if (gameDefinitionWorld != null)
+				gameDefinitionWorld.Dispose();
+			context.Dispose();
+			if (self != IntPtr.Zero && autoDestroy)
+				CloseHandle();
+			if (instance == this)
+				Instance = null;
+			Log.Info("GameApplication: disposed");
+		}
 
 		/// <summary>
 		/// Denormal flush-to-zero is a per-thread floating-point mode of the CPU. Setting it
@@ -1137,15 +1398,23 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void SetDenormalFlushToZero()
-		{ }
+		{
+			GameApplication_SetDenormalFlushToZero();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(UpdateWorldsFunction Update, AppMinimizedFunction appMinimizedFunction, AppResumedFunction appResumedFunction, AppFocusLostFunction appFocusLostFunction, AppFocusGainedFunction appFocusGainedFunction, string rootPath, string dataPaths,  string features, [MarshalAs(UnmanagedType.U1)] bool useDlc)
-		{ }
+		{
+			InitSelf(GameApplication_Construct(Update, appMinimizedFunction, appResumedFunction, appFocusLostFunction, appFocusGainedFunction, rootPath, dataPaths, features, useDlc));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Initialize(string splashscreenFileName, string splashWideScreenFileName)
-		{ }
+		{
+			Log.Info("GameApplication: initializing the native application");
+			GameApplication_Initialize(self, splashscreenFileName, splashWideScreenFileName);
+			Log.Info("GameApplication: null driver " + IsNullDriver);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetUseObfuscatedFileSystem([MarshalAs(UnmanagedType.U1)] bool useObfuscated)
@@ -1153,7 +1422,9 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetPlayMode_private(PlayMode value)
-		{ }
+		{
+			GameApplication_SetPlayMode_private(self, value);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateDLCFeatures()
@@ -1170,8 +1441,11 @@ namespace Ixtarex.Engine
 		public float FramerateLimit
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{ return GameApplication_GetFramerateLimit(self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
-			{ }
+			{ GameApplication_SetFramerateLimit(self, value); }
 		}
 
 		public float WCPFramerateLimit
@@ -1186,7 +1460,7 @@ namespace Ixtarex.Engine
 		/// second that is 2,147,483,647 / 60 / 86,400, or about 414 days of continuous running.
 		/// </summary>
 		public int FrameCounter
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GameApplication_GetFrameCounter(self); } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddGlueState(int state)
@@ -1198,7 +1472,9 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetSignalTask_private(SignalTaskFunction callback)
-		{ }
+		{
+			GameApplication_SetSignalTask_private(self, callback);
+		}
 
 		public PlatformId PlatformId
 		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -1252,11 +1528,15 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void PreUpdateManagers(double secondsDt)
-		{ }
+		{
+			GameApplication_PreUpdateManagers(self, secondsDt);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateManagers(double secondsDt)
-		{ }
+		{
+			GameApplication_UpdateManagers(self, secondsDt);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ReleaseGraphicsContext()
@@ -1357,7 +1637,7 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
-			{ }
+			{ GameApplication_SetActiveWorld(self, value); }
 		}
 
 		/// <summary>
@@ -1366,11 +1646,24 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static GameApplication()
-		{ }
+		{
+			// Process-wide: denormals flush to zero and the engine's log goes to Log.
+			SetDenormalFlushToZero();
+			NativeLogDelegate = NativeLog;
+			Logger.SetLogFunction(NativeLogDelegate);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void InitializeCallbacks()
-		{ }
+		{
+			// Static fields keep the delegates alive while native code holds their pointers.
+			_UpdateWorldsDelegate = _UpdateWorlds;
+			_AppMinimizedDelegate = _OnAppMinimized;
+			_OnAppResumedDelegate = _OnAppResumed;
+			_OnAppFocusLostDelegate = _OnAppFocusLost;
+			_OnAppFocusGainedDelegate = _OnAppFocusGained;
+			_SignalTaskDelegate = _SignalTask;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ReleaseCallbacks()
@@ -1387,11 +1680,20 @@ namespace Ixtarex.Engine
 			private int ThreadId;
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public AutoReleasePool()
-			{ }
+			{
+				Handle = GameApplication_CreateAutoReleasePool();
+				ThreadId = Thread.CurrentThread.ManagedThreadId;
+			}
 
+			/// <summary>
+			/// Released on the thread that created it.
+			/// </summary>
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Dispose()
-			{ }
+			{
+				if (ThreadId == Thread.CurrentThread.ManagedThreadId)
+					GameApplication_ReleaseAutoReleasePool(Handle);
+			}
 		}
 		/// <summary>
 		/// These are plain public fields. Any field the constructor does not assign keeps the
@@ -1496,7 +1798,10 @@ namespace Ixtarex.Engine
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public DataPathInfo(string path, bool useFileWatcher = true)
-			{ }
+			{
+				this.dataPath = path;
+				this.useFileWatcher = useFileWatcher;
+			}
 		}
 		public class DataChangedEventArgs : EventArgs
 		{

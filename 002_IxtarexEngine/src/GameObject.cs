@@ -6,6 +6,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Collections;
 using System.Collections.Generic;
+using System.Threading;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -66,6 +67,11 @@ namespace Ixtarex.Engine {
 		private Action disposingHandler;
 		private bool autoDestroy;
 		private bool disposed;
+		private Action<Component> componentRemoved;
+		private CancellationTokenSource cancellation;
+		private int referenceChangeRegistrations;
+		private static int lastId;
+		private readonly int id = Interlocked.Increment(ref lastId);
 
 		/// <summary>
 		/// Stored in a byte, so each flag must be a distinct power of two no larger than 128, and
@@ -282,6 +288,39 @@ namespace Ixtarex.Engine {
 				indicesCount2 = 0;
 				indices2 = new int[128];
 			}
+
+			/// <summary>
+			/// Scene order: a parent before its children, siblings in list order, as a depth-first
+			/// walk from the root meets them. Objects of separate trees keep a fixed but arbitrary
+			/// order.
+			/// </summary>
+			public int Compare(GameObject x, GameObject y) {
+				if (ReferenceEquals(x, y))
+					return 0;
+				indicesCount1 = Fill(x, indices1);
+				indicesCount2 = Fill(y, indices2);
+				for (int i = 0; i < indicesCount1 && i < indicesCount2; i++) {
+					if (indices1[i] != indices2[i])
+						return indices1[i].CompareTo(indices2[i]);
+				}
+				if (indicesCount1 != indicesCount2)
+					return indicesCount1.CompareTo(indicesCount2);
+				return RuntimeHelpers.GetHashCode(x).CompareTo(RuntimeHelpers.GetHashCode(y));
+			}
+
+			/// <summary>
+			/// The child indices from the root down to the object, in the buffer; the count is
+			/// returned.
+			/// </summary>
+			static int Fill(GameObject gameObject, int[] indices) {
+				int depth = 0;
+				for (var node = gameObject; node.parent != null && depth < MaxDepth; node = node.parent)
+					depth++;
+				int count = depth;
+				for (var node = gameObject; node.parent != null && depth > 0; node = node.parent)
+					indices[--depth] = node.parent.children.IndexOf(node);
+				return count;
+			}
 		}
 
 		/// <summary>
@@ -293,6 +332,23 @@ namespace Ixtarex.Engine {
 
 			public ComponentSceneOrderComparer() {
 				this.gameObjectComparer = new GameObjectSceneOrderComparer();
+			}
+
+			/// <summary>
+			/// Components follow the scene order of their objects, then their place in the
+			/// object's list.
+			/// </summary>
+			public int Compare(Component x, Component y) {
+				if (ReferenceEquals(x, y))
+					return 0;
+				if (x.GameObject != null && y.GameObject != null) {
+					if (x.GameObject != y.GameObject)
+						return gameObjectComparer.Compare(x.GameObject, y.GameObject);
+					int order = x.GameObject.components.IndexOf(x).CompareTo(y.GameObject.components.IndexOf(y));
+					if (order != 0)
+						return order;
+				}
+				return RuntimeHelpers.GetHashCode(x).CompareTo(RuntimeHelpers.GetHashCode(y));
 			}
 		}
 
@@ -326,6 +382,15 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Destroy() {
+			// Stop, then destroy the subtree and the components, then leave the parent and
+			// release the native object.
+			if (Destroyed)
+				return;
+			OnStop();
+			OnDestroy();
+			if (parent != null)
+				parent.children.Remove(this);
+			((IDisposable)this).Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -335,10 +400,18 @@ namespace Ixtarex.Engine {
 		// notification from ObservableGameObjectCollection
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IGameObjectCollectionObserver.OnItemAdded(ObservableGameObjectCollection sender, GameObject item, int index) {
+			var args = new GameObjectListItemArgs((ObservableGameObjectList)sender, this, item);
+			OnAnyChildGameObjectAdded(args);
+			if (world != null)
+				world.OnAnyObjectAdded(args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IGameObjectCollectionObserver.OnItemRemoved(ObservableGameObjectCollection sender, GameObject item, int index) {
+			var args = new GameObjectListItemArgs((ObservableGameObjectList)sender, this, item);
+			OnAnyChildGameObjectRemoved(args);
+			if (world != null)
+				world.OnAnyObjectRemoved(args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -352,10 +425,35 @@ namespace Ixtarex.Engine {
 		// notification from ObservableComponentCollection
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IComponentCollectionObserver.OnItemAdded(ObservableComponentCollection sender, Component item, int index) {
+			// The list has made this object the component's owner; the component joins the
+			// world, then catches up with the object's lifecycle.
+			item.World = world;
+			if (world != null)
+				((IEngineFriendComponent)item).Attach();
+			if (Created && !item.Created)
+				item.InvokeCreate();
+			item.UpdateActive();
+			if (Started && !item.Started)
+				item.InvokeStart();
+			if (PostStarted)
+				item.InvokePostStart();
+			var args = new ComponentListItemArgs((ObservableComponentList)sender, this, item);
+			OnAnyChildComponentAdded(args);
+			if (world != null)
+				world.OnAnyComponentAdded(args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IComponentCollectionObserver.OnItemRemoved(ObservableComponentCollection sender, Component item, int index) {
+			if (item.World != null)
+				((IEngineFriendComponent)item).Detach();
+			item.World = null;
+			item.UpdateActive();
+			var args = new ComponentListItemArgs((ObservableComponentList)sender, this, item);
+			componentRemoved?.Invoke(item);
+			OnAnyChildComponentRemoved(args);
+			if (world != null)
+				world.OnAnyComponentRemoved(args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -364,6 +462,8 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IComponentCollectionObserver.OnBeforeItemRemoved(ObservableComponentCollection sender, Component item, int index) {
+			if (world != null)
+				world.OnBeforeAnyComponentRemoved(new ComponentListItemArgs((ObservableComponentList)sender, this, item));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -419,9 +519,11 @@ namespace Ixtarex.Engine {
 		public event EventHandler<ComponentListItemArgs> AnyChildComponentAdded {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
+				componentAddedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
+				componentAddedHandler -= value;
 			}
 		}
 
@@ -438,9 +540,11 @@ namespace Ixtarex.Engine {
 		public event EventHandler<ComponentListItemArgs> AnyChildComponentRemoved {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
+				componentRemovedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
+				componentRemovedHandler -= value;
 			}
 		}
 
@@ -457,9 +561,11 @@ namespace Ixtarex.Engine {
 		public event EventHandler<GameObjectListItemArgs> AnyChildGameObjectAdded {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
+				gameObjectAddedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
+				gameObjectAddedHandler -= value;
 			}
 		}
 
@@ -476,26 +582,40 @@ namespace Ixtarex.Engine {
 		public event EventHandler<GameObjectListItemArgs> AnyChildGameObjectRemoved {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
+				gameObjectRemovedHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
+				gameObjectRemovedHandler -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAnyChildComponentAdded(ComponentListItemArgs args) {
+			// Raised on the owner of the list, then on each of its parents.
+			for (var node = this; node != null; node = node.parent)
+				node.componentAddedHandler?.Invoke(node, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAnyChildComponentRemoved(ComponentListItemArgs args) {
+			// Raised on the owner of the list, then on each of its parents.
+			for (var node = this; node != null; node = node.parent)
+				node.componentRemovedHandler?.Invoke(node, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAnyChildGameObjectAdded(GameObjectListItemArgs args) {
+			// Raised on the owner of the list, then on each of its parents.
+			for (var node = this; node != null; node = node.parent)
+				node.gameObjectAddedHandler?.Invoke(node, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnAnyChildGameObjectRemoved(GameObjectListItemArgs args) {
+			// Raised on the owner of the list, then on each of its parents.
+			for (var node = this; node != null; node = node.parent)
+				node.gameObjectRemovedHandler?.Invoke(node, args);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -512,30 +632,104 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void UpdateActive(bool forceRootUpdate = false) {
+			// Active: enabled, created, and either a scene root of a world or under an active
+			// parent. Components and children follow a change.
+			bool value = statusFlags.HasFlag(StatusFlags.Enabled) && statusFlags.HasFlag(StatusFlags.Created)
+				&& (IsSceneRoot ? world != null : parent != null && parent.Active);
+			if (value == Active && !forceRootUpdate)
+				return;
+			SetStatus(StatusFlags.Active, value);
+			foreach (var component in components.ToArray())
+				component.UpdateActive();
+			foreach (var child in children.ToArray())
+				child.UpdateActive();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void OnCreate(IProgress<float> progress = null) {
+			if (Created)
+				return;
+			world?.BeginCreate();
+			SetStatus(StatusFlags.Created, true);
+			foreach (var component in components.ToArray())
+				if (!component.Created)
+					component.InvokeCreate();
+			foreach (var child in children.ToArray())
+				child.OnCreate();
+			UpdateActive();
+			world?.EndCreate();
+			progress?.Report(progressAfterCreate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void OnDestroy() {
+			if (Destroyed)
+				return;
+			world?.BeginDestroy();
+			foreach (var child in children.ToArray())
+				child.Destroy();
+			foreach (var component in components.ToArray()) {
+				component.InvokeStop();
+				component.InvokeDestroy();
+			}
+			SetStatus(StatusFlags.Destroyed, true);
+			cancellation?.Cancel();
+			world?.EndDestroy();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void OnStart(IProgress<float> progress = null) {
+			if (Started || !Created)
+				return;
+			world?.BeginStart();
+			SetStatus(StatusFlags.Started, true);
+			foreach (var component in components.ToArray())
+				if (!component.Started)
+					component.InvokeStart();
+			foreach (var child in children.ToArray())
+				child.OnStart();
+			world?.EndStart();
+			progress?.Report(progressAfterStart);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void OnPostStart(IProgress<float> progress = null) {
+			if (PostStarted || !Started)
+				return;
+			world?.BeginPostStart();
+			SetStatus(StatusFlags.PostStarted, true);
+			foreach (var component in components.ToArray())
+				if (component.Started)
+					component.InvokePostStart();
+			foreach (var child in children.ToArray())
+				child.OnPostStart();
+			world?.EndPostStart();
+			progress?.Report(1f);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void OnStop() {
+			if (!Started)
+				return;
+			world?.BeginStop();
+			SetStatus(StatusFlags.Started, false);
+			SetStatus(StatusFlags.PostStarted, false);
+			foreach (var component in components.ToArray())
+				component.InvokeStop();
+			foreach (var child in children.ToArray())
+				child.OnStop();
+			world?.EndStop();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FinishCreate(IProgress<float> progress = null) {
+			// Created now; started as well when its parent already runs.
+			progress?.Report(progressAfterTemplate);
+			OnCreate(progress);
+			if (parent != null && parent.Started) {
+				OnStart(progress);
+				OnPostStart(progress);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -546,13 +740,28 @@ namespace Ixtarex.Engine {
 		[TemplateIgnore]
 		public bool Active {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return statusFlags.HasFlag(StatusFlags.Active); }
 		}
 
 		[TemplateIgnore]
 		public bool Destroyed {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return statusFlags.HasFlag(StatusFlags.Destroyed); }
+		}
+
+		internal bool Created {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return statusFlags.HasFlag(StatusFlags.Created); }
+		}
+
+		internal bool Started {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return statusFlags.HasFlag(StatusFlags.Started); }
+		}
+
+		internal bool PostStarted {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return statusFlags.HasFlag(StatusFlags.PostStarted); }
 		}
 
 		// Template
@@ -563,7 +772,10 @@ namespace Ixtarex.Engine {
 		[Browsable(false), TemplateIgnore]
 		public bool IsSceneRoot {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return flags.HasFlag(FlagsType.IsSceneRoot); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			internal set {
+				SetFlag(FlagsType.IsSceneRoot, value);
 			}
 		}
 
@@ -576,13 +788,16 @@ namespace Ixtarex.Engine {
 		[Browsable(false)]
 		public TObject Template {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return template; }
 		}
 
 		[Browsable(false), TemplateIgnore]
 		TObject ITemplatable.Template {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return template; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				template = value;
 			}
 		}
 
@@ -605,12 +820,21 @@ namespace Ixtarex.Engine {
 		[Browsable(false), TemplateIgnore]
 		string ITemplatable.TemplateLayer {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return templateLayer; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				templateLayer = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetTemplateOverride(TName name, bool value) {
+			if (overrides == null)
+				overrides = new HashSet<TName>();
+			if (value)
+				overrides.Add(name);
+			else
+				overrides.Remove(name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -620,12 +844,41 @@ namespace Ixtarex.Engine {
 		[Browsable(false), TemplateIgnore]
 		ITemplateConverter ITemplatable.TemplateConverter {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return templateConverter; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				templateConverter = value;
 			}
 		}
 
+		/// <summary>
+		/// An object of no world yet: it joins one when it is added under an object of a world.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		GameObject(World world) {
+		public GameObject() : this((World)null) {
+		}
+
+		/// <summary>
+		/// A named object holding the components, in their order.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GameObject(string name, params Component[] components) : this((World)null) {
+			this.name = name;
+			foreach (var component in components)
+				AddComponent(component);
+		}
+
+		/// <summary>
+		/// A world gives itself for its own objects (the root); others start with none.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal GameObject(World world) {
+			statusFlags = StatusFlags.Enabled;
+			components = new ObservableComponentList(this);
+			children = new ObservableGameObjectList(this);
+			ConstructNative();
+			if (world != null)
+				SetWorld(world);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -636,9 +889,20 @@ namespace Ixtarex.Engine {
 		void InitNative(IntPtr sceneNode) {
 		}
 
+		/// <summary>
+		/// A number of its own, given at construction, that no other object of the process has.
+		/// </summary>
+		public int Id {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return id; }
+		}
+
+		/// <summary>
+		/// The names from the top of the tree down to this object, joined with '/'.
+		/// </summary>
 		public string Path {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return parent != null ? parent.Path + "/" + name : name; }
 		}
 
 		// components
@@ -646,17 +910,22 @@ namespace Ixtarex.Engine {
 		[Browsable(false)]
 		public IEnumerable<Component> Components {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return components; }
 		}
 
 		[Browsable(false)]
 		public int ComponentsCount {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return components.Count; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveComponent(Component component) {
+			// Removing a component ends it: stopped, destroyed, and off the list.
+			if (component == null || component.GameObject != this)
+				return;
+			component.InvokeStop();
+			component.InvokeDestroy();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -670,10 +939,14 @@ namespace Ixtarex.Engine {
 		// notification from IEngineFriendObject
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IEngineFriendObject.DetachComponent(Component component) {
+			components.Remove(component);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IEngineFriendObject.AttachComponent(Component component) {
+			if (component.GameObject != null)
+				((IEngineFriendObject)component.GameObject).DetachComponent(component);
+			components.Add(component);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -705,19 +978,22 @@ namespace Ixtarex.Engine {
 		[Browsable(false), Scriptable]
 		public IEnumerable<GameObject> Children {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return children; }
 		}
 
 		[Browsable(false)]
 		public int ChildrenCount {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return children.Count; }
 		}
 
+		/// <summary>
+		/// The whole subtree under the object, depth first.
+		/// </summary>
 		[Browsable(false)]
 		public IEnumerable<GameObject> AllChildren {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return children.SelectMany(child => new[] { child }.Concat(child.AllChildren)); }
 		}
 
 		// Utility
@@ -728,16 +1004,29 @@ namespace Ixtarex.Engine {
 		[AllowEmpty(false), TemplateIgnore, NodeName, Category("000.Game Object"), Description("Object's name.\nThe engine and some components might use the name to reference objects.")]
 		public string Name {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return name; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				name = value;
+				if (self != IntPtr.Zero)
+					OnNameChanged_private(value);
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetName(string newName, RenameMode mode = RenameMode.Default) {
+			Name = newName;
+			MakeNameUnique(mode);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void MakeNameUnique(RenameMode mode = RenameMode.Default) {
+			// Under Unique, " (n)" is added with the lowest n no sibling has.
+			if (mode != RenameMode.Unique || parent == null)
+				return;
+			string baseName = name;
+			for (int index = 1; parent.children.Any(sibling => sibling != this && sibling.name == name); index++)
+				Name = $"{baseName} ({index})";
 		}
 
 		public IEnumerable<IGameNode> Nodes {
@@ -748,7 +1037,13 @@ namespace Ixtarex.Engine {
 		[Category("000.Game Object"), Description("Set if the object, its children and components are enabled.\nDisabled objects will not be visible and won't get updated.")]
 		public bool Enabled {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return statusFlags.HasFlag(StatusFlags.Enabled); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				SetStatus(StatusFlags.Enabled, value);
+				if (self != IntPtr.Zero)
+					SetEnabled_private(value);
+				UpdateActive();
 			}
 		}
 
@@ -758,7 +1053,7 @@ namespace Ixtarex.Engine {
 
 		GameObject IGameNode.ParentNode {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return parent; }
 		}
 
 		[Category("000.Game Object"), Description("Locks the object and prevent it from being edited.")]
@@ -771,7 +1066,16 @@ namespace Ixtarex.Engine {
 		[Browsable(false), TemplateIgnore]
 		public GameObject Parent {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return parent; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				// Moving goes through the lists, which tell both parents and the object.
+				if (value == parent)
+					return;
+				if (parent != null)
+					parent.children.Remove(this);
+				if (value != null)
+					value.children.Add(this);
 			}
 		}
 
@@ -786,20 +1090,23 @@ namespace Ixtarex.Engine {
 		[Browsable(false)]
 		public IEnumerable<GameObject> Parents {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return parent != null ? parent.ParentsAndSelf : Enumerable.Empty<GameObject>(); }
 		}
 
 		// ParentsAndSelf
 		public IEnumerable<GameObject> ParentsAndSelf {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get {
+				for (var node = this; node != null; node = node.parent)
+					yield return node;
+			}
 		}
 
 		// Scene
 		[Browsable(false), TemplateIgnore]
 		public World World {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return world; }
 		}
 
 		// Transforms
@@ -890,10 +1197,21 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetFlag(FlagsType flag, bool value) {
+			FlagsType old = flags;
+			if (value)
+				flags |= flag;
+			else
+				flags &= ~flag;
+			if (old != flags)
+				OnFlagsChanged(old, flags);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetStatus(StatusFlags flag, bool value) {
+			if (value)
+				statusFlags |= flag;
+			else
+				statusFlags &= ~flag;
 		}
 
 		// Flags
@@ -943,7 +1261,13 @@ namespace Ixtarex.Engine {
 		[TemplateIgnore(false)]
 		public FlagsType Flags {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return flags; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				FlagsType old = flags;
+				flags = value;
+				if (old != flags)
+					OnFlagsChanged(old, flags);
 			}
 		}
 
@@ -984,36 +1308,56 @@ namespace Ixtarex.Engine {
 		[TemplateIgnore]
 		IntPtr INativeReference.Self {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		protected event Action Disposing {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add {
+				disposingHandler += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove {
+				disposingHandler -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true) {
+			// A zero handle is refused, and an earlier native object is released first.
+			if (_self == IntPtr.Zero)
+				throw new ArgumentException("self");
+			if (self != IntPtr.Zero && this.autoDestroy)
+				CloseHandle();
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void CloseHandle() {
+			GameObject_Destruct(self);
+			self = IntPtr.Zero;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose() {
+			Dispose2(true);
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing) {
+			if (disposed)
+				return;
+			disposed = true;
+			disposingHandler?.Invoke();
+			if (self != IntPtr.Zero && autoDestroy)
+				CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative() {
+			InitSelf(GameObject_Construct());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1022,14 +1366,17 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void BindToNewSceneNode_private(IntPtr world) {
+			GameObject_BindToNewSceneNode_private(self, world);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnParentChanged_private(IntPtr newParent) {
+			GameObject_OnParentChanged_private(self, newParent);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnNameChanged_private(string name) {
+			GameObject_OnNameChanged_private(self, name);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1042,6 +1389,7 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void SetEnabled_private([MarshalAs(UnmanagedType.U1)] bool value) {
+			GameObject_SetEnabled_private(self, value);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1118,6 +1466,174 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value) {
+		}
+
+		/// <summary>
+		/// SetFastValue sets no member of a game object, so no token reads one back.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		object IFastAccess.GetFastValue(int token, int level) {
+			return null;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		IRoutedEventNodeHandlers IRoutedEventNode.GetRoutedEventNodeHandlers(bool create) {
+			if (create && handlers == null)
+				handlers = new RoutedEventNodeHandlers();
+			return handlers;
+		}
+
+		/// <summary>
+		/// Told by the child list it joins or leaves: the owner is the game object of the list,
+		/// null once the object is off it. The object and its subtree take the owner's world.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void OnNotifyParent(IGameObjectCollectionObserver owner) {
+			parent = owner as GameObject;
+			SetWorld(parent?.world);
+			if (self != IntPtr.Zero)
+				OnParentChanged_private(parent != null ? parent.self : IntPtr.Zero);
+		}
+
+		/// <summary>
+		/// After the object joined a parent: it catches up with the parent's lifecycle. False
+		/// when it did not end up in its parent's world.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal bool OnAdded() {
+			if (parent == null)
+				return false;
+			if (parent.Created)
+				OnCreate();
+			UpdateActive();
+			if (parent.Started) {
+				OnStart();
+				OnPostStart();
+			}
+			return world == parent.world;
+		}
+
+		/// <summary>
+		/// After the object left its parent: it stops and turns inactive until added again.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void OnRemoved() {
+			OnStop();
+			UpdateActive();
+		}
+
+		/// <summary>
+		/// Moves the object, its components and its subtree to a world (or out of any): the
+		/// components leave the old world's groups and join the new one's.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void SetWorld(World newWorld) {
+			if (world == newWorld)
+				return;
+			foreach (var component in components) {
+				if (component.World != null)
+					((IEngineFriendComponent)component).Detach();
+				component.World = newWorld;
+			}
+			world = newWorld;
+			if (newWorld != null && self != IntPtr.Zero)
+				BindToNewSceneNode_private(((INativeReference)newWorld).Self);
+			foreach (var component in components)
+				if (newWorld != null)
+					((IEngineFriendComponent)component).Attach();
+			foreach (var child in children)
+				child.SetWorld(newWorld);
+		}
+
+		/// <summary>
+		/// Adds the component at the end of the list; it leaves the object it was on.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddComponent(Component component) {
+			((IEngineFriendObject)this).AttachComponent(component);
+		}
+
+		/// <summary>
+		/// The first component of the object that matches; null when none does.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Component FindComponent(Func<Component, bool> predicate) {
+			return components.FirstOrDefault(predicate);
+		}
+
+		/// <summary>
+		/// The number of components of the object that are of the type or derive from it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetComponentCount(Type type) {
+			return components.Count(component => type.IsInstanceOfType(component));
+		}
+
+		/// <summary>
+		/// The lowest index n for which "name (n)" is free among the object's components of the
+		/// type; 0 when the name itself is free (or is the current one).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal int FindAvailableComponentNameIndex(Type type, string newName, string currentName) {
+			var names = new HashSet<string>(components.Where(component => type.IsInstanceOfType(component) && component.Name != currentName).Select(component => component.Name));
+			if (!names.Contains(newName))
+				return 0;
+			int index = 1;
+			while (names.Contains($"{newName} ({index})"))
+				index++;
+			return index;
+		}
+
+		/// <summary>
+		/// Raised when a component leaves the object's list.
+		/// </summary>
+		public event Action<Component> ComponentRemoved {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add { componentRemoved += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove { componentRemoved -= value; }
+		}
+
+		/// <summary>
+		/// The tokens cancelled when the component's object or one of its parents is destroyed.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static CancellationToken[] GetTokenHierarchy(Component component) {
+			if (component.GameObject == null)
+				return new CancellationToken[0];
+			return component.GameObject.ParentsAndSelf
+				.Select(node => (node.cancellation ?? (node.cancellation = new CancellationTokenSource())).Token)
+				.ToArray();
+		}
+
+		/// <summary>
+		/// The object at the path under this one: child names joined with '/'; null when a name
+		/// is not found.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GameObject Find(string path) {
+			GameObject node = this;
+			foreach (var part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+				node = node.children.FirstOrDefault(child => child.name == part);
+				if (node == null)
+					return null;
+			}
+			return node;
+		}
+
+		/// <summary>
+		/// Hands the list the object to hold while the list changes; the object counts the lists
+		/// that hold it so.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void RegisterUnlockedReferenceChange(out GameObject reference) {
+			Interlocked.Increment(ref referenceChangeRegistrations);
+			reference = this;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void UnregisterUnlockedReferenceChange() {
+			Interlocked.Decrement(ref referenceChangeRegistrations);
 		}
 
 	}

@@ -30,6 +30,24 @@ namespace Ixtarex.Engine
 		/// nothing. NaN is the exception: NaN != NaN is true, so assigning NaN calls
 		/// FrameRateLimitChanged on every set.
 		/// </summary>
+		/// <summary>
+		/// A changed limit goes to the application, which applies the one that fits its mode.
+		/// </summary>
+		private void FrameRateLimitChanged()
+		{
+			GameApplication.Instance?.UpdateFramerateLimit();
+		}
+
+		private void LoadingFrameRateLimitChanged()
+		{
+			GameApplication.Instance?.UpdateFramerateLimit();
+		}
+
+		private void HeadlessFrameRateLimitChanged()
+		{
+			GameApplication.Instance?.UpdateFramerateLimit();
+		}
+
 		public float FramerateLimit
 		{
 			get { return this.framerateLimit; }

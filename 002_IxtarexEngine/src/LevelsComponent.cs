@@ -18,6 +18,8 @@ namespace Ixtarex.Engine
 		public List<string> Levels
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return levels; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { levels = value; }
 		}
 	}

@@ -233,4 +233,11 @@ namespace Ixtarex.Engine
             }
         }
     }
+
+    /// <summary>
+    /// An instance that a pool holds and hands out again.
+    /// </summary>
+    public interface IPoolable
+    {
+    }
 }

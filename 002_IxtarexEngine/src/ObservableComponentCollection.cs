@@ -15,6 +15,16 @@ namespace Ixtarex.Engine
 		private IComponentCollectionObserver observer = null;
 
 		/// <summary>
+		/// The observer given at construction, told of each change by the list; null when none was
+		/// given.
+		/// </summary>
+		protected IComponentCollectionObserver Observer
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return this.observer; }
+		}
+
+		/// <summary>
 		/// Explicity empty constructor.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -81,5 +91,19 @@ namespace Ixtarex.Engine
 		protected virtual void OnBeforeItemRemoved(Component item, Int32 index)
 		{
 		}
+	}
+
+	/// <summary>
+	/// Told by an observable component list of each item it adds or removes, before and after the change.
+	/// </summary>
+	public interface IComponentCollectionObserver
+	{
+		void OnBeforeItemAdded(ObservableComponentCollection sender, Component item, int index);
+
+		void OnItemAdded(ObservableComponentCollection sender, Component item, int index);
+
+		void OnBeforeItemRemoved(ObservableComponentCollection sender, Component item, int index);
+
+		void OnItemRemoved(ObservableComponentCollection sender, Component item, int index);
 	}
 }

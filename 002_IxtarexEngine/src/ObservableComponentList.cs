@@ -5,7 +5,6 @@ namespace Ixtarex.Engine
 	using System.Collections.Generic;
 	using System.Diagnostics;
 	using System.Runtime.CompilerServices;
-	using Debug = Ixtarex.Logs.Debug;
 
 	/// <summary>
 	/// Provides strongly typed indexed element access, as well as being able to report changes.
@@ -228,7 +227,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			// Shift the tail one slot right; Array.Copy handles the overlapping range. Example:
 			// _size 3, index 1 moves slots 1..2 to 2..3.
@@ -251,7 +250,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 		}
 
 		/// <summary>
@@ -279,7 +278,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			// After the decrement _size indexes the last used slot. Example: _size 4, remove at 1
 			// copies 2 elements from slots 2..3 to 1..2, then clears slot 3.
@@ -302,7 +301,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 		}
 
 		/// <summary>
@@ -344,7 +343,7 @@ namespace Ixtarex.Engine
 						this.OnChanging();
 					}
 
-					this.changingEvent.Trigger();
+					this.changingEvent?.Invoke();
 
 					// Equals decides the hooks. An equal but distinct component replaces the slot
 					// and fires Changing and Changed, but no removed or added hooks, so parent
@@ -390,7 +389,7 @@ namespace Ixtarex.Engine
 						this.OnChanged();
 					}
 
-					this.changedEvent.Trigger();
+					this.changedEvent?.Invoke();
 				}
 			}
 		}
@@ -420,7 +419,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			var itemToStore = item;
 
@@ -436,7 +435,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -501,7 +500,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			var i = 0;
 
@@ -529,7 +528,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 		}
 
 		/// <summary>
@@ -735,6 +734,108 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The index of the first occurrence of item, or -1.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Int32 IndexOf(Component item)
+		{
+			return Array.IndexOf(this.list, item, 0, this._size);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Boolean Contains(Component item)
+		{
+			return this.IndexOf(item) >= 0;
+		}
+
+		/// <summary>
+		/// Removes the first occurrence of item through RemoveAt, so the same hooks and events fire.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Boolean Remove(Component item)
+		{
+			var index = this.IndexOf(item);
+			if (index < 0)
+			{
+				return false;
+			}
+
+			this.RemoveAt(index);
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddRange(IEnumerable<Component> collection)
+		{
+			foreach (var item in collection)
+			{
+				this.Add(item);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		Int32 IList.Add(Object value)
+		{
+			this.Add((Component)value);
+			return this._size - 1;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		Boolean IList.Contains(Object value)
+		{
+			return this.Contains(value as Component);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		Int32 IList.IndexOf(Object value)
+		{
+			return this.IndexOf(value as Component);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<Component> GetEnumerator()
+		{
+			return new ObservableComponentEnumerator(this);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
+		}
+
+		/// <summary>
+		/// The observer hears each change first, then the subscribers of the event.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BeforeItemAddedEvent(Component item, Int32 index)
+		{
+			this.Observer?.OnBeforeItemAdded(this, item, index);
+			this.beforeItemAddedEvent?.Invoke(new IndexedComponentListItemArgs(item, index));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ItemAddedEvent(Component item, Int32 index)
+		{
+			this.Observer?.OnItemAdded(this, item, index);
+			this.itemAddedEvent?.Invoke(new IndexedComponentListItemArgs(item, index));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BeforeItemRemovedEvent(Component item, Int32 index)
+		{
+			this.Observer?.OnBeforeItemRemoved(this, item, index);
+			this.beforeItemRemovedEvent?.Invoke(new IndexedComponentListItemArgs(item, index));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ItemRemovedEvent(Component item, Int32 index)
+		{
+			this.Observer?.OnItemRemoved(this, item, index);
+			this.itemRemovedEvent?.Invoke(new IndexedComponentListItemArgs(item, index));
+		}
+
 		// The structure about to be returned from the IEnumerable<Component>
 		// and IEnumerable objects, which are both created in a single location.
 		// This helps the inlining optimizer.
@@ -776,7 +877,21 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Reset() { }
 		}
+
+		private partial struct ObservableComponentEnumerator
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Boolean MoveNext()
+			{
+				return ++this.index < this.list.Count;
+			}
+		}
 	}
+
+	/// <summary>
+	/// Handler of the list's ItemAdded, ItemRemoved, BeforeItemAdded and BeforeItemRemoved events.
+	/// </summary>
+	public delegate void IndexedComponentListItemDelegate(IndexedComponentListItemArgs e);
 
 	/// <summary>
 	/// Mutable value type pairing a component with its index; copies do not share later changes.

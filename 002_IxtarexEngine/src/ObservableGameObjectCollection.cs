@@ -14,6 +14,16 @@ namespace Ixtarex.Engine
 		private IGameObjectCollectionObserver observer = null;
 
 		/// <summary>
+		/// The observer given at construction, told of each change by the list; null when none was
+		/// given.
+		/// </summary>
+		protected IGameObjectCollectionObserver Observer
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return this.observer; }
+		}
+
+		/// <summary>
 		/// Explicity empty constructor.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,5 +90,19 @@ namespace Ixtarex.Engine
 		protected virtual void OnBeforeItemRemoved(GameObject item, int index)
 		{
 		}
+	}
+
+	/// <summary>
+	/// Told by an observable game object list of each item it adds or removes, before and after the change.
+	/// </summary>
+	public interface IGameObjectCollectionObserver
+	{
+		void OnBeforeItemAdded(ObservableGameObjectCollection sender, GameObject item, int index);
+
+		void OnItemAdded(ObservableGameObjectCollection sender, GameObject item, int index);
+
+		void OnBeforeItemRemoved(ObservableGameObjectCollection sender, GameObject item, int index);
+
+		void OnItemRemoved(ObservableGameObjectCollection sender, GameObject item, int index);
 	}
 }

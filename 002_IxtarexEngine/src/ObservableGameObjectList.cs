@@ -5,7 +5,6 @@ namespace Ixtarex.Engine
 	using System.Collections.Generic;
 	using System.Diagnostics;
 	using System.Runtime.CompilerServices;
-	using Debug = Ixtarex.Logs.Debug;
 
 	/// <summary>
 	/// Provides strongly typed indexed element access, as well as being able to report changes.
@@ -238,7 +237,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			// Shift the tail one slot right; Array.Copy handles the overlapping range. Example:
 			// _size 3, index 1 moves slots 1..2 to 2..3.
@@ -272,7 +271,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 
 			// Released only after Changed has fired, so every handler runs while the registration
 			// is held.
@@ -307,7 +306,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			// After the decrement _size indexes the last used slot. Example: _size 4, remove at 1
 			// copies 2 elements from slots 2..3 to 1..2, then clears slot 3.
@@ -331,7 +330,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 		}
 
 		/// <summary>
@@ -380,7 +379,7 @@ namespace Ixtarex.Engine
 						this.OnChanging();
 					}
 
-					this.changingEvent.Trigger();
+					this.changingEvent?.Invoke();
 
 					// Equals decides the hooks. An equal but distinct object replaces the slot and
 					// fires Changing and Changed, but no removed or added hooks, so parent links
@@ -428,7 +427,7 @@ namespace Ixtarex.Engine
 						this.OnChanged();
 					}
 
-					this.changedEvent.Trigger();
+					this.changedEvent?.Invoke();
 
 					if (item != null)
 					{
@@ -471,7 +470,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			var itemToStore = item;
 
@@ -493,7 +492,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 
 			if (itemToAdd != null)
 			{
@@ -563,7 +562,7 @@ namespace Ixtarex.Engine
 				this.OnChanging();
 			}
 
-			this.changingEvent.Trigger();
+			this.changingEvent?.Invoke();
 
 			var i = 0;
 
@@ -591,7 +590,7 @@ namespace Ixtarex.Engine
 				this.OnChanged();
 			}
 
-			this.changedEvent.Trigger();
+			this.changedEvent?.Invoke();
 		}
 
 		/// <summary>
@@ -757,7 +756,7 @@ namespace Ixtarex.Engine
 				if (gameObject.OnAdded() == false)
 				{
 					var gameObjectName = (gameObject.Name != null) ? gameObject.Name : String.Empty;
-					Debug.LogWarning(Debug.Channel.Engine, "ObservableGameObjectList.OnItemAdded() -> The GameObject (\"" + gameObjectName + "\") is on a inconsistent state after adding to the collection", "Check if the OnAdded() method of the GameObject of type " + gameObject.GetType() + " is correct");
+					global::Ixtarex.Log.Warning("ObservableGameObjectList.OnItemAdded() -> The GameObject (\"" + gameObjectName + "\") is on a inconsistent state after adding to the collection. Check if the OnAdded() method of the GameObject of type " + gameObject.GetType() + " is correct");
 				}
 
 				return;
@@ -830,6 +829,108 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The index of the first occurrence of item, or -1.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Int32 IndexOf(GameObject item)
+		{
+			return Array.IndexOf(this.list, item, 0, this._size);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Boolean Contains(GameObject item)
+		{
+			return this.IndexOf(item) >= 0;
+		}
+
+		/// <summary>
+		/// Removes the first occurrence of item through RemoveAt, so the same hooks and events fire.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Boolean Remove(GameObject item)
+		{
+			var index = this.IndexOf(item);
+			if (index < 0)
+			{
+				return false;
+			}
+
+			this.RemoveAt(index);
+			return true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddRange(IEnumerable<GameObject> collection)
+		{
+			foreach (var item in collection)
+			{
+				this.Add(item);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		Int32 IList.Add(Object value)
+		{
+			this.Add((GameObject)value);
+			return this._size - 1;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		Boolean IList.Contains(Object value)
+		{
+			return this.Contains(value as GameObject);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		Int32 IList.IndexOf(Object value)
+		{
+			return this.IndexOf(value as GameObject);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public IEnumerator<GameObject> GetEnumerator()
+		{
+			return new ObservableGameObjectEnumerator(this);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return this.GetEnumerator();
+		}
+
+		/// <summary>
+		/// The observer hears each change first, then the subscribers of the event.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BeforeItemAddedEvent(GameObject item, Int32 index)
+		{
+			this.Observer?.OnBeforeItemAdded(this, item, index);
+			this.beforeItemAddedEvent?.Invoke(new IndexedGameObjectListItemArgs(item, index));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ItemAddedEvent(GameObject item, Int32 index)
+		{
+			this.Observer?.OnItemAdded(this, item, index);
+			this.itemAddedEvent?.Invoke(new IndexedGameObjectListItemArgs(item, index));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void BeforeItemRemovedEvent(GameObject item, Int32 index)
+		{
+			this.Observer?.OnBeforeItemRemoved(this, item, index);
+			this.beforeItemRemovedEvent?.Invoke(new IndexedGameObjectListItemArgs(item, index));
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ItemRemovedEvent(GameObject item, Int32 index)
+		{
+			this.Observer?.OnItemRemoved(this, item, index);
+			this.itemRemovedEvent?.Invoke(new IndexedGameObjectListItemArgs(item, index));
+		}
+
 		// The structure about to be returned from the IEnumerable<GameObject>
 		// and IEnumerable objects, which are both created in a single location.
 		// This helps the inlining optimizer.
@@ -873,7 +974,21 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void Reset() { }
 		}
+
+		private partial struct ObservableGameObjectEnumerator
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public Boolean MoveNext()
+			{
+				return ++this.index < this.list.Count;
+			}
+		}
 	}
+
+	/// <summary>
+	/// Handler of the list's ItemAdded, ItemRemoved, BeforeItemAdded and BeforeItemRemoved events.
+	/// </summary>
+	public delegate void IndexedGameObjectListItemDelegate(IndexedGameObjectListItemArgs e);
 
 	/// <summary>
 	/// Mutable value type pairing an item with its index; copies do not share later changes.

@@ -29,17 +29,13 @@ namespace Ixtarex.Engine
 			Unknown
 		};
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static float PhysicalDiagonalScreenSize { get; }
+				public static float PhysicalDiagonalScreenSize { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int ViewportPixelWidth { get; }
+				public static int ViewportPixelWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int ViewportPixelHeight { get; }
+				public static int ViewportPixelHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string Operator { get; }
+				public static string Operator { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		/// <summary>
 		/// "__Internal" makes Xamarin.iOS resolve the symbol from the app's own statically linked
@@ -88,8 +84,8 @@ namespace Ixtarex.Engine
 		[return: MarshalAs(UnmanagedType.I1)]
 		static extern bool PlatformInfo_IsDevelopment();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string AllTalrolinInfo { 
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			get {
 				// The native side keeps ownership of the returned buffer, since nothing here frees
 				// it. It must stay valid until the copy below is made.
@@ -106,36 +102,31 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetAllTalrolinInfo();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-	    public static PlatformType CurrentPlatform { get; }
+			    public static PlatformType CurrentPlatform { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetCurrentPlatform")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern PlatformType PlatformInfo_GetCurrentPlatform();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string DeviceName { get; }
+				public static string DeviceName { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDeviceName")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetDeviceName();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string DeviceModel { get; }
+				public static string DeviceModel { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDeviceModel")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetDeviceModel();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string Firmware { get; }
+				public static string Firmware { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetFirmware")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetFirmware();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static ulong PhysicalMemory { get; }
+				public static ulong PhysicalMemory { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		/// <summary>
 		/// UInt64 on both sides keeps the full 64-bit byte count. A narrower type would truncate
@@ -145,59 +136,51 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern UInt64 PlatformInfo_GetPhysicalMemory();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int ScreenPixelWidth { get; }
+				public static int ScreenPixelWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenPixelWidth")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetScreenPixelWidth();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int ScreenPixelHeight { get; }
+				public static int ScreenPixelHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenPixelHeight")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetScreenPixelHeight();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string MacAddress { get; }
+				public static string MacAddress { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetMacAddress")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetMacAddress();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string Idfa { get; }
+				public static string Idfa { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetIdfa")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetIdfa();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string Idfv { get; }
+				public static string Idfv { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetIdfv")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetIdfv();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool IdfaOptout { get; }
+				public static bool IdfaOptout { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetIdfaOptout")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[return: MarshalAs(UnmanagedType.I1)]
 		static extern bool PlatformInfo_GetIdfaOptout();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool JailBroken { get; }
+				public static bool JailBroken { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetJailBroken")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[return: MarshalAs(UnmanagedType.I1)]
 		static extern bool PlatformInfo_GetJailBroken();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static bool DeviceHasNotch { get; }
+				public static bool DeviceHasNotch { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDeviceHasNotch")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -213,29 +196,25 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetSerial();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static float ScreenInchWidth { get; }
+				public static float ScreenInchWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenInchWidth")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern float PlatformInfo_GetScreenInchWidth();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static float ScreenInchHeight { get; }
+				public static float ScreenInchHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetScreenInchHeight")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern float PlatformInfo_GetScreenInchHeight();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int DensityDpi { get; }
+				public static int DensityDpi { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetDensityDpi")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetDensityDpi();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static string AndroidID { get; }
+				public static string AndroidID { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetAndroidID")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -261,11 +240,9 @@ namespace Ixtarex.Engine
 			
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int ViewportHandleWidth { get; }
+				public static int ViewportHandleWidth { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static int ViewportHandleHeight { get; }
+				public static int ViewportHandleHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetUserLocationStatus")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -291,9 +268,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern IntPtr PlatformInfo_GetUserLocationTimestamp();
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string Platform
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return "";

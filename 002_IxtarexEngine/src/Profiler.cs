@@ -155,7 +155,7 @@ namespace Ixtarex.Engine
 
                 if (sw.ElapsedMilliseconds > threshold)
                 {
-                    Platform.Log(name + " " + sw.ElapsedMilliseconds.ToString());
+                    Log.Info(name + " " + sw.ElapsedMilliseconds.ToString());
                 }
             }
         }
@@ -231,7 +231,6 @@ namespace Ixtarex.Engine
 		    Profiler.AddTimeEvent_private(name);
 	    }
 
-        [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EliminateRaster
         {
 	        #pragma warning disable 414
@@ -240,7 +239,6 @@ namespace Ixtarex.Engine
 	        #pragma warning restore 414
 	    }
 
-	    [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EliminateDrawCalls
         {
 	        #pragma warning disable 414
@@ -249,7 +247,6 @@ namespace Ixtarex.Engine
 	        #pragma warning restore 414
 	    }
 
-	    [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EliminatePostProcesses
         {
 	        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -433,7 +430,6 @@ namespace Ixtarex.Engine
 		    Profiler.Profiler_AddBitsSent_private(byteSent);
 	    }
 
-        [SetterAspect(Condition = "ENABLE_PROFILER")]
         public static bool EnableNetworkProfiling {
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		    #pragma warning disable 414

@@ -52,4 +52,14 @@ namespace Ixtarex.Engine
       DirtyMode = mode;
     }
 	}
+
+	/// <summary>A <see cref="SyncAttribute"/> whose changes go over reliable communication.</summary>
+	public class SyncReliableAttribute : SyncAttribute
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SyncReliableAttribute(bool clientOwner = false, int bits = -1, DirtyAttributeMode mode = DirtyAttributeMode.StreamCompare)
+			: base(clientOwner, true, bits, mode)
+		{
+		}
+	}
 }

@@ -27,6 +27,8 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public Component Component {
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+			get { return Component_; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set { Component_ = value; }
 		}
 

@@ -34,7 +34,7 @@ namespace Ixtarex.Engine
             this.World = go.World;
             this.id = go.Id;
             // The path segments are joined with '/'.
-            this.Path = go.Path.ToString(seps[0]);
+            this.Path = go.Path;
             this.GameObject = go;
         }
 

@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -13,7 +14,6 @@ using System.Threading;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
-using BitStream;
 using System.IO;
 using System.Xml.Linq;
 using Ixtarex.Logs;
@@ -34,35 +34,30 @@ namespace Ixtarex.Engine
         {
             if (anyObjectAdded != null)
                 anyObjectAdded(e);
-            // The profiling marker is emitted after the handlers have run, on every call.
-            Native.C_World_bat5f188aa0a3d3c1(ref NativeProfilingStrings.OnAnyObjectAdded);
         }
 
         internal void OnAnyObjectRemoved(GameObjectListItemArgs e)
         {
             if (anyObjectRemoved != null)
                 anyObjectRemoved(e);
-            Native.C_World_b61a8dbe2beba400(ref NativeProfilingStrings.OnAnyObjectRemoved);
         }
 
         internal void OnAnyComponentAdded(ComponentListItemArgs e)
         {
             if (anyComponentAdded != null)
                 anyComponentAdded(e);
-            Native.C_World_b17101883a64e9e0(ref NativeProfilingStrings.OnAnyComponentAdded);
         }
 
         internal void OnAnyComponentRemoved(ComponentListItemArgs e)
         {
             if (anyComponentRemoved != null)
                 anyComponentRemoved(e);
-            Native.C_World_4d0ca66b11303272(ref NativeProfilingStrings.OnAnyComponentRemoved);
         }
 
         internal void OnCurrentSoundListenerChanged(ValueChangingEventArgs<SoundListenerComponent> value)
         {
             if (currentSoundListenerChanged != null)
-                currentSoundListenerChanged(value);
+                currentSoundListenerChanged(this, value);
         }
 
         internal void OnBeforeAnyComponentRemoved(ComponentListItemArgs e)
@@ -70,15 +65,15 @@ namespace Ixtarex.Engine
             // Only removals from the component's own object's list, on an object that belongs to
             // this world, are considered. Removals from any other list or world leave
             // CurrentSoundListener untouched.
-            if (e.Value is SoundListenerComponent && e.List == e.Value.GameObject.Components &&
+            if (e.Component is SoundListenerComponent && e.List == e.Component.GameObject.Components &&
                 e.GameObject.World == this)
             {
-                int cnt = e.GameObject.Components[typeof(SoundListenerComponent)].Count;
+                int cnt = e.GameObject.GetComponentCount(typeof(SoundListenerComponent));
                 // The listener is cleared only when the component being removed is the last
                 // SoundListenerComponent on its object and is also the current one. With two
                 // listeners on the object the count is 2, so CurrentSoundListener stays as it is.
-                if ((cnt == 0 || (cnt == 1 && ReferenceEquals(e.Value, e.GameObject.Components[typeof(SoundListenerComponent)][0]))) &&
-                    ReferenceEquals(CurrentSoundListener, e.Value))
+                if ((cnt == 0 || (cnt == 1 && ReferenceEquals(e.Component, e.GameObject.FindComponent(c => c is SoundListenerComponent)))) &&
+                    ReferenceEquals(CurrentSoundListener, e.Component))
                     CurrentSoundListener = null;
             }
         }
@@ -139,7 +134,12 @@ namespace Ixtarex.Engine
         public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args)
             where T : RoutedEventArgs
         {
-            handlers.RaiseEvent(this, routedEvent, args);
+            RoutedEvents.RaiseEvent(this, routedEvent, args);
+        }
+
+        IRoutedEventNodeHandlers IRoutedEventNode.GetRoutedEventNodeHandlers(bool create)
+        {
+            return handlers;
         }
 
 
@@ -169,35 +169,12 @@ namespace Ixtarex.Engine
 
         #endregion
 
-        #region Profiling
-
-        /// <summary>
-        /// Calls are omitted unless ENABLE_PROFILER is defined; the fields then keep their default
-        /// value and are still passed by ref above.
-        /// </summary>
-        [Conditional("ENABLE_PROFILER")]
-        private static void CreateNativeProfilingStrings()
-        {
-            NativeProfilingStrings.OnAnyObjectAdded = Native.S_b4b3df14b1b1af6d("World", "OnAnyObjectAdded", 1);
-            NativeProfilingStrings.OnAnyObjectRemoved = Native.S_7bb52f5a5faacf17("World", "OnAnyObjectRemoved", 1);
-            NativeProfilingStrings.OnAnyComponentAdded = Native.S_43e4ddec35b0726b("World", "OnAnyComponentAdded", 1);
-            NativeProfilingStrings.OnAnyComponentRemoved = Native.S_d13284b8ae37a276("World", "OnAnyComponentRemoved", 1);
-        }
-
-        private static class NativeProfilingStrings
-        {
-            public static System.IntPtr OnAnyObjectAdded;
-            public static System.IntPtr OnAnyObjectRemoved;
-            public static System.IntPtr OnAnyComponentAdded;
-            public static System.IntPtr OnAnyComponentRemoved;
-        }
-        #endregion
-
         #region Loading
 
         private SemaphoreSlim levelLoading;
         public static List<string> GlobalExcludeLayers;
         private HashSet<Task> objectCreationTasks;
+        private HashSet<Component> components;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BeginUnload()
@@ -206,16 +183,13 @@ namespace Ixtarex.Engine
             // while that semaphore is unavailable.
             if (levelLoading != null)
                 levelLoading.Wait();
-            // The server scene is unloaded before the native world starts its own unload.
-            Server.UnloadScene(); //try to release the whole server before the world is destroyed
-
-            var o = CoreDll.RemoteCall("World_BeginUnload_private", HandleToLong(ToNativeObject().Self));
+            World_BeginUnload_private(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void EndUnload()
         {
-            var o = CoreDll.RemoteCall("World_EndUnload_private", HandleToLong(ToNativeObject().Self));
+            World_EndUnload_private(self);
         }
 
         public ILoadingScreenProvider LoadingMenu { get; private set; }
@@ -223,109 +197,103 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ExecuteLoadLevel(LevelArguments parameters, IProgress<float> progress = null)
         {
+            levelLoading.Wait();
+            try
+            {
+                LoadLevelLocked(parameters, progress);
+            }
+            finally
+            {
+                levelLoading.Release();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void LoadLevelLocked(LevelArguments parameters, IProgress<float> progress)
+        {
             OnLoadingScene();
 
-            // Children are removed from the tail so the indexes of the remaining children do not
-            // shift; the first child is always kept.
-            while (Children.Count != 1)
+            // The objects of the previous level go; the scene components stay.
+            foreach (GameObject child in Root.Children.ToArray())
             {
-                RemoveChild(Children[Children.Count - 1]);
+                if (child != sceneComponents)
+                    child.Destroy();
+            }
+            InitLevelComponents();
+
+            CurrentLevelArguments = parameters;
+            TObject template = parameters.Template;
+            if (template == null && parameters.TemplateStream != null)
+                template = ReadTemplate(parameters.TemplateStream, parameters.TemplateFile ?? ".template");
+            else if (template == null && parameters.TemplateFile != null)
+            {
+                using (Stream stream = TemplateReader.FileOpenRead(parameters.TemplateFile))
+                    template = ReadTemplate(stream, parameters.TemplateFile);
             }
 
+            if (template != null)
             {
-                // The script reads the world, the arguments and the progress from the object
-                // stack. The three pops must match the three pushes, or the stack stays unbalanced
-                // for later calls.
-                PushObject(this);
-                PushObject(parameters);
-                PushObject(progress);
-                XData pars = CallFunction("WorldExtension:__Scriptable_ExecuteLoadLevel");
-                PopObject();
-                PopObject();
-                PopObject();
+                GameObject level = Instantiate(template, Root);
+                level.FinishCreate(progress);
+                levelCount++;
             }
+            CurrentLevelPath = parameters.TemplateFile ?? "";
 
             OnLoadedScene();
+
+            if (parameters.Play)
+                PlayMode = PlayMode.Play;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnLoadingScene()
         {
-            Profiler.BeginSample("PrepareForLevelLoading");
+            Profiler.PushEvent("PrepareForLevelLoading");
             if (LoadingScene != null)
                 LoadingScene(this, EventArgs.Empty);
-            Profiler.EndSample();
+            Profiler.PopEvent();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnLoadedScene()
         {
-            Profiler.BeginSample("OnLoadedScene");
+            Profiler.PushEvent("OnLoadedScene");
             if (LoadedScene != null)
                 LoadedScene(this, EventArgs.Empty);
             // Collection runs after the LoadedScene handlers, so their garbage is reclaimed as
             // well as the garbage from loading.
             GC.Collect();
-            Profiler.EndSample();
+            Profiler.PopEvent();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveToFile(string fileName)
         {
-            string dir = Path.GetDirectoryName(fileName);
-            var fileStream = NativeFile.NativeFile.MakeFile(dir, Path.GetFileName(fileName), NativeFile.FileImportFlags.File | NativeFile.FileImportFlags.ForceOpen);
-
-            SaveToStream(fileStream.Stream, fileName);
-
-            // Flush comes before Dispose so that buffered data reaches the file.
-            fileStream.Flush();
-            fileStream.Dispose();
+            using (Stream fileStream = TemplateWriter.FileOpenWrite(fileName))
+            {
+                SaveToStream(fileStream, fileName);
+            }
         }
 
+        /// <summary>
+        /// Writes the objects of the loaded level (all but the scene components) as one template,
+        /// in the format that the file name's extension names.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void World_Disposing()
+        public void SaveToStream(Stream stream, string fileName)
         {
-            if (StaticBatchingComponent != null)
-                StaticBatchingComponent.DestroyAllBatches();
-
-            if (resumeComponents != null)
+            var level = new TObject();
+            foreach (GameObject child in Root.Children)
             {
-                // The loop runs over a copy because the components, and the collections they
-                // belong to, change during the loop.
-                foreach (Component component in resumeComponents.ToArray())
-                {
-                    GameObject go = component.GameObject;
-
-                    go.Components.Remove(component);
-
-                    // Components on objects that are already being destroyed are removed from
-                    // their object, but are neither disposed nor recycled here.
-                    if ((go.Flags & (GameObjectFlags.Destroying | GameObjectFlags.Destroyed)) != 0)
-                        continue;
-
-                    if (go.Components.Contains(component))
-                        go.Components.Remove(component);
-
-                    component.World = null;
-                    component.ClearPolicies();
-
-                    // Native components are finalized and disposed; managed ones go back to their
-                    // pool by being disabled through SetPoolableState.
-                    if (component.IsNative)
-                        ((TemplateComponent)component).FinalyzeAndDispose();
-                    else
-                        SetPoolableState(component, false);
-                }
+                if (child != sceneComponents)
+                    level[new TName(child.Name)] = TObject.From(child);
             }
-            // Set to null so that a later call skips the loop.
-            resumeComponents = null;
+            TemplateManager.Default.SaveTemplate(level, stream, fileName);
         }
 
         #endregion
 
         #region Ordering
-        public BitStreamContext BitstreamContext { get; private set; }
-
         public event EventHandler LoadingScene;
         public event EventHandler LoadedScene;
 
@@ -338,7 +306,7 @@ namespace Ixtarex.Engine
         public static Action ThreadInit;
 
         private ConcurrentDictionary<IComponentSystem, Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>>> systemEventHandlers;
-        private ConcurrentCache<ComponentGroup.Key, ComponentGroup> groups;
+        private ConcurrentDictionary<ComponentGroup.Key, ComponentGroup> groups;
         private ConcurrentDictionary<Type, ComponentGroupTable> groupTables;
         private ComponentGroup updateMethodGroup;
         private ComponentGroup physicsUpdateMethodGroup;
@@ -351,245 +319,199 @@ namespace Ixtarex.Engine
         private ComponentGroup after3DRenderMethodGroup;
         private ComponentGroup systemGroup;
 
+        /// <summary>
+        /// One group a per-frame method: it takes the active components whose type overrides the
+        /// method, kept in scene order, which is the order the frame calls them in.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeOrdering()
         {
-            Synchronization.ForceSynchronization(GetBatchIterationCount(), "World:ipc");
+            updateMethodGroup = GetMethodGroup(nameof(Component.OnUpdate));
+            physicsUpdateMethodGroup = GetMethodGroup(nameof(Component.OnPhysicsUpdate));
+            postUpdateMethodGroup = GetMethodGroup(nameof(Component.OnPostUpdate));
+            constantUpdateMethodGroup = GetMethodGroup(nameof(Component.OnConstantUpdate));
+            editorUpdateMethodGroup = GetMethodGroup(nameof(Component.OnEditorUpdate));
+            beforeRenderMethodGroup = GetMethodGroup(nameof(Component.OnBeforeRender));
+            renderMethodGroup = GetMethodGroup(nameof(Component.OnRender));
+            before3DRenderMethodGroup = GetMethodGroup(nameof(Component.OnBefore3DRender));
+            after3DRenderMethodGroup = GetMethodGroup(nameof(Component.OnAfter3DRender));
 
-            // Components are routed by OrderType only when Adding or Removed occurs; other list
-            // events and order types are ignored. This handler must stay in sync with the groups
-            // and lists cleared in ClearGroups.
-            ComponentListChanged += (sender, e) =>
-                {
-                    if (e.Reason == ListItemEventArgs.Event.Adding)
-                    {
-                        switch (e.Value.OrderType)
-                        {
-                            case ExecutionOrder.Update:
-                                updateMethodGroup.Add(e.Value);
-                                break;
-                            case ExecutionOrder.PhysicsUpdate:
-                                physicsUpdateMethodGroup.Add(e.Value);
-                                break;
-                            case ExecutionOrder.ConstantUpdate:
-                                constantUpdateMethodGroup.Add(e.Value);
-                                break;
-                            case ExecutionOrder.Render:
-                                renderComponents.Add(e.Value);
-                                // The render lists are re-sorted after every add, so each insert
-                                // costs a full sort. List.Sort uses the default comparer and
-                                // throws InvalidOperationException if Component provides no
-                                // comparison.
-                                renderComponents.Sort();
-                                break;
-                            case ExecutionOrder.Render3DOpaque:
-                                before3DRenderComponents.Add(e.Value);
-                                before3DRenderComponents.Sort();
-                                break;
-                            case ExecutionOrder.Render3DTransparent:
-                                after3DRenderComponents.Add(e.Value);
-                                after3DRenderComponents.Sort();
-                                break;
-                            default:
-                                break;
-                        }
-                    }
-                    else if (e.Reason == ListItemEventArgs.Event.Removed)
-                    {
-                        switch (e.Value.OrderType)
-                        {
-                            case ExecutionOrder.Update:
-                                updateMethodGroup.Remove(e.Value);
-                                break;
-                            case ExecutionOrder.PhysicsUpdate:
-                                physicsUpdateMethodGroup.Remove(e.Value);
-                                break;
-                            case ExecutionOrder.ConstantUpdate:
-                                constantUpdateMethodGroup.Remove(e.Value);
-                                break;
-                            case ExecutionOrder.Render:
-                                // Removing an item keeps the remaining order, so no re-sort is
-                                // needed on removal.
-                                renderComponents.Remove(e.Value);
-                                break;
-                            case ExecutionOrder.Render3DOpaque:
-                                before3DRenderComponents.Remove(e.Value);
-                                break;
-                            case ExecutionOrder.Render3DTransparent:
-                                after3DRenderComponents.Remove(e.Value);
-                                break;
-                            default:
-                                break;
-                        }
-                    }
-                };
+            systemGroup = GetGroup(type => typeof(IComponentSystem).IsAssignableFrom(type), new object[] { typeof(IComponentSystem) }, ComponentGroupOptions.ActiveOnly);
+            systemGroup.ComponentAdded += (component, group) => OnComponentSystemAdded((IComponentSystem)component);
+            systemGroup.ComponentRemoved += (component, group) => OnComponentSystemRemoved((IComponentSystem)component);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnGroupComponentActiveChanged(Component component)
+        private ComponentGroup GetMethodGroup(string method)
         {
-            groups.Value.UpdateGroupMembership(component);
+            return GetGroup(type => type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).DeclaringType != typeof(Component),
+                new object[] { method }, ComponentGroupOptions.ActiveOnly | ComponentGroupOptions.Ordered);
+        }
+
+        /// <summary>
+        /// The world's group of the key, made on the first call: it takes the components whose
+        /// type passes the selector.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ComponentGroup GetGroup(Func<Type, bool> typeSelector, object[] key, ComponentGroupOptions options)
+        {
+            var groupKey = new ComponentGroup.Key(key, options.HasFlag(ComponentGroupOptions.ActiveOnly));
+            ComponentGroup group;
+            if (groups.TryGetValue(groupKey, out group))
+                return group;
+
+            group = groups.GetOrAdd(groupKey, new ComponentGroup(this, typeSelector, key, options));
+            OnComponentGroupCreated(group);
+            group.Initialize();
+            return group;
+        }
+
+        /// <summary>
+        /// The table of the groups that take a component type, made on the first call.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal ComponentGroupTable GetGroupTable(Type type)
+        {
+            return groupTables.GetOrAdd(type, t => new ComponentGroupTable(this, t));
+        }
+
+        /// <summary>
+        /// The world's own group of a group made apart from it (ComponentGroup.Create): same key,
+        /// selector and options.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private ComponentGroup GetGroup(ComponentGroup group)
+        {
+            var options = (group.ActiveOnly ? ComponentGroupOptions.ActiveOnly : 0) | (group.Permanent ? ComponentGroupOptions.Permanent : 0) | (group.Ordered ? ComponentGroupOptions.Ordered : 0);
+            return group.World == this ? group : GetGroup(group.TypeSelector, (object[])group.KeyObject, options);
+        }
+
+        /// <summary>
+        /// Every component of the world, in no set order.
+        /// </summary>
+        public IEnumerable<Component> Components
+        {
+            get { return components; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal IEnumerable<Component> ComponentsEnumerable()
+        {
+            return components.ToArray();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal IEnumerable<Component> ComponentsEnumerable(Type type)
+        {
+            return components.Where(component => component.GetType() == type).ToArray();
+        }
+
+        /// <summary>
+        /// A component joins the world: the groups of its type, and the global component property
+        /// of its type when that one is still empty.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void AttachComponent(Component component)
+        {
+            if (!components.Add(component))
+                return;
+            OnGroupComponentAdded(component);
+            AssignGlobalComponent(component, true);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void DetachComponent(Component component)
+        {
+            if (!components.Remove(component))
+                return;
+            OnGroupComponentRemoved(component);
+            AssignGlobalComponent(component, false);
+        }
+
+        /// <summary>
+        /// Active-only groups take a component while it is active.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnGroupComponentActiveChanged(Component component)
+        {
+            if (!components.Contains(component))
+                return;
+            foreach (ComponentGroup group in GetGroupTable(component.GetType()).Groups.ToArray())
+                group.UpdateMembership(component);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGroupComponentAdded(Component component)
         {
-            // A component joins the cached groups first and then the table of each of its types.
-            // Types with no table yet are skipped, so a table created later does not see earlier
-            // components through this path.
-            groups.Value.Add(component);
-
-            foreach (Template type in component.Types)
-            {
-                ComponentGroupTable table;
-                if (!groupTables.TryGetValue(type.UnderlyingType, out table))
-                    continue;
-
-                table.Add(component);
-            }
+            foreach (ComponentGroup group in GetGroupTable(component.GetType()).Groups.ToArray())
+                group.OnComponentAdded(component);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnComponentSystemAdded(IComponentSystem system)
         {
-            system.OnOwnerWorldChanged(this);
+            ComponentGroup group = GetGroup(system.Group);
+            Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
 
-            if (system.Group is ConcurrentComponentGroup)
+            // The added/removed delegate pair is created once per system and stored.
+            // OnComponentSystemRemoved can then unsubscribe the very same instances; new
+            // lambdas with the same body would not match and would not be removed.
+            if (!systemEventHandlers.TryGetValue(system, out handlers))
             {
-                Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
+                Action<Component, ComponentGroup> addedHandler = (c, g) => system.OnComponentAdded(c);
+                Action<Component, ComponentGroup> removedHandler = (c, g) => system.OnComponentRemoved(c);
 
-                // The added/removed delegate pair is created once per system and stored.
-                // OnComponentSystemRemoved can then unsubscribe the very same instances; new
-                // lambdas with the same body would not match and would not be removed.
-                if (!systemEventHandlers.TryGetValue(system, out handlers))
+                handlers = Tuple.Create(addedHandler, removedHandler);
+
+                if (!systemEventHandlers.TryAdd(system, handlers))
                 {
-                    Action<Component, ComponentGroup> addedHandler = (c, g) => system.OnComponentAdded(c);
-                    Action<Component, ComponentGroup> removedHandler = (c, g) => system.OnComponentRemoved(c);
-
-                    handlers = Tuple.Create(addedHandler, removedHandler);
-
-                    if (!systemEventHandlers.TryAdd(system, handlers))
-                    {
-                        Debug.Fail("Add should've succeeded!");
-                        return;
-                    }
+                    Debug.Fail("Add should've succeeded!");
+                    return;
                 }
-
-                // Components already in the group are replayed to the system before the events are
-                // hooked, so the system also learns about members that joined before it was added.
-                system.Group.ForEach((c, g) => system.OnComponentAdded(c));
-
-                ConcurrentComponentGroup systemGroupAsConcurrent = (ConcurrentComponentGroup)system.Group;
-
-                systemGroupAsConcurrent.ConcurrentComponentAdded += handlers.Item1;
-                systemGroupAsConcurrent.ConcurrentComponentRemoved += handlers.Item2;
             }
-            else
-            {
-                // Non-concurrent groups are routed through World_GroupMembershipChanged, which
-                // calls the system inside the group's synchronizer context.
-                system.Group.MembershipChanged += World_GroupMembershipChanged;
-            }
+
+            // Components already in the group are replayed to the system before the events are
+            // hooked, so the system also learns about members that joined before it was added.
+            foreach (Component component in group.Components.ToArray())
+                system.OnComponentAdded(component);
+
+            group.ComponentAdded += handlers.Item1;
+            group.ComponentRemoved += handlers.Item2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnComponentSystemRemoved(IComponentSystem system)
         {
-            system.OnOwnerWorldChanged(null);
+            ComponentGroup group = GetGroup(system.Group);
+            Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
 
-            if (system.Group is ConcurrentComponentGroup)
+            // TryRemove hands back the delegates stored at add time, which are the only ones
+            // that can be unsubscribed from the group events.
+            if (!systemEventHandlers.TryRemove(system, out handlers))
             {
-                Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>> handlers;
-
-                // TryRemove hands back the delegates stored at add time, which are the only ones
-                // that can be unsubscribed from the group events.
-                if (!systemEventHandlers.TryRemove(system, out handlers))
-                {
-                    Debug.Fail("Remove should've succeeded!");
-                    return;
-                }
-
-                // This mirrors the add path. Every current member is reported as removed before
-                // the handlers are detached.
-                system.Group.ForEach((c, g) => system.OnComponentRemoved(c));
-
-                ConcurrentComponentGroup systemGroupAsConcurrent = system.Group as ConcurrentComponentGroup;
-                if (systemGroupAsConcurrent != null)
-                {
-                    systemGroupAsConcurrent.ConcurrentComponentAdded -= handlers.Item1;
-                    systemGroupAsConcurrent.ConcurrentComponentRemoved -= handlers.Item2;
-                }
+                Debug.Fail("Remove should've succeeded!");
+                return;
             }
-        }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SystemGroup_ComponentAdded(Component component, ComponentGroup group)
-        {
-            // The using block guarantees that the synchronization context is exited even if the
-            // system's handler throws.
-            using (group.Synchronizer.EnterSynchronizationContext(Synchronization))
-            {
-                ((IComponentSystem)group.Owner).OnComponentAdded(component);
-            }
-        }
+            // This mirrors the add path. Every current member is reported as removed before
+            // the handlers are detached.
+            foreach (Component component in group.Components.ToArray())
+                system.OnComponentRemoved(component);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void SystemGroup_ComponentRemoved(Component component, ComponentGroup group)
-        {
-            using (group.Synchronizer.EnterSynchronizationContext(Synchronization))
-            {
-                ((IComponentSystem)group.Owner).OnComponentRemoved(component);
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void World_GroupMembershipChanged(Component component, ComponentGroup group)
-        {
-            // Only Added and Removed reach the system; any other group event is ignored.
-            switch (group.Event)
-            {
-                case ComponentGroupEvent.Added:
-                    SystemGroup_ComponentAdded(component, group);
-                    break;
-                case ComponentGroupEvent.Removed:
-                    SystemGroup_ComponentRemoved(component, group);
-                    break;
-            }
+            group.ComponentAdded -= handlers.Item1;
+            group.ComponentRemoved -= handlers.Item2;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnGroupComponentRemoved(Component component)
         {
-            groups.Value.Remove(component);
-
-            foreach (Template type in component.Types)
-            {
-                ComponentGroupTable table;
-                if (!groupTables.TryGetValue(type.UnderlyingType, out table))
-                    continue;
-
-                table.Remove(component);
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void OnGroupLocalMembershipChanged(Component component, ComponentGroup group)
-        {
-            // Tables are looked up by the runtime type of the group's selector, not by the group
-            // instance.
-            ComponentGroupTable table = GetGroupTable(group.TypeSelector.GetType());
-
-            // Includes is evaluated after the change, so the table gets Adding if the component
-            // now belongs to the group and Removed otherwise.
-            CollectionEventType evt = group.Includes(component) ?
-                CollectionEventType.Adding : CollectionEventType.Removed;
-
-            table.OnComponentEvent(evt, component);
+            foreach (ComponentGroup group in GetGroupTable(component.GetType()).Groups.ToArray())
+                group.OnComponentRemoved(component);
         }
 
         public IEnumerable<ComponentGroup> Groups
         {
-            get { return groups.Value.Flatten(g => g.Key); }
+            get { return groups.Values; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -602,31 +524,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearGroups()
         {
-            // Every group is disposed before the cache is cleared; clearing first would drop the
-            // only references to groups that still need disposing.
-            foreach (ComponentGroup group in groups.Value.Flatten(g => g.Key))
-                IDisposableExtensions.DisposeExplicit(group);
+            // Every group is emptied and reported as removed, then the tables, method groups and
+            // stored handler pairs are reset, so that a following world starts with no membership
+            // left over.
+            foreach (ComponentGroup group in groups.Values)
+            {
+                group.Clear();
+                if (ComponentGroupRemoved != null)
+                    ComponentGroupRemoved(group);
+            }
 
-            groups.Value.Clear();
-
-            // Tables, method groups, the system group and the stored handler pairs are all reset
-            // so that a following level starts with no membership left over.
+            groups.Clear();
             groupTables.Clear();
-
-            updateMethodGroup.Clear();
-            physicsUpdateMethodGroup.Clear();
-            postUpdateMethodGroup.Clear();
-            constantUpdateMethodGroup.Clear();
-            editorUpdateMethodGroup.Clear();
-
-            beforeRenderMethodGroup.Clear();
-            before3DRenderMethodGroup.Clear();
-            after3DRenderMethodGroup.Clear();
-            renderMethodGroup.Clear();
-
-            systemGroup.Clear();
             systemEventHandlers.Clear();
-
         }
 
         public event Action<ComponentGroup> ComponentGroupAdded;
@@ -636,34 +546,6 @@ namespace Ixtarex.Engine
         #region Internals
 
         public Time PhysicsDeltaTime { get; private set; }
-
-        private FrameRegulator physicsFrameRegulator;
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void UpdatePhysicsSimulation(int stepCount)
-        {
-            // Start the engine's update. This calls the physics collision callback to one point before the collision.
-            // An important consideration is that we have already transformed the underlying object from whatever the 
-            // underlying object position was to where we detected the stage would collide. Therefore the physics
-            // engine does not have to collide (setting the position through the transformation cascades into the
-            // physics coordinate system).
-            var canvas = Physics.GetCanvasForWorld(this);
-
-            // Stepping is skipped when there is no canvas for this world or it is being disposed,
-            // so nothing is stepped during teardown.
-            if (canvas != null && !canvas.IsDisposing && !canvas.IsDisposed)
-            {
-                // Grind the engine by one step.
-                canvas.World.Step(PhysicsDeltaTime.Seconds, stepCount);
-
-                // Contacts are read after the step, so the collisions recorded belong to the step
-                // just taken.
-                foreach (var iter in canvas.GetContacts())
-                {
-                    Physics.AddCollisionForThisStep(iter);
-                }
-            }
-        }
 
         private readonly GameSynchronizationContext synchronization;
 
@@ -688,34 +570,10 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LogGameObjectPools()
-        {
-            foreach (var v in gameObjectPools)
-                Log.Trace(LogTags.RD_RENDERING, "{0} -> {1}", v.Key, v.Value.PeekSize);
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ResetPools()
-        {
-            // A pool is reset to the smaller of its live instance count and its initial size. For
-            // example, 3 instances with an initial size of 10 reset to 3, and 25 instances with an
-            // initial size of 10 reset to 10.
-            foreach (var v in gameObjectPools.Values)
-                v.Reset(Mathf.Min(v.Instances.Count, v.InitialSize));
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void CleanPools()
-        {
-            foreach (var v in gameObjectPools.Values)
-                v.Prune();
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DestroyPools()
         {
             foreach (var v in gameObjectPools.Values)
-                v.Destroy();
+                v.Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -731,9 +589,18 @@ namespace Ixtarex.Engine
             // does nothing until new setups are queued.
             foreach (PoolSetupInfo info in poolSetupQueue)
             {
-                Preload(info.Template, info.Increment);
+                GetPool(info.Template, info.Increment, info.MaxSize);
             }
             ClearPoolSetupQueue();
+        }
+
+        /// <summary>
+        /// The world's pool of the template, made on the first call with the sizes given.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GameObjectPool GetPool(TObject template, int minSize, int maxSize)
+        {
+            return gameObjectPools.GetOrAdd(template, t => new GameObjectPool(this, t) { MinSize = minSize, MaxSize = maxSize });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -745,11 +612,6 @@ namespace Ixtarex.Engine
         #endregion
 
         #region Tree Traversal, Methods
-
-        public GameSynchronizationContext RenderContext
-        {
-            get { return RenderSceneManager.Instance.Get().InternalContext; }
-        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BeginRender(RenderInfo renderInfo)
@@ -788,6 +650,27 @@ namespace Ixtarex.Engine
 
         internal RenderInfo RenderInfo { get; private set; }
 
+        public event Action OnBeginRender_Event;
+        public event Action OnEndRender_Event;
+        public event Action OnBefore3DRender_Event;
+        public event Action OnAfter3DRender_Event;
+        public event Action OnBeginPostProcess_Event;
+        public event Action OnEndPostProcess_Event;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnBeginPostProcess()
+        {
+            if (OnBeginPostProcess_Event != null)
+                OnBeginPostProcess_Event();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal void OnEndPostProcess()
+        {
+            if (OnEndPostProcess_Event != null)
+                OnEndPostProcess_Event();
+        }
+
 
         #endregion
 
@@ -803,6 +686,7 @@ namespace Ixtarex.Engine
 
         public CameraComponent MainCamera
         {
+            get { return mainCamera; }
             set
             {
                 CameraComponent old = mainCamera;
@@ -870,59 +754,6 @@ namespace Ixtarex.Engine
             Hud3d = 8200,
             EditorOnly = 9000,
             EditorOverlay = 9100,
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void TakeScreenshot(CameraComponent camera, string fileName, int width = 4096, int height = 0)
-        {
-            // Check parameters validity
-            if (string.IsNullOrEmpty(fileName))
-            {
-                throw new ArgumentException("fileName must be set (TakeScreenshot)");
-            }
-
-            // Compute screenshot dimensions
-            uint screenshotWidth = (uint)width;
-            uint screenshotHeight;
-            // A non-positive height is derived from the swap chain's width and height, scaled by
-            // the requested width.
-            if (height == 0 || height <= 0)
-            {
-                screenshotHeight = (uint)(screenshotWidth / this.RenderContext.Device.SwapChainFormat.Width * this.RenderContext.Device.SwapChainFormat.Height);
-            }
-            else
-            {
-                screenshotHeight = (uint)height;
-            }
-
-            // Create Engine Texture
-            Texture2D texture2d = Texture2D.CreateForCapture(screenshotWidth, screenshotHeight, TextureFormat.ARGB8, false);
-            RenderTarget renderTarget = new RenderTarget(texture2d);
-
-            // Call the photo mode rendering.
-            this.PhotoMode(renderTarget, camera);
-
-            // The texture content is checked after capture; a lost texture throws before it would
-            // be queued for saving.
-            if (texture2d.Data.IsLost)
-            {
-                throw new Exception("Texture Data is lost");
-            }
-
-            renderTarget.Dispose(); //Will delete the underlying texture
-
-            // Save Native texture from TakeScreenshot. This way 2 TakeScreenshot call can be perfomed at once (or in the same game tick)
-            // and prevent overlap.
-            var screenshots = RenderStateMachine.Instance.Get().ScreenShotsTexturesToSave;
-            // The queue is shared with the render state machine. Enqueueing the content and waking
-            // it happen under the same lock, so the content cannot go to sleep between the two
-            // steps.
-            lock (screenshots)
-            {
-                screenshots.Enqueue(texture2d.Data.Content.Self);
-                //Make sure the content won't destroy itself before we are done with the screenshot.
-                texture2d.Data.Content.AwakeIfSleeping();
-            }
         }
 
         #endregion
@@ -1043,7 +874,18 @@ namespace Ixtarex.Engine
         private void OnPlayModeChanged(PlayMode previousMode, PlayMode mode)
         {
             if (playModeChanged != null)
-                playModeChanged(this, new PlayModeChangedEventArgs { PreviousPlayMode = previousMode, PlayMode = mode });
+                playModeChanged(this, new PlayModeChangedEventArgs(previousMode, mode));
+
+            // Play runs the world (resuming it when paused), Pause pauses it, Stop stops it.
+            if (mode == PlayMode.Play)
+            {
+                Unpause();
+                Start();
+            }
+            else if (mode == PlayMode.Pause)
+                Pause();
+            else
+                Stop();
         }
 
         #endregion
@@ -1060,13 +902,14 @@ namespace Ixtarex.Engine
             if (IsRunning)
                 return;
 
-            InfoTrace.Message("World::Start");
+            Log.Info("World::Start");
             IsRunning = true;
 
-            CoreDll.RemoteCall("World_Start_private", HandleToLong(ToNativeObject().Self));
+            World_Start_private(self);
 
-            //Here also we run a function in which we properly start the objects
-            (new BeginEndStartUtility(this)).BeginStart();
+            // The objects start, then post-start, from the root down.
+            Root.OnStart();
+            Root.OnPostStart();
 
         }
 
@@ -1076,13 +919,12 @@ namespace Ixtarex.Engine
             if (!IsRunning)
                 return;
 
-            InfoTrace.Message("World::Stop");
+            Log.Info("World::Stop");
             IsRunning = false;
 
-            CoreDll.RemoteCall("World_Stop_private", HandleToLong(ToNativeObject().Self));
+            World_Stop_private(self);
 
-            //Here also we run a function in which we properly stop the objects
-            (new BeginEndStopUtility(this)).BeginStop();
+            Root.OnStop();
         }
 
         /// <summary>
@@ -1119,69 +961,18 @@ namespace Ixtarex.Engine
                 this.StackTrace = System.Environment.StackTrace; //Not supported on Mac
                 this.PreviousPath = previousPath;
             }
-        }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void LogUnrootedObjects()
-        {
-            // The set is snapshotted and cleared first, because Destroy below can add new entries.
-            // Entries added during the loop are reported on the next call.
-            ObjectRootInfo[] objects = unrootedObjects.ToArray();
-            unrootedObjects.Clear();
-
-            foreach (ObjectRootInfo go in objects)
+            /// <summary>
+            /// Entries are the same when they are about the same object.
+            /// </summary>
+            public bool Equals(ObjectRootInfo x, ObjectRootInfo y)
             {
-                // Objects that are already destroyed or being destroyed are skipped, as are
-                // objects that are roots.
-                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Destroyed))
-                    continue;
+                return ReferenceEquals(x.GameObject, y.GameObject);
+            }
 
-                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Destroying))
-                    continue;
-
-                if (go.GameObject.Flags.HasFlag(GameObjectFlags.Root))
-                    continue;
-
-                // Entries with one of these exact previous paths are never reported or destroyed
-                // here.
-                if
-                    (
-                    go.PreviousPath == "root : Zombie 7 (Local)" ||
-                    go.PreviousPath == "root : Female Zombie 1 (HighPoly) (Local)" ||
-                    go.PreviousPath == "root : Male Zombie 1 (Local)"
-                    )
-                    continue;
-
-                if (go.GameObject.Template.Name == "Sprite" && go.GameObject.Parent != null && go.GameObject.Parent.Name == "RenderedWithModals")
-                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
-
-                if (go.GameObject.Parent != null && go.GameObject.Parent.Type.Name == "MessagePanel")
-                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
-
-                if
-                    (
-                    go.GameObject.Type.Name == "MessagePanel" ||
-                    go.GameObject.Type.Name == "HowToPlayMessagePanel" ||
-                    go.GameObject.Type.Name == "MessagePanelYesNo"
-                    )
-                    continue; //Hacky: a message panel is shown while its sprite is moved to a message panel rendering layer that doesn't exist, so the sprite ends up elsewhere
-
-                var builder = new StringBuilder();
-
-                builder.AppendLine(string.Format("{0} has been detected as unrooted, elected for destruction, and yet has not been destroyed, reason: {1}", go.PreviousPath, go.GameObject.Flags));
-                builder.AppendLine();
-                builder.AppendLine(go.StackTrace);
-
-                string str = builder.ToString();
-
-                // Internal builds stop on an assertion; other builds only log a warning. In both
-                // cases the object is then destroyed.
-                if (Application.IsInternal)
-                    Debug.Fail(str);
-                else
-                    Log.Warn(LogTags.WD_SCENE, str);
-
-                Destroy(go.GameObject);
+            public int GetHashCode(ObjectRootInfo obj)
+            {
+                return obj.GameObject != null ? obj.GameObject.GetHashCode() : 0;
             }
         }
 
@@ -1197,9 +988,9 @@ namespace Ixtarex.Engine
         public int Id { get { return id; } }
         private static int IdGenerator = 0;
         private Action physicsUpdateDelegate;
-        private Action preSynchronizeDelegate;
-        private Action synchronizeDelegate;
-        private Action postSynchronizeDelegate;
+        private SendOrPostCallback preSynchronizeDelegate;
+        private SendOrPostCallback synchronizeDelegate;
+        private SendOrPostCallback postSynchronizeDelegate;
 
         public World(bool headless = false, bool createSceneComponents = true, bool? server = null, string sceneComponentsFile = "SceneComponents.tx")
         {
@@ -1208,8 +999,8 @@ namespace Ixtarex.Engine
             {
                 Name = "root"
             };
-            // The Root flag makes LogUnrootedObjects skip this object.
-            Root.Flags |= GameObjectFlags.Root;
+            // The scene root is active as soon as it is created, without a parent.
+            Root.IsSceneRoot = true;
 
             CurrentLevelPath = "";
 
@@ -1231,35 +1022,67 @@ namespace Ixtarex.Engine
             // so it cannot rely on either of them.
             Initialize();
 
-            synchronization = new GameSynchronizationContext(GetBatchIterationCount());
-
-            levelComponents = new GameObject(this)
-            {
-                Name = "LevelComponents",
-
-                CreateFlags = PoolableCreationFlags.World
-            };
-
-            LoadingMenu = LoadingScreenProviderFactory.Create(this);
+            // The context runs its posted work on the thread that builds the world, in Update.
+            synchronization = new GameSynchronizationContext();
+            synchronization.Enabled = true;
 
             InitializeOrdering();
+
+            Root.FinishCreate();
+            InitLevelComponents();
 
             Connect();
             Headless = headless;
 
-            // The static switch can veto scene components; both it and the argument must be true.
-            createSceneComponents &= s_CreateSceneComponents;
             if (createSceneComponents)
                 InitSceneComponents();
 
             EnsureTotalTimeValidity = true;
 
-            Application.Instance.WorldConstructed(this);
-
             // Layer callbacks are registered only if OnBeginRenderLayer is already set when the
             // world is constructed; a handler set later is not registered here.
             if (OnBeginRenderLayer != null)
-                RenderSceneManager.SetRenderLayerHandlerCallbacks(RenderSceneManager.Instance.Get().self, BeginRenderLayerCallback, EndRenderLayerCallback);
+                SetRenderLayerHandlerCallbacks(BeginRenderLayerCallback, EndRenderLayerCallback);
+        }
+
+        /// <summary>
+        /// Everything the world holds before its first object: the native world, the component
+        /// registry, the groups and the pools, and the fixed step of the constant update.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Initialize()
+        {
+            ConstructNative();
+            components = new HashSet<Component>();
+            groups = new ConcurrentDictionary<ComponentGroup.Key, ComponentGroup>(new ComponentGroup.Key.EqualityComparer());
+            groupTables = new ConcurrentDictionary<Type, ComponentGroupTable>();
+            systemEventHandlers = new ConcurrentDictionary<IComponentSystem, Tuple<Action<Component, ComponentGroup>, Action<Component, ComponentGroup>>>();
+            globalComponents = new ConcurrentDictionary<Type, Component>();
+            gameObjectPools = new ConcurrentDictionary<TObject, GameObjectPool>();
+            poolSetupQueue = new List<PoolSetupInfo>();
+            exceptionQueue = new Queue<Exception>();
+            levelLoading = new SemaphoreSlim(1);
+            ConstantDeltaTime = new Time(1f / 30f);
+            constantUpdateDT = ConstantDeltaTime;
+            MaxConstantFramesInOneUpdate = 4;
+            bInitialized = true;
+        }
+
+        /// <summary>
+        /// The world follows the application: its minimize, resume and focus notices are raised
+        /// again as the world's own events.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Connect()
+        {
+            nativeWorlds[self] = this;
+            GameApplication application = GameApplication.Instance;
+            if (application == null)
+                return;
+            application.AppMinimized += () => AppMinimized?.Invoke();
+            application.AppResumed += () => AppResumed?.Invoke();
+            application.AppFocusLost += () => AppFocusLost?.Invoke();
+            application.AppFocusGained += () => AppFocusGained?.Invoke();
         }
 
         public event Action AppResumed;
@@ -1273,63 +1096,27 @@ namespace Ixtarex.Engine
 
         public void Dispose()
         {
-            Speedtree.ResetForWorld(this);
-            PartsHelper.ResetForWorld(this);
-
-            // The two ResetForWorld calls above run on every call, including calls made after
-            // disposal has already started or finished.
-            if (IsDisposing || IsDisposed)
+            if (disposed)
                 return;
+            disposed = true;
 
-            CloseHandle();
+            if (Disposing != null)
+                Disposing();
             try
             {
-                // Work already posted to the context is flushed before anything is torn down, so
-                // queued callbacks do not run against a half-disposed world.
-                synchronization.Flush();
-
-                AssertionManager.GetInstance().UnregisterAssertHandler(AssertHandler);
-
-                //Disable sound before destroying anything
-                if (CurrentSoundListener != null)
-                    CurrentSoundListener.MuteSound(true);
+                // Work already posted to the context runs before anything is torn down.
+                synchronization.ExecuteItems();
 
                 ForceConstantUpdateEnabled = false;
-                // Unload, then stop, then stop recording: this order lets the server scene and the
-                // native scene unload while the world is still marked as running.
+                // Unload, then stop: this order lets the native scene unload while the world is
+                // still marked as running.
                 BeginUnload();
                 Stop();
-                LevelReplay.StopRecording();
+                CurrentLevelArguments = null;
 
-
-                if (haveValidTimeForLevelLoading)
-                {
-                    CurrentLevelArguments = null;
-                    ResetTimeForLevelLoading(true);
-                    CloseContext();
-                }
-
-                //If this object is passed null to GameObject.Constructor() a new world is created...
                 Root.Destroy();
 
-                //Force to process stuff so later it doesn't happen. We want it to delete everything now!
-                incrementalState = null;
-
-                // Pools are destroyed before the incremental drain so that their objects are
-                // included in the finalization passes below.
                 DestroyPools();
-
-                //Finalize objects that had deletion pending from incremental
-                while (PoolableGroupFinalization.AreGroupsInPool())
-                {
-                    Profiler.BeginSample("ForceIncremental");
-                    // Incremental is repeated until it returns false, then a collection runs so
-                    // that finalizers can hand further groups back. The outer loop stops only when
-                    // no group remains in the pool.
-                    while (Incremental() == true) { }
-                    Profiler.EndSample();
-                    System.GC.Collect();
-                }
 
                 // Queued exceptions are drained even when no handler is subscribed, so the queue
                 // is always empty after disposal.
@@ -1340,129 +1127,19 @@ namespace Ixtarex.Engine
                         ExceptionOccured(this, e);
                 }
 
-                // unrootedObjects is filled only when LOG_UNROOTED_OBJECTS is defined, so in other
-                // builds this check always passes.
-                ASSERT.TRUE(unrootedObjects.Count == 0, "unrootedObjects victims are not properly destroyed");
-
                 ClearPoolSetupQueue();
                 ClearGlobalComponentCache();
                 ClearGroups();
 
-                // Reset before destroying the components within the world.
-                RenderMaterialManager.Reset();
-
-                // Must be destroyed after particle systems are destroyed
-                ParticleSystemManager.Instance.Get(true).Destroy();
-
-                ShadowState.ResetMemory();
-
-                StaticBatchingComponent = null;
-
-                ProcessAsyncRequestsAndCallbacks();
-
-                dialogPanelPool.Dispose();
-
-                WarningPanel.ResetMemory();
-                WarningPanel.AssetReferenceDictionary = null;
-
-                foreach (var pool in gameObjectPools.Values)
-                    pool.GetHandle(this).Dispose();//This is required for test fw to pass (persistent player preferences is reset afterwards and it's has a non-finalized pool) and for some optimization cases (pause menu preferences for example).
-
                 gameObjectPools.Clear();
 
                 OnActiveCameraChanged = null;
-                RenderMaterialManager.OnParameterChanged = null;
-
 
                 if (OnBeginRenderLayer != null)
-                    RenderSceneManager.SetRenderLayerHandlerCallbacks(RenderSceneManager.Instance.Get().self, null, null);
+                    SetRenderLayerHandlerCallbacks(null, null);
 
-                // The rest of the teardown runs as a task on Synchronizer.TaskScheduler, so
-                // Dispose returns before it completes. It is started with CancellationToken.None
-                // and cannot be cancelled.
-                Task.Factory.StartNew(() =>
-                {
-                    Logic.PurchaseErrorPanelCleanUp();
-
-                    if (Logic.OnPurchaseErrorPanelCreated != null)
-                    {
-                        Logic.OnPurchaseErrorPanelCreated(null);
-                    }
-
-                    // This Perform is not waited on; the task goes on to collect while it may
-                    // still be queued.
-                    synchronization.Perform(() =>
-                    {
-                        NativeProfilerGlobalInScopeH();
-                    });
-
-                    // Free objects from memory.
-                    GC.Collect();
-
-                    synchronization.Perform(() =>
-                    {
-                        GC.Collect();
-                    });
-
-                    //Unload all the main assets. (texture2d and others)
-                    synchronization.Perform(() =>
-                    {
-                        // Asset unloading runs on the synchronization context and is waited on, so
-                        // CommitAll and ExitMainThreadUnloadMode only run once the unload has been
-                        // issued.
-                        Native.C_World_SceneComponent_UnloadAssets_2f4a0d639b3a3a98(this.ToNativeObject().Self);
-                    }).Wait();
-
-                    //Flush all pending commits for unloading the main Assets
-                    World.CommitAll();
-                    AssetSystemInstance.ExitMainThreadUnloadMode();
-                    GC.Collect();
-
-                    NativeCacheCleanUpGlobalInScopeI();
-
-                    // Synchronize disposal.
-                    synchronization.Perform(() =>
-                    {
-                        NativeProfilerGlobalInScopeH();
-                    }).Wait();
-
-                    // The context is disposed only after the last waited Perform, so no work
-                    // posted above is still pending on it.
-                    synchronization.Dispose();
-                    NativeProfilerGlobalInScopeH();
-
-                    // Assets may still reside in memory here depending on the synchronization so
-                    // we need to collect again to de-reference them.
-
-                    CoreDll.CollectAll();
-
-                    if (FreeMemory != null)
-                        FreeMemory(this, EventArgs.Empty);
-
-                    AssertPersistentStateFromNativeMemory.Destroy();
-
-                    NPC.Destruct();
-
-                    GC.Collect();
-
-                    NativeCacheCleanUpGlobalInScopeI();
-                    NativeProfilerGlobalInScopeH();
-                }, CancellationToken.None, TaskCreationOptions.None, Synchronizer.TaskScheduler);
-
-                Logic.Destroy();
-                NativeFileExtra.EncryptionKey = "";
-
-                // Application.Instance can be null here, for instance during process exit.
-                if (Application.Instance != null)
-                    Application.Instance.WorldDestroyed(this);
-
-                Randomization.Initialize();
-
-                // Make sure we don't have mesh components registered
-                ASSERT.TRUE(Render.MeshList.InstancesSmallAdd.Count == 0, "There are mesh components registered");
-                ASSERT.TRUE(Render.MeshList.InstancesSmallRemove.Count == 0, "There are mesh components registered");
-                ASSERT.TRUE(Render.MeshList.InstancesLargeAdd.Count == 0, "There are mesh components registered");
-                ASSERT.TRUE(Render.MeshList.InstancesLargeRemove.Count == 0, "There are mesh components registered");
+                EndUnload();
+                synchronization.Dispose();
             }
             catch (System.Exception exc)
             {
@@ -1470,6 +1147,9 @@ namespace Ixtarex.Engine
                 // throws to its caller. Debug.Fail only acts in builds with DEBUG defined.
                 Debug.Fail("Exception handling not available.", exc.ToString());
             }
+            // The native world goes last, once nothing calls into it any more.
+            nativeWorlds.TryRemove(self, out _);
+            CloseHandle();
         }
 
         #endregion
@@ -1499,8 +1179,8 @@ namespace Ixtarex.Engine
 
         internal Ixtarex.Engine.Time ForceConstantUpdateTime
         {
-            get { return constantUpdateDT.Target; }
-            set { constantUpdateDT.Target = value; }
+            get { return constantUpdateDT; }
+            set { constantUpdateDT = value; }
         }
 
         internal bool ForceConstantUpdateEnabled
@@ -1520,18 +1200,13 @@ namespace Ixtarex.Engine
             if (!bInitialized)
                 return;
 
-            //Update HTTP requests here. Normally we should be in the same
-            //game thread that started the NativeLoading.
-            SoundManager.OnAudioProgress();
-            Native.C_World_HttpUpdateRequests_f146e9fba984fff6();
-            Native.C_World_NativeLoadingUpdate_7e48536c70f44f00();
-            AssetSystemInstance.HttpRequestUpdate();
-            World.ProcessQueuedStaticBufferGenerators();
+            time = dt;
+            DeltaTime = new Time((float)(dt * timeSpeed));
             // The three phases are posted in pre, main, post order using the cached delegates, so
             // posting allocates nothing per frame.
-            synchronization.Post(preSynchronizeDelegate);
-            synchronization.Post(synchronizeDelegate);
-            synchronization.Post(postSynchronizeDelegate);
+            synchronization.Post(preSynchronizeDelegate, null);
+            synchronization.Post(synchronizeDelegate, null);
+            synchronization.Post(postSynchronizeDelegate, null);
 
 
             // ConstantUpdate runs immediately on this thread and does not wait for the posted
@@ -1539,6 +1214,119 @@ namespace Ixtarex.Engine
             ConstantUpdate();
         }
 
+        /// <summary>
+        /// One frame of the world, dt seconds after the previous one: the constant steps that
+        /// are due, then the posted work, among it the update phases. Nothing runs while paused.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Update(double dt)
+        {
+            if (Paused || disposed)
+                return;
+            _Update(dt);
+            synchronization.ExecuteItems();
+        }
+
+        /// <summary>
+        /// Before the components: the native animations advance.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PreSynchronize(object state)
+        {
+            UpdateAnimations_private(time);
+        }
+
+        /// <summary>
+        /// The components' update, in scene order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Synchronize(object state)
+        {
+            Invoke(updateMethodGroup, Component.Events.Update);
+        }
+
+        /// <summary>
+        /// The components' post-update, then the native transforms and animation callbacks.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void PostSynchronize(object state)
+        {
+            Invoke(postUpdateMethodGroup, Component.Events.PostUpdate);
+            UpdateTransformations_private();
+            SynchronizeTransformations_private();
+            FlushAnimationCallbacks_private();
+            totalTime += time;
+            totalFrames++;
+        }
+
+        /// <summary>
+        /// The fixed steps due since the last frame (at most MaxConstantFramesInOneUpdate): each
+        /// runs the constant update of the components, then their physics update.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void ConstantUpdate()
+        {
+            InConstantUpdate = true;
+            constantTime += time * timeSpeed;
+            int frames = 0;
+            while (constantTime >= ForceConstantUpdateTime.Seconds && frames < MaxConstantFramesInOneUpdate)
+            {
+                constantTime -= ForceConstantUpdateTime.Seconds;
+                PhysicsDeltaTime = ForceConstantUpdateTime;
+                Invoke(constantUpdateMethodGroup, Component.Events.ConstantUpdate);
+                physicsUpdateDelegate();
+                frames++;
+                totalConstantFrames++;
+            }
+            isUpdatingConstantInThisFrame = frames > 0;
+            InConstantUpdate = false;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnPhysicsUpdate()
+        {
+            Invoke(physicsUpdateMethodGroup, Component.Events.PhysicsUpdate);
+        }
+
+        /// <summary>
+        /// Calls the event on each component of the group that is still active when its turn
+        /// comes; the group may change meanwhile.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void Invoke(ComponentGroup group, Action<Component> componentEvent)
+        {
+            foreach (Component component in group.Components.ToArray())
+            {
+                if (component.Active)
+                    componentEvent(component);
+            }
+        }
+
+        /// <summary>
+        /// The time of the frame being updated, scaled by TimeSpeed.
+        /// </summary>
+        public Time DeltaTime { get; private set; }
+
+        /// <summary>
+        /// Set when the post-process chain needs the camera's depth texture.
+        /// </summary>
+        public bool UseDepthTexture { get; set; }
+
+        /// <summary>
+        /// The first data path of the application, which the data files are read under.
+        /// </summary>
+        public static string RootFolder
+        {
+            get { return GameApplication.Instance?.DataPath; }
+        }
+
+        public bool IsUpdatingConstantInThisFrame
+        {
+            get { return isUpdatingConstantInThisFrame; }
+        }
+
+        private double constantTime;
+        private Time constantUpdateDT;
         private double totalTime;
         private double time;
         private int totalConstantFrames;
@@ -1565,36 +1353,31 @@ namespace Ixtarex.Engine
 
         private string SceneComponentsFile { get; set; }
 
+        /// <summary>
+        /// The scene components: an object under the root that stays from level to level. Its
+        /// content is read from the scene components file among the data paths, when there is
+        /// one.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitSceneComponents()
         {
             sceneComponents = new GameObject(this)
             {
                 Name = "SceneComponents",
-
-                Flags = GameObjectFlags.Serializable,
-                CreateFlags = PoolableCreationFlags.World
+                Parent = Root
             };
 
-            NativeFile.NativeFile file = NativeFile.NativeFile.MakeFile("", SceneComponentsFile, NativeFile.FileImportFlags.File);
-
-            try
+            string file = GameApplication.FindDataFile(SceneComponentsFile);
+            if (file == null)
             {
-                LoaderSettings settings = LoaderSettings.Default;
-                settings.ErrorOnPathNotFound = false;
-
-                SceneComponents.Load(file, settings);
-            }
-            catch (FileNotFoundException exc)
-            {
-                Log.Warn(LogTags.WD_GLOBAL, string.Format("SceneComponents failed to load {0}, reason: {1}, have you supplied the correct directory?", exc.FileName, exc));
-            }
-            catch (Exception e)
-            {
-                Log.Debug(LogTags.WD_GLOBAL, "Unhandled exception loading SceneComponents.", e);
+                Log.Warning(string.Format("SceneComponents: no {0} in the data paths.", SceneComponentsFile));
+                return;
             }
 
-            file.Dispose();
+            using (Stream stream = TemplateReader.FileOpenRead(file))
+            {
+                Instantiate(ReadTemplate(stream, file), sceneComponents);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1603,8 +1386,7 @@ namespace Ixtarex.Engine
             levelComponents = new GameObject(this)
             {
                 Name = "LevelComponents",
-
-                CreateFlags = PoolableCreationFlags.World
+                Parent = Root
             };
         }
 
@@ -1613,10 +1395,95 @@ namespace Ixtarex.Engine
         #region Levels
 
         public string CurrentLevelPath { get; private set; }
+
+        /// <summary>
+        /// The level name that empties the world, and the one that stands for the first level of
+        /// the game definition.
+        /// </summary>
+        public const string NONE = "";
+        public const string FIRST_LEVEL = "@first";
+
+        /// <summary>
+        /// Replaces the level: the objects of the level template found in the data paths under
+        /// the name (or the name with ".level") join the world, which then plays.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void LoadLevel(string level)
+        {
+            ExecuteLoadLevel(GetLevelArguments(level));
+        }
+
+        /// <summary>
+        /// Loads the level at the next frame, on the world's thread.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Task LoadLevelAsync(string level)
+        {
+            var completion = new TaskCompletionSource<bool>();
+            synchronization.Post(state =>
+            {
+                try
+                {
+                    LoadLevel(level);
+                    completion.SetResult(true);
+                }
+                catch (Exception e)
+                {
+                    completion.SetException(e);
+                }
+            }, null);
+            return completion.Task;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static LevelArguments GetLevelArguments(string level)
+        {
+            if (level == NONE)
+                return new LevelArguments();
+
+            if (level == FIRST_LEVEL)
+            {
+                var levels = GameApplication.Instance?.GameDefinition?.FindComponent(component => component is LevelsComponent) as LevelsComponent;
+                if (levels == null || levels.Levels.Count == 0)
+                    throw new InvalidOperationException("The game definition names no level.");
+                level = levels.Levels[0];
+            }
+
+            string file = GameApplication.FindDataFile(level) ?? GameApplication.FindDataFile(level + ".level");
+            if (file == null)
+                throw new FileNotFoundException("Level not found in the data paths: " + level, level);
+            return new LevelArguments { TemplateFile = file, Play = true };
+        }
+
+        /// <summary>
+        /// A game object made from the template, added under the parent: it is created, and
+        /// started when the parent runs.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GameObject Instantiate(TObject template, GameObject parent)
+        {
+            var gameObject = (GameObject)TemplateActivator.Create(template, typeof(GameObject), new TemplateContext());
+            gameObject.Parent = parent;
+            return gameObject;
+        }
+
+        /// <summary>
+        /// The template in the stream, read by the reader of the name's extension.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static TObject ReadTemplate(Stream stream, string name)
+        {
+            using (TemplateReader reader = TemplateReader.CreateReader(Path.GetExtension(name), stream, name))
+            {
+                return reader.ReadDefaultTemplate();
+            }
+        }
         /// <summary>
         /// Is -1 when no level is loaded: LevelCount 0 gives -1, and LevelCount 3 gives 2.
         /// </summary>
-        public int CurrentLevelIndex { get { return LevelManager.LevelCount - 1; } }
+        public int CurrentLevelIndex { get { return levelCount - 1; } }
+
+        private int levelCount;
         #endregion
 
         private SoundListenerComponent currentSoundListener;
@@ -1630,20 +1497,58 @@ namespace Ixtarex.Engine
                 // field is overwritten. Handlers therefore see the new value already stored, and
                 // the event fires on every assignment, including one that repeats the current
                 // value.
-                ValueChangingEventArgs<SoundListenerComponent> args = new ValueChangingEventArgs<SoundListenerComponent>
-                {
-                    OldValue = currentSoundListener,
-                    Value = currentSoundListener = value
-                };
-                OnCurrentSoundListenerChanged(args);
+                SoundListenerComponent oldValue = currentSoundListener;
+                currentSoundListener = value;
+                OnCurrentSoundListenerChanged(new ValueChangingEventArgs<SoundListenerComponent>(oldValue, value));
             }
         }
 
-        private ConcurrentCache<Type, Component> globalComponents;
+        private ConcurrentDictionary<Type, Component> globalComponents;
+
+        /// <summary>
+        /// The global component properties below, each set from the first component of its type
+        /// that joins the world and cleared when that one leaves.
+        /// </summary>
+        private static readonly PropertyInfo[] globalComponentProperties = typeof(World)
+            .GetProperties(BindingFlags.Instance | BindingFlags.Public)
+            .Where(property => typeof(Component).IsAssignableFrom(property.PropertyType) && property.SetMethod != null && !property.SetMethod.IsPublic)
+            .ToArray();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AssignGlobalComponent(Component component, bool attached)
+        {
+            foreach (PropertyInfo property in globalComponentProperties)
+            {
+                if (!property.PropertyType.IsInstanceOfType(component))
+                    continue;
+                if (attached && property.GetValue(this) == null)
+                {
+                    property.SetValue(this, component);
+                    globalComponents[property.PropertyType] = component;
+                }
+                else if (!attached && property.GetValue(this) == component)
+                {
+                    property.SetValue(this, null);
+                    globalComponents.TryRemove(property.PropertyType, out _);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The global component of the type; null when the world has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Component GetComponentByType(Type type)
+        {
+            Component component;
+            return globalComponents.TryGetValue(type, out component) ? component : null;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearGlobalComponentCache()
         {
+            foreach (Type type in globalComponents.Keys.ToArray())
+                AssignGlobalComponent(globalComponents[type], false);
             globalComponents.Clear();
         }
 
@@ -1717,7 +1622,7 @@ namespace Ixtarex.Engine
 
         public CreditsComponent Credits { get; private set; }
 
-        public AntiCheatManagerComponent AntiCheatManager { get; private set; }
+        public AntiCheatComponent AntiCheatManager { get; private set; }
 
         public OutlineManagerComponent OutlineManager { get; private set; }
 
@@ -1744,53 +1649,7 @@ namespace Ixtarex.Engine
 
         #region Debugging
 
-        public void PauseNow(ResumeDelegate resumeDelegate)
-        {
-            this.resumeDelegate = resumeDelegate;
-            // The lambda captures the parameter, so a later reassignment of the resumeDelegate
-            // field does not change what gets called.
-            CustomDebuggingException.ResumeDelegates.Add(() => resumeDelegate());
-            CustomDebuggingException.ReasonType = CustomDebuggingException.Reason.ScenegraphError;
-            // Always throws, so PauseNow never returns normally.
-            throw new CustomDebuggingException();
-        }
-
         private bool pauseNow;
-        private List<Component> resumeComponents;
-
-        //Called by PauseNow()
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ResumeNow()
-        {
-            int i = 0; //commodity variable for debug
-            while (pauseNow)
-            {
-                if (i == 0)
-                {
-                    UpdateFromRenderThread(0.0f);
-                    CoreDll.TryRun(CoreDll.RemoteCall("World_BeginScene", HandleToLong(ToNativeObject().Self)));
-                }
-            }
-
-            {
-                if (Debugger.IsAttached)
-                    Debugger.Break();
-
-                // Runs one frame outside the normal loop: update, native BeginScene, render
-                // callbacks, a waited flush on the synchronization context, then EndScene.
-                UpdateFromRenderThread(0.0f);
-                RenderInfo renderInfo = CoreDll.TryRun(CoreDll.RemoteCall("World_BeginScene", HandleToLong(ToNativeObject().Self))).Release<RenderInfo>();
-
-                BeginRender(renderInfo);
-
-                synchronization.Perform(() =>
-                {
-                    var o = CoreDll.RemoteCall("World_FlushRender", HandleToLong(ToNativeObject().Self));
-                }).Wait();
-
-                CoreDll.TryRun(CoreDll.RemoteCall("World_EndScene", HandleToLong(ToNativeObject().Self)));
-            }
-        }
 
         private int toPauseNow = -1;
 
@@ -1836,14 +1695,11 @@ namespace Ixtarex.Engine
 
             // The native pause is waited on, so components are notified only after the native
             // world has paused.
-            synchronization.Perform(() =>
-            {
-                var o = CoreDll.RemoteCall("World_Pause_private", HandleToLong(ToNativeObject().Self));
-            }).Wait();
+            World_Pause_private(self);
 
 
             // Components are notified on the calling thread, after the native call has finished.
-            foreach (Component component in Components)
+            foreach (Component component in Components.ToArray())
             {
                 component.OnPause();
             }
@@ -1858,13 +1714,10 @@ namespace Ixtarex.Engine
 
             Paused = false;
 
-            synchronization.Perform(() =>
-            {
-                var o = CoreDll.RemoteCall("World_Unpause_private", HandleToLong(ToNativeObject().Self));
-            }).Wait();
+            World_Unpause_private(self);
 
 
-            foreach (Component component in Components)
+            foreach (Component component in Components.ToArray())
             {
                 component.OnResume();
             }
@@ -2089,6 +1942,27 @@ namespace Ixtarex.Engine
         private static extern void World_SwapRenderWorkQueue_private(IntPtr self);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_Start_private(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_Stop_private(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_BeginUnload_private(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_EndUnload_private(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_Pause_private(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_Unpause_private(IntPtr self);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern void World_GetRenderStats_private(IntPtr self, out RenderStatsType ret);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
         private static extern void World_FlushRenderWorkQueue_private(IntPtr self);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -2139,8 +2013,8 @@ namespace Ixtarex.Engine
             {
                 // The stats come back through RemoteCall and are copied out by Release into the
                 // managed struct.
-                CoreDll.RemoteReturnData ret = CoreDll.RemoteCall("World_GetRenderStats_private", HandleToLong(ToNativeObject().Self));
-                RenderStatsType val = ret.Release<RenderStatsType>();
+                RenderStatsType val;
+                World_GetRenderStats_private(self, out val);
                 return val;
             }
         }
@@ -2292,7 +2166,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative()
         {
-            self = World_Construct();
+            InitSelf(World_Construct());
         }
 
         Action disposeOnProcessExit;
@@ -2302,8 +2176,6 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
-            InfoTrace.Message("init self!");
-
             // The previous native object is destroyed only when the new call passes autoDestroy as
             // true; otherwise it is just replaced.
             if (this.self != System.IntPtr.Zero && autoDestroy)
@@ -2323,7 +2195,6 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
-            InfoTrace.Trace("GCHandle: At CloseHandle! " + this.self);
             World_Destruct(this.self);
             // Zeroed so that self no longer refers to the destroyed native object.
             this.self = (IntPtr)0;
@@ -2375,209 +2246,6 @@ namespace Ixtarex.Engine
 
         #region Pools
 
-        private static bool emptyCallerThreadCache = false;
-
-        private static void NativeCacheCleanUpGlobalInScopeI()
-        {
-            // Off the main thread the pools are cleared at once; on the main thread only a flag is
-            // set.
-            if (!GameSynchronizationContext.ThreadIsMainThread)
-            {
-                BitOperations.ClearAll();
-                TemporaryNativeMemory.Instance.ClearAll();
-
-                XDataArrayPool.Instance.Clear();
-                XDataDictionaryPool.Instance.Clear();
-
-            }
-            else
-                emptyCallerThreadCache = true;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetPoolableState(TComponent poolable, bool enabled)
-        {
-            // JustRecycledCache records the object most recently recycled. The recursive calls
-            // compare against it so that the same component is not parked or fetched twice.
-            JustRecycledCache = null;
-
-            try
-            {
-                // The counter is reset both before and after the work. The reset after also runs
-                // when an exception was caught.
-                DialogPanel.UniqueCounter = 0;
-
-                //in case we want to Disable the component
-                if (!enabled)
-                {
-                    //NOTE: DO NOT CACHE This value: If a component is Disabled, and then Reenabled, it might also change the Stack
-                    String pathStack = poolable.Stack.String;
-
-                    // Only a component that is still enabled is disabled and logged; one already
-                    // disabled goes straight to recycling.
-                    if (poolable.Enabled)
-                    {
-                        //If it's enabled, disable it first
-                        poolable.Enabled = false;
-
-                        if (Log.IsDebugEnabled)
-                            Log.Debug(LogTags.WD_POOL, "<color=green>Recycling: {0} at path {1}</color>", poolable, pathStack);
-                    }
-
-                    {
-                        var component = poolable as TVObject;
-
-                        JustRecycledCache = poolable;
-
-                        // The recursive pass over Template components and children runs only when
-                        // debug logging is enabled and the object has a name.
-                        if (Log.IsDebugEnabled && poolable.Name != null)
-                        {
-                            foreach (Component m in component.Components)
-                                if (m is Template)
-                                    SetPoolableState((Template)m, false);
-                                else
-                                    Log.Error(LogTags.WD_POOL, "Expected Template for {0}, got something else", m.Stack.String);
-
-                            foreach (GameObject g in component.Children)
-                            {
-                                try
-                                {
-                                    g.Enabled = false;
-                                }
-                                catch (Exception exc)
-                                {
-                                    Log.Fatal(LogTags.WD_POOL, "Unhandled exception while Disabling child {0}", exc);
-                                    try
-                                    {
-                                        SetPoolableState(g as TComponent, false);
-                                    }
-                                    catch (Exception e)
-                                    {
-                                        Log.Fatal(LogTags.WD_POOL, "Unhandled exception while Recycling child", e);
-                                    }
-
-                                }
-                            }
-                        }
-
-                        foreach (TComponent m in component.Components)
-                        {
-                            try
-                            {
-                                // The component just recycled by a nested call is skipped so that
-                                // it is not processed a second time.
-                                if (JustRecycledCache != m) //So Park/Get doesn't happen twice...
-                                    SetPoolableState(m, false);
-                            }
-                            catch (Exception ex)
-                            {
-                                Log.Fatal(LogTags.WD_POOL, "Unhandled exception while Recycling component {0}", m.ToString());
-                                Log.Fatal(LogTags.WD_POOL, "InnerException: {0}", ex.ToString());
-                            }
-                        }
-                        var handler = GetPooledInstances(true);
-
-                        // The instance is moved to the recycle bin before its state is marked
-                        // RecycleBin.
-                        handler.MoveToRecycleBin(g => g.GetHandle(this), poolable.MyPooledInstance);
-                        poolable.PoolableState = InternalBaseObject.PoolableActiveState.RecycleBin;
-
-                        Log.Debug(LogTags.WD_POOL, LogTags.WD_INSTANCE, "I am dying a quick death >/{0}\" -1 rmV/+ {1:X} -b <{2}", poolable, (Int64)(((TVObject)poolable).ToNativeObject().Self), poolable.Path.String);
-
-                        // Set last, so that an enclosing loop skips this object when it reaches
-                        // it.
-                        JustRecycledCache = (TComponent)poolable;
-                    }
-                }
-                else
-                {
-                    // Assertion caches are cleared before reactivation so that checks run again
-                    // for the reused object.
-                    assertingTemplates.Clear();
-                    nonAssertingTemplates.Clear();
-
-                    Assertion.Clear(poolable);
-
-                    {
-                        var graph = poolable;
-
-                        // Marked Active before its components are re-enabled, so nested calls
-                        // already see an active parent.
-                        graph.PoolableState = InternalBaseObject.PoolableActiveState.Active;
-
-                        //Reenable all our Components
-                        foreach (TComponent m in graph.Components)
-                        {
-                            if (m != JustRecycledCache) //So Park/Get doesn't happen twice...
-                                SetPoolableState(m, true);
-                        }
-
-                        {
-                            // Children are re-enabled only for GameObjects created with the World
-                            // flag; other graphs only get their components back.
-                            if (graph is GameObject && graph.CreateFlags.HasFlag(PoolableCreationFlags.World))
-                            {
-                                {
-                                    try
-                                    {
-                                        graph.Enabled = true;
-                                    }
-                                    catch (Exception exc)
-                                    {
-                                        Log.Fatal(LogTags.WD_POOL, "Unhandled exception while Enabling parent {0}", exc);
-                                    }
-                                }
-
-                                var go = ((TVObject)graph);
-
-                                foreach (var child in go.Children)
-                                {
-                                    try
-                                    {
-                                        // Pooled children are reactivated recursively; any other
-                                        // child is just enabled.
-                                        if (child is TComponent)
-                                            SetPoolableState((TComponent)child, true);
-                                        else
-                                            GameObject.SetEnabledFromComponent(child, true);
-                                    }
-                                    catch (Exception exc)
-                                    {
-                                        Log.Fatal(LogTags.WD_POOL, "Unhandled exception while enabling child {0}", exc);
-                                    }
-                                }
-                            }
-
-                            JustRecycledCache = null;
-                        }
-
-
-
-                        TComponent poolable1 = (TComponent)poolable;
-
-                        // OnEnable runs last, once the whole graph is active, and only for
-                        // components that are currently enabled.
-                        foreach (TComponent m in poolable1.Components)
-                        {
-                            if (m.Enabled)
-                                m.OnEnable();
-                        }
-                    }
-                }
-
-                // Skipped when an exception was caught above, so listeners are told only about
-                // completed changes.
-                OnPoolableStateChanged(poolable, enabled);
-            }
-            catch (Exception e)
-            {
-                // Exceptions are logged and not rethrown, so a failed enable or disable leaves the
-                // object partly switched.
-                Log.Error(LogTags.WD_POOL, "Unhandled Exception when enabling/disableing.", e);
-            }
-            DialogPanel.UniqueCounter = 0;
-        }
         #endregion
 
 

@@ -6,6 +6,11 @@ namespace Ixtarex.Engine
     internal class ComponentConverter : Ixtarex.Templates.DefaultConverter
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
+        public ComponentConverter() : base(typeof(Component))
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void BindInstance(object instance, TNode sourceNode, TemplateContext context)
         {
             base.BindInstance(instance, sourceNode, context);
@@ -14,8 +19,8 @@ namespace Ixtarex.Engine
             // that object lists the component.
             Component component = instance as Ixtarex.Engine.Component;
             GameObject gameObject = context.Get<GameObject>("owner");
-            component.gameObject = gameObject;
-            gameObject.components.Add(component);
+            if (gameObject != null)
+                gameObject.AddComponent(component);
         }
     }
 }

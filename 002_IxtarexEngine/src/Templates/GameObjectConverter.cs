@@ -6,52 +6,60 @@ using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
 {
+    /// <summary>
+    /// Reads and writes a game object as a template: its own members, then "Components" (the
+    /// component templates, in order) and "Children" (the game object templates of its children).
+    /// </summary>
     internal partial class GameObjectConverter : Ixtarex.Templates.DefaultConverter
     {
+        static readonly TName ComponentsName = new TName("Components");
+        static readonly TName ChildrenName = new TName("Children");
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public GameObjectConverter() : base(typeof(GameObject))
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void BindInstance(object instance, TNode sourceNode, TemplateContext context)
         {
             base.BindInstance(instance, sourceNode, context);
 
-            string gameObjectName = (string)sourceNode["Name"].value;
+            GameObject gameObject = instance as GameObject;
+            string gameObjectName = sourceNode[new TName("Name")]?.Value as string;
             // Register the instance under the Name attribute of its template node.
-            context.map[gameObjectName] = instance;
-            this.gameObject = instance as GameObject;
+            if (gameObjectName != null)
+                context.Set(gameObjectName, instance);
             // Components bound in this context read "owner", so they attach to this game object.
-            context.Add("owner", this.gameObject);
+            context.Set("owner", gameObject);
 
-            if (objectsMapPerGameObject == null)
-				objectsMapPerGameObject = new Dictionary<string, object>();
-			// objectsMap is in the context only while the default transform is added, and is
-			// removed right after.
-			context.Add("objectsMap", objectsMapPerGameObject);
+            foreach (TNode componentNode in sourceNode[ComponentsName]?.Children ?? Enumerable.Empty<TNode>())
+                TemplateActivator.Create(componentNode, typeof(Component), context);
 
-			if ((!gameObject.disableDefaultTransform) && (sourceNode.Contains("Transform") == false) && (sourceNode.Contains("RectTransform") == false))
-			{
-				// Default behaviour in case of not having any TNode containing "Transform" or "RectTransform" as child
-				// -> Transform component will be implicitly added
-				// Special case: If template has "DisableDefaultTransform" set, default transform component will be disabled.
-				object transform = Deserialize(@"<Transform />");
-				gameObject.AddComponentFromTemplateContext((Component)transform, context);
-			}
+            foreach (TNode childNode in sourceNode[ChildrenName]?.Children ?? Enumerable.Empty<TNode>())
+                ((GameObject)TemplateActivator.Create(childNode, typeof(GameObject), context)).Parent = gameObject;
+        }
 
-			context.Remove("objectsMap");
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override TNode ToTemplate(object value)
+        {
+            var template = base.ToTemplate(value);
+            var gameObject = (GameObject)value;
 
-            // Only the value 1 sets the flag.
-            if (sourceNode["DisableDefaultTransform"] != null && (int)(sourceNode["DisableDefaultTransform"].value) == 1)
-            {
-                gameObject.disableDefaultTransform = true;
-            }
-            // Matches "true" in any letter case.
-            if (sourceNode["Prefab"] != null && string.Compare((string)sourceNode["Prefab"].value, "true", true) == 0)
-            {
-                gameObject.isPrefab = true;
-            }
-			// Only top-level objects go straight into the scene.
-			if (gameObject.parent == null)
-			{
-				context.scene.AddGameObject(gameObject);
-			}
+            if (gameObject.ComponentsCount > 0)
+                template[ComponentsName] = ToArray(gameObject.Components.Select(TObject.From));
+            if (gameObject.ChildrenCount > 0)
+                template[ChildrenName] = ToArray(gameObject.Children.Select(TObject.From));
+            return template;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static TArray ToArray(IEnumerable<TNode> nodes)
+        {
+            var array = new TArray();
+            foreach (var node in nodes)
+                array.Add(node);
+            return array;
         }
     }
 }

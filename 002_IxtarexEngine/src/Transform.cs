@@ -1,0 +1,9 @@
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// The world transform of a game object as the native engine holds it.
+    /// </summary>
+    public struct Transform
+    {
+    }
+}
