@@ -28,13 +28,22 @@ namespace Ixtarex.Engine
 		/// them back through this type.
 		/// </summary>
 		[Category("Influence")]
-        public float IntersticeLength { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public float IntersticeLength { [MethodImpl(MethodImplOptions.NoInlining)] set { eoz = value; } }
 
 		[Category("Influence")]
-		public float InnerBoxRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float InnerBoxRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { innerBoxRatio = value; } }
 
 		[Category("Influence")]
-		public AxisBox3 OuterBox { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public AxisBox3 OuterBox { [MethodImpl(MethodImplOptions.NoInlining)] set { epa = value; } }
+
+		/// <summary>
+		/// Full influence inside the outer box scaled by InnerBoxRatio about its centre, none
+		/// outside the outer box (around the object's position).
+		/// </summary>
+		public override float GetInfluenceFactor(Vector3 position)
+		{
+			return BoxFalloff(position, GameObject.WorldPosition, epa, innerBoxRatio);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IBLBoxProbeComponent()

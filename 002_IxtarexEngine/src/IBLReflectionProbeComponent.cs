@@ -22,6 +22,14 @@ namespace Ixtarex.Engine
             set => influenceVolume = value;
         }
 
+        /// <summary>
+        /// The influence of the probe's influence volume; none without one.
+        /// </summary>
+        public override float GetInfluenceFactor(Vector3 position)
+        {
+            return influenceVolume != null ? influenceVolume.GetInfluenceFactor(position) : 0f;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IBLReflectionProbeComponent()
         {

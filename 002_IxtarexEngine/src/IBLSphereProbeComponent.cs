@@ -51,6 +51,14 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Full influence within the inner radius, none beyond the outer one.
+        /// </summary>
+        public override float GetInfluenceFactor(Vector3 position)
+        {
+            return Falloff(Vector3.Distance(position, GameObject.WorldPosition), fIBL_innerRadius, fIBL_outerRadius);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public IBLSphereProbeComponent()
         {

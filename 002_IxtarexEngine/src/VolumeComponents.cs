@@ -48,6 +48,20 @@ namespace Ixtarex.Engine
                 return 0f;
             return (outer - distance) / (outer - inner);
         }
+
+        /// <summary>
+        /// The falloff of a box around an origin, whose inner box is the box scaled by innerRatio
+        /// about its centre. The distance is taken along the axis where the point is farthest out,
+        /// as a share of the box's half size.
+        /// </summary>
+        protected static float BoxFalloff (Vector3 position, Vector3 origin, AxisBox3 box, float innerRatio)
+        {
+            Vector3 center = origin + (box.Min + box.Max) * 0.5f;
+            Vector3 half = (box.Max - box.Min) * 0.5f;
+            Vector3 offset = position - center;
+            float distance = System.Math.Max (System.Math.Abs (offset.X) / half.X, System.Math.Max (System.Math.Abs (offset.Y) / half.Y, System.Math.Abs (offset.Z) / half.Z));
+            return Falloff (distance, innerRatio, 1f);
+        }
     }
 
     [Component("Graphics/Volume Sphere", false)]
@@ -122,16 +136,11 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The box is around the object's position; the inner box is the box scaled by
-        /// InnerBoxRatio about its centre. The distance is taken along the axis where the point
-        /// is farthest out, as a share of the box's half size.
+        /// InnerBoxRatio about its centre.
         /// </summary>
         public override float GetInfluenceFactor (Vector3 position)
         {
-            Vector3 center = GameObject.WorldPosition + (box.Min + box.Max) * 0.5f;
-            Vector3 half = (box.Max - box.Min) * 0.5f;
-            Vector3 offset = position - center;
-            float distance = System.Math.Max (System.Math.Abs (offset.X) / half.X, System.Math.Max (System.Math.Abs (offset.Y) / half.Y, System.Math.Abs (offset.Z) / half.Z));
-            return Falloff (distance, innerBoxRatio, 1f);
+            return BoxFalloff (position, GameObject.WorldPosition, box, innerBoxRatio);
         }
     }
 
