@@ -185,64 +185,42 @@ static void set_number(Pref **list, const char *key, double value)
     set_pref(list, key, text);
 }
 
+static const char *pref_string(Pref *list, const char *key, const char *defaultValue)
+{
+    const char *value = get_pref(list, key);
+    return value ? value : defaultValue;
+}
+
+static int pref_int(Pref *list, const char *key, int defaultValue)
+{
+    const char *value = get_pref(list, key);
+    return value ? atoi(value) : defaultValue;
+}
+
+static float pref_float(Pref *list, const char *key, float defaultValue)
+{
+    const char *value = get_pref(list, key);
+    return value ? strtof(value, NULL) : defaultValue;
+}
+
 bool AppPreferences_PreferenceExists(const char *key)
 {
     return find_pref(plain_prefs, key) || find_pref(secure_prefs, key);
 }
 
-const char *AppPreferences_GetPreferenceAsString(const char *key, const char *defaultValue)
-{
-    const char *value = get_pref(plain_prefs, key);
-    return value ? value : defaultValue;
-}
-
-int AppPreferences_GetPreferenceAsInt(const char *key, int defaultValue)
-{
-    const char *value = get_pref(plain_prefs, key);
-    return value ? atoi(value) : defaultValue;
-}
-
-float AppPreferences_GetPreferenceAsFloat(const char *key, float defaultValue)
-{
-    const char *value = get_pref(plain_prefs, key);
-    return value ? strtof(value, NULL) : defaultValue;
-}
-
-bool AppPreferences_GetPreferenceAsBool(const char *key, bool defaultValue)
-{
-    const char *value = get_pref(plain_prefs, key);
-    return value ? atoi(value) != 0 : defaultValue;
-}
-
+const char *AppPreferences_GetPreferenceAsString(const char *key, const char *value) { return pref_string(plain_prefs, key, value); }
+int AppPreferences_GetPreferenceAsInt(const char *key, int value) { return pref_int(plain_prefs, key, value); }
+float AppPreferences_GetPreferenceAsFloat(const char *key, float value) { return pref_float(plain_prefs, key, value); }
+bool AppPreferences_GetPreferenceAsBool(const char *key, bool value) { return pref_int(plain_prefs, key, value) != 0; }
 void AppPreferences_SetPreference(const char *key, bool value) { set_number(&plain_prefs, key, value); }
 void AppPreferences_SetPreference0(const char *key, int value) { set_number(&plain_prefs, key, value); }
 void AppPreferences_SetPreference1(const char *key, float value) { set_number(&plain_prefs, key, value); }
 void AppPreferences_SetPreference2(const char *key, const char *value) { set_pref(&plain_prefs, key, value); }
 
-const char *AppPreferences_GetSecurePreferenceAsString(const char *key, const char *defaultValue)
-{
-    const char *value = get_pref(secure_prefs, key);
-    return value ? value : defaultValue;
-}
-
-int AppPreferences_GetSecurePreferenceAsInt(const char *key, int defaultValue)
-{
-    const char *value = get_pref(secure_prefs, key);
-    return value ? atoi(value) : defaultValue;
-}
-
-float AppPreferences_GetSecurePreferenceAsFloat(const char *key, float defaultValue)
-{
-    const char *value = get_pref(secure_prefs, key);
-    return value ? strtof(value, NULL) : defaultValue;
-}
-
-bool AppPreferences_GetSecurePreferenceAsBool(const char *key, bool defaultValue)
-{
-    const char *value = get_pref(secure_prefs, key);
-    return value ? atoi(value) != 0 : defaultValue;
-}
-
+const char *AppPreferences_GetSecurePreferenceAsString(const char *key, const char *value) { return pref_string(secure_prefs, key, value); }
+int AppPreferences_GetSecurePreferenceAsInt(const char *key, int value) { return pref_int(secure_prefs, key, value); }
+float AppPreferences_GetSecurePreferenceAsFloat(const char *key, float value) { return pref_float(secure_prefs, key, value); }
+bool AppPreferences_GetSecurePreferenceAsBool(const char *key, bool value) { return pref_int(secure_prefs, key, value) != 0; }
 void AppPreferences_SetSecurePreference(const char *key, bool value) { set_number(&secure_prefs, key, value); }
 void AppPreferences_SetSecurePreference0(const char *key, int value) { set_number(&secure_prefs, key, value); }
 void AppPreferences_SetSecurePreference1(const char *key, float value) { set_number(&secure_prefs, key, value); }
