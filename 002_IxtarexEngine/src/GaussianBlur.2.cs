@@ -47,7 +47,7 @@ namespace Ixtarex.Engine
 			{
 				int x = i - 15 / 2;
 
-				outFilter[i] = (float)Math.Exp(-(x * x) / sigmaDoubledSquared);
+				outFilter[i] = (float)System.Math.Exp(-(x * x) / sigmaDoubledSquared);
 			}
 		}
 
@@ -96,7 +96,7 @@ namespace Ixtarex.Engine
 		{
 			// Disabled when either sigma is NaN or amount is about zero, so an amount of 0 skips
 			// both passes.
-			get { return !Mathf.IsNaN(sigmaHorizontal) && !Mathf.IsNaN(sigmaVertical) && Mathf.AboutEquals(amount, 0.0f) == false; }
+			get { return !float.IsNaN(sigmaHorizontal) && !float.IsNaN(sigmaVertical) && Math.Approximately(amount, 0.0f) == false; }
 		}
 
 		public virtual int PostProcessPassCount
@@ -113,10 +113,8 @@ namespace Ixtarex.Engine
 		{
 			if (pass == 0)
 			{
-				Texture2D source2d = (Texture2D)source;
-
-				float w = source2d.Width;
-				float h = source2d.Height;
+				float w = source.Width;
+				float h = source.Height;
 
 				// Doesn't need to be of constructed type.
 				if (blurHMaterial == null)
@@ -125,24 +123,24 @@ namespace Ixtarex.Engine
 					blurHMaterial = Material.Load("Default/Techniques/GaussianBlur_Horizontal.bdae#GaussianBlur");
 				}
 
-				blurHMaterial.SetFloatArray("gBlurFilterH", blurHFilter);
+				blurHMaterial.SetParameter("gBlurFilterH", blurHFilter);
 				// Texture size followed by texel size. For 1024×512 this is (1024, 512, 1/1024,
 				// 1/512).
-				blurHMaterial.SetFloat4("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
+				blurHMaterial.SetParameter("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
 				// amount is passed only in the horizontal pass; the vertical pass uses 1, so
 				// amount is applied once.
-				blurHMaterial.SetFloat4("gColorAttributes", new Vector4(0.0f, 0.0f, amount, 0.0f));
+				blurHMaterial.SetParameter("gColorAttributes", new Vector4(0.0f, 0.0f, amount, 0.0f));
 
 				// Blur source into target using target as a temp RT. 
-				renderInfo.renderSystem.BlitMRT(source, target, blurHMaterial, Color.white, renderInfo.transparentLayerInfo);
+				renderInfo.GraphicsDevice.PushRenderTarget(target);
+				renderInfo.GraphicsDevice.PostProcess(source, blurHMaterial, 0);
+				renderInfo.GraphicsDevice.PopRenderTarget();
 			}
 			else // pass = 1
 			{
 				// Verticle blur
-				Texture2D tempTex = (Texture2D)target;
-
-				float w = tempTex.Width;
-				float h = tempTex.Height;
+				float w = target.Width;
+				float h = target.Height;
 
 				// Doesn't need to be of constructed type.
 				if (blurVMaterial == null)
@@ -150,12 +148,14 @@ namespace Ixtarex.Engine
 					blurVMaterial = Material.Load("Default/Techniques/GaussianBlur_Vertical.bdae#GaussianBlur");
 				}
 
-				blurVMaterial.SetFloatArray("gBlurFilterV", blurVFilter);
-				blurVMaterial.SetFloat4("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
-				blurVMaterial.SetFloat4("gColorAttributes", new Vector4(0.0f, 0.0f, 1.0f, 0.0f));
+				blurVMaterial.SetParameter("gBlurFilterV", blurVFilter);
+				blurVMaterial.SetParameter("gBlurAttributes", new Vector4(w, h, 1.0f / w, 1.0f / h));
+				blurVMaterial.SetParameter("gColorAttributes", new Vector4(0.0f, 0.0f, 1.0f, 0.0f));
 
 				// Blur the temp into the output (source) RT
-				renderInfo.renderSystem.BlitMRT(target, source, blurVMaterial, Color.white, renderInfo.transparentLayerInfo);
+				renderInfo.GraphicsDevice.PushRenderTarget(source);
+				renderInfo.GraphicsDevice.PostProcess(target, blurVMaterial, 0);
+				renderInfo.GraphicsDevice.PopRenderTarget();
 			}
 		}
 
@@ -173,14 +173,11 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Filters are rebuilt after every update, except while a template is being constructed.
+		/// Filters are rebuilt after every update.
 		/// </summary>
 		public override void OnPostUpdate()
 		{
-			if (TemplateFactory.Constructing() == false)
-			{
-				UpdateFilters();
-			}
+			UpdateFilters();
 		}
 	}
 }

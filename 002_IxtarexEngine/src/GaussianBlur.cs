@@ -5,8 +5,6 @@ namespace Ixtarex.Engine
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
 	using Ixtarex.Sequences;
-	using Ixtarex.Engine.Inspector;
-	using Platform = Ixtarex.Util.Platform;
 	using Ixtarex.Aspects;
 
 	#pragma warning disable 108
