@@ -133,7 +133,7 @@ namespace Ixtarex.Engine
 			set
 			{
 				// The value is sent to native only and not stored. A root context rebuild pushes
-				// TimeScale, not this value.
+				// the world's TimeSpeed, not this value.
 				GlobalTimeScale_private = value;
 			}
 		}
@@ -160,7 +160,7 @@ namespace Ixtarex.Engine
 				CreateRootContext_private(databasePath, ((INativeReference)GameObject).Self, character, animationPackage);
 				// After creation, the time scale and any lists that are set are pushed again. A
 				// null list is skipped here rather than turned into a restore or reset.
-				GlobalTimeScale_private = TimeScale;
+				GlobalTimeScale_private = World.TimeSpeed;
 				if(dictionaries != null)
 				{
 					UpdateDictionary();
@@ -191,8 +191,8 @@ namespace Ixtarex.Engine
 			base.OnDeactivate();
 			ResetRootContext_private();
 			// The context is reset first. The time scale then becomes 0 if the component was never
-			// started, otherwise TimeScale.
-			GlobalTimeScale_private = (Started == false) ? 0.0f : TimeScale;
+			// started, otherwise the world's TimeSpeed.
+			GlobalTimeScale_private = (Started == false) ? 0.0f : World.TimeSpeed;
 		}
 
 		public override void OnUpdate()
@@ -211,7 +211,7 @@ namespace Ixtarex.Engine
 			
 			base.OnUpdate();
 			// The native step takes milliseconds. A DeltaTime of 0.016 is passed as 16.0.
-			Update_private(DeltaTime * 1000.0f);
+			Update_private(World.DeltaTime * 1000.0f);
 		}
 
 		#endregion Methods

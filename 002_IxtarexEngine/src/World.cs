@@ -2212,7 +2212,7 @@ namespace Ixtarex.Engine
 
         float timeSpeed = 1;
 
-        public float TimeSpeed { set { timeSpeed = value; } }
+        public float TimeSpeed { get { return timeSpeed; } set { timeSpeed = value; } }
 
         public Ixtarex.Engine.Time ConstantDeltaTime { get; private set; }
 
