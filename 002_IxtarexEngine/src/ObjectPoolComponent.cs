@@ -44,10 +44,10 @@ namespace Ixtarex.Engine
       template = null;
       if (!String.IsNullOrEmpty(templateName))
       {
-        using (var stream = TemplateReader.FileOpenRead(templateName))
-        using (var reader = TemplateReader.CreateReader(System.IO.Path.GetExtension(templateName), stream, templateName))
+        // The name is looked for under the data paths.
+        using (var stream = TemplateReader.FileOpenRead(GameApplication.FindDataFile(templateName) ?? templateName))
         {
-          template = reader.ReadDefaultTemplate();
+          template = World.ReadTemplate(stream, templateName);
         }
       }
     }
