@@ -12,22 +12,23 @@ namespace Ixtarex.Engine
 	public partial class ColorAdjustComponent : Component, IColorAdjuster
 	{
 		/// <summary>
-		/// Every setter calls Create and sets BlendChanged, so assigning even an unchanged value
-		/// triggers a rebuild.
+		/// Every setter sets BlendChanged, so assigning even an unchanged value asks for the blend
+		/// to be made again.
 		/// </summary>
+		public bool BlendChanged { get; set; }
+
 		public float Amount
 		{
-			set { amount = value; Create(); BlendChanged = true; }
+			set { amount = value; BlendChanged = true; }
 		}
 
 		/// <summary>
-		/// The vector setters go through the same rebuild path as the float setters.
+		/// The vector setters mark the blend changed like the float setters.
 		/// </summary>
 		public Vector3 BlackPointOffset
 		{
 			set
 			{
-				Create();
 				BlendChanged = true;
 			}
 		}
@@ -36,21 +37,19 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				Create();
 				BlendChanged = true;
 			}
 		}
 
 		public float SaturationOffset
 		{
-			set { saturationOffset = value; Create(); BlendChanged = true; }
+			set { saturationOffset = value; BlendChanged = true; }
 		}
 
 		public Vector3 BlackPointScale
 		{
 			set
 			{
-				Create();
 				BlendChanged = true;
 			}
 		}
@@ -59,14 +58,13 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
-				Create();
 				BlendChanged = true;
 			}
 		}
 
 		public float SaturationScale
 		{
-			set { saturationScale = value; Create(); BlendChanged = true; }
+			set { saturationScale = value; BlendChanged = true; }
 		}
 	}
 }

@@ -186,9 +186,9 @@ namespace Ixtarex.Engine
 
         public void Dispose()
         {
-            // The texture is destroyed immediately rather than deferred, before the other
-            // resources are released. dirty is then set again, as it is on construction.
-            GameObject.DestroyImmediate(vanDerCorputTexture);
+            // The texture is released at once, before the other resources are released. dirty is
+            // then set again, as it is on construction.
+            vanDerCorputTexture?.Dispose();
 
             ReleaseResources();
 

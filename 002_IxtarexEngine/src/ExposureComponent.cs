@@ -52,7 +52,7 @@ namespace Ixtarex.Engine
             }
             exposures.Clear();
 
-            GameObject.Destroy(blackTexture);
+            blackTexture?.Dispose();
         }
         #endregion
 

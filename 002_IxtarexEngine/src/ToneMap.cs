@@ -22,12 +22,14 @@ namespace Ixtarex.Engine
 		}
 
 		private float _colorCorrectSaturation;
+		private Vector3 _colorCorrectBlackPoint;
+		private Vector3 _colorCorrectWhitePoint;
 		/// <summary>
 		/// Basic exposure settings are static and shared by all ToneMap instances.
 		/// </summary>
 		private static bool _basicExposure;
 		private static float _basicExposureValue;
-		private Texture2D basicExposureTexture;
+		private Texture basicExposureTexture;
 		private bool _dirtLensEnable;
 		private float _dirtLensIntensity;
 		private ToneMapTypes toneMapType;

@@ -1,0 +1,9 @@
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// A component that adjusts the colours of the rendered image.
+    /// </summary>
+    public interface IColorAdjuster
+    {
+    }
+}
