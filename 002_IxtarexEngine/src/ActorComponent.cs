@@ -101,8 +101,8 @@ namespace Ixtarex.Engine
         /// </summary>
         public event EventHandler<RoleChangedEventArgs> RoleChangedEvent;
 
-        public static readonly RoutedEvent<ActorActivatedEventArgs> ActorActivatedEvent = new RoutedEvent<ActorActivatedEventArgs>("Actor Activated");
-        public static readonly RoutedEvent<ActorDeactivatedEventArgs> ActorDeactivatedEvent = new RoutedEvent<ActorDeactivatedEventArgs>("Actor Deactivated");
+        public static readonly RoutedEvent<ActorActivatedEventArgs> ActorActivatedEvent = new RoutedEvent<ActorActivatedEventArgs>();
+        public static readonly RoutedEvent<ActorDeactivatedEventArgs> ActorDeactivatedEvent = new RoutedEvent<ActorDeactivatedEventArgs>();
         #endregion
 
         /// <summary>
@@ -118,18 +118,18 @@ namespace Ixtarex.Engine
                 {
                     // The previous role's object is hidden before it is replaced.
                     if(role != null)
-                        role.GameObject.Hide();
+                        role.GameObject.Enabled = false;
 
                     role = value;
                     Animate();
 
                     if(role != null)
                     {
-                        role.GameObject.transform.parent = this.GameObject.transform; // somehow this line is required in unity, but not in other engines
+                        role.GameObject.Parent = this.GameObject;
 
-                        role.GameObject.Show();
+                        role.GameObject.Enabled = true;
                         // OnRoleDestroyed drops all bindings when the new role is destroyed.
-                        role.DestroyEvent += OnRoleDestroyed;
+                        role.Destroying += OnRoleDestroyed;
                         UpdateBindings();
                     }
 
@@ -149,8 +149,8 @@ namespace Ixtarex.Engine
                     // The change is deferred until the next activation when not paused and applied
                     // at once when paused. Between the set and the action, role keeps its old
                     // value.
-                    if(!Paused)
-                        this.DelayUntilNextActivate(action);
+                    if(!World.Paused)
+                        pendingRoleChange = action;
                     else
                         action();
                 }
@@ -180,20 +180,17 @@ namespace Ixtarex.Engine
                 return;
 
             // this is how an object will be animated...
-            if(role != null && role.GameObject != null && !unparented.dirty)
+            if(role != null && role.GameObject != null)
             {
                 // Only local position, rotation and scale selected by the AnimateChild flags are
                 // copied from the role; unselected parts keep their own values.
-                if(unparented.objectTree.transform != null && unparented.objectTree.visual != null)
-                {
-                    if(animateChildPosition)
-                        unparented.objectTree.transform.setLocalPosition(role.GameObject.transform.getLocalPosition());
+                if(animateChildPosition)
+                    GameObject.LocalPosition = role.GameObject.LocalPosition;
 
-                    if(animateChildRotation)
-                        unparented.objectTree.transform.setLocalRotation(role.GameObject.transform.getLocalRotation());
-                    if(animateChildScale)
-                        unparented.objectTree.transform.setLocalScale(role.GameObject.transform.getLocalScale());
-                }
+                if(animateChildRotation)
+                    GameObject.LocalRotation = role.GameObject.LocalRotation;
+                if(animateChildScale)
+                    GameObject.LocalScale = role.GameObject.LocalScale;
             }
         }
 
@@ -203,7 +200,7 @@ namespace Ixtarex.Engine
             // actor.
             if(role != null)
             {
-                role.DestroyEvent -= OnRoleDestroyed;
+                role.Destroying -= OnRoleDestroyed;
                 Role = null;
             }
         }
@@ -211,6 +208,7 @@ namespace Ixtarex.Engine
 
         #region Activation
         private bool firstUpdateMade = false;
+        private Action pendingRoleChange;
 
         /// <summary>
         /// Called when the Actor is activated.
@@ -218,6 +216,10 @@ namespace Ixtarex.Engine
         public override void OnActivate()
         {
             base.OnActivate();
+            // A role change made while not paused waits for this activation.
+            var roleChange = pendingRoleChange;
+            pendingRoleChange = null;
+            roleChange?.Invoke();
             // The routed event is raised after base activation completes.
             this.RaiseEvent(ActorActivatedEvent, new ActorActivatedEventArgs(this));
         }
@@ -267,7 +269,7 @@ namespace Ixtarex.Engine
                     GameObject roleObject = actor.role.GameObject;
 
                     // avoid creating bindings to a peer
-                    if(IsChildOf(GameObject, roleObject))
+                    if(GameObject.Parents.Contains(roleObject))
                         break;
 
                     // create bindings for all inherited roles
@@ -278,31 +280,30 @@ namespace Ixtarex.Engine
 
                         foreach(Tuple<GameObject, GameObject> binding in actor.bindings)
                         {
-                            if(!bindingMap.ContainsKey(binding.Item1.name))
-                                bindingMap.Add(binding.Item1.name, binding.Item2);
+                            if(!bindingMap.ContainsKey(binding.Item1.Name))
+                                bindingMap.Add(binding.Item1.Name, binding.Item2);
                         }
                         // Picks inactive objects too. An object qualifies when the role object has
                         // a child of the same name and its parent's name is a binding source.
                         // ToDictionary throws if two selected entries share a name, including one
                         // object that carries several components.
-                        Dictionary<string, GameObject> childrenByNames = GameObject.GetComponentsInChildren<Component>(true).
-                            Where(c => c.GameObject != GameObject && roleObject.transform.Find(c.GameObject.name) != null && c.GameObject.transform.parent != null).
-                            Where(c => bindingMap.ContainsKey(c.GameObject.transform.parent.name)).
-                            Select(c => c.GameObject).ToDictionary(k => k.name, k => k);
+                        Dictionary<string, GameObject> childrenByNames = new[] { GameObject }.Concat(GameObject.AllChildren).SelectMany(o => o.Components).
+                            Where(c => c.GameObject != GameObject && roleObject.Find(c.GameObject.Name) != null && c.GameObject.Parent != null).
+                            Where(c => bindingMap.ContainsKey(c.GameObject.Parent.Name)).
+                            Select(c => c.GameObject).ToDictionary(k => k.Name, k => k);
 
                         foreach(KeyValuePair<string, GameObject> item in childrenByNames)
                         {
-                            if(bindingMap.ContainsKey(item.Value.transform.parent.name))
-                                Bind(bindingMap[item.Value.transform.parent.name], item.Value);
+                            if(bindingMap.ContainsKey(item.Value.Parent.Name))
+                                Bind(bindingMap[item.Value.Parent.Name], item.Value);
                         }
 
-                        Update();
                         bindings.AddRange(actor.bindings);
                     }
                 }
 
                 // Walks up until no further ActorComponent is found.
-                actor = actor.ActorComponent;
+                actor = actor.GameObject.Parent != null ? actor.GameObject.Parent.Components.OfType<ActorComponent>().FirstOrDefault() : null;
             }
 
             this.bindings = bindings;
