@@ -102,6 +102,7 @@ namespace Ixtarex.Engine
 		/// Timers are held weakly, so this list alone never keeps a Timer alive.
 		/// </summary>
 		private List<WeakReference<Timer>> activeTimers;
+		private int timersFrame = -1;
 
 		/// <summary>
 		/// The constructor is private, so code outside this class must go through Instance.
@@ -109,6 +110,12 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private FlashEngine ()
 		{
+			swfFiles = new Dictionary<string, SWFFile>();
+			mergedClassMap = new Dictionary<string, CharacterDefinition>();
+			dirtyBitmapDatas = new HashSet<BitmapData>();
+			activeTimers = new List<WeakReference<Timer>>();
+			touchManager = new TouchManager();
+			ConstructNative();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -124,6 +131,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnObjectCreated (object source)
 		{
+			if (objectCreated != null)
+				objectCreated(source, EventArgs.Empty);
 		}
 
 		public TouchManager TouchManager
@@ -164,6 +173,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void ProcessTouches (SWFComponent component)
 		{
+			touchManager.ProcessTouches(component);
 		}
 
 		#region Dirty Bitmap Data handling
@@ -187,11 +197,24 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void RegisterTimer (Timer t)
 		{
+			activeTimers.Add(new WeakReference<Timer>(t));
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void UpdateActiveTimers (Time deltaTime)
 		{
+			// Timers count once a frame, however many movies advance in it.
+			int frame = GameApplication.Instance.FrameCounter;
+			if (frame == timersFrame)
+				return;
+			timersFrame = frame;
+			// A timer nothing holds any more is dropped.
+			activeTimers.RemoveAll(reference => !reference.TryGetTarget(out Timer timer));
+			foreach (WeakReference<Timer> reference in activeTimers.ToArray())
+			{
+				if (reference.TryGetTarget(out Timer timer))
+					timer.Update(deltaTime);
+			}
 		}
 		#endregion
 
@@ -231,6 +254,8 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected void InitSelf (IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		/// <summary>
@@ -239,6 +264,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose ()
 		{
+			Dispose();
 		}
 
 		Action disposingHandler;
@@ -254,6 +280,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void CloseHandle ()
 		{
+			if (self != IntPtr.Zero)
+			{
+				FlashEngine_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 		#endregion
 
@@ -263,6 +294,13 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Dispose ()
 		{
+			if (!disposed)
+			{
+				if (autoDestroy && disposingHandler != null)
+					disposingHandler();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -273,6 +311,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative ()
 		{
+			if (self == IntPtr.Zero)
+			{
+				InitSelf(FlashEngine_Construct());
+				Disposing += CloseHandle;
+			}
 		}
 
 		#region DLL
@@ -394,21 +437,25 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetFontMaxScale(float maxScale)
 		{
+			FlashEngine_SetFontMaxScale(self, maxScale);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetFontScale(float maxScale)
 		{
+			FlashEngine_SetFontScale(self, maxScale);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public void SetGlyphTextureCacheSize(Vector2 size)
+		public unsafe void SetGlyphTextureCacheSize(Vector2 size)
 		{
+			FlashEngine_SetGlyphTextureCacheSize(self, (IntPtr)(&size));
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public void SetBitmapTextureCacheSize(Vector2 size)
+		public unsafe void SetBitmapTextureCacheSize(Vector2 size)
 		{
+			FlashEngine_SetBitmapTextureCacheSize(self, (IntPtr)(&size));
 		}
 		#endregion
 

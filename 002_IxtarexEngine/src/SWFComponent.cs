@@ -315,7 +315,8 @@ namespace Ixtarex.Engine
                 return;
 
             FlashEngine.Instance.ProcessTouches(this);
-            stage.ElapsedTimeInSec = World.ConstantDeltaTime.Seconds;
+            FlashEngine.Instance.UpdateActiveTimers(World.DeltaTime);
+            stage.ElapsedTimeInSec = World.DeltaTime.Seconds;
             stage.BroadcastEvent(new UI.Flash.Events.Event(UI.Flash.Events.Event.ENTER_FRAME));
         }
 

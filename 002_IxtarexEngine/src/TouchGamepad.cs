@@ -71,6 +71,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public TouchGamepad ()
 		{
+			ConstructNative();
 		}
 
 		/// <summary>
@@ -110,11 +111,14 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected void InitSelf (IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose ()
 		{
+			Dispose();
 		}
 
 		[TemplateIgnore]
@@ -132,6 +136,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void CloseHandle ()
 		{
+			if (self != IntPtr.Zero)
+			{
+				TouchGamepad_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 		#endregion
 
@@ -141,6 +150,13 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Dispose ()
 		{
+			if (!disposed)
+			{
+				if (autoDestroy && disposingHandler != null)
+					disposingHandler();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -165,6 +181,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative ()
 		{
+			if (self == IntPtr.Zero)
+			{
+				InitSelf(TouchGamepad_Construct());
+				Disposing += CloseHandle;
+			}
 		}
 
 		/// <summary>
@@ -175,8 +196,28 @@ namespace Ixtarex.Engine
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get
 			{
-				return false;
+				return TouchGamepad_GetIsConnected(self);
 			}
+		}
+
+		/// <summary>
+		/// The fingers the device reports this frame.
+		/// </summary>
+		public int NumTouches
+		{
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get
+			{
+				return TouchGamepad_GetNumTouches(self);
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public unsafe TouchInfo GetTouch(int index)
+		{
+			TouchInfo touchInfo = new TouchInfo();
+			TouchGamepad_GetTouch(self, index, (IntPtr)(&touchInfo));
+			return touchInfo;
 		}
 	}
 }

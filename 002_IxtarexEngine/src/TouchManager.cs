@@ -35,6 +35,8 @@ namespace Ixtarex.Engine
 			public bool primary;
 			public float maxDistanceSq;
 			public InteractiveObject topMost;
+			public Vector2 start;
+			public double startTime;
 
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			public Controller ()
@@ -62,6 +64,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static TouchManager ()
 		{
+			touchGamePad = new TouchGamepad();
 		}
 
 		private EventHandler focusChanged;
@@ -84,11 +87,12 @@ namespace Ixtarex.Engine
 		{
 			get
 			{
-				return null;
+				return focus != null && focus.TryGetTarget(out InteractiveObject target) ? target : null;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			private set
 			{
+				focus = value == null ? null : new WeakReference<InteractiveObject>(value);
 			}
 		}
 
@@ -129,31 +133,134 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ProcessTouches (SWFComponent component)
 		{
+			// Each finger the device reports this frame: a new one goes to the interactive object under
+			// it, and that object gets its moves and its end (and a tap, for a short touch that stayed
+			// in place). Without multitouch only the first finger counts.
+			Stage stage = component.Stage;
+			for (int i = 0; i < touchGamePad.NumTouches; i++)
+			{
+				TouchGamepad.TouchInfo touchInfo = touchGamePad.GetTouch(i);
+				if (!stage.MultiTouch && hasPrimaryTouch && touchInfo.Id != primaryTouchId)
+					continue;
+				Controller controller;
+				if (touchInfo.Phase == TouchGamepad.TouchPhase.Began)
+				{
+					controller = new Controller();
+					controller.primary = !hasPrimaryTouch;
+					controller.start = touchInfo.Position;
+					controller.startTime = touchInfo.Time;
+					controller.topMost = TopMost(stage, touchInfo.Position);
+					activeControllers[touchInfo.Id] = controller;
+					if (controller.primary)
+					{
+						hasPrimaryTouch = true;
+						primaryTouchId = touchInfo.Id;
+					}
+					SetFocus(controller.topMost);
+					ProcessTouch(controller, touchInfo, TouchEventArgs.TouchType.TYPE_TOUCHBEGIN, component);
+					continue;
+				}
+				if (!activeControllers.TryGetValue(touchInfo.Id, out controller))
+					continue;
+				float dx = touchInfo.Position.X - controller.start.X;
+				float dy = touchInfo.Position.Y - controller.start.Y;
+				controller.maxDistanceSq = System.Math.Max(controller.maxDistanceSq, dx * dx + dy * dy);
+				if (touchInfo.Phase == TouchGamepad.TouchPhase.Moved)
+				{
+					ProcessTouch(controller, touchInfo, TouchEventArgs.TouchType.TYPE_TOUCHMOVE, component);
+				}
+				else if (touchInfo.Phase == TouchGamepad.TouchPhase.Ended || touchInfo.Phase == TouchGamepad.TouchPhase.Cancelled)
+				{
+					ProcessTouch(controller, touchInfo, TouchEventArgs.TouchType.TYPE_TOUCHEND, component);
+					if (touchInfo.Phase == TouchGamepad.TouchPhase.Ended && controller.maxDistanceSq <= TAP_MAX_DISTANCE_SQ && (touchInfo.Time - controller.startTime) * 1000.0 <= TAP_DELAY)
+						ProcessTouch(controller, touchInfo, TouchEventArgs.TouchType.TYPE_TOUCHTAP, component);
+					activeControllers.Remove(touchInfo.Id);
+					if (controller.primary)
+						hasPrimaryTouch = false;
+				}
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Reset ()
 		{
+			activeControllers.Clear();
+			hasPrimaryTouch = false;
+			if (controllerReset != null)
+				controllerReset(this, EventArgs.Empty);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void ProcessTouch (Controller controller, TouchGamepad.TouchInfo touchInfo, TouchEventArgs.TouchType eventType, SWFComponent component)
 		{
+			InteractiveObject target = controller.topMost;
+			if (target == null)
+				return;
+			TouchEventArgs touchEvent = new TouchEventArgs(eventType, touchInfo.Id, touchInfo.Position);
+			switch (eventType)
+			{
+				case TouchEventArgs.TouchType.TYPE_TOUCHBEGIN:
+					target.DispatchBeginTouch(touchEvent);
+					break;
+				case TouchEventArgs.TouchType.TYPE_TOUCHMOVE:
+					target.DispatchTouchMove(touchEvent);
+					break;
+				case TouchEventArgs.TouchType.TYPE_TOUCHEND:
+					target.DispatchTouchEnd(touchEvent);
+					break;
+				case TouchEventArgs.TouchType.TYPE_TOUCHTAP:
+					target.DispatchTouchTap(touchEvent);
+					break;
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ResetFocus ()
 		{
+			SetFocus(null);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void SetFocus (InteractiveObject next)
 		{
+			InteractiveObject previous = Focus;
+			if (previous == next)
+				return;
+			Focus = next;
+			if (previous != null)
+				previous.DispatchFocusOut(new FocusEventArgs());
+			if (next != null)
+				next.DispatchFocusIn(new FocusEventArgs());
+			if (focusChanged != null)
+				focusChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The front-most interactive object that takes touches and has the point on it; a
+		/// container's children are in front of it, later children in front of earlier ones.
+		/// </summary>
+		private static InteractiveObject TopMost(DisplayObject displayObject, Vector2 point)
+		{
+			DisplayObjectContainer container = displayObject as DisplayObjectContainer;
+			if (container != null)
+			{
+				for (int i = container.NumChildren - 1; i >= 0; i--)
+				{
+					InteractiveObject hit = TopMost(container.GetChildAt(i), point);
+					if (hit != null)
+						return hit;
+				}
+			}
+			InteractiveObject interactive = displayObject as InteractiveObject;
+			if (interactive != null && interactive.MouseEnabled && interactive.HitTestPoint(point.X, point.Y))
+				return interactive;
+			return null;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public TouchManager ()
 		{
+			activeControllers = new Dictionary<ulong, Controller>();
 		}
 	}
 }

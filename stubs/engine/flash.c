@@ -1,10 +1,12 @@
-/* Stand-in for the native engine's Flash player, text and localization glue (the entry points that
- * 002's flash area calls through DllImport("__Internal")). It draws nothing and plays nothing: it hands
- * out handles and gives back what was set through them. */
+/* Stand-in for the native engine's Flash player, text and localization glue: the entry points that
+ * 002's flash area calls through DllImport("__Internal"). It draws nothing and plays nothing: it hands
+ * out handles and gives back what was set through them. The SWF movies are art and absent, so every
+ * movie loads as a blank placeholder (no characters, no symbols). ActionScript values are held here as
+ * the player would hold them; touches come from the device feed below. */
 #include <stdlib.h>
 #include <string.h>
 
-/* LocalizationComponent: the language the native glue formats in. */
+/* ---- LocalizationComponent: the language the native glue formats in. */
 typedef struct { char language[32]; } Localization;
 
 void *LocalizationComponent_Construct(void) { return calloc(1, sizeof(Localization)); }
@@ -13,3 +15,258 @@ void LocalizationComponent_SetGlueLanguage_private(void *self, const char *langu
 {
     strncpy(((Localization *)self)->language, language, sizeof(((Localization *)self)->language) - 1);
 }
+
+/* ---- FlashEngine: the player's settings. */
+typedef struct { float x, y; } Vec2;
+typedef struct {
+    float font_scale, font_max_scale;
+    Vec2 glyph_cache, bitmap_cache;
+} FlashEngine;
+
+void *FlashEngine_Construct(void)
+{
+    FlashEngine *engine = calloc(1, sizeof(FlashEngine));
+    engine->font_scale = engine->font_max_scale = 1.0f;
+    return engine;
+}
+void FlashEngine_Destruct(void *self) { free(self); }
+void FlashEngine_SetFontScale(FlashEngine *self, float scale) { self->font_scale = scale; }
+void FlashEngine_SetFontMaxScale(FlashEngine *self, float scale) { self->font_max_scale = scale; }
+float FlashEngine_GetFontMaxScale(FlashEngine *self) { return self->font_max_scale; }
+void FlashEngine_SetGlyphTextureCacheSize(FlashEngine *self, const Vec2 *size) { self->glyph_cache = *size; }
+void FlashEngine_GetGlyphTextureCacheSize(FlashEngine *self, Vec2 *ret) { *ret = self->glyph_cache; }
+void FlashEngine_SetBitmapTextureCacheSize(FlashEngine *self, const Vec2 *size) { self->bitmap_cache = *size; }
+void FlashEngine_GetBitmapTextureCacheSize(FlashEngine *self, Vec2 *ret) { *ret = self->bitmap_cache; }
+
+/* ---- SWFFile: a movie. Absent movies are blank: the player knows its name and nothing else. */
+typedef struct { char name[256]; } SwfFile;
+
+void *SWFFile_Construct(void) { return calloc(1, sizeof(SwfFile)); }
+void SWFFile_Destruct(void *self) { free(self); }
+void SWFFile_load(SwfFile *self, const char *fname)
+{
+    strncpy(self->name, fname ? fname : "", sizeof(self->name) - 1);
+}
+int SWFFile_getSymbolCount(SwfFile *self) { (void)self; return 0; }
+void SWFFile_getSymbols(SwfFile *self, int *ids) { (void)self; (void)ids; }
+void SWFFile_getSymbol(SwfFile *self, int id, char *symb, int length)
+{
+    (void)self; (void)id;
+    if (length > 0)
+        symb[0] = '\0';
+}
+
+/* ---- ActionScript values. Arrays and dictionaries hold copies of the values set into them. */
+enum { AS_UNDEFINED, AS_NULL, AS_BOOL, AS_INT, AS_UINT, AS_FLOAT, AS_STRING, AS_ARRAY, AS_DICTIONARY,
+       AS_CHARACTER, AS_MANAGED };
+
+typedef struct { long long ref; } AsCharacter;
+typedef struct { long long handle; } AsManaged;
+
+typedef struct AsValue {
+    int type;
+    int b;
+    int i;
+    unsigned u;
+    float f;
+    char *s;
+    long long ref;              /* character reference or managed-object handle */
+    struct AsValue **items;     /* array elements, or dictionary values */
+    char **keys;                /* dictionary keys */
+    int count;
+} AsValue;
+
+typedef int (*AsGetter)(long long handle, const char *name, AsValue *value);
+typedef int (*AsSetter)(long long handle, const char *name, AsValue *value);
+typedef char *(*AsEnumerator)(long long handle, const char *name);
+typedef void (*AsReleased)(long long handle);
+static AsReleased managed_released;
+static long long next_managed_handle = 1;
+static int managed_refs[4096];
+
+static void as_clear(AsValue *v)
+{
+    for (int k = 0; k < v->count; k++) {
+        as_clear(v->items[k]);
+        free(v->items[k]);
+        if (v->keys)
+            free(v->keys[k]);
+    }
+    free(v->items);
+    free(v->keys);
+    free(v->s);
+    if (v->type == AS_MANAGED && v->ref < 4096 && --managed_refs[v->ref] == 0 && managed_released)
+        managed_released(v->ref);
+    memset(v, 0, sizeof(*v));
+}
+
+static void as_copy(AsValue *to, const AsValue *from)
+{
+    *to = *from;
+    to->s = from->s ? strdup(from->s) : NULL;
+    to->items = from->count ? calloc(from->count, sizeof(AsValue *)) : NULL;
+    to->keys = from->keys ? calloc(from->count, sizeof(char *)) : NULL;
+    for (int k = 0; k < from->count; k++) {
+        to->items[k] = calloc(1, sizeof(AsValue));
+        as_copy(to->items[k], from->items[k]);
+        if (from->keys)
+            to->keys[k] = strdup(from->keys[k]);
+    }
+    if (to->type == AS_MANAGED && to->ref < 4096)
+        managed_refs[to->ref]++;
+}
+
+static void as_set_type(AsValue *v, int type)
+{
+    as_clear(v);
+    v->type = type;
+}
+
+void *ASValue_Construct(void *owner) { (void)owner; return calloc(1, sizeof(AsValue)); }
+void ASValue_Destruct(AsValue *self) { as_clear(self); free(self); }
+int ASValue_GetInternalType(AsValue *self) { return self->type; }
+void ASValue_SetAsNull(AsValue *self) { as_set_type(self, AS_NULL); }
+void ASValue_SetBool(AsValue *self, unsigned char value) { as_set_type(self, AS_BOOL); self->b = value; }
+unsigned char ASValue_GetBool(AsValue *self) { return (unsigned char)self->b; }
+void ASValue_SetInt(AsValue *self, int value) { as_set_type(self, AS_INT); self->i = value; }
+int ASValue_GetInt(AsValue *self) { return self->i; }
+void ASValue_SetUInt(AsValue *self, unsigned value) { as_set_type(self, AS_UINT); self->u = value; }
+unsigned ASValue_GetUInt(AsValue *self) { return self->u; }
+void ASValue_SetFloat(AsValue *self, float value) { as_set_type(self, AS_FLOAT); self->f = value; }
+float ASValue_GetFloat(AsValue *self) { return self->f; }
+void ASValue_SetString_private(AsValue *self, const char *value)
+{
+    as_set_type(self, AS_STRING);
+    self->s = strdup(value ? value : "");
+}
+void ASValue_GetString_private(AsValue *self, const char **value) { *value = self->s; }
+void ASValue_SetAsArray(AsValue *self) { as_set_type(self, AS_ARRAY); }
+void ASValue_SetAsDictionary(AsValue *self) { as_set_type(self, AS_DICTIONARY); }
+
+/* Makes room for one more element; returns its slot. */
+static AsValue *as_add(AsValue *self)
+{
+    self->items = realloc(self->items, (self->count + 1) * sizeof(AsValue *));
+    if (self->type == AS_DICTIONARY)
+        self->keys = realloc(self->keys, (self->count + 1) * sizeof(char *));
+    return self->items[self->count++] = calloc(1, sizeof(AsValue));
+}
+
+void ASValue_SetArrayElement_private(AsValue *self, int index, AsValue *value)
+{
+    while (self->count <= index)
+        as_add(self);
+    as_clear(self->items[index]);
+    as_copy(self->items[index], value);
+}
+AsValue *ASValue_GetArrayElement_private(AsValue *self, int index)
+{
+    return index >= 0 && index < self->count ? self->items[index] : NULL;
+}
+int ASValue_GetArraySize(AsValue *self) { return self->type == AS_ARRAY ? self->count : 0; }
+
+void ASValue_SetDictionaryElement_private(AsValue *self, const char *key, AsValue *value)
+{
+    for (int k = 0; k < self->count; k++) {
+        if (strcmp(self->keys[k], key) == 0) {
+            as_clear(self->items[k]);
+            as_copy(self->items[k], value);
+            return;
+        }
+    }
+    AsValue *slot = as_add(self);
+    self->keys[self->count - 1] = strdup(key);
+    as_copy(slot, value);
+}
+AsValue *ASValue_GetDictionaryElement_private(AsValue *self, const char *key)
+{
+    for (int k = 0; k < self->count && self->keys; k++)
+        if (strcmp(self->keys[k], key) == 0)
+            return self->items[k];
+    return NULL;
+}
+int ASValue_GetDictionaryKeyCount(AsValue *self) { return self->type == AS_DICTIONARY ? self->count : 0; }
+const char *ASValue_GetDictionaryKey(AsValue *self, int index) { return self->keys[index]; }
+
+void ASValue_SetCharacter_private(AsValue *self, AsCharacter *value)
+{
+    as_set_type(self, AS_CHARACTER);
+    self->ref = value->ref;
+}
+void *ASValue_GetCharacter_private(AsValue *self)
+{
+    AsCharacter *character = calloc(1, sizeof(AsCharacter));
+    character->ref = self->ref;
+    return character;
+}
+void ASValue_SetManagedObject_private(AsValue *self, AsManaged *value)
+{
+    as_set_type(self, AS_MANAGED);
+    self->ref = value->handle;
+    if (self->ref < 4096)
+        managed_refs[self->ref]++;
+}
+void *ASValue_GetManagedObject_private(AsValue *self)
+{
+    AsManaged *managed = calloc(1, sizeof(AsManaged));
+    managed->handle = self->ref;
+    return managed;
+}
+
+/* ---- ActionScript characters and managed objects: handles on the player's side. */
+void ASCharacter_Destruct(AsCharacter *self) { free(self); }
+long long ASCharacter_GetGamwSwfCharacterRef_private(AsCharacter *self) { return self->ref; }
+
+void ASManagedObject_ConstructClass(AsGetter getter, AsSetter setter, AsEnumerator enumerator, AsReleased released)
+{
+    (void)getter; (void)setter; (void)enumerator;
+    managed_released = released;
+}
+void *ASManagedObject_Construct(void *menu)
+{
+    (void)menu;
+    AsManaged *managed = calloc(1, sizeof(AsManaged));
+    managed->handle = next_managed_handle++;
+    if (managed->handle < 4096)
+        managed_refs[managed->handle] = 1;
+    return managed;
+}
+void ASManagedObject_Destruct(AsManaged *self)
+{
+    if (self->handle < 4096 && --managed_refs[self->handle] == 0 && managed_released)
+        managed_released(self->handle);
+    free(self);
+}
+long long ASManagedObject_GetHandle_private(AsManaged *self) { return self->handle; }
+
+/* ---- TouchGamepad: the device's fingers. A touch pushed through the device feed is reported in the
+ * frame after it (the main loop calls flash_stub_next_frame before each frame). */
+typedef struct {
+    unsigned long long id;
+    Vec2 position;
+    int phase;          /* began, moved, stationary, ended, cancelled */
+    double time;
+} TouchInfo;
+
+#define MAX_TOUCHES 32
+static TouchInfo pending[MAX_TOUCHES], current[MAX_TOUCHES];
+static int pending_count, current_count;
+
+void EngineStub_PushTouch(unsigned long long id, float x, float y, int phase, double time)
+{
+    if (pending_count < MAX_TOUCHES)
+        pending[pending_count++] = (TouchInfo){ id, { x, y }, phase, time };
+}
+
+void flash_stub_next_frame(void)
+{
+    memcpy(current, pending, sizeof(TouchInfo) * pending_count);
+    current_count = pending_count;
+    pending_count = 0;
+}
+
+void *TouchGamepad_Construct(void) { return calloc(1, 1); }
+void TouchGamepad_Destruct(void *self) { free(self); }
+unsigned char TouchGamepad_GetIsConnected(void *self) { (void)self; return 1; }
+int TouchGamepad_GetNumTouches(void *self) { (void)self; return current_count; }
+void TouchGamepad_GetTouch(void *self, int index, TouchInfo *ret) { (void)self; *ret = current[index]; }

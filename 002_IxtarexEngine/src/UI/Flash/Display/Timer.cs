@@ -21,10 +21,12 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             add
             {
+                tickHandler += value;
             }
 
             remove
             {
+                tickHandler -= value;
             }
         }
 
@@ -32,6 +34,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             set
             {
+                interval = value;
             }
         }
 
@@ -39,12 +42,13 @@ namespace Ixtarex.Engine.UI.Flash.Display
         {
             set
             {
+                useGameTime = value;
             }
         }
 
         public long ElapsedMilliseconds
         {
-            get;
+            get { return useGameTime ? (long)elapsedMilliseconds : sw.ElapsedMilliseconds; }
         }
 
         /// <summary>
@@ -52,18 +56,25 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Timer(long intervalMS)
         {
+            interval = intervalMS;
+            sw = new Stopwatch();
+            FlashEngine.Instance.RegisterTimer(this);
         }
 
         public void Start()
         {
+            sw.Start();
         }
 
         public void Stop()
         {
+            sw.Stop();
         }
 
         public void Restart()
         {
+            elapsedMilliseconds = 0f;
+            sw.Restart();
         }
 
         /// <summary>
@@ -71,6 +82,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         internal void Update(Time deltaTime)
         {
+            // Once a frame, while started: ticks each time the interval has gone by.
+            if (!sw.IsRunning)
+                return;
+            elapsedMilliseconds += deltaTime.Seconds * 1000f;
+            if (ElapsedMilliseconds >= interval)
+            {
+                Restart();
+                tickHandler?.Invoke(this, EventArgs.Empty);
+            }
         }
     }
 }
