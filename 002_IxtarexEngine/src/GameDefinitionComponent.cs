@@ -134,6 +134,8 @@ namespace Ixtarex.Engine
 		public string BundleId
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Marshal.PtrToStringAnsi(GameDefinitionComponent_GetBundleId(self)); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { GameDefinitionComponent_SetBundleId(self, value); }
 		}
 
@@ -279,7 +281,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GameDefinitionComponent()
 		{
-
+			ConstructNative();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -671,6 +671,8 @@ namespace Ixtarex.Engine {
 			foreach (var component in components.ToArray()) {
 				component.InvokeStop();
 				component.InvokeDestroy();
+				// A component that holds a native object of its own releases it with the object.
+				(component as IDisposable)?.Dispose();
 			}
 			SetStatus(StatusFlags.Destroyed, true);
 			cancellation?.Cancel();

@@ -106,8 +106,8 @@ namespace Ixtarex.Engine
         [MonoTouch.MonoPInvokeCallback(typeof(OnEndedFunction))]
         static void OnEnded()
         {
-            #region ASPECTS_ONLY
-            #endregion ASPECTS_ONLY
+            // The loop has ended: the application and its worlds go.
+            GameApplication.Destroy();
         }
 
         [TemplateIgnore(true)]
@@ -178,6 +178,34 @@ namespace Ixtarex.Engine
         }
 
         public delegate int OnStartedFunction(string argument);
+
+        /// <summary>
+        /// Starts the native engine in the mode with the program's arguments; the engine calls
+        /// onStarted, whose result is returned (0 when the program started). The end of the loop
+        /// destroys the application (OnEnded).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static int Start(string[] args, ModeType mode, OnStartedFunction onStarted)
+        {
+            OnStartedDelegate = onStarted;
+            SetOnEnded(OnEnded);
+            return MainLoop_Start(args.Length, args, (int)mode, OnStartedDelegate);
+        }
+
+        /// <summary>
+        /// True from Start until the loop is stopped (Stop, a signal, or the engine's own end).
+        /// </summary>
+        public static bool IsStarted
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return MainLoop_IsStarted(); }
+        }
+
+        public static ModeType Mode
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return MainLoop_GetMode(); }
+        }
         public delegate void OnEndedFunction();
         /// <summary>
         /// Each named orientation is a single bit, so values can be combined. For example, Portrait
@@ -215,8 +243,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetOnEnded(OnEndedFunction onEnded)
         {
-            #region ASPECTS_ONLY
-            #endregion ASPECTS_ONLY
+            OnEndedDelegate = onEnded;
+            MainLoop_SetOnEnded(onEnded);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -253,22 +281,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Loop()
         {
-            #region ASPECTS_ONLY
-            #endregion ASPECTS_ONLY
+            MainLoop_Loop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void End()
         {
-            #region ASPECTS_ONLY
-            #endregion ASPECTS_ONLY
+            MainLoop_End();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Stop()
         {
-            #region ASPECTS_ONLY
-            #endregion ASPECTS_ONLY
+            MainLoop_Stop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

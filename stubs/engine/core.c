@@ -1,0 +1,245 @@
+/* Stand-in for the native engine's core, as 002 reaches it through DllImport("__Internal"): the main
+ * loop, the application object, worlds, game objects, the game definition component and the log.
+ * It draws nothing (GameApplication_IsNullDriver answers 1). Constructors hand out non-zero handles
+ * and what is set through a handle is given back. The main loop calls the application's update
+ * callback once a turn with the frame time and the delta from a monotonic clock, at most at the
+ * framerate limit; it stops on MainLoop_Stop, on SIGINT/SIGTERM, and after ENGINE_FRAMES turns when
+ * that environment variable holds a positive number. */
+#include <signal.h>
+#include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+#include <time.h>
+#include "engine.h"
+
+typedef int32_t (*OnStartedFunction)(const char *argument);
+typedef void (*OnEndedFunction)(void);
+typedef void (*LogFunction)(int32_t level, const char *category, const char *text);
+typedef int32_t (*UpdateFunction)(double frameTime, double dt);
+typedef void (*VoidFunction)(void);
+
+static char *copy(const char *text) { return strdup(text ? text : ""); }
+static void replace(char **field, const char *text) { free(*field); *field = copy(text); }
+
+static double now(void)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    return ts.tv_sec + ts.tv_nsec / 1e9;
+}
+
+/* ---- log ---- */
+
+static LogFunction log_function;
+
+void Logger_SetLogFunction(LogFunction function) { log_function = function; }
+
+void engine_log(int level, const char *category, const char *text)
+{
+    if (log_function)
+        log_function(level, category, text);
+}
+
+/* ---- application ---- */
+
+typedef struct {
+    UpdateFunction update;
+    VoidFunction minimized, resumed, focusLost, focusGained, signalTask;
+    char *rootPath, *dataPaths, *features;
+    uint8_t useDlc, initialized;
+    float framerateLimit;
+    int32_t playMode, frameCounter;
+    void *activeWorld;
+} Application;
+
+static Application *application;
+
+const char *engine_root_path(void) { return application ? application->rootPath : ""; }
+const char *engine_data_paths(void) { return application ? application->dataPaths : ""; }
+
+/* The host's floating point mode is left as it is. */
+void GameApplication_SetDenormalFlushToZero(void) {}
+
+void *GameApplication_Construct(UpdateFunction update, VoidFunction minimized, VoidFunction resumed,
+    VoidFunction focusLost, VoidFunction focusGained, const char *rootPath, const char *dataPaths,
+    const char *features, uint8_t useDlc)
+{
+    Application *app = calloc(1, sizeof(Application));
+    app->update = update;
+    app->minimized = minimized;
+    app->resumed = resumed;
+    app->focusLost = focusLost;
+    app->focusGained = focusGained;
+    app->rootPath = copy(rootPath);
+    app->dataPaths = copy(dataPaths);
+    app->features = copy(features);
+    app->useDlc = useDlc;
+    app->framerateLimit = 60;
+    application = app;
+    engine_log(3, "Engine", "native application constructed");
+    return app;
+}
+
+void GameApplication_Destruct(void *self)
+{
+    Application *app = self;
+    if (application == app)
+        application = NULL;
+    free(app->rootPath);
+    free(app->dataPaths);
+    free(app->features);
+    free(app);
+}
+
+void GameApplication_SetSignalTask_private(void *self, VoidFunction signal) { ((Application *)self)->signalTask = signal; }
+void GameApplication_Initialize(void *self, const char *splash, const char *splashWide) { ((Application *)self)->initialized = 1; }
+uint8_t GameApplication_IsNullDriver(void *self) { return 1; }
+void GameApplication_SetFramerateLimit(void *self, float value) { ((Application *)self)->framerateLimit = value; }
+float GameApplication_GetFramerateLimit(void *self) { return ((Application *)self)->framerateLimit; }
+void GameApplication_SetPlayMode_private(void *self, int32_t value) { ((Application *)self)->playMode = value; }
+int32_t GameApplication_GetPlayMode(void *self) { return ((Application *)self)->playMode; }
+void GameApplication_SetActiveWorld(void *self, void *world) { ((Application *)self)->activeWorld = world; }
+void *GameApplication_GetActiveWorld(void *self) { return ((Application *)self)->activeWorld; }
+int32_t GameApplication_GetFrameCounter(void *self) { return ((Application *)self)->frameCounter; }
+
+/* No native task is ever queued here. */
+uint8_t GameApplication_CanConsumeNativeTasks(void *self) { return 0; }
+uint8_t GameApplication_ConsumeNativeTasks(void *self, double time) { return 0; }
+
+void GameApplication_PreUpdateManagers(void *self, double dt) {}
+void GameApplication_UpdateManagers(void *self, double dt) { ((Application *)self)->frameCounter++; }
+
+/* An autorelease pool is a handle that nothing is ever put in. */
+void *GameApplication_CreateAutoReleasePool(void) { return malloc(1); }
+void GameApplication_ReleaseAutoReleasePool(void *pool) { free(pool); }
+
+/* ---- main loop ---- */
+
+static volatile sig_atomic_t started;
+static int32_t mode = -1;
+static OnEndedFunction on_ended;
+static long max_frames, frames;
+static double start_time, last_time;
+
+static void on_signal(int signal) { started = 0; }
+
+int32_t MainLoop_Start(int32_t argc, const char **argv, int32_t loopMode, OnStartedFunction onStarted)
+{
+    const char *limit = getenv("ENGINE_FRAMES");
+    max_frames = limit ? atol(limit) : 0;
+    frames = 0;
+    mode = loopMode;
+    signal(SIGINT, on_signal);
+    signal(SIGTERM, on_signal);
+    start_time = last_time = now();
+    started = 1;
+    return onStarted(argc > 0 ? argv[0] : "");
+}
+
+void MainLoop_SetOnEnded(OnEndedFunction onEnded) { on_ended = onEnded; }
+uint8_t MainLoop_IsStarted(void) { return started; }
+int32_t MainLoop_GetMode(void) { return mode; }
+void MainLoop_Stop(void) { started = 0; }
+
+void MainLoop_End(void)
+{
+    started = 0;
+    mode = -1;
+    if (on_ended)
+        on_ended();
+}
+
+/* One turn: waits out the rest of the frame the framerate limit allows, then calls the update. */
+void MainLoop_Loop(void)
+{
+    if (!started || !application || !application->update)
+        return;
+    if (application->framerateLimit > 0) {
+        double wait = last_time + 1.0 / application->framerateLimit - now();
+        if (wait > 0) {
+            struct timespec ts = { (time_t)wait, (long)((wait - (time_t)wait) * 1e9) };
+            nanosleep(&ts, NULL);
+        }
+    }
+    double current = now();
+    double dt = current - last_time;
+    last_time = current;
+    application->update(current - start_time, dt);
+    if (max_frames > 0 && ++frames >= max_frames)
+        started = 0;
+}
+
+/* ---- worlds ---- */
+
+typedef struct { uint8_t running, paused, unloading; double animationTime; } World;
+
+void *World_Construct(void) { return calloc(1, sizeof(World)); }
+void World_Destruct(void *self) { free(self); }
+void World_Start_private(void *self) { ((World *)self)->running = 1; }
+void World_Stop_private(void *self) { ((World *)self)->running = 0; }
+void World_Pause_private(void *self) { ((World *)self)->paused = 1; }
+void World_Unpause_private(void *self) { ((World *)self)->paused = 0; }
+void World_BeginUnload_private(void *self) { ((World *)self)->unloading = 1; }
+void World_EndUnload_private(void *self) { ((World *)self)->unloading = 0; }
+void World_UpdateAnimations_private(void *self, double dt) { ((World *)self)->animationTime += dt; }
+/* No scene nodes move here: transforms and animation callbacks have nothing to do. */
+void World_UpdateTransformations_private(void *self) {}
+void World_SynchronizeTransformations_private(void *self) {}
+void World_FlushAnimationCallbacks_private(void *self) {}
+
+/* ---- game objects ---- */
+
+typedef struct { void *world, *parent; char *name; uint8_t enabled; } GameObject;
+
+void *GameObject_Construct(void)
+{
+    GameObject *object = calloc(1, sizeof(GameObject));
+    object->name = copy("");
+    object->enabled = 1;
+    return object;
+}
+
+void GameObject_Destruct(void *self)
+{
+    free(((GameObject *)self)->name);
+    free(self);
+}
+
+void GameObject_BindToNewSceneNode_private(void *self, void *world) { ((GameObject *)self)->world = world; }
+void GameObject_OnNameChanged_private(void *self, const char *name) { replace(&((GameObject *)self)->name, name); }
+void GameObject_OnParentChanged_private(void *self, void *parent) { ((GameObject *)self)->parent = parent; }
+void GameObject_SetEnabled_private(void *self, uint8_t value) { ((GameObject *)self)->enabled = value; }
+uint8_t GameObject_IsEnabled_private(void *self) { return ((GameObject *)self)->enabled; }
+
+/* ---- game definition ---- */
+
+typedef struct { char *version, *revision, *clientId, *bundleId; } GameDefinition;
+
+void *GameDefinitionComponent_Construct(void)
+{
+    GameDefinition *definition = calloc(1, sizeof(GameDefinition));
+    definition->version = copy("");
+    definition->revision = copy("");
+    definition->clientId = copy("");
+    definition->bundleId = copy("");
+    return definition;
+}
+
+void GameDefinitionComponent_Destruct(void *self)
+{
+    GameDefinition *definition = self;
+    free(definition->version);
+    free(definition->revision);
+    free(definition->clientId);
+    free(definition->bundleId);
+    free(definition);
+}
+
+void GameDefinitionComponent_SetVersion(void *self, const char *value) { replace(&((GameDefinition *)self)->version, value); }
+const char *GameDefinitionComponent_GetVersion(void *self) { return ((GameDefinition *)self)->version; }
+void GameDefinitionComponent_SetRevision(void *self, const char *value) { replace(&((GameDefinition *)self)->revision, value); }
+const char *GameDefinitionComponent_GetRevision(void *self) { return ((GameDefinition *)self)->revision; }
+void GameDefinitionComponent_SetClientID(void *self, const char *value) { replace(&((GameDefinition *)self)->clientId, value); }
+const char *GameDefinitionComponent_GetClientID(void *self) { return ((GameDefinition *)self)->clientId; }
+void GameDefinitionComponent_SetBundleId(void *self, const char *value) { replace(&((GameDefinition *)self)->bundleId, value); }
+const char *GameDefinitionComponent_GetBundleId(void *self) { return ((GameDefinition *)self)->bundleId; }
