@@ -40,46 +40,237 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Pathfinding(PathfindingGrid grid)
         {
+            _grid = grid;
+            MaxInvestigatedNodes = NumGridNodeMax;
+            _gridNodes = new PathNode[NumGridNodeMax];
+            _pooledNodeMap = new int[grid.SizeI * grid.SizeJ];
+            _potentialNodes = new PathNode[NumGridNodeMax];
+            neighborWalkability = new bool[4];
+            // The four straight neighbours first, then the diagonals.
+            neighborOffsets = new[]
+            {
+                new PathfindingGrid.Indices(1, 0), new PathfindingGrid.Indices(-1, 0),
+                new PathfindingGrid.Indices(0, 1), new PathfindingGrid.Indices(0, -1),
+                new PathfindingGrid.Indices(1, 1), new PathfindingGrid.Indices(-1, 1),
+                new PathfindingGrid.Indices(1, -1), new PathfindingGrid.Indices(-1, -1)
+            };
+            jpsDB = new Dictionary<int, List<short>[][]>();
+        }
+
+        /// <summary>
+        /// Searches the cheapest path over the grid's tiles from start to end (A*, straight and
+        /// diagonal steps; a diagonal needs both straight tiles beside it free). A tile whose zone
+        /// costFunc gives below 0 is blocked, other zones add their cost to each step onto them;
+        /// with maxDistance above 0 no path runs further. path gets the tiles from start to end.
+        /// Unreachable when the end is blocked, on another island or out of reach.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Reachability FindPath(Vector3 start, Vector3 end, Func<int, int> costFunc, float maxDistance, Path path)
+        {
+            path.Reset();
+            ResetSearch();
+            var startIndices = _grid.TileAt(start);
+            var endIndices = _grid.TileAt(end);
+            var startTile = _grid[_grid.IndexOf(startIndices.i, startIndices.j)];
+            var endTile = _grid[_grid.IndexOf(endIndices.i, endIndices.j)];
+            if (costFunc(startTile.Zone) < 0 || costFunc(endTile.Zone) < 0 || startTile.Island != endTile.Island)
+                return Reachability.Unreachable;
+
+            PathNode startNode = GetNode(startIndices.i, startIndices.j);
+            PathNode targetNode = GetNode(endIndices.i, endIndices.j);
+            startNode.CurrentCost = 0;
+            startNode.RemainingCost = Heuristic(startNode, targetNode);
+            AddPotentialNode(startNode);
+
+            while (_numPotentialNodes > 0 && _numInvestigatedNodes < MaxInvestigatedNodes)
+            {
+                PathNode node = _potentialNodes[0];
+                _potentialNodes[0] = _potentialNodes[--_numPotentialNodes];
+                _potentialNodes[0].PotentialNodesIndex = 0;
+                SiftDown();
+
+                if (node == targetNode)
+                {
+                    for (PathNode n = node; n != null; n = n.PreviousNode)
+                    {
+                        n.Status = PathNode.SearchStatus.Path;
+                        path.Nodes.Insert(0, n);
+                    }
+                    startNode.Status = PathNode.SearchStatus.PathStart;
+                    return Reachability.Reachable;
+                }
+                InvestigateNode(node, targetNode, costFunc, maxDistance);
+            }
+            return Reachability.Unreachable;
+        }
+
+        /// <summary>
+        /// The centre of a path node's tile.
+        /// </summary>
+        public Vector3 PositionOf(PathNode node)
+        {
+            return _grid.CenterOf(node.i, node.j);
+        }
+
+        /// <summary>
+        /// The node of tile (i, j) for this search, taken from the pool the first time; null when
+        /// the pool is used up.
+        /// </summary>
+        private PathNode GetNode(int i, int j)
+        {
+            int gridIndex = _grid.IndexOf(i, j);
+            int pooled = _pooledNodeMap[gridIndex] - 1;
+            if (pooled >= 0 && pooled < _nextPooledNode && _gridNodes[pooled].RequestStamp == _requestStamp && _gridNodes[pooled].GridIndex == gridIndex)
+                return _gridNodes[pooled];
+            if (_nextPooledNode >= _gridNodes.Length)
+                return null;
+            PathNode node = _gridNodes[_nextPooledNode] ?? (_gridNodes[_nextPooledNode] = new PathNode());
+            node.Reset(_requestStamp, i, j, _grid[gridIndex]);
+            node.GridIndex = gridIndex;
+            _pooledNodeMap[gridIndex] = ++_nextPooledNode;
+            return node;
+        }
+
+        /// <summary>
+        /// The cost of the shortest free walk between two tiles (straight and diagonal steps).
+        /// </summary>
+        private static int Heuristic(PathNode from, PathNode to)
+        {
+            int di = System.Math.Abs(from.i - to.i), dj = System.Math.Abs(from.j - to.j);
+            return CostOneTile * (di + dj) + (CostOneTileDiagonal - 2 * CostOneTile) * System.Math.Min(di, dj);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InvestigateAdjacentNode(PathNode node, PathNode adjacentNode, int relativeCost, PathNode targetNode, Func<int, int> costFunc, float maxDistance)
         {
+            if (adjacentNode == null || adjacentNode.Status == PathNode.SearchStatus.Investigated)
+                return;
+            float distance = node.Distance + _grid.TileSize * relativeCost / CostOneTile;
+            if (maxDistance > 0f && distance > maxDistance)
+                return;
+            int cost = node.CurrentCost + relativeCost + costFunc(adjacentNode.Tile.Zone);
+            bool potential = adjacentNode.Status == PathNode.SearchStatus.Potential;
+            if (potential && cost >= adjacentNode.CurrentCost)
+                return;
+            adjacentNode.PreviousNode = node;
+            adjacentNode.Distance = distance;
+            adjacentNode.CurrentCost = cost;
+            adjacentNode.RemainingCost = Heuristic(adjacentNode, targetNode);
+            if (potential)
+                BubbleUp(adjacentNode.PotentialNodesIndex);
+            else
+                AddPotentialNode(adjacentNode);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InvestigateNode(PathNode node, PathNode targetNode, Func<int, int> costFunc, float maxDistance)
         {
+            node.Status = PathNode.SearchStatus.Investigated;
+            _numInvestigatedNodes++;
+            _lifetimeNumInvestigatedNodes++;
+            for (int k = 0; k < neighborOffsets.Length; k++)
+            {
+                int i = node.i + neighborOffsets[k].i, j = node.j + neighborOffsets[k].j;
+                bool walkable = _grid.Contains(i, j) && costFunc(_grid[_grid.IndexOf(i, j)].Zone) >= 0;
+                if (k < neighborWalkability.Length)
+                    neighborWalkability[k] = walkable;
+                // A diagonal step needs the straight tiles it passes between free.
+                else if (!neighborWalkability[neighborOffsets[k].i > 0 ? 0 : 1] || !neighborWalkability[neighborOffsets[k].j > 0 ? 2 : 3])
+                    continue;
+                if (walkable)
+                    InvestigateAdjacentNode(node, GetNode(i, j), k < 4 ? CostOneTile : CostOneTileDiagonal, targetNode, costFunc, maxDistance);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ResetSearch()
         {
+            _requestStamp++;
+            _nextPooledNode = 0;
+            _numPotentialNodes = 0;
+            _numInvestigatedNodes = 0;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddPotentialNode(PathNode node)
         {
+            if (_numPotentialNodes >= _potentialNodes.Length)
+                return;
+            node.Status = PathNode.SearchStatus.Potential;
+            node.PotentialNodesIndex = _numPotentialNodes;
+            _potentialNodes[_numPotentialNodes++] = node;
+            BubbleUp(node.PotentialNodesIndex);
         }
 
+        /// <summary>
+        /// Gives the zone to every tile whose centre lies in area (X along the grid's X, Y along
+        /// its Z).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetZoneArea(Rect area, int zone)
         {
+            for (int j = 0; j < _grid.SizeJ; j++)
+            {
+                for (int i = 0; i < _grid.SizeI; i++)
+                {
+                    Vector3 center = _grid.CenterOf(i, j);
+                    if (center.X >= area.X && center.X <= area.XMax && center.Z >= area.Y && center.Z <= area.YMax)
+                        _grid.SetTileZone(i, j, zone);
+                }
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateIslands(Func<int, int> costFunc)
         {
+            _grid.UpdateIslands(costFunc);
         }
 
+        /// <summary>
+        /// Moves the potential node at bubbleIndex up the heap while it costs less than its
+        /// parent.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BubbleUp(int bubbleIndex)
         {
+            while (bubbleIndex > 0)
+            {
+                int parent = (bubbleIndex - 1) / 2;
+                if (_potentialNodes[bubbleIndex].TotalCost >= _potentialNodes[parent].TotalCost)
+                    break;
+                Swap(bubbleIndex, parent);
+                bubbleIndex = parent;
+            }
         }
 
+        /// <summary>
+        /// Moves the first potential node down the heap while a child costs less.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SiftDown()
         {
+            int index = 0;
+            while (true)
+            {
+                int smallest = index, left = 2 * index + 1, right = left + 1;
+                if (left < _numPotentialNodes && _potentialNodes[left].TotalCost < _potentialNodes[smallest].TotalCost)
+                    smallest = left;
+                if (right < _numPotentialNodes && _potentialNodes[right].TotalCost < _potentialNodes[smallest].TotalCost)
+                    smallest = right;
+                if (smallest == index)
+                    return;
+                Swap(index, smallest);
+                index = smallest;
+            }
+        }
+
+        private void Swap(int a, int b)
+        {
+            PathNode node = _potentialNodes[a];
+            _potentialNodes[a] = _potentialNodes[b];
+            _potentialNodes[b] = node;
+            _potentialNodes[a].PotentialNodesIndex = a;
+            _potentialNodes[b].PotentialNodesIndex = b;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -146,24 +337,26 @@ namespace Ixtarex.Engine
         {
         }
 
-        public int LifetimeQueryCost { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public int LifetimeQueryCost { [MethodImpl(MethodImplOptions.NoInlining)] get { return _lifetimeNumInvestigatedNodes; } }
 
-        public int LastQueryCost { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public int LastQueryCost { [MethodImpl(MethodImplOptions.NoInlining)] get { return _numInvestigatedNodes; } }
 
         public class Path
         {
             public List<Pathfinding.PathNode> Nodes;
 
-            public int NumNodes { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public int NumNodes { [MethodImpl(MethodImplOptions.NoInlining)] get { return Nodes.Count; } }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Reset()
             {
+                Nodes.Clear();
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public Path()
             {
+                Nodes = new List<PathNode>();
             }
         }
 
@@ -199,13 +392,24 @@ namespace Ixtarex.Engine
             private int remainingCost;
             public float Distance;
 
-            public int CurrentCost { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+            /// <summary>
+            /// Setting either cost makes TotalCost their sum.
+            /// </summary>
+            public int CurrentCost { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentCost; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentCost = value; TotalCost = currentCost + remainingCost; } }
 
-            public int RemainingCost { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+            public int RemainingCost { [MethodImpl(MethodImplOptions.NoInlining)] set { remainingCost = value; TotalCost = currentCost + remainingCost; } }
 
             [MethodImpl(MethodImplOptions.NoInlining | MethodImplOptions.AggressiveInlining)]
             public void Reset(int requestId, int i, int j, PathfindingGrid.Tile tile)
             {
+                RequestStamp = requestId;
+                this.i = i;
+                this.j = j;
+                Tile = tile;
+                PreviousNode = null;
+                Status = SearchStatus.NotInvestigated;
+                currentCost = remainingCost = TotalCost = 0;
+                Distance = 0f;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
