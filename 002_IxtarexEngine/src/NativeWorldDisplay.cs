@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;
 using Ixtarex.Templates;
-using Ixtarex.Math;
 using Ixtarex.Util;
 namespace Ixtarex.Engine {
 	/// <summary>

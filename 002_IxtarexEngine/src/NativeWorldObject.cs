@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using Ixtarex.Math;
 using Ixtarex.Templates;
 
 namespace Ixtarex.Engine

@@ -69,8 +69,8 @@ namespace Ixtarex.Engine
         private static extern void VideoCaptureComponent_StopRecording_private(IntPtr handle);
 
         private bool worldConstantUpdateEnabled;
-        private VideoCaptureFormat format;
-        private VideoCaptureEncoder encoder;
+        private glitch.util.E_VIDEO_CAPTURE_OUTPUT_MODE format;
+        private glitch.util.E_VIDEO_CAPTURE_VIDEO_ENCODER encoder;
         private bool constantUpdate;
         private int frameRate;
         private bool audio;
@@ -139,7 +139,7 @@ namespace Ixtarex.Engine
         /// without updating every such string breaks the link silently.
         /// </summary>
         [EnabledIf("NotRecording")]
-        public VideoCaptureFormat Format
+        public glitch.util.E_VIDEO_CAPTURE_OUTPUT_MODE Format
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
@@ -148,7 +148,7 @@ namespace Ixtarex.Engine
         }
 
         [EnabledIf("NotRecording")]
-        public VideoCaptureEncoder Encoder
+        public glitch.util.E_VIDEO_CAPTURE_VIDEO_ENCODER Encoder
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set

@@ -12,15 +12,23 @@ namespace Ixtarex.Engine.UI.Flash
         /// </summary>
         static Prefab()
         {
+            Ixtarex.Templates.TemplateActivator.AddConverter(new UITemplateConverter());
         }
         public Prefab()
         {
         }
         public Prefab(string filename)
         {
+            Load(filename);
         }
         private void Load(string filename)
         {
+            // The template file, in the data folders, gives the prefab's members and children.
+            string path = GameApplication.FindDataFile(filename);
+            using (System.IO.Stream stream = Ixtarex.Templates.TemplateReader.FileOpenRead(path))
+            {
+                Ixtarex.Templates.TemplatableExtensions.ApplyTo(World.ReadTemplate(stream, filename), this);
+            }
         }
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {

@@ -1,8 +1,17 @@
-using Ixtarex.Engine.Util;
-using Logger = Ixtarex.Engine.Log.Log;
-
 namespace Ixtarex.Engine.UI.Flash.Text
 {
+    /// <summary>
+    /// What a text field does with text that doesn't fit: nothing, squeeze it narrower, grow the
+    /// field, or lower the font size.
+    /// </summary>
+    public enum AntiSpillType
+    {
+        NONE,
+        SQUEEZE,
+        EXPAND,
+        REDUCE_FONT,
+    }
+
     /// <summary>
     /// Any AntiSpillType other than the three handled leaves the field unchanged.
     /// </summary>

@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine.UI.Flash.Text
 {
