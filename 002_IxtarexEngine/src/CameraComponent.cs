@@ -527,6 +527,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
+                FOV_private = value.Raw;
             }
         }
 
@@ -540,6 +541,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
+                Near_private = value;
             }
         }
 
@@ -548,6 +550,7 @@ namespace Ixtarex.Engine {
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
+                Far_private = value;
             }
         }
 

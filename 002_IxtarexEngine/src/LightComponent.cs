@@ -171,14 +171,14 @@ namespace Ixtarex.Engine
 		public virtual Color LightColor
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { SetLightColor(value); }
 		}
 
 		[Category("General")]
 		public float LightRadius
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { SetLightRadius(value); }
 		}
 
 		/// <summary>
@@ -188,21 +188,21 @@ namespace Ixtarex.Engine
 		public virtual float LightIntensity
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}			
+			set { SetLightIntensity(value); }			
 		}
 		
 		[Category("General")]
 		public float RadiosityMultiplier
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { SetRadiosityMultiplier(value); }
 		}		
 
 		[Category("General")]
 		public bool CastShadows
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { SetCastShadows(value); }
 		}	
 		
 		[Category("General")]
@@ -251,39 +251,39 @@ namespace Ixtarex.Engine
 		// -------------------------------------------------------------------------
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		override protected void ConstructNative() {}
+		override protected void ConstructNative() { InitSelf(LightComponent_Construct()); }
 		/// <summary>
 		/// Takes the same LightType values that are passed to native code, so the numeric rule on
 		/// the enum applies here too.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void SetLightType_private(Ixtarex.Engine.LightComponent.LightType lightType) {}
+		protected void SetLightType_private(Ixtarex.Engine.LightComponent.LightType lightType) { LightComponent_SetLightType_private(((INativeReference)this).Self, lightType); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetLightColor(Color color) {}
+		public void SetLightColor(Color color) { unsafe { LightComponent_SetLightColor(((INativeReference)this).Self, (IntPtr)(&color)); } }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetLightRadius(float radius) {}
+		public void SetLightRadius(float radius) { LightComponent_SetLightRadius(((INativeReference)this).Self, radius); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetLightIntensity(float intensity) {}
+		public void SetLightIntensity(float intensity) { LightComponent_SetLightIntensity(((INativeReference)this).Self, intensity); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetRadiosityMultiplier(float multiplier) {}
+		public void SetRadiosityMultiplier(float multiplier) { LightComponent_SetRadiosityMultiplier(((INativeReference)this).Self, multiplier); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetCastShadows([MarshalAs(UnmanagedType.U1)] bool castShadows) {}
+		public void SetCastShadows([MarshalAs(UnmanagedType.U1)] bool castShadows) { LightComponent_SetCastShadows(((INativeReference)this).Self, castShadows); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetGenerateLightMask([MarshalAs(UnmanagedType.U1)] bool generateLightMask) {}
+		public void SetGenerateLightMask([MarshalAs(UnmanagedType.U1)] bool generateLightMask) { LightComponent_SetGenerateLightMask(((INativeReference)this).Self, generateLightMask); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetDisableDirectLighting([MarshalAs(UnmanagedType.U1)] bool disableDirectLighting) {}
+		public void SetDisableDirectLighting([MarshalAs(UnmanagedType.U1)] bool disableDirectLighting) { LightComponent_SetDisableDirectLighting(((INativeReference)this).Self, disableDirectLighting); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetPointRadius(float pointRadius) {}
+		public void SetPointRadius(float pointRadius) { LightComponent_SetPointRadius(((INativeReference)this).Self, pointRadius); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetConeAngle(float coneAngle) {}
+		public void SetConeAngle(float coneAngle) { LightComponent_SetConeAngle(((INativeReference)this).Self, coneAngle); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetInnerConeAngle(float innerConeAngle) {}
+		public void SetInnerConeAngle(float innerConeAngle) { LightComponent_SetInnerConeAngle(((INativeReference)this).Self, innerConeAngle); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetDirectionalSpread(float directionalSpread) {}
+		public void SetDirectionalSpread(float directionalSpread) { LightComponent_SetDirectionalSpread(((INativeReference)this).Self, directionalSpread); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetAreaWidth(float width) {}
+		public void SetAreaWidth(float width) { LightComponent_SetAreaWidth(((INativeReference)this).Self, width); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetAreaHeight(float height) {}
+		public void SetAreaHeight(float height) { LightComponent_SetAreaHeight(((INativeReference)this).Self, height); }
 
 		// IFastAccess ------------------------------------------------------------
 

@@ -113,13 +113,19 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The parameter of that name, or a parameter that ignores every value when the material
-        /// has none of that name.
+        /// The parameter of that name, as the engine knows it, or a parameter that ignores every
+        /// value when the material has none of that name.
         /// </summary>
         public IMaterialParameter GetParameter(string name)
         {
             IMaterialParameter parameter;
-            return Parameters.TryGetValue(name, out parameter) ? parameter : MaterialParameter.NullParameter;
+            if (Parameters.TryGetValue(name, out parameter))
+                return parameter;
+
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id == -1)
+                return MaterialParameter.NullParameter;
+            return parameters[name] = new MaterialParameter(this, id);
         }
 
         /// <summary>
