@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Templates;
@@ -162,13 +161,11 @@ namespace Ixtarex.Engine
 
 				private void Localization_LanguageChanged(Culture? from, Culture to)
 				{
-						this.UpdateLanguage_private(System.Globalization.CultureInfo.GetCultureInfo(Localization.Get("unity_culture")).ToString());
+						this.UpdateLanguage_private(System.Globalization.CultureInfo.GetCultureInfo(World.Localization.Get("unity_culture")).ToString());
 				}
 
 				protected override void OnPropertyChanged(string propertyName)
 				{
-						if (!base.IsRunning || base.LockProperties)
-								return;
 						base.OnPropertyChanged(propertyName);
 
 						switch (propertyName)
@@ -176,7 +173,7 @@ namespace Ixtarex.Engine
 								case "Birthdate":
 										if (this.Birthdate == default(DateTime))
 										{
-												ResetAge();
+												AgeReset?.Invoke(this, EventArgs.Empty);
 										}
 										else
 										{
@@ -192,12 +189,12 @@ namespace Ixtarex.Engine
 
 				private void Instance_AppFocusLost()
 				{
-						this.Pause();
+						this.Pause_private();
 				}
 
 				private void Instance_AppFocusGained()
 				{
-						this.Resume();
+						this.Resume_private();
 				}
 
 				private void AdsComponent_ControlMessageReceived(object sender, JObject e)
@@ -223,13 +220,11 @@ namespace Ixtarex.Engine
 						if (!Equals(result, AdsComponent.AdsResult.SUCCESS)) return;
 
 						this.lastButton = adLocation;
-						if (CRM != null)
-								CRM.AdShown(adLocation);
 				}
 
 				public virtual void ShowIncentivized(string adLocation)
 				{
-						AdsComponent.AdsResult result = this.ShowIncentivized_private(adLocation);
+						AdsComponent.AdsResult result = AdsComponent_ShowIncentivized_private(self, adLocation);
 						this.HandleAdsResult(adLocation, AdsComponent.AdType.Incentivized, result);
 				}
 
@@ -245,7 +240,7 @@ namespace Ixtarex.Engine
 				public void ForceReward(string reward)
 				{
 						// Make sure we're running on the server
-						if (!Environment.IsServer())
+						if (!GameApplication.Instance.Args.Server)
 								return;
 
 						// Notify all clients
@@ -256,7 +251,7 @@ namespace Ixtarex.Engine
 				public void ForceRewardWithQuantity(string item, int quantity)
 				{
 						// Make sure we're running on the server
-						if (!Environment.IsServer())
+						if (!GameApplication.Instance.Args.Server)
 								return;
 
 						Dictionary<string, int> diff = new Dictionary<string, int>();
@@ -266,7 +261,7 @@ namespace Ixtarex.Engine
 
 				public void RecheckLastButton()
 				{
-						this.HandleAdsResult(this.lastButton, AdsComponent.AdType.Interstitial, this.ShowInterstitial_private(this.lastButton));
+						this.HandleAdsResult(this.lastButton, AdsComponent.AdType.Interstitial, AdsComponent_ShowInterstitial_private(self, this.lastButton));
 				}
 
 				[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
@@ -274,7 +269,7 @@ namespace Ixtarex.Engine
 				{
 						// Make sure we're running on the client, since the Server
 						// only sends the message
-						if (!Environment.IsClient())
+						if (GameApplication.Instance.Args.Server)
 								return;
 
 						// Notify
@@ -283,11 +278,11 @@ namespace Ixtarex.Engine
 
 				protected virtual void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
 				{
-						// Get the reward content
-						JObject data = JObject.Parse(args.TriggeredAction.RewardContent);
-						JObject diff = data["diff"] as JObject ?? data;
+						// Get the reward content: the item and quantity of the first triggered action
+						var action = args.Actions[0].Action;
+						var diff = new Dictionary<string, int> { { action.Item, action.Quantity } };
 						// Handle it
-						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff.ToObject<Dictionary<string, int>>(), false);
+						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff, false);
 
 						this.PendingRewardReceivedArgs = rewardArgs;
 				}
@@ -304,6 +299,48 @@ namespace Ixtarex.Engine
 				{
 						// Push the event
 						QueueEventTask(eventType, eventData, default(CancellationToken));
+				}
+
+				/// <summary>
+				/// Reports a native ad event through the matching event of this component; a
+				/// reward goes through AdRewardDelegateTask.
+				/// </summary>
+				private Task QueueEventTask(BasicAdEventType_private eventType, string eventData, CancellationToken ct)
+				{
+						ct.ThrowIfCancellationRequested();
+						var obj = string.IsNullOrEmpty(eventData) ? new JObject() : JObject.Parse(eventData);
+						switch (eventType)
+						{
+								case BasicAdEventType_private.Loaded: AdLoaded?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.View: AdView?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Clicked: AdClicked?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Finished: AdFinished?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Request: AdRequest?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.ChangedProvider: AdChangedProvider?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Error: AdError?.Invoke(this, new AdErrorEventData(obj)); break;
+								case BasicAdEventType_private.CheckAdAvailable: AdAvailable?.Invoke(this, new AdAvailabilityEvent(obj)); break;
+								case BasicAdEventType_private.InGameRedirectTo: AdRedirect?.Invoke(this, new AdRedirectionEventData(obj)); break;
+								case BasicAdEventType_private.WillPauseUserMusic: AdPauseUserMusic?.Invoke(this, EventArgs.Empty); break;
+								case BasicAdEventType_private.ResumeUserMusic: AdResumeUserMusic?.Invoke(this, EventArgs.Empty); break;
+								case BasicAdEventType_private.MRAIDBannerExpand: AdExpandMRAIDBanner?.Invoke(this, new AdMRAIDEventData(obj)); break;
+								case BasicAdEventType_private.MRAIDBannerClose: AdCloseMRAIDBanner?.Invoke(this, new AdMRAIDEventData(obj)); break;
+								case BasicAdEventType_private.IncentivizedReward:
+								case BasicAdEventType_private.SurveyReward:
+										AdReward?.Invoke(this, new AdRewardEventData(obj));
+										return AdRewardDelegateTask(eventType, false, ct);
+						}
+						return Task.CompletedTask;
+				}
+
+				/// <summary>
+				/// The player is rewarded for the ad or the survey.
+				/// </summary>
+				private Task AdRewardDelegateTask(BasicAdEventType_private source, bool isInit, CancellationToken ct)
+				{
+						ct.ThrowIfCancellationRequested();
+						var rewardSource = source == BasicAdEventType_private.SurveyReward ? RewardSource.Survey : RewardSource.Incentivized;
+						RewardReceived?.Invoke(this, new RewardReceivedArgs(rewardSource, new Dictionary<string, int>(), isInit));
+						return Task.CompletedTask;
 				}
 
 				[MonoPInvokeCallback(typeof(OnAdEventCallback))]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 namespace Ixtarex.Engine

@@ -75,6 +75,13 @@ namespace Ixtarex.Engine {
         }
 
         /// <summary>
+        /// The player's birth date and gender, for the ads.
+        /// </summary>
+        public System.DateTime Birthdate { get; set; }
+
+        public string Gender { get; set; }
+
+        /// <summary>
         /// The store's configuration the CRM gives, if any.
         /// </summary>
         public Newtonsoft.Json.Linq.JToken IapConfig { get; set; }

@@ -153,14 +153,7 @@ namespace Ixtarex.Engine
             self = _self;
             System.Diagnostics.Debug.Assert(self != IntPtr.Zero);
 
-            if (autoDestroy && Application.Instance != null)
-                Application.Instance.IoC(() =>
-                {
-                    // The flag check keeps this deferred disposal from running again after an
-                    // explicit Dispose.
-                    if (!disposed)
-                        Dispose();
-                });
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -334,7 +327,7 @@ namespace Ixtarex.Engine
         /// Completes when a TocReady report's "info" matches the requested revision. It fails with
         /// the matching TocException.
         /// </summary>
-        public async Task DownloadToc([Templates.AssetParam] string revision, CancellationToken ct = default(CancellationToken))
+        public async Task DownloadToc(string revision, CancellationToken ct = default(CancellationToken))
         {
             var toc = new TaskCompletionSource<bool>();
             EventHandler<string> onComplete = (sender, args) =>
@@ -420,9 +413,8 @@ namespace Ixtarex.Engine
         /// </summary>
         async Task<Error> GetError(EventType_private type, JObject json, CancellationToken ct)
         {
-            // Continues on the main thread before reading, and again throws if cancellation was
-            // requested.
-            await Tasks.MainThread; ct.ThrowIfCancellationRequested();
+            // Throws if cancellation was requested.
+            await Task.Yield(); ct.ThrowIfCancellationRequested();
             var errorObject = json["error"] as JObject;
             var code = errorObject == null ? null : errorObject["code"];
             int error;
@@ -474,14 +466,13 @@ namespace Ixtarex.Engine
             }
             catch (System.Exception ex)
             {
-                Debug.LogException(ex);
+                Log.Error(ex.Message, exception: ex);
             }
         }
 
         static void InitFastAccess()
         {
-            Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
-            __FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(DlcComponent), out dict);
+            __FastAccessMap = new Dictionary<FastTokenKey, int>();
         }
         static Dictionary<FastTokenKey, int> __FastAccessMap;
         [MethodImpl(MethodImplOptions.NoInlining)]

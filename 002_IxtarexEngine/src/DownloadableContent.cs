@@ -6,6 +6,8 @@ using System.IO;
 using System.Threading.Tasks;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
+using System.Linq;
+using Newtonsoft.Json;
 
 namespace Ixtarex.Engine
 {
@@ -24,11 +26,7 @@ namespace Ixtarex.Engine
 
         private object initMutex = new object();
         private object cacheStreamMutex = new object();
-        /// <summary>
-        /// This is captured once, when the type is first used, so GameApplication.Instance must
-        /// already exist by then.
-        /// </summary>
-        private static FileSystemDLC.DownloadFunction DownloadDelegate = GameApplication.Instance.DownloadFile;
+        private static FileSystemDLC.DownloadFunction DownloadDelegate = FileSystemDLC.DownloadFile;
         private static DownloadableContent s_instance = null;
         private bool m_isInitialized = false;
         private bool m_isInitializing = false;
@@ -43,7 +41,11 @@ namespace Ixtarex.Engine
         private HashSet<string> m_filesOpen;
         private bool m_listFileOpen;
         private const string m_fileOpenListName = "filesOpen.txt";
-        private string m_serverAddress = GameApplication.s_GAME_SERVER_URL + "/update/";
+        /// <summary>
+        /// The game's server is the services' environment switcher, so GameApplication.Instance
+        /// must already exist when one is made.
+        /// </summary>
+        private string m_serverAddress = GameApplication.Instance.Args.EnvironmentSwitcherUrl + "/update/";
         private const string m_localJsonName = "fileList.json";
         private const string m_serverJsonName = "serverFileList.json";
         private const int m_maxRetries = 5;
@@ -71,47 +73,27 @@ namespace Ixtarex.Engine
             if (FileSystemDLC.EnsureFileExists(bananaPath, DownloadDelegate, FileSystemDLC.GenericHandlerDelegate))
             {
                 // Update Process
-                m_originalPackHashs = JsonUtility.JsonDeserializeDict(bananaPath);
-                m_localHashs = JsonUtility.JsonDeserializeDict(bananaPath);
+                m_originalPackHashs = ReadDict(bananaPath);
+                m_localHashs = ReadDict(bananaPath);
                 m_filesOpen = new HashSet<string>();
 
                 m_serverHashs = new Dictionary<string, object>();
 
                 string bananaServerList = m_serverJsonName;
                 bool isFileListDownloaded = FileSystemDLC.EnsureFileExists(bananaServerList, DownloadDelegate, FileSystemDLC.GenericHandlerDelegate);
-                m_localHashs = JsonUtility.JsonDeserializeDict(bananaPath);
-                m_serverHashs = JsonUtility.JsonDeserializeDict(bananaServerList);
-                // Server address rules: with no MainGame the address is null. With DLC off it is
-                // taken from MainGame's URL unless the address is overridden. With DLC on, the
-                // async refresh is started, but an overridden address turns DLC off.
-                if (MainGame.Instance == null)
+                m_localHashs = ReadDict(bananaPath);
+                m_serverHashs = isFileListDownloaded ? ReadDict(bananaServerList) : m_serverHashs;
+                // DLC runs when the game was started with it; the server's list is then refreshed.
+                m_downloadableContentEnabled = GameApplication.Instance.Args.UseDlc;
+                if (m_downloadableContentEnabled)
                 {
-                    m_serverAddress = null;
-                }
-                else if (!IsDLCEnabled)
-                {
-                    m_downloadableContentEnabled = false;
-                    if (!MainGame.IsAddressOverridden)
-                        m_serverAddress = MainGame.Instance.GameServerUrl + "/update/";
-                }
-                else
-                {
-                    m_downloadableContentEnabled = true;
-                    if (!MainGame.IsAddressOverridden)
-                    {
-                        RefreshServerAddress();
-                    }
-                    else
-                    {
-                        m_downloadableContentEnabled = false;
-                    }
+                    RefreshServerAddress();
                 }
 
                 Console.WriteLine("ServerAddress:" + m_serverAddress);
-                List<string> removedList;
-                List<string> applyRepair;
-                // The diff result is used only for the log line below.
-                List<string> diffList = JsonUtility.FileListCheckSum(m_localJsonName, m_serverJsonName, out removedList, out applyRepair);
+                // The files whose hash on the server differs from the local one; the result is used
+                // only for the log line below.
+                List<string> diffList = m_serverHashs.Where(x => !m_localHashs.ContainsKey(x.Key) || !Equals(m_localHashs[x.Key], x.Value)).Select(x => x.Key).ToList();
                 Console.WriteLine(diffList.Count + " files in packs to be updated out of " + m_localHashs.Keys.Count + " files in packs");
             }
             else
@@ -120,7 +102,7 @@ namespace Ixtarex.Engine
                 m_downloadableContentEnabled = false;
                 // On first run the address is reset to the built-in server and the remote list
                 // version is fetched, while DLC stays off.
-                m_serverAddress = GameApplication.s_GAME_SERVER_URL + "/update/";
+                m_serverAddress = GameApplication.Instance.Args.EnvironmentSwitcherUrl + "/update/";
                 FileSystemDLC.SetAssetsAddress(m_serverAddress);
                 FileSystemDLC.CheckRemoteVersion("serverFileList.json", m_serverAddress + "serverFileList.json", DownloadDelegate);
             }
@@ -202,20 +184,18 @@ namespace Ixtarex.Engine
         /// <param name="serverAssetHash"></param>
         private void UpdateLocalAssetsDictionary(string path, string serverAssetHash)
         {
-            // The hash is registered before the lock is taken.
-            FileHashRegister(path, serverAssetHash);
             // The lock serialises the read-modify-write of fileList.json across threads.
             lock (localAssetsMutex)
             {
                 if (FileSystemDLC.EnsureFileExists(m_localJsonName, DownloadDelegate))
                 {
-                    Dictionary<string, object> localAssets = JsonUtility.JsonDeserializeDict(m_localJsonName);
+                    Dictionary<string, object> localAssets = ReadDict(m_localJsonName);
                     // Only paths already in the list are updated and a new path is not added, but
                     // the file is still registered below.
                     if (localAssets.ContainsKey(path))
                     {
                         localAssets[path] = serverAssetHash;
-                        string jsonData = JsonUtility.JsonSerializeDict(localAssets);
+                        string jsonData = JsonConvert.SerializeObject(localAssets);
                         FileStream local = File.Create(m_localJsonName);
                         // ASCII encoding writes any non-ASCII character as '?'.
                         byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
@@ -235,75 +215,36 @@ namespace Ixtarex.Engine
                 // completed or faulted.
                 if (RefreshServerAddressTask == null)
                 {
-                    RefreshServerAddressTask = Task.Run(async () =>
+                    RefreshServerAddressTask = Task.Run(() =>
                     {
-                        //Initialize MainGame data
-                        MainGame.Instance.Initialize();
-
-                        var getServerUrlRequest = HTTPRequest.Create(RequestType.GetServerURL) as GetServerURLRequest;
-                        var response = await getServerUrlRequest.SendRequestAsync();
-
-                        bool _success = response.Item1;
-                        Dictionary<string, object> _responseData = response.Item2;
-                        if (_success)
+                        // The server list is rewritten, registered and adopted only when it has
+                        // at least one entry.
+                        if (FileSystemDLC.EnsureFileExists(m_serverJsonName, DownloadDelegate))
                         {
-                            if (_responseData.ContainsKey("data"))
+                            Dictionary<string, object> serverAssets = ReadDict(m_serverJsonName);
+                            if (serverAssets.Count > 0)
                             {
-                                Console.WriteLine("RequestType.GetServerURL returned a list of size " + (_responseData["data"] as List<object>).Count);
-                                for (int i = 0; i < (_responseData["data"] as List<object>).Count; ++i)
+                                string jsonData = JsonConvert.SerializeObject(serverAssets);
+                                using (FileStream local = File.Create(m_serverJsonName))
                                 {
-                                    Dictionary<string, object> data = ((_responseData["data"] as List<object>)[i] as Dictionary<string, object>);
-                                    // Entries are skipped if their country is missing or empty, or
-                                    // if their address is not an absolute URI or lacks the
-                                    // expected domain.
-                                    if ((data["country"] as string) == null || (data["country"] as string).Length == 0)
-                                        continue;
-
-                                    Uri url = null;
-                                    bool urlIsValid = Uri.TryCreate(data["address"] as string, UriKind.Absolute, out url);
-                                    if (!urlIsValid)
-                                    {
-                                        Ixtarex.Util.Logger.Log("Invalid url: \"" + (data["address"] as string) + "\"");
-                                        continue;
-                                    }
-                                    if (!(data["address"] as string).Contains("game-services.example"))
-                                    {
-                                        Ixtarex.Util.Logger.Log("Url should contain \"game-services.example\" domain name!");
-                                        continue;
-                                    }
-                                    if (((data["country"] as string) == "can"))
-                                    {
-                                        MainGame.Instance.GameServerUrl = (data["address"] as string);
-                                        m_downloadableContentEnabled = IsDLCEnabled;
-                                        m_serverAddress = MainGame.Instance.GameServerUrl + "/update/";
-                                        Ixtarex.Util.Logger.Log(url.ToString());
-                                        // The server list is rewritten, registered and adopted
-                                        // only when it has at least one entry.
-                                        if (FileSystemDLC.EnsureFileExists(m_serverJsonName, DownloadDelegate))
-                                        {
-                                            Dictionary<string, object> serverAssets = JsonUtility.JsonDeserializeDict(m_serverJsonName);
-                                            if (serverAssets.Count > 0)
-                                            {
-                                                string jsonData = JsonUtility.JsonSerializeDict(serverAssets);
-                                                using (FileStream local = File.Create(m_serverJsonName))
-                                                {
-                                                    byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
-                                                    local.Write(bytesToWrite, 0, bytesToWrite.Length);
-                                                }
-                                                FileSystemDLC.AddFile(m_serverJsonName);
-                                                m_serverHashs = serverAssets;
-                                            }
-                                        }
-                                    }
-                                    // The loop stops at the first entry that passes the checks,
-                                    // whether or not its country matched.
-                                    break;
+                                    byte[] bytesToWrite = Encoding.ASCII.GetBytes(jsonData);
+                                    local.Write(bytesToWrite, 0, bytesToWrite.Length);
                                 }
+                                FileSystemDLC.AddFile(m_serverJsonName);
+                                m_serverHashs = serverAssets;
                             }
                         }
                     });
                 }
             }
+        }
+
+        /// <summary>
+        /// A file list: each file's path and hash.
+        /// </summary>
+        private static Dictionary<string, object> ReadDict(string path)
+        {
+            return JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path));
         }
 
         /// <summary>

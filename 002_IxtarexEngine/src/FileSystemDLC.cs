@@ -36,6 +36,87 @@ namespace Ixtarex.Engine
         {
             FileSystemDLC_SetDownloadFunction(downloadFunction);
         }
+
+        static string assetsAddress;
+        static readonly System.Collections.Generic.HashSet<string> files = new System.Collections.Generic.HashSet<string>();
+
+        /// <summary>
+        /// Where the downloadable files are fetched from: a URL their paths are appended to.
+        /// </summary>
+        public static void SetAssetsAddress(string address)
+        {
+            assetsAddress = address;
+        }
+
+        public static string AssetsAddress
+        {
+            get { return assetsAddress; }
+        }
+
+        /// <summary>
+        /// Told whether each file could be had; a file that could not is logged.
+        /// </summary>
+        public static readonly Action<string, bool> GenericHandlerDelegate = (path, found) =>
+        {
+            if (!found)
+                Ixtarex.Log.Warning("DLC: " + path + " could not be downloaded");
+        };
+
+        /// <summary>
+        /// True when the file is there, or once the download function got it.
+        /// </summary>
+        public static bool EnsureFileExists(string path, DownloadFunction download, Action<string, bool> handler = null)
+        {
+            bool found = System.IO.File.Exists(path) || download(path);
+            handler?.Invoke(path, found);
+            return found;
+        }
+
+        /// <summary>
+        /// Fetches the server's version of a file list, whatever the local one holds.
+        /// </summary>
+        public static bool CheckRemoteVersion(string path, string url, DownloadFunction download)
+        {
+            return download(path);
+        }
+
+        /// <summary>
+        /// Downloads a file from the assets address to its path and adds it; false when it could
+        /// not be had.
+        /// </summary>
+        public static bool DownloadFile(string path)
+        {
+            try
+            {
+                using (var http = new System.Net.Http.HttpClient())
+                    System.IO.File.WriteAllBytes(path, http.GetByteArrayAsync(assetsAddress + path).GetAwaiter().GetResult());
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Warning("DLC: download of " + path + " failed: " + e.Message);
+                return false;
+            }
+            AddFile(path);
+            return true;
+        }
+
+        /// <summary>
+        /// A downloaded file joins the files the game reads.
+        /// </summary>
+        public static void AddFile(string path)
+        {
+            lock (files)
+                files.Add(path);
+        }
+
+        /// <summary>
+        /// Whether the file was downloaded and added.
+        /// </summary>
+        public static bool HasFile(string path)
+        {
+            lock (files)
+                return files.Contains(path);
+        }
         
         #endregion
         

@@ -57,8 +57,8 @@ namespace Ixtarex.Engine
             }
             public void Cancel()
             {
-                DownloadFile.CancelDownload();
-                DownloadFileIndex.CancelDownload();
+                DownloadFile.Cancel();
+                DownloadFileIndex.Cancel();
 
                 DownloadFile.DownloadEnded -= DownloadFile_DownloadEnded;
                 DownloadFile.DownloadStarted -= downloadFile_DownloadStarted;
@@ -89,8 +89,8 @@ namespace Ixtarex.Engine
             {
                 lock(totalToDownloadPacksSizeMutex)
                 {
-                    totalToDownloadPacksSize += DownloadFile.DownloadTotalBytes;
-                    totalDownloadCompletedPacksSize += DownloadFile.DownloadedBytes;
+                    totalToDownloadPacksSize += DownloadFile.TotalSize;
+                    totalDownloadCompletedPacksSize += DownloadFile.DownloadedSize;
                     DownloadFile.DownloadStarted -= downloadFile_DownloadStarted;
                 }
             }
@@ -164,8 +164,8 @@ namespace Ixtarex.Engine
             Task<bool> downloadIndexTask = null;
             lock (downloadingTasksMutex)
             {
-                downloadFile = FileRequestHandler.DownloadFile(packName, out downloadTask, true, true);
-                downloadFileIndex = FileRequestHandler.DownloadFile(packName + ".idx", out downloadIndexTask, true, true);
+                downloadFile = DownloadFile(packName, out downloadTask);
+                downloadFileIndex = DownloadFile(packName + ".idx", out downloadIndexTask);
                 var downloadingPack = new DownloadingPack(packName, downloadTask, downloadIndexTask, downloadFile, downloadFileIndex);
                 downloadingTasks.Add(downloadingPack);
             }
@@ -196,7 +196,7 @@ namespace Ixtarex.Engine
             // downloaded.
             if (downloadSuccess)
             {
-                Ixtarex.Engine.LocalAnubisManager.AddToPackSearchPath(packName);
+                FileSystemDLC.AddFile(packName);
                 loadedPacks.Add(packName);
                 return true;
             }
@@ -212,6 +212,30 @@ namespace Ixtarex.Engine
             }
         }
 
+
+        /// <summary>
+        /// Starts downloading a file from the assets address to the same relative path; the task
+        /// tells whether it came whole.
+        /// </summary>
+        static FileRequestHandler DownloadFile(string name, out Task<bool> task)
+        {
+            var handler = new FileRequestHandler();
+            handler.Init(FileSystemDLC.AssetsAddress + name, name, name);
+            task = Task.Run(async () =>
+            {
+                try
+                {
+                    using (var http = new System.Net.Http.HttpClient())
+                        System.IO.File.WriteAllBytes(handler.LocalPath, await http.GetByteArrayAsync(handler.RemotePath, handler.CancellationToken.Token));
+                    return true;
+                }
+                catch (Exception)
+                {
+                    return false;
+                }
+            });
+            return handler;
+        }
 
         // Add a group to the pack search path.
         // You need to download index file + dump files

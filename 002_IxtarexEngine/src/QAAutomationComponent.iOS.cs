@@ -109,6 +109,44 @@ namespace Ixtarex.Engine
         private static OnGetHierarchy OnGetHierarchyDelegate = GetHierarchyStatic;
         private static OnRenderForScreenshot OnRenderForScreenshotDelegate = RenderForScreenshotStatic;
 
+        /// <summary>
+        /// The hierarchy asked for is sent back as a result, through SetMethodInfoData. An
+        /// unregistered id answers false.
+        /// </summary>
+        [MonoPInvokeCallback(typeof(OnGetHierarchy))]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool GetHierarchyStatic(int instance, string sceneName, string path, string extraPropertiesJson, int maxDepth, string filtersJson)
+        {
+            QAAutomationComponent qa;
+            if (!instancesIdMap.TryGetValue(instance, out qa))
+                return false;
+            ScriptResult result = new ScriptResult("GetHierarchy", true);
+            result.Set("scene", sceneName);
+            result.Set("path", path);
+            qa.RegisterCallback(result);
+            return true;
+        }
+
+        /// <summary>
+        /// Without a screen (the null driver) there is nothing to draw for a screenshot: the
+        /// request fails, as it does for an unregistered id.
+        /// </summary>
+        [MonoPInvokeCallback(typeof(OnRenderForScreenshot))]
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static bool RenderForScreenshotStatic(int instance)
+        {
+            return !GameApplication.Instance.IsNullDriver && instancesIdMap.ContainsKey(instance);
+        }
+
+        /// <summary>
+        /// Sends a result back to the native QA bridge.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void RegisterCallback(ScriptResult result)
+        {
+            SetMethodInfoData(result.ToString());
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void UpdateQAAutomation_private()
         {
@@ -222,20 +260,24 @@ namespace Ixtarex.Engine
             {
                 // Releases what the previous call allocated before the pointers are overwritten.
                 // On the first call, every field of the new struct is zero.
-                AccessTools.FreeStruct(item);
+                if (item.name != IntPtr.Zero) Marshal.FreeHGlobal(item.name);
+                if (item.text != IntPtr.Zero) Marshal.FreeHGlobal(item.text);
+                if (item.propertiesJsonStr != IntPtr.Zero) Marshal.FreeHGlobal(item.propertiesJsonStr);
+                if (ptr != IntPtr.Zero) Marshal.FreeHGlobal(ptr);
                 
-                item.name = AccessTools.AllocString(name);
-                item.text = AccessTools.AllocString(text);
+                item.name = Marshal.StringToHGlobalAnsi(name);
+                item.text = Marshal.StringToHGlobalAnsi(text);
                 item.x = x;
                 item.y = y;
                 item.w = w;
                 item.h = h;
                 item.visible = visible;
                 
-                item.propertiesJsonStr = AccessTools.AllocString(properties.ToString(Newtonsoft.Json.Formatting.None));
+                item.propertiesJsonStr = Marshal.StringToHGlobalAnsi(properties.ToString(Newtonsoft.Json.Formatting.None));
                 
                 // ptr is replaced on each call and refers to the newest allocation.
-                ptr = AccessTools.AllocStruct(item);
+                ptr = Marshal.AllocHGlobal(Marshal.SizeOf<GUIItemPhantom_c>());
+                Marshal.StructureToPtr(item, ptr, false);
             }
         }
 		
@@ -278,26 +320,16 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            // The native object is created only on iOS.
-            if (Application.iOS
-            )
-            {
-                
-                    ConstructNative(
-                    instanceId, 
-                    OnAskForInformationDelegate, 
-                    OnGetHierarchyDelegate, 
-                    OnRenderForScreenshotDelegate);
-                
-            }
+            ConstructNative(
+            instanceId, 
+            OnAskForInformationDelegate, 
+            OnGetHierarchyDelegate, 
+            OnRenderForScreenshotDelegate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
-            // Removing a handler that was never added is allowed for C# events.
-            Scene.loadedScene -= Scene_loadedScene;
-
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -305,10 +337,10 @@ namespace Ixtarex.Engine
         {
             base.OnUpdate();
 
-            // Runs every frame. On iOS, StartManager follows the native update.
+            // Runs every frame; StartManager follows the native update.
             UpdateQAAutomation_private();
 
-            if (Application.iOS) StartManager_private();
+            StartManager_private();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -434,10 +466,6 @@ namespace Ixtarex.Engine
         private void CloseHandle()
         {
             if (disposed) return;
-            VectorComponent.FreeTempVec3();
-            VectorComponent.FreeTempVec4();
-            VectorComponent.FreeTempColor();
-            
             disposed = true;
         }
 
@@ -461,8 +489,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(System.Boolean disposing)
         {
-            // Skips the native destructor when OnStart never constructed a native object, as
-            // happens off iOS.
+            // Skips the native destructor when OnStart never constructed a native object.
             if (self != IntPtr.Zero) QAAutomationComponent_Destruct(self);
             // Each pass removes the first handler in the invocation list until none remain.
             while (Disposing != null)
@@ -470,9 +497,6 @@ namespace Ixtarex.Engine
                 Delegate d = Disposing.GetInvocationList()[0];
                 Disposing -= (System.Action)d;
             }
-            VectorComponent.FreeTempVec3();
-            VectorComponent.FreeTempVec4();
-            VectorComponent.FreeTempColor();
 
         }
 
