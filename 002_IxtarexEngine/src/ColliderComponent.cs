@@ -67,6 +67,9 @@ namespace Ixtarex.Engine
             // component.
             World.AnyComponentAdded += World_AnyComponentAddedOrRemoved;
             World.AnyComponentRemoved += World_AnyComponentAddedOrRemoved;
+            // The native collider is made with the component, then given its shape.
+            ConstructNative(((INativeReference)GameObject).Self);
+            RecreateInternalShape();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -169,6 +169,14 @@ namespace Ixtarex.Engine {
 		protected override void OnDestroy () {
 		}
 
+		/// <summary>
+		/// Each physics step of the world steps the native simulation.
+		/// </summary>
+		public override void OnPhysicsUpdate()
+		{
+			UpdateStep_private(World.PhysicsDeltaTime.Seconds);
+		}
+
 		public override void OnStart()
 		{
 			base.OnStart();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -86,7 +87,7 @@ namespace Ixtarex.Engine
     /// error will show it.
     /// </summary>
     [Choice("CollisionLayerName_Values"), VisibleIf("IsInternalRigidBodyValid")]
-    public string CollisionLayerName { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+    public string CollisionLayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { collisionLayerName = value; } }
 
     [TemplateIgnoreAttribute(true),Browsable(false)]
     public Dictionary<string, string> CollisionLayerName_Values { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -98,9 +99,23 @@ namespace Ixtarex.Engine
     [Choice("PhysicsMaterial_Values"), VisibleIf("IsInternalRigidBodyValid")]
     public string PhysicsMaterial { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
 
+    /// <summary>
+    /// The object joins its world's physics, on the layer named by CollisionLayerName (its place
+    /// among the physics component's layers).
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStart()
     {
+      var physics = World.Physics;
+      if (physics == null)
+        return;
+      SetPhysicComponent_private(((INativeReference)physics).Self);
+      if (collisionLayerName != null)
+      {
+        var info = collisionFilterInfo;
+        info.Layer = physics.Layers.ToList().IndexOf(collisionLayerName);
+        CollisionFilterInfo = info;
+      }
     }
 
     [TemplateIgnoreAttribute(true),Browsable(false)]
@@ -176,6 +191,8 @@ namespace Ixtarex.Engine
 [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitSelf(IntPtr _self, bool autoDestroy = true)
     {
+      self = _self;
+      this.autoDestroy = autoDestroy;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -212,6 +229,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void SetPhysicComponent_private(IntPtr physics)
     {
+      PhysicsObjectComponent_SetPhysicComponent_private(self, physics);
     }
 
     [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]

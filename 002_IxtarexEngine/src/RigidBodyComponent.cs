@@ -71,6 +71,7 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static RigidBodyComponent()
         {
+            RegisterPhysicsContactDelegate(OnPhysicsContactDelegate = OnPhysicsContact);
         }
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -181,9 +182,27 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// The native body is made with the component; native code names it by its handle.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            base.OnCreate();
+            ConstructNative(((INativeReference)GameObject).Self);
+            PhysicsComponent.Register(this);
+        }
+
+        /// <summary>
+        /// The body's shape is made of the colliders of its object and children.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnStart()
+        {
+            base.OnStart();
+            var handles = Colliders.Select(c => ((INativeReference)c).Self).ToArray();
+            fixed (IntPtr* colliders = handles)
+                CreateCompoundShape_private((IntPtr)colliders, handles.Length);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -518,6 +537,8 @@ namespace Ixtarex.Engine
         {
             this.self = _self;
             this.autoDestroy = autoDestroy;
+            // The physics object's own wrappers act on the same native body.
+            base.InitSelf(_self, autoDestroy);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -31,9 +31,10 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				center = value;
+				RecreateInternalShape();
 			}
 		}
-
 		/// <summary>
 		/// The radius of the sphere.
 		/// </summary>
@@ -42,9 +43,10 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				radius = value;
+				RecreateInternalShape();
 			}
 		}
-
 		/// <summary>
 		/// Whether this collider should report inside hits or not.
 		/// </summary>
@@ -52,16 +54,18 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				enableInsideHits = value;
+				RecreateInternalShape();
 			}
 		}
-
+		private Vector3 center;
 		/// <summary>
 		/// Constructs a new collider. The collider will have a default shape.
 		/// </summary>
 		public SphereColliderComponent()
 		{
+			radius = 0.5f;
 		}
-
 		/// <summary>
 		/// Constructs a new collider.
 		/// </summary>
@@ -70,15 +74,16 @@ namespace Ixtarex.Engine
 		public SphereColliderComponent(Vector3 center, float radius)
 			: this()
 		{
+			this.center = center;
+			this.radius = radius;
 		}
-
 		/// <summary>
 		/// Recreates the internal shape based on attached meshes and default values.
 		/// </summary>
 		internal override void RecreateInternalShape()
 		{
+			CreateSphereShape_private(center, radius, enableInsideHits ? ShapeCollisionFlags.EnableInsideHits : ShapeCollisionFlags.None);
 		}
-
 		/// <summary>
 		/// Containment for automatic shape generation.
 		/// </summary>
@@ -87,6 +92,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				containment = value;
 			}
 		}
 
