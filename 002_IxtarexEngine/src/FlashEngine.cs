@@ -180,11 +180,13 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void QueueDirtyBitmapData (BitmapData bitmapData)
 		{
+			dirtyBitmapDatas.Add(bitmapData);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void RemoveDirtyBitmapData (BitmapData bitmapData)
 		{
+			dirtyBitmapDatas.Remove(bitmapData);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]

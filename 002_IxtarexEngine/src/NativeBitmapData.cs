@@ -189,6 +189,21 @@ namespace Ixtarex.Engine
 		/// The wrapper keeps no record of whether a buffered render is open, so Begin and End must
 		/// be paired by the caller.
 		/// </summary>
+		/// <summary>
+		/// The size the native bitmap has, as the engine gives it back.
+		/// </summary>
+		public int Width
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return NativeBitmapData.NativeBitmapData_GetWidth(this.self); }
+		}
+
+		public int Height
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return NativeBitmapData.NativeBitmapData_GetHeight(this.self); }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginBufferedRender()
 		{

@@ -270,3 +270,18 @@ void TouchGamepad_Destruct(void *self) { free(self); }
 unsigned char TouchGamepad_GetIsConnected(void *self) { (void)self; return 1; }
 int TouchGamepad_GetNumTouches(void *self) { (void)self; return current_count; }
 void TouchGamepad_GetTouch(void *self, int index, TouchInfo *ret) { (void)self; *ret = current[index]; }
+
+/* ---- NativeBitmapData: a bitmap of the engine; it keeps the size it was made with. */
+typedef struct { int width, height; unsigned char transparent; } Bitmap;
+
+void *NativeBitmapData_Construct(void) { return calloc(1, sizeof(Bitmap)); }
+void NativeBitmapData_Destruct(void *self) { free(self); }
+void NativeBitmapData_Init(Bitmap *self, int width, int height, unsigned char transparent)
+{
+    self->width = width;
+    self->height = height;
+    self->transparent = transparent;
+}
+int NativeBitmapData_GetWidth(Bitmap *self) { return self->width; }
+int NativeBitmapData_GetHeight(Bitmap *self) { return self->height; }
+void NativeBitmapData_RenderList(Bitmap *self) { (void)self; }

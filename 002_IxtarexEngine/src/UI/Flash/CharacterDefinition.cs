@@ -20,4 +20,20 @@ namespace Ixtarex.Engine.UI.Flash
         public Ixtarex.Engine.SWFFile SwfFile
         { get; private set; }
     }
+
+    /// <summary>
+    /// A vector shape of the movie.
+    /// </summary>
+    public class ShapeCharacterDefinition : CharacterDefinition
+    {
+        public ShapeCharacterDefinition(Ixtarex.Engine.SWFFile swfFile, int charID)
+            : base(swfFile, charID)
+        {
+        }
+
+        public override Ixtarex.Engine.UI.Flash.Display.DisplayObject CreateInstance()
+        {
+            return new Ixtarex.Engine.UI.Flash.Display.Shape(this);
+        }
+    }
 }

@@ -32,6 +32,51 @@ namespace Ixtarex.Engine.UI.Flash.Display {
         public static BitmapData OpaqueIcon { get;}
 
         /// <summary>
+        /// How many bitmaps show this data.
+        /// </summary>
+        private int links;
+
+        /// <summary>
+        /// Drawn into since it was last rendered.
+        /// </summary>
+        public bool Dirty { get; private set; }
+
+        /// <summary>
+        /// A bitmap of the engine, of that size; its size is what the engine gives back.
+        /// </summary>
+        public BitmapData(int width, int height, bool transparent = true) {
+            this.nativeData = new NativeBitmapData();
+            this.nativeData.Init(width, height, transparent);
+            this.NativeBitmapData = this.nativeData;
+            this.Width = this.nativeData.Width;
+            this.Height = this.nativeData.Height;
+            this.Transparent = transparent;
+            this.Mutable = true;
+        }
+
+        internal void LinkBitmap() {
+            this.links++;
+        }
+
+        internal void UnlinkBitmap() {
+            this.links--;
+        }
+
+        /// <summary>
+        /// Renders what was drawn into the bitmap since last time.
+        /// </summary>
+        internal void RenderDraw() {
+            if (this.nativeData != null) {
+                this.nativeData.RenderList();
+            }
+            this.Dirty = false;
+        }
+
+        internal void UnregisterDirtyBitmap() {
+            FlashEngine.Instance.RemoveDirtyBitmapData(this);
+        }
+
+        /// <summary>
         /// Releases the native data and nulls the field, so later calls do nothing.
         /// </summary>
         public void Dispose() {

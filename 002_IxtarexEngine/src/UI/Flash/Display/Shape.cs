@@ -23,6 +23,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Shape(ShapeCharacterDefinition shapeDef)
         {
+            this.ShapeDef = shapeDef;
         }
 
         /// <summary>
@@ -31,6 +32,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         internal ShapeCharacterDefinition ShapeDef {
             set
             {
+                this.shapeDef = value;
             }
         }
         
@@ -48,6 +50,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+        }
+
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            return null;
         }
     }
 }
