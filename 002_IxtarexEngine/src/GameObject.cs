@@ -1165,6 +1165,14 @@ namespace Ixtarex.Engine {
 		[TemplateIgnore, TemplatePropertyDependency("LocalPosition")]
 		public Vector3 WorldPosition {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 position;
+				unsafe {
+					GameObject_GetWorldPosition_private(self, (IntPtr)(&position));
+				}
+				return position;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
 			}
 		}

@@ -1104,13 +1104,12 @@ namespace Ixtarex.Engine
 
         #endregion gaia-mono-shader
         /// <summary>
-        /// Forwards only notifications marked dirty, and only when at least one handler is
-        /// subscribed.
+        /// Forwards the notification only when at least one handler is subscribed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
         {
-            if (dataChangedHandlers != null && e.Dirty)
+            if (dataChangedHandlers != null)
             {
                 dataChangedHandlers();
             }
