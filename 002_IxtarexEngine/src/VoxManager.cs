@@ -407,7 +407,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void StopGroup(string groupName, float fadeoutTime = 0.1f)
 		{
-		   
+			StopGroup_private(groupName, fadeoutTime);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -423,9 +423,13 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		/// <summary>
+		/// Stops the sounds and the music (the master and music groups).
+		/// </summary>
 		public static void StopAllGroups(float fadeoutTime = 0.1f)
 		{
-			
+			StopGroup(MasterGroupName, fadeoutTime);
+			StopGroup(MusicGroupName, fadeoutTime);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -623,6 +627,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected static void StopGroup_private(string groupName, float fadeoutTime)
 		{
+			VoxManager_StopGroup_private(groupName, fadeoutTime);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,365 @@
+/* Stand-in for the native engine's animation runtime, audio engine and physics engine: the entry
+ * points that 002's animation, audio and physics components call through DllImport("__Internal").
+ * It hands out handles, keeps what is set through them and answers from that: an animator passes
+ * the events raised on it back to managed code at its next update, a sound emitter reports the
+ * states it is put in (it plays nothing), and a physics step reports contacts between bodies whose
+ * sphere colliders overlap and whose layers collide. */
+#include <math.h>
+#include <stdlib.h>
+#include <string.h>
+
+/* ---------------------------------------------------------------- animation */
+
+typedef void (*UnregisterUidCallback)(int uid);
+typedef void (*DispatchEventCallback)(int uid, const char *eventName, float elapsedTime);
+
+static UnregisterUidCallback animatorUnregister;
+static DispatchEventCallback animatorDispatch;
+
+#define MAX_PENDING_EVENTS 16
+
+typedef struct {
+    int uid;
+    float time;       /* seconds played */
+    float timeScale;
+    int pending;
+    char events[MAX_PENDING_EVENTS][64];
+} Animator;
+
+void BaseAnimatorComponent_SetCallbacks(UnregisterUidCallback unregisterUid, DispatchEventCallback dispatchEvent)
+{
+    animatorUnregister = unregisterUid;
+    animatorDispatch = dispatchEvent;
+}
+
+static Animator *animator_new(void)
+{
+    Animator *a = calloc(1, sizeof(Animator));
+    a->timeScale = 1.0f;
+    return a;
+}
+
+void *BaseAnimatorComponent_Construct(void) { return animator_new(); }
+void *AnimatorComponent_Construct(void) { return animator_new(); }
+
+void BaseAnimatorComponent_Destruct(void *self)
+{
+    Animator *a = self;
+    if (!a)
+        return;
+    if (animatorUnregister && a->uid)
+        animatorUnregister(a->uid);
+    free(a);
+}
+
+void BaseAnimatorComponent_SetUid(void *self, int uid) { if (self) ((Animator *)self)->uid = uid; }
+int BaseAnimatorComponent_GetUid(void *self) { return self ? ((Animator *)self)->uid : 0; }
+void BaseAnimatorComponent_UpdateAnimatorBindings_private(void *colladaRoot) { (void)colladaRoot; }
+
+void AnimatorComponent_LoadDatabase_private(void *self, const char *databasePath) { (void)self; (void)databasePath; }
+void AnimatorComponent_CreateRootContext_private(void *self, const char *databasePath, void *gameObject, const char *actor, const char *animPackRef)
+{
+    (void)databasePath; (void)gameObject; (void)actor; (void)animPackRef;
+    if (self)
+        ((Animator *)self)->time = 0.0f;
+}
+void AnimatorComponent_ResetRootContext_private(void *self) { if (self) ((Animator *)self)->time = 0.0f; }
+void AnimatorComponent_SetStateMachine_private(void *self, const char *stateMachine) { (void)self; (void)stateMachine; }
+void AnimatorComponent_SetGlobalTimeScale_private(void *self, float timeScale) { if (self) ((Animator *)self)->timeScale = timeScale; }
+float AnimatorComponent_GetGlobalTimeScale_private(void *self) { return self ? ((Animator *)self)->timeScale : 0.0f; }
+
+/* An event raised on an animator reaches its handlers at the animator's next update. */
+void AnimatorComponent_RaiseEvent(void *self, const char *eventName)
+{
+    Animator *a = self;
+    if (!a || a->pending >= MAX_PENDING_EVENTS)
+        return;
+    strncpy(a->events[a->pending], eventName, sizeof(a->events[0]) - 1);
+    a->events[a->pending][sizeof(a->events[0]) - 1] = 0;
+    a->pending++;
+}
+
+void AnimatorComponent_Update_private(void *self, float dtMs)
+{
+    Animator *a = self;
+    if (!a)
+        return;
+    a->time += dtMs / 1000.0f * a->timeScale;
+    int count = a->pending;
+    a->pending = 0;
+    for (int i = 0; i < count; i++)
+        if (animatorDispatch)
+            animatorDispatch(a->uid, a->events[i], a->time);
+}
+
+/* ---------------------------------------------------------------- audio */
+
+enum { EmitterError = 0, EmitterPlaying = 1, EmitterPaused = 2, EmitterStopped = 4 };
+
+typedef void (*EmitterStateChanged)(void *instance, int state);
+
+typedef struct Emitter {
+    char label[128];
+    char group[128];
+    float position[3];
+    float volume;
+    float pitch;
+    int state;
+    EmitterStateChanged onStateChanged;
+    struct Emitter *next;
+} Emitter;
+
+static Emitter *emitters;
+
+static void emitter_set_state(Emitter *e, int state)
+{
+    e->state = state;
+    if (e->onStateChanged)
+        e->onStateChanged(e, state);
+}
+
+void *SoundEmitter_Construct(void *creationToken, const char *label, const float *position, float refDistance, float maxDistance,
+                             const char *group, EmitterStateChanged onEmitterStateChanged, const char *debugStr, float preciseDelay, unsigned char asyncCreation)
+{
+    (void)creationToken; (void)refDistance; (void)maxDistance; (void)debugStr; (void)preciseDelay; (void)asyncCreation;
+    Emitter *e = calloc(1, sizeof(Emitter));
+    if (label)
+        strncpy(e->label, label, sizeof(e->label) - 1);
+    if (group)
+        strncpy(e->group, group, sizeof(e->group) - 1);
+    if (position)
+        memcpy(e->position, position, sizeof(e->position));
+    e->volume = 1.0f;
+    e->pitch = 1.0f;
+    e->onStateChanged = onEmitterStateChanged;
+    e->next = emitters;
+    emitters = e;
+    return e;
+}
+
+void SoundEmitter_Destruct(void *self)
+{
+    for (Emitter **p = &emitters; *p; p = &(*p)->next) {
+        if (*p == self) {
+            *p = ((Emitter *)self)->next;
+            free(self);
+            return;
+        }
+    }
+}
+
+void SoundEmitter_Play_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterPlaying); }
+void SoundEmitter_Stop_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterStopped); }
+void SoundEmitter_Pause_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterPaused); }
+void SoundEmitter_Resume_private(void *self, float fadeTime) { (void)fadeTime; if (self) emitter_set_state(self, EmitterPlaying); }
+unsigned char SoundEmitter_IsPlaying(void *self) { return self && ((Emitter *)self)->state == EmitterPlaying; }
+unsigned char SoundEmitter_GetIsPaused(void *self) { return self && ((Emitter *)self)->state == EmitterPaused; }
+unsigned char SoundEmitter_IsValid_private(void *self) { return self != NULL; }
+void SoundEmitter_SetPosition(void *self, const float *position) { if (self && position) memcpy(((Emitter *)self)->position, position, 3 * sizeof(float)); }
+void SoundEmitter_SetVolume(void *self, float value, float fadeTime) { (void)fadeTime; if (self) ((Emitter *)self)->volume = value; }
+float SoundEmitter_GetVolume(void *self) { return self ? ((Emitter *)self)->volume : 0.0f; }
+void SoundEmitter_SetPitch(void *self, float pitch) { if (self) ((Emitter *)self)->pitch = pitch; }
+float SoundEmitter_GetPitch(void *self) { return self ? ((Emitter *)self)->pitch : 0.0f; }
+
+/* The sound manager: a listener, a reverb, packs, and a stack of group snapshots. */
+static float listenerPosition[3];
+static char snapshots[16][64];
+static int snapshotCount;
+
+unsigned char VoxManager_Init_private(void *userMusicStateChanged, int deviceLevel) { (void)userMusicStateChanged; (void)deviceLevel; return 1; }
+void VoxManager_LoadPack_private(const char *packName) { (void)packName; }
+void VoxManager_UnloadPack_private(const char *packName) { (void)packName; }
+void VoxManager_UpdateListener(const float *position, const float *front, const float *up)
+{
+    (void)front; (void)up;
+    if (position)
+        memcpy(listenerPosition, position, sizeof(listenerPosition));
+}
+unsigned char VoxManager_PlaySound_private(const char *label, const float *position, float refDistance, float maxDistance, const char *group, const char *debugStr)
+{
+    (void)position; (void)refDistance; (void)maxDistance; (void)group; (void)debugStr;
+    return label != NULL && label[0] != 0;
+}
+unsigned char VoxManager_ChangeReverbPreset(const char *preset, float fadeIn) { (void)fadeIn; return preset != NULL; }
+
+/* Stopping a group stops every emitter that plays in it. */
+void VoxManager_StopGroup_private(const char *groupName, float fadeoutTime)
+{
+    (void)fadeoutTime;
+    for (Emitter *e = emitters; e; e = e->next)
+        if (groupName && strcmp(e->group, groupName) == 0 && e->state != EmitterStopped)
+            emitter_set_state(e, EmitterStopped);
+}
+
+unsigned char VoxManager_PushGroupSnapshot(const char *name)
+{
+    if (!name || snapshotCount >= 16)
+        return 0;
+    strncpy(snapshots[snapshotCount], name, sizeof(snapshots[0]) - 1);
+    snapshots[snapshotCount][sizeof(snapshots[0]) - 1] = 0;
+    snapshotCount++;
+    return 1;
+}
+
+/* Only the snapshot on top of the stack can be popped. */
+unsigned char VoxManager_PopGroupSnapshot(const char *name)
+{
+    if (!name || snapshotCount == 0 || strcmp(snapshots[snapshotCount - 1], name) != 0)
+        return 0;
+    snapshotCount--;
+    return 1;
+}
+
+/* ---------------------------------------------------------------- physics */
+
+typedef void (*ContactCallback)(void *rigidBody, void *otherPhysicsObject, const float *contactPoint, float separatingVelocity, const float *contactPointNormal, int material);
+
+static ContactCallback contactCallback;
+
+#define MAX_SHAPES 8
+
+typedef struct Physics {
+    int layerBits[32];
+    int layerCount;
+} Physics;
+
+typedef struct PhysicsObject {
+    int isBody;
+    Physics *physics;
+    int layer;
+    int reportsContacts;
+    int hasSphere;
+    float center[3];
+    float radius;
+    struct PhysicsObject *shapes[MAX_SHAPES];
+    int shapeCount;
+    struct PhysicsObject *next;
+} PhysicsObject;
+
+static PhysicsObject *physicsObjects;
+
+void *PhysicsComponent_Construct(unsigned char useMultithreading) { (void)useMultithreading; return calloc(1, sizeof(Physics)); }
+void PhysicsComponent_Destruct(void *self) { free(self); }
+void PhysicsComponent_OnStart_private(void *self) { (void)self; }
+void PhysicsComponent_RegisterMaterial_private(void *self, int materialTypeId, void *colors) { (void)self; (void)materialTypeId; (void)colors; }
+void PhysicsComponent_UnregisterMaterial_private(void *self, int materialTypeId) { (void)self; (void)materialTypeId; }
+
+/* layerBitsPerLayer[n]: bit m set when layer n collides with layer m. */
+void PhysicsComponent_SetCollisionFilter_private(void *self, const int *layerBitsPerLayer, int layerCount)
+{
+    Physics *p = self;
+    if (!p)
+        return;
+    p->layerCount = layerCount < 32 ? layerCount : 32;
+    memset(p->layerBits, 0, sizeof(p->layerBits));
+    memcpy(p->layerBits, layerBitsPerLayer, p->layerCount * sizeof(int));
+}
+
+static PhysicsObject *physics_object_new(int isBody)
+{
+    PhysicsObject *o = calloc(1, sizeof(PhysicsObject));
+    o->isBody = isBody;
+    o->next = physicsObjects;
+    physicsObjects = o;
+    return o;
+}
+
+static void physics_object_free(void *self)
+{
+    for (PhysicsObject **p = &physicsObjects; *p; p = &(*p)->next) {
+        if (*p == self) {
+            *p = ((PhysicsObject *)self)->next;
+            break;
+        }
+    }
+    for (PhysicsObject *o = physicsObjects; o; o = o->next)
+        for (int i = 0; i < o->shapeCount; i++)
+            if (o->shapes[i] == self)
+                o->shapes[i--] = o->shapes[--o->shapeCount];
+    free(self);
+}
+
+void *RigidBodyComponent_Construct(void *gameObject) { (void)gameObject; return physics_object_new(1); }
+void RigidBodyComponent_Destruct(void *self) { physics_object_free(self); }
+void *ColliderComponent_Construct(void *gameObject) { (void)gameObject; return physics_object_new(0); }
+void ColliderComponent_Destruct(void *self) { physics_object_free(self); }
+void RigidBodyComponent_RegisterPhysicsContactDelegate(ContactCallback callback) { contactCallback = callback; }
+void RigidBodyComponent_RegisterForPhysicsContact(void *self, unsigned char mustRegister) { if (self) ((PhysicsObject *)self)->reportsContacts = mustRegister; }
+
+void RigidBodyComponent_CreateCompoundShape_private(void *self, void *const *colliders, int count)
+{
+    PhysicsObject *body = self;
+    if (!body)
+        return;
+    body->shapeCount = 0;
+    for (int i = 0; i < count && body->shapeCount < MAX_SHAPES; i++)
+        if (colliders[i])
+            body->shapes[body->shapeCount++] = colliders[i];
+}
+
+void PhysicsObjectComponent_SetPhysicComponent_private(void *self, void *physics) { if (self) ((PhysicsObject *)self)->physics = physics; }
+void PhysicsObjectComponent_SetCollisionFilterInfo_private(void *self, int layer, int systemGroup, int subSystemId, int subSystemDontCollideWith)
+{
+    (void)systemGroup; (void)subSystemId; (void)subSystemDontCollideWith;
+    if (self)
+        ((PhysicsObject *)self)->layer = layer;
+}
+unsigned char PhysicsObjectComponent_HasRigidBody_private(void *self) { return self && ((PhysicsObject *)self)->isBody; }
+
+void ColliderComponent_CreateSphereShape_private(void *self, const float *center, float radius, int collisionFlags)
+{
+    (void)collisionFlags;
+    PhysicsObject *o = self;
+    if (!o)
+        return;
+    memcpy(o->center, center, sizeof(o->center));
+    o->radius = radius;
+    o->hasSphere = 1;
+}
+void ColliderComponent_DestroyShape_private(void *self) { if (self) ((PhysicsObject *)self)->hasSphere = 0; }
+
+/* Whether two bodies touch: one sphere of each overlaps; point is set between their centres. */
+static int bodies_touch(const PhysicsObject *a, const PhysicsObject *b, float point[3])
+{
+    for (int i = 0; i < a->shapeCount; i++) {
+        for (int j = 0; j < b->shapeCount; j++) {
+            const PhysicsObject *sa = a->shapes[i], *sb = b->shapes[j];
+            if (!sa->hasSphere || !sb->hasSphere)
+                continue;
+            float d[3], length = 0.0f;
+            for (int k = 0; k < 3; k++) {
+                d[k] = sb->center[k] - sa->center[k];
+                length += d[k] * d[k];
+            }
+            if (sqrtf(length) < sa->radius + sb->radius) {
+                for (int k = 0; k < 3; k++)
+                    point[k] = (sa->center[k] + sb->center[k]) * 0.5f;
+                return 1;
+            }
+        }
+    }
+    return 0;
+}
+
+/* A step reports, to each body that asked for contacts, the bodies it touches on a layer its own
+ * layer collides with. */
+void PhysicsComponent_UpdateStep_private(void *self, float dt)
+{
+    (void)dt;
+    Physics *p = self;
+    if (!p || !contactCallback)
+        return;
+    for (PhysicsObject *a = physicsObjects; a; a = a->next) {
+        if (!a->isBody || a->physics != p || !a->reportsContacts)
+            continue;
+        for (PhysicsObject *b = physicsObjects; b; b = b->next) {
+            if (b == a || !b->isBody || b->physics != p)
+                continue;
+            if (a->layer < 0 || a->layer >= 32 || b->layer < 0 || b->layer >= 32 || !(p->layerBits[a->layer] & (1 << b->layer)))
+                continue;
+            float point[3], normal[3] = { 0.0f, 1.0f, 0.0f };
+            if (bodies_touch(a, b, point))
+                contactCallback(a, b, point, 0.0f, normal, 0);
+        }
+    }
+}
