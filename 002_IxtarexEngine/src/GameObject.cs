@@ -1132,14 +1132,20 @@ namespace Ixtarex.Engine {
 		[Category("010.Transforms"), Description("Object local translation, relative to it's parent.")]
 		public Vector3 LocalPosition {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LocalPosition_private; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				LocalPosition_private = value;
 			}
 		}
 
 		[Category("010.Transforms"), Description("Object local rotation quaternion, relative to it's parent.")]
 		public Quaternion LocalRotation {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LocalRotation_private; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				LocalRotation_private = value;
 			}
 		}
 
@@ -1153,7 +1159,10 @@ namespace Ixtarex.Engine {
 		[Category("010.Transforms"), Description("Object local scale, relative to it's parent.")]
 		public Vector3 LocalScale {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LocalScale_private; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				LocalScale_private = value;
 			}
 		}
 
@@ -1165,15 +1174,10 @@ namespace Ixtarex.Engine {
 		[TemplateIgnore, TemplatePropertyDependency("LocalPosition")]
 		public Vector3 WorldPosition {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get {
-				Vector3 position;
-				unsafe {
-					GameObject_GetWorldPosition_private(self, (IntPtr)(&position));
-				}
-				return position;
-			}
+			get { return WorldPosition_private; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				WorldPosition_private = value;
 			}
 		}
 
@@ -1185,7 +1189,10 @@ namespace Ixtarex.Engine {
 		[TemplateIgnore, TemplatePropertyDependency("LocalRotation")]
 		public Quaternion WorldRotation {
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return WorldRotation_private; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				WorldRotation_private = value;
 			}
 		}
 
@@ -1418,27 +1425,55 @@ namespace Ixtarex.Engine {
 		protected void WorldToObject_private(IntPtr vectors, int count) {
 		}
 
-		protected Vector3 LocalPosition_private {
+		protected unsafe Vector3 LocalPosition_private {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 value;
+				GameObject_GetLocalPosition_private(self, (IntPtr)(&value));
+				return value;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				GameObject_SetLocalPosition_private(self, (IntPtr)(&value));
 			}
 		}
 
-		protected Vector3 WorldPosition_private {
+		protected unsafe Vector3 WorldPosition_private {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 value;
+				GameObject_GetWorldPosition_private(self, (IntPtr)(&value));
+				return value;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				GameObject_SetWorldPosition_private(self, (IntPtr)(&value));
 			}
 		}
 
-		protected Vector3 LocalScale_private {
+		protected unsafe Vector3 LocalScale_private {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 value;
+				GameObject_GetLocalScale_private(self, (IntPtr)(&value));
+				return value;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				GameObject_SetLocalScale_private(self, (IntPtr)(&value));
 			}
 		}
 
-		protected Vector3 WorldScale_private {
+		protected unsafe Vector3 WorldScale_private {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 value;
+				GameObject_GetWorldScale_private(self, (IntPtr)(&value));
+				return value;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				GameObject_SetWorldScale_private(self, (IntPtr)(&value));
 			}
 		}
 
@@ -1453,9 +1488,16 @@ namespace Ixtarex.Engine {
 			get;
 		}
 
-		protected Quaternion WorldRotation_private {
+		protected unsafe Quaternion WorldRotation_private {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Quaternion value;
+				GameObject_GetWorldRotation_private(self, (IntPtr)(&value));
+				return value;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				GameObject_SetWorldRotation_private(self, (IntPtr)(&value));
 			}
 		}
 
@@ -1464,9 +1506,16 @@ namespace Ixtarex.Engine {
 			get;
 		}
 
-		protected Quaternion LocalRotation_private {
+		protected unsafe Quaternion LocalRotation_private {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Quaternion value;
+				GameObject_GetLocalRotation_private(self, (IntPtr)(&value));
+				return value;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
+				GameObject_SetLocalRotation_private(self, (IntPtr)(&value));
 			}
 		}
 

@@ -7,9 +7,9 @@ namespace Ixtarex.Engine
 		public bool Keep { get; private set; }
 
 		/// <summary>
-		/// Keep is set only here, so it stays fixed after construction.
+		/// Keep is set only here, so it stays fixed after construction; [KeepInHeadlessMode] keeps.
 		/// </summary>
-		public KeepInHeadlessModeAttribute(bool keep)
+		public KeepInHeadlessModeAttribute(bool keep = true)
 		{
 			Keep = keep;
 		}

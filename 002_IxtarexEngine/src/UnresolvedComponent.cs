@@ -37,5 +37,21 @@ namespace Ixtarex.Engine
                 return (this.ComponentType != null && this.Owner.Valid && this.Id != 0);
             }
         }
+    
+        /// <summary>
+        /// The component referred to: the first of its type on the resolved owner, when the owner
+        /// is still in the world the reference was made in; null otherwise, or when the type is
+        /// unknown.
+        /// </summary>
+        public Component Resolve()
+        {
+            if (!this.Valid)
+                return null;
+            GameObject owner = this.Owner.Resolve();
+            if (owner == null || owner.World == null || owner.World.Id != this.Id)
+                return null;
+            Type type = this.ComponentType;
+            return owner.FindComponent(component => type.IsInstanceOfType(component));
+        }
     }
 }

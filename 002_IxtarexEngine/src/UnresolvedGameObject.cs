@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace Ixtarex.Engine
 {
@@ -75,6 +76,31 @@ namespace Ixtarex.Engine
                 // (world, id) can resolve but is not Valid.
                 return (this.World != null && !String.IsNullOrEmpty(this.Path));
             }
+        }
+    
+        /// <summary>
+        /// The object referred to: the one it was made from while that one is alive in the world,
+        /// else the object at the path (from the world's root), else the object of the id; null
+        /// when none is found.
+        /// </summary>
+        public GameObject Resolve()
+        {
+            if (!this.CanResolve)
+                return null;
+            if (this.GameObject != null && !this.GameObject.Destroyed && this.GameObject.World == this.World)
+                return this.GameObject;
+
+            GameObject root = this.World.Root;
+            if (!String.IsNullOrEmpty(this.Path))
+            {
+                if (this.Path == root.Name)
+                    return root;
+                if (this.Path.StartsWith(root.Name + seps[0]))
+                    return root.Find(this.Path.Substring(root.Name.Length + 1));
+                return null;
+            }
+            int id = this.id;
+            return root.AllChildren.FirstOrDefault(child => child.Id == id);
         }
     }
 }

@@ -189,13 +189,66 @@ void World_FlushAnimationCallbacks_private(void *self) {}
 
 /* ---- game objects ---- */
 
-typedef struct { void *world, *parent; char *name; uint8_t enabled; } GameObject;
+/* A scene node: its transform relative to its parent (position, rotation quaternion x y z w, scale);
+ * the world transform is its parent's world transform applied to it. */
+typedef struct { float x, y, z; } Vector3;
+typedef struct { float x, y, z, w; } Quaternion;
+typedef struct GameObject {
+    void *world;
+    struct GameObject *parent;
+    char *name;
+    uint8_t enabled;
+    Vector3 position, scale;
+    Quaternion rotation;
+} GameObject;
+
+static Vector3 cross(Vector3 a, Vector3 b) { return (Vector3){ a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x }; }
+
+static Vector3 rotate(Quaternion q, Vector3 v)
+{
+    Vector3 u = { q.x, q.y, q.z };
+    Vector3 t = cross(u, v);
+    t = (Vector3){ 2 * t.x, 2 * t.y, 2 * t.z };
+    Vector3 c = cross(u, t);
+    return (Vector3){ v.x + q.w * t.x + c.x, v.y + q.w * t.y + c.y, v.z + q.w * t.z + c.z };
+}
+
+static Quaternion multiply(Quaternion a, Quaternion b)
+{
+    return (Quaternion){
+        a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+        a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
+        a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w,
+        a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z };
+}
+
+static Quaternion conjugate(Quaternion q) { return (Quaternion){ -q.x, -q.y, -q.z, q.w }; }
+
+static void world_transform(GameObject *object, Vector3 *position, Quaternion *rotation, Vector3 *scale)
+{
+    if (!object->parent) {
+        *position = object->position;
+        *rotation = object->rotation;
+        *scale = object->scale;
+        return;
+    }
+    Vector3 p, s;
+    Quaternion r;
+    world_transform(object->parent, &p, &r, &s);
+    Vector3 scaled = { s.x * object->position.x, s.y * object->position.y, s.z * object->position.z };
+    Vector3 moved = rotate(r, scaled);
+    *position = (Vector3){ p.x + moved.x, p.y + moved.y, p.z + moved.z };
+    *rotation = multiply(r, object->rotation);
+    *scale = (Vector3){ s.x * object->scale.x, s.y * object->scale.y, s.z * object->scale.z };
+}
 
 void *GameObject_Construct(void)
 {
     GameObject *object = calloc(1, sizeof(GameObject));
     object->name = copy("");
     object->enabled = 1;
+    object->scale = (Vector3){ 1, 1, 1 };
+    object->rotation = (Quaternion){ 0, 0, 0, 1 };
     return object;
 }
 
@@ -210,6 +263,74 @@ void GameObject_OnNameChanged_private(void *self, const char *name) { replace(&(
 void GameObject_OnParentChanged_private(void *self, void *parent) { ((GameObject *)self)->parent = parent; }
 void GameObject_SetEnabled_private(void *self, uint8_t value) { ((GameObject *)self)->enabled = value; }
 uint8_t GameObject_IsEnabled_private(void *self) { return ((GameObject *)self)->enabled; }
+
+void GameObject_SetLocalPosition_private(void *self, const Vector3 *value) { ((GameObject *)self)->position = *value; }
+void GameObject_GetLocalPosition_private(void *self, Vector3 *ret) { *ret = ((GameObject *)self)->position; }
+void GameObject_SetLocalRotation_private(void *self, const Quaternion *value) { ((GameObject *)self)->rotation = *value; }
+void GameObject_GetLocalRotation_private(void *self, Quaternion *ret) { *ret = ((GameObject *)self)->rotation; }
+void GameObject_SetLocalScale_private(void *self, const Vector3 *value) { ((GameObject *)self)->scale = *value; }
+void GameObject_GetLocalScale_private(void *self, Vector3 *ret) { *ret = ((GameObject *)self)->scale; }
+
+void GameObject_GetWorldPosition_private(void *self, Vector3 *ret)
+{
+    Vector3 scale;
+    Quaternion rotation;
+    world_transform(self, ret, &rotation, &scale);
+}
+
+void GameObject_GetWorldRotation_private(void *self, Quaternion *ret)
+{
+    Vector3 position, scale;
+    world_transform(self, &position, ret, &scale);
+}
+
+void GameObject_GetWorldScale_private(void *self, Vector3 *ret)
+{
+    Vector3 position;
+    Quaternion rotation;
+    world_transform(self, &position, &rotation, ret);
+}
+
+/* Setting a world value sets the local one that gives it under the parent's world transform. */
+void GameObject_SetWorldPosition_private(void *self, const Vector3 *value)
+{
+    GameObject *object = self;
+    if (!object->parent) {
+        object->position = *value;
+        return;
+    }
+    Vector3 p, s;
+    Quaternion r;
+    world_transform(object->parent, &p, &r, &s);
+    Vector3 local = rotate(conjugate(r), (Vector3){ value->x - p.x, value->y - p.y, value->z - p.z });
+    object->position = (Vector3){ local.x / s.x, local.y / s.y, local.z / s.z };
+}
+
+void GameObject_SetWorldRotation_private(void *self, const Quaternion *value)
+{
+    GameObject *object = self;
+    if (!object->parent) {
+        object->rotation = *value;
+        return;
+    }
+    Vector3 p, s;
+    Quaternion r;
+    world_transform(object->parent, &p, &r, &s);
+    object->rotation = multiply(conjugate(r), *value);
+}
+
+void GameObject_SetWorldScale_private(void *self, const Vector3 *value)
+{
+    GameObject *object = self;
+    if (!object->parent) {
+        object->scale = *value;
+        return;
+    }
+    Vector3 p, s;
+    Quaternion r;
+    world_transform(object->parent, &p, &r, &s);
+    object->scale = (Vector3){ value->x / s.x, value->y / s.y, value->z / s.z };
+}
 
 /* ---- game definition ---- */
 

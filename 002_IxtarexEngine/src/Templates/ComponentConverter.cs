@@ -10,6 +10,21 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// A template naming a component type that exists nowhere gives no component (the
+        /// activator has told its error handler): the object is made without it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override object Create(TNode node, System.Type type, TemplateContext context)
+        {
+            if (type.IsAbstract)
+            {
+                Log.Warning("No component type " + node.DeclaredType + " in " + node.SourceName + "; left out");
+                return null;
+            }
+            return base.Create(node, type, context);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void BindInstance(object instance, TNode sourceNode, TemplateContext context)
         {
