@@ -4,9 +4,6 @@ using System.Linq;
 
 namespace Ixtarex.Engine
 {
-    using static Diagnostics.Log;
-    using static NativeUtils;
-
     using ContextKey = IntPtr;
 
     /// <summary>
@@ -232,27 +229,24 @@ namespace Ixtarex.Engine
             Material blurVMaterial = this.blurVMaterial;
 
             // bright pass
-            brightPassMaterial.OverrideTextureParameter("kInputTexture0", source.AttachedTexture);
-            brightPassMaterial.SetParameterById(Shader.ParameterName.RGB, new Vector3(1.0f, 0.0f, 0.0f), 2);
+            brightPassMaterial.SetParameter("kInputTexture0", source.AttachedTexture);
+            brightPassMaterial.SetParameter("RGB", new Vector3(1.0f, 0.0f, 0.0f));
 
-            renderInfo.PushRenderTargetAndViewport(brightPassTarget);
-            renderInfo.Clear(RenderCanvas.ClearFlagColor);
-
-            RenderCanvas.Instance.DrawWithMaterial(brightPassMaterial, "Filter", RenderCanvas.FilterMesh.Quad("bloomFilter"));
-
-            renderInfo.PopRenderTargetAndViewport();
+            renderInfo.GraphicsDevice.PushRenderTarget(brightPassTarget);
+            renderInfo.GraphicsDevice.PostProcess(source, brightPassMaterial, 0);
+            renderInfo.GraphicsDevice.PopRenderTarget();
 
             // Reset to 1 each frame because the loop below changes it for the deeper levels.
-            downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", 1.0f, 0);
+            downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", 1.0f);
 
             if (blurCount > 0)
             {
                 // downscale bright pass
-                downscaleMaterial.OverrideTextureParameter("kInputTexture0", brightPassTarget.AttachedTexture);
+                downscaleMaterial.SetParameter("kInputTexture0", brightPassTarget.AttachedTexture);
 
-                renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[0]);
-                RenderCanvas.Instance.DrawWithMaterial(downscaleMaterial, "Downscale2x", RenderCanvas.FilterMesh.Quad("downscaleby2bloom"));
-                renderInfo.PopRenderTargetAndViewport();
+                renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[0]);
+                renderInfo.GraphicsDevice.PostProcess(brightPassTarget, downscaleMaterial, 0);
+                renderInfo.GraphicsDevice.PopRenderTarget();
 
                 for (int i = 0; i < blurCount; i++)
                 {
@@ -263,16 +257,16 @@ namespace Ixtarex.Engine
                     if (i >= 1)
                     {
                         // downscale blur targets
-                        downscaleMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets0[i - 1].AttachedTexture);
+                        downscaleMaterial.SetParameter("kInputTexture0", bloomBlurTargets0[i - 1].AttachedTexture);
 
-                        renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[i]);
-                        RenderCanvas.Instance.DrawWithMaterial(downscaleMaterial, "Downscale2x", RenderCanvas.FilterMesh.Quad("downscaleby2bloom"));
-                        renderInfo.PopRenderTargetAndViewport();
+                        renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
+                        renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets0[i - 1], downscaleMaterial, 0);
+                        renderInfo.GraphicsDevice.PopRenderTarget();
 
                         // 2^(f+1)/2^f, so 2 for f from 0 to 30 and 1 once the factor is capped at
                         // 31. It is set after this level's downscale, so it applies from the next
                         // level on.
-                        downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", (_SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor)), 0);
+                        downscaleMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", (_SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor)));
                     }
 
                     // Rebuilt for every level from the current sigma and sigmaScale, so changes to
@@ -284,26 +278,26 @@ namespace Ixtarex.Engine
                     ApplyKernelParameters(blurVMaterial, weightsKernel2);
 
                     // blur
-                    blurHMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets1[i].AttachedTexture);
+                    blurHMaterial.SetParameter("kInputTexture0", bloomBlurTargets1[i].AttachedTexture);
 
-                    renderInfo.PushRenderTargetAndViewport(bloomBlurTargets0[i]);
-                    RenderCanvas.Instance.DrawWithMaterial(blurHMaterial, "Blur5", RenderCanvas.FilterMesh.Quad("bloomblurH" + (i + 1).ToString()));
-                    renderInfo.PopRenderTargetAndViewport();
+                    renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets0[i]);
+                    renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[i], blurHMaterial, 0);
+                    renderInfo.GraphicsDevice.PopRenderTarget();
 
-                    blurVMaterial.OverrideTextureParameter("kInputTexture0", bloomBlurTargets0[i].AttachedTexture);
-                    blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor), 0);
+                    blurVMaterial.SetParameter("kInputTexture0", bloomBlurTargets0[i].AttachedTexture);
+                    blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(currentDownscaleFactor + 1) / _SRC_TEXCOORD_FACTOR(currentDownscaleFactor));
 
-                    renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[i]);
-                    RenderCanvas.Instance.DrawWithMaterial(blurVMaterial, "Blur15", RenderCanvas.FilterMesh.Quad("bloomblurV" + (i + 1).ToString()));
-                    renderInfo.PopRenderTargetAndViewport();
+                    renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[i]);
+                    renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets0[i], blurVMaterial, 0);
+                    renderInfo.GraphicsDevice.PopRenderTarget();
                 }
             }
             else
             {
                 // blur bright pass directly
-                blurHMaterial.OverrideTextureParameter("kInputTexture0", brightPassTarget.AttachedTexture);
+                blurHMaterial.SetParameter("kInputTexture0", brightPassTarget.AttachedTexture);
                 // Factor 2^1 = 2 for the single direct blur.
-                blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(1), 0);
+                blurVMaterial.SetParameter("_SRC_TEXCOORD_FACTOR", _SRC_TEXCOORD_FACTOR(1));
             }
 
             Bloom.LinearGaussianKernel weightsKernelh = new Bloom.LinearGaussianKernel(5, sigma);
@@ -315,14 +309,14 @@ namespace Ixtarex.Engine
             ApplyKernelParameters(blurVMaterial, weightsKernelv);
 
             // push new render target
-            renderInfo.PushRenderTargetAndViewport(bloomBlurTargets1[0]);
+            renderInfo.GraphicsDevice.PushRenderTarget(bloomBlurTargets1[0]);
 
             // blur
-            RenderCanvas.Instance.DrawWithMaterial(blurHMaterial, "Blur5", RenderCanvas.FilterMesh.Quad("bloomblurH0"));
-            RenderCanvas.Instance.DrawWithMaterial(blurVMaterial, "Blur15", RenderCanvas.FilterMesh.Quad("bloomblurV0"));
+            renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[0], blurHMaterial, 0);
+            renderInfo.GraphicsDevice.PostProcess(bloomBlurTargets1[0], blurVMaterial, 0);
 
             // restore the render target
-            renderInfo.PopRenderTargetAndViewport();
+            renderInfo.GraphicsDevice.PopRenderTarget();
         }
 
         /// <summary>
@@ -351,12 +345,12 @@ namespace Ixtarex.Engine
 
                     for(int lw = 0; lw < newKernel.Weights.Count; lw ++)
                     {
-                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f), 0);
+                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f));
                     }
 
                     for (int lo = 0; lo < newKernel.Offsets.Count; lo++)
                     {
-                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f), 0);
+                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f));
                     }
                 }
             }
@@ -373,12 +367,12 @@ namespace Ixtarex.Engine
 
                     for (int lw = 0; lw < newKernel.Weights.Count; lw++)
                     {
-                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f), 0);
+                        material.SetParameter(WeightParamStr[lw], new Vector3(newKernel.Weights[lw], 0.0f, 0.0f));
                     }
 
                     for (int lo = 0; lo < newKernel.Offsets.Count; lo++)
                     {
-                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f), 0);
+                        material.SetParameter(OffsetParamStr[lo], new Vector3(newKernel.Offsets[lo], 0.0f, 0.0f));
                     }
                 }
             }
@@ -386,16 +380,17 @@ namespace Ixtarex.Engine
             {
                 // An unknown sampling mode is logged, and the kernel's own sample count is still
                 // sent.
-                Ixtarex.Diagnostics.Log.Write("The bloom sampling is not valid!");
+                Log.Warning("The bloom sampling is not valid!");
             }
 
             // set number of samples
-            material.SetParameterById(Shader.ParameterName.SAMPLE_COUNT, new Vector3((float)sampleCount, 0.0f, 0.0f), 2);
+            material.SetParameter("SAMPLE_COUNT", new Vector3((float)sampleCount, 0.0f, 0.0f));
         }
 
         void UpdateRenderTargets(RenderTarget source, RenderInfo renderInfo)
         {
-            ContextKey engineContextKey = RenderSystemGetActiveContext();
+            // The render context is the view being drawn.
+            ContextKey engineContextKey = renderInfo.ViewId;
             if (!previousSourceWidth.ContainsKey(engineContextKey))
             {
                 previousSourceWidth[engineContextKey] = int.MinValue;
@@ -407,7 +402,7 @@ namespace Ixtarex.Engine
             int finalDownscaleFactor = 0;
 
             // check if the required textures are still unbound (used in the BloomUILayer)
-            if (source.AttachedTexture.NativeContext == IntPtr.Zero)
+            if (source.AttachedTexture.Handle == IntPtr.Zero)
             {
                 // Returns before any target is created or resized; the stored size is left
                 // unchanged, so a resize is still detected on a later frame.
@@ -538,29 +533,29 @@ namespace Ixtarex.Engine
                 if (!integralScale)
                 {
                     // integralScale only flips the sign of the vertical bias around
-                    // nativeTexCoordConvention; the horizontal bias is the same in both branches.
-                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3((0.5f) / screenWidth, (-nativeTexCoordConvention + 0.5f) / screenHeight, 0.0f), 0);
+                    // RenderInfo.TexCoordConvention; the horizontal bias is the same in both branches.
+                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3((0.5f) / screenWidth, (-RenderInfo.TexCoordConvention + 0.5f) / screenHeight, 0.0f));
                 }
                 else
                 {
-                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3(0.5f / screenWidth, (nativeTexCoordConvention - 0.5f) / screenHeight, 0.0f), 0);
+                    material.SetParameter("_SRC_TEXCOORD_BIAS", new Vector3(0.5f / screenWidth, (RenderInfo.TexCoordConvention - 0.5f) / screenHeight, 0.0f));
                 }
 
-                material.SetParameter("_DST_NDC_FACTOR", new Vector3(2.0f / renderTargetWidth, (-nativeTexCoordConvention) * 2.0f / renderTargetHeight, 0.0f), 0);
-                material.SetParameter("_DST_NDC_BIAS", new Vector3(-(1.0f) + 0.0f / renderTargetWidth, (-nativeTexCoordConvention) * (-1.0f) + 0.0f / renderTargetHeight, 0.0f), 0);
+                material.SetParameter("_DST_NDC_FACTOR", new Vector3(2.0f / renderTargetWidth, (-RenderInfo.TexCoordConvention) * 2.0f / renderTargetHeight, 0.0f));
+                material.SetParameter("_DST_NDC_BIAS", new Vector3(-(1.0f) + 0.0f / renderTargetWidth, (-RenderInfo.TexCoordConvention) * (-1.0f) + 0.0f / renderTargetHeight, 0.0f));
             }
         }
 
         void ReleaseMaterials()
         {
             if (brightPassMaterial != null)
-                brightPassMaterial.Release();
+                brightPassMaterial.Dispose();
             if (downscaleMaterial != null)
-                downscaleMaterial.Release();
+                downscaleMaterial.Dispose();
             if (blurHMaterial != null)
-                blurHMaterial.Release();
+                blurHMaterial.Dispose();
             if (blurVMaterial != null)
-                blurVMaterial.Release();
+                blurVMaterial.Dispose();
 
             brightPassMaterial = null;
             downscaleMaterial = null;
@@ -571,7 +566,7 @@ namespace Ixtarex.Engine
         void ReleaseTargets()
         {
             if (brightPassTarget != null)
-                brightPassTarget.Release();
+                brightPassTarget.Dispose();
             brightPassTarget = null;
 
             // Both lists are filled and cleared together, so the count of bloomBlurTargets0 also
@@ -579,9 +574,9 @@ namespace Ixtarex.Engine
             for (int i = 0; i < bloomBlurTargets0.Count; i++)
             {
                 if (bloomBlurTargets0[i] != null)
-                    bloomBlurTargets0[i].Release();
+                    bloomBlurTargets0[i].Dispose();
                 if (bloomBlurTargets1[i] != null)
-                    bloomBlurTargets1[i].Release();
+                    bloomBlurTargets1[i].Dispose();
             }
             bloomBlurTargets0.Clear();
             bloomBlurTargets1.Clear();
@@ -591,6 +586,17 @@ namespace Ixtarex.Engine
         {
             ReleaseMaterials();
             ReleaseTargets();
+        }
+
+        /// <summary>
+        /// Runs the bloom of one frame from the source, with at most blurCount blur levels, once
+        /// its materials are there.
+        /// </summary>
+        public void PrepareBloom(RenderTarget source, RenderInfo renderInfo, int blurCount)
+        {
+            MaxBlurCount = blurCount;
+            if (ValidMaterials)
+                Update(source, renderInfo);
         }
 
         // DATA ACCESSORS
@@ -603,7 +609,7 @@ namespace Ixtarex.Engine
                 // The value is stored even without a material; this setter pushes it to the shader
                 // only when the material exists.
                 if (brightPassMaterial != null)
-                    brightPassMaterial.SetParameterById(Shader.ParameterName.INTENSITY, new Vector3(intensityShader, 0.0f, 0.0f), 2);
+                    brightPassMaterial.SetParameter("INTENSITY", new Vector3(intensityShader, 0.0f, 0.0f));
             }
         }
 
@@ -613,7 +619,7 @@ namespace Ixtarex.Engine
             {
                 thresholdValue = value;
                 if (brightPassMaterial != null)
-                    brightPassMaterial.SetParameter("thresholdValue", new Vector3(thresholdValue, 0.0f, 0.0f), 0);
+                    brightPassMaterial.SetParameter("thresholdValue", new Vector3(thresholdValue, 0.0f, 0.0f));
             }
         }
 
@@ -623,7 +629,7 @@ namespace Ixtarex.Engine
             {
                 clampValue = value;
                 if (brightPassMaterial != null)
-                    brightPassMaterial.SetParameter("clampValue", new Vector3(clampValue, 0.0f, 0.0f), 0);
+                    brightPassMaterial.SetParameter("clampValue", new Vector3(clampValue, 0.0f, 0.0f));
             }
         }
 
@@ -671,7 +677,7 @@ namespace Ixtarex.Engine
         {
             // 2 raised to the factor clamped to 0..31 and truncated: 3.7 gives 8, -2 gives 1, 40
             // gives 2^31. The long shift keeps 2^31 from overflowing int.
-            return (float)(1L << (int)Math.Max(Math.Min(factor, 31.0f), 0.0f));
+            return (float)(1L << (int)System.Math.Max(System.Math.Min(factor, 31.0f), 0.0f));
         }
     }
 }

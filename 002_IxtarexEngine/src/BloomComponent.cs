@@ -82,10 +82,11 @@ namespace Ixtarex.Engine
 
 			// Cameras are told apart by their native handle; the first call for a camera creates
 			// its Bloom, and later calls reuse it.
-			if (!blooms.TryGetValue(renderInfo.Camera.CameraInfo.Camera, out bloom))
+			IntPtr camera = ((INativeReference)renderInfo.Camera).Self;
+			if (!blooms.TryGetValue(camera, out bloom))
 			{
 				bloom = new Bloom();
-				blooms[renderInfo.Camera.CameraInfo.Camera] = bloom;
+				blooms[camera] = bloom;
 			}
 
 			bloom.PrepareBloom(source, renderInfo, blurCount);

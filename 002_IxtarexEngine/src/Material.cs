@@ -168,6 +168,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The number of uniforms the shaders of the current technique take.
+        /// </summary>
+        public int PixelShaderUniformCount
+        {
+            get { return Material_GetTechniqueParameterCount_private(Handle, Material_GetCurrentTechnique_private(Handle)); }
+        }
+
+        /// <summary>
         /// The technique a material is drawn with until another is chosen.
         /// </summary>
         public const string DefaultTechnique = "Default";

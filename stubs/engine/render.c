@@ -593,3 +593,7 @@ int32_t GraphicsDevice_GetDrawPass(int32_t index) { return index >= 0 && index <
 /* The game's one view. */
 static int main_view;
 void *Platform_GetMainViewHandle(void) { return &main_view; }
+
+/* The null renderer samples texels at their centres with coordinates going down. */
+uint8_t RenderInfo_RequiresUVCorrection(void) { return 0; }
+float RenderInfo_GetTexCoordConvention(void) { return 1; }
