@@ -11,6 +11,15 @@ namespace Ixtarex.Engine
     public static class IMaterialProviderExtension
     {
         /// <summary>
+        /// The materials of every provider, one after another.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Material> MaterialProviderEnumerator(this IEnumerable<IMaterialProvider> providers)
+        {
+            return System.Linq.Enumerable.SelectMany(providers, p => p.Materials);
+        }
+
+        /// <summary>
         /// The provider's materials that match the predicate.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -584,6 +584,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// True once the texture is disposed.
+        /// </summary>
+        public bool Disposed
+        {
+            get => disposed;
+        }
+
+        /// <summary>
         /// SourceFileName
         /// </summary>
         public string SourceFileName

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Ixtarex.Util;
 
@@ -39,24 +41,7 @@ namespace Ixtarex.Engine
             set
             {
                 textureFileName = value;
-                // Only in the editor are material providers collected and parameters refreshed
-                // when the parent's data changes; elsewhere only the textures load.
-                if (Editor.Mode)
-                {
-                    materialProviders = parent.GetComponentsInDescendants<IMaterialProvider>();
-                    LoadTextures(textureFileName);
-                    UpdateParameters();
-
-                    parent.DataChanged += (data) =>
-                    {
-                        LoadTextures(textureFileName);
-                        UpdateParameters();
-                    };
-                }
-                else
-                {
-                    LoadTextures(textureFileName);
-                }
+                LoadTextures(textureFileName);
             }
         }
 
@@ -64,16 +49,24 @@ namespace Ixtarex.Engine
         /// One frame's time as a fraction of the loop length, e.g. a 1/60 s frame and a 2 s length
         /// give 1/120.
         /// </summary>
-        public Time Length { set { frameFactor = Time.frame / value; } }
+        public Time Length { set { frameFactor = FrameTime / value; } }
+
+        /// <summary>
+        /// The time of one frame of the world (zero before the component is in one).
+        /// </summary>
+        private Time FrameTime
+        {
+            get { return World != null ? World.DeltaTime : Time.Zero; }
+        }
 
         public override void OnEditorUpdate()
         {
-            Update(Time.frame / 3);
+            Update(FrameTime / 3);
         }
 
         public override void OnUpdate()
         {
-            Update(Time.frame);
+            Update(FrameTime);
         }
 
         protected override void OnDestroy()
@@ -145,11 +138,7 @@ namespace Ixtarex.Engine
 
         private void UpdateTexture()
         {
-            // Material parameters are always set through ExecuteInMainThread.
-            Game.parent.parent.ExecuteInMainThread(() =>
-            {
-                UpdateParameters();
-            });
+            UpdateParameters();
         }
 
         private void LoadTextures(string pattern)
@@ -163,20 +152,28 @@ namespace Ixtarex.Engine
                         texture.Dispose();
                 }
             }
-            textures = LoadTextures(pattern, false);
-            if (textures != null)
-            {
-                foreach (var texture in textures)
-                {
-                    if (texture != null)
-                    {
-                        // sRGB applies only at load; changing it later takes effect on the next
-                        // load.
-                        if (setSRGB)
-                            texture.SRGB = true;
-                    }
-                }
-            }
+            // sRGB applies only at load; changing it later takes effect on the next load.
+            textures = LoadTextures(pattern, setSRGB);
+        }
+
+        /// <summary>
+        /// The textures of the data folders whose files match the pattern ("folder/*.tga"), in the
+        /// order of their names' numbers (textureN.tga); null when no folder has any.
+        /// </summary>
+        private static List<Texture> LoadTextures(string pattern, bool sRGB)
+        {
+            string folder = System.IO.Path.GetDirectoryName(pattern) ?? "";
+            var files = GameApplication.Instance.DataPaths
+                .Select(dataPath => System.IO.Path.Combine(dataPath, folder))
+                .Where(Directory.Exists)
+                .SelectMany(path => Directory.GetFiles(path, System.IO.Path.GetFileName(pattern)))
+                .Select(System.IO.Path.GetFileName)
+                .OrderBy(file => regex.IsMatch(file) ? int.Parse(regex.Match(file).Groups[1].Value) : int.MaxValue)
+                .ToList();
+            if (files.Count == 0)
+                return null;
+
+            return files.Select(file => Texture.Load(System.IO.Path.Combine(folder, file), sRGB ? Texture.CreateOptions.SRGB : Texture.CreateOptions.Default)).ToList();
         }
     }
 }
