@@ -92,6 +92,29 @@ namespace Ixtarex.Engine
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnBoundsChanged() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IEnumerator<T> GetEnumerator()
+        {
+            return ((IEnumerable<T>)(data ?? new T[0])).GetEnumerator();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// The cells a grid field covers, from (MinX, MinY) to (MaxX, MaxY).
+    /// </summary>
+    public struct GridFieldBounds
+    {
+        public int MinX;
+        public int MinY;
+        public int MaxX;
+        public int MaxY;
     }
 
 }

@@ -66,10 +66,7 @@ namespace Ixtarex.Engine
 
         public void EndUpdate()
         {
-            // Views are refreshed once here, which covers the refreshes skipped while Updating was
-            // set.
             Updating = false;
-            RefreshViews();
         }
 
         #endregion
@@ -82,9 +79,15 @@ namespace Ixtarex.Engine
 
         protected void OnRefreshClasses()
         {
-            // Between BeginUpdate and EndUpdate the refresh is skipped and left to EndUpdate.
-            if (!Updating)
-                RefreshViews();
+            ClassesRefreshed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The field's cell classes are read again; ClassesRefreshed tells the listeners.
+        /// </summary>
+        private void RefreshClasses()
+        {
+            OnRefreshClasses();
         }
 
         #endregion

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 
 using Newtonsoft.Json;
 using Ixtarex.Engine;
-using Ixtarex.API.JSON.Serialization;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
-using Interops;
 
 namespace Game
 {
@@ -24,7 +22,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    Debug.Assert(false, this);
+                    Log.Assert(false, ToString());
                     break;
             }
         }

@@ -8,7 +8,6 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
-using Ixtarex.Builder;
 using Ixtarex.Templates;
 
 namespace Game
@@ -27,7 +26,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    Debug.Assert(false, this);
+                    Log.Assert(false, ToString());
                     break;
             }
         }
@@ -140,12 +139,11 @@ namespace Game
         private IEnumerable<TileInfo> roomTiles(float radius)
         {
             // Disabled definitions produce no TileInfo.
-            foreach (var roomComponent in this.RoomDefinitions.Where(e => e.IsEnabled))
+            foreach (var roomComponent in this.RoomDefinitions.Where(e => e.Enabled))
             {
-                var transform = roomComponent.GetTransformation(useLerp: false);
                 // The squared distance avoids a square root. For example, offsets of 3 and 4 on
                 // two axes give 25.
-                var distanceSq = Vector3.DistanceSquared(transform.Position, this.Transformation.Position);
+                var distanceSq = (roomComponent.GameObject.WorldPosition - this.GameObject.WorldPosition).LengthSq;
 
                 yield return new TileInfo() { DistanceSq = distanceSq, DefinitionComponent = roomComponent };
             }
