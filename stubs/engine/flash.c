@@ -5,6 +5,7 @@
  * the player would hold them; touches come from the device feed below. */
 #include <stdlib.h>
 #include <string.h>
+#include <stdio.h>
 
 /* ---- LocalizationComponent: the language the native glue formats in. */
 typedef struct { char language[32]; } Localization;
@@ -285,3 +286,141 @@ void NativeBitmapData_Init(Bitmap *self, int width, int height, unsigned char tr
 int NativeBitmapData_GetWidth(Bitmap *self) { return self->width; }
 int NativeBitmapData_GetHeight(Bitmap *self) { return self->height; }
 void NativeBitmapData_RenderList(Bitmap *self) { (void)self; }
+
+/* ---- NativeTextfield: lays text out plainly from what it is given. A glyph is half the font size
+ * wide (plus the letter spacing), a line is the font size plus the leading high; a multiline field
+ * breaks at '\n', and with word wrap also before a word that would pass the field's width. HTML text
+ * is read without its tags; the addresses of its <a href> links are kept for hyperlink lookups. */
+typedef struct {
+    const char *text, *font_name;
+    unsigned char is_html, multiline, word_wrap;
+    int font_size;
+    unsigned color;
+    int align, valign, leading, letter_spacing, max_lines;
+    float width, height;
+} TextfieldData;
+
+typedef struct { int width, height, num_lines, length; } TextfieldMetrics;
+
+#define MAX_CHARS 4096
+typedef struct {
+    char plain[MAX_CHARS];
+    short line[MAX_CHARS], column[MAX_CHARS], link[MAX_CHARS];
+    char links[16][256];
+    int link_count, length;
+    float advance, line_height;
+    TextfieldMetrics metrics;
+    char *css;
+    int focus, keyboard;
+} Textfield;
+
+typedef void (*ContentChangedFunc)(void *instance);
+static ContentChangedFunc content_changed;
+
+void *NativeTextfield_Construct(void) { return calloc(1, sizeof(Textfield)); }
+void NativeTextfield_Destruct(Textfield *self) { free(self->css); free(self); }
+void NativeTextfield_Init(Textfield *self) { (void)self; }
+void NativeTextfield_SetContentChangedDelegate(ContentChangedFunc f) { content_changed = f; }
+
+/* Strips the tags of HTML text into plain, marking each character with the link it is in. */
+static void read_text(Textfield *self, const char *text, int html)
+{
+    int n = 0, link = -1;
+    self->link_count = 0;
+    for (const char *p = text; *p && n < MAX_CHARS - 1; p++) {
+        if (html && *p == '<') {
+            const char *end = strchr(p, '>');
+            if (!end)
+                break;
+            const char *href = strstr(p, "href=\"");
+            if (strncmp(p, "<a ", 3) == 0 && href && href < end && self->link_count < 16) {
+                href += 6;
+                int len = (int)strcspn(href, "\"");
+                snprintf(self->links[self->link_count], sizeof(self->links[0]), "%.*s", len, href);
+                link = self->link_count++;
+            } else if (strncmp(p, "</a>", 4) == 0) {
+                link = -1;
+            } else if (strncmp(p, "<br", 3) == 0) {
+                self->link[n] = -1;
+                self->plain[n++] = '\n';
+            }
+            p = end;
+            continue;
+        }
+        char c = *p;
+        if (html && c == '&') {
+            const char *entities[] = { "&amp;", "&lt;", "&gt;", "&quot;" };
+            const char values[] = { '&', '<', '>', '"' };
+            for (int e = 0; e < 4; e++)
+                if (strncmp(p, entities[e], strlen(entities[e])) == 0) {
+                    c = values[e];
+                    p += strlen(entities[e]) - 1;
+                }
+        }
+        self->link[n] = (short)link;
+        self->plain[n++] = c;
+    }
+    self->plain[n] = '\0';
+    self->length = n;
+}
+
+void NativeTextfield_SetData(Textfield *self, const TextfieldData *data)
+{
+    read_text(self, data->text ? data->text : "", data->is_html);
+    self->advance = data->font_size * 0.5f + data->letter_spacing;
+    self->line_height = (float)(data->font_size + data->leading);
+    int line = 0, column = 0, widest = 0, characters = 0;
+    for (int k = 0; k < self->length; k++) {
+        char c = self->plain[k];
+        if (c == '\n' && data->multiline) {
+            line++;
+            column = 0;
+            self->line[k] = (short)line;
+            self->column[k] = 0;
+            continue;
+        }
+        if (k > 0 && self->plain[k - 1] == ' ' && c != ' ' && data->multiline && data->word_wrap) {
+            int word = (int)strcspn(self->plain + k, " \n");
+            if (column > 0 && (column + word) * self->advance > data->width) {
+                line++;
+                column = 0;
+            }
+        }
+        if ((unsigned char)c >= 0x80 && (unsigned char)c < 0xC0) {   /* UTF-8 continuation: same glyph */
+            self->line[k] = (short)line;
+            self->column[k] = (short)(column - 1);
+            continue;
+        }
+        self->line[k] = (short)line;
+        self->column[k] = (short)column++;
+        characters++;
+        if ((int)(column * self->advance) > widest)
+            widest = (int)(column * self->advance);
+    }
+    int lines = self->length > 0 ? line + 1 : 0;
+    if (data->max_lines > 0 && lines > data->max_lines)
+        lines = data->max_lines;
+    self->metrics = (TextfieldMetrics){ widest, (int)(lines * self->line_height), lines, characters };
+}
+
+void NativeTextfield_GetMetrics(Textfield *self, TextfieldMetrics *metrics) { *metrics = self->metrics; }
+
+const char *NativeTextfield_GetHyperlink(Textfield *self, float x, float y)
+{
+    if (self->advance <= 0 || self->line_height <= 0 || x < 0 || y < 0)
+        return NULL;
+    int line = (int)(y / self->line_height), column = (int)(x / self->advance);
+    for (int k = 0; k < self->length; k++)
+        if (self->line[k] == line && self->column[k] == column && self->plain[k] != '\n')
+            return self->link[k] >= 0 ? self->links[self->link[k]] : NULL;
+    return NULL;
+}
+
+void NativeTextfield_SetStyleSheet(Textfield *self, const char *css)
+{
+    free(self->css);
+    self->css = strdup(css ? css : "");
+}
+void NativeTextfield_SetFocus(Textfield *self, unsigned char focus) { self->focus = focus; }
+void NativeTextfield_SetKeyboardType(Textfield *self, int type) { self->keyboard = type; }
+int NativeTextfield_GetKeyboardType(Textfield *self) { return self->keyboard; }

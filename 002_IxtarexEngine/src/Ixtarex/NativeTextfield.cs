@@ -118,6 +118,10 @@ namespace Ixtarex
             [return: MarshalAsAttribute(UnmanagedType.U1)]
             private static extern bool NativeTextfield_IsKeyboardVisible(global::System.IntPtr self);
 
+            [DllImport("__Internal", CallingConvention = global::System.Runtime.InteropServices.CallingConvention.Cdecl,
+                EntryPoint="NativeTextfieldRender")]
+            private static extern void NativeTextfieldRender(global::System.IntPtr self, global::System.IntPtr data);
+
             public delegate void ContentChangedFunction(System.IntPtr instance);
 
             /// <summary>
@@ -317,8 +321,17 @@ namespace Ixtarex
                 var __ptrdata = ((INativeReference) data).Self;
                 {
                     var __arg0 = __ptrdata;
-                    Ixtarex.Engine.Render.Internal.NativeTextfieldRender(self, __arg0);
+                    NativeTextfieldRender(self, __arg0);
                 }
+            }
+
+            /// <summary>
+            /// The address of the link at a point of the field (pixels from its top left); null
+            /// where there is none.
+            /// </summary>
+            public string GetHyperlink(float x, float y)
+            {
+                return Marshal.PtrToStringUTF8(NativeTextfield_GetHyperlink(self, x, y));
             }
 
             public void SetFocus([MarshalAs(UnmanagedType.U1)] bool hasFocus)

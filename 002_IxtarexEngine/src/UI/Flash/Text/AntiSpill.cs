@@ -45,14 +45,25 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
         private static void Squeeze(Textfield tf)
         {
+            // The field is drawn narrower, so the text's width fits its own.
+            tf.ScaleX = tf.Width / (tf.TextWidth + SpillSpaceBuffer);
         }
 
         private static void Expand(Textfield tf)
         {
+            // The field grows to the text, with a little room.
+            tf.Width = tf.TextWidth + SpillSpaceBuffer;
         }
 
         private static void ReduceFont(Textfield tf)
         {
+            // The font shrinks in proportion until the text fits, one size at least.
+            int fontSize = System.Math.Max(1, (int)(tf.FontSize * tf.Width / (tf.TextWidth + SpillSpaceBuffer)));
+            if (fontSize < tf.FontSize)
+            {
+                tf.FontSize = fontSize;
+                tf.InnerPropertyChanged(tf);
+            }
         }
     }
 }

@@ -1,20 +1,18 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Util;
+using System.Runtime.InteropServices;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
-using Ixtarex.Engine.Graphics;
-using Logger = Ixtarex.Engine.Log.Log;
 
 namespace Ixtarex.Engine.UI.Flash.Text
 {
     /// <summary>
-    /// Backed by a NativeTextfield that is created on the first visible DoDisplay. Until then,
-    /// Text, HtmlText and KeyboardType drop their values, and Length and NumLines report 0.
+    /// Backed by a NativeTextfield, created when the field joins a stage or is first displayed,
+    /// which lays the text out. Until then KeyboardType drops its value, and Length and NumLines
+    /// report 0.
     /// </summary>
     [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
     public class Textfield : InteractiveObject, IFastAccess
@@ -36,6 +34,15 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private float height;
         private bool autoHeight;
 
+        private string text;
+        private string htmlText;
+        private bool HasHTMLText;
+
+        /// <summary>
+        /// Twips (the movie's unit) to pixels.
+        /// </summary>
+        private const float TwipsToPixel = 1f / 20f;
+
         private StyleSheet styleSheet;
 
         #region Properties
@@ -52,7 +59,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public string FontName { private get; set; }
 
         [System.ComponentModel.CategoryAttribute("TextFormat")]
-        public int FontSize { private get; set; }
+        public int FontSize { internal get; set; }
 
         [System.ComponentModel.CategoryAttribute("TextFormat")]
         public TextFormatAlign Align { private get; set; }
@@ -99,39 +106,39 @@ namespace Ixtarex.Engine.UI.Flash.Text
         public StyleSheet StyleSheet
         {
             private get { return styleSheet; }
-            set { UpdateStyleSheet(); styleSheet = value; }
+            set { styleSheet = value; UpdateStyleSheet(); }
         }
 
         /// <summary>
-        /// The getter always returns null. Setting copies the format's fields into this field's
-        /// properties and marks the text as HTML.
+        /// The getter always returns an empty format. Setting copies the format's fields into this
+        /// field's properties and marks the text as HTML.
         /// </summary>
         public TextFormat TextFormat
         {
-            private get { return null; }
+            private get { return default(TextFormat); }
             set { SetTextFormat(value); }
         }
 
         public string HtmlText
         {
-            private get { return null; }
-            set { if (nativeTextfield != null) { nativeTextfield.HtmlText = value; } }
+            get { return htmlText; }
+            set { htmlText = value; HasHTMLText = true; FormatText(); }
         }
 
         public virtual string Text
         {
-            private get { return null; }
-            set { if (nativeTextfield != null) { nativeTextfield.Text = value; } }
+            get { return text; }
+            set { text = value; HasHTMLText = false; FormatText(); }
         }
 
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
-        public int Length { get { return nativeTextfield == null ? 0 : nativeTextfield.TextLength; } }
+        public int Length { get { return nativeTextfield == null ? 0 : metrics.Length; } }
 
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
-        public int NumLines { get { return nativeTextfield == null ? 0 : nativeTextfield.LineCount; } }
+        public int NumLines { get { return nativeTextfield == null ? 0 : metrics.NumLines; } }
 
         /// <summary>
-        /// Set only by UpdateMetrics, in values multiplied by ContentScaleFactor.
+        /// Set only by UpdateMetrics: the size of the laid-out text, in pixels.
         /// </summary>
         [System.ComponentModel.CategoryAttribute("TextMetrics")]
         public int TextWidth { private set; get; }
@@ -163,7 +170,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     base.Width = value;
 
                     var currBounds = Bounds;
-                    float dx = (prevBounds.width - currBounds.width) * 0.5f;
+                    float dx = (prevBounds.Width - currBounds.Width) * 0.5f;
 
                     if (Align == TextFormatAlign.RIGHT)
                     {
@@ -173,13 +180,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     X = X + dx;
                 }
 
-                if (nativeTextfield != null)
-                {
-                    // Native size is in device pixels and truncated. Example: value 300, X 20 and
-                    // factor 2 give 560.
-                    nativeTextfield.Width = (int)((value - X) * (float)GoogleAnalytic.ContentScaleFactor);
-                    UpdateMetrics();
-                }
+                FormatText();
             }
         }
 
@@ -206,7 +207,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     base.Height = value;
 
                     var currBounds = Bounds;
-                    float dy = (prevBounds.height - currBounds.height) * 0.5f;
+                    float dy = (prevBounds.Height - currBounds.Height) * 0.5f;
 
                     if (VAlign == TextFormatVAlign.BOTTOM)
                     {
@@ -216,11 +217,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
                     Y = Y + dy;
                 }
 
-                if (nativeTextfield != null)
-                {
-                    nativeTextfield.Height = (int)((value - Y) * (float)GoogleAnalytic.ContentScaleFactor);
-                    UpdateMetrics();
-                }
+                FormatText();
             }
         }
 
@@ -232,19 +229,7 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             set
             {
-                if (nativeObject != null)
-                {
-                    for (int i = 0; i < value.Length; ++i)
-                    {
-                        if (value[i] != null)
-                        {
-                            if (value[i].GetType() == typeof(GlowFilter))
-                            {
-                                nativeObject.AddGlowFilter((GlowFilter)(value[i]));
-                            }
-                        }
-                    }
-                }
+                this.filters = value;
             }
         }
 
@@ -295,10 +280,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public Textfield()
         {
-            IsTouchable = true;
-            BlockBackButton = true;
+            MouseEnabled = true;
             TextChanged += NativeTextfieldContentChanged;
-            if (stage != null)
+            TouchTap += TouchTapHandler;
+            if (Stage != null)
             {
                 AddedToStageHandler(this, EventArgs.Empty);
             }
@@ -314,27 +299,37 @@ namespace Ixtarex.Engine.UI.Flash.Text
         }
 
         /// <summary>
-        /// Each call adds another FocusChanged handler to the current stage. On focus the soft
-        /// keyboard switches to NativeTextfield's keyboard type; on losing focus it goes back to
-        /// SYSTEM_AREA_TOUCH.
+        /// On a stage the field gets its native text field and lays its text out. Each call adds
+        /// another FocusChanged handler to the touches: with the focus the native field takes the
+        /// keyboard, without it lets it go.
         /// </summary>
         private void AddedToStageHandler(Object sender, EventArgs e)
         {
-            if (stage != null)
+            if (Stage != null)
             {
-                stage.FocusChanged += (focusSender, focusChangedArgs) =>
+                EnsureNative();
+                FlashEngine.Instance.TouchManager.FocusChanged += (focusSender, focusChangedArgs) =>
                 {
-                    if (IsFocus == true)
+                    hasFocus = FlashEngine.Instance.TouchManager.Focus == this;
+                    if (nativeTextfield != null)
                     {
-                        HasFocus = true;
-                        stage.ChangeKeyboard(NativeTextfield.KeyboardType);
-                    }
-                    else
-                    {
-                        stage.ChangeKeyboard(NativeTextfield.SoftKeyboardType.SYSTEM_AREA_TOUCH);
-                        HasFocus = false;
+                        nativeTextfield.SetFocus(hasFocus);
                     }
                 };
+            }
+        }
+
+        /// <summary>
+        /// Creates the native text field once and hands it the text.
+        /// </summary>
+        private void EnsureNative()
+        {
+            if (nativeTextfield == null)
+            {
+                nativeTextfield = new NativeTextfield();
+                nativeTextfield.Init();
+                nativeTextfield.ContentChanged += (nativeSender, args) => m_textChangedDelegate?.Invoke(this, EventArgs.Empty);
+                InitData();
             }
         }
 
@@ -347,17 +342,12 @@ namespace Ixtarex.Engine.UI.Flash.Text
             this.HasHTMLText = true;
 
             TextColor32 = new Color32(tf.Color);
-            FontName = tf.Font;
-            FontSize = tf.Size;
+            FontName = tf.FontName;
+            FontSize = tf.FontSize;
             Align = tf.Align;
-            BlockIndent = tf.BlockIndent;
-            Bold = tf.Bold;
-            Indent = tf.Indent;
-            Italic = tf.Italic;
             Leading = tf.Leading;
-            LeftMargin = tf.LeftMargin;
             LetterSpacing = tf.LetterSpacing;
-            RightMargin = tf.RightMargin;
+            FormatText();
         }
 
         /// <summary>
@@ -371,8 +361,6 @@ namespace Ixtarex.Engine.UI.Flash.Text
                 this.Align = TextFormatAlign.LEFT;
                 this.VAlign = TextFormatVAlign.TOP;
 
-                AppendNoScale = true;
-
                 this.TextColor32 = value.BorderColor;
 
                 this.Leading = 0;
@@ -384,10 +372,10 @@ namespace Ixtarex.Engine.UI.Flash.Text
 
                 // Bounds are in twips and converted to pixels here. Example: xMin 200, xMax 2200
                 // and a scale of 0.05 give X 10 and Width 100.
-                this.X = value.bounds.xMin * GameApp.ScreenScaleTwipsToPixel;
-                this.Y = value.bounds.yMin * GameApp.ScreenScaleTwipsToPixel;
-                this.Width = (value.bounds.xMax * GameApp.ScreenScaleTwipsToPixel) - (value.bounds.xMin * GameApp.ScreenScaleTwipsToPixel);
-                this.Height = (value.bounds.yMax * GameApp.ScreenScaleTwipsToPixel) - (value.bounds.yMin * GameApp.ScreenScaleTwipsToPixel);
+                this.X = value.bounds.xMin * TwipsToPixel;
+                this.Y = value.bounds.yMin * TwipsToPixel;
+                this.Width = (value.bounds.xMax * TwipsToPixel) - (value.bounds.xMin * TwipsToPixel);
+                this.Height = (value.bounds.yMax * TwipsToPixel) - (value.bounds.yMin * TwipsToPixel);
             }
         }
 
@@ -395,9 +383,8 @@ namespace Ixtarex.Engine.UI.Flash.Text
         {
             get
             {
-                CheckNative("get Bounds");
-                var res = nativeTextfield.Bounds;
-                return res;
+                // The laid-out text, at the field's place.
+                return new Rectangle(X, Y, TextWidth, TextHeight);
             }
         }
 
@@ -409,102 +396,79 @@ namespace Ixtarex.Engine.UI.Flash.Text
         
         private void UpdateStyleSheet()
         {
-            if (this.styleSheet != null)
+            if (this.styleSheet != null && nativeTextfield != null)
             {
+                nativeTextfield.SetStyleSheet(this.styleSheet.Css);
             }
         }
 
-        private void FormatText(bool forceFormat = false)
-        {
-        }
         /// <summary>
-        /// Measures at the current width in device pixels. Callers must ensure nativeTextfield
-        /// exists.
+        /// Hands the text and its format to the native field, which lays it out, then reads the
+        /// layout back; a password shows one '*' a character. Nothing happens before the native
+        /// field exists.
         /// </summary>
-        private void UpdateMetrics()
+        private unsafe void FormatText(bool forceFormat = false)
         {
-            var size = nativeTextfield.GetTextSizeForWidth((int)(Width * GoogleAnalytic.ContentScaleFactor), (int)FontSize);
-
-            TextWidth = (int)(size.width * GoogleAnalytic.ContentScaleFactor);
-            TextHeight = (int)(size.height * GoogleAnalytic.ContentScaleFactor);
+            if (nativeTextfield == null)
+                return;
+            string content = (HasHTMLText ? htmlText : text) ?? string.Empty;
+            if (DisplayAsPassword)
+                content = new string('*', content.Length);
+            IntPtr textPtr = Marshal.StringToCoTaskMemUTF8(content);
+            IntPtr fontPtr = Marshal.StringToCoTaskMemUTF8(FontName ?? string.Empty);
+            try
+            {
+                TextfieldData data = new TextfieldData();
+                data.Text = textPtr;
+                data.FontName = fontPtr;
+                data.IsHtml = HasHTMLText;
+                data.FontSize = FontSize;
+                data.Color = TextColor32.Equals(default(Color32)) ? TextColor : (uint)(TextColor32.A << 24 | TextColor32.R << 16 | TextColor32.G << 8 | TextColor32.B);
+                data.Align = (int)Align;
+                data.VAlign = (int)VAlign;
+                data.Leading = Leading;
+                data.LetterSpacing = LetterSpacing;
+                data.Width = Width;
+                data.Height = Height;
+                data.Multiline = Multiline;
+                data.WordWrap = WordWrap;
+                data.MaxLines = MaxLines;
+                nativeTextfield.SetData((IntPtr)(&data));
+            }
+            finally
+            {
+                Marshal.FreeCoTaskMem(textPtr);
+                Marshal.FreeCoTaskMem(fontPtr);
+            }
+            UpdateMetrics();
         }
         /// <summary>
-        /// Hidden fields return before the native field is created or updated. The initial native
-        /// position comes from base X and Y; later frames take it from the pushed matrix.
+        /// Reads the layout of the native field. Callers must ensure nativeTextfield exists. Text
+        /// that spills out of the field is then dealt with as AntiSpillType says.
+        /// </summary>
+        private unsafe void UpdateMetrics()
+        {
+            TextfieldMetrics layout = new TextfieldMetrics();
+            nativeTextfield.GetMetrics((IntPtr)(&layout));
+            metrics = layout;
+
+            TextWidth = layout.Width;
+            TextHeight = layout.Height;
+            if (m_antiSpillType != AntiSpillType.NONE && TextWidth > Width)
+            {
+                AntiSpill.Process(this);
+            }
+        }
+        /// <summary>
+        /// Hidden fields return before the native field is created. The native field draws the
+        /// text itself.
         /// </summary>
         internal override void DoDisplay(DisplayParams displayParams)
         {
             if (Visible == false)
                 return;
 
-            if (nativeTextfield == null)
-            {
-                nativeTextfield = new NativeTextfield();
-                nativeTextfield.TargetTopLeftX = (int)(base.X * GoogleAnalytic.ContentScaleFactor);
-                nativeTextfield.TargetTopLeftY = (int)(base.Y * GoogleAnalytic.ContentScaleFactor);
-                nativeTextfield.Width = (int)(Width * GoogleAnalytic.ContentScaleFactor);
-                nativeTextfield.Height = (int)(Height * GoogleAnalytic.ContentScaleFactor);
-                nativeTextfield.FontId = 0xFFFFFFFF;
-                nativeTextfield.Text = this.Text;
-                nativeTextfield.WordWrap = this.WordWrap;
-                nativeTextfield.Multiline = this.Multiline;
-                nativeTextfield.bold = (this.Bold);
-                nativeTextfield.italic = (this.Italic);
-                nativeTextfield.Id = new UInt32[(int)NativeTextfield.IndexType.NUM_TYPES];
-                for (int i = 0; i < (int)NativeTextfield.IndexType.NUM_TYPES; i++)
-                {
-                    nativeTextfield.Id[i] = 0;
-                }
-            }
-
-            if (nativeTextfield != null)
-            {
-                nativeTextfield.Update();
-            }
-
-            // Tag 254 updates the native field but skips coloring, positioning and drawing.
-            if (Tag == 254)
-                return;
-
-            if (nativeObject.Visible)
-            {
-                // Push is paired with the Pop at the end of this block; both happen only when the
-                // native object is visible.
-                var m = displayParams.Push().Concat(Bounds.Matrix);
-
-                uint thecolor = TextColor;
-
-                // A set TextColor32 overrides TextColor.
-                if (TextColor32 != null)
-                {
-                    thecolor = TextColor32.UIntColor();
-                }
-
-                if (nativeTextfield != null)
-                {
-                    nativeTextfield.color = thecolor;
-                    nativeTextfield.TargetTopLeftX = (int)(m.X * GoogleAnalytic.ContentScaleFactor);
-                    nativeTextfield.TargetTopLeftY = (int)(m.Y * GoogleAnalytic.ContentScaleFactor);
-                    // When password masking applies, one '*' is written per character, so "abc"
-                    // becomes "***". Empty or null text leaves res null.
-                    if (nativeTextfield.IsPasswordDisabled)
-                    {
-                        nativeTextfield.content_text = this.Text;
-                    }
-                    else
-                    {
-                        string res = null;
-                        for (int x = 0; this.Text != null && x < this.Text.Length; x++)
-                        {
-                            res += '*';
-                        }
-                        nativeTextfield.content_text = res;
-                    }
-                    nativeTextfield.Display();
-                }
-
-                displayParams.Pop();
-            }
+            EnsureNative();
         }
 
         private void ActivateHandler(Object sender, Event e)
@@ -513,9 +477,19 @@ namespace Ixtarex.Engine.UI.Flash.Text
         private void DeactivateHandler(Object sender, Event e)
         {
         }
+        /// <summary>
+        /// A tap on a link of the text raises Hyperlink with its address.
+        /// </summary>
         private void TouchTapHandler(Object sender, TouchEventArgs touchEvent)
         {
-            Logger.Trace("TextField " + Tag + " ,TouchTapHandler ");
+            if (nativeTextfield == null)
+                return;
+            Vector2 local = new Vector2(touchEvent.LocationInStage.X - WorldBounds.X, touchEvent.LocationInStage.Y - WorldBounds.Y);
+            string hyperlink = nativeTextfield.GetHyperlink(local.X, local.Y);
+            if (hyperlink != null && m_hyperlinkDelegate != null)
+            {
+                m_hyperlinkDelegate(this, new HyperlinkEventArgs(hyperlink));
+            }
         }
         #endregion Functions
 
@@ -525,19 +499,12 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public override void Dispose()
         {
-            LateUpdateQueue.EnqueueSafe(delegate
+            if (nativeTextfield != null)
             {
-                if (nativeTextfield != null)
-                {
-                    nativeTextfield.Dispose();
-                    nativeTextfield = null;
-                }
-            });
-
-            if (HasBorder == true)
-            {
-                HasBorder = false;
+                nativeTextfield.Dispose();
+                nativeTextfield = null;
             }
+
             base.Dispose();
         }
         /// <summary>
@@ -545,20 +512,18 @@ namespace Ixtarex.Engine.UI.Flash.Text
         /// </summary>
         public override void InnerPropertyChanged(Object innerObject)
         {
-            innerProperiesChanged = true;
+            FormatText();
         }
         private void NativeTextfieldContentChanged(Object sender, EventArgs e)
         {
-            LateUpdateQueue.EnqueueSafe(delegate
+            if (nativeTextfield != null)
             {
-                if (nativeTextfield != null)
-                {
-                }
-            });
+                UpdateMetrics();
+            }
         }
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
         {
         };
 
@@ -575,6 +540,40 @@ namespace Ixtarex.Engine.UI.Flash.Text
     /// Fields are private, and there is no constructor or setter, so every instance reads all
     /// zeros.
     /// </summary>
+    /// <summary>
+    /// The layout the native field gives back: the size of the text, its lines and characters.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct TextfieldMetrics
+    {
+        public int Width;
+        public int Height;
+        public int NumLines;
+        public int Length;
+    }
+
+    /// <summary>
+    /// The text and format handed to the native field.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct TextfieldData
+    {
+        public IntPtr Text;
+        public IntPtr FontName;
+        [MarshalAs(UnmanagedType.U1)] public bool IsHtml;
+        [MarshalAs(UnmanagedType.U1)] public bool Multiline;
+        [MarshalAs(UnmanagedType.U1)] public bool WordWrap;
+        public int FontSize;
+        public uint Color;
+        public int Align;
+        public int VAlign;
+        public int Leading;
+        public int LetterSpacing;
+        public int MaxLines;
+        public float Width;
+        public float Height;
+    }
+
     [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
     public struct TextLineMetrics
     {
