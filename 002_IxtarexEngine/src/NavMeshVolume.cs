@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.CustomOP;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
@@ -23,7 +22,7 @@ namespace Ixtarex.Engine
         bool isCanModifiedAreaID = false;
         [Browsable(false)]
         [TemplateIgnore(true)]
-        public bool CanModifyAreaID { [MethodImpl(MethodImplOptions.NoInlining)] protected set {} }
+        public bool CanModifyAreaID { [MethodImpl(MethodImplOptions.NoInlining)] get { return isCanModifiedAreaID; } [MethodImpl(MethodImplOptions.NoInlining)] protected set { isCanModifiedAreaID = value; } }
 
         /// <summary>
         /// Empty in the base class, so overrides need not call it.
