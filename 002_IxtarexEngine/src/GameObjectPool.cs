@@ -28,6 +28,11 @@ namespace Ixtarex.Engine
     private ObjectPool<GameObjectPool.PooledGameObject> pool;
 
     /// <summary>
+    /// The instances the pool made, in order; each sleeps (disabled) under the parent.
+    /// </summary>
+    private List<GameObjectPool.PooledGameObject> instances = new List<GameObjectPool.PooledGameObject>();
+
+    /// <summary>
     /// Each thread has its own stack, so a value pushed on one thread is invisible to pools used on
     /// another. A push and its matching pop must happen on the same thread.
     /// </summary>
@@ -41,6 +46,10 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public GameObjectPool(World world, TObject template)
     {
+      // Instances made later hang under the world's level components unless a parent is set.
+      this.World = world;
+      this.template = template;
+      this.parent = world.LevelComponents;
     }
 
     public bool Recycle
@@ -48,6 +57,7 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        recycle = value;
       }
     }
 
@@ -56,28 +66,51 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        mandatory = value;
       }
     }
 
     public TObject Template
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return template; }
     }
 
+    /// <summary>
+    /// The pool holds at least this many instances: setting it makes the missing ones at once.
+    /// </summary>
     public int MinSize
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        minSize = value;
+        Preload();
       }
     }
 
+    /// <summary>
+    /// The pool never holds more instances than this (0: no bound).
+    /// </summary>
     public int MaxSize
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        maxSize = value;
+      }
+    }
+
+    /// <summary>
+    /// The game objects of the pool, in the order they were made.
+    /// </summary>
+    public IEnumerable<GameObject> Instances
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        foreach (var instance in instances)
+          yield return instance.GameObject;
       }
     }
 
@@ -95,11 +128,20 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Dispose()
     {
+      // Every instance of the pool is destroyed.
+      foreach (var instance in instances.ToArray())
+        DestroyGameObject(instance);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Preload()
     {
+      while (instances.Count < minSize && (maxSize <= 0 || instances.Count < maxSize))
+      {
+        var instance = new GameObjectPool.PooledGameObject(World, template, false);
+        instance.GameObject.Parent = parent;
+        instances.Add(instance);
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -110,11 +152,16 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Clean()
     {
+      // The instances above the minimum size go.
+      while (instances.Count > minSize)
+        DestroyGameObject(instances[instances.Count - 1]);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void DestroyGameObject(GameObjectPool.PooledGameObject pooledObject)
     {
+      instances.Remove(pooledObject);
+      pooledObject.Dispose();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -133,6 +180,7 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        parent = value;
       }
     }
 
@@ -173,21 +221,31 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       public PooledGameObject(World world, TObject template, bool asynchronous)
       {
+        this.world = world;
+        this.template = template;
+        Create(asynchronous);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
       private void Create(bool asynchronous)
       {
+        // The instance is made from the template and sleeps (disabled) until it is used.
+        GameObject gameObject = (GameObject)TemplateActivator.Create(template, typeof(GameObject), new TemplateContext());
+        gameObject.Enabled = false;
+        Task = System.Threading.Tasks.Task.FromResult(gameObject);
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
       private void Destroy()
       {
+        if (Task != null && Task.IsCompleted)
+          Task.Result.Destroy();
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
       public void Dispose()
       {
+        Destroy();
       }
 
       public bool IsAsynchronous
@@ -210,7 +268,7 @@ namespace Ixtarex.Engine
       public GameObject GameObject
       {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        get;
+        get { return Task.Result; }
       }
 
       public Ixtarex.Engine.Time SpawnDate

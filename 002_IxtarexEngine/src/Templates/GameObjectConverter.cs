@@ -33,6 +33,18 @@ namespace Ixtarex.Engine
             // Components bound in this context read "owner", so they attach to this game object.
             context.Set("owner", gameObject);
 
+            // Applied again to an object it already built (a template layer set on it), the
+            // template takes its layer to the components and children instead of making new ones.
+            if (gameObject.ComponentsCount > 0 || gameObject.ChildrenCount > 0)
+            {
+                string layer = ((ITemplatable)gameObject).TemplateLayer;
+                foreach (Component component in gameObject.Components.ToArray())
+                    ((ITemplatable)component).SetTemplateLayer(layer);
+                foreach (GameObject child in gameObject.Children.ToArray())
+                    child.SetTemplateLayer(layer);
+                return;
+            }
+
             foreach (TNode componentNode in sourceNode[ComponentsName]?.Children ?? Enumerable.Empty<TNode>())
                 TemplateActivator.Create(componentNode, typeof(Component), context);
 

@@ -1,0 +1,56 @@
+using System;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    /// <summary>
+    /// The engine tests share one program, started as the launcher starts it, and run one after
+    /// another (one application a process, one native engine).
+    /// </summary>
+    [CollectionDefinition(EngineCollection.Name)]
+    public class EngineCollection : ICollectionFixture<EngineFixture>
+    {
+        public const string Name = "Engine";
+    }
+
+    /// <summary>
+    /// Starts the program through the launcher (the native engine stand-in, the launcher's game
+    /// definition and first level) and ends it when the tests are done.
+    /// </summary>
+    public class EngineFixture : IDisposable
+    {
+        public EngineFixture()
+        {
+            int result = XamariniOSLauncher.Program.Start(new[] { "-Headless" });
+            if (result != 0)
+                throw new InvalidOperationException("The program did not start: " + result);
+        }
+
+        public GameApplication App
+        {
+            get { return GameApplication.Instance; }
+        }
+
+        /// <summary>
+        /// The world of the first level.
+        /// </summary>
+        public World World
+        {
+            get { return App.World; }
+        }
+
+        /// <summary>
+        /// Turns the native main loop n times: n frames of the application and its worlds.
+        /// </summary>
+        public void RunFrames(int n)
+        {
+            for (int i = 0; i < n; i++)
+                MainLoop.Loop();
+        }
+
+        public void Dispose()
+        {
+            XamariniOSLauncher.Program.End();
+        }
+    }
+}

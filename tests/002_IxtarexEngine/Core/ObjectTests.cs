@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using Ixtarex.Templates;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    [Collection(EngineCollection.Name)]
+    public class ObjectTests
+    {
+        readonly EngineFixture fixture;
+
+        public ObjectTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void ComponentGoesThroughItsLifecycleInOrder()
+        {
+            RecordingComponent.Calls.Clear();
+            var component = new RecordingComponent { Tag = "c" };
+            var gameObject = new GameObject("Lifecycle", component);
+            Assert.Empty(RecordingComponent.Calls);
+
+            gameObject.Parent = fixture.World.LevelComponents;
+            fixture.RunFrames(1);
+            gameObject.RemoveComponent(component);
+            fixture.RunFrames(1);
+
+            Assert.Equal(new[] { "c:create", "c:start", "c:poststart", "c:update", "c:stop", "c:destroy" }, RecordingComponent.Calls);
+            Assert.Equal(0, gameObject.ComponentsCount);
+            gameObject.Destroy();
+        }
+
+        [Fact]
+        public void ObjectsAreFoundRenamedMovedDisabledAndDestroyed()
+        {
+            var parent = new GameObject("Parent") { Parent = fixture.World.LevelComponents };
+            var child = new GameObject("Child", new RecordingComponent { Tag = "child" }) { Parent = parent };
+            Assert.Same(child, fixture.World.Root.Find("LevelComponents/Parent/Child"));
+
+            child.Name = "Renamed";
+            child.Parent = fixture.World.LevelComponents;
+            Assert.Null(parent.Find("Child"));
+            Assert.Equal("root/LevelComponents/Renamed", child.Path);
+
+            RecordingComponent.Calls.Clear();
+            child.Enabled = false;
+            fixture.RunFrames(1);
+            Assert.False(child.Active);
+            Assert.Empty(RecordingComponent.Calls);
+
+            child.Destroy();
+            parent.Destroy();
+            Assert.Equal(new[] { "child:stop", "child:destroy" }, RecordingComponent.Calls);
+            Assert.Null(fixture.World.Root.Find("LevelComponents/Renamed"));
+            Assert.True(child.Destroyed);
+        }
+
+        [Fact]
+        public void GroupFollowsTheActiveComponentsOfItsType()
+        {
+            ComponentGroup group = fixture.World.GetGroup(type => typeof(RecordingComponent).IsAssignableFrom(type),
+                new object[] { "recording" }, ComponentGroupOptions.ActiveOnly);
+            var component = new RecordingComponent { Tag = "grouped" };
+            var gameObject = new GameObject("Grouped", component) { Parent = fixture.World.LevelComponents };
+            Assert.Contains(component, group.Components);
+
+            gameObject.Enabled = false;
+            Assert.DoesNotContain(component, group.Components);
+            gameObject.Destroy();
+        }
+
+        [Fact]
+        public void PoolPreloadsSleepingInstancesUntilDisposed()
+        {
+            var template = new TObject(new TValue(new TName("Name"), "Pooled"));
+            GameObjectPool pool = fixture.World.GetPool(template, 2, 3);
+            GameObject[] instances = pool.Instances.ToArray();
+
+            Assert.Equal(2, instances.Length);
+            Assert.All(instances, instance => Assert.False(instance.Enabled));
+            Assert.Equal(2, fixture.World.LevelComponents.Children.Count(child => child.Name == "Pooled"));
+
+            pool.Dispose();
+            Assert.All(instances, instance => Assert.True(instance.Destroyed));
+        }
+
+        [Fact]
+        public void ReferencesResolveWhileTheirTargetLivesAndUnknownTypesStayOut()
+        {
+            var component = new RecordingComponent { Tag = "target" };
+            var gameObject = new GameObject("Target", component) { Parent = fixture.World.LevelComponents };
+            var reference = new UnresolvedComponent(component);
+            var byPath = new UnresolvedGameObject(fixture.World, "root/LevelComponents/Target");
+            Assert.Same(component, reference.Resolve());
+            Assert.Same(gameObject, byPath.Resolve());
+            Assert.False(new UnresolvedComponent(reference.Owner, Type.GetType("NoSuchComponent"), reference.Id).Valid);
+
+            gameObject.Destroy();
+            Assert.Null(reference.Resolve());
+            Assert.Null(byPath.Resolve());
+
+            var template = new TObject(new TValue(new TName("Name"), "Unknown"));
+            var unknown = new TObject();
+            unknown.DeclaredType = "NoSuchComponent";
+            var components = new TArray();
+            components.Add(unknown);
+            template[new TName("Components")] = components;
+            GameObject made = fixture.World.Instantiate(template, fixture.World.LevelComponents);
+            Assert.Equal(0, made.ComponentsCount);
+            made.Destroy();
+        }
+    }
+}
