@@ -20,6 +20,14 @@ namespace Ixtarex.Engine
             this.useDepth = useDepth;
         }
 
+        /// <summary>
+        /// The material is loaded as the component is created.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            UpdateMaterial();
+        }
+
         private void material_DataChanged()
         {
             UpdateMaterialParameters(material);
