@@ -118,6 +118,8 @@ namespace Ixtarex.Engine
 		public string ClientID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Marshal.PtrToStringAnsi(GameDefinitionComponent_GetClientID(self)); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { GameDefinitionComponent_SetClientID(self, value); }
 		}
 
