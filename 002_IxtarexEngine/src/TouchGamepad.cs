@@ -171,11 +171,13 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetRecordEvents ([MarshalAs(UnmanagedType.U1)]bool enabled)
 		{
+			TouchGamepad_SetRecordEvents(self, enabled);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ClearEvents ()
 		{
+			TouchGamepad_ClearEvents(self);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -201,22 +203,22 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The fingers the device reports this frame.
+		/// The touch events the device recorded since they were last cleared, in their order.
 		/// </summary>
-		public int NumTouches
+		public int NumEvents
 		{
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get
 			{
-				return TouchGamepad_GetNumTouches(self);
+				return TouchGamepad_GetNumEvents(self);
 			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public unsafe TouchInfo GetTouch(int index)
+		public unsafe TouchInfo GetEvent(int index)
 		{
 			TouchInfo touchInfo = new TouchInfo();
-			TouchGamepad_GetTouch(self, index, (IntPtr)(&touchInfo));
+			TouchGamepad_GetEvent(self, index, (IntPtr)(&touchInfo));
 			return touchInfo;
 		}
 	}

@@ -65,6 +65,7 @@ namespace Ixtarex.Engine
 		static TouchManager ()
 		{
 			touchGamePad = new TouchGamepad();
+touchGamePad.SetRecordEvents(true);
 		}
 
 		private EventHandler focusChanged;
@@ -128,18 +129,28 @@ namespace Ixtarex.Engine
 		/// touch".
 		/// </summary>
 		bool hasPrimaryTouch;
+		private int touchesFrame = -1;
+		private List<TouchGamepad.TouchInfo> frameTouches = new List<TouchGamepad.TouchInfo>();
 		private IntPtr processTouchProfilerEvent;
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ProcessTouches (SWFComponent component)
 		{
-			// Each finger the device reports this frame: a new one goes to the interactive object under
-			// it, and that object gets its moves and its end (and a tap, for a short touch that stayed
-			// in place). Without multitouch only the first finger counts.
-			Stage stage = component.Stage;
-			for (int i = 0; i < touchGamePad.NumTouches; i++)
+			// The touch events the device recorded are read once a frame. A new finger goes to the
+			// interactive object under it, and that object gets its moves and its end (and a tap, for
+			// a short touch that stayed in place). Without multitouch only the first finger counts.
+			int frame = GameApplication.Instance.FrameCounter;
+			if (frame != touchesFrame)
 			{
-				TouchGamepad.TouchInfo touchInfo = touchGamePad.GetTouch(i);
+				touchesFrame = frame;
+				frameTouches.Clear();
+				for (int i = 0; i < touchGamePad.NumEvents; i++)
+					frameTouches.Add(touchGamePad.GetEvent(i));
+				touchGamePad.ClearEvents();
+			}
+			Stage stage = component.Stage;
+			foreach (TouchGamepad.TouchInfo touchInfo in frameTouches)
+			{
 				if (!stage.MultiTouch && hasPrimaryTouch && touchInfo.Id != primaryTouchId)
 					continue;
 				Controller controller;

@@ -240,8 +240,8 @@ void ASManagedObject_Destruct(AsManaged *self)
 }
 long long ASManagedObject_GetHandle_private(AsManaged *self) { return self->handle; }
 
-/* ---- TouchGamepad: the device's fingers. A touch pushed through the device feed is reported in the
- * frame after it (the main loop calls flash_stub_next_frame before each frame). */
+/* ---- TouchGamepad: the device's fingers. While it records, each touch pushed through the device
+ * feed (the tests' finger) is kept as an event until the managed side reads and clears them. */
 typedef struct {
     unsigned long long id;
     Vec2 position;
@@ -249,28 +249,23 @@ typedef struct {
     double time;
 } TouchInfo;
 
-#define MAX_TOUCHES 32
-static TouchInfo pending[MAX_TOUCHES], current[MAX_TOUCHES];
-static int pending_count, current_count;
+#define MAX_TOUCHES 64
+static TouchInfo events[MAX_TOUCHES];
+static int event_count, recording;
 
 void EngineStub_PushTouch(unsigned long long id, float x, float y, int phase, double time)
 {
-    if (pending_count < MAX_TOUCHES)
-        pending[pending_count++] = (TouchInfo){ id, { x, y }, phase, time };
-}
-
-void flash_stub_next_frame(void)
-{
-    memcpy(current, pending, sizeof(TouchInfo) * pending_count);
-    current_count = pending_count;
-    pending_count = 0;
+    if (recording && event_count < MAX_TOUCHES)
+        events[event_count++] = (TouchInfo){ id, { x, y }, phase, time };
 }
 
 void *TouchGamepad_Construct(void) { return calloc(1, 1); }
 void TouchGamepad_Destruct(void *self) { free(self); }
 unsigned char TouchGamepad_GetIsConnected(void *self) { (void)self; return 1; }
-int TouchGamepad_GetNumTouches(void *self) { (void)self; return current_count; }
-void TouchGamepad_GetTouch(void *self, int index, TouchInfo *ret) { (void)self; *ret = current[index]; }
+void TouchGamepad_SetRecordEvents(void *self, unsigned char enabled) { (void)self; recording = enabled; }
+int TouchGamepad_GetNumEvents(void *self) { (void)self; return event_count; }
+void TouchGamepad_GetEvent(void *self, int index, TouchInfo *ret) { (void)self; *ret = events[index]; }
+void TouchGamepad_ClearEvents(void *self) { (void)self; event_count = 0; }
 
 /* ---- NativeBitmapData: a bitmap of the engine; it keeps the size it was made with. */
 typedef struct { int width, height; unsigned char transparent; } Bitmap;
