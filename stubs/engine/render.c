@@ -330,6 +330,7 @@ Matrix4 Material_GetValueMatrix4_private(void *self, int32_t id) { Matrix4 v; ge
 void Material_GetValueColor_private(void *self, int32_t id, void *ret) { get_param(self, id, ret, 4); }
 void Material_GetValueColor32_private(void *self, int32_t id, void *ret) { get_param(self, id, ret, 4); }
 void *Material_GetValueTexture_private(void *self, int32_t id) { void *v; get_param(self, id, &v, sizeof v); return v; }
+void Material_GetValueFloatArray_private(void *self, int32_t id, void *ret, int32_t count) { get_param(self, id, ret, count * 4); }
 
 /* A placeholder material has the one default technique. */
 static const char *default_technique = "Default";
