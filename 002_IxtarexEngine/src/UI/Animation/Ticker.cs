@@ -17,23 +17,56 @@ namespace Ixtarex.Engine.UI.Animation
         public delegate void TickEventHandler(object sender, System.EventArgs e);
         public event TickEventHandler Tick
         {
-            add { }
-            remove { }
+            add { this.tick += value; }
+            remove { this.tick -= value; }
         }
         /// <summary>
         /// At the default 60 fps, one tick period is about 16.7 ms.
         /// </summary>
         private Ticker(double fps = 60)
         {
+            if (stopwatch == null)
+            {
+                stopwatch = System.Diagnostics.Stopwatch.StartNew();
+            }
+            // The timer counts the game's frames, so the ticks follow the frames of the movies.
+            this.timer = new Ixtarex.Engine.UI.Flash.Display.Timer(0);
+            this.timer.UseGameTime = true;
+            this.timer.Tick += this.TickHandler;
+            this.Fps = fps;
+            this.previousTime = stopwatch.ElapsedMilliseconds;
+            this.timer.Start();
         }
         private void TickHandler(object sender, System.EventArgs e)
         {
+            long now = stopwatch.ElapsedMilliseconds;
+            this.Dt = now - this.previousTime;
+            this.previousTime = now;
+            this.tick?.Invoke(this, System.EventArgs.Empty);
         }
         public static Ixtarex.Engine.UI.Animation.Ticker Instance
-        { get; }
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new Ixtarex.Engine.UI.Animation.Ticker();
+                }
+                return instance;
+            }
+        }
+        /// <summary>
+        /// Milliseconds between the last two ticks.
+        /// </summary>
         public long Dt
-        { get; }
+        { get; private set; }
         public double Fps
-        { set { } }
+        {
+            set
+            {
+                this.fps = value;
+                this.timer.Interval = (long)(1000.0 / value);
+            }
+        }
     }
 }

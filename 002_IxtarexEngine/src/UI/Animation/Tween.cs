@@ -13,6 +13,17 @@ namespace Ixtarex.Engine.UI.Animation
         /// at t=0.5, b=10, c=20, d=1 gives 20.
         /// </summary>
         public delegate double EaseDelegate(double t, double b, double c, double d);
+
+        /// <summary>
+        /// A tween that a list of running tweens updates once a tick until it is complete.
+        /// </summary>
+        public interface ITween
+        {
+            bool IsComplete { get; set; }
+            int Repeat { set; }
+            void Update();
+        }
+
         private Ixtarex.Engine.UI.Animation.Ticker ticker;
         private object target;
         private float duration;
@@ -28,32 +39,157 @@ namespace Ixtarex.Engine.UI.Animation
         private CompleteDelegate complete;
         private float startTime;
         private float endTime;
+        /// <summary>
+        /// Seconds of ticks since the tween was made.
+        /// </summary>
+        private float time;
         private bool isRunning;
         private object[] from;
         private object[] to;
         private Ixtarex.Engine.UI.Animation.TweenCancellationToken cancellationToken;
         public event CompleteDelegate Complete
         {
-            add { }
-            remove { }
+            add { this.complete += value; }
+            remove { this.complete -= value; }
         }
+        /// <summary>
+        /// Starts at once: the members named by the properties' vars go from the values they have
+        /// when the delay is over to the values of vars.
+        /// </summary>
         public Tween(object target, float duration, Ixtarex.Engine.UI.Animation.TweenProperties properties, object param = null, Ixtarex.Engine.UI.Animation.TweenCancellationToken cancellationToken = null)
         {
+            this.target = target;
+            this.duration = duration;
+            this.properties = properties;
+            this.parameters = param;
+            this.ease = properties.Ease ?? Ixtarex.Engine.UI.Animation.Easing.Linear.EaseNone;
+            this.startTime = properties.Delay;
+            this.endTime = this.startTime + duration;
+            this.cancellationToken = cancellationToken;
+            if (cancellationToken != null)
+            {
+                cancellationToken.CancellationEvent += this.CancellationToken_CancellationEvent;
+            }
+            if (properties.ImmediateRender)
+            {
+                this.SetFromTo();
+                this.InterpolateValues(0);
+            }
+            this.ticker = Ixtarex.Engine.UI.Animation.Ticker.Instance;
+            this.ticker.Tick += this.OnTick;
         }
         private void CancellationToken_CancellationEvent(object sender, System.EventArgs e)
         {
+            this.Kill();
         }
+        /// <summary>
+        /// Stops the tween where it is; with complete, its members take their end values and
+        /// Complete is raised.
+        /// </summary>
         public void Kill(bool complete = false)
         {
+            if (this.ticker == null)
+            {
+                return;
+            }
+            this.ticker.Tick -= this.OnTick;
+            this.ticker = null;
+            if (this.cancellationToken != null)
+            {
+                this.cancellationToken.CancellationEvent -= this.CancellationToken_CancellationEvent;
+            }
+            if (complete)
+            {
+                if (this.targetPropertyInfos == null)
+                {
+                    this.SetFromTo();
+                }
+                this.InterpolateValues(1);
+                this.complete?.Invoke(this);
+            }
+            this.isRunning = false;
         }
         private void SetFromTo()
         {
+            object vars = this.properties.Vars;
+            System.Collections.Generic.List<Ixtarex.Util.FieldOrPropertyInfo> infos = new System.Collections.Generic.List<Ixtarex.Util.FieldOrPropertyInfo>();
+            System.Collections.Generic.List<InterpolatorDelegate> interpolators = new System.Collections.Generic.List<InterpolatorDelegate>();
+            System.Collections.Generic.List<object> fromValues = new System.Collections.Generic.List<object>();
+            System.Collections.Generic.List<object> toValues = new System.Collections.Generic.List<object>();
+            if (vars != null && this.target != null)
+            {
+                System.Type targetType = this.target.GetType();
+                foreach (Ixtarex.Util.FieldOrPropertyInfo var in Ixtarex.Util.MoreReflection.GetFieldsOrProperties(vars.GetType(), System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
+                {
+                    Ixtarex.Util.FieldOrPropertyInfo targetInfo = FindMember(targetType, var.Name);
+                    if (targetInfo == null)
+                    {
+                        Log.Error("Tween: " + targetType.Name + " has no member " + var.Name);
+                        continue;
+                    }
+                    System.Type type = targetInfo.FieldOrPropertyType;
+                    InterpolatorDelegate interpolator;
+                    if (type == typeof(int))
+                        interpolator = this.IntegerInterpolator;
+                    else if (type == typeof(float))
+                        interpolator = this.FloatInterpolator;
+                    else if (type == typeof(double))
+                        interpolator = this.DoubleInterpolator;
+                    else
+                    {
+                        Log.Error("Tween: " + var.Name + " is of a type that can't be tweened: " + type.Name);
+                        continue;
+                    }
+                    infos.Add(targetInfo);
+                    interpolators.Add(interpolator);
+                    fromValues.Add(System.Convert.ToDouble(targetInfo.GetValue(this.target)));
+                    toValues.Add(System.Convert.ToDouble(var.GetValue(vars)));
+                }
+            }
+            this.targetPropertyInfos = infos.ToArray();
+            this.interpolatorDelegates = interpolators.ToArray();
+            this.from = fromValues.ToArray();
+            this.to = toValues.ToArray();
+        }
+        private static Ixtarex.Util.FieldOrPropertyInfo FindMember(System.Type type, string name)
+        {
+            const System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance;
+            System.Reflection.PropertyInfo property = type.GetProperty(name, flags);
+            if (property != null && property.CanWrite && property.CanRead)
+            {
+                return Ixtarex.Util.FieldOrPropertyInfo.GetFieldOrPropertyFrom(property);
+            }
+            System.Reflection.FieldInfo field = type.GetField(name, flags);
+            return field == null ? null : Ixtarex.Util.FieldOrPropertyInfo.GetFieldOrPropertyFrom(field);
         }
         private void OnTick(object sender, System.EventArgs e)
         {
+            this.time += this.ticker.Dt / 1000f;
+            if (this.time < this.startTime)
+            {
+                return;
+            }
+            if (!this.isRunning)
+            {
+                this.isRunning = true;
+                if (this.targetPropertyInfos == null || !this.properties.ImmediateRender)
+                {
+                    this.SetFromTo();
+                }
+            }
+            if (this.time >= this.endTime)
+            {
+                this.Kill(true);
+                return;
+            }
+            this.InterpolateValues(this.ease(this.time - this.startTime, 0, 1, this.duration));
         }
         private void InterpolateValues(double timeRatio)
         {
+            for (int i = 0; i < this.targetPropertyInfos.Length; i++)
+            {
+                this.interpolatorDelegates[i](i, this.targetPropertyInfos[i], timeRatio);
+            }
         }
         /// <summary>
         /// One interpolator per supported member type. The index selects the matching from and to
@@ -61,15 +197,23 @@ namespace Ixtarex.Engine.UI.Animation
         /// </summary>
         private void IntegerInterpolator(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio)
         {
+            targetPropertyInfo.SetValue(this.target, (int)System.Math.Round(this.Interpolate(index, ratio)));
         }
         private void FloatInterpolator(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio)
         {
+            targetPropertyInfo.SetValue(this.target, (float)this.Interpolate(index, ratio));
         }
         private void DoubleInterpolator(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio)
         {
+            targetPropertyInfo.SetValue(this.target, this.Interpolate(index, ratio));
+        }
+        private double Interpolate(int index, double ratio)
+        {
+            double from = (double)this.from[index];
+            return from + ((double)this.to[index] - from) * ratio;
         }
         public object Target
-        { get; }
+        { get { return this.target; } }
         private delegate void InterpolatorDelegate(int index, Ixtarex.Util.FieldOrPropertyInfo targetPropertyInfo, double ratio);
     }
 }

@@ -9,16 +9,25 @@ namespace Ixtarex.Engine.UI.Animation
         private bool hasBeenInvoked;
         public event System.EventHandler CancellationEvent
         {
-            add { }
-            remove { }
+            add { this.cancellationEvent += value; }
+            remove { this.cancellationEvent -= value; }
         }
         public bool HasBeenInvoked
-        { get; private set; }
+        {
+            get { return this.hasBeenInvoked; }
+            private set { this.hasBeenInvoked = value; }
+        }
+        /// <summary>
+        /// Cancels every tween given this token.
+        /// </summary>
         public void Invoke()
         {
+            this.HasBeenInvoked = true;
+            this.cancellationEvent?.Invoke(this, System.EventArgs.Empty);
         }
         public void Reset()
         {
+            this.HasBeenInvoked = false;
         }
     }
 }
