@@ -1,4 +1,3 @@
-using Ixtarex.Engine.SmartValue64;
 
 namespace Ixtarex.Engine
 {

@@ -9,6 +9,13 @@ namespace Ixtarex.Engine
     public class HitsFedRequestMessage : Ixtarex.OnlinePlatform.FedRequestMessage
     {
         /// <summary>
+        /// A hit of the session's player, sent to the tracking service.
+        /// </summary>
+        public HitsFedRequestMessage(Session session) : base(OnlineService.Tracking, "hits", session)
+        {
+        }
+
+        /// <summary>
         /// The setter is private, so World cannot be assigned from outside this class.
         /// </summary>
         private Ixtarex.Engine.World World

@@ -1,10 +1,17 @@
+using Ixtarex.Engine.Notifications;
+
 namespace Ixtarex.Engine
 {
 	/// <summary>
 	/// The device's notification system as the engine sees it: local notifications scheduled and
-	/// cancelled, remote ones registered for and received, and the badge.
+	/// cancelled, and the badge.
 	/// </summary>
 	public interface INotificationSystem
 	{
+		void ScheduleLocalNotification(NotificationArgs ns, bool cancelPrevious = true);
+
+		void CancelLocalNotification(string type);
+
+		int BadgeNumber { set; }
 	}
 }

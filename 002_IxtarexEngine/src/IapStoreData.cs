@@ -46,9 +46,9 @@ namespace Ixtarex.Engine
 					return;
 				}
 
-				NativeLog.Debug("IapStore",
+				Log.Debug(
 					"Attempted to set expiry date to a random value. The database is clearly being lied to. Current expiry date: " +
-					expiryNoMillis.ToString("s") + " new (attempted) expiry date: " + valueNoMillis.ToString("s"));
+					expiryNoMillis.ToString("s") + " new (attempted) expiry date: " + valueNoMillis.ToString("s"), "IapStore");
 				// ..otherwise ignore it.
 			}
 		}

@@ -7,12 +7,8 @@ using System.Threading;
 
 using MonoTouch;
 using Ixtarex.Engine.Notifications;
-using Ixtarex.Engine.PInvokeUtil;
 using Ixtarex.Util;
 using Ixtarex.Templates;
-using Ixtarex.Util.Extensions;
-using Ixtarex.Util.DebugManager;
-using Ixtarex.Util.ObjectPool;
 
 namespace Ixtarex.Engine
 {
@@ -87,11 +83,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Dispose2(bool disposing)
         {
-            lock (ObjectPoolManager.poolLock)
+            lock (this)
             {
                 // disposed is set before the handle check. A second Dispose, or one on a zero
-                // handle, returns without reaching native code. The whole check runs under
-                // ObjectPoolManager.poolLock.
+                // handle, returns without reaching native code. The whole check runs under the
+                // lock.
                 if (disposed) { return; } disposed = true;
                 if (self != 0)
                 {
@@ -235,9 +231,16 @@ namespace Ixtarex.Engine
         {
             // Only a boxed true continues; null, false or a value of another type returns early.
             if ((x as bool? ?? false) == false) { return; }
-            // The task is not awaited. Its token cancels after 500 ms, and any fault it ends with
-            // is not observed here.
-            _ = Context.OnLaunchedTask(new System.Threading.CancellationTokenSource(TimeSpan.FromMilliseconds(500)).Token);
+        }
+
+        /// <summary>
+        /// Runs the work for the device's main thread; its callbacks come on the thread that
+        /// drives the engine, so the work runs there at once.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void InvokeOnMainThread(Action work)
+        {
+            work();
         }
 
         #region Delegates
@@ -299,11 +302,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScheduleLocalNotification(NotificationArgs ns, bool cancelPrevious = true)
         {
-            Console.Log("NativeNotificationSystem.ScheduleLocalNotification");
+            Ixtarex.Log.Debug("NativeNotificationSystem.ScheduleLocalNotification");
             // A null ns is only logged; nothing is cancelled or scheduled.
             if (ns == null)
             {
-                Console.Log("(this.options == null)");
+                Ixtarex.Log.Debug("(this.options == null)");
                 return;
             }
 
@@ -314,19 +317,9 @@ namespace Ixtarex.Engine
                 CancelAllLocalNotifications ();
             }
 
-            // The source is stamped before the proxy runs so the proxy sees it. When the proxy
-            // returns true, native scheduling is skipped, but the cancel above has already
-            // happened.
-            ns.root[Consts.SOURCE] = Consts.AMP_PUSH;
-
-            if (ScheduleLocalNotificationProxy (ns))
-            {
-                return;
-            }
-
-            Console.Log ("NativeNotificationSystem.ScheduleLocalNotification: s:" + ns.delaySeconds + " n:" + ns.numberIconBadge + " [" + ns.message + "+" + ns.action + "] tag:" + ns.messageTag + "");
-            // This path always sends "{}" as user data and ns.messageSoundName as the sound.
-            // Neither ns.root nor the SoundName property is passed on.
+            Ixtarex.Log.Debug ("NativeNotificationSystem.ScheduleLocalNotification: s:" + ns.delaySeconds + " n:" + ns.numberIconBadge + " [" + ns.message + "+" + ns.action + "] tag:" + ns.messageTag + "");
+            // This path always sends "{}" as user data and ns.messageSoundName as the sound; the
+            // SoundName property is not passed on.
             NativeNotificationSystem_ScheduleLocalNotification
             (
                 self: self, 
@@ -338,7 +331,7 @@ namespace Ixtarex.Engine
                 soundFileName: ns.messageSoundName, 
                 userData: "{}" 
             );
-            Console.Log ("NativeNotificationSystem.ScheduleLocalNotification...succeeded");
+            Ixtarex.Log.Debug ("NativeNotificationSystem.ScheduleLocalNotification...succeeded");
         }
 
         public IEnumerable<Notification> LaunchNotifications
@@ -351,21 +344,13 @@ namespace Ixtarex.Engine
                 // before enumeration are not seen.
                 var num = NativeNotificationSystem_GetLaunchNotificationCount(self);
                 for (int i = 0; i < num; i++) {
-                    // If the string for an index comes back null, a plain Exception is thrown
-                    // mid-enumeration, after earlier entries were already yielded.
-                    var str = _PInvokeHelpers.PtrToStringUTF8(NativeNotificationSystem_GetLaunchNotification(self, i))
-                        ?? throw new Exception();
-                    var buffer = _PInvokeHelpers.StringToUTF8(str);
-                    // Entries the parser rejects (a null result) are skipped. The number yielded
-                    // can therefore be lower than LaunchNotificationCount.
-                    var n = NotificationSystem.ParseLaunchNotification(buffer );
-                    if ( n != null ) {
-                        // Both flags come from separate native calls for the same index, not from
-                        // the parsed payload.
-                        n.wasInBackground = NativeNotificationSystem_GetLaunchNotificationWasInBackground(self, i);
-                        n.wasAppLaunchedFromNotification = NativeNotificationSystem_GetLaunchNotificationWasAppLaunchedFromNotification(self, i);
-                        yield return n;
-                    }
+                    // Each field comes from its own native call for the same index.
+                    yield return new Notification(
+                        NativeNotificationSystem_GetLaunchNotificationType(self, i),
+                        Marshal.PtrToStringUTF8(NativeNotificationSystem_GetLaunchNotificationMessage(self, i)),
+                        NativeNotificationSystem_GetLaunchNotificationWasAppLaunchedFromNotification(self, i),
+                        NativeNotificationSystem_GetLaunchNotificationWasInBackground(self, i),
+                        Marshal.PtrToStringUTF8(NativeNotificationSystem_GetLaunchNotificationUserData(self, i)));
                 }
             }
         }
@@ -375,11 +360,9 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Register()
         {
-            Console.Log("NativeNotificationSystem.Register");
-            // The proxy is registered before native registration. Unlike
-            // RegisterForRemoteNotifications, this calls native code on the current thread rather
-            // than the main thread.
-            _RegisterProxy();
+            Ixtarex.Log.Debug("NativeNotificationSystem.Register");
+            // Unlike RegisterForRemoteNotifications, this calls native code on the current thread
+            // rather than the main thread.
             NativeNotificationSystem_RegisterForRemoteNotifications(self);
         }
 
@@ -402,10 +385,10 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                Console.Log("NativeNotificationSystem.SetBadgeNumber, value is " + value);
+                Ixtarex.Log.Debug("NativeNotificationSystem.SetBadgeNumber, value is " + value);
                 // The lambda captures value, so the number applied is the one passed to this call,
                 // even if the setter runs again before dispatch.
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
+                InvokeOnMainThread(() => {
                     NativeNotificationSystem_SetNotificationIconBadgeNumber(self, value);
                 });
             }
@@ -416,7 +399,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                Console.Log("NativeNotificationSystem.SetSoundName");
+                Ixtarex.Log.Debug("NativeNotificationSystem.SetSoundName");
                 // The value is only stored here. ScheduleLocalNotification(NotificationArgs) takes
                 // its sound from ns.messageSoundName instead.
                 this._SoundName = value;
@@ -466,24 +449,24 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                Console.Log("NativeNotificationSystem.add_DeviceTokenReceived");
+                Ixtarex.Log.Debug("NativeNotificationSystem.add_DeviceTokenReceived");
                 _deviceTokenReceived += value;
                 // The queued action opens DeviceTokenGate itself, and only after the native
                 // callback is installed and the current token has been read back. Work queued
                 // behind it therefore always sees a wired callback.
-                this.DeviceTokenGate.Enqueue(() => {
-                    Console.Log("NativeNotificationSystem.add_DeviceTokenReceived.cb here");
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Console.Log("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.add_DeviceTokenReceived.cb here");
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     // The delegate reads _deviceTokenReceived when it fires. Handlers added later
                     // are therefore reached without installing the native callback again.
                     DeviceTokenReceivedDelegate = (deviceToken) => _deviceTokenReceived?.Invoke(this, deviceToken);
                     NativeNotificationSystem_SetDeviceTokenReceivedCallback(self, OnDeviceTokenReceivedCallback);
                     // The callback is installed before the held token is read. A token delivered
                     // between the two steps still reaches subscribers through the callback.
-                    string tok = _PInvokeHelpers.PtrToStringUTF8(NativeNotificationSystem_GetDeviceToken(self));
+                    string tok = Marshal.PtrToStringUTF8(NativeNotificationSystem_GetDeviceToken(self));
                     DeviceToken = tok;
-                    DeviceTokenGate.Open ();
+                    DeviceTokenGate.Unlock ();
                 });
                 });
             }
@@ -491,8 +474,8 @@ namespace Ixtarex.Engine
             remove
             {
                 _deviceTokenReceived -= value;
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Console.Log("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.SetDeviceTokenReceivedCallback");
                     NativeNotificationSystem_SetDeviceTokenReceivedCallback(self, null);
                     DeviceTokenReceivedDelegate = null;
                 });
@@ -503,19 +486,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                Console.Log("NativeNotificationSystem.add_NotificationReceived");
+                Ixtarex.Log.Debug("NativeNotificationSystem.add_NotificationReceived");
                 _notificationReceived += value;
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Console.Log("NativeNotificationSystem.SetNotificationReceivedCallback");
-                // The native payload goes pointer → string → UTF-8 bytes into the same parser used
-                // for launch notifications. A null parse result drops the notification without
-                // raising the event.
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
+                // The native payload is a marshalled notification.
                 NotificationReceivedDelegate = (notification) => {
-                    var n = NotificationSystem.ParseLaunchNotification(_PInvokeHelpers.StringToUTF8(_PInvokeHelpers.PtrToStringUTF8(notification)));
-                    if (n != null)
-                    {
-                        _notificationReceived?.Invoke(this, n);
-                    }
+                    _notificationReceived?.Invoke(this, new Notification(Marshal.PtrToStructure<MarshalledNotification>(notification)));
                 };
                 NativeNotificationSystem_SetNotificationReceivedCallback(self, OnNotificationReceivedCallback);
                 });
@@ -524,8 +501,8 @@ namespace Ixtarex.Engine
             remove
             {
                 _notificationReceived -= value;
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Console.Log("NativeNotificationSystem.SetNotificationReceivedCallback");
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.SetNotificationReceivedCallback");
                     NativeNotificationSystem_SetNotificationReceivedCallback(self, null);
                     NotificationReceivedDelegate = null;
                 });
@@ -536,10 +513,10 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
-                Console.Log("NativeNotificationSystem.add_AlertWasDismissed");
+                Ixtarex.Log.Debug("NativeNotificationSystem.add_AlertWasDismissed");
                 _alertWasDismissed += value;
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Console.Log("NativeNotificationSystem.SetAlertWasDismissedCallback");
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     AlertWasDismissedDelegate = (tag) => _alertWasDismissed?.Invoke(this, tag);
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, AlertWasDismissedCallback);
                 });
@@ -548,8 +525,8 @@ namespace Ixtarex.Engine
             remove
             {
                 _alertWasDismissed -= value;
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
-                    Console.Log("NativeNotificationSystem.SetAlertWasDismissedCallback");
+                InvokeOnMainThread(() => {
+                    Ixtarex.Log.Debug("NativeNotificationSystem.SetAlertWasDismissedCallback");
                     NativeNotificationSystem_SetAlertWasDismissedCallback(self, null);
                     AlertWasDismissedDelegate = null;
                 });
@@ -623,7 +600,7 @@ namespace Ixtarex.Engine
         {
             // Native registration is dispatched to the main thread here. Unregister and
             // UnregisterForRemoteNotifications call native code on the current thread.
-            _PInvokeHelpers.InvokeOnMainThread(this, () => {
+            InvokeOnMainThread(() => {
                 NativeNotificationSystem_RegisterForRemoteNotifications(self);
             });
         }
@@ -637,7 +614,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Start()
         {
-            _PInvokeHelpers.InvokeOnMainThread(this, () => {
+            InvokeOnMainThread(() => {
                 NativeNotificationSystem_Start(self);
             });
         }
@@ -645,7 +622,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Pause()
         {
-            _PInvokeHelpers.InvokeOnMainThread(this, () => {
+            InvokeOnMainThread(() => {
                 NativeNotificationSystem_Pause(self);
             });
         }
@@ -655,7 +632,7 @@ namespace Ixtarex.Engine
         {
             // Goes through the main thread, whereas ReceiveNotification calls native code on the
             // current thread.
-            _PInvokeHelpers.InvokeOnMainThread(this, () => {
+            InvokeOnMainThread(() => {
                 NativeNotificationSystem_SimulateReceiveNotification(self, notification);
             });
         }
@@ -695,7 +672,7 @@ namespace Ixtarex.Engine
                 {
                     return;
                 }
-                _PInvokeHelpers.InvokeOnMainThread(this, () => {
+                InvokeOnMainThread(() => {
                     NativeNotificationSystem_SetPaused(self, value);
                 });
             }

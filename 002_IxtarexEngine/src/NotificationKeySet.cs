@@ -53,6 +53,11 @@ namespace Ixtarex.Engine
             }
 
             public string Key { get; private set; }
+
+            public bool Compare(string value)
+            {
+                return value == Key;
+            }
         }
 
         /// <summary>
@@ -71,6 +76,30 @@ namespace Ixtarex.Engine
             public string Key { get; private set; }
 
             public Regex Regex { get; private set; }
+
+            public bool Compare(string value)
+            {
+                return Regex.IsMatch(value);
+            }
+        }
+
+        /// <summary>
+        /// The master key whose entry matches the key asked for, or null; each answer is cached.
+        /// </summary>
+        public string Match(string key)
+        {
+            string masterKey;
+            if (ResultCache.TryGet(key, out masterKey))
+                return masterKey;
+            foreach (var entry in Entries.Values)
+            {
+                if (entry.Compare(key))
+                {
+                    ResultCache.Add(key, entry.Key);
+                    return entry.Key;
+                }
+            }
+            return null;
         }
 
         private interface IEntry
@@ -90,23 +119,28 @@ namespace Ixtarex.Engine
         private object _lock = new object();
         private Dictionary<TQueryKey, TResultValue> Results = new Dictionary<TQueryKey, TResultValue>();
 
-        private Dictionary<TResultValue, HashSet<TQueryKey>> ReverseLookup = new Dictionary<TResultValue, HashSet<TQueryKey>>();
+        private Dictionary<TResultValue, System.Collections.Generic.HashSet<TQueryKey>> ReverseLookup = new Dictionary<TResultValue, System.Collections.Generic.HashSet<TQueryKey>>();
 
         public void Add(TQueryKey queryKey, TResultValue resultKey)
         {
             Results[queryKey] = resultKey;
 
-            HashSet<TQueryKey> queryKeys;
+            System.Collections.Generic.HashSet<TQueryKey> queryKeys;
             if (!ReverseLookup.TryGetValue(resultKey, out queryKeys))
             {
-                ReverseLookup[resultKey] = queryKeys = new HashSet<TQueryKey>();
+                ReverseLookup[resultKey] = queryKeys = new System.Collections.Generic.HashSet<TQueryKey>();
             }
             queryKeys.Add(queryKey);
         }
 
+        public bool TryGet(TQueryKey queryKey, out TResultValue resultKey)
+        {
+            return Results.TryGetValue(queryKey, out resultKey);
+        }
+
         public void RemoveResultKey(TResultValue resultKey)
         {
-            HashSet<TQueryKey> queryKeys;
+            System.Collections.Generic.HashSet<TQueryKey> queryKeys;
             if (!ReverseLookup.TryGetValue(resultKey, out queryKeys))
                 return;
             // Every query that produced this result is removed along with its reverse entry.

@@ -51,9 +51,8 @@ namespace Ixtarex.Engine
                     // other states the token is stored and nothing is sent.
                     if (Status == MessagingState.Connecting || Status == MessagingState.Connected)
                     {
-                        if (Log.Default.IsActive(LogType.Debug, LogCategory.Notification))
-                            Log.Default.WriteLine(LogType.Debug, LogCategory.Notification, "Notification registration received while client is connecting, so client is treated as connected");
-                        SendAsync(new JObject {{"type", "notif-connect"}});
+                        Log.Debug("Notification registration received while client is connecting, so client is treated as connected", "Notification");
+                        _ = SendAsync(new JObject {{"type", "notif-connect"}});
                         // The connect message goes out first, then Connecting becomes Connected;
                         // an existing Connected status stays as it is.
                         if (Status == MessagingState.Connecting)

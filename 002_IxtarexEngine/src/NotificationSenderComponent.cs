@@ -6,14 +6,13 @@ using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
 {
-	[Component("Device/Notification", useShell: false)]
+	[Component("Device/Notification", false)]
     [Obsolete]
 	public class NotificationSenderComponent : MessagingBaseComponent, IFastAccess
 	{
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public NotificationSenderComponent()
 		{
-			Created();
 		}
 		
 		static private Dictionary<FastTokenKey, int> __FastAccessMap;

@@ -1,3 +1,5 @@
+using System;
+
 namespace Ixtarex.Engine.Notifications
 {
 	/// <summary>
@@ -5,5 +7,8 @@ namespace Ixtarex.Engine.Notifications
 	/// </summary>
 	public interface IScheduler
 	{
+		void Schedule(string cfgKey, DateTime? eventDate = null, DateTime? displayDate = null, string defaultMsg = null);
+
+		void Cancel(string cfgKey, bool forceOnMainContext = true);
 	}
 }

@@ -35,6 +35,11 @@ namespace Ixtarex.Engine.Notifications
 		
 		public Notification(MarshalledNotification notif) : this()
 		{
+			Type = notif.Type;
+			Message = System.Runtime.InteropServices.Marshal.PtrToStringUTF8(notif.Message);
+			UserData = System.Runtime.InteropServices.Marshal.PtrToStringUTF8(notif.UserData);
+			WasAppLaunchedFromNotification = notif.WasAppLaunchedFromNotification;
+			WasInBackground = notif.WasInBackground;
 		}
 
 		private void Extract()

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Engine.Notifications {
     public class BaseNotificationAuthorityComponent<TConfig> : MessagingBaseComponent, IFastAccess where TConfig : ScheduleDataTableItem {
@@ -15,12 +14,9 @@ namespace Ixtarex.Engine.Notifications {
         /// Reads the table file asynchronously and fills Table from the returned text once it
         /// arrives.
         /// </summary>
-        private void Load() {
-            lib.m.file_load_async(null,
-                    DatabasePath, TableName, 0,
-                    new SEND_OR_POST_CALLBACK { CORO = this },
-                    new Action<object>(x => { Table.LoadFromData(x as string); })
-            );
+        private async void Load() {
+            var text = await System.IO.File.ReadAllTextAsync(System.IO.Path.Combine(DatabasePath, TableName));
+            Table.LoadFromData(text);
         }
 
         public ScheduleDataTableController<TConfig> Controller { get; private set; } = new ScheduleDataTableController<TConfig>();

@@ -1,6 +1,4 @@
 using System.IO.Compression;
-using Ixtarex.OnlinePlatform.Encryption;
-using Ixtarex.Util.Logging;
 
 namespace Ixtarex.Engine.Notifications
 {

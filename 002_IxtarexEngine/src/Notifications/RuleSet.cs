@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine.Notifications;
 
 
@@ -38,6 +39,7 @@ namespace Ixtarex.Engine.Notifications
 			// Created in the constructor and only privately settable, so ScheduleConfigs is set
 			// from construction on.
 			ScheduleConfigs = new Dictionary<string, T>();
+			NotificationKeySet = new NotificationKeySet();
 		}
 
 		public virtual void Dispose()
@@ -46,20 +48,75 @@ namespace Ixtarex.Engine.Notifications
 		
 		public void Add(T cfg)
 		{
+			Set(cfg);
 		}
 
 		private void Cfg_PropertyChanged(ScheduleConfig sender, string propName)
 		{
+			ConfigPropertyChanged?.Invoke(sender, propName);
+			Changed?.Invoke(this);
 		}
 
-		
+		/// <summary>
+		/// A config with the key of one already held replaces it.
+		/// </summary>
 		public void Set(T cfg)
 		{
+			T old;
+			if (ScheduleConfigs.TryGetValue(cfg.Key, out old))
+				old.PropertyChanged -= Cfg_PropertyChanged;
+			ScheduleConfigs[cfg.Key] = cfg;
+			NotificationKeySet.Add(cfg.Key, cfg.Regex);
+			cfg.PropertyChanged += Cfg_PropertyChanged;
+			ConfigSet?.Invoke(this, cfg);
+			Changed?.Invoke(this);
 		}
 
 		
 		public void Remove(string key)
 		{
+			T cfg;
+			if (!ScheduleConfigs.TryGetValue(key, out cfg))
+				return;
+			ScheduleConfigs.Remove(key);
+			NotificationKeySet.Remove(key);
+			cfg.PropertyChanged -= Cfg_PropertyChanged;
+			ConfigRemoved?.Invoke(this, cfg);
+			Changed?.Invoke(this);
+		}
+
+		/// <summary>
+		/// The rule of a key: the config whose key or pattern matches it, else EmptyConfig.
+		/// </summary>
+		public T MatchingRule(string key)
+		{
+			var masterKey = NotificationKeySet.Match(key);
+			return masterKey == null ? EmptyConfig : ScheduleConfigs[masterKey];
+		}
+
+		/// <summary>
+		/// Whether a notification has a rule that lets it be shown.
+		/// </summary>
+		public bool Validate(NotificationArgs args)
+		{
+			var cfg = MatchingRule(args.UniqueId);
+			return cfg != null && !cfg.Equals(EmptyConfig) && cfg.Enabled;
+		}
+
+		/// <summary>
+		/// The keys of the rules held.
+		/// </summary>
+		public List<string> keys
+		{
+			get { return ScheduleConfigs.Keys.ToList(); }
+		}
+
+		/// <summary>
+		/// The config of keys no rule matches: the default config.
+		/// </summary>
+		public T EmptyConfig
+		{
+			get { return _DefaultConfig; }
 		}
 		
 		/// <summary>
@@ -80,7 +137,9 @@ namespace Ixtarex.Engine.Notifications
 		/// <param name="key">Key of the config to update <see cref="ScheduleConfig.Key" />.</param>
 		/// <param name="enabled">Enabled state to set the config to.</param>
 		public virtual void SetEnabled(string key, bool enabled)
-		{}
+		{
+			this[key].Enabled = enabled;
+		}
 
 		/// <summary>
 		/// The dictionary instance itself is exposed, so callers can read and edit its entries
@@ -92,7 +151,7 @@ namespace Ixtarex.Engine.Notifications
 		}
 
 		public virtual T DefaultConfig {
-			set {}
+			set { _DefaultConfig = value; }
 		}
 
 		/// <summary>

@@ -88,7 +88,7 @@ namespace Ixtarex.Engine.Notifications
 		/// Redirection to use
 		/// </summary>
 		public string MenuRedirection {
-			// Setter only, so the value cannot be read back through this property.
+			get { return _MenuRedirection; }
 			set { SetAndNotify(out _MenuRedirection, value); }
 		}
 
@@ -97,6 +97,7 @@ namespace Ixtarex.Engine.Notifications
 		/// </summary>
 		public long Delay {
 			// Milliseconds.
+			get { return _Delay; }
 			set { SetAndNotify(out _Delay, value); }
 		}
 
@@ -112,6 +113,7 @@ namespace Ixtarex.Engine.Notifications
 		/// LocalizedMessage ID, to be used (if the notification manager as Localization capabilities active).
 		/// </summary>
 		public string LocalizedMessageId {
+			get { return _LocalizedMessageId; }
 			set { SetAndNotify(out _LocalizedMessageId, value); }
 		}
 
@@ -134,6 +136,7 @@ namespace Ixtarex.Engine.Notifications
 		/// Flag used to indicate if this notification is active or not.
 		/// </summary>
 		public bool Enabled {
+			get { return _Enabled; }
 			set { SetAndNotify(out _Enabled, value); }
 		}
 	}

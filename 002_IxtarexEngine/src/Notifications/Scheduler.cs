@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Collections.Concurrent;
 using Ixtarex.Util;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 
@@ -39,25 +38,18 @@ namespace Ixtarex.Engine.Notifications {
 			set { _ReadyToSchedule = value; }
 		}
 
-		private bool LOGGED_EMPTY_PENDING_COMPLETITION_SOURCE;
-		private bool LOGGED_EMPTY_EXISTING_COMPLETITION_SOURCE;
-		private bool LOGGED_NON_EMPTY_EXISTING_COMPLETITION_SOURCE;
-
 		private Queue<Action> PendingScheduleRequests = new Queue<Action>();
 
-		public World World { get; }
 		private RuleSet<TConfig> _RuleSet;
 		
 		private INotificationSystem AssociatedSystem;
-		public bool IsDelayReduced { private get; set; } = false;
-		public bool SimulateDelay { get; set; } = false;
 		public bool AlwaysScheduleIfInPast { get; set; } = false;
 
 		/// <summary>
-		/// Default window is 0 to 365 days from now. Notifications whose offset falls outside it
-		/// are dropped in Schedule(TConfig, ...).
+		/// Default window is a second to 365 days from now. Notifications whose offset falls
+		/// outside it are dropped in Schedule(TConfig, ...).
 		/// </summary>
-		private TimeSpanRange _TimeRange = new TimeSpanRange(TimeSpan.FromDays(0.0), TimeSpan.FromDays(365));
+		private TimeSpanRange _TimeRange = new TimeSpanRange(TimeSpan.FromSeconds(1), TimeSpan.FromDays(365));
 		
 		/// <summary>
 		///  property RuleSet
@@ -80,86 +72,32 @@ namespace Ixtarex.Engine.Notifications {
 		public bool Verbose { get; set; } = false;
 
 		public Scheduler(INotificationSystem system) {
-			World = new World(system.ProcessSource);
+			AssociatedSystem = system;
 		}
 
 		public TimeSpanRange TimeRange {
 			set {
-				// Only a range that compares greater than the current one is accepted. Smaller
-				// ranges are silently ignored.
-				if(value.CompareTo(_TimeRange) > 0)
+				// Only a range longer than the current one is accepted. Shorter ranges are
+				// silently ignored.
+				if(value.Duration > _TimeRange.Duration)
 					_TimeRange = value;
 			}
 		}
 
+		/// <summary>
+		/// A notification its rule lets through is handed to the device's notification system.
+		/// </summary>
 		public void Schedule(NotificationArgs args, bool cancelPrevious = true) {
-			var schedAction = new Action(async () => {
+			var schedAction = new Action(() => {
 
 				if (_RuleSet != null && !_RuleSet.Validate(args))
 					return;
 
-				// Removing entities with the same UniqueId first leaves at most one pending entity
-				// per id.
-				if (cancelPrevious)
-					await World.Execute(m => m.EnumerateAsync(), _ => {
-						foreach (var entity in _) {
-							if (entity.Components.FirstOfType<ScheduleEntityComponent>().NotificationId == args.UniqueId)
-								World.Destroy(entity);
-						}
-						return true;
-					});
-				
-				var entity2 = World.CreateCustomEntity(new ProcessEntity());
-				ScheduleEntityComponent scheduleSimulator = null;
-
 				if (AssociatedSystem != null)
-				{
-					if (SimulateDelay)
-					{
-						scheduleSimulator = entity2.Components.Get<ScheduleEntityComponent>();
-                        scheduleSimulator.Scheduler = this;
-                        // The simulator stays disabled until the ScheduleAsync result has been
-                        // stored on it.
-                        scheduleSimulator.enabled = false;
-                        scheduleSimulator.NotificationId = args.UniqueId;						
-					}
-					else
-					{
-						long timeout = AssociatedSystem.GetFrameworkProps().timeout;
-						// Hand-off to the system happens only when timeout is not long.MaxValue
-						// and the date plus timeout has not passed the snapshot time.
-						if (timeout != long.MaxValue && args.Date.ToUTCTimeSpan().TotalMilliseconds + timeout >= AssociatedSystem.GetSnapshotTime())
-						{
-							AssociatedSystem.Schedule(args);
-						}
-					}
-				}
-				else
-				{
-					// With no system attached, the args are kept on the entity so Cancel can still
-					// find them by UniqueId.
-					var rawNotif = entity2.AddComponent<RawNotificationEntityComponent>();
-					rawNotif.NotificationArgs = args;
-				}
-
-				await World.ExecuteOne<ProcessWorldMessage,int>(m => m.ProcessAsync(), _ => {
-					return 0;
-				});
-
-				if (scheduleSimulator != null)
-				{
-					await World.ExecuteOne<ScheduleWorldMessage, bool>(m => m.ScheduleAsync(), async _ =>
-					{
-						bool ret = await _;
-						scheduleSimulator.Success = ret;
-						scheduleSimulator.enabled = true;
-						return ret;
-					});
-				}
+					AssociatedSystem.ScheduleLocalNotification(args, cancelPrevious);
 			});
 
-			// When not ready, the action is queued and run later on the main thread, in the order
-			// it was queued.
+			// When not ready, the action is queued and run later, in the order it was queued.
 			if (ReadyToSchedule)
 				schedAction();
 			else
@@ -177,36 +115,32 @@ namespace Ixtarex.Engine.Notifications {
 		public void Schedule(TConfig cfg, string custom_type = null, DateTime? eventDate = null, DateTime? displayDate = null, string defaultMsg = null) {
 			string effectiveKey;
 
-			// A config without Id falls back to the rule set's first key, or an empty key when
+			// A config without a key falls back to the rule set's first key, or an empty key when
 			// there are no keys.
-			if(cfg.Id == null)
-				effectiveKey = _RuleSet.keys.Count > 0 ? _RuleSet.keys[0] : Strings.Empty;
+			if(cfg.Key == null)
+				effectiveKey = _RuleSet.keys.Count > 0 ? _RuleSet.keys[0] : string.Empty;
 			else
-				effectiveKey = cfg.Id;
+				effectiveKey = cfg.Key;
 
 			DateTime effectiveDate;
-			DateTime utcNow = DateTime.UtcNow;
+			DateTime now = DateTime.Now;
 
-			if(eventDate == null && AssociatedSystem != null) {
-				if(cfg.Delay != null) {
-					effectiveDate = DateTime.Now.AddMilliseconds((double)AssociatedSystem.ToRelativeTimespan((long)cfg.Delay));
-				} else {
-					effectiveDate = DateTime.Now;
-				}
-			} else
-				effectiveDate = eventDate ?? DateTime.Now;
+			// Without an event date the rule's delay (milliseconds) sets when it shows.
+			if(eventDate == null && AssociatedSystem != null)
+				effectiveDate = now.AddMilliseconds(cfg.Delay);
+			else
+				effectiveDate = eventDate ?? now;
 
 			// This offset is what gets checked against the time range. For example, an offset of
 			// 400 days is outside the default range.
-			TimeSpan howLongFromNow = effectiveDate.Subtract(utcNow);
-			double msFromNow = howLongFromNow.TotalMilliseconds;
+			TimeSpan howLongFromNow = effectiveDate.Subtract(now);
 
-			bool beyondInterval = !_TimeRange.Contains(howLongFromNow);
+			bool beyondInterval = howLongFromNow < _TimeRange.Min || howLongFromNow > _TimeRange.Max;
 			
 			// AlwaysScheduleIfInPast lets an out-of-range date through anyway.
 			if (beyondInterval && !AlwaysScheduleIfInPast) {
 				if(Verbose) {
-					lib.m.logger.Invoke(null, "[Scheduler] Ignoring notification with uniqueId: \"" + effectiveKey + "\"\n");
+					Log.Info("[Scheduler] Ignoring notification with uniqueId: \"" + effectiveKey + "\"");
 				}
 				return;
 			}
@@ -214,20 +148,17 @@ namespace Ixtarex.Engine.Notifications {
 			// EmptyConfig marks a key with no matching rule, so nothing is scheduled for it.
 			if(!cfg.Equals(_RuleSet.EmptyConfig)) {
 
-				MessageId messageId = null;
-
-				if(cfg.LocalizedMessageId != null)
-					messageId = new MessageId(cfg.LocalizedMessageId, Languages.ENGLISH);
+				string messageId = cfg.LocalizedMessageId;
 				
 				NotificationArgs args = new NotificationArgs(effectiveKey, effectiveDate, cfg, messageId, displayDate, defaultMsg, custom_type);
 
 				if (Verbose) {
-                    lib.m.logger.Invoke(null, "[Scheduler] Scheduling: {0}", args.ToString());
+                    Log.Info("[Scheduler] Scheduling: " + args);
 				}
 
                 Schedule(args);
 			} else if(Verbose) {
-				lib.m.logger.Invoke(null, "[Scheduler] Not scheduling inexistent configuration with uniqueId: \"" + effectiveKey + "\"\n");
+				Log.Info("[Scheduler] Not scheduling inexistent configuration with uniqueId: \"" + effectiveKey + "\"");
 			}
 		}
 
@@ -236,42 +167,15 @@ namespace Ixtarex.Engine.Notifications {
 				UniqueId = cfgKey
 			};
 
-			Action cancelAction = new Action(async () => {
-				// Off the main thread, the cancel first waits for the main context unless
-				// forceOnMainContext is false.
-				if (forceOnMainContext && lib.m.main_thread_id != lib.m.thread_id)
-					await Loop.WaitForMainContext(CancellationToken.None);
-
+			Action cancelAction = new Action(() => {
 				if (Verbose) {
-					lib.m.logger.Invoke(null, "[Scheduler] Canceling: {0}", args.ToString()); 
+					Log.Info("[Scheduler] Canceling: " + args); 
 				}
 
-				await World.Execute(m => m.EnumerateAsync(), _ => {
-					foreach (var entity in _) {
-						var e = entity.Components.FirstOfType<ScheduleEntityComponent>();
-						// Entities are matched either by simulator id or by raw args, which covers
-						// both paths in Schedule.
-						if (e.NotificationId == cfgKey)
-							World.Destroy(entity);
-						else {
-							var e2 = entity.Components.FirstOfType<RawNotificationEntityComponent>();
-							if (e2 != null && e2.NotificationArgs.UniqueId == cfgKey)
-								World.Destroy(entity);
-						}
-					}
-					return true;
-				});
-				
-				// The system is told to cancel as well, because it may hold notifications that
-				// have no entity here.
+				// The system is told to cancel, as it holds the notifications scheduled.
 				if(AssociatedSystem != null) {
-                    AssociatedSystem.Cancel(args);
+                    AssociatedSystem.CancelLocalNotification(args.UniqueId);
                 }
-
-				await World.ExecuteOne<ProcessWorldMessage, int>(m => m.ProcessAsync(), _ => {
-					return 0;
-				});
-                
 			});
 
 			if(ReadyToSchedule)
@@ -288,14 +192,8 @@ namespace Ixtarex.Engine.Notifications {
 				// Peek, not Dequeue: the action stays queued until it has run, so ReadyToSchedule
 				// keeps reporting false during that time.
 				var action = PendingScheduleRequests.Peek();
-
-                // Ensure triggering on main thread (thread 1)
-				lib.m.start_coroutine_continue_on_unity(new SendOrPostCallback(x => {
-					action();
-					PendingScheduleRequests.Dequeue();
-
-					lib.m.logger.Invoke(null, "ScheduleManager -> Queued API key");
-				}));
+				action();
+				PendingScheduleRequests.Dequeue();
 			}
 		}
 	}
