@@ -307,11 +307,12 @@ namespace Ixtarex.Engine
             this.endOfClipConnection = null;
             this.outInstanceConnection = null;
             this.ClipName = null;
-            if (this.className != null && this.className.ClassType != null)
+            Type classType = this.className != null ? Utility.FindType(this.className.Value) : null;
+            if (classType != null)
             {
                 // Ports exist only when the class value is ComponentBlock or derives from it.
                 // Otherwise the block has no ports.
-                if (typeof(ComponentBlock).IsAssignableFrom(this.className.ClassType))
+                if (typeof(ComponentBlock).IsAssignableFrom(classType))
                 {
                     this.inConnection = AddControlPort(ControlType.In, new Ixtarex.Sequences.Connection("In"));
                     this.inputInstanceConnection = AddDataPort(SequencePropertyType.Input, new Ixtarex.Sequences.Connection("Input Instance"));
