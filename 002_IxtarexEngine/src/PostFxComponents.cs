@@ -2,10 +2,8 @@ using System;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Unity;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Assets;
 
 namespace Ixtarex.Engine
 {
@@ -128,40 +126,19 @@ namespace Ixtarex.Engine
         {
             if (probe == null) return;
 
-            bool updatedProbe = false;
-            if (probe.NeedsBakeNow)
-            {
-                probe.BakeProbe();
-                updatedProbe = true;
-            }
-            else if (probe.NeedRenderToCubeMap)
-            {
-                probe.RenderToProbeMap();
-                updatedProbe = true;
-            }
-
-            if (dirty || updatedProbe)
+            if (dirty)
             {
                 ApplyOverride(gameObjects);
                 dirty = false;
             }
         }
 
+        /// <summary>
+        /// The override is applied again at the update after something changed.
+        /// </summary>
         public override void OnUpdate()
         {
-            if (probe != null)
-            {
-                // CheckUpdate runs before NeedRenderToCubeMap is read, so a render it requests is
-                // handled this frame. The override is then applied at once, which also clears the
-                // pending dirty flag.
-                probe.CheckUpdate();
-                if(probe.NeedRenderToCubeMap)
-                {
-                    probe.RenderToProbeMap();
-                    ApplyOverride(gameObjects);
-                    dirty = false;
-                }
-            }
+            Update();
         }
 
         private void Material_DataChanged()
@@ -175,56 +152,46 @@ namespace Ixtarex.Engine
             }
         }
 
-        private void ApplyOverride(MeshComponent meshComponent, float mipmapCount, Vector3 normFactor, Matrix4 worldToProxyBox)
+        /// <summary>
+        /// Gives every material of the mesh the probe's environment map as its reflection cube
+        /// map, and the proxy box when box projection is on.
+        /// </summary>
+        private void ApplyOverride(MeshComponent meshComponent, float mipmapCount)
         {
-            var maat = meshComponent.Material;
-
-            // Each channel's first coefficient is scaled by normFactor, the reciprocal of its
-            // second coefficient. For example, Coeffs[0,0] = 2 and Coeffs[0,1] = 4 give x = 0.5. W
-            // is always 1.
-            maat.ShVector = new Vector4(probe.Coeffs[0, 0] * normFactor.x,
-                                    probe.Coeffs[1, 0] * normFactor.y,
-                                    probe.Coeffs[2, 0] * normFactor.z,
-                                    1);
-            maat.ReflectionCubeMap = probe.ReflCubeMap;
-            maat.ReflectionCubeMapMipmapCount = mipmapCount;
-
-            maat.EnableBoxProjection = enableBoxProjection;
-            // The box fields are written only while projection is on. Otherwise the material keeps
-            // whatever box values it had, with projection disabled.
-            if (enableBoxProjection)
+            foreach (var maat in meshComponent.Materials)
             {
-                maat.WorldToProxyBox = worldToProxyBox;
-                maat.ProxyBoxMax = Matrix4.VectorToPoint(proxyBox.Max);
-                maat.ProxyBoxMin = Matrix4.VectorToPoint(proxyBox.Min);
-            }
+                if (maat == null)
+                    continue;
 
-            // Removing before adding keeps exactly one handler per material, however many times
-            // the override is reapplied.
-            maat.DataChanged -= Material_DataChanged;
-            maat.DataChanged += Material_DataChanged;
+                maat.SetParameter("ReflectionCubeMap", probe.EnvMap);
+                maat.SetParameter("ReflectionCubeMapMipmapCount", mipmapCount);
+                maat.SetParameter("EnableBoxProjection", enableBoxProjection ? 1 : 0);
+                // The box fields are written only while projection is on. Otherwise the material
+                // keeps whatever box values it had, with projection disabled.
+                VolumeBoxComponent box = proxyBox as VolumeBoxComponent;
+                if (enableBoxProjection && box != null)
+                {
+                    maat.SetParameter("ProxyBoxMax", new Vector4(box.Box.Max.X, box.Box.Max.Y, box.Box.Max.Z, 1));
+                    maat.SetParameter("ProxyBoxMin", new Vector4(box.Box.Min.X, box.Box.Min.Y, box.Box.Min.Z, 1));
+                }
+
+                // Removing before adding keeps exactly one handler per material, however many
+                // times the override is reapplied.
+                maat.DataChanged -= Material_DataChanged;
+                maat.DataChanged += Material_DataChanged;
+            }
         }
 
         private void ApplyOverride(List<GameObject> gos)
         {
-            // These values are computed once per call and shared by every mesh. A zero Coeffs[c,1]
-            // makes that factor infinite under float division.
-            float mipmapCount = probe.ReflCubeMapMipmapCount;
+            // The mip count is read once per call and shared by every mesh.
+            float mipmapCount = probe.EnvMap != null ? probe.EnvMap.LevelCount : 0;
 
-            Vector3 normFactor = new Vector3(1.0f / probe.Coeffs[0, 1],
-                                            1.0f / probe.Coeffs[1, 1],
-                                            1.0f / probe.Coeffs[2, 1]);
-
-            // The inverse of the box owner's world transform maps world positions into the box's
-            // local space. Identity is used when projection is off.
-            Matrix4 worldToProxyBox = (enableBoxProjection) ? proxyBox.OwnerGameObject.WorldTransform.Inverse : Matrix4.Identity;
-            
             for (int i = 0; i < gos.Count; i++)
             {
-                // using disposes the mesh collection even if applying to one mesh throws.
-                using (var meshes = gos[i].GetAllMeshes())
+                foreach (var mesh in gos[i].Components.OfType<MeshComponent>())
                 {
-                    meshes.Do(m => ApplyOverride(m, mipmapCount, normFactor, worldToProxyBox));
+                    ApplyOverride(mesh, mipmapCount);
                 }
             }
         }
@@ -269,7 +236,7 @@ namespace Ixtarex.Engine
         {
             // Tracks must be assigned before Start, since its count is read here. With no tracks,
             // the component stays not started.
-            if (Args == null || tracks.Count == 0)
+            if (tracks == null || tracks.Count == 0)
                 return;
 
             started = true;
@@ -280,15 +247,15 @@ namespace Ixtarex.Engine
                 // Each mesh whose parameter matches by name and type overwrites helper.Parameter,
                 // so the last such mesh stays bound. With no match, the helper keeps its previous
                 // binding.
-                MeshComponent[] gomc = helper.Tracks[0].Curve.ServiceObject.GetComponentsInChildren<MeshComponent>();
+                var gomc = GameObject.AllComponents.OfType<MeshComponent>();
 
                 foreach (MeshComponent mc in gomc)
                 {
                     IMaterialParameter param = null;
 
-                    var material = mc.Material;
+                    var material = mc.Materials.FirstOrDefault();
 
-                    if (!(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)) || param.ParamType != helper.ParameterType)
+                    if (material == null || !(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)))
                         continue;
 
                     helper.Parameter = param;
@@ -318,22 +285,18 @@ namespace Ixtarex.Engine
 
         public override void OnStart()
         {
-            if (tracks != null)
-                tracks.ForEach(x => x.Curve.Start());
-
             if (paramHelpers != null)
             {
                 foreach (MaterialAnimationParameterHelper helper in paramHelpers)
                 {
-                    MeshComponent[] gomc = helper.Tracks[0].Curve.ServiceObject.GetComponentsInChildren<MeshComponent>();
+                    var gomc = GameObject.AllComponents.OfType<MeshComponent>();
 
                     foreach (MeshComponent mc in gomc)
                     {
                         IMaterialParameter param = null;
-                        // Unlike Start, this binds to the mesh's MaterialInstance.
-                        MaterialInstance material = mc.MaterialInstance;
+                        var material = mc.Materials.FirstOrDefault();
 
-                        if (!(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)) || param.ParamType != helper.ParameterType)
+                        if (material == null || !(material.Parameters.TryGetValue(helper.Tracks[0].Parameter, out param)))
                             continue;
 
                         helper.Parameter = param;
@@ -345,7 +308,7 @@ namespace Ixtarex.Engine
         public override void OnStop()
         {
             //delete all dynamic created animationHelpers 
-            if (started == true && this.IsCreated)
+            if (started == true && this.Created)
             {
                 // This is the same cleanup as Stop, but it runs only once the component is
                 // created, and started is left unchanged.
@@ -360,13 +323,13 @@ namespace Ixtarex.Engine
 
         public override void OnEditorUpdate()
         {
-            UpdateTracks(new Ixtarex.Engine.Time(TimeManager.Instance.RealDeltaTimeSeconds));
+            UpdateTracks(World.DeltaTime);
         }
 
         public override void OnUpdate()
         {
             // Both editor and play updates advance by real, unscaled delta time.
-            UpdateTracks(new Ixtarex.Engine.Time(TimeManager.Instance.RealDeltaTimeSeconds));
+            UpdateTracks(World.DeltaTime);
         }
 
         private void UpdateTracks(Engine.Time time)
@@ -507,10 +470,10 @@ namespace Ixtarex.Engine
             switch (ParameterType)
             {
                 case ParameterValueType.Vector3:
-                    ((ParameterVector3)Parameter).SetValue(new Vector3(Tracks[0].LastValue, Tracks[1].LastValue, Tracks[2].LastValue));
+                    Parameter.SetValue(new Vector3(Tracks[0].LastValue, Tracks[1].LastValue, Tracks[2].LastValue));
                     break;
                 case ParameterValueType.Vector4:
-                    ((ParameterVector4)Parameter).SetValue(new Vector4(Tracks[0].LastValue,
+                    Parameter.SetValue(new Vector4(Tracks[0].LastValue,
                         Tracks[1].LastValue,
                         Tracks[2].LastValue,
                         Tracks[3].LastValue));
@@ -550,6 +513,7 @@ namespace Ixtarex.Engine
         private ChannelMode channel;
         private Vector4Param axis;
         private Curve curve;
+        private bool loop;
 
         #endregion
 
@@ -568,13 +532,11 @@ namespace Ixtarex.Engine
 
         public void UpdateLastValue(Engine.Time time)
         {
-            // Time accumulates from milliseconds; for example, 16 ms adds 0.016 s. The curve is
-            // sampled at the running total since the first update, not at the delta.
-            secondsFromStart += ((float)time.Milliseconds) / 1000.0f;
+            // The curve is sampled at the running total since the first update, not at the
+            // delta.
+            secondsFromStart += time.Seconds;
 
-            // The curve's speed follows the global time scale, re-read at every sample.
-            curve.TimeSpeed = Ixtarex.Engine.Unity.TimeManager.Instance.TimeScale;
-            float val = curve.Sample(new Ixtarex.Engine.Time(secondsFromStart));
+            float val = curve.GetValue(secondsFromStart, loop);
 
             LastValue = val;
         }
@@ -583,10 +545,7 @@ namespace Ixtarex.Engine
         {
             set
             {
-                // Before a curve is set, the loop flag is dropped, so Curve must be assigned
-                // first.
-                if (curve != null)
-                    curve.Loop = value;
+                loop = value;
             }
         }
 

@@ -126,6 +126,7 @@ namespace Ixtarex.Engine
         [Category("Volume")]
         public AxisBox3 Box
         {
+            get { return box; }
             set
             {
                 if (box.Equals (value))
