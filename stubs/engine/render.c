@@ -598,3 +598,11 @@ void *Platform_GetMainViewHandle(void) { return &main_view; }
 /* The null renderer samples texels at their centres with coordinates going down. */
 uint8_t RenderInfo_RequiresUVCorrection(void) { return 0; }
 float RenderInfo_GetTexCoordConvention(void) { return 1; }
+
+/* The other scene-node components of the renderer are plain nodes here. */
+void *StaticBatchingComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void *EmbeddedLightComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void *ShadowMapComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void ShadowMapComponent_Destruct(void *self) { SceneNodeComponent_Destruct(self); }
+void *LightmapComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void LightmapComponent_Destruct(void *self) { SceneNodeComponent_Destruct(self); }
