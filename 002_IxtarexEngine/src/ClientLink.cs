@@ -12,7 +12,6 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Ixtarex.Templates;
-using Ixtarex.Engine.LocalAnubis;
 
 namespace Ixtarex.Engine
 {
@@ -50,8 +49,8 @@ namespace Ixtarex.Engine
         private bool exclusive;
         public AnubisClientSocket ControllerSocket;
 
-        private Lobby lobby;
-        private Lobby teamLobby;
+        private LocalAnubis.Lobby lobby;
+        private LocalAnubis.Lobby teamLobby;
 
         public ClientLink()
         {
@@ -494,7 +493,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public Lobby Lobby
+        public LocalAnubis.Lobby Lobby
         {
             set
             {
@@ -502,7 +501,7 @@ namespace Ixtarex.Engine
             }
         }
 
-        public Lobby TeamLobby
+        public LocalAnubis.Lobby TeamLobby
         {
             set
             {

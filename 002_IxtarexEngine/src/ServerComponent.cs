@@ -5,7 +5,6 @@ using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.LocalAnubis;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
@@ -90,7 +89,7 @@ namespace Ixtarex.Engine
         /// Starts as null rather than an empty list, so anything that reads it must allow for null
         /// until a list is assigned.
         /// </summary>
-        private List<Lobby> lobbies = null;
+        private List<LocalAnubis.Lobby> lobbies = null;
         protected List<ISocket> pendingSockets;
 
         private string serverType;
@@ -149,7 +148,7 @@ namespace Ixtarex.Engine
         /// The lobby is passed by ref, so any assignment to the parameter replaces the caller's
         /// variable, not just a local copy.
         /// </summary>
-        protected void PopLobby(ref Lobby lobby)
+        protected void PopLobby(ref LocalAnubis.Lobby lobby)
         {
         }
 

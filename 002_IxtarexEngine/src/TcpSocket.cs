@@ -2,6 +2,8 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -63,15 +65,40 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Write-only, so the wrapped Socket cannot be read back through this class.
+		/// The wrapped socket; null when none is held.
 		/// </summary>
 		public Socket Socket
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return socket; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				socket = value;
 			}
+		}
+
+		/// <summary>
+		/// The stream over the held socket and the UTF-8 line reader over it, made by
+		/// ConfigureCurrentSocket.
+		/// </summary>
+		public NetworkStream NetworkStream { get; private set; }
+		public StreamReader Reader { get; private set; }
+
+		/// <summary>
+		/// True once the socket is released (closed), or when none was ever held.
+		/// </summary>
+		public bool Closed
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return socket == null; }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ConfigureCurrentSocket()
+		{
+			NetworkStream = new NetworkStream(socket, false);
+			Reader = new StreamReader(NetworkStream, Encoding.UTF8);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -7,7 +7,6 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.LocalAnubis;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -37,7 +36,7 @@ namespace Ixtarex
             /// <summary>
             /// The team lobby.
             /// </summary>
-            protected Lobby teamLobby;
+            protected LocalAnubis.Lobby teamLobby;
 
             /// <summary>
             /// The Automatcher.

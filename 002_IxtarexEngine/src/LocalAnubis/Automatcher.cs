@@ -10,6 +10,13 @@ namespace Ixtarex.Engine.LocalAnubis {
     public class Automatcher {
         private JObject json;
 
+        /// <summary>
+        /// The entry as the game config holds it.
+        /// </summary>
+        public JObject Json {
+            get { return json; }
+        }
+
         public string Name {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
@@ -57,6 +64,7 @@ namespace Ixtarex.Engine.LocalAnubis {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Automatcher(JObject automatcher) {
+            json = automatcher;
             Name = automatcher.Value<string>("name");
             MidgameJoin = automatcher.Value<bool?>("midgame_join");
             Instant = automatcher.Value<bool?>("instant");

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine.LocalAnubis {
-    public class BaseFilter {
+    public abstract class BaseFilter {
         private static Func<string, string, bool> EQ_STR;
 
         private static Func<string, string, bool> NEQ_STR;
@@ -20,6 +20,31 @@ namespace Ixtarex.Engine.LocalAnubis {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BaseFilter() {
+        }
+
+        /// <summary>
+        /// Whether the room (its JSON) passes the filter with the value it was given.
+        /// </summary>
+        public abstract bool Match(JObject room, string value);
+
+        /// <summary>
+        /// Whether the room passes every filter, each named by a key of Filters or else by the room
+        /// field it must equal.
+        /// </summary>
+        public static bool Matches(JObject room, IDictionary<string, string> filters) {
+            if (filters == null) {
+                return true;
+            }
+            foreach (var filter in filters) {
+                BaseFilter known;
+                if (!Filters.TryGetValue(filter.Key, out known)) {
+                    known = new CustomFilter(filter.Key);
+                }
+                if (!known.Match(room, filter.Value)) {
+                    return false;
+                }
+            }
+            return true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -16,10 +16,10 @@ namespace Ixtarex.Engine.LocalAnubis
 {
     /// <summary>
     /// Base for the TCP game servers. It holds the session, the listener and every tracked
-    /// connection. Start here only creates the token and sets Started, and it never assigns or
-    /// starts Listener.
+    /// connection. Start listens on Host and Port and serves each connection, one JSON object a
+    /// line each way.
     /// </summary>
-    public class BaseServer : IDisposable
+    public partial class BaseServer : IDisposable
     {
         private Session session;
         private TcpListener listener;
@@ -45,6 +45,7 @@ namespace Ixtarex.Engine.LocalAnubis
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get;
+            private set;
         }
         public string PublicHost
         {
@@ -128,17 +129,22 @@ namespace Ixtarex.Engine.LocalAnubis
             this.Port = port;
             this.backlog = backlog;
             this.connectionContexts = new List<BaseServer.ConnectionContext>();
+            this.UpdateServerInterval = TimeSpan.FromMilliseconds(100);
         }
 
         /// <summary>
         /// Each Start creates a new token source, so a Stop followed by a Start hands out a fresh,
-        /// uncancelled token.
+        /// uncancelled token. Port 0 takes a free port, which Port then tells.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Start()
         {
             this.cancellationTokenSource = new CancellationTokenSource();
+            this.Listener = new TcpListener(this.Host, this.Port);
+            this.Listener.Start(this.backlog);
+            this.Port = ((IPEndPoint)this.Listener.LocalEndpoint).Port;
             this.Started = true;
+            this.Serve(this.cancellationTokenSource.Token);
         }
 
         /// <summary>
@@ -205,7 +211,7 @@ namespace Ixtarex.Engine.LocalAnubis
         /// One client connection with its streams, room, login and game settings. It can hold two
         /// sockets: AnubisSocket, which is the accepted TcpClient, and GameSocket.
         /// </summary>
-        public class ConnectionContext : IDisposable
+        public partial class ConnectionContext : IDisposable
         {
             public delegate void AfterSendActionDelegate(BaseServer.ConnectionContext connectionContext);
             private TcpClient _anubisSocket;
@@ -256,9 +262,9 @@ namespace Ixtarex.Engine.LocalAnubis
                 get
                 {
                     Socket result;
-                    if (this.GameSocket != null && this.GameSocket.Connected)
+                    if (this.GameSocket != null && this.GameSocket.IsConnected)
                     {
-                        result = this.GameSocket;
+                        result = this.GameSocket.Socket;
                     }
                     else
                     {
@@ -279,7 +285,7 @@ namespace Ixtarex.Engine.LocalAnubis
                 [MethodImpl(MethodImplOptions.NoInlining)]
                 get
                 {
-                    return this.GameSocket != null && this.GameSocket.Connected;
+                    return this.GameSocket != null && this.GameSocket.IsConnected;
                 }
             }
             /// <summary>
@@ -318,7 +324,7 @@ namespace Ixtarex.Engine.LocalAnubis
                     bool result;
                     if (this.GameSocket != null)
                     {
-                        result = this.GameSocket.Connected;
+                        result = this.GameSocket.IsConnected;
                     }
                     else
                     {
@@ -400,7 +406,10 @@ namespace Ixtarex.Engine.LocalAnubis
             public RoomUser RoomUser
             {
                 [MethodImpl(MethodImplOptions.NoInlining)]
-                get;
+                get
+                {
+                    return this._loginInfo;
+                }
             }
             public GameConfig GameConfig
             {
@@ -435,8 +444,8 @@ namespace Ixtarex.Engine.LocalAnubis
             public void Login(RoomUser loginInfo)
             {
                 this.LoginInfo = loginInfo;
-                loginInfo.DisplayName = loginInfo.id;
-                this.ClientId = loginInfo.id;
+                loginInfo.DisplayName = loginInfo.Id;
+                this.ClientId = loginInfo.Id;
                 this.ServerName = "GAL";
             }
             /// <summary>
@@ -510,7 +519,7 @@ namespace Ixtarex.Engine.LocalAnubis
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Reset()
             {
-                if (this.GameSocket != null && this.GameSocket.Connected)
+                if (this.GameSocket != null && this.GameSocket.IsConnected)
                 {
                     this.GameSocket.Close();
                 }
@@ -538,7 +547,7 @@ namespace Ixtarex.Engine.LocalAnubis
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void CloseSocket()
             {
-                if (this.GameSocket != null && this.GameSocket.Connected)
+                if (this.GameSocket != null && this.GameSocket.IsConnected)
                 {
                     this.GameSocket.Close();
                 }

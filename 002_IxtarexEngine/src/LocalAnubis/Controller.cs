@@ -16,7 +16,7 @@ using Ixtarex.OnlinePlatform;
 using Sequence = Ixtarex.Sequences.Sequence;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;
-using System.Security.Policy;
+using System.Net;
 
 namespace Ixtarex.Engine.LocalAnubis
 {
@@ -34,7 +34,7 @@ namespace Ixtarex.Engine.LocalAnubis
 		/// Shared by all ConnectGameCommand calls. It takes the caller's token and hands its own
 		/// token to the body.
 		/// </summary>
-		private NonConcurrentTask<JObject> connectGameTask;
+		private NonConcurrentTask<JObject> connectGameTask = new NonConcurrentTask<JObject>();
 
 		protected override string ServerName {
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -45,33 +45,36 @@ namespace Ixtarex.Engine.LocalAnubis
         protected Lobby Lobby {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                _Lobby = value;
             }
 		}
 
+        /// <summary>
+        /// The controller of a lobby: it answers for the lobby and gives its rooms their game config.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public async Task<JObject> ConnectGameCommand(JObject request, ConnectionContext connectionContext, CancellationToken ct) {
-            // The body uses ct2 from the task, not the caller's ct.
-            return await connectGameTask.Start(ct, async ct2 => {
-
-                var response = await _Lobby.DoConnectGame(request, ct2);
-                if (_Lobby.GameApplication != null) {
-                    // Only set when a game application exists. The notification runs after the
-                    // reply has gone out, and it captures ct2.
-                    connectionContext.AfterSendAction = async c => {
-                        await _Lobby.GameApplication.HttpClient.OnConnectGameSentAsync(ct2);
-                    };
-                }
-
-                return response;
-            });
+        public Controller(Session session, IPAddress host, int port, int backlog, Lobby lobby)
+            : base(session, host, port, backlog) {
+            Lobby = lobby;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override async Task Stop() {
+        public async Task<JObject> ConnectGameCommand(JObject request, ConnectionContext connectionContext, CancellationToken ct) {
+            // One connect-game request is answered at a time.
+            return await connectGameTask.TaskFunc(async () => {
+
+                var response = await _Lobby.DoConnectGame(request, ct);
+
+                return response;
+            }, ct);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override async void Stop() {
             try {
                 // Base stop runs before the lobby is closed. Any failure is routed to OnError, so
                 // Stop does not throw.
-                await base.Stop();
+                base.Stop();
                 if (_Lobby != null) await _Lobby.Close();
             } catch (Exception e) {
                 await OnError(e);
@@ -133,19 +136,19 @@ namespace Ixtarex.Engine.LocalAnubis
 
                             // Parsing the string form gives an independent copy, so later edits to
                             // the reply leave the room's own JSON untouched.
-                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.json.ToString());
+                            response["activeRoom"] = JObject.Parse(_Lobby.ActiveRoom.ToJSON().ToString());
                             response["playerData"] = JObject.Parse(_Lobby.ActiveRoom.PlayerData().ToString());
 
                             if (response["parameters"]["matchingParams"] == null) {
                                 // Existing matchingParams are kept. The clone keeps later reply
                                 // edits off the matcher's JSON.
-                                response["parameters"]["matchingParams"] = _Lobby.ActiveRoom.matcher.json.DeepClone();
+                                response["parameters"]["matchingParams"] = _Lobby.ActiveRoom.Matcher.Json.DeepClone();
                             }
                         }
 
                         // Checked whether or not ymmNeeded was set.
                         if ((serverMessage = response.Property("serverMessageForStart")) != null) {
-                            var currentGameConfig = _Lobby.GameApplication.CurrentGameConfig;
+                            var currentGameConfig = _Lobby.CurrentGameConfig;
                             if (currentGameConfig != null) {
                                 var automatchers = currentGameConfig.Automatchers;
                                 if (automatchers != null) {
@@ -205,14 +208,6 @@ namespace Ixtarex.Engine.LocalAnubis
                 await base.OnConnectionThreadClose(connectionContext, ct);
                 // The player's room is keyed by the connection ID as a string.
                 if (_Lobby != null) await _Lobby.ClosePlayerRoom(connectionContext.ConnectionID.ToString());
-
-                if (connectionContext.GameApplication != null && connectionContext.GameApplication.Process != null) {
-                    // The game process is killed only when the closing connection is admin of the
-                    // active room.
-                    if (_Lobby != null && _Lobby.ActiveRoom != null && _Lobby.ActiveRoom.IsAdmin(connectionContext.ConnectionID.ToString())) {
-                        connectionContext.GameApplication.Kill();
-                    }
-                }
             } catch (Exception e) {
                 await OnError(e);
             }
@@ -262,5 +257,19 @@ namespace Ixtarex.Engine.LocalAnubis
                 return debugMsg;
 			}, ct);
 		}
+
+        private readonly ConcurrentDictionary<string, GameConfig> gameConfigs = new ConcurrentDictionary<string, GameConfig>();
+
+        /// <summary>
+        /// The game config of the room's type, asked for once a type.
+        /// </summary>
+        public async Task<GameConfig> RetrieveGameConfig(Room room) {
+            GameConfig gameConfig;
+            if (!gameConfigs.TryGetValue(room.Type ?? string.Empty, out gameConfig)) {
+                gameConfig = await GameConfig.GetGameConfig(Session, room.Type, CancellationToken.None);
+                gameConfigs[room.Type ?? string.Empty] = gameConfig;
+            }
+            return gameConfig;
+        }
 	}
 }

@@ -7,6 +7,14 @@ namespace Ixtarex.Engine.LocalAnubis {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public CustomFilter(string roomFieldName) {
+            RoomFieldName = roomFieldName;
+        }
+
+        /// <summary>
+        /// The room's field, as a string, must equal the value.
+        /// </summary>
+        public override bool Match(JObject room, string value) {
+            return (string)room[RoomFieldName] == value;
         }
 
         /// <summary>

@@ -14,6 +14,13 @@ namespace Ixtarex.Engine.LocalAnubis {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Filter(string roomFieldName, Func<RoomFieldType, string, bool> comparator) {
+            RoomFieldName = roomFieldName;
+            Comparator = comparator;
+        }
+
+        public override bool Match(JObject room, string value) {
+            var field = room[RoomFieldName];
+            return Comparator(field == null || field.Type == JTokenType.Null ? default(RoomFieldType) : field.ToObject<RoomFieldType>(), value);
         }
     }
 }

@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 
 namespace Ixtarex.Engine.LocalAnubis
 {
-    public class Lobby : BaseServer
+    public partial class Lobby : BaseServer
     {
         public List<Room> Rooms { set { _rooms = value; } }
         protected override string ServerName { set { } }
@@ -36,6 +36,7 @@ namespace Ixtarex.Engine.LocalAnubis
 		[MethodImpl(MethodImplOptions.NoInlining)]
         public override void Start()
         {
+            base.Start();
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -76,6 +77,7 @@ namespace Ixtarex.Engine.LocalAnubis
 			lock(ConnectionLocker)
 			{
 				Log.Debug("Deleting room " + room.Id);
+				_rooms.Remove(room);
 				List<RoomUser> affectedUsers; 
 				if (exceptRequester == null)
 				{
@@ -118,12 +120,12 @@ namespace Ixtarex.Engine.LocalAnubis
 					var body = new JObject();
 					body["result"] = "error";
 					var error = new JObject();
-					error["code"] = DebugMessages.DebugMessage.RoomDestroyed.ToString();
+					error["code"] = "RoomDestroyed";
 					body["error"] = error;
 					messageJson["body"] = body;
 
 
-					SendUsingContextType(u.CurrentConnection, messageJson, AfterSendActionToTransportTypes.CreateFor(action), concurrentRequestCount: 2);
+					SendUsingContextType(u.CurrentConnection, messageJson, AfterSendActionToTransportTypes.CreateFor(action));
 					
 				}
 
@@ -157,7 +159,7 @@ namespace Ixtarex.Engine.LocalAnubis
 						connt.Sent = new ManualResetEvent(false);
 						connt.ToSend.Enqueue
 						(
-							 new
+							 JObject.FromObject(new
 							 {
 								 controlData = new
 								 {
@@ -165,11 +167,11 @@ namespace Ixtarex.Engine.LocalAnubis
 									 {
 										 user = new
 										 {
-											 userId = connectionContext.RoomUser.User.UserId
+											 userId = connectionContext.RoomUser.Id
 										 }
 									 }
 								 }
-							 }.ToJObject()
+							 })
 						);
 					}
 				}
@@ -215,7 +217,7 @@ namespace Ixtarex.Engine.LocalAnubis
 						automatchData.ResponseUsers = JArray.FromObject(automatchData.RequestUsers = room.GetCurrentGamers().Select(u => u.ToJObject()).ToList());
 						automatchData.Success = true;
 						var messageJson = new LobbyMessages.ControlMessage(automatchData).ToJObject();
-						SendUsingRoomUsers(room.GetCurrentGamers(), messageJson, concurrentRequestCount:0, alternateTransportPreferences: TransportPreferences.OnlyHttp);
+						SendUsingRoomUsers(room.GetCurrentGamers(), messageJson, alternateTransportPreferences: TransportPreferences.OnlyHttp);
 					}
 					break;
 				case RoomActionType.TeamCreate:
@@ -227,6 +229,8 @@ namespace Ixtarex.Engine.LocalAnubis
 				}
 
 				var gameConfig = await _autmatch.RetrieveGameConfig(room);
+				CurrentGameConfig = gameConfig;
+				ActiveRoom = room;
                 // Cleared after the config arrives, so a relaunch of this room does not resend the
                 // automatch notice.
                 room.RoomActionType = RoomActionType.None;
@@ -249,46 +253,9 @@ namespace Ixtarex.Engine.LocalAnubis
 					}
 					return;
 				case GameServerType.SharedHosted:
-					{
-						var users = room.GetCurrentGamersAsContext();
-						var userIps = users.Select(r => r.ConnectionContextSettings.ClientAddress);
-						var messageJson = new LobbyMessages.LaunchSharedServerData
-						{
-							OnlineId = room.Id,
-							RoomName = room.Name,
-							MaxUsers = room.MaxGamers,
-							CurrentUsers = room.GamerCount,
-							GameModeId = room.GameModeId,
-							IsPrivate = room.Private,
-							ParticipantInfo = userIps.ToArray(),
-							ServerSettings = gameConfig.PlatformSettings
-						}.ToJObject();
-						var launch = AsyncConnectors.SendWith
-						(
-							messageJson: messageJson,
-							cancellationToken: default(System.Threading.CancellationToken),
-							connectionContext: null,
-							serverType: ServerType.Round
-						);
-						var response = await launch;
-						// Any fault, cancellation, transport error or local status in the result
-						// counts as a failed launch.
-						if (launch.IsFaulted || launch.IsCanceled || launch.Result.Error != null || LobbyMessages.GetLocalStatus(launch.Result.Result) != null)
-						{
-							await _autmatch.OnGameConfigLaunchFail(room);
-						}
-
-					}
-					break;
 				case GameServerType.IxtarexHosted:
-
-					var addrs = room.GetUserIPv4Ss().Where(ip => ip != null);
-					foreach (var ip in addrs)
-					{
-						// Not awaited; each request's outcome is only logged inside
-						// LauncherRunServer.
-						LauncherRunServer(ip, room.JoinAddress);
-					}
+					// Shared and Ixtarex-hosted games are started by a launcher service that the
+					// local lobby does not have.
 					break;
 				}
             }
@@ -296,31 +263,8 @@ namespace Ixtarex.Engine.LocalAnubis
             {
                 // Started stays true after an error, so the room is only picked up again if its
                 // request changes.
-                Log.Error(e);
+                Log.Error(e.Message, exception: e);
             }
         }
-
-		async System.Threading.Tasks.Task LauncherRunServer(string forIp, string joinAddress)
-		{
-			var messageJson = new
-			{
-				version = "1.0",
-				type = "request",
-				sender = "server",
-				receiver = "server",
-				body = new
-				{
-					procedure = "LAUNCHER_RUN_SERVER",
-					user_ip = forIp
-				}
-			}.ToJObject();
-			var tasks = AsyncConnectors.SendWith(messageJson: messageJson, serverAddress: joinAddress, serverType: ServerType.Round, alternateDataTransportPreferences: TransportPreferences.OnlyJsonRpc);
-			var response = (await tasks.ToTask()).Result;
-			// Any result other than "success" is logged as a failure for that IP.
-			if (response["body"]["result"].Str() != "success")
-			{
-				Log.Error("LauncherRunServer failed for " + forIp);
-			}
-		}
     }
 }
