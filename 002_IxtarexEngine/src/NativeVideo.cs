@@ -51,26 +51,32 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]add
             {
+                onDisposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]remove
             {
+                onDisposing -= value;
             }
         }
         private bool autoDestroy;
         private bool disposed;
-        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { self = _self; this.autoDestroy = autoDestroy; }
+        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { if (self != IntPtr.Zero) { NativeVideo_Destruct(self); self = IntPtr.Zero; } }
+        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { Dispose(); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { if (!disposed) { if (autoDestroy && onDisposing != null) onDisposing(); Dispose2(true); disposed = true; } }
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Load(String path) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void SetDisplaySize(int width, int height) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Seek(float time) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { if (self == IntPtr.Zero) { InitSelf(NativeVideo_Construct()); Disposing += CloseHandle; } }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Load(String path) { NativeVideo_Load(self, path); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void SetDisplaySize(int width, int height) { NativeVideo_SetDisplaySize(self, width, height); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Seek(float time) { NativeVideo_Seek(self, time); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Render(RenderNativeData data) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void GetNextEvent(IntPtr data) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Pause() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Resume() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public NativeVideo() { }
+        /// <summary>
+        /// Whether the player has an event of the video (started, stopped, failed) to hand over.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public  bool HasNextEvent() { return NativeVideo_HasNextEvent(self); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void GetNextEvent(IntPtr data) { NativeVideo_GetNextEvent(self, data); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Pause() { NativeVideo_Pause(self); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Resume() { NativeVideo_Resume(self); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public NativeVideo() { ConstructNative(); }
     }
 }

@@ -10,13 +10,13 @@ namespace Ixtarex.Engine {
 	/// </summary>
 	public class NativeWorldDisplay: IDisposable, INativeReference {
 		protected event Action Disposing {
-			[MethodImpl(MethodImplOptions.NoInlining)] add {}
-			[MethodImpl(MethodImplOptions.NoInlining)] remove {}
+			[MethodImpl(MethodImplOptions.NoInlining)] add { disposingHandlers += value; }
+			[MethodImpl(MethodImplOptions.NoInlining)] remove { disposingHandlers -= value; }
 		}
 
 		[TemplateIgnore(true)]
 		nint INativeReference.Self {
-			[MethodImpl(MethodImplOptions.NoInlining)] get;
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return self; }
 		}
 
 		[DllImport("__Internal", EntryPoint= "NativeWorldDisplay_Destruct", CallingConvention= CallingConvention.Cdecl)]
@@ -65,19 +65,19 @@ namespace Ixtarex.Engine {
 		private bool disposed;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public NativeWorldDisplay() {}
+		public NativeWorldDisplay() { ConstructNative(); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected void InitSelf(nint _self, bool autoDestroy= true) {}
+		protected void InitSelf(nint _self, bool autoDestroy= true) { self = _self; this.autoDestroy = autoDestroy; }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void CloseHandle() {}
+		private void CloseHandle() { if (self != IntPtr.Zero) { NativeWorldDisplay_Destruct(self); self = IntPtr.Zero; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		void IDisposable.Dispose() {}
+		void IDisposable.Dispose() { Dispose(); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Dispose() {}
+		public void Dispose() { if (!disposed) { if (autoDestroy && disposingHandlers != null) disposingHandlers(); Dispose2(true); disposed = true; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing) {}
@@ -86,25 +86,29 @@ namespace Ixtarex.Engine {
 		/// Virtual so a subclass can create its native instance differently.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected virtual void ConstructNative() {}
+		protected virtual void ConstructNative() { if (self == IntPtr.Zero) { InitSelf(NativeWorldDisplay_Construct()); Disposing += CloseHandle; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void SetRoot(nint gameObject) {}
+		public void SetRoot(nint gameObject) { NativeWorldDisplay_SetRoot(self, gameObject); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void Advance(uint dt) {}
+		public void Advance(uint dt) { NativeWorldDisplay_Advance(self, dt); }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Render(RenderNativeData data) {}
 
 		public bool Ortho {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			get { return NativeWorldDisplay_GetOrtho(self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { NativeWorldDisplay_SetOrtho(self, value); }
 		}
 
 		public float Scale {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			get { return NativeWorldDisplay_GetScale(self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { NativeWorldDisplay_SetScale(self, value); }
 		}
 
 	} //class NativeWorldDisplay

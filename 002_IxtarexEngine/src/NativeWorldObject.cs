@@ -38,29 +38,32 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]add
             {
+                onDisposing += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]remove
             {
+                onDisposing -= value;
             }
         }
         private bool autoDestroy;
         private bool disposed;
-        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { }
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected void InitSelf(IntPtr _self, bool autoDestroy = true) { self = _self; this.autoDestroy = autoDestroy; }
+        [MethodImpl(MethodImplOptions.NoInlining)] private  void CloseHandle() { if (self != IntPtr.Zero) { NativeWorldObject_Destruct(self); self = IntPtr.Zero; } }
+        [MethodImpl(MethodImplOptions.NoInlining)] void IDisposable.Dispose() { Dispose(); }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void Dispose() { if (!disposed) { if (autoDestroy && onDisposing != null) onDisposing(); Dispose2(true); disposed = true; } }
         [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void Dispose2(bool disposing) { }
-        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] protected virtual void ConstructNative() { if (self == IntPtr.Zero) { InitSelf(NativeWorldObject_Construct()); Disposing += CloseHandle; } }
         /// <summary>
         /// gameObject is a raw native pointer, not a managed reference, so nothing on the managed
         /// side keeps its target alive.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)] public  void SetObject(IntPtr gameObject) { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public  void SetObject(IntPtr gameObject) { NativeWorldObject_SetObject(self, gameObject); }
         [MethodImpl(MethodImplOptions.NoInlining)] public  void Render(RenderNativeData data) { }
         public float Scale
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]set { }
+            [MethodImpl(MethodImplOptions.NoInlining)]get { return NativeWorldObject_GetScale(self); }
+            [MethodImpl(MethodImplOptions.NoInlining)]set { NativeWorldObject_SetScale(self, value); }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)] public NativeWorldObject() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public NativeWorldObject() { ConstructNative(); }
     }
 }

@@ -61,6 +61,14 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// The movie's root is made when the component starts.
+        /// </summary>
+        public override void OnStart()
+        {
+            CreateRoot();
+        }
+
         public float CameraDistance
         {
             get { return 1000; }

@@ -156,11 +156,15 @@ touchGamePad.SetRecordEvents(true);
 				Controller controller;
 				if (touchInfo.Phase == TouchGamepad.TouchPhase.Began)
 				{
+					// A finger on nothing of this stage may be on another movie's.
+					InteractiveObject topMost = TopMost(stage, touchInfo.Position);
+					if (topMost == null)
+						continue;
 					controller = new Controller();
 					controller.primary = !hasPrimaryTouch;
 					controller.start = touchInfo.Position;
 					controller.startTime = touchInfo.Time;
-					controller.topMost = TopMost(stage, touchInfo.Position);
+					controller.topMost = topMost;
 					activeControllers[touchInfo.Id] = controller;
 					if (controller.primary)
 					{
@@ -171,7 +175,7 @@ touchGamePad.SetRecordEvents(true);
 					ProcessTouch(controller, touchInfo, TouchEventArgs.TouchType.TYPE_TOUCHBEGIN, component);
 					continue;
 				}
-				if (!activeControllers.TryGetValue(touchInfo.Id, out controller))
+				if (!activeControllers.TryGetValue(touchInfo.Id, out controller) || controller.topMost.Stage != stage)
 					continue;
 				float dx = touchInfo.Position.X - controller.start.X;
 				float dy = touchInfo.Position.Y - controller.start.Y;

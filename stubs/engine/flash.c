@@ -419,3 +419,82 @@ void NativeTextfield_SetStyleSheet(Textfield *self, const char *css)
 void NativeTextfield_SetFocus(Textfield *self, unsigned char focus) { self->focus = focus; }
 void NativeTextfield_SetKeyboardType(Textfield *self, int type) { self->keyboard = type; }
 int NativeTextfield_GetKeyboardType(Textfield *self) { return self->keyboard; }
+
+/* ---- NativeVideo: videos are art; the player finds the file in the data folders (or at its
+ * absolute path) and reports it started, or reports the stream not found for a video that isn't
+ * there. It keeps the display size and the position it was given. */
+const char *engine_data_paths(void) __attribute__((weak));
+
+typedef struct { unsigned char is_error; int code; } VideoEvent;
+typedef struct {
+    VideoEvent events[8];
+    int event_count, width, height, paused;
+    float position;
+} Video;
+
+static int data_file_exists(const char *name)
+{
+    char path[1024];
+    FILE *file = NULL;
+    if (name[0] == '/')
+        file = fopen(name, "rb");
+    for (const char *paths = engine_data_paths ? engine_data_paths() : NULL; !file && paths && *paths; ) {
+        size_t len = strcspn(paths, ";");
+        snprintf(path, sizeof(path), "%.*s/%s", (int)len, paths, name);
+        file = fopen(path, "rb");
+        paths += len + (paths[len] == ';');
+    }
+    if (file)
+        fclose(file);
+    return file != NULL;
+}
+
+void *NativeVideo_Construct(void) { return calloc(1, sizeof(Video)); }
+void NativeVideo_Destruct(void *self) { free(self); }
+void NativeVideo_Load(Video *self, const char *path)
+{
+    if (self->event_count < 8)
+        self->events[self->event_count++] = data_file_exists(path ? path : "")
+            ? (VideoEvent){ 0, 0 }      /* playback started */
+            : (VideoEvent){ 1, 1 };     /* stream not found */
+}
+void NativeVideo_SetDisplaySize(Video *self, int width, int height) { self->width = width; self->height = height; }
+void NativeVideo_Seek(Video *self, float time) { self->position = time; }
+void NativeVideo_Pause(Video *self) { self->paused = 1; }
+void NativeVideo_Resume(Video *self) { self->paused = 0; }
+unsigned char NativeVideo_HasNextEvent(Video *self) { return self->event_count > 0; }
+void NativeVideo_GetNextEvent(Video *self, VideoEvent *data)
+{
+    *data = self->events[0];
+    memmove(self->events, self->events + 1, sizeof(VideoEvent) * --self->event_count);
+}
+
+/* ---- NativeWorldDisplay / NativeWorldObject: a world shown in the UI keeps its root, its camera
+ * settings and its time; a world object keeps its object and scale. */
+typedef struct { void *root; unsigned char ortho; float scale; unsigned elapsed; } WorldDisplay;
+typedef struct { void *object; float scale; } WorldObject;
+
+void *NativeWorldDisplay_Construct(void)
+{
+    WorldDisplay *display = calloc(1, sizeof(WorldDisplay));
+    display->scale = 1.0f;
+    return display;
+}
+void NativeWorldDisplay_Destruct(void *self) { free(self); }
+void NativeWorldDisplay_SetRoot(WorldDisplay *self, void *root) { self->root = root; }
+void NativeWorldDisplay_Advance(WorldDisplay *self, unsigned dt) { self->elapsed += dt; }
+void NativeWorldDisplay_SetOrtho(WorldDisplay *self, unsigned char value) { self->ortho = value; }
+unsigned char NativeWorldDisplay_GetOrtho(WorldDisplay *self) { return self->ortho; }
+void NativeWorldDisplay_SetScale(WorldDisplay *self, float value) { self->scale = value; }
+float NativeWorldDisplay_GetScale(WorldDisplay *self) { return self->scale; }
+
+void *NativeWorldObject_Construct(void)
+{
+    WorldObject *object = calloc(1, sizeof(WorldObject));
+    object->scale = 1.0f;
+    return object;
+}
+void NativeWorldObject_Destruct(void *self) { free(self); }
+void NativeWorldObject_SetObject(WorldObject *self, void *object) { self->object = object; }
+void NativeWorldObject_SetScale(WorldObject *self, float value) { self->scale = value; }
+float NativeWorldObject_GetScale(WorldObject *self) { return self->scale; }

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.Graphics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 
-using Logger = Ixtarex.Engine.Log.Log;
 
 namespace Ixtarex.Engine.UI.Flash.Media
 {
@@ -26,6 +24,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             set
             {
+                nativeWorldDisplay.Ortho = value;
             }
         }
 
@@ -33,6 +32,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             set
             {
+                nativeWorldDisplay.Scale = value;
             }
         }
 
@@ -43,14 +43,20 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             get
             {
-                Ixtarex.Engine.Is.Assert(rootObject != null, "rootObject is not initialized. Uses EnsureRootObject() to create it");
+                Log.Assert(rootObject != null, "rootObject is not initialized. Uses EnsureRootObject() to create it");
                 return rootObject;
             }
         }
         #endregion
 
+        /// <summary>
+        /// A view of a world in the UI; on a stage it shows that stage's world.
+        /// </summary>
         public WorldDisplay()
         {
+            nativeWorldDisplay = new NativeWorldDisplay();
+            NeedsAdvance = true;
+            AddedToStage += AddedToStageHandler;
         }
 
         /// <summary>
@@ -59,36 +65,33 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         internal void EnsureRootObject(World world)
         {
-            Ixtarex.Engine.Is.AssertNonNullRef(world, "world");
+            Log.Assert(world != null, "world");
 
             if (rootObject == null)
             {
-                rootObject = new GameObject();
-                rootObject.ID = 1;
+                // The objects shown go under this root, in the world.
+                rootObject = new GameObject("WorldDisplay");
+                rootObject.Parent = world.Root;
+                nativeWorldDisplay.SetRoot(((INativeReference)rootObject).Self);
             }
             else
             {
-                Ixtarex.Engine.Is.AssertNonNullRef(rootObject.World, "rootObject.World");
-                Ixtarex.Engine.Is.Assert(object.ReferenceEquals(world, rootObject.World), "rootObject is current bound to a different world");
+                Log.Assert(rootObject.World != null, "rootObject.World");
+                Log.Assert(object.ReferenceEquals(world, rootObject.World), "rootObject is current bound to a different world");
             }
         }
 
         private void AddedToStageHandler(Object sender, System.EventArgs e)
         {
+            EnsureRootObject(Stage.World);
         }
 
         public override void Advance(ref TimeSpan dt)
         {
-            // Milliseconds times 0.01, so a 16 ms frame gives 0.16. The root updates before the
-            // children advance.
-            float roDt = (float)dt.TotalMilliseconds * 0.01f;
+            // The view of the world advances by the frame's milliseconds before the children advance.
+            nativeWorldDisplay.Advance((uint)dt.TotalMilliseconds);
 
-            if (rootObject != null)
-            {
-                rootObject.Update(roDt);
-            }
-
-            foreach (var child in this.ChildrenBackToFront)
+            foreach (var child in this.Children)
             {
                 child.Advance(ref dt);
             }
@@ -100,31 +103,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
                 return;
             }
 
-            // Pushed before the children draw and popped after, so every child is drawn under this
-            // container's transform.
-            var res = displayParams.Push();
-
-            // The native display is created once, with the WORLD_DISPLAY id, and updated every
-            // visible frame.
-            if (nativeWorldDisplay == null)
+            // Every child is drawn under this container's transform.
+            foreach (var child in this.Children)
             {
-                nativeWorldDisplay = new NativeWorldDisplay();
-                nativeWorldDisplay.Id = ((int)NativeWorldDisplay.IndexType.WORLD_DISPLAY)
-
-                    ;
+                child.Display(new DisplayParams(displayParams.Params));
             }
-
-            if (nativeWorldDisplay != null)
-            {
-                nativeWorldDisplay.Update();
-            }
-
-        foreach (var child in this.ChildrenBackToFront)
-            {
-                child.Display(displayParams);
-            }
-
-            displayParams.Pop();
         }
 
         #region IDisposable Members
@@ -145,7 +128,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         #endregion
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
         {
         };
 

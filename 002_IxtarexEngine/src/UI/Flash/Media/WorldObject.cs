@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.Graphics;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Display;
 
-using Logger = Ixtarex.Engine.Log.Log;
 
 namespace Ixtarex.Engine.UI.Flash.Media
 {
@@ -30,15 +27,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             set
             {
-                if (gameObject == null)
-                {
-                    SetObject(value);
-                }
-                else
-                {
-                    this.gameObject.ReleaseRef();
-                    SetObject(value);
-                }
+                SetObject(value);
             }
         }
 
@@ -46,9 +35,9 @@ namespace Ixtarex.Engine.UI.Flash.Media
         {
             set
             {
-                if (gameObject != null)
+                if (nativeWorldObject != null)
                 {
-                    gameObject.UniformScale = value;
+                    nativeWorldObject.Scale = value;
                 }
             }
         }
@@ -68,32 +57,20 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         private void SetObject (GameObject gameObject)
         {
+            // The engine shows the object in the UI through a native world object.
             this.gameObject = gameObject;
-            this.gameObject.AcquireRef();
-
-            gameObject.Matrix = this.Bounds.Matrix;
-            gameObject.PlayAnimation();
+            if (nativeWorldObject == null)
+            {
+                nativeWorldObject = new NativeWorldObject();
+            }
+            nativeWorldObject.SetObject(((INativeReference)gameObject).Self);
         }
 
       
         internal override void DoDisplay(DisplayParams displayParams)
         {
-            // Returns when this is hidden, when no object is set, or when the object is hidden.
-            if (Visible == false || !(gameObject != null && gameObject.Visible == true))   //in flash, invisible Object will not render, so here remove the invisible object 
-                return;
-
-            // The native object is created once, with fixed play flags and the WORLD_OBJECT id.
-            if (nativeWorldObject == null)
-            {
-                nativeWorldObject = new NativeWorldObject();
-                nativeWorldObject.AnimationIndex = 0;
-                nativeWorldObject.IsPlaying = true;
-                nativeWorldObject.NeedLoadGeometry = false;
-                nativeWorldObject.IsInPlay = true;
-                nativeWorldObject.Id = ((int)NativeWorldObject.IndexType.WORLD_OBJECT);
-            }
-
-            nativeWorldObject.Update();
+            // Nothing is drawn here: the native world object draws the object, which the engine
+            // leaves out when it is disabled.
         }
 
         #region IDisposable Members
@@ -104,11 +81,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         /// </summary>
         public override void Dispose()
         {
-            if (gameObject != null)
-            {
-                gameObject.ReleaseRef();
-                gameObject = null;
-            }
+            gameObject = null;
 
             if (nativeWorldObject != null)
             {
@@ -121,7 +94,7 @@ namespace Ixtarex.Engine.UI.Flash.Media
         #endregion
 
         #region IFastAccess Members
-        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2, FastTokenKey.Comparer)
+        private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>(2)
         {
         };
 
@@ -130,6 +103,11 @@ namespace Ixtarex.Engine.UI.Flash.Media
             switch (token)
             {
             }
+        }
+
+        object Aspects.IFastAccess.GetFastValue(int token, int level)
+        {
+            return null;
         }
         #endregion
     }
