@@ -306,7 +306,7 @@ typedef struct {
     float advance, line_height;
     TextfieldMetrics metrics;
     char *css;
-    int focus, keyboard;
+    int focus, keyboard, glyph_transforms;
 } Textfield;
 
 typedef void (*ContentChangedFunc)(void *instance);
@@ -417,6 +417,8 @@ void NativeTextfield_SetStyleSheet(Textfield *self, const char *css)
     self->css = strdup(css ? css : "");
 }
 void NativeTextfield_SetFocus(Textfield *self, unsigned char focus) { self->focus = focus; }
+typedef struct { int length; void *transforms; } GlyphTransformList;
+void NativeTextfield_SetGlyphTransforms(Textfield *self, const GlyphTransformList *list) { self->glyph_transforms = list->length; }
 void NativeTextfield_SetKeyboardType(Textfield *self, int type) { self->keyboard = type; }
 int NativeTextfield_GetKeyboardType(Textfield *self) { return self->keyboard; }
 

@@ -9,13 +9,22 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Ixtarex.Engine.UI.Flash.Display.Events;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.Utils;
-using Starling.Display;
 
 namespace Ixtarex.Engine.UI.Controls
 {
+	/// <summary>
+	/// Where and how one glyph of a text is drawn, relative to its place in the text.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential)]
+	public struct GlyphTransform
+	{
+		public float X;
+		public float Y;
+		public float Scale;
+		public float Alpha;
+	}
+
 	/// <summary>
 	/// Sequential layout keeps the field order, length first and then the pointer, as handed to the
 	/// native call.
@@ -79,6 +88,7 @@ namespace Ixtarex.Engine.UI.Controls
 		protected int delayBetweenAnimationsStart = 150;
 		protected int animationLength = 180;
 		private int currentUpdate = 0;
+		private Timer animationTimer;
 
 		protected GlyphTransform beginObj;
 		protected GlyphTransform endObj;
@@ -125,39 +135,73 @@ namespace Ixtarex.Engine.UI.Controls
 		public void StartAnimating() {
 			SetGlyphTransforms();
 
-			if (tweenedObjects.IsEmpty()) {
+			if (tweenedObjects == null || tweenedObjects.Length == 0) {
 				SetTweenedObjects();
 			}
 
-			// The list is passed by ref along with the delay between glyph starts and the length
-			// of each glyph's animation.
-			NativeWrapper.StartTextAnimation(mPtr, delayBetweenAnimationsStart, animationLength, ref glyphTransforms);
+			// Every glyph starts at the begin transform; each delay one more reaches the end one.
+			currentUpdate = 0;
+			SetGlyphTransforms();
+			if (animationTimer != null) {
+				animationTimer.Stop();
+			}
+			animationTimer = new Timer(delayBetweenAnimationsStart) { UseGameTime = true };
+			animationTimer.Tick += AnimateGlyphHandler;
+			animationTimer.Start();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GoToEnd() {
-			NativeWrapper.GoToTextAnimationEnd(mPtr);
+			// Every glyph goes to the end transform at once.
+			if (tweenedObjects == null || tweenedObjects.Length == 0)
+				return;
+			for (int i = 0; i < tweenedObjects.Length; i++) {
+				tweenedObjects[i] = endObj;
+			}
+			currentUpdate = tweenedObjects.Length - 1;
+			AnimateGlyphHandler(this, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AnimateGlyphHandler(object sender, System.EventArgs e)
 		{
+			if (tweenedObjects == null || currentUpdate >= tweenedObjects.Length)
+				return;
+			tweenedObjects[currentUpdate++] = endObj;
+			SetGlyphTransforms();
+			if (currentUpdate == tweenedObjects.Length) {
+				animationTimer?.Stop();
+				_completeCallback?.Invoke(this);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TextAnimated_TextChanged(object sender, System.EventArgs args)
 		{
-			Fdk.TraceLog(this.Text);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetTweenedObjects() {
-			tweenedObjects = TweenTools.MultipleConversion(beginObj, endObj);
+			// One transform a glyph of the text, all at the start.
+			tweenedObjects = new GlyphTransform[(Text ?? string.Empty).Length];
+			for (int i = 0; i < tweenedObjects.Length; i++) {
+				tweenedObjects[i] = beginObj;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetGlyphTransforms() {
+			if (glyphTransforms.glyphTransformPtr != IntPtr.Zero) {
+				Marshal.FreeHGlobal(glyphTransforms.glyphTransformPtr);
+			}
 			glyphTransforms = new GlyphTransformList(tweenedObjects);
+			if (nativeTextfield != null) {
+				unsafe {
+					fixed (GlyphTransformList* list = &glyphTransforms) {
+						nativeTextfield.SetGlyphTransforms((IntPtr)list);
+					}
+				}
+			}
 		}
 
 		#region Fast Access
@@ -167,11 +211,6 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			switch (token)
 			{
-				default:
-				{
-					GenericFastAccess.SetFastValue(this, token, level, value);
-					break;
-				}
 			}
 		}
 
