@@ -353,6 +353,20 @@ namespace Ixtarex.Engine {
 			PhysicsComponent_UpdateStep_private(self, dt);
 		}
 
+		/// <summary>
+		/// The native physics world, for the systems that simulate in it (the animation middleware).
+		/// </summary>
+		public IntPtr GetWorld() {
+			return PhysicsComponent_GetWorld(self);
+		}
+
+		/// <summary>
+		/// The native physics allocator, for the same systems.
+		/// </summary>
+		public IntPtr GetHeapAllocator() {
+			return PhysicsComponent_GetHeapAllocator(self);
+		}
+
 		public void UpdateVisualDebugger() {
 			PhysicsComponent_UpdateVisualDebugger(self);
 		}

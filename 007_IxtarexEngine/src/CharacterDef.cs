@@ -207,6 +207,21 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The character definition of the network file at filePath (its animations are read from
+        /// the same folder); null when native code cannot make one. A missing file gives an empty
+        /// network.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static CharacterDef FromNetworkFile(string filePath)
+        {
+            byte[] bundle = File.Exists(filePath) ? File.ReadAllBytes(filePath) : new byte[0];
+            IntPtr native;
+            using (var pinned = new PinnedPointer(bundle))
+                native = CharacterDef_CreateCharacterDef_private(pinned.IntPtr, bundle.Length, filePath);
+            return native == IntPtr.Zero ? null : new CharacterDef(Path.GetDirectoryName(filePath), false, native);
+        }
+
+        /// <summary>
         /// The count is added before the native load, and the load's result is not checked; a null
         /// rigName throws from the dictionary.
         /// </summary>
@@ -313,7 +328,7 @@ namespace Ixtarex.Engine
             CharacterDef_LoadAllAnimations_private(self, filePath);
         }
 
-        [TemplateIgnore(true)]
+        [field: TemplateIgnore(true)]
         protected event Action Disposing;
         private bool autoDestroy;
 
@@ -357,8 +372,7 @@ namespace Ixtarex.Engine
         }
         /// <summary>
         /// disposed is set before the Disposing handlers run, so a handler that calls Dispose again
-        /// returns at once. Native teardown is done on the main thread and is handed to it from any
-        /// other thread.
+        /// returns at once.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
@@ -369,10 +383,7 @@ namespace Ixtarex.Engine
                 Action d = Disposing;
                 if (d != null) d();
 
-                if(System.Threading.Thread.CurrentThread == Ixtarex.Engine.MainThread.Instance.Thread)
-                    CloseHandle();
-                else
-                    Ixtarex.Engine.MainThread.Instance.Invoke(() => CloseHandle());
+                CloseHandle();
                 GC.SuppressFinalize(this);
             }
         }

@@ -513,6 +513,7 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       set
       {
+        rMorphemeNetworkPath = value;
       }
     }
 
@@ -550,6 +551,7 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       set
       {
+        rMorphemeRigName = value;
       }
     }
 
@@ -560,6 +562,7 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       set
       {
+        rManuallyRegisterMorpheme = value;
       }
     }
 
@@ -570,6 +573,7 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       set
       {
+        rLoadAllAnimationsOnCreate = value;
       }
     }
 
@@ -660,10 +664,12 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        onDiscreteEventHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        onDiscreteEventHandler -= value;
       }
     }
 
@@ -672,10 +678,12 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        messageBroadcastedHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        messageBroadcastedHandler -= value;
       }
     }
 
@@ -700,10 +708,12 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        morphemeUpdateBeginHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        morphemeUpdateBeginHandler -= value;
       }
     }
 
@@ -712,10 +722,12 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        morphemeSetBoneTransformsFinishedHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        morphemeSetBoneTransformsFinishedHandler -= value;
       }
     }
 
@@ -724,10 +736,12 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        morphemeUpdateEndHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        morphemeUpdateEndHandler -= value;
       }
     }
 
@@ -736,10 +750,12 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        morphemeRagdollIssueHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        morphemeRagdollIssueHandler -= value;
       }
     }
 
@@ -748,26 +764,40 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       add
       {
+        morphemeRegisteredHandler += value;
       }
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       remove
       {
+        morphemeRegisteredHandler -= value;
       }
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected override void OnCreate()
     {
+      // The character lives in the world's morpheme system.
+      morphemeSystem = World.GetComponentByType(typeof(MorphemeSystemComponent)) as MorphemeSystemComponent;
+      if (morphemeSystem == null)
+        return;
+      ConstructNative(((INativeReference)morphemeSystem).Self);
+      morphemeSystem.StartMorphemeUpdateEvent += OnStartMorphemeUpdateEvent;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected override void OnDestroy()
     {
+      if (morphemeSystem != null)
+        morphemeSystem.StartMorphemeUpdateEvent -= OnStartMorphemeUpdateEvent;
+      UnregisterMorpheme();
+      CloseHandle();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnStart()
     {
+      if (!rManuallyRegisterMorpheme)
+        RegisterMorpheme();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -803,11 +833,19 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public override void OnPostUpdate()
     {
+      if (!_isRegistered)
+        return;
+      morphemeUpdateBeginHandler?.Invoke(this, System.EventArgs.Empty);
+      UpdateNetwork(World.DeltaTime.Seconds);
+      PostUpdate();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void PostUpdate()
     {
+      UpdateEvents();
+      UpdateBroadcastedMessages();
+      morphemeUpdateEndHandler?.Invoke(this, System.EventArgs.Empty);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -818,11 +856,34 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void UpdateEvents()
     {
+      // Each discrete event of the update is raised with its track and event names.
+      int count = MorphemeComponent_FillEventList(self);
+      for (int i = 0; i < count; i++)
+      {
+        if (!MorphemeComponent_IsEventDiscrete(self, i))
+          continue;
+        var args = new MorphemeEventArgs
+        {
+          TrackName = Marshal.PtrToStringAnsi(MorphemeComponent_GetEventTrackName(self, MorphemeComponent_GetEventTrackId(self, i))),
+          EventName = Marshal.PtrToStringAnsi(MorphemeComponent_GetEventName_private(self, MorphemeComponent_GetEventNameId(self, i)))
+        };
+        onDiscreteEventHandler?.Invoke(this, args);
+      }
+      ClearEventList();
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void UpdateBroadcastedMessages()
     {
+      // Each message the network broadcast in the update is raised with its id.
+      int count = MorphemeComponent_GetBroadcastedMessageCount(self);
+      if (count == 0)
+        return;
+      var ids = new int[count];
+      using (var pinned = new PinnedPointer(ids))
+        GetBroadcastedMessageIDs(pinned.IntPtr, count);
+      foreach (int id in ids)
+        messageBroadcastedHandler?.Invoke(this, new MorphemeMessageBroadcastedEventArgs { MessageID = id });
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -855,11 +916,28 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void RegisterMorpheme()
     {
+      // The character is made in its rig, where its object stands.
+      if (_isRegistered || morphemeSystem == null || morphemeSystem.CharacterDef == null)
+        return;
+      rCharacterDef = morphemeSystem.CharacterDef;
+      Vector3 p = GameObject.WorldPosition;
+      Quaternion q = GameObject.WorldRotation;
+      if (!MorphemeComponent_CreateMorphemeCharacter_private(self, ((INativeReference)rCharacterDef).Self, rMorphemeRigName, p.X, p.Y, p.Z, q.X, q.Y, q.Z, q.W, 1.0f))
+        return;
+      rCharacterDef.ReserveAnimationsForRigName(rMorphemeRigName);
+      morphemeSystem.RegisterMorpheme(this);
+      IsRegistered = true;
+      morphemeRegisteredHandler?.Invoke(this, System.EventArgs.Empty);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void UnregisterMorpheme()
     {
+      if (!_isRegistered)
+        return;
+      morphemeSystem.UnregisterMorpheme(this);
+      rCharacterDef.ReleaseAnimationsForRigName(rMorphemeRigName);
+      IsRegistered = false;
     }
 
     /// <summary>
@@ -869,6 +947,8 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void OnStartMorphemeUpdateEvent(object sender, System.EventArgs e)
     {
+      if (!_isRegistered && !rManuallyRegisterMorpheme)
+        RegisterMorpheme();
     }
 
     public Ixtarex.Engine.Vector3 WorldPhysicControllerPos
@@ -904,11 +984,22 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// Asks the network for the animation of index animIndex: the request is the message of
+    /// that id, which the network broadcasts once it has taken it.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool SetCurrentAnimation(int animIndex)
+    {
+      return MorphemeComponent_SendMessage(self, animIndex);
+    }
+
+    /// <summary>
     /// idx is handed on as a node id, the same kind SetFloat_private takes.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void SetFloat(int idx, float f)
     {
+      SetFloat_private(idx, f);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -926,7 +1017,7 @@ namespace Ixtarex.Engine
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       get
       {
-        return default(IntPtr);
+        return self;
       }
     }
 
@@ -964,11 +1055,19 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected void InitSelf(IntPtr _self, bool autoDestroy = true)
     {
+      self = _self;
+      this.autoDestroy = autoDestroy;
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     private void CloseHandle()
     {
+      if (self == IntPtr.Zero)
+        return;
+      disposingHandler?.Invoke();
+      if (autoDestroy)
+        MorphemeComponent_Destruct(self);
+      self = IntPtr.Zero;
     }
 
     /// <summary>
@@ -998,6 +1097,7 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected virtual void ConstructNative(IntPtr morphemeSystem)
     {
+      InitSelf(MorphemeComponent_Construct(morphemeSystem));
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1038,6 +1138,7 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void UpdateNetwork(float deltaTime)
     {
+      MorphemeComponent_UpdateNetwork(self, deltaTime);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1173,6 +1274,7 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     protected void SetFloat_private(int nodeId, float Value)
     {
+      MorphemeComponent_SetFloat_private(self, nodeId, Value);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -1193,11 +1295,13 @@ namespace Ixtarex.Engine
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void ClearEventList()
     {
+      MorphemeComponent_ClearEventList(self);
     }
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
     public void GetBroadcastedMessageIDs(IntPtr messageIds, int size)
     {
+      MorphemeComponent_GetBroadcastedMessageIDs(self, messageIds, size);
     }
 
     public bool IsNetworkSerializationEnabled

@@ -2,11 +2,12 @@ using System;
 
 namespace Ixtarex.Engine {
     /// <summary>
-    /// Set-only holder for the ID of a broadcast message.
+    /// Holder for the ID of a broadcast message.
     /// </summary>
     public class MorphemeMessageBroadcastedEventArgs : EventArgs {
         int messageID;
         public int MessageID {
+            get { return this.messageID; }
             set { this.messageID = value; }
         }
     }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine
@@ -17,14 +16,14 @@ namespace Ixtarex.Engine
         /// </summary>
         protected override void OnCreate()
         {
-            morpheme = owner.GetComponent<MorphemeComponent>();
+            morpheme = GameObject.FindComponent(c => c is MorphemeComponent) as MorphemeComponent;
             rigidBodies = new List<RigidBodyComponent>();
         }
 
         public override void OnPostStart()
         {
             // Bodies stay disabled after start until ActivateRagdoll turns them back on.
-            rigidBodies.ForEach(x => x.Disable());
+            rigidBodies.ForEach(x => x.Enabled = false);
         }
 
         void CreateRagdoll()
@@ -33,7 +32,7 @@ namespace Ixtarex.Engine
 
         public void ActivateRagdoll()
         {
-            rigidBodies.ForEach(x => x.Enable());
+            rigidBodies.ForEach(x => x.Enabled = true);
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Math;
 using System.Timers;
 using System.Runtime.InteropServices;
 
@@ -75,13 +74,11 @@ namespace Ixtarex.Engine {
         [MonoTouch.MonoPInvokeCallback( typeof( BeginProfilingFunc ) )]
         static void OnBeginProfilingFunc( string ScopeName)
         {
-            EngineBindings.profilerBeginSample( ScopeName );
 		}
 
         [MonoTouch.MonoPInvokeCallback( typeof( EndProfilingFunc ) )]
         static void OnEndProfilingFunc()
         {
-            EngineBindings.profilerEndSample();
         }
 
         [MonoTouch.MonoPInvokeCallback( typeof( LogWarningFunc ) )]
@@ -93,13 +90,21 @@ namespace Ixtarex.Engine {
         {
         }
 
+        /// <summary>
+        /// The native system is made with the component.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            ConstructNative();
+        }
+
+        /// <summary>
+        /// The system initialises with the world's physics and loads the character networks; the
+        /// world's physics and post updates step it.
+        /// </summary>
         public override void OnStart()
         {
-            Engine.Instance().RegisterForPrePhysics(OnPhysicsUpdate);
-            Engine.Instance().RegisterForPostUpdate(OnPostUpdate);
-            Engine.Instance().RegisterForPostFrame(EnsureInitialization);
-            Engine.Instance().RegisterForInit(Initialize);
-            Engine.Instance().RegisterForQuit(DeInitialize);
+            Initialize();
         }
 
         public override void OnPostStart()
@@ -113,7 +118,7 @@ namespace Ixtarex.Engine {
             {
                 shouldUpdate = true;
                 if (StartMorphemeUpdateEvent != null)
-                    Engine.Instance().ScheduleTask(StartMorphemeUpdateEvent, this, null);
+                    StartMorphemeUpdateEvent(this, EventArgs.Empty);
             }
         }
 
@@ -124,33 +129,59 @@ namespace Ixtarex.Engine {
                 DeInitialize();
             }
 
-            Engine.Instance().UnregisterForInit(Initialize);
-            Engine.Instance().UnregisterForQuit(DeInitialize);
-            Engine.Instance().UnregisterForPrePhysics(OnPhysicsUpdate);
-            Engine.Instance().UnregisterForPostUpdate(OnPostUpdate);
-
             SystemQuit();
         }
 
         private void Initialize()
         {
-            Initialize_private(HavokInterface.Instance().GetHavokWorldPointer(), MorphemeAllocator.Instance().GetCppPointer());
+            // The characters' physics live in the world's physics, when it has one.
+            var physics = World.Physics;
+            Initialize_private(physics != null ? physics.GetWorld() : IntPtr.Zero, physics != null ? physics.GetHeapAllocator() : IntPtr.Zero);
 
             //load network heavy functions here
-            CreateAndRegisterCharacterDefs(owner);
+            CreateAndRegisterCharacterDefs(GameObject);
         }
 
-        private bool CreateAndRegisterCharacterDefs(Entity owner)
+        private bool CreateAndRegisterCharacterDefs(GameObject owner)
         {
             const string key = "AllNetworks";
             if (!networks.ContainsKey(key))
             {
-                CharacterDef CharacterDefAllnetworks = new CharacterDef();
-                if (!CharacterDefAllnetworks.Init(self))
+                string networkFile = Marshal.PtrToStringAnsi(MorphemeSystemComponent_GetFormatedNetworkFilename(self));
+                CharacterDef CharacterDefAllnetworks = CharacterDef.FromNetworkFile(System.IO.Path.Combine(((Ixtarex.Sequences.IGame)GameApplication.Instance).GetDataPath(), networkFile));
+                if (CharacterDefAllnetworks == null)
                     return false;
                 networks.Add(key, CharacterDefAllnetworks);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The definition of every character network, once the system is initialised.
+        /// </summary>
+        public CharacterDef CharacterDef
+        {
+            get
+            {
+                CharacterDef characterDef;
+                networks.TryGetValue("AllNetworks", out characterDef);
+                return characterDef;
+            }
+        }
+
+        public bool IsInitialized()
+        {
+            return MorphemeSystemComponent_IsInitialized(self);
+        }
+
+        /// <summary>
+        /// The system updates the registered characters, in groups.
+        /// </summary>
+        public void RegisterMorpheme(MorphemeComponent morphemeComponent)
+        {
+            if (morphemeComponents.Count == 0)
+                morphemeComponents.Add(new List<MorphemeComponent>());
+            morphemeComponents[0].Add(morphemeComponent);
         }
         
         public void DeInitialize()
@@ -182,12 +213,13 @@ namespace Ixtarex.Engine {
 
         public override void OnPhysicsUpdate()
         {
-            PreSimulationPhysics(FrameTime.Instance().TimeDelta);
+            PreSimulationPhysics(World.PhysicsDeltaTime.Seconds);
         }
 
         public override void OnPostUpdate()
         {
-            PostSimulationPhysics(FrameTime.Instance().TimeDelta);
+            PostSimulationPhysics(World.DeltaTime.Seconds);
+            EnsureInitialization();
         }
 
 #region INativeReference

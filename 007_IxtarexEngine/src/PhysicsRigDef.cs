@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using System.Runtime.InteropServices;
 
@@ -153,6 +152,27 @@ namespace Ixtarex.Engine
         protected virtual void ConstructNative(IntPtr physicsRigDef)
         {
             self = PhysicsRigDef_Construct(physicsRigDef);
+        }
+    
+        /// <summary>
+        /// A capsule of a rig bone's collision, as the rig file describes it.
+        /// </summary>
+        public class CapsuleShape
+        {
+        }
+
+        /// <summary>
+        /// A box of a rig bone's collision, as the rig file describes it.
+        /// </summary>
+        public class BoxShape
+        {
+        }
+
+        /// <summary>
+        /// The limits of a rig joint, as the rig file describes them.
+        /// </summary>
+        public class JointData
+        {
         }
     }
 }

@@ -3,7 +3,9 @@
  * It hands out handles, keeps what is set through them and answers from that: an animator passes
  * the events raised on it back to managed code at its next update, a sound emitter reports the
  * states it is put in (it plays nothing), and a physics step reports contacts between bodies whose
- * sphere colliders overlap and whose layers collide. */
+ * sphere colliders overlap and whose layers collide. For the animation middleware it makes
+ * characters in their rigs, keeps their control parameters, and broadcasts back each message a
+ * character was sent, at the character's next network update. */
 #include <math.h>
 #include <stdlib.h>
 #include <string.h>
@@ -363,3 +365,140 @@ void PhysicsComponent_UpdateStep_private(void *self, float dt)
         }
     }
 }
+
+/* ---------------------------------------------------------------- animation middleware */
+
+typedef struct {
+    int initialized;
+    int threadCount;
+} MorphemeSystem;
+
+void MorphemeSystemComponent_SetNativeCallbacks(void *beginProfiling, void *endProfiling, void *logWarning) { (void)beginProfiling; (void)endProfiling; (void)logWarning; }
+void MorphemeSystemComponent_SystemInit(void) {}
+void MorphemeSystemComponent_SystemQuit(void) {}
+void MorphemeSystemComponent_ThreadInit(void) {}
+void MorphemeSystemComponent_ThreadQuit(void) {}
+void *MorphemeSystemComponent_Construct(void) { return calloc(1, sizeof(MorphemeSystem)); }
+void MorphemeSystemComponent_Destruct(void *self) { free(self); }
+void MorphemeSystemComponent_Initialize_private(void *self, void *physicsWorld, void *heapAllocator)
+{
+    (void)physicsWorld; (void)heapAllocator;
+    if (self)
+        ((MorphemeSystem *)self)->initialized = 1;
+}
+void MorphemeSystemComponent_DeInitialize_private(void *self) { if (self) ((MorphemeSystem *)self)->initialized = 0; }
+unsigned char MorphemeSystemComponent_IsInitialized(void *self) { return self && ((MorphemeSystem *)self)->initialized; }
+void MorphemeSystemComponent_ResetMem(void *self) { (void)self; }
+/* The networks of every character are read from one file of the data folder. */
+const char *MorphemeSystemComponent_GetFormatedNetworkFilename(void *self) { (void)self; return "Morpheme/AllNetworks.nmb"; }
+void MorphemeSystemComponent_PreSimulationPhysics(void *self, float timestep) { (void)self; (void)timestep; }
+void MorphemeSystemComponent_PostSimulationPhysics(void *self, float timestep) { (void)self; (void)timestep; }
+
+typedef struct {
+    int bundleSize;
+    int loadedRigs;
+} CharacterDefinition;
+
+void CharacterDef_SetNativeCallbacks(void *openAnimFile, void *getAnimFileSize, void *getAnimFile, void *closeAnimFile) { (void)openAnimFile; (void)getAnimFileSize; (void)getAnimFile; (void)closeAnimFile; }
+void *CharacterDef_CreateCharacterDef_private(const void *bundle, int bundleSize, const char *filepath)
+{
+    (void)bundle; (void)filepath;
+    CharacterDefinition *d = calloc(1, sizeof(CharacterDefinition));
+    d->bundleSize = bundleSize;
+    return d;
+}
+void CharacterDef_Destruct(void *self) { free(self); }
+void CharacterDef_LoadAllAnimations_private(void *self, const char *animFilesDirectory) { (void)self; (void)animFilesDirectory; }
+unsigned char CharacterDef_LoadAnimationsForRigName_private(void *self, const char *rigName, const char *animFilesDirectory)
+{
+    (void)rigName; (void)animFilesDirectory;
+    if (!self)
+        return 0;
+    ((CharacterDefinition *)self)->loadedRigs++;
+    return 1;
+}
+unsigned char CharacterDef_UnloadAnimationsForRigName_private(void *self, const char *rigName)
+{
+    (void)rigName;
+    if (!self)
+        return 0;
+    ((CharacterDefinition *)self)->loadedRigs--;
+    return 1;
+}
+
+#define MAX_PARAMETERS 64
+#define MAX_MESSAGES 32
+
+typedef struct {
+    int created;
+    char rig[64];
+    float position[3];
+    float parameters[MAX_PARAMETERS];
+    int sent[MAX_MESSAGES], sentCount;
+    int broadcast[MAX_MESSAGES], broadcastCount;
+} MorphemeCharacter;
+
+void *MorphemeComponent_Construct(void *morphemeSystem) { (void)morphemeSystem; return calloc(1, sizeof(MorphemeCharacter)); }
+void MorphemeComponent_Destruct(void *self) { free(self); }
+void MorphemeComponent_SetActive(void *self, unsigned char active) { (void)self; (void)active; }
+void MorphemeComponent_Terminate(void *self) { if (self) ((MorphemeCharacter *)self)->created = 0; }
+
+unsigned char MorphemeComponent_CreateMorphemeCharacter_private(void *self, void *characterDef, const char *rigName, float px, float py, float pz,
+                                                                 float qx, float qy, float qz, float qw, float scale)
+{
+    (void)qx; (void)qy; (void)qz; (void)qw; (void)scale;
+    MorphemeCharacter *c = self;
+    if (!c || !characterDef)
+        return 0;
+    strncpy(c->rig, rigName ? rigName : "", sizeof(c->rig) - 1);
+    c->position[0] = px;
+    c->position[1] = py;
+    c->position[2] = pz;
+    c->created = 1;
+    return 1;
+}
+
+void MorphemeComponent_SetFloat_private(void *self, int nodeId, float value)
+{
+    if (self && nodeId >= 0 && nodeId < MAX_PARAMETERS)
+        ((MorphemeCharacter *)self)->parameters[nodeId] = value;
+}
+float MorphemeComponent_GetFloat_private(void *self, int nodeId)
+{
+    return self && nodeId >= 0 && nodeId < MAX_PARAMETERS ? ((MorphemeCharacter *)self)->parameters[nodeId] : 0.0f;
+}
+
+/* A message sent to a character is taken at its next update, which broadcasts it. */
+unsigned char MorphemeComponent_SendMessage(void *self, int msgId)
+{
+    MorphemeCharacter *c = self;
+    if (!c || !c->created || c->sentCount >= MAX_MESSAGES)
+        return 0;
+    c->sent[c->sentCount++] = msgId;
+    return 1;
+}
+
+void MorphemeComponent_UpdateNetwork(void *self, float deltaTime)
+{
+    (void)deltaTime;
+    MorphemeCharacter *c = self;
+    if (!c)
+        return;
+    memcpy(c->broadcast, c->sent, c->sentCount * sizeof(int));
+    c->broadcastCount = c->sentCount;
+    c->sentCount = 0;
+}
+
+int MorphemeComponent_GetBroadcastedMessageCount(void *self) { return self ? ((MorphemeCharacter *)self)->broadcastCount : 0; }
+void MorphemeComponent_GetBroadcastedMessageIDs(void *self, int *messageIds, int size)
+{
+    MorphemeCharacter *c = self;
+    if (!c)
+        return;
+    for (int i = 0; i < size && i < c->broadcastCount; i++)
+        messageIds[i] = c->broadcast[i];
+}
+
+/* The characters play no animation, so no animation event comes back. */
+int MorphemeComponent_FillEventList(void *self) { (void)self; return 0; }
+void MorphemeComponent_ClearEventList(void *self) { (void)self; }
