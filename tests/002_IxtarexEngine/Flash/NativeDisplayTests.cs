@@ -1,0 +1,55 @@
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Media;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests.Flash
+{
+    [Collection(EngineCollection.Name)]
+    public class NativeDisplayTests
+    {
+        readonly EngineFixture fixture;
+        readonly Stage stage;
+
+        public NativeDisplayTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            stage = FlashMovies.Movie(fixture, "media.swf", typeof(TestRoot).FullName).Stage;
+        }
+
+        [Fact]
+        public void ABitmapIsMadeOnTheEngineWithItsSize()
+        {
+            var data = new BitmapData(64, 32);
+            stage.AddChild(new Bitmap(data));
+
+            Assert.Equal(64, data.Width);
+            Assert.Equal(32, data.Height);
+        }
+
+        [Fact]
+        public void AVideoThatIsNotThereReportsItsStreamMissing()
+        {
+            var video = new Video(320, 240);
+            VideoErrorEventArgs.ErrorCode? error = null;
+            video.InitializationError += (sender, e) => error = e.Code;
+            stage.AddChild(video);
+
+            video.File = "Videos/Intro.mp4";
+            fixture.RunFrames(1);
+
+            Assert.Equal(VideoErrorEventArgs.ErrorCode.STREAM_NOT_FOUND, error);
+            stage.RemoveChild(video);
+        }
+
+        [Fact]
+        public void AWorldDisplayShowsItsStagesWorld()
+        {
+            var display = new WorldDisplay { Ortho = true, CameraScale = 2 };
+            stage.AddChild(display);
+
+            Assert.Same(fixture.World, display.RootObject.World);
+            Assert.Same(fixture.World.Root, display.RootObject.Parent);
+            stage.RemoveChild(display);
+        }
+    }
+}

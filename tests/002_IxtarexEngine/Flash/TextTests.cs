@@ -1,0 +1,91 @@
+using System.Runtime.InteropServices;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Text;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests.Flash
+{
+    [Collection(EngineCollection.Name)]
+    public class TextTests
+    {
+        [DllImport("__Internal")]
+        static extern void EngineStub_PushTouch(ulong id, float x, float y, int phase, double time);
+
+        readonly EngineFixture fixture;
+        readonly Stage stage;
+
+        public TextTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+            stage = FlashMovies.Movie(fixture, "text.swf", typeof(TestRoot).FullName).Stage;
+        }
+
+        [Fact]
+        public void TextIsLaidOutAndChanged()
+        {
+            // The stand-in's glyphs are half the font size wide and a line is the font size high.
+            var field = new Textfield { FontSize = 20, Width = 60, Height = 100, Multiline = true, WordWrap = true };
+            stage.AddChild(field);
+
+            field.Text = "Hello";
+            Assert.Equal(50, field.TextWidth);
+            Assert.Equal(1, field.NumLines);
+
+            field.Text = "Hello world";
+            Assert.Equal(2, field.NumLines);
+            Assert.Equal(40, field.TextHeight);
+            Assert.Equal(11, field.Length);
+            stage.RemoveChild(field);
+        }
+
+        [Fact]
+        public void TextThatSpillsGrowsTheFieldWhenToldTo()
+        {
+            var field = new Textfield { FontSize = 20, Width = 30, Height = 20, AntiSpillType = AntiSpillType.EXPAND };
+            stage.AddChild(field);
+
+            field.Text = "Welcome";
+
+            Assert.Equal(70 + AntiSpill.SpillSpaceBuffer, field.Width);
+            stage.RemoveChild(field);
+        }
+
+        [Fact]
+        public void ATapOnALinkRaisesItsAddress()
+        {
+            var field = new Textfield { X = 400, Y = 400, FontSize = 20, Width = 200, Height = 20 };
+            stage.AddChild(field);
+            field.HtmlText = "Go to the <a href=\"shop\">shop</a>";
+            string link = null;
+            field.Hyperlink += (sender, e) => link = e.Hyperlink;
+
+            // "Go to the " is ten glyphs of 10 pixels: the link starts 100 pixels in.
+            EngineStub_PushTouch(21, 400 + 105, 405, 0, 5.0);
+            EngineStub_PushTouch(21, 400 + 105, 405, 3, 5.05);
+            fixture.RunFrames(1);
+
+            Assert.Equal("shop", link);
+            stage.RemoveChild(field);
+        }
+
+        [Fact]
+        public void AnimatedTextTypesItselfInAndCompletes()
+        {
+            var field = new TextAnimated { FontSize = 20, Width = 200, Height = 20 };
+            stage.AddChild(field);
+            field.Text = "Hi!";
+            int completed = 0;
+            field.Complete += sender => completed++;
+
+            field.SetAnimation(new GlyphTransform { Alpha = 0 }, new GlyphTransform { Alpha = 1, Scale = 1 }, 1, 1);
+            field.StartAnimating();
+            fixture.RunFrames(2);
+            Assert.Equal(0, completed);
+            fixture.RunFrames(4);
+
+            Assert.Equal(1, completed);
+            stage.RemoveChild(field);
+        }
+    }
+}
