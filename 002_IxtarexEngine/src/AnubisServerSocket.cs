@@ -52,7 +52,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AnubisServerSocket(ITcpSocket socket)
         {
-            Debug.Log("Created AnubisServerSocket");
+            Log.Debug("Created AnubisServerSocket");
             this.socket = socket;
 
             // All inner-socket handlers are attached here, so events raised before construction
@@ -122,7 +122,7 @@ namespace Ixtarex.Engine
         void Socket_AnubisMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {
             // AnubisMessageReceived is never re-raised. These messages go only to the dispatcher.
-            ProcessAnubisMessage(e.Value);
+            ProcessAnubisMessage(e.Item);
         }
         #endregion
 

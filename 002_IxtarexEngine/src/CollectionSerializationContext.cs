@@ -1,4 +1,3 @@
-using Ixtarex.OnlinePlatform.Util;
 using System;
 using System.Runtime.CompilerServices;
 
@@ -17,6 +16,15 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CollectionSerializationContext(BitStream bitstream)
 		{
+			this.bitstream = bitstream;
+		}
+
+		/// <summary>
+		/// The stream the context was made for.
+		/// </summary>
+		public BitStream Bitstream
+		{
+			get { return bitstream; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

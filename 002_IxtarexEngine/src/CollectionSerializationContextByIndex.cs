@@ -1,4 +1,3 @@
-using Ixtarex.OnlinePlatform.Util;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,6 +52,11 @@ namespace Ixtarex.Engine
 		private Queue<Operation> operations;
 		protected bool isSynchronizingFromStream;
 		protected SynchronizableCollectionBase _collection;
+
+		/// <summary>
+		/// The stream the context writes to, bound by whoever makes it.
+		/// </summary>
+		public BitStream Bitstream { get; set; }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Initialize(object value, Type type)

@@ -1,4 +1,3 @@
-using Ixtarex.OnlinePlatform.Util;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;

@@ -1,7 +1,6 @@
 namespace Ixtarex.Engine
 {
   using Ixtarex.Collections;
-  using Ixtarex.Engine.Math;
   using Ixtarex.OnlinePlatform;
   using Ixtarex.Util;
   using Newtonsoft.Json;

@@ -148,6 +148,12 @@ namespace Ixtarex.Engine
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void InstanceRemoved(object item)
+		{
+			OnPropertyChanged("Count");
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InstanceRemovedRange(IEnumerable items)
 		{
 			OnPropertyChanged("Count");

@@ -216,5 +216,53 @@ namespace Ixtarex.Engine
 		protected virtual void ConstructNative(int socket)
 		{
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool PollWrite(int microseconds)
+		{
+			return TcpNativeSocket_GetPollWrite(self, microseconds);
+		}
+
+		/// <summary>
+		/// Copies what the native socket received, at most size bytes, into the buffer.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override unsafe int Receive(byte[] buffer, int offset, int size)
+		{
+			ReceiveDataInfo info;
+			TcpNativeSocket_ReceiveData(self, size, (IntPtr)(&info));
+			if (info.Size > 0)
+				Marshal.Copy(info.Data, buffer, offset, info.Size);
+			return info.Size;
+		}
+
+		/// <summary>
+		/// Sends each queued segment through the native socket and empties the queue.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override unsafe int _Send(System.Collections.Generic.List<ArraySegment<byte>> buffers)
+		{
+			if (buffers == null)
+				return 0;
+			int sent = 0;
+			foreach (var segment in buffers)
+			{
+				SendDataInfo info;
+				fixed (byte* data = segment.Array)
+				{
+					TcpNativeSocket_SendData(self, (IntPtr)data, segment.Offset, segment.Count, (IntPtr)(&info));
+				}
+				sent += info.Size;
+			}
+			buffers.Clear();
+			return sent;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override System.Threading.Tasks.Task CloseAsync(System.Threading.CancellationToken ct)
+		{
+			Close();
+			return System.Threading.Tasks.Task.CompletedTask;
+		}
 	}
 }
