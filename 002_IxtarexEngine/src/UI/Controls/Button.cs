@@ -4,7 +4,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Logs;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine.UI.Controls
@@ -14,24 +13,54 @@ namespace Ixtarex.Engine.UI.Controls
 		protected Textfield tf;
 		protected string labelID;
 
+		/// <summary>
+		/// Whether the label follows the language: it was given as an ID.
+		/// </summary>
+		private bool localized;
+
+		/// <summary>
+		/// A button takes touches: it is pressed (TouchBegin), released (TouchEnd) and clicked
+		/// (TouchTap) by the finger on it, unless it is disabled (MouseEnabled false).
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Button()
 			: base()
 		{
+			MouseEnabled = true;
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
+		}
+
+		/// <summary>
+		/// The localization of the running world, if it has one.
+		/// </summary>
+		private static LocalizationComponent Locale
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return GameApplication.Instance?.World?.Localization;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AddedToStageHandler(object sender, System.EventArgs e)
+		private new void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			// Subscribed only while on stage and dropped on removal, so language changes reach the
 			// button only while it is displayed.
-			Locale.SubscribeLanguageUpdateHandler(LanguageChangedHandler);
+			if (Locale != null)
+			{
+				Locale.LanguageChanged += LanguageChangedHandler;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
-			Locale.UnsubscribeLanguageUpdateHandler(LanguageChangedHandler);
+			if (Locale != null)
+			{
+				Locale.LanguageChanged -= LanguageChangedHandler;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -39,7 +68,7 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			// Only a button flagged LOCALIZED follows language changes; a label set as plain text
 			// keeps its text.
-			if (!HasFlag(Flag.LOCALIZED))
+			if (!localized)
 			{
 				return;
 			}
@@ -61,7 +90,8 @@ namespace Ixtarex.Engine.UI.Controls
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				Delete(labelID);
+				labelID = null;
+				localized = false;
 
 				if (tf != null)
 				{
@@ -79,27 +109,18 @@ namespace Ixtarex.Engine.UI.Controls
 
 				// An empty ID is stored but skips the locale checks, so the textfield keeps its
 				// current text.
-				if (value.IsEmpty())
+				if (string.IsNullOrEmpty(value))
 				{
 					return;
 				}
 
-				// Both are debug breaks: the locale must exist and must know this ID before it is
-				// applied.
-				Break.IfNull(Locale.Instance);
-				Break.IfFalse(Locale.Instance.HasText(labelID));
+				// The locale must exist before the ID is applied.
+				Log.Assert(Locale != null, "No localization for the label " + labelID);
 
+				localized = true;
 				if (tf != null)
 				{
-					tf.Text = Locale.Instance.GetText(labelID);
-					tf.LabelID = labelID;
-					tf.Localized = true;
-				}
-				else
-				{
-					// With no textfield yet, only the flag is set, so a later language change
-					// calls RefreshText.
-					SetFlag(Flag.LOCALIZED, true);
+					tf.Text = Locale.Get(labelID);
 				}
 			}
 		}
@@ -109,19 +130,25 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (tf != null)
 			{
-				tf.Text = Locale.Instance.GetText(labelID);
+				tf.Text = Locale.Get(labelID);
 			}
 		}
 
 		#region Fast Access
 
-		private new static Dictionary<FastTokenKey, int> __FastAccessMap = null;
+		private const int TOKEN_Label = 1;
+		private const int TOKEN_LabelID = 2;
+
+		private new static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+		{
+			{ new FastTokenKey(TOKEN_Label, "Label"), TOKEN_Label },
+			{ new FastTokenKey(TOKEN_LabelID, "LabelID"), TOKEN_LabelID },
+		};
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			// Known tokens go through the property setters so their side effects run; any other
-			// token goes to the generic handler.
+			// Known tokens go through the property setters so their side effects run.
 			switch (token)
 			{
 				case TOKEN_Label:
@@ -133,12 +160,6 @@ namespace Ixtarex.Engine.UI.Controls
 				case TOKEN_LabelID:
 				{
 					LabelID = (string)value;
-					break;
-				}
-
-				default:
-				{
-					GenericFastAccess.SetFastValue(this, token, level, value);
 					break;
 				}
 			}

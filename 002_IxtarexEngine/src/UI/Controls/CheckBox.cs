@@ -16,20 +16,31 @@ namespace Ixtarex.Engine.UI.Controls
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-
+				_checkedChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
-
+				_checkedChanged -= value;
 			}
 		}
+		/// <summary>
+		/// Setting a new state shows it and raises CheckedChanged.
+		/// </summary>
 		public bool Checked
 		{
+			get
+			{
+				return state;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				if (state != value)
+				{
+					state = value;
+					OnCheckChanged();
+				}
 			}
 		}
 		#region Fields
@@ -44,7 +55,8 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CheckBox()
 		{
-
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		#endregion
@@ -52,37 +64,50 @@ namespace Ixtarex.Engine.UI.Controls
 		#region Engine Event Handlers
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AddedToStageHandler(object sender, EventArgs e)
+		private new void AddedToStageHandler(object sender, EventArgs e)
 		{
-
+			TouchTap += TapHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RemovedFromStageHandler(object sender, EventArgs e)
 		{
-
+			TouchTap -= TapHandler;
 		}
 
 		private EventHandler _checkedChanged;
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void TapHandler(object sender, TouchEventArgs touchEvent)
+		protected virtual void TapHandler(object sender, TouchEventArgs touchEvent)
 		{
-
+			Toggle();
 		}
 		#endregion
 
 		#region Methods
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void OnCheckChanged()
+		public void Toggle()
 		{
-
+			Checked = !state;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void OnCheckChanged()
+		{
+			StartTransition();
+			_checkedChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Shows the state: the check mark is visible while checked.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void StartTransition()
 		{
-
+			if (check != null)
+			{
+				check.Visible = state;
+			}
 		}
 
 		#endregion

@@ -18,6 +18,12 @@ namespace Ixtarex.Engine.UI.Controls
 			get;
 		}
 
+		/// <summary>
+		/// Whether the container has the focus, and whether its focus animation is playing.
+		/// </summary>
+		protected bool _isFocused;
+		protected bool _isFading;
+
 		#endregion
 
 		#region Constructor
@@ -31,6 +37,12 @@ namespace Ixtarex.Engine.UI.Controls
 		#endregion
 
 		#region Methods
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected bool IsAnimating()
+		{
+			return _isFading;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void AddScriptToFrames()

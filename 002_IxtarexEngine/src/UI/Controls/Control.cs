@@ -93,7 +93,7 @@ namespace Ixtarex.Engine.UI.Controls
 		#region Engine Event Handlers
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AddedToStageHandler(object sender, EventArgs e)
+		protected void AddedToStageHandler(object sender, EventArgs e)
 		{
 
 		}
@@ -140,13 +140,13 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Show()
 		{
-
+			Visible = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Hide()
 		{
-
+			Visible = false;
 		}
 		#endregion
 

@@ -1,6 +1,7 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using System.Collections.Generic;
+using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Aspects;
@@ -23,7 +24,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             base.AddScriptToFrames();
 
-            ((DisplayObjectContainer)this.GetMovie()).AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
+            this.AddedToStage += AddedToStageHandler;
         }
 
         /// <summary>
@@ -34,7 +35,7 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (IsAnimating())
             {
-                System.Diagnostics.Debugger.Break();
+                Log.Error("Menu " + Name + " gets the focus while it animates");
             }
 
             // _isFocused changes before the clip starts, so AnimFocusInEnd already sees the new
@@ -48,7 +49,7 @@ namespace Ixtarex.Engine.UI.Controls
                 _isFocused = true;
             }
 
-            movie.gotoAndPlayFrame("focus_in", AnimFocusInEnd);
+            PlayLabel(movie, "focus_in", AnimFocusInEnd);
         }
 
         /// <summary>
@@ -59,19 +60,18 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (!_isFocused)
             {
-                System.Diagnostics.Debugger.Break();
+                Log.Error("Menu " + Name + " ends its focus animation without the focus");
             }
 
-            MainDisplay.GetInstance().capture_area = false;
             _isFading = false;
-            movie.gotoAndStopFrame("idle");
+            StopAtLabel(movie, "idle");
         }
 
         private void AnimFocusOut(MovieClip movie)
         {
             if (IsAnimating())
             {
-                System.Diagnostics.Debugger.Break();
+                Log.Error("Menu " + Name + " loses the focus while it animates");
             }
 
             if (!_isFocused)
@@ -83,7 +83,7 @@ namespace Ixtarex.Engine.UI.Controls
                 _isFocused = false;
             }
 
-            movie.gotoAndPlayFrame("focus_out", AnimFocusOutEnd);
+            PlayLabel(movie, "focus_out", AnimFocusOutEnd);
         }
 
         /// <summary>
@@ -93,24 +93,66 @@ namespace Ixtarex.Engine.UI.Controls
         {
             if (_isFocused)
             {
-                System.Diagnostics.Debugger.Break();
+                Log.Error("Menu " + Name + " ends its unfocus animation with the focus");
             }
 
-            MainDisplay.GetInstance().capture_area = false;
             _isFading = false;
-            movie.gotoAndStopFrame("hidden");
+            StopAtLabel(movie, "hidden");
         }
 
         /// <summary>
-        /// param is handed unchanged to Push handlers as MenuEventArgs.Param. The movie is
-        /// activated before base.OnPush, so the base class and handlers see an active movie.
+        /// Plays the animation of a label: from the label to the frame before the next one (or the
+        /// last frame), and then end runs. A clip without that label has no such animation, so
+        /// end runs at once.
+        /// </summary>
+        private void PlayLabel(MovieClip movie, string label, FrameScript end)
+        {
+            FrameLabel start = Array.Find(movie.CurrentLabels, l => l.Name == label);
+            if (start == null)
+            {
+                end(movie);
+                return;
+            }
+
+            int last = movie.TotalFrames;
+            foreach (FrameLabel other in movie.CurrentLabels)
+            {
+                if (other.Frame > start.Frame && other.Frame - 1 < last)
+                {
+                    last = other.Frame - 1;
+                }
+            }
+
+            _isFading = true;
+            movie.AddFrameScript(last, m =>
+            {
+                m.RemoveFrameScript(last);
+                end(m);
+            });
+            movie.GotoAndPlay(label);
+        }
+
+        private static void StopAtLabel(MovieClip movie, string label)
+        {
+            if (Array.Exists(movie.CurrentLabels, l => l.Name == label))
+            {
+                movie.GotoAndStop(label);
+            }
+        }
+
+        /// <summary>
+        /// Whether the menu has the focus of its stack.
+        /// </summary>
+        internal bool IsFocused
+        {
+            get { return _isFocused; }
+        }
+
+        /// <summary>
+        /// param is handed unchanged to Push handlers as MenuEventArgs.Param.
         /// </summary>
         internal void OnPush(object param = null)
         {
-            this.GetMovie().SetActive(true);
-            
-            base.OnPush();
-
             if (this.Push != null)
             {
                 Push(this, new MenuEventArgs(MenuEvent.Push, param));
@@ -120,12 +162,10 @@ namespace Ixtarex.Engine.UI.Controls
 		internal void OnFocusIn(bool playAnim = false)
         {
 			// Callers must not focus a menu that is already focused.
-			Trace.Assert(!_isFocused);
-            base.OnFocusIn();
-			
-			if (playAnim)
-			MainDisplay.GetInstance().capture_area = true;
-            AnimFocusIn(this.GetMovie() as MovieClip);
+			System.Diagnostics.Trace.Assert(!_isFocused);
+            Show();
+
+            AnimFocusIn(this);
 
             if (this.FocusIn != null)
             {
@@ -136,12 +176,9 @@ namespace Ixtarex.Engine.UI.Controls
         internal void OnFocusOut(bool playAnim = false)
         {
 			// Callers must only unfocus a menu that is currently focused.
-			Trace.Assert(_isFocused);
-            base.OnFocusOut();
+			System.Diagnostics.Trace.Assert(_isFocused);
 
-            if (playAnim)
-			MainDisplay.GetInstance().capture_area = true;
-            AnimFocusOut(this.GetMovie() as MovieClip);
+            AnimFocusOut(this);
 
             if (this.FocusOut != null)
             {
@@ -151,8 +188,6 @@ namespace Ixtarex.Engine.UI.Controls
 
         internal void OnPop()
         {
-            base.OnPop();
-
             if (this.Pop != null)
             {
                 Pop(this, new MenuEventArgs(MenuEvent.Pop));

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Diagnostics;
-using static Ixtarex.Engine.UI.Flash.Display.MainDisplay;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -56,12 +55,31 @@ namespace Ixtarex.Engine.UI.Controls
 
         private ActionType currentAction = ActionType.Unknown;
 
+        /// <summary>
+        /// Where the menus are shown: a pushed menu goes on top of it.
+        /// </summary>
+        private readonly DisplayObjectContainer display;
+
+        /// <summary>
+        /// The requests made during a frame are applied on the next tick of the UI's ticker.
+        /// </summary>
+        public MenuStack(DisplayObjectContainer display)
+        {
+            this.display = display;
+            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += OnTick;
+        }
+
+        private void OnTick(object sender, EventArgs e)
+        {
+            DoEnqueuedStackAlterations();
+        }
 
         public event MenuStackEventHandler StackChanged;
         public event EventHandler Destroyed;
 
         public void Destroy()
         {
+            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick -= OnTick;
             if (Destroyed != null)
             {
                 Destroyed(this, new EventArgs());
@@ -94,6 +112,15 @@ namespace Ixtarex.Engine.UI.Controls
             MenuStackAction action = new MenuStackAction();
             action.Type = ActionType.Pop;
             actionQueue.Enqueue(action);
+        }
+
+        /// <summary>
+        /// Replaces the top menu with one of menuType.
+        /// </summary>
+        public void Switch(Type menuType, object param = null)
+        {
+            Pop();
+            Push(menuType, param);
         }
 
         /// <summary>
@@ -152,20 +179,15 @@ namespace Ixtarex.Engine.UI.Controls
                 {
                     case ActionType.Push:
                         {
-							// The outgoing top's movie is deactivated before the new menu is
-							// shown.
-							if (Top != null)
-								Top.GetMovie().SetActive(false);
-
 							Menu menu = null;
                             if (registeredDisposableMenus.ContainsKey(menuType))
                             {
                                 DisposableMenuInfo menuInfo = registeredDisposableMenus[menuType];
 								
-                                MainDisplay.GetInstance().addChildTop(menuInfo.Container);
+                                display.AddChild(menuInfo.Container);
                                 // The first Menu child of the registered container becomes the
                                 // pushed menu.
-                                foreach (DisplayObject child in menuInfo.Container.GetChildren())
+                                foreach (DisplayObject child in menuInfo.Container.Children)
                                 {
                                     if (child is Menu)
                                     {
@@ -173,14 +195,12 @@ namespace Ixtarex.Engine.UI.Controls
                                         break;
                                     }
                                 }
-								menuInfo.Container.SetActive(true);
 							}
 
                             Trace.Assert(menu != null);
                             menu.MenuStack = this;
                             this.stack.Add(menu);
 
-							MainDisplay.GetInstance().addChildTop(menu);
                             menu.OnPush(param);
                             MenuStackEventArgs e = new MenuStackEventArgs();
                             e.Type = MenuEvent.Push;
@@ -214,17 +234,6 @@ namespace Ixtarex.Engine.UI.Controls
                                     StackChanged(this, e);
                                 }
 
-								if (top.GetType().Name == "ConfirmPopup" && StackChanged != null && StackChanged.Target.ToString() == "cmn_vgs.ad.MenuButtonsAdBackMenu")
-								{
-									MenuUtilities.s_menuButtonsReference.NotifyConfirmClosed();
-								}
-
-                                if (top.Name == "main_menu")
-                                {
-                                    MainMenu mainMenu = (MainMenu)top;
-                                    mainMenu.IsFocusEnabled = false;
-                                }
-
                                 Type disposableMenuType = null;
                                 // Exact type match, so a subclass of a registered type is removed
                                 // directly rather than through a container.
@@ -241,29 +250,18 @@ namespace Ixtarex.Engine.UI.Controls
 
                                 if (disposableMenuType == null)
                                 {
-                                    MainDisplay.GetInstance().removeChild(top);
+                                    display.RemoveChild(top);
                                 }
                                 else
                                 {
                                     DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
-									menuInfo.Container.Bounds = new Rectangle(-10000f, -10000f, 20f, 20f);
-	                                MainDisplay.GetInstance().removeChild(menuInfo.Container);
+	                                display.RemoveChild(menuInfo.Container);
                                 }
 
                                 // Focus-out runs after the menu has left the display. OnPop then
                                 // raises Pop.
                                 top.OnFocusOut();
 								top.OnPop();
-
-                                // Every Pop also drops the last entry of ParentManager's
-                                // stackTrace when one exists. PopAllAbove does not do this.
-                                if (ParentManager.GetInstance().stackTrace!=null)
-                                {
-                                    if (ParentManager.GetInstance().stackTrace.Count > 0)
-                                    {
-                                        ParentManager.GetInstance().stackTrace.RemoveAt(ParentManager.GetInstance().stackTrace.Count - 1);
-                                    }
-                                }
                             }
                             break;
                         }
@@ -274,9 +272,10 @@ namespace Ixtarex.Engine.UI.Controls
 							{
 								Menu toDestroy = Top;
 						
-								// Menus removed here get OnFocusOut but never OnPop, so their Pop
-								// event is not raised.
-								toDestroy.OnFocusOut();
+								// Menus removed here get OnFocusOut (the focused one) but never
+								// OnPop, so their Pop event is not raised.
+								if (toDestroy.IsFocused)
+									toDestroy.OnFocusOut();
 
 	                            Type disposableMenuType = null;
 	                            foreach (Type t in registeredDisposableMenus.Keys)
@@ -292,12 +291,12 @@ namespace Ixtarex.Engine.UI.Controls
 	
 	                            if (disposableMenuType == null)
 	                            {
-	                                MainDisplay.GetInstance().removeChild(toDestroy);
+	                                display.RemoveChild(toDestroy);
 	                            }
 	                            else
 	                            {
 	                                DisposableMenuInfo menuInfo = registeredDisposableMenus[disposableMenuType];
-	                                MainDisplay.GetInstance().removeChild(menuInfo.Container);
+	                                display.RemoveChild(menuInfo.Container);
 	                            }
 							}
 							HideMenusBelow();
@@ -309,19 +308,38 @@ namespace Ixtarex.Engine.UI.Controls
             isAlteringStack = false;
 
 			// top holds the top from before the last processed action. With an empty queue, top
-			// and newTop are the same and nothing happens.
+			// and newTop are the same and nothing happens. A menu the actions already focused out
+			// or in keeps its state.
 			Menu newTop = Top;
 			if (top != newTop)
 			{
-				if (top != null)
+				if (top != null && top.IsFocused)
 	                top.OnFocusOut();
-				if (newTop != null)
+				if (newTop != null && !newTop.IsFocused)
 					newTop.OnFocusIn();
 			}
         }
 
+        /// <summary>
+        /// The top menu is shown, and each menu below one that keeps the menus below it visible;
+        /// the others are hidden.
+        /// </summary>
         private void HideMenusBelow()
         {
+            bool visible = true;
+            for (int i = stack.Count - 1; i >= 0; i--)
+            {
+                Menu menu = stack[i];
+                if (visible)
+                {
+                    menu.Show();
+                }
+                else
+                {
+                    menu.Hide();
+                }
+                visible = visible && menu.IsKeepingBelowVisible;
+            }
         }
 
         /// <summary>

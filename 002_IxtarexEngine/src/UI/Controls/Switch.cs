@@ -24,33 +24,56 @@ namespace Ixtarex.Engine.UI.Controls
 
         public Switch()
         {
-            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
-            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+            this.AddedToStage += AddedToStageHandler;
+            this.RemovedFromStage += RemovedFromStageHandler;
 
             this.captureInputs   = false;
         }
 
-        private void AddedToStageHandler(object sender, EventArgs e)
+        /// <summary>
+        /// The knob moves between the ends of "bg", when the switch has one.
+        /// </summary>
+        private new void AddedToStageHandler(object sender, EventArgs e)
         {
+            this.TouchBegin += TouchBeginHandler;
+            this.TouchMove += TouchMoveHandler;
+            this.TouchEnd += TouchEndHandler;
+            FlashEngine.Instance.TouchManager.ControllerReset += ControllerResetHandler;
+            if (this.GetChildByName("bg") != null)
+            {
+                EvaluateBounds();
+                minPos = boundsRectangle.X + padding;
+                maxPos = boundsRectangle.X + boundsRectangle.Width - padding;
+            }
         }
 
         private void RemovedFromStageHandler(object sender, EventArgs e)
+        {
+            this.TouchBegin -= TouchBeginHandler;
+            this.TouchMove -= TouchMoveHandler;
+            this.TouchEnd -= TouchEndHandler;
+            FlashEngine.Instance.TouchManager.ControllerReset -= ControllerResetHandler;
+        }
+
+        /// <summary>
+        /// A switch toggles when the knob is released (TouchEndHandler), not on the tap that
+        /// follows the release.
+        /// </summary>
+        protected override void TapHandler(object sender, TouchEventArgs touchEvent)
         {
         }
 
         private void TouchBeginHandler(object sender, TouchEventArgs e)
         {
             // Walks children from the highest index down, so the top-most child is checked first.
-            for (int i = this.GetNumChildren() - 1; i >= 0; --i)
+            for (int i = this.NumChildren - 1; i >= 0; --i)
             {
                 DisplayObject child = this.GetChildAt(i);
-				if (IsMyChild(e.Target))
+				if (child == e.Target)
                 {
                     this.captureInputs = true;
-                    e.Capture();
-                    System.Diagnostics.Debugger.Break();
 
-                    float position = child.x;
+                    float position = child.X;
                     if (position < minPos)
                     {
                         position = minPos;
@@ -61,7 +84,7 @@ namespace Ixtarex.Engine.UI.Controls
                     }
                     // Keeps the grip point on the knob. E.g. a touch at 130 on a knob at 100 gives
                     // an offset of 30, and a release at 150 places the knob at 120.
-                    touchOffset = e.LocationInStage.x - position;
+                    touchOffset = e.LocationInStage.X - position;
                     break;
                 }
             }
@@ -83,13 +106,13 @@ namespace Ixtarex.Engine.UI.Controls
                 return;
             }
 
-            for (int i = this.GetNumChildren() - 1; i >= 0; --i)
+            for (int i = this.NumChildren - 1; i >= 0; --i)
             {
                 DisplayObject child = this.GetChildAt(i);
                 // Only a release whose target is a direct child toggles the switch.
                 if (this.GetChildAt(i) == e.Target)
                 {
-                    float pos = e.LocationInStage.x - touchOffset;
+                    float pos = e.LocationInStage.X - touchOffset;
 
                     // clamp the position of the stamp
                     if (pos < minPos)
@@ -105,7 +128,7 @@ namespace Ixtarex.Engine.UI.Controls
                     // knob is placed.
                     this.Toggle();
 
-                    child.x = pos;
+                    child.X = pos;
                     break;
                 }
             }
@@ -126,13 +149,13 @@ namespace Ixtarex.Engine.UI.Controls
         private void EvaluateBounds()
         {
             Rectangle localBounds = new Rectangle();
-            localBounds = this.GetMovie().GetChildByName("bg").GetLocalBounds();
-            this.boundsRectangle.setTo(0, 0, localBounds.width, localBounds.height);
+            localBounds = this.GetChildByName("bg").LocalBounds;
+            this.boundsRectangle.SetTo(0, 0, localBounds.Width, localBounds.Height);
 
-            MovieClip backgroundMc = this.GetMovie().GetChildByName("bg") as MovieClip;
+            MovieClip backgroundMc = this.GetChildByName("bg") as MovieClip;
             if (backgroundMc != null)
             {
-                boundsRectangle.setTo(backgroundMc.x, backgroundMc.y, backgroundMc.Width, backgroundMc.Height);
+                boundsRectangle.SetTo(backgroundMc.X, backgroundMc.Y, backgroundMc.Width, backgroundMc.Height);
             }
         }
 
@@ -156,7 +179,8 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 323: // .ControllerResetHandler
-                    this.ControllerResetHandler((object)value.GetArgAt(0), (System.EventArgs)value.GetArgAt(1));
+                    object[] args = (object[])value;
+                    this.ControllerResetHandler(args[0], (System.EventArgs)args[1]);
 				return;
 			}
                     break;
