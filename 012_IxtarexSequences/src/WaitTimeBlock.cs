@@ -25,9 +25,9 @@ namespace Ixtarex.Sequences
         {
             this.AddControlPort(ControlType.In, InConnection = new Connection("In"));
             this.AddControlPort(ControlType.Out, OutConnection = new Connection("Out"));
-            this.AddDataPort(SequencePropertyType.Input, timeProperty = new SequenceProperty<float>("Time"), "Time");
-
+            timeProperty = new SequenceProperty<float>("Time");
             InitTimers();
+            this.AddDataPort(SequencePropertyType.Input, timeProperty, "Time");
         }
 
         /// <summary>

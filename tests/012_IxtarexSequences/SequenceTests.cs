@@ -81,7 +81,7 @@ namespace Tests.Sequences
             Assert.Equal(3, wait.Style.Layer);
 
             // The ports carry no colour: the lines are drawn in it, with the text in white.
-            Assert.Equal(4, sequence.Links.Count());
+            Assert.Equal(5, sequence.Links.Count());
             Assert.All(sequence.Links, l => Assert.Equal(0xFFFFFFFFu, l.Style.TextColor));
         }
 
