@@ -7,7 +7,7 @@ using System.Linq;
 namespace Ixtarex.Sequences
 {
 	/// <summary>
-	/// Message reports whatever Column was last set to, or 0 if it was never set.
+	/// Message reports the column where the expression went wrong.
 	/// </summary>
 	public class EvalException : Exception
 	{
@@ -16,6 +16,7 @@ namespace Ixtarex.Sequences
 		public EvalException( string message, int position ) :
 			base( message)
 		{
+			m_Column = position;
 		}
 
 		public int Column

@@ -31,17 +31,18 @@ namespace Tests.Sequences
         }
 
         [Theory]
-        [InlineData("2 +", "Operand expected")]
-        [InlineData("(2 + 3", "Closing parenthesis expected")]
-        [InlineData("2 + 3)", "Unmatched closing parenthesis")]
-        [InlineData("true + 1", "Cannot mix logical and numerical")]
-        [InlineData("'open", "Quoted string is not closed")]
-        [InlineData("missing * 2", "Undefined symbol")]
-        [InlineData("nope(1)", "Undefined function")]
-        [InlineData("1.2.3", "Multiple decimal points")]
-        public void AMalformedExpressionThrows(string expression, string message)
+        [InlineData("2 +", 3, "Operand expected")]
+        [InlineData("(2 + 3", 6, "Closing parenthesis expected")]
+        [InlineData("2 + 3)", 5, "Unmatched closing parenthesis")]
+        [InlineData("true + 1", 5, "Cannot mix logical and numerical")]
+        [InlineData("'open", 0, "Quoted string is not closed")]
+        [InlineData("1 + missing * 2", 4, "Undefined symbol")]
+        [InlineData("nope(1)", 0, "Undefined function")]
+        [InlineData("1.2.3", 3, "Multiple decimal points")]
+        public void AMalformedExpressionThrowsAtItsColumn(string expression, int column, string message)
         {
             var error = Assert.Throws<EvalException>(() => new Eval().Evaluate(expression));
+            Assert.StartsWith("Error at column " + column + ":", error.Message);
             Assert.Contains(message, error.Message);
         }
     }
