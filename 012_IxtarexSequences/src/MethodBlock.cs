@@ -152,20 +152,20 @@ namespace Ixtarex.Sequences
             AddDataPort(SequencePropertyType.Input,
                 instanceConnection = new Connection("Instance"));
 
-            // The first parameter picks the mode. A non-void, non-string, non-enum method type, or
-            // any property member, selects instance mode.
+            // The first parameter picks the mode. A method's object (not a string, enum or number),
+            // or any property member, selects instance mode.
             MethodParameter c = method.GetParameters()[0];
             if ((c.MemberType == MemberTypes.Method && c.VarType != typeof(void)
-                && System.Type.GetTypeCode(c.VarType) != TypeCode.String &&  !c.VarType.IsEnum) || c.MemberType == MemberTypes.Property)
+                && System.Type.GetTypeCode(c.VarType) == TypeCode.Object) || c.MemberType == MemberTypes.Property)
             {
                 useInstanceConnection = true;
 
                 IEnumerable<MethodParameter> result = method.GetParameters().Select(p => (MethodParameter)p);
 
-                // A non-void method type also gets a port for the return value, appended after the
-                // parameters.
+                // A non-void method type also gets an output port for the return value, beside the
+                // parameters (it is no call argument).
                 if ((c.MemberType == MemberTypes.Method && c.VarType != typeof(void)))
-                    result = result.CloneList(new MethodParameter(method.ReturnParameter, MemberTypes.Custom));
+                    AddDataPort(SequencePropertyType.Output, resultConnection = new Connection("Result"));
 
                 Log("Result: {0}", result.OrderedString());
 

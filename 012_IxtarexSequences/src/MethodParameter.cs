@@ -4,15 +4,13 @@ using System.Reflection;
 namespace Ixtarex.Sequences
 {
     /// <summary>
-    /// A parameter (or the return value) of the method a method block calls, as the block makes a
-    /// port of it.
+    /// A parameter of the method a method block calls, as the block makes a port of it.
     /// </summary>
     public class MethodParameter
     {
         public MethodParameter(ParameterInfo parameter, MemberTypes memberType)
         {
-            // The return value has no name: its port is the block's "Result".
-            Name = parameter.Name ?? "Result";
+            Name = parameter.Name;
             VarType = parameter.ParameterType;
             MemberType = memberType;
         }
@@ -25,7 +23,7 @@ namespace Ixtarex.Sequences
         public Type VarType { get; private set; }
 
         /// <summary>
-        /// The kind of member the parameter belongs to; Custom for the return value.
+        /// The kind of member the parameter belongs to.
         /// </summary>
         public MemberTypes MemberType { get; private set; }
 

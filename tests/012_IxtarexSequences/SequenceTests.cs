@@ -94,6 +94,11 @@ namespace Tests.Sequences
                 + "<Block Id=\"3\" Type=\"Constant\"><Property Name=\"ConstantValue\" Value=\"3\" /></Block>"
                 + "<Link OriginBlockId=\"2\" OriginConnectionId=\"Value\" DestinationBlockId=\"1\" DestinationConnectionId=\"text\" />"
                 + "<Link OriginBlockId=\"3\" OriginConnectionId=\"Value\" DestinationBlockId=\"1\" DestinationConnectionId=\"times\" />"
+                + "<Block Id=\"4\" Type=\"Method\"><Property Name=\"ClassName\" Value=\"Tests.Sequences.Texts\" /><Property Name=\"MethodName\" Value=\"Damage\" /></Block>"
+                + "<Link OriginBlockId=\"3\" OriginConnectionId=\"Value\" DestinationBlockId=\"4\" DestinationConnectionId=\"health\" />"
+                + "<Link OriginBlockId=\"3\" OriginConnectionId=\"Value\" DestinationBlockId=\"4\" DestinationConnectionId=\"amount\" />"
+                + "<Block Id=\"5\" Type=\"Method\"><Property Name=\"ClassName\" Value=\"Tests.Sequences.Texts\" /><Property Name=\"MethodName\" Value=\"Hit\" /></Block>"
+                + "<Link OriginBlockId=\"3\" OriginConnectionId=\"Value\" DestinationBlockId=\"5\" DestinationConnectionId=\"amount\" />"
                 + "</Sequence>";
             Sequence sequence;
             using (var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
@@ -104,9 +109,14 @@ namespace Tests.Sequences
             var host = new SequenceHost(new TestOwner());
 
             host.SetSequence(sequence);
+            // A method taking an object first is called with that object from its first port.
+            var target = new Target { Health = 10f };
+            sequence.Blocks.Single(b => b.Id == "5").FindConnectionByName("target").Value = target;
             host.Update(0.1f);
 
             Assert.Equal("ababab", method.OutConnection.Value);
+            Assert.Equal(0f, ((MethodBlock)sequence.Blocks.Single(b => b.Id == "4")).OutConnection.Value);
+            Assert.Equal(7f, target.Health);
         }
 
         [Fact]

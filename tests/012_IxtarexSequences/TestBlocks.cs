@@ -60,6 +60,21 @@ namespace Tests.Sequences
         {
             return string.Concat(System.Linq.Enumerable.Repeat(text, (int)times));
         }
+
+        public static float Damage(float health, float amount)
+        {
+            return health - amount;
+        }
+
+        public static float Hit(Target target, float amount)
+        {
+            return target.Health -= amount;
+        }
+    }
+
+    public class Target
+    {
+        public float Health;
     }
 
     static class Samples
