@@ -140,6 +140,9 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
+            // The expression reads the variables of the run that reaches it (those set earlier in it
+            // too), then its host's.
+            expressionResolver.ScriptContext = context;
             // Copies each parameter's current value into the resolver context before evaluation.
             // Without this the expression would read stale values.
             foreach (KeyValuePair<string, FieldOrPropertyInfo> parameter in Definition.Parameters)

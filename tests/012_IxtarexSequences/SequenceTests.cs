@@ -58,6 +58,7 @@ namespace Tests.Sequences
 
             host.Update(0.1f);
             Assert.Equal(new object[] { 5f }, RecordBlock.Recorded);
+            Assert.Equal(10f, ((ExpressionBlock)sequence.Blocks.Single(b => b.Id == "7")).ResultConnection.Value);
 
             // The run has ended: later updates run nothing again.
             host.Update(0.1f);
@@ -81,7 +82,7 @@ namespace Tests.Sequences
             Assert.Equal(3, wait.Style.Layer);
 
             // The ports carry no colour: the lines are drawn in it, with the text in white.
-            Assert.Equal(5, sequence.Links.Count());
+            Assert.Equal(6, sequence.Links.Count());
             Assert.All(sequence.Links, l => Assert.Equal(0xFFFFFFFFu, l.Style.TextColor));
         }
 
