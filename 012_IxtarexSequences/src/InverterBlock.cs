@@ -23,14 +23,14 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// Success and failure of the child swap; running stays running.
+        /// Success and failure of the child swap; running stays running; without a child it fails.
         /// </summary>
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
             BehaviorTreeFlowResult childResult = RunSingleChild(OutConnection, context, result);
             if (childResult == BehaviorTreeFlowResult.Success)
                 childResult = BehaviorTreeFlowResult.Failure;
-            else if (childResult == BehaviorTreeFlowResult.Failure)
+            else if (childResult == BehaviorTreeFlowResult.Failure && Children(OutConnection).Count > 0)
                 childResult = BehaviorTreeFlowResult.Success;
             Report(result, childResult);
         }

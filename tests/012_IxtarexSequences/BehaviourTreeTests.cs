@@ -75,6 +75,9 @@ namespace Tests.Sequences
             var fail = Add(new FailureDecoratorBlock());
             Child(fail.OutConnection, Add(new SuccessBlock()), 1);
             Assert.Equal(BehaviorTreeFlowResult.Failure, RunTree(fail).FlowResult);
+
+            // A decorator without a child fails, an inverter too.
+            Assert.Equal(BehaviorTreeFlowResult.Failure, RunTree(Add(new InverterBlock())).FlowResult);
         }
     }
 }
