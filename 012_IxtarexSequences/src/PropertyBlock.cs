@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Util;
 
@@ -24,7 +23,6 @@ namespace Ixtarex.Sequences
 
         object obj = null;
         FieldOrPropertyInfo property;
-        List<string> violations = new List<string>();
 
         public PropertyBlock()
         {
@@ -62,15 +60,8 @@ namespace Ixtarex.Sequences
             get { return Ixtarex.Sequences.SequenceProperty.GetPropertyType(property == null ? typeof(object) : property.FieldOrPropertyType); }
         }
 
-        /// <summary>
-        /// An unresolved member is recorded as a violation naming the property and the instance.
-        /// </summary>
         public override void Set(IScriptContext context, object value)
         {
-            if (property == null)
-            {
-                violations.Add(string.Format("Property '{0}' not found in type '{1}", propertyName, instanceName));
-            }
         }
 
         public override bool CanWrite
