@@ -40,12 +40,12 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
-        /// An absolute URL is used as is; a relative one ("/matchmaker/rooms/list") is resolved by
-        /// the Federation that sends the request.
+        /// An absolute URL is used as is, its query as written; a relative one ("/matchmaker/rooms/list",
+        /// which on Unix would read as a file's URI) is resolved by the Federation that sends the request.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FedRequestMessage(System.Net.Http.HttpMethod method, string url)
-            : this(Uri.IsWellFormedUriString(url, UriKind.Absolute) ? new Uri(url) : null, null)
+            : this(Uri.TryCreate(url, UriKind.Absolute, out Uri absolute) && !absolute.IsFile ? absolute : null, null)
         {
             this.Method = method;
             if (this.requestUri == null)

@@ -101,6 +101,10 @@ namespace Tests.OnlinePlatform
             Assert.True(socialEvent.ios.current);
             Assert.Null(socialEvent.android);
             Assert.Equal(new[] { "banner.png" }, socialEvent.attachments);
+
+            // Several at once: the ids go in the query as "event_ids[]=a,b".
+            var events = await social.GetEvents(new[] { "summer", "winter" });
+            Assert.Equal(new[] { "summer", "winter" }, events.Select(e => e.Id));
         }
 
         [Fact]
