@@ -26,6 +26,8 @@ namespace Ixtarex.OnlinePlatform
 													   [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 		{
 			var request = new FedRequestMessage("POST", "holos-sessions/json", Federation.GetLPSBase(), false, ct);
+			// Sent for this service's session, whose token names the player.
+			request.Bind(Session);
 
 			request.AddJson(new
 			{
@@ -48,6 +50,8 @@ namespace Ixtarex.OnlinePlatform
 																			   [System.Runtime.CompilerServices.CallerLineNumber] int line = 0)
 		{
 			var request = new FedRequestMessage("POST", "holos-sessions/json", Federation.GetLPSBase(), false, ct, file, member, line);
+			// Sent for this service's session, whose token names the player.
+			request.Bind(Session);
 
 			request.AddJson(new
 			{

@@ -438,7 +438,11 @@ namespace StandIn.Services
             {
                 var body = (JObject)call.Json;
                 var type = (string)body["session_type"] ?? "default";
-                var user = UserOf(call) ?? "anonymous:guest";
+                var user = UserOf(call);
+                if (user == null)
+                {
+                    return Reply.Error(401, "no player");
+                }
                 if (!sessions.TryGetValue(type, out var members))
                 {
                     sessions[type] = members = new List<string>();

@@ -33,13 +33,13 @@ namespace Tests.OnlinePlatform
         [Fact]
         public async Task JoiningAHolosSessionListsItsMembers()
         {
-            var holos = services.OpenSession().GetService<HolosSessionService>();
+            await services.OpenSession("ann").GetService<HolosSessionService>().Join("raid");
+            var holos = services.OpenSession("bob").GetService<HolosSessionService>();
 
             var members = await holos.Join("raid");
 
-            var member = Assert.Single(members);
-            Assert.Equal(CredentialType.anonymous, member.CredentialType);
-            Assert.Equal("guest", member.Username);
+            Assert.Equal(new[] { "ann", "bob" }, members.Select(m => m.Username));
+            Assert.All(members, m => Assert.Equal(CredentialType.anonymous, m.CredentialType));
         }
 
         [Fact]
