@@ -93,7 +93,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddQueryParameterString("pageLimit", pageLimit.ToString());
             requestMessage.AddQueryParameterListString("campaignAccountsType", campaignAccountsType);
 
-            await SendAsync(requestMessage, ct);
+            await SocialSendAsync(requestMessage, ct);
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Ixtarex.OnlinePlatform
             // characters that have meaning in a URL path.
             FedRequestMessage requestMessage = new FedRequestMessage(HttpMethod.Get, this, string.Format("campaign/{0}", id));
 
-            var response = await SendAsync(requestMessage, ct);
+            var response = await SocialSendAsync(requestMessage, ct);
             return response.ContentJson;
         }
 
@@ -143,7 +143,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddField("actions", actions);
             requestMessage.AddField("users", users);
 
-            var response = await SendAsync(requestMessage, ct);
+            var response = await SocialSendAsync(requestMessage, ct);
             return response.ContentJson;
         }
 
@@ -174,7 +174,7 @@ namespace Ixtarex.OnlinePlatform
             requestMessage.AddField("actions", actions);
             requestMessage.AddField("users", users);
 
-            var response = await SendAsync(requestMessage, ct);
+            var response = await SocialSendAsync(requestMessage, ct);
             return response.ContentJson;
         }
     }

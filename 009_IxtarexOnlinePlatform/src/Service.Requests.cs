@@ -119,7 +119,8 @@ namespace Ixtarex.OnlinePlatform
         }
 
         /// <summary>
-        /// Sends a social request; a status outside 200–299 throws a RequestException.
+        /// Sends a request that must succeed (the social services', the BanTool's); a status outside
+        /// 200–299 throws a RequestException.
         /// </summary>
         protected async Task<JsonResponse> SocialSendAsync(FedRequestMessage request, CancellationToken ct)
         {

@@ -130,6 +130,7 @@ namespace Tests.OnlinePlatform
 
             Assert.Equal("cheating", (string)read["comment"]);
             Assert.Contains(services.Server.Requests, r => r.StartsWith("POST /v2.0/0/BanTool/campaign"));
+            await Assert.ThrowsAsync<RequestException>(() => banTool.GetCampaignAsync("no-such-campaign"));
         }
     }
 }
