@@ -5,7 +5,8 @@ using System.Runtime.CompilerServices;
 namespace Ixtarex.OnlinePlatform
 {
     /// <summary>
-    /// Values are only assigned, never read back through these properties.
+    /// The name is read back; the credential and groups are only assigned, never read back
+    /// through their properties.
     /// </summary>
     public class SocialProfile
     {
@@ -33,7 +34,7 @@ namespace Ixtarex.OnlinePlatform
         [JsonProperty(PropertyName = "credential")]
         public Credential Credential { [MethodImpl(MethodImplOptions.NoInlining)] set { credential = value; } }
         [JsonProperty (PropertyName = "name")]
-        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
+        public string Name { [MethodImpl(MethodImplOptions.NoInlining)] get { return name; } [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
         /// <summary>
         /// A null "groups" value in JSON is skipped rather than assigned.
         /// </summary>

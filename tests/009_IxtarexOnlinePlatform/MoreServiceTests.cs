@@ -83,6 +83,7 @@ namespace Tests.OnlinePlatform
             var profile = await social.SocialGetSelf(session.Credential);
 
             Assert.Equal(CredConv.Base64Url(session.Credential), profile.platform_thid);
+            Assert.Equal("Zed", profile.Name);
             Assert.NotNull(profile.id);
             Assert.Contains(services.Server.Requests, r => r == "POST /api/v1/game/" + profile.platform_thid + "/api/profile/name");
             Assert.Equal(session.Credential, profile.credentials);
