@@ -1,4 +1,4 @@
-// Runs the services stand-in alone: `dotnet run --project stubs/services [port]`.
+// Runs the services stand-in alone: `dotnet run --project stubs/services -- stubs/services/services.json [port]`.
 using System;
 
 namespace StandIn.Services
@@ -7,7 +7,7 @@ namespace StandIn.Services
     {
         public static void Main(string[] args)
         {
-            using (var server = new ServicesServer(args.Length > 0 ? int.Parse(args[0]) : 0))
+            using (var server = new ServicesServer(args.Length > 1 ? int.Parse(args[1]) : 0, args.Length > 0 ? args[0] : null))
             {
                 Console.WriteLine("services stand-in on " + server.BaseUrl + " (Enter stops it)");
                 Console.ReadLine();

@@ -1,8 +1,8 @@
 // Stand-in for the game's online services (the federation's config and datacenters, login, clans,
 // chat, matchmaker, lobby, holos-sessions, wall, storage and the BanTool). A small HTTP server on
-// 127.0.0.1 that keeps its state in memory and computes every reply from the requests it got and
-// what a test set (alerts, datacenters, the CRM section); each reply carries a Date header, as the
-// real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
+// 127.0.0.1 that keeps its state in memory, starting from a JSON data file (services.json beside
+// it: datacenters, CRM sections by name, social events), and computes every reply from that state
+// and the requests it got; each reply carries a Date header, as the real services' did. It answers the paths that 009_IxtarexOnlinePlatform builds; the program
 // reaches it through the environment switcher URL given to Federation (the config's services map
 // points every service here), the NP_*_SERVICE_URL variables and BanToolApi.BanToolUrl.
 using System;
@@ -40,9 +40,9 @@ namespace StandIn.Services
         private int lastId;
 
         /// <summary>
-        /// Port 0 takes a free one.
+        /// Port 0 takes a free one; the data file (services.json) gives the starting state.
         /// </summary>
-        public ServicesServer(int port = 0)
+        public ServicesServer(int port = 0, string dataFile = null)
         {
             if (port == 0)
             {
@@ -57,8 +57,10 @@ namespace StandIn.Services
             Banned = new HashSet<string>();
             Requests = new List<string>();
             Alerts = new List<JObject>();
-            Datacenters = new JArray();
-            CrmSection = new JObject { { "crm", new JObject() } };
+            var data = dataFile == null ? new JObject() : JObject.Parse(File.ReadAllText(dataFile));
+            Datacenters = (JArray)data["datacenters"] ?? new JArray();
+            CrmSections = (JObject)data["crm"] ?? new JObject();
+            SocialEvents = (JArray)data["events"] ?? new JArray();
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
@@ -90,9 +92,14 @@ namespace StandIn.Services
         public JArray Datacenters { get; set; }
 
         /// <summary>
-        /// The CRM's standard section, as its operators set it.
+        /// The CRM's sections by name ("standard"), as its operators set them.
         /// </summary>
-        public JObject CrmSection { get; set; }
+        public JObject CrmSections { get; private set; }
+
+        /// <summary>
+        /// The social events, each with its "id".
+        /// </summary>
+        public JArray SocialEvents { get; private set; }
 
         /// <summary>
         /// "METHOD /path?query" of every request, in order.
@@ -524,24 +531,47 @@ namespace StandIn.Services
                 {
                     return Reply.Error(404, "no room " + id);
                 }
+                // The caller, by the federation id of the user its token names.
+                var user = UserOf(call);
+                var member = ((JArray)room["users"]).FirstOrDefault(u => user != null && (string)u["credential"] == FedIdOf(user));
+                var reservations = (JArray)room["reservations"];
+                var codes = command["reservationCodes"]?.Values<string>().ToList() ?? new List<string> { (string)command["reservationCode"] };
                 switch ((string)command["cmd"])
                 {
+                    case "getRoom":
+                        break;
                     case "joinRoom":
                         ((JArray)room["users"]).Add(new JObject { { "credential", command["credential"] }, { "roomUserInfo", command["roomUserInfo"] } });
                         break;
                     case "leaveRoom":
-                        var user = UserOf(call);
-                        foreach (var member in ((JArray)room["users"]).Where(u => (string)u["credential"] == user).ToList())
-                        {
-                            member.Remove();
-                        }
+                        member?.Remove();
                         break;
                     case "mergeRoomInfo":
                         ((JObject)room["roomInfo"]).Merge(command["roomInfo"]);
                         break;
+                    case "mergeRoomUserInfo":
+                        if (member == null)
+                        {
+                            return Reply.Error(404, "not in room " + id);
+                        }
+                        ((JObject)member["roomUserInfo"]).Merge(command["roomUserInfo"]);
+                        break;
+                    case "reserve":
+                        codes.Where(c => !reservations.Any(r => (string)r == c)).ToList().ForEach(c => reservations.Add(c));
+                        break;
+                    case "releaseReservation":
+                        reservations.Where(r => codes.Contains((string)r)).ToList().ForEach(r => r.Remove());
+                        // Told not to keep it alive, a room left with no one goes.
+                        if (command.Value<bool?>("keepRoomAlive") == false && reservations.Count == 0 && !room["users"].Any())
+                        {
+                            lobbyRooms.Remove(id);
+                        }
+                        break;
                     case "deleteRoom":
                         lobbyRooms.Remove(id);
                         break;
+                    default:
+                        return Reply.Error(400, "unknown command " + command["cmd"]);
                 }
                 return Reply.Json(room);
             });
@@ -598,11 +628,15 @@ namespace StandIn.Services
             // asked for; the ETag follows its content.
             On("GET", "/crm/(?<client>[^/]+)/(?<dc>[^/]+)/(?<section>[^/]+)", call =>
             {
-                var section = (JObject)CrmSection.DeepClone();
+                if (!(CrmSections[call["section"]] is JObject stored))
+                {
+                    return Reply.Error(404, "no CRM section " + call["section"]);
+                }
+                var section = (JObject)stored.DeepClone();
                 section["client"] = call["client"];
                 section["datacenter"] = call["dc"];
                 section["credential"] = call.Field("credential");
-                return new Reply { Body = Encoding.UTF8.GetBytes(section.ToString()), ETag = "\"" + CrmSection.ToString().GetHashCode().ToString("x") + "\"" };
+                return new Reply { Body = Encoding.UTF8.GetBytes(section.ToString()), ETag = "\"" + stored.ToString().GetHashCode().ToString("x") + "\"" };
             });
 
             // Leaderboards: entries by name ("me" is the caller), ranked by score.
@@ -650,10 +684,10 @@ namespace StandIn.Services
                 return Reply.Json(profile);
             });
 
-            // Social events: each id describes an event running on iOS from now for a day.
-            On("GET", "/api/v1/events/(?<id>[^/]+)", call => Reply.Json(SocialEvent(call["id"])));
+            // Social events by id; a list asked for holds the known ones.
+            On("GET", "/api/v1/events/(?<id>[^/]+)", call => SocialEvent(call["id"]) is JToken found ? Reply.Json(found) : Reply.Error(404, "no event " + call["id"]));
             On("GET", "/api/v1/events", call =>
-                Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent))));
+                Reply.Json(new JArray(call.Query.Where(q => q.Key.StartsWith("event_ids")).SelectMany(q => q.Value.Split(',')).Select(SocialEvent).Where(e => e != null))));
 
             // The game portal's classic query: answers what it was asked, with who asked.
             On("POST", "/api/v1/query/classic", call => Reply.Json(new JObject
@@ -692,22 +726,9 @@ namespace StandIn.Services
             return fedId;
         }
 
-        private static JObject SocialEvent(string id)
+        private JToken SocialEvent(string id)
         {
-            var start = DateTime.UtcNow.Date;
-            return new JObject
-            {
-                { "id", id }, { "name", "event " + id }, { "simple_event_key", id + "-key" }, { "event_key", "events/" + id },
-                { "data_version", "3" }, { "com_version", "1" }, { "language_iso", "en" }, { "service_generated", true }, { "status", "live" },
-                { "created_date", start }, { "start", 0 }, { "duration", 86400 },
-                { "destinations", new JObject { { "platforms", new JArray("ios") } } },
-                { "ios", new JObject
-                {
-                    { "platform", "ios" }, { "start_date", start }, { "end_date", start.AddDays(1) }, { "current", true },
-                    { "language_codes", new JObject { { "language_code", new JArray("en", "fr") } } },
-                } },
-                { "attachments", new JArray("banner.png") },
-            };
+            return SocialEvents.FirstOrDefault(e => (string)e["id"] == id);
         }
 
         private JObject SocialProfile(string who)

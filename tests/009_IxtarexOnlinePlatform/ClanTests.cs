@@ -50,7 +50,7 @@ namespace Tests.OnlinePlatform
         [Fact]
         public async Task TheCrmSectionIsReadIntoStoreNewsFeedActionsAndAdCaps()
         {
-            services.Server.CrmSection = new JObject { { "crm", new JObject
+            services.Server.CrmSections["standard"] = new JObject { { "crm", new JObject
             {
                 { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
                 { "points_cut_actions", new JArray(new JObject { { "action_id", "welcome" }, { "text", "Welcome back" }, { "ban_info", new JObject { { "client", true }, { "server", false } } } }) },

@@ -103,9 +103,10 @@ namespace Tests.OnlinePlatform
             Assert.Null(socialEvent.android);
             Assert.Equal(new[] { "banner.png" }, socialEvent.attachments);
 
-            // Several at once: the ids go in the query as "event_ids[]=a,b".
+            // Several at once: the ids go in the query as "event_ids[]=a,b"; an unknown one is not listed.
             var events = await social.GetEvents(new[] { "summer", "winter" });
-            Assert.Equal(new[] { "summer", "winter" }, events.Select(e => e.Id));
+            Assert.Equal(new[] { "summer" }, events.Select(e => e.Id));
+            await Assert.ThrowsAsync<RequestException>(() => social.GetEvent("winter"));
         }
 
         [Fact]

@@ -68,9 +68,20 @@ namespace Tests.OnlinePlatform
 
             var created = await lobby.CreateRoomAsync("lobby-1", new Dictionary<string, object> { { "map", "canyon" } }, CancellationToken.None);
             var joined = await lobby.JoinRoomAsync("lobby-1", session.FedId, null, CancellationToken.None);
+            await lobby.ReserveAsync("lobby-1", new[] { "a", "b" }, CancellationToken.None);
+            await lobby.ReleaseReservationAsync("lobby-1", "a", CancellationToken.None);
+            await lobby.MergeRoomUserInfoAsync("lobby-1", new Dictionary<string, object> { { "team", "red" } }, CancellationToken.None);
+            var room = await lobby.GetRoomInfoAsync("lobby-1", CancellationToken.None);
 
             Assert.Equal("canyon", (string)created["roomInfo"]["map"]);
             Assert.Equal(session.FedId.FormattedCredential, (string)joined["users"][0]["credential"]);
+            Assert.Equal(new[] { "b" }, room["reservations"].Values<string>());
+            Assert.Equal("red", (string)room["users"][0]["roomUserInfo"]["team"]);
+
+            // Leaving takes the caller out; a room no one keeps alive goes with its last reservation.
+            Assert.Empty((await lobby.LeaveRoomAsync("lobby-1", CancellationToken.None))["users"]);
+            await lobby.ReleaseReservationAsync("lobby-1", "b", false, CancellationToken.None);
+            await Assert.ThrowsAsync<RequestException>(() => lobby.GetRoomInfoAsync("lobby-1", CancellationToken.None));
         }
     }
 }

@@ -7,14 +7,14 @@ using Xunit;
 namespace Tests.OnlinePlatform
 {
     /// <summary>
-    /// Starts the services stand-in on a free port and points a Federation at it; the tests share
-    /// one, as the platform's service URLs are process-wide.
+    /// Starts the services stand-in on a free port, from its data file, and points a Federation at
+    /// it; the tests share one, as the platform's service URLs are process-wide.
     /// </summary>
     public sealed class ServicesFixture : IDisposable
     {
         public ServicesFixture()
         {
-            Server = new ServicesServer();
+            Server = new ServicesServer(0, System.IO.Path.Combine(AppContext.BaseDirectory, "services.json"));
             Environment.SetEnvironmentVariable("NP_CHAT_SERVICE_URL", Server.BaseUrl + "/chat");
             Environment.SetEnvironmentVariable("NP_PROFANITY_MANAGEMENT_SERVICE_URL", Server.BaseUrl);
             Environment.SetEnvironmentVariable("NP_SOCIAL_PROFILE_SERVICE_URL", Server.BaseUrl);
