@@ -123,17 +123,29 @@ namespace Ixtarex.Util
                 if (property.PropertyType.GetTypeInfo().IsValueType && value == null) // workaround for some bad code that sets a null value to a basic type
                     return;
 
-                // Convert.ChangeType needs an IConvertible value unless the value already has the
-                // target type, and it rounds: a double 3.7 set on an int property stores 4.
-                property.SetValue(instance, Convert.ChangeType(value, property.PropertyType), indexArray);
+                property.SetValue(instance, ConvertTo(value, property.PropertyType), indexArray);
             }
+        }
+
+        /// <summary>
+        /// A value the member's type accepts (a derived class, an interface's implementation, a T
+        /// for a T?) is set as it is. Another is changed to the type, a nullable's underlying one:
+        /// that needs an IConvertible value, and it rounds (a double 3.7 set on an int stores 4).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static object ConvertTo(object value, Type type)
+        {
+            if (type.IsInstanceOfType(value))
+                return value;
+
+            return Convert.ChangeType(value, value != null ? Nullable.GetUnderlyingType(type) ?? type : type);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SetField(FieldInfo field, object instance, object value)
         {
             // Same conversion as SetProperty; no null guard applies here.
-            field.SetValue(instance, Convert.ChangeType(value, field.FieldType));
+            field.SetValue(instance, ConvertTo(value, field.FieldType));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

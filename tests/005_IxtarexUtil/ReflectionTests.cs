@@ -17,6 +17,8 @@ namespace Tests.Util
         {
             public Point Position;
             public string Title { get; set; }
+            public IList<string> Names { get; set; }
+            public int? Count;
         }
 
         class Fast : IFastAccess
@@ -72,9 +74,16 @@ namespace Tests.Util
         {
             var holder = new Holder();
 
+            var names = new List<string> { "a" };
+
             PropertyReference.SetLocalValue(holder, "Title", 12);
+            // A value the member's type takes is set as it is; a nullable takes its underlying type.
+            PropertyReference.SetLocalValue(holder, "Names", names);
+            PropertyReference.SetLocalValue(holder, "Count", 5L);
 
             Assert.Equal("12", holder.Title);
+            Assert.Same(names, holder.Names);
+            Assert.Equal(5, holder.Count);
         }
 
         [Fact]
