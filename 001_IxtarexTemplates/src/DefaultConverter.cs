@@ -149,8 +149,9 @@ namespace Ixtarex.Templates
 			var propertyType = reference.PropertyType;
 			var converter = TemplateActivator.GetConverter (propertyType, context);
 
+			// A value is read by the converter of its member's type, as it was written.
 			if (member is TValue || member is TEntry) {
-				(converter as DefaultConverter ?? this).SetNodeValue (instance, member.Name, member.Value);
+				(converter as DefaultConverter ?? this).SetNodeValue (instance, member.Name, converter is DefaultConverter ? member.Value : converter.Create (member, propertyType, context));
 			} else if (IsCollection (propertyType)) {
 				(converter as DefaultConverter ?? this).SetNodeValue (instance, member.Name, member.Children);
 			} else {

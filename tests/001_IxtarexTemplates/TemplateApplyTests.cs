@@ -62,6 +62,28 @@ namespace Tests.Templates
 		}
 	}
 
+	public class Rgb
+	{
+		public int Value;
+	}
+
+	public class Banner
+	{
+		public Rgb Colour { get; set; }
+	}
+
+	/// <summary>
+	/// Writes a colour as "#rrggbb" and reads it back.
+	/// </summary>
+	public class RgbConverter : ITemplateConverter
+	{
+		public bool CanConvert(Type type) { return type == typeof(Rgb); }
+
+		public object Create(TNode node, Type type, TemplateContext context) { return new Rgb { Value = Convert.ToInt32(((string)node.Value).Substring(1), 16) }; }
+
+		public TNode ToTemplate(object value) { return new TValue("#" + ((Rgb)value).Value.ToString("x6")); }
+	}
+
 	public class TemplateApplyTests
 	{
 		static TObject HeroTemplate()
@@ -120,6 +142,18 @@ namespace Tests.Templates
 			written.ApplyTo(copy);
 			Assert.Equal(hero.Stats, copy.Stats);
 			Assert.Equal("sharp", copy.Weapon.Edge);
+		}
+
+		[Fact]
+		public void AConverterAddedForATypeWritesAndReadsItsMembers()
+		{
+			TemplateActivator.AddConverter(new RgbConverter());
+
+			var written = (TObject)TObject.From(new Banner { Colour = new Rgb { Value = 0xff8000 } });
+			var read = (Banner)TemplateActivator.Create(written, typeof(Banner));
+
+			Assert.Equal("#ff8000", written[new TName("Colour")].Value);
+			Assert.Equal(0xff8000, read.Colour.Value);
 		}
 
 		[Fact]
