@@ -23,24 +23,24 @@ namespace Ixtarex.Util
             // A failure (an error status, an abort) is kept on the handler, and the handler's
             // ExceptionReceived closes what it opened; allDone is set either way.
             try {
-            // AsyncState is the handler that was passed to BeginGetResponse.
-            var response = (HttpWebResponse)((RequestHandler)asynchronousResult.AsyncState).Request.EndGetResponse(asynchronousResult);
+                // AsyncState is the handler that was passed to BeginGetResponse.
+                var response = (HttpWebResponse)((RequestHandler)asynchronousResult.AsyncState).Request.EndGetResponse(asynchronousResult);
 
-            ((RequestHandler)asynchronousResult.AsyncState).RequestStarted(response);
+                ((RequestHandler)asynchronousResult.AsyncState).RequestStarted(response);
 
-            using (var s = response.GetResponseStream()) {
-                byte[] buffer = new byte[BUFFER_SIZE];
+                using (var s = response.GetResponseStream()) {
+                    byte[] buffer = new byte[BUFFER_SIZE];
 
 
-                while (true) {
-                    var bytesRead = await s.ReadAsync(buffer, 0, BUFFER_SIZE);
-                    ((RequestHandler)asynchronousResult.AsyncState).DataReceived(bytesRead, buffer);
-                    if (bytesRead == 0)
-                        break;
+                    while (true) {
+                        var bytesRead = await s.ReadAsync(buffer, 0, BUFFER_SIZE);
+                        ((RequestHandler)asynchronousResult.AsyncState).DataReceived(bytesRead, buffer);
+                        if (bytesRead == 0)
+                            break;
+                    }
                 }
-            }
 
-            ((RequestHandler)asynchronousResult.AsyncState).RequestEnded();
+                ((RequestHandler)asynchronousResult.AsyncState).RequestEnded();
             }
             catch (Exception ex) {
                 ((RequestHandler)asynchronousResult.AsyncState).Exception = ex;
