@@ -42,6 +42,13 @@ namespace Ixtarex.Util
 
                 ((RequestHandler)asynchronousResult.AsyncState).RequestEnded();
             }
+            catch (WebException ex) when (asynchronousResult.AsyncState is FileRequestHandler file &&
+                (ex.Response as HttpWebResponse)?.StatusCode == HttpStatusCode.RequestedRangeNotSatisfiable) {
+                // A resumed download whose local file is already whole, or longer, is refused:
+                // the file is downloaded anew.
+                File.Delete(file.LocalPath);
+                DownloadFile(file);
+            }
             catch (Exception ex) {
                 ((RequestHandler)asynchronousResult.AsyncState).Exception = ex;
                 ((RequestHandler)asynchronousResult.AsyncState).ExceptionReceived();
@@ -139,7 +146,7 @@ namespace Ixtarex.Util
 
         /// <summary>
         /// Downloads RemotePath to LocalPath. A shorter file already at LocalPath is resumed: only
-        /// the bytes past its end are requested and appended.
+        /// the bytes past its end are requested and appended; a whole or longer one is replaced.
         /// </summary>
         public void DownloadFile(FileRequestHandler downloadedFile)
         {

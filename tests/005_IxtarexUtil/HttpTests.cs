@@ -12,7 +12,7 @@ namespace Tests.Util
 {
     /// <summary>
     /// Runs against a local HttpListener on 127.0.0.1: /text answers "hello", /echo sends back the
-    /// request body, /file serves 1000 bytes and honours "Range: bytes=N-".
+    /// request body, /file serves 1000 bytes and honours "Range: bytes=N-" (416 from the end on).
     /// </summary>
     public class HttpTests : IDisposable
     {
@@ -55,7 +55,9 @@ namespace Tests.Util
                 {
                     var range = request.Headers["Range"];
                     var from = range == null ? 0 : int.Parse(range.Substring("bytes=".Length).TrimEnd('-'));
-                    if (range != null)
+                    if (from >= File1000.Length)
+                        response.StatusCode = 416;
+                    else if (range != null)
                     {
                         response.StatusCode = 206;
                         response.AddHeader("Content-Range", "bytes " + from + "-999/1000");
@@ -108,11 +110,13 @@ namespace Tests.Util
             Assert.IsType<WebException>(handler.Exception);
         }
 
-        [Fact]
-        public async Task DownloadResumesAPartialFile()
+        [Theory]
+        [InlineData(400, 600)]
+        [InlineData(1200, 1000)]
+        public async Task DownloadResumesAPartialFileAndReplacesALongerOne(int localLength, int totalSize)
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bin");
-            File.WriteAllBytes(path, File1000.Take(400).ToArray());
+            File.WriteAllBytes(path, Enumerable.Range(0, localLength).Select(i => (byte)(i % 251)).ToArray());
             try
             {
                 var handler = new FileRequestHandler();
@@ -125,7 +129,7 @@ namespace Tests.Util
 
                 Assert.Equal(File1000, File.ReadAllBytes(path));
                 Assert.Equal(1000, handler.DownloadedSize);
-                Assert.Equal(600, handler.TotalSize);
+                Assert.Equal(totalSize, handler.TotalSize);
             }
             finally
             {
