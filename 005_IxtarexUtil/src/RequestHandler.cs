@@ -22,6 +22,7 @@ namespace Ixtarex.Util
         private Exception exception;
         private HttpWebResponse response;
         private StringBuilder responseBuilder;
+        private Decoder decoder;
 
         /// <summary>
         /// Without a source passed in, the handler owns a new one. A shared source lets one Cancel
@@ -45,13 +46,17 @@ namespace Ixtarex.Util
         {
             this.response = response;
             responseBuilder = new StringBuilder();
+            decoder = Encoding.UTF8.GetDecoder();
         }
 
         // called by the library on data receival
         public virtual void DataReceived(int bytesRead, byte[] data)
         {
-            // Only the first bytesRead bytes of the buffer hold data from this read.
-            responseBuilder.Append(Encoding.UTF8.GetString(data, 0, bytesRead));
+            // Only the first bytesRead bytes of the buffer hold data from this read. The decoder
+            // keeps the start of a character that the read cut, for the next read.
+            var chars = new char[decoder.GetCharCount(data, 0, bytesRead)];
+            decoder.GetChars(data, 0, bytesRead, chars, 0);
+            responseBuilder.Append(chars);
         }
 
 

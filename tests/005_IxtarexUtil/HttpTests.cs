@@ -11,11 +11,13 @@ using Xunit;
 namespace Tests.Util
 {
     /// <summary>
-    /// Runs against a local HttpListener on 127.0.0.1: /text answers "hello", /echo sends back the
+    /// Runs against a local HttpListener on 127.0.0.1: /text answers Text, /echo sends back the
     /// request body, /file serves 1000 bytes and honours "Range: bytes=N-" (416 from the end on).
     /// </summary>
     public class HttpTests : IDisposable
     {
+        // Two-byte characters after one byte: a read of 1,024 bytes ends inside one.
+        static readonly string Text = "a" + new string('é', 1000);
         static readonly byte[] File1000 = Enumerable.Range(0, 1000).Select(i => (byte)(i % 251)).ToArray();
 
         readonly HttpListener listener = new HttpListener();
@@ -65,7 +67,7 @@ namespace Tests.Util
                     body = File1000.Skip(from).ToArray();
                 }
                 else if (request.Url.AbsolutePath == "/text")
-                    body = Encoding.UTF8.GetBytes("hello");
+                    body = Encoding.UTF8.GetBytes(Text);
                 else
                 {
                     response.StatusCode = 404;
@@ -88,7 +90,7 @@ namespace Tests.Util
         {
             var text = await new MoreWebClient().GetStringAsync(root + "text", new RequestHandler());
 
-            Assert.Equal("hello", text);
+            Assert.Equal(Text, text);
         }
 
         [Fact]
