@@ -182,8 +182,11 @@ namespace Ixtarex.Util {
             );
         }
 
+        /// <summary>
+        /// C# names an anonymous type "&lt;&gt;f__AnonymousType0`2", VB "VB$AnonymousType_0`2".
+        /// </summary>
         public static bool IsAnonymousType(this Type type) {
-            return type.Name.Contains("$");
+            return type.Name.Contains("$") || (type.Name.StartsWith("<>") && type.Name.Contains("AnonymousType"));
         }
         public static bool HasAttribute<TAttribute>(this Type type) where TAttribute : System.Attribute {
             // inherit is false, so only attributes declared on this type count, not those on base

@@ -122,6 +122,13 @@ namespace Tests.Util
             Assert.Contains(typeof(Tagged), MoreReflection.AppDomainTypes());
         }
 
+        [Fact]
+        public void AnAnonymousTypeIsKnownAsOne()
+        {
+            Assert.True(new { Name = "a" }.GetType().IsAnonymousType());
+            Assert.False(typeof(Tagged).IsAnonymousType());
+        }
+
         class TagAttribute : System.Attribute { }
         [Tag] class Tagged { }
         class Untagged : Tagged { }
