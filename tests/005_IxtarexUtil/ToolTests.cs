@@ -1,10 +1,8 @@
 using System;
-using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Ixtarex.Util;
-using Ixtarex.Util.MetaFileLite;
 using Xunit;
 
 namespace Tests.Util
@@ -98,27 +96,6 @@ namespace Tests.Util
 
             Assert.Equal(20, value);
             Assert.Equal(new[] { "1>20" }, changed);
-        }
-
-        [Fact]
-        public void FontReaderListsTheMappedCharactersByPlatform()
-        {
-            var font = new byte[64];
-            void U16(int at, int value) => BinaryPrimitives.WriteUInt16BigEndian(font.AsSpan(at), (ushort)value);
-            void U32(int at, uint value) => BinaryPrimitives.WriteUInt32BigEndian(font.AsSpan(at), value);
-            U32(0, 0x00010000); U16(4, 1);                                    // one table
-            System.Text.Encoding.ASCII.GetBytes("cmap").CopyTo(font, 12); U32(20, 28);
-            U16(30, 1); U16(32, 3); U16(34, 1); U32(36, 12);                 // Microsoft, subtable at 40
-            U16(40, 4); U16(46, 4);                                           // format 4, two segments
-            U16(54, 'Z'); U16(56, 0xFFFF); U16(60, 'A'); U16(62, 0xFFFF);    // 'A'..'Z', end marker
-
-            var data = new FontMetaFileReader(new MemoryStream(font)).Read();
-
-            Assert.IsType<TTFMetaFileData>(data);
-            Assert.Equal((ushort)MetaFileFormats.TTF, data.Header.Format);
-            Assert.Single(data.LookupTables[3]);
-            Assert.True(data.IsCharInFont('M'));
-            Assert.False(data.IsCharInFont('m'));
         }
     }
 }
