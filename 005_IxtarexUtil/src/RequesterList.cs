@@ -16,6 +16,8 @@ namespace Ixtarex.Util
 
         public bool HasRequesters => hashSet.Count > 0;
 
+        public bool Contains(T requester) => hashSet.Contains(requester);
+
         public void Request(T requester)
         {
             hashSet.Add(requester);

@@ -122,5 +122,5 @@ set{rawGameParameters=value;}}public string[]Tags{get{return
 tags;}[MethodImpl(MethodImplOptions.NoInlining)]private
 set{tags=value;}}}public
 class TimeLimitedEventsInfo{List<string>participation;List<string>advertisement;public
-List<string>Participation{[MethodImpl(MethodImplOptions.NoInlining)]set{participation=value;}}public
-List<string>Advertisement{[MethodImpl(MethodImplOptions.NoInlining)]set{advertisement=value;}}}}}
+List<string>Participation{[MethodImpl(MethodImplOptions.NoInlining)]get{return participation;}[MethodImpl(MethodImplOptions.NoInlining)]set{participation=value;}}public
+List<string>Advertisement{[MethodImpl(MethodImplOptions.NoInlining)]get{return advertisement;}[MethodImpl(MethodImplOptions.NoInlining)]set{advertisement=value;}}}}}

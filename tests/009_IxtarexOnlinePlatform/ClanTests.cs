@@ -55,6 +55,7 @@ namespace Tests.OnlinePlatform
                 { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") },
                 { "points_cut_actions", new JArray(new JObject { { "action_id", "welcome" }, { "text", "Welcome back" }, { "ban_info", new JObject { { "client", true }, { "server", false } } } }) },
                 { "tags", new JObject { { "payer", true } } },
+                { "feature", new JObject { { "time_limited_event", new JObject { { "participation", new JArray("tle-1") }, { "advertisement", new JArray("tle-2") } } } } },
                 { "iap", new JObject
                 {
                     { "store_platforms", new JObject { { "google_play", new JObject { { "products", new JObject
@@ -73,6 +74,8 @@ namespace Tests.OnlinePlatform
             var crm = standard.Content;
 
             Assert.Equal(new[] { "payer" }, crm.Tags);
+            Assert.Equal(new[] { "tle-1" }, crm.TimeLimitedEvents.Participation);
+            Assert.Equal(new[] { "tle-2" }, crm.TimeLimitedEvents.Advertisement);
             Assert.True(crm.IapStore.Products["starter"].LimitationOnce);
             Assert.Equal("gems_100", crm.IapStore.Categories["gems"].Products.Single().ProductId);
             Assert.Equal(new[] { "small" }, crm.IapStore.Categories["gems"].SubCategories);
