@@ -23,9 +23,15 @@ namespace Ixtarex.OnlinePlatform
             public MessageList() {
             }
 
+            /// <summary>
+            /// One message a JSON object of the array, in its order.
+            /// </summary>
             [DebuggerStepThrough]
             public MessageList(Messaging messaging, JArray inMessages)
             {
+                messages = inMessages.Select(message => new MessageData(messaging, (JObject)message)).ToList();
+                Messages = messages;
+                Count = messages.Count;
             }
         }
 
@@ -54,8 +60,20 @@ namespace Ixtarex.OnlinePlatform
             public string Type { private set; get; }
             public bool IsGift { get; }
 
+            /// <summary>
+            /// Read from the message service's JSON: id, message, from, type, creation_date,
+            /// attachment and data (the additional data); an absent member is left empty.
+            /// </summary>
             public MessageData(Messaging messaging, JObject message)
             {
+                Messaging = messaging;
+                Id = (string)message["id"];
+                Message = (string)message["message"];
+                From = (string)message["from"];
+                Type = (string)message["type"];
+                CreationDate = (DateTime?)message["creation_date"] ?? default(DateTime);
+                Attachment = (string)message["attachment"];
+                AdditionalData = message["data"] as JObject;
             }
         }
 
