@@ -14,6 +14,9 @@ namespace Ixtarex.OnlinePlatform {
 
         [JsonProperty(PropertyName = "credential")]
         public Credential Credential{
+            get {
+                return credential;
+            }
             set{
                 credential = value;
             }
@@ -21,6 +24,9 @@ namespace Ixtarex.OnlinePlatform {
 
         [JsonProperty(PropertyName = "nickname")]
         public string Nickname {
+            get {
+                return nickname;
+            }
             set{
                 nickname = value;
                 // PropertyChanged reports the JSON names "nickname" and "avatar", so listeners
