@@ -33,13 +33,13 @@ namespace Tests.OnlinePlatform
         [Fact]
         public async Task JoiningAHolosSessionListsItsMembers()
         {
-            var holos = services.OpenSession().GetService<HolosSessionService>();
+            await services.OpenSession("ann").GetService<HolosSessionService>().Join("raid");
+            var holos = services.OpenSession("bob").GetService<HolosSessionService>();
 
             var members = await holos.Join("raid");
 
-            var member = Assert.Single(members);
-            Assert.Equal(CredentialType.anonymous, member.CredentialType);
-            Assert.Equal("guest", member.Username);
+            Assert.Equal(new[] { "ann", "bob" }, members.Select(m => m.Username));
+            Assert.All(members, m => Assert.Equal(CredentialType.anonymous, m.CredentialType));
         }
 
         [Fact]
@@ -83,6 +83,7 @@ namespace Tests.OnlinePlatform
             var profile = await social.SocialGetSelf(session.Credential);
 
             Assert.Equal(CredConv.Base64Url(session.Credential), profile.platform_thid);
+            Assert.Equal("Zed", profile.Name);
             Assert.NotNull(profile.id);
             Assert.Contains(services.Server.Requests, r => r == "POST /api/v1/game/" + profile.platform_thid + "/api/profile/name");
             Assert.Equal(session.Credential, profile.credentials);
@@ -101,6 +102,11 @@ namespace Tests.OnlinePlatform
             Assert.True(socialEvent.ios.current);
             Assert.Null(socialEvent.android);
             Assert.Equal(new[] { "banner.png" }, socialEvent.attachments);
+
+            // Several at once: the ids go in the query as "event_ids[]=a,b"; an unknown one is not listed.
+            var events = await social.GetEvents(new[] { "summer", "winter" });
+            Assert.Equal(new[] { "summer" }, events.Select(e => e.Id));
+            await Assert.ThrowsAsync<RequestException>(() => social.GetEvent("winter"));
         }
 
         [Fact]
@@ -126,6 +132,7 @@ namespace Tests.OnlinePlatform
 
             Assert.Equal("cheating", (string)read["comment"]);
             Assert.Contains(services.Server.Requests, r => r.StartsWith("POST /v2.0/0/BanTool/campaign"));
+            await Assert.ThrowsAsync<RequestException>(() => banTool.GetCampaignAsync("no-such-campaign"));
         }
     }
 }
