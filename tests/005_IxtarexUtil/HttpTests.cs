@@ -11,11 +11,13 @@ using Xunit;
 namespace Tests.Util
 {
     /// <summary>
-    /// Runs against a local HttpListener on 127.0.0.1: /text answers "hello", /echo sends back the
-    /// request body, /file serves 1000 bytes and honours "Range: bytes=N-".
+    /// Runs against a local HttpListener on 127.0.0.1: /text answers Text, /echo sends back the
+    /// request body, /file serves 1000 bytes and honours "Range: bytes=N-" (416 from the end on).
     /// </summary>
     public class HttpTests : IDisposable
     {
+        // Two-byte characters after one byte: a read of 1,024 bytes ends inside one.
+        static readonly string Text = "a" + new string('é', 1000);
         static readonly byte[] File1000 = Enumerable.Range(0, 1000).Select(i => (byte)(i % 251)).ToArray();
 
         readonly HttpListener listener = new HttpListener();
@@ -55,7 +57,9 @@ namespace Tests.Util
                 {
                     var range = request.Headers["Range"];
                     var from = range == null ? 0 : int.Parse(range.Substring("bytes=".Length).TrimEnd('-'));
-                    if (range != null)
+                    if (from >= File1000.Length)
+                        response.StatusCode = 416;
+                    else if (range != null)
                     {
                         response.StatusCode = 206;
                         response.AddHeader("Content-Range", "bytes " + from + "-999/1000");
@@ -63,7 +67,7 @@ namespace Tests.Util
                     body = File1000.Skip(from).ToArray();
                 }
                 else if (request.Url.AbsolutePath == "/text")
-                    body = Encoding.UTF8.GetBytes("hello");
+                    body = Encoding.UTF8.GetBytes(Text);
                 else
                 {
                     response.StatusCode = 404;
@@ -86,7 +90,7 @@ namespace Tests.Util
         {
             var text = await new MoreWebClient().GetStringAsync(root + "text", new RequestHandler());
 
-            Assert.Equal("hello", text);
+            Assert.Equal(Text, text);
         }
 
         [Fact]
@@ -108,11 +112,13 @@ namespace Tests.Util
             Assert.IsType<WebException>(handler.Exception);
         }
 
-        [Fact]
-        public async Task DownloadResumesAPartialFile()
+        [Theory]
+        [InlineData(400, 600)]
+        [InlineData(1200, 1000)]
+        public async Task DownloadResumesAPartialFileAndReplacesALongerOne(int localLength, int totalSize)
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bin");
-            File.WriteAllBytes(path, File1000.Take(400).ToArray());
+            File.WriteAllBytes(path, Enumerable.Range(0, localLength).Select(i => (byte)(i % 251)).ToArray());
             try
             {
                 var handler = new FileRequestHandler();
@@ -125,7 +131,7 @@ namespace Tests.Util
 
                 Assert.Equal(File1000, File.ReadAllBytes(path));
                 Assert.Equal(1000, handler.DownloadedSize);
-                Assert.Equal(600, handler.TotalSize);
+                Assert.Equal(totalSize, handler.TotalSize);
             }
             finally
             {
