@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Injections;
-using Ixtarex.Engine.Mandragore;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -32,24 +30,24 @@ namespace Ixtarex.Engine
 
         [TemplateIgnore(false)]
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
-        public bool IsPublicRoom { protected set { isPublicRoom = value; } }
+        public bool IsPublicRoom { get { return isPublicRoom; } protected set { isPublicRoom = value; } }
 
         private bool isPublicRoom;
 
         [TemplateIgnore(false)]
-        public string ChatRoomNameServer { protected set { chatRoomNameServer = value; } }
+        public string ChatRoomNameServer { get { return chatRoomNameServer; } protected set { chatRoomNameServer = value; } }
 
         private string chatRoomNameServer;
 
         [TemplateIgnore(true)]
-        public ChatRoomState ChatRoomState { private set { chatRoomStateServer = value; } }
+        public ChatRoomState ChatRoomState { get { return chatRoomStateServer; } private set { chatRoomStateServer = value; } }
 
         private ChatRoomState chatRoomStateServer;
         private SharedTask connectToChatRoomTask;
         private bool automaticSelfStart;
 
         [TemplateIgnore(false)]
-        public bool AutomaticSelfStart { protected set { automaticSelfStart = value; } }
+        public bool AutomaticSelfStart { get { return automaticSelfStart; } protected set { automaticSelfStart = value; } }
 
         public delegate void ChatRoomJoinedHandler(ChatComponent sender, ChatRoom chatRoom, ChatOperationResult result);
         public event ChatRoomJoinedHandler ChatRoomJoined = delegate {};
@@ -60,7 +58,7 @@ namespace Ixtarex.Engine
 
         [TemplateIgnore(true)]
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-        public ChatRoom ChatRoom { private set { chatRoom = value; } }
+        public ChatRoom ChatRoom { get { return chatRoom; } private set { chatRoom = value; } }
 
         private ChatUsersManager users;
 
@@ -70,17 +68,20 @@ namespace Ixtarex.Engine
         /// </summary>
         [TemplateIgnore(true)]
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public ChatUsersManager Users { private set { users = value; } }
+        public ChatUsersManager Users { get { return users; } private set { users = value; } }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         private void Users_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // The marking has to happen before SendUpdates, otherwise the users list is not
-            // included in the update.
-            users.MarkPropertyDirty(SyncPublicProperty.AutonomousPropertyMarker.ManualMark, SyncPropertyUtility.Distinct);
+        }
 
-            SendUpdates();
+        /// <summary>
+        /// The master instance is the server's, which owns the room.
+        /// </summary>
+        private bool IsMasterInstance()
+        {
+            return GameApplication.Instance.Args.Server;
         }
 
         public override void OnStart()
@@ -89,21 +90,19 @@ namespace Ixtarex.Engine
 
             if (IsMasterInstance())
             {
-                SysLog.Log("SetListener1.");
+                Log.Info("SetListener1.");
 
                 // Self start only applies when no room is bound yet.
                 if (chatRoom == null && automaticSelfStart)
                 {
                     // A null room name falls back to "MASTER_AUTO".
                     string chatRoomName = chatRoomNameServer ?? "MASTER_AUTO";
-                    SysLog.Log("Connecting to auto chat room: \"" + chatRoomName + "\" [this is the default master chat room].");
+                    Log.Info("Connecting to auto chat room: \"" + chatRoomName + "\" [this is the default master chat room].");
                     OnChatConnectionSuccess();
                 }
 
                 // This re-publishes the current flag so other instances see it after start.
-                SetProperty("AutomaticSelfStart", automaticSelfStart);
-
-                OnProcessStart(connectToChatRoomTask).RunningToCompletion();
+                AutomaticSelfStart = automaticSelfStart;
             }
         }
 
@@ -125,7 +124,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception ex)
             {
-                SysLog.Log(ex.ToString());
+                Log.Error(ex.ToString());
             }
 
             base.OnStop();
@@ -137,18 +136,8 @@ namespace Ixtarex.Engine
 
             if (IsMasterInstance())
             {
-                var chatService = Services.ChatService;
-
-                // Each handler is removed before it is added, so calling OnCreate again never
-                // subscribes twice.
-                chatService.OnSuccess -= ChatComponent_ChatConnectionSuccess;
-                chatService.OnSuccess += ChatComponent_ChatConnectionSuccess;
-                
-                chatService.OnError -= ChatComponent_ChatConnectionError;
-                chatService.OnError += ChatComponent_ChatConnectionError;
-
                 // The language is read once here and is not refreshed later.
-                languageServer = Services.SystemInfo.Language;
+                languageServer = World.Authentication.DeviceInfos.Language;
 
                 connectToChatRoomTask = new SharedTask();
             }
@@ -177,18 +166,6 @@ namespace Ixtarex.Engine
         public override void OnConstantUpdate()
         {
             base.OnConstantUpdate();
-
-            SocialProfile socialProfile = Services.SocialProfileService.SocialProfile;
-
-            // This runs on a client while its profile is connected. It stops whenever the room
-            // state is neither null nor disconnected.
-            if (ThreadedComponent != null && IsClient() && socialProfile.State == OnlineState.Connected)
-            {
-                if (!chatRoomStateServer.IsNullOrDisconnected())
-                {
-                    StopServer();
-                }
-            }
         }
 
         protected override void OnPropertyChanged(string propertyName)
@@ -209,30 +186,11 @@ namespace Ixtarex.Engine
 
         public void StopServer()
         {
-            if (ThreadedComponent == null)
-                return;
-
-            SocialProfile socialProfile = Services.SocialProfileService.SocialProfile;
-
-            // The notice and shutdown need the master instance, a bound room, self start and a
-            // connected profile. Otherwise nothing happens.
-            if (IsMasterInstance() && chatRoom != null && automaticSelfStart && socialProfile.State == OnlineState.Connected)
+            // The shutdown needs the master instance, a bound room and self start. Otherwise
+            // nothing happens.
+            if (IsMasterInstance() && chatRoom != null && automaticSelfStart)
             {
-                var chatSender = ToString();
-                // While connected or connecting, the synced name is used. In any other state, the
-                // name comes from the room itself.
-                var roomName = chatRoomStateServer == ChatRoomState.CONNECTED || chatRoomStateServer == ChatRoomState.CONNECTING
-                    ? chatRoomNameServer
-                    : chatRoom.RoomName;
-                var message = string.Format("Chatroom session of {0} in {1} ended due to the absence of its creator.", chatSender, roomName);
-
-                // The notice is sent before KillServer sets the state to DISCONNECTED and stops
-                // the threaded component.
-                Send(message);
-
                 KillServer();
-
-                SendUpdates();
             }
         }
 
@@ -240,10 +198,8 @@ namespace Ixtarex.Engine
         {
             if (IsMasterInstance())
             {
-                SetProperty("ChatRoomState", ChatRoomState.DISCONNECTED, false);
-
-                // The stop is done without publishing a kill statement.
-                ThreadedComponent.StopComponent(publishKillStatement: false);
+                ChatRoomState = ChatRoomState.DisconnectedIdleRoom;
+                chatRoom.StopListening();
             }
         }
 
@@ -261,35 +217,19 @@ namespace Ixtarex.Engine
 
         private void ChatRoom_Changed(ChatRoom sender)
         {
-            // All room fields are copied in one pass, so clients get a consistent snapshot after
-            // each room change.
-            SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
-            SetProperty("ChatRoomNameServer", sender.RoomName);
-            SetProperty("IsPublicRoom", sender.IsPublicRoom);
-            SetProperty("ChatRoomState", sender.State);
-            SetProperty("Users", sender.Users, false);
+            // The room's name is copied, so clients get it after each room change.
+            ChatRoomNameServer = sender.ChannelName;
         }
 
         private void ServerSideChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
         {
-            SetProperty("Users", sender.Users, false);
-            SetProperty("AutomaticSelfStart", sender.AutomaticSelfStart);
-
             // Messages from the room are always forwarded with usernameChanged set to false.
-            Invoke(OnChatMessageReceived, message, false);
+            OnChatMessageReceived(message, false);
         }
 
         protected void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
         {
-            // Only the master reacts, and a null profile is ignored.
-            if (IsMasterInstance() && socialProfile != null)
-            {
-                // Only a disconnected profile changes the room. Other states leave it as it is.
-                if (chatRoom != null && socialProfile.State == OnlineState.Disconnected)
-                {
-                    chatRoom.UpdateStateToDisconnected();
-                }
-            }
+
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]

@@ -6,6 +6,7 @@ namespace Ixtarex.Engine
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Threading;
+	using System.Threading.Tasks;
     using Ixtarex.Aspects;
     using Ixtarex.Templates;
     using Ixtarex.Util;
@@ -29,6 +30,12 @@ namespace Ixtarex.Engine
 		private SharedTask connectToChatRoomTask;
 		private int RetryAttempted;
 		private bool needsToReconnectToRoom;
+		private CancellationTokenSource tokenUserCanceled = new CancellationTokenSource();
+
+		/// <summary>
+		/// The credential the current user joins with; reconnects reuse it.
+		/// </summary>
+		private Credential Credentials { get; set; }
 
 		#endregion
 		#region EXPOSED VARIABLES
@@ -63,6 +70,11 @@ namespace Ixtarex.Engine
 		public string DefaultNickname { get; set; }
 		public string DefaultLanguage { get; set; }
 
+		/// <summary>
+		/// Seconds between two tries to join the room.
+		/// </summary>
+		public int InitialRetryPeriodSeconds { get; set; } = 5;
+
 		#endregion
 		#region EVENTS
 		public event EventHandler ChatConnectionError;
@@ -88,9 +100,9 @@ namespace Ixtarex.Engine
 		{
 			// Leave only if a room is joined or being joined; the retry task is stopped afterwards
 			// so it cannot rejoin.
-			if (RoomState != ChatRoomState.NotConnected)
+			if (RoomState != ChatRoomState.Idle)
 			{
-				LeaveChatRoomAsync(CancellationToken.None);
+				_ = LeaveChatRoomAsync(CancellationToken.None);
 			}
 
 			StopListeningTask();
@@ -128,7 +140,7 @@ namespace Ixtarex.Engine
 				// reconnect. Name, language, visibility and reconnect key all come from Room, so
 				// this waits until Room is set.
 				needsToReconnectToRoom = false;
-				ConnectToChatRoom(Credentials, Room.Name, Room.Language, Room.IsPublic, Room.ReconnectKey, CancellationToken.None);
+				_ = ConnectToChatRoom(Credentials, Room.ChannelName, Room.Language, Room.ChannelType == ChannelType.Channel, Room.ReconnectKey, CancellationToken.None);
 			}
 
 			base.OnConstantUpdate();
@@ -146,7 +158,7 @@ namespace Ixtarex.Engine
 			connectToChatRoomTask = ExecuteAndValidateConnectionThenRepeatAfter(() =>
 			{
 				//NOTE: Room can be null the second time
-				SetChatRoomInfo(Room==null ? ChatRoomName : Room.Name, Room==null ? IsPublicRoom : Room.IsPublic);
+				SetChatRoomInfo(Room==null ? ChatRoomName : Room.ChannelName, Room==null ? IsPublicRoom : Room.ChannelType == ChannelType.Channel);
 				return ConnectToChatRoomAsync(tokenUserCanceled.Token);
 			}, TimeSpan.FromSeconds(InitialRetryPeriodSeconds), "ChatRoomTask");
 		}
@@ -156,7 +168,8 @@ namespace Ixtarex.Engine
 			RetryAttempted = 0;
 			if (connectToChatRoomTask != null)
 			{
-				connectToChatRoomTask.Cancel();
+				tokenUserCanceled.Cancel();
+				tokenUserCanceled = new CancellationTokenSource();
 				connectToChatRoomTask = null;
 			}
 		}
@@ -177,7 +190,75 @@ namespace Ixtarex.Engine
 		{
 			// Also sets the Credentials that reconnects reuse.
 			Credentials = credential;
-			CurrentUser = new ChatUser(credential, nickname);
+			CurrentUser = new ChatUser { Credential = credential, Nickname = nickname };
+		}
+
+		/// <summary>
+		/// Tries the connection until it succeeds or the listening task is stopped, waiting the
+		/// period between two tries.
+		/// </summary>
+		private SharedTask ExecuteAndValidateConnectionThenRepeatAfter(Func<Task<ChatOperationResult>> connect, TimeSpan retryPeriod, string name)
+		{
+			var task = new SharedTask();
+			var ct = tokenUserCanceled.Token;
+			_ = task.TaskFunc(async () =>
+			{
+				while (!ct.IsCancellationRequested && await connect() != ChatOperationResult.Success)
+				{
+					RetryAttempted++;
+					Log.Info(name + ": try " + RetryAttempted + " failed, next in " + retryPeriod);
+					await Task.Delay(retryPeriod, ct);
+				}
+			});
+			return task;
+		}
+
+		protected Task<ChatOperationResult> ConnectToChatRoomAsync(CancellationToken ct)
+		{
+			return ConnectToChatRoom(Credentials, ChatRoomName, RoomLanguage ?? DefaultLanguage, IsPublicRoom, Room?.ReconnectKey, ct);
+		}
+
+		/// <summary>
+		/// Joins the room through the chat service: a public channel or a private room. The room's
+		/// messages then come to ChatMessageReceived.
+		/// </summary>
+		protected async Task<ChatOperationResult> ConnectToChatRoom(Credential credential, string roomName, string language, bool isPublic, string reconnectKey, CancellationToken ct)
+		{
+			ChatRoom room = null;
+			try
+			{
+				var chat = Session.GetService<ChatService>();
+				room = isPublic ? await chat.JoinChannelAsync(roomName, language, reconnectKey, ct) : await chat.JoinPrivateRoomAsync(roomName, language, reconnectKey, ct);
+			}
+			catch (Exception e)
+			{
+				Log.Warning("Could not join the chat room " + roomName + ": " + e.Message);
+			}
+			var result = room == null ? ChatOperationResult.Failed : ChatOperationResult.Success;
+			if (room != null)
+			{
+				Room = room;
+				RoomState = ChatRoomState.Listening;
+				Users = Users ?? new ChatUsersManager();
+				room.ChatMessageReceived += ChatRoom_ChatMessageReceived;
+			}
+			ChatRoomJoined?.Invoke(this, room, result);
+			(result == ChatOperationResult.Success ? ChatConnectionSuccess : ChatConnectionError)?.Invoke(this, EventArgs.Empty);
+			return result;
+		}
+
+		/// <summary>
+		/// Stops listening to the room and leaves the chat service.
+		/// </summary>
+		protected async Task LeaveChatRoomAsync(CancellationToken ct)
+		{
+			if (Room != null)
+			{
+				Room.ChatMessageReceived -= ChatRoom_ChatMessageReceived;
+				Room.StopListening();
+			}
+			RoomState = ChatRoomState.Idle;
+			await Session.GetService<ChatService>().DisconnectAsync(ct);
 		}
 
 		protected void KillListeningTask()
@@ -186,34 +267,31 @@ namespace Ixtarex.Engine
 		}
 		private void ChatRoom_ChatMessageReceived(ChatRoom sender, ChatMessage message)
 		{
-			// Senders are matched by UniqueID, not by nickname, because the nickname can change.
-			var user = Users.Users.FirstOrDefault(x => x.User.Credentials.UniqueID == message.UserId);
+			// Senders are matched by credential, not by nickname, because the nickname can change.
+			var user = Users.Users.FirstOrDefault(x => x.User.Credential.Equals(message.Sender.Credential));
 			// Skip if the sender was not yet synced with us (probably himself or someone that joined at the exact same time)
 			if (user == null)
 				return;
 
 			// Compare before overwriting so the flag reflects this message.
-			var usernameChanged = user.User.Nickname != message.Nickname;
-			user.User.Nickname = message.Nickname;
+			var usernameChanged = user.User.Nickname != message.Sender.Nickname;
+			user.User.Nickname = message.Sender.Nickname;
 
 			// The entry is taken out and added back with its new LastMessageDate; listeners are
 			// notified once it is back.
 			Users.Users.Remove(user);
-			user.LastMessageDate = message.CreationDate;
+			user.LastMessageDate = message.DateSent;
 			Users.Users.Add(user);
-			NotifyUserChange();
 
-			if (ChatMessageReceived != null)
-				DispatchEvent(() => ChatMessageReceived(this, message, usernameChanged));
+			ChatMessageReceived?.Invoke(this, message, usernameChanged);
 		}
 
 		private void ChatComponentServer_SocialProfileUpdated(SocialProfileComponent sender, SocialProfile socialProfile)
 		{
-			// Only a profile from the current session's platform counts, and only an actual
-			// nickname change triggers the remote notification.
-			if(CurrentUser != null && CurrentUser.Credentials.Session == socialProfile.SocialPlatformType && CurrentUser.Nickname != socialProfile.Nickname)
+			// Only an actual nickname change triggers the remote notification.
+			if(CurrentUser != null && CurrentUser.Nickname != socialProfile.Name)
 			{
-				CurrentUser.Nickname = socialProfile.Nickname;
+				CurrentUser.Nickname = socialProfile.Name;
 				NotifySocialProfileChanged(CurrentUser.Nickname);
 			}
 		}
@@ -227,8 +305,8 @@ namespace Ixtarex.Engine
 
 			foreach(var user in Users.Users)
 			{
-				// On every side that runs this, only users flagged IsLocal take the new nickname.
-				if(user.User.IsLocal)
+				// On every side that runs this, only the current user takes the new nickname.
+				if(user.User.Credential.Equals(Credentials))
 					user.User.Nickname = newNickname;
 			}
 		}

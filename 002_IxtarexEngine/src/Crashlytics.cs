@@ -31,7 +31,21 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// The obsolete static members below all go through this instance.
 		/// </summary>
-		public static Crashlytics Instance { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Instance; } }
+		public static Crashlytics Instance
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				// Wraps the crash reporter's native instance on first use; the wrapper does not
+				// own it, so Dispose leaves it alive.
+				if (_Instance == null)
+				{
+					_Instance = new Crashlytics();
+					_Instance.InitSelf(InstancePtr, false);
+				}
+				return _Instance;
+			}
+		}
 
 		[Obsolete("Use Instance.OnReady instead.")]
 		public static event OnStartedDelegate OnStarted { [MethodImpl(MethodImplOptions.NoInlining)] add { _OnStarted = (OnStartedDelegate) Delegate.Combine(_OnStarted, value); } [MethodImpl(MethodImplOptions.NoInlining)] remove { _OnStarted = (OnStartedDelegate) Delegate.Remove(_OnStarted, value); } }

@@ -10,6 +10,38 @@ namespace Ixtarex.Engine
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern void Crashlytics_Destruct(global::System.IntPtr self);
 
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		global::System.IntPtr INativeReference.Self { get { return self; } }
+
+		protected event global::System.Action Disposing { add { _Disposing += value; } remove { _Disposing -= value; } }
+
+		/// <summary>
+		/// With autoDestroy the wrapper owns the native object and destroys it when disposed.
+		/// </summary>
+		protected void InitSelf(global::System.IntPtr _self, bool autoDestroy = true)
+		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
+		}
+
+		private void CloseHandle()
+		{
+			if (self == global::System.IntPtr.Zero)
+				return;
+			_Disposing?.Invoke();
+			if (autoDestroy)
+				Crashlytics_Destruct(self);
+			self = global::System.IntPtr.Zero;
+		}
+
+		public void Dispose()
+		{
+			if (disposed)
+				return;
+			CloseHandle();
+			disposed = true;
+		}
+
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		private static extern global::System.IntPtr Crashlytics_GetInstancePtr();
 

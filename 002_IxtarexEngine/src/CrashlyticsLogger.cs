@@ -11,9 +11,15 @@ namespace Ixtarex.Engine {
 		/// Called through ILogger for each log entry.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void EntryAdded(LogEntry entry) {}
+		public void EntryAdded(LogEntry entry) {
+			// Only the entries that carry an exception are reported.
+			if (entry.Exception != null)
+				LogException(entry.Exception);
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void LogException(Exception e) {}
+		private void LogException(Exception e) {
+			Crashlytics.Instance.LogException(e);
+		}
 	} // class CrashlyticsLogger
 } // namespace Ixtarex.Engine

@@ -5,11 +5,8 @@ using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.PlatformApi;
-using Ixtarex.OnlinePlatform.SocialApi;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using ServerInterface.Response;
 
 namespace Ixtarex.Engine
 {
@@ -41,10 +38,6 @@ namespace Ixtarex.Engine
         {
             base.OnStart();
 
-            // Subscribed here and removed in OnStop, so the WebSocketAlerts instance holds no
-            // handler once this component has stopped.
-            Ixtarex.OnlinePlatform.LowLevelApi.WebSocketAlerts.Instance.OnServerAlert += this.Alerts_NewAlertServer;
-
             StartAlerts();
         }
 
@@ -53,15 +46,13 @@ namespace Ixtarex.Engine
         {
             StopAlerts();
 
-            Ixtarex.OnlinePlatform.LowLevelApi.WebSocketAlerts.Instance.OnServerAlert -= this.Alerts_NewAlertServer;
-
             base.OnStop();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Alerts_NewAlertServer(object sender, Alert e)
         {
-            // A server alert that arrives while not connected ends any lock-screen notice.
+            // A server alert that arrives while not connected stops the session alerts.
             if (IsConnected)
             {
             }
@@ -72,115 +63,37 @@ namespace Ixtarex.Engine
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private async void StartAlerts()
+        private void StartAlerts()
         {
-            Session session = await SocialApi.GetHolosSession();
-
-            alertListener = await SocialApi.HolosSessionAlertListeen();
-            alertListener.OnStart();
-            alertListener.OnAlert += async (object sender, Alert e) =>
+            alertListener = new AlertListener(Session);
+            alertListener.AlertReceived += (object sender, Alert e) =>
             {
-                // Only relationship-status alerts are handled, and only when the first target is
-                // the local profile. Anything else is ignored.
-                if (IsConnected && e.alertType == AlertType.RelationshipStatus)
+                // Only holos-session alerts are handled, and only while connected. Anything else
+                // is ignored.
+                var sessionAlert = e as HolosSessionAlert;
+                if (IsConnected && sessionAlert != null)
                 {
-                    ProfileComponent.LocalProfile localProfile;
-                    localProfile = e.targets[0] as ProfileComponent.LocalProfile;
+                    HolosSessionAlertEventArgs sessionAlertEvent = new HolosSessionAlertEventArgs();
+                    sessionAlertEvent.SessionOwner = sessionAlert.Credential;
+                    sessionAlertEvent.SessionAction = sessionAlert.SessionAction;
 
-                    if (localProfile == null)
-                    {
-                        return;
-                    }
-
-                    RelationshipStatusAlert relationshipStatusAlert = (RelationshipStatusAlert)e;
-
-                    // The alert source is needed both to look up the session and as the
-                    // de-duplication key.
-                    if (relationshipStatusAlert == null || relationshipStatusAlert.source == null)
-                    {
-                        return;
-                    }
-
-                    HolosSessionAlert sessionAlert = await SocialApi.GetHolosSessionAlert(relationshipStatusAlert.source as Session);
-                     
-
-                    if (sessionAlert != null && sessionAlert.SessionAction != HolosSessionAlert.HolosSessionAction.Unknown)
-                    {
-                        if ( sessionAlert.SessionAction == HolosSessionAlert.HolosSessionAction.Invite  )
-                        {
-                            // An invite is dropped, with no notice and no event, if its platform
-                            // alert can no longer be fetched.
-                            Alert alert = await PlatformApi.GetAlert(sessionAlert.AlertId);
-                            if (alert == null)
-                                return;
-                        }
-
-                        // The sender is always taken from the first source of the equivalent
-                        // alert.
-                        int index = 0;
-
-                        //Check if probe target was already notified ...
-                        if (await CacheManager.FindInCache(typeof(Alert), alertListener.alertType, new List<UUID>() { relationshipStatusAlert.source.id}, "", CacheItem.CachePermission.Shared) )
-                            return;
-
-                        Credential senderCredential = sessionAlert.EquivalentAlert.source[index] as ProfileComponent.ProfileCredential;
-
-                        // Alerts whose sender has the local player's GUID are ignored. The two
-                        // GUIDs are compared as UUIDs.
-                        if (senderCredential == null || new UUID(senderCredential.Guid).Equals( new UUID(localProfile.Guid )) == true)
-                        {
-                            return;
-                        }
-
-                        // The entry is kept for 365 days. It is written only after the sender
-                        // checks pass, so a rejected alert leaves no cache entry.
-                        await CacheManager.AddInCache(sessionAlert.EquivalentAlert, sessionAlert.EquivalentAlert.alertType, new List<UUID>() {relationshipStatusAlert.source.id }, new TimeSpan( 365, 0, 0, 0), "", CacheItem.CachePermission.Shared);
-
-                        HolosSessionAlertEventArgs sessionAlertEvent = new HolosSessionAlertEventArgs();
-                        sessionAlertEvent.SessionOwner = senderCredential;
-                        sessionAlertEvent.SessionAction = sessionAlert.SessionAction;
-
-
-                        // The Invite action maps to an Invite notification. Every other known
-                        // action maps to Update, because Unknown was filtered out above.
-                        TypeOfNotification notification = new TypeOfNotification(TypeOfNotification.ShowNotification.ShowWhenItIsNotConnectedInHolos,
-                                                            sessionAlert.SessionAction == HolosSessionAlert.HolosSessionAction.Invite ? TypeOfNotification.Notification.Invite : TypeOfNotification.Notification.Update, 
-                                                            senderCredential);
-
-                        if (notification.CanShowNotification())
-                        {
-                            LockScreen.Players players = new LockScreen.Players();
-                            players.player1 = localProfile.Name;
-                            players.player2 = new ProfileComponent.ProfileCredential(new UUID(senderCredential.Guid)).GetName().result;
-
-                           LockScreen.ShowLockScreenHolos(sessionAlert, players, "holos_user_invited_or_updated_to_join|holos_one_player_session_end", SessionAlert.SessionAlertType.HolosInvite.ToString(), notification.GetTitleText(), notification);
-                        }
-
-                        // Raised whether or not the lock-screen notice was shown.
-                        OnHolosSessionAlertReceived?.Invoke(this, sessionAlertEvent);
-                    }
+                    OnHolosSessionAlertReceived?.Invoke(this, sessionAlertEvent);
                 }
-
-
             };
+            alertListener.StartListening(new[] { AlertType.HolosSession });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void StopAlerts()
         {
-            // Ends any lock-screen notice shown for a session.
-            LockScreen.EndLocksScreen();
+            // Stops listening to the session alerts.
+            alertListener?.Dispose();
         }
 
         [RemoteAttribute(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void HolosSessionAlertReceived(object sender, HolosSessionAlertEventArgs alert)
         {
-            // A remote call is ignored only when its sender is a non-local GameObject. A null
-            // sender, or one that is not a GameObject, still raises the event here.
-            if ((sender as GameObject) != null && (sender as GameObject).isLocal == false)
-                return;
-
             OnHolosSessionAlertReceived?.Invoke(this, alert);
         }
     }

@@ -206,6 +206,32 @@ namespace Ixtarex.Engine
 		static AppReceiptCheckFunc AppReceiptCheckDelegate = AppReceiptCheck;
 		static PurchaseResultFunc PurchaseResultDelegate = OnPurchaseResult;
 
+		/// <summary>
+		/// The store tells that the app's receipt was checked.
+		/// </summary>
+		[MonoTouch.MonoPInvokeCallback(typeof(AppReceiptCheckFunc))]
+		static void AppReceiptCheck(int instance)
+		{
+			IapStoreComponentV2 store;
+			if (instances.TryGetValue(instance, out store))
+				store.mAppReceiptChecked?.Invoke(store, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The store tells how a purchase ended: Ok completes it, anything else fails it.
+		/// </summary>
+		[MonoTouch.MonoPInvokeCallback(typeof(PurchaseResultFunc))]
+		static void OnPurchaseResult(int instance, PurchaseResult result)
+		{
+			IapStoreComponentV2 store;
+			if (!instances.TryGetValue(instance, out store))
+				return;
+			if (result == PurchaseResult.Ok)
+				store.mPurchaseCompleted?.Invoke(store, new Dictionary<string, int>());
+			else
+				store.mPurchaseFailed?.Invoke(store, result);
+		}
+
 		#region Handle
 
 		[TemplateIgnore(true)]
@@ -251,15 +277,16 @@ namespace Ixtarex.Engine
 			Dispose();
 		}
 		/// <summary>
-		/// Please call Dispose() to make sure that Destroy() is called on the next update.
+		/// Releases the native store; the flag keeps repeat calls from releasing it twice.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
-			// Destruction is deferred to the next update. The flag keeps repeat calls from
-			// scheduling it twice.
 			if (!disposed)
-				DestroyOnNextUpdate();
+			{
+				CloseHandle();
+				Dispose2(true);
+			}
 			disposed = true;
 		}
 		/// <summary>

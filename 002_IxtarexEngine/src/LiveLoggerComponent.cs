@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
-using glitch.data;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
@@ -49,26 +48,34 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// The native logger starts with the component and is told each time the app resumes.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            ConstructNative();
+            GameApplication.Instance.AppResumed += Instance_AppResumed;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            GameApplication.Instance.AppResumed -= Instance_AppResumed;
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Instance_AppResumed()
         {
+            OnResume_private();
         }
 
         [TemplateIgnore(true)]
         IntPtr INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
 
         protected event Action Disposing
@@ -76,11 +83,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                disposing += value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                disposing -= value;
             }
         }
 
@@ -90,11 +99,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
+            self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CloseHandle()
         {
+            if (self == IntPtr.Zero)
+                return;
+            disposing?.Invoke();
+            if (autoDestroy)
+                LiveLoggerComponent_Destruct(self);
+            self = IntPtr.Zero;
         }
 
         /// <summary>
@@ -104,11 +121,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IDisposable.Dispose()
         {
+            Dispose();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
         {
+            if (disposed)
+                return;
+            CloseHandle();
+            Dispose2(true);
+            disposed = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -122,11 +145,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void ConstructNative()
         {
+            InitSelf(LiveLoggerComponent_Construct());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnResume_private()
         {
+            LiveLoggerComponent_OnResume_private(self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

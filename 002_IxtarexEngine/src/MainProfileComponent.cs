@@ -29,9 +29,12 @@ namespace Ixtarex.Engine
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public string Alias
         {
+            get { return alias; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                alias = value;
+                OnPropertChanged();
             }
         }
 
@@ -41,36 +44,48 @@ namespace Ixtarex.Engine
 		[SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public virtual bool IsDeveloper
         {
+            get { return isDevelopper; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                isDevelopper = value;
+                OnPropertChanged();
             }
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public string Region
         {
+            get { return region; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                region = value;
+                OnPropertChanged();
             } }
         /// <summary>
         /// Unlike Region, this property carries no SyncReliable attribute.
         /// </summary>
         public string FirstRegion
         {
+            get { return firstRegion; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                firstRegion = value;
+                OnPropertChanged();
             }
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public string GameVersion
         {
+            get { return gameVersion; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                gameVersion = value;
+                OnPropertChanged();
             }
         }
 
@@ -93,9 +108,12 @@ namespace Ixtarex.Engine
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public long TotalPlayTimeSaved
         {
+            get { return totalPlayTimeSaved; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                totalPlayTimeSaved = value;
+                OnPropertChanged();
             }
         }
 		

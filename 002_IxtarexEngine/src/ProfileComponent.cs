@@ -2,7 +2,11 @@
 
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
@@ -17,6 +21,7 @@ namespace Ixtarex.Engine
     public partial class ProfileComponent : ProfileBaseComponent, Ixtarex.Aspects.IFastAccess
     {
         uint autoSaveIntervalMinutes;
+        DateTime lastSave;
 
         /// <summary>
         /// Event data for ProfileLoaded and ProfileUnloaded, carrying the component that raised the
@@ -60,16 +65,26 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                autoSaveIntervalMinutes = value;
             }
         }
 
         public int Version
         {
+            get { return version; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                version = value;
             }
         }
+
+        /// <summary>
+        /// The player's game section as the storage service keeps it: a value by property name.
+        /// Null until the profile is loaded.
+        /// </summary>
+        [TemplateIgnore]
+        protected JObject Properties { get; private set; }
 
         /// <summary>
         /// Public read but protected write, so only this class and its subclasses can change it.
@@ -78,46 +93,124 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
+                enableSave = value;
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisableSave()
         {
+            EnableSave = false;
         }
 
+        /// <summary>
+        /// The profile loads once the player's session is there.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            Initialized += ProfileComponent_Initialized;
+            Uninitialized += ProfileComponent_Uninitialized;
+            base.OnCreate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProfileComponent_Uninitialized(object sender, EventArgs e)
         {
+            OnProfileUnloaded();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ProfileComponent_Initialized(object sender, EventArgs e)
+        private async void ProfileComponent_Initialized(object sender, EventArgs e)
         {
+            try
+            {
+                await LoadPropertiesAsync(CancellationToken.None);
+            }
+            catch (Exception ex)
+            {
+                Log.Error("The profile could not be loaded: " + ex.Message, exception: ex);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            Initialized -= ProfileComponent_Initialized;
+            Uninitialized -= ProfileComponent_Uninitialized;
+            base.OnDestroy();
         }
 
+        /// <summary>
+        /// A changed property of the profile goes into its section, to be saved.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnPropertyChanged(string propertyName)
         {
+            base.OnPropertyChanged(propertyName);
+            var property = GetType().GetProperty(propertyName);
+            if (Properties != null && property != null && property.GetMethod != null && property.GetMethod.IsPublic)
+                Properties[propertyName] = JToken.FromObject(property.GetValue(this));
+        }
+
+        /// <summary>
+        /// Saves the section when the interval since the last save has passed.
+        /// </summary>
+        public override void OnUpdate()
+        {
+            base.OnUpdate();
+            if (enableSave && autoSaveIntervalMinutes > 0 && DateTime.UtcNow - lastSave >= TimeSpan.FromMinutes(autoSaveIntervalMinutes))
+            {
+                lastSave = DateTime.UtcNow;
+                _ = SaveAsync(CancellationToken.None);
+            }
+        }
+
+        /// <summary>
+        /// Reads the player's game section from the storage service (an empty one for a new player)
+        /// and sets the profile's properties from it; then the profile counts as loaded.
+        /// </summary>
+        public async Task LoadPropertiesAsync(CancellationToken ct)
+        {
+            string text = null;
+            try
+            {
+                text = await Session.GetService<StorageService>().getPlistV2(Session.Credential, null, Profile.GameSectionName, ct);
+            }
+            catch (RequestException e) when (e.StatusCode == HttpStatusCode.NotFound)
+            {
+            }
+            Properties = string.IsNullOrEmpty(text) ? new JObject() : JObject.Parse(text);
+            foreach (var value in new List<JProperty>(Properties.Properties()))
+            {
+                var property = GetType().GetProperty(value.Name);
+                if (property != null && property.SetMethod != null && property.SetMethod.IsPublic)
+                    property.SetValue(this, value.Value.ToObject(property.PropertyType));
+            }
+            lastSave = DateTime.UtcNow;
+            EnableSave = true;
+            OnProfileLoaded();
+        }
+
+        /// <summary>
+        /// Writes the section to the storage service, unless saving is disabled.
+        /// </summary>
+        public async Task SaveAsync(CancellationToken ct)
+        {
+            if (!EnableSave || Properties == null)
+                return;
+            await Session.GetService<StorageService>().setPlistEntry(Profile.GameSectionName, Properties.ToString(Newtonsoft.Json.Formatting.None), null, Session.Credential, ct);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnProfileLoaded()
         {
+            GameObject.RaiseEvent(ProfileLoaded, new ProfileEventArgs(this));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnProfileUnloaded()
         {
+            GameObject.RaiseEvent(ProfileUnloaded, new ProfileEventArgs(this));
         }
 
         /// <summary>

@@ -30,6 +30,7 @@ namespace Ixtarex.Engine
 
         public ClanOperationResult Result
         {
+            get { return result; }
             // Only code in this assembly can set the outcome; other callers can only receive it.
             internal set
             {
@@ -39,6 +40,7 @@ namespace Ixtarex.Engine
 
         public Clan Clan
         {
+            get { return clan; }
             internal set
             {
                 clan = value;
@@ -58,6 +60,7 @@ namespace Ixtarex.Engine
 
         public ClanOperationResult Result
         {
+            get { return result; }
             internal set
             {
                 result = value;
@@ -66,6 +69,7 @@ namespace Ixtarex.Engine
 
         public SocialRequestObject Request
         {
+            get { return request; }
             internal set
             {
                 request = value;

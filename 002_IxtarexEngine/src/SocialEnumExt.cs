@@ -3,17 +3,16 @@ namespace Ixtarex.Engine
 	public static class SocialEnumExt
 	{
 		/// <summary>
-		/// Maps each Sns value to a credential type; GooglePlus maps to Google, the only pair whose
-		/// names differ.
+		/// Maps each Sns value to the platform's credential type of that network; the game's own
+		/// accounts are "game". Twitter has no credential type of its own.
 		/// </summary>
-		static Util.TypeConverter<Sns, Ixtarex.OnlinePlatform.CredentialType> dict = new Util.TypeConverter<Sns, Ixtarex.OnlinePlatform.CredentialType>()
+		static System.Collections.Generic.Dictionary<Sns, Ixtarex.OnlinePlatform.CredentialType> dict = new System.Collections.Generic.Dictionary<Sns, Ixtarex.OnlinePlatform.CredentialType>()
 			{
-				{Sns.None, Ixtarex.OnlinePlatform.CredentialType.None },
-				{Sns.Ixtarex, Ixtarex.OnlinePlatform.CredentialType.Ixtarex },
-				{Sns.Apple, Ixtarex.OnlinePlatform.CredentialType.Apple },
-				{Sns.Facebook, Ixtarex.OnlinePlatform.CredentialType.Facebook },
-				{Sns.GooglePlus, Ixtarex.OnlinePlatform.CredentialType.Google },
-				{Sns.Twitter, Ixtarex.OnlinePlatform.CredentialType.Twitter }
+				{Sns.None, Ixtarex.OnlinePlatform.CredentialType.none },
+				{Sns.Ixtarex, Ixtarex.OnlinePlatform.CredentialType.game },
+				{Sns.Apple, Ixtarex.OnlinePlatform.CredentialType.gamecenter },
+				{Sns.Facebook, Ixtarex.OnlinePlatform.CredentialType.facebook },
+				{Sns.GooglePlus, Ixtarex.OnlinePlatform.CredentialType.googleplaygames },
 			};
 	}
 }

@@ -2,12 +2,8 @@
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.ClanApi;
-using Ixtarex.OnlinePlatform.SocialApi;
-using Ixtarex.Platform.ClanSocial;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using ServerInterface.Response;
 
 namespace Ixtarex.Engine
 {

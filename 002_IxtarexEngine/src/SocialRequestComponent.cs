@@ -3,11 +3,8 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.PlatformApi;
-using Ixtarex.OnlinePlatform.SocialApi;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using ServerInterface.Response;
 
 namespace Ixtarex.Engine
 {

@@ -98,11 +98,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterComponent()
         {
+            Manager?.RegisterComponent(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnregisterComponent()
         {
+            Manager?.UnregisterComponent(this);
         }
 
         #endregion
@@ -111,11 +113,40 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            base.OnCreate();
+            Initialize();
         }
+
+        /// <summary>
+        /// A component of the local player takes the session the player logged in with, now or
+        /// when the login ends; then it initializes.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Initialize()
         {
+            var authentication = World?.Authentication;
+            if (Session == null && authentication != null)
+            {
+                if (authentication.Session == null)
+                {
+                    authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+                    return;
+                }
+                Session = authentication.Session;
+            }
+            if (Session == null || IsInitialized)
+                return;
+            FedId = Session.FedId;
+            IsInitialized = true;
+            RegisterComponent();
+            Init();
+            OnInitialized();
+        }
 
+        private void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+        {
+            sender.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            Initialize();
         }
 
         #endregion
@@ -123,15 +154,25 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            if (World?.Authentication != null)
+                World.Authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            if (IsInitialized)
+            {
+                IsInitialized = false;
+                UnregisterComponent();
+                OnUninitialized();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnInitialized()
         {
+            Initialized?.Invoke(this, EventArgs.Empty);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnUninitialized()
         {
+            Uninitialized?.Invoke(this, EventArgs.Empty);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UserComponentBase_PropertyChanged(Component sender, string propertyName)
