@@ -7,7 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Engine.LocalAnubis;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Federation;
+using static Ixtarex.OnlinePlatform.Federation;
 using Ixtarex.Util;
 
 namespace Ixtarex.Engine
@@ -50,29 +50,29 @@ namespace Ixtarex.Engine
         public static Protocol DefaultProtocol { set { _protocol = value; } }
         public static Ixtarex.OnlinePlatform.Session Session { set { _session = value; } }
 
-        public static IPAddress Host { get; }
-        public static string PublicHost { get; }
-        public static Lobby Lobby { set { lobby = value; } }
-        public static HttpLobby HttpLobby { set { httpLobby = value; } }
-        public static Finder Finder { set { finder = value; } }
-        public static int LobbyPort { get; }
-        public static int HttpLobbyPort { get; }
-        public static int FinderPort { get; }
-        public static int ControllerPort { get; }
+        public static IPAddress Host { get; private set; }
+        public static string PublicHost { get; private set; }
+        public static Lobby Lobby { get { return lobby; } set { lobby = value; } }
+        public static LocalAnubis.HttpLobby HttpLobby { get { return httpLobby; } set { httpLobby = value; } }
+        public static Finder Finder { get { return finder; } set { finder = value; } }
+        public static int LobbyPort { get; private set; }
+        public static int HttpLobbyPort { get; private set; }
+        public static int FinderPort { get; private set; }
+        public static int ControllerPort { get; private set; }
 
-        public static bool Started { get; }
+        public static bool Started { get; private set; }
 
         static Lobby lobby;
-        static HttpLobby httpLobby;
+        static LocalAnubis.HttpLobby httpLobby;
         static Finder finder;
+        static Controller controller;
 
         static LocalAnubisManager()
         {
-            DeviceId = SystemInfo.GetID();
+            DeviceId = GameOptionManager.DeviceId;
 
-            var storagePath = SystemInfo.StoragePath;
-            ServerInfosPath = Path.Combine(storagePath, "LocalAnubis.bin");
-            Stream serverInfos = FileManager.Open("LocalAnubis.bin", Platform);
+            ServerInfosPath = "LocalAnubis.bin";
+            Stream serverInfos = TalrolinStream.Exists(ServerInfosPath) ? new AssetStream(ServerInfosPath) : null;
             if(serverInfos != null)
             {
                 var serverInfosData = new TalrolinMemoryStream((uint)serverInfos.Length);
@@ -93,21 +93,50 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// Starts the local lobby on this machine: the lobby and its controller (TCP), the HTTP
+        /// lobby and the finder, on the host and ports the program was started with (the
+        /// LocalAnubis* arguments), else on the loopback address and the default ports.
+        /// </summary>
         public static void Start()
         {
+            if (Started)
+            {
+                return;
+            }
+            var arguments = GameApplication.Instance != null ? GameApplication.Instance.Args : null;
+            Host = arguments != null && arguments.LocalAnubisHost != null ? IPAddress.Parse(arguments.LocalAnubisHost) : IPAddress.Loopback;
+            PublicHost = Host.ToString();
+
+            lobby = new Lobby(_session, Host, arguments?.LocalAnubisLobbyPort ?? DefaultLobbyPort, DefaultLobbyBacklog);
+            controller = new Controller(_session, Host, arguments?.LocalAnubisControllerPort ?? DefaultControllerPort, DefaultControllerBacklog, lobby);
+            lobby.Controller = controller;
+            lobby.Start();
+            controller.Start();
+            httpLobby = new LocalAnubis.HttpLobby(_session, lobby, PublicHost, arguments?.LocalAnubisHttpLobbyPort ?? DefaultHttpLobbyPort);
+            httpLobby.Start();
+            finder = new Finder(_session, lobby, PublicHost, arguments?.LocalAnubisFinderPort ?? DefaultFinderPort);
+            finder.Start();
+
+            LobbyPort = lobby.Port;
+            ControllerPort = controller.Port;
+            HttpLobbyPort = httpLobby.PublicPort;
+            FinderPort = finder.PublicPort;
+            Started = true;
         }
 
         public static void Stop()
         {
-        }
-
-        /// <summary>
-        /// Requires Session to have been assigned, since a null _session throws
-        /// NullReferenceException.
-        /// </summary>
-        private static async Task CheckAndFixSession(CancellationToken ct)
-        {
-            await _session.Refresh(ct);
+            if (!Started)
+            {
+                return;
+            }
+            finder.Dispose();
+            httpLobby.Dispose();
+            controller.Dispose();
+            lobby.Close();
+            lobby.Dispose();
+            Started = false;
         }
 
 

@@ -158,8 +158,12 @@ namespace Ixtarex.Engine.LocalAnubis {
         }
 
         public Dictionary<string, string> Filters {
+            get {
+                return _Filters;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                _Filters = value;
             }
         }
 
@@ -189,6 +193,21 @@ namespace Ixtarex.Engine.LocalAnubis {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AutomatchSettings() {
+        }
+
+        /// <summary>
+        /// The settings of an automatch asked for with these tags: a JSON object of filter names
+        /// and values (none when the tags are missing).
+        /// </summary>
+        public static AutomatchSettings fromTags(string automatchTags) {
+            var settings = new AutomatchSettings();
+            settings.Filters = new Dictionary<string, string>();
+            if (!string.IsNullOrEmpty(automatchTags)) {
+                foreach (var tag in JObject.Parse(automatchTags).Properties()) {
+                    settings.Filters[tag.Name] = tag.Value.Type == JTokenType.Boolean ? ((bool)tag.Value ? "true" : "false") : (string)tag.Value;
+                }
+            }
+            return settings;
         }
     }
 }

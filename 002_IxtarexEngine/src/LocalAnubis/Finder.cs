@@ -12,7 +12,7 @@ using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Random = Ixtarex.Util.Random;
+using System.Text;
 
 namespace Ixtarex.Engine.LocalAnubis {
 	public class Finder : HTTPServer {
@@ -20,6 +20,12 @@ namespace Ixtarex.Engine.LocalAnubis {
 		public int PublicPort { get; private set; } = 1234;
 		
         private int _RequestCount = 0;
+
+        public Finder(Ixtarex.OnlinePlatform.Session session, Lobby lobby, string host, int port)
+            : base(new FinderHTTPMessageHandler(session, lobby), port, host) {
+            PublicHost = host;
+            PublicPort = port;
+        }
 	}
 
     public partial class FinderHTTPMessageHandler : HTTPServerMessageHandler {
@@ -32,13 +38,12 @@ namespace Ixtarex.Engine.LocalAnubis {
         protected Lobby Lobby { get; set; }
 
         public async Task ConsumeRequest(HttpListenerContext context, CancellationToken ct) {
-            await Loop.InterruptForYieldExecution();
-            string responseString = Strings.Empty;
+            string responseString = string.Empty;
 
             // The leading empty segment is skipped. "/rooms" gives ["rooms"] and "/" gives [""],
             // so path[0] always exists.
             var        path = context.Request.Url.AbsolutePath.Split('/').Skip(1).ToArray();
-            var       query = new Ixtarex.Util.NameValueCollection().Concat(context.Request.QueryString.AllKeys.Select(k => new KeyValuePair<string, string>(k, context.Request.QueryString[k]))) as Ixtarex.Util.NameValueCollection;
+            var       query = ReadQuery(context.Request);
             // An unknown path or type leaves the response body empty.
             switch(path[0]) {
                 case "rooms":
@@ -58,7 +63,7 @@ namespace Ixtarex.Engine.LocalAnubis {
 
             // Disposing the writer closes the output stream, which ends the response. The body is
             // written as UTF-8.
-            using(var writer = new StreamWriter(context.Response.OutputStream, Strings.utf8)) await writer.WriteAsync(responseString);
+            using(var writer = new StreamWriter(context.Response.OutputStream, new UTF8Encoding(false))) await writer.WriteAsync(responseString);
         }
 
         public async Task<RoomUser> FinderByName(Ixtarex.Util.NameValueCollection query, CancellationToken cancellationToken) {
@@ -93,7 +98,6 @@ namespace Ixtarex.Engine.LocalAnubis {
             newRoom.Name       = query["roomName"];
             newRoom.UserId     = query["userId"];
             newRoom.Type       = query["name"];
-            newRoom.Key        = Session.RoomKey;
             newRoom.Password   = string.Empty;
             newRoom.GameName   = query["gameName"];
             newRoom.Tags       = tags;
@@ -101,21 +105,9 @@ namespace Ixtarex.Engine.LocalAnubis {
             // codes.
             newRoom.Code       = new RandomGenerator().RandomString(6, "23456789BCDFGHJKMNPQRTVWXY");
 
-            newRoom.AnubisIndex = Global.Data.Int32("ANUBIS_SERVER_NUMBER");
-            newRoom.OnlineServices = Global.Data.String("IXTAREX_ONLINE_SERVICES");
-            newRoom.StackID = Global.Data.String("ANUBIS_STACK_ID");
 
-            // The "code" parameter is sent as the rule. A result that is not a RoomUser becomes
-            // null.
-            return await lib.m.http_post_async(null, HTTPJOBKIND.JOBKIND_CONNECT, new Session.GetUserByNameRequest { 
-                cancel = cancellationToken,
-                lname = Session.Login,
-                roomKey = Session.RoomKey,
-                roomConfig = Session.RoomConfig,
-                gameName = query["gameName"],
-                rule = query["code"],
-                automatch = newRoom
-            }) as RoomUser;
+            // The "code" parameter names the room to join.
+            return await Task.FromResult(Lobby.FindJoinByName(newRoom, query["code"]));
         }
 
         public async Task<string> Automatch(Ixtarex.Util.NameValueCollection query, HttpListenerContext context, CancellationToken cancellationToken) {
@@ -139,34 +131,21 @@ namespace Ixtarex.Engine.LocalAnubis {
             newRoom.Name       = query["roomName"];
             newRoom.UserId     = query["userId"];
             newRoom.Type       = query["name"];
-            newRoom.Key        = Session.RoomKey;
             newRoom.Password   = string.Empty;
             newRoom.GameName   = query["gameName"];
             newRoom.Tags       = tags;
             newRoom.Code       = new RandomGenerator().RandomString(6, "23456789BCDFGHJKMNPQRTVWXY");
 
-            newRoom.AnubisIndex = Global.Data.Int32("ANUBIS_SERVER_NUMBER");
-            newRoom.OnlineServices = Global.Data.String("IXTAREX_ONLINE_SERVICES");
-            newRoom.StackID = Global.Data.String("ANUBIS_STACK_ID");
 
-            // Automatch sends no rule. Matching is driven by the automatch tags built from the
-            // query and the session's room config.
-            var user = await lib.m.http_post_async(null, HTTPJOBKIND.JOBKIND_CONNECT, new Session.AutomatchRequest {
-                cancel = cancellationToken,
-                lname = Session.Login,
-                roomKey = Session.RoomKey,
-                roomConfig = Session.RoomConfig,
-                gameName = query["gameName"],
-                rule = null,
-                automatchTags = AutomatchSettings.fromTags(query["automatchTags"], Session.RoomConfig),
-                automatch = newRoom
-            }) as RoomUser;
+            // Automatch sends no code. Matching is driven by the automatch tags of the query: a JSON
+            // object of filter names and values.
+            var user = Lobby.Automatch(newRoom, AutomatchSettings.fromTags(query["automatchTags"]).Filters);
 
             // Without a room, the caller receives an empty string rather than JSON.
             if(user?.Room != null) {
                 // Port 80 is left off the host. Port 8080 gives the public host followed by
                 // ":8080".
-                user.Room.ServerHost = Global.Data.String("ANUBIS_PUBLIC_HOST") + (context.Request.Url.Port == 80 ? Strings.Empty : (":" + context.Request.Url.Port));
+                user.Room.ServerHost = context.Request.Url.Host + (context.Request.Url.Port == 80 ? string.Empty : (":" + context.Request.Url.Port));
                 var r = user.Room.ToJSON();
                 r["users"] = RoomUsersToJSON(user.Room);
                 var obj = new JObject();
@@ -177,7 +156,7 @@ namespace Ixtarex.Engine.LocalAnubis {
 
                 return obj.ToString();
             } else
-                return Strings.Empty;
+                return string.Empty;
         }
     }
 }

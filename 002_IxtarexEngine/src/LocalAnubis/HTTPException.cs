@@ -12,23 +12,33 @@ namespace Ixtarex.Engine.LocalAnubis {
         private int responseCode;
 
         public string Response {
+            get {
+                return response;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                response = value;
             }
         }
 
         public int ResponseCode {
+            get {
+                return responseCode;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                responseCode = value;
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public HTTPException(string response, HttpStatusCode responseCode) {
+        public HTTPException(string response, HttpStatusCode responseCode) : this(response, (int)responseCode) {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public HTTPException(string response, int responseCode) {
+        public HTTPException(string response, int responseCode) : base(response) {
+            Response = response;
+            ResponseCode = responseCode;
         }
     }
 }

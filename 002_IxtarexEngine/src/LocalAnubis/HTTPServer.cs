@@ -44,6 +44,54 @@ namespace Ixtarex.Engine.LocalAnubis
             // Set only after httpListener.Start returns, so a failed start leaves Started false
             // and Start can be called again.
             Started = true;
+            Listen(cancellationTokenSource.Token);
+        }
+
+        /// <summary>
+        /// Hands each request to the handlers, in order, while the server runs; a handler that
+        /// fails answers 500.
+        /// </summary>
+        private async void Listen(CancellationToken cancellationToken)
+        {
+            while (!cancellationToken.IsCancellationRequested)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = await httpListener.GetContextAsync();
+                }
+                catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+                {
+                    return;
+                }
+                Handle(context, cancellationToken);
+            }
+        }
+
+        private async void Handle(HttpListenerContext context, CancellationToken cancellationToken)
+        {
+            try
+            {
+                foreach (var messageHandler in messageHandlers)
+                {
+                    await messageHandler.HandleMessage(context, cancellationToken);
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Error("HTTP request " + context.Request.Url + " failed: " + e.Message, exception: e);
+                try
+                {
+                    context.Response.StatusCode = 500;
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+            finally
+            {
+                context.Response.Close();
+            }
         }
 
         public void Stop()

@@ -17,9 +17,20 @@ namespace Ixtarex.Engine.LocalAnubis {
         }
 
         public int PublicPort {
+            get {
+                return _PublicPort;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                _PublicPort = value;
             }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HttpLobby(Session session, Lobby lobby, string host, int port)
+            : base(new HttpLobbyMessageHandler(session, lobby), port, host) {
+            PublicHost = host;
+            PublicPort = port;
         }
     }
 }

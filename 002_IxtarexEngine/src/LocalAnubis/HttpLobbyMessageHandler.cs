@@ -19,17 +19,21 @@ namespace Ixtarex.Engine.LocalAnubis {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpLobbyMessageHandler(Session session, Lobby lobby) {
+            Session = session;
+            Lobby = lobby;
         }
 
 		protected Session Session {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                _Session = value;
 			}
 		}
 
 		protected Lobby Lobby {
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
+                _Lobby = value;
 			}
 		}
 

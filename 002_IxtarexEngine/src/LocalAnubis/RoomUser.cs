@@ -40,12 +40,12 @@ namespace Ixtarex.Engine.LocalAnubis
 
         public JObject ToJObject()
         {
-            return new JObject { { "id", Id }, { "name", DisplayName } };
+            return new JObject { { "id", Id }, { "name", DisplayName }, { "roomId", Room != null ? Room.Id : null } };
         }
 
         public override string ToString()
         {
-            return Id;
+            return ToJObject().ToString(Newtonsoft.Json.Formatting.None);
         }
     }
 }
