@@ -77,6 +77,12 @@ namespace Ixtarex.Engine
             // Records when discovery started and clears the rooms found so far.
             DiscoverTime = DateTime.UtcNow;
             P2PRooms.Reset();
+            // Asks every machine of the network, on the shared port, for its room.
+            using (var sender = new UdpClient())
+            {
+                sender.EnableBroadcast = true;
+                await sender.SendAsync(discoveringMessage, discoveringMessage.Length, new IPEndPoint(IPAddress.Broadcast, port));
+            }
         }
 
         private static void AddingDiscoveringEvent()

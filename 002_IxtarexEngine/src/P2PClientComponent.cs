@@ -27,6 +27,11 @@ namespace Ixtarex.Engine
         private int DiscoveringRefreshTimeMS { set; get; } = 16000;
 
         /// <summary>
+        /// Milliseconds left before the next discovery; the first discovery goes out at once.
+        /// </summary>
+        private int discoveringRefreshTimeMS;
+
+        /// <summary>
         /// Editor and play mode share the same Update, so discovery and room updates also run in
         /// the editor.
         /// </summary>
@@ -41,87 +46,65 @@ namespace Ixtarex.Engine
         {
             Update();
         }
-		/// <summary>
-		/// Builds a new byte array on every access.
-		/// </summary>
-		private byte[] discoveringMessage => BitConverter.GetBytes(P2PServerComponent.p2POnlineDiscoverySignal);
-        
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Update()
         {
-            // Multicast listening starts only for IPv6 and only while there is no stream yet.
-            if (networkStream == null && protocol == NETWORK_PROTOCOL.AF_INET_6)
-            {
-                StartListenToMulticast();
-            }
-
             if (AutoRefresh == true)
             {
-                // The cast drops any fractional part of deltaTime before it is subtracted from the
-                // countdown.
-                discoveringRefreshTimeMS -= (int)GameFramework.Instance.Time.deltaTime;
+                // The cast drops any fractional part of the frame's milliseconds before they are
+                // subtracted from the countdown.
+                discoveringRefreshTimeMS -= (int)(World.DeltaTime.Seconds * 1000f);
 
                 if (discoveringRefreshTimeMS <= 0)
                 {
-                    var writer = discoveringMessage;
-
-                    DebugLog(LOGLEVEL.DLOG_INFORMATION, $"p2p client discovering {writer}");
-
-                    var platform = CorePlatform.GetInstance();
-                    registrarDiscoveringRefreshID = platform.P2P_Connect(networkStream, writer);
+                    Log.Info("p2p client discovering");
+                    P2P.Discover();
 
                     // Reloads the countdown from DiscoveringRefreshTimeMS, 16000 by default, so
                     // discovery repeats each time the counter reaches zero.
                     discoveringRefreshTimeMS = DiscoveringRefreshTimeMS;
-                    DebugLog(LOGLEVEL.DLOG_INFORMATION, $"p2p client P2P_EnterRoom {writer}");
                 }
             }
 
-            // Rooms are updated every frame whether or not AutoRefresh is on.
-            foreach (var i in Rooms)
-            {
-                i.UpdateCore();
-            }
+            // Rooms that did not answer for RoomExpiracySec are dropped, whether or not
+            // AutoRefresh is on.
+            Rooms.RemoveAll(room => (DateTime.UtcNow - room.LastRefreshTime).TotalSeconds > RoomExpiracySec);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnActivate()
         {
-            CorePlatform platform = CorePlatform.GetInstance();
-
-            // One handler serves both events.
-            platform.OnInitializedEvent  += P2P_OnRoomDiscovered;
-            platform.OnP2PRoomDiscovered += P2P_OnRoomDiscovered;
+            // Subscribing starts listening for rooms' answers on the shared port.
+            P2P.OnRoomDiscovered += P2P_OnRoomDiscovered;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void P2P_OnRoomDiscovered(OnlinePlatform.Room room)
         {
-            var sus = new P2PRoom(room.ToString());
-
-            uint count = room.GetAttributeCountFrom("name") + room.GetAttributeCountFrom("placement");
-            for(uint i = 0; i < count; i++)
+            // Datagrams that are no room's answer (such as another client's discovery) give no room.
+            if (room == null)
             {
-                string key = room.GetKeyFromIndex(i);
-                key = room.GetValueFromIndex(i);
+                return;
             }
+            var sus = new P2PRoom(room, World);
 
             bool isKnown = false;
-            // There is no break, so every room with a matching Name gets the new NetwoorkCreated.
+            // There is no break, so every room with a matching Host gets the new room and time.
             foreach (var i in Rooms)
             {
-                if (i.Name == sus.Name)
+                if (i.Host == sus.Host)
                 {
-                    i.NetwoorkCreated = sus.NetwoorkCreated;
+                    i.Room = room;
+                    i.LastRefreshTime = DateTime.UtcNow;
                     isKnown = true;
                 }
             }
 
-            // An unmatched room is only reported. It is never added to Rooms.
+            // A room not known yet joins the found rooms.
             if (isKnown == false)
             {
-                var exception = new Exception("Discovered a new room from someone that created a network connection.");
-                DebugError(EError.OperationFailed, UtilityMethods.GetCurrentMethodInfo(), exception);
+                Log.Info("p2p client discovered a room at " + sus.Host);
+                Rooms.Add(sus);
             }
         }
 
@@ -130,23 +113,8 @@ namespace Ixtarex.Engine
         [Verb]
         public void Refresh()
         {
-            // This clears the P2P.
-            CorePlatform platform = CorePlatform.GetInstance();
-            if (channel != null)
-            {
-                int result = platform.P2P_DeleteChannel(channel);
-                // A nonzero result is logged, but the channel reference is still cleared below.
-                if (result != 0)
-                {
-                    var exception = new Exception("Memory lock concurrency fault?");
-                    DebugError(EError.OperationFailed, UtilityMethods.GetCurrentMethodInfo(), exception);
-                }
-                channel = null;
-            }
-
-            registrarDiscoveringRefreshID = null;
-            // 0x1000 is 4096, so the next discovery fires after about 4096 accumulated deltaTime
-            // units instead of the 16000 default.
+            // 0x1000 is 4096, so the next discovery fires after about 4096 ms instead of the
+            // 16000 default.
             discoveringRefreshTimeMS = 0x1000;
             // Replaces the list rather than clearing it, so callers holding the old list still see
             // the old rooms.
@@ -156,13 +124,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
-            CorePlatform platform = CorePlatform.GetInstance();
-            if (channel != null)
-            {
-                // Unlike Refresh, the delete result is ignored here.
-                platform.P2P_DeleteChannel(channel);
-                channel = null;
-            }
+            P2P.OnRoomDiscovered -= P2P_OnRoomDiscovered;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

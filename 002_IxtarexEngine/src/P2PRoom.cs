@@ -18,6 +18,7 @@ namespace Ixtarex.Engine
         {
             this.room = room;
             this.world = world;
+            this.lastRefreshTime = DateTime.UtcNow;
         }
 
         internal Room Room
@@ -26,13 +27,17 @@ namespace Ixtarex.Engine
             set { room = value; }
         }
         [Browsable(true)]
-        public string Host { get { return room.Host; } }
+        public string Host { get { return room.LobbyHost; } }
 
         [Browsable(true)]
-        public int Players { get { return room.Players; } }
+        public int Players { get { return room.MemberCount; } }
 
         internal DateTime LastRefreshTime
         {
+            get
+            {
+                return lastRefreshTime;
+            }
             set
             {
                 lastRefreshTime = value;
