@@ -99,7 +99,7 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RemovedFromStageHandler(object sender, EventArgs e)
+		protected void RemovedFromStageHandler(object sender, EventArgs e)
 		{
 
 		}

@@ -3,10 +3,8 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Logs;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Display.Events;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -37,6 +35,11 @@ namespace Ixtarex.Engine.UI.Controls
 		protected Sprite slot = null;
 		protected Sprite handle = null;
 
+		/// <summary>
+		/// Where the finger holds the handle, from its centre, while it is dragged.
+		/// </summary>
+		private Vector2 dragOffset;
+
 		#region Fast Access
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap = null;
@@ -46,71 +49,78 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ScrollBar() : base()
 		{
+			MouseEnabled = true;
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
+			TouchBegin += TouchBeginHandler;
+			TouchMove += TouchMoveHandler;
+			TouchEnd += TouchEndHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AddedToStageHandler(object sender, System.EventArgs e)
+		private new void AddedToStageHandler(object sender, System.EventArgs e)
 		{
-			HandleAddedToStageHandler(sender, e);
+			base.AddedToStageHandler(sender, e);
+			FlashEngine.Instance.TouchManager.ControllerReset += ControllerResetHandler;
 
 			GetBoundsAndMoveItAllAround();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RemovedFromStageHandler(object sender, System.EventArgs e)
+		private new void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
-			HandleRemovedFromStageHandler(sender, e);
+			base.RemovedFromStageHandler(sender, e);
+			FlashEngine.Instance.TouchManager.ControllerReset -= ControllerResetHandler;
+		}
+
+		/// <summary>
+		/// The finger of a touch in the scroll bar's own space.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private Vector2 LocalPosition(TouchEventArgs e)
+		{
+			return AbsoluteMatrixCache.Matrix.Invert().TransformPoint(e.LocationInStage);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void TouchBeginHandler(object sender, TouchEventArgs e)
 		{
 			if (slot == null && handle == null) {
-				Fdk.TraceLog("ERROR: both slots are null");
+				Log.Error("ERROR: both slots are null");
 				return;
 			}
+
+			Vector2 local = LocalPosition(e);
 
 			if (!yScroll) {
 				// A touch outside the handle moves the slot and starts a drag with no offset; a
 				// touch on the handle starts a drag offset from the handle's centre.
-				if (e.localX < slot.X + handle.X) {
-					slot.X = e.localX;
-
-					e.Defer();
+				if (local.X < slot.X + handle.X) {
+					slot.X = local.X;
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
-				else if (e.localX > slot.X + handle.X + handle.Width) {
-					slot.X = e.localX - handle.Width;
-
-					e.Defer();
+				else if (local.X > slot.X + handle.X + handle.Width) {
+					slot.X = local.X - handle.Width;
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else {
-					StartDraggingHandle(new Vector2(e.localX - (slot.X + handle.X) - (handle.Width / 2.0f), e.localY - (slot.Y + handle.Y)));
-
-					e.Defer();
+					StartDraggingHandle(new Vector2(local.X - (slot.X + handle.X) - (handle.Width / 2.0f), local.Y - (slot.Y + handle.Y)));
 				}
 			}
 			else {
-				if (e.localY < slot.Y + handle.Y) {
-					slot.Y = e.localY;
-
-					e.Defer();
+				if (local.Y < slot.Y + handle.Y) {
+					slot.Y = local.Y;
 
 					StartDraggingHandle(new Vector2(0, 0));
-				} else if (e.localY > slot.Y + handle.Y+ handle.Height) {
-					slot.Y = e.localY - handle.Height;
-
-					e.Defer();
+				} else if (local.Y > slot.Y + handle.Y+ handle.Height) {
+					slot.Y = local.Y - handle.Height;
 
 					StartDraggingHandle(new Vector2(0, 0));
 				}
 				else {
-					StartDraggingHandle(new Vector2(e.localX - (slot.X + handle.X), e.localY - (slot.Y + handle.Y) - (handle.Height / 2.0f)));
-
-					e.Defer();
+					StartDraggingHandle(new Vector2(local.X - (slot.X + handle.X), local.Y - (slot.Y + handle.Y) - (handle.Height / 2.0f)));
 				}
 			}
 		}
@@ -123,10 +133,9 @@ namespace Ixtarex.Engine.UI.Controls
 				return;
 			}
 
+			Vector2 local = LocalPosition(e);
 			if (!yScroll) {
-				e.Defer();
-
-				handle.X = e.localX - (e.deltaX + (slot.X + handle.Width / 2.0f));;
+				handle.X = local.X - (dragOffset.X + (slot.X + handle.Width / 2.0f));;
 
 				// Capped before the value is computed, so the value stays within 0..1 whenever the
 				// range is positive.
@@ -145,9 +154,7 @@ namespace Ixtarex.Engine.UI.Controls
 				}
 			}
 			else {
-				e.Defer();
-
-				handle.Y = e.localY - (e.deltaY + (slot.Y + handle.Height / 2.0f));;
+				handle.Y = local.Y - (dragOffset.Y + (slot.Y + handle.Height / 2.0f));;
 
 				CapHandlePos();
 
@@ -195,18 +202,14 @@ namespace Ixtarex.Engine.UI.Controls
 			Flash.Geom.Rectangle bounds;
 
 			if (!yScroll) {
-				bounds = slot.GetBounds(slot);
-
-				Break.IfNull(bounds);
+				bounds = slot.LocalBounds;
 
 				slotW = slot.Width;
 				slotH = slot.Height;
 				slider = bounds.X;
 				value = slotW;
 
-				bounds = handle.GetBounds(handle);
-
-				Break.IfNull(bounds);
+				bounds = handle.LocalBounds;
 
 				handlerW = handle.Width;
 				handlerH = handle.Height;
@@ -217,18 +220,14 @@ namespace Ixtarex.Engine.UI.Controls
 				maxPos = slider + value - handlerW;
 			}
 			else {
-				bounds = slot.GetBounds(slot);
-
-				Break.IfNull(bounds);
+				bounds = slot.LocalBounds;
 
 				slotW = slot.Width;
 				slotH = slot.Height;
 				slider = bounds.Y;
 				value = slotH;
 
-				bounds = handle.GetBounds(handle);
-
-				Break.IfNull(bounds);
+				bounds = handle.LocalBounds;
 
 				handlerW = handle.Width;
 				handlerH = handle.Height;
@@ -237,11 +236,9 @@ namespace Ixtarex.Engine.UI.Controls
 				maxPos = slider + value - handlerH;
 			}
 
-			// A value outside 0..1 clears VALIDATED and revalidates before the handle is placed.
+			// A value outside 0..1 is brought back into it before the handle is placed.
 			if (this.value < 0 || this.value > 1) {
-				SetFlag(Flag.VALIDATED, false);
-
-				Validate();
+				this.value = System.Math.Min(System.Math.Max(this.value, 0f), 1f);
 			}
 
 			if (!yScroll) {
@@ -256,6 +253,7 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void StartDraggingHandle(Vector2 deltaPos)
 		{
+			dragOffset = deltaPos;
 			captureInputs = true;
 		}
 
@@ -286,14 +284,6 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			switch (token)
-			{
-				default:
-				{
-					GenericFastAccess.SetFastValue(this, token, level, value);
-					break;
-				}
-			}
 		}
 
 		#endregion

@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Utils;
 
 using Ixtarex.Aspects;
 
@@ -151,19 +149,31 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             add
             {
+                dataChanged += value;
             }
 
             remove
             {
+                dataChanged -= value;
             }
         }
 
         public DebugMenuData()
         {
+            allItems = new List<MenuItem>();
+            allCategories = new List<MenuCategory>();
         }
 
+        /// <summary>
+        /// The item's category is listed with the first item of it.
+        /// </summary>
         public void AddItem(MenuItem item)
         {
+            allItems.Add(item);
+            if (!allCategories.Exists(c => c.Label == item.Category))
+            {
+                allCategories.Add(new MenuCategory(item.Category));
+            }
         }
 
         /// <summary>
@@ -171,6 +181,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         public void OnDataChanged()
         {
+            dataChanged?.Invoke();
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         public DebugAttribute(string category)
         {
+            Category = category;
         }
     }
 
@@ -34,6 +35,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         public DebugMethodParamAttribute(string choicesPropertySource)
         {
+            ChoicesPropertySource = choicesPropertySource;
         }
     }
 
@@ -62,6 +64,10 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         public DebugRangeAttribute(float minValue, float maxValue, float defaultValue = int.MinValue, float interval = 0.01f)
         {
+            MinValue = minValue;
+            MaxValue = maxValue;
+            DefaultValue = defaultValue;
+            Interval = interval;
         }
     }
 }

@@ -35,10 +35,16 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         public MenuItem(MemberInfo memberInfo, string category)
         {
+            UID = memberInfo.DeclaringType.FullName + "." + memberInfo.Name;
+            Label = memberInfo.Name;
+            Category = category;
         }
 
         public abstract Control CreateControl();
 
+        /// <summary>
+        /// Takes a value saved in debugValues.json.
+        /// </summary>
         public virtual void Load(object value)
         {
         }
@@ -54,6 +60,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         public MenuCategory(string label)
         {
+            Label = label;
         }
     }
 }

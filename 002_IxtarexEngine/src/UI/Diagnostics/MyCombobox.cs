@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -27,32 +26,49 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             add
             {
+                valueChangedHandler += value;
             }
 
             remove
             {
+                valueChangedHandler -= value;
             }
         }
 
         protected List<string> items;
 
         /// <summary>
-        /// Write-only from outside. Nothing here exposes a getter for the index.
+        /// The item chosen; choosing another shows its text and raises ValueChanged.
         /// </summary>
         public int SelectedIndex
         {
+            get
+            {
+                return selectedIndex;
+            }
             set
             {
+                if (selectedIndex == value)
+                {
+                    return;
+                }
+                selectedIndex = value;
+                if (label != null && items != null && value >= 0 && value < items.Count)
+                {
+                    label.Text = items[value];
+                }
+                valueChangedHandler?.Invoke(this, EventArgs.Empty);
             }
         }
 
         /// <summary>
-        /// Write-only from outside. The list is taken as a List&lt;string&gt;.
+        /// The texts to choose from.
         /// </summary>
         public List<string> Items
         {
             set
             {
+                items = value;
             }
         }
 

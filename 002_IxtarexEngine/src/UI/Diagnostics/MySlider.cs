@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.Engine.Math;
 
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;

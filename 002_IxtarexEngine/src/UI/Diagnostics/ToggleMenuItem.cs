@@ -1,6 +1,6 @@
+using System;
 using System.Reflection;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -23,12 +23,54 @@ namespace Ixtarex.Engine.UI.Diagnostics
         private object[] values;
         private int selectedIndex;
 
+        public ToggleMenuItem(PropertyInfo propertyInfo, string category)
+            : base(propertyInfo, category)
+        {
+            this.propertyInfo = propertyInfo;
+            names = Enum.GetNames(propertyInfo.PropertyType);
+            values = new object[names.Length];
+            Enum.GetValues(propertyInfo.PropertyType).CopyTo(values, 0);
+            defaultValue = propertyInfo.CanRead ? propertyInfo.GetValue(null) : values[0];
+            previousValue = defaultValue;
+            selectedIndex = System.Math.Max(0, Array.IndexOf(values, defaultValue));
+        }
+
+        /// <summary>
+        /// A button showing the value's name; each release on it goes to the next value.
+        /// </summary>
+        public override Control CreateControl()
+        {
+            Button button = new Button();
+            button.Label = names[selectedIndex];
+            button.TouchEnd += Button_TouchEnd;
+            control = button;
+            return button;
+        }
+
         private void Button_TouchEnd(object sender, TouchEventArgs touchEvent)
         {
+            Select((selectedIndex + 1) % values.Length);
         }
 
         public override void Load(object value)
         {
+            int index = Array.IndexOf(values, ReflectionDebugMenuData.ConvertValue(value, propertyInfo.PropertyType));
+            if (index >= 0)
+            {
+                Select(index);
+            }
+        }
+
+        private void Select(int index)
+        {
+            selectedIndex = index;
+            previousValue = values[index];
+            propertyInfo.SetValue(null, previousValue);
+            Button button = control as Button;
+            if (button != null)
+            {
+                button.Label = names[index];
+            }
         }
     }
 }
