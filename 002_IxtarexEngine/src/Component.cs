@@ -220,7 +220,7 @@ namespace Ixtarex.Engine
         ValueChangedEventHandler<object> referenceChanged;
         string name;
         FlagsType flags;
-        StatusFlags status;
+        StatusFlags status = StatusFlags.Enabled;
         PropertyChangedDelegate propertyChanged;
         Action<Component> destroying;
         EventHandler<StatusChangedArgs> onStatusChanged;

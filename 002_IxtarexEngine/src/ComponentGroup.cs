@@ -41,7 +41,6 @@ namespace Ixtarex.Engine
             Ordered = options.HasFlag(ComponentGroupOptions.Ordered);
             KeyObject = key;
             World = world;
-            orderedComponents = new OrderedSet<Component>(new GameObject.ComponentSceneOrderComparer());
             unorderedComponents = new UnorderedSet<Component>();
         }
 
@@ -89,7 +88,7 @@ namespace Ixtarex.Engine
             // in the group is not added twice.
             if (ActiveOnly && !component.Active)
                 return;
-            if (!(Ordered ? orderedComponents.Add(component) : unorderedComponents.Add(component)))
+            if (!unorderedComponents.Add(component))
                 return;
 
             // With no subscriber the delegate field is null, so the call is skipped rather than
@@ -103,7 +102,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal void OnComponentRemoved(Component component)
         {
-            if (!(Ordered ? orderedComponents.Remove(component) : unorderedComponents.Remove(component)))
+            if (!unorderedComponents.Remove(component))
                 return;
 
             if (componentRemoved != null)
@@ -132,7 +131,6 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         internal void Clear()
         {
-            orderedComponents.Clear();
             unorderedComponents.Clear();
         }
 
@@ -141,8 +139,9 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
             get
             {
-                // Only the set that matches Ordered is exposed; the other set is never read.
-                return Ordered ? orderedComponents : (IEnumerable<Component>)unorderedComponents;
+                // An ordered group gives its components in scene order, as the tree stands when it
+                // is read: objects move, so the order is not kept between reads.
+                return Ordered ? unorderedComponents.OrderBy(component => component, new GameObject.ComponentSceneOrderComparer()) : (IEnumerable<Component>)unorderedComponents;
             }
         }
 

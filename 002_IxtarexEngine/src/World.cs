@@ -233,6 +233,7 @@ namespace Ixtarex.Engine
 
             if (template != null)
             {
+                Log.Info("World: loading the level " + (parameters.TemplateFile ?? template.SourceName));
                 GameObject level = Instantiate(template, Root);
                 level.FinishCreate(progress);
                 levelCount++;
@@ -919,7 +920,7 @@ namespace Ixtarex.Engine
             if (!IsRunning)
                 return;
 
-            Log.Info("World::Stop");
+            Log.Info("World::Stop after " + totalFrames + " frames");
             IsRunning = false;
 
             World_Stop_private(self);

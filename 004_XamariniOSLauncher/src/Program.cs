@@ -63,7 +63,7 @@ namespace XamariniOSLauncher{
 				return 0;
 			}
 			catch (Exception e) {
-				Log.Fatal("Launcher: the program did not start", null, null, e);
+				Log.Fatal("Launcher: the program did not start: " + e);
 				return 1;
 			}
 		}

@@ -27,9 +27,12 @@ namespace Ixtarex.Engine
 
             GameObject gameObject = instance as GameObject;
             string gameObjectName = sourceNode[new TName("Name")]?.Value as string;
-            // Register the instance under the Name attribute of its template node.
+            // The object takes the Name attribute of its template node, and is registered under it.
             if (gameObjectName != null)
+            {
+                gameObject.Name = gameObjectName;
                 context.Set(gameObjectName, instance);
+            }
             // Components bound in this context read "owner", so they attach to this game object.
             context.Set("owner", gameObject);
 
@@ -58,6 +61,8 @@ namespace Ixtarex.Engine
             var template = base.ToTemplate(value);
             var gameObject = (GameObject)value;
 
+            if (gameObject.Name != null)
+                template[new TName("Name")] = new TValue(gameObject.Name);
             if (gameObject.ComponentsCount > 0)
                 template[ComponentsName] = ToArray(gameObject.Components.Select(TObject.From));
             if (gameObject.ChildrenCount > 0)

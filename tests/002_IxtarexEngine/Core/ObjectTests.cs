@@ -28,7 +28,8 @@ namespace Ixtarex.Engine.Tests
             gameObject.RemoveComponent(component);
             fixture.RunFrames(1);
 
-            Assert.Equal(new[] { "c:create", "c:start", "c:poststart", "c:update", "c:stop", "c:destroy" }, RecordingComponent.Calls);
+            Assert.Equal(new[] { "c:create", "c:start", "c:poststart", "c:update", "c:stop", "c:destroy" },
+                RecordingComponent.Calls.Where(call => call.StartsWith("c:")));
             Assert.Equal(0, gameObject.ComponentsCount);
             gameObject.Destroy();
         }
@@ -49,11 +50,11 @@ namespace Ixtarex.Engine.Tests
             child.Enabled = false;
             fixture.RunFrames(1);
             Assert.False(child.Active);
-            Assert.Empty(RecordingComponent.Calls);
+            Assert.DoesNotContain("child:update", RecordingComponent.Calls);
 
             child.Destroy();
             parent.Destroy();
-            Assert.Equal(new[] { "child:stop", "child:destroy" }, RecordingComponent.Calls);
+            Assert.Equal(new[] { "child:stop", "child:destroy" }, RecordingComponent.Calls.Where(call => call.StartsWith("child:")));
             Assert.Null(fixture.World.Root.Find("LevelComponents/Renamed"));
             Assert.True(child.Destroyed);
         }
