@@ -19,7 +19,7 @@ using Newtonsoft.Json.Linq;
 
 namespace StandIn.Services
 {
-    public class ServicesServer : IDisposable
+    public partial class ServicesServer : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly List<Route> routes = new List<Route>();
@@ -61,6 +61,7 @@ namespace StandIn.Services
             Datacenters = (JArray)data["datacenters"] ?? new JArray();
             CrmSections = (JObject)data["crm"] ?? new JObject();
             SocialEvents = (JArray)data["events"] ?? new JArray();
+            AddOnlineRoutes(data);
             AddRoutes();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
@@ -580,7 +581,7 @@ namespace StandIn.Services
             On("GET", "/alert/alerts", call =>
             {
                 var types = call.Query.Keys.Contains("type") ? call.Query["type"] : null;
-                var lines = Alerts.Where(a => types == null || (string)a["type"] == types).Select(a => a.ToString(Newtonsoft.Json.Formatting.None) + "\n\n");
+                var lines = Alerts.Where(a => (types == null || (string)a["type"] == types) && (a["to"] == null || (string)a["to"] == UserOf(call))).Select(a => a.ToString(Newtonsoft.Json.Formatting.None) + "\n\n");
                 return new Reply { Body = Encoding.UTF8.GetBytes(string.Concat(lines)), ContentType = "application/x-ndjson" };
             });
 

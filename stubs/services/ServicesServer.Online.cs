@@ -1,0 +1,129 @@
+// The services the engine's online components (002) reach beyond 009's own calls: the messaging
+// inbox, tracking, clan membership, coupons and the downloadable content. Part of the services
+// stand-in (see ServicesServer.cs); every reply is computed from the requests and the packs set.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace StandIn.Services
+{
+    public partial class ServicesServer
+    {
+        private readonly Dictionary<string, List<JObject>> inboxes = new Dictionary<string, List<JObject>>();
+        private readonly Dictionary<string, HashSet<string>> claimedCoupons = new Dictionary<string, HashSet<string>>();
+
+        /// <summary>
+        /// The downloadable packs, by file name.
+        /// </summary>
+        public Dictionary<string, byte[]> Packs { get; } = new Dictionary<string, byte[]>();
+
+        /// <summary>
+        /// What the tracking received: "events", "hits" and "loading" entries, in order.
+        /// </summary>
+        public List<JObject> Tracked { get; } = new List<JObject>();
+
+        private List<JObject> Inbox(string user)
+        {
+            if (!inboxes.TryGetValue(user, out var inbox))
+                inboxes[user] = inbox = new List<JObject>();
+            return inbox;
+        }
+
+        private void AddOnlineRoutes(JObject data)
+        {
+            foreach (var pack in (JObject)data["packs"] ?? new JObject())
+                Packs[pack.Key] = Encoding.UTF8.GetBytes((string)pack.Value);
+
+            // Messages: one sent to a player lands in that player's inbox, with an alert for them;
+            // one without a recipient is a control message of the sender's.
+            On("POST", "/message/messages/(?<transport>[^/]+)", call =>
+            {
+                var from = UserOf(call);
+                var to = call.Field("to");
+                var message = new JObject
+                {
+                    { "id", NextId("message-") }, { "message", call.Field("message") }, { "from", from }, { "type", call.Field("type") ?? call["transport"] },
+                    { "creation_date", DateTime.UtcNow }, { "data", call.Json?["data"] },
+                };
+                Inbox(to ?? "control:" + from).Add(message);
+                if (to != null)
+                    Alerts.Add(new JObject { { "type", "message" }, { "to", to } });
+                return Reply.Json(message);
+            });
+            On("GET", "/message/messages/(?<transport>[^/]+)", call =>
+            {
+                var inbox = Inbox(UserOf(call) ?? string.Empty);
+                var after = call.Field("after");
+                var start = after == null ? 0 : inbox.FindIndex(m => (string)m["id"] == after) + 1;
+                return Reply.Json(new JArray(inbox.Skip(start)));
+            });
+
+            // Tracking: packages of events, hits and the loading hit are kept as they come.
+            On("POST", "/tracking/(?<what>events|hits)", call =>
+            {
+                var events = call.Json as JArray ?? new JArray(call.Json ?? new JObject());
+                Tracked.Add(new JObject { { "kind", call["what"] }, { "user", UserOf(call) }, { "events", events } });
+                return Reply.Json(new JObject { { "received", events.Count } });
+            });
+            On("GET", "/tracking/redir/iphoneloading.php", call =>
+            {
+                Tracked.Add(new JObject { { "kind", "loading" }, { "reason", call.Field("reason") } });
+                return Reply.Json(new JObject { { "reason", call.Field("reason") } });
+            });
+
+            // Clan membership: the caller joins or leaves; a full clan refuses.
+            On("POST", "/clan/(?<id>[^/]+)/members", call =>
+            {
+                if (!clans.TryGetValue(call["id"], out var clan))
+                    return Reply.Error(640, "Clan ID Incorrect");
+                var members = (JArray)clan["members"] ?? new JArray();
+                if (clan.Value<int?>("clanMaxSize") is int max && members.Count >= max)
+                    return Reply.Error(641, "Clan is full");
+                members.Add(UserOf(call));
+                clan["members"] = members;
+                clan["memberCount"] = members.Count;
+                return Reply.Json(clan);
+            });
+            On("DELETE", "/clan/(?<id>[^/]+)/members/me", call =>
+            {
+                if (!clans.TryGetValue(call["id"], out var clan))
+                    return Reply.Error(640, "Clan ID Incorrect");
+                var members = (JArray)clan["members"] ?? new JArray();
+                foreach (var member in members.Where(m => (string)m == UserOf(call)).ToList())
+                    member.Remove();
+                clan["memberCount"] = members.Count;
+                return Reply.Json(clan);
+            });
+
+            // Coupons: a code claimed once by a player is refused to them after.
+            On("POST", "/asset/coupons/(?<code>[^/]+)", call =>
+            {
+                var user = UserOf(call) ?? string.Empty;
+                if (!claimedCoupons.TryGetValue(user, out var claimed))
+                    claimedCoupons[user] = claimed = new HashSet<string>();
+                if (!claimed.Add(call["code"]))
+                    return Reply.Error(409, "coupon already claimed");
+                return Reply.Json(new JObject { { "coupon", call["code"] }, { "user", user } });
+            });
+
+            // Downloadable content: the packs, the list of their hashes and an index a pack.
+            On("GET", "/update/(?<file>.+)", call =>
+            {
+                var file = call["file"];
+                if (file == "serverFileList.json")
+                    return Reply.Json(new JObject(Packs.Select(p => new JProperty(p.Key, Hash(p.Value)))));
+                if (file.EndsWith(".idx") && Packs.TryGetValue(file.Substring(0, file.Length - 4), out var indexed))
+                    return new Reply { Body = Encoding.UTF8.GetBytes(Hash(indexed)), ContentType = "text/plain" };
+                return Packs.TryGetValue(file, out var pack) ? new Reply { Body = pack, ContentType = "application/octet-stream" } : Reply.Error(404, "no file " + file);
+            });
+        }
+
+        private static string Hash(byte[] data)
+        {
+            return Convert.ToHexString(SHA1.HashData(data)).ToLowerInvariant();
+        }
+    }
+}
