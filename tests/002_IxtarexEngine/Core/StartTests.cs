@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Xunit;
 
@@ -36,6 +37,20 @@ namespace Ixtarex.Engine.Tests
                 RecordingComponent.Calls.Where(call => call.EndsWith(":update")));
             first.Destroy();
             second.Destroy();
+        }
+
+        [Fact]
+        public void CommandLineFillsTheArgumentFieldsAndKeepsTheRest()
+        {
+            var arguments = ApplicationArguments.Parse(new GameApplication.Arguments(),
+                new[] { "-level", "Arena", "-Headless", "-Port", "7000", "-ServerLocation", "embedded", "extra" });
+
+            Assert.Equal("Arena", arguments.Level);
+            Assert.True(arguments.Headless);
+            Assert.Equal(7000, arguments.Port);
+            Assert.Equal(ClientComponent.ServerLocation.Embedded, arguments.ServerLocation);
+            Assert.Equal(new[] { "extra" }, arguments.Args);
+            Assert.Throws<ArgumentException>(() => ApplicationArguments.Parse(new GameApplication.Arguments(), new[] { "-Level" }));
         }
     }
 }
