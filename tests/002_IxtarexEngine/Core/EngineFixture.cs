@@ -15,16 +15,23 @@ namespace Ixtarex.Engine.Tests
 
     /// <summary>
     /// Starts the program through the launcher (the native engine stand-in, the launcher's game
-    /// definition and first level) and ends it when the tests are done.
+    /// definition and first level), against the online services stand-in, and ends both when the
+    /// tests are done.
     /// </summary>
     public class EngineFixture : IDisposable
     {
         public EngineFixture()
         {
-            int result = XamariniOSLauncher.Program.Start(new[] { "-Headless" });
+            Services = new StandIn.Services.ServicesServer();
+            int result = XamariniOSLauncher.Program.Start(new[] { "-Headless", "-EnvironmentSwitcherUrl", Services.BaseUrl, "-ClientId", "game-client" });
             if (result != 0)
                 throw new InvalidOperationException("The program did not start: " + result);
         }
+
+        /// <summary>
+        /// The online services the program reaches (EnvironmentSwitcherUrl).
+        /// </summary>
+        public StandIn.Services.ServicesServer Services { get; private set; }
 
         public GameApplication App
         {
@@ -51,6 +58,7 @@ namespace Ixtarex.Engine.Tests
         public void Dispose()
         {
             XamariniOSLauncher.Program.End();
+            Services.Dispose();
         }
     }
 }
