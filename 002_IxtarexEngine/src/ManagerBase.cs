@@ -46,10 +46,12 @@ namespace Ixtarex.Engine
         #region Implementation
         internal virtual void RegisterComponent(UserComponentBase component)
         {
+            ComponentAdded?.Invoke(this, component);
         }
 
         internal virtual void UnregisterComponent(UserComponentBase component)
         {
+            ComponentRemoved?.Invoke(this, component);
         }
         #endregion
         #region Component Callbacks

@@ -13,6 +13,11 @@ namespace Ixtarex.Engine
             base.OnCreate();
         }
 
+        protected override ManagerBase DefaultManager
+        {
+            get { return World?.Messaging; }
+        }
+
         /// <summary>
         /// The control messages the messaging service sends this client.
         /// </summary>
@@ -29,11 +34,11 @@ namespace Ixtarex.Engine
         public string DeviceToken { get; protected set; }
 
         /// <summary>
-        /// Sends a control message to the messaging service for the user's session.
+        /// Sends a control message (one without a recipient) to the messaging service for the user's session.
         /// </summary>
         protected async Task SendAsync(JObject message)
         {
-            var request = new FedRequestMessage(OnlineService.Message, "control", Session) { Method = System.Net.Http.HttpMethod.Post };
+            var request = new FedRequestMessage(OnlineService.Message, "messages/inbox", Session) { Method = System.Net.Http.HttpMethod.Post };
             request.AddJson(message);
             await Session.Federation.SendAsync(Session, request, System.Threading.CancellationToken.None);
         }

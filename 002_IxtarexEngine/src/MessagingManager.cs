@@ -22,6 +22,14 @@ namespace Ixtarex.Engine
             }
         }
 
+        internal override void RegisterComponent(UserComponentBase component)
+        {
+            base.RegisterComponent(component);
+            var session = component as MessagingSessionComponent;
+            if (session != null)
+                SessionCreated?.Invoke(this, session);
+        }
+
         protected override void OnCreate()
         {
             base.OnCreate();

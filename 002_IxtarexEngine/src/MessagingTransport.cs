@@ -28,6 +28,65 @@ namespace Ixtarex.Engine
             this.Manager = manager;
             this.Transport = transport;
             this.Session = session;
+            this.messaging = new Messaging(session, transport.ToString().ToLowerInvariant());
+        }
+
+        private AlertsComponent alerts;
+
+        /// <summary>
+        /// Starts receiving: a "message" alert (from the alerts component beside the manager, else
+        /// the game's) reads the transport's new messages.
+        /// </summary>
+        public void Start()
+        {
+            alerts = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault() ?? AlertsComponent.Instance;
+            if (alerts != null)
+                alerts.NewAlert += MessagingTransport_NewAlert;
+            MessageReceiverInitialized = true;
+            OnMessageReceiverInitialized?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Sends a message on this transport to another player (by credential); it lands in
+        /// their inbox. Returns the message as the service kept it.
+        /// </summary>
+        public async System.Threading.Tasks.Task<Messaging.MessageData> SendAsync(Credential to, string message, JObject data = null)
+        {
+            var request = new FedRequestMessage(OnlineService.Message, "messages/" + Transport.ToString().ToLowerInvariant(), Session) { Method = System.Net.Http.HttpMethod.Post };
+            var body = new JObject { { "to", to.FormattedCredential }, { "message", message }, { "type", Transport.ToString().ToLowerInvariant() } };
+            if (data != null)
+                body["data"] = data;
+            request.AddJson(body);
+            var response = await Session.Federation.SendAsync(Session, request, System.Threading.CancellationToken.None);
+            return new Messaging.MessageData(messaging, (JObject)response.Content);
+        }
+
+        /// <summary>
+        /// Reads the messages that came after the last one read and raises them as
+        /// MessageReceived (when there are any).
+        /// </summary>
+        public async System.Threading.Tasks.Task<IList<Messaging.MessageData>> ReceiveAsync()
+        {
+            var messageList = await ReadNewMessagesAsync();
+
+            // Update date and last id are recorded before raising, so handlers see the new
+            // position.
+            lastListMessageUpdate = DateTime.UtcNow;
+            if (messageList.Count > 0)
+            {
+                lastMessageId = messageList[messageList.Count - 1].Id;
+                // Handlers get a new list copied from the updated messages.
+                RaiseMessageReceived(new List<Messaging.MessageData>(messageList));
+            }
+            return messageList;
+        }
+
+        /// <summary>
+        /// When the inbox was last read.
+        /// </summary>
+        public DateTime LastUpdate
+        {
+            get { return lastListMessageUpdate; }
         }
 
         public event EventHandler OnMessageReceiverInitialized;
@@ -37,10 +96,15 @@ namespace Ixtarex.Engine
         /// </summary>
         public void Stop()
         {
+            if (alerts != null)
+            {
+                alerts.NewAlert -= MessagingTransport_NewAlert;
+                alerts = null;
+            }
             // AllComponents includes inactive children, so an alerts component under a disabled
             // child is still removed.
-            AlertsComponent alert = Manager.GameObject.AllComponents.OfType<AlertsComponent>().FirstOrDefault();
-            if (alert != null)
+            AlertsComponent alert = Manager.GameObject?.AllComponents.OfType<AlertsComponent>().FirstOrDefault();
+            if (alert != null && !alert.GameObject.Destroyed)
             {
                 Ixtarex.Log.Info("Connection to " + Transport.ToString() + " will no longer receive alert messages");
                 // Unsubscribe before removing so no alert from it reaches this transport
@@ -52,16 +116,16 @@ namespace Ixtarex.Engine
 
         private async void MessagingTransport_NewAlert(object sender, Alert e)
         {
-            var messageList = await ReadNewMessagesAsync();
-
-            // Update date and last id are recorded before raising, so handlers see the new
-            // position.
-            lastListMessageUpdate = DateTime.UtcNow;
-            if (messageList.Count > 0)
-                lastMessageId = messageList[messageList.Count - 1].Id;
-
-            // Handlers get a new list copied from the updated messages.
-            RaiseMessageReceived(new List<Messaging.MessageData>(messageList));
+            if (!AlertType.Message.Equals(e.Type))
+                return;
+            try
+            {
+                await ReceiveAsync();
+            }
+            catch (Exception ex)
+            {
+                Ixtarex.Log.Error("Reading the " + Transport + " messages failed: " + ex.Message);
+            }
         }
 
         private DateTime lastListMessageUpdate;

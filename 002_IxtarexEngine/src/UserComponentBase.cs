@@ -90,6 +90,14 @@ namespace Ixtarex.Engine
 
         #region Methods
 
+        /// <summary>
+        /// The manager a component registers with when none was given.
+        /// </summary>
+        protected virtual ManagerBase DefaultManager
+        {
+            get { return null; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Init()
         {
@@ -137,6 +145,8 @@ namespace Ixtarex.Engine
             if (Session == null || IsInitialized)
                 return;
             FedId = Session.FedId;
+            if (Manager == null)
+                Manager = DefaultManager;
             IsInitialized = true;
             RegisterComponent();
             Init();
