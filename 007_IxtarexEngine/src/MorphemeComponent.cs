@@ -777,7 +777,7 @@ namespace Ixtarex.Engine
     protected override void OnCreate()
     {
       // The character lives in the world's morpheme system.
-      morphemeSystem = World.GetComponentByType(typeof(MorphemeSystemComponent)) as MorphemeSystemComponent;
+      morphemeSystem = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<MorphemeSystemComponent>(World.Components));
       if (morphemeSystem == null)
         return;
       ConstructNative(((INativeReference)morphemeSystem).Self);
