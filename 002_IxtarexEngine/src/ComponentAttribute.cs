@@ -14,13 +14,45 @@ namespace Ixtarex.Engine
 		public bool DestroyOnReset { get; private set; }
 
 		/// <summary>
+		/// Whether the editor may add the component to an object by itself.
+		/// </summary>
+		public bool AddToGameObject { get; private set; }
+
+		/// <summary>
 		/// Hidden defaults to false; categoryAndName is stored as given, unsplit.
 		/// </summary>
-		public ComponentAttribute(string categoryAndName, bool hidden = false, bool destroyOnReset = false)
+		public ComponentAttribute(string categoryAndName, bool hidden = false, bool destroyOnReset = false, bool addToGameObject = true)
 		{
 			CategoryAndName = categoryAndName;
 			Hidden = hidden;
 			DestroyOnReset = destroyOnReset;
+			AddToGameObject = addToGameObject;
+		}
+
+		/// <summary>
+		/// The named form: [Component(ComponentPath = "…", Invisible = …)].
+		/// </summary>
+		public ComponentAttribute()
+		{
+			AddToGameObject = true;
+		}
+
+		/// <summary>
+		/// CategoryAndName under its name in the named form.
+		/// </summary>
+		public string ComponentPath
+		{
+			get { return CategoryAndName; }
+			set { CategoryAndName = value; }
+		}
+
+		/// <summary>
+		/// Hidden under its name in the named form.
+		/// </summary>
+		public bool Invisible
+		{
+			get { return Hidden; }
+			set { Hidden = value; }
 		}
 	}
 }
