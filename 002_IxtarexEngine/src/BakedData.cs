@@ -54,6 +54,13 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
+		/// Baked data not read from a file yet (a component holds one before it bakes).
+		/// </summary>
+		public BakedData()
+		{
+		}
+
+		/// <summary>
 		/// A get-only auto-property can be assigned only during construction, so it never changes
 		/// afterwards.
 		/// </summary>
