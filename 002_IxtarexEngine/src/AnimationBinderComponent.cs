@@ -275,6 +275,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            // The native binder is made and known by its uid, so its events reach the handlers.
+            base.OnCreate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -377,6 +379,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void ConstructNative()
         {
+            Handle = AnimationBinderComponent_Construct();
         }
 
         /// <summary>Bind an animation file to given Animator.</summary>

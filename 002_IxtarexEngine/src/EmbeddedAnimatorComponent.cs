@@ -66,6 +66,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void ConstructNative()
     {
+      Handle = EmbeddedAnimatorComponent_Construct();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -148,6 +149,8 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnCreate()
     {
+      // The native animator is made and known by its uid, so its events reach the handlers.
+      base.OnCreate();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

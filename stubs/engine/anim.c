@@ -43,6 +43,8 @@ static Animator *animator_new(void)
 
 void *BaseAnimatorComponent_Construct(void) { return animator_new(); }
 void *AnimatorComponent_Construct(void) { return animator_new(); }
+void *EmbeddedAnimatorComponent_Construct(void) { return animator_new(); }
+void *AnimationBinderComponent_Construct(void) { return animator_new(); }
 
 void BaseAnimatorComponent_Destruct(void *self)
 {
