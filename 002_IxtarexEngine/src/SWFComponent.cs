@@ -82,6 +82,7 @@ namespace Ixtarex.Engine
         [FileName("GameSWF", "*.swf")]
         public string File
         {
+            get { return file; }
             // A null value or any extension other than ".swf" is ignored and leaves the previous
             // file. The check is case-sensitive, so ".SWF" is also ignored.
             set
@@ -100,6 +101,7 @@ namespace Ixtarex.Engine
 
         public string RootClassName
         {
+            get { return rootClassName; }
             set
             {
                 rootClassName = value;

@@ -25,7 +25,7 @@ namespace Ixtarex.Engine.Tests.Flash
             string json = "{ \"format\": \"JsonTemplateWriter\", \"instance\": " + instanceJson + " }";
             using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
             {
-                return fixture.World.Instantiate(World.ReadTemplate(stream, "test.tx"), fixture.World.Root);
+                return fixture.World.Instantiate(World.ReadTemplate(stream, "test.tx"), fixture.World.LevelComponents);
             }
         }
 
@@ -35,7 +35,7 @@ namespace Ixtarex.Engine.Tests.Flash
         /// </summary>
         public static SWFComponent Movie(EngineFixture fixture, string file, string rootClassName)
         {
-            GameObject movie = Create(fixture, "{ \"Name\": \"" + file + "\", \"Components\": [ { \"$entries\": [ \"SWFComponent|TypeName\" ], \"File\": \"" + file + "\", \"RootClassName\": \"" + rootClassName + "\" } ] }");
+            GameObject movie = Create(fixture, "{ \"Name\": \"" + file + "\", \"Components\": [ { \"$entries\": [ \"SWFComponent|TypeName\" ], \"Enabled\": true, \"File\": \"" + file + "\", \"RootClassName\": \"" + rootClassName + "\" } ] }");
             fixture.RunFrames(1);
             return (SWFComponent)movie.FindComponent(c => c is SWFComponent);
         }

@@ -47,6 +47,7 @@ namespace Ixtarex.Engine.Tests.Flash
             fixture.RunFrames(1);
             // Not mouse-enabled: the touch goes to the panel below it.
             EngineStub_PushTouch(8, 210, 210, Began, 2.0);
+            EngineStub_PushTouch(8, 210, 210, Ended, 3.0);
             fixture.RunFrames(1);
 
             Assert.Equal(new[] { "button begin AtTarget", "panel begin Bubbling", "button move", "button end", "button tap", "panel begin AtTarget" }, seen);
