@@ -15,40 +15,46 @@ namespace Ixtarex.Engine
     public class ClanComponent : ClanBaseComponent, IFastAccess
     {
         /// <summary>
-        /// Write-only from outside, as are the other expiration and cancel settings below; callers
-        /// cannot read back what they set.
+        /// How long (seconds) the pending join requests are kept; the other expiration and cancel
+        /// settings below likewise.
         /// </summary>
         public int PendingJoinRequestCacheExpiration
         {
-            // NoInlining stops the JIT from inlining this accessor, and the same holds for every
-            // accessor and method marked this way in this class.
+            get { return pendingJoinRequestCacheExpiration; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                pendingJoinRequestCacheExpiration = value;
             }
         }
 
         public int SearchCacheExpiration
         {
+            get { return searchCacheExpiration; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                searchCacheExpiration = value;
             }
         }
 
         public int ClanCacheExpiration
         {
+            get { return clanCacheExpiration; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                clanCacheExpiration = value;
             }
         }
 
         public int DaysBeforeAutomaticallyCancelingJoinRequests
         {
+            get { return daysBeforeAutomaticallyCancelingJoinRequests; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                daysBeforeAutomaticallyCancelingJoinRequests = value;
             }
         }
 
@@ -61,10 +67,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                clanReloadedHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                clanReloadedHandler -= value;
             }
         }
 
@@ -73,10 +81,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                kickedFromClanHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                kickedFromClanHandler -= value;
             }
         }
 
@@ -85,10 +95,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                clanWallPostReceivedHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                clanWallPostReceivedHandler -= value;
             }
         }
 
@@ -97,10 +109,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                clanJoinRequestAcceptedHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                clanJoinRequestAcceptedHandler -= value;
             }
         }
 
@@ -109,10 +123,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                clanJoinRequestDeclinedHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                clanJoinRequestDeclinedHandler -= value;
             }
         }
 
@@ -121,10 +137,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             add
             {
+                clanJoinRequestReceivedHandler += value;
             }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             remove
             {
+                clanJoinRequestReceivedHandler -= value;
             }
         }
 
@@ -134,7 +152,7 @@ namespace Ixtarex.Engine
         public bool HasClan
         {
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            get;
+            get { return _clan != null; }
         }
 
         /// <summary>
@@ -146,8 +164,21 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                listenToAlerts = value;
             }
         }
+
+        private int pendingJoinRequestCacheExpiration = 60;
+
+        private int searchCacheExpiration = 60;
+
+        private int clanCacheExpiration = 300;
+
+        private int daysBeforeAutomaticallyCancelingJoinRequests = 7;
+
+        private bool listenToAlerts = true;
+
+        private ClanService clanService;
 
         private int clanVersion;
 
@@ -206,17 +237,183 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void Init()
         {
+            base.Init();
+            cache = new ClanCache(clanCacheExpiration);
+            searchCache = new SearchClanCache(searchCacheExpiration);
+            random = new FastRandom();
+            lastHandledAlerts = new List<string>();
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            base.OnStart();
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
+            base.OnStop();
         }
+
+        /// <summary>
+        /// The clan service of the player's session.
+        /// </summary>
+        protected ClanService ClanService
+        {
+            get { return clanService ?? (clanService = Session.GetService<ClanService>()); }
+        }
+
+        /// <summary>
+        /// Creates a clan and makes the player its first member.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> CreateClan(string name, string category, string description, int? maxSize,
+            string avatar, int? score, int? recommendationScore = null, string recommendationFilter = null, int? matchmakingScore = null,
+            CustomProperties customParams = null, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (HasClan || string.IsNullOrEmpty(name))
+                return ClanOperationResult.InvalidRequest;
+            if (creating)
+                return ClanOperationResult.Busy;
+            creating = true;
+            try
+            {
+                Clan created = await ClanService.CreateClanAsync(name, category, description, maxSize, ClanMembership.Open, ClanType.Clan,
+                    ClanVisibility.Open, avatar, score, matchmakingScore, recommendationScore, recommendationFilter, null, customParams, ct);
+                if (created == null)
+                    return ClanOperationResult.Failed;
+                return await JoinClan(created.Id, ct);
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+            finally
+            {
+                creating = false;
+            }
+        }
+
+        private bool creating;
+
+        /// <summary>
+        /// Joins the clan of that id: the player becomes one of its members and it is the
+        /// player's clan.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> JoinClan(string clanId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (string.IsNullOrEmpty(clanId) || (HasClan && _clan.Id != clanId))
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + clanId + "/members", Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
+        /// Leaves the clan of that id (null: the player's clan).
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> LeaveClan(string clanId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            clanId = clanId ?? _clan?.Id;
+            if (clanId == null)
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + clanId + "/members/me", Session) { Method = System.Net.Http.HttpMethod.Delete };
+                await Session.Federation.SendAsync(Session, request, ct);
+                if (_clan != null && _clan.Id == clanId)
+                    Clan = null;
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
+        /// The clans whose name holds the keywords (the category's clans without keywords), kept
+        /// in the search cache; null when the search failed.
+        /// </summary>
+        public async System.Threading.Tasks.Task<List<Clan>> SearchClans(string keywords, string category = null, int limit = 20,
+            System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return null;
+            try
+            {
+                var clans = string.IsNullOrEmpty(keywords)
+                    ? await ClanService.GetClansAsync(category, limit, 0, false, ct)
+                    : await ClanService.SearchClansAsync(keywords, category, limit, 0, ct);
+                clans = clans ?? new List<Clan>();
+                searchCache.AddOrReplace(clans);
+                return clans;
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Error("Clan search failed: " + e.Message);
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Reads the player's clan again from the service.
+        /// </summary>
+        public async System.Threading.Tasks.Task<GetClanResult> ReloadClan(System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            var result = new GetClanResult();
+            if (_clan == null || Session == null)
+            {
+                result.Result = ClanOperationResult.InvalidRequest;
+                return result;
+            }
+            try
+            {
+                result.Clan = await ClanService.GetClanAsync(_clan.Id, ct);
+                Clan = result.Clan;
+                result.Result = result.Clan == null ? ClanOperationResult.Failed : ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                result.Result = ResultOf(e);
+            }
+            return result;
+        }
+
+        private static ClanOperationResult ResultOf(Exception e)
+        {
+            if (e is OperationCanceledException || e is TimeoutException)
+                return ClanOperationResult.Timeout;
+            var request = e as RequestException;
+            if (request != null)
+            {
+                switch ((int)request.StatusCode)
+                {
+                    case 640: return ClanOperationResult.InvalidRequest;
+                    case 641: return ClanOperationResult.ClanFull;
+                    case 552: return ClanOperationResult.LoginNotFound;
+                    case 408: return ClanOperationResult.Timeout;
+                }
+                return (int)request.StatusCode >= 500 ? ClanOperationResult.ServerError : ClanOperationResult.Failed;
+            }
+            Ixtarex.Log.Error("Clan operation failed: " + e.Message);
+            return ClanOperationResult.Failed;
+        }
+
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void Clan_ChangedServer(Clan sender)
@@ -249,6 +446,7 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
 
         /// <summary>
@@ -269,6 +467,12 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected set
             {
+                _clan = value;
+                LastReloadClan = DateTime.UtcNow;
+                clanVersion++;
+                if (value != null)
+                    cache?.AddOrReplace(value);
+                clanReloadedHandler?.Invoke(this, value);
             }
         }
 
@@ -284,22 +488,27 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             protected set
             {
+                _lastReloadClan = value;
             }
         }
 
         protected ClanCache Cache
         {
+            get { return cache; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                cache = value;
             }
         }
 
         protected SearchClanCache SearchCache
         {
+            get { return searchCache; }
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                searchCache = value;
             }
         }
 
@@ -314,6 +523,9 @@ namespace Ixtarex.Engine
             [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             set
             {
+                _notifyKickedFrom = value;
+                if (value != null)
+                    kickedFromClanHandler?.Invoke(this, value);
             }
         }
 
