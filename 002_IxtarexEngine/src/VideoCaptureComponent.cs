@@ -112,21 +112,43 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            StopRecording();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartRecording()
         {
+            // A capture of the view goes to the file's folder under the file's name, one frame an update.
+            if (recording)
+                return;
+            handle = VideoCaptureComponent_CreateCapture_private(System.IO.Path.GetDirectoryName(fileName) ?? ".", System.IO.Path.GetFileNameWithoutExtension(fileName), format, encoder, constantUpdate);
+            capturedFrameCount = 0;
+            StartRecording_private(handle, frameRate);
+            recording = true;
+            recordingStarted?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StopRecording()
         {
+            if (!recording)
+                return;
+            StopRecording_private(handle);
+            ReleaseCapture_private(handle);
+            handle = IntPtr.Zero;
+            recording = false;
+            recordingStopped?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            if (recording)
+            {
+                CaptureFrame_private(handle);
+                capturedFrameCount++;
+                UpdateRecording_private(handle, frameRate);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -144,6 +166,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                format = value;
             }
         }
 
@@ -153,6 +176,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                encoder = value;
             }
         }
 
@@ -162,6 +186,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                constantUpdate = value;
             }
         }
 
@@ -171,6 +196,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                frameRate = value;
             }
         }
 
@@ -180,6 +206,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                audio = value;
             }
         }
 
@@ -192,6 +219,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                audioSyncFrame = value;
             }
         }
 
@@ -201,6 +229,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                audioFormat = value;
             }
         }
 
@@ -209,11 +238,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                recordingStarted += value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                recordingStarted -= value;
             }
         }
 
@@ -222,11 +253,13 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                recordingStopped += value;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                recordingStopped -= value;
             }
         }
 
@@ -236,27 +269,34 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                view = value;
             }
         }
 
         public bool Recording
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return recording; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                if (value)
+                    StartRecording();
+                else
+                    StopRecording();
             }
         }
 
         private bool NotRecording
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return !recording; }
         }
 
         private bool NotRecordingAndAudio
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return !recording && audio; }
         }
 
         /// <summary>
@@ -269,6 +309,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                fileName = value;
             }
         }
 
@@ -327,31 +368,37 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void ReleaseCapture_private(IntPtr handle)
         {
+            VideoCaptureComponent_ReleaseCapture_private(handle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void CaptureFrame_private(IntPtr handle)
         {
+            VideoCaptureComponent_CaptureFrame_private(handle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void CaptureBlankFrame_private(IntPtr handle)
         {
+            VideoCaptureComponent_CaptureBlankFrame_private(handle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void StartRecording_private(IntPtr handle, int frameRate)
         {
+            VideoCaptureComponent_StartRecording_private(handle, frameRate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void UpdateRecording_private(IntPtr handle, int frameRate)
         {
+            VideoCaptureComponent_UpdateRecording_private(handle, frameRate);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void StopRecording_private(IntPtr handle)
         {
+            VideoCaptureComponent_StopRecording_private(handle);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -362,6 +409,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
     }
 }

@@ -500,3 +500,28 @@ void NativeWorldObject_Destruct(void *self) { free(self); }
 void NativeWorldObject_SetObject(WorldObject *self, void *object) { self->object = object; }
 void NativeWorldObject_SetScale(WorldObject *self, float value) { self->scale = value; }
 float NativeWorldObject_GetScale(WorldObject *self) { return self->scale; }
+
+/* ---- VideoCaptureComponent: a capture keeps its settings and counts the frames it is given; no
+ * file is written (the engine draws nothing to capture). */
+typedef struct {
+    char output_dir[512], tag[128];
+    int format, encoder, frame_rate, frames, recording;
+    unsigned char constant_update;
+} Capture;
+
+void *VideoCaptureComponent_CreateCapture_private(const char *output_dir, const char *tag, int format, int encoder, unsigned char constant_update)
+{
+    Capture *capture = calloc(1, sizeof(Capture));
+    snprintf(capture->output_dir, sizeof(capture->output_dir), "%s", output_dir ? output_dir : "");
+    snprintf(capture->tag, sizeof(capture->tag), "%s", tag ? tag : "");
+    capture->format = format;
+    capture->encoder = encoder;
+    capture->constant_update = constant_update;
+    return capture;
+}
+void VideoCaptureComponent_ReleaseCapture_private(Capture *capture) { free(capture); }
+void VideoCaptureComponent_CaptureFrame_private(Capture *capture) { capture->frames++; }
+void VideoCaptureComponent_CaptureBlankFrame_private(Capture *capture) { capture->frames++; }
+void VideoCaptureComponent_StartRecording_private(Capture *capture, int frame_rate) { capture->recording = 1; capture->frame_rate = frame_rate; }
+void VideoCaptureComponent_UpdateRecording_private(Capture *capture, int frame_rate) { capture->frame_rate = frame_rate; }
+void VideoCaptureComponent_StopRecording_private(Capture *capture) { capture->recording = 0; }
