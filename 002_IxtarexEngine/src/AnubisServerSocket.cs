@@ -77,6 +77,24 @@ namespace Ixtarex.Engine
             this.socket.Close();
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Receive(byte[] buffer, int offset, int size)
+        {
+            return this.socket.Receive(buffer, offset, size);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Send(ArraySegment<byte> data)
+        {
+            this.socket.Send(data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Send(ArraySegment<byte> data, MessageReader.FormattedMessageType type)
+        {
+            this.socket.Send(data, type);
+        }
+
         #region Events handlers
         [MethodImpl(MethodImplOptions.NoInlining)]
         void Socket_Disconnected(object sender, EventArgs e)
@@ -143,6 +161,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
+            this.socket.Update();
         }
 
         #region IDisposable

@@ -272,6 +272,18 @@ namespace Ixtarex.Engine
             EnableForceAlign = false;
         }
 
+        /// <summary>
+        /// The written bits as bytes, the last byte padded with zero bits; Length tells how many
+        /// bits count.
+        /// </summary>
+        public byte[] ToByteArray()
+        {
+            var bytes = new byte[(Length + bitsPerByte - 1) / bitsPerByte];
+            if (streamBuffer != null)
+                Array.Copy(streamBuffer, bytes, System.Math.Min(bytes.Length, streamBuffer.Length));
+            return bytes;
+        }
+
         /// <summary> Clears the bitstream. This will reset all the data </summary>
         public void Clear()
         {

@@ -236,9 +236,76 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// Services the host: every pending connection, disconnection and packet is handed on
+        /// through the events, then what was queued is sent.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
+            if (self == IntPtr.Zero || state == StateType.NotStarted)
+                return;
+            Update_private();
+            FlushHost();
+        }
+
+        /// <summary>
+        /// Listens on the port (0: a free one, which Port then tells) for at most connections
+        /// clients.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool StartServer(int port, uint connections = Connection.MaxEnetConnections, uint channelLimit = 2)
+        {
+            if (!EnetSocket_StartServer_private(self, connections, port, channelLimit))
+                return false;
+            State = StateType.Server;
+            return true;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool StartClient(uint serverCount = 1, uint channelCount = 2)
+        {
+            if (!EnetSocket_StartClient_private(self, serverCount, channelCount))
+                return false;
+            State = StateType.ClientInitialized;
+            return true;
+        }
+
+        /// <summary>
+        /// Asks the server at ip and port for a connection; answers the peer id the server goes
+        /// by, or -1. Connected is raised once the server accepted.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Connect(string ip, int port, uint channelCount = 2)
+        {
+            int peerId = EnetSocket_Connect_private(self, ip, port, channelCount);
+            if (peerId >= 0)
+                State = StateType.ClientConnecting;
+            return peerId;
+        }
+
+        /// <summary>
+        /// Queues a packet for a peer (PeerId.All: every peer) on a managed channel.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe bool SendPacket(ArraySegment<byte> data, int peerId, uint channelId, PacketType type)
+        {
+            fixed (byte* bytes = data.Array)
+            {
+                return EnetSocket_SendPacket(self, (IntPtr)(bytes + data.Offset), data.Count, peerId, channelId, type);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Disconnect(int peerId)
+        {
+            return EnetSocket_Disconnect(self, peerId);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsPeerConnected(int peerId)
+        {
+            return EnetSocket_IsPeerConnected(self, peerId);
         }
 
 #pragma warning disable 67
@@ -308,19 +375,32 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// Tells every peer the host goes, and stops it.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Close()
         {
+            if (self == IntPtr.Zero || state == StateType.NotStarted)
+                return;
+            EnetSocket_Shutdown(self);
+            State = StateType.NotStarted;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnConnected(int peerId)
         {
+            if (state == StateType.ClientConnecting)
+                State = StateType.ClientConnected;
+            Connected?.Invoke(this, peerId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void OnDisconnected(int peerId)
         {
+            if (state == StateType.ClientConnected || state == StateType.ClientConnecting)
+                State = StateType.ClientInitialized;
+            Disconnected?.Invoke(this, peerId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -333,29 +413,50 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void UnassignInstanceId(int instanceId)
         {
+            lock (instancesIdMap)
+                instancesIdMap.Remove(instanceId);
+        }
+
+        static EnetSocket Instance(int instance)
+        {
+            lock (instancesIdMap)
+            {
+                EnetSocket socket;
+                return instancesIdMap.TryGetValue(instance, out socket) ? socket : null;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoTouch.MonoPInvokeCallback(typeof(OnConnectionFunction))]
         static void OnConnected(int instance, int peerId)
         {
+            Instance(instance)?.OnConnected(peerId);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoTouch.MonoPInvokeCallback(typeof(OnConnectionFunction))]
         static void OnDisconnected(int instance, int peerId)
         {
+            Instance(instance)?.OnDisconnected(peerId);
         }
 
         /// <summary>
         /// Native callbacks under Xamarin.iOS ahead-of-time compilation must be static methods
         /// marked MonoPInvokeCallback. The native side passes back an int instance instead of an
-        /// object reference.
+        /// object reference. The native bytes live only during the call, so they are copied before
+        /// they are handed on.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
 		[MonoTouch.MonoPInvokeCallback(typeof(OnPacketReceivedFunction))]
         static void OnPacketReceived(int instance, int peerId, uint channelId, IntPtr data, int dataLength, int roundTripTime)
         {
+            var socket = Instance(instance);
+            if (socket == null)
+                return;
+            var bytes = new byte[dataLength];
+            if (dataLength > 0)
+                Marshal.Copy(data, bytes, 0, dataLength);
+            socket.OnPacketReceived(peerId, channelId, new ArraySegment<byte>(bytes), roundTripTime);
         }
 
         /// <summary>
@@ -406,6 +507,8 @@ namespace Ixtarex.Engine
             // not raised.
             if (self == IntPtr.Zero)
                 return;
+            UnassignInstanceId(instanceId);
+            SocketDisposing?.Invoke();
             // Disposing is raised before the native socket is destroyed, so its handlers still see a
             // live self. A socket that does not destroy itself leaves the native side alone.
             Disposing?.Invoke();
@@ -419,6 +522,13 @@ namespace Ixtarex.Engine
         {
             var handle = EnetSocket_Construct(instance, OnConnected, OnDisconnected, OnPacketReceived);
             InitSelf(handle, true);
+            // The native side calls back with this instance id, which names this socket.
+            instanceId = instance;
+            lock (instancesIdMap)
+            {
+                nextInstanceId = System.Math.Max(nextInstanceId, instance + 1);
+                instancesIdMap[instance] = this;
+            }
         }
 
         #region Host operations

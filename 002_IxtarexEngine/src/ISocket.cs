@@ -18,5 +18,10 @@ namespace Ixtarex.Engine
 
 		void Update();
 		void Close();
+
+		/// <summary>
+		/// Queues a message for the peer; it goes out at the next Update.
+		/// </summary>
+		void Send(ArraySegment<byte> data);
 	}
 }

@@ -19,5 +19,12 @@ namespace Ixtarex.Engine
 		int BytesToSend { get; }
 		EndPoint LocalEndPoint { get; }
 		EndPoint RemoteEndPoint { get; }
+
+		int Receive(byte[] buffer, int offset, int size);
+
+		/// <summary>
+		/// Queues one framed message of the given type (data, control or lobby message).
+		/// </summary>
+		void Send(ArraySegment<byte> data, MessageReader.FormattedMessageType type);
 	}
 }

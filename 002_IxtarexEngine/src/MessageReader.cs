@@ -64,6 +64,37 @@ namespace Ixtarex.Engine
         private ITcpSocket socket;
         private int counter;
 
+        /// <summary>
+        /// Moves what the socket received into the read buffer, as much as the buffer holds;
+        /// answers the byte count.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Receive()
+        {
+            int count = System.Math.Min(socket.Available, readBuffer.Length - offset);
+            if (count <= 0)
+                return 0;
+            count = socket.Receive(readBuffer, offset, count);
+            offset += count;
+            counter += count;
+            return count;
+        }
+
+        /// <summary>
+        /// One frame: the header (magic byte, type, body length in the host's byte order) then the
+        /// body.
+        /// </summary>
+        public static byte[] Format(FormattedMessageType messageType, ArraySegment<byte> body)
+        {
+            var frame = new byte[FormattedHeaderSize + body.Count];
+            frame[FormattedMessageMagicNumberOffset] = FormattedMessageMagicNumber;
+            frame[FormattedMessageTypeOffset] = (byte)messageType;
+            BitConverter.GetBytes(body.Count).CopyTo(frame, FormattedMessageBodyLengthOffset);
+            if (body.Count > 0)
+                Buffer.BlockCopy(body.Array, body.Offset, frame, FormattedHeaderSize, body.Count);
+            return frame;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MessageReader(ITcpSocket socket)
         {

@@ -217,6 +217,14 @@ namespace Ixtarex.Engine
 		{
 		}
 
+		/// <summary>
+		/// The native socket reports a closed peer through its receive result, not here.
+		/// </summary>
+		protected override bool RemoteClosed
+		{
+			get { return false; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool PollWrite(int microseconds)
 		{

@@ -146,6 +146,11 @@ namespace Ixtarex.Engine
 			ConnectSync(new IPEndPoint(address, port));
 		}
 
+		protected override bool RemoteClosed
+		{
+			get { return socket != null && socket.Poll(0, SelectMode.SelectRead) && socket.Available == 0; }
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool PollWrite(int microseconds)
 		{

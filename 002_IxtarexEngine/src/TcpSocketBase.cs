@@ -24,9 +24,22 @@ namespace Ixtarex.Engine
 
 		public TransportProtocol TransportProtocol { [MethodImpl( MethodImplOptions.NoInlining )] get; }
 
-		public MessageReader MessageReader { [MethodImpl( MethodImplOptions.NoInlining )] get; }
+		public MessageReader MessageReader { [MethodImpl( MethodImplOptions.NoInlining )] get { return messageReader; } }
 
-		public int BytesToSend {[MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public int BytesToSend
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				lock (buffers)
+				{
+					int count = 0;
+					foreach (var buffer in buffers)
+						count += buffer.Count;
+					return count;
+				}
+			}
+		}
 
 		/// <summary>
 		/// Passed to PollWrite on each Update; it stays zero unless a caller sets it.
@@ -47,6 +60,28 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected TcpSocketBase()
 		{
+			messageReader = new MessageReader(this);
+			buffers = new List<ArraySegment<byte>>();
+		}
+
+		/// <summary>
+		/// True once the peer closed its side: there is nothing to read and nothing more will come.
+		/// </summary>
+		protected abstract bool RemoteClosed { get; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Send(ArraySegment<byte> data)
+		{
+			Send(data, MessageReader.FormattedMessageType.Default);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Send(ArraySegment<byte> data, MessageReader.FormattedMessageType type)
+		{
+			lock (buffers)
+			{
+				buffers.Add(new ArraySegment<byte>(MessageReader.Format(type, data)));
+			}
 		}
 
 		/// <summary>
@@ -58,7 +93,8 @@ namespace Ixtarex.Engine
 		{
 			try
 			{
-				_Send(buffers);
+				lock (buffers)
+					_Send(buffers);
 			}
 			catch (Exception ex)
 			{
@@ -70,15 +106,60 @@ namespace Ixtarex.Engine
 		protected abstract int _Send(List<ArraySegment<byte>> buffers);
 
 		/// <summary>
-		/// A false PollWrite result raises DisconnectionDetected on every call for as long as it
-		/// stays false; nothing here closes the socket.
+		/// Sends what is queued, then hands on each whole message received: data, control and
+		/// lobby (Anubis) messages each through their own event. A false PollWrite result raises
+		/// DisconnectionDetected on every call for as long as it stays false; a peer that closed
+		/// its side closes this socket.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Update()
 		{
+			if (!HasSocket)
+				return;
+			try
+			{
+				lock (buffers)
+				{
+					if (buffers.Count > 0)
+						_Send(buffers);
+				}
+			}
+			catch (System.Net.Sockets.SocketException)
+			{
+				Close();
+				return;
+			}
 			if( !PollWrite( PollMicroseconds ) )
 			{
 				OnDisconnectionDetected();
+			}
+			bool received = false;
+			while (Available > 0 && messageReader.Receive() > 0)
+			{
+				received = true;
+				foreach (var message in messageReader.Messages)
+				{
+					// The reader reuses its buffer, so each message is copied before it is handed on.
+					var data = new ArraySegment<byte>(message.Data.ToArray());
+					switch (message.MessageType)
+					{
+						case MessageReader.FormattedMessageType.Control:
+							ControlMessageReceived(this, new Util.ItemEventArgs<ArraySegment<byte>>(data));
+							break;
+						case MessageReader.FormattedMessageType.Anubis:
+							AnubisMessageReceived(this, new Util.ItemEventArgs<ArraySegment<byte>>(data));
+							break;
+						default:
+							OnDataReceived(new MessageReader.Message(message.MessageType, data));
+							break;
+					}
+					if (!HasSocket)
+						return;
+				}
+			}
+			if (!received && RemoteClosed)
+			{
+				Close();
 			}
 		}
 

@@ -61,10 +61,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				dataReceived += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				dataReceived -= value;
 			}
 		}
 
@@ -73,10 +75,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				connected += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				connected -= value;
 			}
 		}
 
@@ -85,10 +89,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				disconnected += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				disconnected -= value;
 			}
 		}
 
@@ -97,10 +103,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				disconnectionDetected += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				disconnectionDetected -= value;
 			}
 		}
 
@@ -108,6 +116,7 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
+			private set;
 		}
 
 		public uint EnetChannelId
@@ -115,27 +124,33 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				enetChannelId = value;
 			}
 		}
 
 		public int EnetPeerId
 		{
+			get
+			{
+				return enetPeerId;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				enetPeerId = value;
 			}
 		}
 
 		public int Port
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket != null ? socket.Port : 0; }
 		}
 
 		public bool IsConnected
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return socket != null && enetPeerId != InvalidPeerId && socket.IsPeerConnected(enetPeerId); }
 		}
 
 		public int RoundTripTime
@@ -143,13 +158,17 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				// Each sample also counts towards AvgRoundTripTime.
+				roundTripTime = value;
+				totalRTT += value;
+				totalRTTSamples++;
 			}
 		}
 
 		public int AvgRoundTripTime
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return totalRTTSamples == 0 ? 0 : totalRTT / totalRTTSamples; }
 		}
 
 		/// <summary>
@@ -158,11 +177,26 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public UdpSocket(EnetSocket socket, TransportProtocol type, uint channelId, int peerId = -1, Guid socketId = default(Guid))
 		{
+			// One managed channel to one peer of an ENet host: reliable (TCP-like) or unreliable
+			// (UDP) packets.
+			TransportProtocol = type;
+			PacketType = type == TransportProtocol.Tcp ? EnetSocket.PacketType.Reliable : EnetSocket.PacketType.Unreliable;
+			enetChannelId = channelId;
+			enetPeerId = peerId;
+			SocketId = socketId;
+			Socket = socket;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Send(ArraySegment<byte> data)
+		{
+			socket?.SendPacket(data, enetPeerId, enetChannelId, PacketType);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Socket_SocketDisposing()
 		{
+			OnDisconnected();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -173,16 +207,28 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Close()
 		{
+			// Leaves the peer; the socket reports Disconnected once.
+			if (socket == null)
+				return;
+			if (enetPeerId != InvalidPeerId && socket.IsPeerConnected(enetPeerId))
+				socket.Disconnect(enetPeerId);
+			OnDisconnected();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnDisconnected()
 		{
+			if (socket == null)
+				return;
+			Socket = null;
+			disconnected?.Invoke(this, EventArgs.Empty);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Socket_Disconnected(object sender, int peerId)
 		{
+			if (peerId == enetPeerId)
+				OnDisconnected();
 		}
 
 		/// <summary>
@@ -191,13 +237,34 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void PacketReceived(object sender, int peerId, uint channelId, ArraySegment<byte> data, int roundTripTime)
 		{
+			// Only the packets of this socket's peer and channel are its own.
+			if (peerId != enetPeerId || channelId != enetChannelId)
+				return;
+			RoundTripTime = roundTripTime;
+			dataReceived?.Invoke(this, new ItemEventArgs<ArraySegment<byte>>(data));
 		}
 
+		/// <summary>
+		/// The host's events reach this socket only while it is set.
+		/// </summary>
 		protected EnetSocket Socket
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				if (socket != null)
+				{
+					socket.PacketReceived -= PacketReceived;
+					socket.Disconnected -= Socket_Disconnected;
+					socket.SocketDisposing -= Socket_SocketDisposing;
+				}
+				socket = value;
+				if (socket != null)
+				{
+					socket.PacketReceived += PacketReceived;
+					socket.Disconnected += Socket_Disconnected;
+					socket.SocketDisposing += Socket_SocketDisposing;
+				}
 			}
 		}
 
