@@ -42,8 +42,8 @@ namespace Ixtarex.Engine
             // InitSelf.
             ConstructNative(OnShowEmailAlert);
 
-            Application.AppFocusLost += GameApplication_AppFocusLost;
-            Application.AppFocusGained += GameApplication_AppFocusGained;
+            GameApplication.Instance.AppFocusLost += GameApplication_AppFocusLost;
+            GameApplication.Instance.AppFocusGained += GameApplication_AppFocusGained;
 
             VoxManager.UserMusicStateChanged += VoxManager_UserMusicStateChanged;
         }
@@ -116,7 +116,7 @@ namespace Ixtarex.Engine
             }
             catch (Exception e)
             {
-                Debug.LogE("DeviceEventDispatcherComponent.Dispose exception: " + e.ToString());
+                Log.Error("DeviceEventDispatcherComponent.Dispose exception: " + e.ToString());
             }
         }
 

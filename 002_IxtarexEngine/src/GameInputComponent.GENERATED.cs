@@ -5,13 +5,9 @@ using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
-using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using RectangleF = Ixtarex.Engine.Math.RectangleF;
-using Vector2 = Ixtarex.Engine.Math.Vector2;
 
 namespace Ixtarex.Engine
 {
@@ -20,6 +16,11 @@ namespace Ixtarex.Engine
     {
         private readonly GameInput gameInput;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// Set by token (level 0, token 0).
+        /// </summary>
+        public int State { get; set; }
 
         /// <summary>
         /// Virtual so subclasses can extend the commit. The base version only forwards to
@@ -43,6 +44,25 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GameInputComponent()
         {
+            this.gameInput = new GameInput();
+        }
+
+        /// <summary>
+        /// A bound source's value for the action of that name, committed with the frame.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddValue(string actionName, int sourceId, float value)
+        {
+            this.gameInput.AddValue(actionName, sourceId, value);
+        }
+
+        /// <summary>
+        /// The input action of that name, which the bindings of the presets set.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public InputAction GetAction(string actionName)
+        {
+            return this.gameInput.GetAction(actionName);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.Input;
@@ -68,6 +69,15 @@ namespace Ixtarex.Engine
         {
             ref KeyState keyState = ref keyboardKeyStates[(int)key];
 
+            // The combos of the key follow it; a combo's listener may remove it.
+            foreach (KeyCombo combo in keyCombos.ToArray())
+            {
+                if (pressed)
+                    combo.OnKeyPress(key);
+                else
+                    combo.OnKeyRelease(key);
+            }
+
             // A key is queued only while both flags are clear. A press and release within one
             // update therefore queues it once.
             if (!keyState.WasPressed && !keyState.WasReleased)
@@ -121,7 +131,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                     foreach (KeyCombo otherCombo in keyCombos)
-                        if (otherCombo.Keys.ScrambledEquals(sequence))
+                        if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
                         {
                             otherCombo.PressEvent += listener;
 
@@ -158,7 +168,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                 foreach (KeyCombo otherCombo in keyCombos)
-                    if (otherCombo.Keys.ScrambledEquals(sequence))
+                    if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
                     {
                         otherCombo.PressEvent -= listener;
 
@@ -194,7 +204,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                     foreach (KeyCombo otherCombo in keyCombos)
-                        if (otherCombo.Keys.ScrambledEquals(sequence))
+                        if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
                         {
                             otherCombo.ReleaseEvent += listener;
 
@@ -229,7 +239,7 @@ namespace Ixtarex.Engine
                     sequence[i + 1] = keys[i];
 
                 foreach (KeyCombo otherCombo in keyCombos)
-                    if (otherCombo.Keys.ScrambledEquals(sequence))
+                    if (otherCombo.Keys.OrderBy(k => k).SequenceEqual(sequence.OrderBy(k => k)))
                     {
                         otherCombo.ReleaseEvent -= listener;
 
@@ -331,7 +341,7 @@ namespace Ixtarex.Engine
                         keyState[i] = true;
 
                 // Fire callbacks
-                if (!IsPressed && keyState.ForAll(b => b))
+                if (!IsPressed && Array.TrueForAll(keyState, b => b))
                 {
                     // IsPressed latches before the callback, so further presses while all keys are
                     // held do not fire PressEvent again.
@@ -351,7 +361,7 @@ namespace Ixtarex.Engine
                         keyState[i] = false;
 
                 // Fire callbacks
-                if (IsPressed && keyState.ForAny(b => !b))
+                if (IsPressed && Array.Exists(keyState, b => !b))
                 {
                     IsPressed = false;
                     if (ReleaseEvent == null)
@@ -367,8 +377,17 @@ namespace Ixtarex.Engine
         {
             base.OnStart();
 
-            // With no GameSystem this assigns null, which leaves no keyboard subscribed.
-            keyboard = SystemServices.system.GameSystem?.Keyboard;
+            // The devices the input manager finds connected join now, the others when they
+            // connect.
+            InputManager.OnDeviceConnect += OnDeviceConnected;
+            InputManager.OnDeviceDisconnect += OnDeviceDisconnected;
+            InputManager.Initialize();
+            foreach (IInputDevice device in InputManager.ConnectedDevices)
+                if (!connectedDevices.Contains(device))
+                    OnDeviceConnected(device);
+
+            // With no keyboard this assigns null, which leaves no keyboard subscribed.
+            keyboard = InputManager.Keyboard;
         }
 
         public event Action<Keyboard.Key> KeyPressedEvent;
@@ -400,15 +419,15 @@ namespace Ixtarex.Engine
 
             List<GameInputPreset> loadedInputPresets = new List<GameInputPreset>();
 
-            Deserializer deserializer = new Deserializer();
-
             // Tag mappings must be registered before StaticLoad so that tagged YAML nodes
             // deserialize to these types.
-            deserializer.RegisterTagMapping("!Dictionary", typeof(JsonConfigDictionary<GameInputPreset.BindingInfo>));
-            deserializer.RegisterTagMapping("!KeyboardKeyBinding",
-                typeof(JsonConfigDictionary<GameInputPreset.KeyboardBindingInfo>));
-            deserializer.RegisterTagMapping("!GamepadInputBinding",
-                typeof(JsonConfigDictionary<GameInputPreset.GamepadBindingInfo>));
+            IDeserializer deserializer = new DeserializerBuilder()
+                .WithTagMapping("!Dictionary", typeof(JsonConfigDictionary<GameInputPreset.BindingInfo>))
+                .WithTagMapping("!KeyboardKeyBinding",
+                    typeof(JsonConfigDictionary<GameInputPreset.KeyboardBindingInfo>))
+                .WithTagMapping("!GamepadInputBinding",
+                    typeof(JsonConfigDictionary<GameInputPreset.GamepadBindingInfo>))
+                .Build();
             deserializer.StaticLoad<GameInputPreset>(path, ref loadedInputPresets);
 
             loadedInputPresets.ForEach(preset => loadedPresets.Add(preset.name, preset));
@@ -417,12 +436,20 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
-            // Follows whichever keyboard the GameSystem currently exposes. The setter does nothing
-            // if it is unchanged.
-            if (SystemServices.system.GameSystem?.Keyboard != null)
-                keyboard = SystemServices.system.GameSystem.Keyboard;
+            // Follows whichever keyboard the input manager currently exposes. The setter does
+            // nothing if it is unchanged.
+            if (InputManager.Keyboard != null)
+                keyboard = InputManager.Keyboard;
 
             ClearKeyTransitionalStates();
+
+            // The devices hand the frame's changes to the bound inputs, which commit them.
+            DispatchInputs(World.DeltaTime);
+            foreach (IBindableInput input in registeredInputs.Select(r => r.BindableInput).Distinct())
+            {
+                input.Commit();
+                input.Reset();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -430,6 +457,8 @@ namespace Ixtarex.Engine
         {
             // Unsubscribes from the keyboard before the base stop runs.
             keyboard = null;
+            InputManager.OnDeviceConnect -= OnDeviceConnected;
+            InputManager.OnDeviceDisconnect -= OnDeviceDisconnected;
 
             base.OnStop();
         }
@@ -453,28 +482,14 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Bind(IInputDevice device)
             {
-                // The property is looked up by name as a non-public instance member of
-                // IBindableInput, so renaming it breaks the callback only at run time.
-                PropertyInfo onInputPropertyInfo =
-                    typeof(IBindableInput).GetProperty("OnInput", BindingFlags.NonPublic | BindingFlags.Instance);
-
-                // KB_W is tried first, and KB_UP is bound only when that returns false.
-                bool ret = Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.KB_W);
-
-                if (ret == false)
-                    Preset.BindKeyboardKey(device, BindableInput.Name, Keyboard.Key.KB_UP);
-
-                // Each input event writes its value into OnInput; the data argument is ignored.
-                InputVar.InputEvent callback = (value, data) => onInputPropertyInfo.SetValue(BindableInput, value);
-                Preset.RegisterBindingCallback(BindableInput.Name, callback);
+                // Each binding of the preset feeds the input's action of its name.
+                Preset.BindDevice(device, BindableInput);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void Unbind()
             {
-                // The callback is disabled before the binding is cleared.
-                Preset.DisableBindingCallback(BindableInput.Name);
-                Preset.ClearBinding(BindableInput.Name);
+                Preset.UnbindAll();
             }
         }
 
@@ -536,8 +551,7 @@ namespace Ixtarex.Engine
             // Check if device still connected
             connectedDevices.ForEach(device =>
             {
-                // IsConnected is refreshed before it is read below.
-                device.CheckDeviceConnected();
+                // IsConnected asks the device.
                 needToRebind = !device.IsConnected || needToRebind;
                 isAnyDeviceDisconnected = !device.IsConnected || isAnyDeviceDisconnected;
             });
@@ -566,6 +580,9 @@ namespace Ixtarex.Engine
                 UnbindAll();
                 BindAll();
             }
+
+            foreach (IInputDevice device in connectedDevices)
+                device.Dispatch(dt);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -585,27 +602,28 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnDeviceDisconnected(IInputDevice device)
         {
-            // Only marks the device. Removal and rebinding happen in the next DispatchInputs.
-            device.IsConnected = false;
+            // The device reports itself disconnected: removal and rebinding happen in the next
+            // DispatchInputs.
         }
 
         /// <summary>
-        /// Only subscribes. The device enters connectedDevices when it raises DeviceConnectedEvent.
+        /// A device the input manager doesn't know (such as on-screen controls): it joins
+        /// connectedDevices while it is connected.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddDevice(IInputDevice device)
         {
-            device.DeviceConnectedEvent += OnDeviceConnected;
-            device.DeviceDisconnectedEvent += OnDeviceDisconnected;
+            if (device.IsConnected && !connectedDevices.Contains(device))
+                OnDeviceConnected(device);
         }
 
+        /// <summary>
+        /// A device already in connectedDevices stays there until it is found disconnected.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveDevice(IInputDevice device)
         {
-            // Only unsubscribes. A device already in connectedDevices stays there until it is
-            // found disconnected.
-            device.DeviceConnectedEvent -= OnDeviceConnected;
-            device.DeviceDisconnectedEvent -= OnDeviceDisconnected;
+            OnDeviceDisconnected(device);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -614,5 +632,21 @@ namespace Ixtarex.Engine
         }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+    }
+
+    /// <summary>
+    /// Loads a YAML file of the data paths (or a path of its own) holding a list of items.
+    /// </summary>
+    internal static class DeserializerExtensions
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void StaticLoad<T>(this IDeserializer deserializer, string path, ref List<T> items)
+        {
+            string file = GameApplication.FindDataFile(path) ?? path;
+            using (StreamReader reader = new StreamReader(file))
+            {
+                items = deserializer.Deserialize<List<T>>(reader) ?? new List<T>();
+            }
+        }
     }
 }

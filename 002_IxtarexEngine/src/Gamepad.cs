@@ -1,5 +1,6 @@
-using Ixtarex.Math;
 using System;
+using System.Collections.Generic;
+using Ixtarex.Engine.Input;
 
 namespace Ixtarex.Engine
 {
@@ -111,6 +112,190 @@ namespace Ixtarex.Engine
 		private Curve m_rightStickResponse;
 		private bool m_rightStickInvertX;
 		private bool m_rightStickInvertY;
+	}
+
+
+	/// <summary>
+	/// The gamepad: its buttons and sticks, read from the device each dispatch, reach the actions
+	/// bound to them as the inputs the gamepad's mapper names.
+	/// </summary>
+	public class Gamepad : IInputDevice
+	{
+		/// <summary>
+		/// An input of the gamepad. The mappers' tables leave a raw button without input as null.
+		/// </summary>
+		public sealed class InputSource
+		{
+			private static readonly List<InputSource> all = new List<InputSource>();
+
+			public static readonly InputSource ButtonStart = new InputSource("ButtonStart");
+			public static readonly InputSource ButtonBack = new InputSource("ButtonBack");
+			public static readonly InputSource ButtonA = new InputSource("ButtonA");
+			public static readonly InputSource ButtonB = new InputSource("ButtonB");
+			public static readonly InputSource ButtonX = new InputSource("ButtonX");
+			public static readonly InputSource ButtonY = new InputSource("ButtonY");
+			public static readonly InputSource ButtonLB = new InputSource("ButtonLB");
+			public static readonly InputSource ButtonRB = new InputSource("ButtonRB");
+			public static readonly InputSource ButtonLeft = new InputSource("ButtonLeft");
+			public static readonly InputSource ButtonRight = new InputSource("ButtonRight");
+			public static readonly InputSource ButtonUp = new InputSource("ButtonUp");
+			public static readonly InputSource ButtonDown = new InputSource("ButtonDown");
+			public static readonly InputSource LeftStickX = new InputSource("LeftStickX");
+			public static readonly InputSource LeftStickY = new InputSource("LeftStickY");
+			public static readonly InputSource RightStickX = new InputSource("RightStickX");
+			public static readonly InputSource RightStickY = new InputSource("RightStickY");
+
+			public readonly string Name;
+
+			private InputSource(string name)
+			{
+				Name = name;
+				all.Add(this);
+			}
+
+			/// <summary>
+			/// The input of that name (as a presets file gives it).
+			/// </summary>
+			public static InputSource Parse(string name)
+			{
+				InputSource source = all.Find(s => s.Name == name);
+				if (source == null)
+				{
+					throw new ArgumentException("No gamepad input " + name, nameof(name));
+				}
+				return source;
+			}
+
+			public override string ToString()
+			{
+				return Name;
+			}
+		}
+
+		/// <summary>
+		/// Binds actions to inputs of the gamepad: the action gets the sum of their values.
+		/// </summary>
+		public class Binding : IInputSourceBinding
+		{
+			public readonly InputSource[] InputSources;
+
+			private readonly List<KeyValuePair<Gamepad, Action<InputSource, float>>> listeners = new List<KeyValuePair<Gamepad, Action<InputSource, float>>>();
+
+			public Binding(params InputSource[] inputSources)
+			{
+				InputSources = inputSources;
+			}
+
+			public void Bind(IInputDevice device, Action<float> action)
+			{
+				Gamepad gamepad = device as Gamepad;
+				if (gamepad == null)
+				{
+					return;
+				}
+				float[] values = new float[InputSources.Length];
+				Action<InputSource, float> listener = (input, value) =>
+				{
+					int index = Array.IndexOf(InputSources, input);
+					if (index < 0)
+					{
+						return;
+					}
+					values[index] = value;
+					float sum = 0f;
+					foreach (float v in values)
+					{
+						sum += v;
+					}
+					action(sum);
+				};
+				gamepad.InputChanged += listener;
+				listeners.Add(new KeyValuePair<Gamepad, Action<InputSource, float>>(gamepad, listener));
+			}
+
+			public void UnbindAll()
+			{
+				foreach (KeyValuePair<Gamepad, Action<InputSource, float>> listener in listeners)
+				{
+					listener.Key.InputChanged -= listener.Value;
+				}
+				listeners.Clear();
+			}
+		}
+
+		/// <summary>
+		/// The raw buttons the mappers know.
+		/// </summary>
+		private const int ButtonCount = 15;
+
+		private readonly IGamepadMapper mapper;
+		private readonly bool[] buttonIsDown = new bool[ButtonCount];
+		private Vector2 leftStick;
+		private Vector2 rightStick;
+
+		private event Action<InputSource, float> InputChanged;
+
+		public event EventHandler InputReceived;
+
+		public GamepadSettings Settings { get; set; }
+
+		public Gamepad(GamepadSettings settings)
+		{
+			Settings = settings;
+			mapper = new XboxMapper();
+		}
+
+		public bool IsConnected
+		{
+			get
+			{
+				return InputManager.IsGamepadConnected(0);
+			}
+		}
+
+		/// <summary>
+		/// Reads the buttons and sticks of the device; each change goes to the bound actions.
+		/// </summary>
+		public void Dispatch(Time dt)
+		{
+			for (int button = 0; button < ButtonCount; button++)
+			{
+				bool down = GamepadEvents.IsButtonDown(button);
+				if (down != buttonIsDown[button])
+				{
+					buttonIsDown[button] = down;
+					mapper.OnButtonChanged(button, down, OnInputChanged);
+				}
+			}
+			Vector2 left = GamepadEvents.LeftStickValues;
+			if (left != leftStick)
+			{
+				leftStick = left;
+				mapper.OnStickChanged(0, left, OnInputChanged);
+			}
+			Vector2 right = GamepadEvents.RightStickValues;
+			if (right != rightStick)
+			{
+				rightStick = right;
+				mapper.OnStickChanged(1, right, OnInputChanged);
+			}
+		}
+
+		private void OnInputChanged(InputSource input, float value)
+		{
+			InputReceived?.Invoke(this, EventArgs.Empty);
+			InputChanged?.Invoke(input, value);
+		}
+	}
+
+	/// <summary>
+	/// Turns the raw buttons and sticks of a kind of gamepad into the gamepad's inputs.
+	/// </summary>
+	interface IGamepadMapper
+	{
+		void OnButtonChanged(int button, bool pressed, Action<Gamepad.InputSource, float> onInputChanged);
+
+		void OnStickChanged(int stick, Vector2 value, Action<Gamepad.InputSource, float> onInputChanged);
 	}
 
 

@@ -52,6 +52,38 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static extern void GamepadEvents_GetRightStickValues(IntPtr ret);
         #endregion
+
+        /// <summary>
+        /// Whether a raw button of the gamepad is down.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Boolean IsButtonDown(Int32 button)
+        {
+            return GamepadEvents_GamepadIsButtonDown(button);
+        }
+
+        public static Vector2 LeftStickValues
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                Vector2 value;
+                GamepadEvents_GetLeftStickValues((IntPtr)(&value));
+                return value;
+            }
+        }
+
+        public static Vector2 RightStickValues
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                Vector2 value;
+                GamepadEvents_GetRightStickValues((IntPtr)(&value));
+                return value;
+            }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, Boolean autoDestroy = true)
         {

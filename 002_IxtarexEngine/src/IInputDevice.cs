@@ -13,5 +13,11 @@ namespace Ixtarex.Engine
         /// Raised when the device hands on a change of its input.
         /// </summary>
         event EventHandler InputReceived;
+
+        /// <summary>
+        /// Hands the changes of the device since the last dispatch to the bound actions; called
+        /// once a frame.
+        /// </summary>
+        void Dispatch(Time dt);
     }
 }

@@ -1,4 +1,3 @@
-using Ixtarex.Math;
 using System;
 
 namespace Ixtarex.Engine
@@ -215,9 +214,9 @@ namespace Ixtarex.Engine
 		public void Commit()
 		{
 			Vector2 temp = new Vector2(xPositive.Value.Value - xNegative.Value.Value, yPositive.Value.Value - yNegative.Value.Value);
-			float length = temp.Length();
+			float length = temp.Length;
 			// Guards against normalizing a zero vector. Balanced or idle input gives Zero.
-			if (length > MathF.Epsilon)
+			if (length > float.Epsilon)
 			{
 				temp.Normalize();
 				// Both Min arguments are equal, so max works out to the length and factor is 1.
@@ -273,8 +272,8 @@ namespace Ixtarex.Engine
 		public void Set(float value)
 		{
 			Value = value;
-			// Any magnitude above MathF.Epsilon counts as pressed, including negative values.
-			State = MathF.Epsilon < MathF.Abs(value);
+			// Any magnitude above float.Epsilon counts as pressed, including negative values.
+			State = float.Epsilon < MathF.Abs(value);
 		}
 
 		public void Reset()

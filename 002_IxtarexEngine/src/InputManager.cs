@@ -200,58 +200,64 @@ namespace Ixtarex.Engine
         public static IEnumerable<IInputDevice> ConnectedDevices
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return connectedDevices; }
         }
 
         public static event Action<IInputDevice> OnDeviceConnect 
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { onDeviceConnect += value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { onDeviceConnect -= value; }
         }
 
         public static event Action<IInputDevice> OnDeviceDisconnect 
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { onDeviceDisconnect += value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { onDeviceDisconnect -= value; }
         }
 
         public static event Action<IInputDevice> OnInputReceived 
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { onInputReceived += value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { onInputReceived -= value; }
         }
 
         public static event EventHandler<KeyboardEventArgs> KeyboardWillShow
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { onKeyboardWillShow += value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { onKeyboardWillShow -= value; }
         }
 
         public static event EventHandler<KeyboardEventArgs> KeyboardWillHide
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            add { }
+            add { onKeyboardWillHide += value; }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            remove { }
+            remove { onKeyboardWillHide -= value; }
         }
 
         public static Mouse Mouse
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return mouse; }
+        }
+
+        public static Keyboard Keyboard
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return keyboard; }
         }
 
         /// <summary>
@@ -260,7 +266,14 @@ namespace Ixtarex.Engine
         public static GamepadSettings GamepadSettings
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                gamepadSettings = value;
+                if (gamepad != null)
+                {
+                    gamepad.Settings = value;
+                }
+            }
         }
         #endregion
 
@@ -272,6 +285,12 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static InputManager()
         {
+            connectedDevices = new List<IInputDevice>();
+            MouseSettings = new MouseSettings();
+            gamepadSettings = new GamepadSettings();
+            OnDeviceConnectionChangedCallbackDelegate = OnDeviceConnectionChangedCallback;
+            OnKeyboardWillShowDelegate = OnKeyboardWillShow;
+            OnKeyboardWillHideDelegate = OnKeyboardWillHide;
         }
         #endregion
 
@@ -280,16 +299,73 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Initialize()
         {
+            // The devices are made once: each new one takes the native callbacks from the last.
+            if (keyboard != null)
+            {
+                return;
+            }
+            mouse = new Mouse(MouseSettings);
+            keyboard = new Keyboard();
+            gamepad = new Gamepad(gamepadSettings);
+            mouse.InputReceived += Mouse_InputReceived;
+            keyboard.InputReceived += Keyboard_InputReceived;
+            gamepad.InputReceived += Gamepad_InputReceived;
+            RegisterDeviceConnectionCallback(OnDeviceConnectionChangedCallbackDelegate);
+            RegisterKeyboardVisibilityCallback(OnKeyboardWillShowDelegate, OnKeyboardWillHideDelegate);
+            CheckConnectedDevices();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DeInitialize()
         {
+            if (keyboard == null)
+            {
+                return;
+            }
+            UnregisterDeviceConnectionCallback();
+            UnregisterKeyboardVisibilityCallback();
+            mouse.InputReceived -= Mouse_InputReceived;
+            keyboard.InputReceived -= Keyboard_InputReceived;
+            gamepad.InputReceived -= Gamepad_InputReceived;
+            mouse.Dispose();
+            keyboard.Dispose();
+            mouse = null;
+            keyboard = null;
+            gamepad = null;
+            connectedDevices.Clear();
         }
 
+        /// <summary>
+        /// A device that is connected now and wasn't joins ConnectedDevices (OnDeviceConnect), one
+        /// that no longer is leaves it (OnDeviceDisconnect).
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CheckConnectedDevices()
         {        
+            if (keyboard == null)
+            {
+                return;
+            }
+            foreach (IInputDevice device in new IInputDevice[] { mouse, keyboard, gamepad })
+            {
+                bool known = connectedDevices.Contains(device);
+                if (device.IsConnected && !known)
+                {
+                    connectedDevices.Add(device);
+                    onDeviceConnect?.Invoke(device);
+                }
+                else if (!device.IsConnected && known)
+                {
+                    connectedDevices.Remove(device);
+                    onDeviceDisconnect?.Invoke(device);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsGamepadConnected(int gamepadIndex)
+        {
+            return InputManager_IsGamepadConnected(gamepadIndex);
         }
         #endregion
 
@@ -298,16 +374,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void Mouse_InputReceived(object sender, EventArgs e)
         {
+            onInputReceived?.Invoke(mouse);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void Keyboard_InputReceived(object sender, EventArgs e)
         {
+            onInputReceived?.Invoke(keyboard);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void Gamepad_InputReceived(object sender, EventArgs e)
         {
+            onInputReceived?.Invoke(gamepad);
         }
 
         /// <summary>
@@ -320,6 +399,7 @@ namespace Ixtarex.Engine
         [MonoTouch.MonoPInvokeCallback(typeof(OnDeviceConnectionChangedFunction))]
         static void OnDeviceConnectionChangedCallback()
         {
+            CheckConnectedDevices();
         }
 
         /// <summary>
@@ -330,12 +410,27 @@ namespace Ixtarex.Engine
         [MonoTouch.MonoPInvokeCallback(typeof(KeyboardVisibilityCallback))]
         public static void OnKeyboardWillShow(int screenWidth, int screenHeight, int keyboardX, int keyboardY, int keyboardWidth, int keyboardHeight)
         {
+            onKeyboardWillShow?.Invoke(null, KeyboardArgs(screenWidth, screenHeight, keyboardX, keyboardY, keyboardWidth, keyboardHeight));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [MonoTouch.MonoPInvokeCallback(typeof(KeyboardVisibilityCallback))]
         public static void OnKeyboardWillHide(int screenWidth, int screenHeight, int keyboardX, int keyboardY, int keyboardWidth, int keyboardHeight)
         {
+            onKeyboardWillHide?.Invoke(null, KeyboardArgs(screenWidth, screenHeight, keyboardX, keyboardY, keyboardWidth, keyboardHeight));
+        }
+
+        private static KeyboardEventArgs KeyboardArgs(int screenWidth, int screenHeight, int keyboardX, int keyboardY, int keyboardWidth, int keyboardHeight)
+        {
+            return new KeyboardEventArgs
+            {
+                ScreenWidth = screenWidth,
+                ScreenHeight = screenHeight,
+                KeyboardX = keyboardX,
+                KeyboardY = keyboardY,
+                KeyboardWidth = keyboardWidth,
+                KeyboardHeight = keyboardHeight,
+            };
         }
         #endregion
 
@@ -344,91 +439,109 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ShowKeyboard([MarshalAs(UnmanagedType.U1)] bool visible)
         {
+            InputManager_ShowKeyboard(visible);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void KeyboardEvent([MarshalAs(UnmanagedType.U1)] bool pressed, int key)
         {
+            InputManager_KeyboardEvent(pressed, key);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ClearKeyboard()
         {
+            InputManager_ClearKeyboard();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void MouseMoveEvent(float X, float Y)
         {
+            InputManager_MouseMoveEvent(X, Y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void MousePressEvent([MarshalAs(UnmanagedType.U1)] bool pressed, int buttonId, int X, int Y)
         {
+            InputManager_MousePressEvent(pressed, buttonId, X, Y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void MouseWheelEvent(int id, int delta)
         {
+            InputManager_MouseWheelEvent(id, delta);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void TouchMoveEvent(int Id, int X, int Y)
         {
+            InputManager_TouchMoveEvent(Id, X, Y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void TouchPressEvent([MarshalAs(UnmanagedType.U1)] bool pressed, int Id, int X, int Y)
         {
+            InputManager_TouchPressEvent(pressed, Id, X, Y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ResetTouches()
         {
+            InputManager_ResetTouches();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GamepadButtonEvent([MarshalAs(UnmanagedType.U1)] bool pressed, int key)
         {
+            InputManager_GamepadButtonEvent(pressed, key);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void GamepadSensorEvent(int SensorId, float v1, float v2)
         {
+            InputManager_GamepadSensorEvent(SensorId, v1, v2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void UpdateGamepadState()
         {
+            InputManager_UpdateGamepadState();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RegisterDeviceConnectionCallback(OnDeviceConnectionChangedFunction callback)
         {
+            InputManager_RegisterDeviceConnectionCallback(callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void UnregisterDeviceConnectionCallback()
         {
+            InputManager_UnregisterDeviceConnectionCallback();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RegisterKeyboardVisibilityCallback(KeyboardVisibilityCallback showCallback, KeyboardVisibilityCallback hideCallback)
         {
+            InputManager_RegisterKeyboardVisibilityCallback(showCallback, hideCallback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void UnregisterKeyboardVisibilityCallback()
         {
+            InputManager_UnregisterKeyboardVisibilityCallback();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ShowCursor([MarshalAs(UnmanagedType.U1)] bool show)
         {
+            InputManager_ShowCursor(show);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetInputDeviceInUse(int device)
         {
+            InputManager_SetInputDeviceInUse(device);
         }
         #endregion
     }

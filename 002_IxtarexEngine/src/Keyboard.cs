@@ -13,6 +13,11 @@ namespace Ixtarex.Engine
 
   public class Keyboard : IInputDevice, IDisposable, INativeReference
   {
+    /// <summary>
+    /// Key values are below this.
+    /// </summary>
+    public const int KEY_NUM = 256;
+
     private readonly bool[] keyIsDown;
 
     private readonly Dictionary<Key, KeyChangeNotifier> notifiers;
@@ -378,7 +383,7 @@ namespace Ixtarex.Engine
     {
       this.InitSelf(Keyboard_Construct(Keyboard.OnKeyStateChangedCallbackDelegate));
       // Indexed by (int)Key, so every key value from the native layer must be below 256.
-      this.keyIsDown = new bool[256];
+      this.keyIsDown = new bool[KEY_NUM];
       this.notifiers = new Dictionary<Key, KeyChangeNotifier>();
       this.keyChangeQueue = new Queue<KeyChange>();
       this.uniqueChangeQueue = new Queue<KeyChange>();

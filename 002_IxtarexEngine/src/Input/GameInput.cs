@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Util.Logging;
 using Ixtarex.Engine;
 
 namespace Ixtarex.Engine.Input
@@ -16,6 +15,7 @@ namespace Ixtarex.Engine.Input
 		private readonly List<InputActionMultiplexer> multiplexedInputActions = new List<InputActionMultiplexer>();
 		private readonly List<InputActionAxis> inputActionAxis = new List<InputActionAxis>();
 		private readonly List<InputActionDoubleAxis> inputActionDoubleAxis = new List<InputActionDoubleAxis>();
+		private readonly Dictionary<string, InputActionMultiplexer> multiplexersByName = new Dictionary<string, InputActionMultiplexer>();
 
 #pragma warning disable 0169
 		public int uniqueId;
@@ -50,6 +50,28 @@ namespace Ixtarex.Engine.Input
 		}
 
 		#endregion
+
+		public void AddValue(string actionName, int sourceId, float value)
+		{
+			GetMultiplexer(actionName).AddValue(sourceId, value);
+		}
+
+		public InputAction GetAction(string actionName)
+		{
+			return GetMultiplexer(actionName).InputAction;
+		}
+
+		private InputActionMultiplexer GetMultiplexer(string actionName)
+		{
+			InputActionMultiplexer multiplexer;
+			if (!multiplexersByName.TryGetValue(actionName, out multiplexer))
+			{
+				multiplexer = new InputActionMultiplexer(new InputAction(actionName));
+				multiplexersByName.Add(actionName, multiplexer);
+				multiplexedInputActions.Add(multiplexer);
+			}
+			return multiplexer;
+		}
 
 		/// <summary>
 		/// An InputAction that has one or several values set this frame, multiplexes them into a single value.
@@ -92,12 +114,13 @@ namespace Ixtarex.Engine.Input
 						var value = valueBuffer[i].Value;
 
 						// Absolute comparison: -0.701 -> +0.700
-						if (Math.Abs(value) > Math.Abs(actionValue))
+						if (System.Math.Abs(value) > System.Math.Abs(actionValue))
 						{
 							actionValue = value;
 						}
 					}
-					InputAction.ExecuteCallback(actionValue);
+					InputAction.SetValue(actionValue);
+					InputAction.Commit();
 				}
 			}
 

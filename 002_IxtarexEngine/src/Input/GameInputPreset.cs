@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.Logging;
-using Ixtarex.Util.Logging;
+using Ixtarex.Util.Configuration;
 
 namespace Ixtarex.Engine.Input
 {
@@ -11,13 +10,28 @@ namespace Ixtarex.Engine.Input
 		/// Kept in the order added. Several bindings may share one action name.
 		/// </summary>
 		private readonly List<Binding> Bindings = new List<Binding>();
-		
+
+		/// <summary>
+		/// The preset's name and its bindings as a presets file (YAML) gives them: actions to the
+		/// keys, and to the gamepad inputs, that set them.
+		/// </summary>
+		public string name;
+		public JsonConfigDictionary<KeyboardBindingInfo> keyboard;
+		public JsonConfigDictionary<GamepadBindingInfo> gamepad;
+
+		/// <summary>
+		/// For a presets file.
+		/// </summary>
+		public GameInputPreset()
+		{
+		}
+
 		public GameInputPreset(string presetName)
 		{
 			PresetName = presetName;
 		}
 
-		public string PresetName { get; private set; }
+		public string PresetName { get { return name; } private set { name = value; } }
 		
 		public void AddBinding(string actionName, IInputSourceBinding map)
 		{
@@ -29,28 +43,95 @@ namespace Ixtarex.Engine.Input
 		/// </summary>
 		public void AddBinding(string actionName, Keyboard.Key key, params Keyboard.Key[] keys)
 		{
-			Bindings.Add(new Binding(actionName, new KeyboardBinding(key, keys)));
+			Bindings.Add(new Binding(actionName, new Keyboard.Binding(key, keys)));
 		}
 
 		public void AddBinding(string actionName, Mouse.InputSource mouseInput, params Mouse.InputSource[] mouseInputs)
 		{
-			Bindings.Add(new Binding(actionName, new MouseBinding(mouseInput, mouseInputs)));
+			Bindings.Add(new Binding(actionName, new Mouse.Binding(mouseInput, mouseInputs)));
 		}
 
+		/// <summary>
+		/// Whether a binding of the preset takes that device's inputs.
+		/// </summary>
+		public bool IsDeviceCompatible(IInputDevice device)
+		{
+			AddFileBindings();
+			return Bindings.Exists(binding =>
+				(binding.InputSource is Keyboard.Binding && device is Keyboard) ||
+				(binding.InputSource is Mouse.Binding && device is Mouse) ||
+				(binding.InputSource is Gamepad.Binding && device is Gamepad) ||
+				!(binding.InputSource is Keyboard.Binding || binding.InputSource is Mouse.Binding || binding.InputSource is Gamepad.Binding));
+		}
 
 		public void BindDevice(IInputDevice device, IBindableInput bindableInput)
 		{
+			AddFileBindings();
 			// Each binding attaches its source to the device under its action name, in the order
-			// added.
+			// added; its index tells its values from the other sources of the action.
 			for(var i = 0; i < Bindings.Count; i++)
 			{
 				var binding = Bindings[i];
-				binding.InputSource.BindDevice(device, binding.Action);
+				var sourceId = i;
+				bindableInput.GetAction(binding.Action);
+				binding.InputSource.Bind(device, value => bindableInput.AddValue(binding.Action, sourceId, value));
 			}
 		}
 
 		public void UnbindAll()
-		{}
+		{
+			for (var i = 0; i < Bindings.Count; i++)
+			{
+				Bindings[i].InputSource.UnbindAll();
+			}
+		}
+
+		/// <summary>
+		/// The bindings the presets file gave, once.
+		/// </summary>
+		private void AddFileBindings()
+		{
+			if (keyboard != null)
+			{
+				foreach (KeyValuePair<string, KeyboardBindingInfo> info in keyboard)
+				{
+					Bindings.Add(new Binding(info.Key, new Keyboard.Binding(info.Value.keys[0], info.Value.keys.GetRange(1, info.Value.keys.Count - 1).ToArray())));
+				}
+				keyboard = null;
+			}
+			if (gamepad != null)
+			{
+				foreach (KeyValuePair<string, GamepadBindingInfo> info in gamepad)
+				{
+					Bindings.Add(new Binding(info.Key, new Gamepad.Binding(info.Value.inputs.ConvertAll(Gamepad.InputSource.Parse).ToArray())));
+				}
+				gamepad = null;
+			}
+		}
+
+		#region Binding infos
+
+		/// <summary>
+		/// What a presets file says binds an action.
+		/// </summary>
+		public class BindingInfo
+		{
+		}
+
+		public class KeyboardBindingInfo : BindingInfo
+		{
+			public List<Keyboard.Key> keys;
+		}
+
+		/// <summary>
+		/// Gamepad inputs by name (ButtonA, LeftStickX…).
+		/// </summary>
+		public class GamepadBindingInfo : BindingInfo
+		{
+			public List<string> inputs;
+		}
+
+		#endregion
 
 		#region Bindings
 

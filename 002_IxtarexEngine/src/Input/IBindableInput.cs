@@ -1,0 +1,24 @@
+namespace Ixtarex.Engine.Input
+{
+	/// <summary>
+	/// Input actions that a preset binds device inputs to, by the actions' names. The values of a
+	/// frame are committed once, then reset.
+	/// </summary>
+	public interface IBindableInput
+	{
+		/// <summary>
+		/// The value of a bound source (the index of its binding in the preset) for the action of
+		/// that name.
+		/// </summary>
+		void AddValue(string actionName, int sourceId, float value);
+
+		/// <summary>
+		/// The action of that name, made when it is first bound or asked for.
+		/// </summary>
+		InputAction GetAction(string actionName);
+
+		void Commit();
+
+		void Reset();
+	}
+}

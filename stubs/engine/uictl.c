@@ -1,0 +1,276 @@
+/* Stand-in for the native engine's input devices (keyboard, mouse, gamepad, the device's fingers)
+ * and the menus' native side, as 002's uictl area reaches them through DllImport("__Internal").
+ * There are no devices: the platform bridge of the input manager (InputManager_KeyboardEvent,
+ * _MousePressEvent, _TouchPressEvent, _GamepadButtonEvent…) is what a device would call, and it
+ * hands the input to the program through the same callbacks a device would (the keyboard's and
+ * the mouse's, the touch feed of the TouchGamepad). For tries, the input of a recorded session is
+ * replayed from the file named by ENGINE_INPUT_REPLAY, one event a line, each at its frame:
+ *   <frame> key <key> <1 down|0 up>
+ *   <frame> mouse <button> <1 down|0 up> <x> <y>
+ *   <frame> move <x> <y>
+ *   <frame> touch <id> <1 down|0 up> <x> <y>
+ *   <frame> drag <id> <x> <y>
+ *   <frame> pad <button> <1 down|0 up> */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <time.h>
+#include "engine.h"
+
+typedef struct { float x, y; } Vec2;
+
+static double seconds(void)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    return ts.tv_sec + ts.tv_nsec / 1e9;
+}
+
+/* ---- Keyboard: one at a time gets the key changes. */
+typedef void (*KeyChangedFunction)(int32_t key, uint8_t isDown);
+
+static KeyChangedFunction key_changed;
+static uint8_t keys_down[256];
+
+void *Keyboard_Construct(KeyChangedFunction callback) { key_changed = callback; return calloc(1, 1); }
+void Keyboard_Destruct(void *self) { free(self); }
+uint8_t Keyboard_GetIsConnected(void *self) { (void)self; return key_changed != NULL; }
+
+void InputManager_KeyboardEvent(uint8_t pressed, int32_t key)
+{
+    if (key < 0 || key >= 256)
+        return;
+    keys_down[key] = pressed;
+    if (key_changed)
+        key_changed(key, pressed);
+}
+
+void InputManager_ClearKeyboard(void)
+{
+    for (int key = 0; key < 256; key++)
+        if (keys_down[key])
+            InputManager_KeyboardEvent(0, key);
+}
+
+/* ---- Mouse: the pointer, three buttons and the wheel. */
+typedef void (*ButtonChangedFunction)(int32_t button, uint8_t isDown);
+typedef void (*PositionChangedFunction)(float x, float y);
+typedef void (*WheelChangedFunction)(float amount);
+
+static struct {
+    ButtonChangedFunction button_changed;
+    PositionChangedFunction position_changed;
+    WheelChangedFunction wheel_changed;
+    Vec2 position;
+    float wheel;
+    uint8_t down[3];
+    int32_t down_count[3], up_count[3];
+} mouse;
+
+void *Mouse_Construct(ButtonChangedFunction button, PositionChangedFunction position, WheelChangedFunction wheel)
+{
+    mouse.button_changed = button;
+    mouse.position_changed = position;
+    mouse.wheel_changed = wheel;
+    return calloc(1, 1);
+}
+void Mouse_Destruct(void *self) { free(self); }
+uint8_t Mouse_GetIsConnected(void *self) { (void)self; return mouse.button_changed != NULL; }
+void Mouse_GetPosition(void *self, Vec2 *ret) { (void)self; *ret = mouse.position; }
+float Mouse_GetWheel(void *self) { (void)self; return mouse.wheel; }
+int32_t Mouse_GetDownCount(void *self, int32_t button) { (void)self; return button >= 0 && button < 3 ? mouse.down_count[button] : 0; }
+int32_t Mouse_GetUpCount(void *self, int32_t button) { (void)self; return button >= 0 && button < 3 ? mouse.up_count[button] : 0; }
+uint8_t Mouse_IsDown(void *self, int32_t button) { (void)self; return button >= 0 && button < 3 && mouse.down[button]; }
+uint8_t Mouse_IsUp(void *self, int32_t button) { return !Mouse_IsDown(self, button); }
+
+void InputManager_MouseMoveEvent(float x, float y)
+{
+    mouse.position = (Vec2){ x, y };
+    if (mouse.position_changed)
+        mouse.position_changed(x, y);
+}
+
+void InputManager_MousePressEvent(uint8_t pressed, int32_t button, int32_t x, int32_t y)
+{
+    InputManager_MouseMoveEvent((float)x, (float)y);
+    if (button < 0 || button >= 3)
+        return;
+    mouse.down[button] = pressed;
+    if (pressed)
+        mouse.down_count[button]++;
+    else
+        mouse.up_count[button]++;
+    if (mouse.button_changed)
+        mouse.button_changed(button, pressed);
+}
+
+void InputManager_MouseWheelEvent(int32_t id, int32_t delta)
+{
+    (void)id;
+    mouse.wheel += delta;
+    if (mouse.wheel_changed)
+        mouse.wheel_changed((float)delta);
+}
+
+/* ---- Fingers: they go to the TouchGamepad's feed (flash.c). */
+void EngineStub_PushTouch(unsigned long long id, float x, float y, int phase, double time);
+
+enum { TOUCH_BEGAN = 0, TOUCH_MOVED = 1, TOUCH_ENDED = 3, TOUCH_CANCELLED = 4, MAX_FINGERS = 16 };
+static struct { int32_t id; uint8_t down; Vec2 position; } fingers[MAX_FINGERS];
+
+void InputManager_TouchPressEvent(uint8_t pressed, int32_t id, int32_t x, int32_t y)
+{
+    int slot = -1;
+    for (int i = 0; i < MAX_FINGERS; i++)
+        if ((fingers[i].down && fingers[i].id == id) || (slot < 0 && !fingers[i].down))
+            slot = i;
+    if (slot < 0)
+        return;
+    fingers[slot].id = id;
+    fingers[slot].down = pressed;
+    fingers[slot].position = (Vec2){ (float)x, (float)y };
+    EngineStub_PushTouch((unsigned long long)id, (float)x, (float)y, pressed ? TOUCH_BEGAN : TOUCH_ENDED, seconds());
+}
+
+void InputManager_TouchMoveEvent(int32_t id, int32_t x, int32_t y)
+{
+    for (int i = 0; i < MAX_FINGERS; i++)
+        if (fingers[i].down && fingers[i].id == id) {
+            fingers[i].position = (Vec2){ (float)x, (float)y };
+            EngineStub_PushTouch((unsigned long long)id, (float)x, (float)y, TOUCH_MOVED, seconds());
+        }
+}
+
+void InputManager_ResetTouches(void)
+{
+    for (int i = 0; i < MAX_FINGERS; i++)
+        if (fingers[i].down) {
+            fingers[i].down = 0;
+            EngineStub_PushTouch((unsigned long long)fingers[i].id, fingers[i].position.x, fingers[i].position.y, TOUCH_CANCELLED, seconds());
+        }
+}
+
+uint8_t InputManager_HasTouchCapabilities(void) { return 1; }
+
+/* ---- Gamepad: its raw buttons and two sticks, read by the gamepad each frame; it is connected
+ * from its first event on. */
+typedef void (*ConnectionChangedFunction)(void);
+
+static struct { uint8_t connected, buttons[32]; Vec2 sticks[2]; } gamepad;
+static ConnectionChangedFunction connection_changed;
+
+static void gamepad_seen(void)
+{
+    if (!gamepad.connected) {
+        gamepad.connected = 1;
+        if (connection_changed)
+            connection_changed();
+    }
+}
+
+void InputManager_GamepadButtonEvent(uint8_t pressed, int32_t key)
+{
+    gamepad_seen();
+    if (key >= 0 && key < 32)
+        gamepad.buttons[key] = pressed;
+}
+
+void InputManager_GamepadSensorEvent(int32_t sensor, float v1, float v2)
+{
+    gamepad_seen();
+    if (sensor >= 0 && sensor < 2)
+        gamepad.sticks[sensor] = (Vec2){ v1, v2 };
+}
+
+void InputManager_UpdateGamepadState(void) {}
+uint8_t InputManager_IsGamepadConnected(int32_t index) { return index == 0 && gamepad.connected; }
+uint8_t GamepadEvents_GamepadIsButtonDown(int32_t button) { return button >= 0 && button < 32 && gamepad.buttons[button]; }
+void GamepadEvents_GetLeftStickValues(Vec2 *ret) { *ret = gamepad.sticks[0]; }
+void GamepadEvents_GetRightStickValues(Vec2 *ret) { *ret = gamepad.sticks[1]; }
+void GamepadEvents_Destruct(void *self) { free(self); }
+
+/* ---- The input manager's device state. */
+enum { DEVICE_MOUSE, DEVICE_KEYBOARD, DEVICE_GAMEPAD };
+
+typedef void (*KeyboardVisibilityFunction)(int32_t screenWidth, int32_t screenHeight, int32_t x, int32_t y, int32_t width, int32_t height);
+
+static KeyboardVisibilityFunction keyboard_shown, keyboard_hidden;
+static uint8_t keyboard_visible, cursor_visible = 1;
+static int32_t device_in_use;
+
+uint8_t InputManager_IsDeviceConnected(int32_t device)
+{
+    switch (device) {
+    case DEVICE_MOUSE: return Mouse_GetIsConnected(NULL);
+    case DEVICE_KEYBOARD: return Keyboard_GetIsConnected(NULL);
+    case DEVICE_GAMEPAD: return gamepad.connected;
+    }
+    return 0;
+}
+
+void InputManager_RegisterDeviceConnectionCallback(ConnectionChangedFunction callback) { connection_changed = callback; }
+void InputManager_UnregisterDeviceConnectionCallback(void) { connection_changed = NULL; }
+
+void InputManager_RegisterKeyboardVisibilityCallback(KeyboardVisibilityFunction show, KeyboardVisibilityFunction hide)
+{
+    keyboard_shown = show;
+    keyboard_hidden = hide;
+}
+void InputManager_UnregisterKeyboardVisibilityCallback(void) { keyboard_shown = keyboard_hidden = NULL; }
+
+/* The on-screen keyboard has no screen to cover: it is shown or hidden without geometry. */
+void InputManager_ShowKeyboard(uint8_t visible) { keyboard_visible = visible; }
+
+void InputManager_ShowCursor(uint8_t show) { cursor_visible = show; }
+uint8_t InputManager_IsCursorVisible(void) { return cursor_visible; }
+void InputManager_SetInputDeviceInUse(int32_t device) { device_in_use = device; }
+int32_t InputManager_InputDeviceInUse(void) { return device_in_use; }
+
+/* ---- Replay of recorded input (ENGINE_INPUT_REPLAY), called once a frame by the main loop. */
+static FILE *replay;
+static int replay_opened;
+static char replay_line[256];
+static long replay_frame = -1;
+
+void engine_input_frame(long frame)
+{
+    if (!replay_opened) {
+        const char *file = getenv("ENGINE_INPUT_REPLAY");
+        replay = file && *file ? fopen(file, "r") : NULL;
+        replay_opened = 1;
+    }
+    while (replay) {
+        if (replay_frame < 0) {
+            if (!fgets(replay_line, sizeof replay_line, replay)) {
+                fclose(replay);
+                replay = NULL;
+                return;
+            }
+            if (sscanf(replay_line, "%ld", &replay_frame) != 1) {
+                replay_frame = -1;
+                continue;
+            }
+        }
+        if (replay_frame > frame)
+            return;
+        char kind[16];
+        int a = 0, b = 0, c = 0, d = 0;
+        int n = sscanf(replay_line, "%*d %15s %d %d %d %d", kind, &a, &b, &c, &d);
+        if (n >= 3 && strcmp(kind, "key") == 0)
+            InputManager_KeyboardEvent((uint8_t)b, a);
+        else if (n >= 5 && strcmp(kind, "mouse") == 0)
+            InputManager_MousePressEvent((uint8_t)b, a, c, d);
+        else if (n >= 3 && strcmp(kind, "move") == 0)
+            InputManager_MouseMoveEvent((float)a, (float)b);
+        else if (n >= 5 && strcmp(kind, "touch") == 0)
+            InputManager_TouchPressEvent((uint8_t)b, a, c, d);
+        else if (n >= 4 && strcmp(kind, "drag") == 0)
+            InputManager_TouchMoveEvent(a, b, c);
+        else if (n >= 3 && strcmp(kind, "pad") == 0)
+            InputManager_GamepadButtonEvent((uint8_t)b, a);
+        else
+            engine_log(2, "Input", replay_line);
+        replay_frame = -1;
+    }
+}
