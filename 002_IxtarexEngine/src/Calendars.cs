@@ -19,6 +19,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static Calendars()
         {
+            ThaiBuddhistCalendar = new System.Globalization.ThaiBuddhistCalendar();
+            UmAlQuraCalendar = new System.Globalization.UmAlQuraCalendar();
         }
     }
 }

@@ -64,9 +64,10 @@ namespace Ixtarex.Engine
         public Culture(string cultureCode)
         {
             CultureCode = cultureCode;
-            cultureInfo = CultureInfo.GetCultureInfo(cultureCode);
+            // A code the system doesn't know is reported and reads as the invariant culture.
+            cultureInfo = CultureManager.Instance.Find(cultureCode) ?? CultureInfo.InvariantCulture;
             CultureInfo = cultureInfo;
-            language = new LanguageInfo(cultureCode);
+            language = new LanguageInfo(cultureInfo.Name);
             // A code that names no country ("en") has the invariant one.
             country = cultureInfo.IsNeutralCulture || cultureInfo.Name.Length == 0 ? InvariantCountry : new RegionInfo(cultureInfo.Name).TwoLetterISORegionName;
         }

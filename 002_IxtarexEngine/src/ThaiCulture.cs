@@ -12,6 +12,8 @@ namespace Ixtarex.Engine
         /// </summary>
         public ThaiCulture(string name) : base(name)
         {
+            // Thai dates count the years of the Buddhist era.
+            DateTimeFormat.Calendar = Calendars.ThaiBuddhistCalendar;
         }
     }
 }

@@ -50,6 +50,16 @@ namespace Ixtarex.Engine.Tests.Flash
         }
 
         [Fact]
+        public void ACultureTheSystemDoesNotKnowReadsAsTheInvariantOne()
+        {
+            var culture = new Culture("xx-QQ");
+
+            Assert.Equal(CultureInfo.InvariantCulture, culture.CultureInfo);
+            Assert.Equal("xx-QQ", culture.CultureCode);
+            Assert.Equal(new LanguageInfo("en"), new Culture("en-GB").Language);
+        }
+
+        [Fact]
         public void FontsTakeTheCharacterSetOfTheDeviceLanguage()
         {
             CultureInfo device = CultureInfo.CurrentUICulture;
