@@ -8,9 +8,14 @@ namespace Ixtarex.Engine.UI.Utils
         private System.Collections.Generic.HashSet<T> objects;
         public ObjectsPool()
         {
+            objects = new System.Collections.Generic.HashSet<T>();
         }
+        /// <summary>
+        /// The object is kept for reuse.
+        /// </summary>
         public void FreeObject(T obj)
         {
+            objects.Add(obj);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Ixtarex.Engine.UI.VFX
             AutoAtClipEnd = 1,
             AutoRemovedFromStage = 2,
         }
-        private Ixtarex.Engine.UI.Flash.Media.World world;
+        private Ixtarex.Engine.World world;
         /// <summary>
         /// One list of instances per string key.
         /// </summary>
@@ -20,24 +20,111 @@ namespace Ixtarex.Engine.UI.VFX
         /// <summary>
         /// Keyed by GameObject, so an animator event's object can be mapped back to its VFX.
         /// </summary>
-        private System.Collections.Generic.Dictionary<Ixtarex.Engine.UI.Flash.Display.GameObject, Ixtarex.Engine.UI.VFX.VFX> waitingForClipEnd;
-        public VFXManager(Ixtarex.Engine.UI.Flash.Media.World world)
+        private System.Collections.Generic.Dictionary<Ixtarex.Engine.GameObject, Ixtarex.Engine.UI.VFX.VFX> waitingForClipEnd;
+        /// <summary>
+        /// How each instance handed out goes back.
+        /// </summary>
+        private System.Collections.Generic.Dictionary<Ixtarex.Engine.UI.VFX.VFX, ReleaseMode> releaseModes;
+        public VFXManager(Ixtarex.Engine.World world)
         {
+            this.world = world;
+            pools = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX>>();
+            waitingForClipEnd = new System.Collections.Generic.Dictionary<Ixtarex.Engine.GameObject, Ixtarex.Engine.UI.VFX.VFX>();
+            releaseModes = new System.Collections.Generic.Dictionary<Ixtarex.Engine.UI.VFX.VFX, ReleaseMode>();
         }
+        /// <summary>
+        /// An instance of the effect: a released one when there is one, else a new one. It plays
+        /// from its start when it joins a stage.
+        /// </summary>
+        public Ixtarex.Engine.UI.VFX.VFX GetInstance(string filename, ReleaseMode releaseMode = ReleaseMode.Manual)
+        {
+            System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX> pool;
+            Ixtarex.Engine.UI.VFX.VFX vfx;
+            if (pools.TryGetValue(filename, out pool) && pool.Count > 0)
+            {
+                vfx = pool[pool.Count - 1];
+                pool.RemoveAt(pool.Count - 1);
+            }
+            else
+            {
+                vfx = new Ixtarex.Engine.UI.VFX.VFX(filename, world.Root);
+            }
+            vfx.EffectObject.Enabled = true;
+            releaseModes[vfx] = releaseMode;
+            vfx.AddedToStage += Vfx_AddedToStage;
+            vfx.RemovedFromStage += Vfx_RemovedFromStage;
+            if (releaseMode == ReleaseMode.AutoAtClipEnd && vfx.AnimatorComponent != null)
+            {
+                waitingForClipEnd[vfx.EffectObject] = vfx;
+                vfx.AnimatorComponent.EventHandlers += AnimatorComponent_EventHandlers;
+            }
+            return vfx;
+        }
+        /// <summary>
+        /// Destroys the effects' objects, handed out or not.
+        /// </summary>
         public void Destroy()
         {
+            foreach (System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX> pool in pools.Values)
+            {
+                foreach (Ixtarex.Engine.UI.VFX.VFX vfx in pool)
+                {
+                    vfx.EffectObject.Destroy();
+                }
+            }
+            foreach (Ixtarex.Engine.UI.VFX.VFX vfx in new System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX>(releaseModes.Keys))
+            {
+                vfx.EffectObject.Destroy();
+            }
+            pools.Clear();
+            releaseModes.Clear();
+            waitingForClipEnd.Clear();
         }
         private void Vfx_AddedToStage(object sender, System.EventArgs e)
         {
+            ((Ixtarex.Engine.UI.VFX.VFX)sender).Time = 0f;
         }
         private void Vfx_RemovedFromStage(object sender, System.EventArgs e)
         {
+            Ixtarex.Engine.UI.VFX.VFX vfx = (Ixtarex.Engine.UI.VFX.VFX)sender;
+            ReleaseMode releaseMode;
+            if (releaseModes.TryGetValue(vfx, out releaseMode) && releaseMode == ReleaseMode.AutoRemovedFromStage)
+            {
+                ReleaseInstance(vfx);
+            }
         }
         private void AnimatorComponent_EventHandlers(object sender, AnimatorEventArgs e)
         {
+            Ixtarex.Engine.UI.VFX.VFX vfx;
+            if (e.Name == AnimatorEventArgs.ClipEnd && waitingForClipEnd.TryGetValue(((Component)sender).GameObject, out vfx))
+            {
+                ReleaseInstance(vfx);
+            }
         }
+        /// <summary>
+        /// The instance leaves its display and waits, hidden, to be handed out again.
+        /// </summary>
         public void ReleaseInstance(Ixtarex.Engine.UI.VFX.VFX vfx)
         {
+            if (!releaseModes.Remove(vfx))
+            {
+                return;
+            }
+            vfx.AddedToStage -= Vfx_AddedToStage;
+            vfx.RemovedFromStage -= Vfx_RemovedFromStage;
+            if (waitingForClipEnd.Remove(vfx.EffectObject))
+            {
+                vfx.AnimatorComponent.EventHandlers -= AnimatorComponent_EventHandlers;
+            }
+            vfx.Parent?.RemoveChild(vfx);
+            vfx.EffectObject.Enabled = false;
+            System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX> pool;
+            if (!pools.TryGetValue(vfx.Filename, out pool))
+            {
+                pool = new System.Collections.Generic.List<Ixtarex.Engine.UI.VFX.VFX>();
+                pools.Add(vfx.Filename, pool);
+            }
+            pool.Add(vfx);
         }
     }
 }
