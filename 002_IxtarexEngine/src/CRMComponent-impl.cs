@@ -58,8 +58,9 @@ namespace Ixtarex.Engine {
 		/// Notifies that a CRM refresh was attempted
 		/// </summary>
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
-		private void NotifyCrmRefreshAttempted()
+		private void NotifyCrmRefreshAttempted(StandardCrm.Data data = null)
 		{
+			crmRefreshAttempted?.Invoke(this, data);
 		}
 
 		/// <summary>
@@ -77,6 +78,69 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		protected override void Init()
 		{
+			base.Init();
+			CrmDataSet += CRMComponent_OnCRMDataSet;
+			if (!doNotLoadConfig)
+				LoadCrmConfig();
+		}
+
+		/// <summary>
+		/// Loads the player's standard CRM section again (in the background); CrmDataSet tells when it
+		/// is there.
+		/// </summary>
+		public void LoadCrmConfig()
+		{
+			_ = RefreshAsync();
+		}
+
+		/// <summary>
+		/// Reads the player's standard CRM section from the service: it becomes CrmConfig, until its
+		/// expiry date. CrmRefreshAttempted is raised in any case (null data when it failed).
+		/// </summary>
+		public async System.Threading.Tasks.Task<StandardCrm.Data> RefreshAsync(System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+		{
+			if (Session == null)
+				return null;
+			if (refreshTcs != null)
+				return await refreshTcs.Task;
+			refreshTcs = new System.Threading.Tasks.TaskCompletionSource<StandardCrm.Data>();
+			StandardCrm.Data data = null;
+			try
+			{
+				if (timeoutMS > 0)
+				{
+					var timeout = new System.Threading.CancellationTokenSource(timeoutMS);
+					ct = System.Threading.CancellationTokenSource.CreateLinkedTokenSource(ct, timeout.Token).Token;
+				}
+				var standard = await Session.Crm.Standard(true, ct);
+				data = standard.Content;
+			}
+			catch (Exception e)
+			{
+				Ixtarex.Log.Error("The CRM could not be loaded: " + e.Message);
+			}
+			NotifyCrmRefreshAttempted(data);
+			if (data != null)
+				SetCrmData(data);
+			var tcs = refreshTcs;
+			refreshTcs = null;
+			tcs.TrySetResult(data);
+			return data;
+		}
+
+		/// <summary>
+		/// Makes that CRM data the current one (CrmDataSet), then checks the pointcuts that waited.
+		/// </summary>
+		protected void SetCrmData(StandardCrm.Data data)
+		{
+			var old = crmConfig;
+			CrmConfig = data;
+			CrmJsonString = data.JsonConfigStr;
+			ExpiryDate = data.Expiry;
+			ConfigExpired = false;
+			ConfigTimestamp = DateTime.UtcNow;
+			crmDataSet?.Invoke(this, new CrmDataSetArgs(old, data));
+			TryTriggerPendingPointcuts();
 		}
 
 		/// <summary>
@@ -84,6 +148,12 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		protected void TryTriggerPendingPointcuts()
 		{
+			if (crmConfig == null)
+				return;
+			var delayed = delayedPointcuts.ToList();
+			delayedPointcuts.Clear();
+			foreach (var trigger in delayed)
+				CheckPointcut(trigger);
 		}
 
 		/// <summary>
@@ -91,20 +161,34 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		protected virtual void OnCrmExpired()
 		{
+			crmExpired?.Invoke(this, EventArgs.Empty);
+			if (!doNotLoadConfig)
+				LoadCrmConfig();
 		}
 
 		protected override void OnCreate()
 		{
+			Instance = this;
+			base.OnCreate();
 		}
 
 		void CRMComponent_OnCRMDataSet(object sender, CrmDataSetArgs e)
 		{
-
-			Iap.PurchaseFailed += Iap_PurchaseFailed;
+			var iap = Iap;
+			if (iap != null)
+			{
+				iap.PurchaseFailed -= Iap_PurchaseFailed;
+				iap.PurchaseFailed += Iap_PurchaseFailed;
+			}
 		}
 
 		protected override void OnDestroy()
 		{
+			CrmDataSet -= CRMComponent_OnCRMDataSet;
+			if (Instance == this)
+				Instance = null;
+			UnassignInstanceId(instanceId);
+			base.OnDestroy();
 		}
 
 		void World_EnterForeground()
@@ -125,6 +209,12 @@ namespace Ixtarex.Engine {
 		
 		public override void OnConstantUpdate()
 		{
+			base.OnConstantUpdate();
+			if (crmConfig != null && !ConfigExpired && ExpiryDate != default(DateTime) && DateTime.UtcNow > ExpiryDate)
+			{
+				ConfigExpired = true;
+				OnCrmExpired();
+			}
 		}
 	}
 }

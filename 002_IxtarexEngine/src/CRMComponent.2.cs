@@ -56,12 +56,12 @@ namespace Ixtarex.Engine {
         {
             add
             {
-                return;
+                crmExpired += value;
             }
 
             remove
             {
-                return;
+                crmExpired -= value;
             }
         }
 
@@ -74,12 +74,12 @@ namespace Ixtarex.Engine {
         {
             add
             {
-                return;
+                crmRefreshAttempted += value;
             }
 
             remove
             {
-                return;
+                crmRefreshAttempted -= value;
             }
         }
 
@@ -92,12 +92,12 @@ namespace Ixtarex.Engine {
         {
             add
             {
-                return;
+                crmDataSet += value;
             }
 
             remove
             {
-                return;
+                crmDataSet -= value;
             }
         }
 
@@ -112,12 +112,12 @@ namespace Ixtarex.Engine {
         {
             add
             {
-                return;
+                pointcutBeforeItIsChecked += value;
             }
 
             remove
             {
-                return;
+                pointcutBeforeItIsChecked -= value;
             }
         }
 
@@ -130,12 +130,12 @@ namespace Ixtarex.Engine {
         {
             add
             {
-                return;
+                pointcutActionTriggered += value;
             }
 
             remove
             {
-                return;
+                pointcutActionTriggered -= value;
             }
         }
 
@@ -149,7 +149,7 @@ namespace Ixtarex.Engine {
 		/// </summary> 
 		public int TimeoutMS
         {
-            // Write-only; the stored value is read only inside this class.
+            get { return timeoutMS; }
             set
             {
                 timeoutMS = value;
@@ -161,6 +161,7 @@ namespace Ixtarex.Engine {
         /// </summary> 
         public bool DoNotLoadConfig
         {
+            get { return doNotLoadConfig; }
             set
             {
                 doNotLoadConfig = value;
@@ -172,6 +173,7 @@ namespace Ixtarex.Engine {
         /// </summary> 
         public bool ShouldQueueActions
         {
+            get { return shouldQueueActions; }
             set
             {
                 shouldQueueActions = value;
@@ -269,12 +271,15 @@ namespace Ixtarex.Engine {
 		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true)]
 		private void RaiseCouldNotTriggerPointcut(PointCutData pointCut, bool result)
 		{
+			pointCutResult?.Invoke(this, new PointCutResultData(pointCut, result));
 		}
 
 		/// <summary>
 		/// A Dynamic component constructor
 		/// </summary> 
 		public CRMComponent() {
+			instanceId = ++nextInstanceId;
+			instancesIdMap[instanceId] = this;
 		}
 
 		void CRMComponent_Disposing()
@@ -288,12 +293,12 @@ namespace Ixtarex.Engine {
         {
             add
             {
-                return;
+                pointCutResult += value;
             }
 
             remove
             {
-                return;
+                pointCutResult -= value;
             }
         }
 
@@ -306,10 +311,12 @@ namespace Ixtarex.Engine {
 
         void TriggerPendingActions(PendingActions pendingActions)
         {
+            TriggerPendingActions(pendingActions.TriggeredActions, pendingActions.PointCutData);
         }
 
         void TriggerPendingActions(List<TriggeredAction> actions, PointCutData pointCut)
         {
+            RaisePointcutActionTriggered(new PointcutActionTriggeredArgs(actions, pointCut));
         }
 
         /// <summary>
@@ -318,15 +325,28 @@ namespace Ixtarex.Engine {
         /// </summary> 
         public void ClearPendingActions()
         {
+            pendingActions.Clear();
         }
 
+        /// <summary>
+        /// Triggers the actions queued while ShouldQueueActions was set.
+        /// </summary>
+        public void TriggerQueuedActions()
+        {
+            var queued = pendingActions.ToList();
+            pendingActions.Clear();
+            foreach (var pending in queued)
+                TriggerPendingActions(pending);
+        }
 
         void RaisePointcutActionTriggered(PointcutActionTriggeredArgs args)
         {
+            pointcutActionTriggered?.Invoke(this, args);
         }
 
         internal void RaisePointcutBeforeItIsChecked(PointCutTrigger args)
         {
+            pointcutBeforeItIsChecked?.Invoke(this, args);
         }
 
         /// <summary>
@@ -344,12 +364,31 @@ namespace Ixtarex.Engine {
         {
         }
 #endregion
+        /// <summary>
+        /// The CRM's actions on that pointcut (those the client may run) are triggered, or queued
+        /// while ShouldQueueActions is set; PointCutResult tells whether any was.
+        /// </summary>
         void CheckPointcut(PointCutTrigger pointcutTrigger)
         {
+            var pointCut = pointcutTrigger.PointCut;
+            var actions = (crmConfig?.PointCutActions ?? new List<PointCutAction>())
+                .Where(action => action.Event == pointCut.Location && !action.BanClient)
+                .Select(action => new TriggeredAction(action, 0))
+                .ToList();
+            bool result = actions.Count > 0 && AllowPointcuts;
+            if (result)
+            {
+                if (shouldQueueActions)
+                    pendingActions.Add(new PendingActions(actions, pointCut));
+                else
+                    TriggerPendingActions(actions, pointCut);
+            }
+            RaiseCouldNotTriggerPointcut(pointCut, result);
         }
 
         static void UnassignInstanceId(int instanceId)
         {
+            instancesIdMap.Remove(instanceId);
         }
 
 #region needed for CS_PointCut
@@ -366,6 +405,7 @@ namespace Ixtarex.Engine {
         /// </param>
         public void Pointcut(string pointcut, Dictionary<string, object> data, uint delay = defaultDelay)
         {
+            TriggerPointCut(new PointCutTrigger(pointcut, data, delay));
         }
 #endregion
 #region Updated pointcut functions
@@ -373,8 +413,19 @@ namespace Ixtarex.Engine {
         /// <summary>
         /// It's used to queue/trigger the pointcuts.
         /// </summary> 
+        /// <summary>
+        /// Checks a pointcut against the CRM's actions; one triggered before the CRM is loaded
+        /// waits for it.
+        /// </summary>
         public void TriggerPointCut(PointCutTrigger pointCutTrigger)
         {
+            RaisePointcutBeforeItIsChecked(pointCutTrigger);
+            if (crmConfig == null)
+            {
+                delayedPointcuts.Add(pointCutTrigger);
+                return;
+            }
+            CheckPointcut(pointCutTrigger);
 		}
 #endregion
 #region Pointcut Functions
@@ -383,6 +434,7 @@ namespace Ixtarex.Engine {
 		/// </summary>
 		private void Launch(bool firstLaunch, bool resumed = false)
         {
+            Pointcut(resumed ? "resume" : "launch", new Dictionary<string, object> { { "first_launch", firstLaunch } });
         }
 
         /// <summary>
@@ -391,6 +443,7 @@ namespace Ixtarex.Engine {
         /// <param name="level">Level number</param>
         public void LevelUp(int level)
         {
+            Pointcut("level_up", new Dictionary<string, object> { { "level", level } });
         }
 
         /// <summary>
@@ -399,6 +452,7 @@ namespace Ixtarex.Engine {
         /// <param name="item">Item used</param>
         public void ItemUsed(string item)
         {
+            ResourceInventoryPointCut(item, "item_used");
         }
 
         /// <summary>
@@ -407,6 +461,7 @@ namespace Ixtarex.Engine {
         /// <param name="item">Item acquired</param>
         public void ItemAcquired(string item)
         {
+            ResourceInventoryPointCut(item, "item_acquired");
         }
 
         /// <summary>
@@ -415,6 +470,7 @@ namespace Ixtarex.Engine {
         /// <param name="item">Item acquired</param>
         public void ItemNotEnough(string item)
         {
+            ResourceInventoryPointCut(item, "item_not_enough");
         }
 
         /// <summary>
@@ -423,6 +479,7 @@ namespace Ixtarex.Engine {
         /// <param name="item">The item</param>
         public void ItemEmpty(string item)
         {
+            ResourceInventoryPointCut(item, "item_empty");
         }
 
         /// <summary>
@@ -430,6 +487,7 @@ namespace Ixtarex.Engine {
         /// </summary> 
         void ResourceInventoryPointCut(string item, string pointCutName)
         {
+            Pointcut(pointCutName, new Dictionary<string, object> { { "item", item } });
         }
 
         /// <summary>
@@ -437,6 +495,7 @@ namespace Ixtarex.Engine {
         /// </summary>
         public void Pause()
         {
+            Pointcut("pause", new Dictionary<string, object>());
         }
 
         /// <summary>
@@ -445,6 +504,7 @@ namespace Ixtarex.Engine {
         /// <param name="item">The item</param>
         public void ItemUnlocked(string item)
         {
+            ResourceInventoryPointCut(item, "item_unlocked");
         }
 
         /// <summary>
@@ -454,6 +514,7 @@ namespace Ixtarex.Engine {
         /// <param name="missionid">The id of the finished mission</param>
         public void MissionFinish(bool success, string missionid)
         {
+            Pointcut(success ? "mission_success" : "mission_failed", new Dictionary<string, object> { { "mission", missionid } });
         }
 
         /// <summary>
@@ -462,6 +523,7 @@ namespace Ixtarex.Engine {
         /// <param name="missionid">The id of the mission</param>
         public void MissionStart(string missionid)
         {
+            Pointcut("mission_start", new Dictionary<string, object> { { "mission", missionid } });
         }
 
         /// <summary>
@@ -470,6 +532,7 @@ namespace Ixtarex.Engine {
         /// <param name="missionid">The id of the aborted mission</param>
         public void MissionAborted(string missionid)
         {
+            Pointcut("mission_aborted", new Dictionary<string, object> { { "mission", missionid } });
         }
 
         /// <summary>
@@ -478,6 +541,7 @@ namespace Ixtarex.Engine {
         /// <param name="missionid">The id of the mission</param>
         public void MissionUnlocked(string missionid)
         {
+            Pointcut("mission_unlocked", new Dictionary<string, object> { { "mission", missionid } });
         }
 
         /// <summary>
@@ -487,6 +551,7 @@ namespace Ixtarex.Engine {
         /// <param name="item">The item that the player tried to use</param>
         public void NotEnoughResource(string resource, string item)
         {
+            Pointcut("not_enough_resource", new Dictionary<string, object> { { "resource", resource }, { "item", item } });
         }
 
         /// <summary>
@@ -496,6 +561,7 @@ namespace Ixtarex.Engine {
         /// <param name="firstTime">Wether it is the first time the player achieves it or not</param>
         public void UnlockAchievement(string id, bool firstTime)
         {
+            Pointcut("achievement_unlocked", new Dictionary<string, object> { { "achievement", id }, { "first_time", firstTime } });
         }
 
         /// <summary>
@@ -504,6 +570,7 @@ namespace Ixtarex.Engine {
         /// <param name="resourceType">The resource</param>
         public void ResourceEmpty(string resourceType)
         {
+            Pointcut("resource_empty", new Dictionary<string, object> { { "resource", resourceType } });
         }
 
         /// <summary>
@@ -513,6 +580,7 @@ namespace Ixtarex.Engine {
         /// <param name="quantity">Quantity purchased</param>
 		public void IapPurchase(string item, int quantity)
 		{
+			Pointcut("iap_purchase", new Dictionary<string, object> { { "item", item }, { "quantity", quantity } });
 		}
 
 		/// <summary>
@@ -521,6 +589,7 @@ namespace Ixtarex.Engine {
 		/// <param name="popupId">The id of the popup</param>
 		public void PopupClosed(string popupId)
         {
+            Pointcut("popup_closed", new Dictionary<string, object> { { "popup", popupId } });
         }
 
         /// <summary>
@@ -530,6 +599,7 @@ namespace Ixtarex.Engine {
         /// <param name="quantity">Quantity purchased</param>
         public void OfflinePurchase(string item, int quantity)
         {
+            Pointcut("offline_purchase", new Dictionary<string, object> { { "item", item }, { "quantity", quantity } });
         }
 
         /// <summary>
@@ -538,6 +608,7 @@ namespace Ixtarex.Engine {
         /// <param name="section">The section</param>
         public void EnterSection(string section)
         {
+            Pointcut("enter_section", new Dictionary<string, object> { { "section", section } });
         }
 
         /// <summary>
@@ -546,6 +617,7 @@ namespace Ixtarex.Engine {
         /// <param name="section">The section</param>
         public void ExitSection(string section)
         {
+            Pointcut("exit_section", new Dictionary<string, object> { { "section", section } });
         }
 #endregion
         #region GeneratedGlue

@@ -12,6 +12,7 @@ namespace Ixtarex.Engine
 
         protected override void OnCreate()
         {
+            base.OnCreate();
         }
 
         /// <summary>
@@ -30,6 +31,7 @@ namespace Ixtarex.Engine
         private static new Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
         #endregion
     }

@@ -18,10 +18,9 @@ namespace Ixtarex.Engine
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		public int TemplateVersion
 		{
+			get { return _templateVersion; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			set { _templateVersion = value; }
 		}
 
 		private string _semName;
@@ -33,11 +32,9 @@ namespace Ixtarex.Engine
 		[Ixtarex.Templates.TemplateIgnore(false)]
 		public string SemName
 		{
+			get { return _semName; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-				
-			}
+			set { _semName = value; }
 		}
 
 		private int _revision;
@@ -45,11 +42,9 @@ namespace Ixtarex.Engine
 		[Ixtarex.Templates.TemplateIgnore(false)]
 		public int Revision
 		{
+			get { return _revision; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-				
-			}
+			set { _revision = value; }
 		}
 
 		private bool _canParticipate;
@@ -57,31 +52,32 @@ namespace Ixtarex.Engine
 		[Ixtarex.Templates.TemplateIgnore(false)]
 		public bool CanParticipate
 		{
+			get { return _canParticipate; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-
-			}
+			set { _canParticipate = value; }
 		}
 		
 
 		private int _priority;
 		public int Priority
 		{
+			get { return _priority; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _priority = value; }
 		}
 		private DateTime _startDate;
 		public DateTime StartDate
 		{
+			get { return _startDate; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _startDate = value; }
 		}
 		private DateTime _endDate;
 		public DateTime EndDate
 		{
+			get { return _endDate; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _endDate = value; }
 		}
 		private string _id;
 		/// <summary>
@@ -90,15 +86,17 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public string Id
 		{
+			get { return _id; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { _id = value; }
 		}
 
 		private string _lang;
 		public string Lang
 		{
+			get { return _lang; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _lang = value; }
 		}
 		
 		private string _title;
@@ -107,37 +105,50 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public string Title
 		{
+			get { return _title; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _title = value; }
 		}
 		private string _description;
 		public string Description
 		{
+			get { return _description; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _description = value; }
 		}
 		public bool HasLeaderboard
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return !string.IsNullOrEmpty(_leaderboardId); }
+		}
+
+		/// <summary>
+		/// Whether the event's time window holds that moment.
+		/// </summary>
+		public bool IsRunning(DateTime now)
+		{
+			return _startDate <= now && now < _endDate;
 		}
 		private string _leaderboardId;
 		public string LeaderboardId
 		{
+			get { return _leaderboardId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _leaderboardId = value; }
 		}
 		private TournamentMethod _leaderboardType;
 		public TournamentMethod LeaderboardType
 		{
+			get { return _leaderboardType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _leaderboardType = value; }
 		}
 		private List<TournamentRewards> _leaderboardRewards;
 		public List<TournamentRewards> LeaderboardRewards
 		{
+			get { return _leaderboardRewards; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { _leaderboardRewards = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
