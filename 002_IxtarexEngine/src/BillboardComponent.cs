@@ -99,21 +99,25 @@ namespace Ixtarex.Engine
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected override void ConstructNative()
         {
+            InitSelf(BillboardComponent_Construct());
         }
 
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetBillboardType(int type)
         {
+            BillboardComponent_SetBillboardType(((INativeReference)this).Self, type);
         }
 
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public void SetBillboardOrientation(int orientation)
         {
+            BillboardComponent_SetBillboardOrientation(((INativeReference)this).Self, orientation);
         }
 
         [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         protected void Update_private()
         {
+            BillboardComponent_Update_private(((INativeReference)this).Self);
         }
 
         /// <summary>
@@ -131,13 +135,13 @@ namespace Ixtarex.Engine
         public Vector3 Front
         {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { unsafe { BillboardComponent_SetFront(((INativeReference)this).Self, (global::System.IntPtr)(&value)); } }
         }
 
         public Vector3 Up
         {
             [global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            set { }
+            set { unsafe { BillboardComponent_SetUp(((INativeReference)this).Self, (global::System.IntPtr)(&value)); } }
         }
 
         /// <summary>
@@ -148,5 +152,12 @@ namespace Ixtarex.Engine
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
         }
+    }
+
+    /// <summary>
+    /// How a billboard turns to the camera, by the renderer's numbering (it crosses as an int).
+    /// </summary>
+    public enum BillboardOrientation
+    {
     }
 }

@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Logging;
 using System.Runtime.CompilerServices;
 using Ixtarex.Collections;
 using Ixtarex.Sequences;
-using Ixtarex.Serialization;
-using Ixtarex.Units.TimeUnits;
-using Ixtarex.Units.DistanceUnits;
-using Ixtarex.Reflection;
-using Ixtarex.Diagnostics;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
 
@@ -24,7 +18,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void BindToNode(IntPtr sceneNode)
 		{
-
+			// The cube's own geometry is made on a new scene node of the game object.
+			BindToNewSceneNodeCube_private(sceneNode);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -102,7 +102,7 @@ namespace Ixtarex.Engine
         public static void DrawPoint(Vector3 point, Color color) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void DrawLine(Line3 line, Color color) { }
+        public static void DrawLine(Segment3 line, Color color) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }

@@ -13,6 +13,7 @@ namespace Ixtarex.Engine
   public class EmptyMeshComponent : MeshComponent, IFastAccess
   {
     static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+    const int _SerializableLevel=3;
     void IFastAccess.SetFastValue(int token,int level,object value)
     {
       // This component has no properties of its own. Higher levels are only recorded, and the rest
@@ -22,7 +23,7 @@ namespace Ixtarex.Engine
         __FastAccessMap[new FastTokenKey(token,level)]=0;return;
       }
 
-        Ixtarex.Engine.MeshComponent.SetFastValue(token,level,value);return;
+        base.SetFastValue(token,level,value);return;
 
     }
   };

@@ -9,9 +9,9 @@ namespace Ixtarex.Engine
         static Random random = new Random();
 
         /// <summary>
-        /// Replaces mesh.Mesh with a new line mesh. The shaft runs start→middle→end, with four
-        /// lines from end to the cone base points and a ring joining those points. A null material
-        /// becomes the colored alpha-test shader.
+        /// Replaces the mesh's geometry with a new line mesh. The shaft runs start→middle→end, with
+        /// four lines from end to the cone base points and a ring joining those points. The cone
+        /// base lies coneLength before end, its points coneRadius away from the shaft.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CreateArrow(this MeshComponent mesh, Vector3 start, Vector3 end, Color32 color, Material material = null, float coneLength = 0.15f, float coneRadius = 0.05f)
@@ -33,29 +33,28 @@ namespace Ixtarex.Engine
 
                     {
                         Vector3 direction;
-                        Subtraction(ref end, ref start, out direction);
-                        float magnitude = Magnitude(ref direction);
+                        direction = end - start;
+                        float magnitude = direction.Length;
                         Vector3 middle;
                         // middle lies one unit along the shaft from start. For example, start
                         // (0,0,0) and end (0,0,4) give middle (0,0,1).
-                        Addition(ref start, FastDivideByFloat(ref direction, magnitude), out middle);
-                        var baseEnd = FastDivideByFloat(SubtractionMultiplication(ref end, ref direction, coneLength), magnitude);
-                        var perp = Cross(ref direction, Normalize(RandomVector()));
-                        Vector3.Perpendicular(ref direction, out perp);
+                        middle = start + direction / magnitude;
+                        var baseEnd = end - direction * (coneLength / magnitude);
+                        var perp = Vector3.Cross(direction, Vector3.Normalize(RandomVector()));
 
                         // The four base points come from turning the perpendicular about direction
-                        // with successive cross products. Each is scaled by coneRadius around
-                        // baseEnd.
-                        Vector3 normalized = Normalize(ref perp);
-                        var v1 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
+                        // with successive cross products, each normalized. Each is scaled by
+                        // coneRadius around baseEnd.
+                        Vector3 normalized = Vector3.Normalize(perp);
+                        var v1 = normalized * coneRadius + baseEnd;
 
-                        normalized = Cross(ref direction, normalized);
-                        var v2 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
+                        normalized = Vector3.Normalize(Vector3.Cross(direction, normalized));
+                        var v2 = normalized * coneRadius + baseEnd;
 
-                        normalized = Inversed(Cross(ref direction, normalized));
-                        var v3 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
-                        normalized = Cross(direction, normalized);
-                        var v4 = FastMultiplyByFloat(ref normalized, coneRadius) + baseEnd;
+                        normalized = -Vector3.Normalize(Vector3.Cross(direction, normalized));
+                        var v3 = normalized * coneRadius + baseEnd;
+                        normalized = Vector3.Normalize(Vector3.Cross(direction, normalized));
+                        var v4 = normalized * coneRadius + baseEnd;
 
                         voq[0] = (start);
                         voq[1] = (middle);
@@ -92,12 +91,14 @@ namespace Ixtarex.Engine
                     6,
                 };
 
+                    IMeshPart<Vector3> part;
                     {
-                        if (material == null) {
-                            material = new Material(en.Shader.Colored_AlphaTest);
+                        if (material != null) {
+                            material.PolygonMode = PolygonMode.Line;
                         }
 
-                        mesh.Mesh = new Mesh(Mesh.Version.V1_1, Mesh.Usage.Unspecified);
+                        mesh.RemoveMesh();
+                        part = mesh.CreateMeshPart<Vector3>(PrimitiveType.Lines, voq.Count, ror.Count, material);
                     }
 
                     // One color per vertex, so the color array matches the vertex array in length.
@@ -109,11 +110,20 @@ namespace Ixtarex.Engine
                         }
                     }
 
-                    mesh.Mesh.SetMesh(System.Linq.Enumerable.ToArray(voq), System.Linq.Enumerable.ToArray(ros), System.Linq.Enumerable.ToArray(ror), PolygonMode.Line);
-                    mesh.Material = material;
+                    part.SetVertices(System.Linq.Enumerable.ToArray(voq));
+                    part.SetIndices(System.Linq.Enumerable.ToArray(ror));
+                    mesh.SetAllVertexColors(System.Linq.Enumerable.ToArray(ros));
                 }
             }
         }
 
+        /// <summary>
+        /// A vector of random components between -1 and 1.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static Vector3 RandomVector()
+        {
+            return new Vector3((float)random.NextDouble() * 2f - 1f, (float)random.NextDouble() * 2f - 1f, (float)random.NextDouble() * 2f - 1f);
+        }
     }
 }

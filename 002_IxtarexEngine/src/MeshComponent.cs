@@ -33,6 +33,7 @@ namespace Ixtarex.Engine
         private List<MeshPart> parts;
         private bool firstPart;
         private bool canPart;
+        private Color[] vertexColors;
 
         #endregion
 
@@ -117,10 +118,12 @@ namespace Ixtarex.Engine
                     meshComponent.SetPrimitiveCount_private(partIndex, (indices.Length / (int)primitiveType));
                 }
                 {
-                    GCHandle handle = GCHandle.Alloc(indices, GCHandleType.Pinned);
+                    // Note: the C++ buffers are set as E_INDEX_TYPE.EIT_16BIT, so the indices go as
+                    // 16-bit values.
+                    ushort[] shortIndices = Array.ConvertAll(indices, index => (ushort)index);
+                    GCHandle handle = GCHandle.Alloc(shortIndices, GCHandleType.Pinned);
 
-                    // Note: the C++ buffers are set as E_INDEX_TYPE.EIT_16BIT
-                    meshComponent.SetIndexData_private(partIndex, handle.AddrOfPinnedObject(), indices.Length * 2);
+                    meshComponent.SetIndexData_private(partIndex, handle.AddrOfPinnedObject(), shortIndices.Length * 2);
 
                     handle.Free();
                 }
@@ -369,6 +372,96 @@ namespace Ixtarex.Engine
         public override void OnActivate()
         {
             SetTransformSceneNodePulseDirty(true);
+        }
+
+        /// <summary>
+        /// Adds a part of vertices of type T to the mesh, with room for the given vertices and
+        /// indices. The first part makes the mesh a custom one, which has no geometry of its own.
+        /// </summary>
+        public IMeshPart<T> CreateMeshPart<T>(PrimitiveType primitive, int vertexCount, int indexCount = 0, Material material = null, bool dynamicVertex = false, bool dynamicIndex = false) where T : struct
+        {
+            if (!firstPart)
+            {
+                canPart = MeshComponent_InitCustomMesh_private(((INativeReference)this).Self) != 0;
+                firstPart = true;
+                parts = new List<MeshPart>();
+            }
+            if (!canPart)
+            {
+                throw new InvalidOperationException("The mesh holds geometry of its own and takes no parts.");
+            }
+
+            int partIndex = MeshComponent_CreateMeshPart_private(((INativeReference)this).Self, primitive, vertexCount, indexCount, GetVertexDescriptor(typeof(T)),
+                material != null ? material.Handle : IntPtr.Zero, dynamicVertex, dynamicIndex);
+            var part = new MeshPart<T>(typeof(T), this, partIndex, primitive);
+            parts.Add(part);
+            if (material != null)
+            {
+                ClearMaterialCache();
+            }
+            return part;
+        }
+
+        /// <summary>
+        /// The attributes that vertices of the type hold: a Vector3 is a position; in a struct a
+        /// Vector3 field is the position (the one named Normal the normal), a Color32 the colour and
+        /// a Vector2 the texture coordinates.
+        /// </summary>
+        private static GlitchVertexDescriptor GetVertexDescriptor(Type vertexType)
+        {
+            if (vertexType == typeof(Vector3))
+            {
+                return GlitchVertexDescriptor.Position;
+            }
+
+            GlitchVertexDescriptor descriptor = 0;
+            foreach (var field in vertexType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                if (field.FieldType == typeof(Vector3))
+                    descriptor |= field.Name == "Normal" ? GlitchVertexDescriptor.Normal : GlitchVertexDescriptor.Position;
+                else if (field.FieldType == typeof(Color32))
+                    descriptor |= GlitchVertexDescriptor.Color0;
+                else if (field.FieldType == typeof(Vector2))
+                    descriptor |= GlitchVertexDescriptor.TexCoord0;
+            }
+            return descriptor;
+        }
+
+        /// <summary>
+        /// The number of vertex positions of the whole mesh, as the engine counts them.
+        /// </summary>
+        public int VertexCount
+        {
+            get { return MeshComponent_GetVertexPositionsCount_private(((INativeReference)this).Self); }
+        }
+
+        /// <summary>
+        /// The colours of the mesh's vertices, one a vertex; null until colours are given. They
+        /// reach the engine when the mesh is marked with GPUResourceDirty.
+        /// </summary>
+        public Color[] VertexColors
+        {
+            get { return vertexColors; }
+            set { vertexColors = value; }
+        }
+
+        /// <summary>
+        /// Set to true once VertexColors were changed: the colours are handed to the engine.
+        /// </summary>
+        public bool GPUResourceDirty
+        {
+            set
+            {
+                if (value && vertexColors != null)
+                {
+                    var colors = new Color32[vertexColors.Length];
+                    for (int i = 0; i < colors.Length; i++)
+                    {
+                        colors[i] = new Color32(vertexColors[i].R, vertexColors[i].G, vertexColors[i].B, vertexColors[i].A);
+                    }
+                    SetAllVertexColors(colors);
+                }
+            }
         }
 
         public override void OnBeforeRender(RenderInfo renderInfo)
@@ -693,6 +786,10 @@ namespace Ixtarex.Engine
         public void RemoveMesh()
         {
           MeshComponent_RemoveMesh(((INativeReference)this).Self);
+          // The parts went with the mesh; the next part makes a new custom mesh.
+          firstPart = false;
+          parts = null;
+          ClearMaterialCache(false);
         }
 
         protected void Clear_private()

@@ -7,7 +7,10 @@ namespace Ixtarex.Engine
     /// </summary>
     public enum PrimitiveType
     {
-        Undefined = 0
+        Undefined = 0,
+        Points = 1,
+        Lines = 2,
+        Triangles = 3
     }
 
     /// <summary>
@@ -19,9 +22,14 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
-    /// The set of vertex attributes that a mesh part's vertices hold.
+    /// The set of vertex attributes that a mesh part's vertices hold, one bit an attribute.
     /// </summary>
+    [System.Flags]
     public enum GlitchVertexDescriptor
     {
+        Position = 1,
+        Normal = 2,
+        Color0 = 4,
+        TexCoord0 = 8
     }
 }

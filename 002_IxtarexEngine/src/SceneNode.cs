@@ -7,7 +7,7 @@ using Ixtarex.Util;
 
 namespace Ixtarex.Engine
 {
-    public partial class SceneNode : IUIComponentEvents
+    public partial class SceneNode
     {
         #region Empty components
 

@@ -54,6 +54,8 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             base.OnCreate();
+            // The component's node is made for it on its game object.
+            BindToNode(((INativeReference)GameObject).Self);
         }
 
         public override void OnActivate()

@@ -179,13 +179,13 @@ namespace Ixtarex.Engine
         protected virtual void ConstructNative(IntPtr sceneNode) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RemoveLayer(int layer) { }
+        public void RemoveLayer(int layer) { SceneNodeUserData_RemoveLayer(self, layer); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ClearLayers() { }
+        public void ClearLayers() { SceneNodeUserData_ClearLayers(self); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void CopyLayers(IntPtr handle) { }
+        public void CopyLayers(IntPtr handle) { SceneNodeUserData_CopyLayers(self, handle); }
 
         /// <summary>
         /// Write-only, so the current value can't be read through this property.
@@ -193,7 +193,7 @@ namespace Ixtarex.Engine
         public SceneNodeUsageType UsageType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { SceneNodeUserData_SetUsageType(self, value); }
         }
 
         /// <summary>
@@ -202,7 +202,7 @@ namespace Ixtarex.Engine
         public SceneNodeCullMode CullMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { SceneNodeUserData_SetCullMode(self, value); }
         }
         #endregion
 

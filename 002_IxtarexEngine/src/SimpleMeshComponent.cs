@@ -18,7 +18,7 @@ namespace Ixtarex.Engine
 
         #region API
 
-        public SimpleMeshComponent() : base(SimpleMeshCreate())
+        public SimpleMeshComponent()
         {
         }
 
@@ -33,7 +33,7 @@ namespace Ixtarex.Engine
             this.VertexCount = vertexCount;
             this.IndexCount = indexCount;
             this.Material = material;
-            meshPart = SimpleMeshComponentT_CreateMeshPart_private(typeof(T));
+            meshPart = CreateMeshPart<T>(Primitive, VertexCount, IndexCount, Material);
         }
 
         #endregion API

@@ -38,6 +38,17 @@ namespace Ixtarex.Engine
         private float flareFactor;
         private bool depthTestEnabled;
         private SpriteTechnique technique;
+        private bool screenSpace;
+
+		/// <summary>
+		/// Whether the sprite is drawn in screen space rather than in the world.
+		/// </summary>
+		[Category("Orientation")]
+		public bool ScreenSpace
+        {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+            set { screenSpace = value; }
+        }
 
 		/// <summary>
 		/// The filter offers only .tga and .png files; any other format has to be added to this
@@ -217,5 +228,12 @@ namespace Ixtarex.Engine
         {
         }
         #endregion
+    }
+
+    /// <summary>
+    /// The technique a sprite's material draws with, by the renderer's numbering.
+    /// </summary>
+    public enum SpriteTechnique
+    {
     }
 }
