@@ -14,6 +14,13 @@ namespace Ixtarex.Engine
 	public partial class BrowserComponent : Component, IDisposable, INativeReference
 	{
 		static BrowserComponent dup;
+
+		/// <summary>
+		/// The components by the instance id native code hands back to the callbacks.
+		/// </summary>
+		static readonly System.Collections.Generic.Dictionary<int, BrowserComponent> instances = new System.Collections.Generic.Dictionary<int, BrowserComponent>();
+		static int nextInstanceId;
+		int instanceId;
 		
 		public string MarketingUrl { get; private set; }
 
@@ -208,6 +215,27 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
 		{
+			initInGameBrowser();
+		}
+
+		/// <summary>
+		/// Makes the device's browser, which calls back with this component's instance id, and
+		/// initialises it with the game's definition and language.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void initInGameBrowser()
+		{
+			if(inGameBrowserInitialized)
+				return;
+			instanceId = ++nextInstanceId;
+			instances[instanceId] = this;
+			ConstructNative(instanceId, OnRefreshNewsDelegate, OnFacebookShareLinkDelegate, OnModalWebViewDelegate, OnRewardDelegate, OnIgbStartDelegate, OnIgbExitDelegate, OnFreemiumIgpStateChangedDelegate);
+			var defs = GameApplication.Instance.Defs;
+			var language = World.Localization?.Language;
+			InitInGameBrowser_private(defs?.GameCode ?? "", GameApplication.IgpVersion ?? "", language?.LanguageCode ?? "", language?.LanguageIndex ?? 0, defs?.ClientID ?? "", MarketingUrl ?? "", "", 0, "", "", defs?.BundleId ?? "", "", "");
+			inGameBrowserInitialized = true;
+			if(World.Localization != null)
+				World.Localization.LanguageChanged += Localization_LanguageChanged;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -218,6 +246,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
+			instances.Remove(instanceId);
+			if(inGameBrowserInitialized && World?.Localization != null)
+				World.Localization.LanguageChanged -= Localization_LanguageChanged;
 			// After this the native callbacks stop raising events, but calls through self
 			// are not guarded by the disposed flag.
 			Dispose2(true);
@@ -257,6 +288,7 @@ namespace Ixtarex.Engine
 		public void OpenUrl(string url, bool ingame = true)
 		{
 			OpenURL_private(url, ingame);
+			_URLOpened?.Invoke(this, url);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -320,9 +352,11 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnRefreshNews(int instance, int unreadNews)
 		{
-			// Native code passes back the instance id given at construction, which must be a
-			// GCHandle to this component; the cast fails if the handle targets another type.
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			// Native code passes back the instance id given at construction; a component
+			// destroyed since has none.
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			// Events are dropped once disposed, because native code can still call back after
 			// OnDestroy.
 			if(!impl.disposed)
@@ -335,7 +369,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnFacebookShareLink(int instance, string p1)
 		{
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			if(!impl.disposed)
 				impl._FacebookShareLink?.Invoke(p1);
 		}
@@ -346,7 +382,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnModalWebView(int instance, string p1, string p2)
 		{
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			if(!impl.disposed)
 				impl._ModalWebView?.Invoke(p1, p2);
 		}
@@ -357,7 +395,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnReward(int instance, string rewardType, bool delivered)
 		{
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			if(!impl.disposed)
 				impl._RewardReceived?.Invoke(rewardType, delivered);
 		}
@@ -372,7 +412,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnIgbStart(int instance)
 		{
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			if(!impl.disposed)
 				impl._IgbStarted?.Invoke();
 		}
@@ -383,7 +425,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnIgbExit(int instance)
 		{
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			if(!impl.disposed)
 				impl._IgbExited?.Invoke();
 		}
@@ -394,7 +438,9 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static void OnFreemiumIgpStateChanged(int instance, bool onScreen)
 		{
-			var impl=(BrowserComponent)GCHandle.FromIntPtr((IntPtr)instance).Target;
+			BrowserComponent impl;
+			if(!instances.TryGetValue(instance, out impl))
+				return;
 			if(!impl.disposed)
 				impl._FreemiumIgpStateChanged?.Invoke(onScreen);
 		}

@@ -274,3 +274,113 @@ void engine_input_frame(long frame)
         replay_frame = -1;
     }
 }
+
+/* ---- BrowserComponent: the device's in-game browser. It loads nothing: a page it is asked to show
+ * opens the browser (IgbStart), quitting closes it (IgbExit); there are no news, no share link and
+ * no review prompt; a modal web view reports its closing with no result. */
+typedef void (*NewsFunction)(int32_t instance, int32_t unread);
+typedef void (*LinkFunction)(int32_t instance, const char *link);
+typedef void (*ModalFunction)(int32_t instance, const char *p1, const char *p2);
+typedef void (*RewardFunction)(int32_t instance, const char *type, uint8_t delivered);
+typedef void (*InstanceFunction)(int32_t instance);
+typedef void (*IgpStateFunction)(int32_t instance, uint8_t onScreen);
+
+typedef struct {
+    int32_t instance;
+    NewsFunction news;
+    LinkFunction link;
+    ModalFunction modal;
+    RewardFunction reward;
+    InstanceFunction igb_start, igb_exit;
+    IgpStateFunction igp_state;
+    uint8_t initialized, displayed, modal_shown, help_chat;
+    int32_t user_age;
+    char language[32], base_url[256], gender[16];
+} Browser;
+
+void *BrowserComponent_Construct(int32_t instance, NewsFunction news, LinkFunction link, ModalFunction modal, RewardFunction reward,
+                                 InstanceFunction igb_start, InstanceFunction igb_exit, IgpStateFunction igp_state)
+{
+    Browser *browser = calloc(1, sizeof(Browser));
+    *browser = (Browser){ instance, news, link, modal, reward, igb_start, igb_exit, igp_state };
+    return browser;
+}
+void BrowserComponent_Destruct(void *self) { free(self); }
+
+void BrowserComponent_InitInGameBrowser_private(Browser *self, const char *gameCode, const char *gameVersion, const char *language, int32_t languageIndex,
+                                                const char *clientId, const char *baseUrl, const char *anonymous, int32_t userAge, const char *apiKey,
+                                                const char *domainName, const char *appId, const char *hdidfv, const char *xboxId)
+{
+    (void)gameCode; (void)gameVersion; (void)languageIndex; (void)clientId; (void)anonymous; (void)apiKey; (void)domainName; (void)appId; (void)hdidfv; (void)xboxId;
+    self->initialized = 1;
+    self->user_age = userAge;
+    snprintf(self->language, sizeof self->language, "%s", language);
+    snprintf(self->base_url, sizeof self->base_url, "%s", baseUrl);
+}
+
+static void browser_open(Browser *self)
+{
+    if (!self || self->displayed)
+        return;
+    self->displayed = 1;
+    if (self->igb_start)
+        self->igb_start(self->instance);
+}
+
+void BrowserComponent_QuitIGB(Browser *self)
+{
+    if (!self || !self->displayed)
+        return;
+    self->displayed = 0;
+    if (self->igb_exit)
+        self->igb_exit(self->instance);
+}
+
+void BrowserComponent_OpenURL_private(Browser *self, const char *url, uint8_t ingame) { (void)url; if (ingame) browser_open(self); }
+void BrowserComponent_ShowCustomerCare(Browser *self) { browser_open(self); }
+void BrowserComponent_ShowCustomerCareWithBanType(Browser *self, int32_t type) { (void)type; browser_open(self); }
+void BrowserComponent_ShowNews(Browser *self) { browser_open(self); }
+void BrowserComponent_ShowForum(Browser *self) { browser_open(self); }
+void BrowserComponent_ShowTermsOfUse_private(Browser *self) { browser_open(self); }
+void BrowserComponent_ShowPrivacyPolicy_private(Browser *self) { browser_open(self); }
+void BrowserComponent_ShowEULA_private(Browser *self) { browser_open(self); }
+void BrowserComponent_ShowMoreGames_private(Browser *self, const char *version, int32_t languageIndex) { (void)version; (void)languageIndex; browser_open(self); }
+void BrowserComponent_ShowFacebookShare(Browser *self, uint8_t external) { if (!external) browser_open(self); }
+void BrowserComponent_ShowFacebookPage(Browser *self, uint8_t external) { if (!external) browser_open(self); }
+void BrowserComponent_ShowGameUpdate(Browser *self, uint8_t external) { if (!external) browser_open(self); }
+void BrowserComponent_ShowGameReview(Browser *self, uint8_t external) { if (!external) browser_open(self); }
+uint8_t BrowserComponent_CanShowNativeReviewPrompt(Browser *self) { (void)self; return 0; }
+void BrowserComponent_ShowNativeReviewPrompt(Browser *self) { (void)self; }
+
+void BrowserComponent_RefreshNews(Browser *self)
+{
+    if (self && self->news)
+        self->news(self->instance, 0);
+}
+int32_t BrowserComponent_GetNumberOfUnreadNews(Browser *self) { (void)self; return 0; }
+
+void BrowserComponent_GetFacebookShareLink(Browser *self, uint8_t external)
+{
+    (void)external;
+    if (self && self->link)
+        self->link(self->instance, "");
+}
+
+void BrowserComponent_ShowModalWebView(Browser *self, const char *json, void *view) { (void)json; (void)view; if (self) self->modal_shown = 1; }
+void BrowserComponent_CancelModalWebView(Browser *self)
+{
+    if (!self || !self->modal_shown)
+        return;
+    self->modal_shown = 0;
+    if (self->modal)
+        self->modal(self->instance, "", "");
+}
+
+void BrowserComponent_SetGameLanguage_private(Browser *self, const char *language, int32_t index) { (void)index; snprintf(self->language, sizeof self->language, "%s", language); }
+void BrowserComponent_SetBaseURL_private(Browser *self, const char *url) { snprintf(self->base_url, sizeof self->base_url, "%s", url); }
+void BrowserComponent_SetUserAge_private(Browser *self, int32_t age) { self->user_age = age; }
+void BrowserComponent_SetUserGender_private(Browser *self, const char *gender) { snprintf(self->gender, sizeof self->gender, "%s", gender); }
+void BrowserComponent_SetCredential_private(Browser *self, const char *type, const char *id) { (void)self; (void)type; (void)id; }
+void BrowserComponent_SetHelpShiftButtonState_private(Browser *self, uint8_t active) { self->help_chat = active; }
+uint8_t BrowserComponent_GetIsInGameBrowserInitialized(Browser *self) { return self && self->initialized; }
+uint8_t BrowserComponent_GetIsInGameBrowserDisplayed(Browser *self) { return self && self->displayed; }
