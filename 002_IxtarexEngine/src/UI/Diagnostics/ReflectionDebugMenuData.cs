@@ -11,8 +11,8 @@ namespace Ixtarex.Engine.UI.Diagnostics
 {
     /// <summary>
     /// The debug menu's items, made from the static members marked [Debug] in the loaded
-    /// assemblies: a method is an action, a bool property a switch, an enum property a toggle (a
-    /// few values) or a choice, a number with [DebugRange] a slider.
+    /// assemblies: a method is an action, a bool property a switch, an enum property a toggle, a
+    /// number with [DebugRange] a slider.
     /// </summary>
     public class ReflectionDebugMenuData : DebugMenuData
     {
@@ -27,11 +27,6 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// File name used by Save and Load.
         /// </summary>
         private const string filename = "debugValues.json";
-
-        /// <summary>
-        /// An enum of more values than this is chosen from a list rather than toggled.
-        /// </summary>
-        private const int maxToggleValues = 3;
 
         /// <summary>
         /// The property of each item that has one, by the item's UID: Save writes their values.
@@ -102,7 +97,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
             }
             else if (type.IsEnum)
             {
-                item = Enum.GetValues(type).Length > maxToggleValues ? new ChoiceMenuItem(property, category) : (MenuItem)new ToggleMenuItem(property, category);
+                item = new ToggleMenuItem(property, category);
             }
             else if (property.GetCustomAttribute<DebugRangeAttribute>() != null)
             {
