@@ -2,6 +2,7 @@ namespace Ixtarex.Engine
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using Ixtarex.Aspects;
@@ -29,6 +30,9 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                links = value;
+                foreach (var link in links)
+                    link.Owner = this;
             }
         }
         #endregion
@@ -38,6 +42,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                threadedNetwork = value;
             }
         }
 
@@ -66,16 +71,26 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void CreateEnetSocket()
         {
+            if (enetSocket == null)
+                EnetSocket = new EnetSocket(threadedNetwork);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void StartEnetSocket()
         {
+            CreateEnetSocket();
+            if (!enetSocket.IsClient)
+                enetSocket.StartClient();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void DestroyEnetSocket()
         {
+            if (enetSocket == null)
+                return;
+            enetSocket.Close();
+            enetSocket.Dispose();
+            EnetSocket = null;
         }
 
         /// <summary>
@@ -106,7 +121,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return CurrentClientLink != null ? CurrentClientLink.RTT : -1;
             }
         }
 
@@ -115,7 +130,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return CurrentClientLink != null ? CurrentClientLink.ActionPhaseRTT : 0;
             }
         }
 
@@ -130,7 +145,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return links == null ? 0 : links.Count(link => link.Connection != null && link.Connection.IsConnected);
             }
         }
 
@@ -139,7 +154,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(bool);
+                return ActiveConnectionCount > 0;
             }
         }
 
@@ -170,6 +185,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                autoConnect = value;
             }
         }
 
@@ -197,10 +213,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                dataReceived += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                dataReceived -= value;
             }
         }
 
@@ -209,10 +227,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                linkReady += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                linkReady -= value;
             }
         }
 
@@ -221,10 +241,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                connected += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                connected -= value;
             }
         }
 
@@ -233,10 +255,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                disconnected += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                disconnected -= value;
             }
         }
 
@@ -245,10 +269,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                connectionFailed += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                connectionFailed -= value;
             }
         }
 
@@ -257,10 +283,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                onlineFailed += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                onlineFailed -= value;
             }
         }
 
@@ -269,10 +297,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                hardReloadTrigged += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                hardReloadTrigged -= value;
             }
         }
 
@@ -289,10 +319,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                beginConnectToServer += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                beginConnectToServer -= value;
             }
         }
 
@@ -302,7 +334,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(bool);
+                return CurrentClientLink != null && CurrentClientLink.Settings != null && CurrentClientLink.Offline;
             }
         }
 
@@ -311,7 +343,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(ClientComponent.AnubisCommand);
+                return GameApplication.Instance?.Args?.AnubisCommand ?? AnubisCommand.None;
             }
         }
 
@@ -320,7 +352,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(ClientComponent.ServerLocation);
+                return CurrentClientLink?.Settings != null ? CurrentClientLink.Settings.ServerLocation : ServerLocation.Auto;
             }
         }
 
@@ -337,6 +369,15 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            // A client without links gets one; each link connects with the settings the program
+            // was started with, and the component connects on its own when AutoConnect is set and
+            // the settings name a server.
+            if (links == null || links.Count == 0)
+                Links = new List<ClientLink> { new ClientLink(this, "Default") };
+            InitLinkSettings();
+            CurrentClientLink = links[0];
+            if (autoConnect && CurrentClientLink.Settings.Host != null)
+                ConnectLink(CurrentClientLink);
         }
 
         /// <summary>
@@ -361,6 +402,8 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void InitLinkSettings()
         {
+            foreach (var link in links)
+                link.Settings = GetClientSettings();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -371,16 +414,25 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            DisconnectFromServers();
+            DestroyEnetSocket();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            UpdateNetwork();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void UpdateNetwork()
         {
+            if (links != null)
+            {
+                foreach (var link in links.ToArray())
+                    link.Connection?.Update();
+            }
+            enetSocket?.Update();
         }
 
         /// <summary>
@@ -390,21 +442,59 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void DisconnectFromServers()
         {
+            if (links == null)
+                return;
+            foreach (var link in links.ToArray())
+            {
+                if (link.Connection != null && link.Connection.State != Connection.ConnectionState.Closed)
+                    Disconnect(link);
+            }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void ConnectLink(ClientLink link)
         {
+            link.Owner = this;
+            link.Connected -= Link_Connected;
+            link.Connected += Link_Connected;
+            link.Disconnected -= Link_Disconnected;
+            link.Disconnected += Link_Disconnected;
+            link.DataReceived -= Link_DataReceived;
+            link.DataReceived += Link_DataReceived;
+            link.ConnectionFailed -= Link_ConnectionFailed;
+            link.ConnectionFailed += Link_ConnectionFailed;
+            OnBeginConnectToServer(link);
+            link.Connect();
+        }
+
+        /// <summary>
+        /// A link's events come from its connection's thread; they reach the component in its
+        /// world's update.
+        /// </summary>
+        private void InWorld(Action action)
+        {
+            if (World != null)
+                World.Context.Post(state => action(), null);
+            else
+                action();
+        }
+
+        private void Link_Connected(object link, EventArgs e)
+        {
+            InWorld(() => OnLinkConnected((ClientLink)link));
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnDisconnected()
         {
+            disconnected?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnConnectionError(ClientLink link, Exception e)
         {
+            Log.Error("The link " + link.Id + " could not connect: " + e.Message, exception: e);
+            connectionFailed?.Invoke(this, e);
         }
 
         /// <summary>
@@ -424,22 +514,28 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnConnected()
         {
+            connected?.Invoke(this, EventArgs.Empty);
         }
 
         // Utility functions
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Disconnect(ClientLink link)
         {
+            link.Disconnect();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnLinkConnected(ClientLink link)
         {
+            CurrentClientLink = link;
+            linkReady?.Invoke(this, link);
+            OnConnected();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnBeginConnectToServer(ClientLink link)
         {
+            beginConnectToServer?.Invoke(this, link);
         }
 
         /// <summary>
@@ -474,16 +570,19 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void Link_Disconnected(object link, EventArgs e)
         {
+            InWorld(OnDisconnected);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void Link_DataReceived(object sender, Connection.DataReceivedEventArgs e)
         {
+            dataReceived?.Invoke(sender, e);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void Link_ConnectionFailed(object sender, Exception e)
         {
+            InWorld(() => OnConnectionError((ClientLink)sender, e));
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

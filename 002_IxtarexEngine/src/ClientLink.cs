@@ -255,9 +255,37 @@ namespace Ixtarex.Engine
                 Settings = Owner.GetClientSettings();
             }
 
-           
+            try
+            {
+                ControllerSocket = new AnubisClientSocket();
+                IPAddress ip;
+                // An IP literal is connected through an IPEndPoint, anything else by host name,
+                // off the calling thread.
+                if (IPAddress.TryParse(Settings.Host, out ip))
+                    await Task.Run(() => ControllerSocket.ConnectSync(new IPEndPoint(ip, Settings.Port)));
+                else
+                    await Task.Run(() => ControllerSocket.Connect(Settings.Host, Settings.Port));
 
-            Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
+                // The server learns who the client is from its first (lobby) message, then the
+                // connection's handshake checks the versions.
+                var clientData = new JObject
+                {
+                    { "slot", GameApplication.Instance?.Args?.Slot },
+                    { "credential", GameApplication.Instance?.Args?.Credential },
+                };
+                ControllerSocket.Send(new ArraySegment<byte>(System.Text.Encoding.UTF8.GetBytes(clientData.ToString(Newtonsoft.Json.Formatting.None))), MessageReader.FormattedMessageType.Anubis);
+                CreateConnection();
+                await Connection.OpenAsync(Connection.CancellationToken);
+                Debug.WriteLine(string.Format("[ClientLink] Connect ControllerSocket IsConnected: {0}", ControllerSocket == null? "null": ControllerSocket.IsConnected.ToString()));
+                Connected?.Invoke(this, System.EventArgs.Empty);
+            }
+            catch (Exception e)
+            {
+                // A refused or lost connection is reported as a ConnectionException; a refusal
+                // by the server (its version check) as itself.
+                Stop();
+                ConnectionFailed?.Invoke(this, e is System.Net.Sockets.SocketException || e is System.IO.IOException ? new ConnectionException("Could not connect to " + Settings.Host + ":" + Settings.Port + ".", e) : e);
+            }
 
             Debug.WriteLine("[ClientLink] Connect end");
         }
@@ -525,6 +553,13 @@ namespace Ixtarex.Engine
 
         protected void CreateConnection()
         {
+            var arguments = GameApplication.Instance?.Args;
+            var credential = arguments?.Credential != null ? new Credential(arguments.Credential) : default(Credential);
+            Connection = new Connection(Owner, ControllerSocket, Owner?.Authentication, credential, default(Credential), arguments?.ServerType, Settings, Owner);
+            Connection.ServerClientId = Id;
+            Connection.StateChanged += Connection_StateChanged;
+            Connection.DataReceived += Connection_DataReceived;
+            Connection.ConnectionFailed += Connection_ConnectionFailed;
         }
 
         public void Stop()

@@ -206,6 +206,9 @@ public class ClientSettings  {
 	
 	[System.ComponentModel.Category("Timeout")]
 	public int DefaultControlRequestTimeout{
+		get{
+            return defaultControlRequestTimeout;
+		}
 		set{
             defaultControlRequestTimeout = value;
 		}

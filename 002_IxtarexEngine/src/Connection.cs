@@ -20,7 +20,7 @@ using System.Net;
 
 namespace Ixtarex.Engine
 {
-	public class Connection
+	public partial class Connection
 	{
 		/// <summary>
 		/// Members take values in declaration order, so Closing is 0 and default(ConnectionState)
@@ -92,6 +92,10 @@ namespace Ixtarex.Engine
 			private JObject _data;
 			public JObject Data
 			{
+				get
+				{
+					return _data;
+				}
 				set
 				{
 					_data = value;
@@ -147,14 +151,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetExecutionContext(RequestName requestName, RequestContext context)
 		{
-
+			SetExecutionContext(requestName.ToString(), context);
 		}
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetExecutionContext(string requestName, RequestContext context)
 		{
-
+			contexts[requestName] = context;
 		}
 
 		#endregion
@@ -194,7 +198,7 @@ namespace Ixtarex.Engine
 		private AuthenticationComponent Authentication;
 		private World World { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 		#region Security
-		public CancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public CancellationToken CancellationToken { [MethodImpl(MethodImplOptions.NoInlining)] get { return cancellationTokenSource.Token; } }
 		private CancellationTokenSource cancellationTokenSource;
 		#endregion
 		/// <summary>
@@ -206,7 +210,19 @@ namespace Ixtarex.Engine
 		/// <summary>
 		/// Connection state (read-only)
 		/// </summary>
-		public ConnectionState State { [MethodImpl(MethodImplOptions.NoInlining)] protected set { state = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return state; } }
+		public ConnectionState State
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			protected set
+			{
+				// StateChanged is raised for a change only, with the state left and the state reached.
+				var previous = state;
+				state = value;
+				if (previous != value)
+					StateChanged?.Invoke(this, previous, value);
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)] get { return state; }
+		}
 		/// <summary>
 		/// Closing, Closed and Handshaking all make this false. Only Opened counts as connected.
 		/// </summary>
@@ -250,9 +266,9 @@ namespace Ixtarex.Engine
 		private AlertListener alertListener;
 
 		[Browsable(false)]
-		public System.Net.EndPoint LocalEndPoint { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public System.Net.EndPoint LocalEndPoint { [MethodImpl(MethodImplOptions.NoInlining)] get { return (controlSocket as ITcpSocket)?.LocalEndPoint; } }
 		[Browsable(false)]
-		public System.Net.EndPoint RemoteEndPoint { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public System.Net.EndPoint RemoteEndPoint { [MethodImpl(MethodImplOptions.NoInlining)] get { return (controlSocket as ITcpSocket)?.RemoteEndPoint; } }
 		public long Timestamp { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		public long RTT { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -359,6 +375,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Connection(IEnetSocketOwner owner, ISocket controlSocket, AuthenticationComponent authentication, Credential credential, Credential fedId, string serverType, IControlMessagePostProcessor postProcessor = null)
+			: this(owner, controlSocket, authentication, credential, fedId, serverType, null, postProcessor)
 		{
 
 		}
@@ -366,12 +383,27 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Connection(IEnetSocketOwner owner, ISocket controlSocket, AuthenticationComponent authentication, Credential credential, Credential fedId, string serverType, ClientSettings settings, IControlMessagePostProcessor postProcessor = null)
 		{
-
+			Owner = owner;
+			Authentication = authentication;
+			Credential = credential;
+			this.fedId = fedId;
+			this.serverType = serverType;
+			this.settings = settings;
+			this.postProcessor = postProcessor;
+			World = (owner as Component)?.World;
+			DefaultTimeout = settings != null && settings.DefaultControlRequestTimeout > 0 ? settings.DefaultControlRequestTimeout : DefaultControlRequestTimeoutMS;
+			cancellationTokenSource = new CancellationTokenSource();
+			Open(controlSocket);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Update()
 		{
+			// Each socket sends what is queued and hands on what it received; then requests left
+			// unanswered past their time fail.
+			foreach (var socket in Sockets.ToArray())
+				socket.Update();
+			FailTimedOutRequests();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -424,6 +456,23 @@ namespace Ixtarex.Engine
 		/// <exception cref="IOException">Thrown when connection cannot be established or timed-out.</exception>
 		public async Task OpenAsync(CancellationToken ct)
 		{
+			// The handshake tells the server this program's version; a server that refuses it
+			// answers with an error, which ends here as an exception, and the connection closes.
+			var data = new JObject
+			{
+				{ "version", GameApplication.Instance?.Version },
+				{ "serverType", serverType },
+			};
+			try
+			{
+				await SendRequestAsync(RequestName.Handshake.ToString(), data, ct);
+			}
+			catch (Exception)
+			{
+				Close();
+				throw;
+			}
+			State = ConnectionState.Opened;
 		}
 
 		/// <param name="controlSocket">Control socket.</param>
@@ -431,63 +480,128 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Open(ISocket controlSocket)
 		{
+			this.controlSocket = controlSocket;
+			Sockets.Add(controlSocket);
+			controlSocket.Disconnected += ControlSocketDisconnected;
+			controlSocket.DisconnectionDetected += ControlSocketDisconnectionDetected;
+			var tcpSocket = controlSocket as ITcpSocket;
+			if (tcpSocket != null)
+				tcpSocket.ControlMessageReceived += Connection_ControlMessageReceived;
+			// Data goes over the control socket as well, on the control channel.
+			ControlChannel = new Channel(ControlChannelId, controlSocket, this);
+			AddChannel(ControlChannel);
+			LastReceivedMsgTime = DateTime.UtcNow;
+			State = ConnectionState.Handshaking;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Close()
 		{
+			// An open connection tells its peer it goes; what is queued goes out as the sockets
+			// close.
+			if (state == ConnectionState.Closed)
+				return;
+			if (state == ConnectionState.Opened || state == ConnectionState.Handshaking)
+				SendControlMessage(MessageType.Request, RequestName.CloseConnection.ToString(), NextRequestId(), new JObject());
+			State = ConnectionState.Closing;
+			CloseSockets();
+			OnClosed(new ControlRequestCanceledException("The connection was closed."));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void BuildJObjectFromException( JObject jo, Exception exception)
 		{
-
+			var error = new JObject
+			{
+				{ "code", ErrorCode(exception) },
+				{ "message", exception.Message },
+			};
+			var versionException = exception as ClientGameVersionIsGreaterThanServerGameVersionException;
+			if (versionException != null)
+			{
+				error["clientVersion"] = versionException.ClientVersion?.FullVersion;
+				error["serverVersion"] = versionException.ServerVersion?.FullVersion;
+			}
+			jo[Jsonify.Error] = error;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseSockets()
 		{
+			foreach (var socket in Sockets.ToArray())
+				socket.Close();
+			Sockets.Clear();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterControlMessageDelegate(RequestName request, ControlMessageDelegate controlMessageDelegate)
 		{
+			RegisterControlMessageDelegate(request.ToString(), controlMessageDelegate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterControlMessageDelegate(string request, ControlMessageDelegate controlMessageDelegate)
 		{
+			lock (ControlMessagesDelegates)
+			{
+				List<ControlMessageDelegate> delegates;
+				if (!ControlMessagesDelegates.TryGetValue(request, out delegates))
+					ControlMessagesDelegates[request] = delegates = new List<ControlMessageDelegate>();
+				delegates.Add(controlMessageDelegate);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnRegisterControlMessageDelegate(RequestName request, ControlMessageDelegate controlMessageDelegate)
 		{
+			UnRegisterControlMessageDelegate(request.ToString(), controlMessageDelegate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnRegisterControlMessageDelegate(string request, ControlMessageDelegate controlMessageDelegate)
 		{
+			lock (ControlMessagesDelegates)
+			{
+				List<ControlMessageDelegate> delegates;
+				if (ControlMessagesDelegates.TryGetValue(request, out delegates))
+					delegates.Remove(controlMessageDelegate);
+			}
 		}
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterControlMessagePostProcessorDelegate(RequestName request, ControlMessagePostProcessDelegate controlMessageDelegate)
 		{
+			RegisterControlMessagePostProcessorDelegate(request.ToString(), controlMessageDelegate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterControlMessagePostProcessorDelegate(string request, ControlMessagePostProcessDelegate controlMessageDelegate)
 		{
+			lock (ControlMessagePostProcessDelegates)
+			{
+				List<ControlMessagePostProcessDelegate> delegates;
+				if (!ControlMessagePostProcessDelegates.TryGetValue(request, out delegates))
+					ControlMessagePostProcessDelegates[request] = delegates = new List<ControlMessagePostProcessDelegate>();
+				delegates.Add(controlMessageDelegate);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnRegisterControlMessagePostProcessorDelegate(RequestName request, ControlMessagePostProcessDelegate controlMessageDelegate)
 		{
+			UnRegisterControlMessagePostProcessorDelegate(request.ToString(), controlMessageDelegate);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnRegisterControlMessagePostProcessorDelegate(string request, ControlMessagePostProcessDelegate controlMessageDelegate)
 		{
+			lock (ControlMessagePostProcessDelegates)
+			{
+				List<ControlMessagePostProcessDelegate> delegates;
+				if (ControlMessagePostProcessDelegates.TryGetValue(request, out delegates))
+					delegates.Remove(controlMessageDelegate);
+			}
 		}
 
 		#endregion
@@ -497,21 +611,35 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void AddChannel(IChannel channel)
 		{
+			Channels.Add(channel);
+			channel.DataReceived += channel_DataReceived;
+			channel.Disconnected += Channel_Disconnected;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Channel_Disconnected(object sender, EventArgs e)
 		{
+			RemoveChannel(sender as IChannel);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RemoveChannel(IChannel channel)
 		{
+			if (channel == null || !Channels.Remove(channel))
+				return;
+			channel.DataReceived -= channel_DataReceived;
+			channel.Disconnected -= Channel_Disconnected;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ControlSocketDisconnected(object sender, EventArgs e)
 		{
+			// The peer went or the socket failed: the connection ends, and what waited for an
+			// answer learns the connection was lost. A connection closing on purpose says so
+			// itself.
+			if (state == ConnectionState.Closed || state == ConnectionState.Closing)
+				return;
+			OnClosed(new ConnectionException("The connection to " + (RemoteEndPoint?.ToString() ?? "the peer") + " was lost."));
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ControlSocketDisconnectionDetected(object sender, EventArgs eventArgs)
@@ -524,6 +652,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void channel_DataReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
 		{
+			LastReceivedMsgTime = DateTime.UtcNow;
+			onDataReceived?.Invoke(this, new DataReceivedEventArgs((IChannel)sender, e.Item));
 		}
 
 		#endregion
@@ -533,6 +663,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void CloseOnError(Exception e)
 		{
+			// The peer is told why, then the connection closes and reports the failure.
+			var message = new JObject();
+			BuildJObjectFromException(message, e);
+			if (state == ConnectionState.Opened || state == ConnectionState.Handshaking)
+				SendControlMessage(MessageType.Message, RequestName.ServerError.ToString(), 0, message);
+			Close();
+			ConnectionFailed?.Invoke(this, e);
 		}
 
 		#endregion
@@ -561,6 +698,16 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Connection_ControlMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> eventArgs)
 		{
+			LastReceivedMsgTime = DateTime.UtcNow;
+			var message = JObject.Parse(System.Text.Encoding.UTF8.GetString(eventArgs.Item.Array, eventArgs.Item.Offset, eventArgs.Item.Count));
+			ControlMessageReceived?.Invoke(this, message);
+			MessageType type;
+			if (!Enum.TryParse((string)message[Jsonify.Type], out type))
+				return;
+			if (type == MessageType.Reply)
+				CompleteRequest(message);
+			else if (type == MessageType.Request)
+				HandleRequest(message);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

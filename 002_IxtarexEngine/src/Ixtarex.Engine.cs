@@ -39,6 +39,10 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     static ServerManager()
     {
+      slotInfos = new List<ServerManager.SlotInfo>();
+      roomInfos = new Dictionary<string, Ixtarex.OnlinePlatform.Room>();
+      OnConnectionClosedDelegate = OnConnectionClosed;
+      OnAnubidMessageReceivedDelegate = OnAnubisMessageReceived;
     }
 
     public static event System.EventHandler ServerStarted
@@ -46,11 +50,13 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        serverStarted += value;
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        serverStarted -= value;
       }
     }
 
@@ -59,11 +65,13 @@ namespace Ixtarex.Engine
       [MethodImpl(MethodImplOptions.NoInlining)]
       add
       {
+        serverStopped += value;
       }
 
       [MethodImpl(MethodImplOptions.NoInlining)]
       remove
       {
+        serverStopped -= value;
       }
     }
 
@@ -87,12 +95,15 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnConnectionClosed()
     {
+      serverStopped?.Invoke(null, System.EventArgs.Empty);
     }
 
     [MonoTouch.MonoPInvokeCallback(typeof(ServerManager.OnAnubisMessageReceivedFunction))]
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnAnubisMessageReceived(string message, int socket)
     {
+      // The first message of a client names it; the socket it came on is the client's.
+      OnClientConnected(Newtonsoft.Json.Linq.JObject.Parse(message), socket);
     }
 
     /// <summary>
@@ -106,52 +117,107 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnClientConnected(Newtonsoft.Json.Linq.JObject clientData, int socket)
     {
+      OnClientConnected(clientData, new TcpNativeSocket(socket));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void OnClientConnected(Newtonsoft.Json.Linq.JObject clientData, ITcpSocket socket)
     {
+      // The client joins the world of the slot it names (the one registered first when it names
+      // none), in that world's own update.
+      string slot = (string)clientData["slot"];
+      World world;
+      lock (slotInfos)
+      {
+        var found = slotInfos.FindIndex(info => slot == null || info.Slot == slot);
+        world = found < 0 ? null : slotInfos[found].World;
+      }
+      if (world == null || world.Server == null)
+      {
+        Log.Warning("No server world for slot " + slot + ": the client is refused.");
+        socket.Close();
+        return;
+      }
+      var fedId = new Ixtarex.OnlinePlatform.Credential((string)clientData["fedId"]);
+      var credential = new Ixtarex.OnlinePlatform.Credential((string)clientData["credential"]);
+      world.Context.Post(state => world.Server?.AddClient(fedId, credential, socket), null);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void OnRoomInfo(Newtonsoft.Json.Linq.JObject roomInfo)
     {
+      var room = new Ixtarex.OnlinePlatform.Room(roomInfo);
+      lock (roomInfos)
+        roomInfos[room.Id ?? string.Empty] = room;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void RemoveSlotInfo(World world)
     {
+      lock (slotInfos)
+        slotInfos.RemoveAll(info => info.World == world);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void RegisterSlotInfo(string slotId, World world)
     {
+      lock (slotInfos)
+      {
+        slotInfos.RemoveAll(info => info.World == world);
+        slotInfos.Add(new SlotInfo(slotId, world, null));
+      }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void StartServer()
     {
+      // Listens for clients on the port (or the unix socket) the program was started with.
+      if (Port > 0)
+        return;
+      var arguments = GameApplication.Instance?.Args;
+      int port = ServerManager_private_StartServer(arguments?.UnixDomainSocketPath, OnAnubidMessageReceivedDelegate, OnConnectionClosedDelegate,
+        arguments?.Port ?? DefaultLocalPort, arguments != null && arguments.Tunneling);
+      if (port < 0)
+        throw new ConnectionException("The server could not listen on port " + (arguments?.Port ?? DefaultLocalPort) + ".");
+      Port = port;
+      GameApplication.Instance.Worlds.ItemRemoved += WorldRemovedDelegate;
+      serverStarted?.Invoke(null, System.EventArgs.Empty);
     }
+
+    private static readonly Ixtarex.Collections.IndexedListItemDelegate<World> WorldRemovedDelegate =
+      e => Instance_WorldRemoved(GameApplication.Instance, new Ixtarex.Util.ItemEventArgs<World>(e.Item));
+
+    /// <summary>
+    /// The port the server listens on; 0 when it does not (or listens on a unix socket).
+    /// </summary>
+    public static int Port { get; private set; }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void Instance_WorldRemoved(object sender, Ixtarex.Util.ItemEventArgs<World> e)
     {
+      RemoveSlotInfo(e.Item);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void StopServer()
     {
+      private_Shutdown();
     }
 
     public static bool LocalServer
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get { return ServerManager_IsLocalServer(); }
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static void private_Shutdown()
     {
+      if (Port == 0)
+        return;
+      GameApplication.Instance.Worlds.ItemRemoved -= WorldRemovedDelegate;
+      Port = 0;
+      ServerManager_private_Shutdown();
     }
 
     /// <summary>
@@ -178,17 +244,27 @@ namespace Ixtarex.Engine
 
       public string Slot
       {
+        get
+        {
+          return slot;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
+          slot = value;
         }
       }
 
       public World World
       {
+        get
+        {
+          return world;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
+          world = value;
         }
       }
 
@@ -197,6 +273,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
+          roomId = value;
         }
       }
     }

@@ -4,6 +4,7 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.OnlinePlatform;
 using System.Net.Sockets;
 using System.Threading;
@@ -48,14 +49,17 @@ namespace Ixtarex.Engine
         {
         }
 
-        public bool IsConnected { get; }
+        /// <summary>
+        /// True while at least one client's connection is open.
+        /// </summary>
+        public bool IsConnected { get { return ConnectedClientCount > 0; } }
 
         public bool IsPaused { get; private set; }
 
         public int EmptyConnectionsGracePeriodInSeconds { get; }
-        public int ConnectedClientCount { get; }
+        public int ConnectedClientCount { get { return Connections != null ? Connections.OpenedConnectionCount : 0; } }
 
-        public string ServerType { set { } }
+        public string ServerType { set { serverType = value; } }
 
         public bool SimulateDisconnectionState { set { } }
 
@@ -113,30 +117,49 @@ namespace Ixtarex.Engine
 
         public void CreateEnetSocket()
         {
+            if (enetSocket == null)
+                EnetSocket = new EnetSocket(threadedNetwork);
         }
 
         public void DestroyEnetSocket()
         {
+            if (enetSocket == null)
+                return;
+            enetSocket.Close();
+            enetSocket.Dispose();
+            EnetSocket = null;
         }
 
         public void StartEnetSocket()
         {
+            // The UDP host listens on the port the program was given for it (GSPort), else on a
+            // free one.
+            CreateEnetSocket();
+            if (!enetSocket.IsServer)
+                enetSocket.StartServer(GameApplication.Instance?.Args?.GSPort ?? 0);
         }
 
         private void Connection_DataReceived(object sender, Connection.DataReceivedEventArgs e)
         {
+            DataReceived?.Invoke(sender, e);
         }
 
         public override void OnActivate()
         {
+            // The server of this world takes the clients of its slot (the one the program was
+            // started with) and listens for them.
+            ServerManager.RegisterSlotInfo(GameApplication.Instance?.Args?.Slot, World);
+            ServerManager.StartServer();
         }
 
         public override void OnDeactivate()
         {
+            ServerManager.RemoveSlotInfo(World);
         }
 
         protected override void OnCreate()
         {
+            Connections = new Connections();
         }
 
 
@@ -158,25 +181,36 @@ namespace Ixtarex.Engine
 
         public override void OnUpdate()
         {
+            UpdateNetwork();
         }
 
         public void UpdateNetwork()
         {
+            foreach (var connection in Connections)
+                connection.Update();
+            enetSocket?.Update();
         }
 
 
         protected override void OnDestroy()
         {
+            ServerManager.RemoveSlotInfo(World);
+            foreach (var connection in Connections)
+                RemoveConnection(connection);
+            DestroyEnetSocket();
         }
 
         public virtual void OnConnectionError(Connection connection, Exception e)
         {
+            Log.Error("Connection " + connection.RemoteEndPoint + " failed: " + e.Message, exception: e);
+            connection.CloseOnError(e);
         }
 
         public event EventHandler<Connection> ConnectionAdded;
 
         protected virtual void OnConnectionAdded(Connection connection)
         {
+            ConnectionAdded?.Invoke(this, connection);
         }
 
         protected virtual void OnReconnection(Connection connection)
@@ -185,26 +219,60 @@ namespace Ixtarex.Engine
 
         public void AddClient(Credential fedId, Credential credential, ITcpSocket socket)
         {
+            // A client's connection opens once its handshake passed the version check.
+            var connection = new Connection(this, socket, null, credential, fedId, serverType, this);
+            connection.RegisterControlMessageDelegate(Connection.RequestName.Handshake, Handshake);
+            connection.StateChanged += Connection_StateChanged;
+            connection.DataReceived += Connection_DataReceived;
+            connection.ConnectionFailed += (sender, e) => OnConnectionError(connection, e);
+            AddConnection(connection);
+        }
+
+        /// <summary>
+        /// A client newer than this server is refused: it may speak what the server does not.
+        /// </summary>
+        private Task<bool> Handshake(Connection connection, JObject args, JObject reply, CancellationToken ct)
+        {
+            var clientVersion = new GameVersion((string)args["version"]);
+            var serverVersion = new GameVersion(GameApplication.Instance?.Version);
+            reply["version"] = serverVersion.FullVersion;
+            if (clientVersion.CompareTo(serverVersion) > 0)
+                throw new ClientGameVersionIsGreaterThanServerGameVersionException(
+                    "The client's version " + clientVersion + " is greater than the server's version " + serverVersion + ".", clientVersion, serverVersion);
+            return Task.FromResult(true);
         }
 
         protected virtual void OnEmptyConnections()
         {
+            Log.Info("The server has no client left.");
         }
 
         protected void AddConnection(Connection connection)
         {
+            Connections.Add(connection);
+            OnConnectionAdded(connection);
         }
 
         protected void RemoveConnection(Connection connection)
         {
+            if (!Connections.Contains(connection))
+                return;
+            Connections.Remove(connection);
+            OnClosingConnection(connection);
+            connection.Close();
+            OnConnectionClosed(connection);
+            if (Connections.Count == 0)
+                OnEmptyConnections();
         }
 
         protected virtual void OnConnectionOpened(Connection connection)
         {
+            ConnectionOpened?.Invoke(this, connection);
         }
 
         protected virtual void OnConnectionClosed(Connection connection)
         {
+            ConnectionClosed?.Invoke(this, connection);
         }
 
         protected virtual void OnResumingConnection(Connection connection)
@@ -213,6 +281,7 @@ namespace Ixtarex.Engine
 
         protected virtual void OnClosingConnection(Connection connection)
         {
+            ClosingConnection?.Invoke(this, connection);
         }
 
         protected virtual void OnPausingConnection(Connection connection)
@@ -221,6 +290,11 @@ namespace Ixtarex.Engine
 
         private void Connection_StateChanged(object connectionObj, Connection.ConnectionState previousState, Connection.ConnectionState newState)
         {
+            var connection = (Connection)connectionObj;
+            if (newState == Connection.ConnectionState.Opened)
+                OnConnectionOpened(connection);
+            else if (newState == Connection.ConnectionState.Closed)
+                RemoveConnection(connection);
         }
 
         private void PollRoomDisconnection()

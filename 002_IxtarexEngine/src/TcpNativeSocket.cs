@@ -45,37 +45,38 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				disconnectErrorSocketAfterMs = value;
 			}
 		}
 
 		public override bool IsConnected
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self != IntPtr.Zero && State == ConnectionState.Connected && TcpNativeSocket_GetHasSocket(self); }
 		}
 
 		public override EndPoint LocalEndPoint
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return EndPointOf(TcpNativeSocket_GetLocalEndPoint); }
 		}
 
 		public override EndPoint RemoteEndPoint
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return EndPointOf(TcpNativeSocket_GetRemoteEndPoint); }
 		}
 
 		public override int Available
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self == IntPtr.Zero ? 0 : System.Math.Max(0, TcpNativeSocket_GetAvailable(self)); }
 		}
 
 		public override bool HasSocket
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self != IntPtr.Zero && TcpNativeSocket_GetHasSocket(self); }
 		}
 
 		private enum ConnectionState
@@ -153,18 +154,37 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public TcpNativeSocket(int socket)
 		{
+			ConstructNative(socket);
+			State = ConnectionState.Connected;
+		}
+
+		private unsafe EndPoint EndPointOf(Action<IntPtr, IntPtr> query)
+		{
+			if (self == IntPtr.Zero)
+				return null;
+			SocketAddress address;
+			query(self, (IntPtr)(&address));
+			return new IPEndPoint(new IPAddress(address.IP), address.Port);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Close()
 		{
+			// What is queued goes out first; Disconnected is raised once.
+			if (State == ConnectionState.Disconnected)
+				return;
+			base.Close();
+			TcpNativeSocket_CloseSocket(self);
+			State = ConnectionState.Disconnected;
+			errorTime = DateTime.UtcNow;
+			OnDisconnected();
 		}
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		protected event Action Disposing
@@ -172,21 +192,29 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				disposing += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				disposing -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			if (_self == IntPtr.Zero)
+				throw new ArgumentException("self");
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			TcpNativeSocket_Destruct(self);
+			self = IntPtr.Zero;
 		}
 
 		/// <summary>
@@ -196,11 +224,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			Dispose2(true);
 		}
 
 		/// <summary>
@@ -210,19 +241,27 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			if (disposed || self == IntPtr.Zero)
+				return;
+			disposed = true;
+			this.disposing?.Invoke();
+			Close();
+			if (autoDestroy)
+				CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(int socket)
 		{
+			InitSelf(TcpNativeSocket_Construct(socket), true);
 		}
 
 		/// <summary>
-		/// The native socket reports a closed peer through its receive result, not here.
+		/// The native socket answers -1 for what is available once the peer closed its side.
 		/// </summary>
 		protected override bool RemoteClosed
 		{
-			get { return false; }
+			get { return self != IntPtr.Zero && TcpNativeSocket_GetAvailable(self) < 0; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,12 +1,26 @@
-/* Stand-in for the native engine's network host (the EnetSocket_* entry points that 002's EnetSocket
- * calls through DllImport("__Internal")). It hands every call on to Debian's ENet library (libenet),
- * so a server and its clients really exchange UDP packets. A packet carries the managed channel id
- * (a 32-bit number, 0xFFFFFFFF for the control channel) in front of its bytes; ENet's own channel 0
- * carries reliable packets and channel 1 unreliable ones. Peers are named by their index in the
- * host's peer table: a client's first connection, to its server, is peer 0. */
+/* Stand-in for the native engine's network layer, as 002 reaches it through DllImport("__Internal"):
+ * - the network host (the EnetSocket_* entry points of EnetSocket). It hands every call on to
+ *   Debian's ENet library (libenet), so a server and its clients really exchange UDP packets. A
+ *   packet carries the managed channel id (a 32-bit number, 0xFFFFFFFF for the control channel) in
+ *   front of its bytes; ENet's own channel 0 carries reliable packets and channel 1 unreliable ones.
+ *   Peers are named by their index in the host's peer table: a client's first connection, to its
+ *   server, is peer 0.
+ * - the game server's listener (ServerManager_*): it accepts TCP clients on a port (or a unix
+ *   socket at a path) on its own thread, reads each client's first framed lobby message (the
+ *   header of 002's MessageReader: 0xbb, type 2, body length) and hands it, with the client's
+ *   socket, to the managed side.
+ * - the sockets the listener hands over (TcpNativeSocket_*), plain non-blocking BSD sockets. */
 #include <stdlib.h>
 #include <string.h>
 #include <stdint.h>
+#include <errno.h>
+#include <pthread.h>
+#include <poll.h>
+#include <unistd.h>
+#include <sys/ioctl.h>
+#include <sys/socket.h>
+#include <sys/un.h>
+#include <netinet/in.h>
 #include <enet/enet.h>
 
 typedef void (*EnetConnectionFunction)(int instance, int peerId);
@@ -248,4 +262,270 @@ void EnetSocket_ConfigureThrottle(EnetSocket *self, int peerId, uint32_t interva
     ENetPeer *peer = Peer(self, peerId);
     if (peer)
         enet_peer_throttle_configure(peer, interval, acceleration, deceleration);
+}
+
+/* ServerManager */
+
+typedef void (*AnubisMessageFunction)(const char *clientData, int socket);
+typedef void (*ConnectionClosedFunction)(void);
+
+static int listenSocket = -1;
+static int listenPort;
+static int listenIsLocal;
+static pthread_t acceptThread;
+static AnubisMessageFunction onAnubisMessage;
+static ConnectionClosedFunction onConnectionClosed;
+
+/* Reads exactly count bytes, waiting at most five seconds for each part; 0 on success. */
+static int ReadFull(int fd, unsigned char *buffer, size_t count)
+{
+    while (count > 0)
+    {
+        struct pollfd wait = { fd, POLLIN, 0 };
+        if (poll(&wait, 1, 5000) <= 0)
+            return -1;
+        ssize_t read = recv(fd, buffer, count, 0);
+        if (read <= 0)
+            return -1;
+        buffer += read;
+        count -= (size_t)read;
+    }
+    return 0;
+}
+
+static void *AcceptLoop(void *unused)
+{
+    (void)unused;
+    for (;;)
+    {
+        int client = accept(listenSocket, NULL, NULL);
+        if (client < 0)
+        {
+            if (errno == EINTR)
+                continue;
+            return NULL;
+        }
+        unsigned char header[6];
+        int32_t length;
+        if (ReadFull(client, header, sizeof header) != 0 || header[0] != 0xbb || header[1] != 2)
+        {
+            close(client);
+            continue;
+        }
+        memcpy(&length, header + 2, sizeof length);
+        char *body = length >= 0 && length <= (1 << 20) ? malloc((size_t)length + 1) : NULL;
+        if (!body || ReadFull(client, (unsigned char *)body, (size_t)length) != 0)
+        {
+            free(body);
+            close(client);
+            continue;
+        }
+        body[length] = 0;
+        onAnubisMessage(body, client);
+        free(body);
+    }
+}
+
+/* Listens on path when one is given, else on localPort of every address (0: a free port);
+ * answers the port, 0 for a unix socket, -1 on failure. */
+int ServerManager_private_StartServer(const char *path, AnubisMessageFunction onMessage, ConnectionClosedFunction onClosed, int localPort, unsigned char tunneling)
+{
+    (void)tunneling;
+    if (listenSocket >= 0)
+        return listenPort;
+    int local = path && *path;
+    int fd = socket(local ? AF_UNIX : AF_INET, SOCK_STREAM, 0);
+    if (fd < 0)
+        return -1;
+    int yes = 1;
+    setsockopt(fd, SOL_SOCKET, SO_REUSEADDR, &yes, sizeof yes);
+    int bound;
+    if (local)
+    {
+        struct sockaddr_un address = { .sun_family = AF_UNIX };
+        strncpy(address.sun_path, path, sizeof address.sun_path - 1);
+        unlink(path);
+        bound = bind(fd, (struct sockaddr *)&address, sizeof address);
+    }
+    else
+    {
+        struct sockaddr_in address = { .sin_family = AF_INET, .sin_port = htons((uint16_t)localPort), .sin_addr.s_addr = htonl(INADDR_ANY) };
+        bound = bind(fd, (struct sockaddr *)&address, sizeof address);
+    }
+    if (bound != 0 || listen(fd, 16) != 0)
+    {
+        close(fd);
+        return -1;
+    }
+    listenPort = 0;
+    if (!local)
+    {
+        struct sockaddr_in address;
+        socklen_t size = sizeof address;
+        getsockname(fd, (struct sockaddr *)&address, &size);
+        listenPort = ntohs(address.sin_port);
+    }
+    listenIsLocal = local;
+    onAnubisMessage = onMessage;
+    onConnectionClosed = onClosed;
+    listenSocket = fd;
+    if (pthread_create(&acceptThread, NULL, AcceptLoop, NULL) != 0)
+    {
+        close(fd);
+        listenSocket = -1;
+        return -1;
+    }
+    return listenPort;
+}
+
+void ServerManager_private_Shutdown(void)
+{
+    if (listenSocket < 0)
+        return;
+    shutdown(listenSocket, SHUT_RDWR);
+    close(listenSocket);
+    pthread_join(acceptThread, NULL);
+    listenSocket = -1;
+    if (onConnectionClosed)
+        onConnectionClosed();
+}
+
+unsigned char ServerManager_IsLocalServer(void)
+{
+    return listenSocket >= 0 && listenIsLocal;
+}
+
+/* TcpNativeSocket */
+
+typedef struct
+{
+    int fd;
+    int peerClosed;
+    unsigned char *buffer;
+    int capacity;
+} NativeSocket;
+
+typedef struct { int32_t Size; int32_t LastError; void *Data; } ReceiveDataInfo;
+typedef struct { int32_t Size; int32_t LastError; } SendDataInfo;
+typedef struct { uint32_t IP; uint16_t Port; } SocketAddressInfo;
+
+void *TcpNativeSocket_Construct(int socket)
+{
+    NativeSocket *self = calloc(1, sizeof(NativeSocket));
+    self->fd = socket;
+    return self;
+}
+
+unsigned char TcpNativeSocket_CloseSocket(NativeSocket *self)
+{
+    if (self->fd < 0)
+        return 0;
+    shutdown(self->fd, SHUT_RDWR);
+    close(self->fd);
+    self->fd = -1;
+    return 1;
+}
+
+void TcpNativeSocket_Destruct(NativeSocket *self)
+{
+    TcpNativeSocket_CloseSocket(self);
+    free(self->buffer);
+    free(self);
+}
+
+/* Data points into the socket's own buffer, good until the next receive. */
+void TcpNativeSocket_ReceiveData(NativeSocket *self, int size, ReceiveDataInfo *ret)
+{
+    ret->Size = 0;
+    ret->LastError = 0;
+    ret->Data = NULL;
+    if (self->fd < 0 || size <= 0)
+        return;
+    if (size > self->capacity)
+    {
+        unsigned char *grown = realloc(self->buffer, (size_t)size);
+        if (!grown)
+            return;
+        self->buffer = grown;
+        self->capacity = size;
+    }
+    ssize_t read = recv(self->fd, self->buffer, (size_t)size, MSG_DONTWAIT);
+    if (read > 0)
+    {
+        ret->Size = (int32_t)read;
+        ret->Data = self->buffer;
+    }
+    else if (read == 0)
+        self->peerClosed = 1;
+    else if (errno != EAGAIN && errno != EWOULDBLOCK)
+        ret->LastError = errno;
+}
+
+void TcpNativeSocket_SendData(NativeSocket *self, const unsigned char *data, int offset, int size, SendDataInfo *ret)
+{
+    ret->Size = 0;
+    ret->LastError = 0;
+    while (self->fd >= 0 && ret->Size < size)
+    {
+        ssize_t sent = send(self->fd, data + offset + ret->Size, (size_t)(size - ret->Size), MSG_NOSIGNAL);
+        if (sent < 0)
+        {
+            if (errno == EINTR)
+                continue;
+            ret->LastError = errno;
+            return;
+        }
+        ret->Size += (int32_t)sent;
+    }
+}
+
+/* The bytes waiting to be read; -1 once the peer closed its side. */
+int TcpNativeSocket_GetAvailable(NativeSocket *self)
+{
+    int available = 0;
+    if (self->fd < 0)
+        return 0;
+    if (ioctl(self->fd, FIONREAD, &available) != 0)
+        return 0;
+    if (available == 0 && !self->peerClosed)
+    {
+        struct pollfd wait = { self->fd, POLLIN, 0 };
+        if (poll(&wait, 1, 0) > 0 && (wait.revents & (POLLIN | POLLHUP)))
+            self->peerClosed = 1;
+    }
+    return available == 0 && self->peerClosed ? -1 : available;
+}
+
+unsigned char TcpNativeSocket_GetPollWrite(NativeSocket *self, int microseconds)
+{
+    if (self->fd < 0)
+        return 0;
+    struct pollfd wait = { self->fd, POLLOUT, 0 };
+    return poll(&wait, 1, microseconds / 1000) > 0 && (wait.revents & POLLOUT);
+}
+
+unsigned char TcpNativeSocket_GetHasSocket(NativeSocket *self)
+{
+    return self->fd >= 0;
+}
+
+static void EndPoint(int fd, int remote, SocketAddressInfo *ret)
+{
+    struct sockaddr_in address;
+    socklen_t size = sizeof address;
+    memset(ret, 0, sizeof *ret);
+    if (fd < 0 || (remote ? getpeername(fd, (struct sockaddr *)&address, &size) : getsockname(fd, (struct sockaddr *)&address, &size)) != 0 || address.sin_family != AF_INET)
+        return;
+    ret->IP = address.sin_addr.s_addr;
+    ret->Port = ntohs(address.sin_port);
+}
+
+void TcpNativeSocket_GetLocalEndPoint(NativeSocket *self, SocketAddressInfo *ret)
+{
+    EndPoint(self->fd, 0, ret);
+}
+
+void TcpNativeSocket_GetRemoteEndPoint(NativeSocket *self, SocketAddressInfo *ret)
+{
+    EndPoint(self->fd, 1, ret);
 }
