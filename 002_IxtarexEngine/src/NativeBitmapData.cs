@@ -190,6 +190,15 @@ namespace Ixtarex.Engine
 		/// be paired by the caller.
 		/// </summary>
 		/// <summary>
+		/// Reads the image file into the bitmap; false when the engine can't read it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool InitFromFile(string path)
+		{
+			return NativeBitmapData.NativeBitmapData_InitFromFile(this.self, path);
+		}
+
+		/// <summary>
 		/// The size the native bitmap has, as the engine gives it back.
 		/// </summary>
 		public int Width

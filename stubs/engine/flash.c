@@ -7,6 +7,25 @@
 #include <string.h>
 #include <stdio.h>
 
+/* The data folders given to the application (core.c), ';'-separated. */
+const char *engine_data_paths(void) __attribute__((weak));
+
+/* Opens a file of the data folders (or at its absolute path); NULL when none has it. */
+static FILE *open_data_file(const char *name)
+{
+    char path[1024];
+    FILE *file = NULL;
+    if (name[0] == '/')
+        file = fopen(name, "rb");
+    for (const char *paths = engine_data_paths ? engine_data_paths() : NULL; !file && paths && *paths; ) {
+        size_t len = strcspn(paths, ";");
+        snprintf(path, sizeof(path), "%.*s/%s", (int)len, paths, name);
+        file = fopen(path, "rb");
+        paths += len + (paths[len] == ';');
+    }
+    return file;
+}
+
 /* ---- LocalizationComponent: the language the native glue formats in. */
 typedef struct { char language[32]; } Localization;
 
@@ -278,6 +297,22 @@ void NativeBitmapData_Init(Bitmap *self, int width, int height, unsigned char tr
     self->height = height;
     self->transparent = transparent;
 }
+/* An image of the data folders: a PNG gives its size from its header, any other image is read as
+ * a blank placeholder of no size. */
+unsigned char NativeBitmapData_InitFromFile(Bitmap *self, const char *path)
+{
+    FILE *file = open_data_file(path ? path : "");
+    if (!file)
+        return 0;
+    unsigned char header[24];
+    if (fread(header, 1, sizeof(header), file) == sizeof(header) && memcmp(header + 1, "PNG", 3) == 0) {
+        self->width = header[16] << 24 | header[17] << 16 | header[18] << 8 | header[19];
+        self->height = header[20] << 24 | header[21] << 16 | header[22] << 8 | header[23];
+    }
+    self->transparent = 1;
+    fclose(file);
+    return 1;
+}
 int NativeBitmapData_GetWidth(Bitmap *self) { return self->width; }
 int NativeBitmapData_GetHeight(Bitmap *self) { return self->height; }
 void NativeBitmapData_RenderList(Bitmap *self) { (void)self; }
@@ -425,8 +460,6 @@ int NativeTextfield_GetKeyboardType(Textfield *self) { return self->keyboard; }
 /* ---- NativeVideo: videos are art; the player finds the file in the data folders (or at its
  * absolute path) and reports it started, or reports the stream not found for a video that isn't
  * there. It keeps the display size and the position it was given. */
-const char *engine_data_paths(void) __attribute__((weak));
-
 typedef struct { unsigned char is_error; int code; } VideoEvent;
 typedef struct {
     VideoEvent events[8];
@@ -436,16 +469,7 @@ typedef struct {
 
 static int data_file_exists(const char *name)
 {
-    char path[1024];
-    FILE *file = NULL;
-    if (name[0] == '/')
-        file = fopen(name, "rb");
-    for (const char *paths = engine_data_paths ? engine_data_paths() : NULL; !file && paths && *paths; ) {
-        size_t len = strcspn(paths, ";");
-        snprintf(path, sizeof(path), "%.*s/%s", (int)len, paths, name);
-        file = fopen(path, "rb");
-        paths += len + (paths[len] == ';');
-    }
+    FILE *file = open_data_file(name);
     if (file)
         fclose(file);
     return file != NULL;

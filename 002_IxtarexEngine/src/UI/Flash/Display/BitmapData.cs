@@ -54,6 +54,28 @@ namespace Ixtarex.Engine.UI.Flash.Display {
             this.Mutable = true;
         }
 
+        private BitmapData(NativeBitmapData nativeData, string path) {
+            this.nativeData = nativeData;
+            this.NativeBitmapData = nativeData;
+            this.Path = path;
+            this.Width = nativeData.Width;
+            this.Height = nativeData.Height;
+            this.Transparent = true;
+        }
+
+        /// <summary>
+        /// The image of a file (found in the data folders), as a bitmap; null when the engine can't
+        /// read it.
+        /// </summary>
+        public static BitmapData FromFile(string path) {
+            NativeBitmapData nativeData = new NativeBitmapData();
+            if (!nativeData.InitFromFile(path)) {
+                nativeData.Dispose();
+                return null;
+            }
+            return new BitmapData(nativeData, path);
+        }
+
         internal void LinkBitmap() {
             this.links++;
         }
