@@ -45,6 +45,7 @@ namespace Ixtarex.Engine
 				{
 						set
 						{
+								appIdMap = value;
 						}
 				}
 
@@ -53,6 +54,7 @@ namespace Ixtarex.Engine
 				{
 						set
 						{
+								bannerPositionings = value;
 						}
 				}
 
@@ -95,7 +97,7 @@ namespace Ixtarex.Engine
 				private Dictionary<string, int> inventory
 				{
 						get;
-				}
+				} = new Dictionary<string, int>();
 				#endregion shared vars
 
 				#region CRM data
@@ -141,13 +143,26 @@ namespace Ixtarex.Engine
 
 				public int? Age
 				{
-						get;
+						get
+						{
+								if (Birthdate == default(DateTime))
+										return null;
+								return (int)((DateTime.Now - Birthdate).TotalDays / 365.25);
+						}
 				}
 
 				#endregion
 
 				[SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-				RewardReceivedArgs PendingRewardReceivedArgs { set { this.pendingRewardReceivedArgs = value; } }
+				RewardReceivedArgs PendingRewardReceivedArgs
+				{
+						set
+						{
+								this.pendingRewardReceivedArgs = value;
+								if (value != null)
+										RewardReceived?.Invoke(this, value);
+						}
+				}
 
 				public AdsComponent()
 				{
@@ -156,7 +171,11 @@ namespace Ixtarex.Engine
 				private void Provider_CrmStandardDataRefreshed(object sender, CrmStandardData e)
 				{
 						this.birthdate = e.Birthdate;
-						this.gender = e.Gender.ToString();
+						this.gender = e.Gender;
+						this.Birthdate = e.Birthdate;
+						this.Gender = e.Gender;
+						OnPropertyChanged("Birthdate");
+						OnPropertyChanged("Gender");
 				}
 
 				private void Localization_LanguageChanged(Culture? from, Culture to)
@@ -211,8 +230,115 @@ namespace Ixtarex.Engine
 
 				protected override void OnDestroy()
 				{
-						this.HideAd(AdsComponent.AdType.Banner);
+						var crm = CRMComponent.Instance;
+						if (crm != null)
+								crm.PointcutActionTriggered -= CrmComponent_OnPointCutActionTriggered;
+						if (provider != null)
+								provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
+						if (World != null)
+						{
+								World.AppFocusLost -= Instance_AppFocusLost;
+								World.AppFocusGained -= Instance_AppFocusGained;
+						}
+						if (self != 0)
+								this.HideAd(AdsComponent.AdType.Banner);
 						this.Dispose();
+						UnassignId();
+						base.OnDestroy();
+				}
+
+				/// <summary>
+				/// The ads library is made with the component (its events come back through OnAdEvent);
+				/// it is set up for the player once the session is there.
+				/// </summary>
+				protected override void OnCreate()
+				{
+						AssignId();
+						OnAdRewardDelegate = OnAdRewardDelegate ?? OnAdEvent;
+						GetAppIdDelegate = GetAppIdDelegate ?? OnGetAppId;
+						ConstructNative(selfId, OnAdRewardDelegate, GetAppIdDelegate);
+						autoDestroy = true;
+						provider = CrmBaseComponent.GetProvider();
+						if (provider != null)
+								provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
+						if (World != null)
+						{
+								World.AppFocusLost += Instance_AppFocusLost;
+								World.AppFocusGained += Instance_AppFocusGained;
+						}
+						var crm = CRMComponent.Instance;
+						if (crm != null)
+								crm.PointcutActionTriggered += CrmComponent_OnPointCutActionTriggered;
+						base.OnCreate();
+				}
+
+				protected override void Init()
+				{
+						base.Init();
+						var platform = World?.OnlinePlatform;
+						string adsUrl = null;
+						try { adsUrl = OnlineService.AdsAgency.GetHostPort(); } catch (Exception) { }
+						Init_private(FedId.FormattedCredential, Session.Credential.FormattedCredential, platform?.Datacenter,
+								System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName, adsUrl, Age ?? 0);
+						var crmData = CRMComponent.Instance?.CrmConfig;
+						InitAdsManager_private(crmData?.PriorityOrderMap, crmData?.PlacementIdsMap, Age ?? 0);
+				}
+
+				/// <summary>
+				/// The ads library asks for the application id of an ad network on a platform.
+				/// </summary>
+				[MonoPInvokeCallback(typeof(GetAppIdCallback))]
+				private static nint OnGetAppId(int instance, string platform, string module)
+				{
+						AdsComponent obj;
+						Dictionary<string, string> ids;
+						string id;
+						if (instances.TryGetValue(instance, out obj) && obj.appIdMap != null && obj.appIdMap.TryGetValue(platform ?? string.Empty, out ids)
+								&& ids.TryGetValue(module ?? string.Empty, out id))
+								return Marshal.StringToHGlobalAnsi(id);
+						return 0;
+				}
+
+				/// <summary>
+				/// Shows a full-screen ad at that location; a result other than SUCCESS means none was shown.
+				/// </summary>
+				public virtual AdsComponent.AdsResult ShowInterstitial(string adLocation)
+				{
+						AdsComponent.AdsResult result = AdsComponent_ShowInterstitial_private(self, adLocation);
+						this.HandleAdsResult(adLocation, AdsComponent.AdType.Interstitial, result);
+						return result;
+				}
+
+				/// <summary>
+				/// Shows a banner at that location, where its positioning (or the given place) puts it.
+				/// </summary>
+				public void ShowBanner(string adLocation, float xPos = 0, float yPos = 0, AdsComponent.AdAnchor anchor = AdAnchor.BottomCenter)
+				{
+						BannerPositioning positioning;
+						if (bannerPositionings != null && adLocation != null && bannerPositionings.TryGetValue(adLocation, out positioning))
+						{
+								xPos = positioning.BannerPositionX;
+								yPos = positioning.BannerPositionY;
+								anchor = positioning.BannerAnchor;
+						}
+						ShowBanner_private(adLocation, xPos, yPos, anchor);
+				}
+
+				/// <summary>
+				/// Asks whether an ad of that type can be shown at that location (the answer also comes as
+				/// AdAvailable).
+				/// </summary>
+				public AdsComponent.AdsResult CheckAdAvailable(AdsComponent.AdType type, string adLocation)
+				{
+						return AdsComponent_CheckAdAvailable_private(self, type, adLocation);
+				}
+
+				/// <summary>
+				/// The back key goes to the ad on screen first; true when it took it.
+				/// </summary>
+				public bool HandleBackKey()
+				{
+						return self != 0 && AdsComponent_HandleBackKey_private(self);
 				}
 
 				protected virtual void HandleAdsResult(string adLocation, AdsComponent.AdType type, AdsComponent.AdsResult result)
@@ -279,7 +405,9 @@ namespace Ixtarex.Engine
 				protected virtual void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
 				{
 						// Get the reward content: the item and quantity of the first triggered action
-						var action = args.Actions[0].Action;
+						var action = args.Actions.Count > 0 ? args.Actions[0].Action : null;
+						if (action == null || action.Item == null)
+								return;
 						var diff = new Dictionary<string, int> { { action.Item, action.Quantity } };
 						// Handle it
 						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff, false);
@@ -357,7 +485,7 @@ namespace Ixtarex.Engine
 				}
 
 				[TemplateIgnore(true)]
-				nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+				nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
 				private System.Action disposingHandlers;
 
@@ -552,6 +680,7 @@ namespace Ixtarex.Engine
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				void IFastAccess.SetFastValue(int token, int level, object value)
 				{
+						base.SetFastValue(token, level, value);
 				}
 
 				static Dictionary<FastTokenKey, int> __FastAccessMap;

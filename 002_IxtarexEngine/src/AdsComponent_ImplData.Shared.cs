@@ -103,12 +103,13 @@ namespace Ixtarex.Engine
 						public AdsComponent.AdType AdType
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return adType; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdEventBaseData(JObject obj)
 						{
+							adType = (AdsComponent.AdType)((int?)obj["ad_type"] ?? 0);
 						}
 				}
 
@@ -119,12 +120,13 @@ namespace Ixtarex.Engine
 						public string Location
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return location; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdEventLocationData(JObject obj) : base(obj)
 						{
+							location = (string)obj["location"];
 						}
 				}
 
@@ -135,12 +137,13 @@ namespace Ixtarex.Engine
 						public AdsComponent.AdAvailabilityStatus Status
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return status; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdAvailabilityEvent(JObject obj) : base(obj)
 						{
+							status = (AdsComponent.AdAvailabilityStatus)((int?)obj["status"] ?? 0);
 						}
 				}
 
@@ -151,12 +154,13 @@ namespace Ixtarex.Engine
 						public string Destination
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return destination; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdRedirectionEventData(JObject obj) : base(obj)
 						{
+							destination = (string)obj["destination"];
 						}
 				}
 
@@ -167,12 +171,13 @@ namespace Ixtarex.Engine
 						public AdsComponent.AdProvider AdProvider
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return adProvider; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdEventData(JObject obj) : base(obj)
 						{
+							adProvider = (AdsComponent.AdProvider)((int?)obj["provider"] ?? 0);
 						}
 				}
 
@@ -183,12 +188,13 @@ namespace Ixtarex.Engine
 						public int ErrorCode
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return errorCode; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdErrorEventData(JObject obj) : base(obj)
 						{
+							errorCode = (int?)obj["error_code"] ?? 0;
 						}
 				}
 
@@ -205,30 +211,34 @@ namespace Ixtarex.Engine
 						public bool RewardDelivered
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return rewardDelivered; }
 						}
 
 						public int RewardAmount
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return rewardAmount; }
 						}
 
 						public string RewardName
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return rewardName; }
 						}
 
 						public int Delay
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return delay; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdRewardEventData(JObject obj) : base(obj)
 						{
+							rewardDelivered = (bool?)obj["reward_delivered"] ?? false;
+							rewardAmount = (int?)obj["reward_amount"] ?? 0;
+							rewardName = (string)obj["reward_name"];
+							delay = (int?)obj["delay"] ?? 0;
 						}
 				}
 
@@ -239,12 +249,13 @@ namespace Ixtarex.Engine
 						public string Location
 						{
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								get;
+								get { return location; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]
 						public AdMRAIDEventData(JObject obj)
 						{
+							location = (string)obj["location"];
 						}
 				}
 
@@ -258,26 +269,23 @@ namespace Ixtarex.Engine
 
 						public float BannerPositionX
 						{
+								get { return bannerPositionX; }
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								set
-								{
-								}
+								set { bannerPositionX = value; }
 						}
 
 						public float BannerPositionY
 						{
+								get { return bannerPositionY; }
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								set
-								{
-								}
+								set { bannerPositionY = value; }
 						}
 
 						public AdsComponent.AdAnchor BannerAnchor
 						{
+								get { return bannerAnchor; }
 								[MethodImpl(MethodImplOptions.NoInlining)]
-								set
-								{
-								}
+								set { bannerAnchor = value; }
 						}
 
 						[MethodImpl(MethodImplOptions.NoInlining)]

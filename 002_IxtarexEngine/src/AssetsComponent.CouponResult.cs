@@ -11,11 +11,13 @@ namespace Ixtarex.Engine
 			CouponError m_Error;
 			public CouponError Error
 			{
+				get => m_Error;
 				set => m_Error = value;
 			}
 			byte[] m_Data;
 			public byte[] Data
 			{
+				get => m_Data;
 				set => m_Data = value;
 			}
 		}

@@ -308,16 +308,136 @@ namespace Ixtarex.Engine
 		protected override void OnCreate()
 		{
 			base.OnCreate();
+			mainInstance = this;
 			if (isLocal)
 			{
-				ReadGameObjects();
+				// The delegates stay referenced (statics) as long as the native store may call them.
+				PurchaseResultDelegate = PurchaseResultDelegate ?? OnPurchaseResult;
+				RestoreFailedDelegate = RestoreFailedDelegate ?? OnRestoreFailed;
+				StoreRefreshedDelegate = StoreRefreshedDelegate ?? OnStoreRefreshed;
+				PreTransactionResultDelegate = PreTransactionResultDelegate ?? OnPreTransactionResult;
+				ConstructNative(PurchaseResultDelegate, RestoreFailedDelegate, StoreRefreshedDelegate, PreTransactionResultDelegate);
+				if (_GameObjectsPath != null)
+					ReadGameObjects();
 			}
 			provider = CrmBaseComponent.GetProvider();
-			System.Diagnostics.Debug.Assert(provider != null, "[IAP] couldn't find CRM component in scene");
-			provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
-			World.AppFocusGained += Instance_AppFocusGained;
-			AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
-			CRMComponent.Instance.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
+			if (provider != null)
+				provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
+			if (World != null)
+				World.AppFocusGained += Instance_AppFocusGained;
+			if (AlertsComponent.Instance != null)
+				AlertsComponent.Instance.NewAlert += Alerts_NewAlert;
+			var crm = CRMComponent.Instance;
+			if (crm != null)
+			{
+				crm.CrmRefreshAttempted += Crm_CrmRefreshAttempted;
+				crm.CrmDataSet += Crm_CrmDataSet;
+			}
+		}
+
+		/// <summary>
+		/// The store is set up for the player's datacenter once the session is there, and listed
+		/// when the CRM already has its data.
+		/// </summary>
+		protected override void Init()
+		{
+			base.Init();
+			if (self == IntPtr.Zero)
+				return;
+			string ecommerce = null, crmIap = null;
+			try
+			{
+				ecommerce = OnlineService.Ecommerce.GetHostPort();
+				crmIap = OnlineService.CrmIap.GetHostPort();
+			}
+			catch (Exception)
+			{
+			}
+			Init_private(World?.OnlinePlatform?.Datacenter, ecommerce, crmIap);
+			if (CRMComponent.Instance?.CrmConfig != null)
+				Refresh();
+		}
+
+		private void Crm_CrmDataSet(object sender, CRMComponent.CrmDataSetArgs e)
+		{
+			Refresh();
+		}
+
+		/// <summary>
+		/// The CRM's "iap" section (the products of the player's store), as JSON.
+		/// </summary>
+		private string CrmIapConfig
+		{
+			get
+			{
+				var text = CRMComponent.Instance?.CrmConfig?.JsonConfigStr;
+				if (string.IsNullOrEmpty(text))
+					return null;
+				try
+				{
+					return JObject.Parse(text)["crm"]?["iap"]?.ToString(Formatting.None);
+				}
+				catch (JsonException)
+				{
+					return null;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Asks the store for its products again; StoreRefreshed tells when they are listed.
+		/// </summary>
+		public void Refresh()
+		{
+			if (self == IntPtr.Zero)
+				return;
+			RefreshStore(provider?.AccessToken, CrmIapConfig);
+		}
+
+		/// <summary>
+		/// Buys an item of the store: true when the store took the payment (PurchaseCompleted),
+		/// false when it did not (PurchaseFailed says why). An item the store does not list is
+		/// unavailable.
+		/// </summary>
+		public Task<bool> BuyItem(string itemId)
+		{
+			if (self == IntPtr.Zero || Data == null || !Data.items.Any(x => x.Id == itemId))
+			{
+				RaisePurchaseFailed(PurchaseResult.Unavailable);
+				return Task.FromResult(false);
+			}
+			if (buyItemTcs != null && !buyItemTcs.Task.IsCompleted)
+				return Task.FromResult(false);
+			pendingItem = itemId;
+			buyItemTcs = new TaskCompletionSource<bool>();
+			var task = buyItemTcs.Task;
+			BuyItem_private(itemId, provider?.AccessToken);
+			return task;
+		}
+
+		/// <summary>
+		/// Restores the player's earlier purchases (RestoreFailed when there is nothing to).
+		/// </summary>
+		public void RestoreTransactions()
+		{
+			if (self != IntPtr.Zero)
+				RestoreTransactions_private();
+		}
+
+		/// <summary>
+		/// Whether purchases are still waiting for the store.
+		/// </summary>
+		public bool HasPendingTransactions
+		{
+			get { return self != IntPtr.Zero && IapStoreComponent_HasPendingTransactions_private(); }
+		}
+
+		[MonoPInvokeCallback(typeof(PreTransactionResultFunc))]
+		private static void OnPreTransactionResult(int requestId, string result)
+		{
+			JObject raw = null;
+			try { raw = string.IsNullOrEmpty(result) ? new JObject() : JObject.Parse(result); } catch (JsonException) { raw = new JObject(); }
+			Ixtarex.Log.Info("[IAP] PreTransaction " + requestId + ": " + result);
 		}
 
 		/// <summary>
@@ -326,11 +446,22 @@ namespace Ixtarex.Engine
 		/// </summary>
 		protected override void OnDestroy()
 		{
-			base.OnDestroy();
-			CRMComponent.Instance.CrmRefreshAttempted -= Crm_CrmRefreshAttempted;
-			AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
-			World.AppFocusGained -= Instance_AppFocusGained;
+			var crm = CRMComponent.Instance;
+			if (crm != null)
+			{
+				crm.CrmRefreshAttempted -= Crm_CrmRefreshAttempted;
+				crm.CrmDataSet -= Crm_CrmDataSet;
+			}
+			if (AlertsComponent.Instance != null)
+				AlertsComponent.Instance.NewAlert -= Alerts_NewAlert;
+			if (World != null)
+				World.AppFocusGained -= Instance_AppFocusGained;
 			if (provider != null) provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
+			if (mainInstance == this)
+				mainInstance = null;
+			if (!disposed)
+				Dispose();
+			base.OnDestroy();
 		}
 
 		private void Alerts_NewAlert(object sender, Alert e)
@@ -339,17 +470,17 @@ namespace Ixtarex.Engine
 
 		private void Crm_CrmRefreshAttempted(object sender, Ixtarex.OnlinePlatform.StandardCrm.Data e)
 		{
-			if (CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance != null && CRMComponent.Instance.ConfigExpired)
 			{
-				RefreshStore(provider.AccessToken, null);
+				Refresh();
 			}
 		}
 
 		private void Instance_AppFocusGained()
 		{
-			if (CRMComponent.Instance.ConfigExpired)
+			if (CRMComponent.Instance != null && CRMComponent.Instance.ConfigExpired)
 			{
-				RefreshStore(provider.AccessToken, null);
+				Refresh();
 			}
 		}
 
@@ -425,16 +556,34 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void ProcessResult(PurchaseResult result, string additionalData)
 		{
+			var item = pendingItem;
+			pendingItem = null;
+			var tcs = buyItemTcs;
 			switch (result)
 			{
 				case PurchaseResult.Ok:
+					// What the purchase gives: the "diff" the store answered with, else one of the item.
+					JObject data = null;
+					try { data = string.IsNullOrEmpty(additionalData) ? null : JObject.Parse(additionalData); } catch (JsonException) { }
+					item = (string)data?["item"] ?? item;
+					var diff = (data?["diff"] as JObject)?.Properties().ToDictionary(x => x.Name, x => (int)x.Value)
+						?? new Dictionary<string, int> { { item ?? string.Empty, 1 } };
+					DecrementRemainingPurchases(item);
+					PendingPurchaseCompletedArgs = new PurchaseCompletedArgs(diff, item, false, false, additionalData);
+					tcs?.TrySetResult(true);
+					break;
+				case PurchaseResult.LimitReached:
+					PurchaseLimitReached?.Invoke(this, new PurchaseLimitReachedArgs(LimitExpiration));
+					RaisePurchaseFailed(result);
+					tcs?.TrySetResult(false);
 					break;
 				case PurchaseResult.Unavailable:
 				case PurchaseResult.Unknown:
 				case PurchaseResult.Canceled:
-				case PurchaseResult.LimitReached:
 				case PurchaseResult.PendingPurchase:
+				default:
 					RaisePurchaseFailed(result);
+					tcs?.TrySetResult(false);
 					break;
 			}
 		}
@@ -453,7 +602,7 @@ namespace Ixtarex.Engine
 		private static void OnPurchaseResult(PurchaseResult result, string additionalData)
 		{
 			Ixtarex.Log.Info("[IAP] OnPurchaseResult: " + result);
-			mainInstance.ProcessResult(result, additionalData);
+			mainInstance?.ProcessResult(result, additionalData);
 		}
 
 		/// <summary>
@@ -464,6 +613,8 @@ namespace Ixtarex.Engine
 		private static void OnRestoreFailed(int error)
 		{
 			Ixtarex.Log.Info("[IAP] RestoreFailed: " + error);
+			if (mainInstance == null)
+				return;
 			RestoreFailedArgs args = new RestoreFailedArgs((RestoreResult)error);
 			if (mainInstance.RestoreFailed != null) mainInstance.RestoreFailed(mainInstance, args);
 		}
@@ -526,7 +677,7 @@ namespace Ixtarex.Engine
 			var bytes = new byte[size];
 			Marshal.Copy(data, bytes, 0, (int)size);
 			var managedResult = Encoding.UTF8.GetString(bytes);
-			mainInstance.PropagateNewData(managedResult);
+			mainInstance?.PropagateNewData(managedResult);
 		}
 
 		private event EventHandler LibInitialized;
