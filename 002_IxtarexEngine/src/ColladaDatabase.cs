@@ -18,8 +18,8 @@ namespace Ixtarex.Engine
 		IntPtr name;
 		public SceneNodeType Type;
 
-		public string UID { get { return UnityInterfaceMarshaller.MarshallNativeUTF8String(uid); } }
-		public string Name { get { return UnityInterfaceMarshaller.MarshallNativeUTF8String(name); } }
+		public string UID { get { return Marshal.PtrToStringUTF8(uid); } }
+		public string Name { get { return Marshal.PtrToStringUTF8(name); } }
 
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
 		extern static int ColladaDatabase_GetNodeChildren_private(IntPtr node, IntPtr children, int max);
@@ -58,7 +58,7 @@ namespace Ixtarex.Engine
 	{
 		public IntPtr SceneNode;
 		IntPtr colladaUID;
-		public string ColladaUID { get { return UnityInterfaceMarshaller.MarshallNativeUTF8String(colladaUID); } }
+		public string ColladaUID { get { return Marshal.PtrToStringUTF8(colladaUID); } }
 	}
 
 	public class ColladaDatabase : IDisposable, INativeReference
@@ -105,9 +105,9 @@ namespace Ixtarex.Engine
 
 		/// <summary>
 		/// Only handle is set here. self stays zero until InitSelf runs, so CloseHandle does
-		/// nothing before then.
+		/// nothing before then. ColladaManager.GetDatabase makes it for a file.
 		/// </summary>
-		private ColladaDatabase(IntPtr handle)
+		internal ColladaDatabase(IntPtr handle)
 		{
 			this.handle = handle;
 		}
@@ -130,7 +130,7 @@ namespace Ixtarex.Engine
 				// stops when the native call returns 0 or max entries are collected.
 				do
 				{
-					count = ColladaDatabase_GetNodeChildren_private(root.Node, Marshal.UnsafeAddrOfPinnedArrayElement(workBuffer, num), Math.Min(workBufferSize, max - num));
+					count = ColladaDatabase_GetNodeChildren_private(root.Node, Marshal.UnsafeAddrOfPinnedArrayElement(workBuffer, num), System.Math.Min(workBufferSize, max - num));
 					num += count;
 				} while (count > 0 && num < max);
 
@@ -139,16 +139,20 @@ namespace Ixtarex.Engine
 			}
 		}
 
-		/// <summary>
-		/// The native release is scheduled rather than run immediately, so the scene stays valid
-		/// until the scheduled action runs.
-		/// </summary>
 		public static void ReleaseScene(IntPtr scene)
 		{
-			HorsePowerExternalEvent.schedule(() => ColladaDatabase_ReleaseScene_private(scene));
+			ColladaDatabase_ReleaseScene_private(scene);
 		}
 
-        public static void PreloadShaders(string source) => ColladaDatabase_PreloadShaders_private(Driver.nativeHandleForShaders);
+		/// <summary>
+		/// The shaders of the database of the source file are made ready.
+		/// </summary>
+        public static void PreloadShaders(string source)
+        {
+            var database = ColladaManager.GetDatabase(source);
+            if (database != null)
+                ColladaDatabase_PreloadShaders_private(database.handle);
+        }
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self { get { return self; } }
@@ -157,7 +161,6 @@ namespace Ixtarex.Engine
 		{
 			self = _self;
 			this.autoDestroy = autoDestroy;
-			AutoDisposableThread.AddResource(this);
 		}
 
 		void CloseHandle()
@@ -207,5 +210,15 @@ namespace Ixtarex.Engine
         {
             ColladaDatabase_PreloadShaders_private(db);
         }
+	}
+
+	/// <summary>
+	/// What a node of a Collada scene holds, by the engine's numbering: a plain node (a transform
+	/// with children) or an instance of a geometry.
+	/// </summary>
+	public enum SceneNodeType
+	{
+		Node = 0,
+		Geometry = 1
 	}
 }

@@ -80,8 +80,6 @@ namespace Ixtarex.Engine
 		
         public ColladaFactory()
         {
-            // the handle is mapped in UnsafeTable before ConstructNative runs, so that hook
-            // already sees a registered object.
             IntPtr _self = ColladaFactory_Construct();
             this.InitSelf(_self);
             
@@ -94,7 +92,6 @@ namespace Ixtarex.Engine
         IntPtr INativeReference.Self
         { 
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-            [TemplateIgnore(true)]
             get { return self; }
         }
         
@@ -109,7 +106,6 @@ namespace Ixtarex.Engine
                 this.CloseHandle();
             this.self = _self;
             this.autoDestroy = autoDestroy;
-            UnsafeTable.PutCSharpObject(this.self, this);
         }
         
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -123,9 +119,6 @@ namespace Ixtarex.Engine
                     // self is cleared before the native destroy, so a repeat call or a throw from
                     // Destruct never destroys the same pointer twice.
                     this.self = IntPtr.Zero;
-                    // unmapped before the destroy, so a lookup by pointer can't return this
-                    // wrapper once its native side is gone.
-                    UnsafeTable.RemoveCSharpObject(_self);
 
 				    ColladaFactory_Destruct(_self);
 			    }

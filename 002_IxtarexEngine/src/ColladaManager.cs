@@ -36,19 +36,33 @@ namespace Ixtarex.Engine
         [return: MarshalAs(UnmanagedType.U1)]
         private static extern bool ColladaManager_IsCacheActivated();
 
+        /// <summary>
+        /// The database of the file, read by the engine (kept in its cache until released); null
+        /// when the engine cannot read it.
+        /// </summary>
+        public static ColladaDatabase GetDatabase(string fileName) {
+            IntPtr database = ColladaManager_GetDatabase0(fileName);
+            return database != IntPtr.Zero ? new ColladaDatabase(database) : null;
+        }
+
         public static void ReleaseDatabase(string fileName) {
+            ColladaManager_ReleaseDatabase(fileName);
         }
 
         public static void ReleaseDatabase(string fileName, bool forceRemoveFromCache) {
+            ColladaManager_ReleaseDatabase0(fileName, forceRemoveFromCache);
         }
 
         public static void ReleaseAllDatabases() {
+            ColladaManager_ReleaseAllDatabases();
         }
 
         public static void ReleaseAllDatabases(bool clearAllDatabase) {
+            ColladaManager_ReleaseAllDatabases0(clearAllDatabase);
         }
 
         public static void KeepInCache(bool keep) {
+            ColladaManager_KeepInCache(keep);
         }
     }
 }

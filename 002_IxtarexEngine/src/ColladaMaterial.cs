@@ -27,7 +27,6 @@ namespace Ixtarex.Engine
 		{
 			self = _self;
 			this.autoDestroy = autoDestroy;
-			AutoDisposableThread.AddResource(this);
 		}
 
 		/// <summary>
@@ -76,7 +75,7 @@ namespace Ixtarex.Engine
 
 		public bool IsDefault { get { return ColladaMaterial_IsDefault_private(Handle); } }
 		public bool Alpha { get { return ColladaMaterial_GetAlpha_private(Handle); } }
-		public string BaseColor { get { return UnityInterfaceMarshaller.MarshallNativeUTF8String(ColladaMaterial_GetBaseColor_private(Handle)); } }
+		public string BaseColor { get { return Marshal.PtrToStringUTF8(ColladaMaterial_GetBaseColor_private(Handle)); } }
 
 		[TemplateIgnore(true)]	
 		IntPtr INativeReference.Self { get { return self; } }

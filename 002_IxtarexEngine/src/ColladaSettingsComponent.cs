@@ -24,48 +24,33 @@ namespace Ixtarex.Engine
     /// </summary>
     public void ProcessNode(TObject obj, ColladaDatabaseNode node)
     {
-      TProperty tagProp;
+      if (node.Type != SceneNodeType.Geometry) return;
 
-      if (node.type != ColladaDatabaseNode.Type.Geometry) return;
-
-      var collNode = (ColladaDatabaseNode.GeometryNode)node;
-
-      // The first rule whose patterns match and whose template extension has a registered plugin
-      // wins. Rules with unknown extensions are skipped.
-      foreach (var rule in templateRules)
+      // The first rule whose patterns match and whose template file is found in the data paths
+      // wins: its template is merged into the object. Rules with missing files are skipped.
+      foreach (var rule in templateRules ?? new List<ColladaTemplateRule>())
       {
-        if (!rule.IsMatch(collNode.name, collNode.type)) 
+        if (!rule.IsMatch(node.Name, node.Type)) 
           continue;
 
-        PluginInformation pi;
-        if (PluginInformation.PluginsByExtension.TryGetValue(Path.GetExtension(rule.templateFileName), out pi))
+        string file = GameApplication.FindDataFile(rule.templateFileName);
+        if (file != null)
         {
-          pi.ProcessingFunction(templatePath+"\\"+rule.templateFileName, obj);
-          tagProp = obj.GetProperty(D.Property.TAGS);
-          // An existing TAGS property is cleared rather than added to, so one template's tags
-          // replace the previous ones.
-          if (tagProp == null)
-            obj.AddProperty(D.Property.TAGS, -1, D.Object.Name, 0, true).Set(new TObject(D.Object.Name, "Collada tags"));
-          else
-            tagProp.Clear();
-
-          TObjectWrapper tags = new TObjectWrapper(obj.GetProperty(D.Property.TAGS).GetObjectRef("Value"));
-          tags.AddPair_Source(D.Property.NDAG_NODENAME, D.Property.NDAG_NODENAME);
-          tags.AddPair_Bool(D.Property.NDAG_AUTOSIZE, false);
-          tags.AddPair_Source(D.Property.GENC_ORIGIN_NODE, D.Property.NDAG_NODENAME);
-          tags.AddPair_Source(D.Property.GENC_ORIGIN_GEOMETRY, D.Property.FILENAME);
+          using (Stream stream = TemplateReader.FileOpenRead(file))
+            obj.MergeWith(World.ReadTemplate(stream, file));
 
           break;
         }
       }
       
-      // Children are applied to the same obj, so a matching child geometry overwrites the tags set
-      // by its parent.
-      foreach (ColladaDatabaseNode child in node.children)
+      // Children are applied to the same obj, so a matching child geometry adds what its
+      // parent's template left out.
+      foreach (ColladaDatabaseNode child in node.Children)
         ProcessNode(obj, child);
     }
 
     static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+    const int _SerializableLevel=1;
     void IFastAccess.SetFastValue(int token,int level,object value)
     {
       if((level>_SerializableLevel))
@@ -80,7 +65,18 @@ namespace Ixtarex.Engine
 
   public class ColladaTemplateRule
   {
-    public string NamePattern{set{Ixtarex.Logs.Logger.NotImplemented();}}
+    /// <summary>
+    /// A node name pattern: * stands for any characters, ? for one; the whole name must match.
+    /// </summary>
+    public string NamePattern
+    {
+      set
+      {
+        namePattern = value;
+        nameRegEx = string.IsNullOrEmpty(value) ? null
+          : new Regex("^" + Regex.Escape(value).Replace("\\*", ".*").Replace("\\?", ".") + "$");
+      }
+    }
     [Ixtarex.Util.FileName("All", "*.tx")]
     public string TemplateFileName{set{templateFileName = value; } }
 
@@ -89,7 +85,7 @@ namespace Ixtarex.Engine
     Regex nameRegEx; //!< node name regex converted from pattern
     Regex typeRegEx; //!< node name type converted from pattern
 
-    internal bool IsMatch(string name, ColladaDatabaseNode.Type type)
+    internal bool IsMatch(string name, SceneNodeType type)
     {
       // A null regex matches anything, so a rule with no patterns matches every geometry node.
       return (nameRegEx == null || nameRegEx.IsMatch(name)) && (typeRegEx == null || typeRegEx.IsMatch(type.ToString()));

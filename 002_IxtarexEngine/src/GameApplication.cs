@@ -831,6 +831,8 @@ namespace Ixtarex.Engine
 				TemplateActivator.AddTypeResolver(new DefaultTemplateTypeResolver(info.Assembly, info.DefaultNamespace));
 			TemplateActivator.AddConverter(new ComponentConverter());
 			TemplateActivator.AddConverter(new GameObjectConverter());
+			// The Collada scene reader registers itself for its file ending.
+			RuntimeHelpers.RunClassConstructor(typeof(ColladaTemplateReader).TypeHandle);
 			templateInitalized = true;
 		}
 

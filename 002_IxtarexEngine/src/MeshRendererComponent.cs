@@ -59,13 +59,13 @@ namespace Ixtarex.Engine
         private bool MeshesDirty
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { meshesDirty = value; }
         }
 
         private bool MaterialDirty
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { materialDirty = value; }
         }
 
         #endregion
@@ -76,6 +76,12 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddMesh(MeshComponent mesh)
         {
+            if (meshes == null)
+                meshes = new List<MeshComponent>();
+            meshes.Add(mesh);
+            mesh.SceneNodeBound += Mesh_SceneNodeBound;
+            mesh.Destroying += Mesh_Destroying;
+            MeshesDirty = true;
         }
 
         /// <summary>
@@ -85,61 +91,102 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Mesh_SceneNodeBound(object sender, EventArgs e)
         {
+            MeshesDirty = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Mesh_Destroying(Component c)
         {
+            RemoveMesh((MeshComponent)c);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveMesh(MeshComponent mesh)
         {
+            if (meshes != null && meshes.Remove(mesh))
+            {
+                mesh.SceneNodeBound -= Mesh_SceneNodeBound;
+                mesh.Destroying -= Mesh_Destroying;
+                MeshesDirty = true;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearMeshes()
         {
+            if (meshes != null)
+            {
+                foreach (var mesh in meshes)
+                {
+                    mesh.SceneNodeBound -= Mesh_SceneNodeBound;
+                    mesh.Destroying -= Mesh_Destroying;
+                }
+                meshes.Clear();
+            }
+            MeshesDirty = true;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateMeshList()
         {
+            // The engine's list is made again from the meshes, in their order.
+            ClearMeshes_private();
+            if (meshes != null)
+            {
+                foreach (var mesh in meshes)
+                    AddMesh_private(((INativeReference)mesh).Self);
+            }
+            MeshesDirty = false;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
+            if (meshesDirty)
+                UpdateMeshList();
+            if (materialDirty)
+            {
+                Material_private = material != null ? material.Handle : IntPtr.Zero;
+                MaterialDirty = false;
+            }
+            Update_private();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            ClearMeshes();
+            base.OnDestroy();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
+            Update();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void ConstructNative()
         {
+            InitSelf(MeshRendererComponent_Construct());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Update_private()
         {
+            MeshRendererComponent_Update_private(((INativeReference)this).Self);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AddMesh_private(IntPtr mesh)
         {
+            MeshRendererComponent_AddMesh_private(((INativeReference)this).Self, mesh);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ClearMeshes_private()
         {
+            MeshRendererComponent_ClearMeshes_private(((INativeReference)this).Self);
         }
         #endregion
 
@@ -150,6 +197,8 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                material = value;
+                MaterialDirty = true;
             }
         }
 
@@ -162,6 +211,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                MeshRendererComponent_SetMaterial_private(((INativeReference)this).Self, value);
             }
         }
         #endregion

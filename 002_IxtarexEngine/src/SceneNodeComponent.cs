@@ -352,11 +352,13 @@ namespace Ixtarex.Engine
         protected void BindToExistingSceneNode_private(IntPtr sceneNode)
         {
             SceneNodeComponent_BindToExistingSceneNode_private(self, sceneNode);
+            _SceneNodeBound?.Invoke(this, EventArgs.Empty);
         }
 
         protected void BindToNewSceneNode_private(IntPtr gameObject)
         {
             SceneNodeComponent_BindToNewSceneNode_private(self, gameObject);
+            _SceneNodeBound?.Invoke(this, EventArgs.Empty);
         }
 
         protected void SetupRenderProxy_private()

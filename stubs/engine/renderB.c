@@ -241,6 +241,27 @@ void BillboardComponent_SetUp(void *self, const float *up) { keep(self, "up", up
 void BillboardComponent_GetUp(void *self, float *ret) { given(self, "up", ret, 12); }
 void BillboardComponent_Update_private(void *self) { (void)self; }
 
+/* ---- mesh renderers: the meshes they draw, in order ----------------------------------------- */
+
+#define MAX_RENDERED 64
+typedef struct { int32_t count; void *meshes[MAX_RENDERED]; } Rendered;
+
+void *MeshRendererComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void MeshRendererComponent_Update_private(void *self) { (void)self; }
+void MeshRendererComponent_ClearMeshes_private(void *self) { Rendered r = { 0 }; keep(self, "rendered", &r, sizeof r); }
+
+void MeshRendererComponent_AddMesh_private(void *self, void *mesh)
+{
+    Rendered r;
+    given(self, "rendered", &r, sizeof r);
+    if (r.count < MAX_RENDERED)
+        r.meshes[r.count++] = mesh;
+    keep(self, "rendered", &r, sizeof r);
+}
+
+void MeshRendererComponent_SetMaterial_private(void *self, void *material) { keep(self, "material", &material, sizeof material); }
+void *MeshRendererComponent_GetMaterial_private(void *self) { void *m; given(self, "material", &m, sizeof m); return m; }
+
 /* ---- scene-node user data ---------------------------------------------------------------- */
 
 #define MAX_LAYERS 32
@@ -296,3 +317,192 @@ int32_t SceneNodeUserData_GetCullMode(void *self) { int32_t v; given(self, "cull
 void SceneNodeUserData_SetUsageType(void *self, int32_t value) { keep(self, "usageType", &value, sizeof value); }
 int32_t SceneNodeUserData_GetUsageType(void *self) { int32_t v; given(self, "usageType", &v, sizeof v); return v; }
 uint8_t SceneNodeUserData_HasPvs(void *self) { uint8_t v; given(self, "hasPvs", &v, sizeof v); return v; }
+
+/* ---- Collada databases: the node tree of a file's visual scene ------------------------------- */
+
+enum { NODE_PLAIN = 0, NODE_GEOMETRY = 1 };
+
+typedef struct DaeNode { char *uid, *name; int32_t type; struct DaeNode *parent, *first, *last, *next; } DaeNode;
+typedef struct Database { char *file; DaeNode *root; struct Database *next; } Database;
+/* A node as the managed side reads it (ColladaDatabaseNode). */
+typedef struct { void *node; const char *uid; const char *name; int32_t type; } NodeInfo;
+
+static Database *databases;
+
+static char *attribute(const char *tag, const char *end, const char *name)
+{
+    char pattern[32];
+    snprintf(pattern, sizeof pattern, " %s=\"", name);
+    const char *at = strstr(tag, pattern);
+    if (!at || at > end)
+        return NULL;
+    at += strlen(pattern);
+    const char *close = strchr(at, '"');
+    if (!close || close > end)
+        return NULL;
+    return strndup(at, close - at);
+}
+
+static DaeNode *node_new(DaeNode *parent, char *uid, char *name)
+{
+    DaeNode *n = calloc(1, sizeof *n);
+    n->uid = uid ? uid : strdup("");
+    n->name = name ? name : strdup(n->uid);
+    n->parent = parent;
+    if (parent) {
+        if (parent->last) parent->last->next = n; else parent->first = n;
+        parent->last = n;
+    }
+    return n;
+}
+
+static void node_free(DaeNode *n)
+{
+    for (DaeNode *c = n->first, *next; c; c = next) {
+        next = c->next;
+        node_free(c);
+    }
+    free(n->uid);
+    free(n->name);
+    free(n);
+}
+
+/* The visual scene's node tree: <node> elements nest, <instance_geometry> makes a geometry node. */
+static DaeNode *read_scene(const char *text)
+{
+    const char *at = strstr(text, "<visual_scene");
+    if (!at)
+        return NULL;
+    const char *end = strchr(at, '>');
+    if (!end)
+        return NULL;
+    DaeNode *root = node_new(NULL, attribute(at, end, "id"), attribute(at, end, "name"));
+    DaeNode *current = root;
+    for (at = end + 1; (at = strchr(at, '<')) != NULL; at++) {
+        end = strchr(at, '>');
+        if (!end)
+            break;
+        if (strncmp(at, "</visual_scene", 14) == 0)
+            break;
+        if (strncmp(at, "<node", 5) == 0 && (at[5] == ' ' || at[5] == '>' || at[5] == '/')) {
+            DaeNode *n = node_new(current, attribute(at, end, "id"), attribute(at, end, "name"));
+            if (end[-1] != '/')
+                current = n;
+        } else if (strncmp(at, "</node", 6) == 0) {
+            if (current->parent)
+                current = current->parent;
+        } else if (strncmp(at, "<instance_geometry", 18) == 0) {
+            current->type = NODE_GEOMETRY;
+        }
+    }
+    return root;
+}
+
+static char *read_file(const char *fileName)
+{
+    FILE *f = fileName ? fopen(fileName, "rb") : NULL;
+    if (!f)
+        return NULL;
+    fseek(f, 0, SEEK_END);
+    long size = ftell(f);
+    fseek(f, 0, SEEK_SET);
+    char *text = malloc(size + 1);
+    size_t got = fread(text, 1, size, f);
+    text[got] = 0;
+    fclose(f);
+    return text;
+}
+
+void *ColladaManager_GetDatabase0(const char *fileName)
+{
+    for (Database *d = databases; d; d = d->next)
+        if (strcmp(d->file, fileName) == 0)
+            return d;
+    char *text = read_file(fileName);
+    if (!text)
+        return NULL;
+    DaeNode *root = read_scene(text);
+    free(text);
+    if (!root)
+        return NULL;
+    Database *d = calloc(1, sizeof *d);
+    d->file = strdup(fileName);
+    d->root = root;
+    d->next = databases;
+    databases = d;
+    return d;
+}
+
+void *ColladaManager_GetDatabase(const char *fileName, void *factory) { (void)factory; return ColladaManager_GetDatabase0(fileName); }
+
+static uint8_t keep_in_cache;
+void ColladaManager_KeepInCache(uint8_t keep) { keep_in_cache = keep; }
+uint8_t ColladaManager_IsCacheActivated(void) { return keep_in_cache; }
+
+void ColladaManager_ReleaseDatabase0(const char *fileName, uint8_t forceRemoveFromCache)
+{
+    if (keep_in_cache && !forceRemoveFromCache)
+        return;
+    for (Database **d = &databases; *d; d = &(*d)->next) {
+        if (strcmp((*d)->file, fileName) == 0) {
+            Database *gone = *d;
+            *d = gone->next;
+            node_free(gone->root);
+            free(gone->file);
+            free(gone);
+            return;
+        }
+    }
+}
+
+void ColladaManager_ReleaseDatabase(const char *fileName) { ColladaManager_ReleaseDatabase0(fileName, 0); }
+
+void ColladaManager_ReleaseAllDatabases0(uint8_t clearAllDatabase)
+{
+    while (databases && (clearAllDatabase || !keep_in_cache))
+        ColladaManager_ReleaseDatabase0(databases->file, 1);
+}
+
+void ColladaManager_ReleaseAllDatabases(void) { ColladaManager_ReleaseAllDatabases0(0); }
+
+static int child_count(DaeNode *n) { int count = 0; for (DaeNode *c = n->first; c; c = c->next) count++; return count; }
+
+static void node_info(NodeInfo *out, DaeNode *n) { out->node = n; out->uid = n->uid; out->name = n->name; out->type = n->type; }
+
+/* Writes the scene's root node and gives back how many children it has. */
+int32_t ColladaDatabase_GetRootChildren_private(void *db, NodeInfo *children, int32_t max)
+{
+    Database *d = db;
+    if (!d || !d->root)
+        return 0;
+    if (max > 0)
+        node_info(&children[0], d->root);
+    return child_count(d->root);
+}
+
+/* Writes up to max children of the node and gives back how many were written. */
+int32_t ColladaDatabase_GetNodeChildren_private(void *node, NodeInfo *children, int32_t max)
+{
+    int count = 0;
+    for (DaeNode *c = node ? ((DaeNode *)node)->first : NULL; c && count < max; c = c->next)
+        node_info(&children[count++], c);
+    return count;
+}
+
+void ColladaDatabase_Destruct(void *self) { (void)self; }
+void ColladaDatabase_PreloadShaders_private(void *db) { (void)db; }
+void ColladaDatabase_ReleaseScene_private(void *scene) { (void)scene; }
+
+/* The importer's settings are kept and given back. */
+void *ColladaFactory_Construct(void) { return calloc(1, sizeof(int)); }
+void ColladaFactory_Destruct(void *self) { free(self); }
+void ColladaFactory_SetCreateCustomRootSceneNode(void *self, uint8_t value) { keep(self, "customRoot", &value, sizeof value); }
+uint8_t ColladaFactory_GetCreateCustomRootSceneNode(void *self) { uint8_t v; given(self, "customRoot", &v, sizeof v); return v; }
+
+static int factory_settings;
+void ColladaFactory_SetSplitAlpha(uint8_t value) { keep(&factory_settings, "splitAlpha", &value, sizeof value); }
+void ColladaFactory_SetNeedVertexColor1Stream(uint8_t value) { keep(&factory_settings, "color1", &value, sizeof value); }
+uint8_t ColladaFactory_GetNeedVertexColor1Stream(void) { uint8_t v; given(&factory_settings, "color1", &v, sizeof v); return v; }
+void ColladaFactory_SetMultiBufferCount(int32_t value) { keep(&factory_settings, "multiBuffer", &value, sizeof value); }
+void IrrFactory_SetSkipColladaRootNodeChildren(uint8_t value) { keep(&factory_settings, "skipRootChildren", &value, sizeof value); }
+uint8_t IrrFactory_GetSkipColladaRootNodeChildren(void) { uint8_t v; given(&factory_settings, "skipRootChildren", &v, sizeof v); return v; }
