@@ -16,6 +16,7 @@ namespace Ixtarex.Engine
         string heightMapFile;
         TerrainMesh mesh;
         HeightMap heights;
+        Vector3 scale = Vector3.One;
 
         /// <summary>
         /// Static, so one map is shared by every terrain instance.
@@ -23,7 +24,7 @@ namespace Ixtarex.Engine
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public TerrainComponent() { }
+        public TerrainComponent() { Disposing += TerrainComponent_Disposing; }
 
         /// <summary>
         /// Runs when the component is disposing. Nulling mesh after Dispose keeps a second call
@@ -43,24 +44,81 @@ namespace Ixtarex.Engine
         /// <summary>
         /// The picker offers only *.raw files, matching HeightMap.LoadRawFile.
         /// </summary>
+        /// <summary>
+        /// Setting it reads the heights from the file (found in the data paths, else as given) and
+        /// builds the mesh of them.
+        /// </summary>
         [FileName("Raw File", "*.raw")]
-        public string HeightMapFile { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        public string HeightMapFile
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                heightMapFile = value;
+                heights = new HeightMap();
+                heights.LoadRawFile(GameApplication.FindDataFile(value) ?? value);
+                size = heights.Size;
+                UpdateMesh();
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetHeight(int x, int y, float height) { }
+        public void SetHeight(int x, int y, float height)
+        {
+            heights.SetHeight(x, y, height);
+            if (mesh != null)
+                mesh.SetHeight(x, y, height);
+        }
         
-        public int Size { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        /// <summary>
+        /// The number of heights on a side, used by CreateHeightMap.
+        /// </summary>
+        public int Size
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return size; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { size = value; }
+        }
 
-        public Vector3 Scale { [MethodImpl(MethodImplOptions.NoInlining)]set { } }
+        /// <summary>
+        /// The size of a cell (x, z) and of a height of 1 (y).
+        /// </summary>
+        public Vector3 Scale
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return scale; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                scale = value;
+                if (mesh != null)
+                    mesh.UpdateVertices();
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void UpdateMesh() { }
+        public void UpdateMesh()
+        {
+            if (heights == null)
+                return;
+            if (mesh == null)
+                mesh = new TerrainMesh(this);
+            mesh.Rebuild();
+        }
 
+        /// <summary>
+        /// A flat height map of Size heights a side, and its mesh.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Verb("Create")]
-        public void CreateHeightMap() { }
+        public void CreateHeightMap()
+        {
+            heights = new HeightMap(size);
+            UpdateMesh();
+        }
 
-        public HeightMap Heights { [MethodImpl(MethodImplOptions.NoInlining)]get; }
+        public HeightMap Heights { [MethodImpl(MethodImplOptions.NoInlining)]get { return heights; } }
 
 
         #region IFastAccess
