@@ -4,10 +4,8 @@ using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Logs;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Display.Events;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -64,7 +62,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Setting the path stores it and starts a load straight away.
 		/// </summary>
-		public virtual string ImagePath { [MethodImpl(MethodImplOptions.NoInlining)] set { _imagePath = value;  Load(value); } }
+		public virtual string ImagePath { [MethodImpl(MethodImplOptions.NoInlining)] set { _imagePath = value;  _ = LoadAsync(value); } }
 
 		private bool lastLoadingSucceeded = false;
 		public virtual bool LastLoadingSucceeded { [MethodImpl(MethodImplOptions.NoInlining)] set { lastLoadingSucceeded = value; } }
@@ -74,7 +72,22 @@ namespace Ixtarex.Engine.UI.Controls
 
 		#region Fast Access
 
-		private static Dictionary<FastTokenKey, int> __FastAccessMap = null;
+		private const int TOKEN_ScaleMode = 1;
+		private const int TOKEN_Bounds = 2;
+		private const int TOKEN_DisplayLoadingIcon = 3;
+		private const int TOKEN_BasePath = 4;
+		private const int TOKEN_PrefixPath = 5;
+		private const int TOKEN_ImagePath = 6;
+
+		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>
+		{
+			{ new FastTokenKey(TOKEN_ScaleMode, "ScaleMode"), TOKEN_ScaleMode },
+			{ new FastTokenKey(TOKEN_Bounds, "Bounds"), TOKEN_Bounds },
+			{ new FastTokenKey(TOKEN_DisplayLoadingIcon, "DisplayLoadingIcon"), TOKEN_DisplayLoadingIcon },
+			{ new FastTokenKey(TOKEN_BasePath, "BasePath"), TOKEN_BasePath },
+			{ new FastTokenKey(TOKEN_PrefixPath, "PrefixPath"), TOKEN_PrefixPath },
+			{ new FastTokenKey(TOKEN_ImagePath, "ImagePath"), TOKEN_ImagePath },
+		};
 
 		#endregion
 
@@ -103,8 +116,6 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private async Task<ImageLoadingResult> LoadAsync(string imgPath)
 		{
-			Starling.Textures.Texture texture = null;
-
 			// Reset before awaiting, so any failure below leaves this false.
 			lastLoadingSucceeded = false;
 			
@@ -113,15 +124,11 @@ namespace Ixtarex.Engine.UI.Controls
 				AddLoadingIcon();
 			}
 
-			// A null result here or from FromBitmapData counts as a failed load.
-			BitmapData bitmapData = await Starling.Textures.Texture.FromFileAsync(imgPath);
+			// A null result counts as a failed load. The path is under the base and prefix paths.
+			BitmapData bitmapData = BitmapData.FromFile(System.IO.Path.Combine(basePath, prefixPath + imgPath));
 
 			if (bitmapData != null) {
-				texture = Starling.Textures.Texture.FromBitmapData(bitmapData);
-
-				if (texture != null) {
-					lastLoadingSucceeded = true;
-				}
+				lastLoadingSucceeded = true;
 			}
 
 			// The icon is removed on both the success and the failure path.
@@ -131,18 +138,18 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			// The bitmap is attached first and then resized, so Resize sees the new bitmap.
-			if (texture != null) {
+			if (bitmapData != null) {
 				// Bitmap loaded
-				bitmap = new Bitmap(texture);
+				bitmap = new Bitmap(bitmapData);
 
-				addChild(bitmap);
+				AddChild(bitmap);
 
 				// Resize bitmap
 				Resize();
 			}
 			else {
 				// Loading failed
-				Fdk.DebugLog("[ERROR] Cannot load image: " + imgPath);
+				Log.Error("[ERROR] Cannot load image: " + imgPath);
 			}
 
 			if (lastLoadingSucceeded)
@@ -251,12 +258,6 @@ namespace Ixtarex.Engine.UI.Controls
 				case TOKEN_ImagePath:
 				{
 					ImagePath = (string)value;
-					break;
-				}
-
-				default:
-				{
-					GenericFastAccess.SetFastValue(this, token, level, value);
 					break;
 				}
 			}
