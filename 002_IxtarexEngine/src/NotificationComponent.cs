@@ -44,7 +44,7 @@ namespace Ixtarex.Engine
 		public IValidator Validator {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			set {
-				
+				validate = value;
 			}
 		}
 		#endregion
@@ -86,13 +86,16 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void AssignId ()
 		{
-		
+			if (instances == null)
+				instances = new Dictionary<int, NotificationComponent> ();
+			selfId = ++currentId;
+			instances [selfId] = this;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void UnassignId ()
 		{
-		
+			instances?.Remove (selfId);
 		}
 
 		/// <summary>
@@ -114,19 +117,55 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public override void OnStart ()
 		{
-			
+			base.OnStart ();
+			AssignId ();
+			ConstructNative (selfId, DeviceTokenReceivedDelegate, NotificationReceivedDelegate, AlertWasDismissedDelegate);
+			try {
+				system = NativeNotificationSystem.Instance;
+			} catch (Exception e) {
+				Ixtarex.Log.Error ("The device's notification system is not there: " + e.Message);
+			}
+			Badges = new Ixtarex.Engine.Notifications.BadgeManager (system);
+			Scheduler = new Scheduler<ScheduleConfig> (system) { RuleSet = rules, ReadyToSchedule = system != null };
+			ReadyToSchedule = system != null;
+			if (validate == null || validate.ShouldRegister (this))
+				onStartListeningDelegate?.Invoke (this);
+		}
+
+		RuleSet<ScheduleConfig> rules = new RuleSet<ScheduleConfig> ();
+		INotificationSystem system;
+
+		/// <summary>
+		/// The rules the scheduler schedules by (a notification key, its delay and message).
+		/// </summary>
+		public RuleSet<ScheduleConfig> Rules {
+			get { return rules; }
+		}
+
+		/// <summary>
+		/// Reads the rules from a schedule table (JSON: one element a notification key with its
+		/// Delay, LocalizedMessageId, MenuRedirection, Enabled…).
+		/// </summary>
+		public void LoadSchedule (string tableJson)
+		{
+			using (var controller = new ScheduleDataTableController ()) {
+				controller.LoadTable (tableJson);
+				controller.RefreshRuleSet (rules);
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void OnDestroy ()
 		{
-			
+			Dispose ();
+			base.OnDestroy ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public override void OnStop ()
 		{
-			
+			onStopListeningDelegate?.Invoke (this);
+			base.OnStop ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -143,7 +182,8 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void LogVerbose (string msg)
 		{
-			
+			if (verbose)
+				Ixtarex.Log.Info ("[Notification] " + msg);
 		}
 
 		#endregion
@@ -154,12 +194,13 @@ namespace Ixtarex.Engine
 		[Obsolete ("Use Scheduler instead.")]
 		public virtual void ScheduleLocalNotification (NotificationArgs settings, bool cancelPrevious = true)
 		{
+			system?.ScheduleLocalNotification (settings, cancelPrevious);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public virtual void CancelLocalNotification (string key)
 		{
-			
+			system?.CancelLocalNotification (key);
 		}
 
 		#endregion ScheduleLocalNotifications
@@ -263,71 +304,84 @@ namespace Ixtarex.Engine
 		public event OnStopListeningDelegate OnStopListening {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			add {
+				onStopListeningDelegate += value;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			remove {
+				onStopListeningDelegate -= value;
 			}
 		}
 
 		public event OnStartListeningDelegate OnStartListening {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			add {
+				onStartListeningDelegate += value;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			remove {
+				onStartListeningDelegate -= value;
 			}
 		}
 
 		public event EventHandler<string> DeviceTokenReceived {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			add {
+				deviceTokenReceivedHandler += value;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			remove {
+				deviceTokenReceivedHandler -= value;
 			}
 		}
 
 		public event EventHandler<string> DeviceTokenRevoked {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			add {
+				deviceTokenRevokedHandler += value;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			remove {
+				deviceTokenRevokedHandler -= value;
 			}
 		}
 
 		public event EventHandler<Notification> NotificationReceived {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			add {
+				notificationReceivedHandler += value;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			remove {
+				notificationReceivedHandler -= value;
 			}
 		}
 
 		public event EventHandler<int> AlertWasDismissed {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			add {
+				alertWasDismissedHandler += value;
 			}
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			remove {
+				alertWasDismissedHandler -= value;
 			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected void NotifyNotificationReceived (Notification notif)
 		{
+			OnNotificationReceived (notif);
 		}
 		#endregion
 
 		#region Properties
-		public IEnumerable<Notification> LaunchedNotifications { [MethodImpl (MethodImplOptions.NoInlining)] get; }
+		public IEnumerable<Notification> LaunchedNotifications { [MethodImpl (MethodImplOptions.NoInlining)] get { return (system as NativeNotificationSystem)?.LaunchNotifications ?? new List<Notification> (); } }
 
 		string cachedEndpoint;
 		bool fedIdAutochanged;
 
 
-		public virtual INotificationSystem System { [MethodImpl (MethodImplOptions.NoInlining)] get; }
+		public virtual INotificationSystem System { [MethodImpl (MethodImplOptions.NoInlining)] get { return system; } }
 
 		public string DeviceToken { [MethodImpl (MethodImplOptions.NoInlining)] private set; get; }
 
@@ -350,13 +404,14 @@ namespace Ixtarex.Engine
 		bool connectionOpen;
 
 
-		public int BadgeCount { [MethodImpl (MethodImplOptions.NoInlining)] get; }
+		public int BadgeCount { [MethodImpl (MethodImplOptions.NoInlining)] get { return badges == null ? 0 : badges.Total; } }
 
 		public string SoundName { [MethodImpl (MethodImplOptions.NoInlining)] set { } }
 
 		protected MainThreadInvoker Invoker;
 
-		public virtual bool Verbose { [MethodImpl (MethodImplOptions.NoInlining)] set { } }
+		bool verbose;
+		public virtual bool Verbose { [MethodImpl (MethodImplOptions.NoInlining)] set { verbose = value; } }
 		#endregion
 
 		#region INativeReference
@@ -385,6 +440,8 @@ namespace Ixtarex.Engine
 				var t = this.GetType ();
 				throw new Exception (string.Format ("Ctor for {0} failed (native).", t.Name));
 			}
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		Action destroyAction;
@@ -393,6 +450,9 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void CloseHandle ()
 		{
+			if (self != IntPtr.Zero && autoDestroy)
+				NotificationComponent_Destruct (self);
+			self = IntPtr.Zero;
 		}
 
 		bool disposed = false;
@@ -435,7 +495,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative (int instance_ID, DeviceTokenReceivedFunc deviceTokenReceived, NotificationReceivedFunc notificationReceived, AlertWasDismissedFunc alertWasDismissedFunc)
 		{
-			
+			InitSelf (NotificationComponent_Construct (instance_ID, deviceTokenReceived, notificationReceived, alertWasDismissedFunc));
 		}
 
 		#region Fast Access Support

@@ -71,6 +71,7 @@ namespace Ixtarex.Engine.Notifications {
 		
 		public void RefreshRuleSet(RuleSet ruleSet)
 		{
+			RefreshRuleSet<ScheduleConfig>(ruleSet);
 		}
 
 		/// <summary>
@@ -85,11 +86,40 @@ namespace Ixtarex.Engine.Notifications {
 		
 		public void RefreshRuleSet<TConfig>(RuleSet<TConfig> ruleSet) where TConfig : ScheduleConfig
 		{
+			if (Table == null || ruleSet == null)
+				return;
+			foreach (var item in Table.Elements)
+			{
+				var cfg = ruleSet.ScheduleConfigs.ContainsKey(item.Id) ? ruleSet.ScheduleConfigs[item.Id] : (TConfig)Activator.CreateInstance(typeof(TConfig), item.Id, null);
+				RefreshConfig(cfg, item);
+				ruleSet.Set(cfg);
+			}
 		}
 
 		
 		private void RefreshConfig<TConfig>(TConfig cfg, TNotifTableItem item) where TConfig : ScheduleConfig
 		{
+			if (item.MenuRedirection != null)
+				cfg.MenuRedirection = item.MenuRedirection;
+			if (item.Delay.HasValue)
+				cfg.Delay = item.Delay.Value;
+			if (item.Timeout.HasValue)
+				cfg.Timeout = item.Timeout.Value;
+			if (item.LocalizedMessageId != null)
+				cfg.LocalizedMessageId = item.LocalizedMessageId;
+			if (item.IsMessageTimeAbsolute.HasValue)
+				cfg.IsMessageTimeAbsolute = item.IsMessageTimeAbsolute.Value;
+			cfg.Enabled = item.Enabled ?? true;
+		}
+
+		/// <summary>
+		/// Reads the schedule table from its data (JSON) instead of a database.
+		/// </summary>
+		public void LoadTable(string data)
+		{
+			Table = new ScheduleDataTable<TNotifTableItem>();
+			Table.LoadFromData(data);
+			OnRefreshed?.Invoke(this);
 		}
 
 		
