@@ -167,11 +167,11 @@ namespace Ixtarex.Engine
         /// These properties are write-only: each setter drops the value and none has a getter, so
         /// assigning them from settings compiles and changes nothing.
         /// </summary>
-        public bool DisableServerTracking { set { /* disabled */ } }
-        public int MaxEventsPerPackage { set { /* disabled */ } }
-        public int MinSecondsIntervalPerPackage { set { /* disabled */ } }
+        public bool DisableServerTracking { get { return disableServerTracking; } set { disableServerTracking = value; } }
+        public int MaxEventsPerPackage { get { return maxEventsPerPackage; } set { maxEventsPerPackage = value; } }
+        public int MinSecondsIntervalPerPackage { get { return sendIntervalSeconds; } set { sendIntervalSeconds = value; } }
         public string ServerEntityType { set { /* disabled */ } }
-        public bool RetryOnServerFailure { set { /* disabled */ } }
+        public bool RetryOnServerFailure { get { return retryOnServerFailure; } set { retryOnServerFailure = value; } }
         protected bool IsQueuedTrackingEnabled { set { /* disabled */ } }
         #endregion
 
@@ -191,7 +191,10 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnConstantUpdate()
         {
-            /* not used */
+            base.OnConstantUpdate();
+            // The queue goes out as a package once its interval passed.
+            if (queuedEventCount > 0 && nextSendDate != default(System.DateTime) && System.DateTime.UtcNow >= nextSendDate)
+                SendQueuedPackageImmediately();
         }
 
         #endregion
@@ -207,13 +210,20 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TrackServerEvent(uint eventId, object data)
         {
-            /* not used */
+            AddEventToQueue(new EtsRequestMessage.TrackingEvent { Id = eventId, Data = data });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TrackServerEventImmediately(uint eventId, object data, bool skipQueue = false)
         {
-            /* not used */
+            var evt = new EtsRequestMessage.TrackingEvent { Id = eventId, Data = data };
+            if (skipQueue)
+            {
+                _ = SendPackageAsync(new List<EtsRequestMessage.TrackingEvent> { evt });
+                return;
+            }
+            AddEventToQueue(evt);
+            SendQueuedPackageImmediately();
         }
 
         #endregion
@@ -221,34 +231,99 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DestroyQueuedEvents()
         {
-            /* not used */
+            queuedEvents.Clear();
+            queuedEventCount = 0;
+            nextSendDate = default(System.DateTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AddEventToQueue(EtsRequestMessage.TrackingEvent eventToAdd)
         {
-            /* not used */
+            if (disableServerTracking)
+                return;
+            queuedEvents.Add(eventToAdd);
+            queuedEventCount = queuedEvents.Count;
+            if (nextSendDate == default(System.DateTime))
+                RescheduleQueueSendDateIn(TimeSpan.FromSeconds(sendIntervalSeconds));
+            if (queuedEventCount >= maxEventsPerPackage)
+                SendQueuedPackageImmediately();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void SendQueuedPackageImmediately()
         {
-            /* not used */
+            if (queuedEvents.Count == 0)
+                return;
+            var package = new List<EtsRequestMessage.TrackingEvent>(queuedEvents);
+            DestroyQueuedEvents();
+            _ = SendPackageAsync(package);
+        }
+
+        /// <summary>
+        /// Sends the events as one package for the player's session; a failed one is queued
+        /// again (when RetryOnServerFailure).
+        /// </summary>
+        private async System.Threading.Tasks.Task SendPackageAsync(List<EtsRequestMessage.TrackingEvent> events)
+        {
+            var session = World?.Authentication?.Session;
+            if (session == null)
+            {
+                foreach (var e in events)
+                    queuedEvents.Add(e);
+                queuedEventCount = queuedEvents.Count;
+                RescheduleQueueSendDateIn(TimeSpan.FromSeconds(sendIntervalSeconds));
+                return;
+            }
+            var package = new EtsRequestMessage(session) { GDID = session.DeviceId, AnonId = session.Credential.FormattedCredential };
+            package.AddTrackingEvents(events);
+            try
+            {
+                await session.Federation.SendAsync(session, package, System.Threading.CancellationToken.None);
+                PackageSent?.Invoke(this, package);
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Info("Tracking package failed: " + e.Message);
+                PackageFailed?.Invoke(this, package);
+                QueueFailedPackage(package);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void QueueFailedPackage(EtsRequestMessage package)
         {
-            /* not used */
+            if (!retryOnServerFailure)
+                return;
+            queuedEvents.InsertRange(0, package.Events);
+            queuedEventCount = queuedEvents.Count;
+            RescheduleQueueSendDateIn(TimeSpan.FromSeconds(sendIntervalSeconds));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RescheduleQueueSendDateIn(TimeSpan ts)
         {
-            /* not used */
+            nextSendDate = System.DateTime.UtcNow + ts;
         }
 
         private int queuedEventCount = 0;
+        private int maxEventsPerPackage = 50;
+        private bool disableServerTracking;
+        private bool retryOnServerFailure = true;
+        private readonly List<EtsRequestMessage.TrackingEvent> queuedEvents = new List<EtsRequestMessage.TrackingEvent>();
+
+        /// <summary>
+        /// Raised when a package of events reached the tracking server (or failed to).
+        /// </summary>
+        public event EventHandler<EtsRequestMessage> PackageSent;
+        public event EventHandler<EtsRequestMessage> PackageFailed;
+
+        /// <summary>
+        /// The events waiting for the next package.
+        /// </summary>
+        public int QueuedEventCount
+        {
+            get { return queuedEventCount; }
+        }
         /// <summary>
         /// default(DateTime) is DateTime.MinValue, which is earlier than any clock reading.
         /// </summary>
@@ -273,7 +348,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void TrackEvent(uint id, object data)
         {
-            /* disabled functions */
+            TrackServerEvent(id, data);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
