@@ -156,6 +156,9 @@ namespace Ixtarex.Engine
 			List<ControlMessageDelegate> delegates;
 			lock (ControlMessagesDelegates)
 				delegates = ControlMessagesDelegates.TryGetValue(action, out delegates) ? delegates.ToList() : new List<ControlMessageDelegate>();
+			// A request nothing here answers is refused, but for the connection's own: closing and ping.
+			if (delegates.Count == 0 && !closing && action != RequestName.Ping.ToString())
+				data[Jsonify.Error] = new JObject { { "code", "UnknownRequest" }, { "message", "No handler for the request " + action + "." } };
 			try
 			{
 				foreach (var handler in delegates)

@@ -1,0 +1,70 @@
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    [Collection(EngineCollection.Name)]
+    public class LocalLobbyTests
+    {
+        readonly EngineFixture fixture;
+
+        public LocalLobbyTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        static string Automatch(string userId, string mode)
+        {
+            return "http://" + LocalAnubisManager.PublicHost + ":" + LocalAnubisManager.FinderPort
+                + "/rooms?type=automatch&name=duel&gameName=arena&maxUsers=2&userId=" + userId
+                + "&tags=" + System.Uri.EscapeDataString("[\"mode=" + mode + "\"]")
+                + "&automatchTags=" + System.Uri.EscapeDataString("{\"mode\":\"" + mode + "\"}");
+        }
+
+        [Fact]
+        public async Task TwoClientsAskingTheFinderForAGameAreMatchedAndTheLobbyLaunchesTheirRoom()
+        {
+            LocalAnubisManager.Start();
+            try
+            {
+                using (var http = new HttpClient())
+                using (var lobby = new TcpClient(LocalAnubisManager.PublicHost, LocalAnubisManager.LobbyPort))
+                {
+                    var alice = JObject.Parse(await http.GetStringAsync(Automatch("alice", "ranked")));
+                    var roomId = (string)alice["res"]["id"];
+
+                    var reader = new StreamReader(lobby.GetStream(), Encoding.UTF8);
+                    var writer = new StreamWriter(lobby.GetStream(), new UTF8Encoding(false)) { AutoFlush = true };
+                    await writer.WriteLineAsync(new JObject { { "messageName", "login" }, { "userId", "alice" }, { "roomId", roomId } }.ToString(Newtonsoft.Json.Formatting.None));
+                    Assert.True((bool)JObject.Parse(await reader.ReadLineAsync())["ok"]);
+
+                    var casual = JObject.Parse(await http.GetStringAsync(Automatch("carol", "casual")));
+                    var bob = JObject.Parse(await http.GetStringAsync(Automatch("bob", "ranked")));
+
+                    Assert.Equal("REQ_OK", (string)bob["code"]);
+                    Assert.Equal(roomId, (string)bob["res"]["id"]);
+                    Assert.Equal(new[] { "alice", "bob" }, bob["res"]["users"].Select(u => (string)u["id"]));
+                    Assert.NotEqual(roomId, (string)casual["res"]["id"]);
+
+                    var automatch = JObject.Parse(await reader.ReadLineAsync());
+                    Assert.True((bool)automatch["body"]["controlData"]["automatch"]["success"]);
+                    Assert.Equal(2, automatch["body"]["controlData"]["automatch"]["responseUsers"].Count());
+                    var launch = JObject.Parse(await reader.ReadLineAsync());
+                    Assert.Equal("LAUNCH_CLIENT_SERVER", (string)launch["body"]["procedure"]);
+                    var destroyed = JObject.Parse(await reader.ReadLineAsync());
+                    Assert.Equal("RoomDestroyed", (string)destroyed["body"]["error"]["code"]);
+                }
+            }
+            finally
+            {
+                LocalAnubisManager.Stop();
+            }
+        }
+    }
+}
