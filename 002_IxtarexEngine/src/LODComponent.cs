@@ -18,10 +18,12 @@ namespace Ixtarex.Engine
 
             public float MaxDistanceSq
             {
+                get { return maxDistanceSq; }
                 set { maxDistanceSq = value; }
             }
             public float MaxDistanceWithHysteresisSq
             {
+                get { return maxDistanceWithHysteresisSq; }
                 set { maxDistanceWithHysteresisSq = value; }
             }
         }
@@ -53,7 +55,7 @@ namespace Ixtarex.Engine
         public class CustomLodDefinition
         {
             private LodPreset lodPreset;
-            public LodPreset LodPreset { set { lodPreset = value; } }
+            public LodPreset LodPreset { get { return lodPreset; } set { lodPreset = value; } }
             private GameObject lodGO;
             public GameObject LodGO { set { lodGO = value; } }
         }
@@ -105,7 +107,7 @@ namespace Ixtarex.Engine
                 if (lodPreset != value)
                 {
                     lodPreset = value;
-                    presetDirty = false;
+                    presetDirty = true;
                 }
             }
         }
@@ -119,9 +121,9 @@ namespace Ixtarex.Engine
 
         private void RemoveSkippedLodsMeshes()
         {
-            for (int i = 0; i < Owner.Children.Count; i++)
+            for (int i = 0; i < GameObject.ChildrenCount; i++)
             {
-                var child = Owner.Children[i];
+                var child = GameObject.Children.ElementAt(i);
                 int childLod;
                 bool skipChild;
 
@@ -147,7 +149,7 @@ namespace Ixtarex.Engine
 
                 if (skipChild)
                 {
-                    MeshComponent mesh = child.GetComponent<MeshComponent>();
+                    MeshComponent mesh = child.FindComponent(c => c is MeshComponent) as MeshComponent;
                     if (mesh != null)
                     {
                         child.RemoveComponent(mesh);
@@ -163,57 +165,39 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             // hide all the LODs
-            for (int i = 0; i < Owner.Children.Count; i++)
+            for (int i = 0; i < GameObject.ChildrenCount; i++)
             {
-                Owner.Children[i].Visible = false;
+                GameObject.Children.ElementAt(i).Enabled = false;
             }
 
             // display LOD0 if existing
-            if (Owner.Children.Count > 0)
+            if (GameObject.ChildrenCount > 0)
             {
-                Owner.Children[0].Visible = true;
+                GameObject.Children.ElementAt(0).Enabled = true;
             }
         }
 
         public override void OnPostStart()
         {
             UpdatePreset();
-            preset = GetComponent<LODPresetComponent>();
+            preset = GameObject.FindComponent(c => c is LODPresetComponent) as LODPresetComponent;
             RemoveSkippedLodsMeshes();
         }
 
         public override void OnPostUpdate()
         {
-#if LOD_DEBUG || gLOD_DEBUG || DEBUG 
-            // skip LODing if needed (debug buildtypes)
-            if (Settings.Performance.DisableLODs)
-            {
-                return;
-            }
-#endif
-
-            switch (Renderer.CurrentFrameType)
-            {
-                case FrameType.GBuffer:
-                case FrameType.ShadowMap:
-                case FrameType.Water:
-                case FrameType.Reflections:
-                case FrameType.Decal:
-                case FrameType.DepthOnly:
-                    SelectLod();
-                    break;
-            }
+            SelectLod();
         }
 
         public virtual void EnableLod(int lod)
         {
-            if(lod >= Owner.Children.Count)
+            if(lod >= GameObject.ChildrenCount)
             {
                 return;
             }
-            GameObject LodObject = Owner.Children[lod];
-            LodObject.Visible = true;
-            MeshComponent mesh = LodObject.GetComponent<MeshComponent>();
+            GameObject LodObject = GameObject.Children.ElementAt(lod);
+            LodObject.Enabled = true;
+            MeshComponent mesh = LodObject.FindComponent(c => c is MeshComponent) as MeshComponent;
             if (mesh != null)
             {
                 mesh.Enabled = true;
@@ -222,13 +206,13 @@ namespace Ixtarex.Engine
 
         public virtual void DisableLod(int lod)
         {
-            if (lod >= Owner.Children.Count)
+            if (lod >= GameObject.ChildrenCount)
             {
                 return;
             }
-            GameObject LodObject = Owner.Children[lod];
-            LodObject.Visible = false;
-            MeshComponent mesh = LodObject.GetComponent<MeshComponent>();
+            GameObject LodObject = GameObject.Children.ElementAt(lod);
+            LodObject.Enabled = false;
+            MeshComponent mesh = LodObject.FindComponent(c => c is MeshComponent) as MeshComponent;
             if (mesh != null)
             {
                 mesh.Enabled = false;
@@ -237,7 +221,7 @@ namespace Ixtarex.Engine
 
         protected void DisableAllLods()
         {
-            for(int i = 0; i < Owner.Children.Count; i++)
+            for(int i = 0; i < GameObject.ChildrenCount; i++)
             {
                 DisableLod(i);
             }
@@ -250,9 +234,12 @@ namespace Ixtarex.Engine
                 presetDirty = false;
 
                 // if the preset does not exist yet, create it
-                preset = GetComponent<LODPresetComponent>();
+                preset = GameObject.FindComponent(c => c is LODPresetComponent) as LODPresetComponent;
                 if (preset == null)
-                    preset = (LODPresetComponent)Owner.AddComponent(mono: typeof(LODPresetComponent), component: null);
+                {
+                    preset = new LODPresetComponent();
+                    GameObject.AddComponent(preset);
+                }
 
                 // apply the preset
                 if (preset != null)
@@ -262,6 +249,44 @@ namespace Ixtarex.Engine
 
         #endregion methods
 
-        protected virtual void SelectLod() { }
+        /// <summary>
+        /// The level of the camera's distance: the LOD settings (the custom LODs' presets, else the
+        /// preset component's) give, in order, the distance past which the next level shows. A
+        /// level is left for a farther one only past that distance plus its hysteresis. Levels
+        /// that the preset skips are never shown.
+        /// </summary>
+        protected virtual void SelectLod()
+        {
+            CameraComponent camera = World != null ? World.MainCamera : null;
+            IList<LodPreset> settings = customLods != null ? customLods.Select(lod => lod.LodPreset).ToList() : preset != null ? preset.PresetSettings : null;
+            if (camera == null || camera.GameObject == null || settings == null)
+            {
+                return;
+            }
+
+            float distanceSq = Vector3.DistanceSq(camera.GameObject.WorldPosition, GameObject.WorldPosition);
+            int lod = 0;
+            for (int i = 0; i < settings.Count; i++)
+            {
+                LodOptimizedInfos infos = settings[i].OptimizedInfos;
+                if (distanceSq > (currentLod <= i ? infos.MaxDistanceWithHysteresisSq : infos.MaxDistanceSq))
+                {
+                    lod = i + 1;
+                }
+            }
+
+            int skip;
+            if (lodPreset != null && LODPresetComponent.SkipLodByPreset.TryGetValue(lodPreset, out skip) && lod < skip)
+            {
+                lod = skip;
+            }
+
+            if (lod != currentLod)
+            {
+                DisableLod(currentLod);
+                EnableLod(lod);
+                currentLod = lod;
+            }
+        }
 	}
 }

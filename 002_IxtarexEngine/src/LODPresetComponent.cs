@@ -25,6 +25,7 @@ namespace Ixtarex.Engine
         private List<LODComponent.LodPreset> presetSettings = null;
         public List<LODComponent.LodPreset> PresetSettings
         {
+            get { return presetSettings; }
             set
             {
                 // ensure there are not too many LODs (not counting LOD0)

@@ -175,6 +175,28 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The object joins the set's dynamic objects as the given type, with its bounding box of
+        /// now; a second call changes its type.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetDynamicObjectVisibility(IBounded bounded, VisibleSetObjectType type)
+        {
+            if (bounded == null)
+                return;
+            AxisBox3 box = bounded.WorldBoundingBox;
+            dynamicObjects[bounded] = new ObjectInfo(type, box.Min, box.Max, (ushort)dynamicObjects.Count);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveDynamicObject(IBounded bounded)
+        {
+            if (bounded != null)
+                dynamicObjects.Remove(bounded);
+        }
+
+        private readonly Dictionary<IBounded, ObjectInfo> dynamicObjects = new Dictionary<IBounded, ObjectInfo>();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateObjectsInfo()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 
 namespace Ixtarex.Engine
@@ -26,7 +27,7 @@ namespace Ixtarex.Engine
 
         #region Properties
 
-        private PvsManager.VisibleSetObjectType type = PvsManager.VisibleSetObjectType.StaticObject;
+        private PvsManager.VisibleSetObjectType type = PvsManager.VisibleSetObjectType.Static;
         public PvsManager.VisibleSetObjectType Type
         {
             // Before Started, nothing is re-registered here. InitComponentCache registers with
@@ -38,7 +39,7 @@ namespace Ixtarex.Engine
                     type = value;
                     if (Started)
                     {
-                        GameObject.ForEachSubComponent<IBounded>(SetObjectVisibility, ComponentPickerType.All);
+                        ForEachBounded(GameObject, SetObjectVisibility);
                     }
                 }
             }
@@ -95,14 +96,14 @@ namespace Ixtarex.Engine
             boundedComponentsCache.Clear ();
             boundedActiveComponentsCache.Clear ();
 
-            GameObject.ForEachSubComponent<IBounded>(delegate(Component x)
+            ForEachBounded(GameObject, delegate(Component x)
             {
                 boundedComponentsCache.Add((IBounded)x);
                 if (((IBounded)x).Active)
                 {
                     boundedActiveComponentsCache.Add((IBounded)x);
                 }
-            }, ComponentPickerType.All);
+            });
 
             componentCacheDirty = false;
 
@@ -110,7 +111,40 @@ namespace Ixtarex.Engine
         }
         #endregion
 
+        /// <summary>
+        /// Starting, the component takes the IBounded components already under its object and
+        /// follows those added and removed.
+        /// </summary>
+        public override void OnStart()
+        {
+            InitComponentCache();
+            GameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
+            GameObject.AnyChildComponentRemoved += GameObject_AnyChildComponentRemoved;
+            GameObject.AnyChildGameObjectAdded += GameObject_AnyChildGameObjectAdded;
+            GameObject.AnyChildGameObjectRemoved += GameObject_AnyChildGameObjectRemoved;
+        }
+
+        public override void OnStop()
+        {
+            GameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
+            GameObject.AnyChildComponentRemoved -= GameObject_AnyChildComponentRemoved;
+            GameObject.AnyChildGameObjectAdded -= GameObject_AnyChildGameObjectAdded;
+            GameObject.AnyChildGameObjectRemoved -= GameObject_AnyChildGameObjectRemoved;
+            ForEachBounded(GameObject, RemoveObjectVisibility);
+        }
+
         #region Private/Internal API
+
+        /// <summary>
+        /// Calls the action with each IBounded component of the object and of its subtree.
+        /// </summary>
+        private static void ForEachBounded(GameObject gameObject, Action<Component> action)
+        {
+            foreach (Component component in gameObject.Components.Concat(gameObject.AllChildren.SelectMany(child => child.Components)).Where(c => c is IBounded).ToList())
+            {
+                action(component);
+            }
+        }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void InitComponentCache()
@@ -122,7 +156,7 @@ namespace Ixtarex.Engine
 
             // Since this might've been added as part of a prefab, make sure it is 
             // properly setup to cull other objects which are already in the visible set
-            GameObject.ForEachSubComponent<IBounded>(SetObjectVisibility, ComponentPickerType.All);
+            ForEachBounded(GameObject, SetObjectVisibility);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -137,23 +171,22 @@ namespace Ixtarex.Engine
                 boundedActiveComponentsCache = null;
             }
             
-            GameObject.ForEachSubComponent<IBounded>(RemoveObjectVisibility, ComponentPickerType.All);
+            ForEachBounded(GameObject, RemoveObjectVisibility);
 
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GameObject_AnyChildGameObjectAdded(object sender, GameObjectListItemArgs e)
         {
-            // The sender's whole subtree is walked, so every IBounded under it is handled at once.
-            GameObject gameObject = (GameObject)sender;
-            gameObject.ForEachSubComponent<IBounded>(OnComponentAdded, ComponentPickerType.All);
+            // The added object's whole subtree is walked, so every IBounded under it is handled at
+            // once.
+            ForEachBounded(e.GameObject, OnComponentAdded);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void GameObject_AnyChildGameObjectRemoved(object sender, GameObjectListItemArgs e)
         {
-            GameObject gameObject = (GameObject)sender;
-            gameObject.ForEachSubComponent<IBounded>(OnComponentRemoved, ComponentPickerType.All);
+            ForEachBounded(e.GameObject, OnComponentRemoved);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -187,7 +220,7 @@ namespace Ixtarex.Engine
                 HookActiveChangedEvent (c);
 
                 // Attach to the engine visibility system 
-                PvsManager.Instance.SetDynamicObjectVisibility (c as IBounded, type);
+                World.VisibilityManager?.SetDynamicObjectVisibility (c as IBounded, type);
             }
         }
 
@@ -208,20 +241,20 @@ namespace Ixtarex.Engine
                 UnhookActiveChangedEvent (c);
 
                 // Detach from the engine visibility system 
-                PvsManager.Instance.RemoveDynamicObject (c as IBounded);
+                World.VisibilityManager?.RemoveDynamicObject (c as IBounded);
             }
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void HookActiveChangedEvent(Component c)
         {
-            c.StatusChanged += ComponentOnStatusChanged;
+            c.OnStatusChanged += ComponentOnStatusChanged;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void UnhookActiveChangedEvent(Component c)
         {
-            c.StatusChanged -= ComponentOnStatusChanged;
+            c.OnStatusChanged -= ComponentOnStatusChanged;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -244,13 +277,13 @@ namespace Ixtarex.Engine
         private void SetObjectVisibility(Component x)
         {
             // Used as a ForEachSubComponent callback, which passes a Component, hence the cast.
-            PvsManager.Instance.SetDynamicObjectVisibility (x as IBounded, type);
+            World.VisibilityManager?.SetDynamicObjectVisibility (x as IBounded, type);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private void RemoveObjectVisibility(Component x)
         {
-            PvsManager.Instance.RemoveDynamicObject (x as IBounded);
+            World.VisibilityManager?.RemoveDynamicObject (x as IBounded);
         }
 
         #endregion

@@ -42,7 +42,7 @@ namespace Ixtarex.Engine
                 // A name can be assigned only while fileName is still null. A second assignment
                 // throws before UpdateFileName is reached.
                 if (fileName == null)
-                    InitFileName = value;
+                    fileName = value;
                 else
                     throw new Exception("Cannot assign filename on an already initialized pvs module.");
                 UpdateFileName();
@@ -58,42 +58,44 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reload()
         {
-            // Unloading comes first, then ResolvedFileName is loaded through the application-wide
-            // manager.
-            Ixtarex.Engine.GameApplication.Instance.PvsManager.UnloadDatabase();
-            Ixtarex.Engine.GameApplication.Instance.PvsManager.LoadDatabase(ResolvedFileName);
+            // Unloading comes first, then ResolvedFileName is loaded through the world's
+            // visibility manager.
+            World.VisibilityManager.UnloadDatabase();
+            World.VisibilityManager.LoadDatabase(ResolvedFileName);
+        }
+
+        /// <summary>
+        /// The module's set is loaded into the world's visibility manager.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Start()
+        {
+            if (World.VisibilityManager != null)
+                World.VisibilityManager.LoadDatabase(ResolvedFileName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
+        void Stop()
         {
-            // The outgoing data is unbound before the incoming data is bound. When both old and
-            // new data equal ResearchData, the cullables are unbound and then bound again.
-            if (e.OldData == ResearchData)
-            {
-                UnbindCullable();
-            }
+            if (World != null && World.VisibilityManager != null)
+                World.VisibilityManager.UnloadDatabase();
+        }
 
-            if (e.NewData == ResearchData)
-            {
-                BindCullable();
-            }
-
-            if (e.OldData != ResearchData)
-            {
-                // Start runs again only after OnCreate has set created, and only when the outgoing
-                // data was not ResearchData.
-                if (created)
-                    Start();
-            }
+        /// <summary>
+        /// The file name changed: those who follow it are told.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UpdateFileName()
+        {
+            fileNameChanged?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
-            // created is set before Start so that later data changes can restart the module.
+            // created is set before Start so that OnDestroy stops the module.
             created = true;
-            if (ResearchData != null)
+            if (ResolvedFileName != null)
                 Start();
         }
 
@@ -105,20 +107,6 @@ namespace Ixtarex.Engine
             if (created)
                 Stop();
             created = false;
-        }
-
-        public string ContributionFileName
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-#pragma warning disable CS0252 // Possible unintended reference comparison; left hand side needs cast
-            get { return Data != null && !((ResearchData)Data).ContributingData.IsDefaultOrEmpty && ((ResearchData)Data).ContributingData[0] != this ? ((ResearchData)Data).ContributingData[0].FileName : null; }
-#pragma warning restore CS0252 // Possible unintended reference comparison; left hand side needs cast
-        }
-
-        public string BaseFileName
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Data?.BaseData as string; }
         }
 
         public bool GeometryEnabled
@@ -179,12 +167,8 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                if (foundBaseFileName == false)
-                    throw new ApplicationException("useBaseFileName must be assigned only after reader assigns baseFileName (should be ok if done within the OnPropertyReadComplete event handler)");
-
                 useBaseFileName = value;
-                // The file name is recomputed only after the flag is stored, and only if the guard
-                // above did not throw.
+                // The file name is recomputed only after the flag is stored.
                 UpdateFileName();
             }
         }

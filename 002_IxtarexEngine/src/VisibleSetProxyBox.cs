@@ -1,6 +1,5 @@
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
-using Ixtarex.DebugSystem;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
@@ -16,7 +15,7 @@ namespace Ixtarex.Engine
         public AxisBox3 Box
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { box = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
