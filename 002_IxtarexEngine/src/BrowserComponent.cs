@@ -232,7 +232,7 @@ namespace Ixtarex.Engine
 			ConstructNative(instanceId, OnRefreshNewsDelegate, OnFacebookShareLinkDelegate, OnModalWebViewDelegate, OnRewardDelegate, OnIgbStartDelegate, OnIgbExitDelegate, OnFreemiumIgpStateChangedDelegate);
 			var defs = GameApplication.Instance.Defs;
 			var language = World.Localization?.Language;
-			InitInGameBrowser_private(defs?.GameCode ?? "", GameApplication.IgpVersion ?? "", language?.LanguageCode ?? "", language?.LanguageIndex ?? 0, defs?.ClientID ?? "", MarketingUrl ?? "", "", 0, "", "", defs?.BundleId ?? "", "", "");
+			InitInGameBrowser_private("", GameApplication.IgpVersion ?? "", language?.LanguageCode ?? "", language?.LanguageIndex ?? 0, defs?.ClientID ?? "", MarketingUrl ?? "", "", 0, "", "", defs?.BundleId ?? "", "", "");
 			inGameBrowserInitialized = true;
 			if(World.Localization != null)
 				World.Localization.LanguageChanged += Localization_LanguageChanged;

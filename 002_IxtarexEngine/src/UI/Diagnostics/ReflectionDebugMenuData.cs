@@ -45,8 +45,14 @@ namespace Ixtarex.Engine.UI.Diagnostics
         public ReflectionDebugMenuData()
         {
             Instance = this;
+            // Only the engine and the assemblies built on it can mark members [Debug].
+            Assembly engine = typeof(DebugAttribute).Assembly;
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
+                if (assembly != engine && !Array.Exists(assembly.GetReferencedAssemblies(), name => name.Name == engine.GetName().Name))
+                {
+                    continue;
+                }
                 foreach (Type type in GetTypes(assembly))
                 {
                     foreach (MemberInfo member in type.GetMembers(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.DeclaredOnly))

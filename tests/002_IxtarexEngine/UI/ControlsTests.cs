@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using Ixtarex.Engine.Tests.Flash;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Flash.Display;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests.UI
+{
+    [Collection(EngineCollection.Name)]
+    public class ControlsTests
+    {
+        readonly EngineFixture fixture;
+
+        public ControlsTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        /// <summary>
+        /// A finger of the device, as the platform hands it to the engine.
+        /// </summary>
+        void Tap(int id, int x, int y)
+        {
+            InputManager.TouchPressEvent(true, id, x, y);
+            InputManager.TouchPressEvent(false, id, x, y);
+            fixture.RunFrames(1);
+        }
+
+        [Fact]
+        public void AButtonIsPressedReleasedAndClickedUnlessDisabledAndACheckBoxTogglesOnATap()
+        {
+            Stage stage = FlashMovies.Movie(fixture, "Controls.swf", typeof(TestRoot).FullName).Stage;
+            var button = new Button { X = 10, Y = 10, Width = 40, Height = 20 };
+            var checkBox = new CheckBox { X = 100, Y = 10, Width = 20, Height = 20 };
+            stage.AddChild(button);
+            stage.AddChild(checkBox);
+            var seen = new List<string>();
+            button.TouchBegin += (sender, e) => seen.Add("pressed");
+            button.TouchEnd += (sender, e) => seen.Add("released");
+            button.TouchTap += (sender, e) => seen.Add("clicked");
+            checkBox.CheckedChanged += (sender, e) => seen.Add("checked " + checkBox.Checked);
+
+            Tap(1, 20, 20);
+            button.MouseEnabled = false;
+            Tap(2, 20, 20);
+            Tap(3, 110, 20);
+
+            Assert.Equal(new[] { "pressed", "released", "clicked", "checked True" }, seen);
+        }
+    }
+}
