@@ -958,13 +958,16 @@ namespace Ixtarex.Engine {
 		[Browsable(false)]
 		public IEnumerable<Component> AllComponents {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return components.Concat(AllChildren.SelectMany(child => child.components)); }
 		}
 
+		/// <summary>
+		/// The components of the object and of its subtree that are active.
+		/// </summary>
 		[Browsable(false)]
 		public IEnumerable<Component> AllActiveComponents {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return AllComponents.Where(component => component.Active); }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
