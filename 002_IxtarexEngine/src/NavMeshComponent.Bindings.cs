@@ -45,6 +45,21 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Puts the wrapper back on the finalizer's list (a Dispose took it off), so that a native
+        /// object it owns is destroyed when the wrapper is collected undisposed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void AddFinalizer()
+        {
+            GC.ReRegisterForFinalize(this);
+        }
+
+        ~NavMeshComponent()
+        {
+            Dispose2(false);
+        }
+
+        /// <summary>
         /// Runs at most once per wrapper. disposed is set before the native call, so a handler that
         /// disposes again, or a second stop, does nothing. self is not cleared, so Disposing
         /// handlers must not pass it to native code.
@@ -104,6 +119,32 @@ namespace Ixtarex.Engine
             // data must hold at least NavMeshComponent_GetSaveDataSize bytes, because no length is
             // passed.
             NavMeshComponent_GetSaveData(self, data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int GetSaveDataSize()
+        {
+            return NavMeshComponent_GetSaveDataSize(self);
+        }
+
+        /// <summary>
+        /// data must hold GetSaveDataSize bytes.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe void GetSaveData(byte[] data)
+        {
+            fixed (byte* p = data)
+            {
+                NavMeshComponent_GetSaveData(self, (System.IntPtr)p);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe CountInfo GetCounters()
+        {
+            CountInfo ret;
+            NavMeshComponent_GetCounts(self, (System.IntPtr)(&ret));
+            return ret;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -218,6 +259,31 @@ namespace Ixtarex.Engine
         /// obstacleRef is the value returned by NavMeshComponent_AddObstacle or
         /// NavMeshComponent_AddCylinderObstacle.
         /// </summary>
+        /// <summary>
+        /// Blocks the nav mesh inside the box: its base rectangle, given around the middle of its
+        /// bottom, raised to its height. Returns the reference that RemoveObstacle takes back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe int AddObstacle(AxisBox3 box)
+        {
+            var position = new Vector3((box.Min.X + box.Max.X) / 2, box.Min.Y, (box.Min.Z + box.Max.Z) / 2);
+            float halfX = (box.Max.X - box.Min.X) / 2, halfZ = (box.Max.Z - box.Min.Z) / 2;
+            var basePolygon = new[] { new Vector3(-halfX, 0f, -halfZ), new Vector3(halfX, 0f, -halfZ), new Vector3(halfX, 0f, halfZ), new Vector3(-halfX, 0f, halfZ) };
+            fixed (Vector3* polygon = basePolygon)
+            {
+                return NavMeshComponent_AddObstacle(self, (System.IntPtr)(&position), (System.IntPtr)polygon, basePolygon.Length, box.Max.Y - box.Min.Y);
+            }
+        }
+
+        /// <summary>
+        /// Blocks the nav mesh inside an upright cylinder standing on position.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe int AddObstacle(Vector3 position, float radius, float height)
+        {
+            return NavMeshComponent_AddCylinderObstacle(self, (System.IntPtr)(&position), radius, height);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveObstacle(int obstacleRef)
         {

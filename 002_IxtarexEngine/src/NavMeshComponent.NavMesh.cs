@@ -151,7 +151,21 @@ namespace Ixtarex.Engine
 
         [TemplateIgnore(true)]
         public int[] LinkPolys;
-        BakedData bakedData = null;
+
+        /// <summary>
+        /// The file that holds the baked nav mesh (null when there is none), and its bytes once
+        /// read.
+        /// </summary>
+        string bakedData = null;
+        byte[] savedData;
+
+        string baseFileName;
+        string bakedDataFilename;
+
+        /// <summary>
+        /// The nav mesh of the running world: the last one made, until it is destroyed.
+        /// </summary>
+        public static NavMeshComponent GlobalNavMesh { [MethodImpl(MethodImplOptions.NoInlining)] get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NavMeshComponent()
@@ -225,12 +239,28 @@ namespace Ixtarex.Engine
             if (HasBuildData)
             {
                 Load();
-                InitializePrunedDataMesh();
-                
- 
             }
 
             hasBuildData = !isBuilding;
+        }
+
+        /// <summary>
+        /// Makes the native nav mesh, becomes the world's nav mesh and looks for its baked data,
+        /// which OnStart loads.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+            ConstructNative();
+            GlobalNavMesh = this;
+            Initialize();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnDestroy()
+        {
+            if (GlobalNavMesh == this)
+                GlobalNavMesh = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -257,33 +287,27 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Looks for BakedData on this object's root, the scene root, the config component's object
-        /// and the config's object, in that order. The first match wins, and null contexts are
-        /// skipped.
+        /// Looks for the baked nav mesh's file in the world's root folder (under its base name when
+        /// UseBaseFileName is set).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Initialize()
         {
             isBuilding = true;
 
-            BakedData existingBakedData = ((new GameObject[4] {this.GameObject.GetRoot(),
-                this._scene.GameObject.GetRoot(),
-                this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
-                this.Config != null ? this.Config.GameObject: null}
-                .Where(p => p != null && p.GetComponent<BakedData>() != null)
-                .Select(p => p.GetComponent<BakedData>())).FirstOrDefault()
-              );
+            InitFileNames();
+            string existingBakedData = System.IO.Path.Combine(World.RootFolder, useBaseFileName ? baseFileName : bakedDataFilename);
 
-            if (existingBakedData != null)
+            if (File.Exists(existingBakedData))
             {
                 Clear();
 
                 isInitialized = false;
                 hasBuildData = false;
 
-                // A BakedData with no file or no raw bytes counts as no data. State stays
-                // uninitialized, and the method returns before NavMeshFiles_SecondPass.
-                if (existingBakedData.Datafile == null || existingBakedData.Datafile.Raw == null)
+                // An empty file counts as no data. State stays uninitialized, and the method
+                // returns before NavMeshFiles_SecondPass.
+                if (new FileInfo(existingBakedData).Length == 0)
                 {
                     bakedData = null;
                     isBuilding = false;
@@ -305,7 +329,7 @@ namespace Ixtarex.Engine
             if (IsInitialized)
             {
 
-                // Within this method, hasBuildData is raised only here. With no BakedData found,
+                // Within this method, hasBuildData is raised only here. With no baked data found,
                 // it keeps its previous value.
                 if (bakedData != null) hasBuildData = true;
                 isBuilding = false;
@@ -315,123 +339,72 @@ namespace Ixtarex.Engine
 
         }
 
+        /// <summary>
+        /// Reads the baked nav mesh that Initialize found; Load builds the native one from it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void NavMeshFiles_SecondPass()
+        {
+            savedData = bakedData != null ? File.ReadAllBytes(bakedData) : null;
+        }
 
         /// <summary>
-        /// Creates BakedData on this object's root if Initialize found none, then stores the native
-        /// save image under bakedDataFilename.
+        /// Builds the native nav mesh from the baked data (its tile cache with UseTiles). The
+        /// rebuilt mesh holds none of the obstacles added before, so OnBakedNavMesh is raised.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private unsafe void Load()
+        {
+            bool built;
+            fixed (byte* data = savedData)
+            {
+                built = useTiles
+                    ? NavMeshComponent_BuildFromSavedTileCacheData(self, (System.IntPtr)data, savedData.Length, !System.BitConverter.IsLittleEndian)
+                    : NavMeshComponent_BuildFromSavedData(self, (System.IntPtr)data, savedData.Length, !System.BitConverter.IsLittleEndian);
+            }
+            if (built && OnBakedNavMesh != null)
+                OnBakedNavMesh(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Forgets the baked data read before and the content taken from it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Clear()
+        {
+            savedData = null;
+            Counters = new CountInfo();
+            GlobalPolyTriangleOrLinks = null;
+            TrianglePolys = null;
+            LinkPolys = null;
+        }
+
+        /// <summary>
+        /// Names the baked files after the object: the base name, and the name that carries the
+        /// save version (the tiled one with UseTiles).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void InitFileNames()
+        {
+            baseFileName = GameObject.Name + ".navmesh";
+            bakedDataFilename = GameObject.Name + (useTiles ? ".t" + tiledSaveVersion : ".v" + saveVersion) + ".navmesh";
+        }
+
+        /// <summary>
+        /// Stores the native save image in the file bakedDataFilename of the world's root folder.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveBakedData()
         {
-         
-            if (bakedData == null)
-            {
-                bakedData = GameObject.GetRoot().GetOrCreateComponent<BakedData>();
-            }
-
             var buffer = new byte[GetSaveDataSize()];
 
-            // InitFileNames must run before SetData, which uses bakedDataFilename.
+            // InitFileNames must run before the file is named.
             InitFileNames();
 
             GetSaveData(buffer);
-            bakedData.SetData(bakedDataFilename, buffer, false);
-            bakedData.HasBeenBaked(true);
-
-     
-        }
-
-        /// <summary>
-        /// Walkable meshes come first, then blockers that aren't walkable. ToArray takes a
-        /// snapshot, and Contains on the walkable sequence is a linear scan per blocker.
-        /// </summary>
-        IEnumerable<MeshComponent> GetAllMeshes
-        {
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                var walkableMeshComponents = GetWalkableMeshes;
-                var nonWalkableMeshComponents = GetBlockerMeshes; 
-
-                var nonWalkableComponent = from m in nonWalkableMeshComponents
-                                           where !walkableMeshComponents.Contains(m)
-                                           select m;
-
-                return walkableMeshComponents.Concat(nonWalkableComponent).ToArray();
-            }
-        }
-
-        /// <summary>
-        /// Searches the scene root, the config component and the config (not this object's root)
-        /// and takes the first LevelWalkableMesh. If none has one, FirstOrDefault yields null and
-        /// reading WalkableObjects throws NullReferenceException.
-        /// </summary>
-        IEnumerable<MeshComponent> GetWalkableMeshes
-        {
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                return ((new GameObject[3] {this._scene.GameObject.GetRoot(),
-                    this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
-                    this.Config != null? this.Config.GameObject: null}
-                  .Where(p => p != null && p.GetComponent<LevelWalkableMesh>() != null)
-                  .Select(p => p.GetComponent<LevelWalkableMesh>())).FirstOrDefault()).WalkableObjects;
-
-                
-            }
-        }
-
-        /// <summary>
-        /// Collects blocker candidates from every context into a set, so a mesh reached through
-        /// several contexts or routes counts once. Walkable meshes are removed after each context.
-        /// </summary>
-        IEnumerable<MeshComponent> GetBlockerMeshes
-        {
-
-            [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                var contexts = new GameObject[4] {this._scene.GameObject.GetRoot(),
-                this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
-                this.Config != null? this.Config.GameObject: null,
-                this.GameObject.GetRoot()};
-                
-                HashSet<MeshComponent> blockers = new HashSet<MeshComponent>();
-
-                foreach (var v in contexts.Where(p => p != null))
-                {
-                    var reachableSeeds = new List<TagNavMeshReachableSeedComponent>(v.GetComponentsByType<TagNavMeshReachableSeedComponent>());
-                    var cameras = new List<CameraComponent>(
-                                                       CameraComponentPool.Instance.Cameras.Where(p => p.GameObject.Active)
-                                                    );
-
-                    var reachableSeedPoints = reachableSeeds.SelectMany(p => p.GetOrCreateComponent<TransformComponent>().Position.linear);
-                    var cameraRays = cameras.Select(p => p.ScreenPointToRay(Vector3.Zero));
-
-                    // Adds this context's meshes whose material path contains "simpledflat".
-                    var gizmoContext = new GameObject[3] {this._scene.GameObject.GetRoot(),
-                            this.ConfigComponent != null ? this.ConfigComponent.GameObject : null,
-                            this.Config != null? this.Config.GameObject: null}.Select(
-                    p1 => v.GetComponentsByType<Ixtarex.Engine.MeshComponent>()
-                              .Where(p2 => p2.Material != null && p2.Material.Path != null && p2.Material.Path.Contains("simpledflat")))
-                    .SelectMany(p => p);
-
-                    blockers.UnionWith(Scene.GetMeshesInRange(reachableSeedPoints, v));
-                    blockers.UnionWith(Scene.GetMeshesInRange(cameraRays, v));
-                    blockers.UnionWith(gizmoContext);
-
-                    var walkableMeshes = GetWalkableMeshes;
-                    if (walkableMeshes != null)
-                    {
-                        blockers.ExceptWith(walkableMeshes);
-                    }
-                }
-
-
-                return blockers;
-            }
+            bakedData = System.IO.Path.Combine(World.RootFolder, bakedDataFilename);
+            File.WriteAllBytes(bakedData, buffer);
+            savedData = buffer;
         }
 
         IEnumerable<NavMeshVolume> GetNegativeVolumes
@@ -457,10 +430,9 @@ namespace Ixtarex.Engine
             if (sizeInBytes <= 0)
                 return;
 
-            int[] data = MeshUtil.InitializeIntArray(sizeInBytes);
             InitFileNames();
 
-            bool result = BakedData.GetData(Path.Combine(_scene.GameObject.Context.Root, useBaseFileName ? baseFileName : bakedDataFilename), data);
+            bool result = File.Exists(System.IO.Path.Combine(World.RootFolder, useBaseFileName ? baseFileName : bakedDataFilename));
 
             if (result == false)
                 return;

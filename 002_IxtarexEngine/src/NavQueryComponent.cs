@@ -208,6 +208,18 @@ namespace Ixtarex.Engine
           NavQueryComponent_SetAreaCost(self, areaType, cost);
         }
 
+        // Path from start to end (Vector3s) over the nav mesh; extents is how far off the mesh its ends may lie
+        public bool ComputePath(IntPtr start, IntPtr end, IntPtr extents, IntPtr polyWeights)
+        {
+            return NavQueryComponent_ComputePath(self, start, end, extents, polyWeights);
+        }
+
+        // Number of points of the last path, for GetPathPoints
+        public int GetPathPointCount()
+        {
+            return NavQueryComponent_GetPathPointCount(self);
+        }
+
         //POINT START TO End
         public void GetPathPoints(IntPtr pathPoints)
         {

@@ -30,7 +30,7 @@ namespace Ixtarex.Engine
 
         public override void OnPostStart()
         {
-            if (Entity.Alive)
+            if (Active)
             {
                 OnActivate();
             }
@@ -66,16 +66,13 @@ namespace Ixtarex.Engine
         private void AddObstacle(bool checkStarted = true)
         {
             // Skipped before the entity starts. OnPostStart adds it once the entity is alive.
-            if (checkStarted && !Entity.Started)
+            if (checkStarted && !Started)
                 return;
 
             if (navMeshComponent != null)
             {
-                var offs = new Geometry.OrientedBox();
-                offs.rotation = _box.rotation;
-                // The box is offset by the entity's absolute position, and its rotation is copied
-                // unchanged.
-                offs.box = _box.box + AbsolutePosition;
+                // The box is offset by the object's world position.
+                var offs = new AxisBox3(_box.Min + GameObject.WorldPosition, _box.Max + GameObject.WorldPosition);
 
                 obstacleRef = navMeshComponent.AddObstacle(offs);
 

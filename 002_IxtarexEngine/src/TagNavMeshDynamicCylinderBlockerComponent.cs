@@ -41,7 +41,7 @@ namespace Ixtarex.Engine
 
         public override void OnPostStart()
         {
-            if (Entity.Alive)
+            if (Active)
             {
                 OnActivate();
             }
@@ -82,15 +82,13 @@ namespace Ixtarex.Engine
         {
             // Nothing is added before the entity starts. OnPostStart adds the obstacle later if
             // the entity is alive.
-            if (checkStarted && !Entity.Started)
+            if (checkStarted && !Started)
                 return;
 
             if (navMeshComponent != null)
             {
-                // The horizontal centre uses X and Z, and Y is passed separately with the height.
-                var PosXZ = new Vector2(AbsolutePosition.x, AbsolutePosition.z);
-
-                obstacleRef = navMeshComponent.AddObstacle(new Geometry.Cylinder(PosXZ, _radius, AbsolutePosition.y, _height));
+                // The cylinder stands on the object's world position.
+                obstacleRef = navMeshComponent.AddObstacle(GameObject.WorldPosition, _radius, _height);
 
                 // Removing the handler first keeps a single subscription however often this runs.
                 navMeshComponent.OnBakedNavMesh -= OnBakedNavMesh;

@@ -1,9 +1,19 @@
+using System;
+using System.IO;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
 {
+    [Collection(EngineCollection.Name)]
     public class NavigationTests
     {
+        readonly EngineFixture fixture;
+
+        public NavigationTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
         [Fact]
         public void AnAgentWalksRoundAWallToItsGoalAndDoesNotSetOffForAGoalItCannotReach()
         {
@@ -29,6 +39,55 @@ namespace Ixtarex.Engine.Tests
             agent.Target = new Vector3(2.5f, 0f, 5.5f);
             agent.Update(0.1f);
             Assert.False(agent.IsMoving);
+        }
+
+        [Fact]
+        public unsafe void AQueryOnTheBakedNavMeshGoesAroundAStandingBlockerAndFindsNoPathOffTheMesh()
+        {
+            // The baked nav mesh of the object "NavFloor": 10 × 10 unit squares of two triangles each.
+            string baked = Path.Combine(World.RootFolder, "NavFloor.navmesh");
+            using (var writer = new BinaryWriter(File.Create(baked)))
+            {
+                writer.Write(200);
+                for (int x = 0; x < 10; x++)
+                    for (int z = 0; z < 10; z++)
+                        foreach (var (cx, cz) in new[] { (0, 0), (1, 1), (1, 0), (0, 0), (0, 1), (1, 1) })
+                        {
+                            writer.Write((float)(x + cx));
+                            writer.Write(0f);
+                            writer.Write((float)(z + cz));
+                        }
+            }
+            var navMesh = new NavMeshComponent { UseBaseFileName = true };
+            var query = new NavQueryComponent();
+            var floor = new GameObject("NavFloor", navMesh) { Parent = fixture.World.LevelComponents };
+            var walker = new GameObject("Walker", query) { Parent = fixture.World.LevelComponents };
+            // A pillar of radius 1.5 stands in the straight way from (1, 5) to (9, 5).
+            var pillar = new GameObject("Pillar", new TagNavMeshDynamicCylinderBlockerComponent { Radius = 1.5f, Height = 2f })
+            {
+                Parent = fixture.World.LevelComponents,
+                WorldPosition = new Vector3(5f, 0f, 5f),
+            };
+            fixture.RunFrames(2);
+            File.Delete(baked);
+            query.SetNavMesh(((INativeReference)navMesh).Self);
+
+            Vector3 start = new Vector3(1.2f, 0f, 5.2f), goal = new Vector3(8.8f, 0f, 5.2f), extents = new Vector3(0.5f, 1f, 0.5f);
+            Assert.True(query.ComputePath((IntPtr)(&start), (IntPtr)(&goal), (IntPtr)(&extents), IntPtr.Zero));
+            var points = new Vector3[query.GetPathPointCount()];
+            fixed (Vector3* p = points)
+                query.GetPathPoints((IntPtr)p);
+            Assert.Equal(start, points[0]);
+            Assert.Equal(goal, points[points.Length - 1]);
+            Assert.All(points, p => Assert.True(new Vector3(p.X - 5f, 0f, p.Z - 5f).Length > 1f, p + " is under the pillar"));
+
+            Vector3 offTheMesh = new Vector3(20f, 0f, 5f);
+            Assert.False(query.ComputePath((IntPtr)(&start), (IntPtr)(&offTheMesh), (IntPtr)(&extents), IntPtr.Zero));
+            Assert.Equal(0, query.GetPathPointCount());
+
+            pillar.Destroy();
+            walker.Destroy();
+            floor.Destroy();
         }
     }
 }

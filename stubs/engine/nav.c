@@ -1,0 +1,327 @@
+/* Stand-in for the native navigation mesh (the builder and its path queries), as 002's
+ * NavMeshComponent and NavQueryComponent reach it through DllImport("__Internal"). It builds no nav
+ * mesh from geometry: a nav mesh is the saved data it is given, in this stand-in's own form (a 32-bit
+ * triangle count, then each triangle's three corners as x, y, z floats), and it gives that data back.
+ * Triangles that share an edge are neighbours; an obstacle (a polygon or a cylinder standing on its
+ * position, up to its height) blocks the triangles whose middle it holds. A path goes from the
+ * triangle under the start to the one under the end over unblocked neighbours (A* between triangle
+ * middles) and passes the middle of each edge it crosses; with no such triangles or no way between
+ * them it is not found. */
+#include <math.h>
+#include <stdint.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef struct { float x, y, z; } Vec3;
+
+#define MAX_OBSTACLE_CORNERS 16
+
+typedef struct {
+    int ref;
+    Vec3 position;
+    int cornerCount;            /* 0 for a cylinder */
+    Vec3 corners[MAX_OBSTACLE_CORNERS];
+    float radius, height;
+} Obstacle;
+
+typedef struct {
+    unsigned char *saved;
+    int savedSize;
+    int triangleCount;
+    Vec3 *corners;              /* three a triangle */
+    int *neighbours;            /* three a triangle, across the edge from corner i to i + 1; -1 none */
+    Obstacle *obstacles;
+    int obstacleCount, nextObstacleRef;
+} NavMesh;
+
+typedef struct {
+    NavMesh *mesh;
+    Vec3 *points;
+    int pointCount;
+} NavQuery;
+
+static Vec3 middle(const Vec3 *c) { Vec3 m = { (c[0].x + c[1].x + c[2].x) / 3, (c[0].y + c[1].y + c[2].y) / 3, (c[0].z + c[1].z + c[2].z) / 3 }; return m; }
+static float distance(Vec3 a, Vec3 b) { return sqrtf((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z)); }
+static int same(Vec3 a, Vec3 b) { return fabsf(a.x - b.x) < 1e-4f && fabsf(a.y - b.y) < 1e-4f && fabsf(a.z - b.z) < 1e-4f; }
+
+/* Twice the signed area of the triangle a, b, p seen from above. */
+static float side(Vec3 a, Vec3 b, Vec3 p) { return (b.x - a.x) * (p.z - a.z) - (b.z - a.z) * (p.x - a.x); }
+
+void *NavMeshComponent_Construct(void) { return calloc(1, sizeof(NavMesh)); }
+
+static void navmesh_clear(NavMesh *m)
+{
+    free(m->saved);
+    free(m->corners);
+    free(m->neighbours);
+    m->saved = NULL;
+    m->corners = NULL;
+    m->neighbours = NULL;
+    m->savedSize = m->triangleCount = 0;
+}
+
+void NavMeshComponent_Destruct(void *self)
+{
+    NavMesh *m = self;
+    navmesh_clear(m);
+    free(m->obstacles);
+    free(m);
+}
+
+uint8_t NavMeshComponent_BuildFromSavedData(void *self, const unsigned char *data, int size, uint8_t swapEndianness)
+{
+    NavMesh *m = self;
+    navmesh_clear(m);
+    if (size < 4)
+        return 0;
+    m->saved = malloc(size);
+    memcpy(m->saved, data, size);
+    m->savedSize = size;
+
+    unsigned char *words = malloc(size);
+    memcpy(words, data, size);
+    if (swapEndianness)
+        for (int i = 0; i + 3 < size; i += 4)
+        {
+            unsigned char t = words[i]; words[i] = words[i + 3]; words[i + 3] = t;
+            t = words[i + 1]; words[i + 1] = words[i + 2]; words[i + 2] = t;
+        }
+    int32_t count;
+    memcpy(&count, words, 4);
+    if (count < 0 || (size - 4) / (int)(9 * sizeof(float)) < count)
+    {
+        free(words);
+        return 0;
+    }
+    m->triangleCount = count;
+    m->corners = malloc(sizeof(Vec3) * 3 * (count ? count : 1));
+    memcpy(m->corners, words + 4, sizeof(Vec3) * 3 * count);
+    free(words);
+
+    m->neighbours = malloc(sizeof(int) * 3 * (count ? count : 1));
+    for (int t = 0; t < count; t++)
+        for (int e = 0; e < 3; e++)
+        {
+            Vec3 a = m->corners[t * 3 + e], b = m->corners[t * 3 + (e + 1) % 3];
+            m->neighbours[t * 3 + e] = -1;
+            for (int u = 0; u < count && m->neighbours[t * 3 + e] < 0; u++)
+                for (int f = 0; u != t && f < 3; f++)
+                {
+                    Vec3 c = m->corners[u * 3 + f], d = m->corners[u * 3 + (f + 1) % 3];
+                    if ((same(a, d) && same(b, c)) || (same(a, c) && same(b, d)))
+                        m->neighbours[t * 3 + e] = u;
+                }
+        }
+    return 1;
+}
+
+uint8_t NavMeshComponent_BuildFromSavedTileCacheData(void *self, const unsigned char *data, int size, uint8_t swapEndianness)
+{
+    return NavMeshComponent_BuildFromSavedData(self, data, size, swapEndianness);
+}
+
+int NavMeshComponent_GetSaveDataSize(void *self) { return ((NavMesh *)self)->savedSize; }
+
+void NavMeshComponent_GetSaveData(void *self, unsigned char *data)
+{
+    NavMesh *m = self;
+    if (m->savedSize)
+        memcpy(data, m->saved, m->savedSize);
+}
+
+static Obstacle *obstacle_new(NavMesh *m, const Vec3 *position, float height)
+{
+    m->obstacles = realloc(m->obstacles, sizeof(Obstacle) * (m->obstacleCount + 1));
+    Obstacle *o = &m->obstacles[m->obstacleCount++];
+    memset(o, 0, sizeof *o);
+    o->ref = ++m->nextObstacleRef;
+    o->position = *position;
+    o->height = height;
+    return o;
+}
+
+int NavMeshComponent_AddObstacle(void *self, const Vec3 *position, const Vec3 *basePolygon, int numVertices, float height)
+{
+    Obstacle *o = obstacle_new(self, position, height);
+    o->cornerCount = numVertices < MAX_OBSTACLE_CORNERS ? numVertices : MAX_OBSTACLE_CORNERS;
+    for (int i = 0; i < o->cornerCount; i++)
+    {
+        o->corners[i] = basePolygon[i];
+        o->corners[i].x += position->x;
+        o->corners[i].z += position->z;
+    }
+    return o->ref;
+}
+
+int NavMeshComponent_AddCylinderObstacle(void *self, const Vec3 *position, float radius, float height)
+{
+    Obstacle *o = obstacle_new(self, position, height);
+    o->radius = radius;
+    return o->ref;
+}
+
+void NavMeshComponent_RemoveObstacle(void *self, int obstacleRef)
+{
+    NavMesh *m = self;
+    for (int i = 0; i < m->obstacleCount; i++)
+        if (m->obstacles[i].ref == obstacleRef)
+        {
+            m->obstacles[i] = m->obstacles[--m->obstacleCount];
+            return;
+        }
+}
+
+static int blocked(const NavMesh *m, int triangle)
+{
+    Vec3 p = middle(&m->corners[triangle * 3]);
+    for (int i = 0; i < m->obstacleCount; i++)
+    {
+        const Obstacle *o = &m->obstacles[i];
+        if (p.y < o->position.y || p.y > o->position.y + o->height)
+            continue;
+        if (o->cornerCount == 0)
+        {
+            float dx = p.x - o->position.x, dz = p.z - o->position.z;
+            if (dx * dx + dz * dz <= o->radius * o->radius)
+                return 1;
+            continue;
+        }
+        int inside = 1, sign = 0;
+        for (int c = 0; c < o->cornerCount && inside; c++)
+        {
+            float s = side(o->corners[c], o->corners[(c + 1) % o->cornerCount], p);
+            if (s != 0)
+            {
+                if (sign == 0)
+                    sign = s > 0 ? 1 : -1;
+                else if ((s > 0 ? 1 : -1) != sign)
+                    inside = 0;
+            }
+        }
+        if (inside)
+            return 1;
+    }
+    return 0;
+}
+
+/* The unblocked triangle under p (seen from above) nearest to it in height, within extents->y. */
+static int triangle_at(const NavMesh *m, Vec3 p, const Vec3 *extents)
+{
+    int best = -1;
+    float bestHeight = extents ? extents->y : INFINITY;
+    for (int t = 0; t < m->triangleCount; t++)
+    {
+        const Vec3 *c = &m->corners[t * 3];
+        float s0 = side(c[0], c[1], p), s1 = side(c[1], c[2], p), s2 = side(c[2], c[0], p);
+        if (!((s0 >= 0 && s1 >= 0 && s2 >= 0) || (s0 <= 0 && s1 <= 0 && s2 <= 0)))
+            continue;
+        float height = fabsf(middle(c).y - p.y);
+        if (height <= bestHeight && !blocked(m, t))
+        {
+            best = t;
+            bestHeight = height;
+        }
+    }
+    return best;
+}
+
+void *NavQueryComponent_Construct(void) { return calloc(1, sizeof(NavQuery)); }
+
+void NavQueryComponent_Destruct(void *self)
+{
+    free(((NavQuery *)self)->points);
+    free(self);
+}
+
+void NavQueryComponent_SetNavMesh(void *self, void *navMesh) { ((NavQuery *)self)->mesh = navMesh; }
+
+uint8_t NavQueryComponent_ComputePath(void *self, const Vec3 *start, const Vec3 *end, const Vec3 *extents, const float *polyWeights)
+{
+    NavQuery *q = self;
+    NavMesh *m = q->mesh;
+    (void)polyWeights;
+    q->pointCount = 0;
+    if (!m || !m->triangleCount)
+        return 0;
+    int from = triangle_at(m, *start, extents), to = triangle_at(m, *end, extents);
+    if (from < 0 || to < 0)
+        return 0;
+
+    int n = m->triangleCount;
+    float *cost = malloc(sizeof(float) * n);
+    int *previous = malloc(sizeof(int) * n);
+    unsigned char *state = calloc(n, 1); /* 1 open, 2 closed */
+    for (int t = 0; t < n; t++)
+        cost[t] = INFINITY;
+    cost[from] = 0;
+    previous[from] = -1;
+    state[from] = 1;
+    for (;;)
+    {
+        int current = -1;
+        float best = INFINITY;
+        for (int t = 0; t < n; t++)
+            if (state[t] == 1)
+            {
+                float f = cost[t] + distance(middle(&m->corners[t * 3]), *end);
+                if (f < best)
+                {
+                    best = f;
+                    current = t;
+                }
+            }
+        if (current < 0 || current == to)
+            break;
+        state[current] = 2;
+        Vec3 here = current == from ? *start : middle(&m->corners[current * 3]);
+        for (int e = 0; e < 3; e++)
+        {
+            int next = m->neighbours[current * 3 + e];
+            if (next < 0 || state[next] == 2 || blocked(m, next))
+                continue;
+            float c = cost[current] + distance(here, middle(&m->corners[next * 3]));
+            if (c < cost[next])
+            {
+                cost[next] = c;
+                previous[next] = current;
+                state[next] = 1;
+            }
+        }
+    }
+
+    int found = state[to] == 1;
+    if (found)
+    {
+        int steps = 0;
+        for (int t = to; t != from; t = previous[t])
+            steps++;
+        free(q->points);
+        q->points = malloc(sizeof(Vec3) * (steps + 2));
+        q->pointCount = steps + 2;
+        q->points[0] = *start;
+        q->points[steps + 1] = *end;
+        for (int t = to, i = steps; t != from; t = previous[t], i--)
+        {
+            int p = previous[t];
+            for (int e = 0; e < 3; e++)
+                if (m->neighbours[p * 3 + e] == t)
+                {
+                    Vec3 a = m->corners[p * 3 + e], b = m->corners[p * 3 + (e + 1) % 3];
+                    Vec3 edge = { (a.x + b.x) / 2, (a.y + b.y) / 2, (a.z + b.z) / 2 };
+                    q->points[i] = edge;
+                }
+        }
+    }
+    free(cost);
+    free(previous);
+    free(state);
+    return found;
+}
+
+int NavQueryComponent_GetPathPointCount(void *self) { return ((NavQuery *)self)->pointCount; }
+
+void NavQueryComponent_GetPathPoints(void *self, Vec3 *pathPoints)
+{
+    NavQuery *q = self;
+    memcpy(pathPoints, q->points, sizeof(Vec3) * q->pointCount);
+}
