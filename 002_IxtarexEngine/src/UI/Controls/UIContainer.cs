@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Flash.Display.Events;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Aspects;
 
@@ -83,22 +82,24 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public UIContainer()
 		{
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void AddedToStageHandler(object sender, System.EventArgs e)
+		private new void AddedToStageHandler(object sender, System.EventArgs e)
 		{
 			// Base stage handling runs first, then the OnAdded hook for subclasses.
-			HandleAddedToStageHandler(sender, e);
+			base.AddedToStageHandler(sender, e);
 
 			OnAdded();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void RemovedFromStageHandler(object sender, System.EventArgs e)
+		private new void RemovedFromStageHandler(object sender, System.EventArgs e)
 		{
 			// Base handling runs first, then the OnRemoved hook.
-			HandleRemovedFromStageHandler(sender, e);
+			base.RemovedFromStageHandler(sender, e);
 
 			OnRemoved();
 		}
@@ -159,14 +160,6 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			switch (token)
-			{
-				default:
-				{
-					GenericFastAccess.SetFastValue(this, token, level, value);
-					break;
-				}
-			}
 		}
 
 		#endregion

@@ -1,18 +1,10 @@
 using Ixtarex.Engine.Graphics;
-using Ixtarex.Engine.UI.Asterisk.Flash.Drawing;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Util;
-using Ixtarex.Util.Scripts;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Filters;
-using Ixtarex.Engine.UI.Flash.Accessibility;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.Net;
-using Ixtarex.Engine.UI.Flash.System;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Ui;
-using Ixtarex.Engine.UI.Flash.Utils;
 
 namespace Ixtarex.Engine.UI.Controls.Drawing
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
-using Ixtarex.Util.Scripts;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Flash.Display;
 

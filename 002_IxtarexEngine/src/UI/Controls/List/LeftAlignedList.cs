@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.Util.Scripts;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;

@@ -5,19 +5,11 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatformCLI;
 using Ixtarex.Engine.UI.Controls.List;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.UI.Filters;
-using Ixtarex.Engine.UI.Flash.Accessibility;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.Net;
-using Ixtarex.Engine.UI.Flash.System;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Ui;
-using Ixtarex.Engine.UI.Flash.Utils;
 using Ixtarex.Util;
-using Ixtarex.Util.Scripts;
 
 namespace Ixtarex.Engine.UI.Controls.Online
 {

@@ -8,9 +8,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Controls.Online;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Time;
-using static Ixtarex.Util.Strings;
-using TimeZone = Ixtarex.OnlinePlatform.Time.TimeZone;
 using System.Collections.Generic;
 
 
