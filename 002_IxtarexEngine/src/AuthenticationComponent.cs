@@ -509,6 +509,10 @@ namespace Ixtarex.Engine
             {
                 await openSession.TaskFunc(() => _InitiateSessionWithFederation(scopes, CancellationToken.None));
             }
+            catch (Exception e)
+            {
+                OnOpenSessionFailed(e);
+            }
             finally
             {
                 connecting = false;
