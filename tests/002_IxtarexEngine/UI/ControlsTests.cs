@@ -48,5 +48,30 @@ namespace Ixtarex.Engine.Tests.UI
 
             Assert.Equal(new[] { "pressed", "released", "clicked", "checked True" }, seen);
         }
+
+        [Fact]
+        public void AScrollPaneFollowsTheFingerDraggingItsContentWithinItsBounds()
+        {
+            Stage stage = FlashMovies.Movie(fixture, "Scroll.swf", typeof(TestRoot).FullName).Stage;
+            var content = new Sprite { Width = 400, Height = 100 };
+            var bounds = new Sprite { Width = 300, Height = 0 };
+            var pane = new ScrollPane { X = 500, Y = 500 };
+            pane.AddChild(bounds);
+            pane.AddChild(content);
+            pane.Content = content;
+            pane.Bounds = bounds;
+            stage.AddChild(pane);
+
+            InputManager.TouchPressEvent(true, 9, 700, 550);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(9, 650, 550);
+            fixture.RunFrames(1);
+            Assert.Equal(-50f, content.X);
+            InputManager.TouchMoveEvent(9, 100, 550);
+            fixture.RunFrames(1);
+            Assert.Equal(-300f, content.X);
+            InputManager.TouchPressEvent(false, 9, 100, 550);
+            fixture.RunFrames(1);
+        }
     }
 }

@@ -41,25 +41,39 @@ namespace Ixtarex.Engine.UI.Controls
 
         public ScrollPane()
         {
-            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
-            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemoveToStageHandler); 
+            this.AddedToStage += AddedToStageHandler;
+            this.RemovedFromStage += RemoveToStageHandler; 
         }
 
-        private void AddedToStageHandler(object sender, EventArgs e)
+        /// <summary>
+        /// The pane takes touches once it is on a stage with its content.
+        /// </summary>
+        private new void AddedToStageHandler(object sender, EventArgs e)
         {
+            if (this.Content != null)
+            {
+                this.Init();
+            }
         }
 
         private void RemoveToStageHandler(object sender, EventArgs e)
         {
-
+            if (this.Content != null)
+            {
+                this.Content.TouchBegin -= TouchBeginHandler;
+                this.Content.TouchEnd -= TouchEndHandler;
+            }
+            this.StopThrowEffect();
         }
 
+        /// <summary>
+        /// The content's moves reach the pane's own handler once a drag has started.
+        /// </summary>
         protected virtual void Init()
         {
-            this.Content.AddEventListener(EventType.TOUCH_BEGIN, TouchBeginHandler);
-            this.Content.AddEventListener(EventType.TOUCH_MOVE, TouchMoveHandler);
-            this.Content.AddEventListener(EventType.TOUCH_END, TouchEndHandler);
-            this.Content.AddEventListener(EventType.TOUCH_ENDED, TouchEndHandler);
+            this.Content.MouseEnabled = true;
+            this.Content.TouchBegin += TouchBeginHandler;
+            this.Content.TouchEnd += TouchEndHandler;
 
             this.ShowOrHideBounds();
 			
@@ -69,7 +83,7 @@ namespace Ixtarex.Engine.UI.Controls
         protected virtual void TouchBeginHandler(object sender, TouchEventArgs touchEvent)
         {
 			// A touch that starts on some other child of the pane is left to that child.
-			if (touchEvent.Target != Content && touchEvent.Target != this && IsMyChild(touchEvent.Target))
+			if (touchEvent.Target != Content && touchEvent.Target != this && this.Contains(touchEvent.Target as DisplayObject))
 			{
 				return;
 			}
@@ -77,39 +91,33 @@ namespace Ixtarex.Engine.UI.Controls
 			// A new touch halts any fling that is still running.
 			this.StopThrowEffect();
 
-            touchEvent.Capture();
 			this.StartDragging();
+			// The drag moves the content by the finger's moves from here.
+			lastTouch = touchEvent.LocationInStage;
         }
 
         protected virtual void TouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
-            if (_triggerDrag)
-            {
-                touchEvent.Release();
-            }
-
             this.StopDragging();
         }
 
 		private void SetBoundsRect()
 		{
-			boundsRect = this.Bounds.GetBounds(this); 
-			// The bounds are read again when the CallbackTimerMicro callback fires, replacing the
-			// first value.
-			CallbackTimerMicro.SetCallback(() => { boundsRect = this.Bounds.GetBounds(this);}); 
+			// The bounds sprite's area in the pane's space.
+			Rectangle local = this.Bounds.LocalBounds;
+			Vector2 min = this.Bounds.Matrix.TransformPoint(new Vector2(local.X, local.Y));
+			Vector2 max = this.Bounds.Matrix.TransformPoint(new Vector2(local.X + local.Width, local.Y + local.Height));
+			boundsRect = new Rectangle(System.Math.Min(min.X, max.X), System.Math.Min(min.Y, max.Y), System.Math.Abs(max.X - min.X), System.Math.Abs(max.Y - min.Y));
 		}
 		
         private void StartDragging()
         {
             this.StopThrowEffect();
-            Content.startDrag(false, boundsRect);
 			
-            this.AddEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
-            this.AddEventListener(EventType.TOUCH_END, StageTouchEndHandler);
-            this.AddEventListener(EventType.TOUCH_ENDED, StageTouchEndHandler);
-            this.AddEventListener(EventType.TOUCH_CANCEL, StageTouchEndHandler);
+            this.TouchMove += StageTouchMoveHandler;
+            this.TouchEnd += StageTouchEndHandler;
             
-			lastTouch = Vector2.zero;	
+			lastTouch = Vector2.Zero;	
 			
 			_triggerDrag = true;
         }
@@ -120,12 +128,8 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void StopDragging()
         {
-            Content.stopDrag();
-			
-            this.RemoveEventListener(EventType.TOUCH_MOVE, StageTouchMoveHandler);
-            this.RemoveEventListener(EventType.TOUCH_END, StageTouchEndHandler);
-            this.RemoveEventListener(EventType.TOUCH_ENDED, StageTouchEndHandler);
-            this.RemoveEventListener(EventType.TOUCH_CANCEL, StageTouchEndHandler);
+            this.TouchMove -= StageTouchMoveHandler;
+            this.TouchEnd -= StageTouchEndHandler;
             // Every release starts the fling. The last move delta becomes its starting velocity.
             this.StartThrowEffect();
 			
@@ -134,13 +138,14 @@ namespace Ixtarex.Engine.UI.Controls
 
         private void StartThrowEffect()
         {
-            this.AddEventListener(EventType.ENTER_FRAME, ThrowUpdateHandler);
+            // Once a frame, on the UI's ticker.
+            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick += ThrowUpdateHandler;
             _triggerThrow = true;
         }
 
         private void StopThrowEffect()
         {
-            this.RemoveEventListener(EventType.ENTER_FRAME, ThrowUpdateHandler);
+            Ixtarex.Engine.UI.Animation.Ticker.Instance.Tick -= ThrowUpdateHandler;
             _triggerThrow = false;
         }
 
@@ -151,16 +156,16 @@ namespace Ixtarex.Engine.UI.Controls
             {
                 // Velocity decays by 10% per frame, e.g. 20, 18, 16.2. Components between -0.01
                 // and 0.01 snap to 0.
-                delta.x *= 0.9f;
-                delta.y *= 0.9f;
+                delta.X *= 0.9f;
+                delta.Y *= 0.9f;
 
-                if (delta.x < 0.01f && delta.x > -0.01f)
+                if (delta.X < 0.01f && delta.X > -0.01f)
                 {
-                    delta.x = 0;
+                    delta.X = 0;
                 }
-                if (delta.y < 0.01f && delta.y > -0.01f)
+                if (delta.Y < 0.01f && delta.Y > -0.01f)
                 {
-                    delta.y = 0;
+                    delta.Y = 0;
                 }
 
                 this.MoveBy(delta);
@@ -196,15 +201,15 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void MoveBy(Vector2 delta)
 		{
-			float temp 		= this.Content.x - boundsRect.left;
-			temp 			+= delta.x;
-			temp 			= temp > 0f ? 0f : temp < -boundsRect.width ? -boundsRect.width : temp;
-			Content.x 		= temp + boundsRect.left;
+			float temp 		= this.Content.X - boundsRect.X;
+			temp 			+= delta.X;
+			temp 			= temp > 0f ? 0f : temp < -boundsRect.Width ? -boundsRect.Width : temp;
+			Content.X 		= temp + boundsRect.X;
 			
-			temp 			= this.Content.y - boundsRect.top;
-			temp 			+= delta.y;
-			temp 			= temp > 0f ? 0f : temp < -boundsRect.height ? -boundsRect.height : temp;
-			Content.y 		= temp + boundsRect.top;
+			temp 			= this.Content.Y - boundsRect.Y;
+			temp 			+= delta.Y;
+			temp 			= temp > 0f ? 0f : temp < -boundsRect.Height ? -boundsRect.Height : temp;
+			Content.Y 		= temp + boundsRect.Y;
 			
 		}
 
@@ -214,8 +219,6 @@ namespace Ixtarex.Engine.UI.Controls
         protected void StageTouchEndHandler(object sender, TouchEventArgs touchEvent)
         {
             this.StopDragging();
-            
-			touchEvent.Release();
 		}
 		
 		
@@ -235,10 +238,10 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 162: // .StageTouchMoveHandler
-                    this.StageTouchMoveHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
+                    this.StageTouchMoveHandler(((object[])value)[0], (TouchEventArgs)((object[])value)[1]);
 				return;
 				case 228: // .StageTouchEndHandler
-                    this.StageTouchEndHandler((object)value.GetArgAt(0), (TouchEventArgs)value.GetArgAt(1));
+                    this.StageTouchEndHandler(((object[])value)[0], (TouchEventArgs)((object[])value)[1]);
 				return;
 			}
                     break;
