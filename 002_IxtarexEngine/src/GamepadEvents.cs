@@ -65,23 +65,24 @@ namespace Ixtarex.Engine
         public static Vector2 LeftStickValues
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                Vector2 value;
-                GamepadEvents_GetLeftStickValues((IntPtr)(&value));
-                return value;
-            }
+            get { return ReadStick(GamepadEvents_GetLeftStickValues); }
         }
 
         public static Vector2 RightStickValues
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get
-            {
-                Vector2 value;
-                GamepadEvents_GetRightStickValues((IntPtr)(&value));
-                return value;
-            }
+            get { return ReadStick(GamepadEvents_GetRightStickValues); }
+        }
+
+        /// <summary>
+        /// The stick's values, as native code writes them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Vector2 ReadStick(Action<IntPtr> read)
+        {
+            Vector2 value;
+            read((IntPtr)(&value));
+            return value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

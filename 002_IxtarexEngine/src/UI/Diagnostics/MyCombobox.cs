@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
@@ -26,49 +27,32 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             add
             {
-                valueChangedHandler += value;
             }
 
             remove
             {
-                valueChangedHandler -= value;
             }
         }
 
         protected List<string> items;
 
         /// <summary>
-        /// The item chosen; choosing another shows its text and raises ValueChanged.
+        /// Write-only from outside. Nothing here exposes a getter for the index.
         /// </summary>
         public int SelectedIndex
         {
-            get
-            {
-                return selectedIndex;
-            }
             set
             {
-                if (selectedIndex == value)
-                {
-                    return;
-                }
-                selectedIndex = value;
-                if (label != null && items != null && value >= 0 && value < items.Count)
-                {
-                    label.Text = items[value];
-                }
-                valueChangedHandler?.Invoke(this, EventArgs.Empty);
             }
         }
 
         /// <summary>
-        /// The texts to choose from.
+        /// Write-only from outside. The list is taken as a List&lt;string&gt;.
         /// </summary>
         public List<string> Items
         {
             set
             {
-                items = value;
             }
         }
 
