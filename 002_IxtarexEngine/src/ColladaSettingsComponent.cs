@@ -15,7 +15,7 @@ namespace Ixtarex.Engine
   {
     List<ColladaTemplateRule> templateRules;
 
-    public List<ColladaTemplateRule> TemplateRules{set{templateRules = value;}}
+    public List<ColladaTemplateRule> TemplateRules{get{return templateRules;} set{templateRules = value;}}
 
 
 
@@ -70,6 +70,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public string NamePattern
     {
+      get { return namePattern; }
       set
       {
         namePattern = value;
@@ -78,7 +79,7 @@ namespace Ixtarex.Engine
       }
     }
     [Ixtarex.Util.FileName("All", "*.tx")]
-    public string TemplateFileName{set{templateFileName = value; } }
+    public string TemplateFileName{get{return templateFileName;} set{templateFileName = value; } }
 
     internal string templateFileName; //!< template filename to use
     string namePattern; //!< collada geometry name pattern to use the specified template

@@ -36,12 +36,14 @@ namespace Ixtarex.Engine
             protected float maxDistance;
             public float MaxDistance
             {
+                get { return maxDistance; }
                 set { maxDistance = value; RecalculateOptimizedLod(); }
             }
 
             protected float hysteresis;
             public float Hysteresis
             {
+                get { return hysteresis; }
                 set { hysteresis = value; RecalculateOptimizedLod(); }
             }
 
@@ -67,6 +69,7 @@ namespace Ixtarex.Engine
         private List<CustomLodDefinition> customLods = null;
         public List<CustomLodDefinition> CustomLods
         {
+            get { return customLods; }
             set
             {
                 if (value != null && value.Count <= 12)
@@ -102,6 +105,7 @@ namespace Ixtarex.Engine
         protected string lodPreset;
         public string LodPresetName
         {
+            get { return lodPreset; }
             set
             {
                 if (lodPreset != value)

@@ -52,6 +52,8 @@ namespace Ixtarex.Engine
         public string HeightMapFile
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return heightMapFile; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 heightMapFile = value;
