@@ -1085,6 +1085,25 @@ namespace Ixtarex.Engine
 		public void IgnoreFileChangeOnce(string filePath)
 		{ }
 
+		/// <summary>
+		/// Unmounts the patch zip from the save location.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RemovePatch(string relativePath)
+		{
+			TalrolinStream_private.RemoveZipSearchPath(relativePath, TalrolinStream_private.LocationType.Save);
+		}
+
+		/// <summary>
+		/// A data file changed: the engine reloads what it read from it. DataChanged is not raised
+		/// again here, as TalrolinStream's DataChanged handler calls this.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void FileChanged(string path)
+		{
+			Texture.OnDataChanged(path);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void OnBeginPostProcess(World world)
 		{ }
