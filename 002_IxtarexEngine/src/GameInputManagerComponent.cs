@@ -548,6 +548,9 @@ namespace Ixtarex.Engine
             bool needToRebind = false;
             bool isAnyDeviceDisconnected = false;
 
+            // The platform's devices are polled once a frame before their changes are read.
+            InputManager.UpdateGamepadState();
+
             // Check if device still connected
             connectedDevices.ForEach(device =>
             {

@@ -4,7 +4,8 @@
  * _MousePressEvent, _TouchPressEvent, _GamepadButtonEvent…) is what a device would call, and it
  * hands the input to the program through the same callbacks a device would (the keyboard's and
  * the mouse's, the touch feed of the TouchGamepad). For tries, the input of a recorded session is
- * replayed from the file named by ENGINE_INPUT_REPLAY, one event a line, each at its frame:
+ * replayed from the file named by ENGINE_INPUT_REPLAY, one event a line, each at its frame (the
+ * frames counted by the input manager's once-a-frame poll of the devices, UpdateGamepadState):
  *   <frame> key <key> <1 down|0 up>
  *   <frame> mouse <button> <1 down|0 up> <x> <y>
  *   <frame> move <x> <y>
@@ -183,7 +184,10 @@ void InputManager_GamepadSensorEvent(int32_t sensor, float v1, float v2)
         gamepad.sticks[sensor] = (Vec2){ v1, v2 };
 }
 
-void InputManager_UpdateGamepadState(void) {}
+static void replay_input(long frame);
+static long polled_frames;
+
+void InputManager_UpdateGamepadState(void) { replay_input(polled_frames++); }
 uint8_t InputManager_IsGamepadConnected(int32_t index) { return index == 0 && gamepad.connected; }
 uint8_t GamepadEvents_GamepadIsButtonDown(int32_t button) { return button >= 0 && button < 32 && gamepad.buttons[button]; }
 void GamepadEvents_GetLeftStickValues(Vec2 *ret) { *ret = gamepad.sticks[0]; }
@@ -227,13 +231,13 @@ uint8_t InputManager_IsCursorVisible(void) { return cursor_visible; }
 void InputManager_SetInputDeviceInUse(int32_t device) { device_in_use = device; }
 int32_t InputManager_InputDeviceInUse(void) { return device_in_use; }
 
-/* ---- Replay of recorded input (ENGINE_INPUT_REPLAY), called once a frame by the main loop. */
+/* ---- Replay of recorded input (ENGINE_INPUT_REPLAY), once a frame. */
 static FILE *replay;
 static int replay_opened;
 static char replay_line[256];
 static long replay_frame = -1;
 
-void engine_input_frame(long frame)
+static void replay_input(long frame)
 {
     if (!replay_opened) {
         const char *file = getenv("ENGINE_INPUT_REPLAY");
