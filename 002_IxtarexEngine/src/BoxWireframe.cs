@@ -44,8 +44,7 @@ namespace Ixtarex.Engine
 		#region FastAccess
 		static void InitFastAccess()
 		{
-			Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
-			__FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(BoxWireframe), out dict);
+			__FastAccessMap = new Dictionary<FastTokenKey, int>();
 		}
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -92,8 +91,7 @@ namespace Ixtarex.Engine
 		#region FastAccess
 		static void InitFastAccess()
 		{
-			Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
-			__FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(BoundingBoxWireframe), out dict);
+			__FastAccessMap = new Dictionary<FastTokenKey, int>();
 		}
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]

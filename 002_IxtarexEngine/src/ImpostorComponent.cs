@@ -27,7 +27,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public ImpostorComponent(IntPtr sceneNode)
     {
-      base._nativeObjectPtr=sceneNode; //!< Create from existing object (do not create another object on the native side)
+      BindToExistingSceneNode_private(sceneNode); //!< Bind to an existing scene node
     }
 
     #endregion
@@ -95,15 +95,12 @@ namespace Ixtarex.Engine
 
       var validMeshComponents = meshes.Where(meshComp=> meshComp != null).ToList();
 
-      validMeshComponents.ForEach(meshComp => AddMesh_private (meshComp._nativeObjectPtr));
+      validMeshComponents.ForEach(meshComp => AddMesh_private (((INativeReference)meshComp).Self));
     }
     #endregion
     #region Verbs
     protected override void OnCreate (){
-      _nativeObjectPtr = ImpostorComponent_Construct ();
-
-      gameObject.Disabled += onObjectDisabled;
-      gameObject.Enabled += onObjectEnabled;
+      base.OnCreate();
     }
 
     [Verb()]
@@ -116,19 +113,11 @@ namespace Ixtarex.Engine
 
     public override void OnActivate()
     {
-      gameObject.Disabled += onObjectDisabled;
-      gameObject.Enabled += onObjectEnabled;
       base.OnActivate();
     }
 
-    /// <summary>
-    /// Handlers are removed before the base deactivation, mirroring OnActivate, where they are
-    /// added first.
-    /// </summary>
     public override void OnDeactivate()
     {
-      gameObject.Disabled -= onObjectDisabled;
-      gameObject.Enabled -= onObjectEnabled;
       base.OnDeactivate();
     }
 
@@ -144,19 +133,19 @@ namespace Ixtarex.Engine
 
     protected override void ConstructNative()
     {
-      _nativeObjectPtr = ImpostorComponent_Construct();
+      InitSelf(ImpostorComponent_Construct());
     }
 
 
     protected void AddMesh_private(IntPtr meshComponent)
     {
-      ImpostorComponent_AddMesh_private( _nativeObjectPtr, meshComponent);
+      ImpostorComponent_AddMesh_private(((INativeReference)this).Self, meshComponent);
     }
 
 
     protected void ClearMeshes_private()
     {
-      ImpostorComponent_ClearMeshes_private(_nativeObjectPtr);
+      ImpostorComponent_ClearMeshes_private(((INativeReference)this).Self);
     }
 
 
@@ -165,7 +154,7 @@ namespace Ixtarex.Engine
     /// </summary>
     public void SetEnableSupersampling([MarshalAs(UnmanagedType.U1)] bool enableSupersampling)
     {
-      ImpostorComponent_SetEnableSupersampling(_nativeObjectPtr, enableSupersampling);
+      ImpostorComponent_SetEnableSupersampling(((INativeReference)this).Self, enableSupersampling);
     }
 
 
@@ -176,23 +165,34 @@ namespace Ixtarex.Engine
     public void SetColor(Color32 color)
 #pragma warning restore 108
     {
-      // The native side receives a pointer to the color's native struct, not the color value.
-      ImpostorComponent_SetColor(_nativeObjectPtr, color.NativeStructPtr);
+      // The native side receives a pointer to the color, not the color value.
+      unsafe { ImpostorComponent_SetColor(((INativeReference)this).Self, (IntPtr)(&color)); }
+    }
+
+    /// <summary>
+    /// The opacity is the alpha of the captured texture's colour.
+    /// </summary>
+    public void SetOpacity(float opacity)
+    {
+      Color32 color;
+      unsafe { ImpostorComponent_GetColor(((INativeReference)this).Self, (IntPtr)(&color)); }
+      color.A = (byte)System.Math.Round(System.Math.Clamp(opacity, 0f, 1f) * 255f);
+      SetColor(color);
     }
 
     public void SetTextureSize(int size)
     {
-      ImpostorComponent_SetTextureSize(_nativeObjectPtr, size);
+      ImpostorComponent_SetTextureSize(((INativeReference)this).Self, size);
     }
 
     public void SetCameraOffset(float offset)
     {
-      ImpostorComponent_SetCameraOffset(_nativeObjectPtr, offset);
+      ImpostorComponent_SetCameraOffset(((INativeReference)this).Self, offset);
     }
 
     protected void Update_private()
     {
-      ImpostorComponent_Update_private(_nativeObjectPtr);
+      ImpostorComponent_Update_private(((INativeReference)this).Self);
     }
 
 
@@ -243,6 +243,7 @@ namespace Ixtarex.Engine
 
     #endregion
     static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+    const int _SerializableLevel=3;
     void IFastAccess.SetFastValue(int token,int level,object value)
     {
       if((level>_SerializableLevel))
@@ -250,7 +251,7 @@ namespace Ixtarex.Engine
         __FastAccessMap[new FastTokenKey(token,level)]=0;return;
       }
 
-        Ixtarex.Engine.MeshComponent.SetFastValue(token,level,value);return;
+        base.SetFastValue(token,level,value);return;
 
     }
   };

@@ -4,17 +4,10 @@ using System.Runtime.CompilerServices;
 using Ixtarex;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
+using System.Linq;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using FFloat2 = Ixtarex.Engine.Math.FFloat2;
-using FFloat3 = Ixtarex.Engine.Math.FFloat3;
-using FFloat4 = Ixtarex.Engine.Math.FFloat4;
-using FInt2 = Ixtarex.Engine.Math.FInt2;
-using FInt3 = Ixtarex.Engine.Math.FInt3;
-using FInt4 = Ixtarex.Engine.Math.FInt4;
-using FMatrix = Ixtarex.Engine.Math.FMatrix;
 
 namespace Ixtarex.Engine
 {
@@ -33,6 +26,34 @@ namespace Ixtarex.Engine
         private bool initialized;
         private bool objectVisible;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// The state of the fade.
+        /// </summary>
+        public int State { get; set; }
+
+        /// <summary>
+        /// How far from the camera the object is seen; 0 or less turns the test off.
+        /// </summary>
+        public float Rayon { get; set; }
+
+        /// <summary>
+        /// The shader whose materials take the opacity (empty: any material).
+        /// </summary>
+        public string Shader { get; set; }
+
+        /// <summary>
+        /// The material parameter that takes the opacity.
+        /// </summary>
+        public string Uniform { get; set; }
+
+        public float Opacity
+        {
+            get { return this.opacity; }
+            set { this.opacity = value; }
+        }
+
+        public float SpeedFactor { get; set; }
 
         public float TransitionSpeed
         {
@@ -69,21 +90,21 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            this.setOpacity(Scene.RenderingCamera);
+            this.setOpacity(World.MainCamera);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void setOpacity(CameraComponent cam)
         {
             // While disabled, nothing is written and frameCount does not advance.
-            if (! this.enabled)
+            if (! this.Enabled)
             {
                 return ;
             }
             this.frameCount ++;
             this.matProviders.ForEach(delegate (IMaterialProvider mp)
             {
-                mp.setMaterialFloat(this.Shader, this.Uniform, this.opacity);
+                SetMaterialFloat(mp, this.opacity);
             }
             );
         }
@@ -95,24 +116,23 @@ namespace Ixtarex.Engine
             // before the enabled check.
             if (! this.initialized)
             {
-                System.Collections.Generic.List<Ixtarex.Engine.RendererComponent> __state = new List<RendererComponent>();
                 this.matProviders = new List<IMaterialProvider>();
-                this.matProviders.AddRange(this.Entity.GetComponentsInChildren<IMaterialProvider>(true, __state));
+                this.matProviders.AddRange(this.GameObject.Components.Concat(this.GameObject.AllChildren.SelectMany(child => child.Components)).OfType<IMaterialProvider>());
                 // Keeps only providers that have this shader and uniform. Changing Shader or
                 // Uniform later does not refilter the list, since initialized stays true.
                 this.matProviders = this.matProviders.FindAll(delegate (IMaterialProvider mp)
                 {
-                    return mp.materialExists(this.Shader, this.Uniform);
+                    return MaterialsOf(mp).Any();
                 }
                 );
                 this.matProviders.ForEach(delegate (IMaterialProvider mp)
                 {
-                    mp.setMaterialFloat(this.Shader, this.Uniform, this.transitionSpeed);
+                    SetMaterialFloat(mp, this.transitionSpeed);
                 }
                 );
                 this.initialized = true;
             }
-            if (! this.enabled)
+            if (! this.Enabled)
             {
                 return ;
             }
@@ -121,12 +141,34 @@ namespace Ixtarex.Engine
             {
                 return ;
             }
-            if (! this.IsVisible(Scene.RenderingCamera))
+            if (! this.IsVisible(World.MainCamera))
             {
                 return ;
             }
             // This method only ever sets objectVisible to true and never clears it.
             this.objectVisible = true;
+        }
+
+        /// <summary>
+        /// The provider's materials of the shader that have the uniform.
+        /// </summary>
+        private IEnumerable<Material> MaterialsOf(IMaterialProvider mp)
+        {
+            return mp.GetMaterials(m => m.GetParameter(this.Uniform).IsValid && (this.Shader == "" || m.ShaderNames.Contains(this.Shader)));
+        }
+
+        private void SetMaterialFloat(IMaterialProvider mp, float value)
+        {
+            foreach (Material material in MaterialsOf(mp))
+                material.SetParameter(this.Uniform, value);
+        }
+
+        /// <summary>
+        /// Whether the object is within Rayon of the camera; nothing in the scene stops the ray.
+        /// </summary>
+        private bool IsVisible(CameraComponent camera)
+        {
+            return camera != null && camera.GameObject != null && Vector3.Distance(camera.GameObject.WorldPosition, this.GameObject.WorldPosition) <= this.Rayon;
         }
 
         /// <summary>

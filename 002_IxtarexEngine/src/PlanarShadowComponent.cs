@@ -59,7 +59,7 @@ namespace Ixtarex.Engine
 					{
 						if (occluder != null)
 						{
-							AddOccluder_private(occluder.Native);
+							AddOccluder_private(((INativeReference)occluder).Self);
 						}
 					}
 				});
@@ -108,7 +108,7 @@ namespace Ixtarex.Engine
 						{
 							// The direction goes through the main-thread queue, while
 							// Update_private below calls native code directly.
-							LightDirection = light.Direction;
+							LightDirection = light.GameObject.WorldRotation * Vector3.Front;
 						}
 					}
 
@@ -118,32 +118,40 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// Creates the native object. Every other native call passes Native as self.
+		/// Creates the native object. Every other native call passes its handle as self.
 		/// </summary>
 		protected override void ConstructNative()
 		{
-			Native = PlanarShadowComponent_Construct();
+			InitSelf(PlanarShadowComponent_Construct());
 		}
 
-		protected void SetLightDirection_private(Vector3 lightDirection)
+		/// <summary>
+		/// The action runs on the main thread, with the application's posted work of the next
+		/// frame.
+		/// </summary>
+		private void QueueOnMainThread(Action action)
 		{
-			MarshalVector3 lightDirectionMarshal = new MarshalVector3(lightDirection);
-			PlanarShadowComponent_SetLightDirection_private(Native, lightDirectionMarshal.Native);
+			GameApplication.Instance.Context.Post(state => action(), null);
+		}
+
+		protected unsafe void SetLightDirection_private(Vector3 lightDirection)
+		{
+			PlanarShadowComponent_SetLightDirection_private(((INativeReference)this).Self, (IntPtr)(&lightDirection));
 		}
 
 		protected void AddOccluder_private(IntPtr mesh)
 		{
-			PlanarShadowComponent_AddOccluder_private(Native, mesh);
+			PlanarShadowComponent_AddOccluder_private(((INativeReference)this).Self, mesh);
 		}
 
 		protected void ClearOccluders_private()
 		{
-			PlanarShadowComponent_ClearOccluders_private(Native);
+			PlanarShadowComponent_ClearOccluders_private(((INativeReference)this).Self);
 		}
 
 		protected void Update_private()
 		{
-			PlanarShadowComponent_Update_private(Native);
+			PlanarShadowComponent_Update_private(((INativeReference)this).Self);
 		}
 
 		/// <summary>
@@ -156,8 +164,8 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					MarshalVector3 planeNormalMarshal = new MarshalVector3(value);
-					PlanarShadowComponent_SetPlaneNormal(Native, planeNormalMarshal.Native);
+					var copy = value;
+					unsafe { PlanarShadowComponent_SetPlaneNormal(((INativeReference)this).Self, (IntPtr)(&copy)); }
 				});
 			}
 		}
@@ -168,7 +176,7 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					PlanarShadowComponent_SetSnapToGameObject(Native, value);
+					PlanarShadowComponent_SetSnapToGameObject(((INativeReference)this).Self, value);
 				});
 			}
 		}
@@ -179,8 +187,8 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					MarshalColor4 shadowColorMarshal = new MarshalColor4(value);
-					PlanarShadowComponent_SetShadowColor(Native, shadowColorMarshal.Native);
+					var copy = value;
+					unsafe { PlanarShadowComponent_SetShadowColor(((INativeReference)this).Self, (IntPtr)(&copy)); }
 				});
 			}
 		}
@@ -191,8 +199,8 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					MarshalVector3 planeOffsetMarshal = new MarshalVector3(value);
-					PlanarShadowComponent_SetPlaneOffset(Native, planeOffsetMarshal.Native);
+					var copy = value;
+					unsafe { PlanarShadowComponent_SetPlaneOffset(((INativeReference)this).Self, (IntPtr)(&copy)); }
 				});
 			}
 		}
@@ -203,7 +211,7 @@ namespace Ixtarex.Engine
 			{
 				QueueOnMainThread(() =>
 				{
-					PlanarShadowComponent_SetUseSpritifier(Native, value);
+					PlanarShadowComponent_SetUseSpritifier(((INativeReference)this).Self, value);
 				});
 			}
 		}
@@ -280,7 +288,7 @@ namespace Ixtarex.Engine
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			this.GetType().GetFastMember(token).Write(this, value);
+			base.SetFastValue(token, level, value);
 		}
 
 		#endregion

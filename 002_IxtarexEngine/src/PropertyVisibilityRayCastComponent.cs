@@ -12,7 +12,7 @@ namespace Ixtarex.Engine
     [Component("Graphics/Visibility Ray Cast")]
     public class PropertyVisibilityRayCastComponent : VisibilityRayCastComponent
     {
-        private HashSet<string> warnings;
+        private System.Collections.Generic.HashSet<string> warnings;
         private ObservableList<string> queries;
         private IEnumerable<PropertyReference> properties;
 
@@ -58,16 +58,15 @@ namespace Ixtarex.Engine
             {
                 try
                 {
-                    return new PropertyReference(q, parent);
+                    return new PropertyReference(GameObject, q);
                 }
                 catch (Exception ex)
                 {
                     Error(ex.Source + "." + q, ex.Message);
                 }
-                // A path that fails becomes an empty reference, so the other properties are still
-                // set.
-                return new PropertyReference();
-            });
+                // A path that fails gives no reference, so the other properties are still set.
+                return null;
+            }).Where((p) => p != null);
         }
 
         protected override void UpdateValue(float value)
@@ -79,11 +78,11 @@ namespace Ixtarex.Engine
                 try
                 {
                     // A failing property is logged, and the remaining ones are still set.
-                    v.value = value;
+                    v.SetValue(value);
                 }
                 catch (Exception ex)
                 {
-                    Error(v.Source, ex.Message);
+                    Error(v.FullName, ex.Message);
                 }
             }
         }
@@ -92,7 +91,7 @@ namespace Ixtarex.Engine
         {
             string error = name + ": " + message;
             if (warnings == null)
-                warnings = new HashSet<string>();
+                warnings = new System.Collections.Generic.HashSet<string>();
             // Each name and message pair is logged once, until the queries change.
             if (warnings.Contains(error))
                 return;

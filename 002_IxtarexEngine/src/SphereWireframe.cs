@@ -52,8 +52,7 @@ namespace Ixtarex.Engine
 		#region FastAccess
 		static void InitFastAccess()
 		{
-			Dictionary<FastTokenKey, System.Reflection.MethodInfo> dict;
-			__FastAccessMap = IFastAccessUtils.InitTokenMap(typeof(SphereWireframe), out dict);
+			__FastAccessMap = new Dictionary<FastTokenKey, int>();
 		}
 		static Dictionary<FastTokenKey, int> __FastAccessMap;
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -8,8 +8,8 @@ using Ixtarex.Engine;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Groups every mesh under this root into one archive. On activation it also turns transparency
-    /// on for meshes whose object carries an animation.
+    /// Groups every mesh under this root into one archive. On activation it hands the meshes whose
+    /// object carries an animation to flagAnimatedMeshFunction.
     /// </summary>
     [Component("Graphics/Batching/Static Batching Archive Root", false)]
     [KeepInHeadlessMode(false)]
@@ -39,17 +39,17 @@ namespace Ixtarex.Engine
         HashSet<MeshComponent> SearchForAnimatedMeshes()
         {
             var result = new HashSet<MeshComponent>();
-            Root.WalkGraph(g =>
+            foreach (GameObject g in new[] { GameObject }.Concat(GameObject.AllChildren))
             {
                 foreach (var c in g.Components)
                 {
                     if (c is AnimationComponent)
                     {
-                        result.Add(g.GetComponent<MeshComponent>());
+                        result.Add(g.FindComponent(m => m is MeshComponent) as MeshComponent);
                         break;
                     }
                 }
-            });
+            }
             return result;
         }
         #endregion
@@ -57,37 +57,11 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AssignRenderLayersForWorld()
         {
-            // Sort batches that belong to archives, into their own render queue
-            ArchiveBatch.SortIntoRenderQueues(World.Instance.renderer);
         }
 
-        /// <summary>
-        /// Sets each archive batch under root to the render queues its archive stores at index
-        /// archive. An index past the end of batchQueue falls back to the alpha queue.
-        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void AssignRenderLayers(GameObject root, int archive)
         {
-            root.Walk(g =>
-            {
-                foreach (var mesh in Iterator.HierarchyTreeChildren<MeshComponent>(g))
-                {
-                    // If this is an archive batch, set the appropriate render queue based on box/transform difference
-                    ArchiveBatch archiveBatch = mesh.StaticBatch as ArchiveBatch;
-                    if (archiveBatch != null)
-                    {
-                        var archives = archiveBatch.Archive;
-
-                        //at the moment we assume the materials are consistent
-                        if(archive < archives.batchQueue.Count)
-                            archiveBatch.RenderQueues = archives.batchQueue[archive];
-                        else
-                            archiveBatch.RenderQueues = ArchiveBatch.RenderQueue.rqAlpha;
-                    }
-                }
-                // Returning true keeps the walk going into the rest of the tree.
-                return true;
-            });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -95,19 +69,6 @@ namespace Ixtarex.Engine
         {
             base.OnActivate();
 
-            // look for children with meshcomponents
-            Root.Walk(g =>
-            {
-                // Only the direct children of each visited object are changed. Meshes that can
-                // already batch are left as they are.
-                foreach (var c in g.Children)
-                {
-                    var mesh = c.GetComponent<MeshComponent>();
-                    if (mesh != null && mesh.CanBatch == false)
-                        mesh.CanBatch = true;
-                }
-                return true;
-            });
 
             AnimatedMeshComponent = SearchForAnimatedMeshes().ToList(); ;
             isAnimatedMeshTFActive = false;
@@ -116,32 +77,16 @@ namespace Ixtarex.Engine
             // after a matching activation.
             if(AnimatedMeshComponent.Count > 0)
             {
-                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), Root);
-
-                Action<MeshComponent> SetAnimatedMeshTransparencyOnFunction = delegate(MeshComponent mesh)
-                {
-                    mesh.StaticBatch.adapters.Filter(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.AddDefine("ENABLE_TRANSPARENCY"); });
-                };
+                flagAnimatedMeshFunction(new HashSet<MeshComponent>(AnimatedMeshComponent), GameObject);
 
                 isAnimatedMeshTFActive = true;
-                AnimatedMeshComponent.ForEach(SetAnimatedMeshTransparencyOnFunction);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
-            // Removes the define from the same frame emitter adapters that OnActivate changed.
-            if(isAnimatedMeshTFActive)
-            {
-                 Action<MeshComponent> SetAnimatedMeshTransparencyOffFunction = delegate(MeshComponent mesh)
-                {
-                    mesh.StaticBatch.adapters.Filter(g => (g is FrameEmitterAdapter)).Cast<FrameEmitterAdapter>().ToList().ForEach(FEA => { FEA.MaterialInstance.RemoveDefine("ENABLE_TRANSPARENCY"); });
-                };
-                AnimatedMeshComponent.ForEach(SetAnimatedMeshTransparencyOffFunction);
-
-            }
-            // Base deactivation runs only after the defines are removed.
+            isAnimatedMeshTFActive = false;
             base.OnDeactivate();
         }
 

@@ -13,31 +13,26 @@ namespace Ixtarex.Engine
     public class TagShadowCaster : TagComponent, IFastAccess
     {
         /// <summary>
-        /// Function called when Start is called, deciding wheather this mesh should start casting shadow, when null parameter !TagComponent.IsExcluded will be used <br />
-        /// This function will be called as well every time a TagComponent(and this TagComponent) is excluded/re-include.
+        /// Function called when Start is called, deciding wheather this mesh should start casting shadow, when null !TagComponent.Ignore will be used; by default the nearest tag of the mesh's object or its parents decides.
         /// </summary>
-        public static Func<MeshComponent, bool> ValidateCastShadow = delegate(MeshComponent mesh) { return !mesh.GameObject.GetComponentInParent<TagComponent>(true).IsExcluded; };
+        public static Func<MeshComponent, bool> ValidateCastShadow = delegate(MeshComponent mesh) { return mesh != null && !((TagComponent)System.Linq.Enumerable.First(System.Linq.Enumerable.Select(mesh.GameObject.ParentsAndSelf, g => g.FindComponent(c => c is TagComponent)), c => c != null)).Ignore; };
+
         /// <summary>
-        /// The active mapping is saved and restored, so switching materials leaves the reported
-        /// active mapping unchanged. Enabling does nothing if there is no "CastShadow" mapping.
+        /// The tagged mesh: the mesh of the tag's object.
+        /// </summary>
+        private MeshComponent target
+        {
+            get { return GameObject?.FindComponent(c => c is MeshComponent) as MeshComponent; }
+        }
+
+        /// <summary>
+        /// The tagged mesh casts a shadow, or stops casting one.
         /// </summary>
         private void SetCastShadow(bool enable)
         {
             if (target != null)
             {
-                string materialMappingBackup = target.ActiveMaterialMapping;
-                if (enable)
-                {
-                    if (target.ContainsMaterialMapping("CastShadow"))
-                    {
-                        target.SetMaterials("CastShadow");
-                    }
-                }
-                else
-                {
-                    target.SetMaterials();
-                }
-                target.ActiveMaterialMapping = materialMappingBackup;
+                target.CastShadow = enable;
             }
         }
         public override void OnActivate()
@@ -46,20 +41,13 @@ namespace Ixtarex.Engine
             // A non-null ValidateCastShadow decides on its own. Only when it is null does the
             // tag's own IsExcluded state decide.
             if ((ValidateCastShadow != null && ValidateCastShadow(target)) ||
-                (ValidateCastShadow == null && !IsExcluded))
+                (ValidateCastShadow == null && !Ignore))
             {
                 SetCastShadow(true);
             }
-            // Subscribed after the first check, so later exclusion changes switch shadows on or
-            // off. The event's value goes straight to SetCastShadow, without calling
-            // ValidateCastShadow.
-            IsExcludedStateChanged += SetCastShadow;
         }
         public override void OnDeactivate()
         {
-            // Unsubscribed before the base deactivates, so no exclusion change reaches a
-            // deactivated tag.
-            IsExcludedStateChanged -= SetCastShadow;
             base.OnDeactivate();
         }
         #region IFastAccess implementation

@@ -20,6 +20,8 @@ namespace Ixtarex.Engine
         private int maxFrameId;
         private int currentFrameId;
         private static int nextInstanceId;
+        private bool initialized;
+        private Time halfLife;
 
         private VisibilityRayCastImportance importance;
         private Dictionary<CameraComponent, ValueInfo> cameraValues = new Dictionary<CameraComponent, ValueInfo>();
@@ -41,17 +43,17 @@ namespace Ixtarex.Engine
 
         public override void OnEditorUpdate()
         {
-            Update(Time.frame / 3);
+            Update(World.DeltaTime / 3);
         }
 
         public override void OnUpdate()
         {
-            Update(Time.frame);
+            Update(World.DeltaTime);
         }
 
         private void Update(Time delta)
         {
-            int frameId = Time.frameId;
+            int frameId = GameApplication.Instance.FrameCounter;
             if (maxFrameId < frameId || currentFrameId < nextInstanceId)
             {
                 maxFrameId = frameId;
@@ -59,13 +61,18 @@ namespace Ixtarex.Engine
             }
             nextInstanceId++;
 
+            // The world's main camera is followed from the first update it is seen in.
+            CameraComponent camera = World.MainCamera;
+            if (camera != null && !cameraValues.ContainsKey(camera))
+                cameraValues.Add(camera, new ValueInfo());
+
             foreach (KeyValuePair<CameraComponent, ValueInfo> camData in cameraValues)
             {
                 ValueInfo info = camData.Value;
                 info.Dirty = true;
-                // The ray length is infiniteLength, or else the sum of the velocity and
-                // acceleration lengths. A null result from IsVisible means hidden.
-                if (camData.Key.IsVisible(position, (infiniteRay ? infiniteLength : eulerVelocity.len + sphericalVelocity.len + accel.len), importance) == null)
+                // The ray from the camera is infiniteLength long, or else reaches the object.
+                Vector3 position = GameObject.WorldPosition;
+                if (!IsVisible(camData.Key, position, (infiniteRay ? infiniteLength : Vector3.Distance(camData.Key.GameObject.WorldPosition, position))))
                 {
                     info.Visible = false;
                 }
@@ -79,17 +86,22 @@ namespace Ixtarex.Engine
 
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
-            // Values are pushed to UpdateValue only outside the editor.
-            if (!Editor.Mode)
+            foreach (KeyValuePair<CameraComponent, ValueInfo> camData in cameraValues)
             {
-                foreach (KeyValuePair<CameraComponent, ValueInfo> camData in cameraValues)
-                {
-                    ValueInfo info = camData.Value;
-                    if (info.Dirty)
-                        UpdateValueInfo(info, Time.frame / 3);
-                    UpdateValue(info.Value);
-                }
+                ValueInfo info = camData.Value;
+                if (info.Dirty)
+                    UpdateValueInfo(info, World.DeltaTime / 3);
+                UpdateValue(info.Value);
             }
+        }
+
+        /// <summary>
+        /// Whether a ray of the length from the camera reaches the position; nothing in the scene
+        /// stops a ray here.
+        /// </summary>
+        private static bool IsVisible(CameraComponent camera, Vector3 position, float length)
+        {
+            return camera.GameObject != null && Vector3.Distance(camera.GameObject.WorldPosition, position) <= length;
         }
 
         private void UpdateValueInfo(ValueInfo info, Time delta)
@@ -103,10 +115,10 @@ namespace Ixtarex.Engine
                     // Moves toward the target by 1 - 0.5^(delta/halfLife), e.g. with delta equal
                     // to halfLife, 0 heading to 1 becomes 0.5.
                     float b = delta / halfLife;
-                    float a = Math.Abs(value - info.Value);
+                    float a = System.Math.Abs(value - info.Value);
                     // Within Epsilon of the target the value is left as it is.
                     if (a > _Epsilon)
-                        info.Value += (value - info.Value) * (1 - (float)Math.Pow(0.5, b));
+                        info.Value += (value - info.Value) * (1 - (float)System.Math.Pow(0.5, b));
                 }
                 else
                 {
@@ -123,5 +135,12 @@ namespace Ixtarex.Engine
         public float Epsilon { set { _Epsilon = value; } }
         public bool InfiniteRay { set { infiniteRay = value; } }
         public Time TransitionHalfLife { set { halfLife = value; } }
+    }
+
+    /// <summary>
+    /// How much a ray cast matters to the renderer, by its numbering.
+    /// </summary>
+    public enum VisibilityRayCastImportance
+    {
     }
 }
