@@ -60,12 +60,15 @@ static void navmesh_clear(NavMesh *m)
     m->savedSize = m->triangleCount = 0;
 }
 
+/* The handle itself stays valid (emptied): a blocker destroyed after the nav mesh still takes its
+ * obstacle back from it. */
 void NavMeshComponent_Destruct(void *self)
 {
     NavMesh *m = self;
     navmesh_clear(m);
     free(m->obstacles);
-    free(m);
+    m->obstacles = NULL;
+    m->obstacleCount = 0;
 }
 
 uint8_t NavMeshComponent_BuildFromSavedData(void *self, const unsigned char *data, int size, uint8_t swapEndianness)

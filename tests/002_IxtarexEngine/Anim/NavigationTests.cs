@@ -65,8 +65,8 @@ namespace Ixtarex.Engine.Tests
             // A pillar of radius 1.5 stands in the straight way from (1, 5) to (9, 5).
             var pillar = new GameObject("Pillar", new TagNavMeshDynamicCylinderBlockerComponent { Radius = 1.5f, Height = 2f })
             {
-                Parent = fixture.World.LevelComponents,
                 WorldPosition = new Vector3(5f, 0f, 5f),
+                Parent = fixture.World.LevelComponents,
             };
             fixture.RunFrames(2);
             File.Delete(baked);
