@@ -15,10 +15,9 @@ namespace Ixtarex.Engine
         #region Methods
 
         /// <summary>
-        /// The native particle system is created first, and its handle is given to the base
-        /// constructor.
+        /// The native particle system is created by the base constructor, through ConstructNative.
         /// </summary>
-        public ParticleSystemComponent() : base(ParticleSystemComponent_Construct())
+        public ParticleSystemComponent()
         {
         }
         #endregion Methods
@@ -103,23 +102,14 @@ namespace Ixtarex.Engine
             remove { _OnMaterialsChanged -= value; }
         }
         /// <summary>
-        /// Keeping the original parameters copies the ones already stored under this name.
-        /// Otherwise the defaults are used.
+        /// The first buffer draws with an instance of the material: keeping the original
+        /// parameters copies the material's own ones, otherwise the defaults are used.
         /// </summary>
         public void OverrideMaterial(string name, Material material, bool keepOriginalParameters)
         {
-            var node = ParticleAPI.instance.GetCurrentNode(materials);
-            node.Name = name;
-            node.Value = material;
-            if (keepOriginalParameters)
-                node.Args = GetParameters(materials, name);
-            else
-                node.Args = ParticleMaterialParameters.Default;
-            // SetNode returns the list to keep, so the field is reassigned.
-            materials = SetNode(materials, node);
-            // Listeners get the new list through ParticleAPI.instance. The handlers added through
-            // this component's OnMaterialsChanged are not raised here.
-            ParticleAPI.instance._OnMaterialsChanged?.Invoke(materials);
+            Material instance = material.Instantiate(keepOriginalParameters);
+            SetMaterial_private(0, instance.Handle);
+            _OnMaterialsChanged?.Invoke(this, EventArgs.Empty);
         }
         #endregion Public methods
 
@@ -132,16 +122,7 @@ namespace Ixtarex.Engine
 
         public override void OnPostUpdate()
         {
-            // The flag is cleared before the native update, so only a change made during this
-            // frame's update triggers the transform recompute below.
-            _TransformChangedByPhysics = false;
             OnPostUpdate_private();
-            if (_TransformChangedByPhysics)
-            {
-                // The flag is reset before recomputing, so it never stays true between frames.
-                _TransformChangedByPhysics = false;
-                UpdateAbsoluteTransform();
-            }
         }
 
         public override void OnRender(RenderInfo renderInfo)
@@ -224,6 +205,15 @@ namespace Ixtarex.Engine
             SetupRenderProxy_private();
         }
 
+        /// <summary>
+        /// The material of a buffer, wrapping the engine's; null when the buffer has none.
+        /// </summary>
+        protected Material GetMaterial_private(int bufferIndex)
+        {
+            IntPtr handle = ParticleSystemComponent_GetMaterial_private(((INativeReference)this).Self, bufferIndex);
+            return handle != IntPtr.Zero ? new Material(handle) : null;
+        }
+
         protected void SetMaterial_private(int bufferIndex, IntPtr handle)
         {
             ParticleSystemComponent_SetMaterial_private(((INativeReference)this).Self, bufferIndex, handle);
@@ -287,5 +277,12 @@ namespace Ixtarex.Engine
         }
         #endregion IFastAccess implementation
 
+    }
+
+    /// <summary>
+    /// When a particle system's animation advances, by the engine's numbering.
+    /// </summary>
+    public enum ParticleAnimationSchedule
+    {
     }
 }

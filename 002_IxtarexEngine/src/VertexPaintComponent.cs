@@ -38,7 +38,7 @@ namespace Ixtarex.Engine
 				//load vertex color off disk. 
 				//load when the scene is loaded, this ensures all objects in the scene are created
 				//so we can really link the vertex color in xml with the component in objects
-				Ixtarex.Engine.Scene.LoadedScene += Scene_LoadedScene;
+				GameApplication.Instance.World.LoadedScene += Scene_LoadedScene;
 			}
 		}
 
@@ -48,14 +48,14 @@ namespace Ixtarex.Engine
 
 		public override void OnStop()
 		{
-			Ixtarex.Engine.Scene.LoadedScene -= Scene_LoadedScene;
+			GameApplication.Instance.World.LoadedScene -= Scene_LoadedScene;
 		}
 
 		public void Scene_LoadedScene( object sender, EventArgs e )
 		{
 			InitMeshVertexColor();
 
-			Scene.LoadedScene -= Scene_LoadedScene;
+			GameApplication.Instance.World.LoadedScene -= Scene_LoadedScene;
 		}
 
 		void InitMeshVertexColor()
@@ -76,7 +76,7 @@ namespace Ixtarex.Engine
 					Engine.IO.Endian.BigEndianToNative( ref id );
 					// Must equal the id written by Save.
 					if( id != 0x5643aabb )
-						RT.Assert( false, "For debug purpose! (maybe we shouldn't asser here)" );
+						Log.Assert( false, "For debug purpose! (maybe we shouldn't asser here)" );
 
 					uint version = br.ReadUInt32();
 					Engine.IO.Endian.BigEndianToNative( ref version );
@@ -116,7 +116,7 @@ namespace Ixtarex.Engine
 						//ignore mesh not exist in vertex color
 						if( mc.VertexColors != null && mc.VertexCount != vcList.Count )
 						{
-							Console.WriteLine( "Warning {0} does not match vertexcolor count!", mc.gameObject.Name );
+							Console.WriteLine( "Warning {0} does not match vertexcolor count!", mc.GameObject.Name );
 							continue;
 						}
 
@@ -126,7 +126,7 @@ namespace Ixtarex.Engine
 						// share.
 						if( vertexCount != numColor )
 						{
-							RT.Assert( false, "vertexs count from vc file {0} does not match v count of mesh {1}!", numColor, vertexCount );
+							Log.Assert( false, string.Format( "vertexs count from vc file {0} does not match v count of mesh {1}!", numColor, vertexCount ) );
 						}
 
 						//force to remove existing vertex color
@@ -156,7 +156,7 @@ namespace Ixtarex.Engine
 		public void Save()
 		{
 			// Save rescans the children and replaces paintedMesh.
-			paintedMesh = gameObject.GetComponentsInChildren<MeshComponent>();
+			paintedMesh = GameObject.Components.Concat( GameObject.AllChildren.SelectMany( child => child.Components ) ).OfType<MeshComponent>().ToList();
 
 			//save vertex color data to disk
 			byte[] vcData;
@@ -166,11 +166,11 @@ namespace Ixtarex.Engine
 				{
 					//header
 					uint id = 0x5643aabb;
-					Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref id );
+					Engine.IO.Endian.NativeToBigEndian( ref id );
 					bw.Write( id );  //magic number as ID
 
 					uint version = 1; //version number
-					Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref version );
+					Engine.IO.Endian.NativeToBigEndian( ref version );
 					bw.Write( version );
 
 					List<MeshComponent> receivers = new List<MeshComponent>();
@@ -186,7 +186,7 @@ namespace Ixtarex.Engine
 					}
 
 					uint numCt = (uint) receivers.Count;
-					Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref numCt );
+					Engine.IO.Endian.NativeToBigEndian( ref numCt );
 					bw.Write( numCt );
 
 					//save color data
@@ -195,20 +195,20 @@ namespace Ixtarex.Engine
 						// The count written is VertexCount, so VertexColors must hold at least
 						// that many entries.
 						uint meshColorCount = (uint)m.VertexCount;
-						Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref meshColorCount );
+						Engine.IO.Endian.NativeToBigEndian( ref meshColorCount );
 						bw.Write( meshColorCount );
 
 						for( uint index = 0; index < m.VertexCount; index++ )
 						{
-							float r = m.VertexColors[index].r;
-							float g = m.VertexColors[index].g;
-							float b = m.VertexColors[index].b;
-							float a = m.VertexColors[index].a;
+							float r = m.VertexColors[index].R / 255f;
+							float g = m.VertexColors[index].G / 255f;
+							float b = m.VertexColors[index].B / 255f;
+							float a = m.VertexColors[index].A / 255f;
 
-							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref r );
-							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref g );
-							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref b );
-							Ixtarex.Engine.IO.Endian.NativeToBigEndian( ref a );
+							Engine.IO.Endian.NativeToBigEndian( ref r );
+							Engine.IO.Endian.NativeToBigEndian( ref g );
+							Engine.IO.Endian.NativeToBigEndian( ref b );
+							Engine.IO.Endian.NativeToBigEndian( ref a );
 
 							bw.Write( r );
 							bw.Write( g );
@@ -236,7 +236,7 @@ namespace Ixtarex.Engine
 		{
 			if( !File.Exists( filename ) )
 			{
-				RT.Assert( false, "Vertex color file does not exist!" );
+				Log.Assert( false, "Vertex color file does not exist!" );
 				return;
 			}
 
@@ -244,7 +244,7 @@ namespace Ixtarex.Engine
 
 			if( lines.Length % 4 != 0 )
 			{
-				RT.Assert( false, "Vertex color file has an invalid format!" );
+				Log.Assert( false, "Vertex color file has an invalid format!" );
 				return;
 			}
 
@@ -256,7 +256,7 @@ namespace Ixtarex.Engine
 				var line = lines[lineIndex++];
 				if( !line.Contains( '/' ) )
 				{
-					RT.Assert( false, "Vertex color file has an invalid format!" );
+					Log.Assert( false, "Vertex color file has an invalid format!" );
 					return;
 				}
 				var pathMeshName = line.Substring( 1, line.LastIndexOf( ']' ) - 1 );
@@ -264,16 +264,16 @@ namespace Ixtarex.Engine
 			}
 
 			//send colors to un finish mesh
-			var meshes = gameObject.GetComponentsInChildren<Renderer>();
+			var meshes = GameObject.Components.Concat( GameObject.AllChildren.SelectMany( child => child.Components ) ).OfType<MeshComponent>().ToArray();
 			if( meshes.Length == 0 )
 			{
-				RT.Assert( false, "No mesh found to receive the vertex colors!" );
+				Log.Assert( false, "No mesh found to receive the vertex colors!" );
 				return;
 			}
 
 			if( meshes.Length != mList.Count )
 			{
-				RT.Assert( false, "Mesh count does not match the vertex color data count!" );
+				Log.Assert( false, "Mesh count does not match the vertex color data count!" );
 				return;
 			}
 
@@ -284,12 +284,12 @@ namespace Ixtarex.Engine
 				++r;
 				if( mesh == null )
 				{
-					RT.Assert( false, string.Format( "Mesh not found for {0}!", data.Path ) );
+					Log.Assert( false, string.Format( "Mesh not found for {0}!", data.Path ) );
 					continue;
 				}
 				if( data.Colors.Length % 4 != 0 )
 				{
-					RT.Assert( false, string.Format( "Invalid vertex color data for {0}!", data.Path ) );
+					Log.Assert( false, string.Format( "Invalid vertex color data for {0}!", data.Path ) );
 					continue;
 				}
 
@@ -297,7 +297,7 @@ namespace Ixtarex.Engine
 				var vertexCount = mesh.VertexCount;
 				if( colorArray.Length - 1 != vertexCount )
 				{
-					RT.Assert( false, string.Format( "Vertex color count {0} does not match vertex count {1} of {2}!", colorArray.Length - 1, vertexCount, data.Path ) );
+					Log.Assert( false, string.Format( "Vertex color count {0} does not match vertex count {1} of {2}!", colorArray.Length - 1, vertexCount, data.Path ) );
 					continue;
 				}
 
