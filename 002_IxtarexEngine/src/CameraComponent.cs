@@ -540,6 +540,10 @@ namespace Ixtarex.Engine {
         public float Near
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
+            get {
+                return CameraComponent.CameraComponent_GetNear_private(((INativeReference)this).Self);
+            }
+            [MethodImpl (MethodImplOptions.NoInlining)]
             set {
                 Near_private = value;
             }
@@ -548,6 +552,10 @@ namespace Ixtarex.Engine {
 
         public float Far
         {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get {
+                return CameraComponent.CameraComponent_GetFar_private(((INativeReference)this).Self);
+            }
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
                 Far_private = value;

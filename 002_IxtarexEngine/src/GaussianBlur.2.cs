@@ -74,16 +74,19 @@ namespace Ixtarex.Engine
 
 		public float Amount
 		{
+			get { return amount; }
 			set { amount = value; }
 		}
 
 		public float SigmaHorizontal
 		{
+			get { return sigmaHorizontal; }
 			set { sigmaHorizontal = value; UpdateFilters(); }
 		}
 
 		public float SigmaVertical
 		{
+			get { return sigmaVertical; }
 			set { sigmaVertical = value; UpdateFilters(); }
 		}
 

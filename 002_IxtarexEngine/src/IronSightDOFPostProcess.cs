@@ -25,6 +25,7 @@ namespace Ixtarex.Engine
 
         public float Intensity
         {
+            get { return intensity; }
             set
             {
                 intensity = value;
@@ -37,6 +38,7 @@ namespace Ixtarex.Engine
 
         public float MaxDistance
         {
+            get { return maxDistance; }
             set
             {
                 maxDistance = value;

@@ -178,6 +178,8 @@ namespace Ixtarex.Engine
 		public float LightRadius
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LightComponent_GetLightRadius(((INativeReference)this).Self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { SetLightRadius(value); }
 		}
 
@@ -188,6 +190,8 @@ namespace Ixtarex.Engine
 		public virtual float LightIntensity
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LightComponent_GetLightIntensity(((INativeReference)this).Self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { SetLightIntensity(value); }			
 		}
 		
@@ -195,12 +199,16 @@ namespace Ixtarex.Engine
 		public float RadiosityMultiplier
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LightComponent_GetRadiosityMultiplier(((INativeReference)this).Self); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { SetRadiosityMultiplier(value); }
 		}		
 
 		[Category("General")]
 		public bool CastShadows
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return LightComponent_GetCastShadows(((INativeReference)this).Self); }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { SetCastShadows(value); }
 		}	

@@ -326,6 +326,7 @@ namespace Ixtarex.Engine
 		[Choice("TechniqueNames")]
 		public string Technique
 		{
+			get { return technique; }
 			set { technique = value; ApplyTechnique(); }
 		}
 
@@ -366,6 +367,7 @@ namespace Ixtarex.Engine
 		[Category("Transparent Batching Optimization")]
 		public bool SortByMaterial
 		{
+			get { return material != null && material.UserData.SortByMaterial; }
 			set { Create(); if (material != null) material.UserData.SortByMaterial = value; }
 		}
 

@@ -125,6 +125,10 @@ namespace Ixtarex.Engine
         /// write-only, since no getter calls the native GetSortByMaterial.
         /// </summary>
         public bool SortByMaterial { 
+            get
+            {
+                return MaterialUserData.MaterialUserData_GetSortByMaterial(self);
+            }
             set
             {
                 MaterialUserData.MaterialUserData_SetSortByMaterial(self, value);

@@ -1,23 +1,32 @@
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Follows the technique map components of its world: their modules merge into Module, in the
-    /// order they came, and their files are loaded into the native manager, where Current picks one
-    /// map by name.
+    /// Follows the technique map components of its world through a group of them: their modules
+    /// merge into Module, in the group's order, and their files are loaded into the native
+    /// manager, where Current picks one map by name.
     /// </summary>
     public partial class TechniqueMapManagerComponent
     {
-        private readonly List<TechniqueMapComponent> techniqueMaps = new List<TechniqueMapComponent>();
+        private ComponentGroup techniqueMaps;
 
         /// <summary>
         /// Raised for each technique map component that joins or leaves the world.
         /// </summary>
-        private event Action<Component, ComponentGroup> ComponentAdded;
-        private event Action<Component, ComponentGroup> ComponentRemoved;
+        private event Action<Component, ComponentGroup> ComponentAdded
+        {
+            add { this.techniqueMaps.ComponentAdded += value; }
+            remove { this.techniqueMaps?.ComponentAdded -= value; }
+        }
+
+        private event Action<Component, ComponentGroup> ComponentRemoved
+        {
+            add { this.techniqueMaps.ComponentRemoved += value; }
+            remove { this.techniqueMaps?.ComponentRemoved -= value; }
+        }
 
         public int State { get; set; }
 
@@ -25,46 +34,26 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             this.ConstructNative();
+            this.techniqueMaps = this.World.GetGroup(type => typeof(TechniqueMapComponent).IsAssignableFrom(type),
+                new object[] { typeof(TechniqueMapComponent) }, ComponentGroupOptions.Permanent);
             this.ComponentAdded += this.MaterialManagerComponent_ComponentAdded;
             this.ComponentRemoved += this.MaterialManagerComponent_ComponentRemoved;
-            this.World.AnyComponentAdded += this.World_AnyComponentAdded;
-            this.World.AnyComponentRemoved += this.World_AnyComponentRemoved;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void World_AnyComponentAdded(ComponentListItemArgs e)
-        {
-            TechniqueMapComponent map = e.Component as TechniqueMapComponent;
-            if (map != null)
-            {
-                this.techniqueMaps.Add(map);
-                map.ModuleChanged += this.MaterialManagerComponent_ModuleChanged;
-                this.ComponentAdded?.Invoke(map, null);
-            }
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private void World_AnyComponentRemoved(ComponentListItemArgs e)
-        {
-            TechniqueMapComponent map = e.Component as TechniqueMapComponent;
-            if (map != null && this.techniqueMaps.Remove(map))
-            {
-                map.ModuleChanged -= this.MaterialManagerComponent_ModuleChanged;
-                this.ComponentRemoved?.Invoke(map, null);
-            }
+            this.UpdateModule();
         }
 
         /// <summary>
         /// Merges the modules of the technique map components and loads their files into the native
-        /// manager again.
+        /// manager again; a map that reads another file makes the module again.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateModule()
         {
             TechniqueMapModule module = new TechniqueMapModule();
             this.Unload_private();
-            foreach (TechniqueMapComponent map in this.techniqueMaps)
+            foreach (TechniqueMapComponent map in this.techniqueMaps.Components.OfType<TechniqueMapComponent>())
             {
+                map.ModuleChanged -= this.MaterialManagerComponent_ModuleChanged;
+                map.ModuleChanged += this.MaterialManagerComponent_ModuleChanged;
                 if (map.Module == null)
                     continue;
 
@@ -76,16 +65,11 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Stops following the world and unloads the maps before the native manager goes.
+        /// Unloads the maps before the native manager goes.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnBeforeDestroy()
         {
-            if (this.World != null)
-            {
-                this.World.AnyComponentAdded -= this.World_AnyComponentAdded;
-                this.World.AnyComponentRemoved -= this.World_AnyComponentRemoved;
-            }
             if (this.self != IntPtr.Zero)
                 this.Unload_private();
         }
