@@ -14,6 +14,8 @@ void *SceneNodeComponent_Construct(void);
 void SceneNodeComponent_Destruct(void *self);
 void MeshComponent_SetBoundingBox_private(void *self, const void *box);
 void MeshComponent_SetMaterial_private(void *self, int32_t index, void *material);
+int32_t MeshComponent_GetMaterialCount_private(void *self);
+void *MeshComponent_GetMaterial_private(void *self, int32_t index);
 
 /* ---- values kept for a handle, by key ---------------------------------------------------- */
 
@@ -506,3 +508,314 @@ uint8_t ColladaFactory_GetNeedVertexColor1Stream(void) { uint8_t v; given(&facto
 void ColladaFactory_SetMultiBufferCount(int32_t value) { keep(&factory_settings, "multiBuffer", &value, sizeof value); }
 void IrrFactory_SetSkipColladaRootNodeChildren(uint8_t value) { keep(&factory_settings, "skipRootChildren", &value, sizeof value); }
 uint8_t IrrFactory_GetSkipColladaRootNodeChildren(void) { uint8_t v; given(&factory_settings, "skipRootChildren", &v, sizeof v); return v; }
+
+/* ---- the other scene components: what is set is kept and given back ------------------------- */
+
+#define KEPT_FLOAT(setter, getter, key) \
+    void setter(void *self, float value) { keep(self, key, &value, sizeof value); } \
+    float getter(void *self) { float v; given(self, key, &v, sizeof v); return v; }
+#define KEPT_INT(setter, getter, key) \
+    void setter(void *self, int32_t value) { keep(self, key, &value, sizeof value); } \
+    int32_t getter(void *self) { int32_t v; given(self, key, &v, sizeof v); return v; }
+#define KEPT_BOOL(setter, getter, key) \
+    void setter(void *self, uint8_t value) { keep(self, key, &value, sizeof value); } \
+    uint8_t getter(void *self) { uint8_t v; given(self, key, &v, sizeof v); return v; }
+#define KEPT_STRUCT(setter, getter, key, size) \
+    void setter(void *self, const void *value) { keep(self, key, value, size); } \
+    void getter(void *self, void *ret) { given(self, key, ret, size); }
+/* The engine's own per-frame work on a node: nothing to draw here. */
+#define NODE_WORK(name) void name(void *self) { (void)self; }
+
+/* A list of handles kept for a node (occluders, captured meshes). */
+#define MAX_HANDLES 64
+typedef struct { int32_t count; void *handles[MAX_HANDLES]; } Handles;
+static void handles_add(void *self, const char *key, void *handle)
+{
+    Handles h;
+    given(self, key, &h, sizeof h);
+    if (h.count < MAX_HANDLES)
+        h.handles[h.count++] = handle;
+    keep(self, key, &h, sizeof h);
+}
+static void handles_clear(void *self, const char *key) { Handles h = { 0 }; keep(self, key, &h, sizeof h); }
+
+/* Impostors: the meshes they capture, their texture settings and colour (Color32). */
+void *ImpostorComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void ImpostorComponent_AddMesh_private(void *self, void *mesh) { handles_add(self, "meshes", mesh); }
+void ImpostorComponent_ClearMeshes_private(void *self) { handles_clear(self, "meshes"); }
+int32_t ImpostorComponent_CreatePartMeshBuffer_private(void *self) { Handles h; given(self, "meshes", &h, sizeof h); return h.count; }
+KEPT_FLOAT(ImpostorComponent_SetCameraOffset, ImpostorComponent_GetCameraOffset, "cameraOffset")
+KEPT_INT(ImpostorComponent_SetTextureSize, ImpostorComponent_GetTextureSize, "textureSize")
+KEPT_BOOL(ImpostorComponent_SetEnableSupersampling, ImpostorComponent_GetEnableSupersampling, "supersampling")
+KEPT_STRUCT(ImpostorComponent_SetColor, ImpostorComponent_GetColor, "color", 4)
+NODE_WORK(ImpostorComponent_Update_private)
+
+/* Planar shadows: plane, colour (Color), light direction and occluders. */
+void *PlanarShadowComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+void PlanarShadowComponent_AddOccluder_private(void *self, void *mesh) { handles_add(self, "occluders", mesh); }
+void PlanarShadowComponent_ClearOccluders_private(void *self) { handles_clear(self, "occluders"); }
+void PlanarShadowComponent_SetLightDirection_private(void *self, const void *direction) { keep(self, "lightDirection", direction, 12); }
+KEPT_STRUCT(PlanarShadowComponent_SetPlaneNormal, PlanarShadowComponent_GetPlaneNormal, "planeNormal", 12)
+KEPT_STRUCT(PlanarShadowComponent_SetPlaneOffset, PlanarShadowComponent_GetPlaneOffset, "planeOffset", 12)
+KEPT_STRUCT(PlanarShadowComponent_SetShadowColor, PlanarShadowComponent_GetShadowColor, "shadowColor", 4)
+KEPT_BOOL(PlanarShadowComponent_SetSnapToGameObject, PlanarShadowComponent_GetSnapToGameObject, "snap")
+KEPT_BOOL(PlanarShadowComponent_SetUseSpritifier, PlanarShadowComponent_GetUseSpritifier, "spritifier")
+NODE_WORK(PlanarShadowComponent_Update_private)
+
+/* Particle systems: their settings and materials; no particle is ever alive (nothing is drawn). */
+void *ParticleSystemComponent_Construct(void) { return SceneNodeComponent_Construct(); }
+KEPT_FLOAT(ParticleSystemComponent_SetBirthRate, ParticleSystemComponent_GetBirthRate, "birthRate")
+KEPT_FLOAT(ParticleSystemComponent_SetLifetime, ParticleSystemComponent_GetLifetime, "lifetime")
+KEPT_FLOAT(ParticleSystemComponent_SetTimeScale, ParticleSystemComponent_GetTimeScale, "timeScale")
+KEPT_INT(ParticleSystemComponent_SetAnimationSchedule, ParticleSystemComponent_GetAnimationSchedule, "schedule")
+uint8_t ParticleSystemComponent_GetHasParticlesAlive(void *self) { (void)self; return 0; }
+void ParticleSystemComponent_SetMaterial_private(void *self, int32_t index, void *material) { MeshComponent_SetMaterial_private(self, index, material); }
+int32_t ParticleSystemComponent_GetMaterialCount_private(void *self) { return MeshComponent_GetMaterialCount_private(self); }
+void *ParticleSystemComponent_GetMaterial_private(void *self, int32_t index) { return MeshComponent_GetMaterial_private(self, index); }
+void ParticleSystemComponent_Warmup_private(void *self, int32_t format, int32_t antialiasing) { (void)self; (void)format; (void)antialiasing; }
+NODE_WORK(ParticleSystemComponent_OnPostUpdate_private)
+NODE_WORK(ParticleSystemComponent_OnRender_private)
+
+/* Shadow maps: their settings; the cascades are the engine's own work. */
+KEPT_INT(ShadowMapComponent_SetCascadeCount, ShadowMapComponent_GetCascadeCount, "cascadeCount")
+KEPT_FLOAT(ShadowMapComponent_SetCascadeIntersticeSize, ShadowMapComponent_GetCascadeIntersticeSize, "interstice")
+KEPT_FLOAT(ShadowMapComponent_SetConstantOffset, ShadowMapComponent_GetConstantOffset, "constantOffset")
+KEPT_FLOAT(ShadowMapComponent_SetNormalOffset, ShadowMapComponent_GetNormalOffset, "normalOffset")
+KEPT_INT(ShadowMapComponent_SetShadowMapSize, ShadowMapComponent_GetShadowMapSize, "shadowMapSize")
+KEPT_INT(ShadowMapComponent_SetDepthPixelFormat_private, ShadowMapComponent_GetDepthPixelFormat_private, "depthFormat")
+KEPT_BOOL(ShadowMapComponent_SetEnableStabilizer, ShadowMapComponent_GetEnableStabilizer, "stabilizer")
+KEPT_STRUCT(ShadowMapComponent_SetColor, ShadowMapComponent_GetColor, "color", 4)
+KEPT_STRUCT(ShadowMapComponent_SetDirection, ShadowMapComponent_GetDirection, "direction", 12)
+static uint8_t sampler2DShadow;
+uint8_t ShadowMapComponent_GetUseSampler2DShadow(void) { return sampler2DShadow; }
+void ShadowMapComponent_SetUseSampler2DShadow(uint8_t value) { sampler2DShadow = value; }
+
+void ShadowMapComponent_SetCascadeSplit(void *self, int32_t cascade, float value)
+{
+    char key[32];
+    snprintf(key, sizeof key, "split%d", cascade);
+    keep(self, key, &value, sizeof value);
+}
+
+float ShadowMapComponent_GetCascadeSplit(void *self, int32_t cascade)
+{
+    char key[32];
+    float v;
+    snprintf(key, sizeof key, "split%d", cascade);
+    given(self, key, &v, sizeof v);
+    return v;
+}
+
+void ShadowMapComponent_SetOwner_private(void *self, void *owner) { keep(self, "owner", &owner, sizeof owner); }
+void ShadowMapComponent_UpdateCascades_private(void *self, void *camera) { (void)self; (void)camera; }
+NODE_WORK(ShadowMapComponent_OnActivate_private)
+NODE_WORK(ShadowMapComponent_OnDeactivate_private)
+NODE_WORK(ShadowMapComponent_RenderDebug_private)
+
+/* Debug drawing draws nothing. */
+void DrawDebug_Destruct(void *self) { (void)self; }
+void DrawDebug_DrawPoint(const void *point, const void *color) { (void)point; (void)color; }
+void DrawDebug_DrawLine(const void *line, const void *color) { (void)line; (void)color; }
+void DrawDebug_DrawLine0(const void *start, const void *end, const void *color) { (void)start; (void)end; (void)color; }
+void DrawDebug_DrawLine1(const void *start, const void *dir, float length, const void *color) { (void)start; (void)dir; (void)length; (void)color; }
+void DrawDebug_DrawAABB(const void *min, const void *max, const void *color) { (void)min; (void)max; (void)color; }
+void DrawDebug_DrawCircle(const void *center, float radius, const void *color) { (void)center; (void)radius; (void)color; }
+void DrawDebug_DrawArrow(const void *position, const void *dir, const void *color) { (void)position; (void)dir; (void)color; }
+void DrawDebug_DrawPoly(const void *a, const void *b, const void *c, const void *d, const void *color, uint8_t filled) { (void)a; (void)b; (void)c; (void)d; (void)color; (void)filled; }
+
+/* A mesh's own (non-custom) geometry: none here, so it is no billboard, has no skin and no bones. */
+uint8_t MeshComponent_GetIsBillboard(void *self) { (void)self; return 0; }
+uint8_t MeshComponent_GetSkinned(void *self) { (void)self; return 0; }
+int32_t MeshComponent_GetBoneCount(void *self) { (void)self; return 0; }
+int32_t MeshComponent_GetBufferCount(void *self) { Mesh *m = mesh_of(self, 0); return m ? m->partCount : 0; }
+const char *MeshComponent_GetDataID(void *self) { (void)self; return NULL; }
+const char *MeshComponent_GetGeometryName(void *self) { (void)self; return NULL; }
+void MeshComponent_AttachSkeleton(void *self, void *skeleton) { keep(self, "skeleton", &skeleton, sizeof skeleton); }
+KEPT_BOOL(MeshComponent_SetSkinningEnabled, MeshComponent_GetSkinningEnabled, "skinning")
+KEPT_BOOL(MeshComponent_SetComputeBoundingBoxFromBones, MeshComponent_GetComputeBoundingBoxFromBones, "boxFromBones")
+KEPT_BOOL(MeshComponent_SetTransformSceneNodeActive, MeshComponent_GetTransformSceneNodeActive, "transformActive")
+KEPT_BOOL(MeshComponent_SetTransformSceneNodeIsNeverDirty, MeshComponent_GetTransformSceneNodeIsNeverDirty, "neverDirty")
+KEPT_INT(MeshComponent_SetAutomaticCulling, MeshComponent_GetAutomaticCulling, "culling")
+uint8_t MeshComponent_GetTransformSceneNodeDirty(void *self) { (void)self; return 0; }
+static uint8_t hardware_skinning;
+uint8_t MeshComponent_GetEnableHardwareSkinning(void) { return hardware_skinning; }
+void MeshComponent_SetEnableHardwareSkinning(uint8_t enable) { hardware_skinning = enable; }
+NODE_WORK(MeshComponent_UpdateCachedTransformation)
+void MeshComponent_SetupHardwareSkinning_private(void *self, int32_t buffer) { (void)self; (void)buffer; }
+void MeshComponent_Warmup_private(void *self, int32_t format, int32_t antialiasing) { (void)self; (void)format; (void)antialiasing; }
+uint32_t MeshComponent_GetVertexBufferStride(void *self, int32_t index) { Part *p = part_of(self, index); return p ? p->stride : 0; }
+uint32_t MeshComponent_GetVertexBufferSize(void *self, int32_t index) { Part *p = part_of(self, index); return p ? p->vertexBytes : 0; }
+uint32_t MeshComponent_GetIndexBufferSize(void *self, int32_t index) { Part *p = part_of(self, index); return p ? p->indexBytes : 0; }
+
+/* The indices of every part, one after another (16-bit); gives back how many. */
+int32_t MeshComponent_GetIndices_private(void *self, uint16_t *data)
+{
+    Mesh *m = mesh_of(self, 0);
+    int count = 0;
+    for (int i = 0; m && i < m->partCount; i++) {
+        memcpy(data + count, m->parts[i].indices, m->parts[i].indexBytes);
+        count += m->parts[i].indexBytes / 2;
+    }
+    return count;
+}
+
+/* Collada materials: a material of the file is no default one, opaque and white. */
+void ColladaMaterial_Destruct(void *self) { (void)self; }
+uint8_t ColladaMaterial_IsDefault_private(void *handle) { (void)handle; return 0; }
+uint8_t ColladaMaterial_GetAlpha_private(void *handle) { (void)handle; return 0; }
+const char *ColladaMaterial_GetBaseColor_private(void *handle) { (void)handle; return "255,255,255,255"; }
+void IrrFactory_Destruct(void *self) { (void)self; }
+
+/* Shader defines of the importer, in the order added. */
+#define MAX_DEFINES 64
+static char *defines[MAX_DEFINES];
+static int define_count;
+int32_t ColladaFactory_FindShaderDefine(const char *define)
+{
+    for (int i = 0; i < define_count; i++)
+        if (strcmp(defines[i], define) == 0)
+            return 1;
+    return 0;
+}
+void ColladaFactory_AddShaderDefine(const char *define) { if (define_count < MAX_DEFINES && !ColladaFactory_FindShaderDefine(define)) defines[define_count++] = strdup(define); }
+void ColladaFactory_AddShaderDefine0(const char *shader, const char *define) { (void)shader; ColladaFactory_AddShaderDefine(define); }
+void ColladaFactory_RemoveShaderDefine(const char *define)
+{
+    for (int i = 0; i < define_count; i++)
+        if (strcmp(defines[i], define) == 0) {
+            free(defines[i]);
+            defines[i] = defines[--define_count];
+            return;
+        }
+}
+int32_t ColladaFactory_GetShaderDefinesCount(void) { return define_count; }
+const char *ColladaFactory_GetShaderDefine(int32_t i) { return i >= 0 && i < define_count ? defines[i] : NULL; }
+void ColladaFactory_AddBatchedMesh(const char *path) { (void)path; }
+void ColladaFactory_ClearBatchedColladaDb(void) { }
+void ColladaFactory_SetCustomHardwareTransformFeedbackeffect(const char *effect) { keep(&factory_settings, "feedbackEffect", effect, (int)strlen(effect) + 1); }
+const char *ColladaFactory_GetCustomHardwareTransformFeedbackeffect(void) { Value *v = find_value(&factory_settings, "feedbackEffect"); return v ? (const char *)v->data : NULL; }
+
+/* ---- the PVS manager: the database file it loaded, the view and the mode -------------------- */
+
+void PvsManager_Destruct(void *self) { (void)self; }
+uint8_t PvsManager_LoadDatabase_private(void *self, const char *fileName) { keep(self, "database", fileName, (int)strlen(fileName) + 1); return 1; }
+void PvsManager_UnloadDatabase_private(void *self) { keep(self, "database", "", 1); }
+KEPT_INT(PvsManager_SetMode_private, PvsManager_GetMode_private, "mode")
+
+/* The view box is the point the view was last set at (no set is loaded to widen it). */
+void PvsManager_SetView(void *self, const float *position, const float *direction)
+{
+    float box[6] = { position[0], position[1], position[2], position[0], position[1], position[2] };
+    (void)direction;
+    keep(self, "viewBox", box, sizeof box);
+}
+void PvsManager_GetViewBox_private(void *self, void *ret) { given(self, "viewBox", ret, 24); }
+
+/* With no set loaded, every node is potentially visible and the set holds nothing. */
+uint8_t PvsManager_IsSceneNodeVisible_private(void *self, void *node, int32_t part) { (void)self; (void)node; (void)part; return 1; }
+void PvsManager_BindColladaRoot_private(void *self, void *root, const char *colladaId) { (void)root; keep(self, "colladaRoot", colladaId, (int)strlen(colladaId) + 1); }
+void PvsManager_SetPvsHandles(void *self, void *mesh, void *batch, void *handles, int32_t count) { (void)self; (void)mesh; (void)batch; (void)handles; (void)count; }
+int32_t PvsManager_GetTotalObjectsCount(void *self) { (void)self; return 0; }
+int32_t PvsManager_GetTotalNodesCount(void *self) { (void)self; return 0; }
+int32_t PvsManager_GetTotalPolygonsCount(void *self) { (void)self; return 0; }
+int32_t PvsManager_GetVisibleObjectsCountFrom(void *self, const void *position) { (void)self; (void)position; return 0; }
+int32_t PvsManager_GetVisibleNodesCountFrom(void *self, const void *position) { (void)self; (void)position; return 0; }
+int32_t PvsManager_GetVisiblePolygonsCountFrom(void *self, const void *position) { (void)self; (void)position; return 0; }
+void *PvsManager_GetAllObjectsVisibility_private0(void *self) { (void)self; return NULL; }
+void PvsManager_GetAllObjectsVisibility_private(void *self, void *array) { (void)self; (void)array; }
+void PvsManager_GetAllObjectsInformation_private(void *self, void *types, void *boxes) { (void)self; (void)types; (void)boxes; }
+const char *PvsManager_GetObjectColladaId_private(void *self, int32_t id) { (void)self; (void)id; return NULL; }
+const char *PvsManager_GetObjectNodeId_private(void *self, int32_t id) { (void)self; (void)id; return NULL; }
+
+/* ---- static batching: archives baked in this run, and what the batches hide ------------------ */
+
+typedef struct Archive { char *path; int node, batches; struct Archive *next; } Archive;
+static Archive *archives;
+typedef void (*SegmentCompileCallback)(int32_t renderLayer, int32_t meshIdx, int32_t partIdx, int32_t segmentHandle);
+typedef void *(*BatchMaterialCallback)(int32_t batchSceneNodeIdx, int32_t batchIdx);
+static SegmentCompileCallback segment_compile;
+static BatchMaterialCallback batch_material;
+
+/* A batch scene node of an archive holds one batch a mesh baked into it. */
+void StaticBatchingComponent_BakeBatchSceneNode_private(void *self, const char *path, int32_t node, void *meshes, int32_t count,
+                                                        void *quantization, int32_t separation, uint8_t animated)
+{
+    (void)self; (void)meshes; (void)quantization; (void)separation; (void)animated;
+    Archive *a = calloc(1, sizeof *a);
+    a->path = strdup(path);
+    a->node = node;
+    a->batches = count;
+    a->next = archives;
+    archives = a;
+}
+
+static Archive *archive_of(const char *path, int node)
+{
+    for (Archive *a = archives; a; a = a->next)
+        if (a->node == node && strcmp(a->path, path) == 0)
+            return a;
+    return NULL;
+}
+
+uint8_t StaticBatchingComponent_LoadBatchSceneNode_private(void *self, const char *path, int32_t node, const int32_t *layers, int32_t layerCount,
+                                                           uint8_t optimize, uint8_t animated)
+{
+    (void)layers; (void)layerCount; (void)optimize; (void)animated;
+    Archive *a = archive_of(path, node);
+    if (!a)
+        return 0;
+    char key[32];
+    snprintf(key, sizeof key, "batches%d", node);
+    keep(self, key, &a->batches, sizeof a->batches);
+    return 1;
+}
+
+int32_t StaticBatchingComponent_GetBatchCount(void *self, int32_t node) { char key[32]; int32_t v; snprintf(key, sizeof key, "batches%d", node); given(self, key, &v, sizeof v); return v; }
+void StaticBatchingComponent_ClearBatchSceneNodes_private(void *self) { (void)self; }
+uint8_t StaticBatchingComponent_IsLoadingCompleted(void *self) { (void)self; return 1; }
+void *StaticBatchingComponent_GetBatchMesh_private(void *self, int32_t node) { (void)node; return self; }
+void *StaticBatchingComponent_GetStreamingSceneNode(void *self, int32_t layer) { (void)layer; return self; }
+
+/* The batch material the managed side made (through its callback), none before. */
+void StaticBatchingComponent_GetBatchMaterial(void *self, int32_t node, int32_t batch, void **material, void *attributeMap)
+{
+    (void)self; (void)attributeMap;
+    *material = batch_material ? batch_material(node, batch) : NULL;
+}
+
+void StaticBatchingComponent_SetSegmentCompileCallback(SegmentCompileCallback callback) { segment_compile = callback; }
+void StaticBatchingComponent_SetBatchMaterialCallback(BatchMaterialCallback callback) { batch_material = callback; }
+
+/* Meshes drawn by a batch are hidden: each mesh keeps whether it is visible. */
+void StaticBatchingComponent_SetMeshSceneNodeVisibility_private(void *self, void *mesh, uint8_t visible) { (void)self; keep(mesh, "batchVisible", &visible, sizeof visible); }
+void StaticBatchingComponent_SetMeshSceneNodesVisibility_private(void *self, void **meshes, int32_t count, uint8_t visible)
+{
+    for (int i = 0; i < count; i++)
+        StaticBatchingComponent_SetMeshSceneNodeVisibility_private(self, meshes[i], visible);
+}
+
+void StaticBatchingComponent_SetSegmentVisibility(void *self, int32_t node, int32_t segment, uint8_t visible) { (void)self; (void)node; (void)segment; (void)visible; }
+void StaticBatchingComponent_SetSegmentMaterial(void *self, int32_t node, int32_t segment, void *material, void *attributes) { (void)self; (void)node; (void)segment; (void)material; (void)attributes; }
+int32_t StaticBatchingComponent_GetSegmentVertexCount_private(void *self, int32_t node, int32_t segment) { (void)self; (void)node; (void)segment; return 0; }
+int32_t StaticBatchingComponent_GetSegmentBatch(void *self, int32_t node, int32_t segment) { (void)self; (void)node; return segment; }
+void StaticBatchingComponent_SetDriverBindings(void *self, void *mesh, int32_t node, void *segments) { (void)self; (void)mesh; (void)node; (void)segments; }
+void StaticBatchingComponent_ResetDriverBindings(void *self, void *meshes, int32_t count) { (void)self; (void)meshes; (void)count; }
+void StaticBatchingComponent_UpdateSegmentsMaterial(void *self, void *mesh, int32_t node, void *segments) { (void)self; (void)mesh; (void)node; (void)segments; }
+int32_t StaticBatchingComponent_CopyMissingVertexStreams(void *self, void *mesh, int32_t node, void *segments, uint8_t animated) { (void)self; (void)mesh; (void)node; (void)segments; (void)animated; return 0; }
+void StaticBatchingComponent_FreeMeshBuffers_private(void *self, void *meshes, int32_t count) { (void)self; (void)meshes; (void)count; }
+void StaticBatchingComponent_FreeMeshes_private(void *self, void *meshes, int32_t count) { (void)self; (void)meshes; (void)count; }
+KEPT_BOOL(StaticBatchingComponent_SetTintBatches, StaticBatchingComponent_GetTintBatches, "tint")
+KEPT_BOOL(StaticBatchingComponent_SetCastShadow_private, StaticBatchingComponent_GetCastShadow_private, "castShadow")
+KEPT_BOOL(StaticBatchingComponent_SetUseRunTimeTransformSceneNode, StaticBatchingComponent_GetUseRunTimeTransformSceneNode, "runTimeTransform")
+KEPT_BOOL(StaticBatchingComponent_SetUseAnimatedMeshSeparation, StaticBatchingComponent_GetUseAnimatedMeshSeparation, "animatedSeparation")
+KEPT_BOOL(StaticBatchingComponent_SetBatchInactiveMesh, StaticBatchingComponent_GetBatchInactiveMesh, "batchInactive")
+void StaticBatchingComponent_SetTechniqueModifierEnable(void *self, const char *modifier, uint8_t enable) { keep(self, modifier ? modifier : "", &enable, sizeof enable); }
+static uint8_t software_transform_multithread;
+static int32_t software_transform_buffers;
+uint8_t StaticBatchingComponent_GetIsRunTimeSoftwareTransformSceneNodeMultiThread(void) { return software_transform_multithread; }
+void StaticBatchingComponent_SetIsRunTimeSoftwareTransformSceneNodeMultiThread(uint8_t value) { software_transform_multithread = value; }
+int32_t StaticBatchingComponent_GetRunTimeSoftwareTransformSceneNodeMultiThreadMultiBufferCount(void) { return software_transform_buffers; }
+void StaticBatchingComponent_SetRunTimeSoftwareTransformSceneNodeMultiThreadMultiBufferCount(int32_t count) { software_transform_buffers = count; }
+int32_t StaticBatchingComponent_GetVertexColorsCount_private(void *self, int32_t node) { (void)self; (void)node; return 0; }
+void StaticBatchingComponent_GetVertexColors_private(void *self, int32_t node, void *data) { (void)self; (void)node; (void)data; }
+void StaticBatchingComponent_SetVertexColors_private(void *self, int32_t node, void *data) { (void)self; (void)node; (void)data; }
