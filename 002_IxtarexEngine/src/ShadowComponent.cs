@@ -38,12 +38,15 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// One slot a shadower, shadowersMax of them.
+		/// </summary>
 		public ShadowComponent()
 		{
-			shadowPositionParam = MaterialParameterFactory.CreateParameter("_LightShadowPosition");
-			shadowRadiusParam = MaterialParameterFactory.CreateParameter("_LightShadowRadius");
-			shadowSoftnessParam = MaterialParameterFactory.CreateParameter("_LightShadowDownAndRim");
-			ambientRadiusParam = MaterialParameterFactory.CreateParameter("_OutputConvert0");
+			shadowPositionArray = new Vector4[shadowersMax];
+			shadowRadiusArray = new float[shadowersMax];
+			shadowSoftnessArray = new float[shadowersMax];
+			ambientRadiusArray = new float[shadowersMax];
 		}
 
 		/// <summary>
@@ -74,7 +77,8 @@ namespace Ixtarex.Engine
 		{
 			if (0 <= shadowerIndex)
 			{
-				shadowPositionArray[shadowerIndex] = new Vector4(Parent.Position + shadowOffset, 0.0f);
+				Vector3 position = GameObject.WorldPosition + shadowOffset;
+				shadowPositionArray[shadowerIndex] = new Vector4(position.X, position.Y, position.Z, 0.0f);
 				// Stored as a reciprocal: a radius of 2 becomes 0.5, and a radius of 0 gives
 				// infinity.
 				shadowRadiusArray[shadowerIndex] = 1.0f / shadowRadius;
@@ -86,40 +90,25 @@ namespace Ixtarex.Engine
 
 		public override void OnRender(RenderInfo renderInfo)
 		{
-			// Needs a grandparent with a scene. Only the component returned by the scene's
-			// GetAttribute renders; all others skip.
-			if (null != Parent.Parent)
-			{
-				Ixtarex.Engine.Scene scene = Parent.Parent.Scene;
-				if (null != scene)
-				{
-					ShadowComponent component;
-					scene.GetAttribute<ShadowComponent>(out component);
-					if (this == component)
-					{
-						AssignIndex();
-						SetShadowParameters();
-
-						renderInfo.Toolset.SetMaterial("Toon Light");
-
-						renderInfo.Toolset.SetParameter("_OutputConvert0", ambientRadiusParam);
-						renderInfo.Toolset.SetParameter("_LightShadowPosition", shadowPositionParam);
-						renderInfo.Toolset.SetParameter("_LightShadowRadius", shadowRadiusParam);
-						renderInfo.Toolset.SetParameter("_LightShadowDownAndRim", shadowSoftnessParam);
-					}
-				}
-			}
+			AssignIndex();
+			SetShadowParameters();
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			this.GetType().GetFastMember(token).Write(this, value);
+			base.SetFastValue(token, level, value);
 		}
 
 		static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>
 		{
 		};
 
+
+		private Vector3 shadowOffset;
+		private Vector4[] shadowPositionArray;
+		private float[] shadowRadiusArray;
+		private float[] shadowSoftnessArray;
+		private float[] ambientRadiusArray;
 
 		private float shadowRadius;
 		private float shadowSoftness;
