@@ -5,9 +5,10 @@ namespace Ixtarex.Engine.Tests
 {
     /// <summary>
     /// The engine tests share one program, started as the launcher starts it, and run one after
-    /// another (one application a process, one native engine).
+    /// another (one application a process, one native engine), and apart from the other tests,
+    /// whose statics (the templates' error handler, the log) the program uses too.
     /// </summary>
-    [CollectionDefinition(EngineCollection.Name)]
+    [CollectionDefinition(EngineCollection.Name, DisableParallelization = true)]
     public class EngineCollection : ICollectionFixture<EngineFixture>
     {
         public const string Name = "Engine";
@@ -26,6 +27,7 @@ namespace Ixtarex.Engine.Tests
             int result = XamariniOSLauncher.Program.Start(new[] { "-Headless", "-EnvironmentSwitcherUrl", Services.BaseUrl, "-ClientId", "game-client" });
             if (result != 0)
                 throw new InvalidOperationException("The program did not start: " + result);
+            World = App.World;
         }
 
         /// <summary>
@@ -39,12 +41,9 @@ namespace Ixtarex.Engine.Tests
         }
 
         /// <summary>
-        /// The world of the first level.
+        /// The world of the first level, the one the launcher made (whichever world is active).
         /// </summary>
-        public World World
-        {
-            get { return App.World; }
-        }
+        public World World { get; private set; }
 
         /// <summary>
         /// Turns the native main loop n times: n frames of the application and its worlds.
