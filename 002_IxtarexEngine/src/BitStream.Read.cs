@@ -336,10 +336,12 @@ namespace Ixtarex.Engine
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
+                // Ids are this process's own; across the network an object is named by its path,
+                // and by its id only when it has none.
                 int id = stream.ReadInt();
                 string path = stream.Read<string>();
                 var world = stream.context?.World;
-                return id != 0 ? new UnresolvedGameObject(world, id) : new UnresolvedGameObject(world, path);
+                return string.IsNullOrEmpty(path) ? new UnresolvedGameObject(world, id) : new UnresolvedGameObject(world, path);
             }
         }
 
@@ -347,9 +349,11 @@ namespace Ixtarex.Engine
         {
             public override object Read(BitStream stream, Type type, int bits)
             {
+                // The reference was made in the writer's world; read, it names the reader's world.
                 var owner = stream.Read<UnresolvedGameObject>();
                 var componentType = stream.Read<Type>();
-                return new UnresolvedComponent(owner, componentType, stream.ReadInt());
+                stream.ReadInt();
+                return new UnresolvedComponent(owner, componentType, stream.context?.World?.Id ?? 0);
             }
         }
 

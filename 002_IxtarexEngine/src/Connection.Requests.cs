@@ -128,6 +128,14 @@ namespace Ixtarex.Engine
 			}
 		}
 
+		/// <summary>
+		/// An error as text: its code (the exception's name without "Exception"), then its message.
+		/// </summary>
+		internal static string ErrorText(Exception exception)
+		{
+			return ErrorCode(exception) + ": " + exception.Message;
+		}
+
 		private static string ErrorCode(Exception exception)
 		{
 			var name = exception.GetType().Name;

@@ -16,10 +16,13 @@ namespace Ixtarex.Engine
 
 		private BitStream bitStream;
 
+		/// <summary>
+		/// True while nothing follows the packet's type.
+		/// </summary>
 		public bool IsEmpty
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return BitStream.Length == initialPosition; }
 		}
 
 		/// <summary>
@@ -28,12 +31,58 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private NetworkPacket(BitStream bitStream, NetworkPacketType type)
 		{
+			this.bitStream = bitStream;
+			this.type = type;
+			BitStream = bitStream;
+			PacketType = type;
+		}
+
+		/// <summary>
+		/// A packet to fill: its stream starts with the type.
+		/// </summary>
+		public static NetworkPacket Create(BitStream.BitStreamContext context, NetworkPacketType type)
+		{
+			var stream = new BitStream(context);
+			stream.OpenStream();
+			stream.Write((int)type, networkTypeBitCount);
+			var packet = new NetworkPacket(stream, type);
+			packet.initialPosition = stream.Length;
+			return packet;
+		}
+
+		/// <summary>
+		/// The bytes that go on the wire: the stream's length in bits, then its bytes.
+		/// </summary>
+		public ArraySegment<byte> ToArraySegment()
+		{
+			var bytes = bitStream.ToByteArray();
+			var data = new byte[sizeof(int) + bytes.Length];
+			BitConverter.GetBytes(bitStream.Length).CopyTo(data, 0);
+			bytes.CopyTo(data, sizeof(int));
+			return new ArraySegment<byte>(data);
+		}
+
+		/// <summary>
+		/// The packet received in data, its stream positioned after the type.
+		/// </summary>
+		public static NetworkPacket Read(BitStream.BitStreamContext context, ArraySegment<byte> data)
+		{
+			int bits = BitConverter.ToInt32(data.Array, data.Offset);
+			var bytes = new byte[data.Count - sizeof(int)];
+			Array.Copy(data.Array, data.Offset + sizeof(int), bytes, 0, bytes.Length);
+			var stream = new BitStream(context, BitStream.AccessMode.Read);
+			stream.OpenStream(bytes, bytes.Length, bits - bytes.Length * 8, BitStream.AccessMode.Read);
+			var type = (NetworkPacketType)stream.ReadInt(networkTypeBitCount);
+			var packet = new NetworkPacket(stream, type);
+			packet.initialPosition = stream.Position;
+			return packet;
 		}
 
 		public NetworkPacketType PacketType
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
+			private set;
 		}
 
 		public BitStream BitStream

@@ -29,15 +29,31 @@ namespace Ixtarex.Engine
       }
 
       /// <summary>
-      /// Missing trailing arguments take the parameters' default values.
+      /// Missing trailing arguments take the parameters' default values; a RemoteSource parameter
+      /// left out takes the call's source.
       /// </summary>
-      public object Execute(Component component, object[] args)
+      public object Execute(Component component, object[] args, RemoteSource source = null)
       {
         var parameters = Method.GetParameters();
         var values = new object[parameters.Length];
         for (int i = 0; i < parameters.Length; i++)
-          values[i] = i < args.Length ? args[i] : (parameters[i].HasDefaultValue ? parameters[i].DefaultValue : Type.Missing);
-        return Method.Invoke(component, values);
+        {
+          if (i < args.Length)
+            values[i] = args[i];
+          else if (parameters[i].ParameterType == typeof(RemoteSource))
+            values[i] = source;
+          else
+            values[i] = parameters[i].HasDefaultValue ? parameters[i].DefaultValue : Type.Missing;
+        }
+        try
+        {
+          return Method.Invoke(component, values);
+        }
+        catch (TargetInvocationException e)
+        {
+          System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+          throw;
+        }
       }
 
       static int StableHash(string text)

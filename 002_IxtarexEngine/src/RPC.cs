@@ -56,7 +56,7 @@ namespace Ixtarex.Engine
     public bool ShouldInvoke { [MethodImpl(MethodImplOptions.NoInlining)] get; private set; }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    internal RemoteRequestContext(Component component, string name,
+    public RemoteRequestContext(Component component, string name,
                                   [CallerFilePath] string file = "",
                                   [CallerMemberName] string member = "",
                                   [CallerLineNumber] int line = 0)
@@ -70,6 +70,45 @@ namespace Ixtarex.Engine
       this.MethodId = RPC.Method(name).Id;
 
       this.component = component;
+    }
+
+    /// <summary>
+    /// Calls the method on the other side (the server, from a client) and answers what it
+    /// returned there. A method the other side may not run ends in
+    /// UnauthorizedRemoteCallerException, one it does not know in RemoteAttributeMissingException,
+    /// any other failure in RemoteRequestException; no answer within TimeoutMS (else the
+    /// synchronization's DefaultInvokeTimeoutMS) in ControlRequestTimeoutException, a cancelled
+    /// request or a lost connection in ControlRequestCanceledException.
+    /// </summary>
+    public async Task<object> Invoke(params object[] args)
+    {
+      var manager = component.World.Synchronization;
+      tcs = new TaskCompletionSource<Response>(TaskCreationOptions.RunContinuationsAsynchronously);
+      uint id = manager.SendRequest(new RPC(MethodId, component, args), this);
+      int timeout = TimeoutMS > 0 ? TimeoutMS : manager.DefaultInvokeTimeout;
+      using (CancellationToken.Register(Cancel))
+      {
+        if (await Task.WhenAny(tcs.Task, Task.Delay(timeout)) != tcs.Task)
+        {
+          manager.ForgetRequest(id);
+          throw new ControlRequestTimeoutException("No response to " + Name + " within " + timeout + " ms.");
+        }
+      }
+      if (tcs.Task.IsCanceled)
+        throw new ControlRequestCanceledException("The request " + Name + " was cancelled.");
+      var response = tcs.Task.Result;
+      if (response.Result == Response.ResponseCode.Cancelled)
+        throw new ControlRequestCanceledException("The request " + Name + " was cancelled.");
+      if (response.Result == Response.ResponseCode.Failed)
+      {
+        var error = response.Value as string ?? string.Empty;
+        if (error.StartsWith("UnauthorizedRemoteCaller: "))
+          throw new UnauthorizedRemoteCallerException(error.Substring("UnauthorizedRemoteCaller: ".Length), Name);
+        if (error.StartsWith("RemoteAttributeMissing: "))
+          throw new RemoteAttributeMissingException(error.Substring("RemoteAttributeMissing: ".Length), Name);
+        throw new RemoteRequestException(error);
+      }
+      return response.Value;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -232,9 +271,9 @@ namespace Ixtarex.Engine
     public bool Guaranteed { [MethodImpl(MethodImplOptions.NoInlining)] get { return garanteed.GetValueOrDefault(false); } }
 
     /// <summary>
-    /// The first stored argument is never passed to the method; Args and Execute both skip it.
+    /// The arguments, in the order of the method's parameters.
     /// </summary>
-    public IEnumerable<object> Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments.Skip(1); } }
+    public IEnumerable<object> Args { [MethodImpl(MethodImplOptions.NoInlining)] get { return unresolvedArguments; } }
     public virtual Type ComponentType { [MethodImpl(MethodImplOptions.NoInlining)] get { return UnresolvedComponent.ComponentType; } }
     public virtual Component Component { [MethodImpl(MethodImplOptions.NoInlining)] set { UnresolvedComponent = new UnresolvedComponent(value); } }
 
@@ -310,12 +349,21 @@ namespace Ixtarex.Engine
       {
         return;
       }
-      var method = RPC.methods[methodId];
-      this.source = source as RemoteSource;
+      Execute(component, source != null ? new RemoteSource(source) : null);
+    }
+
+    /// <summary>
+    /// Runs the method on the component and answers what it returned. The source goes to the
+    /// method's RemoteSource parameter.
+    /// </summary>
+    internal object Execute(Component component, RemoteSource source)
+    {
+      var method = RPC.Method(methodId);
+      this.source = source;
 
       // UnresolvedComponent arguments are resolved against the target's local manager; other
       // arguments pass through unchanged.
-      method.Execute(component, unresolvedArguments.Skip(1).Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve() : arg).ToArray());
+      return method.Execute(component, unresolvedArguments.Select(arg => arg is UnresolvedComponent ? ((UnresolvedComponent)arg).Resolve() : arg).ToArray(), source);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

@@ -14,17 +14,27 @@ namespace Ixtarex.Engine
 
 		public int Peer
 		{
+			get
+			{
+				return peer;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				peer = value;
 			}
 		}
 
 		public IChannel Channel
 		{
+			get
+			{
+				return channel;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				channel = value;
 			}
 		}
 
@@ -34,11 +44,21 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal RemoteSource(int peer)
 		{
+			this.peer = peer;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal RemoteSource(IChannel source)
 		{
+			this.channel = source;
+		}
+
+		/// <summary>
+		/// The connection the call came on; null for a call that did not come over the network.
+		/// </summary>
+		public Connection Connection
+		{
+			get { return channel?.Connection; }
 		}
 
 		public Session Session

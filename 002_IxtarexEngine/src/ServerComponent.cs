@@ -148,13 +148,20 @@ namespace Ixtarex.Engine
         {
             // The server of this world takes the clients of its slot (the one the program was
             // started with) and listens for them.
-            ServerManager.RegisterSlotInfo(GameApplication.Instance?.Args?.Slot, World);
+            slotWorld = World;
+            ServerManager.RegisterSlotInfo(GameApplication.Instance?.Args?.Slot, slotWorld);
             ServerManager.StartServer();
         }
 
+        /// <summary>
+        /// The world whose slot this server registered (the component may have left it by the time
+        /// it is destroyed).
+        /// </summary>
+        private World slotWorld;
+
         public override void OnDeactivate()
         {
-            ServerManager.RemoveSlotInfo(World);
+            ServerManager.RemoveSlotInfo(slotWorld);
         }
 
         protected override void OnCreate()
@@ -194,7 +201,7 @@ namespace Ixtarex.Engine
 
         protected override void OnDestroy()
         {
-            ServerManager.RemoveSlotInfo(World);
+            ServerManager.RemoveSlotInfo(slotWorld);
             foreach (var connection in Connections)
                 RemoveConnection(connection);
             DestroyEnetSocket();

@@ -21,7 +21,7 @@ namespace Ixtarex.Engine
 	/// </summary>
 	[KeepInHeadlessMode(true)]
 	[Component("Network/Synchronization")]
-	public class SynchronizationComponent : Component, Ixtarex.Aspects.IFastAccess
+	public partial class SynchronizationComponent : Component, Ixtarex.Aspects.IFastAccess
 	{
         public enum PacketType
         {
@@ -38,19 +38,19 @@ namespace Ixtarex.Engine
 		public int DefaultInvokeTimeoutMS
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set {}
+			set { defaultInvokeTimeoutMS = value; }
 		}  
        
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void DataReceived(object sender, Connection.DataReceivedEventArgs args)
 		{
-
+			ProcessPacket(args);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ProcessSynchronizationMessage(Connection.DataReceivedEventArgs e, NetworkPacket message)
 		{
-
+			ReadSynchronization(e, message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -80,12 +80,14 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Server_ConnectionClosed(object sender, Connection connection)
         {
+            syncSettings.Remove(connection);
+            connectionStates.Remove(connection);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 		void SendRPCNetworkPacket()
         {
-
+			SendQueuedRPCs();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -227,12 +229,12 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-
+				synchronized += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
-
+				synchronized -= value;
 			}
 		}
 
@@ -657,21 +659,21 @@ namespace Ixtarex.Engine
 		{
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return World != null && World.Server != null; }
 		}
 
 		public bool IsClient
 		{
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return World != null && World.Server == null && World.Client != null; }
 		}
 
 		public bool IsConnected
 		{
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return IsServer ? World.Server.IsConnected : IsClient && World.Client.IsConnected; }
 		}
 
         bool dirtyFlagCacheValidation;
@@ -695,15 +697,22 @@ namespace Ixtarex.Engine
             /// omits it.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-			public QueuedRPC(RPC rpc, RemoteSource source = null)
+			public QueuedRPC(RPC rpc, RemoteSource source = null, uint requestId = 0)
 				: this()
 			{
 				this.rpc = rpc;
 				this.source = source;
+				RPC = rpc;
+				Source = source;
+				RequestId = requestId;
 			}
 
 			public RPC RPC { get ; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 			public RemoteSource Source { get ; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+			/// <summary>
+			/// Non-zero for a call whose result is awaited: the id of its request.
+			/// </summary>
+			public uint RequestId { get ; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
 		}
 
 		List<QueuedRPC> queuedRPC = new List<QueuedRPC>();
@@ -947,6 +956,8 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void QueueRPC(RPC rpc, RemoteSource source = null)
 		{
+			// Kept until remote calls are enabled; ProcessQueuedRPC hands them on.
+			queuedRPC.Add(new QueuedRPC(rpc, source));
 		}
 
 		/// <summary>
@@ -971,7 +982,13 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void SendResponse(RemoteRequestContext.Response response, RemoteSource context = null)
 		{
-
+			// Runs on the side that asked: the request of the response's id gets its result.
+			RemoteRequestContext request;
+			if (Requests.TryGetValue(response.Id, out request))
+			{
+				Requests.Remove(response.Id);
+				request.SetResponse(response);
+			}
         }
 		#endregion
 
@@ -1001,7 +1018,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void OnSynchronized()
 		{
-
+			synchronized?.Invoke();
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1022,16 +1039,28 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ProcessQueuedRPC()
 		{
+			if (!RemoteCallsEnabled)
+				return;
+			rpcToSend.AddRange(queuedRPC);
+			queuedRPC.Clear();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnUpdate()
 		{
+			HookNetwork();
+			ProcessQueuedRPC();
+			if (IsServer)
+				SynchronizeConnections();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			Requests = new Dictionary<uint, RemoteRequestContext>();
+			byId = new Dictionary<int, GameObject>();
+			byGameObject = new Dictionary<GameObject, int>();
+			syncSettings = new Dictionary<Connection, SynchronizationSettings>();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1072,11 +1101,17 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Client_LinkReady(object sender, ClientLink e)
 		{
+			RemoteCallsEnabled = true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Client_Disconnected(object sender, EventArgs e)
 		{
+			// Nothing answers the requests still waiting.
+			RemoteCallsEnabled = false;
+			foreach (var request in Requests.Values.ToList())
+				request.Cancel();
+			Requests.Clear();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1108,6 +1143,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
 		{
+			Unhook();
 		}
 
 		public class InitializationFrame : CommanderComponent.Frame
