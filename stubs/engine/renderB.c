@@ -134,15 +134,20 @@ int32_t MeshComponent_CreateMeshPart_private(void *self, int32_t primitive, int3
 void MeshComponent_RemoveMesh(void *self) { Mesh *m = mesh_of(self, 0); if (m) mesh_clear(m); }
 void MeshComponent_Clear_private(void *self) { MeshComponent_RemoveMesh(self); }
 
+static void copy_bytes(unsigned char **buffer, int *bytes, const void *data, int size)
+{
+    free(*buffer);
+    *buffer = malloc(size > 0 ? size : 1);
+    memcpy(*buffer, data, size);
+    *bytes = size;
+}
+
 void MeshComponent_SetVertexData_private(void *self, int32_t index, const void *data, int32_t size)
 {
     Part *p = part_of(self, index);
     if (!p || size < 0)
         return;
-    free(p->vertices);
-    p->vertices = malloc(size > 0 ? size : 1);
-    memcpy(p->vertices, data, size);
-    p->vertexBytes = size;
+    copy_bytes(&p->vertices, &p->vertexBytes, data, size);
     p->vertexCount = size / p->stride;
 }
 
@@ -151,10 +156,7 @@ void MeshComponent_SetIndexData_private(void *self, int32_t index, const void *d
     Part *p = part_of(self, index);
     if (!p || size < 0)
         return;
-    free(p->indices);
-    p->indices = malloc(size > 0 ? size : 1);
-    memcpy(p->indices, data, size);
-    p->indexBytes = size;
+    copy_bytes(&p->indices, &p->indexBytes, data, size);
     p->indexCount = size / 2;
 }
 
