@@ -114,41 +114,109 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddCommand( RPC command )
         {
+            // The command joins the last frame waiting, or a frame of its own after the current one.
+            var frame = FutureFrames?.LastOrDefault();
+            if (frame == null)
+            {
+                frame = new Frame(FrameId + 1);
+                AddFrame(frame);
+            }
+            frame.Commands.Enqueue(command);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddFrame(Frame frame)
         {
+            if (FutureFrames == null)
+                Reset();
+            FutureFrames.Enqueue(frame);
+            FrameAdded?.Invoke(this, frame);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            // Frames may have been given before the commander started (a replay loaded first).
+            if (FutureFrames == null)
+                Reset();
+        }
+
+        /// <summary>
+        /// The commander steps one frame each constant update of its world.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void OnConstantUpdate()
+        {
+            CommanderUpdate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Reset()
         {
+            FutureFrames = new Queue<Frame>();
+            PastFrames = new Queue<Frame>();
+            FrameId = 0;
+            State = StateType.Uninitialized;
+            Random = new FastRandom(temporarySeed);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CommanderUpdate()
         {
+            // One frame further: the frames waiting for it (or an earlier one) run, in order.
+            if (FutureFrames == null)
+                Reset();
+            FrameId++;
+            while (FutureFrames.Count > 0 && FutureFrames.Peek().FrameId <= FrameId)
+                ExecuteFrame(FutureFrames.Dequeue());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BeginCommand()
         {
+            isExecutingCommand = true;
+            commandDepht++;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void EndCommand()
-        {            
+        {
+            commandDepht--;
+            isExecutingCommand = commandDepht > 0;
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void ExecuteFrame( Frame frame )
         {
+            // A frame runs its commands in their order; one that fails fails the frame, and the
+            // frame is still counted as past.
+            IsExecutingFrame = true;
+            ExecutingFrame?.Invoke(this, frame);
+            bool failed = false;
+            foreach (var command in frame.Commands)
+            {
+                BeginCommand();
+                try
+                {
+                    previousCommandName = command.Name;
+                    command.Execute();
+                }
+                catch (Exception e)
+                {
+                    failed = true;
+                    Log.Error("Command " + previousCommandName + " of frame " + frame.FrameId + " failed: " + e.Message, exception: e);
+                }
+                finally
+                {
+                    EndCommand();
+                }
+            }
+            PastFrames.Enqueue(frame);
+            IsExecutingFrame = false;
+            if (failed)
+                FrameFailed?.Invoke(this, frame);
+            else
+                FrameExecuted?.Invoke(this, frame);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -40,7 +40,15 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public IEnumerable<CommanderComponent.Frame> Frames
 		{
-			get;
+			get { return frames; }
+		}
+
+		/// <summary>
+		/// The tags, each with the frame it was put at.
+		/// </summary>
+		public IEnumerable<Tuple<string, int>> Tags
+		{
+			get { return tags; }
 		}
 
 		/// <summary>
@@ -53,14 +61,18 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public Replay()
 		{
+			frames = new List<CommanderComponent.Frame>();
+			tags = new List<Tuple<string, int>>();
 		}
 
 		/// <summary>
 		/// Creates a Replay object from a stream containing the data
 		/// </summary>
 		/// <param name="replaySteam">Replay stream</param>
-		public Replay(BitStream replaySteam) 
+		public Replay(BitStream replaySteam)
+			: this()
 		{
+			Deserialize(replaySteam);
 		}
 
 		/// <summary>
@@ -68,7 +80,11 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void AddFrame(CommanderComponent.Frame frame)
 		{
-
+			// The synchronization's initialization frame starts the replay; the others follow it.
+			if (frame is SynchronizationComponent.InitializationFrame)
+				InitializationFrame = frame;
+			else
+				frames.Add(frame);
 		}
 
 		/// <summary>
@@ -77,6 +93,7 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void AddTag(string tag, int frameId)
 		{
+			tags.Add(Tuple.Create(tag, frameId));
 		}
 						
 		/// <summary>
@@ -84,6 +101,38 @@ namespace Ixtarex.Engine
 		/// </summary>
 		void Deserialize(BitStream stream)
 		{
+			// The version, the initialization frame behind a bit that tells whether there is one,
+			// the frames, then the tags.
+			int version = stream.ReadInt();
+			if (version != version_02)
+				throw new BitStream.BitStreamException("Unknown replay version " + version + ".");
+			if (stream.ReadBool())
+				InitializationFrame = stream.Read<SynchronizationComponent.InitializationFrame>();
+			frames.AddRange(stream.Read<List<CommanderComponent.Frame>>());
+			int tagCount = stream.ReadInt();
+			for (int i = 0; i < tagCount; i++)
+			{
+				string tag = stream.Read<string>();
+				AddTag(tag, stream.ReadInt());
+			}
+		}
+
+		/// <summary>
+		/// Writes the replay as Deserialize reads it.
+		/// </summary>
+		internal void Serialize(BitStream stream)
+		{
+			stream.Write(version_02);
+			stream.WriteBool(InitializationFrame != null);
+			if (InitializationFrame != null)
+				stream.Write(InitializationFrame, typeof(SynchronizationComponent.InitializationFrame));
+			stream.Write(frames, typeof(List<CommanderComponent.Frame>));
+			stream.Write(tags.Count);
+			foreach (var tag in tags)
+			{
+				stream.Write(tag.Item1);
+				stream.Write(tag.Item2);
+			}
 		}
 	}
 }

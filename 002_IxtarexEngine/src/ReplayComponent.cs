@@ -1,5 +1,6 @@
 using Ixtarex.Collections;
 using System;
+using System.IO;
 using System.Linq;
 
 using Ixtarex.Logs;
@@ -46,6 +47,8 @@ namespace Ixtarex.Engine
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			get;
 		}
+
+		private CommanderComponent commander;
 		
 		private Replay currentReplay;
 		
@@ -69,6 +72,22 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public override void OnStart()
 		{
+			// A program started with a replay file plays it; any other records what its commander
+			// runs.
+			currentReplay = new Replay();
+			commander = World.Commander;
+			if (commander != null)
+				commander.FrameExecuted += Commander_FrameExecuted;
+			var file = GameApplication.Instance?.Args?.ReplayFile;
+			ReplayMode = ReplayModeType.Record;
+			if (!string.IsNullOrEmpty(file) && File.Exists(file))
+			{
+				var data = File.ReadAllBytes(file);
+				var stream = new BitStream(new BitStream.BitStreamContext(World), BitStream.AccessMode.Read);
+				var body = data.Skip(sizeof(int)).ToArray();
+				stream.OpenStream(body, body.Length, BitConverter.ToInt32(data, 0) - body.Length * 8, BitStream.AccessMode.Read);
+				LoadReplay(new Replay(stream));
+			}
 		}
 		
 		/// <summary>
@@ -83,6 +102,9 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public override void OnStop()
 		{
+			if (commander != null)
+				commander.FrameExecuted -= Commander_FrameExecuted;
+			commander = null;
 		}
 		
 		/// <summary>
@@ -90,6 +112,15 @@ namespace Ixtarex.Engine
 		/// </summary>
 		private void Commander_FrameExecuted(object sender, CommanderComponent.Frame frame)
 		{
+			if (ReplayMode == ReplayModeType.Record)
+			{
+				currentReplay.AddFrame(frame);
+			}
+			else if (replayToPlay != null && frame == replayToPlay.Frames.LastOrDefault())
+			{
+				replayToPlay = null;
+				OnReplayCompleted?.Invoke(this);
+			}
 		}
 
 
@@ -106,6 +137,16 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void SaveReplayToFile(string path)
 		{
+			// The replay's length in bits, then its bytes.
+			var stream = new BitStream(new BitStream.BitStreamContext(World));
+			stream.OpenStream();
+			currentReplay.Serialize(stream);
+			using (var file = File.Create(path))
+			{
+				file.Write(BitConverter.GetBytes(stream.Length), 0, sizeof(int));
+				var bytes = stream.ToByteArray();
+				file.Write(bytes, 0, bytes.Length);
+			}
 		}
 		
 		/// <summary>
@@ -113,10 +154,21 @@ namespace Ixtarex.Engine
 		/// </summary>
 		public void LoadReplay(Replay replay)
 		{
+			replayToPlay = replay;
+			ReplayMode = ReplayModeType.Play;
+			InitReplay(replay);
 		}
 
         private void InitReplay(Replay replay)
         {
+			// The commander starts over and is given the replay's frames to run at their frame.
+			commander = commander ?? World.Commander;
+			commander.Reset();
+			if (replay.InitializationFrame != null)
+				commander.AddFrame(replay.InitializationFrame);
+			foreach (var frame in replay.Frames)
+				commander.AddFrame(frame);
+			OnReplayStarted?.Invoke(this);
         }
 
 		/// <summary>
@@ -124,7 +176,7 @@ namespace Ixtarex.Engine
 		/// </summary>
         public void AddTagAtCurrentFrame( string tag )
         {
-
+			currentReplay.AddTag(tag, commander != null ? commander.FrameId : 0);
         }
 
     }
