@@ -7,7 +7,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.StandardCrm;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Templates;
@@ -46,6 +45,7 @@ namespace Ixtarex.Engine
 				{
 						set
 						{
+								appIdMap = value;
 						}
 				}
 
@@ -54,6 +54,7 @@ namespace Ixtarex.Engine
 				{
 						set
 						{
+								bannerPositionings = value;
 						}
 				}
 
@@ -96,7 +97,7 @@ namespace Ixtarex.Engine
 				private Dictionary<string, int> inventory
 				{
 						get;
-				}
+				} = new Dictionary<string, int>();
 				#endregion shared vars
 
 				#region CRM data
@@ -142,13 +143,26 @@ namespace Ixtarex.Engine
 
 				public int? Age
 				{
-						get;
+						get
+						{
+								if (Birthdate == default(DateTime))
+										return null;
+								return (int)((DateTime.Now - Birthdate).TotalDays / 365.25);
+						}
 				}
 
 				#endregion
 
 				[SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-				RewardReceivedArgs PendingRewardReceivedArgs { set { this.pendingRewardReceivedArgs = value; } }
+				RewardReceivedArgs PendingRewardReceivedArgs
+				{
+						set
+						{
+								this.pendingRewardReceivedArgs = value;
+								if (value != null)
+										RewardReceived?.Invoke(this, value);
+						}
+				}
 
 				public AdsComponent()
 				{
@@ -157,18 +171,20 @@ namespace Ixtarex.Engine
 				private void Provider_CrmStandardDataRefreshed(object sender, CrmStandardData e)
 				{
 						this.birthdate = e.Birthdate;
-						this.gender = e.Gender.ToString();
+						this.gender = e.Gender;
+						this.Birthdate = e.Birthdate;
+						this.Gender = e.Gender;
+						OnPropertyChanged("Birthdate");
+						OnPropertyChanged("Gender");
 				}
 
 				private void Localization_LanguageChanged(Culture? from, Culture to)
 				{
-						this.UpdateLanguage_private(System.Globalization.CultureInfo.GetCultureInfo(Localization.Get("unity_culture")).ToString());
+						this.UpdateLanguage_private(System.Globalization.CultureInfo.GetCultureInfo(World.Localization.Get("unity_culture")).ToString());
 				}
 
 				protected override void OnPropertyChanged(string propertyName)
 				{
-						if (!base.IsRunning || base.LockProperties)
-								return;
 						base.OnPropertyChanged(propertyName);
 
 						switch (propertyName)
@@ -176,7 +192,7 @@ namespace Ixtarex.Engine
 								case "Birthdate":
 										if (this.Birthdate == default(DateTime))
 										{
-												ResetAge();
+												AgeReset?.Invoke(this, EventArgs.Empty);
 										}
 										else
 										{
@@ -192,12 +208,12 @@ namespace Ixtarex.Engine
 
 				private void Instance_AppFocusLost()
 				{
-						this.Pause();
+						this.Pause_private();
 				}
 
 				private void Instance_AppFocusGained()
 				{
-						this.Resume();
+						this.Resume_private();
 				}
 
 				private void AdsComponent_ControlMessageReceived(object sender, JObject e)
@@ -214,8 +230,115 @@ namespace Ixtarex.Engine
 
 				protected override void OnDestroy()
 				{
-						this.HideAd(AdsComponent.AdType.Banner);
+						var crm = CRMComponent.Instance;
+						if (crm != null)
+								crm.PointcutActionTriggered -= CrmComponent_OnPointCutActionTriggered;
+						if (provider != null)
+								provider.CrmStandardDataRefreshed -= Provider_CrmStandardDataRefreshed;
+						if (World != null)
+						{
+								World.AppFocusLost -= Instance_AppFocusLost;
+								World.AppFocusGained -= Instance_AppFocusGained;
+						}
+						if (self != 0)
+								this.HideAd(AdsComponent.AdType.Banner);
 						this.Dispose();
+						UnassignId();
+						base.OnDestroy();
+				}
+
+				/// <summary>
+				/// The ads library is made with the component (its events come back through OnAdEvent);
+				/// it is set up for the player once the session is there.
+				/// </summary>
+				protected override void OnCreate()
+				{
+						AssignId();
+						OnAdRewardDelegate = OnAdRewardDelegate ?? OnAdEvent;
+						GetAppIdDelegate = GetAppIdDelegate ?? OnGetAppId;
+						ConstructNative(selfId, OnAdRewardDelegate, GetAppIdDelegate);
+						autoDestroy = true;
+						provider = CrmBaseComponent.GetProvider();
+						if (provider != null)
+								provider.CrmStandardDataRefreshed += Provider_CrmStandardDataRefreshed;
+						if (World != null)
+						{
+								World.AppFocusLost += Instance_AppFocusLost;
+								World.AppFocusGained += Instance_AppFocusGained;
+						}
+						var crm = CRMComponent.Instance;
+						if (crm != null)
+								crm.PointcutActionTriggered += CrmComponent_OnPointCutActionTriggered;
+						base.OnCreate();
+				}
+
+				protected override void Init()
+				{
+						base.Init();
+						var platform = World?.OnlinePlatform;
+						string adsUrl = null;
+						try { adsUrl = OnlineService.AdsAgency.GetHostPort(); } catch (Exception) { }
+						Init_private(FedId.FormattedCredential, Session.Credential.FormattedCredential, platform?.Datacenter,
+								System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName, adsUrl, Age ?? 0);
+						var crmData = CRMComponent.Instance?.CrmConfig;
+						InitAdsManager_private(crmData?.PriorityOrderMap, crmData?.PlacementIdsMap, Age ?? 0);
+				}
+
+				/// <summary>
+				/// The ads library asks for the application id of an ad network on a platform.
+				/// </summary>
+				[MonoPInvokeCallback(typeof(GetAppIdCallback))]
+				private static nint OnGetAppId(int instance, string platform, string module)
+				{
+						AdsComponent obj;
+						Dictionary<string, string> ids;
+						string id;
+						if (instances.TryGetValue(instance, out obj) && obj.appIdMap != null && obj.appIdMap.TryGetValue(platform ?? string.Empty, out ids)
+								&& ids.TryGetValue(module ?? string.Empty, out id))
+								return Marshal.StringToHGlobalAnsi(id);
+						return 0;
+				}
+
+				/// <summary>
+				/// Shows a full-screen ad at that location; a result other than SUCCESS means none was shown.
+				/// </summary>
+				public virtual AdsComponent.AdsResult ShowInterstitial(string adLocation)
+				{
+						AdsComponent.AdsResult result = AdsComponent_ShowInterstitial_private(self, adLocation);
+						this.HandleAdsResult(adLocation, AdsComponent.AdType.Interstitial, result);
+						return result;
+				}
+
+				/// <summary>
+				/// Shows a banner at that location, where its positioning (or the given place) puts it.
+				/// </summary>
+				public void ShowBanner(string adLocation, float xPos = 0, float yPos = 0, AdsComponent.AdAnchor anchor = AdAnchor.BottomCenter)
+				{
+						BannerPositioning positioning;
+						if (bannerPositionings != null && adLocation != null && bannerPositionings.TryGetValue(adLocation, out positioning))
+						{
+								xPos = positioning.BannerPositionX;
+								yPos = positioning.BannerPositionY;
+								anchor = positioning.BannerAnchor;
+						}
+						ShowBanner_private(adLocation, xPos, yPos, anchor);
+				}
+
+				/// <summary>
+				/// Asks whether an ad of that type can be shown at that location (the answer also comes as
+				/// AdAvailable).
+				/// </summary>
+				public AdsComponent.AdsResult CheckAdAvailable(AdsComponent.AdType type, string adLocation)
+				{
+						return AdsComponent_CheckAdAvailable_private(self, type, adLocation);
+				}
+
+				/// <summary>
+				/// The back key goes to the ad on screen first; true when it took it.
+				/// </summary>
+				public bool HandleBackKey()
+				{
+						return self != 0 && AdsComponent_HandleBackKey_private(self);
 				}
 
 				protected virtual void HandleAdsResult(string adLocation, AdsComponent.AdType type, AdsComponent.AdsResult result)
@@ -223,13 +346,11 @@ namespace Ixtarex.Engine
 						if (!Equals(result, AdsComponent.AdsResult.SUCCESS)) return;
 
 						this.lastButton = adLocation;
-						if (CRM != null)
-								CRM.AdShown(adLocation);
 				}
 
 				public virtual void ShowIncentivized(string adLocation)
 				{
-						AdsComponent.AdsResult result = this.ShowIncentivized_private(adLocation);
+						AdsComponent.AdsResult result = AdsComponent_ShowIncentivized_private(self, adLocation);
 						this.HandleAdsResult(adLocation, AdsComponent.AdType.Incentivized, result);
 				}
 
@@ -245,7 +366,7 @@ namespace Ixtarex.Engine
 				public void ForceReward(string reward)
 				{
 						// Make sure we're running on the server
-						if (!Environment.IsServer())
+						if (!GameApplication.Instance.Args.Server)
 								return;
 
 						// Notify all clients
@@ -256,7 +377,7 @@ namespace Ixtarex.Engine
 				public void ForceRewardWithQuantity(string item, int quantity)
 				{
 						// Make sure we're running on the server
-						if (!Environment.IsServer())
+						if (!GameApplication.Instance.Args.Server)
 								return;
 
 						Dictionary<string, int> diff = new Dictionary<string, int>();
@@ -266,7 +387,7 @@ namespace Ixtarex.Engine
 
 				public void RecheckLastButton()
 				{
-						this.HandleAdsResult(this.lastButton, AdsComponent.AdType.Interstitial, this.ShowInterstitial_private(this.lastButton));
+						this.HandleAdsResult(this.lastButton, AdsComponent.AdType.Interstitial, AdsComponent_ShowInterstitial_private(self, this.lastButton));
 				}
 
 				[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
@@ -274,7 +395,7 @@ namespace Ixtarex.Engine
 				{
 						// Make sure we're running on the client, since the Server
 						// only sends the message
-						if (!Environment.IsClient())
+						if (GameApplication.Instance.Args.Server)
 								return;
 
 						// Notify
@@ -283,11 +404,13 @@ namespace Ixtarex.Engine
 
 				protected virtual void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
 				{
-						// Get the reward content
-						JObject data = JObject.Parse(args.TriggeredAction.RewardContent);
-						JObject diff = data["diff"] as JObject ?? data;
+						// Get the reward content: the item and quantity of the first triggered action
+						var action = args.Actions.Count > 0 ? args.Actions[0].Action : null;
+						if (action == null || action.Item == null)
+								return;
+						var diff = new Dictionary<string, int> { { action.Item, action.Quantity } };
 						// Handle it
-						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff.ToObject<Dictionary<string, int>>(), false);
+						AdsComponent.RewardReceivedArgs rewardArgs = new AdsComponent.RewardReceivedArgs(AdsComponent.RewardSource.Survey, diff, false);
 
 						this.PendingRewardReceivedArgs = rewardArgs;
 				}
@@ -306,6 +429,48 @@ namespace Ixtarex.Engine
 						QueueEventTask(eventType, eventData, default(CancellationToken));
 				}
 
+				/// <summary>
+				/// Reports a native ad event through the matching event of this component; a
+				/// reward goes through AdRewardDelegateTask.
+				/// </summary>
+				private Task QueueEventTask(BasicAdEventType_private eventType, string eventData, CancellationToken ct)
+				{
+						ct.ThrowIfCancellationRequested();
+						var obj = string.IsNullOrEmpty(eventData) ? new JObject() : JObject.Parse(eventData);
+						switch (eventType)
+						{
+								case BasicAdEventType_private.Loaded: AdLoaded?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.View: AdView?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Clicked: AdClicked?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Finished: AdFinished?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Request: AdRequest?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.ChangedProvider: AdChangedProvider?.Invoke(this, new AdEventData(obj)); break;
+								case BasicAdEventType_private.Error: AdError?.Invoke(this, new AdErrorEventData(obj)); break;
+								case BasicAdEventType_private.CheckAdAvailable: AdAvailable?.Invoke(this, new AdAvailabilityEvent(obj)); break;
+								case BasicAdEventType_private.InGameRedirectTo: AdRedirect?.Invoke(this, new AdRedirectionEventData(obj)); break;
+								case BasicAdEventType_private.WillPauseUserMusic: AdPauseUserMusic?.Invoke(this, EventArgs.Empty); break;
+								case BasicAdEventType_private.ResumeUserMusic: AdResumeUserMusic?.Invoke(this, EventArgs.Empty); break;
+								case BasicAdEventType_private.MRAIDBannerExpand: AdExpandMRAIDBanner?.Invoke(this, new AdMRAIDEventData(obj)); break;
+								case BasicAdEventType_private.MRAIDBannerClose: AdCloseMRAIDBanner?.Invoke(this, new AdMRAIDEventData(obj)); break;
+								case BasicAdEventType_private.IncentivizedReward:
+								case BasicAdEventType_private.SurveyReward:
+										AdReward?.Invoke(this, new AdRewardEventData(obj));
+										return AdRewardDelegateTask(eventType, false, ct);
+						}
+						return Task.CompletedTask;
+				}
+
+				/// <summary>
+				/// The player is rewarded for the ad or the survey.
+				/// </summary>
+				private Task AdRewardDelegateTask(BasicAdEventType_private source, bool isInit, CancellationToken ct)
+				{
+						ct.ThrowIfCancellationRequested();
+						var rewardSource = source == BasicAdEventType_private.SurveyReward ? RewardSource.Survey : RewardSource.Incentivized;
+						RewardReceived?.Invoke(this, new RewardReceivedArgs(rewardSource, new Dictionary<string, int>(), isInit));
+						return Task.CompletedTask;
+				}
+
 				[MonoPInvokeCallback(typeof(OnAdEventCallback))]
 				private static void OnAdEvent(
 						int instance,
@@ -320,7 +485,7 @@ namespace Ixtarex.Engine
 				}
 
 				[TemplateIgnore(true)]
-				nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+				nint INativeReference.Self { [MethodImpl(MethodImplOptions.NoInlining)] get { return self; } }
 
 				private System.Action disposingHandlers;
 
@@ -515,6 +680,7 @@ namespace Ixtarex.Engine
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				void IFastAccess.SetFastValue(int token, int level, object value)
 				{
+						base.SetFastValue(token, level, value);
 				}
 
 				static Dictionary<FastTokenKey, int> __FastAccessMap;

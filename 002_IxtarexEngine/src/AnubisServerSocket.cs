@@ -52,7 +52,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AnubisServerSocket(ITcpSocket socket)
         {
-            Debug.Log("Created AnubisServerSocket");
+            Log.Debug("Created AnubisServerSocket");
             this.socket = socket;
 
             // All inner-socket handlers are attached here, so events raised before construction
@@ -75,6 +75,24 @@ namespace Ixtarex.Engine
         public void Close()
         {
             this.socket.Close();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public int Receive(byte[] buffer, int offset, int size)
+        {
+            return this.socket.Receive(buffer, offset, size);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Send(ArraySegment<byte> data)
+        {
+            this.socket.Send(data);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Send(ArraySegment<byte> data, MessageReader.FormattedMessageType type)
+        {
+            this.socket.Send(data, type);
         }
 
         #region Events handlers
@@ -122,7 +140,7 @@ namespace Ixtarex.Engine
         void Socket_AnubisMessageReceived(object sender, ItemEventArgs<ArraySegment<byte>> e)
         {
             // AnubisMessageReceived is never re-raised. These messages go only to the dispatcher.
-            ProcessAnubisMessage(e.Value);
+            ProcessAnubisMessage(e.Item);
         }
         #endregion
 
@@ -143,6 +161,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Update()
         {
+            this.socket.Update();
         }
 
         #region IDisposable

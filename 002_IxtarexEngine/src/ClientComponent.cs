@@ -2,6 +2,7 @@ namespace Ixtarex.Engine
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using Ixtarex.Aspects;
@@ -29,6 +30,9 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                links = value;
+                foreach (var link in links)
+                    link.Owner = this;
             }
         }
         #endregion
@@ -38,6 +42,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                threadedNetwork = value;
             }
         }
 
@@ -47,8 +52,14 @@ namespace Ixtarex.Engine
         public EnetSocket EnetSocket
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return enetSocket;
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                enetSocket = value;
             }
         }
 
@@ -60,16 +71,26 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void CreateEnetSocket()
         {
+            if (enetSocket == null)
+                EnetSocket = new EnetSocket(threadedNetwork);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void StartEnetSocket()
         {
+            CreateEnetSocket();
+            if (!enetSocket.IsClient)
+                enetSocket.StartClient();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void DestroyEnetSocket()
         {
+            if (enetSocket == null)
+                return;
+            enetSocket.Close();
+            enetSocket.Dispose();
+            EnetSocket = null;
         }
 
         /// <summary>
@@ -81,8 +102,15 @@ namespace Ixtarex.Engine
         public ClientLink CurrentClientLink
         {
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
+            get
+            {
+                return currentClientLink;
+            }
+            [MethodImplAttribute(MethodImplOptions.NoInlining)]
             protected set
             {
+                currentClientLink = value;
+                ClientLink.Instance = value;
             }
         }
 
@@ -93,7 +121,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(long);
+                return CurrentClientLink != null ? CurrentClientLink.RTT : -1;
             }
         }
 
@@ -102,7 +130,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return CurrentClientLink != null ? CurrentClientLink.ActionPhaseRTT : 0;
             }
         }
 
@@ -117,7 +145,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(int);
+                return links == null ? 0 : links.Count(link => link.Connection != null && link.Connection.IsConnected);
             }
         }
 
@@ -126,7 +154,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(bool);
+                return ActiveConnectionCount > 0;
             }
         }
 
@@ -157,6 +185,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
+                autoConnect = value;
             }
         }
 
@@ -184,10 +213,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                dataReceived += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                dataReceived -= value;
             }
         }
 
@@ -196,10 +227,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                linkReady += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                linkReady -= value;
             }
         }
 
@@ -208,10 +241,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                connected += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                connected -= value;
             }
         }
 
@@ -220,10 +255,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                disconnected += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                disconnected -= value;
             }
         }
 
@@ -232,10 +269,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                connectionFailed += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                connectionFailed -= value;
             }
         }
 
@@ -244,10 +283,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                onlineFailed += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                onlineFailed -= value;
             }
         }
 
@@ -256,10 +297,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                hardReloadTrigged += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                hardReloadTrigged -= value;
             }
         }
 
@@ -276,10 +319,12 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             add
             {
+                beginConnectToServer += value;
             }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             remove
             {
+                beginConnectToServer -= value;
             }
         }
 
@@ -289,7 +334,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(bool);
+                return CurrentClientLink != null && CurrentClientLink.Settings != null && CurrentClientLink.Offline;
             }
         }
 
@@ -298,7 +343,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(ClientComponent.AnubisCommand);
+                return GameApplication.Instance?.Args?.AnubisCommand ?? AnubisCommand.None;
             }
         }
 
@@ -307,7 +352,7 @@ namespace Ixtarex.Engine
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             get
             {
-                return default(ClientComponent.ServerLocation);
+                return CurrentClientLink?.Settings != null ? CurrentClientLink.Settings.ServerLocation : ServerLocation.Auto;
             }
         }
 
@@ -324,11 +369,41 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            // A client without links gets one; each link connects with the settings the program
+            // was started with, and the component connects on its own when AutoConnect is set and
+            // the settings name a server.
+            if (links == null || links.Count == 0)
+                Links = new List<ClientLink> { new ClientLink(this, "Default") };
+            InitLinkSettings();
+            CurrentClientLink = links[0];
+            if (autoConnect && CurrentClientLink.Settings.Host != null)
+                ConnectLink(CurrentClientLink);
+        }
+
+        /// <summary>
+        /// The settings a link connects with: the server and port given on the command line
+        /// (RemoteIp, Port), the server location and whether P2P is allowed.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public ClientSettings GetClientSettings()
+        {
+            var arguments = GameApplication.Instance?.Args;
+            var settings = new ClientSettings();
+            if (arguments != null)
+            {
+                settings.Host = arguments.RemoteIp;
+                settings.Port = arguments.Port ?? 0;
+                settings.ServerLocation = arguments.ServerLocation;
+                settings.AllowP2P = arguments.AllowP2P;
+            }
+            return settings;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void InitLinkSettings()
         {
+            foreach (var link in links)
+                link.Settings = GetClientSettings();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -339,16 +414,25 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            DisconnectFromServers();
+            DestroyEnetSocket();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            UpdateNetwork();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void UpdateNetwork()
         {
+            if (links != null)
+            {
+                foreach (var link in links.ToArray())
+                    link.Connection?.Update();
+            }
+            enetSocket?.Update();
         }
 
         /// <summary>
@@ -358,21 +442,59 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void DisconnectFromServers()
         {
+            if (links == null)
+                return;
+            foreach (var link in links.ToArray())
+            {
+                if (link.Connection != null && link.Connection.State != Connection.ConnectionState.Closed)
+                    Disconnect(link);
+            }
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void ConnectLink(ClientLink link)
         {
+            link.Owner = this;
+            link.Connected -= Link_Connected;
+            link.Connected += Link_Connected;
+            link.Disconnected -= Link_Disconnected;
+            link.Disconnected += Link_Disconnected;
+            link.DataReceived -= Link_DataReceived;
+            link.DataReceived += Link_DataReceived;
+            link.ConnectionFailed -= Link_ConnectionFailed;
+            link.ConnectionFailed += Link_ConnectionFailed;
+            OnBeginConnectToServer(link);
+            link.Connect();
+        }
+
+        /// <summary>
+        /// A link's events come from its connection's thread; they reach the component in its
+        /// world's update.
+        /// </summary>
+        private void InWorld(Action action)
+        {
+            if (World != null)
+                World.Context.Post(state => action(), null);
+            else
+                action();
+        }
+
+        private void Link_Connected(object link, EventArgs e)
+        {
+            InWorld(() => OnLinkConnected((ClientLink)link));
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnDisconnected()
         {
+            disconnected?.Invoke(this, EventArgs.Empty);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnConnectionError(ClientLink link, Exception e)
         {
+            Log.Error("The link " + link.Id + " could not connect: " + e.Message, exception: e);
+            connectionFailed?.Invoke(this, e);
         }
 
         /// <summary>
@@ -392,22 +514,28 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnConnected()
         {
+            connected?.Invoke(this, EventArgs.Empty);
         }
 
         // Utility functions
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void Disconnect(ClientLink link)
         {
+            link.Disconnect();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnLinkConnected(ClientLink link)
         {
+            CurrentClientLink = link;
+            linkReady?.Invoke(this, link);
+            OnConnected();
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnBeginConnectToServer(ClientLink link)
         {
+            beginConnectToServer?.Invoke(this, link);
         }
 
         /// <summary>
@@ -442,21 +570,34 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void Link_Disconnected(object link, EventArgs e)
         {
+            InWorld(OnDisconnected);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void Link_DataReceived(object sender, Connection.DataReceivedEventArgs e)
         {
+            dataReceived?.Invoke(sender, e);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void Link_ConnectionFailed(object sender, Exception e)
         {
+            InWorld(() => OnConnectionError((ClientLink)sender, e));
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected void OnEnterForeground()
         {
+        }
+
+        /// <summary>
+        /// A server error reported through a control message ends the connection it came on.
+        /// </summary>
+        public System.Threading.Tasks.Task PostProcessControlMessage(Connection connection, Connection.ControlMessageData request, System.Threading.CancellationToken ct)
+        {
+            if (request.Action == Connection.RequestName.ServerError.ToString())
+                connection.Close();
+            return System.Threading.Tasks.Task.CompletedTask;
         }
 
         private List<ClientLink> links;

@@ -12,6 +12,15 @@ namespace Ixtarex.Engine
 
         protected override void OnCreate()
         {
+            base.OnCreate();
+        }
+
+        /// <summary>
+        /// What gives the CRM components the player's standard CRM data: the running game's CRM.
+        /// </summary>
+        public static ICrmStandardDataProvider GetProvider()
+        {
+            return CRMComponent.Instance?.Provider;
         }
 
         #endregion
@@ -22,6 +31,7 @@ namespace Ixtarex.Engine
         private static new Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
         #endregion
     }

@@ -1,9 +1,7 @@
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Util.IO;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -104,6 +102,7 @@ namespace Ixtarex.Engine
 		/// Timers are held weakly, so this list alone never keeps a Timer alive.
 		/// </summary>
 		private List<WeakReference<Timer>> activeTimers;
+		private int timersFrame = -1;
 
 		/// <summary>
 		/// The constructor is private, so code outside this class must go through Instance.
@@ -111,6 +110,12 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private FlashEngine ()
 		{
+			swfFiles = new Dictionary<string, SWFFile>();
+			mergedClassMap = new Dictionary<string, CharacterDefinition>();
+			dirtyBitmapDatas = new HashSet<BitmapData>();
+			activeTimers = new List<WeakReference<Timer>>();
+			touchManager = new TouchManager();
+			ConstructNative();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -126,6 +131,8 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void OnObjectCreated (object source)
 		{
+			if (objectCreated != null)
+				objectCreated(source, EventArgs.Empty);
 		}
 
 		public TouchManager TouchManager
@@ -166,17 +173,20 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void ProcessTouches (SWFComponent component)
 		{
+			touchManager.ProcessTouches(component);
 		}
 
 		#region Dirty Bitmap Data handling
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void QueueDirtyBitmapData (BitmapData bitmapData)
 		{
+			dirtyBitmapDatas.Add(bitmapData);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void RemoveDirtyBitmapData (BitmapData bitmapData)
 		{
+			dirtyBitmapDatas.Remove(bitmapData);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -189,11 +199,24 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void RegisterTimer (Timer t)
 		{
+			activeTimers.Add(new WeakReference<Timer>(t));
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal void UpdateActiveTimers (Time deltaTime)
 		{
+			// Timers count once a frame, however many movies advance in it.
+			int frame = GameApplication.Instance.FrameCounter;
+			if (frame == timersFrame)
+				return;
+			timersFrame = frame;
+			// A timer nothing holds any more is dropped.
+			activeTimers.RemoveAll(reference => !reference.TryGetTarget(out Timer timer));
+			foreach (WeakReference<Timer> reference in activeTimers.ToArray())
+			{
+				if (reference.TryGetTarget(out Timer timer))
+					timer.Update(deltaTime);
+			}
 		}
 		#endregion
 
@@ -233,6 +256,8 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected void InitSelf (IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		/// <summary>
@@ -241,6 +266,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose ()
 		{
+			Dispose();
 		}
 
 		Action disposingHandler;
@@ -256,6 +282,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void CloseHandle ()
 		{
+			if (self != IntPtr.Zero)
+			{
+				FlashEngine_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 		#endregion
 
@@ -265,6 +296,13 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Dispose ()
 		{
+			if (!disposed)
+			{
+				if (autoDestroy && disposingHandler != null)
+					disposingHandler();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -275,6 +313,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative ()
 		{
+			if (self == IntPtr.Zero)
+			{
+				InitSelf(FlashEngine_Construct());
+				Disposing += CloseHandle;
+			}
 		}
 
 		#region DLL
@@ -396,21 +439,25 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetFontMaxScale(float maxScale)
 		{
+			FlashEngine_SetFontMaxScale(self, maxScale);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetFontScale(float maxScale)
 		{
+			FlashEngine_SetFontScale(self, maxScale);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public void SetGlyphTextureCacheSize(Vector2 size)
+		public unsafe void SetGlyphTextureCacheSize(Vector2 size)
 		{
+			FlashEngine_SetGlyphTextureCacheSize(self, (IntPtr)(&size));
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		public void SetBitmapTextureCacheSize(Vector2 size)
+		public unsafe void SetBitmapTextureCacheSize(Vector2 size)
 		{
+			FlashEngine_SetBitmapTextureCacheSize(self, (IntPtr)(&size));
 		}
 		#endregion
 

@@ -118,6 +118,8 @@ namespace Ixtarex.Engine
 		public string ClientID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Marshal.PtrToStringAnsi(GameDefinitionComponent_GetClientID(self)); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { GameDefinitionComponent_SetClientID(self, value); }
 		}
 
@@ -133,6 +135,8 @@ namespace Ixtarex.Engine
 		[TemplateIgnore(true)]
 		public string BundleId
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Marshal.PtrToStringAnsi(GameDefinitionComponent_GetBundleId(self)); }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { GameDefinitionComponent_SetBundleId(self, value); }
 		}
@@ -279,7 +283,7 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GameDefinitionComponent()
 		{
-
+			ConstructNative();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

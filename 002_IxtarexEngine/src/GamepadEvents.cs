@@ -52,6 +52,39 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static extern void GamepadEvents_GetRightStickValues(IntPtr ret);
         #endregion
+
+        /// <summary>
+        /// Whether a raw button of the gamepad is down.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Boolean IsButtonDown(Int32 button)
+        {
+            return GamepadEvents_GamepadIsButtonDown(button);
+        }
+
+        public static Vector2 LeftStickValues
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return ReadStick(GamepadEvents_GetLeftStickValues); }
+        }
+
+        public static Vector2 RightStickValues
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return ReadStick(GamepadEvents_GetRightStickValues); }
+        }
+
+        /// <summary>
+        /// The stick's values, as native code writes them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Vector2 ReadStick(Action<IntPtr> read)
+        {
+            Vector2 value;
+            read((IntPtr)(&value));
+            return value;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void InitSelf(IntPtr _self, Boolean autoDestroy = true)
         {

@@ -11,6 +11,24 @@ namespace Ixtarex.Engine
     public static class IMaterialProviderExtension
     {
         /// <summary>
+        /// The materials of every provider, one after another.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Material> MaterialProviderEnumerator(this IEnumerable<IMaterialProvider> providers)
+        {
+            return System.Linq.Enumerable.SelectMany(providers, p => p.Materials);
+        }
+
+        /// <summary>
+        /// The provider's materials that match the predicate.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static IEnumerable<Material> GetMaterials(this IMaterialProvider provider, System.Func<Material, bool> predicate)
+        {
+            return System.Linq.Enumerable.Where(provider.Materials, m => m != null && predicate(m));
+        }
+
+        /// <summary>
         /// Because these are extension methods, a call on a null sequence arrives here with null
         /// instead of throwing at the call site.
         /// </summary>

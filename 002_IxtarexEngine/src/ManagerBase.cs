@@ -46,10 +46,12 @@ namespace Ixtarex.Engine
         #region Implementation
         internal virtual void RegisterComponent(UserComponentBase component)
         {
+            ComponentAdded?.Invoke(this, component);
         }
 
         internal virtual void UnregisterComponent(UserComponentBase component)
         {
+            ComponentRemoved?.Invoke(this, component);
         }
         #endregion
         #region Component Callbacks
@@ -59,7 +61,7 @@ namespace Ixtarex.Engine
         {
             // An override that skips base.OnCreate raises nothing, so pending GetComponentAsync
             // calls are not woken by that manager.
-            ManagerCreated(this, new ManagerEventArgs(this));
+            World?.RaiseEvent(ManagerCreated, new ManagerEventArgs(this));
         }
 
         /// <exclude />
@@ -84,29 +86,29 @@ namespace Ixtarex.Engine
             {
                 try
                 {
-                    var component = world.GetComponentByType<T>();
+                    var component = world.GetComponentByType(typeof(T)) as T;
                     if (component != null)
                     {
                         // The TrySet calls keep a late event, or a cancellation after completion,
                         // from throwing.
                         tcs.TrySetResult(component);
-                        ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
+                        world.RemoveHandler(ManagerCreated, onCreated);
                     }
                 }
                 catch (Exception e)
                 {
                     tcs.TrySetException(e);
-                    ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
+                    world.RemoveHandler(ManagerCreated, onCreated);
                 }
             };
-            ManagerCreated.Register(onCreated, ManagerBase.ManagerCreated);
+            world.AddHandler(ManagerCreated, onCreated);
 
             // If ct is already canceled, Register runs the callback at once and the task ends
             // canceled. Disposing the registration after the await detaches it.
             using (ct.Register(() =>
             {
                 tcs.TrySetCanceled();
-                ManagerCreated.Unregister(onCreated, ManagerBase.ManagerCreated);
+                world.RemoveHandler(ManagerCreated, onCreated);
             }))
             {
                 var result = await tcs.Task;

@@ -40,7 +40,7 @@ namespace Ixtarex.Engine
         };
         private static bool cacheParameters = false;
 
-        private ResourceHandle resourceHandle = null;
+        private ResourceHandle? resourceHandle = null;
         private Dictionary<string, IMaterialParameter> parameters = new Dictionary<string, IMaterialParameter>();
 
         private Action dataChangedHandlers = null;
@@ -95,6 +95,177 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The shader parameters of the material by name, as the engine lists them (a parameter's
+        /// id is its place in that list).
+        /// </summary>
+        public IReadOnlyDictionary<string, IMaterialParameter> Parameters
+        {
+            get
+            {
+                if (parameters.Count == 0)
+                {
+                    int count = Material_GetParameterCount_private(Handle);
+                    for (int id = 0; id < count; id++)
+                        parameters[Marshal.PtrToStringAnsi(Material_GetParameterName_private(Handle, id))] = new MaterialParameter(this, id);
+                }
+                return parameters;
+            }
+        }
+
+        /// <summary>
+        /// The parameter of that name, as the engine knows it, or a parameter that ignores every
+        /// value when the material has none of that name.
+        /// </summary>
+        public IMaterialParameter GetParameter(string name)
+        {
+            IMaterialParameter parameter;
+            if (Parameters.TryGetValue(name, out parameter))
+                return parameter;
+
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id == -1)
+                return MaterialParameter.NullParameter;
+            return parameters[name] = new MaterialParameter(this, id);
+        }
+
+        /// <summary>
+        /// True when the material takes the irradiance parameters that the irradiance manager
+        /// sets.
+        /// </summary>
+        public bool UsesIrradianceManager
+        {
+            get { return Parameters.ContainsKey("_IrradianceParameters"); }
+        }
+
+        /// <summary>
+        /// The colour of the material's ChannelMask parameter; null when it has none.
+        /// </summary>
+        public Color? ChannelMask
+        {
+            get { return GetColorParameter("ChannelMask"); }
+        }
+
+        /// <summary>
+        /// The colour of the material's RandomizedColor parameter; white when it has none.
+        /// </summary>
+        public Color RandomizedColor
+        {
+            get { return GetColorParameter("RandomizedColor") ?? Color.White; }
+        }
+
+        private Color? GetColorParameter(string name)
+        {
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id == -1)
+                return null;
+
+            Color color = new Color();
+            unsafe
+            {
+                Material_GetValueColor_private(Handle, id, (IntPtr)(&color));
+            }
+            return color;
+        }
+
+        /// <summary>
+        /// The number of uniforms the shaders of the current technique take.
+        /// </summary>
+        public int PixelShaderUniformCount
+        {
+            get { return Material_GetTechniqueParameterCount_private(Handle, Material_GetCurrentTechnique_private(Handle)); }
+        }
+
+        /// <summary>
+        /// The technique a material is drawn with until another is chosen.
+        /// </summary>
+        public const string DefaultTechnique = "Default";
+
+        /// <summary>
+        /// The value of a parameter as the engine's material holds it, by the type the engine
+        /// reports for it; null when the material has no such parameter.
+        /// </summary>
+        public object GetValue(string name)
+        {
+            int id = Material_GetParameterId_private(Handle, name);
+            if (id == -1)
+                return null;
+
+            unsafe
+            {
+                switch (Material_GetValueType_private(Handle, id))
+                {
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_INT:
+                        return Material_GetValueInt_private(Handle, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_FLOAT:
+                        return Material_GetValueFloat_private(Handle, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR2:
+                        Vector2 vector2;
+                        Material_GetValueVector2_private(Handle, id, (IntPtr)(&vector2));
+                        return vector2;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_VECTOR3:
+                        Vector3 vector3;
+                        Material_GetValueVector3_private(Handle, id, (IntPtr)(&vector3));
+                        return vector3;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_MATRIX4:
+                        return Material_GetValueMatrix4_private(Handle, id);
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_COLOR:
+                        Color color;
+                        Material_GetValueColor_private(Handle, id, (IntPtr)(&color));
+                        return color;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_COLOR32:
+                        Color32 color32;
+                        Material_GetValueColor32_private(Handle, id, (IntPtr)(&color32));
+                        return color32;
+                    case glitch.video.E_SHADER_PARAMETER_VALUE_TYPE.ESPVT_TEXTURE:
+                        IntPtr texture = Material_GetValueTexture_private(Handle, id);
+                        return texture == IntPtr.Zero ? null : new Texture(texture);
+                    default:
+                        return null;
+                }
+            }
+        }
+
+        public void SetParameter(string name, int value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, float value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Vector2 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Vector4 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Matrix4 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Vector3 value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, Texture value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        public void SetParameter(string name, float[] value)
+        {
+            GetParameter(name).SetValue(value);
+        }
+
+        /// <summary>
         /// Name of the material.
         /// </summary>
         public string Name
@@ -123,14 +294,19 @@ namespace Ixtarex.Engine
         /// Shader names are cached per material file, so all materials loaded from one file share
         /// one array. A null result from the loader means the native side returned no list.
         /// </summary>
-        private static Ixtarex.Util.Cache<string, string[]> shaderNamesPerFile = new Ixtarex.Util.Cache<string, string[]>(100, file => 
+        private static Dictionary<string, string[]> shaderNamesPerFile = new Dictionary<string, string[]>();
+        private static Func<string, string[]> shaderNamesLoader = file =>
         {
             IntPtr handle = Material_GetMaterialShaders_private(file);
             if (handle == IntPtr.Zero)
                 return null;
 
-            return Util.MarshalToCSharp.IntPtrToCSharpStringArray(handle);
-        });
+            // The native list is an array of string pointers that ends with a null pointer.
+            List<string> names = new List<string>();
+            for (IntPtr name; (name = Marshal.ReadIntPtr(handle, names.Count * IntPtr.Size)) != IntPtr.Zero;)
+                names.Add(Marshal.PtrToStringAnsi(name));
+            return names.ToArray();
+        };
         /// <summary>
         /// Retrieves all shader names used by this material as defined in the library.
         /// Those can just be "generic" shader names. User has to resolve them using the active shader library
@@ -141,7 +317,9 @@ namespace Ixtarex.Engine
             // is the shared cached one.
             get
             {
-                string[] names = shaderNamesPerFile[FileName];
+                string[] names;
+                if (!shaderNamesPerFile.TryGetValue(FileName, out names))
+                    shaderNamesPerFile[FileName] = names = shaderNamesLoader(FileName);
                 if (names == null)
                     return Enumerable.Empty<string>();
 
@@ -433,6 +611,14 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern IntPtr Material_GetMetadata_private([MarshalAs(UnmanagedType.LPStr)] string fileName);
 
+        /// <summary>
+        /// The metadata (JSON) of a material file, or an empty string when it has none.
+        /// </summary>
+        private static string GetMetadata(string fileName)
+        {
+            return Marshal.PtrToStringAnsi(Material_GetMetadata_private(fileName)) ?? "";
+        }
+
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.I1)]
         private static extern bool Material_GetBlendEnabled_private(IntPtr material);
@@ -723,8 +909,8 @@ namespace Ixtarex.Engine
                     case BlendMode.NORMAL:
                         BlendEnabled = true;
                         BlendFunction = BlendFunction.BF_ADD;
-                        SourceBlend = Blend.SrcAlpha;
-                        DestBlend = Blend.InverseSrcAlpha;
+                        SourceBlend = Blend.SourceAlpha;
+                        DestBlend = Blend.InverseSourceAlpha;
                         break;
                     // Result = src + dst. Source alpha is ignored, so 0.6 added to 0.5 gives 1.1
                     // before any clamping.
@@ -737,15 +923,15 @@ namespace Ixtarex.Engine
 					case BlendMode.NORMAL_NON_PRE_MULT_ALPHA:
 						BlendEnabled = true;
 						BlendFunction = BlendFunction.BF_ADD;
-						SourceBlend = Blend.SrcAlpha;
-						DestBlend = Blend.InverseSrcAlpha;
+						SourceBlend = Blend.SourceAlpha;
+						DestBlend = Blend.InverseSourceAlpha;
 						break;
 					// Result = src * srcAlpha + dst. With srcAlpha 0.5 and src 0.8, this adds 0.4
 					// on top of dst.
 					case BlendMode.ADDITIVE_NON_PRE_MULT_ALPHA:
 						BlendEnabled = true;
 						BlendFunction = BlendFunction.BF_ADD;
-						SourceBlend = Blend.SrcAlpha;
+						SourceBlend = Blend.SourceAlpha;
 						DestBlend = Blend.One;
 						break;
 				}
@@ -815,6 +1001,54 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Wraps a material that the engine holds (a mesh's), taking a reference of its own.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal Material(IntPtr glitchMaterial) : this(glitchMaterial, true)
+        {
+            Material_AddRef(glitchMaterial);
+            InitModifiers();
+        }
+
+        /// <summary>
+        /// True while the material has its native object.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool IsCreated()
+        {
+            return Handle != IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// A material of its own for one user: a clone that keeps the parameter values set on this
+        /// one, or a new material from the same file with the file's values.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Material Instantiate(bool keepOriginalParameters)
+        {
+            IntPtr glitchMaterial = keepOriginalParameters ? Material_CreateMaterialClone_private(Handle) : Material_CreateMaterialFromFile_private(FileName);
+            Material material = new Material(glitchMaterial, true);
+            material.InitModifiers();
+            return material;
+        }
+
+        /// <summary>
+        /// Loads a material file ("file#material") through the engine; null when the engine has
+        /// no such material.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Material Load(string fileName)
+        {
+            IntPtr glitchMaterial = Material_CreateMaterialFromFile_private(fileName);
+            if (glitchMaterial == IntPtr.Zero)
+                return null;
+
+            Material material = new Material(glitchMaterial, true);
+            material.InitModifiers();
+            return material;
+        }
+
+        /// <summary>
         /// Takes an existing native pointer without calling AddRef. Pass autoRelease true only when
         /// the caller hands over a reference that this wrapper should release on Dispose.
         /// InitModifiers is not called here, so TechniqueModifiers stays empty until a derived
@@ -878,13 +1112,12 @@ namespace Ixtarex.Engine
 
         #endregion gaia-mono-shader
         /// <summary>
-        /// Forwards only notifications marked dirty, and only when at least one handler is
-        /// subscribed.
+        /// Forwards the notification only when at least one handler is subscribed.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
         {
-            if (dataChangedHandlers != null && e.Dirty)
+            if (dataChangedHandlers != null)
             {
                 dataChangedHandlers();
             }
@@ -905,12 +1138,7 @@ namespace Ixtarex.Engine
 			get
 			{
 				if (userData == null)
-					userData = MaterialUserData.GetWithInit(this, (item, data) =>
-					{
-						item.userData = data;
-					},
-					() => (MaterialUserData)Marshal.PtrToStructure(Material_GetUserData(Handle), typeof(MaterialUserData)),
-					Material_Compare);
+					userData = new MaterialUserData(Material_GetUserData(Handle), false);
 
 				return userData;
 			}
@@ -997,7 +1225,7 @@ namespace Ixtarex.Engine
                 {
                     if (disposing && resourceHandle != null)
                     {
-                        resourceHandle.Dispose();
+                        resourceHandle.Value.Release();
                         resourceHandle = null;
                     }
 
@@ -1006,14 +1234,9 @@ namespace Ixtarex.Engine
                     {
                         if (parameters != null)
                         {
-                            foreach (var parameter in parameters)
-                            {
-                                if (!parameter.Value.IsGlobal)
-                                    MaterialParameterPool.Release((MaterialParameter)parameter.Value);
-                            }
                             // Setting the dictionary to null means later parameter lookups on this
-                            // instance find no dictionary, rather than reaching parameters already
-                            // returned to the pool.
+                            // instance find no dictionary, rather than reaching parameters of a
+                            // released material.
                             parameters = null;
                         }
                     }
@@ -1086,13 +1309,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector2_private(IntPtr material, int id, Ixtarex.Engine.Vector2 value)
         {
-            Material_SetValueVector2_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueVector2_private(material, id, (IntPtr)(&value));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector3_private(IntPtr material, int id, Ixtarex.Engine.Vector3 value)
         {
-            Material_SetValueVector3_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueVector3_private(material, id, (IntPtr)(&value));
+            }
         }
 
         /// <summary>
@@ -1102,11 +1331,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueVector4_private(IntPtr material, int id, Ixtarex.Engine.Vector4 value)
         {
+            // The native matrix setter reads a whole matrix: the buffer is matrix-sized, with the
+            // vector in its first row.
             IntPtr valueP;
-            valueP = Memory.System.Malloc((uint)Marshal.SizeOf(value));
+            valueP = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Matrix4)));
             Marshal.StructureToPtr(value, valueP, false);
             Material_SetValueMatrix4_private0(material, id, valueP);
-            Memory.System.Free(valueP);
+            Marshal.FreeHGlobal(valueP);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1118,13 +1349,19 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor_private(IntPtr material, int id, Ixtarex.Engine.Color value)
         {
-            Material_SetValueColor_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueColor_private(material, id, (IntPtr)(&value));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetValueColor32_private(IntPtr material, int id, Ixtarex.Engine.Color32 value)
         {
-            Material_SetValueColor32_private(material, id, (IntPtr)Memory.System.InitStruct(value, (o, t) => Marshal.StructureToPtr(o, t, false)));
+            unsafe
+            {
+                Material_SetValueColor32_private(material, id, (IntPtr)(&value));
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1441,73 +1678,81 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(int value)
             {
-                material.SetValueInt(id, value);
+                SetValueInt_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float value)
             {
-                material.SetValueFloat(id, value);
+                SetValueFloat_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector2 value)
             {
-                material.SetValueVector2(id, value);
+                SetValueVector2_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector3 value)
             {
-                material.SetValueVector3(id, value);
+                SetValueVector3_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Vector4 value)
             {
-                material.SetValueVector4(id, value);
+                SetValueVector4_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Color value)
             {
-                material.SetValueColor(id, value);
+                SetValueColor_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Ixtarex.Engine.Color32 value)
             {
-                material.SetValueColor32(id, value);
+                SetValueColor32_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Texture value)
             {
-                material.SetValueTexture(id, value);
+                SetValueTexture_private(materialHandle, id, value != null ? value.Handle : IntPtr.Zero);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(float[] value)
             {
-                material.SetValueFloatArray(id, value);
+                unsafe
+                {
+                    fixed (float* values = value)
+                        SetValueFloatArray_private(materialHandle, id, (IntPtr)values, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4 value)
             {
-                material.SetValueMatrix4(id, value);
+                SetValueMatrix4_private(materialHandle, id, value);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValue(Matrix4[] value)
             {
-                material.SetValueMatrix4Array(id, value);
+                unsafe
+                {
+                    fixed (Matrix4* values = value)
+                        SetValueMatrix4Array_private(materialHandle, id, (IntPtr)values, value.Length);
+                }
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void SetValueTexture(IntPtr value)
             {
-                material.SetValueTexture(id, value);
+                SetValueTexture_private(materialHandle, id, value);
             }
 
             /// <summary>

@@ -70,12 +70,6 @@ namespace Ixtarex.Engine
                 disposingHandlers();
             disposingHandlers = null;
 
-            // Only call when destroy an object when it has no relation with engine processing, or need to delete when it ends a frame.
-            if (autoDestroy)
-            {
-                Destroy();
-            }
-
             CloseHandle();
 
             // .net gabarage collector will call unmanaged allocator or not automatically depends on whether there is a destructor or not.
@@ -212,6 +206,18 @@ namespace Ixtarex.Engine
         public void SetAreaCost(int areaType, float cost)
         {
           NavQueryComponent_SetAreaCost(self, areaType, cost);
+        }
+
+        // Path from start to end (Vector3s) over the nav mesh; extents is how far off the mesh its ends may lie
+        public bool ComputePath(IntPtr start, IntPtr end, IntPtr extents, IntPtr polyWeights)
+        {
+            return NavQueryComponent_ComputePath(self, start, end, extents, polyWeights);
+        }
+
+        // Number of points of the last path, for GetPathPoints
+        public int GetPathPointCount()
+        {
+            return NavQueryComponent_GetPathPointCount(self);
         }
 
         //POINT START TO End

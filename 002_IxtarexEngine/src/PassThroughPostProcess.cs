@@ -8,6 +8,11 @@ namespace Ixtarex.Engine
     [Component("Graphics/Post Process/Pass Through", false)]
     public class PassThroughPostProcess : PostProcessComponent, IFastAccess
     {
+        public PassThroughPostProcess()
+            : base("PassThrough")
+        {
+        }
+
         #region Fast Access
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 

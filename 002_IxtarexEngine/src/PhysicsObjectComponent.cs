@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Ixtarex.Engine.Physics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 
@@ -52,11 +54,19 @@ namespace Ixtarex.Engine
     /// </summary>
     public virtual bool IsInternalShapeValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-    public virtual bool IsInternalRigidBodyValid { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+    public virtual bool IsInternalRigidBodyValid { [MethodImpl(MethodImplOptions.NoInlining)] get { return self != IntPtr.Zero && PhysicsObjectComponent_HasRigidBody_private(self); } }
 
     protected MotionType Motion_private { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
 
-    public FilterInfo CollisionFilterInfo { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+    public FilterInfo CollisionFilterInfo
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)] get { return collisionFilterInfo; }
+      [MethodImpl(MethodImplOptions.NoInlining)] set
+      {
+        collisionFilterInfo = value;
+        SetCollisionFilterInfo_private(value.Layer, value.SystemGroup, value.SubSystemId, value.SubSystemDontCollideWith);
+      }
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnPropertyChanged(string propertyName)
@@ -77,7 +87,7 @@ namespace Ixtarex.Engine
     /// error will show it.
     /// </summary>
     [Choice("CollisionLayerName_Values"), VisibleIf("IsInternalRigidBodyValid")]
-    public string CollisionLayerName { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+    public string CollisionLayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { collisionLayerName = value; } }
 
     [TemplateIgnoreAttribute(true),Browsable(false)]
     public Dictionary<string, string> CollisionLayerName_Values { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -89,9 +99,23 @@ namespace Ixtarex.Engine
     [Choice("PhysicsMaterial_Values"), VisibleIf("IsInternalRigidBodyValid")]
     public string PhysicsMaterial { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
 
+    /// <summary>
+    /// The object joins its world's physics, on the layer named by CollisionLayerName (its place
+    /// among the physics component's layers).
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStart()
     {
+      var physics = World.Physics;
+      if (physics == null)
+        return;
+      SetPhysicComponent_private(((INativeReference)physics).Self);
+      if (collisionLayerName != null)
+      {
+        var info = collisionFilterInfo;
+        info.Layer = physics.Layers.ToList().IndexOf(collisionLayerName);
+        CollisionFilterInfo = info;
+      }
     }
 
     [TemplateIgnoreAttribute(true),Browsable(false)]
@@ -167,6 +191,8 @@ namespace Ixtarex.Engine
 [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitSelf(IntPtr _self, bool autoDestroy = true)
     {
+      self = _self;
+      this.autoDestroy = autoDestroy;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -203,6 +229,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void SetPhysicComponent_private(IntPtr physics)
     {
+      PhysicsObjectComponent_SetPhysicComponent_private(self, physics);
     }
 
     [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
@@ -336,6 +363,7 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void SetCollisionFilterInfo_private(int layer, int systemGroup, int subSystemId, int subSystemDontCollideWith)
     {
+      PhysicsObjectComponent_SetCollisionFilterInfo_private(self, layer, systemGroup, subSystemId, subSystemDontCollideWith);
     }
 
     [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]

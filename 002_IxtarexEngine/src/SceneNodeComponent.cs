@@ -18,11 +18,20 @@ namespace Ixtarex.Engine
     {
         #region Constructor  /// <sigh>SceneNodeComponent.SceneNodeComponent</sigh>
         /// <summary>
-        /// The handle goes to the Component base. The private handle used by the P/Invoke calls is
-        /// set only through InitSelf.
+        /// The native object is made at once, through ConstructNative, so subclasses that replace
+        /// it get their own native object.
         /// </summary>
-        public SceneNodeComponent(IntPtr sceneNode) : base(sceneNode)
+        public SceneNodeComponent()
         {
+            ConstructNative();
+        }
+
+        /// <summary>
+        /// Binds the new native object to an existing scene node.
+        /// </summary>
+        public SceneNodeComponent(IntPtr sceneNode) : this()
+        {
+            BindToExistingSceneNode_private(sceneNode);
         }
         #endregion
 
@@ -45,6 +54,8 @@ namespace Ixtarex.Engine
         protected override void OnCreate()
         {
             base.OnCreate();
+            // The component's node is made for it on its game object.
+            BindToNode(((INativeReference)GameObject).Self);
         }
 
         public override void OnActivate()
@@ -82,7 +93,7 @@ namespace Ixtarex.Engine
             {
                 // The raw pointer is read again from native on every access, so it tracks the
                 // current native node.
-                userData.raw = UserData_private;
+                userData = new SceneNodeUserData(UserData_private);
 
                 return userData;
             }
@@ -202,15 +213,6 @@ namespace Ixtarex.Engine
                 Disposing();
             }
 
-            // commit the properties
-            for (int i = owned2managedProperties.Count - 1; i >= 0; --i)
-            {
-                // Walked from last to first. Each getter runs before the native object is
-                // destroyed below, and its value is passed to the matching setter.
-                property_owned2managed prop = owned2managedProperties[i];
-                prop.setter(prop.get_property());
-            }
-            
             if (self != IntPtr.Zero)
             {
                 // The handle is zeroed after destruction, so later reads of Self see IntPtr.Zero.
@@ -287,6 +289,9 @@ namespace Ixtarex.Engine
         private static extern void SceneNodeComponent_GetWorldBoundingBox_private(IntPtr self, IntPtr ret);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void SceneNodeComponent_SetCullMode(IntPtr self, SceneNodeCullMode value);
+
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern void SceneNodeComponent_SetRenderingLayer(IntPtr self, Int32 value);
 
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
@@ -347,11 +352,13 @@ namespace Ixtarex.Engine
         protected void BindToExistingSceneNode_private(IntPtr sceneNode)
         {
             SceneNodeComponent_BindToExistingSceneNode_private(self, sceneNode);
+            _SceneNodeBound?.Invoke(this, EventArgs.Empty);
         }
 
         protected void BindToNewSceneNode_private(IntPtr gameObject)
         {
             SceneNodeComponent_BindToNewSceneNode_private(self, gameObject);
+            _SceneNodeBound?.Invoke(this, EventArgs.Empty);
         }
 
         protected void SetupRenderProxy_private()

@@ -115,7 +115,7 @@ namespace Ixtarex.Engine
         private static extern bool SceneNodeUserData_HasPvs(IntPtr self);
         
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private SceneNodeUserData(IntPtr self) { }
+        internal SceneNodeUserData(IntPtr self) { InitSelf(self, false); }
         
         
         #region Public properties
@@ -137,14 +137,18 @@ namespace Ixtarex.Engine
         IntPtr INativeReference.Self
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return self; }
         }
         
         /// <summary>
         /// autoDestroy defaults to true when the caller passes only the pointer.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected void InitSelf(IntPtr _self, bool autoDestroy = true) { }
+        protected void InitSelf(IntPtr _self, bool autoDestroy = true)
+        {
+            self = _self;
+            this.autoDestroy = autoDestroy;
+        }
 
         
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -175,13 +179,13 @@ namespace Ixtarex.Engine
         protected virtual void ConstructNative(IntPtr sceneNode) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void RemoveLayer(int layer) { }
+        public void RemoveLayer(int layer) { SceneNodeUserData_RemoveLayer(self, layer); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ClearLayers() { }
+        public void ClearLayers() { SceneNodeUserData_ClearLayers(self); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void CopyLayers(IntPtr handle) { }
+        public void CopyLayers(IntPtr handle) { SceneNodeUserData_CopyLayers(self, handle); }
 
         /// <summary>
         /// Write-only, so the current value can't be read through this property.
@@ -189,7 +193,7 @@ namespace Ixtarex.Engine
         public SceneNodeUsageType UsageType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { SceneNodeUserData_SetUsageType(self, value); }
         }
 
         /// <summary>
@@ -198,7 +202,7 @@ namespace Ixtarex.Engine
         public SceneNodeCullMode CullMode
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { SceneNodeUserData_SetCullMode(self, value); }
         }
         #endregion
 

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -32,9 +31,10 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				center = value;
+				RecreateInternalShape();
 			}
 		}
-
 		/// <summary>
 		/// The radius of the sphere.
 		/// </summary>
@@ -43,9 +43,10 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				radius = value;
+				RecreateInternalShape();
 			}
 		}
-
 		/// <summary>
 		/// Whether this collider should report inside hits or not.
 		/// </summary>
@@ -53,16 +54,18 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				enableInsideHits = value;
+				RecreateInternalShape();
 			}
 		}
-
+		private Vector3 center;
 		/// <summary>
 		/// Constructs a new collider. The collider will have a default shape.
 		/// </summary>
 		public SphereColliderComponent()
 		{
+			radius = 0.5f;
 		}
-
 		/// <summary>
 		/// Constructs a new collider.
 		/// </summary>
@@ -71,15 +74,16 @@ namespace Ixtarex.Engine
 		public SphereColliderComponent(Vector3 center, float radius)
 			: this()
 		{
+			this.center = center;
+			this.radius = radius;
 		}
-
 		/// <summary>
 		/// Recreates the internal shape based on attached meshes and default values.
 		/// </summary>
 		internal override void RecreateInternalShape()
 		{
+			CreateSphereShape_private(center, radius, enableInsideHits ? ShapeCollisionFlags.EnableInsideHits : ShapeCollisionFlags.None);
 		}
-
 		/// <summary>
 		/// Containment for automatic shape generation.
 		/// </summary>
@@ -88,6 +92,7 @@ namespace Ixtarex.Engine
 		{
 			set
 			{
+				containment = value;
 			}
 		}
 

@@ -45,37 +45,38 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				disconnectErrorSocketAfterMs = value;
 			}
 		}
 
 		public override bool IsConnected
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self != IntPtr.Zero && State == ConnectionState.Connected && TcpNativeSocket_GetHasSocket(self); }
 		}
 
 		public override EndPoint LocalEndPoint
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return EndPointOf(TcpNativeSocket_GetLocalEndPoint); }
 		}
 
 		public override EndPoint RemoteEndPoint
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return EndPointOf(TcpNativeSocket_GetRemoteEndPoint); }
 		}
 
 		public override int Available
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self == IntPtr.Zero ? 0 : System.Math.Max(0, TcpNativeSocket_GetAvailable(self)); }
 		}
 
 		public override bool HasSocket
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self != IntPtr.Zero && TcpNativeSocket_GetHasSocket(self); }
 		}
 
 		private enum ConnectionState
@@ -153,18 +154,37 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public TcpNativeSocket(int socket)
 		{
+			ConstructNative(socket);
+			State = ConnectionState.Connected;
+		}
+
+		private unsafe EndPoint EndPointOf(Action<IntPtr, IntPtr> query)
+		{
+			if (self == IntPtr.Zero)
+				return null;
+			SocketAddress address;
+			query(self, (IntPtr)(&address));
+			return new IPEndPoint(new IPAddress(address.IP), address.Port);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Close()
 		{
+			// What is queued goes out first; Disconnected is raised once.
+			if (State == ConnectionState.Disconnected)
+				return;
+			base.Close();
+			TcpNativeSocket_CloseSocket(self);
+			State = ConnectionState.Disconnected;
+			errorTime = DateTime.UtcNow;
+			OnDisconnected();
 		}
 
 		[TemplateIgnore(true)]
 		IntPtr INativeReference.Self
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return self; }
 		}
 
 		protected event Action Disposing
@@ -172,21 +192,29 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				disposing += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				disposing -= value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void InitSelf(IntPtr _self, bool autoDestroy = true)
 		{
+			if (_self == IntPtr.Zero)
+				throw new ArgumentException("self");
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CloseHandle()
 		{
+			TcpNativeSocket_Destruct(self);
+			self = IntPtr.Zero;
 		}
 
 		/// <summary>
@@ -196,11 +224,14 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose()
 		{
+			Dispose();
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			Dispose2(true);
 		}
 
 		/// <summary>
@@ -210,11 +241,75 @@ namespace Ixtarex.Engine
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void Dispose2(bool disposing)
 		{
+			if (disposed || self == IntPtr.Zero)
+				return;
+			disposed = true;
+			this.disposing?.Invoke();
+			Close();
+			if (autoDestroy)
+				CloseHandle();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative(int socket)
 		{
+			InitSelf(TcpNativeSocket_Construct(socket), true);
+		}
+
+		/// <summary>
+		/// The native socket answers -1 for what is available once the peer closed its side.
+		/// </summary>
+		protected override bool RemoteClosed
+		{
+			get { return self != IntPtr.Zero && TcpNativeSocket_GetAvailable(self) < 0; }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool PollWrite(int microseconds)
+		{
+			return TcpNativeSocket_GetPollWrite(self, microseconds);
+		}
+
+		/// <summary>
+		/// Copies what the native socket received, at most size bytes, into the buffer.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override unsafe int Receive(byte[] buffer, int offset, int size)
+		{
+			ReceiveDataInfo info;
+			TcpNativeSocket_ReceiveData(self, size, (IntPtr)(&info));
+			if (info.Size > 0)
+				Marshal.Copy(info.Data, buffer, offset, info.Size);
+			return info.Size;
+		}
+
+		/// <summary>
+		/// Sends each queued segment through the native socket and empties the queue.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override unsafe int _Send(System.Collections.Generic.List<ArraySegment<byte>> buffers)
+		{
+			if (buffers == null)
+				return 0;
+			int sent = 0;
+			foreach (var segment in buffers)
+			{
+				SendDataInfo info;
+				fixed (byte* data = segment.Array)
+				{
+					TcpNativeSocket_SendData(self, (IntPtr)data, segment.Offset, segment.Count, (IntPtr)(&info));
+				}
+				sent += info.Size;
+			}
+			buffers.Clear();
+			return sent;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override System.Threading.Tasks.Task CloseAsync(System.Threading.CancellationToken ct)
+		{
+			Close();
+			return System.Threading.Tasks.Task.CompletedTask;
 		}
 	}
 }

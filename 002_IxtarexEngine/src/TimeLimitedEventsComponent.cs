@@ -1,8 +1,8 @@
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
-using Ixtarex.OnlinePlatform.StandardCrm;
-using Ixtarex.OnlinePlatform.SocialEvent;
+using static Ixtarex.OnlinePlatform.StandardCrm;
+using static Ixtarex.OnlinePlatform.SocialEvent;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
@@ -25,15 +25,17 @@ namespace Ixtarex.Engine
 
 		public bool ForceEventOrdering
 		{
+			get { return forceEventOrdering; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { forceEventOrdering = value; }
 		}
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         protected List<TimeLimitedEvent> EventsList
         {
+			get { return eventsList; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { eventsList = value; }
         }
 
         DateTime nextStartingEventTime;
@@ -46,8 +48,9 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public bool IsLoadingEvents
         {
+			get { return isLoadingEvents; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { isLoadingEvents = value; OnPropertyChanged("IsLoadingEvents"); }
         }
 
 		public event EventHandler OnEventsReceived;
@@ -55,16 +58,158 @@ namespace Ixtarex.Engine
 		public event EventHandler<System.Collections.Generic.IEnumerable<TimeLimitedEvent>> OnEventsFinished;
 
         int templateVersion;
+        bool forceEventOrdering;
 		public int TemplateVersion
 		{
+			get { return templateVersion; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set { templateVersion = value; }
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
-            ObjectPool<MethodArguments>.Destroy();
+            var crm = CRMComponent.Instance;
+            if (crm != null)
+                crm.CrmDataSet -= CRM_OnCRMDataSet;
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// Listens to the CRM: the events it names are loaded each time its data is set.
+        /// </summary>
+        protected override void Init()
+        {
+            base.Init();
+            var crm = CRMComponent.Instance;
+            if (crm == null)
+                return;
+            crm.CrmDataSet += CRM_OnCRMDataSet;
+            if (crm.CrmConfig != null)
+                _ = LoadEventsAsync(crm.CrmConfig.TimeLimitedEvents);
+        }
+
+        /// <summary>
+        /// The events known (those the CRM names), in their order.
+        /// </summary>
+        public IEnumerable<TimeLimitedEvent> Events
+        {
+            get
+            {
+                lock (eventsList_access)
+                    return eventsList == null ? new List<TimeLimitedEvent>() : eventsList.ToList();
+            }
+        }
+
+        /// <summary>
+        /// The events whose time window holds the present.
+        /// </summary>
+        public IEnumerable<TimeLimitedEvent> RunningEvents
+        {
+            get { return Events.Where(e => e.IsRunning(DateTime.UtcNow)).ToList(); }
+        }
+
+        System.Collections.Generic.HashSet<string> startedEvents = new System.Collections.Generic.HashSet<string>();
+
+        /// <summary>
+        /// Reads the events the CRM names (participation and advertisement) from the social
+        /// service; those the player takes part in can be participated.
+        /// </summary>
+        public async Task LoadEventsAsync(TimeLimitedEventsInfo info, CancellationToken ct = default(CancellationToken))
+        {
+            var participation = info?.Participation ?? new List<string>();
+            var ids = participation.Concat(info?.Advertisement ?? new List<string>()).Distinct().ToList();
+            if (Session == null)
+                return;
+            IsLoadingEvents = true;
+            try
+            {
+                var events = ids.Count == 0 ? new List<Ixtarex.OnlinePlatform.SocialEvent>() : await Session.GetService<Ixtarex.OnlinePlatform.SocialService>().GetEvents(ids, ct);
+                var list = new List<TimeLimitedEvent>();
+                foreach (var socialEvent in events)
+                {
+                    var created = CreateEvent(socialEvent);
+                    if (created == null)
+                        continue;
+                    created.CanParticipate = participation.Contains(created.Id);
+                    created.TemplateVersion = templateVersion;
+                    list.Add(created);
+                }
+                if (forceEventOrdering)
+                    list = list.OrderByDescending(e => e.Priority).ThenBy(e => e.StartDate).ToList();
+                lock (eventsList_access)
+                    EventsList = list;
+                RefreshNextEventTimers();
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Error("The time limited events could not be loaded: " + e.Message);
+            }
+            finally
+            {
+                IsLoadingEvents = false;
+            }
+        }
+
+        /// <summary>
+        /// The event a social event describes: of the type its "type" field names (a
+        /// TimeLimitedEvent type of the engine or the game), filled from its fields; a plain one
+        /// otherwise.
+        /// </summary>
+        protected virtual TimeLimitedEvent CreateEvent(Ixtarex.OnlinePlatform.SocialEvent socialEvent)
+        {
+            var fields = socialEvent.Fields ?? new Dictionary<string, JToken>();
+            TimeLimitedEvent created = null;
+            JToken typeName;
+            if (fields.TryGetValue("type", out typeName))
+            {
+                var type = FindEventType((string)typeName);
+                if (type != null)
+                    created = (TimeLimitedEvent)new JObject(fields.Select(f => new JProperty(f.Key, f.Value))).ToObject(type);
+            }
+            created = created ?? new PlainEvent();
+            created.Id = socialEvent.Id;
+            created.SemName = socialEvent.Name;
+            created.Revision = socialEvent.Revision;
+            created.StartDate = socialEvent.StartDate;
+            created.EndDate = socialEvent.EndDate;
+            created.LeaderboardId = socialEvent.LeaderboardId;
+            created.LeaderboardType = socialEvent.TournamentType;
+            created.LeaderboardRewards = socialEvent.LeaderboardRewards;
+            JToken value;
+            if (fields.TryGetValue("title", out value))
+                created.Title = (string)value;
+            if (fields.TryGetValue("description", out value))
+                created.Description = (string)value;
+            if (fields.TryGetValue("priority", out value))
+                created.Priority = (int)value;
+            if (fields.TryGetValue("lang", out value))
+                created.Lang = (string)value;
+            return created;
+        }
+
+        static Type FindEventType(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return null;
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                var found = types.FirstOrDefault(t => (t.Name == name || t.FullName == name) && typeof(TimeLimitedEvent).IsAssignableFrom(t) && !t.IsAbstract);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// An event with no game type of its own.
+        /// </summary>
+        [Serializable]
+        sealed class PlainEvent : TimeLimitedEvent
+        {
         }
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -87,185 +232,60 @@ namespace Ixtarex.Engine
                 return;
             }
 
-            if (isNodeConnected && eventsList == null)
-            {
-                // Set before the async work so later calls return at the top; together with the
-                // non-null eventsList this keeps loading from starting twice.
-                isLoadingEvents = true;
+            base.OnConstantUpdate();
 
-                eventsList = new List<TimeLimitedEvent>();
-
-				FuncValue<Task> getEvent = async delegate
-				{
-                    var crm = await CrmManager.Instance.WaitForDataAsync();
-
-					// The pooled set may still hold ids from an earlier use, hence the Clear.
-					using (var pooledEvents = HashSetPool<string>.Current.GetInstance(out var pooledSet))
-					{
-						var requestedEvents= pooledSet;
-						requestedEvents.Clear();
-
-						if (crm.templateDatas != null)
-						{
-							foreach(var templateData in crm.templateDatas)
-							{
-								// Only template data whose crmName matches this component's
-								// template id contributes ids.
-								if (templateData.crmName == CRMComponent.GetTemplateID(this))
-								{
-									foreach (var d in templateData.providersData)
-									{
-										if (!string.IsNullOrEmpty(d.data))
-										{
-											var value = JsonValue.Deserialize<JArray>(d.data);
-
-											// Only the first non-empty id in each provider's array
-											// decides the version. If it is the compatibility
-											// marker, templateVersion keeps its earlier value;
-											// otherwise it takes this template data's version.
-											// Every id, the marker included, is still added to the
-											// requested set below.
-											switch ((from token in value
-													 where !string.IsNullOrEmpty(token.SafeValue<string>("id"))
-													 select token.SafeValue<string>("id")).FirstOrDefault())
-											{
-												case "_garbage_string_used_for_backward_compatibility_with_omk2":	break;
-												
-
-												default:
-													templateVersion = templateData.version;
-													break;
-											}
-
-											foreach (var token in value)
-											{
-												requestedEvents.Add(token.SafeValue<string>("id"));
-											}
-										}
-									}
-								}
-							}
-						}
-
-						// The template must be ready before listed events are compared and
-						// fetched.
-						await EnsureTemplateReady(CancellationToken.None);
-
-						foreach (var evt in eventsList)
-						{
-							if (!requestedEvents.Contains(evt.Id))
-							{
-								Log.G.W(string.Format("{0}  was not detected in the EventIds will destroy {1}",
-									GetType().Name, evt.Title));
-
-								var callback = new MethodArguments(this, "TimeLimitedEventsComponent.eventsList_disposer", null, evt);
-								callback.generation = generation;
-
-								// The delay is 1e5..75e4 divided by 1e6, i.e. between 0.1 and
-								// 0.75, so several removed events are not all destroyed at the
-								// same moment.
-								Destroy(evt, Random.Range(1e5f, 75e4f) / 1e6f, callback);
-							}
-						}
-
-						// Only events whose id is in the requested set are fetched.
-						var task = await SocialEventManager.Instance.GetEvents(SocialEventManager.SocialEventType.TECHNICAL_EVENT, evt => requestedEvents.Contains(evt.Id));
-						if (task.IsSucceeded)
-						{
-							lock (eventsList_access)
-							{
-								foreach (var evt in task.Result)
-								{
-									if(task.Result.Count > 0)
-									{
-										var node = NetworkingManager.Instance.GetNode(Id.nodeId, Role.SERVER).Wait();
-
-										if (node != null)
-										{
-											var findTimeLimitedEvent = (from compo in node.Components
-																		where compo.templateId == Id.templateId && compo.id == evt.Id
-																		select compo).FirstOrDefault<NetworkComponent>();
-											// If the server node has no component with this
-											// event's id, the event is forwarded to it; otherwise
-											// the existing one re-syncs all its properties.
-											if (findTimeLimitedEvent == null)
-											{
-												TimeLimitedEventsComponent.C2S_ForwardSocialEventToNode(Id.nodeId, evt.Id);
-											}
-											else
-											{
-												findTimeLimitedEvent.TriggerSyncOfAllProperties();
-											}
-										}
-										else
-										{
-											Log.G.E("TimeLimitedEvents.EventsList : can't find server node : nodeId = " + Id.nodeId);
-										}
-									}
-									
-								}
-							}
-
-							// Both timers default to 24 hours from now.
-							nextStartingEventTime = DateTime.UtcNow.AddHours(24);
-							nextEndingEventTime = DateTime.UtcNow.AddHours(24);
-
-							// Start and finish handlers are ordered only when connected to the
-							// server; offline, events are never started or finished.
-							if (isNodeConnectedToServer)
-							{
-                                List<EventHandler<IEnumerable<TimeLimitedEvent>>> handlers = new List<EventHandler<IEnumerable<TimeLimitedEvent>>> { OnEventsStarted, OnEventsFinished };
-								TimeLimitedEventsComponent.S2C_OrderEvents(handlers);
-							}
-							else
-							{
-								Log.G.I("Socially authenticated in offline. TimeLimitedEvents won't start and finish events.");
-							}
-
-							var eventsStatusChangedCallback = new MethodArguments(this, "TimeLimitedEventsComponent.UpdateEventsStatus_disposer", null);
-							eventsStatusChangedCallback.generation = generation;
-
-                            UpdateEventsStatus(eventsStatusChangedCallback);
-
-							// Clearing the flag lets OnPropertyChanged report that events were
-							// received.
-							isLoadingEvents = false;
-						}
-						else
-						{
-							// The flag is cleared but eventsList stays non-null, so the check
-							// above never starts loading again after a failed fetch.
-							Err.G.E(task.Err);
-							isLoadingEvents = false;
-							return;
-						}
-					}
-				};
-				getEvent().WrapErrors();
-            }
-            else
-            {
-                base.OnConstantUpdate();
-            }
+            var now = DateTime.UtcNow;
+            if (now < nextStartingEventTime && now < nextEndingEventTime)
+                return;
+            var events = Events.ToList();
+            var started = events.Where(e => e.IsRunning(now) && !startedEvents.Contains(e.Id)).ToList();
+            var finished = events.Where(e => startedEvents.Contains(e.Id) && now >= e.EndDate).ToList();
+            foreach (var e in started)
+                startedEvents.Add(e.Id);
+            foreach (var e in finished)
+                startedEvents.Remove(e.Id);
+            RefreshNextEventTimers();
+            if (started.Count > 0)
+                OnEventsStarted?.Invoke(this, started);
+            if (finished.Count > 0)
+                OnEventsFinished?.Invoke(this, finished);
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CRM_OnCRMDataSet(object sender, CRMComponent.CrmDataSetArgs crm)
-        {}
+        {
+            _ = LoadEventsAsync(crm.NewData?.TimeLimitedEvents);
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void RefreshNextEventTimers()
         {
+            var now = DateTime.UtcNow;
+            var events = Events.ToList();
+            // The next moment something changes: an event not started yet starts, or a running
+            // one ends (now, for those the update has not seen yet).
+            nextStartingEventTime = events.Where(e => e.EndDate > now && !startedEvents.Contains(e.Id))
+                .Select(e => e.StartDate > now ? e.StartDate : now).DefaultIfEmpty(DateTime.MaxValue).Min();
+            nextEndingEventTime = events.Where(e => startedEvents.Contains(e.Id))
+                .Select(e => e.EndDate).DefaultIfEmpty(DateTime.MaxValue).Min();
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GetEventsTo<T>(ref List<T> list, Func<T, bool> predicate = null) where T : TimeLimitedEvent
 		{
+			if (list == null)
+				list = new List<T>();
+			foreach (var e in Events.OfType<T>())
+				if (predicate == null || predicate(e))
+					list.Add(e);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ForEach<T>(Action<T> action) where T : TimeLimitedEvent
-		{}
+		{
+			foreach (var e in Events.OfType<T>())
+				action(e);
+		}
 
         // Fast access
         static Dictionary<FastTokenKey, int> __FastAccessMap;
@@ -273,29 +293,44 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+            base.SetFastValue(token, level, value);
         }
     }
 
+    /// <summary>
+    /// A pointcut: where in the game it happened and the data that goes with it (as JSON).
+    /// </summary>
     public class PointCutData
     {
 		string location;
 		public string Location
 		{
+			get { return location; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set	{ location = value; }
 		}
 		string stringValue;
 		public string ValueString
 		{
+			get { return stringValue; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set
+			{
+				stringValue = value;
+				jsonValue = string.IsNullOrEmpty(value) ? null : JObject.Parse(value);
+			}
 		}
 		JObject jsonValue;
 		[Ixtarex.Util.SerializeIgnoreAttribute]
 		public JObject Value
 		{
+			get { return jsonValue; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set
+			{
+				jsonValue = value;
+				stringValue = value?.ToString(Formatting.None);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -304,33 +339,46 @@ namespace Ixtarex.Engine
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutData(string location,string jsonString)
-		{}
+		{
+			Location = location;
+			ValueString = jsonString;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutData(string location, object value)
 		{
+			Location = location;
+			Value = value == null ? null : JObject.FromObject(value);
 		}
 	}
 
+	/// <summary>
+	/// A pointcut to check, after a delay (in frames).
+	/// </summary>
 	public class PointCutTrigger
 	{
 		uint delay;
 		public uint Delay
 		{
+			get { return delay; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set	{ delay = value; }
 		}
 		
 		PointCutData pointCut;
         public PointCutData PointCut
         {
+			get { return pointCut; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set	{}
+			set	{ pointCut = value; }
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutTrigger(PointCutData pointCut, uint delay = 1)
-		{}
+		{
+			this.pointCut = pointCut;
+			this.delay = delay;
+		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutTrigger()
@@ -338,10 +386,12 @@ namespace Ixtarex.Engine
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutTrigger(string location, string jsonData, uint delay = 1)
+			: this(new PointCutData(location, jsonData), delay)
 		{}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PointCutTrigger(string location, object data, uint delay = 1)
+			: this(new PointCutData(location, data), delay)
 		{}
 	}
 }

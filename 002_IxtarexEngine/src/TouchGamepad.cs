@@ -7,6 +7,31 @@ namespace Ixtarex.Engine
 	public partial class TouchGamepad : IDisposable, INativeReference
 	{
 		/// <summary>
+		/// How far a touch has gone (the device's numbering).
+		/// </summary>
+		public enum TouchPhase
+		{
+			Began,
+			Moved,
+			Stationary,
+			Ended,
+			Cancelled,
+		}
+
+		/// <summary>
+		/// One finger on the screen as the device reports it: its number, where it is in screen
+		/// pixels, how far it has gone and when (seconds).
+		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
+		public struct TouchInfo
+		{
+			public ulong Id;
+			public Vector2 Position;
+			public TouchPhase Phase;
+			public double Time;
+		}
+
+		/// <summary>
 		/// Partial type wrapping a native gamepad handle.
 		/// </summary>
 		[DllImport ("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl (MethodImplOptions.NoInlining)]
@@ -46,6 +71,7 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public TouchGamepad ()
 		{
+			ConstructNative();
 		}
 
 		/// <summary>
@@ -85,11 +111,14 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected void InitSelf (IntPtr _self, bool autoDestroy = true)
 		{
+			self = _self;
+			this.autoDestroy = autoDestroy;
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void IDisposable.Dispose ()
 		{
+			Dispose();
 		}
 
 		[TemplateIgnore]
@@ -107,6 +136,11 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		private void CloseHandle ()
 		{
+			if (self != IntPtr.Zero)
+			{
+				TouchGamepad_Destruct(self);
+				self = IntPtr.Zero;
+			}
 		}
 		#endregion
 
@@ -116,6 +150,13 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void Dispose ()
 		{
+			if (!disposed)
+			{
+				if (autoDestroy && disposingHandler != null)
+					disposingHandler();
+				Dispose2(true);
+				disposed = true;
+			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -130,16 +171,23 @@ namespace Ixtarex.Engine
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetRecordEvents ([MarshalAs(UnmanagedType.U1)]bool enabled)
 		{
+			TouchGamepad_SetRecordEvents(self, enabled);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ClearEvents ()
 		{
+			TouchGamepad_ClearEvents(self);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected virtual void ConstructNative ()
 		{
+			if (self == IntPtr.Zero)
+			{
+				InitSelf(TouchGamepad_Construct());
+				Disposing += CloseHandle;
+			}
 		}
 
 		/// <summary>
@@ -150,8 +198,28 @@ namespace Ixtarex.Engine
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get
 			{
-				return false;
+				return TouchGamepad_GetIsConnected(self);
 			}
+		}
+
+		/// <summary>
+		/// The touch events the device recorded since they were last cleared, in their order.
+		/// </summary>
+		public int NumEvents
+		{
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get
+			{
+				return TouchGamepad_GetNumEvents(self);
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public unsafe TouchInfo GetEvent(int index)
+		{
+			TouchInfo touchInfo = new TouchInfo();
+			TouchGamepad_GetEvent(self, index, (IntPtr)(&touchInfo));
+			return touchInfo;
 		}
 	}
 }

@@ -1,11 +1,8 @@
 using System;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.SyncInternal;
 
 using Ixtarex.Templates;
-using Ixtarex.DebugSystem;
-using Log = Ixtarex.DebugSystem.Log;
 using Ixtarex.OnlinePlatform;
 
 namespace Ixtarex.Engine
@@ -31,8 +28,9 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public bool IsInitialized
         {
+            get { return isInitialized; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { isInitialized = value; }
         }
 
         /// <summary>
@@ -46,6 +44,7 @@ namespace Ixtarex.Engine
         }
         
         private Session session;
+        private Credential fedId;
 
         /// <summary>
         /// Marked for reliable sync with NotifySet mode, so changing this property's type or access
@@ -55,15 +54,17 @@ namespace Ixtarex.Engine
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         public Credential FedId
         {
+            get { return fedId; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { fedId = value; }
         }
 
         [TemplateIgnore(true)]
         public Session Session
         {
+            get { return session; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { session = value; }
         }
 
         private ManagerBase manager;
@@ -71,8 +72,9 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public ManagerBase Manager
         {
+            get { return manager; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set { manager = value; }
         }
 
         #endregion
@@ -88,6 +90,14 @@ namespace Ixtarex.Engine
 
         #region Methods
 
+        /// <summary>
+        /// The manager a component registers with when none was given.
+        /// </summary>
+        protected virtual ManagerBase DefaultManager
+        {
+            get { return null; }
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual void Init()
         {
@@ -96,11 +106,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterComponent()
         {
+            Manager?.RegisterComponent(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UnregisterComponent()
         {
+            Manager?.UnregisterComponent(this);
         }
 
         #endregion
@@ -109,11 +121,42 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
+            base.OnCreate();
+            Initialize();
         }
+
+        /// <summary>
+        /// A component of the local player takes the session the player logged in with, now or
+        /// when the login ends; then it initializes.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Initialize()
         {
+            var authentication = World?.Authentication;
+            if (Session == null && authentication != null)
+            {
+                if (authentication.Session == null)
+                {
+                    authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+                    return;
+                }
+                Session = authentication.Session;
+            }
+            if (Session == null || IsInitialized)
+                return;
+            FedId = Session.FedId;
+            if (Manager == null)
+                Manager = DefaultManager;
+            IsInitialized = true;
+            RegisterComponent();
+            Init();
+            OnInitialized();
+        }
 
+        private void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
+        {
+            sender.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            Initialize();
         }
 
         #endregion
@@ -121,15 +164,25 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+            if (World?.Authentication != null)
+                World.Authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+            if (IsInitialized)
+            {
+                IsInitialized = false;
+                UnregisterComponent();
+                OnUninitialized();
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnInitialized()
         {
+            Initialized?.Invoke(this, EventArgs.Empty);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void OnUninitialized()
         {
+            Uninitialized?.Invoke(this, EventArgs.Empty);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UserComponentBase_PropertyChanged(Component sender, string propertyName)

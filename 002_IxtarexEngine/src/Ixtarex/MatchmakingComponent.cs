@@ -36,7 +36,7 @@ namespace Ixtarex
             /// <summary>
             /// The team lobby.
             /// </summary>
-            protected Lobby teamLobby;
+            protected LocalAnubis.Lobby teamLobby;
 
             /// <summary>
             /// The Automatcher.
@@ -349,7 +349,7 @@ namespace Ixtarex
         /// <summary>
         /// This exception is thrown when a request timed out.
         /// </summary>
-        public class AnubisRequestTimeoutException : TimeoutException, IAnubisRequestException
+        public class AnubisRequestTimeoutException : TimeoutException, IControlRequestException
         {
             /// <summary>
             /// The sent request data.
@@ -382,7 +382,7 @@ namespace Ixtarex
         /// <summary>
         /// This exception is thrown when the server returns an error.
         /// </summary>
-        public class AnubisRequestFailedException : Exception, IAnubisRequestException
+        public class AnubisRequestFailedException : Exception, IControlRequestException
         {
             /// <summary>
             /// The AnubisRequestFailedException constructor.

@@ -1,7 +1,5 @@
 using System;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Json;
-using Ixtarex.Util.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -37,6 +35,11 @@ namespace Ixtarex.Engine.Notifications
 		
 		public Notification(MarshalledNotification notif) : this()
 		{
+			Type = notif.Type;
+			Message = System.Runtime.InteropServices.Marshal.PtrToStringUTF8(notif.Message);
+			UserData = System.Runtime.InteropServices.Marshal.PtrToStringUTF8(notif.UserData);
+			WasAppLaunchedFromNotification = notif.WasAppLaunchedFromNotification;
+			WasInBackground = notif.WasInBackground;
 		}
 
 		private void Extract()

@@ -1,10 +1,30 @@
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
 
-namespace Ixtarex.Engine.Templates
+namespace Ixtarex.Engine
 {
     internal class ComponentConverter : Ixtarex.Templates.DefaultConverter
     {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ComponentConverter() : base(typeof(Component))
+        {
+        }
+
+        /// <summary>
+        /// A template naming a component type that exists nowhere gives no component (the
+        /// activator has told its error handler): the object is made without it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override object Create(TNode node, System.Type type, TemplateContext context)
+        {
+            if (type.IsAbstract)
+            {
+                Log.Warning("No component type " + node.DeclaredType + " in " + node.SourceName + "; left out");
+                return null;
+            }
+            return base.Create(node, type, context);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void BindInstance(object instance, TNode sourceNode, TemplateContext context)
         {
@@ -14,8 +34,8 @@ namespace Ixtarex.Engine.Templates
             // that object lists the component.
             Component component = instance as Ixtarex.Engine.Component;
             GameObject gameObject = context.Get<GameObject>("owner");
-            component.gameObject = gameObject;
-            gameObject.components.Add(component);
+            if (gameObject != null)
+                gameObject.AddComponent(component);
         }
     }
 }

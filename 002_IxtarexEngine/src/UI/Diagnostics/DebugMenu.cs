@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.Flash.Utils;
 
 using Ixtarex.Aspects;
 
@@ -131,46 +129,4 @@ namespace Ixtarex.Engine.UI.Diagnostics
         }
         #endregion IFastAccess implementation
     } //end DebugMenu
-
-    /// <summary>
-    /// Holds every item and category. The lists are internal, so DebugMenu can read them without a
-    /// public getter.
-    /// </summary>
-    public class DebugMenuData
-    {
-        internal List<MenuItem> allItems;
-        internal List<MenuCategory> allCategories;
-
-        /// <summary>
-        /// Takes no arguments, so listeners must read the data again themselves.
-        /// </summary>
-        public delegate void DataChangedDelegate();
-
-        private DataChangedDelegate dataChanged;
-        public event DataChangedDelegate DataChanged
-        {
-            add
-            {
-            }
-
-            remove
-            {
-            }
-        }
-
-        public DebugMenuData()
-        {
-        }
-
-        public void AddItem(MenuItem item)
-        {
-        }
-
-        /// <summary>
-        /// Public, so any caller can raise DataChanged.
-        /// </summary>
-        public void OnDataChanged()
-        {
-        }
-    }
 }

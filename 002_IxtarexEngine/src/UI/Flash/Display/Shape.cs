@@ -1,4 +1,3 @@
-using Ixtarex.Engine.Math.Geom;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Aspects;
 
@@ -24,6 +23,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         public Shape(ShapeCharacterDefinition shapeDef)
         {
+            this.ShapeDef = shapeDef;
         }
 
         /// <summary>
@@ -32,6 +32,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
         internal ShapeCharacterDefinition ShapeDef {
             set
             {
+                this.shapeDef = value;
             }
         }
         
@@ -49,6 +50,11 @@ namespace Ixtarex.Engine.UI.Flash.Display
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+        }
+
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            return null;
         }
     }
 }

@@ -1,0 +1,63 @@
+using System;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    /// <summary>
+    /// The engine tests share one program, started as the launcher starts it, and run one after
+    /// another (one application a process, one native engine), and apart from the other tests,
+    /// whose statics (the templates' error handler, the log) the program uses too.
+    /// </summary>
+    [CollectionDefinition(EngineCollection.Name, DisableParallelization = true)]
+    public class EngineCollection : ICollectionFixture<EngineFixture>
+    {
+        public const string Name = "Engine";
+    }
+
+    /// <summary>
+    /// Starts the program through the launcher (the native engine stand-in, the launcher's game
+    /// definition and first level), against the online services stand-in, and ends both when the
+    /// tests are done.
+    /// </summary>
+    public class EngineFixture : IDisposable
+    {
+        public EngineFixture()
+        {
+            Services = new StandIn.Services.ServicesServer();
+            int result = XamariniOSLauncher.Program.Start(new[] { "-Headless", "-EnvironmentSwitcherUrl", Services.BaseUrl, "-ClientId", "game-client" });
+            if (result != 0)
+                throw new InvalidOperationException("The program did not start: " + result);
+            World = App.World;
+        }
+
+        /// <summary>
+        /// The online services the program reaches (EnvironmentSwitcherUrl).
+        /// </summary>
+        public StandIn.Services.ServicesServer Services { get; private set; }
+
+        public GameApplication App
+        {
+            get { return GameApplication.Instance; }
+        }
+
+        /// <summary>
+        /// The world of the first level, the one the launcher made (whichever world is active).
+        /// </summary>
+        public World World { get; private set; }
+
+        /// <summary>
+        /// Turns the native main loop n times: n frames of the application and its worlds.
+        /// </summary>
+        public void RunFrames(int n)
+        {
+            for (int i = 0; i < n; i++)
+                MainLoop.Loop();
+        }
+
+        public void Dispose()
+        {
+            XamariniOSLauncher.Program.End();
+            Services.Dispose();
+        }
+    }
+}
