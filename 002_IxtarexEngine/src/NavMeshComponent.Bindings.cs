@@ -256,6 +256,30 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The point moved to the nearest place on the nav mesh (of every area).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static unsafe Vector3 ProjectPointOnNavMesh(NavMeshComponent navMesh, Vector3 point)
+        {
+            Vector3 ret;
+            NavMeshComponent_SnapToNavMesh_private(navMesh.self, (System.IntPtr)(&point), -1, (System.IntPtr)(&ret));
+            return ret;
+        }
+
+        /// <summary>
+        /// Whether the segment from from to to meets the nav mesh (of every area); hit is where it
+        /// first does.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static unsafe bool Raycast(Vector3 from, Vector3 to, out Vector3 hit, NavMeshComponent navMesh)
+        {
+            Vector3 result;
+            bool hits = NavMeshComponent_Raycast_private(navMesh.self, (System.IntPtr)(&from), (System.IntPtr)(&to), -1, (System.IntPtr)(&result));
+            hit = result;
+            return hits;
+        }
+
+        /// <summary>
         /// obstacleRef is the value returned by NavMeshComponent_AddObstacle or
         /// NavMeshComponent_AddCylinderObstacle.
         /// </summary>

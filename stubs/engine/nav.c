@@ -6,7 +6,8 @@
  * position, up to its height) blocks the triangles whose middle it holds. A path goes from the
  * triangle under the start to the one under the end over unblocked neighbours (A* between triangle
  * middles) and passes the middle of each edge it crosses; with no such triangles or no way between
- * them it is not found. */
+ * them it is not found. A point is snapped to the nearest point of the mesh, and a ray hits the mesh
+ * where the segment first crosses one of its triangles. */
 #include <math.h>
 #include <stdint.h>
 #include <stdlib.h>
@@ -226,6 +227,83 @@ static int triangle_at(const NavMesh *m, Vec3 p, const Vec3 *extents)
         }
     }
     return best;
+}
+
+static Vec3 sub(Vec3 a, Vec3 b) { Vec3 d = { a.x - b.x, a.y - b.y, a.z - b.z }; return d; }
+static Vec3 add_scaled(Vec3 a, Vec3 d, float s) { Vec3 r = { a.x + d.x * s, a.y + d.y * s, a.z + d.z * s }; return r; }
+static float dot(Vec3 a, Vec3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
+static Vec3 cross3(Vec3 a, Vec3 b) { Vec3 c = { a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x }; return c; }
+
+/* The point of the triangle nearest to p (by the triangle's regions: corners, edges, inside). */
+static Vec3 nearest_on_triangle(const Vec3 *c, Vec3 p)
+{
+    Vec3 ab = sub(c[1], c[0]), ac = sub(c[2], c[0]), ap = sub(p, c[0]);
+    float d1 = dot(ab, ap), d2 = dot(ac, ap);
+    if (d1 <= 0 && d2 <= 0)
+        return c[0];
+    Vec3 bp = sub(p, c[1]);
+    float d3 = dot(ab, bp), d4 = dot(ac, bp);
+    if (d3 >= 0 && d4 <= d3)
+        return c[1];
+    float vc = d1 * d4 - d3 * d2;
+    if (vc <= 0 && d1 >= 0 && d3 <= 0)
+        return add_scaled(c[0], ab, d1 / (d1 - d3));
+    Vec3 cp = sub(p, c[2]);
+    float d5 = dot(ab, cp), d6 = dot(ac, cp);
+    if (d6 >= 0 && d5 <= d6)
+        return c[2];
+    float vb = d5 * d2 - d1 * d6;
+    if (vb <= 0 && d2 >= 0 && d6 <= 0)
+        return add_scaled(c[0], ac, d2 / (d2 - d6));
+    float va = d3 * d6 - d5 * d4;
+    if (va <= 0 && d4 - d3 >= 0 && d5 - d6 >= 0)
+        return add_scaled(c[1], sub(c[2], c[1]), (d4 - d3) / ((d4 - d3) + (d5 - d6)));
+    float denominator = 1 / (va + vb + vc);
+    return add_scaled(add_scaled(c[0], ab, vb * denominator), ac, vc * denominator);
+}
+
+/* The nearest point of the nav mesh (the point itself when there is no mesh). */
+void NavMeshComponent_SnapToNavMesh_private(void *self, const Vec3 *point, int includeFlags, Vec3 *ret)
+{
+    NavMesh *m = self;
+    float best = INFINITY;
+    (void)includeFlags;
+    *ret = *point;
+    for (int t = 0; t < m->triangleCount; t++)
+    {
+        Vec3 q = nearest_on_triangle(&m->corners[t * 3], *point);
+        float d = distance(q, *point);
+        if (d < best)
+        {
+            best = d;
+            *ret = q;
+        }
+    }
+}
+
+/* Whether the segment from..to crosses a triangle of the mesh; result is the first crossing. */
+uint8_t NavMeshComponent_Raycast_private(void *self, const Vec3 *from, const Vec3 *to, int flags, Vec3 *result)
+{
+    NavMesh *m = self;
+    Vec3 d = sub(*to, *from);
+    float first = INFINITY;
+    (void)flags;
+    for (int t = 0; t < m->triangleCount; t++)
+    {
+        const Vec3 *c = &m->corners[t * 3];
+        Vec3 e1 = sub(c[1], c[0]), e2 = sub(c[2], c[0]), h = cross3(d, e2);
+        float a = dot(e1, h);
+        if (fabsf(a) < 1e-8f)
+            continue;
+        Vec3 s = sub(*from, c[0]), q = cross3(s, e1);
+        float u = dot(s, h) / a, v = dot(d, q) / a, along = dot(e2, q) / a;
+        if (u >= 0 && v >= 0 && u + v <= 1 && along >= 0 && along <= 1 && along < first)
+            first = along;
+    }
+    if (first == INFINITY)
+        return 0;
+    *result = add_scaled(*from, d, first);
+    return 1;
 }
 
 void *NavQueryComponent_Construct(void) { return calloc(1, sizeof(NavQuery)); }
