@@ -403,9 +403,9 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The attributes that vertices of the type hold: a Vector3 is a position; in a struct a
-        /// Vector3 field is the position (the one named Normal the normal), a Color32 the colour and
-        /// a Vector2 the texture coordinates.
+        /// The attributes that vertices of the type hold: a Vector3 is a position; in a struct the
+        /// Vector3 fields named Position and Normal are those, another Vector3 is custom data, a
+        /// Color32 the colour and a Vector2 the texture coordinates.
         /// </summary>
         private static GlitchVertexDescriptor GetVertexDescriptor(Type vertexType)
         {
@@ -418,7 +418,7 @@ namespace Ixtarex.Engine
             foreach (var field in vertexType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
             {
                 if (field.FieldType == typeof(Vector3))
-                    descriptor |= field.Name == "Normal" ? GlitchVertexDescriptor.Normal : GlitchVertexDescriptor.Position;
+                    descriptor |= field.Name == "Position" ? GlitchVertexDescriptor.Position : field.Name == "Normal" ? GlitchVertexDescriptor.Normal : GlitchVertexDescriptor.CustomData0;
                 else if (field.FieldType == typeof(Color32))
                     descriptor |= GlitchVertexDescriptor.Color0;
                 else if (field.FieldType == typeof(Vector2))

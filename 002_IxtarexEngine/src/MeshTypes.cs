@@ -30,6 +30,7 @@ namespace Ixtarex.Engine
         Position = 1,
         Normal = 2,
         Color0 = 4,
-        TexCoord0 = 8
+        TexCoord0 = 8,
+        CustomData0 = 16
     }
 }

@@ -59,7 +59,7 @@ static int given(const void *owner, const char *key, void *out, int size)
 
 /* ---- custom meshes ----------------------------------------------------------------------- */
 
-enum { DESC_POSITION = 1, DESC_NORMAL = 2, DESC_COLOR0 = 4, DESC_TEXCOORD0 = 8 };
+enum { DESC_POSITION = 1, DESC_NORMAL = 2, DESC_COLOR0 = 4, DESC_TEXCOORD0 = 8, DESC_CUSTOM0 = 16 };
 #define MAX_PARTS 16
 
 typedef struct {
@@ -108,6 +108,7 @@ static int stride_of(int descriptor)
     if (descriptor & DESC_NORMAL) stride += 12;
     if (descriptor & DESC_COLOR0) stride += 4;
     if (descriptor & DESC_TEXCOORD0) stride += 8;
+    if (descriptor & DESC_CUSTOM0) stride += 12;
     return stride > 0 ? stride : 12;
 }
 
