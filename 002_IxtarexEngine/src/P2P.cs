@@ -14,7 +14,8 @@ namespace Ixtarex.Engine
         private static CancellationTokenSource discoveringCancellationSource;
         private static CancellationTokenSource discoveredCancellationSource;
         /// <summary>
-        /// Both listeners bind this UDP port, so only one of them can run at a time.
+        /// The rooms' listener binds this UDP port; a client listens for the answers on a port of
+        /// its own, so a room and a client can run on one machine.
         /// </summary>
         private static int port = 10901;
 
@@ -77,11 +78,19 @@ namespace Ixtarex.Engine
             // Records when discovery started and clears the rooms found so far.
             DiscoverTime = DateTime.UtcNow;
             P2PRooms.Reset();
-            // Asks every machine of the network, on the shared port, for its room.
-            using (var sender = new UdpClient())
+            // Asks every machine of the network, on the rooms' port, for its room; the answers come
+            // back to the socket that asked.
+            var sender = discoveredSocket;
+            if (sender == null)
+                return;
+            try
             {
                 sender.EnableBroadcast = true;
                 await sender.SendAsync(discoveringMessage, discoveringMessage.Length, new IPEndPoint(IPAddress.Broadcast, port));
+            }
+            catch (Exception e) when (e is SocketException || e is ObjectDisposedException)
+            {
+                Log.Warning("P2P discovery could not be sent: " + e.Message);
             }
         }
 
@@ -92,7 +101,7 @@ namespace Ixtarex.Engine
                 discoveringCancellationSource = new CancellationTokenSource();
                 CancellationToken ct = discoveringCancellationSource.Token;
 
-                // Room discovery is stopped first, because it holds the same port.
+                // Room discovery is stopped first: a program is a room or looks for one.
                 DiscoveredEventRemoved();
                 Task task = Task.Factory.StartNew(async ()=>
                     {                     
@@ -108,9 +117,9 @@ namespace Ixtarex.Engine
                             }
                             UdpReceiveResult receivedResult = await discoveringSocket.ReceiveAsync();
 
-                            // Handlers get the listening socket so they can reply to the sender
-                            // through the bound port.
-                            if(_OnDiscovering != null)
+                            // Only discovery requests are handed on. Handlers get the listening
+                            // socket so they can reply to the sender through the bound port.
+                            if(_OnDiscovering != null && System.Linq.Enumerable.SequenceEqual(receivedResult.Buffer, discoveringMessage))
                                 _OnDiscovering(discoveringSocket, receivedResult.RemoteEndPoint);                         
                         }
                     },ct);
@@ -124,12 +133,12 @@ namespace Ixtarex.Engine
                 discoveredCancellationSource = new CancellationTokenSource();
                 CancellationToken ct = discoveredCancellationSource.Token;
 
-                // Answering discovery requests is stopped first, because it holds the same port.
+                // Answering discovery requests is stopped first: a program is a room or looks for one.
                 DiscoveringEventRemoved();
 
                 Task task = Task.Factory.StartNew(async () =>
                 {
-                    discoveredSocket = new UdpClient(port);
+                    discoveredSocket = new UdpClient(0);
 
                     while (true)
                     {

@@ -74,8 +74,14 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnActivate()
         {
-            // Subscribing starts listening for rooms' answers on the shared port.
-            P2P.OnRoomDiscovered += P2P_OnRoomDiscovered;
+            // Subscribing starts listening for rooms' answers; they come on the listener's thread and
+            // are taken in the world's update.
+            P2P.OnRoomDiscovered += P2P_RoomAnswered;
+        }
+
+        void P2P_RoomAnswered(OnlinePlatform.Room room)
+        {
+            World?.Context.Post(state => P2P_OnRoomDiscovered(room), null);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -124,7 +130,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnDeactivate()
         {
-            P2P.OnRoomDiscovered -= P2P_OnRoomDiscovered;
+            P2P.OnRoomDiscovered -= P2P_RoomAnswered;
         }
         
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -46,6 +46,12 @@ namespace Ixtarex.Engine
         [Verb]
         public void Connect()
         {
+            // The world's client connects to the room's host, on the program's port.
+            var client = world.Client;
+            if (client == null)
+                return;
+            GameApplication.Instance.Args.RemoteIp = Host;
+            client.ConnectLink(client.CurrentClientLink);
         }
     }
 }

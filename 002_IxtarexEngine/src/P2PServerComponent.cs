@@ -45,7 +45,9 @@ namespace Ixtarex.Engine
         [Verb]
         public  void StartServer()
         {
-            
+            // The room answers with this machine's address when none was given.
+            if (localAdress == null)
+                localAdress = System.Linq.Enumerable.FirstOrDefault(Dns.GetHostAddresses(Dns.GetHostName()), a => a.AddressFamily == AddressFamily.InterNetwork) ?? IPAddress.Loopback;
         }
     }  
 }

@@ -49,7 +49,7 @@ namespace Ixtarex.Engine.Tests
         public World ClientWorld { get; private set; }
         public ClientComponent Client { get; private set; }
 
-        public ServerAndClient(EngineFixture fixture)
+        public ServerAndClient(EngineFixture fixture, bool connect = true)
         {
             this.fixture = fixture;
             fixture.PointAtThisMachine();
@@ -65,6 +65,8 @@ namespace Ixtarex.Engine.Tests
             bool ready = false;
             Client.LinkReady += (sender, link) => ready = true;
             fixture.RunFrames(1);
+            if (!connect)
+                return;
             Client.ConnectLink(Client.CurrentClientLink);
             fixture.RunFramesUntil(() => ready);
         }
