@@ -490,8 +490,11 @@ namespace Ixtarex.Engine
 		public DateTime ServerTime
 		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+		/// <summary>
+		/// The game's version: the one of the game definition; null before it is loaded.
+		/// </summary>
 		public string Version
-		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return defs?.Version; } }
 
 		private int launchCount;
 		public int LaunchCount

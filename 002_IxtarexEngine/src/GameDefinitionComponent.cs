@@ -86,6 +86,8 @@ namespace Ixtarex.Engine
 		public string Version
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return Marshal.PtrToStringAnsi(GameDefinitionComponent_GetVersion(self)); }
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set { GameDefinitionComponent_SetVersion(self, value); }
 		}
 

@@ -23,7 +23,10 @@ namespace Ixtarex.Engine.Tests
     {
         public EngineFixture()
         {
-            Services = new StandIn.Services.ServicesServer();
+            Services = new StandIn.Services.ServicesServer(0, System.IO.Path.Combine(AppContext.BaseDirectory, "services.json"));
+            Environment.SetEnvironmentVariable("NP_CHAT_SERVICE_URL", Services.BaseUrl + "/chat");
+            Environment.SetEnvironmentVariable("NP_PROFANITY_MANAGEMENT_SERVICE_URL", Services.BaseUrl);
+            Environment.SetEnvironmentVariable("NP_SOCIAL_PROFILE_SERVICE_URL", Services.BaseUrl);
             int result = XamariniOSLauncher.Program.Start(new[] { "-Headless", "-EnvironmentSwitcherUrl", Services.BaseUrl, "-ClientId", "game-client" });
             if (result != 0)
                 throw new InvalidOperationException("The program did not start: " + result);
