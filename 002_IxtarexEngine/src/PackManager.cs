@@ -178,7 +178,7 @@ namespace Ixtarex.Engine
             {
                 downloadingTasks.Remove(downloadingTasks.First(t => t.DownloadFile == downloadFile));
                 downloadSuccess = await downloadIndexTask;
-                if (downloadIndexTask.IsCompleted) downloadingTasks.Remove(downloadingTasks.First(t => t.DownloadFileIndex == downloadFileIndex));
+                if (downloadIndexTask.IsCompleted) downloadingTasks.RemoveAll(t => t.DownloadFileIndex == downloadFileIndex);
             }
             else
             {

@@ -13,10 +13,11 @@ namespace Ixtarex.Engine
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			base.OnCreate();
 		}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { }
+        void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value) { base.SetFastValue(token, level, value); }
     }
 
 }

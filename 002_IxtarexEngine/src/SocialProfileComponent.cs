@@ -22,5 +22,48 @@ namespace Ixtarex.Engine
         public SocialProfileComponent()
         {
         }
+
+        /// <summary>
+        /// The player's social profile, once read.
+        /// </summary>
+        public Ixtarex.OnlinePlatform.SocialProfile SocialProfile { get; private set; }
+
+        /// <summary>
+        /// The social profile is read once the player's session is there.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void Init()
+        {
+            base.Init();
+            _ = RefreshAsync();
+        }
+
+        /// <summary>
+        /// Reads the player's social profile from the social service (SocialProfileUpdated).
+        /// </summary>
+        public async System.Threading.Tasks.Task<Ixtarex.OnlinePlatform.SocialProfile> RefreshAsync(System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            try
+            {
+                SocialProfile = await Session.GetService<SocialProfileService>().SocialGetSelf(Session.Credential, ct);
+            }
+            catch (System.Exception e)
+            {
+                Ixtarex.Log.Error("The social profile could not be read: " + e.Message);
+                return null;
+            }
+            SocialProfileUpdated?.Invoke(this, SocialProfile);
+            return SocialProfile;
+        }
+
+        /// <summary>
+        /// Renames the player on the social service, then reads the profile again.
+        /// </summary>
+        public async System.Threading.Tasks.Task<Ixtarex.OnlinePlatform.SocialProfile> SetNameAsync(string name, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            await Session.GetService<SocialProfileService>().SocialUpdateName(name, culture.TwoLetterISOLanguageName, System.Globalization.RegionInfo.CurrentRegion.TwoLetterISORegionName, ct);
+            return await RefreshAsync(ct);
+        }
     }
 }

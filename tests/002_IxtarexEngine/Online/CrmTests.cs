@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    [Collection(EngineCollection.Name)]
+    public class CrmTests
+    {
+        readonly EngineFixture fixture;
+
+        public CrmTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        static JObject Event(string id, DateTime created, int startSeconds, int durationSeconds)
+        {
+            return new JObject { { "id", id }, { "name", id }, { "created_date", created.ToString("o") }, { "start", startSeconds }, { "duration", durationSeconds } };
+        }
+
+        [Fact]
+        public void TheCrmGivesNewsEventsInTheirWindowAndTheActionsOfAPointcut()
+        {
+            var now = DateTime.UtcNow;
+            fixture.Services.SocialEvents.Add(Event("tle-now", now.AddHours(-1), 0, 7200));
+            fixture.Services.SocialEvents.Add(Event("tle-past", now.AddDays(-3), 0, 3600));
+            fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject
+            {
+                { "expiry", now.AddHours(1).ToString("o") },
+                { "points_cut_actions", new JArray(new JObject { { "action_id", "level-gift" }, { "text", "Well done" }, { "event", "level_up" } }) },
+                { "feature", new JObject { { "time_limited_event", new JObject { { "participation", new JArray("tle-now", "tle-past") }, { "advertisement", new JArray() } } } } },
+                { "news_feed", new JObject { { "feed_list", new JArray(
+                    new JObject { { "old", new JObject { { "title", "Past" }, { "priority", 9 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2000-02-01T00:00:00Z" } } } },
+                    new JObject { { "now", new JObject { { "title", "Running" }, { "priority", 1 }, { "start_date", "2000-01-01T00:00:00Z" }, { "end_date", "2999-01-01T00:00:00Z" } } } }) } } },
+            } } };
+            var crm = new CRMComponent();
+            var events = new TimeLimitedEventsComponent();
+            var started = new List<TimeLimitedEvent>();
+            events.OnEventsStarted += (sender, list) => started.AddRange(list);
+            var triggered = new List<CRMComponent.TriggeredAction>();
+            crm.PointcutActionTriggered += (sender, args) => triggered.AddRange(args.Actions);
+            var crmObject = Online.Add(fixture, "CRM", crm, events);
+
+            crm.LevelUp(2);
+            Online.Until(fixture, () => crm.CrmConfig != null && events.Events.Count() == 2 && started.Count > 0);
+
+            Assert.Equal("Running", crm.CrmConfig.NewsFeed.Title);
+            Assert.Equal("level-gift", triggered.Single().Action.ID);
+            Assert.Equal(new[] { "tle-now" }, events.RunningEvents.Select(e => e.Id));
+            Assert.Equal(new[] { "tle-now" }, started.Select(e => e.Id));
+            crmObject.Destroy();
+        }
+    }
+}

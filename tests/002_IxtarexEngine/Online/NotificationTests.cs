@@ -1,0 +1,44 @@
+using System;
+using System.Runtime.InteropServices;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    [Collection(EngineCollection.Name)]
+    public class NotificationTests
+    {
+        [DllImport("__Internal")] static extern int EngineStub_GetScheduledNotificationCount();
+        [DllImport("__Internal")] static extern IntPtr EngineStub_GetScheduledNotificationType(int index);
+        [DllImport("__Internal")] static extern IntPtr EngineStub_GetScheduledNotificationMessage(int index);
+        [DllImport("__Internal")] static extern int EngineStub_GetScheduledNotificationDelay(int index);
+
+        readonly EngineFixture fixture;
+
+        public NotificationTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void ANotificationIsScheduledOnTheDeviceByItsRuleAndCanceled()
+        {
+            var notifications = new NotificationComponent();
+            var notificationObject = Online.Add(fixture, "Notifications", notifications);
+            notifications.LoadSchedule("[{\"Id\":\"energy_full\",\"Delay\":3600000,\"LocalizedMessageId\":\"Your energy is full\",\"Enabled\":true}]");
+
+            notifications.Scheduler.Schedule("energy_full");
+            var count = EngineStub_GetScheduledNotificationCount();
+            var type = Marshal.PtrToStringAnsi(EngineStub_GetScheduledNotificationType(0));
+            var message = Marshal.PtrToStringAnsi(EngineStub_GetScheduledNotificationMessage(0));
+            var delay = EngineStub_GetScheduledNotificationDelay(0);
+            notifications.Scheduler.Cancel("energy_full");
+
+            Assert.Equal(1, count);
+            Assert.Equal("energy_full", type);
+            Assert.Equal("Your energy is full", message);
+            Assert.InRange(delay, 3598, 3600);
+            Assert.Equal(0, EngineStub_GetScheduledNotificationCount());
+            notificationObject.Destroy();
+        }
+    }
+}
