@@ -16,24 +16,25 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
-        public void AMessageSentReachesTheOtherPlayersInbox()
+        public void AMessageSentReachesTheOtherPlayerThroughItsAlertAndInbox()
         {
             var other = Online.OtherPlayer(fixture, "friend");
             var mine = new MessagingSessionComponent();
-            var theirs = new MessagingSessionComponent { Session = other };
-            var messaging = Online.Add(fixture, "Messaging", mine, theirs);
-            var received = new List<Messaging.MessageData>();
-            theirs.MessageReceived += (sender, messages) => received.AddRange(messages);
+            var sender = Online.Add(fixture, "Messaging", mine);
 
             Online.Run(fixture, mine.GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "see you in the arena"));
-            var read = Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync());
+            var theirs = new MessagingSessionComponent { Session = other };
+            var received = new List<Messaging.MessageData>();
+            theirs.MessageReceived += (s, messages) => received.AddRange(messages);
+            var recipient = Online.Add(fixture, "Their messaging", new AlertsComponent { Session = other }, theirs);
+            Online.Until(fixture, () => received.Count > 0);
 
-            var message = Assert.Single(read);
+            var message = Assert.Single(received);
             Assert.Equal("see you in the arena", message.Message);
             Assert.Equal(Online.Session(fixture).Credential.FormattedCredential, message.From);
-            Assert.Same(message, received.Single());
             Assert.Empty(Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync()));
-            messaging.Destroy();
+            recipient.Destroy();
+            sender.Destroy();
         }
     }
 }
