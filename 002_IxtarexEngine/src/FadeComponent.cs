@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Postprocess;
-using Ixtarex.Engine.Particles;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
+using Ixtarex.Engine.UI.Animation.Easing;
 
 namespace Ixtarex.Engine
 {
@@ -86,18 +86,22 @@ namespace Ixtarex.Engine
             fadedMaterialsOriginalOpacity = new List<float>();
             fadedMaterialsOriginalTechnique = new List<string>();
 
-            Func<Highlighter, bool> blinkOffMode = (highlighter) => highlighter.BlinkMode == Highlighter.HighlighterMode.Off;
-
-            // need to check highlighters blink off mode and deactivate them
-            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(Root).Filter(blinkOffMode))
+            // The impostors, sprites and materials of the object and of its subtree are faded,
+            // each material by its technique.
+            foreach (GameObject obj in new[] { GameObject }.Concat(GameObject.AllChildren))
             {
-                highlighter.Active = false;
-            }
-            // Every highlighter under the owner is switched off, not only the blink-off ones found
-            // under Root.
-            foreach (Highlighter highlighter in Iterator.HierarchyTree<Highlighter>(Owner))
-            {
-                highlighter.Active = false;
+                foreach (Component component in obj.Components)
+                {
+                    if (component is ImpostorComponent impostor)
+                        fadedImpostors.Add(impostor);
+                    else if (component is SpriteComponent sprite)
+                        fadedSprites.Add(sprite);
+                    else if (component is MaterialComponent material)
+                    {
+                        fadedMaterials.Add(material);
+                        fadedMaterialsOriginalTechnique.Add(material.Technique);
+                    }
+                }
             }
         }
 
@@ -107,6 +111,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnUpdate()
         {
+            // One step a frame: of the pulse or blink while one runs, else of the fade or reset
+            // under way.
+            if (InPulse)
+                PulseBlinkStep();
+            else if (InFade || isResetting)
+                fadeToStep(false);
+
             // Materials are re-notified every frame, but only during the high half of a pulse.
             if (isCurrentPulseHigh && InPulse)
             {
@@ -119,11 +130,8 @@ namespace Ixtarex.Engine
         [Verb]
         public void UpdateMaterials()
         {
-            // need to reapply the material fadings every frame for the ShaderFx materials, in case a negative UV Animation has modified the percent of transparency (alpha or color)
-            Iterator.HierarchyTreeChildren<Material>(Owner, Filter: (m) => m.FadeEnabled).ForEach((material) =>
-            {
-                material.NotifyTransparencyChanged();
-            });
+            // (Re-notifying the materials' transparency is the renderer's: the engine's materials
+            // take the fade values as fadeToStep sets them.)
         }
         #endregion
 
@@ -138,9 +146,9 @@ namespace Ixtarex.Engine
         {
             if (isPulse)
             {
-                pulseFadeProgress += Time.DeltaTime;
+                pulseFadeProgress += World.DeltaTime;
                 // For example, 0.1 s into a pulse transition from 0 to 1 gives 0.5.
-                fade = Interpolator.EaseLinear(pulseFadeStartValue, pulseFadeEndValue, (pulseFadeProgress / 0.2f));
+                fade = EaseLinear(pulseFadeStartValue, pulseFadeEndValue, (pulseFadeProgress / 0.2f));
 
                 if (pulseFadeProgress >= 0.2f)
                 {
@@ -151,11 +159,11 @@ namespace Ixtarex.Engine
             {
                 // do not add to progress 
                 if (!InPulse)
-                    fadeProgress += Time.DeltaTime;
+                    fadeProgress += World.DeltaTime;
 
                 // While pulsing, the main fade's progress is frozen. Example: a fade from 0 to 1
                 // over 2 s gives 0.25 at 0.5 s.
-                fade = Interpolator.EaseLinear(fadeStartValue, fadeEndValue, (fadeProgress / fadeDuration));
+                fade = EaseLinear(fadeStartValue, fadeEndValue, (fadeProgress / fadeDuration));
 
                 // end of fade
                 if (fadeProgress >= fadeDuration)
@@ -163,7 +171,7 @@ namespace Ixtarex.Engine
                     // A reset ends by removing this component instead of raising FadeEndedEvent.
                     if (isResetting)
                     {
-                        Owner.RemoveComponent(this);
+                        GameObject.RemoveComponent(this);
                     }
                     else
                     {
@@ -177,7 +185,7 @@ namespace Ixtarex.Engine
             // effect every graph components that can be fadeln
             foreach (ImpostorComponent impostor in fadedImpostors)
             {
-                impostor.FadeValue = fade;
+                impostor.Opacity = fade;
             }
 
             foreach (SpriteComponent sprite in fadedSprites)
@@ -196,20 +204,37 @@ namespace Ixtarex.Engine
                     fadedMaterialsOriginalTechnique[i] == "TransparentMaterialFx" || fadedMaterialsOriginalTechnique[i] == "FadeInMotionFx" ||
                     fadedMaterialsOriginalTechnique[i] == "FadeInSelfIlluminatedFx")
                 {
-                    material.FadeState = fade;
+                    material.SetPropertyValue("FadeState", fade);
                 }
                 else if (fadedMaterialsOriginalTechnique[i] == "BasicColor" || fadedMaterialsOriginalTechnique[i] == "BasicFx" || fadedMaterialsOriginalTechnique[i] == "BasicVertexColor")
                 {
-                    material.ColorTintAlpha = fade;
+                    material.SetPropertyValue("ColorTintAlpha", fade);
                 }
                 else
                 {
-                    material.ColorTint = new Color(1, 1, 1, fade);
+                    material.SetPropertyValue("ColorTint", new Color(1, 1, 1, fade));
                 }
 
             }
         }
 
+
+        /// <summary>
+        /// From start to end by the ratio of the time gone, the end once the time is up (a zero
+        /// duration gives the end at once).
+        /// </summary>
+        private static float EaseLinear(float start, float end, float ratio)
+        {
+            return (float)Linear.EaseNone(float.IsNaN(ratio) ? 1 : Math.Clamp(ratio, 0, 1), start, end - start, 1);
+        }
+
+        /// <summary>
+        /// The opacity the faded objects show: the last one written, fully opaque before any fade.
+        /// </summary>
+        private float GetFadeValue()
+        {
+            return InFade || InPulse || fadeProgress > 0 ? fade : 1f;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FadeTo(float opacity)
@@ -361,7 +386,7 @@ namespace Ixtarex.Engine
             if (isInBlinkOff)
             {
                 // in blink off (not pulsing)
-                blinkOffProgress += Time.DeltaTime;
+                blinkOffProgress += World.DeltaTime;
                 // The off period uses fadeDuration as its length.
                 if (blinkOffProgress >= fadeDuration)
                 {
@@ -375,7 +400,7 @@ namespace Ixtarex.Engine
             }
             else
             {
-                pulseFreqProgress += Time.DeltaTime;
+                pulseFreqProgress += World.DeltaTime;
 
                 if (pulseFreqProgress >= fadeDuration)
                 {

@@ -5,13 +5,14 @@ namespace Ixtarex.Engine
 {
 	using Ixtarex.Templates;
 	using Ixtarex.Util;
+	using Ixtarex.Engine.UI.Controls;
 
 	[Component("Game Definition/Menu Configurator", true)]
 	[KeepInHeadlessMode(true)]
 	public class MenuConfiguratorComponent : Component
 	{
 		/// <summary>
-		/// Pseudo-language entry standing for all languages. It maps to the name of LANGUAGE_NONE.
+		/// Pseudo-language entry standing for all languages. It maps to the code of LanguageInfo.Any.
 		/// </summary>
 		private static readonly string WILDCARD_STR = "**_ALL_LANGS_**";
 
@@ -228,12 +229,11 @@ namespace Ixtarex.Engine
 			Menu.ConcreteFontNames.Add("Numbers", Menu.FontType.FONT_NUMBERS);
 			Menu.ConcreteFontNames.Add("Menus", Menu.FontType.FONT_MENUS);
 
-			// Each language maps to its own name. Two enum members with the same value would give
-			// the same name twice and make Add throw.
-			Localization.Language[] vlangs = (Localization.Language[])System.Enum.GetValues(typeof(Localization.Language));
-			foreach (var v in vlangs)
-				Menu.LanguagesNames.Add(v.ToString(), v.ToString());
-			Menu.LanguagesNames.Add(WILDCARD_STR, Localization.Language.LANGUAGE_NONE.ToString());
+			// Each language maps to its own code. Two languages with the same code would give the
+			// same name twice and make Add throw.
+			foreach (var v in LanguageInfo.Languages)
+				Menu.LanguagesNames.Add(v.LanguageCode, v.LanguageCode);
+			Menu.LanguagesNames.Add(WILDCARD_STR, LanguageInfo.Any.LanguageCode);
 		}
 	}
 }

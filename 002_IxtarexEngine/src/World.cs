@@ -1997,6 +1997,21 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Draws the world through the camera on the engine (the renderer's work): the components'
+        /// render hooks see the view in RenderInfo (its camera, whether it is an editor view, debug
+        /// drawing, menus in the main view only) and the frame's render stats come back.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public unsafe void Render(CameraComponent camera, bool secondaryView, bool gameView, bool drawDebug, out RenderStatsType stats)
+        {
+            BeginRender(new RenderInfo { Camera = camera, IsEditorView = !gameView, DebugVisible = drawDebug, MenuVisible = !secondaryView });
+            RenderStatsType value;
+            World_Render_private(self, ((INativeReference)camera).Self, (IntPtr)(&value));
+            stats = value;
+            OnEndRender();
+        }
+
+        /// <summary>
         /// Filled from native memory by Release, so the field order and types must match the native
         /// layout: three ints.
         /// </summary>

@@ -17,6 +17,26 @@ namespace Ixtarex.Engine.UI.Controls
     {
         public MenuStack MenuStack { get; internal set; }
 
+        /// <summary>
+        /// The fonts of the menus' texts by virtual and by concrete name, and the languages by name:
+        /// the choices that the menu configurator of the game definition offers.
+        /// </summary>
+        public static readonly Dictionary<string, string> VirtualFontNames = new Dictionary<string, string>();
+        public static readonly Dictionary<string, string> ConcreteFontNames = new Dictionary<string, string>();
+        public static readonly Dictionary<string, string> LanguagesNames = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The fonts the menus know.
+        /// </summary>
+        public static class FontType
+        {
+            public const string FONT_REGULAR = "Regular";
+            public const string FONT_CONDENSED = "Condensed";
+            public const string FONT_SMALL = "Small";
+            public const string FONT_NUMBERS = "Numbers";
+            public const string FONT_MENUS = "Menus";
+        }
+
         public bool IsKeepingBelowVisible	{ get; set; }
 
 
