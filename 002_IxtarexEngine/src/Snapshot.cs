@@ -34,19 +34,43 @@ namespace Ixtarex.Engine
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		public string PlayerName
 		{
-			set { }
+			get { return (string)Data?["PlayerName"]; }
+			set
+			{
+				if (Data == null)
+					return;
+				Data["PlayerName"] = value;
+				JsonStr = Data.ToString(Formatting.None);
+			}
 		}
 
 		private Snapshot()
 		{
 		}
 
+		/// <summary>
+		/// A snapshot of a player's account from its JSON text; text that is no JSON object makes
+		/// an invalid one.
+		/// </summary>
 		public Snapshot(string jsonData)
 		{
+			JsonStr = jsonData;
+			try
+			{
+				Data = string.IsNullOrEmpty(jsonData) ? null : JObject.Parse(jsonData);
+			}
+			catch (JsonReaderException)
+			{
+				Data = null;
+			}
+			Valid = Data != null;
 		}
 
 		public Snapshot(JObject data)
 		{
+			Data = data;
+			JsonStr = data?.ToString(Formatting.None);
+			Valid = data != null;
 		}
 	}
 }
