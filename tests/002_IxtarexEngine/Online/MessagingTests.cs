@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.OnlinePlatform;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests
+{
+    [Collection(EngineCollection.Name)]
+    public class MessagingTests
+    {
+        readonly EngineFixture fixture;
+
+        public MessagingTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void AMessageSentReachesTheOtherPlayerThroughItsAlertAndInbox()
+        {
+            var other = Online.OtherPlayer(fixture, "friend");
+            var mine = new MessagingSessionComponent();
+            var sender = Online.Add(fixture, "Messaging", mine);
+
+            Online.Run(fixture, mine.GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "see you in the arena"));
+            var theirs = new MessagingSessionComponent { Session = other };
+            var received = new List<Messaging.MessageData>();
+            theirs.MessageReceived += (s, messages) => received.AddRange(messages);
+            var recipient = Online.Add(fixture, "Their messaging", new AlertsComponent { Session = other }, theirs);
+            Online.Until(fixture, () => received.Count > 0);
+
+            var message = Assert.Single(received);
+            Assert.Equal("see you in the arena", message.Message);
+            Assert.Equal(Online.Session(fixture).Credential.FormattedCredential, message.From);
+            Assert.Empty(Online.Run(fixture, theirs.GetTransport(MessagingTransportType.Inbox).ReceiveAsync()));
+            recipient.Destroy();
+            sender.Destroy();
+        }
+    }
+}
