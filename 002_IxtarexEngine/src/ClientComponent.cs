@@ -182,6 +182,10 @@ namespace Ixtarex.Engine
         [Browsable(true)]
         public bool AutoConnect
         {
+            get
+            {
+                return autoConnect;
+            }
             [MethodImplAttribute(MethodImplOptions.NoInlining)]
             set
             {
@@ -527,6 +531,7 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         protected virtual void OnLinkConnected(ClientLink link)
         {
+            Log.Info("Client: connected to " + link.Connection?.RemoteEndPoint);
             CurrentClientLink = link;
             linkReady?.Invoke(this, link);
             OnConnected();

@@ -274,11 +274,13 @@ namespace Ixtarex.Engine
 
         protected virtual void OnConnectionOpened(Connection connection)
         {
+            Log.Info("Server: the client at " + connection.RemoteEndPoint + " is connected");
             ConnectionOpened?.Invoke(this, connection);
         }
 
         protected virtual void OnConnectionClosed(Connection connection)
         {
+            Log.Info("Server: a client left");
             ConnectionClosed?.Invoke(this, connection);
         }
 

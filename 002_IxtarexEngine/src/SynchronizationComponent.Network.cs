@@ -471,6 +471,7 @@ namespace Ixtarex.Engine
 				}
 				byId[id] = gameObject;
 				byGameObject[gameObject] = id;
+				Log.Info("Synchronization: " + gameObject.Path + " made as the server's object " + id);
 			}
 			int changedCount = stream.ReadInt();
 			for (int i = 0; i < changedCount; i++)
