@@ -151,6 +151,7 @@ namespace Ixtarex.Engine
             slotWorld = World;
             ServerManager.RegisterSlotInfo(GameApplication.Instance?.Args?.Slot, slotWorld);
             ServerManager.StartServer();
+            UpdateLobbies();
         }
 
         /// <summary>
@@ -184,6 +185,12 @@ namespace Ixtarex.Engine
 
         private void UpdateLobbies()
         {
+            // A server started with a local lobby host (LocalAnubisHost) runs the local lobby
+            // beside it.
+            if (lobbies != null || GameApplication.Instance?.Args?.LocalAnubisHost == null)
+                return;
+            LocalAnubisManager.Start();
+            lobbies = new List<LocalAnubis.Lobby> { LocalAnubisManager.Lobby };
         }
 
         public override void OnUpdate()
@@ -202,6 +209,11 @@ namespace Ixtarex.Engine
         protected override void OnDestroy()
         {
             ServerManager.RemoveSlotInfo(slotWorld);
+            if (lobbies != null)
+            {
+                LocalAnubisManager.Stop();
+                lobbies = null;
+            }
             foreach (var connection in Connections)
                 RemoveConnection(connection);
             DestroyEnetSocket();

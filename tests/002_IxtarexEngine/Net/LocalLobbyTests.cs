@@ -30,7 +30,9 @@ namespace Ixtarex.Engine.Tests
         [Fact]
         public async Task TwoClientsAskingTheFinderForAGameAreMatchedAndTheLobbyLaunchesTheirRoom()
         {
-            LocalAnubisManager.Start();
+            // A server started with a local lobby host runs the local lobby.
+            fixture.App.Args.LocalAnubisHost = "127.0.0.1";
+            var network = new ServerAndClient(fixture, connect: false);
             try
             {
                 using (var http = new HttpClient())
@@ -63,8 +65,10 @@ namespace Ixtarex.Engine.Tests
             }
             finally
             {
-                LocalAnubisManager.Stop();
+                network.Dispose();
+                fixture.App.Args.LocalAnubisHost = null;
             }
+            Assert.False(LocalAnubisManager.Started);
         }
     }
 }
