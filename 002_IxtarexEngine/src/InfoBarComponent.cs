@@ -44,6 +44,7 @@ namespace Ixtarex.Engine
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				currentLevelPathDisplayed = value;
 			}
 		}
 
@@ -56,21 +57,44 @@ namespace Ixtarex.Engine
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get;
+			private set;
 		}
 
+		/// <summary>
+		/// The average starts again from this frame.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ResetAverageFPS()
 		{
+			AverageFPSCounterStart = GameApplication.Instance.FrameCounter;
+			AverageFPSStartTime = DateTime.Now;
+			lastRefreshTime = 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDeactivate()
 		{
+			RemoveLabel();
 		}
 
+		/// <summary>
+		/// Once a second the label shows the frame rate averaged since the last reset, followed by
+		/// the current level's path when it is displayed.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnUpdate()
 		{
+			if (AverageFPSStartTime == default(DateTime))
+				ResetAverageFPS();
+			float elapsed = (float)(DateTime.Now - AverageFPSStartTime).TotalSeconds;
+			if (elapsed - lastRefreshTime < 1f)
+				return;
+			lastRefreshTime = elapsed;
+			AverageFPS = (GameApplication.Instance.FrameCounter - AverageFPSCounterStart) / elapsed;
+			string toDisplay = AverageFPS.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " FPS";
+			if (currentLevelPathDisplayed && World.CurrentLevelPath != "")
+				toDisplay += " " + World.CurrentLevelPath;
+			UpdateLabel(new Color(0, 0, 0, 0.5f), toDisplay);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -218,9 +218,9 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl)]
         private static extern void MenuComponent_ResetInputs_private(IntPtr self);
 
-        public string ReflectedClass { set { } }
+        public string ReflectedClass { set { reflectedClass = value; propertyProviderChanged?.Invoke(this, EventArgs.Empty); } }
 
-        public string ReflectedPropertySetEvent { set { } }
+        public string ReflectedPropertySetEvent { set { reflectedPropertySetEvent = value; } }
 
         public void SetPropertyValue(string name, object value)
         {
@@ -276,20 +276,23 @@ namespace Ixtarex.Engine
         {
             add
             {
+                propertyProviderChanged += value;
             }
             remove
             {
+                propertyProviderChanged -= value;
             }
         }
 
-        public string NativeClass { set { } }
+        public string NativeClass { set { nativeClass = value; } }
 
-        public bool DispatchEventOnNativeClass { set { } }
+        public bool DispatchEventOnNativeClass { set { dispatchEventOnNativeClass = value; } }
 
-        public bool ReloadOnStop { set { } }
+        public bool ReloadOnStop { get { return reloadOnStop; } set { reloadOnStop = value; } }
 
         public MenuComponent()
         {
+            ConstructNative();
         }
 
         private void World_AppFocusLost()
@@ -344,8 +347,13 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// The movie is loaded when the menu starts, and again when its file changes in the data.
+        /// </summary>
         public override void OnStart()
         {
+            GameApplication.Instance.DataChanged += GameApplication_DataChanged;
+            Reload();
         }
 
         private void UninitPopup()
@@ -356,8 +364,23 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// A menu that reloads on stop lets its movie go, to load it afresh when it starts again.
+        /// </summary>
         public override void OnStop()
         {
+            GameApplication.Instance.DataChanged -= GameApplication_DataChanged;
+            if (reloadOnStop && Loaded)
+            {
+                OnMenuUnloading();
+                Unload_private();
+                OnMenuUnloaded();
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            Dispose();
         }
 
         private void World_PlayModeChanged(object sender, PlayModeChangedEventArgs e)
@@ -366,10 +389,27 @@ namespace Ixtarex.Engine
 
         private void GameApplication_DataChanged(object sender, GameApplication.DataChangedEventArgs e)
         {
+            if (file != null && e.FilePath != null && e.FilePath.EndsWith(file, StringComparison.OrdinalIgnoreCase))
+                Reload();
         }
 
+        /// <summary>
+        /// The movie loaded is let go, then the menu's file is loaded (when it has one).
+        /// </summary>
         private void Reload()
         {
+            if (Loaded)
+            {
+                OnMenuUnloading();
+                Unload_private();
+                OnMenuUnloaded();
+            }
+            if (!string.IsNullOrEmpty(file))
+            {
+                OnMenuLoading();
+                LoadFromFile_private(file);
+                OnMenuLoaded();
+            }
         }
 
         protected virtual void OnMenuLoading()
@@ -380,8 +420,18 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// The movie advances by the world's frame time, then the events queued since the last
+        /// frame are dispatched in their order.
+        /// </summary>
         public override void OnUpdate()
         {
+            Update_private(World.DeltaTime);
+            while (eventsToDispatch.Count > 0)
+            {
+                Tuple<string, object> e = eventsToDispatch.Dequeue();
+                DispatchEvent(e.Item1, e.Item2);
+            }
         }
 
         [Browsable(false)]
@@ -390,11 +440,18 @@ namespace Ixtarex.Engine
         {
             set
             {
+                visibleInAllViews = value;
             }
         }
 
+        /// <summary>
+        /// Menus are drawn over the 3D scene: in the main view, or in every view when visible in
+        /// all of them.
+        /// </summary>
         public override void OnAfter3DRender(RenderInfo renderInfo)
         {
+            if (visibleInAllViews || renderInfo.IsMainView)
+                Render_private();
         }
 
         protected virtual void OnMenuUnloading()
@@ -404,29 +461,55 @@ namespace Ixtarex.Engine
         protected virtual void OnMenuUnloaded()
         {
         }
+        /// <summary>
+        /// A new file is loaded at once when the menu runs, else when it starts.
+        /// </summary>
         [FileName("GameSWF", "*.swf")]
         public string File
         {
+            get { return file; }
             set
             {
+                file = value;
+                if (Active)
+                    Reload();
             }
         }
 
         public override void OnActivate()
         {
+            Activate_private();
         }
 
         public override void OnDeactivate()
         {
+            Deactivate_private();
         }
 
+        /// <summary>
+        /// A queued event is dispatched with the next frame's update.
+        /// </summary>
         public void DispatchEvent(string eventID, object data, bool queue)
         {
+            if (queue)
+                eventsToDispatch.Enqueue(Tuple.Create(eventID, data));
+            else
+                DispatchEvent(eventID, data);
         }
 
+        /// <summary>
+        /// The data goes to the movie as an ActionScript value; on the native class (package and
+        /// class of its full name) when the menu dispatches there.
+        /// </summary>
         [Scriptable]
         public virtual void DispatchEvent(string eventID, object data)
         {
+            IntPtr value = getNativeValueFromCLRValue(data);
+            int dot = nativeClass == null ? -1 : nativeClass.LastIndexOf('.');
+            if (dispatchEventOnNativeClass && nativeClass != null)
+                DispatchEventFromASValue_private(eventID, value, dot < 0 ? "" : nativeClass.Substring(0, dot), nativeClass.Substring(dot + 1));
+            else
+                DispatchEventFromASValue_private(eventID, value);
         }
 
         public void RemoveNativeFunctionOverride(string funcName)
@@ -560,11 +643,16 @@ namespace Ixtarex.Engine
         private bool disposed;
         protected void InitSelf(IntPtr _self, bool autoDestroy = true)
         {
-
+            if (this.self != IntPtr.Zero && autoDestroy)
+                this.CloseHandle();
+            this.self = _self;
+            this.autoDestroy = autoDestroy;
         }
 
         private void CloseHandle()
         {
+            if (this.self != IntPtr.Zero)
+                MenuComponent_Destruct(this.self);
         }
 
         /// <summary>
@@ -634,33 +722,37 @@ namespace Ixtarex.Engine
 
         protected void LoadFromFile_private(string fileName)
         {
+            MenuComponent_LoadFromFile_private(this.self, fileName);
         }
 
         protected void Unload_private()
         {
+            MenuComponent_Unload_private(this.self);
         }
 
-        public static int PaddingRight { get; }
+        public static int PaddingRight { get { return MenuComponent_GetPaddingRight(); } }
 
         public static bool ToggleOverrideViewportScreenRatio
         {
             set
             {
+                MenuComponent_SetToggleOverrideViewportScreenRatio(value);
             }
         }
 
-        public static int PaddingLeft { get; }
+        public static int PaddingLeft { get { return MenuComponent_GetPaddingLeft(); } }
 
         public bool TextBufferingEnabled
         {
             set
             {
+                MenuComponent_SetTextBufferingEnabled(this.self, value);
             }
         }
 
-        public static int PaddingTop { get; }
+        public static int PaddingTop { get { return MenuComponent_GetPaddingTop(); } }
 
-        public static int PaddingBottom { get; }
+        public static int PaddingBottom { get { return MenuComponent_GetPaddingBottom(); } }
 
         /// <summary>
         /// One call sets all four sides together, in the order left, right, top, bottom. The value
@@ -668,57 +760,69 @@ namespace Ixtarex.Engine
         /// </summary>
         public static void SetPadding(int paddingLeft, int paddingRight, int paddingTop, int paddingBottom)
         {
+            MenuComponent_SetPadding(paddingLeft, paddingRight, paddingTop, paddingBottom);
         }
 
         public static void SetOnInvokeDelegate(OnInvokeDelegateFunction onInvokeDelegate)
         {
+            MenuComponent_SetOnInvokeDelegate(onInvokeDelegate);
         }
 
         protected void Update_private(float dt)
         {
+            MenuComponent_Update_private(this.self, dt);
         }
 
         protected void Render_private()
         {
+            MenuComponent_Render_private(this.self);
         }
 
         protected void ShowPopup_private(bool isShown)
         {
+            MenuComponent_ShowPopup_private(this.self, isShown);
         }
 
         protected void Activate_private()
         {
+            MenuComponent_Activate_private(this.self);
         }
 
         protected void Deactivate_private()
         {
+            MenuComponent_Deactivate_private(this.self);
         }
 
         protected void DispatchEventFromJson_private(string eventID, string dataJson)
         {
+            MenuComponent_DispatchEventFromJson_private(this.self, eventID, dataJson);
         }
 
         protected void DispatchEventFromASValue_private(string eventID, IntPtr data)
         {
+            MenuComponent_DispatchEventFromASValue_private(this.self, eventID, data);
         }
 
         protected void DispatchEventFromASValue_private(string eventID, IntPtr data,
             string packageName, string className)
         {
+            MenuComponent_DispatchEventFromASValue_private0(this.self, eventID, data, packageName, className);
         }
 
-        public int RenderPriority { set { } }
+        public int RenderPriority { set { MenuComponent_SetRenderPriority(this.self, value); } }
 
-        public bool Loaded { get; }
+        public bool Loaded { get { return this.self != IntPtr.Zero && MenuComponent_GetLoaded(this.self); } }
 
-        public static float TargetViewportScreenRatio { set { } }
+        public static float TargetViewportScreenRatio { set { MenuComponent_SetTargetViewportScreenRatio(value); } }
 
         public void RaiseActionScriptException(string message)
         {
+            MenuComponent_RaiseActionScriptException(this.self, message);
         }
 
         protected void ResetInputs_private()
         {
+            MenuComponent_ResetInputs_private(this.self);
         }
 
         public AxisBox2 Viewport

@@ -17,10 +17,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                screenConnectedAction += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                screenConnectedAction -= value;
             }
         }
 
@@ -29,10 +31,12 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             add
             {
+                screenDisconnectedAction += value;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             remove
             {
+                screenDisconnectedAction -= value;
             }
         }
 
@@ -335,6 +339,17 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         static MenuManager()
         {
+            // The engine calls back around its drawing of the menus, as it loads and as a screen
+            // comes and goes.
+            GameSwfBeforeRenderDelegate = OnGameSwfBeforeRender;
+            GameSwfAfterRenderDelegate = OnGameSwfAfterRender;
+            SetOnGameSwfRenderEventProc(GameSwfBeforeRenderDelegate, GameSwfAfterRenderDelegate);
+            OnBeginLoadingDelegate = BeginLoading;
+            OnEndLoadingDelegate = EndLoading;
+            SetOnLoading(OnBeginLoadingDelegate, OnEndLoadingDelegate);
+            OnScreenConnectedDelegate = OnScreenConnected;
+            OnScreenDisconnectedDelegate = OnScreenDisconnected;
+            SetScreenConnectionCallbacks(OnScreenConnectedDelegate, OnScreenDisconnectedDelegate);
         }
 
         /// <summary>
@@ -358,12 +373,14 @@ namespace Ixtarex.Engine
         [MonoPInvokeCallback(typeof(OnGameSwfRenderProc))]
         private static void OnGameSwfBeforeRender()
         {
+            BeforeRender?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [MonoPInvokeCallback(typeof(OnGameSwfRenderProc))]
         private static void OnGameSwfAfterRender()
         {
+            AfterRender?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -392,172 +409,211 @@ namespace Ixtarex.Engine
         [MonoPInvokeCallback(typeof(OnScreenConnectedFunction))]
         internal static void OnScreenConnected()
         {
+            screenConnectedAction?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [MonoPInvokeCallback(typeof(OnScreenDisconnectedFunction))]
         internal static void OnScreenDisconnected()
         {
+            screenDisconnectedAction?.Invoke();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void InitTargets(IntPtr rt1, IntPtr rt2)
         {
+            MenuManager_InitTargets(rt1, rt2);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void OverrideText(string id, string text)
         {
+            MenuManager_OverrideText(id, text);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ClearFonts()
         {
+            MenuManager_ClearFonts();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetHyperlinkCallback(OnHyperlink onHyperlink)
         {
+            MenuManager_SetHyperlinkCallback(onHyperlink);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetGetFontParamsProc(GetFontParamProc getFontParamProc)
         {
+            GetFontParamsDelegate = getFontParamProc;
+            MenuManager_SetGetFontParamsProc(getFontParamProc);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetOnGameSwfRenderEventProc(OnGameSwfRenderProc onGameSwfBeforeRenderProc, OnGameSwfRenderProc onGameSwfAfterRenderProc)
         {
+            MenuManager_SetOnGameSwfRenderEventProc(onGameSwfBeforeRenderProc, onGameSwfAfterRenderProc);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected static void SetOnGetFile_private(OnGetFile onGetFile)
         {
+            OnGetFileDelegate = onGetFile;
+            MenuManager_SetOnGetFile_private(onGetFile);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetOnLoading(OnLoading onBeginLoading, OnLoading onEndLoading)
         {
+            MenuManager_SetOnLoading(onBeginLoading, onEndLoading);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetGetTextureProc(GetTextureProc getTextureProc)
         {
+            GetTextureDelegate = getTextureProc;
+            MenuManager_SetGetTextureProc(getTextureProc);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ResetMenuTexts(string tableName)
         {
+            MenuManager_ResetMenuTexts(tableName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ResetMenuTexts()
         {
+            MenuManager_ResetMenuTexts0();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetPushZip(PushZip pushZipProc)
         {
+            pushZipDelegate = pushZipProc;
+            MenuManager_SetPushZip(pushZipProc);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetPopZip(PopZip popZipProc)
         {
+            popZipDelegate = popZipProc;
+            MenuManager_SetPopZip(popZipProc);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SetScreenConnectionCallbacks(OnScreenConnectedFunction connected, OnScreenDisconnectedFunction disconnected)
         {
+            MenuManager_SetScreenConnectionCallbacks(connected, disconnected);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RiseASElementEvent(string swfName, string elementName, string eventName)
         {
+            MenuManager_RiseASElementEvent(swfName, elementName, eventName);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ExitAppAndroid()
         {
+            MenuManager_ExitAppAndroid();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ShowCannotGoBack()
         {
+            MenuManager_ShowCannotGoBack();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RecordFpsStart(string fpsLabel)
         {
+            MenuManager_RecordFpsStart(fpsLabel);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RecordFpsStop(string fpsLabel)
         {
+            MenuManager_RecordFpsStop(fpsLabel);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RecordFpsPause()
         {
+            MenuManager_RecordFpsPause();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void RecordFpsResume()
         {
+            MenuManager_RecordFpsResume();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowNews()
         {
+            MenuManager_IGBShowNews();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowForum()
         {
+            MenuManager_IGBShowForum();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowCustomerCare(int banType)
         {
+            MenuManager_IGBShowCustomerCare(banType);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowMoreGames()
         {
+            MenuManager_IGBShowMoreGames();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBOpenURL()
         {
+            MenuManager_IGBOpenURL();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowRating()
         {
+            MenuManager_IGBShowRating();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowPrivacyPolicy()
         {
+            MenuManager_IGBShowPrivacyPolicy();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowGameUpdate()
         {
+            MenuManager_IGBShowGameUpdate();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void IGBShowEula()
         {
+            MenuManager_IGBShowEula();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetGlyphTextureSize(Vector2 size)
+        public static unsafe void SetGlyphTextureSize(Vector2 size)
         {
+            MenuManager_SetGlyphTextureSize((IntPtr)(&size));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void hidePlusOneButton()
         {
+            MenuManager_hidePlusOneButton();
         }
 
         public static bool UseLowResMenu
@@ -565,6 +621,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                MenuManager_SetUseLowResMenu(value);
             }
         }
 
@@ -573,6 +630,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                MenuManager_SetFontScale(value);
             }
         }
 
@@ -581,6 +639,7 @@ namespace Ixtarex.Engine
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                MenuManager_SetInvertAlignmentRTL(value);
             }
         }
 

@@ -112,11 +112,14 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void AssignId()
     {
+      selfId = ++currentId;
+      instances[selfId] = this;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void UnassignId()
     {
+      instances.Remove(selfId);
     }
 
     [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
@@ -128,11 +131,15 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     public PopUpsComponent()
     {
+      AssignId();
+      ConstructNative(selfId, OnPopupRedirectionDelegate, OnPopupShownDelegate, OnPopupClosedDelegate, OnPopupWillNotShowDelegate);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void Init()
     {
+      base.Init();
+      Init_private(World?.Localization?.Language?.LanguageCode);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -163,11 +170,14 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void OnDestroy()
     {
+      UnassignId();
+      Dispose2(true);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnUpdate()
     {
+      Update_private();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -190,44 +200,68 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnPopupRedirection(int instanceId, string redirection)
     {
+      // The instance id given at construction; a component destroyed since has none.
+      PopUpsComponent impl;
+      if (instances.TryGetValue(instanceId, out impl) && !impl.disposed)
+        impl.OnPopupRedirection(redirection);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnPopupRedirection(string redirection)
     {
+      PopupRedirection?.Invoke(this, redirection);
     }
 
     [MonoPInvokeCallback(typeof(OnPopupClosedCallback))]
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnPopupClosed(int instanceId, bool animated)
     {
+      // The instance id given at construction; a component destroyed since has none.
+      PopUpsComponent impl;
+      if (instances.TryGetValue(instanceId, out impl) && !impl.disposed)
+        impl.OnPopupClosed(animated);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnPopupClosed(bool animated)
     {
+      currentPopupId = null;
+      PopupClosed?.Invoke(this, animated);
     }
 
     [MonoPInvokeCallback(typeof(OnPopupShownCallback))]
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnPopupShown(int instanceId, bool animated)
     {
+      // The instance id given at construction; a component destroyed since has none.
+      PopUpsComponent impl;
+      if (instances.TryGetValue(instanceId, out impl) && !impl.disposed)
+        impl.OnPopupShown(animated);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnPopupShown(bool animated)
     {
+      currentPopupId = pendingPopupId;
+      pendingPopupId = null;
+      PopupShown?.Invoke(this, animated);
     }
 
     [MonoPInvokeCallback(typeof(OnPopupWillNotShowCallback))]
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void OnPopupWillNotShow(int instanceId)
     {
+      // The instance id given at construction; a component destroyed since has none.
+      PopUpsComponent impl;
+      if (instances.TryGetValue(instanceId, out impl) && !impl.disposed)
+        impl.OnPopupWillNotShow();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnPopupWillNotShow()
     {
+      pendingPopupId = null;
+      PopupWillNotShow?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>
@@ -252,11 +286,17 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void InitSelf(IntPtr _self, bool autoDestroy = true)
     {
+      if (self != IntPtr.Zero && autoDestroy)
+        CloseHandle();
+      self = _self;
+      this.autoDestroy = autoDestroy;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void CloseHandle()
     {
+      if (self != IntPtr.Zero)
+        PopUpsComponent_Destruct(self);
     }
 
     /// <summary>
@@ -266,16 +306,27 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IDisposable.Dispose()
     {
+      Dispose();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Dispose()
     {
+      Dispose2(true);
+      GC.SuppressFinalize(this);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void Dispose2(bool disposing)
     {
+      if (disposed)
+        return;
+      disposed = true;
+      if (disposing)
+        Disposing?.Invoke();
+      if (autoDestroy)
+        CloseHandle();
+      self = IntPtr.Zero;
     }
 
     /// <summary>
@@ -285,31 +336,38 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void ConstructNative(int instanceId, OnPopupRedirectionCallback redirectionCallback, OnPopupShownCallback shownCallback, OnPopupClosedCallback closedCallback, OnPopupWillNotShowCallback willNotShowCallback)
     {
+      InitSelf(PopUpsComponent_Construct(instanceId, redirectionCallback, shownCallback, closedCallback, willNotShowCallback));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void Init_private(string language)
     {
+      PopUpsComponent_Init_private(self, language);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void Update_private()
     {
+      PopUpsComponent_Update_private(self);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void ShowPopup_private(string popupId, string json, string accessToken)
     {
+      pendingPopupId = popupId;
+      PopUpsComponent_ShowPopup_private(self, popupId, json, accessToken);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected void SetLanguage_private(string language)
     {
+      PopUpsComponent_SetLanguage_private(self, language);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void HidePopup()
     {
+      PopUpsComponent_HidePopup(self);
     }
 
     /// <summary>
@@ -319,6 +377,11 @@ namespace Ixtarex.Engine
     [MethodImpl(MethodImplOptions.NoInlining)]
     static PopUpsComponent()
     {
+      instances = new Dictionary<int, PopUpsComponent>();
+      OnPopupRedirectionDelegate = OnPopupRedirection;
+      OnPopupClosedDelegate = OnPopupClosed;
+      OnPopupShownDelegate = OnPopupShown;
+      OnPopupWillNotShowDelegate = OnPopupWillNotShow;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

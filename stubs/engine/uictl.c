@@ -388,3 +388,109 @@ void BrowserComponent_SetCredential_private(Browser *self, const char *type, con
 void BrowserComponent_SetHelpShiftButtonState_private(Browser *self, uint8_t active) { self->help_chat = active; }
 uint8_t BrowserComponent_GetIsInGameBrowserInitialized(Browser *self) { return self && self->initialized; }
 uint8_t BrowserComponent_GetIsInGameBrowserDisplayed(Browser *self) { return self && self->displayed; }
+
+/* ---- MenuComponent: a menu's native movie (GameSWF). The art is absent: a file a menu loads is a
+ * blank movie, loaded until it is unloaded; it advances by the time it is given and takes the
+ * events dispatched to it (there is no ActionScript to hear them). Padding and the viewport ratio
+ * are shared by every menu and given back as set. */
+typedef struct {
+    char file[512];
+    uint8_t loaded, active, text_buffering;
+    int32_t render_priority;
+    double time;
+} Menu;
+
+static int32_t menu_padding[4];
+static uint8_t menu_override_ratio;
+static float menu_target_ratio;
+
+void *MenuComponent_Construct(void) { return calloc(1, sizeof(Menu)); }
+void MenuComponent_Destruct(Menu *self) { free(self); }
+uint8_t MenuComponent_GetLoaded(Menu *self) { return self->loaded; }
+void MenuComponent_LoadFromFile_private(Menu *self, const char *fileName)
+{
+    snprintf(self->file, sizeof self->file, "%s", fileName);
+    self->loaded = 1;
+    self->time = 0;
+}
+void MenuComponent_Unload_private(Menu *self) { self->loaded = 0; self->file[0] = 0; }
+void MenuComponent_Update_private(Menu *self, float dt) { if (self->loaded) self->time += dt; }
+void MenuComponent_Render_private(Menu *self) { (void)self; }
+void MenuComponent_Activate_private(Menu *self) { self->active = 1; }
+void MenuComponent_Deactivate_private(Menu *self) { self->active = 0; }
+void MenuComponent_DispatchEventFromASValue_private(Menu *self, const char *eventID, void *data) { (void)self; (void)eventID; (void)data; }
+void MenuComponent_DispatchEventFromASValue_private0(Menu *self, const char *eventID, void *data, const char *packageName, const char *className)
+{
+    (void)packageName; (void)className;
+    MenuComponent_DispatchEventFromASValue_private(self, eventID, data);
+}
+void MenuComponent_RaiseActionScriptException(Menu *self, const char *message) { (void)self; engine_log(1, "ActionScript", message); }
+int32_t MenuComponent_GetRenderPriority(Menu *self) { return self->render_priority; }
+void MenuComponent_SetRenderPriority(Menu *self, int32_t value) { self->render_priority = value; }
+uint8_t MenuComponent_GetTextBufferingEnabled(Menu *self) { return self->text_buffering; }
+void MenuComponent_SetTextBufferingEnabled(Menu *self, uint8_t value) { self->text_buffering = value; }
+void MenuComponent_SetPadding(int32_t left, int32_t right, int32_t top, int32_t bottom)
+{
+    menu_padding[0] = left; menu_padding[1] = right; menu_padding[2] = top; menu_padding[3] = bottom;
+}
+int32_t MenuComponent_GetPaddingLeft(void) { return menu_padding[0]; }
+int32_t MenuComponent_GetPaddingRight(void) { return menu_padding[1]; }
+int32_t MenuComponent_GetPaddingTop(void) { return menu_padding[2]; }
+int32_t MenuComponent_GetPaddingBottom(void) { return menu_padding[3]; }
+uint8_t MenuComponent_GetToggleOverrideViewportScreenRatio(void) { return menu_override_ratio; }
+void MenuComponent_SetToggleOverrideViewportScreenRatio(uint8_t value) { menu_override_ratio = value; }
+float MenuComponent_GetTargetViewportScreenRatio(void) { return menu_target_ratio; }
+void MenuComponent_SetTargetViewportScreenRatio(float value) { menu_target_ratio = value; }
+
+/* ---- MenuManager: the menus' renderer takes the callbacks the program gives it; it draws
+ * nothing, loads nothing and has no second screen, so it never calls them. */
+typedef void (*VoidFunction)(void);
+
+void MenuManager_SetOnGameSwfRenderEventProc(VoidFunction before, VoidFunction after) { (void)before; (void)after; }
+void MenuManager_SetOnLoading(VoidFunction begin, VoidFunction end) { (void)begin; (void)end; }
+void MenuManager_SetScreenConnectionCallbacks(VoidFunction connected, VoidFunction disconnected) { (void)connected; (void)disconnected; }
+
+/* ---- PopUpsComponent: the CRM's popups, a device's web view. It loads nothing: a popup it is
+ * asked to show is shown at its next update (Shown), and closed when hidden (Closed). */
+typedef void (*PopupRedirectionFunction)(int32_t instance, const char *redirection);
+typedef void (*PopupAnimatedFunction)(int32_t instance, uint8_t animated);
+typedef void (*PopupFunction)(int32_t instance);
+
+typedef struct {
+    int32_t instance;
+    PopupRedirectionFunction redirection;
+    PopupAnimatedFunction shown, closed;
+    PopupFunction will_not_show;
+    uint8_t pending, displayed;
+    char language[32];
+} Popups;
+
+void *PopUpsComponent_Construct(int32_t instance, PopupRedirectionFunction redirection, PopupAnimatedFunction shown, PopupAnimatedFunction closed, PopupFunction willNotShow)
+{
+    Popups *popups = calloc(1, sizeof(Popups));
+    *popups = (Popups){ instance, redirection, shown, closed, willNotShow };
+    return popups;
+}
+void PopUpsComponent_Destruct(Popups *self) { free(self); }
+void PopUpsComponent_Init_private(Popups *self, const char *language) { snprintf(self->language, sizeof self->language, "%s", language ? language : ""); }
+void PopUpsComponent_SetLanguage_private(Popups *self, const char *language) { PopUpsComponent_Init_private(self, language); }
+void PopUpsComponent_ShowPopup_private(Popups *self, const char *popupId, const char *json, const char *accessToken)
+{
+    (void)popupId; (void)json; (void)accessToken;
+    self->pending = 1;
+}
+void PopUpsComponent_Update_private(Popups *self)
+{
+    if (!self->pending)
+        return;
+    self->pending = 0;
+    self->displayed = 1;
+    self->shown(self->instance, 0);
+}
+void PopUpsComponent_HidePopup(Popups *self)
+{
+    if (!self->displayed)
+        return;
+    self->displayed = 0;
+    self->closed(self->instance, 0);
+}
