@@ -507,7 +507,11 @@ namespace Ixtarex.Engine
             var scopes = initialScopes ?? (GameApplication.Instance.Args.Server ? initialScopesServer : initialScopesClient) ?? new List<string>();
             try
             {
-                await openSession.TaskFunc(() => _InitiateSessionWithFederation(scopes, CancellationToken.None));
+                var result = await openSession.TaskFunc(() => _InitiateSessionWithFederation(scopes, CancellationToken.None));
+                if (result.Result)
+                    Log.Info("Logged in as " + SuperCredential);
+                else
+                    Log.Error("The login failed: " + result.Exception?.Message);
             }
             catch (Exception e)
             {

@@ -1,5 +1,7 @@
 // Runs the services stand-in alone: `dotnet run --project stubs/services -- stubs/services/services.json [port]`.
+// Enter stops it; started in the background (no input), it serves until the process is ended.
 using System;
+using System.Threading;
 
 namespace StandIn.Services
 {
@@ -10,7 +12,10 @@ namespace StandIn.Services
             using (var server = new ServicesServer(args.Length > 1 ? int.Parse(args[1]) : 0, args.Length > 0 ? args[0] : null))
             {
                 Console.WriteLine("services stand-in on " + server.BaseUrl + " (Enter stops it)");
-                Console.ReadLine();
+                if (Console.ReadLine() == null)
+                {
+                    Thread.Sleep(Timeout.Infinite);
+                }
             }
         }
     }
