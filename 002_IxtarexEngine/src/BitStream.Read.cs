@@ -68,15 +68,25 @@ namespace Ixtarex.Engine
             return value;
         }
 
+        /// <summary>
+        /// bits bits written from a signed value: the highest of them is its sign, so a packed
+        /// negative value reads back negative.
+        /// </summary>
+        private long ReadSigned(int bits)
+        {
+            int unused = sizeof(ulong) * bitsPerByte - bits;
+            return (long)(ReadRaw(bits) << unused) >> unused;
+        }
+
         public bool ReadBool(int bits = BoolSerializer.BitSize) => ReadRaw(bits) != 0;
         public char ReadChar(int bits = CharSerializer.BitSize) => (char)ReadRaw(bits);
         public byte ReadByte(int bits = ByteSerializer.BitSize) => (byte)ReadRaw(bits);
         public ushort ReadUShort(int bits = UShortSerializer.BitSize) => (ushort)ReadRaw(bits);
         public uint ReadUInt(int bits = UIntSerializer.BitSize) => (uint)ReadRaw(bits);
         public ulong ReadULong(int bits = ULongSerializer.ULongBitSize) => ReadRaw(bits);
-        public short ReadShort(int bits = ShortSerializer.ShortBitSize) => (short)ReadRaw(bits);
-        public int ReadInt(int bits = IntSerializer.IntBitSize) => (int)ReadRaw(bits);
-        public long ReadLong(int bits = LongSerializer.LongBitSize) => (long)ReadRaw(bits);
+        public short ReadShort(int bits = ShortSerializer.ShortBitSize) => (short)ReadSigned(bits);
+        public int ReadInt(int bits = IntSerializer.IntBitSize) => (int)ReadSigned(bits);
+        public long ReadLong(int bits = LongSerializer.LongBitSize) => ReadSigned(bits);
         public float ReadFloat(int bits = FloatSerializer.FloatBitSize) => BitConverter.Int32BitsToSingle((int)ReadRaw(bits));
         public double ReadDouble(int bits = DoubleSerializer.DoubleBitSize) => BitConverter.Int64BitsToDouble((long)ReadRaw(bits));
 

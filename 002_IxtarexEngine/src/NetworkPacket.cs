@@ -44,7 +44,7 @@ namespace Ixtarex.Engine
 		{
 			var stream = new BitStream(context);
 			stream.OpenStream();
-			stream.Write((int)type, networkTypeBitCount);
+			stream.Write((uint)type, networkTypeBitCount);
 			var packet = new NetworkPacket(stream, type);
 			packet.initialPosition = stream.Length;
 			return packet;
@@ -72,7 +72,7 @@ namespace Ixtarex.Engine
 			Array.Copy(data.Array, data.Offset + sizeof(int), bytes, 0, bytes.Length);
 			var stream = new BitStream(context, BitStream.AccessMode.Read);
 			stream.OpenStream(bytes, bytes.Length, bits - bytes.Length * 8, BitStream.AccessMode.Read);
-			var type = (NetworkPacketType)stream.ReadInt(networkTypeBitCount);
+			var type = (NetworkPacketType)stream.ReadUInt(networkTypeBitCount);
 			var packet = new NetworkPacket(stream, type);
 			packet.initialPosition = stream.Position;
 			return packet;

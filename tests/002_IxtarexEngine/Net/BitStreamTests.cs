@@ -19,7 +19,7 @@ namespace Ixtarex.Engine.Tests
             var context = new BitStream.BitStreamContext(fixture.World);
             var written = new BitStream(context);
             written.OpenStream();
-            written.Write(5, 3);
+            written.Write(-3, 3);
             Assert.Equal(3, written.Length);
             written.WriteBool(true);
             written.Write(-2.5f);
@@ -28,13 +28,14 @@ namespace Ixtarex.Engine.Tests
             written.Write(new List<int> { 1, 2, 3 }, typeof(List<int>));
             written.Write(new Dictionary<string, int> { { "a", 1 }, { "b", 2 } }, typeof(Dictionary<string, int>));
             written.Write(new Vector3(1, 2, 3), typeof(Vector3));
-            written.Write(9, 4);
+            written.Write(9u, 4);
+            written.Write(-5L, 4);
 
             var bytes = written.ToByteArray();
             var read = new BitStream(context, BitStream.AccessMode.Read);
             read.OpenStream(bytes, bytes.Length, written.Length - bytes.Length * 8, BitStream.AccessMode.Read);
 
-            Assert.Equal(5, read.ReadInt(3));
+            Assert.Equal(-3, read.ReadInt(3));
             Assert.True(read.ReadBool());
             Assert.Equal(-2.5f, read.Read<float>());
             Assert.Equal("arena", read.Read<string>());
@@ -42,7 +43,8 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(new List<int> { 1, 2, 3 }, read.Read<List<int>>());
             Assert.Equal(new Dictionary<string, int> { { "a", 1 }, { "b", 2 } }, read.Read<Dictionary<string, int>>());
             Assert.Equal(new Vector3(1, 2, 3), read.Read<Vector3>());
-            Assert.Equal(9, read.ReadInt(4));
+            Assert.Equal(9u, read.ReadUInt(4));
+            Assert.Equal(-5L, read.ReadLong(4));
             Assert.Equal(read.Length, read.Position);
             Assert.Throws<BitStream.BitStreamException>(() => read.ReadBool());
         }
