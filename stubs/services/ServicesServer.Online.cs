@@ -1,5 +1,5 @@
 // The services the engine's online components (002) reach beyond 009's own calls: the messaging
-// inbox, tracking, clan membership, coupons and the downloadable content. Part of the services
+// inbox, tracking, clan membership, coupons, the downloadable content and the territory rules. Part of the services
 // stand-in (see ServicesServer.cs); every reply is computed from the requests and the packs set.
 using System;
 using System.Collections.Generic;
@@ -21,6 +21,11 @@ namespace StandIn.Services
         public Dictionary<string, byte[]> Packs { get; } = new Dictionary<string, byte[]>();
 
         /// <summary>
+        /// The legal groups of the territory rules (name, type, age, regions), as the operators set them.
+        /// </summary>
+        public JArray TerritoryRegions { get; private set; }
+
+        /// <summary>
         /// What the tracking received: "events", "hits" and "loading" entries, in order.
         /// </summary>
         public List<JObject> Tracked { get; } = new List<JObject>();
@@ -36,6 +41,7 @@ namespace StandIn.Services
         {
             foreach (var pack in (JObject)data["packs"] ?? new JObject())
                 Packs[pack.Key] = Encoding.UTF8.GetBytes((string)pack.Value);
+            TerritoryRegions = (JArray)data["territory_regions"] ?? new JArray();
 
             // Messages: one sent to a player lands in that player's inbox, with an alert for them;
             // one without a recipient is a control message of the sender's.
@@ -108,6 +114,9 @@ namespace StandIn.Services
                     return Reply.Error(409, "coupon already claimed");
                 return Reply.Json(new JObject { { "coupon", call["code"] }, { "user", user } });
             });
+
+            // The territory rules the CRM's game parameters point at.
+            On("GET", "/legal/territory_regions", call => Reply.Json(TerritoryRegions));
 
             // Downloadable content: the packs, the list of their hashes and an index a pack.
             On("GET", "/update/(?<file>.+)", call =>

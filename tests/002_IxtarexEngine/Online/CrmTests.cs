@@ -53,5 +53,27 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(new[] { "tle-now" }, started.Select(e => e.Id));
             crmObject.Destroy();
         }
+
+        [Fact]
+        public void TheLegalGroupsAreDownloadedOnlyWhenTheTerritoryChecksumChanged()
+        {
+            fixture.Services.TerritoryRegions.Add(new JObject { { "name", "minors" }, { "type", 0 }, { "age", 16 }, { "regions", new JArray("FR", "DE") } });
+            var checksum = Guid.NewGuid().ToString("N");
+            var settings = new CRMServerSettingsComponent { GameParameters = new JObject
+            {
+                { "territory_region_checksum", checksum }, { "territory_region_url", fixture.Services.BaseUrl + "/legal/territory_regions" },
+            } };
+            var legal = new CRMLegalDataComponent();
+            var legalObject = Online.Add(fixture, "Legal", new LocalStorageComponent(), settings, legal);
+
+            Assert.True(legal.IsDataReceived);
+            var group = Assert.Single(legal.LegalGroups);
+            Assert.Equal("minors", group.Name);
+            Assert.Equal(16, group.Age);
+            Assert.Equal(new[] { "FR", "DE" }, group.Regions);
+            Assert.Equal(checksum, (string)fixture.World.LocalStorage.Get("TERRITORY_REGION_CHECKSUM." + fixture.App.Defs.BundleId));
+            Assert.Single(fixture.Services.Requests, r => r == "GET /legal/territory_regions");
+            legalObject.Destroy();
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Ixtarex.OnlinePlatform;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
@@ -22,6 +23,32 @@ namespace Ixtarex.Engine.Tests
             Assert.StartsWith("anonymous:", session.Credential.FormattedCredential);
             Assert.StartsWith("fed_id:", session.FedId.FormattedCredential);
             Assert.Same(fixture.World.OnlinePlatform.Federation, session.Federation);
+        }
+
+        [Fact]
+        public void ABannedPlayersLoginIsReportedAndNotRetried()
+        {
+            var player = Online.Session(fixture).Credential.FormattedCredential;
+            fixture.Services.Banned.Add(player);
+            try
+            {
+                var login = new AuthenticationComponent();
+                Exception failure = null;
+                login.OpenSessionFailed += (sender, e) => failure = e;
+                var loginObject = Online.Add(fixture, "Banned login", login);
+                Online.Until(fixture, () => failure != null);
+                fixture.RunFrames(2);
+
+                Assert.IsType<UserBannedException>(failure);
+                Assert.True(login.IsFullyBanned);
+                Assert.Null(login.Session);
+                Assert.Same(fixture.World.Authentication.Session, Online.Session(fixture));
+                loginObject.Destroy();
+            }
+            finally
+            {
+                fixture.Services.Banned.Remove(player);
+            }
         }
     }
 }
