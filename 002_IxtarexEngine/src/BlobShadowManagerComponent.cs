@@ -30,6 +30,26 @@ namespace Ixtarex.Engine
         Material material;
         int[] indices;
 
+        /// <summary>
+        /// The blob shadows under the camera this frame (active, and from MinDistance to
+        /// MaxDistance away from it), with their distance.
+        /// </summary>
+        readonly Dictionary<BlobShadowComponent, float> underEntries = new Dictionary<BlobShadowComponent, float>();
+        ComponentGroup shadows;
+
+        /// <summary>
+        /// The vertices of the shadows added this frame, nine a shadow (eight round the rim and the
+        /// centre), with the data the shader reads.
+        /// </summary>
+        readonly List<BlobShadowVertex> shadowVertices = new List<BlobShadowVertex>();
+
+        [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential)]
+        struct BlobShadowVertex
+        {
+            public Vector3 Position;
+            public Vector3 CustomData;
+        }
+
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -37,16 +57,41 @@ namespace Ixtarex.Engine
         {
             base.OnCreate();
 
-            material = new Material();
+            material = Material.Load("Effects/BlobShadows.bdae");
 #if !BUILDLIB
-            this.material.ShaderFilename = "Effects/BlobShadows.bdae";
-            this.material.VertexFloatSemantics = new[] { Material.VertexFloatSemantic.Position, Material.VertexFloatSemantic.CustomData0, Material.VertexFloatSemantic.CustomData1 };
-            this.material.RenderStates.CullFaceEnable = false;
-            this.material.ShadowType = ShadowTypeMask.None;
-            this.material.ReflectionType = ReflectionType.None;
-            this.material.DepthWriteEnable = false;
+            if (this.material != null)
+                this.material.DepthWriteEnabled = false;
 #endif
-            this.AutoClearNodeObjects = true;
+            shadows = World.GetGroup(type => typeof(BlobShadowComponent).IsAssignableFrom(type), new object[] { typeof(BlobShadowComponent) }, ComponentGroupOptions.ActiveOnly);
+        }
+
+        /// <summary>
+        /// Each frame the shadows under the main camera are laid on the world's nav mesh and make
+        /// the mesh.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public override void OnPostUpdate()
+        {
+            base.OnPostUpdate();
+            CameraComponent camera = World.MainCamera;
+            if (!EnableBlobShadows || camera == null || camera.GameObject == null)
+                return;
+            if (!navMeshInitialized)
+            {
+                navMesh = NavMeshComponent.GlobalNavMesh;
+                navMeshInitialized = navMesh != null;
+                if (!navMeshInitialized)
+                    return;
+            }
+
+            Vector3 cameraPosition = camera.GameObject.WorldPosition;
+            foreach (BlobShadowComponent shadow in shadows.Components)
+            {
+                float distance = Vector3.Distance(shadow.GameObject.WorldPosition, cameraPosition);
+                if (distance >= minDistance && distance <= maxDistance)
+                    underEntries[shadow] = distance;
+            }
+            UpdateMesh(cameraPosition);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -56,14 +101,10 @@ namespace Ixtarex.Engine
             {
                 indices = null;
             }
-            if (NodeObject.Mesh != null)
-            {
-                NodeObject.Mesh.Release();
-                NodeObject.Mesh = null;
-            }
+            RemoveMesh();
             if (material != null)
             {
-                material.Release();
+                material.Dispose();
                 material = null;
             }
             base.OnDestroy();
@@ -86,39 +127,63 @@ namespace Ixtarex.Engine
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void UpdateMesh(Vector3 cameraPosition)
         {
-            var nodeObject = this.NodeObject;
-
-            var capacity = underEntriesIterator.Count;
+            var capacity = underEntries.Count;
             if(indices == null || capacity != previousCapacity)
             {
-                indices = MeshNodeObject.GenerateIndices(capacity);
+                indices = GenerateIndices(capacity);
                 previousCapacity = capacity;
             }
-            nodeObject.Alloc(capacity);
-            nodeObject.SetIndices(indices);
-            while (underEntriesIterator.MoveNext())
+            shadowVertices.Clear();
+            foreach (var p in underEntries)
             {
-                var p = underEntriesIterator.Current;
                 var shadow = p.Key;
-                AddShadow(shadow.GameObject.Transform.Translation, shadow.Radius * shadow.Focus, shadow.Radius, shadow.Opacity);
+                AddShadow(shadow.GameObject.WorldPosition, shadow.Radius * shadow.Focus, shadow.Radius, shadow.Opacity);
             }
             underEntries.Clear();
-            UpdateNodeObjectTransformAsIdentity(nodeObject);
+
+            // The mesh is made again in world space, one part of every shadow laid this frame.
+            RemoveMesh();
+            if (shadowVertices.Count > 0)
+            {
+                IMeshPart<BlobShadowVertex> part = CreateMeshPart<BlobShadowVertex>(PrimitiveType.Triangles, shadowVertices.Count, 24 * shadowVertices.Count / 9, material);
+                part.SetVertices(shadowVertices.ToArray());
+                part.SetIndices(new List<int>(indices).GetRange(0, 24 * shadowVertices.Count / 9).ToArray());
+            }
+        }
+
+        /// <summary>
+        /// The triangles of capacity shadows: eight a shadow, from its centre (its ninth vertex)
+        /// to each side of its rim.
+        /// </summary>
+        static int[] GenerateIndices(int capacity)
+        {
+            var result = new int[24 * capacity];
+            for (int shadow = 0, i = 0; shadow < capacity; shadow++)
+            {
+                for (int side = 0; side < 8; side++)
+                {
+                    result[i++] = 9 * shadow + 8;
+                    result[i++] = 9 * shadow + side;
+                    result[i++] = 9 * shadow + (side + 1) % 8;
+                }
+            }
+            return result;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void AddShadow(Vector3 position, float innerRadius, float radius, float opacity)
         {
-            var viewMatrix = RenderInfo.Current.RenderCamera.ViewMatrix;
+            CameraComponent camera = World.MainCamera;
+            Vector3 cameraPosition = camera.GameObject.WorldPosition;
 
-            if (Vector3.Length(position - viewMatrix.Translation) > maxDistance)
+            if ((position - cameraPosition).Length > maxDistance)
             {
                 return;
             }
 
             var origWorldTranslation = position;
-            origWorldTranslation.y += 0.1f;
-            origWorldTranslation.x -= 0.01f;
+            origWorldTranslation.Y += 0.1f;
+            origWorldTranslation.X -= 0.01f;
             var sampleCenter = NavMeshComponent.ProjectPointOnNavMesh(navMesh, origWorldTranslation);
 
             // if outside the nav mesh, ignore
@@ -128,7 +193,7 @@ namespace Ixtarex.Engine
                 return;
             }
 
-            baseCenter.y = (sampleCenter.y + baseCenter.y) / 2;
+            baseCenter.Y = (sampleCenter.Y + baseCenter.Y) / 2;
 
             sampleCenter = baseCenter;
 
@@ -145,8 +210,7 @@ namespace Ixtarex.Engine
             var v5Data = new Vector3(-innerRadius, 0.0f, radius);
             var v7Data = new Vector3(-radius, 0.0f, -innerRadius);
 
-            var nodeObject = NodeObject;
-            var vertices = nodeObject.Vertices;
+            var vertices = new Vector3[9];
             vertices[0] = v0;
             vertices[1] = v1;
             vertices[2] = v2;
@@ -160,33 +224,39 @@ namespace Ixtarex.Engine
             var a = sampleCenter - new Vector3(0.0f, 0.5f, 0.0f);
             var b = sampleCenter + new Vector3(0.0f, 0.5f, 0.0f);
 
-            viewMatrix.TransformDirection(ref a, out a);
-            viewMatrix.TransformDirection(ref b, out b);
+            // Turned into the camera's space.
+            Quaternion toView = Quaternion.Inverse(camera.GameObject.WorldRotation);
+            a = toView * a;
+            b = toView * b;
 
             var pixels = 4; // approx. one LOD mip
-            var viewport = RenderInfo.Current.RenderCamera.Viewport;
-            var viewport_h = (viewport.bottom - viewport.top) / 2;
-            var fov_scale = (float)(Math.Tan(RenderInfo.Current.RenderCamera.FieldOfView / 360 * (Math.PI / 2)) * 4);
+            var viewport_h = World.RenderInfo.Height / 2f;
+            // The camera's vertical field of view, in degrees, from its perspective projection.
+            var fieldOfView = 2 * System.Math.Atan(1 / camera.Projection.M22) * Angle.Rad2Deg;
+            var fov_scale = (float)(System.Math.Tan(fieldOfView / 360 * (System.Math.PI / 2)) * 4);
 
-            var z = Vector3.Length(sampleCenter - viewMatrix.Translation);
-            var dist = (a.y - b.y) / fov_scale / z; // to tunable normalized screen size
+            var z = (sampleCenter - cameraPosition).Length;
+            var dist = (a.Y - b.Y) / fov_scale / z; // to tunable normalized screen size
             var size = pixels / viewport_h / dist; // desired size = pixels / height
             var scale = size / (2 * 0.5f);
 
-            var customData = nodeObject.CustomData;
+            var customData = new Vector3[11];
             Vector3 customData3;
-            customData3.x = radius;
-            customData3.y = innerRadius;
-            customData3.z = 0.0f;
+            customData3.X = radius;
+            customData3.Y = innerRadius;
+            customData3.Z = 0.0f;
 
             customData[0] = customData3 + new Vector3(-scale, 0.0f, -scale);
-            customData[1] = customData3 + new Vector3(-scale + v1Data.x, 0.0f, -scale + v1Data.z);
-            customData[2] = customData[8] = customData3 + new Vector3(-scale + v3Data.x, 0.0f, -scale + v3Data.z);
+            customData[1] = customData3 + new Vector3(-scale + v1Data.X, 0.0f, -scale + v1Data.Z);
+            customData[2] = customData[8] = customData3 + new Vector3(-scale + v3Data.X, 0.0f, -scale + v3Data.Z);
             customData[3] = customData3 + new Vector3(-scale + radius, 0.0f, -scale + radius);
-            customData[4] = customData[9] = customData3 + new Vector3(-scale + v5Data.x, 0.0f, -scale + v5Data.z);
+            customData[4] = customData[9] = customData3 + new Vector3(-scale + v5Data.X, 0.0f, -scale + v5Data.Z);
             customData[5] = customData3 + new Vector3(-scale, 0.0f, -scale + radius);
-            customData[6] = customData[10] = customData3 + new Vector3(-scale + v7Data.x, 0.0f, -scale + v7Data.z);
+            customData[6] = customData[10] = customData3 + new Vector3(-scale + v7Data.X, 0.0f, -scale + v7Data.Z);
             customData[7] = customData3 + new Vector3(-scale + -radius, 0.0f, -scale + -radius);
+
+            for (int i = 0; i < vertices.Length; i++)
+                shadowVertices.Add(new BlobShadowVertex { Position = vertices[i], CustomData = customData[i] });
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

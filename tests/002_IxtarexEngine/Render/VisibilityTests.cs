@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
@@ -6,6 +9,8 @@ namespace Ixtarex.Engine.Tests
     [Collection(EngineCollection.Name)]
     public class VisibilityTests
     {
+        [DllImport("__Internal")] static extern int MeshComponent_GetVertexPositions_private(IntPtr self, float[] data);
+
         readonly EngineFixture fixture;
 
         public VisibilityTests(EngineFixture fixture)
@@ -42,6 +47,53 @@ namespace Ixtarex.Engine.Tests
             fixture.World.MainCamera = previous;
             tree.Destroy();
             camera.Destroy();
+        }
+
+        [Fact]
+        public void BlobShadowUnderTheCameraIsLaidOnTheNavMeshAsAnOctagonAroundItsCentre()
+        {
+            // The baked nav mesh of "BlobFloor": a flat 10 × 10 square at height 0, two triangles a unit.
+            string baked = Path.Combine(World.RootFolder, "BlobFloor.navmesh");
+            using (var writer = new BinaryWriter(File.Create(baked)))
+            {
+                writer.Write(200);
+                for (int x = 0; x < 10; x++)
+                    for (int z = 0; z < 10; z++)
+                        foreach (var (cx, cz) in new[] { (0, 0), (1, 1), (1, 0), (0, 0), (0, 1), (1, 1) })
+                        {
+                            writer.Write((float)(x + cx));
+                            writer.Write(0f);
+                            writer.Write((float)(z + cz));
+                        }
+            }
+            var floor = new GameObject("BlobFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
+            var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""BlobCamera"", ""Components"": [
+                { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Near"": 0.5, ""Far"": 250.0, ""AspectRatio"": 1.5 } ] }");
+            camera.WorldPosition = new Vector3(5f, 10f, 0f);
+            CameraComponent previous = fixture.World.MainCamera;
+            fixture.World.MainCamera = RenderTemplates.Find<CameraComponent>(camera);
+            var manager = new BlobShadowManagerComponent { MaxDistance = 50f };
+            var managerObject = new GameObject("BlobShadows", manager) { Parent = fixture.World.LevelComponents };
+            var shadowed = new GameObject("Shadowed", new BlobShadowComponent { Radius = 1f, Focus = 0.5f, Opacity = 1f })
+            {
+                WorldPosition = new Vector3(5f, 1f, 5f),
+                Parent = fixture.World.LevelComponents,
+            };
+            fixture.RunFrames(2);
+            File.Delete(baked);
+
+            Assert.Equal(9, manager.VertexCount);
+            var positions = new float[27];
+            MeshComponent_GetVertexPositions_private(((INativeReference)manager).Self, positions);
+            // The centre on the ground below the object (0.01 aside), the rim 0.5 and 1 away from it.
+            Assert.Equal(new[] { 4.99f, 0f, 5f }, new[] { positions[24], positions[25], positions[26] });
+            Assert.Equal(new[] { 4.49f, 0f, 4f }, new[] { positions[0], positions[1], positions[2] });
+
+            fixture.World.MainCamera = previous;
+            shadowed.Destroy();
+            managerObject.Destroy();
+            camera.Destroy();
+            floor.Destroy();
         }
     }
 }
