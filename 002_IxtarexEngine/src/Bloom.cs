@@ -75,8 +75,8 @@ namespace Ixtarex.Engine
             private float loss;
 
             /// <summary>
-            /// Offsets and Weights are zero-filled with KernelSize/2 + 1 entries, e.g. 3 for size 5
-            /// and 8 for size 15; SampleCount and Loss start at -1.
+            /// Offsets and Weights hold KernelSize/2 + 1 entries, e.g. 3 for size 5 and 8 for size
+            /// 15, which Compute fills along with SampleCount and Loss.
             /// </summary>
             internal LinearGaussianKernel(int size, float sigma)
             {
@@ -86,6 +86,47 @@ namespace Ixtarex.Engine
                 Offsets = new List<float>(new float[((int)KernelSize / 2) + 1]);
                 Weights = new List<float>(new float[((int)KernelSize / 2) + 1]);
                 Loss = -1.0f;
+
+                Compute();
+            }
+
+            /// <summary>
+            /// One side of the kernel, centre first: tap i lies at offset i and weighs
+            /// exp(-i²/2σ²), scaled so that the whole kernel (each side tap counted twice) sums to
+            /// one. Every tap is a sample. Loss is the share of the Gaussian that falls outside the
+            /// kernel's taps, e.g. about 0.0025 for size 15 and 0.31 for size 5 at sigma 2.5.
+            /// </summary>
+            private void Compute()
+            {
+                double twoSigmaSquared = 2.0 * Sigma * Sigma;
+                double kernelSum = 0.0;
+                double totalSum = 0.0;
+
+                // The tail is summed until its terms no longer count (at most 4096 taps out).
+                for (int i = 0; i < 4096; i++)
+                {
+                    double weight = System.Math.Exp(-(i * i) / twoSigmaSquared);
+                    double sides = i == 0 ? weight : 2.0 * weight;
+
+                    if (i < Weights.Count)
+                    {
+                        Weights[i] = (float)weight;
+                        Offsets[i] = i;
+                        kernelSum += sides;
+                    }
+                    else if (sides < 1e-9 * totalSum)
+                    {
+                        break;
+                    }
+
+                    totalSum += sides;
+                }
+
+                for (int i = 0; i < Weights.Count; i++)
+                    Weights[i] = (float)(Weights[i] / kernelSum);
+
+                SampleCount = Weights.Count;
+                Loss = (float)(1.0 - kernelSum / totalSum);
             }
 
             public int KernelSize
@@ -595,8 +636,52 @@ namespace Ixtarex.Engine
         public void PrepareBloom(RenderTarget source, RenderInfo renderInfo, int blurCount)
         {
             MaxBlurCount = blurCount;
+            if (!enabled)
+                return;
+
+            if (!ValidMaterials)
+                LoadMaterials();
             if (ValidMaterials)
                 Update(source, renderInfo);
+        }
+
+        /// <summary>
+        /// The blurred bright pass of the last update, for the tone map to add; null while bloom
+        /// is off or has not run.
+        /// </summary>
+        public Texture Texture
+        {
+            get { return enabled && ValidMaterials && bloomBlurTargets1.Count > 0 ? bloomBlurTargets1[0].AttachedTexture : null; }
+        }
+
+        /// <summary>
+        /// Loads the four pass materials (the bloom effect's filter, 2x downscale, 5-tap and 15-tap
+        /// blur) and derives the levels from them: blurCount levels of at most MaxBlurCount, the
+        /// bright pass at half the source size, each level half the one before. The kept states
+        /// reach the new bright pass material.
+        /// </summary>
+        void LoadMaterials()
+        {
+            brightPassMaterial = LoadMaterial("Bloom#Filter");
+            downscaleMaterial = LoadMaterial("Bloom#Downscale2x");
+            blurHMaterial = LoadMaterial("Bloom#Blur5");
+            blurVMaterial = LoadMaterial("Bloom#Blur15");
+
+            blurCount = maxBlurCount;
+            brightPassDownscaleFactor = 1;
+            downscaleFactor = 1;
+
+            Intensity = intensityShader;
+            Threshold = thresholdValue;
+            Clamp = clampValue;
+        }
+
+        Material LoadMaterial(string fileName)
+        {
+            Material material = Material.Load(fileName);
+            if (material != null)
+                material.DataChanged += material_DataChanged;
+            return material;
         }
 
         // DATA ACCESSORS

@@ -15,15 +15,18 @@ namespace Ixtarex.Engine
 		/// </summary>
 		static bool _enabled;
 
-		private float _intensity;
-		private float _threshold;
-		private float _clamp;
+		// The defaults are the fields' first values, so a template's values, bound before the
+		// component is created, are kept.
+		private float _intensity = 2;
+		private float _threshold = 1;
+		private float _clamp = 0;
 
-		private bool _advanced;
-		private float _sigma;
-		private float _sigmaScale;
-		private BloomSampling _sampling;
-		private float _tailLoss;
+		private bool _advanced = false;
+		private float _sigma = 2.5f;
+		// Default sigma scale is one third, about 0.333.
+		private float _sigmaScale = 1.0f / 3.0f;
+		private BloomSampling _sampling = BloomSampling.High;
+		private float _tailLoss = 0.5f;
 
 		/// <summary>
 		/// One Bloom per camera handle, created lazily in UpdateBloom and disposed in OnDestroy.
@@ -35,20 +38,6 @@ namespace Ixtarex.Engine
 		/// </summary>
 		/// <value>Enable.</value>
 		public static bool Enable { set { _enabled = value; } }
-
-		protected override void OnCreate()
-		{
-			_intensity = 2;
-			_clamp = 0;
-			_threshold = 1;
-
-			_advanced = false;
-			_sigma = 2.5f;
-			// Default sigma scale is one third, about 0.333.
-			_sigmaScale = 1.0f / 3.0f;
-			_sampling = BloomSampling.High;
-			_tailLoss = 0.5f;
-		}
 
 		protected override void OnDestroy()
 		{
@@ -89,24 +78,42 @@ namespace Ixtarex.Engine
 				blooms[camera] = bloom;
 			}
 
+			// The settings reach the camera's bloom before each frame; the tail loss of its last
+			// kernel comes back.
+			bloom.Enabled = _enabled;
+			bloom.Intensity = _intensity;
+			bloom.Threshold = _threshold;
+			bloom.Clamp = _clamp;
+			bloom.Sigma = _sigma;
+			bloom.SigmaScale = _sigmaScale;
+			bloom.Sampling = _sampling;
+
 			bloom.PrepareBloom(source, renderInfo, blurCount);
+
+			TailLoss = bloom.TailLoss;
+			BloomTexture = bloom.Texture;
 		}
+
+		/// <summary>
+		/// The blurred bright pass of the last updated camera; null while bloom is off.
+		/// </summary>
+		public Texture BloomTexture { get; private set; }
 
 		/// <summary>
 		/// Sets the intensity.
 		/// </summary>
 		/// <value>The intensity.</value>
-		public float Intensity { set { _intensity = value; } }
+		public float Intensity { get { return _intensity; } set { _intensity = value; } }
 		/// <summary>
 		/// Sets the threshold.
 		/// </summary>
 		/// <value>The threshold.</value>
-		public float Threshold { set { _threshold = value; } }
+		public float Threshold { get { return _threshold; } set { _threshold = value; } }
 		/// <summary>
 		/// Sets the clamp.
 		/// </summary>
 		/// <value>The clamp.</value>
-		public float Clamp { set { _clamp = value; } }
+		public float Clamp { get { return _clamp; } set { _clamp = value; } }
 
 		/// <summary>
 		/// Enables/disables advanced or simple bloom.
@@ -126,21 +133,21 @@ namespace Ixtarex.Engine
 		/// </summary>
 		/// <value>The sigma.</value>
 		[VisibleIf("Advanced")]
-		public float Sigma { set { _sigma = value; } }
+		public float Sigma { get { return _sigma; } set { _sigma = value; } }
 
 		/// <summary>
 		/// Sets the sigma scale factor.
 		/// </summary>
 		/// <value>The sigma scale.</value>
 		[VisibleIf("Advanced")]
-		public float SigmaScale { set { _sigmaScale = value; } }
+		public float SigmaScale { get { return _sigmaScale; } set { _sigmaScale = value; } }
 
 		/// <summary>
 		/// Sets the sampling.
 		/// </summary>
 		/// <value>The sampling.</value>
 		[VisibleIf("Advanced")]
-		public BloomSampling Sampling { set { _sampling = value; } }
+		public BloomSampling Sampling { get { return _sampling; } set { _sampling = value; } }
 
 		/// <summary>
 		/// Gets a value indicating the tail loss value.
@@ -154,8 +161,8 @@ namespace Ixtarex.Engine
 			{
 				return _tailLoss;
 			}
-			// Only this class can set the tail loss; callers can read it, and OnCreate sets it to
-			// 0.5.
+			// Only this class can set the tail loss (each bloom update hands back its kernel's);
+			// callers can read it, and it starts at 0.5.
 			private set
 			{
 				_tailLoss = value;

@@ -14,13 +14,13 @@ namespace Ixtarex.Engine
 
 		private float amount;
 		private float saturationOffset;
-		private float saturationScale;
+		private float saturationScale = 1.0f;
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>();
 		/// <summary>
 		/// The token is remapped by (token, level) first. Float values are written to their fields
-		/// and then set BlendChanged, like their public setters. Vector values go through the
-		/// setters themselves.
+		/// and then trigger Create and BlendChanged, like their public setters. Vector values go
+		/// through the setters themselves.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
@@ -31,13 +31,13 @@ namespace Ixtarex.Engine
 			switch(token)
 			{
 				// Ixtarex.Sequences.ScriptableAttribute
-				case 0x0600002F: this.amount = (Single)value; BlendChanged = true; break;
+				case 0x0600002F: this.amount = (Single)value; Create(); BlendChanged = true; break;
 				case 0x06000030: this.BlackPointOffset = (Ixtarex.Engine.Vector3)value; break;
 				case 0x06000031: this.WhitePointOffset = (Ixtarex.Engine.Vector3)value; break;
-				case 0x06000032: this.saturationOffset = (Single)value; BlendChanged = true; break;
+				case 0x06000032: this.saturationOffset = (Single)value; Create(); BlendChanged = true; break;
 				case 0x06000033: this.BlackPointScale = (Ixtarex.Engine.Vector3)value; break;
 				case 0x06000034: this.WhitePointScale = (Ixtarex.Engine.Vector3)value; break;
-				case 0x06000035: this.saturationScale = (Single)value; BlendChanged = true; break;
+				case 0x06000035: this.saturationScale = (Single)value; Create(); BlendChanged = true; break;
 			}
 		}
 	}

@@ -143,9 +143,107 @@ namespace Ixtarex.Engine
 
         #region Execution
 
+        /// <summary>
+        /// Meters the source and moves the exposure toward what it metered: samplesCount samples of
+        /// its luminance, their histogram in binCount bins, then the metered luminance with the
+        /// darkest and lightest shares ignored. The exposure goes from the last one toward the
+        /// metered luminance's, half the way in each half-life, lightening and darkening at their
+        /// own pace; the first frame takes it at once. A skipped frame keeps the last exposure.
+        /// </summary>
         public void Update(RenderTarget source, Ixtarex.Engine.Time time)
         {
-            return;
+            if (SkipFrame)
+                return;
+
+            if (sampleTarget == null)
+                CreateResources();
+            if (!ValidMaterials)
+                return;
+            if (dirty)
+                UpdateParameters();
+
+            Draw(sampleMaterial, source, sampleTarget);
+            Draw(histogramMaterial, sampleTarget, histogramTarget);
+            Draw(luminanceMaterial, histogramTarget, luminanceTarget);
+
+            if (reset)
+            {
+                Draw(resetMaterial, luminanceTarget, exposureTarget);
+                reset = false;
+            }
+            else
+            {
+                mixMaterial.SetParameter("LastExposure", lastExposureTarget.AttachedTexture);
+                mixMaterial.SetParameter("LightenFactor", AdaptationFactor(time, lightenHalfLife));
+                mixMaterial.SetParameter("DarkenFactor", AdaptationFactor(time, darkenHalfLife));
+                Draw(mixMaterial, luminanceTarget, exposureTarget);
+            }
+
+            // The new exposure is the last one of the next frame.
+            RenderTarget applied = exposureTarget;
+            exposureTarget = lastExposureTarget;
+            lastExposureTarget = applied;
+            CurrentTexture = applied.AttachedTexture;
+        }
+
+        /// <summary>
+        /// The share of the way to the metered exposure covered in one frame: 1 - 0.5^(dt/halfLife),
+        /// e.g. 0.5 when the frame lasts one half-life.
+        /// </summary>
+        static float AdaptationFactor(Ixtarex.Engine.Time time, float halfLife)
+        {
+            return 1.0f - (float)System.Math.Pow(0.5, time.Seconds / halfLife);
+        }
+
+        static void Draw(Material material, RenderTarget input, RenderTarget output)
+        {
+            GraphicsDevice.Instance.PushRenderTarget(output);
+            GraphicsDevice.Instance.PostProcess(input, material, 0);
+            GraphicsDevice.Instance.PopRenderTarget();
+        }
+
+        bool ValidMaterials
+        {
+            get { return sampleMaterial != null && histogramMaterial != null && luminanceMaterial != null && mixMaterial != null && resetMaterial != null; }
+        }
+
+        /// <summary>
+        /// The passes' materials (the exposure effect's) and targets: one texel a sample, one a
+        /// bin, one for the metered luminance and two exposures, the last and the new.
+        /// </summary>
+        private void CreateResources()
+        {
+            sampleMaterial = Material.Load("Exposure#Sample");
+            histogramMaterial = Material.Load("Exposure#Histogram");
+            luminanceMaterial = Material.Load("Exposure#Luminance");
+            mixMaterial = Material.Load("Exposure#Mix");
+            resetMaterial = Material.Load("Exposure#Reset");
+
+            sampleTarget = RenderTarget.Create("exposureSamples", samplesCount, 1, PixelFormat.R16F, 1, false);
+            histogramTarget = RenderTarget.Create("exposureHistogram", binCount, 1, PixelFormat.R16F, 1, false);
+            luminanceTarget = RenderTarget.Create("exposureLuminance", 1, 1, PixelFormat.RGBA16F, 1, false);
+            lastExposureTarget = RenderTarget.Create("lastExposure", 1, 1, PixelFormat.R16F, 1, false);
+            exposureTarget = RenderTarget.Create("exposure", 1, 1, PixelFormat.R16F, 1, false);
+
+            reset = true;
+            dirty = true;
+        }
+
+        /// <summary>
+        /// The settings that changed reach the passes that use them.
+        /// </summary>
+        private void UpdateParameters()
+        {
+            luminanceMaterial.SetParameter("DarkIgnore", darkIgnore);
+            luminanceMaterial.SetParameter("LightIgnore", lightIgnore);
+
+            foreach (Material material in new[] { mixMaterial, resetMaterial })
+            {
+                material.SetParameter("MinExposure", minExposure);
+                material.SetParameter("MaxExposure", maxExposure);
+            }
+
+            dirty = false;
         }
 
         public Texture CurrentTexture
@@ -182,7 +280,17 @@ namespace Ixtarex.Engine
 
         }
 
-        private void ReleaseResources() { }
+        private void ReleaseResources()
+        {
+            foreach (Material material in new[] { sampleMaterial, histogramMaterial, luminanceMaterial, mixMaterial, resetMaterial })
+                material?.Dispose();
+            foreach (RenderTarget target in new[] { sampleTarget, histogramTarget, luminanceTarget, lastExposureTarget, exposureTarget })
+                target?.Dispose();
+
+            sampleMaterial = histogramMaterial = luminanceMaterial = mixMaterial = resetMaterial = null;
+            sampleTarget = histogramTarget = luminanceTarget = lastExposureTarget = exposureTarget = null;
+            CurrentTexture = null;
+        }
 
         public void Dispose()
         {

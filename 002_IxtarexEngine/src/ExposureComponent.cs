@@ -41,6 +41,7 @@ namespace Ixtarex.Engine
 
         protected override void OnCreate()
         {
+            exposures = new Dictionary<IntPtr, Exposure>();
         }
 
         protected override void OnDestroy()
@@ -79,6 +80,7 @@ namespace Ixtarex.Engine
 
         public float MinExposure
         {
+            get { return minExposure; }
             set
             {
                 minExposure = value;
@@ -87,6 +89,7 @@ namespace Ixtarex.Engine
 
         public float MaxExposure
         {
+            get { return maxExposure; }
             set
             {
                 maxExposure = value;
@@ -96,6 +99,7 @@ namespace Ixtarex.Engine
 
         public float DarkIgnore
         {
+            get { return darkIgnore; }
             set
             {
                 darkIgnore = value;
@@ -104,6 +108,7 @@ namespace Ixtarex.Engine
 
         public float LightIgnore
         {
+            get { return lightIgnore; }
             set
             {
                 lightIgnore = value;
@@ -175,10 +180,36 @@ namespace Ixtarex.Engine
 
         #endregion
 
+        /// <summary>
+        /// Meters the source for the camera being drawn (one Exposure per camera handle, made at
+        /// its first frame, its metered values kept on the device) with this component's settings,
+        /// and adapts its exposure over the world's frame time.
+        /// </summary>
         public void UpdateExposure(RenderTarget source, RenderInfo renderInfo)
         {
-            
+            Exposure exposure;
+            IntPtr camera = ((INativeReference)renderInfo.Camera).Self;
+            if (!exposures.TryGetValue(camera, out exposure))
+            {
+                exposure = new Exposure(false);
+                exposures[camera] = exposure;
+            }
+
+            exposure.LightenHalfLife = lightenHalfLifeSec;
+            exposure.DarkenHalfLife = darkenHalfLifeSec;
+            exposure.MinExposure = minExposure;
+            exposure.MaxExposure = maxExposure;
+            exposure.DarkIgnore = darkIgnore;
+            exposure.LightIgnore = lightIgnore;
+
+            exposure.Update(source, World.DeltaTime);
+            ExposureTexture = exposure.CurrentTexture;
         }
+
+        /// <summary>
+        /// The exposure of the last updated camera, for the tone map to apply.
+        /// </summary>
+        public Texture ExposureTexture { get; private set; }
 
         public override void OnRender(RenderInfo renderInfo)
         {

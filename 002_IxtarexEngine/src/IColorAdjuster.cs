@@ -5,5 +5,9 @@ namespace Ixtarex.Engine
     /// </summary>
     public interface IColorAdjuster
     {
+        /// <summary>
+        /// The colour correction with this adjustment applied.
+        /// </summary>
+        ColorAdjustParameters Adjust(ColorAdjustParameters parameters);
     }
 }

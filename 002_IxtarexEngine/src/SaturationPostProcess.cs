@@ -23,7 +23,7 @@ namespace Ixtarex.Engine
         public override bool PostProcessEnabled
         {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-            get;
+            get { return base.PostProcessEnabled; }
         }
 
         /// <summary>
@@ -33,12 +33,22 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void UpdateMaterialParameters(Material material)
         {
+            material.SetParameter("Saturation", saturation);
         }
 
+        /// <summary>
+        /// 0 draws the image in grey, 1 leaves it as it is.
+        /// </summary>
         public float Saturation
         {
+			get { return saturation; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            set
+            {
+                saturation = value;
+                if (material != null)
+                    material.SetParameter("Saturation", saturation);
+            }
         }
 
         #region Fast Access
