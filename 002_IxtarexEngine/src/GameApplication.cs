@@ -1319,7 +1319,7 @@ namespace Ixtarex.Engine
 			get { return downloadableContent; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ downloadableContent = value; }
 		}
 
 		private PackManager packManager;
@@ -1328,7 +1328,7 @@ namespace Ixtarex.Engine
 			get { return packManager; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
-			{ }
+			{ packManager = value; }
 		}
 
 		/// <summary>
@@ -1438,6 +1438,13 @@ namespace Ixtarex.Engine
 			Log.Info("GameApplication: initializing the native application");
 			GameApplication_Initialize(self, splashscreenFileName, splashWideScreenFileName);
 			Log.Info("GameApplication: null driver " + IsNullDriver);
+			// Started with DLC: the downloadable content (its file lists are kept in the working
+			// folder; it sets where the files come from) and the manager of its packs.
+			if (Args.UseDlc)
+			{
+				DownloadableContent = new DownloadableContent(Args.ListFileOpen);
+				PackManager = new PackManager();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

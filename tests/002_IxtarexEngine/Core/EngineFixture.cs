@@ -27,7 +27,7 @@ namespace Ixtarex.Engine.Tests
             Environment.SetEnvironmentVariable("NP_CHAT_SERVICE_URL", Services.BaseUrl + "/chat");
             Environment.SetEnvironmentVariable("NP_PROFANITY_MANAGEMENT_SERVICE_URL", Services.BaseUrl);
             Environment.SetEnvironmentVariable("NP_SOCIAL_PROFILE_SERVICE_URL", Services.BaseUrl);
-            int result = XamariniOSLauncher.Program.Start(new[] { "-Headless", "-EnvironmentSwitcherUrl", Services.BaseUrl, "-ClientId", "game-client" });
+            int result = XamariniOSLauncher.Program.Start(new[] { "-Headless", "-EnvironmentSwitcherUrl", Services.BaseUrl, "-ClientId", "game-client", "-UseDlc" });
             if (result != 0)
                 throw new InvalidOperationException("The program did not start: " + result);
             World = App.World;

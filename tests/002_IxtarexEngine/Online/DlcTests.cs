@@ -15,11 +15,10 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
-        public void APackOfTheServerIsDownloadedAndMountedAndAMissingOneReported()
+        public void APackOfTheServerIsDownloadedAndMountedByTheProgramsPackManagerAndAMissingOneReported()
         {
             fixture.Services.Packs["arena.pak"] = Encoding.UTF8.GetBytes("arena textures");
-            FileSystemDLC.SetAssetsAddress(fixture.Services.BaseUrl + "/update/");
-            var packs = new PackManager();
+            var packs = fixture.App.PackManager;
             packs.UpdateGroups(new Dictionary<string, object>
             {
                 { "arena", new List<object> { "arena.pak" } },
@@ -31,6 +30,7 @@ namespace Ixtarex.Engine.Tests
             var mounted = Online.Run(fixture, packs.AddGroupToSearchPathAsync("arena"));
             var missing = Online.Run(fixture, packs.AddGroupToSearchPathAsync("missing"));
 
+            Assert.Contains("GET /update/serverFileList.json", fixture.Services.Requests);
             Assert.True(mounted);
             Assert.True(FileSystemDLC.HasFile("arena.pak"));
             Assert.Equal("arena textures", System.IO.File.ReadAllText("arena.pak"));
