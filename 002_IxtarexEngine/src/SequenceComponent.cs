@@ -129,9 +129,16 @@ namespace Ixtarex.Engine {
         {
             if (String.IsNullOrEmpty(sequencePath))
                 return;
+            // A relative path is read under the game's data path. A missing file is reported and
+            // runs nothing; the object's other components start as usual.
+            string file = System.IO.Path.Combine(((IGame)GameApplication.Instance).GetDataPath(), sequencePath);
+            if (!System.IO.File.Exists(file))
+            {
+                base.Log.Error("Sequence file not found: " + file);
+                return;
+            }
             CreateHost();
-            // A relative path is read under the game's data path.
-            host.SetSequence(SequenceLoader.LoadSequence(System.IO.Path.Combine(((IGame)GameApplication.Instance).GetDataPath(), sequencePath)));
+            host.SetSequence(SequenceLoader.LoadSequence(file));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -101,8 +101,14 @@ namespace Ixtarex.Engine
         internal void LoadTables()
         {
             Dictionary<string, Table> loaded = new Dictionary<string, Table>();
-            using (var reader = new System.IO.StreamReader(new AssetStream(file)))
+            using (var stream = new AssetStream(file))
+            using (var reader = new System.IO.StreamReader(stream))
             {
+                // A missing file is reported and leaves the database without tables.
+                if (!stream.IsOpen)
+                {
+                    Log.Error("Database file not found: " + file);
+                }
                 Table table = null;
                 List<object[]> rows = null;
                 string line;

@@ -1,6 +1,7 @@
 /* Stand-in for the native engine's file layer and preferences store, as 002's data and file code
  * reaches them through DllImport("__Internal"): TALROLIN streams, the native file system, the file
- * system manager (search paths, opened-file reports) and the application preferences.
+ * system manager (search paths, opened-file reports), the zip search paths and the application
+ * preferences.
  * Files are read with stdio from the data paths the application was constructed with (an absolute
  * path is taken as it is); every file opened is reported to the managed callback. Preferences are
  * kept in memory for the life of the process. */
@@ -144,6 +145,61 @@ bool TalrolinStream_private_Exists(const char *path)
 {
     char full[1024];
     return resolve(path, full, sizeof full);
+}
+
+/* Zip search paths: the mounted zips are kept by name and location, in mount order, and listed
+ * back; their contents are not read (the stand-in has no archive reader). */
+
+typedef struct Zip { char *path; int location; struct Zip *next; } Zip;
+static Zip *zips;
+
+void *TalrolinStream_private_AddZipSearchPath(const char *relativePath, int location)
+{
+    Zip **end = &zips;
+    for (; *end; end = &(*end)->next)
+        if ((*end)->location == location && strcmp((*end)->path, relativePath) == 0)
+            return *end;
+    *end = calloc(1, sizeof **end);
+    (*end)->path = strdup(relativePath);
+    (*end)->location = location;
+    return *end;
+}
+
+bool TalrolinStream_private_RemoveZipSearchPath(const char *relativePath, int location)
+{
+    for (Zip **at = &zips; *at; at = &(*at)->next)
+        if ((*at)->location == location && strcmp((*at)->path, relativePath) == 0) {
+            Zip *zip = *at;
+            *at = zip->next;
+            free(zip->path);
+            free(zip);
+            return true;
+        }
+    return false;
+}
+
+/* The mounted zips under dir ("/" is the top), one a line; without isRecursive only those
+ * standing directly in it. */
+const char *TalrolinStream_private_ListZipDir(const char *dir, bool isRecursive)
+{
+    static char list[8192];
+    size_t used = 0, len;
+    list[0] = 0;
+    while (*dir == '/')
+        dir++;
+    for (len = strlen(dir); len > 0 && dir[len - 1] == '/'; len--)
+        ;
+    for (Zip *zip = zips; zip && used < sizeof list; zip = zip->next) {
+        const char *path = zip->path;
+        while (*path == '/')
+            path++;
+        if (len > 0 && (strncmp(path, dir, len) != 0 || path[len] != '/'))
+            continue;
+        if (!isRecursive && strchr(path + (len > 0 ? len + 1 : 0), '/'))
+            continue;
+        used += (size_t)snprintf(list + used, sizeof list - used, "%s%s", used ? "\n" : "", zip->path);
+    }
+    return list;
 }
 
 /* AppPreferences: one store for plain and one for secure preferences, values kept as text. */
