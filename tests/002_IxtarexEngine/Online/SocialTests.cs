@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using Ixtarex.OnlinePlatform;
 using Xunit;
 
 namespace Ixtarex.Engine.Tests
@@ -27,6 +30,26 @@ namespace Ixtarex.Engine.Tests
             Assert.NotNull(firstRead.id);
             Assert.Equal("Arena Queen", renamed.Name);
             Assert.Equal(firstRead.id, renamed.id);
+            socialObject.Destroy();
+        }
+
+        [Fact]
+        public void TheFriendsOfASocialNetworkSignInAreListedAndReplacedByTheNextSignIn()
+        {
+            var social = new SocialComponent();
+            SocialComponent.LoginEventData login = null;
+            social.LoginEvent += (sender, e) => login = e;
+            var socialObject = Online.Add(fixture, "Social network", social);
+            var player = new Credential(CredentialType.facebook, "player-" + Guid.NewGuid().ToString("N"));
+            Func<string, string> signIn = friends => "{ importedFriends: [ { sns: 1, friends: " + friends + " } ] }";
+
+            social.SendLoginEvent(Sns.Facebook, SnsResult.Success, false, player, signIn("[ { name: 'Ann', credential: 'facebook:ann' }, { name: '', credential: 'facebook:nameless' } ]"));
+            var first = SocialData.GetUserSocialData(player.ToString()).Select(friend => friend.UserName).ToList();
+            social.SendLoginEvent(Sns.Facebook, SnsResult.Success, true, player, signIn("[ { name: 'Bob', credential: 'facebook:bob' } ]"));
+
+            Assert.Equal(new[] { "Ann" }, first);
+            Assert.Equal(new[] { "Bob" }, SocialData.GetUserSocialData(player.ToString()).Select(friend => friend.UserName));
+            Assert.True(login.AutoLogin);
             socialObject.Destroy();
         }
     }
