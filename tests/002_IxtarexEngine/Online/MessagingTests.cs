@@ -36,5 +36,21 @@ namespace Ixtarex.Engine.Tests
             recipient.Destroy();
             sender.Destroy();
         }
+
+        [Fact]
+        public void AClientChatJoinsItsChannelAtStart()
+        {
+            var chat = new ClientChatComponent { DefaultLanguage = "en" };
+            chat.SetChatRoomInfo("all", true);
+            ChatOperationResult? joined = null;
+            chat.ChatRoomJoined += (sender, room, result) => joined = result;
+            var chatObject = Online.Add(fixture, "Chat", chat);
+            Online.Until(fixture, () => joined != null);
+
+            Assert.Equal(ChatOperationResult.Success, joined);
+            Assert.Equal(ChatRoomState.Listening, chat.RoomState);
+            Assert.Equal("welcome to all", chat.Room.MessageOfTheDay);
+            chatObject.Destroy();
+        }
     }
 }
