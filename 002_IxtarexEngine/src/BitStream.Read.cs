@@ -258,7 +258,7 @@ namespace Ixtarex.Engine
             public override object Read(BitStream stream, Type type, int bits)
             {
                 long ticks = stream.ReadLong(64);
-                return new DateTime(ticks, (DateTimeKind)stream.ReadInt(2));
+                return new DateTime(ticks, (DateTimeKind)stream.ReadUInt(2));
             }
         }
 

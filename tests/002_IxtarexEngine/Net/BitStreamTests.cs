@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 
@@ -28,6 +29,8 @@ namespace Ixtarex.Engine.Tests
             written.Write(new List<int> { 1, 2, 3 }, typeof(List<int>));
             written.Write(new Dictionary<string, int> { { "a", 1 }, { "b", 2 } }, typeof(Dictionary<string, int>));
             written.Write(new Vector3(1, 2, 3), typeof(Vector3));
+            var local = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Local);
+            written.Write(local, typeof(DateTime));
             written.Write(9u, 4);
             written.Write(-5L, 4);
 
@@ -43,6 +46,9 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(new List<int> { 1, 2, 3 }, read.Read<List<int>>());
             Assert.Equal(new Dictionary<string, int> { { "a", 1 }, { "b", 2 } }, read.Read<Dictionary<string, int>>());
             Assert.Equal(new Vector3(1, 2, 3), read.Read<Vector3>());
+            var readLocal = read.Read<DateTime>();
+            Assert.Equal(local, readLocal);
+            Assert.Equal(DateTimeKind.Local, readLocal.Kind);
             Assert.Equal(9u, read.ReadUInt(4));
             Assert.Equal(-5L, read.ReadLong(4));
             Assert.Equal(read.Length, read.Position);
