@@ -4,7 +4,8 @@
  * and what is set through a handle is given back. The main loop calls the application's update
  * callback once a turn with the frame time and the delta from a monotonic clock, at most at the
  * framerate limit; it stops on MainLoop_Stop, on SIGINT/SIGTERM, and after ENGINE_FRAMES turns when
- * that environment variable holds a positive number. */
+ * that environment variable holds a positive number. The game definition's version, which a device
+ * build carries, is the ENGINE_GAME_VERSION environment variable (empty when unset). */
 #include <signal.h>
 #include <stdint.h>
 #include <stdlib.h>
@@ -339,7 +340,7 @@ typedef struct { char *version, *revision, *clientId, *bundleId; } GameDefinitio
 void *GameDefinitionComponent_Construct(void)
 {
     GameDefinition *definition = calloc(1, sizeof(GameDefinition));
-    definition->version = copy("");
+    definition->version = copy(getenv("ENGINE_GAME_VERSION"));
     definition->revision = copy("");
     definition->clientId = copy("");
     definition->bundleId = copy("");
