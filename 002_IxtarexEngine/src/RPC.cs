@@ -177,8 +177,14 @@ namespace Ixtarex.Engine
     /// &amp;&amp; not connected. Local and not connected: both true. Local and connected: command
     /// only. Client and not connected: neither. Client and connected: command only.
     /// </summary>
-    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsClient || Manager.IsConnected; } }
-    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsClient || Manager.IsConnected); } }
+    bool ShouldInvokeCommand { [MethodImpl(MethodImplOptions.NoInlining)] get { return !Manager.IsClient || ConnectedToServer; } }
+    bool ShouldInvokeCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return !(Manager.IsClient || ConnectedToServer); } }
+
+    /// <summary>
+    /// The world's client holds an open connection to a server (a server's own connections to its
+    /// clients don't count).
+    /// </summary>
+    bool ConnectedToServer { [MethodImpl(MethodImplOptions.NoInlining)] get { return component.World.Client != null && component.World.Client.IsConnected; } }
 
     #region Invoke
     [MethodImpl(MethodImplOptions.NoInlining)]
