@@ -31,8 +31,8 @@ namespace Ixtarex.Engine.Tests.UI
         public void AButtonIsPressedReleasedAndClickedUnlessDisabledAndACheckBoxTogglesOnATap()
         {
             Stage stage = FlashMovies.Movie(fixture, "Controls.swf", typeof(TestRoot).FullName).Stage;
-            var button = new Button { X = 10, Y = 10, Width = 40, Height = 20 };
-            var checkBox = new CheckBox { X = 100, Y = 10, Width = 20, Height = 20 };
+            var button = new Button { X = 1010, Y = 10, Width = 40, Height = 20 };
+            var checkBox = new CheckBox { X = 1100, Y = 10, Width = 20, Height = 20 };
             stage.AddChild(button);
             stage.AddChild(checkBox);
             var seen = new List<string>();
@@ -41,10 +41,10 @@ namespace Ixtarex.Engine.Tests.UI
             button.TouchTap += (sender, e) => seen.Add("clicked");
             checkBox.CheckedChanged += (sender, e) => seen.Add("checked " + checkBox.Checked);
 
-            Tap(1, 20, 20);
+            Tap(1, 1020, 20);
             button.MouseEnabled = false;
-            Tap(2, 20, 20);
-            Tap(3, 110, 20);
+            Tap(2, 1020, 20);
+            Tap(3, 1110, 20);
 
             Assert.Equal(new[] { "pressed", "released", "clicked", "checked True" }, seen);
         }

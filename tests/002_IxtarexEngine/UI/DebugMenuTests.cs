@@ -13,6 +13,14 @@ namespace Ixtarex.Engine.Tests.UI
         High
     }
 
+    public enum Quality
+    {
+        Low,
+        Medium,
+        High,
+        Ultra
+    }
+
     /// <summary>
     /// Settings a game offers its debug menu.
     /// </summary>
@@ -26,6 +34,9 @@ namespace Ixtarex.Engine.Tests.UI
 
         [Debug("Tests")]
         public static DetailLevel Detail { get; set; }
+
+        [Debug("Tests")]
+        public static Quality Level { get; set; }
 
         public static int Resets;
 
@@ -85,6 +96,32 @@ namespace Ixtarex.Engine.Tests.UI
             fixture.RunFrames(1);
 
             Assert.Equal(before + 1, DebugSettings.Resets);
+        }
+
+        [Fact]
+        public void AChoiceItemSetsItsPropertyToTheNameItsListSettlesOnAfterADrag()
+        {
+            SWFComponent movie = FlashMovies.Movie(fixture, "DebugMenu.swf", typeof(TestRoot).FullName);
+            Stage stage = movie.Stage;
+            DebugSettings.Level = Quality.Low;
+            var item = new ChoiceMenuItem(typeof(DebugSettings).GetProperty(nameof(DebugSettings.Level)), "Tests");
+            Control comboBox = item.CreateControl();
+            comboBox.X = 400;
+            comboBox.Y = 100;
+            stage.AddChild(comboBox);
+
+            // The rows stand under the label, one a name; the finger takes them up by one row.
+            InputManager.TouchPressEvent(true, 32, 450, 150);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(32, 450, 130);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(32, 450, 130);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, 32, 450, 130);
+            fixture.RunFrames(3);
+
+            Assert.Equal(Quality.Medium, DebugSettings.Level);
+            movie.GameObject.Destroy();
         }
     }
 }

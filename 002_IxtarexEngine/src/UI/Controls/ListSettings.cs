@@ -18,130 +18,143 @@ namespace Ixtarex.Engine.UI.Controls
 		private IListStrategy _strategy;
 		public IListStrategy Strategy
 		{
+			get { return _strategy; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_strategy = value;
 			}
 		}
 
 		private Type _itemType;
 		public Type ItemType
 		{
+			get { return _itemType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_itemType = value;
 			}
 		}
 
 		private Rectangle _viewBounds;
 		public Rectangle ViewBounds
 		{
+			get { return _viewBounds; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_viewBounds = value;
 			}
 		}
 
 		private Rectangle _listBounds;
 		public Rectangle ListBounds
 		{
+			get { return _listBounds; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_listBounds = value;
 			}
 		}
 
 		private float _columnSpacing;
 		public float ColumnSpacing
 		{
+			get { return _columnSpacing; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_columnSpacing = value;
 			}
 		}
 
 		private float _elasticBoundsDistance;
 		public float ElasticBoundsDistance
 		{
+			get { return _elasticBoundsDistance; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_elasticBoundsDistance = value;
 			}
 		}
 
 		private float _itemScale;
 		public float ItemScale
 		{
+			get { return _itemScale; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_itemScale = value;
 			}
 		}
 
 		private float _rowSpacing;
 		public float RowSpacing
 		{
+			get { return _rowSpacing; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_rowSpacing = value;
 			}
 		}
 
 		private float _toNearestMultiplier;
 		public float ToNearestMultiplier
 		{
+			get { return _toNearestMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_toNearestMultiplier = value;
 			}
 		}
 
 		private float _valueToValueMultiplier;
 		public float ValueToValueMultiplier
 		{
+			get { return _valueToValueMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_valueToValueMultiplier = value;
 			}
 		}
 
 		private float _throwMultiplier;
 		public float ThrowMultiplier
 		{
+			get { return _throwMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_throwMultiplier = value;
 			}
 		}
 
 		private int _indexIncrements;
 		public int IndexIncrements
 		{
+			get { return _indexIncrements; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_indexIncrements = value;
 			}
 		}
 
 		private bool _looped;
 		public bool Looped
 		{
+			get { return _looped; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_looped = value;
 			}
 		}
 
@@ -152,10 +165,11 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		public bool UseElasticBounds
 		{
+			get { return _useElasticBounds; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_useElasticBounds = value;
 			}
 		}
 
@@ -174,7 +188,27 @@ namespace Ixtarex.Engine.UI.Controls
 			float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f,
 			float elasticBoundsDistance = 20)
 		{
+			_strategy = strategy;
+			_itemType = itemType;
+			_listBounds = listBounds;
+			// Without view bounds the list shows the area of its list bounds.
+			_viewBounds = viewBounds ?? listBounds;
+			_itemScale = itemScale;
+			_indexIncrements = indexIncrement;
+			_rowSpacing = rowSpacing;
+			_columnSpacing = columnSpacing;
+			_looped = looped;
+			_toNearestMultiplier = toNearestMultiplier;
+			_valueToValueMultiplier = valueToValueMultiplier;
+			_throwMultiplier = throwMultiplier;
+			_elasticBoundsDistance = elasticBoundsDistance;
+		}
 
+		/// <summary>
+		/// Settings to fill in member by member: no strategy nor item type yet, empty bounds.
+		/// </summary>
+		public ListSettings() : this(null, null, new Rectangle())
+		{
 		}
 
 		#endregion

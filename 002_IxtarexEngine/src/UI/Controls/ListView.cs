@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Display.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Logs;
 using Ixtarex.Util;
@@ -26,7 +25,7 @@ namespace Ixtarex.Engine.UI.Controls
 		/// <summary>
 		/// Setting the count always raises ItemCountSet, even when the value does not change.
 		/// </summary>
-		public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Fdk.DebugLog("ItemCount = " + value); OnItemCountSet(); } }
+		public int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] set { itemCount = value; Log.Debug("ItemCount = " + value); DisplayList(); OnItemCountSet(); } }
 
 		private int maxSelectableItems = 1;
 		public int MaxSelectableItems { [MethodImpl(MethodImplOptions.NoInlining)] set { maxSelectableItems = value; } }
@@ -86,6 +85,13 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap = null;
 
+		private const int TOKEN_ItemCount = 1;
+		private const int TOKEN_MaxSelectableItems = 2;
+		private const int TOKEN_SelectedIndexes = 3;
+		private const int TOKEN_SelectedIndex = 4;
+		private const int TOKEN_DeselectWhenSelected = 5;
+		private const int TOKEN_DeselectOldest = 6;
+
 		#endregion
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -101,6 +107,8 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			// Resets to single selection; runs from the constructor, after ItemType is set.
 			maxSelectableItems = 1;
+			holder = new Sprite();
+			AddChild(holder);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -108,16 +116,16 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			if (itemTouchEnd != null) {
 				// The sender must have an int field named "Index", which is read by reflection.
-				itemTouchEnd(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemTouchEnd(this, new ListViewItemEventArgs(ItemIndex(sender)) { DisplayItem = sender as DisplayObject });
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnItemTap(object sender, TouchEventArgs touchEvent)
 		{
-			Fdk.DebugLog("OnItemTap ListView");
+			Log.Debug("OnItemTap ListView");
 			if (itemTap != null) {
-				itemTap(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemTap(this, new ListViewItemEventArgs(ItemIndex(sender)) { DisplayItem = sender as DisplayObject });
 			}
 		}
 
@@ -125,7 +133,31 @@ namespace Ixtarex.Engine.UI.Controls
 		protected void OnItemHold(object sender, TouchEventArgs touchEvent)
 		{
 			if (itemHold != null) {
-				itemHold(this, (int)Reflection.GetFieldValue(sender, "Index"));
+				itemHold(this, new ListViewItemEventArgs(ItemIndex(sender)) { DisplayItem = sender as DisplayObject });
+			}
+		}
+
+		/// <summary>
+		/// The sender must have an int field named "Index", which is read by reflection.
+		/// </summary>
+		private static int ItemIndex(object sender)
+		{
+			return (int)sender.GetType().GetField("Index").GetValue(sender);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnItemDeselect(int index)
+		{
+			if (itemDeselect != null) {
+				itemDeselect(this, new ListViewItemEventArgs(index));
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void OnItemSelect(int index)
+		{
+			if (itemSelect != null) {
+				itemSelect(this, new ListViewItemEventArgs(index));
 			}
 		}
 
@@ -173,6 +205,7 @@ namespace Ixtarex.Engine.UI.Controls
 					selectedIndexes.Remove(index);
 				}
 
+				DeselectItemAt(index);
 				OnItemDeselect(index);
 			}
 			else
@@ -207,6 +240,7 @@ namespace Ixtarex.Engine.UI.Controls
 				}
 
 				SelectItemAt(index);
+				OnItemSelect(index);
 			}
 		}
 
@@ -222,7 +256,7 @@ namespace Ixtarex.Engine.UI.Controls
 			index %= itemCount;
 
 			// The child at that position must be an FdkItemRenderer, or the cast throws.
-			FdkItemRenderer itemRenderer = (FdkItemRenderer)holder.getChildAt(index);
+			FdkItemRenderer itemRenderer = (FdkItemRenderer)holder.GetChildAt(index);
 
 			if (itemRenderer != null)
 			{
@@ -239,7 +273,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 			index %= itemCount;
 
-			FdkItemRenderer itemRenderer = (FdkItemRenderer)holder.getChildAt(index);
+			FdkItemRenderer itemRenderer = (FdkItemRenderer)holder.GetChildAt(index);
 
 			if (itemRenderer != null)
 			{
@@ -247,9 +281,46 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 		}
 
+		/// <summary>
+		/// Shows one item an index in the holder, in order: made by CreateItemFunction, else a new
+		/// ItemType; given its Index, selected when its index is, and reporting its taps, holds and
+		/// touch ends. The items shown before go (ItemDisposed); ItemCreated, then ItemData, are
+		/// raised for each new one.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void DisplayList()
 		{
+			for (int i = holder.NumChildren - 1; i >= 0; --i)
+			{
+				DisplayObject old = holder.GetChildAt(i);
+				holder.RemoveChildAt(i);
+				if (itemDisposed != null) {
+					itemDisposed(this, new ListViewItemEventArgs(i) { DisplayItem = old });
+				}
+			}
+
+			for (int i = 0; i < itemCount; ++i)
+			{
+				DisplayObject item = CreateItemFunction != null ? CreateItemFunction(i) : (DisplayObject)Activator.CreateInstance(ItemType);
+				item.GetType().GetField("Index")?.SetValue(item, i);
+				InteractiveObject interactive = item as InteractiveObject;
+				if (interactive != null) {
+					interactive.TouchTap += OnItemTap;
+					interactive.TouchHold += OnItemHold;
+					interactive.TouchEnd += OnItemTouchEnd;
+				}
+				holder.AddChild(item);
+
+				if (item is FdkItemRenderer) {
+					((FdkItemRenderer)item).Selected = selectedIndexes.Contains(i);
+				}
+				if (itemCreated != null) {
+					itemCreated(this, new ListViewItemEventArgs(i) { DisplayItem = item });
+				}
+				if (itemData != null) {
+					itemData(this, new ListViewItemEventArgs(i) { DisplayItem = item });
+				}
+			}
 		}
 
 		#region Fast Access
@@ -299,7 +370,6 @@ namespace Ixtarex.Engine.UI.Controls
 
 				default:
 				{
-					GenericFastAccess.SetFastValue(this, token, level, value);
 					break;
 				}
 			}

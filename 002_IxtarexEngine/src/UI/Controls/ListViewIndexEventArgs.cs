@@ -7,17 +7,21 @@ namespace Ixtarex.Engine.UI.Controls
 		private int _currentIndex;
 		public int CurrentIndex
 		{
+			get { return _currentIndex; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_currentIndex = value;
 			}
 		}
 		private int _previousIndex;
 		public int PreviousIndex
 		{
+			get { return _previousIndex; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_previousIndex = value;
 			}
 		}
 
@@ -28,6 +32,8 @@ namespace Ixtarex.Engine.UI.Controls
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListViewIndexEventArgs(int currentIndex, int previousIndex)
 		{
+			_currentIndex = currentIndex;
+			_previousIndex = previousIndex;
 		}
 	}
 }

@@ -8,10 +8,11 @@ namespace Ixtarex.Engine.UI.Controls
 		private int _itemIndex;
 		public int ItemIndex
 		{
+			get { return _itemIndex; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_itemIndex = value;
 			}
 		}
 		/// <summary>
@@ -21,17 +22,18 @@ namespace Ixtarex.Engine.UI.Controls
 		private DisplayObject _displayItem;
 		public DisplayObject DisplayItem
 		{
+			get { return _displayItem; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-
+				_displayItem = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ListViewItemEventArgs(int itemIndex)
 		{
-
+			_itemIndex = itemIndex;
 		}
 	}
 }

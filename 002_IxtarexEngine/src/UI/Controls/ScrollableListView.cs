@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Utils;
-using Ixtarex.Engine.UI.Utils.Easing;
-using Ixtarex.Templates.Util;
 
 namespace Ixtarex.Engine.UI.Controls
 {
@@ -51,8 +50,6 @@ namespace Ixtarex.Engine.UI.Controls
 		private EventHandler itemCountSet;
 		private EventHandler selectedItemChanged;
 		private int lastDisplayedIndex = INVALID_INDEX;
-		private bool isInitialized;
-		private bool isListBuilt;
 		private bool isCapturing;
 		private Ixtarex.Engine.UI.Controls.List.ItemCreatedDelegate itemCreated;
 		private Ixtarex.Engine.UI.Controls.List.ItemDisposedDelegate itemDisposed;
@@ -80,8 +77,6 @@ namespace Ixtarex.Engine.UI.Controls
 		protected int itemCount;
 		protected ObjectsPool<DisplayObject> pool;
 		public bool PreventsTouchEndPropagation;
-		protected int throwCount;
-		protected int totalThrow;
 		protected IListStrategy Strategy;
 		protected bool showBounds;
 		/// <summary>
@@ -90,6 +85,23 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected int valueIndex;
 		protected int valueToIndex;
+		private int maxSelectableItems = 1;
+		private bool deselectWhenSelected;
+		private bool deselectOldest;
+		/// <summary>
+		/// Where the finger was at its last move, and how far it went then (the drift's start
+		/// speed).
+		/// </summary>
+		private Vector2 lastTouch;
+		private Vector2 throwVelocity;
+		/// <summary>
+		/// Where the main item stands at rest, which an animation brings its target to.
+		/// </summary>
+		private Vector2 valueSlot;
+		/// <summary>
+		/// The view bounds' area: the holder's mask.
+		/// </summary>
+		private Sprite viewMask;
 
 		#endregion
 
@@ -98,7 +110,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public int ItemCount
 		{
-			set => OnItemCountSet();
+			set => OnItemCountSet(value);
 		}
 
 		public event EventHandler ItemCountSet
@@ -115,7 +127,7 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public int MaxSelectableItems
 		{
-			set => Strategy.SetMaxSelectableItems(value);
+			set => maxSelectableItems = value;
 		}
 
 		public List<int> SelectedIndexes
@@ -130,12 +142,12 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public bool DeselectWhenSelected
 		{
-			set => Strategy.DeselectWhenSelected = value;
+			set => deselectWhenSelected = value;
 		}
 
 		public bool DeselectOldest
 		{
-			set => Strategy.DeselectOldest = value;
+			set => deselectOldest = value;
 		}
 
 		public bool AtBeginning
@@ -160,16 +172,14 @@ namespace Ixtarex.Engine.UI.Controls
 
 		public Rectangle ListBounds
 		{
-			// Order matters: store the bounds, redraw the mask, force a bounds update, force a
-			// rebuild, then refresh the edge flags.
+			// Order matters: store the bounds, redraw the mask, force a rebuild, then refresh the
+			// edge flags.
 			set
 			{
-				Strategy.ListBounds = value;
+				Setting.ListBounds = value;
 				AddMask();
-				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
-				atBeginning = Strategy.IsValueAtBeginning();
-				atEnd = Strategy.IsValueAtEnd();
+				UpdateEdges();
 			}
 		}
 
@@ -178,12 +188,10 @@ namespace Ixtarex.Engine.UI.Controls
 			// Same order as ListBounds.
 			set
 			{
-				Strategy.ViewBounds = value;
+				Setting.ViewBounds = value;
 				AddMask();
-				Strategy.UpdateBounds(true);
 				ChangeListValue(true);
-				atBeginning = Strategy.IsValueAtBeginning();
-				atEnd = Strategy.IsValueAtEnd();
+				UpdateEdges();
 			}
 		}
 
@@ -201,7 +209,6 @@ namespace Ixtarex.Engine.UI.Controls
 			set
 			{
 				captureInputs = value;
-				Strategy.IsLocked = captureInputs;
 			}
 		}
 
@@ -299,53 +306,29 @@ namespace Ixtarex.Engine.UI.Controls
 				// Setting is pushed into the strategy and the list is rebuilt.
 				if (Strategy != null)
 				{
-					Strategy.IndexIncrement = Setting.IndexIncrement;
-					Strategy.RowSpacing = Setting.RowSpacing;
-					Strategy.ColumnSpacing = Setting.ColumnSpacing;
-					Strategy.Looped = Setting.Looped;
-					Strategy.ToNearestMultiplier = Setting.ToNearestMultiplier;
-					Strategy.ValueToValueMultiplier = Setting.ValueToValueMultiplier;
-					Strategy.ThrowMultiplier = Setting.ThrowMultiplier;
-					Strategy.ElasticBoundsDistance = Setting.ElasticBoundsDistance;
-					Strategy.StrategyType = Setting.Strategy;
-					Strategy.ItemType = Setting.ItemType;
-					Strategy.ItemScale = Setting.ItemScale;
-
-					Strategy.ListBounds = Setting.ListBounds;
-					Strategy.ViewBounds = Setting.ViewBounds;
+					Strategy.SetListSetting(Setting);
 					DisplayList();
-					ChangeListValue();
-					atBeginning = Strategy.IsValueAtBeginning();
-					atEnd = Strategy.IsValueAtEnd();
-					Strategy.UpdateBounds(true);
-
+					UpdateEdges();
 					AddMask();
 				}
 			}
 		}
 
-		public int VisibleItems => Strategy.CurrentItems;
+		public int VisibleItems => holder.NumChildren;
 
 		#endregion
 
 
 		#region Initialization
 
-		public ScrollableListView(ListStrategies strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
-		{
-			Strategy = new ListStrategy(strategy, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
-			Setting = new ListSettings(Strategy.ItemType, strategy, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
-			Init();
-		}
-
 		public ScrollableListView(IListStrategy strategy, Type itemType, Rectangle listBounds, Rectangle? viewBounds = null, float itemScale = 1.0f, int indexIncrement = 1, float rowSpacing = 0.0f, float columnSpacing = 0.0f, bool looped = false, float toNearestMultiplier = 0.1f, float valueToValueMultiplier = 0.1f, float throwMultiplier = 0.75f, float elasticBoundsDistance = 20.0f)
 		{
 			Strategy = strategy;
-			Setting = new ListSettings(itemType, strategy.StrategyType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
+			Setting = new ListSettings(strategy, itemType, listBounds, viewBounds, itemScale, indexIncrement, rowSpacing, columnSpacing, looped, toNearestMultiplier, valueToValueMultiplier, throwMultiplier, elasticBoundsDistance);
 			Init();
 		}
 
-		public ScrollableListView(ListSettings setting) : this(setting.Strategy, setting.ItemType, setting.ListBounds, setting.ViewBounds, setting.ItemScale, setting.IndexIncrement, setting.RowSpacing, setting.ColumnSpacing, setting.Looped, setting.ToNearestMultiplier, setting.ValueToValueMultiplier, setting.ThrowMultiplier, setting.ElasticBoundsDistance)
+		public ScrollableListView(ListSettings setting) : this(setting.Strategy, setting.ItemType, setting.ListBounds, setting.ViewBounds, setting.ItemScale, setting.IndexIncrements, setting.RowSpacing, setting.ColumnSpacing, setting.Looped, setting.ToNearestMultiplier, setting.ValueToValueMultiplier, setting.ThrowMultiplier, setting.ElasticBoundsDistance)
 		{ }
 
 		/// <summary>
@@ -358,33 +341,41 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// All items live in holder, which AddMask later masks; the pool is created with 20.
+		/// All items live in holder, which AddMask later masks; the hitzone under it shows the list
+		/// bounds. The list takes the touches on its area and those of its items.
 		/// </summary>
 		protected virtual void Init()
 		{
-			WasAddedToStage += AddedToStageHandler;
-			WasRemovedFromStage += RemovedFromStageHandler;
-			pool = new ObjectsPool<DisplayObject>(20);
+			AddedToStage += AddedToStageHandler;
+			RemovedFromStage += RemovedFromStageHandler;
+			pool = new ObjectsPool<DisplayObject>();
 
+			hitzone = new Sprite();
+			this.AddChild(hitzone);
 			holder = new Sprite();
 			this.AddChild(holder);
+			Strategy.SetItemsHolder(holder);
+			Strategy.SetListSetting(Setting);
+
+			MouseEnabled = true;
+			TouchBegin += TouchBeginHandler;
+			TouchMove += TouchMoveHandler;
+			TouchEnd += TouchEndHandler;
 		}
 
 		/// <summary>
-		/// The hitzone only ever grows, to at least 800 by 600 scaled by scale over the minimum
-		/// stage scale. For example, scaleX 1 with MinScaleX 0.5 gives a width of at least 1600.
+		/// The hitzone covers the list bounds.
 		/// </summary>
 		private void AddedToStageHandler(object sender, EventArgs e)
 		{
-			if (!hitzone.IsDisposed)
-			{
-				hitzone.Width = Math.Max(hitzone.Width, 800.0f * scaleX * (1.0f / this.Stage.ScaleMode.MinScaleX));
-				hitzone.Height = Math.Max(hitzone.Height, 600.0f * scaleY * (1.0f / this.Stage.ScaleMode.MinScaleY));
-				DisplayList();
-				ChangeListValue();
-				atBeginning = Strategy.IsValueAtBeginning();
-				atEnd = Strategy.IsValueAtEnd();
-			}
+			hitzone.X = Setting.ListBounds.X;
+			hitzone.Y = Setting.ListBounds.Y;
+			hitzone.Width = Setting.ListBounds.Width;
+			hitzone.Height = Setting.ListBounds.Height;
+			ShowOrHideBounds();
+			AddMask();
+			DisplayList();
+			UpdateEdges();
 		}
 
 		private void RemovedFromStageHandler(object sender, EventArgs e)
@@ -400,7 +391,6 @@ namespace Ixtarex.Engine.UI.Controls
 			isDragging = false;
 			isMoving = false;
 			isThrowing = false;
-			Strategy.ClearInteractions();
 			StopToNearest();
 			StopThrowEffect();
 			StopAnimateToValue();
@@ -427,88 +417,55 @@ namespace Ixtarex.Engine.UI.Controls
 				isMoving = false;
 			}
 
-			Strategy.StartDrag(e);
-
-			// Decides drag versus move after 25 scheduler units: if a move began by then the touch
-			// is a move, and startDrag is raised only for a drag.
-			Task.defaultScheduler.RunOnce(() =>
-			{
-				isDragging = !isMoving;
-				if (isDragging && startDrag != null)
-				{
-					// Invokes a local copy so an unsubscription between the check and the call
-					// cannot leave a null delegate.
-					StartDragDelegate handler = startDrag;
-					if (handler != null)
-						handler(this, EventArgs.Empty);
-				}
-			}, 25);
-		}
-
-		private void TouchMoveHandler(object sender, Flash.Display.TouchEventArgs e)
-		{
-			isDragging = !isMoving;
-
-			if (isMoving)
-			{
-				Strategy.StopDrag();
-			}
-		}
-
-		private void CaptureTouchOverHandler(object sender, Flash.Display.TouchEventArgs touchEvent)
-		{
-			if (this.Contains(touchEvent.TouchOver.Displayable))
-			{
-				// Works on a clone retargeted to the list, so a touch over any descendant starts a
-				// list drag and the original event keeps its own target.
-				Flash.Display.TouchEventArgs touchEventArgs = (Flash.Display.TouchEventArgs)touchEvent.Clone();
-				touchEventArgs.Target = this;
-				touchEventArgs.TouchOver = this;
-				TouchBeginHandler(this, touchEventArgs);
-			}
-		}
-
-		private void CaptureTouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
-		{
-			if (this.Contains(e.TouchOver.Displayable) && PreventsTouchEndPropagation)
-			{
-				e.StopPropagation();
-			}
+			lastTouch = e.LocationInStage;
+			isCapturing = true;
 		}
 
 		/// <summary>
-		/// While moving, the end is consumed so items get no tap. Otherwise, unless propagation was
-		/// already stopped, a touch on a ListItem counts as a tap and any other touch ends the
-		/// strategy drag; stopDrag fires only on this path.
+		/// The first move of the finger starts the drag (startDrag); each move takes the items
+		/// along by as much.
+		/// </summary>
+		private void TouchMoveHandler(object sender, Flash.Display.TouchEventArgs e)
+		{
+			if (!isCapturing)
+				return;
+
+			throwVelocity = e.LocationInStage - lastTouch;
+			lastTouch = e.LocationInStage;
+			if (!isDragging)
+			{
+				isDragging = true;
+				isMoving = true;
+				startDrag?.Invoke(this, EventArgs.Empty);
+			}
+
+			MoveItemsBy(throwVelocity);
+		}
+
+		/// <summary>
+		/// After a drag the end is consumed so items get no tap, and the list drifts on; stopDrag
+		/// fires only on this path. Otherwise a touch on an item (or on its area) counts as a tap,
+		/// and the list keeps the end from its parents when it prevents its propagation.
 		/// </summary>
 		private void TouchEndHandler(object sender, Flash.Display.TouchEventArgs e)
 		{
-			isDragging = false;
+			isCapturing = false;
 			if (isMoving)
 			{
-				e.StopPropagation();
-				Strategy.StopDrag();
+				isDragging = false;
+				e.StopPropaggation();
+				StartThrowEffect();
+				stopDrag?.Invoke(this, EventArgs.Empty);
 			}
 			else
 			{
-				if (!e.StopPropagationInvoked)
+				DisplayObject item = DisplayItemOf(e.Target as DisplayObject) ?? holder.Children.LastOrDefault(child => child.HitTestPoint(e.LocationInStage.X, e.LocationInStage.Y));
+				if (item != null)
 				{
-					if (!(e.TouchOver is ListItem))
-					{
-						Strategy.StopDrag();
-					}
-					else
-					{
-						OnItemTap(this, e);
-					}
-
-					if (stopDrag != null)
-					{
-						StopDragDelegate handler = stopDrag;
-						if (handler != null)
-							handler(this, EventArgs.Empty);
-					}
+					OnItemTap(item, e);
 				}
+				if (PreventsTouchEndPropagation)
+					e.StopPropaggation();
 			}
 		}
 
@@ -517,14 +474,17 @@ namespace Ixtarex.Engine.UI.Controls
 			ClearInteractions();
 		}
 
-		protected void OnItemCountSet()
+		/// <summary>
+		/// The event fires only when the count changes; the items are shown again from the first
+		/// one shown, or the last one when fewer are left.
+		/// </summary>
+		protected void OnItemCountSet(int count)
 		{
-			// The count is taken from Strategy.ItemCount, and the event fires only when it
-			// changes.
-			if (itemCount != Strategy.ItemCount)
+			if (itemCount != count)
 			{
-				itemCount = Strategy.ItemCount;
-				UpdateItems();
+				itemCount = count;
+				Strategy.SetItemCount(count);
+				DisplayList(System.Math.Max(0, System.Math.Min(firstVisibleIndex, count - 1)));
 				itemCountSet?.Invoke(this, EventArgs.Empty);
 			}
 		}
@@ -536,104 +496,62 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Refreshes each displayed item's selection state and records the selectable item closest
-		/// to the current value by absolute Distance. An item's order is its position in
-		/// selectedIndexes, or -1 when unselected.
+		/// Refreshes each displayed item's selection state.
 		/// </summary>
 		protected virtual void UpdateItems()
 		{
-			// NaN marks "none found yet", so the first selectable item is always taken.
-			float smallestDist = Single.NaN;
-			int closestSelectableIndex = 0;
-			ListItem closestSelectableDisplayItem = null;
 			for (int i = 0; i < holder.NumChildren; i++)
 			{
-				ListItem displayItem = (ListItem)holder.GetChildAt(i);
-				int itemIndex = displayItem.Index;
-				if (Strategy.OutOfBounds(itemIndex))
-					continue;
-
-				if (Strategy.IsItemSelectable(itemIndex) && (Single.IsNaN(smallestDist) || Math.Abs(displayItem.Distance) < smallestDist))
-				{
-					smallestDist = Math.Abs(displayItem.Distance);
-					closestSelectableIndex = itemIndex;
-					closestSelectableDisplayItem = displayItem;
-				}
-
-				int selectedIndex = selectedIndexes.IndexOf(itemIndex);
-				displayItem.SetSelection(Strategy.IsItemSelectable(itemIndex) && selectedIndex > -1, selectedIndex, orderChanged: itemIndex != selectedIndex);
+				FdkItemRenderer displayItem = holder.GetChildAt(i) as FdkItemRenderer;
+				if (displayItem != null)
+					displayItem.Selected = selectedIndexes.Contains(firstVisibleIndex + i);
 			}
-
-			// When no displayed item is selectable, index 0 and a null item are stored.
-			Strategy.SelectedIndexByItemIndex = closestSelectableIndex;
-			Strategy.SelectedItemByIndex = closestSelectableDisplayItem;
 		}
 
 		/// <summary>
-		/// index is a child index in holder, and out-of-range values are ignored. A selected item
-		/// is deselected, its data references are cleared, itemDisposed is raised, and then it is
-		/// disposed. Exceptions from disposal are swallowed, so removal still completes.
+		/// index is a child index in holder, and out-of-range values are ignored. The item goes
+		/// back to the pool and itemDisposed is raised.
 		/// </summary>
 		protected virtual void RemoveDisplayItem(int index)
 		{
 			if (index < 0 || index >= holder.NumChildren)
 				return;
 
-			var obj = holder.RemoveChildAt(index) as ListItem;
-			if (obj != null)
-			{
-				itemSelect?.Invoke(this, new Flash.Display.TouchEventArgs(Stage, Flash.Display.TouchEventType.Select, null, obj));
-				int index1 = Strategy.ItemIndexByChildIndex(index);
-				var selIndex = selectedIndexes.IndexOf(index1);
-				if (selIndex >= 0)
-				{
-					DeselectItemAt(selIndex);
-				}
-
-				// set to null to allow garbage collection
-				obj.Skin.ItemData = null;
-				obj.ItemData = null;
-				itemDisposed?.Invoke(this, new ItemDisposedEventArgs(index, index1, obj));
-				try
-				{
-					DisposeAble.Dispose(obj);
-				}
-				catch (Exception ex)
-				{ }
-			}
+			DisplayObject obj = holder.GetChildAt(index);
+			holder.RemoveChildAt(index);
+			pool.FreeObject(obj);
+			itemDisposed?.Invoke(this, new ListViewItemEventArgs(firstVisibleIndex + index) { DisplayItem = obj });
 		}
 
-
+		/// <summary>
+		/// A tap on an item selects it, or deselects it when it was selected and the list
+		/// deselects on such a tap.
+		/// </summary>
 		protected virtual void OnItemTap(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
-			if (!(touchEvent.Target is ListItem))
-				return;
-
-			var index = ((ListItem)touchEvent.Target).Index;
-
-			if (!Strategy.IsItemSelectable(index))
-				return;
-
-			if (!(this is INestedScroller) && index < Strategy.FirstMainItemIndex || index > Strategy.LastMainItemIndex)
-				return;
+			DisplayObject item = sender as DisplayObject;
+			int index = firstVisibleIndex + holder.GetChildIndex(item);
 
 			int selectIndex = selectedIndexes.IndexOf(index);
 
 			if (selectIndex > -1)
 			{
-				DeselectItemAt(selectIndex);
+				if (deselectWhenSelected)
+					DeselectItemAt(selectIndex);
 			}
 			else
 			{
 				SelectItemAt(index);
 			}
 
-			itemTap?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN, touchEvent.InputInfo));
+			itemTap?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
 		}
 
 		protected void OnItemHold(object sender, Flash.Display.TouchEventArgs touchEvent)
 		{
-			itemHold?.Invoke(this, new FocusEventArgs(Stage, FocusEventType.Focus, sender as DisplayObject, float.NaN));
+			DisplayObject item = DisplayItemOf(sender as DisplayObject);
+			if (item != null)
+				itemHold?.Invoke(this, new ListViewItemEventArgs(firstVisibleIndex + holder.GetChildIndex(item)) { DisplayItem = item });
 		}
 
 		/// <summary>
@@ -650,45 +568,25 @@ namespace Ixtarex.Engine.UI.Controls
 		}
 
 		/// <summary>
-		/// Ignored when the index is already selected or is not selectable. Below the limit it is
-		/// added. When the selection is empty and the item's data holds a nested scroller, that
-		/// scroller's selection is adopted first. At the limit the index is added only if
-		/// DeselectOldest is set, by first dropping the oldest selection; otherwise it is ignored.
+		/// Ignored when the index is already selected or is not an item of the list. Below the
+		/// limit it is added. At the limit the index is added only if DeselectOldest is set, by
+		/// first dropping the oldest selection; otherwise it is ignored.
 		/// </summary>
 		protected void AddSelectedIndex(int index)
 		{
-			var item = Strategy.GetItemByIndex(index);
-			if (selectedIndexes.Contains(index) || !Strategy.IsItemSelectable(index))
+			if (selectedIndexes.Contains(index) || index < 0 || index >= itemCount)
 				return;
 
-			if (Strategy.SelectedIndexes.Count < Strategy.MaxSelectableItems)
+			if (selectedIndexes.Count >= maxSelectableItems)
 			{
-				if (Strategy.SelectedIndexes.Count == 0 && item.DataItem is INestedScrollerData)
-				{
-					var nestedScrollerData = item.DataItem as INestedScrollerData;
-					// The nested indexes pass through AddSelectedIndex, so the same limit and
-					// selectability rules apply to them.
-					SetSelectedIndexes(nestedScrollerData.NestedScroller.SelectedIndexes);
-					// Cleared only after the copy because SetSelectedIndexes iterates over this
-					// same list.
-					nestedScrollerData.NestedScroller.SelectedIndexes.Clear();
-				}
+				if (!deselectOldest || selectedIndexes.Count == 0)
+					return;
+				DeselectItemAt(0);
+			}
 
-				Strategy.AddSelectedIndex(index);
-				// Re-read after every strategy change so the local list follows the strategy's
-				// selection.
-				selectedIndexes = Strategy.SelectedIndexes;
-			}
-			else
-			{
-				if (Strategy.DeselectOldest)
-				{
-					Strategy.DeselectOldestSelection();
-					selectedIndexes = Strategy.SelectedIndexes;
-					Strategy.AddSelectedIndex(index);
-					selectedIndexes = Strategy.SelectedIndexes;
-				}
-			}
+			selectedIndexes.Add(index);
+			itemSelect?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = DisplayItemAt(index) });
+			OnSelectedItemChanged();
 		}
 
 		/// <summary>
@@ -697,8 +595,10 @@ namespace Ixtarex.Engine.UI.Controls
 		/// </summary>
 		protected void DeselectItemAt(int index)
 		{
-			Strategy.DeselectItemAt(index);
-			selectedIndexes = Strategy.SelectedIndexes;
+			int itemIndex = selectedIndexes[index];
+			selectedIndexes.RemoveAt(index);
+			itemDeselect?.Invoke(this, new ListViewItemEventArgs(itemIndex) { DisplayItem = DisplayItemAt(itemIndex) });
+			OnSelectedItemChanged();
 		}
 
 		/// <summary>
@@ -714,23 +614,23 @@ namespace Ixtarex.Engine.UI.Controls
 
 		#region Specific Interaction Handler
 
-		protected void UpdateSelectedItemByIndex(int index)
+		/// <summary>
+		/// The item shown for an index, or null when it is not shown.
+		/// </summary>
+		protected DisplayObject DisplayItemAt(int index)
 		{
-			if (index < 0 || index >= holder.NumChildren)
-				return;
+			int childIndex = index - firstVisibleIndex;
+			return childIndex >= 0 && childIndex < holder.NumChildren ? holder.GetChildAt(childIndex) : null;
+		}
 
-			foreach (var t in holder.Children)
-			{
-				if (!(t is ListItem))
-					continue;
-
-				var displayItem = t as ListItem;
-				if (displayItem.Index == index)
-				{
-					Strategy.SelectedItemByIndex = displayItem;
-					break;
-				}
-			}
+		/// <summary>
+		/// The item of the list that holds the display object, or null.
+		/// </summary>
+		private DisplayObject DisplayItemOf(DisplayObject displayObject)
+		{
+			while (displayObject != null && displayObject.Parent != holder)
+				displayObject = displayObject.Parent;
+			return displayObject;
 		}
 
 		protected void UpdateItemDistance()
@@ -739,250 +639,181 @@ namespace Ixtarex.Engine.UI.Controls
 			{
 				var displayItem = t as DisplayObject;
 				if (ItemDistance != null)
-					ItemDistance(displayItem, Strategy.GetDistanceOfItemToValue(displayItem));
+					ItemDistance(displayItem, GetDistanceOfItemToValue(displayItem));
 			}
 		}
 
 		/// <summary>
-		/// Starts only when no snap animation name is set, so the listener is never added twice.
+		/// How far the item's centre is from the centre of the view bounds.
+		/// </summary>
+		private float GetDistanceOfItemToValue(DisplayObject displayItem)
+		{
+			Rectangle view = Setting.ViewBounds;
+			Vector2 offset = new Vector2(displayItem.X + displayItem.Width * 0.5f - view.X - view.Width * 0.5f, displayItem.Y + displayItem.Height * 0.5f - view.Y - view.Height * 0.5f);
+			return (float)System.Math.Sqrt(offset.X * offset.X + offset.Y * offset.Y);
+		}
+
+		/// <summary>
+		/// Starts only when no snap runs, so the listener is never added twice.
 		/// </summary>
 		protected void StartToNearest()
 		{
-			if (Strategy.ToNearestName == default)
-			{
-				this.SetAnimationListener(ListEventNames.ToNearest, this.ToNearestHandler);
-			}
+			Ticker.Instance.Tick -= this.ToNearestHandler;
+			Ticker.Instance.Tick += this.ToNearestHandler;
 		}
 
 		public void StopToNearest()
 		{
-			this.StopAnimation(Strategy.ToNearestName);
+			Ticker.Instance.Tick -= this.ToNearestHandler;
 		}
 
 		/// <summary>
-		/// Runs every frame. Value.X moves toward the target by DefaultDamping times the remaining
-		/// gap, but never less than 0.5. For example, if DefaultDamping were 0.2, a gap of 40 gives
-		/// a step of 8, and a gap of 1 gives 0.5 rather than 0.2.
+		/// Runs on the next frame of the UI ticker: the items are brought back within the list's
+		/// bounds from any elastic overshoot. startMove fires when an edge is newly reached, then
+		/// the edge flags are recomputed and stopMove and indexChanged are raised, in that order.
 		/// </summary>
 		protected void ToNearestHandler(object sender, EventArgs e)
 		{
-			Strategy.ValueSpring.X = Strategy.ToNearestValue;
-			valueIndex = Strategy.ItemIndexByValue;
-			var value = Strategy.ValueSpring.Value;
-			int num = Math.Sign(value.X - Strategy.Value.X);
-			if (MathUtils.AlmostDifferent(num, 0.0f))
-				Strategy.Value.X += Math.Max(Math.Abs(value.X - Strategy.Value.X) * Strategy.DefaultDamping, 0.5f) * num;
-
-			Strategy.ResistBounds();
+			StopToNearest();
+			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
 			ChangeListValue();
-			// On arrival the listener is removed and the name cleared so StartToNearest can start
-			// again. startMove fires when an edge is newly reached, then the edge flags are
-			// recomputed and stopMove and indexChanged are raised, in that order.
-			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.ToNearestValue))
-			{
-				this.RemoveAnimationListener(ListEventNames.ToNearest);
-				Strategy.ToNearestName = null;
-				if (!atBeginning && Strategy.IsValueAtBeginning())
-				{
-					atBeginning = true;
-					atEnd = false;
-					startMove?.Invoke(this, EventArgs.Empty);
-				}
-
-				if (!atEnd && Strategy.IsValueAtEnd())
-				{
-					atBeginning = false;
-					atEnd = true;
-					startMove?.Invoke(this, EventArgs.Empty);
-				}
-
-				// A nested scroller that ends with nothing visible is rebuilt, and its snap
-				// multiplier is set back to 0.1.
-				if (this is INestedScroller && Strategy.FirstVisibleIndex == -1)
-				{
-					DisplayList();
-					ChangeListValue();
-					Strategy.ToNearestMultiplier = 0.1f;
-				}
-
-				atBeginning = Strategy.IsValueAtBeginning();
-				atEnd = Strategy.IsValueAtEnd();
-				stopMove?.Invoke(this, EventArgs.Empty);
-				int itemIndexByValue = Strategy.ItemIndexByValue;
-				// With SnapType.Value the reported index is the selected index, not the item under
-				// the value.
-				if (Strategy.SnapType == SnapType.Value)
-					itemIndexByValue = Strategy.SelectedIndex;
-
-				var index = Strategy.ChildIndexByItemIndex(itemIndexByValue);
-				indexChanged?.Invoke(this, new ListViewIndexEventArgs(index, itemIndexByValue, selectedIndexes, isDragging || isMoving));
-			}
+			RaiseEdgeReached();
+			UpdateEdges();
+			stopMove?.Invoke(this, EventArgs.Empty);
+			int previousIndex = valueIndex;
+			valueIndex = firstMainItemIndex;
+			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueIndex, previousIndex));
 		}
 
+		/// <summary>
+		/// The drift starts at the finger's last move times the throw multiplier.
+		/// </summary>
 		protected void StartThrowEffect()
 		{
-			if (Strategy.ThrowName == null)
+			if (!isThrowing)
 			{
-				// The initial velocity truncated to int; in looped lists it caps the index
-				// distance for the early stop.
-				totalThrow = (int)Strategy.ValueSpring.Velocity.X;
-				throwCount = 0;
-				this.SetAnimationListener(ListEventNames.Throw, this.ThrowUpdateHandler);
+				isThrowing = true;
+				throwVelocity = throwVelocity * Setting.ThrowMultiplier;
+				Ticker.Instance.Tick += this.ThrowUpdateHandler;
 			}
 		}
 
 		public void StopThrowEffect()
 		{
-			this.StopAnimation(Strategy.ThrowName);
-		}
-
-		protected void ThrowUpdateHandler(object sender, EventArgs e)
-		{
-			Strategy.SetNextValue(false, false);
-			valueIndex = Strategy.ItemIndexByValue;
-			// When more than 50 from the target, the value jumps to the rounded target.
-			if (Math.Abs(Strategy.SelectedValue - Strategy.Value.X) > 50.0f)
-				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
-
-			// Index mode: on the first frame whose value index differs from the target, the throw
-			// becomes an animation to the target. throwCount only increments when the preceding
-			// conditions hold, and it is reset in StartThrowEffect, so this fires once per throw.
-			// Looped lists also require the target to lie within totalThrow indexes.
-			if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.Index && valueIndex != valueToIndex && ++throwCount == 1 && (!Strategy.Looped || Strategy.GetIndexDistanceToValue(valueToIndex) <= totalThrow))
-			{
-				Stop();
-				StartAnimateToValue(valueToIndex);
-			}
-
-			// ItemFromRight mode: away from both ends and within 150 of the target in the
-			// direction of travel, the value snaps to the rounded target. The throw ends when the
-			// next index in the increment direction is out of bounds or is the target itself.
-			if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.ItemFromRight)
-			{
-				bool reachedEnd = !Strategy.Looped && Strategy.IsValueAtEnd();
-				bool reachedBeginning = !Strategy.Looped && Strategy.IsValueAtBeginning();
-				if (!reachedEnd && !reachedBeginning && valueIndex != valueToIndex)
-				{
-					float num = Strategy.SelectedValue - Strategy.Value.X;
-					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0 && num <= 150.0f || Math.Sign(Strategy.ValueSpring.Velocity.X) < 0 && num >= -150.0f)
-					{
-						Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
-						var indexIncrement = Strategy.IndexIncrement;
-						var index = Strategy.NextIndex(valueIndex, ListUtils.ComposeSign(indexIncrement));
-						if (Strategy.OutOfBounds(index) || index == valueToIndex)
-						{
-							Stop();
-							StartAnimateToValue(valueToIndex);
-						}
-					}
-				}
-			}
-
-			Strategy.ResistBounds();
-			ChangeListValue();
-			// On reaching SelectedValue the throw hands over to an animation toward valueToIndex.
-			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.SelectedValue))
-			{
-				Stop();
-				StartAnimateToValue(valueToIndex);
-			}
+			isThrowing = false;
+			Ticker.Instance.Tick -= this.ThrowUpdateHandler;
 		}
 
 		/// <summary>
-		/// Skipped while an animation already runs. In ItemFromRight mode the animation limits are
-		/// clamped to the last or first valid item, chosen by the sign of velocity. NaN means no
-		/// valid item was found, and the limit is then left unchanged.
+		/// Once a frame the items drift on, 10% slower each time; below half a pixel the drift
+		/// ends and the list snaps back within its bounds.
+		/// </summary>
+		protected void ThrowUpdateHandler(object sender, EventArgs e)
+		{
+			throwVelocity = throwVelocity * 0.9f;
+			if (System.Math.Abs(throwVelocity.X) < 0.5f && System.Math.Abs(throwVelocity.Y) < 0.5f)
+			{
+				StopThrowEffect();
+				isMoving = false;
+				StartToNearest();
+				return;
+			}
+
+			MoveItemsBy(throwVelocity);
+		}
+
+		/// <summary>
+		/// Skipped while an animation already runs. An item not shown is shown first, from its
+		/// place at the front; then the items move until it stands where the main item stood.
 		/// </summary>
 		protected void StartAnimateToValue(int endIndex)
 		{
-			if (Strategy.AnimationName == default)
+			StopAnimateToValue();
+			DisplayObject main = DisplayItemAt(firstMainItemIndex);
+			if (main == null || DisplayItemAt(endIndex) == null)
 			{
-				if (Strategy.ThrowCalulatesTo == ThrowCalculatesTo.ItemFromRight)
-				{
-					if (Math.Sign(Strategy.ValueSpring.Velocity.X) > 0)
-					{
-						float item = Strategy.GetNextValidItemByIndex(Strategy.LastItemIndex, -1).Item2;
-						if (!Single.IsNaN(item))
-							Strategy.AnimationMaxer = item;
-					}
-
-					if (Math.Sign(Strategy.ValueSpring.Velocity.X) < 0)
-					{
-						var element = Strategy.GetNextValidItemByIndex(Strategy.FirstItemIndex, 1);
-						var minValue = element.Item2;
-						if (!Single.IsNaN(minValue))
-							Strategy.AnimationMinner = minValue;
-					}
-				}
-
-				// Set before the listener so the first frame reads the new target.
-				valueToIndex = endIndex;
-				this.SetAnimationListener(ListEventNames.AnimateToValue, this.AnimateToValueHandler);
+				DisplayList(endIndex);
+				main = DisplayItemAt(firstMainItemIndex);
 			}
+
+			// Set before the listener so the first frame reads the new target.
+			valueToIndex = endIndex;
+			valueSlot = new Vector2(main.X, main.Y);
+			Ticker.Instance.Tick += this.AnimateToValueHandler;
 		}
 
 		public void StopAnimateToValue()
 		{
-			this.StopAnimation(Strategy.AnimationName);
-		}
-
-		protected void AnimateToValueHandler(object sender, EventArgs e)
-		{
-			// The target is recomputed from the index on every frame, so layout changes during the
-			// animation are followed.
-			Strategy.ValueSpring.X = Strategy.GetValueByIndex(valueToIndex);
-			valueIndex = Strategy.ItemIndexByValue;
-			float value = Strategy.ValueSpring.Value.X;
-			int num = Math.Sign(value - Strategy.Value.X);
-			if (MathUtils.AlmostDifferent(num, 0.0f))
-				Strategy.Value.X += (float)(Math.Max(Math.Abs(value - Strategy.Value.X) * Strategy.DefaultDamping, 0.5) * num);
-
-			Strategy.ResistBounds();
-			ChangeListValue();
-			if (MathUtils.AlmostEqual(Strategy.Value.X, Strategy.ValueSpring.X))
-			{
-				this.RemoveAnimationListener(ListEventNames.AnimateToValue);
-				Strategy.AnimationName = null;
-				if (!atBeginning && Strategy.IsValueAtBeginning())
-				{
-					atBeginning = true;
-					atEnd = false;
-					startMove?.Invoke(this, EventArgs.Empty);
-				}
-
-				if (!atEnd && Strategy.IsValueAtEnd())
-				{
-					atBeginning = false;
-					atEnd = true;
-					startMove?.Invoke(this, EventArgs.Empty);
-				}
-
-				atBeginning = Strategy.IsValueAtBeginning();
-				atEnd = Strategy.IsValueAtEnd();
-				stopMove?.Invoke(this, EventArgs.Empty);
-
-				indexChanged?.Invoke(this, new ListViewIndexEventArgs(Strategy.ChildIndexByItemIndex(valueToIndex), valueToIndex, selectedIndexes, isDragging || isMoving));
-			}
+			Ticker.Instance.Tick -= this.AnimateToValueHandler;
 		}
 
 		/// <summary>
-		/// Does nothing for an empty list. Rebuilds only when forced or when the visible range
-		/// extends past what is displayed, and never when first equals last. It then remembers the
-		/// first visible index for the next comparison.
+		/// Each frame the items go the value-to-value multiplier of the way left (half a pixel at
+		/// least); once the target is there, or can go no further, the animation ends.
+		/// </summary>
+		protected void AnimateToValueHandler(object sender, EventArgs e)
+		{
+			DisplayObject target = DisplayItemAt(valueToIndex);
+			Vector2 left = target == null ? Vector2.Zero : valueSlot - new Vector2(target.X, target.Y);
+			if (target != null && (System.Math.Abs(left.X) >= 0.5f || System.Math.Abs(left.Y) >= 0.5f))
+			{
+				Vector2 step = left * Setting.ValueToValueMultiplier;
+				step = new Vector2(System.Math.Abs(step.X) < 0.5f ? left.X : step.X, System.Math.Abs(step.Y) < 0.5f ? left.Y : step.Y);
+				Vector2 before = new Vector2(target.X, target.Y);
+				MoveItemsBy(step);
+				target = DisplayItemAt(valueToIndex);
+				if (target == null || before.X != target.X || before.Y != target.Y)
+					return;
+			}
+
+			StopAnimateToValue();
+			ChangeListValue();
+			RaiseEdgeReached();
+			UpdateEdges();
+			stopMove?.Invoke(this, EventArgs.Empty);
+
+			int previousIndex = valueIndex;
+			valueIndex = valueToIndex;
+			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
+		}
+
+		/// <summary>
+		/// Does nothing for an empty list. Rebuilds when forced; otherwise the items gone out of
+		/// the view leave, at either end, and the items coming into it are made.
 		/// </summary>
 		protected void ChangeListValue(bool forceChange = false)
 		{
-			if (Strategy.ItemCount == 0)
+			if (itemCount == 0 || holder == null)
 				return;
 
-			int first = Strategy.VisibleRange.Item1;
-			int last = Strategy.VisibleRange.Item2;
-			bool changeFlag = forceChange || first < firstVisibleIndex || last > Strategy.LastVisibleIndex;
-			if (first != last && changeFlag)
-				DisplayList();
+			if (forceChange)
+			{
+				DisplayList(firstVisibleIndex);
+				return;
+			}
 
-			firstVisibleIndex = Strategy.FirstVisibleIndex;
-			Strategy.GetMainItemsRange(header: false);
+			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(0)))
+			{
+				RemoveDisplayItem(0);
+				firstVisibleIndex++;
+			}
+			while (holder.NumChildren > 1 && !IsInView(holder.GetChildAt(holder.NumChildren - 1)))
+			{
+				RemoveDisplayItem(holder.NumChildren - 1);
+			}
+			while (holder.NumChildren > 0 && IsInView(holder.GetChildAt(holder.NumChildren - 1)) && firstVisibleIndex + holder.NumChildren < itemCount)
+			{
+				if (!AddDisplayItem(firstVisibleIndex + holder.NumChildren, holder.NumChildren))
+					break;
+			}
+			while (holder.NumChildren > 0 && IsInView(holder.GetChildAt(0)) && firstVisibleIndex > 0)
+			{
+				if (!AddDisplayItem(firstVisibleIndex - 1, 0))
+					break;
+				firstVisibleIndex--;
+			}
+
+			lastDisplayedIndex = firstVisibleIndex + holder.NumChildren - 1;
 		}
 
 		#endregion
@@ -992,401 +823,168 @@ namespace Ixtarex.Engine.UI.Controls
 
 		private void ShowOrHideBounds()
 		{
-			// Without a Stage the visibility is left unchanged; otherwise the debug mask flag or
-			// ShowBounds makes the hitzone visible.
-			hitzone.Visible = this.Stage == null ? hitzone.Visible : this.Stage.DebugDisplayMask.HasFlag(DebugDisplayMask.ListBounds) || showBounds;
+			// The hitzone shows the list bounds when ShowBounds is set.
+			if (hitzone != null)
+				hitzone.Visible = showBounds;
 		}
 
 		/// <summary>
-		/// Clears the graphics first so repeated calls don't stack rectangles; the drawn view
-		/// bounds then clip holder's items.
+		/// The view bounds clip holder's items.
 		/// </summary>
 		public void AddMask()
 		{
-			holder.Graphics.Clear();
-			holder.Graphics.BeginFill(0xFF00FFFF, 1.0f);
-			holder.Graphics.DrawRect(Strategy.ViewBounds);
-			holder.Graphics.EndFill();
-			holder.Mask = holder.Graphics.DisplayObject;
+			if (viewMask == null)
+			{
+				viewMask = new Sprite();
+				viewMask.MouseEnabled = false;
+				this.AddChild(viewMask);
+			}
+			viewMask.X = Setting.ViewBounds.X;
+			viewMask.Y = Setting.ViewBounds.Y;
+			viewMask.Width = Setting.ViewBounds.Width;
+			viewMask.Height = Setting.ViewBounds.Height;
+			holder.Mask = viewMask;
 		}
 
 		public void AddMask(Rectangle maskRect)
 		{
-			Strategy.ViewBounds = maskRect;
-			holder.Graphics.Clear();
-			holder.Graphics.BeginFill(0xFF00FFFF, 1.0f);
-			holder.Graphics.DrawRect(Strategy.ViewBounds);
-			holder.Graphics.EndFill();
-			holder.Mask = holder.Graphics.DisplayObject;
+			Setting.ViewBounds = maskRect;
+			AddMask();
 		}
 
 		/// <summary>
-		/// Shifts every child and reports its distance. startMove fires when an edge is first
-		/// reached, and only the first IScrollCompanion of a nested scroller updates companions,
-		/// once after the loop. The rebuild is deferred while dragging, moving or throwing.
+		/// Moves the items by the strategy and reports their distances. startMove fires when an
+		/// edge is first reached; the items that leave or enter the view follow.
 		/// </summary>
 		public virtual void MoveItemsBy(Vector2 deltaPos)
 		{
-			DisplayObject updateableObj = null;
-			foreach (var t in holder.Children)
+			Strategy.Move(deltaPos, firstVisibleIndex, firstMainItemIndex, isDragging, out firstMainItemIndex);
+			UpdateItemDistance();
+			RaiseEdgeReached();
+			UpdateEdges();
+			ChangeListValue();
+		}
+
+		private void RaiseEdgeReached()
+		{
+			if (!atBeginning && IsValueAtBeginning())
 			{
-				var displayObject = t as DisplayObject;
-				displayObject.X += deltaPos.X;
-				displayObject.Y += deltaPos.Y;
-				displayObject.ValidateTransformNow();
-				ItemDistance?.Invoke(displayObject, Strategy.GetDistanceOfItemToValue(displayObject));
-				if (!atBeginning && Strategy.IsValueAtBeginning())
-				{
-					atBeginning = true;
-					atEnd = false;
-					startMove?.Invoke(this, EventArgs.Empty);
-				}
-
-				if (!atEnd && Strategy.IsValueAtEnd())
-				{
-					atBeginning = false;
-					atEnd = true;
-					startMove?.Invoke(this, EventArgs.Empty);
-				}
-
-				if (this is INestedScroller && displayObject is IScrollCompanion && null == updateableObj)
-					updateableObj = displayObject;
+				atBeginning = true;
+				atEnd = false;
+				startMove?.Invoke(this, EventArgs.Empty);
 			}
 
-			if (null != updateableObj) ((IScrollCompanion)updateableObj).UpdateCompanions(deltaPos);
+			if (!atEnd && IsValueAtEnd())
+			{
+				atBeginning = false;
+				atEnd = true;
+				startMove?.Invoke(this, EventArgs.Empty);
+			}
+		}
 
-			atBeginning = Strategy.IsValueAtBeginning();
-			atEnd = Strategy.IsValueAtEnd();
-			SetScreenClipping();
-			if (!isDragging && !isMoving && !isThrowing)
-				ChangeListValue();
+		private void UpdateEdges()
+		{
+			atBeginning = IsValueAtBeginning();
+			atEnd = IsValueAtEnd();
 		}
 
 		/// <summary>
-		/// Passing 0 means "use the strategy's current first visible index", so item 0 cannot be
-		/// requested explicitly; any other value becomes the new first visible index, and a
-		/// negative result stops here. Existing children are reused slot by slot, created when a
-		/// slot has none, and replaced when the item type for the slot changes.
+		/// The first item is shown, within the view bounds' start.
+		/// </summary>
+		private bool IsValueAtBeginning()
+		{
+			Rectangle view = Setting.ViewBounds;
+			DisplayObject first = holder.NumChildren > 0 ? holder.GetChildAt(0) : null;
+			return first == null || firstVisibleIndex == 0 && first.X >= view.X - 0.5f && first.Y >= view.Y - 0.5f;
+		}
+
+		/// <summary>
+		/// The last item is shown, within the view bounds' end.
+		/// </summary>
+		private bool IsValueAtEnd()
+		{
+			Rectangle view = Setting.ViewBounds;
+			DisplayObject last = holder.NumChildren > 0 ? holder.GetChildAt(holder.NumChildren - 1) : null;
+			return last == null || firstVisibleIndex + holder.NumChildren == itemCount && last.X + last.Width <= view.X + view.Width + 0.5f && last.Y + last.Height <= view.Y + view.Height + 0.5f;
+		}
+
+		/// <summary>
+		/// Whether the item has some of its area within the view bounds.
+		/// </summary>
+		private bool IsInView(DisplayObject item)
+		{
+			Rectangle view = Setting.ViewBounds;
+			return item.X < view.X + view.Width && item.X + item.Width > view.X && item.Y < view.Y + view.Height && item.Y + item.Height > view.Y;
+		}
+
+		/// <summary>
+		/// Makes the item of an index (by CreateItemFunction, else a new item of its type) and
+		/// places it at a child index of holder, at the back or the front. An item out of the view
+		/// goes back to the pool unseen, unless it is the only one; a shown one is told its Index,
+		/// shows whether it is selected, and itemCreated then itemData are raised.
+		/// </summary>
+		private bool AddDisplayItem(int index, int childIndex)
+		{
+			Type itemType = getItemTypeFunction != null ? getItemTypeFunction(index) : Setting.ItemType;
+			// A null item type leaves this slot without an item.
+			if (itemType == null && CreateItemFunction == null)
+				return false;
+			DisplayObject item = CreateItemFunction != null ? CreateItemFunction(index, itemType) : (DisplayObject)Activator.CreateInstance(itemType);
+
+			holder.AddChildAt(item, childIndex);
+			if (childIndex == 0)
+				Strategy.PlaceItemFront(item, index);
+			else
+				Strategy.PlaceItemBack(item, index);
+
+			if (!IsInView(item) && holder.NumChildren > 1)
+			{
+				holder.RemoveChild(item);
+				pool.FreeObject(item);
+				return false;
+			}
+
+			item.GetType().GetField("Index")?.SetValue(item, index);
+			FdkItemRenderer renderer = item as FdkItemRenderer;
+			if (renderer != null)
+				renderer.Selected = selectedIndexes.Contains(index);
+			itemCreated?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
+			itemData?.Invoke(this, new ListViewItemEventArgs(index) { DisplayItem = item });
+			return IsInView(item);
+		}
+
+		/// <summary>
+		/// Passing 0 means "use the current first visible index" (the first item before any list
+		/// was shown), so item 0 cannot be requested explicitly; any other value becomes the new
+		/// first visible index. The items shown go, and the items from there are made while they
+		/// come into the view; the strategy then brings them within the list's bounds.
 		/// </summary>
 		public void DisplayList(int dataIndex = 0)
 		{
-			bool isFirstDisplay = (dataIndex == 0);
-			var rebuildFlag = firstMainItemIndex != Strategy.FirstMainItemIndex;
+			if (holder == null)
+				return;
 			if (dataIndex == 0)
-				dataIndex = (firstVisibleIndex = Strategy.FirstVisibleIndex);
-			else
-				Strategy.FirstVisibleIndex = dataIndex;
+				dataIndex = System.Math.Max(firstVisibleIndex, 0);
 
-			if (dataIndex < 0)
-				return;
+			while (holder.NumChildren > 0)
+				RemoveDisplayItem(holder.NumChildren - 1);
 
-			if (firstMainItemIndex == INVALID_INDEX)
+			firstVisibleIndex = dataIndex;
+			firstMainItemIndex = dataIndex;
+			for (int index = dataIndex; index < itemCount; index++)
 			{
-				if (!isFirstDisplay)
-				{
-					var lastMainIndex = Strategy.LastMainItemIndex;
-
-					for (var i = Strategy.FirstMainItemIndex; i <= lastMainIndex; i++)
-					{
-						RemoveDisplayItem(Strategy.ChildIndexByItemIndex(i));
-					}
-				}
-			}
-			else
-			{
-				var delta = Strategy.GetDeltaItemsCount();
-
-				if (Strategy.IsHorizontal())
-				{
-					if (delta < 0)
-					{
-						for (var i = 0; i > delta; i--)
-						{
-							RemoveDisplayItem(holder.NumChildren - 1);
-						}
-					}
-				}
-				else
-				{
-					if (delta < 0)
-					{
-						for (var i = 0; i > delta; i--)
-						{
-							RemoveDisplayItem(0);
-						}
-					}
-				}
+				if (!AddDisplayItem(index, holder.NumChildren))
+					break;
 			}
 
-			for (var i = 0; i < Strategy.VisibleItems; i++)
-			{
-				var index = Strategy.GetItemIndexByVisibleIndex(i);
-
-				if (Strategy.OutOfBounds(index))
-					continue;
-
-				ListItem listItem;
-				CreateItemCallbackArgs args;
-
-				if ((Strategy.IsHorizontal() && i >= holder.NumChildren) || (!Strategy.IsHorizontal() && i >= holder.NumChildren))
-				{
-					if (Strategy.StrategyType == ListStrategies.Vertical && i >= Strategy.VisibleItems)
-						continue;
-					// A null item type leaves this slot without an item.
-					var itemType = getItemTypeFunction(index);
-					if (null == itemType) continue;
-					listItem = null;
-					var itemData = Strategy.GetDataProvider(index);
-					args = new CreateItemCallbackArgs(itemData, itemType);
-					if (null == listItem) listItem = CreateItemFunction(index, args) as ListItem;
-
-					// The HasEventListener checks prevent double registration when
-					// CreateItemFunction hands back an object that already has listeners.
-					if (!listItem.HasEventListener(ItemEventNames.Transition, ItemManager.OnItemTransition))
-						listItem.SetAnimationListener(ItemEventNames.Transition, ItemManager.OnItemTransition);
-
-					if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemTap))
-						listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemTap);
-
-					if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemHold))
-						listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemHold);
-
-					listItem.Skin.ItemData = args;
-					listItem.Skin.ComposeByState();
-					holder.AddChildAt(listItem, i);
-				}
-				else
-				{
-					listItem = (ListItem)holder.GetChildAt(i);
-					var currentItemType = listItem.ItemData.Type;
-					var newItemType = getItemTypeFunction(index);
-					var itemData = Strategy.GetDataProvider(index);
-					args = new CreateItemCallbackArgs(itemData, newItemType);
-					// A child is replaced only when its item type changes and it is not pooled;
-					// otherwise the same child just receives the new data below.
-					if (currentItemType != newItemType && !listItem.IsPooled)
-					{
-						int listItemIndex = selectedIndexes.IndexOf(listItem.Index);
-						listItem.SetSelection(false, listItemIndex, orderChanged: listItem.Index != listItemIndex);
-						var oldListItem = listItem;
-						pool.ReturnObject(listItem);
-						listItem = null;
-						if (null == listItem)
-						{
-							int itemIndex = holder.GetChildIndex(oldListItem);
-							// The event args are built before removal because the child index is
-							// read from holder. The new item's itemCreated is raised before the
-							// old item's itemDisposed.
-							ItemDisposedEventArgs item = new ItemDisposedEventArgs(index, Strategy.ItemIndexByChildIndex(itemIndex), oldListItem);
-							RemoveDisplayItem(itemIndex);
-							listItem = CreateItemFunction(index, args) as ListItem;
-
-							if (!listItem.HasEventListener(ItemEventNames.Transition, ItemManager.OnItemTransition))
-								listItem.SetAnimationListener(ItemEventNames.Transition, ItemManager.OnItemTransition);
-
-							if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemTap))
-								listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemTap);
-
-							if (!listItem.HasEventListener(ListEventNames.ItemTouch, OnItemHold))
-								listItem.SetTouchListener(ListEventNames.ItemTouch, OnItemHold);
-
-							holder.AddChildAt(listItem, i);
-							itemCreated?.Invoke(this, new ItemCreatedEventArgs(index, Strategy.ItemIndexByChildIndex(i), listItem));
-							itemDisposed?.Invoke(this, item);
-						}
-					}
-
-					listItem.Skin.ItemData = args;
-					listItem.Skin.Removed = false;
-					listItem.Skin.ComposeByState();
-				}
-
-				listItem.Index = index;
-				itemData?.Invoke(this, new ItemCreatedEventArgs(index, Strategy.ItemIndexByChildIndex(i), listItem));
-				// Position is reset so a reused child doesn't keep its previous slot's position;
-				// any axis not assigned below stays NaN.
-				listItem.X = float.NaN;
-				listItem.Y = float.NaN;
-				listItem.ValidateTransformNow();
-
-				if (Strategy.StrategyType == ListStrategies.Grid)
-				{
-					var gridIndex = Strategy.GetGridIndexByIndex(index);
-					if (gridIndex.X == 0)
-					{
-						listItem.X = (float)((Strategy.IsHorizontal() ? 0 : -Strategy.ScaledSpacing) - Strategy.ListBounds.Width * 0.5 * (Strategy.IsHorizontal() ? 1 : -1));
-					}
-					else
-					{
-						var prevRightMargin = Strategy.GetItemByGridIndex(gridIndex / new Vector2(-1.0f, -1.0f)).Margins.Right;
-						var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -(int)Strategy.CurrentColumns : -1));
-						listItem.X = (float)(behind.X + behind.Width + behind.RightMargin + (Strategy.IsHorizontal() ? 0 : Strategy.ScaledSpacing) + listItem.LeftMargin + (Strategy.IsHorizontal() ? (-prevRightMargin - Strategy.ScaledSpacing) : prevRightMargin));
-					}
-
-					if (gridIndex.Y == 0)
-					{
-						if (!Strategy.IsHorizontal())
-						{
-							var hasValidIndex = Strategy.FirstValidIndex(0, -1) >= 0;
-							var fromTopMargin = Strategy.IsHorizontal() || hasValidIndex ? listItem.RightMargin : Strategy.ListItemRightMargin;
-							var fromTopDeltaHeight = Strategy.GetItemHeightByIndex(index) - Strategy.ListBounds.Height;
-							var fromTopPosDelta = fromTopMargin + fromTopDeltaHeight * 0.5;
-							listItem.Y = (float)fromTopPosDelta;
-						}
-					}
-					else
-					{
-						if (!Strategy.IsHorizontal())
-						{
-							if (gridIndex.Y > 0)
-							{
-								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -(int)Strategy.CurrentColumns));
-								var negSpace = behind.Margins.Bottom;
-								var upDelta = Strategy.IsHorizontal() ? 0 : (0.5 * (Strategy.ItemHeight - Strategy.GetItemHeightByIndex(behind.Index)));
-								listItem.Y = (float)(behind.Y + behind.Height * 0.5 * Strategy.HalfSign + behind.BottomMargin + (Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing) + listItem.TopMargin + (Strategy.IsHorizontal() ? (-negSpace + Strategy.ScaledSpacing) : negSpace) + (upDelta * -1));
-							}
-							else
-							{
-								var prevTopMargin =
-									Strategy.GetItemByGridIndex(gridIndex / new Vector2(-1.0f, -1.0f)).Margins.Top;
-								var behind = GetChildAt(GetChildIndex(listItem) + (Strategy.IsHorizontal() ? -1 : -(int)Strategy.CurrentColumns));
-								var negSpace = behind.Margins.Bottom;
-								var upDelta = Strategy.IsHorizontal() ? 0 : (0.5 * (Strategy.ItemHeight - Strategy.GetItemHeightByIndex(behind.Index)));
-								listItem.Y = (float)(behind.Y + behind.Height * 0.5 * Strategy.HalfSign + behind.BottomMargin + (Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing) + listItem.TopMargin + (Strategy.IsHorizontal() ? (-negSpace + Strategy.ScaledSpacing) : negSpace) + (upDelta * -1));
-							}
-						}
-					}
-
-					Strategy.UpdateBounds();
-				}
-				else
-				{
-					if (Strategy.IsHorizontal())
-					{
-						if (Strategy.StrategyType != ListStrategies.Vertical || ((!Strategy.IsHorizontal() && Strategy.CurrentColumns > 1) || Strategy.CurrentItems == 1))
-						{
-							// Non-first items are placed relative to child 0: X = child0.X +
-							// deltaItems * step, where deltaItems = child0.Index - index. For
-							// example, child 0 at index 3 and this item at 5 gives deltaItems -2,
-							// so the step is applied twice with sign -1.
-							if (GetChildAt(0) == null || index == Strategy.FirstItemIndex)
-							{
-								listItem.X = float.NaN;
-							}
-							else
-							{
-								var prevIndex = Strategy.NextIndex(index, -1);
-								var halfDelta = listItem.Width * Strategy.HalfSign;
-								var deltaItems = GetChildAt(0).Index - index;
-
-								if (!float.IsNaN(listItem.FixedWidth))
-									halfDelta = (float)listItem.FixedWidth * Strategy.HalfSign * Math.Sign(deltaItems);
-
-								var prevHalfDelta = GetChildAt(0).Width * Strategy.HalfSign;
-
-								if (!float.IsNaN(GetChildAt(0).FixedWidth))
-									prevHalfDelta = (float)GetChildAt(0).FixedWidth * Strategy.HalfSign * Math.Sign(deltaItems);
-
-								var itemSpacing = Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing;
-								var prevItemSpacing = (Strategy.IsHorizontal() || prevIndex < Strategy.FirstItemIndex) ? Strategy.GetItemHRightMarginByIndex(index) : Strategy.ListItemRightMargin;
-								var prevDelta = halfDelta - prevHalfDelta;
-								var fromLeftDelta = (itemSpacing + listItem.XRegistration - prevItemSpacing + prevDelta) * Math.Sign(deltaItems);
-								listItem.X = (float)(GetChildAt(0).X + deltaItems * fromLeftDelta);
-							}
-						}
-						else
-						{
-							if (Strategy.IsHorizontal())
-							{
-								var hasValidIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, 1) >= 0;
-								var fromRightMargin =
-									(Strategy.IsHorizontal() || hasValidIndex) ? listItem.LeftMargin : Strategy.ListItemRightMargin;
-								var fromRightDeltaWidth = Strategy.GetItemWidthByIndex(index) - Strategy.ListBounds.Width;
-								var fromRightPosDelta = fromRightMargin + fromRightDeltaWidth * 0.5;
-								listItem.X = (float)fromRightPosDelta;
-							}
-							else
-							{
-								var fromTopPosDelta = listItem.TopMargin + (Strategy.GetItemHeightByIndex(index) - Strategy.ListBounds.Height) * 0.5;
-								listItem.Y = (float)fromTopPosDelta;
-							}
-						}
-					}
-					else
-					{
-						// Offsets by half the list width, or half the content width for fixed
-						// lists; the sign is negative for the Vertical strategy.
-						listItem.X = (float)((Strategy.IsFixed() ? _getContentBounds() : Strategy.ListBounds).Width * 0.5 * (Strategy.StrategyType == ListStrategies.Vertical ? -1 : 1));
-						if (GetChildAt(0) == null || index == Strategy.FirstItemIndex)
-						{
-							listItem.Y = float.NaN;
-						}
-						else
-						{
-							var prevIndex = Strategy.NextIndex(index, -1);
-							var halfDelta = listItem.Height * Strategy.HalfSign;
-							var deltaItems = GetChildAt(0).Index - index;
-
-							if (!float.IsNaN(listItem.FixedHeight))
-								halfDelta = (float)listItem.FixedHeight * Strategy.HalfSign * Math.Sign(deltaItems);
-
-							var prevHalfDelta = GetChildAt(0).Height * Strategy.HalfSign;
-
-							if (!float.IsNaN(GetChildAt(0).FixedHeight))
-								prevHalfDelta = (float)GetChildAt(0).FixedHeight * Strategy.HalfSign * Math.Sign(deltaItems);
-
-							var itemSpacing = Strategy.IsHorizontal() ? -Strategy.ScaledSpacing : Strategy.ScaledSpacing;
-							var prevItemSpacing = (Strategy.IsHorizontal() || prevIndex < Strategy.FirstItemIndex) ? Strategy.GetItemBBottomMarginByIndex(index) : Strategy.ListItemRightMargin;
-							var prevDelta = halfDelta - prevHalfDelta;
-							var fromTopDelta = (itemSpacing + listItem.YRegistration - prevItemSpacing + prevDelta) * Math.Sign(deltaItems);
-							listItem.Y = (float)(GetChildAt(0).Y + deltaItems * fromTopDelta);
-						}
-					}
-				}
-
-				// Selection is reapplied on every pass because reused children still carry the
-				// state of their previous index.
-				bool isSelected = selectedIndexes.Contains(index);
-				listItem.SetSelection(Strategy.IsItemSelectable(index) && isSelected, selectedIndexes.IndexOf(index), orderChanged: true);
-				listItem.Visible = true;
-				listItem.ValidateTransformNow();
-
-				lastDisplayedIndex = index;
-			}
-
-			// Set only on the first build; afterwards it changes only in the rebuild branch below.
-			if (firstMainItemIndex == INVALID_INDEX)
-				firstMainItemIndex = Strategy.FirstMainItemIndex;
-			// Rebuilds once more when the main range moved on a non-first display, or for a grid
-			// showing a single item or row when _shouldRebuild agrees. firstMainItemIndex is
-			// refreshed first so the recursive call sees no range change; when firstVisibleIndex
-			// is 0 that call takes the default-index path.
-			if ((!isFirstDisplay && rebuildFlag) || (Strategy.StrategyType == ListStrategies.Grid && _shouldRebuild() && (Strategy.VisibleItems == 1 || Strategy.CurrentRows == 1)))
-			{
-				Strategy.UpdateBounds(forceUpdate: true);
-				firstMainItemIndex = Strategy.FirstMainItemIndex;
-				if (isDragging || isMoving)
-				{
-					// Keeps the spring position as the selected value so clearing the drag doesn't
-					// make the list jump during the rebuild.
-					var interactionStopper = Strategy.ValueSpring.X;
-					Strategy.ClearInteractions();
-					Strategy.SelectedValue = interactionStopper;
-				}
-
-				DisplayList(firstVisibleIndex);
-				return;
-			}
-
-			Strategy.UpdateBounds();
-			Strategy.OnListRebuilded();
+			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
+			ChangeListValue();
+			UpdateEdges();
 		}
 
 		/// <summary>
-		/// Stops any running motion and resyncs valueIndex first. The value is then snapped to the
-		/// rounded selected value and moved back IndexIncrement from the last valid index at or
-		/// before valueIndex. It moves only if the result is in bounds and not before the first
-		/// valid index.
+		/// Stops any running motion and resyncs valueIndex first. The list then moves back
+		/// IndexIncrements items from the main one, when there are that many before it.
 		/// </summary>
 		public void Previous()
 		{
@@ -1396,26 +994,20 @@ namespace Ixtarex.Engine.UI.Controls
 				StopThrowEffect();
 				StopAnimateToValue();
 				ChangeListValue();
-				valueIndex = Strategy.ItemIndexByValue;
+				valueIndex = firstMainItemIndex;
 			}
 
-			if (Strategy.PreviousName == null)
+			var index = firstMainItemIndex - Setting.IndexIncrements;
+			if (index >= 0)
 			{
-				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
-				var minIndex = Strategy.FirstValidIndex(Strategy.FirstItemIndex, 1);
-				var maxIndex = Strategy.LastValidIndex(valueIndex, -1);
-				var index = Strategy.NextIndex(maxIndex, -Strategy.IndexIncrement);
-				if (!Strategy.OutOfBounds(index) && index >= minIndex)
-				{
-					valueIndex = maxIndex;
-					StartAnimateToValue(index);
-				}
+				valueIndex = firstMainItemIndex;
+				StartAnimateToValue(index);
 			}
 		}
 
 		/// <summary>
-		/// Mirror of Previous: moves forward IndexIncrement, only if the result is in bounds and
-		/// not past the last valid index.
+		/// Mirror of Previous: moves forward IndexIncrements items, when there are that many after
+		/// the main one.
 		/// </summary>
 		public void Next()
 		{
@@ -1425,20 +1017,14 @@ namespace Ixtarex.Engine.UI.Controls
 				StopThrowEffect();
 				StopAnimateToValue();
 				ChangeListValue();
-				valueIndex = Strategy.ItemIndexByValue;
+				valueIndex = firstMainItemIndex;
 			}
 
-			if (Strategy.NextName == null)
+			var index = firstMainItemIndex + Setting.IndexIncrements;
+			if (index < itemCount)
 			{
-				Strategy.Value.X = (float)Math.Round(Strategy.SelectedValue);
-				var maxIndex = Strategy.LastValidIndex(Strategy.LastItemIndex, -1);
-				var minIndex = Strategy.FirstValidIndex(valueIndex, 1);
-				var index = Strategy.NextIndex(minIndex, Strategy.IndexIncrement);
-				if (!Strategy.OutOfBounds(index) && index <= maxIndex)
-				{
-					valueIndex = minIndex;
-					StartAnimateToValue(index);
-				}
+				valueIndex = firstMainItemIndex;
+				StartAnimateToValue(index);
 			}
 		}
 

@@ -4,6 +4,7 @@ using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Animation;
 using System;
 using System.Collections.Generic;
 
@@ -16,8 +17,21 @@ namespace Ixtarex.Engine.UI.Controls
     {
         /// <summary>
         /// The array is stored by reference, so later changes to it by the caller show through.
+        /// Setting it shows one item a line.
         /// </summary>
-        public string[] Lines { get { return lines; } set { lines = value; } }
+        public string[] Lines
+        {
+            get { return lines; }
+            set
+            {
+                lines = value;
+                int count = lines == null ? 0 : lines.Length;
+                if (count == itemCount)
+                    DisplayList();
+                else
+                    ItemCount = count;
+            }
+        }
         private string[] lines;
         public StyleSheet StyleSheet { get; set; }
         public TextFormat DefaultTextFormat { get; set; }
@@ -30,24 +44,22 @@ namespace Ixtarex.Engine.UI.Controls
 
         public TextPane(ListSettings setting) : base(setting)
         {
-            this.AddEventListener(EventType.ADDED_TO_STAGE, AddedToStageHandler);
-            this.AddEventListener(EventType.REMOVED_FROM_STAGE, RemovedFromStageHandler);
+            this.AddedToStage += AddedToStageHandler;
+            this.RemovedFromStage += RemovedFromStageHandler;
+            this.ItemData += LineDataHandler;
         }
 
         private void AddedToStageHandler(object sender, EventArgs e)
         {
-            // Resume runs on every add to the stage, not only the first.
-            this.Resume();
-			
 			if (isAutoScroll)
-				this.AddEventListener(EventType.ENTER_FRAME, TimerHandler);
+				Ticker.Instance.Tick += TimerHandler;
         }
 
         private void RemovedFromStageHandler(object sender, EventArgs e)
         {
             // Detaching on each removal keeps the frame handler from running while the pane is off
             // the stage.
-            this.RemoveEventListener(EventType.ENTER_FRAME, TimerHandler);
+            Ticker.Instance.Tick -= TimerHandler;
         }
 
         private void TimerHandler(object sender, EventArgs e)
@@ -56,12 +68,23 @@ namespace Ixtarex.Engine.UI.Controls
             // reattach it until the pane is added to the stage again.
             if (AutoScrollSpeed == 0)
             {
-                this.RemoveEventListener(EventType.ENTER_FRAME, TimerHandler);
+                Ticker.Instance.Tick -= TimerHandler;
             }
         }
 
+        /// <summary>
+        /// A line's item, a text field, shows the line in the pane's style sheet and text format.
+        /// </summary>
         protected virtual void LineDataHandler(object sender, ListViewItemEventArgs e)
         {
+            Textfield field = e.DisplayItem as Textfield;
+            if (field == null || lines == null || e.ItemIndex >= lines.Length)
+                return;
+            if (StyleSheet != null)
+                field.StyleSheet = StyleSheet;
+            if (!DefaultTextFormat.Equals(default(TextFormat)))
+                field.TextFormat = DefaultTextFormat;
+            field.Text = lines[e.ItemIndex];
         }
 		
 		
@@ -80,7 +103,7 @@ namespace Ixtarex.Engine.UI.Controls
             switch(token)
 			{
 				case 270: // .LineDataHandler
-                    this.LineDataHandler((object)value.GetArgAt(0), (Ixtarex.Engine.UI.Controls.ListViewItemEventArgs)value.GetArgAt(1));
+                    this.LineDataHandler(((object[])value)[0], (Ixtarex.Engine.UI.Controls.ListViewItemEventArgs)((object[])value)[1]);
 				return;
 			}
                     break;

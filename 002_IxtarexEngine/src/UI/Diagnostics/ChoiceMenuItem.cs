@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 
-using Ixtarex.Engine.Math;
+using System.Collections.Generic;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -21,19 +21,49 @@ namespace Ixtarex.Engine.UI.Diagnostics
         private string[] names;
         private object[] values;
 
+        public ChoiceMenuItem(PropertyInfo propertyInfo, string category)
+            : base(propertyInfo, category)
+        {
+            this.propertyInfo = propertyInfo;
+            values = ReflectionDebugMenuData.EnumValues(propertyInfo.PropertyType, out names);
+            defaultValue = propertyInfo.CanRead ? propertyInfo.GetValue(null) : values[0];
+            previousValue = defaultValue;
+        }
+
+        /// <summary>
+        /// A combo box listing the names, from the value's; the one chosen sets the property.
+        /// </summary>
+        public override Control CreateControl()
+        {
+            MyComboBox comboBox = new MyComboBox();
+            comboBox.Label = Label;
+            comboBox.SelectedIndex = System.Math.Max(0, Array.IndexOf(values, previousValue));
+            comboBox.Items = new List<string>(names);
+            comboBox.ValueChanged += ComboBox_ValueChanged;
+            comboBox.RemovedFromStage += ComboBox_RemovedFromStage;
+            return comboBox;
+        }
+
         /// <summary>
         /// Overrides MenuItem.Load. The stored value arrives as a plain object.
         /// </summary>
         public override void Load(object value)
         {
+            previousValue = ReflectionDebugMenuData.ConvertValue(value, propertyInfo.PropertyType);
+            propertyInfo.SetValue(null, previousValue);
         }
 
         private void ComboBox_RemovedFromStage(object sender, EventArgs e)
         {
+            MyComboBox comboBox = (MyComboBox)sender;
+            comboBox.ValueChanged -= ComboBox_ValueChanged;
+            comboBox.RemovedFromStage -= ComboBox_RemovedFromStage;
         }
 
         private void ComboBox_ValueChanged(object sender, EventArgs e)
         {
+            previousValue = values[((MyComboBox)sender).SelectedIndex];
+            propertyInfo.SetValue(null, previousValue);
         }
     }
 }

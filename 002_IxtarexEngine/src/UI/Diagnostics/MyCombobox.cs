@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Controls.List;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Geom;
@@ -27,32 +27,40 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             add
             {
+                valueChangedHandler += value;
             }
 
             remove
             {
+                valueChangedHandler -= value;
             }
         }
 
         protected List<string> items;
 
         /// <summary>
-        /// Write-only from outside. Nothing here exposes a getter for the index.
+        /// The item chosen. Setting it shows the list from that item, which becomes the main one.
         /// </summary>
         public int SelectedIndex
         {
+            get { return selectedIndex; }
             set
             {
+                selectedIndex = value;
+                listView.DataIndex = value;
             }
         }
 
         /// <summary>
-        /// Write-only from outside. The list is taken as a List&lt;string&gt;.
+        /// Write-only from outside. The list is taken as a List&lt;string&gt;, one row an item.
         /// </summary>
         public List<string> Items
         {
             set
             {
+                items = value;
+                listView.ItemCount = items.Count;
+                listView.DisplayList(selectedIndex);
             }
         }
 
@@ -63,7 +71,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
         /// </summary>
         public Textfield Textfield
         {
-            get;
+            get { return label; }
         }
 
         /// <summary>
@@ -73,6 +81,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
         {
             set
             {
+                label.Text = value;
             }
         }
 
@@ -84,20 +93,38 @@ namespace Ixtarex.Engine.UI.Diagnostics
 
         public ScrollableListView ListView
         {
-            get;
+            get { return listView; }
         }
 
+        /// <summary>
+        /// The label over a list of rows as high as it; the item the list settles on is chosen.
+        /// </summary>
         public MyComboBox()
         {
+            label = new Textfield();
+            label.Width = 200;
+            label.Height = 20;
+            AddChild(label);
+
+            listBounds = new Rectangle(0, label.Height, label.Width, label.Height * 3);
+            settings = new ListSettings(new TopAlignedList(), typeof(Textfield), listBounds);
+            listView = new ScrollableListView(settings);
+            listView.CreateItemFunction = (index, args) => new Textfield { Width = listBounds.Width, Height = label.Height };
+            listView.ItemData += ListView_ItemData;
+            listView.IndexChanged += ListView_IndexChanged;
+            AddChild(listView);
         }
 
 
         void ListView_IndexChanged(object sender, ListViewIndexEventArgs e)
         {
+            selectedIndex = e.CurrentIndex;
+            valueChangedHandler?.Invoke(this, EventArgs.Empty);
         }
 
         void ListView_ItemData(object sender, ListViewItemEventArgs e)
         {
+            ((Textfield)e.DisplayItem).Text = items[e.ItemIndex];
         }
 
         private void ItemDistance(DisplayObject displayItem, float distance)

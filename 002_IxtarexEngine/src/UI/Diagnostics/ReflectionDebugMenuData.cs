@@ -11,8 +11,8 @@ namespace Ixtarex.Engine.UI.Diagnostics
 {
     /// <summary>
     /// The debug menu's items, made from the static members marked [Debug] in the loaded
-    /// assemblies: a method is an action, a bool property a switch, an enum property a toggle, a
-    /// number with [DebugRange] a slider.
+    /// assemblies: a method is an action, a bool property a switch, an enum property a toggle (a
+    /// choice among more than two values), a number with [DebugRange] a slider.
     /// </summary>
     public class ReflectionDebugMenuData : DebugMenuData
     {
@@ -101,6 +101,10 @@ namespace Ixtarex.Engine.UI.Diagnostics
             {
                 item = new SwitchMenuItem(property, category);
             }
+            else if (type.IsEnum && Enum.GetNames(type).Length > 2)
+            {
+                item = new ChoiceMenuItem(property, category);
+            }
             else if (type.IsEnum)
             {
                 item = new ToggleMenuItem(property, category);
@@ -157,6 +161,17 @@ namespace Ixtarex.Engine.UI.Diagnostics
             }
             string file = GameApplication.FindDataFile(filename) ?? Path.Combine(GameApplication.Instance.DataPath, filename);
             File.WriteAllText(file, JsonConvert.SerializeObject(values, Formatting.Indented));
+        }
+
+        /// <summary>
+        /// The names and the values of an enum type, in the same order.
+        /// </summary>
+        internal static object[] EnumValues(Type type, out string[] names)
+        {
+            names = Enum.GetNames(type);
+            object[] values = new object[names.Length];
+            Enum.GetValues(type).CopyTo(values, 0);
+            return values;
         }
 
         /// <summary>

@@ -27,9 +27,7 @@ namespace Ixtarex.Engine.UI.Diagnostics
             : base(propertyInfo, category)
         {
             this.propertyInfo = propertyInfo;
-            names = Enum.GetNames(propertyInfo.PropertyType);
-            values = new object[names.Length];
-            Enum.GetValues(propertyInfo.PropertyType).CopyTo(values, 0);
+            values = ReflectionDebugMenuData.EnumValues(propertyInfo.PropertyType, out names);
             defaultValue = propertyInfo.CanRead ? propertyInfo.GetValue(null) : values[0];
             previousValue = defaultValue;
             selectedIndex = System.Math.Max(0, Array.IndexOf(values, defaultValue));

@@ -36,34 +36,48 @@ namespace Ixtarex.Engine.UI.Controls.List
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemsHolder(DisplayObjectContainer holder)
         {
+            this.holder = holder;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetListSetting(ListSettings setting)
         {
+            Setting = setting;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemCount(int count)
         {
+            ItemCount = count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaceItemFront(DisplayObject item, int index)
         {
+            centerX = Setting.ListBounds.X + Setting.ListBounds.Width * 0.5f;
+            centerY = Setting.ListBounds.Y + Setting.ListBounds.Height * 0.5f;
+            item.Y = centerY - item.Height * 0.5f;
+            ListLayout.PlaceFront(holder, Setting, item, true, centerX - item.Width * 0.5f);
         }
 
+        /// <summary>
+        /// Items go one after the other across the list bounds, the first of them centred on them.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaceItemBack(DisplayObject item, int index)
         {
+            centerX = Setting.ListBounds.X + Setting.ListBounds.Width * 0.5f;
+            centerY = Setting.ListBounds.Y + Setting.ListBounds.Height * 0.5f;
+            item.Y = centerY - item.Height * 0.5f;
+            ListLayout.PlaceBack(holder, Setting, item, true, centerX - item.Width * 0.5f);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
-            // An out parameter has to be assigned on every path; here the incoming index is handed
-            // back unchanged.
-            newFirstMainItemIndex = firstMainItemIndex;
+            // The first and the last items stop at the centre; the main item is the one on it.
+            newFirstMainItemIndex = holder.NumChildren == 0 ? firstMainItemIndex : ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true,
+                centerX - holder.GetChildAt(0).Width * 0.5f, centerX + holder.GetChildAt(holder.NumChildren - 1).Width * 0.5f, centerX);
         }
     }
 }

@@ -31,34 +31,43 @@ namespace Ixtarex.Engine.UI.Controls.List
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemsHolder(DisplayObjectContainer holder)
         {
+            this.holder = holder;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetListSetting(ListSettings setting)
         {
+            Setting = setting;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemCount(int count)
         {
+            ItemCount = count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaceItemFront(DisplayObject item, int index)
         {
+            item.Y = Setting.ListBounds.Y;
+            ListLayout.PlaceFront(holder, Setting, item, true, Setting.ListBounds.X);
         }
 
+        /// <summary>
+        /// Items go one after the other from the left of the list bounds, at their top.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlaceItemBack(DisplayObject item, int index)
         {
+            item.Y = Setting.ListBounds.Y;
+            ListLayout.PlaceBack(holder, Setting, item, true, Setting.ListBounds.X);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
-            // An out parameter has to be assigned on every path; here the incoming index is handed
-            // back unchanged.
-            newFirstMainItemIndex = firstMainItemIndex;
+            // The list runs right from the left of its bounds and stops at their right.
+            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, true, Setting.ListBounds.X, Setting.ListBounds.X + Setting.ListBounds.Width, Setting.ListBounds.X);
         }
     }
 }

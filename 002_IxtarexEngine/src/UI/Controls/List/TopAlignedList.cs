@@ -31,34 +31,43 @@ namespace Ixtarex.Engine.UI.Controls.List
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemsHolder(DisplayObjectContainer holder)
         {
+            this.holder = holder;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetListSetting(ListSettings setting)
         {
+            Setting = setting;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetItemCount(int count)
         {
+            ItemCount = count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void PlaceItemFront(DisplayObject item, int index)
         {
+            item.X = Setting.ListBounds.X;
+            ListLayout.PlaceFront(holder, Setting, item, false, Setting.ListBounds.Y);
         }
 
+        /// <summary>
+        /// Items go one below the other from the top of the list bounds, on their left side.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void PlaceItemBack(DisplayObject item, int index)
         {
+            item.X = Setting.ListBounds.X;
+            ListLayout.PlaceBack(holder, Setting, item, false, Setting.ListBounds.Y);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Move(Vector2 deltaPos, int firstVisibleItemIndex, int firstMainItemIndex, bool applyElasticDistance, out int newFirstMainItemIndex)
         {
-            // An out parameter has to be assigned on every path; here the incoming index is handed
-            // back unchanged.
-            newFirstMainItemIndex = firstMainItemIndex;
+            // The list runs down from the top of its bounds and stops at their bottom.
+            newFirstMainItemIndex = ListLayout.Move(holder, Setting, ItemCount, deltaPos, firstVisibleItemIndex, applyElasticDistance, false, Setting.ListBounds.Y, Setting.ListBounds.Y + Setting.ListBounds.Height, Setting.ListBounds.Y);
         }
     }
 }

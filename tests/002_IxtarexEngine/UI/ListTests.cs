@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine.Tests.Flash;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Engine.UI.Controls.List;
+using Ixtarex.Engine.UI.Flash.Display;
+using Ixtarex.Engine.UI.Flash.Geom;
+using Ixtarex.Engine.UI.Flash.Text;
+using Xunit;
+
+namespace Ixtarex.Engine.Tests.UI
+{
+    [Collection(EngineCollection.Name)]
+    public class ListTests
+    {
+        readonly EngineFixture fixture;
+
+        public ListTests(EngineFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        /// <summary>
+        /// The items a list shows now, by index, as its item events tell them.
+        /// </summary>
+        static Dictionary<int, DisplayObject> Shown(ScrollableListView list)
+        {
+            var shown = new Dictionary<int, DisplayObject>();
+            list.ItemData += (sender, e) => shown[e.ItemIndex] = e.DisplayItem;
+            list.ItemDisposed += (sender, e) => shown.Remove(e.ItemIndex);
+            return shown;
+        }
+
+        void Drag(int id, int x, int fromY, int toY)
+        {
+            InputManager.TouchPressEvent(true, id, x, fromY);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(id, x, toY);
+            fixture.RunFrames(1);
+            InputManager.TouchMoveEvent(id, x, toY);
+            fixture.RunFrames(1);
+            InputManager.TouchPressEvent(false, id, x, toY);
+            fixture.RunFrames(3);
+        }
+
+        [Fact]
+        public void AListViewShowsItsItemsAndKeepsItsMostSelectedDeselectingTheOldest()
+        {
+            var list = new ListView(typeof(FdkItemRenderer));
+            var items = new List<FdkItemRenderer>();
+            var seen = new List<string>();
+            list.ItemData += (sender, e) => items.Add((FdkItemRenderer)e.DisplayItem);
+            list.ItemSelect += (sender, e) => seen.Add("select " + e.ItemIndex);
+            list.ItemDeselect += (sender, e) => seen.Add("deselect " + e.ItemIndex);
+            list.MaxSelectableItems = 2;
+            list.DeselectOldest = true;
+
+            list.ItemCount = 3;
+            list.SelectedIndexes = new[] { 0, 1, 2 };
+
+            Assert.Equal(new[] { 0, 1, 2 }, items.Select(item => item.Index));
+            Assert.Equal(new[] { "select 0", "select 1", "deselect 0", "select 2" }, seen);
+            Assert.Equal(new[] { false, true, true }, items.Select(item => item.Selected));
+        }
+
+        [Fact]
+        public void AScrollableListShowsTheItemsInItsViewFollowsTheFingerAndSelectsATappedItem()
+        {
+            SWFComponent movie = FlashMovies.Movie(fixture, "Lists.swf", typeof(TestRoot).FullName);
+            Stage stage = movie.Stage;
+            var list = new ScrollableListView(new TopAlignedList(), typeof(FdkItemRenderer), new Rectangle(0, 0, 100, 60));
+            list.CreateItemFunction = (index, args) => new FdkItemRenderer { Width = 100, Height = 20 };
+            list.X = 1200;
+            list.Y = 100;
+            stage.AddChild(list);
+            Dictionary<int, DisplayObject> shown = Shown(list);
+            var selected = new List<int>();
+            list.ItemSelect += (sender, e) => selected.Add(e.ItemIndex);
+
+            list.ItemCount = 20;
+            Assert.Equal(new[] { 0, 1, 2 }, shown.Keys.OrderBy(i => i));
+
+            Drag(5, 1250, 150, 110);
+            Assert.Equal(new[] { 2, 3, 4 }, shown.Keys.OrderBy(i => i));
+            Assert.Equal(20f, shown[3].Y);
+
+            InputManager.TouchPressEvent(true, 6, 1250, 130);
+            InputManager.TouchPressEvent(false, 6, 1250, 130);
+            fixture.RunFrames(1);
+            Assert.Equal(new[] { 3 }, selected);
+            Assert.True(((FdkItemRenderer)shown[3]).Selected);
+            movie.GameObject.Destroy();
+        }
+
+        [Fact]
+        public void ATextPaneShowsItsLinesAndItsNextPage()
+        {
+            SWFComponent movie = FlashMovies.Movie(fixture, "TextPane.swf", typeof(TestRoot).FullName);
+            Stage stage = movie.Stage;
+            var pane = new TextPane(new ListSettings(new TopAlignedList(), typeof(Textfield), new Rectangle(0, 0, 200, 60), indexIncrement: 3));
+            pane.CreateItemFunction = (index, args) => new Textfield { Width = 200, Height = 20 };
+            stage.AddChild(pane);
+            Dictionary<int, DisplayObject> shown = Shown(pane);
+
+            pane.Lines = Enumerable.Range(0, 10).Select(i => "line " + i).ToArray();
+            Assert.Equal(new[] { "line 0", "line 1", "line 2" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)p.Value).Text));
+
+            pane.Next();
+            fixture.RunFrames(2);
+            Assert.Equal(new[] { "line 3", "line 4", "line 5" }, shown.OrderBy(p => p.Key).Select(p => ((Textfield)p.Value).Text));
+            movie.GameObject.Destroy();
+        }
+    }
+}
