@@ -676,12 +676,21 @@ namespace Ixtarex.Engine.UI.Controls
 		{
 			StopToNearest();
 			Strategy.Move(Vector2.Zero, firstVisibleIndex, firstMainItemIndex, false, out firstMainItemIndex);
+			EndMove(firstMainItemIndex);
+		}
+
+		/// <summary>
+		/// A motion has ended on the item of the index: the items follow, the edge flags are
+		/// recomputed, and stopMove then indexChanged are raised.
+		/// </summary>
+		private void EndMove(int index)
+		{
 			ChangeListValue();
 			RaiseEdgeReached();
 			UpdateEdges();
 			stopMove?.Invoke(this, EventArgs.Empty);
 			int previousIndex = valueIndex;
-			valueIndex = firstMainItemIndex;
+			valueIndex = index;
 			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueIndex, previousIndex));
 		}
 
@@ -767,14 +776,7 @@ namespace Ixtarex.Engine.UI.Controls
 			}
 
 			StopAnimateToValue();
-			ChangeListValue();
-			RaiseEdgeReached();
-			UpdateEdges();
-			stopMove?.Invoke(this, EventArgs.Empty);
-
-			int previousIndex = valueIndex;
-			valueIndex = valueToIndex;
-			indexChanged?.Invoke(this, new ListViewIndexEventArgs(valueToIndex, previousIndex));
+			EndMove(valueToIndex);
 		}
 
 		/// <summary>
