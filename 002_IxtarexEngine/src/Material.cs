@@ -1026,10 +1026,7 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Material Instantiate(bool keepOriginalParameters)
         {
-            IntPtr glitchMaterial = keepOriginalParameters ? Material_CreateMaterialClone_private(Handle) : Material_CreateMaterialFromFile_private(FileName);
-            Material material = new Material(glitchMaterial, true);
-            material.InitModifiers();
-            return material;
+            return FromNewNative(keepOriginalParameters ? Material_CreateMaterialClone_private(Handle) : Material_CreateMaterialFromFile_private(FileName));
         }
 
         /// <summary>
@@ -1043,6 +1040,15 @@ namespace Ixtarex.Engine
             if (glitchMaterial == IntPtr.Zero)
                 return null;
 
+            return FromNewNative(glitchMaterial);
+        }
+
+        /// <summary>
+        /// Wraps a material the engine has just made, owning its reference.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static Material FromNewNative(IntPtr glitchMaterial)
+        {
             Material material = new Material(glitchMaterial, true);
             material.InitModifiers();
             return material;

@@ -10,4 +10,14 @@ const char *engine_data_paths(void);
  * level: 0 Fatal, 1 Error, 2 Warning, 3 Info, 4 Debug. */
 void engine_log(int level, const char *category, const char *text);
 
+/* A setter and getter pair of a value kept for a handle by key, over a file's own store:
+ * keep(self, key, value, size) keeps a copy, load(self, key, out, size) copies it back (zeros
+ * when it was never set). ENGINE_KEPT_STRUCT's pair takes and fills a struct of size bytes. */
+#define ENGINE_KEPT_VALUE(keep, load, type, setter, getter, key) \
+    void setter(void *self, type value) { keep(self, key, &value, sizeof value); } \
+    type getter(void *self) { type v; load(self, key, &v, sizeof v); return v; }
+#define ENGINE_KEPT_STRUCT(keep, load, setter, getter, key, size) \
+    void setter(void *self, const void *value) { keep(self, key, value, size); } \
+    void getter(void *self, void *ret) { load(self, key, ret, size); }
+
 #endif

@@ -10,6 +10,7 @@
 #include <stdint.h>
 #include <stdio.h>
 #include <math.h>
+#include "engine.h"
 
 /* A handle's values, by key. */
 typedef struct Prop { char key[64]; int size; unsigned char *value; struct Prop *next; } Prop;
@@ -64,18 +65,10 @@ static void destruct(void *self)
     }
 }
 
-#define FLOAT_PROP(setter, getter, key) \
-    void setter(void *self, float value) { put(self, key, &value, sizeof value); } \
-    float getter(void *self) { float v; get(self, key, &v, sizeof v); return v; }
-#define INT_PROP(setter, getter, key) \
-    void setter(void *self, int32_t value) { put(self, key, &value, sizeof value); } \
-    int32_t getter(void *self) { int32_t v; get(self, key, &v, sizeof v); return v; }
-#define BOOL_PROP(setter, getter, key) \
-    void setter(void *self, uint8_t value) { put(self, key, &value, sizeof value); } \
-    uint8_t getter(void *self) { uint8_t v; get(self, key, &v, sizeof v); return v; }
-#define PTR_PROP(setter, getter, key, size) \
-    void setter(void *self, const void *value) { put(self, key, value, size); } \
-    void getter(void *self, void *ret) { get(self, key, ret, size); }
+#define FLOAT_PROP(setter, getter, key) ENGINE_KEPT_VALUE(put, get, float, setter, getter, key)
+#define INT_PROP(setter, getter, key) ENGINE_KEPT_VALUE(put, get, int32_t, setter, getter, key)
+#define BOOL_PROP(setter, getter, key) ENGINE_KEPT_VALUE(put, get, uint8_t, setter, getter, key)
+#define PTR_PROP(setter, getter, key, size) ENGINE_KEPT_STRUCT(put, get, setter, getter, key, size)
 
 typedef struct { float m[16]; } Matrix4;
 

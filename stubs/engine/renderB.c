@@ -8,6 +8,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include "engine.h"
 
 /* From render.c: scene nodes and their bounding box and materials. */
 void *SceneNodeComponent_Construct(void);
@@ -514,18 +515,10 @@ uint8_t IrrFactory_GetSkipColladaRootNodeChildren(void) { uint8_t v; given(&fact
 
 /* ---- the other scene components: what is set is kept and given back ------------------------- */
 
-#define KEPT_FLOAT(setter, getter, key) \
-    void setter(void *self, float value) { keep(self, key, &value, sizeof value); } \
-    float getter(void *self) { float v; given(self, key, &v, sizeof v); return v; }
-#define KEPT_INT(setter, getter, key) \
-    void setter(void *self, int32_t value) { keep(self, key, &value, sizeof value); } \
-    int32_t getter(void *self) { int32_t v; given(self, key, &v, sizeof v); return v; }
-#define KEPT_BOOL(setter, getter, key) \
-    void setter(void *self, uint8_t value) { keep(self, key, &value, sizeof value); } \
-    uint8_t getter(void *self) { uint8_t v; given(self, key, &v, sizeof v); return v; }
-#define KEPT_STRUCT(setter, getter, key, size) \
-    void setter(void *self, const void *value) { keep(self, key, value, size); } \
-    void getter(void *self, void *ret) { given(self, key, ret, size); }
+#define KEPT_FLOAT(setter, getter, key) ENGINE_KEPT_VALUE(keep, given, float, setter, getter, key)
+#define KEPT_INT(setter, getter, key) ENGINE_KEPT_VALUE(keep, given, int32_t, setter, getter, key)
+#define KEPT_BOOL(setter, getter, key) ENGINE_KEPT_VALUE(keep, given, uint8_t, setter, getter, key)
+#define KEPT_STRUCT(setter, getter, key, size) ENGINE_KEPT_STRUCT(keep, given, setter, getter, key, size)
 /* The engine's own per-frame work on a node: nothing to draw here. */
 #define NODE_WORK(name) void name(void *self) { (void)self; }
 

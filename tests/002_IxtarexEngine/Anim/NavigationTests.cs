@@ -44,20 +44,7 @@ namespace Ixtarex.Engine.Tests
         [Fact]
         public unsafe void AQueryOnTheBakedNavMeshGoesAroundAStandingBlockerAndFindsNoPathOffTheMesh()
         {
-            // The baked nav mesh of the object "NavFloor": 10 × 10 unit squares of two triangles each.
-            string baked = Path.Combine(World.RootFolder, "NavFloor.navmesh");
-            using (var writer = new BinaryWriter(File.Create(baked)))
-            {
-                writer.Write(200);
-                for (int x = 0; x < 10; x++)
-                    for (int z = 0; z < 10; z++)
-                        foreach (var (cx, cz) in new[] { (0, 0), (1, 1), (1, 0), (0, 0), (0, 1), (1, 1) })
-                        {
-                            writer.Write((float)(x + cx));
-                            writer.Write(0f);
-                            writer.Write((float)(z + cz));
-                        }
-            }
+            string baked = NavMeshFiles.WriteFlatSquare("NavFloor");
             var navMesh = new NavMeshComponent { UseBaseFileName = true };
             var query = new NavQueryComponent();
             var floor = new GameObject("NavFloor", navMesh) { Parent = fixture.World.LevelComponents };

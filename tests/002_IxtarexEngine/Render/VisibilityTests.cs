@@ -52,20 +52,7 @@ namespace Ixtarex.Engine.Tests
         [Fact]
         public void BlobShadowUnderTheCameraIsLaidOnTheNavMeshAsAnOctagonAroundItsCentre()
         {
-            // The baked nav mesh of "BlobFloor": a flat 10 × 10 square at height 0, two triangles a unit.
-            string baked = Path.Combine(World.RootFolder, "BlobFloor.navmesh");
-            using (var writer = new BinaryWriter(File.Create(baked)))
-            {
-                writer.Write(200);
-                for (int x = 0; x < 10; x++)
-                    for (int z = 0; z < 10; z++)
-                        foreach (var (cx, cz) in new[] { (0, 0), (1, 1), (1, 0), (0, 0), (0, 1), (1, 1) })
-                        {
-                            writer.Write((float)(x + cx));
-                            writer.Write(0f);
-                            writer.Write((float)(z + cz));
-                        }
-            }
+            string baked = NavMeshFiles.WriteFlatSquare("BlobFloor");
             var floor = new GameObject("BlobFloor", new NavMeshComponent { UseBaseFileName = true }) { Parent = fixture.World.LevelComponents };
             var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""BlobCamera"", ""Components"": [
                 { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Near"": 0.5, ""Far"": 250.0, ""AspectRatio"": 1.5 } ] }");
