@@ -433,10 +433,6 @@ namespace Ixtarex.Engine {
 		}
 
 		/// <summary>
-		/// The owner turns the CLR value into a native value first; the member is then set with
-		/// that native pointer.
-		/// </summary>
-		/// <summary>
 		/// The ActionScript member of the character, read as the managed side reads values.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -444,6 +440,10 @@ namespace Ixtarex.Engine {
 			return new ASValue(this.owner, ASCharacter_GetMember_private(this.self, name), false).ToObject();
 		}
 
+		/// <summary>
+		/// The owner turns the CLR value into a native value first; the member is then set with
+		/// that native pointer.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetMember(string name, object value) {
 			IntPtr nativeValue = this.owner.getNativeValueFromCLRValue(value);

@@ -412,8 +412,6 @@ namespace Ixtarex.Engine {
 
         /// <summary>
         /// It's used to queue/trigger the pointcuts.
-        /// </summary> 
-        /// <summary>
         /// Checks a pointcut against the CRM's actions; one triggered before the CRM is loaded
         /// waits for it.
         /// </summary>

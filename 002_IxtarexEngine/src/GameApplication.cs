@@ -849,10 +849,6 @@ namespace Ixtarex.Engine
 		{ }
 
 		/// <summary>
-		/// Private, so only code inside this class can create an instance, and other code reaches
-		/// it through the static Instance.
-		/// </summary>
-		/// <summary>
 		/// The application of the process, on the native engine: the data paths are the "Data"
 		/// folder under the root, the native application is built with the frame callback, and
 		/// the game assemblies and templates are set up.

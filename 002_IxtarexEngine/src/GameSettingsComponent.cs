@@ -26,11 +26,6 @@ namespace Ixtarex.Engine
 		private int minimumDiskSpace;
 
 		/// <summary>
-		/// The change hook runs only when the new value differs. Setting the same value again does
-		/// nothing. NaN is the exception: NaN != NaN is true, so assigning NaN calls
-		/// FrameRateLimitChanged on every set.
-		/// </summary>
-		/// <summary>
 		/// A changed limit goes to the application, which applies the one that fits its mode.
 		/// </summary>
 		private void FrameRateLimitChanged()
@@ -48,6 +43,11 @@ namespace Ixtarex.Engine
 			GameApplication.Instance?.UpdateFramerateLimit();
 		}
 
+		/// <summary>
+		/// The change hook runs only when the new value differs. Setting the same value again does
+		/// nothing. NaN is the exception: NaN != NaN is true, so assigning NaN calls
+		/// FrameRateLimitChanged on every set.
+		/// </summary>
 		public float FramerateLimit
 		{
 			get { return this.framerateLimit; }

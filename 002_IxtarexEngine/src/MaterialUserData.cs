@@ -122,7 +122,7 @@ namespace Ixtarex.Engine
         private bool disposed;
         
         /// <summary>
-        /// write-only, since no getter calls the native GetSortByMaterial.
+        /// Read from and written to the native user data.
         /// </summary>
         public bool SortByMaterial { 
             get

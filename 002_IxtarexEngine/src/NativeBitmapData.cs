@@ -186,10 +186,6 @@ namespace Ixtarex.Engine
 		}
 
 		/// <summary>
-		/// The wrapper keeps no record of whether a buffered render is open, so Begin and End must
-		/// be paired by the caller.
-		/// </summary>
-		/// <summary>
 		/// Reads the image file into the bitmap; false when the engine can't read it.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -213,6 +209,10 @@ namespace Ixtarex.Engine
 			get { return NativeBitmapData.NativeBitmapData_GetHeight(this.self); }
 		}
 
+		/// <summary>
+		/// The wrapper keeps no record of whether a buffered render is open, so Begin and End must
+		/// be paired by the caller.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginBufferedRender()
 		{

@@ -280,10 +280,6 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// obstacleRef is the value returned by NavMeshComponent_AddObstacle or
-        /// NavMeshComponent_AddCylinderObstacle.
-        /// </summary>
-        /// <summary>
         /// Blocks the nav mesh inside the box: its base rectangle, given around the middle of its
         /// bottom, raised to its height. Returns the reference that RemoveObstacle takes back.
         /// </summary>
@@ -308,6 +304,10 @@ namespace Ixtarex.Engine
             return NavMeshComponent_AddCylinderObstacle(self, (System.IntPtr)(&position), radius, height);
         }
 
+        /// <summary>
+        /// obstacleRef is the value returned by NavMeshComponent_AddObstacle or
+        /// NavMeshComponent_AddCylinderObstacle.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveObstacle(int obstacleRef)
         {

@@ -43,8 +43,6 @@ namespace Ixtarex.Engine
 
         /// <summary>
         /// The picker offers only *.raw files, matching HeightMap.LoadRawFile.
-        /// </summary>
-        /// <summary>
         /// Setting it reads the heights from the file (found in the data paths, else as given) and
         /// builds the mesh of them.
         /// </summary>

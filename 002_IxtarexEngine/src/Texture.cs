@@ -444,9 +444,6 @@ namespace Ixtarex.Engine
         private static int noNameId;
 
         /// <summary>
-        /// Constructor with a native glitch object.
-        /// </summary>
-        /// <summary>
         /// Creates an empty 2D texture in the engine, as render targets draw into.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -482,6 +479,9 @@ namespace Ixtarex.Engine
         {
         }
 
+        /// <summary>
+        /// Constructor with a native glitch object.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected Texture(System.IntPtr glitchTexture, bool autoRelease)
         {

@@ -13,8 +13,8 @@ namespace Ixtarex.Engine
 {
     /// <summary>
     /// Subclasses must supply InitIAPGameParameter, TrackConnectToFedServices, TrackBanEvent,
-    /// TrackInventoryStatus and TrackFriendListChange. Every other member shown here leaves its
-    /// work to overrides or does nothing.
+    /// TrackInventoryStatus and TrackFriendListChange. Server events are queued and sent in
+    /// packages; every other member shown here leaves its work to overrides or does nothing.
     /// </summary>
     [KeepInHeadlessMode(true)]
     public abstract class TrackingComponent : Component, IFastAccess
@@ -164,8 +164,10 @@ namespace Ixtarex.Engine
         #region PROPERTIES
 
         /// <summary>
-        /// These properties are write-only: each setter drops the value and none has a getter, so
-        /// assigning them from settings compiles and changes nothing.
+        /// How the queue goes out: a package once MaxEventsPerPackage events are queued or
+        /// MinSecondsIntervalPerPackage passed, nothing queued while DisableServerTracking, a failed
+        /// package queued again while RetryOnServerFailure. ServerEntityType and
+        /// IsQueuedTrackingEnabled drop their value.
         /// </summary>
         public bool DisableServerTracking { get { return disableServerTracking; } set { disableServerTracking = value; } }
         public int MaxEventsPerPackage { get { return maxEventsPerPackage; } set { maxEventsPerPackage = value; } }
@@ -203,9 +205,7 @@ namespace Ixtarex.Engine
         #region SERVER EVENT SENDING
 
         /// <summary>
-        /// NoInlining keeps the JIT from folding this empty body into callers, so each call stays
-        /// an actual call of this method. eventId and data are never read, so any id and null data
-        /// are accepted and the call returns at once.
+        /// Queues the event for the next package.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void TrackServerEvent(uint eventId, object data)
