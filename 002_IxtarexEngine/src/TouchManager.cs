@@ -131,6 +131,7 @@ touchGamePad.SetRecordEvents(true);
 		bool hasPrimaryTouch;
 		private int touchesFrame = -1;
 		private List<TouchGamepad.TouchInfo> frameTouches = new List<TouchGamepad.TouchInfo>();
+		private HashSet<ulong> frameTakenTouches = new HashSet<ulong>();
 		private IntPtr processTouchProfilerEvent;
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -144,6 +145,7 @@ touchGamePad.SetRecordEvents(true);
 			{
 				touchesFrame = frame;
 				frameTouches.Clear();
+				frameTakenTouches.Clear();
 				for (int i = 0; i < touchGamePad.NumEvents; i++)
 					frameTouches.Add(touchGamePad.GetEvent(i));
 				touchGamePad.ClearEvents();
@@ -156,9 +158,10 @@ touchGamePad.SetRecordEvents(true);
 				Controller controller;
 				if (touchInfo.Phase == TouchGamepad.TouchPhase.Began)
 				{
-					// A finger on nothing of this stage may be on another movie's.
+					// A finger on nothing of this stage may be on another movie's; one that another
+					// stage took this frame stays with it.
 					InteractiveObject topMost = TopMost(stage, touchInfo.Position);
-					if (topMost == null)
+					if (topMost == null || !frameTakenTouches.Add(touchInfo.Id))
 						continue;
 					controller = new Controller();
 					controller.primary = !hasPrimaryTouch;

@@ -52,5 +52,32 @@ namespace Ixtarex.Engine.Tests.Flash
 
             Assert.Equal(new[] { "button begin AtTarget", "panel begin Bubbling", "button move", "button end", "button tap", "panel begin AtTarget" }, seen);
         }
+
+        [Fact]
+        public void AFingerOnTwoStagesStaysWithOneAndLaterFingersStillCount()
+        {
+            SWFComponent first = FlashMovies.Movie(fixture, "touchA.swf", typeof(TestRoot).FullName);
+            SWFComponent second = FlashMovies.Movie(fixture, "touchB.swf", typeof(TestRoot).FullName);
+            var seen = new List<string>();
+            foreach (SWFComponent movie in new[] { first, second })
+            {
+                var pad = new Sprite { Name = movie.File, X = 400, Y = 400, Width = 50, Height = 50, MouseEnabled = true };
+                pad.TouchBegin += (sender, e) => seen.Add(((Sprite)sender).Name);
+                movie.Stage.AddChild(pad);
+            }
+
+            EngineStub_PushTouch(20, 410, 410, Began, 5.0);
+            fixture.RunFrames(1);
+            EngineStub_PushTouch(20, 410, 410, Ended, 5.1);
+            fixture.RunFrames(1);
+            EngineStub_PushTouch(21, 420, 420, Began, 6.0);
+            EngineStub_PushTouch(21, 420, 420, Ended, 6.1);
+            fixture.RunFrames(1);
+            first.GameObject.Destroy();
+            second.GameObject.Destroy();
+
+            Assert.Equal(2, seen.Count);
+            Assert.Equal(seen[0], seen[1]);
+        }
     }
 }
