@@ -464,8 +464,16 @@ namespace Ixtarex.Engine
 			base.OnDestroy();
 		}
 
+		/// <summary>
+		/// Alerts whose URL command starts with this scheme start a CRM refresh. That refresh
+		/// reaches the store through Crm_CrmRefreshAttempted.
+		/// </summary>
 		private void Alerts_NewAlert(object sender, Alert e)
 		{
+			if (!string.IsNullOrEmpty(e.UrlCommand) && e.UrlCommand.StartsWith("capprefresh://"))
+			{
+				_ = CRMComponent.Instance?.RefreshAsync();
+			}
 		}
 
 		private void Crm_CrmRefreshAttempted(object sender, Ixtarex.OnlinePlatform.StandardCrm.Data e)

@@ -15,11 +15,22 @@ namespace Ixtarex.OnlinePlatform {
         }
 
         /// <summary>
+        /// The command the alert carries for the game (a URL, such as "capprefresh://..."), null
+        /// when it carries none.
+        /// </summary>
+        [JsonProperty("url_command")]
+        public string UrlCommand {
+            get;
+            private set;
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="Alert"/> class.
         /// </summary>
         /// <param name="obj">Deserialized JSON alert payload containing a "type" member.</param>
         public Alert(JObject obj) {
             Type = AlertType.FromName((string)obj["type"]);
+            UrlCommand = (string)obj["url_command"];
         }
     }
 }

@@ -52,6 +52,26 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
+        public void AnAlertWithTheRefreshCommandMakesTheStoreRefreshTheCrm()
+        {
+            // Not expiring while the test runs, so that only the alert refreshes it.
+            fixture.Services.CrmSections["standard"] = new JObject { { "crm", new JObject { { "expiry", DateTime.UtcNow.AddHours(1).ToString("o") } } } };
+            var crm = new CRMComponent();
+            int attempts = 0;
+            crm.CrmRefreshAttempted += (sender, data) => attempts++;
+            var crmObject = Online.Add(fixture, "CRM", crm);
+            Online.Until(fixture, () => attempts == 1);
+            var other = Online.OtherPlayer(fixture, "shopper");
+            fixture.Services.Alerts.Add(new JObject { { "type", "message" }, { "to", other.Credential.FormattedCredential }, { "url_command", "capprefresh://store" } });
+
+            var storeObject = Online.Add(fixture, "Store", new AlertsComponent { Session = other }, new IapStoreComponent());
+            Online.Until(fixture, () => attempts == 2);
+
+            storeObject.Destroy();
+            crmObject.Destroy();
+        }
+
+        [Fact]
         public void ACouponIsRefusedTheSecondTime()
         {
             var assets = new AssetsComponent();
