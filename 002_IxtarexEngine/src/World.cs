@@ -1309,6 +1309,16 @@ namespace Ixtarex.Engine
         public Time DeltaTime { get; private set; }
 
         /// <summary>
+        /// The time of the frame being updated, not scaled by TimeSpeed.
+        /// </summary>
+        public Time RealDeltaTime { get { return new Time((float)time); } }
+
+        /// <summary>
+        /// The frame times summed since the totals were last zeroed (EnsureTotalTimeValidity).
+        /// </summary>
+        public Time TotalTime { get { return new Time((float)totalTime); } }
+
+        /// <summary>
         /// Set when the post-process chain needs the camera's depth texture.
         /// </summary>
         public bool UseDepthTexture { get; set; }

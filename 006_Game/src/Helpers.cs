@@ -14,6 +14,34 @@ namespace Game
             return go.Components.Where(c => typeof(ComponentType).IsAssignableFrom(c.GetType())).SafeSelect(c => c as ComponentType);
         }
 
+        // The call forms of the game on a GameObject. "recursive" also looks through the object's subtree;
+        // "includeInactive" false leaves out the objects that are disabled (with what is under them).
+        public static T GetComponent<T>(this GameObject go, bool recursive = false) where T : class => (recursive ? go.AllComponents : go.Components).OfType<T>().FirstOrDefault();
+
+        public static T FindComponent<T>(this GameObject go, bool recursive = false) where T : class => go.GetComponent<T>(recursive);
+
+        public static T FindComponent<T>(this GameObject go, Func<T, bool> predicate) where T : class => go.Components.OfType<T>().FirstOrDefault(predicate);
+
+        public static bool FindComponent<T>(this GameObject go, out T component) where T : class => (component = go.GetComponent<T>()) != null;
+
+        public static IEnumerable<T> FindComponents<T>(this GameObject go, Func<T, bool> predicate = null) where T : class => go.Components.OfType<T>().Where(c => predicate == null || predicate(c));
+
+        public static T GetComponent<T>(this Component component, bool recursive = false) where T : class => component.GameObject.GetComponent<T>(recursive);
+
+        public static T FindComponent<T>(this Component component, bool recursive = false) where T : class => component.GameObject.GetComponent<T>(recursive);
+
+        public static bool TryGetComponent<T>(this GameObject go, out T component) where T : class => (component = go.GetComponent<T>()) != null;
+
+        public static IEnumerable<GameObject> SelfAndChildren(this GameObject go, bool includeInactive = true) => includeInactive || go.Enabled ? new[] { go }.Concat(go.Children.SelectMany(child => child.SelfAndChildren(includeInactive))) : Enumerable.Empty<GameObject>();
+
+        public static T GetComponentInChildren<T>(this GameObject go, bool includeInactive = false) where T : class => go.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+
+        public static T GetComponentInChildren<T>(this GameObject go, string name) where T : class => go.SelfAndChildren().Where(o => o.Name == name).SelectMany(o => o.Components.OfType<T>()).FirstOrDefault();
+
+        public static IEnumerable<T> GetComponentsInChildren<T>(this GameObject go, bool includeInactive = false) where T : class => go.SelfAndChildren(includeInactive).SelectMany(o => o.Components.OfType<T>());
+
+        public static IEnumerable<Component> GetComponentsInChildren(this GameObject go, Type type) => go.SelfAndChildren().SelectMany(o => o.Components).Where(type.IsInstanceOfType);
+
         public static ComponentType GetComponent<ComponentType>(this IEnumerable<ComponentType> queryObj, Func<ComponentType, bool> selector) where ComponentType : Component
         {
             // Returns the first match, or null when nothing matches.

@@ -1,0 +1,80 @@
+// Stand-in for the DeltaDNA analytics SDK that the game names as Ixtarex.DeltaDNA: no registry serves
+// it. It keeps the members the game calls. A recorded event (its name, the parameters set since the
+// last one, the time) is kept in memory; handing the kept events on over HTTP to the services
+// stand-in (stubs/services) is left for issue 34.
+using System;
+using System.Collections.Generic;
+
+namespace Ixtarex.DeltaDNA
+{
+    /// <summary>
+    /// The SDK's entry point: one instance, the last one made (a game derives its own).
+    /// </summary>
+    public class DDNA
+    {
+        readonly Dictionary<string, object> eventParams = new Dictionary<string, object>();
+        readonly List<GameEvent> recorded = new List<GameEvent>();
+
+        public static DDNA Instance { get; private set; }
+
+        public DDNA()
+        {
+            Instance = this;
+        }
+
+        /// <summary>The player the events are recorded for; set by Init.</summary>
+        public string UserId { get; private set; }
+
+        public virtual void Init(string userId = null)
+        {
+            UserId = userId;
+        }
+
+        /// <summary>Sets a parameter that the next recorded event carries.</summary>
+        public void SetEventParam(string name, object value)
+        {
+            eventParams[name] = value;
+        }
+
+        /// <summary>Records an event with the parameters set since the last one.</summary>
+        public void RecordEvent(string eventName)
+        {
+            var gameEvent = new GameEvent(eventName);
+            foreach (var param in eventParams)
+                gameEvent.AddParam(param.Key, param.Value);
+            eventParams.Clear();
+            RecordEvent(gameEvent);
+        }
+
+        public void RecordEvent(GameEvent gameEvent)
+        {
+            gameEvent.UserId = UserId;
+            recorded.Add(gameEvent);
+        }
+    }
+
+    /// <summary>A named event with its parameters.</summary>
+    public class GameEvent
+    {
+        public GameEvent(string name)
+        {
+            Name = name;
+            Time = DateTime.UtcNow;
+            Parameters = new Dictionary<string, object>();
+        }
+
+        public string Name { get; private set; }
+
+        public DateTime Time { get; private set; }
+
+        public string UserId { get; internal set; }
+
+        public Dictionary<string, object> Parameters { get; private set; }
+
+        public GameEvent AddParam(string name, object value)
+        {
+            Parameters[name] = value;
+            return this;
+        }
+    }
+}
