@@ -4,17 +4,9 @@ using System.Threading.Tasks;
 
 using Game;
 using Game.Data;
-using Game.UI;
 
 using Ixtarex.Collections;
-using Ixtarex.Database;
-using Ixtarex.Database.Json;
-using Ixtarex.Database.Json.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Kernel;
-using Ixtarex.Kernel.Aspects;
-using Ixtarex.Kernel.Assets;
-using Ixtarex.Kernel.Extensions;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 

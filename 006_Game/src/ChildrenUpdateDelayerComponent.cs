@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.ObjectStore;
 
 namespace Game
 {

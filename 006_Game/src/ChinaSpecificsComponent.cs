@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
-using GameLogicTypes;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Strings;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.Systems;
-using Ixtarex.Engine.Util;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.DataManagement;
-using Ixtarex.Gin;
-using Ixtarex.Privacy;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 

@@ -3,8 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Game.Achievements;
 using Game.Util;
 
 namespace Game

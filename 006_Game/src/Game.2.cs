@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Database;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Cloud = Ixtarex.Engine.Database.Cloud;
 
 namespace Game
 {
@@ -183,6 +180,21 @@ namespace Game
         public string HeroID;
         public string OutfitID;
         public int OutfitLevel;
+
+        public bool Equals(CharacterPoolData other)
+        {
+            return HeroID == other.HeroID && OutfitID == other.OutfitID && OutfitLevel == other.OutfitLevel;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is CharacterPoolData other && Equals(other);
+        }
+
+        public override int GetHashCode()
+        {
+            return HashCode.Combine(HeroID, OutfitID, OutfitLevel);
+        }
     }
 
     public enum CharacterRole
@@ -715,6 +727,12 @@ namespace Game
         public readonly bool IsNew;
         public readonly float SmallNotches;
         public readonly float LargeNotches;
+
+        public HealthBarRegisterEventArgs(GameObject owner, bool isNew)
+            : base(owner, null, false, false, null)
+        {
+            IsNew = isNew;
+        }
     }
 
     public enum HeroVote

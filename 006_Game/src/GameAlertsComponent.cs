@@ -1,27 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Components.Campaign;
-using Commands;
-using Core;
-using Game.UI;
-using Game.Utils;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Gaming.GameplayModes;
-using UI;
-using UI.Game;
-using UI.GlobalChat;
-using UI.Legacy;
 using Logger = Ixtarex.Logs.Console;
-using Components.PvPLeaderboard;
 using Aide = Core.Game.Aide;
-using Gaming;
-using Ixtarex.Engine.Math;
-using Ixtarex.Templates.Action;
 using Ixtarex.Aspects;
 
 namespace Game

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Graphics;
 
 namespace Game {
 	/// <summary>

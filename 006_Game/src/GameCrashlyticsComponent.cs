@@ -1,9 +1,5 @@
-using Com.IxtaRex.CrashLytics.unity;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Config;
-using Ixtarex.Gms.Unity;
-using Ixtarex.OnlinePlatform.Communities;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;

@@ -1,14 +1,7 @@
 namespace Game
 {
     using System.Runtime.CompilerServices;
-    using Code.Aspects;
-    using Code.Aspects.Attributes;
-    using Code.Compatibility;
-    using Code.InputSystem;
-    using Code.LegacyGame;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Actions;
-    using LegacyGame;
     using Newtonsoft.Json.Linq;
 
     /// <summary>

@@ -1,11 +1,7 @@
 namespace Game
 {
     using System.Runtime.CompilerServices;
-    using Code.UI;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Actions;
-    using Ixtarex.Engine.GUI.Actions;
-    using Ixtarex.Engine.GUI.Remote;
     using Ixtarex.Sequences;
 
     internal class GameGameDefinitionComponent : GameDefinitionComponent

@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
-using UnityEngine.Rendering;
-using Platform;
-using Core;
 using Ixtarex.Aspects;
 
 namespace Game

@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Sequences;
-using Ixtarex.Sequences.Conditions;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.Strings;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Systems;
-using Ixtarex.Engine.Util;
 using Ixtarex.Aspects;
 
 namespace Game

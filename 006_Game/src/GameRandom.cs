@@ -28,11 +28,6 @@ namespace Game
 
         public void Reinitialize(int seed)
         {
-            // Off the server, reseeding is ignored while BattleCore.PreventValueReinitializations
-            // is set, and the current sequence continues.
-            if (Network.isServer == false && BattleCore.PreventValueReinitializations)
-                return;
-
             random.Reinitialize(seed);
         }
 

@@ -1,6 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;

@@ -2,19 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Logs;
-using Game.TAM.AI;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Layout;
-using Game.UI;
 using Game.Util;
-using Game.FTC;
 
 namespace Game
 {

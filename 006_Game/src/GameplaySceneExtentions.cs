@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Effects;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 

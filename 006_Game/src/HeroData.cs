@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Stats;
-using Game.Setup;
 using Ixtarex.Aspects;
 
 namespace Game

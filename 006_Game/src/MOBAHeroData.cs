@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Game.Setup;
 using Ixtarex.Aspects;
 
 namespace Game

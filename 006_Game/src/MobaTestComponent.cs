@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.MMX.Global;
 using Ixtarex.OnlinePlatform;
 using Random = System.Random;
 

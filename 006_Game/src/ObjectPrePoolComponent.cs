@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ixtarex.Engine;
-using Ixtarex.Engine.VFX.Kernel;
 using Game;
 using Ixtarex.Util;
 

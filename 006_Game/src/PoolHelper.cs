@@ -8,7 +8,6 @@ using Ixtarex.Templates;
 using System.Collections.Concurrent;
 using System.Reflection;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Components;
 
 namespace Game
 {

@@ -1,13 +1,10 @@
-using Ixtarex.Casting;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Engine.Sequences;
 
 namespace Game
 {

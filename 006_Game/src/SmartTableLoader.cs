@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Database;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 

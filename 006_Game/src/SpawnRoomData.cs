@@ -1,4 +1,3 @@
-using Game.Setup;
 
 namespace Game
 {

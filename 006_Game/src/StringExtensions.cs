@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {

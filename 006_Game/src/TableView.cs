@@ -1,9 +1,7 @@
-using Ixtarex.Engine.Database;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using UnityEngine;
 namespace Game
 {
     public partial class TableView<T> where T : IConvertible

@@ -4,7 +4,6 @@ using Ixtarex.Templates;
 using Ixtarex.Logs;
 using System.Diagnostics;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Components;
 using Ixtarex.Util;
 
 namespace Game

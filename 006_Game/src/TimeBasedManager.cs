@@ -6,7 +6,6 @@ using Ixtarex.Util;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Components;
 
 namespace Game
 {

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Sequences.Runtime;
 using System;
 
 namespace Game

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Console = Ixtarex.Util.Log;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Collections;
 using Ixtarex.Util;
 using Game.Output;

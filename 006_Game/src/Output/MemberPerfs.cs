@@ -1,4 +1,3 @@
-using Game.Tools;
 using System.Collections.Generic;
 using static Game.Output.MemberPerfs;
 

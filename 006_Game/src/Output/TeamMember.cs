@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Game.Data;
-using Game.Matches;
-using Game.Sequences;
-using Game.Skills;
 using Ixtarex.Engine;
 
 namespace Game.Output

@@ -1,6 +1,4 @@
 using Game.Data;
-using Game.Matches;
-using Game.Sequences;
 using Ixtarex.Engine;
 using Newtonsoft.Json;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Data;
-using Game.Matches;
 using Newtonsoft.Json;
 
 namespace Game.Output

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game.Data;
-using Game.Matches;
-using Game.Sequences;
-using Game.Skills;
 
 namespace Game.Output
 {

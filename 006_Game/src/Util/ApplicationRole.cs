@@ -30,14 +30,14 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ApplicationRole(World world)
 		{
-			// The values set here describe an offline run. Every role flag is false,
-			// IsServerOrClientOffline is true and IsServerOrClientMultiplayer is false.
-			IsMultiplayerServer = false;
-            IsClientMultiplayer = false;
-            IsClientOffline = false;
+			// The world's network side: a server component makes the match server, a client
+			// component alone a client of a match; with neither the game runs offline.
+			IsMultiplayerServer = world != null && world.Server != null;
+            IsClientMultiplayer = world != null && world.Server == null && world.Client != null;
+            IsClientOffline = !IsMultiplayerServer && !IsClientMultiplayer;
             IsSimulateMultiplayer = false;
-            IsServerOrClientOffline = true;
-            IsServerOrClientMultiplayer = false;
+            IsServerOrClientOffline = IsMultiplayerServer || IsClientOffline;
+            IsServerOrClientMultiplayer = IsMultiplayerServer || IsClientMultiplayer;
 			return;
 		}
 	}
