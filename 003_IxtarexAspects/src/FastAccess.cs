@@ -79,6 +79,36 @@ namespace Ixtarex.Aspects
             return 0;
         }
 
+        /// <summary>
+        /// The value of the member that the __FastAccessMap of the instance's type (or of a base) gives
+        /// the token; null when no map names it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static object GetFastValueFromMap(IFastAccess instance, int token)
+        {
+            const BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+            for (var type = instance.GetType(); type != null; type = type.BaseType)
+            {
+                var map = type.GetField("__FastAccessMap", flags)?.GetValue(null) as IDictionary<FastTokenKey, int>;
+                if (map == null)
+                    continue;
+
+                foreach (var pair in map)
+                {
+                    if (pair.Value != token)
+                        continue;
+                    var members = type.GetMember(pair.Key.MemberName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (members.Length > 0 && members[0] is PropertyInfo property && property.CanRead)
+                        return property.GetValue(instance);
+                    if (members.Length > 0 && members[0] is FieldInfo field)
+                        return field.GetValue(instance);
+                }
+            }
+
+            return null;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         static FastAccess()
         {

@@ -10,7 +10,10 @@ namespace Ixtarex.Aspects
         [MethodImpl(MethodImplOptions.NoInlining)]
         void SetFastValue(int token, int level, object value);
 
+        /// <summary>
+        /// By default, the member that the type's __FastAccessMap names under the token, read as it is.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        object GetFastValue(int token, int level);
+        object GetFastValue(int token, int level) => FastAccess.GetFastValueFromMap(this, token);
     }
 }

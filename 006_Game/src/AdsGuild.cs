@@ -18,30 +18,26 @@ namespace Game
 
         public string Title
         {
-            set
-            {
-            }
+            get { return title; }
+            set { title = value; }
         }
 
         public List<string> Description
         {
-            set
-            {
-            }
+            get { return description; }
+            set { description = value; }
         }
 
         public string Reward
         {
-            set
-            {
-            }
+            get { return reward; }
+            set { reward = value; }
         }
 
         public int Amount
         {
-            set
-            {
-            }
+            get { return amount; }
+            set { amount = value; }
         }
     }
 }

@@ -19,99 +19,99 @@ namespace Game
 		public string HeroID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return heroId; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { heroId = value; }
 		}
 
 		private string family;
 		public string Family
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return family; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { family = value; }
 		}
 
 		private string group;
 		public string Group
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return group; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { group = value; }
 		}
 
 		private CharacterComponent.CharClass characterClass;
 		public CharacterComponent.CharClass CharacterClass
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return characterClass; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { characterClass = value; }
 		}
 
 		private Element element;
 		public Element Element
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return element; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { element = value; }
 		}
 
 		private Universe universe;
 		public Universe Universe
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return universe; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { universe = value; }
 		}
 
 		private bool awakened;
 		public bool Awakened
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return awakened; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { awakened = value; }
 		}
 
 		private string statsTable;
 		public string StatsTable
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return statsTable; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { statsTable = value; }
 		}
 
 		private string templatePath;
 		public string TemplatePath
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return templatePath; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { templatePath = value; }
 		}
 
 		private string iconPath;
 		public string IconPath
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return iconPath; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { iconPath = value; }
 		}
 
 		private int minStar;
 		public int MinStar
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return minStar; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { minStar = value; }
 		}
 
 		/// <summary>
@@ -130,9 +130,9 @@ namespace Game
 		public int MaxStar
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return maxStar; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { maxStar = value; }
 		}
 
 		public int ZeroBasedMaxStar
@@ -147,9 +147,9 @@ namespace Game
 		public int DefaultLevel
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return defaultLevel; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { defaultLevel = value; }
 		}
 		public int ZeroBasedDefaultLevel
 		{
@@ -163,36 +163,36 @@ namespace Game
 		public string LocId
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return locId; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { locId = value; }
 		}
 
 		private Saga saga;
 		public Saga Saga
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return saga; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { saga = value; }
 		}
 
 		private bool isMaxXp;
 		public bool IsMaxXp
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return isMaxXp; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { isMaxXp = value; }
 		}
 
 		private bool isMaxEvolution;
 		public bool IsMaxEvolution
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return isMaxEvolution; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { isMaxEvolution = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -209,5 +209,7 @@ namespace Game
 		/// Static, so one map is shared by every BaseHeroData subclass and instance.
 		/// </summary>
 		private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
+
+		public string GetId() { return heroId; }
 	}
 }

@@ -67,6 +67,7 @@ namespace Game
 
 		public string Id
 		{
+			get { return id; }
 			set
 			{
 				this.id = value;
@@ -75,6 +76,7 @@ namespace Game
 
 		public string Category
 		{
+			get { return category; }
 			set
 			{
 				this.category = value;
@@ -83,6 +85,7 @@ namespace Game
 
 		public BuffType Type
 		{
+			get { return type; }
 			set
 			{
 				this.type = value;
@@ -91,6 +94,7 @@ namespace Game
 
 		public StackingType StackingType
 		{
+			get { return stackingType; }
 			set
 			{
 				this.stackingType = value;
@@ -99,6 +103,7 @@ namespace Game
 
 		public CharacterType AffectedCharacterTypeFlag
 		{
+			get { return affectedCharacterTypeFlag; }
 			set
 			{
 				this.affectedCharacterTypeFlag = value;
@@ -107,6 +112,7 @@ namespace Game
 
 		public bool Internal
 		{
+			get { return isInternal; }
 			set
 			{
 				this.isInternal = value;
@@ -115,6 +121,7 @@ namespace Game
 
 		public string Opposite
 		{
+			get { return opposite; }
 			set
 			{
 				this.opposite = value;
@@ -123,6 +130,7 @@ namespace Game
 
 		public bool CharacterSpecific
 		{
+			get { return characterSpecific; }
 			set
 			{
 				this.characterSpecific = value;
@@ -131,6 +139,7 @@ namespace Game
 
 		public bool NeedAliveAffecter
 		{
+			get { return needAliveAffecter; }
 			set
 			{
 				this.needAliveAffecter = value;
@@ -139,6 +148,7 @@ namespace Game
 
 		public bool ResistDeath
 		{
+			get { return resistDeath; }
 			set
 			{
 				this.resistDeath = value;
@@ -147,6 +157,7 @@ namespace Game
 
 		public bool TransferedToKiller
 		{
+			get { return transferedToKiller; }
 			set
 			{
 				this.transferedToKiller = value;
@@ -155,6 +166,7 @@ namespace Game
 
 		public CharacterType ValidKillerTransferCharacterType
 		{
+			get { return validKillerTransferCharacterType; }
 			set
 			{
 				this.validKillerTransferCharacterType = value;
@@ -166,6 +178,7 @@ namespace Game
 		/// </summary>
 		public int? MaximumNumberOfStacks
 		{
+			get { return maximumNumberOfStacks; }
 			set
 			{
 				this.maximumNumberOfStacks = value;
@@ -174,6 +187,7 @@ namespace Game
 
 		public List<StatValue> AffectedStats
 		{
+			get { return affectedStats; }
 			set
 			{
 				this.affectedStats = value;
@@ -182,6 +196,7 @@ namespace Game
 
 		public string Icon
 		{
+			get { return icon; }
 			set
 			{
 				this.icon = value;
@@ -190,6 +205,7 @@ namespace Game
 
 		public string DisplayLocId
 		{
+			get { return displayLocId; }
 			set
 			{
 				this.displayLocId = value;
@@ -198,6 +214,7 @@ namespace Game
 
 		public bool VFXByElement
 		{
+			get { return vfxByElement; }
 			set
 			{
 				this.vfxByElement = value;
@@ -206,6 +223,7 @@ namespace Game
 
 		public bool UseAffecterElement
 		{
+			get { return useAffecterElement; }
 			set
 			{
 				this.useAffecterElement = value;
@@ -219,6 +237,7 @@ namespace Game
 		[PrePoolDynamic("VFXNumberOfInstancesToPrePool", "VFXNumberOfInstancesToPrePool", null, false)]
 		public string VFXTemplate
 		{
+			get { return vfxTemplate; }
 			set
 			{
 				this.vfxTemplate = value;
@@ -227,6 +246,7 @@ namespace Game
 
 		public string VFXQueue
 		{
+			get { return vfxQueue; }
 			set
 			{
 				this.vfxQueue = value;
@@ -235,6 +255,7 @@ namespace Game
 
 		public int? VFXPriority
 		{
+			get { return vfxPriority; }
 			set
 			{
 				this.vfxPriority = value;
@@ -243,6 +264,7 @@ namespace Game
 
 		public bool VFXForceDisplay
 		{
+			get { return vfxForceDisplay; }
 			set
 			{
 				this.vfxForceDisplay = value;
@@ -251,6 +273,7 @@ namespace Game
 
 		public bool VFXScaleWithAffectedObject
 		{
+			get { return vfxScaleWithAffectedObject; }
 			set
 			{
 				this.vfxScaleWithAffectedObject = value;
@@ -259,6 +282,7 @@ namespace Game
 
 		public bool VFXFireAndForget
 		{
+			get { return vfxFireAndForget; }
 			set
 			{
 				this.vfxFireAndForget = value;
@@ -267,6 +291,7 @@ namespace Game
 
 		public int VFXNumberOfInstancesToPrePool
 		{
+			get { return vfxNumberOfInstancesToPrePool; }
 			set
 			{
 				this.vfxNumberOfInstancesToPrePool = value;
@@ -276,6 +301,7 @@ namespace Game
 		[Sound]
 		public string SFXLabel
 		{
+			get { return sfxLabel; }
 			set
 			{
 				this.sfxLabel = value;
@@ -287,6 +313,7 @@ namespace Game
 		/// </summary>
 		public float? DefaultDuration
 		{
+			get { return defaultDuration; }
 			set
 			{
 				this.defaultDuration = value;
@@ -305,5 +332,7 @@ namespace Game
 				return this.stackingType == StackingType.ShortestIsStronger || this.stackingType == StackingType.StacksTwice || this.stackingType == StackingType.Stacks || this.stackingType == StackingType.StacksOneNoRestart || this.stackingType == StackingType.StacksOne;
 			}
 		}
+
+		public string GetId() { return id; }
 	}
 }

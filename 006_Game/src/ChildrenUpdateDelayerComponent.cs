@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
@@ -12,6 +13,11 @@ namespace Game
         private bool[] active;
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
+
+        /// <summary>
+        /// The child objects of the component's object, in order.
+        /// </summary>
+        private List<GameObject> children => GameObject.Children.ToList();
 
         public override void OnPostStart()
         {
@@ -32,12 +38,12 @@ namespace Game
                 if (active[i])
                 {
                     var characterGo = children[i];
-                    if (characterGo.GetEffectiveVisible() && //this is false until everything is loaded by the renderer and set correctly
-                        characterGo.IsVisible)
+                    if (characterGo.Active && //this is false until everything is loaded by the renderer and set correctly
+                        characterGo.Active)
                     {
                         // make sure the character is really visible, or else we will waste an entire frame before he becomes visible
-                        characterGo.ForEach(delegate(IUpdateable x) {
-x.IsEnabled = true;
+                        characterGo.AllComponents.ToList().ForEach(delegate(Component x) {
+x.Enabled = true;
 });
                     }
                 }

@@ -74,102 +74,122 @@ namespace Game
 
 		public bool CanBeAwakened
 		{
-			set { }
+			get { return canBeAwakened; }
+			set { canBeAwakened = value; }
 		}
 
 		public AwakeningBonusType AwakeningBonus
 		{
-			set { }
+			get { return awakeningBonus; }
+			set { awakeningBonus = value; }
 		}
 
 		public List<string> AwakeningEssenceIDs
 		{
-			set { }
+			get { return awakeningEssenceIds; }
+			set { awakeningEssenceIds = value; }
 		}
 
 		public List<int> AwakeningEssenceAmounts
 		{
-			set { }
+			get { return awakeningEssenceAmounts; }
+			set { awakeningEssenceAmounts = value; }
 		}
 
 		public Stats.Type? LeaderTraitStat
 		{
-			set { }
+			get { return leaderTraitStat; }
+			set { leaderTraitStat = value; }
 		}
 
 		public float LeaderTraitFlatBoost
 		{
-			set { }
+			get { return leaderTraitFlatBoost; }
+			set { leaderTraitFlatBoost = value; }
 		}
 
 		public float LeaderTraitPercentageBoost
 		{
-			set { }
+			get { return leaderTraitPercentageBoost; }
+			set { leaderTraitPercentageBoost = value; }
 		}
 
 		public LeaderTraitCondition LeaderTraitCondition
 		{
-			set { }
+			get { return leaderTraitCondition; }
+			set { leaderTraitCondition = value; }
 		}
 
 		public Dictionary<SkillComponent.SkillHudPositionId, Dictionary<string, SkillData>> Skills
 		{
-			set { }
+			get { return skills; }
+			set { skills = value; }
 		}
 
 		public List<string> AdditionalSkillSets
 		{
-			set { }
+			get { return additionalSkillSets; }
+			set { additionalSkillSets = value; }
 		}
 
 		public bool CanBeUsedInCombat
 		{
-			set { }
+			get { return canBeUsedInCombat; }
+			set { canBeUsedInCombat = value; }
 		}
 
 		public bool CanBePoweredUp
 		{
-			set { }
+			get { return canBePoweredUp; }
+			set { canBePoweredUp = value; }
 		}
 
 		public bool GiveSkillUpWhenUsedAsPowerUpMaterial
 		{
-			set { }
+			get { return giveSkillUpWhenUsedAsPowerUpMaterial; }
+			set { giveSkillUpWhenUsedAsPowerUpMaterial = value; }
 		}
 
 		public int SkillUpWhenUsedAsPowerUpMaterial
 		{
-			set { }
+			get { return skillUpWhenUsedAsPowerUpMaterial; }
+			set { skillUpWhenUsedAsPowerUpMaterial = value; }
 		}
 
 		public bool CanBeUsedAsPowerUpMaterialOnMaxLevelChampion
 		{
-			set { }
+			get { return canBeUsedAsPowerUpMaterialOnMaxLevelChampion; }
+			set { canBeUsedAsPowerUpMaterialOnMaxLevelChampion = value; }
 		}
 
 		public string PowerUpXPTable
 		{
-			set { }
+			get { return powerUpXpTable; }
+			set { powerUpXpTable = value; }
 		}
 
 		public bool CanBeAcquired
 		{
-			set { }
+			get { return canBeAcquired; }
+			set { canBeAcquired = value; }
 		}
 
 		public bool DebugHero
 		{
-			set { }
+			get { return debugHero; }
+			set { debugHero = value; }
 		}
 
 		public bool CanBeWonInGacha
 		{
-			set { }
+			get { return canBeWonInGacha; }
+			set { canBeWonInGacha = value; }
 		}
 
 		public MOBAHeroData MOBAData
 		{
-			set { }
+			get { return mobaData; }
+			set { mobaData = value; }
 		}
 
 		public bool MOBACompatible
@@ -179,12 +199,14 @@ namespace Game
 
 		public List<HeroStrength> Strengths
 		{
-			set { }
+			get { return strengths; }
+			set { strengths = value; }
 		}
 
 		public List<GearSetData.Type> RecommandedGear
 		{
-			set { }
+			get { return recommandedGear; }
+			set { recommandedGear = value; }
 		}
 
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)

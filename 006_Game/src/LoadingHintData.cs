@@ -36,62 +36,76 @@ namespace Game
 
 		public string Id
 		{
-			set { }
+			get { return id; }
+			set { id = value; }
 		}
 
 		public LoadingHintType LoadingHintType
 		{
-			set { }
+			get { return loadingHintType; }
+			set { loadingHintType = value; }
 		}
 
 		public string Title
 		{
-			set { }
+			get { return title; }
+			set { title = value; }
 		}
 
 		public string SubTitle1
 		{
-			set { }
+			get { return subTitle1; }
+			set { subTitle1 = value; }
 		}
 
 		public string SubTitle2
 		{
-			set { }
+			get { return subTitle2; }
+			set { subTitle2 = value; }
 		}
 
 		public string SubTitle3
 		{
-			set { }
+			get { return subTitle3; }
+			set { subTitle3 = value; }
 		}
 
 		public string SubDesc1
 		{
-			set { }
+			get { return subDesc1; }
+			set { subDesc1 = value; }
 		}
 
 		public string SubDesc2
 		{
-			set { }
+			get { return subDesc2; }
+			set { subDesc2 = value; }
 		}
 
 		public string SubDesc3
 		{
-			set { }
+			get { return subDesc3; }
+			set { subDesc3 = value; }
 		}
 
 		public string Image1
 		{
-			set { }
+			get { return image1; }
+			set { image1 = value; }
 		}
 
 		public string Image2
 		{
-			set { }
+			get { return image2; }
+			set { image2 = value; }
 		}
 
 		public string Image3
 		{
-			set { }
+			get { return image3; }
+			set { image3 = value; }
 		}
+
+		public string GetId() { return id; }
 	}
 }

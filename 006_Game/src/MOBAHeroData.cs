@@ -23,27 +23,32 @@ namespace Game
 
 		public string IncrementsTable
 		{
-			set { }
+			get { return incrementsTable; }
+			set { incrementsTable = value; }
 		}
 
 		public string TalentTable
 		{
-			set { }
+			get { return talentTable; }
+			set { talentTable = value; }
 		}
 
 		public bool CanBeUsedByBots
 		{
-			set { }
+			get { return canBeUsedByBots; }
+			set { canBeUsedByBots = value; }
 		}
 
 		public MinimapIconType MinimapIconType
 		{
-			set { }
+			get { return minimapIconType; }
+			set { minimapIconType = value; }
 		}
 
 		public bool InMaintenance
 		{
-			set { }
+			get { return inMaintenance; }
+			set { inMaintenance = value; }
 		}
 
 		/// <summary>

@@ -15,17 +15,22 @@ namespace Game
 
 		public string ID
 		{
-			set { }
+			get { return id; }
+			set { id = value; }
 		}
 
 		public string TitleID
 		{
-			set { }
+			get { return titleId; }
+			set { titleId = value; }
 		}
 
 		public List<string> DescID
 		{
-			set { }
+			get { return descId; }
+			set { descId = value; }
 		}
+
+		public string GetId() { return id; }
 	}
 }

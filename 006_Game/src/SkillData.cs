@@ -37,27 +37,32 @@ namespace Game
 
 		public string SkillID
 		{
-			set { }
+			get { return skillId; }
+			set { skillId = value; }
 		}
 
 		public string SkillUpTable
 		{
-			set { }
+			get { return skillUpTable; }
+			set { skillUpTable = value; }
 		}
 
 		public string LocId
 		{
-			set { }
+			get { return locId; }
+			set { locId = value; }
 		}
 
 		public string IconPath
 		{
-			set { }
+			get { return iconPath; }
+			set { iconPath = value; }
 		}
 
 		public string DescriptionLocId
 		{
-			set { }
+			get { return descriptionLocId; }
+			set { descriptionLocId = value; }
 		}
 
 		public string BonusDescriptionLocId
@@ -72,22 +77,26 @@ namespace Game
 
 		public bool DescriptionByElement
 		{
-			set { }
+			get { return descriptionByElement; }
+			set { descriptionByElement = value; }
 		}
 
 		public bool IsTinted
 		{
-			set { }
+			get { return isTinted; }
+			set { isTinted = value; }
 		}
 
 		public bool IsLeaderSkill
 		{
-			set { }
+			get { return isLeaderSkill; }
+			set { isLeaderSkill = value; }
 		}
 
 		public string LeaderSkillElement
 		{
-			set { }
+			get { return leaderSkillElement; }
+			set { leaderSkillElement = value; }
 		}
 	}
 }

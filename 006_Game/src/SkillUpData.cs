@@ -20,12 +20,14 @@ namespace Game
 
 		public int SkillUpLevel
 		{
-			set { }
+			get { return skillUpLevel; }
+			set { skillUpLevel = value; }
 		}
 
 		public string ParameterChanged
 		{
-			set { }
+			get { return parameterChanged; }
+			set { parameterChanged = value; }
 		}
 
 		public float BonusValue_flat
@@ -40,7 +42,10 @@ namespace Game
 
 		public string StringID
 		{
-			set { }
+			get { return stringId; }
+			set { stringId = value; }
 		}
+
+		public int GetId() { return skillUpLevel; }
 	}
 }

@@ -15,22 +15,26 @@ namespace Game
 
 		public string CurrencyType
 		{
-			set { }
+			get { return currencyType; }
+			set { currencyType = value; }
 		}
 
 		public int CurrencyAmountPerCycle
 		{
-			set { }
+			get { return currencyAmountPerCycle; }
+			set { currencyAmountPerCycle = value; }
 		}
 
 		public int CycleDurationInSeconds
 		{
-			set { }
+			get { return cycleDurationInSeconds; }
+			set { cycleDurationInSeconds = value; }
 		}
 
 		public int MinimumCurrencyAmountBeforeCollectAvailable
 		{
-			set { }
+			get { return minimumCurrencyAmountBeforeCollectAvailable; }
+			set { minimumCurrencyAmountBeforeCollectAvailable = value; }
 		}
 	}
 }

@@ -12,12 +12,14 @@ namespace Game
 
 		public TagLODComponent.DeviceLevel DeviceLevel
 		{
-			set { }
+			get { return deviceLevel; }
+			set { deviceLevel = value; }
 		}
 
 		public int HeroPerRoom
 		{
-			set { }
+			get { return heroPerRoom; }
+			set { heroPerRoom = value; }
 		}
 	}
 }

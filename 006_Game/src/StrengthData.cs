@@ -8,7 +8,8 @@ namespace Game
 
 		public bool UseAdjective
 		{
-			set { }
+			get { return useAdjective; }
+			set { useAdjective = value; }
 		}
 
 		/// <summary>
@@ -21,7 +22,8 @@ namespace Game
 
 		public QualityType MinShownQualityType
 		{
-			set { }
+			get { return minShownQualityType; }
+			set { minShownQualityType = value; }
 		}
 	}
 }

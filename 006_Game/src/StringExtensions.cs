@@ -8,12 +8,12 @@ namespace Game
     public static class StringExtensions
     {
         /// <summary>
-        /// Parses text like "(1.5,2)" to Coords(1.5, 2). Parentheses are removed and the text is
+        /// Parses text like "(1.5,2)" to Vector2(1.5, 2). Parentheses are removed and the text is
         /// split on commas. Extra parts are ignored, and fewer than two throw.
         /// </summary>
-        public static Coords ParseVector2(this string input)
+        public static Vector2 ParseVector2(this string input)
         {
-            Coords result = new Coords();
+            Vector2 result = new Vector2();
 
             string tempString = input.Replace("(", "");
             tempString = tempString.Replace(")", "");
@@ -23,7 +23,7 @@ namespace Game
             string[] components = tempString.Split(delimitator);
             // float.Parse uses the current culture, so the decimal separator follows the device
             // locale.
-            result = new Coords(float.Parse(components[0]), float.Parse(components[1]));
+            result = new Vector2(float.Parse(components[0]), float.Parse(components[1]));
 
             return result;
         }
@@ -77,7 +77,7 @@ namespace Game
                     success = false;
                     // Marking the error handled lets deserialization finish instead of throwing.
                     args.ErrorContext.Handled = true;
-                    Logger.LogWarning("[Json] Error occured in deserialize json", "EffectError");
+                    Ixtarex.Log.Warning("[Json] Error occured in deserialize json", "EffectError");
                 }
             };
             T result = JsonConvert.DeserializeObject<T>(jsonString, jsonSettings);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Ixtarex.Engine;
 
 namespace Game.Util
 {
@@ -36,10 +37,14 @@ namespace Game.Util
         private string log;
 
         [PlatformAOTOptimization(PreventInlining = true)]
-        public NumberToken(float value) { }
+        public NumberToken(float value) { this.value = value; }
 
         [PlatformAOTOptimization(PreventInlining = true)]
-        public NumberToken(float value, string log) { }
+        public NumberToken(float value, string log) { this.value = value; this.log = log; }
+
+        public float GetValue(IEquationContext context) { return value; }
+
+        public float GetValueWithLog(IEquationContext context, out string logStr) { logStr = log ?? value.ToString(System.Globalization.CultureInfo.InvariantCulture); return value; }
     }
 
     class ConstantToken : IOperand
@@ -49,7 +54,11 @@ namespace Game.Util
         private readonly float value;
 
         [PlatformAOTOptimization(PreventInlining = true)]
-        public ConstantToken(string constantName, float value) { }
+        public ConstantToken(string constantName, float value) { ConstantName = constantName; this.value = value; }
+
+        public float GetValue(IEquationContext context) { return value; }
+
+        public float GetValueWithLog(IEquationContext context, out string logStr) { logStr = ConstantName; return value; }
     }
 
     /// <summary>
@@ -61,7 +70,11 @@ namespace Game.Util
         public readonly String VariableName;
 
         [PlatformAOTOptimization(PreventInlining = true)]
-        public VariableToken(string variableName) { }
+        public VariableToken(string variableName) { VariableName = variableName; }
+
+        public float GetValue(IEquationContext context) { return context.GetVariableValue(VariableName); }
+
+        public float GetValueWithLog(IEquationContext context, out string logStr) { var value = GetValue(context); logStr = VariableName; return value; }
     }
 
     class SubEquationToken : IOperand
