@@ -349,8 +349,8 @@ namespace Game
 
             Runtime.OnSystemError += World_ExceptionOccured;
 
-            Debug.Log("TEST: UI - " + transform.HereticalGetComponent<UserInterfaceManager>());
-            Debug.Log("TEST: STAGE - " + transform.HereticalGetComponent<StageManager>());
+            Ixtarex.Log.Info("TEST: UI - " + transform.HereticalGetComponent<UserInterfaceManager>());
+            Ixtarex.Log.Info("TEST: STAGE - " + transform.HereticalGetComponent<StageManager>());
 
             // The default database is published before any table is read from it.
             DataSystems.DataBase = ((DataSystemsComponent)World.Root.GetComponentRecursive(typeof(DataSystemsComponent))).DefaultDatabase;
@@ -395,13 +395,13 @@ namespace Game
         private void DisableAgeGate(PlayerProfileComponent profile)
         {
             bool isAgeVerified2 = profile.GetProperty<bool>("IsAgeVerified");
-            Debug.Log("TEST: BALANCE: tutorial progress BEFORE set isAgeVerified2 = " + isAgeVerified2 + " age = " + profile.GetProperty<int>("PlayerAge"));
+            Ixtarex.Log.Info("TEST: BALANCE: tutorial progress BEFORE set isAgeVerified2 = " + isAgeVerified2 + " age = " + profile.GetProperty<int>("PlayerAge"));
             // Forces an age of 11 and a verified age gate so the run is not stopped for age
             // checks.
             profile.SetProperty<int>("PlayerAge", 11);
             profile.SetProperty<bool>("IsAgeVerified", true);
             isAgeVerified2 = profile.GetProperty<bool>("IsAgeVerified");
-            Debug.Log("TEST: BALANCE: tutorial progress AFTER set age = " + profile.GetProperty<int>("PlayerAge") + " isAgeVerified2 = " + isAgeVerified2);
+            Ixtarex.Log.Info("TEST: BALANCE: tutorial progress AFTER set age = " + profile.GetProperty<int>("PlayerAge") + " isAgeVerified2 = " + isAgeVerified2);
         }
 
         private void BalanceTestComponent_ProfileLoaded(Ixtarex.Util.IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
@@ -559,7 +559,7 @@ namespace Game
                 return;
             }
 
-            _battleReporter.AddMonitoredObject(cmp.gameObject);
+            _battleReporter.AddMonitoredObject(cmp.GameObject);
             cmp.Die += OnCharacterDeath;
         }
 
@@ -608,13 +608,13 @@ namespace Game
             powerUpType bestPowerUp = BattleReportAI.Evaluation.GetBestPowerUp(CurrentTest.EnemiesEvaluation.Values.ToList(), CurrentTest.ChampionId);
             string evoType = CurrentTest.PartyMembers[0].HeroData.EvolutionName;
 
-            Debug.Log("TEST_REPORT: Best Power Up for " + CurrentTest.ChampionId + " is " + bestPowerUp + " and current evo type is " + evoType);
+            Ixtarex.Log.Info("TEST_REPORT: Best Power Up for " + CurrentTest.ChampionId + " is " + bestPowerUp + " and current evo type is " + evoType);
         }
 
         private void DisableSuccessOrFailedAnimations()
         {
             Transform t = GameObject.Find("CHAR_BLOOD").transform;
-            PlayAnimOnMaterialEffect pm = (t != null ? t.gameObject : null).GetComponent<PlayAnimOnMaterialEffect>();
+            PlayAnimOnMaterialEffect pm = (t != null ? t.GameObject : null).GetComponent<PlayAnimOnMaterialEffect>();
             pm.enabled = false;
         }
 
@@ -684,7 +684,7 @@ namespace Game
 
             if (waitingForEnd)
             {
-                Debug.Log("TEST_TIMER: " + (int)((testtimeout.ElapsedMilliseconds) / 1000) + " testToWait " + true);
+                Ixtarex.Log.Info("TEST_TIMER: " + (int)((testtimeout.ElapsedMilliseconds) / 1000) + " testToWait " + true);
                 if (testtimeout.ElapsedMilliseconds < 2000)
                     return;
                 else
@@ -708,7 +708,7 @@ namespace Game
             }
             // Wait until the ai was created AND a few frames passed
             // (to avoid edge cases when the game would end itself immediately unless in-level).
-            Debug.Log("Balance test state is " + testState);
+            Ixtarex.Log.Info("Balance test state is " + testState);
             if (testState == TestFlow.LoadSceneCallback_AfterDelay && Spawner.Available)
             {
                 TimerSystem.Now((Timer response) =>
@@ -731,16 +731,16 @@ namespace Game
                 {
                     if (tweenGroup.Children[i].gameObject.name == "FRM_HUD_ThreeCharacter(Clone)")
                     {
-                        Debug.Log("TEST: HUD Found");                        
+                        Ixtarex.Log.Info("TEST: HUD Found");                        
                     }
                     else if (tweenGroup.Children[i].gameObject.name == "FightLost")
                     {
-                        Debug.Log("TEST: Fight Lost Found");
+                        Ixtarex.Log.Info("TEST: Fight Lost Found");
                         
                     }
                     else if (tweenGroup.Children[i].gameObject.name == "FightWon")
                     {
-                        Debug.Log("TEST: Fight Won Found");
+                        Ixtarex.Log.Info("TEST: Fight Won Found");
                         
                     }
                 }
@@ -792,7 +792,7 @@ namespace Game
             // SpawnParty.
             if (testRunning)
             {
-                Debug.Log("TEST: TEST END FIGHT END CALLED FRM FACTION OBJECT");
+                Ixtarex.Log.Info("TEST: TEST END FIGHT END CALLED FRM FACTION OBJECT");
 
                 testRunning = false;
 
@@ -853,7 +853,7 @@ namespace Game
                 int bpoints = (int)PersistencyManager.Safe.Table("PlayerProfile").Row("Default")["HeroPlayerLinkTable"]["BonusPoints"];
 
                 if (level < bpoints)
-                    Debug.LogError("~~~~~ FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE");
+                    Ixtarex.Log.Error("~~~~~ FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE FIRE");
 
                 CurrentTestResult.Vars["Heroes by Level"] = level;
                 CurrentTestResult.Vars["Hero Score"] = bpoints;
@@ -862,7 +862,7 @@ namespace Game
             }
             catch (Exception ex)
             {
-                Debug.LogError("Exception while trying to record the result of the fight for balance test: " + ex);
+                Ixtarex.Log.Error("Exception while trying to record the result of the fight for balance test: " + ex);
             }
 
             Output.AddResult(CurrentTestResult);

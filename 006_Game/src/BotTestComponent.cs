@@ -84,7 +84,7 @@ namespace Game
             {
                 case (int)BotTaskRequest.PowerUpHeroTask:
 
-                    Debug.Log("TEST_TASK: Powering Up A Hero");
+                    Ixtarex.Log.Info("TEST_TASK: Powering Up A Hero");
 
                     // The power-up task never rewrites the request, so it runs again on every
                     // start.
@@ -123,7 +123,7 @@ namespace Game
                     break;
 
                 case (int)BotTaskRequest.StartGachaTask:
-                    Debug.Log("TEST_TASK: Starting The Gacha Task");
+                    Ixtarex.Log.Info("TEST_TASK: Starting The Gacha Task");
 
                     TimerSystem.After(
                         (Timer response) =>
@@ -139,7 +139,7 @@ namespace Game
                     break;
 
                 case (int)BotTaskRequest.StartMissionTask:
-                    Debug.Log("TEST_TASK: Doing A Mission");                    
+                    Ixtarex.Log.Info("TEST_TASK: Doing A Mission");                    
 
                     // Set Action Type
                     GameDatabase.Instance.gamemode = (int)eActionType.ACTION_TYPE_PVE;
@@ -151,7 +151,7 @@ namespace Game
                     break;
 
                 case (int)BotTaskRequest.StartDebugAddCurrencyTask:
-                    Debug.Log("TEST_TASK: ADding Currency For Debug");
+                    Ixtarex.Log.Info("TEST_TASK: ADding Currency For Debug");
 
                     // This amount is above int.MaxValue, so the currency parameter takes a 64-bit
                     // value.
@@ -170,7 +170,7 @@ namespace Game
                     break;
 
                 case (int)BotTaskRequest.StartDebugAddEnergyTask:
-                    Debug.Log("TEST_TASK: ADding Energy For Debug");
+                    Ixtarex.Log.Info("TEST_TASK: ADding Energy For Debug");
 
                     GameDatabase.Instance.GetPlayerProfileComponent().DebugSetAndSaveCurrency((int)eCurrencyType.ENERGY, 20000000);
 

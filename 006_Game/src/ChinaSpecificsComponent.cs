@@ -190,7 +190,7 @@ namespace Game
 			}
 			catch (Exception ex)
 			{
-				Debug.Log("[ERROR] ChinaSpecificsComponent::OnCreate : unable to locale " + UserInterfaceManager.m_flowAssetManagersName[(int)LanguageCode] + "/NoticeReaded.json, exception " + ex.Message);
+				Ixtarex.Log.Info("[ERROR] ChinaSpecificsComponent::OnCreate : unable to locale " + UserInterfaceManager.m_flowAssetManagersName[(int)LanguageCode] + "/NoticeReaded.json, exception " + ex.Message);
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace Game
 			}
 			catch (Exception ex)
 			{
-				Debug.Log("[ERROR] ChinaSpecificsComponent::SaveNoticeReadedList : exception " + ex.Message);
+				Ixtarex.Log.Info("[ERROR] ChinaSpecificsComponent::SaveNoticeReadedList : exception " + ex.Message);
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Game
 			}
 			catch (Exception ex)
 			{
-				Debug.Log("EXCEPTION" + ex.Message);
+				Ixtarex.Log.Info("EXCEPTION" + ex.Message);
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace Game
 					}
 					catch (Exception ex)
 					{
-						Debug.Log("FAILED SERIALIZE : " + ex.Message);
+						Ixtarex.Log.Info("FAILED SERIALIZE : " + ex.Message);
 					}
 					DateTime now = DateTime.Now;
 					foreach (NoticeBoardItem item in list)
@@ -298,7 +298,7 @@ namespace Game
 							{
 								GetImagePath(item2.Image, delegate(NoticeBoardRequestResponse rusp)
 								{
-									Debug.Log("GetImagePath " + rusp.Path);
+									Ixtarex.Log.Info("GetImagePath " + rusp.Path);
 								});
 							}
 						}
@@ -307,12 +307,12 @@ namespace Game
 				}
 				catch (Exception ex2)
 				{
-					Debug.Log("ERROR: NoticeBoardItem was not found -> " + ex2.Message);
+					Ixtarex.Log.Info("ERROR: NoticeBoardItem was not found -> " + ex2.Message);
 				}
 			}
 			catch (Exception ex3)
 			{
-				Debug.Log("EXCEPTION" + ex3.Message);
+				Ixtarex.Log.Info("EXCEPTION" + ex3.Message);
 			}
 		}
 
@@ -346,7 +346,7 @@ namespace Game
 			LoadNoticeboadDoneEvent += delegate
 			{
 				LoadNoticeBoardMessages();
-				Debug.Log("LoadNoticeBoardMessages");
+				Ixtarex.Log.Info("LoadNoticeBoardMessages");
 			};
 			string persistentDataPath = Application.persistentDataPath;
 			char directorySeparatorChar = Path.DirectorySeparatorChar;
@@ -358,7 +358,7 @@ namespace Game
 				CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
 				CancellationToken ct = cancellationTokenSource.Token;
 				DownloadImage(imageName, currentSession, ct);
-				Debug.Log(text + " does not exist, need to download from " + imageName);
+				Ixtarex.Log.Info(text + " does not exist, need to download from " + imageName);
 			}
 			else
 			{

@@ -72,9 +72,9 @@ namespace Game
 		public bool IsNew
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return isNew; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { isNew = value; }
 		}
 
 		[TemplateIgnore(true)]
@@ -95,25 +95,25 @@ namespace Game
 		public int Instance
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return instance; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { instance = value; }
 		}
 
 		public int Star
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return star; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { star = value; }
 		}
 
 		public int Level
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set
-			{
-			}
+			get { return level; }
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set { level = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

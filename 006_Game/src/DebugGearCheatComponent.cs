@@ -47,13 +47,13 @@ namespace Game
 			// The profile is fetched on the first call only and reused after that.
 			if (playerProfileComponent == null)
 			{
-				playerProfileComponent = await Game.GetLocalPlayerProfile(ct, gameObject);
+				playerProfileComponent = await Game.GetLocalPlayerProfile(ct, GameObject);
 			}
 
-			var aiInventory = gameObject.GetComponent<AIInventoryComponent>();
+			var aiInventory = GameObject.GetComponent<AIInventoryComponent>();
 			if (aiInventory == null)
 			{
-				Debug.LogError("GiveGearTest : AIInventoryComponent not found. Aborting the AddGearTemplate.");
+				Ixtarex.Log.Error("GiveGearTest : AIInventoryComponent not found. Aborting the AddGearTemplate.");
 				return;
 			}
 

@@ -51,7 +51,7 @@ namespace Game
                 destroyEvent.Invoke(this, EventArgs.Empty);
             }
 
-            Destroy(Owner);
+            Destroy(GameObject);
         }
 
         public void ResetTimer()

@@ -37,7 +37,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void WarnDirectSoundStreamCall( object caller )
         {
-            Debug.LogWarning( "[RIGHT]" + caller + " is calling PlaySoundStream or StopSoundStream instead of PlayMusic or StopMusic in GameMusicComponent, this is NOT recommended as music managemement may intervene and fail to operate!" );
+            Ixtarex.Log.Warning( "[RIGHT]" + caller + " is calling PlaySoundStream or StopSoundStream instead of PlayMusic or StopMusic in GameMusicComponent, this is NOT recommended as music managemement may intervene and fail to operate!" );
         }
 
         [Scriptable]

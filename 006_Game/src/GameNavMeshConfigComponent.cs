@@ -16,7 +16,7 @@ internal class GameNavMeshConfigComponent : NavMeshConfigComponent
 	{
         base.OnCreate ();
 
-        areaPermission = GetComponent<AreaPermissionComponent> ();
+        areaPermission = GameObject.GetComponent<AreaPermissionComponent> ();
     }
 }
 }

@@ -14,7 +14,7 @@ namespace Game
 		[Ixtarex.Sequences.Scriptable]
 		public void Destroy()
 		{
-			gameObject.DestroyImmediate();
+			GameObject.DestroyImmediate();
 		}
 	}
 }

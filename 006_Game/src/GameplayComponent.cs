@@ -152,14 +152,14 @@ namespace Game
             GameManager.PreferencesManager.SavePreferences += SavePreferences;
 
             LoadingScreen.OnFadeOutLoading += GarbageCollect;
-            GridComponent.Initialize(gameObject);
+            GridComponent.Initialize(GameObject);
 
             // The world instance is loaded only when a child named PoolManagerInWorld exists. That
             // child must carry a WorldInstanceComponent, because the GetComponent result is used
             // unchecked.
-            if (gameObject.FindChildByName("PoolManagerInWorld") != null)
+            if (GameObject.FindChildByName("PoolManagerInWorld") != null)
             {
-                WorldInstanceComponent poolManagerInWorld = gameObject.FindChildByName("PoolManagerInWorld").GetComponent<WorldInstanceComponent>();
+                WorldInstanceComponent poolManagerInWorld = GameObject.FindChildByName("PoolManagerInWorld").GetComponent<WorldInstanceComponent>();
                 poolManagerInWorld.LoadWorldInstance();
             }
         }
@@ -209,12 +209,12 @@ namespace Game
             // event is raised only after they are set.
             if (levelStarted)
             {
-                mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
-                mainCharacterControls = gameObject.GetComponent<MainCharacterControlsComponent>();
+                mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
+                mainCharacterControls = GameObject.GetComponent<MainCharacterControlsComponent>();
                 // gameMode must already hold its synced value here, or the top-down camera stays
                 // null.
                 if (gameMode == GameMode.Moba)
-                    topDownCamera = (TopDownCameraComponent)gameObject.scene.sceneComponents.Find(x => x is TopDownCameraComponent);
+                    topDownCamera = (TopDownCameraComponent)GameObject.scene.sceneComponents.Find(x => x is TopDownCameraComponent);
 
 
                 LevelStartedHandler.Raise(this, EventArgs.Empty);
@@ -252,7 +252,7 @@ namespace Game
             // warning.
             if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
             {
-                Debug.LogWarning(character, "This character is already locked by this component");
+                Ixtarex.Log.Warning(character, "This character is already locked by this component");
             }
             else
             {
@@ -263,7 +263,7 @@ namespace Game
                 // Forcing the animator into the movement component's idle state replaces whatever
                 // animation was running when the lock began.
                 if (forceIdle)
-                    character.gameObject.GetComponent<AnimatorComponent>().FORCE_Value(new List<AnimatorStateComponent> { character.CharacterMovementComponent.IdleState });
+                    character.GameObject.GetComponent<AnimatorComponent>().FORCE_Value(new List<AnimatorStateComponent> { character.CharacterMovementComponent.IdleState });
 
                 // Only characters with a player component have their input replaced; other
                 // characters are locked through the handler alone.
@@ -284,7 +284,7 @@ namespace Game
             }
             else
             {
-                Debug.LogWarning(character, "This character is currently not locked by this component");
+                Ixtarex.Log.Warning(character, "This character is currently not locked by this component");
             }
         }
 
@@ -309,7 +309,7 @@ namespace Game
         {
             // Only factions on this component's own GameObject are scanned, and within them only
             // MainCharacterComponent members are locked.
-            FactionComponent[] factions = GetComponents<FactionComponent>();
+            FactionComponent[] factions = GameObject.GetComponents<FactionComponent>();
             foreach (FactionComponent faction in factions)
             {
                 foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x=>x is MainCharacterComponent))
@@ -323,7 +323,7 @@ namespace Game
         public void UnlockAllCharacters(bool setAllCharactersVulnerable = true)
         {
             // Mirrors LockAllCharacters; characters locked by other components stay locked.
-            FactionComponent[] factions = GetComponents<FactionComponent>();
+            FactionComponent[] factions = GameObject.GetComponents<FactionComponent>();
             foreach (FactionComponent faction in factions)
             {
                 foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x => x is MainCharacterComponent))
@@ -336,13 +336,13 @@ namespace Game
         [Scriptable]
         public void KillAllEnemies()
         {
-            GameManager.GameplayManager.KillAllEnemies(gameObject);
+            GameManager.GameplayManager.KillAllEnemies(GameObject);
         }
 
         [Scriptable]
         public void KillAllCharacters(bool disableFade = false)
         {
-            GameManager.GameplayManager.KillAllCharacters(gameObject, disableFade);
+            GameManager.GameplayManager.KillAllCharacters(GameObject, disableFade);
         }
         
         [Scriptable]

@@ -61,7 +61,7 @@ namespace Game
 
             // Looked up only after loading finishes, so the field stays null until the first
             // database change.
-            _outfitDataComponent = GetComponent<OutfitDataComponent>();
+            _outfitDataComponent = GameObject.GetComponent<OutfitDataComponent>();
 
             // Removing the handler inside its own call keeps it from running again; clearing the
             // field keeps OnDestroy from unsubscribing a second time.

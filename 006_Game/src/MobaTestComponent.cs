@@ -50,18 +50,18 @@ namespace Game
 
         void OnPlayerReady(object sender, EventArgs e)
         {
-            Debug.Log("OnPlayerReady");
+            Ixtarex.Log.Info("OnPlayerReady");
 
         }
 
         void OnMobaGameFinished(object sender, FightOverEventArgs e)
         {
-            Debug.Log("OnMobaGameFinished");
+            Ixtarex.Log.Info("OnMobaGameFinished");
         }
 
         void OnMatchmakingComplete(object sender, GameClientComponent.UIRoomInfo e)
         {
-            Debug.Log("MobaTest cot");
+            Ixtarex.Log.Info("MobaTest cot");
             // Overwrites any stored value for this key with the fixed test name.
             PlayerPrefs.SetString("gm.player.CharacterName", "Tester");
         }

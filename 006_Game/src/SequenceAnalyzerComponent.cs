@@ -30,7 +30,7 @@ namespace Game
             SortedSet<Tuple<string, string>> ownGOsIDs = new SortedSet<Tuple<string, string>>();
             SortedSet<Tuple<string, string>> ownGOsTypes = new SortedSet<Tuple<string, string>>();
             // loop through all SequenceGeneratorComponents found in the gameObject
-            foreach (SequenceGeneratorComponent sgc in this.gameObject.GetComponentsInChildren<SequenceGeneratorComponent>(true))
+            foreach (SequenceGeneratorComponent sgc in this.GameObject.GetComponentsInChildren<SequenceGeneratorComponent>(true))
             {
                 // Every sequence node is visited once per object reference, so the cost grows with
                 // references times nodes.
@@ -96,7 +96,7 @@ namespace Game
                                             }
                                             catch (Exception e)
                                             {
-                                                Debug.LogError("INVALID SERVICE ID : " + c.toServiceID_declared);
+                                                Ixtarex.Log.Error("INVALID SERVICE ID : " + c.toServiceID_declared);
                                             }
                                         }
                                     }
@@ -128,7 +128,7 @@ namespace Game
                                     List<Connection> toRemove = new List<Connection>();
                                     if (node.variableType == "object")
                                         foreach (GameObject.Reference r in sgc.object_refs)
-                                            if (r.IID == node.requiredIID && r.IID != gameObject.UniqueID)
+                                            if (r.IID == node.requiredIID && r.IID != GameObject.UniqueID)
                                             {
                                                 // CONEXION 3 : variable mapped, has ID in doc and thus ownGoId
                                                 String ownGOId = node.GetValue("IID", out Node.DataType dataType) as string;
@@ -173,7 +173,7 @@ namespace Game
                                                             }
                                                             catch (Exception e)
                                                             {
-                                                                Debug.LogError("INVALID SERVICE ID : " + c.toServiceID_declared);
+                                                                Ixtarex.Log.Error("INVALID SERVICE ID : " + c.toServiceID_declared);
                                                             }
                                                         }
                                                     }

@@ -27,19 +27,19 @@ namespace Game
                 // throwing.
                 if (y >= range.Count)
                 {
-                    Debug.LogWarning("TableView2d " + typeof(T) + " Y index overflow! defaulting to 0");
+                    Ixtarex.Log.Warning("TableView2d " + typeof(T) + " Y index overflow! defaulting to 0");
                     y = 0;
                 }
                 // The column bound is checked against the chosen row's own length, so a short row
                 // falls back to column 0.
                 if (x >= range[y].Count)
                 {
-                    Debug.LogWarning("TableView2d " + typeof(T) + " X index overflow! defaulting to 0");
+                    Ixtarex.Log.Warning("TableView2d " + typeof(T) + " X index overflow! defaulting to 0");
                     x = 0;
                 }
                 if (range[y].Count - 1 < x)
                 {
-                    Debug.LogWarning("TableView2d " + typeof(T) + " Missing X column! defaulting to 0");
+                    Ixtarex.Log.Warning("TableView2d " + typeof(T) + " Missing X column! defaulting to 0");
                     return range[y][0];
                 }
                 return range[y][x];

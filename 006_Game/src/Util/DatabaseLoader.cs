@@ -22,6 +22,7 @@ namespace Game.Util
         CancellationTokenSource cancellationTokenSource;
         string databasePath;
         bool keepDatabase;
+        World world;
 
         /// <summary>
         /// Handlers receive the database whose tables changed.
@@ -37,12 +38,12 @@ namespace Game.Util
         public Database Database
 		{
 			get { return _database; }
-			[MethodImpl(MethodImplOptions.NoInlining)]private set{}
+			[MethodImpl(MethodImplOptions.NoInlining)]private set{ _database = value; }
 		}
 
         CRMDatabaseChanger CurrentChanger
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]set{}
+			[MethodImpl(MethodImplOptions.NoInlining)]set{ _currentChanger = value; }
 		}
 
         /// <summary>
@@ -51,12 +52,12 @@ namespace Game.Util
         public Task LoadTask
 		{
 			get { return m_LoadTask; }
-			[MethodImpl(MethodImplOptions.NoInlining)]private set{}
+			[MethodImpl(MethodImplOptions.NoInlining)]private set{ m_LoadTask = value; }
 		}
 
         public string DatabasePath
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]get;
+			[MethodImpl(MethodImplOptions.NoInlining)]get { return databasePath; }
 		}
 
         CRMComponent crmComponent
@@ -81,6 +82,8 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Load(string databasePath, World world, bool keepDatabase = true)
 		{
+			Init(databasePath, keepDatabase, world);
+			SetLoadTask(world, () => LoadDatabase(cancellationTokenSource.Token));
 		}
 
 		/// <summary>
@@ -89,21 +92,27 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void SetLoadTask(World world, Action loadingAction, Task dependencyTask = null)
 		{
+			this.world = world;
+			LoadTask = (dependencyTask ?? Task.CompletedTask).ContinueWith(_ => loadingAction(), cancellationTokenSource.Token, TaskContinuationOptions.None, TaskScheduler.Default);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EnsureLoaded()
 		{
+			m_LoadTask?.Wait();
 		}
 
 		public bool IsLoadingFinished 
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]get;
+			[MethodImpl(MethodImplOptions.NoInlining)]get { return m_LoadTask != null && m_LoadTask.IsCompleted; }
 		}   
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Init(string databasePath, bool keepDatabase, World world)
 		{
+			this.databasePath = databasePath;
+			this.keepDatabase = keepDatabase;
+			cancellationTokenSource = new CancellationTokenSource();
 		}
         
 		/// <summary>
@@ -113,6 +122,10 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void LoadDatabase(CancellationToken ct)
 		{
+			ct.ThrowIfCancellationRequested();
+			Database = Database.Load(databasePath);
+			_database.TablesLoaded += DatabaseTablesLoaded;
+			DatabaseTablesLoaded(_database, EventArgs.Empty);
 		}
         
 		/// <summary>
@@ -137,11 +150,23 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void DatabaseTablesLoaded(object sender, EventArgs e)
 		{
+			// The handlers run on the world's thread, between its frames.
+			if (world != null && world.Context != null)
+				world.Context.Post(_ => TablesChanged?.Invoke(_database), null);
+			else
+				TablesChanged?.Invoke(_database);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			cancellationTokenSource?.Cancel();
+			if (_database != null)
+			{
+				_database.TablesLoaded -= DatabaseTablesLoaded;
+				if (!keepDatabase)
+					Database.UnloadDatabase(_database);
+			}
 		}
 	}
 }
