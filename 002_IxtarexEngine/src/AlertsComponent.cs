@@ -97,7 +97,12 @@ namespace Ixtarex.Engine
         {
             Ixtarex.Log.Info(string.Format("Received alert {0}! ", alertInfo.Type));
 
-            RaiseNewAlert(alertInfo);
+            // Raised on the world's thread at its next frame, once the components made with this
+            // one have subscribed.
+            if (World != null)
+                World.Context.Post(state => RaiseNewAlert(alertInfo), null);
+            else
+                RaiseNewAlert(alertInfo);
         }
 
         private void RaiseNewAlert(Alert alertInfo)

@@ -119,11 +119,12 @@ namespace Ixtarex.Engine {
 			{
 				Ixtarex.Log.Error("The CRM could not be loaded: " + e.Message);
 			}
+			// The refresh is no longer in flight when it is told: a handler may start the next one.
+			var tcs = refreshTcs;
+			refreshTcs = null;
 			NotifyCrmRefreshAttempted(data);
 			if (data != null)
 				SetCrmData(data);
-			var tcs = refreshTcs;
-			refreshTcs = null;
 			tcs.TrySetResult(data);
 			return data;
 		}

@@ -447,8 +447,9 @@ namespace Ixtarex.Engine {
 		void IComponentCollectionObserver.OnItemRemoved(ObservableComponentCollection sender, Component item, int index) {
 			if (item.World != null)
 				((IEngineFriendComponent)item).Detach();
-			item.World = null;
+			// The component leaves active while it still knows its world (its OnDeactivate may use it).
 			item.UpdateActive();
+			item.World = null;
 			var args = new ComponentListItemArgs((ObservableComponentList)sender, this, item);
 			componentRemoved?.Invoke(item);
 			OnAnyChildComponentRemoved(args);
@@ -932,10 +933,13 @@ namespace Ixtarex.Engine {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveComponent<T>() where T : Component {
+			RemoveComponent(components.OfType<T>().FirstOrDefault());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveComponents<T>() where T : Component {
+			foreach (var component in components.OfType<T>().ToList())
+				RemoveComponent(component);
 		}
 
 		// notification from IEngineFriendObject

@@ -167,7 +167,7 @@ namespace Ixtarex.Engine
 			if (blurHMaterial != null)
 			{
 				blurHMaterial.Dispose();
-				blurVMaterial.Dispose();
+				blurVMaterial?.Dispose();
 
 				// With the fields nulled, the next PostProcess loads fresh materials.
 				blurHMaterial = null;

@@ -69,6 +69,11 @@ namespace Ixtarex.Engine
         {
             var messageList = await ReadNewMessagesAsync();
 
+            // Reads started together (alerts arriving together) read from the same last id: a
+            // message already raised by one of them is not raised again.
+            lock (raisedMessageIds)
+                messageList = messageList.Where(message => raisedMessageIds.Add(message.Id)).ToList();
+
             // Update date and last id are recorded before raising, so handlers see the new
             // position.
             lastListMessageUpdate = DateTime.UtcNow;
@@ -80,6 +85,8 @@ namespace Ixtarex.Engine
             }
             return messageList;
         }
+
+        private readonly HashSet<string> raisedMessageIds = new HashSet<string>();
 
         /// <summary>
         /// When the inbox was last read.

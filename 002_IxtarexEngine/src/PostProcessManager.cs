@@ -385,11 +385,11 @@ namespace Ixtarex.Engine
 					// Need to clear after destruction since it may cause "actions" (destroy, unload, etc) on the DSOs and other objects, so we'll use a classic one
 					ClearBuffers_private();
 
-					// The last enabled process renders from mainTarget into deferredTarget with no
-					// temporary target.
+					// The last enabled process renders from mainTarget into deferredTarget (into
+					// mainTarget for a camera without a deferred renderer) with no temporary target.
 					if (processQueue.Count(p => p.Item2.PostProcessEnabled) == 0)
 					{
-						Process(process, mainTarget, deferredTarget);
+						Process(process, mainTarget, deferredTarget ?? mainTarget);
 					}
 					else
 					{

@@ -277,8 +277,8 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Writes the objects of the loaded level (all but the scene components) as one template,
-        /// in the format that the file name's extension names.
+        /// Writes the object of the loaded level (not the scene and level components) as its
+        /// template, in the format that the file name's extension names.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SaveToStream(Stream stream, string fileName)
@@ -286,8 +286,8 @@ namespace Ixtarex.Engine
             var level = new TObject();
             foreach (GameObject child in Root.Children)
             {
-                if (child != sceneComponents)
-                    level[new TName(child.Name)] = TObject.From(child);
+                if (child != sceneComponents && child != levelComponents)
+                    level = (TObject)TObject.From(child);
             }
             TemplateManager.Default.SaveTemplate(level, stream, fileName);
         }

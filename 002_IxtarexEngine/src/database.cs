@@ -244,10 +244,17 @@ namespace Ixtarex.Engine
                             if (IsSimpleValueType (propType))
                             {
                                 PropertyReference propertyReference = new PropertyReference (component, propName);
-                                propertyReference.SetValue (component, obj);
+                                try
+                                {
+                                    propertyReference.SetValue (component, obj);
+                                }
+                                catch (FormatException)
+                                {
+                                }
                                 // Success is judged by reading back the value. A setter that
-                                // stores something different counts as a failure: it is logged,
-                                // and propertyApplied is not called.
+                                // stores something different, or a cell that doesn't convert to
+                                // the property's type, counts as a failure: it is logged, and
+                                // propertyApplied is not called.
                                 set = Equals (propertyReference.Value, obj);
                                 if (set && !ReferenceEquals (propertyApplied, null))
                                 {

@@ -10,14 +10,18 @@ namespace Ixtarex.OnlinePlatform
     {
         /// <summary>
         /// The token as a T with the given settings: through T's JToken constructor when it has
-        /// one (SocialEvent), else by Json.NET.
+        /// one (SocialEvent), whose public members Json.NET then fills from the token as well;
+        /// else by Json.NET.
         /// </summary>
         public static T ToSimpleObject<T>(this JToken token, JsonSerializerSettings settings)
         {
             var fromToken = typeof(T).GetConstructor(new[] { typeof(JToken) });
             if (fromToken != null)
             {
-                return (T)fromToken.Invoke(new object[] { token });
+                var value = (T)fromToken.Invoke(new object[] { token });
+                using (var reader = token.CreateReader())
+                    JsonSerializer.Create(settings).Populate(reader, value);
+                return value;
             }
             return token.ToObject<T>(JsonSerializer.Create(settings));
         }

@@ -3,7 +3,7 @@
  * It hands out handles, keeps what is set through them and answers from that: an animator passes
  * the events raised on it back to managed code at its next update, a sound emitter reports the
  * states it is put in (it plays nothing), and a physics step reports contacts between bodies whose
- * sphere colliders overlap and whose layers collide. For the animation middleware it makes
+ * sphere colliders overlap where their objects stand and whose layers collide. For the animation middleware it makes
  * characters in their rigs, keeps their control parameters, and broadcasts back each message a
  * character was sent, at the character's next network update. */
 #include <math.h>
@@ -228,6 +228,7 @@ typedef struct Physics {
 } Physics;
 
 typedef struct PhysicsObject {
+    void *gameObject;
     int isBody;
     Physics *physics;
     int layer;
@@ -259,9 +260,10 @@ void PhysicsComponent_SetCollisionFilter_private(void *self, const int *layerBit
     memcpy(p->layerBits, layerBitsPerLayer, p->layerCount * sizeof(int));
 }
 
-static PhysicsObject *physics_object_new(int isBody)
+static PhysicsObject *physics_object_new(void *gameObject, int isBody)
 {
     PhysicsObject *o = calloc(1, sizeof(PhysicsObject));
+    o->gameObject = gameObject;
     o->isBody = isBody;
     o->next = physicsObjects;
     physicsObjects = o;
@@ -283,9 +285,9 @@ static void physics_object_free(void *self)
     free(self);
 }
 
-void *RigidBodyComponent_Construct(void *gameObject) { (void)gameObject; return physics_object_new(1); }
+void *RigidBodyComponent_Construct(void *gameObject) { return physics_object_new(gameObject, 1); }
 void RigidBodyComponent_Destruct(void *self) { physics_object_free(self); }
-void *ColliderComponent_Construct(void *gameObject) { (void)gameObject; return physics_object_new(0); }
+void *ColliderComponent_Construct(void *gameObject) { return physics_object_new(gameObject, 0); }
 void ColliderComponent_Destruct(void *self) { physics_object_free(self); }
 void RigidBodyComponent_RegisterPhysicsContactDelegate(ContactCallback callback) { contactCallback = callback; }
 void RigidBodyComponent_RegisterForPhysicsContact(void *self, unsigned char mustRegister) { if (self) ((PhysicsObject *)self)->reportsContacts = mustRegister; }
@@ -322,6 +324,18 @@ void ColliderComponent_CreateSphereShape_private(void *self, const float *center
 }
 void ColliderComponent_DestroyShape_private(void *self) { if (self) ((PhysicsObject *)self)->hasSphere = 0; }
 
+void GameObject_GetWorldPosition_private(void *self, float *ret);
+
+/* A sphere's centre in the world: its collider's object's position plus the local centre. */
+static void sphere_center(const PhysicsObject *shape, float center[3])
+{
+    float position[3] = { 0.0f, 0.0f, 0.0f };
+    if (shape->gameObject)
+        GameObject_GetWorldPosition_private(shape->gameObject, position);
+    for (int k = 0; k < 3; k++)
+        center[k] = position[k] + shape->center[k];
+}
+
 /* Whether two bodies touch: one sphere of each overlaps; point is set between their centres. */
 static int bodies_touch(const PhysicsObject *a, const PhysicsObject *b, float point[3])
 {
@@ -330,14 +344,16 @@ static int bodies_touch(const PhysicsObject *a, const PhysicsObject *b, float po
             const PhysicsObject *sa = a->shapes[i], *sb = b->shapes[j];
             if (!sa->hasSphere || !sb->hasSphere)
                 continue;
-            float d[3], length = 0.0f;
+            float ca[3], cb[3], d[3], length = 0.0f;
+            sphere_center(sa, ca);
+            sphere_center(sb, cb);
             for (int k = 0; k < 3; k++) {
-                d[k] = sb->center[k] - sa->center[k];
+                d[k] = cb[k] - ca[k];
                 length += d[k] * d[k];
             }
             if (sqrtf(length) < sa->radius + sb->radius) {
                 for (int k = 0; k < 3; k++)
-                    point[k] = (sa->center[k] + sb->center[k]) * 0.5f;
+                    point[k] = (ca[k] + cb[k]) * 0.5f;
                 return 1;
             }
         }

@@ -172,7 +172,8 @@ void MainLoop_Loop(void)
 
 /* ---- worlds ---- */
 
-typedef struct { uint8_t running, paused, unloading; double animationTime; } World;
+typedef void (*RenderLayerCallback)(int renderLayer);
+typedef struct { uint8_t running, paused, unloading; double animationTime; RenderLayerCallback beginRenderLayer, endRenderLayer; } World;
 
 void *World_Construct(void) { return calloc(1, sizeof(World)); }
 void World_Destruct(void *self) { free(self); }
@@ -183,6 +184,12 @@ void World_Unpause_private(void *self) { ((World *)self)->paused = 0; }
 void World_BeginUnload_private(void *self) { ((World *)self)->unloading = 1; }
 void World_EndUnload_private(void *self) { ((World *)self)->unloading = 0; }
 void World_UpdateAnimations_private(void *self, double dt) { ((World *)self)->animationTime += dt; }
+/* Kept for the render layers; nothing is drawn here, so no layer begins or ends. */
+void World_SetRenderLayerHandlerCallbacks(void *self, RenderLayerCallback begin, RenderLayerCallback end)
+{
+    ((World *)self)->beginRenderLayer = begin;
+    ((World *)self)->endRenderLayer = end;
+}
 /* No scene nodes move here: transforms and animation callbacks have nothing to do. */
 void World_UpdateTransformations_private(void *self) {}
 void World_SynchronizeTransformations_private(void *self) {}

@@ -106,6 +106,7 @@ namespace Tests.OnlinePlatform
             // Several at once: the ids go in the query as "event_ids[]=a,b"; an unknown one is not listed.
             var events = await social.GetEvents(new[] { "summer", "winter" });
             Assert.Equal(new[] { "summer" }, events.Select(e => e.Id));
+            Assert.Equal("summer-key", events.Single().simple_event_key);
             await Assert.ThrowsAsync<RequestException>(() => social.GetEvent("winter"));
         }
 

@@ -40,6 +40,13 @@ namespace Ixtarex.Engine.Tests
 
             Assert.Contains(wall, touched);
             Assert.DoesNotContain(crate, touched);
+
+            // Contacts follow where the bodies stand: the wall moved away touches no more.
+            objects[1].LocalPosition = new Vector3(10f, 0f, 0f);
+            fixture.RunFrames(1);
+            touched.Clear();
+            fixture.RunFrames(5);
+            Assert.DoesNotContain(wall, touched);
             foreach (var gameObject in objects)
                 gameObject.Destroy();
             physics.Destroy();

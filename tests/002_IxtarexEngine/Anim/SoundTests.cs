@@ -25,5 +25,16 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal("Done", sequence.State);
             player.Destroy();
         }
+        [Fact]
+        public void TheListenerIsTheWorldsWhileItLivesAndClearedWhenItsObjectIsDestroyed()
+        {
+            var listener = new SoundListenerComponent();
+            var ears = new GameObject("Ears", listener) { Parent = fixture.World.LevelComponents };
+            fixture.RunFrames(1);
+            Assert.Same(listener, fixture.World.CurrentSoundListener);
+
+            ears.Destroy();
+            Assert.Null(fixture.World.CurrentSoundListener);
+        }
     }
 }

@@ -113,5 +113,54 @@ namespace Ixtarex.Engine.Tests
             Assert.Equal(0, made.ComponentsCount);
             made.Destroy();
         }
+        [Fact]
+        public void ComponentsAreRemovedByType()
+        {
+            var gameObject = new GameObject("ByType", new RecordingComponent { Tag = "a" }, new RecordingComponent { Tag = "b" }) { Parent = fixture.World.LevelComponents };
+            fixture.RunFrames(1);
+
+            gameObject.RemoveComponent<RecordingComponent>();
+            Assert.Single(gameObject.Components.OfType<RecordingComponent>());
+            gameObject.RemoveComponents<RecordingComponent>();
+            Assert.Empty(gameObject.Components);
+            gameObject.Destroy();
+        }
+
+        [Fact]
+        public void SavedLevelLoadsBackAsItWas()
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".level");
+            var world = new World(true, false, true);
+            try
+            {
+                world.LoadLevel("Level1");
+                world.SaveToFile(file);
+                world.LoadLevel(file);
+
+                GameObject level = world.Root.Children.Single(child => child != world.SceneComponents && child != world.LevelComponents);
+                Assert.Equal("Level1", level.Name);
+                Assert.Equal(new[] { "Player", "Camera" }, level.Children.Select(child => child.Name));
+                Assert.Single(level.Find("Player").Components);
+            }
+            finally
+            {
+                world.Dispose();
+                System.IO.File.Delete(file);
+            }
+        }
+        [Fact]
+        public void AWorldMadeWhileARenderLayerHandlerIsSetIsDisposed()
+        {
+            World.RenderLayerHandlerCallback previous = World.OnBeginRenderLayer;
+            World.OnBeginRenderLayer += layer => { };
+            try
+            {
+                new World(true, false, true).Dispose();
+            }
+            finally
+            {
+                World.OnBeginRenderLayer = previous;
+            }
+        }
     }
 }

@@ -169,9 +169,23 @@ namespace Ixtarex.Engine.Tests.CoreData
             broken.Destroy();
         }
 
+        [Fact]
+        public void ACellThatIsNotOfItsColumnsTypeLeavesThePropertyAndTheRowGoesOn()
+        {
+            var table = new PropertyTableComponent { DatabasePath = Data("Units.tab"), Table = "Mistyped" };
+            var speed = new SpeedComponent { Speed = 1 };
+            var scout = new GameObject("Scout", speed, table);
+            scout.Parent = fixture.World.Root;
+            fixture.RunFrames(1);
+            Assert.Equal(1f, speed.Speed);
+            Assert.Equal(7, speed.Armor);
+            scout.Destroy();
+        }
+
         public class SpeedComponent : Component
         {
             public float Speed { get; set; }
+            public int Armor { get; set; }
         }
 
         [AppPreferencesClass(true)]

@@ -75,5 +75,20 @@ namespace Ixtarex.Engine.Tests
             Assert.Single(fixture.Services.Requests, r => r == "GET /legal/territory_regions");
             legalObject.Destroy();
         }
+        [Fact]
+        public void ARefreshAskedForWhenTheLastOneIsToldIsMade()
+        {
+            // As the store's alert handler asks for one while the CRM's refresh ends.
+            var crm = new CRMComponent();
+            int attempts = 0;
+            crm.CrmRefreshAttempted += (sender, data) =>
+            {
+                if (++attempts == 1)
+                    _ = crm.RefreshAsync();
+            };
+            var crmObject = Online.Add(fixture, "CRM", crm);
+            Online.Until(fixture, () => attempts == 2);
+            crmObject.Destroy();
+        }
     }
 }

@@ -38,6 +38,30 @@ namespace Ixtarex.Engine.Tests
         }
 
         [Fact]
+        public void TwoReadsStartedTogetherRaiseEachMessageOnce()
+        {
+            var other = Online.OtherPlayer(fixture, "twice");
+            var mine = new MessagingSessionComponent();
+            var sender = Online.Add(fixture, "Messaging", mine);
+            Online.Run(fixture, mine.GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "one"));
+            Online.Run(fixture, mine.GetTransport(MessagingTransportType.Inbox).SendAsync(other.Credential, "two"));
+
+            // As two message alerts arriving together start two reads.
+            var theirs = new MessagingSessionComponent { Session = other };
+            var received = new List<string>();
+            theirs.MessageReceived += (s, messages) => received.AddRange(messages.Select(message => message.Message));
+            var recipient = Online.Add(fixture, "Their messaging", theirs);
+            MessagingTransport inbox = theirs.GetTransport(MessagingTransportType.Inbox);
+            var first = inbox.ReceiveAsync();
+            var second = inbox.ReceiveAsync();
+            Online.Run(fixture, System.Threading.Tasks.Task.WhenAll(first, second));
+
+            Assert.Equal(new[] { "one", "two" }, received);
+            recipient.Destroy();
+            sender.Destroy();
+        }
+
+        [Fact]
         public void AClientChatJoinsItsChannelAtStart()
         {
             var chat = new ClientChatComponent { DefaultLanguage = "en" };

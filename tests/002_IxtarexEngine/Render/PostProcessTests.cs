@@ -141,6 +141,18 @@ namespace Ixtarex.Engine.Tests
             camera.Destroy();
         }
 
+        [Fact]
+        public void ABlurAloneOnACameraWithoutDeferredRendererDrawsAndIsDestroyed()
+        {
+            var camera = RenderTemplates.Create(fixture.World, @"{ ""Name"": ""BlurCamera"", ""Components"": [
+                { ""$entries"": [ ""CameraComponent|TypeName"" ], ""Enabled"": true },
+                { ""$entries"": [ ""GaussianBlur|TypeName"" ], ""Enabled"": true, ""SigmaHorizontal"": 1.0, ""SigmaVertical"": 1.0 } ] }");
+            int first = RunChain(camera);
+
+            Assert.Equal(first + 2, GraphicsDevice_GetDrawCount());
+            camera.Destroy();
+        }
+
         // One frame of the camera's post processes, as the application runs them for the world's
         // main camera; the index of its first draw in the renderer's record.
         int RunChain(GameObject camera)
