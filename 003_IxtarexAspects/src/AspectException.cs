@@ -22,6 +22,15 @@ namespace Ixtarex.Aspects
         {
         }
 
+        /// <summary>
+        /// A fast-access call with a token that names no member of the class.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AspectException(int token)
+            : base("No member under the fast-access token " + token)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AspectException(string message, Exception inner)
             : base(message, inner)

@@ -25,6 +25,24 @@ namespace Ixtarex.Util
 			}
 		}
 		#endregion
+		#region SafeSelect
+		/// <summary>
+		/// Projects each element, leaving out the null elements and the null results
+		/// </summary>
+		public static IEnumerable<TResult> SafeSelect<T, TResult>(this IEnumerable<T> enumerable, Func<T, TResult> selector)
+		{
+			if (enumerable == null)
+				yield break;
+			foreach (var item in enumerable)
+			{
+				if (item == null)
+					continue;
+				var result = selector(item);
+				if (result != null)
+					yield return result;
+			}
+		}
+		#endregion
 		#region Shuffle
 		class Comparer<T> : IComparer<T>
 		{

@@ -3,7 +3,7 @@ using Ixtarex.Util;
 
 namespace Game
 {
-    [Component(path: "Util/Debug Spawner", keepInHeadlessMode: false)]
+    [Component("Util/Debug Spawner"), KeepInHeadlessMode(false)]
     class DebugSpawnerComponent : Component
     {
         /// <summary>

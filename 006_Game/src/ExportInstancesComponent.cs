@@ -10,7 +10,7 @@ namespace Game
 #endif
     using Ixtarex.Util;
 
-    [Component(path: "Editor/Export Instances", keepInHeadlessMode: false)]
+    [Component("Editor/Export Instances"), KeepInHeadlessMode(false)]
     internal class ExportInstancesComponent : Component
     {
         private List<GameObject> roots;

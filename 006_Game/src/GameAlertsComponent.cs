@@ -6,8 +6,6 @@ using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Logger = Ixtarex.Logs.Console;
-using Aide = Core.Game.Aide;
 using Ixtarex.Aspects;
 
 namespace Game

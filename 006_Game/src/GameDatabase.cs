@@ -35,6 +35,10 @@ namespace Game
             public float EnemyMultiplier;
         }
         private EventHandler combatEquationsChanged;
+        /// <summary>
+        /// Raised with the champions' database each time it changes.
+        /// </summary>
+        public event DatabaseLoader.TablesChangedDelegate OnDatabaseChanged;
         private Dictionary<string, SkillData> _skills;
         private Dictionary<string, List<SkillUpData>> skillUps;
         private Dictionary<string, QuestionMarkData> _questionMarks;
@@ -450,6 +454,7 @@ namespace Game
         }
         void OnChampionDatabaseChanged(Ixtarex.Engine.Database database)
         {
+            OnDatabaseChanged?.Invoke(database);
             if (database == null)
             {
                 _heroes.Clear();

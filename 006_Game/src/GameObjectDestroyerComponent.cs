@@ -14,7 +14,7 @@ namespace Game
 		[Ixtarex.Sequences.Scriptable]
 		public void Destroy()
 		{
-			GameObject.DestroyImmediate();
+			GameObject.Destroy();
 		}
 	}
 }

@@ -52,12 +52,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void MetaDatabaseChanged(Database database)
         {
-            // Each call dispatches one message, and the loop stops on the first result other than
-            // Next; a loader that keeps returning Next blocks here.
-            while (metaDatabaseLoader.DispatchMessage() == Message.Id.Next)
-            {
-                // do nothing;
-            }
+            // Waits until the loader has finished loading.
+            metaDatabaseLoader.EnsureLoaded();
 
             // Looked up only after loading finishes, so the field stays null until the first
             // database change.

@@ -40,12 +40,12 @@ namespace Game
         {
             // The state change is posted to the main thread, so it happens there whatever thread
             // raises the scene-loaded event.
-            MainThread.Instance.RunOnMainThread(() =>
+            World.Context.Post(_ =>
                 {
-                    Debug.Log("Torn world loaded");
+                    Ixtarex.Log.Info("Torn world loaded");
                     mobaState = MobaState.Loaded;
                 }
-                );
+                , null);
         }
 
         void OnPlayerReady(object sender, EventArgs e)
@@ -62,8 +62,6 @@ namespace Game
         void OnMatchmakingComplete(object sender, GameClientComponent.UIRoomInfo e)
         {
             Ixtarex.Log.Info("MobaTest cot");
-            // Overwrites any stored value for this key with the fixed test name.
-            PlayerPrefs.SetString("gm.player.CharacterName", "Tester");
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;

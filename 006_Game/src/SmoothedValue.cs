@@ -34,7 +34,7 @@ namespace Game
 		/// smoothTime 0.5, omega is 4. At dt 0.1, x is 0.4 and decay is about 0.67. smoothTime is
 		/// clamped to 0.0001 so omega never divides by zero.
 		/// </summary>
-		private static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float deltaTime)
+		internal static float SmoothDamp(float current, float target, ref float velocity, float smoothTime, float deltaTime)
 		{
 			smoothTime = System.Math.Max(0.0001f, smoothTime);
 			float omega = 2f / smoothTime;

@@ -18,7 +18,7 @@ namespace Game
 		{
 			var smooth = this.Smooth;
 			// Smooth is copied to a local because a property cannot be passed by ref.
-			Vector2.SmoothDamp(ref smooth, ref this.target, ref this.velocity, this.SmoothDuration.Seconds);
+			smooth = new Vector2(SmoothedValue.SmoothDamp(smooth.X, this.target.X, ref this.velocity.X, this.SmoothDuration.Seconds, dt.Seconds), SmoothedValue.SmoothDamp(smooth.Y, this.target.Y, ref this.velocity.Y, this.SmoothDuration.Seconds, dt.Seconds));
 			this.Smooth = smooth;
 		}
 

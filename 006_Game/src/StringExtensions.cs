@@ -8,6 +8,14 @@ namespace Game
     public static class StringExtensions
     {
         /// <summary>
+        /// The text without its markup tags (such as &lt;color=...&gt; or &lt;b&gt;).
+        /// </summary>
+        public static string ToPlain(this string input)
+        {
+            return input == null ? null : System.Text.RegularExpressions.Regex.Replace(input, "<[^>]*>", "");
+        }
+
+        /// <summary>
         /// Parses text like "(1.5,2)" to Vector2(1.5, 2). Parentheses are removed and the text is
         /// split on commas. Extra parts are ignored, and fewer than two throw.
         /// </summary>

@@ -51,7 +51,7 @@ namespace Game
 			if (memoryPeak < sizeAllocated)
 			{
 				memoryPeak = (int)sizeAllocated;
-				this.logger.Debug("Memory Peak: {0}", memoryPeak);
+				this.Log.Debug(string.Format("Memory Peak: {0}", memoryPeak));
 			}
 		}
 

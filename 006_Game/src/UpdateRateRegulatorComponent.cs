@@ -54,7 +54,7 @@ namespace Game
 			{
 				// With 3 frames between updates and a 0.016 s frame, dt becomes 0.048 s. An
 				// interval of 0 makes dt zero.
-				dt = Time.FromSeconds(dt.Seconds * this.numberOfFramesBetweenUpdates);
+				dt = new Time(dt.Seconds * this.numberOfFramesBetweenUpdates);
 			}
 		}
 

@@ -15,10 +15,12 @@ namespace Game.Data
         /// -1 means no position has been assigned.
         /// </summary>
         int index = -1;
+        World world;
 
         public World World
         {
-            set => base.World_(value);
+            get => world;
+            set => world = value;
         }
 
         public Database Db
@@ -37,6 +39,8 @@ namespace Game.Data
         /// Virtual so derived rows can supply their own key.
         /// </summary>
         public virtual T Id => this.id;
+
+        public T GetId() => Id;
 
         public int Index
         {

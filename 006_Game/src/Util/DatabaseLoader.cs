@@ -12,7 +12,7 @@ namespace Game.Util
     /// <summary>
     /// Disposable because it holds a CancellationTokenSource, which is itself IDisposable.
     /// </summary>
-    class DatabaseLoader : IDisposable
+    public class DatabaseLoader : IDisposable
     {
         Database _database;
 
