@@ -5,6 +5,8 @@ namespace Game
 {
     public partial class GenericDictCollection<K, V> : TableBase, IEnumerable<V> where V : class, IHasId<K>
     {
+        Dictionary<K, V> m_dictKeyToIndexVal = new Dictionary<K, V>();
+        List<V> m_list = new List<V>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void AddElement(object element)
@@ -14,7 +16,7 @@ namespace Game
             V asType = (V)element;
             // The map insert runs before the list append, so if a duplicate Id is rejected the
             // list stays unchanged.
-            m_dictKeyToIndexVal.Add(asType.Id, (V)element);
+            m_dictKeyToIndexVal.Add(asType.GetId(), (V)element);
             m_list.Add((V)element);
         }
 
@@ -34,7 +36,19 @@ namespace Game
         public V this[K key]
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return m_dictKeyToIndexVal[key]; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set { }
+        }
+
+        public IEnumerator<V> GetEnumerator()
+        {
+            return m_list.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
     }

@@ -7,9 +7,12 @@ namespace Game
 {
     public partial class GenericListCollection<T> : TableBase, IEnumerable<T> where T : class
     {
+        List<T> m_list = new List<T>();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void AddElement(object element)
         {
+            m_list.Add((T)element);
         }
 
         /// <summary>
@@ -19,11 +22,23 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void InsertElement(int index, T item)
         {
+            m_list.Insert(index, item);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Clear()
         {
+            m_list.Clear();
+        }
+
+        public IEnumerator<T> GetEnumerator()
+        {
+            return m_list.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
 
         internal int TypeColumnIndex
