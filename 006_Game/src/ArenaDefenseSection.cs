@@ -5,6 +5,10 @@ namespace Game
 
 	public class ArenaDefenseSection : ProfileSection
 	{
+		public ArenaDefenseSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
         public void SetProfileString(string profileString) { }
 	}
 }

@@ -1,8 +1,6 @@
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Values;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Util.Extensions;
 
 namespace Game
 {
@@ -12,6 +10,10 @@ namespace Game
 	/// </summary>
 	public class BinaryProfileSection : Ixtarex.OnlinePlatform.BinaryProfileSection
 	{
+		public BinaryProfileSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
 		private bool LoadedJson
 		{
 			set

@@ -6,6 +6,10 @@ namespace Game
 
 	public class ChampionLendingSection : ProfileSection
 	{
+		public ChampionLendingSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
         /// <summary>
         /// Takes the section's content as one raw profile string, not parsed JSON.
         /// </summary>

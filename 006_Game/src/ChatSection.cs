@@ -6,6 +6,10 @@ namespace Game
 {
 	public class ChatSection : ProfileSection
 	{
+		public ChatSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
         /// <summary>
         /// Takes the section's content as one raw profile string, not parsed JSON.
         /// </summary>

@@ -63,6 +63,12 @@ namespace Game
         /// CurrencyUIImage_DirectoryName + "Icons/gem".
         /// </summary>
         public string EffectiveIconPath { [MethodImpl(MethodImplOptions.NoInlining)] get { return Icon == null ? null : AssetPaths.CurrencyUIImage_DirectoryName + @"Icons/" + Icon; } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetId() { return Id; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Get2DIcon() { return EffectiveIconPath; }
     }
 
     public class CurrencyCost

@@ -26,5 +26,17 @@ namespace Game
         /// Energy icons share the currency icon folder.
         /// </summary>
         public string EffectiveIconPath { [MethodImpl(MethodImplOptions.NoInlining)] get { return Icon == null ? null : AssetPaths.CurrencyUIImage_DirectoryName + @"Icons/" + Icon; } }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public float GetRefillIntervalInSeconds() { return RefillIntervalInSeconds; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public float GetRefillAmountPerInterval() { return RefillAmountPerInterval; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetId() { return Id; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Get2DIcon() { return EffectiveIconPath; }
     }
 }

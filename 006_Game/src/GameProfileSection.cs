@@ -6,6 +6,10 @@ namespace Game
 {
 	public class GameProfileSection : Ixtarex.OnlinePlatform.BinaryProfileSection
 	{
+		public GameProfileSection(Ixtarex.OnlinePlatform.Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
 		/// <summary>
 		/// Handlers receive the section that loaded, so one handler can serve several sections.
 		/// </summary>

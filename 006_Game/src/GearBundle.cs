@@ -25,27 +25,33 @@ namespace Game
 		private Rarity.Type rarityType;
 		public Rarity.Type RarityType
 		{
+			get { return rarityType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				rarityType = value;
 			}
 		}
 
 		private string color;
 		public string Color
 		{
+			get { return color; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				color = value;
 			}
 		}
 
 		private int numSubStats;
 		public int NumSubStats
 		{
+			get { return numSubStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				numSubStats = value;
 			}
 		}
 
@@ -60,18 +66,22 @@ namespace Game
 		private int level;
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				level = value;
 			}
 		}
 
 		private int numNewSubStats;
 		public int NumNewSubStats
 		{
+			get { return numNewSubStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				numNewSubStats = value;
 			}
 		}
 
@@ -86,9 +96,11 @@ namespace Game
 		private GearStatsType type;
 		public GearStatsType Type
 		{
+			get { return type; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				type = value;
 			}
 		}
 
@@ -96,18 +108,22 @@ namespace Game
 
 		public Stats.Type GameStatsType
 		{
+			get { return gameStatsType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				gameStatsType = value;
 			}
 		}
 
 		private StatsFormatType formatType;
 		public StatsFormatType FormatType
 		{
+			get { return formatType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				formatType = value;
 			}
 		}
 
@@ -115,9 +131,11 @@ namespace Game
 
 		public StatsDataType DataType
 		{
+			get { return dataType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				dataType = value;
 			}
 		}
 
@@ -125,9 +143,11 @@ namespace Game
 
 		public string Desc
 		{
+			get { return desc; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				desc = value;
 			}
 		}
 
@@ -135,9 +155,11 @@ namespace Game
 
 		public string Icon
 		{
+			get { return icon; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				icon = value;
 			}
 		}
 
@@ -186,18 +208,22 @@ namespace Game
 
 		public GearSetData.Type GearSetType
 		{
+			get { return gearSetType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				gearSetType = value;
 			}
 		}
 
 		private string icon;
 		public string Icon
 		{
+			get { return icon; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				icon = value;
 			}
 		}
 
@@ -212,72 +238,88 @@ namespace Game
 		private GearSetData.Type gearSetType;
 		public GearSetData.Type GearSetType
 		{
+			get { return gearSetType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				gearSetType = value;
 			}
 		}
 
 		private int numGear;
 		public int NumGear
 		{
+			get { return numGear; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				numGear = value;
 			}
 		}
 
 		private GearStatsType statsType;
 		public GearStatsType StatsType
 		{
+			get { return statsType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				statsType = value;
 			}
 		}
 
 		private float statsValue;
 		public float StatsValue
 		{
+			get { return statsValue; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				statsValue = value;
 			}
 		}
 
 		private string icon;
 		public string Icon
 		{
+			get { return icon; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				icon = value;
 			}
 		}
 
 		private string gearSetSkillTemplate;
 		public string GearSetSkillTemplate
 		{
+			get { return gearSetSkillTemplate; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				gearSetSkillTemplate = value;
 			}
 		}
 
 		private bool uniqueGearSetSkill;
 		public bool UniqueGearSetSkill
 		{
+			get { return uniqueGearSetSkill; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				uniqueGearSetSkill = value;
 			}
 		}
 		private string sellCategory;
 
 		public string SellCategory
 		{
+			get { return sellCategory; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				sellCategory = value;
 			}
 		}
 
@@ -298,9 +340,11 @@ namespace Game
 
 		public GearStatsType Type
 		{
+			get { return type; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				type = value;
 			}
 		}
 
@@ -359,9 +403,11 @@ namespace Game
 		private bool upgradable;
 		public bool Upgradable
 		{
+			get { return upgradable; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				upgradable = value;
 			}
 		}
 
@@ -390,63 +436,77 @@ namespace Game
 		private int level;
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				level = value;
 			}
 		}
 
 		private float star1;
 		public float Star1
 		{
+			get { return star1; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star1 = value;
 			}
 		}
 
 		private float star2;
 		public float Star2
 		{
+			get { return star2; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star2 = value;
 			}
 		}
 
 		private float star3;
 		public float Star3
 		{
+			get { return star3; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star3 = value;
 			}
 		}
 
 		private float star4;
 		public float Star4
 		{
+			get { return star4; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star4 = value;
 			}
 		}
 
 		private float star5;
 		public float Star5
 		{
+			get { return star5; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star5 = value;
 			}
 		}
 
 		private float star6;
 		public float Star6
 		{
+			get { return star6; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star6 = value;
 			}
 		}
 
@@ -488,72 +548,88 @@ namespace Game
 		private int level;
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				level = value;
 			}
 		}
 
 		private string currencyId;
 		public string CurrencyId
 		{
+			get { return currencyId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				currencyId = value;
 			}
 		}
 
 		private int star1;
 		public int Star1
 		{
+			get { return star1; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star1 = value;
 			}
 		}
 
 		private int star2;
 		public int Star2
 		{
+			get { return star2; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star2 = value;
 			}
 		}
 
 		private int star3;
 		public int Star3
 		{
+			get { return star3; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star3 = value;
 			}
 		}
 
 		private int star4;
 		public int Star4
 		{
+			get { return star4; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star4 = value;
 			}
 		}
 
 		private int star5;
 		public int Star5
 		{
+			get { return star5; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star5 = value;
 			}
 		}
 
 		private int star6;
 		public int Star6
 		{
+			get { return star6; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star6 = value;
 			}
 		}
 
@@ -591,27 +667,33 @@ namespace Game
 		private int star;
 		public int Star
 		{
+			get { return star; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star = value;
 			}
 		}
 
 		private string currencyId;
 		public string CurrencyId
 		{
+			get { return currencyId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				currencyId = value;
 			}
 		}
 
 		private int amount;
 		public int Amount
 		{
+			get { return amount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				amount = value;
 			}
 		}
 

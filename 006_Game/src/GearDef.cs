@@ -1,6 +1,5 @@
 using Ixtarex.Collections;
 using Ixtarex.Logs;
-using Ixtarex.Morpheme;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
@@ -8,7 +7,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
-using Game.metagamev2;
 
 namespace Game
 {
@@ -22,17 +20,21 @@ namespace Game
 
 		public int Id
 		{
+			get { return id; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				id = value;
 			}
 		}
 
 		public string LocId
 		{
+			get { return locId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				locId = value;
 			}
 		}
 
@@ -49,17 +51,21 @@ namespace Game
 
 		public int SlotIndex
 		{
+			get { return slotIndex; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				slotIndex = value;
 			}
 		}
 
 		public GearStatsType StatsType
 		{
+			get { return statsType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				statsType = value;
 			}
 		}
 
@@ -78,33 +84,41 @@ namespace Game
 
 		public int Star
 		{
+			get { return star; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star = value;
 			}
 		}
 
 		public GearStatsType StatsType
 		{
+			get { return statsType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				statsType = value;
 			}
 		}
 
 		public float Min
 		{
+			get { return min; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				min = value;
 			}
 		}
 
 		public float Max
 		{
+			get { return max; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				max = value;
 			}
 		}
 
@@ -126,25 +140,31 @@ namespace Game
 
 		public GearStatsType StatsType
 		{
+			get { return statsType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				statsType = value;
 			}
 		}
 
 		public List<float> Min
 		{
+			get { return min; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				min = value;
 			}
 		}
 
 		public List<float> Max
 		{
+			get { return max; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				max = value;
 			}
 		}
 
@@ -161,17 +181,21 @@ namespace Game
 
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				level = value;
 			}
 		}
 
 		public float SuccessRate
 		{
+			get { return successRate; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				successRate = value;
 			}
 		}
 
@@ -188,9 +212,11 @@ namespace Game
 
 		public int Star
 		{
+			get { return star; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				star = value;
 			}
 		}
 
@@ -205,9 +231,11 @@ namespace Game
 
 		public float CostMultiplier
 		{
+			get { return costMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				costMultiplier = value;
 			}
 		}
 
@@ -224,17 +252,21 @@ namespace Game
 
 		public Rarity.Type Rarity
 		{
+			get { return rarity; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				rarity = value;
 			}
 		}
 
 		public float CostMultiplier
 		{
+			get { return costMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				costMultiplier = value;
 			}
 		}
 
@@ -260,17 +292,21 @@ namespace Game
 
 		public GearSetData.Type GearSet
 		{
+			get { return gearSet; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				gearSet = value;
 			}
 		}
 
 		public Dictionary<GearStatsType, float> Mult
 		{
+			get { return mult; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mult = value;
 			}
 		}
 
@@ -291,25 +327,31 @@ namespace Game
 
 		public List<string> Immunities
 		{
+			get { return immunities; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				immunities = value;
 			}
 		}
 
 		public bool ImmuneToMovements
 		{
+			get { return immuneToMovements; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				immuneToMovements = value;
 			}
 		}
 
 		public bool ImmuneToHeals
 		{
+			get { return immuneToHeals; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				immuneToHeals = value;
 			}
 		}
 
@@ -336,25 +378,31 @@ namespace Game
 
 		public float BRDifference
 		{
+			get { return brDifference; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				brDifference = value;
 			}
 		}
 
 		public float DamageTakenMultiplier
 		{
+			get { return damageTakenMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				damageTakenMultiplier = value;
 			}
 		}
 
 		public float DamageDealtMultiplier
 		{
+			get { return damageDealtMultiplier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				damageDealtMultiplier = value;
 			}
 		}
 

@@ -1,15 +1,12 @@
 using Ixtarex.Collections;
 using Ixtarex.Logs;
-using Ixtarex.Morpheme;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using ModuleCore.extensions;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
-using PlayerComponentV2;
 
 namespace Game
 {
@@ -64,9 +61,11 @@ namespace Game
 
         public int SlotIndex
         {
+            get { return slot; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                slot = value;
             }
         }
 
@@ -81,50 +80,62 @@ namespace Game
 
         public int HeroUniqueID
         {
+            get { return heroUniqueId; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                heroUniqueId = value;
             }
         }
 
         public GearSetData.Type GearSetType
         {
+            get { return gearSetType; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                gearSetType = value;
             }
         }
 
         public MainStats MainStats
         {
+            get { return mainStats; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                mainStats = value;
             }
         }
 
         public Rarity.Type RarityType
         {
+            get { return rarity; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                rarity = value;
             }
         }
 
         public int SubStatsUpgradeCount
         {
+            get { return subStatsUpgradeCount; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                subStatsUpgradeCount = value;
             }
         }
 
         [TemplateIgnore(false)]
         public List<SubStats> SubStats
         {
+            get { return subStats; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                subStats = value;
             }
         }
 
@@ -143,6 +154,17 @@ namespace Game
             set
             {
             }
+        }
+
+        /// <summary>
+        /// A copy of this gear with its own list of sub stats.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override InventoryInstance Clone()
+        {
+            GearInstance clone = (GearInstance)MemberwiseClone();
+            clone.subStats = subStats == null ? null : new List<SubStats>(subStats);
+            return clone;
         }
 
         /// <summary>

@@ -14,9 +14,9 @@ namespace Game
         /// </summary>
         List<SubStats> subStats = new List<SubStats>();
 
-        public int Instance { set { uid = value; } }
+        public int Instance { get { return uid; } set { uid = value; } }
 
-        public List<SubStats> SubStats { set { subStats = value; } }
+        public List<SubStats> SubStats { get { return subStats; } set { subStats = value; } }
 
         public GearSubStats()
         {

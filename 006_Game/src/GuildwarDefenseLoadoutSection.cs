@@ -5,6 +5,10 @@ namespace Game
 
 	public class GuildwarDefenseLoadoutSection : ProfileSection
 	{
+		public GuildwarDefenseLoadoutSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
         public void SetProfileString(string profileString) { }
 	}
 }

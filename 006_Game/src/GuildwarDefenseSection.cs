@@ -3,7 +3,6 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
-using Ixtarex.Util.Extensions;
 using Newtonsoft.Json;
 
 namespace Game
@@ -13,6 +12,10 @@ namespace Game
 	/// </summary>
 	public class GuildwarDefenseSection : ProfileSection
 	{
+		public GuildwarDefenseSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
 		public void SetProfileString(string profileString)
 		{
 		}

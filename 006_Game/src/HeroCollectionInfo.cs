@@ -4,7 +4,6 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
-using Ixtarex.Engine.Morpheme;
 using Game.Tracking;
 
 namespace Game
@@ -19,9 +18,9 @@ namespace Game
         [SyncReliable]
         HeroVote heroVote;
 
-        public DateTime Obtained { set { obtained = value; } }
-        public DateTime ObtainedAwakened { set { obtainedAwakened = value; } }
-        public HeroVote HeroVote { set { heroVote = value; } }
+        public DateTime Obtained { get { return obtained; } set { obtained = value; } }
+        public DateTime ObtainedAwakened { get { return obtainedAwakened; } set { obtainedAwakened = value; } }
+        public HeroVote HeroVote { get { return heroVote; } set { heroVote = value; } }
 
         /// <summary>
         /// Excluded from templates and has no public setter. It starts at zero and only grows

@@ -2,7 +2,6 @@ using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using ModuleCore.extensions;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -10,7 +9,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
-using PlayerComponentV2;
 
 namespace Game
 {
@@ -73,9 +71,11 @@ namespace Game
 		[TemplateIgnore(false)]
 		public bool IsLocked
 		{
+			get { return isLocked; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				isLocked = value;
 			}
 		}
 
@@ -86,51 +86,63 @@ namespace Game
 
 		public string HeroID
 		{
+			get { return heroId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				heroId = value;
 			}
 		}
 
 		public DateTime Obtained
 		{
+			get { return obtained; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				obtained = value;
 			}
 		}
 
 		public int XP
 		{
+			get { return xp; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				xp = value;
 			}
 		}
 
 		public int SkillLockValues
 		{
+			get { return skillLockValues; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				skillLockValues = value;
 			}
 		}
 
 		[TemplateIgnore(false)]
 		public Dictionary<string, SkillInstance> Skillups
 		{
+			get { return skillups; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				skillups = value;
 			}
 		}
 
 		[TemplateIgnore(false)]
 		public List<int> GearUIDs
 		{
+			get { return gearUIDs; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				gearUIDs = value;
 			}
 		}
 
@@ -155,80 +167,98 @@ namespace Game
 		[TemplateIgnore(true)]
 		public Stats.MainStats BaseStats
 		{
+			get { return baseStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				baseStats = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public Stats.MainStats PreCombatStats
 		{
+			get { return preCombatStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				preCombatStats = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public Stats.MainStats MOBAStartBaseStats
 		{
+			get { return mobaStartBaseStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mobaStartBaseStats = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public Stats.MainStats MOBAStartBonusStats
 		{
+			get { return mobaStartBonusStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mobaStartBonusStats = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public Stats.MainStats MOBAFinalBaseStats
 		{
+			get { return mobaFinalBaseStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mobaFinalBaseStats = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public Stats.MainStats MOBAFinalBonusStats
 		{
+			get { return mobaFinalBonusStats; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				mobaFinalBonusStats = value;
 			}
 		}
 
 		public string EquippedOutfit
 		{
+			get { return equippedOutfit; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				equippedOutfit = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public OutfitDef Outfit
 		{
+			get { return outfitDef; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				outfitDef = value;
 			}
 		}
 
 		[TemplateIgnore(true)]
 		public bool IsClone
 		{
+			get { return isClone; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				isClone = value;
 			}
 		}
 	
@@ -266,6 +296,17 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IGearSetter.SetGear(int slotIndex, GearInstance gearInstance)
 		{
+		}
+
+		/// <summary>
+		/// A copy of this hero, marked as a clone.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override InventoryInstance Clone()
+		{
+			HeroDef clone = (HeroDef)MemberwiseClone();
+			clone.isClone = true;
+			return clone;
 		}
 
 		/// <summary>

@@ -5,7 +5,6 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
-using Ixtarex.Engine.Morpheme;
 using Game.Tracking;
 
 using Array = System.Array;
@@ -24,8 +23,8 @@ namespace Game
         /// </summary>
         List<GearInstance> gear = new List<GearInstance>();
 
-        public HeroDef Hero { set { hero = value; } }
-        public OutfitDef Outfit { set { outfit = value; } }
-        public List<GearInstance> GearList { set { gear = value; } }
+        public HeroDef Hero { get { return hero; } set { hero = value; } }
+        public OutfitDef Outfit { get { return outfit; } set { outfit = value; } }
+        public List<GearInstance> GearList { get { return gear; } set { gear = value; } }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

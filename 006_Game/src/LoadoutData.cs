@@ -18,6 +18,7 @@ namespace Game
 
 		public string ChampionID
 		{
+			get { return championId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -27,6 +28,7 @@ namespace Game
 
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -47,6 +49,7 @@ namespace Game
 
 		public int Tier
 		{
+			get { return tier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -66,6 +69,7 @@ namespace Game
 
 		public bool IsBoss
 		{
+			get { return isBoss; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -75,6 +79,7 @@ namespace Game
 
 		public int? BattleRatingOverride
 		{
+			get { return battleRatingOverride; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

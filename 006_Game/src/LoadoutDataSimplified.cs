@@ -18,6 +18,7 @@ namespace Game
 
 		public string ChampionID
 		{
+			get { return championId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -27,6 +28,7 @@ namespace Game
 
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -36,6 +38,7 @@ namespace Game
 
 		public int Tier
 		{
+			get { return tier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -45,6 +48,7 @@ namespace Game
 
 		public int BR
 		{
+			get { return br; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

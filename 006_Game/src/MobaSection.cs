@@ -5,6 +5,10 @@ namespace Game
 
 	public class MobaSection : ProfileSection
 	{
+		public MobaSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
         public void SetProfileString(string profileString) { }
 	}
 }

@@ -3,24 +3,14 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Util;
+using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Sequences;
-using Ixtarex.Engine.Math;
 using Ixtarex.OnlinePlatform;
-using Rank;
-using Fast;
-using Game.API;
-using Game.UserInterface;
-using DailyEvents;
 using Game.Tracking;
-using Server.Logs;
-using Server;
 using System.Threading.Tasks;
-using Offer;
-using Raid;
-using Season;
-using TimeRewardBoost;
-using Dungeon.Prebattle;
+using Aspects = Ixtarex.Aspects;
+using Connection = Ixtarex.Engine.Connection;
 
 namespace Game
 {
@@ -44,6 +34,12 @@ namespace Game
         public void AddAllActiveTLEChampionEvent()
         {
         }
+
+        /// <summary>
+        /// The player's profile component: the one created last, null before any is created and
+        /// after it is destroyed.
+        /// </summary>
+        public static PlayerProfileComponent Instance { get; private set; }
 
         /// <summary>
         /// A class has only one static constructor, and this one assigns nothing. ToggleList and
@@ -70,6 +66,7 @@ namespace Game
         [Aspects.NoFastBranchingAttribute]
         protected override void OnCreate()
         {
+            Instance = this;
         }
 
         /// <summary>
@@ -182,6 +179,8 @@ namespace Game
         [Aspects.NoFastBranchingAttribute]
         protected override void OnDestroy()
         {
+            if (Instance == this)
+                Instance = null;
         }
 
         /// <summary>
@@ -782,13 +781,13 @@ namespace Game
         }
 
         /// <summary>
-        /// With no getter and a private setter, this property can be neither read nor assigned from
-        /// outside the class.
+        /// The kind of chest being received; read from outside, set only inside the class.
         /// </summary>
         public RandomLootType DebugRandomLootType
         {
+            get { return currentlyReceivingChestOfType; }
             [Aspects.NoFastBranchingAttribute]
-            private set { }
+            private set { currentlyReceivingChestOfType = value; }
         }
 
         /// <summary>

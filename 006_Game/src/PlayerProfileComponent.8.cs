@@ -22,7 +22,6 @@ namespace Game
 
     public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider
     {
-        public delegate void AdDoubleRewardDelegate(int fedReward, List<Reward> genericRewards);
 
         public event AdDoubleRewardDelegate AdDoubleRewardReceived;
 
@@ -100,6 +99,20 @@ namespace Game
 
         #region ICrmStandardDataProvider members
 
+        /// <summary>
+        /// The access token of the CRM standard data last received (null before any).
+        /// </summary>
+        string ICrmStandardDataProvider.AccessToken
+        {
+            get { return CrmStandardData != null ? CrmStandardData.AccessToken : null; }
+        }
+
+        event EventHandler<CrmStandardData> ICrmStandardDataProvider.CrmStandardDataRefreshed
+        {
+            add { CrmStandardDataReloaded += value; }
+            remove { CrmStandardDataReloaded -= value; }
+        }
+
         public void OnCrmRefreshed()
         {
             tryInitCrmInbox();
@@ -144,16 +157,12 @@ namespace Game
 
         #endregion
 
-        public delegate void IrisRedeemTrackingDelegate(Reward[] rewards);
-
         /// <summary>
         /// Called during the tracking phase of iris redeem - all the rewards are copied here
         /// </summary>
         public event IrisRedeemTrackingDelegate IrisRedeemTracking;
 
         #region Coupons
-
-        public delegate void TwitchRedeemTrackingDelegate(Reward[] rewards);
 
         /// <summary>
         /// Called during the tracking phase of twitch redeem - all the rewards are copied here
@@ -352,8 +361,6 @@ namespace Game
 
         #region BuyItem
 
-        public delegate void BuyItemFromShopDelegate(string tabName);
-
         private BuyItemFromShopDelegate onBuyItemFromShop;
         public event BuyItemFromShopDelegate OnBuyItemFromShop
         {
@@ -366,7 +373,7 @@ namespace Game
         {
             if (this.onBuyItemFromShop != null)
             {
-                this.onBuyItemFromShop(tabName);
+                this.onBuyItemFromShop(this, tabName);
             }
         }
 
@@ -422,7 +429,7 @@ namespace Game
 
 #if UNITY_ANDROID && KING_SDK
             if(onBuyItemFromShop != null)
-                onBuyItemFromShop(shopId);
+                onBuyItemFromShop(this, shopId);
 #endif
         }
 
@@ -1216,7 +1223,6 @@ namespace Game
 
         #region Recruit handling
 
-        public delegate void RecruitPlayerDelegate();
         public event RecruitPlayerDelegate OnRecruitPlayer;
 
         public void RecruitPlayer()
@@ -1224,12 +1230,11 @@ namespace Game
             Debug.Log("[PP CALLBACK] Invoking recruitment from PlayerProfileComponent");
 
             if (OnRecruitPlayer != null)
-                OnRecruitPlayer();
+                OnRecruitPlayer(this);
             else
                 Debug.LogWarning("[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
         }
 
-        public delegate void RecruitAchievementDelegate(string achievementType, Newtonsoft.Json.Linq.JObject extraData, bool tracked);
         public event RecruitAchievementDelegate OnRecruitAchievement;
 
         public void RecruitAchievement(string achievementType, Newtonsoft.Json.Linq.JObject extraData)
@@ -1237,7 +1242,7 @@ namespace Game
             Debug.Log("[PP CALLBACK] Invoking recruitment achievement from PlayerProfileComponent");
 
             if (OnRecruitAchievement != null)
-                OnRecruitAchievement(achievementType, extraData, trackingEnableTimer < MainEngine.Instance.TimeSinceStartup);
+                OnRecruitAchievement(this, achievementType, extraData);
             else
                 Debug.LogWarning(
                     "[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
@@ -1721,8 +1726,6 @@ namespace Game
 
         #region Missions
 
-        public delegate void StartMissionDelegate(string missionId);
-
         public event StartMissionDelegate OnStartMission;
 
         public void StartMission(LevelType levelType, string scenario, string mission, Difficulty difficulty, List<int> currentTeamUniqueIDs, string selectedFriend, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool useSpeedStone = false, bool isAutoReplay = false)
@@ -1887,7 +1890,6 @@ namespace Game
         }
         
         #region Profile update completed
-        public delegate void EndMissionDelegate(string missionId, int stars, List<Reward> rewards);
 
         public event EndMissionDelegate OnEndMission;
 

@@ -522,7 +522,6 @@ namespace Game
 		private FightManagerComponent fightManager;
 		private InboxComponent inboxComponent;
 		private AchievementComponent achievementComponent;
-		private MetaComponent metaComponent;
 
 		private Dictionary<int, int> skillLockValues = new Dictionary<int, int>();
 
@@ -780,7 +779,6 @@ namespace Game
 
 		#region Delegates
 
-		private LegalProfileChangedDelegate OnLegalProfileChanged;
 
 		#endregion
 
@@ -1048,7 +1046,6 @@ namespace Game
 
 		private bool ConsumedEnergyAfterTimerExpired = false;
 		private NewScenarioReceivedEvent NewScenarioReceived;
-		private NewGameModeReceivedEvent NewGameModeReceived;
 		private RivalAvailableTimer GameModeAvailabilityTimer;
 		
 		#endregion

@@ -6,6 +6,10 @@ namespace Game
 {
 	public class ServerSection : ProfileSection
 	{
+		public ServerSection(Profile profile, string selector) : base(profile, selector)
+		{
+		}
+
 		static ServerSection() { }
 	}
 }

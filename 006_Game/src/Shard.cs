@@ -21,5 +21,11 @@ namespace Game
         public string Icon { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public Type Category { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public int WeeklyLimit { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetId() { return Id; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Get2DIcon() { return Icon; }
     }
 }
