@@ -1,5 +1,4 @@
 using System;
-using Game.Setup;
 
 namespace Game
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -17,35 +16,31 @@ namespace Game
     /// </summary>
     public class CurrencySpentArgs : EventArgs
     {
-        /// <summary>
-        /// Every property in these event args is write-only to callers; values can be read only
-        /// inside the class.
-        /// </summary>
-        public string Id { set; private get; }
-        public int Quantity { set; private get; }
+        public string Id { set; get; }
+        public int Quantity { set; get; }
         //In online 2Currency = the second currency, this is kept for backwards compatibility
-        public ItemName SecondCurrency { set; private get; }
-        public int QuantitySecondCurrency { set; private get; }
-        public SpendAction Action { set; private get; }
-        public int Level { set; private get; }
-        public Tracking.Screen Location { set; private get; }
+        public ItemName SecondCurrency { set; get; }
+        public int QuantitySecondCurrency { set; get; }
+        public SpendAction Action { set; get; }
+        public int Level { set; get; }
+        public Tracking.Screen Location { set; get; }
         //Raid
-        public List<LevelRewardData> Bought { set; private get; }
-        public LevelRewardData Item { set; private get; }
+        public List<LevelRewardData> Bought { set; get; }
+        public LevelRewardData Item { set; get; }
         //Shop
         /// <summary>
         /// The full list of items bought (should only contain gems packs)
         /// </summary>
-        public List<ShopItem> ShopBought { set; private get; }
+        public List<ShopItem> ShopBought { set; get; }
         /// <summary>
         /// The item on which the transaction was done
         /// </summary>
-        public ShopItem ShopItem { set; private get; }
-        public string BundleName { set; private get; } // name of the bundle if the bought object was from a bundle
-        public string SummonLink { set; private get; }
+        public ShopItem ShopItem { set; get; }
+        public string BundleName { set; get; } // name of the bundle if the bought object was from a bundle
+        public string SummonLink { set; get; }
 
         //Misc
-        public bool IsTracked { set; private get; }
+        public bool IsTracked { set; get; }
     }
 
     /// <summary>
@@ -54,13 +49,13 @@ namespace Game
     /// </summary>
     public class EnergyChangedEventArgs : EventArgs
     {
-        public string ChangedEnergy { set; private get; }
-        public int Delta { set; private get; }
-        public SpendAction Action { set; private get; }
-        public IncomeSource Source { set; private get; }
-        public LevelType LvlType { set; private get; }
-        public string Scenario { set; private get; }
-        public string Mission { set; private get; }
+        public string ChangedEnergy { set; get; }
+        public int Delta { set; get; }
+        public SpendAction Action { set; get; }
+        public IncomeSource Source { set; get; }
+        public LevelType LvlType { set; get; }
+        public string Scenario { set; get; }
+        public string Mission { set; get; }
     }
 
     /// <summary>
@@ -68,24 +63,24 @@ namespace Game
     /// </summary>
     public class HeroLevelUpEventArgs : EventArgs
     {
-        public HeroDef Hero { set; private get; }
-        public int OldLevel { set; private get; }
-        public int NewLevel { set; private get; }
+        public HeroDef Hero { set; get; }
+        public int OldLevel { set; get; }
+        public int NewLevel { set; get; }
     }
 
     public class HeroAddXPEventArgs : EventArgs
     {
-        public HeroDef Hero { set; private get; }
-        public int AddedXP { set; private get; }
+        public HeroDef Hero { set; get; }
+        public int AddedXP { set; get; }
     }
 
     public class PlayerLevelUpEventArgs : EventArgs
     {
-        public int OldLevel { set; private get; }
-        public int NewLevel { set; private get; }
-        public int OldAmountEnergy { set; private get; }
-        public int HardCurrReward { set; private get; }
-        public string FedID { set; private get; }
+        public int OldLevel { set; get; }
+        public int NewLevel { set; get; }
+        public int OldAmountEnergy { set; get; }
+        public int HardCurrReward { set; get; }
+        public string FedID { set; get; }
     }
 
     /// <summary>
@@ -93,7 +88,7 @@ namespace Game
     /// </summary>
     public class BuyItemEventArgs : EventArgs
     {
-        public ShopItem Item { set; private get; }
+        public ShopItem Item { set; get; }
     }
 
     public static class PlayerProfileWorldExt
@@ -139,12 +134,12 @@ namespace Game
     }
     public class AchievementArgs : EventArgs
     {
-        public AchievementData Achi { set; private get; }
-        public AchievementType Type { set; private get; }
+        public AchievementData Achi { set; get; }
+        public AchievementType Type { set; get; }
     }
 
     public class ShowRewardsEventArgs : EventArgs
     {
-        public LevelRewardData Data { set; private get; }
+        public LevelRewardData Data { set; get; }
     }
 }

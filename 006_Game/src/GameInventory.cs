@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Kernel;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -18,12 +17,14 @@ namespace Game
 	{
 		public string Id
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return id; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { id = value; }
 		}
 		private string id;
 		public bool Consumable
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return consumable; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { consumable = value; }
 		}
 		private bool consumable;
 		/// <summary>
@@ -38,34 +39,44 @@ namespace Game
 		}
 		public DeliveryMethod Delivery
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return delivery; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { delivery = value; }
 		}
 		private DeliveryMethod delivery;
 		public string Category
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return category; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { category = value; }
 		}
 		private string category;
 		public bool Giftable
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return giftable; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { giftable = value; }
 		}
 		private bool giftable;
 		public bool Ownable
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return ownable; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { ownable = value; }
 		}
 		private bool ownable;
 		public bool Bundleable
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return bundleable; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { bundleable = value; }
 		}
 		private bool bundleable;
 		public bool Awardable
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return awardable; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { awardable = value; }
 		}
 		private bool awardable;
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public string GetId()
+		{
+			return id;
+		}
 	}
 	/// <summary>
 	/// Abstract base for every purchasable entry. Each subclass supplies its own Give and
@@ -131,27 +142,32 @@ namespace Game
 		/// </summary>
 		public System.Collections.Generic.Dictionary<string, int> Cost
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return cost; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { cost = value; }
 		}
 		private System.Collections.Generic.Dictionary<string, int> cost;
 		public string LocId
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return locId; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { locId = value; }
 		}
 		private string locId;
 		public string Image
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return image; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { image = value; }
 		}
 		private string image;
 		public string ShopCategory
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return shopCategory; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { shopCategory = value; }
 		}
 		private string shopCategory;
 		public string DeliveryType
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return deliveryType; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { deliveryType = value; }
 		}
 		private string deliveryType;
 		/// <summary>
@@ -159,17 +175,20 @@ namespace Game
 		/// </summary>
 		public BuyLimitation Limitation
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return limitation; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { limitation = value; }
 		}
 		private BuyLimitation limitation;
 		public int LimitationCount
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return limitationCount; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { limitationCount = value; }
 		}
 		private int limitationCount;
 		public TrackingSource Source
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return source; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { source = value; }
 		}
 		private TrackingSource source;
 		/// <summary>
@@ -178,7 +197,8 @@ namespace Game
 		private bool isAvailable;
 		public string Guid
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return _guid; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { _guid = value; }
 		}
 		private string _guid;
 	}
@@ -190,22 +210,26 @@ namespace Game
 	{
 		public string HeroId
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return heroId; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { heroId = value; }
 		}
 		private string heroId;
 		public int InitialStar
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return initialStar; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { initialStar = value; }
 		}
 		private int initialStar;
 		public int InitialLevel
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return initialLevel; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { initialLevel = value; }
 		}
 		private int initialLevel;
 		public bool Awakened
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return awakened; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { awakened = value; }
 		}
 		private bool awakened;
 		public Game.Tracking.ItemName TrackingId
@@ -214,6 +238,13 @@ namespace Game
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override void Give(PlayerProfileComponent cmp, Game.Tracking.IncomeSource source, Game.Tracking.Screen screen)
 		{
+		}
+		/// <summary>
+		/// The hero, once.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override System.Collections.Generic.List<LevelRewardData> GetRewards(PlayerProfileComponent cmp)
+		{
+			return new System.Collections.Generic.List<LevelRewardData> { new HeroReward(cmp, heroId, 1, Source) };
 		}
 	}
 	/// <summary>
@@ -224,7 +255,8 @@ namespace Game
 	{
 		public string EnergyId
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return energyId; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { energyId = value; }
 		}
 		private string energyId;
 		public Game.Tracking.Currency CurrencyId
@@ -242,6 +274,13 @@ namespace Game
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override void Give(PlayerProfileComponent cmp, Game.Tracking.IncomeSource source, Game.Tracking.Screen screen)
 		{
 		}
+		/// <summary>
+		/// The refilled energy.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override System.Collections.Generic.List<LevelRewardData> GetRewards(PlayerProfileComponent cmp)
+		{
+			return new System.Collections.Generic.List<LevelRewardData> { new EnergyReward(cmp, energyId, 1, Source) };
+		}
 	}
 	/// <summary>
 	/// Currency pack. Bonus has the same string-to-int shape as Cost.
@@ -250,7 +289,8 @@ namespace Game
 	{
 		public System.Collections.Generic.Dictionary<string, int> Bonus
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return bonus; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { bonus = value; }
 		}
 		private System.Collections.Generic.Dictionary<string, int> bonus;
 		public Game.Tracking.Currency CurrencyId
@@ -268,6 +308,21 @@ namespace Game
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override void Give(PlayerProfileComponent cmp, Game.Tracking.IncomeSource source, Game.Tracking.Screen screen)
 		{
 		}
+		/// <summary>
+		/// One reward for each currency of the pack (Bonus).
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override System.Collections.Generic.List<LevelRewardData> GetRewards(PlayerProfileComponent cmp)
+		{
+			System.Collections.Generic.List<LevelRewardData> rewards = new System.Collections.Generic.List<LevelRewardData>();
+			if (bonus != null)
+			{
+				foreach (System.Collections.Generic.KeyValuePair<string, int> entry in bonus)
+				{
+					rewards.Add(new CurrencyReward(entry.Key, entry.Value, Source));
+				}
+			}
+			return rewards;
+		}
 	}
 	/// <summary>
 	/// Derives from CurrencyShopItem, so a bundle also carries Bonus and the currency tracking
@@ -277,7 +332,8 @@ namespace Game
 	{
 		public System.Collections.Generic.List<string> Items
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return items; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { items = value; }
 		}
 		private System.Collections.Generic.List<string> items;
 		public Game.Tracking.ItemName TrackingId
@@ -286,6 +342,21 @@ namespace Game
 		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override void Give(PlayerProfileComponent cmp, Game.Tracking.IncomeSource source, Game.Tracking.Screen screen)
 		{
+		}
+		/// <summary>
+		/// The pack's currencies, then each item of the bundle once.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override System.Collections.Generic.List<LevelRewardData> GetRewards(PlayerProfileComponent cmp)
+		{
+			System.Collections.Generic.List<LevelRewardData> rewards = base.GetRewards(cmp);
+			if (items != null)
+			{
+				foreach (string item in items)
+				{
+					rewards.Add(new CurrencyReward(item, 1, Source, true));
+				}
+			}
+			return rewards;
 		}
 	}
 	/// <summary>
@@ -302,40 +373,102 @@ namespace Game
 		private int durationDays;
 		public int DurationDays
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return durationDays; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { durationDays = value; }
 		}
 		private int durationHours;
 		public int DurationHours
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return durationHours; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { durationHours = value; }
 		}
 		private int durationMinutes;
 		public int DurationMinutes
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return durationMinutes; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { durationMinutes = value; }
 		}
 		public BoostType Type
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return type; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { type = value; }
 		}
 		private BoostType type;
 		public PlayerStats.Type PlayerStatType
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return playerStatType; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { playerStatType = value; }
 		}
 		private PlayerStats.Type playerStatType;
 		public LevelRewardData Reward
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return reward; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { reward = value; }
 		}
 		private LevelRewardData reward;
 		public int FrequencyHours
 		{
-			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { }
+			get { return frequencyHours; }
+			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set { frequencyHours = value; }
 		}
 		private int frequencyHours;
+		/// <summary>
+		/// The boost's duration: DurationDays, DurationHours and DurationMinutes together.
+		/// </summary>
+		public System.TimeSpan Duration
+		{
+			get { return new System.TimeSpan(durationDays, durationHours, durationMinutes, 0); }
+		}
+		/// <summary>
+		/// First parameter of a stat boost: its PlayerStats.Type, as an int.
+		/// </summary>
+		public int Param1
+		{
+			get { return (int)playerStatType; }
+		}
+		/// <summary>
+		/// Second parameter of a stat boost: the percentage it adds.
+		/// </summary>
+		public int Param2
+		{
+			get { return percent; }
+		}
+		private int percent;
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public PlayerBoostItem()
+		{
+		}
+		/// <summary>
+		/// A boost lasting the given time (whole minutes are kept).
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public PlayerBoostItem(System.TimeSpan duration)
+		{
+			durationDays = duration.Days;
+			durationHours = duration.Hours;
+			durationMinutes = duration.Minutes;
+		}
+		/// <summary>
+		/// A stat boost: the stat, how long, and the percentage it adds.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public PlayerBoostItem(PlayerStats.Type playerStatType, System.TimeSpan duration, int percent) : this(duration)
+		{
+			this.type = BoostType.PlayerStat;
+			this.playerStatType = playerStatType;
+			this.percent = percent;
+		}
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override void Give(PlayerProfileComponent cmp, Game.Tracking.IncomeSource source, Game.Tracking.Screen screen)
 		{
+		}
+		/// <summary>
+		/// A daily-reward boost yields its reward; a stat boost yields none.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override System.Collections.Generic.List<LevelRewardData> GetRewards(PlayerProfileComponent cmp)
+		{
+			System.Collections.Generic.List<LevelRewardData> rewards = new System.Collections.Generic.List<LevelRewardData>();
+			if (type == BoostType.DailyReward && reward != null)
+			{
+				rewards.Add(reward);
+			}
+			return rewards;
 		}
 	}
 	/// <summary>
@@ -346,6 +479,13 @@ namespace Game
 	{
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override void Give(PlayerProfileComponent cmp, Game.Tracking.IncomeSource source, Game.Tracking.Screen screen)
 		{
+		}
+		/// <summary>
+		/// A rename yields no reward.
+		/// </summary>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] public override System.Collections.Generic.List<LevelRewardData> GetRewards(PlayerProfileComponent cmp)
+		{
+			return new System.Collections.Generic.List<LevelRewardData>();
 		}
 	}
 }

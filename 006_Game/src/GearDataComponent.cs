@@ -48,14 +48,14 @@ namespace Game
 		// Method is called when the component is created
 		protected override void OnCreate()
 		{
-			Log("GearDataComponent component create");
+			Log.Info("GearDataComponent component create");
 
 			gearDatabaseLoader = new DatabaseLoader("Gear");
 			// Loading is asynchronous, so every list stays null until GearDatabaseChanged runs. A
 			// failed load is only logged and leaves them null.
-			gearDatabaseLoader.Load().Then(GearDatabaseChanged).Catch(exception => Log(exception.Message));
+			gearDatabaseLoader.Load().Then(GearDatabaseChanged).Catch(exception => Log.Info(exception.Message));
 
-			Log("GearDataComponent component create complete");
+			Log.Info("GearDataComponent component create complete");
 		}
 
 		// Method is called when the component is destroyed, can do cleanup here

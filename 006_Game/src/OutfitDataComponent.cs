@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Game.Engine;
 using Game.Util;
 
 namespace Game

@@ -1,22 +1,12 @@
 using System;
-using Ixtarex.Aspects.Attributes;
-using Ixtarex.Aspects.Helpers;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Morpheme;
-using Ixtarex.Engine.Util;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Timers;
-using Ixtarex.Diagnostics;
 using Newtonsoft.Json.Linq;
-using Dragon.BackendAccess.Lib.Models.Request.Metapatch;
-using CompressionHelper = Dragon.BackendAccess.Lib.Helpers.CompressionHelper;
-using Dragon.BackendAccess.Lib.Exceptions;
-using Ixtarex.DDR;
-using Game.CRM;
 using System.Threading;
 
 namespace Game

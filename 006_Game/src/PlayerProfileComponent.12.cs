@@ -5,20 +5,14 @@ using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Collections;
 
 using Ixtarex.OnlinePlatform;
 
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Game.Engine;
 using Game.Util;
-using Game.Scenarios;
-using Game.Interface;
-using Game.Matching;
 
 namespace Game
 {

@@ -3,18 +3,16 @@ namespace Game
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Ixtarex.DesignPatterns;
-    using Ixtarex.Templates.Serializable;
     using Game.Tracking;
 
     #region event handling
     public class CharacterOptionsEventArgs : System.EventArgs
     {
-        public int HeroUID { set; private get; }
-        public bool Locked { set; private get; }
-        public bool Shared { set; private get; }
-        public bool SocialAvatar { set; private get; }
-        public string FedID { set; private get; }
+        public int HeroUID { set; get; }
+        public bool Locked { set; get; }
+        public bool Shared { set; get; }
+        public bool SocialAvatar { set; get; }
+        public string FedID { set; get; }
 
         public CharacterOptionsEventArgs()
         {
@@ -34,15 +32,15 @@ namespace Game
     public class InteractionGearEventArgs : System.EventArgs
     {
         GearInstance m_gearInstance;
-        public int NewHeroUID { set; private get; }
-        public int XPEarned { set; private get; }
-        public SpendAction TrAction { set; private get; }
-        public IncomeSource TrInteraction { set; private get; }
-        public int Cost { set; private get; }
-        public string FedID { set; private get; }
-        public int GetPrice { set; private get; }
-        public string GetCurrency { set; private get; }
-        public LevelData LvlData { set; private get; }
+        public int NewHeroUID { set; get; }
+        public int XPEarned { set; get; }
+        public SpendAction TrAction { set; get; }
+        public IncomeSource TrInteraction { set; get; }
+        public int Cost { set; get; }
+        public string FedID { set; get; }
+        public int GetPrice { set; get; }
+        public string GetCurrency { set; get; }
+        public LevelData LvlData { set; get; }
 
         public GearInstance GetGearInstance 
         {
@@ -103,8 +101,8 @@ namespace Game
     /// </summary>
     public class PlayerStatBoostModifier : PlayerBoost
     {
-        public PlayerStats.Type Type { set; private get; }
-        public int Percent { set; private get; }
+        public PlayerStats.Type Type { set; get; }
+        public int Percent { set; get; }
         public PlayerStatBoostModifier() : base()
         {
             Percent = 0;
@@ -113,7 +111,7 @@ namespace Game
         public PlayerStatBoostModifier(PlayerBoostItem item) : base(item)
         {
             // Param1 of 0 maps to PlayerStats.Type.None, which is not a usable stat.
-            Debug.Assert(item.Param1 != 0, "error: PlayerStatModifier (" + this + ") needs a valid PlayerStats.Type");
+            Ixtarex.Log.Assert(item.Param1 != 0, "error: PlayerStatModifier (" + this + ") needs a valid PlayerStats.Type");
             Type = (PlayerStats.Type)item.Param1;
             Percent = item.Param2;
         }
@@ -127,14 +125,14 @@ namespace Game
         /// </summary>
         public void Activate(PlayerProfileComponent profile, bool value = true)
         {
-            profile._playerStats.Calc();
+            profile.PlayerStats.Calc();
         }
         
         public override void LoginCheck(PlayerProfileComponent profile)
         {
             // Runs the recalculation unconditionally at login, whether or not the boost has
             // expired.
-            profile._playerStats.Calc();      // recalc as we could be expired
+            profile.PlayerStats.Calc();      // recalc as we could be expired
         }
 
         public override void Update( PlayerProfileComponent profile )
@@ -143,7 +141,7 @@ namespace Game
             // after expiry.
             if (DateTime.Now > Expiration)
             {
-                profile._playerStats.Calc();           // recalc as we could be expired
+                profile.PlayerStats.Calc();           // recalc as we could be expired
             }
         }
     }
@@ -153,23 +151,23 @@ namespace Game
     /// </summary>
     public class PlayerBoostDailyReward : PlayerBoost
     {
-        public LevelRewardData Reward { set; private get; }
-        public DateTime LastCheck { set; private get; }
-        public int CurrentDelivery { set; private get; }
-        public int TotalDelivery { set; private get; }
-        public string Message { set; private get; }
-        public InboxMessage.LocInfo MessageLocInfo { set; private get; }
+        public LevelRewardData Reward { set; get; }
+        public DateTime LastCheck { set; get; }
+        public int CurrentDelivery { set; get; }
+        public int TotalDelivery { set; get; }
+        public string Message { set; get; }
+        public InboxMessage.LocInfo MessageLocInfo { set; get; }
 
         public PlayerBoostDailyReward() : base()
         {
         }  
 
         /// <summary>
-        /// The lifetime is durationDays multiples of TimeConfigTable.DAY_TICKS. TotalDelivery caps
+        /// The lifetime is durationDays multiples of TimeSpan.TicksPerDay. TotalDelivery caps
         /// the delivery count at durationDays, independent of that expiry.
         /// </summary>
         public PlayerBoostDailyReward(LevelRewardData reward, int durationDays, InboxMessage.LocInfo msg = null) : 
-            base(new PlayerBoostItem(new TimeSpan(durationDays*TimeConfigTable.DAY_TICKS))) 
+            base(new PlayerBoostItem(new TimeSpan(durationDays*TimeSpan.TicksPerDay))) 
         {
             Reward = reward;
             LastCheck = DateTime.Now.Date;
@@ -190,7 +188,7 @@ namespace Game
             {
                 LastCheck = DateTime.Now.Date;
                 CurrentDelivery++;
-                profile._rewardManager.AddLootRewards(Reward, MissionStateConfigTable.c_strLootDailyRewardCategory);
+                Reward.Give(profile);
 
                 // The localised message takes precedence over the plain Message text, and at most
                 // one inbox message is sent per delivery.
@@ -403,52 +401,52 @@ namespace Game
 
     public class MissionState
     {
-        public int PlayerLevel { set; private get; }
-        public int PlayerXp { set; private get; }
-        public LevelType LevelType { set; private get; }
-        public string Mission { set; private get; }
-        public string Scenario { set; private get; }
-        public Difficulty Difficulty { set; private get; }
-        public List<int> CurrentTeam { set; private get; }
-        public MissionRedirection Redirection { set; private get; } //Mission reference for Main quests the prev and return quests for scenarios
-        public bool Cleared { set; private get; }
+        public int PlayerLevel { set; get; }
+        public int PlayerXp { set; get; }
+        public LevelType LevelType { set; get; }
+        public string Mission { set; get; }
+        public string Scenario { set; get; }
+        public Difficulty Difficulty { set; get; }
+        public List<int> CurrentTeam { set; get; }
+        public MissionRedirection Redirection { set; get; } //Mission reference for Main quests the prev and return quests for scenarios
+        public bool Cleared { set; get; }
 
-        public string SEMId { set; private get; }
-        public int SEMVersion { set; private get; }
+        public string SEMId { set; get; }
+        public int SEMVersion { set; get; }
 
-        public RandomLootType RandomLootType { set; private get; }
-        public int NumberPotionUsed { set; private get; }
-        public int NumberPotionLoot { set; private get; }
-        public bool IsRevenge { set; private get; } //For arena, whether if the player is in revenge mode when starting a match
-        public int RevengeId { set; private get; }
-        public string SelectedArenaOpponent { set; private get; }
-        public Dictionary<string, string> ActionAchievements { set; private get; }
+        public RandomLootType RandomLootType { set; get; }
+        public int NumberPotionUsed { set; get; }
+        public int NumberPotionLoot { set; get; }
+        public bool IsRevenge { set; get; } //For arena, whether if the player is in revenge mode when starting a match
+        public int RevengeId { set; get; }
+        public string SelectedArenaOpponent { set; get; }
+        public Dictionary<string, string> ActionAchievements { set; get; }
     }
 
               
     public class SocialChest
     {
-        public System.DateTime LastCollect { set; private get; }
+        public System.DateTime LastCollect { set; get; }
     }
 
     public class PendingRewardChoice
     {
-        public string Category { set; private get; }
-        public int NumberOfRewardsToChoose { set; private get; }
-        public List<LevelRewardData> RewardsToChoose { set; private get; }
+        public string Category { set; get; }
+        public int NumberOfRewardsToChoose { set; get; }
+        public List<LevelRewardData> RewardsToChoose { set; get; }
     }
 
     public class CurrencyChangedEventArgs : System.EventArgs
     {
-        public string ChangedCurrency { set; private get; }
-        public int OldAmount { set; private get; }
-        public int NewAmount { set; private get; }
+        public string ChangedCurrency { set; get; }
+        public int OldAmount { set; get; }
+        public int NewAmount { set; get; }
     }
 
     public class CurrencyReceivedArgs : System.EventArgs
     {
-        public string Id { set; private get; }
-        public int Quantity { set; private get; }
-        public IncomeSource Source { set; private get; }
+        public string Id { set; get; }
+        public int Quantity { set; get; }
+        public IncomeSource Source { set; get; }
     }
 }

@@ -10,8 +10,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.CrossPromotion;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Game
@@ -102,7 +100,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugResetAllAchievement(AchievementType type)
         {
-            GameApp.I.Game.PlayerProfile.ResetAchievements(type);
+            PlayerProfileComponent.Instance.ResetAchievements(type);
         }
 
         [SyncReliable]
@@ -125,7 +123,7 @@ namespace Game
         [Debug("Online")]
         public static void DebugRefreshBlackMarket()
         {
-            GameApp.I.Game.PlayerProfile.OpenBlackMarket(true);
+            PlayerProfileComponent.Instance.OpenBlackMarket(true);
         }
 
         public event BuyBlackMarketItemDelegate OnBuyBlackMarketItem;
@@ -248,8 +246,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SendClanEventNotification(ClientChatComponent sender, ChatMessage message, bool usernameChange)
         {
-            if (GameApp.I.Game.PlayerProfile.ClanUpdateEvent != null)
-                GameApp.I.Game.PlayerProfile.ClanUpdateEvent(message);
+            if (this.ClanUpdateEvent != null)
+                this.ClanUpdateEvent(message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -391,7 +389,7 @@ namespace Game
 
                 if (!isPreviousSendDateToday || isDateUpdated)
                 {
-                    GameApp.I.Game.PlayerProfile.APICustomizedEvent.GameGiftSend();
+                    this.APICustomizedEvent.GameGiftSend();
                     CmpClanComp.ResetTableNoSave(GameTable.CLAN_GIFT_RECEIBED);
                 }
             }
@@ -612,7 +610,7 @@ namespace Game
             {
                 if (CmpClanComp.CurrentClanRewardLvl != null)
                 {
-                    GameStateStack.StartComponentTask(GameApp.I.Game.PlayerProfile, GameState.USER_CLANGIFTREWARD, new CollectClanRewardData(CmpClanComp.CurrentClanRewardLvl), this);
+                    GameStateStack.StartComponentTask(this, GameState.USER_CLANGIFTREWARD, new CollectClanRewardData(CmpClanComp.CurrentClanRewardLvl), this);
                 }
 
                 else if (CmpClanComp.NumCollectableRewards > 0)
@@ -652,8 +650,8 @@ namespace Game
         {
             string stateType = reward.Level == "-2" ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
             string[] args = { "EXTERNAL", stateType };
-            GameApp.I.Game.PlayerProfile.ClanContributionState = stateType;
-            GameApp.I.Game.PlayerProfile.APICustomizedEvent.ClanContributionState(args);
+            this.ClanContributionState = stateType;
+            this.APICustomizedEvent.ClanContributionState(args);
         }
         [TemplateIgnoreAttribute(true)]
         public List<string> ClanRewardsSent { 
@@ -753,11 +751,11 @@ namespace Game
 		{
 			if (DailyLoginRewardComponent.I != null && lastLogin != null)
 			{
-                this.Log($"Daily Login | InitDailyLogin | lastlogin is 1, state is {State}");
+                this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 1, state is {State}");
                 
                 if (IsValidDate(lastLogin))
 				{
-                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 2");
+                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 2");
                     
                     DateUtil.CalendarDay oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(GameApp.I.StartupDateTime.ToLocalTime());
 					DateUtil.CalendarDay lastCalendarDay = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
@@ -775,16 +773,16 @@ namespace Game
 						List<DailyLoginRewardComponent.DailyDayReward> mCurrentDayRewards;
 						int currentDay;
 						int totalCycles;
-						GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+						this.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 						{
 							if (Crm.IsInitialized) 
                             {
-                                this.Log($"Daily Login | InitDailyLogin | lastlogin is 3");
+                                this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 3");
                                 string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
                                 DailyLoginRewardComponent.CrmTable ct;
 								if (DailyLoginRewardComponent.I.CrmTables.TryGetValue(calendarID, out ct)) 
                                 {
-                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 4");
+                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 4");
                                     DateUtil.CalendarDay startDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(pair.Value.startDate.ToLocalTime());
 									
 									int startRewardDayIndex = ct.loginRewards.Exists(h => h.group == "0") ? 1 : 0;
@@ -792,13 +790,13 @@ namespace Game
 									
 									if (startDate != null && calendarReward != null)
 									{
-                                        this.Log($"Daily Login | InitDailyLogin | lastlogin is 5");
+                                        this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 5");
                                         mCurrentDayRewards = DailyLoginRewardComponent.I.GetRewards_New(oldDate, startDate, calendarReward, out currentDay, out totalCycles);
-										GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList = mCurrentDayRewards;
-                                        this.Log($"Daily Login | InitDailyLogin | Checking login on {calendarID}, currentDay is {currentDay}, totalCycles is {totalCycles}, rewards is");
+										this.DailyLogin[pair.Key].currentDayRewardList = mCurrentDayRewards;
+                                        this.Log.Info($"Daily Login | InitDailyLogin | Checking login on {calendarID}, currentDay is {currentDay}, totalCycles is {totalCycles}, rewards is");
 										try
 										{
-											this.Log(JsonLitUtil.ToJson(mCurrentDayRewards));
+											this.Log.Info(JsonLitUtil.ToJson(mCurrentDayRewards));
 										}
 										catch(Exception ex)
 										{
@@ -810,28 +808,28 @@ namespace Game
 											DailyLoginRewardComponent.DailyDayReward currentDayReward = mCurrentDayRewards[i];
 											if (currentDayReward != null && !string.IsNullOrEmpty(currentDayReward.claimState) && lastCalendarDay != null)
 											{
-                                                this.Log($"Daily Login | InitDailyLogin | lastlogin is 6");
+                                                this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 6");
                                                 if (oldDate != lastCalendarDay)
 												{
-                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 7");
-                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Waiting;
+                                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 7");
+                                                    this.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Waiting;
 													SendReward(calendarReward, currentDay, totalCycles);
 													
-                                                    this.Log("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.awardName);
-                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].lastLogin = DateTime.Now;
-                                                    GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
-                                                    GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+                                                    this.Log.Info("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.awardName);
+                                                    this.DailyLogin[pair.Key].lastLogin = DateTime.Now;
+                                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
+                                                    GameProfileVariables.SaveVariables(this);
                                                 }
                                                 else
 												{
-                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 8");
+                                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 8");
                                                     //only change state when last day is claimed or login next day
-                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Claimed;
+                                                    this.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Claimed;
 												}
 												
 												if (lastCalendarDay != oldDate && i == 0)
 												{
-                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 9");
+                                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 9");
                                                     EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.loginRewards.Exists(h => h.group == "0"));
                                                 }
 											}
@@ -848,26 +846,26 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitNewUserCalendar()
 		{
-			if(GameApp.Instance.Game.PlayerProfile.DailyLogin.Count == 0)
+			if(this.DailyLogin.Count == 0)
 			{
-                this.Log("Daily Login | InitNewUserCalendar | count is 0");
+                this.Log.Info("Daily Login | InitNewUserCalendar | count is 0");
 				if (Crm.IsInitialized) 
                 {
-                    this.Log("Daily Login | InitNewUserCalendar | Crm Is Inited");
+                    this.Log.Info("Daily Login | InitNewUserCalendar | Crm Is Inited");
 					CrmTable table;
                     string tableId = CrmPatchString("DATA.CALENDAR", "CALENDAR");
 					if (CrmTables.TryGetValue(tableId, out table)) 
                     {
-                        this.Log("Daily Login | InitNewUserCalendar | tableId is " + tableId);
+                        this.Log.Info("Daily Login | InitNewUserCalendar | tableId is " + tableId);
 						foreach (KeyValuePair<string, CrmRow> pair in table.rows) 
                         {
 							Dictionary<string, string> cell;
 							pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
-                            this.Log($"Daily Login | InitNewUserCalendar | start time is {GameProfile.ParseDateTime(cell["Value"])}, current time is {GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted}");
-                            if (GameProfile.ParseDateTime(cell["Value"]) > GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted)
+                            this.Log.Info($"Daily Login | InitNewUserCalendar | start time is {GameProfile.ParseDateTime(cell["Value"])}, current time is {this.LastTimeReturningUserStarted}");
+                            if (GameProfile.ParseDateTime(cell["Value"]) > this.LastTimeReturningUserStarted)
 							{
 								AddSpecificCalendar(pair.Key, "DEFAULT", GameProfile.ParseDateTime(cell["Value"]));
-                                this.Log($"Daily Login | InitNewUserCalendar | Adding calendar {pair.Key}");
+                                this.Log.Info($"Daily Login | InitNewUserCalendar | Adding calendar {pair.Key}");
 							}
 						}
 					}
@@ -883,37 +881,37 @@ namespace Game
 		{
 			if (Crm.IsInitialized) 
             {
-                this.Log("Daily Login | CheckNewUserCalendar | Crm Is Inited");
+                this.Log.Info("Daily Login | CheckNewUserCalendar | Crm Is Inited");
                 CrmTable table;
 				string tableId = CrmPatchString("DATA.CALENDAR", "CALENDAR");
 				
 				if (CrmTables.TryGetValue(tableId, out table)) 
                 {
-                    this.Log("Daily Login | CheckNewUserCalendar | tableId is " + tableId);
+                    this.Log.Info("Daily Login | CheckNewUserCalendar | tableId is " + tableId);
 					foreach (KeyValuePair<string, CrmRow> pair in table.rows) 
                     {
-                        this.Log($"Daily Login | CheckNewUserCalendar | Looping trough calendar row {pair.Key}");
+                        this.Log.Info($"Daily Login | CheckNewUserCalendar | Looping trough calendar row {pair.Key}");
                         Dictionary<string, string> cell;
 						string calendarID = DailyLoginRewardComponent.CalendarId(pair.Key, null);
 
-                        this.Log($"Daily Login | CheckNewUserCalendar | calendarID is {calendarID}");
+                        this.Log.Info($"Daily Login | CheckNewUserCalendar | calendarID is {calendarID}");
 
                         if (DailyLoginRewardComponent.I.CrmTables.ContainsKey(calendarID))
 						{
-                            this.Log($"Daily Login | CheckNewUserCalendar | DailyLoginComponent contains {calendarID}");
+                            this.Log.Info($"Daily Login | CheckNewUserCalendar | DailyLoginComponent contains {calendarID}");
                             if (pair.Value.cells.TryGetValue("VISIBILITY", out cell) && cell["Value"] == "TRUE"
-							&& GameApp.I.Game.PlayerProfile.DailyLogin.ContainsKey(pair.Key))
+							&& this.DailyLogin.ContainsKey(pair.Key))
 							{
 								pair.Value.cells.TryGetValue("AUTO_CLAIM", out cell);
-								GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].autoClaim = (cell["Value"] == "TRUE");
+								this.DailyLogin[pair.Key].autoClaim = (cell["Value"] == "TRUE");
 								
 								pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
-								GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].startDate = GameProfile.ParseDateTime(cell["Value"]);
+								this.DailyLogin[pair.Key].startDate = GameProfile.ParseDateTime(cell["Value"]);
 							}
                         }
                         else
 						{
-                            this.Log($"Daily Login | CheckNewUserCalendar | Couldnt find calendar ID {calendarID} on DailyLoginComponent");
+                            this.Log.Info($"Daily Login | CheckNewUserCalendar | Couldnt find calendar ID {calendarID} on DailyLoginComponent");
 						}
 					}
 				}
@@ -923,35 +921,35 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddSpecificCalendar(string id, string calendarID, DateTime startDate)
 		{
-			if(GameApp.Instance.Game.PlayerProfile.DailyLogin.Count == 0)
+			if(this.DailyLogin.Count == 0)
 			{
-                this.Log("Daily Login | AddSpecificCalendar | count is 0");
+                this.Log.Info("Daily Login | AddSpecificCalendar | count is 0");
                 DailyLoginInfos info = new DailyLoginInfos();
 				if (Crm.IsInitialized) 
                 {
-                    this.Log("Daily Login | AddSpecificCalendar | Crm Is Inited");
+                    this.Log.Info("Daily Login | AddSpecificCalendar | Crm Is Inited");
 					CrmTable table;
 					if (CrmTables.TryGetValue(calendarID, out table)) 
                     {
-                        this.Log("Daily Login | AddSpecificCalendar | Calendar exists in CrmTables");
+                        this.Log.Info("Daily Login | AddSpecificCalendar | Calendar exists in CrmTables");
 						CrmRow row;
 						if(table.rows.TryGetValue(id, out row))
 						{
-                            this.Log("Daily Login | AddSpecificCalendar | Found calendar row " + id);
+                            this.Log.Info("Daily Login | AddSpecificCalendar | Found calendar row " + id);
 							CalendarModel info_new = ((StandardCrmTable<CalendarModel>)table).GetContent(row);
 							if (info_new != null && info_new.visibility == VisibilityType.TRUE)
 							{
 								{
-                                    this.Log("Daily Login | AddSpecificCalendar | Calendar is visible");
+                                    this.Log.Info("Daily Login | AddSpecificCalendar | Calendar is visible");
                                     info.id = id;
 									info.visibility = VisibilityType.TRUE;
 									info.autoClaim = (info_new.autoClaim == AutoClaimType.TRUE);
 									info.startDate = info_new.calendarStartTime;
 
-									GameApp.I.Game.PlayerProfile.DailyLogin[id] = info;
+									this.DailyLogin[id] = info;
 
-                                    GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
-									GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
+									GameProfileVariables.SaveVariables(this);
 									
 									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
 									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
@@ -1045,11 +1043,11 @@ namespace Game
         [Debug("DailyLogin")]
 		public static void DL_ResetCheck()
 		{
-			foreach (KeyValuePair<string, DailyLoginInfos> pair in GameApp.I.Game.PlayerProfile.DailyLogin)
+			foreach (KeyValuePair<string, DailyLoginInfos> pair in PlayerProfileComponent.Instance.DailyLogin)
 			{
 				pair.Value.lastLogin = DateTime.Now.AddDays(-1);
 			}
-			GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now.AddDays(-1));
+			PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now.AddDays(-1));
 		}
 		
 		//reset new user calendar
@@ -1057,7 +1055,7 @@ namespace Game
         [Debug("DailyLogin")]
 		public static void DL_ResetCalendars()
 		{
-			GameApp.I.Game.PlayerProfile.DailyLogin.Clear();
+			PlayerProfileComponent.Instance.DailyLogin.Clear();
 			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
 		}
 		
@@ -1072,23 +1070,23 @@ namespace Game
         public static void ForceNextDay()
         {
             EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
-            GameApp.Instance.Game.PlayerProfile.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
+            PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
             {
                 pair.Value.lastLogin = DateTime.Now.AddDays(-1);
             });
-            GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now.AddDays(-1));
+            PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now.AddDays(-1));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Calendar")]
         public static void ApplyNextDay()
         {
             ForceNextDay();
-            GameApp.Instance.Game.PlayerProfile.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
+            PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
             {
                 pair.Value.lastLogin = DateTime.Now;
             });
             EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), true);
-            GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now);
+            PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1096,7 +1094,7 @@ namespace Game
 		public static void ForceAddIndex([DebugMethodParam("AddPlayerLevelsChoices")] int index)
 		{
 			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), true, index);
-			GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now);
+			PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now);
 		}
 		
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1104,7 +1102,7 @@ namespace Game
 		public static void ForceReset()
 		{
 			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
-			GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+			PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 			{
 				pair.Value.visibility = VisibilityType.FALSE;
 			});
@@ -1115,19 +1113,19 @@ namespace Game
 		public static void ForceReturningUser()
 		{
 			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
-			GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+			PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 			{
 				pair.Value.startDate = new DateTime(1999);
 			});
 
-			GameApp.I.Game.PlayerProfile.DailyLogin.Clear();
+			PlayerProfileComponent.Instance.DailyLogin.Clear();
 			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
-			GameApp.I.Game.PlayerProfile.NextDay_ReturningUser = new DateTime(1999);
-			GameApp.I.Game.PlayerProfile.NbTimeReturning = 0;
-			GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted = new DateTime(1999);
+			PlayerProfileComponent.Instance.NextDay_ReturningUser = new DateTime(1999);
+			PlayerProfileComponent.Instance.NbTimeReturning = 0;
+			PlayerProfileComponent.Instance.LastTimeReturningUserStarted = new DateTime(1999);
 
-            GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
-			GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+            GameProfileVariables.SaveVariablesDictionary(PlayerProfileComponent.Instance, "DailyLogin");
+			GameProfileVariables.SaveVariables(PlayerProfileComponent.Instance);
 		}
 		#endregion
 		#region FUSIONS
@@ -1441,7 +1439,7 @@ namespace Game
                 DateTime timer = BlackMarket.timer;
 
                 // add transaction fee
-                PriceInfo price = new PriceInfo(ServerCurrencyType.USD, GameApp.I.Game.PlayerProfile.FinalCostMultiplier(BlackMarket.resetCost.currencyType == "USD" ? 0 : double.Parse(BlackMarket.resetCost.value)));
+                PriceInfo price = new PriceInfo(ServerCurrencyType.USD, this.FinalCostMultiplier(BlackMarket.resetCost.currencyType == "USD" ? 0 : double.Parse(BlackMarket.resetCost.value)));
                 if (!TryPurchaseCurrency(price))
                 {
                     if (callback != null)
@@ -1508,7 +1506,7 @@ namespace Game
         {
             if (opp == null)
             {
-                this.Log("GuildwarOpponent preselected NULL");
+                this.Log.Info("GuildwarOpponent preselected NULL");
             }
 
             else

@@ -4,13 +4,10 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme.Utilities;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.CRM;
 using Ixtarex.Logs;
 using Process = Ixtarex.OnlinePlatform.Process;
 
@@ -102,27 +99,27 @@ namespace Game
 
         #endregion
         
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool ArenaUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool MobaUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool CoopUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool RoadmapGoalUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public int SkipChallengerIndex { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Progression")]
         public int XP { get; set; }
 
@@ -140,11 +137,11 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public string PrivateAlias { get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public AchievementProfile AchievementSection { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public int RecruitedAmount { private get; set; }
 
@@ -152,54 +149,54 @@ namespace Game
 
         public int GetCurrentRecruits { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public string RecruiterCredential { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public TutorialProfile TutorialSection { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]
         public bool TutorialReady { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public Dictionary<string, int> SideStepStatus { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Profile")]
         public string PlayerName { private get; set; }
 
         public string SocialPlayerName { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public UserDetails MyUserDetails { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public DateTime AdsReplacementLastCheck { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public AdsReplacementUserDetails AdsReplacementUserDetails { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Profile")]
         public bool WantsSimpleErrorMessages { private get; set; }
 
         public PlayerStats SavedStats { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]
         public PlayerStatsCombo PlayerStats { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public List<PlayerBoost> PlayerBoosts { get; private set; }
@@ -226,24 +223,24 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<HeroDef> Heroes { get; private set; }
 
         /// <summary>
         /// Uses OnChange dirty mode, unlike most synced properties here, which use Automatic.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public Dictionary<string, int> UpgradeLevels { private get; set; }
 
         [TemplateIgnore(true)]
         public bool ChatNeedsRefresh { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public Dictionary<string, Loadout> LoadoutInfos { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<GearInstance> Gear { get; private set; }
 
@@ -287,20 +284,20 @@ namespace Game
 
         #endregion
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<OutfitDef> Outfits { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public MissionState PreMissionState { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Browsable(false)]
         public Dictionary<string, Dictionary<string, Difficulty>> LastDifficulty { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<string> UniqueIaps { get; private set; }
 
@@ -308,7 +305,7 @@ namespace Game
 
         public DateTime CreatedDate { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]
         public bool ShowAgeBlock { private get; set; }
 
@@ -324,10 +321,10 @@ namespace Game
 
         public DateTime LastBoostCheck { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public Dictionary<string, SocialChest> SocialChests { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
 
         private void PendingRewardChoicesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -383,7 +380,7 @@ namespace Game
             where dataOption.HasValue
             select dataOption.Value;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public List<GameTimeLimitedEventData> CachedGameTimeLimitedEvents { private get; set; }
 
         #region Server Migrations

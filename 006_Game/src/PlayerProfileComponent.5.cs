@@ -1,34 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Ixtarex.Log;
 using Ixtarex.Util;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GL2D.Decoration;
-using Ixtarex.Engine.Input2D;
-using Ixtarex.Engine.Networking;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.VS;
-using Ixtarex.OnlinePlatform.ExternalApi;
-using Ixtarex.OnlinePlatform.UserApi;
-using Ixtarex.OnlinePlatform.SocialApi;
-using Ixtarex.OnlinePlatform.AssetsApi;
-using Ixtarex.OnlinePlatform.MasterApi;
-using Ixtarex.OnlinePlatform.InfoApi;
-using Ixtarex.QOS;
 using Ixtarex.Templates;
-using LifeForger;
-using LifeForger.Meta;
-using LifeForger.Game;
-using LifeForger.Game.VS;
-using LifeForger.Gacha;
-using Ixtarex.Common;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Characters3D;
-using Ixtarex.Engine.Morpheme;
-using Ixtarex.Engine.Fsm;
-using Ixtarex.Engine.Compute;
 using Game;
 
 namespace Game
@@ -257,21 +234,21 @@ namespace Game
 		/// AddEnergyRequest, ResetEnergyRequest and SkipTimeRequest all carry the same Remote
 		/// permission arguments.
 		/// </summary>
-		[Remote (RemoteAttribute.Permission.team, RemoteAttribute.Permission.everyone, true, false)]
+		[Remote (RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void AddEnergyRequest(string id, int solo)
 		{
 			
 		}
 		
-		[Remote (RemoteAttribute.Permission.team, RemoteAttribute.Permission.everyone, true, false)]
+		[Remote (RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void ResetEnergyRequest (string id)
 		{
 			
 		}
 		
-		[Remote (RemoteAttribute.Permission.team, RemoteAttribute.Permission.everyone, true, false)]
+		[Remote (RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SkipTimeRequest(int seconds)
 		{

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.CRM;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -16,13 +15,13 @@ using System.Text;
 
 namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
 			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
 			System.DateTime now = ServerTime.Now;
 
 			if (ev == null) {
-				LogWrapper.Error ("Spending event doesn't exist anymore");
+				Log.Error("Spending event doesn't exist anymore");
 				// error id does not exist anymore
 				return;
 			}
@@ -30,14 +29,14 @@ namespace Game{
 			if (now < ev.StartTime || now > ev.EndTime) {
 				// error - event not available anymore
 				// log the error & still display
-				LogWrapper.Error ($"Event {ev.Id} is not available anymore");
+				Log.Error($"Event {ev.Id} is not available anymore");
 				ev.Displayed = true;
 				return;
 			}
 			if (index != ev.Displayed.Count) {
 				// error - different display level to increase wrt actual display level
 				// log the error & still display
-				LogWrapper.Error ("index != ev.Displayed.Count()");
+				Log.Error("index != ev.Displayed.Count()");
 				ev.Displayed = true;
 				return;
 			}
@@ -56,7 +55,7 @@ namespace Game{
 			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(ServerTime.Now);
 
 			foreach(var item in generatedItems.ExcessCurrencies.GetInfo()){
-				Log($"Excess Currency : {item.Key} : {item.Value.Score}");
+				Ixtarex.Log.Info($"Excess Currency : {item.Key} : {item.Value.Score}");
 			}
 		}
 
@@ -65,7 +64,7 @@ namespace Game{
 			SpendingEventInfo.Instance.DebugLog();;
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugReachNextMilestoneRequest(string currency, int quantity) {
 			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.SpendExcessCurrencies(currency, quantity));
 		}
@@ -78,7 +77,7 @@ namespace Game{
 
 			int index = 0;
 			foreach(var c in currencyInfo){
-				Log($"{index} - {c.Id}");
+				Ixtarex.Log.Info($"{index} - {c.Id}");
 
 				currencyNames[index] = c.Id;
 				index++;
@@ -97,7 +96,7 @@ namespace Game{
 			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[int.Parse(wait.Data["Currency"])], int.Parse(wait.Data["Quantity"]));
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugSpendingEventResetRequest(){
 			PlayerProfileComponent.Instance.SpendingEventInfo.ResetTrigger ();
 		}
@@ -120,7 +119,7 @@ namespace Game{
 			{
 				SpendingEventInfo.EventData eventData = playerProfileComponent.SpendingEventInfo.LastActiveSpendingEvent;
 				if (eventData == null){
-					LogError ("No Active Events");
+					Ixtarex.Log.Error("No Active Events");
 					return;
 				}
 				eventId = eventData.Id;
@@ -156,7 +155,7 @@ namespace Game{
 				}
 
 				if (buttonList.Count == 0) {
-					LogError ("Player's at max level");
+					Ixtarex.Log.Error("Player's at max level");
 					return;
 				}
 
@@ -245,7 +244,7 @@ namespace Game{
 			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
 
 			foreach (var key in keys) {
-				Log($"{key}: {(generatedItems.ExcessCurrencies.Contains(key)?generatedItems.ExcessCurrencies[key] : 0)}");
+				Ixtarex.Log.Info($"{key}: {(generatedItems.ExcessCurrencies.Contains(key)?generatedItems.ExcessCurrencies[key] : 0)}");
 			}
 
 		}
@@ -259,20 +258,20 @@ namespace Game{
 
 				if (debug) {
 					currentTotal = 0;
-					LogError($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
+					Log.Error($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
 				}
 
 				if (currentTotal >= dailyCap) {
 					quantity = 0;
 				}
 				else if ((currentTotal + quantity) > dailyCap) {
-					LogError($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
+					Log.Error($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
 					quantity = dailyCap - currentTotal;
 				}
 			}
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugEventCurrencyDailyCapServer() {
 			int tempQuantity = 0;
 			CheckEventCurrencyDailyCap("1217_DIA", ref tempQuantity, debug: true);
@@ -284,7 +283,7 @@ namespace Game{
 			playerProfileComponent.DebugEventCurrencyDailyCapServer();
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugClearEventCurrencyDailyCapServer() {
 			SpendingEventInfo.SkipEventCurrencyRenewal(SequenceList[DailyEventCurrency.SequenceId["1217_DIA"]]);
 		}
@@ -298,7 +297,7 @@ namespace Game{
 		[Debug("RitualEvent")]
 		public static void DebugGetRitualEndDate() {
 			var ev = PlayerProfileComponent.Instance.SpendingEventInfo.EventsWithType(SpendingEventInfo.EventData.EventType.Ritual).FirstOrDefault();
-			LogError((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
+			Ixtarex.Log.Error((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
 		}
 
 		#region Sync Properties
@@ -461,7 +460,7 @@ namespace Game{
 			HeroVotes?.Clear ();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
 		private void OnResetHeroVote(Dictionary<string,HeroVote> resetVoteList)
 		{
 
@@ -494,7 +493,7 @@ namespace Game{
 		{
 			if (string.IsNullOrEmpty (unawakenedHeroId))
 			{
-				Log("Unable to unvote : invalid unawakenHeroId");
+				Log.Info("Unable to unvote : invalid unawakenHeroId");
 				return;
 			}
 
@@ -518,10 +517,10 @@ namespace Game{
 					CastedHeroVote--;
 				}
 				else
-					LogError ("Unable to unvote: No vote has been found for hero " + unawakenedHeroId + " + voteType: (" + currentVote + "," + forcedUnvoteValue + ")");
+					Log.Error("Unable to unvote: No vote has been found for hero " + unawakenedHeroId + " + voteType: (" + currentVote + "," + forcedUnvoteValue + ")");
 			}
 			else
-				LogError ("Unable to unvote: Voted hero " + heroId + " not found (unawakenedHeroId =" + unawakenedHeroId + ")");
+				Log.Error("Unable to unvote: Voted hero " + heroId + " not found (unawakenedHeroId =" + unawakenedHeroId + ")");
 		}
 		#endregion
 
@@ -541,7 +540,7 @@ namespace Game{
 		{
 			if (heroDef == null)
 			{
-				Log("[PlayerProfileComponent] AcquireHero called with invalid hero");
+				Log.Info("[PlayerProfileComponent] AcquireHero called with invalid hero");
 				return;
 			}
 
@@ -643,7 +642,7 @@ namespace Game{
 				{
 					if (response == null)
 					{
-						LogError ("Error Missing Response");
+						Log.Error("Error Missing Response");
 						return;
 					}
 
@@ -655,7 +654,7 @@ namespace Game{
 							var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
 							if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
 							{
-								LogError ("Error erroneous time");
+								Log.Error("Error erroneous time");
 								return;
 							}
 
@@ -672,7 +671,7 @@ namespace Game{
 										Unvote (contextData.UnawakenedHeroId);
 										break;
 									default:
-										LogError ("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
+										Log.Error("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
 										break;
 									}
 								}
@@ -698,13 +697,13 @@ namespace Game{
 						}
 						else
 						{
-							LogError ("Error missing response payload");
+							Log.Error("Error missing response payload");
 							return;
 						}
 					}
 					else
 					{
-						LogError ("Error Server Code:" + response.ReturnCode);
+						Log.Error("Error Server Code:" + response.ReturnCode);
 						return;
 					}
 				});
@@ -739,7 +738,7 @@ namespace Game{
 								var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
 								if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
 								{
-									LogError ("Error erroneous time");
+									Log.Error("Error erroneous time");
 									return;
 								}
 
@@ -764,18 +763,18 @@ namespace Game{
 							}
 							else
 							{
-								LogError ("Missing response payload");
+								Log.Error("Missing response payload");
 							}
 						}
 						else
 						{
-							LogError ("Error Server Code:" + response.ReturnCode);
+							Log.Error("Error Server Code:" + response.ReturnCode);
 							return;
 						}
 					}
 					else
 					{
-						LogError ("Missing Response");
+						Log.Error("Missing Response");
 						return;
 					}
 				});
@@ -832,14 +831,14 @@ namespace Game{
 				heroDef = LoadTemplateHeroDef(heroId.ToString());
 			}
 			catch {
-				LogError("Hero doesn't exist");
+				Log.Error("Hero doesn't exist");
 				callback?.Invoke(UnsummonRequestResponse.Failed);
 				return;
 			}
 
 			Dictionary<string, HeroCollectionInfo> heroCollection = HeroCollection;
 			if (!heroCollection.ContainsKey(heroDef.Element)) {
-				LogError("Hero collection doesn't contain this hero");
+				Log.Error("Hero collection doesn't contain this hero");
 				callback?.Invoke(UnsummonRequestResponse.Failed);
 				return;
 			}
@@ -1030,7 +1029,7 @@ namespace Game{
 		{
 			if (string.IsNullOrEmpty(friendFedId))
 			{
-				Log("[PlayerProfileComponent] Unable to select lended hero: default");
+				Log.Info("[PlayerProfileComponent] Unable to select lended hero: default");
 				SelectedHeroLending = GetHeroDefById(HeroId);
 			}
 			else
@@ -1038,7 +1037,7 @@ namespace Game{
 				HeroCollectionData heroData = GetFriendBorrowableHero(friendFedId);
 				if (heroData == null)
 				{
-					LogError("[PlayerProfileComponent] Unable to find hero borrowed from friend");
+					Log.Error("[PlayerProfileComponent] Unable to find hero borrowed from friend");
 					SelectedHeroLending = GetHeroDefById(HeroId);
 				}
 				else
@@ -1127,7 +1126,7 @@ namespace Game{
 			}
 			catch (System.Exception ex)
 			{
-				LogError ("ERROR in LoadLocalProfile:" + ex.Message);
+				Log.Error("ERROR in LoadLocalProfile:" + ex.Message);
 			}
 		}
 
@@ -1142,7 +1141,7 @@ namespace Game{
 			{
 				profileUsed = "NotFound";
 			}
-			LogError ("Load: ===> Profile " + profileUsed + " Template:" + ProfileTemplate);
+			Log.Error("Load: ===> Profile " + profileUsed + " Template:" + ProfileTemplate);
 			string profileContent = FileLoadAllText(Filename);
 			if (profileContent == "")
 			{
@@ -1183,7 +1182,7 @@ namespace Game{
 			}
 			catch (System.Exception ex)
 			{
-				LogError ("ERROR in SaveLocalProfile:" + ex.Message);
+				Log.Error("ERROR in SaveLocalProfile:" + ex.Message);
 			}
 		}
 
@@ -1204,14 +1203,14 @@ namespace Game{
 		[Verb]
 		public void ResetLocalSave()
 		{
-			LogError ("ResetLocalSave:" + Filename);
+			Log.Error("ResetLocalSave:" + Filename);
 			System.IO.File.Delete (Filename);
 		}
 
 		public void CreateLocalProfileFromTemplate(string templateToUse =  null)
 		{
 
-			LogError ("CreateLocalProfileFromTemplate:" + Filename);
+			Log.Error("CreateLocalProfileFromTemplate:" + Filename);
 			ProfileTemplate = templateToUse == null ? "Resources." + GetType().Name + "_Default.txt": templateToUse;
 			TemplateService.Instance.LoadProfileTemplate (ProfileTemplate, this);
 			Errors.Instance.ClearErrors (ERROR_CONTEXT, ERROR_TAG);
@@ -1229,7 +1228,7 @@ namespace Game{
 			}
 			catch (System.Exception ex)
 			{
-				LogError(ex.StackTrace + ex.Message);
+				Log.Error(ex.StackTrace + ex.Message);
 
 			}
 		}
@@ -1248,14 +1247,14 @@ namespace Game{
 		public void MOBAGameFinished(bool isWin)
 		{
 			if (!ConfigurationModifiers.Instance.UseArenaMode) {
-				LogError ("Calling MOBA EndGame with MOBA mode disabled");
+				Log.Error("Calling MOBA EndGame with MOBA mode disabled");
 				return;
 			}
 			if (OnEndMoba == null) {
-				LogError ("[PlayerProfileComponent] - No end moba implementation registered ");
+				Log.Error("[PlayerProfileComponent] - No end moba implementation registered ");
 				return;
 			}
-			Log ("[PlayerProfileComponent] - Handle Moba end game ");
+			Log.Info("[PlayerProfileComponent] - Handle Moba end game ");
 			OnEndMoba (this, isWin);
 		}
 
@@ -1294,7 +1293,7 @@ namespace Game{
 			if (string.IsNullOrEmpty (roomId)) {
 				ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
 				arenaDataComponent.SetGroupJoinState (false, 0);
-				Log ("[PlayerProfileComponent] - Reset Group Queue Timeout.");
+				Log.Info("[PlayerProfileComponent] - Reset Group Queue Timeout.");
 			}
 			CurrentServerType = serverType;
 			CurrentRoomId = roomId;
@@ -1358,7 +1357,7 @@ namespace Game{
 		}
 
 		void GiveMobaReward(MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, bool isInMaintenance) {
-			Log($"Giving moba reward : isWin {isWin}");
+			Log.Info($"Giving moba reward : isWin {isWin}");
 
 			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, uniqueID, isInMaintenance);
 			MobaRewardEarnedEvent?.Invoke (this, eventArg);
@@ -1369,7 +1368,7 @@ namespace Game{
 
 				MissionDef mobaMission = game.GetDef ("MOBAMatch", typeof (MissionDef)) as MissionDef;
 				if (mobaMission == null) {
-					LogError ("Can't give MOBA reward. MissionDef not found.");
+					Log.Error("Can't give MOBA reward. MissionDef not found.");
 					return;
 				}
 				LootComponent loot = GetGameComponent<LootComponent> ();
@@ -1409,7 +1408,7 @@ namespace Game{
 				} else {
 					item.TextSecondLine = scoreMessage;
 				}
-				Log ("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
+				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
 				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
 				//wait to view before completion
 				int score = (int)eloModification;
@@ -1420,7 +1419,7 @@ namespace Game{
 					dialogToDisplay.Completed ();
 				});
 			} else {
-				Log("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
+				Log.Info("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
 
 				StandardDialogInfo dialogInfo = new StandardDialogInfo();
 				dialogInfo.DialogType = StandardDialogInfo.DialogTypeID.RewardWin;
@@ -1435,7 +1434,7 @@ namespace Game{
 				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
 				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
 				item.TextSecondLine = scoreMessage;
-				Log ("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
+				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
 				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
 				//wait to view before completion
 				int score = (int)eloModification;
@@ -1462,7 +1461,7 @@ namespace Game{
 
 		void SetWinStreak(bool win)
 		{
-			Log($"WinStreak is enabled in Config");
+			Log.Info($"WinStreak is enabled in Config");
 
 			var server = GS.Instance.SeqServerDef;
 			string queryString = "Actions=" + Actions.Instance.SerializeQueryParameter () + "&IsWin=" + win;
@@ -1478,13 +1477,13 @@ namespace Game{
 				// Success
 				(request, response, context) =>
 				{
-					Log($"User Win : {win} - HTTP Response {response.ReturnCode}");
+					Log.Info($"User Win : {win} - HTTP Response {response.ReturnCode}");
 					ApplyLocalWinStreak(win);
 				},
 				// Failed
 				(failedRequest, err, ctx) =>
 				{
-					LogError($"HTTP Request Failed with {err.ToString()}");
+					Log.Error($"HTTP Request Failed with {err.ToString()}");
 					ApplyLocalWinStreak(win);
 				});
 
@@ -1496,9 +1495,9 @@ namespace Game{
 			ExecuteHttpRequest(httpRequest, () => ApplyLocalWinStreak(win));
 		}
 			
-		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
+		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
 		public void ApplyMobaMatchResult (MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, string replayTeamId = "", bool noRewards = false, bool wasInactive = false) {
-			Log($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
+			Log.Info($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
 
 			MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
 			Instance.CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
@@ -1562,12 +1561,12 @@ namespace Game{
 								IEnumerable<Entity> heroes = from entity in Entity.QueryEntitiesWithOriginalPrefabGuid (mp.Root.Prefabs, prefabs.First ((EntityFactory _) => _.Config.name == "Troop_Hero").ConfigAsset.PrefabGuid) where entity.IsAlive select entity;
 								Entity selectedChampion = heroes.FirstOrDefault ((Entity _) => _.ReadValue<HeroData> ().IsSelected);
 								if (selectedChampion == null) {
-									LogError ("ERROR: No champion has been selected");
+									Log.Error("ERROR: No champion has been selected");
 									return;
 								}
 								var attributes = selectedChampion.ReadValue<HeroAttributeData>();
 								if (attributes == null) {
-									LogError ("ERRROR: Hero has no attributes");
+									Log.Error("ERRROR: Hero has no attributes");
 									return;
 								}
 
@@ -1590,7 +1589,7 @@ namespace Game{
 						arenaRank.ArenaInfo = new ArenaRankInfo();
 						arenaRank.ArenaInfo.EloScore = matchMakingPoints.EloScore;
 
-						Log("Match End MergeHeroesPropertiesInto");
+						Log.Info("Match End MergeHeroesPropertiesInto");
 						LayoutComponent layout = GetGameComponent<LayoutComponent> ();
 						layout.MergeHeroesPropertiesInto (mobaDataServer);
 						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
@@ -1621,10 +1620,10 @@ namespace Game{
 						LayoutEntry leave = layoutSerializer.LeaveGroupLogic (null);
 						leave.ExecuteRemoteLogic (true);
 					} else {
-						LogError ("Profile Server Arena Data == NULL");
+						Log.Error("Profile Server Arena Data == NULL");
 					}
 				} else {
-					LogError ("Missing MissionComponent or ProfileServer");
+					Log.Error("Missing MissionComponent or ProfileServer");
 				}
 
 				//Send analytics event
@@ -1661,7 +1660,7 @@ namespace Game{
 
 				ArenaDataComponent component = GetGameComponent<ArenaDataComponent>();
 				if (component == null) {
-					LogError ("ERROR - cannot refresh query match making, ArenaDataComponent is null");
+					Log.Error("ERROR - cannot refresh query match making, ArenaDataComponent is null");
 					return;
 				}
 
@@ -1669,7 +1668,7 @@ namespace Game{
 				{
 					component.SetGroupJoinState(false);
 				} else {
-					Log ("[PlayerProfileComponent] - Already In Menu.... No need to query MATCHMAKING");
+					Log.Info("[PlayerProfileComponent] - Already In Menu.... No need to query MATCHMAKING");
 				}
 			}
 		}
@@ -1679,7 +1678,7 @@ namespace Game{
 			MOBADataComponent matchData = GetGameComponent<MOBADataComponent> ();
 			if (matchState == MissionResult.Status.Null) {
 				matchState = MissionResult.Status.VictoryByLeaving;
-				LogError ("Aborting MOBA without a mission state");
+				Log.Error("Aborting MOBA without a mission state");
 			}
 
 			var rewardsToGive = matchData.GetReward (matchState, isMVP);
@@ -1687,7 +1686,7 @@ namespace Game{
 			//Just a precaution : If config modifiers are wrongly configured we don't want players to get rewards
 			if (!ConfigurationModifiers.Instance.ApplyRewardsWin && (rewardsToGive != null && rewardsToGive.RewardStatus == RewardMatchStatus.Win)) {
 				rewardsToGive = matchData.GetReward (matchState, isMVP, true);
-				LogError ("Match give win rewards with config flag to false");
+				Log.Error("Match give win rewards with config flag to false");
 			}
 
 			matchData.AbortLoadingTimer ();
@@ -1702,7 +1701,7 @@ namespace Game{
 					if (result != null) {
 						elo = result.oldEloScore;
 					} else {
-						LogError ("Trying to give rewards with no reward information");
+						Log.Error("Trying to give rewards with no reward information");
 						return;
 					}
 				}
@@ -1726,10 +1725,10 @@ namespace Game{
 					foreach (Tuple<String, int> currncyData in maxCurrentCyrList) {
 						if (currncyData.Item1 == "MOBA_mobacoin") {
 							reward.RewardMobaCoins = currncyData.Item2;
-							Log ("moba coin is modified " + currncyData.Item2);
+							Log.Info("moba coin is modified " + currncyData.Item2);
 						} else if (currncyData.Item1 == "MOBA_Medal") {
 							reward.RewardMedals = currncyData.Item2;
-							Log ("moba medal is modified " + currncyData.Item2);
+							Log.Info("moba medal is modified " + currncyData.Item2);
 						}
 					}
 				} else {

@@ -1,21 +1,7 @@
-using Common.CrmLocalization;
-using Common.CrmStringIds;
-using Common.Constants.Shared;
-using Common.Currencies.Shared;
-using Common.Data;
-using Common.Data.Shared;
-using Common.Loots.Shared;
-using Common.SeasonPass.Shared;
-using Common.Utils;
-using GameService;
-using GameService.Managers;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Sequences;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
@@ -284,7 +270,7 @@ namespace Game
 			if (savedChatSection.chatHistories == null)
 			{
 				savedChatSection.chatHistories = new List<ChatHistoryInfo>();
-				DebugLogger.LogError("SavedChatSection.chatHistories was null");
+				Log.Error("SavedChatSection.chatHistories was null");
 			}
 
 			ChatHistoryInfo chatHistoryInfo = savedChatSection.chatHistories.FirstOrDefault(c => c.playerFedId == fedID);
@@ -441,7 +427,7 @@ namespace Game
 
 			if (Debugging.showsAutoSaveDebugInfo)
             {
-                DebugLogger.Log("Next save online on timestamp " + autoSaveNextTime.ToString());
+                Log.Info("Next save online on timestamp " + autoSaveNextTime.ToString());
             }
         }
 
@@ -1479,7 +1465,7 @@ namespace Game
                 UpdateItemsWithLimitations(itemId, BuyLimitation.Weekly, 1);
                 break;
             default:
-                DebugLogger.Log("Item with id " + itemId + " is not handled in " + Time.Today);
+                Log.Info("Item with id " + itemId + " is not handled in " + Time.Today);
                 break;
             }
         }
@@ -1509,7 +1495,7 @@ namespace Game
 
                     break;
                 default:
-                    DebugLogger.Log("Item with id " + itemId + " is not handled in " + Time.Today);
+                    Log.Info("Item with id " + itemId + " is not handled in " + Time.Today);
                     break;
             }
 

@@ -6,14 +6,12 @@ using System.Linq;
 using System.Text;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Collections.LZF;
 using Ixtarex.Templates;
 #if USE_MORPHEME_DYNAMIC_EVENTS
 using Ixtarex.Engine.Morpheme;
 #endif
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Ixtarex.Engine.UI.Diagnostics;
 
 namespace Game
@@ -60,7 +58,7 @@ namespace Game
                     {
                         if (result.IapRewardData.Items[i].Itemid == result.IapRewardData.Items[j].Itemid)
                         {
-                            Debug.LogWarning("Multiple store items are being pushed!");
+                            Log.Warning("Multiple store items are being pushed!");
                             break;
                         }
                     }
@@ -91,7 +89,7 @@ namespace Game
         }
         #endregion
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         private void NotifyItemPurchasedInInbox()
         {
             OnInboxRefreshed();
@@ -120,7 +118,7 @@ namespace Game
         }
 
         #region Inbox
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         private void OnInboxRefreshed()
         {
             if (crmInboxInitialized)
@@ -180,7 +178,7 @@ namespace Game
 
             if (irisAddresses == null || irisAddresses.Addresses == null || irisAddresses.Addresses.Length == 0)
             {
-                Debug.LogWarningFormat("[PP CALLBACK] No IRIS addresses defined");
+                Log.Warning(string.Format("[PP CALLBACK] No IRIS addresses defined"));
                 return;
             }
 
@@ -188,7 +186,7 @@ namespace Game
 
             string parameters = "couponCode,s=" + newcoupon;
 
-            Debug.LogFormat("[PP CALLBACK] Sending Iris Bundle info (killswitch) coupon of {0} chars", coupon.Length);
+            Log.Info(string.Format("[PP CALLBACK] Sending Iris Bundle info (killswitch) coupon of {0} chars", coupon.Length));
 
             string[] tokens = irisAddresses.Addresses[irisAddresses.CurrentIdx].Split(new[] { "://" }, StringSplitOptions.None);
             string url = tokens[tokens.Length - 1] + "/ws/ixtarexRedeem.asmx/redeemBundle";
@@ -211,15 +209,15 @@ namespace Game
                 {
                     OnIrisConnectionSucceeded();
 
-                    Debug.LogFormat("[PP CALLBACK] Received an iris response with message : {0}", response);
+                    Log.Info(string.Format("[PP CALLBACK] Received an iris response with message : {0}", response));
                     JObject jresponse = JObject.Parse(response);
 
 #if DEBUG
                     if (jresponse["verbose"] == null || jresponse["verbose"].Type == JTokenType.Null)
-                        Debug.LogWarningFormat("[PP CALLBACK] Verbose message not received in iris bundle response");
+                        Log.Warning(string.Format("[PP CALLBACK] Verbose message not received in iris bundle response"));
                     else
-                        Debug.LogFormat("[PP CALLBACK] Iris Bundle verbose message : {0}",
-                            (string)jresponse["verbose"]);
+                        Log.Info(string.Format("[PP CALLBACK] Iris Bundle verbose message : {0}",
+                            (string)jresponse["verbose"]));
 #endif
 
                     // Token processing is not required as theoretically the token can't get to an invalid state
@@ -228,7 +226,7 @@ namespace Game
 
                     if (jresponse["success"] == null || jresponse["success"].Type == JTokenType.Null)
                     {
-                        Debug.LogFormat("[PP CALLBACK] Success message not received in iris bundle response");
+                        Log.Info(string.Format("[PP CALLBACK] Success message not received in iris bundle response"));
                         if (callback != null)
                         {
                             IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
@@ -242,8 +240,8 @@ namespace Game
                         // Iris has returned a failure - determine if it's a valid coupon code 
                         // but the device it's currently logged in disallows this code
                         // or if it's an invalid code
-                        Debug.LogFormat("[PP CALLBACK] Response from iris was success = false, determine if it's " +
-                            "isInvalidDevice or invalidCode or already claimed");
+                        Log.Info(string.Format("[PP CALLBACK] Response from iris was success = false, determine if it's " +
+                            "isInvalidDevice or invalidCode or already claimed"));
                         if (callback != null)
                         {
                             IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
@@ -272,9 +270,9 @@ namespace Game
                                                                         iirrr.BundleInfo.LevelKey));
                             if (itemData == null)
                             {
-                                Debug.LogErrorFormat("[PP CALLBACK] Error showing reward interface for iris coupon," +
+                                Log.Error(string.Format("[PP CALLBACK] Error showing reward interface for iris coupon," +
                                     " no EquipableData found in the profile for itemID={0} rarity={1} level={2}",
-                                    iirrr.BundleInfo.ItemId, iirrr.BundleInfo.RarityKey, iirrr.BundleInfo.LevelKey);
+                                    iirrr.BundleInfo.ItemId, iirrr.BundleInfo.RarityKey, iirrr.BundleInfo.LevelKey));
 
                                 // Unfortunately nothing else can be done - the request was already consumed,
                                 // write a log message so warn the user
@@ -282,14 +280,14 @@ namespace Game
                             }
                             else
                             {
-                                Debug.LogFormat("[PP CALLBACK] EQUIPABLE: hero={0} eq={1} r={2} lvl={3}", 
+                                Log.Info(string.Format("[PP CALLBACK] EQUIPABLE: hero={0} eq={1} r={2} lvl={3}", 
                                     iirrr.BundleInfo.EquipableId.HeroId,
                                     iirrr.BundleInfo.EquipableId.EquipableName, 
                                     iirrr.BundleInfo.EquipableId.Rarity, 
-                                    iirrr.BundleInfo.EquipableId.Level);
+                                    iirrr.BundleInfo.EquipableId.Level));
                                 iirrr.BundleInfo.Item = (Equipable)itemData.Clone(null);
 
-                                Debug.LogFormat("[PP CALLBACK] Got item reward name={0} hero={1} eq={2} rarity={3} " +
+                                Log.Info(string.Format("[PP CALLBACK] Got item reward name={0} hero={1} eq={2} rarity={3} " +
                                     "gId={4} gearId={5} level={6}", 
                                     (string)GetStrRes(iirrr.BundleInfo.Item.NameResourceID), 
                                     iirrr.BundleInfo.Item.HeroId, 
@@ -297,7 +295,7 @@ namespace Game
                                     iirrr.BundleInfo.Item.RarityKey, 
                                     iirrr.BundleInfo.Item.GlobalID, 
                                     iirrr.BundleInfo.Item.ItemID, 
-                                    iirrr.BundleInfo.Item.Level);
+                                    iirrr.BundleInfo.Item.Level));
                             }
 
                             // Process the list of rewards            
@@ -692,7 +690,7 @@ namespace Game
 
             if (string.IsNullOrEmpty(championId))
             {
-                Debug.LogError("[PP CALLBACK] could not find gacha champion id, did you run Gacha Pickers?");
+                Log.Error("[PP CALLBACK] could not find gacha champion id, did you run Gacha Pickers?");
                 return;                
             }
             
@@ -718,7 +716,7 @@ namespace Game
                         coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V3_COIN;
                     break;
                 default:
-                    Debug.LogError("[PP CALLBACK] Unknown gacha selection");
+                    Log.Error("[PP CALLBACK] Unknown gacha selection");
                     break;
             }
 
@@ -727,7 +725,7 @@ namespace Game
 
             if (callback != null)
             {
-                Debug.Log("[PP CALLBACK] Start gacha");
+                Log.Info("[PP CALLBACK] Start gacha");
                 callback(new GachaUserInterfaceRequestResponse { ResultError = "StartGacha - DEBUG", IsLoading = true });
             }
         }
@@ -832,7 +830,7 @@ namespace Game
             }
             catch (Exception e)
             {
-                Debug.LogErrorFormat("[PP CALLBACK] gamecmd transaction {0} could not be done \n{1}", method, e);
+                Log.Error(string.Format("[PP CALLBACK] gamecmd transaction {0} could not be done \n{1}", method, e));
             }
         }
 
@@ -1087,7 +1085,7 @@ namespace Game
             var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
             wx.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
@@ -1097,7 +1095,7 @@ namespace Game
             var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
             wx.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1107,7 +1105,7 @@ namespace Game
             var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
             weiboWrapper.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
@@ -1117,7 +1115,7 @@ namespace Game
             var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
             weiboWrapper.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1127,7 +1125,7 @@ namespace Game
             var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
             google.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
@@ -1137,7 +1135,7 @@ namespace Game
             var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
             google.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1147,7 +1145,7 @@ namespace Game
             var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
             facebook.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
@@ -1157,7 +1155,7 @@ namespace Game
             var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
             facebook.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1167,7 +1165,7 @@ namespace Game
             var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
             twitch.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
 
                 // It's OK not to call further LoginCallback as the profile will be updated
                 // with the regular mechanism when the level finishes
@@ -1180,7 +1178,7 @@ namespace Game
             var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
             twitch.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1190,7 +1188,7 @@ namespace Game
             var gameCenter = new GameCenterWrapper();
             gameCenter.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
@@ -1200,7 +1198,7 @@ namespace Game
             var gameCenter = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
             gameCenter.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1227,24 +1225,24 @@ namespace Game
 
         public void RecruitPlayer()
         {
-            Debug.Log("[PP CALLBACK] Invoking recruitment from PlayerProfileComponent");
+            Log.Info("[PP CALLBACK] Invoking recruitment from PlayerProfileComponent");
 
             if (OnRecruitPlayer != null)
                 OnRecruitPlayer(this);
             else
-                Debug.LogWarning("[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
+                Log.Warning("[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
         }
 
         public event RecruitAchievementDelegate OnRecruitAchievement;
 
         public void RecruitAchievement(string achievementType, Newtonsoft.Json.Linq.JObject extraData)
         {
-            Debug.Log("[PP CALLBACK] Invoking recruitment achievement from PlayerProfileComponent");
+            Log.Info("[PP CALLBACK] Invoking recruitment achievement from PlayerProfileComponent");
 
             if (OnRecruitAchievement != null)
                 OnRecruitAchievement(this, achievementType, extraData);
             else
-                Debug.LogWarning(
+                Log.Warning(
                     "[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
         }
 
@@ -1279,7 +1277,7 @@ namespace Game
 
             if (string.IsNullOrEmpty(manualPools) && string.IsNullOrEmpty(autoPools))
             {
-                Debug.Log("[TWITCH] No manual or auto-generated pools are defined to redeem");
+                Ixtarex.Log.Info("[TWITCH] No manual or auto-generated pools are defined to redeem");
                 return;
             }
 
@@ -1320,7 +1318,7 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (currentChannelId == Channel.Source.IOS_APPSTORE ? "JSON" : ""), response =>
             {
                 string strResponseType = (response == null) ? "(null)" : response.GetType().FullName;
-                Debug.LogFormat("[PP CALLBACK] Twitch answer {0}", strResponseType);
+                Log.Info(string.Format("[PP CALLBACK] Twitch answer {0}", strResponseType));
                 TwitchRedeemRequestResponse resp = response as TwitchRedeemRequestResponse;
 
                 // If the scheme changes - a customer care will need to be sent to reprocess
@@ -1430,7 +1428,7 @@ namespace Game
 
         public void ClearRivalCooldown(int missionIdx, bool isFromAds = false)
         {
-            Debug.Log("[PROGRESSION] Mission idx " + missionIdx + " clearing cooldown");
+            Log.Info("[PROGRESSION] Mission idx " + missionIdx + " clearing cooldown");
 
             CheckNextRivalAvailable();
 
@@ -1446,7 +1444,7 @@ namespace Game
             }
             catch
             {
-                Debug.Log("[ANALYTICS] Calling level symbol for '" + callingLevelSymbol +
+                Log.Info("[ANALYTICS] Calling level symbol for '" + callingLevelSymbol +
                           "' set to 'Startup'");
                 callingLevelSymbol = "Startup";
             }
@@ -1467,18 +1465,18 @@ namespace Game
                 {
                     if (resp.result == GameCmdGenericResult.RESULT_OK)
                     {
-                        Debug.Log("[RivalSys] Successfully unlocked scenario idx=" + missionIdx +
+                        Log.Info("[RivalSys] Successfully unlocked scenario idx=" + missionIdx +
                                   " forced from client=" + true + " bySpendingItem=" + !isFromAds );
                     }
                     else
                     {
-                        Debug.LogErrorFormat("[RivalSys] UnlockRivalByAds failed {0}", resp.result);
+                        Log.Error(string.Format("[RivalSys] UnlockRivalByAds failed {0}", resp.result));
                     }
                 }
                 else
                 {
                     var errResp = ((response == null) ? "Server is busy error" + " - " : "Process error");
-                    Debug.Log("[RivalSys](Server error) UnlockRivalByAds failed " + errResp + ".");
+                    Log.Info("[RivalSys](Server error) UnlockRivalByAds failed " + errResp + ".");
                 }
             }, strParameters, callingLevelSymbol);
         }
@@ -1499,10 +1497,10 @@ namespace Game
 
         private void UnlockMode(LevelType levelType)
         {
-            Debug.LogFormat("[PP CALLBACK] UnlockMode ");
+            Log.Info(string.Format("[PP CALLBACK] UnlockMode "));
             if (levelType == LevelType.Arena)
             {
-                Debug.LogFormat("[PP CALLBACK] Unlocking arena now!");
+                Log.Info(string.Format("[PP CALLBACK] Unlocking arena now!"));
                 PopupNotificationQueue.AddPopupNotification(() =>
                     MainEngine.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
                         LevelType.Arena));
@@ -1527,7 +1525,7 @@ namespace Game
 
             if (scenarioIdx < 0 || scenarioIdx >= all.Scenarios.Count)
             {
-                Debug.LogErrorFormat("[PP CALLBACK] Unlock scenario failed with index bad index {0}", scenarioIdx);
+                Log.Error(string.Format("[PP CALLBACK] Unlock scenario failed with index bad index {0}", scenarioIdx));
                 return;
             }
 
@@ -1557,8 +1555,8 @@ namespace Game
             _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionDifficulty = diff;
             _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionIsUnlocked = true;
 
-            Debug.LogFormat("[PP CALLBACK] Unlocked mission ({0}/{1}) of scenario {2} ({3}/{4})", 0, ssd.Missions.Count,
-                scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback");
+            Log.Info(string.Format("[PP CALLBACK] Unlocked mission ({0}/{1}) of scenario {2} ({3}/{4})", 0, ssd.Missions.Count,
+                scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback"));
 
             if (OnNewScenarioReceived != null)
                 OnNewScenarioReceived(levelType, scenarioIdx);
@@ -1606,8 +1604,8 @@ namespace Game
         /// <param name="callback"></param>
         public void DebugUnlockProgression(bool unlock, Action<UserInterfaceRequestResponse> callback)
         {
-            Debug.LogFormat("[DEBUG OPTION] Progression is {0}",
-                _profile.DebugProgressionUnlocked ? "unlocked" : "locked");
+            Log.Info(string.Format("[DEBUG OPTION] Progression is {0}",
+                _profile.DebugProgressionUnlocked ? "unlocked" : "locked"));
             if (_profile.DebugProgressionUnlocked)
             {
                 foreach (var scenario in _profile.Scenarios)
@@ -1730,7 +1728,7 @@ namespace Game
 
         public void StartMission(LevelType levelType, string scenario, string mission, Difficulty difficulty, List<int> currentTeamUniqueIDs, string selectedFriend, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool useSpeedStone = false, bool isAutoReplay = false)
         {
-            Debug.LogFormat("[PP CALLBACK] gameCmdLocalStartMission");
+            Log.Info(string.Format("[PP CALLBACK] gameCmdLocalStartMission"));
 
             GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
 
@@ -1795,8 +1793,8 @@ namespace Game
             GameCmdComponent gamecmd = MainEngine.GetComponent<GameCmdComponent>();
 
             string strParameters = scenario + "," + mission + "," + (int)diff + ",1";
-            Debug.LogFormat("[PP CALLBACK] Claim scenario mission scenario={0} mission={1} difficulty={2}", scenario,
-                mission, diff);
+            Log.Info(string.Format("[PP CALLBACK] Claim scenario mission scenario={0} mission={1} difficulty={2}", scenario,
+                mission, diff));
 
             gamecmd.CallReliableAndTransaction("gameCmdLocalClaimScenarioMission", strParameters, response =>
             {

@@ -82,7 +82,7 @@ namespace Game
         #region Building
 
         // Buildings ------------------------------
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Never)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public Dictionary<string, int> BuildingLevels
         {
             // There is no getter here either. Dictionary keys are unique, so each building id maps

@@ -5,14 +5,10 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Http;
-using Ixtarex.ThirdParty.Crm.Models;
 using Ixtarex.OnlinePlatform;
-using Game.MetaEvents.Model;
-using Game.Balancing;
 using Ixtarex.DeltaDNA;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Game.Rules;
 
 namespace Game
 {
@@ -125,7 +121,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
                         {
-                            Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
                         }
                     });
                     rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
@@ -202,7 +198,7 @@ namespace Game
                 RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                     if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
                     {
-                        Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                        Log.Error(TAG, "Claimed spending milestone did not get the reward card");
                     }
                 });
                 rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
@@ -249,7 +245,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedRitualMilestoneRewards == false)
                         {
-                            Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
                         }
                     });
                     rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
@@ -294,7 +290,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedRitualMilestoneRewards == false)
                         {
-                            Debug.LogError(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
                         }
                     });
                     rewards = ctr.rewards as ClaimedRitualMilestoneRewards;

@@ -7,7 +7,6 @@ using Ixtarex.Logs;
 using Ixtarex.Collections;
 using Ixtarex.Templates;
 using Ixtarex.DeltaDNA;
-using Ixtarex.Engine.Math;
 using Ixtarex.OnlinePlatform;
 
 namespace Game
@@ -46,14 +45,15 @@ namespace Game
 			}
 			
 			/// <summary>
-			/// Creates one entry each for EASY, NORMAL and HARD, all sharing the same reset time.
+			/// Creates one entry each for the first three difficulties (Normal, Hard, Hell), all
+			/// sharing the same reset time.
 			/// The parameterless constructor leaves the dictionary empty.
 			/// </summary>
 			public CoopChampionInfo(DateTime resetTime) : this()
 			{
-				DifficultyAvailability[(int)Difficulty.EASY] = new CoopChampionAvailability() { ResetTime = resetTime };
-				DifficultyAvailability[(int)Difficulty.NORMAL] = new CoopChampionAvailability() { ResetTime = resetTime };
-				DifficultyAvailability[(int)Difficulty.HARD] = new CoopChampionAvailability() { ResetTime = resetTime };
+				DifficultyAvailability[(int)Difficulty.Normal] = new CoopChampionAvailability() { ResetTime = resetTime };
+				DifficultyAvailability[(int)Difficulty.Hard] = new CoopChampionAvailability() { ResetTime = resetTime };
+				DifficultyAvailability[(int)Difficulty.Hell] = new CoopChampionAvailability() { ResetTime = resetTime };
 			}
 			
 			/// <summary>
@@ -780,8 +780,7 @@ namespace Game
 			public FriendGift() {}
 			public FriendGift(Credential _credential, DateTime _dateTime)
 			{
-				// A null credential is stored as null rather than throwing.
-				credential = _credential?.ToString();
+				credential = _credential.ToString();
 				dateTime = _dateTime;
 			}
 		}
