@@ -184,6 +184,50 @@ namespace Game
 
         public event ClanUpdateEventDelegate ClanUpdateEvent;
 
+        /// <summary>
+        /// What happened to the player's clan membership (JoinClanEvent).
+        /// </summary>
+        public enum EventType
+        {
+            Join,
+            Leave
+        }
+
+        /// <summary>
+        /// Tells the profile's clan listeners (ClanUpdateEvent) that the player joined or left
+        /// the given clan; args is handed on to them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void JoinClanEvent(EventType type, Clan clan, EventArgs args)
+        {
+            if (this.ClanUpdateEvent != null)
+                this.ClanUpdateEvent(args);
+        }
+
+        /// <summary>
+        /// The match connection of this profile's player (null when not connected).
+        /// </summary>
+        public Connection PlayerConnection { get; set; }
+
+        /// <summary>
+        /// Names this profile in logs: its alias and its connection.
+        /// </summary>
+        public string DebugInfo
+        {
+            get { return string.Format("{0} ({1})", Alias, PlayerConnection); }
+        }
+
+        /// <summary>
+        /// The profile property named key as a string, or defaultValue when the profile has no
+        /// such property.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetAttribute(string key, string defaultValue)
+        {
+            var token = Properties != null ? Properties[key] : null;
+            return token != null ? token.ToString() : defaultValue;
+        }
+
         [SyncReliable][TemplateIgnoreAttribute]
         public DateTime NextAvailableClanJoin { 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -702,10 +746,14 @@ namespace Game
 			}
 		}
 		
+		DateTime lastLoginForCalendar;
+
 		[SyncReliable][TemplateIgnoreAttribute(true)]
 		public DateTime LastLoginForCalendar{
+			get { return lastLoginForCalendar; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set{
+				lastLoginForCalendar = value;
 				InitDailyLogin(value);
 				
 				#if MODULE_CRM

@@ -141,6 +141,65 @@ namespace Game
         [TemplateIgnore]
         public AchievementProfile AchievementSection { private get; set; }
 
+        /// <summary>
+        /// The player's state of the given daily achievement, null when it has none.
+        /// </summary>
+        public AchievementState GetDailyAchievement(AchievementData data)
+        {
+            return AchievementSection != null ? FindAchievementState(AchievementSection.Dailies, data) : null;
+        }
+
+        /// <summary>
+        /// The player's state of the given weekly achievement, null when it has none.
+        /// </summary>
+        public AchievementState GetWeeklyAchievement(AchievementData data)
+        {
+            return AchievementSection != null ? FindAchievementState(AchievementSection.Weeklies, data) : null;
+        }
+
+        /// <summary>
+        /// The player's state of the given main achievement, null when it has none.
+        /// </summary>
+        public AchievementState GetMainAchievement(AchievementData data)
+        {
+            return AchievementSection != null ? FindAchievementState(AchievementSection.Achievements, data) : null;
+        }
+
+        /// <summary>
+        /// The player's state of the given achievement, looked up among the achievements of the
+        /// given type; null when it has none.
+        /// </summary>
+        public AchievementState GetAchievementByType(AchievementData data, AchievementType type)
+        {
+            if (AchievementSection == null)
+                return null;
+            switch (type)
+            {
+                case AchievementType.Daily:
+                    return FindAchievementState(AchievementSection.Dailies, data);
+                case AchievementType.Weekly:
+                    return FindAchievementState(AchievementSection.Weeklies, data);
+                case AchievementType.Challenge:
+                    return FindAchievementState(AchievementSection.Challenges, data);
+                case AchievementType.RecruitmentMission:
+                    return FindAchievementState(AchievementSection.RecruitmentMissions, data);
+                case AchievementType.Sub:
+                    return FindAchievementState(AchievementSection.SubAchievements, data);
+                case AchievementType.Goal:
+                    return FindAchievementState(AchievementSection.Goals, data);
+                case AchievementType.EventBingo:
+                    return FindAchievementState(AchievementSection.EventBingo, data);
+                default:
+                    return FindAchievementState(AchievementSection.Achievements, data);
+            }
+        }
+
+        static AchievementState FindAchievementState(Dictionary<string, AchievementState> states, AchievementData data)
+        {
+            AchievementState state;
+            return states != null && data != null && states.TryGetValue(data.Id, out state) ? state : null;
+        }
+
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public int RecruitedAmount { private get; set; }
