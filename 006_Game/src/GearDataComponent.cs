@@ -101,7 +101,7 @@ namespace Game
 					gearRarityCostMultiplier = database.GetData<GearRarityCostMultiplier>(typeof(GearRarityCostMultiplier)).OrderBy(x => x.ItemType).ToList();
 					gearSetCostMultiplier = database.GetData<GearSetCostMultiplier>(typeof(GearSetCostMultiplier)).OrderBy(x => x.ItemType).ToList();
 
-					GameConstants gameConstants = GetComponent<GameConstants>();
+					GameConstants gameConstants = GameObject.GetComponent<GameConstants>();
 
 					// GameConstants must be available by the time the data arrives.
 					allGearCostMultiplier = gameConstants.StarCostMultiplierForAll;

@@ -44,8 +44,8 @@ namespace Game
                 InitOutfitPaths();
                 // Delegates built from the same method and target compare equal, so OnDestroy can
                 // remove these with freshly created instances.
-                this.Components.GetComponent<ProfileComponent>().AddRoutedEventHandler(ProfileComponent.LoadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
-                this.Components.GetComponent<ProfileComponent>().AddRoutedEventHandler(ProfileComponent.UnloadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
+                GameObject.GetComponent<ProfileComponent>().AddHandler(ProfileComponent.ProfileLoaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
+                GameObject.GetComponent<ProfileComponent>().AddHandler(ProfileComponent.ProfileUnloaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
 
                 string emptyString = string.Empty;
 
@@ -59,8 +59,8 @@ namespace Game
                 // The loader is disposed here so table-change callbacks stop reaching this
                 // component.
                 this.outfitDatabaseLoader.Dispose();
-                this.Components.GetComponent<ProfileComponent>().RemoveRoutedEventHandler(ProfileComponent.LoadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
-                this.Components.GetComponent<ProfileComponent>().RemoveRoutedEventHandler(ProfileComponent.UnloadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
+                GameObject.GetComponent<ProfileComponent>().RemoveHandler(ProfileComponent.ProfileLoaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
+                GameObject.GetComponent<ProfileComponent>().RemoveHandler(ProfileComponent.ProfileUnloaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -84,7 +84,7 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
             {
-                PlayerProfileComponent playerProfile = Components.GetComponent<PlayerProfileComponent>();
+                PlayerProfileComponent playerProfile = GameObject.GetComponent<PlayerProfileComponent>();
                 // All three events recompute the flag; ProfileUnloaded removes the same three so a
                 // reload does not add duplicate calls.
                 playerProfile.OnDataLoaded += CheckIsDeveloper;
@@ -101,20 +101,20 @@ namespace Game
                 OnOutfitStatusUpdated(playerProfile.GameCrmComponent.CurrentOutfitStatus);
                 playerProfile.GameCrmComponent.GameUpdate += x => this.OnOutfitStatusUpdated(x);
 
-                GetComponent<TourAgent>().AddDestinationGetter(this.GetOutfitTourDestination);
+                GameObject.GetComponent<TourAgent>().AddDestinationGetter(this.GetOutfitTourDestination);
 
                 // Marked synchronized only after all setup above; ProfileUnloaded clears the mark.
-                GetComponent<GameCrmComponent>().MarkComponentAsSynchronized(this);
+                GameObject.GetComponent<GameCrmComponent>().MarkComponentAsSynchronized(this);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             private void ProfileUnloaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
             {
-                PlayerProfileComponent component = this.Components.GetComponent<PlayerProfileComponent>();
+                PlayerProfileComponent component = GameObject.GetComponent<PlayerProfileComponent>();
                 component.OnDataLoaded -= this.CheckIsDeveloper;
                 component.OnLegalProfileChanged -= this.CheckIsDeveloper;
                 component.OnLoaded -= this.CheckIsDeveloper;
-                this.GetComponent<GameCrmComponent>().MarkComponentAsNotSynchronized(this);
+                GameObject.GetComponent<GameCrmComponent>().MarkComponentAsNotSynchronized(this);
             }
             //-----------------------------------------------------------------
             [MethodImpl(MethodImplOptions.NoInlining)]

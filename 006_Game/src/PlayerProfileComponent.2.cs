@@ -168,7 +168,7 @@ namespace Game
             }
 
         [TemplateIgnoreAttribute(true)]
-        public DateTime LastClanCheckIn { 
+        public DateTime LastClanCheckIn { get { return lastClanCheckIn; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 if ((this.LastClanCheckIn == static_default_DateTime && value != static_default_DateTime) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
@@ -179,6 +179,7 @@ namespace Game
                 {
                     this.IsFirstClanLoginForTheDay = false;
                 }
+                lastClanCheckIn = value;
             }
         }
 
@@ -309,8 +310,9 @@ namespace Game
 
         // CLAN CONTRIBUTION
         //-------------------
+        DateTime lastClanContributionReset;
         [SyncReliable][TemplateIgnoreAttribute]
-        private DateTime LastClanContributionReset { 
+        private DateTime LastClanContributionReset { get { return lastClanContributionReset; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 int diff = (value - SyncCallTime).Days;
@@ -318,11 +320,13 @@ namespace Game
                 {
                     ClanContributionAmount = 0;
                 }
+                lastClanContributionReset = value;
             }
         }
 
+        DateTime lastClanContributionUpdate;
         [SyncReliable][TemplateIgnoreAttribute]
-        private DateTime LastClanContributionUpdate { 
+        private DateTime LastClanContributionUpdate { get { return lastClanContributionUpdate; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 int diff = (value - SyncCallTime).Days;
@@ -330,11 +334,13 @@ namespace Game
                 {
                     ClanContributionAmount = 0;
                 }
+                lastClanContributionUpdate = value;
             }
         }
 
+        int clanContributionAmount;
         [SyncReliable][TemplateIgnoreAttribute]
-        public int ClanContributionAmount { 
+        public int ClanContributionAmount { get { return clanContributionAmount; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 ClanContributionReward crs = GameComponentEx.GetValueFromTable<ClanContributionReward>(GameTable.CLAN_CONTRIBUTION_REWARD, "ID", CmpClanComp.ClanContributionState);
@@ -347,6 +353,7 @@ namespace Game
                     // FETCH NEXT STATE
                     CmpClanComp.SendClanContributionState();
                 }
+                clanContributionAmount = value;
             }
         }
 
@@ -424,8 +431,9 @@ namespace Game
             }
         }
 
+        DateTime lastSentGift;
         [SyncReliable][TemplateIgnoreAttribute]
-        public DateTime LastSentGift { 
+        public DateTime LastSentGift { get { return lastSentGift; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 bool isPreviousSendDateToday = value.Day == System.DateTime.Now.Day && value.Month == System.DateTime.Now.Month && value.Year == System.DateTime.Now.Year;
@@ -436,6 +444,7 @@ namespace Game
                     this.APICustomizedEvent.GameGiftSend();
                     CmpClanComp.ResetTableNoSave(GameTable.CLAN_GIFT_RECEIBED);
                 }
+                lastSentGift = value;
             }
         }
 
@@ -729,13 +738,16 @@ namespace Game
         }
         #endregion
         #region ANTROPOLOGY
-		public DateTime LastTimeReturningUserStarted{set{}}
+		DateTime lastTimeReturningUserStarted;
+		public DateTime LastTimeReturningUserStarted{ get { return lastTimeReturningUserStarted; }set{ lastTimeReturningUserStarted = value; }}
 		
 		public int NbTimeReturning{set{}}
 		#endregion
 		#region DAILY_LOGIN
+		Dictionary<string, DailyLoginInfos> dailyLogin;
         [SyncReliable][TemplateIgnoreAttribute]
 		public Dictionary<string, DailyLoginInfos> DailyLogin{
+			get { return dailyLogin; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
 				if (value != null && value.Count == 0 && State == StateType.New)
@@ -743,6 +755,7 @@ namespace Game
 					InitNewUserCalendar();
 					CheckNewUserCalendar();
 				}
+				dailyLogin = value;
 			}
 		}
 		
@@ -1445,8 +1458,9 @@ namespace Game
 		[TemplateIgnoreAttribute(true)]
 		public DateTime NextDay_Common{set{}}
 		
+		DateTime nextDay_Mystical;
 		[TemplateIgnoreAttribute(true)]
-		public DateTime NextDay_Mystical{set{}}
+		public DateTime NextDay_Mystical{ get { return nextDay_Mystical; }set{ nextDay_Mystical = value; }}
         #endregion
         #region BEST_ABTEST
         [MethodImpl(MethodImplOptions.NoInlining)]

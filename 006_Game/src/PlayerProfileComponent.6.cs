@@ -51,7 +51,7 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllSpendingEventScores(){
-			LocalStoreComponent localStore = GetGameComponent<LocalStoreComponent>();
+			LocalStoreComponent localStore = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true);
 			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(ServerTime.Now);
 
 			foreach(var item in generatedItems.ExcessCurrencies.GetInfo()){
@@ -240,7 +240,7 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllActiveEventCurrencies() {
-			BasicGeneratedItems generatedItems = GetGameComponent<LocalStoreComponent>().GenerateCurrencyItemsAvailable(Ixtarex.Engine.ServerTime.Now);
+			BasicGeneratedItems generatedItems = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true).GenerateCurrencyItemsAvailable(Ixtarex.Engine.ServerTime.Now);
 			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
 
 			foreach (var key in keys) {
@@ -319,7 +319,8 @@ namespace Game{
 		[SyncReliable(), TemplateIgnore(true)]
 		public System.Collections.Generic.List<string> NewHeroCollection
 		{
-			set {}
+			get { return newHeroCollection; }
+			set { newHeroCollection = value; }
 		}
 
 		public event AcquireNewHeroDelegate OnAcquireNewHero;
@@ -370,14 +371,17 @@ namespace Game{
 		[SyncReliable()]
 		public System.Collections.Generic.Dictionary<string, HeroCollectionInfo> HeroCollection
 		{
-			set {}
+			get { return heroCollection; }
+			set { heroCollection = value; }
 		}
 		#endregion
 		#region Sync Properties
+		System.Collections.Generic.Dictionary<string, HeroVotes> heroVotes;
 		[TemplateIgnore(true)]
 		public System.Collections.Generic.Dictionary<string, HeroVotes> HeroVotes
 		{
-			set {}
+			get { return heroVotes; }
+			set { heroVotes = value; }
 		}
 		#endregion
 		#region Sync Properties
@@ -390,13 +394,16 @@ namespace Game{
 		[SyncReliable()]
 		public int RepHeroInstance
 		{
-			set {}
+			get { return _repHeroInstance; }
+			set { _repHeroInstance = value; }
 		}
 		public event EventHandler RepHeroChangedEvent;
+		bool isRepHeroManuallySet;
 		[SyncReliable()]
 		public bool IsRepHeroManuallySet
 		{
-			set {}
+			get { return isRepHeroManuallySet; }
+			set { isRepHeroManuallySet = value; }
 		}
 
 		public string RepHeroId {
@@ -915,13 +922,15 @@ namespace Game{
 		#region User Details
 
 		#region Sync Properties
+		LegalProfile myLegalProfile;
 		/// <summary>
 		/// current user details related to legals. These are set server side, on creation of the profile and any time they get updated
 		/// </summary>
 		[TemplateIgnore(false), SyncReliable()]
 		public LegalProfile MyLegalProfile
 		{
-			set {}
+			get { return myLegalProfile; }
+			set { myLegalProfile = value; }
 		}
 		#endregion User Details
 
@@ -937,7 +946,7 @@ namespace Game{
 		/// <param name="myUserDetails">my user details.</param>
 		public void OnUserDetailsChangedHandler(UserDetails myUserDetails)
 		{
-			UserProfile crmUserProfile = GetGameComponent<CRMComponent>().GetCRMData<UserProfile>();
+			UserProfile crmUserProfile = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true).GetCRMData<UserProfile>();
 			LegalProfile legalProfile = myUserDetails?.Legal;
 			if (crmUserProfile != null)
 			{
@@ -962,8 +971,8 @@ namespace Game{
 
 		public void SetCurrentLegalProfile()
 		{
-			UserProfile crmUserProfile = GetGameComponent<CRMComponent>().GetCRMData<UserProfile>();
-			User myUser = GetGameComponent<AccountComponent>().RetrieveMe();
+			UserProfile crmUserProfile = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true).GetCRMData<UserProfile>();
+			User myUser = GameApplication.Instance.GameDefinition.GetComponent<AccountComponent>(true).RetrieveMe();
 			if (crmUserProfile != null)
 			{
 				crmUserProfile.CanPurchase = myUser.UserDetails.Legal?.IsIABCompliant ?? false;
@@ -983,20 +992,24 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		bool isLendingHeroManuallySet;
 		[TemplateIgnore(false), SyncReliable()]
 		public bool IsLendingHeroManuallySet
 		{
-			set {}
+			get { return isLendingHeroManuallySet; }
+			set { isLendingHeroManuallySet = value; }
 		}
 		#endregion
 		#region Sync Properties
+		List<string> championLendedUsed;
 		/// <summary>
 		/// List of champions that the player used.
 		/// </summary>
 		[TemplateIgnore(false), SyncReliable()]
 		public List<string> ChampionLendedUsed
 		{
-			set {}
+			get { return championLendedUsed; }
+			set { championLendedUsed = value; }
 		}
 		#endregion
 		#region Sync Properties
@@ -1007,10 +1020,12 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		DateTime lastResetChampionLending;
 		[TemplateIgnore(false), SyncReliable()]
 		private DateTime LastResetChampionLending
 		{
-			set {}
+			get { return lastResetChampionLending; }
+			set { lastResetChampionLending = value; }
 		}
 		#endregion
 
@@ -1074,7 +1089,7 @@ namespace Game{
 		[Debug("ChampionLending")]
 		public static void DebugResetChampionUsed()
 		{
-			PlayerProfileComponent profile = GetGameComponent<PlayerProfileComponent>();
+			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			profile.ResetChampionLendingUsed();
 		}
 
@@ -1087,7 +1102,7 @@ namespace Game{
 				return;
 			string friendID = input.Data["Friend ID"];
 			string heroID = input.Data["Hero ID"];
-			PlayerProfileComponent profile = GetGameComponent<PlayerProfileComponent>();
+			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			if (string.IsNullOrEmpty(heroID))
 			{
 				profile.SetChampionLending(friendID, null);
@@ -1106,13 +1121,16 @@ namespace Game{
 		[FileName("Profile", "*.profile", MustExist = false), TemplateIgnore(true)]
 		public string Filename
             {
-			set {}
+			get { return filename; }
+			set { filename = value; }
 		}
 
+		string profileTemplate;
 		[FileName ("All", "*.tx"), TemplateIgnore (true)]
 		public string ProfileTemplate
 		{
-			set {}
+			get { return profileTemplate; }
+			set { profileTemplate = value; }
 		}
 
 		public void LoadLocalProfile()
@@ -1520,12 +1538,12 @@ namespace Game{
 			// Refresh Spending Milestones
 			RefreshSpendingMilestones();
 
-			MissionComponent mp = GetGameComponent<MissionComponent>();
+			MissionComponent mp = GameApplication.Instance.GameDefinition.GetComponent<MissionComponent>(true);
 			mp.Root.Stats.CurrentStats.WinStreak = 0; // Gets overridden by LocalStatistics with value from server - do not delete
 			if (IsWinStreakEnabled) {
 				SetWinStreak(isWin);
 			} else {
-				LocalStatistics localStats = GetGameComponent<MissionStatisticsComponent>().LocalStatistics;
+				LocalStatistics localStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics;
 				MissionStatistics currStats = localStats.CurrentStats;
 				MissionStatistics totalStats = localStats.TotalStats;
 
@@ -1594,7 +1612,7 @@ namespace Game{
 						layout.MergeHeroesPropertiesInto (mobaDataServer);
 						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
 
-						StackProfileComponent stackProfile = GetGameComponent<StackProfileComponent>();
+						StackProfileComponent stackProfile = GameApplication.Instance.GameDefinition.GetComponent<StackProfileComponent>(true);
 						ResurrectionData resData = profileServer.ArenaData.ResData;
 						if (resData != null)
 						{
@@ -1628,7 +1646,7 @@ namespace Game{
 
 				//Send analytics event
 				StatsInfo statsInfo = new StatsInfo();
-				MissionStatistics currentStats = GetGameComponent<MissionStatisticsComponent>().LocalStatistics.CurrentStats;
+				MissionStatistics currentStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics.CurrentStats;
 				List<Entity> list = mp.Root.Entities.QueryEntitiesWithComponent ("Player").ToList<Entity> ();
 				if (list != null && list.Count > 0)
 				{
@@ -1658,7 +1676,7 @@ namespace Game{
 					currentStats.DealDamageToBosses == 0, statsInfo.IdClient, "player3", 1, discoEnergy,
 					GetGameComponent<GameplayComponent> ().GameplayStart, currentStats);
 
-				ArenaDataComponent component = GetGameComponent<ArenaDataComponent>();
+				ArenaDataComponent component = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				if (component == null) {
 					Log.Error("ERROR - cannot refresh query match making, ArenaDataComponent is null");
 					return;

@@ -383,7 +383,7 @@ namespace Game
             if (isIap)
                 parameters += "," + -1;
 
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalBuyItem",
                 response =>
@@ -434,7 +434,7 @@ namespace Game
         public void UpdateIapLimitation (string iapId, Action<UserInterfaceRequestResponse> callback = null)
         {
             string parameters = StoreKeyToShopId(iapId);
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalUpdateIapLimitation",
                 response =>
@@ -467,7 +467,7 @@ namespace Game
 
         public void ResetHasNewItemsAfterRestartingApp(Action<UserInterfaceRequestResponse> callback = null)
         {
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalResetHasNewItems",
                 response =>
@@ -674,7 +674,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
             string method;
             string strParameters = gachaId;
             GachaData gd = GachaComponent.GetGacha(gachaId);
@@ -740,7 +740,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalStartGacha", response => UpdateLastGacha(response, championId, callback),
                 championId, gamecmd.levelSymbolInvalidId, -1, -1, GachaComponent.GetPlayerCurrentGachaLevel(championId));
@@ -757,7 +757,7 @@ namespace Game
 
         public void ChangeTutorialStep(string step, Action<ChangeStepResult> callback)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strParameters = step + "," + MainEngine.GetName(FederationProfile);
 
@@ -800,7 +800,7 @@ namespace Game
             if (strParametersArray == null)
                 return;
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strParameters = string.Join(",", strParametersArray);
 
@@ -840,7 +840,7 @@ namespace Game
 
         public void LoadLevelTransaction(LevelArguments levelArgs, Action<LoadLevelTransactionResult> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strParameters = levelArgs.toString();
             int paddingFor49Packets=0;
@@ -861,7 +861,7 @@ namespace Game
 
                 obtainIntradayEvents(response);
 
-                PlayerLevelComponent playerLevelComponent = MainEngine.GetComponent<PlayerLevelComponent>(true);
+                PlayerLevelComponent playerLevelComponent = GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true);
                 Item[] powerups = playerLevelComponent.ItemList.GetItemsOfCategory("INGAME_POWERUP");
 
                 byte[] decodedContainer = CLZF.base64Decoder(result.containerBase64);
@@ -928,7 +928,7 @@ namespace Game
         public void LoadLevelTransaction(string levelPath, Action<LoadLevelTransactionResult> callback = null)
         {
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliableAndTransaction("gameCmdLocalLoadLevel", levelPath, response =>
             {
@@ -960,7 +960,7 @@ namespace Game
             str.Append(cheatCmd).Append(',');
             str.Append((args != null) ? args : String.Empty);
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalCheats", null, str.ToString(), gamecmd.levelSymbolInvalidId);
 
@@ -976,7 +976,7 @@ namespace Game
         {
             string oldName = GetName(FederationProfile);
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string parameters = playername;
 
@@ -1014,8 +1014,8 @@ namespace Game
                 seed = (int)(((LevelPlayer)FederationProfile).player_network.fed_id);
 
             ChangePlayername(StringResourceBank.GetString(cultureInfo, 
-                MainEngine.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray[seed %
-                                        MainEngine.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray.Length]), true, response =>
+                GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray[seed %
+                                        GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray.Length]), true, response =>
                                         {
                                             if (callback != null)
                                                 callback(response);
@@ -1028,7 +1028,7 @@ namespace Game
 
         public void Revive(Action<ReviveRequestResponse> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalRevive", response =>
             {
@@ -1048,7 +1048,7 @@ namespace Game
 
         public void CollectSocialChest(string socialChestID, Action<CollectSocialChestRequestResponse> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalCollectSocialChest", response =>
             {
@@ -1075,14 +1075,14 @@ namespace Game
         [Debug("Multiplayer")]
         public static void ClearMySyncCacheOnGS()
         {
-            var player = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            var player = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             player.SelfProfileInfo.tutorialStep = "";
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToWeChat()
         {
-            var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
+            var wx = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
             wx.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("登陆失败：" + error);
@@ -1092,7 +1092,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToWeChat()
         {
-            var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
+            var wx = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
             wx.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("退出失败：" + error);
@@ -1102,7 +1102,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToSinaWeibo()
         {
-            var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
+            var weiboWrapper = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
             weiboWrapper.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("登陆失败：" + error);
@@ -1112,7 +1112,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToSinaWeibo()
         {
-            var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
+            var weiboWrapper = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
             weiboWrapper.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("退出失败：" + error);
@@ -1122,7 +1122,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToGooglePlay()
         {
-            var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
+            var google = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
             google.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("登陆失败：" + error);
@@ -1132,7 +1132,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToGooglePlay()
         {
-            var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
+            var google = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
             google.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("退出失败：" + error);
@@ -1142,7 +1142,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToFacebook()
         {
-            var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
+            var facebook = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
             facebook.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("登陆失败：" + error);
@@ -1152,7 +1152,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToFacebook()
         {
-            var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
+            var facebook = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
             facebook.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("退出失败：" + error);
@@ -1162,7 +1162,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToTwitch()
         {
-            var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
+            var twitch = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
             twitch.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("登陆失败：" + error);
@@ -1175,7 +1175,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToTwitch()
         {
-            var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
+            var twitch = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
             twitch.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("退出失败：" + error);
@@ -1195,7 +1195,7 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToGameCenter()
         {
-            var gameCenter = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
+            var gameCenter = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
             gameCenter.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
                     Log.Info("退出失败：" + error);
@@ -1268,7 +1268,7 @@ namespace Game
             if (crit == null)
                 return;
 
-            PlayerProfileComponent profile = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             if (profile == null)
                 return;
 
@@ -1295,7 +1295,7 @@ namespace Game
             if (crit == null)
                 return;
 
-            PlayerProfileComponent profile = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             if (profile == null)
                 return;
 
@@ -1314,7 +1314,7 @@ namespace Game
         /// <param name="coupon"></param>
         public void RedeemTwitchCoupon(string coupon, Action<TwitchRedeemRequestResponse> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
             gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (currentChannelId == Channel.Source.IOS_APPSTORE ? "JSON" : ""), response =>
             {
                 string strResponseType = (response == null) ? "(null)" : response.GetType().FullName;
@@ -1419,7 +1419,7 @@ namespace Game
                     }
                 }
 
-                MainEngine.GetComponent<ConversionTrackingComponent>(true).SendRivalAvailableAchievement(rc.Name);
+                GameApplication.Instance.GameDefinition.GetComponent<ConversionTrackingComponent>(true).SendRivalAvailableAchievement(rc.Name);
             }
 #if DEBUG
             NextRivalAvailable.DebugPrintDetails();
@@ -1432,7 +1432,7 @@ namespace Game
 
             CheckNextRivalAvailable();
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strMethodName = "gameCmdLocalScenarioUnlockNow";
             string callingLevelSymbol = gamecmd.levelSymbolInvalidId;
@@ -1483,7 +1483,7 @@ namespace Game
 
         public void DisableRushConfirmation(LevelType levelType)
         {
-            MainEngine.GetComponent<ConfirmRushComponent>().DisableRushConfirmByDevice(levelType);
+            GameApplication.Instance.GameDefinition.GetComponent<ConfirmRushComponent>().DisableRushConfirmByDevice(levelType);
         }
 
         #region Rival
@@ -1502,7 +1502,7 @@ namespace Game
             {
                 Log.Info(string.Format("[PP CALLBACK] Unlocking arena now!"));
                 PopupNotificationQueue.AddPopupNotification(() =>
-                    MainEngine.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
+                    GameApplication.Instance.GameDefinition.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
                         LevelType.Arena));
                 if (NewGameModeReceived != null) NewGameModeReceived(levelType);
                 return;
@@ -1730,7 +1730,7 @@ namespace Game
         {
             Log.Info(string.Format("[PP CALLBACK] gameCmdLocalStartMission"));
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             int championsCount = 0;
 
@@ -1790,7 +1790,7 @@ namespace Game
 
         public void ClaimScenarioMission(string scenario, string mission, Difficulty diff, Action<ClaimScenarioMissionResult> callback = null)
         {
-            GameCmdComponent gamecmd = MainEngine.GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameApplication.Instance.GameDefinition.GetComponent<GameCmdComponent>();
 
             string strParameters = scenario + "," + mission + "," + (int)diff + ",1";
             Log.Info(string.Format("[PP CALLBACK] Claim scenario mission scenario={0} mission={1} difficulty={2}", scenario,
@@ -1829,7 +1829,7 @@ namespace Game
 
         public void StartArenaMission(List<int> currentTeamUniqueIDs, string oppFedId, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool isRevenge = false, int revengeId = -1)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             int championsCount = 0;
 
