@@ -145,7 +145,7 @@ namespace Game
 		#region Helper Functions
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			switch (__FastAccessMap[token])
+			switch (__FastAccessMap[new FastTokenKey(token, level)])
 			{
 
 			}

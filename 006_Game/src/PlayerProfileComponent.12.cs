@@ -134,7 +134,10 @@ namespace Game
         /// unchanged.
         /// </summary>
         public enum EventStatus { Available, InMaintenance, Unavailable }
-        public enum EventType { Arena, Moba, Guildwar }
+        /// <summary>
+        /// Join and Leave tell what happened to the player's clan membership (JoinClanEvent).
+        /// </summary>
+        public enum EventType { Arena, Moba, Guildwar, Join, Leave }
         //---------------------------------------------------------------------------------------------------------------------
         // GUILDWAR
         public enum GuildwarMatchupStatus

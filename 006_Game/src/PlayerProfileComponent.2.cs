@@ -186,15 +186,6 @@ namespace Game
         public event ClanUpdateEventDelegate ClanUpdateEvent;
 
         /// <summary>
-        /// What happened to the player's clan membership (JoinClanEvent).
-        /// </summary>
-        public enum EventType
-        {
-            Join,
-            Leave
-        }
-
-        /// <summary>
         /// Tells the profile's clan listeners (ClanUpdateEvent) that the player joined or left
         /// the given clan; args is handed on to them.
         /// </summary>

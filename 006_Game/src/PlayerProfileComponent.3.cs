@@ -9,11 +9,9 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Logs;
-using Process = Ixtarex.OnlinePlatform.Process;
 
 namespace Game
 {
-    [Component("Meta/Profile")]
     public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, Ixtarex.Aspects.IFastAccess
     {
         #region Multiplayer

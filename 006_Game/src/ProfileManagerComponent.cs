@@ -10,9 +10,7 @@ using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json;
-using Branch = Ixtarex.Util.Branch;
 using DateTime = System.DateTime;
-using TextAsset = Ixtarex.Engine.TextAsset;
 using TimeSpan = System.TimeSpan;
 
 namespace Game
