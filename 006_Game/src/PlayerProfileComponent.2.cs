@@ -43,7 +43,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void CompletedAchievement(AchievementData data, AchievementType type)
         {
-            GameApp.I.Game.Achievements.UpdateAchievementStar(type);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).UpdateAchievementStar(type);
             // Dispatch the event that an achievement has been completed
             if (OnCompletedAchievement != null)
                 OnCompletedAchievement(this, new AchievementArgs(data, type));
@@ -58,43 +58,43 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InvokeGenericAchievement(string name, uint count = 1)
         {
-            GameApp.I.Game.Achievements.InvokeGeneric(name, count);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).InvokeGeneric(name, count);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClaimAchievement(AchievementType type, string id, Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.Achievements.ClaimAchievement(type, id, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).ClaimAchievement(type, id, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetPendingRewardChoices(Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.Achievements.GetPendingRewardChoices(callback);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).GetPendingRewardChoices(callback);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetAllAchievements()
         {
-            GameApp.I.Game.Achievements.ResetAllAchievements();
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).ResetAllAchievements();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetAchievements(AchievementType type)
         {
-            GameApp.I.Game.Achievements.ResetAchievements(type);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).ResetAchievements(type);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Achievement")]
         public static void DebugClaimAllTypeAchievement()
         {
-            GameApp.I.Game.Achievements.SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugClaimAllAchievement(AchievementType type)
         {
-            GameApp.I.Game.Achievements.SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
         }
            
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -116,7 +116,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenBlackMarket(bool forceRefresh, Action<OpenBlackMarketResult> callback = null)
         {
-            GameApp.I.Game.BlackMarket.OpenBlackMarket(forceRefresh, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).OpenBlackMarket(forceRefresh, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -131,13 +131,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyBlackMarketItem(int index, Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.BlackMarket.BuyBlackMarketItem(index, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).BuyBlackMarketItem(index, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyBlackMarketSlot(Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.BlackMarket.BuyBlackMarketSlot(callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).BuyBlackMarketSlot(callback);
         }
         #region CAPTCHAS
 
@@ -1184,13 +1184,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartFusion(string fusionId, List<int> materialUniqueIds, Action<FusionUserInterfaceRequestResponse> callback = null)
         {
-            GameApp.Instance.Game.Fusion.CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DebugGiveFusionMaterials(string fusionId, Action<DebugGiveFusionMaterialsResponse> callback = null)
         {
-            GameApp.Instance.Game.Fusion.CallDebugFusionMaterials(fusionId, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallDebugFusionMaterials(fusionId, callback);
         }
 
 		#endregion
@@ -1198,7 +1198,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowInterstitial(string location, Action<GameAdsComponent.AdsRequestResponse> callback = null)
         {
-            GameApp.Instance.Game.Ad.ShowInterstitial(location, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).ShowInterstitial(location, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1209,38 +1209,38 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcut(string location, CancellationToken cancellationToken)
         {
-            GameApp.Instance.Game.Ad.AddPointcut(location, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcut(location, cancellationToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcuts(List<string> pointcuts, CancellationToken cancellationToken)
         {
-            GameApp.Instance.Game.Ad.AddPointcuts(pointcuts, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcuts(pointcuts, cancellationToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemovePointcuts(List<string> pointcuts)
         {
-            GameApp.Instance.Game.Ad.RemovePointcuts(pointcuts);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).RemovePointcuts(pointcuts);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisableAdRewardMultiplier()
         {
-            GameApp.Instance.Game.Ad.DisableAdRewardMultiplier();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DisableAdRewardMultiplier();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void IncreaseCappingServer(string location)
         {
-            GameApp.Instance.Game.Ad.IncreaseCappingServer(location);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).IncreaseCappingServer(location);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateCappings(DateTime now)
         {
 #if MODULE_ADS_PROXY     //for native ads
-            GameApp.Instance.Game.Ad.UpdateCappings(now);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).UpdateCappings(now);
 #endif
         }
 
@@ -1248,28 +1248,28 @@ namespace Game
         [Debug("Ads")]
         public static void DbgResetCappings()
         {
-            GameApp.I.Game.Ad.DbgResetCappings();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgResetCappings();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Ads")]
         public static void DbgIsAdRewardMultiplierActive()
         {
-            GameApp.I.Game.Ad.DbgIsAdRewardMultiplierActive();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgIsAdRewardMultiplierActive();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Ads")]
         public static void DbgDisableAdRewardMultiplier()
         {
-            GameApp.I.Game.Ad.DbgDisableAdRewardMultiplier();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgDisableAdRewardMultiplier();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Ads")]
         public static void DbgGetAdRewardMultiplierDisabledRemainingTime()
         {
-            GameApp.I.Game.Ad.DbgGetAdRewardMultiplierDisabledRemainingTime();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgGetAdRewardMultiplierDisabledRemainingTime();
         }
 
         // DEPRECATED:
@@ -1606,13 +1606,13 @@ namespace Game
         [Ixtarex.Engine.UI.Diagnostics.Debug("Guildwar")]
         public static void GW_1_Register()
         {
-            if (GameApp.Instance.Game.Guildwars != null)
+            if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApp.Instance.Game.Guildwars.GW_RegisterToClanwar((string result) =>
+                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RegisterToClanwar((string result) =>
                 {
                     System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar result: " + result);
 
-                    GameApp.Instance.Game.Guildwars.GW_RequestEvents((Guildwar[] guildwars) =>
+                    GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RequestEvents((Guildwar[] guildwars) =>
                     {
                         var elems = Skill.GW_EventsToString(guildwars);
                         foreach (var elem in elems)
@@ -1632,9 +1632,9 @@ namespace Game
         [Ixtarex.Engine.UI.Diagnostics.Debug("Guildwar")]
         public static void GW_2_StartWar()
         {
-            if (GameApp.Instance.Game.Guildwars != null)
+            if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApp.Instance.Game.Guildwars.GW_StartWar((string result) =>
+                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_StartWar((string result) =>
                 {
                     System.Diagnostics.Debug.WriteLine("GW_StartWar result: " + result);
                 });

@@ -894,27 +894,27 @@ namespace Game{
 		[Debug ("Meta Prototype")]
 		public static void AddNatureGolemJewelOutfit () {
 			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.AddOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, 0);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void UpgradeNatureGolemJewelOutfit () {
 			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.UpgradeOutfit (JewelForgeComponent.OUTFIT_TYPE, pair);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void ToggleNatureGolemJewelOutfitEquip () {
 			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.EquipOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, -1, -2, !jewelForge.IsEquipped);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void OutfitUnequipAllChampions () {
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.UnequipAll (JewelForgeComponent.OUTFIT_TYPE);
 		}
 		#endregion Outfits
@@ -1309,7 +1309,7 @@ namespace Game{
 
 		public void SetCurrentRoom(string serverType, string roomId, string roomUser, string factionName, string mode) {
 			if (string.IsNullOrEmpty (roomId)) {
-				ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
+				ArenaDataComponent arenaDataComponent = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				arenaDataComponent.SetGroupJoinState (false, 0);
 				Log.Info("[PlayerProfileComponent] - Reset Group Queue Timeout.");
 			}
@@ -1345,7 +1345,7 @@ namespace Game{
 
 		public void GetMobaRank (Action<ArenaRankResult> callback = null) {
 			// calling last arena rank.
-			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("RequestLastArenaRank Success. OutputData:  " + successHandler.mResultData);
@@ -1364,7 +1364,7 @@ namespace Game{
 
 		public void SetPendingReward(MOBADataComponent.MobaRewardData rewardToGive, string roomId) {
 			// setting pending rewards
-			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("SetPendingReward Success. ");
@@ -1389,7 +1389,7 @@ namespace Game{
 					Log.Error("Can't give MOBA reward. MissionDef not found.");
 					return;
 				}
-				LootComponent loot = GetGameComponent<LootComponent> ();
+				LootComponent loot = GameApplication.Instance.GameDefinition.GetComponent<LootComponent>(true);
 				LootDropInfo lootDropInfo = loot.GetSpecificRewardAmount (rewardsToGive.RewardMedals > 0 ? "MOBA" : "MOBA_mobacoinWin", rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0, rewardsToGive.RewardMedals > 0 ? rewardsToGive.RewardMedals : 0, rewardsToGive.RewardExperience > 0 ? rewardsToGive.RewardExperience : 0, root);
 
 				// Show dialog with the rewards
@@ -1430,10 +1430,10 @@ namespace Game{
 				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
 				//wait to view before completion
 				int score = (int)eloModification;
-				GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
+				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
 				Wait.Delay (1, () => {
-					GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GetGameComponent<AnalyticsComponent> ().SendGameplayEvent ();
+					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
+					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
 					dialogToDisplay.Completed ();
 				});
 			} else {
@@ -1456,10 +1456,10 @@ namespace Game{
 				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
 				//wait to view before completion
 				int score = (int)eloModification;
-				GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
+				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
 				Wait.Delay (1, () => {
-					GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GetGameComponent<AnalyticsComponent> ().SendGameplayEvent ();
+					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
+					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
 					dialogToDisplay.Completed ();
 				});
 			}
@@ -1467,7 +1467,7 @@ namespace Game{
 
 		void ClearPendingReward()
 		{
-			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("ClearPendingReward.  success!");
@@ -1517,7 +1517,7 @@ namespace Game{
 		public void ApplyMobaMatchResult (MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, string replayTeamId = "", bool noRewards = false, bool wasInactive = false) {
 			Log.Info($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
 
-			MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
+			MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 			Instance.CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
 
 			// removing pending reward (server side)
@@ -1588,7 +1588,7 @@ namespace Game{
 									return;
 								}
 
-								DeltaDNAComponent deltaDNA = GetGameComponent<DeltaDNAComponent> ();
+								DeltaDNAComponent deltaDNA = GameApplication.Instance.GameDefinition.GetComponent<DeltaDNAComponent>(true);
 								if (deltaDNA != null) {
 									deltaDNA.GameEvents.TutorialMatchCompleteEvent (Entity);
 								}
@@ -1597,7 +1597,7 @@ namespace Game{
 							}
 						}
 						//Save Last Arena Rank
-						ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
+						ArenaDataComponent arenaDataComponent = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 						arenaDataComponent.InjectReplayInformation (replayTeamId, profileServer.ArenaData.ServerTime);
 						CoreFoundation.MatchMakingPoints matchMakingPoints;
 						mobaData.GetNewMatchMakingInfo(out matchMakingPoints);
@@ -1608,7 +1608,7 @@ namespace Game{
 						arenaRank.ArenaInfo.EloScore = matchMakingPoints.EloScore;
 
 						Log.Info("Match End MergeHeroesPropertiesInto");
-						LayoutComponent layout = GetGameComponent<LayoutComponent> ();
+						LayoutComponent layout = GameApplication.Instance.GameDefinition.GetComponent<LayoutComponent>(true);
 						layout.MergeHeroesPropertiesInto (mobaDataServer);
 						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
 
@@ -1670,11 +1670,11 @@ namespace Game{
 						break;
 				}
 				int discoEnergy = currentStats[MissionStatistics.CurrentStatsTypeID.DiscoEnergy];
-				GetGameComponent<AnalyticsComponent> ().SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
+				GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
 					false, mobaData.EloScore == null ? 0 : mobaData.EloScore.Value, eloModification,
 					5.0F, false, dataFaction, currentStats.DealDamageToTurrets == 0, 0, currentStats.HighestMultiKillStreakReached,
 					currentStats.DealDamageToBosses == 0, statsInfo.IdClient, "player3", 1, discoEnergy,
-					GetGameComponent<GameplayComponent> ().GameplayStart, currentStats);
+					GameApplication.Instance.GameDefinition.GetComponent<GameplayComponent>(true).GameplayStart, currentStats);
 
 				ArenaDataComponent component = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				if (component == null) {
@@ -1693,7 +1693,7 @@ namespace Game{
 
 		public void EndMobaMatch (MissionResult.Status status, bool isMVP) {
 			MissionResult.Status matchState = status;
-			MOBADataComponent matchData = GetGameComponent<MOBADataComponent> ();
+			MOBADataComponent matchData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 			if (matchState == MissionResult.Status.Null) {
 				matchState = MissionResult.Status.VictoryByLeaving;
 				Log.Error("Aborting MOBA without a mission state");
@@ -1710,7 +1710,7 @@ namespace Game{
 			matchData.AbortLoadingTimer ();
 			EloScoreRange = matchData.GetEloScoreRange ();
 
-			ArenaRankBox arenaRank = GetGameComponent<ArenaDataComponent> ().GetLastLocalArenaRank ();
+			ArenaRankBox arenaRank = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true).GetLastLocalArenaRank ();
 			if (rewardsToGive != null || arenaRank.ContainsReward ()) {
 				int elo = matchData.EloScore == null ? 0 : matchData.EloScore.Value;
 				//intentional test here, in offline mode matchList is null but we still want to grant rewards
@@ -1723,7 +1723,7 @@ namespace Game{
 						return;
 					}
 				}
-				MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
+				MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 				CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
 
 				ApplyMobaMatchResult (rewardsToGive, (matchState == MissionResult.Status.Victory), elo,
