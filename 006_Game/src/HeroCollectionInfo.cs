@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
@@ -21,6 +22,16 @@ namespace Game
         public DateTime Obtained { get { return obtained; } set { obtained = value; } }
         public DateTime ObtainedAwakened { get { return obtainedAwakened; } set { obtainedAwakened = value; } }
         public HeroVote HeroVote { get { return heroVote; } set { heroVote = value; } }
+
+        /// <summary>
+        /// The id of the hero this collection entry is for.
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// The star levels of the player's instances of this hero, highest first.
+        /// </summary>
+        public List<int> HeroInstances { get; set; } = new List<int>();
 
         /// <summary>
         /// Excluded from templates and has no public setter. It starts at zero and only grows
