@@ -167,11 +167,16 @@ namespace Game
                 }
             }
 
+        /// <summary>
+        /// True when the last clan check-in was the first of its day.
+        /// </summary>
+        public bool IsFirstClanLoginForTheDay { get; set; }
+
         [TemplateIgnoreAttribute(true)]
         public DateTime LastClanCheckIn { get { return lastClanCheckIn; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                if ((this.LastClanCheckIn == static_default_DateTime && value != static_default_DateTime) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
+                if ((this.LastClanCheckIn == default(DateTime) && value != default(DateTime)) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
                 {
                     this.IsFirstClanLoginForTheDay = true;
                 }
@@ -359,12 +364,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckClanContribution()
         {
-            if (LastClanContributionReset == static_default_DateTime)
+            if (LastClanContributionReset == default(DateTime))
             {
                 LastClanContributionReset = DateTime.Now;
             }
 
-            if (LastClanContributionUpdate == static_default_DateTime)
+            if (LastClanContributionUpdate == default(DateTime))
             {
                 LastClanContributionUpdate = DateTime.Now;
             }
@@ -400,7 +405,7 @@ namespace Game
         public List<ClanGiftData> ClanGiftReward { 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                value = value.FindAll(cgift => cgift.senttime != static_default_DateTime);
+                value = value.FindAll(cgift => cgift.senttime != default(DateTime));
                 if (value.Count > 0)
                 {
                     CmpClanComp.ResetTable(GameTable.CLAN_GIFT, "SentDate");
@@ -517,7 +522,7 @@ namespace Game
                 return;
             }
 
-            if (sentDate == static_default_DateTime)
+            if (sentDate == default(DateTime))
             {
                 sentDate = DateTime.Now;
             }
@@ -553,7 +558,7 @@ namespace Game
                 SetClanRewardIndicator();
 
                 // SOMETIMES THE SERVER TAKES TIME SAVING THE INFORMATION IN PLAYER PROFILE
-                if (LastSentGift != static_default_DateTime)
+                if (LastSentGift != default(DateTime))
                 {
                     // SAVES INFORMATION ON TABLE
                     CmpClanComp.SaveTableNetWork();
