@@ -41,47 +41,58 @@ namespace Game
         public List<OutfitUpData> OutfitUps;
         public string OutfitID
         {
+            get { return outfitID; }
             set { outfitID = value; }
         }
         public OutfitRarity Rarity
         {
+            get { return rarity; }
             set { rarity = value; }
         }
         public string NameLocID
         {
+            get { return nameLocID; }
             set { nameLocID = value; }
         }
         public string DescLocID
         {
+            get { return descLocID; }
             set { descLocID = value; }
         }
         public string OutfitUpTable
         {
+            get { return outfitUpTable; }
             set { outfitUpTable = value; }
         }
         public string PurchaseSetting
         {
+            get { return purchaseSetting; }
             set { purchaseSetting = value; }
         }
         public List<OutfitUnlockCost> UnlockCost
         {
+            get { return unlockCost; }
             set {unlockCost = value; }
         }
 
         public List<OutfitSellingPointData> SellingPoints
         {
+            get { return sellingPoints; }
             set {sellingPoints = value; }
         }
         public bool Debug
         {
+            get { return debug; }
             set { debug = value; }
         }
         public bool HasLowEndVersion
         {
+            get { return hasLowEndVersion; }
             set { hasLowEndVersion = value; }
         }
         public bool HasChinaVersion
         {
+            get { return hasChinaVersion; }
             set { hasChinaVersion = value; }
         }
         public string HeroFamily

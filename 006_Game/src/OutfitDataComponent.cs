@@ -121,7 +121,42 @@ namespace Game
             private void CheckIsDeveloper()
             {
                 // Cached so other code can read the flag without asking the profile again.
-                this.isDeveloper = PlayerProfile.IsDeveloper();
+                this.isDeveloper = PlayerProfileComponent.Instance.IsDeveloper;
+            }
+            //-----------------------------------------------------------------
+            /// <summary>
+            /// Makes sure the outfit tables are loaded before they are read.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Init()
+            {
+                this.outfitDatabaseLoader.EnsureLoaded();
+            }
+
+            /// <summary>
+            /// The upgrade data of the given outfit at the given level, null when it has none.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public OutfitUpData GetDataOutfitUpgrades(string outfitID, int outfitLevel)
+            {
+                OutfitData data;
+                if (outfitID == null || this.outfitData == null || !this.outfitData.TryGetValue(outfitID, out data) || data.OutfitUps == null)
+                    return null;
+                return data.OutfitUps.Find(up => up.OutfitUpLevel == outfitLevel);
+            }
+
+            /// <summary>
+            /// The stats the given outfit at the given level modifies: its upgrade's PvE bonus,
+            /// flat and percent. Empty when the outfit has no upgrade at that level.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public Dictionary<Stats.Type, StatValue> GetStatsModified(string outfitID, int outfitLevel)
+            {
+                Dictionary<Stats.Type, StatValue> stats = new Dictionary<Stats.Type, StatValue>();
+                OutfitUpData up = GetDataOutfitUpgrades(outfitID, outfitLevel);
+                if (up != null)
+                    stats[up.BonusStat] = new StatValue { Type = up.BonusStat, Flat = up.PvEValue_flat, Percent = up.PvEValue_percent };
+                return stats;
             }
             //-----------------------------------------------------------------
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -20,6 +20,7 @@ namespace Game
         Stats.Type bonusStat;
         public Stats.Type BonusStat
         {
+            get { return bonusStat; }
             set { bonusStat = value; }
         }
 
@@ -30,18 +31,22 @@ namespace Game
 
         public float PvEValue_flat
         {
+            get { return pveValue_flat; }
             set { pveValue_flat = value; }
         }
         public float PvEValue_percent
         {
+            get { return pveValue_percent; }
             set { pveValue_percent = value; }
         }
         public float MOBAValue_flat
         {
+            get { return mobaValue_flat; }
             set { mobaValue_flat = value; }
         }
         public float MOBAValue_percent
         {
+            get { return mobaValue_percent; }
             set { mobaValue_percent = value; }
         }
 
@@ -49,10 +54,12 @@ namespace Game
         string visualTemplate;
         public string OverrideTable
         {
+            get { return overrideTable; }
             set { overrideTable = value; }
         }
         public string VisualTemplate
         {
+            get { return visualTemplate; }
             set { visualTemplate = value; }
         }
         /// <summary>

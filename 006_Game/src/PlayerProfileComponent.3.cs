@@ -285,8 +285,40 @@ namespace Game
         public List<HeroDef> Heroes { get; private set; }
 
         /// <summary>
-        /// Uses OnChange dirty mode, unlike most synced properties here, which use Automatic.
+        /// Runs the action on each hero the player owns.
         /// </summary>
+        public void ForAllHeroesOwned(Action<HeroDef> action)
+        {
+            if (Heroes == null)
+                return;
+            foreach (HeroDef hero in Heroes)
+                action(hero);
+        }
+
+        /// <summary>
+        /// How many of the player's heroes have at least the given level.
+        /// </summary>
+        public int GetHeroesCountByLevel(int minLevel)
+        {
+            return Heroes == null ? 0 : Heroes.Count(hero => hero.Level >= minLevel);
+        }
+
+        /// <summary>
+        /// How many of the player's heroes have at least the given star count.
+        /// </summary>
+        public int GetHeroesCountByStar(int minStar)
+        {
+            return Heroes == null ? 0 : Heroes.Count(hero => hero.Star >= minStar);
+        }
+
+        /// <summary>
+        /// The game's tables (the GameDatabase component of the game definition).
+        /// </summary>
+        public GameDatabase GameDatabase
+        {
+            get { return gameDatabase ?? (gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true)); }
+        }
+
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public Dictionary<string, int> UpgradeLevels { private get; set; }
 

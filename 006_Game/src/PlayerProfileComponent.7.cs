@@ -293,6 +293,7 @@ namespace Game
         [SyncReliable]
         public LeaderboardProfile LeaderboardSection
         {
+			get { return leaderboardSection; }
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
 			set
 			{
