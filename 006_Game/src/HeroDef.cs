@@ -299,6 +299,26 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Keeps the hero's PvE stats: the base ones and the ones before combat.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetPVEStats(Stats baseStats, Stats preCombatStats)
+		{
+			BaseStats = new Stats.MainStats(baseStats);
+			PreCombatStats = new Stats.MainStats(preCombatStats);
+		}
+
+		/// <summary>
+		/// The level of the hero's skill with the given id, 0 when the hero has no such skill.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int FindSkillByID(string skillId)
+		{
+			SkillInstance skill;
+			return skillups != null && skillId != null && skillups.TryGetValue(skillId, out skill) && skill != null ? skill.Level : 0;
+		}
+
+		/// <summary>
 		/// A copy of this hero, marked as a clone.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

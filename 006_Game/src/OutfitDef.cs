@@ -16,6 +16,7 @@ namespace Game
 
         public string OutfitID
         {
+            get { return outfitID; }
             set { outfitID = value; }
         }
 

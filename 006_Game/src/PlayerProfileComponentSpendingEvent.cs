@@ -75,7 +75,7 @@ namespace Game
             }
             else
             {
-                sessionEventId = ses.id;
+                sessionEventId = ses.Id;
             }
 
             List<string> unclaimedMilestoneRewards = ses.unclaimedMilestoneRewards;
@@ -103,8 +103,8 @@ namespace Game
 
             GameTimeLimitedEventData evt = _GetEventData(eventId);
 
-            // The request carries evt.id from the looked-up event data, not the eventId argument.
-            FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.id);
+            // The request carries evt.Id from the looked-up event data, not the eventId argument.
+            FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.Id);
             FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SPENDING_EVENT_CLAIM_MILESTONE, requestData);
             var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
             ClaimedSpendingEventMilestoneRewards rewards = null;
@@ -178,7 +178,7 @@ namespace Game
 
             GameTimeLimitedEventData evt = _GetEventData(eventId);
 
-            FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.id)
+            FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.Id)
             {
                 rowIndex = row.HasValue ? row.Value : -1,
                 columnIndex = column.HasValue ? column.Value : -1,
@@ -328,13 +328,13 @@ namespace Game
                 SpendingEventDataState ses = spendingEventList[i];
                 if (ses != null)
                 {
-                    // A state matches when either its eventId or its id equals evt.id. The first
+                    // A state matches when either its eventId or its id equals evt.Id. The first
                     // match in list order wins.
-                    if ((ses.eventId != null) && (ses.eventId == evt.id))
+                    if ((ses.eventId != null) && (ses.eventId == evt.Id))
                     {
                         return ses;
                     }
-                    else if ((ses.id != null) && (ses.id == evt.id))
+                    else if ((ses.Id != null) && (ses.Id == evt.Id))
                     {
                         return ses;
                     }
@@ -714,7 +714,7 @@ namespace Game
             {
                 // The per-star unsummon price from the hero definition is sent along with the
                 // definition id.
-                HeroUnsummonData data = new HeroUnsummonData(heroDef.id, heroDef.unsummonPricePerStar);
+                HeroUnsummonData data = new HeroUnsummonData(heroDef.HeroID, heroDef.unsummonPricePerStar);
 
                 FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.HERO_UNSUMMON, data);
 
