@@ -364,7 +364,7 @@ namespace Game{
 			{
 				throw new Exception ("Pref is null");
 			}
-			mChampionStory.Add (hero.ID.ToString () + "," + story_reason);
+			mChampionStory.Add (hero.HeroID.ToString () + "," + story_reason);
 		}
 		#endregion
 		#region Sync Properties
@@ -553,7 +553,7 @@ namespace Game{
 
 			HeroCollectionInfo currentHeroCollection = null;
 			var heroElement = heroDef.Element;
-			if (heroDef.VotingCategory != heroElement && HeroCollection.TryGetValue (heroDef.VotingCategory, out currentHeroCollection) == true && currentHeroCollection.ChampionHeroId != heroDef.ID.ToString ())
+			if (heroDef.VotingCategory != heroElement && HeroCollection.TryGetValue (heroDef.VotingCategory, out currentHeroCollection) == true && currentHeroCollection.ChampionHeroId != heroDef.HeroID.ToString ())
 			{
 				heroElement = heroDef.VotingCategory;
 				heroDef.Element = heroElement;
@@ -578,10 +578,10 @@ namespace Game{
 				if (currentHeroCollection != null)
 				{
 					// Update last obtained date
-					HeroInstanceInfo existingInstanceInfo = currentHeroCollection.HeroInstanceInfos.Find (x => x.HeroStarLevel == heroDef.StarLvl);
+					HeroInstanceInfo existingInstanceInfo = currentHeroCollection.HeroInstanceInfos.Find (x => x.HeroStarLevel == heroDef.Star);
 					if (existingInstanceInfo == null)
 					{
-						currentHeroCollection.HeroInstanceInfos.Add (new HeroInstanceInfo (heroDef.StarLvl, obtained, 1));
+						currentHeroCollection.HeroInstanceInfos.Add (new HeroInstanceInfo (heroDef.Star, obtained, 1));
 						currentHeroCollection.HeroInstanceInfos.Sort ((x, y) => y.HeroStarLevel.CompareTo (x.HeroStarLevel));
 					}
 					else
@@ -593,7 +593,7 @@ namespace Game{
 					int startingIndex = 0;
 					if (heroDef.UnawakenedHeroDef != null)
 					{
-						currentHeroCollection.ChampionHeroId = heroDef.ID.ToString ();
+						currentHeroCollection.ChampionHeroId = heroDef.HeroID.ToString ();
 						startingIndex = 1;
 					}
 
@@ -604,21 +604,21 @@ namespace Game{
 							currentHeroCollection.HeroInstances.Add (0);
 						}
 
-						currentHeroCollection.HeroInstances.Add (heroDef.StarLvl);
+						currentHeroCollection.HeroInstances.Add (heroDef.Star);
 					}
 					else
 					{
 						for (var i = startingIndex; i < currentHeroCollection.HeroInstances.Count; ++i)
 						{
-							if (currentHeroCollection.HeroInstances [i] <= heroDef.StarLvl)
+							if (currentHeroCollection.HeroInstances [i] <= heroDef.Star)
 							{
-								currentHeroCollection.HeroInstances.Insert (i, heroDef.StarLvl);
+								currentHeroCollection.HeroInstances.Insert (i, heroDef.Star);
 								break;
 							}
 
 							if (i == currentHeroCollection.HeroInstances.Count - 1)
 							{
-								currentHeroCollection.HeroInstances.Add (heroDef.StarLvl);
+								currentHeroCollection.HeroInstances.Add (heroDef.Star);
 								break;
 							}
 						}
@@ -808,11 +808,11 @@ namespace Game{
 				RepHeroInstance = 0;
 
 				HeroCollection.TryGetValue(heroDef.Element, out HeroCollectionInfo heroCollection);
-				if (heroCollection != null && heroCollection.HeroInstances.Contains(heroDef.StarLvl)) {
+				if (heroCollection != null && heroCollection.HeroInstances.Contains(heroDef.Star)) {
 					if (heroDef.UnawakenedHeroDef != null)
 						RepHeroInstance = 0;
 					else
-						RepHeroInstance = heroCollection.HeroInstances.IndexOf(heroDef.StarLvl) + 1;
+						RepHeroInstance = heroCollection.HeroInstances.IndexOf(heroDef.Star) + 1;
 				}
 			}
 
@@ -821,11 +821,11 @@ namespace Game{
 				HeroLendingInstance = 0;
 
 				HeroCollection.TryGetValue (heroDef.VotingCategory, out HeroCollectionInfo heroCollection);
-				if (heroCollection != null && heroCollection.HeroInstances.Contains (heroDef.StarLvl)) {
+				if (heroCollection != null && heroCollection.HeroInstances.Contains (heroDef.Star)) {
 					if (heroDef.VotingCategory == heroDef.Element)
 						HeroLendingInstance = 1;
 					else
-						HeroLendingInstance = heroCollection.HeroInstances.IndexOf (heroDef.StarLvl);
+						HeroLendingInstance = heroCollection.HeroInstances.IndexOf (heroDef.Star);
 				}
 			}
 
@@ -851,12 +851,12 @@ namespace Game{
 			}
 
 			HeroCollectionInfo info = heroCollection[heroDef.Element];
-			int index = info.HeroInstances.IndexOf(heroDef.StarLvl);
+			int index = info.HeroInstances.IndexOf(heroDef.Star);
 			int instanceValue = 0;
 			if (index >= 0) {
 				instanceValue = info.HeroInstances[index];
 				info.HeroInstances.RemoveAt(index);
-				HeroInstanceInfo instanceInfo = info.HeroInstanceInfos.Find(x => x.HeroStarLevel == heroDef.StarLvl);
+				HeroInstanceInfo instanceInfo = info.HeroInstanceInfos.Find(x => x.HeroStarLevel == heroDef.Star);
 				if (instanceInfo != null) {
 					if (instanceInfo.HeroCopiesCount <= 1)
 						info.HeroInstanceInfos.Remove(instanceInfo);
