@@ -6,14 +6,12 @@ using System.Linq;
 using System.Text;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Collections.LZF;
 using Ixtarex.Templates;
 #if USE_MORPHEME_DYNAMIC_EVENTS
 using Ixtarex.Engine.Morpheme;
 #endif
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Ixtarex.Engine.UI.Diagnostics;
 
 namespace Game
@@ -22,7 +20,6 @@ namespace Game
 
     public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider
     {
-        public delegate void AdDoubleRewardDelegate(int fedReward, List<Reward> genericRewards);
 
         public event AdDoubleRewardDelegate AdDoubleRewardReceived;
 
@@ -61,7 +58,7 @@ namespace Game
                     {
                         if (result.IapRewardData.Items[i].Itemid == result.IapRewardData.Items[j].Itemid)
                         {
-                            Debug.LogWarning("Multiple store items are being pushed!");
+                            Log.Warning("Multiple store items are being pushed!");
                             break;
                         }
                     }
@@ -92,13 +89,27 @@ namespace Game
         }
         #endregion
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         private void NotifyItemPurchasedInInbox()
         {
             OnInboxRefreshed();
         }
 
         #region ICrmStandardDataProvider members
+
+        /// <summary>
+        /// The access token of the CRM standard data last received (null before any).
+        /// </summary>
+        string ICrmStandardDataProvider.AccessToken
+        {
+            get { return CrmStandardData != null ? CrmStandardData.AccessToken : null; }
+        }
+
+        event EventHandler<CrmStandardData> ICrmStandardDataProvider.CrmStandardDataRefreshed
+        {
+            add { CrmStandardDataReloaded += value; }
+            remove { CrmStandardDataReloaded -= value; }
+        }
 
         public void OnCrmRefreshed()
         {
@@ -107,7 +118,7 @@ namespace Game
         }
 
         #region Inbox
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         private void OnInboxRefreshed()
         {
             if (crmInboxInitialized)
@@ -144,16 +155,12 @@ namespace Game
 
         #endregion
 
-        public delegate void IrisRedeemTrackingDelegate(Reward[] rewards);
-
         /// <summary>
         /// Called during the tracking phase of iris redeem - all the rewards are copied here
         /// </summary>
         public event IrisRedeemTrackingDelegate IrisRedeemTracking;
 
         #region Coupons
-
-        public delegate void TwitchRedeemTrackingDelegate(Reward[] rewards);
 
         /// <summary>
         /// Called during the tracking phase of twitch redeem - all the rewards are copied here
@@ -171,7 +178,7 @@ namespace Game
 
             if (irisAddresses == null || irisAddresses.Addresses == null || irisAddresses.Addresses.Length == 0)
             {
-                Debug.LogWarningFormat("[PP CALLBACK] No IRIS addresses defined");
+                Log.Warning(string.Format("[PP CALLBACK] No IRIS addresses defined"));
                 return;
             }
 
@@ -179,7 +186,7 @@ namespace Game
 
             string parameters = "couponCode,s=" + newcoupon;
 
-            Debug.LogFormat("[PP CALLBACK] Sending Iris Bundle info (killswitch) coupon of {0} chars", coupon.Length);
+            Log.Info(string.Format("[PP CALLBACK] Sending Iris Bundle info (killswitch) coupon of {0} chars", coupon.Length));
 
             string[] tokens = irisAddresses.Addresses[irisAddresses.CurrentIdx].Split(new[] { "://" }, StringSplitOptions.None);
             string url = tokens[tokens.Length - 1] + "/ws/ixtarexRedeem.asmx/redeemBundle";
@@ -202,15 +209,15 @@ namespace Game
                 {
                     OnIrisConnectionSucceeded();
 
-                    Debug.LogFormat("[PP CALLBACK] Received an iris response with message : {0}", response);
+                    Log.Info(string.Format("[PP CALLBACK] Received an iris response with message : {0}", response));
                     JObject jresponse = JObject.Parse(response);
 
 #if DEBUG
                     if (jresponse["verbose"] == null || jresponse["verbose"].Type == JTokenType.Null)
-                        Debug.LogWarningFormat("[PP CALLBACK] Verbose message not received in iris bundle response");
+                        Log.Warning(string.Format("[PP CALLBACK] Verbose message not received in iris bundle response"));
                     else
-                        Debug.LogFormat("[PP CALLBACK] Iris Bundle verbose message : {0}",
-                            (string)jresponse["verbose"]);
+                        Log.Info(string.Format("[PP CALLBACK] Iris Bundle verbose message : {0}",
+                            (string)jresponse["verbose"]));
 #endif
 
                     // Token processing is not required as theoretically the token can't get to an invalid state
@@ -219,7 +226,7 @@ namespace Game
 
                     if (jresponse["success"] == null || jresponse["success"].Type == JTokenType.Null)
                     {
-                        Debug.LogFormat("[PP CALLBACK] Success message not received in iris bundle response");
+                        Log.Info(string.Format("[PP CALLBACK] Success message not received in iris bundle response"));
                         if (callback != null)
                         {
                             IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
@@ -233,8 +240,8 @@ namespace Game
                         // Iris has returned a failure - determine if it's a valid coupon code 
                         // but the device it's currently logged in disallows this code
                         // or if it's an invalid code
-                        Debug.LogFormat("[PP CALLBACK] Response from iris was success = false, determine if it's " +
-                            "isInvalidDevice or invalidCode or already claimed");
+                        Log.Info(string.Format("[PP CALLBACK] Response from iris was success = false, determine if it's " +
+                            "isInvalidDevice or invalidCode or already claimed"));
                         if (callback != null)
                         {
                             IrisRedeemRequestResponse iirrr = new IrisRedeemRequestResponse();
@@ -263,9 +270,9 @@ namespace Game
                                                                         iirrr.BundleInfo.LevelKey));
                             if (itemData == null)
                             {
-                                Debug.LogErrorFormat("[PP CALLBACK] Error showing reward interface for iris coupon," +
+                                Log.Error(string.Format("[PP CALLBACK] Error showing reward interface for iris coupon," +
                                     " no EquipableData found in the profile for itemID={0} rarity={1} level={2}",
-                                    iirrr.BundleInfo.ItemId, iirrr.BundleInfo.RarityKey, iirrr.BundleInfo.LevelKey);
+                                    iirrr.BundleInfo.ItemId, iirrr.BundleInfo.RarityKey, iirrr.BundleInfo.LevelKey));
 
                                 // Unfortunately nothing else can be done - the request was already consumed,
                                 // write a log message so warn the user
@@ -273,14 +280,14 @@ namespace Game
                             }
                             else
                             {
-                                Debug.LogFormat("[PP CALLBACK] EQUIPABLE: hero={0} eq={1} r={2} lvl={3}", 
+                                Log.Info(string.Format("[PP CALLBACK] EQUIPABLE: hero={0} eq={1} r={2} lvl={3}", 
                                     iirrr.BundleInfo.EquipableId.HeroId,
                                     iirrr.BundleInfo.EquipableId.EquipableName, 
                                     iirrr.BundleInfo.EquipableId.Rarity, 
-                                    iirrr.BundleInfo.EquipableId.Level);
+                                    iirrr.BundleInfo.EquipableId.Level));
                                 iirrr.BundleInfo.Item = (Equipable)itemData.Clone(null);
 
-                                Debug.LogFormat("[PP CALLBACK] Got item reward name={0} hero={1} eq={2} rarity={3} " +
+                                Log.Info(string.Format("[PP CALLBACK] Got item reward name={0} hero={1} eq={2} rarity={3} " +
                                     "gId={4} gearId={5} level={6}", 
                                     (string)GetStrRes(iirrr.BundleInfo.Item.NameResourceID), 
                                     iirrr.BundleInfo.Item.HeroId, 
@@ -288,7 +295,7 @@ namespace Game
                                     iirrr.BundleInfo.Item.RarityKey, 
                                     iirrr.BundleInfo.Item.GlobalID, 
                                     iirrr.BundleInfo.Item.ItemID, 
-                                    iirrr.BundleInfo.Item.Level);
+                                    iirrr.BundleInfo.Item.Level));
                             }
 
                             // Process the list of rewards            
@@ -352,8 +359,6 @@ namespace Game
 
         #region BuyItem
 
-        public delegate void BuyItemFromShopDelegate(string tabName);
-
         private BuyItemFromShopDelegate onBuyItemFromShop;
         public event BuyItemFromShopDelegate OnBuyItemFromShop
         {
@@ -366,7 +371,7 @@ namespace Game
         {
             if (this.onBuyItemFromShop != null)
             {
-                this.onBuyItemFromShop(tabName);
+                this.onBuyItemFromShop(this, tabName);
             }
         }
 
@@ -378,7 +383,7 @@ namespace Game
             if (isIap)
                 parameters += "," + -1;
 
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalBuyItem",
                 response =>
@@ -422,14 +427,14 @@ namespace Game
 
 #if UNITY_ANDROID && KING_SDK
             if(onBuyItemFromShop != null)
-                onBuyItemFromShop(shopId);
+                onBuyItemFromShop(this, shopId);
 #endif
         }
 
         public void UpdateIapLimitation (string iapId, Action<UserInterfaceRequestResponse> callback = null)
         {
             string parameters = StoreKeyToShopId(iapId);
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalUpdateIapLimitation",
                 response =>
@@ -462,7 +467,7 @@ namespace Game
 
         public void ResetHasNewItemsAfterRestartingApp(Action<UserInterfaceRequestResponse> callback = null)
         {
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalResetHasNewItems",
                 response =>
@@ -669,7 +674,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
             string method;
             string strParameters = gachaId;
             GachaData gd = GachaComponent.GetGacha(gachaId);
@@ -685,7 +690,7 @@ namespace Game
 
             if (string.IsNullOrEmpty(championId))
             {
-                Debug.LogError("[PP CALLBACK] could not find gacha champion id, did you run Gacha Pickers?");
+                Log.Error("[PP CALLBACK] could not find gacha champion id, did you run Gacha Pickers?");
                 return;                
             }
             
@@ -711,7 +716,7 @@ namespace Game
                         coin = MainEngine.Instance.GameData.GoldConfigs.PerChampionConfigs.First(x => x.ChampionType == championId).V3_COIN;
                     break;
                 default:
-                    Debug.LogError("[PP CALLBACK] Unknown gacha selection");
+                    Log.Error("[PP CALLBACK] Unknown gacha selection");
                     break;
             }
 
@@ -720,7 +725,7 @@ namespace Game
 
             if (callback != null)
             {
-                Debug.Log("[PP CALLBACK] Start gacha");
+                Log.Info("[PP CALLBACK] Start gacha");
                 callback(new GachaUserInterfaceRequestResponse { ResultError = "StartGacha - DEBUG", IsLoading = true });
             }
         }
@@ -735,7 +740,7 @@ namespace Game
             if (GachaComponent == null)
                 return;
 
-            var gamecmd = GetComponent<GameCmdComponent>();
+            var gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalStartGacha", response => UpdateLastGacha(response, championId, callback),
                 championId, gamecmd.levelSymbolInvalidId, -1, -1, GachaComponent.GetPlayerCurrentGachaLevel(championId));
@@ -752,7 +757,7 @@ namespace Game
 
         public void ChangeTutorialStep(string step, Action<ChangeStepResult> callback)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strParameters = step + "," + MainEngine.GetName(FederationProfile);
 
@@ -795,7 +800,7 @@ namespace Game
             if (strParametersArray == null)
                 return;
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strParameters = string.Join(",", strParametersArray);
 
@@ -825,7 +830,7 @@ namespace Game
             }
             catch (Exception e)
             {
-                Debug.LogErrorFormat("[PP CALLBACK] gamecmd transaction {0} could not be done \n{1}", method, e);
+                Log.Error(string.Format("[PP CALLBACK] gamecmd transaction {0} could not be done \n{1}", method, e));
             }
         }
 
@@ -835,7 +840,7 @@ namespace Game
 
         public void LoadLevelTransaction(LevelArguments levelArgs, Action<LoadLevelTransactionResult> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strParameters = levelArgs.toString();
             int paddingFor49Packets=0;
@@ -856,7 +861,7 @@ namespace Game
 
                 obtainIntradayEvents(response);
 
-                PlayerLevelComponent playerLevelComponent = MainEngine.GetComponent<PlayerLevelComponent>(true);
+                PlayerLevelComponent playerLevelComponent = GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true);
                 Item[] powerups = playerLevelComponent.ItemList.GetItemsOfCategory("INGAME_POWERUP");
 
                 byte[] decodedContainer = CLZF.base64Decoder(result.containerBase64);
@@ -923,7 +928,7 @@ namespace Game
         public void LoadLevelTransaction(string levelPath, Action<LoadLevelTransactionResult> callback = null)
         {
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliableAndTransaction("gameCmdLocalLoadLevel", levelPath, response =>
             {
@@ -955,7 +960,7 @@ namespace Game
             str.Append(cheatCmd).Append(',');
             str.Append((args != null) ? args : String.Empty);
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalCheats", null, str.ToString(), gamecmd.levelSymbolInvalidId);
 
@@ -971,7 +976,7 @@ namespace Game
         {
             string oldName = GetName(FederationProfile);
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string parameters = playername;
 
@@ -1009,8 +1014,8 @@ namespace Game
                 seed = (int)(((LevelPlayer)FederationProfile).player_network.fed_id);
 
             ChangePlayername(StringResourceBank.GetString(cultureInfo, 
-                MainEngine.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray[seed %
-                                        MainEngine.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray.Length]), true, response =>
+                GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray[seed %
+                                        GameApplication.Instance.GameDefinition.GetComponent<PlayerLevelComponent>(true).IGPlayerNameArray.Length]), true, response =>
                                         {
                                             if (callback != null)
                                                 callback(response);
@@ -1023,7 +1028,7 @@ namespace Game
 
         public void Revive(Action<ReviveRequestResponse> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalRevive", response =>
             {
@@ -1043,7 +1048,7 @@ namespace Game
 
         public void CollectSocialChest(string socialChestID, Action<CollectSocialChestRequestResponse> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             gamecmd.CallReliable("gameCmdLocalCollectSocialChest", response =>
             {
@@ -1070,97 +1075,97 @@ namespace Game
         [Debug("Multiplayer")]
         public static void ClearMySyncCacheOnGS()
         {
-            var player = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            var player = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             player.SelfProfileInfo.tutorialStep = "";
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToWeChat()
         {
-            var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
+            var wx = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
             wx.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToWeChat()
         {
-            var wx = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
+            var wx = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
             wx.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToSinaWeibo()
         {
-            var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
+            var weiboWrapper = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
             weiboWrapper.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToSinaWeibo()
         {
-            var weiboWrapper = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
+            var weiboWrapper = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
             weiboWrapper.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToGooglePlay()
         {
-            var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
+            var google = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
             google.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToGooglePlay()
         {
-            var google = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
+            var google = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
             google.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToFacebook()
         {
-            var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
+            var facebook = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
             facebook.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToFacebook()
         {
-            var facebook = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
+            var facebook = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
             facebook.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToTwitch()
         {
-            var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
+            var twitch = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
             twitch.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
 
                 // It's OK not to call further LoginCallback as the profile will be updated
                 // with the regular mechanism when the level finishes
@@ -1170,10 +1175,10 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToTwitch()
         {
-            var twitch = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
+            var twitch = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
             twitch.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1183,17 +1188,17 @@ namespace Game
             var gameCenter = new GameCenterWrapper();
             gameCenter.DoConnect( (error, loginData) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("登陆失败：" + error);
+                    Log.Info("登陆失败：" + error);
             });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToGameCenter()
         {
-            var gameCenter = MainEngine.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
+            var gameCenter = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
             gameCenter.Logout((error, result) => {
                 if (!string.IsNullOrEmpty(error))
-                    Debug.Log("退出失败：" + error);
+                    Log.Info("退出失败：" + error);
             });
         }
 
@@ -1216,30 +1221,28 @@ namespace Game
 
         #region Recruit handling
 
-        public delegate void RecruitPlayerDelegate();
         public event RecruitPlayerDelegate OnRecruitPlayer;
 
         public void RecruitPlayer()
         {
-            Debug.Log("[PP CALLBACK] Invoking recruitment from PlayerProfileComponent");
+            Log.Info("[PP CALLBACK] Invoking recruitment from PlayerProfileComponent");
 
             if (OnRecruitPlayer != null)
-                OnRecruitPlayer();
+                OnRecruitPlayer(this);
             else
-                Debug.LogWarning("[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
+                Log.Warning("[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
         }
 
-        public delegate void RecruitAchievementDelegate(string achievementType, Newtonsoft.Json.Linq.JObject extraData, bool tracked);
         public event RecruitAchievementDelegate OnRecruitAchievement;
 
         public void RecruitAchievement(string achievementType, Newtonsoft.Json.Linq.JObject extraData)
         {
-            Debug.Log("[PP CALLBACK] Invoking recruitment achievement from PlayerProfileComponent");
+            Log.Info("[PP CALLBACK] Invoking recruitment achievement from PlayerProfileComponent");
 
             if (OnRecruitAchievement != null)
-                OnRecruitAchievement(achievementType, extraData, trackingEnableTimer < MainEngine.Instance.TimeSinceStartup);
+                OnRecruitAchievement(this, achievementType, extraData);
             else
-                Debug.LogWarning(
+                Log.Warning(
                     "[PP CALLBACK] No event receiver recruitment, is ConversionTrackingComponent missing?");
         }
 
@@ -1265,7 +1268,7 @@ namespace Game
             if (crit == null)
                 return;
 
-            PlayerProfileComponent profile = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             if (profile == null)
                 return;
 
@@ -1274,7 +1277,7 @@ namespace Game
 
             if (string.IsNullOrEmpty(manualPools) && string.IsNullOrEmpty(autoPools))
             {
-                Debug.Log("[TWITCH] No manual or auto-generated pools are defined to redeem");
+                Ixtarex.Log.Info("[TWITCH] No manual or auto-generated pools are defined to redeem");
                 return;
             }
 
@@ -1292,7 +1295,7 @@ namespace Game
             if (crit == null)
                 return;
 
-            PlayerProfileComponent profile = MainEngine.GetComponent<PlayerProfileComponent>(true);
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
             if (profile == null)
                 return;
 
@@ -1311,11 +1314,11 @@ namespace Game
         /// <param name="coupon"></param>
         public void RedeemTwitchCoupon(string coupon, Action<TwitchRedeemRequestResponse> callback = null)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
             gamecmd.CallReliable("gameCmdLocalTwitchBundleInfo" + (currentChannelId == Channel.Source.IOS_APPSTORE ? "JSON" : ""), response =>
             {
                 string strResponseType = (response == null) ? "(null)" : response.GetType().FullName;
-                Debug.LogFormat("[PP CALLBACK] Twitch answer {0}", strResponseType);
+                Log.Info(string.Format("[PP CALLBACK] Twitch answer {0}", strResponseType));
                 TwitchRedeemRequestResponse resp = response as TwitchRedeemRequestResponse;
 
                 // If the scheme changes - a customer care will need to be sent to reprocess
@@ -1416,7 +1419,7 @@ namespace Game
                     }
                 }
 
-                MainEngine.GetComponent<ConversionTrackingComponent>(true).SendRivalAvailableAchievement(rc.Name);
+                GameApplication.Instance.GameDefinition.GetComponent<ConversionTrackingComponent>(true).SendRivalAvailableAchievement(rc.Name);
             }
 #if DEBUG
             NextRivalAvailable.DebugPrintDetails();
@@ -1425,11 +1428,11 @@ namespace Game
 
         public void ClearRivalCooldown(int missionIdx, bool isFromAds = false)
         {
-            Debug.Log("[PROGRESSION] Mission idx " + missionIdx + " clearing cooldown");
+            Log.Info("[PROGRESSION] Mission idx " + missionIdx + " clearing cooldown");
 
             CheckNextRivalAvailable();
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             string strMethodName = "gameCmdLocalScenarioUnlockNow";
             string callingLevelSymbol = gamecmd.levelSymbolInvalidId;
@@ -1441,7 +1444,7 @@ namespace Game
             }
             catch
             {
-                Debug.Log("[ANALYTICS] Calling level symbol for '" + callingLevelSymbol +
+                Log.Info("[ANALYTICS] Calling level symbol for '" + callingLevelSymbol +
                           "' set to 'Startup'");
                 callingLevelSymbol = "Startup";
             }
@@ -1462,25 +1465,25 @@ namespace Game
                 {
                     if (resp.result == GameCmdGenericResult.RESULT_OK)
                     {
-                        Debug.Log("[RivalSys] Successfully unlocked scenario idx=" + missionIdx +
+                        Log.Info("[RivalSys] Successfully unlocked scenario idx=" + missionIdx +
                                   " forced from client=" + true + " bySpendingItem=" + !isFromAds );
                     }
                     else
                     {
-                        Debug.LogErrorFormat("[RivalSys] UnlockRivalByAds failed {0}", resp.result);
+                        Log.Error(string.Format("[RivalSys] UnlockRivalByAds failed {0}", resp.result));
                     }
                 }
                 else
                 {
                     var errResp = ((response == null) ? "Server is busy error" + " - " : "Process error");
-                    Debug.Log("[RivalSys](Server error) UnlockRivalByAds failed " + errResp + ".");
+                    Log.Info("[RivalSys](Server error) UnlockRivalByAds failed " + errResp + ".");
                 }
             }, strParameters, callingLevelSymbol);
         }
 
         public void DisableRushConfirmation(LevelType levelType)
         {
-            MainEngine.GetComponent<ConfirmRushComponent>().DisableRushConfirmByDevice(levelType);
+            GameApplication.Instance.GameDefinition.GetComponent<ConfirmRushComponent>().DisableRushConfirmByDevice(levelType);
         }
 
         #region Rival
@@ -1494,12 +1497,12 @@ namespace Game
 
         private void UnlockMode(LevelType levelType)
         {
-            Debug.LogFormat("[PP CALLBACK] UnlockMode ");
+            Log.Info(string.Format("[PP CALLBACK] UnlockMode "));
             if (levelType == LevelType.Arena)
             {
-                Debug.LogFormat("[PP CALLBACK] Unlocking arena now!");
+                Log.Info(string.Format("[PP CALLBACK] Unlocking arena now!"));
                 PopupNotificationQueue.AddPopupNotification(() =>
-                    MainEngine.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
+                    GameApplication.Instance.GameDefinition.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
                         LevelType.Arena));
                 if (NewGameModeReceived != null) NewGameModeReceived(levelType);
                 return;
@@ -1522,7 +1525,7 @@ namespace Game
 
             if (scenarioIdx < 0 || scenarioIdx >= all.Scenarios.Count)
             {
-                Debug.LogErrorFormat("[PP CALLBACK] Unlock scenario failed with index bad index {0}", scenarioIdx);
+                Log.Error(string.Format("[PP CALLBACK] Unlock scenario failed with index bad index {0}", scenarioIdx));
                 return;
             }
 
@@ -1552,8 +1555,8 @@ namespace Game
             _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionDifficulty = diff;
             _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionIsUnlocked = true;
 
-            Debug.LogFormat("[PP CALLBACK] Unlocked mission ({0}/{1}) of scenario {2} ({3}/{4})", 0, ssd.Missions.Count,
-                scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback");
+            Log.Info(string.Format("[PP CALLBACK] Unlocked mission ({0}/{1}) of scenario {2} ({3}/{4})", 0, ssd.Missions.Count,
+                scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback"));
 
             if (OnNewScenarioReceived != null)
                 OnNewScenarioReceived(levelType, scenarioIdx);
@@ -1601,8 +1604,8 @@ namespace Game
         /// <param name="callback"></param>
         public void DebugUnlockProgression(bool unlock, Action<UserInterfaceRequestResponse> callback)
         {
-            Debug.LogFormat("[DEBUG OPTION] Progression is {0}",
-                _profile.DebugProgressionUnlocked ? "unlocked" : "locked");
+            Log.Info(string.Format("[DEBUG OPTION] Progression is {0}",
+                _profile.DebugProgressionUnlocked ? "unlocked" : "locked"));
             if (_profile.DebugProgressionUnlocked)
             {
                 foreach (var scenario in _profile.Scenarios)
@@ -1721,15 +1724,13 @@ namespace Game
 
         #region Missions
 
-        public delegate void StartMissionDelegate(string missionId);
-
         public event StartMissionDelegate OnStartMission;
 
         public void StartMission(LevelType levelType, string scenario, string mission, Difficulty difficulty, List<int> currentTeamUniqueIDs, string selectedFriend, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool useSpeedStone = false, bool isAutoReplay = false)
         {
-            Debug.LogFormat("[PP CALLBACK] gameCmdLocalStartMission");
+            Log.Info(string.Format("[PP CALLBACK] gameCmdLocalStartMission"));
 
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             int championsCount = 0;
 
@@ -1789,11 +1790,11 @@ namespace Game
 
         public void ClaimScenarioMission(string scenario, string mission, Difficulty diff, Action<ClaimScenarioMissionResult> callback = null)
         {
-            GameCmdComponent gamecmd = MainEngine.GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameApplication.Instance.GameDefinition.GetComponent<GameCmdComponent>();
 
             string strParameters = scenario + "," + mission + "," + (int)diff + ",1";
-            Debug.LogFormat("[PP CALLBACK] Claim scenario mission scenario={0} mission={1} difficulty={2}", scenario,
-                mission, diff);
+            Log.Info(string.Format("[PP CALLBACK] Claim scenario mission scenario={0} mission={1} difficulty={2}", scenario,
+                mission, diff));
 
             gamecmd.CallReliableAndTransaction("gameCmdLocalClaimScenarioMission", strParameters, response =>
             {
@@ -1828,7 +1829,7 @@ namespace Game
 
         public void StartArenaMission(List<int> currentTeamUniqueIDs, string oppFedId, int leaderTraitIdx, Action<StartMissionResult> callback, MissionRedirection redirection, bool isFake = false, bool isRevenge = false, int revengeId = -1)
         {
-            GameCmdComponent gamecmd = GetComponent<GameCmdComponent>();
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
             int championsCount = 0;
 
@@ -1887,7 +1888,6 @@ namespace Game
         }
         
         #region Profile update completed
-        public delegate void EndMissionDelegate(string missionId, int stars, List<Reward> rewards);
 
         public event EndMissionDelegate OnEndMission;
 
