@@ -2,7 +2,6 @@
 
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 
 namespace Game

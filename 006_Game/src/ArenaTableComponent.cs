@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Game.Components.Online;
 using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;

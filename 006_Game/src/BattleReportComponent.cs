@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Net;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {

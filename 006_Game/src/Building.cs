@@ -11,7 +11,8 @@ namespace Game
         private string _Id;
         public string Id
         {
-            set { }
+            get { return _Id; }
+            set { _Id = value; }
         }
 
         private string _Name;
@@ -27,13 +28,15 @@ namespace Game
         private BuildingType _Type;
         public BuildingType Type
         {
-            set { }
+            get { return _Type; }
+            set { _Type = value; }
         }
 
         private List<BuildingLevel> _Levels;
         public List<BuildingLevel> Levels
         {
-            set { }
+            get { return _Levels; }
+            set { _Levels = value; }
         }
     }
 }

@@ -3,7 +3,6 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
-using Ixtarex.Engine.Morpheme;
 using Game.Tracking;
 
 namespace Game

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.Events;
 using Ixtarex.Engine;
 
 namespace Game

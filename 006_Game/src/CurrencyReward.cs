@@ -62,7 +62,7 @@ namespace Game
 			get
 			{
 				// Derived from Id, so changing Id also changes the currency that is recorded.
-				return Game.GetAssociatedCurrencyType(base.Id);
+				return Tracking.TrackingNames.GetAssociatedCurrencyType(base.Id);
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace Game
 			get
 			{
 				// Also derived from Id on every read.
-				return Tracking.GetItemName(base.Id);
+				return Tracking.TrackingNames.GetItemName(base.Id);
 			}
 		}
 

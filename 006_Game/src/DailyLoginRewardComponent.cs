@@ -1,7 +1,6 @@
 using Game.Util;
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.OnlinePlatform;
 using System;
 using System.Collections.Generic;

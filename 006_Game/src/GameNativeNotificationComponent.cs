@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Alert;
 using Ixtarex.Engine.Notifications;
 using Ixtarex.Logs;
 using System;

@@ -1,12 +1,7 @@
 using Generic = System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Common;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.MetaGame;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Availability;
-using Ixtarex.Engine.Store;
 
 namespace Game
 {

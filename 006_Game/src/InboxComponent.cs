@@ -2,7 +2,6 @@ using Ixtarex;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Messaging;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using System;

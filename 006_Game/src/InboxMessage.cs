@@ -1,5 +1,4 @@
 using Ixtarex.Engine.UI.Diagnostics;
-using Game.Serialization;
 using Newtonsoft.Json;
 using Ixtarex.Collections;
 using System.Collections.Generic;
@@ -41,6 +40,7 @@ namespace Game
 
 		public string Id
 		{
+			get { return id; }
 			set { id = value; }
 		}
 
@@ -85,6 +85,7 @@ namespace Game
 		}
 		 public bool IsRead
 		{ 
+			get { return isRead; } 
 			set { isRead = value; }
 		}
 
@@ -95,12 +96,14 @@ namespace Game
 
 		public DateTime CreationDate
 		{ 
+			get { return creationDate; } 
 			set { creationDate = value; }
 		}
 
 
 		public DateTime ExpirationDate
 		{ 
+			get { return expirationDate; } 
 			set { expirationDate = value; }
 		}
 
@@ -111,6 +114,7 @@ namespace Game
 
 		public List<LevelRewardData> Rewards
 		{ 
+			get { return rewards; } 
 			set { rewards = value; }
 		}
 

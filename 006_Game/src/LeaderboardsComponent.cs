@@ -6,7 +6,6 @@ using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Extensions;
 using Ixtarex.OnlinePlatform;
 using static Ixtarex.OnlinePlatform.Leaderboard;
 using Newtonsoft.Json;

@@ -17,7 +17,7 @@ namespace Game
 		public LevelType LevelType { set => levelType = value; }
 		public string Scenario { set => scenario = value; }
 		public string Mission { set => mission = value; }
-		public Difficulty Difficulty { set => difficulty = value; }
+		public Difficulty Difficulty { get => difficulty; set => difficulty = value; }
 		public string LevelPath { set => levelPath = value; }
 	}
 

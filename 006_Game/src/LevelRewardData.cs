@@ -1,7 +1,6 @@
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Ws.Models;
 using Ixtarex.Templates;
 using System;
 using System.Collections.Generic;
@@ -58,6 +57,11 @@ namespace Game
 		public int Amount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.amount;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.amount = value;
@@ -75,6 +79,11 @@ namespace Game
 
 		public TrackingSource Source
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.source;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -164,6 +173,11 @@ namespace Game
 		public int Level
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.level;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.level = value;
@@ -210,6 +224,14 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LevelRewardData()
 		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LevelRewardData(string id, int amount, TrackingSource source)
+		{
+			this.id = id;
+			this.amount = amount;
+			this.source = source;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

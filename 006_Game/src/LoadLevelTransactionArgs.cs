@@ -1,6 +1,5 @@
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Util;

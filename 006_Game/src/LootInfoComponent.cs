@@ -6,7 +6,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
-using WeatherConditions = Game.LevelsComponent.ConfigProvider.WeatherConditions;
 using Object = System.Object;
 
 namespace Game

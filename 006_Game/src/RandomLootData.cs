@@ -173,8 +173,13 @@ public class RandomLootData
 	[FriendlyName("Probability to drop gold on destructible death.")]
 	public float ProbabilityToDropGoldOnDestructibleDeath
 	{
+		get
+		{
+			return probabilityToDropGoldOnDestructibleDeath;
+		}
 		set
 		{
+			probabilityToDropGoldOnDestructibleDeath = value;
 		}
 	}
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -3,9 +3,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Newtonsoft.Json;
-using Game.Components.Online;
 using Ixtarex.Util;
-using Branch = Ixtarex.Util.Branch;
 using File = System.IO.File;
 
 namespace Game
@@ -24,7 +22,8 @@ namespace Game
         private Dictionary<string, Building> _Buildings = new Dictionary<string, Building>();
         public Dictionary<string, Building> Buildings
         {
-            set { }
+            get { return _Buildings; }
+            set { _Buildings = value; }
         }
 
         private static Dictionary<FastTokenKey, int> __FastAccessMap = null;

@@ -3,7 +3,6 @@ using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Engine;
 using Ixtarex.DeltaDNA;
-using Ixtarex.Engine.Analytics;
 
 namespace Game
 {

@@ -1,8 +1,5 @@
-using Ixtarex.Aspects.MethodBoundaryAspect;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.EntityComponentSystem;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;

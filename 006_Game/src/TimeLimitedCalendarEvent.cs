@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Ixtarex.Aspects.MethodBoundaryAspect;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.EntityComponentSystem;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
@@ -61,8 +58,14 @@ namespace Game
 		public string CalendarID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return calendarId;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				calendarId = value;
 			}
 		}
 

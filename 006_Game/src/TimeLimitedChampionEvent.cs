@@ -1,9 +1,6 @@
 using System.Runtime.CompilerServices;
-using Ixtarex.Aspects.MethodBoundaryAspect;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.EntityComponentSystem;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;

@@ -1,7 +1,5 @@
-using Ixtarex.Aspects.MethodBoundaryAspect;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;

@@ -1,0 +1,8 @@
+namespace Game.Tracking
+{
+	public enum FriendAction
+	{
+		RequestSent,
+		RequestEnd
+	}
+}

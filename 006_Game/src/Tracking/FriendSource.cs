@@ -1,0 +1,7 @@
+namespace Game.Tracking
+{
+	public enum FriendSource
+	{
+		Other
+	}
+}

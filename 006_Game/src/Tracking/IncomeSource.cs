@@ -1,0 +1,8 @@
+namespace Game.Tracking
+{
+	public enum IncomeSource
+	{
+		Shop,
+		Roll
+	}
+}

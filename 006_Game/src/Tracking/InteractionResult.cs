@@ -1,0 +1,6 @@
+namespace Game.Tracking
+{
+	public enum InteractionResult
+	{
+	}
+}
