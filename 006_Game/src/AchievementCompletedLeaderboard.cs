@@ -7,13 +7,13 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.AchievementCompleted += this.CompletedAchievement;
+			profile.OnCompletedAchievement += this.CompletedAchievement;
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.AchievementCompleted -= this.CompletedAchievement;
+			profile.OnCompletedAchievement -= this.CompletedAchievement;
 			base.Unregister(profile);
 		}
 

@@ -305,7 +305,7 @@ namespace Game
         
         public event EventHandler<AchievementsEventArgs> AchievementsClaimedEvent;
 
-        [Remote(RemoteAttribute.Permission.Local, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void Reload()
         {
         }
@@ -329,7 +329,7 @@ namespace Game
 
         private void LoadAchievement(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadAchievement");
+            Ixtarex.Log.Info("Achievement_MGR.LoadAchievement");
             // Uses the component's own playerProfile and achievementProfile fields. The
             // tutoVersion argument plays no part here.
             this.Initialize(this.playerProfile, this.Achievements, this.achievementProfile.achievements, AchievementType.Achievement);
@@ -339,7 +339,7 @@ namespace Game
         {
             // Wall-clock start time, used only for the elapsed-milliseconds log at the end.
             var startTime = DateTime.Now;
-            Debug.Info("Achievement_MGR.LoadDaily");
+            Ixtarex.Log.Info("Achievement_MGR.LoadDaily");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             // This is only tested for null: non-null means the player has recruit data. Its
@@ -391,13 +391,13 @@ namespace Game
 
             var endTime = DateTime.Now;
             TimeSpan timeDifference = endTime-startTime;
-            Debug.Info("Achievement_MGR.LoadDaily.End" + timeDifference.TotalMilliseconds);
+            Ixtarex.Log.Info("Achievement_MGR.LoadDaily.End" + timeDifference.TotalMilliseconds);
 
         }
 
         private void LoadWeekly(PlayerProfileComponent profile, String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadWeekly");
+            Ixtarex.Log.Info("Achievement_MGR.LoadWeekly");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
@@ -445,7 +445,7 @@ namespace Game
 
         private void LoadRecruitmentMission(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadRecruitmentMission");
+            Ixtarex.Log.Info("Achievement_MGR.LoadRecruitmentMission");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId =  loginComponent.GetUID();
             String[] temp;
@@ -486,7 +486,7 @@ namespace Game
 
         private void LoadChallenge(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadChallenge");
+            Ixtarex.Log.Info("Achievement_MGR.LoadChallenge");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
@@ -542,7 +542,7 @@ namespace Game
 
         private void LoadEventBingo(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadChallenge");
+            Ixtarex.Log.Info("Achievement_MGR.LoadChallenge");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;

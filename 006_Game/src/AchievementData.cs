@@ -264,6 +264,12 @@ public class AchievementData : AchievementState, IHasId<string>
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public string GetId()
+	{
+		return id;
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public virtual void Claim(PlayerProfileComponent player)
 	{
 	}

@@ -264,7 +264,7 @@ namespace Game
             }
             else
             {
-                Debug.LogError("Trying to SetProgress on an achievement with this Id: " + Id);
+                Ixtarex.Log.Error("Trying to SetProgress on an achievement with this Id: " + Id);
             }
         }
 
@@ -286,7 +286,7 @@ namespace Game
             }
             else
             {
-                Debug.LogError("Trying to TrySetMaxProgress on an achievement with this Id: " + Id);
+                Ixtarex.Log.Error("Trying to TrySetMaxProgress on an achievement with this Id: " + Id);
             }
         }
 
@@ -345,7 +345,7 @@ namespace Game
             }
             else
             {
-                Debug.LogError("Trying to AddProgress on an achievement with this Id: " + Id);
+                Ixtarex.Log.Error("Trying to AddProgress on an achievement with this Id: " + Id);
             }
         }
 

@@ -14,7 +14,7 @@ namespace Game
 	/// engine, separate from the C# class name.
 	/// </summary>
 	[Component("Meta/ArenaTable", false)]
-	public class ArenaTableComponent : UserTableComponent, IFastAccess
+	public class ArenaTableComponent : TableComponent, IFastAccess
 	{
 		/// <summary>
 		/// Debug command listed under "Arena". NoInlining here and on the other members keeps each

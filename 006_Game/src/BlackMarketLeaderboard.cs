@@ -7,13 +7,13 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.BlackMarketItemBought += this.BuyBlackMarketItem;
+			profile.OnBuyBlackMarketItem += this.BuyBlackMarketItem;
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.BlackMarketItemBought -= this.BuyBlackMarketItem;
+			profile.OnBuyBlackMarketItem -= this.BuyBlackMarketItem;
 			base.Unregister(profile);
 		}
 

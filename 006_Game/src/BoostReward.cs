@@ -117,7 +117,7 @@ namespace Game
 		{
 			Apply(player, BoostType, Percent, Duration);
 
-			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 			TrackingManager.Instance.RecordGameStateItem(TrackingId, Amount, Source, 0, GameState.Items.Item.StatsType.Acquired, 0, null, true, false);
 
 			// record Session & Pass time in GameState.Items.Item - GainedBoost

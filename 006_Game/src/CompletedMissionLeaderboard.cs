@@ -36,13 +36,13 @@ namespace Game
 
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.MissionEnded += this.EndMission;
+			profile.OnEndMission += this.EndMission;
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.MissionEnded -= this.EndMission;
+			profile.OnEndMission -= this.EndMission;
 			base.Unregister(profile);
 		}
 

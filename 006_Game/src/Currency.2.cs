@@ -54,8 +54,8 @@ namespace Game
     /// </summary>
     public class EnergyChangedEventArgs : EventArgs
     {
-        public string ChangedEnergy { set; private get; }
-        public int Delta { set; private get; }
+        public string ChangedEnergy { set; get; }
+        public int Delta { set; get; }
         public SpendAction Action { set; private get; }
         public IncomeSource Source { set; private get; }
         public LevelType LvlType { set; private get; }
@@ -76,7 +76,7 @@ namespace Game
     public class HeroAddXPEventArgs : EventArgs
     {
         public HeroDef Hero { set; private get; }
-        public int AddedXP { set; private get; }
+        public int AddedXP { set; get; }
     }
 
     public class PlayerLevelUpEventArgs : EventArgs

@@ -17,13 +17,13 @@ namespace Game
 
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.SingleEnergyChanged = (EventHandler<EnergyChangedEventArgs>)Delegate.Combine(profile.SingleEnergyChanged, new EventHandler<EnergyChangedEventArgs>(this.EnergySpent));
+			profile.OnEnergyChanged += new EventHandler<EnergyChangedEventArgs>(this.EnergySpent);
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.SingleEnergyChanged = (EventHandler<EnergyChangedEventArgs>)Delegate.Remove(profile.SingleEnergyChanged, new EventHandler<EnergyChangedEventArgs>(this.EnergySpent));
+			profile.OnEnergyChanged -= new EventHandler<EnergyChangedEventArgs>(this.EnergySpent);
 			base.Unregister(profile);
 		}
 
@@ -31,10 +31,10 @@ namespace Game
 		{
 			PlayerProfileComponent playerProfileComponent = (PlayerProfileComponent)sender;
 			// Only decreases of the configured type count; gains are ignored. Going from 30 to 24
-			// adds 6.
-			if (args.eOldValue > args.eNewValue && this.energyType == args.eEnergyType)
+			// (a delta of -6) adds 6.
+			if (args.Delta < 0 && this.energyType == args.ChangedEnergy)
 			{
-				int value = args.eOldValue - args.eNewValue;
+				int value = -args.Delta;
 				base.AddValue(playerProfileComponent, value, string.Empty);
 			}
 		}

@@ -78,7 +78,7 @@ namespace Game
 
 			// Leftover ids mean the selection does not match the recipe exactly. This is only
 			// asserted, and the request still goes ahead.
-			Debug.Assert(temp.Count == 0, "FusionRequest has fewer/more selected materials than required");
+			Ixtarex.Log.Assert(temp.Count == 0, "FusionRequest has fewer/more selected materials than required");
 
 			// USER HAS ALL MATERIALS, TAKE THEM AWAY FIRST
 			int[] materialUniqueIdsArray = materialUniqueIds.ToArray();

@@ -90,9 +90,9 @@ namespace Game
 			IsAgeAndGenderSet = false;
 
 #if UNITY_EDITOR
-			Logger.LogInfo("GameAdsComponent", "Updating age and gender - UNITY_EDITOR");	
+			Ixtarex.Log.Info("Updating age and gender - UNITY_EDITOR", "GameAdsComponent");	
 #else
-			Logger.LogInfo("GameAdsComponent", "Updating age and gender");
+			Ixtarex.Log.Info("Updating age and gender", "GameAdsComponent");
 			System.Threading.Tasks.Task<int> getAgeTask = CrmComponent.GetUserAgeAsync();
 			System.Threading.Tasks.Task<int> getGenderTask = CrmComponent.GetUserGenderAsync();
 
@@ -105,10 +105,10 @@ namespace Game
 				else
 					gender = "female";
 
-				Logger.LogInfo("GameAdsComponent", $"got gender: {gender}");
+				Ixtarex.Log.Info($"got gender: {gender}", "GameAdsComponent");
 
 				int age = await getAgeTask;
-				Logger.LogInfo("GameAdsComponent", $"got age: {age}");
+				Ixtarex.Log.Info($"got age: {age}", "GameAdsComponent");
 
 				if (age < 13)
 					await SetAgeAndGender(AgeSetResult.BELOW_13, gender);
@@ -128,7 +128,7 @@ namespace Game
 #endif
 
 				this.IsAgeAndGenderSet = true;
-				Logger.LogInfo("GameAdsComponent", "age and gender updated");
+				Ixtarex.Log.Info("age and gender updated", "GameAdsComponent");
 			});
 #endif
 		}
@@ -237,7 +237,7 @@ namespace Game
 
 		protected override void HandleAdsResult(string adLocation, AdType type, AdsResult result)
 		{
-			Logger.LogInfo("GameAdsComponent", $"HandleAdsResult {adLocation} {type} {result}");
+			Ixtarex.Log.Info($"HandleAdsResult {adLocation} {type} {result}", "GameAdsComponent");
 
             switch (result)
             {
@@ -266,7 +266,7 @@ namespace Game
 
         protected override void CrmComponent_OnPointCutActionTriggered(object sender, CRMComponent.PointcutActionTriggeredArgs args)
         {
-            Logger.LogFormatMsg("Game.GameAdsComponent", "CrmComponent_OnPointCutActionTriggered", "");
+            Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered" + " " + "", "Game.GameAdsComponent");
 
             AdInfo triggeredAd = Ads.Where(c => c.Location == args.location).FirstOrDefault();
             if (triggeredAd != null)
@@ -277,7 +277,7 @@ namespace Game
 			// OOB: call the callback after handling the CRM response
 			if (lastRefreshStateCallback != null)
 			{
-				Logger.LogFormatMsg("Game.GameAdsComponent", "CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback", "location = " + args.location);
+				Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback" + " " + "location = " + args.location, "Game.GameAdsComponent");
 
 				RefreshStateCallback?.Invoke(new AdsRequestResponse());
 				lastRefreshStateCallback = null;
@@ -286,7 +286,7 @@ namespace Game
 
 		public void RefreshAdInfoState(string location)
 		{
-			Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location = " + location);
+			Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location = " + location, "Game.GameAdsComponent");
 
 			bool isAdAvailable;
 
@@ -304,7 +304,7 @@ namespace Game
 
 			if (oldInfo != null)
 			{
-				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location already in Ads - review state");
+				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location already in Ads - review state", "Game.GameAdsComponent");
 				//if still available, set to available, else set to not available
 
 				if (isAdAvailable && !oldInfo.State.Equals(AdState.Available))
@@ -318,7 +318,7 @@ namespace Game
 			}
 			else
             {
-				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location NOT in Ads - add location");
+				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location NOT in Ads - add location", "Game.GameAdsComponent");
 
 				AdInfo info = new AdInfo()
 				{
@@ -328,13 +328,13 @@ namespace Game
 
 				if (isAdAvailable)
 				{
-					Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location - available");
+					Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location - available", "Game.GameAdsComponent");
 
 					info.State = AdState.Available;
 				}
 				else
                 {
-					Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "location - not available");
+					Ixtarex.Log.Info("RefreshAdInfoState" + " " + "location - not available", "Game.GameAdsComponent");
 					info.State = AdState.NotAvailable;
 				}
 				Ads.Add(info);
@@ -343,11 +343,11 @@ namespace Game
 			//did this fire the OOB callback?
 			if (RefreshStateCallback == null)
 			{
-				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "OOB delegate is null");
+				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "OOB delegate is null", "Game.GameAdsComponent");
 			}
 			else
 			{
-				Logger.LogFormatMsg("Game.GameAdsComponent", "RefreshAdInfoState", "OOB delegate is not null");
+				Ixtarex.Log.Info("RefreshAdInfoState" + " " + "OOB delegate is not null", "Game.GameAdsComponent");
 				//store callback and call later, after updating infos from CRM
 				lastRefreshStateCallback = RefreshStateCallback;
 			}
@@ -431,48 +431,48 @@ namespace Game
 			}
 			else
 			{
-				Logger.LogFormatMsg("Game.GameAdsComponent", "RemAdInfo", "info is null");
+				Ixtarex.Log.Info("RemAdInfo" + " " + "info is null", "Game.GameAdsComponent");
 			}
 		}
 
         private void LogInfo(string f, string args = null)
         {
-            Logger.LogFormatMsg("Game.GameAdsComponent", f, args);
+            Ixtarex.Log.Info(f + " " + args, "Game.GameAdsComponent");
         }
 
         private void LogInfo(string f, AdEventData e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, AdRedirectionEventData e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, AdRewardEventData e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, AdMRAIDEventData e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, AdAvailabilityEvent e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, AdErrorEventData e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, RewardReceivedArgs e)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {e}");
+            Ixtarex.Log.Info($"[{f}] {e}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, string from, AdsRequestResponse response, bool lastCallback)
@@ -482,12 +482,12 @@ namespace Game
             var ec = response.ErrorCode;
             var ss = response.SubStatus;
 
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {from} {st}/{ec}/{ss}{cb}");
+            Ixtarex.Log.Info($"[{f}] {from} {st}/{ec}/{ss}{cb}", "GameAdsComponent");
         }
 
         private void LogInfo(string f, AdInfo ad)
         {
-            Logger.LogInfo("GameAdsComponent", $"[{f}] {ad.Location}");
+            Ixtarex.Log.Info($"[{f}] {ad.Location}", "GameAdsComponent");
         }
 
         private void OnAdLoaded(object sender, AdEventData e)
@@ -505,7 +505,7 @@ namespace Game
             
 			if (e.Location.StartsWith("Reward") || e.Location.StartsWith("Interstitial"))
             {
-                Logger.LogInfo("GameAdsComponent", $"OnAdRequest[{e}] ChangeProvider");
+                Ixtarex.Log.Info($"OnAdRequest[{e}] ChangeProvider", "GameAdsComponent");
                 ChangeProvider(GetLocation(e.Location), false);
             }
             else
@@ -532,12 +532,12 @@ namespace Game
             await Task.Delay(600, WaitingForRewardTokenSource.Token); //quick fix waiting for asset to sync wih sso library
             if (WaitingForRewardTokenSource.IsCancellationRequested)
             {
-                Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdReward)} {e.Location} TOKEN IS CANCELED");
+                Ixtarex.Log.Info($"[{nameof(OnAdReward)} {e.Location} TOKEN IS CANCELED", "GameAdsComponent");
 
                 WaitingForRewardTokenSource = null;
                 return;
             }
-            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdReward)} {e.Location} TOKEN IS NOT CANCELED");
+            Ixtarex.Log.Info($"[{nameof(OnAdReward)} {e.Location} TOKEN IS NOT CANCELED", "GameAdsComponent");
 
            resetToIdle(e.Location);
 
@@ -555,7 +555,7 @@ namespace Game
                 LogInfo(nameof(OnAdReward), e);
             }
 
-            Logger.LogInfo("GameAdsComponent", "IncentivizedGotRewardForLocation is set to: " + IncentivizedGotRewardForLocation);
+            Ixtarex.Log.Info("IncentivizedGotRewardForLocation is set to: " + IncentivizedGotRewardForLocation, "GameAdsComponent");
         }
 
         private void resetToIdle(string adLocation)
@@ -568,7 +568,7 @@ namespace Game
 
             WaitingForRewardTokenSource?.Cancel();
             WaitingForRewardTokenSource = null;
-            Logger.LogInfo("GameAdsComponent", "###################" + "AD SHOWING IDLE" + "######################");
+            Ixtarex.Log.Info("###################" + "AD SHOWING IDLE" + "######################", "GameAdsComponent");
 
             AdInfo idleAd = Ads.Where(c => c.Location == adLocation).FirstOrDefault();
             if (idleAd != null)
@@ -577,12 +577,12 @@ namespace Game
 
         private void OnAdResumeUserMusic(object sender, EventArgs e)
 		{
-            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdResumeUserMusic)}]");
+            Ixtarex.Log.Info($"[{nameof(OnAdResumeUserMusic)}]", "GameAdsComponent");
         }
 
 		private void OnAdPauseUserMusic(object sender, EventArgs e)
 		{
-            Logger.LogInfo("GameAdsComponent", $"[{nameof(OnAdPauseUserMusic)}]");
+            Ixtarex.Log.Info($"[{nameof(OnAdPauseUserMusic)}]", "GameAdsComponent");
         }
 
 		private void OnAdExpandMRAIDBanner(object sender, AdMRAIDEventData e)
@@ -636,11 +636,11 @@ namespace Game
             LogInfo(nameof(OnRewardReceived), e);
 
             var networkReward = JsonConvert.SerializeObject(e.restData, Formatting.Indented);
-            Logger.LogInfo("GameAdsComponent", networkReward);
+            Ixtarex.Log.Info(networkReward, "GameAdsComponent");
 
             if (Context.mainCohort.CurrentPlayer == null) // happened once that the player is on null on remote end
             {
-                Logger.LogWarning("GameAdsComponent OnRewardReceived Exception " + "Context.mainCohort.CurrentPlayer is Null");
+                Ixtarex.Log.Warning("GameAdsComponent OnRewardReceived Exception " + "Context.mainCohort.CurrentPlayer is Null");
             }
             else
             {
@@ -655,7 +655,7 @@ namespace Game
                 Context.mainCohort.CurrentPlayer.ProgressionData.LastWatchedAdEpochTime = GenericUtilities.TimeInfo.GetCurrentUTCSeconds() * 1000;
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.All, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true, false)]
 		private void NotifyAdsRewardReceived(string id)
 		{
 			OnAdsRewardReceived?.Invoke(this, id);

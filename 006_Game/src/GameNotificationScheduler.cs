@@ -8,5 +8,8 @@ namespace Game
 	/// </summary>
 	public class GameNotificationScheduler : Ixtarex.Engine.Notifications.Scheduler<ScheduleConfig>
 	{
+		public GameNotificationScheduler(INotificationSystem system) : base(system)
+		{
+		}
 	}
 }

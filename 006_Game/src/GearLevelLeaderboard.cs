@@ -9,7 +9,7 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.GearPoweredUp += this.PowerUp;
+			profile.OnPowerUpGear += this.PowerUp;
 			base.Register(profile, leaderboardId);
 			// Computes at registration so gear owned beforehand is counted.
 			this.ComputeLevelValue(profile);
@@ -17,7 +17,7 @@ namespace Game
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.GearPoweredUp -= this.PowerUp;
+			profile.OnPowerUpGear -= this.PowerUp;
 			base.Unregister(profile);
 		}
 

@@ -330,7 +330,7 @@ namespace Game
 
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
-			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 			// Only shop rewards pass onDrop. The instance returned here is scored and flagged, not
 			// gearInstance.
 			GearInstance inst = player.GearData.AddGearToGearInventory(gearInstance, onDrop: Source == TrackingSource.Shop);
@@ -339,7 +339,7 @@ namespace Game
 			// incremented under the message id, or the source name when there is no message.
 			score.CompareRangeToCondition(TrackingManager.Instance.RangeMinScore,
 				(val, condition) => val >= condition,
-				(trackScoreMinMax) => trackScoreMinMax.Item2.InSessionJson.FromJson<IncrementResults>().IncrementByMessageIdOrSubsource(msg != null ? msg.ID : Source.ToString(), 1));
+				(trackScoreMinMax) => trackScoreMinMax.Item2.InSessionJson.FromJson<IncrementResults>().IncrementByMessageIdOrSubsource(msg != null ? msg.Id : Source.ToString(), 1));
 
 			inst.IsNew = true;
 

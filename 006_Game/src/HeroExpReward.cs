@@ -14,7 +14,7 @@ namespace Game
 		/// </summary>
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
-			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.HeroEXP, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.HeroEXP, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 
 			TeamDefInfo team = player.GetTeamData(player.PlayerStats.CurrentTeamNumber);
 

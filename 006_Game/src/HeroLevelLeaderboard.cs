@@ -9,8 +9,8 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.HeroEvolved += this.EvolveHero;
-			profile.HeroLeveledUp += this.HeroLevelUp;
+			profile.OnEvolveHero += this.EvolveHero;
+			profile.OnHeroLevelUp += this.HeroLevelUp;
 			profile.HeroUnlockFragmentsChanged += this.ComputeLevelValue;
 			base.Register(profile, leaderboardId);
 			// Computes once at registration so the score is correct before any event fires.
@@ -19,8 +19,8 @@ namespace Game
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.HeroEvolved -= this.EvolveHero;
-			profile.HeroLeveledUp -= this.HeroLevelUp;
+			profile.OnEvolveHero -= this.EvolveHero;
+			profile.OnHeroLevelUp -= this.HeroLevelUp;
 			profile.HeroUnlockFragmentsChanged -= this.ComputeLevelValue;
 			base.Unregister(profile);
 		}

@@ -15,8 +15,8 @@ namespace Game
 
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.HeroAdded += this.AddHero;
-			profile.HeroEvolved += this.EvolveHero;
+			profile.OnAddHero += this.AddHero;
+			profile.OnEvolveHero += this.EvolveHero;
 			base.Register(profile, leaderboardId);
 			// Initial count so existing heroes are scored without waiting for an event.
 			this.ComputeLevelValue(profile);
@@ -24,8 +24,8 @@ namespace Game
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.HeroAdded -= this.AddHero;
-			profile.HeroEvolved -= this.EvolveHero;
+			profile.OnAddHero -= this.AddHero;
+			profile.OnEvolveHero -= this.EvolveHero;
 			base.Unregister(profile);
 		}
 

@@ -7,13 +7,13 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.HeroAddedXP += this.AddedXP;
+			profile.OnHeroAddedXP += this.AddedXP;
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.HeroAddedXP -= this.AddedXP;
+			profile.OnHeroAddedXP -= this.AddedXP;
 			base.Unregister(profile);
 		}
 
@@ -21,9 +21,9 @@ namespace Game
 		{
 			PlayerProfileComponent playerProfileComponent = (PlayerProfileComponent)sender;
 			// Events with no change add nothing.
-			if (args.HasChanged)
+			if (args.AddedXP != 0)
 			{
-				base.AddValue(playerProfileComponent, args.AddedXp, string.Empty);
+				base.AddValue(playerProfileComponent, args.AddedXP, string.Empty);
 			}
 		}
 	}

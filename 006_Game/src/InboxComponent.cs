@@ -16,6 +16,11 @@ namespace Game
 	[Ixtarex.Engine.ComponentAttribute("Meta/Inbox", false), Ixtarex.Engine.KeepInHeadlessMode(true)]
 	public class InboxComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
 	{
+		/// <summary>
+		/// The inbox of the running meta; set while the component exists.
+		/// </summary>
+		public static InboxComponent Instance { get; private set; }
+
 		public event EventHandler<HermesMessageReceivedEventArgs> HermesMessageReceived;
 
 		/// <summary>
@@ -39,13 +44,26 @@ namespace Game
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public void InboxMessage_MessageReceived(object sender, IEnumerable<MessageData> messagesList)
+		public void InboxMessage_MessageReceived(object sender, IEnumerable<Messaging.MessageData> messagesList)
 		{
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public InboxComponent()
 		{
+		}
+
+		protected override void OnCreate()
+		{
+			Instance = this;
+			base.OnCreate();
+		}
+
+		protected override void OnDestroy()
+		{
+			if (Instance == this)
+				Instance = null;
+			base.OnDestroy();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

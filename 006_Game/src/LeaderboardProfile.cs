@@ -66,7 +66,7 @@ namespace Game
 		public void PostDirtyLeaderboard()
 		{
 			// Records the post time even when nothing is dirty.
-			this.lastUpdatedTimestamp = (long)Game.TimeSinceEpoch.TotalSeconds;
+			this.lastUpdatedTimestamp = (long)(System.DateTime.UtcNow - System.DateTime.UnixEpoch).TotalSeconds;
 			// Iterates a copy because clearing flags writes to the dictionary, which would break
 			// enumeration.
 			foreach (KeyValuePair<string, bool> current in new List<KeyValuePair<string, bool>>(this.dirtyFlag))

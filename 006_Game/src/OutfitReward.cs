@@ -24,7 +24,7 @@ namespace Game
 		/// </summary>
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
-			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.Token_Outfit_Claimed, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.Token_Outfit_Claimed, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 
 			// record Outfit token reward in GameState
 			TrackingManager.Instance.RecordGameStateItem(Game.Tracking.ItemName.Token_Outfit_Claimed, Amount, Source, 0, GameState.Items.Item.StatsType.Acquired, 0, null, true, false);

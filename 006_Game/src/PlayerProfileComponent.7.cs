@@ -308,6 +308,11 @@ namespace Game
         public LeaderboardProfile LeaderboardSection
         {
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			get
+			{
+				return leaderboardSection;
+			}
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
 			set
 			{
 				leaderboardSection = value;

@@ -28,7 +28,7 @@ namespace Game
 			}
 
 			// track reward
-			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(TrackingId, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 
 			// test
 			if (Ixtarex.DeltaDNA.DDNA.Instance != null)
@@ -42,7 +42,7 @@ namespace Game
 				player,
 				TrackingManager.Instance.GetHeroStatsForAge()));
 			}
-			Debug.LogError("HERESETAGE");
+			Ixtarex.Log.Error("HERESETAGE");
 			// end test
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);
 		}

@@ -23,7 +23,7 @@ namespace Game
 			player.Gold = Amount;
 
 
-			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.Gold_Cap, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(Game.Tracking.ItemName.Gold_Cap, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);
 		}
 	}

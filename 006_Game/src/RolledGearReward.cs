@@ -21,7 +21,7 @@ namespace Game
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
 			// The event always counts 1 and is marked Replenish, whatever Amount holds.
-			parentEvent = new ItemGainedEvent(TrackingId, 1, Source, Subsource, Replenish: true) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.ID : "" };
+			parentEvent = new ItemGainedEvent(TrackingId, 1, Source, Subsource, Replenish: true) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
 			// Only Roll sources pass isRolled.
 			GearInstance inst = player.GearData.AddGearToGearInventory(gearInstance, isRolled: Source == TrackingSource.Roll);
 
