@@ -101,6 +101,42 @@ namespace Game
         }
 
         /// <summary>
+        /// The achievement this matcher counts for, kept when it registers.
+        /// </summary>
+        protected AchievementData AchievementData { get; set; }
+
+        /// <summary>
+        /// Id of the achievement this matcher counts for: the key it is registered under.
+        /// </summary>
+        protected string Id
+        {
+            get { return AchievementData != null ? AchievementData.Id : null; }
+        }
+
+        /// <summary>
+        /// Progress counted by the matcher, and the amount that completes the achievement.
+        /// </summary>
+        protected int mProgression;
+        protected int mGoal;
+
+        /// <summary>
+        /// Completes the achievement: its progress is set to the goal.
+        /// </summary>
+        protected void CompleteAchievement(PlayerProfileComponent profile)
+        {
+            mProgression = mGoal;
+            SetProgress(profile, (uint)mGoal);
+        }
+
+        /// <summary>
+        /// Reports the counted progress on the achievement.
+        /// </summary>
+        protected void ShowAchievementData(PlayerProfileComponent profile)
+        {
+            SetProgress(profile, (uint)mProgression);
+        }
+
+        /// <summary>
         /// Adds a new Achievement to track.
         /// </summary>
         /// <param name="type">Daily/Weekly/Achievement type.</param>
@@ -117,7 +153,9 @@ namespace Game
                 // The pair must be in the dictionary before SetProgress runs. The two-argument
                 // SetProgress looks the pair up by Id and logs an error when it finds nothing.
                 RegisteredAchievements.Add(achi.Id, tempPair);
-                Achievement tempAchievement = null;
+                AchievementData = achi;
+                mGoal = (int)achi.RequiredAmount;
+                AchievementState tempAchievement = null;
                 switch (type)
                 {
                     case AchievementType.Daily:
@@ -133,7 +171,7 @@ namespace Game
                 // This writes the stored progress back onto itself. Completion is the same before
                 // and after, so no completion notice is built; only the progression closure is
                 // stored.
-                SetProgress(profile, tempAchievement.Progress);
+                SetProgress(profile, tempAchievement.progression);
             }
         }
 
@@ -178,7 +216,7 @@ namespace Game
         /// <param name="isRecruiter">Wether or not the achievement is a recruitment achievement.</param>
         protected void SetProgress(PlayerProfileComponent profile, uint newProgress, AchievementData AchievementData, AchievementType Type , bool isRecruiter=false)
         {
-            Achievement ach = null;
+            AchievementState ach = null;
             switch (Type)
             {
                 case AchievementType.Daily:
@@ -198,11 +236,11 @@ namespace Game
             bool completedBeforeProgress = false;
             if (ach != null)
             {
-                if (ach.IsCompleted())
+                if (ach.Completed)
                     completedBeforeProgress = true;
 
                 // Any value is written as given, including one lower than the current progress.
-                ach.Progress = newProgress;
+                ach.progression = newProgress;
                 if (profile != null)
                 {
                     // The closure is only stored here. When it runs, it raises
@@ -217,7 +255,7 @@ namespace Game
 
                     CampaignComponent campaign = profile.GetComponent<CampaignComponent>();
 
-                    if (ach.IsCompleted() && !completedBeforeProgress)
+                    if (ach.Completed && !completedBeforeProgress)
                     {
                         // Same one-time pattern as the progression closure. It is built only on
                         // the change to completed.
@@ -278,10 +316,10 @@ namespace Game
             AchievementPair tempPair;
             if (RegisteredAchievements.TryGetValue(Id, out tempPair))
             {
-                Achievement achievement = profile.GetAchievementByType(tempPair.AchievementData, tempPair.Type);
+                AchievementState achievement = profile.GetAchievementByType(tempPair.AchievementData, tempPair.Type);
                 // Only a strictly higher value is written. For example, with progress 5, a value
                 // of 3 or 5 changes nothing and raises no notice, while 7 sets it to 7.
-                if (possibleMaxValue > achievement.Progress)
+                if (possibleMaxValue > achievement.progression)
                     SetProgress(profile, possibleMaxValue);
             }
             else
@@ -300,7 +338,7 @@ namespace Game
         /// <param name="isRecruiter">Wether or not the achievement is a recruitment achievement.</param>
         protected void AddProgress(PlayerProfileComponent profile, uint count, AchievementData achievementData, AchievementType type , bool isRecruiter = false)
         {
-            Achievement ach = null;
+            AchievementState ach = null;
             switch(type)
             {
                 case AchievementType.Weekly:
@@ -327,7 +365,7 @@ namespace Game
             {
                 // The new value is the current progress plus count. The uint sum wraps past
                 // uint.MaxValue in the default unchecked context.
-                SetProgress(profile, ach.Progress + count, achievementData, type, isRecruiter);
+                SetProgress(profile, ach.progression + count, achievementData, type, isRecruiter);
             }
         }
 
@@ -358,7 +396,7 @@ namespace Game
         /// <param name="isRecruiter">Wether or not the achievement is a recruitment achievement.</param>
         protected void AddProgressToType(PlayerProfileComponent profile,AchievementType Type ,uint count=1, bool isRecruiter=false)
         {
-            Achievement achi;
+            AchievementState achi;
             switch(Type)
             {
                 case AchievementType.Daily:

@@ -53,6 +53,10 @@ namespace Game
         }
 
         public uint progression {
+            [MethodImpl(MethodImplOptions.NoInlining)]get
+            {
+                return progress;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 progress = value;
@@ -60,6 +64,10 @@ namespace Game
         }
 
         public uint RequiredAmount {
+            [MethodImpl(MethodImplOptions.NoInlining)]get
+            {
+                return required;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 required = value;
