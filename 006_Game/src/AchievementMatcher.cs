@@ -114,6 +114,14 @@ namespace Game
         }
 
         /// <summary>
+        /// The state of the achievement this matcher counts for.
+        /// </summary>
+        protected AchievementState state
+        {
+            get { return AchievementData; }
+        }
+
+        /// <summary>
         /// Progress counted by the matcher, and the amount that completes the achievement.
         /// </summary>
         protected int mProgression;

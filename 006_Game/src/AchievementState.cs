@@ -46,6 +46,10 @@ namespace Game
         }
 
         public State state {
+            [MethodImpl(MethodImplOptions.NoInlining)]get
+            {
+                return _state;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 _state = value;

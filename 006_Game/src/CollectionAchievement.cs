@@ -34,7 +34,7 @@ namespace Game
             }
             else
             {
-                AchievementsManager.Instance.ActivateAchievement(achi);
+                achi.Activate();
                 ShowAchievementData(profile);
             }
         }

@@ -68,9 +68,9 @@ namespace Game
     /// </summary>
     public class HeroLevelUpEventArgs : EventArgs
     {
-        public HeroDef Hero { set; private get; }
+        public HeroDef Hero { set; get; }
         public int OldLevel { set; private get; }
-        public int NewLevel { set; private get; }
+        public int NewLevel { set; get; }
     }
 
     public class HeroAddXPEventArgs : EventArgs
@@ -82,7 +82,7 @@ namespace Game
     public class PlayerLevelUpEventArgs : EventArgs
     {
         public int OldLevel { set; private get; }
-        public int NewLevel { set; private get; }
+        public int NewLevel { set; get; }
         public int OldAmountEnergy { set; private get; }
         public int HardCurrReward { set; private get; }
         public string FedID { set; private get; }

@@ -46,7 +46,7 @@ namespace Game
 				// Starts as play energy and switches to PvP energy for any id other than the
 				// play-energy refill, so unrecognised ids are tracked as PvP.
 				Tracking.Currency result = Tracking.Currency.PLAY_ENERGY;
-				if (!Utils.stringEquals(base.Id, ItemData.StaticID.PLAY_ENERGY_REFILL))
+				if (!string.Equals(base.Id, ItemData.StaticID.PLAY_ENERGY_REFILL))
 				{
 					result = Tracking.Currency.PVP1_ENERGY;
 				}
@@ -62,7 +62,7 @@ namespace Game
 				// Same rule as CurrencyId: only the play-energy refill id maps to the energy
 				// refill item name.
 				Tracking.ItemName result = Tracking.ItemName.RES_ENERGY_REFILL;
-				if (!Utils.stringEquals(base.Id, ItemData.StaticID.PLAY_ENERGY_REFILL))
+				if (!string.Equals(base.Id, ItemData.StaticID.PLAY_ENERGY_REFILL))
 				{
 					result = Tracking.ItemName.RES_PVP_1_ENERGY_REFILL;
 				}

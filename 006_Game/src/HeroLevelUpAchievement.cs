@@ -34,21 +34,20 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void HeroLevelUp(object sender, HeroLevelUpEventArgs args)
         {
-            // A null target counts any level. Otherwise only an exact match with args.TargetLevel
+            // A null target counts any level. Otherwise only an exact match with args.NewLevel
             // counts.
-            if ((mTargetLevel != null) && !mTargetLevel.Equals(args.TargetLevel))
+            if ((mTargetLevel != null) && !mTargetLevel.Equals(args.NewLevel))
             {
                 return;
             }
 
             // The hero id comparison is case-sensitive, unlike the mission matchers.
-            if((heroId != null) && !heroId.Equals(args.Hero.id))
+            if((heroId != null) && !heroId.Equals(args.Hero.HeroID))
             {
                 return;
             }
 
-            // Completion uses sender cast to the profile, while the progress display uses
-            // args.Profile. Both must refer to the same profile.
+            // Completion and the progress display both use sender cast to the profile.
             ++mProgression;
             if (mProgression >= mGoal)
             {
@@ -58,7 +57,7 @@ namespace Game
             }
             else
             {
-                ShowAchievementData(args.Profile);
+                ShowAchievementData((PlayerProfileComponent)sender);
             }
         }
 

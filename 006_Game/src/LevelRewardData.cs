@@ -253,4 +253,18 @@ namespace Game
 			}
 		}
 	}
+
+	public static class LevelRewardDataExtensions
+	{
+		/// <summary>
+		/// The rewards in giving order: hero rewards (the new heroes) first, the others after,
+		/// each group keeping its order.
+		/// </summary>
+		public static List<LevelRewardData> RewardNewHeroesFirst(this List<LevelRewardData> rewards)
+		{
+			List<LevelRewardData> ordered = rewards.FindAll(r => r is HeroReward);
+			ordered.AddRange(rewards.FindAll(r => !(r is HeroReward)));
+			return ordered;
+		}
+	}
 }

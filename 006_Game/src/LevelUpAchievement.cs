@@ -30,7 +30,7 @@ namespace Game
         {
             // A null target counts every level-up. Otherwise only a level equal to mTargetLevel
             // counts.
-            if ((mTargetLevel != null) && !mTargetLevel.Equals(args.Level))
+            if ((mTargetLevel != null) && !mTargetLevel.Equals(args.NewLevel))
             {
                 return;
             }

@@ -46,7 +46,7 @@ namespace Game
             }
             else
             {
-                AchievementsManager.Instance.ActivateAchievement(achi);
+                achi.Activate();
                 ShowAchievementData(profile);
             }
         }

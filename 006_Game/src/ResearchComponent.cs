@@ -13,7 +13,7 @@ namespace Game
     /// </summary>
     [IxtarexAspects]
     [Component("Meta/Research")]
-    public class ResearchComponent : UserTableComponent, IFastAccess
+    public class ResearchComponent : TableComponent, IFastAccess
     {
         /// <summary>
         /// Starts as an empty dictionary, not null, so lookups before the first refresh find

@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Sequences;
-using Currency = GameData.Currency;
-using UIExitGate = GlobalUIManager.UIExitGate;
-using UIGemsShop = GlobalUIManager.UIGemsShop;
-using UIRewardChoice = GlobalUIManager.UIRewardChoice;
 
 namespace Game
 {
