@@ -54,8 +54,8 @@ namespace Game
     /// </summary>
     public class EnergyChangedEventArgs : EventArgs
     {
-        public string ChangedEnergy { set; get; }
-        public int Delta { set; get; }
+        public string ChangedEnergy { set; private get; }
+        public int Delta { set; private get; }
         public SpendAction Action { set; private get; }
         public IncomeSource Source { set; private get; }
         public LevelType LvlType { set; private get; }
@@ -68,21 +68,21 @@ namespace Game
     /// </summary>
     public class HeroLevelUpEventArgs : EventArgs
     {
-        public HeroDef Hero { set; get; }
+        public HeroDef Hero { set; private get; }
         public int OldLevel { set; private get; }
-        public int NewLevel { set; get; }
+        public int NewLevel { set; private get; }
     }
 
     public class HeroAddXPEventArgs : EventArgs
     {
         public HeroDef Hero { set; private get; }
-        public int AddedXP { set; get; }
+        public int AddedXP { set; private get; }
     }
 
     public class PlayerLevelUpEventArgs : EventArgs
     {
         public int OldLevel { set; private get; }
-        public int NewLevel { set; get; }
+        public int NewLevel { set; private get; }
         public int OldAmountEnergy { set; private get; }
         public int HardCurrReward { set; private get; }
         public string FedID { set; private get; }

@@ -40,6 +40,11 @@ namespace Game
 
 		protected string _guid;
 
+		/// <summary>
+		/// The analytics event of the last Give (an ItemGainedEvent for the rewards that record one).
+		/// </summary>
+		protected object parentEvent;
+
 		public string Id
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -123,6 +128,12 @@ namespace Game
 				this.source.Data = value;
 			}
 		}
+
+		/// <summary>
+		/// Finer origin of the reward than its source (the shop tab, the chest, the event), sent with
+		/// its analytics event.
+		/// </summary>
+		public string Subsource { get; set; }
 
 		public bool IsTracked
 		{

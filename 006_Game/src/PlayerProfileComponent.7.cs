@@ -308,11 +308,6 @@ namespace Game
         public LeaderboardProfile LeaderboardSection
         {
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
-			get
-			{
-				return leaderboardSection;
-			}
-			[MethodImplAttribute(MethodImplOptions.NoInlining)]
 			set
 			{
 				leaderboardSection = value;

@@ -20,6 +20,11 @@ namespace Game
 		public Tracking.IncomeSource From
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.from;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.from = value;

@@ -1,0 +1,50 @@
+using System.Collections.Generic;
+using Ixtarex.DeltaDNA;
+
+namespace Game.Tracking
+{
+	/// <summary>
+	/// The game's analytics recorder for the rewards: each item gained is kept and recorded as an
+	/// analytics event.
+	/// </summary>
+	public class TrackingManager
+	{
+		private static TrackingManager instance;
+
+		public static TrackingManager Instance
+		{
+			get { return instance ?? (instance = new TrackingManager()); }
+		}
+
+		private readonly List<ItemGainedEvent> gainedItems = new List<ItemGainedEvent>();
+
+		/// <summary>
+		/// The items gained since the game started, oldest first.
+		/// </summary>
+		public IReadOnlyList<ItemGainedEvent> GainedItems
+		{
+			get { return gainedItems; }
+		}
+
+		/// <summary>
+		/// Keeps the gained item and records it as an "itemGained" analytics event.
+		/// </summary>
+		public void RecordGainItem(ItemGainedEvent gainedItem)
+		{
+			if (gainedItem == null)
+				return;
+			gainedItems.Add(gainedItem);
+			if (DDNA.Instance != null)
+			{
+				DDNA.Instance.RecordEvent(new GameEvent("itemGained")
+					.AddParam("item", gainedItem.Item)
+					.AddParam("amount", gainedItem.Amount)
+					.AddParam("source", gainedItem.Source.From.ToString())
+					.AddParam("subsource", gainedItem.Subsource)
+					.AddParam("replenish", gainedItem.Replenish)
+					.AddParam("autoClaimed", gainedItem.SetAutoClaimed)
+					.AddParam("inboxMessageId", gainedItem.InboxMessageId));
+			}
+		}
+	}
+}
