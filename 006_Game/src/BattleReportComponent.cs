@@ -49,12 +49,12 @@ namespace Game
         {
             // Server only. OnStop filters the spawners by IsChampion in the same way, so every
             // handler attached here is detached there.
-            if ( NativeSocket.instance.isServer )
+            if ( new Util.ApplicationRole( World ).IsMultiplayerServer )
             {
                 ChampionReports = new Dictionary<CharacterSpawnInfo, ChampionReport>();
-                fightManager.FightOver += OnFightOver;
+                fightManager.FightOverEvent += OnFightOver;
 
-                var guildWarSpawners = Root.GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
+                var guildWarSpawners = GameObject.Root().GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
                 foreach ( var spawnerComp in guildWarSpawners )
                 {
                     spawnerComp.CharacterRespawned += OnPlayerCharacterRespawned;
@@ -65,11 +65,11 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         public override void OnStop()
         {
-            if ( NativeSocket.instance.isServer )
+            if ( new Util.ApplicationRole( World ).IsMultiplayerServer )
             {
-                fightManager.FightOver -= OnFightOver;
+                fightManager.FightOverEvent -= OnFightOver;
 
-                var guildWarSpawners = Root.GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
+                var guildWarSpawners = GameObject.Root().GetComponents<GuildWarSpawnerComponent>().Where( ( GuildWarSpawnerComponent x ) => { return x.IsChampion; } );
                 foreach ( var spawnerComp in guildWarSpawners )
                 {
                     spawnerComp.CharacterRespawned -= OnPlayerCharacterRespawned;
@@ -78,10 +78,10 @@ namespace Game
                 MineCraftPlayerController.PlayerCreated -= OnPlayerCreated;
                 MineCraftPlayerController.PlayerDestroyed -= OnPlayerDestroyed;
 
-                PlayerPartySpawnComponent partySpawner = Root.GetComponent<PlayerPartySpawnComponent>();
+                PlayerPartySpawnerComponent partySpawner = GameObject.Root().GetComponent<PlayerPartySpawnerComponent>();
                 if ( partySpawner != null )
                 {
-                    partySpawner.PlayerPartySpawned -= OnPlayerPartySpawned;
+                    partySpawner.PlayerPartySpawnedEvent -= OnPlayerPartySpawned;
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace Game
             // report yet. Idle characters still appear with zeros, and existing reports are kept.
             foreach ( CharacterComponent character in e.team.Characters )
             {
-                CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+                CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
                 if ( info != null )
                 {
                     if ( !ChampionReports.ContainsKey( info ) )
@@ -158,7 +158,7 @@ namespace Game
             // Only characters with spawn info are marked dead and unsubscribed. Characters without
             // it keep their handlers.
             CharacterComponent character = sender as CharacterComponent;
-            CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+            CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
             if ( info != null )
             {
                 info.HasDied = true;
@@ -172,7 +172,7 @@ namespace Game
         private void OnCharacterDamageDealt( object sender, DamageDealtEventArgs e )
         {
             var characterDealingDamage = sender as CharacterComponent;
-            CharacterSpawnInfo info = characterDealingDamage.GetComponent<CharacterSpawnInfo>();
+            CharacterSpawnInfo info = characterDealingDamage.GameObject.GetComponent<CharacterSpawnInfo>();
             if ( info != null )
             {
                 // The report is created lazily. Buffs stays null here until the buff-added handler
@@ -188,7 +188,7 @@ namespace Game
         private void OnCharacterHealDealt( object sender, HealDealtEventArgs e )
         {
             var characterDealingDamage = sender as CharacterComponent;
-            CharacterSpawnInfo info = characterDealingDamage.GetComponent<CharacterSpawnInfo>();
+            CharacterSpawnInfo info = characterDealingDamage.GameObject.GetComponent<CharacterSpawnInfo>();
             if ( info != null )
             {
                 if ( !ChampionReports.ContainsKey( info ) )
@@ -203,7 +203,7 @@ namespace Game
         private void OnCharacterShieldPreventedDamage( object sender, float e )
         {
             var characterDealingDamage = sender as CharacterComponent;
-            CharacterSpawnInfo info = characterDealingDamage.GetComponent<CharacterSpawnInfo>();
+            CharacterSpawnInfo info = characterDealingDamage.GameObject.GetComponent<CharacterSpawnInfo>();
             if ( info != null )
             {
                 if ( !ChampionReports.ContainsKey( info ) )
@@ -218,7 +218,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnBuffCreatedByCharacterWasAdded( CharacterComponent character, BuffData buff )
         {
-            CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+            CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
             // Buffs are recorded only when the spawn info has a live Character with its own
             // Character set.
             if ( info != null && info.Character != null && info.Character.Character != null )
@@ -235,7 +235,7 @@ namespace Game
 
                 // Stores the start time. Adding the same buff again before it is removed
                 // overwrites that start time.
-                ChampionReports[ info ].Buffs[ buff ] = new Time( Time.Now );
+                ChampionReports[ info ].Buffs[ buff ] = new Time( World.TotalTime );
             }
 
         }
@@ -243,7 +243,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnBuffCreatedByCharacterWasRemoved( CharacterComponent character, BuffData buff )
         {
-            CharacterSpawnInfo info = character.GetComponent<CharacterSpawnInfo>();
+            CharacterSpawnInfo info = character.GameObject.GetComponent<CharacterSpawnInfo>();
             if ( info != null )
             {
                 // A removal with no recorded start is ignored.
@@ -254,20 +254,20 @@ namespace Game
                 // Replaces the start time with the elapsed time. While a buff is active the value
                 // is its start time; after removal it is the duration. For example, added at 12s
                 // and removed at 15s stores 3s.
-                ChampionReports[ info ].Buffs[ buff ] = new Time( Time.Now - ChampionReports[ info ].Buffs[ buff ] );
+                ChampionReports[ info ].Buffs[ buff ] = new Time( World.TotalTime - ChampionReports[ info ].Buffs[ buff ] );
             }
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnPlayerCreated( IRoutedEventNode sender, PlayerEventArgs e )
         {
-            AddCoopPlayer( e.player );
+            AddCoopPlayer( e.Player );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnPlayerDestroyed( IRoutedEventNode sender, PlayerEventArgs e )
         {
-            RemoveCoopPlayer( e.player );
+            RemoveCoopPlayer( e.Player );
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -275,12 +275,12 @@ namespace Game
         {
             // Stores the character under the player even when it is null, replacing any earlier
             // entry.
-            GameObject coopPlayerCharacter = coopPlayersCharacters[ player ] = player.Character;
+            GameObject coopPlayerCharacter = coopPlayersCharacters[ player ] = player.Character != null ? player.Character.GameObject : null;
             if ( coopPlayerCharacter != null )
             {
                 RegisterCharacter( coopPlayerCharacter );
             }
-            player.CharacterChanged += COOPPlayerCharacterChanged;
+            player.CharacterChangedEvent += COOPPlayerCharacterChanged;
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -291,7 +291,7 @@ namespace Game
             {
                 UnregisterCharacter( coopPlayersCharacters[ player ].GetComponent<CharacterComponent>() );
             }
-            player.CharacterChanged -= COOPPlayerCharacterChanged;
+            player.CharacterChangedEvent -= COOPPlayerCharacterChanged;
             coopPlayersCharacters.Remove( player );
         }
 
