@@ -27,7 +27,7 @@ namespace Game
             base.OnDestroy();
             if (adsLootTableDatabaseLoader != null)
             {
-                adsLootTableDatabaseLoader.Unsubscribe(AdsLootTableDatabaseChanged);
+                adsLootTableDatabaseLoader.TablesChanged -= AdsLootTableDatabaseChanged;
             }
         }
 

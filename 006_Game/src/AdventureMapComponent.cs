@@ -218,14 +218,14 @@ namespace Game
             // The loader callback handles later changes. The direct call covers a database that is
             // already loaded, and null is handled inside.
             adventureMapDatabaseLoader = new DatabaseLoader(Entity, AdventureMapDatabaseChanged);
-            AdventureMapDatabaseChanged(adventureMapDatabaseLoader.GetDatabase());
+            AdventureMapDatabaseChanged(adventureMapDatabaseLoader.Database);
         }
 
         protected override void OnDestroy()
         {
             // The loader reference is dropped only when a database was found and released. With
             // none, it is kept.
-            Database adventureMapDatabase = adventureMapDatabaseLoader.GetDatabase();
+            Database adventureMapDatabase = adventureMapDatabaseLoader.Database;
             if (adventureMapDatabase != null)
             {
                 adventureMapDatabase.ReleaseAndUnloadData();

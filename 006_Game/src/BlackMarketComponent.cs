@@ -110,12 +110,12 @@ namespace Game
         protected override void OnCreate()
         {
             blackMarketDatabaseLoader = new DatabaseLoader(Entity, BlackMarketDatabaseChanged);
-            BlackMarketDatabaseChanged(blackMarketDatabaseLoader.GetDatabase());
+            BlackMarketDatabaseChanged(blackMarketDatabaseLoader.Database);
         }
         //----------------------------------
         protected override void OnDestroy()
         {
-            Database blackMarketDatabase = blackMarketDatabaseLoader.GetDatabase();
+            Database blackMarketDatabase = blackMarketDatabaseLoader.Database;
             if (blackMarketDatabase != null)
             {
                 blackMarketDatabase.ReleaseAndUnloadData();

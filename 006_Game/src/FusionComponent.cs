@@ -34,7 +34,7 @@ namespace Game
 			// The loader may never have been assigned, so only unsubscribe when one exists.
 			if (fusionDatabaseLoader != null)
 			{
-				fusionDatabaseLoader.Unsubscribe(FusionDatabaseChanged);
+				fusionDatabaseLoader.TablesChanged -= FusionDatabaseChanged;
 			}
 		}
 

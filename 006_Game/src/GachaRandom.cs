@@ -40,12 +40,12 @@ namespace Game
         /// <summary>
         /// Returns a random float value normally distributed with mean 0.0f and standard deviation 1.0f.
         /// </summary>
-        public float NextGaussianFloat { get { return (float)(AlgebraicCombinations.Sqrt(-2 * AlgebraicCombinations.Log(random.NextDouble())) * AlgebraicCombinations.Cos(2 * Math.PI * random.NextDouble())); } }
+        public float NextGaussianFloat { get { return (float)(System.Math.Sqrt(-2 * System.Math.Log(random.NextDouble())) * System.Math.Cos(2 * Math.PI * random.NextDouble())); } }
 
         /// <summary>
         /// Returns a normally distributed value between 0 (inclusive) and 1 (inclusive).
         /// </summary>
-        public float NextGaussian01 { get { return MathUtilities.Gaussian01((float)(AlgebraicCombinations.Sqrt(-2 * AlgebraicCombinations.Log(random.NextDouble())) * AlgebraicCombinations.Cos(2 * Math.PI * random.NextDouble())), 1); } }
+        public float NextGaussian01 { get { return MathUtilities.Gaussian01((float)(System.Math.Sqrt(-2 * System.Math.Log(random.NextDouble())) * System.Math.Cos(2 * Math.PI * random.NextDouble())), 1); } }
 
         ///<summary>
         /// Returns a random bool value (true or false)

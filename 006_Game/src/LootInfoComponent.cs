@@ -10,7 +10,7 @@ using Object = System.Object;
 
 namespace Game
 {
-    [Component("Meta/LootInfo", isFinal: false)]
+    [Component("Meta/LootInfo", false)]
     public class LootInfoComponent : Component, IFastAccess
     {
         private List<LootInfo> lootInfoCollection;

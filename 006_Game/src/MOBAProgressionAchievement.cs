@@ -35,7 +35,7 @@ namespace Game
 
             // A win adds mobaVictoryProgress, plus mobaMVPProgress for an MVP. Example: with
             // victory 2 and MVP 1, an MVP win adds 3.
-            if (status == MissionResult.Status.Win)
+            if (status == MissionResult.Status.Success)
             {
                 mProgression += mobaVictoryProgress;
                 if(mvp == true)
@@ -49,7 +49,7 @@ namespace Game
                 }
             }
             else if((mLobaded.HasValue == true) && (mLobaded.Value == false)
-                && (status == MissionResult.Status.Loss))
+                && (status == MissionResult.Status.Failed))
             {
                 // Reached only for a Loss while mLobaded holds false; losses with null or true
                 // mLobaded add nothing.

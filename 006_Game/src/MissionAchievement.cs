@@ -80,7 +80,7 @@ namespace Game
             }
 
             // Only wins go on; every other status, including Undefined, stops here.
-            if (status != MissionResult.Status.Win)
+            if (status != MissionResult.Status.Success)
             {
                 return;
             }

@@ -108,7 +108,7 @@ namespace Game
 
             // Every check only returns, so putting the win check after the id filters does not
             // change the result.
-            if (status != MissionResult.Status.Win)
+            if (status != MissionResult.Status.Success)
             {
                 return;
             }

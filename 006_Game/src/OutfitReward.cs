@@ -14,7 +14,7 @@ namespace Game
 		{
 		}
 
-		public OutfitReward(string id, int amount, IncomeSource source) : base(id, amount, source)
+		public OutfitReward(string id, int amount, IncomeSource source) : base(id, amount, new TrackingSource { From = source })
 		{
 		}
 

@@ -182,7 +182,7 @@ namespace Game
 		{
 		}
 
-		private string potionCooldown;
+		private Time potionCooldown;
 
 		private Dictionary<string, int> potionsEarned;
 
