@@ -332,7 +332,7 @@ namespace Game
             Ixtarex.Log.Info("Achievement_MGR.LoadAchievement");
             // Uses the component's own playerProfile and achievementProfile fields. The
             // tutoVersion argument plays no part here.
-            this.Initialize(this.playerProfile, this.Achievements, this.achievementProfile.achievements, AchievementType.Achievement);
+            this.Initialize(this.playerProfile, this.Achievements, this.achievementProfile.Achievements, AchievementType.Achievement);
         }
 
         private void LoadDaily(PlayerProfileComponent profile, String tutoVersion)
@@ -345,9 +345,9 @@ namespace Game
             // This is only tested for null: non-null means the player has recruit data. Its
             // contents are never compared.
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
 			{
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
             
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
@@ -401,9 +401,9 @@ namespace Game
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
             {
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
 
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
@@ -449,9 +449,9 @@ namespace Game
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId =  loginComponent.GetUID();
             String[] temp;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
 			{
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }else
             {
                 // Without recruit data this returns early and leaves the current mission list and
@@ -481,7 +481,7 @@ namespace Game
 
             this.CurrentRecruitmentMissionList = resultList;
             // Initializes against the component's own profile fields, not a passed-in profile.
-            this.Initialize(this.playerProfile, this.currentRecruitmentMissionList, this.achievementProfile.recruitmentMissions.achievements, AchievementType.Mission);
+            this.Initialize(this.playerProfile, this.currentRecruitmentMissionList, this.achievementProfile.RecruitmentMissions, AchievementType.Mission);
         }
 
         private void LoadChallenge(String tutoVersion)
@@ -490,9 +490,9 @@ namespace Game
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
 			{
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
             List<AchievementData> resultList = new List<AchievementData>();
@@ -532,7 +532,7 @@ namespace Game
 
             this.CurrentChallengeList = resultList;
 
-            this.Initialize(this.playerProfile, this.currentChallengeList, this.achievementProfile.challenge.achievements, AchievementType.Challenge);
+            this.Initialize(this.playerProfile, this.currentChallengeList, this.achievementProfile.Challenges, AchievementType.Challenge);
         }
 
         public void LoadGoal(String tutoVersion)
@@ -546,9 +546,9 @@ namespace Game
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
             {
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
             List<AchievementData> resultList = new List<AchievementData>();
@@ -588,7 +588,7 @@ namespace Game
 
             // States go into the challenge dictionary, so ids here share one key space with
             // challenge ids.
-            this.Initialize(this.playerProfile, this.currentEventBingoList, this.achievementProfile.challenge.achievements, AchievementType.Daily);
+            this.Initialize(this.playerProfile, this.currentEventBingoList, this.achievementProfile.Challenges, AchievementType.Daily);
         }
 
         /// <summary>
@@ -609,7 +609,7 @@ namespace Game
                     continue;
 
                 if (states.ContainsKey(achievements[i].Id) == false)
-                    profile.OnInitAchievement(type, achievements[i].Id, 0, achievements[i].Max);
+                    profile.OnInitAchievement(type, achievements[i].Id, 0, achievements[i].RequiredAmount);
             }
         }
 

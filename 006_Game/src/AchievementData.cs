@@ -251,6 +251,12 @@ public class AchievementData : AchievementState, IHasId<string>
 		}
 	}
 
+	/// <summary>
+	/// Recruit ids the achievement is offered to: an achievement with ids is kept only for a
+	/// player whose own id is among them; null or empty offers it to everyone.
+	/// </summary>
+	public string[] RID { get; set; }
+
 	internal AchievementData RootTask
 	{
 		get

@@ -137,6 +137,10 @@ namespace Game
 
 		public Dictionary<string, AchievementState> Achievements
 		{
+			get
+			{
+				return this._Achievements;
+			}
 			set
 			{
 				this._Achievements = value;
@@ -278,6 +282,10 @@ namespace Game
 
 		public Dictionary<string, AchievementState> RecruitmentMissions
 		{
+			get
+			{
+				return this._RecruitmentMissions;
+			}
 			set
 			{
 				this._RecruitmentMissions = value;
@@ -286,6 +294,10 @@ namespace Game
 
 		public Dictionary<string, AchievementState> Challenges
 		{
+			get
+			{
+				return this._Challenges;
+			}
 			set
 			{
 				this._Challenges = value;

@@ -623,7 +623,7 @@ namespace Game
                 }
 
                 // Unknown difficulty words become normal, not story_easy.
-                Difficulty difficultyTypeData = Difficulty.normal;
+                Difficulty difficultyTypeData = Difficulty.Normal;
                 string difficultyTypeString = missionRawAssetData[i].Split(' ')[2];
                 switch (difficultyTypeString)
                 {
@@ -632,7 +632,7 @@ namespace Game
                         break;
 
                     case "normal":
-                        difficultyTypeData = Difficulty.normal;
+                        difficultyTypeData = Difficulty.Normal;
                         break;
 
                     case "heroic":
@@ -644,7 +644,7 @@ namespace Game
                         break;
 
                     default:
-                        difficultyTypeData = Difficulty.normal;
+                        difficultyTypeData = Difficulty.Normal;
                         break;
                 }
 

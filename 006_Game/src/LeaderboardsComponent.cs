@@ -295,7 +295,7 @@ namespace Game
         /// </summary>
         private void RegisterAllListener()
         {
-            Profile = ObjectManager.Get<PlayerProfileComponent>();
+            Profile = PlayerProfileComponent.Instance;
             if (Profile != null)
             {
                 Profile.ProfileLoaded -= ProfileLoaded;

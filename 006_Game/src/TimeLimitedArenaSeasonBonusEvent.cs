@@ -87,7 +87,7 @@ namespace Game
 
         private void TimeLimitedEventsComponent_OnEventsFinished(object sender, System.Collections.Generic.IEnumerable<TimeLimitedEvent> events)
         {
-            ProcessFinishedEvents(PlayerProfileComponent.Get());
+            ProcessFinishedEvents(PlayerProfileComponent.Instance);
         }
 
         Ixtarex.Util.NonConcurrentTask<bool> processEventsAsync;
@@ -114,7 +114,7 @@ namespace Game
                 foreach (var _event in newEvents)
                 {
                     // Check if there is a new event that starts that needs to handle the event
-                    await _event.HandleEventStart(PlayerProfileComponent.Get());
+                    await _event.HandleEventStart(PlayerProfileComponent.Instance);
 
                     // Cancellation is checked only after an event's start handling completes, so a
                     // running handler always finishes. A cancelled run returns before the
