@@ -18,12 +18,12 @@ namespace Game {
             // OnStop removes this same handler, so keep the two calls paired. Otherwise a
             // component that is stopped and started again would handle StoreRefreshed more than
             // once.
-            IapStore.StoreRefreshed += IapStore_StoreRefreshed;
+            StoreRefreshed += IapStore_StoreRefreshed;
         }
         
         public override void OnStop() {
             base.OnStop();
-            IapStore.StoreRefreshed -= IapStore_StoreRefreshed;
+            StoreRefreshed -= IapStore_StoreRefreshed;
         }
 
         /// <summary>
