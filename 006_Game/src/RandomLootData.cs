@@ -58,8 +58,13 @@ public class RandomLootData
 	[FriendlyName("Probability to drop gold on goblin hit.")]
 	public float ProbabilityToDropGoldOnGoblinHit
 	{
+		get
+		{
+			return probabilityToDropGoldOnGoblinHit;
+		}
 		set
 		{
+			probabilityToDropGoldOnGoblinHit = value;
 		}
 	}
 

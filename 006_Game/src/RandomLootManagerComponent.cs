@@ -158,7 +158,7 @@ namespace Game
 
             // The spawner exists only when AutomaticActivation created it.
             if( goldDropSpawner != null )
-                Destroy( goldDropSpawner.gameObject );
+                goldDropSpawner.GameObject.Destroy();
             EventDispatcher.RemoveListener( this, ActivateLootGiver );
         }
 
@@ -169,7 +169,7 @@ namespace Game
             randomLootData = LootManagerSettings.GetLootManagerData();
             // Stored as the complement in percent, not the raw probability. A ProbabilityToDrop of
             // 0.25 becomes (1 - 0.25) * 100 = 75.
-            probabilityToDropGoldOnGoblinHit = ( 1 - randomLootData.ProbabilityToDrop ) * 100;
+            probabilityToDropGoldOnGoblinHit = ( 1 - randomLootData.ProbabilityToDropGoldOnGoblinHit ) * 100;
             probabilityToDropGoldOnDestructibleDeath = ( 1 - randomLootData.ProbabilityToDropGoldOnDestructibleDeath ) * 100;
             includeChests = randomLootData.IncludingChestsChanceMethod;
             SetupRandomLootGivers();
@@ -196,7 +196,7 @@ namespace Game
                 if (goblinEncounterInstances[i] == null)
                     continue;
 
-                Destroy(goblinEncounterInstances[i]);
+                goblinEncounterInstances[i].Destroy();
             }
 
             if (GoblinEncounters != null)
@@ -206,8 +206,8 @@ namespace Game
                 {
                     // Parked far above the level and deactivated, so the goblin stays out of sight
                     // until it is revealed.
-                    GameObject goblin = Spawn(encounterGameObject, "GoblinEncounter", Vector3.up * 10000, transform.rotation);
-                    goblin.SetActive(false);
+                    GameObject goblin = Spawn(encounterGameObject, "GoblinEncounter", Vector3.Up * 10000, GameObject.WorldRotation);
+                    goblin.Enabled = false;
                     goblin.enabled = true;
                     // Moves the instance under the dynamic root when one exists, and otherwise
                     // keeps its current parent.
@@ -243,15 +243,15 @@ namespace Game
 
             // Treasure chests
             for (int i = 0; i < chestInstances.Count; i++)
-                Destroy(chestInstances[i]);
+                chestInstances[i].Destroy();
             
             if (Chests != null)
             {
                 chestInstances = new List<GameObject>();
                 foreach (var chestTemplate in Chests)
                 {
-                    GameObject chestInstance = Spawn(chestTemplate, "TreasureChest", Vector3.up * 10000, transform.rotation);
-                    chestInstance.SetActive(false);
+                    GameObject chestInstance = Spawn(chestTemplate, "TreasureChest", Vector3.Up * 10000, GameObject.WorldRotation);
+                    chestInstance.Enabled = false;
                     chestInstance.enabled = true;
                     chestInstance.transform.parent = Context.Dynamic ? Context.Dynamic.transform : chestInstance.transform.parent;
                     chestInstances.Add(chestInstance);
@@ -273,8 +273,8 @@ namespace Game
                 goldDropSpawner = Spawn(
                     goldDropSpawner, 
                     "GoldDropSpawner", 
-                    transform.position,
-                    Quaternion.identity ).GetComponent<GoldDropSpawner>();
+                    GameObject.WorldPosition,
+                    Quaternion.Identity ).GetComponent<GoldDropSpawner>();
                 goldDropSpawner.SetGoldDropsImpulseAmplitude( MinGoldDropImpulseAmplitude, MaxGoldDropImpulseAmplitude );
 
                 // The spawner gets the raw settings probability. The percent complement kept in
@@ -418,7 +418,7 @@ namespace Game
 
             // The number of drops comes from the destroyed object's own NumGoldToSpawn.
             goldDropSpawner.SpawnGoldDrops(
-                victim.transform.position,
+                victim.WorldPosition,
                 goldDropSpawner.SetNumberOfGoldDrops(
                     victim.GetComponent<DestructibleComponent>().NumGoldToSpawn ) );
         }
