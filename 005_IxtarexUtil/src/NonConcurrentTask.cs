@@ -30,10 +30,37 @@ namespace Ixtarex.Util {
 
     public class NonConcurrentTask<T> {
         SemaphoreSlim semaphore;
+        CancellationTokenSource cancellation;
+        Task<T> task;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public NonConcurrentTask(int concurrentTaskCount = 1) {
             semaphore = new SemaphoreSlim(concurrentTaskCount);
+        }
+
+        /// <summary>
+        /// Starts func at once; Cancel cancels the token it was given, IsDone tells when it ended.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public NonConcurrentTask(System.Func<CancellationToken, Task<T>> func) : this() {
+            cancellation = new CancellationTokenSource();
+            var ct = cancellation.Token;
+            task = TaskFunc(() => func(ct), ct);
+        }
+
+        /// <summary>
+        /// True once the func started by the constructor has ended (or when none was started).
+        /// </summary>
+        public bool IsDone {
+            get { return task == null || task.IsCompleted; }
+        }
+
+        /// <summary>
+        /// Cancels the token of the func started by the constructor.
+        /// </summary>
+        public void Cancel() {
+            if (cancellation != null)
+                cancellation.Cancel();
         }
 
         public async Task<T> TaskFunc(System.Func<Task<T>> func, CancellationToken ct = default(CancellationToken)) {

@@ -114,7 +114,7 @@ namespace Game
                 foreach (var _event in newEvents)
                 {
                     // Check if there is a new event that starts that needs to handle the event
-                    await _event.HandleEventStart(PlayerProfileComponent.Instance);
+                    _event.ApplyOnStart(PlayerProfileComponent.Instance);
 
                     // Cancellation is checked only after an event's start handling completes, so a
                     // running handler always finishes. A cancelled run returns before the
@@ -153,7 +153,7 @@ namespace Game
             foreach (var eventId in profileEvents["_"] as JArray)
             {
                 // Look for the event in the list
-                var _event = TimeLimitedEvents.FirstOrDefault(e => e.Id == (string)eventId);
+                var _event = Events.FirstOrDefault(e => e.Id == (string)eventId);
                 // Check if the event expired
                 if (_event != null && _event.Started && _event.result.ForceExpire)
                     toRemove.Add(eventId);
