@@ -133,23 +133,23 @@ namespace Game
 
             // Subscriptions stack. Registering the same character twice counts each of its events
             // twice until it is unregistered.
-            character.Dead += CharacterDeath;
-            character.DamageDealt += OnCharacterDamageDealt;
-            character.HealDealt += OnCharacterHealDealt;
-            character.ShieldPreventedDamage += OnCharacterShieldPreventedDamage;
-            character.BuffCreatedByCharacterWasAdded += OnBuffCreatedByCharacterWasAdded;
-            character.BuffCreatedByCharacterWasRemoved += OnBuffCreatedByCharacterWasRemoved;
+            character.Health.DeathEvent += CharacterDeath;
+            character.DamageDealtEvent += OnCharacterDamageDealt;
+            character.HealDealtEvent += OnCharacterHealDealt;
+            character.ShieldPreventDamageEvent += OnCharacterShieldPreventedDamage;
+            character.BuffAppliedByCharacterWasAddedEvent += OnBuffCreatedByCharacterWasAdded;
+            character.BuffAppliedByCharacterWasRemovedEvent += OnBuffCreatedByCharacterWasRemoved;
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void UnregisterCharacter( CharacterComponent character )
         {
-            character.Dead -= CharacterDeath;
-            character.DamageDealt -= OnCharacterDamageDealt;
-            character.HealDealt -= OnCharacterHealDealt;
-            character.ShieldPreventedDamage -= OnCharacterShieldPreventedDamage;
-            character.BuffCreatedByCharacterWasAdded -= OnBuffCreatedByCharacterWasAdded;
-            character.BuffCreatedByCharacterWasRemoved -= OnBuffCreatedByCharacterWasRemoved;
+            character.Health.DeathEvent -= CharacterDeath;
+            character.DamageDealtEvent -= OnCharacterDamageDealt;
+            character.HealDealtEvent -= OnCharacterHealDealt;
+            character.ShieldPreventDamageEvent -= OnCharacterShieldPreventedDamage;
+            character.BuffAppliedByCharacterWasAddedEvent -= OnBuffCreatedByCharacterWasAdded;
+            character.BuffAppliedByCharacterWasRemovedEvent -= OnBuffCreatedByCharacterWasRemoved;
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -180,7 +180,7 @@ namespace Game
                 if ( !ChampionReports.ContainsKey( info ) )
                     ChampionReports[ info ] = new ChampionReport();
 
-                ChampionReports[ info ].Damage += e.amount;
+                ChampionReports[ info ].Damage += e.Amount;
             }
         }
 
@@ -194,7 +194,7 @@ namespace Game
                 if ( !ChampionReports.ContainsKey( info ) )
                     ChampionReports[ info ] = new ChampionReport();
 
-                ChampionReports[ info ].Heal += e.amount;
+                ChampionReports[ info ].Heal += e.Amount;
             }
 
         }

@@ -184,11 +184,12 @@ namespace Game
             // Gachas are rebuilt here, on every database change and on every profile load.
             CreateGachasFromDbs();
             
-            gachaDatabaseLoader = new DatabaseLoader("Meta/Gacha", GetType().Name, GachaDatabaseChanged);
+            gachaDatabaseLoader = new DatabaseLoader();
+            gachaDatabaseLoader.TablesChanged += GachaDatabaseChanged;
 
             Entity.Profile.OnProfileLoaded += (sender, args) =>
             {
-                gachaDatabaseLoader.LookupDatabase(Entity.Profile.Parent);
+                gachaDatabaseLoader.Load("Meta/Gacha", World);
             };
         }
 
@@ -211,7 +212,8 @@ namespace Game
         {
             if (gachaDatabaseLoader != null)
             {
-                gachaDatabaseLoader.Clear();
+                gachaDatabaseLoader.TablesChanged -= GachaDatabaseChanged;
+                gachaDatabaseLoader.Dispose();
                 gachaDatabaseLoader = null;
             }
 

@@ -74,11 +74,12 @@ namespace Game {
 
         protected override void OnCreate() {
             base.OnCreate();
-            adsReplacementLootTableDatabaseLoader = new DatabaseLoader("Meta/AdsReplacementLootTable", "MetaDatabase", AdsReplacementLootTableDatabaseChanged);
+            adsReplacementLootTableDatabaseLoader = new DatabaseLoader();
+            adsReplacementLootTableDatabaseLoader.TablesChanged += AdsReplacementLootTableDatabaseChanged;
 
             // The lookup waits for the profile because it needs Entity.Profile.Parent.
             Entity.Profile.OnProfileLoaded += delegate {
-                adsReplacementLootTableDatabaseLoader.LookupDatabase(Entity.Profile.Parent);
+                adsReplacementLootTableDatabaseLoader.Load("Meta/AdsReplacementLootTable", World);
             };
         }
         
@@ -86,7 +87,8 @@ namespace Game {
             // The null check lets OnDestroy run after the loader was already cleared, or before
             // OnCreate created it.
             if (adsReplacementLootTableDatabaseLoader != null) {
-                adsReplacementLootTableDatabaseLoader.Clear();
+                adsReplacementLootTableDatabaseLoader.TablesChanged -= AdsReplacementLootTableDatabaseChanged;
+                adsReplacementLootTableDatabaseLoader.Dispose();
                 adsReplacementLootTableDatabaseLoader = null;
             }
             base.OnDestroy();

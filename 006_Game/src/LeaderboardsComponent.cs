@@ -226,8 +226,9 @@ namespace Game
             Local.LootInfo.OnScoreChanged += OnLeaderboardScoreChanged;
             RegisterAllListener();
             leaderboards = new List<LeaderboardDefinition>();
-            leaderboardsDatabaseLoader = new DatabaseLoader(LeaderboardsDatabaseChanged);
-            leaderboardsDatabaseLoader.Start("Leaderboards");
+            leaderboardsDatabaseLoader = new DatabaseLoader();
+            leaderboardsDatabaseLoader.TablesChanged += LeaderboardsDatabaseChanged;
+            leaderboardsDatabaseLoader.Load("Leaderboards", World);
         }
 
         public override void OnStart()
@@ -318,7 +319,8 @@ namespace Game
         protected override void OnDestroy()
         {
             Local.LootInfo.OnScoreChanged -= OnLeaderboardScoreChanged;
-            leaderboardsDatabaseLoader.Stop();
+            leaderboardsDatabaseLoader.TablesChanged -= LeaderboardsDatabaseChanged;
+            leaderboardsDatabaseLoader.Dispose();
         }
 
         private void OnLeaderboardScoreChanged(object key, object value)

@@ -23,8 +23,9 @@ namespace Game
         protected override void OnCreate()
         {
             lootInfoCollection = new List<LootInfo>();
-            lootInfoDatabaseLoader = new DatabaseLoader(LootInfoDatabaseChanged);
-            lootInfoDatabaseLoader.Start("LootInfoDatabase");
+            lootInfoDatabaseLoader = new DatabaseLoader();
+            lootInfoDatabaseLoader.TablesChanged += LootInfoDatabaseChanged;
+            lootInfoDatabaseLoader.Load("LootInfoDatabase", World);
         }
 
         /// <summary>
@@ -32,7 +33,8 @@ namespace Game
         /// </summary>
         protected override void OnDestroy()
         {
-            lootInfoDatabaseLoader.Stop();
+            lootInfoDatabaseLoader.TablesChanged -= LootInfoDatabaseChanged;
+            lootInfoDatabaseLoader.Dispose();
         }
 
         /// <summary>

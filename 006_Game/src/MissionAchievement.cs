@@ -62,15 +62,15 @@ namespace Game
         public void EndMission(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone = false)
         {
             // MOBA results never count here; MOBAProgressionAchievement handles them.
-            if (state.levelType == LevelType.MOBA)
+            if (state.LevelType == LevelType.MOBA)
             {
                 return;
             }
 
             // In timed levels, a run finished with a speed stone never counts, even when it is a
             // win.
-            if (state.levelType == LevelType.TimeLimit
-                || state.levelType == LevelType.TimeTrial
+            if (state.LevelType == LevelType.TimeLimit
+                || state.LevelType == LevelType.TimeTrial
                 )
             {
                 if (useSpeedStone == true)
@@ -85,12 +85,12 @@ namespace Game
                 return;
             }
 
-            CompleteMission(profile, state.levelType, state.adventureLevelId, state.scenarioLevelId, state.difficulty);
+            CompleteMission(profile, state.LevelType, state.Mission, state.Scenario, state.Difficulty);
 
             // The filtered, counted path runs only when mRecruit is set.
             if (mRecruit == true)
             {
-                RecruitCompleteMission(profile, state.levelType, state.adventureLevelId, state.scenarioLevelId, state.difficulty);
+                RecruitCompleteMission(profile, state.LevelType, state.Mission, state.Scenario, state.Difficulty);
             }
         }
 

@@ -68,14 +68,14 @@ namespace Game
         public void EndMission(PlayerProfileComponent profile, MissionState state, List<LevelRewardData> rewards, MissionResult.Status status, bool useSpeedStone = false)
         {
             // MOBA results never count here.
-            if (state.levelType == LevelType.MOBA)
+            if (state.LevelType == LevelType.MOBA)
             {
                 return;
             }
 
             // In timed levels, a speed-stone run never counts.
-            if (state.levelType == LevelType.TimeLimit
-                || state.levelType == LevelType.TimeTrial
+            if (state.LevelType == LevelType.TimeLimit
+                || state.LevelType == LevelType.TimeTrial
                 )
             {
                 if (useSpeedStone == true)
@@ -85,23 +85,23 @@ namespace Game
             }
 
             // LevelType.Undefined acts as a wildcard.
-            if ((mType != state.levelType) && (mType != LevelType.Undefined))
+            if ((mType != state.LevelType) && (mType != LevelType.Undefined))
             {
                 return;
             }
 
             // A filter is skipped when the state has no id for it. So a null adventureLevelId
             // passes any mission filter, and a null scenarioLevelId passes any scenario filter.
-            if (state.adventureLevelId != null &&
+            if (state.Mission != null &&
                 !String.IsNullOrEmpty(mMisssion) &&
-                (String.Compare(mMisssion, state.adventureLevelId, true) != 0))
+                (String.Compare(mMisssion, state.Mission, true) != 0))
             {
                 return;
             }
 
-            if (state.scenarioLevelId != null && 
+            if (state.Scenario != null && 
                 !String.IsNullOrEmpty(mScenario) &&             
-                (String.Compare(mScenario, state.scenarioLevelId, true) != 0))
+                (String.Compare(mScenario, state.Scenario, true) != 0))
             {
                 return;
             }
@@ -113,8 +113,9 @@ namespace Game
                 return;
             }
 
-            // A configured difficulty rejects missions that carry no difficulty.
-            if (mDifficulty != null && (!state.difficulty.HasValue || (mDifficulty != state.difficulty)))
+            // A configured difficulty rejects missions of another difficulty (a mission always
+            // carries one).
+            if (mDifficulty != null && mDifficulty != state.Difficulty)
             {
                 return;
             }
@@ -152,7 +153,7 @@ namespace Game
                 }
             }
 
-            CompleteMission(profile, state.levelType, state.adventureLevelId, state.scenarioLevelId, state.difficulty);
+            CompleteMission(profile, state.LevelType, state.Mission, state.Scenario, state.Difficulty);
         }
     }
 }
