@@ -46,5 +46,26 @@ namespace Game.Tracking
 					.AddParam("inboxMessageId", gainedItem.InboxMessageId));
 			}
 		}
+
+		/// <summary>
+		/// Records a change of an item of the player's state (acquired, boost time in the session or
+		/// the pass) as a "gameStateItem" analytics event.
+		/// </summary>
+		public void RecordGameStateItem(ItemName item, int amount, TrackingSource source, int level, Ixtarex.DeltaDNA.GameState.Items.Item.StatsType statsType, float value, string data, bool inSession, bool inPass)
+		{
+			if (DDNA.Instance != null)
+			{
+				DDNA.Instance.RecordEvent(new GameEvent("gameStateItem")
+					.AddParam("item", item.ToString())
+					.AddParam("amount", amount)
+					.AddParam("source", source.From.ToString())
+					.AddParam("level", level)
+					.AddParam("statsType", statsType.ToString())
+					.AddParam("value", value)
+					.AddParam("data", data)
+					.AddParam("inSession", inSession)
+					.AddParam("inPass", inPass));
+			}
+		}
 	}
 }
