@@ -284,7 +284,7 @@ namespace Game
 		{
 			get
 			{
-				return this._RecruitmentMissions;
+				return this.recruitmentMissions;
 			}
 			set
 			{
@@ -296,7 +296,7 @@ namespace Game
 		{
 			get
 			{
-				return this._Challenges;
+				return this.challenges;
 			}
 			set
 			{
