@@ -94,6 +94,10 @@ namespace Game
 
         public bool IsRecruitment
         {
+            get
+            {
+                return isRecruitment;
+            }
             set
             {
                 isRecruitment = value;

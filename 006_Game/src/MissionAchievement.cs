@@ -87,8 +87,8 @@ namespace Game
 
             CompleteMission(profile, state.LevelType, state.Mission, state.Scenario, state.Difficulty);
 
-            // The filtered, counted path runs only when mRecruit is set.
-            if (mRecruit == true)
+            // The filtered, counted path runs only when IsRecruitment is set.
+            if (IsRecruitment == true)
             {
                 RecruitCompleteMission(profile, state.LevelType, state.Mission, state.Scenario, state.Difficulty);
             }
@@ -161,7 +161,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void GoalCompletitionCheck(PlayerProfileComponent profile)
         {
-            if(mRecruit == true)
+            if(IsRecruitment == true)
             {
                 ShowAchievementData(profile);
             }
