@@ -218,14 +218,14 @@ namespace Game
             // The loader callback handles later changes. The direct call covers a database that is
             // already loaded, and null is handled inside.
             adventureMapDatabaseLoader = new DatabaseLoader(Entity, AdventureMapDatabaseChanged);
-            AdventureMapDatabaseChanged(adventureMapDatabaseLoader.GetDatabase());
+            AdventureMapDatabaseChanged(adventureMapDatabaseLoader.Database);
         }
 
         protected override void OnDestroy()
         {
             // The loader reference is dropped only when a database was found and released. With
             // none, it is kept.
-            Database adventureMapDatabase = adventureMapDatabaseLoader.GetDatabase();
+            Database adventureMapDatabase = adventureMapDatabaseLoader.Database;
             if (adventureMapDatabase != null)
             {
                 adventureMapDatabase.ReleaseAndUnloadData();
@@ -623,7 +623,7 @@ namespace Game
                 }
 
                 // Unknown difficulty words become normal, not story_easy.
-                Difficulty difficultyTypeData = Difficulty.normal;
+                Difficulty difficultyTypeData = Difficulty.Normal;
                 string difficultyTypeString = missionRawAssetData[i].Split(' ')[2];
                 switch (difficultyTypeString)
                 {
@@ -632,7 +632,7 @@ namespace Game
                         break;
 
                     case "normal":
-                        difficultyTypeData = Difficulty.normal;
+                        difficultyTypeData = Difficulty.Normal;
                         break;
 
                     case "heroic":
@@ -644,7 +644,7 @@ namespace Game
                         break;
 
                     default:
-                        difficultyTypeData = Difficulty.normal;
+                        difficultyTypeData = Difficulty.Normal;
                         break;
                 }
 

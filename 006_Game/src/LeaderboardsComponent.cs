@@ -6,7 +6,6 @@ using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Extensions;
 using Ixtarex.OnlinePlatform;
 using static Ixtarex.OnlinePlatform.Leaderboard;
 using Newtonsoft.Json;
@@ -139,7 +138,7 @@ namespace Game
         /// The flag is cleared after the cache is emptied. RegisterAllListener then calls
         /// ProfileLoaded directly, so ReadyToPost is true again by the time this returns.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
         public void InvalidateCache()
         {
             OnlinePlatformManager.Instance.Leaderboard.EmptyCache();
@@ -227,8 +226,9 @@ namespace Game
             Local.LootInfo.OnScoreChanged += OnLeaderboardScoreChanged;
             RegisterAllListener();
             leaderboards = new List<LeaderboardDefinition>();
-            leaderboardsDatabaseLoader = new DatabaseLoader(LeaderboardsDatabaseChanged);
-            leaderboardsDatabaseLoader.Start("Leaderboards");
+            leaderboardsDatabaseLoader = new DatabaseLoader();
+            leaderboardsDatabaseLoader.TablesChanged += LeaderboardsDatabaseChanged;
+            leaderboardsDatabaseLoader.Load("Leaderboards", World);
         }
 
         public override void OnStart()
@@ -296,7 +296,7 @@ namespace Game
         /// </summary>
         private void RegisterAllListener()
         {
-            Profile = ObjectManager.Get<PlayerProfileComponent>();
+            Profile = PlayerProfileComponent.Instance;
             if (Profile != null)
             {
                 Profile.ProfileLoaded -= ProfileLoaded;
@@ -319,7 +319,8 @@ namespace Game
         protected override void OnDestroy()
         {
             Local.LootInfo.OnScoreChanged -= OnLeaderboardScoreChanged;
-            leaderboardsDatabaseLoader.Stop();
+            leaderboardsDatabaseLoader.TablesChanged -= LeaderboardsDatabaseChanged;
+            leaderboardsDatabaseLoader.Dispose();
         }
 
         private void OnLeaderboardScoreChanged(object key, object value)
