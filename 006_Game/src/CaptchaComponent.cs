@@ -4,11 +4,8 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.IqiVerify;
 using Ixtarex.Util;
 
 namespace Game

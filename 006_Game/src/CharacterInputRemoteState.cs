@@ -1,7 +1,6 @@
 namespace Game
 {
 	using Ixtarex.Engine;
-	using Ixtarex.Engine.Connection;
 	using Ixtarex.Collections;
 	using Ixtarex.Aspects;
 

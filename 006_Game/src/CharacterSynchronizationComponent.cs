@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Game.Util;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
-using Random = Ixtarex.Engine.Random;
 
 namespace Game
 {
@@ -114,7 +112,7 @@ namespace Game
 		/// <summary>
 		/// Get-only auto property, so only a constructor or an initializer can assign it.
 		/// </summary>
-		private MultiplayerSynchronizationComponent multiSync
+		private GameSynchronizationComponent multiSync
 		{
 			get;
 		}
@@ -157,7 +155,7 @@ namespace Game
 		/// Remote-callable overload of SynchronizeInputs, taking a whole input state instead of a
 		/// Vector2. Peer defaults to null, so callers may leave it out.
 		/// </summary>
-		[Ixtarex.Engine.Remote(Ixtarex.Engine.RemoteAttribute.Permission.All, Ixtarex.Engine.RemoteAttribute.Permission.All, false, false)]
+		[Ixtarex.Engine.Remote(Ixtarex.Engine.RemoteAttribute.Permission.Any, Ixtarex.Engine.RemoteAttribute.Permission.Any, false, false)]
 		protected void SynchronizeInputs(CharacterInputRemoteState syncState, RemoteSource peer = null)
 		{
 		}

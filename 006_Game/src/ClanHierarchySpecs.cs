@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Database;
 using Ixtarex.Engine.TableLoader;
 using Ixtarex.OnlinePlatform;
 

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.Engine.Database;
 using Ixtarex.Engine.TableLoader;
 
 namespace Game

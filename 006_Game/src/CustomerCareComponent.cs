@@ -10,7 +10,6 @@ namespace Game
 	using System.Threading;
 	using System.Threading.Tasks;
 	using Ixtarex.OnlinePlatform;
-	using Ixtarex.OnlinePlatform.FedMsg;
 	using Ixtarex.Aspects;
 
 	public partial class CustomerCareComponent : Component

@@ -1,9 +1,6 @@
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
 using System;
-using Ixtarex.Engine.MetaGame;
-using Ixtarex.Engine.Common;
-using Ixtarex.Engine.Templates;
 
 namespace Game
 {

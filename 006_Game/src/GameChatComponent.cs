@@ -2,7 +2,6 @@ using System;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.OnlinePlatform;
 
 namespace Game

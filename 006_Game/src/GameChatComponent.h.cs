@@ -1,7 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Templates;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 

@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Templates;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 

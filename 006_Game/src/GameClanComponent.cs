@@ -2,16 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GUI;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Scripting;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Widgets;
-using Ixtarex.Engine.UI.Widgets.Actions;
-using Ixtarex.Engine.UI.Widgets.IoC;
-using Ixtarex.Engine.World;
-using Game.Wiring;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Ixtarex.OnlinePlatform;
@@ -20,7 +12,6 @@ using System.Threading;
 using System.Timers;
 using Game.Tracking;
 using Ixtarex.DeltaDNA;
-using DBService = Ixtarex.Engine.DBService;
 using Timer = System.Timers.Timer;
 using Ixtarex.Logs;
 
@@ -1678,7 +1669,7 @@ namespace Game
             ((PlayerProfileComponent)Meta.Profile).NotifyClanJoinRequest(Session?.Clan);
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestAccepted
         {
@@ -1695,7 +1686,7 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestDeclined
         {
@@ -2211,7 +2202,7 @@ namespace Game
 
         private bool sqliteClanMembersLoaded;
 
-        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.FED, Ixtarex.Engine.RemoteAttribute.Permission.OWNER, true, false)]
+        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.Server, Ixtarex.Engine.RemoteAttribute.Permission.Client, true, false)]
         private void SendAlertToClient(Ixtarex.OnlinePlatform.ClanWallPost wall)
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of

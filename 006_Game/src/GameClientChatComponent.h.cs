@@ -2,12 +2,9 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
-using System.Runtime.Remoting.Lifetime;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Sequences;
 using System.Security.Cryptography;
-using Ixtarex.Engine.Morpheme;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {

@@ -7,9 +7,7 @@ using Ixtarex.Util;
 
 namespace Game
 {
-    [Component("Multiplayer/Client Component")]
-    [Scriptable]
-    public class GameClientComponent : ClientComponent
+    public partial class GameClientComponent : ClientComponent
     {
         public struct UIPlayerInfo
         {

@@ -8,12 +8,11 @@ using Newtonsoft.Json.Linq;
 using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Configuration;
-using MIG;
 using System.Threading;
 using Ixtarex.Engine;
 using Ixtarex.DeltaDNA;
 using System.Runtime.CompilerServices;
+using Math = Ixtarex.Engine.Math;
 
 namespace Game
 {
@@ -81,7 +80,7 @@ namespace Game
 		/// </summary>
 		/// <param name="recipients"> list of recipient for the group play invitations</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, true, false)]
+		[Remote(RemoteAttribute.Permission.Client | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client | RemoteAttribute.Permission.Server, true, false)]
 		async void SendGroupPlayInvitations(Credential from, List<InviteFriendInfo> recipients)
 		{
 			var pp = PlayerProfileComponent.Instance;
@@ -121,7 +120,7 @@ namespace Game
 		/// <param name="teamRoomId">the room id to join in case of accept answer</param>
 		/// <param name="answerType">the type of answer (Pending = not relevant,Received (status update),Accepted,Declined</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
 		void SendGroupPlayInvitationAnswer(Credential from, Credential recipient, string teamRoomId, GroupInviteFriendStatus answerType)
         {
         }
@@ -143,7 +142,7 @@ namespace Game
         /// Manage the receive invites and popup
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         async void InboxComponent_GroupPlayInvitationReceived(object sender, JObject messageData)
 		{
 			// A malformed invite is dropped with no answer, so the inviter gets no decline from
@@ -493,7 +492,7 @@ namespace Game
 		/// Handle answer from an invite process, or expired
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public async void InboxComponent_GroupPlayInvitationAnswerReceived(object sender, JObject messageData)
         {
         }

@@ -5,11 +5,9 @@ using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using Ixtarex.OnlinePlatform.Configuration;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
-using MIG;
 using Ixtarex.Sequences;
 namespace Game
 {

@@ -3,7 +3,6 @@ using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using Ixtarex.OnlinePlatform.Configuration;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;

@@ -12,7 +12,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
-using Ixtarex.OnlinePlatform.Configuration;
 namespace Game
 {
     public partial class GameClientComponent

@@ -1,15 +1,11 @@
 using Ixtarex.Logs;
 using Ixtarex.DeltaDNA;
-using Ixtarex.Engine.Connection;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
-using MIG;
-using Ixtarex.OnlinePlatform.Configuration;
-using Ixtarex.Engine.Effect;
 using System.Runtime.CompilerServices;
 
 namespace Game

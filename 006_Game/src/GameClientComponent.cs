@@ -8,7 +8,6 @@ using Ixtarex.Templates;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.Connection;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;

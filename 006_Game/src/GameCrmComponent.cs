@@ -5,14 +5,10 @@ using Ixtarex.OnlinePlatform;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Security;
-using Ixtarex.Util.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Collections;
-using Ixtarex.Util.ExtendedMathematics;
-using Ixtarex.Engine.Animations;
 using Ixtarex.Util;
 
 namespace Game

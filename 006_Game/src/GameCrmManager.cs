@@ -5,7 +5,6 @@ namespace Game
 {
 	using Ixtarex.OnlinePlatform;
 	using Ixtarex.Engine;
-	using SimpleJSON;
 	using System.Security.Cryptography;
 
 	using System.Runtime.CompilerServices;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Asserts;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Diagnostics;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Util.Advertise;
 
 namespace Game
 {

@@ -1,11 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.APICustom;
-using Ixtarex.OnlinePlatform.APICustom.LFGProtocol.Messages.Channel;
-using Ixtarex.OnlinePlatform.APICustom.LFGProtocol.Messages.General;
-using Ixtarex.OnlinePlatform.APICustom.LFGProtocol.Messages.Lobby;
-using Ixtarex.RL2.Logic;
-using Game.Logic;
 
 namespace Game {
     public class GameLFGChatComponent : GameChatComponent {

@@ -10,9 +10,9 @@ using Ixtarex.Templates;
 using Game.Tracking;
 using Ixtarex.DeltaDNA;
 using System.Threading;
-using Ixtarex.Engine.Math;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Engine.Connection;
 
 namespace Game
 {

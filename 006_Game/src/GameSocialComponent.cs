@@ -1,13 +1,9 @@
-using Game.Store;
 using Ixtarex.Collections;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.DriverApi;
-using Ixtarex.OnlinePlatform.SocialApi;
-using Ixtarex.Templates.Tracking;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using System;
@@ -20,6 +16,7 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
+using Math = Ixtarex.Engine.Math;
 
 
 namespace Game

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.Connection;
 
 namespace Game
 {
@@ -44,7 +43,7 @@ namespace Game
 		public void OnMOBAFirstSyncFrameRequested() { }
 		public void OnMOBAFirstSyncFrameProcessed() { }
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Target, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public void SetSynchronizationForClientProfile(RemoteSource source = null) { }
 
 		protected override void OnCreate() { }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ixtarex.Util;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
-using Game.Events;
 
 namespace Game
 {

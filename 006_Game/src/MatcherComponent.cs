@@ -6,7 +6,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Clouds;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;

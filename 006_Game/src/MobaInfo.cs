@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Morpheme;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

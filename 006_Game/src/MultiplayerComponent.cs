@@ -9,6 +9,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
+using Connection = Ixtarex.Engine.Connection;
 
 namespace Game
 {
@@ -54,7 +55,7 @@ namespace Game
             set { factions = value; }
         }
 
-        private MultiplayerSynchronizationComponent multiSync;
+        private GameSynchronizationComponent multiSync;
         private FightManagerComponent fightManager;
         private MOBADataComponent mobaData;
         private GameplayComponent gameplayComp;
@@ -894,11 +895,11 @@ namespace Game
         /// it out. The remote methods below follow the same pattern.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, false, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, false, false)]
         public void PingServer(RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void RequestInitialSynchronization(InitialSyncronizationType syncType, bool connectPlayer = false, RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -921,7 +922,7 @@ namespace Game
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastPlayerCharacterDeath(GameObject deadCharacter, Ixtarex.Engine.Time respawnDelay) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -955,7 +956,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void GetGamePendingResult(RemoteSource source = null)
         {
             
@@ -1029,7 +1030,7 @@ namespace Game
         /// Allow the server to throw a prestart to all player
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastPreStartMultiplayerGame(bool isBeginnerMode)
         { }
 
@@ -1050,21 +1051,21 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartMultiplayerGame()
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastEndMultiplayerGame()
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastCountdownUpdate(int value)
         { }
 
@@ -1103,19 +1104,19 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastGenericMultiplayerEvent(string message)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void GetGameTimeServer(RemoteSource source = null)
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.BOTH, false, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, false, false)]
         public void SendGameTimeServer(float gameTime)
         { }
 
@@ -1345,7 +1346,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         private void BroadcastQuickChatMessage(string messageId, RemoteSource source = null)
         {
             
@@ -1372,7 +1373,7 @@ namespace Game
         /// so adding or removing that parameter silently changes which overload a call binds to.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId)
         {
             
@@ -1487,21 +1488,21 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendPlayerGodModeCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendPlayerDamageCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendPlayerAutoModeCheat(RemoteSource source = null)
         {
 
@@ -1514,35 +1515,35 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendChampionsLevelUpCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendSkipTimeCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendFakeClientTimeout(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void WinMultiplayerCheat(FactionComponent clientFaction, bool win, RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendTriggerCrash(int mode, RemoteSource source = null)
         {
             

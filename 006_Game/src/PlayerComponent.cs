@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
-using Debug = Ixtarex.Logs.Debug;
 using Credential = Ixtarex.OnlinePlatform.Credential;
 
 namespace Game
@@ -23,7 +21,7 @@ namespace Game
         /// ReplacePlayerByBot and InitBotPlayer swap this for a "Bot" credential. Log lines in
         /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.ID(), so those paths read it.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public Credential FedId { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         // Player profile (ie name, ...)
@@ -32,7 +30,7 @@ namespace Game
         /// Only InitHumanPlayer sets this, and only after its null check, so it is never assigned
         /// null there.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public PlayerProfileComponent Profile { [MethodImpl(MethodImplOptions.NoInlining)] private set { playerProfile = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return playerProfile; } }
 
         // The player name
@@ -141,14 +139,14 @@ namespace Game
         }
 
         private GameObject characterObject;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Character_CharacterFactionChangedEvent(PlayerComponent source, FactionComponent newFaction)
         {
         }
 
-        [Remote(RemoteAttribute.Permission.SERVER_ONLY, RemoteAttribute.Permission.LOCAL_ONLY, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayerCharacterRespawned()
         {
@@ -158,7 +156,7 @@ namespace Game
         public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character; } }
 
         private int uniqueID;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } }
 
         private FactionComponent faction;
@@ -174,7 +172,7 @@ namespace Game
             remove { }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int XP { [MethodImpl(MethodImplOptions.NoInlining)] set { _xp = value; } }
         private int _xp = 0;
 
@@ -187,11 +185,11 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int Level { [MethodImpl(MethodImplOptions.NoInlining)] private set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return _level; } }
         private int _level = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int Gold { [MethodImpl(MethodImplOptions.NoInlining)] set { _gold = value; } }
         private int _gold = 0;
 
@@ -199,25 +197,25 @@ namespace Game
         /// Match counters use AUTO dirty mode, unlike the MANUAL identity and state fields above.
         /// Their setters are internal, so only this assembly changes them.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
         private int _kills = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
         private int _deaths = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
         private int _assists = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
         private int _revives = 0;
 
         public float Score { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
         private bool _mvp = false;
 
@@ -227,11 +225,11 @@ namespace Game
         /// A new player starts ALIVE.
         /// </summary>
         private PlayerState _playerState = PlayerState.ALIVE; 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public PlayerState State { [MethodImpl(MethodImplOptions.NoInlining)] set { _playerState = value; } }
          
         private PlayerActivityState _activityState;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public PlayerActivityState ActivityState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,10 +249,10 @@ namespace Game
         /// InitPlayerActivityFlag resets this to zero and takes its ceiling from IDLE_STATE_MAX.
         /// </summary>
         private int playerStateIdleCount = 0;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int PlayerStateIdleCount { [MethodImpl(MethodImplOptions.NoInlining)] set { playerStateIdleCount = value; } }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public string PlayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
 
         private string displayName;

@@ -10,7 +10,7 @@ namespace Game
     public class PlayerEventArgs : RoutedEventArgs
     {
         PlayerComponent _player = null;
-        public PlayerComponent Player { [MethodImpl(MethodImplOptions.NoInlining)] set { _player = value; } }
+        public PlayerComponent Player { [MethodImpl(MethodImplOptions.NoInlining)] set { _player = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _player; } }
 
     }
 }

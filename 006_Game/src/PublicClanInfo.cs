@@ -1,7 +1,6 @@
 namespace Game
 {
 	using Ixtarex.OnlinePlatform;
-	using Ixtarex.OnlinePlatform.Networking;
 
 
 	using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using System.Collections.Generic;
-using Ixtarex.Engine.Morpheme;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -1,15 +1,7 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Alert;
-using Ixtarex.Engine.Alert.SpecializedContent;
-using Ixtarex.Engine.Common;
-using Ixtarex.Engine.General;
 using Ixtarex.Logs;
-using Ixtarex.Engine.MetaGame;
-using Ixtarex.Engine.Util;
 using System;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.Store;
-using Ixtarex.Engine.Templates;
 
 namespace Game
 {

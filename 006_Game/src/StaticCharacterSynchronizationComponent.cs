@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
 
@@ -20,7 +19,7 @@ namespace Game
         private bool isOwner = false;
         public bool IsOwner { [MethodImpl(MethodImplOptions.NoInlining)] set { isOwner = value; } }
         private CharacterComponent character;
-        private MultiplayerSynchronizationComponent multiSync;
+        private GameSynchronizationComponent multiSync;
         private MultiplayerComponent multiplayer;
         GridComponent grid;
 
@@ -47,7 +46,7 @@ namespace Game
         /// Uses Sync with manual dirty mode rather than SyncReliable. It is excluded from templates
         /// and hidden from property browsers.
         /// </summary>
-        [Sync(false, false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [Sync(false, false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         [TemplateIgnore(true), System.ComponentModel.Browsable(false)]
         public StaticCharacterRemoteState RemoteState
         {

@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Runtime;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

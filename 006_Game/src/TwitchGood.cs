@@ -2,11 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Challenges;
 using Ixtarex.Util;
-using Ixtarex.Util.Advertise;
 
 namespace Game
 {

@@ -1,16 +1,9 @@
 using System;
-using Ixtarex.Asserts;
 using Ixtarex.Aspects;
-using Ixtarex.Battle;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.MessageNS;
-using Ixtarex.Engine.Procedures;
-using Ixtarex.Engine.Procedures.UI;
-using Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Exceptions;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Math = Ixtarex.Engine.Math;
 
 
 namespace Matchmaking

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.IO;
-using Ixtarex.Common;
 using Ixtarex.Logs;
 using Ixtarex.Util;
 
