@@ -12,5 +12,13 @@ namespace Game
 		/// </summary>
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{ }
+
+		/// <summary>
+		/// SetFastValue sets no member of the state, so no token reads one back.
+		/// </summary>
+		object IFastAccess.GetFastValue(int token, int level)
+		{
+			return null;
+		}
 	}
 }

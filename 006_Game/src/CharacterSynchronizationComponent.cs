@@ -204,6 +204,8 @@ namespace Game
 		/// </summary>
 		private void QuantizePosition(Vector3 pos, out short x, out short y)
 		{
+			x = default(short);
+			y = default(short);
 		}
 
 		public void QuantizePositionAndAssign(Vector3 pos)

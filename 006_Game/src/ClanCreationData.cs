@@ -20,10 +20,10 @@ namespace Game
         public ClanMembership Membership { set; private get; }
         public CustomProperties CustomProperties;
 
-        public String Name { set { name = value; } }
-        public String Category { set { cat = value; } }
-        public String Avatar { set { ava = value; } }
-        public String Description { set { desc = value; } }
+        public String Name { set { name = value; } get { return name; } }
+        public String Category { set { cat = value; } get { return cat; } }
+        public String Avatar { set { ava = value; } get { return ava; } }
+        public String Description { set { desc = value; } get { return desc; } }
 
         public void AddCustomProperty(Dictionary<String, object> dico)
         {

@@ -1304,7 +1304,7 @@ namespace Game
 			// group, silently skips the navigation update and the interstitial.
 			try
 			{
-				ProjectComponent project = gameObject.GetComponent<ProjectComponent>();
+				ProjectComponent project = GameObject.GetComponent<ProjectComponent>();
 				ConfigurationGroup config = Configuration.GetConfigurationGroup(ConfigurationType.SAFE_CONFIG);
 				// Any step of campaign/levels/<current level>/showInterstitial may be missing; a
 				// missing step gives showInterstitial false.
@@ -1458,7 +1458,7 @@ namespace Game
 		public async void StartMultiplayer()
 		{
 			// Does nothing unless the LoadProjectComponent exists and its game object is active.
-			if (LoadProjectComponent == null || !LoadProjectComponent.gameObject.activeSelf)
+			if (LoadProjectComponent == null || !LoadProjectComponent.GameObject.Active)
 				return;
 			driftCalculatedNegative = false;
 			// Starts only from None; calls made during matchmaking or later states are ignored.

@@ -112,16 +112,16 @@ namespace Game
         {
             // Either failed check below returns early, leaving the server connection handlers
             // unsubscribed and the distribution table unbuilt.
-            gameClientComponent = gameObject.Game.GetComponent<GameClientComponent>("GameClientComponent");
+            gameClientComponent = GameObject.GetComponent<GameClientComponent>();
             if (gameClientComponent == null)
             {
-                Debug.LogError("GameMatchmakingComponent is missing a reference for GameClientComponent");
+                Log.Error("GameMatchmakingComponent is missing a reference for GameClientComponent");
                 return;
             }
             
             if (levels == null || levels.Count == 0)
             {
-                Debug.LogError(this.Name + ".Levels must contain at least one level!");
+                Log.Error(this.Name + ".Levels must contain at least one level!");
                 return;
             }
 
@@ -167,9 +167,9 @@ namespace Game
         public override void OnStart()
         {
             // Running outside a dedicated server is only logged; the component keeps running.
-            if (Debug.Builder.ServerConfig.IsDedicatedServer != true)
+            if (new Game.Util.ApplicationRole(World).IsMultiplayerServer != true)
             {
-                Debug.LogErrorWithCallstack("GameMatchmakingComponent should only be activated in a dedicated server!");
+                Log.Error("GameMatchmakingComponent should only be activated in a dedicated server!");
             }
         }
 

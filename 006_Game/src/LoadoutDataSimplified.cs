@@ -64,5 +64,22 @@ namespace Game
 		public LoadoutDataSimplified(string _championID, int _level = 1, int _tier = 1, int _br = 0)
 		{
 		}
+
+		/// <summary>
+		/// Reads a loadout from its JSON form in a player's record (the matcher's snapshots), one
+		/// key a property; a missing key keeps the property's default.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LoadoutDataSimplified(Newtonsoft.Json.Linq.JObject value)
+		{
+			if (value.ContainsKey("ChampionID"))
+				this.championId = (string)value["ChampionID"];
+			if (value.ContainsKey("Level"))
+				this.level = (int)value["Level"];
+			if (value.ContainsKey("Tier"))
+				this.tier = (int)value["Tier"];
+			if (value.ContainsKey("BR"))
+				this.br = (int)value["BR"];
+		}
 	}
 }

@@ -564,6 +564,7 @@ namespace Game
       public int Level
       {
         set { level = value; }
+        get { return level; }
       }
 
       public string PlayerName

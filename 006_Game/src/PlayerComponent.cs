@@ -19,7 +19,7 @@ namespace Game
     {
         /// <summary>
         /// ReplacePlayerByBot and InitBotPlayer swap this for a "Bot" credential. Log lines in
-        /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.ID(), so those paths read it.
+        /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.Username, so those paths read it.
         /// </summary>
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public Credential FedId { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
@@ -198,25 +198,25 @@ namespace Game
         /// Their setters are internal, so only this assembly changes them.
         /// </summary>
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-        public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
+        public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] get { return _kills; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
         private int _kills = 0;
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-        public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
+        public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] get { return _deaths; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
         private int _deaths = 0;
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-        public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
+        public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] get { return _assists; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
         private int _assists = 0;
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-        public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
+        public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] get { return _revives; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
         private int _revives = 0;
 
         public float Score { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
-        public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
+        public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] get { return _mvp; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
         private bool _mvp = false;
 
 
@@ -274,8 +274,8 @@ namespace Game
         /// </summary>
         Dictionary<SkillComponent.SkillHudPositionId, int> skillCustomTutoHighlightMinimumLevel = new Dictionary<SkillComponent.SkillHudPositionId, int>();
 
-        public static readonly RoutedEvent<PlayerEventArgs> PlayerCreationEvent;
-        public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent;
+        public static readonly RoutedEvent<PlayerEventArgs> PlayerCreationEvent = new RoutedEvent<PlayerEventArgs>();
+        public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent = new RoutedEvent<PlayerEventArgs>();
 
         public int EloScore { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
         public bool IsBot { [MethodImpl(MethodImplOptions.NoInlining)] set { _isBot = value; } }
@@ -314,10 +314,10 @@ namespace Game
             // allowed-values check each return before any global state changes.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { 
-                Debug.Log("Set auto mode to "+value+", on player "+FedId.ID());
+                Log.Debug("Set auto mode to "+value+", on player "+FedId.Username);
                 if (!IsLocalPlayer)
                 {
-                    Debug.Log("Error: Not a local player!");
+                    Log.Debug("Error: Not a local player!");
                     return;
                 }
 
@@ -337,7 +337,7 @@ namespace Game
                 }
                 if (!enabledForMode)
                 {
-                    Debug.Log("Mode " + gameMode.name + " cannot certainly NOT set auto mode to " + value + ", on player " + FedId.ID());
+                    Log.Debug("Mode " + gameMode.name + " cannot certainly NOT set auto mode to " + value + ", on player " + FedId.Username);
 
                     // Only a refused enable is recorded in the gameplay config and reported to
                     // listeners. A refused disable returns silently.
@@ -401,7 +401,7 @@ namespace Game
 
             if (profile == null)
             {
-                Debug.LogError("Profile not defined...");
+                Log.Error("Profile not defined...");
                 return;
             }
 
@@ -414,10 +414,10 @@ namespace Game
             if (gameMode != null && gameMode.IsMOBA)
             {
                 if (mobaDataComponent == null)
-                    mobaDataComponent = Entity.Root.FindFirstComponentRecursive<MOBADataComponent>();
+                    mobaDataComponent = World.Root.FindComponent<MOBADataComponent>(true);
             }
 
-            Debug.LogError("playerprofile initialized for : " + Profile.DebugInfo);
+            Log.Error("playerprofile initialized for : " + Profile.DebugInfo);
 
             // isConnected is set even when connection is null. Only a non-null connection is
             // attached to the profile and passed to SetConnection.
@@ -430,7 +430,7 @@ namespace Game
             {
                 Profile.PlayerConnection = Connection;
                 SetConnection(Connection);
-                Debug.LogError("Player profile connected for: " + Profile.DebugInfo);
+                Log.Error("Player profile connected for: " + Profile.DebugInfo);
             }
 
             ActivityState = default(PlayerActivityState);
@@ -445,7 +445,7 @@ namespace Game
             // Only checked in MOBA mode with a product database loaded. An empty item_id for the
             // selected hero is logged, not rejected.
             if (gameMode != null && gameMode.IsMOBA && ProductDatabase.Instance != null && string.IsNullOrEmpty(ProductDatabase.Instance.products[selectedHeroId].item_id))
-                Debug.LogError("playerComponent productId not found for " + selectedHeroId);
+                Log.Error("playerComponent productId not found for " + selectedHeroId);
         }
 
         /// <summary>
@@ -461,7 +461,7 @@ namespace Game
             {
                 if (gameMode.MOBA_DefaultHero != null)
                 {
-                    Debug.Log("Selecting default MOBA hero for " + FedId.ID());
+                    Log.Debug("Selecting default MOBA hero for " + FedId.Username);
                     SelectedHeroId = gameMode.MOBA_DefaultHero.item_id;
                     Character.HeroItemID = SelectedHeroId;
                 }
@@ -476,9 +476,9 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisconnectPlayer(bool setProfileRelease)
         {
-            if (!IsDestroyed)
+            if (!Destroyed)
             {
-                Debug.LogError("Disconnect Player : " + Profile.DebugInfo);
+                Log.Error("Disconnect Player : " + Profile.DebugInfo);
 
                 isConnected = false;
 
@@ -489,7 +489,7 @@ namespace Game
                     SetProfileReleaseFromTeamsheet(true);
 
                 // Notify listeners
-                PublishEvent(new PlayerEventArgs() { Player = this }, PlayerDestructionEvent);
+                RaiseEvent(PlayerDestructionEvent, new PlayerEventArgs() { Player = this });
             }
         }
 
@@ -501,7 +501,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReplacePlayerByBot()
         {
-            if (!IsDestroyed)
+            if (!Destroyed)
             {
                 // Mark player as disconnected
                 isConnected = false;
@@ -510,7 +510,7 @@ namespace Game
                     Profile.PlayerConnection = null;
 
                 // Create a fake credential for the bot name
-                FedId = new Credential("Bot", FedId.ID());
+                FedId = new Credential("Bot", FedId.Username);
 
                 // Set as bot
                 IsBot = true;
@@ -550,7 +550,7 @@ namespace Game
             playerStatsCalculator = new MOBAPlayerStatsCalculator(CharacterObject, faction);
 
             if (mobaDataComponent == null)
-                mobaDataComponent = Entity.Root.FindFirstComponentRecursive<MOBADataComponent>();
+                mobaDataComponent = World.Root.FindComponent<MOBADataComponent>(true);
 
             var heroBalancing = playerStatsCalculator.Init(GameplayManager.Instance.conf.MOBAGameConf, mobaDataComponent, faction.FactionName, SelectedHeroLevel);
 
@@ -670,11 +670,66 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPlayerActivityFlag(PlayerActivityState flags)
         {
+            ActivityState = _activityState | flags;
+            PlayerActivityStateChangedEvent?.Invoke(this, _activityState);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemovePlayerActivityFlag(PlayerActivityState flags)
         {
+            ActivityState = _activityState & ~flags;
+            PlayerActivityStateChangedEvent?.Invoke(this, _activityState);
+        }
+
+        /// <summary>
+        /// True when every one of the given flags is set.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasActivityStateFlag(PlayerActivityState flags)
+        {
+            return (_activityState & flags) == flags;
+        }
+
+        // The character stayed idle past the AFK delay.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnAFKCharacterActivity()
+        {
+            if (!HasActivityStateFlag(PlayerActivityState.AFK_CHARACTER))
+                AddPlayerActivityFlag(PlayerActivityState.AFK_CHARACTER);
+        }
+
+        // The character stayed out of its area past the OOA delay.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnOOACharacterActivity()
+        {
+            if (!HasActivityStateFlag(PlayerActivityState.OOA_CHARACTER))
+                AddPlayerActivityFlag(PlayerActivityState.OOA_CHARACTER);
+        }
+
+        public bool IsAlive
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _playerState == PlayerState.ALIVE; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetConnection(Connection connection)
+        {
+            Connection = connection;
+            OnConnectionChangeComplete(connection);
+        }
+
+        // Tells listeners that the human player's connection changed (connected or not).
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnConnectionChangeComplete(Connection connection)
+        {
+            HumanPlayerConnectionStatusChangedEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetProfileReleaseFromTeamsheet(bool released)
+        {
+            IsProfileReleaseFromTS = released;
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Math = Ixtarex.Engine.Math;
+using Math = System.Math;
 
 
 namespace Matchmaking
@@ -90,7 +90,7 @@ namespace Matchmaking
             setEnemyRatingInInterval(myR, ref enemyRating);
 
             // via https://en.wikipedia.org/wiki/Glicko_rating_system
-            var outcome = (matchResults == MatchResult.Player1Won) ? 1 : 0;
+            var outcome = (matchResults == MatchResult.Win) ? 1 : 0;
             // This is the g(RD) weight and lies in (0, 1]; an uncertain enemy lowers it. With the
             // default q and an enemy RD of 350: 3·q²·350²/π² ≈ 0.0149, so g ≈ 0.985.
             var dGlicko = 1 / (1 + 3 * q2 * enemyDeviation * enemyDeviation / (pi2));
@@ -147,7 +147,7 @@ namespace Matchmaking
             // Only logs; the calculation goes on. The body uses a hard-coded 400 and never reads
             // shouldBe400 otherwise.
             if(shouldBe400!=400)
-                Debug.LogError("400 expected now, I know aren't this perfect but this shouldn't be so constant now.");
+                Ixtarex.Log.Error("400 expected now, I know aren't this perfect but this shouldn't be so constant now.");
             float pi2 = (float)(Math.PI * Math.PI);
             float dGlicko = 0;
             // Both enemy lists must have at least matchResults.Count entries, or indexing throws.
@@ -163,7 +163,7 @@ namespace Matchmaking
                 enemyRating[i] = Math.Min(Math.Max(enemyRating[i], myR - MaxDiffRating), myR + MaxDiffRating);
                 // Here a loss maps to -1 and a draw to 0, unlike the single-match overload. The
                 // value is only logged.
-                int outcome = (matchResults[i] == MatchResult.Player1Won) ? 1 : ((matchResults[i] == MatchResult.Player1Lost) ? -1 : 0);// outcome == win/lost/draw
+                int outcome = (matchResults[i] == MatchResult.Win) ? 1 : ((matchResults[i] == MatchResult.Lose) ? -1 : 0);// outcome == win/lost/draw
                 float diffMyGoalAndEnemy = myR - enemyRating[i];
                 var enR = enemyRating[i];
                 var enD = Math.Min(Math.Max(enemyDeviation[i], minDeviation), MaxDeviation);
@@ -177,7 +177,7 @@ namespace Matchmaking
                 // Each match adds a term in (0, 1], so more matches give a larger sum and a
                 // smaller RD.
                 dGlicko += 1 / (1 + (3 * q * q * enDSquared) / (pi2));
-                Debug.Log("Expected Outcome" + Expected_outcome + " diffMyGoalAndEnemy " + diffMyGoalAndEnemy +" outcome is :"+outcome+" - ");
+                Ixtarex.Log.Debug("Expected Outcome" + Expected_outcome + " diffMyGoalAndEnemy " + diffMyGoalAndEnemy +" outcome is :"+outcome+" - ");
             }
 
             // This overload returns the rating unchanged; only RD is recomputed.
@@ -187,7 +187,7 @@ namespace Matchmaking
             // 1581, clamped to 350. With q = 0.5 and a sum of 1 it gives 2, raised to
             // minDeviation.
             myRD_new = Math.Min(Math.Max(Math.Min(Math.Max((float)Math.Sqrt(1f / ddwwdd), minDeviation), MaxDeviation), minDeviation), MaxDeviation);
-            Debug.LogFormat("Playeri me, rd rv {0}{1}{2}{3}", myR_new, ", ", (Math.Sqrt(1f / dGlicko)), "_" + ddwwdd + ", reg: " + pi2);
+            Ixtarex.Log.Debug(string.Format("Playeri me, rd rv {0}{1}{2}{3}", myR_new, ", ", (Math.Sqrt(1f / dGlicko)), "_" + ddwwdd + ", reg: " + pi2));
         }
 
         /// <summary>
@@ -204,10 +204,10 @@ namespace Matchmaking
                 case UpdateMethod.SameDeltaForEveryTeammate:
                     UpdatePlayerSameDeltaForEveryTeammate(player, minDeviation);
                     break;
-                case UpdateMethod.OpponentIsAverageOpposingTeam:
+                case UpdateMethod.PlayerVsAverageTeam:
                     UpdatePlayerVsAverageOpposingTeam(player, minDeviation);
                     break;
-                case UpdateMethod.OpponentIsAllIndividualPlayer:
+                case UpdateMethod.PlayerVsAllIndividuals:
                     UpdatePlayerVsAllIndividualOpponent(player, minDeviation);
                     break;
             }
@@ -339,7 +339,7 @@ namespace Matchmaking
                 // Only the first history entry is checked for team sizes; later entries use index
                 // 0 of each team. On this return the rating and RD stay as they were, but
                 // UpdateFromHistoryAndClearHistory still clears the history.
-                Log.Error(LogChannel.Game, "Not supporting more that 1v1 for UpdatePlayerVsAllIndividualOpponent.");
+                Ixtarex.Log.Error("Not supporting more that 1v1 for UpdatePlayerVsAllIndividualOpponent.");
                 return;
             }
 
@@ -349,7 +349,7 @@ namespace Matchmaking
             for (int i = 0; i < player.matchHistory.Count; ++i)
             {
                 MatchSummary matchSummary = player.matchHistory[i];
-                Error.Assert(matchSummary.myTeam[0].ID == matchSummary.enemyTeam[0].ID);
+                Ixtarex.Log.Assert(matchSummary.myTeam[0].ID == matchSummary.enemyTeam[0].ID);
                 enemyRatings.Add(matchSummary.enemyTeam[0].R);
                 enemyDeviations.Add(matchSummary.enemyTeam[0].RD);
             }
@@ -633,10 +633,10 @@ namespace Matchmaking
             // A MatchResult other than these three changes no counter.
             switch (matchResult)
             {
-                case MatchResult.Player1Won:
+                case MatchResult.Win:
                     nbMatchs_Win++;
                     break;
-                case MatchResult.Player1Lost:
+                case MatchResult.Lose:
                     nbMatchs_Lost++;
                     break;
                 case MatchResult.Draw:
@@ -684,7 +684,7 @@ namespace Matchmaking
                 int nbWin = 0;
                 for (int i = 0; i < matchHistoryRolling.Count; ++i)
                 {
-                    if (matchHistoryRolling[i].result == MatchResult.Player1Won)
+                    if (matchHistoryRolling[i].result == MatchResult.Win)
                         ++nbWin;
                 }
                 // Draws and losses both count in the denominator. For example, 12 wins in 20

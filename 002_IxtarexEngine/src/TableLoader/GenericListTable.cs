@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+
+namespace Ixtarex.Engine.TableLoader
+{
+	/// <summary>
+	/// A table whose rows are kept as a list, in the order they are added.
+	/// </summary>
+	public class GenericListTable<TElement> : TableBase
+	{
+		public List<TElement> Elements { get; private set; } = new List<TElement>();
+
+		/// <summary>
+		/// Adds one row; a derived table may look at each row as it comes in.
+		/// </summary>
+		public virtual void AddElement(object element)
+		{
+			Elements.Add((TElement)element);
+		}
+	}
+
+	/// <summary>
+	/// A table of rows keyed by a string (their Index column), where the key's case does not count.
+	/// </summary>
+	public class CaseInsensitiveTable<TElement> : GenericTable<string, TElement> where TElement : GenericElement<string>
+	{
+	}
+}
