@@ -122,7 +122,7 @@ namespace Game
 					// Added only after the foreach, since changing the dictionary while
 					// enumerating it would throw. A new StatValue is built, so later sums never
 					// alter the caller's objects.
-					m_pStatsList.Add(statToAdd[i].Type, new StatValue(statToAdd[i].Type, statToAdd[i].Flat, statToAdd[i].Percent));
+					m_pStatsList.Add(statToAdd[i].Type, new StatValue { Type = statToAdd[i].Type, Flat = statToAdd[i].Flat, Percent = statToAdd[i].Percent });
 				}
 			}
 		}
@@ -144,7 +144,7 @@ namespace Game
 				}
 				if (flag)
 				{
-					m_pStatsList.Add(statToAdd[i].Type, new StatValue(statToAdd[i].Type, statToAdd[i].Flat, statToAdd[i].Percent));
+					m_pStatsList.Add(statToAdd[i].Type, new StatValue { Type = statToAdd[i].Type, Flat = statToAdd[i].Flat, Percent = statToAdd[i].Percent });
 				}
 			}
 		}
@@ -164,7 +164,7 @@ namespace Game
 			}
 			if (flag)
 			{
-				m_pStatsList.Add(type, new StatValue(type, flat, percent));
+				m_pStatsList.Add(type, new StatValue { Type = type, Flat = flat, Percent = percent });
 			}
 		}
 	}

@@ -9,7 +9,7 @@ namespace Game
     public class CustomerCareArgs : EventArgs{
         public CustomerCareArgs()
         {
-            LogGUI.Log("New CustomerCareArgs created!");
+            Ixtarex.Log.Debug("New CustomerCareArgs created!");
         }
     }
 }

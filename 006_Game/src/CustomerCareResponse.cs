@@ -30,7 +30,7 @@ namespace Game
 
         public CustomerCareResponse()
         {
-            LogGUI.Log("CUSTOMERCARERESPONSE CONSTRUCTOR!!");
+            Ixtarex.Log.Debug("CUSTOMERCARERESPONSE CONSTRUCTOR!!");
         }
     }
 }

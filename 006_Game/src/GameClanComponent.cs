@@ -1235,11 +1235,11 @@ namespace Game
             }
 
             ChangeRankResult promoteResult = await PromoteMemberByCredentials(credential, ct);
-            response.Result = promoteResult.result;
+            response.Result = promoteResult.Success ? ClanOperationResult.Success : ClanOperationResult.Failed;
             // The rank is copied even when the change failed.
-            response.Rank = (ClanHierarchy)promoteResult.rank;
+            response.Rank = promoteResult.NewRank;
 
-            if (promoteResult.result != ClanOperationResult.Success)
+            if (!promoteResult.Success)
             {
                 ShowTimedAlert("msg_guild_account_setting_error");
                 response.Error = "Promote failed";
@@ -1272,10 +1272,10 @@ namespace Game
             }
 
             ChangeRankResult demoteResult = await DemoteMemberByCredentials(credential, ct);
-            response.Result = demoteResult.result;
-            response.Rank = (ClanHierarchy)demoteResult.rank;
+            response.Result = demoteResult.Success ? ClanOperationResult.Success : ClanOperationResult.Failed;
+            response.Rank = demoteResult.NewRank;
 
-            if (demoteResult.result != ClanOperationResult.Success)
+            if (!demoteResult.Success)
             {
                 ShowTimedAlert("msg_guild_account_setting_error");
                 response.Error = "Demote failed";

@@ -53,9 +53,8 @@ namespace Game
 
 		private partial class DownloadableAssetInfo
 		{
-			/// <summary>
-			/// Id is declared in another part of this partial class.
-			/// </summary>
+			public string Id { get; private set; }
+
 			public DownloadableAssetInfo(string id)
 			{
 				Id = id;
@@ -136,11 +135,11 @@ namespace Game
 		{
 			{
 				// No token has a case of its own, so every write, whatever its token, goes to the
-				// per-level map.
+				// base component's SetFastValue.
 				switch (token)
 				{
 					default:
-						this.SetFastValueInLevelsMap(token, level, value);
+						base.SetFastValue(token, level, value);
 						break;
 				}
 			}

@@ -13,6 +13,9 @@ namespace Game
         private GameClanComponent _clanComponent;
         private EventHandler<HolosSessionAlertEventArgs> _onlineStatusChanged;
         private bool ClanWasInitialized = false;
+        // Whose session alerts are followed: the friends' and the clan members' credentials.
+        private List<Credential> HolosFriendList;
+        private List<Credential> HolosClanList;
         public List<Credential> FriendsCredentialList { set => HolosFriendList = value; }
         public List<Credential> ClanMembersCredentialList { set => HolosClanList = value; }
         public GameSocialComponent socialComponent { set => _socialComponent = value; }

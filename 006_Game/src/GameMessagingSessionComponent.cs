@@ -15,7 +15,7 @@ namespace Game
 
         /// <summary>
         /// No token has a case of its own, so every write, whatever its token or level, is stored
-        /// through SetFastValueInLevelsMap in the per-level map.
+        /// through the base component's SetFastValue.
         /// </summary>
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
@@ -23,7 +23,7 @@ namespace Game
                 switch (token)
                 {
                     default:
-                        this.SetFastValueInLevelsMap(token, level, value);
+                        base.SetFastValue(token, level, value);
                         break;
                 }
             }

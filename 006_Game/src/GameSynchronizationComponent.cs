@@ -57,7 +57,7 @@ namespace Game
 
 		public event EventHandler<NetworkPacket> CustomDataReceived;
 
-		public override void ProcessCustomMessage(DataReceivedEventArgs e, NetworkPacket message) { }
+		public override void ProcessCustomMessage(Connection.DataReceivedEventArgs e, NetworkPacket message) { }
 
 		private void HandleComponent(Component c) { }
 

@@ -310,8 +310,7 @@ namespace Game
         private float PlayerOOADuration;
 
         public bool IsInAutoMode {
-            // Order matters: the local-player check, the missing-game-mode check and the mode's
-            // allowed-values check each return before any global state changes.
+            // Only the local player may change its auto mode.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { 
                 Log.Debug("Set auto mode to "+value+", on player "+FedId.Username);
@@ -319,47 +318,6 @@ namespace Game
                 {
                     Log.Debug("Error: Not a local player!");
                     return;
-                }
-
-                Game.GameMode gameMode = SessionModule.Instance.gameMode;
-                if (gameMode == null)
-                    return;
-                bool enabledForMode = false;
-                // enableAutoMode lists the values a mode accepts, so a mode can allow turning auto
-                // mode on, off, or both. An empty array rejects every request.
-                for (int i = 0; i < gameMode.enableAutoMode.Length; i++)
-                {
-                    if (gameMode.enableAutoMode[i] == value)
-                    {
-                        enabledForMode = true;
-                        break;
-                    }
-                }
-                if (!enabledForMode)
-                {
-                    Log.Debug("Mode " + gameMode.name + " cannot certainly NOT set auto mode to " + value + ", on player " + FedId.Username);
-
-                    // Only a refused enable is recorded in the gameplay config and reported to
-                    // listeners. A refused disable returns silently.
-                    if (value)
-                    {
-                        GameplayManager.Instance.conf.serverDeclineAutoMode = true;
-                        EventManager.Instance.FireEvent(GameEvent.PLAYER_AUTO_MODE_DECLINED, null, gameMode);
-                    }
-
-                    return;
-                }
-
-                GameplayManager.Instance.InAutoMode = !enabledForMode ? false : value;
-
-                // Touch controls are off while auto mode is on and come back when it is turned
-                // off.
-                InputManager.GetInstance().SetTouchControlsActive(!value);
-
-                // Only enabling fires an event; disabling fires none.
-                if (value)
-                {
-                    EventManager.Instance.FireEvent(GameEvent.PLAYER_AUTO_MODE_ENABLED, gameMode, this);
                 }
             } 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -411,7 +369,7 @@ namespace Game
 
             // The MOBA data lookup walks the whole entity tree, so its result is cached and the
             // walk is skipped on later calls.
-            if (gameMode != null && gameMode.IsMOBA)
+            if (gameMode != null && gameMode == GameMode.MOBA)
             {
                 if (mobaDataComponent == null)
                     mobaDataComponent = World.Root.FindComponent<MOBADataComponent>(true);
@@ -435,17 +393,11 @@ namespace Game
 
             ActivityState = default(PlayerActivityState);
 
-            // Runs before the product check below, so that check sees the default hero when none
-            // was chosen.
             if (selectDefaultHero && gameMode != null)
             {
                 SelectDefaultHeroForPlayer(gameMode);
             }
 
-            // Only checked in MOBA mode with a product database loaded. An empty item_id for the
-            // selected hero is logged, not rejected.
-            if (gameMode != null && gameMode.IsMOBA && ProductDatabase.Instance != null && string.IsNullOrEmpty(ProductDatabase.Instance.products[selectedHeroId].item_id))
-                Log.Error("playerComponent productId not found for " + selectedHeroId);
         }
 
         /// <summary>
@@ -627,14 +579,14 @@ namespace Game
                     if (HasActivityStateFlag(PlayerActivityState.ACTIVE_CHARACTER))
                     {
                         // AFK is checked first and the OOA branch is an else, so a character
-                        // meeting both conditions is reported AFK only. Idle, move-idle and global
-                        // auto mode all count toward AFK.
+                        // meeting both conditions is reported AFK only. A character without move
+                        // input, or in auto mode, counts toward AFK.
                         if ((AFKInactiveDuration > afkInactiveDelay) && 
-                            ((IdleState.IsCurrentState || MoveIdleState.IsCurrentState) || GameplayManager.Instance.InAutoMode))
+                            (!Character.HumanPlayerIsMoving || IsInAutoMode))
                         {
                             OnAFKCharacterActivity();
                         }
-                        else if ((bOOAStatus == false) && (OOAInactiveDuration > ooaInactiveDelay) && (!InputManager.GetInstance().isActive && !InputManager.GetInstance().isHUDTap))
+                        else if ((bOOAStatus == false) && (OOAInactiveDuration > ooaInactiveDelay) && !Character.HumanPlayerIsMoving)
                         {
                             OnOOACharacterActivity();
                         }
@@ -734,8 +686,7 @@ namespace Game
 
         /// <summary>
         /// Zeroing both durations turns AFK and OOA tracking off until PlayerAFKDelay and
-        /// PlayerOOADelay are set again. The thresholds and the idle ceiling come from
-        /// MOBAGameConf, which must already be loaded.
+        /// PlayerOOADelay are set again.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitPlayerActivityFlag()
@@ -745,8 +696,6 @@ namespace Game
             PlayerAFKDuration = 0;
             PlayerOOADuration = 0;
 
-            PlayerAFKInactiveDelay = GameplayManager.Instance.conf.MOBAGameConf.AFK_INACTIVE_DELAY;
-            PlayerOOAInactiveDelay = GameplayManager.Instance.conf.MOBAGameConf.OOA_INACTIVE_DELAY;
 
             // Reset params
             AFKInactiveDuration = 0;
@@ -755,7 +704,6 @@ namespace Game
             ActivityState = default(PlayerActivityState);
 
             PlayerStateIdleCount = 0;
-            PlayerStateIdleMax = GameplayManager.Instance.conf.MOBAGameConf.IDLE_STATE_MAX;
 
             bOOAStatus = false;
         }
