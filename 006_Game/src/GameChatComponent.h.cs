@@ -39,6 +39,28 @@ namespace Game
         }
 
         /// <summary>
+        /// Starts listening to the given room on the chat service (without a room, to the one
+        /// ChatRoomName names); the listening task retries until it is connected.
+        /// </summary>
+        /// <param name="room">The room to join, or null</param>
+        protected System.Threading.Tasks.Task StartChatWithCloud(ChatRoom room)
+        {
+            if (room != null)
+                SetChatRoomInfo(room.ChannelName, room.ChannelType == ChannelType.Channel);
+            StartListeningTask();
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Stops listening and leaves the room on the chat service.
+        /// </summary>
+        protected async System.Threading.Tasks.Task StopChatWithCloud()
+        {
+            StopListeningTask();
+            await LeaveChatRoomAsync(System.Threading.CancellationToken.None);
+        }
+
+        /// <summary>
         /// Overrident GameClientChatComponents' init method
         /// </summary>
         protected override void Init()

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;

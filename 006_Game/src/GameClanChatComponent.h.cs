@@ -24,7 +24,7 @@ namespace Game
             if (clanComponent != null)
             {
                 // Unsubscribe so the clan component no longer calls back into a destroyed chat.
-                clanComponent.ClanReloadedEvent -= OnClanReloaded;
+                clanComponent.ClanReloaded -= OnClanReloaded;
                 // Clearing the field makes a repeated OnDestroy skip this block.
                 clanComponent = null;
             }

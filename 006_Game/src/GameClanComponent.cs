@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Timers;
 using Game.Tracking;
-using Ixtarex.DeltaDNA;
 using Timer = System.Timers.Timer;
 using Ixtarex.Logs;
 
@@ -246,7 +245,7 @@ namespace Game
             // Currency is spent only after the server created the clan, and only when the profile
             // is a PlayerProfileComponent.
             var cost = clanSpecsData[0].CreationPrice;
-            PlayerProfileComponent profile = Meta.Profile as PlayerProfileComponent;
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
                 profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
@@ -323,7 +322,7 @@ namespace Game
             PlayerProfileComponent playerProfile;
             if (result.Result == GetClanResult.GetClanStatus.Success)
             {
-                playerProfile = Meta.Profile as PlayerProfileComponent;
+                playerProfile = PlayerProfileComponent.Instance;
                 if (playerProfile != null)
                     playerProfile.JoinClanEvent(PlayerProfileComponent.EventType.Join, result.Clan, null);
                 Session.UpdateClan(result.Clan);
@@ -574,7 +573,7 @@ namespace Game
                 });
             }
 
-            PlayerProfileComponent profile = Meta.Profile as PlayerProfileComponent;
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
                 for (int i = 0; i < result.Count; ++i)
@@ -1421,7 +1420,7 @@ namespace Game
                 {
                     // if the server date is ahead of the device date by less than a day and this is not a fresh install, check the player profile last login which could be newer
 
-                    var loginProfile = Meta.Profile as PlayerProfileComponent;
+                    var loginProfile = PlayerProfileComponent.Instance;
                     // The server is less than a day ahead, so the profile's last login is used
                     // instead, as a UTC date, to decide whether a whole day has passed. With no
                     // usable login time, the check-in fails here.
@@ -1468,13 +1467,13 @@ namespace Game
                 gcsrCompatibilityDated = (nextCheckIn == 0);
             }
 
-            var profile = Meta.Profile as PlayerProfileComponent;
+            var profile = PlayerProfileComponent.Instance;
 
             // This 5-second deadline applies only to the first
             // HandleClanCheckInEventichCanUpdateLastLoginTime call. The catch-up calls in the loop
             // use ct.
             var ct2 = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-            // When Meta.Profile is not a PlayerProfileComponent, no callback is made at all.
+            // Without a loaded player profile, no callback is made at all.
             if (profile != null)
             {
                 await Meta.RefreshProfile(ct);
@@ -1666,7 +1665,7 @@ namespace Game
 
         private void GameClanComponent_ClanJoinRequestReceived(object sender, EventArgs e)
         {
-            ((PlayerProfileComponent)Meta.Profile).NotifyClanJoinRequest(Session?.Clan);
+            PlayerProfileComponent.Instance.NotifyClanJoinRequest(Session?.Clan);
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
@@ -1676,11 +1675,11 @@ namespace Game
             set
             {
                 _notifyClanJoinRequestAccepted = value;
-                // A non-null value needs Meta.Profile to be a PlayerProfileComponent. Null only
+                // A non-null value needs a loaded player profile. Null only
                 // clears the stored clan.
                 if (value != null)
                 {
-                    var profile = Meta.Profile as PlayerProfileComponent;
+                    var profile = PlayerProfileComponent.Instance;
                     profile.NotifyClanJoinAccepted(value);
                 }
             }
@@ -1695,7 +1694,7 @@ namespace Game
                 _notifyClanJoinRequestDeclined = value;
                 if (value != null)
                 {
-                    var profile = Meta.Profile as PlayerProfileComponent;
+                    var profile = PlayerProfileComponent.Instance;
                     profile.NotifyClanJoinDeclined(value);
                 }
             }
@@ -1739,7 +1738,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 // The name takes the first GUID group, which is already 8 characters, so Substring
                 // keeps all of it. Example: "name_3f2a9c1b".
@@ -1782,7 +1781,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 Dictionary<string, object> dict = new Dictionary<string, object>();
                 comp.SearchClan(dict, callback);
@@ -1797,7 +1796,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.JoinClan("clan:2801:2", callback);
             }
@@ -1820,7 +1819,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.SendGiftToClan(null, callback);
             }
@@ -1834,7 +1833,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.LeaveClan(callback);
             }
@@ -1853,7 +1852,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.CheckIn(callback);
             }
@@ -1883,22 +1882,22 @@ namespace Game
             Ixtarex.Logs.Logger.LogInfo("debug.fakeguildcheckin : " + value);
             // The count is stored as a player asset and then read back, only to log what was
             // stored.
-            Metagame.Instance.Session.Player.SetAsset(
+            Session.Player.SetAsset(
                 "debug.fakeguildcheckin", new GameAsset().SetValue("count", value)
             );
 
-            var session = Metagame.Instance.Session;
-            var player = Metagame.Instance.Session.Player;
+            var session = Session;
+            var player = Session.Player;
             var asset = session.Player.GetAsset("debug.fakeguildcheckin");
 
             string count;
             if (!asset.TryGetValue("count", out count))
             {
-                LdLog.Debug("Error:debug.fakeguildcheckin not found");
+                Log.Debug("Error:debug.fakeguildcheckin not found");
             }
             else
             {
-                LdLog.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
+                Log.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
             }
         }
 
@@ -1915,10 +1914,10 @@ namespace Game
                 Ixtarex.Logs.Logger.LogInfo(result_message);
             };
 
-            Clan gclan = Metagame.Instance.Session.Clan;
+            Clan gclan = Session.Clan;
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session) && gclan != null && Metagame.Instance.Session.Player.HasFriendGroupRank(gclan))
+            if (GameClanComponent.GetClanComponent(out comp, Session) && gclan != null && Session.Player.HasFriendGroupRank(gclan))
             {
                 UserProfileDataBase profile = comp.Meta.Profile;
 
@@ -1944,12 +1943,12 @@ namespace Game
         {
             // Clears the stored last-update markers for each leaderboard, then resets the guild XP
             // timestamps.
-            Metagame.Instance.Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
+            Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
+            Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
+            Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
+            Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
+            Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
+            Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
 
             GetGuildXPVarInfo().ResetLastUpdateTimestamps();
         }
@@ -2025,7 +2024,7 @@ namespace Game
                 sqliteClanMembersLoaded = true;
                 {
                     string clanId = null;
-                    var session = Meta.Session;
+                    var session = Session;
                     if (session != null)
                     {
                         var clan = session.Clan;
@@ -2069,7 +2068,7 @@ namespace Game
                             }
                             catch (Exception ex)
                             {
-                                LdLog.Debug(" --- memberStateDB_value error" + ex);
+                                Log.Debug(" --- memberStateDB_value error" + ex);
                             }
                         }
                     }
@@ -2133,7 +2132,7 @@ namespace Game
                                 }
                                 else
                                 {
-                                    LdLog.Debug(" --- clan member is null");
+                                    Log.Debug(" --- clan member is null");
                                 }
                             }
                         }
@@ -2141,7 +2140,7 @@ namespace Game
                     else
                     {
                         // the clan was not initialised yet (in case of no clan this is not an error state) reset the flag to try again because we dont have the data
-                        LdLog.Debug(" --- The clan was part from the initial context create new flag - disable_DB_Feature=" + disable_DB_Feature + " clanId=" + clanId);
+                        Log.Debug(" --- The clan was part from the initial context create new flag - disable_DB_Feature=" + disable_DB_Feature + " clanId=" + clanId);
                         if (string.IsNullOrEmpty(clanId))
                         {
                             sqliteClanMembersLoaded = false;
@@ -2255,7 +2254,7 @@ namespace Game
         {
             // The chat message goes to the currently active group, whatever clan_name is passed.
             ZMQMsgSender.FedSendZMQMsgGroupChat_Builder ZmqBuilder =
-               Metagame.Instance.Session.BuildGroupSendGuildChat().
+               Session.BuildGroupSendGuildChat().
                    SetChatType(ZMQMsgSender.ChatType.All).
                    SetGroupId(ActiveGroupAttribute.GetCurrentGroup());
 
@@ -2393,7 +2392,7 @@ namespace Game
                                 if (!data.TryGetValue(status_key, out status))
                                 {
                                     status = onlineToken;
-                                    LdLog.Debug("clan refresh of online status error: player {0} does not have a status value in sqlite", clan_member.Profile.Session.Player.PlayerID);
+                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a status value in sqlite", clan_member.Profile.Session.Player.PlayerID));
                                 }
                                 else
                                 {
@@ -2407,7 +2406,7 @@ namespace Game
                                             break;
                                         default:
                                             status = onlineToken;
-                                            LdLog.Debug("clan refresh of online status error: player {0} with status which does not exist on cache (online, offline, afk)", clan_member.Profile.Session.Player.PlayerID);
+                                            Log.Debug(string.Format("clan refresh of online status error: player {0} with status which does not exist on cache (online, offline, afk)", clan_member.Profile.Session.Player.PlayerID));
                                             break;
                                     }
                                 }
@@ -2415,7 +2414,7 @@ namespace Game
                                 long value;
                                 if (!data.TryGetValue(lastlogin_key, out value))
                                 {
-                                    LdLog.Debug("clan refresh of online status error: player {0} does not have a last login value in sqlite", clan_member.Profile.Session.Player.PlayerID);
+                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a last login value in sqlite", clan_member.Profile.Session.Player.PlayerID));
                                 }
                                 else
                                 {
@@ -2435,7 +2434,7 @@ namespace Game
                             status + "###" + "dd/MM/yyyy" + "###" + "dd/MM/yyyy hh:mm tt" + "###" + ts.ToString("MM/dd/yyyy hh:mm tt");
                     }
 
-                    PlayerProfileComponent profile = Meta.Profile as PlayerProfileComponent;
+                    PlayerProfileComponent profile = PlayerProfileComponent.Instance;
 
                     var player_properies = clan_member.Profile.Properties;
                     // A status already stored in the member's properties takes priority over the
@@ -2447,11 +2446,11 @@ namespace Game
                     }
                     else
                     {
-                        LdLog.Debug(" player={0} does not have status registered in the database", clan_member.Profile.Session.Player.PlayerID);
+                        Log.Debug(string.Format(" player={0} does not have status registered in the database", clan_member.Profile.Session.Player.PlayerID));
                     }
                     player_properies.SetValue(status_key, onlineToken);
 
-                    // Meta.Profile must be a PlayerProfileComponent here. It is dereferenced
+                    // The player profile must be loaded here. It is dereferenced
                     // without a check.
                     profile.UpdateProfileClan();
                 }
@@ -2536,7 +2535,7 @@ namespace Game
             {
                 return false;
             }
-            var setclm_props = client.SetClan(Meta.Session.Player.PlayerID, Meta.Session.Clan.UniqueId, customProperties);
+            var setclm_props = client.SetClan(Session.Player.PlayerID, Session.Clan.UniqueId, customProperties);
             var ct1 = new CancellationTokenSource(TimeSpan.FromSeconds(5));
             var result = await client.SendAsync(setclm_props, ct1.Token);
 

@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Sequences;
 
 namespace Game

@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Sequences;
 using System.Security.Cryptography;
 

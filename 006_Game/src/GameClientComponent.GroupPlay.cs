@@ -10,7 +10,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
 using System.Threading;
 using Ixtarex.Engine;
-using Ixtarex.DeltaDNA;
 using System.Runtime.CompilerServices;
 using Math = Ixtarex.Engine.Math;
 
@@ -57,17 +56,17 @@ namespace Game
 					// lets them through.
 					if (currentGameMode != GameMode.Story)
 					{
-						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I in  multiplayer mode");
+						Log.Info("invite refused from : " + friendFedId + " where I in  multiplayer mode", "Multiplayer");
 						return false;
 					}
 					if (!string.IsNullOrEmpty(friendFedId))
 					{
-						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I already have a mp invite from : " + friendFedId);
+						Log.Info("invite refused from : " + friendFedId + " where I already have a mp invite from : " + friendFedId, "Multiplayer");
 						return false;
 					}
 					if (CurrentGroupPlayTeamRoomID != null)
 					{
-						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I already have pending roomIvite ");
+						Log.Info("invite refused from : " + friendFedId + " where I already have pending roomIvite ", "Multiplayer");
 						return false;
 					}
 				}
@@ -150,8 +149,8 @@ namespace Game
 			if (!Utility.ContainsAllKeys(messageData, "from", "template", "date", "data")
 				|| !Utility.ContainsAllKeys(messageData["data"], "team", "fedId", "isFriend", "time", "gameMode"))
 			{
-				Log.Warning(LogTag.Multiplayer, "InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce");
-				Log.Debug(LogTag.Multiplayer, messageData.ToString());
+				Log.Warning("InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce", "Multiplayer");
+				Log.Debug(messageData.ToString(), "Multiplayer");
 				return;
 			}
 
@@ -347,7 +346,7 @@ namespace Game
 			{
 				// Names longer than the UI limit are declined. The limit is 17 when adaptations
 				// evaluates false.
-				Log.Warning(LogTag.Multiplayer, "Group play invite received with name length too long. Invite skipped.");
+				Log.Warning("Group play invite received with name length too long. Invite skipped.", "Multiplayer");
 				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
 				SendGroupPlayInvitationAnswer(null, null, newData);
 				return;
@@ -364,7 +363,7 @@ namespace Game
 			}
 
 
-			Log.Info(LogTag.Multiplayer, "invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf));
+			Log.Info("invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
 			if ((isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) && (LoadProjectComponent == null ||  !LoadProjectComponent.gameObject.activeSelf))
 			{
 				JObject answerData = new JObject();
@@ -472,7 +471,7 @@ namespace Game
 			}
 			catch (Exception e)
 			{
-				Log.Info(e.ToString(), LogTag.Multiplayer);
+				Log.Info(e.ToString(), "Multiplayer");
 			}
 
 
@@ -679,7 +678,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SendPendingAnswerGroupPlayInvitation()
 		{
-			Log.Warning(LogTag.Multiplayer, "Group Play Invitation - No pending invitation !");
+			Log.Warning("Group Play Invitation - No pending invitation !", "Multiplayer");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -712,7 +711,7 @@ namespace Game
 				builder.Append("-----------------------------").Append("\n");
 			}
 
-			Log.Info(LogTag.Multiplayer, builder.ToString());
+			Log.Info(builder.ToString(), "Multiplayer");
 		}
 
 		#endregion

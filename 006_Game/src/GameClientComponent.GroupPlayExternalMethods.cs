@@ -1,5 +1,4 @@
 using System.Linq;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

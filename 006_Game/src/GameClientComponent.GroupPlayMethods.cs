@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

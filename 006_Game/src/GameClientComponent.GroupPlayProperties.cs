@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

@@ -1,5 +1,4 @@
 using Ixtarex.Logs;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;

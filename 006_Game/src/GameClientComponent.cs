@@ -11,7 +11,6 @@ using Ixtarex.OnlinePlatform;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
-using Ixtarex.DeltaDNA;
 using System.Diagnostics;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.ComponentModel;
@@ -261,7 +260,7 @@ namespace Game
                 // Only disabling is logged; enabling is silent.
                 allowReconnection = value;
                 if (!allowReconnection)
-                    Log.Info(LogTag.Multiplayer, "Disabling Reconnection; ");
+                    Log.Info("Disabling Reconnection; ", "Multiplayer");
             }
 		}
 
@@ -1048,11 +1047,11 @@ namespace Game
 			// Logging only; any exception is swallowed.
 			try
 			{
-				Log.Warning(LogTag.Multiplayer, "[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable);
-				Log.Warning(LogTag.Multiplayer, "[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus());
-				Log.Warning(LogTag.Multiplayer, "[TEST] TSonline is = " + UserAccountComponent.TSonline);
-				Log.Warning(LogTag.Multiplayer, "[TEST] GSonline is = " + UserAccountComponent.GSonline);
-				Log.Warning(LogTag.Multiplayer, "[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"));
+				Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
+				Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
+				Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
+				Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
+				Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
 			}
 			catch (Exception) {}
 		}

@@ -34,7 +34,7 @@ namespace Game
             if (clanComponent != null)
             {
                 // Unhook before dropping the reference so no reload reaches a destroyed component.
-                clanComponent.ClanReloadedEvent -= OnClanReloaded;
+                clanComponent.ClanReloaded -= OnClanReloaded;
                 clanComponent = null;
             }
         }
@@ -46,7 +46,7 @@ namespace Game
         {
             await StopChatWithCloud();
             // Logged after the stop has been awaited.
-            LogManager.GetLogger("Chat").Debug("On Clan Left");
+            Log.Debug("On Clan Left", "Chat");
         }
     }
 }

@@ -148,8 +148,8 @@ namespace Game {
         /// record is built.
         /// </summary>
         public LobbyPlayerInfo(Newtonsoft.Json.Linq.JToken playerData) {
-            // The nested credential is turned back into JSON text for Credential.FromJson.
-            this.PlayerCredential = Credential.FromJson(playerData["player_cred"].ToString());
+            // The credential comes as its formatted text ("type:username").
+            this.PlayerCredential = new Credential(playerData["player_cred"].ToString());
             this.PlayerName = playerData["player_name"].ToString();
             this.SelectedHeroId = playerData["selected_hero_id"].ToString();
             this.SelectedHeroStar = int.Parse(playerData["selected_hero_star"].ToString());
@@ -200,7 +200,7 @@ namespace Game {
         /// As with players, a missing key or non-integer count throws rather than defaulting.
         /// </summary>
         public LobbyRoomInfo(Newtonsoft.Json.Linq.JObject roomData) {
-            this.RoomOwner = Credential.FromJson(roomData["owner_id"].ToString());
+            this.RoomOwner = new Credential(roomData["owner_id"].ToString());
             this.RoomId = roomData["room_id"].ToString();
             this.Capacity = int.Parse(roomData["capacity"].ToString());
             this.MemberCount = int.Parse(roomData["member_count"].ToString());

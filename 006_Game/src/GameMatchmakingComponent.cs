@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Templates;
 using Game.Tracking;
-using Ixtarex.DeltaDNA;
 using System.Threading;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;

@@ -1,5 +1,4 @@
 using Ixtarex.Collections;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Logs;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
