@@ -25,6 +25,12 @@ namespace Game
         public String Avatar { set { ava = value; } get { return ava; } }
         public String Description { set { desc = value; } get { return desc; } }
 
+        // Scores and filter the clan services match and recommend clans by; null leaves them unset.
+        public int? Score { get; set; }
+        public int? RecommendationScore { get; set; }
+        public String RecommendationFilter { get; set; }
+        public int? MatchmakingScore { get; set; }
+
         public void AddCustomProperty(Dictionary<String, object> dico)
         {
             // Both overloads create the property set on first use.

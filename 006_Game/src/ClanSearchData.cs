@@ -30,6 +30,25 @@ namespace Game
         public int LevelRequirement { set { lvlRequirement = value; } }
         public Boolean KeywordOnly { set { keywordOnly = value; } }
 
+        /// <summary>
+        /// The recommendation filter that asks for clans matched by score (matchmaking) rather than
+        /// recommended.
+        /// </summary>
+        public const String MatchmakingRecommendationFilter = "matchmaking";
+
+        // What a search sends to the clan services: its keywords, or the scores and filter a
+        // recommendation or matchmaking uses, in a category, at most Limit clans.
+        public String Keywords { get; set; }
+        public int? RecommendationScore { get; set; }
+        public String RecommendationFilter { get; set; }
+        public int? MatchmakingScore { get; set; }
+        public String Category { get; set; }
+        public int Limit { get; set; } = 20;
+
+        public ClanSearchData()
+        {
+        }
+
         public ClanSearchData(Dictionary<String, object> dico)
         {
 

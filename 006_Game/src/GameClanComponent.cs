@@ -500,6 +500,19 @@ namespace Game
             SearchClanTask(filter, callback);
         }
 
+        /// <summary>
+        /// Asks the clan service for the clans a search names: by keywords when it has some,
+        /// matched by score under the matchmaking filter, else recommended.
+        /// </summary>
+        private Task<List<Clan>> SearchGuild(ClanSearchData filter, CancellationToken ct)
+        {
+            if (!string.IsNullOrEmpty(filter.Keywords))
+                return ClanService.SearchClansAsync(filter.Keywords, filter.Category, filter.Limit, 0, ct);
+            if (filter.RecommendationFilter == ClanSearchData.MatchmakingRecommendationFilter)
+                return ClanService.MatchClansAsync(filter.Category, filter.Limit, filter.MatchmakingScore, ct);
+            return ClanService.RecommendClansAsync(filter.Category, filter.Limit, filter.RecommendationScore, filter.RecommendationFilter, ct);
+        }
+
         async void SearchClanTask(
             Dictionary<string, object> filter,
             Action<ClanOperationRequestResponse> callback,

@@ -30,5 +30,35 @@ namespace Game
 		/// Use to disable the refrest bench process for comparing roominfo
 		/// </summary>
 		private static bool enableClientFixForTeamAutomatchRaceCondition = false;
+
+		/// <summary>
+		/// Set once the engine has fetched what the match needs; the join flows wait for it.
+		/// </summary>
+		private bool ready;
+
+		/// <summary>
+		/// One invite at a time: cleared when an invite is taken, set back by JoinGroupPlayTeamRoom.
+		/// </summary>
+		private bool canAcceptInvite = true;
+
+		/// <summary>
+		/// Milliseconds the invite animation may last, capped by the invite window.
+		/// </summary>
+		private int animationDelay;
+
+		private UIRoomInfo currentMultiplayerRoomInfo;
+
+		private bool driftCalculatedNegative;
+
+		/// <summary>
+		/// The team room the player is in (null without a team).
+		/// </summary>
+		private string CurrentGroupPlayTeamRoomID;
+
+		/// <summary>
+		/// Tokens the team and match flows give up on.
+		/// </summary>
+		private CancellationToken TeamCancellationToken;
+		private CancellationToken MatchCancellationToken;
 	}
 }

@@ -20,7 +20,7 @@ namespace Game
         {
             // The faction is sent under the key "team".
             MultiplayerComponent mcmp = MultiplayerComponent.Get();
-            RequestData req = new RequestData();
+            JObject req = new JObject();
             req["team"] = faction;
             JObject response = await mcmp.SendRequestAsync(req, "addBotToMoba");
         }
@@ -29,7 +29,7 @@ namespace Game
         public async void KickBotFromCustomMoba(string botId)
         {
             MultiplayerComponent mcmp = MultiplayerComponent.Get();
-            RequestData req = new RequestData();
+            JObject req = new JObject();
             // The bot id is sent as given, without BOT_PREFIX.
             req["botId"] = botId;
             JObject response = await mcmp.SendRequestAsync(req, "kickBotFromMoba");
@@ -58,7 +58,7 @@ namespace Game
             }
 
             MultiplayerComponent mcmp = MultiplayerComponent.Get();
-            RequestData req = new RequestData();
+            JObject req = new JObject();
             req["playerId"] = playerId;
             req["faction"] = newfaction;
             JObject response = await mcmp.SendRequestAsync(req, "changePlayerTeam");
@@ -99,7 +99,7 @@ namespace Game
         public async void UsePlayerChampionTrait(string fedId)
         {
             MultiplayerComponent mcmp = MultiplayerComponent.Get();
-            RequestData req = new RequestData();
+            JObject req = new JObject();
             req["mobaChampionFedId"] = fedId;
             // The champion fedId goes through the generic "updateMe" request.
             JObject response = await mcmp.SendRequestAsync(req, "updateMe");
@@ -112,7 +112,7 @@ namespace Game
 		{
 			MultiplayerComponent mcmp = MultiplayerComponent.Get();
 			// Returns at once if the multiplayer component is missing or disposed.
-			if (mcmp == null || mcmp.IsDisposed)
+			if (mcmp == null || mcmp.Destroyed)
 				return;
 
 			CancellationToken ct = MatchCancellationToken;
@@ -133,7 +133,7 @@ namespace Game
 			if (ct.IsCancellationRequested)
 				return;
 
-			RequestData req = new RequestData();
+			JObject req = new JObject();
 			// Sent as a string.
 			req["uniqueId"] = uniqueId.ToString();
 			JObject response = await mcmp.SendRequestAsync(req, "addBotToCoop");
@@ -156,7 +156,7 @@ namespace Game
 			}
 
 			MultiplayerComponent mmp = MultiplayerComponent.Get();
-			RequestData req = new RequestData();
+			JObject req = new JObject();
 			// The bot name is rebuilt with BOT_PREFIX, so botId "7" becomes "bot_7". Callers pass
 			// the id without the prefix.
 			req["botName"] = BOT_PREFIX + botId.ToString();
@@ -182,7 +182,7 @@ namespace Game
 			}
 
 			MultiplayerComponent mmp = MultiplayerComponent.Get();
-			RequestData req = new RequestData();
+			JObject req = new JObject();
 			// Same naming rule as ModifyBotInCoopRoom.
 			req["botName"] = BOT_PREFIX + botId.ToString();
 
@@ -206,7 +206,7 @@ namespace Game
 			}
 
 			MultiplayerComponent mmp = MultiplayerComponent.Get();
-			RequestData req = new RequestData();
+			JObject req = new JObject();
 
 			// The request carries no fields; the request name alone selects the action.
 			JObject response = await mmp.SendRequestAsync(req, "removeAllBotsFromCoop");

@@ -907,9 +907,23 @@ namespace Game
 
 		#region Load
 
+		/// <summary>
+		/// The client component that is running, set from its creation to its destruction.
+		/// </summary>
+		private static GameClientComponent current;
+
+		/// <summary>
+		/// The running client component, or null when none was created.
+		/// </summary>
+		public static GameClientComponent Get()
+		{
+			return current;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			current = this;
 		}
 
 		/// <summary>
@@ -918,6 +932,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+			if (current == this)
+				current = null;
         }
 
 		#endregion

@@ -631,10 +631,34 @@ namespace Game
         private bool canProcessSynchronizationPacket;
         private DateTime lastSyncPacketReceived;
 
+        /// <summary>
+        /// The multiplayer component that is running, set from its creation to its stop.
+        /// </summary>
+        private static MultiplayerComponent current;
+
+        /// <summary>
+        /// The running multiplayer component, or null when none was created.
+        /// </summary>
+        public static MultiplayerComponent Get()
+        {
+            return current;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
-            
+            current = this;
+        }
+
+        /// <summary>
+        /// Sends a request and its data to the match server over the running client's link and
+        /// answers the reply's data; Connection.SendRequestAsync tells how a refusal, a timeout or
+        /// a lost connection ends.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public System.Threading.Tasks.Task<JObject> SendRequestAsync(JObject data, string action, CancellationToken ct = default(CancellationToken))
+        {
+            return GameClientComponent.Get().CurrentClientLink.Connection.SendRequestAsync(action, data, ct);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -887,7 +911,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
-            
+            if (current == this)
+                current = null;
         }
 
         /// <summary>
