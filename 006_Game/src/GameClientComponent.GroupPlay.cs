@@ -8,12 +8,10 @@ using Newtonsoft.Json.Linq;
 using Ixtarex.Logs;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Configuration;
-using MIG;
 using System.Threading;
 using Ixtarex.Engine;
-using Ixtarex.DeltaDNA;
 using System.Runtime.CompilerServices;
+using Math = Ixtarex.Engine.Math;
 
 namespace Game
 {
@@ -58,17 +56,17 @@ namespace Game
 					// lets them through.
 					if (currentGameMode != GameMode.Story)
 					{
-						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I in  multiplayer mode");
+						Log.Info("invite refused from : " + friendFedId + " where I in  multiplayer mode", "Multiplayer");
 						return false;
 					}
 					if (!string.IsNullOrEmpty(friendFedId))
 					{
-						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I already have a mp invite from : " + friendFedId);
+						Log.Info("invite refused from : " + friendFedId + " where I already have a mp invite from : " + friendFedId, "Multiplayer");
 						return false;
 					}
 					if (CurrentGroupPlayTeamRoomID != null)
 					{
-						Log.Info(LogTag.Multiplayer, "invite refused from : " + friendFedId + " where I already have pending roomIvite ");
+						Log.Info("invite refused from : " + friendFedId + " where I already have pending roomIvite ", "Multiplayer");
 						return false;
 					}
 				}
@@ -81,7 +79,7 @@ namespace Game
 		/// </summary>
 		/// <param name="recipients"> list of recipient for the group play invitations</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner | RemoteAttribute.Permission.Server, true, false)]
+		[Remote(RemoteAttribute.Permission.Client | RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client | RemoteAttribute.Permission.Server, true, false)]
 		async void SendGroupPlayInvitations(Credential from, List<InviteFriendInfo> recipients)
 		{
 			var pp = PlayerProfileComponent.Instance;
@@ -121,7 +119,7 @@ namespace Game
 		/// <param name="teamRoomId">the room id to join in case of accept answer</param>
 		/// <param name="answerType">the type of answer (Pending = not relevant,Received (status update),Accepted,Declined</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
 		void SendGroupPlayInvitationAnswer(Credential from, Credential recipient, string teamRoomId, GroupInviteFriendStatus answerType)
         {
         }
@@ -143,7 +141,7 @@ namespace Game
         /// Manage the receive invites and popup
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         async void InboxComponent_GroupPlayInvitationReceived(object sender, JObject messageData)
 		{
 			// A malformed invite is dropped with no answer, so the inviter gets no decline from
@@ -151,8 +149,8 @@ namespace Game
 			if (!Utility.ContainsAllKeys(messageData, "from", "template", "date", "data")
 				|| !Utility.ContainsAllKeys(messageData["data"], "team", "fedId", "isFriend", "time", "gameMode"))
 			{
-				Log.Warning(LogTag.Multiplayer, "InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce");
-				Log.Debug(LogTag.Multiplayer, messageData.ToString());
+				Log.Warning("InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce", "Multiplayer");
+				Log.Debug(messageData.ToString(), "Multiplayer");
 				return;
 			}
 
@@ -348,7 +346,7 @@ namespace Game
 			{
 				// Names longer than the UI limit are declined. The limit is 17 when adaptations
 				// evaluates false.
-				Log.Warning(LogTag.Multiplayer, "Group play invite received with name length too long. Invite skipped.");
+				Log.Warning("Group play invite received with name length too long. Invite skipped.", "Multiplayer");
 				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
 				SendGroupPlayInvitationAnswer(null, null, newData);
 				return;
@@ -365,7 +363,7 @@ namespace Game
 			}
 
 
-			Log.Info(LogTag.Multiplayer, "invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf));
+			Log.Info("invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
 			if ((isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) && (LoadProjectComponent == null ||  !LoadProjectComponent.gameObject.activeSelf))
 			{
 				JObject answerData = new JObject();
@@ -473,7 +471,7 @@ namespace Game
 			}
 			catch (Exception e)
 			{
-				Log.Info(e.ToString(), LogTag.Multiplayer);
+				Log.Info(e.ToString(), "Multiplayer");
 			}
 
 
@@ -493,7 +491,7 @@ namespace Game
 		/// Handle answer from an invite process, or expired
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public async void InboxComponent_GroupPlayInvitationAnswerReceived(object sender, JObject messageData)
         {
         }
@@ -680,7 +678,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SendPendingAnswerGroupPlayInvitation()
 		{
-			Log.Warning(LogTag.Multiplayer, "Group Play Invitation - No pending invitation !");
+			Log.Warning("Group Play Invitation - No pending invitation !", "Multiplayer");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -713,7 +711,7 @@ namespace Game
 				builder.Append("-----------------------------").Append("\n");
 			}
 
-			Log.Info(LogTag.Multiplayer, builder.ToString());
+			Log.Info(builder.ToString(), "Multiplayer");
 		}
 
 		#endregion
