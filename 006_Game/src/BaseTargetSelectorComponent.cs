@@ -1,11 +1,11 @@
 using Game.TargetingShapes;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

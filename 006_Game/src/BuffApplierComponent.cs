@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Serialization;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -7,6 +6,7 @@ using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

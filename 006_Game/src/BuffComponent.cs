@@ -7,8 +7,6 @@ using System.Linq;
 using Ixtarex.Util;
 using Game.Util;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.Math;
-using Ixtarex.Networking;
 
 namespace Game
 {

@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Templates.Browser;
 using Ixtarex.Engine;
 
 namespace Game

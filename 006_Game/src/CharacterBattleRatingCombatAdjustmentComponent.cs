@@ -3,7 +3,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Templates.Browser;
 
 namespace Game
 {

@@ -1,4 +1,3 @@
-using Game.Components.Online;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;

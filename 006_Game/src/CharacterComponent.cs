@@ -7,6 +7,7 @@ using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Game.Util;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -7,6 +7,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 
 using System.Runtime.CompilerServices;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -3,6 +3,8 @@ using Ixtarex.Engine;
 using Ixtarex.Templates;
 using System;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
+using Math = System.Math;
 
 namespace Game
 {

@@ -1,6 +1,5 @@
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
-using Ixtarex.Game.Actionners;
 
 namespace Game
 {

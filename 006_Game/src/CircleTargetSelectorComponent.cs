@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Logs;
 
 namespace Game
 {

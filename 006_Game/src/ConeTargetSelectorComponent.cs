@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using System;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Reserved;
 
 namespace Game
 {

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Random = Ixtarex.Engine.Random;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

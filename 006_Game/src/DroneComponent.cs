@@ -1,14 +1,14 @@
 using Game.Util;
 using Ixtarex.Aspects;
-using Ixtarex.Delta;
 using Ixtarex.Engine;
-using Ixtarex.Player;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Component = Ixtarex.Engine.Component;
+using Math = System.Math;
 
 namespace Game
 {

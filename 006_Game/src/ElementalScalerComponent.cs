@@ -1,11 +1,7 @@
 using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
-using Core;
-using Core.Help;
 using Game.Components;
-using Game.Components.Online;
-using Ixtarex.Engine.Math;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Util;
@@ -13,7 +9,6 @@ using Logger = Ixtarex.Logs.Console;
 using Aide = Core.Game.Aide;
 using static Core.Game.Aide;
 
-using InvariantCulture;
 using Ixtarex.Aspects;
 
 

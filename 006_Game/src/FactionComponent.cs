@@ -7,14 +7,8 @@ using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
-using Game.TAM.AI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Layout;
-using Game.UI.Common;
 using GL_VFX = Game.UI.VisualEffects;
-using Game.UI.Visuals;
-using Game.Util.Vfx;
 
 namespace Game
 {

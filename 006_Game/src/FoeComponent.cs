@@ -1,6 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Reserved;
-using Ixtarex.Reserved;
 using System.Collections.Generic;
 using System.Linq;
 using Vector3 = Ixtarex.Engine.Math.Vector3;

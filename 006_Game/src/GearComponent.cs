@@ -5,6 +5,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
+using Math = System.Math;
 
 namespace Game
 {

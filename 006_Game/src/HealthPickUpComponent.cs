@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Core;
 using Ixtarex.Util;
 
 namespace Game

@@ -1,5 +1,4 @@
 using Game;
-using Game.Impact;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Util;

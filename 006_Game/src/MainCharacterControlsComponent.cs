@@ -1,7 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animation;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Sequences;

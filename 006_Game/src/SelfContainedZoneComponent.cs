@@ -2,11 +2,8 @@ using System;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
-using Ixtarex.Sequences.Events;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Game.Util;

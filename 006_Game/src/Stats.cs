@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Game.Util;
 

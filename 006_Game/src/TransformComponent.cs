@@ -1,7 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Components;
 
 namespace Game
 {
@@ -26,6 +25,10 @@ namespace Game
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		public Vector3 Position
 		{
+			get
+			{
+				return this.GameObject.WorldPosition;
+			}
 			set
 			{
 				this.GameObject.WorldPosition = value;
@@ -35,9 +38,13 @@ namespace Game
 		[Ixtarex.Templates.TemplateIgnore(true)]
 		public Quaternion Rotation
 		{
+			get
+			{
+				return this.GameObject.WorldRotation;
+			}
 			set
 			{
-				this.GameObject.Rotation = value;
+				this.GameObject.WorldRotation = value;
 			}
 		}
 
@@ -55,7 +62,7 @@ namespace Game
 		private void SyncFromGameObject()
 		{
 			this.Position = this.GameObject.WorldPosition;
-			this.Rotation = this.GameObject.Rotation;
+			this.Rotation = this.GameObject.WorldRotation;
 		}
 		#endregion
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Random = Ixtarex.Engine.Random;
 
 namespace Game

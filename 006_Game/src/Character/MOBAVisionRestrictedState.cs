@@ -1,8 +1,5 @@
 using Ixtarex;
 using Ixtarex.Engine;
-using Game.Database;
-using Ixtarex.UnityBridge;
-using Ixtarex.MessageSystem;
 
 namespace Game.Character
 {

@@ -1,8 +1,5 @@
-using Game.Database;
-using Game.Tools;
 using Ixtarex;
 using Ixtarex.Engine;
-using Game.Stats;
 
 namespace Game.Character
 {

@@ -1,13 +1,7 @@
-using Game.Database;
 using Ixtarex;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
-using UnityEngine;
-using Ixtarex.Odin;
-using Game.Tools;
-using Game.Stats;
-using Game.Effects;
 using Game.Data;
 
 namespace Game.Character

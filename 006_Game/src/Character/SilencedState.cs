@@ -1,5 +1,3 @@
-using Game.Database;
-using Game.Tools;
 using Ixtarex;
 using Ixtarex.Engine;
 

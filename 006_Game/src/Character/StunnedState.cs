@@ -1,10 +1,6 @@
-using Game.Database;
 using Ixtarex;
 using Ixtarex.Engine;
-using Ixtarex.Localization;
-using UnityEngine;
 using Ixtarex.Sequences;
-using Game.Stats;
 
 namespace Game.Character
 {

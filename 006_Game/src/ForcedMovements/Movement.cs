@@ -1,7 +1,6 @@
-using Game.Database;
-using Ixtarex.Db;
 using Ixtarex.Engine;
 using System;
+using Math = System.Math;
 
 namespace Game.ForcedMovements
 {
