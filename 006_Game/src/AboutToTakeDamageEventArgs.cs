@@ -17,16 +17,28 @@ namespace Game
 		internal Damage Damage
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return damage;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				damage = value;
 			}
 		}
 
 		public GameObject Target
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return target;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				target = value;
 			}
 		}
 
@@ -72,6 +84,14 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public AboutToTakeDamageEventArgs(Damage damage, GameObject target)
 		{
+			this.damage = damage;
+			this.target = target;
+			this.Inflictor = damage.Inflictor;
+			this.Skill = damage.Skill != null ? damage.Skill.GameObject : null;
+			this.SkillDamage = damage.SkillDamage;
+			this.DamageType = damage.DamageType;
+			this.DamageAmount = damage.Amount;
+			this.IsCritical = damage.IsCriticalHit;
 		}
 	}
 }

@@ -42,14 +42,17 @@ namespace Game
 
         public string HeroID
         {
+            get { return heroID; }
             set { heroID = value; }
         }
         public string Family
         {
+            get { return family; }
             set { family = value; }
         }
         public Element Element
         {
+            get { return _element; }
             set { _element = value; }
         }
         public bool CanSwapElement
@@ -58,6 +61,7 @@ namespace Game
         }
         public bool Awakened
         {
+            get { return awakened; }
             set { awakened = value; }
         }
         public CharClass CharacterClass
@@ -78,6 +82,7 @@ namespace Game
 
         public CharacterType CharacterType
         {
+            get { return characterType; }
             set { characterType = value; }
         }
 
@@ -121,6 +126,7 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public CharacterSpawnInfo SpawnInfo
         {
+            get { return _spawnInfo; }
             set { _spawnInfo = value; }
         }
         public int SpawnDescriptorId
@@ -186,11 +192,13 @@ namespace Game
         }
         public float AggroRange
         {
+            get { return aggroRange; }
             set { aggroRange = value; }
         }
         [Radius]
         public float HitBoxRadius
         {
+            get { return hitBoxRadius; }
             set { hitBoxRadius = value; }
         }
         public float DamageKnockbackResistance
@@ -206,12 +214,14 @@ namespace Game
         GridComponent.Cell cell;
         internal GridComponent.Cell Cell
         {
+            get { return cell; }
             set { cell = value; }
         }
 
         BushComponent _bush;
         internal BushComponent Bush
         {
+            get { return _bush; }
             set { _bush = value; }
         }
         #endregion
@@ -249,7 +259,7 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
                 target = null;
                 SetHumanInput(new ChangeTargetAction(null));
                 if (stopAutoAttack)
@@ -263,13 +273,13 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
             }
 
             if (action.Target != null)
             {
                 target = action.Target;
-                target.RegisterTarget(this);
+                (target as CharacterComponent)?.RegisterTarget(this);
                 GoTo(action.Target.Position);
             }
             else
@@ -286,7 +296,7 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
                 target = null;
             }
         }
@@ -468,6 +478,28 @@ namespace Game
                     highestAggroValue = currentAggroValue;
             }
         }
+
+        /// <summary>
+        /// A character that takes this one as its target: its aggro range counts toward the
+        /// highest aggro value until it lets go.
+        /// </summary>
+        public void RegisterTarget(CharacterComponent attacker)
+        {
+            if (!aggroValues.Exists(av => av.character == attacker))
+                aggroValues.Add(new AggroValue(attacker, attacker.aggroRange));
+            ComputeHighestAggroValue();
+        }
+
+        public void UnregisterTarget(CharacterComponent attacker)
+        {
+            aggroValues.RemoveAll(av => av.character == attacker);
+            ComputeHighestAggroValue();
+        }
+
+        float Distance(Vector3 position)
+        {
+            return (position - Position).Length;
+        }
         #endregion
 
         public bool HasAI { get; private set; }
@@ -634,11 +666,13 @@ namespace Game
 
         BushComponent IFactionVisible.Bush
         {
+            get { return _bush; }
             set { _bush = value; }
         }
 
         GridComponent.Cell IFactionVisible.Cell
         {
+            get { return cell; }
             set { cell = value; }
         }
 
@@ -927,7 +961,7 @@ namespace Game
                 bool clear = value == null;
                 if (tauntTarget != null)
                 {
-                    CharacterDeathComponent victimDeath = tauntTarget.DeathComponent as CharacterDeathComponent;
+                    CharacterDeathComponent victimDeath = tauntTarget.GameObject.GetComponent<CharacterDeathComponent>();
                     if (victimDeath != null)
                     {
                         victimDeath.DamageEvent -= OnTauntTargetDeathEvent;
@@ -942,7 +976,7 @@ namespace Game
 
                 if (tauntTarget != null)
                 {
-                    CharacterDeathComponent victimDeath = tauntTarget.DeathComponent as CharacterDeathComponent;
+                    CharacterDeathComponent victimDeath = tauntTarget.GameObject.GetComponent<CharacterDeathComponent>();
                     if (victimDeath != null)
                     {
                         victimDeath.DamageEvent += OnTauntTargetDeathEvent;
@@ -977,7 +1011,7 @@ namespace Game
             {
                 if (targetPickedByPlayer != null)
                 {
-                    CharacterDeathComponent deathComponent = targetPickedByPlayer.DeathComponent as CharacterDeathComponent;
+                    CharacterDeathComponent deathComponent = targetPickedByPlayer.GameObject.GetComponent<CharacterDeathComponent>();
                     if (deathComponent != null)
                     {
                         deathComponent.DamageEvent -= OnTargetPickedByPlayerDeathEvent;
@@ -1276,6 +1310,7 @@ namespace Game
 
         public bool DamageReceived
         {
+            get { return damageReceived; }
             set { damageReceived = value; }
         }
 
@@ -1325,6 +1360,12 @@ namespace Game
         }
 
         TransformComponent transform;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public Vector3 Position
+        {
+            get { return GameObject.WorldPosition; }
+        }
 
         [Browsable(false), TemplateIgnore(true)]
         public TransformComponent Transform
@@ -1915,7 +1956,7 @@ namespace Game
         {
             if (newTarget != null)
             {
-                newTarget.RegisterTarget(this);
+                (newTarget as CharacterComponent)?.RegisterTarget(this);
                 target = newTarget;
                 SetHumanInput(new ChangeTargetAction(target));
                 stackedTouchPosition = null;
@@ -1927,7 +1968,7 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
                 target = null;
                 SetHumanInput(new ChangeTargetAction(null));
             }

@@ -46,84 +46,147 @@ namespace Game
 		private SkillDamageComponent skillDamage;
 		private bool isCriticalHit;
 		private ElementalRelation elementalRelation;
+		private Vector3 sourcePosition;
+		private Vector3 direction;
+		private Vector3 killingBlow;
 
 		public Type DamageType
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return damageType;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				damageType = value;
 			}
 		}
 
 		public float Amount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return amount;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				amount = value;
 			}
 		}
 
 		public GameObject Inflictor
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return inflictor;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				inflictor = value;
 			}
 		}
 
 		public SkillComponent Skill
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return skill;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				skill = value;
 			}
 		}
 
 		internal SkillDamageComponent SkillDamage
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return skillDamage;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				skillDamage = value;
 			}
 		}
 
 		public Vector3 SourcePosition
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return sourcePosition;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				sourcePosition = value;
 			}
 		}
 
 		public Vector3 Direction
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return direction;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				direction = value;
 			}
 		}
 
 		public Vector3 KillingBlow
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return killingBlow;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				killingBlow = value;
 			}
 		}
 
 		public bool IsCriticalHit
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return isCriticalHit;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				isCriticalHit = value;
 			}
 		}
 
 		public ElementalRelation ElementalRelation
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return elementalRelation;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				elementalRelation = value;
 			}
 		}
 
@@ -147,6 +210,16 @@ namespace Game
 			ElementalRelation elementalRelation, bool isCriticalHit = false
 			)
 		{
+			this.inflictor = inflictor;
+			this.skill = skill;
+			this.skillDamage = skillDamage;
+			this.amount = amount;
+			this.damageType = type;
+			this.sourcePosition = sourcePosition;
+			this.direction = direction;
+			this.killingBlow = killingBlow;
+			this.elementalRelation = elementalRelation;
+			this.isCriticalHit = isCriticalHit;
 		}
 	}
 }

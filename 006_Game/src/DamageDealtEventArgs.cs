@@ -30,6 +30,15 @@ namespace Game
 		public DamageDealtEventArgs(CharacterComponent inflictorCharacter, SkillComponent skill, SkillDamageComponent skillDamage, GameObject receiver, float amount,
 			Damage.Type type, Vector3 direction, Vector3 sourcePosition, bool isCriticalHit)
 		{
+			this.InflictorCharacter = inflictorCharacter;
+			this.Inflictor = inflictorCharacter != null ? inflictorCharacter.GameObject : null;
+			this.Skill = skill;
+			this.SkillDamage = skillDamage;
+			this.Receiver = receiver;
+			this.ReceiverCharacter = receiver != null ? receiver.GetComponent<CharacterComponent>() : null;
+			this.Amount = amount;
+			this.DamageType = type;
+			this.IsCriticalHit = isCriticalHit;
 		}
 	}
 }

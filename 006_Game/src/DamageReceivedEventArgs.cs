@@ -41,6 +41,16 @@ namespace Game
 			float amount, float damageSoakedByShield, Damage.Type type, Vector3 sourcePosition, Vector3 direction, Vector3 killingBlow, 
 			bool isCriticalHit, bool isLethalHit, bool isForceKill, ElementalRelation elementalRelation)
 		{
+			this.Inflictor = inflictor;
+			this.Skill = skill;
+			this.SkillDamage = skillDamage;
+			this.Amount = amount;
+			this.DamageAmountSoakedByShield = damageSoakedByShield;
+			this.DamageType = type;
+			this.IsCriticalHit = isCriticalHit;
+			this.IsLethalHit = isLethalHit;
+			this.IsForceKill = isForceKill;
+			this.ElementalRelation = elementalRelation;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -79,6 +79,8 @@ namespace Game
         private bool isDead = false;
         public bool IsDead { get { return isDead; } }
 
+        public Vector3 Position { get { return GameObject.WorldPosition; } }
+
         public bool CanBeSelected { set; private get; } = false;
 
         [ScriptableAttribute]
@@ -108,6 +110,10 @@ namespace Game
         private FactionComponent faction;
         public FactionComponent Faction
         {
+            get
+            {
+                return this.faction;
+            }
             set
             {
                 this.faction = value;

@@ -18,30 +18,51 @@ namespace Game
 		public SkillComponent Skill
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return skill;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				skill = value;
 			}
 		}
 
 		public GameObject Receiver
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return receiver;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				receiver = value;
 			}
 		}
 
 		public float Amount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return amount;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				amount = value;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public HealDealtEventArgs(SkillComponent skill, GameObject receiver, float amount)
 		{
+			this.skill = skill;
+			this.receiver = receiver;
+			this.amount = amount;
 		}
 	}
 }

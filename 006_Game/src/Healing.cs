@@ -35,6 +35,10 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Healing(GameObject healer, SkillComponent skill, float amount, Type type)
 		{
+			this.Healer = healer;
+			this.Skill = skill;
+			this.Amount = amount;
+			this.HealingType = type;
 		}
 	}
 }

@@ -14,6 +14,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public HealthChangedEventArgs(float newHealth, float previousHealth)
 		{
+			this.NewHealth = newHealth;
+			this.PreviousHealth = previousHealth;
 		}
 	}
 }

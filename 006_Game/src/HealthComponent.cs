@@ -30,8 +30,8 @@ namespace Game
 
 		#region HealthComponent
 		[TemplateIgnore(true)]
-		public float HealthRatio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-		public float Max { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float HealthRatio { [MethodImpl(MethodImplOptions.NoInlining)] get { return _max > 0f ? amount / _max : 0f; } [MethodImpl(MethodImplOptions.NoInlining)] set { amount = value * _max; } }
+		public float Max { [MethodImpl(MethodImplOptions.NoInlining)] get { return _max; } [MethodImpl(MethodImplOptions.NoInlining)] set { _max = value; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
@@ -47,7 +47,7 @@ namespace Game
 
 		[Browsable(true)]
 		[EnabledIf("False")]
-		public float Amount { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float Amount { [MethodImpl(MethodImplOptions.NoInlining)] get { return amount; } [MethodImpl(MethodImplOptions.NoInlining)] set { amount = value; } }
 
 		private float amount;
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Game
 		/// </summary>
 		public bool GodModeCheat = false;
 
-		public bool Invulnerable { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool Invulnerable { [MethodImpl(MethodImplOptions.NoInlining)] get { return invulnerable; } [MethodImpl(MethodImplOptions.NoInlining)] set { invulnerable = value; } }
 
 		private bool invulnerable = false;
 
@@ -64,11 +64,11 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
 		public void BroadcastIsInVulnerable(bool value) { }
 
-		public bool NeedHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool NeedHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentNeedHealthBar; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentNeedHealthBar = value; } }
 
 		private bool currentNeedHealthBar = false;
 
-		public int NumberOfHPPerSmallNotchInHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public int NumberOfHPPerSmallNotchInHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentNumberOfHPPerSmallNotchInHealthBar; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentNumberOfHPPerSmallNotchInHealthBar = value; } }
 
 		/// <summary>
 		/// With the defaults of 1 HP per small notch and 10 HP per large notch, a 250 HP bar has
@@ -76,22 +76,22 @@ namespace Game
 		/// </summary>
 		private int currentNumberOfHPPerSmallNotchInHealthBar = 1;
 
-		public int NumberOfHPPerLargeNotchInHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public int NumberOfHPPerLargeNotchInHealthBar { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentNumberOfHPPerLargeNotchInHealthBar; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentNumberOfHPPerLargeNotchInHealthBar = value; } }
 
 		private int currentNumberOfHPPerLargeNotchInHealthBar = 10;
 
-		public HudHealthBarsComponent.HealthBarType HealthBarType { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public HudHealthBarsComponent.HealthBarType HealthBarType { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentHealthBarType; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentHealthBarType = value; } }
 
 		/// <summary>
 		/// The health bar type starts as Player until a different type is assigned.
 		/// </summary>
 		private HudHealthBarsComponent.HealthBarType currentHealthBarType = HudHealthBarsComponent.HealthBarType.Player;
 
-		public bool ForceHealthBarVisible { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool ForceHealthBarVisible { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentForceHealthBarVisible; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentForceHealthBarVisible = value; } }
 
 		private bool currentForceHealthBarVisible = false;
 
-		public int BossHealthBarIndex { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public int BossHealthBarIndex { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentBossHealthBarIndex; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentBossHealthBarIndex = value; } }
 
 		private int currentBossHealthBarIndex = 0;
 
@@ -103,18 +103,18 @@ namespace Game
 
 		private HudHealthBarsComponent hudHealthBars = null;
 
-		public bool AtMax { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool AtMax { [MethodImpl(MethodImplOptions.NoInlining)] get { return amount >= _max; } }
 
 		[Scriptable]
-		public bool Alive{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
+		public bool Alive{ [MethodImpl(MethodImplOptions.NoInlining)] get { return amount > 0f; } }
 
 		[TemplateIgnore(true)]
 		[Browsable(false)]
-		public bool CanBeHealed { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public bool CanBeHealed { [MethodImpl(MethodImplOptions.NoInlining)] get { return canBeHealed; } [MethodImpl(MethodImplOptions.NoInlining)] set { canBeHealed = value; } }
 
 		private bool canBeHealed;
 
-		public float DOTAttackCapFactor { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+		public float DOTAttackCapFactor { [MethodImpl(MethodImplOptions.NoInlining)] get { return dotAttackCapFactor; } [MethodImpl(MethodImplOptions.NoInlining)] set { dotAttackCapFactor = value; } }
 
 		private float dotAttackCapFactor;
 
@@ -134,10 +134,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				healthChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				healthChanged -= value;
 			}
 		}
 
@@ -146,10 +148,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				damageReceived += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				damageReceived -= value;
 			}
 		}
 
@@ -158,10 +162,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				healReceived += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				healReceived -= value;
 			}
 		}
 
@@ -171,10 +177,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				death += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				death -= value;
 			}
 		}
 
@@ -183,10 +191,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				aboutToTakeDamage += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				aboutToTakeDamage -= value;
 			}
 		}
 
@@ -195,10 +205,12 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				aboutToTakeLethalDamage += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				aboutToTakeLethalDamage -= value;
 			}
 		}
 

@@ -5,7 +5,6 @@ namespace Game
     /// <summary>
     /// Something that skills, auto attacks and the AI can aim at: a character, a destructible or a
     /// revive tombstone. A targetable without health (the tombstone) gives null for Health.
-    /// A character that picks it as its target registers with it, and unregisters when it lets go.
     /// </summary>
     public interface ITargetable
     {
@@ -14,8 +13,5 @@ namespace Game
         Vector3 Position { get; }
         HealthComponent Health { get; }
         bool IsDead { get; }
-
-        void RegisterTarget(CharacterComponent attacker);
-        void UnregisterTarget(CharacterComponent attacker);
     }
 }

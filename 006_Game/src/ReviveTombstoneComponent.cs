@@ -40,6 +40,8 @@ namespace Game
 
         public TransformComponent Transform { get; private set; }
 
+        public Vector3 Position { get { return GameObject.WorldPosition; } }
+
         // This variable must be dirty and NOT change all the time - no use outside of the automatic synchronization
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.ALWAYS_DIRTY)]
         public int DummyVariableToMakeSureTheGameObjectIsSynchronized { private get; set; }
