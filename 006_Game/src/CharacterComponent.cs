@@ -676,6 +676,86 @@ namespace Game
             set { cell = value; }
         }
 
+        /// <summary>
+        /// Seen by the local player and not hidden by an invisibility.
+        /// </summary>
+        bool IFactionVisible.IsLocallyVisible()
+        {
+            return _isSeenByLocalPlayer && !isInvisible && !isSkillInvisible;
+        }
+
+        #region IRecyclableCharacterComponent
+        /// <summary>
+        /// A character taken from the pool finishes the initialization of its other recyclable
+        /// components.
+        /// </summary>
+        void IRecyclableCharacterComponent.FinishInitialize()
+        {
+            foreach (IRecyclableCharacterComponent recyclable in GameObject.Components.OfType<IRecyclableCharacterComponent>())
+            {
+                if (recyclable != this)
+                    recyclable.FinishInitialize();
+            }
+        }
+
+        /// <summary>
+        /// A character returned to the pool forgets its listeners and its aggro, then cleans its
+        /// other recyclable components.
+        /// </summary>
+        void IRecyclableCharacterComponent.Cleanup()
+        {
+            aggroValues.Clear();
+            highestAggroValue = 0f;
+            projectilesTargetingThisCharacter.Clear();
+            characterAffected = null;
+            damageDealt = null;
+            healDealt = null;
+            shieldPreventDamage = null;
+            buffAppliedByCharacterWasAdded = null;
+            buffAppliedByCharacterWasRemoved = null;
+            unexpectedHarmfulZoneEntered = null;
+            revive = null;
+            moveInputChanged = null;
+            victory = null;
+            characterTeleported = null;
+            foreach (IRecyclableCharacterComponent recyclable in GameObject.Components.OfType<IRecyclableCharacterComponent>())
+            {
+                if (recyclable != this)
+                    recyclable.Cleanup();
+            }
+        }
+        #endregion
+
+        #region ISelectable
+        /// <summary>
+        /// A character is picked on its round hit box.
+        /// </summary>
+        public bool IsNearlyCircular()
+        {
+            return true;
+        }
+
+        public float GetRadius()
+        {
+            return hitBoxRadius;
+        }
+
+        /// <summary>
+        /// Allies may always pick a character that allows it; otherwise it must be selectable,
+        /// alive and, when the picker must see it, not invisible.
+        /// </summary>
+        public bool CanBeSelectedBy(CharacterComponent character, bool mustSee)
+        {
+            if (IsDead)
+                return false;
+            if (canAlwaysBeSelectedByAllies && character != null && character.Faction == Faction)
+                return true;
+            if (!canBeSelected)
+                return false;
+            return !mustSee || (!isInvisible && !isSkillInvisible);
+        }
+        #endregion
+
         public float MOBAVisionRange
         {
             set { mobaVisionRange = value; }
@@ -1767,6 +1847,14 @@ namespace Game
         {
             get { return showXP; }
             set { showXP = value; }
+        }
+
+        /// <summary>
+        /// Both the state machine's current state and the active state flags must allow the skill.
+        /// </summary>
+        public bool CanUseSkill(SkillComponent skill)
+        {
+            return (stateMachine == null || stateMachine.CanUseSkill(skill)) && (stateFlags == null || stateFlags.CanUseSkill(skill));
         }
 
         public bool CanMove { get; }

@@ -144,6 +144,12 @@ namespace Game
 			private set;
 		}
 
+		// A skill is allowed only when no active state forbids it
+		public bool CanUseSkill(SkillComponent skill)
+		{
+			return !activeStates.Exists(x => !x.CanUseSkill(skill));
+		}
+
 		// Update the variables controlled by the active states
 		private void UpdateStateEffect()
 		{

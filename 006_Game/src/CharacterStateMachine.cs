@@ -282,6 +282,11 @@ namespace Game
 				return currentState.StateData.CanCullMorpheme;
 			}
 		}
+
+		public bool CanUseSkill(SkillComponent skill)
+		{
+			return currentState.CanUseSkill(skill);
+		}
 		#endregion
 	}
 }

@@ -81,6 +81,30 @@ namespace Game
 
         public Vector3 Position { get { return GameObject.WorldPosition; } }
 
+        /// <summary>
+        /// A destructible is picked on the box of its main collider.
+        /// </summary>
+        public bool IsNearlyCircular()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Half the larger horizontal side of the main collider's box (0 without a collider).
+        /// </summary>
+        public float GetRadius()
+        {
+            if (mainCollider == null)
+                return 0f;
+            AxisBox3 box = mainCollider.LocalBoundingBox;
+            return System.Math.Max(box.Max.X - box.Min.X, box.Max.Z - box.Min.Z) * 0.5f;
+        }
+
+        public bool CanBeSelectedBy(CharacterComponent character, bool mustSee)
+        {
+            return CanBeSelected && !isDead;
+        }
+
         public bool CanBeSelected { set; private get; } = false;
 
         [ScriptableAttribute]

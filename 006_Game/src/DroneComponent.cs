@@ -78,6 +78,11 @@ namespace Game
         [Browsable(false)]
         public BushComponent Bush { private get { return _bush; } set { _bush = value; } }
 
+        bool IFactionVisible.IsLocallyVisible()
+        {
+            return IsVisible;
+        }
+
         bool IFactionVisible.IsDead
         {
             // The drone counts as dead as soon as Kill sets Dying, before its object is deleted.

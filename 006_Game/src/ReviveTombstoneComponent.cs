@@ -73,6 +73,24 @@ namespace Game
 
         #region ISelectable Members
 
+        /// <summary>
+        /// A tombstone is picked on its round hit box.
+        /// </summary>
+        public bool IsNearlyCircular()
+        {
+            return true;
+        }
+
+        public float GetRadius()
+        {
+            return HitboxRadius;
+        }
+
+        bool ISelectable.CanBeSelectedBy(CharacterComponent character, bool mustSee)
+        {
+            return IsLocallyOwned;
+        }
+
         bool ISelectable.CanBeSelected
         {
             // Only the locally owning peer can select the tombstone.

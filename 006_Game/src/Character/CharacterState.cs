@@ -28,6 +28,7 @@ namespace Game.Character
 		public bool CanPlayerMove = true;
 		public bool CanUseAutoAttack = true;
 		public bool CanCullMorpheme = true;
+		public bool CanUseSkill = true;
 	}
 
 	/// <summary>
@@ -107,6 +108,11 @@ namespace Game.Character
 		public virtual bool CanUsePlayerMoveInput { get { return StateData.CanPlayerMove; } }
 		public virtual bool CanUseAutoAttack { get { return StateData.CanUseAutoAttack; } }
 		public virtual bool CanCullMorpheme { get { return StateData.CanCullMorpheme; } }
+
+		public virtual bool CanUseSkill(SkillComponent skill)
+		{
+			return StateData.CanUseSkill;
+		}
 
 		public override string ToString()
 		{
