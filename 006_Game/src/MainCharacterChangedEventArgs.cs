@@ -9,10 +9,15 @@ namespace Game
     public class MainCharacterChangedEventArgs : EventArgs
     {
         public readonly CharacterComponent CharacterFollowed;
+        /// <summary>
+        /// The character followed before the change (null when there was none).
+        /// </summary>
+        public readonly CharacterComponent OldCharacter;
 
-        public MainCharacterChangedEventArgs(CharacterComponent character)
+        public MainCharacterChangedEventArgs(CharacterComponent character, CharacterComponent oldCharacter = null)
         {
             CharacterFollowed = character;
+            OldCharacter = oldCharacter;
         }
     }
 }

@@ -132,20 +132,20 @@ namespace Game
 
             slaveInputPresets = new Dictionary<MainCharacterSlaveComponent, GameInputPreset>();
 
-            mainCharacterManager.MainCharacterChangedEvent += OnMainCharacterChanged;
-            mainCharacterManager.SlaveAdded += OnMainCharacterSlaveAdded;
-            mainCharacterManager.SlaveRemoved += OnMainCharacterSlaveRemoved;
+            mainCharacterManager.CharacterChangedEvent += OnMainCharacterChanged;
+            mainCharacterManager.SlaveAddedEvent += OnMainCharacterSlaveAdded;
+            mainCharacterManager.SlaveRemovedEvent += OnMainCharacterSlaveRemoved;
 
-            if (mainCharacterManager.CurrentMainCharacter != null)
+            if (mainCharacterManager.CharacterFollowed != null)
             {
                 // The handlers are called directly for a main character and slaves that existed
                 // before the subscriptions above.
-                OnMainCharacterChanged(this, new MainCharacterChangedEventArgs { OldMainCharacter = null, NewMainCharacter = mainCharacterManager.CurrentMainCharacter });
+                OnMainCharacterChanged(this, new MainCharacterChangedEventArgs(mainCharacterManager.CharacterFollowed));
             }
 
-            foreach (var slave in mainCharacterManager.CurrentSlaves)
+            foreach (var slave in mainCharacterManager.Slaves)
             {
-                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs { slave = slave.Key });
+                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs(slave));
             }
 
             controlModeManager.ControlModeChangeEvent += OnControlChangeEvent;
@@ -374,10 +374,10 @@ namespace Game
             // current slave is added again.
             slaveInputPresets.Clear();
 
-            foreach (var slave in mainCharacterManager.CurrentSlaves)
+            foreach (var slave in mainCharacterManager.Slaves)
             {
                 //Add slaves from previous main character
-                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs { slave = slave.Key });
+                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs(slave));
             }
 
             RebindControls();
@@ -552,7 +552,7 @@ namespace Game
                 }
 
                 //Bind to MC's current slaves
-                foreach (var slave in mainCharacterManager.CurrentSlaves)
+                foreach (var slave in mainCharacterManager.Slaves)
                 {
                     var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
                     // The indexer throws KeyNotFoundException for a slave that never went through
@@ -593,7 +593,7 @@ namespace Game
                 }
 
                 //Unbind to MC's current slaves
-                foreach (var slave in mainCharacterManager.CurrentSlaves)
+                foreach (var slave in mainCharacterManager.Slaves)
                 {
                     var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
 
