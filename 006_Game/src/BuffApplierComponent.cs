@@ -202,7 +202,7 @@ namespace Game
 		/// All four broadcast methods carry the same Remote permissions; change them together to
 		/// keep them aligned.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		private void BroadcastBuffAdded(GameObject affectedObject, string buffId)
 		{
 		}
@@ -210,7 +210,7 @@ namespace Game
 		/// <summary>
 		/// Public, unlike the other broadcasts, so code outside this class can report a resist.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public void BroadcastBuffResisted(GameObject affectedObject, string buffId, bool immune)
 		{
 		}
@@ -234,7 +234,7 @@ namespace Game
 		{
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		private void BroadcastBuffRemoved(GameObject affectedObject, string buffId)
 		{
 		}
@@ -244,7 +244,7 @@ namespace Game
 		{
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		private void BroadcastAbsorbResult(GameObject affectedObject, bool success)
 		{
 		}

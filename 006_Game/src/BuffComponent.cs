@@ -319,13 +319,13 @@ namespace Game
         /// <summary>
         /// Reliable delivery, so every peer receives the buff snapshot.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastCurrentBuffs(Dictionary<BuffData, List<BuffInstance>> buffs = null)
         {
             NetworkCallersChecker.Assert();
         }
 
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastAddBuffToInstance(string buffId, Time? duration, GameObject affecter)
         {
             NetworkCallersChecker.Assert();
@@ -336,7 +336,7 @@ namespace Game
             NetworkCallersChecker.Assert();
         }
 
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastRemoveBuffToInstance(string buffId, int numberOfInstancesToRemove = -1, GameObject affecter = null, GameObject remover = null)
         {
             NetworkCallersChecker.Assert();
@@ -419,7 +419,7 @@ namespace Game
             NetworkCallersChecker.Assert();
         }
 
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.Server, reliable: true)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, reliable: true)]
         public void BroadcastBuffsPackedState(byte[] newStates)
         {
             NetworkCallersChecker.Assert();

@@ -17,7 +17,7 @@ namespace Game
 				baseScale = value;
 				// Uniform scale that replaces any previous local scale. A value of 1 leaves the
 				// size unchanged.
-				GameObject.Transform.LocalScale = new Vector3(baseScale, baseScale, baseScale);
+				GameObject.LocalScale = new Vector3(baseScale, baseScale, baseScale);
 			}
 		}
 	}

@@ -161,12 +161,12 @@ namespace Game
 
             if (!this.FindComponent<VfxAnimatorComponent>(out vfxAnimator))
             {
-                Debug.LogWarning("CharacterBlinkOverrideComponent: Blink-VfxAnimation does not exist");
+                Log.Warning("CharacterBlinkOverrideComponent: Blink-VfxAnimation does not exist");
             }
 
             if (!this.FindComponent<CharacterBlinkComponent>(out characterBlink))
             {
-                Debug.LogWarning("CharacterBlinkOverrideComponent: CharacterBlinkComponent does not exist");
+                Log.Warning("CharacterBlinkOverrideComponent: CharacterBlinkComponent does not exist");
             }
         }
 

@@ -106,7 +106,7 @@ namespace Game
             // The combo still works without a character; only an error is logged.
             if (!FindComponent(out character))
             {
-                Debug.LogError("CharacterComboComponent needs a CharacterComponent.");
+                Log.Error("CharacterComboComponent needs a CharacterComponent.");
             }
             eventTriggered = 0;
         }
@@ -140,7 +140,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void ResetCurrentCombo()
         {
             CurrentComboValue = 0;

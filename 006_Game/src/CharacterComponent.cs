@@ -145,7 +145,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         void BroadcastCharacterSpawnInfo(CharacterSpawnInfo spawnInfo, int spawnDescriptorId)
         {
             if ((spawnInfo == null) && (spawnDescriptorId < 0))
@@ -625,7 +625,7 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public Angle HorizontalRotation
         {
-            set { facingLocked = false; GameObject.Transform.LocalRotation = value.ToCharacterRotation(); }
+            set { facingLocked = false; GameObject.LocalRotation = value.ToCharacterRotation(); }
         }
         bool facingLocked;
         Ixtarex.Sequences.BT_Action_MoveTo followPathMoveTo;
@@ -945,7 +945,7 @@ namespace Game
             private set { moveSpeed = value; }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastMoveSpeed(float newSpeed)
         {
             MoveSpeed = newSpeed;
@@ -1129,7 +1129,7 @@ namespace Game
                 if (show)
                 {
                     GameObject.AddPassenger(currentGoToMarker);
-                    currentGoToMarker.Transform.LocalPosition = Vector3.Zero;
+                    currentGoToMarker.LocalPosition = Vector3.Zero;
                     currentGoToMarker.Activate();
                 }
                 else
@@ -1137,7 +1137,7 @@ namespace Game
                     if (goToMarkerAnimator != null)
                     {
                         goToMarkerAnimator.StopAnimation(StopAnimationMode.FadeOut, Time.Zero);
-                        currentGoToMarker.Transform.LocalScale = currentGoToMarker.Transform.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
+                        currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
                         goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.AnimationLength);
                     }
                     else
@@ -1145,7 +1145,7 @@ namespace Game
                         if (currentGoToMarker.GUIDComponent.GetLifeTime() == null)
                         {
                             currentGoToMarker.GUIDComponent.NetworkInstantiate();
-                            currentGoToMarker.Transform.LocalScale = currentGoToMarker.Transform.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
+                            currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
                         }
                     }
 
@@ -1549,7 +1549,7 @@ namespace Game
         }
 
         #region Specific Remote Functions
-        [Remote(RemoteAttribute.Permission.ServerAndOwner, RemoteAttribute.Permission.ServerAndOwner, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
         public void PlayerStatusChanged()
         {
             if (SkillManager != null)
@@ -1559,7 +1559,7 @@ namespace Game
         }
         #endregion
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void DestroyPet()
         {
             DestroyPetLocal();
@@ -1627,12 +1627,12 @@ namespace Game
         {
             if (multiplayer != null && multiplayer.RemoteRole == NetworkRole.Server)
             {
-                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.OwnerOnly, source);
+                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.Client, source);
                 ResumeFollowPath(currentPosition, lane);
             }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void ResumeFollowPath(Vector3 currentPosition, LaneComponent lane)
         {
             FogOfWarItemComponent fogOfWarItemComponent = GameObject.GetComponent<FogOfWarItemComponent>();
@@ -1690,7 +1690,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void StopFollowPath(Vector3 finalPosition)
         {
             if (followPathMoveTo != null)
@@ -1790,13 +1790,13 @@ namespace Game
             UpdateFollowPath();
         }
 
-        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void BroadcastCheatKillPlayer()
         {
             DamageCharacter(DeathComponent.DeathAttacker, -999999999);
         }
 
-        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void BroadcastAddBuffOnPlayer(string buffName)
         {
             if (Buff.Exist(buffName))
@@ -1923,12 +1923,12 @@ namespace Game
         [Scriptable]
         public void TeleportCharacter(Vector3 newPos, bool teleportOnly = false)
         {
-            GameObject.Transform.Position = newPos;
+            GameObject.WorldPosition = newPos;
         }
         
         public void RotateCharacter(Quaternion rot)
         {
-            GameObject.Transform.Rotation = rot;
+            GameObject.WorldRotation = rot;
         }
 
         bool IsMultiplayerDeathReviveNeeded
@@ -1937,7 +1937,7 @@ namespace Game
         }
 
         #region Specific Remote Functions
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void ReviveCharacter(Vector3 initialPosition)
         {
             IsEnabled = true;
@@ -1958,12 +1958,12 @@ namespace Game
         public void RotateCharacterHorizontally(Angle horizontalAngle)
         {
             facingLocked = false;
-            GameObject.Transform.LocalRotation = horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation = horizontalAngle.ToCharacterRotation();
         }
    
         public void OffsetCharacterHorizontally(Angle horizontalAngle)
         {
-            GameObject.Transform.LocalRotation *= horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation *= horizontalAngle.ToCharacterRotation();
         }
 
         internal void MarkAsProjectileTarget(SkillProjectileComponent projectile)
@@ -1978,7 +1978,7 @@ namespace Game
             NotifyPropertyChanged("IsTargetedByProjectile");
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         void BroadcastCharacterUnspawnedEvent()
         {
             var unspawnedEventArgs = new CharacterUnspawnedEventArgs
@@ -2083,7 +2083,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         void SendTargetPickedByPlayerToServer(ITargetable targetPickedByPlayer)
         {
             this.targetPickedByPlayer = targetPickedByPlayer;

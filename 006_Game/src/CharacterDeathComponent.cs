@@ -201,8 +201,8 @@ namespace Game
                     // CreatePrefab can yield null, in which case there is simply no effect.
                     if (go != null)
                     {
-                        go.transform.Position = position;
-                        go.transform.Rotation = rotation;
+                        go.WorldPosition = position;
+                        go.WorldRotation = rotation;
                     }
                 }
             }

@@ -130,7 +130,7 @@ namespace Game
 
             // Every threshold below is squared, so comparisons need no square root: a MinDist of 3
             // is compared as 9.
-            var distSqToOwner = (owner.WorldPosition - WorldPosition).SquareMagnitude();
+            var distSqToOwner = (owner.Position - WorldPosition).SquareMagnitude();
             var minDist = MinDist;
             var maxDist = MaxDist;
             var prefDist = PreferredDist;
@@ -198,7 +198,7 @@ namespace Game
         {
             var velocity = Vector3.Zero;
 
-            var navMesh = this.navMesh ?? Owner.GetComponent<NavMeshComponent>();
+            var navMesh = this.navMesh ?? GameObject.GetComponent<NavMeshComponent>();
 
             if (navMesh != null)
             {
@@ -220,12 +220,12 @@ namespace Game
                 SetRunning(state);
 
                 if (navMesh != null)
-                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             else if (state == CharacterFollowerState.MovingAway)
             {
                 if (navMesh != null)
-                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             if (state == CharacterFollowerState.MovingAway && OverrideMaxDistance < MaxDistance)
             {
@@ -233,12 +233,12 @@ namespace Game
                 SetRunning(state);
 
                 if (navMesh != null)
-                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             else if (state == CharacterFollowerState.ComingCloser)
             {
                 if (navMesh != null)
-                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             if(state == CharacterFollowerState.Idle)
             {
@@ -246,7 +246,7 @@ namespace Game
                 SetRunning(state);
 
                 if (navMesh != null)
-                    navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             // Every teleport restarts the cooldown.
             teleportIdleTimeCur = teleportIdleTimeMax;
@@ -263,16 +263,16 @@ namespace Game
         {
             if(owner != null)
             {
-                owner.AddToTeleportationTransit(Owner, false);
+                owner.AddToTeleportationTransit(GameObject, false);
                 owner.TeleportedEvent -= OwnerTeleportedEvent;
-                owner.WorldPosition -= (owner.ScaleFactor / 2f) * Vector3.UnitZ;
+                owner.Position -= (owner.ScaleFactor / 2f) * Vector3.UnitZ;
             }
             owner = newOwner;
             if(owner != null)
             {
-                owner.AddToTeleportationTransit(Owner, true);
+                owner.AddToTeleportationTransit(GameObject, true);
                 owner.TeleportedEvent += OwnerTeleportedEvent;
-                owner.WorldPosition += (owner.ScaleFactor / 2f) * Vector3.UnitZ;
+                owner.Position += (owner.ScaleFactor / 2f) * Vector3.UnitZ;
             }
         }
         protected virtual void SetIdle()
@@ -306,12 +306,12 @@ namespace Game
                 InControl = false;
                     if (navMesh != null)
                     {
-                        navMesh.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                        navMesh.SetDestination(owner.Position, false, PreferredDistance);
                         navMesh.IsRunning = true;
                     }
                     else if (areaPermission != null)
                     {
-                        areaPermission.SetDestination(owner.WorldPosition, false, PreferredDistance);
+                        areaPermission.SetDestination(owner.Position, false, PreferredDistance);
                         areaPermission.IsRunning = true;
                     }
             }
@@ -319,10 +319,10 @@ namespace Game
             {
                 InControl = false;
 
-                var distVec = (owner.WorldPosition - WorldPosition);
+                var distVec = (owner.Position - WorldPosition);
                 // With the owner at the origin, the follower at (2,0,0) and MaxDist 5, the target
                 // is 0 - 3*(-1,0,0) = (3,0,0).
-                overridePos = owner.WorldPosition - ((MaxDist - distVec.Magnitude) * Vector3.Normalize(distVec));
+                overridePos = owner.Position - ((MaxDist - distVec.Magnitude) * Vector3.Normalize(distVec));
 
                 if (navMesh != null)
                 {
@@ -360,7 +360,7 @@ namespace Game
         {
             if (inOrOut == CharacterFollowerState.ComingCloser && !CompareState(CharacterFollowerState.Dying))
             {
-                var diffPos = owner.WorldPosition - WorldPosition;
+                var diffPos = owner.Position - WorldPosition;
 
                 var overrideChanged = !overridePos.HasValue;
                 var curOverridePos = overridePos.HasValue ? overridePos.Value : WorldPosition;
@@ -369,7 +369,7 @@ namespace Game
                 {
                     // With the owner at the origin, the follower at (10,0,0) and MaxDist 4, the
                     // target is (4,0,0): MaxDist from the owner, on the side the follower is on.
-                    overridePos = owner.WorldPosition - (MaxDist * Vector3.Normalize(owner.WorldPosition - WorldPosition));
+                    overridePos = owner.Position - (MaxDist * Vector3.Normalize(owner.Position - WorldPosition));
                     InControl = false;
                 }
                 overrideChanged = !curOverridePos.Equals(overridePos);
@@ -399,7 +399,7 @@ namespace Game
 
             if (inOrOut == CharacterFollowerState.MovingAway && !CompareState(CharacterFollowerState.Dying))
             {
-                var diffPos = owner.WorldPosition - WorldPosition;
+                var diffPos = owner.Position - WorldPosition;
 
                 var overrideChanged = !overridePos.HasValue;
                 var curOverridePos = overridePos.HasValue ? overridePos.Value : WorldPosition;
@@ -408,7 +408,7 @@ namespace Game
                 {
                     // This mirrors the ComingCloser case, using MinDist to set a point MinDist
                     // from the owner.
-                    overridePos = owner.WorldPosition - (MinDist * Vector3.Normalize(owner.WorldPosition - WorldPosition));
+                    overridePos = owner.Position - (MinDist * Vector3.Normalize(owner.Position - WorldPosition));
                     InControl = false;
                 }
                 overrideChanged = !curOverridePos.Equals(overridePos);
@@ -448,20 +448,20 @@ namespace Game
             if (HasOverridePos && OverrideMinDistance < MinDistance)
                 OverrideMinDistance = MinDistance;
 
-            if (HasOverridePos || state == CharacterFollowerState.MovingAway || (CompareState(CharacterFollowerState.Idle) && (owner.WorldPosition - WorldPosition).Magnitude > MaxDist))
+            if (HasOverridePos || state == CharacterFollowerState.MovingAway || (CompareState(CharacterFollowerState.Idle) && (owner.Position - WorldPosition).Magnitude > MaxDist))
                 state = CharacterFollowerState.ComingCloser;
-            if (HasOverridePos || (CompareState(CharacterFollowerState.ComingCloser) && (owner.WorldPosition - WorldPosition).Magnitude < MinDist))
+            if (HasOverridePos || (CompareState(CharacterFollowerState.ComingCloser) && (owner.Position - WorldPosition).Magnitude < MinDist))
                 state = CharacterFollowerState.MovingAway;
 
             overridePos = null;
 
             var filter = Vector3.Zero;
-            var navMesh = this.navMesh ?? Owner.GetComponent<NavMeshComponent>();
+            var navMesh = this.navMesh ?? GameObject.GetComponent<NavMeshComponent>();
             if (navMesh != null)
             {
                 // The target lies PreferredDist behind the owner, along the owner's velocity. The
                 // 1/30 factor does not change the direction after normalising.
-                var diff = owner.WorldPosition - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - WorldPosition;
+                var diff = owner.Position - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - WorldPosition;
                 var res = Vector3.Zero;
                 var dist = diff.Normalize(out res);
 
@@ -473,7 +473,7 @@ namespace Game
             // Both effects are created before the position changes.
             PrePoolTeleportVFX();
 
-            Teleport(owner.WorldPosition - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - filter);
+            Teleport(owner.Position - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - filter);
 
             // Sets the navigator to the position Teleport left the follower at.
             if (navMesh != null)

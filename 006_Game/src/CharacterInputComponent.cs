@@ -100,8 +100,8 @@ namespace Game
 		{
 			base.OnPostStart();
 
-			character = Owner.GetComponent<CharacterComponent>();
-			tacticalModeComponent = Owner.GetComponent<TacticalModeComponent>();
+			character = GameObject.GetComponent<CharacterComponent>();
+			tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
 
 			// setup fixed order controls
 			InputCommitOrder = (int)CharacterInputCommitOrder.CharacterController;

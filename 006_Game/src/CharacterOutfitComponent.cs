@@ -55,8 +55,8 @@ namespace Game
             {
                 if (_outfitDataComponent == null)
                 {
-                    _outfitDataComponent = Owner.As<CharacterControllerComponent>().OutfitDataComponent;
-                    _outfitDataComponent = (_outfitDataComponent != null) ? _outfitDataComponent : Owner.GetComponent<OutfitDataComponent>();
+                    _outfitDataComponent = GameObject.As<CharacterControllerComponent>().OutfitDataComponent;
+                    _outfitDataComponent = (_outfitDataComponent != null) ? _outfitDataComponent : GameObject.GetComponent<OutfitDataComponent>();
                 }
                 return _outfitDataComponent;
             }
@@ -86,7 +86,7 @@ namespace Game
             if (!isMOBA)
             {
                 //Apply Stat
-                character = Owner.As<CharacterControllerComponent>().CharacterComponent;
+                character = GameObject.As<CharacterControllerComponent>().CharacterComponent;
                 character.Revived += CharacterReviveEvent;
                 outfitDataComponent.Init();
 				
@@ -106,7 +106,7 @@ namespace Game
         private void ApplyAllSkillsOverrides(OutfitUpData outfitUp)
         {
             //Apply Skill Override
-            var characterSkills = Owner.GetComponentsInChildren<SkillComponent>();
+            var characterSkills = GameObject.GetComponentsInChildren<SkillComponent>();
             foreach (var skill in characterSkills)
             {
                 // Skills owned by a skill container are left untouched.
@@ -141,7 +141,7 @@ namespace Game
         {
             // Activates every entry whose OutfitID equals the current outfit. Non-matching entries
             // are left as they are, not deactivated.
-            var outfitVFX = Owner.GetComponentsInChildren<OutfitVFXComponent>(true);
+            var outfitVFX = GameObject.GetComponentsInChildren<OutfitVFXComponent>(true);
 
             foreach (var i in outfitVFX)
             {

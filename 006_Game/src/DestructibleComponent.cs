@@ -261,7 +261,7 @@ namespace Game
 
                     if (chest != null)
                     {
-                        chest.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.Transform.WorldPosition;
+                        chest.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.WorldPosition;
                         chest.GetComponent<DynamicResourceComponent>().Value = gainedGoldBudget;
                         // Position and gold value are assigned before the chest is flagged to
                         // spawn.
@@ -285,7 +285,7 @@ namespace Game
 
             if (fx != null)
             {
-                fx.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.Transform.WorldPosition;
+                fx.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.WorldPosition;
                 fx.DynamicallySpawn = true;
             }
 
@@ -336,21 +336,21 @@ namespace Game
             var destroyTweenComponent = new TweenerComponent();
 
             var path = new List<Vector3>();
-            path.Add(GameObject.Transform.WorldPosition);
+            path.Add(GameObject.WorldPosition);
 
             // The delta is always zero. The midpoint is therefore the current position at height
             // 14, and the path rises there and returns to its start.
-            var bezierDelta = GameObject.Transform.WorldPosition - GameObject.Transform.WorldPosition;
+            var bezierDelta = GameObject.WorldPosition - GameObject.WorldPosition;
 
-            var bezierMiddlePoint = GameObject.Transform.WorldPosition + (bezierDelta / 2);
+            var bezierMiddlePoint = GameObject.WorldPosition + (bezierDelta / 2);
 
             bezierMiddlePoint.Y = 14f;
 
             path.Add(bezierMiddlePoint);
 
-            path.Add(GameObject.Transform.WorldPosition);
+            path.Add(GameObject.WorldPosition);
 
-            destroyTweenComponent.MoveToHeight((t) => { GameObject.Transform.WorldPosition = t; }, path, 5, GameObject.Transform.WorldPosition);
+            destroyTweenComponent.MoveToHeight((t) => { GameObject.WorldPosition = t; }, path, 5, GameObject.WorldPosition);
             // The tween duration and AlphaTimer both use 5.
             AlphaTimer = new Time(5);
 
@@ -399,7 +399,7 @@ namespace Game
         public void ActivateDestructibleFromPosition(Ixtarex.Engine.Vector3 position)
         {
             // The impulse points from the given position toward this object.
-            ActivateDestructible(health.GameObject.Transform.WorldPosition - position);
+            ActivateDestructible(health.GameObject.WorldPosition - position);
         }
 
         /// <summary>

@@ -100,13 +100,13 @@ namespace Game
 
             // AreaPermissionComponent is only looked up when there is no navigator, so at most one
             // of the two is used.
-            navMesh = Owner.GetComponent<NavMeshComponent>();
-            if (navMesh == null) areaPermission = Owner.GetComponent<AreaPermissionComponent>();
+            navMesh = GameObject.GetComponent<NavMeshComponent>();
+            if (navMesh == null) areaPermission = GameObject.GetComponent<AreaPermissionComponent>();
 
             // Runs after base.OnCreate, which had set this to true.
             InControl = false;
 
-            characterAnimator = Owner.GetComponent<CharacterAnimatorComponent>();
+            characterAnimator = GameObject.GetComponent<CharacterAnimatorComponent>();
 
             if (characterAnimator != null)
             {
@@ -115,20 +115,20 @@ namespace Game
                 characterAnimator.ParameterChangedEvent += OwnerAnimatorPropertyChanged;
             }
 
-            weaponRigidBodies = Owner.GetComponentsInChildren<WeaponRigidBodyComponent>();
+            weaponRigidBodies = GameObject.GetComponentsInChildren<WeaponRigidBodyComponent>();
             if (weaponRigidBodies != null) {
                 Array.ForEach(weaponRigidBodies, x => x.Enable = true);
                 Array.ForEach(weaponRigidBodies, x => x.IsTrigger = true);
             }
 
-            materials = Owner.GetComponentsInChildren<MaterialComponent>();
-            meshes = Owner.GetComponentsInChildren<MeshComponent>();
+            materials = GameObject.GetComponentsInChildren<MaterialComponent>();
+            meshes = GameObject.GetComponentsInChildren<MeshComponent>();
             MeshComponent.AnimationSpeed = 0f;
 
-            vfxHandler = Owner.GetComponent<VfxHandlerComponent>();
-            visibilityProvider = Owner.GetComponent<VisibilityProviderComponent>();
+            vfxHandler = GameObject.GetComponent<VfxHandlerComponent>();
+            visibilityProvider = GameObject.GetComponent<VisibilityProviderComponent>();
 
-            characterHidingFade = Owner.GetComponent<CharacterHidingFadeComponent>();
+            characterHidingFade = GameObject.GetComponent<CharacterHidingFadeComponent>();
             if (characterHidingFade != null)
             {
                 characterHidingFade.VisibilityChangedEvent += meshes =>
@@ -272,7 +272,7 @@ namespace Game
 
             lockedLook = false;
 
-            var diff = WorldPosition - owner.WorldPosition;
+            var diff = WorldPosition - owner.Position;
 
             // Faces toward the owner: -diff equals owner position minus own position.
             Front = -diff;
@@ -328,7 +328,7 @@ namespace Game
             base.OnArrivedAtOverridePos();
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         private void BroadcastArrivedAtOverridePos(Vector3 worldPosition, RemoteSource source = null)
         {
             // Moves halfway toward a reported position more than 0.1 away: 1.0 apart becomes 0.5
@@ -378,10 +378,10 @@ namespace Game
             // The drone's object is deleted only when the death animation stops while in the Dying
             // state.
             if(CompareState(CharacterFollowerState.Dying) && propertyName.Equals("CharacterDeath stop"))
-                UnsafeMemory.Delete(Owner);
+                UnsafeMemory.Delete(GameObject);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public override void ResetGoToPosition()
         {
             base.ResetGoToPosition();
@@ -399,12 +399,12 @@ namespace Game
                 Bush.SetVisibility(this, true);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         protected override void Teleport(Vector3 newPos)
         {
             base.Teleport(newPos);
 
-            LookAt(owner.WorldPosition, false);
+            LookAt(owner.Position, false);
         }
 
         private void UpdateRotation()
@@ -418,7 +418,7 @@ namespace Game
                 return;
             }
 
-            var navMesh = this.navMesh ?? Owner.GetComponent<NavMeshComponent>();
+            var navMesh = this.navMesh ?? GameObject.GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 LookToward(Front, false);
@@ -465,7 +465,7 @@ namespace Game
         private void CharacterUnspawnedEvent(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
             // A character that unspawns is deleted only while the drone is not Dying.
-            if (e.PrefabSpawner == null && !CompareState(CharacterFollowerState.Dying) && (e.Character == Owner || (e.Character is GameObject && e.Character.Equals(owner.Path))))
+            if (e.PrefabSpawner == null && !CompareState(CharacterFollowerState.Dying) && (e.Character == GameObject || (e.Character is GameObject && e.Character.Equals(owner.Path))))
                 UnsafeMemory.Delete(e.Character);
         }
         private void OnClientReconnection(object sender, EventArgs e)
@@ -474,7 +474,7 @@ namespace Game
             // after reconnecting.
             RemoteMethod(BroadcastReconnection, Rpc.DefaultPermission, new Peer.Permission[] { Peer.Permission.Owner, Peer.Permission.Server }, WorldPosition, overridePos);
         }
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         private void BroadcastReconnection(Vector3 worldPosition, Vector3? overridePos)
         {
             // With no override, the drone jumps to the sent position before going Idle. Otherwise

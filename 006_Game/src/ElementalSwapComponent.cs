@@ -78,7 +78,7 @@ namespace Game
         /// <summary>
         /// Runs with master permission; sets the element on the character.
         /// </summary>
-        [Ixtarex.Engine.Remote(RemoteAttribute.Permission.Master)]
+        [Ixtarex.Engine.Remote(RemoteAttribute.Permission.Server)]
         private void BroadcastElementalSwap(Element newElement)
         {
             this.character.Element = newElement;

@@ -243,7 +243,7 @@ namespace Game
                 // Looked up again while null; the first non-null result is cached.
                 if (mainCharacterManager == null)
                 {
-                    mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
+                    mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
                 }
 
                 return mainCharacterManager;
@@ -252,7 +252,7 @@ namespace Game
 
         public override void OnStart()
         {
-            GameObject shared = gameObject.FindChildByName("Shared");
+            GameObject shared = GameObject.FindChildByName("Shared");
             if (shared != null)
             {
                 // The shared faction receives these same list instances, so the three Adds below
@@ -275,7 +275,7 @@ namespace Game
             objectsVisibleByTheFaction = new HashSet<IFactionVisible>();
             charactersToRevive = new List<CharacterSpawnInfo>();
 
-            mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
+            mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
             grid = scene.sceneComponents.Find(x => x is GridComponent) as GridComponent;
             gameplay = scene.GetSceneComponent<GameplayComponent>();
 
@@ -288,7 +288,7 @@ namespace Game
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted += OnEncounterCompleted;
                 GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted += OnWaveCompleted;
-                this.gameObject.GetComponent<HealthComponent>().OnDamageReceived += this.FactionCharacterDead;
+                this.GameObject.GetComponent<HealthComponent>().OnDamageReceived += this.FactionCharacterDead;
                 GameManager.GameplayManager.FightOver += OnFightOver;
             }
         }
@@ -299,7 +299,7 @@ namespace Game
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted -= OnEncounterCompleted;
                 GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted -= OnWaveCompleted;
-                this.gameObject.GetComponent<HealthComponent>().OnDamageReceived -= this.FactionCharacterDead;
+                this.GameObject.GetComponent<HealthComponent>().OnDamageReceived -= this.FactionCharacterDead;
                 GameManager.GameplayManager.FightOver -= OnFightOver;
             }
         }
@@ -439,7 +439,7 @@ namespace Game
 
         private void FactionCharacterDead(object sender, DamageReceivedEventArgs e)
         {
-            CharacterComponent characterDead = gameObject.GetComponent<CharacterComponent>();
+            CharacterComponent characterDead = GameObject.GetComponent<CharacterComponent>();
             aliveCharactersInTheFaction.Remove(characterDead);
 
             // Only the player faction reports a lost fight, and only on a lethal hit that leaves
@@ -472,7 +472,7 @@ namespace Game
                 aliveCharactersInTheFaction.Add(character);
 
             // AllCharactersDead is raised on a lethal hit once no alive members remain.
-            character.gameObject.AddRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
+            character.GameObject.AddRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
             {
                 if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
                 {
@@ -489,7 +489,7 @@ namespace Game
             if (!charactersInTheFaction.Contains(character))
                 return;
             
-            character.gameObject.RemoveRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
+            character.GameObject.RemoveRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
             {
                 if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
                 {
@@ -505,7 +505,7 @@ namespace Game
             }
 
             // UnregisterForDestroy is called only for active objects.
-            if (character.gameObject.active)
+            if (character.GameObject.active)
                 character.UnregisterForDestroy();
 
             // Raised before the lists change, so handlers still see the character as a member.
@@ -517,7 +517,7 @@ namespace Game
         [Remote]
         public void DummyRPC()
         {
-            Debug.LogInfo("This is not a real RPC, I'm just here to initialize the sync mechanism for this gameobject");
+            Log.Info("This is not a real RPC, I'm just here to initialize the sync mechanism for this gameobject");
         }
         #region Visibility Methods
         /// <summary>

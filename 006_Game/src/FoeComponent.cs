@@ -211,13 +211,13 @@ namespace Game
         /// Runs with master permission. Each foe must be added only once, because Dictionary.Add
         /// throws on a duplicate key.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Master)]
+        [Remote(RemoteAttribute.Permission.Server)]
         public void AddFoe(GameObject newFoe)
         {
             CharacterComponent component = newFoe.GetComponent<CharacterComponent>(true);
             if (component == null)
             {
-                Debug.LogError(newFoe.Name + " has foe component and it is not a character.");
+                Log.Error(newFoe.Name + " has foe component and it is not a character.");
             }
             else
             {
@@ -284,7 +284,7 @@ namespace Game
         /// Removing a character that is not a foe leaves the dictionary unchanged. The effect stop
         /// and the unsubscription still run.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Master)]
+        [Remote(RemoteAttribute.Permission.Server)]
         public void RemoveFoe(GameObject foeToRemove, bool force = false)
         {
             CharacterComponent component = foeToRemove.GetComponent<CharacterComponent>(true);

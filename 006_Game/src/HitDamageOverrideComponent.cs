@@ -25,13 +25,13 @@ namespace Game
 
 		public override void OnStart()
 		{
-			health = gameObject.GetComponent<HealthComponent>();
+			health = GameObject.GetComponent<HealthComponent>();
 
 			// Without a HealthComponent nothing is hooked, so no hit is ever ignored.
 			if (health != null)
 				health.DamageOverride += ApplyOverride;
 			else
-				Debug.LogError("[HitDamageOverrideComponent] - Could not find required component HealthComponent");
+				Log.Error("[HitDamageOverrideComponent] - Could not find required component HealthComponent");
 		}
 
 		protected override void OnDestroy()

@@ -87,12 +87,12 @@ namespace Game
         protected override void OnCreate()
         {
 
-            var controlTrajectoryCmp = gameObject.AddComponent<ControlTrajectoryComponent>();
+            var controlTrajectoryCmp = GameObject.AddComponent<ControlTrajectoryComponent>();
 
-            mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
-            tacticalModeComponent = gameObject.AddComponent<TacticalModeComponent>();
-            controlModeManager = gameObject.AddComponent<ControlModeManager>();
-            blackboard = gameObject.AddComponent<BlackBoardComponent>();
+            mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
+            tacticalModeComponent = GameObject.AddComponent<TacticalModeComponent>();
+            controlModeManager = GameObject.AddComponent<ControlModeManager>();
+            blackboard = GameObject.AddComponent<BlackBoardComponent>();
             blackboard.PersistentKeys = PersistentKeys.None;
 
             // gameplayCmp is static and must be set before OnCreate runs, since both lookups
@@ -159,7 +159,7 @@ namespace Game
         public override void OnUpdate()
         {
             //Update the navMesh in case it is changed by the LevelNavMeshComponent
-            navMesh = gameObject.Root.GetComponent<NavMeshComponent>();
+            navMesh = GameObject.Root.GetComponent<NavMeshComponent>();
 
             if (characterFollowed != null)
             {
@@ -228,7 +228,7 @@ namespace Game
 
                     if (keyboardActions.IsPressed("PC_ATTACK_N1_MAIN_CHARACTER"))
                     {
-                        var skill = characterFollowed.gameObject.GetComponent<SkillComponent>();
+                        var skill = characterFollowed.GameObject.GetComponent<SkillComponent>();
                         if (skill.CanStartAoESkill(wPos, GetTargetCharacterFromCursor()))
                         {
                             // Use basic skills in priority
@@ -282,7 +282,7 @@ namespace Game
             GenericAsset.AssetLoadResult mapping;
             // The marker is created asynchronously and added to the scene only when
             // Boot.MapLoadingCompleted fires.
-            var asset = gameObject.Scene.InstantiateObjectFromTemplateAsync(GoToTargetMarkerTemplate,
+            var asset = GameObject.Scene.InstantiateObjectFromTemplateAsync(GoToTargetMarkerTemplate,
                 pos,
                 Quaternion.Identity,
                 Vector3.One,
@@ -464,7 +464,7 @@ namespace Game
                 TeamBelongingComponent mcTeam, fTeam;
                 // An enemy-team pick is tracked as isOverAlly. Otherwise the HEALER team tag sets
                 // isOverHeal.
-                if (characterFollowed.gameObject.TryGetComponent(out mcTeam)
+                if (characterFollowed.GameObject.TryGetComponent(out mcTeam)
                  && HudSlavesController.currentSlavePressed.ObjectPickedByCursor.gameObject.TryGetComponent(out fTeam)
                  && mcTeam.isEnemyTeam(fTeam))
                 {
@@ -485,7 +485,7 @@ namespace Game
             {
                 if (!autodashDisabled && controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick)
                 {
-                    var characterMovement = characterInput.gameObject.GetComponent<CharacterMovementComponent>();
+                    var characterMovement = characterInput.GameObject.GetComponent<CharacterMovementComponent>();
                     characterMovement.ResetDash(characterMovement.TravelDirection);
                 }
             }
@@ -542,7 +542,7 @@ namespace Game
             // its previous value.
             if (characterFollowed != null && characterFollowed.CurrentControlState != CharacterComponent.ControlledState.Uncontrollable)
             {
-                characterInput = characterFollowed.gameObject.GetComponent<CharacterInputComponent>();
+                characterInput = characterFollowed.GameObject.GetComponent<CharacterInputComponent>();
 
                 //Bind to current input preset
                 if (characterInput != null)
@@ -584,7 +584,7 @@ namespace Game
         {
             if (characterFollowed != null && characterFollowed.CurrentControlState != CharacterComponent.ControlledState.Uncontrollable)
             {
-                characterInput = characterFollowed.gameObject.GetComponent<CharacterInputComponent>();
+                characterInput = characterFollowed.GameObject.GetComponent<CharacterInputComponent>();
 
                 //Unbind to current input preset
                 if (characterInput != null)
@@ -622,7 +622,7 @@ namespace Game
         public void SetControlMode(ControlModeManager.ControlMode controlMode)
         {
             // Throws if no main character has been assigned.
-            var characterInputMainC = characterFollowed.gameObject.GetComponent<CharacterInputComponent>();
+            var characterInputMainC = characterFollowed.GameObject.GetComponent<CharacterInputComponent>();
             characterInputMainC.Preset = DefaultPreset;
         }
 
@@ -702,7 +702,7 @@ namespace Game
                 if (character != null)
                     distance = (character.Position - characterFollowed.Position).LengthFast;
                 else
-                    distance = (targetPickedLastFrame.GameObject.Position - characterFollowed.Position).LengthFast;
+                    distance = (targetPickedLastFrame.GameObject.WorldPosition - characterFollowed.Position).LengthFast;
 
 				// The comparison is strict: an offset of (3, 0, 4) has length 5 and is rejected
 				// when TargetSelectionRange is 5.
@@ -729,7 +729,7 @@ namespace Game
                 {
                     // The vfx is placed at the target's position and orientation, and is added to
                     // the scene once its load task raises Updated.
-                    var vfxAsset = gameObject.Scene.InstantiateObjectFromTemplateAsync(VfxForTargetPickedByPlayer, gameobject.Position, gameobject.Orientation, Vector3.One, 32);
+                    var vfxAsset = GameObject.Scene.InstantiateObjectFromTemplateAsync(VfxForTargetPickedByPlayer, gameobject.Position, gameobject.Orientation, Vector3.One, 32);
                     var endPulsating = vfxAsset.gameObject;
                     // Subscribe to load completion
                     endPulsating.RegisterEventHandler(GameObject.SystemEvent.Updated, vfxAsset.taskHandle, this, cmp =>
@@ -770,7 +770,7 @@ namespace Game
 
                 if (character != null)
                 {
-                    var damageReceiver = character.gameObject.GetComponent<DamageReceiverComponent>();
+                    var damageReceiver = character.GameObject.GetComponent<DamageReceiverComponent>();
                     if (damageReceiver != null)
                     {
                         damageReceiver.DeathEvent += OnTargetPickedByPlayerDeathEvent;
@@ -830,7 +830,7 @@ namespace Game
             }
             else
             {
-                gameObject.Root.GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.gameObject.Root);
+                GameObject.Root.GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root);
             }
         }
 

@@ -158,7 +158,7 @@ namespace Game
             isDestroyed = true;
             currentState = CharacterFollowerState.DISABLED;
             if (MasterServer.Instance.IsServer) 
-                ConnectionManager.Instance.Server.RemoveGameObject(gameObject, true);
+                ConnectionManager.Instance.Server.RemoveGameObject(GameObject, true);
         }
 
         // Master way to show and hide the Pet
@@ -203,7 +203,7 @@ namespace Game
                 }
 
 
-                MorphemeLogic.SendMessage(petAnimator, gameObject, message);
+                MorphemeLogic.SendMessage(petAnimator, GameObject, message);
             }
         }
     }

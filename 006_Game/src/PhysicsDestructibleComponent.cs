@@ -21,7 +21,7 @@ namespace Game
 
             // Each convex collider starts out kinematic but still detects collisions and raises
             // collision events, so hits register while the prop is intact.
-            gameObject.ForEach(g => g.GetComponents<ConvexMeshColliderComponent>()).ForEachSelect(x => x.GameObject,
+            GameObject.ForEach(g => g.GetComponents<ConvexMeshColliderComponent>()).ForEachSelect(x => x.GameObject,
                 x =>
                 {
                     x.IsKinematic = true;
@@ -34,8 +34,8 @@ namespace Game
         public override void OnStart()
         {
             base.OnStart();
-            rigidBodies = gameObject.ForEach(g => g.GetComponents<RigidBodyComponent>());
-            ragdollWind = gameObject.FindComponent<RagdollWindComponent>(true);
+            rigidBodies = GameObject.ForEach(g => g.GetComponents<RigidBodyComponent>());
+            ragdollWind = GameObject.FindComponent<RagdollWindComponent>(true);
         }
         
         public override void OnPhysicsUpdate()

@@ -115,7 +115,7 @@ namespace Game
 
                             // Squared distances avoid a square root. For example, range 3 accepts
                             // targets up to a squared distance of 9.
-                            if (Vector3.SqrDistance(healingTarget.Position, GameObject.Position) > range * range)
+                            if (Vector3.SqrDistance(healingTarget.Position, GameObject.WorldPosition) > range * range)
                             {
                                 continue;
                             }
@@ -163,7 +163,7 @@ namespace Game
             TargetEntered(e.GameObject);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         private void TargetEntered(GameObject go)
         {
             CharacterComponent character = go.FindComponent<CharacterComponent>();
@@ -196,7 +196,7 @@ namespace Game
         #endregion
         #region Private functions
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         public void DisableRespawn(bool newValue)
         {
             ShouldRespawn = newValue;
@@ -212,7 +212,7 @@ namespace Game
             set
             {
                 if(visual != null)
-                    visual.SetActive(value == State.Active);
+                    visual.Enabled = value == State.Active;
 
                 if (value == State.Active)
                 {
@@ -254,7 +254,7 @@ namespace Game
             SetInitialSynchronizationState(currentState, shouldRespawn, spawnDelay.CurrentMilliSeconds);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         private void SetInitialSynchronizationState(State state, bool shouldRespawn, float currentMsTime)
         {
             this.shouldRespawn = shouldRespawn;

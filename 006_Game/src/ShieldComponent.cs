@@ -241,7 +241,7 @@ namespace Game
         {
             base.OnCreate();
 
-            this.gameDatabase = this.gameObject.Game.GameServices.GetService<GameDatabase>();
+            this.gameDatabase = this.GameObject.Game.GameServices.GetService<GameDatabase>();
 
             this.buff = this.GetComponent<CharacterComponent>().Buff;
             this.health = this.GetComponent<CharacterComponent>().Health;
@@ -327,7 +327,7 @@ namespace Game
                 {
                     // Notify with the remaining value before removal, while the shield is still
                     // reachable by index.
-                    this.shields[i].RemovalNotifier(this.gameObject, ((IShield)this.shields[i]).GetRemaining());
+                    this.shields[i].RemovalNotifier(this.GameObject, ((IShield)this.shields[i]).GetRemaining());
                     this.shields.RemoveAt(i);
                 }
             }
@@ -338,7 +338,7 @@ namespace Game
                 this.OnShieldChanged();
             }
         }
-        [RemoteAttribute(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Player, true, false)]
+        [RemoteAttribute(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         [FastToken]
         public void BroadcastNewShieldSHealthValue(float max,float newValue,RemoteSource source = null)
         {
@@ -359,7 +359,7 @@ namespace Game
             {
                 if (this.shields[i].Buff == e.Buff)
                 {
-                    this.shields[i].RemovalNotifier(this.gameObject, ((IShield)this.shields[i]).GetRemaining());
+                    this.shields[i].RemovalNotifier(this.GameObject, ((IShield)this.shields[i]).GetRemaining());
                     this.shields.RemoveAt(i);
                     removed = true;
                 }
@@ -428,7 +428,7 @@ namespace Game
             {
                 // If a matching hit shield is removed, RemoveHitShield recounts again. If none is
                 // found, it makes no further call.
-                this.RemoveHitShield(3, this.gameDatabase.GetBuffData("NightsHunterLegendaryHits"), this.gameObject);
+                this.RemoveHitShield(3, this.gameDatabase.GetBuffData("NightsHunterLegendaryHits"), this.GameObject);
                 SkillSequence.SetCombatStateForCaster(this.GetComponent<CharacterComponent>());
             }
 

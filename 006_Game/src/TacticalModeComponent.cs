@@ -36,8 +36,8 @@ namespace Game
 
         public override void OnStart()
         {
-            fightManager = Owner.GetComponent<FightManagerComponent>();
-            mainCharacterManagerCmp = Owner.GetComponent<MainCharacterManagerComponent>();
+            fightManager = GameObject.GetComponent<FightManagerComponent>();
+            mainCharacterManagerCmp = GameObject.GetComponent<MainCharacterManagerComponent>();
 
             // First() throws if the scene has none of these components, so the grid, input manager
             // and control mode manager must exist by OnStart.

@@ -117,11 +117,11 @@ using Ixtarex.Aspects;namespace Game
 					{
 						// The blend factor grows as the remaining time shrinks: 2 * DeltaTime *
 						// 1000 / remaining ms. With 500 ms left at 0.02 s, the factor is 0.08.
-						this.zone.transform.Rotation = Quaternion.Slerp(this.zone.transform.Rotation, Quaternion.RotationEuler(euler.x, euler.y, euler.z + num), Time.DeltaTime * (1000f / (num3 - (Time.Elapsed.GetMilliseconds() - this.zone.startTime)) * 2f));
+						this.zone.transform.Rotation = Quaternion.Slerp(this.zone.transform.Rotation, Quaternion.RotationEuler(euler.X, euler.Y, euler.Z + num), Time.DeltaTime * (1000f / (num3 - (Time.Elapsed.GetMilliseconds() - this.zone.startTime)) * 2f));
 					}
 					else
 					{
-						this.zone.transform.Rotation = Quaternion.RotationEuler(euler.x, euler.y, euler.z + this.targetRotationInDegrees);
+						this.zone.transform.Rotation = Quaternion.RotationEuler(euler.X, euler.Y, euler.Z + this.targetRotationInDegrees);
 					}
 				}
 			}

@@ -56,10 +56,10 @@ using Ixtarex.Aspects;namespace Game
 			{
 				return;
 			}
-			Vector3 position = this.endPoint.transform.Position;
-			this.endPoint.transform.Position = position;
+			Vector3 position = this.endPoint.WorldPosition;
+			this.endPoint.WorldPosition = position;
 			// Uses the end point's world position against this object's own Position.
-			float distance = this.endPoint.transform.GetWorldProperties(true).Position.Distance(this.GameObject.transform.Position);
+			float distance = this.endPoint.transform.GetWorldProperties(true).Position.Distance(this.GameObject.WorldPosition);
 			this.stretchFunction(distance);
 			if (this.needReorientation)
 			{
@@ -68,7 +68,7 @@ using Ixtarex.Aspects;namespace Game
 				Vector3 worldProperties2 = this.GameObject.transform.GetWorldProperties(true).Position;
 				Vector3 vector = (worldProperties - worldProperties2).Normalized();
 				Quaternion rotation = Quaternion.RotationAxes(vector.Cross(from), Vector3.Right, vector);
-				this.GameObject.transform.Rotation = rotation;
+				this.GameObject.WorldRotation = rotation;
 			}
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -97,13 +97,13 @@ using Ixtarex.Aspects;namespace Game
 		private void InitZoneStretcher()
 		{
 			// The first stretch adds one unit, so an end point 4 units away gives 5.
-			float distance = this.endPoint.transform.GetWorldProperties(true).Position.Distance(this.GameObject.transform.Position) + 1f;
+			float distance = this.endPoint.transform.GetWorldProperties(true).Position.Distance(this.GameObject.WorldPosition) + 1f;
 			this.stretchFunction(distance);
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		private void StretchZone()
 		{
-			this.needReorientation = ((this.zone.ZoneShape.Shape == ZoneShape.Line || this.zone.ZoneShape.Shape == ZoneShape.Circle || this.zone.ZoneShape.Shape == ZoneShape.Cone) && !this.endPoint.transform.GetWorldProperties(true).Position.Equals(this.GameObject.transform.Position));
+			this.needReorientation = ((this.zone.ZoneShape.Shape == ZoneShape.Line || this.zone.ZoneShape.Shape == ZoneShape.Circle || this.zone.ZoneShape.Shape == ZoneShape.Cone) && !this.endPoint.transform.GetWorldProperties(true).Position.Equals(this.GameObject.WorldPosition));
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -44,13 +44,13 @@ namespace Game.Character
 				visionRestricted = value > 0;
 				if (visionRestricted)
 				{
-					GameObject.SetActive(false);
+					GameObject.Enabled = false;
 				}
 				else if (visionRange >= maxRestrictedVisionRange)
 				{
 					// Reactivation needs both no restriction and a stored range at least the
 					// maximum; otherwise the active state is left as it is.
-					GameObject.SetActive(true);
+					GameObject.Enabled = true;
 				}
 			}
 		}

@@ -302,7 +302,7 @@ namespace Game.ForcedMovements
 			// Only z is set, so this offset moves the position along z and leaves x and y
 			// unchanged.
 			Vector3 zero = Vector3.zero;
-			zero.z = z;
+			zero.Z = z;
 
 			Follow followMovement = Controller.GetMovement<Follow>();
 
@@ -314,7 +314,7 @@ namespace Game.ForcedMovements
 				Vector3 evaluadedPoint = bezierCurve.Evaluate(startRatio);
 				Vector3 evaluatedPoint2 = bezierCurve.Evaluate(1.0f);
 
-				Vector3 directionToFollowed = followMovement.Followed.Position - GameObject.Position;
+				Vector3 directionToFollowed = followMovement.Followed.Position - GameObject.WorldPosition;
 				Vector3 direction2 = evaluatedPoint2 - evaluadedPoint;
 
 				// The remaining segment is turned from the object's current facing toward the
@@ -327,7 +327,7 @@ namespace Game.ForcedMovements
 				newDirection = Vector3.Normalize(newDirection);
 				newDirection = newDirection * direction2.Magnitude;
 
-				newPosition = GameObject.Position + newDirection + zero;
+				newPosition = GameObject.WorldPosition + newDirection + zero;
 			}
 			else if (followMovement != null)
 			{
