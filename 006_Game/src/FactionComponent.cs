@@ -365,14 +365,14 @@ namespace Game
 
         private void OnCharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
-            CharacterType type = e.SpawnedCharacter.gameObject.GetComponent<CharacterComponent>().type;
+            CharacterType type = e.Character.gameObject.GetComponent<CharacterComponent>().type;
 
             // Spawns without a faction go to the scene's unique "Neutral" object, which must exist
             // and carry a FactionComponent.
-            var faction = e.CharactersFaction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
 
             // A repeated spawn event for an existing member is ignored.
-            if (faction.charactersInTheFaction.Contains(e.SpawnedCharacter))
+            if (faction.charactersInTheFaction.Contains(e.Character))
                 return;
 
             if (faction.isPlayerFaction && type == CharacterType.Player)
@@ -381,20 +381,20 @@ namespace Game
                 // from it. Every role then fills CurrentCell with the character.
                 if (Server.IsActive)
                 {
-                    grid.ClearCell(e.SpawnedCharacter.gameObject.transform.localPosition);
-                    e.SpawnedCharacter.CurrentCell = grid.GetCell(e.SpawnedCharacter.gameObject.transform.localPosition);
+                    grid.ClearCell(e.Character.gameObject.transform.localPosition);
+                    e.Character.CurrentCell = grid.GetCell(e.Character.gameObject.transform.localPosition);
                 }
 
-                grid.FillCell(e.SpawnedCharacter.gameObject, e.SpawnedCharacter.CurrentCell, false);
+                grid.FillCell(e.Character.gameObject, e.Character.CurrentCell, false);
             }
 
-            faction.AddCharacter(e.SpawnedCharacter);
+            faction.AddCharacter(e.Character);
         }
 
         private void OnCharacterUnspawned(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
-            var faction = e.CharactersFaction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
-            CharacterComponent character = e.UnspawnedCharacter.gameObject.GetComponent<CharacterComponent>();
+            var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            CharacterComponent character = e.Character.gameObject.GetComponent<CharacterComponent>();
 
             // Ignored when the character is not a member of that faction.
             if (!faction.charactersInTheFaction.Contains(character))
@@ -407,8 +407,8 @@ namespace Game
             {
                     // The cell is read before ClearCell; on the server it is kept as the
                     // character's CurrentCell.
-                    Cell curCell = grid.GetCell(e.UnspawnedCharacter.gameObject.transform.localPosition);
-                    grid.ClearCell(e.UnspawnedCharacter.gameObject.transform.localPosition);
+                    Cell curCell = grid.GetCell(e.Character.gameObject.transform.localPosition);
+                    grid.ClearCell(e.Character.gameObject.transform.localPosition);
 
                     if (Server.IsActive)
                     {
@@ -444,7 +444,7 @@ namespace Game
 
             // Only the player faction reports a lost fight, and only on a lethal hit that leaves
             // the alive list empty.
-            if (e.IsDead && this.isPlayerFaction && this.AliveCharactersInTheFaction.Count() == 0)
+            if (e.IsLethalHit && this.isPlayerFaction && this.AliveCharactersInTheFaction.Count() == 0)
             {
                 EncounterManager encounterManager = GameManager.GameplayManager.EncounterManager;
                 encounterManager.ProcessFightLost(new FightOverEventArgs(encounterManager.CurrentWave, encounterManager.Result));
@@ -463,7 +463,7 @@ namespace Game
             
             // Removing the character from its previous faction first keeps it in exactly one
             // faction; GetFactionComponent must not return null here.
-            character.GetFactionComponent().RemoveCharacter(character);
+            character.Faction.RemoveCharacter(character);
             character.SetFaction(this);
 
             charactersInTheFaction.Add(character);
@@ -499,7 +499,7 @@ namespace Game
 
             // Reset to Neutral only if the character still points here. When AddCharacter on
             // another faction calls this, that faction assigns itself right afterwards.
-            if (character.GetFactionComponent() == this)
+            if (character.Faction == this)
             {
                 character.SetFaction(scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>());
             }
