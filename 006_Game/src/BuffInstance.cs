@@ -100,10 +100,10 @@ namespace Game
 			this.Timestamp = timestamp;
 			this.Duration = duration;
 			this.Affecter = affecter;
-			this.AffecterCharacter = ((this.affecter != null) ? this.affecter.GetComponent(typeof(CharacterComponent)).As<CharacterComponent>() : null);
+			this.AffecterCharacter = ((this.affecter != null) ? this.affecter.GetComponent<CharacterComponent>() : null);
 			// A snapshot is taken at creation from the affecter's opening combat stats, with a new
 			// Stats when none exist. This value is never null.
-			this.AffecterCharacterPreCombatStats = ((this.affecterCharacter != null && this.affecterCharacter.CombatStatsController != null && this.affecterCharacter.CombatStatsController.OpeningCombatStats != null) ? this.affecterCharacter.CombatStatsController.OpeningCombatStats.FinalStats : new Stats());
+			this.AffecterCharacterPreCombatStats = ((this.affecterCharacter != null && this.affecterCharacter.Stats != null && this.affecterCharacter.Stats.CalculatedStats != null && this.affecterCharacter.Stats.CalculatedStats[(int)CalculatedStatLevel.PreCombat] != null) ? this.affecterCharacter.Stats.CalculatedStats[(int)CalculatedStatLevel.PreCombat] : new Stats());
 			this.OnRemove = onRemove;
 		}
 

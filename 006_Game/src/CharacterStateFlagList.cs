@@ -5,7 +5,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Game.Character;
 using Newtonsoft.Json.Linq;
-using UpdatePriority = Ixtarex.Engine.GameObject.UpdatePriority;
 
 namespace Game
 {

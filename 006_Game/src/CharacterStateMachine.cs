@@ -5,7 +5,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Game.Character;
 using Newtonsoft.Json.Linq;
-using UpdatePriority = Ixtarex.Engine.GameObject.UpdatePriority;
 
 namespace Game
 {
@@ -160,7 +159,7 @@ namespace Game
 					state.Update(state.StateData.BlendOutTime);
 				}
 				else {
-                    Logs.Log.Sys.Info("State %s", state.ToString());
+                    Ixtarex.Log.Info("State " + state.ToString());
                 }
 			}
 		}
@@ -206,7 +205,7 @@ namespace Game
 					this.nextState = nextState;
 			}
 			else {
-                Logs.Log.Sys.Info("Usetting StateE %s", nextState == null ? "null" : nextState.ToString());
+                Ixtarex.Log.Info("Usetting StateE " + (nextState == null ? "null" : nextState.ToString()));
 			}
 		}
 

@@ -57,5 +57,14 @@ namespace Game
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
+
+		/// <summary>
+		/// No member of the event args is read by token, so every token is unknown.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		object IFastAccess.GetFastValue(int token, int level)
+		{
+			throw new FastAccessException(token);
+		}
 	}
 }

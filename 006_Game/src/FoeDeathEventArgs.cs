@@ -51,5 +51,21 @@ namespace Game
                     break;
             }
         }
+
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            if (!FoeDeathEventArgs.__FastAccessMap.TryGetValue(new FastTokenKey(token,level), out System.Int32 type))
+                return null;
+            switch (type)
+            {
+                case 959:
+                    return this._foe;
+                case 962:
+                    return this._killer;
+                case 1342:
+                    return this._assistants;
+            }
+            return null;
+        }
     }
 }

@@ -29,7 +29,7 @@ namespace Game
 
 			// Without a HealthComponent nothing is hooked, so no hit is ever ignored.
 			if (health != null)
-				health.DamageOverride += ApplyOverride;
+				health.DamageModifier += ApplyOverride;
 			else
 				Log.Error("[HitDamageOverrideComponent] - Could not find required component HealthComponent");
 		}
@@ -37,7 +37,7 @@ namespace Game
 		protected override void OnDestroy()
 		{
 			if (health != null)
-				health.DamageOverride -= ApplyOverride;
+				health.DamageModifier -= ApplyOverride;
 		}
 		
 		private void ApplyOverride(ref Damage damage)
@@ -47,7 +47,7 @@ namespace Game
 			currentNumberOfHits++;
 
 			if (currentNumberOfHits <= numberOfHits)
-				damage.destruction = new IntD(0);
+				damage.Amount = 0f;
 		}
 	}
 }

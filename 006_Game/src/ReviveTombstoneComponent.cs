@@ -33,6 +33,14 @@ namespace Game
         [TemplateIgnore(true)]
         [Browsable(false)]
         public PlayerComponent Player { private get; set; }
+
+        /// <summary>
+        /// The tombstone of the local player's fallen character.
+        /// </summary>
+        bool IsLocallyOwned
+        {
+            get { return Player != null && Player.IsLocalPlayer; }
+        }
         
         [TemplateIgnore(true)]
         [Browsable(false)]
@@ -59,9 +67,8 @@ namespace Game
         {
             base.OnStart();
 
-            // This stays null before OnStart. The as-cast also leaves it null if the transform is
-            // not a TransformComponent.
-            Transform = transform as TransformComponent;
+            // This stays null before OnStart, and when the object has no TransformComponent.
+            Transform = GameObject.GetComponent<TransformComponent>();
         }
 
         public override void OnStop()

@@ -22,6 +22,18 @@ namespace Game.TargetingShapes
 			return;
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool IsSizeChanged()
+		{
+			return radius != previousRadius;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override float GetMaxSize()
+		{
+			return radius;
+		}
+
         // Circle center, with other circle is farthest away from the current circle, but still inside
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void GetFarthestCenter(Circle circle, float distance, ref Circle farthestCircle, ref float farthestDistance)

@@ -64,6 +64,18 @@ namespace Game.TargetingShapes
 			return;
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool IsSizeChanged()
+		{
+			return radius != previousRadius;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override float GetMaxSize()
+		{
+			return radius;
+		}
+
         #region AABB
 		/// <summary>
 		/// Two overloads: this one starts from a 3D direction and a radius, and the other from a

@@ -23,5 +23,17 @@ namespace Game.TargetingShapes
 		public override void SetNewSize()
 		{
 		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool IsSizeChanged()
+		{
+			return length != previousLength;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override float GetMaxSize()
+		{
+			return length;
+		}
 	}
 }

@@ -19,6 +19,12 @@ namespace Game.TargetingShapes
             Bottom = 8,
         }
 
+        Vector2 size = Vector2.Zero;
+        /// <summary>
+        /// Kept beside size, so a size change can be detected by comparing the two.
+        /// </summary>
+        Vector2 previousSize = Vector2.Zero;
+
         public Vector2 Size
 		{ 
 			[MethodImpl(MethodImplOptions.NoInlining)]set {    }
@@ -37,6 +43,18 @@ namespace Game.TargetingShapes
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void SetNewSize()
 		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override bool IsSizeChanged()
+		{
+			return size != previousSize;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override float GetMaxSize()
+		{
+			return System.Math.Max(size.X, size.Y);
 		}
         
 		[MethodImpl(MethodImplOptions.NoInlining)]
