@@ -60,8 +60,13 @@ namespace Game
 		[Browsable(false)]
 		public BuffData BuffData
 		{
+			get
+			{
+				return buffData;
+			}
 			private set
 			{
+				buffData = value;
 			}
 		}
 

@@ -24,26 +24,22 @@ namespace Game
 
         public override void OnStart()
         {
-            // Registers this component as a modifier for every stat type. With no BattleManager,
-            // nothing is registered.
-            if (Game.Singleton.BattleManager)
+            // Registers this component as a modifier of the character's combat stats. With no
+            // StatsComponent, nothing is registered.
+            StatsComponent stats = GameObject.GetComponent<StatsComponent>();
+            if (stats != null)
             {
-                foreach (var idx in Enum.GetValues(typeof(CharacterStatType)))
-                {
-                    Game.Singleton.BattleManager.combatPowerContainer.RegisterModifier(this, (CharacterStatType)idx);
-                }
+                stats.AddStatModifier(CalculatedStatLevel.Combat, this);
             }
         }
 
         public override void OnStop()
         {
-            // Mirrors OnStart, unregistering from every stat type.
-            if (Game.Singleton.BattleManager)
+            // Mirrors OnStart, unregistering from the combat stats.
+            StatsComponent stats = GameObject.GetComponent<StatsComponent>();
+            if (stats != null)
             {
-                foreach (var idx in Enum.GetValues(typeof(CharacterStatType)))
-                {
-                    Game.Singleton.BattleManager.combatPowerContainer.UnRegisterModifier(this, (CharacterStatType)idx);
-                }
+                stats.RemoveStatModifier(CalculatedStatLevel.Combat, this);
             }
         }
     }

@@ -10,7 +10,7 @@ namespace Game
     /// OnPostUpdate.
     /// </summary>
     [Component("Character/Combo", false)]
-    class CharacterComboComponent : UserPropertyTableComponent, Ixtarex.Aspects.IFastAccess
+    class CharacterComboComponent : PropertyTableComponent, Ixtarex.Aspects.IFastAccess
     {
         #region FAST access related infrastructure
         static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>()
@@ -19,7 +19,7 @@ namespace Game
 
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
-            switch ((Ixtarex.Aspects.FastTokenKey)token)
+            switch (token)
             {
             }
         }
@@ -44,6 +44,7 @@ namespace Game
         [TemplateIgnore(true)]
         public int CurrentComboValue
         {
+            get { return _currentComboValue; }
             private set
             {
                 // Assigning the current value again raises no notification.
@@ -104,7 +105,7 @@ namespace Game
         protected override void OnCreate()
         {
             // The combo still works without a character; only an error is logged.
-            if (!FindComponent(out character))
+            if (!GameObject.FindComponent(out character))
             {
                 Log.Error("CharacterComboComponent needs a CharacterComponent.");
             }
@@ -133,7 +134,7 @@ namespace Game
 
         protected override void OnTableRefreshed()
         {
-            if (Table == null) return;
+            if (table == null) return;
         }
 
         void OnCharacterDamageDealt(object sender, DamageDealtEventArgs e)

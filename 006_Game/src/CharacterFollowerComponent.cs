@@ -322,7 +322,7 @@ namespace Game
                 var distVec = (owner.Position - WorldPosition);
                 // With the owner at the origin, the follower at (2,0,0) and MaxDist 5, the target
                 // is 0 - 3*(-1,0,0) = (3,0,0).
-                overridePos = owner.Position - ((MaxDist - distVec.Magnitude) * Vector3.Normalize(distVec));
+                overridePos = owner.Position - ((MaxDist - distVec.Length) * Vector3.Normalize(distVec));
 
                 if (navMesh != null)
                 {
@@ -365,7 +365,7 @@ namespace Game
                 var overrideChanged = !overridePos.HasValue;
                 var curOverridePos = overridePos.HasValue ? overridePos.Value : WorldPosition;
 
-                if (diffPos.Magnitude > MaxDist && !overridePos.HasValue)
+                if (diffPos.Length > MaxDist && !overridePos.HasValue)
                 {
                     // With the owner at the origin, the follower at (10,0,0) and MaxDist 4, the
                     // target is (4,0,0): MaxDist from the owner, on the side the follower is on.
@@ -404,7 +404,7 @@ namespace Game
                 var overrideChanged = !overridePos.HasValue;
                 var curOverridePos = overridePos.HasValue ? overridePos.Value : WorldPosition;
 
-                if (diffPos.Magnitude < MinDist && !overridePos.HasValue)
+                if (diffPos.Length < MinDist && !overridePos.HasValue)
                 {
                     // This mirrors the ComingCloser case, using MinDist to set a point MinDist
                     // from the owner.
@@ -448,9 +448,9 @@ namespace Game
             if (HasOverridePos && OverrideMinDistance < MinDistance)
                 OverrideMinDistance = MinDistance;
 
-            if (HasOverridePos || state == CharacterFollowerState.MovingAway || (CompareState(CharacterFollowerState.Idle) && (owner.Position - WorldPosition).Magnitude > MaxDist))
+            if (HasOverridePos || state == CharacterFollowerState.MovingAway || (CompareState(CharacterFollowerState.Idle) && (owner.Position - WorldPosition).Length > MaxDist))
                 state = CharacterFollowerState.ComingCloser;
-            if (HasOverridePos || (CompareState(CharacterFollowerState.ComingCloser) && (owner.Position - WorldPosition).Magnitude < MinDist))
+            if (HasOverridePos || (CompareState(CharacterFollowerState.ComingCloser) && (owner.Position - WorldPosition).Length < MinDist))
                 state = CharacterFollowerState.MovingAway;
 
             overridePos = null;

@@ -365,7 +365,7 @@ namespace Game
 
         private void OnCharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
-            CharacterType type = e.Character.gameObject.GetComponent<CharacterComponent>().type;
+            CharacterType type = e.Character.GameObject.GetComponent<CharacterComponent>().type;
 
             // Spawns without a faction go to the scene's unique "Neutral" object, which must exist
             // and carry a FactionComponent.
@@ -381,11 +381,11 @@ namespace Game
                 // from it. Every role then fills CurrentCell with the character.
                 if (Server.IsActive)
                 {
-                    grid.ClearCell(e.Character.gameObject.transform.localPosition);
-                    e.Character.CurrentCell = grid.GetCell(e.Character.gameObject.transform.localPosition);
+                    grid.ClearCell(e.Character.GameObject.transform.localPosition);
+                    e.Character.CurrentCell = grid.GetCell(e.Character.GameObject.transform.localPosition);
                 }
 
-                grid.FillCell(e.Character.gameObject, e.Character.CurrentCell, false);
+                grid.FillCell(e.Character.GameObject, e.Character.CurrentCell, false);
             }
 
             faction.AddCharacter(e.Character);
@@ -394,7 +394,7 @@ namespace Game
         private void OnCharacterUnspawned(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
             var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
-            CharacterComponent character = e.Character.gameObject.GetComponent<CharacterComponent>();
+            CharacterComponent character = e.Character.GameObject.GetComponent<CharacterComponent>();
 
             // Ignored when the character is not a member of that faction.
             if (!faction.charactersInTheFaction.Contains(character))
@@ -407,8 +407,8 @@ namespace Game
             {
                     // The cell is read before ClearCell; on the server it is kept as the
                     // character's CurrentCell.
-                    Cell curCell = grid.GetCell(e.Character.gameObject.transform.localPosition);
-                    grid.ClearCell(e.Character.gameObject.transform.localPosition);
+                    Cell curCell = grid.GetCell(e.Character.GameObject.transform.localPosition);
+                    grid.ClearCell(e.Character.GameObject.transform.localPosition);
 
                     if (Server.IsActive)
                     {
@@ -455,6 +455,15 @@ namespace Game
         {
         }
         #endregion
+
+        /// <summary>
+        /// True when the object is a character of one of this faction's enemies.
+        /// </summary>
+        public bool IsHostile(GameObject gameObject)
+        {
+            CharacterComponent character = gameObject.GetComponent<CharacterComponent>();
+            return character != null && character.Faction != null && enemiesSet != null && enemiesSet.Contains(character.Faction);
+        }
 
         public void AddCharacter(CharacterComponent character)
         {

@@ -18,6 +18,7 @@ namespace Game
 		private FactionComponent faction;
 		public FactionComponent Faction
 		{
+			get { return faction; }
 			set { faction = value; }
 		}
 
@@ -51,7 +52,7 @@ namespace Game
 			{
 				killCount = value;
 
-				Log.Debug("Kill count {0}", killCount);
+				Log.Debug($"Kill count {killCount}");
 
 				if (KillCounterChangedEvent != null)
 					KillCounterChangedEvent(this, new KillCounterChangedEventArgs(faction, KillCount, numberOfEnemiesToKill));
@@ -140,16 +141,17 @@ namespace Game
 
 		private void PawnDeath(object sender, DamageReceivedEventArgs e)
 		{
+			HealthComponent receiver = (HealthComponent)sender;
 			// Only hostile targets count; faction must be set before any death is handled.
-			if (faction.IsHostile(e.DamageReceiver.gameObject))
+			if (faction.IsHostile(receiver.GameObject))
 			{
 				// Adds 1 only when the receiver's health is dead; otherwise the count stays the
 				// same.
-				KillCount += e.DamageReceiver.health.IsDead ? 1 : 0;
-				Log.Debug("Death sound played at {0} because {1} is dead", e.HitPoint, e.DamageReceiver.gameObject.name);
+				KillCount += !receiver.Alive ? 1 : 0;
+				Log.Debug($"Death sound played at {receiver.GameObject.WorldPosition} because {receiver.GameObject.Name} is dead");
 				// The 2D sound plays at the hit point only when a kill sound name is set.
 				if (this.playerKillSFX != null)
-					Sound.Play2DAtPosition(this.playerKillSFX, e.HitPoint.ToEngine());
+					VoxManager.PlaySound(this.playerKillSFX, receiver.GameObject.WorldPosition);
 			}
 		}
 	}

@@ -37,6 +37,14 @@ namespace Game
             remove => this._statModifierChanged = (EventHandler)Delegate.Remove(this._statModifierChanged, value);
         }
 
+        /// <summary>
+        /// Tells the stats that take this modifier in that the trait changed.
+        /// </summary>
+        private void UpdateModifiers()
+        {
+            this._statModifierChanged?.Invoke(this, EventArgs.Empty);
+        }
+
         private CharacterComponent Character => this.character ?? (this.character = this.GetComponent<CharacterComponent>(false));
 
         protected override void OnCreate()

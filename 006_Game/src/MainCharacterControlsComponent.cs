@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using Aspects = Ixtarex.Aspects;
 
 namespace Game
 {

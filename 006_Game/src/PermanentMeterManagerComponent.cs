@@ -19,7 +19,7 @@ namespace Game
 
 		protected override void OnCreate()
 		{
-			gameplay = GetComponent<GameplayComponent>();
+			gameplay = GameObject.GetComponent<GameplayComponent>();
 			// Set once here and not changed by this component.
 			CanResistDeath = true;
 		}

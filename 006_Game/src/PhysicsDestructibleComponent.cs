@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -21,7 +22,7 @@ namespace Game
 
             // Each convex collider starts out kinematic but still detects collisions and raises
             // collision events, so hits register while the prop is intact.
-            GameObject.ForEach(g => g.GetComponents<ConvexMeshColliderComponent>()).ForEachSelect(x => x.GameObject,
+            GameObject.GetComponentsInChildren<ConvexMeshColliderComponent>(true).ToList().ForEach(
                 x =>
                 {
                     x.IsKinematic = true;
@@ -34,7 +35,7 @@ namespace Game
         public override void OnStart()
         {
             base.OnStart();
-            rigidBodies = GameObject.ForEach(g => g.GetComponents<RigidBodyComponent>());
+            rigidBodies = GameObject.GetComponentsInChildren<RigidBodyComponent>(true).ToList();
             ragdollWind = GameObject.FindComponent<RagdollWindComponent>(true);
         }
         

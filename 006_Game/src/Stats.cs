@@ -315,5 +315,22 @@ namespace Game
 		public StatValue()
 		{
 		}
+
+		/// <summary>
+		/// No change: zero flat and zero percent.
+		/// </summary>
+		public static StatValue None { [MethodImpl(MethodImplOptions.NoInlining)]get { return new StatValue(); } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static StatValue Additive(float flat)
+		{
+			return new StatValue { flat = flat };
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static StatValue Multiplicative(float percent)
+		{
+			return new StatValue { percent = percent };
+		}
 	}
 }

@@ -325,7 +325,7 @@ namespace Game.ForcedMovements
 				// Normalizing and rescaling keeps the turned vector exactly as long as the
 				// untouched curve segment.
 				newDirection = Vector3.Normalize(newDirection);
-				newDirection = newDirection * direction2.Magnitude;
+				newDirection = newDirection * direction2.Length;
 
 				newPosition = GameObject.WorldPosition + newDirection + zero;
 			}
