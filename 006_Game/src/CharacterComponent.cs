@@ -138,7 +138,7 @@ namespace Game
         {
             if (spawnInfo != null)
             {
-                if (GUIDComponent.IsServer && (multiplayer.RemoteRole != NetworkRole.None))
+                if (_applicationRole.IsMultiplayerServer && (_applicationRole.IsServerOrClientMultiplayer))
                 {
                     BroadcastCharacterSpawnInfo(spawnInfo, spawnDescriptorId);
                 }
@@ -158,7 +158,7 @@ namespace Game
                 return;
             }
 
-            if (multiplayer.RemoteRole != NetworkRole.None)
+            if (_applicationRole.IsServerOrClientMultiplayer)
             {
                 _spawnInfo = spawnInfo;
                 this.spawnDescriptorId = spawnDescriptorId;
@@ -599,7 +599,7 @@ namespace Game
                     RemoveTarget();
                 }
                 
-                if (GUIDComponent.IsServer)
+                if (_applicationRole.IsMultiplayerServer)
                 {
                     UpdateForceMovementState();
                 }
@@ -639,7 +639,7 @@ namespace Game
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
-                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!GUIDComponent.IsServer || (multiplayer.RemoteRole == NetworkRole.None)))
+                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
                 {
                     moveInputChanged(this, EventArgs.Empty);
                 }
@@ -769,10 +769,9 @@ namespace Game
         public bool IsOwner
         {
             get {
-                if (GUIDComponent != null)
+                if (characterSynchronization != null)
                 {
-                    return (GUIDComponent.RemoteAuthority == NetworkAuthority.Server) ||
-                           (GUIDComponent.RemoteAuthority == NetworkAuthority.Owner);
+                    return characterSynchronization.IsOwner;
                 }
 
                 return false;
@@ -925,7 +924,7 @@ namespace Game
                     }
                 }
 
-                if (GUIDComponent.IsServer)
+                if (_applicationRole.IsMultiplayerServer)
                 {
                     LanePropertiesValue laneProperties = new LanePropertiesValue();
                     laneProperties.Lane = lanes[closestLaneIndex];
@@ -1596,6 +1595,59 @@ namespace Game
 
         MainCharacterControlsComponent mainCharacterControls;
 
+        /// <summary>
+        /// The character finds the components it works with: its own on its object, the
+        /// level-wide ones anywhere under the world's root.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            stats = GameObject.GetComponent<StatsComponent>();
+            health = GameObject.GetComponent<HealthComponent>();
+            buff = GameObject.GetComponent<BuffComponent>();
+            gear = GameObject.GetComponent<GearComponent>();
+            shield = GameObject.GetComponent<ShieldComponent>();
+            aiController = GameObject.GetComponent<AIControllerComponent>();
+            aiTargeting = GameObject.GetComponent<AITargetingComponent>();
+            skillManager = GameObject.GetComponent<SkillManagerComponent>();
+            autoAttackSkill = GameObject.GetComponent<AutoAttackSkillComponent>(true);
+            input = GameObject.GetComponent<CharacterInputComponent>();
+            characterSynchronization = GameObject.GetComponent<CharacterSynchronizationComponent>();
+            visualCharacterLoader = GameObject.GetComponent<VisualCharacterLoaderComponent>();
+            gameplayCharacterSFX = GameObject.GetComponent<GameplayCharacterSFXComponent>();
+            gameplayCharacterVFX = GameObject.GetComponent<GameplayCharacterVFXComponent>();
+            characterHidingFade = GameObject.GetComponent<CharacterHidingFadeComponent>();
+            characterCombo = GameObject.GetComponent<CharacterComboComponent>();
+            navMesh = GameObject.GetComponent<NavMeshComponent>();
+            areaPermission = GameObject.GetComponent<AreaPermissionComponent>();
+            meters = GameObject.GetComponents<MeterComponent>().ToArray();
+            updateRateRegulator = GameObject.GetComponent<UpdateRateRegulatorComponent>();
+            characterVFXHandler = GameObject.GetComponent<CharacterVfxHandlerComponent>();
+            characterForcedMovement = GameObject.GetComponent<CharacterForcedMovementComponent>();
+            visibilityProvider = GameObject.GetComponent<VisibilityProviderComponent>();
+            fogOfWarItem = GameObject.GetComponent<FogOfWarItemComponent>();
+            animator = GameObject.GetComponent<GameMorphemeAnimatorComponent>(true);
+            damageEndure = GameObject.GetComponent<DamageEndureComponent>();
+            transform = GameObject.GetComponent<TransformComponent>();
+            DeathComponent = GameObject.GetComponent<CharacterDeathComponent>();
+            BB = GameObject.GetComponent<BlackBoardComponent>();
+            HasAI = aiController != null;
+
+            _applicationRole = new Game.Util.ApplicationRole(World);
+            gameplayCmp = World.Root.GetComponent<GameplayComponent>(true);
+            multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
+            offScreenMarkers = World.Root.GetComponent<OffScreenMarkersComponent>(true);
+            healthBars = World.Root.GetComponent<HudHealthBarsComponent>(true);
+            characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
+            levelParameters = World.Root.GetComponent<LevelParametersComponent>(true);
+            randomLootManager = World.Root.GetComponent<RandomLootManagerComponent>(true);
+            grid = World.Root.GetComponent<GridComponent>(true);
+            mainCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
+            mainCharacterControls = World.Root.GetComponent<MainCharacterControlsComponent>(true);
+        }
+
         public override void OnStart()
         {
             CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
@@ -1625,7 +1677,7 @@ namespace Game
 
         void SendResumeFollowPath(Vector3 currentPosition, LaneComponent lane, RemoteSource source)
         {
-            if (multiplayer != null && multiplayer.RemoteRole == NetworkRole.Server)
+            if (multiplayer != null && _applicationRole.IsMultiplayerServer)
             {
                 multiplayer.SetFilteredRemote(RemoteAttribute.Permission.Client, source);
                 ResumeFollowPath(currentPosition, lane);
