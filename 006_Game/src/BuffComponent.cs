@@ -34,7 +34,7 @@ namespace Game
         /// <summary>
         /// Determines whether spawn vfx when buff is added
         /// </summary>
-        public bool SpawnBuffVFX { set { NetworkCallersChecker.Assert(); } }
+        public bool SpawnBuffVFX { set { NetworkCallersChecker.Assert(); spawnBuffVFX = value; } }
 
         /// <summary>
         /// Each buff asset maps to all of its live instances, so one buff can be stacked several
@@ -48,13 +48,13 @@ namespace Game
         /// Buffs are a key-value pairs of the scriptable object with the buff information and a list of all the instances of this buff.
         /// </summary>
         [TemplateIgnore(true)]
-        public Dictionary<BuffData, List<BuffInstance>> Buffs { get { return buffs; } private set { NetworkCallersChecker.Assert(); } }
+        public Dictionary<BuffData, List<BuffInstance>> Buffs { get { return buffs; } private set { NetworkCallersChecker.Assert(); buffs = value; } }
 
         /// <summary>
         /// List here is so that changes in Buffs can be cumulated
         /// </summary>
         [TemplateIgnore(true)]
-        internal Dictionary<BuffData, List<BuffInstance>> FutureBuffs { set { NetworkCallersChecker.Assert(); } }
+        internal Dictionary<BuffData, List<BuffInstance>> FutureBuffs { set { NetworkCallersChecker.Assert(); futureBuffs = value; } }
 
         /// <summary>
         /// Dictionarry for VFX forecfull deactivation of VFX when a champion dies
@@ -141,7 +141,7 @@ namespace Game
                     if (b != null)
                         retVal.Add(b.name, b.BuffID);
                     else
-                        Log.Warning(LogMask.Scripts, "Buff is null in GameDatabase, at the moment " + GFuel.Pulse.Instance.Time.ToString());
+                        Log.Warning("Buff is null in GameDatabase, at the moment " + World.TotalTime.ToString(), "Scripts");
                 }
 
                 return retVal;
@@ -185,7 +185,7 @@ namespace Game
             NetworkCallersChecker.Assert();
         }
 
-        public static string DebugBuffToApply { set { NetworkCallersChecker.Assert(); } }
+        public static string DebugBuffToApply { set { NetworkCallersChecker.Assert(); debugBuffToApply = value; } }
 
         /// <summary>
         /// List of buffs that this champion will be immune to at the beginning of the game. Usually this is set by the amplifier/diminisher but in certain game modes or for certain type of asset this may be necessary.
@@ -216,7 +216,7 @@ namespace Game
         /// different than None, the character will be immune to those buffs.
         /// </summary>
         [TemplateIgnore(true)]
-        public BuffType ForcedImmunity { set { NetworkCallersChecker.Assert(); } }
+        public BuffType ForcedImmunity { set { NetworkCallersChecker.Assert(); forcedImmunity = value; } }
 
         [TemplateIgnore(true)]
         public Game.Util.ApplicationRole ApplicationRole { 
@@ -230,11 +230,11 @@ namespace Game
             } 
         }
 
-        public event EventHandler<BuffEventArgs> OnBuffAdded { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
-        public event EventHandler<BuffEventArgs> OnBuffRemoved { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
-        public event EventHandler OnBuffResisted { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+        public event EventHandler<BuffEventArgs> OnBuffAdded { add{ NetworkCallersChecker.Assert(); onBuffAdded += value; } remove{ NetworkCallersChecker.Assert(); onBuffAdded -= value; } }
+        public event EventHandler<BuffEventArgs> OnBuffRemoved { add{ NetworkCallersChecker.Assert(); onBuffRemoved += value; } remove{ NetworkCallersChecker.Assert(); onBuffRemoved -= value; } }
+        public event EventHandler OnBuffResisted { add{ NetworkCallersChecker.Assert(); onBuffResisted += value; } remove{ NetworkCallersChecker.Assert(); onBuffResisted -= value; } }
 
-        public event EventHandler BuffChangedEvent { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+        public event EventHandler BuffChangedEvent { add{ NetworkCallersChecker.Assert(); buffChanged += value; } remove{ NetworkCallersChecker.Assert(); buffChanged -= value; } }
 
         /// <summary>
         /// Returns the internal array itself, not a copy, so writing into it changes this
@@ -247,23 +247,21 @@ namespace Game
         {
             base.OnCreate();
 
-            // PropertyRepo is null-checked here, while OnStart reads from it without a check.
-            if (PropertyRepo.Instance != null)
-            {
-                blockVFXInteractions = PropertyRepo.Instance.GetByName<bool>("TESTING_NoBuffVFXInteractions");
-            }
+            character = GameObject.GetComponent<CharacterComponent>();
+            stats = GameObject.GetComponent<StatsComponent>();
+            vfxHandler = GameObject.GetComponent<VfxHandlerComponent>();
         }
 
         public override void OnStart()
         {
             base.OnStart();
-            applicationRole = PropertyRepo.Instance.GetByName<Game.Util.ApplicationRole>("ApplicationRole");
+            applicationRole = new Game.Util.ApplicationRole(World);
             // Cleanup is also called from OnStop, so it can run from both the stop path and the
             // destroy path.
-            ParentObject.AddDestroyCallback(Cleanup);
+            Destroying += component => Cleanup();
             // Matched by the unsubscribe in OnStop. Without it, a stopped component would still
             // receive death events.
-            character.OnDeath += OnDeath;
+            character.Health.DeathEvent += OnDeath;
         }
 
         public override void OnUpdate()
@@ -303,7 +301,7 @@ namespace Game
             base.OnStop();
             // Cleanup runs before the death handler is unhooked.
             Cleanup();
-            character.OnDeath -= OnDeath;
+            character.Health.DeathEvent -= OnDeath;
         }
 
         private void Cleanup()
@@ -356,6 +354,7 @@ namespace Game
         /// </summary>
         internal void RemoveBuffsWithSmallestTimeRemaining(BuffData buff, int numberOfBuffsToRemove, GameObject remover, out Time remainingTime)
         {
+            remainingTime = Time.Zero;
             NetworkCallersChecker.Assert();
         }
 
@@ -402,7 +401,7 @@ namespace Game
             NetworkCallersChecker.Assert();
         }
 
-        public event EventHandler StatModifierChanged { add{ NetworkCallersChecker.Assert(); } remove{ NetworkCallersChecker.Assert(); } }
+        public event EventHandler StatModifierChanged { add{ NetworkCallersChecker.Assert(); statModifierChanged += value; } remove{ NetworkCallersChecker.Assert(); statModifierChanged -= value; } }
 
         private void OnBuffChanged(bool? changesStats = null)
         {
@@ -446,7 +445,7 @@ namespace Game
         }
 
         [Debug("Visual")]
-        public static bool ShowAllyBuffVFXs { set { NetworkCallersChecker.Assert(); } }
+        public static bool ShowAllyBuffVFXs { set { NetworkCallersChecker.Assert(); showAllyBuffVFXs = value; } }
 
         [Verb("Stun")]
         public void Debug_Stun()

@@ -139,6 +139,29 @@ namespace Game
                 this.RemovalNotifier = removalNotifier;
                 this.PreventedDamageNotifier = preventedDamageNotifier;
             }
+
+            /// <summary>
+            /// Absorbs the damage up to its health; the rest passes on. Used up at zero health.
+            /// </summary>
+            [FastToken]
+            public bool TakeDamage(Damage damage, out Damage remainingDamage, CombatLogComponent combatLog)
+            {
+                float absorbed = System.Math.Min(this.Health, damage.Amount);
+                this.Health -= absorbed;
+                remainingDamage = new Damage(damage.Inflictor, damage.Skill, damage.SkillDamage, damage.Amount - absorbed, damage.DamageType,
+                    damage.SourcePosition, damage.Direction, damage.KillingBlow, damage.ElementalRelation, damage.IsCriticalHit);
+                if (absorbed > 0f && this.PreventedDamageNotifier != null)
+                {
+                    this.PreventedDamageNotifier(absorbed);
+                }
+                return this.Health <= 0f;
+            }
+
+            [FastToken]
+            public float GetRemaining()
+            {
+                return this.Health;
+            }
         }
 
         internal partial class HitShield
@@ -177,6 +200,30 @@ namespace Game
                 this.ShieldRequester = shieldRequester;
                 this.RemovalNotifier = removalNotifier;
                 this.PreventedDamageNotifier = preventedDamageNotifier;
+            }
+
+            /// <summary>
+            /// Absorbs the whole hit, whatever its size, and is used up.
+            /// </summary>
+            [FastToken]
+            public bool TakeDamage(Damage damage, out Damage remainingDamage, CombatLogComponent combatLog)
+            {
+                remainingDamage = new Damage(damage.Inflictor, damage.Skill, damage.SkillDamage, 0f, damage.DamageType,
+                    damage.SourcePosition, damage.Direction, damage.KillingBlow, damage.ElementalRelation, damage.IsCriticalHit);
+                if (this.PreventedDamageNotifier != null)
+                {
+                    this.PreventedDamageNotifier(damage.Amount);
+                }
+                return true;
+            }
+
+            /// <summary>
+            /// A hit shield has no health left to hand on.
+            /// </summary>
+            [FastToken]
+            public float GetRemaining()
+            {
+                return 0f;
             }
         }
 
@@ -241,25 +288,18 @@ namespace Game
         {
             base.OnCreate();
 
-            this.gameDatabase = this.GameObject.Game.GameServices.GetService<GameDatabase>();
+            this.gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
 
             this.buff = this.GetComponent<CharacterComponent>().Buff;
             this.health = this.GetComponent<CharacterComponent>().Health;
-            // Health must be client-initialised before use; this path needs a NetworkComponent on
-            // the same object.
-            if (!this.health.isSynced)
-            {
-                NetworkComponent networkComponent = base.GetComponent<NetworkComponent>();
-                this.health.OnClientInit(base.GetComponent<CharacterComponent>(), networkComponent.NetworkObject);
-            }
         }
 
         [FastToken]
         public override void OnStart()
         {
             // Subscribe first, then push the current totals so listeners start in sync.
-            this.buff.AddShields += ApplyShields;
-            this.buff.RemoveComponentBuff += OnBuffRemoved;
+            this.health.DamageModifier += ApplyShields;
+            this.buff.OnBuffRemoved += OnBuffRemoved;
 
             this.BroadcastNewShieldSHealthValue(ShieldsHPMax,ShieldsHPAmount);
         }
@@ -270,8 +310,8 @@ namespace Game
             // The null check and the nulling make a repeated stop a no-op.
             if (this.buff != null)
             {
-                this.buff.AddShields -= ApplyShields;
-                this.buff.RemoveComponentBuff -= OnBuffRemoved;
+                this.health.DamageModifier -= ApplyShields;
+                this.buff.OnBuffRemoved -= OnBuffRemoved;
                 this.buff = null;
             }
 
