@@ -58,7 +58,7 @@ namespace Game
 
         protected override void ActivateEffect(CharacterComponent champion)
         {
-            var champBuffManager = champion.BuffManager;
+            var champBuffManager = champion.Buff;
 
             // Without a BuffManager no buff is applied, but the base pick-up effect still runs.
             if (champBuffManager != null)

@@ -963,8 +963,8 @@ namespace Game
                 if ((value != null) && (faction != value))
                 {
                     faction = value;
-                    _serverBoneUpdateCondition.DefaultFaction = value.FactionName;
-                    _clientBoneUpdateCondition.DefaultFaction = value.FactionName;
+                    _serverBoneUpdateCondition.DefaultFaction = value.Name;
+                    _clientBoneUpdateCondition.DefaultFaction = value.Name;
                 }
 
                 if (characterFactionChanged != null)
@@ -979,7 +979,7 @@ namespace Game
         internal void SetFaction(FactionComponent faction)
         {
             if (Faction == faction) return;
-            SetFactionWithName(faction != null ? faction.FactionName : null);
+            SetFactionWithName(faction != null ? faction.Name : null);
         }
 
         internal void SetFaction(PlayerComponent source, FactionComponent faction)
@@ -990,7 +990,7 @@ namespace Game
             {
                 characterFactionChanged(source, faction);
             }
-            SetFactionWithName(faction != null ? faction.FactionName : null);
+            SetFactionWithName(faction != null ? faction.Name : null);
         }
 
         internal void SetFactionWithName(string faction)
@@ -1731,7 +1731,7 @@ namespace Game
         {
             SetSynchronizationProperties(
                 new KeyValuePair<string, object>("BuffsInitialState", info),
-                new KeyValuePair<string, object>("MaxHealth", Health.MaxHealth),
+                new KeyValuePair<string, object>("MaxHealth", Health.Max),
                 new KeyValuePair<string, object>("MoveSpeed", MoveSpeed),
                 new KeyValuePair<string, object>("Invulnerable", IsInvulnerable)
             );
@@ -1822,7 +1822,7 @@ namespace Game
             }
             if (IsMobaBuilding && Health != null)
             {
-                if (Health.Health <= 0)
+                if (Health.Amount <= 0)
                 {
                     Destroy();
                 }

@@ -264,14 +264,14 @@ namespace Game
             if(owner != null)
             {
                 owner.AddToTeleportationTransit(GameObject, false);
-                owner.TeleportedEvent -= OwnerTeleportedEvent;
+                owner.CharacterTeleportedEvent -= OwnerTeleportedEvent;
                 owner.Position -= (owner.ScaleFactor / 2f) * Vector3.UnitZ;
             }
             owner = newOwner;
             if(owner != null)
             {
                 owner.AddToTeleportationTransit(GameObject, true);
-                owner.TeleportedEvent += OwnerTeleportedEvent;
+                owner.CharacterTeleportedEvent += OwnerTeleportedEvent;
                 owner.Position += (owner.ScaleFactor / 2f) * Vector3.UnitZ;
             }
         }

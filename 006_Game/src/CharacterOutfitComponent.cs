@@ -74,7 +74,7 @@ namespace Game
             // character is set only on the non-MOBA path of ApplyOutfit, so it may still be null
             // here.
             if (character != null)
-                character.Revived -= CharacterReviveEvent;
+                character.ReviveEvent -= CharacterReviveEvent;
         }
 
         public void ApplyOutfit(string outfitID, int outfitLevel, bool isMOBA)
@@ -87,7 +87,7 @@ namespace Game
             {
                 //Apply Stat
                 character = GameObject.As<CharacterControllerComponent>().CharacterComponent;
-                character.Revived += CharacterReviveEvent;
+                character.ReviveEvent += CharacterReviveEvent;
                 outfitDataComponent.Init();
 				
                 modifiedStats = outfitDataComponent.GetStatsModified (outfitID, outfitLevel);

@@ -196,7 +196,7 @@ y
             // 0.1. The current node must be in path, or IndexOf gives -1.
             float num = nodeRatios[path.IndexOf(character.CurrentNode)] +
             path[character.CurrentNode.GetSegment()] .GetLambdaOnPath((character.GameObject.GetPosition() - character.CurrentNode.WorldPosition), character.GameObject.Look) *
-            character.Speed / 60 * 60 * 120 * MathUtils.Cap(character.UnitToleranceRadius, 0.1f, 0.5f) / totalDistance;
+            character.MoveSpeed / 60 * 60 * 120 * MathUtils.Cap(character.UnitToleranceRadius, 0.1f, 0.5f) / totalDistance;
             oauth(0, num, out oau, out oav);
             TouchController.Instance.GetRightTJ().Alpha = MenusUtils.getFloat("TouchController_RightStick_Transparency");
             // oav is 0 outside and after encounters, and the stick-transparency setting during

@@ -19,12 +19,12 @@ namespace Game
             health = GameObject.Get<HealthComponent>();
             // Both HealthComponent and BuffComponent must exist when this component is created,
             // since they are subscribed to immediately.
-            health.DamageReceived += DamageReceived;
-            health.HealReceived += HealReceived;
+            health.DamageReceivedEvent += DamageReceived;
+            health.HealReceivedEvent += HealReceived;
             
             buff = GameObject.Get<BuffComponent>();
-            buff.BuffAdded += BuffAdded;
-            buff.BuffRemoved += BuffRemoved;
+            buff.OnBuffAdded += BuffAdded;
+            buff.OnBuffRemoved += BuffRemoved;
 
             Reset();
         }
@@ -32,11 +32,11 @@ namespace Game
         protected override void OnDestroy()
         {
             // Removes the same handlers OnCreate added.
-            health.DamageReceived -= DamageReceived;
-            health.HealReceived -= HealReceived;
+            health.DamageReceivedEvent -= DamageReceived;
+            health.HealReceivedEvent -= HealReceived;
             
-            buff.BuffAdded -= BuffAdded;
-            buff.BuffRemoved -= BuffRemoved;
+            buff.OnBuffAdded -= BuffAdded;
+            buff.OnBuffRemoved -= BuffRemoved;
         }
 
         internal void Reset()

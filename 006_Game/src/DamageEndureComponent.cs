@@ -99,8 +99,8 @@ namespace Game
 
 			if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
 			{
-				SkillOwner.FindComponent<CharacterComponent>().AboutToTakeDamageEvent += CharacterAboutToTakeDamage;
-				SkillOwner.FindComponent<CharacterComponent>().DamageReceivedEvent += CharacterDeathEvent;
+				SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent += CharacterAboutToTakeDamage;
+				SkillOwner.FindComponent<CharacterComponent>().Health.DamageReceivedEvent += CharacterDeathEvent;
 			}
 		}
 
@@ -164,8 +164,8 @@ namespace Game
 		{
 			if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
 			{
-				SkillOwner.FindComponent<CharacterComponent>().AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
-				SkillOwner.FindComponent<CharacterComponent>().DamageReceivedEvent -= CharacterDeathEvent;
+				SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
+				SkillOwner.FindComponent<CharacterComponent>().Health.DamageReceivedEvent -= CharacterDeathEvent;
 			}
 		}
 		#endregion
@@ -215,14 +215,14 @@ namespace Game
 
 			// On a kill the effect ends and both handlers detach. Pending deferred hits stay in
 			// the list.
-			if (e.IsKill)
+			if (e.IsLethalHit)
 			{
 				EffectLifeTime.DeactivateEffectServerSide();
 
 				if (null != SkillOwner && SkillOwner.HasComponents<CharacterComponent>())
 				{
-					SkillOwner.FindComponent<CharacterComponent>().AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
-					SkillOwner.FindComponent<CharacterComponent>().DamageReceivedEvent -= CharacterDeathEvent;
+					SkillOwner.FindComponent<CharacterComponent>().Health.AboutToTakeDamageEvent -= CharacterAboutToTakeDamage;
+					SkillOwner.FindComponent<CharacterComponent>().Health.DamageReceivedEvent -= CharacterDeathEvent;
 				}
 			}
 		}

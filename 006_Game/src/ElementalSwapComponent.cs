@@ -29,13 +29,13 @@ namespace Game
         {
             base.OnStart();
             this.character = this.GetComponent<CharacterComponent>(true);
-            this.character.OnDamageReceivedEvent += new System.EventHandler<DamageReceivedEventArgs>(this.OnDamageReceived);
+            this.character.Health.DamageReceivedEvent += new System.EventHandler<DamageReceivedEventArgs>(this.OnDamageReceived);
         }
 
         public override void OnStop()
         {
             base.OnStop();
-            this.character.OnDamageReceivedEvent -= new System.EventHandler<DamageReceivedEventArgs>(this.OnDamageReceived);
+            this.character.Health.DamageReceivedEvent -= new System.EventHandler<DamageReceivedEventArgs>(this.OnDamageReceived);
         }
 
         private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
@@ -43,12 +43,12 @@ namespace Game
             // Only counts damage taken on the server while enabled; heals are skipped.
             if (!this.IsServer || !this.IsEnabled || e.IsHeal)
                 return;
-            if (this.elementalDamage.ContainsKey(e.Element))
+            if (this.elementalDamage.ContainsKey(e.ElementalRelation))
             {
-                this.elementalDamage[e.Element] += e.Damage;
+                this.elementalDamage[e.ElementalRelation] += e.Amount;
             }
             else
-                this.elementalDamage.Add(e.Element, e.Damage);
+                this.elementalDamage.Add(e.ElementalRelation, e.Amount);
         }
 
         [Scriptable]

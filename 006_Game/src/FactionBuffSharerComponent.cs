@@ -49,25 +49,25 @@ namespace Game
 
                         // Per-character handlers are removed in OnCharacterRemovedFromTheFaction.
                         // OnStop removes only the faction handlers.
-                        character.BuffAdded += this.OnBuffAdded;
-                        character.BuffRemoved += this.OnBuffRemoved;
-                        character.DeathEvent += this.OnDeath;
+                        character.Buff.OnBuffAdded += this.OnBuffAdded;
+                        character.Buff.OnBuffRemoved += this.OnBuffRemoved;
+                        character.Health.DeathEvent += this.OnDeath;
                     }
                 }
             }
 
             this.faction.BuffAdded += this.OnBuffAdded;
             this.faction.BuffRemoved += this.OnBuffRemoved;
-            this.faction.CharacterAdded += this.OnCharacterAddedToTheFaction;
-            this.faction.CharacterRemoved += this.OnCharacterRemovedFromTheFaction;
+            this.faction.OnCharacterAdded += this.OnCharacterAddedToTheFaction;
+            this.faction.OnCharacterRemoved += this.OnCharacterRemovedFromTheFaction;
         }
 
         public override void OnStop()
         {
             this.faction.BuffAdded -= this.OnBuffAdded;
             this.faction.BuffRemoved -= this.OnBuffRemoved;
-            this.faction.CharacterAdded -= this.OnCharacterAddedToTheFaction;
-            this.faction.CharacterRemoved -= this.OnCharacterRemovedFromTheFaction;
+            this.faction.OnCharacterAdded -= this.OnCharacterAddedToTheFaction;
+            this.faction.OnCharacterRemoved -= this.OnCharacterRemovedFromTheFaction;
         }
 
         void OnCharacterAddedToTheFaction(object sender, CharacterComponent e)
@@ -79,16 +79,16 @@ namespace Game
                     e.AddBuff(buff, true);
                 }
             }
-            e.BuffAdded += this.OnBuffAdded;
-            e.BuffRemoved += this.OnBuffRemoved;
-            e.DeathEvent += this.OnDeath;
+            e.Buff.OnBuffAdded += this.OnBuffAdded;
+            e.Buff.OnBuffRemoved += this.OnBuffRemoved;
+            e.Health.DeathEvent += this.OnDeath;
         }
 
         void OnCharacterRemovedFromTheFaction(object sender, CharacterComponent e)
         {
-            e.BuffAdded -= this.OnBuffAdded;
-            e.BuffRemoved -= this.OnBuffRemoved;
-            e.DeathEvent -= this.OnDeath;
+            e.Buff.OnBuffAdded -= this.OnBuffAdded;
+            e.Buff.OnBuffRemoved -= this.OnBuffRemoved;
+            e.Health.DeathEvent -= this.OnDeath;
         }
 
         void OnBuffAdded(object sender, BuffComponent.BuffEventArgs e)
@@ -151,7 +151,7 @@ namespace Game
         {
             // A dying member drops only the buffs it shares with the faction. The faction keeps
             // its own.
-            foreach (var buff in ((CharacterComponent)sender).Buffs)
+            foreach (var buff in ((CharacterComponent)sender).Buff)
             {
                 if (this.faction.Buffs.Contains(buff))
                 {

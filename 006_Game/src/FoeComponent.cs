@@ -222,7 +222,7 @@ namespace Game
             else
             {
                 component.PropertyChanged += new PropertyChangedDelegate(this.CharacterPropertyChanged);
-                component.OnDeathEvent += new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
+                component.Health.DeathEvent += new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
                 // The element-based template is used only when the foe's element differs from this
                 // character's.
                 if (eConsts.CSUSE_AUTOMATIC_TEMPLATE_SELECTION_BY_ELEMENT && this.UseAutomaticTemplateSelectionByElement && component.Element != this.character.Element)
@@ -297,7 +297,7 @@ namespace Game
                 }
             }
             component.PropertyChanged -= new PropertyChangedDelegate(this.CharacterPropertyChanged);
-            component.OnDeathEvent -= new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
+            component.Health.DeathEvent -= new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
             this.UpdateEnabled();
         }
 
@@ -373,7 +373,7 @@ namespace Game
         private void FoeDeath(object sender, DamageReceivedEventArgs e)
         {
             GameObject gameObject1 = (GameObject)sender;
-            GameObject gameObject2 = e.DamageSource != null ? e.DamageSource.GameObject : null;
+            GameObject gameObject2 = e.Inflictor != null ? e.Inflictor.GameObject : null;
             List<GameObject> gameObjectList = new List<GameObject>();
             if (ReferenceEquals(gameObject2, null))
             {

@@ -100,14 +100,14 @@ namespace Game
 			homingObject.AddComponent(itemPickable);
 
 			mainCharacterManager = MainCharacterManagerComponent.Instance;
-			playerCharacter = mainCharacterManager.PlayerCharacter;
-			mainCharacterManager.MainCharacterChanged += PlayerCharacterChanged;
+			playerCharacter = mainCharacterManager.CharacterFollowed;
+			mainCharacterManager.CharacterChangedEvent += PlayerCharacterChanged;
 			hudHealthBars = mainCharacterManager.HUD.FindFirstInChildren(typeof(HudHealthBarsComponent)) as HudHealthBarsComponent;
 			// With no player character, OnUpdate returns early and the gold never moves.
 			if (playerCharacter != null)
 			{
 				homingObject.LocalRotation = playerCharacter.GameObject.LocalRotation;
-				GameObject mainChar = mainCharacterManager.PlayerCharacter.GameObject;
+				GameObject mainChar = mainCharacterManager.CharacterFollowed.GameObject;
 				GameObject hitBoxObject = mainChar.FindFirstInChildren(typeof (HitBoxObjectComponent)) as GameObject;
 				if (hitBoxObject != null)
 				{
@@ -133,7 +133,7 @@ namespace Game
 			if (dropObjectVFXAnimator != null)
 				dropObjectVFXAnimator.RemoveRoutedEventHandler(AnimatorComponent.AnimationEndEvent, DropObjectEventHandler);
 			if (mainCharacterManager != null)
-				mainCharacterManager.MainCharacterChanged -= PlayerCharacterChanged;
+				mainCharacterManager.CharacterChangedEvent -= PlayerCharacterChanged;
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace Game
             // HealthAmount is a fraction of max health. For example, 1000 max and 0.25 restore
             // 250.
             float recoveredValue = maxHp * HealthAmount;
-            float currentHp = champion.CurrentHealth;
+            float currentHp = champion.Health.Amount;
 
             CachedEntity healVFX;
             // The effect is parented to the champion at local origin so it follows the champion.

@@ -172,7 +172,7 @@ namespace Game
                 {
                     // In keyboard mode without an aim character, a click goes to the AoE skill
                     // path and never moves or targets.
-                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CurrentPlayerAimCharacter)
+                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CharacterFollowed)
                         HandleTouchInTacticalMode();
                     else if (mouse.PressCount("MCControlledClick") == 1)
                     {
@@ -214,7 +214,7 @@ namespace Game
         {
             // This repeats the caller's check because it also runs from
             // TacticalModeComponent.TouchControlInTacticalMode.
-            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CurrentPlayerAimCharacter)
+            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CharacterFollowed)
             {
                 var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
                 var mouse = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
@@ -357,9 +357,9 @@ namespace Game
         {
             // Three of these are static events. Without removal they keep a reference to this
             // component and go on calling it after it is destroyed.
-            mainCharacterManager.MainCharacterChangedEvent -= OnMainCharacterChanged;
-            mainCharacterManager.SlaveAdded -= OnMainCharacterSlaveAdded;
-            mainCharacterManager.SlaveRemoved -= OnMainCharacterSlaveRemoved;
+            mainCharacterManager.CharacterChangedEvent -= OnMainCharacterChanged;
+            mainCharacterManager.SlaveAddedEvent -= OnMainCharacterSlaveAdded;
+            mainCharacterManager.SlaveRemovedEvent -= OnMainCharacterSlaveRemoved;
             controlModeManager.ControlModeChangeEvent -= OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode -= HandleTouchInTacticalMode;
             HudGamepadComponent.ScreenTouchEvent -= OnScreenTouch;
@@ -370,7 +370,7 @@ namespace Game
 
         void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
-            characterFollowed = e.NewMainCharacter;
+            characterFollowed = e.CharacterFollowed;
             // Dictionary.Add throws on a duplicate key, so the table is emptied before every
             // current slave is added again.
             slaveInputPresets.Clear();
@@ -434,9 +434,9 @@ namespace Game
                 characterInput.Preset = DisabledPreset;
 
             // If the removed companion was being aimed, control goes back to the main character.
-            if (mainCharacterManager.CurrentAimCharacter == e.slave)
+            if (mainCharacterManager.CharacterFollowed == e.slave)
             {
-                if (mainCharacterManager.CurrentMainCharacter.gameObject.HasComponent<CharacterInputComponent>())
+                if (mainCharacterManager.CharacterFollowed.gameObject.HasComponent<CharacterInputComponent>())
                 {
                     RebindControls();
 
@@ -802,7 +802,7 @@ namespace Game
 
         public void OnPlayerAction()
         {
-            if (!mainCharacterManager.CurrentPlayerAimCharacter)
+            if (!mainCharacterManager.CharacterFollowed)
             {
                 if (characterInput != null)
                 {

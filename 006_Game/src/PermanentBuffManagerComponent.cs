@@ -67,7 +67,7 @@ namespace Game
         {
             foreach (CharacterComponent character in gameplay.CurrentArenaCharacters)
             {
-                if (character.CachedGameObject == e.CharacterGameObject)
+                if (character.GameObject == e.CharacterGameObject)
                 {
                     // Only characters of the local default player get buff listeners.
                     if(GameServices.DefaultPlayerIndex == character.Player.PlayerIndex)
@@ -90,7 +90,7 @@ namespace Game
             // events.
             foreach (CharacterComponent character in gameplay.CurrentArenaCharacters)
             {
-                if (character.CachedGameObject == e.CharacterGameObject)
+                if (character.GameObject == e.CharacterGameObject)
                 {
                      RemoveEventListenersOnCharacter(character);
                      break;
@@ -102,7 +102,7 @@ namespace Game
         {
             bool characterDead = false;
             // Skips subscribing when the character already carries a buff with this BuffData.
-            foreach (BuffComponent buff in character.ActiveBuffs)
+            foreach (BuffComponent buff in character.Buff)
             {
                 if (buff.BuffData == buffData)
                 {
@@ -113,19 +113,19 @@ namespace Game
 
             if (!characterDead)
             {
-                character.CachedGameObject.GetComponent<BuffControllerComponent>().BuffAddedEvent += BuffAddedOnRespawnableCharacter;
-                character.CachedGameObject.GetComponent<BuffControllerComponent>().BuffRemovedEvent += BuffRemovedOnRespawnableCharacter;
+                character.GameObject.GetComponent<BuffControllerComponent>().BuffAddedEvent += BuffAddedOnRespawnableCharacter;
+                character.GameObject.GetComponent<BuffControllerComponent>().BuffRemovedEvent += BuffRemovedOnRespawnableCharacter;
             }
         }
 
         private void RemoveEventListenersOnCharacter(CharacterComponent character)
         {
-            character.CachedGameObject.GetComponent<BuffControllerComponent>().BuffAddedEvent -= BuffAddedOnRespawnableCharacter;
+            character.GameObject.GetComponent<BuffControllerComponent>().BuffAddedEvent -= BuffAddedOnRespawnableCharacter;
             // The break must follow Remove, since modifying the dictionary while still enumerating
             // Keys throws.
             foreach (CharacterSpawnInfo characterSpawninfo in numberOfStacks.Keys)
             {
-                if (character.CachedGameObject == characterSpawninfo.Character.CachedGameObject)
+                if (character.GameObject == characterSpawninfo.Character.GameObject)
                 {
                     numberOfStacks.Remove(characterSpawninfo);
                     break;

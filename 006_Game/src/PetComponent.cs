@@ -137,7 +137,7 @@ namespace Game
         // The pet has had enough - it wins!
         public void Victory()
         {
-            if (owner.IsLocallyOwned)
+            if (owner.IsOwner)
             {
                 MOBAGameMode.VictoryChaseStarted();
             }
@@ -172,7 +172,7 @@ namespace Game
 
         private void OwnerDamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            DealDamage(e.Damage, e.Originator, HealthComponent.DamageType.NORMAL_ATTACK);
+            DealDamage(e.Amount, e.Inflictor, HealthComponent.DamageType.NORMAL_ATTACK);
         }
 
         private void PlayAnimation(MorphemeMessage message)

@@ -125,8 +125,8 @@ namespace Game
 
                             // A target is skipped unless it is alive and in the visual's faction.
                             // It must also be in factionToAffect, unless affectAllAllies is set.
-                            if (character == null || character.FactionComponent != visual.FindComponent<FactionComponent>() ||
-                                character.IsDead || (character.FactionComponent != factionToAffect && !affectAllAllies))
+                            if (character == null || character.Faction != visual.FindComponent<FactionComponent>() ||
+                                character.IsDead || (character.Faction != factionToAffect && !affectAllAllies))
                             {
                                 continue;
                             }
