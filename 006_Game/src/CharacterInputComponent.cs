@@ -1,6 +1,7 @@
 using System;
 
 using Ixtarex.Engine;
+using Ixtarex.Engine.Input;
 using Ixtarex.Aspects;
 
 namespace Game
@@ -16,66 +17,146 @@ namespace Game
 		/// Each direction accepts WASD or the matching arrow key as a hold, so either key keeps the
 		/// action active while it is down.
 		/// </summary>
-		public readonly InputAction Forward = new InputAction ("Forward", "InputAction", false, new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.W), new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.UpArrow));
-		public readonly InputAction Back = new InputAction("Back", "InputAction", false, new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.S), new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.DownArrow));
-		public readonly InputAction Right = new InputAction("Right", "InputAction", false, new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.D), new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.RightArrow));
-		public readonly InputAction Left = new InputAction("Left", "InputAction", false, new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.A), new ControlMapping(0, 0, ControlType.KeyboardHold, KeyCode.LeftArrow));
+		public readonly InputAction Forward;
+		public readonly InputAction Back;
+		public readonly InputAction Right;
+		public readonly InputAction Left;
         /// <summary>
         /// The AI actions have no control mappings, so only values written from code drive them.
         /// AIMove combines them the same way Move combines the keyboard directions.
         /// </summary>
-        public readonly InputAction AIForward = new InputAction("AIForward");
-        public readonly InputAction AIBack = new InputAction("AIBack");
-        public readonly InputAction AIRight = new InputAction("AIRight");
-        public readonly InputAction AILeft = new InputAction("AILeft");
+        public readonly InputAction AIForward;
+        public readonly InputAction AIBack;
+        public readonly InputAction AIRight;
+        public readonly InputAction AILeft;
 		/// <summary>
 		/// Skill targeting follows mouse motion. Skill Target Up is bound to downward movement and
 		/// Skill Target Down to upward movement, so keep the pairing in mind when changing either.
 		/// </summary>
-		public readonly InputAction SkillTargetRight = new InputAction("Skill Target Right", "InputAction", false, new ControlMapping(0,0,ControlType.MouseMovingRight, MouseAxis.Horizontal, false));
-		public readonly InputAction SkillTargetLeft = new InputAction("Skill Target Left", "InputAction", false, new ControlMapping(0,0,ControlType.MouseMovingLeft, MouseAxis.Horizontal, false));
-		public readonly InputAction SkillTargetUp = new InputAction("Skill Target Up", "InputAction", false, new ControlMapping(0,0,ControlType.MouseMovingDown, MouseAxis.Vertical, false));
-		public readonly InputAction SkillTargetDown = new InputAction("Skill Target Down", "InputAction", false, new ControlMapping(0,0,ControlType.MouseMovingUp, MouseAxis.Vertical, false));
+		public readonly InputAction SkillTargetRight;
+		public readonly InputAction SkillTargetLeft;
+		public readonly InputAction SkillTargetUp;
+		public readonly InputAction SkillTargetDown;
 		/// <summary>
 		/// Mouse0 also drives MOBA Auto Attack Minion Target, Cancel Skill and Lock Skill. Mouse1
 		/// drives Skill Five, MOBA Auto Attack Tower Target, Cancel Skill and Lock Skill. A single
 		/// click can set several actions at once.
 		/// </summary>
-		public readonly InputAction AutoAttack = new InputAction("Auto Attack", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse0));
-		public readonly InputAction SkillOne = new InputAction("Skill One", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Q));
-		public readonly InputAction SkillTwo = new InputAction("Skill Two", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.E));
-		public readonly InputAction SkillThree = new InputAction("Skill Three", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.R));
-		public readonly InputAction SkillFour = new InputAction("Skill Four", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.F));
-		public readonly InputAction SkillFive = new InputAction("Skill Five", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse1));
-		public readonly InputAction MOBAAutoAttackMinionTarget = new InputAction("MOBA Auto Attack Minion Target", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse0));
-		public readonly InputAction MOBAAutoAttackTowerTarget = new InputAction("MOBA Auto Attack Tower Target", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse1));
+		public readonly InputAction AutoAttack;
+		public readonly InputAction SkillOne;
+		public readonly InputAction SkillTwo;
+		public readonly InputAction SkillThree;
+		public readonly InputAction SkillFour;
+		public readonly InputAction SkillFive;
+		public readonly InputAction MOBAAutoAttackMinionTarget;
+		public readonly InputAction MOBAAutoAttackTowerTarget;
 		/// <summary>
 		/// Axis arguments go negative X, positive X, negative Y, positive Y, as Move shows with
 		/// Left, Right, Back, Forward. For MoveSkill, Down is the negative and Up the positive
 		/// vertical.
 		/// </summary>
-		public readonly InputActionDoubleAxis MoveSkill = new InputActionDoubleAxis("Move Skill", "Combat", SkillTargetLeft, SkillTargetRight, SkillTargetDown, SkillTargetUp);
-		public readonly InputActionDoubleAxis Move = new InputActionDoubleAxis("Move", "Combat", Left, Right, Back, Forward);
-        public readonly InputActionDoubleAxis AIMove = new InputActionDoubleAxis("AIMove", "Combat", AILeft, AIRight, AIBack, AIForward);
+		public readonly InputActionDoubleAxis MoveSkill;
+		public readonly InputActionDoubleAxis Move;
+        public readonly InputActionDoubleAxis AIMove;
 		/// <summary>
 		/// Unlike Forward and the others, Moving uses press mappings and only WASD, so the arrow
 		/// keys never set it.
 		/// </summary>
-		public readonly InputAction Moving = new InputAction("Moving", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.W), new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.D), new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.S), new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.A));
-		public readonly InputAction MovingSkill = new InputAction("Moving Skill", "Combat");
-		public readonly InputAction InCancelZone = new InputAction("In Cancel Zone", "Combat");
-		public readonly InputAction CancelSkill = new InputAction("Cancel Skill", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse1), new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse0));
-		public readonly InputAction InLockZone = new InputAction("In Lock Zone", "Combat");
-		public readonly InputAction LockSkill = new InputAction("Lock Skill", "Combat", false, new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse1), new ControlMapping(0,0,ControlType.KeyboardPress, KeyCode.Mouse0));
-		public readonly InputAction SwitchCharacterSequence = new InputAction("Switch Character Sequence", "Combat", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.Tab));
-		public readonly InputAction SwitchCharacter1 = new InputAction("Switch Character 1", "Combat", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.Alpha1));
-		public readonly InputAction SwitchCharacter2 = new InputAction("Switch Character 2", "Combat", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.Alpha2));
-		public readonly InputAction SwitchCharacter3 = new InputAction("Switch Character 3", "Combat", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.Alpha3));
-		public readonly InputAction SwitchCharacter4 = new InputAction("Switch Character 4", "Combat", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.Alpha4));
-		public readonly InputAction CheatKill = new InputAction("Cheat Kill", "Cheats", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.K));
-		public readonly InputAction CheatTakeDamage = new InputAction("Cheat Take Damage", "Cheats", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.I));
-		public readonly InputAction CheatAddBuff = new InputAction("Cheat Add Buff", "Cheats", false, new ControlMapping(0, 0, ControlType.KeyboardPress, KeyCode.L));
+		public readonly InputAction Moving;
+		public readonly InputAction MovingSkill;
+		public readonly InputAction InCancelZone;
+		public readonly InputAction CancelSkill;
+		public readonly InputAction InLockZone;
+		public readonly InputAction LockSkill;
+		public readonly InputAction SwitchCharacterSequence;
+		public readonly InputAction SwitchCharacter1;
+		public readonly InputAction SwitchCharacter2;
+		public readonly InputAction SwitchCharacter3;
+		public readonly InputAction SwitchCharacter4;
+		public readonly InputAction CheatKill;
+		public readonly InputAction CheatTakeDamage;
+		public readonly InputAction CheatAddBuff;
 		
+
+		/// <summary>
+		/// The actions come from the component's own input, by name; the composite axes combine them.
+		/// </summary>
+		public CharacterInputComponent()
+		{
+			Forward = GetAction("Forward");
+			Back = GetAction("Back");
+			Right = GetAction("Right");
+			Left = GetAction("Left");
+			AIForward = GetAction("AIForward");
+			AIBack = GetAction("AIBack");
+			AIRight = GetAction("AIRight");
+			AILeft = GetAction("AILeft");
+			SkillTargetRight = GetAction("Skill Target Right");
+			SkillTargetLeft = GetAction("Skill Target Left");
+			SkillTargetUp = GetAction("Skill Target Up");
+			SkillTargetDown = GetAction("Skill Target Down");
+			AutoAttack = GetAction("Auto Attack");
+			SkillOne = GetAction("Skill One");
+			SkillTwo = GetAction("Skill Two");
+			SkillThree = GetAction("Skill Three");
+			SkillFour = GetAction("Skill Four");
+			SkillFive = GetAction("Skill Five");
+			MOBAAutoAttackMinionTarget = GetAction("MOBA Auto Attack Minion Target");
+			MOBAAutoAttackTowerTarget = GetAction("MOBA Auto Attack Tower Target");
+			MoveSkill = new InputActionDoubleAxis(SkillTargetLeft, SkillTargetRight, SkillTargetDown, SkillTargetUp);
+			Move = new InputActionDoubleAxis(Left, Right, Back, Forward);
+			AIMove = new InputActionDoubleAxis(AILeft, AIRight, AIBack, AIForward);
+			Moving = GetAction("Moving");
+			MovingSkill = GetAction("Moving Skill");
+			InCancelZone = GetAction("In Cancel Zone");
+			CancelSkill = GetAction("Cancel Skill");
+			InLockZone = GetAction("In Lock Zone");
+			LockSkill = GetAction("Lock Skill");
+			SwitchCharacterSequence = GetAction("Switch Character Sequence");
+			SwitchCharacter1 = GetAction("Switch Character 1");
+			SwitchCharacter2 = GetAction("Switch Character 2");
+			SwitchCharacter3 = GetAction("Switch Character 3");
+			SwitchCharacter4 = GetAction("Switch Character 4");
+			CheatKill = GetAction("Cheat Kill");
+			CheatTakeDamage = GetAction("Cheat Take Damage");
+			CheatAddBuff = GetAction("Cheat Add Buff");
+		}
+
+		/// <summary>
+		/// The desktop bindings of the actions: WASD or the arrows to move, the mouse to aim skills,
+		/// the buttons and keys for attacks, skills, character switches and cheats.
+		/// </summary>
+		public static void AddDesktopBindings(GameInputPreset preset)
+		{
+			preset.AddBinding("Forward", Keyboard.Key.W, Keyboard.Key.Up);
+			preset.AddBinding("Back", Keyboard.Key.S, Keyboard.Key.Down);
+			preset.AddBinding("Right", Keyboard.Key.D, Keyboard.Key.Right);
+			preset.AddBinding("Left", Keyboard.Key.A, Keyboard.Key.Left);
+			preset.AddBinding("Skill Target Right", Mouse.InputSource.PositiveX);
+			preset.AddBinding("Skill Target Left", Mouse.InputSource.NegativeX);
+			preset.AddBinding("Skill Target Up", Mouse.InputSource.NegativeY);
+			preset.AddBinding("Skill Target Down", Mouse.InputSource.PositiveY);
+			preset.AddBinding("Auto Attack", Mouse.InputSource.LeftButton);
+			preset.AddBinding("Skill One", Keyboard.Key.Q);
+			preset.AddBinding("Skill Two", Keyboard.Key.E);
+			preset.AddBinding("Skill Three", Keyboard.Key.R);
+			preset.AddBinding("Skill Four", Keyboard.Key.F);
+			preset.AddBinding("Skill Five", Mouse.InputSource.RightButton);
+			preset.AddBinding("MOBA Auto Attack Minion Target", Mouse.InputSource.LeftButton);
+			preset.AddBinding("MOBA Auto Attack Tower Target", Mouse.InputSource.RightButton);
+			preset.AddBinding("Moving", Keyboard.Key.W, Keyboard.Key.D, Keyboard.Key.S, Keyboard.Key.A);
+			preset.AddBinding("Cancel Skill", Mouse.InputSource.RightButton, Mouse.InputSource.LeftButton);
+			preset.AddBinding("Lock Skill", Mouse.InputSource.RightButton, Mouse.InputSource.LeftButton);
+			preset.AddBinding("Switch Character Sequence", Keyboard.Key.Tab);
+			preset.AddBinding("Switch Character 1", Keyboard.Key.Number1);
+			preset.AddBinding("Switch Character 2", Keyboard.Key.Number2);
+			preset.AddBinding("Switch Character 3", Keyboard.Key.Number3);
+			preset.AddBinding("Switch Character 4", Keyboard.Key.Number4);
+			preset.AddBinding("Cheat Kill", Keyboard.Key.K);
+			preset.AddBinding("Cheat Take Damage", Keyboard.Key.I);
+			preset.AddBinding("Cheat Add Buff", Keyboard.Key.L);
+		}
+
         public bool IsBound { set { isBound = value; } }
         public bool CanResetSkills { set { canResetSkills = value; } }
 
@@ -93,8 +174,7 @@ namespace Game
 		private bool commitOnUpdate = false;
 
 		/// <summary>
-		/// Commit order is fixed to the CharacterController slot, so this component's inputs are
-		/// committed at a set point relative to other input components.
+		/// The character and its tactical mode are looked up once the object has started.
 		/// </summary>
 		public override void OnPostStart()
 		{
@@ -103,8 +183,6 @@ namespace Game
 			character = GameObject.GetComponent<CharacterComponent>();
 			tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
 
-			// setup fixed order controls
-			InputCommitOrder = (int)CharacterInputCommitOrder.CharacterController;
 
 		}
 
@@ -128,7 +206,7 @@ namespace Game
 				if (Writer != null && HasWriter && commitOnUpdate)
 				{	
 					// write the ability inputs, each component will update their player input component
-					character.Abilities.Commit(); 
+					character.SkillManager.Commit(); 
 				}
 			}
 
@@ -145,7 +223,6 @@ namespace Game
 				if (writer == null)
 				{
 					writer = new CharacterInputWriter (this);
-					AddInputWriter (writer);
 				}
 				return writer;
 			}
@@ -199,6 +276,20 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Clears the action's value. The engine keeps one value an action, fed by every source, so
+		/// player and AI inputs are cleared alike.
+		/// </summary>
+		private void Reset(InputAction action, bool resetPlayerInputs)
+		{
+			action.Reset();
+		}
+
+		private void Reset(InputActionDoubleAxis axis, bool resetPlayerInputs)
+		{
+			axis.Reset();
+		}
+
+		/// <summary>
 		/// Clears only the four keyboard directions. AI, skill target and composite Move values
 		/// stay as they are.
 		/// </summary>
@@ -216,9 +307,12 @@ namespace Game
 		/// </summary>
 		public void ApplyInputs(bool ForwardSet, float Forward, bool TurnSet, float Turn, bool Attack1Set, bool Attack1)
 		{
-			inputStacks.SetManager.ApplyInput ("Forward", ForwardSet, Forward);
-			inputStacks.SetManager.ApplyInput ("Turn", TurnSet, Turn, true);
-			inputStacks.SetManager.ApplyInput ("Attack1", Attack1Set, Attack1);
+			if (ForwardSet)
+				Writer.Forward = Forward;
+			if (TurnSet)
+				Writer.Turn = Turn;
+			if (Attack1Set)
+				Writer.AutoAttack = Attack1;
 		}
 
 		#region Fast Access
@@ -284,7 +378,7 @@ namespace Game
 			{
 				set
 				{
-					inputs.AutoAttack.AndValue(value);
+					inputs.AutoAttack.SetValue(value);
 				}
 			}
 
@@ -292,21 +386,21 @@ namespace Game
 			{
 				set
 				{
-					inputs.SkillOne.AndValue(value);
+					inputs.SkillOne.SetValue(value);
 				}
 			}
 			public bool SkillTwo
 			{
 				set
 				{
-					inputs.SkillTwo.AndValue(value);
+					inputs.SkillTwo.SetValue(value);
 				}
 			}
 			public bool SkillThree
 			{
 				set
 				{
-					inputs.SkillThree.AndValue(value);
+					inputs.SkillThree.SetValue(value);
 				}
 			}
 
@@ -320,13 +414,13 @@ namespace Game
 			{
 				if (value < 0)
 				{
-					positive.ClearValue();
-					negative.AndValue(-value);
+					positive.SetValue(0f);
+					negative.SetValue(-value);
 				}
 				else
 				{
-					negative.ClearValue();
-					positive.AndValue(value);
+					negative.SetValue(0f);
+					positive.SetValue(value);
 				}
 			}
             #endregion
