@@ -30,9 +30,9 @@ namespace Game
         }
 
         /// <summary>
-        /// Tunnels with local scope, starting from this object.
+        /// Tunnels down from this object.
         /// </summary>
-        public static readonly RoutedEvent<DestructibleDeathEventArgs> DestructibleDeathEvent = new RoutedEvent<DestructibleDeathEventArgs>("DestructibleDeath", RoutingStrategy.Tunnel, RoutedEventScope.Local);
+        public static readonly RoutedEvent<DestructibleDeathEventArgs> DestructibleDeathEvent = new RoutedEvent<DestructibleDeathEventArgs>(RoutingStrategy.Tunnel);
 
         public Time UnspawnAfterDeathTimer { private get; set; }
         private Time AlphaTimer { set; get; }
@@ -105,7 +105,7 @@ namespace Game
             return CanBeSelected && !isDead;
         }
 
-        public bool CanBeSelected { set; private get; } = false;
+        public bool CanBeSelected { set; get; } = false;
 
         [ScriptableAttribute]
         public event System.EventHandler DestructibleActivatedEvent;

@@ -62,7 +62,7 @@ namespace Game
 
         private GridComponent grid;
 
-        internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>("FactionChanged", "Global", false);
+        internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>(RoutingStrategy.Bubble);
         #endregion
 
         #region Events
@@ -276,31 +276,31 @@ namespace Game
             charactersToRevive = new List<CharacterSpawnInfo>();
 
             mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
-            grid = scene.sceneComponents.Find(x => x is GridComponent) as GridComponent;
-            gameplay = scene.GetSceneComponent<GameplayComponent>();
+            grid = World.Root.GetComponent<GridComponent>(true);
+            gameplay = World.Root.GetComponent<GameplayComponent>(true);
 
-            this.AddRoutedEventHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
-            this.AddRoutedEventHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
+            this.AddHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
+            this.AddHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
 
             // These subscriptions exist only on the server. OnStop removes them under the same
-            // check, so Server.IsActive must not change between start and stop.
-            if (Server.IsActive)
+            // check, so the application's role must not change between start and stop.
+            if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted += OnEncounterCompleted;
                 GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted += OnWaveCompleted;
-                this.GameObject.GetComponent<HealthComponent>().OnDamageReceived += this.FactionCharacterDead;
-                GameManager.GameplayManager.FightOver += OnFightOver;
+                this.GameObject.GetComponent<HealthComponent>().DamageReceivedEvent += this.FactionCharacterDead;
+                World.Root.GetComponent<FightManagerComponent>(true).FightOverEvent += OnFightOver;
             }
         }
 
         public override void OnStop()
         {
-            if (Server.IsActive)
+            if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted -= OnEncounterCompleted;
                 GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted -= OnWaveCompleted;
-                this.GameObject.GetComponent<HealthComponent>().OnDamageReceived -= this.FactionCharacterDead;
-                GameManager.GameplayManager.FightOver -= OnFightOver;
+                this.GameObject.GetComponent<HealthComponent>().DamageReceivedEvent -= this.FactionCharacterDead;
+                World.Root.GetComponent<FightManagerComponent>(true).FightOverEvent -= OnFightOver;
             }
         }
 
@@ -379,7 +379,7 @@ namespace Game
             {
                 // Only the server frees the cell at the current position and derives CurrentCell
                 // from it. Every role then fills CurrentCell with the character.
-                if (Server.IsActive)
+                if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                 {
                     grid.ClearCell(e.Character.GameObject.transform.localPosition);
                     e.Character.CurrentCell = grid.GetCell(e.Character.GameObject.transform.localPosition);
@@ -410,7 +410,7 @@ namespace Game
                     Cell curCell = grid.GetCell(e.Character.GameObject.transform.localPosition);
                     grid.ClearCell(e.Character.GameObject.transform.localPosition);
 
-                    if (Server.IsActive)
+                    if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                     {
                         character.CurrentCell = curCell;
                     }
@@ -477,20 +477,26 @@ namespace Game
 
             charactersInTheFaction.Add(character);
             // Dead characters join as members but not as alive members.
-            if (!character.IsDead())
+            if (!character.IsDead)
                 aliveCharactersInTheFaction.Add(character);
 
             // AllCharactersDead is raised on a lethal hit once no alive members remain.
-            character.GameObject.AddRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
-            {
-                if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
-                {
-                    allCharactersDeadHandler.Raise(this);
-                }
-            });
+            character.Health.DamageReceivedEvent += MemberDamageReceived;
 
             // Raised after both lists are updated.
-            characterAddedHandler.Raise(this, character);
+            characterAddedHandler?.Invoke(this, character);
+        }
+
+        /// <summary>
+        /// A member's lethal hit that leaves no alive member raises AllCharactersDead. The same
+        /// method is added and removed, so removing a member unhooks it.
+        /// </summary>
+        private void MemberDamageReceived(object sender, DamageReceivedEventArgs e)
+        {
+            if (e.IsLethalHit && this.AliveCharactersInTheFaction.Count() == 0)
+            {
+                allCharactersDeadHandler?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         public void RemoveCharacter(CharacterComponent character)
@@ -498,27 +504,21 @@ namespace Game
             if (!charactersInTheFaction.Contains(character))
                 return;
             
-            character.GameObject.RemoveRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
-            {
-                if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
-                {
-                    allCharactersDeadHandler.Raise(this);
-                }
-            });
+            character.Health.DamageReceivedEvent -= MemberDamageReceived;
 
             // Reset to Neutral only if the character still points here. When AddCharacter on
             // another faction calls this, that faction assigns itself right afterwards.
             if (character.Faction == this)
             {
-                character.SetFaction(scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>());
+                character.SetFaction(World.Root.GetComponentInChildren<FactionComponent>("Neutral"));
             }
 
             // UnregisterForDestroy is called only for active objects.
-            if (character.GameObject.active)
+            if (character.GameObject.Active)
                 character.UnregisterForDestroy();
 
             // Raised before the lists change, so handlers still see the character as a member.
-            characterRemovedHandler.Raise(this, character);
+            characterRemovedHandler?.Invoke(this, character);
             charactersInTheFaction.Remove(character);
             aliveCharactersInTheFaction.Remove(character);
         }
