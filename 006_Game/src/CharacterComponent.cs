@@ -1040,10 +1040,10 @@ namespace Game
                 bool clear = value == null;
                 if (tauntTarget != null)
                 {
-                    CharacterDeathComponent victimDeath = tauntTarget.GameObject.GetComponent<CharacterDeathComponent>();
+                    HealthComponent victimDeath = tauntTarget.Health;
                     if (victimDeath != null)
                     {
-                        victimDeath.DamageEvent -= OnTauntTargetDeathEvent;
+                        victimDeath.DeathEvent -= OnTauntTargetDeathEvent;
                     }
                     else
                     {
@@ -1055,10 +1055,10 @@ namespace Game
 
                 if (tauntTarget != null)
                 {
-                    CharacterDeathComponent victimDeath = tauntTarget.GameObject.GetComponent<CharacterDeathComponent>();
+                    HealthComponent victimDeath = tauntTarget.Health;
                     if (victimDeath != null)
                     {
-                        victimDeath.DamageEvent += OnTauntTargetDeathEvent;
+                        victimDeath.DeathEvent += OnTauntTargetDeathEvent;
                         RemoveTarget();
                     }
                     else
@@ -1090,10 +1090,10 @@ namespace Game
             {
                 if (targetPickedByPlayer != null)
                 {
-                    CharacterDeathComponent deathComponent = targetPickedByPlayer.GameObject.GetComponent<CharacterDeathComponent>();
+                    HealthComponent deathComponent = targetPickedByPlayer.Health;
                     if (deathComponent != null)
                     {
-                        deathComponent.DamageEvent -= OnTargetPickedByPlayerDeathEvent;
+                        deathComponent.DeathEvent -= OnTargetPickedByPlayerDeathEvent;
                     }
                 }
                 targetPickedByPlayer = value;
@@ -1232,9 +1232,9 @@ namespace Game
             private set { characterSynchronization = value; }
         }
 
-        MultiplayerSynchronizationComponent multiplayerSynchronization;
+        GameSynchronizationComponent multiplayerSynchronization;
 
-        public MultiplayerSynchronizationComponent MultiplayerSynchronization
+        public GameSynchronizationComponent MultiplayerSynchronization
         {
             get { return multiplayerSynchronization; }
             private set { multiplayerSynchronization = value; }
@@ -1650,7 +1650,7 @@ namespace Game
 
         public override void OnStart()
         {
-            CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
+            RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
         }
 
         private bool NeedToProcessTouchInput = false;
@@ -1663,7 +1663,7 @@ namespace Game
 
         private void Multiplayer_OnMultiplayerFirstFrameProcessed(object sender, EventArgs e)
         {
-            CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
+            RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
             multiplayer.OnMultiplayerFirstFrameProcessed -= Multiplayer_OnMultiplayerFirstFrameProcessed;
 
             if (FogOfWarComponent.IsFogOfWarEnabled)
@@ -2021,24 +2021,21 @@ namespace Game
         internal void MarkAsProjectileTarget(SkillProjectileComponent projectile)
         {
             projectilesTargetingThisCharacter.Add(projectile);
-            NotifyPropertyChanged("IsTargetedByProjectile");
+            OnPropertChanged("IsTargetedByProjectile");
         }
 
         internal void UnMarkAsProjectileTarget(SkillProjectileComponent projectile)
         {
             projectilesTargetingThisCharacter.Remove(projectile);
-            NotifyPropertyChanged("IsTargetedByProjectile");
+            OnPropertChanged("IsTargetedByProjectile");
         }
 
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         void BroadcastCharacterUnspawnedEvent()
         {
-            var unspawnedEventArgs = new CharacterUnspawnedEventArgs
-            {
-                Character = this
-            };
+            var unspawnedEventArgs = new CharacterUnspawnedEventArgs(this);
 
-            CharacterUnspawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref unspawnedEventArgs);
+            RaiseEvent(CharacterUnspawnedEvent, unspawnedEventArgs);
         }
 
         private void Morpheme_MorphemeRagdollIssueEvent(object sender, EventArgs e)
