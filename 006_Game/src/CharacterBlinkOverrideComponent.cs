@@ -192,7 +192,7 @@ namespace Game
         {
             // With an infinite Duration, the override keeps running even while the blink is
             // NotStarted.
-            if (m_blinkData.Duration != Time.Infinity)
+            if (m_blinkData.Duration != float.PositiveInfinity)
             {
                 if (characterBlink.State == CharacterBlinkComponent.BlinkState.NotStarted)
                 {
@@ -214,7 +214,7 @@ namespace Game
                 // Times count from characterBlink.StateStarted. For example, with StateStarted 2
                 // s, InitialDelay 0.5 s and FadeInDuration 0.3 s, the fade-in begins at 2.5 s and
                 // Loop at 2.8 s.
-                if (Time.Now >= characterBlink.StateStarted + m_blinkData.InitialDelay)
+                if (World.TotalTime >= characterBlink.StateStarted + m_blinkData.InitialDelay)
                 {
                     if (embeddedAnimator == null) state = OverrideState.FadeIn;
                     else state = OverrideState.Loop;
@@ -223,7 +223,7 @@ namespace Game
 
             if (_state == OverrideState.FadeIn)
             {
-                if (Time.Now >= characterBlink.StateStarted + m_blinkData.InitialDelay + m_blinkData.FadeInDuration) state = OverrideState.Loop;
+                if (World.TotalTime >= characterBlink.StateStarted + m_blinkData.InitialDelay + m_blinkData.FadeInDuration) state = OverrideState.Loop;
             }
 
             if (_state == OverrideState.Loop)
@@ -243,7 +243,7 @@ namespace Game
             if (_state == OverrideState.FadeOut)
             {
                 // Fade-out is measured from StateStarted alone, with no InitialDelay offset.
-                if (Time.Now >= characterBlink.StateStarted + m_blinkData.FadeOutDuration)
+                if (World.TotalTime >= characterBlink.StateStarted + m_blinkData.FadeOutDuration)
                 {
                     state = OverrideState.Finished;
                     if(embeddedAnimator == null) m_blinkData.FresnelIntensity = 0;

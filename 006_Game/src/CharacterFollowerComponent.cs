@@ -130,7 +130,7 @@ namespace Game
 
             // Every threshold below is squared, so comparisons need no square root: a MinDist of 3
             // is compared as 9.
-            var distSqToOwner = (owner.Position - WorldPosition).SquareMagnitude();
+            var distSqToOwner = (owner.Position - WorldPosition).LengthSq;
             var minDist = MinDist;
             var maxDist = MaxDist;
             var prefDist = PreferredDist;
@@ -265,14 +265,14 @@ namespace Game
             {
                 owner.AddToTeleportationTransit(GameObject, false);
                 owner.CharacterTeleportedEvent -= OwnerTeleportedEvent;
-                owner.Position -= (owner.ScaleFactor / 2f) * Vector3.UnitZ;
+                owner.Position -= (owner.ScaleFactor / 2f) * Vector3.Front;
             }
             owner = newOwner;
             if(owner != null)
             {
                 owner.AddToTeleportationTransit(GameObject, true);
                 owner.CharacterTeleportedEvent += OwnerTeleportedEvent;
-                owner.Position += (owner.ScaleFactor / 2f) * Vector3.UnitZ;
+                owner.Position += (owner.ScaleFactor / 2f) * Vector3.Front;
             }
         }
         protected virtual void SetIdle()

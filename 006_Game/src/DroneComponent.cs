@@ -44,7 +44,7 @@ namespace Game
             set
             {
                 if (MeshComponent != null)
-                    MeshComponent.WorldRotation = InputManager.Use2DArrows ? Quaternion.LookRotation(Vector3.Normalize(Vector3.Horizontal(value)), Vector3.UnitZ) : Quaternion.LookRotation(Vector3.Normalize(Vector3.Horizontal(value)));
+                    MeshComponent.WorldRotation = InputManager.Use2DArrows ? Quaternion.LookRotation(Vector3.Normalize(Vector3.Horizontal(value)), Vector3.Front) : Quaternion.LookRotation(Vector3.Normalize(Vector3.Horizontal(value)));
             }
         }
         public bool IsVisible { get; private set; }

@@ -312,7 +312,7 @@ namespace Game
                 for (int i = charactersToRevive.Count - 1; i >= 0; i--)
                 {
                     CharacterSpawnInfo charInfo = charactersToRevive[i];
-                    charInfo.ReviveTimer -= Time.DeltaTime;
+                    charInfo.ReviveTimer -= World.DeltaTime;
 
                     if (charInfo.ReviveTimer <= 0)
                     {
@@ -381,8 +381,8 @@ namespace Game
                 // from it. Every role then fills CurrentCell with the character.
                 if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                 {
-                    grid.ClearCell(e.Character.GameObject.transform.localPosition);
-                    e.Character.CurrentCell = grid.GetCell(e.Character.GameObject.transform.localPosition);
+                    grid.ClearCell(e.Character.GameObject.LocalPosition);
+                    e.Character.CurrentCell = grid.GetCell(e.Character.GameObject.LocalPosition);
                 }
 
                 grid.FillCell(e.Character.GameObject, e.Character.CurrentCell, false);
@@ -407,8 +407,8 @@ namespace Game
             {
                     // The cell is read before ClearCell; on the server it is kept as the
                     // character's CurrentCell.
-                    Cell curCell = grid.GetCell(e.Character.GameObject.transform.localPosition);
-                    grid.ClearCell(e.Character.GameObject.transform.localPosition);
+                    Cell curCell = grid.GetCell(e.Character.GameObject.LocalPosition);
+                    grid.ClearCell(e.Character.GameObject.LocalPosition);
 
                     if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                     {

@@ -123,7 +123,7 @@ namespace Game
 			// Each frame covers Delta × homingSpeed of the remaining distance, so the gold eases
 			// in. For example, 0.016 s × 5 moves it 8% of the gap.
 			if (currentState == State.HomingToPlayer)
-				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.Position, Time.Delta*homingSpeed);
+				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.Position, World.DeltaTime*homingSpeed);
 		}
 
 		public override void OnStop()

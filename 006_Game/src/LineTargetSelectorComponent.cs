@@ -50,12 +50,12 @@ namespace Game
                 // selectors, which use Rotation unchanged.
                 Vector3 realRotation = Rotation.Rotated(new Vector3(0, 90, 0));
                 
-                List<Game.Coords> linePoints = Shape.GetApproximatedPoints(Owner.Transform.Position, realRotation, new Game.Quadtree.BoundingBox(Vector2.zero, new Vector2(float.MaxValue, float.MaxValue)));
+                List<Game.Coords> linePoints = Shape.GetApproximatedPoints(Owner.Transform.Position, realRotation, new Game.Quadtree.BoundingBox(Vector2.Zero, new Vector2(float.MaxValue, float.MaxValue)));
                 // Each point is joined to the previous one. With fewer than two points, nothing is
                 // drawn.
                 for (int i = 1; i < linePoints.Count; i++)
                 {
-                    debug.DrawSegment(linePoints[i - 1].ToVector3(0.1f), linePoints[i].ToVector3(0.1f), Color.white);
+                    debug.DrawSegment(linePoints[i - 1].ToVector3(0.1f), linePoints[i].ToVector3(0.1f), Color.White);
                 }
             }
         }

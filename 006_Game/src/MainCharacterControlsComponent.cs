@@ -165,7 +165,7 @@ namespace Game
             if (characterFollowed != null)
             {
                 var mouse = characterInput.mouse;
-                var navPoint = mouse.Get<Vector3>("MCControlledClick", Vector3.Forward);
+                var navPoint = mouse.Get<Vector3>("MCControlledClick", Vector3.Front);
 
                 //Move to target or go to a point on the ground
                 if (mouse.IsPressed("MCControlledClick"))
@@ -701,9 +701,9 @@ namespace Game
                 character = targetPickedLastFrame.GameObject.GetComponent<CharacterComponent>();
                 float distance = 0.0f;
                 if (character != null)
-                    distance = (character.Position - characterFollowed.Position).LengthFast;
+                    distance = (character.Position - characterFollowed.Position).Length;
                 else
-                    distance = (targetPickedLastFrame.GameObject.WorldPosition - characterFollowed.Position).LengthFast;
+                    distance = (targetPickedLastFrame.GameObject.WorldPosition - characterFollowed.Position).Length;
 
 				// The comparison is strict: an offset of (3, 0, 4) has length 5 and is rejected
 				// when TargetSelectionRange is 5.

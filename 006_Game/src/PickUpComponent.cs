@@ -115,7 +115,7 @@ namespace Game
 
                             // Squared distances avoid a square root. For example, range 3 accepts
                             // targets up to a squared distance of 9.
-                            if (Vector3.SqrDistance(healingTarget.Position, GameObject.WorldPosition) > range * range)
+                            if (Vector3.DistanceSq(healingTarget.Position, GameObject.WorldPosition) > range * range)
                             {
                                 continue;
                             }

@@ -167,7 +167,7 @@ using Ixtarex.Aspects;namespace Game
 				{
 					// Fraction of the fill time elapsed: with a fill time of 2 s and 500 ms since
 					// the start, fill is 0.25. A fill time of zero or less fills at once.
-					this.fill = ((this.timeToFill <= 0f) ? 1f : ((Time.Elapsed.GetMilliseconds() - this.startTimeFilling) / (this.timeToFill * 1000f)));
+					this.fill = ((this.timeToFill <= 0f) ? 1f : (((World.TotalTime.Seconds * 1000f) - this.startTimeFilling) / (this.timeToFill * 1000f)));
 				}
 				// BurstSizes must be set even in progressive mode, because its Count is read here.
 				if ((!this.useProgressiveFilling && this.CurrentBurst <= 0 && this.burstSizes.Count > 0) || this.CurrentBurst < this.burstSizes.Count - 1 || (this.useProgressiveFilling && this.fill <= 1f))
@@ -189,7 +189,7 @@ using Ixtarex.Aspects;namespace Game
 			{
 				// A budget of 35 units per second, of which half is removed each frame. At
 				// DeltaTime 0.02 the budget is 0.7 and the size drops by 0.35.
-				float num = 35f * Time.DeltaTime;
+				float num = 35f * World.DeltaTime;
 				if (this.zone.Size - this.minSize > num)
 				{
 					float num2 = this.zone.Size - num / 2f;
@@ -232,7 +232,7 @@ using Ixtarex.Aspects;namespace Game
 [MethodImpl(MethodImplOptions.NoInlining)]
 		private void ZoneAnticipationEnded(object sender, EventArgs e)
 		{
-			this.startTimeFilling = Time.Elapsed.GetMilliseconds();
+			this.startTimeFilling = (World.TotalTime.Seconds * 1000f);
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		private void Initialize()
@@ -249,7 +249,7 @@ using Ixtarex.Aspects;namespace Game
 			// instead of here.
 			if (this.zone.beginDelayTime == null || (this.zone.beginDelayTime != null && this.zone.beginDelayTime.Milliseconds <= 0))
 			{
-				this.startTimeFilling = Time.Elapsed.GetMilliseconds();
+				this.startTimeFilling = (World.TotalTime.Seconds * 1000f);
 			}
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]

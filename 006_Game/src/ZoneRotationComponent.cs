@@ -101,7 +101,7 @@ using Ixtarex.Aspects;namespace Game
 				{
 					// 0.017453292 converts degrees to radians. At 90 degrees per second and 0.02 s
 					// per frame, this adds about 0.0314 rad.
-					this.zone.transform.Rotation *= Quaternion.RotationEuler(0f, 0f, 0.017453292f * this.degreesPerSecond * Time.DeltaTime);
+					this.zone.transform.Rotation *= Quaternion.RotationEuler(0f, 0f, 0.017453292f * this.degreesPerSecond * World.DeltaTime);
 				}
 				else if (this.targetRotationInDegrees != 0f && this.secondsToReachTargetRotation > 0f)
 				{
@@ -113,11 +113,11 @@ using Ixtarex.Aspects;namespace Game
 					euler *= 57.29578f;
 					float num3 = this.secondsToReachTargetRotation * 1000f;
 					// The time limit is measured from the zone's startTime.
-					if (Time.Elapsed.GetMilliseconds() - this.zone.startTime < num3)
+					if ((World.TotalTime.Seconds * 1000f) - this.zone.startTime < num3)
 					{
 						// The blend factor grows as the remaining time shrinks: 2 * DeltaTime *
 						// 1000 / remaining ms. With 500 ms left at 0.02 s, the factor is 0.08.
-						this.zone.transform.Rotation = Quaternion.Slerp(this.zone.transform.Rotation, Quaternion.RotationEuler(euler.X, euler.Y, euler.Z + num), Time.DeltaTime * (1000f / (num3 - (Time.Elapsed.GetMilliseconds() - this.zone.startTime)) * 2f));
+						this.zone.transform.Rotation = Quaternion.Slerp(this.zone.transform.Rotation, Quaternion.RotationEuler(euler.X, euler.Y, euler.Z + num), World.DeltaTime * (1000f / (num3 - ((World.TotalTime.Seconds * 1000f) - this.zone.startTime)) * 2f));
 					}
 					else
 					{

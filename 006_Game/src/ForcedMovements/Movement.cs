@@ -281,7 +281,7 @@ namespace Game.ForcedMovements
 			Vector3 direction = TargetPosition - Origin;
 			// SqrMagnitude followed by Sqrt gives the plain length; origin (0,0,0) and target
 			// (3,0,4) give 25, then 5.
-			float distance = direction.SqrMagnitude();
+			float distance = direction.LengthSq;
 			distance = (float)Math.Sqrt(distance);
 
 			// Forward distance along the jump curve at the current sample time.
@@ -301,7 +301,7 @@ namespace Game.ForcedMovements
 
 			// Only z is set, so this offset moves the position along z and leaves x and y
 			// unchanged.
-			Vector3 zero = Vector3.zero;
+			Vector3 zero = Vector3.Zero;
 			zero.Z = z;
 
 			Follow followMovement = Controller.GetMovement<Follow>();
