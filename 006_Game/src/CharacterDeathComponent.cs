@@ -133,7 +133,7 @@ namespace Game
             {
                 MaterialComponent material = materials[i];
 
-                previousShaders.Add(material.TechniqueName);
+                previousShaders.Add(material.Technique);
 
                 if ((mode == DeathMode.Dissolve) && (!ignoreList.Contains(material.GameObject.Name)))
                 {
@@ -159,7 +159,7 @@ namespace Game
             foreach (MaterialComponent material in materials)
             {
                 if ((mode == DeathMode.Dissolve) && (!ignoreList.Contains(material.GameObject.Name)))
-                    material.SetFloatParam("Dissolve_TimeValue", time);
+                    material.SetPropertyValue("Dissolve_TimeValue", time);
 
             }
         }
@@ -229,7 +229,7 @@ namespace Game
                 if (!ignoreList.Contains(material.GameObject.Name))
                 {
                     string previousShader = previousShaders[i];
-                    material.TechniqueName = previousShader;
+                    material.Technique = previousShader;
                 }
             }
         }
@@ -241,31 +241,31 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetDissolve(MaterialComponent material, bool isAlly)
         {
-            material.TechniqueName = "Dissolve";
-            material.SetTextureParam("Dissolve_Sampler", Path.Get(dissolveSampler));
-            material.SetFloatParam("Dissolve_Strength", dissolveIntensity);
-            material.SetFloatParam("Dissolve_TimeValue", 0.0f);
-            material.SetFloatParam("Dissolve_Distance", dissolveDistance);
+            material.Technique = "Dissolve";
+            material.SetPropertyValue("Dissolve_Sampler", Path.Get(dissolveSampler));
+            material.SetPropertyValue("Dissolve_Strength", dissolveIntensity);
+            material.SetPropertyValue("Dissolve_TimeValue", 0.0f);
+            material.SetPropertyValue("Dissolve_Distance", dissolveDistance);
             // Team objects tint by side: allies get the colour override as is, enemies get it
             // negated, and each side gets its own damage-feedback tint.
             if (isMobaItem)
             {
                 if (isAlly)
                 {
-                    material.SetFloatParam("Dissolve_ColorOverride", dissolveColor);
+                    material.SetPropertyValue("Dissolve_ColorOverride", dissolveColor);
                     material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.768627453f, 0.168627456f, 0.2509804f, 1f));
                 }
                 else
                 {
-                    material.SetFloatParam("Dissolve_ColorOverride", -dissolveColor);
+                    material.SetPropertyValue("Dissolve_ColorOverride", -dissolveColor);
                     material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.396078438f, 0.7215686f, 0.129411772f, 1f));
                 }
             }
             else
             {
-                material.SetFloatParam("Dissolve_ColorOverride", dissolveColor);
+                material.SetPropertyValue("Dissolve_ColorOverride", dissolveColor);
             }
-            material.SetFloatParam("Dissolve_Scale", dissolveDistance);
+            material.SetPropertyValue("Dissolve_Scale", dissolveDistance);
         }
     }
 }

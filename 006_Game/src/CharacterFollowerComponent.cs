@@ -99,6 +99,14 @@ namespace Game
         protected Time justAttackedTimer;
 
         protected CharacterFollowerState state = CharacterFollowerState.Idle;
+
+        /// <summary>
+        /// True when the follower is in that state.
+        /// </summary>
+        protected bool CompareState(CharacterFollowerState other)
+        {
+            return state == other;
+        }
         protected CharacterComponent owner;
         protected NavMeshComponent navMesh;
         protected AreaPermissionComponent areaPermission;

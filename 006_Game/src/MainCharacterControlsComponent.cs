@@ -407,36 +407,36 @@ namespace Game
 
             // Throws ArgumentException if this slave already has a preset. Callers must clear the
             // table first or add each slave only once.
-            slaveInputPresets.Add(e.slave, slavePreset);
+            slaveInputPresets.Add(e.Slave, slavePreset);
 
             //Check if can control the slave by default
             if (controlModeManager.currentControlMode != ControlModeManager.ControlMode.PointAndClick)
             {
-                e.slave.gameObject.GetComponent<CharacterInputComponent>().Preset = slavePreset;
+                e.Slave.GameObject.GetComponent<CharacterInputComponent>().Preset = slavePreset;
             }
             else
             {
-                e.slave.gameObject.GetComponent<CharacterInputComponent>().Preset = DisabledPreset;
+                e.Slave.GameObject.GetComponent<CharacterInputComponent>().Preset = DisabledPreset;
             }
 
         }
 
         void OnMainCharacterSlaveRemoved(object sender, SlaveChangedEventArgs e)
         {
-            var characterInput = e.slave.gameObject.GetComponent<CharacterInputComponent>();
-            if (slaveInputPresets.ContainsKey(e.slave))
+            var characterInput = e.Slave.GameObject.GetComponent<CharacterInputComponent>();
+            if (slaveInputPresets.ContainsKey(e.Slave))
             {
-                slaveInputPresets.Remove(e.slave);
+                slaveInputPresets.Remove(e.Slave);
             }
 
             // AI-controlled companions keep their preset when removed.
-            if (!e.slave.ControlledByAI)
+            if (!e.Slave.ControlledByAI)
                 characterInput.Preset = DisabledPreset;
 
             // If the removed companion was being aimed, control goes back to the main character.
-            if (mainCharacterManager.CharacterFollowed == e.slave)
+            if (mainCharacterManager.CharacterFollowed == e.Slave)
             {
-                if (mainCharacterManager.CharacterFollowed.gameObject.HasComponent<CharacterInputComponent>())
+                if (mainCharacterManager.CharacterFollowed.GameObject.HasComponent<CharacterInputComponent>())
                 {
                     RebindControls();
 

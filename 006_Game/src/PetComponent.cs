@@ -52,7 +52,7 @@ namespace Game
 
             base.OnStart();
 
-            navQuery = GetComponent<NavQueryComponent>();
+            navQuery = GameObject.GetComponent<NavQueryComponent>();
 
             // The animator has to be bound to the PetModel child before Start is called on it.
             SetGameObject(petAnimator, FindChildGameObject("PetModel"), true);
@@ -60,7 +60,7 @@ namespace Game
 
             // Network asset 0 is the default set at start. PlayAnimation switches to asset 1 only
             // for the victory message.
-            MorphemeNetworkComponent = FindComponent<MorphemeNetworkComponent>(true);
+            MorphemeNetworkComponent = GameObject.FindComponent<MorphemeNetworkComponent>(true);
 
             // Update Morpheme network
             if (MorphemeNetworkComponent) MorphemeNetworkComponent.SetActiveNetwork(0);
@@ -184,7 +184,7 @@ namespace Game
                 //Apparently, MorphemeNetworkComponent is null because the pet creation was by-passed
                 if (MorphemeNetworkComponent == null) 
                 {
-                    MorphemeNetworkComponent = FindComponent<MorphemeNetworkComponent>(true);
+                    MorphemeNetworkComponent = GameObject.FindComponent<MorphemeNetworkComponent>(true);
                 }
 
                 // Update Morpheme network
