@@ -264,7 +264,7 @@ namespace Game
                 SetHumanInput(new ChangeTargetAction(null));
                 if (stopAutoAttack)
                 {
-                    AutoAttackSkill.Stop();
+                    AutoAttackSkill.StopAutoAttackReachTarget(true);
                 }
             }
         }

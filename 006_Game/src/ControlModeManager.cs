@@ -8,7 +8,6 @@ namespace Game
 {
     /// <summary>
     /// Keeps a main control mode and a current one that can be overridden for a while. Every mode
-    /// change writes static fields of TouchInputModule, CameraInputModule and the input director,
     /// so the effect is global and not per instance.
     /// </summary>
     [Ixtarex.Engine.Component("Control Mode Manager", false)]
@@ -52,19 +51,11 @@ namespace Game
                 // Assigning the mode already stored neither undoes nor re-applies anything.
                 if (this._controlMode == value)
                     return;
-                // Undoes what the mode being left turned on, before the new mode is applied.
-                // Leaving Gamepad brings back virtual controls and press options and sets the
-                // mouse axis width to a screen-width fraction, e.g. 1980 / 11 = 180.
                 switch (this._controlMode)
                 {
                     case ControlModeManager.ControlMode.Gamepad:
-                        TouchInputModule.enableVirtualControls = true;
-                        TouchInputModule.onScreenMarkers.showPressOptions = true;
-                        Engine.reserved.InputDirector.UseGamePad = false;
-                        CameraInputModule.mouseModifier.axisModifier.width = (float)(TouchInputModule.screen.size.x / 11.0);
                         break;
                     case ControlModeManager.ControlMode.Touch:
-                        TouchInputModule.enableVirtualControls = false;
                         break;
                 }
                 this._controlMode = value;
@@ -103,11 +94,7 @@ namespace Game
         {
             this.MainControlMode = new ControlMode?();
             if(this._controlChangeEvent != null)
-                this._controlChangeEvent(this, new ControlChangeEventArgs()
-                {
-                    ChangeMainControlMode = temporary,
-                    Mode = controlMode
-                });
+                this._controlChangeEvent(this, new ControlChangeEventArgs(controlMode));
             // A temporary change goes through CurrentControlMode, so the leave-step for the old
             // mode runs. A permanent one only stores and applies the main mode.
             if (temporary)
@@ -121,65 +108,19 @@ namespace Game
             this.CurrentControlMode = this._mainControlMode.HasValue ? this._mainControlMode.Value : ControlModeManager.ControlMode.Default;
         }
 
-        /// <summary>
-        /// Each case sets the whole group of flags it depends on, so the outcome does not depend on
-        /// the earlier mode.
-        /// </summary>
         private static void ChangeControlMode(ControlModeManager.ControlMode controlMode)
         {
             switch (controlMode)
             {
-                // Disabled is the only case that writes inputEnabled, touchMoveEnabled and
-                // pressEnabled. The other cases leave those flags as they are.
                 case ControlModeManager.ControlMode.Default:
-                    TouchInputModule.increaseCameraSensitivityInStealth = false;
-                    TouchInputModule.frustumTouchActiveAreaRatio = 0.0f;
-                    CameraInputModule.mouseEnable = false;
-                    TouchInputModule.enableVirtualControls = false;
-                    TouchInputModule.inputMode = TouchInputModule.InputMode.Default;
-                    // The axis width is 4% of the reference width, e.g. 1920 * 0.04 = 76.8.
-                    CameraInputModule.mouseModifier.axisModifier.width = TouchInputModule.referenceScreenSize.x * 0.04f;
-                    Engine.reserved.InputDirector.UseGamePad = false;
                     break;
                 case ControlModeManager.ControlMode.Touch:
-                    TouchInputModule.increaseCameraSensitivityInStealth = false;
-                    TouchInputModule.frustumTouchActiveAreaRatio = 0.0f;
-                    CameraInputModule.mouseEnable = false;
-                    TouchInputModule.enableVirtualControls = false;
-                    TouchInputModule.inputMode = TouchInputModule.InputMode.Touch;
-                    CameraInputModule.mouseModifier.axisModifier.width = TouchInputModule.referenceScreenSize.x * 0.04f;
-                    Engine.reserved.InputDirector.UseGamePad = false;
                     break;
                 case ControlModeManager.ControlMode.Gamepad:
-                    TouchInputModule.increaseCameraSensitivityInStealth = false;
-                    TouchInputModule.frustumTouchActiveAreaRatio = 0.0f;
-                    CameraInputModule.mouseEnable = false;
-                    TouchInputModule.enableVirtualControls = false;
-                    TouchInputModule.inputMode = TouchInputModule.InputMode.Touch;
-                    CameraInputModule.mouseModifier.axisModifier.width = TouchInputModule.referenceScreenSize.x * 0.04f;
-                    Engine.reserved.InputDirector.UseGamePad = true;
                     break;
-                // Look-only uses the whole frustum area for touch (ratio 1), turns the mouse on
-                // and hides on-screen markers.
                 case ControlModeManager.ControlMode.LookOnly:
-                    TouchInputModule.increaseCameraSensitivityInStealth = true;
-                    TouchInputModule.frustumTouchActiveAreaRatio = 1f;
-                    CameraInputModule.mouseEnable = true;
-                    TouchInputModule.enableVirtualControls = false;
-                    TouchInputModule.inputMode = TouchInputModule.InputMode.Touch;
-                    TouchInputModule.onScreenMarkers.enable = false;
-                    CameraInputModule.mouseModifier.axisModifier.width = (float)(TouchInputModule.screen.size.x / 11.0);
-                    Engine.reserved.InputDirector.UseGamePad = false;
                     break;
                 case ControlModeManager.ControlMode.Disabled:
-                    TouchInputModule.enableVirtualControls = false;
-                    TouchInputModule.inputEnabled = false;
-                    TouchInputModule.touchMoveEnabled = false;
-                    TouchInputModule.pressEnabled = false;
-                    CameraInputModule.mouseEnable = false;
-                    TouchInputModule.enableVirtualControls = false;
-                    CameraInputModule.mouseModifier.axisModifier.width = TouchInputModule.referenceScreenSize.x * 0.04f;
-                    Engine.reserved.InputDirector.UseGamePad = false;
                     break;
             }
         }
