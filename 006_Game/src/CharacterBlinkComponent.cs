@@ -64,7 +64,7 @@ namespace Game
 			set
 			{
 				// An empty list fails the assertion. A new list restarts at the first entry.
-				Assert.True(value.Count > 0, "Blink List cannot be zero");
+				Log.Assert(value.Count > 0, "Blink List cannot be zero");
 
 				blinks = value;
 		
@@ -95,7 +95,7 @@ namespace Game
 			// Be sure to receive on character property changed event, to unblink when the character current variation changes.
 			// This is important because the blink feature applies only on one of the character variations.
 			character = GameObject.GetComponent<CharacterComponent>();
-            if (character)
+            if (character != null)
             {
                 character.PropertyChanged += OnCharacterPropertyChanged;
 
@@ -149,11 +149,11 @@ namespace Game
 
 		void InitBlink()
 		{
-			Assert.False(blinks == null || blinks.Count == 0 || materials == null || materials.Length == 0);
+			Log.Assert(!(blinks == null || blinks.Count == 0 || materials == null || materials.Length == 0));
 			foreach (var material in materials)
 			{
 				var shd = material.CurrentEffect;
-				Assert.False(ReferenceEquals(shd, null), GameObject.name + " has a null shader");
+				Log.Assert(!(ReferenceEquals(shd, null)), GameObject.Name + " has a null shader");
 			}
 		}
 
@@ -186,7 +186,7 @@ namespace Game
 		
 		public override void OnStop()
 		{
-			if (character)
+			if (character != null)
 			{
 				character.PropertyChanged -= OnCharacterPropertyChanged;
 				character.DamageReceived -= OnDamageReceived;
@@ -205,7 +205,7 @@ namespace Game
 
 		void OnDamageReceived(object sender, DamageReceivedEventArgs e)
 		{
-			if (enabled)
+			if (Enabled)
 			{
 				Blink();
 			}
@@ -219,11 +219,11 @@ namespace Game
 		void UpdateEnabled()
 		{
 			var character = GameObject.GetComponent<CharacterComponent>();
-			if (character)
+			if (character != null)
 			{
 				// Only the Default variation blinks. Any other variation disables the component.
-				enabled = character.CurrentVariation == CharacterVariation.Default;
-				if (enabled)
+				Enabled = character.CurrentVariation == CharacterVariation.Default;
+				if (Enabled)
 				{
 					UpdateBlink();
 				}
@@ -234,7 +234,7 @@ namespace Game
 		{
 			overrides.Add(blinkOverride);
 			// Any override disables blinking, whatever the variation.
-			enabled = false;
+			Enabled = false;
 		}
 
 		public void RemoveOverride(CharacterBlinkOverrideComponent blinkOverride)

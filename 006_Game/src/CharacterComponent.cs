@@ -1824,7 +1824,7 @@ namespace Game
             {
                 if (Health.Amount <= 0)
                 {
-                    Destroy();
+                    GameObject.Destroy();
                 }
             }
 
@@ -2044,7 +2044,7 @@ namespace Game
 
             if ((characterDeath != null) && (characterDeath.IsDying == true))
             {
-                Destroy();
+                GameObject.Destroy();
             }
         }
 

@@ -172,7 +172,7 @@ namespace Game
                 {
                     // In keyboard mode without an aim character, a click goes to the AoE skill
                     // path and never moves or targets.
-                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CharacterFollowed)
+                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
                         HandleTouchInTacticalMode();
                     else if (mouse.PressCount("MCControlledClick") == 1)
                     {
@@ -214,7 +214,7 @@ namespace Game
         {
             // This repeats the caller's check because it also runs from
             // TacticalModeComponent.TouchControlInTacticalMode.
-            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CharacterFollowed)
+            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
             {
                 var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
                 var mouse = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
@@ -802,7 +802,7 @@ namespace Game
 
         public void OnPlayerAction()
         {
-            if (!mainCharacterManager.CharacterFollowed)
+            if (mainCharacterManager.CharacterFollowed == null)
             {
                 if (characterInput != null)
                 {

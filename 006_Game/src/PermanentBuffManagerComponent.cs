@@ -51,7 +51,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
-            if (gameplay)
+            if (gameplay != null)
             {
                 gameplay.CharacterSpawnedEvent -= CharacterSpawned;
                 gameplay.CharacterUnspawnedEvent -= CharacterUnspawned;

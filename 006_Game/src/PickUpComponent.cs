@@ -226,7 +226,7 @@ namespace Game
                 {
                     if (!shouldRespawn)
                     {
-                        Destroy();
+                        GameObject.Destroy();
                     }
                     else if (loopingActiveSFX != null)
                     {
@@ -268,7 +268,7 @@ namespace Game
         private void UpdateVisual()
         {
             // Without an animator there is nothing to play. Inactive has no animation of its own.
-            if (!vfxAnimator)
+            if (vfxAnimator == null)
             {
                 return;
             }

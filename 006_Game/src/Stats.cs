@@ -83,6 +83,11 @@ namespace Game
 		private float[] stats;
 
 		/// <summary>
+		/// Compares stat kinds for the dictionaries keyed by them.
+		/// </summary>
+		public static readonly IEqualityComparer<Type> typeComparer = EqualityComparer<Type>.Default;
+
+		/// <summary>
 		/// The order of these members is the numeric index of each stat. this[Type] casts the enum
 		/// to int and passes it to the same SetIndex as this[int]. Reordering, inserting or
 		/// removing a member therefore changes which stat an integer index writes.
