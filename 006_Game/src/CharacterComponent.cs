@@ -1380,6 +1380,14 @@ namespace Game
         {
             get { return visibilityProvider; }
         }
+        internal NavMeshComponent NavMesh
+        {
+            get { return navMesh; }
+        }
+        internal AreaPermissionComponent AreaPermission
+        {
+            get { return areaPermission; }
+        }
 
         GameObject lastDamageInflictor;
         bool damageReceived;
@@ -1444,6 +1452,7 @@ namespace Game
         public Vector3 Position
         {
             get { return GameObject.WorldPosition; }
+            set { GameObject.WorldPosition = value; }
         }
 
         [Browsable(false), TemplateIgnore(true)]

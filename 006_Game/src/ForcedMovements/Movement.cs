@@ -52,7 +52,7 @@ namespace Game.ForcedMovements
 				// null they keep their previous values.
 				if (character != null)
 				{
-					navMesh = character.NavmeshComponent;
+					navMesh = character.NavMesh;
 					areaPermission = character.AreaPermission;
 				}
 			}
@@ -142,6 +142,9 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class Follow : Movement
 	{
+		GameObject follower;
+		Vector3 offset;
+
 		public GameObject Follower
 		{
 			get
@@ -204,6 +207,7 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class KnockUpMovement : LateralMovement
 	{
+		Vector3 origin;
 		CubicBezier bezierCurve;
 		float horizontalDistanceFromStart;
 
@@ -355,6 +359,11 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class LateralMovement : Movement
 	{
+		Vector3 targetPosition;
+		bool requestedPosition;
+		Time timer;
+		Time? overtime;
+
 		/// <summary>
 		/// Is this movement started with animation
 		/// </summary>
@@ -508,6 +517,9 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class LaunchUpward : Movement
 	{
+		Time duration;
+		Time timer;
+		Vector3 startPosition;
 		Curve curve;
 		float maxHeight;
 
@@ -519,9 +531,8 @@ namespace Game.ForcedMovements
 			set
 			{
 				duration = value;
-				// The timer starts as a clone of the duration, so counting it down leaves the
-				// duration itself intact.
-				timer = duration.Clone();
+				// Time is a value, so counting the timer down leaves the duration itself intact.
+				timer = duration;
 			}
 		}
 
@@ -625,7 +636,7 @@ namespace Game.ForcedMovements
 				// pushed 0.25 units further along that direction.
 				if (wasHittingWall && hardLockTarget.IsHittingWall)
 				{
-					hardLockTarget = navMesh.HardLockPosition(TargetPosition, newPosition + positionOffset.Normalized() * 0.25f);
+					hardLockTarget = navMesh.HardLockPosition(TargetPosition, newPosition + positionOffset.Normalized * 0.25f);
 				}
 			}
 
