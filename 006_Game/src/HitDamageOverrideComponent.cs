@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Game;
 
@@ -26,19 +25,19 @@ namespace Game
 
 		public override void OnStart()
 		{
-			health = gameObject.GetComponent<HealthComponent>();
+			health = GameObject.GetComponent<HealthComponent>();
 
 			// Without a HealthComponent nothing is hooked, so no hit is ever ignored.
 			if (health != null)
-				health.DamageOverride += ApplyOverride;
+				health.DamageModifier += ApplyOverride;
 			else
-				Debug.LogError("[HitDamageOverrideComponent] - Could not find required component HealthComponent");
+				Log.Error("[HitDamageOverrideComponent] - Could not find required component HealthComponent");
 		}
 
 		protected override void OnDestroy()
 		{
 			if (health != null)
-				health.DamageOverride -= ApplyOverride;
+				health.DamageModifier -= ApplyOverride;
 		}
 		
 		private void ApplyOverride(ref Damage damage)
@@ -48,7 +47,7 @@ namespace Game
 			currentNumberOfHits++;
 
 			if (currentNumberOfHits <= numberOfHits)
-				damage.destruction = new IntD(0);
+				damage.Amount = 0f;
 		}
 	}
 }
