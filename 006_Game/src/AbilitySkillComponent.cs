@@ -37,7 +37,7 @@ namespace Game
 
         public override void OnStop()
         {
-            Debug.Assert(!IsOwned || Owner.Destroying || IsLocal);
+            Log.Assert(!IsOwned || Owner.Destroying || IsLocal);
 
             base.OnStop();
             Owner.MoveInput -= MoveInputChanged;

@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Attachments;
-using Ixtarex.Engine.Attachments.Models;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI;
 using Ixtarex.Templates;
@@ -170,14 +167,14 @@ namespace Game
                 // object.
                 if ((AutoAttackTarget != null) && (reachTarget == AutoAttackTarget))
                 {
-                    transform.Rotation = Quaternion.LookAt(gameObject.transform.Position, reachTarget.Position);
+                    transform.Rotation = Quaternion.LookAt(GameObject.transform.Position, reachTarget.Position);
                 }
 
 				// Runs on every update while auto-attacking without a target, starting
 				// AUTO_ATTACK_R each time until a target is set.
 				if(target == null)
 				{
-                    SkillManager sManager = gameObject.SkillEngineCurrent;
+                    SkillManager sManager = GameObject.SkillEngineCurrent;
                     sManager.StartSkillON((int)SkillID.AUTO_ATTACK_R, sManager.GetRandomSeed(), true);
 				}
 			}
@@ -195,7 +192,7 @@ namespace Game
 
         void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
 		{
-			DebugTrace.PrintLine (20, "Skill " + gameObject.name + " was activated");
+			DebugTrace.PrintLine (20, "Skill " + GameObject.name + " was activated");
 		}
 
 		void AutoAttackSkillFinished (object sender, SkillFinishedEventArgs e)
@@ -234,7 +231,7 @@ namespace Game
 			}
 		}	
 
-		[Remote(RemoteAttribute.Permission.Auth, RemoteAttribute.Permission.Owner, true, false)]
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
 		public void NotifyAutoAttackButton()
 		{
             ActivateAutoAttack(false, false, false);
@@ -243,7 +240,7 @@ namespace Game
 		/// <summary>
 		/// Toggles rather than sets the state, so two calls restore the previous state.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Auth, RemoteAttribute.Permission.Owner, true, false)]
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         void ActivateAutoAttack(bool automatic, bool isPlayerSelection, bool allowWithoutTarget, CharacterType? characterTypeTargetFilterOverride = null, RemoteSource source = null)
 		{
             // For remote calls

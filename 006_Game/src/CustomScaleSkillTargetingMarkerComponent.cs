@@ -1,7 +1,6 @@
 using System.Linq;
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 
 namespace Game

@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {

@@ -567,7 +567,7 @@ namespace Game
 			MeterState savedState = meterState;
 			if (savedState != null)
 			{
-				permanentMeterManager.SaveMeter(gameObject.CharacterSpawnInfo, savedState);
+				permanentMeterManager.SaveMeter(GameObject.CharacterSpawnInfo, savedState);
 				// Applied as a reconnection, so StateOverriddenByServerEvent is raised for the
 				// restored state.
 				BroadcastServerState(savedState.CurrentValue, savedState.CurrentNumberOfFills, savedState.IsDepleting, savedState.IsVisible, true);

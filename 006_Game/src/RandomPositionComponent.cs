@@ -18,7 +18,7 @@ namespace Game
             BroadcastRandomPositionAroundPosition(GetRandomPositionAroundPosition(centerPosition, direction));
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRandomPositionAroundPosition(Ixtarex.Engine.Vector3 randomPosition)
         {
             var eventArgs = new SynchronizedRandomPositionEventArgs

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.Combat;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;

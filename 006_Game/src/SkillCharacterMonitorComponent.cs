@@ -100,7 +100,7 @@ namespace Game
         private Dictionary<CharacterComponent, SkillCharacterMonitorComponent.MonitoredCharacter> monitoredCharactersWithContexts;
 		
         [Scriptable]
-        public IEnumerable<GameObject> MonitoredCharacters { [MethodImpl( MethodImplOptions.NoInlining )] get { return new List<GameObject>(monitoredCharactersWithContexts.Select(kvp => kvp.Key.gameObject)); } }
+        public IEnumerable<GameObject> MonitoredCharacters { [MethodImpl( MethodImplOptions.NoInlining )] get { return new List<GameObject>(monitoredCharactersWithContexts.Select(kvp => kvp.Key.GameObject)); } }
 
         // Events (use scriptables to add/remove handlers).
         [Scriptable]
@@ -205,7 +205,7 @@ namespace Game
                 // raised directly, not queued like the relayed character events.
                 if (monitoredCharacter.Contexts.Add(context) && AddedMonitoredCharacterEvent != null)
                 {
-                    AddedMonitoredCharacterEvent(this, new MonitoredCharacterEventArgs() { Character = character.gameObject, Context = context });
+                    AddedMonitoredCharacterEvent(this, new MonitoredCharacterEventArgs() { Character = character.GameObject, Context = context });
                 }
             }
         }
@@ -273,7 +273,7 @@ namespace Game
             {
                 RemovedMonitoredCharacterEvent(this, new MonitoredCharacterEventArgs()
                 {
-                    Character = character.gameObject,
+                    Character = character.GameObject,
                     Context = context
                 });
             }
@@ -290,7 +290,7 @@ namespace Game
             {
                 // Only a missing CharacterComponent logs a warning. A character that has one but
                 // is not monitored returns silently below.
-                Debug.LogWarning("Character not monitored by " + this.name + ": " + characterObject.name);
+                Log.Warning("Character not monitored by " + this.name + ": " + characterObject.name);
                 return;
             }
 
@@ -335,7 +335,7 @@ namespace Game
                 // force clears every context, so each entry is always removed and its handlers are
                 // detached. The null context means no RemovedMonitoredCharacterEvent is raised
                 // during shutdown.
-                StopMonitoringImpl(buffAddedEventHandler.Key.gameObject, null, true);
+                StopMonitoringImpl(buffAddedEventHandler.Key.GameObject, null, true);
             }
         }
 
@@ -346,21 +346,21 @@ namespace Game
             // One event is queued through EventSystem per context, each carrying its own Context.
             // Whether any handler is subscribed is checked inside the lambda for each context, so
             // nothing is queued when none is.
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDeathEvent != null) EventSystem.QueueEvent(new MonitoredCharacterEventArgs() { Character = character.gameObject, Context = context }, this, MonitoredCharacterDeathEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDeathEvent != null) EventSystem.QueueEvent(new MonitoredCharacterEventArgs() { Character = character.GameObject, Context = context }, this, MonitoredCharacterDeathEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffAdded(object sender, BuffComponent.BuffEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.gameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffAddedEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffAddedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffAddedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnMonitoredCharacterBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
         {
             var character = sender as CharacterComponent;
-            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.gameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffRemovedEvent); });
+            SendEventToAllContexts(character, (context) => { if (MonitoredCharacterBuffRemovedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterBuffEventArgs() { Character = character.GameObject, Context = context, BuffID = e.BuffID }, this, MonitoredCharacterBuffRemovedEvent); });
         }
 
         [MethodImpl( MethodImplOptions.NoInlining )]
@@ -369,7 +369,7 @@ namespace Game
             var character = sender as CharacterComponent;
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeDamageEvent != null) EventSystem.QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
-                Character = character.gameObject,
+                Character = character.GameObject,
                 Context = context,
                 Inflictor = e.Inflictor,
                 SkillDamage = e.SkillDamage,
@@ -386,7 +386,7 @@ namespace Game
             var character = sender as CharacterComponent;
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterAboutToTakeLethalDamageEvent != null) EventSystem.QueueEvent(new MonitoredCharacterAboutToTakeDamageEventArgs()
             {
-                Character = character.gameObject,
+                Character = character.GameObject,
                 Context = context,
                 Inflictor = e.Inflictor,
                 SkillDamage = e.SkillDamage,
@@ -403,7 +403,7 @@ namespace Game
             var character = sender as CharacterComponent;
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageReceivedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterDamageReceivedEventArgs()
             {
-                Character = character.gameObject,
+                Character = character.GameObject,
                 Context = context,
                 Inflictor = e.Inflictor,
                 SkillDamage = e.SkillDamage,
@@ -418,7 +418,7 @@ namespace Game
             var character = sender as CharacterComponent;
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterReadyToDamageTargetEvent != null) EventSystem.QueueEvent(new MonitoredCharacterReadyToDamageTargetEventArgs()
             {
-                Character = character.gameObject,
+                Character = character.GameObject,
                 Context = context,
                 SkillDamage = e.skillDamage,
                 DamageType = e.damageType,
@@ -434,7 +434,7 @@ namespace Game
             var character = sender as CharacterComponent;
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterDamageDealtEvent != null) EventSystem.QueueEvent(new MonitoredCharacterDamageDealtEventArgs()
             {
-                Character = character.gameObject,
+                Character = character.GameObject,
                 Context = context,
                 Receiver = e.Receiver,
                 Amount = e.Amount,
@@ -475,7 +475,7 @@ namespace Game
                     {
                         SendEventToAllContexts(character, (context) => { EventSystem.QueueEvent(new MonitoredCharacterEventArgs()
                         {
-                            Character = character.gameObject,
+                            Character = character.GameObject,
                             Context = context
                         }, this, MonitoredCharacterHealthRatioBelowThreshold); });
                     }
@@ -490,7 +490,7 @@ namespace Game
                     {
                         SendEventToAllContexts(character, (context) => { EventSystem.QueueEvent(new MonitoredCharacterEventArgs()
                         {
-                            Character = character.gameObject,
+                            Character = character.GameObject,
                             Context = context
                         }, this, MonitoredCharacterHealthRatioAboveThreshold); });
                     }
@@ -504,7 +504,7 @@ namespace Game
             var character = sender as CharacterComponent;
             SendEventToAllContexts(character, (context) => { if (MonitoredCharacterSkillCooldownModifiedEvent != null) EventSystem.QueueEvent(new MonitoredCharacterSkillCooldownChangedEventArgs()
             {
-                Character = character.gameObject,
+                Character = character.GameObject,
                 Context = context,
                 Skill = e.Skill,
                 AddedCooldown = e.AddedCooldown,
@@ -550,7 +550,7 @@ namespace Game
 				case 25: RemovedMonitoredCharacterEvent += (value as Delegate) as EventHandler<Game.SkillCharacterMonitorComponent.MonitoredCharacterEventArgs>; break;
 				case 26: RemovedMonitoredCharacterEvent -= (value as Delegate) as EventHandler<Game.SkillCharacterMonitorComponent.MonitoredCharacterEventArgs>; break;
 				// Unknown tokens are logged and otherwise ignored.
-				default: Debug.LogError("Unexpected token!"); break;
+				default: Log.Error("Unexpected token!"); break;
 			}
 		}
 		

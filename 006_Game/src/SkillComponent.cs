@@ -1,10 +1,7 @@
 using System;
 using Ixtarex.Aspects;
-using Game.Cameras;
 using Game.Character;
-using Ixtarex.Core.MainLoop;
 using Ixtarex.Engine;
-using Game.Components.Online;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -12,30 +9,20 @@ using Ixtarex.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Logs;
-using Ixtarex.Analytics.ProductionProfiling;
-using Game.Controls;
-using Game.Enemies;
-using Ixtarex.Engine.Util;
-using Ixtarex.Rpc;
 using Game.Components;
-using Game.AI.Prediction;
-using Game.Pvp;
-using Game.Pvp.Servers;
 using Game.Util;
 using PreloadPhase = Game.ClientGameManager.PreloadPhase;
 using Buff = Game.Status.Buff;
 using Deferred = Ixtarex.Engine.GameDatabase.Deferred;
 using DeferredObject = Ixtarex.Engine.GameDatabase.DeferredObject;
-using Game.Movements;
 using System.Linq;
 using BeingHit = Game.Status.BeingHit;
-using Game.Slot;
 
 namespace Game
 {
     [Scriptable]
 	[Component("Skills/Skill")]
-	public partial class SkillComponent : UserPropertyTableComponent, ISkillEffect, IRecyclableCharacterComponent, ITargetSelectorOwner, ISkillTemplateConstantProvider, IFastAccess
+	public partial class SkillComponent : PropertyTableComponent, ISkillEffect, IRecyclableCharacterComponent, ITargetSelectorOwner, ISkillTemplateConstantProvider, IFastAccess
 	{
         #region Fields
 		private bool targetValidated;
@@ -766,7 +753,7 @@ namespace Game
 			get { return _skillCurrentState; }
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void SetSkillCurrentStateToIdle()
         {
 			SkillCurrentState = SkillState.SkillIdle;
@@ -954,7 +941,7 @@ namespace Game
 		}
 
 		GameObject ITargetSelectorOwner.OwnerObject {
-			get { return gameObject; }
+			get { return GameObject; }
 		}
 		#endregion
 
@@ -1055,7 +1042,7 @@ namespace Game
 			}
 		}
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
         public void BroadcastFinishSkill()
         {
             if (HasAnimationFinished(CurrentAnimationType))
@@ -1075,7 +1062,7 @@ namespace Game
 			}
 		}
 		
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		private void SyncCurrentChargeCount(int newNumberOfCharges)
 		{
 			// Applied on every receiver, so clients and server share the same count before the
@@ -1119,7 +1106,7 @@ namespace Game
 					// gives 8.
 					var effectiveCooldown = EffectiveCooldown;
 
-					if (Game.Application.CheckStatus(gameObject, Buff.Id.AddCharacterSkillCooldown, out var statuses))
+					if (Game.Application.CheckStatus(GameObject, Buff.Id.AddCharacterSkillCooldown, out var statuses))
 					{
 						foreach (var status in statuses)
 						{
@@ -1182,12 +1169,12 @@ namespace Game
 		{
 			// A network identity is added on both enable and disable. Only position sync follows
 			// the flag.
-			gameObject.AddNetworkIdentity();
-			gameObject.SetPositionSyncActive(enable);
-			gameObject.SetPositionSyncImmediatelyOnEnable(enable);
+			GameObject.AddNetworkIdentity();
+			GameObject.SetPositionSyncActive(enable);
+			GameObject.SetPositionSyncImmediatelyOnEnable(enable);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public virtual void StartSkill(int rngSeed)
 		{
 			if (HasFlags(SkillPreviewState.BypassAllChecks))
@@ -1446,7 +1433,7 @@ namespace Game
         /// Called when a target is selected by the main target selector
 		/// </summary>
 		/// <param name="target">The selected target</param>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void PickTarget(GameObject target)
 		{
 			// Picks arriving while the character is using a skill are ignored.
@@ -1605,14 +1592,14 @@ namespace Game
             }
 		}
 
-		[Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server)]
 		private void SendSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool skillActivation,
             bool isPlayerSelection, RemoteSource source = null)
         {
 			if (charComp == null) //Can happen randomly
 			{
-				Debug.LogError("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
-				Debug.LogError("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
+				Log.Error("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
+				Log.Error("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
 				return;
 			}
 
@@ -1689,14 +1676,14 @@ namespace Game
 			BroadcastModifySkillCooldown(duration, inflictor);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastModifySkillCooldown(float duration, GameObject inflictor)
 		{
             BB.set("CooldownModified", true);
 			PushCooldownModifiedEvent(duration);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSyncCooldown(float newCooldown)
 		{
 			// Overwrites the timer with the server value. Zero or less returns the skill to idle.
@@ -2007,7 +1994,7 @@ namespace Game
 
 			if (!Application.IsHeadless)
 			{
-				Debug.Log($"OnDiscreteMorphemeEvent {e.eventName} in {owner.name}");
+				Log.Info($"OnDiscreteMorphemeEvent {e.eventName} in {owner.name}");
 			}
 
 			PushDiscreteAnimationEventTriggered(e);
@@ -2084,13 +2071,13 @@ namespace Game
         #endregion ActionPerformed
 
         #region RPC
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastPassiveSkillActivation(SkillTriggerEventArgs skillTriggerEvent)
 		{
 			PushPassiveSkillActivationEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
 		{
 			if (!HasFlags(SkillPreviewState.PlayerPreview)
@@ -2102,19 +2089,19 @@ namespace Game
 			PushSkillActivationEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastMulticastDelayFinished()
 		{
 			PushMultiCastDelayFinishedEvent();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastAutoAttackSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
 		{
 			BroadcastSkillActivation(skillTriggerEvent, position);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSkillActivationWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent, Vector3 position)
 		{
 			skillTargeting.CachedLoS = true;
@@ -2127,7 +2114,7 @@ namespace Game
             PushSkillActivationWithTargetEvent(skillTriggerEvent);
         }
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSkillActivationWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent, Vector3 position)
 		{
 			if (!HasFlags(SkillPreviewState.PlayerPreview)
@@ -2139,20 +2126,20 @@ namespace Game
 			PushSkillActivationWithAreaEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastChannelingInteraction()
 		{
 			PushChannelingSkillInteraction();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastChannelingInteractionWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent)
 		{
 			skillTargeting.CachedLoS = true;
 			PushChannelingSkillInteractionWithTarget(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastChannelingInteractionWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent)
 		{
 			PushChannelingSkillInteractionWithArea(skillTriggerEvent);

@@ -187,7 +187,7 @@ namespace Game
         /// Hands this component to the object's BroadcastEventComponent when there is one. Without
         /// it, the cooldown is started locally instead.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Owner, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartSkillCooldownOnObject(GameObject affectedObject)
         {
             var broadcastComponent = GetComponent<BroadcastEventComponent>(affectedObject);
@@ -427,7 +427,7 @@ namespace Game
         {
             // Skills are taken from the character that owns the given skill, not from a target
             // object. If there is no CharacterComponent, nothing changes.
-            var character = skill.gameObject.GetComponent<CharacterComponent>();
+            var character = skill.GameObject.GetComponent<CharacterComponent>();
             if (character == null) return;
 
             // Each targeted skill gets the given skill's ComputedCooldown passed to

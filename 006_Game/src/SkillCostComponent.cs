@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
-using Ixtarex.Engine.World;
 
 namespace Game
 {
@@ -156,9 +154,9 @@ namespace Game
                 int chaneel = 0;
                 if (skill.skin != null && skill.skin.getTableEntry("heroPart").Contains("_PTN"))
                     chaneel = 1;
-                if (gameObject.name == "player")
+                if (GameObject.name == "player")
                     chaneel = 2;
-                if (gameObject.name == "player_PTN")
+                if (GameObject.name == "player_PTN")
                     chaneel = 3;
 
                 currentName = skill.SkillName + " " + chaneel;
@@ -170,7 +168,7 @@ namespace Game
             // samples gives 310 > 300.
             if (currentTrack.count > 0)
                 if(currentTrack.totalDrawCalls > 30 * currentTrack.count)
-                    Debug.LogError("Very high cost");
+                    Log.Error("Very high cost");
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)

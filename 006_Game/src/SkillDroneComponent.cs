@@ -7,7 +7,7 @@ namespace Game
 	/// its go-to position. It also exposes events for drone state changes and arrival.
 	/// </summary>
 	[global::Ixtarex.Sequences.ScriptableAttribute]
-	internal class SkillDroneComponent : global::SkillEffectComponent, global::Ixtarex.Aspects.IFastAccess
+	internal class SkillDroneComponent : SkillEffectComponent, global::Ixtarex.Aspects.IFastAccess
 	{
 		// Base class(es) :
 		// SkillEffectComponent

@@ -3,8 +3,6 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.Common;
-using Ixtarex.Engine.Unity3D;
 using Ixtarex.Aspects;
 
 namespace Game {
@@ -25,7 +23,7 @@ namespace Game {
         public GameObject SkillOwner {
             // Prefers the skill's SkillSource, and uses the root of this object only when there is
             // no skill or no source.
-            get { return skill != null && skill.SkillSource != null ? skill.SkillSource : gameObject.Root(); }
+            get { return skill != null && skill.SkillSource != null ? skill.SkillSource : GameObject.Root(); }
         }
         SkillComponent skill;
         [TemplateIgnore(true)]
@@ -76,15 +74,15 @@ namespace Game {
                 skillEffectTypeNames = new HashSet<string>(System.Reflection.Assembly.GetExecutingAssembly().GetTypes().Where(type => typeof(ISkillEffect).IsAssignableFrom(type) && type.IsClass && !type.IsAbstract).Select(type => type.Name));
             }
 
-            Character = gameObject.Root().GetComponent<CharacterComponent>();
+            Character = GameObject.Root().GetComponent<CharacterComponent>();
 
             // A GameDatabase on the root wins. The shared one from CommonReferences is only used
             // when the root has none.
-            gameDatabase = gameObject.Root().GetComponent<GameDatabase>(false);
+            gameDatabase = GameObject.Root().GetComponent<GameDatabase>(false);
             if (gameDatabase == null)
                 gameDatabase = Game.Common.CommonReferences.Get<GameDatabase>("GameDatabase");
 
-            GameObject ownerObject = gameObject.Root();
+            GameObject ownerObject = GameObject.Root();
 
             //Fix sync with empty GameObjects (Move and Pop settings for example)
             if (this is SkillPopToObjectComponent) {
@@ -109,14 +107,14 @@ namespace Game {
             else
                 Skill.EffectInterrupt(Skill);
 
-            ApplicationRole = gameObject.GetApplicationRole();
+            ApplicationRole = GameObject.GetApplicationRole();
 
             objectPrePool = ownerObject.GetComponent<ObjectPrePoolComponent>(false);
             // Only marks this client-only when a pre-pool exists and is not pre-pooling right now,
             // the app is the client, and there is either no condition or the condition is false.
             if (objectPrePool != null && !objectPrePool.IsPrePooling && applicationRole == Game.Util.ApplicationRole.OnClient &&
                 (string.IsNullOrEmpty(prePoolConditionString) == true || ownerObject.GetComponent<ConditionsContainerComponent>().GetCondition(prePoolConditionString) == false)) {
-                gameObject.SetExecuteFlags(ExecuteFlags.ClientOnly);
+                GameObject.SetExecuteFlags(ExecuteFlags.ClientOnly);
             } else
             if (UTLoadingScreenController.IsOn == true && this is SkillHealComponent == false){
                // do nothing on initial loading
@@ -133,51 +131,51 @@ namespace Game {
                         else {
                             //destroy components on server
                             List<Component> components = new List<Component>();
-                            components.AddRange(gameObject.GetComponents<SkillChargeGroupComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillSoundfxComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCursorComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillAnimationComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillRigShakeComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillHighlightComponent>());
-                            components.AddRange(gameObject.GetComponents<VisualEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillChargeGroupComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillSoundfxComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCursorComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillAnimationComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillRigShakeComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillHighlightComponent>());
+                            components.AddRange(GameObject.GetComponents<VisualEffectComponent>());
                             // The timed visual effect is kept only when the object has a
                             // TargetedAbilityComponent.
-                            if (gameObject.GetComponent<TargetedAbilityComponent>() == null)
-                                components.AddRange(gameObject.GetComponents<VisualTimedEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillColoredParticlesEmitterComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillMovementComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillColouredPlaneComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCreateAreaComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillTextComponent>());
-                            components.AddRange(gameObject.GetComponents<HighlightComponent>());
-                            components.AddRange(gameObject.GetComponents<VisualWeaponComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCustomSoundFxComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCastingFeedbackComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillTargetMarkComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillVFXExtComponent>());
-                            components.AddRange(gameObject.GetComponents<TargetedAbilityComponent>());
-                            components.AddRange(gameObject.GetComponents<ATargetedAbilityComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCastFacingComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillChargeComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillEyeOfSauronEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillVFXCurveComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillFootprintsEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillWarChapterEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillPetalEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCastMovementComponent>());
-                            components.AddRange(gameObject.GetComponents<CreateObjectOverTimeComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillMovingEntityComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillTargetHighlightComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillTriggerEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillVFXRotationSpeedComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillFreeformMovementEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCameraEffectComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillMovementEntityComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCreateObjectComponent>());
-                            components.AddRange(gameObject.GetComponents<GemWeaponFXSpawnerComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCastingFeedbackMaterialComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillCastingFeedbackShaderComponent>());
-                            components.AddRange(gameObject.GetComponents<SkillChainDamageComponent>());
+                            if (GameObject.GetComponent<TargetedAbilityComponent>() == null)
+                                components.AddRange(GameObject.GetComponents<VisualTimedEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillColoredParticlesEmitterComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillMovementComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillColouredPlaneComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCreateAreaComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillTextComponent>());
+                            components.AddRange(GameObject.GetComponents<HighlightComponent>());
+                            components.AddRange(GameObject.GetComponents<VisualWeaponComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCustomSoundFxComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCastingFeedbackComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillTargetMarkComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillVFXExtComponent>());
+                            components.AddRange(GameObject.GetComponents<TargetedAbilityComponent>());
+                            components.AddRange(GameObject.GetComponents<ATargetedAbilityComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCastFacingComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillChargeComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillEyeOfSauronEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillVFXCurveComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillFootprintsEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillWarChapterEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillPetalEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCastMovementComponent>());
+                            components.AddRange(GameObject.GetComponents<CreateObjectOverTimeComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillMovingEntityComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillTargetHighlightComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillTriggerEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillVFXRotationSpeedComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillFreeformMovementEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCameraEffectComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillMovementEntityComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCreateObjectComponent>());
+                            components.AddRange(GameObject.GetComponents<GemWeaponFXSpawnerComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCastingFeedbackMaterialComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillCastingFeedbackShaderComponent>());
+                            components.AddRange(GameObject.GetComponents<SkillChainDamageComponent>());
                             // The list can include this component itself, since several of the
                             // listed types are skill effects.
                             for (int i = 0; i < components.Count; i++) {
@@ -191,7 +189,7 @@ namespace Game {
                     if (applicationRole == Game.Util.ApplicationRole.OnClient) {
                         // not allow effects that started on client to finish on client on their own schedule
                         if (this is SkillMovingEntityComponent) {
-                            GameObject spawnedObject = gameObject.transform.GetChild(0).gameObject;
+                            GameObject spawnedObject = GameObject.transform.GetChild(0).GameObject;
                             Destroy(spawnedObject);
                         }
                         else

@@ -7,7 +7,7 @@ namespace Game
 	/// or all at once.
 	/// </summary>
 	[global::Ixtarex.Sequences.ScriptableAttribute]
-	internal class SkillEnablerComponent : global::SkillEffectComponent, global::Ixtarex.Aspects.IFastAccess
+	internal class SkillEnablerComponent : SkillEffectComponent, global::Ixtarex.Aspects.IFastAccess
 	{
 		// Base class(es) :
 		// SkillEffectComponent

@@ -5,7 +5,6 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Logs;
-using Ixtarex.Profiling;
 using Ixtarex.Sequences;
 using Game.Util;
 using Ixtarex.Aspects;
@@ -210,7 +209,7 @@ namespace Game
             // Only copies not created locally bind the remote AdditionalSkillSet mapping.
             if (!GameObject.IsCreatedLocally)
             {
-               RemoteBind(MapRemote<string>("AdditionalSkillSet", "OnRemote_SetSkillSetState", RemoteAttribute.Permission.AllExceptOwners, RemoteAttribute.Permission.Authority));
+               RemoteBind(MapRemote<string>("AdditionalSkillSet", "OnRemote_SetSkillSetState", RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client));
             }
         }
 
@@ -279,7 +278,7 @@ namespace Game
         /// </summary>
         void UpdateSkill(SkillComponent skill, InputAction skillInput)
         {
-            using (new LogContext(gameObject))
+            using (new LogContext(GameObject))
             using (new ProfilingContext(P_SKILLS.P_SKILLMANAGER))
             {
                 if (skillInput == null)
@@ -301,24 +300,24 @@ namespace Game
                     {
                         // start use skill (sound only) concurently with targeting
                         if (skill.IsThreat)
-                            SND.Play2(">> <Skill=" + skill.ID + "> <SOUND=targetSelected>", gameObject);
+                            SND.Play2(">> <Skill=" + skill.ID + "> <SOUND=targetSelected>", GameObject);
 
                         // skill charge sound (new sound asset on Characters>>PC_skills and 
                         // this auto sound trigger if skill with charge animation is selected with the same skill sound 
                         // that is also used to charge the pet skill in Pets>>skills_montury so the sound can't be linked 
                         // to the character animation node ant needs this auto trigger on selection to work properly.
                         if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
-                            SND.Play2(skill.ElementType + ">> <CharacterState=AimSkill><SOUND=aimSkill>", gameObject);
+                            SND.Play2(skill.ElementType + ">> <CharacterState=AimSkill><SOUND=aimSkill>", GameObject);
 
                         // start the target selection cursor by sending a message to SkillTargetingComponent
-                        gameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
+                        GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
                     }
                     else if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.SkillLogicInProgress))
                     {
                         // (re)start the skill targeting component if it's not present or if it's not active
                         // except if another skill is currently being used
                         if ((skillTargeting == null || !skillTargeting.enabled) && (CurrentlyApplyingSkill == null || CurrentlyApplyingSkill == skill))
-                            gameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
+                            GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
 
                         // if the currently applying skill is an active skill, switch to normal skill
                         // except if another skill is currently being used
@@ -348,11 +347,11 @@ namespace Game
 
                         // player has cancelled skill
                         if (skill.IsThreat)
-                            SND.Stop(skill.SoundID, skill.gameObject);
+                            SND.Stop(skill.SoundID, skill.GameObject);
 
                         // skill charge sound to stop
                         if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
-                            SND.Stop(skill.ElementType, gameObject);
+                            SND.Stop(skill.ElementType, GameObject);
                     }
                 }
             }
@@ -377,7 +376,7 @@ namespace Game
             // Constants.Note pass false as the first argument and all others pass true.
             if (CurrentlyApplyingSkill != null && CurrentlyApplyingSkill != autoAttackSkill)
             {
-                if (gameObject.TagHasObject(Constants.Note, new GameObjectTag("")))
+                if (GameObject.TagHasObject(Constants.Note, new GameObjectTag("")))
                 {
                     CurrentlyApplyingSkill.ExitSkillNow(false, ForcedHitBehaviorType.DontForceHit, true);
                 }
@@ -541,7 +540,7 @@ namespace Game
                 // If character can't cast ability, cancel targeting
                 if (!CanCastAbility(currentState, out skillStateDirListString))
                 {
-                    EventManager.SendMessage(gameObject, "CancelPlayerSkillTargeting");
+                    EventManager.SendMessage(GameObject, "CancelPlayerSkillTargeting");
 
                     // A full exit needs the "Safe" rules index to exist, and then either death or
                     // a state with that rules index.
@@ -600,7 +599,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.AllExceptOwners, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         private void RegisterSkill(SkillComponent skill)
         {
             RegisterSkillImmediately(skill);
@@ -658,7 +657,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.AllExceptOwners, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         public void SetIsInitialized(bool isInitialized)
         {
             IsInitialized = isInitialized;
@@ -827,7 +826,7 @@ namespace Game
         public void ForceNextSkill(SkillComponent.SkillHudPositionId hudPosition)
         {
             SkillComponent skill = skillSets.GetAndAssertValue(TargetingTemplate, hudPosition);
-            EventManager.SendMessage(gameObject, "NextSkillSelected", skill);
+            EventManager.SendMessage(GameObject, "NextSkillSelected", skill);
         }
 
         void SkillManagerComponent_OnStartSkill(object sender, System.EventArgs e)
@@ -904,7 +903,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Authority, RemoteAttribute.Permission.AllExceptOwners, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastSwitchAdditionalSkillSet(string newSkillSet)
         {
             // The switch happens only for a different name that is listed in

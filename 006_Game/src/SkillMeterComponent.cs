@@ -6,6 +6,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
+using Math = System.Math;
 
 namespace Game
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 
@@ -315,7 +314,7 @@ namespace Game
         /// Callable by the server and delivered to everyone, so every player raises
         /// OnTargetAboutToFinishMovement.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnTargetAboutToFinishMovement(GameObject gameObject, bool interrupted, bool isRequestedPosition)
         {
             OnTargetAboutToFinishMovement(this, new TargetAboutToFinishMovementEventArgs() { Target = gameObject, Interrupted = interrupted, IsRequestedPosition = isRequestedPosition });
@@ -527,7 +526,7 @@ namespace Game
         /// Callable by the server and delivered to everyone, so every player receives the final
         /// teleport position.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastTeleportFinalPosition(Vector3 finalPosition)
         {
             TeleportFinalPositionEvent(this, new TeleportFinalPositionEventArgs() { finalPositionToApply = finalPosition });
@@ -644,7 +643,7 @@ namespace Game
         /// Callable by the server and delivered to everyone. On success the follower is included,
         /// and on failure the follower is null in the local failure path but passed through here.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnStartFollowResponse(bool success, GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower)
         {
             StartFollowResponse(this, new FollowRequestEventArgs(success, followed, follower, followedZoneId, followedprojectileId));
@@ -681,7 +680,7 @@ namespace Game
         /// <summary>
         /// Notify that a follow has been interrupted (on collision for example)
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastFollowInterrupted(GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower, RemoteSource context = null)
         {
             // The component is looked up first so a missing one is logged. In that case no
@@ -698,7 +697,7 @@ namespace Game
         /// <summary>
         /// Ends the follow start by StartFollow()
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         internal void BroadcastMovementFollowFinished(GameObject followed, int followedZoneId, int followedprojectileId, GameObject follower)
         {
             // The link is removed only if one exists, but both events are raised either way.
@@ -725,7 +724,7 @@ namespace Game
         /// Runs on every player. Search-radius reactivation and the finish broadcast happen in that
         /// order.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         internal void MovementFinished(GameObject target, bool isRequestedPosition, bool interrupted)
         {
             // The search radius is reactivated only when the object did not end at the requested
@@ -781,7 +780,7 @@ namespace Game
             BroadcastOnStartLateralMovementResponse(success, affectedObject, endPosition);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnStartLateralMovementResponse(bool success, GameObject affectedObject, Vector3 endPosition)
         {
             LateralMovementRequestEventArgs args = new LateralMovementRequestEventArgs();
@@ -819,7 +818,7 @@ namespace Game
             BroadcastOnLaunchUpwardResponse(success, affectedObject);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void BroadcastOnLaunchUpwardResponse(bool success, GameObject affectedObject)
         {
             LaunchUpwardRequestEventArgs args = new LaunchUpwardRequestEventArgs();
@@ -831,7 +830,7 @@ namespace Game
         #endregion
         #region Special Moves
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void SteerableDashHitWall(GameObject dasher, bool isHittingWall, RemoteSource context = null)
         {
             // Calls whose context is rejected by isContextTypeValid are dropped without raising
@@ -842,7 +841,7 @@ namespace Game
             SteerableDashHitWallEvent(this, new SteerableDashHitWallEventArgs() { Dasher = dasher, HitWall = isHittingWall });
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, configurable: true, authority: false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, reliable: true, guaranteed: false)]
         public void OnFollowTravelDistance(GameObject followed, GameObject follower, float distanceTraveled, RemoteSource context = null)
         {
             // Calls whose context is rejected by isContextTypeValid are dropped without raising

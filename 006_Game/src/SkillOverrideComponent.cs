@@ -7,7 +7,6 @@ namespace Game
     using System.Collections.Generic;
     using System.IO;
     using Ixtarex.Engine;
-    using Game.Components.Online;
     using Ixtarex;
     using Ixtarex.OnlinePlatform;
     using Ixtarex.Util;

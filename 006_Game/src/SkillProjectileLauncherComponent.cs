@@ -5,10 +5,10 @@ using System.Linq;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -327,7 +327,7 @@ namespace Game
             }
 
             //Remove the Y component.
-            direction.y = 0f;
+            direction.Y = 0f;
 
             //Launch the complex projectile targeting a direction.
             LaunchComplexProjectileInDirection(Vector3.Normalize(direction), sourcePosition);
@@ -339,7 +339,7 @@ namespace Game
         /// <param name="affectedObject">Object targeted by the skill.</param>
         /// <param name="sourcePosition">Custom source position, null if you want to use the skill position.</param>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastLaunchProjectileOnObject(GameObject affectedObject, Vector3? sourcePosition = default(Vector3?), int projectileId = -1)
         {
             //Call the launch on complex projectile.
@@ -374,7 +374,7 @@ namespace Game
         /// <param name="direction">Direction that the projectile is going to follow.</param>
         /// <param name="sourcePosition">Custom source position, null if you want to use the skill position.</param>
         /// <param name="projectileId">Projectile identifier.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastLaunchProjectileInDirection(Vector3 direction, Vector3? sourcePosition = default(Vector3?), int projectileId = -1)
         {
             //Check the object where the projectile is going to be spawned.
@@ -424,7 +424,7 @@ namespace Game
         /// <param name="position">Target position.</param>
         /// <param name="sourcePosition">Source position of the projectile.</param>
         /// <param name="projectileId">Projectile identifier.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastLaunchProjectileToPosition(Vector3 position, Vector3? sourcePosition = default(Vector3?), int projectileId = -1)
         {
             //Check the object where the projectile is going to be spawned.
@@ -447,7 +447,7 @@ namespace Game
         /// </summary>
         /// <param name="projectileId">Projectile identifier.</param>
         /// <param name="targets">New projectile targets.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastAddTargetsToProjectile(int projectileId, List<GameObject> targets)
         {
             //Check if the projectile is not in the list.
@@ -587,7 +587,7 @@ namespace Game
         /// <param name="hitObject">Object where the projectile hit.</param>
         /// <param name="hitPosition">Position where the projectile hit.</param>
         /// <param name="hitNormal">Normal of the collision.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastHitTarget(int projectileId, GameObject hitObject, Vector3 hitPosition, Vector3 hitNormal)
         {
             //Check if the projectile is not in the list.
@@ -648,7 +648,7 @@ namespace Game
         /// Projectile has reach his range limit.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastReachRangeLimit(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -705,7 +705,7 @@ namespace Game
         /// Projectile has reach all his targets.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastHitAllTargets(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -766,7 +766,7 @@ namespace Game
         /// <param name="obstacle">Object that was hitten.</param>
         /// <param name="hitPosition">Position where the projectile hit.</param>
         /// <param name="hitNormal">Normal of the collision.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastHitObstacle(int projectileId, GameObject obstacle, Vector3 hitPosition, Vector3 hitNormal)
         {
             //Check if the projectile is not in the list.
@@ -824,7 +824,7 @@ namespace Game
         /// Projectile has reach a target position.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastReachTargetPosition(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -879,7 +879,7 @@ namespace Game
         /// Projectile has reach all target positions.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastReachAllTargetPositions(int projectileId)
         {
             //Check if the projectile is not in the list.
@@ -934,7 +934,7 @@ namespace Game
         /// Projectile has been destroyed.
         /// </summary>
         /// <param name="projectileId">Projectile id.</param>
-        [Remote(RemoteAttribute.Permission.originator, RemoteAttribute.Permission.everyone, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void BroadcastProjectileDestroyed(int projectileId)
         {
             //Check if the projectile is not in the list.

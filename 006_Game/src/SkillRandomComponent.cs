@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 

@@ -93,7 +93,7 @@ namespace Game
             BroadcastAddHealthShieldOnObject(affectedObject, shieldHealth);
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastAddHealthShieldOnObject(GameObject affectedObject, float shieldHealth)
         {
             PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, healthShieldBuff, affectedObject, ignoreBuffBlocker);
@@ -129,7 +129,7 @@ namespace Game
             BroadcastRemoveHealthShieldOnObject(affectedObject);
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastRemoveHealthShieldOnObject(GameObject affectedObject)
         {
             var healthShield = BuffDatabase.GetHealthShield(affectedObject.BuffManager, healthShieldBuffID);
@@ -166,7 +166,7 @@ namespace Game
             BroadcastRemoveAnyHealthShieldOnObject(affectedObject);
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRemoveAnyHealthShieldOnObject(GameObject affectedObject)
         {
             var healthShield = BuffDatabase.GetAnyHealthShield(affectedObject.BuffManager);
@@ -205,7 +205,7 @@ namespace Game
             BroadcastAddHitShieldOnObject(affectedObject);
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastAddHitShieldOnObject(GameObject affectedObject)
         {
             PlayAndAppendVFXToBuffVFX(BuffVFXComponent.BuffCategory.Other, BuffVFXComponent.BuffVFXType.Normal, BuffVFXComponent.BuffVFXTransitionState.Activate, hitShieldBuff, affectedObject, ignoreBuffBlocker);
@@ -241,7 +241,7 @@ namespace Game
             BroadcastRemoveHitShieldOnObject(affectedObject);
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         public void BroadcastRemoveHitShieldOnObject(GameObject affectedObject)
         {
             var hitShield = BuffDatabase.GetHitShield(affectedObject.BuffManager, hitShieldBuffID);
@@ -278,7 +278,7 @@ namespace Game
             BroadcastRemoveAnyHitShieldOnObject(affectedObject);
         }
 
-        [Remote(functionPermission: RemoteAttribute.Permission.Server, callPermission: RemoteAttribute.Permission.AnyClient)]
+        [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRemoveAnyHitShieldOnObject(GameObject affectedObject)
         {
             var hitShield = BuffDatabase.GetAnyHitShield(affectedObject.BuffManager);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Ixtarex.Engine.World;
 
 namespace Game
 {

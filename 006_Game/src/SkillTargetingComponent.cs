@@ -8,9 +8,9 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Physics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Math = System.Math;
 
 namespace Game
 {
@@ -255,20 +255,20 @@ namespace Game
             markerOffsetDistance = 1.0f;
             // Markers are built whenever the object becomes active in the hierarchy, not at
             // creation.
-            gameObject.OnActiveInHierarchy += (sender, args) => InitMarker();
-            grid = gameObject.GetComponent<GridComponent>();
+            GameObject.OnActiveInHierarchy += (sender, args) => InitMarker();
+            grid = GameObject.GetComponent<GridComponent>();
 
             markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
 
-            character = gameObject.GetComponent<CharacterComponent>();
+            character = GameObject.GetComponent<CharacterComponent>();
     }
 
         public override void OnStart()
         {
-            tacticalModeComponent = gameObject.GetComponentInChildren<TacticalModeComponent>(null);
+            tacticalModeComponent = GameObject.GetComponentInChildren<TacticalModeComponent>(null);
 
-            skillManager = gameObject.GetComponent<SkillManagerComponent>();
-            charInput = gameObject.GetComponent<CharacterInputComponent>();
+            skillManager = GameObject.GetComponent<SkillManagerComponent>();
+            charInput = GameObject.GetComponent<CharacterInputComponent>();
             // These events are static and fire for every skill, so the handlers filter by
             // savedSkill.
             SkillManagerComponent.OnSkillReady += OnSkillReady;
@@ -386,10 +386,10 @@ namespace Game
                 var go = GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
                     (SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[i]));
 
-                if (gameObject.LocalTransform.ParentTransform != null)
-                    go.AttachToParent(gameObject, false);
+                if (GameObject.LocalTransform.ParentTransform != null)
+                    go.AttachToParent(GameObject, false);
                 else
-                    go.AttachToParent(gameObject, true);
+                    go.AttachToParent(GameObject, true);
 
                 var customMarker = go.GetComponent<CustomSkillTargetingMarkerComponent>();
                 int customMarkerIndex = markers.FindIndex(x => customMarker != null && x.CustomMarker != null && x.CustomMarker.Group == customMarker.Group);
@@ -742,7 +742,7 @@ namespace Game
                     direction = new Vector3(pos.X, 0.0f, -pos.Y);
                 else
                 {
-                    CharacterInputComponent cic = gameObject.GetComponent<CharacterInputComponent>();
+                    CharacterInputComponent cic = GameObject.GetComponent<CharacterInputComponent>();
                     direction = cic.ActiveDeviceLastAxis;
                 }
 
@@ -757,7 +757,7 @@ namespace Game
             Rotor3 r = Rotor3.FromEuler(new Vector3(0, dirAngle, 0));
 
             //Use calculated one for the directional kind of morphemes
-            var directionCleanMorpheme = gameObject.GetComponentInChildren<DirectionCleanMorphemeComponent>();
+            var directionCleanMorpheme = GameObject.GetComponentInChildren<DirectionCleanMorphemeComponent>();
             if (directionCleanMorpheme != null)
             {
                 directionCleanMorpheme.Direction = direction;
@@ -765,7 +765,7 @@ namespace Game
             else
             {
                 //Update rotation of the bone
-                var directionalLookatMorpheme = gameObject.GetComponentInChildren<DirectionalLookatMorphemeComponent>();
+                var directionalLookatMorpheme = GameObject.GetComponentInChildren<DirectionalLookatMorphemeComponent>();
                 if (directionalLookatMorpheme != null)
                     directionalLookatMorpheme.StartLookat(angle, true, false);
             }
@@ -988,8 +988,8 @@ namespace Game
         public void SetMarkerRotation()
         {
             // Needs a CharacterInputComponent among the parents.
-            ApplyRotation(CurrentSkill, gameObject.LocalTransform.Rotation * Rotor3.FromEuler(new Vector3(0, 
-                gameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Mathf.Rad2Deg, 0)));
+            ApplyRotation(CurrentSkill, GameObject.LocalTransform.Rotation * Rotor3.FromEuler(new Vector3(0, 
+                GameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Mathf.Rad2Deg, 0)));
         }
 
         public void SaveTargeting()

@@ -50,7 +50,7 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
-            gameSpeed = gameObject.GetComponent<GameSpeedComponent>();
+            gameSpeed = GameObject.GetComponent<GameSpeedComponent>();
             // Disabled at creation, so the speed change takes effect only from StartWarpTimeSpeed.
             if (gameSpeed != null)
                 gameSpeed.Enabled = false;
@@ -63,8 +63,8 @@ namespace Game
             {
                 // Rises 0.1 * 65 = 6.5 units per second and turns 5 Euler units per second about
                 // Y.
-                gameObject.LocalTransform.Position += Time.DeltaTime * .1f * Vector3.Up * 65.0f;
-                gameObject.LocalTransform.Rotation *= Rotor3.FromEuler(new Vector3(0.0f, Time.DeltaTime * 5.0f, 0.0f));
+                GameObject.LocalTransform.Position += Time.DeltaTime * .1f * Vector3.Up * 65.0f;
+                GameObject.LocalTransform.Rotation *= Rotor3.FromEuler(new Vector3(0.0f, Time.DeltaTime * 5.0f, 0.0f));
             }
         }
         
@@ -86,7 +86,7 @@ namespace Game
 
             // Every GameSpeedComponent returned here goes back to 1. The own component is not
             // disabled again.
-            var gsl = gameObject.GetComponentsInChildren<GameSpeedComponent>();
+            var gsl = GameObject.GetComponentsInChildren<GameSpeedComponent>();
             foreach (var gs in gsl)
                 gs.Value = 1.0f;
         }

@@ -58,9 +58,9 @@ namespace Game
         public override void OnStart()
         {
             if (globalTimer)
-                timer = gameObject.NewGlobalTimer(timerName);
+                timer = GameObject.NewGlobalTimer(timerName);
             else
-                timer = gameObject.NewTimer();
+                timer = GameObject.NewTimer();
 
             timer.StartValue = StartValue;
             

@@ -3,8 +3,6 @@ namespace Game
     using Ixtarex.Aspects;
     using Ixtarex.Collections;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Math;
-    using Ixtarex.Engine.Morpheme;
     using Ixtarex.Logs;
     using Ixtarex.Sequences;
     using Ixtarex.Templates;
@@ -15,6 +13,7 @@ namespace Game
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Net.Http;
+using Component = Ixtarex.Engine.Component;
 
     [Component("Skills/Projectile Launcher")]
     [Scriptable]
@@ -142,7 +141,7 @@ namespace Game
                 this.InvokeOnZoneAdded(gameObj);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastPlaceZoneAtPosition(Vector3 position, Vector3 dir, bool anticipation, int zoneId = -1)
         {
             // A non-negative zoneId is written into the shared NextZoneId before the placement
@@ -177,7 +176,7 @@ namespace Game
             this.PlaceZoneOnObject(zoneId, affectedObject, anticipation, frontDir);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastPlaceZoneOnObject(GameObject affectedObject, bool anticipation, Vector3? frontDir = null, int zoneId = -1)
         {
             // Same rule as the position broadcast: a non-negative zoneId has to be stored before
@@ -186,7 +185,7 @@ namespace Game
             this.PlaceZoneOnObject(affectedObject, anticipation, frontDir);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastPlaceZoneOnProjectileObject(int projectileId, bool anticipation, Vector3? frontDir = null, int zoneId = -1,
             string projectileLauncherName = null)
         {
@@ -277,7 +276,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastZoneExpired(int zoneId)
         {
         }
@@ -286,7 +285,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastZoneAnticipationFinished(int zoneId)
         {
         }
@@ -295,7 +294,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastObjectEntered(int zoneId, GameObject objectWhichEntered)
         {
         }
@@ -304,7 +303,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastObjectExited(int zoneId, GameObject objectWhichExited)
         {
         }
@@ -313,7 +312,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastProjectileEntered(int zoneId, GameObject projectileWhichEntered)
         {
         }
@@ -322,7 +321,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastProjectileExited(int zoneId, GameObject projectileWhichExited)
         {
         }
@@ -331,7 +330,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastZoneFillingCompleted(int zoneId, bool retracting)
         {
         }
@@ -340,7 +339,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastZoneRotationCompleted(int zoneId)
         {
         }
@@ -349,7 +348,7 @@ namespace Game
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastZoneDestroyed(int zoneId)
         {
         }
@@ -373,7 +372,7 @@ namespace Game
             this.PlaceZoneAtPosition(position, dir, fillingMode, false);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Proxies)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
         public void BroadcastPlaceFillingHorizontalRectangleZoneAtPosition(Vector3 position, Vector3 dir, HorizontalRectangleFillingMode fillingMode, int zoneId = -1)
         {
             // A non-negative zoneId is stored before the filling placement runs. With -1 the

@@ -5,6 +5,7 @@ using Ixtarex.Sequences;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -116,7 +117,7 @@ namespace Game
 				Quaternion quaternion3 = viewObject.Orientation;
 				base.gameObject.ComputedOrientation = null;
 				Quaternion orientation = base.gameObject.Orientation;
-				Matrix matrix = Matrix.ComposeScale(this.BaseScale.x, this.BaseScale.y, length) * quaternion2.GetMatrix();
+				Matrix matrix = Matrix.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * quaternion2.GetMatrix();
 				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
 				// ±0.966. AlignedWithCamera always takes this branch.
 				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix[2, 2] <= 0.966 && matrix[2, 2] >= -0.966))

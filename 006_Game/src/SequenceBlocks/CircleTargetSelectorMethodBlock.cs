@@ -1,15 +1,10 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Render;
 using System.Diagnostics.Contracts;
 using Ixtarex.Logs;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

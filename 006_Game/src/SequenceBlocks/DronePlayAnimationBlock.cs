@@ -1,6 +1,7 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {

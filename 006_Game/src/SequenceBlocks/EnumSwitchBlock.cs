@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks;
 

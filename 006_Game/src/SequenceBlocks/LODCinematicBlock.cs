@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks;
 

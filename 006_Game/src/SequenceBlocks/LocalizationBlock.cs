@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks;
 

@@ -1,8 +1,8 @@
 using System;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks;
 

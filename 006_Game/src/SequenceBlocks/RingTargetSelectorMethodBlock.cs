@@ -1,14 +1,9 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Render;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

@@ -1,10 +1,7 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

@@ -1,16 +1,11 @@
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Render;
 using Ixtarex.DeltaDNA;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Logs;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

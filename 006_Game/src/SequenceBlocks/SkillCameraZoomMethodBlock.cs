@@ -1,12 +1,8 @@
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
-using Ixtarex.Engine.Render;
 using Ixtarex.Logs;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

@@ -5,6 +5,7 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {

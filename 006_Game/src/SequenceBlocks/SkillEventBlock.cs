@@ -1,9 +1,7 @@
-using Ixtarex.Tracing;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

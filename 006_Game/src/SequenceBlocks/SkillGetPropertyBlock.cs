@@ -2,7 +2,6 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

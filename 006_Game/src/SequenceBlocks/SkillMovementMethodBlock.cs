@@ -1,14 +1,10 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.DeltaDNA;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 
 

@@ -6,6 +6,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.IO;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {

@@ -1,7 +1,7 @@
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks;
 
@@ -39,7 +39,7 @@ public class SkillPlayRecallAnimationBlock : ActionBlock
         // SkillComponent.
         skill = context.Owner.GetFirstComponent<SkillComponent>();
         
-        Ixtarex.Engine.Debug.Assert(skill, $"PlayRecallAnimationBlock cannot find SkillComponent on {context.Owner.Name} - required for skill recall functionality", "Logic");
+        Ixtarex.Log.Assert(skill, $"PlayRecallAnimationBlock cannot find SkillComponent on {context.Owner.Name} - required for skill recall functionality", "Logic");
     }
     
     public override void Run(Connection input, IScriptContext context, RunResult result)

@@ -3,6 +3,7 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {

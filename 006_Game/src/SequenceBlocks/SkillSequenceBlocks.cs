@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Game.Util;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {

@@ -2,11 +2,8 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

@@ -1,15 +1,11 @@
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.DeltaDNA;
 using Newtonsoft.Json.Linq;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 
 

@@ -2,13 +2,8 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Render;
-using Game.Blackboards;
-using Game.CommandSignalSystem;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Game.Skill;
 
 namespace Game.SequenceBlocks
 {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {

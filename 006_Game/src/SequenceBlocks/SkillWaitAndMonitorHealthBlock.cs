@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {
@@ -97,7 +98,7 @@ namespace Game.SequenceBlocks
             }
 
             // Triggers with the context of the last pending entry for the monitored object.
-            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.gameObject).Item3);
+            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.GameObject).Item3);
         }
 
         public Connection InConnection

@@ -1,5 +1,6 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {
@@ -78,7 +79,7 @@ namespace Game.SequenceBlocks
         {
             // The event name must match exactly (ordinal, case-sensitive). The sender is cast to
             // SkillAnimationRequestExtension, and events aimed at other game objects are ignored.
-            if (AnimationEvent == e.EventName && this.skill.gameObject == ((SkillAnimationRequestExtension)sender).Target.gameObject)
+            if (AnimationEvent == e.EventName && this.skill.GameObject == ((SkillAnimationRequestExtension)sender).Target.GameObject)
             {
                 Trigger(waitingContext);
                 // Unsubscribing after the first match makes the block fire once per wait.

@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks.SequenceBlocks;
 

@@ -2,7 +2,7 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.Morpheme;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.Util.SequenceBlocks
 {
