@@ -1068,6 +1068,19 @@ namespace Ixtarex.Engine {
 			}
 		}
 
+		/// <summary>
+		/// The topmost ancestor below the world's or a scene's root: for a skill or an effect
+		/// spawned under a character, the character's object. An object without a parent is its
+		/// own root.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public GameObject Root() {
+			GameObject root = this;
+			while (root.parent != null && root.parent.parent != null && !root.parent.IsSceneRoot)
+				root = root.parent;
+			return root;
+		}
+
 		[Browsable(false), TemplateIgnore]
 		public GameObject Parent {
 			[MethodImpl(MethodImplOptions.NoInlining)]

@@ -11,12 +11,9 @@ using System.ComponentModel;
 using Ixtarex.Logs;
 using Game.Components;
 using Game.Util;
-using PreloadPhase = Game.ClientGameManager.PreloadPhase;
 using Buff = Game.Status.Buff;
 using Deferred = Ixtarex.Engine.GameDatabase.Deferred;
-using DeferredObject = Ixtarex.Engine.GameDatabase.DeferredObject;
 using System.Linq;
-using BeingHit = Game.Status.BeingHit;
 
 namespace Game
 {
@@ -25,6 +22,7 @@ namespace Game
 	public partial class SkillComponent : PropertyTableComponent, ISkillEffect, IRecyclableCharacterComponent, ITargetSelectorOwner, ISkillTemplateConstantProvider, IFastAccess
 	{
         #region Fields
+		private GameObject owner;
 		private bool targetValidated;
 		private bool targetSet;
 		private ITargetable savedTarget;
@@ -180,7 +178,7 @@ namespace Game
 		public bool IsMultiplayerServer { get; }
 
 		[Scriptable()]
-		public bool IsHeadless { get; }
+		public bool IsHeadless { get { return GameApplication.Instance != null && GameApplication.Instance.Args != null && GameApplication.Instance.Args.Headless; } }
 
 		[Ixtarex.Sequences.Scriptable()]
 		[Ixtarex.Templates.TemplateIgnore(true)]
@@ -851,6 +849,20 @@ namespace Game
             get { return owner; }
 		}
 
+        /// <summary>
+        /// True when the skill's character is the one the player controls: the main character
+        /// manager follows it.
+        /// </summary>
+        [Scriptable()]
+        public bool IsSkillOnMainCharacter
+        {
+            get
+            {
+                var mainCharacterManager = World?.Components.OfType<MainCharacterManagerComponent>().FirstOrDefault();
+                return charComp != null && mainCharacterManager != null && mainCharacterManager.CharacterFollowed == charComp;
+            }
+        }
+
         [Scriptable()]
 		public bool IsOwnerAI
 		{
@@ -1194,7 +1206,7 @@ namespace Game
 			Animator.PostEvent("SkillStart");
 			// On a headless instance whose animation is already finished, the apply-begin
 			// animation event is raised directly.
-			if (Application.IsHeadless && HasAnimationFinished(CurrentAnimationType))
+			if (IsHeadless && HasAnimationFinished(CurrentAnimationType))
 			{
 				SkillAnimationEvent("!!SpellStartApplyBegin");
 			}
@@ -1450,7 +1462,7 @@ namespace Game
 		{
 			// Being already in targeting mode counts as success, so reselecting doesn't report a
 			// failure.
-			var startTargetingSucceeded = skillTargeting.StartTargeting(isOwnerHuman) || skillTargeting.IsInTargetingMode;
+			var startTargetingSucceeded = skillTargeting.StartTargeting(!IsOwnerAI) || skillTargeting.IsInTargetingMode;
 
 			if (startTargetingSucceeded)
 			{
@@ -1458,7 +1470,7 @@ namespace Game
 			}
 
 			// Only a non-preview, non-headless selection is flagged as targeting.
-			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless);
+			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!IsHeadless);
 		}
 
 		/// <summary>
@@ -1472,7 +1484,7 @@ namespace Game
 				skillTargeting.RefreshAoETarget(select, true);
 				PopSkillProfilingEvent();
 
-				if (isOwnerHuman && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless))
+				if (!IsOwnerAI && HasFlags(SkillPreviewState.None) && (!IsHeadless))
 				{
 					if (TargetType != SkillTargetType.Self)
 					{
@@ -1518,12 +1530,12 @@ namespace Game
 
 		public void StopTargeting(bool saveTargeting, bool canceled, bool locked)
 		{
-			skillTargeting?.StopTargeting(saveTargeting, true, canceled, isOwnerHuman, locked);
+			skillTargeting?.StopTargeting(saveTargeting, true, canceled, !IsOwnerAI, locked);
 		}
 
 		public void ShowTargeting(bool show)
 		{
-			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!Application.IsHeadless) && show);
+			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!IsHeadless) && show);
 		}
 
 		public void LockOrUnlockSkill()
@@ -1777,12 +1789,12 @@ namespace Game
 		{
 			// Every reference used by selection and casting must be set once the component is
 			// recycled back into use.
-			Assert(() => skillStack != null);
-			Assert(() => skillTargeting != null);
-			Assert(() => navMesh != null);
-			Assert(() => areaPermission != null);
-			Assert(() => BB != null);
-			Assert(() => gameDatabase != null);
+			Log.Assert(skillStack != null);
+			Log.Assert(skillTargeting != null);
+			Log.Assert(navMesh != null);
+			Log.Assert(areaPermission != null);
+			Log.Assert(BB != null);
+			Log.Assert(gameDatabase != null);
 		}
 
 		/// <summary>
@@ -1916,6 +1928,222 @@ namespace Game
 		public event EventHandler<SkillCooldownChangedEventArgs> CooldownModifiedEvent;
 		#endregion Skill_Delegates
 
+
+		#region Skills
+		/// <summary>
+		/// Resolves the parts of the skill's character that the skill works with (the skill sits
+		/// under its character's object), the database and the skill's randoms.
+		/// </summary>
+		private static void OnCreate_Skills(SkillComponent skill)
+		{
+			GameObject owner = skill.GameObject.Root();
+			skill.owner = owner;
+			skill.charComp = owner.GetComponent<CharacterComponent>();
+			skill.skillStack = owner.GetComponent<SkillStackComponent>();
+			skill.skillTargeting = owner.GetComponent<SkillTargetingComponent>();
+			skill.BB = owner.GetComponent<BlackBoardComponent>();
+			skill.aiTargeting = owner.GetComponent<AITargetingComponent>();
+			skill.elementalScaler = owner.GetComponent<ElementalScalerComponent>();
+			skill.gameDatabase = owner.GetComponent<GameDatabase>();
+			skill.skillSound = skill.GameObject.GetComponent<SkillSoundComponent>();
+			skill.random = new GameRandom();
+			skill.syncRandom = new GameRandom(0);
+		}
+
+		/// <summary>
+		/// Resolves the level's parts once every object of the world is created.
+		/// </summary>
+		private static void OnStart_Skills(SkillComponent skill)
+		{
+			IEnumerable<Component> components = skill.World.Components;
+			skill.navMesh = components.OfType<NavMeshComponent>().FirstOrDefault();
+			skill.areaPermission = components.OfType<AreaPermissionComponent>().FirstOrDefault();
+			skill.gameplayComponent = components.OfType<GameplayComponent>().FirstOrDefault();
+			skill.hud = components.OfType<HudComponent>().FirstOrDefault();
+			skill.grid = components.OfType<GridComponent>().FirstOrDefault();
+			if (skill.gameDatabase == null)
+			{
+				skill.gameDatabase = components.OfType<GameDatabase>().FirstOrDefault();
+			}
+		}
+
+		/// <summary>
+		/// A skill starts with all its charges.
+		/// </summary>
+		private static void OnPostStart_Skills(SkillComponent skill)
+		{
+			skill.currentChargeCount = skill.ChargeCount;
+		}
+
+		/// <summary>
+		/// Counts the cooldown down (unless frozen) and ends it at zero, then runs the delayed
+		/// calls that are due.
+		/// </summary>
+		private static void OnUpdate_Skills(SkillComponent skill)
+		{
+			float deltaTime = skill.World.DeltaTime;
+			if (skill.SkillCurrentState == SkillState.SkillInCooldown && !skill.FrozenCooldown)
+			{
+				skill.CooldownTimer = System.Math.Max(skill.CooldownTimer - deltaTime, 0f);
+				if (skill.CooldownTimer <= 0f)
+				{
+					skill.ResetSkillCooldown(false);
+				}
+			}
+			skill.UpdateDelayedCalls();
+		}
+		#endregion Skills
+		#region Skill_EventPushers
+		private void PushCurrentChargeCountChangedEvent()
+		{
+			CurrentChargeCountChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushOnCooldownStartedEvent()
+		{
+			OnCooldownStarted?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushOnCooldownOverEvent()
+		{
+			OnCooldownOver?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushStartSkillEvent()
+		{
+			OnStartSkill?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushCooldownModifiedEvent(float addedCooldown)
+		{
+			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown });
+		}
+
+		private void PushSkillAnimationFinishedEvent()
+		{
+			OnSkillAnimationFinished?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Ends targeting: the event tells whether it was canceled (neither put into cooldown nor
+		/// applied). locked notifies that the skill is unlocked again.
+		/// </summary>
+		private void PushSkillTargetingEndedEvent(bool inCooldown, bool applying, bool locked)
+		{
+			OnSkillTargetingEnded?.Invoke(this, new SkillTargetingEndedEventArgs(!inCooldown && !applying));
+			if (locked)
+			{
+				OnSkillUnlocked?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		private void PushSkillActivationEvent(SkillTriggerEventArgs eventArgs)
+		{
+			OnSkillActivation?.Invoke(this, eventArgs);
+		}
+
+		private void PushPassiveSkillActivationEvent(SkillTriggerEventArgs eventArgs)
+		{
+			OnPassiveSkillActivation?.Invoke(this, eventArgs);
+		}
+
+		private void PushSkillActivationWithTargetEvent(SkillTriggerWithTargetEventArgs eventArgs)
+		{
+			OnSkillActivationWithTarget?.Invoke(this, eventArgs);
+		}
+
+		private void PushSkillActivationWithAreaEvent(SkillTriggerWithAreaEventArgs eventArgs)
+		{
+			OnSkillActivationWithArea?.Invoke(this, eventArgs);
+		}
+
+		private void PushMultiCastDelayFinishedEvent()
+		{
+			MultiCastDelayFinished?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushChannelingSkillInteraction()
+		{
+			OnChannelingSkillInteraction?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushChannelingSkillInteractionWithTarget(SkillTriggerWithTargetEventArgs eventArgs)
+		{
+			OnChannelingSkillInteractionWithTarget?.Invoke(this, eventArgs);
+		}
+
+		private void PushChannelingSkillInteractionWithArea(SkillTriggerWithAreaEventArgs eventArgs)
+		{
+			OnChannelingSkillInteractionWithArea?.Invoke(this, eventArgs);
+		}
+
+		/// <summary>
+		/// The channeling interaction is pushed on the next update, once the new clip has started.
+		/// </summary>
+		private void SchedulePushChannelingInteractionEvent()
+		{
+			AddDelayedCall(0f, PushChannelingSkillInteraction);
+		}
+
+		private void PushSkillUpdateEvent()
+		{
+			OnSkillUpdate?.Invoke(this, new SkillUpdateEventArgs(World != null ? (float)World.DeltaTime : 0f));
+		}
+
+		private void PushHealReceivedEvent(float amount)
+		{
+			OnHealReceivedSkillActivation?.Invoke(this, new HealReceivedSkillTriggerEventArgs(null, this, amount));
+		}
+
+		private void PushHealDealtEvent(float amount, GameObject receiver)
+		{
+			OnSkillHealDealt?.Invoke(this, new HealDealtSkillTriggerEventArgs(receiver, amount));
+		}
+
+		private void PushCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		{
+			onSkillTriggerCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
+		}
+
+		private void PushTargetCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		{
+			onSkillTriggerTargetCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
+		}
+
+		private void PushDiscreteAnimationEventTriggered(MorphemeEventArgs e)
+		{
+			OnDiscreteAnimationEvent?.Invoke(this, new SkillMorphemeEventArgs { TrackName = e.TrackName, EventName = e.EventName });
+		}
+		#endregion Skill_EventPushers
+
+		#region DelayedCalls
+		private void OnCreateDelayedCalls()
+		{
+			delayedCalls = new List<SkillDelayedCall>();
+		}
+
+		/// <summary>
+		/// Calls action once delay seconds of world time have passed, from the skill's update. The
+		/// call is dropped by a skill reset (SkillEndShouldInterrupt).
+		/// </summary>
+		private SkillDelayedCall AddDelayedCall(float delay, Action action)
+		{
+			var delayedCall = new SkillDelayedCall { SkillEndShouldInterrupt = true };
+			float elapsed = 0f;
+			delayedCall.ActionToCall = () =>
+			{
+				if (elapsed >= delay)
+				{
+					RemoveDelayedCall(delayedCall);
+					action();
+				}
+				elapsed += World != null ? (float)World.DeltaTime : 0f;
+			};
+			delayedCalls.Add(delayedCall);
+			return delayedCall;
+		}
+		#endregion DelayedCalls
+
 		#region Skill_Trigger
 		private MultiplayerStartRecoveryState MultiplayerStartRecoveryCurrentState
 		{
@@ -1987,14 +2215,14 @@ namespace Game
 		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
 		{
 			// Matches owners by name, not reference, so objects sharing a name both pass.
-			if (owner.name != e.owner.name)
+			if (owner.Name != e.owner.name)
 			{
 				return;
 			}
 
-			if (!Application.IsHeadless)
+			if (!IsHeadless)
 			{
-				Log.Info($"OnDiscreteMorphemeEvent {e.eventName} in {owner.name}");
+				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
 			}
 
 			PushDiscreteAnimationEventTriggered(e);
@@ -2053,7 +2281,7 @@ namespace Game
 
 						// Headless instances only clear the recovery state. Facing, agent and
 						// roots are restored only where something is rendered.
-						if (!Application.IsHeadless)
+						if (!IsHeadless)
 						{
 							charComp.SetAnimatorRotationToFaceForward();
 

@@ -210,14 +210,14 @@ namespace Game
 
             if (valueToAdd < 0)
             {
-                Ixtarex.Logs.Log.FairPlay(this, GetType().Name + " : AddValue Avoiding exploit by adding a negative value: " + valueToAdd);
+                Ixtarex.Log.FairPlay(this, GetType().Name + " : AddValue Avoiding exploit by adding a negative value: " + valueToAdd);
                 return;
             }
             if (!FairPlayUtils.CheckNumber(skillMeter.CurrentValue, this, "FAIRPLAY", "Character:" + EffectTarget.GameObject.Name + " Method:SkilleMeterComponent.AddValue" + " Meter:" + meterName + " skillMeter.CurrentValue isNan"))
                 return;
             if (skillMeter.CurrentValue>1000000000f)
             {
-                Ixtarex.Logs.Log.FairPlay(this, GetType().Name + " : AddValue Avoiding exploit by exceeding a too high meter value: " + skillMeter.CurrentValue);
+                Ixtarex.Log.FairPlay(this, GetType().Name + " : AddValue Avoiding exploit by exceeding a too high meter value: " + skillMeter.CurrentValue);
                 return;
             }
 

@@ -21,9 +21,9 @@ namespace Game
         {
             set
             {
-                if (Ixtarex.Logs.Log.IsDebugEnabled(this))
+                if (Ixtarex.Log.IsDebugEnabled(this))
                 {
-                    Ixtarex.Logs.Log.Debug(this, "SkillSpawnDestructibleComponent is setting the template for " + (CachedGameObject == null ? "NULL" : CachedGameObject.Name) + " to " + value);
+                    Ixtarex.Log.Debug(this, "SkillSpawnDestructibleComponent is setting the template for " + (CachedGameObject == null ? "NULL" : CachedGameObject.Name) + " to " + value);
                 }
                 destructibleTemplateFile = value;
             }
