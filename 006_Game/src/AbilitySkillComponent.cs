@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
+using Ixtarex.Sequences;
 using Game;
 using System.Diagnostics;
 

@@ -30,12 +30,12 @@ namespace Game
 		}
 		public float ReachRange { set { reachRange = value; } private get { return reachRange; } }
         private bool isMovingForAutoAttack;
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public bool IsMovingForAutoAttack { private get { return isMovingForAutoAttack; } set { isMovingForAutoAttack = value; } }
         private bool isSingleTarget;
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
 		public bool IsSingleTarget { private get { return isSingleTarget; } set { isSingleTarget = value; } }
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public float AttackDelayFloat { get; private set; }
 
         [TemplateIgnore(true)]
@@ -75,7 +75,7 @@ namespace Game
 
         public bool CanBeInterrupted { private get { return canBeInterrupted; } set { canBeInterrupted = value; } }
 
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public bool IsAutoAttacking
         {
             get { return _isAutoAttacking; }
@@ -90,7 +90,7 @@ namespace Game
         /// <summary>
         /// Has an auto-attack target: <c>false</c> if no other character is an <see cref="AttackableComponent"/> can be reached.
         /// </summary>
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public bool HasValidAutoAttackTarget
         {
             get { return AutoAttackTarget != null; }
@@ -138,7 +138,7 @@ namespace Game
             }
         }
 
-        [Sequences.Scriptable, Obsolete("Do not use in code. This is for Sequence only. Use AutoAttackTarget instead", true)]
+        [Ixtarex.Sequences.Scriptable, Obsolete("Do not use in code. This is for Sequence only. Use AutoAttackTarget instead", true)]
         public GameObject AutoAttackTargetGameObject => AutoAttackTarget?.gameObject;
 
         private static bool advancedAutoAttackTargeting;

@@ -14,7 +14,7 @@ namespace Game
 
         public override void OnUpdate()
         {
-            var deltaSeconds = TimeService.TimeDelta;
+            var deltaSeconds = World.DeltaTime;
 
             // Inactive timers are pruned first, so only timers still active at the start of this
             // frame are advanced.

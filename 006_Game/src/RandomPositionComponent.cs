@@ -18,6 +18,21 @@ namespace Game
             BroadcastRandomPositionAroundPosition(GetRandomPositionAroundPosition(centerPosition, direction));
         }
 
+        /// <summary>
+        /// A random position in the component's area around centerPosition; direction, when
+        /// given, orients the area (its front), else the area faces +Z.
+        /// </summary>
+        protected abstract Vector3 GetRandomPositionAroundPosition(Vector3 centerPosition, Vector3? direction);
+
+        /// <summary>
+        /// The random of the skill the component belongs to, or a non-deterministic one without a
+        /// skill.
+        /// </summary>
+        protected GameRandom Random
+        {
+            get { return Skill != null && Skill.Random != null ? Skill.Random : GameRandom.NonDeterministic; }
+        }
+
         [Remote(callee: RemoteAttribute.Permission.Server, caller: RemoteAttribute.Permission.Client)]
         private void BroadcastRandomPositionAroundPosition(Ixtarex.Engine.Vector3 randomPosition)
         {

@@ -17,7 +17,7 @@ namespace Game
 		/// The drone currently used. DroneSpawnerDroneChanged is passed both the previous and the
 		/// new DroneComponent.
 		/// </summary>
-		private global::DroneComponent drone;
+		private global::Game.DroneComponent drone;
 		private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		public global::Ixtarex.Engine.GameObject DroneObject {
@@ -69,7 +69,7 @@ namespace Game
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void InterruptAnimation() { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void DroneSpawnerDroneChanged(global::DroneComponent oldDrone, global::DroneComponent newDrone) { }
+		private void DroneSpawnerDroneChanged(global::Game.DroneComponent oldDrone, global::Game.DroneComponent newDrone) { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void DroneArrivedAtOverridePos(object sender, global::System.EventArgs e) { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

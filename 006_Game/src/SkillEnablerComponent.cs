@@ -26,10 +26,10 @@ namespace Game
 		/// </summary>
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public void EnableSkill(global::System.Nullable<global::SkillComponent.SkillHudPositionId> hudPosition = default) { }
+		public void EnableSkill(global::System.Nullable<global::Game.SkillComponent.SkillHudPositionId> hudPosition = default) { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void DisableSkill(global::System.Nullable<global::SkillComponent.SkillHudPositionId> hudPosition = default) { }
+		public void DisableSkill(global::System.Nullable<global::Game.SkillComponent.SkillHudPositionId> hudPosition = default) { }
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void EnableAllSkills() { }
@@ -38,13 +38,13 @@ namespace Game
 		public void DisableAllSkills() { }
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public void ForceNextSkill(global::System.Nullable<global::SkillComponent.SkillHudPositionId> hudPosition = default) { }
+		public void ForceNextSkill(global::System.Nullable<global::Game.SkillComponent.SkillHudPositionId> hudPosition = default) { }
 		/// <summary>
 		/// Pairs with StopForceOneSkill, which takes no HUD slot.
 		/// </summary>
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		[global::Ixtarex.Sequences.ScriptableAttribute]
-		public void StartForceOneSkill(global::System.Nullable<global::SkillComponent.SkillHudPositionId> hudPosition = default) { }
+		public void StartForceOneSkill(global::System.Nullable<global::Game.SkillComponent.SkillHudPositionId> hudPosition = default) { }
 		[global::Ixtarex.Sequences.ScriptableAttribute]
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public void StopForceOneSkill() { }

@@ -19,7 +19,7 @@ namespace Game
     /// Overrides skill values from data tables chosen by game mode: PVE allies, PVE enemies and
     /// PVP, with an optional special table in co-op.
     /// </summary>
-    internal class SkillOverrideComponent : UserTableComponent, IFastAccess
+    internal class SkillOverrideComponent : TableComponent, IFastAccess
     {
         /// <summary>
         /// Table for skills on the player's side in PVE.
@@ -81,6 +81,14 @@ namespace Game
         
         void IFastAccess.SetFastValue(int token, int level, object value)
         {
+        }
+
+        /// <summary>
+        /// SetFastValue sets no member, so no token reads one back.
+        /// </summary>
+        object IFastAccess.GetFastValue(int token, int level)
+        {
+            return null;
         }
         
         private static Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;

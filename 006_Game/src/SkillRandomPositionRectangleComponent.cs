@@ -16,5 +16,18 @@ namespace Game
         public float Width { set => width = value; }
 
         public float Depth { set => depth = value; }
+
+        /// <summary>
+        /// A point of the Width x Depth rectangle centered on the position, its depth along the
+        /// direction.
+        /// </summary>
+        protected override Vector3 GetRandomPositionAroundPosition(Vector3 centerPosition, Vector3? direction)
+        {
+            Vector3 front = direction.HasValue && !direction.Value.IsZero ? new Vector3(direction.Value.X, 0f, direction.Value.Z).Normalized : Vector3.Front;
+            Vector3 side = new Vector3(front.Z, 0f, -front.X);
+            float across = (Random.NextFloat - 0.5f) * width;
+            float along = (Random.NextFloat - 0.5f) * depth;
+            return centerPosition + side * across + front * along;
+        }
     }
 }

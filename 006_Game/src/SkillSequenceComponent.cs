@@ -12,7 +12,7 @@ namespace Game
         private bool keepOnServerOnly;
 
         [FileName("Sequence", "*.seq")]
-        public override string SequencePath { set => sequencePath = value; }
+        public override string SequencePath { set => base.SequencePath = value; }
 
         [System.ComponentModel.Browsable(false)]
         public bool KeepInHeadless { set => keepInHeadless = value; }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
@@ -39,22 +40,22 @@ class SkillWaitBlock : ActionBlock
     
     public override void Init(IScriptContext context)
     {
-        skill = context.Owner.GetFirstComponent<SkillComponent>();
+        skill = context.GetScriptOwner().GetGameObjectComponent(typeof(SkillComponent).Name) as SkillComponent;
     }
 
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
         if (skillEndShouldInterrupt)
         {
-            skill.SkillEnded += OnSkillEnded;
+            skill.OnSkillFinished += OnSkillEnded;
         }
     }
 
-    void OnSkillEnded()
+    void OnSkillEnded(object sender, SkillFinishedEventArgs e)
     {
         // Unsubscribing before raising means each subscription fires once. Running twice before
         // the skill ends adds two handlers.
-        skill.SkillEnded -= OnSkillEnded;
-        EventTriggered?.Invoke(this, new EventArgs());
+        skill.OnSkillFinished -= OnSkillEnded;
+        EventTriggered?.Invoke(this, new EventTriggeredEventArgs(OutConnection, null, new Dictionary<Connection, object>()));
     }
 }
