@@ -296,9 +296,9 @@ namespace Game
 				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
 				// checks. It still needs an active skill with a player controller.
 				return (SkillType == Type.Active && character != null && character.PlayerController != null)
-					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead() &&
+					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.IsUnderGodMode()
-						   && !character.StatusComponent.IsSilenced
+						   && !character.Stats.IsSilenced
 						   && !IsSkillLocked));
 			}
 		}
@@ -583,7 +583,7 @@ namespace Game
 			get
 			{
 				// The curve is evaluated at the time since the last skill activation.
-				return UseConstantMoveSpeedModifier ? moveSpeedModifier : moveSpeedModifierCurve.Eval(SecondsSinceLastSkillActivation);
+				return UseConstantMoveSpeedModifier ? moveSpeedModifier : moveSpeedModifierCurve[SecondsSinceLastSkillActivation];
 			}
         }
 
@@ -1138,7 +1138,7 @@ namespace Game
 						CooldownTimer = effectiveCooldown;
 						// CooldownEndTime is an absolute game time, while CooldownTimer is a
 						// remaining duration.
-						CooldownEndTime = Time.Time + effectiveCooldown;
+						CooldownEndTime = World.TotalTime + effectiveCooldown;
 					}
 		
 					PushOnCooldownStartedEvent();
@@ -1377,7 +1377,7 @@ namespace Game
 			}
 			// Completes early only after the skill could finish, and only when the spell isn't
 			// tagged as interruptible hits. Silence overrides that tag.
-			if (skillCouldFinish && (Animator.MorphemeComponent.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.StatusComponent.IsSilenced))
+			if (skillCouldFinish && (Animator.MorphemeComponent.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.IsSilenced))
 			{
                 TraceSkillStep(nameof(InterruptSkillAnimation));
 				
@@ -1418,7 +1418,7 @@ namespace Game
 			{
 				Animator.PostEvent("RecoveryAnimationStart");
 			}
-			else if ((canMoveWithoutInterrupting) && charComp.StatusComponent.IsSilenced)
+			else if ((canMoveWithoutInterrupting) && charComp.Stats.IsSilenced)
 			{
 				Animator.PostEvent("RecoveryAnimationStart");
 			}
@@ -1762,12 +1762,12 @@ namespace Game
 			// Only calls flagged SkillEndShouldInterrupt are dropped here. Other delayed calls
 			// outlive the reset.
 			delayedCalls.RemoveAll(delayedCall => delayedCall.SkillEndShouldInterrupt);
-			if (charComp != null && charComp.Status != null)
+			if (charComp != null && charComp.StateMachine != null)
 			{
 				// Unsubscribes first, then feeds the handler the current state as both old and
 				// new. This resyncs it once without waiting for a real state change.
-				charComp.Status.OnCharacterStateChanged -= OnCharacterStateChanged;
-				OnCharacterStateChanged(charComp.Status.GetState(), charComp.Status.GetState());
+				charComp.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
+				OnCharacterStateChanged(charComp.StateMachine.GetState(), charComp.StateMachine.GetState());
 			}
 
 			ResetSkillState();
@@ -2234,7 +2234,7 @@ namespace Game
 
 		private void OnCharacterStateFlagsChanged(object sender, CharacterState e)
         {
-            OnCharacterStateChanged(charComp.Status.GetState(), charComp.Status.GetState());
+            OnCharacterStateChanged(charComp.StateMachine.GetState(), charComp.StateMachine.GetState());
         }
 		#endregion TimingFunctions
 
@@ -2251,16 +2251,16 @@ namespace Game
 					{
 						// Interruptible recovery releases roots and restarts the nav agent only
 						// when the character can move.
-						charComp.Status.SetRecovering(false);
+						charComp.StateMachine.SetRecovering(false);
 
 						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
 						Animator.PostEvent("RecoverAnimationEnd");
 						// Clip start events are triggered again after the recovery ends.
 						Animator.MorphemeComponent.TriggerClipStartEvents();
 
-						charComp.Status.OnCharacterStateChanged -= charComp.OnRecoveryCharacterStateChanged;
+						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
-						if (charComp.Status.CanMove())
+						if (charComp.StateMachine.CanMove)
 						{
 							charComp.ReleaseReleasedRoots();
 
@@ -2276,8 +2276,8 @@ namespace Game
 					{
 						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
 
-						charComp.Status.SetRecovering(false);
-						charComp.Status.OnCharacterStateChanged -= charComp.OnRecoveryCharacterStateChanged;
+						charComp.StateMachine.SetRecovering(false);
+						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
 						// Headless instances only clear the recovery state. Facing, agent and
 						// roots are restored only where something is rendered.
@@ -2378,7 +2378,7 @@ namespace Game
 		{
 			if (charComp && charComp.Status)
 			{
-				charComp.Status.OnCharacterDeath += OnCharacterDeathEvent;
+				charComp.StateMachine.OnCharacterDeath += OnCharacterDeathEvent;
 			}
 		}
 
@@ -2386,7 +2386,7 @@ namespace Game
 		{
 			if (charComp && charComp.Status)
 			{
-				charComp.Status.OnCharacterDeath -= OnCharacterDeathEvent;
+				charComp.StateMachine.OnCharacterDeath -= OnCharacterDeathEvent;
 			}
 		}
 
