@@ -45,8 +45,8 @@ namespace Game
 
         public override void OnStart()
         {
-            Host.SkillStarted += OnSkillStarted;
-            TimeUntilReset = new Time() { Seconds = 10.0f };
+            Skill.OnStartSkill += OnSkillStarted;
+            TimeUntilReset = new Time(10.0f);
         }
 
         public override void OnUpdate()
@@ -69,7 +69,7 @@ namespace Game
         
         public override void OnStop()
         {
-            Host.SkillStarted -= OnSkillStarted;
+            Skill.OnStartSkill -= OnSkillStarted;
         }
 
         void OnSkillStarted(object sender, EventArgs e)

@@ -21,9 +21,8 @@ namespace Game
         {
             set
             {
-                if (Ixtarex.Log.IsDebugEnabled(this))
                 {
-                    Ixtarex.Log.Debug(this, "SkillSpawnDestructibleComponent is setting the template for " + (CachedGameObject == null ? "NULL" : CachedGameObject.Name) + " to " + value);
+                    Log.Debug("SkillSpawnDestructibleComponent is setting the template for " + (GameObject == null ? "NULL" : GameObject.Name) + " to " + value);
                 }
                 destructibleTemplateFile = value;
             }
@@ -67,7 +66,7 @@ namespace Game
             // throws.
             foreach (DestructibleComponent spawnedDestructible in spawnedDestructibles)
             {
-                if (spawnedDestructible.CachedGameObject == destructible)
+                if (spawnedDestructible.GameObject == destructible)
                 {
                     spawnedDestructible.DestroyedEvent -= DestructibleDestroyed;
                     spawnedDestructibles.Remove(spawnedDestructible);
@@ -112,7 +111,7 @@ namespace Game
         /// </summary>
         public SpawnDestructibleEventArgs(DestructibleComponent destructible)
         {
-            affectedObject = destructible.CachedGameObject;
+            affectedObject = destructible.GameObject;
         }
     }
 }

@@ -17,14 +17,14 @@ namespace Game
             skillStack = new Stack<SkillComponent>();
 
             World.ExceptionOccured += this.ExceptionOccured;
-            World.SynchronizationExceptionOccured += SynchronizationExceptionOccured;
+            if (World.Synchronization != null) World.Synchronization.SynchronizationException += SynchronizationExceptionOccured;
         }
         public override void OnStop()
         {
             // Removes both handlers added in OnCreate, so the world no longer holds or calls this
             // component once it stops.
             World.ExceptionOccured -= this.ExceptionOccured;
-            World.SynchronizationExceptionOccured -= SynchronizationExceptionOccured;
+            if (World.Synchronization != null) World.Synchronization.SynchronizationException -= SynchronizationExceptionOccured;
         }
 
         protected override void OnDestroy()
@@ -46,7 +46,7 @@ namespace Game
         {
         }
 
-        private void ExceptionOccured(object sender, ExceptionOccuredArgs e)
+        private void ExceptionOccured(object sender, World.ExceptionOccuredArgs e)
         {
 
         }

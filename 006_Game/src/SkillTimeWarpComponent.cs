@@ -37,6 +37,7 @@ namespace Game
         }
 
         TimeWarpState state;
+        bool applyClamped;
         GameSpeedComponent gameSpeed;
 
         /// <summary>
@@ -63,8 +64,8 @@ namespace Game
             {
                 // Rises 0.1 * 65 = 6.5 units per second and turns 5 Euler units per second about
                 // Y.
-                GameObject.LocalTransform.Position += Time.DeltaTime * .1f * Vector3.Up * 65.0f;
-                GameObject.LocalTransform.Rotation *= Rotor3.FromEuler(new Vector3(0.0f, Time.DeltaTime * 5.0f, 0.0f));
+                GameObject.LocalPosition += World.DeltaTime * .1f * Vector3.Up * 65.0f;
+                GameObject.LocalRotation *= Quaternion.FromAngleAxis(World.DeltaTime * 5.0f, Vector3.Up);
             }
         }
         
@@ -75,7 +76,7 @@ namespace Game
             if (gameSpeed != null)
             {
                 gameSpeed.Enabled = true;
-                gameSpeed.Value = timeSpeedValue;
+                gameSpeed.OverrideSpeed = timeSpeedValue;
             }
         }
 
@@ -88,7 +89,7 @@ namespace Game
             // disabled again.
             var gsl = GameObject.GetComponentsInChildren<GameSpeedComponent>();
             foreach (var gs in gsl)
-                gs.Value = 1.0f;
+                gs.OverrideSpeed = 1.0f;
         }
     }
 }

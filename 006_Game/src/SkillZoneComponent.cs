@@ -10,6 +10,8 @@ namespace Game
     class SkillZoneComponent : ZoneComponent
     {
         bool pveAnticipation;
+        float zoneRemainingTime;
+        bool isInitialized;
         public bool PVEAnticipation { set => pveAnticipation = value; }
 
         public float ZoneRemainingTime { set => zoneRemainingTime = value; }
@@ -22,18 +24,19 @@ namespace Game
         {
             // The handler is attached before base.OnCreate, so a ZoneInit raised during base
             // creation still reaches it.
-            ZoneInit += OnZoneInit;
+            ZoneInitEvent += OnZoneInit;
             base.OnCreate();
         }
 
         protected override void OnDestroy()
         {
-            ZoneInit -= OnZoneInit;
+            ZoneInitEvent -= OnZoneInit;
             base.OnDestroy();
         }
 
         private void OnZoneInit(object sender, EventArgs e)
         {
+            isInitialized = true;
         }
 
         public override void CreateZoneVisual(bool anticipation)
