@@ -167,7 +167,7 @@ namespace Game
                 // object.
                 if ((AutoAttackTarget != null) && (reachTarget == AutoAttackTarget))
                 {
-                    transform.Rotation = Quaternion.LookAt(GameObject.transform.Position, reachTarget.Position);
+                    transform.Rotation = Quaternion.LookAt(GameObject.WorldPosition, reachTarget.Position);
                 }
 
 				// Runs on every update while auto-attacking without a target, starting
@@ -192,7 +192,7 @@ namespace Game
 
         void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
 		{
-			DebugTrace.PrintLine (20, "Skill " + GameObject.name + " was activated");
+			DebugTrace.PrintLine (20, "Skill " + GameObject.Name + " was activated");
 		}
 
 		void AutoAttackSkillFinished (object sender, SkillFinishedEventArgs e)

@@ -223,11 +223,11 @@ namespace Game
 		{
 			// The role is read once here; every later server, client or proxy branch uses this
 			// cached value.
-			applicationRole = GetComponent<ApplicationRoleComponent>().ApplicationRole;
-			multiplayer = GetComponent<MultiplayerComponent>();
-			permanentMeterManager = GetComponent<PermanentMeterManagerComponent>();
+			applicationRole = GameObject.GetComponent<ApplicationRoleComponent>().ApplicationRole;
+			multiplayer = GameObject.GetComponent<MultiplayerComponent>();
+			permanentMeterManager = GameObject.GetComponent<PermanentMeterManagerComponent>();
 
-			character = GetComponent<CharacterComponent>();
+			character = GameObject.GetComponent<CharacterComponent>();
 		}
 
 		/// <summary>
@@ -243,7 +243,7 @@ namespace Game
 			IsDepleting = false;
 
 			//Listen for character events
-			CharacterEventsComponent characterEvents = GetComponent<CharacterEventsComponent>();
+			CharacterEventsComponent characterEvents = GameObject.GetComponent<CharacterEventsComponent>();
 
 			//Only when the character has a valid death, do we want to either save or reset the meter, so don't listen for a subsidiary character death
 			if (applicationRole != ApplicationRole.Proxy && !ResistDeath)

@@ -290,7 +290,7 @@ namespace Game
             {
                 // Only a missing CharacterComponent logs a warning. A character that has one but
                 // is not monitored returns silently below.
-                Log.Warning("Character not monitored by " + this.name + ": " + characterObject.name);
+                Log.Warning("Character not monitored by " + this.name + ": " + characterObject.Name);
                 return;
             }
 

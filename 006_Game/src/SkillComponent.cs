@@ -1515,7 +1515,7 @@ namespace Game
 					{
 						mustFetchMainTargetSelector = false;
 
-						mainTargetSelector = GetComponent<SkillTargetSelectorComponent>();
+						mainTargetSelector = GameObject.GetComponent<SkillTargetSelectorComponent>();
 					}
 
 					skillStackComponent.UpdateSkillTargetSelectorComponent();

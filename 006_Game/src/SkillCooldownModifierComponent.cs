@@ -145,7 +145,7 @@ namespace Game
         public void ResetSkillCooldownOnObject(GameObject affectedObject)
         {
             // Objects without a CharacterComponent are skipped without error.
-            var character = GetComponent<CharacterComponent>(affectedObject);
+            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
             if (character)
             {
                 // Every non-null affected skill has its cooldown reset.
@@ -176,7 +176,7 @@ namespace Game
         [Scriptable]
         public void StartSkillCooldownOnObject(GameObject affectedObject)
         {
-            var character = GetComponent<CharacterComponent>(affectedObject);
+            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
             if (character)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.StartCooldown());
@@ -190,7 +190,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartSkillCooldownOnObject(GameObject affectedObject)
         {
-            var broadcastComponent = GetComponent<BroadcastEventComponent>(affectedObject);
+            var broadcastComponent = GameObject.GetComponent<BroadcastEventComponent>(affectedObject);
             if (broadcastComponent != null)
                 broadcastComponent.BroadcastEvent(this);
             else
@@ -219,7 +219,7 @@ namespace Game
         [Scriptable]
         public void ModifySkillCooldownWithTimeOnObject(GameObject affectedObject)
         {
-            var character = GetComponent<CharacterComponent>(affectedObject);
+            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
             if (character)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character),
@@ -251,7 +251,7 @@ namespace Game
                                 mTargetedSkills == AffectedSkill.FourthSkill && character.CurrentSkill == character.FourthSkill ||
                                 mTargetedSkills == AffectedSkill.FifthSkill && character.CurrentSkill == character.FifthSkill)
                             {
-                                var skillTimer = GetComponent<SkillTimerComponent>(affectedObject);
+                                var skillTimer = GameObject.GetComponent<SkillTimerComponent>(affectedObject);
                                 // This return leaves only the current lambda call: the skill keeps
                                 // its modified cooldown and the remaining skills are still
                                 // processed.
@@ -292,7 +292,7 @@ namespace Game
         [Scriptable]
         public void ModifySkillCooldownWithPercentageOnObject(GameObject affectedObject)
         {
-            var character = GetComponent<CharacterComponent>(affectedObject);
+            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
             if (character)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character),
@@ -324,7 +324,7 @@ namespace Game
                                 mTargetedSkills == AffectedSkill.FourthSkill && character.CurrentSkill == character.FourthSkill ||
                                 mTargetedSkills == AffectedSkill.FifthSkill && character.CurrentSkill == character.FifthSkill)
                             {
-                                var skillTimer = GetComponent<SkillTimerComponent>(affectedObject);
+                                var skillTimer = GameObject.GetComponent<SkillTimerComponent>(affectedObject);
                                 if (skillTimer == null) return;
                                 skillTimer.OnFinishedSkillEvent += _ => skill.StopCooldown();
                             }
@@ -410,7 +410,7 @@ namespace Game
         /// </summary>
         private void ChangeFrozenCooldownStatus(GameObject affectedObject, bool frozen)
         {
-            var character = GetComponent<CharacterComponent>(affectedObject);
+            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
             if (character)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.FrozenCooldown = frozen);

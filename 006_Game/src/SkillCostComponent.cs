@@ -55,13 +55,13 @@ namespace Game
             // event is subscribed only when a SkillAvailabilityComponent exists.
             if (GetComponents<SkillComponent>().Length > 1)
                 throw new Exception("More than one skill");
-            SkillComponent skill = GetComponent<SkillComponent>();
+            SkillComponent skill = GameObject.GetComponent<SkillComponent>();
             if (skill == null)
                 throw new Exception("No skill");
             skill.SkillStartEvent += Track;
             skill.SkillWithAreaEvent += Track;
             skill.SkillWithTargetEvent += Track;
-            SkillAvailabilityComponent sac = GetComponent<SkillAvailabilityComponent>();
+            SkillAvailabilityComponent sac = GameObject.GetComponent<SkillAvailabilityComponent>();
             if (sac != null)
                 sac.ChargesEmptyEvent += Track;
         }
@@ -154,9 +154,9 @@ namespace Game
                 int chaneel = 0;
                 if (skill.skin != null && skill.skin.getTableEntry("heroPart").Contains("_PTN"))
                     chaneel = 1;
-                if (GameObject.name == "player")
+                if (GameObject.Name == "player")
                     chaneel = 2;
-                if (GameObject.name == "player_PTN")
+                if (GameObject.Name == "player_PTN")
                     chaneel = 3;
 
                 currentName = skill.SkillName + " " + chaneel;

@@ -174,7 +174,7 @@ namespace Game
 				
 				// The text is pushed along the attacker's last hit direction.
 				VisualGeneratedTextComponent.AddToGameObject(SkillOwner, CommonReferences.Get("damageText"),
-				                                             affectedObject.transform.position, false, attackerStats.info.LastHitDirection.ToVector3,
+				                                             affectedObject.WorldPosition, false, attackerStats.info.LastHitDirection.ToVector3,
 				                                             0.0f, idTag);
 				gameplay.SpawnBurstEffect(affectedObject.transform.UTPosition(), "BLOCKED", Vector3.zero);
 			}

@@ -209,7 +209,7 @@ namespace Game {
             // while an external finish is in progress is removed before it starts.
             if(FixesInUpdate.EnqueueAutoStatureSkill == true && FixesInUpdate.SKILL_CAN_FINISH_BEFORE_ALL_EFFECTS_STARTED == true &&
                                                                                    GameObject.GetComponent<SkillComponent>().locked == true) {
-                ExternalSkillEffectSyncing externalSync = GetComponent<ExternalSkillEffectSyncing>();
+                ExternalSkillEffectSyncing externalSync = GameObject.GetComponent<ExternalSkillEffectSyncing>();
                 if(externalSync != null && externalSync.IsExternFinishing == true) {
                     Destroy(this);
                 }

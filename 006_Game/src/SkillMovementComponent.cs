@@ -297,7 +297,7 @@ namespace Game
             SetAffectedObjectToTargetPosition(affectedObject, target, false);
             var lm = affectedObject.AddComponent<LateralMovementComponent>();
             var endPosition = GetEndPosition(affectedObject, target, false);
-            lm.OnStartValidateEndPosition(affectedObject, affectedObject.Position, endPosition);
+            lm.OnStartValidateEndPosition(affectedObject, affectedObject.WorldPosition, endPosition);
             lm.OnTargetAboutToFinishMovement.Add(LateralMovementAboutToFinish);
             lm.OnTargetFinishedMovement.OverTime(BroadcastOnTargetAboutToFinishMovement, 2);
         }
@@ -344,7 +344,7 @@ namespace Game
             var moveAwayFromComp = affectedObject.AddComponent<MoveAwayFromComponent>();
 
             var movementTarget = SetMovementTarget(affectedObject, position);
-            Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.Position, position, false,
+            Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.WorldPosition, position, false,
                                                                                  MovementDistanceType.Absolute, moveAwayFromDistance);
 
             var positionToValidate = calculatedMovementTargetPosition;
@@ -357,7 +357,7 @@ namespace Game
                     positionToValidate = calculatedMovementTargetPosition;
                     break;
                 case MoveAwayFromDistanceCalculationOrigin.TargetOrigin:
-                    positionToValidate = affectedObject.Position;
+                    positionToValidate = affectedObject.WorldPosition;
                     break;
                 default:
                     break;
@@ -387,7 +387,7 @@ namespace Game
         public void MoveObjectInDirection(GameObject affectedObject, Vector3 direction)
         {
             var movementTarget = SetMovementTarget(affectedObject, direction);
-            Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.Position, direction, false,
+            Vector3 calculatedMovementTargetPosition = CalculateDistancePosition(affectedObject.WorldPosition, direction, false,
                                                                                  MovementDistanceType.Absolute, moveInDirectionDistance);
 
             // movementTarget is adjusted by ref and must be final before MovementObject below uses
@@ -487,7 +487,7 @@ namespace Game
             {
                 // The new end is measured from the object's current position, not from the
                 // component's StartPosition.
-                var newPosition = affectedObject.Position + newDir * (lm.EndPosition - lm.StartPosition).Magnitude;
+                var newPosition = affectedObject.WorldPosition + newDir * (lm.EndPosition - lm.StartPosition).Magnitude;
                 if (!canGoThroughWalls && !MoveObjectOnNavmesh(ref newPosition, false))
                     continue;
                 lm.UpdateEndPosition(newPosition);
@@ -764,7 +764,7 @@ namespace Game
                 string.Format("Skill Move couldn't move object {0} toward position {1} from position {2}",
                               affectedObject.Name,
                               endPosition,
-                              affectedObject.Position));
+                              affectedObject.WorldPosition));
                 // A failed start is reported as interrupted and not at the requested position.
                 // Because of that, MovementFinished also activates the object's
                 // SearchRadiusComponent if it has one.
@@ -807,7 +807,7 @@ namespace Game
                 Log.ToConsoleImportant(
                 string.Format("Skill Move couldn't launch object {0} from position {1}",
                               affectedObject.Name,
-                              affectedObject.Position));
+                              affectedObject.WorldPosition));
                 MovementFinished(affectedObject, false, true);
                 return;
             }

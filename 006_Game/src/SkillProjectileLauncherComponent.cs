@@ -318,12 +318,12 @@ namespace Game
             if (sourcePosition.HasValue == true)
             {
                 //Create the direction with the custom source position.
-                direction = affectedObject.worldPosition - sourcePosition.Value;
+                direction = affectedObject.WorldPosition - sourcePosition.Value;
             }
             else
             {
                 //Create the direction with this characters's position.
-                direction = affectedObject.worldPosition - ParentObject.worldPosition;
+                direction = affectedObject.WorldPosition - ParentObject.WorldPosition;
             }
 
             //Remove the Y component.
@@ -387,7 +387,7 @@ namespace Game
             }
 
             //Declare and initialize the source position.
-            Vector3 projectileSourcePosition = (sourcePosition.HasValue == true ? sourcePosition.Value : projectileSpawnPositionObject.worldPosition);
+            Vector3 projectileSourcePosition = (sourcePosition.HasValue == true ? sourcePosition.Value : projectileSpawnPositionObject.WorldPosition);
 
             //Create the target position.
             Vector3 targetPosition = projectileSourcePosition + (direction * projectileRange);
@@ -436,7 +436,7 @@ namespace Game
             }
 
             //Declare and initialize the source position.
-            Vector3 projectileSourcePosition = (sourcePosition.HasValue == true ? sourcePosition.Value : projectileSpawnPositionObject.worldPosition);
+            Vector3 projectileSourcePosition = (sourcePosition.HasValue == true ? sourcePosition.Value : projectileSpawnPositionObject.WorldPosition);
 
             //Launch the projectile with the target position calculation.
             LaunchProjectile(position, projectileSourcePosition, projectileId);
@@ -570,7 +570,7 @@ namespace Game
                 // All targets within radius 3 that pass targetFilters are ordered by squared
                 // distance to the caster, nearest first. Squaring keeps the order of the
                 // distances, e.g. 2 and 3 become 4 and 9.
-                targets.Sort((lhs, rhs) => (lhs.worldPosition - ParentObject.gameObject.worldPosition).sqrMagnitude.CompareTo((rhs.worldPosition - ParentObject.gameObject.worldPosition).sqrMagnitude));
+                targets.Sort((lhs, rhs) => (lhs.WorldPosition - ParentObject.gameObject.WorldPosition).sqrMagnitude.CompareTo((rhs.WorldPosition - ParentObject.gameObject.WorldPosition).sqrMagnitude));
 
                 // Only the nearest target is reported, in place of the object actually hit. Its
                 // hit position is its own position moved back along direction, with -direction as

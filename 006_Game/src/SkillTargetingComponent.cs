@@ -131,16 +131,16 @@ namespace Game
                         // branch always wins.
                         if (UseParenthesisAsLockedVFX)
 						{
-                            currentLockedTargetMarkerParenthesis.GameObject.SetActive(true);
-                            currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Position = value.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                            currentLockedTargetMarkerParenthesis.GameObject.Enabled = true;
+                            currentLockedTargetMarkerParenthesis.GameObject.LocalPosition = value.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
                             if (currentLockedTargetMarkerParenthesis.CustomMarker != null)
                                 currentLockedTargetMarkerParenthesis.CustomMarker.OnPositionChanged();
                         }
                     }
                     else
                     {
-                        currentLockedTargetMarkerBone.LocalTransform.Position = value.AIBehaviour.AICharacter.lockedVFXBone.Position;
-                        currentLockedTargetMarkerBone.LocalTransform.Scale = value.AIBehaviour.AICharacter.lockedVFXBone.Scale;
+                        currentLockedTargetMarkerBone.LocalPosition = value.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
+                        currentLockedTargetMarkerBone.LocalScale = value.AIBehaviour.AICharacter.lockedVFXBone.Scale;
                     }
 
                     // UpdateLockedTargetMarker counts this down and drops the lock once it reaches
@@ -409,7 +409,7 @@ namespace Game
 
                 // The name is the type name plus the template path up to its first ':'.
                 marker.GameObject.Name = GetType().Name + ' ' + SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[index].Split(':')[0];
-                marker.GameObject.SetActive(false);
+                marker.GameObject.Enabled = false;
 
                 // Custom markers only get their transform reset and a position callback. They skip
                 // the built-in setup below.
@@ -481,7 +481,7 @@ namespace Game
                     // one also moves the other.
                     currentLockedTargetMarkerParenthesis = new Marker(markers[i].GameObject);
                     currentLockedTargetMarkerParenthesis.MarkerColor = Color.White;
-                    currentLockedTargetMarkerParenthesis.GameObject.SetActive(false);
+                    currentLockedTargetMarkerParenthesis.GameObject.Enabled = false;
                     currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.ParentTransform = null;
                     currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Reset();
 
@@ -499,7 +499,7 @@ namespace Game
                     // the parenthesis marker.
                     currentLockedTargetMarkerBone = plm.GameObject.GetComponentInDescendants<PoseBoneComponent>("spin").GameObject;
                     currentLockedTargetMarkerCircle = plm;
-                    currentLockedTargetMarkerCircle.GameObject.SetActive(false);
+                    currentLockedTargetMarkerCircle.GameObject.Enabled = false;
                     
                     // The same AOE object again. SetTargetAreaPositionOffset and
                     // SetTargetAreaDirection depend on it.
@@ -517,7 +517,7 @@ namespace Game
             if ((int)type >= markers.Count)
                 return;
 
-            markers[(int)type].GameObject.LocalTransform.Position = transform.Forward * markerOffsetDistance;
+            markers[(int)type].GameObject.LocalPosition = transform.Forward * markerOffsetDistance;
         }
 
         private void SetInitialMarkerPosition()
@@ -545,10 +545,10 @@ namespace Game
             //Move and show the locked marker
             if (lockedMarker == null)
                 return;
-            lockedMarker.GameObject.LocalTransform.Position = target.AIBehaviour.AICharacter.lockedVFXBone.Position;
+            lockedMarker.GameObject.LocalPosition = target.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
             if (lockedMarker.CustomMarker != null)
                 lockedMarker.CustomMarker.OnPositionChanged();
-            lockedMarker.GameObject.SetActive(true);
+            lockedMarker.GameObject.Enabled = true;
         }
 
         /// <summary>
@@ -561,9 +561,9 @@ namespace Game
             {
                 currentTargets.Clear();
                 if (currentLockedTargetMarkerParenthesis != null)
-                    currentLockedTargetMarkerParenthesis.GameObject.SetActive(false);
+                    currentLockedTargetMarkerParenthesis.GameObject.Enabled = false;
                 if (currentLockedTargetMarkerCircle != null)
-                    currentLockedTargetMarkerCircle.GameObject.SetActive(false);
+                    currentLockedTargetMarkerCircle.GameObject.Enabled = false;
             }
         }
         
@@ -580,7 +580,7 @@ namespace Game
             if (markers[cursorMarkerIndex].CustomMarker == null || markers[cursorMarkerIndex].CustomMarker.IsActive)
             {
                 GameObject markerGameObject = markers[cursorMarkerIndex].GameObject;
-                markerGameObject.SetActive(true);
+                markerGameObject.Enabled = true;
                 var meshComponents = markerGameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
                 for (int i = 0; i < meshComponents.Length; i++)
                 {
@@ -595,17 +595,17 @@ namespace Game
                 UpdateRotation(pos);
             }
             else
-                markers[cursorMarkerIndex].GameObject.SetActive(false);
+                markers[cursorMarkerIndex].GameObject.Enabled = false;
         }
 
         private void UpdatePosition(Vector2 pos)
         {
-            markers[(int)MarkerType.RangeCirleMarker].GameObject.SetActive(true);
-            markers[(int)MarkerType.CirleAOEMarker].GameObject.SetActive(true);
-            markers[(int)MarkerType.LineMarker].GameObject.SetActive(true);
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.Enabled = true;
+            markers[(int)MarkerType.CirleAOEMarker].GameObject.Enabled = true;
+            markers[(int)MarkerType.LineMarker].GameObject.Enabled = true;
             // ConeMarker + 1 is the ArrowMarker slot.
             if (markers.Count > (int)MarkerType.ConeMarker + 1)
-                markers[(int)MarkerType.ConeMarker + 1].GameObject.SetActive(true);
+                markers[(int)MarkerType.ConeMarker + 1].GameObject.Enabled = true;
             
             //Calculate position
             Vector3 direction = new Vector3(pos.X, 0.0f, -pos.Y);
@@ -620,12 +620,12 @@ namespace Game
             {
                 // The marker was just activated, so this returns only when a parent is inactive.
                 // No marker moves in that case.
-                if (!markers[cursorMarkerIndex].GameObject.ActiveInHierarchy)
+                if (!markers[cursorMarkerIndex].GameObject.Active)
                     return;
 
                 // Read before the write below moves this marker to transform.Position, so it holds
                 // the character position from the previous call.
-                cursorPosition = markers[cursorMarkerIndex].GameObject.LocalTransform.Position;
+                cursorPosition = markers[cursorMarkerIndex].GameObject.LocalPosition;
             }
             else
                 cursorPosition = transform.Position;
@@ -694,19 +694,19 @@ namespace Game
 
             // These writes index by MarkerType, so the first six list entries must keep enum
             // order.
-            markers[(int)MarkerType.LineMarker].GameObject.LocalTransform.Position = cursorPosition;
-            markers[(int)MarkerType.ArrowMarker].GameObject.LocalTransform.Position = cursorPosition;
-            markers[(int)MarkerType.ConeMarker].GameObject.LocalTransform.Position = cursorPosition;
-            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalTransform.Position = transform.Position;
-            markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalTransform.Position = position;
+            markers[(int)MarkerType.LineMarker].GameObject.LocalPosition = cursorPosition;
+            markers[(int)MarkerType.ArrowMarker].GameObject.LocalPosition = cursorPosition;
+            markers[(int)MarkerType.ConeMarker].GameObject.LocalPosition = cursorPosition;
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalPosition = transform.WorldPosition;
+            markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalPosition = position;
 
-            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalTransform.Position = transform.Position;
+            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalPosition = transform.WorldPosition;
 
             if (currentLockedTargetMarkerParenthesis != null)
-                currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Position = cursorPosition;
+                currentLockedTargetMarkerParenthesis.GameObject.LocalPosition = cursorPosition;
 
             if (targetPositionMarker != null)
-                targetPositionMarker.LocalTransform.Position = cursorPosition;
+                targetPositionMarker.LocalPosition = cursorPosition;
         }
 
         private void UpdateRotation(Vector2 pos)
@@ -720,10 +720,10 @@ namespace Game
             int cursorMarkerIndex = (int)MarkerType.RangeCirleMarker;
             if (cursorMarkerIndex < markers.Count && currentLockedTarget == null)
             {
-                if (!markers[cursorMarkerIndex].GameObject.ActiveInHierarchy)
+                if (!markers[cursorMarkerIndex].GameObject.Active)
                     return;
 
-                position = markers[cursorMarkerIndex].GameObject.LocalTransform.Position;
+                position = markers[cursorMarkerIndex].GameObject.LocalPosition;
             }
             else
                 position = transform.Position;
@@ -771,16 +771,16 @@ namespace Game
             }
 
             //Update marker rotation
-            markers[(int)MarkerType.LineMarker].GameObject.LocalTransform.Rotation = Rotor3.FromEuler(new Vector3(90, 0, 0)) * r;
-            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalTransform.Rotation = r;
-            markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalTransform.Rotation = r;
-            markers[(int)MarkerType.ArrowMarker].GameObject.LocalTransform.Rotation = r;
-            markers[(int)MarkerType.ConeMarker].GameObject.LocalTransform.Rotation = r;
+            markers[(int)MarkerType.LineMarker].GameObject.LocalRotation = Rotor3.FromEuler(new Vector3(90, 0, 0)) * r;
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalRotation = r;
+            markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalRotation = r;
+            markers[(int)MarkerType.ArrowMarker].GameObject.LocalRotation = r;
+            markers[(int)MarkerType.ConeMarker].GameObject.LocalRotation = r;
 
-            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalTransform.Rotation = r;
+            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalRotation = r;
 
             if (currentLockedTargetMarkerParenthesis != null)
-                currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Rotation = r;
+                currentLockedTargetMarkerParenthesis.GameObject.LocalRotation = r;
 
             //Rotate cone with the user's input
             Vector2 posToInputAxisDifferende = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.XZ.Normalized;
@@ -798,7 +798,7 @@ namespace Game
                 // Skipped for a zero direction. This always happens with a lock, because position
                 // then equals transform.Position.
                 if (direction2.SquaredLength > 0.0f)
-                    arrowMakerBone.LocalTransform.Rotation = Rotor3.FromToRotation(Vector3.Backward, direction2);
+                    arrowMakerBone.LocalRotation = Rotor3.FromToRotation(Vector3.Backward, direction2);
             }
 
             //Center and rotate the models corresponding to the perpendicular line marker
@@ -808,8 +808,8 @@ namespace Game
                 // assumed set whenever the left one is.
                 Vector3 direction2 = Vector3.Cross(charInput.ActiveDeviceLastAxis.Normalized, Vector3.Up) * .4f;
 
-                perpendicularLineMarkerLeftBone.LocalTransform.Position = -direction2;
-                perpendicularLineMarkerRightBone.LocalTransform.Position = direction2;
+                perpendicularLineMarkerLeftBone.LocalPosition = -direction2;
+                perpendicularLineMarkerRightBone.LocalPosition = direction2;
             }
         }
 
@@ -840,7 +840,7 @@ namespace Game
 
             // Only the current marker is activated. Others are not hidden here.
             if (currentMarkerIndex >= 0 && currentMarkerIndex < markers.Count)
-                markers[currentMarkerIndex].GameObject.SetActive(true);
+                markers[currentMarkerIndex].GameObject.Enabled = true;
         }
 
         /// <summary>
@@ -880,7 +880,7 @@ namespace Game
                             // overlaps the range marker's box.
                             foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
                                                                                                              .WithinRange(transform.Position, CurrentSkill.SkillData.TargetRange)
-                                                                                                             .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Position,
+                                                                                                             .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.WorldPosition,
                                                                                                                               markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Scale))
                                                                                              .Targetable())
                             {
@@ -927,12 +927,12 @@ namespace Game
                         if (currentLockedTargetMarkerParenthesis.CustomMarker != null)
                             currentLockedTargetMarkerParenthesis.CustomMarker.OnPositionChanged();
                         else
-                            currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                            currentLockedTargetMarkerParenthesis.GameObject.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
                     }
 
                     if (currentLockedTargetTimer <= 0.0f)
                     {
-                        currentLockedTargetMarkerParenthesis.GameObject.SetActive(false);
+                        currentLockedTargetMarkerParenthesis.GameObject.Enabled = false;
                         currentLockedTarget = null;
                     }
                     else currentLockedTargetTimer -= Time.DeltaTime;
@@ -944,12 +944,12 @@ namespace Game
                         if (currentLockedTargetMarkerCircle.CustomMarker != null)
                             currentLockedTargetMarkerCircle.CustomMarker.OnPositionChanged();
                         else
-                            currentLockedTargetMarkerCircle.GameObject.LocalTransform.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.Position;
+                            currentLockedTargetMarkerCircle.GameObject.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
                     }
 
                     if (currentLockedTargetTimer <= 0.0f)
                     {
-                        currentLockedTargetMarkerCircle.GameObject.SetActive(false);
+                        currentLockedTargetMarkerCircle.GameObject.Enabled = false;
                         currentLockedTarget = null;
                     }
                     else currentLockedTargetTimer -= Time.DeltaTime;
@@ -988,7 +988,7 @@ namespace Game
         public void SetMarkerRotation()
         {
             // Needs a CharacterInputComponent among the parents.
-            ApplyRotation(CurrentSkill, GameObject.LocalTransform.Rotation * Rotor3.FromEuler(new Vector3(0, 
+            ApplyRotation(CurrentSkill, GameObject.LocalRotation * Rotor3.FromEuler(new Vector3(0, 
                 GameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Mathf.Rad2Deg, 0)));
         }
 

@@ -99,8 +99,8 @@ namespace Game
 			{
 				return;
 			}
-			Vector3 vector = new Vector3(this.startObject.Position.x, this.startObject.Position.y, this.startObject.Position.z);
-			Vector3 vector2 = new Vector3(this.targetObject.Position.x, this.targetObject.Position.y, this.targetObject.Position.z);
+			Vector3 vector = new Vector3(this.startObject.WorldPosition.x, this.startObject.WorldPosition.y, this.startObject.WorldPosition.z);
+			Vector3 vector2 = new Vector3(this.targetObject.WorldPosition.x, this.targetObject.WorldPosition.y, this.targetObject.WorldPosition.z);
 			Vector3 vector3 = vector2 - vector;
 			// Coincident ends are skipped because a zero-length direction gives no usable
 			// rotation.
