@@ -200,12 +200,11 @@ namespace Game
         private bool isValid;
 
         /// <summary>
-        /// Outside code can set validity but not read it back through this property. The setter
-        /// only stores the flag.
+        /// Read by whatever watches the projectile (IValidity). The setter only stores the flag.
         /// </summary>
         public bool IsValid
         {
-            private get
+            get
             {
                 return isValid;
             }

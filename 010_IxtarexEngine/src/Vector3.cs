@@ -284,6 +284,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// v mirrored on the plane of normal (a unit vector): v - 2 (v . normal) normal. A ball
+        /// going (1, -1, 0) onto a floor of normal Up leaves going (1, 1, 0).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static Vector3 Reflect(Vector3 v, Vector3 normal)
+        {
+            return v - 2f * Dot(v, normal) * normal;
+        }
+
+        /// <summary>
         /// a at t = 0, b at t = 1; t is not clamped.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -62,8 +62,8 @@ class LocalizationBlock : ActionBlock
         // The formatted text is set on ResultConnection before exiting, so downstream blocks read
         // it on the same run.
         Loc.Format(SL.String(_stringID), parameters.ToArray(), out var formattedResultString);
-        SetConnectionValue(ResultConnection, formattedResultString, context);
+        ResultConnection.Value = formattedResultString;
 
-        result.Exit(OutConnection);
+        result.NextConnection = OutConnection;
     }
 }

@@ -66,14 +66,14 @@ namespace Game.SequenceBlocks
             }
 
             // create new connection endpoints
-            inConnection = new Connection(new PrecursorNode(), PortDefinition.Input, "");
+            inConnection = new Connection("");
             AddConnection(inConnection);
 
             List<Connection> connections = new List<Connection>();
             for (int i = 0; i < Count; ++i)
             {
                 // Names are 1-based: a Count of 3 gives "Output State 1" to "Output State 3".
-                Connection connection = new Connection(new ActionNode(), PortDefinition.Output, "Output State " + (i + 1));
+                Connection connection = new Connection("Output State " + (i + 1), this);
                 connections.Add(connection);
                 AddConnection(connection);
             }
@@ -94,7 +94,7 @@ namespace Game.SequenceBlocks
             base.Init(context);
 
             // The combo component comes from the context owner, not from the skill sequence.
-            skillCombo = context.Owner.GetComponent<SkillComboComponent>();
+            skillCombo = context.GetScriptOwner().GetGameObjectComponent(typeof(SkillComboComponent).Name) as SkillComboComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -105,7 +105,7 @@ namespace Game.SequenceBlocks
             if (input == inConnection)
             {
                 // input connection: go to the output matching the current combo power
-                result.NextToRun = this.outConnections.ElementAt(skillCombo.CurrentPower);
+                result.NextConnection = this.outConnections.ElementAt(skillCombo.CurrentComboValue);
             }
         }
         

@@ -94,7 +94,7 @@ namespace Game.SequenceBlocks
                     // The first argument is true for Normal and false for Alternative.
                     result.SetOutputContext(resultConnection, autoAttackSkill.GetAnimationRequest(AnimationType == AutoAttackAnimationType.Normal, IsSpecialAnimation));
                 }
-                result.NextToRun = outConnection;
+                result.NextConnection = outConnection;
                 return;
             }
         }

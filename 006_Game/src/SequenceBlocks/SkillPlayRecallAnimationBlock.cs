@@ -37,14 +37,14 @@ public class SkillPlayRecallAnimationBlock : ActionBlock
     {
         // Resolved once at Init and cached, so Run expects the owner to already carry a
         // SkillComponent.
-        skill = context.Owner.GetFirstComponent<SkillComponent>();
+        skill = context.GetScriptOwner().GetGameObjectComponent(typeof(SkillComponent).Name) as SkillComponent;
         
-        Ixtarex.Log.Assert(skill, $"PlayRecallAnimationBlock cannot find SkillComponent on {context.Owner.Name} - required for skill recall functionality", "Logic");
+        Ixtarex.Log.Assert(skill != null, $"PlayRecallAnimationBlock cannot find SkillComponent on {context.GetScriptOwner().GetGameObjectName()} - required for skill recall functionality", "Logic");
     }
     
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
         skill.PlayRecallAnimation(recallAnimationIndex);
-        result.Exit(OutConnection);
+        result.NextConnection = OutConnection;
     }
 }

@@ -104,7 +104,7 @@ namespace Game.SequenceBlocks
             // Cycles through the validAnimations length: with count 3 and a start of 0, runs give
             // 1, 2, 0, 1. Every input continues to OutConnection.
             currentIndex = (currentIndex + 1) % validAnimations.Length;
-            result.NextToRun = OutConnection;
+            result.NextConnection = OutConnection;
         }
     }
 }

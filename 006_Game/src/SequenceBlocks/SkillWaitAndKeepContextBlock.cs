@@ -65,7 +65,7 @@ namespace Game.SequenceBlocks
         {
             if (input == inConnection)
             {
-                result.NextToRun = delayOutConnection;
+                result.NextConnection = delayOutConnection;
                 
                 // One slot per input, in the order context.InputConnections yields them. An input
                 // with no old context stores null, so later slots keep their positions.
@@ -94,7 +94,7 @@ namespace Game.SequenceBlocks
                 OutputConnection connectionToDetect = context.OutputConnections.FirstOrDefault(c=>c.ConnectedTo == input);
 
                 result.SetOutputContext(connectionToDetect, context.GetOldContext(inputContextConnections.FirstOrDefault(c=>c.Name.Equals(connectionToDetect.Name))));
-                result.NextToRun = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+                result.NextConnection = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
             }
         }
 
@@ -133,8 +133,8 @@ namespace Game.SequenceBlocks
                 RemoveConnection(outputContextConnections[i]);
             }
 
-            InConnection = new Connection(new PrecursorNode(), PortDefinition.Input, "");
-            DelayOutConnection = new Connection(new ActionNode(), PortDefinition.Output, "");
+            InConnection = new Connection("");
+            DelayOutConnection = new Connection("", this);
 
             inputContextConnections = new List<Connection>();
             outputContextConnections = new List<Connection>();
@@ -143,8 +143,8 @@ namespace Game.SequenceBlocks
             {
                 string name = "Input_" + i;
 
-                inputContextConnections.Add(new Connection(new PrecursorNode(), PortDefinition.Input, name));
-                outputContextConnections.Add(new Connection(new ActionNode(), PortDefinition.Output, name));
+                inputContextConnections.Add(new Connection(name));
+                outputContextConnections.Add(new Connection(name, this));
             }
             
             for (int i = 0; i < NumberOfInputs; i++)

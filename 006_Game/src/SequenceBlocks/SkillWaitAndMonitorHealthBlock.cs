@@ -46,7 +46,7 @@ namespace Game.SequenceBlocks
         {
             if (input == inConnection)
             {
-                result.NextToRun = delayOutConnection;
+                result.NextConnection = delayOutConnection;
                 // The health to watch is the first old-context object on the monitor port.
                 // Anything that is not a HealthComponent becomes null.
                 HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
@@ -64,7 +64,7 @@ namespace Game.SequenceBlocks
                     health.Death.AddListener(OnDeathEvent);
                 }
 
-                result.NextToRun = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+                result.NextConnection = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
             }
         }
 

@@ -47,7 +47,7 @@ class SkillCommitToVariableContextBlock : SkillVariableContextBlock
                 throw new Exception("Context connection is undefined");
 
             // Get skill and set it directly from skill
-            var skill = context.Owner.GetFirstComponent<SkillComponent>();
+            var skill = context.GetScriptOwner().GetGameObjectComponent(typeof(SkillComponent).Name) as SkillComponent;
             object value = null;
             // The skill's Committed context takes priority. ContextConnection is read only when
             // the owner has no SkillComponent.
@@ -101,7 +101,7 @@ class SkillRestoreFromVariableContextBlock : SkillVariableContextBlock
             var value = getConnection.GetVariableContext().GetVariable(VariableName);
             // Whatever GetVariable returns for this name, including null, is written to
             // ContextConnection unchanged.
-            SetConnectionValue(ContextConnection, value, context);
+            ContextConnection.Value = value;
         }
     }
 }
