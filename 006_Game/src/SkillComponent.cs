@@ -2126,7 +2126,7 @@ namespace Game
 		/// Calls action once delay seconds of world time have passed, from the skill's update. The
 		/// call is dropped by a skill reset (SkillEndShouldInterrupt).
 		/// </summary>
-		private SkillDelayedCall AddDelayedCall(float delay, Action action)
+		internal SkillDelayedCall AddDelayedCall(float delay, Action action)
 		{
 			var delayedCall = new SkillDelayedCall { SkillEndShouldInterrupt = true };
 			float elapsed = 0f;

@@ -14,6 +14,15 @@ namespace Game
         [FileName("Sequence", "*.seq")]
         public override string SequencePath { set => base.SequencePath = value; }
 
+        /// <summary>
+        /// The skill this sequence plays: the skill component of the same object.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public SkillComponent SkillComponent
+        {
+            get { return GameObject.GetComponent<SkillComponent>(); }
+        }
+
         [System.ComponentModel.Browsable(false)]
         public bool KeepInHeadless { set => keepInHeadless = value; }
 

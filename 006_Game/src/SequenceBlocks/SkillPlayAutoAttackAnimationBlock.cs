@@ -77,10 +77,10 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            var sequence = context.Behavior as Sequence;
+            var sequence = context.GetScriptOwner();
             // The as-cast leaves autoAttackSkill null for any other skill type, and Run then skips
             // the request.
-            autoAttackSkill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent as AutoAttackSkillComponent;
+            autoAttackSkill = ((SkillSequenceComponent)sequence).SkillComponent as AutoAttackSkillComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)

@@ -54,11 +54,11 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            Sequence sequence = (Sequence)context.Behavior;
+            IScriptComponent sequence = context.GetScriptOwner();
 
-            // Assumes the behaviour is a Sequence whose navigationProperty is a
-            // SkillSequenceComponent; any other type makes the cast throw.
-            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+            // Assumes the script owner is the skill's SkillSequenceComponent; any other
+            // script owner makes the cast throw.
+            this.skill = ((SkillSequenceComponent)sequence).SkillComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -85,7 +85,7 @@ namespace Game.SequenceBlocks
 
                 // The lambda captures this list and this context, so each run keeps its own
                 // snapshot even if the block runs again before the delay ends.
-                skill.CallAfterElapsedTime(timeProperty.Value, () => OnDelayExpired(objectsToRemember, context));
+                skill.AddDelayedCall(timeProperty.Value, () => OnDelayExpired(objectsToRemember, context));
             }
             else
             {

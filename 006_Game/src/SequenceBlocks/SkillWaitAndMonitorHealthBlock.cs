@@ -37,9 +37,9 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            Sequence sequence = (Sequence)context.Behavior;
+            IScriptComponent sequence = context.GetScriptOwner();
 
-            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+            this.skill = ((SkillSequenceComponent)sequence).SkillComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -51,7 +51,7 @@ namespace Game.SequenceBlocks
                 // Anything that is not a HealthComponent becomes null.
                 HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
 
-                skill.CallAfterElapsedTime(timeProperty.Value, () => OnDelayExpired(health));
+                skill.AddDelayedCall(timeProperty.Value, () => OnDelayExpired(health));
             }
             else
             {

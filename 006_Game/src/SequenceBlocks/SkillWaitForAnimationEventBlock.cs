@@ -48,9 +48,9 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            Sequence sequence = (Sequence)context.Behavior;
+            IScriptComponent sequence = context.GetScriptOwner();
 
-            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+            this.skill = ((SkillSequenceComponent)sequence).SkillComponent;
         }
         
         public override void Run(Connection input, IScriptContext context, RunResult result)
