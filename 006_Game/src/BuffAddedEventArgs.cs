@@ -32,13 +32,5 @@ namespace Game
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
 		}
-
-		/// <summary>
-		/// SetFastValue sets no member, so no token reads one back.
-		/// </summary>
-		object IFastAccess.GetFastValue(int token, int level)
-		{
-			return null;
-		}
 	}
 }

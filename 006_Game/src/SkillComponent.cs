@@ -266,6 +266,32 @@ namespace Game
 			set {}
 		}
 
+		/// <summary>
+		/// The skill's row of the game's skill table, found by SkillID; null without a database or
+		/// a row of that ID.
+		/// </summary>
+		public SkillData SkillData
+		{
+			get
+			{
+				SkillData data = null;
+				if (gameDatabase != null && gameDatabase.Skills != null && !string.IsNullOrEmpty(_skillID))
+				{
+					gameDatabase.Skills.TryGetValue(_skillID, out data);
+				}
+				return data;
+			}
+		}
+
+		/// <summary>
+		/// The skill's effect of type T: on the skill's object or below it; null when the skill has
+		/// none.
+		/// </summary>
+		public T FindSkillEffect<T>() where T : Component
+		{
+			return GameObject.GetComponent<T>(true);
+		}
+
 		internal SkillUpComponent SkillUp
 		{
 			get
@@ -1926,6 +1952,11 @@ namespace Game
 		public event EventHandler OnSkillTargetingStarted;
 		public event EventHandler<SkillTargetingEndedEventArgs> OnSkillTargetingEnded;
 		public event EventHandler<SkillCooldownChangedEventArgs> CooldownModifiedEvent;
+
+		/// <summary>
+		/// Raised when any skill of any character starts, after its own OnStartSkill.
+		/// </summary>
+		public static event EventHandler<SkillComponent> AnySkillStartedGlobal;
 		#endregion Skill_Delegates
 
 
@@ -2012,6 +2043,7 @@ namespace Game
 		private void PushStartSkillEvent()
 		{
 			OnStartSkill?.Invoke(this, EventArgs.Empty);
+			AnySkillStartedGlobal?.Invoke(this, this);
 		}
 
 		private void PushCooldownModifiedEvent(float addedCooldown)

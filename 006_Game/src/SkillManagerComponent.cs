@@ -657,6 +657,19 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Selects the active skill at that HUD position (the index of SkillHudPositionId) as a
+        /// player selection; nothing when no skill stands there.
+        /// </summary>
+        public void RequestSkillStart(int skillIndex)
+        {
+            SkillComponent skill;
+            if (activeSkills.TryGetValue((SkillComponent.SkillHudPositionId)skillIndex, out skill))
+            {
+                SelectSkill(skill, true);
+            }
+        }
+
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         public void SetIsInitialized(bool isInitialized)
         {

@@ -20,6 +20,11 @@ namespace Game
 		[FastAccessValue(29)]
 		public GameObject Killed
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _killed;
+			}
 			// Private setter: only the constructor or this class sets Killed.
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
@@ -54,6 +59,11 @@ namespace Game
 		public GameObject Inflictor
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _inflictor;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
 				_inflictor = value;
@@ -64,6 +74,11 @@ namespace Game
 		public float Amount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _amount;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
 				_amount = value;
@@ -73,6 +88,11 @@ namespace Game
 		[FastAccessValue(31)]
 		public float AmountSoakedByShield
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _amountSoakedByShield;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
@@ -108,6 +128,11 @@ namespace Game
 		public float Amount
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _amount;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
 				_amount = value;
@@ -117,6 +142,11 @@ namespace Game
 		[FastAccessValue(30)]
 		public GameObject Healer
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _healer;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
@@ -130,6 +160,11 @@ namespace Game
 		[FastAccessValue(31)]
 		public SkillComponent Skill
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _usedSkill;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
@@ -157,6 +192,11 @@ namespace Game
 		public GameObject Inflictor
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _inflictor;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
 				_inflictor = value;
@@ -166,6 +206,11 @@ namespace Game
 		[FastAccessValue(30)]
 		public float Amount
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _amount;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
@@ -189,6 +234,11 @@ namespace Game
 		[FastAccessValue(29)]
 		public GameObject Inflictor
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _inflictor;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set
 			{
