@@ -28,6 +28,11 @@ namespace Game
 		/// Did the meter consume successfully? A consume can fail if the meter had nothing in it
 		/// </summary>
 		public bool Success { get; internal set; }
+
+		/// <summary>
+		/// The character whose meter was consumed
+		/// </summary>
+		public CharacterComponent Character { get; internal set; }
 	}
 
 	/// <summary>
@@ -39,6 +44,16 @@ namespace Game
 		/// How much value is about to be added
 		/// </summary>
 		public float ValueToAdd { get; internal set; }
+
+		/// <summary>
+		/// The character whose meter is about to receive the value
+		/// </summary>
+		public CharacterComponent Character { get; internal set; }
+
+		/// <summary>
+		/// A listener sets this to keep the value from being added
+		/// </summary>
+		public bool Cancel { get; set; }
 	}
 
 	/// <summary>
@@ -124,8 +139,7 @@ namespace Game
 		public bool CanAddValueWhileDepleting { get; set; }
 
 		/// <summary>
-		/// Backing field for IsVisible, which has only a setter; the setter compares against this
-		/// to skip unchanged values.
+		/// Backing field for IsVisible; the setter compares against this to skip unchanged values.
 		/// </summary>
 		bool isVisible;
 
@@ -134,6 +148,10 @@ namespace Game
 		/// </summary>
 		public bool IsVisible
 		{
+			get
+			{
+				return isVisible;
+			}
 			set
 			{
 				// An unchanged value returns here, so repeated sets cause no network traffic.
@@ -144,7 +162,7 @@ namespace Game
 
 				// Only the server broadcasts. On a client this setter just stores the value, which
 				// lets BroadcastServerState assign IsVisible without echoing it back.
-				if (applicationRole != ApplicationRole.Server)
+				if (!applicationRole.IsMultiplayerServer)
 					return;
 
 				BroadcastStateToClients();
@@ -223,7 +241,7 @@ namespace Game
 		{
 			// The role is read once here; every later server, client or proxy branch uses this
 			// cached value.
-			applicationRole = GameObject.GetComponent<ApplicationRoleComponent>().ApplicationRole;
+			applicationRole = new ApplicationRole(World);
 			multiplayer = GameObject.GetComponent<MultiplayerComponent>();
 			permanentMeterManager = GameObject.GetComponent<PermanentMeterManagerComponent>();
 
@@ -243,16 +261,16 @@ namespace Game
 			IsDepleting = false;
 
 			//Listen for character events
-			CharacterEventsComponent characterEvents = GameObject.GetComponent<CharacterEventsComponent>();
+			HealthComponent characterEvents = GameObject.GetComponent<HealthComponent>();
 
 			//Only when the character has a valid death, do we want to either save or reset the meter, so don't listen for a subsidiary character death
-			if (applicationRole != ApplicationRole.Proxy && !ResistDeath)
-				characterEvents.OwnerDeathEvent += CharacterDeathEvent;
+			if (!applicationRole.IsClientMultiplayer && !ResistDeath)
+				characterEvents.DeathEvent += CharacterDeathEvent;
 
 
 			//Meters do nothing on the client, it's driven by server events
-			if (applicationRole == ApplicationRole.Server)
-				multiplayer.AddedToGameEvent += OnClientReconnection;
+			if (applicationRole.IsMultiplayerServer)
+				multiplayer.OnClientReconnection += OnClientReconnection;
 		}
 
 		/// <summary>
@@ -264,13 +282,13 @@ namespace Game
 
 
 			//Meters do nothing on the client, it's driven by server events
-			if (applicationRole == ApplicationRole.Client)
+			if (applicationRole.IsClientMultiplayer)
 				return;
 
 			// Each update subtracts TimeToDeplete converted to seconds, scaled by any pending
 			// multiplier. A TimeToDeplete of 2000 ms removes 2 per update.
 			if (IsDepleting)
-				AddValue(TimeToDeplete.Milliseconds * -0.001f);
+				AddValue((TimeToDeplete.Seconds * 1000f) * -0.001f);
 
 			// MeterUpdateEvent is raised on every server update, whether or not the value changed.
 			OnMeterUpdate();
@@ -284,8 +302,8 @@ namespace Game
 			// Remove delegates that have been added for the event
 
 			//Meters do nothing on the client, it's driven by server events
-			if (applicationRole == ApplicationRole.Server)
-				multiplayer.AddedToGameEvent -= OnClientReconnection;
+			if (applicationRole.IsMultiplayerServer)
+				multiplayer.OnClientReconnection -= OnClientReconnection;
 
 		}
 
@@ -314,7 +332,7 @@ namespace Game
 		{
 
 			//Meters do nothing on the client, it's driven by server events
-			if (applicationRole == ApplicationRole.Client)
+			if (applicationRole.IsClientMultiplayer)
 				return;
 
 			// Captured before the value changes so the fills-changed event can report old and new
@@ -453,7 +471,7 @@ namespace Game
 		{
 			// A TimeToDeplete of zero or less means the meter never depletes. A meter already
 			// depleting is left as is, so MeterStartDepletingEvent fires once per start.
-			if (IsDepleting || TimeToDeplete.Milliseconds <= 0)
+			if (IsDepleting || (TimeToDeplete.Seconds * 1000f) <= 0)
 				return;
 
 			IsDepleting = true;
@@ -462,7 +480,7 @@ namespace Game
 				MeterStartDepletingEvent(this, EventArgs.Empty);
 
 			// Only the server broadcasts, so a client replaying this call does not send it back.
-			if (applicationRole == ApplicationRole.Server)
+			if (applicationRole.IsMultiplayerServer)
 				BroadcastStartDepleting();
 		}
 
@@ -486,7 +504,7 @@ namespace Game
 			if (MeterDepletedEvent != null)
 				MeterDepletedEvent(this, EventArgs.Empty);
 
-			if (applicationRole == ApplicationRole.Server)
+			if (applicationRole.IsMultiplayerServer)
 				BroadcastStopDepleting();
 		}
 
@@ -504,6 +522,16 @@ namespace Game
 			// Runs on the server when a client is added to the game, sending it the full current
 			// state.
 			BroadcastStateToClients(true);
+		}
+
+		/// <summary>
+		/// The server sends the meter's whole state to the clients; a reconnection marks it as
+		/// overriding what a client holds.
+		/// </summary>
+		void BroadcastStateToClients(bool isReconnection = false)
+		{
+			if (applicationRole.IsMultiplayerServer)
+				BroadcastServerState(CurrentValue, CurrentNumberOfFills, IsDepleting, IsVisible, isReconnection);
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
@@ -567,7 +595,7 @@ namespace Game
 			MeterState savedState = meterState;
 			if (savedState != null)
 			{
-				permanentMeterManager.SaveMeter(GameObject.CharacterSpawnInfo, savedState);
+				permanentMeterManager.SaveMeter(character.SpawnInfo, savedState);
 				// Applied as a reconnection, so StateOverriddenByServerEvent is raised for the
 				// restored state.
 				BroadcastServerState(savedState.CurrentValue, savedState.CurrentNumberOfFills, savedState.IsDepleting, savedState.IsVisible, true);
