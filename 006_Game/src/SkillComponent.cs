@@ -428,6 +428,14 @@ namespace Game
             set { closingRange = value; }
         }
 
+		/// <summary>
+		/// The range from which the character closes in on its target to use the skill.
+		/// </summary>
+		public float GetClosingRange()
+		{
+			return closingRange;
+		}
+
 		public bool IsQueued
 		{
 			set { isQueued = value; }
@@ -1240,7 +1248,7 @@ namespace Game
 			var stackAtSelectSkillTime = BB?.get<SkillStackComponent>("skillStack");
 			// The stack on the blackboard must still be the one cached when the skill was
 			// selected.
-			Invariant.IsTrue(stackAtSelectSkillTime == skillStack);
+			Log.Assert(stackAtSelectSkillTime == skillStack);
 
 			StopTargeting(true, false, false);
 
@@ -1434,7 +1442,7 @@ namespace Game
 		protected void StartRecoveryAnimation(bool canMoveWithoutInterrupting)
 		{
 			// Recovery must not start while the skill animation is still flagged as playing.
-			Invariant.IsFalse(IsSkillAnimationPlaying);
+			Log.Assert(!IsSkillAnimationPlaying);
 			LogSkillEvent("StartRecoveryAnimation");
 			TraceSkillStep(nameof(StartRecoveryAnimation));
 
@@ -1456,7 +1464,7 @@ namespace Game
             {
                 // Outside a preview, the non-interruptible recovery needs the spell clip to have
                 // reached its full duration.
-                Invariant.IsTrue(Animator.MorphemeComponent.Spell.Progress >= Animator.MorphemeComponent.Spell.Duration);
+                Log.Assert(Animator.MorphemeComponent.Spell.Progress >= Animator.MorphemeComponent.Spell.Duration);
                 Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
             }
 
@@ -1604,7 +1612,7 @@ namespace Game
 			}
 
 			// Parameters go to the server before the local execution, which then runs on this
-			// instance alongside the server-side RPCAll.
+			// instance alongside the server-side execution.
 			var source = new RemoteSource();
 			SendSkillParams(target, offset, dir, true, isPlayerSelection, source);
 
@@ -1659,7 +1667,7 @@ namespace Game
             savedTarget = target;
             targetSet = true;
 
-			RPCAll(ExecuteSkill, target, offset, dir);
+			ExecuteSkill(target, offset, dir);
 		}
 
 		private void ChannelingInteraction(ITargetable target, Vector3 offset, Vector3 dir)
@@ -1957,6 +1965,15 @@ namespace Game
 		/// Raised when any skill of any character starts, after its own OnStartSkill.
 		/// </summary>
 		public static event EventHandler<SkillComponent> AnySkillStartedGlobal;
+
+		/// <summary>
+		/// Raised by the controller that asked for the skill: when it hides the skill, when the
+		/// player requests it, and when the skill's locking is cancelled. Fields, so the raiser
+		/// hands them on by reference.
+		/// </summary>
+		public EventHandler OnSkillHidden;
+		public EventHandler OnSkillRequestedByPlayer;
+		public EventHandler OnSkillLockingCancelled;
 		#endregion Skill_Delegates
 
 
@@ -2147,6 +2164,24 @@ namespace Game
 			OnDiscreteAnimationEvent?.Invoke(this, new SkillMorphemeEventArgs { TrackName = e.TrackName, EventName = e.EventName });
 		}
 		#endregion Skill_EventPushers
+
+		#region Trace
+		/// <summary>
+		/// Logs a step of the skill's run (debug level, category "Skills").
+		/// </summary>
+		private void TraceSkillStep(string step)
+		{
+			Log.Debug(SkillID + ": " + step, "Skills");
+		}
+
+		/// <summary>
+		/// Logs an event of the skill (its animation's end, its recovery).
+		/// </summary>
+		private void LogSkillEvent(string eventName)
+		{
+			Log.Info(SkillID + " " + eventName, "Skills");
+		}
+		#endregion Trace
 
 		#region DelayedCalls
 		private void OnCreateDelayedCalls()
