@@ -21,9 +21,9 @@ namespace Game {
             private set { character = value; }
         }
         public GameObject SkillOwner {
-            // Prefers the skill's SkillSource, and uses the root of this object only when there is
-            // no skill or no source.
-            get { return skill != null && skill.SkillSource != null ? skill.SkillSource : GameObject.Root(); }
+            // Prefers the skill's owner, and uses the root of this object only when there is
+            // no skill or the skill has no owner.
+            get { return skill != null && skill.SkillOwner != null ? skill.SkillOwner : GameObject.Root(); }
         }
         SkillComponent skill;
         [TemplateIgnore(true)]
@@ -107,12 +107,12 @@ namespace Game {
             else
                 Skill.EffectInterrupt(Skill);
 
-            ApplicationRole = GameObject.GetApplicationRole();
+            ApplicationRole = new Game.Util.ApplicationRole(World);
 
             objectPrePool = ownerObject.GetComponent<ObjectPrePoolComponent>(false);
             // Only marks this client-only when a pre-pool exists and is not pre-pooling right now,
             // the app is the client, and there is either no condition or the condition is false.
-            if (objectPrePool != null && !objectPrePool.IsPrePooling && applicationRole == Game.Util.ApplicationRole.OnClient &&
+            if (objectPrePool != null && !objectPrePool.IsPrePooling && applicationRole.IsClientMultiplayer &&
                 (string.IsNullOrEmpty(prePoolConditionString) == true || ownerObject.GetComponent<ConditionsContainerComponent>().GetCondition(prePoolConditionString) == false)) {
                 GameObject.SetExecuteFlags(ExecuteFlags.ClientOnly);
             } else
@@ -122,7 +122,7 @@ namespace Game {
             else {
                 // Role filtering only touches components that have no authority role.
                 if (Role == AuthorityRole.None) {
-                    if (applicationRole == Game.Util.ApplicationRole.OnServer) {
+                    if (applicationRole.IsMultiplayerServer) {
                         // This check compares the type name as a string, so renaming that class
                         // silently drops the exemption.
                         if (GetType().Name == "SkillMirrorEffectComponent") {
@@ -186,7 +186,7 @@ namespace Game {
                     // On the client, an unowned effect may not finish on its own schedule. A
                     // moving entity loses only its first child, which must exist, and every other
                     // effect destroys itself.
-                    if (applicationRole == Game.Util.ApplicationRole.OnClient) {
+                    if (applicationRole.IsClientMultiplayer) {
                         // not allow effects that started on client to finish on client on their own schedule
                         if (this is SkillMovingEntityComponent) {
                             GameObject spawnedObject = GameObject.transform.GetChild(0).GameObject;
