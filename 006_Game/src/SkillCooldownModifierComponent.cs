@@ -145,11 +145,11 @@ namespace Game
         public void ResetSkillCooldownOnObject(GameObject affectedObject)
         {
             // Objects without a CharacterComponent are skipped without error.
-            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
-            if (character)
+            var character = affectedObject.GetComponent<CharacterComponent>();
+            if (character != null)
             {
                 // Every non-null affected skill has its cooldown reset.
-                TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.ResetCooldown());
+                TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.ResetSkillCooldown(false));
             }
         }
 
@@ -176,10 +176,10 @@ namespace Game
         [Scriptable]
         public void StartSkillCooldownOnObject(GameObject affectedObject)
         {
-            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
-            if (character)
+            var character = affectedObject.GetComponent<CharacterComponent>();
+            if (character != null)
             {
-                TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.StartCooldown());
+                TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.StartSkillCooldown(false));
             }
         }
 
@@ -190,7 +190,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartSkillCooldownOnObject(GameObject affectedObject)
         {
-            var broadcastComponent = GameObject.GetComponent<BroadcastEventComponent>(affectedObject);
+            var broadcastComponent = affectedObject.GetComponent<BroadcastEventComponent>();
             if (broadcastComponent != null)
                 broadcastComponent.BroadcastEvent(this);
             else
@@ -219,8 +219,8 @@ namespace Game
         [Scriptable]
         public void ModifySkillCooldownWithTimeOnObject(GameObject affectedObject)
         {
-            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
-            if (character)
+            var character = affectedObject.GetComponent<CharacterComponent>();
+            if (character != null)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character),
                     skill =>
@@ -236,33 +236,33 @@ namespace Game
                             mTargetedSkills == AffectedSkill.FourthSkill ?
                             mCooldownTimeToAddInSecondsOnFourthSkill :
                             mCooldownTimeToAddInSecondsOnFifthSkill;
-                        skill.ModifyCooldown(modifiedCooldownWithValue);
+                        skill.ModifyCooldownTimer(modifiedCooldownWithValue, false);
 
                         if (mResetCooldownAtSkillEnd)
                         {
                             // For ThisSkill, for All, or for a numbered selector whose skill is
                             // the one the character is running, the stop is deferred to the skill
                             // timer's finish event. Any other case stops the cooldown right away.
-                            if (mTargetedSkills == AffectedSkill.ThisSkill ||
+                            if (mTargetedSkills == AffectedSkill.CurrentSkill ||
                                 mTargetedSkills == AffectedSkill.All ||
-                                mTargetedSkills == AffectedSkill.FirstSkill && character.CurrentSkill == character.FirstSkill ||
-                                mTargetedSkills == AffectedSkill.SecondSkill && character.CurrentSkill == character.SecondSkill ||
-                                mTargetedSkills == AffectedSkill.ThirdSkill && character.CurrentSkill == character.ThirdSkill ||
-                                mTargetedSkills == AffectedSkill.FourthSkill && character.CurrentSkill == character.FourthSkill ||
-                                mTargetedSkills == AffectedSkill.FifthSkill && character.CurrentSkill == character.FifthSkill)
+                                mTargetedSkills == AffectedSkill.FirstSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FirstSkill) ||
+                                mTargetedSkills == AffectedSkill.SecondSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.SecondSkill) ||
+                                mTargetedSkills == AffectedSkill.ThirdSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.ThirdSkill) ||
+                                mTargetedSkills == AffectedSkill.FourthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FourthSkill) ||
+                                mTargetedSkills == AffectedSkill.FifthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FifthSkill))
                             {
-                                var skillTimer = GameObject.GetComponent<SkillTimerComponent>(affectedObject);
+                                var skillTimer = affectedObject.GetComponent<SkillTimerComponent>();
                                 // This return leaves only the current lambda call: the skill keeps
                                 // its modified cooldown and the remaining skills are still
                                 // processed.
                                 if (skillTimer == null) return;
                                 // The handler captures this skill, so the stop applies to it when
                                 // the timer reports the skill finished.
-                                skillTimer.OnFinishedSkillEvent += _ => skill.StopCooldown();
+                                skillTimer.TimerFinishedEvent += (sender, e) => skill.ResetSkillCooldown(false);
                             }
                             else
                             {
-                                skill.StopCooldown();
+                                skill.ResetSkillCooldown(false);
                             }
                         }
                     }
@@ -292,8 +292,8 @@ namespace Game
         [Scriptable]
         public void ModifySkillCooldownWithPercentageOnObject(GameObject affectedObject)
         {
-            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
-            if (character)
+            var character = affectedObject.GetComponent<CharacterComponent>();
+            if (character != null)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character),
                     skill =>
@@ -310,27 +310,27 @@ namespace Game
                             mCooldownPercentageToAddOnFourthSkill :
                             mCooldownPercentageToAddOnFifthSkill;
                         // Scales the skill's own Cooldown: a Cooldown of 8 with a setting of 25
-                        // passes 8 * 25 / 100 = 2 to ModifyCooldown.
-                        skill.ModifyCooldown(skill.Cooldown * modifiedCooldownWithValue / 100);
+                        // passes 8 * 25 / 100 = 2 to ModifyCooldownTimer.
+                        skill.ModifyCooldownTimer(skill.Cooldown * modifiedCooldownWithValue / 100, false);
 
                         // Follows the same end-of-skill rule as the time variant.
                         if (mResetCooldownAtSkillEnd)
                         {
-                            if (mTargetedSkills == AffectedSkill.ThisSkill ||
+                            if (mTargetedSkills == AffectedSkill.CurrentSkill ||
                                 mTargetedSkills == AffectedSkill.All ||
-                                mTargetedSkills == AffectedSkill.FirstSkill && character.CurrentSkill == character.FirstSkill ||
-                                mTargetedSkills == AffectedSkill.SecondSkill && character.CurrentSkill == character.SecondSkill ||
-                                mTargetedSkills == AffectedSkill.ThirdSkill && character.CurrentSkill == character.ThirdSkill ||
-                                mTargetedSkills == AffectedSkill.FourthSkill && character.CurrentSkill == character.FourthSkill ||
-                                mTargetedSkills == AffectedSkill.FifthSkill && character.CurrentSkill == character.FifthSkill)
+                                mTargetedSkills == AffectedSkill.FirstSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FirstSkill) ||
+                                mTargetedSkills == AffectedSkill.SecondSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.SecondSkill) ||
+                                mTargetedSkills == AffectedSkill.ThirdSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.ThirdSkill) ||
+                                mTargetedSkills == AffectedSkill.FourthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FourthSkill) ||
+                                mTargetedSkills == AffectedSkill.FifthSkill && CurrentSkill(character) == SkillAt(character, SkillComponent.SkillHudPositionId.FifthSkill))
                             {
-                                var skillTimer = GameObject.GetComponent<SkillTimerComponent>(affectedObject);
+                                var skillTimer = affectedObject.GetComponent<SkillTimerComponent>();
                                 if (skillTimer == null) return;
-                                skillTimer.OnFinishedSkillEvent += _ => skill.StopCooldown();
+                                skillTimer.TimerFinishedEvent += (sender, e) => skill.ResetSkillCooldown(false);
                             }
                             else
                             {
-                                skill.StopCooldown();
+                                skill.ResetSkillCooldown(false);
                             }
                         }
                     }
@@ -410,8 +410,8 @@ namespace Game
         /// </summary>
         private void ChangeFrozenCooldownStatus(GameObject affectedObject, bool frozen)
         {
-            var character = GameObject.GetComponent<CharacterComponent>(affectedObject);
-            if (character)
+            var character = affectedObject.GetComponent<CharacterComponent>();
+            if (character != null)
             {
                 TryToApplyOtherConditions(GetAffectedSkills(character), skill => skill.FrozenCooldown = frozen);
                 return;
@@ -430,9 +430,60 @@ namespace Game
             var character = skill.GameObject.GetComponent<CharacterComponent>();
             if (character == null) return;
 
-            // Each targeted skill gets the given skill's ComputedCooldown passed to
-            // ModifyCooldown; a value of 6 passes 6 to each of them.
-            TryToApplyOtherConditions(GetAffectedSkills(character), targetedSkill => targetedSkill.ModifyCooldown(skill.ComputedCooldown));
+            // Each targeted skill gets the given skill's EffectiveCooldown passed to
+            // ModifyCooldownTimer; a value of 6 passes 6 to each of them.
+            TryToApplyOtherConditions(GetAffectedSkills(character), targetedSkill => targetedSkill.ModifyCooldownTimer(skill.EffectiveCooldown, false));
+        }
+
+        /// <summary>
+        /// The character's skills that TargetedSkills names: one per flag, by HUD position (the
+        /// auto attack, the first to the fifth skill; a missing slot gives a null entry),
+        /// CurrentSkill the skill the character is applying, RandomSkillInCooldown one of its
+        /// skills in cooldown picked at random.
+        /// </summary>
+        private IEnumerable<SkillComponent> GetAffectedSkills(CharacterComponent character)
+        {
+            var positions = new Dictionary<AffectedSkill, SkillComponent.SkillHudPositionId>
+            {
+                { AffectedSkill.AutoAttackSkill, SkillComponent.SkillHudPositionId.AutoAttackSkill },
+                { AffectedSkill.FirstSkill, SkillComponent.SkillHudPositionId.FirstSkill },
+                { AffectedSkill.SecondSkill, SkillComponent.SkillHudPositionId.SecondSkill },
+                { AffectedSkill.ThirdSkill, SkillComponent.SkillHudPositionId.ThirdSkill },
+                { AffectedSkill.FourthSkill, SkillComponent.SkillHudPositionId.FourthSkill },
+                { AffectedSkill.FifthSkill, SkillComponent.SkillHudPositionId.FifthSkill },
+            };
+            foreach (var position in positions)
+            {
+                if ((mTargetedSkills & position.Key) != 0)
+                    yield return SkillAt(character, position.Value);
+            }
+            if ((mTargetedSkills & AffectedSkill.CurrentSkill) != 0)
+                yield return CurrentSkill(character);
+            if ((mTargetedSkills & AffectedSkill.RandomSkillInCooldown) != 0)
+            {
+                SkillManagerComponent skillManager = character.GameObject.GetComponent<SkillManagerComponent>();
+                var inCooldown = skillManager == null ? new List<SkillComponent>() : skillManager.ActiveSkills.Where(skill => skill.SkillCurrentState == SkillComponent.SkillState.SkillInCooldown).ToList();
+                if (inCooldown.Count > 0)
+                    yield return inCooldown[System.Math.Min((int)(GameRandom.NonDeterministic.NextFloat * inCooldown.Count), inCooldown.Count - 1)];
+            }
+        }
+
+        /// <summary>
+        /// The character's active skill at that HUD position; null when none stands there.
+        /// </summary>
+        private static SkillComponent SkillAt(CharacterComponent character, SkillComponent.SkillHudPositionId position)
+        {
+            SkillManagerComponent skillManager = character.GameObject.GetComponent<SkillManagerComponent>();
+            return skillManager == null ? null : skillManager.ActiveSkills.FirstOrDefault(skill => skill.SkillHudPosition == position);
+        }
+
+        /// <summary>
+        /// The skill the character is applying now; null when none.
+        /// </summary>
+        private static SkillComponent CurrentSkill(CharacterComponent character)
+        {
+            SkillManagerComponent skillManager = character.GameObject.GetComponent<SkillManagerComponent>();
+            return skillManager == null ? null : skillManager.CurrentlyApplyingSkill;
         }
 
         /// <summary>
