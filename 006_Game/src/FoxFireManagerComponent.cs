@@ -23,7 +23,7 @@ namespace Game
         [Scriptable]
         public bool IsHeadless {
             get {
-                return _applicationRole == Game.Util.ApplicationRole.Server;
+                return _applicationRole.IsMultiplayerServer;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Game
                 return;
             }
 
-            Log.Debug(Log.Channel.Package("Skills"), "Detonating Fox Fire; Number of remaining fox fires: " + foxFires.Count);
+            Log.Debug("Detonating Fox Fire; Number of remaining fox fires: " + foxFires.Count, "Skills");
 
             // detonate all the fox fires in the list by stopping them
             GameObject[] foxFireTargets = new GameObject[foxFires.Count];
@@ -159,10 +159,10 @@ namespace Game
             if (!IsHeadless)
             {
                 // update the fox fire amount
-                OnFoxFireUpdate(affectedCharacter.CachedGameObject, numberOfFoxFire);
+                OnFoxFireUpdate(affectedCharacter.GameObject, numberOfFoxFire);
 
                 // update how fox fire effects applied visually
-                OnFoxFireNeedCreation(affectedCharacter.CachedGameObject, numberOfFoxFire);
+                OnFoxFireNeedCreation(affectedCharacter.GameObject, numberOfFoxFire);
                 // Clients only relay the count they were sent to the visual events and keep no
                 // table; counting happens on the server path below.
                 return;
@@ -171,16 +171,16 @@ namespace Game
             FoxFire foxFire;
 
             // check if the dictionary already contains this Game object or not
-            if (foxFires.TryGetValue(affectedCharacter.CachedGameObject, out foxFire))
+            if (foxFires.TryGetValue(affectedCharacter.GameObject, out foxFire))
             {
                 // An existing target bypasses the cap and only accumulates more stacks.
-                Log.Debug(Log.Channel.Package("Skills"), "Trying to add another fox fire on target!");
+                Log.Debug("Trying to add another fox fire on target!", "Skills");
             }
             else
             {
                 if (numberOfFoxFireComponents >= maxNumberOfFoxFireComponents)
                 {
-                    Log.Debug(Log.Channel.Package("Skills"), "Max Number of Fox Fires reached!");
+                    Log.Debug("Max Number of Fox Fires reached!", "Skills");
                     return;
                 }
 
@@ -190,19 +190,19 @@ namespace Game
                 // stops.
                 foxFire.FoxFireComponent.FoxFireStoppedEvent += RemoveFoxFire;
 
-                foxFires.Add(affectedCharacter.CachedGameObject, foxFire);
+                foxFires.Add(affectedCharacter.GameObject, foxFire);
             }
 
             // Stacks accumulate per target: adding 2 and then 1 reports 3.
             foxFire.NumberOfFoxFire += numberOfFoxFire;
 
             // update the fox fire amount
-            OnFoxFireUpdate(affectedCharacter.CachedGameObject, foxFire.NumberOfFoxFire);
+            OnFoxFireUpdate(affectedCharacter.GameObject, foxFire.NumberOfFoxFire);
 
             // this will account for adding fox fire when the target has died; there will be a instantiation of the new fx object
             if (foxFire.NumberOfFoxFire < numberOfFoxFireComponents)
             {
-                OnFoxFireNeedCreation(affectedCharacter.CachedGameObject, foxFire.NumberOfFoxFire);
+                OnFoxFireNeedCreation(affectedCharacter.GameObject, foxFire.NumberOfFoxFire);
             }
         }
 
@@ -291,14 +291,14 @@ namespace Game
             if (null != FoxFireTimeoutEvent && !IsHeadless)
             {
                 CharacterComponent character = (sender as CharacterComponent);
-                if (character)
+                if (character != null)
                 {
                     FoxFire foxFire;
 
-                    if (foxFires.TryGetValue(character.CachedGameObject, out foxFire))
+                    if (foxFires.TryGetValue(character.GameObject, out foxFire))
                     {
-                        FoxFireTimeoutEvent(this, new FoxFireEventArgs(character.CachedGameObject, foxFire.NumberOfFoxFire));
-                        character.DamageReceivedEvent -= OnFoxFireTargetDeath;
+                        FoxFireTimeoutEvent(this, new FoxFireEventArgs(character.GameObject, foxFire.NumberOfFoxFire));
+                        character.Health.DamageReceivedEvent -= OnFoxFireTargetDeath;
                     }
                 }
             }

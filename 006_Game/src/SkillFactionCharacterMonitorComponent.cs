@@ -33,16 +33,16 @@ namespace Game
 		{
 			// OnStart uses the faction without a null check, so Faction must be set before the
 			// component starts. OnStop checks for null.
-			faction.CharacterSpawnedInFaction += OnCharacterAddedToFaction;
-			faction.CharacterRemovedFromFaction += OnCharacterRemovedFromFaction;
+			faction.OnCharacterAdded += OnCharacterAddedToFaction;
+			faction.OnCharacterRemoved += OnCharacterRemovedFromFaction;
 		}
 
 		public override void OnStop()
 		{
 			if(faction != null)
 			{
-				faction.CharacterSpawnedInFaction -= OnCharacterAddedToFaction;
-				faction.CharacterRemovedFromFaction -= OnCharacterRemovedFromFaction;
+				faction.OnCharacterAdded -= OnCharacterAddedToFaction;
+				faction.OnCharacterRemoved -= OnCharacterRemovedFromFaction;
 			}
 		}
 
@@ -54,21 +54,21 @@ namespace Game
 		{
 			// The handler runs on every damage received, and CharacterDeathEvent filters for
 			// kills. The removal handler detaches it again.
-			e.DamageReceivedEvent += CharacterDeathEvent;
-			MonitoredCharacters.Add(e);
+			e.Health.DamageReceivedEvent += CharacterDeathEvent;
+			StartMonitoring(e.GameObject);
 		}
 
 		private void OnCharacterRemovedFromFaction(object sender, CharacterComponent e)
 		{
-			e.DamageReceivedEvent -= CharacterDeathEvent;
-			MonitoredCharacters.Remove(e);
+			e.Health.DamageReceivedEvent -= CharacterDeathEvent;
+			StopMonitoring(e.GameObject);
 		}
 
 		private void CharacterDeathEvent(object sender, DamageReceivedEventArgs e)
 		{
-			if (e.IsKill)
+			if (e.IsLethalHit)
 			{
-				PerformCharacterTerminatedPath(e.charWhoInflictedDamage);
+				PerformCharacterTerminatedPath(e.Inflictor);
 			}
 		}
 		#endregion

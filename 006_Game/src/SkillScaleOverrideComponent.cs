@@ -23,6 +23,8 @@ namespace Game
         private string boneToScale;
         private GameObject bone;
         private State currentState;
+        private Vector3 scaleToApply;
+        private Time timeToScale;
 
         public string BoneToScale { set => boneToScale = value; }
         public Vector3 ScaleToApply { set => scaleToApply = value; }
@@ -58,7 +60,7 @@ namespace Game
 
         private void OnMorphemeUpdateEnd(object sender, EventArgs e)
         {
-            if (!isActivated || currentState == State.None)
+            if (!Enabled || currentState == State.None)
             {
                 bone = null;
                 currentState = State.None;
