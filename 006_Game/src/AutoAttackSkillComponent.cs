@@ -1,9 +1,6 @@
 using System;
 using System.ComponentModel;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Attachments;
-using Ixtarex.Engine.Attachments.Models;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI;
 using Ixtarex.Templates;
@@ -33,12 +30,12 @@ namespace Game
 		}
 		public float ReachRange { set { reachRange = value; } private get { return reachRange; } }
         private bool isMovingForAutoAttack;
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public bool IsMovingForAutoAttack { private get { return isMovingForAutoAttack; } set { isMovingForAutoAttack = value; } }
         private bool isSingleTarget;
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
 		public bool IsSingleTarget { private get { return isSingleTarget; } set { isSingleTarget = value; } }
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public float AttackDelayFloat { get; private set; }
 
         [TemplateIgnore(true)]
@@ -78,7 +75,7 @@ namespace Game
 
         public bool CanBeInterrupted { private get { return canBeInterrupted; } set { canBeInterrupted = value; } }
 
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public bool IsAutoAttacking
         {
             get { return _isAutoAttacking; }
@@ -93,7 +90,7 @@ namespace Game
         /// <summary>
         /// Has an auto-attack target: <c>false</c> if no other character is an <see cref="AttackableComponent"/> can be reached.
         /// </summary>
-        [Sequences.Scriptable]
+        [Ixtarex.Sequences.Scriptable]
         public bool HasValidAutoAttackTarget
         {
             get { return AutoAttackTarget != null; }
@@ -141,7 +138,7 @@ namespace Game
             }
         }
 
-        [Sequences.Scriptable, Obsolete("Do not use in code. This is for Sequence only. Use AutoAttackTarget instead", true)]
+        [Ixtarex.Sequences.Scriptable, Obsolete("Do not use in code. This is for Sequence only. Use AutoAttackTarget instead", true)]
         public GameObject AutoAttackTargetGameObject => AutoAttackTarget?.gameObject;
 
         private static bool advancedAutoAttackTargeting;
@@ -170,14 +167,14 @@ namespace Game
                 // object.
                 if ((AutoAttackTarget != null) && (reachTarget == AutoAttackTarget))
                 {
-                    transform.Rotation = Quaternion.LookAt(gameObject.transform.Position, reachTarget.Position);
+                    transform.Rotation = Quaternion.LookAt(GameObject.WorldPosition, reachTarget.Position);
                 }
 
 				// Runs on every update while auto-attacking without a target, starting
 				// AUTO_ATTACK_R each time until a target is set.
 				if(target == null)
 				{
-                    SkillManager sManager = gameObject.SkillEngineCurrent;
+                    SkillManager sManager = GameObject.SkillEngineCurrent;
                     sManager.StartSkillON((int)SkillID.AUTO_ATTACK_R, sManager.GetRandomSeed(), true);
 				}
 			}
@@ -195,7 +192,7 @@ namespace Game
 
         void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
 		{
-			DebugTrace.PrintLine (20, "Skill " + gameObject.name + " was activated");
+			DebugTrace.PrintLine (20, "Skill " + GameObject.Name + " was activated");
 		}
 
 		void AutoAttackSkillFinished (object sender, SkillFinishedEventArgs e)
@@ -234,7 +231,7 @@ namespace Game
 			}
 		}	
 
-		[Remote(RemoteAttribute.Permission.Auth, RemoteAttribute.Permission.Owner, true, false)]
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
 		public void NotifyAutoAttackButton()
 		{
             ActivateAutoAttack(false, false, false);
@@ -243,7 +240,7 @@ namespace Game
 		/// <summary>
 		/// Toggles rather than sets the state, so two calls restore the previous state.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Auth, RemoteAttribute.Permission.Owner, true, false)]
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         void ActivateAutoAttack(bool automatic, bool isPlayerSelection, bool allowWithoutTarget, CharacterType? characterTypeTargetFilterOverride = null, RemoteSource source = null)
 		{
             // For remote calls
