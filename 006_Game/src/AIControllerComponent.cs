@@ -173,7 +173,7 @@ namespace Game
             // Checked before deactivating, so an unavailable type leaves the current AI running.
             if (!availableAIs.ContainsKey(aiType) || availableAIs[aiType] == null)
             {
-                Debug.LogWarning("Available AI doesn't contain an AI of the desired type: " + aiType);
+                Ixtarex.Log.Warning("Available AI doesn't contain an AI of the desired type: " + aiType);
                 return;
             }
 
@@ -290,7 +290,7 @@ namespace Game
             if (tacticalModeComponent == null)
                 tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
 
-            Debug.Log("Enable tactical mode on AI");
+            Ixtarex.Log.Info("Enable tactical mode on AI");
             CharacterManager.Register(Entity);
             tacticalModeComponent.Enable();
         }
@@ -315,7 +315,7 @@ namespace Game
 
             var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
 
-            Debug.Log(" SKILL REQUEST TARGET  =============================== "+ target);
+            Ixtarex.Log.Info(" SKILL REQUEST TARGET  =============================== "+ target);
 
             // A basic attack sets only the manual target and clears any skill to cast. The
             // tactical target stays as it was.
@@ -323,7 +323,7 @@ namespace Game
             {
                 if (aiTarget != null)
                 {
-                    Debug.Log(aiTarget);
+                    Ixtarex.Log.Info(aiTarget);
                     aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
                     aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
                 }
@@ -334,7 +334,7 @@ namespace Game
                 if (this.TacticalModeCurrentTarget != target)
                 {                    
                     this.TacticalModeCurrentTarget = target;      
-                    Debug.Log("OnControlSkillRequested : " + CharacterName + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
+                    Ixtarex.Log.Info("OnControlSkillRequested : " + CharacterName + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
                 }
 
                 // The skill to cast is written only when no skill request is pending.
@@ -342,7 +342,7 @@ namespace Game
                 {
                     if (aiTarget != null)
                     {
-                        Debug.Log(aiTarget);
+                        Ixtarex.Log.Info(aiTarget);
                         aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
                         aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, skill);
                     }
@@ -418,7 +418,7 @@ namespace Game
 
             if(stopTargeting)
             {
-                Debug.Log("Clearing last manual request from character");
+                Ixtarex.Log.Info("Clearing last manual request from character");
                 // Going through the setter also detaches the target's damage handler.
                 this.TacticalModeCurrentTarget = null;
                 this.skillRequested = null;
@@ -438,7 +438,7 @@ namespace Game
 
         void OnSkillCanceled(object sender, System.EventArgs e)
         {
-            Debug.Log("ON SKILL CANCELLED");
+            Ixtarex.Log.Info("ON SKILL CANCELLED");
             // In tactical mode the locked target survives a cancelled skill.
             if(!this.IsTacticalModeCommandIssued)
             {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Ixtarex.Net;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -1,12 +1,11 @@
 using System.ComponentModel;
 using System;
 using System.Collections.Generic;
-using Game.Gameplay;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI.Diagnostics;
-using Game.Components.Online;
 using Ixtarex.Sequences;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -2,7 +2,6 @@ using BrowsableAttribute = System.ComponentModel.BrowsableAttribute;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
-using Ixtarex.Engine.AI;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 

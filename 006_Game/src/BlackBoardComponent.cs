@@ -1,6 +1,7 @@
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Sequences;
 
@@ -69,6 +70,17 @@ namespace Game
 			BackwardLane,
 			Destination,
 			SpawnPosition,
+
+			IsHealing,
+			IsRetreating,
+			ReachedSavePoint,
+			IsRunFromFight,
+			IsMoving,
+			Target,
+			MainTarget,
+			EnterNode,
+			// No entry: the value of a key property left unset.
+			None,
 		}
 		
 		/// <summary>
@@ -138,6 +150,10 @@ namespace Game
 			/// through this entry.
 			/// </summary>
 			public ListPositionsKnowledge(List<Vector3> locations, World scene) : base(locations, scene) {}
+
+			public int getCount() {
+				return obj is List<Vector3> list ? list.Count : 0;
+			}
 		}
 
 		public partial class DictionaryKnowledge : Knowledge, ICountable {			
@@ -145,6 +161,10 @@ namespace Game
 			/// Every instance starts with its own new, empty dictionary keyed by GameObject.
 			/// </summary>
 			public DictionaryKnowledge(World scene) : base(new Dictionary<GameObject, Knowledge>(), scene) {}
+
+			public int getCount() {
+				return ((Dictionary<GameObject, Knowledge>)obj).Count;
+			}
 		}
 		
 		/// <summary>
@@ -155,6 +175,16 @@ namespace Game
 		}
 		public interface IScorable {
 			float Score { get; set; }
+		}
+		/// <summary>
+		/// Knowledge that holds a position.
+		/// </summary>
+		public interface ILocalizable {
+		}
+		/// <summary>
+		/// Knowledge that holds a list of positions.
+		/// </summary>
+		public interface IListLocalizable {
 		}
 
 		/// <summary>
@@ -204,16 +234,19 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveKnowledge(Keys key)
 		{
+			data[(int)key] = null;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddKnowledge(Keys key, Vector3 position)
 		{
+			data[(int)key] = new PositionKnowledge(position, World);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddKnowledge(Keys key, List<Vector3> positions)
 		{
+			data[(int)key] = new ListPositionsKnowledge(positions, World);
 		}
 
 		/// <summary>
@@ -224,11 +257,19 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddKnowledge(Keys key, object obj)
 		{
+			if (obj is Vector3 position)
+				AddKnowledge(key, position);
+			else if (obj is List<Vector3> positions)
+				AddKnowledge(key, positions);
+			else
+				data[(int)key] = new Knowledge(obj, World);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
+			System.Array.Clear(data, 0, data.Length);
+			values.Clear();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -244,9 +285,161 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public BlackBoardComponent()
 		{
+			data = new Knowledge[(int)Keys.None + 1];
 		}
 
 		private CharacterComponent charComp;
+
+		/// <summary>
+		/// Entries named by a string (the controls' and skills' keys), beside the Keys entries.
+		/// </summary>
+		private Dictionary<string, object> values = new Dictionary<string, object>();
+
+		/// <summary>
+		/// Writes the entry of key; a null value removes it. Fails (false) on Keys.None.
+		/// </summary>
+		public bool Set(Keys key, object value)
+		{
+			if (key == Keys.None)
+				return false;
+			if (value == null)
+				RemoveKnowledge(key);
+			else
+				AddKnowledge(key, value);
+			return true;
+		}
+
+		public void AddOrUpdate(Keys key, object value)
+		{
+			Set(key, value);
+		}
+
+		public object Get(Keys key)
+		{
+			return key == Keys.None ? null : data[(int)key]?.obj;
+		}
+
+		public bool IsSet(Keys key)
+		{
+			return Get(key) != null;
+		}
+
+		public bool Contains(Keys key)
+		{
+			return IsSet(key);
+		}
+
+		public bool GetBool(Keys key)
+		{
+			return Get(key) is bool value && value;
+		}
+
+		public string GetString(Keys key)
+		{
+			return Get(key) as string;
+		}
+
+		public Vector3? GetVector3(Keys key)
+		{
+			return Get(key) as Vector3?;
+		}
+
+		public List<Vector3> GetVector3List(Keys key)
+		{
+			return Get(key) as List<Vector3>;
+		}
+
+		/// <summary>
+		/// The object of the entry, or the object of the component held there.
+		/// </summary>
+		public GameObject GetGameObject(Keys key)
+		{
+			object value = Get(key);
+			return value as GameObject ?? (value as Component)?.GameObject;
+		}
+
+		public void Set<T>(string key, T value)
+		{
+			values[key] = value;
+		}
+
+		public void set<T>(string key, T value)
+		{
+			Set(key, value);
+		}
+
+		public void SetBool(string key, bool value)
+		{
+			Set(key, value);
+		}
+
+		public void SetNil(string key)
+		{
+			values.Remove(key);
+		}
+
+		public void Reset(string key)
+		{
+			values.Remove(key);
+		}
+
+		public bool has(string key)
+		{
+			return values.ContainsKey(key);
+		}
+
+		public bool TryGetValue<T>(string key, out T value)
+		{
+			if (values.TryGetValue(key, out object obj) && obj is T typed)
+			{
+				value = typed;
+				return true;
+			}
+			value = default(T);
+			return false;
+		}
+
+		public T Get<T>(string key, T defaultValue)
+		{
+			return TryGetValue(key, out T value) ? value : defaultValue;
+		}
+
+		public T get<T>(string key)
+		{
+			return Get(key, default(T));
+		}
+
+		public Vector3? GetVector3(string key)
+		{
+			return TryGetValue(key, out Vector3 value) ? value : (Vector3?)null;
+		}
+
+		public CharacterComponent MainTarget
+		{
+			get { return Get(Keys.MainTarget) as CharacterComponent; }
+			set { Set(Keys.MainTarget, value); }
+		}
+
+		public CharacterComponent ChampionTarget { get; set; }
+
+		public CharacterComponent Objective { get; set; }
+
+		/// <summary>
+		/// Zones the AI keeps out of; callers fill and clear this same list.
+		/// </summary>
+		internal List<ZoneComponent> IgnoredZones { get; } = new List<ZoneComponent>();
+
+		public GameObject SpawnPoint { get; set; }
+
+		public bool IsBehindPlayer { get; set; }
+
+		/// <summary>
+		/// The blackboard of the object, null when it has none.
+		/// </summary>
+		public static BlackBoardComponent GetBBFor(GameObject gameObject)
+		{
+			return gameObject?.GetComponents<BlackBoardComponent>().FirstOrDefault();
+		}
 	}
 
 	internal class ObservableInfos

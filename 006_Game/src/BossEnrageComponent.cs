@@ -6,7 +6,6 @@ using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Xml.Linq;
-using Game.Components.Online;
 using Game;
 
 namespace Game

@@ -2,38 +2,22 @@ using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Core;
 using Ixtarex.Util;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 using System.Runtime;
-using Components.Campaign;
-using Components.MovementInput;
 
 
-using TokenKey = Ixtarex.Collections.ArraySortedOutDated<int, Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>, Ixtarex.Engine.TokenGroup>.Key;
-using TokenValue = Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>;
 
 
-using XPath = Ixtarex.XPath.XPath;
-using EvaluationContext = Ixtarex.XPath.EvaluationContext;
-using BaseIterator = Ixtarex.XPath.BaseIterator;
-using Iterator = Ixtarex.XPath.Iterator;
-using Value = Ixtarex.XPath.Value;
-using ExecutionContext = Ixtarex.XPath.ExecutionContext;
-using CompiledFunction = Ixtarex.XPath.CompiledFunction;
 
 
-using Aide = Core.Game.Aide;
-using static Core.Game.Aide;
-using Logger = Ixtarex.Logs.Console;
 
-using Core.Game;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

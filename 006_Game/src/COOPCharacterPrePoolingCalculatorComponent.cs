@@ -1,12 +1,8 @@
-using Ixtarex.GameObjectHelpers;
 using System;
 using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Asset;
 using Ixtarex.Aspects;
-using Ixtarex.Marmalade;
-using Ixtarex.Draco;
 using Ixtarex.Util;
 
 namespace Game

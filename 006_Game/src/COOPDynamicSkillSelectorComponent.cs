@@ -1,5 +1,3 @@
-using Game.Components.Online;
-using Game.Templates;
 using Game.Util;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;

@@ -1,8 +1,6 @@
-using Game.Components.Online;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Engine;
-using Game.Templates;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;

@@ -122,7 +122,7 @@ namespace Game
             }
 #if UNITY_EDITOR || TEST_AUTO
 
-            Debug.Log("CharacterPoolComponent.PrePoolCharacters: " + count + " recyclable characters warmed up for instance reuse");
+            Ixtarex.Log.Info("CharacterPoolComponent.PrePoolCharacters: " + count + " recyclable characters warmed up for instance reuse");
 
 #endif
 
@@ -139,12 +139,12 @@ namespace Game
 
         private void PrePoolPlayersCharacters()
         {
-            Logs.Log("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + (PlayerComponent.LocalPlayer != null && PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Any(x => x != null) ? PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null).Select(x => x.DefId.Value).Aggregate((x, y) => x + "," + y) : ""));
+            Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + (PlayerComponent.LocalPlayer != null && PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Any(x => x != null) ? PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null).Select(x => x.DefId.Value).Aggregate((x, y) => x + "," + y) : ""));
             if (PlayerComponent.LocalPlayer != null)
             {
                 foreach (HeroHolder hero in PlayerComponent.LocalPlayer.Profile.CurrentTeam.Heroes.Where(x => x != null))
                 {
-                    Logs.Log("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + hero.ItemId.Value + ", " + hero.DefId.Value);
+                    Ixtarex.Log.Info("CharacterPoolComponent.PrePoolPlayersCharacters-" + PhotonNetwork.isMasterClient + " " + hero.ItemId.Value + ", " + hero.DefId.Value);
 
                     string heroTemplateName = hero.DefId.Value.ToString();
 

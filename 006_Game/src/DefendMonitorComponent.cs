@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Game.Templates;
 using Ixtarex.Templates;
-using Game.Components.Online;
 using Ixtarex.Util;
 using System;
 using Ixtarex.Engine.UI.Diagnostics;

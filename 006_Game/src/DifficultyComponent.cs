@@ -2,28 +2,14 @@ using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Core;
 using Ixtarex.Util;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
-using UI.Legacy;
-using Logger = Ixtarex.Logs.Console;
 
-using TokenKey = Ixtarex.Collections.ArraySortedOutDated<int, Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>, Ixtarex.Engine.TokenGroup>.Key;
-using TokenValue = Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>;
 
-using XPath = Ixtarex.XPath.XPath;
-using EvaluationContext = Ixtarex.XPath.EvaluationContext;
-using BaseIterator = Ixtarex.XPath.BaseIterator;
-using Iterator = Ixtarex.XPath.Iterator;
-using Value = Ixtarex.XPath.Value;
-using ExecutionContext = Ixtarex.XPath.ExecutionContext;
-using CompiledFunction = Ixtarex.XPath.CompiledFunction;
 
-using Aide = Core.Game.Aide;
-using static Core.Game.Aide;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
 

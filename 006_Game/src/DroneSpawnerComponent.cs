@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
-using Ixtarex.Reserved;
 
 namespace Game
 {
@@ -138,7 +137,7 @@ namespace Game
             else
             {
                 if (this.DroneObject != null)
-                    Debug.LogError(this.GameObject.Name + " already had a drone when it tried to spawn a new one (Random spawn?)");
+                    Ixtarex.Log.Error(this.GameObject.Name + " already had a drone when it tried to spawn a new one (Random spawn?)");
                 else
                     this.SetDrone(GameObject.Spawn(this._droneTemplate, this.GameObject));
             }
@@ -149,7 +148,7 @@ namespace Game
         {
             this.DroneObject = droneObject;
             if (this.DroneObject.GetComponent<DroneComponent>() == null)
-                Debug.LogError("Spawning drone " + this._droneTemplate + " that has no DroneComponent at " + this.GameObject.Name);
+                Ixtarex.Log.Error("Spawning drone " + this._droneTemplate + " that has no DroneComponent at " + this.GameObject.Name);
             else
                 foreach (DependencyNode dependencyNode in this.DroneObject.Node.AllDependencies)
                 {
@@ -160,7 +159,7 @@ namespace Game
                     {
                         dependencyNode.Component.GameObject.ToBeDestroyedRemotely = true;
                         this.GameObject.Destroy();
-                        Debug.LogWarning("Doodad spawn tried to create a dependency on a remote created object: " + dependencyNode.Component.GameObject.Name);
+                        Ixtarex.Log.Warning("Doodad spawn tried to create a dependency on a remote created object: " + dependencyNode.Component.GameObject.Name);
                         break;
                     }
                 }

@@ -21,13 +21,13 @@ namespace Game
     class FightOverEventArgs : EventArgs
     {
         //-------------------------------------------------------------------------
-        public FactionComponent WinningFaction { set { m_WinningFaction = value; } }
-        public ObjectiveComponent ObjectiveCompleted { set { m_ObjectiveCompleted = value; } }
+        public FactionComponent WinningFaction { get { return m_WinningFaction; } set { m_WinningFaction = value; } }
+        public ObjectiveComponent ObjectiveCompleted { get { return m_ObjectiveCompleted; } set { m_ObjectiveCompleted = value; } }
         /// <summary>
         /// Stays false unless set; the delayed fight-over path sets only the winner and the
         /// objective.
         /// </summary>
-        public bool FightAbandoned { set { m_FightAbandoned = value; } }
+        public bool FightAbandoned { get { return m_FightAbandoned; } set { m_FightAbandoned = value; } }
 
         //-------------------------------------------------------------------------
         FactionComponent m_WinningFaction = null;

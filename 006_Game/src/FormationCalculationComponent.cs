@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Diagnostics;
 
 namespace Game
 {

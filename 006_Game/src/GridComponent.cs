@@ -6,6 +6,8 @@ using System.ComponentModel;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
+using Math = System.Math;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -268,8 +270,8 @@ namespace Game
         {
             // The grid must stay within 256 cells per axis and its limits must be whole numbers,
             // within 0.001.
-            Debug.Assert(nbX <= 256.0f && nbY <= 256.0f);
-            Debug.Assert((minX - (int)(minX - 0.5f)) < 0.001f && (minY - (int)(minY - 0.5f)) < 0.001f &&
+            Ixtarex.Log.Assert(nbX <= 256.0f && nbY <= 256.0f);
+            Ixtarex.Log.Assert((minX - (int)(minX - 0.5f)) < 0.001f && (minY - (int)(minY - 0.5f)) < 0.001f &&
                     (maxX - (int)(maxX + 0.5)) < 0.001f && (maxY - (int)(maxY + 0.5)) < 0.001f);
 
             // Masks are built from the floored log2. For nbX = 16, QuantizeXAnd is 15; for nbX =
@@ -338,7 +340,7 @@ namespace Game
         /// </summary>
         public void Add (CharacterComponent character)
         {
-            Debug.Assert(character.Faction != null, "TowerComponent: character added before attribution of faction");
+            Ixtarex.Log.Assert(character.Faction != null, "TowerComponent: character added before attribution of faction");
             if (character.Faction == null)
                 return;
 
@@ -509,7 +511,7 @@ namespace Game
             }
             catch (Exception e) 
             {
-                Logs.LogError("FindNearby Exception : " + e);
+                Ixtarex.Log.Error("FindNearby Exception : " + e);
             }
             Cell cell_new = cells[gr_x, gr_y];
             // ChangeCell is called before the cell lists are updated.

@@ -8,7 +8,6 @@ using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
-using PlayerPrefs = Ixtarex.Engine.FastPlayerPrefs;
 
 namespace Game
 {

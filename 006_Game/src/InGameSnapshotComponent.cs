@@ -3,7 +3,6 @@ using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System;
-using Utilities = Ixtarex.Util.Utilities;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;

@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.AI;
 using Ixtarex.Logs;
 using System.Collections.Generic;
 

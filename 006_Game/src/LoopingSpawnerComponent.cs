@@ -6,6 +6,8 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Math = System.Math;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq; 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util; 
 using Game.Util;
 

@@ -95,7 +95,7 @@ namespace Game
                 if (gameObject == objectsLeaving[i])
                 {
                     objectsLeaving.RemoveAt(i);
-                    Debug.LogError("Stop updating " + gameObject.Name + " with node preset");                    
+                    Ixtarex.Log.Error("Stop updating " + gameObject.Name + " with node preset");                    
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace Game
         public void NodeLeft(GameObject gameObject)
         {
             gameObject.StopUpdatePath();
-            Debug.LogError("Stop updating " + gameObject.Name + " with node preset");
+            Ixtarex.Log.Error("Stop updating " + gameObject.Name + " with node preset");
             objectsLeaving.Remove(gameObject);
 
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Util;
 
 namespace Game

@@ -4,7 +4,6 @@ using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Topology;
 
 namespace Game
 {

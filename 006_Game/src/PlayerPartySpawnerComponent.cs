@@ -7,7 +7,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
-using Game.RigAnimations;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -1,12 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.Data;
-using Ixtarex.Engine.Device;
 using Ixtarex.Engine.Graphics;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Engine.Physics;
 using Ixtarex.Engine.UI;
 using Ixtarex.Logs;
@@ -15,6 +10,7 @@ using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Util;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Topology;
 
 namespace Game
 {

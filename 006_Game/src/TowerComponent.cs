@@ -6,9 +6,7 @@ using Game.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Topology;
-using Random = Game.Util.Random;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Effects;
 using Ixtarex.Aspects;
 
 namespace Game
@@ -532,13 +531,13 @@ namespace Game
 			{
 				// Spawn points are moved under this wave's object. A point without a game object
 				// is skipped.
-				if (spawnPoint.gameObject && spawnPoint.gameObject.ParentObject != this.gameObject)
-					spawnPoint.gameObject.ParentObject = this.gameObject;
+				if (spawnPoint.GameObject && spawnPoint.GameObject.ParentObject != this.GameObject)
+					spawnPoint.GameObject.ParentObject = this.GameObject;
 			}
 
 			// Check all SpawnPoints with the same location and name
 			// If there is 2 or more SpawnPoint, assign PawnSpawnerMode type to ALL but the first one
-			var doubleLocationNames = this.SpawnPoints.Where(sd => this.SpawnPoints.Count(x => x.Name == sd.Name && x.gameObject.Position == sd.gameObject.Position) >= 2);
+			var doubleLocationNames = this.SpawnPoints.Where(sd => this.SpawnPoints.Count(x => x.Name == sd.Name && x.GameObject.Position == sd.GameObject.Position) >= 2);
 			var prespawn = doubleLocationNames.Where(sd => doubleLocationNames.ToList().IndexOf(sd) > 0);
 			prespawn.ToList().ForEach(spawnPoint => spawnPoint.SpawnMode = WaveComponent.SpawnModeType.Prespawn);
 			// Totals count only pawns already tracked when this runs. The tagged total is reset to
@@ -580,7 +579,7 @@ namespace Game
 		{
 			// The zone is created under the wave's parent, not under the wave, and is placed by
 			// the descriptor's transform.
-			this.SpawnFormationZones.Add(this.gameDatabase.CreateGameObject(x.spawnFormationZone, this.gameObject.ParentObject, null, x.transform, this.gameObject.ParentObject, null, null));
+			this.SpawnFormationZones.Add(this.gameDatabase.CreateGameObject(x.spawnFormationZone, this.GameObject.ParentObject, null, x.transform, this.GameObject.ParentObject, null, null));
 		}
 
 		GameRandom random;

@@ -9,6 +9,7 @@ using Ixtarex.Aspects;
 using System.ComponentModel;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
+using Math = System.Math;
 
 namespace Game
 {

@@ -7,6 +7,7 @@ using Ixtarex.Aspects;
 using System.ComponentModel;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -1,6 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Maths;
-using Ixtarex.Engine.Navigation;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 

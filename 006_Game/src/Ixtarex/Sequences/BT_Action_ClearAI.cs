@@ -2,7 +2,6 @@ using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Maths;
 
 namespace Ixtarex.Sequences
 {

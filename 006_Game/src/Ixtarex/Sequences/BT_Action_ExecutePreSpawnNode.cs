@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animate;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 

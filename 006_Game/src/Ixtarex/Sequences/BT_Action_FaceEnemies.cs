@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Game;
-using Ixtarex.Engine.Maths;
 using Ixtarex.Engine.UI.Diagnostics;
 
 namespace Ixtarex.Sequences

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 
@@ -137,7 +136,7 @@ namespace Ixtarex.Sequences
             charComp = context.runtime.GetComponent<CharacterComponent>();
             charInput = context.runtime.GetComponent<CharacterInputComponent>();
             health = context.runtime.GetComponent<HealthComponent>();
-            gameObject = context.runtime.gameObject;
+            gameObject = context.runtime.GameObject;
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
             EventUtils.RegisterEvent(charComp.Health, HealthComponent.DEATH, OnDeath);
@@ -222,13 +221,13 @@ namespace Ixtarex.Sequences
             ++nbCharacters;
             INavMesh navmesh = charComp.NavMesh;
 
-            if (null != BB.MainTarget && BB.MainTarget.gameObject != null)
+            if (null != BB.MainTarget && BB.MainTarget.GameObject != null)
             {
-                CharacterComponent targetCmp = BB.MainTarget.gameObject.GetComponent<CharacterComponent>();
+                CharacterComponent targetCmp = BB.MainTarget.GameObject.GetComponent<CharacterComponent>();
 
                 if (null != targetCmp)
                 {
-                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.transform.position, targetCmp.gameObject.transform.position))
+                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.transform.position, targetCmp.GameObject.transform.position))
                     {
                         BB.MainTarget = null;
                         mustRetarget = true;
@@ -248,7 +247,7 @@ namespace Ixtarex.Sequences
 
             if (BB.MainTarget != null)
             {
-                var targetCharComp = BB.MainTarget.gameObject.GetComponent<CharacterComponent>();
+                var targetCharComp = BB.MainTarget.GameObject.GetComponent<CharacterComponent>();
 
                 if (targetCharComp == character)
                 {
@@ -502,8 +501,8 @@ namespace Ixtarex.Sequences
                             {
                                 // The height difference is removed before normalising, so the step
                                 // stays horizontal and full length.
-                                Vector3 direction = (comp.gameObject.transform.position - gameObject.transform.position);
-                                direction.y = 0.0f;
+                                Vector3 direction = (comp.GameObject.transform.position - gameObject.transform.position);
+                                direction.Y = 0.0f;
                                 direction.Normalize();
 
                                 direction = comp.SimplifiedLinearMotor(direction);
@@ -556,8 +555,8 @@ namespace Ixtarex.Sequences
                                     if (bCalculateZonesToAvoid && aiTargeting != null)
                                     {
                                         Vector3 zoneDirection = direction;
-                                        zoneDirection.z = -zoneDirection.z;
-                                        zoneDirection.x = -zoneDirection.x;
+                                        zoneDirection.Z = -zoneDirection.Z;
+                                        zoneDirection.X = -zoneDirection.X;
                                         zonesToAvoid.AddRange(aiTargeting.FindUnexpectedZones(gameObject.transform.position, zoneDirection).InRadius);
                                     }
 
@@ -666,7 +665,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.gameObject, navDest.X != gameObject.transform.position.x || navDest.Z != gameObject.transform.position.z ? navDest : null);
+                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.transform.position.x || navDest.Z != gameObject.transform.position.z ? navDest : null);
 
                                         targetValid = true;
 
@@ -696,7 +695,7 @@ namespace Ixtarex.Sequences
                                     else
                                     {
                                         aiTargeting.ExecutionsCount = 0;
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.gameObject, pos);
+                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, pos);
                                         InformSkillOfTargetLoss();
 
                                         KeepTargetAndReturn(result, false);

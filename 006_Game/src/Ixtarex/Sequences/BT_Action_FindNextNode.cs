@@ -47,11 +47,11 @@ namespace Ixtarex.Sequences
             if (charComp == null)
             {
                 result.Return(RunResult.Failure);
-                Debug.Log(context.runtime.gameObject.name + "- CharCmp is Null");
+                Ixtarex.Log.Info(context.runtime.GameObject.name + "- CharCmp is Null");
                 return;
             }
 
-            PreSpawnComponent grid = charComp.gameObject.GetComponentRecursive<PreSpawnComponent>();
+            PreSpawnComponent grid = charComp.GameObject.GetComponentRecursive<PreSpawnComponent>();
 
             if (grid != null)
             {
@@ -71,7 +71,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void AddNodeToBlackBoard(IPreSpawnAnimationData node)
         {
-            BB.AddOrUpdate(BlackBoardComponent.Keys.EnterNode, node.gameObject);
+            BB.AddOrUpdate(BlackBoardComponent.Keys.EnterNode, node.GameObject);
         }
     }
 }

@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Debug;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -54,7 +53,7 @@ namespace Ixtarex.Sequences
             // Run is not affected.
             if (blackboard.GetGameObject(target) == null)
             {
-                Debug.LogError("Blackboard has no " + target + " set.");
+                Ixtarex.Log.Error("Blackboard has no " + target + " set.");
             }
         }
 

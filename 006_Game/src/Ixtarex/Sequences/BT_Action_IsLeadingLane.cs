@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 

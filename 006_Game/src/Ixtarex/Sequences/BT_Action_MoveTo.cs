@@ -1,8 +1,7 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
+using Math = System.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -93,7 +92,7 @@ namespace Ixtarex.Sequences
             grid = context.requestOptionalGameObjectComponent<Game.GridComponent>();
             if (grid == null)
             {
-                DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");
+                Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
             }
         }
 
@@ -133,7 +132,7 @@ namespace Ixtarex.Sequences
             grid = gameObject.getComponent<Game.GridComponent>();
             if (grid == null)
             {
-                DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");
+                Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
             }
         }
 
@@ -192,7 +191,7 @@ namespace Ixtarex.Sequences
                 {
                     if (character == null)
                     {
-                        DebugLogger.LogError("BT_MoveTo: No CharacterComponent!");
+                        Ixtarex.Log.Error("BT_MoveTo: No CharacterComponent!");
                     }
                     else
                     {
@@ -252,7 +251,7 @@ namespace Ixtarex.Sequences
                     {
                         if (grid == null)
                         {
-                            DebugLogger.LogError("BT_MoveTo: No grid component!");
+                            Ixtarex.Log.Error("BT_MoveTo: No grid component!");
                         }
                         else
                         {
@@ -284,7 +283,7 @@ namespace Ixtarex.Sequences
                     }
                     else
                     {
-                        DebugLogger.LogError("BT_MoveTo: No character!");
+                        Ixtarex.Log.Error("BT_MoveTo: No character!");
                     }
                 }
                 else
@@ -293,7 +292,7 @@ namespace Ixtarex.Sequences
                     {
                         if (finalDestination.HasValue == false)
                         {
-                            DebugLogger.LogError("BT_MoveTo: No FinalDestination!");
+                            Ixtarex.Log.Error("BT_MoveTo: No FinalDestination!");
                         }
                         else
                         {
@@ -302,7 +301,7 @@ namespace Ixtarex.Sequences
                             Game.AreaPermissionComponent areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
                             if (areaPermission == null)
                             {
-                                DebugLogger.LogError("BT_MoveTo: No AreaPermission!");
+                                Ixtarex.Log.Error("BT_MoveTo: No AreaPermission!");
                             }
                             else
                             {
@@ -460,7 +459,7 @@ namespace Ixtarex.Sequences
                     }
                     else
                     {
-                        DebugLogger.LogError("BT_MoveTo: No grid!");
+                        Ixtarex.Log.Error("BT_MoveTo: No grid!");
                     }
                 }
 

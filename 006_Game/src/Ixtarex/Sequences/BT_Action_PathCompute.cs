@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -45,7 +43,7 @@ namespace Ixtarex.Sequences
         {
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_PathCompute: No NavQuery!");
+                Ixtarex.Log.Error("BT_PathCompute: No NavQuery!");
                 result.HandleResult();
                 return;
             }
@@ -56,7 +54,7 @@ namespace Ixtarex.Sequences
 
             if (areaPermission == null)
             {
-                DebugLogger.LogError("BT_PathCompute: No AreaPermission!");
+                Ixtarex.Log.Error("BT_PathCompute: No AreaPermission!");
                 result.HandleResult();
                 return;
             }
@@ -64,7 +62,7 @@ namespace Ixtarex.Sequences
             Vector3? inputDestination = BB.GetVector3(inputDestinationName);
             if (inputDestination.HasValue == false)
             {
-                DebugLogger.LogError("BT_PathCompute: Input Destination is undefined! ");
+                Ixtarex.Log.Error("BT_PathCompute: Input Destination is undefined! ");
                 result.HandleResult();
                 return;
             }
@@ -130,7 +128,7 @@ namespace Ixtarex.Sequences
             {
                 // Without a collider there is no path, and the list stays empty after the clear
                 // above.
-                DebugLogger.LogError("BT_Path: Character doesn't have terrainCollider : " + terrainCollider);
+                Ixtarex.Log.Error("BT_Path: Character doesn't have terrainCollider : " + terrainCollider);
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -171,7 +169,7 @@ namespace Ixtarex.Sequences
 
             if (BB.Contains(inputDestinationName) == false)
             {
-                DebugLogger.LogError("BT_Path: Missing InputDestination in BB");
+                Ixtarex.Log.Error("BT_Path: Missing InputDestination in BB");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -195,13 +193,13 @@ namespace Ixtarex.Sequences
             navQ = context.gameObject.getComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
             }
 
             navMesh = context.gameObject.getComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                DebugLogger.LogError("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
             }
         }
     }
@@ -397,7 +395,7 @@ namespace Ixtarex.Sequences
             navQ = context.gameObject.getComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_Action_PathPickNextStep: Requires NavQueryComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_PathPickNextStep: Requires NavQueryComponent to exist!");
             }
         }
 

@@ -1,4 +1,3 @@
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 

@@ -1,7 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -53,7 +51,7 @@ namespace Ixtarex.Sequences
             health = context.requestOptionalGameObjectComponent<Game.HealthComponent>();
             if (health == null)
             {
-                DebugLogger.LogError("BT_Action_Retreat: Requires HealthComponent to exist! " + character.collabIdx + " " + character.gameObject);
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires HealthComponent to exist! " + character.collabIdx + " " + character.GameObject);
             }
 
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
@@ -63,13 +61,13 @@ namespace Ixtarex.Sequences
             navQ = context.gameObject.getComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_Action_Retreat: Requires NavQueryComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires NavQueryComponent to exist!");
             }
 
             navMesh = context.gameObject.getComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                DebugLogger.LogError("BT_Action_Retreat: Requires NavMeshComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires NavMeshComponent to exist!");
             }
         }
 
@@ -106,7 +104,7 @@ namespace Ixtarex.Sequences
                     Game.CharacterComponent savePoint = character.GetCloserSavePoint();
                     if (savePoint == null)
                     {
-                        DebugLogger.LogError("BT_Action_Retreat No Save point - no retreat and no heal!");
+                        Ixtarex.Log.Error("BT_Action_Retreat No Save point - no retreat and no heal!");
                         result.HandleResult();
 
                         BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);

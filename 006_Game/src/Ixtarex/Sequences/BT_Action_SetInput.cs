@@ -49,7 +49,7 @@ namespace Ixtarex.Sequences
             charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
             if (charInput == null)
             {
-                DebugLogger.LogError("BT_Action_SetInput: CharacterInputComponent Not Found!");
+                Ixtarex.Log.Error("BT_Action_SetInput: CharacterInputComponent Not Found!");
             }
         }
 

@@ -2,8 +2,8 @@ using System;
 using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 using Game;
+using Math = System.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -75,7 +75,7 @@ namespace Ixtarex.Sequences
 
             BlackBoardComponent cbb = BlackBoardComponent.GetBBFor(gameObject);
 
-            MapExtent fromAnExtent = NavMesh.GetMapExtentZone(extentInfo, character.gameObject.Transform.position);
+            MapExtent fromAnExtent = NavMesh.GetMapExtentZone(extentInfo, character.GameObject.Transform.position);
             Game.ILevelBuilder levelBuilder = LevelBuilderManager.GetLevelBuilderComponentForRuntime();
 
             if (levelBuilder != null)
@@ -95,7 +95,7 @@ namespace Ixtarex.Sequences
 
                     // The collider radius is subtracted, so overlapping a spot gives a negative
                     // distance.
-                    float dist = Vector3.Distance(character.gameObject.Transform.position, (Vector3)key) - character.colliderRadius;
+                    float dist = Vector3.Distance(character.GameObject.Transform.position, (Vector3)key) - character.colliderRadius;
                     if (dist < SLOWDOWN_EPS)
                     {
                         // The speed becomes 3 - 2 / min(dist, 2). For example, dist -0.5 gives 7,
@@ -108,32 +108,32 @@ namespace Ixtarex.Sequences
             // Only characters with a replaced colour standing outside the nav mesh are pulled
             // back. X is clamped to their team's zone, then a ray is cast from there toward the
             // real position.
-            if ((RandomColorReplacement.requestReplacedColorOrDefaultCollabs(character.collabIdx) != PlayerColor.None) && (!nav.PointInsideNavMesh(character.gameObject.Transform.position)))
+            if ((RandomColorReplacement.requestReplacedColorOrDefaultCollabs(character.collabIdx) != PlayerColor.None) && (!nav.PointInsideNavMesh(character.GameObject.Transform.position)))
             {
                 // THIS PART KEEPS ANY HEROES FROM STAYING OUTSIDE THE MOVEMENTZONE
-                Vector3 clampedWorldSpacePos = new Vector3(character.gameObject.Transform.position.X, character.gameObject.Transform.position.Y, character.gameObject.Transform.position.Z);
+                Vector3 clampedWorldSpacePos = new Vector3(character.GameObject.Transform.position.X, character.GameObject.Transform.position.Y, character.GameObject.Transform.position.Z);
 
                 switch (character.team)
                 {
                     case CharacterTeam.Player:
-                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.PLAYER_ZONE_MAX_X, character.gameObject.Transform.position.X);
+                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.PLAYER_ZONE_MAX_X, character.GameObject.Transform.position.X);
                         clampedWorldSpacePos.X = Math.Max(WorldUtils.WorldExtent.PLAYER_ZONE_MIN_X, clampedWorldSpacePos.X);
                         break;
 
                     case CharacterTeam.Enemy:
-                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.ENEMY_ZONE_MAX_X, character.gameObject.Transform.position.X);
+                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.ENEMY_ZONE_MAX_X, character.GameObject.Transform.position.X);
                         clampedWorldSpacePos.X = Math.Max(WorldUtils.WorldExtent.ENEMY_ZONE_MIN_X, clampedWorldSpacePos.X);
                         break;
                 }
 
                 Ray ray = new Ray(clampedWorldSpacePos,
-                                    Vector3.Normalize(character.gameObject.Transform.position - clampedWorldSpacePos));
+                                    Vector3.Normalize(character.GameObject.Transform.position - clampedWorldSpacePos));
 
 
                 Vector3 castHitPos;
                 nav.QueryNavMesh.GetClosestHitNavPos(ray, out castHitPos);
                 // The transform jumps straight to the hit, with no speed change.
-                character.gameObject.Transform.position = castHitPos;
+                character.GameObject.Transform.position = castHitPos;
             }
 
 
@@ -188,7 +188,7 @@ namespace Ixtarex.Sequences
                 const float randInterval = 0.2f;
 
 
-                RandomGeneratorComponent randomGeneratorCmp = character.gameObject.getComponent<RandomGeneratorComponent>();
+                RandomGeneratorComponent randomGeneratorCmp = character.GameObject.getComponent<RandomGeneratorComponent>();
                 if (randomGeneratorCmp == null)
                 {
                     // The factor is 0.3 + (0..99) / 100 × 0.4, so it ranges from 0.3 to 0.696.

@@ -1,4 +1,3 @@
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 
@@ -27,7 +26,7 @@ namespace Ixtarex.Sequences
         {
             if (character == null)
             {
-                DebugLogger.LogError("BT_Action_StopAutoAttack: No CharacterComponent!");
+                Ixtarex.Log.Error("BT_Action_StopAutoAttack: No CharacterComponent!");
             }
             else
             {

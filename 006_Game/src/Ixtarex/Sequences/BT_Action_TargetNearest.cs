@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
+using Math = System.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -57,13 +56,13 @@ namespace Ixtarex.Sequences
             navMesh = context.gameObject.getComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                DebugLogger.LogError("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
             }
 
             areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
             if (areaPermission == null)
             {
-                DebugLogger.LogError("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
             }
 
             grid = context.requestOptionalGameObjectComponentSafe<Game.GridComponent>();
@@ -120,7 +119,7 @@ namespace Ixtarex.Sequences
                             ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.Transform.position, character.colliderRadius);
 
                             if (region != null)
-                                DebugLogger.LogWarning("Overriding collider region");
+                                Ixtarex.Log.Warning("Overriding collider region");
 
 
                             // If we are inside an expanded collider, make sure we also remove the expandedCollider with the original colliderRadiusSize
@@ -225,14 +224,14 @@ namespace Ixtarex.Sequences
                                     EnemyLevelBuilderComponent comp = EnemyLevelBuilderManager.GetLevelBuilderForDataUpdate();
                                     if (comp == null)
                                     {
-                                        DebugLogger.LogError("BT_Action_TargetNearest: Couldn't find EnemyLevelBuilderComponent!");
+                                        Ixtarex.Log.Error("BT_Action_TargetNearest: Couldn't find EnemyLevelBuilderComponent!");
                                     }
                                     else
                                     {
                                         EnemySquadManager squadManager = comp.GetSquadManagerForCollab(character.collabIdx);
                                         if (squadManager == null)
                                         {
-                                            DebugLogger.LogError("BT_Action_TargetNearest: Couldn't find squadManager!");
+                                            Ixtarex.Log.Error("BT_Action_TargetNearest: Couldn't find squadManager!");
                                         }
                                         else
                                         {

@@ -1,5 +1,4 @@
 using System.Text;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 namespace Ixtarex.Sequences

@@ -1,4 +1,3 @@
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 
@@ -36,7 +35,7 @@ namespace Ixtarex.Sequences
             // A Set that returns false is logged, but the block still succeeds.
             if (BB.Set(key, null) == false)
             {
-                DebugLogger.LogError("BT_Action_SetStringInBB: Couldn't find key " + key + " in BB!");
+                Ixtarex.Log.Error("BT_Action_SetStringInBB: Couldn't find key " + key + " in BB!");
             }
 
             result.HandleResult();
