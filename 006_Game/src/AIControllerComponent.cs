@@ -137,7 +137,7 @@ namespace Game
         /// <summary>
         /// Activate the AI on this character via network
         /// </summary>
-        [Remote(RemoteAttribute.Permission.AnyUser, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
         public void MobaTestActivateAutomode()
         {
             // None selects from bot settings. Otherwise the stored type is restored once and reset
@@ -257,7 +257,7 @@ namespace Game
             if(target != null)
             {
                 var posTo = target.Position;
-                var posFrom = Entity.Transform.LocalPosition.XZ();
+                var posFrom = Entity.LocalPosition.XZ();
                 // This reflects the character's position through the target. From (0,0) toward a
                 // target at (2,3) the look point is (4,0,6), on the same line beyond the target.
                 mainCharacterSlave.LookAtPosition = Vector3.From(2 * posTo.x - posFrom.x, 0, 2 * posTo.y - posFrom.y);

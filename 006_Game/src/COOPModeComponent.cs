@@ -10,7 +10,7 @@ namespace Game
 	public class COOPModeComponent : UserTableComponent
 	{
 		private string _presetID;
-		[SyncReliable(dirtyAttribute = SyncAttribute.DirtyAttributeMode.SetDirtyOnWrite)]
+		[SyncReliable(mode: SyncAttribute.DirtyAttributeMode.NotifySet)]
 		public string PresetID
 		{
 			// The field is set before LoadPreset because LoadPreset reads it. Each synced write

@@ -61,7 +61,7 @@ namespace Game
 		/// Private and synced in reliable mode. Only this component assigns it, and every change is
 		/// sent reliably rather than possibly dropped.
 		/// </summary>
-		[Ixtarex.Engine.SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Reliable)]
+		[Ixtarex.Engine.SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
 		Difficulty SyncDifficulty
 		{
 			[NoInlining]

@@ -143,7 +143,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.Master)]
+        [Remote(RemoteAttribute.Permission.Server)]
         private void SetDrone(GameObject droneObject)
         {
             this.DroneObject = droneObject;

@@ -344,6 +344,8 @@ namespace Game
             if (character.Faction == null)
                 return;
 
+            CharacterAdded?.Invoke(character);
+
             if (character.Faction.Type == FactionType.Ally)
             {
                 if (character.CharDesignation == CharacterDesignation.Champion)
@@ -550,6 +552,8 @@ namespace Game
 
         public void Remove(CharacterComponent character)
         {
+            CharacterRemoved?.Invoke(character);
+
             if (character.Faction != null && character.Faction.Type == FactionType.Ally)
             {
                 if (character.CharDesignation == CharacterDesignation.Champion)
@@ -809,6 +813,22 @@ namespace Game
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Raised when a character is added to (or removed from) the grid's lists.
+        /// </summary>
+        public event Action<CharacterComponent> CharacterAdded;
+        public event Action<CharacterComponent> CharacterRemoved;
+
+        /// <summary>
+        /// The cell holding a world position; positions outside the grid fall into the edge cells.
+        /// </summary>
+        internal Cell GetCell(Vector3 position)
+        {
+            int gr_x = Math.Min(Math.Max((int)((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
+            int gr_y = Math.Min(Math.Max((int)((position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
+            return cells[gr_x, gr_y];
         }
 
         #region Fast Access

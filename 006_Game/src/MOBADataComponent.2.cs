@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
@@ -13,6 +14,12 @@ namespace Game
 		{
 			public Time BaseDelay { set { } }
 			public Time DelayPerMOBALevel { set { } }
+			/// <summary>
+			/// The hero levels that have a delay list, and each one's list.
+			/// </summary>
+			public List<int> HeroesLevel { get; set; }
+			public Dictionary<int, List<int>> Intervals { get { return intervals ?? (intervals = new Dictionary<int, List<int>>()); } }
+			Dictionary<int, List<int>> intervals;
 		}
 		/// <summary>
 		/// Same copy rule applies; these properties are write-only and cannot be read back here.
@@ -23,6 +30,9 @@ namespace Game
 			public Time End { set { } }
 			public Time TimePerIncrement { set { } }
 			public float IncrementPercentage { set { } }
+			public int MinLevel { get; set; }
+			public int MaxLevel { get; set; }
+			public int Delay { get; set; }
 		}
 	}
 }

@@ -191,15 +191,15 @@ namespace Game
         
         protected override void OnCreate()
         {
-            mobaDatabaseLoader = new DatabaseLoader(new string[] {"MOBA"});
+            mobaDatabaseLoader = new DatabaseLoader();
             // Subscribed before Load so that a change raised during the load itself is handled.
-            mobaDatabaseLoader.DatabaseChanged += MobaDatabaseChanged;
-            mobaDatabaseLoader.Load();
+            mobaDatabaseLoader.TablesChanged += MobaDatabaseChanged;
+            mobaDatabaseLoader.Load("MOBA", World);
         }
 
         protected override void OnDestroy()
         {
-            mobaDatabaseLoader.UnLoad();
+            mobaDatabaseLoader.Dispose();
         }
 
         private void MobaDatabaseChanged(Ixtarex.Engine.Database database)

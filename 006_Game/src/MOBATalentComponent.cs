@@ -13,7 +13,7 @@ namespace Game
         private System.Collections.Generic.List<MOBATalent> chosenTalents;
 
         private SynchronizationFriendlyHashSet<string> _chosenTalentNames;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnValueChange)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public SynchronizationFriendlyHashSet<string> ChosenTalentNames
         {
             get { return _chosenTalentNames; }

@@ -132,7 +132,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
             charComp = context.runtime.GetComponent<CharacterComponent>();
             charInput = context.runtime.GetComponent<CharacterInputComponent>();
             health = context.runtime.GetComponent<HealthComponent>();
@@ -147,7 +147,7 @@ namespace Ixtarex.Sequences
                 aiTargeting.AIRemoved += OnAIRemoved;
             }
 
-            mainCharacterManager = Core.gameInstance.GetComponentRecursive<MainCharacterManagerComponent>();
+            mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
 
             if (mainCharacterManager != null)
             {
@@ -227,7 +227,7 @@ namespace Ixtarex.Sequences
 
                 if (null != targetCmp)
                 {
-                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.transform.position, targetCmp.GameObject.transform.position))
+                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.WorldPosition, targetCmp.GameObject.WorldPosition))
                     {
                         BB.MainTarget = null;
                         mustRetarget = true;
@@ -270,7 +270,7 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved -= OnCharacterRemoved;
             }
 
-            grid = e.characterComponent.gameObject.GetComponentRecursive<GridComponent>();
+            grid = e.characterComponent.gameObject.GetComponentInChildren<GridComponent>();
             if (grid != null)
             {
                 grid.CharacterAdded += OnCharacterAdded;
@@ -458,11 +458,11 @@ namespace Ixtarex.Sequences
             // 10.2 s.
             if (targetValid == false && nbCharacters > 0
                 && (charComp.state.currentState != Character.State.UsingSkill) && (charComp.state.currentState != Character.State.Casting)
-                && Time.time - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
+                && World.TotalTime - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
             {
                 ++nbExecutionsThisFrame;
-                lastExecution = Time.time;
-                lastOverallExecution = Time.time;
+                lastExecution = World.TotalTime;
+                lastOverallExecution = World.TotalTime;
 
                 if (charInput != null)
                 {
@@ -496,12 +496,12 @@ namespace Ixtarex.Sequences
                             // terrain, it moves through ground, or it carries dynamic zone nav
                             // tags.
                             if (null != comp.navQ &&
-                                (comp.navQ.DistanceToStaticTerrain(gameObject.transform.position) == 0
+                                (comp.navQ.DistanceToStaticTerrain(gameObject.WorldPosition) == 0
                                 || charComp.throughGround || charComp.dynamicZonesNavTag != 0))
                             {
                                 // The height difference is removed before normalising, so the step
                                 // stays horizontal and full length.
-                                Vector3 direction = (comp.GameObject.transform.position - gameObject.transform.position);
+                                Vector3 direction = (comp.GameObject.WorldPosition - gameObject.WorldPosition);
                                 direction.Y = 0.0f;
                                 direction.Normalize();
 
@@ -509,7 +509,7 @@ namespace Ixtarex.Sequences
 
                                 // dest lies navAgent.Speed units along that direction. For
                                 // example, a speed of 4 puts it 4 units toward the target.
-                                Vector3 dest = gameObject.transform.position + direction
+                                Vector3 dest = gameObject.WorldPosition + direction
                                                 * (charComp.navAgent.Speed);
 
 
@@ -557,7 +557,7 @@ namespace Ixtarex.Sequences
                                         Vector3 zoneDirection = direction;
                                         zoneDirection.Z = -zoneDirection.Z;
                                         zoneDirection.X = -zoneDirection.X;
-                                        zonesToAvoid.AddRange(aiTargeting.FindUnexpectedZones(gameObject.transform.position, zoneDirection).InRadius);
+                                        zonesToAvoid.AddRange(aiTargeting.FindUnexpectedZones(gameObject.WorldPosition, zoneDirection).InRadius);
                                     }
 
                                     // Entering any unexpected zone makes the next search
@@ -572,8 +572,8 @@ namespace Ixtarex.Sequences
                                 if (zonesToAvoid.Count > 0
                                     && (aggroZone == null
                                         || (zonesToAvoid.Contains(aggroZone) == false
-                                            && aggroZone.Contains(gameObject.transform.position) == false
-                                            && aggroZone.Contains(BB.Objective.transform.position) == false)))
+                                            && aggroZone.Contains(gameObject.WorldPosition) == false
+                                            && aggroZone.Contains(BB.Objective.WorldPosition) == false)))
                                 {
                                     zonesToAvoid.AddRange(aiTargeting.ZonesToProtect);
                                     bool forcedFail = false;
@@ -595,13 +595,13 @@ namespace Ixtarex.Sequences
                                         while (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
                                                && !charInput.IsUsingSkill)
                                         {
-                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.transform.position, zonesToAvoid))
+                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
                                             {
                                                 forcedFail = true;
                                             }
 
                                             zonesToAvoid.RemoveAt(0);
-                                            dest = gameObject.transform.position + direction * (charComp.navAgent.Speed);
+                                            dest = gameObject.WorldPosition + direction * (charComp.navAgent.Speed);
                                         }
 
                                         if (!forcedFail)
@@ -611,7 +611,7 @@ namespace Ixtarex.Sequences
                                             // When dest is in a no-man's land and the character is
                                             // not, the path is filtered at dest.
                                             if (charComp.navQ.IsPositionInANoMansLand(dest)
-                                                && charComp.navQ.IsPositionInANoMansLand(gameObject.transform.position) == false)
+                                                && charComp.navQ.IsPositionInANoMansLand(gameObject.WorldPosition) == false)
                                             {
                                                 charComp.navQ.FilterSplitPath(dest);
                                             }
@@ -623,19 +623,19 @@ namespace Ixtarex.Sequences
                                         while (BB.Objective != null 
                                                 && BB.Objective.IsAlive && !BB.Objective.IsCastingEffectiveSkill
                                                 && (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
-                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.transform.position, zonesToAvoid)))
+                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.WorldPosition, zonesToAvoid)))
                                         {
                                             // Same rule as the released-zone loop. It also keeps
                                             // dropping zones while the objective stands inside
                                             // one, as long as the objective is alive and not
                                             // casting an effective skill.
-                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.transform.position, zonesToAvoid))
+                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
                                             {
                                                 forcedFail = true;
                                             }
 
                                             zonesToAvoid.RemoveAt(0);
-                                            dest = gameObject.transform.position + direction * (charComp.navAgent.Speed);
+                                            dest = gameObject.WorldPosition + direction * (charComp.navAgent.Speed);
                                         }
 
                                         if (!forcedFail)
@@ -651,13 +651,13 @@ namespace Ixtarex.Sequences
                                     if (navDest == null && aggroZone == null)
                                     {
                                         // No need to move if we are already in danger
-                                        if (BB.IgnoredZones.Exists(c => c.Contains(gameObject.transform.position)))
+                                        if (BB.IgnoredZones.Exists(c => c.Contains(gameObject.WorldPosition)))
                                         {
                                             KeepTargetAndReturn(result, true);
                                             return;
                                         }
 
-                                        navDest = new NavVector(gameObject.transform.position);
+                                        navDest = new NavVector(gameObject.WorldPosition);
                                     }
 
                                     if (navDest != null)
@@ -665,7 +665,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.transform.position.x || navDest.Z != gameObject.transform.position.z ? navDest : null);
+                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.x || navDest.Z != gameObject.WorldPosition.z ? navDest : null);
 
                                         targetValid = true;
 

@@ -36,7 +36,7 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             charComp = context.runtime.GetComponent<CharacterComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -51,7 +51,7 @@ namespace Ixtarex.Sequences
                 return;
             }
 
-            PreSpawnComponent grid = charComp.GameObject.GetComponentRecursive<PreSpawnComponent>();
+            PreSpawnComponent grid = charComp.GameObject.GetComponentInChildren<PreSpawnComponent>();
 
             if (grid != null)
             {

@@ -25,9 +25,9 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
             character = context.runtime.GetComponent<CharacterComponent>();
-            formationCalculation = context.runtime.GetComponentRecursive<FormationCalculationComponent>();
+            formationCalculation = context.runtime.GetComponentInChildren<FormationCalculationComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -25,7 +25,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
             character = context.runtime.GetComponent<CharacterComponent>();
         }
 

@@ -68,7 +68,7 @@ namespace Ixtarex.Sequences
             // Null when the character's nav mesh is not a NavMeshComponent.
             navMesh = character.NavMesh as NavMeshComponent;
             areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

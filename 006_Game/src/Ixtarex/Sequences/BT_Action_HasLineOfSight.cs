@@ -42,10 +42,10 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             // blackboard and BB come from the same lookup.
-            Game.BlackBoardComponent blackboard = context.runtime.GetComponentRecursive<Game.BlackBoardComponent>();
+            Game.BlackBoardComponent blackboard = context.runtime.GetComponentInChildren<Game.BlackBoardComponent>();
             character = context.runtime.GetComponent<CharacterComponent>();
-            navQ = context.runtime.GetComponentRecursive<NavQueryComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            navQ = context.runtime.GetComponentInChildren<NavQueryComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
             navMesh = character.NavMesh as NavMeshComponent;
             areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
 

@@ -81,11 +81,11 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
             character = context.runtime.GetComponent<CharacterComponent>();
-            formationCalculation = context.runtime.GetComponentRecursive<FormationCalculationComponent>();
+            formationCalculation = context.runtime.GetComponentInChildren<FormationCalculationComponent>();
             // Taken from the game instance rather than from this character's runtime.
-            mainCharacterManager = Core.gameInstance.GetComponentRecursive<MainCharacterManagerComponent>();
+            mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
 
             // false by default, fixes abilities that reused and already behind player stoping movement
             BB.IsBehindPlayer = false;

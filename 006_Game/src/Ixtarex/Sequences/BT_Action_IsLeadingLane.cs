@@ -37,7 +37,7 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             character = context.runtime.GetComponent<CharacterComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
             // Reset in Init as well as at declaration, so every Init starts with isAhead false.
             isAhead = false;
         }

@@ -19,7 +19,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<Game.BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<Game.BlackBoardComponent>();
             charComp = context.runtime.GetComponent<Game.CharacterComponent>();
         }
 

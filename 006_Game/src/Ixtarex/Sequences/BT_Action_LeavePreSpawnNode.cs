@@ -27,7 +27,7 @@ namespace Ixtarex.Sequences
             // Init needs a CharacterComponent on the runtime, because the animator is read from it
             // directly.
             characterAnimator = charComp.characterAnimator;
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

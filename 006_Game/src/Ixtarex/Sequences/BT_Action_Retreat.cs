@@ -115,7 +115,7 @@ namespace Ixtarex.Sequences
                     {
                         // Arrival means within twice the targetable radius. For example, radius
                         // 1.5 gives a squared limit of 9, which is 3 units.
-                        if (Vector3.DistanceSq(Transform.position, savePoint.Transform.position) <= (savePoint.targetableRadius * savePoint.targetableRadius * 4.0f))
+                        if (Vector3.DistanceSq(Transform.position, savePoint.WorldPosition) <= (savePoint.targetableRadius * savePoint.targetableRadius * 4.0f))
                         {
                             result.HandleResult();
 
@@ -218,7 +218,7 @@ namespace Ixtarex.Sequences
                         {
                             // A retreat does not start within √2 collider radii of the save point.
                             // For example, radius 2 means about 2.83 units.
-                            if (Vector3.DistanceSq(Transform.position, savePoint.Transform.position) > (savePoint.colliderRadius * savePoint.colliderRadius * 2.0f))
+                            if (Vector3.DistanceSq(Transform.position, savePoint.WorldPosition) > (savePoint.colliderRadius * savePoint.colliderRadius * 2.0f))
                             {
                                 currentlyRetreating = true;
 

@@ -75,7 +75,7 @@ namespace Ixtarex.Sequences
 
             BlackBoardComponent cbb = BlackBoardComponent.GetBBFor(gameObject);
 
-            MapExtent fromAnExtent = NavMesh.GetMapExtentZone(extentInfo, character.GameObject.Transform.position);
+            MapExtent fromAnExtent = NavMesh.GetMapExtentZone(extentInfo, character.GameObject.WorldPosition);
             Game.ILevelBuilder levelBuilder = LevelBuilderManager.GetLevelBuilderComponentForRuntime();
 
             if (levelBuilder != null)
@@ -95,7 +95,7 @@ namespace Ixtarex.Sequences
 
                     // The collider radius is subtracted, so overlapping a spot gives a negative
                     // distance.
-                    float dist = Vector3.Distance(character.GameObject.Transform.position, (Vector3)key) - character.colliderRadius;
+                    float dist = Vector3.Distance(character.GameObject.WorldPosition, (Vector3)key) - character.colliderRadius;
                     if (dist < SLOWDOWN_EPS)
                     {
                         // The speed becomes 3 - 2 / min(dist, 2). For example, dist -0.5 gives 7,
@@ -108,32 +108,32 @@ namespace Ixtarex.Sequences
             // Only characters with a replaced colour standing outside the nav mesh are pulled
             // back. X is clamped to their team's zone, then a ray is cast from there toward the
             // real position.
-            if ((RandomColorReplacement.requestReplacedColorOrDefaultCollabs(character.collabIdx) != PlayerColor.None) && (!nav.PointInsideNavMesh(character.GameObject.Transform.position)))
+            if ((RandomColorReplacement.requestReplacedColorOrDefaultCollabs(character.collabIdx) != PlayerColor.None) && (!nav.PointInsideNavMesh(character.GameObject.WorldPosition)))
             {
                 // THIS PART KEEPS ANY HEROES FROM STAYING OUTSIDE THE MOVEMENTZONE
-                Vector3 clampedWorldSpacePos = new Vector3(character.GameObject.Transform.position.X, character.GameObject.Transform.position.Y, character.GameObject.Transform.position.Z);
+                Vector3 clampedWorldSpacePos = new Vector3(character.GameObject.WorldPosition.X, character.GameObject.WorldPosition.Y, character.GameObject.WorldPosition.Z);
 
                 switch (character.team)
                 {
                     case CharacterTeam.Player:
-                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.PLAYER_ZONE_MAX_X, character.GameObject.Transform.position.X);
+                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.PLAYER_ZONE_MAX_X, character.GameObject.WorldPosition.X);
                         clampedWorldSpacePos.X = Math.Max(WorldUtils.WorldExtent.PLAYER_ZONE_MIN_X, clampedWorldSpacePos.X);
                         break;
 
                     case CharacterTeam.Enemy:
-                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.ENEMY_ZONE_MAX_X, character.GameObject.Transform.position.X);
+                        clampedWorldSpacePos.X = Math.Min(WorldUtils.WorldExtent.ENEMY_ZONE_MAX_X, character.GameObject.WorldPosition.X);
                         clampedWorldSpacePos.X = Math.Max(WorldUtils.WorldExtent.ENEMY_ZONE_MIN_X, clampedWorldSpacePos.X);
                         break;
                 }
 
                 Ray ray = new Ray(clampedWorldSpacePos,
-                                    Vector3.Normalize(character.GameObject.Transform.position - clampedWorldSpacePos));
+                                    Vector3.Normalize(character.GameObject.WorldPosition - clampedWorldSpacePos));
 
 
                 Vector3 castHitPos;
                 nav.QueryNavMesh.GetClosestHitNavPos(ray, out castHitPos);
                 // The transform jumps straight to the hit, with no speed change.
-                character.GameObject.Transform.position = castHitPos;
+                character.GameObject.WorldPosition = castHitPos;
             }
 
 
@@ -144,11 +144,11 @@ namespace Ixtarex.Sequences
             // × 0.016 gives 0.0016.
             if (currentSpeed < maxSpeed)
             {
-                currentSpeed = Math.Min(currentSpeed + accel * Time.deltaTime, maxSpeed);
+                currentSpeed = Math.Min(currentSpeed + accel * World.DeltaTime, maxSpeed);
             }
             else if (currentSpeed > maxSpeed)
             {
-                currentSpeed = Math.Max(currentSpeed - accel * Time.deltaTime, maxSpeed);
+                currentSpeed = Math.Max(currentSpeed - accel * World.DeltaTime, maxSpeed);
             }
             else if (currentSpeed > 0.0f)
             {
@@ -219,11 +219,11 @@ namespace Ixtarex.Sequences
 
                 if (speedDif > 0.0f)
                 {
-                    charSteeringState.realSpeed = Math.Min(charSteeringState.realSpeed + accel * Time.deltaTime, maxSpeed);
+                    charSteeringState.realSpeed = Math.Min(charSteeringState.realSpeed + accel * World.DeltaTime, maxSpeed);
                 }
                 else if (speedDif < 0.0f)
                 {
-                    charSteeringState.realSpeed = Math.Max(charSteeringState.realSpeed - accel * Time.deltaTime, 0.0f);
+                    charSteeringState.realSpeed = Math.Max(charSteeringState.realSpeed - accel * World.DeltaTime, 0.0f);
                 }
 
                 if (charSteeringState.isDecelerating == false)

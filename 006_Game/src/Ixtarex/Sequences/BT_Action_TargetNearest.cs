@@ -112,11 +112,11 @@ namespace Ixtarex.Sequences
                             const float distance = 1.5f;
                             NavMesh.ExtentInfo extentInfo = grid.ExtentInfo;
 
-                            Vector3 backOffDirection = (target.Transform.position - Transform.position).Normalized;
+                            Vector3 backOffDirection = (target.WorldPosition - Transform.position).Normalized;
 
-                            MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.Transform.position);
+                            MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.WorldPosition);
 
-                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.Transform.position, character.colliderRadius);
+                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.WorldPosition, character.colliderRadius);
 
                             if (region != null)
                                 Ixtarex.Log.Warning("Overriding collider region");
@@ -124,7 +124,7 @@ namespace Ixtarex.Sequences
 
                             // If we are inside an expanded collider, make sure we also remove the expandedCollider with the original colliderRadiusSize
                             if (region != null && region.expandColliderRegion)
-                                character.Transform.position -= backOffDirection * (character.colliderRadius + character.colliderRadius);
+                                character.WorldPosition -= backOffDirection * (character.colliderRadius + character.colliderRadius);
                             else
                             {
                                 // In the obstacle extent, or on the full map when moving
@@ -132,24 +132,24 @@ namespace Ixtarex.Sequences
                                 // target instead of straight back.
                                 if ((characterMapExtent == extentInfo.ObstacleExtent) || ((characterMapExtent == extentInfo.FullMapExtent) && (backOffDirection.X != 0.0f) && (backOffDirection.Y != 0.0f)))
                                 {
-                                    backOffDirection = (target.Transform.position - Transform.position);
+                                    backOffDirection = (target.WorldPosition - Transform.position);
                                     backOffDirection = new Vector3(backOffDirection.Y, -backOffDirection.X, 0.0f).Normalized;
-                                    character.Transform.position -= backOffDirection * distance;
+                                    character.WorldPosition -= backOffDirection * distance;
                                 }
                                 else
                                 {
-                                    character.Transform.position -= backOffDirection * distance;
+                                    character.WorldPosition -= backOffDirection * distance;
                                 }
                             }
 
                             // The position is pulled onto the MAX_RADIUS circle around the origin
                             // with Z set to 0. For example, radius 10 and position (8, 8) give
                             // about (7.07, 7.07).
-                            float sqrtPos = (float)Math.Sqrt((double)character.Transform.position.X * (double)character.Transform.position.X + (double)character.Transform.position.Y * (double)character.Transform.position.Y);
+                            float sqrtPos = (float)Math.Sqrt((double)character.WorldPosition.X * (double)character.WorldPosition.X + (double)character.WorldPosition.Y * (double)character.WorldPosition.Y);
                             if ((float)sqrtPos > WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS)
                             {
-                                character.Transform.position = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Transform.position.X,
-                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Transform.position.Y,
+                                character.WorldPosition = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.WorldPosition.X,
+                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.WorldPosition.Y,
                                                                                 0.0f);
                             }
 
@@ -189,9 +189,9 @@ namespace Ixtarex.Sequences
                             target.UpdateAttackInfoData(character);
                             currentSkill.targetCharacter = target;
                             currentSkill.attackInfoData = target.attackInfoData;
-                            Vector3 targetPos = target.Transform.position;
+                            Vector3 targetPos = target.WorldPosition;
 
-                            currentSkill.targetVectorDir = targetPos - character.Transform.position;
+                            currentSkill.targetVectorDir = targetPos - character.WorldPosition;
                             currentSkill.targetVectorMag = currentSkill.targetVectorDir.Magnitude();
                             currentSkill.targetVectorDir = currentSkill.targetVectorDir.Normalized;
                             target.AddSkillSource(currentSkill);
@@ -207,8 +207,8 @@ namespace Ixtarex.Sequences
                             // only when the skill has a mesmerizing spell. -1 means it has none.
                             if (spellThatMesmerizes != -1)
                             {
-                                attackInfo.targetPosition = target.Transform.position;
-                                attackInfo.sourcePosition = character.Transform.position;
+                                attackInfo.targetPosition = target.WorldPosition;
+                                attackInfo.sourcePosition = character.WorldPosition;
                                 attackInfo.SpellToBecomeMesmerized = spellThatMesmerizes;
                                 target.attackInfoData = attackInfo;
                             }

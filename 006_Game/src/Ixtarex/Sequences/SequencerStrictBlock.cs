@@ -14,7 +14,7 @@ namespace Ixtarex.Sequences
         /// </summary>
         Game.BlackBoardComponent.Keys? resetInput = null;
 		Game.BlackBoardComponent BB = null;
-		BehaviorTreeFlowResult lastFlowResultBT = null;
+		BehaviorTreeFlowResult? lastFlowResultBT = null;
 		/// <summary>
 		/// As an int field, currentIndex is 0 before Init or Run assign it.
 		/// </summary>
@@ -37,6 +37,7 @@ namespace Ixtarex.Sequences
 
 	 	public Connection OutConnection
 		{
+			get { return outConnection; }
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set { }
 		}
@@ -65,6 +66,14 @@ namespace Ixtarex.Sequences
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		void Fiber.IFiberNodeController.MoveNext (  )
 		{
+		}
+
+		/// <summary>
+		/// The input at the current index, null past the last one.
+		/// </summary>
+		Connection Fiber.IFiberNodeController.GetCurrent (  )
+		{
+			return currentIndex < InConnections.Count ? InConnections[currentIndex] : null;
 		}
     }
 }
