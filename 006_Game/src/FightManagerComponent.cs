@@ -18,9 +18,9 @@ namespace Game
     {
         //---------------------------------------------------------------------
         public FactionComponent PlayerFaction { set { m_PlayerFaction = value; } }
-        public ObjectiveComponent PlayerFactionObjective { set { m_PlayerFactionObjective = value; } }
+        public ObjectiveComponent PlayerFactionObjective { set { m_PlayerFactionObjective = value; if (value != null) value.Completed += PlayerFactionObjectiveCompleted; } }
         public FactionComponent EnemyFaction { set { m_EnemyFaction = value; } }
-        public ObjectiveComponent EnemyFactionObjective { set { m_EnemyFactionObjective = value; } }
+        public ObjectiveComponent EnemyFactionObjective { set { m_EnemyFactionObjective = value; if (value != null) value.Completed += EnemyFactionObjectiveCompleted; } }
 
         //---------------------------------------------------------------------
         [TemplateIgnore(true)] public bool FightStarted { get; private set; }
@@ -43,13 +43,13 @@ namespace Game
 
             // With no MultiplayerComponent the fight counts as started at once. With one, it
             // starts on GameStartedEvent, or immediately if the game has already started.
-            MultiplayerComponent multiplayer = Context.Scene.GameObjects.SelectMany(go => go.GetComponents<MultiplayerComponent>()).FirstOrDefault();
+            MultiplayerComponent multiplayer = World.Root.AllChildren.SelectMany(go => go.GetComponents<MultiplayerComponent>()).FirstOrDefault();
             if (multiplayer != null)
             {
                 if (multiplayer.Started)
                     OnStartMOBAGame(this, null);
                 else
-                    multiplayer.GameStartedEvent += OnStartMOBAGame;
+                    multiplayer.OnStartMultiplayerGame += OnStartMOBAGame;
             }
             else
                 FightStarted = true;
