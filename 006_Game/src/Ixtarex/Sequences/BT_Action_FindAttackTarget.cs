@@ -132,16 +132,16 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
-            charComp = context.runtime.GetComponent<CharacterComponent>();
-            charInput = context.runtime.GetComponent<CharacterInputComponent>();
-            health = context.runtime.GetComponent<HealthComponent>();
-            gameObject = context.runtime.GameObject;
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            charInput = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterInputComponent>();
+            health = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
+            gameObject = ((GameObject)context.GetScriptOwner().GetGameObject()).GameObject;
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
             EventUtils.RegisterEvent(charComp.Health, HealthComponent.DEATH, OnDeath);
 
-            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
             {
                 aiTargeting.AIRemoved += OnAIRemoved;
@@ -197,7 +197,7 @@ namespace Ixtarex.Sequences
                 charComp.EventCharacterStateFlagChanged -= OnCharacterStateFlagChanged;
             }
 
-            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
             {
                 aiTargeting.AIRemoved -= OnAIRemoved;
@@ -449,7 +449,7 @@ namespace Ixtarex.Sequences
             // Don't ask to look for new target if we already found a target or we are casting a skill
             // (only exception being when the old target has died).
 
-            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             
             // Searches only when no valid target is held, the grid has at least one character, the
             // character is neither using a skill nor casting, and the throttle has elapsed. The
@@ -665,7 +665,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.x || navDest.Z != gameObject.WorldPosition.z ? navDest : null);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.x || navDest.Z != gameObject.WorldPosition.z ? navDest : null);
 
                                         targetValid = true;
 
@@ -695,7 +695,7 @@ namespace Ixtarex.Sequences
                                     else
                                     {
                                         aiTargeting.ExecutionsCount = 0;
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.GameObject, pos);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, pos);
                                         InformSkillOfTargetLoss();
 
                                         KeepTargetAndReturn(result, false);

@@ -35,8 +35,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            charComp = context.runtime.GetComponent<CharacterComponent>();
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,7 +47,7 @@ namespace Ixtarex.Sequences
             if (charComp == null)
             {
                 result.Return(RunResult.Failure);
-                Ixtarex.Log.Info(context.runtime.GameObject.name + "- CharCmp is Null");
+                Ixtarex.Log.Info(((GameObject)context.GetScriptOwner().GetGameObject()).GameObject.name + "- CharCmp is Null");
                 return;
             }
 

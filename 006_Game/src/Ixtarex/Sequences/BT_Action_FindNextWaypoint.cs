@@ -25,9 +25,9 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
-            character = context.runtime.GetComponent<CharacterComponent>();
-            formationCalculation = context.runtime.GetComponentInChildren<FormationCalculationComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            formationCalculation = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<FormationCalculationComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -25,8 +25,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
-            character = context.runtime.GetComponent<CharacterComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

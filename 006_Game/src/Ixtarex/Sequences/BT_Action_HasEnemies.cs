@@ -44,7 +44,7 @@ namespace Ixtarex.Sequences
         {
             // The character is looked up recursively here, not taken only from the runtime as in
             // the other blocks.
-            charComp = context.runtime.GetComponentInChildren<CharacterComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

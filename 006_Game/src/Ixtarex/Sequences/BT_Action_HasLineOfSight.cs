@@ -42,12 +42,12 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             // blackboard and BB come from the same lookup.
-            Game.BlackBoardComponent blackboard = context.runtime.GetComponentInChildren<Game.BlackBoardComponent>();
-            character = context.runtime.GetComponent<CharacterComponent>();
-            navQ = context.runtime.GetComponentInChildren<NavQueryComponent>();
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
+            Game.BlackBoardComponent blackboard = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<Game.BlackBoardComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<NavQueryComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
             navMesh = character.NavMesh as NavMeshComponent;
-            areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
+            areaPermission = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AreaPermissionComponent>();
 
             // Only logs when the chosen key is empty at the time Init runs. Init carries on and
             // Run is not affected.

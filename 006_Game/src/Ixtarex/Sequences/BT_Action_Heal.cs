@@ -30,7 +30,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            healthCmp = context.runtime.GetComponent<HealthComponent>();
+            healthCmp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -81,9 +81,9 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
-            character = context.runtime.GetComponent<CharacterComponent>();
-            formationCalculation = context.runtime.GetComponentInChildren<FormationCalculationComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            formationCalculation = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<FormationCalculationComponent>();
             // Taken from the game instance rather than from this character's runtime.
             mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
 

@@ -35,7 +35,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            character = context.runtime.GetComponent<CharacterComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -19,8 +19,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentInChildren<Game.BlackBoardComponent>();
-            charComp = context.runtime.GetComponent<Game.CharacterComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<Game.BlackBoardComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<Game.CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -23,11 +23,11 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            charComp = context.runtime.GetComponent<CharacterComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
             // Init needs a CharacterComponent on the runtime, because the animator is read from it
             // directly.
             characterAnimator = charComp.characterAnimator;
-            BB = context.runtime.GetComponentInChildren<BlackBoardComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -84,12 +84,12 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
 
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
-            charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
 
-            grid = context.requestOptionalGameObjectComponent<Game.GridComponent>();
+            grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
             if (grid == null)
             {
                 Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");

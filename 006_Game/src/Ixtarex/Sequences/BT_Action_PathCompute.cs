@@ -187,16 +187,16 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            navQ = context.gameObject.getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavQueryComponent>();
             if (navQ == null)
             {
                 Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = context.gameObject.getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
@@ -237,8 +237,8 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
         }
 
         private void sendEvent()
@@ -389,10 +389,10 @@ namespace Ixtarex.Sequences
                 EditorAIDebug.Error("destinationKey Not Defined!");
             }
 
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
-            charComp = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            navQ = context.gameObject.getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavQueryComponent>();
             if (navQ == null)
             {
                 Ixtarex.Log.Error("BT_Action_PathPickNextStep: Requires NavQueryComponent to exist!");

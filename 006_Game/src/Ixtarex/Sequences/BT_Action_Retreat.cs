@@ -45,10 +45,10 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
-            health = context.requestOptionalGameObjectComponent<Game.HealthComponent>();
+            health = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.HealthComponent).Name) as Game.HealthComponent);
             if (health == null)
             {
                 Ixtarex.Log.Error("BT_Action_Retreat: Requires HealthComponent to exist! " + character.collabIdx + " " + character.GameObject);
@@ -58,13 +58,13 @@ namespace Ixtarex.Sequences
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
             BB.Set(Game.BlackBoardComponent.Keys.ReachedSavePoint, false);
 
-            navQ = context.gameObject.getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavQueryComponent>();
             if (navQ == null)
             {
                 Ixtarex.Log.Error("BT_Action_Retreat: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = context.gameObject.getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 Ixtarex.Log.Error("BT_Action_Retreat: Requires NavMeshComponent to exist!");

@@ -46,7 +46,7 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
+            charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
             if (charInput == null)
             {
                 Ixtarex.Log.Error("BT_Action_SetInput: CharacterInputComponent Not Found!");

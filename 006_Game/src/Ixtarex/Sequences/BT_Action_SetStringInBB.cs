@@ -25,7 +25,7 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using Ixtarex.Logs;
@@ -40,20 +41,20 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsMoving, !character.standAndFight);
             BB.Set(Game.BlackBoardComponent.Keys.Target, null);
 
-            skills = context.requestOptionalGameObjectComponent<List<Game.SkillComponent>>();
+            skills = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponents<Game.SkillComponent>().ToList();
             skillStarted = false;
             currentSkill = null;
             currentTarget = null;
 
-            navMesh = context.gameObject.getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 Ixtarex.Log.Error("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
@@ -65,7 +66,7 @@ namespace Ixtarex.Sequences
                 Ixtarex.Log.Error("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
             }
 
-            grid = context.requestOptionalGameObjectComponentSafe<Game.GridComponent>();
+            grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
