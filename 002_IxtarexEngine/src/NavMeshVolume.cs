@@ -17,7 +17,7 @@ namespace Ixtarex.Engine
     {
         List<NavMeshVolume> Volumes_ = new List<NavMeshVolume>();
         [Browsable(false)]
-        public List<NavMeshVolume> Volumes { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+        public List<NavMeshVolume> Volumes { [MethodImpl(MethodImplOptions.NoInlining)] get { return Volumes_; } [MethodImpl(MethodImplOptions.NoInlining)] set { Volumes_ = value; } }
 
         bool isCanModifiedAreaID = false;
         [Browsable(false)]

@@ -18,7 +18,7 @@ namespace Game
             // per frame; UnRegisterAI removes only one entry.
             for (int i = 0; i < aiRoots.Count; ++i)
             {
-                aiRoots[i].Update();
+                aiRoots[i].UpdateAI();
             }
         }
 

@@ -270,7 +270,7 @@ namespace Game
                 default:
                     // Tokens not listed above belong to the property table, so they are forwarded
                     // rather than dropped.
-                    this.SetPropertyTableValue(token, level, value);
+                    base.SetFastValue(token, level, value);
                     return;
             }
         }

@@ -29,7 +29,7 @@ namespace Game
             switch ((PropertyTokens.MonsterListFields)token)
             {
                 default:
-                    this.SetPropertyTableValue(token, level, value);
+                    base.SetFastValue(token, level, value);
                     return;
             }
         }

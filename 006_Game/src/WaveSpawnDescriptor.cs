@@ -307,7 +307,7 @@ namespace Game
                     this.StatOverrideID = ((string)(value));
                     return;
                 default:
-                    this.SetPropertyTableValue(token, level, value);
+                    base.SetFastValue(token, level, value);
                     return;
             }
         }

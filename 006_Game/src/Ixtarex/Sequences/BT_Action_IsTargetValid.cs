@@ -1,3 +1,4 @@
+using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Sequences

@@ -1,3 +1,4 @@
+using Ixtarex.Engine;
 using Game;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;

@@ -31,6 +31,7 @@ namespace Ixtarex.Sequences
 
         public Connection InConnection
 		{
+			get { return inConnection; }
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set { }
 		}
