@@ -50,18 +50,23 @@ namespace Game
 
         public bool HealPlayerPartyWhenFinished
         {
+            get { return healPlayerPartyWhenFinished; }
             set
             {
+                healPlayerPartyWhenFinished = value;
             }
         }
+        bool healPlayerPartyWhenFinished;
 
         public bool RevivePlayerPartyWhenFinished
         {
+            get { return revivePlayerPartyWhenFinished; }
             set
             {
-        
+                revivePlayerPartyWhenFinished = value;
             }
         }
+        bool revivePlayerPartyWhenFinished;
 
         public bool CreateMissingWavesAndSpawnDescriptors
         {

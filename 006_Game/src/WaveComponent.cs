@@ -147,8 +147,8 @@ namespace Game
 		public float PercentageOfDeadThreshold { set { this.percentageOfDeadThreshold = value; } }
 		public WaveState CurrentState { get { return this.currentState; } private set { this.currentState = value; } }
 
-		public bool HealPlayerPartyWhenFinished { set { this.m_healPlayerPartyWhenFinished = value; } }
-		public bool RevivePlayerPartyWhenFinished { set { this.m_revivePlayerPartyWhenFinished = value; } }
+		public bool HealPlayerPartyWhenFinished { get { return this.m_healPlayerPartyWhenFinished; } set { this.m_healPlayerPartyWhenFinished = value; } }
+		public bool RevivePlayerPartyWhenFinished { get { return this.m_revivePlayerPartyWhenFinished; } set { this.m_revivePlayerPartyWhenFinished = value; } }
 
 		[TemplateIgnore(true)]
 		public bool CompletionConditionMet { get; private set; }

@@ -117,7 +117,7 @@ namespace Ixtarex.Sequences
                 // and no collider queries run.
                 if (System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight) > maxFlightHeight)
                 {
-                    EditorAIDebug.Error("Making direct shortcut to the destination - distance to travel up or down was exceeded: " + maxFlightHeight + " was needed " + System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight));
+                    Ixtarex.Log.Error("Making direct shortcut to the destination - distance to travel up or down was exceeded: " + maxFlightHeight + " was needed " + System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight));
 
                     path.Add(inputDestination.Value);
                     result.HandleResult();
@@ -253,7 +253,7 @@ namespace Ixtarex.Sequences
         {
             if (!BB.IsSet(pathName))
             {
-                EditorAIDebug.Error("It's not set! when trying to get path in the BB");
+                Ixtarex.Log.Error("It's not set! when trying to get path in the BB");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -262,7 +262,7 @@ namespace Ixtarex.Sequences
             // An empty path counts as failure, not as arrived.
             if (path.Count == 0)
             {
-                EditorAIDebug.Error(" The returned path is empty!");
+                Ixtarex.Log.Error(" The returned path is empty!");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -377,7 +377,7 @@ namespace Ixtarex.Sequences
         {
             if (pathKey == Game.BlackBoardComponent.Keys.None)
             {
-                EditorAIDebug.Error("Path Not Defined!");
+                Ixtarex.Log.Error("Path Not Defined!");
             }
             else
             {
@@ -386,7 +386,7 @@ namespace Ixtarex.Sequences
 
             if (destinationKey == Game.BlackBoardComponent.Keys.None)
             {
-                EditorAIDebug.Error("destinationKey Not Defined!");
+                Ixtarex.Log.Error("destinationKey Not Defined!");
             }
 
             BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
@@ -419,14 +419,14 @@ namespace Ixtarex.Sequences
         {
             if ((pathKey == Game.BlackBoardComponent.Keys.None) || (destinationKey == Game.BlackBoardComponent.Keys.None))
             {
-                EditorAIDebug.Error("here");
+                Ixtarex.Log.Error("here");
                 result.HandleResult(false, null, null);
                 return;
             }
 
             if (!BB.IsSet(pathKey))
             {
-                EditorAIDebug.Error("Not SET - error!");
+                Ixtarex.Log.Error("Not SET - error!");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -434,7 +434,7 @@ namespace Ixtarex.Sequences
             List<Vector3> path = BB.GetVector3List(pathKey);
             if (path.Count == 0)
             {
-                EditorAIDebug.Error("path.count = 0");
+                Ixtarex.Log.Error("path.count = 0");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -464,7 +464,7 @@ namespace Ixtarex.Sequences
                 // threshold of 2 accepts a squared distance of up to 4.
                 if (vectorToTarget.SqrMagnitude() <= (arrivedIfCloserThan * 2.0f))
                 {
-                    EditorAIDebug.Error("cas1");
+                    Ixtarex.Log.Error("cas1");
                     result.HandleResult(true, null, null);
                 }
                 else
@@ -529,7 +529,7 @@ namespace Ixtarex.Sequences
                         {
                             path.RemoveAt(path.Count - 1);
                         }
-                        EditorAIDebug.Error("cas more");
+                        Ixtarex.Log.Error("cas more");
                         simpleStepComplete = true;
                     }
                 }
@@ -537,7 +537,7 @@ namespace Ixtarex.Sequences
 
             if (insideCorridor == false)
             {
-                EditorAIDebug.Error("Not inside corridor!");
+                Ixtarex.Log.Error("Not inside corridor!");
             }
 
             if (simpleStepComplete == false)
@@ -551,13 +551,13 @@ namespace Ixtarex.Sequences
 
                 if (normal.X == 0.0f)
                 {
-                    EditorAIDebug.Error("Area 1 : " + normal.X + " " + normal.Y + " Final1 " + path[path.Count - 1].X + " " + path[path.Count - 1].Y);
-                    EditorAIDebug.Error("Area 2 : " + normal.X + " " + normal.Y + " Final2 " + path[path.Count - 2].X + " " + path[path.Count - 2].Y);
+                    Ixtarex.Log.Error("Area 1 : " + normal.X + " " + normal.Y + " Final1 " + path[path.Count - 1].X + " " + path[path.Count - 1].Y);
+                    Ixtarex.Log.Error("Area 2 : " + normal.X + " " + normal.Y + " Final2 " + path[path.Count - 2].X + " " + path[path.Count - 2].Y);
                 }
             }
             else
             {
-                EditorAIDebug.Error("here");
+                Ixtarex.Log.Error("here");
             }
 
             if ((keyDebug != null) && (debugComp != null))

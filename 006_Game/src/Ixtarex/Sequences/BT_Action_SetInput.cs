@@ -63,7 +63,7 @@ namespace Ixtarex.Sequences
 
             if (forwardSet == true)
             {
-                charInput.Forward = forward;
+                charInput.Forward.SetValue(forward);
             }
 
             if (turnSet == true)

@@ -37,7 +37,7 @@ namespace Ixtarex.Sequences
                 return;
             }
 
-            EditorAIDebug.Warning("This is not happening");
+            Ixtarex.Log.Warning("This is not happening");
             result.HandleResult(false, null, null);
         }
     }
