@@ -84,26 +84,26 @@ namespace Game
             // None maps to null, so ContainsKey(None) is true but ActivateAI still rejects it.
             availableAIs = new Dictionary<AIType, BT_Root>()
             {
-                {AIType.Defensive, Entity.GetComponent<BT_AI_Def>() },
-                {AIType.Offensive, Entity.GetComponent<BT_AI_Off>() },
-                {AIType.Champion, Entity.GetComponent<BT_AI_Player>() },
-                {AIType.Minion, Entity.GetComponent<BT_AI_Min>() },
-                {AIType.GolemH, Entity.GetComponent<BT_AI_Golem>() },
-                {AIType.TeleportMinion, Entity.GetComponent<BT_AI_TeleportMinion>() },
+                {AIType.Defensive, GameObject.GetComponent<BT_AI_Def>() },
+                {AIType.Offensive, GameObject.GetComponent<BT_AI_Off>() },
+                {AIType.Champion, GameObject.GetComponent<BT_AI_Player>() },
+                {AIType.Minion, GameObject.GetComponent<BT_AI_Min>() },
+                {AIType.GolemH, GameObject.GetComponent<BT_AI_Golem>() },
+                {AIType.TeleportMinion, GameObject.GetComponent<BT_AI_TeleportMinion>() },
                 {AIType.None, null }
             };
         }
 
         public override void OnPostStart()
         {
-            tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
-            controls = Entity.GetComponent<MainCharacterControlsComponent>();
-            socialHUBController = Entity.GetComponent<MainCharacterSocialHUBControllerComponent>();
-            gameplayComponent = Entity.GetComponent<GameplayComponent>();
+            tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
+            controls = GameObject.GetComponent<MainCharacterControlsComponent>();
+            socialHUBController = GameObject.GetComponent<MainCharacterSocialHUBControllerComponent>();
+            gameplayComponent = GameObject.GetComponent<GameplayComponent>();
 
             if(IsTacticalModeCommandIssued)
             {
-                CharacterManager.Register(Entity);
+                CharacterManager.Register(GameObject);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Game
         {
             if(IsTacticalModeCommandIssued)
             {
-                CharacterManager.UnRegister(Entity);
+                CharacterManager.UnRegister(GameObject);
             }
 
             // Assigning through the setter detaches the damage handler from the target.
@@ -164,7 +164,7 @@ namespace Game
                 LastAITypeActivated = AIType.None;
             }
             // Called after activation on both branches.
-            WorldLogic.MatchMaking.SetNetworkPlayerOntoAI(Entity.GetComponent<GameplayComponent>().GameplayTeamID, false);
+            WorldLogic.MatchMaking.SetNetworkPlayerOntoAI(GameObject.GetComponent<GameplayComponent>().GameplayTeamID, false);
         }
 
         #region AI
@@ -182,11 +182,11 @@ namespace Game
 
             // A player entity taking Champion remembers the spawner's previous AI type. A
             // non-player entity remembers the type just activated.
-            if (aiType == AIType.Champion && characterSpawner.IsPlayer(Entity))
+            if (aiType == AIType.Champion && characterSpawner.IsPlayer(GameObject))
             {
                 LastAITypeActivated = characterSpawner.PreviousEntityAIType;
             }
-            else if (!characterSpawner.IsPlayer(Entity))
+            else if (!characterSpawner.IsPlayer(GameObject))
             {
                 LastAITypeActivated = aiType;
             }
@@ -205,7 +205,7 @@ namespace Game
             {
                 ClearFormerCommand(false, false);
                 // Lookup is lazy and cached; ClearTargetAndPath relies on this cache.
-                mainCharacterSlave = mainCharacterSlave != null ? mainCharacterSlave : Entity.GetComponent<MainCharacterSlaveComponent>();
+                mainCharacterSlave = mainCharacterSlave != null ? mainCharacterSlave : GameObject.GetComponent<MainCharacterSlaveComponent>();
                 if(mainCharacterSlave != null && mainCharacterSlave.TargetLocked != null)
                 {
                     mainCharacterSlave.TargetLocked = null;
@@ -235,7 +235,7 @@ namespace Game
 
         private void ClearTargetAndPath()
         {
-            BB = BB != null ? BB : Entity.GetComponent<BlackBoardComponent>();
+            BB = BB != null ? BB : GameObject.GetComponent<BlackBoardComponent>();
             if (BB == null)
                 return;
 
@@ -257,7 +257,7 @@ namespace Game
             if(target != null)
             {
                 var posTo = target.Position;
-                var posFrom = Entity.LocalPosition.XZ();
+                var posFrom = GameObject.LocalPosition.XZ();
                 // This reflects the character's position through the target. From (0,0) toward a
                 // target at (2,3) the look point is (4,0,6), on the same line beyond the target.
                 mainCharacterSlave.LookAtPosition = Vector3.From(2 * posTo.x - posFrom.x, 0, 2 * posTo.y - posFrom.y);
@@ -288,10 +288,10 @@ namespace Game
         {
             // The lookup is repeated here because this may run before OnPostStart.
             if (tacticalModeComponent == null)
-                tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
+                tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
 
             Ixtarex.Log.Info("Enable tactical mode on AI");
-            CharacterManager.Register(Entity);
+            CharacterManager.Register(GameObject);
             tacticalModeComponent.Enable();
         }
 
@@ -305,7 +305,7 @@ namespace Game
             tacticalModeComponent.Execute();
             ClearFormerCommand(false, false);
             tacticalModeComponent.Disable();
-            CharacterManager.UnRegister(Entity);
+            CharacterManager.UnRegister(GameObject);
         }
 
         public void OnTouchControlSkillRequested(SkillComponent skill, ITargetable target)
@@ -313,7 +313,7 @@ namespace Game
             if (skill == null || target == null)
                 return;
 
-            var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
+            var aiTarget = this.GameObject.GetComponent<BlackBoardComponent>();
 
             Ixtarex.Log.Info(" SKILL REQUEST TARGET  =============================== "+ target);
 
@@ -349,7 +349,7 @@ namespace Game
                 }
             }
 
-            var trailController = this.Entity.GetComponent<Trail.TrailControllerComponent>();
+            var trailController = this.GameObject.GetComponent<Trail.TrailControllerComponent>();
 
             if (trailController != null)
                 trailController.Play();
@@ -390,10 +390,10 @@ namespace Game
             NavigationDestination destination = new NavigationDestination();
             destination.targetPositions.Add(pos);
             
-            if (this.Entity.GetComponent<BlackBoardComponent>() != null)
-                this.Entity.GetComponent<BlackBoardComponent>().SetPropertyValue(BlackBoard.Target_Property, null);
-            if(this.Entity.GetComponent<IMovable>() != null)
-                this.Entity.GetComponent<IMovable>().GotoPath(destination);
+            if (this.GameObject.GetComponent<BlackBoardComponent>() != null)
+                this.GameObject.GetComponent<BlackBoardComponent>().SetPropertyValue(BlackBoard.Target_Property, null);
+            if(this.GameObject.GetComponent<IMovable>() != null)
+                this.GameObject.GetComponent<IMovable>().GotoPath(destination);
         }
 
         public void ClearFormerCommand(bool removeMarkers, bool stopTargeting)
@@ -402,14 +402,14 @@ namespace Game
             if (!removeMarkers && !stopTargeting)
                 return;
 
-            var aiTarget = Entity.GetComponent<BlackBoardComponent>();
+            var aiTarget = GameObject.GetComponent<BlackBoardComponent>();
 
             if (removeMarkers)
             {
                 if (socialHUBController.Rallypoint != null)
                 {
                     // The event fires while Rallypoint is still set; it is cleared afterwards.
-                    this.Entity.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
+                    this.GameObject.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
                     socialHUBController.Rallypoint = null;
                     if (aiTarget != null)
                         aiTarget.SetPropertyValue(BlackBoard.RallymarkerRemoved_Property, true);
@@ -431,7 +431,7 @@ namespace Game
         {
             ClearFormerCommand(false, true);
             DeactivateTacticalModeMarkers();
-            var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
+            var aiTarget = this.GameObject.GetComponent<BlackBoardComponent>();
             if (aiTarget != null)
                 aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
         }
@@ -467,10 +467,10 @@ namespace Game
         public void FinishInitialize()
         {
             // Cleanup drops the references cached here.
-            character = Entity.GetComponent<CharacterComponent>();
-            skillbank = Entity.GetComponent<SkillbankComponent>();
-            charInputs = Entity.GetComponent<CharacterInputComponent>();
-            markerComponent = Entity.GetFirstComponentOfType<CharacterMarkerComponent>();
+            character = GameObject.GetComponent<CharacterComponent>();
+            skillbank = GameObject.GetComponent<SkillbankComponent>();
+            charInputs = GameObject.GetComponent<CharacterInputComponent>();
+            markerComponent = GameObject.GetFirstComponentOfType<CharacterMarkerComponent>();
             if (markerComponent != null && markerComponent.TargetRangeSender != null)
             {
                 rangeBoundaries = markerComponent.TargetRangeSender.GetComponent<RangeBoundariesComponent>();

@@ -77,8 +77,8 @@ namespace Game
 
         public override void OnPostStart()
         {
-            if (Owner.Scene.Evaluator is BattleSceneEvaluator)
-                (Owner.Scene.Evaluator as BattleSceneEvaluator).ChangeToSetupPhase += StartPrePoolPlayersCharacters;
+            if (GameObject.Scene.Evaluator is BattleSceneEvaluator)
+                (GameObject.Scene.Evaluator as BattleSceneEvaluator).ChangeToSetupPhase += StartPrePoolPlayersCharacters;
         }
 
         public override void OnPostUpdate()
@@ -92,8 +92,8 @@ namespace Game
 
         private void PrePoolCharacters()
         {
-            if (charactersGO == null && Owner.Scene.HasGameObject("Characters"))
-                charactersGO = Owner.Scene.GetGameObject("Characters");
+            if (charactersGO == null && GameObject.Scene.HasGameObject("Characters"))
+                charactersGO = GameObject.Scene.GetGameObject("Characters");
 
             if (DebugMenu.EnableLowEndCharacters.Value)
             {
@@ -150,19 +150,19 @@ namespace Game
 
                     if (recycledCharacters.ContainsKey(heroTemplateName))
                         for (int i = 0; i < 2; i++)
-                            Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance" + i, createOptions: new CreateOptions { Parent = Owner, DontActivate = true });
+                            Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance" + i, createOptions: new CreateOptions { Parent = GameObject, DontActivate = true });
 
                     MythFactionComponent mythFaction = null;
 
                     if (hero is MythHeroHolder)
                     {
                         MythHero mythHero = Game.GOD.GetMythHero(hero.DefId);
-                        mythFaction = Owner.Scene.Find<PhotonBattleRoomComponent>().GetPlayer((
+                        mythFaction = GameObject.Scene.Find<PhotonBattleRoomComponent>().GetPlayer((
                             GOD.LocalPlayerComponent.Get("PhotonPlayer.ID").Cast<int>() == 0
                             ? Game.PlayerPrefs.Get(Game.Constants.OfflinePlayerId, 0) : GOD.LocalPlayerComponent.Get("PhotonPlayer.ID").Cast<int>()
                             ).ToString()).GetComponent<MythFactionComponent>();
 
-                        var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythHero.Id.Value, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = Owner, DontActivate = true, IsLocal = mythFaction == null, IsLocallyAuthoritative = mythFaction == null });
+                        var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythHero.Id.Value, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = GameObject, DontActivate = true, IsLocal = mythFaction == null, IsLocallyAuthoritative = mythFaction == null });
 
                         go.GetComponent<MultiSkillProviderComponent>().ChangeSkillTreeForSkillProvider(0, mythHero);
 
@@ -173,9 +173,9 @@ namespace Game
                     {
                         for (int i = 0; i < PhotonNetwork.playerList.Count(); i++)
                         {
-                            mythFaction = Owner.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()) != null ? Owner.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()).GetComponent<MythFactionComponent>() : null;
+                            mythFaction = GameObject.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()) != null ? GameObject.Scene.Find<PhotonBattleRoomComponent>().GetPlayer(PhotonNetwork.playerList[i].ID.ToString()).GetComponent<MythFactionComponent>() : null;
 
-                            var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythFaction.IdInTeam, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = Owner, DontActivate = true });
+                            var go = Scene.Instantiate(heroTemplateName, heroTemplateName + "Instance-MythTest-" + mythFaction.IdInTeam, factionToReuse: mythFaction, createOptions: new CreateOptions { Parent = GameObject, DontActivate = true });
                             (go.GetComponent<ITargetableComponent>() as TargetableComponent).CreateNetworkView();
                         }
                     }

@@ -266,10 +266,10 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            this.fightManager = base.Owner.World.GetTaggedComponent<FightManagerComponent>("main");
-            this.gameplay = base.Owner.World.GetTaggedComponent<GameplayComponent>("main");
-            this.hud = base.Owner.World.GetTaggedComponent<HudComponent>("main");
-            this.mainCharacterControls = base.Owner.World.GetTaggedComponent<MainCharacterControlsComponent>("main");
+            this.fightManager = GameObject.World.GetTaggedComponent<FightManagerComponent>("main");
+            this.gameplay = GameObject.World.GetTaggedComponent<GameplayComponent>("main");
+            this.hud = GameObject.World.GetTaggedComponent<HudComponent>("main");
+            this.mainCharacterControls = GameObject.World.GetTaggedComponent<MainCharacterControlsComponent>("main");
             // OnStop removes this handler, so both sides must keep using the same method.
             this.mainCharacterControls.FocusFireTargetChanged += this.FocusFireTargetChanged;
         }
@@ -280,7 +280,7 @@ namespace Game
         /// </summary>
         public override void OnPostStart()
         {
-            foreach (var factionBuffSharer in base.Owner.World.GetComponents<FactionBuffSharerComponent>())
+            foreach (var factionBuffSharer in GameObject.World.GetComponents<FactionBuffSharerComponent>())
             {
                 if (factionBuffSharer.Faction == this.faction)
                 {
@@ -299,7 +299,7 @@ namespace Game
             // A life is spent before the character is created, so a failed creation still costs
             // one.
             spawnInfo.LivesRemaining--;
-            GameObject character = await this.gameplay.CreateEnemyPlayerCharacter(base.Owner.World, this.hud, spawnInfo.CharacterScene, this.faction, spawnInfo.SpawnPosition, spawnInfo.SpawnRotation);
+            GameObject character = await this.gameplay.CreateEnemyPlayerCharacter(GameObject.World, this.hud, spawnInfo.CharacterScene, this.faction, spawnInfo.SpawnPosition, spawnInfo.SpawnRotation);
             var characterData = spawnInfo.SpawnData["Character"];
             foreach (var data in spawnInfo.SpawnData)
             {
@@ -399,7 +399,7 @@ namespace Game
                     return;
                 }
 
-                RoundDefeatComponent roundDefeatComponent = base.Owner.World.GetTaggedComponent<RoundDefeatComponent>("main");
+                RoundDefeatComponent roundDefeatComponent = GameObject.World.GetTaggedComponent<RoundDefeatComponent>("main");
                 // The reason is cleared before spawning, so the check below only sees a
                 // TimerFinished set during this wake-up.
                 roundDefeatComponent.ResetDefeatReason();
@@ -513,9 +513,9 @@ namespace Game
             if (this.roundCancellationTokenSource != null)
             {
                 this.roundCancellationTokenSource.Cancel();
-                RoundDefeatComponent roundDefeatComponent = base.Owner.World.GetTaggedComponent<RoundDefeatComponent>("main");
+                RoundDefeatComponent roundDefeatComponent = GameObject.World.GetTaggedComponent<RoundDefeatComponent>("main");
                 roundDefeatComponent.DefeatReason = RoundDefeatComponent.DefeatReasonEnum.Forfeit;
-                var spawners = base.Owner.World.GetComponents<GuildWarSpawnerComponent>();
+                var spawners = GameObject.World.GetComponents<GuildWarSpawnerComponent>();
                 for (int i = 0; i < spawners.Count; i++)
                 {
                     GuildWarSpawnerComponent guildWarSpawner = spawners[i];

@@ -104,7 +104,7 @@ namespace Game
             loopingSpawnerCounter = 0;
             waveSpawnPoints = new List<WaveSpawnPointComponent>();
             waveSpawnFormationZones = new List<WaveSpawnFormationZoneComponent>();
-            mainCharacterManager = Entity.FindComponent<MainCharacterManagerComponent>();
+            mainCharacterManager = GameObject.FindComponent<MainCharacterManagerComponent>();
             if (mainCharacterManager)
             {
                 mainCharacterManager.FightOverEvent += OnFightOver;
@@ -112,7 +112,7 @@ namespace Game
             spawnedHealth = new List<HealthComponent>();
 
             // Count units per spawn descriptor type
-            foreach (var x in Entity.FindComponents<WaveSpawnDescriptor>().GroupBy(x => x.CharacterIdentifier).ToArray())
+            foreach (var x in GameObject.FindComponents<WaveSpawnDescriptor>().GroupBy(x => x.CharacterIdentifier).ToArray())
             {
                 // Only the first descriptor of each CharacterIdentifier gets the group size. With
                 // three descriptors for one character, the first gets 3 and the other two keep
@@ -132,13 +132,13 @@ namespace Game
 
             if (enabled)
             {
-                foreach (var point in Entity.FindComponents<WaveSpawnPointComponent>())
+                foreach (var point in GameObject.FindComponents<WaveSpawnPointComponent>())
                 {
                     if (point.enabled)
                         waveSpawnPoints.Add(point);
                 }
 
-                foreach (var zone in Entity.FindComponents<WaveSpawnFormationZoneComponent>())
+                foreach (var zone in GameObject.FindComponents<WaveSpawnFormationZoneComponent>())
                 {
                     if (zone.enabled)
                         waveSpawnFormationZones.Add(zone);
@@ -265,7 +265,7 @@ namespace Game
             // Without a character manager, the token can never be cancelled.
             var ct = mainCharacterManager ? mainCharacterManager.CancellationToken : new System.Threading.CancellationToken(false);
 
-            var waveSpawnDescriptors = Entity.FindComponents<WaveSpawnDescriptor>();
+            var waveSpawnDescriptors = GameObject.FindComponents<WaveSpawnDescriptor>();
             var descriptorList = waveSpawnDescriptors.ToList();
             // Groups are built before the filtering below, so group indices stay the same from
             // call to call.
@@ -289,7 +289,7 @@ namespace Game
             // on some calls and not on others.
             if (descriptorList.Count == 0)
             {
-                throw new Exception($"You have a wave spawner with no enabled spawn descriptors!.\n{Entity.FullPath}");
+                throw new Exception($"You have a wave spawner with no enabled spawn descriptors!.\n{GameObject.FullPath}");
             }
 
             var spawnDescriptorArray = waveSpawnDescriptorGroup[currentSpawnDescriptor].Where(x => descriptorList.Contains(x)).ToArray();
@@ -574,7 +574,7 @@ namespace Game
             Timer = 0.0f;
             Looping = true;
             isWaveDead = false;
-            var gameObjects = Entity.FindComponents<WaveSpawnPointComponent>();
+            var gameObjects = GameObject.FindComponents<WaveSpawnPointComponent>();
 
             // Sums each point's "CharacterCountSpawnPerWaveMax" entry from its masterTable.
             LoopingSpawnerMaxCount = gameObjects.Sum(x => x.masterTable.GetElem("CharacterCountSpawnPerWaveMax").GetValue<int>());

@@ -21,7 +21,7 @@ namespace Game
         {
             base.OnStart();
 
-            var foundSpawners = Entity.FindComponents<LoopingSpawnerComponent>();
+            var foundSpawners = GameObject.FindComponents<LoopingSpawnerComponent>();
             // OrderBy is stable, so equal Orders keep FindComponents order.
             spawners = foundSpawners.OrderBy(x => x.Order).ToList();
 

@@ -20,7 +20,7 @@ namespace Game
         {
             fightManager = GameObject.FindComponent<FightManagerComponent>(true);
 
-            fightManager.FightOver += MOBAGameFinished;
+            fightManager.FightOverEvent += MOBAGameFinished;
         }
 
         public override void OnStart()
@@ -31,7 +31,7 @@ namespace Game
         public override void OnStop()
         {
             if(fightManager != null)
-                fightManager.FightOver -= MOBAGameFinished;
+                fightManager.FightOverEvent -= MOBAGameFinished;
         }
 
         private async void MOBAGameFinished(object sender, FightOverEventArgs e)

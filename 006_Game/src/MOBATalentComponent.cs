@@ -58,7 +58,7 @@ namespace Game
         /// </summary>
         protected override void OnCreate()
         {
-            if (Owner.IsClone)
+            if (GameObject.IsClone)
             {
                 chosenTalents = new System.Collections.Generic.List<MOBATalent>();
                 ChosenTalentNames = new SynchronizationFriendlyHashSet<string>(GetSync().SyncEntity, TOId, 0);
@@ -75,7 +75,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
-            if(Owner.IsClone)
+            if(GameObject.IsClone)
             {
                 // Unsubscribing stops the synced set from calling into a destroyed component.
                 ChosenTalentNames.CollectionChanged -= ChosenTalentNamesChanged;
@@ -285,7 +285,7 @@ namespace Game
 
         void PlayerCharacterChanged(object sender, GameObject e)
         {
-            if (Owner.IsClone)
+            if (GameObject.IsClone)
             {
                 currentCharacter = player.Character.GetComponent<CharacterComponent>();
             }
@@ -342,7 +342,7 @@ namespace Game
                 }
                 hud.RefreshMOBAActionButtons();
                 // The HUD burst only plays on clones.
-                if (Owner.IsClone)
+                if (GameObject.IsClone)
                 {
                     QUBE.IndicatorBursts.PlayTextBurstEffect_HUD.Instance.Trigger();
                 }

@@ -620,11 +620,11 @@ namespace Game
       // an ArgumentOutOfRangeException is thrown. Every member after the fifth still gets the
       // spawn animation, but it is not moved.
       List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
-      charList[0].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = mainCharacterNewPosition;
-      charList[1].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character2Position;
-      charList[2].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character3Position;
-      charList[3].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character4Position;
-      charList[4].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character5Position;
+      charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition;
+      charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position;
+      charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position;
+      charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position;
+      charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position;
       for (int i = 0; i < charList.Count; ++i)
       {
         PlaySpawnAnim(spawnAnim, charList[i].FindComponent<CharacterComponent>());
@@ -646,20 +646,20 @@ namespace Game
     public void TeleportPartyToObject(GameObject mainCharacterNewPosition, GameObject character2Position, GameObject character3Position, GameObject character4Position, GameObject character5Position, int spawnAnim = -1)
     {
       List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
-      charList[0].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().Actor.WorldLocation;
-      charList[1].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().Actor.WorldLocation;
-      charList[2].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().Actor.WorldLocation;
-      charList[3].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().Actor.WorldLocation;
-      charList[4].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().Actor.WorldLocation;
+      charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation;
+      charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
+      charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
+      charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
+      charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
 
       // If we are not on the nav mesh, then we need to use the nav query utils to figure out where we are in game space
-      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldLocation, mainCharacterNewPosition.FindComponent<CharacterComponent>().Actor.WorldLocation))
+      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldLocation, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation))
       {
-        charList[0].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().Actor.WorldLocation.TransformUsingNavMeshQuery();
-        charList[1].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().Actor.WorldLocation.TransformUsingNavMeshQuery();
-        charList[2].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().Actor.WorldLocation.TransformUsingNavMeshQuery();
-        charList[3].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().Actor.WorldLocation.TransformUsingNavMeshQuery();
-        charList[4].FindComponent<CharacterComponent>().Actor.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().Actor.WorldLocation.TransformUsingNavMeshQuery();
+        charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
+        charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
+        charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
+        charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
+        charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
 
       }
       for (int i = 0; i < charList.Count; ++i)
@@ -682,12 +682,12 @@ namespace Game
       if (3 >= spawnAnim && spawnAnim >= 0)
       {
         // stops current morpheme animation so nothing gets overriden
-        character.Actor.FindComponent<MorphemeComponent>().CurrentNetworkFlagIndex = -1;
+        character.GameObject.FindComponent<MorphemeComponent>().CurrentNetworkFlagIndex = -1;
 
         string spawnSequenceTransition = PackageStreamingConfigurationComponent.Get(game).GetSequenceFullPath(this.SpawnAnimationSequenceName);
         // The sequence name is built from the actor name, so each character gets its own spawn
         // sequence.
-        Sequence spawnSequence = CreateSequence("SpawnSequenceFor" + character?.Actor?.Name, SchedulerCategory.Logic, false);
+        Sequence spawnSequence = CreateSequence("SpawnSequenceFor" + character?.GameObject?.Name, SchedulerCategory.Logic, false);
 
         spawnSequence.GoTo(spawnSequenceTransition);
         spawnSequence.Play();
@@ -696,11 +696,11 @@ namespace Game
 
         // Each call adds a new pair of handlers to this character's morpheme component. They are
         // not stored, so this class never detaches them.
-        character.Actor.FindComponent<MorphemeComponent>().MorphemeEvent += morphemeEventDelegate;
+        character.GameObject.FindComponent<MorphemeComponent>().MorphemeEvent += morphemeEventDelegate;
 
         EventHandler morphemeUpdateEndDelegate = (sender, e) => TeleportedCharacterMorphemeUpdateEnd(sender, e);
 
-        character.Actor.FindComponent<MorphemeComponent>().MorphemeUpdateEnd += morphemeUpdateEndDelegate;
+        character.GameObject.FindComponent<MorphemeComponent>().MorphemeUpdateEnd += morphemeUpdateEndDelegate;
       }
     }
 
@@ -731,7 +731,7 @@ namespace Game
         // spawn position, not only for the sender. All other event data is ignored.
         case "StartNavigation":
           foreach (var item in spawnPositions)
-            EndSpawnAnimation(item.FindComponent<CharacterComponent>().Actor.FindComponent<MorphemeComponent>());
+            EndSpawnAnimation(item.FindComponent<CharacterComponent>().GameObject.FindComponent<MorphemeComponent>());
           break;
         default:
           break;

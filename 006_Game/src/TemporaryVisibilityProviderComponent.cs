@@ -64,11 +64,11 @@ namespace Game
                     // For example, distance 3 and range 4 give 9 + 16 = 25, which is a cutoff of
                     // 5. Enumerable.Min throws if the faction has no visible component here.
                     var maxRangeForFactionSq = GameObject.FindComponents<IFactionVisible>(x => x.Faction == faction)
-                        .Min(x => Vector3.SqrDistance(x.Position, GameObject.Position) + x.Range * x.Range);
+                        .Min(x => Vector3.DistanceSq(x.WorldPosition, GameObject.WorldPosition) + x.Range * x.Range);
 
                     foreach (var f in World.FindGameObjectsInSphere(Vector3.Zero, Configuration.MapRectifiedRange, grid))
                     {
-                        if (Vector3.SqrDistance(GameObject.Position, f.Position) > maxRangeForFactionSq)
+                        if (Vector3.DistanceSq(GameObject.WorldPosition, f.WorldPosition) > maxRangeForFactionSq)
                             continue;
 
                         // This object's own visible component never counts as an observer of
@@ -85,11 +85,11 @@ namespace Game
                         if (visibleSibling.Range > range)
                             continue;
 
-                        if (Vector3.SqrDistance(visibleSibling.Position, GameObject.Position) > visibleSibling.Range * visibleSibling.Range)
+                        if (Vector3.DistanceSq(visibleSibling.WorldPosition, GameObject.WorldPosition) > visibleSibling.Range * visibleSibling.Range)
                             continue;
 
                         // An observer with no raytraced line within the map range is excluded.
-                        if (grid.DistanceWithRaytrace(GameObject.Position, visibleSibling.Position) > Configuration.MapRectifiedRange)
+                        if (grid.DistanceWithRaytrace(GameObject.WorldPosition, visibleSibling.WorldPosition) > Configuration.MapRectifiedRange)
                             continue;
 
                         var timer = new TimerAndRange
@@ -134,7 +134,7 @@ namespace Game
 
                 // The +5 widens the search. For example, MapRectifiedRange 20 gives a limit of 25
                 // squared, which is 625.
-                if (Vector3.SqrDistance(visibleSibling.Position, GameObject.Position) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
+                if (Vector3.DistanceSq(visibleSibling.WorldPosition, GameObject.WorldPosition) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
                     continue;
 
                 visibleSibling.ActiveVisibilityProviders.Set(this, range);
@@ -150,7 +150,7 @@ namespace Game
                         factionVisibleObject = GameObject.FindComponent<IFactionVisible>();
                         if (factionVisibleObject != null)
                         {
-                            if (Vector3.SqrDistance(factionVisibleObject.Position, f.Position) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
+                            if (Vector3.DistanceSq(factionVisibleObject.Position, f.Position) > (Configuration.MapRectifiedRange + 5) * (Configuration.MapRectifiedRange + 5))
                                 continue;
 
                             var visibleSibling = f.FindComponent<IFactionVisible>(x => x.Faction == faction);
@@ -160,14 +160,14 @@ namespace Game
                                 continue;
 
                             //f can see the distance with range
-                            if (Vector3.SqrDistance(visibleSibling.Position, GameObject.Position) > visibleSibling.Range * visibleSibling.Range)
+                            if (Vector3.DistanceSq(visibleSibling.WorldPosition, GameObject.WorldPosition) > visibleSibling.Range * visibleSibling.Range)
                                 return;
 
                             if (f.FindComponent<IFactionVisible>() == null)
                                 continue;
 
                             //if f can see me, me not
-                            if (duration != 0 && Vector3.SqrDistance(f.Position, GameObject.Position) < visibleSibling.Range * visibleSibling.Range)
+                            if (duration != 0 && Vector3.DistanceSq(f.WorldPosition, GameObject.WorldPosition) < visibleSibling.Range * visibleSibling.Range)
                                 continue;
 
                             visibleSibling.ActiveVisibilityProviders.Set(factionVisibleObject, range);

@@ -51,13 +51,13 @@ namespace Game
 
         public override void OnPostStart()
         {
-            lanes = World.FindGameObjects("Lane").FindComponents<LaneComponent>(x => Vector2.Distance(GameObject.Position.xz, x.GameObject.Position.xz) < 10f);
+            lanes = World.FindGameObjects("Lane").FindComponents<LaneComponent>(x => Vector2.Distance(GameObject.WorldPosition.xz, x.GameObject.WorldPosition.xz) < 10f);
 
             fightManager = GameObject.FindComponent<FightManagerComponent>(true);
 
             fightManager.AddActivationBlocker(GameObject);
 
-            fightManager.FightOver += OnFightOver;
+            fightManager.FightOverEvent += OnFightOver;
         }
 
         public override void OnStop()
@@ -65,7 +65,7 @@ namespace Game
             if (TowerCharacter != null)
                 TowerCharacter.CharacterDeathEvent -= OnDeathEvent;
             
-            fightManager.FightOver -= OnFightOver;
+            fightManager.FightOverEvent -= OnFightOver;
         }
 
         private void OnDeathEvent(object sender, DamageReceivedEventArgs e)

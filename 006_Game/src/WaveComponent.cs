@@ -537,7 +537,7 @@ namespace Game
 
 			// Check all SpawnPoints with the same location and name
 			// If there is 2 or more SpawnPoint, assign PawnSpawnerMode type to ALL but the first one
-			var doubleLocationNames = this.SpawnPoints.Where(sd => this.SpawnPoints.Count(x => x.Name == sd.Name && x.GameObject.Position == sd.GameObject.Position) >= 2);
+			var doubleLocationNames = this.SpawnPoints.Where(sd => this.SpawnPoints.Count(x => x.Name == sd.Name && x.GameObject.WorldPosition == sd.GameObject.WorldPosition) >= 2);
 			var prespawn = doubleLocationNames.Where(sd => doubleLocationNames.ToList().IndexOf(sd) > 0);
 			prespawn.ToList().ForEach(spawnPoint => spawnPoint.SpawnMode = WaveComponent.SpawnModeType.Prespawn);
 			// Totals count only pawns already tracked when this runs. The tagged total is reset to

@@ -573,7 +573,7 @@ namespace Ixtarex.Sequences
                                     && (aggroZone == null
                                         || (zonesToAvoid.Contains(aggroZone) == false
                                             && aggroZone.Contains(gameObject.WorldPosition) == false
-                                            && aggroZone.Contains(BB.Objective.WorldPosition) == false)))
+                                            && aggroZone.Contains(BB.Objective.Position) == false)))
                                 {
                                     zonesToAvoid.AddRange(aiTargeting.ZonesToProtect);
                                     bool forcedFail = false;
@@ -623,7 +623,7 @@ namespace Ixtarex.Sequences
                                         while (BB.Objective != null 
                                                 && BB.Objective.IsAlive && !BB.Objective.IsCastingEffectiveSkill
                                                 && (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
-                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.WorldPosition, zonesToAvoid)))
+                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.Position, zonesToAvoid)))
                                         {
                                             // Same rule as the released-zone loop. It also keeps
                                             // dropping zones while the objective stands inside

@@ -1,3 +1,4 @@
+using Game;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 

@@ -1,3 +1,4 @@
+using Game;
 using System;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
@@ -119,17 +120,17 @@ namespace Ixtarex.Sequences
         /// </summary>
         private void InitComponents(GameObject gameObject)
         {
-            BB = (gameObject.getComponent<Game.BlackBoardComponent>());
-            character = (gameObject.getComponent<Game.CharacterComponent>());
+            BB = (gameObject.GetComponent<Game.BlackBoardComponent>());
+            character = (gameObject.GetComponent<Game.CharacterComponent>());
 
-            charInput = gameObject.getComponent<Game.CharacterInputComponent>();
+            charInput = gameObject.GetComponent<Game.CharacterInputComponent>();
             if (charInput == null)
             {
                 charInput = gameObject.addComponent<Game.CharacterInputComponent>();
                 charInput.collabIdx = character.collabIdx;
             }
 
-            grid = gameObject.getComponent<Game.GridComponent>();
+            grid = gameObject.GetComponent<Game.GridComponent>();
             if (grid == null)
             {
                 Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
@@ -273,7 +274,7 @@ namespace Ixtarex.Sequences
                             // maxSpeed leaves the unit heading unscaled.
                             if (maxSpeed > 0.0f)
                             {
-                                float scale = character.currentWalkingSpeed / maxSpeed;
+                                float scale = character.MoveSpeed / maxSpeed;
 
                                 vectorTarget.X *= scale;
                                 vectorTarget.Y *= scale;
@@ -408,7 +409,7 @@ namespace Ixtarex.Sequences
 
                                             if (maxSpeed > 0.0f)
                                             {
-                                                float scale = character.currentWalkingSpeed / maxSpeed;
+                                                float scale = character.MoveSpeed / maxSpeed;
 
                                                 vectorTarget.X = (vectorToFinal.X * scale);
                                                 vectorTarget.Y = (vectorToFinal.Y * scale);
@@ -445,7 +446,7 @@ namespace Ixtarex.Sequences
 
                                             if (maxSpeed > 0.0f)
                                             {
-                                                float scale = character.currentWalkingSpeed / maxSpeed;
+                                                float scale = character.MoveSpeed / maxSpeed;
 
                                                 vectorTarget.X = (vectorToFinal.X * scale);
                                                 vectorTarget.Y = (vectorToFinal.Y * scale);

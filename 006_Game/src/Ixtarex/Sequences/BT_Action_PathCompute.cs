@@ -1,3 +1,4 @@
+using Game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -190,13 +191,13 @@ namespace Ixtarex.Sequences
             BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
                 Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
@@ -392,7 +393,7 @@ namespace Ixtarex.Sequences
             BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
                 Ixtarex.Log.Error("BT_Action_PathPickNextStep: Requires NavQueryComponent to exist!");
@@ -411,8 +412,8 @@ namespace Ixtarex.Sequences
 
         private void InitComponents(GameObject gameObject)
         {
-            BB = gameObject.getComponent<Game.BlackBoardComponent>();
-            charComp = gameObject.getComponent<Game.CharacterComponent>();
+            BB = gameObject.GetComponent<Game.BlackBoardComponent>();
+            charComp = gameObject.GetComponent<Game.CharacterComponent>();
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)

@@ -1,3 +1,4 @@
+using Game;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 
@@ -58,13 +59,13 @@ namespace Ixtarex.Sequences
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
             BB.Set(Game.BlackBoardComponent.Keys.ReachedSavePoint, false);
 
-            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
                 Ixtarex.Log.Error("BT_Action_Retreat: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 Ixtarex.Log.Error("BT_Action_Retreat: Requires NavMeshComponent to exist!");
@@ -80,7 +81,7 @@ namespace Ixtarex.Sequences
             {
                 // Healing ends only at full health with IsRunFromFight false. ReachedSavePoint
                 // then becomes true and the block succeeds.
-                if ((health.IsFull == true) && (BB.GetBool(Game.BlackBoardComponent.Keys.IsRunFromFight) == false))
+                if ((health.AtMax == true) && (BB.GetBool(Game.BlackBoardComponent.Keys.IsRunFromFight) == false))
                 {
                     BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
                     BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
@@ -115,7 +116,7 @@ namespace Ixtarex.Sequences
                     {
                         // Arrival means within twice the targetable radius. For example, radius
                         // 1.5 gives a squared limit of 9, which is 3 units.
-                        if (Vector3.DistanceSq(Transform.position, savePoint.WorldPosition) <= (savePoint.targetableRadius * savePoint.targetableRadius * 4.0f))
+                        if (Vector3.DistanceSq(Transform.position, savePoint.Position) <= (savePoint.GetRadius() * savePoint.GetRadius() * 4.0f))
                         {
                             result.HandleResult();
 
@@ -218,7 +219,7 @@ namespace Ixtarex.Sequences
                         {
                             // A retreat does not start within √2 collider radii of the save point.
                             // For example, radius 2 means about 2.83 units.
-                            if (Vector3.DistanceSq(Transform.position, savePoint.WorldPosition) > (savePoint.colliderRadius * savePoint.colliderRadius * 2.0f))
+                            if (Vector3.DistanceSq(Transform.position, savePoint.Position) > (savePoint.GetRadius() * savePoint.GetRadius() * 2.0f))
                             {
                                 currentlyRetreating = true;
 

@@ -95,7 +95,7 @@ namespace Ixtarex.Sequences
 
                     // The collider radius is subtracted, so overlapping a spot gives a negative
                     // distance.
-                    float dist = Vector3.Distance(character.GameObject.WorldPosition, (Vector3)key) - character.colliderRadius;
+                    float dist = Vector3.Distance(character.GameObject.WorldPosition, (Vector3)key) - character.GetRadius();
                     if (dist < SLOWDOWN_EPS)
                     {
                         // The speed becomes 3 - 2 / min(dist, 2). For example, dist -0.5 gives 7,
@@ -139,16 +139,16 @@ namespace Ixtarex.Sequences
 
             //Update Speed
 
-            float maxSpeed = character.currentWalkingSpeed;
+            float maxSpeed = character.MoveSpeed;
             // The speed moves toward walking speed by accel × deltaTime per run. For example, 0.1
             // × 0.016 gives 0.0016.
             if (currentSpeed < maxSpeed)
             {
-                currentSpeed = Math.Min(currentSpeed + accel * World.DeltaTime, maxSpeed);
+                currentSpeed = Math.Min(currentSpeed + accel * context.DeltaTime, maxSpeed);
             }
             else if (currentSpeed > maxSpeed)
             {
-                currentSpeed = Math.Max(currentSpeed - accel * World.DeltaTime, maxSpeed);
+                currentSpeed = Math.Max(currentSpeed - accel * context.DeltaTime, maxSpeed);
             }
             else if (currentSpeed > 0.0f)
             {
@@ -219,11 +219,11 @@ namespace Ixtarex.Sequences
 
                 if (speedDif > 0.0f)
                 {
-                    charSteeringState.realSpeed = Math.Min(charSteeringState.realSpeed + accel * World.DeltaTime, maxSpeed);
+                    charSteeringState.realSpeed = Math.Min(charSteeringState.realSpeed + accel * context.DeltaTime, maxSpeed);
                 }
                 else if (speedDif < 0.0f)
                 {
-                    charSteeringState.realSpeed = Math.Max(charSteeringState.realSpeed - accel * World.DeltaTime, 0.0f);
+                    charSteeringState.realSpeed = Math.Max(charSteeringState.realSpeed - accel * context.DeltaTime, 0.0f);
                 }
 
                 if (charSteeringState.isDecelerating == false)

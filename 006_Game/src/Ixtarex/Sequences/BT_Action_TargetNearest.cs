@@ -1,3 +1,4 @@
+using Game;
 using System.Linq;
 using System;
 using System.Collections.Generic;
@@ -54,7 +55,7 @@ namespace Ixtarex.Sequences
             currentSkill = null;
             currentTarget = null;
 
-            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
                 Ixtarex.Log.Error("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
@@ -113,11 +114,11 @@ namespace Ixtarex.Sequences
                             const float distance = 1.5f;
                             NavMesh.ExtentInfo extentInfo = grid.ExtentInfo;
 
-                            Vector3 backOffDirection = (target.WorldPosition - Transform.position).Normalized;
+                            Vector3 backOffDirection = (target.Position - Transform.position).Normalized;
 
-                            MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.WorldPosition);
+                            MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.Position);
 
-                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.WorldPosition, character.colliderRadius);
+                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.Position, character.GetRadius());
 
                             if (region != null)
                                 Ixtarex.Log.Warning("Overriding collider region");
@@ -125,7 +126,7 @@ namespace Ixtarex.Sequences
 
                             // If we are inside an expanded collider, make sure we also remove the expandedCollider with the original colliderRadiusSize
                             if (region != null && region.expandColliderRegion)
-                                character.WorldPosition -= backOffDirection * (character.colliderRadius + character.colliderRadius);
+                                character.Position -= backOffDirection * (character.GetRadius() + character.GetRadius());
                             else
                             {
                                 // In the obstacle extent, or on the full map when moving
@@ -133,24 +134,24 @@ namespace Ixtarex.Sequences
                                 // target instead of straight back.
                                 if ((characterMapExtent == extentInfo.ObstacleExtent) || ((characterMapExtent == extentInfo.FullMapExtent) && (backOffDirection.X != 0.0f) && (backOffDirection.Y != 0.0f)))
                                 {
-                                    backOffDirection = (target.WorldPosition - Transform.position);
+                                    backOffDirection = (target.Position - Transform.position);
                                     backOffDirection = new Vector3(backOffDirection.Y, -backOffDirection.X, 0.0f).Normalized;
-                                    character.WorldPosition -= backOffDirection * distance;
+                                    character.Position -= backOffDirection * distance;
                                 }
                                 else
                                 {
-                                    character.WorldPosition -= backOffDirection * distance;
+                                    character.Position -= backOffDirection * distance;
                                 }
                             }
 
                             // The position is pulled onto the MAX_RADIUS circle around the origin
                             // with Z set to 0. For example, radius 10 and position (8, 8) give
                             // about (7.07, 7.07).
-                            float sqrtPos = (float)Math.Sqrt((double)character.WorldPosition.X * (double)character.WorldPosition.X + (double)character.WorldPosition.Y * (double)character.WorldPosition.Y);
+                            float sqrtPos = (float)Math.Sqrt((double)character.Position.X * (double)character.Position.X + (double)character.Position.Y * (double)character.Position.Y);
                             if ((float)sqrtPos > WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS)
                             {
-                                character.WorldPosition = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.WorldPosition.X,
-                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.WorldPosition.Y,
+                                character.Position = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Position.X,
+                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Position.Y,
                                                                                 0.0f);
                             }
 
@@ -190,9 +191,9 @@ namespace Ixtarex.Sequences
                             target.UpdateAttackInfoData(character);
                             currentSkill.targetCharacter = target;
                             currentSkill.attackInfoData = target.attackInfoData;
-                            Vector3 targetPos = target.WorldPosition;
+                            Vector3 targetPos = target.Position;
 
-                            currentSkill.targetVectorDir = targetPos - character.WorldPosition;
+                            currentSkill.targetVectorDir = targetPos - character.Position;
                             currentSkill.targetVectorMag = currentSkill.targetVectorDir.Magnitude();
                             currentSkill.targetVectorDir = currentSkill.targetVectorDir.Normalized;
                             target.AddSkillSource(currentSkill);
@@ -208,8 +209,8 @@ namespace Ixtarex.Sequences
                             // only when the skill has a mesmerizing spell. -1 means it has none.
                             if (spellThatMesmerizes != -1)
                             {
-                                attackInfo.targetPosition = target.WorldPosition;
-                                attackInfo.sourcePosition = character.WorldPosition;
+                                attackInfo.targetPosition = target.Position;
+                                attackInfo.sourcePosition = character.Position;
                                 attackInfo.SpellToBecomeMesmerized = spellThatMesmerizes;
                                 target.attackInfoData = attackInfo;
                             }
