@@ -66,7 +66,7 @@ namespace Game
         /// </summary>
         private void TacticalModeCurrentTargetDeath(object sender, DamageReceivedEventArgs e)
         {
-            if(CharacterDeath.IsCharacterDead(TacticalModeCurrentTarget.TargetEntity.GetComponent<CharacterComponent>()))
+            if(!TacticalModeCurrentTarget.TargetEntity.GetComponent<CharacterComponent>().Health.Alive)
             {
                 TacticalModeCurrentTarget = null;
             }
@@ -79,6 +79,11 @@ namespace Game
         MainCharacterSlaveComponent mainCharacterSlave;
         BlackBoardComponent BB;
         FightManagerComponent fightManager;
+        /// <summary>
+        /// The AI type to restore on the next automatic-mode activation; None lets the bot
+        /// settings choose.
+        /// </summary>
+        AIType LastAITypeActivated { get; set; }
         public override void OnStart()
         {            
             // None maps to null, so ContainsKey(None) is true but ActivateAI still rejects it.
@@ -196,7 +201,7 @@ namespace Game
             controls.CurrentInputMode = MainCharacterControlsComponent.InputMode.AutoMode;
             // Automode gets priority -1 here; DeactivateCurrentAI sets it back to 1.
             Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, -1);
-            currentActivatedAI.enabled = true;
+            currentActivatedAI.Enabled = true;
         }
 
         public void DeactivateCurrentAI(bool sendOverNetwork = true)
@@ -227,7 +232,7 @@ namespace Game
                 Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, 1);
                 // The AI is disabled before the reference is dropped, so no root stays enabled
                 // without being tracked.
-                currentActivatedAI.enabled = false;
+                currentActivatedAI.Enabled = false;
                 currentActivatedAI = null;
             }
         }
@@ -239,8 +244,8 @@ namespace Game
             if (BB == null)
                 return;
 
-            var target = BB.GetPropertyValue(BlackBoard.Target_Property) as ITargetable;
-            var path = BB.GetPropertyValue(BlackBoard.GotoPath_Property) as IMovable;
+            var target = BB.Get(BlackBoardComponent.Keys.Target) as ITargetable;
+            var path = BB.Get(BlackBoardComponent.Keys.Path) as IMovable;
             // mainCharacterSlave is set only by DeactivateCurrentAI; until then this returns here.
             if ((target == null && path == null) || mainCharacterSlave == null)
                 return;
@@ -249,18 +254,18 @@ namespace Game
             // character is turned toward the target.
             if(mainCharacterSlave.SkillImCasting == null)
             {
-                BB.SetPropertyValue(BlackBoard.Target_Property, null);
-                BB.SetPropertyValue(BlackBoard.GotoPath_Property, null);
+                BB.Set(BlackBoardComponent.Keys.Target, null);
+                BB.Set(BlackBoardComponent.Keys.Path, null);
                 return;
             }
 
             if(target != null)
             {
                 var posTo = target.Position;
-                var posFrom = GameObject.LocalPosition.XZ();
+                var posFrom = GameObject.LocalPosition.Sizzle.XZ;
                 // This reflects the character's position through the target. From (0,0) toward a
                 // target at (2,3) the look point is (4,0,6), on the same line beyond the target.
-                mainCharacterSlave.LookAtPosition = Vector3.From(2 * posTo.x - posFrom.x, 0, 2 * posTo.y - posFrom.y);
+                mainCharacterSlave.LookAtPosition = new Vector3(2 * posTo.X - posFrom.X, 0, 2 * posTo.Z - posFrom.Y);
                 mainCharacterSlave.ForceLookAtPosition = true;
                 // Movement is stopped so the character only turns.
                 mainCharacterSlave.MovementDirection = 0;
@@ -271,15 +276,15 @@ namespace Game
         /// <summary>Used in manual mode, to become a player again after hooking it in AI.</summary>
         public void OnPlayerHooked()
         {
-            controls.enabled = true;
-            socialHUBController.enabled = true;
+            controls.Enabled = true;
+            socialHUBController.Enabled = true;
         }
 
         /// <summary>Used in manual mode, to disable and run the ai, while keeping controls/other components disabled.</summary>
         public void OnPlayerDetached()
         {
-            controls.enabled = false;
-            socialHUBController.enabled = false;
+            controls.Enabled = false;
+            socialHUBController.Enabled = false;
         }
         #endregion
 
@@ -319,13 +324,13 @@ namespace Game
 
             // A basic attack sets only the manual target and clears any skill to cast. The
             // tactical target stays as it was.
-            if (skill.SkillIndex == (int)SkillType.BasicAttack)
+            if ((int)skill.SkillHudPosition == (int)SkillType.BasicAttack)
             {
                 if (aiTarget != null)
                 {
-                    Ixtarex.Log.Info(aiTarget);
-                    aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
-                    aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
+                    Ixtarex.Log.Info(aiTarget.ToString());
+                    aiTarget.Set(BlackBoardComponent.Keys.TargetManual, target);
+                    aiTarget.Set(BlackBoardComponent.Keys.SkillToCast, null);
                 }
 
             }
@@ -334,7 +339,7 @@ namespace Game
                 if (this.TacticalModeCurrentTarget != target)
                 {                    
                     this.TacticalModeCurrentTarget = target;      
-                    Ixtarex.Log.Info("OnControlSkillRequested : " + CharacterName + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
+                    Ixtarex.Log.Info("OnControlSkillRequested : " + GameObject.Name + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
                 }
 
                 // The skill to cast is written only when no skill request is pending.
@@ -342,9 +347,9 @@ namespace Game
                 {
                     if (aiTarget != null)
                     {
-                        Ixtarex.Log.Info(aiTarget);
-                        aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
-                        aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, skill);
+                        Ixtarex.Log.Info(aiTarget.ToString());
+                        aiTarget.Set(BlackBoardComponent.Keys.TargetManual, target);
+                        aiTarget.Set(BlackBoardComponent.Keys.SkillToCast, skill);
                     }
                 }
             }
@@ -356,7 +361,7 @@ namespace Game
             
 
             // Requesting the same skill index again does not fire events or subscribe again.
-            if (skillRequested == null || skill.SkillIndex != skillRequested.SkillIndex)
+            if (skillRequested == null || (int)skill.SkillHudPosition != (int)skillRequested.SkillHudPosition)
             {
                 if (skillRequested != null)
                     this.fire(ref skillRequested.OnSkillHidden, this, EventArgs.Empty);
@@ -372,7 +377,7 @@ namespace Game
         {
             // Cancels for a skill other than the pending one are ignored. skill must not be null
             // while a request is pending.
-            if (skillRequested == null || skill.SkillIndex != skillRequested.SkillIndex)
+            if (skillRequested == null || (int)skill.SkillHudPosition != (int)skillRequested.SkillHudPosition)
             {
                 return;
             }
@@ -391,7 +396,7 @@ namespace Game
             destination.targetPositions.Add(pos);
             
             if (this.GameObject.GetComponent<BlackBoardComponent>() != null)
-                this.GameObject.GetComponent<BlackBoardComponent>().SetPropertyValue(BlackBoard.Target_Property, null);
+                this.GameObject.GetComponent<BlackBoardComponent>().Set(BlackBoardComponent.Keys.Target, null);
             if(this.GameObject.GetComponent<IMovable>() != null)
                 this.GameObject.GetComponent<IMovable>().GotoPath(destination);
         }
@@ -412,7 +417,7 @@ namespace Game
                     this.GameObject.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
                     socialHUBController.Rallypoint = null;
                     if (aiTarget != null)
-                        aiTarget.SetPropertyValue(BlackBoard.RallymarkerRemoved_Property, true);
+                        aiTarget.Set(BlackBoardComponent.Keys.RallymarkerRemoved, true);
                 }
             }
 
@@ -423,7 +428,7 @@ namespace Game
                 this.TacticalModeCurrentTarget = null;
                 this.skillRequested = null;
                 if (aiTarget != null)
-                    aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, null);
+                    aiTarget.Set(BlackBoardComponent.Keys.TargetManual, null);
             }
         }
 
@@ -433,7 +438,7 @@ namespace Game
             DeactivateTacticalModeMarkers();
             var aiTarget = this.GameObject.GetComponent<BlackBoardComponent>();
             if (aiTarget != null)
-                aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
+                aiTarget.Set(BlackBoardComponent.Keys.SkillToCast, null);
         }
 
         void OnSkillCanceled(object sender, System.EventArgs e)
@@ -452,7 +457,7 @@ namespace Game
             if(tacticalModeComponent != null)
             {
                 tacticalModeComponent.Disable();
-                tacticalModeComponent.enabled = false;
+                tacticalModeComponent.Enabled = false;
             }
         }
         #endregion

@@ -10,6 +10,12 @@ namespace Game
         Basic,
         Neutral,
         TouchControl,
+        Defensive,
+        Offensive,
+        Champion,
+        Minion,
+        GolemH,
+        TeleportMinion,
     }
 
     #endregion

@@ -24,6 +24,12 @@ namespace Game
 			private set { }
 		}
 
+		/// <summary>
+		/// The kind of AI this root runs; each BT_AI_* root gives its own.
+		/// </summary>
+		[TemplateIgnore(true)][Browsable(false)]
+		public AIType AIType { get; protected set; }
+
 		[Scriptable] public event System.EventHandler stimulus;
 
 		public override void OnStart()

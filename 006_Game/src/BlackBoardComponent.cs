@@ -79,6 +79,9 @@ namespace Game
 			Target,
 			MainTarget,
 			EnterNode,
+			TargetManual,
+			SkillToCast,
+			RallymarkerRemoved,
 			// No entry: the value of a key property left unset.
 			None,
 		}
