@@ -162,18 +162,24 @@ namespace Game
 		/// </summary>
 		public Vector2 minEdge
 		{
+			get { return minEdgeValue; }
 			[NoInlining]
 			private set
 			{
+				minEdgeValue = value;
 			}
 		}
+		Vector2 minEdgeValue;
 		public Vector2 maxEdge
 		{
+			get { return maxEdgeValue; }
 			[NoInlining]
 			private set
 			{
+				maxEdgeValue = value;
 			}
 		}
+		Vector2 maxEdgeValue;
 		#region IFastAccess implementation
 		[NoInlining]
 		void IFastAccess.SetFastValue (int token, int level, object value)

@@ -173,6 +173,8 @@ namespace Game
 		int currentPawnDeathCount;
 		int currentTaggedPawnDeathCount;
 		int totalTaggedPawn;
+		int totalPawnCount;
+		float averageHealthRatio;
 		int currentWokenUpPawnCount;
 		Ixtarex.Engine.GameObject initiater;
 
@@ -216,14 +218,14 @@ namespace Game
 				case WaveState.Idle:
 					return;
 				case WaveState.WaitingToStart:
-					this.currentWaveTime += this.World.constantDt;
+					this.currentWaveTime += this.World.PhysicsDeltaTime;
 					// waveDelay uses the same units as constantDt. With dt 0.02 and a delay of 1,
 					// spawning starts on the 50th update; with a delay of 0 it starts on the
 					// first.
 					if (this.currentWaveTime >= this.waveDelay)
 					{
 						this.CurrentState = WaveState.Running;
-						Ixtarex.Logs.Log.LogFormat(LogChannel.gameplay, "{0} {1} done", this.ToString(), "Waiting start is over ! let's spawn the monsters !");
+						Ixtarex.Log.Info(string.Format("{0} {1} done", this.ToString(), "Waiting start is over ! let's spawn the monsters !"), "gameplay");
 						// Spawn points and formation zones are started only on this transition.
 						// The Running branch never restarts them.
 						this.SpawnPoints.ForEach(delegate (WaveSpawnPointComponent x)
@@ -245,7 +247,7 @@ namespace Game
 					if (game == null || game.player == null || _usePawnOverride)
 						break;
 
-					currentWaveTime += this.World.constantDt;
+					currentWaveTime += this.World.PhysicsDeltaTime;
 
 
 					if (this.currentPawnDeathCount >= this.totalTaggedPawn)
@@ -264,7 +266,7 @@ namespace Game
 					if (game == null || game.player == null || _usePawnOverride)
 						return;
 
-					currentWaveTime += this.World.constantDt;
+					currentWaveTime += this.World.PhysicsDeltaTime;
 
 					if (this.currentPawnDeathCount >= this.totalTaggedPawn)
 					{
@@ -327,10 +329,10 @@ namespace Game
 			// We can register the pawn death only when we have the final total tagged pawn
 			HealthComponent healthComp;
 			// A pawn without a HealthComponent never reaches OnPawnDeath.
-			if (pawn.GetComponent<HealthComponent>(out healthComp))
+			if (pawn.TryGetComponent<HealthComponent>(out healthComp))
 			{
 				// Have to track both pawn death and buff added/removed while the wave is runnig. 
-				healthComp.DestroyEvent += this.OnPawnDeath;
+				healthComp.DeathEvent += this.OnPawnDeath;
 			}
 
 			if (pawn.GetComponent<BuffComponent>() != null)
@@ -367,7 +369,7 @@ namespace Game
 			WaveSpawnDescriptor pawnDescriptor = pawnGo.GetComponent<WaveSpawnPointComponent>()?.CurrentPawnDescriptor ??
 												pawnGo.GetComponent<PackComponent>()?.waveSpawnDescriptor;
 
-			if (pawnDescriptor != null && pawnDescriptor.isTagged)
+			if (pawnDescriptor != null && pawnDescriptor.IsTagged)
 			{
 				this.currentTaggedPawnDeathCount++;
 			}
@@ -376,10 +378,10 @@ namespace Game
 
 			// While eventHandlerLocked is set, the death handler stays attached to the pawn.
 			if (!this.eventHandlerLocked)
-				pawnGo.GetComponent<HealthComponent>().DestroyEvent -= OnPawnDeath;
+				pawnGo.GetComponent<HealthComponent>().DeathEvent -= OnPawnDeath;
 
 			if (this.PawnDeathEvent != null)
-				this.PawnDeathEvent(this, new PawnEventArgs(pawnDescriptor != null && pawnDescriptor.isTagged, pawnGo, pawnDescriptor));
+				this.PawnDeathEvent(this, new PawnEventArgs(pawnDescriptor != null && pawnDescriptor.IsTagged, pawnGo, pawnDescriptor));
 
 			// Criteria are re-evaluated only after the counters and the pawn list reflect this
 			// death.
@@ -427,13 +429,13 @@ namespace Game
 				Wave.UnregisterTagPawn(this, pawnController.gameObject);
 				WaveSpawnDescriptor pawnDescriptor = pawnController.gameObject.GetComponent<WaveSpawnPointComponent>()?.CurrentPawnDescriptor ??
 														pawnController.gameObject.GetComponent<PackComponent>()?.waveSpawnDescriptor;
-				if (pawnDescriptor != null && pawnDescriptor.isTagged)
+				if (pawnDescriptor != null && pawnDescriptor.IsTagged)
 				{
 					this.currentTaggedPawnDeathCount++;
 				}
 
 				if (this.PawnDeathEvent != null)
-					this.PawnDeathEvent(this, new PawnEventArgs(pawnDescriptor != null && pawnDescriptor.isTagged, pawnController.gameObject, pawnDescriptor));
+					this.PawnDeathEvent(this, new PawnEventArgs(pawnDescriptor != null && pawnDescriptor.IsTagged, pawnController.gameObject, pawnDescriptor));
 			}
 		}
 		#endregion Event Handlers
@@ -531,8 +533,8 @@ namespace Game
 			{
 				// Spawn points are moved under this wave's object. A point without a game object
 				// is skipped.
-				if (spawnPoint.GameObject && spawnPoint.GameObject.ParentObject != this.GameObject)
-					spawnPoint.GameObject.ParentObject = this.GameObject;
+				if (spawnPoint.GameObject && spawnPoint.GameObject.Parent != this.GameObject)
+					spawnPoint.GameObject.Parent = this.GameObject;
 			}
 
 			// Check all SpawnPoints with the same location and name
@@ -560,13 +562,13 @@ namespace Game
 			// wave entry, and the wave carries on.
 			if (x.Key != this.Encounter.PackageName && false == this.Encounter.SetPackName(x.Key))
 			{
-				Ixtarex.Logs.Log.LogError(Ixtarex.Logs.LogChannel.gameplay, new object[]
+				Ixtarex.Log.Error(string.Concat(new object[]
 				{
 					string.Format("Failed to set package name, trying to set [{0}] on [{1}]", x.Key, this.Encounter.PackageName),
 					this.Encounter,
 					" ",
 					this.Encounter.Wave[this.Encounter.CurrentWaveIndex]
-				});
+				}), "gameplay");
 			}
 		}
 
@@ -579,7 +581,7 @@ namespace Game
 		{
 			// The zone is created under the wave's parent, not under the wave, and is placed by
 			// the descriptor's transform.
-			this.SpawnFormationZones.Add(this.gameDatabase.CreateGameObject(x.spawnFormationZone, this.GameObject.ParentObject, null, x.transform, this.GameObject.ParentObject, null, null));
+			this.SpawnFormationZones.Add(this.gameDatabase.CreateGameObject(x.spawnFormationZone, this.GameObject.Parent, null, x.transform, this.GameObject.Parent, null, null));
 		}
 
 		GameRandom random;

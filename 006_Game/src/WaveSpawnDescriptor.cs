@@ -140,11 +140,13 @@ namespace Game
 
         public bool IsTagged
         {
+            get { return isTagged; }
             set
             {
-      
+                isTagged = value;
             }
         }
+        bool isTagged;
 
         public string SpawnName
         {
