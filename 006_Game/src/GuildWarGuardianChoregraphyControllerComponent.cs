@@ -147,7 +147,7 @@ namespace Game
 				return;
 			}
 			CharacterComponent character = ((GuildWarGuardianChoregraphyParticipantComponent)sender).Character;
-			if (!character)
+			if (character == null)
 			{
 				return;
 			}

@@ -105,7 +105,7 @@ namespace Game
             waveSpawnPoints = new List<WaveSpawnPointComponent>();
             waveSpawnFormationZones = new List<WaveSpawnFormationZoneComponent>();
             mainCharacterManager = GameObject.FindComponent<MainCharacterManagerComponent>();
-            if (mainCharacterManager)
+            if (mainCharacterManager != null)
             {
                 mainCharacterManager.FightOverEvent += OnFightOver;
             }
@@ -222,7 +222,7 @@ namespace Game
         /// </summary>
         public override void OnStop()
         {
-            if (mainCharacterManager)
+            if (mainCharacterManager != null)
             {
                 mainCharacterManager.FightOverEvent -= OnFightOver;
             }

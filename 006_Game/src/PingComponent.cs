@@ -61,7 +61,7 @@ namespace Game
             multiplayerComponent = GameObject.FindComponent<MultiplayerComponent>();
             hud = GameObject.FindComponent<HudComponent>(true);
 
-            if (!hud)
+            if (hud == null)
             {
                 hud = HudComponent.Create(GameObject);
             }
@@ -111,7 +111,7 @@ namespace Game
         {
             // Only the first player of the sending connection counts as the sender.
             PlayerComponent fromPlayer = source?.Connection?.PlayerComponents[0];
-            if(!fromPlayer) fromPlayer = World.LocalPlayer[0];
+            if(fromPlayer == null) fromPlayer = World.LocalPlayer[0];
             var faction = fromPlayer.FindComponent<FactionComponent>();
 
             // An object ping with no extraInfo is resolved to a concrete object. If no identifier

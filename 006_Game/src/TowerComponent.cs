@@ -76,7 +76,7 @@ namespace Game
         private void OnFightOver(object sender, FightOverEventArgs e)
         {
             CharacterComponent character = GameObject.FindComponent<CharacterComponent>();
-            if(!character)
+            if(character == null)
                 return;
 
             // The removal is sent only while the Invulnerable tag is active on the tower
@@ -212,14 +212,14 @@ namespace Game
 
         private void FindTarget()
         {
-            if (!TowerCharacter)
+            if (TowerCharacter == null)
             {
                 return;
             }
 
             // An existing target is kept. A new one comes only from enemy minions, taking the
             // first non-null entry.
-            if(towerCharacter)
+            if (towerCharacter != null)
             {
                 return;
             }
