@@ -72,7 +72,7 @@ namespace Game
 		public SkillTarget(ITargetable target, SkillComponent skill)
 		{
 			this.target = new Target(target);
-			this.skillIndex = skill.HudPositionId;
+			this.skillIndex = skill.SkillHudPosition;
 		}
 	}
 

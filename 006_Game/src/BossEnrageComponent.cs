@@ -86,7 +86,7 @@ namespace Game
 				// Example: with times 30 and 60, at 45 s only the first applies.
 				while (this.currentIndex < this.data.Count && this.character.CheckTimeElapsedSnapshotTime(this.data[this.currentIndex].TimeInSeconds))
 				{
-					this.character.BuffController.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
+					this.character.Buff.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
 					this.currentIndex = this.currentIndex + 1;
 				}
 			}
@@ -112,7 +112,7 @@ namespace Game
 			}
 			if (this.character.CheckTimeElapsedSnapshotTime(this.data[this.currentIndex].TimeInSeconds))
 			{
-				this.character.BuffController.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
+				this.character.Buff.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
 				this.currentIndex = this.currentIndex + 1;
 			}
 		}

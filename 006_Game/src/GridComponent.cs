@@ -399,7 +399,7 @@ namespace Game
 
             // Dead characters are taken out through Cell.Remove, which edits only the cell's
             // visible-object list and returns before any new cell is computed.
-            if (character.Dead == true)
+            if (character.Health.Alive == false)
             {
                 // We remove the character
                 if (oldX != -1 && oldY != -1)
@@ -456,7 +456,7 @@ namespace Game
 
                             // The faction's whole alive list is scanned again for every visited
                             // cell, not filtered by cell.
-                            var aliveCharacters = character.Faction.AliveCharacters;
+                            var aliveCharacters = character.Faction.AliveCharactersInTheFaction;
                             if (aliveCharacters != null)
                             {
                                 foreach (var charac in aliveCharacters)
@@ -563,7 +563,7 @@ namespace Game
             }
 
             ClearNearbyTowers(character);
-            var aliveCharacters = character.Faction?.AliveCharacters;
+            var aliveCharacters = character.Faction?.AliveCharactersInTheFaction;
             if (aliveCharacters == null)
                 return;
 
@@ -697,7 +697,7 @@ namespace Game
             int i = tower.NearbyCharacters[0] == "null" ? 0 : 1;
 
             tower.NearbyCharacters.RemoveAt(i);
-            tower.NearbyCharacters.Add(character.Id);
+            tower.NearbyCharacters.Add(character.HeroID);
 
             character.NearbyTowers.Add(tower);
         }

@@ -24,16 +24,16 @@ namespace Game
 
 		protected override void OnCreate()
 		{
-			this.Character.DeathEvent += this.CharacterDeathEvent;
+			this.Character.Health.DeathEvent += this.CharacterDeathEvent;
 		}
 
 		public override void OnStart()
 		{
-			this.choregraphyController = base.FindComponent<GuildWarGuardianChoregraphyControllerComponent>();
+			this.choregraphyController = GameObject.FindComponent<GuildWarGuardianChoregraphyControllerComponent>();
 			// Falls back to the controller on the user profile when none is found nearby.
 			if (this.choregraphyController == null)
 			{
-				this.choregraphyController = base.FindComponent<UserProfileComponent>().GetComponent<GuildWarGuardianChoregraphyControllerComponent>();
+				this.choregraphyController = GameObject.FindComponent<UserProfileComponent>().GetComponent<GuildWarGuardianChoregraphyControllerComponent>();
 			}
 			// Registration and the matching unregistration in OnStop must stay paired, because the
 			// controller subscribes to the character's events.
@@ -49,7 +49,7 @@ namespace Game
 
 		protected override void OnDestroy()
 		{
-			this.Character.DeathEvent -= this.CharacterDeathEvent;
+			this.Character.Health.DeathEvent -= this.CharacterDeathEvent;
 		}
 
 		private void CharacterDeathEvent(object sender, DamageReceivedEventArgs e)

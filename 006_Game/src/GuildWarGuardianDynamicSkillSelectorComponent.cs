@@ -11,7 +11,7 @@ namespace Game
 		protected override void OnCreate()
 		{
 			// The character is looked up on the parent object.
-			this.character = base.FindComponent<CharacterComponent>("..");
+			this.character = GameObject.Parent.FindComponent<CharacterComponent>();
 			base.OnCreate();
 		}
 

@@ -266,10 +266,10 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            this.fightManager = GameObject.World.GetTaggedComponent<FightManagerComponent>("main");
-            this.gameplay = GameObject.World.GetTaggedComponent<GameplayComponent>("main");
-            this.hud = GameObject.World.GetTaggedComponent<HudComponent>("main");
-            this.mainCharacterControls = GameObject.World.GetTaggedComponent<MainCharacterControlsComponent>("main");
+            this.fightManager = GameObject.World.Root.GetComponent<FightManagerComponent>(true);
+            this.gameplay = GameObject.World.Root.GetComponent<GameplayComponent>(true);
+            this.hud = GameObject.World.Root.GetComponent<HudComponent>(true);
+            this.mainCharacterControls = GameObject.World.Root.GetComponent<MainCharacterControlsComponent>(true);
             // OnStop removes this handler, so both sides must keep using the same method.
             this.mainCharacterControls.FocusFireTargetChanged += this.FocusFireTargetChanged;
         }
@@ -280,7 +280,7 @@ namespace Game
         /// </summary>
         public override void OnPostStart()
         {
-            foreach (var factionBuffSharer in GameObject.World.GetComponents<FactionBuffSharerComponent>())
+            foreach (var factionBuffSharer in GameObject.World.Root.GetComponentsInChildren<FactionBuffSharerComponent>())
             {
                 if (factionBuffSharer.Faction == this.faction)
                 {
@@ -399,7 +399,7 @@ namespace Game
                     return;
                 }
 
-                RoundDefeatComponent roundDefeatComponent = GameObject.World.GetTaggedComponent<RoundDefeatComponent>("main");
+                RoundDefeatComponent roundDefeatComponent = GameObject.World.Root.GetComponent<RoundDefeatComponent>(true);
                 // The reason is cleared before spawning, so the check below only sees a
                 // TimerFinished set during this wake-up.
                 roundDefeatComponent.ResetDefeatReason();
@@ -513,9 +513,9 @@ namespace Game
             if (this.roundCancellationTokenSource != null)
             {
                 this.roundCancellationTokenSource.Cancel();
-                RoundDefeatComponent roundDefeatComponent = GameObject.World.GetTaggedComponent<RoundDefeatComponent>("main");
+                RoundDefeatComponent roundDefeatComponent = GameObject.World.Root.GetComponent<RoundDefeatComponent>(true);
                 roundDefeatComponent.DefeatReason = RoundDefeatComponent.DefeatReasonEnum.Forfeit;
-                var spawners = GameObject.World.GetComponents<GuildWarSpawnerComponent>();
+                var spawners = GameObject.World.Root.GetComponentsInChildren<GuildWarSpawnerComponent>();
                 for (int i = 0; i < spawners.Count; i++)
                 {
                     GuildWarSpawnerComponent guildWarSpawner = spawners[i];

@@ -42,15 +42,15 @@ namespace Game
 
             // Picks a faction that already has at least one character at start. If none does, the
             // component stays idle and never subscribes.
-            playerFaction = GameCache.GetComponent<SceneData>().GetComponent<FactionManagerComponent>().GetComponent<FactionComponent>(c => c.NumCharacters > 0);
+            playerFaction = GameCache.GetComponent<SceneData>().GetComponent<FactionManagerComponent>().GetComponent<FactionComponent>(c => c.NumberOfCharactersInTheFaction > 0);
 
             if (playerFaction == null)
                 return;
 
             // Every join or leave rebuilds the whole list rather than patching it, so the
             // analytics data always matches the faction's current members.
-            playerFaction.CharacterAdded.AddAction(CharacterAddedToNonNeutralFaction);
-            playerFaction.CharacterRemoved.AddAction(CharacterRemovedToNonNeutralFaction);
+            playerFaction.OnCharacterAdded.AddAction(CharacterAddedToNonNeutralFaction);
+            playerFaction.OnCharacterRemoved.AddAction(CharacterRemovedToNonNeutralFaction);
 
             UpdateSnapshot();
         }
@@ -63,8 +63,8 @@ namespace Game
             // Still null when OnStart returned early, so there is nothing to unsubscribe.
             if (playerFaction != null)
             {
-                playerFaction.CharacterAdded.RemoveAction(CharacterAddedToNonNeutralFaction);
-                playerFaction.CharacterRemoved.RemoveAction(CharacterRemovedToNonNeutralFaction);
+                playerFaction.OnCharacterAdded.RemoveAction(CharacterAddedToNonNeutralFaction);
+                playerFaction.OnCharacterRemoved.RemoveAction(CharacterRemovedToNonNeutralFaction);
             }
         }
 
@@ -90,7 +90,7 @@ namespace Game
                 // snapshot filter between updates. It must be a valid index into Snapshots.
                 currentIndex = flownode.GetOutputGraphVariable<int>("SnapshotIndex");
 
-                var characters = playerFaction.Characters;
+                var characters = playerFaction.CharactersInTheFaction;
                 var numCharacters = characters.Count;
                 var players = new List<AnalyticsPlayerData>();
 

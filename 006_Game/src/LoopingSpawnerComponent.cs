@@ -229,8 +229,8 @@ namespace Game
 
             foreach (var healthComponent in spawnedHealth)
             {
-                healthComponent.ReceiveDamageEvent -= OnPawnDeath;
-                healthComponent.HealEvent -= OnPawnDamaged;
+                healthComponent.DamageReceivedEvent -= OnPawnDeath;
+                healthComponent.HealReceivedEvent -= OnPawnDamaged;
             }
 
             spawnedHealth.Clear();
@@ -431,8 +431,8 @@ namespace Game
                                     foreach (var spawnedPawn in servantsSpawned)
                                     {
                                         var health = spawnedPawn.FindComponent<HealthComponent>();
-                                        health.ReceiveDamageEvent += OnPawnDeath;
-                                        health.HealEvent += OnPawnDamaged;
+                                        health.DamageReceivedEvent += OnPawnDeath;
+                                        health.HealReceivedEvent += OnPawnDamaged;
                                         spawnedHealth.Add(health);
                                         TriggerSpawnEvent(spawnedPawn);
                                     }

@@ -20,8 +20,8 @@ namespace Game
 
         public MOBAPlayerStatsCalculator(World world)
         {
-            gameDatabase = world.GetComponent<GameDatabase>();
-            mobaData = world.GetComponent<MOBADataComponent>();
+            gameDatabase = world.Root.GetComponent<GameDatabase>(true);
+            mobaData = world.Root.GetComponent<MOBADataComponent>(true);
         }
         
         public void Setup (string heroID, int zeroBasedStar, int zeroBasedLevel)

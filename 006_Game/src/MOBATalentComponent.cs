@@ -122,7 +122,7 @@ namespace Game
                             {
                                 await GameTask.Delay(delayBeforeTalentChoice, GameTask.WorldScope, ct);
                                 ct.ThrowIfCancellationRequested();
-                                applicationRole = GetApplicationRole();
+                                applicationRole = new Game.Util.ApplicationRole(World);
                                 // Connection is checked again after the delay because the player
                                 // may have come back during it. On a headless Linux server the bot
                                 // only picks once a player has won the match.

@@ -26,7 +26,7 @@ using Ixtarex.Engine;
             mobaData = GameWorld.GetComponent<MOBADataComponent>();
             multiplayer = GameWorld.GetComponent<MultiplayerComponent>();
             hud = GameWorld.GetComponent<HudComponent>();
-            applicationRole = ApplicationRole.Instance;
+            applicationRole = new ApplicationRole(World);
             
             GameWorld.CharacterDead += OnCharacterDead;
             GameWorld.PlayerCreated += OnPlayerCreated;
@@ -153,7 +153,7 @@ using Ixtarex.Engine;
             // Only the server, or a game with no network session, resets economy state. Players
             // already in the list go back to starting gold and level 1 each time a player is
             // created; the new player is added afterwards.
-            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
             {
                 players.ForEach(x => x.MasterOfGuns.SetPlayerSoftCurrency(mobaData.Gold.StartingValue));
                 
@@ -322,14 +322,14 @@ using Ixtarex.Engine;
             }
 
        
-            if (!applicationRole.IsServer)
+            if (!applicationRole.IsMultiplayerServer)
             {
                 Log($"Distributing {killerGoldToGivePerPlayer} softCurrency to {killer}, {assistantsGoldToGivePerPlayer} softCurrency to each one of {assistants.Count} assistants and {xpToGivePerPlayer} xp to every player");
             }
             
             // Only the server, or a game with no network session, applies rewards; other roles
             // only log.
-            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
             {
                 int killerIndex = players.FindIndex(x => x == killer.PlayerDesc.Player);
                 if (killerIndex != -1)
@@ -404,12 +404,12 @@ using Ixtarex.Engine;
                 xpToGiveToEnemyChampions = currentUnitXPAndGoldGain.GlobalXP;
             }
 
-            if (!applicationRole.IsServer)
+            if (!applicationRole.IsMultiplayerServer)
             {
                 Log($"Distributing {goldToGivePerPlayer} soft currency to {killer}, {xpToGiveToAlliedChampions} xp to the allied team and {xpToGiveToEnemyChampions} xp to the other team!");
             }
             
-            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
             {
                 players.ForEach(x =>
                 {

@@ -25,7 +25,7 @@ namespace Game
         {
             base.OnCreate();
 
-            applicationRole = Engine.Engine.Instance.GetGameModeMainAPI().GetApplicationRole();
+            applicationRole = new ApplicationRole(World);
             gameplay = (GameplayComponent)Engine.Engine.Instance.GetGameModeMainAPI();
             grid = gameplay.GetComponent<GridComponent>();
             // The FactionComponent on this object must implement IFactionVisible, or this cast
@@ -38,7 +38,7 @@ namespace Game
         {
             #region Server visibility
 
-            if (applicationRole.IsServer())
+            if (applicationRole.IsMultiplayerServer)
             {
                 UpdateCharacterVisibilityList();
                 // The same list instance is cleared and refilled every frame before being handed

@@ -136,10 +136,10 @@ namespace Ixtarex.Sequences
             charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
             charInput = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterInputComponent>();
             health = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
-            gameObject = ((GameObject)context.GetScriptOwner().GetGameObject()).GameObject;
+            gameObject = ((GameObject)context.GetScriptOwner().GetGameObject());
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
-            EventUtils.RegisterEvent(charComp.Health, HealthComponent.DEATH, OnDeath);
+            charComp.Health.DeathEvent += OnDeath;
 
             AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
@@ -165,7 +165,7 @@ namespace Ixtarex.Sequences
         {
             charComp.EventCharacterSpawned -= OnCharacterSpawned;
             BB.MainTarget = null;
-            EventUtils.UnregisterEvent(charComp.Health, HealthComponent.DEATH, OnDeath);
+            charComp.Health.DeathEvent -= OnDeath;
 
             if (grid != null)
             {
@@ -621,7 +621,7 @@ namespace Ixtarex.Sequences
                                     {
                                         // Make sure we still consider the original dest we planned to go to after we checked the zonesToAvoid!
                                         while (BB.Objective != null 
-                                                && BB.Objective.IsAlive && !BB.Objective.IsCastingEffectiveSkill
+                                                && BB.Objective.Health.Alive && !BB.Objective.IsCastingEffectiveSkill
                                                 && (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
                                                    || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.Position, zonesToAvoid)))
                                         {

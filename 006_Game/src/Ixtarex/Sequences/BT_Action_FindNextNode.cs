@@ -47,7 +47,7 @@ namespace Ixtarex.Sequences
             if (charComp == null)
             {
                 result.Return(RunResult.Failure);
-                Ixtarex.Log.Info(((GameObject)context.GetScriptOwner().GetGameObject()).GameObject.name + "- CharCmp is Null");
+                Ixtarex.Log.Info(((GameObject)context.GetScriptOwner().GetGameObject()).Name + "- CharCmp is Null");
                 return;
             }
 
