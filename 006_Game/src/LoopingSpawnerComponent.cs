@@ -134,13 +134,13 @@ namespace Game
             {
                 foreach (var point in GameObject.FindComponents<WaveSpawnPointComponent>())
                 {
-                    if (point.enabled)
+                    if (point.Enabled)
                         waveSpawnPoints.Add(point);
                 }
 
                 foreach (var zone in GameObject.FindComponents<WaveSpawnFormationZoneComponent>())
                 {
-                    if (zone.enabled)
+                    if (zone.Enabled)
                         waveSpawnFormationZones.Add(zone);
                 }
             }
@@ -277,7 +277,7 @@ namespace Game
                 // && binds tighter than ||, so the roll applies only to RandomWithCap. A roll in
                 // 0–99 below EnablingProcentage drops the descriptor. With 30, it is dropped on 30
                 // of 100 rolls.
-                if (!sd.enabled || sd.EnablingMethod == WaveSpawnDescriptor.WaveSpawnEnablingMethod.Manual
+                if (!sd.Enabled || sd.EnablingMethod == WaveSpawnDescriptor.WaveSpawnEnablingMethod.Manual
                     || (sd.EnablingMethod == WaveSpawnDescriptor.WaveSpawnEnablingMethod.RandomWithCap)
                         && random.Next(0, 100) < sd.EnablingProcentage)
                 {
@@ -343,7 +343,7 @@ namespace Game
                 {
                     case WaveSpawnDescriptor.WaveSpawnEncounterRelation.LinkedEncounter:
                         {
-                            var link = spawnDescriptor.Entity.FindComponent<WaveSpawnDescriptorLink>();
+                            var link = spawnDescriptor.GameObject.FindComponent<WaveSpawnDescriptorLink>();
 
                             // Check if we need to spawn this character if random has been selected as true
                             if (link.UseLinkRandom)
@@ -368,7 +368,7 @@ namespace Game
                             // so an empty result retries on the next point.
                             while (link.NumberOfPawnLinkedFrom > 0)
                             {
-                                mainCharacterManager = waveSpawnDescriptors.First().Entity.FindComponent<MainCharacterManagerComponent>();
+                                mainCharacterManager = waveSpawnDescriptors.First().GameObject.FindComponent<MainCharacterManagerComponent>();
                                 // Highlights the first tracked pawn, or passes null while none are
                                 // tracked.
                                 mainCharacterManager.HighlightSpecificTarget(spawnedHealth.Count > 0 ? spawnedHealth.First() : null);
@@ -499,7 +499,7 @@ namespace Game
                 return;
 
             // First() needs at least one collected spawn point.
-            mainCharacterManager = waveSpawnPoints.First().Entity.FindComponent<MainCharacterManagerComponent>();
+            mainCharacterManager = waveSpawnPoints.First().GameObject.FindComponent<MainCharacterManagerComponent>();
             mainCharacterManager.ResetInteraction(true);
 
             if (onlyRespawnDeadPawns)

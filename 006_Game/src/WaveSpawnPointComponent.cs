@@ -65,7 +65,7 @@ namespace Game
 		{
 			// When a WavePullPawnComponent is present, it alone drives spawning. The spawner is
 			// neither started nor stopped.
-			if ( this.GetComponent< WavePullPawnComponent >( out var wavePawnPullComponent ) )
+			if ( GameObject.TryGetComponent< WavePullPawnComponent >( out var wavePawnPullComponent ) )
 			{
 				await wavePawnPullComponent.Start( cancellationToken );
 				return true;

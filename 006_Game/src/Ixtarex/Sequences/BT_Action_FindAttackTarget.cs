@@ -194,7 +194,7 @@ namespace Ixtarex.Sequences
             {
                 charComp.InputDomainComponent.PropertyChanged -= CharacterPropertyChanged;
                 charComp.Faction.EventFactionChanged -= OnFactionChanged;
-                charComp.EventCharacterStateFlagChanged -= OnCharacterStateFlagChanged;
+                charComp.StateFlags.StateFlagChanged -= OnCharacterStateFlagChanged;
             }
 
             AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
@@ -297,7 +297,7 @@ namespace Ixtarex.Sequences
 
             charComp.InputDomainComponent.PropertyChanged += CharacterPropertyChanged;
             charComp.Faction.EventFactionChanged += OnFactionChanged;
-            charComp.EventCharacterStateFlagChanged += OnCharacterStateFlagChanged;
+            charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagChanged;
             // The flag-change event reports only changes, so the taunt state is read directly on
             // spawn. Clearing targetValid makes the first Run after spawning search.
             taunted = charComp.state.HasAnyFlag(Character.State.Taunted);
