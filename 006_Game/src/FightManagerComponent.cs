@@ -132,14 +132,14 @@ namespace Game
 
             FightOver = true;
             if (m_PlayerFaction != null)
-                m_PlayerFaction.Destroy();
+                m_PlayerFaction.GameObject.Destroy();
             // The objective that ended the fight is not forced forward; the other side's objective
             // is.
             if (m_PlayerFactionObjective != null && m_PlayerFactionObjective != completedObjective)
                 m_PlayerFactionObjective.ForceForward();
 
             if (m_EnemyFaction != null)
-                m_EnemyFaction.Destroy();
+                m_EnemyFaction.GameObject.Destroy();
             if (m_EnemyFactionObjective != null && m_EnemyFactionObjective != completedObjective)
                 m_EnemyFactionObjective.ForceForward();
 
