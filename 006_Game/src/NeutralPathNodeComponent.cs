@@ -25,13 +25,13 @@ namespace Game
 
         System.Random random;
 
-        public PreSpawnAnimation PreSpawnAnimation { set { spawnAnimation = value; } }
+        public PreSpawnAnimation PreSpawnAnimation { get { return spawnAnimation; } set { spawnAnimation = value; } }
 
         [Choice("AnimationNames_Values")]
         [VisibleIf("IsSkill")]
-        public int SkillIndex { set { spawnAnimationGroup = value; } }
+        public int SkillIndex { get { return spawnAnimationGroup; } set { spawnAnimationGroup = value; } }
 
-        public bool OrientWithGameObject { set { orientObjectAtArrival = value; } }
+        public bool OrientWithGameObject { get { return orientObjectAtArrival; } set { orientObjectAtArrival = value; } }
 
         [TemplateIgnore(true)]
         [System.ComponentModel.Browsable(false)]
@@ -72,6 +72,8 @@ namespace Game
 
         string g_AnimationFile;
         string g_AnimationGroup;
+        Dictionary<string, string> spawnAnimationGroupChosen;
+        Dictionary<string, int> availableAnimNames;
 
         List<GameObject> objectsLeaving = new List<GameObject>();
 
@@ -80,6 +82,7 @@ namespace Game
 
         public void OnObjectArrived(GameObject gameObject)
         {
+            arrivalTimes[gameObject] = (float)World.TotalTime;
             // Raising with no subscribers does nothing.
             if(CharacterArrivedEvent != null)
                 CharacterArrivedEvent(this, new ObjectArrivedEventArgs(this, gameObject));
@@ -111,6 +114,17 @@ namespace Game
             objectsLeaving.Remove(gameObject);
 
         }
+        /// <summary>
+        /// When each object reached the node; an object is done once it has stayed its duration.
+        /// </summary>
+        Dictionary<GameObject, float> arrivalTimes = new Dictionary<GameObject, float>();
+
+        public bool IsDone(GameObject gameObject)
+        {
+            float arrivalTime;
+            return arrivalTimes.TryGetValue(gameObject, out arrivalTime) && (float)World.TotalTime - arrivalTime >= timeSpentAtNode;
+        }
+
         public override void OnStart()
         {
 
