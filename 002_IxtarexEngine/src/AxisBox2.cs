@@ -23,5 +23,13 @@ namespace Ixtarex.Engine
             Min = new Vector2(minX, minY);
             Max = new Vector2(maxX, maxY);
         }
+
+        /// <summary>
+        /// True when the point lies in the box, its edges included.
+        /// </summary>
+        public bool Contains(Vector2 point)
+        {
+            return point.X >= Min.X && point.X <= Max.X && point.Y >= Min.Y && point.Y <= Max.Y;
+        }
     }
 }

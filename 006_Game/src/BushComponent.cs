@@ -180,6 +180,7 @@ namespace Game
 			}
 		}
 		Vector2 maxEdgeValue;
+		public Vector3 Position { get { return GameObject.WorldPosition; } }
 		#region IFastAccess implementation
 		[NoInlining]
 		void IFastAccess.SetFastValue (int token, int level, object value)

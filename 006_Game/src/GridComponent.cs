@@ -135,10 +135,10 @@ namespace Game
             // With no GameplayComponent the grid is still built, from the game manager object, but
             // HasGrid reports false.
             gameplayComponent = null;
-            GameObject parent = gameManager.GetComponent<GameplayComponent>()?.gameObject;
+            GameObject parent = World.Root.GetComponent<GameplayComponent>(true)?.GameObject;
             if (parent == null)
             {
-                parent = gameManager.gameObject;
+                parent = GameObject;
                 HasGrid = false;
             }
             else
@@ -331,7 +331,7 @@ namespace Game
             maxValue = minValue + sizeCells;
 
             // Every axis must keep at least 4 cells after adjustment.
-            Assert.True(nbCells >= 4);
+            Ixtarex.Log.Assert(nbCells >= 4);
         }
 
         /// <summary>
@@ -445,7 +445,7 @@ namespace Game
                                     if (bush.IsVisibilityActive == false)
                                         continue;
 
-                                    float distanceSq = pos.DistanceTo(bush.Position);
+                                    float distanceSq = Vector3.DistanceSq(pos, bush.Position);
                                     if (distanceSq <= minDistanceAllyBush)
                                     {
                                         minDistanceAllyBush = distanceSq;
@@ -464,7 +464,7 @@ namespace Game
                                     if (charac == character)
                                         continue;
 
-                                    float distanceSq = pos.DistanceTo(charac.Position);
+                                    float distanceSq = Vector3.DistanceSq(pos, charac.Position);
                                     if (distanceSq <= minDistanceAllyTower && distanceSq <= maxRangeSq)
                                     {
                                         minDistanceAllyTower = distanceSq;
@@ -760,7 +760,7 @@ namespace Game
 
                     foreach (var character in characters)
                     {
-                        if (AABB.InAxisBox(character.Position) == false)
+                        if (AABB.Contains(character.Position.Sizzle.XZ) == false)
                             continue;
 
                         if (testFunction != null && testFunction(character) == false)
@@ -839,5 +839,22 @@ namespace Game
 
         }
         #endregion
+    }
+
+    /// <summary>
+    /// The grid's result lists are reused from query to query: entries destroyed since are
+    /// dropped before new results are added.
+    /// </summary>
+    static class GridListExtensions
+    {
+        public static void ClearDestroyedObjects(this List<CharacterComponent> list)
+        {
+            list.RemoveAll(character => character == null || character.Destroyed);
+        }
+
+        public static void ClearDestroyedObjects(this List<IFactionVisible> list)
+        {
+            list.RemoveAll(factionVisible => factionVisible == null || factionVisible.GameObject == null || factionVisible.GameObject.Destroyed);
+        }
     }
 }

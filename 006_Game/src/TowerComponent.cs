@@ -25,6 +25,24 @@ namespace Game
         [TemplateIgnore(true)][Browsable(false)]
         public FactionComponent Faction { get; }
         public CharacterComponent TowerCharacter { get; }
+
+        public Vector3 Position { get { return GameObject.WorldPosition; } }
+
+        /// <summary>
+        /// A tower without a living tower character counts as dead.
+        /// </summary>
+        public bool IsDead { get { return TowerCharacter == null || TowerCharacter.Health.Alive == false; } }
+
+        public float DistanceToSq(Vector3 position)
+        {
+            return Vector3.DistanceSq(Position, position);
+        }
+
+        /// <summary>
+        /// Two slots naming the characters near the tower ("null" for an empty slot); the grid
+        /// rewrites them as characters come and go.
+        /// </summary>
+        public List<string> NearbyCharacters { get; } = new List<string> { "null", "null" };
         #endregion
         #region Importants parameters
 
