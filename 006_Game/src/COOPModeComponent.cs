@@ -1,8 +1,6 @@
-using Game.Components.Online;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Engine;
-using Game.Templates;
 using Ixtarex.Templates;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -12,7 +10,7 @@ namespace Game
 	public class COOPModeComponent : UserTableComponent
 	{
 		private string _presetID;
-		[SyncReliable(dirtyAttribute = SyncAttribute.DirtyAttributeMode.SetDirtyOnWrite)]
+		[SyncReliable(mode: SyncAttribute.DirtyAttributeMode.NotifySet)]
 		public string PresetID
 		{
 			// The field is set before LoadPreset because LoadPreset reads it. Each synced write

@@ -6,6 +6,8 @@ using System.ComponentModel;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
+using Math = System.Math;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -133,10 +135,10 @@ namespace Game
             // With no GameplayComponent the grid is still built, from the game manager object, but
             // HasGrid reports false.
             gameplayComponent = null;
-            GameObject parent = gameManager.GetComponent<GameplayComponent>()?.gameObject;
+            GameObject parent = World.Root.GetComponent<GameplayComponent>(true)?.GameObject;
             if (parent == null)
             {
-                parent = gameManager.gameObject;
+                parent = GameObject;
                 HasGrid = false;
             }
             else
@@ -268,8 +270,8 @@ namespace Game
         {
             // The grid must stay within 256 cells per axis and its limits must be whole numbers,
             // within 0.001.
-            Debug.Assert(nbX <= 256.0f && nbY <= 256.0f);
-            Debug.Assert((minX - (int)(minX - 0.5f)) < 0.001f && (minY - (int)(minY - 0.5f)) < 0.001f &&
+            Ixtarex.Log.Assert(nbX <= 256.0f && nbY <= 256.0f);
+            Ixtarex.Log.Assert((minX - (int)(minX - 0.5f)) < 0.001f && (minY - (int)(minY - 0.5f)) < 0.001f &&
                     (maxX - (int)(maxX + 0.5)) < 0.001f && (maxY - (int)(maxY + 0.5)) < 0.001f);
 
             // Masks are built from the floored log2. For nbX = 16, QuantizeXAnd is 15; for nbX =
@@ -329,7 +331,7 @@ namespace Game
             maxValue = minValue + sizeCells;
 
             // Every axis must keep at least 4 cells after adjustment.
-            Assert.True(nbCells >= 4);
+            Ixtarex.Log.Assert(nbCells >= 4);
         }
 
         /// <summary>
@@ -338,9 +340,11 @@ namespace Game
         /// </summary>
         public void Add (CharacterComponent character)
         {
-            Debug.Assert(character.Faction != null, "TowerComponent: character added before attribution of faction");
+            Ixtarex.Log.Assert(character.Faction != null, "TowerComponent: character added before attribution of faction");
             if (character.Faction == null)
                 return;
+
+            CharacterAdded?.Invoke(character);
 
             if (character.Faction.Type == FactionType.Ally)
             {
@@ -395,7 +399,7 @@ namespace Game
 
             // Dead characters are taken out through Cell.Remove, which edits only the cell's
             // visible-object list and returns before any new cell is computed.
-            if (character.Dead == true)
+            if (character.Health.Alive == false)
             {
                 // We remove the character
                 if (oldX != -1 && oldY != -1)
@@ -441,7 +445,7 @@ namespace Game
                                     if (bush.IsVisibilityActive == false)
                                         continue;
 
-                                    float distanceSq = pos.DistanceTo(bush.Position);
+                                    float distanceSq = Vector3.DistanceSq(pos, bush.Position);
                                     if (distanceSq <= minDistanceAllyBush)
                                     {
                                         minDistanceAllyBush = distanceSq;
@@ -452,7 +456,7 @@ namespace Game
 
                             // The faction's whole alive list is scanned again for every visited
                             // cell, not filtered by cell.
-                            var aliveCharacters = character.Faction.AliveCharacters;
+                            var aliveCharacters = character.Faction.AliveCharactersInTheFaction;
                             if (aliveCharacters != null)
                             {
                                 foreach (var charac in aliveCharacters)
@@ -460,7 +464,7 @@ namespace Game
                                     if (charac == character)
                                         continue;
 
-                                    float distanceSq = pos.DistanceTo(charac.Position);
+                                    float distanceSq = Vector3.DistanceSq(pos, charac.Position);
                                     if (distanceSq <= minDistanceAllyTower && distanceSq <= maxRangeSq)
                                     {
                                         minDistanceAllyTower = distanceSq;
@@ -509,7 +513,7 @@ namespace Game
             }
             catch (Exception e) 
             {
-                Logs.LogError("FindNearby Exception : " + e);
+                Ixtarex.Log.Error("FindNearby Exception : " + e);
             }
             Cell cell_new = cells[gr_x, gr_y];
             // ChangeCell is called before the cell lists are updated.
@@ -548,6 +552,8 @@ namespace Game
 
         public void Remove(CharacterComponent character)
         {
+            CharacterRemoved?.Invoke(character);
+
             if (character.Faction != null && character.Faction.Type == FactionType.Ally)
             {
                 if (character.CharDesignation == CharacterDesignation.Champion)
@@ -557,7 +563,7 @@ namespace Game
             }
 
             ClearNearbyTowers(character);
-            var aliveCharacters = character.Faction?.AliveCharacters;
+            var aliveCharacters = character.Faction?.AliveCharactersInTheFaction;
             if (aliveCharacters == null)
                 return;
 
@@ -691,7 +697,7 @@ namespace Game
             int i = tower.NearbyCharacters[0] == "null" ? 0 : 1;
 
             tower.NearbyCharacters.RemoveAt(i);
-            tower.NearbyCharacters.Add(character.Id);
+            tower.NearbyCharacters.Add(character.HeroID);
 
             character.NearbyTowers.Add(tower);
         }
@@ -754,7 +760,7 @@ namespace Game
 
                     foreach (var character in characters)
                     {
-                        if (AABB.InAxisBox(character.Position) == false)
+                        if (AABB.Contains(character.Position.Sizzle.XZ) == false)
                             continue;
 
                         if (testFunction != null && testFunction(character) == false)
@@ -809,6 +815,22 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Raised when a character is added to (or removed from) the grid's lists.
+        /// </summary>
+        public event Action<CharacterComponent> CharacterAdded;
+        public event Action<CharacterComponent> CharacterRemoved;
+
+        /// <summary>
+        /// The cell holding a world position; positions outside the grid fall into the edge cells.
+        /// </summary>
+        internal Cell GetCell(Vector3 position)
+        {
+            int gr_x = Math.Min(Math.Max((int)((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
+            int gr_y = Math.Min(Math.Max((int)((position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
+            return cells[gr_x, gr_y];
+        }
+
         #region Fast Access
         static Dictionary<FastTokenKey, int> __FastAccessMap;
 
@@ -817,5 +839,22 @@ namespace Game
 
         }
         #endregion
+    }
+
+    /// <summary>
+    /// The grid's result lists are reused from query to query: entries destroyed since are
+    /// dropped before new results are added.
+    /// </summary>
+    static class GridListExtensions
+    {
+        public static void ClearDestroyedObjects(this List<CharacterComponent> list)
+        {
+            list.RemoveAll(character => character == null || character.Destroyed);
+        }
+
+        public static void ClearDestroyedObjects(this List<IFactionVisible> list)
+        {
+            list.RemoveAll(factionVisible => factionVisible == null || factionVisible.GameObject == null || factionVisible.GameObject.Destroyed);
+        }
     }
 }

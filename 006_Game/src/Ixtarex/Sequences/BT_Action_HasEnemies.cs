@@ -1,3 +1,4 @@
+using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Game;
 
@@ -44,7 +45,7 @@ namespace Ixtarex.Sequences
         {
             // The character is looked up recursively here, not taken only from the runtime as in
             // the other blocks.
-            charComp = context.runtime.GetComponentRecursive<CharacterComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

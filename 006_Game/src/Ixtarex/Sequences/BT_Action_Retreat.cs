@@ -1,7 +1,6 @@
+using Game;
 using Ixtarex.Engine;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -47,29 +46,29 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
-            health = context.requestOptionalGameObjectComponent<Game.HealthComponent>();
+            health = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.HealthComponent).Name) as Game.HealthComponent);
             if (health == null)
             {
-                DebugLogger.LogError("BT_Action_Retreat: Requires HealthComponent to exist! " + character.collabIdx + " " + character.gameObject);
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires HealthComponent to exist! " + character.collabIdx + " " + character.GameObject);
             }
 
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
             BB.Set(Game.BlackBoardComponent.Keys.ReachedSavePoint, false);
 
-            navQ = context.gameObject.getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_Action_Retreat: Requires NavQueryComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = context.gameObject.getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                DebugLogger.LogError("BT_Action_Retreat: Requires NavMeshComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires NavMeshComponent to exist!");
             }
         }
 
@@ -82,7 +81,7 @@ namespace Ixtarex.Sequences
             {
                 // Healing ends only at full health with IsRunFromFight false. ReachedSavePoint
                 // then becomes true and the block succeeds.
-                if ((health.IsFull == true) && (BB.GetBool(Game.BlackBoardComponent.Keys.IsRunFromFight) == false))
+                if ((health.AtMax == true) && (BB.GetBool(Game.BlackBoardComponent.Keys.IsRunFromFight) == false))
                 {
                     BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
                     BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
@@ -106,7 +105,7 @@ namespace Ixtarex.Sequences
                     Game.CharacterComponent savePoint = character.GetCloserSavePoint();
                     if (savePoint == null)
                     {
-                        DebugLogger.LogError("BT_Action_Retreat No Save point - no retreat and no heal!");
+                        Ixtarex.Log.Error("BT_Action_Retreat No Save point - no retreat and no heal!");
                         result.HandleResult();
 
                         BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
@@ -117,7 +116,7 @@ namespace Ixtarex.Sequences
                     {
                         // Arrival means within twice the targetable radius. For example, radius
                         // 1.5 gives a squared limit of 9, which is 3 units.
-                        if (Vector3.DistanceSq(Transform.position, savePoint.Transform.position) <= (savePoint.targetableRadius * savePoint.targetableRadius * 4.0f))
+                        if (Vector3.DistanceSq(Transform.position, savePoint.Position) <= (savePoint.GetRadius() * savePoint.GetRadius() * 4.0f))
                         {
                             result.HandleResult();
 
@@ -220,7 +219,7 @@ namespace Ixtarex.Sequences
                         {
                             // A retreat does not start within √2 collider radii of the save point.
                             // For example, radius 2 means about 2.83 units.
-                            if (Vector3.DistanceSq(Transform.position, savePoint.Transform.position) > (savePoint.colliderRadius * savePoint.colliderRadius * 2.0f))
+                            if (Vector3.DistanceSq(Transform.position, savePoint.Position) > (savePoint.GetRadius() * savePoint.GetRadius() * 2.0f))
                             {
                                 currentlyRetreating = true;
 

@@ -1,5 +1,4 @@
 using System.Text;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 namespace Ixtarex.Sequences
@@ -26,7 +25,7 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -38,7 +37,7 @@ namespace Ixtarex.Sequences
                 return;
             }
 
-            EditorAIDebug.Warning("This is not happening");
+            Ixtarex.Log.Warning("This is not happening");
             result.HandleResult(false, null, null);
         }
     }
