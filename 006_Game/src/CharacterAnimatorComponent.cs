@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -352,6 +351,22 @@ namespace Game
 
 		protected override void SetupSerializationValue(MorphemeID morphemeID)
 		{
+		}
+
+		/// <summary>
+		/// A message is known to the network by its name.
+		/// </summary>
+		protected override int GetMessageID(MorphemeMessage message)
+		{
+			return Morpheme.GetMessageId(message.ToString());
+		}
+
+		/// <summary>
+		/// A control parameter is known to the network by its node name.
+		/// </summary>
+		protected override int GetControlParameterID(MorphemeID controlParameter)
+		{
+			return Morpheme.GetNodeIDFromNodeName(controlParameter.ToString());
 		}
 
 		[Scriptable]

@@ -1,16 +1,26 @@
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Render;
 
 namespace Game
 {
-    [Component("Graphics/FogOfWar", false)]
-    [KeepInHeadlessMode(false)]
     internal partial class FogOfWarComponent : MeshComponent, IFastAccess
     {
+        /// <summary>
+        /// True while a fog of war is active in the level (a fog component counted in
+        /// FogOfWarSystem.ResourceCount by OnActivate/OnDeactivate).
+        /// </summary>
+        public static bool IsFogOfWarEnabled
+        {
+            get { return FogOfWarSystem.ResourceCount > 0; }
+        }
+
         partial struct Item
         {
+            private Vector3 position;
+
+            private float radius;
+
             /// <summary>
             /// A struct constructor must assign every field, so any field added to Item must also
             /// be set here.

@@ -64,7 +64,7 @@ public abstract class GameMorphemeAnimatorComponent<ControlParameterEnum, Messag
     public virtual void SendMorphemeMessage(MessageEnum msgID)
     {
         // The id is looked up first, so a failing lookup stops the event from being raised.
-        Map[GetMessageID(msgID)] = true;
+        Morpheme.SendMessage(GetMessageID(msgID));
 
         // The event is null when nothing is subscribed.
         if (MorphemeMessageSentEvent != null)
@@ -79,27 +79,27 @@ public abstract class GameMorphemeAnimatorComponent<ControlParameterEnum, Messag
     [Scriptable]
     public void SetFloat(ControlParameterEnum param, float value)
     {
-        Map.SetFloat(GetControlParameterID(param), value);
+        Morpheme.SetFloat(GetControlParameterID(param), value);
     }
     [Scriptable]
     public void SetInt(ControlParameterEnum param, int value)
     {
         // Ints are stored as floats. Values above 2^24 lose precision, e.g. 16777217 is stored as
         // 16777216.
-        Map.SetFloat(GetControlParameterID(param), value);
+        Morpheme.SetFloat(GetControlParameterID(param), value);
     }
 
     [Scriptable]
     public void SetBool(ControlParameterEnum param, bool value)
     {
         // Bools are encoded as 1.0 for true and 0.0 for false.
-        Map.SetFloat(GetControlParameterID(param), value ? 1.0f : 0.0f);
+        Morpheme.SetFloat(GetControlParameterID(param), value ? 1.0f : 0.0f);
     }
 
     [Scriptable]
     public void SetVector3(ControlParameterEnum param, Vector3 value)
     {
-        Map.SetVector3(GetControlParameterID(param), value);
+        Morpheme.SetVector3(GetControlParameterID(param), value);
     }
 
     #endregion // NODE

@@ -287,8 +287,22 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// The HUD that is running, set from its start to its stop.
+        /// </summary>
+        private static HudComponent current;
+
+        /// <summary>
+        /// The running HUD, or null when no HUD has started.
+        /// </summary>
+        public static HudComponent Get()
+        {
+            return current;
+        }
+
         public override void OnStart()
         {
+            current = this;
         }
 
         public override void OnPostStart()
@@ -301,6 +315,8 @@ namespace Game
 
         public override void OnStop()
         {
+            if (current == this)
+                current = null;
         }
 
         public override void OnUpdate()

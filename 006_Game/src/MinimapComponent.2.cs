@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Render;
 using Ixtarex.Logs;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
@@ -14,6 +13,14 @@ namespace Game
         /// </summary>
         public partial struct MinimapObject
         {
+            public CharacterComponent Character;
+
+            public IMinimapIcon Icon;
+
+            public Vector2 Position;
+
+            public Angle Rotation;
+
             /// <summary>
             /// Character form. Icon is set to null, so only one of Character and Icon is filled.
             /// </summary>

@@ -9,8 +9,7 @@ namespace Game
     /// <summary>
     /// Used to manage the Minimap during gameplay
     /// </summary>
-    [KeepInHeadlessMode(false)]
-    public class MinimapComponent : Component, IFastAccess
+    public partial class MinimapComponent : Component, IFastAccess
     {
         #region Private
         /// <summary>

@@ -223,7 +223,7 @@ namespace Game
 	/// </summary>
 	[Component("Graphics/FogOfWar", false)]
 	[KeepInHeadlessMode(false)]
-	internal class FogOfWarComponent : MeshComponent, IFastAccess
+	internal partial class FogOfWarComponent : MeshComponent, IFastAccess
 	{
 		private static int fogOfWarLayer = -1;
 		private CameraComponent camera;

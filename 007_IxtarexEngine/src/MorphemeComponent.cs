@@ -994,6 +994,33 @@ namespace Ixtarex.Engine
     }
 
     /// <summary>
+    /// The id that the loaded network gives the message named msgName; SendMessage takes it.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public int GetMessageId(string msgName)
+    {
+      return MorphemeComponent_GetMessageId(self, msgName);
+    }
+
+    /// <summary>
+    /// Sends the message of id msgId (from GetMessageId) to the network.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public bool SendMessage(int msgId)
+    {
+      return MorphemeComponent_SendMessage(self, msgId);
+    }
+
+    /// <summary>
+    /// The id of the control parameter or node named nodeName; SetFloat and SetVector3 take it.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public int GetNodeIDFromNodeName(string nodeName)
+    {
+      return MorphemeComponent_GetNodeIDFromNodeName(self, nodeName);
+    }
+
+    /// <summary>
     /// idx is handed on as a node id, the same kind SetFloat_private takes.
     /// </summary>
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -1,0 +1,17 @@
+namespace Game
+{
+	/// <summary>
+	/// An animator that plays a character's skills (GameMorphemeAnimatorComponent.SkillAnimator):
+	/// the skill animation, then its recovery.
+	/// </summary>
+	public interface ISkillAnimator
+	{
+		bool CanStartNewSkill { get; }
+
+		bool InSkillRecoveryAnimation { get; }
+
+		void PlayCurrentSkillAnimation(SkillComponent skill);
+
+		void StartRecoveryAnimation(SkillComponent skill, bool canMoveWithoutInterrupting);
+	}
+}
