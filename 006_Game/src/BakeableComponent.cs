@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Serialization;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using System;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Game.GUI;
 
 namespace Game
 {

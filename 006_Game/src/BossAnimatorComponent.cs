@@ -6,7 +6,6 @@ using Ixtarex.Util;
 using Game;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Game.Components.Online;
 
 namespace Game
 {

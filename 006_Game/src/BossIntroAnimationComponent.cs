@@ -1,10 +1,8 @@
 using Ixtarex.Sequences;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Net;
 using Ixtarex.Util;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 using System.Runtime.CompilerServices;
 
 namespace Game

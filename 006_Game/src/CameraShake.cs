@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 namespace Game
 {
     /// <summary>

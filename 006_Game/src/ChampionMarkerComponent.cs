@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Networking;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using System.Collections.Generic;

@@ -5,8 +5,6 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Game.Collections;
-using Game.RigAnimations;
 using BattleState = Ixtarex.Util.BattleSystem.BattleState;
 using System.Linq;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
-using Ixtarex.Profile;
 
 namespace Game
 {

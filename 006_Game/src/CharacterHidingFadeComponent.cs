@@ -6,6 +6,7 @@ using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
+using Math = System.Math;
 
 namespace Game
 {

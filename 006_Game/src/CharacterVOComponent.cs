@@ -1,11 +1,8 @@
 using System.Linq;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.VarSystem;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.Engine.IPC;
-using Logs;
 
 using VarType = Ixtarex.Engine.VarSystem.VarType;
 

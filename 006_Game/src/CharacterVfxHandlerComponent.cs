@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.IPC;
 
 using UpdatePriority = Ixtarex.Engine.GameObject.UpdatePriority;
 

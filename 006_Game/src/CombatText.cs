@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Logs;
 using System.Collections.Generic;
 using Ixtarex.Util;
 using Game.Character;

@@ -4,7 +4,6 @@ namespace Game
 	using Ixtarex.Aspects;
 
 	using System.Collections.Generic;
-	using SimpleJSON;
 	using Game.Util;
 	using System.Runtime.CompilerServices;
 

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.Marmalade;
 using Ixtarex.Util;
 
 namespace Game

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Diagnostics;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -198,7 +198,7 @@ namespace Game
                 // Viewport sizes are truncated to int, so 1280.6 x 720.4 gives 1280 x 720.
                 if (ssaoInputRT == null)
                 {
-                    ssaoInputRT = new RenderTarget((int)viewportSize.x, (int)viewportSize.y, PixelFormat.Color, "SSAOInput");
+                    ssaoInputRT = new RenderTarget((int)viewportSize.X, (int)viewportSize.Y, PixelFormat.Color, "SSAOInput");
                     ssaoInputRT.DepthBuffer = false;
                     ssaoInputRT.ReRenderMode = RenderTargetReRenderModeEnum.Never;
                 }
@@ -206,7 +206,7 @@ namespace Game
                 // Create SSAO Output render target
                 if (Renderer.Instance.SSAOQuality != SSAOQualityEnum.OFF && ssaoOutputRT == null)
                 {
-                    ssaoOutputRT = new RenderTarget((int)viewportSize.x, (int)viewportSize.y, PixelFormat.Color, "SSAOOutput");
+                    ssaoOutputRT = new RenderTarget((int)viewportSize.X, (int)viewportSize.Y, PixelFormat.Color, "SSAOOutput");
                     ssaoOutputRT.DepthBuffer = false;
                     ssaoOutputRT.ReRenderMode = RenderTargetReRenderModeEnum.Never;
                 }
@@ -327,7 +327,7 @@ namespace Game
                 // 1).
                 Vector2 noiseScale = Renderer.SSAONoiseScale * screenSize / TextureFilmGrain;
 
-                ssaoMat.SetParam(5, noiseScale.x, noiseScale.y, 0); // Noise scale
+                ssaoMat.SetParam(5, noiseScale.X, noiseScale.Y, 0); // Noise scale
                 ssaoMat.SetParam(6, fogDensity); // Fog density
 
                 EnvironmentInfo envInfo = renderInfo.Scene.Environment;
@@ -343,7 +343,7 @@ namespace Game
                 ssaoMat.SetParam(12, envInfo.LightMode1);
                 ssaoMat.SetParam(13, Renderer.LIGHT_HEIGHT_DENSITY); // Light height density
                 ssaoMat.SetParam(14, Renderer.LIGHT_FALLOFF); // Light falloff
-                ssaoMat.SetParam(15, aoFading.x, aoFading.y);
+                ssaoMat.SetParam(15, aoFading.X, aoFading.Y);
                 ssaoMat.SetParam(16, Renderer.SSAOMotionFading);
                 ssaoMat.SetParam(17, Renderer.SSAOAngleFading);
 
@@ -372,7 +372,7 @@ namespace Game
                 ssaoMat.Range = rand;
                 ssaoMat.PreviousDirection = renderer.NoisePreviousDirection;
                 Vector2 bgMultipliers = Renderer.BackgroundMultipliers;
-                ssaoMat.SetParam(17, bgMultipliers.x, bgMultipliers.y); // Background multipliers
+                ssaoMat.SetParam(17, bgMultipliers.X, bgMultipliers.Y); // Background multipliers
 
                 //Cut if none average, out if distance, distanceMax, aberration
                 ssaoMat.SetParam(18, new Vector4(renderer.SSAOCutIfNoneAverage, renderer.SSAOApplyOutOfFrustumOffScreenEffect,

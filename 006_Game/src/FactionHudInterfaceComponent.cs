@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Ixtarex.Util;

@@ -2,6 +2,7 @@ using System;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+using Math = System.Math;
 
 namespace Game
 {
@@ -76,15 +77,15 @@ namespace Game
 
 			Vector3 random;
 			// Redrawn every frame from the shared generator, each in [0, phaseRandomization).
-			random.x = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
-			random.y = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
-			random.z = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.X = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.Y = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.Z = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
 
 			if (enableRotationPhaseLag)
 			{
-				float rx = rotationPhaseLag.x * ratio;
-				float ry = rotationPhaseLag.y * ratio;
-				float rz = rotationPhaseLag.z * ratio;
+				float rx = rotationPhaseLag.X * ratio;
+				float ry = rotationPhaseLag.Y * ratio;
+				float rz = rotationPhaseLag.Z * ratio;
 
 				// Rotates the local matrix itself. Each step turns around an axis of the frame
 				// already rotated by the step before, in x, y, z order.
@@ -99,25 +100,25 @@ namespace Game
 			Vector3 vect;
 			// Phase and random are added to time before the multiply, so they act in seconds. With
 			// frequency 2, a phase of 0.5 shifts the wave by 1 radian.
-			vect.x = amplitude.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
-			vect.y = amplitude.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
-			vect.z = amplitude.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+			vect.X = amplitude.X * (float)Math.Sin((time + phase.X + random.X) * frequency.X);
+			vect.Y = amplitude.Y * (float)Math.Sin((time + phase.Y + random.Y) * frequency.Y);
+			vect.Z = amplitude.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 			
 			// The offset is added to the existing position every frame rather than replacing it.
 			LocalPosition += local.matrix.TransformDirection(vect);
 
 			// Same sine argument as the translation, so bobbing and rotation stay in step per
 			// axis.
-			vect.x = rotationIntensity.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
-			vect.y = rotationIntensity.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
-			vect.z = rotationIntensity.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+			vect.X = rotationIntensity.X * (float)Math.Sin((time + phase.X + random.X) * frequency.X);
+			vect.Y = rotationIntensity.Y * (float)Math.Sin((time + phase.Y + random.Y) * frequency.Y);
+			vect.Z = rotationIntensity.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 			
 			Quaternion quat;
 			// Built z first, then y, then x, about axes of the matrix after any phase lag. The
 			// result is applied on top of the current rotation.
-			quat = Quaternion.FromAngleAxis(vect.z, local.matrix.forward);
-			quat = Quaternion.FromAngleAxis(vect.y, local.matrix.up) * quat;
-			quat = Quaternion.FromAngleAxis(vect.x, local.matrix.right) * quat;
+			quat = Quaternion.FromAngleAxis(vect.Z, local.matrix.forward);
+			quat = Quaternion.FromAngleAxis(vect.Y, local.matrix.up) * quat;
+			quat = Quaternion.FromAngleAxis(vect.X, local.matrix.right) * quat;
 
 			LocalRotation = quat * LocalRotation;
 		}
@@ -142,15 +143,15 @@ namespace Game
 			float ratio = time / Component.GetOrDefault<EmitterComponent>().Lifetime.Seconds;
 
 			Vector3 random;
-			random.x = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
-			random.y = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
-			random.z = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.X = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.Y = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
+			random.Z = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
 
 			if (enableRotationPhaseLag)
 			{
-				float rx = rotationPhaseLag.x * ratio;
-				float ry = rotationPhaseLag.y * ratio;
-				float rz = rotationPhaseLag.z * ratio;
+				float rx = rotationPhaseLag.X * ratio;
+				float ry = rotationPhaseLag.Y * ratio;
+				float rz = rotationPhaseLag.Z * ratio;
 
 				Quaternion convert = Quaternion.FromRotationMatrix(local.matrix);
 				convert = Quaternion.FromAngleAxis(rx, convert.right) * convert;
@@ -161,20 +162,20 @@ namespace Game
 			}
 
 			Vector3 vect;
-			vect.x = amplitude.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
-			vect.y = amplitude.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
-			vect.z = amplitude.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+			vect.X = amplitude.X * (float)Math.Sin((time + phase.X + random.X) * frequency.X);
+			vect.Y = amplitude.Y * (float)Math.Sin((time + phase.Y + random.Y) * frequency.Y);
+			vect.Z = amplitude.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 
 			LocalPosition += local.matrix.TransformDirection(vect);
 
-			vect.x = rotationIntensity.x * (float)Math.Sin((time + phase.x + random.x) * frequency.x);
-			vect.y = rotationIntensity.y * (float)Math.Sin((time + phase.y + random.y) * frequency.y);
-			vect.z = rotationIntensity.z * (float)Math.Sin((time + phase.z + random.z) * frequency.z);
+			vect.X = rotationIntensity.X * (float)Math.Sin((time + phase.X + random.X) * frequency.X);
+			vect.Y = rotationIntensity.Y * (float)Math.Sin((time + phase.Y + random.Y) * frequency.Y);
+			vect.Z = rotationIntensity.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 
 			Quaternion quat;
-			quat = Quaternion.FromAngleAxis(vect.z, local.matrix.forward);
-			quat = Quaternion.FromAngleAxis(vect.y, local.matrix.up) * quat;
-			quat = Quaternion.FromAngleAxis(vect.x, local.matrix.right) * quat;
+			quat = Quaternion.FromAngleAxis(vect.Z, local.matrix.forward);
+			quat = Quaternion.FromAngleAxis(vect.Y, local.matrix.up) * quat;
+			quat = Quaternion.FromAngleAxis(vect.X, local.matrix.right) * quat;
 
 			LocalRotation = quat * LocalRotation;
 		}

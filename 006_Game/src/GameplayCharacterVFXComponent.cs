@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Ixtarex.OnlinePlatform.Private;
 using Ixtarex.Util;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GameSystems.OnlinePlatform;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 using Log = Ixtarex.Logs.Log;
@@ -153,7 +151,7 @@ namespace Game
 
                     if (isLeftFootstepEvent == true || isRightFootstepEvent == true)
                     {
-                        string state_name = this.gameObject.GetComponent<CharacterComponent>().TempAnimationState;
+                        string state_name = this.GameObject.GetComponent<CharacterComponent>().TempAnimationState;
                         // A footstep needs a state other than Death or FallDead, no action playing
                         // and initialized footstep VFX. A null ShouldPlayFootstep counts as
                         // allowed because null != false.

@@ -43,7 +43,7 @@ namespace Game
 
 				UpdateMaterial();
 
-				if (gameLayer.HasFlag(gameObject.Layer))
+				if (gameLayer.HasFlag(GameObject.Layer))
 					Graphics.Blit(source, target, mainMaterial, (int)Pass.No_AddBlend);
 			}
 		}

@@ -440,7 +440,7 @@ namespace Game
                 // because && binds tighter than ||, the target is either an opposite-faction enemy
                 // with showEnemies on, or showAllies is on, which also covers enemies. Third, the
                 // character is the most damaged entity or has at least one meter pending.
-                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.gameObject, mainTopDownCamera.Owner) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.Owner) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
                                         (Faction.Method.IsOppositeFaction(curDmg.Faction, mainTopDownCamera.CommandCharacter.Faction) && showEnemies || showAllies) &&
                                         (curDmg.MostDamagedEntity() || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
@@ -752,10 +752,10 @@ namespace Game
                     type = HealthBarType.Boss;
                 else if (levelParameters.playerCharacters.Contains(character))
                     type = HealthBarType.Champion;
-                else if (levelParameters.minionWaveManager.IsMinionFromAnyWave(character.gameObject))
+                else if (levelParameters.minionWaveManager.IsMinionFromAnyWave(character.GameObject))
                     type = HealthBarType.Minion;
 
-                UpdateHealthBarType(character.gameObject, type);
+                UpdateHealthBarType(character.GameObject, type);
 
                 // Registering a champion also flushes the characters waiting in
                 // levelParameters.pendingCharacters.
@@ -950,7 +950,7 @@ namespace Game
         public void FocusTarget(IDamageable damageable)
         {
             HealthBarUpdateInfo healthBar;
-            if (healthBarDatabase.TryGetValue(damageable.gameObject, out healthBar))
+            if (healthBarDatabase.TryGetValue(damageable.GameObject, out healthBar))
             {
                 healthBar.IsFocused = true;
                 healthBar.NeedUpdate = true;

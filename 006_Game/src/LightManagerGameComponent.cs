@@ -5,13 +5,13 @@ using System.Text;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Ixtarex.Profiling;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 using BrowsableAttribute = System.ComponentModel.BrowsableAttribute;
 using CategoryAttribute = System.ComponentModel.CategoryAttribute;
+using Profiler = Ixtarex.Engine.Profiler;
 
 namespace Game
 {

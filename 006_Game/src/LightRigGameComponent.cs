@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Game;
@@ -97,7 +96,7 @@ namespace Game
         {
             if (isActive)
             {
-                gameObject.gizmoColor = gameObject.gizmoColorWire = Color.white;
+                GameObject.gizmoColor = GameObject.gizmoColorWire = Color.white;
                 var Skeletons = GameObject.GetComponentsInChildren(typeof(SkeletonComponent));
                 foreach (SkeletonComponent currSkeleton in Skeletons)
                 {
@@ -112,7 +111,7 @@ namespace Game
             }
             else
             {
-                gameObject.gizmoColor = gameObject.gizmoColorWire = Color.clear;
+                GameObject.gizmoColor = GameObject.gizmoColorWire = Color.clear;
                 var Skeletons = GameObject.GetComponentsInChildren(typeof(SkeletonComponent));
                 foreach (SkeletonComponent currSkeleton in Skeletons)
                 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Mathematics;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Aspects;

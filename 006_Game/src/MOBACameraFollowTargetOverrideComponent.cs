@@ -1,8 +1,8 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Mathematics;
 using System.ComponentModel;
 using Ixtarex.Aspects;
 using Ixtarex.Templates;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

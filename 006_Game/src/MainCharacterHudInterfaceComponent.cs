@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.World;
 
 namespace Game
 {

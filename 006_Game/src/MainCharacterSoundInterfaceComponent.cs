@@ -1,4 +1,3 @@
-using Ixtarex.Common;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Aspects;

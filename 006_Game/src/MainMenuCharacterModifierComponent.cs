@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -89,7 +88,7 @@ namespace Game
             {
                 foreach (var modifier in modifiers)
                 {
-                    Matrix4x4 baseMatrix = Matrix4x4.TRS(modifier.Offset, modifier.Rotation, modifier.Scale * Vector3.one);
+                    Matrix4x4 baseMatrix = Matrix4x4.TRS(modifier.Offset, modifier.Rotation, modifier.Scale * Vector3.One);
                     HeroData matchingHeroData = ParameterizedSemantics.GetHeroDataFromFamily(modifier.Family);
 
                     Matrix4x4 localMatrix = baseMatrix;
@@ -121,7 +120,7 @@ namespace Game
                         // It falls back to Vector3.Zero when no value is found.
                         var offset = (Vector3)(CharacterFactoryComponent.FindValueFromParameters(matchingHeroData, new List<string>(variants), key) ?? Vector3.Zero);
 
-                        var worldMatrix = Matrix4x4.TRS(offset, Quaternion.Euler(7.5f, 20, 0), Vector3.one);
+                        var worldMatrix = Matrix4x4.TRS(offset, Quaternion.Euler(7.5f, 20, 0), Vector3.One);
                         localMatrix = worldMatrix * baseCharacterOffset.Matrix;
                     }
 

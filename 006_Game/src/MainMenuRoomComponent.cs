@@ -136,7 +136,7 @@ namespace Game
 
             SetMainCamera();
 
-            cameraAnimator = gameObject.GetComponentRecursive<EmbeddedAnimatorComponent>();
+            cameraAnimator = GameObject.GetComponentRecursive<EmbeddedAnimatorComponent>();
 
             // Image rooms need no setup here. Scene rooms hide every scene and then show only the
             // first one, so exactly one scene is visible.
@@ -192,7 +192,7 @@ namespace Game
             
             foreach (var room in allRooms)
             {
-                roomObjects.Add(room.gameObject);
+                roomObjects.Add(room.GameObject);
             }
 
             allRooms.ForEach(c => GetRendererAndMaterialForImageBackground());
@@ -212,8 +212,8 @@ namespace Game
                 uicomponent.Camera = camera;
             }
 
-            gameObject.IsActive = true;
-            gameObject.IsVisible = true;
+            GameObject.IsActive = true;
+            GameObject.IsVisible = true;
         }
 
         /// <summary>
@@ -226,14 +226,14 @@ namespace Game
                 camera.IsActive = false;
             }
 
-            if (gameObject != null && gameObject.GetComponent<CharacterMenuMaterialAnimator>() != null)
+            if (GameObject != null && GameObject.GetComponent<CharacterMenuMaterialAnimator>() != null)
             {
-                gameObject.GetComponent<CharacterMenuMaterialAnimator>().EnableMenuShaders = false;
-                gameObject.GetComponent<CharacterMenuMaterialAnimator>().UpdateRenderer();
+                GameObject.GetComponent<CharacterMenuMaterialAnimator>().EnableMenuShaders = false;
+                GameObject.GetComponent<CharacterMenuMaterialAnimator>().UpdateRenderer();
             }
 
-            gameObject.IsActive = false;
-            gameObject.IsVisible = false;
+            GameObject.IsActive = false;
+            GameObject.IsVisible = false;
         }
 
         /// <summary>
@@ -255,13 +255,13 @@ namespace Game
         {
             foreach (var room in allRooms)
             {
-                roomObjects.Add(room.gameObject);
+                roomObjects.Add(room.GameObject);
             }
 
             allRooms.ForEach(c => c.gameObject.IsActive = false);
 
-            gameObject.IsActive = true;
-            gameObject.IsVisible = true;
+            GameObject.IsActive = true;
+            GameObject.IsVisible = true;
 
             // some rooms like in-game character profiles do not need a camera, but they use the UIComponent param
             if (camera != null)
@@ -269,9 +269,9 @@ namespace Game
                 camera.IsActive = true;
             }
 
-            if (!gameObject.GetComponent<UIComponent>()) return;
+            if (!GameObject.GetComponent<UIComponent>()) return;
 
-            var uicomponent = gameObject.GetComponent<UIComponent>();
+            var uicomponent = GameObject.GetComponent<UIComponent>();
             uicomponent.Camera = camera;
         }
 
@@ -280,8 +280,8 @@ namespace Game
         /// </summary>
         public void DeactivateRoom()
         {
-            gameObject.IsActive = false;
-            gameObject.IsVisible = false;
+            GameObject.IsActive = false;
+            GameObject.IsVisible = false;
 
             foreach (var room in roomObjects)
             {
@@ -366,12 +366,12 @@ namespace Game
             {
                 if (!MenuCharacterVFXComponent.AreCharacterEffectsEnabled)
                 {
-                    gameObject.GetComponentsRecursive<CharacterSFXComponent>(false).ForEach(x => x.Mute = true);
+                    GameObject.GetComponentsRecursive<CharacterSFXComponent>(false).ForEach(x => x.Mute = true);
                 }
                 else
                 {
-                    gameObject.GetComponentsRecursive<MenuCharacterSFXComponent>(false).ForEach(x => x.MuteInMenus = false);
-                    gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                    GameObject.GetComponentsRecursive<MenuCharacterSFXComponent>(false).ForEach(x => x.MuteInMenus = false);
+                    GameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
                 }
             };
             
@@ -520,7 +520,7 @@ namespace Game
 
             // The parent is set first, so the VisualLink transform of the spawn position is taken
             // as local to this room.
-            characterObject.Parent = gameObject;
+            characterObject.Parent = GameObject;
             characterObject.LocalTransform = SpawnPositions[position].GetComponentRecursive<VisualLink>(false).GetComponent<Transform>();
             
             // The CN branch only changes VFX layers when effects are disabled. The default room,
@@ -529,17 +529,17 @@ namespace Game
             if (isChina)
             {
                 var isVFXDisabled = !MenuCharacterVFXComponent.AreCharacterEffectsEnabled;
-                var isMenuRoomDefaultOrNoCamera = gameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom || !gameObject.GetComponent<MainMenuRoomComponent>().SpawnWorldSpaceCharacterVFX;
+                var isMenuRoomDefaultOrNoCamera = GameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom || !GameObject.GetComponent<MainMenuRoomComponent>().SpawnWorldSpaceCharacterVFX;
 
                 if (isVFXDisabled)
                 {
                     if (isMenuRoomDefaultOrNoCamera)
                     {
-                        gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                        GameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
                     }
                     else
                     {
-                        gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x =>
+                        GameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x =>
                         {
                             if (x.IsVFXManager)
                             {
@@ -557,7 +557,7 @@ namespace Game
             {
                 // Only the default room forces the element from heroID. Elsewhere the element
                 // comes from the animator's BaseID.
-                var elementOverride = gameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom ? (Element?)CharacterElementType.GetElementForHero(heroID) : null;
+                var elementOverride = GameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom ? (Element?)CharacterElementType.GetElementForHero(heroID) : null;
                 SetupSkinAndVFXForMenuHierarchy(characterObject,
                                                 false,
                                                 elementOverride);
@@ -575,7 +575,7 @@ namespace Game
             // The priority comes from the hero's element and is applied to every menu VFX under
             // the room.
             var priority = MenuCharacterVFXComponent.GetPriorityOfElement(CharacterElementType.GetElementForHero(family));
-            MenuCharacterVFXComponent.SetPriorityForAttachedMenuCharacterVFXs(gameObject, priority);
+            MenuCharacterVFXComponent.SetPriorityForAttachedMenuCharacterVFXs(GameObject, priority);
 
             return characterObject;
         }
@@ -643,7 +643,7 @@ namespace Game
 
             if (go != null && !go.Destroyed)
             {
-                go.LocalTransform.Rotation *= Quaternion.AngleAxis(rotation, Vector3.up);
+                go.LocalTransform.Rotation *= Quaternion.AngleAxis(rotation, Vector3.Up);
             }
         }
 
@@ -839,7 +839,7 @@ namespace Game
         /// </summary>
         private void GetRendererAndMaterialForImageBackground()
         {
-            PlayerProfileBannerComponent playerProfileBannerComponent = gameObject.GetComponentRecursive<PlayerProfileBannerComponent>(false);
+            PlayerProfileBannerComponent playerProfileBannerComponent = GameObject.GetComponentRecursive<PlayerProfileBannerComponent>(false);
 
             if (playerProfileBannerComponent == null)
             {

@@ -46,21 +46,21 @@ namespace Game
             base.OnCreate();
 
             // Paired with the removal in OnDestroy so the handler does not outlive the component.
-            gameObject.PropertyChanged += CharacterAnimatorPropertyChanged;
+            GameObject.PropertyChanged += CharacterAnimatorPropertyChanged;
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
 
-            gameObject.PropertyChanged -= CharacterAnimatorPropertyChanged;
+            GameObject.PropertyChanged -= CharacterAnimatorPropertyChanged;
         }
 
         private void CharacterAnimatorPropertyChanged(Component sender, string propertyName)
         {
             if (propertyName == "CharacterAnimator")
             {
-                characterAnimator = gameObject.GetComponent<CharacterAnimatorComponent>();
+                characterAnimator = GameObject.GetComponent<CharacterAnimatorComponent>();
                 var familyNameFromCharacterAnim = characterAnimator?.familyName;
                 // A non-empty family from the animator overrides the current one. Otherwise the
                 // existing familyName is reused.

@@ -109,7 +109,7 @@ namespace Game
         {
             base.OnCreate();
 
-            characterAnimator = gameObject.GetComponent<CharacterAnimatorComponent>();
+            characterAnimator = GameObject.GetComponent<CharacterAnimatorComponent>();
 
             if (SpawnAnimationVFXs != null && SpawnAnimationVFXs.Count > 0)
             {
@@ -117,7 +117,7 @@ namespace Game
                 // list that was handed in.
                 spawnAnimationVFXs = new List<MenuVFX>(SpawnAnimationVFXs);
             }
-            else if (PlayerPresenceForce.IsCharacterAvailable(gameObject.name) == false)
+            else if (PlayerPresenceForce.IsCharacterAvailable(GameObject.name) == false)
             {
                 Debug.Log(" VFX for some characters are disabled");
                 DisableVFX = true;
@@ -141,7 +141,7 @@ namespace Game
         {
             base.OnStart();
 
-            gameObject.AddMorphemeEventListener(OnMorphemeUpdateEnd, MorphemeEvent.MorphemeUpdateEnd);
+            GameObject.AddMorphemeEventListener(OnMorphemeUpdateEnd, MorphemeEvent.MorphemeUpdateEnd);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace Game
                 }
             }
 
-            besharedVFXs.UnspawnAllBesharedVFXs(gameObject);
+            besharedVFXs.UnspawnAllBesharedVFXs(GameObject);
         }
 
         /// <summary>
@@ -250,7 +250,7 @@ namespace Game
             go.PropertiesChanged();
             var renderers = GameLib.GetAllComponentOfType<MaterialComponent>(go,
                 (x) => { return !x.transform.IsNull && x.transform.LocalScale.Equals(Vector3.zero); });
-            renderers.ForEach((x) => { x.transform.LocalScale = Vector3.one; });
+            renderers.ForEach((x) => { x.transform.LocalScale = Vector3.One; });
         }
         #endregion
     }

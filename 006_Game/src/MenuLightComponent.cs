@@ -1,34 +1,18 @@
 using System;
 using System.Collections.Generic;
-using Core;
 using Ixtarex.Util;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
-using Components.Campaign;
-using Components.MovementInput;
 
 using Logger = Ixtarex.Logs.Console;
 
-using Ixtarex.Engine.Math;
-using Gaming;
-using Gaming.GameplayModes;
-using Components.Health;
-using Components.Skills;
-using Components.TeamBattle;
-using Components.TeamBattle.TrainingDummy;
 using System.Net.Http;
 using Ixtarex.Sequences;
-using Components.AI.DecisionSystem;
-using Ixtarex.Engine.Morpheme;
-using Game.Aabb;
 using Newtonsoft.Json.Serialization;
-using Platform.DeltaDNA;
-using BehaviourTemplates;
 using Newtonsoft.Json;
-using Ixtarex.Templates.Action;
 using Ixtarex.Aspects;
 
 namespace Game

@@ -33,12 +33,12 @@ namespace Game
 		/// </summary>
 		public override void OnPostStart()
 		{
-			LayerManager.SetLayer(gameObject, "GraphicsOverlay");
+			LayerManager.SetLayer(GameObject, "GraphicsOverlay");
 		}
 
 		protected override void OnDestroy()
 		{
-			LayerManager.SetLayer(gameObject, "Graphics");
+			LayerManager.SetLayer(GameObject, "Graphics");
 		}
 
 		private void SetLayer()

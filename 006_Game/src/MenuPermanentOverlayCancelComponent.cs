@@ -9,12 +9,12 @@ namespace Game
         protected override void OnCreate()
         {
             // Watches only additions below this object; the handler is detached in OnDestroy.
-            gameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
+            GameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
         }
 
 		protected override void OnDestroy()
 		{
-			gameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
+			GameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
 		}
 
 		private void GameObject_AnyChildComponentAdded(object sender, Ixtarex.Engine.ComponentListItemArgs e)

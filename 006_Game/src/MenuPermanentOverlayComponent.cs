@@ -9,15 +9,15 @@ namespace Game
         protected override void OnCreate()
 		{
             // Watches components being added or removed anywhere below this object.
-            gameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
-            gameObject.AnyChildComponentRemoved += GameObject_AnyChildComponentRemoved;
+            GameObject.AnyChildComponentAdded += GameObject_AnyChildComponentAdded;
+            GameObject.AnyChildComponentRemoved += GameObject_AnyChildComponentRemoved;
 		}
 
 		protected override void OnDestroy()
 		{
             // The same methods are detached here, so no handler outlives the component.
-            gameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
-            gameObject.AnyChildComponentRemoved -= GameObject_AnyChildComponentRemoved;
+            GameObject.AnyChildComponentAdded -= GameObject_AnyChildComponentAdded;
+            GameObject.AnyChildComponentRemoved -= GameObject_AnyChildComponentRemoved;
         }
 
 		private void GameObject_AnyChildComponentAdded(object sender, Ixtarex.Engine.ComponentListItemArgs e)

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Game.Stage;
 
 namespace Game
 {
@@ -203,7 +202,7 @@ namespace Game
                 {
                     // Ratio (0.5, 0.5) places the target at CornerNW + half of RightVector + half
                     // of DownVector.
-                    mobaCameraFollowTarget.transform().SetGlobalPosition( grid.CornerNW.Value + grid.RightVector * ratio.x + grid.DownVector * ratio.y, false);
+                    mobaCameraFollowTarget.transform().SetGlobalPosition( grid.CornerNW.Value + grid.RightVector * ratio.X + grid.DownVector * ratio.Y, false);
                     mobaCameraFollowOverride.TargetOverride = mobaCameraFollowTarget.GameObject;
                 }
             }

@@ -1,12 +1,8 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Ixtarex.Gfw.App;
 using System.Collections.Generic;
-using Ixtarex.Shared;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Sequences;
 using Ixtarex.Sequences;
 
 namespace Game

@@ -3,7 +3,6 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {

@@ -4,6 +4,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

@@ -1,10 +1,8 @@
 using Ixtarex.Aspects;
-using Ixtarex.DB.CSharp.Structs;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Templates.Keywords;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.DataRepresentation;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Vfs;
 
 using Ixtarex.Aspects;
-using Ixtarex.Payloads;
-using Ixtarex.Shared;
 using Ixtarex.Engine.Content;
 
 namespace Game
@@ -26,7 +22,7 @@ namespace Game
             // Each criterion maps to this object's name. Dictionary.Add throws on a repeated
             // criterion, so Criteria must return unique names.
             foreach (string crit in Criteria)
-                updateDictionary.Add(crit, gameObject.name);
+                updateDictionary.Add(crit, GameObject.name);
         }
 
         private class MaterialPreset

@@ -5,6 +5,7 @@ using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

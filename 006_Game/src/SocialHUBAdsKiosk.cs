@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Database;
-using Ixtarex.OnlinePlatform.Data;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Game.Components.Online;
 
 namespace Game
 {

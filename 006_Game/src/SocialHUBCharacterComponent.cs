@@ -1,7 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Ixtarex.Engine.Script;
 
 namespace Game
 {

@@ -5,6 +5,7 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {

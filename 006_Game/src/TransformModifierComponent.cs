@@ -82,15 +82,15 @@ namespace Game
 			// An anchor flag set to true leaves that part of the parent's transform untouched.
 			if (!this.anchorPosition)
 			{
-				this.parent.Position = this.gameObject.Position;
+				this.parent.Position = this.GameObject.Position;
 			}
 			if (!this.anchorRotation)
 			{
-				this.parent.Orientation = this.gameObject.Orientation;
+				this.parent.Orientation = this.GameObject.Orientation;
 			}
 			if (!this.anchorScale)
 			{
-				this.parent.Scale = this.gameObject.Scale;
+				this.parent.Scale = this.GameObject.Scale;
 			}
 		}
 		void IFastAccess.SetFastValue(int token, int level, object value)

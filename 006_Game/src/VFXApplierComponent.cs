@@ -4,11 +4,9 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {
-    using ConfigFile;
     using Ixtarex.Sequences;
 
     [ScriptableAttribute]

@@ -1,14 +1,8 @@
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Data;
-using Ixtarex.Engine.Device;
 using Ixtarex.Engine.IO;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Engine.Physics;
-using Ixtarex.Engine.UndoRedo;
-using Ixtarex.Json;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -17,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -395,8 +390,8 @@ namespace Game
 				// Maps world XZ to projector units relative to the camera, with z shifted by 2.
 				// For size 20, an item 10 units right of the camera gives x = 0.5. A radius of 5
 				// gives (5+15)/20 = 1.0.
-				float x = (position.x - this.camera.Position.x) / (float)this.size;
-				float z = (position.z - this.camera.Position.z - 2f) / (float)this.size;
+				float x = (position.X - this.camera.Position.X) / (float)this.size;
+				float z = (position.Z - this.camera.Position.Z - 2f) / (float)this.size;
 				float num = (radius + 15f) / (float)this.size;
 				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
 				// Grows the shared buffer by 64 whenever it is allowed to, before each circle.
@@ -511,8 +506,8 @@ namespace Game
 						ushort num4 = 0;
 						Vector3 position = this.camera.Position;
 						float num5 = (float)this.size;
-						Vector3 v = new Vector3(position.x - num5, position.z - 2f - num5, 0f) / num5;
-						Vector3 v2 = new Vector3(position.x + num5, position.z - 2f + num5, 0f) / num5;
+						Vector3 v = new Vector3(position.X - num5, position.Z - 2f - num5, 0f) / num5;
+						Vector3 v2 = new Vector3(position.X + num5, position.Z - 2f + num5, 0f) / num5;
 						while (0 < count)
 						{
 							FogOfWarItem fogOfWarItem = FogOfWarSystem.AllFogOfWarItems[0];
@@ -523,10 +518,10 @@ namespace Game
 								Vector3 vector2 = new Vector3(fogOfWarItem.Position.x + num6, fogOfWarItem.Position.z - 2f + num6, 0f) / num5;
 								if (v >= v2 && vector >= vector2)
 								{
-									geometryData.Positions[0] = new Vector3(vector.x, vector2.y, vector.z);
-									geometryData.Positions[1] = new Vector3(vector2.x, vector2.y, vector2.z);
-									geometryData.Positions[2] = new Vector3(vector2.x, vector.y, vector2.z);
-									geometryData.Positions[3] = new Vector3(vector.x, vector.y, vector.z);
+									geometryData.Positions[0] = new Vector3(vector.X, vector2.Y, vector.Z);
+									geometryData.Positions[1] = new Vector3(vector2.X, vector2.Y, vector2.Z);
+									geometryData.Positions[2] = new Vector3(vector2.X, vector.Y, vector2.Z);
+									geometryData.Positions[3] = new Vector3(vector.X, vector.Y, vector.Z);
 									geometryData.Coordinates[0] = new Vector3((float)fogOfWarItem.XZ.x, (float)fogOfWarItem.XZ.y, 1f);
 									geometryData.Coordinates[1] = new Vector3((float)(fogOfWarItem.XZ.x + 1), (float)fogOfWarItem.XZ.y, 1f);
 									geometryData.Coordinates[2] = new Vector3((float)(fogOfWarItem.XZ.x + 1), (float)(fogOfWarItem.XZ.y + 1), 1f);
@@ -549,8 +544,8 @@ namespace Game
 										mesh.Keep = false;
 										mesh.UndeformedBounds = new Bounds
 										{
-											Min = new Vector3(v.x, v.y, 0f),
-											Max = new Vector3(v2.x, v2.y, 0f)
+											Min = new Vector3(v.X, v.Y, 0f),
+											Max = new Vector3(v2.X, v2.Y, 0f)
 										};
 										break;
 									}

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Ixtarex.Profiling;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Aspects;

@@ -1,7 +1,5 @@
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Graphics;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Engine.Physics;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -10,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
+using Math = System.Math;
 
 namespace Game
 {
@@ -314,7 +314,7 @@ class VisualCharacterLoaderComponent : Component
             }
 
             var fxComponent = visual.GetComponent<CharacterFXComponent>();
-            fxComponent.gameObject.ForEachComponent<CharacterFXComponent>((x) => {
+            fxComponent.GameObject.ForEachComponent<CharacterFXComponent>((x) => {
                 if (value)
                 {
                     fxComponent.Remove(x);

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using System.ComponentModel;
 using Ixtarex.Aspects;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game.Components.VFX;
 

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using Ixtarex.Engine;
-using Ixtarex.Engine.Maths;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Templates;
