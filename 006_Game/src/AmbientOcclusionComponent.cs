@@ -144,7 +144,7 @@ using Ixtarex.Aspects;namespace Game
 				this.CurrentBakingClip = (global::Game.AmbientOcclusionComponent.CinClip)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

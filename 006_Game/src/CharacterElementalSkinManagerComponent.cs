@@ -21,6 +21,19 @@ namespace Game
         /// </summary>
         private IEnumerable<IEnumerable<string>> criterias = null;
 
+        private Element defaultElement;
+
+        /// <summary>
+        /// The element of the character's own look, which needs no special skin.
+        /// </summary>
+        public Element DefaultElement
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return defaultElement; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { defaultElement = value; }
+        }
+
         public override IEnumerable<IEnumerable<string>> Criterias
         {
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -63,7 +63,7 @@ namespace Game
 		public override void OnUpdate()
 		{
 			// Time accumulates in seconds, e.g. 60 frames of about 0.0167 s add up to roughly 1 s.
-			time += Time.deltaTime;
+			time += World.DeltaTime;
 		}
 
 	}

@@ -29,7 +29,7 @@ namespace Game
 		private float mDepthOfFieldWidth;
 		private global::Ixtarex.Engine.Material mainMaterial;
 		private global::Ixtarex.Engine.Material blurMaterial;
-		private global::TopDownCameraComponent topDownCamera;
+		private TopDownCameraComponent topDownCamera;
 		/// <summary>
 		/// IntPtr keys compare by value, so a handle value that comes back again maps onto its
 		/// earlier entry. Width and height are kept in two maps under the same key, so entries

@@ -8,7 +8,7 @@ namespace Game
     /// Disabled by default. The setters store the values and the getters are private, so other code
     /// can write these parameters but cannot read them back.
     /// </summary>
-    [Component("Util/GetCameraParameters", enabled: false)]
+    [Component("Util/GetCameraParameters", false)]
     internal class GetCameraParametersComponent : Component
     {
         CameraComponent Camera;

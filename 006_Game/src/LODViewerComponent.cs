@@ -46,7 +46,7 @@ using Ixtarex.Aspects;namespace Game
 				this.Level = (global::Game.TagLODComponent.DeviceLevel)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -70,7 +71,7 @@ namespace Game
 				// Built anew on every read, walking every LightRigGameComponent; with no rigs the
 				// drop-down list is empty.
 				Dictionary<string, string> dic = new Dictionary<string, string>();
-				Ixtarex.Engine.Utilities.ForAllComponentsDo<LightRigGameComponent>(delegate(LightRigGameComponent l)
+				World.Components.OfType<LightRigGameComponent>().ToList().ForEach(delegate(LightRigGameComponent l)
 				{
 					// The path is both key and shown text; Dictionary.Add throws ArgumentException
 					// if two light rigs share a path.

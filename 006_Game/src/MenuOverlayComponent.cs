@@ -33,12 +33,12 @@ namespace Game
 		/// </summary>
 		public override void OnPostStart()
 		{
-			LayerManager.SetLayer(GameObject, "GraphicsOverlay");
+			GameObject.RenderLayers = "GraphicsOverlay";
 		}
 
 		protected override void OnDestroy()
 		{
-			LayerManager.SetLayer(GameObject, "Graphics");
+			GameObject.RenderLayers = "Graphics";
 		}
 
 		private void SetLayer()

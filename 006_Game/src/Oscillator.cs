@@ -16,5 +16,33 @@ namespace Game
             Frequency = frequency;
             Duration = duration;
         }
+
+        float amplitude;
+        float time;
+
+        /// <summary>
+        /// The offset of the oscillation after the last Update: amplitude * sin(2 pi f t).
+        /// </summary>
+        public float Value { get; private set; }
+
+        /// <summary>
+        /// An oscillation of the given amplitude and frequency, started at phase seconds (a random
+        /// start spreads shakes built at the same time).
+        /// </summary>
+        public Oscillator(float amplitude, float frequency, int phase)
+        {
+            this.amplitude = amplitude;
+            Frequency = frequency;
+            time = phase;
+        }
+
+        /// <summary>
+        /// Advances the oscillation by dt.
+        /// </summary>
+        public void Update(Time dt)
+        {
+            time += dt;
+            Value = amplitude * (float)System.Math.Sin(2.0 * System.Math.PI * Frequency * time);
+        }
     }
 }

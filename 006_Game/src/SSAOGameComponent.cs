@@ -11,6 +11,15 @@ namespace Game
     [Component("Graphics/PostProcess/SSAO", false)]
     internal class SSAOGameComponent : PostProcessComponent, IFastAccess
     {
+        /// <summary>
+        /// The pass reads the depth buffer.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SSAOGameComponent()
+            : base("SSAO", true)
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Dispose()
         {

@@ -12,7 +12,7 @@ namespace Game
         /// The bone is placed on the parent skill's caster. The skill is set in OnCreate, so Owner
         /// cannot be read before that.
         /// </summary>
-        public override GameObject Owner { get => skill.Caster; }
+        public override GameObject Owner { get => skill.SkillOwner; }
 
         protected override void OnCreate()
         {

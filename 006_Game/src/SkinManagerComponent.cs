@@ -67,6 +67,10 @@ namespace Game
 		[TemplateIgnore(true)]
 		public Dictionary<string, Dictionary<string, object>> DefaultValues
 		{
+			get
+			{
+				return defaultValues;
+			}
 			private set
 			{
 			}
@@ -76,6 +80,10 @@ namespace Game
 		[TemplateIgnore(true)]
 		public SkinComponent CurrentlySelectedSkin
 		{
+			get
+			{
+				return _currentlySelectedSkin;
+			}
 			private set
 			{
 			}

@@ -142,7 +142,7 @@ using Ixtarex.Aspects;namespace Game
 				this.DisableOnDesktop = (bool)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

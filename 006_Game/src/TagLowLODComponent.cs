@@ -26,7 +26,7 @@ using Ixtarex.Aspects;namespace Game
 			switch (token)
 			{
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

@@ -22,7 +22,7 @@ namespace Game
         {
             if (transitionToTargetStarted)
             {
-                transitionProgress += dt.Delta;
+                transitionProgress += dt;
                 if (transitionProgress >= 1)
                 {
                     transitionToTargetStarted = false;
@@ -33,7 +33,7 @@ namespace Game
             }
             else if (transitionFromTargetStarted)
             {
-                transitionProgress += dt.Delta;
+                transitionProgress += dt;
                 if (transitionProgress >= 1)
                 {
                     transitionFromTargetStarted = false;

@@ -51,7 +51,7 @@ using Ixtarex.Aspects;namespace Game
 			{
 			
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}
