@@ -69,9 +69,9 @@ namespace Game
 
             // The timer counts up while not flipped and down while flipped.
             if (flip)
-                currentTime -= Time.DeltaTime;
+                currentTime -= World.DeltaTime;
             else
-                currentTime += Time.DeltaTime;
+                currentTime += World.DeltaTime;
 
             if(space == SpaceMode.Local)
                 rotation = MinRotation + MaxRotation;

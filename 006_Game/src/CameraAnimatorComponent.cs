@@ -35,7 +35,7 @@ namespace Game
             // Update is called from here.
             foreach (var animation in animations.ToArray())
             {
-                animation.Update(Time.DeltaRealtime);
+                animation.Update(World.RealDeltaTime);
             }
         }
 

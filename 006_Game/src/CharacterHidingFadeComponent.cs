@@ -59,7 +59,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnPostUpdate()
         {
-            ManageHiddenTechnique(Time.DeltaTime);
+            ManageHiddenTechnique(World.DeltaTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -27,7 +27,7 @@ namespace Game
                 if (gameMode == null || gameMode.ForcePersonal == false)
                 {
                     var modeCriteria = new List<string>();
-                    CharacterCriteriaComponent character = Owner.GetComponent<CharacterCriteriaComponent>(false);
+                    CharacterCriteriaComponent character = GameObject.GetComponent<CharacterCriteriaComponent>(false);
                     CharacterUpdateManager characterManager = CharacterUpdateManager.GetCharacterManager(character.characterID, character.statLevel);
                     if (characterManager != null)
                     {

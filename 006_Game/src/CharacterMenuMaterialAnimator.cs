@@ -50,7 +50,7 @@ namespace Game
         {
             base.OnActivate();
 
-            morpheme = Owner.GetComponent<MorphemeComponent>();
+            morpheme = GameObject.GetComponent<MorphemeComponent>();
 
             // Without an event name no handler is attached, and fading in happens only through
             // StartFadeIn.
@@ -74,7 +74,7 @@ namespace Game
         {
             if (fadeIn == null) return;
 
-            currentTimer += Ixtarex.Engine.Time.UpdateDelta;
+            currentTimer += World.DeltaTime;
 
             // Direction true runs for FadeDuration and false for three times that. For 0.5 s, that
             // is 0.5 s and 1.5 s. Once past the end, the curve is applied at 1 and the state

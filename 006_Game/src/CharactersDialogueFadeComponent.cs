@@ -27,7 +27,7 @@ namespace Game
 
         public override void OnStart()
         {
-            materials = Owner.GetComponentsInChildren<MaterialComponent>();
+            materials = GameObject.GetComponentsInChildren<MaterialComponent>();
             currentTime = fadeTime;
         }
 
@@ -41,7 +41,7 @@ namespace Game
         /// </summary>
         public void Init()
         {
-            materials = Owner.GetComponentsInChildren<MaterialComponent>();
+            materials = GameObject.GetComponentsInChildren<MaterialComponent>();
             currentTime = fadeTime;
         }
 

@@ -136,10 +136,10 @@ namespace Game
 		public override void OnUpdate()
 		{
 			// Nothing happens while real time is still zero.
-			if (Time.RealTime == 0 || important != ImportantOnly)
+			if (World.TotalTime == 0 || important != ImportantOnly)
 				return;
 
-			time = Time.RealTime.Seconds;
+			time = World.TotalTime.Seconds;
 			float ratio = time / Component.GetOrDefault<EmitterComponent>().Lifetime.Seconds;
 
 			Vector3 random;

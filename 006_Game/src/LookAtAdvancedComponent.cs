@@ -80,7 +80,7 @@ namespace Game
                     {
                         // Unscaled time keeps the reset independent of the time scale. With
                         // lerpSpeed 5 at 60 fps the factor is about 0.083 per frame.
-                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.transform.World.rotation, lerpSpeed * Time.UnscaledDeltaTime);
+                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.transform.World.rotation, lerpSpeed * World.RealDeltaTime);
                     }
                     else
                     {
@@ -98,7 +98,7 @@ namespace Game
                 {
                     if (resetWhenNotInRange)
                     {
-                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.transform.World.rotation, lerpSpeed * Time.UnscaledDeltaTime);
+                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.transform.World.rotation, lerpSpeed * World.RealDeltaTime);
                     }
                     else
                     {
@@ -145,7 +145,7 @@ namespace Game
 
             if (smoothLook)
             {
-                GetTransform().World.rotation = Quaternion.Slerp(previousRotation, rotation, lerpSpeed * Time.UnscaledDeltaTime);
+                GetTransform().World.rotation = Quaternion.Slerp(previousRotation, rotation, lerpSpeed * World.RealDeltaTime);
             }
             else
             {

@@ -535,13 +535,13 @@ namespace Game
                     if (buildingSentEvent.AttachedToSpawner?.id == db.Params.MOBA.TowerSpawnerName)
                     {
                         if (buildingSentEvent.GetHealthRatio() >= this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerUnderAttack) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerUnderAttack) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyTowerUnderAttack);
                         }
 
                         if (buildingSentEvent.GetHealthRatio() < this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerLowHP) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerLowHP) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyTowerLowHP);
                         }
@@ -550,13 +550,13 @@ namespace Game
                     else if (buildingSentEvent.AttachedToSpawner?.id == db.Params.MOBA.CoreSpawnerName)
                     {
                         if (buildingSentEvent.GetHealthRatio() >= this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreUnderAttack) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreUnderAttack) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyCoreUnderAttack);
                         }
 
                         if (buildingSentEvent.GetHealthRatio() < this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreLowHP) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreLowHP) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyCoreLowHP);
                         }

@@ -66,13 +66,13 @@ namespace Game
 
             if ( cameraMoveCooldown > 0.0f)
             {
-                cameraMoveCooldown -= Time.DeltaTime;
+                cameraMoveCooldown -= World.DeltaTime;
             }
 
             // The cooldown is reduced first, so this check sees this frame's value.
             if (touchTimer > 0.0f)
             {
-                touchTimer -= Time.DeltaTime;
+                touchTimer -= World.DeltaTime;
                 if( touchTimer <= 0.0f)
                 {
                     // Re-evaluated only on the frame touchTimer crosses zero. For example, with a
@@ -131,8 +131,8 @@ namespace Game
                     var position = this.transform.Position;
                     // SmoothDamp updates the speed fields by ref, and they carry over between
                     // frames to keep the motion continuous.
-                    position.X = Mathf.SmoothDamp(position.X, characterFollowed.transform.Position.X, ref _camDeltaSpeedX, smoothTime, maxSpeedX, Time.DeltaTime);
-                    position.Z = Mathf.SmoothDamp(position.Z, characterFollowed.transform.Position.Z, ref _camDeltaSpeedZ, smoothTime, maxSpeedZ, Time.DeltaTime);
+                    position.X = Mathf.SmoothDamp(position.X, characterFollowed.transform.Position.X, ref _camDeltaSpeedX, smoothTime, maxSpeedX, World.DeltaTime);
+                    position.Z = Mathf.SmoothDamp(position.Z, characterFollowed.transform.Position.Z, ref _camDeltaSpeedZ, smoothTime, maxSpeedZ, World.DeltaTime);
 
                     // close to center, but not there yet. target would be lost because it's out of view, so re-target
                     if (Mathf.Abs(position.X - characterFollowed.transform.Position.X) < _camDecelerationDistanceX &&

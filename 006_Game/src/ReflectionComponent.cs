@@ -89,7 +89,7 @@ namespace Game
 		{
             // Restores downscale 1 only when more than one second has passed since the level
             // loaded.
-            if(Time.timeSinceLevelLoad > 1)
+            if(World.TotalTime > 1)
                 RenderTexture.Downscale = 1;
 		}
 

@@ -9,7 +9,7 @@ namespace Game
 	/// </summary>
 	[global::Ixtarex.Sequences.ScriptableAttribute]
 	[global::Ixtarex.Engine.ComponentAttribute("Skills/Camera Zoom", false)]
-	internal class SkillCameraZoomComponent : global::SkillEffectComponent, global::Ixtarex.Aspects.IFastAccess
+	internal class SkillCameraZoomComponent : SkillEffectComponent, global::Ixtarex.Aspects.IFastAccess
 	{
 		// Base class(es) :
 		// SkillEffectComponent
@@ -21,8 +21,8 @@ namespace Game
 		/// is set.
 		/// </summary>
 		private global::Game.SkillCameraZoomComponent.AutomaticZoomType automaticZoom;
-		private global::CameraAnimatorComponent camAnimator;
-		private global::ZoomAnimator zoom;
+		private CameraAnimatorComponent camAnimator;
+		private ZoomAnimator zoom;
 		private static global::System.Collections.Generic.Dictionary<global::Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap;
 		public float Distance {
 			[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -71,7 +71,7 @@ namespace Game
 		/// rather than plain EventArgs.
 		/// </summary>
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void OnSkillTargetingEnded(object sender, global::SkillTargetingEndedEventArgs e) { }
+		private void OnSkillTargetingEnded(object sender, SkillTargetingEndedEventArgs e) { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void CharacterPropertyChanged(global::Ixtarex.Engine.Component sender, string propertyName) { }
 		[global::System.Runtime.CompilerServices.MethodImplAttribute(global::System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -96,16 +96,16 @@ namespace Game
         {
             // The transition animators are held still while the follow target is switching. The
             // others advance every step.
-            camAnimator.Update(Time.StepInterval);
+            camAnimator.Update(World.DeltaTime);
             if (!isTransitioningToNewFollowTarget)
             {
-                transitionAnimator.Update(Time.StepInterval);
-                topDownCameraTransitionAnimator.Update(Time.StepInterval);
-                worldSpaceTransitionAnimator.Update(Time.StepInterval);
+                transitionAnimator.Update(World.DeltaTime);
+                topDownCameraTransitionAnimator.Update(World.DeltaTime);
+                worldSpaceTransitionAnimator.Update(World.DeltaTime);
             }           
-            zoomAnimator.Update(Time.StepInterval);
-            lookAtAnimator.Update(Time.StepInterval);
-            temporaryFollowTargetTransition.Update(Time.StepInterval);
+            zoomAnimator.Update(World.DeltaTime);
+            lookAtAnimator.Update(World.DeltaTime);
+            temporaryFollowTargetTransition.Update(World.DeltaTime);
         }
 
         public override void OnRender(RenderInfo renderInfo)

@@ -209,11 +209,11 @@ namespace Game
         /// <summary>
         /// Overridable target that OnCreate hands to the skill VFX handler as its owner.
         /// </summary>
-        protected virtual GameObject Applier { get { return Owner; } }
+        protected virtual GameObject Applier { get { return GameObject; } }
 
         protected override void OnCreate()
         {
-            skillVFXHandler = Owner.GetNearestComponent<SkillVfxHandlerComponent>();
+            skillVFXHandler = GameObject.GetNearestComponent<SkillVfxHandlerComponent>();
             if (skillVFXHandler != null)
             {
                 skillVFXHandler.owner = Applier;
@@ -236,7 +236,7 @@ namespace Game
 
         public override void OnStart()
         {
-            navMesh = Owner.GetNearestScriptComponent<NavMeshComponent>();
+            navMesh = GameObject.GetNearestScriptComponent<NavMeshComponent>();
         }
 
         /// <summary>
@@ -261,7 +261,7 @@ namespace Game
 
             // Parented next to the applier's owner, not under the target, so it does not follow
             // the target's transform.
-            Owner.Parent.AddChild(vfxGo);
+            GameObject.Parent.AddChild(vfxGo);
 
             float localScale = 1;
             if (_scaleVFXWithVisualCharacter)
@@ -488,7 +488,7 @@ namespace Game
                     playedThisFrame = true;
                     // Delay 0 schedules the reset for the next frame, so only the first call in a
                     // frame gets through.
-                    Owner.ScheduleDelayedOneShot(() => playedThisFrame = false, 0);
+                    GameObject.ScheduleDelayedOneShot(() => playedThisFrame = false, 0);
                 }
 
             }

@@ -26,7 +26,7 @@ namespace Game
 
         public override void OnStart()
         {
-            embeddedAnimator = Owner.GetScriptComponent<EmbeddedAnimatorComponent>();
+            embeddedAnimator = GameObject.GetScriptComponent<EmbeddedAnimatorComponent>();
             // Plays clip 0. Any event it raises ends the effect, because the handler does not
             // inspect it.
             embeddedAnimator.Play(0, EmbeddedAnimator_EventHandlers);
@@ -39,7 +39,7 @@ namespace Game
             if (_destroyEvent != null)
                 _destroyEvent(this, new EventArgs());
 
-            Owner.Destroy();
+            GameObject.Destroy();
         }
 
         public override void OnStop()

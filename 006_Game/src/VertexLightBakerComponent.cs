@@ -140,7 +140,7 @@ namespace Game
 
         public override void OnStart()
         {
-            (Owner as GameObject).forEachComponentInChildren<MeshComponent>(m =>
+            (GameObject as GameObject).forEachComponentInChildren<MeshComponent>(m =>
                 m.OnRendered += (renderInfo) =>
                 {
                     if (Time.frameNumber % 10 == 0)
@@ -156,7 +156,7 @@ namespace Game
 
         void InitMeshVertexColor()
         {
-            (Owner as GameObject).forEachComponentInChildren<MeshComponent>(m =>
+            (GameObject as GameObject).forEachComponentInChildren<MeshComponent>(m =>
             {
                 m.hasBeenOrIsBakedForCinematic = true;
             });

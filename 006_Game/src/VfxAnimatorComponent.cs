@@ -91,7 +91,7 @@ namespace Game
         protected override void OnCreate()
         {
             // The Animator setter can replace this lookup afterwards.
-            _animator = Owner.GetNearestComponent<EmbeddedAnimatorComponent>();
+            _animator = GameObject.GetNearestComponent<EmbeddedAnimatorComponent>();
 
             CurrentState = State.Start;
 
@@ -200,7 +200,7 @@ namespace Game
 
         void DestroyOwner()
         {
-            Owner.Destroy();
+            GameObject.Destroy();
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Game
                         GameObject fx = activeVfx[i].GameObject;
                         if (fx == null)
                         {
-                            System.Diagnostics.Debug.WriteLine(Owner.Name + " vfx handler contains a null vfx at index " + i + ". Shouldn't happen. What to do??");
+                            System.Diagnostics.Debug.WriteLine(GameObject.Name + " vfx handler contains a null vfx at index " + i + ". Shouldn't happen. What to do??");
                             continue;
                         }
                         VisualComponentListComponent visualComponentList = fx.GetScriptComponent<VisualComponentListComponent>();

@@ -111,9 +111,9 @@ class VertexColorRandomizerComponent : Component, IFastAccess
     public void Randomize()
     {
         // Without an owner, Randomize does nothing.
-        if (Owner != null)
+        if (GameObject != null)
         {
-            var objectRenderComponent = Owner.GetFirstComponent<ObjectRenderComponent>();
+            var objectRenderComponent = GameObject.GetFirstComponent<ObjectRenderComponent>();
             switch (mode)
             {
                 case ColoringMode.ByObject:
