@@ -653,7 +653,7 @@ namespace Game
 				{
 					this.defaultLookAtObject = new GameObject("LookAt");
 				}
-				this.defaultLookAtObject.Transform.LocalPosition = value;
+				this.defaultLookAtObject.LocalPosition = value;
 			}
 		}
 
@@ -770,7 +770,7 @@ namespace Game
 				// Each frame the current look-at object is moved to the main character's position
 				// 1.2 units lower. This also moves an object or position given through SetLookAt
 				// or SetLookAtObject.
-				this.lookAtObject.Transform.LocalPosition = this.mainCharacterManager.GetMainCharacter().Transform.LocalPosition - new Vector3(0f, 1.2f, 0f);
+				this.lookAtObject.LocalPosition = this.mainCharacterManager.GetMainCharacter().LocalPosition - new Vector3(0f, 1.2f, 0f);
 			}
 			base.OnUpdate();
 		}

@@ -74,10 +74,10 @@ namespace Game
             // Requires a camera to have been found; restores the field of view captured in
             // FindCamera.
             Camera.Camera.FieldOfView = BaseFov;
-            if (!Camera.GameObject.Transform.Position.IsZero || !Camera.GameObject.Transform.LocalRotation.IsIdentity)
+            if (!Camera.GameObject.WorldPosition.IsZero || !Camera.GameObject.LocalRotation.IsIdentity)
             {
-                Camera.GameObject.Transform.LocalPosition = new Vector3();
-                Camera.GameObject.Transform.LocalRotation = Quaternion.Identity;
+                Camera.GameObject.LocalPosition = new Vector3();
+                Camera.GameObject.LocalRotation = Quaternion.Identity;
             }
         }
 

@@ -463,7 +463,7 @@ namespace Game
 						waitingForTag[MorphemeMessageAttributes[msgID].ValidState].Add(msgID);
 
 						Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
-							BILogger.IssueSeverity.WARNING, message, GameObject.name, "MSC_E1");
+							BILogger.IssueSeverity.WARNING, message, GameObject.Name, "MSC_E1");
 						return;
 					}
 
@@ -473,7 +473,7 @@ namespace Game
 				{
 					Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
 							BILogger.IssueSeverity.ERROR, "Message " + msgID + " can only be sent when character is in " +
-							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + Graph.Name, GameObject.name, "MSC_E1");
+							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + Graph.Name, GameObject.Name, "MSC_E1");
 				}
 			}
 		}

@@ -149,7 +149,7 @@ namespace Game
                 foreach (LightRigGameComponent item in lightRigs)
                 {
                     GameObject go = item.GetOwnerOrThis();
-                    rez.Add(go.name, go.Path);
+                    rez.Add(go.Name, go.Path);
                 }
 
                 return rez;

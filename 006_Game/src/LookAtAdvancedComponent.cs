@@ -116,7 +116,7 @@ namespace Game
             // Created under the same parent with the start-of-game world rotation, so a reset
             // returns to the starting orientation.
             if (!defaultRotationReference)
-                defaultRotationReference = new GameObject(GetTransform().Parent as Transform, GameObject.name + "_DefaultRotation", Vector3.Zero, GetTransform().World.rotation);
+                defaultRotationReference = new GameObject(GetTransform().Parent as Transform, GameObject.Name + "_DefaultRotation", Vector3.Zero, GetTransform().World.rotation);
         }
 
         public override void OnUpdate()

@@ -39,8 +39,8 @@ namespace Game
 
                 // Start and end rotations are recomputed every call from the camera's current
                 // rotation and the target's current position and up vector.
-                transitionStartRotation = camera.GameObject.Transform.LocalRotation;
-                transitionFinalRotation = camera.GameObject.Transform.LocalRotation.LookRotation(targetObject.Transform.Position, targetObject.Transform.Up);
+                transitionStartRotation = camera.GameObject.LocalRotation;
+                transitionFinalRotation = camera.GameObject.LocalRotation.LookRotation(targetObject.WorldPosition, targetObject.Transform.Up);
             }
 
             if (transitionFromTargetStarted)
@@ -52,7 +52,7 @@ namespace Game
                     transitionFromTargetStarted = false;
                     if (Done != null) Done();
                 }
-                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
+                camera.GameObject.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
             }
         }
 
@@ -64,11 +64,11 @@ namespace Game
             {
                 // Update only applies the rotation; PreUpdate must run first to advance progress
                 // and compute the rotations.
-                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+                camera.GameObject.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
             }
             if (transitionFromTargetStarted)
             {
-                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
+                camera.GameObject.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
             }
         }
 
@@ -84,7 +84,7 @@ namespace Game
 
         public void StartTransitionFrom(float duration, Action done)
         {
-            transitionFinalRotation = camera.GameObject.Transform.LocalRotation;
+            transitionFinalRotation = camera.GameObject.LocalRotation;
             Done += done;
             transitionToTargetStarted = false;
             transitionFromTargetStarted = true;

@@ -79,7 +79,7 @@ namespace Game
         {
             // The player rotation is used only when the player faction is the scene's main
             // faction. Otherwise the enemy rotation is used.
-            this.GameObject.Transform.Rotation = playerFaction == Scene.MainFaction ? playerFactionRotation : enemyFactionRotation;
+            this.GameObject.WorldRotation = playerFaction == Scene.MainFaction ? playerFactionRotation : enemyFactionRotation;
         }
 
         void MainCharacterFactionChanged(PlayerComponent source, FactionComponent newFaction)

@@ -147,14 +147,14 @@ namespace Game
                 case RoomBackgroundType.Scene:
                     foreach (var bs in BackgroundScenes)
                     {
-                        bs.GameObject.IsVisible = false;
+                        bs.GameObject.Enabled = false;
                     }
 
                     // the first scene is shown by default
                     if (BackgroundScenes.Count > 0)
                     {
                         currentBackgroundScene = BackgroundScenes[0];
-                        currentBackgroundScene.GameObject.IsVisible = true;
+                        currentBackgroundScene.GameObject.Enabled = true;
                     }
 
                     break;
@@ -212,8 +212,8 @@ namespace Game
                 uicomponent.Camera = camera;
             }
 
-            GameObject.IsActive = true;
-            GameObject.IsVisible = true;
+            GameObject.Enabled = true;
+            GameObject.Enabled = true;
         }
 
         /// <summary>
@@ -232,8 +232,8 @@ namespace Game
                 GameObject.GetComponent<CharacterMenuMaterialAnimator>().UpdateRenderer();
             }
 
-            GameObject.IsActive = false;
-            GameObject.IsVisible = false;
+            GameObject.Enabled = false;
+            GameObject.Enabled = false;
         }
 
         /// <summary>
@@ -260,8 +260,8 @@ namespace Game
 
             allRooms.ForEach(c => c.gameObject.IsActive = false);
 
-            GameObject.IsActive = true;
-            GameObject.IsVisible = true;
+            GameObject.Enabled = true;
+            GameObject.Enabled = true;
 
             // some rooms like in-game character profiles do not need a camera, but they use the UIComponent param
             if (camera != null)
@@ -280,12 +280,12 @@ namespace Game
         /// </summary>
         public void DeactivateRoom()
         {
-            GameObject.IsActive = false;
-            GameObject.IsVisible = false;
+            GameObject.Enabled = false;
+            GameObject.Enabled = false;
 
             foreach (var room in roomObjects)
             {
-                room.IsVisible = false;
+                room.Enabled = false;
             }
 
             roomObjects = new List<GameObject>();
@@ -643,7 +643,7 @@ namespace Game
 
             if (go != null && !go.Destroyed)
             {
-                go.LocalTransform.Rotation *= Quaternion.AngleAxis(rotation, Vector3.Up);
+                go.LocalRotation *= Quaternion.AngleAxis(rotation, Vector3.Up);
             }
         }
 
@@ -656,7 +656,7 @@ namespace Game
 
             if (go != null && !go.Destroyed)
             {
-                go.LocalTransform.LocalPosition += offset;
+                go.LocalPosition += offset;
             }
         }
         
@@ -693,8 +693,8 @@ namespace Game
 
                 if (newSceneToActivate != null)
                 {
-                    currentBackgroundScene.GameObject.IsVisible = false;
-                    newSceneToActivate.GameObject.IsVisible = true;
+                    currentBackgroundScene.GameObject.Enabled = false;
+                    newSceneToActivate.GameObject.Enabled = true;
                     currentBackgroundScene = newSceneToActivate;
                 }
             }

@@ -117,7 +117,7 @@ namespace Game
                 // list that was handed in.
                 spawnAnimationVFXs = new List<MenuVFX>(SpawnAnimationVFXs);
             }
-            else if (PlayerPresenceForce.IsCharacterAvailable(GameObject.name) == false)
+            else if (PlayerPresenceForce.IsCharacterAvailable(GameObject.Name) == false)
             {
                 Debug.Log(" VFX for some characters are disabled");
                 DisableVFX = true;

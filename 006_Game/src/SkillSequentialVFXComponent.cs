@@ -51,7 +51,7 @@ namespace Game
             PoolVFX(VFXPaths[vfxIndex]);
 
             currentVFX = SpawnVFX(VFXPaths[vfxIndex],
-                GameObject.Position, GameObject.Rotation,
+                GameObject.WorldPosition, GameObject.Rotation,
                 AttachOptions.MaintainNone)[0];
         }
     }

@@ -332,9 +332,9 @@ namespace Game
 				if(allSounds.TryGetValue(name, out soundLabel))
 				{
 					if (impact)
-						GameManager.Instance.SoundManager.Play(soundLabel, affectedObject.Transform.Position);
+						GameManager.Instance.SoundManager.Play(soundLabel, affectedObject.WorldPosition);
 					else
-						PlaySoundWithCulling(soundLabel, affectedObject.Transform.Position);
+						PlaySoundWithCulling(soundLabel, affectedObject.WorldPosition);
 				}
 				else
 				{
@@ -376,7 +376,7 @@ namespace Game
 					if (impact)
 						soundComponent.SoundEmitter.Play(soundLabel);
 					else
-						PlaySoundWithCulling(soundLabel, affectedObject.Transform.Position);
+						PlaySoundWithCulling(soundLabel, affectedObject.WorldPosition);
 				}
 				else
 				{
@@ -475,7 +475,7 @@ namespace Game
 				if(allSounds.TryGetValue(name, out soundLabel))
 				{
 					var newGameObject = GameManager.SpawnEmptyGameObject("SkillSound_"+name);
-					newGameObject.Transform.Position = affectedObject.Transform.Position + new Vector3(0, 0.1f, 0);
+					newGameObject.WorldPosition = affectedObject.WorldPosition + new Vector3(0, 0.1f, 0);
 					newGameObject.AddComponent<TimerComponent>().Set(true, 5.0f, t => newGameObject.Destroy());
 
 					var soundEmitter = newGameObject.AddComponent<SoundEmitter>();

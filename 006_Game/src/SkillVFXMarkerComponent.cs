@@ -129,7 +129,7 @@ namespace Game
 
             // Marker mode reuses the assigned object. Otherwise each call spawns a new copy at
             // this object's pose.
-            CurrentVFX = isMarker ? e : GameObject.Instantiate(e, GameObject.Transform.WorldPosition, GameObject.Transform.WorldRotation);
+            CurrentVFX = isMarker ? e : GameObject.Instantiate(e, GameObject.WorldPosition, GameObject.WorldRotation);
 
             if (AllegianceType == AllegianceType.Ally)
                 CurrentVFX.SetActive(true);
@@ -138,10 +138,10 @@ namespace Game
 
             if (!isMarker)
             {
-                CurrentVFX.Transform.WorldPosition = GameObject.Transform.WorldPosition;
-                CurrentVFX.Transform.WorldRotation = GameObject.Transform.WorldRotation;
+                CurrentVFX.WorldPosition = GameObject.WorldPosition;
+                CurrentVFX.WorldRotation = GameObject.WorldRotation;
                 // Local scale is copied, not world scale.
-                CurrentVFX.Transform.LocalScale = GameObject.Transform.LocalScale;
+                CurrentVFX.LocalScale = GameObject.LocalScale;
             }
         }
 

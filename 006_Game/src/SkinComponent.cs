@@ -22,7 +22,7 @@ namespace Game
             // Each criterion maps to this object's name. Dictionary.Add throws on a repeated
             // criterion, so Criteria must return unique names.
             foreach (string crit in Criteria)
-                updateDictionary.Add(crit, GameObject.name);
+                updateDictionary.Add(crit, GameObject.Name);
         }
 
         private class MaterialPreset

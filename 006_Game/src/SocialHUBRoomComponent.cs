@@ -512,7 +512,7 @@ x.UnloadName();
             //Hide Characters
             foreach (var characterGO in charactersToEnable)
             {
-                characterGO.IsVisible = false;
+                characterGO.Enabled = false;
             }
 
             // Unload runs before load so the previous names are released. Load is async, so the
@@ -535,7 +535,7 @@ x.UnloadName();
                 {
                     foreach (var characterGo in allCharacters)
                     {
-                        characterGo.IsVisible = false;
+                        characterGo.Enabled = false;
                     }
                 }
 
@@ -544,7 +544,7 @@ x.UnloadName();
                 foreach (GameObject characterGO in charactersToEnable)
                 {
                     characterGO.SetParent(cud);
-                    characterGO.IsVisible = true;
+                    characterGO.Enabled = true;
                 }
             }
 

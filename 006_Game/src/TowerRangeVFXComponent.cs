@@ -70,28 +70,28 @@ namespace Game
             Vector3 targetCircleScale = new Vector3(targetCutLength * 2, 1f, targetCutLength * 2);
 
             //set green circle visibility and follow
-            var isPlayerClose = GameObject.Transform.WorldPosition.Distance(mainCharacterManager.MainCharacter.GameObject.Transform.WorldPosition) <= (character.AggroRange + BufferRadius);
+            var isPlayerClose = GameObject.WorldPosition.Distance(mainCharacterManager.MainCharacter.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
             // No circle is shown when the target is the main character itself. With the default
             // buffer, the yellow limit is 13.5 + 1 = 14.5.
             UpdateCircleVFX(GreenAggroCircle, (currentTarget != mainCharacterManager.MainCharacter && isPlayerClose));
 
             //set yellow circle visibility and follow
-            var isEnemyClose = isPlayerClose && GameObject.Transform.WorldPosition.Distance(currentTarget.GameObject.Transform.WorldPosition) <= (YellowCircleVisibilityRange + BufferRadius);
+            var isEnemyClose = isPlayerClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (YellowCircleVisibilityRange + BufferRadius);
             UpdateCircleVFX(YellowAggroCircle, (currentTarget != mainCharacterManager.MainCharacter && isEnemyClose));
 
             // Position and scale follow the target every frame, even while a circle is hidden.
-            GreenAggroCircle.Transform.WorldPosition = targetCirclePos;
-            GreenAggroCircle.Transform.Scale = targetCircleScale;
+            GreenAggroCircle.WorldPosition = targetCirclePos;
+            GreenAggroCircle.LocalScale = targetCircleScale;
 
-            YellowAggroCircle.Transform.WorldPosition = targetCirclePos;
-            YellowAggroCircle.Transform.Scale = targetCircleScale;
+            YellowAggroCircle.WorldPosition = targetCirclePos;
+            YellowAggroCircle.LocalScale = targetCircleScale;
 
             // set red circle visibility and follow
-            var isEnemyInAttackRange = isEnemyClose && GameObject.Transform.WorldPosition.Distance(currentTarget.GameObject.Transform.WorldPosition) <= (character.AttackRange + BufferRadius);
+            var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AttackRange + BufferRadius);
             UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.MainCharacter && isEnemyInAttackRange));
 
-            RedAggroCircle.Transform.WorldPosition = targetCirclePos;
-            RedAggroCircle.Transform.Scale = targetCircleScale;
+            RedAggroCircle.WorldPosition = targetCirclePos;
+            RedAggroCircle.LocalScale = targetCircleScale;
         }
 
         /// <summary>
@@ -104,17 +104,17 @@ namespace Game
 
             if (GreenAggroCircle != null)
             {
-                GreenAggroCircle.Active = false;
+                GreenAggroCircle.Enabled = false;
             }
 
             if (YellowAggroCircle != null)
             {
-                YellowAggroCircle.Active = false;
+                YellowAggroCircle.Enabled = false;
             }
 
             if (RedAggroCircle != null)
             {
-                RedAggroCircle.Active = false;
+                RedAggroCircle.Enabled = false;
             }
 
             GameObject.GetComponent<HealthComponent>().DeathEvent -= OnDeath;
@@ -180,7 +180,7 @@ namespace Game
         {
             if (vfx.Active != enable)
             {
-                vfx.Active = enable;
+                vfx.Enabled = enable;
             }
         }
 
@@ -192,9 +192,9 @@ namespace Game
         {
             if (currentTarget == null)
             {
-                GreenAggroCircle.Active = false;
-                YellowAggroCircle.Active = false;
-                RedAggroCircle.Active = false;
+                GreenAggroCircle.Enabled = false;
+                YellowAggroCircle.Enabled = false;
+                RedAggroCircle.Enabled = false;
             }
             else
             {

@@ -82,7 +82,7 @@ namespace Game
 			// An anchor flag set to true leaves that part of the parent's transform untouched.
 			if (!this.anchorPosition)
 			{
-				this.parent.Position = this.GameObject.Position;
+				this.parent.WorldPosition = this.GameObject.WorldPosition;
 			}
 			if (!this.anchorRotation)
 			{

@@ -70,21 +70,21 @@ namespace Game
                 // the camera follows a target that turns during the move.
                 if (transitionToTargetStarted)
                 {
-                    transitionStartRotation = camera.GameObject.Transform.LocalRotation;
+                    transitionStartRotation = camera.GameObject.LocalRotation;
 
                     if (!useInverseRotation)
                     {
-                        transitionFinalRotation = targetObject.Transform.LocalRotation * discreteTransitionFinalRotation;
+                        transitionFinalRotation = targetObject.LocalRotation * discreteTransitionFinalRotation;
                     }
                     else
                     {
-                        transitionFinalRotation = targetObject.Transform.LocalRotation * Quaternion.Inverse(discreteTransitionFinalRotation);
+                        transitionFinalRotation = targetObject.LocalRotation * Quaternion.Inverse(discreteTransitionFinalRotation);
                     }
                     initialPosition = discreteTransitionStartingPosition;
                     // The offset shrinks as progress grows: an offset of (0,0,10) at progress 0.25
                     // gives (0,0,7.5), added to the target's world position.
                     localPosition = discreteTransitionFinalPosition * (1 - transitionProgress);
-                    transitionFinalPosition = localPosition + targetObject.Transform.Position;
+                    transitionFinalPosition = localPosition + targetObject.WorldPosition;
                 }
 
                 // From-target runs on the same frames as to-target unless
@@ -93,20 +93,20 @@ namespace Game
                 if (transitionFromTargetStarted)
                 {
                     localPosition = initialPosition * transitionProgress;
-                    position = Vector3.Lerp(transitionFinalPosition, localPosition + targetObject.Transform.Position, transitionProgress);
+                    position = Vector3.Lerp(transitionFinalPosition, localPosition + targetObject.WorldPosition, transitionProgress);
 
                     // A parented camera gets a world Position, a root camera a LocalPosition; the
                     // same split is used at every position write below.
                     if (camera.GameObject.Transform.Parent != null)
                     {
-                        camera.GameObject.Transform.Position = initialPosition + localPosition;
+                        camera.GameObject.WorldPosition = initialPosition + localPosition;
                     }
                     else
                     {
-                        camera.GameObject.Transform.LocalPosition = initialPosition + localPosition;
+                        camera.GameObject.LocalPosition = initialPosition + localPosition;
                     }
 
-                    camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(discreteTransitionStartingRotation, transitionStartRotation, transitionProgress);
+                    camera.GameObject.LocalRotation = Quaternion.Slerp(discreteTransitionStartingRotation, transitionStartRotation, transitionProgress);
                 }
 
                 // Clamping before the final lerps makes the last frame land exactly on the end
@@ -122,15 +122,15 @@ namespace Game
                     localPosition = discreteTransitionFinalPosition * transitionProgress;
                     initialPosition = discreteTransitionStartingPosition * (1 - transitionProgress);
 
-                    camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(discreteTransitionStartingRotation, transitionFinalRotation, transitionProgress);
+                    camera.GameObject.LocalRotation = Quaternion.Slerp(discreteTransitionStartingRotation, transitionFinalRotation, transitionProgress);
 
                     if (camera.GameObject.Transform.Parent != null)
                     {
-                        camera.GameObject.Transform.Position = initialPosition + position;
+                        camera.GameObject.WorldPosition = initialPosition + position;
                     }
                     else
                     {
-                        camera.GameObject.Transform.LocalPosition = initialPosition + position;
+                        camera.GameObject.LocalPosition = initialPosition + position;
                     }
                 }
 
@@ -141,13 +141,13 @@ namespace Game
                     if (transitionToTargetStarted)
                     {
                         discreteTransitionStartingPosition = localPosition;
-                        discreteTransitionStartingRotation = camera.GameObject.Transform.LocalRotation;
+                        discreteTransitionStartingRotation = camera.GameObject.LocalRotation;
                         transitionToTargetStarted = false;
                     }
                     if (transitionFromTargetStarted)
                     {
                         transitionFromTargetStarted = false;
-                        camera.GameObject.Transform.LocalRotation = transitionStartRotation;
+                        camera.GameObject.LocalRotation = transitionStartRotation;
                     }
                     TransitionInProgress = false;
                     // Done is never cleared, so callbacks added by earlier starts run again on
@@ -174,11 +174,11 @@ namespace Game
                 {
                     if (camera.GameObject.Transform.Parent != null)
                     {
-                        camera.GameObject.Transform.Position = discreteTransitionStartingPosition + localPosition;
+                        camera.GameObject.WorldPosition = discreteTransitionStartingPosition + localPosition;
                     }
                     else
                     {
-                        camera.GameObject.Transform.LocalPosition = discreteTransitionStartingPosition + localPosition;
+                        camera.GameObject.LocalPosition = discreteTransitionStartingPosition + localPosition;
                     }
                 }
 
@@ -189,14 +189,14 @@ namespace Game
 
                     if (camera.GameObject.Transform.Parent != null)
                     {
-                        camera.GameObject.Transform.Position = discreteTransitionStartingPosition + position;
+                        camera.GameObject.WorldPosition = discreteTransitionStartingPosition + position;
                     }
                     else
                     {
-                        camera.GameObject.Transform.LocalPosition = discreteTransitionStartingPosition + position;
+                        camera.GameObject.LocalPosition = discreteTransitionStartingPosition + position;
                     }
 
-                    camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, discreteTransitionFinalRotation, transitionProgress);
+                    camera.GameObject.LocalRotation = Quaternion.Slerp(transitionFinalRotation, discreteTransitionFinalRotation, transitionProgress);
                 }
 
                 if (transitionProgress > 1.0f)
@@ -208,15 +208,15 @@ namespace Game
                 {
                     position = Vector3.Lerp(discreteTransitionStartingPosition, discreteTransitionFinalPosition, transitionProgress);
                     localPosition = discreteTransitionStartingPosition * (1 - transitionProgress);
-                    camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+                    camera.GameObject.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
 
                     if (camera.GameObject.Transform.Parent != null)
                     {
-                        camera.GameObject.Transform.Position = position + localPosition;
+                        camera.GameObject.WorldPosition = position + localPosition;
                     }
                     else
                     {
-                        camera.GameObject.Transform.LocalPosition = position + localPosition;
+                        camera.GameObject.LocalPosition = position + localPosition;
                     }
                 }
 
@@ -225,13 +225,13 @@ namespace Game
                     if (transitionToTargetStarted)
                     {
                         discreteTransitionStartingPosition = position;
-                        discreteTransitionStartingRotation = camera.GameObject.Transform.LocalRotation;
+                        discreteTransitionStartingRotation = camera.GameObject.LocalRotation;
                         transitionToTargetStarted = false;
                     }
                     if (transitionFromTargetStarted)
                     {
                         transitionFromTargetStarted = false;
-                        camera.GameObject.Transform.LocalRotation = transitionStartRotation;
+                        camera.GameObject.LocalRotation = transitionStartRotation;
                     }
                     TransitionInProgress = false;
                     if (Done != null) Done();
@@ -259,11 +259,11 @@ namespace Game
                 Done = done;
             }
 
-            discreteTransitionStartingRotation = camera.GameObject.Transform.LocalRotation;
-            discreteTransitionFinalRotation = targetObject.Transform.LocalRotation;
+            discreteTransitionStartingRotation = camera.GameObject.LocalRotation;
+            discreteTransitionFinalRotation = targetObject.LocalRotation;
 
-            discreteTransitionStartingPosition = camera.GameObject.Transform.LocalPosition;
-            discreteTransitionFinalPosition = targetObject.Transform.Position - discreteTransitionStartingPosition;
+            discreteTransitionStartingPosition = camera.GameObject.LocalPosition;
+            discreteTransitionFinalPosition = targetObject.WorldPosition - discreteTransitionStartingPosition;
 
             //SET DURATION INIT+RESET
             transitionDuration = duration;
@@ -292,10 +292,10 @@ namespace Game
                 Done = done;
             }
 
-            discreteTransitionStartingRotation = camera.GameObject.Transform.LocalRotation;
+            discreteTransitionStartingRotation = camera.GameObject.LocalRotation;
             discreteTransitionFinalRotation = relativeRotation;
 
-            discreteTransitionStartingPosition = camera.GameObject.Transform.LocalPosition;
+            discreteTransitionStartingPosition = camera.GameObject.LocalPosition;
             discreteTransitionFinalPosition = relativePosition;
 
             //SET DURATION INIT+RESET
@@ -321,7 +321,7 @@ namespace Game
             //SET DURATION INIT+RESET
             transitionDuration = duration;
             transitionProgress = 0.0f;
-            transitionStartRotation = camera.GameObject.Transform.LocalRotation;
+            transitionStartRotation = camera.GameObject.LocalRotation;
             discreteTransitionFinalRotation = Quaternion.Identity;
 
             transitionFromTargetStarted = true;
@@ -340,7 +340,7 @@ namespace Game
             //SET DURATION INIT+RESET
             transitionDuration = 1;
             transitionProgress = 0.0f;
-            transitionStartRotation = camera.GameObject.Transform.LocalRotation;
+            transitionStartRotation = camera.GameObject.LocalRotation;
             discreteTransitionFinalRotation = Quaternion.Identity;
 
             transitionFromTargetStarted = true;

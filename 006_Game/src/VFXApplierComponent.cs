@@ -252,12 +252,12 @@ namespace Game
                                                         ));
 
             //position VFX on target
-            vfxGo.TransformPosition.Position = affectedObject.TransformPosition.Position;
+            vfxGo.WorldPosition = affectedObject.WorldPosition;
             // Faces from the target toward the source. For a target at (0,0,0) and a source at
             // (5,0,0) the direction is (5,0,0). Without a source, the target's rotation is copied.
-            vfxGo.TransformPosition.Rotation = sourcePosition != null ?
-                Quaternion.FromDirection(sourcePosition.Value - affectedObject.TransformPosition.Position) :
-                affectedObject.TransformPosition.Rotation;
+            vfxGo.WorldRotation = sourcePosition != null ?
+                Quaternion.FromDirection(sourcePosition.Value - affectedObject.WorldPosition) :
+                affectedObject.WorldRotation;
 
             // Parented next to the applier's owner, not under the target, so it does not follow
             // the target's transform.

@@ -189,7 +189,7 @@ namespace Game
 
             IO.I.CreateDirectory(filePath);
 
-            filePath += System.IO.Path.AltDirectorySeparatorChar + (!useBaseFileName ? Scene.Root.Name + "_" : "") + (activeLightRig != null ? activeLightRig.name : "NONE") + ".bin";
+            filePath += System.IO.Path.AltDirectorySeparatorChar + (!useBaseFileName ? Scene.Root.Name + "_" : "") + (activeLightRig != null ? activeLightRig.Name : "NONE") + ".bin";
 
             Log.PrintColor(this, "[4FD4E3] Saving VertexColors to " + filePath);
 
@@ -239,7 +239,7 @@ namespace Game
             string filePath = Environment.CurrentDirectory + "/GameData/bakes/";
             string fileName = !useBaseFileName ? Scene.Root.Name + "_" : "";
             if (activeLightRig != null)
-                fileName += activeLightRig.name + ".bin";
+                fileName += activeLightRig.Name + ".bin";
             else
                 fileName += "NONE.bin";
 
@@ -261,7 +261,7 @@ namespace Game
                 }
             }
 
-            Log.PrintColor(this, "[1F7415]Loaded vertex color data for " + activeLightRig?.name);
+            Log.PrintColor(this, "[1F7415]Loaded vertex color data for " + activeLightRig?.Name);
 
             using (InFile file = new InFile("file://" + filePath))
             {

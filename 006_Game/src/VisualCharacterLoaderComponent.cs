@@ -397,7 +397,7 @@ class VisualCharacterLoaderComponent : Component
         if (visual == null)
             return;
 
-        visual.Position = visualOffset;
+        visual.WorldPosition = visualOffset;
 
         // Reset the dynamic joints after repositioning the visual.
         if(resetDynamicJoints)

@@ -55,7 +55,7 @@ namespace Game
             useInverseRotation = false;
             // The start is seeded from the local position at construction; StartTransitionTo
             // replaces it with the world position.
-            discreteTransitionStartingPosition = camera.GameObject.Transform.LocalPosition;
+            discreteTransitionStartingPosition = camera.GameObject.LocalPosition;
         }
 
         public override void Update(Time dt)
@@ -70,22 +70,22 @@ namespace Game
                     // The start pose is re-read from the camera every frame, so each step lerps
                     // from where the camera now is. From 0 towards 10, progress 0.2 gives 2, then
                     // progress 0.4 gives 2 + 0.4 × 8 = 5.2.
-                    transitionStartRotation = camera.GameObject.Transform.Rotation;
-                    discreteTransitionStartingPosition = camera.GameObject.Transform.Position;
+                    transitionStartRotation = camera.GameObject.WorldRotation;
+                    discreteTransitionStartingPosition = camera.GameObject.WorldPosition;
 
                     if (!useInverseRotation)
                     {
-                        transitionFinalRotation = targetObject.Transform.Rotation * discreteTransitionFinalRotation;
+                        transitionFinalRotation = targetObject.WorldRotation * discreteTransitionFinalRotation;
                     }
                     else
                     {
-                        transitionFinalRotation = targetObject.Transform.Rotation * Quaternion.Inverse(discreteTransitionFinalRotation);
+                        transitionFinalRotation = targetObject.WorldRotation * Quaternion.Inverse(discreteTransitionFinalRotation);
                     }
                 }
 
                 if (transitionFromTargetStarted)
                 {
-                    camera.GameObject.Transform.Rotation = Quaternion.Lerp(discreteTransitionFinalRotation, targetObject.Transform.Rotation * transitionStartRotation, transitionProgress);
+                    camera.GameObject.WorldRotation = Quaternion.Lerp(discreteTransitionFinalRotation, targetObject.WorldRotation * transitionStartRotation, transitionProgress);
                 }
 
                 if (transitionProgress > 1.0f)
@@ -96,14 +96,14 @@ namespace Game
                 // The end point is the target's current world position plus the stored offset, so
                 // the move follows a moving target; targetObject must be set before any transition
                 // runs.
-                var position = Vector3.Lerp(discreteTransitionStartingPosition, discreteTransitionFinalPosition + targetObject.Transform.Position, transitionProgress);
+                var position = Vector3.Lerp(discreteTransitionStartingPosition, discreteTransitionFinalPosition + targetObject.WorldPosition, transitionProgress);
 
                 if (transitionToTargetStarted)
                 {
-                    camera.GameObject.Transform.Rotation = Quaternion.Lerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+                    camera.GameObject.WorldRotation = Quaternion.Lerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
                     // Positions are always written in world space here, whether or not the camera
                     // has a parent.
-                    camera.GameObject.Transform.Position = position;
+                    camera.GameObject.WorldPosition = position;
                 }
 
                 if (transitionProgress >= 1.0f)
@@ -112,13 +112,13 @@ namespace Game
                     if (transitionToTargetStarted)
                     {
                         discreteTransitionStartingPosition = position;
-                        discreteTransitionStartingRotation = camera.GameObject.Transform.Rotation;
+                        discreteTransitionStartingRotation = camera.GameObject.WorldRotation;
                         transitionToTargetStarted = false;
                     }
                     if (transitionFromTargetStarted)
                     {
                         transitionFromTargetStarted = false;
-                        camera.GameObject.Transform.Rotation = targetObject.Transform.Rotation * transitionStartRotation;
+                        camera.GameObject.WorldRotation = targetObject.WorldRotation * transitionStartRotation;
                     }
                     TransitionInProgress = false;
                     // Done is never cleared, so earlier callbacks fire again on each completion.
@@ -143,16 +143,16 @@ namespace Game
 
                 if (transitionFromTargetStarted)
                 {
-                    camera.GameObject.Transform.Rotation = Quaternion.Slerp(transitionFinalRotation, discreteTransitionFinalRotation, transitionProgress);
+                    camera.GameObject.WorldRotation = Quaternion.Slerp(transitionFinalRotation, discreteTransitionFinalRotation, transitionProgress);
                 }
 
-                var position = Vector3.Lerp(discreteTransitionStartingPosition, discreteTransitionFinalPosition + targetObject.Transform.Position, transitionProgress);
+                var position = Vector3.Lerp(discreteTransitionStartingPosition, discreteTransitionFinalPosition + targetObject.WorldPosition, transitionProgress);
 
                 if (transitionToTargetStarted)
                 {
-                    camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+                    camera.GameObject.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
 
-                    camera.GameObject.Transform.Position = position;
+                    camera.GameObject.WorldPosition = position;
                 }
 
                 if (transitionProgress >= 1.0f)
@@ -160,13 +160,13 @@ namespace Game
                     if (transitionToTargetStarted)
                     {
                         discreteTransitionStartingPosition = position;
-                        discreteTransitionStartingRotation = camera.GameObject.Transform.LocalRotation;
+                        discreteTransitionStartingRotation = camera.GameObject.LocalRotation;
                         transitionToTargetStarted = false;
                     }
                     if (transitionFromTargetStarted)
                     {
                         transitionFromTargetStarted = false;
-                        camera.GameObject.Transform.LocalRotation = transitionStartRotation;
+                        camera.GameObject.LocalRotation = transitionStartRotation;
                     }
                     TransitionInProgress = false;
                     if (Done != null) Done();
@@ -188,10 +188,10 @@ namespace Game
                 Done = done;
             }
 
-            discreteTransitionStartingRotation = camera.GameObject.Transform.Rotation;
-            discreteTransitionFinalRotation = targetObject.Transform.Rotation;
+            discreteTransitionStartingRotation = camera.GameObject.WorldRotation;
+            discreteTransitionFinalRotation = targetObject.WorldRotation;
 
-            discreteTransitionStartingPosition = camera.GameObject.Transform.Position;
+            discreteTransitionStartingPosition = camera.GameObject.WorldPosition;
             // With a zero offset the camera ends on the target's world position.
             discreteTransitionFinalPosition = Vector3.Zero;
 
