@@ -72,6 +72,22 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The criteria group of the skins of one type: "MOBA", the type's tag as
+        /// CharacterMOBASkinComponent.Criteria inserts it, then the mode criteria. The group is
+        /// built when it is enumerated, from the mode criteria as they are then.
+        /// </summary>
+        private IEnumerable<IEnumerable<string>> GetCriterias(MOBASkinType skinType, List<string> modeCriteria)
+        {
+            var criteria = new List<string> { "MOBA" };
+            if (skinType != MOBASkinType.Standard)
+            {
+                criteria.Add(skinType == MOBASkinType.BHelper ? "BHelperMOBA" : skinType.ToString());
+            }
+            criteria.AddRange(modeCriteria.Where(c => !criteria.Contains(c)));
+            yield return criteria;
+        }
+
         #region Fast Access
 
         [Ixtarex.Aspects.FastAccessMethodAttribute()]

@@ -19,6 +19,16 @@ namespace Game
         private bool transitionToTargetStarted;
         private bool transitionFromTargetStarted;
 
+        private Vector3 discreteTransitionStartingPosition;
+        private Quaternion discreteTransitionStartingRotation;
+        private Vector3 discreteTransitionFinalPosition;
+        private Quaternion discreteTransitionFinalRotation;
+        private Quaternion transitionStartRotation;
+        private Quaternion transitionFinalRotation;
+        private Vector3 transitionFinalPosition;
+        private float transitionDuration;
+        private bool useInverseRotation;
+
         public Vector3 InitialPosition
         {
             set
@@ -97,7 +107,7 @@ namespace Game
 
                     // A parented camera gets a world Position, a root camera a LocalPosition; the
                     // same split is used at every position write below.
-                    if (camera.GameObject.Transform.Parent != null)
+                    if (camera.GameObject.Parent != null)
                     {
                         camera.GameObject.WorldPosition = initialPosition + localPosition;
                     }
@@ -124,7 +134,7 @@ namespace Game
 
                     camera.GameObject.LocalRotation = Quaternion.Slerp(discreteTransitionStartingRotation, transitionFinalRotation, transitionProgress);
 
-                    if (camera.GameObject.Transform.Parent != null)
+                    if (camera.GameObject.Parent != null)
                     {
                         camera.GameObject.WorldPosition = initialPosition + position;
                     }
@@ -172,7 +182,7 @@ namespace Game
                 // before the lerp below moves it.
                 if (transitionToTargetStarted)
                 {
-                    if (camera.GameObject.Transform.Parent != null)
+                    if (camera.GameObject.Parent != null)
                     {
                         camera.GameObject.WorldPosition = discreteTransitionStartingPosition + localPosition;
                     }
@@ -187,7 +197,7 @@ namespace Game
                     position = Vector3.Lerp(transitionFinalPosition, discreteTransitionFinalPosition, transitionProgress);
                     localPosition = discreteTransitionFinalPosition * transitionProgress;
 
-                    if (camera.GameObject.Transform.Parent != null)
+                    if (camera.GameObject.Parent != null)
                     {
                         camera.GameObject.WorldPosition = discreteTransitionStartingPosition + position;
                     }
@@ -210,7 +220,7 @@ namespace Game
                     localPosition = discreteTransitionStartingPosition * (1 - transitionProgress);
                     camera.GameObject.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
 
-                    if (camera.GameObject.Transform.Parent != null)
+                    if (camera.GameObject.Parent != null)
                     {
                         camera.GameObject.WorldPosition = position + localPosition;
                     }

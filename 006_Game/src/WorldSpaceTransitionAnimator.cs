@@ -20,6 +20,15 @@ namespace Game
         private bool transitionToTargetStarted;
         private bool transitionFromTargetStarted;
 
+        private Vector3 discreteTransitionStartingPosition;
+        private Quaternion discreteTransitionStartingRotation;
+        private Vector3 discreteTransitionFinalPosition;
+        private Quaternion discreteTransitionFinalRotation;
+        private Quaternion transitionStartRotation;
+        private Quaternion transitionFinalRotation;
+        private float transitionDuration;
+        private bool useInverseRotation;
+
         public Vector3 InitialPosition
         {
             set
@@ -85,7 +94,7 @@ namespace Game
 
                 if (transitionFromTargetStarted)
                 {
-                    camera.GameObject.WorldRotation = Quaternion.Lerp(discreteTransitionFinalRotation, targetObject.WorldRotation * transitionStartRotation, transitionProgress);
+                    camera.GameObject.WorldRotation = Quaternion.Slerp(discreteTransitionFinalRotation, targetObject.WorldRotation * transitionStartRotation, transitionProgress);
                 }
 
                 if (transitionProgress > 1.0f)
@@ -100,7 +109,7 @@ namespace Game
 
                 if (transitionToTargetStarted)
                 {
-                    camera.GameObject.WorldRotation = Quaternion.Lerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+                    camera.GameObject.WorldRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
                     // Positions are always written in world space here, whether or not the camera
                     // has a parent.
                     camera.GameObject.WorldPosition = position;
