@@ -944,7 +944,7 @@ namespace Game
 				array[num2] = ((owner2 != null) ? owner2.AssetPath : null);
 				array[6] = "'. Defaulting to '";
 				array[7] = CharacterComponent.AnimIndexes.SkillIndexLabels[0];
-				Debug.Log(string.Concat(array));
+				Log.Info(string.Concat(array));
 				base.PushMorpheme(BossMorphemeID.SkillIndex, 0f);
 				base.PushMessage(BossMorphemeMessage.Attack);
 				break;

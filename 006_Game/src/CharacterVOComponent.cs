@@ -124,7 +124,7 @@ namespace Game
             character.DamageReceived += CharacterDamageReceived;
 
             // for Death VO
-            character.HealthComponent.Died += CharacterDeathEvent;
+            character.Health.Died += CharacterDeathEvent;
 
             // Counter victim commander VO
             character.OnDamageDealt += CharacterDamageDealt;
@@ -152,7 +152,7 @@ namespace Game
 			// Removes each handler added to character events in OnStart, using the same method
 			// references.
 			character.DamageReceived -= CharacterDamageReceived;
-			character.HealthComponent.Died -= CharacterDeathEvent;
+			character.Health.Died -= CharacterDeathEvent;
             character.OnDamageDealt -= CharacterDamageDealt;
             character.OnHeroBaseReached -= CharacterVictory;
         }
@@ -188,7 +188,7 @@ namespace Game
             // they are left as they are.
             if (primaryCharacter.GetComponent<CharacterComponent>().Faction != character.Faction)
             {
-                Log.Content.Verbose(LogChannel.VO, "Setting EnemyVO");
+                Log.Debug("Setting EnemyVO");
                 // The old ally value is held here because AllySuffix overwrites AllyVOID before
                 // EnemySuffix reads it.
                 string allyVOID = AllyVOID;
@@ -197,7 +197,7 @@ namespace Game
 			}
 			else
 			{
-                Log.Content.Verbose(LogChannel.VO, "Setting AllyVO");
+                Log.Debug("Setting AllyVO");
                 AllySuffix = AllyVOID;
 				EnemySuffix = EnemyVOID;
 			}
@@ -224,17 +224,17 @@ namespace Game
                 // Without a VODataDrivenActionsComponent on this GameObject, the VO is only
                 // logged.
                 if (eventExecutor != null) {
-                    Log.Content.Verbose(LogChannel.VO, $"{this.GameObject} is playing VO {vo}");
+                    Log.Debug($"{this.GameObject} is playing VO {vo}");
                     eventExecutor.PlayVODataDrivenActionEvent(vo);
 				}
                 else 
                 {
-                    Log.Content.Verbose(LogChannel.VO, $"{this.GameObject} is playing VO {vo}, bu has not vo component");
+                    Log.Debug($"{this.GameObject} is playing VO {vo}, bu has not vo component");
                 }
 			}
 			else 
 			{
-				Log.Content.Verbose(LogChannel.VO, $"{this.GameObject} did not play VO {vo}");
+				Log.Debug($"{this.GameObject} did not play VO {vo}");
 			}
 		}
 
@@ -247,12 +247,12 @@ namespace Game
 
                 if (character.InControl)
                 {
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played spawn VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played spawn VO");
                     PlayVO(spawnVO);
                 }
                 else
                 {
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played victory VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played victory VO");
                     PlayVO(victoryVO);
                 }
             }
@@ -267,7 +267,7 @@ namespace Game
 		/// </summary>
         private void CharacterRevive(object sender, System.EventArgs e)
         {
-            Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played spawn VO");
+            Log.Debug($"Unit {this.GameObject.ToString()} played spawn VO");
             PlayVO(spawnVO);
         }
 
@@ -280,7 +280,7 @@ namespace Game
             {
                 if (baseReachedEvent.HeroBase != null && baseReachedEvent.HeroBase.Faction != character.Faction)
                 {
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played victory");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played victory");
                     PlayVO(victoryVO);
                 }
             }
@@ -296,7 +296,7 @@ namespace Game
 			GameObject attacker = e.Inflictor;
 			if(attacker == null)
 			{
-				attacker = e.DamageDeal.Attacker;
+				attacker = e.Amount.Attacker;
 			}
 
 			// The faction check uses what GetMasterSlavePlayer returns for the killer. If that is
@@ -309,12 +309,12 @@ namespace Game
 				if (owner.GetTemplateGameObject().GetComponent<CharacterComponent>().Faction != this.character.Faction)
 				{
 					// the owner of the killing unit is in a different faction than this gameobject.
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played player kill death VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played player kill death VO");
                     PlayVO(killTauntVO);
 				}
 				else
 				{
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played default death VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played default death VO");
                     PlayVO(deathVO);
 				}
 			}
@@ -326,18 +326,18 @@ namespace Game
         /// </summary>
         private void CharacterDamageReceived(System.Object sender, DamageReceivedEventArgs e)
         {
-            Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played hurt VO");
+            Log.Debug($"Unit {this.GameObject.ToString()} played hurt VO");
             
             var char_component = this.GameObject.GetComponent<CharacterComponent>();
             var skill_component = this.GameObject.GetComponent<SkillSystemComponent>();
 
             // Check if the character is dead or not
             if (!char_component.CharacterStateMachine.CanMove)
-                Log.Content.Verbose(LogChannel.VO, "Avoided playing " + hurtVO + " because character can't move ");
+                Log.Debug("Avoided playing " + hurtVO + " because character can't move ");
 
             // Check readiness of skills
             else if (skill_component.IsAnySkillReady())
-                Log.Content.Verbose(LogChannel.VO, "Avoided playing " + hurtVO + " because a skill is ready ");
+                Log.Debug("Avoided playing " + hurtVO + " because a skill is ready ");
 
             else
             {
@@ -354,12 +354,12 @@ namespace Game
         /// <param name="e"></param>
         private void AnySkillStarted(object sender, SkillComponent e)
         {
-            Log.Content.Verbose(LogChannel.VO, "skill started {0}", e.Caster.ToString());
+            Log.Debug("skill started {0}", e.SkillOwner.ToString());
 
             // Reference comparison: skills cast by any other GameObject are ignored.
-            if(e.Caster != this.GameObject)
+            if(e.SkillOwner != this.GameObject)
             {
-                Log.Content.Verbose(LogChannel.VO, "no skill match");
+                Log.Debug("no skill match");
                 return;
             }
 
@@ -372,22 +372,22 @@ namespace Game
 				// are equal, only the first one's VO plays.
 				if (string.Equals(data.Name, firstSkillVO))
 				{
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played first skill VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played first skill VO");
                     PlayVO(firstSkillVO);
 				}
 				else if (string.Equals(data.Name, secondSkillVO))
 				{
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played second skill VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played second skill VO");
                     PlayVO(secondSkillVO);
 				}
 				else if (string.Equals(data.Name, thirdSkillVO))
 				{
-                    Log.Content.Verbose(LogChannel.VO, $"Unit {this.GameObject.ToString()} played third skill VO");
+                    Log.Debug($"Unit {this.GameObject.ToString()} played third skill VO");
                     PlayVO(thirdSkillVO);
 				}
 			} else 
             {
-                Log.Content.Verbose(LogChannel.VO, "no data match");
+                Log.Debug("no data match");
             }
         }
 

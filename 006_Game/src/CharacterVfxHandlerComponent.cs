@@ -72,10 +72,10 @@ namespace Game
 			GameObject attacker = e.Inflictor;
 			if (attacker == null)
 			{
-				attacker = e.DamageDeal.Attacker;
+				attacker = e.Amount.Attacker;
 			}
 			
-            this.DeathEventHandler(e.Died, attacker);
+            this.DeathEventHandler(e.IsLethalHit, attacker);
 		}
 
 		public void AccumulateVFXToPrePool(string templatePath, int numberOfInstances)

@@ -63,26 +63,26 @@ namespace Game
 
 		private void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
 		{
-			if (e.MainCharacter == null) return;
-			hud.ReceiveMessage(typeof (HudComponent), HudComponent.AddHudCharacter, e.MainCharacter, MainCharacterManagerComponent.GetTarget());
+			if (e.CharacterFollowed == null) return;
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.AddHudCharacter, e.CharacterFollowed, MainCharacterManagerComponent.GetTarget());
 		}
 
 		private void AddEventListeners(CharacterComponent character)
 		{
-			var healthComponent = character.Component.FindFirstInChildren(typeof (HealthComponent), true) as HealthComponent;
+			var healthComponent = character.GameObject.FindFirstInChildren(typeof (HealthComponent), true) as HealthComponent;
 			if (healthComponent != null)
 			{
 				healthComponent.DeathEvent += OnDeath;
 				healthComponent.HealthChangedEvent += OnHealthChanged;
 			}
 
-			var buffComponent = character.Component.FindFirstInChildren(typeof (BuffComponent), true) as BuffComponent;
+			var buffComponent = character.GameObject.FindFirstInChildren(typeof (BuffComponent), true) as BuffComponent;
 			if (buffComponent != null)
 			{
 				buffComponent.OnOffEvent += OnBuffChanged;
 			}
 
-			var ShieldComponents = character.Component.FindAllInChildren(typeof (ShieldComponent), true) as List<Component>;
+			var ShieldComponents = character.GameObject.FindAllInChildren(typeof (ShieldComponent), true) as List<Component>;
 			if (ShieldComponents != null)
 			{
 				foreach (ShieldComponent shieldComponent in ShieldComponents)
@@ -91,20 +91,20 @@ namespace Game
 				}
 			}
 
-			var damageEndureMaintainerComponent = character.Component.FindFirstInChildren(typeof (DamageEndureMaintainerComponent), true) as DamageEndureMaintainerComponent;
+			var damageEndureMaintainerComponent = character.GameObject.FindFirstInChildren(typeof (DamageEndureMaintainerComponent), true) as DamageEndureMaintainerComponent;
 			if (damageEndureMaintainerComponent != null)
 			{
 				damageEndureMaintainerComponent.OnOffEvent += OnDamageEndureChanged;
 			}
 
-			var hudFactionInterface = character.Component.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
+			var hudFactionInterface = character.GameObject.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
 			if (hudFactionInterface != null)
 			{
 				hudFactionInterface.colourToUse = hud.GetCharacterHudColor(character);
 				hudFactionInterface.AddRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
 			}
 
-			var offScreenMarker = character.Component.FindFirstInChildren(typeof (OffScreenMarkerComponent), true) as OffScreenMarkerComponent;
+			var offScreenMarker = character.GameObject.FindFirstInChildren(typeof (OffScreenMarkerComponent), true) as OffScreenMarkerComponent;
 			if (offScreenMarker != null)
 			{
 				offScreenMarker.Faction = faction;
@@ -113,20 +113,20 @@ namespace Game
 
 		private void RemoveEventListeners(CharacterComponent character)
 		{
-			var healthComponent = character.Component.FindFirstInChildren(typeof (HealthComponent), true) as HealthComponent;
+			var healthComponent = character.GameObject.FindFirstInChildren(typeof (HealthComponent), true) as HealthComponent;
 			if (healthComponent != null)
 			{
 				healthComponent.DeathEvent -= OnDeath;
 				healthComponent.HealthChangedEvent -= OnHealthChanged;
 			}
 
-			var buffEventHandler = character.Component.FindFirstInChildren(typeof (BuffComponent), true) as BuffComponent;
+			var buffEventHandler = character.GameObject.FindFirstInChildren(typeof (BuffComponent), true) as BuffComponent;
 			if (buffEventHandler != null)
 			{
 				buffEventHandler.OnOffEvent -= OnBuffChanged;
 			}
 
-			var ShieldComponents = character.Component.FindAllInChildren(typeof (ShieldComponent), true) as List<Component>;
+			var ShieldComponents = character.GameObject.FindAllInChildren(typeof (ShieldComponent), true) as List<Component>;
 			if (ShieldComponents != null)
 			{
 				foreach (ShieldComponent shieldComponent in ShieldComponents)
@@ -135,21 +135,21 @@ namespace Game
 				}
 			}
 
-			var damageEndureMaintainerComponent = character.Component.FindFirstInChildren(typeof (DamageEndureMaintainerComponent), true) as DamageEndureMaintainerComponent;
+			var damageEndureMaintainerComponent = character.GameObject.FindFirstInChildren(typeof (DamageEndureMaintainerComponent), true) as DamageEndureMaintainerComponent;
 			if (damageEndureMaintainerComponent != null)
 			{
 				damageEndureMaintainerComponent.OnOffEvent -= OnDamageEndureChanged;
 			}
 
 			HudFactionInterfaceComponent hudFactionInterfaceComponent =
-			character.Component.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
+			character.GameObject.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
 			if (hudFactionInterfaceComponent != null)
 			{
 				hudFactionInterfaceComponent.RemoveCharacterHudInfo(character);
 				hudFactionInterfaceComponent.RemoveRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
 			}
 
-			var offScreenMarker = character.Component.FindFirstInChildren(typeof (OffScreenMarkerComponent), true) as OffScreenMarkerComponent;
+			var offScreenMarker = character.GameObject.FindFirstInChildren(typeof (OffScreenMarkerComponent), true) as OffScreenMarkerComponent;
 			if (offScreenMarker != null)
 			{
 				offScreenMarker.Faction = null;
@@ -215,10 +215,10 @@ namespace Game
 
 			hud.ReceiveMessage(typeof (HudComponent), HudComponent.UpdateCharacterHealthMessageID, character, MainCharacterManagerComponent.GetTarget());
 
-			var hudFactionInterface = character.Component.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
+			var hudFactionInterface = character.GameObject.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
 			if (hudFactionInterface != null)
 			{
-				hudFactionInterface.UpdateEndureBar(character, HudEndureBarsComponent.EndureBarMessages.UpdateBossHealth, e.Health / hp.OriginalHealth);
+				hudFactionInterface.UpdateEndureBar(character, HudEndureBarsComponent.EndureBarMessages.UpdateBossHealth, e.NewHealth / hp.Max);
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Game
 
 		private void GuildWarCharacterDeath(object sender, GuildWarSpawnerComponent.CharacterDeathEventArgs e)
 		{
-			hud.ReceiveMessage(typeof (HudComponent), HudComponent.RemoveHudCharacter, e.DeadCharacter, MainCharacterManagerComponent.GetTarget());
+			hud.ReceiveMessage(typeof (HudComponent), HudComponent.RemoveHudCharacter, e.Character, MainCharacterManagerComponent.GetTarget());
 		}
 
 		private void UpdateInfo(CharacterComponent character)

@@ -126,7 +126,7 @@ namespace Game
                 }
             }
 
-            GetComponent<SkillMarkerComponent>(x => SkillLocationTargetedCallback(x));
+            GameObject.GetComponent<SkillMarkerComponent>(x => SkillLocationTargetedCallback(x));
         }
 
         protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)

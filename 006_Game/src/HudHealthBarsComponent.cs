@@ -366,12 +366,12 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            if (e.NewCharacter && !e.OldCharacter) // enter hub
+            if (e.CharacterFollowed && !e.OldCharacter) // enter hub
             {
-                RegisterCharacter(e.NewCharacter.gameObject);
-                UpdateHealthBarType(e.NewCharacter.gameObject, HealthBarType.Champion);
+                RegisterCharacter(e.CharacterFollowed.GameObject);
+                UpdateHealthBarType(e.CharacterFollowed.GameObject, HealthBarType.Champion);
             }
-            if (!e.NewCharacter && e.OldCharacter) // exit hub and destroy stage
+            if (!e.CharacterFollowed && e.OldCharacter) // exit hub and destroy stage
             {
                 UnregisterCharacter(e.OldCharacter.gameObject);
                 UpdateHealthBarType(e.OldCharacter.gameObject, HealthBarType.Escort);
@@ -462,10 +462,10 @@ namespace Game
             HealthComponent healthcomponent = ((IDamageable)sender).health;
 
             HealthBarUpdateInfo updateInfo;
-            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+            healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
 
-            updateInfo.HealthAmount = healthcomponent.Health;
-            updateInfo.MaxHealth = healthcomponent.MaxHealth;
+            updateInfo.HealthAmount = healthcomponent.Amount;
+            updateInfo.Max = healthcomponent.Max;
 
             updateInfo.NeedUpdate = true;
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
@@ -477,8 +477,8 @@ namespace Game
             HealthComponent healthcomponent = ((IDamageable)sender).health;
 
             HealthBarUpdateInfo updateInfo;
-            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
-            updateInfo.HealthAmount = healthcomponent.Health;
+            healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
+            updateInfo.HealthAmount = healthcomponent.Amount;
 
             updateInfo.NeedUpdate = true;
             // The combat-text list is created lazily, so AddCombatText and AddText can append
@@ -497,9 +497,9 @@ namespace Game
             HealthComponent healthcomponent = ((IDamageable)sender).health;
 
             HealthBarUpdateInfo updateInfo;
-            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+            healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
 
-            updateInfo.HealthAmount = healthcomponent.Health;
+            updateInfo.HealthAmount = healthcomponent.Amount;
             updateInfo.NeedUpdate = true;
             if (updateInfo.CombatTexts == null)
                 updateInfo.CombatTexts = new List<CombatText>();
@@ -704,7 +704,7 @@ namespace Game
             MeterComponent[] allowedMeters = damageable.MetersWithBars;
             foreach (MeterComponent meter in allowedMeters)
             {
-                meter.UpdateEvent += CharacterMeterUpdateEvent;
+                meter.MeterUpdateEvent += CharacterMeterUpdateEvent;
             }
 
             CharacterAnimatorComponent characterAnimator;
@@ -862,7 +862,7 @@ namespace Game
                 MeterComponent[] allowedMeters = damageable.MetersWithBars;
                 foreach (MeterComponent meter in allowedMeters)
                 {
-                    meter.UpdateEvent -= CharacterMeterUpdateEvent;
+                    meter.MeterUpdateEvent -= CharacterMeterUpdateEvent;
                 }
 
                 ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();

@@ -216,7 +216,7 @@ namespace Game
         {
             // Looks only among parents. If no multiplayer component is found, only the routed
             // spawn and death handlers are subscribed.
-            GetComponent( out this.multiplayer, SearchMode.PARENTS );
+            GameObject.GetComponent( out this.multiplayer, SearchMode.PARENTS );
 
             if(multiplayer != null)
             {

@@ -42,7 +42,7 @@ namespace Game
         {
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.MainCharacterChanged += MainCharacterChangedEvent;
+                mainCharacterManager.CharacterChangedEvent += MainCharacterChangedEvent;
                 UpdatePerFaction();
             }
         }
@@ -50,24 +50,24 @@ namespace Game
         public override void OnStop()
         {
             if (mainCharacterManager != null)
-                mainCharacterManager.MainCharacterChanged -= MainCharacterChangedEvent;
+                mainCharacterManager.CharacterChangedEvent -= MainCharacterChangedEvent;
         }
         
         void MainCharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
             // A change to no character is ignored, so the last facing stays.
-            if (e.newCharacter == null)
+            if (e.CharacterFollowed == null)
                 return;
 
             // The old character is handled before the new one, so the new faction is the one left
             // in place when both match the same slot.
-            MainCharacterFactionChanged(e.oldCharacter, e.oldCharacter?.Controller?.Faction);
-            MainCharacterFactionChanged(e.newCharacter, e.newCharacter?.Controller?.Faction);
+            MainCharacterFactionChanged(e.OldCharacter, e.OldCharacter?.Controller?.Faction);
+            MainCharacterFactionChanged(e.CharacterFollowed, e.CharacterFollowed?.Controller?.Faction);
         }
 
         void UpdatePerFaction()
         {
-            var playerCharacter = mainCharacterManager.PlayerCharacter;
+            var playerCharacter = mainCharacterManager.CharacterFollowed;
             if(playerCharacter == null)
                 return;
 
@@ -87,7 +87,7 @@ namespace Game
             // Sources that are neither the player nor the enemy character change nothing.
             if (source == null)                 return;  
 
-            if(source == mainCharacterManager.PlayerCharacter)
+            if(source == mainCharacterManager.CharacterFollowed)
             {
                 playerFaction = newFaction;
                 UpdateRotation();

@@ -100,10 +100,10 @@ namespace Game
             {
 				// A custom success event ends a skill cast by returning the character to Idle;
 				// other states are left alone.
-				CharacterState currentCharacterState = GetComponent<CharacterStateComponent>().CurrentCharacterState;
+				CharacterState currentCharacterState = GameObject.GetComponent<CharacterStateComponent>().CurrentCharacterState;
                 if(currentCharacterState == CharacterState.CastingSkill)
                 {
-					GetComponent<CharacterStateComponent>().CurrentCharacterState =  CharacterState.Idle;
+					GameObject.GetComponent<CharacterStateComponent>().CurrentCharacterState =  CharacterState.Idle;
                 }
             }
 		}

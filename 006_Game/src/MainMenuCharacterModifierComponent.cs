@@ -149,7 +149,7 @@ namespace Game
                     
                     // The modifier for the current player class is reselected every frame, and a
                     // modifier that was just edited takes the selection below.
-                    if (GetComponent<CommandCharacterProviderComponent>().PlayerClass.Family == modifier.Family)
+                    if (GameObject.GetComponent<CommandCharacterProviderComponent>().PlayerClass.Family == modifier.Family)
                     {
                         SelectedCharacter = modifier;
                     }

@@ -206,9 +206,9 @@ namespace Game
                 camera.IsActive = true;
             }
 
-            if (GetComponent<UIComponent>())
+            if (GameObject.GetComponent<UIComponent>())
             {
-                var uicomponent = GetComponent<UIComponent>();
+                var uicomponent = GameObject.GetComponent<UIComponent>();
                 uicomponent.Camera = camera;
             }
 

@@ -34,7 +34,7 @@ namespace Game
                 }
                 else
                 {
-                    Debug.LogWarning($"[MenuCharacterSFXComponent] VO Sound {idlebreakVOWithFamily} is not available in {fmodSoundData}");
+                    Log.Warning($"[MenuCharacterSFXComponent] VO Sound {idlebreakVOWithFamily} is not available in {fmodSoundData}");
                 }
             }
         }

@@ -119,7 +119,7 @@ namespace Game
             }
             else if (PlayerPresenceForce.IsCharacterAvailable(GameObject.Name) == false)
             {
-                Debug.Log(" VFX for some characters are disabled");
+                Log.Info(" VFX for some characters are disabled");
                 DisableVFX = true;
             }
 

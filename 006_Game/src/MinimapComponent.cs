@@ -117,7 +117,7 @@ namespace Game
         public override void OnPostUpdate()
         {
             // @NOTE-CAM: this is run after LateUpdate of all possible cameras, including CharacterFollow
-            var mainCharacter = mainCharacterManager != null ? mainCharacterManager.CurrentMainCharacter : null;
+            var mainCharacter = mainCharacterManager != null ? mainCharacterManager.CharacterFollowed : null;
 
             // The camera is looked up only when the main character changes, not every frame.
             if (characterFollowed != mainCharacter)
@@ -169,7 +169,7 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            mobaCameraFollowOverride = e.MainCharacter.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+            mobaCameraFollowOverride = e.CharacterFollowed.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
         }
 
         /// <summary>
@@ -179,9 +179,9 @@ namespace Game
         public void UpdateMinimapCameraMovement(bool pressed, Vector2 ratio)
         {
             // Fallback lookup for when no character-changed event has arrived yet.
-            if(mobaCameraFollowOverride == null && mainCharacterManager.CurrentMainCharacter != null)
+            if(mobaCameraFollowOverride == null && mainCharacterManager.CharacterFollowed != null)
             {
-                mobaCameraFollowOverride = mainCharacterManager.CurrentMainCharacter.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+                mobaCameraFollowOverride = mainCharacterManager.CharacterFollowed.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
             }
 
             if(mobaCameraFollowOverride == null)

@@ -30,8 +30,8 @@ namespace Game
 		/// </summary>
 		public override void OnStart()
 		{
-			character = GetComponent<CharacterComponent>();
-			morphemeSystem = GetComponent<MorphemeSystemComponent>();
+			character = GameObject.GetComponent<CharacterComponent>();
+			morphemeSystem = GameObject.GetComponent<MorphemeSystemComponent>();
 
 			// Every component is watched, though only VisibilityStateComponent changes act; OnStop
 			// removes the handler from the same list.
@@ -40,14 +40,14 @@ namespace Game
 
 			morphemeSystem.AskMorphemeSystemRegisterChanged += MorphemeCanBeCulledChanged;
 
-			GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged += BoneTransformsNowStable;
+			GameObject.GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged += BoneTransformsNowStable;
 			morphemeSystem.NeedMorphemeFrameUpdateChanged += BoneTransformsNowStable;
 
-			CharacterEventsComponent characterEvents = GetComponent<CharacterEventsComponent>();
+			CharacterEventsComponent characterEvents = GameObject.GetComponent<CharacterEventsComponent>();
 			characterEvents.OwnerDeathEvent += CharacterDeath;
 			characterEvents.OwnerStateChanged += CurrentCharacterStateChanged;
 
-			SkillComponentsComponent skillComponents = GetComponent<SkillComponentsComponent>();
+			SkillComponentsComponent skillComponents = GameObject.GetComponent<SkillComponentsComponent>();
 			skillComponents.CurrentlyApplyingSkillChanged += CurrentlyApplyingSkillChanged;
 
 			RegisterCustomEvents();
@@ -66,10 +66,10 @@ namespace Game
 
 			morphemeSystem.AskMorphemeSystemRegisterChanged -= MorphemeCanBeCulledChanged;
 
-			GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged -= BoneTransformsNowStable;
+			GameObject.GetComponent<CharacterAnimatorComponent>().NeedTransformDataChanged -= BoneTransformsNowStable;
 			morphemeSystem.NeedMorphemeFrameUpdateChanged -= BoneTransformsNowStable;
 
-			CharacterEventsComponent characterEvents = GetComponent<CharacterEventsComponent>();
+			CharacterEventsComponent characterEvents = GameObject.GetComponent<CharacterEventsComponent>();
 			characterEvents.OwnerDeathEvent -= CharacterDeath;
 			characterEvents.OwnerStateChanged -= CurrentCharacterStateChanged;
 		}
@@ -197,10 +197,10 @@ namespace Game
 			UpdateMorphemeState(true, true);
 
 			//turn off the animator component so that it stops asking for updates!
-			GetComponent<CharacterAnimatorComponent>().AskNeedTransformDataChanged = false;
+			GameObject.GetComponent<CharacterAnimatorComponent>().AskNeedTransformDataChanged = false;
 			// The animator flags are cleared after the forced disable so its own requests stop
 			// too.
-			GetComponent<CharacterAnimatorComponent>().NeedToUpdateBoneTransforms = false;
+			GameObject.GetComponent<CharacterAnimatorComponent>().NeedToUpdateBoneTransforms = false;
 		}
 
 		/// <summary>

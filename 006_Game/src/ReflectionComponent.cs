@@ -98,7 +98,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new AspectException(token);
+                    throw new FastAccessException(token);
             }
         }
     }

@@ -34,7 +34,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new AspectException(token);
+                    throw new FastAccessException(token);
             }
         }
     }

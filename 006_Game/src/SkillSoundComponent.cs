@@ -237,7 +237,7 @@ namespace Game
 		{
 			get
 			{
-				LogWarning("VFX LifeTimeComponent not Implemented");
+				Log.Warning("VFX LifeTimeComponent not Implemented");
 				return false;
 			}
 		}
@@ -290,7 +290,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlaySoundAtPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlaySoundAtPosition: No sounds assigned");
 			}
 			else
 			{
@@ -304,7 +304,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlaySoundAtPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlaySoundAtPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -324,7 +324,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlaySoundAtObjectPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlaySoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -338,7 +338,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlaySoundAtObjectPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlaySoundAtObjectPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -358,7 +358,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlaySoundOnObject: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlaySoundOnObject: No sounds assigned");
 			}
 			else
 			{
@@ -380,7 +380,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlaySoundOnObject: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlaySoundOnObject: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -428,7 +428,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sounds assigned");
 			}
 			else
 			{
@@ -452,7 +452,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -467,7 +467,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -485,7 +485,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -500,7 +500,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -522,7 +522,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlayLoopingSoundOnObject: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlayLoopingSoundOnObject: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -545,7 +545,7 @@ namespace Game
 			}
 			else
 			{
-				LogWarning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
+				Log.Warning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
 			}
 		}
 
@@ -589,7 +589,7 @@ namespace Game
 			}
 			else
 			{
-				LogWarning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
+				Log.Warning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
 			}
 		}
 
@@ -707,7 +707,7 @@ namespace Game
 			}
 			else
 			{
-				LogWarning("SkillSoundComponent.PlaySoundWithCulling: No sound matching name -> " + soundLabel);
+				Log.Warning("SkillSoundComponent.PlaySoundWithCulling: No sound matching name -> " + soundLabel);
 			}
 
 		}
@@ -732,16 +732,16 @@ namespace Game
 						string soundLabel;
 						if(elementalImpactSounds.TryGetValue(e.elementOfDamage, out soundLabel))
 						{
-							GameManager.Instance.SoundManager.Play(soundLabel, e.affectedObject.Transform.Position);
+							GameManager.Instance.SoundManager.Play(soundLabel, e.Receiver.Transform.Position);
 						}
 					}
 				}
 				string criticalSoundLabel;
-				if (e.isCriticalDamage && null != elementalImpactSounds
+				if (e.IsCriticalHit && null != elementalImpactSounds
 					&& elementalImpactSounds.TryGetValue(Element.CriticalHit, out criticalSoundLabel)
 					&& !string.IsNullOrEmpty(criticalSoundLabel))
 				{
-					GameManager.Instance.SoundManager.Play(criticalSoundLabel, e.affectedObject.Transform.Position);
+					GameManager.Instance.SoundManager.Play(criticalSoundLabel, e.Receiver.Transform.Position);
 				}
 			}
 		}

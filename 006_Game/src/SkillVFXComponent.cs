@@ -131,7 +131,7 @@ namespace Game
 
             var evaluationContext = new EvaluationContext();
 
-            evaluationContext.SetVariable("Self", skill.Caster);
+            evaluationContext.SetVariable("Self", skill.SkillOwner);
             evaluationContext.SetVariable("Target", selector.Target);
 
             if (prePoolCondition != null &&
@@ -167,7 +167,7 @@ namespace Game
             if (selectedVFXs.Count == 0)
             {
                 DBTable vfxSettingsTable = Database.Get("Skill VFX").GetTable();
-                DBTable generalSubstitution = vfxSettingsTable.GetForeignTable("General Substitution", skill.Caster.AssetPath);
+                DBTable generalSubstitution = vfxSettingsTable.GetForeignTable("General Substitution", skill.SkillOwner.AssetPath);
 
                 selectedVFXs = generalSubstitution == null ? new List<string>() : new List<string>(generalSubstitution.GetColumn("Asset Path"));
 

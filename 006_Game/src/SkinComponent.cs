@@ -128,7 +128,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new AspectException(token);
+                    throw new FastAccessException(token);
             }
         }
         #endregion

@@ -718,7 +718,7 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
                 LoadStatus status;
                 if ((status = NeutralChoiceData.GetStatus()) == LoadStatus.FINISHED)
                 {
-                    Logs.LogInformation("DATA LOAD FINISHED...");
+                    Log.Info("DATA LOAD FINISHED...");
                     SocialItemManager.DownloadListedPictures();
                     return;
                 }
@@ -728,10 +728,10 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
                     return;
                 }
 
-                Logs.LogInformation("DATA DOWNLOADER IDLE");
+                Log.Info("DATA DOWNLOADER IDLE");
                 if (NeutralChoiceData.NoDataLoaded())
                 {
-                    Logs.LogInformation("DATA IN MEMORY...");
+                    Log.Info("DATA IN MEMORY...");
                     return;
                 }
 
@@ -743,14 +743,14 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
         {
             if (json == null)
             {
-                Logs.LogError("json == null;Report this to data people.");
+                Log.Error("json == null;Report this to data people.");
                 return;
             }
 
             var uid = GameScriptingUtils.Utils_GetPlayerLeaderboardUID();
             if (uid == null)
             {
-                Logs.LogWarning("!GetComponent<SocialHUBRoomComponent>().IsActive()...Return.");
+                Log.Warning("!GetComponent<SocialHUBRoomComponent>().IsActive()...Return.");
                 return;
             }
 
@@ -763,7 +763,7 @@ hasLeaderboardNameComp = hasLeaderboardNameComp || x.GetUID() == playerName;
                 //event: if event id already loaded ret;
                 if (eventLeaderboardId == rankTitle)
                 {
-                    Logs.LogInformation("Event Data Already Loaded Return.");
+                    Log.Info("Event Data Already Loaded Return.");
                     return;
                 }
 
@@ -920,7 +920,7 @@ if (materialComponent != null && materialComponent.MaterialLayout != null)
             OutfitInfo outfitInfo = x as OutfitInfo;
             if (heroInfo != null && heroInfo.HeroID != null && heroInfo.Outfits != null && heroInfo.Outfits.Count > 0)
             {
-                Logs.LogInformation("Found cinematic data for " + heroInfo.HeroID);
+                Log.Info("Found cinematic data for " + heroInfo.HeroID);
                 // Uses the first prefab and the first outfit, so both lists must be non-empty.
                 socialItems.Add(new MatcherComponent.MatcherSocialItem
                 {
@@ -935,7 +935,7 @@ if (materialComponent != null && materialComponent.MaterialLayout != null)
 
             if (outfitInfo != null && outfitInfo.CharacterID != null && outfitInfo.ID != null && outfitInfo.Cinematic != null)
             {
-                Logs.LogInformation("Found cinematic data for " + outfitInfo.CharacterID);
+                Log.Info("Found cinematic data for " + outfitInfo.CharacterID);
                 socialItems.Add(new MatcherComponent.MatcherSocialItem
                 {
                     Id = outfitInfo.CharacterID,

@@ -120,7 +120,7 @@ namespace Game
 
         void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
-            SetTargetToFollow(e.NewCharacter.ActorGameObject);
+            SetTargetToFollow(e.CharacterFollowed.ActorGameObject);
         }
 
         public void SetTargetToFollow(GameObject target)

@@ -70,14 +70,14 @@ namespace Game
             Vector3 targetCircleScale = new Vector3(targetCutLength * 2, 1f, targetCutLength * 2);
 
             //set green circle visibility and follow
-            var isPlayerClose = GameObject.WorldPosition.Distance(mainCharacterManager.MainCharacter.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
+            var isPlayerClose = GameObject.WorldPosition.Distance(mainCharacterManager.CharacterFollowed.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
             // No circle is shown when the target is the main character itself. With the default
             // buffer, the yellow limit is 13.5 + 1 = 14.5.
-            UpdateCircleVFX(GreenAggroCircle, (currentTarget != mainCharacterManager.MainCharacter && isPlayerClose));
+            UpdateCircleVFX(GreenAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isPlayerClose));
 
             //set yellow circle visibility and follow
             var isEnemyClose = isPlayerClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (YellowCircleVisibilityRange + BufferRadius);
-            UpdateCircleVFX(YellowAggroCircle, (currentTarget != mainCharacterManager.MainCharacter && isEnemyClose));
+            UpdateCircleVFX(YellowAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyClose));
 
             // Position and scale follow the target every frame, even while a circle is hidden.
             GreenAggroCircle.WorldPosition = targetCirclePos;
@@ -88,7 +88,7 @@ namespace Game
 
             // set red circle visibility and follow
             var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AttackRange + BufferRadius);
-            UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.MainCharacter && isEnemyInAttackRange));
+            UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyInAttackRange));
 
             RedAggroCircle.WorldPosition = targetCirclePos;
             RedAggroCircle.LocalScale = targetCircleScale;
@@ -158,7 +158,7 @@ namespace Game
         /// </summary>
         private void UpdateTarget(GameObject newTargetGO)
         {
-            isAllyWithPlayer = newTargetGO != null && newTargetGO.GetComponent<FactionComponent>().FactionData != mainCharacterManager.MainCharacter.Faction.FactionData;
+            isAllyWithPlayer = newTargetGO != null && newTargetGO.GetComponent<FactionComponent>().FactionData != mainCharacterManager.CharacterFollowed.Faction.FactionData;
 
             if (isAllyWithPlayer)
             {

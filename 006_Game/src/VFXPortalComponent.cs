@@ -130,9 +130,9 @@ namespace Game
 		}
 		private void MainCharCmp_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
 		{
-			if (null != e.NewCharacter)
+			if (null != e.CharacterFollowed)
 			{
-				FactionComponent component = this.mainCharCmp.Current.GetCachedComponent<FactionComponent>();
+				FactionComponent component = this.mainCharCmp.CharacterFollowed.GetCachedComponent<FactionComponent>();
 				if (null != component)
 				{
 					FactionType[] allies = component.Allies;
@@ -145,7 +145,7 @@ namespace Game
 						{
 							// Character circles use isPlayer true, so they get 32 segments. They
 							// are lifted one unit above the character position.
-							fogOfWar.AddItem(e.NewCharacter.Position + Vector3.Up, this.visionRadius, true);
+							fogOfWar.AddItem(e.CharacterFollowed.Position + Vector3.Up, this.visionRadius, true);
 						}
 						num++;
 					}

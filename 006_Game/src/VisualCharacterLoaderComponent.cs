@@ -335,8 +335,8 @@ class VisualCharacterLoaderComponent : Component
 
             var character = GameObject.GetComponent<CharacterComponent>();
 
-            if (character != null && character.CharacterRole != null)
-                characterRole = character.CharacterRole.Value;
+            if (character != null && character.Role != null)
+                characterRole = character.Role.Value;
 
             var skinType = MOBASkinType.Human;
 
@@ -355,7 +355,7 @@ class VisualCharacterLoaderComponent : Component
 
                 // A marker with no VisibilityComponent is deactivated once the visual's mesh is
                 // processed. If the visual has no MeshComponent, nothing deactivates it.
-                if (marker.GetComponent<VisibilityComponent>() == null && marker.gameObject.GetComponent<VisibilityComponent>() == null)
+                if (marker.GetComponent<VisibilityComponent>() == null && marker.GameObject.GetComponent<VisibilityComponent>() == null)
                 {
                     visual.GetComponent<MeshComponent>()?.CallWhenProcessed(()=>marker.SetActive(false));                                  
                 }
@@ -365,7 +365,7 @@ class VisualCharacterLoaderComponent : Component
                 {
                     var markerMesh = marker.mesh;
 
-                    var markerVisibility = marker.gameObject.GetComponent<VisibilityComponent>();
+                    var markerVisibility = marker.GameObject.GetComponent<VisibilityComponent>();
                 markerMesh.Enabled = marker.renderMesh;                   
                     if (markerVisibility != null)
                     {
