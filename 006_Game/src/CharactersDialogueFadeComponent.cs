@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
+using System.Linq;
 
 namespace Game
 {
@@ -27,7 +28,7 @@ namespace Game
 
         public override void OnStart()
         {
-            materials = GameObject.GetComponentsInChildren<MaterialComponent>();
+            materials = GameObject.GetComponentsInChildren<MaterialComponent>().ToArray();
             currentTime = fadeTime;
         }
 
@@ -41,7 +42,7 @@ namespace Game
         /// </summary>
         public void Init()
         {
-            materials = GameObject.GetComponentsInChildren<MaterialComponent>();
+            materials = GameObject.GetComponentsInChildren<MaterialComponent>().ToArray();
             currentTime = fadeTime;
         }
 

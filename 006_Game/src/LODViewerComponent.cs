@@ -4,6 +4,7 @@ using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;namespace Game
+using System.Linq;
 {
 	/// <summary>
 	/// Editor preview that sets the shared LOD level and then refreshes every TagLODComponent below
@@ -25,7 +26,7 @@ using Ixtarex.Aspects;namespace Game
 					return;
 				}
 				TagLODComponent.MasterLevel = value;
-				Array.ForEach<TagLODComponent>(this.GameObject.GetComponentsInChildren<TagLODComponent>(true), delegate(TagLODComponent x)
+				Array.ForEach<TagLODComponent>(this.GameObject.GetComponentsInChildren<TagLODComponent>(true).ToArray(), delegate(TagLODComponent x)
 				{
 					x.UpdateState();
 				});

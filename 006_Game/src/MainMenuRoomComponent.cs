@@ -136,7 +136,7 @@ namespace Game
 
             SetMainCamera();
 
-            cameraAnimator = GameObject.GetComponentRecursive<EmbeddedAnimatorComponent>();
+            cameraAnimator = GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
 
             // Image rooms need no setup here. Scene rooms hide every scene and then show only the
             // first one, so exactly one scene is visible.
@@ -366,12 +366,12 @@ namespace Game
             {
                 if (!MenuCharacterVFXComponent.AreCharacterEffectsEnabled)
                 {
-                    GameObject.GetComponentsRecursive<CharacterSFXComponent>(false).ForEach(x => x.Mute = true);
+                    GameObject.GetComponentsInChildren<CharacterSFXComponent>(false).ToList().ForEach(x => x.Mute = true);
                 }
                 else
                 {
-                    GameObject.GetComponentsRecursive<MenuCharacterSFXComponent>(false).ForEach(x => x.MuteInMenus = false);
-                    GameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                    GameObject.GetComponentsInChildren<MenuCharacterSFXComponent>(false).ToList().ForEach(x => x.MuteInMenus = false);
+                    GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(LayerMask.None));
                 }
             };
             
@@ -385,7 +385,7 @@ namespace Game
             // Only skill markers whose Name equals the role's enum name are enabled.
             if (characterRole != null)
             {
-                characterObject.GetComponentsRecursive<SkillMarkerComponent>(false).Where(x => x.Name == characterRole.ToString())
+                characterObject.GetComponentsInChildren<SkillMarkerComponent>(false).Where(x => x.Name == characterRole.ToString())
                     .ToList().ForEach(x => x.Enabled = true);
             }
 
@@ -521,7 +521,7 @@ namespace Game
             // The parent is set first, so the VisualLink transform of the spawn position is taken
             // as local to this room.
             characterObject.Parent = GameObject;
-            characterObject.LocalTransform = SpawnPositions[position].GetComponentRecursive<VisualLink>(false).GetComponent<Transform>();
+            characterObject.LocalTransform = SpawnPositions[position].GetComponentInChildren<VisualLink>(false).GetComponent<Transform>();
             
             // The CN branch only changes VFX layers when effects are disabled. The default room,
             // or a room without world-space VFX, clears every layer. Otherwise VFX managers stay
@@ -535,11 +535,11 @@ namespace Game
                 {
                     if (isMenuRoomDefaultOrNoCamera)
                     {
-                        GameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                        GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(LayerMask.None));
                     }
                     else
                     {
-                        GameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x =>
+                        GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x =>
                         {
                             if (x.IsVFXManager)
                             {
@@ -617,7 +617,7 @@ namespace Game
                 return;
             }
             
-            var morpheme = go.GetComponentRecursive<MorphemeComponent>(false);
+            var morpheme = go.GetComponentInChildren<MorphemeComponent>(false);
             var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
 
             if (morpheme == null)
@@ -766,7 +766,7 @@ namespace Game
         {
             Element? element = null;
 
-            var meshes = go.GetComponentsRecursive<MeshComponent>(false);
+            var meshes = go.GetComponentsInChildren<MeshComponent>(false);
             meshes.ForEach(x => x.FadeIn = fadeIn);
 
             var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
@@ -790,7 +790,7 @@ namespace Game
                 // check if it has skinning components
                 characterFXComponent?.SetSkinningByElement(elementStringified);
 
-                var vfxComponents = go.GetComponentsRecursive<CharacterVFXComponent>(false);
+                var vfxComponents = go.GetComponentsInChildren<CharacterVFXComponent>(false);
 
                 foreach (var vfx in vfxComponents)
                 {
@@ -839,7 +839,7 @@ namespace Game
         /// </summary>
         private void GetRendererAndMaterialForImageBackground()
         {
-            PlayerProfileBannerComponent playerProfileBannerComponent = GameObject.GetComponentRecursive<PlayerProfileBannerComponent>(false);
+            PlayerProfileBannerComponent playerProfileBannerComponent = GameObject.GetComponentInChildren<PlayerProfileBannerComponent>(false);
 
             if (playerProfileBannerComponent == null)
             {

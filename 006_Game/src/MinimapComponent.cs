@@ -169,7 +169,7 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            mobaCameraFollowOverride = e.CharacterFollowed.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+            mobaCameraFollowOverride = e.CharacterFollowed.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace Game
             // Fallback lookup for when no character-changed event has arrived yet.
             if(mobaCameraFollowOverride == null && mainCharacterManager.CharacterFollowed != null)
             {
-                mobaCameraFollowOverride = mainCharacterManager.CharacterFollowed.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+                mobaCameraFollowOverride = mainCharacterManager.CharacterFollowed.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
             }
 
             if(mobaCameraFollowOverride == null)

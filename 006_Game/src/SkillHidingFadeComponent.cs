@@ -1,6 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using System.Linq;
 
 namespace Game
 {
@@ -52,7 +53,7 @@ namespace Game
 		[Scriptable]
 		public void HideObject(GameObject affectedObject)
 		{
-			affectedObject.FindComponents<MeshComponent>().ForEach(x => 
+			affectedObject.FindComponents<MeshComponent>().ToList().ForEach(x => 
 			{
 				// Only player objects can have their meshes disabled. Players get the ally
 				// transparency and every other object gets the enemy value.
@@ -66,7 +67,7 @@ namespace Game
 		[Scriptable]
 		public void ShowObject(GameObject affectedObject)
 		{
-			affectedObject.FindComponents<MeshComponent>().ForEach(x => 
+			affectedObject.FindComponents<MeshComponent>().ToList().ForEach(x => 
 			{
 				// ShowObject always writes these fixed values, so mesh settings from before
 				// HideObject are not restored.

@@ -26,7 +26,7 @@ namespace Game
 
         public override void OnStart()
         {
-            embeddedAnimator = GameObject.GetScriptComponent<EmbeddedAnimatorComponent>();
+            embeddedAnimator = GameObject.GetComponent<EmbeddedAnimatorComponent>();
             // Plays clip 0. Any event it raises ends the effect, because the handler does not
             // inspect it.
             embeddedAnimator.Play(0, EmbeddedAnimator_EventHandlers);

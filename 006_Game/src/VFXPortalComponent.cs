@@ -132,7 +132,7 @@ namespace Game
 		{
 			if (null != e.CharacterFollowed)
 			{
-				FactionComponent component = this.mainCharCmp.CharacterFollowed.GetCachedComponent<FactionComponent>();
+				FactionComponent component = this.mainCharCmp.CharacterFollowed.GetComponent<FactionComponent>();
 				if (null != component)
 				{
 					FactionType[] allies = component.Allies;
@@ -313,7 +313,7 @@ namespace Game
 				GameObject currentCamera = this.mainCharacterManager.CurrentCamera;
 				if (null != currentCamera)
 				{
-					this.camera = currentCamera.GetCachedComponent<CameraComponent>();
+					this.camera = currentCamera.GetComponent<CameraComponent>();
 				}
 			}
 			this.previousCamera = this.camera;
@@ -690,7 +690,7 @@ namespace Game
 
 		public override void OnActivate()
 		{
-			MeshComponent meshComponent = this.GetCachedComponent<MeshComponent>();
+			MeshComponent meshComponent = this.GameObject.GetComponent<MeshComponent>();
 			if (null != meshComponent)
 			{
 				// Read only at activation. Toggling EnableSoftVFX later does not affect components
@@ -776,13 +776,13 @@ namespace Game
 		public override void OnActivate()
 		{
 			// Reseeds every time the mesh loads, so each loaded instance gets its own seed.
-			this.GetCachedComponent<MeshComponent>().MeshLoadedEvent += new MeshComponent.ComponentEvent(this.OnMeshLoaded);
+			this.GameObject.GetComponent<MeshComponent>().MeshLoadedEvent += new MeshComponent.ComponentEvent(this.OnMeshLoaded);
 		}
 
 		[Verb("Randomize")]
 		public void RandomizeShit()
 		{
-			MeshComponent cachedComponent = this.GetCachedComponent<MeshComponent>();
+			MeshComponent cachedComponent = this.GameObject.GetComponent<MeshComponent>();
 			if (cachedComponent != null && cachedComponent.MeshInstance != null)
 			{
 				cachedComponent.MeshInstance.Material.SetParameter("_randomSeed", (float)Random.GetState());

@@ -54,7 +54,7 @@ namespace Game
                             System.Diagnostics.Debug.WriteLine(GameObject.Name + " vfx handler contains a null vfx at index " + i + ". Shouldn't happen. What to do??");
                             continue;
                         }
-                        VisualComponentListComponent visualComponentList = fx.GetScriptComponent<VisualComponentListComponent>();
+                        VisualComponentListComponent visualComponentList = fx.GetComponent<VisualComponentListComponent>();
                         if (visualComponentList != null)
                         {
                             visualComponentList.IsVisible = _isVisible;
@@ -127,7 +127,7 @@ namespace Game
             {
                 if (vfx.GameObject != null)
                 {
-                    var script = vfx.GameObject.GetScriptComponent<VfxAnimatorComponent>();
+                    var script = vfx.GameObject.GetComponent<VfxAnimatorComponent>();
                     if (script != null && forceDestroy == false)
                     {
                         // The unparented case gets a null delegate, so the animator falls back to
@@ -146,7 +146,7 @@ namespace Game
                     // Unregistering and OnStop still receive the GameObject after the destroy call
                     // above.
                     if (vfx.VisualComponentList != null)
-                        vfx.VisualComponentList.UnregisterChild(vfx.GameObject.GetScriptComponent<VisualComponentListComponent>());
+                        vfx.VisualComponentList.UnregisterChild(vfx.GameObject.GetComponent<VisualComponentListComponent>());
 
                     if (vfx.OnStop != null)
                         vfx.OnStop(vfx.GameObject);
@@ -207,7 +207,7 @@ namespace Game
                 VisualComponentListComponent visualComponentList = activeVfx[i].VisualComponentList;
                 if (visualComponentList != null)
                 {
-                    visualComponentList.UnregisterChild(gameObject.GetScriptComponent<VisualComponentListComponent>());
+                    visualComponentList.UnregisterChild(gameObject.GetComponent<VisualComponentListComponent>());
                 }
             }
         }
@@ -219,7 +219,7 @@ namespace Game
             foreach (Vfx fx in activeVfx)
             {
                 if (fx.VisualComponentList != null)
-                    fx.VisualComponentList.UnregisterChild(fx.GameObject.GetScriptComponent<VisualComponentListComponent>());
+                    fx.VisualComponentList.UnregisterChild(fx.GameObject.GetComponent<VisualComponentListComponent>());
                 if (fx.OnStop != null) fx.OnStop(fx.GameObject);
             }
 

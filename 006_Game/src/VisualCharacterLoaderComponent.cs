@@ -227,9 +227,9 @@ class VisualCharacterLoaderComponent : Component
 
 
         // Cache the materials.
-        materials = Visual.GetComponentsInChildren<MaterialComponent>();
+        materials = Visual.GetComponentsInChildren<MaterialComponent>().ToArray();
 
-        meshes = Visual.GetComponentsInChildren<MeshComponent>();
+        meshes = Visual.GetComponentsInChildren<MeshComponent>().ToArray();
 
         // Use the rig scale if we are using it instead of the animation scale.
         float morphemeScale = morpheme != null ? morpheme.RigScale : animationScale;

@@ -4,6 +4,7 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;namespace Game
+using System.Linq;
 {
 	/// <summary>
 	/// Shows or hides every mesh and particle system under this object as one group.
@@ -27,8 +28,8 @@ using Ixtarex.Aspects;namespace Game
 		protected override void OnCreate()
 		{
 			// Collected once at creation, so children added later are not affected by SetVisible.
-			this.meshes = this.GameObject.GetComponentsInChildren<MeshComponent>(true);
-			this.particleSystems = this.GameObject.GetComponentsInChildren<ParticleSystemComponent>(true);
+			this.meshes = this.GameObject.GetComponentsInChildren<MeshComponent>(true).ToArray();
+			this.particleSystems = this.GameObject.GetComponentsInChildren<ParticleSystemComponent>(true).ToArray();
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetVisible(bool visible)

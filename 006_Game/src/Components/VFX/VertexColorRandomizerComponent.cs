@@ -113,7 +113,7 @@ class VertexColorRandomizerComponent : Component, IFastAccess
         // Without an owner, Randomize does nothing.
         if (GameObject != null)
         {
-            var objectRenderComponent = GameObject.GetFirstComponent<ObjectRenderComponent>();
+            var objectRenderComponent = GameObject.GetComponent<ObjectRenderComponent>();
             switch (mode)
             {
                 case ColoringMode.ByObject:
