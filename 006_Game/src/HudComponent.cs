@@ -1,5 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.Keyboard;
+using static Ixtarex.Engine.MainLoop;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Sequences;

@@ -216,6 +216,11 @@ namespace Game
             public float LastValue
             {
                 [NotGLWrapped, MethodImpl(MethodImplOptions.NoInlining)]
+                get
+                {
+                    return lastValue;
+                }
+                [NotGLWrapped, MethodImpl(MethodImplOptions.NoInlining)]
                 private set
                 {
 

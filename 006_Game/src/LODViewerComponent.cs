@@ -1,10 +1,10 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;namespace Game
-using System.Linq;
 {
 	/// <summary>
 	/// Editor preview that sets the shared LOD level and then refreshes every TagLODComponent below

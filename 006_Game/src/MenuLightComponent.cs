@@ -7,7 +7,6 @@ using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
 
-using Logger = Ixtarex.Logs.Console;
 
 using System.Net.Http;
 using Ixtarex.Sequences;

@@ -57,9 +57,9 @@ namespace Game
 			{
 				// Only player objects can have their meshes disabled. Players get the ally
 				// transparency and every other object gets the enemy value.
-				x.Disable = (affectedObject is PlayerComponent) && _DisablePlayerVisualWhenHidden;
+				x.Enabled = !((affectedObject is PlayerComponent) && _DisablePlayerVisualWhenHidden);
 				x.Transparency = (affectedObject is PlayerComponent) ? _AllyHiddenValue : _EnemyHiddenValue;
-				x.HideShadows = _DisableShadowsWhenHidden;
+				x.CastShadow = !_DisableShadowsWhenHidden;
 			});
 
 		}
@@ -71,9 +71,9 @@ namespace Game
 			{
 				// ShowObject always writes these fixed values, so mesh settings from before
 				// HideObject are not restored.
-				x.Disable = false;
+				x.Enabled = true;
 				x.Transparency = 100;
-				x.HideShadows = false;
+				x.CastShadow = true;
 			});
 		}
 	}

@@ -16,8 +16,8 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            var vfxList = owner.GetComponentsInDescendants<SkillVFXComponent>();
-            vfxObject = vfxList.First(VFX => VFX.isEnabled == true).GameObject;
+            var vfxList = GameObject.GetComponentsInChildren<SkillVFXComponent>();
+            vfxObject = vfxList.First(VFX => VFX.Enabled == true).GameObject;
         }
     }
 }

@@ -120,7 +120,7 @@ using Ixtarex.Aspects;namespace Game
 			{
 				if (this.GameObject != null)
 				{
-					this.GameObject.SetVisible(false);
+					this.GameObject.Enabled = false;
 				}
 				return;
 			}

@@ -1,10 +1,10 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;namespace Game
-using System.Linq;
 {
 	/// <summary>
 	/// Shows or hides every mesh and particle system under this object as one group.
@@ -36,7 +36,7 @@ using System.Linq;
 		{
 			Array.ForEach<MeshComponent>(this.meshes, delegate(MeshComponent x)
 			{
-				x.SetVisible(visible);
+				x.Enabled = visible;
 			});
 			// Particle systems are switched through Enabled rather than a visibility call.
 			Array.ForEach<ParticleSystemComponent>(this.particleSystems, delegate(ParticleSystemComponent x)
