@@ -1,6 +1,7 @@
 namespace Game
 {
     using Ixtarex.Engine;
+    using System.Linq;
 
     /// <summary>
     /// Base for character effect components. While active, it receives discrete morpheme events
@@ -26,18 +27,18 @@ namespace Game
             // Listen to morpheme events.
             // We could listen to the MorphemeComponent, in the case where a GameObject is shared between Gameplay an Menu (i.e. player characters??)
             // but we don't really care to at the moment and also this allows us to activate/deactivate this component at will.
-            TreeNode[] nodes = GameObject.GetComponentsInChildren<TreeNode>(false);
+            MorphemeComponent[] nodes = GameObject.GetComponentsInChildren<MorphemeComponent>(false).ToArray();
             // Subscribes only the TreeNodes present at activation. OnDeactivate runs the same
             // query again to unsubscribe.
-            foreach (TreeNode node in nodes)
-                node.EventMorphemeDiscrete += OnMorphemeDiscreteEvent;
+            foreach (MorphemeComponent node in nodes)
+                node.OnDiscreteEvent += OnMorphemeDiscreteEvent;
         }
 
         public override void OnDeactivate()
         {
-            TreeNode[] nodes = GameObject.GetComponentsInChildren<TreeNode>(false);
-            foreach (TreeNode node in nodes)
-                node.EventMorphemeDiscrete -= OnMorphemeDiscreteEvent;
+            MorphemeComponent[] nodes = GameObject.GetComponentsInChildren<MorphemeComponent>(false).ToArray();
+            foreach (MorphemeComponent node in nodes)
+                node.OnDiscreteEvent -= OnMorphemeDiscreteEvent;
         }
 
         /// <summary>
@@ -45,7 +46,7 @@ namespace Game
         /// </summary>
         public void UpdateActive(FXContext currentContext)
         {
-            SetActive(currentContext == Context);
+            Enabled = currentContext == Context;
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Game
         private float currentHiddenValue = 1;
 
         [TemplateIgnore(true)]
-        public float UsedTarget { [MethodImpl(MethodImplOptions.NoInlining)] private set { usedTarget = value; } }
+        public float UsedTarget { [MethodImpl(MethodImplOptions.NoInlining)] get { return usedTarget; } [MethodImpl(MethodImplOptions.NoInlining)] private set { usedTarget = value; } }
 
         /// <summary>
         /// The health bar shows only while the character is more than half visible.
@@ -99,7 +99,7 @@ namespace Game
 
             // The step grows with hiddenFadeSpeed and frame time, so the fade speed does not
             // depend on frame rate.
-            float newHiddenValue = Mathf.LerpValue(currentHiddenValue, usedTarget, hiddenFadeSpeed * dt.Seconds);
+            float newHiddenValue = currentHiddenValue + (usedTarget - currentHiddenValue) * (hiddenFadeSpeed * dt.Seconds);
 
             // The ease only approaches its goal, so within 0.01 it snaps to it; for example, 0.305
             // toward 0.3 becomes 0.3.
@@ -107,7 +107,7 @@ namespace Game
                 newHiddenValue = usedTarget;
             currentHiddenValue = newHiddenValue;
             foreach (MaterialComponent material in materials)
-                material.SetFloatParam("TransparentValue", currentHiddenValue);
+                material.Material.SetParameter("TransparentValue", currentHiddenValue);
         }
 
         /// <summary>
@@ -129,14 +129,23 @@ namespace Game
 
             UpdateEnabled();
         }
+        /// <summary>
+        /// Forgets every source's target.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void clearTargets()
+        {
+            targets.Clear();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateEnabled()
         {
             // A zero target, which includes having no targets, disables the fade and clears the
             // targets.
-            this.IsEnabled = usedTarget > 0.0f;
+            this.Enabled = usedTarget > 0.0f;
 
-            if (this.IsEnabled == false)
+            if (this.Enabled == false)
             {
                 clearTargets();
             }

@@ -10,7 +10,7 @@ using Ixtarex.Collections;
 namespace Game
 {
 	[Scriptable]
-	class SocialHUBAdsKioskComponent : UserPropertyTableComponent
+	class SocialHUBAdsKioskComponent : PropertyTableComponent
 	{
 		string objectToSpawn;
 
@@ -154,11 +154,11 @@ namespace Game
 		/// obj is passed by ref, so this overload can replace the caller's object, not just fill
 		/// it.
 		/// </summary>
-		public static void ResolveDictAndList(this Table table, Dictionary<string, MyFieldInfo> fieldHeaders, ref object obj, object[] row)
+		public static void ResolveDictAndList(this Database.Table table, Dictionary<string, MyFieldInfo> fieldHeaders, ref object obj, object[] row)
 		{
 		}
 
-		public static void ResolveDictAndList(this Table table, Dictionary<string, MyFieldInfo> header, string objName, object obj, int rowIdx = -1)
+		public static void ResolveDictAndList(this Database.Table table, Dictionary<string, MyFieldInfo> header, string objName, object obj, int rowIdx = -1)
 		{
 		}
 	}
