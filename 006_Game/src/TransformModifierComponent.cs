@@ -58,14 +58,14 @@ namespace Game
 		public override void OnEditorUpdate()
 		{
 			// Copies in the editor only when a parent exists, in either mode.
-			if (this.parent != null)
+			if (this.GameObject.Parent != null)
 			{
 				this.OnPostUpdate();
 			}
 		}
 		public override void OnRender(RenderInfo renderInfo)
 		{
-			if (this.parent != null)
+			if (this.GameObject.Parent != null)
 			{
 				if (TransformModifierComponent.MomentToUpdate.Render == this.updateMoment)
 				{
@@ -75,22 +75,22 @@ namespace Game
 		}
 		private void Update()
 		{
-			if (this.parent == null)
+			if (this.GameObject.Parent == null)
 			{
 				return;
 			}
 			// An anchor flag set to true leaves that part of the parent's transform untouched.
 			if (!this.anchorPosition)
 			{
-				this.parent.WorldPosition = this.GameObject.WorldPosition;
+				this.GameObject.Parent.WorldPosition = this.GameObject.WorldPosition;
 			}
 			if (!this.anchorRotation)
 			{
-				this.parent.Orientation = this.GameObject.Orientation;
+				this.GameObject.Parent.WorldRotation = this.GameObject.WorldRotation;
 			}
 			if (!this.anchorScale)
 			{
-				this.parent.Scale = this.GameObject.Scale;
+				this.GameObject.Parent.LocalScale = this.GameObject.LocalScale;
 			}
 		}
 		void IFastAccess.SetFastValue(int token, int level, object value)

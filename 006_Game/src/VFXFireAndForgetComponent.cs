@@ -29,7 +29,8 @@ namespace Game
             embeddedAnimator = GameObject.GetComponent<EmbeddedAnimatorComponent>();
             // Plays clip 0. Any event it raises ends the effect, because the handler does not
             // inspect it.
-            embeddedAnimator.Play(0, EmbeddedAnimator_EventHandlers);
+            embeddedAnimator.EventHandlers += EmbeddedAnimator_EventHandlers;
+            embeddedAnimator.CurrentClip = 0;
         }
 
         private void EmbeddedAnimator_EventHandlers(object sender, AnimatorEventArgs e)
