@@ -12,6 +12,9 @@ namespace Game
         private bool transitionToTargetStarted;
         private bool transitionFromTargetStarted;
 
+        private Quaternion transitionStartRotation;
+        private Quaternion transitionFinalRotation;
+
         private CameraComponent camera;
 
         private Action Done;
@@ -40,7 +43,7 @@ namespace Game
                 // Start and end rotations are recomputed every call from the camera's current
                 // rotation and the target's current position and up vector.
                 transitionStartRotation = camera.GameObject.LocalRotation;
-                transitionFinalRotation = camera.GameObject.LocalRotation.LookRotation(targetObject.WorldPosition, targetObject.Transform.Up);
+                transitionFinalRotation = Quaternion.LookAt(targetObject.WorldPosition - camera.GameObject.WorldPosition, targetObject.WorldRotation * Vector3.Up);
             }
 
             if (transitionFromTargetStarted)
