@@ -61,6 +61,8 @@ namespace Game
 		/// </summary>
 		Dictionary<string, DistanceAnd3D> distancesAnd3D = new Dictionary<string, DistanceAnd3D>();
 
+		bool soundsEnabled = true;
+
 		struct DistanceAnd3D
 		{
 			public bool Is3D;
@@ -541,7 +543,7 @@ namespace Game
 			SoundEmitter soundEmitter;
 			if (loopingSoundEmitters.TryGetValue(key, out soundEmitter))
 			{
-				soundEmitter.SetState(state);
+				soundEmitter.SetVXNState(state);
 			}
 			else
 			{
@@ -568,7 +570,7 @@ namespace Game
 			// Registers the object's emitter under the key so that later calls by name alone reach
 			// it.
 			loopingSoundEmitters[key] = soundEmitter;
-			soundEmitter.SetState(state);
+			soundEmitter.SetVXNState(state);
 		}
 
 		/// <summary>
@@ -584,8 +586,8 @@ namespace Game
 			{
 				// The emitter is set to the end state before it is powered off. The map entry is
 				// kept.
-				soundEmitter.SetState(EndStateName);
-				soundEmitter.PowerComponent.PowerOff();
+				soundEmitter.SetVXNState(EndStateName);
+				soundEmitter.Stop();
 			}
 			else
 			{
@@ -610,8 +612,40 @@ namespace Game
 			}
 			var soundEmitter = soundComponent.SoundEmitter;
 
-			soundEmitter.SetState(EndStateName);
-			soundEmitter.PowerComponent.PowerOff();
+			soundEmitter.SetVXNState(EndStateName);
+			soundEmitter.Stop();
+		}
+
+		/// <summary>
+		/// The skill's looping sounds run only while its sounds are enabled
+		/// (SkillComponent.UpdateEnabled): disabling pauses them, enabling resumes them.
+		/// </summary>
+		public void SetSoundsEnabled(bool enabled)
+		{
+			if (soundsEnabled == enabled)
+				return;
+			soundsEnabled = enabled;
+			foreach (SoundEmitter soundEmitter in loopingSoundEmitters.Values)
+			{
+				if (enabled)
+					soundEmitter.Resume();
+				else
+					soundEmitter.Pause();
+			}
+		}
+
+		/// <summary>
+		/// An interrupted skill ends its looping sounds, as StopLoopingSound does for each, then
+		/// takes the given enabled state.
+		/// </summary>
+		public void OnSkillInterrupted(bool enabled)
+		{
+			foreach (SoundEmitter soundEmitter in loopingSoundEmitters.Values)
+			{
+				soundEmitter.SetVXNState(EndStateName);
+				soundEmitter.Stop();
+			}
+			SetSoundsEnabled(enabled);
 		}
 
 		/// <summary>

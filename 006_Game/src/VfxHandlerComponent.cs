@@ -57,7 +57,7 @@ namespace Game
                         VisualComponentListComponent visualComponentList = fx.GetComponent<VisualComponentListComponent>();
                         if (visualComponentList != null)
                         {
-                            visualComponentList.IsVisible = _isVisible;
+                            visualComponentList.SetVisible(_isVisible);
                         }
                     }
                 }
@@ -88,6 +88,50 @@ namespace Game
                         this.Remove(queuedVfx, false);
                         return;
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Spawns the effect of the template under the attachment (the owner when none is set) and
+        /// keeps it as an active effect until StopOneShot or DestroyOneShot. A template missing from
+        /// the data paths spawns nothing.
+        /// </summary>
+        public void PlayOneShot(string template)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+            {
+                Log.Warning("Vfx template not found: " + template);
+                return;
+            }
+
+            Ixtarex.Templates.TObject vfxTemplate;
+            using (var stream = System.IO.File.OpenRead(file))
+                vfxTemplate = World.ReadTemplate(stream, file);
+            GameObject fx = World.Instantiate(vfxTemplate, Attachment ?? GameObject);
+            activeVfx.Add(new Vfx { Template = template, GameObject = fx });
+        }
+
+        /// <summary>
+        /// Ends the effect of the template, playing its end clip first.
+        /// </summary>
+        public void StopOneShot(string template)
+        {
+            Remove(template);
+        }
+
+        /// <summary>
+        /// Destroys the effect of the template at once, without its end clip.
+        /// </summary>
+        public void DestroyOneShot(string template)
+        {
+            for (int i = activeVfx.Count - 1; i >= 0; --i)
+            {
+                if (activeVfx[i].Template == template)
+                {
+                    Remove(activeVfx[i], true);
+                    return;
                 }
             }
         }
@@ -139,7 +183,7 @@ namespace Game
                     {
                         // When forced, or when there is no animator, the object goes away
                         // immediately; unparented ones are pooled when possible.
-                        if (vfx.UnparentOnRemove) Render.SimpleParticle.DestroyDirectOrPool(vfx.GameObject);
+                        if (vfx.UnparentOnRemove) vfx.GameObject.Destroy();
                         else vfx.GameObject.Destroy();
                     }
 
@@ -250,7 +294,7 @@ namespace Game
             for (int i = count - 1; i >= 0; count = activeVfx.Count, --i)
             {
                 var item = activeVfx[i];
-                if (item.GameObject == vfx.Owner)
+                if (item.GameObject == vfx.GameObject)
                 {
                     Remove(item);
                 }

@@ -31,6 +31,20 @@ using Ixtarex.Aspects;namespace Game
 			this.meshes = this.GameObject.GetComponentsInChildren<MeshComponent>(true).ToArray();
 			this.particleSystems = this.GameObject.GetComponentsInChildren<ParticleSystemComponent>(true).ToArray();
 		}
+/// <summary>
+		/// Forgets the meshes and particle systems of a child list (an effect leaving this object),
+		/// so SetVisible no longer switches them.
+		/// </summary>
+[MethodImpl(MethodImplOptions.NoInlining)]
+		public void UnregisterChild(VisualComponentListComponent child)
+		{
+			if (child == null || this.meshes == null)
+			{
+				return;
+			}
+			this.meshes = this.meshes.Except(child.meshes).ToArray();
+			this.particleSystems = this.particleSystems.Except(child.particleSystems).ToArray();
+		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetVisible(bool visible)
 		{
