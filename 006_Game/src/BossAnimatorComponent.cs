@@ -826,8 +826,8 @@ namespace Game
 		{
 			// The old position must be read before the boss is moved, because the direction is
 			// measured from it.
-			Vector3 localPos = this.Owner.Transform.LocalPosition;
-			this.Owner.Transform.LocalPosition = position;
+			Vector3 localPos = this.GameObject.Transform.LocalPosition;
+			this.GameObject.Transform.LocalPosition = position;
 			// The angle of (position - old position) is negated, converted from radians to
 			// degrees, shifted by 180 and wrapped into 0..360, then scaled to 0..1. Example: π/2
 			// rad gives -90°, +180 gives 90°, and 0.25 is pushed.
@@ -936,11 +936,11 @@ namespace Game
 				array[1] = skill.SkillSection.ToString();
 				array[2] = "' on skill '";
 				int num = 3;
-				GameObject owner = skill.Owner;
+				GameObject owner = skill.SkillOwner;
 				array[num] = ((owner != null) ? owner.DisplayName : null);
 				array[4] = " ";
 				int num2 = 5;
-				GameObject owner2 = skill.Owner;
+				GameObject owner2 = skill.SkillOwner;
 				array[num2] = ((owner2 != null) ? owner2.AssetPath : null);
 				array[6] = "'. Defaulting to '";
 				array[7] = CharacterComponent.AnimIndexes.SkillIndexLabels[0];

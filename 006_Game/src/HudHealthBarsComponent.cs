@@ -349,13 +349,13 @@ namespace Game
 
         public override void OnPostStart()
         {
-            this.mainCharacterManager = this.context.GetComponentManager<MainCharacterManagerComponent>();
+            this.mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             mainCharacterManager.CharacterChangedEvent += MainCharacterManager_CharacterChangedEvent;
             mainTopDownCamera = context.Camera.GetComponent<TopDownCameraComponent>();
 
             gamePreferences = context.ClientGamePreferences;
 
-            this.multiplayer = context.GetComponentManager<MultiplayerComponent>();
+            this.multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
         }
 
         #region Character Callbacks
@@ -440,13 +440,13 @@ namespace Game
                 // because && binds tighter than ||, the target is either an opposite-faction enemy
                 // with showEnemies on, or showAllies is on, which also covers enemies. Third, the
                 // character is the most damaged entity or has at least one meter pending.
-                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.Owner) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
                                         (Faction.Method.IsOppositeFaction(curDmg.Faction, mainTopDownCamera.CommandCharacter.Faction) && showEnemies || showAllies) &&
                                         (curDmg.MostDamagedEntity() || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
                 // Only player characters carry a nickname, looked up by their ClientID; every
                 // other role sends an empty string.
-                string playerName = updateInfo.Damageable.Role == CharacterRole.PlayerCharacter ? context.GetComponentManager<MultiplayerComponent>().GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
+                string playerName = updateInfo.Damageable.Role == CharacterRole.PlayerCharacter ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
                 // The args hold the live HealthBarUpdateInfo object, so listeners see later
                 // changes to it.
                 HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));
@@ -515,7 +515,7 @@ namespace Game
             // registered, because the Dictionary indexer throws KeyNotFoundException otherwise.
             if (buffComponent.HasBuffsWithIcon)
             {
-                HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.Owner];
+                HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.GameObject];
                 updateInfo.BuffsToUpdate = buffComponent;
                 updateInfo.NeedUpdate = true;
             }
@@ -563,7 +563,7 @@ namespace Game
                 CharacterAnimatorComponent characterAnimator = sender.GetComponent<CharacterAnimatorComponent>();
 
                 HealthBarUpdateInfo updateInfo;
-                if (healthBarDatabase.TryGetValue(characterAnimator.Owner.gameObject, out updateInfo) && updateInfo != null)
+                if (healthBarDatabase.TryGetValue(characterAnimator.GameObject, out updateInfo) && updateInfo != null)
                 {
                     // An IsCastingAnim value of 1 sets ChannelingTime to 2; any other value resets
                     // it to 0.
@@ -580,7 +580,7 @@ namespace Game
             MeterComponent meter = (MeterComponent)sender;
 
             HealthBarUpdateInfo updateInfo;
-            if (healthBarDatabase.TryGetValue(meter.Owner, out updateInfo))
+            if (healthBarDatabase.TryGetValue(meter.GameObject, out updateInfo))
             {
                 if (updateInfo.MetersToUpdate == null)
                     updateInfo.MetersToUpdate = new HashSet<MeterComponent>();
@@ -595,7 +595,7 @@ namespace Game
         private void OnShieldChanged(object sender, EventArgs e)
         {
             ShieldComponent shield = (ShieldComponent)sender;
-            HealthBarUpdateInfo updateInfo = healthBarDatabase[shield.Owner];
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[shield.GameObject];
             updateInfo.ShieldAmount = shield.CurrentHealth;
             updateInfo.ShieldMax = shield.MaxHealth;
             updateInfo.NeedUpdate = true;
@@ -615,7 +615,7 @@ namespace Game
         private void OnDamageEndureChangedEvent(object sender, EventArgs e)
         {
             DamageEndureComponent damageEndure = (DamageEndureComponent)sender;
-            HealthBarUpdateInfo updateInfo = healthBarDatabase[damageEndure.Owner];
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[damageEndure.GameObject];
             updateInfo.DamageEnduredAmount = damageEndure.DamageEndureAmount;
             updateInfo.NeedUpdate = true;
         }

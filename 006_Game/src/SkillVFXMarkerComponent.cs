@@ -113,14 +113,14 @@ namespace Game
             Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent -= EventHandler);
             Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent += EventHandler);
 
-            GameObject.SetActive(true);
+            GameObject.Enabled = true;
 
             // In marker mode the previous VFX is the shared object, so it is only hidden.
             // Otherwise it is a spawned copy, and it is destroyed.
             if (CurrentVFX != null)
             {
                 if (isMarker)
-                    CurrentVFX.SetActive(false);
+                    CurrentVFX.Enabled = false;
                 else
                     CurrentVFX.StartDestroy();
             }
@@ -132,9 +132,9 @@ namespace Game
             CurrentVFX = isMarker ? e : GameObject.Instantiate(e, GameObject.WorldPosition, GameObject.WorldRotation);
 
             if (AllegianceType == AllegianceType.Ally)
-                CurrentVFX.SetActive(true);
+                CurrentVFX.Enabled = true;
             else if (AllegianceType == AllegianceType.Enemy)
-                CurrentVFX.SetActive(true);
+                CurrentVFX.Enabled = true;
 
             if (!isMarker)
             {

@@ -82,8 +82,8 @@ namespace Game
                
                 // The camera's authored position and rotation become offsets that are later
                 // applied relative to the follow target.
-                InitialPositionOffset = Camera.Position;
-                InitialRotation = Camera.Rotation;
+                InitialPositionOffset = Camera.GameObject.WorldPosition;
+                InitialRotation = Camera.GameObject.WorldRotation;
 
             }
             // Snaps without smoothing so the first pose does not blend from the authored one. This
@@ -135,7 +135,7 @@ namespace Game
             // Built from four parts: the target's spatial parent position, the offset rotated by
             // the target, the zoom offset in camera space, and the animator's translational
             // offset.
-            var cameraFollowPosition = followTarget.GetSpatialParentInclusive().WorldPosition + followTarget.WorldRotation * InitialPositionOffset + Camera.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
+            var cameraFollowPosition = followTarget.GetSpatialParentInclusive().WorldPosition + followTarget.GameObject.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
             var cameraFollowRotation = followTarget.GetSpatialParentInclusive().WorldRotation * InitialRotation * camAnimator.RotationalOffset;
 
             // A value of 1 means the camera fully follows the target. The building reset check
@@ -171,17 +171,17 @@ namespace Game
             // fraction of the gap on each call; 0.1 moves 10% of the remaining distance.
             if (!smooth || !MainTopDownCamera)
             {
-                Camera.WorldPosition = adjustedPosition;
-                Camera.WorldRotation = rotationToApply;
+                Camera.GameObject.WorldPosition = adjustedPosition;
+                Camera.GameObject.WorldRotation = rotationToApply;
             }
             else
             {
-                Camera.WorldPosition = Vector3.Lerp(Camera.WorldPosition, adjustedPosition, SmoothValue);
-                Camera.WorldRotation = Quaternion.Slerp(Camera.WorldRotation, rotationToApply, SmoothValue);
+                Camera.GameObject.GameObject.WorldPosition = Vector3.Lerp(Camera.GameObject.GameObject.WorldPosition, adjustedPosition, SmoothValue);
+                Camera.GameObject.GameObject.WorldRotation = Quaternion.Slerp(Camera.GameObject.GameObject.WorldRotation, rotationToApply, SmoothValue);
                 // The shake reference is the smoothed pose and is refreshed only while the camera
                 // is enabled.
                 if(Camera.Enabled)
-                  camAnimator.SetCamShakeReference(Camera.WorldPosition, Camera.WorldRotation);
+                  camAnimator.SetCamShakeReference(Camera.GameObject.WorldPosition, Camera.GameObject.WorldRotation);
             }
 
             Camera.VerticalFOV = zoomAnimator.CurrentFov;

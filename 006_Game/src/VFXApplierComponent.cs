@@ -216,7 +216,7 @@ namespace Game
             skillVFXHandler = GameObject.GetNearestComponent<SkillVfxHandlerComponent>();
             if (skillVFXHandler != null)
             {
-                skillVFXHandler.owner = Applier;
+                skillVFXHandler.GameObject = Applier;
             }
 
             // The tracking dictionary exists only when unparenting on stop; otherwise it stays
@@ -315,7 +315,7 @@ namespace Game
                         vfxAnimator.AnimationEndedEvent += new Action<VfxAnimatorComponent>((VfxAnimatorComponent) => OnVFXStopped(vfxGo));
                     }
 
-                    vfxAnimator.Owner.AddTag("ImpactVFX");
+                    vfxAnimator.GameObject.AddTag("ImpactVFX");
 
                     // With a null delegate, the animator falls back to destroying its own owner
                     // once the effect ends.

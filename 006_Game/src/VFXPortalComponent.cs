@@ -390,8 +390,8 @@ namespace Game
 				// Maps world XZ to projector units relative to the camera, with z shifted by 2.
 				// For size 20, an item 10 units right of the camera gives x = 0.5. A radius of 5
 				// gives (5+15)/20 = 1.0.
-				float x = (position.X - this.camera.Position.X) / (float)this.size;
-				float z = (position.Z - this.camera.Position.Z - 2f) / (float)this.size;
+				float x = (position.X - this.camera.GameObject.WorldPosition.X) / (float)this.size;
+				float z = (position.Z - this.camera.GameObject.WorldPosition.Z - 2f) / (float)this.size;
 				float num = (radius + 15f) / (float)this.size;
 				PerLayerRenderState perLayerRenderState = FogOfWarSystem.ScenePerLayerRenderState;
 				// Grows the shared buffer by 64 whenever it is allowed to, before each circle.
@@ -504,7 +504,7 @@ namespace Game
 						ushort indexCount = num2;
 						ushort num3 = (ushort)(4 * (count - 1));
 						ushort num4 = 0;
-						Vector3 position = this.camera.Position;
+						Vector3 position = this.camera.GameObject.WorldPosition;
 						float num5 = (float)this.size;
 						Vector3 v = new Vector3(position.X - num5, position.Z - 2f - num5, 0f) / num5;
 						Vector3 v2 = new Vector3(position.X + num5, position.Z - 2f + num5, 0f) / num5;

@@ -201,7 +201,7 @@ class VisualCharacterLoaderComponent : Component
         }
 
         // The visual is deactivated before its owner and subspace are assigned.
-        visual.SetActive(false);
+        visual.Enabled = false;
 
         visual.GameObject = GameObject;
 
