@@ -230,7 +230,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new Ixtarex.Aspects.KeyNotFoundException();
+                    throw new FastAccessException(token);
             }
         }
         private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>()
