@@ -102,12 +102,12 @@ namespace Game
                 Log.Error("No default faction specified!");
             }
 
-            mainCharacterManager = MainCharacterManagerComponent.FindInstance(MainCharacterManagerComponent.DEFAULT_MAIN_CHARACTER_MANAGER);
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             if(mainCharacterManager != null)
             {
                 // Unsubscribing first keeps a single subscription if OnPostStart runs again.
-                mainCharacterManager.UnsubscribeFroCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
-                mainCharacterManager.SubscribeForCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+                mainCharacterManager.CharacterChangedEvent -= MainCharacterManager_CharacterChangedEvent;
+                mainCharacterManager.CharacterChangedEvent += MainCharacterManager_CharacterChangedEvent;
             }
         }
         /// <summary>
@@ -126,7 +126,7 @@ namespace Game
 
                 if (characterFollowed != null)
                 {
-                    CharacterFollowCameraComponent playerCamera = characterFollowed.GetComponent<CharacterFollowCameraComponent>();
+                    CharacterFollowCameraComponent playerCamera = characterFollowed.GameObject.GetComponent<CharacterFollowCameraComponent>();
                     if (playerCamera != null)
                     {
                         mainTopDownCamera = playerCamera.CachedTopDownCamera;
@@ -157,7 +157,7 @@ namespace Game
 
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.UnsubscribeFroCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+                mainCharacterManager.CharacterChangedEvent -= MainCharacterManager_CharacterChangedEvent;
                 mainCharacterManager = null;
             }
         }
@@ -169,7 +169,7 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            mobaCameraFollowOverride = e.CharacterFollowed.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
+            mobaCameraFollowOverride = e.CharacterFollowed.GameObject.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
         }
 
         /// <summary>
@@ -181,7 +181,7 @@ namespace Game
             // Fallback lookup for when no character-changed event has arrived yet.
             if(mobaCameraFollowOverride == null && mainCharacterManager.CharacterFollowed != null)
             {
-                mobaCameraFollowOverride = mainCharacterManager.CharacterFollowed.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
+                mobaCameraFollowOverride = mainCharacterManager.CharacterFollowed.GameObject.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
             }
 
             if(mobaCameraFollowOverride == null)
