@@ -56,7 +56,7 @@ namespace Game
             // StartFadeIn.
             if (fadeInEventName != null && fadeInEventName.Length > 0)
 			{
-                morpheme.DiscreteEvent += MorphemeDiscreteEvent;
+                morpheme.OnDiscreteEvent += MorphemeDiscreteEvent;
 			}
         }
 
@@ -67,7 +67,7 @@ namespace Game
 			// Starts a fade-out run right away, after first applying fadeInCurve at 0.
 			fadeIn = false;
 
-            AnimateMaterials((float)fadeInCurve.Evaluate(0));
+            AnimateMaterials((float)fadeInCurve[0]);
         }
 
         public override void OnUpdate()
@@ -79,18 +79,18 @@ namespace Game
             // Direction true runs for FadeDuration and false for three times that. For 0.5 s, that
             // is 0.5 s and 1.5 s. Once past the end, the curve is applied at 1 and the state
             // returns to idle.
-            if (currentTimer > ((bool)fadeIn ? fadeDuration.Second : fadeDuration.Second * 3))
+            if (currentTimer > ((bool)fadeIn ? fadeDuration.Seconds : fadeDuration.Seconds * 3))
             {
-                AnimateMaterials(((bool)fadeIn ? fadeOutCurve : fadeInCurve).Evaluate(1));
+                AnimateMaterials(((bool)fadeIn ? fadeOutCurve : fadeInCurve)[1]);
                 fadeIn = null;
                 return;
             }
 
             // Elapsed fraction of the current run, between 0 and 1 here. A true direction samples
             // fadeOutCurve and false samples fadeInCurve.
-            float percentage = currentTimer / (((bool)fadeIn) ? fadeDuration.Second : fadeDuration.Second * 3);
+            float percentage = currentTimer / (((bool)fadeIn) ? fadeDuration.Seconds : fadeDuration.Seconds * 3);
 
-            AnimateMaterials(((bool)fadeIn ? fadeOutCurve : fadeInCurve).Evaluate((float)percentage));
+            AnimateMaterials(((bool)fadeIn ? fadeOutCurve : fadeInCurve)[(float)percentage]);
         }
 
         public override void OnStop()
@@ -147,7 +147,7 @@ namespace Game
         /// <param name="value"></param>
         protected virtual void AnimateMaterial(MaterialComponent materialComponent, float value)
         {
-            materialComponent.SetAlphaValue(value);
+            materialComponent.Material.SetParameter("AlphaValue", value);
         }
 
         #endregion
