@@ -105,7 +105,7 @@ namespace Game
                 return;
             }
 
-            if ( e.Message == "Laugh" || e.Message == "Laughing" )
+            if ( e.EventName == "Laugh" || e.EventName == "Laughing" )
             {
                 if ( bossIntroFinishedEvt != null )
                 {

@@ -64,7 +64,7 @@ namespace Game
 
         protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
         {
-            string eventLabel = e.Label;
+            string eventLabel = e.EventName;
 
             if (sfxByEvents == null || !sfxByEvents.ContainsKey(eventLabel))
                 return;

@@ -106,7 +106,7 @@ namespace Game
 
         protected override void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
         {
-            string eventLabel = e.Label;
+            string eventLabel = e.EventName;
 
             if (vfxsByEvents == null || !vfxsByEvents.ContainsKey(eventLabel))
                 return;
