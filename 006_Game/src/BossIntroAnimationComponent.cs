@@ -1,10 +1,8 @@
 using Ixtarex.Sequences;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Net;
 using Ixtarex.Util;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
 using System.Runtime.CompilerServices;
 
 namespace Game
@@ -107,7 +105,7 @@ namespace Game
                 return;
             }
 
-            if ( e.Message == "Laugh" || e.Message == "Laughing" )
+            if ( e.EventName == "Laugh" || e.EventName == "Laughing" )
             {
                 if ( bossIntroFinishedEvt != null )
                 {

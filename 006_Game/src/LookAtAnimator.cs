@@ -1,6 +1,5 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {
@@ -12,6 +11,9 @@ namespace Game
 
         private bool transitionToTargetStarted;
         private bool transitionFromTargetStarted;
+
+        private Quaternion transitionStartRotation;
+        private Quaternion transitionFinalRotation;
 
         private CameraComponent camera;
 
@@ -40,8 +42,8 @@ namespace Game
 
                 // Start and end rotations are recomputed every call from the camera's current
                 // rotation and the target's current position and up vector.
-                transitionStartRotation = camera.GameObject.Transform.LocalRotation;
-                transitionFinalRotation = camera.GameObject.Transform.LocalRotation.LookRotation(targetObject.Transform.Position, targetObject.Transform.Up);
+                transitionStartRotation = camera.GameObject.LocalRotation;
+                transitionFinalRotation = Quaternion.LookAt(targetObject.WorldPosition - camera.GameObject.WorldPosition, targetObject.WorldRotation * Vector3.Up);
             }
 
             if (transitionFromTargetStarted)
@@ -53,7 +55,7 @@ namespace Game
                     transitionFromTargetStarted = false;
                     if (Done != null) Done();
                 }
-                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
+                camera.GameObject.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
             }
         }
 
@@ -65,11 +67,11 @@ namespace Game
             {
                 // Update only applies the rotation; PreUpdate must run first to advance progress
                 // and compute the rotations.
-                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
+                camera.GameObject.LocalRotation = Quaternion.Slerp(transitionStartRotation, transitionFinalRotation, transitionProgress);
             }
             if (transitionFromTargetStarted)
             {
-                camera.GameObject.Transform.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
+                camera.GameObject.LocalRotation = Quaternion.Slerp(transitionFinalRotation, transitionFinalRotation, transitionProgress);
             }
         }
 
@@ -85,7 +87,7 @@ namespace Game
 
         public void StartTransitionFrom(float duration, Action done)
         {
-            transitionFinalRotation = camera.GameObject.Transform.LocalRotation;
+            transitionFinalRotation = camera.GameObject.LocalRotation;
             Done += done;
             transitionToTargetStarted = false;
             transitionFromTargetStarted = true;

@@ -33,12 +33,12 @@ namespace Game
 		/// </summary>
 		public override void OnPostStart()
 		{
-			LayerManager.SetLayer(gameObject, "GraphicsOverlay");
+			GameObject.RenderLayers = "GraphicsOverlay";
 		}
 
 		protected override void OnDestroy()
 		{
-			LayerManager.SetLayer(gameObject, "Graphics");
+			GameObject.RenderLayers = "Graphics";
 		}
 
 		private void SetLayer()

@@ -113,14 +113,14 @@ namespace Game
             Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent -= EventHandler);
             Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent += EventHandler);
 
-            GameObject.SetActive(true);
+            GameObject.Enabled = true;
 
             // In marker mode the previous VFX is the shared object, so it is only hidden.
             // Otherwise it is a spawned copy, and it is destroyed.
             if (CurrentVFX != null)
             {
                 if (isMarker)
-                    CurrentVFX.SetActive(false);
+                    CurrentVFX.Enabled = false;
                 else
                     CurrentVFX.StartDestroy();
             }
@@ -129,19 +129,19 @@ namespace Game
 
             // Marker mode reuses the assigned object. Otherwise each call spawns a new copy at
             // this object's pose.
-            CurrentVFX = isMarker ? e : GameObject.Instantiate(e, GameObject.Transform.WorldPosition, GameObject.Transform.WorldRotation);
+            CurrentVFX = isMarker ? e : GameObject.Instantiate(e, GameObject.WorldPosition, GameObject.WorldRotation);
 
             if (AllegianceType == AllegianceType.Ally)
-                CurrentVFX.SetActive(true);
+                CurrentVFX.Enabled = true;
             else if (AllegianceType == AllegianceType.Enemy)
-                CurrentVFX.SetActive(true);
+                CurrentVFX.Enabled = true;
 
             if (!isMarker)
             {
-                CurrentVFX.Transform.WorldPosition = GameObject.Transform.WorldPosition;
-                CurrentVFX.Transform.WorldRotation = GameObject.Transform.WorldRotation;
+                CurrentVFX.WorldPosition = GameObject.WorldPosition;
+                CurrentVFX.WorldRotation = GameObject.WorldRotation;
                 // Local scale is copied, not world scale.
-                CurrentVFX.Transform.LocalScale = GameObject.Transform.LocalScale;
+                CurrentVFX.LocalScale = GameObject.LocalScale;
             }
         }
 

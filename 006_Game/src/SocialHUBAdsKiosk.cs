@@ -1,19 +1,16 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Database;
-using Ixtarex.OnlinePlatform.Data;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Collections;
-using Game.Components.Online;
 
 namespace Game
 {
 	[Scriptable]
-	class SocialHUBAdsKioskComponent : UserPropertyTableComponent
+	class SocialHUBAdsKioskComponent : PropertyTableComponent
 	{
 		string objectToSpawn;
 
@@ -157,11 +154,11 @@ namespace Game
 		/// obj is passed by ref, so this overload can replace the caller's object, not just fill
 		/// it.
 		/// </summary>
-		public static void ResolveDictAndList(this Table table, Dictionary<string, MyFieldInfo> fieldHeaders, ref object obj, object[] row)
+		public static void ResolveDictAndList(this Database.Table table, Dictionary<string, MyFieldInfo> fieldHeaders, ref object obj, object[] row)
 		{
 		}
 
-		public static void ResolveDictAndList(this Table table, Dictionary<string, MyFieldInfo> header, string objName, object obj, int rowIdx = -1)
+		public static void ResolveDictAndList(this Database.Table table, Dictionary<string, MyFieldInfo> header, string objName, object obj, int rowIdx = -1)
 		{
 		}
 	}

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Ixtarex.Profiling;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
@@ -141,7 +140,7 @@ namespace Game
 
         public override void OnStart()
         {
-            (Owner as GameObject).forEachComponentInChildren<MeshComponent>(m =>
+            (GameObject as GameObject).forEachComponentInChildren<MeshComponent>(m =>
                 m.OnRendered += (renderInfo) =>
                 {
                     if (Time.frameNumber % 10 == 0)
@@ -157,7 +156,7 @@ namespace Game
 
         void InitMeshVertexColor()
         {
-            (Owner as GameObject).forEachComponentInChildren<MeshComponent>(m =>
+            (GameObject as GameObject).forEachComponentInChildren<MeshComponent>(m =>
             {
                 m.hasBeenOrIsBakedForCinematic = true;
             });
@@ -190,7 +189,7 @@ namespace Game
 
             IO.I.CreateDirectory(filePath);
 
-            filePath += System.IO.Path.AltDirectorySeparatorChar + (!useBaseFileName ? Scene.Root.Name + "_" : "") + (activeLightRig != null ? activeLightRig.name : "NONE") + ".bin";
+            filePath += System.IO.Path.AltDirectorySeparatorChar + (!useBaseFileName ? Scene.Root.Name + "_" : "") + (activeLightRig != null ? activeLightRig.Name : "NONE") + ".bin";
 
             Log.PrintColor(this, "[4FD4E3] Saving VertexColors to " + filePath);
 
@@ -240,7 +239,7 @@ namespace Game
             string filePath = Environment.CurrentDirectory + "/GameData/bakes/";
             string fileName = !useBaseFileName ? Scene.Root.Name + "_" : "";
             if (activeLightRig != null)
-                fileName += activeLightRig.name + ".bin";
+                fileName += activeLightRig.Name + ".bin";
             else
                 fileName += "NONE.bin";
 
@@ -262,7 +261,7 @@ namespace Game
                 }
             }
 
-            Log.PrintColor(this, "[1F7415]Loaded vertex color data for " + activeLightRig?.name);
+            Log.PrintColor(this, "[1F7415]Loaded vertex color data for " + activeLightRig?.Name);
 
             using (InFile file = new InFile("file://" + filePath))
             {

@@ -1,7 +1,5 @@
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.Graphics;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Engine.Physics;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -10,6 +8,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
+using Math = System.Math;
 
 namespace Game
 {
@@ -201,7 +201,7 @@ class VisualCharacterLoaderComponent : Component
         }
 
         // The visual is deactivated before its owner and subspace are assigned.
-        visual.SetActive(false);
+        visual.Enabled = false;
 
         visual.GameObject = GameObject;
 
@@ -227,9 +227,9 @@ class VisualCharacterLoaderComponent : Component
 
 
         // Cache the materials.
-        materials = Visual.GetComponentsInChildren<MaterialComponent>();
+        materials = Visual.GetComponentsInChildren<MaterialComponent>().ToArray();
 
-        meshes = Visual.GetComponentsInChildren<MeshComponent>();
+        meshes = Visual.GetComponentsInChildren<MeshComponent>().ToArray();
 
         // Use the rig scale if we are using it instead of the animation scale.
         float morphemeScale = morpheme != null ? morpheme.RigScale : animationScale;
@@ -314,7 +314,7 @@ class VisualCharacterLoaderComponent : Component
             }
 
             var fxComponent = visual.GetComponent<CharacterFXComponent>();
-            fxComponent.gameObject.ForEachComponent<CharacterFXComponent>((x) => {
+            fxComponent.GameObject.ForEachComponent<CharacterFXComponent>((x) => {
                 if (value)
                 {
                     fxComponent.Remove(x);
@@ -335,8 +335,8 @@ class VisualCharacterLoaderComponent : Component
 
             var character = GameObject.GetComponent<CharacterComponent>();
 
-            if (character != null && character.CharacterRole != null)
-                characterRole = character.CharacterRole.Value;
+            if (character != null && character.Role != null)
+                characterRole = character.Role.Value;
 
             var skinType = MOBASkinType.Human;
 
@@ -355,7 +355,7 @@ class VisualCharacterLoaderComponent : Component
 
                 // A marker with no VisibilityComponent is deactivated once the visual's mesh is
                 // processed. If the visual has no MeshComponent, nothing deactivates it.
-                if (marker.GetComponent<VisibilityComponent>() == null && marker.gameObject.GetComponent<VisibilityComponent>() == null)
+                if (marker.GetComponent<VisibilityComponent>() == null && marker.GameObject.GetComponent<VisibilityComponent>() == null)
                 {
                     visual.GetComponent<MeshComponent>()?.CallWhenProcessed(()=>marker.SetActive(false));                                  
                 }
@@ -365,7 +365,7 @@ class VisualCharacterLoaderComponent : Component
                 {
                     var markerMesh = marker.mesh;
 
-                    var markerVisibility = marker.gameObject.GetComponent<VisibilityComponent>();
+                    var markerVisibility = marker.GameObject.GetComponent<VisibilityComponent>();
                 markerMesh.Enabled = marker.renderMesh;                   
                     if (markerVisibility != null)
                     {
@@ -397,7 +397,7 @@ class VisualCharacterLoaderComponent : Component
         if (visual == null)
             return;
 
-        visual.Position = visualOffset;
+        visual.WorldPosition = visualOffset;
 
         // Reset the dynamic joints after repositioning the visual.
         if(resetDynamicJoints)
