@@ -5,9 +5,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Game.Actions;
-using Game.Controls;
-using Game.Panels;
 using Game.Util;
 using System;
 using System.Collections.Generic;
@@ -75,7 +72,7 @@ namespace Game
 		public SkillTarget(ITargetable target, SkillComponent skill)
 		{
 			this.target = new Target(target);
-			this.skillIndex = skill.HudPositionId;
+			this.skillIndex = skill.SkillHudPosition;
 		}
 	}
 

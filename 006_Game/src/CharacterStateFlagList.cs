@@ -5,7 +5,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Game.Character;
 using Newtonsoft.Json.Linq;
-using UpdatePriority = Ixtarex.Engine.GameObject.UpdatePriority;
 
 namespace Game
 {
@@ -142,6 +141,12 @@ namespace Game
 		{
 			get;
 			private set;
+		}
+
+		// A skill is allowed only when no active state forbids it
+		public bool CanUseSkill(SkillComponent skill)
+		{
+			return !activeStates.Exists(x => !x.CanUseSkill(skill));
 		}
 
 		// Update the variables controlled by the active states

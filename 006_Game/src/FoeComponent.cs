@@ -1,6 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Reserved;
-using Ixtarex.Reserved;
 using System.Collections.Generic;
 using System.Linq;
 using Vector3 = Ixtarex.Engine.Math.Vector3;
@@ -213,18 +211,18 @@ namespace Game
         /// Runs with master permission. Each foe must be added only once, because Dictionary.Add
         /// throws on a duplicate key.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Master)]
+        [Remote(RemoteAttribute.Permission.Server)]
         public void AddFoe(GameObject newFoe)
         {
             CharacterComponent component = newFoe.GetComponent<CharacterComponent>(true);
             if (component == null)
             {
-                Debug.LogError(newFoe.Name + " has foe component and it is not a character.");
+                Log.Error(newFoe.Name + " has foe component and it is not a character.");
             }
             else
             {
                 component.PropertyChanged += new PropertyChangedDelegate(this.CharacterPropertyChanged);
-                component.OnDeathEvent += new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
+                component.Health.DeathEvent += new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
                 // The element-based template is used only when the foe's element differs from this
                 // character's.
                 if (eConsts.CSUSE_AUTOMATIC_TEMPLATE_SELECTION_BY_ELEMENT && this.UseAutomaticTemplateSelectionByElement && component.Element != this.character.Element)
@@ -286,7 +284,7 @@ namespace Game
         /// Removing a character that is not a foe leaves the dictionary unchanged. The effect stop
         /// and the unsubscription still run.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Master)]
+        [Remote(RemoteAttribute.Permission.Server)]
         public void RemoveFoe(GameObject foeToRemove, bool force = false)
         {
             CharacterComponent component = foeToRemove.GetComponent<CharacterComponent>(true);
@@ -299,7 +297,7 @@ namespace Game
                 }
             }
             component.PropertyChanged -= new PropertyChangedDelegate(this.CharacterPropertyChanged);
-            component.OnDeathEvent -= new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
+            component.Health.DeathEvent -= new EventHandler<DamageReceivedEventArgs>(this.FoeDeath);
             this.UpdateEnabled();
         }
 
@@ -375,7 +373,7 @@ namespace Game
         private void FoeDeath(object sender, DamageReceivedEventArgs e)
         {
             GameObject gameObject1 = (GameObject)sender;
-            GameObject gameObject2 = e.DamageSource != null ? e.DamageSource.GameObject : null;
+            GameObject gameObject2 = e.Inflictor != null ? e.Inflictor.GameObject : null;
             List<GameObject> gameObjectList = new List<GameObject>();
             if (ReferenceEquals(gameObject2, null))
             {

@@ -1,7 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Templates;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 
@@ -38,6 +36,28 @@ namespace Game
         /// <param name="customParams">Custom parameters attached for the platform (such as color, different ranking)</param>
         public void OnSendMessage(string message, CustomProperties customParams = null)
         {
+        }
+
+        /// <summary>
+        /// Starts listening to the given room on the chat service (without a room, to the one
+        /// ChatRoomName names); the listening task retries until it is connected.
+        /// </summary>
+        /// <param name="room">The room to join, or null</param>
+        protected System.Threading.Tasks.Task StartChatWithCloud(ChatRoom room)
+        {
+            if (room != null)
+                SetChatRoomInfo(room.ChannelName, room.ChannelType == ChannelType.Channel);
+            StartListeningTask();
+            return System.Threading.Tasks.Task.CompletedTask;
+        }
+
+        /// <summary>
+        /// Stops listening and leaves the room on the chat service.
+        /// </summary>
+        protected async System.Threading.Tasks.Task StopChatWithCloud()
+        {
+            StopListeningTask();
+            await LeaveChatRoomAsync(System.Threading.CancellationToken.None);
         }
 
         /// <summary>

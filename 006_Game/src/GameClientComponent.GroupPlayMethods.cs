@@ -1,15 +1,12 @@
 using System;
 using System.Linq;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using Ixtarex.OnlinePlatform.Configuration;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
-using MIG;
 using Ixtarex.Sequences;
 namespace Game
 {

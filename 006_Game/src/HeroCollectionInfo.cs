@@ -1,10 +1,10 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
-using Ixtarex.Engine.Morpheme;
 using Game.Tracking;
 
 namespace Game
@@ -19,9 +19,19 @@ namespace Game
         [SyncReliable]
         HeroVote heroVote;
 
-        public DateTime Obtained { set { obtained = value; } }
-        public DateTime ObtainedAwakened { set { obtainedAwakened = value; } }
-        public HeroVote HeroVote { set { heroVote = value; } }
+        public DateTime Obtained { get { return obtained; } set { obtained = value; } }
+        public DateTime ObtainedAwakened { get { return obtainedAwakened; } set { obtainedAwakened = value; } }
+        public HeroVote HeroVote { get { return heroVote; } set { heroVote = value; } }
+
+        /// <summary>
+        /// The id of the hero this collection entry is for.
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// The star levels of the player's instances of this hero, highest first.
+        /// </summary>
+        public List<int> HeroInstances { get; set; } = new List<int>();
 
         /// <summary>
         /// Excluded from templates and has no public setter. It starts at zero and only grows

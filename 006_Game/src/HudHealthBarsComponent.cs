@@ -349,13 +349,13 @@ namespace Game
 
         public override void OnPostStart()
         {
-            this.mainCharacterManager = this.context.GetComponentManager<MainCharacterManagerComponent>();
+            this.mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             mainCharacterManager.CharacterChangedEvent += MainCharacterManager_CharacterChangedEvent;
             mainTopDownCamera = context.Camera.GetComponent<TopDownCameraComponent>();
 
             gamePreferences = context.ClientGamePreferences;
 
-            this.multiplayer = context.GetComponentManager<MultiplayerComponent>();
+            this.multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
         }
 
         #region Character Callbacks
@@ -366,12 +366,12 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            if (e.NewCharacter && !e.OldCharacter) // enter hub
+            if (e.CharacterFollowed && !e.OldCharacter) // enter hub
             {
-                RegisterCharacter(e.NewCharacter.gameObject);
-                UpdateHealthBarType(e.NewCharacter.gameObject, HealthBarType.Champion);
+                RegisterCharacter(e.CharacterFollowed.GameObject);
+                UpdateHealthBarType(e.CharacterFollowed.GameObject, HealthBarType.Champion);
             }
-            if (!e.NewCharacter && e.OldCharacter) // exit hub and destroy stage
+            if (!e.CharacterFollowed && e.OldCharacter) // exit hub and destroy stage
             {
                 UnregisterCharacter(e.OldCharacter.gameObject);
                 UpdateHealthBarType(e.OldCharacter.gameObject, HealthBarType.Escort);
@@ -440,13 +440,13 @@ namespace Game
                 // because && binds tighter than ||, the target is either an opposite-faction enemy
                 // with showEnemies on, or showAllies is on, which also covers enemies. Third, the
                 // character is the most damaged entity or has at least one meter pending.
-                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.gameObject, mainTopDownCamera.Owner) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
                                         (Faction.Method.IsOppositeFaction(curDmg.Faction, mainTopDownCamera.CommandCharacter.Faction) && showEnemies || showAllies) &&
                                         (curDmg.MostDamagedEntity() || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
                 // Only player characters carry a nickname, looked up by their ClientID; every
                 // other role sends an empty string.
-                string playerName = updateInfo.Damageable.Role == CharacterRole.PlayerCharacter ? context.GetComponentManager<MultiplayerComponent>().GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
+                string playerName = updateInfo.Damageable.Role == CharacterRole.PlayerCharacter ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
                 // The args hold the live HealthBarUpdateInfo object, so listeners see later
                 // changes to it.
                 HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));
@@ -462,10 +462,10 @@ namespace Game
             HealthComponent healthcomponent = ((IDamageable)sender).health;
 
             HealthBarUpdateInfo updateInfo;
-            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+            healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
 
-            updateInfo.HealthAmount = healthcomponent.Health;
-            updateInfo.MaxHealth = healthcomponent.MaxHealth;
+            updateInfo.HealthAmount = healthcomponent.Amount;
+            updateInfo.Max = healthcomponent.Max;
 
             updateInfo.NeedUpdate = true;
             updateInfo.regenHeal = healthcomponent.GetRegenAmount();
@@ -477,8 +477,8 @@ namespace Game
             HealthComponent healthcomponent = ((IDamageable)sender).health;
 
             HealthBarUpdateInfo updateInfo;
-            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
-            updateInfo.HealthAmount = healthcomponent.Health;
+            healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
+            updateInfo.HealthAmount = healthcomponent.Amount;
 
             updateInfo.NeedUpdate = true;
             // The combat-text list is created lazily, so AddCombatText and AddText can append
@@ -497,9 +497,9 @@ namespace Game
             HealthComponent healthcomponent = ((IDamageable)sender).health;
 
             HealthBarUpdateInfo updateInfo;
-            healthBarDatabase.TryGetValue(healthcomponent.Owner, out updateInfo);
+            healthBarDatabase.TryGetValue(healthcomponent.GameObject, out updateInfo);
 
-            updateInfo.HealthAmount = healthcomponent.Health;
+            updateInfo.HealthAmount = healthcomponent.Amount;
             updateInfo.NeedUpdate = true;
             if (updateInfo.CombatTexts == null)
                 updateInfo.CombatTexts = new List<CombatText>();
@@ -515,7 +515,7 @@ namespace Game
             // registered, because the Dictionary indexer throws KeyNotFoundException otherwise.
             if (buffComponent.HasBuffsWithIcon)
             {
-                HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.Owner];
+                HealthBarUpdateInfo updateInfo = healthBarDatabase[buffComponent.GameObject];
                 updateInfo.BuffsToUpdate = buffComponent;
                 updateInfo.NeedUpdate = true;
             }
@@ -563,7 +563,7 @@ namespace Game
                 CharacterAnimatorComponent characterAnimator = sender.GetComponent<CharacterAnimatorComponent>();
 
                 HealthBarUpdateInfo updateInfo;
-                if (healthBarDatabase.TryGetValue(characterAnimator.Owner.gameObject, out updateInfo) && updateInfo != null)
+                if (healthBarDatabase.TryGetValue(characterAnimator.GameObject, out updateInfo) && updateInfo != null)
                 {
                     // An IsCastingAnim value of 1 sets ChannelingTime to 2; any other value resets
                     // it to 0.
@@ -580,7 +580,7 @@ namespace Game
             MeterComponent meter = (MeterComponent)sender;
 
             HealthBarUpdateInfo updateInfo;
-            if (healthBarDatabase.TryGetValue(meter.Owner, out updateInfo))
+            if (healthBarDatabase.TryGetValue(meter.GameObject, out updateInfo))
             {
                 if (updateInfo.MetersToUpdate == null)
                     updateInfo.MetersToUpdate = new HashSet<MeterComponent>();
@@ -595,7 +595,7 @@ namespace Game
         private void OnShieldChanged(object sender, EventArgs e)
         {
             ShieldComponent shield = (ShieldComponent)sender;
-            HealthBarUpdateInfo updateInfo = healthBarDatabase[shield.Owner];
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[shield.GameObject];
             updateInfo.ShieldAmount = shield.CurrentHealth;
             updateInfo.ShieldMax = shield.MaxHealth;
             updateInfo.NeedUpdate = true;
@@ -615,7 +615,7 @@ namespace Game
         private void OnDamageEndureChangedEvent(object sender, EventArgs e)
         {
             DamageEndureComponent damageEndure = (DamageEndureComponent)sender;
-            HealthBarUpdateInfo updateInfo = healthBarDatabase[damageEndure.Owner];
+            HealthBarUpdateInfo updateInfo = healthBarDatabase[damageEndure.GameObject];
             updateInfo.DamageEnduredAmount = damageEndure.DamageEndureAmount;
             updateInfo.NeedUpdate = true;
         }
@@ -704,7 +704,7 @@ namespace Game
             MeterComponent[] allowedMeters = damageable.MetersWithBars;
             foreach (MeterComponent meter in allowedMeters)
             {
-                meter.UpdateEvent += CharacterMeterUpdateEvent;
+                meter.MeterUpdateEvent += CharacterMeterUpdateEvent;
             }
 
             CharacterAnimatorComponent characterAnimator;
@@ -752,10 +752,10 @@ namespace Game
                     type = HealthBarType.Boss;
                 else if (levelParameters.playerCharacters.Contains(character))
                     type = HealthBarType.Champion;
-                else if (levelParameters.minionWaveManager.IsMinionFromAnyWave(character.gameObject))
+                else if (levelParameters.minionWaveManager.IsMinionFromAnyWave(character.GameObject))
                     type = HealthBarType.Minion;
 
-                UpdateHealthBarType(character.gameObject, type);
+                UpdateHealthBarType(character.GameObject, type);
 
                 // Registering a champion also flushes the characters waiting in
                 // levelParameters.pendingCharacters.
@@ -862,7 +862,7 @@ namespace Game
                 MeterComponent[] allowedMeters = damageable.MetersWithBars;
                 foreach (MeterComponent meter in allowedMeters)
                 {
-                    meter.UpdateEvent -= CharacterMeterUpdateEvent;
+                    meter.MeterUpdateEvent -= CharacterMeterUpdateEvent;
                 }
 
                 ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
@@ -950,7 +950,7 @@ namespace Game
         public void FocusTarget(IDamageable damageable)
         {
             HealthBarUpdateInfo healthBar;
-            if (healthBarDatabase.TryGetValue(damageable.gameObject, out healthBar))
+            if (healthBarDatabase.TryGetValue(damageable.GameObject, out healthBar))
             {
                 healthBar.IsFocused = true;
                 healthBar.NeedUpdate = true;

@@ -6,12 +6,11 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 using Newtonsoft.Json;
-using WeatherConditions = Game.LevelsComponent.ConfigProvider.WeatherConditions;
 using Object = System.Object;
 
 namespace Game
 {
-    [Component("Meta/LootInfo", isFinal: false)]
+    [Component("Meta/LootInfo", false)]
     public class LootInfoComponent : Component, IFastAccess
     {
         private List<LootInfo> lootInfoCollection;
@@ -24,8 +23,9 @@ namespace Game
         protected override void OnCreate()
         {
             lootInfoCollection = new List<LootInfo>();
-            lootInfoDatabaseLoader = new DatabaseLoader(LootInfoDatabaseChanged);
-            lootInfoDatabaseLoader.Start("LootInfoDatabase");
+            lootInfoDatabaseLoader = new DatabaseLoader();
+            lootInfoDatabaseLoader.TablesChanged += LootInfoDatabaseChanged;
+            lootInfoDatabaseLoader.Load("LootInfoDatabase", World);
         }
 
         /// <summary>
@@ -33,7 +33,8 @@ namespace Game
         /// </summary>
         protected override void OnDestroy()
         {
-            lootInfoDatabaseLoader.Stop();
+            lootInfoDatabaseLoader.TablesChanged -= LootInfoDatabaseChanged;
+            lootInfoDatabaseLoader.Dispose();
         }
 
         /// <summary>

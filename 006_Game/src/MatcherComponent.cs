@@ -6,7 +6,6 @@ using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Clouds;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -565,6 +564,7 @@ namespace Game
       public int Level
       {
         set { level = value; }
+        get { return level; }
       }
 
       public string PlayerName

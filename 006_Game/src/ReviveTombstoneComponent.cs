@@ -33,6 +33,14 @@ namespace Game
         [TemplateIgnore(true)]
         [Browsable(false)]
         public PlayerComponent Player { private get; set; }
+
+        /// <summary>
+        /// The tombstone of the local player's fallen character.
+        /// </summary>
+        bool IsLocallyOwned
+        {
+            get { return Player != null && Player.IsLocalPlayer; }
+        }
         
         [TemplateIgnore(true)]
         [Browsable(false)]
@@ -40,8 +48,10 @@ namespace Game
 
         public TransformComponent Transform { get; private set; }
 
+        public Vector3 Position { get { return GameObject.WorldPosition; } }
+
         // This variable must be dirty and NOT change all the time - no use outside of the automatic synchronization
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.ALWAYS_DIRTY)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public int DummyVariableToMakeSureTheGameObjectIsSynchronized { private get; set; }
 
         #endregion
@@ -57,9 +67,8 @@ namespace Game
         {
             base.OnStart();
 
-            // This stays null before OnStart. The as-cast also leaves it null if the transform is
-            // not a TransformComponent.
-            Transform = transform as TransformComponent;
+            // This stays null before OnStart, and when the object has no TransformComponent.
+            Transform = GameObject.GetComponent<TransformComponent>();
         }
 
         public override void OnStop()
@@ -70,6 +79,24 @@ namespace Game
         #endregion
 
         #region ISelectable Members
+
+        /// <summary>
+        /// A tombstone is picked on its round hit box.
+        /// </summary>
+        public bool IsNearlyCircular()
+        {
+            return true;
+        }
+
+        public float GetRadius()
+        {
+            return HitboxRadius;
+        }
+
+        bool ISelectable.CanBeSelectedBy(CharacterComponent character, bool mustSee)
+        {
+            return IsLocallyOwned;
+        }
 
         bool ISelectable.CanBeSelected
         {

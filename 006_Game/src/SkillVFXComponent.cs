@@ -1,10 +1,8 @@
 using Ixtarex.Aspects;
-using Ixtarex.DB.CSharp.Structs;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Ixtarex.Templates.Keywords;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
@@ -133,7 +131,7 @@ namespace Game
 
             var evaluationContext = new EvaluationContext();
 
-            evaluationContext.SetVariable("Self", skill.Caster);
+            evaluationContext.SetVariable("Self", skill.SkillOwner);
             evaluationContext.SetVariable("Target", selector.Target);
 
             if (prePoolCondition != null &&
@@ -169,7 +167,7 @@ namespace Game
             if (selectedVFXs.Count == 0)
             {
                 DBTable vfxSettingsTable = Database.Get("Skill VFX").GetTable();
-                DBTable generalSubstitution = vfxSettingsTable.GetForeignTable("General Substitution", skill.Caster.AssetPath);
+                DBTable generalSubstitution = vfxSettingsTable.GetForeignTable("General Substitution", skill.SkillOwner.AssetPath);
 
                 selectedVFXs = generalSubstitution == null ? new List<string>() : new List<string>(generalSubstitution.GetColumn("Asset Path"));
 

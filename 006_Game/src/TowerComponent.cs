@@ -6,9 +6,7 @@ using Game.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Collections;
-using Ixtarex.Topology;
-using Random = Game.Util.Random;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -27,6 +25,24 @@ namespace Game
         [TemplateIgnore(true)][Browsable(false)]
         public FactionComponent Faction { get; }
         public CharacterComponent TowerCharacter { get; }
+
+        public Vector3 Position { get { return GameObject.WorldPosition; } }
+
+        /// <summary>
+        /// A tower without a living tower character counts as dead.
+        /// </summary>
+        public bool IsDead { get { return TowerCharacter == null || TowerCharacter.Health.Alive == false; } }
+
+        public float DistanceToSq(Vector3 position)
+        {
+            return Vector3.DistanceSq(Position, position);
+        }
+
+        /// <summary>
+        /// Two slots naming the characters near the tower ("null" for an empty slot); the grid
+        /// rewrites them as characters come and go.
+        /// </summary>
+        public List<string> NearbyCharacters { get; } = new List<string> { "null", "null" };
         #endregion
         #region Importants parameters
 
@@ -53,13 +69,13 @@ namespace Game
 
         public override void OnPostStart()
         {
-            lanes = World.FindGameObjects("Lane").FindComponents<LaneComponent>(x => Vector2.Distance(GameObject.Position.xz, x.GameObject.Position.xz) < 10f);
+            lanes = World.FindGameObjects("Lane").FindComponents<LaneComponent>(x => Vector2.Distance(GameObject.WorldPosition.xz, x.GameObject.WorldPosition.xz) < 10f);
 
             fightManager = GameObject.FindComponent<FightManagerComponent>(true);
 
             fightManager.AddActivationBlocker(GameObject);
 
-            fightManager.FightOver += OnFightOver;
+            fightManager.FightOverEvent += OnFightOver;
         }
 
         public override void OnStop()
@@ -67,7 +83,7 @@ namespace Game
             if (TowerCharacter != null)
                 TowerCharacter.CharacterDeathEvent -= OnDeathEvent;
             
-            fightManager.FightOver -= OnFightOver;
+            fightManager.FightOverEvent -= OnFightOver;
         }
 
         private void OnDeathEvent(object sender, DamageReceivedEventArgs e)
@@ -78,7 +94,7 @@ namespace Game
         private void OnFightOver(object sender, FightOverEventArgs e)
         {
             CharacterComponent character = GameObject.FindComponent<CharacterComponent>();
-            if(!character)
+            if(character == null)
                 return;
 
             // The removal is sent only while the Invulnerable tag is active on the tower
@@ -214,14 +230,14 @@ namespace Game
 
         private void FindTarget()
         {
-            if (!TowerCharacter)
+            if (TowerCharacter == null)
             {
                 return;
             }
 
             // An existing target is kept. A new one comes only from enemy minions, taking the
             // first non-null entry.
-            if(towerCharacter)
+            if (towerCharacter != null)
             {
                 return;
             }

@@ -140,11 +140,13 @@ namespace Game
 
         public bool IsTagged
         {
+            get { return isTagged; }
             set
             {
-      
+                isTagged = value;
             }
         }
+        bool isTagged;
 
         public string SpawnName
         {
@@ -307,7 +309,7 @@ namespace Game
                     this.StatOverrideID = ((string)(value));
                     return;
                 default:
-                    this.SetPropertyTableValue(token, level, value);
+                    base.SetFastValue(token, level, value);
                     return;
             }
         }

@@ -7,6 +7,7 @@ using Ixtarex.Aspects;
 using System.ComponentModel;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -64,7 +65,7 @@ namespace Game
 		{
 			// When a WavePullPawnComponent is present, it alone drives spawning. The spawner is
 			// neither started nor stopped.
-			if ( this.GetComponent< WavePullPawnComponent >( out var wavePawnPullComponent ) )
+			if ( GameObject.TryGetComponent< WavePullPawnComponent >( out var wavePawnPullComponent ) )
 			{
 				await wavePawnPullComponent.Start( cancellationToken );
 				return true;

@@ -1,3 +1,4 @@
+using Ixtarex.Engine;
 using Game;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
@@ -20,7 +21,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            charComp = context.runtime.GetComponent<CharacterComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
