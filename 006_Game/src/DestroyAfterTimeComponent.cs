@@ -41,6 +41,37 @@ namespace Game
 
         public override void OnUpdate()
         {
+            // Runs the call scheduled by InvokeOnce once its delay has passed.
+            if (invokeMethod == null)
+                return;
+            invokeDelay -= World.DeltaTime;
+            if (invokeDelay > 0f)
+                return;
+            var method = invokeMethod;
+            invokeMethod = null;
+            GetType().GetMethod(method).Invoke(this, null);
+        }
+
+        string invokeMethod;
+        float invokeDelay;
+
+        /// <summary>
+        /// Schedules the public method of this component named so, to run once after delay seconds
+        /// of the world's time; it replaces the call scheduled before.
+        /// </summary>
+        void InvokeOnce(string method, float delay)
+        {
+            invokeMethod = method;
+            invokeDelay = delay;
+        }
+
+        /// <summary>
+        /// Cancels the scheduled call of the method named so.
+        /// </summary>
+        void InvokeStop(string method)
+        {
+            if (invokeMethod == method)
+                invokeMethod = null;
         }
 
         public void SelfDestruct()
@@ -51,7 +82,7 @@ namespace Game
                 destroyEvent.Invoke(this, EventArgs.Empty);
             }
 
-            Destroy(GameObject);
+            GameObject.Destroy();
         }
 
         public void ResetTimer()

@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
@@ -14,28 +13,23 @@ namespace Game
 		{
 			base.OnCreate ();
 
-			ProfileComponent.LocalProfileLoadedEvent += ProfileLoaded;			
-			// Every language change queues an analytics report of the new language. The handler is
-			// attached once per creation and never detached.
-			LanguageChangedEvent += delegate {
-				RunTaskAsync ("RunCoreAnalyticsTask", 3, () => CoreAnalytics.SendLanguageEvent ());
-			};			
+			World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 		}
 
 		protected override void OnDestroy()
 		{
 			base.OnDestroy();
 
-			// The profile event is static, so it must be detached here or it keeps calling this
+			// The handler is on the world, so it must be detached here or it keeps calling this
 			// destroyed component.
-			ProfileComponent.LocalProfileLoadedEvent -= ProfileLoaded;
+			World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 		}
 
 		private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
 		{
 			// Each profile load switches back to the default language, overriding any earlier
 			// choice.
-			SetLanguageAsync (GetDefaultLanguage());
+			SetLanguage (World.LocalizationFormatter.DefaultLanguage);
 		}
 
 		[Debug("TestLanguage")]
@@ -43,13 +37,13 @@ namespace Game
 		{
 			// Toggles the language: English goes to Russian, and any other language goes back to
 			// English.
-			switch (LocalizationComponent.Language)
+			switch (GameApplication.Instance.World.Localization.Language.LanguageCode)
 			{
 			case "en":
-				await GameLocalization.SetLanguageAsync("ru");
+				await GameApplication.Instance.World.Localization.SetLanguageAsync("ru");
 				break;
 			default:
-				await LocalizationComponent.SetLanguageAsync("en");
+				await GameApplication.Instance.World.Localization.SetLanguageAsync("en");
 				break;
 			}
 		}

@@ -98,5 +98,7 @@ namespace Game
 			get { return leaderSkillElement; }
 			set { leaderSkillElement = value; }
 		}
+
+		public string GetId() { return skillId; }
 	}
 }
