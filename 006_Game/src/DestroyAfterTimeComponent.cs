@@ -85,6 +85,14 @@ namespace Game
             GameObject.Destroy();
         }
 
+        /// <summary>
+        /// Destroys the object once time seconds have passed, in place of the pending delay.
+        /// </summary>
+        public void ForceDestroyTime(float time)
+        {
+            this.InvokeOnce("SelfDestruct", time);
+        }
+
         public void ResetTimer()
         {
             // Stops the pending call first, so only one SelfDestruct stays scheduled.
