@@ -24,7 +24,10 @@ namespace Game
         Sub,
         Goal,
         EventBingo,
-        All
+        All,
+        Mission,
+        Boss,
+        Roadmap,
     }
 
     public enum ActivityJournalType

@@ -244,7 +244,8 @@ namespace Game
             Abandonned,
             InvalidId,
             EventOver,
-            Error
+            Error,
+            Undefined
         }
 
         /// <summary>
