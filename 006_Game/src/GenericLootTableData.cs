@@ -1,4 +1,3 @@
-using Experience = PlayerProfile.Experience;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 using Game.Tracking;

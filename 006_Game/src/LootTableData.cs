@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Experience = PlayerProfile.Experience;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 

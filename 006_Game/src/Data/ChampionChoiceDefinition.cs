@@ -26,6 +26,7 @@ namespace Game.Data
         
         public int TestID
         {
+            get { return testId; }
             set { testId = value; }
         }
 
@@ -33,36 +34,43 @@ namespace Game.Data
 
         public string ChampionID
         {
+            get { return championId; }
             set { championId = value; }
         }
 
         public int ChampionTier
         {
+            get { return championTier; }
             set { championTier = value; }
         }
 
         public int ChampionLevel
         {
+            get { return championLevel; }
             set { championLevel = value; }
         }
 
         public string BonusSet
         {
+            get { return bonusSet; }
             set { bonusSet = value; }
         }
 
         public string GearSet
         {
+            get { return gearSet; }
             set { gearSet = value; }
         }
 
         public string SkillUps
         {
+            get { return skillUps; }
             set { skillUps = value; }
         }
 
         public bool SkipTest
         {
+            get { return skipTest; }
             set { skipTest = value; }
         }
 

@@ -27,6 +27,7 @@ namespace Game.Data
 
         public int ChampionTier
         {
+            get { return championTier; }
             set
             {
                 championTier = value;
@@ -37,6 +38,7 @@ namespace Game.Data
 
         public int ChampionLevel
         {
+            get { return championLevel; }
             set
             {
                 championLevel = value;
@@ -46,6 +48,7 @@ namespace Game.Data
 
         public float BonusAttack
         {
+            get { return bonusAttack; }
             set
             {
                 bonusAttack = value;
@@ -55,6 +58,7 @@ namespace Game.Data
 
         public float BonusAttackPercent
         {
+            get { return bonusAttackPercent; }
             set
             {
                 bonusAttackPercent = value;
@@ -64,6 +68,7 @@ namespace Game.Data
 
         public float BonusAttackSpeed
         {
+            get { return bonusAttackSpeed; }
             set
             {
                 bonusAttackSpeed = value;
@@ -73,6 +78,7 @@ namespace Game.Data
 
         public float BonusDefense
         {
+            get { return bonusDefense; }
             set
             {
                 bonusDefense = value;
@@ -82,6 +88,7 @@ namespace Game.Data
 
         public float BonusDefensePercent
         {
+            get { return bonusDefensePercent; }
             set
             {
                 bonusDefensePercent = value;
@@ -91,6 +98,7 @@ namespace Game.Data
 
         public float BonusHealth
         {
+            get { return bonusHealth; }
             set
             {
                 bonusHealth = value;
@@ -100,6 +108,7 @@ namespace Game.Data
 
         public float BonusHealthPercent
         {
+            get { return bonusHealthPercent; }
             set
             {
                 bonusHealthPercent = value;
@@ -109,6 +118,7 @@ namespace Game.Data
 
         public float BonusCritRate
         {
+            get { return bonusCritRate; }
             set
             {
                 bonusCritRate = value;
@@ -118,6 +128,7 @@ namespace Game.Data
 
         public float BonusCritDamage
         {
+            get { return bonusCritDamage; }
             set
             {
                 bonusCritDamage = value;
@@ -127,6 +138,7 @@ namespace Game.Data
 
         public float BonusCooldownSpeed
         {
+            get { return bonusCooldownSpeed; }
             set
             {
                 bonusCooldownSpeed = value;
@@ -136,6 +148,7 @@ namespace Game.Data
 
         public float BonusAccuracy
         {
+            get { return bonusAccuracy; }
             set
             {
                 bonusAccuracy = value;
@@ -145,6 +158,7 @@ namespace Game.Data
 
         public float BonusResistance
         {
+            get { return bonusResistance; }
             set
             {
                 bonusResistance = value;
@@ -154,6 +168,7 @@ namespace Game.Data
 
         public float BonusMoveSpeed
         {
+            get { return bonusMoveSpeed; }
             set
             {
                 bonusMoveSpeed = value;
@@ -164,6 +179,7 @@ namespace Game.Data
 
         public bool BonusLeech
         {
+            get { return bonusLeech; }
             set
             {
                 bonusLeech = value;
@@ -174,6 +190,7 @@ namespace Game.Data
 
         public bool BonusStun
         {
+            get { return bonusStun; }
             set
             {
                 bonusStun = value;
@@ -184,6 +201,7 @@ namespace Game.Data
 
         public string GearSet
         {
+            get { return gearSet; }
             set
             {
                 gearSet = value;
@@ -194,6 +212,7 @@ namespace Game.Data
 
         public string SkillUps
         {
+            get { return skillUps; }
             set
             {
                 skillUps = value;

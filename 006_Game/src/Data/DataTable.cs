@@ -9,7 +9,7 @@ namespace Game.Data
     /// <summary>
     /// In-memory table of rows, indexed both by key and in load order.
     /// </summary>
-    public class DataTable<KeyType, DataType> where DataType : GameData<KeyType>
+    public class DataTable<KeyType, DataType> : IEnumerable<DataType> where DataType : GameData<KeyType>
     {
         string name;
         Database source;
@@ -67,6 +67,24 @@ namespace Game.Data
             this.data = userList.ToDictionary(data => data.Id, data => data);
             this.list = userList;
             this.IsValid = true;
+        }
+
+        /// <summary>
+        /// Puts the rows in the order of their keys.
+        /// </summary>
+        public void Sort()
+        {
+            this.list.Sort((a, b) => Comparer<KeyType>.Default.Compare(a.Id, b.Id));
+        }
+
+        public IEnumerator<DataType> GetEnumerator()
+        {
+            return this.list.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Game.Data
             get
             {
                 return from n in tables
-                           select n.Table;
+                           select n.Name;
             }
         }
 
@@ -75,7 +75,7 @@ namespace Game.Data
                 this.tables.ForEach(table =>
                 {
                     table.Sort();
-                    Console.WriteLine(table.Table);
+                    Console.WriteLine(table.Name);
                 });
             }
         }

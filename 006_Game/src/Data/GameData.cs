@@ -44,7 +44,7 @@ namespace Game.Data
 
         public int Index
         {
-            set => this.index = value;
+            get => index; set => this.index = value;
         }
     }
 }

@@ -77,20 +77,20 @@ namespace Game.Data
         public List<GearInstance> Gears;
 
         public override int Id { get; }
-        public int Slot { set { slot = value; } }
-        public string GearSet { set { gearSet = value; } }
-        public int Level { set { level = value; } }
-        public string Quality { set { quality = value; } }
-        public string MainStat { set { mainStat = value; } }
-        public float MainStatValue { set { mainStatValue = value; } }
-        public string SubStat1 { set { subStat1 = value; } }
-        public float SubStat1Value { set { subStat1Value = value; } }
-        public string SubStat2 { set { subStat2 = value; } }
-        public float SubStat2Value { set { subStat2Value = value; } }
-        public string SubStat3 { set { subStat3 = value; } }
-        public float SubStat3Value { set { subStat3Value = value; } }
-        public string SubStat4 { set { subStat4 = value; } }
-        public float SubStat4Value { set { subStat4Value = value; } }
+        public int Slot { get { return slot; } set { slot = value; } }
+        public string GearSet { get { return gearSet; } set { gearSet = value; } }
+        public int Level { get { return level; } set { level = value; } }
+        public string Quality { get { return quality; } set { quality = value; } }
+        public string MainStat { get { return mainStat; } set { mainStat = value; } }
+        public float MainStatValue { get { return mainStatValue; } set { mainStatValue = value; } }
+        public string SubStat1 { get { return subStat1; } set { subStat1 = value; } }
+        public float SubStat1Value { get { return subStat1Value; } set { subStat1Value = value; } }
+        public string SubStat2 { get { return subStat2; } set { subStat2 = value; } }
+        public float SubStat2Value { get { return subStat2Value; } set { subStat2Value = value; } }
+        public string SubStat3 { get { return subStat3; } set { subStat3 = value; } }
+        public float SubStat3Value { get { return subStat3Value; } set { subStat3Value = value; } }
+        public string SubStat4 { get { return subStat4; } set { subStat4 = value; } }
+        public float SubStat4Value { get { return subStat4Value; } set { subStat4Value = value; } }
         public World World { set { } }
         public GearSetData.Type GearType { get; }
         public Rarity.Type GearRarity { get; }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Console = Ixtarex.Util.Log;
 using Ixtarex.Engine;
 using Ixtarex.Collections;
 using Ixtarex.Util;
@@ -23,6 +22,7 @@ namespace Game.Data
 
         public int TestID
         {
+            get { return testId; }
             set
             {
                 testId = value;
@@ -45,6 +45,7 @@ namespace Game.Data
 
         public string TestDesc
         {
+            get { return testDesc; }
             set
             {
                 testDesc = value;
@@ -54,6 +55,7 @@ namespace Game.Data
 
         public string ChampionsListID
         {
+            get { return championsListId; }
             set
             {
                 championsListId = value;
@@ -63,6 +65,7 @@ namespace Game.Data
 
         public string TeamID
         {
+            get { return teamId; }
             set
             {
                 teamId = value;
@@ -72,6 +75,7 @@ namespace Game.Data
 
         public string Difficulty
         {
+            get { return difficulty; }
             set
             {
                 difficulty = value;
@@ -81,6 +85,7 @@ namespace Game.Data
 
         public int Floor
         {
+            get { return floor; }
             set
             {
                 floor = value;
@@ -90,6 +95,7 @@ namespace Game.Data
 
         public string LevelPath
         {
+            get { return levelPath; }
             set
             {
                 levelPath = value;
@@ -99,6 +105,7 @@ namespace Game.Data
 
         public int NumberOfAttempts
         {
+            get { return numberOfAttempts; }
             set
             {
                 numberOfAttempts = value;
@@ -109,6 +116,7 @@ namespace Game.Data
 
         public string ExpectedResult
         {
+            get { return expectedResult; }
             set
             {
                 expectedResult = value;
@@ -166,6 +174,7 @@ namespace Game.Data
 
         public float TimeScale
         {
+            get { return timeScale; }
             set
             {
                 timeScale = value;
@@ -175,6 +184,7 @@ namespace Game.Data
 
         public int Timeout
         {
+            get { return timeout; }
             set
             {
                 timeout = value;
@@ -185,6 +195,7 @@ namespace Game.Data
 
         public int Attempts
         {
+            get { return attempts; }
             set
             {
                 attempts = value;
@@ -195,6 +206,7 @@ namespace Game.Data
 
         public Ixtarex.Engine.Database Data
         {
+            get { return data; }
             set
             {
                 data = value;
@@ -206,6 +218,7 @@ namespace Game.Data
 
         public DataTable<int, ChampionChoiceDefinition> ChampionsDB
         {
+            get { return championsDb; }
             set
             {
                 championsDb = value;
@@ -216,6 +229,7 @@ namespace Game.Data
 
         public DataTable<string, BonusSetDefinition> BonusDB
         {
+            get { return bonusDb; }
             set
             {
                 bonusDb = value;
@@ -226,6 +240,7 @@ namespace Game.Data
 
         public string Details
         {
+            get { return details; }
             set
             {
                 details = value;
@@ -235,6 +250,7 @@ namespace Game.Data
         private TimeSpan duration;
         public TimeSpan Duration
         {
+            get { return duration; }
             set
             {
                 duration = value;
@@ -244,6 +260,7 @@ namespace Game.Data
         private ResultType result;
         public ResultType Result
         {
+            get { return result; }
             set
             {
                 result = value;
@@ -254,6 +271,7 @@ namespace Game.Data
 
         public string Objective
         {
+            get { return objective; }
             set
             {
                 objective = value;
@@ -264,6 +282,7 @@ namespace Game.Data
 
         public int[] ResultStats
         {
+            get { return resultStats; }
             set
             {
                 resultStats = value;
@@ -274,6 +293,7 @@ namespace Game.Data
 
         public List<ResultEntry> Results 
         {
+            get { return results; }
             set
             {
                 results = value;
@@ -400,6 +420,7 @@ namespace Game.Data
         private List<DataAndInstance> members;
         public List<DataAndInstance> Members
         {
+            get { return members; }
             set
             {
                 members = value;

@@ -18,6 +18,7 @@ namespace Game.Data
 
         public string TestId
         {
+            get { return testId; }
             set
             {
                 testId = value;
@@ -27,6 +28,7 @@ namespace Game.Data
 
         public string TestType
         {
+            get { return testType; }
             set
             {
                 testType = value;

@@ -27,6 +27,7 @@ namespace Game.Output
 
 		public float Value
 		{
+			get { return statValue; }
 			set
 			{
 				statValue = value;

@@ -26,16 +26,16 @@ namespace Game.Output
 		/// Stored after ToPlain conversion rather than as given.
 		/// </summary>
 		public string Reason { set { reason = value.ToPlain(); } }
-		public int Attempt { set { attempt = value; } }
-		public int Time { set { time = value; } }
-		public float Health { set { health = value; } }
-		public float Heal { set { heal = value; } }
-		public float Damage { set { damage = value; } }
-		public float DamageOverTime { set { damageOverTime = value; } }
-		public float DamageWithSkills { set { damageWithSkills = value; } }
-		public Dictionary<string, int> Skills { set { skills = value; } }
-		public Dictionary<string, float> Damages { set { damages = value; } }
-		public int Kills { set { kills = value; } }
+		public int Attempt { get { return attempt; } set { attempt = value; } }
+		public int Time { get { return time; } set { time = value; } }
+		public float Health { get { return health; } set { health = value; } }
+		public float Heal { get { return heal; } set { heal = value; } }
+		public float Damage { get { return damage; } set { damage = value; } }
+		public float DamageOverTime { get { return damageOverTime; } set { damageOverTime = value; } }
+		public float DamageWithSkills { get { return damageWithSkills; } set { damageWithSkills = value; } }
+		public Dictionary<string, int> Skills { get { return skills; } set { skills = value; } }
+		public Dictionary<string, float> Damages { get { return damages; } set { damages = value; } }
+		public int Kills { get { return kills; } set { kills = value; } }
 
 		public enum ReportReason
 		{

@@ -66,6 +66,7 @@ namespace Game.Output
 
         public float Health
         {
+            get { return health; }
             set
             {
                 health = value;
@@ -73,6 +74,7 @@ namespace Game.Output
         }
         public float Attack
         {
+            get { return attack; }
             set
             {
                 attack = value;
@@ -80,6 +82,7 @@ namespace Game.Output
         }
         public float Defense
         {
+            get { return defense; }
             set
             {
                 defense = value;
@@ -87,6 +90,7 @@ namespace Game.Output
         }
         public float MoveSpeed
         {
+            get { return moveSpeed; }
             set
             {
                 moveSpeed = value;
@@ -94,6 +98,7 @@ namespace Game.Output
         }
         public float AttackSpeed
         {
+            get { return attackSpeed; }
             set
             {
                 attackSpeed = value;
@@ -101,6 +106,7 @@ namespace Game.Output
         }
         public float Range
         {
+            get { return range; }
             set
             {
                 range = value;
@@ -108,6 +114,7 @@ namespace Game.Output
         }
         public float CritRate
         {
+            get { return critRate; }
             set
             {
                 critRate = value;
@@ -115,6 +122,7 @@ namespace Game.Output
         }
         public float CritDamage
         {
+            get { return critDamage; }
             set
             {
                 critDamage = value;
@@ -122,6 +130,7 @@ namespace Game.Output
         }
         public float Accuracy
         {
+            get { return accuracy; }
             set
             {
                 accuracy = value;
@@ -129,6 +138,7 @@ namespace Game.Output
         }
         public float Resistance
         {
+            get { return resistance; }
             set
             {
                 resistance = value;
@@ -136,6 +146,7 @@ namespace Game.Output
         }
         public float SkillCooldownSpeed
         {
+            get { return skillCooldownSpeed; }
             set
             {
                 skillCooldownSpeed = value;
@@ -143,6 +154,7 @@ namespace Game.Output
         }
         public float StunRate
         {
+            get { return stunRate; }
             set
             {
                 stunRate = value;
@@ -150,6 +162,7 @@ namespace Game.Output
         }
         public float HealthLeech
         {
+            get { return healthLeech; }
             set
             {
                 healthLeech = value;

@@ -39,11 +39,11 @@ namespace Game.Output
         /// Private setter-only wrappers let the constructor assign fields through names that match
         /// its locals.
         /// </summary>
-        HeroData heroData { set => hero = value; }
-        CharacterComponent character { set => characterComponent = value; }
-        StatsComponent stats { set => statsComponent = value; }
-        List<GearInstance> gearInstance { set => gearInstances = value; }
-        List<GearSetDefinition> gearSource { set => gearSources = value; }
+        HeroData heroData { get => hero; set => hero = value; }
+        CharacterComponent character { get => characterComponent; set => characterComponent = value; }
+        StatsComponent stats { get => statsComponent; set => statsComponent = value; }
+        List<GearInstance> gearInstance { get => gearInstances; set => gearInstances = value; }
+        List<GearSetDefinition> gearSource { get => gearSources; set => gearSources = value; }
 
         public TeamMember(ChampionDefinition data, GameObject instance) : this()
         {
@@ -152,24 +152,24 @@ namespace Game.Output
             }
         }
 
-        public string Id { set => id = value; }
-        public int NaturalTier { set => naturalTier = value; }
-        public int Tier { set => perfPoints = value; }
-        public int Level { set => level = value; }
-        public string Element { set => element = value; }
-        public string Role { set => role = value; }
-        public string Universe { set => universe = value; }
-        public MemberStats Base { set => baseStats = value; }
-        public MemberStats Stats { set => finalStats = value; }
-        public MemberStats Combat { set => combatStats = value; }
-        internal float DamageOverTime { set => dps = value; }
-        internal float DamageWithSkills { set => dpsSkill = value; }
-        public List<MemberPerfs> Perfs { set => perfs = value; }
-        internal Dictionary<string, int> Skills { set => skillsLevel = value; }
-        internal Dictionary<string, float> Damages { set => skillDamage = value; }
-        internal List<string> Kills { set => kills = value; }
-        public string SkillsUp { set => skillUp = value; }
-        MemberGear GearContainer { set => gearContainer = value; }
+        public string Id { get => id; set => id = value; }
+        public int NaturalTier { get => naturalTier; set => naturalTier = value; }
+        public int Tier { get => perfPoints; set => perfPoints = value; }
+        public int Level { get => level; set => level = value; }
+        public string Element { get => element; set => element = value; }
+        public string Role { get => role; set => role = value; }
+        public string Universe { get => universe; set => universe = value; }
+        public MemberStats Base { get => baseStats; set => baseStats = value; }
+        public MemberStats Stats { get => finalStats; set => finalStats = value; }
+        public MemberStats Combat { get => combatStats; set => combatStats = value; }
+        internal float DamageOverTime { get => dps; set => dps = value; }
+        internal float DamageWithSkills { get => dpsSkill; set => dpsSkill = value; }
+        public List<MemberPerfs> Perfs { get => perfs; set => perfs = value; }
+        internal Dictionary<string, int> Skills { get => skillsLevel; set => skillsLevel = value; }
+        internal Dictionary<string, float> Damages { get => skillDamage; set => skillDamage = value; }
+        internal List<string> Kills { get => kills; set => kills = value; }
+        public string SkillsUp { get => skillUp; set => skillUp = value; }
+        MemberGear GearContainer { get => gearContainer; set => gearContainer = value; }
 
         public Dictionary<string, GearSlot> Gear
         {

@@ -72,14 +72,14 @@ namespace Game.Output
             }
         }
 
-        public string Description { set => description = value; }
-        public string Details { set => details = value; }
-        public string Expected { set => expected = value; }
-        public int Attempts { set => attempts = value; }
-        public int Success { set => success = value; }
-        public int Failure { set => failure = value; }
-        public int Timeout { set => timeout = value; }
-        public int Other { set => other = value; }
+        public string Description { get => description; set => description = value; }
+        public string Details { get => details; set => details = value; }
+        public string Expected { get => expected; set => expected = value; }
+        public int Attempts { get => attempts; set => attempts = value; }
+        public int Success { get => success; set => success = value; }
+        public int Failure { get => failure; set => failure = value; }
+        public int Timeout { get => timeout; set => timeout = value; }
+        public int Other { get => other; set => other = value; }
 
         /// <summary>
         /// Each read returns a new array, or null when nothing was stored.

@@ -30,12 +30,12 @@ namespace Game.Output
 
         public int Revision
         {
-            set => this.build = value;
+            get => build; set => this.build = value;
         }
 
         public string BuildNumber
         {
-            set => BuildNumber_ = value;
+            get => BuildNumber_; set => BuildNumber_ = value;
         }
 
         public class TestSummary
