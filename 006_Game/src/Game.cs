@@ -52,59 +52,87 @@ namespace Game
         }
         public bool PlayAnimation {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return playAnimation; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { playAnimation = value; }
         }
         public string TutoFailId {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return tutoFailId; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { tutoFailId = value; }
         }
         public Dictionary<int, int> SkillLockValueDict {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return skillLockValueDict; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { skillLockValueDict = value; }
         }
         public float RandomLootPercentageCollected {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return randomLootPercentageCollected; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { randomLootPercentageCollected = value; }
         }
         public float DestructibleLootPercentageCollected {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return destructibleLootPercentageCollected; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { destructibleLootPercentageCollected = value; }
         }
         public Dictionary<string, int> PotionsEarned {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return potionsEarned; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { potionsEarned = value; }
         }
         public Dictionary<string, int> PotionsSpent {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return potionsSpent; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { potionsSpent = value; }
         }
         public int? ChampionEventCompletedRounds {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return championEventCompletedRounds; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { championEventCompletedRounds = value; }
         }
         public List<bool> GuildWarRoundResults {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return guildWarRoundResults; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { guildWarRoundResults = value; }
         }
         public Dictionary<int, int> GuildWarDeathCount {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return guildWarDeathCount; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { guildWarDeathCount = value; }
         }
         public string Level {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return level; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { level = value; }
         }
         public Dictionary<string, string> Achievements {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return achievements; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { achievements = value; }
         }
         public bool UseSpeedStone {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return useSpeedStone; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { useSpeedStone = value; }
         }
         public bool IsAutoReplay {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return isAutoReplay; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { isAutoReplay = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public EndMissionArgs()
@@ -127,31 +155,45 @@ namespace Game
         private int brNeeded;
         public StartMissionStatus SubStatus {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return subStatus; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { subStatus = value; }
         }
         public Dictionary<Stats.Type, StatValue> ClanBonus {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return clanBonus; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { clanBonus = value; }
         }
         public string TutorialStep {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return tutorialStep; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { tutorialStep = value; }
         }
         public string ArenaOpponentName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return arenaOpponentName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { arenaOpponentName = value; }
         }
         public string DefenseTeamId {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return defenseTeamId; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { defenseTeamId = value; }
         }
         public LoadoutHeroCollection SpawnInfos {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return spawnInfos; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { spawnInfos = value; }
         }
         public int BRNeeded {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return brNeeded; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { brNeeded = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StartMissionResult()
@@ -177,27 +219,39 @@ namespace Game
         private Dictionary<string, int> defenseGuardianSkills;
         public GuildWarMissionStatus SubStatus {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return subStatus; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { subStatus = value; }
         }
         public Dictionary<Stats.Type, StatValue> ClanBonus {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return clanBonus; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { clanBonus = value; }
         }
         public string TutorialStep {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return tutorialStep; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { tutorialStep = value; }
         }
         public string ArenaOpponentName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return arenaOpponentName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { arenaOpponentName = value; }
         }
         public List<LoadoutHeroCollection> SpawnInfos {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return spawnInfos; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { spawnInfos = value; }
         }
         public Dictionary<string, int> DefenseGuardianSkills {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return defenseGuardianSkills; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { defenseGuardianSkills = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StartGuildWarMissionResult()
@@ -215,11 +269,15 @@ namespace Game
         private List<LevelRewardData> rewards;
         public ClaimScenarioMissionStatus SubStatus {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return subStatus; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { subStatus = value; }
         }
         public List<LevelRewardData> Rewards {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return rewards; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { rewards = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ClaimScenarioMissionResult()
@@ -264,27 +322,39 @@ namespace Game
         private Dictionary<int, int> guildWarDeathCount;
         public Status StatusCode {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return statusCode; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { statusCode = value; }
         }
         public List<LevelRewardData> Rewards {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return rewards; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { rewards = value; }
         }
         public int? CompletedRounds {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return completedRounds; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { completedRounds = value; }
         }
         public bool PlayAnimation {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return playAnimation; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { playAnimation = value; }
         }
         public List<bool> GuildWarRoundResults {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return guildWarRoundResults; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { guildWarRoundResults = value; }
         }
         public Dictionary<int, int> GuildWarDeathCount {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return guildWarDeathCount; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { guildWarDeathCount = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MissionResult()
@@ -329,43 +399,63 @@ namespace Game
         private int speedStonesQty;
         public string Type {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return type; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { type = value; }
         }
         public Difficulty Level {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return level; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { level = value; }
         }
         public string EnergyId {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return energyId; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { energyId = value; }
         }
         public int EnergyQty {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return energyQty; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { energyQty = value; }
         }
         public string LootTableGroup {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return lootTableGroup; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { lootTableGroup = value; }
         }
         public string RandomLootDataTable {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return randomLootDataTable; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { randomLootDataTable = value; }
         }
         public string MenuLoadout {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return menuLoadout; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { menuLoadout = value; }
         }
         public int Capacity {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return capacity; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { capacity = value; }
         }
         public string DialogueIDTable {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return dialogueIDTable; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { dialogueIDTable = value; }
         }
         public List<DialogComponent.DialogMission> DialogMission {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return dialogMission; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { dialogMission = value; }
         }
         public double CooldownHours {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -373,31 +463,45 @@ namespace Game
         }
         public int? Floor {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return floor; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { floor = value; }
         }
         public bool HasBossPreview {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return hasBossPreview; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { hasBossPreview = value; }
         }
         public Rarity.Type? GearsMaxRarity {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return gearsMaxRarity; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { gearsMaxRarity = value; }
         }
         public int? GearsMaxTiers {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return gearsMaxTiers; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { gearsMaxTiers = value; }
         }
         public int? IndexSlot {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return indexSlot; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { indexSlot = value; }
         }
         public List<LevelRewardData> FirstTimeRewards {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return firstTimeRewards; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { firstTimeRewards = value; }
         }
         public int SpeedStonesQty {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return speedStonesQty; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { speedStonesQty = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DifficultyData()
@@ -453,7 +557,9 @@ namespace Game
         private int lootTableGroupIndexLoaded;
         public string Type {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return type; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { type = value; }
         }
         /// <summary>
         /// This is virtual, so a subclass can replace it. None of the LevelData subclasses here
@@ -461,51 +567,75 @@ namespace Game
         /// </summary>
         public virtual string Scenario {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return scenario; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { scenario = value; }
         }
         public string Mission {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return mission; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { mission = value; }
         }
         public string DifficultyGroup {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return difficultyGroup; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { difficultyGroup = value; }
         }
         public LevelType LevelType {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return levelType; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { levelType = value; }
         }
         public string LevelPath {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return levelPath; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { levelPath = value; }
         }
         public string ObjectiveStringIdOverride {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return objectiveStringIdOverride; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { objectiveStringIdOverride = value; }
         }
         public bool IsDebug {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return isDebug; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { isDebug = value; }
         }
         public string MissionTipStringID {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return missionTipStringID; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { missionTipStringID = value; }
         }
         public List<string> LoadingHintId {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return loadingHintId; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { loadingHintId = value; }
         }
         public bool IsRepeatable {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return isRepeatable; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { isRepeatable = value; }
         }
         public string BossSkillOverrideTable {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return bossSkillOverrideTable; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { bossSkillOverrideTable = value; }
         }
         public string ExclusiveTutoVersion {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return _exclusiveTutoVersion; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { _exclusiveTutoVersion = value; }
         }
         /// <summary>
         /// TemplateIgnore(true) appears only on these three LevelData properties. Any member meant
@@ -514,17 +644,23 @@ namespace Game
         [TemplateIgnore(true)]
         public bool Loaded {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return loaded; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { loaded = value; }
         }
         [TemplateIgnore(true)]
         public bool LootLoaded {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return lootLoaded; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { lootLoaded = value; }
         }
         [TemplateIgnore(true)]
         public int LootTableGroupIndexLoaded {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return lootTableGroupIndexLoaded; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { lootTableGroupIndexLoaded = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public LevelData()
@@ -552,19 +688,27 @@ namespace Game
         private int priority;
         public string DungeonName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return dungeonName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { dungeonName = value; }
         }
         public string ImgPath {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return imgPath; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { imgPath = value; }
         }
         public string DisplayNameStringID {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return displayNameStringID; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { displayNameStringID = value; }
         }
         public int Priority {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return priority; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { priority = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DungeonData()
@@ -588,7 +732,9 @@ namespace Game
         private List<CurrencyReward> rewards;
         public string RivalName {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return rivalName; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { rivalName = value; }
         }
         /// <summary>
         /// This int Level is unrelated to DifficultyData.Level, which is a Difficulty, and to
@@ -596,11 +742,15 @@ namespace Game
         /// </summary>
         public int Level {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return level; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { level = value; }
         }
         public int UnlockAtPlayerLevel {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return unlockAtPlayerLevel; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { unlockAtPlayerLevel = value; }
         }
         /// <summary>
         /// This is a getter-only auto-property, so it can be assigned only in a constructor or
@@ -621,7 +771,9 @@ namespace Game
         private int level;
         public int Level {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { }
+            get { return level; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { level = value; }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ArenaData()

@@ -25,9 +25,9 @@ namespace Game
         string errorMessage;
         string levelToLoad;
 
-        public int Id { set { id = value; } }
-        public bool ServerError { set { serverError = value; } }
-        public string ErrorMessage { set { errorMessage = value; } }
-        public string LevelToLoad { set { levelToLoad = value; } }
+        public int Id { get { return id; } set { id = value; } }
+        public bool ServerError { get { return serverError; } set { serverError = value; } }
+        public string ErrorMessage { get { return errorMessage; } set { errorMessage = value; } }
+        public string LevelToLoad { get { return levelToLoad; } set { levelToLoad = value; } }
     }
 }

@@ -18,10 +18,10 @@ namespace Game
         }
 
         private RequestStatus status;
-        public RequestStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] set { status = value; } }
+        public RequestStatus Status { [MethodImpl(MethodImplOptions.NoInlining)] get { return status; } set { status = value; } }
 
         private string errorMessage;
-        public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] set { errorMessage = value; } }
+        public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] get { return errorMessage; } set { errorMessage = value; } }
 
         private bool timeoutHandled;
         /// <summary>
@@ -54,34 +54,34 @@ namespace Game
     public class TransactionResponse<E> : UserInterfaceRequestResponse where E : struct, System.IConvertible
     {
         private E subStatus;
-        public E SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public E SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class GenericBuyTransactionResponse<E> : TransactionResponse<E> where E : struct, System.IConvertible
     {
         private List<string> missingCurrencies;
-        public List<string> MissingCurrencies { [MethodImpl(MethodImplOptions.NoInlining)] set { missingCurrencies = value; } }
+        public List<string> MissingCurrencies { [MethodImpl(MethodImplOptions.NoInlining)] get { return missingCurrencies; } set { missingCurrencies = value; } }
     }
 
     public class GameCmdResponse : UserInterfaceRequestResponse
     {
         private object responseObject;
-        public object ResponseObject { [MethodImpl(MethodImplOptions.NoInlining)] set { responseObject = value; } }
+        public object ResponseObject { [MethodImpl(MethodImplOptions.NoInlining)] get { return responseObject; } set { responseObject = value; } }
     }
 
     public class UserInterfaceRequestResponseUnequipGearStatus : UserInterfaceRequestResponse
     {
         private UnequipGearStatus subStatus;
-        public UnequipGearStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public UnequipGearStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class BuyItemUserInterfaceRequestResponse : UserInterfaceRequestResponse
     {
         private ShopItem.BuyResult result;
-        public ShopItem.BuyResult Result { [MethodImpl(MethodImplOptions.NoInlining)] set { result = value; } }
+        public ShopItem.BuyResult Result { [MethodImpl(MethodImplOptions.NoInlining)] get { return result; } set { result = value; } }
 
         private string shopId;
-        public string ShopId { [MethodImpl(MethodImplOptions.NoInlining)] set { shopId = value; } }
+        public string ShopId { [MethodImpl(MethodImplOptions.NoInlining)] get { return shopId; } set { shopId = value; } }
 
         /// <summary>
         /// Public field, not a property, so callers assign it directly. It is null until a list is
@@ -90,85 +90,85 @@ namespace Game
         public List<LevelRewardData> Rewards;
 
         private bool isIAP;
-        public bool IsIAP { [MethodImpl(MethodImplOptions.NoInlining)] set { isIAP = value; } }
+        public bool IsIAP { [MethodImpl(MethodImplOptions.NoInlining)] get { return isIAP; } set { isIAP = value; } }
     }
 
     public class EvolutionUserInterfaceRequestResponse : UserInterfaceRequestResponse
     {
         private EvolutionStatus subStatus;
-        public EvolutionStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public EvolutionStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
 
         private HeroDef heroDef;
-        public HeroDef HeroDef { [MethodImpl(MethodImplOptions.NoInlining)] set { heroDef = value; } }
+        public HeroDef HeroDef { [MethodImpl(MethodImplOptions.NoInlining)] get { return heroDef; } set { heroDef = value; } }
 
         private List<SkillComponent.SkillHudPositionId> skillUps;
-        public List<SkillComponent.SkillHudPositionId> SkillUps { [MethodImpl(MethodImplOptions.NoInlining)] set { skillUps = value; } }
+        public List<SkillComponent.SkillHudPositionId> SkillUps { [MethodImpl(MethodImplOptions.NoInlining)] get { return skillUps; } set { skillUps = value; } }
 
         private string chatInfo;
-        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { chatInfo = value; } }
+        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] get { return chatInfo; } set { chatInfo = value; } }
     }
 
     public class BlackMarketBuyItemResponse : UserInterfaceRequestResponse
     {
         private BlackMarketOperationResult blackMarketStatus;
-        public BlackMarketOperationResult BlackMarketStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { blackMarketStatus = value; } }
+        public BlackMarketOperationResult BlackMarketStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return blackMarketStatus; } set { blackMarketStatus = value; } }
     }
 
     public class BlackMarketRefreshResponse : UserInterfaceRequestResponse
     {
         private BlackMarketRefreshResult blackMarketStatus;
-        public BlackMarketRefreshResult BlackMarketStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { blackMarketStatus = value; } }
+        public BlackMarketRefreshResult BlackMarketStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return blackMarketStatus; } set { blackMarketStatus = value; } }
     }
 
     public class PowerUpUserInterfaceRequestResponse : UserInterfaceRequestResponse
     {
         private PowerUpStatus subStatus;
-        public PowerUpStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public PowerUpStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
 
         private HeroDef heroDef;
-        public HeroDef HeroDef { [MethodImpl(MethodImplOptions.NoInlining)] set { heroDef = value; } }
+        public HeroDef HeroDef { [MethodImpl(MethodImplOptions.NoInlining)] get { return heroDef; } set { heroDef = value; } }
 
         private List<SkillComponent.SkillHudPositionId> skillUps;
-        public List<SkillComponent.SkillHudPositionId> SkillUps { [MethodImpl(MethodImplOptions.NoInlining)] set { skillUps = value; } }
+        public List<SkillComponent.SkillHudPositionId> SkillUps { [MethodImpl(MethodImplOptions.NoInlining)] get { return skillUps; } set { skillUps = value; } }
 
         private string chatInfo;
-        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { chatInfo = value; } }
+        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] get { return chatInfo; } set { chatInfo = value; } }
     }
 
     public class GearPowerUpUserInterfaceRequestResponse : UserInterfaceRequestResponse
     {
         private GearPowerUpStatus subStatus;
-        public GearPowerUpStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public GearPowerUpStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
 
         private bool powerUpSuccessed;
-        public bool PowerUpSuccessed { [MethodImpl(MethodImplOptions.NoInlining)] set { powerUpSuccessed = value; } }
+        public bool PowerUpSuccessed { [MethodImpl(MethodImplOptions.NoInlining)] get { return powerUpSuccessed; } set { powerUpSuccessed = value; } }
 
         private int numLevelUps;
-        public int NumLevelUps { [MethodImpl(MethodImplOptions.NoInlining)] set { numLevelUps = value; } }
+        public int NumLevelUps { [MethodImpl(MethodImplOptions.NoInlining)] get { return numLevelUps; } set { numLevelUps = value; } }
 
         private GearInstance newGear;
-        public GearInstance NewGear { [MethodImpl(MethodImplOptions.NoInlining)] set { newGear = value; } }
+        public GearInstance NewGear { [MethodImpl(MethodImplOptions.NoInlining)] get { return newGear; } set { newGear = value; } }
 
         private SubStats subStats;
-        public SubStats SubStats { [MethodImpl(MethodImplOptions.NoInlining)] set { subStats = value; } }
+        public SubStats SubStats { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStats; } set { subStats = value; } }
 
         private string chatInfo;
-        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { chatInfo = value; } }
+        public string ChatInfo { [MethodImpl(MethodImplOptions.NoInlining)] get { return chatInfo; } set { chatInfo = value; } }
     }
 
     public class InboxMessageResponse : UserInterfaceRequestResponse
     {
         private InboxMessage.ClaimResult subStatus;
-        public InboxMessage.ClaimResult SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public InboxMessage.ClaimResult SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class CaptchaResponse : UserInterfaceRequestResponse
     {
         private ClientCaptchaResult captcha;
-        public ClientCaptchaResult Captcha { [MethodImpl(MethodImplOptions.NoInlining)] set { captcha = value; } }
+        public ClientCaptchaResult Captcha { [MethodImpl(MethodImplOptions.NoInlining)] get { return captcha; } set { captcha = value; } }
 
         private CaptchaComponent.CaptchaSessionStatus sessionStatus;
-        public CaptchaComponent.CaptchaSessionStatus SessionStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { sessionStatus = value; } }
+        public CaptchaComponent.CaptchaSessionStatus SessionStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return sessionStatus; } set { sessionStatus = value; } }
     }
 
     public class CaptchaValidationResponse : UserInterfaceRequestResponse
@@ -177,13 +177,13 @@ namespace Game
         /// <summary>
         /// Write-only; the value is stored in isValid.
         /// </summary>
-        public bool isValidAnswer { [MethodImpl(MethodImplOptions.NoInlining)] set { isValid = value; } }
+        public bool isValidAnswer { [MethodImpl(MethodImplOptions.NoInlining)] get { return isValid; } set { isValid = value; } }
     }
 
     public class ClaimInboxMessageResponse : InboxMessageResponse
     {
         private List<LevelRewardData> rewards;
-        public List<LevelRewardData> Rewards { [MethodImpl(MethodImplOptions.NoInlining)] set { rewards = value; } }
+        public List<LevelRewardData> Rewards { [MethodImpl(MethodImplOptions.NoInlining)] get { return rewards; } set { rewards = value; } }
     }
 
     /// <summary>
@@ -208,9 +208,9 @@ namespace Game
     public class ClaimedSpendingEventMilestoneRewards : UserInterfaceRequestResponse
     {
         private List<LevelRewardData> givenRewards;
-        public List<LevelRewardData> GivenRewards { [MethodImpl(MethodImplOptions.NoInlining)] set { givenRewards = value; } }
+        public List<LevelRewardData> GivenRewards { [MethodImpl(MethodImplOptions.NoInlining)] get { return givenRewards; } set { givenRewards = value; } }
         private List<LevelRewardData> mailedRewards;
-        public List<LevelRewardData> MailedRewards { [MethodImpl(MethodImplOptions.NoInlining)] set { mailedRewards = value; } }
+        public List<LevelRewardData> MailedRewards { [MethodImpl(MethodImplOptions.NoInlining)] get { return mailedRewards; } set { mailedRewards = value; } }
     }
 
     public class DownloadIconUserInterfaceRequestResponse : UserInterfaceRequestResponse
@@ -221,40 +221,40 @@ namespace Game
     public class AwakeningUserInterfaceRequestResponse : UserInterfaceRequestResponse
     {
         private AwakeningStatus subStatus;
-        public AwakeningStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public AwakeningStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
 
         private HeroDef newHero;
-        public HeroDef NewHero { [MethodImpl(MethodImplOptions.NoInlining)] set { newHero = value; } }
+        public HeroDef NewHero { [MethodImpl(MethodImplOptions.NoInlining)] get { return newHero; } set { newHero = value; } }
     }
 
     public class ReviveRequestResponse : UserInterfaceRequestResponse
     {
         private ReviveStatus subStatus;
-        public ReviveStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public ReviveStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class CollectSocialChestRequestResponse : UserInterfaceRequestResponse
     {
         private CollectSocialChestStatus subStatus;
-        public CollectSocialChestStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public CollectSocialChestStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
 
         private string currencyType;
-        public string CurrencyType { [MethodImpl(MethodImplOptions.NoInlining)] set { currencyType = value; } }
+        public string CurrencyType { [MethodImpl(MethodImplOptions.NoInlining)] get { return currencyType; } set { currencyType = value; } }
 
         private int currencyAmount;
-        public int CurrencyAmount { [MethodImpl(MethodImplOptions.NoInlining)] set { currencyAmount = value; } }
+        public int CurrencyAmount { [MethodImpl(MethodImplOptions.NoInlining)] get { return currencyAmount; } set { currencyAmount = value; } }
     }
 
     public class UnsummonRequestResponse : UserInterfaceRequestResponse
     {
         private UnsummonStatus subStatus;
-        public UnsummonStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public UnsummonStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class SetHeroPropertiesResponse : UserInterfaceRequestResponse
     {
         private SetHeroPropertiesStatus subStatus;
-        public SetHeroPropertiesStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public SetHeroPropertiesStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class UpgradeOutfitResponse : UserInterfaceRequestResponse
@@ -273,7 +273,7 @@ namespace Game
         }
 
         private UpgradeOutfitStatus subStatus;
-        public UpgradeOutfitStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public UpgradeOutfitStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     public class EquipOutfitResponse : UserInterfaceRequestResponse
@@ -290,7 +290,7 @@ namespace Game
             LockedOutfit,
         }
         private EquipOutfitStatus subStatus;
-        public EquipOutfitStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public EquipOutfitStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
     }
 
     /// <summary>
@@ -299,17 +299,17 @@ namespace Game
     public class IrisRedeemRequestResponse : UserInterfaceRequestResponse
     {
         private IrisRedeemStatus subStatus;
-        public IrisRedeemStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public IrisRedeemStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
         private int softCurrency;
-        public int SoftCurrency { [MethodImpl(MethodImplOptions.NoInlining)] set { softCurrency = value; } }
+        public int SoftCurrency { [MethodImpl(MethodImplOptions.NoInlining)] get { return softCurrency; } set { softCurrency = value; } }
         private int hardCurrency;
-        public int HardCurrency { [MethodImpl(MethodImplOptions.NoInlining)] set { hardCurrency = value; } }
+        public int HardCurrency { [MethodImpl(MethodImplOptions.NoInlining)] get { return hardCurrency; } set { hardCurrency = value; } }
     }
 
     public class TwitchRedeemRequestResponse : UserInterfaceRequestResponse
     {
         private TwitchRedeemStatus subStatus;
-        public TwitchRedeemStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { subStatus = value; } }
+        public TwitchRedeemStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
         /// <summary>
         /// Public field; it is null until a list is assigned.
         /// </summary>

@@ -26,7 +26,7 @@ namespace Game
         /// </summary>
         public FusionResultStatus SubStatus
         {
-            set
+            get { return _subStatus; } set
             {
                 this._subStatus = value;
             }
