@@ -191,8 +191,14 @@ namespace Game
         }
         #endregion
         #region base
+        /// <summary>
+        /// The running game database: set while the component lives.
+        /// </summary>
+        public static GameDatabase Instance { get; private set; }
+
         protected override void OnCreate()
         {
+            Instance = this;
             foreach (string levelName in debugLevelList)
             {
                 #if UNITY_EDITOR
@@ -371,6 +377,8 @@ namespace Game
         }
         protected override void OnDestroy()
         {
+            if (Instance == this)
+                Instance = null;
             UnregisterClanBonus();
 
             championsDatabaseLoader.Dispose();
