@@ -709,9 +709,9 @@ namespace Game
                 CheckResetClanRewards();
                 for (int i = 0; i < value.Count; i++)
                 {
-                    if (!_clanRewardsSent.Contains(value[i]))
+                    if (!clanRewardsSent.Contains(value[i]))
                     {
-                        _clanRewardsSent.Add(value[i]);
+                        clanRewardsSent.Add(value[i]);
                     }
                 }
             }
@@ -722,10 +722,10 @@ namespace Game
         {
             if (GameState.USER_CLANGIFTREWARD == 0)
             {
-                int size = _clanRewardsSent.Count;
+                int size = clanRewardsSent.Count;
                 for (int i = 0; i < size; i++)
                 {
-                    _clanRewardsSent.RemoveAt(0);
+                    clanRewardsSent.RemoveAt(0);
                 }
 
                 // INIT CLAN CONTRIBUTION

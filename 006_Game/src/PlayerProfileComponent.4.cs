@@ -661,39 +661,45 @@ namespace Game
         }
 
         /// <summary>
-        /// Currencies, CurrencyLimits, MOBACurrencyLimits and Energies are write-only, and the
-        /// dictionaries assigned to them are not stored.
+        /// The player's currencies (amount by currency id), their limits and energies, kept in
+        /// the profile's fields.
         /// </summary>
         [SyncReliable]
         [TemplateIgnore]
         protected Dictionary<string, int> Currencies
         {
+            get { return currencies; }
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set { currencies = value; }
         }
 
         [SyncReliable]
         [TemplateIgnore]
         private Dictionary<string, CurrencyLimit> CurrencyLimits
         {
+            get { return currencyLimits; }
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set { currencyLimits = value; }
         }
+
+        Dictionary<string, CurrencyLimit> mobaCurrencyLimits;
 
         [SyncReliable]
         [TemplateIgnore]
         public Dictionary<string, CurrencyLimit> MOBACurrencyLimits
         {
+            get { return mobaCurrencyLimits; }
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set { mobaCurrencyLimits = value; }
         }
 
         [SyncReliable]
         [TemplateIgnore]
         protected Dictionary<string, EnergyData> Energies
         {
+            get { return energies; }
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set { energies = value; }
         }
 
         public event EventHandler<CurrencyReceivedArgs> OnCurrencyReceived

@@ -87,6 +87,7 @@ namespace Game
 			subscriptionHelper.Trigger("", "popup_closed",0.01f);
 		}
 
+		int mobaUnlockScenario;
 		[Ixtarex.Engine.SyncReliable]
 		[TemplateIgnore(false)]
 		public int MobaUnlockScenario
@@ -171,6 +172,7 @@ namespace Game
 
 		//Server To Client (Snapshots)
 		#region Server calls Client Section
+		List<RequestResult> requestResults;
 		[TemplateIgnore(false)]
 		private List<RequestResult> RequestResults
 		{
@@ -181,6 +183,7 @@ namespace Game
 			}
 		}
 
+		List<uint> pendingResults;
 		/// <summary>
 		/// Server &lt;-&gt; Client transactions
 		/// </summary>
@@ -200,6 +203,7 @@ namespace Game
 
         #endregion
 
+        bool finishedTutorial;
         [SyncReliable]
         public bool FinishedTutorial
         {
@@ -212,6 +216,7 @@ namespace Game
 
         public event EventHandler TutorialFinishedEvent;
 
+		int highestApplicationVersion;
 		[SyncReliable]
 		public int HighestApplicationVersion
 		{
@@ -222,6 +227,7 @@ namespace Game
 			}
 		}
 
+		int creationVersion;
 		[SyncReliable]
 		public int CreationVersion
 		{
@@ -242,6 +248,7 @@ namespace Game
 			}
         }
 
+		ServerSection serverSection;
 		[TemplateIgnore(true)]
 		public ServerSection ServerSection
 		{
@@ -279,6 +286,7 @@ namespace Game
 				savedChatSection.chatHistories.Add(new ChatHistoryInfo(fedID));
 		}
 
+		SavedChatsInfo savedChatSection;
 		[SyncReliable]
 		[TemplateIgnore(true)]
 		public SavedChatsInfo SavedChatSection
@@ -301,6 +309,7 @@ namespace Game
 			}
         }
 
+        GameProfileSection gameProfileSection;
 		[TemplateIgnore(true)]
         public GameProfileSection GameProfileSection
         {
@@ -382,6 +391,7 @@ namespace Game
 			});
 		}
 
+		TimeSpan localDeltaTime;
 		[TemplateIgnore(true)]
 		public TimeSpan LocalDeltaTime
 		{
@@ -393,6 +403,7 @@ namespace Game
 			}
 		}
 
+		bool isTimeZoneSet;
 		public bool IsTimeZoneSet
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -415,11 +426,13 @@ namespace Game
         }
 
 
+        DateTime autoSaveNextTime;
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void ResetAutoSaveTimer()
         {
             // The timer uses local time, as ShouldSave does.
-            autoSaveNextTime = Time.Now;
+            autoSaveNextTime = DateTime.Now;
             
             // If NextFloat yields a value in [0, 1), the interval is scaled by 1.0 to 1.5. For
             // example, a saveOnlineInterval of 300 seconds puts the next save 300 to 450 seconds
@@ -446,7 +459,7 @@ namespace Game
 			{
 				// Saves never happen before the tutorial is finished, even when the timer has
 				// elapsed.
-				return autoSave && finishedTutorial && autoSaveNextTime <= Time.Now;
+				return autoSave && finishedTutorial && autoSaveNextTime <= DateTime.Now;
 			}
 		}
 
@@ -521,6 +534,8 @@ namespace Game
         {
             localSaveHelper.Delete();
         }
+
+		bool starterPackPurchased;
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Set StarterPack Purchased")]
@@ -1198,6 +1213,7 @@ namespace Game
 			}
 		}
 
+		bool needToRefreshCRM;
 		[SyncReliable]
 		[TemplateIgnore(true)]
 		public bool NeedToRefreshCRM
@@ -1229,6 +1245,7 @@ namespace Game
 		#endregion
 
 		#region TimeOut Popup Variables
+		int transactionCountSinceLastSave;
 		private int TransactionCountSinceLastSave
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1245,6 +1262,7 @@ namespace Game
 		#endregion
 
 		#region LOCK PROFILE SAVE
+		string profileOwnerRoomId;
 		public string ProfileOwnerRoomId
 		{
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1377,6 +1395,7 @@ namespace Game
             EditorUIHelper.Instance.Hide();
         }
 
+		Dictionary<string, CascadeItem> cascadeInfo;
 		[Ixtarex.Engine.SyncReliable]
 		public Dictionary<string, CascadeItem> CascadeItems
 		{
@@ -1443,6 +1462,7 @@ namespace Game
             }
         }
 
+		Dictionary<string, List<DateTime>> boughtItemsWithLimitations;
         [SyncReliable]
 		public Dictionary<string, List<DateTime>> BoughtItemsWithLimitations
         {
@@ -1544,6 +1564,7 @@ namespace Game
                 boughtItemsWithLimitations.Remove(itemToRemove);
         }
 
+        List<FriendGift> friendGiftSent;
         [SyncReliable]
         public List<FriendGift> FriendGiftSent
         {

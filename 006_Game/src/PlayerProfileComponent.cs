@@ -142,6 +142,8 @@ namespace Game
 		#region Guildwar
 
 		private GuildwarData guildwarData;
+		private GuildwarDefenseSection guildwarDefenseSection;
+		private GuildwarDefenseLoadoutSection guildwarDefenseLoadoutSection;
 		private bool isCachingGuildwar;
 		/// <summary>
 		/// This is static, so the opponent is shared by every PlayerProfileComponent instance and

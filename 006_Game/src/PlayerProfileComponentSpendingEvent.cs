@@ -225,7 +225,7 @@ namespace Game
             // of 250 at 30 percent removes 75, and 0 percent removes nothing. A missing balance
             // uses the event's defaultValue. Find returns null when no event currency has this id,
             // and the call here then throws, so currencyId must be a listed event currency.
-            UpdateCurrencies(eventCurrencyInfo.id, -MathUtils.FloorToInt(_Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
+            UpdateCurrencies(eventCurrencyInfo.id, -MathUtils.FloorToInt(Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
 
             return this;
         }
