@@ -50,10 +50,11 @@ namespace Game
 		{
 			Log.Info("GearDataComponent component create");
 
-			gearDatabaseLoader = new DatabaseLoader("Gear");
+			gearDatabaseLoader = new DatabaseLoader();
+			gearDatabaseLoader.TablesChanged += GearDatabaseChanged;
 			// Loading is asynchronous, so every list stays null until GearDatabaseChanged runs. A
 			// failed load is only logged and leaves them null.
-			gearDatabaseLoader.Load().Then(GearDatabaseChanged).Catch(exception => Log.Info(exception.Message));
+			gearDatabaseLoader.Load("Gear", World);
 
 			Log.Info("GearDataComponent component create complete");
 		}

@@ -37,7 +37,9 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected override void OnCreate()
             {
-                this.outfitDatabaseLoader = new Game.Util.DatabaseLoader(this.OnOutfitDatabaseTablesChanged);
+                this.outfitDatabaseLoader = new Game.Util.DatabaseLoader();
+                this.outfitDatabaseLoader.TablesChanged += this.OnOutfitDatabaseTablesChanged;
+                this.outfitDatabaseLoader.Load("Outfit", World);
                 // Defaults fill both paths until the tables arrive, so readers never see null
                 // strings before the first table callback.
                 this.OutfitGlowVFXPaths = new OutfitDataComponent.OutfitGlowVFXPathData { NormalGlow = "_ENV/vfx_env_main/vfx_env_mining_skin", MaxLevelGlow = "_ENV/vfx_env_main/vfx_env_mining_skin" };
