@@ -59,27 +59,26 @@ namespace Game
         }
 
         /// <summary>
-        /// This override does not call base.OnCreate, so whatever MainProfileComponent does in
-        /// OnCreate does not run for this component. The same holds for every other override in
-        /// this class.
+        /// Becomes the Instance, then lets MainProfileComponent set up the profile's loading. The
+        /// other overrides of this class also run their base's part.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         protected override void OnCreate()
         {
             Instance = this;
+            base.OnCreate();
         }
 
-        /// <summary>
-        /// base.OnStart is not called, so the base start logic is skipped.
-        /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public override void OnStart()
         {
+            base.OnStart();
         }
 
         [Aspects.NoFastBranchingAttribute]
         public override void OnPostStart()
         {
+            base.OnPostStart();
         }
 
         [Aspects.NoFastBranchingAttribute]
@@ -105,12 +104,13 @@ namespace Game
         }
 
         /// <summary>
-        /// This runs once per update and has no effect. Nothing is advanced over time, and
-        /// CheckTowerProgress is not called from here.
+        /// Runs the base update (the profile's periodic save). CheckTowerProgress is not called
+        /// from here.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public override void OnUpdate()
         {
+            base.OnUpdate();
         }
 
         [Aspects.NoFastBranchingAttribute]
@@ -118,21 +118,20 @@ namespace Game
         {
         }
 
-        /// <summary>
-        /// base.OnConstantUpdate is not called.
-        /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public override void OnConstantUpdate()
         {
+            base.OnConstantUpdate();
         }
     
 
         /// <summary>
-        /// base.Init is not called. OnInit and InitHeroStat are not called from here either.
+        /// Runs the base Init. OnInit and InitHeroStat are not called from here.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         protected override void Init()
         {
+            base.Init();
         }
 
 
@@ -165,31 +164,31 @@ namespace Game
 
         #endregion
 
-        /// <summary>
-        /// base.OnStop is not called.
-        /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public override void OnStop()
         {
+            base.OnStop();
         }
 
         /// <summary>
-        /// base.OnDestroy is not called, and no event handlers are detached here.
+        /// Stops being the Instance and lets the base detach its handlers.
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         protected override void OnDestroy()
         {
             if (Instance == this)
                 Instance = null;
+            base.OnDestroy();
         }
 
         /// <summary>
-        /// Property-change notifications stop at this override, because base.OnPropertyChanged is
-        /// never called.
+        /// Property-change notifications go on to the base (which stores the value in the
+        /// profile's section).
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         protected override void OnPropertyChanged(string propertyName)
         {
+            base.OnPropertyChanged(propertyName);
         }
 
         /// <summary>
