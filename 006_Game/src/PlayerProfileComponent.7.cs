@@ -1393,6 +1393,7 @@ namespace Game
             // additional code not handled by the default code here
             allDataLoaded = false;
             EditorUIHelper.Instance.Hide();
+            base.OnProfileUnloaded();
         }
 
 		Dictionary<string, CascadeItem> cascadeInfo;
