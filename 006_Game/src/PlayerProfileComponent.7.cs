@@ -1041,7 +1041,7 @@ namespace Game
 			section.dateToSave = DateTime.UtcNow;
 			if (section.HasBeenModified)
 			{
-				P.Info("Saved Server Section", serverType, roomId, deviceId);
+				Log.Info(string.Join(" ", "Saved Server Section", serverType, roomId, deviceId));
 
 				section.serverType = serverType;
 				section.roomId = roomId;
@@ -1051,7 +1051,7 @@ namespace Game
 				await Task.Delay(1);
 				if (ct.IsCancellationRequested == false)
 				{
-					P.Info("begin save");
+					Log.Info("begin save");
 					var json = JsonConvert.SerializeObject(section);
 					CommandManager.SendSaveServerSection(OnlinePlatformComponent.Instance.Session.Name, json);
 					EnableProfileSave();
@@ -1116,7 +1116,7 @@ namespace Game
 			if (section.HasBeenModified
 				&& arenaDefenseSection.hashCode != 0)
 			{
-				P.Info("Attempt Save Arena Defense Loadout");
+				Log.Info("Attempt Save Arena Defense Loadout");
 
 				//Initialize Defense Hashcodes for each collection
 				foreach(var heroProfile in ChampionCollection)
@@ -1140,7 +1140,7 @@ namespace Game
 			{
 				//We have no defense set OR we are using an older hashing method
 
-				P.Info("Attempt Save Arena Defense Section");
+				Log.Info("Attempt Save Arena Defense Section");
 
 				FillArenaLoadout(section);
 				EnableProfileSave();
@@ -1157,7 +1157,7 @@ namespace Game
 				ContainsKey(GuildwarDefenseLoadoutHeroes, info.heroId) &&
 				GuildwarDefenseLoadoutHero.Exists(info))
 			{
-				P.Info("Attempt Save Guildwar Defense Loadout");
+				Log.Info("Attempt Save Guildwar Defense Loadout");
 				EnableProfileSave();
 				CommandManager.SendSaveGuildwarDefense(OnlinePlatformComponent.Instance.Session.Name);
 			}
@@ -1169,7 +1169,7 @@ namespace Game
 			if(section.hashCode != GuildwarManager.GuildwarDefenseHashCode)
 			{
 				//We have no defense set OR we are using an older hashing method
-				P.Info("Attempt Save Guildwar Defense Section");
+				Log.Info("Attempt Save Guildwar Defense Section");
 				FillGuildwarLoadout(section);
 				EnableProfileSave();
 			}
@@ -1180,7 +1180,7 @@ namespace Game
 		{
             if (section.HasBeenModified)
             {
-                P.Info("Attempt Save Moba Profile");
+                Log.Info("Attempt Save Moba Profile");
                 ChampionProfile selectedChampion = null;
                 if (ChampionCollection.TryGetValue(section.heroId, out ChampionCollection collection))
                 {
@@ -1254,7 +1254,7 @@ namespace Game
 				// The value is logged and stored only when it actually changes.
 				if (value != transactionCountSinceLastSave)
 				{
-					P.Info("Transaction Count Changed:" + transactionCountSinceLastSave + "->" + value);
+					Log.Info("Transaction Count Changed:" + transactionCountSinceLastSave + "->" + value);
 					transactionCountSinceLastSave = value;
 				}
 			}
@@ -1359,7 +1359,7 @@ namespace Game
 			{
 				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.OnlineStorageName == region)
 				{
-					P.Warning("Already External Session - Transfering ");
+					Log.Warning("Already External Session - Transfering ");
 					communicator.FirstStage("isFirstLogin");
 					OnTriggerAutoLogin(null);
 					return;
