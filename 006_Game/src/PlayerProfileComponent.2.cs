@@ -11,6 +11,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
+using Math = System.Math;
 
 namespace Game
 {
@@ -46,7 +47,7 @@ namespace Game
             GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).UpdateAchievementStar(type);
             // Dispatch the event that an achievement has been completed
             if (OnCompletedAchievement != null)
-                OnCompletedAchievement(this, new AchievementArgs(data, type));
+                OnCompletedAchievement(this, new AchievementArgs { Achi = data, Type = type });
         }
             
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -535,7 +536,7 @@ namespace Game
                 SetClanRewardIndicator();
                 AlreadyReceveidGuildCreateJoinReward = true;
 
-                GameApp.I.Engine.Save();
+                _ = SaveAsync(CancellationToken.None);
             }
 
             else

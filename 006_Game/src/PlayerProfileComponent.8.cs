@@ -13,6 +13,7 @@ using Ixtarex.Engine.Morpheme;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Engine.UI.Diagnostics;
+using Math = System.Math;
 
 namespace Game
 {
