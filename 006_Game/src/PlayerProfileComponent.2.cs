@@ -488,7 +488,7 @@ namespace Game
                     size = CmpClanComp.ClanRewardTable.Length;
                     for (i = 0; i < size; i++)
                     {
-                        if (CmpClanComp.ClanRewardTableID[i] == lvl.id)
+                        if (CmpClanComp.ClanRewardTableID[i] == lvl.Id)
                         {
                             break;
                         }
@@ -676,7 +676,7 @@ namespace Game
             bool existsReward = false;
             foreach (string dateStr in CmpClanComp.IdFromFrame.Keys)
             {
-                if (CmpClanComp.IdFromFrame[dateStr] == reward.id.ToString())
+                if (CmpClanComp.IdFromFrame[dateStr] == reward.Id)
                 {
                     existsReward = true;
                     break;
@@ -685,7 +685,7 @@ namespace Game
 
             if (!existsReward)
             {
-                CmpClanComp.IdFromFrame[reward.sentTime.ToString()] = reward.id.ToString();
+                CmpClanComp.IdFromFrame[reward.sentTime.ToString()] = reward.Id;
             }
 
             bool isPreviousSendDateToday = LastSentGift.Day == System.DateTime.Now.Day && LastSentGift.Month == System.DateTime.Now.Month && LastSentGift.Year == System.DateTime.Now.Year;

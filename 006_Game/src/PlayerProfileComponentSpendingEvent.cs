@@ -483,7 +483,7 @@ namespace Game
             {
                 // for now send instant result
                 VoteResult result = new VoteResult();
-                result.heroId = heroId;
+                result.HeroId = heroId;
                 // Counts are not taken from the server reply here; both are always 0. Only TryVote
                 // fills them from the polled web response.
                 result.updatedUpvotes = 0;
@@ -554,7 +554,7 @@ namespace Game
             webResponse = JsonConvert.DeserializeObject<FedRequestMessage.VoteResultResponse>(data);
 
             VoteResult result = new VoteResult();
-            result.heroId = webResponse.heroId;
+            result.HeroId = webResponse.heroId;
             result.updatedUpvotes = webResponse.updatedUpvotes;
             result.updatedDownvotes = webResponse.updatedDownvotes;
 

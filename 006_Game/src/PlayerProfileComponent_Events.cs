@@ -84,11 +84,13 @@ namespace Game
 
 			public DateTime NextPossibleUse
 			{
+				get { return TimeIsUsed; }
 				set { TimeIsUsed=value; }
 			}
 
 			public DateTime ResetTime
 			{
+				get { return ResetTm; }
 				set { ResetTm=value; }
 			}
 		}
@@ -107,11 +109,13 @@ namespace Game
 
 			public string HeroId
 			{
+				get { return heroId; }
 				set { heroId=value; }
 			}
 
 			public int HeroStar
 			{
+				get { return heroStar; }
 				set { heroStar=value; }
 			}
 
@@ -122,11 +126,13 @@ namespace Game
 
 			public int Deaths
 			{
+				get { return deaths; }
 				set { deaths=value; }
 			}
 
 			public int Revives
 			{
+				get { return revives; }
 				set { revives=value; }
 			}
 		}
@@ -145,26 +151,31 @@ namespace Game
 
 			public Difficulty Difficulty
 			{
+				get { return difficulty; }
 				set { difficulty=value; }
 			}
 
 			public string EventId
 			{
+				get { return eventId; }
 				set { eventId=value; }
 			}
 
 			public List<LevelRewardData> Rewards
 			{
+				get { return rewards; }
 				set { rewards=value; }
 			}
 
 			public List<LevelRewardData> CoopCurrenciesReceived
 			{
+				get { return coopCurrenciesReceived; }
 				set { coopCurrenciesReceived=value; }
 			}
 
 			public Dictionary<string, CoopPlayerReport> MatchReport
 			{
+				get { return matchReport; }
 				set { matchReport=value; }
 			}
 		}
@@ -198,11 +209,13 @@ namespace Game
 
 			public string FriendFedId
 			{
+				get { return friendFedId; }
 				set { friendFedId = value; }
 			}
 
 			public int LeaderTraitIdx
 			{
+				get { return leaderTraitIdx; }
 				set { leaderTraitIdx = value; }
 			}
 		}
@@ -256,6 +269,7 @@ namespace Game
 
 			public int AcquiredAmount
 			{
+				get { return acquiredAmount; }
 				set { acquiredAmount=value; }
 			}
 		}
@@ -357,6 +371,7 @@ namespace Game
 
 			public EventStatus EventStatus
 			{
+				get { return eventStatus; }
 				set { eventStatus=value; }
 			}
 		}
@@ -381,11 +396,13 @@ namespace Game
 
 			public string SEMId
 			{
+				get { return semId; }
 				set { semId = value; }
 			}
 
 			public int SEMRevision
 			{
+				get { return semRevision; }
 				set { semRevision = value; }
 			}
 
@@ -677,6 +694,7 @@ namespace Game
 
 			public bool Accepted
 			{
+				get { return accepted; }
 				set { accepted = value; }
 			}
 		}
@@ -691,11 +709,13 @@ namespace Game
 
 			public string HeroId
 			{
+				get { return heroId; }
 				set { heroId=value; }
 			}
 
 			public HeroVote HeroVote
 			{
+				get { return heroVote; }
 				set { heroVote=value; }
 			}
 		}
@@ -719,6 +739,7 @@ namespace Game
 
 			public HeroDef ChampionLending
 			{
+				get { return championLending; }
 				set { championLending=value; }
 			}
 		}
@@ -808,6 +829,7 @@ namespace Game
 			
 			public GachaStatus Status
 			{
+				get { return status; }
 				set { status=value; }
 			}
 
@@ -830,6 +852,7 @@ namespace Game
 
 			public List<LevelRewardData> Rewards
 			{
+				get { return rewards; }
 				set { rewards=value; }
 			}
 		}
