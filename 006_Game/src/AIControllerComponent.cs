@@ -66,7 +66,7 @@ namespace Game
         /// </summary>
         private void TacticalModeCurrentTargetDeath(object sender, DamageReceivedEventArgs e)
         {
-            if(CharacterDeath.IsCharacterDead(TacticalModeCurrentTarget.TargetEntity.GetComponent<CharacterComponent>()))
+            if(!TacticalModeCurrentTarget.TargetEntity.GetComponent<CharacterComponent>().Health.Alive)
             {
                 TacticalModeCurrentTarget = null;
             }
@@ -79,31 +79,36 @@ namespace Game
         MainCharacterSlaveComponent mainCharacterSlave;
         BlackBoardComponent BB;
         FightManagerComponent fightManager;
+        /// <summary>
+        /// The AI type to restore on the next automatic-mode activation; None lets the bot
+        /// settings choose.
+        /// </summary>
+        AIType LastAITypeActivated { get; set; }
         public override void OnStart()
         {            
             // None maps to null, so ContainsKey(None) is true but ActivateAI still rejects it.
             availableAIs = new Dictionary<AIType, BT_Root>()
             {
-                {AIType.Defensive, Entity.GetComponent<BT_AI_Def>() },
-                {AIType.Offensive, Entity.GetComponent<BT_AI_Off>() },
-                {AIType.Champion, Entity.GetComponent<BT_AI_Player>() },
-                {AIType.Minion, Entity.GetComponent<BT_AI_Min>() },
-                {AIType.GolemH, Entity.GetComponent<BT_AI_Golem>() },
-                {AIType.TeleportMinion, Entity.GetComponent<BT_AI_TeleportMinion>() },
+                {AIType.Defensive, GameObject.GetComponent<BT_AI_Def>() },
+                {AIType.Offensive, GameObject.GetComponent<BT_AI_Off>() },
+                {AIType.Champion, GameObject.GetComponent<BT_AI_Player>() },
+                {AIType.Minion, GameObject.GetComponent<BT_AI_Min>() },
+                {AIType.GolemH, GameObject.GetComponent<BT_AI_Golem>() },
+                {AIType.TeleportMinion, GameObject.GetComponent<BT_AI_TeleportMinion>() },
                 {AIType.None, null }
             };
         }
 
         public override void OnPostStart()
         {
-            tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
-            controls = Entity.GetComponent<MainCharacterControlsComponent>();
-            socialHUBController = Entity.GetComponent<MainCharacterSocialHUBControllerComponent>();
-            gameplayComponent = Entity.GetComponent<GameplayComponent>();
+            tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
+            controls = GameObject.GetComponent<MainCharacterControlsComponent>();
+            socialHUBController = GameObject.GetComponent<MainCharacterSocialHUBControllerComponent>();
+            gameplayComponent = GameObject.GetComponent<GameplayComponent>();
 
             if(IsTacticalModeCommandIssued)
             {
-                CharacterManager.Register(Entity);
+                CharacterManager.Register(GameObject);
             }
         }
 
@@ -111,7 +116,7 @@ namespace Game
         {
             if(IsTacticalModeCommandIssued)
             {
-                CharacterManager.UnRegister(Entity);
+                CharacterManager.UnRegister(GameObject);
             }
 
             // Assigning through the setter detaches the damage handler from the target.
@@ -137,7 +142,7 @@ namespace Game
         /// <summary>
         /// Activate the AI on this character via network
         /// </summary>
-        [Remote(RemoteAttribute.Permission.AnyUser, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true, false)]
         public void MobaTestActivateAutomode()
         {
             // None selects from bot settings. Otherwise the stored type is restored once and reset
@@ -164,7 +169,7 @@ namespace Game
                 LastAITypeActivated = AIType.None;
             }
             // Called after activation on both branches.
-            WorldLogic.MatchMaking.SetNetworkPlayerOntoAI(Entity.GetComponent<GameplayComponent>().GameplayTeamID, false);
+            WorldLogic.MatchMaking.SetNetworkPlayerOntoAI(GameObject.GetComponent<GameplayComponent>().GameplayTeamID, false);
         }
 
         #region AI
@@ -173,7 +178,7 @@ namespace Game
             // Checked before deactivating, so an unavailable type leaves the current AI running.
             if (!availableAIs.ContainsKey(aiType) || availableAIs[aiType] == null)
             {
-                Debug.LogWarning("Available AI doesn't contain an AI of the desired type: " + aiType);
+                Ixtarex.Log.Warning("Available AI doesn't contain an AI of the desired type: " + aiType);
                 return;
             }
 
@@ -182,11 +187,11 @@ namespace Game
 
             // A player entity taking Champion remembers the spawner's previous AI type. A
             // non-player entity remembers the type just activated.
-            if (aiType == AIType.Champion && characterSpawner.IsPlayer(Entity))
+            if (aiType == AIType.Champion && characterSpawner.IsPlayer(GameObject))
             {
                 LastAITypeActivated = characterSpawner.PreviousEntityAIType;
             }
-            else if (!characterSpawner.IsPlayer(Entity))
+            else if (!characterSpawner.IsPlayer(GameObject))
             {
                 LastAITypeActivated = aiType;
             }
@@ -196,7 +201,7 @@ namespace Game
             controls.CurrentInputMode = MainCharacterControlsComponent.InputMode.AutoMode;
             // Automode gets priority -1 here; DeactivateCurrentAI sets it back to 1.
             Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, -1);
-            currentActivatedAI.enabled = true;
+            currentActivatedAI.Enabled = true;
         }
 
         public void DeactivateCurrentAI(bool sendOverNetwork = true)
@@ -205,7 +210,7 @@ namespace Game
             {
                 ClearFormerCommand(false, false);
                 // Lookup is lazy and cached; ClearTargetAndPath relies on this cache.
-                mainCharacterSlave = mainCharacterSlave != null ? mainCharacterSlave : Entity.GetComponent<MainCharacterSlaveComponent>();
+                mainCharacterSlave = mainCharacterSlave != null ? mainCharacterSlave : GameObject.GetComponent<MainCharacterSlaveComponent>();
                 if(mainCharacterSlave != null && mainCharacterSlave.TargetLocked != null)
                 {
                     mainCharacterSlave.TargetLocked = null;
@@ -227,7 +232,7 @@ namespace Game
                 Engine.Input.UITouchPad.SetPriorityByName(UITouchPadManager.GameplayActionPanel, UITouchPad.BTN_AUTOMODE, 1);
                 // The AI is disabled before the reference is dropped, so no root stays enabled
                 // without being tracked.
-                currentActivatedAI.enabled = false;
+                currentActivatedAI.Enabled = false;
                 currentActivatedAI = null;
             }
         }
@@ -235,12 +240,12 @@ namespace Game
 
         private void ClearTargetAndPath()
         {
-            BB = BB != null ? BB : Entity.GetComponent<BlackBoardComponent>();
+            BB = BB != null ? BB : GameObject.GetComponent<BlackBoardComponent>();
             if (BB == null)
                 return;
 
-            var target = BB.GetPropertyValue(BlackBoard.Target_Property) as ITargetable;
-            var path = BB.GetPropertyValue(BlackBoard.GotoPath_Property) as IMovable;
+            var target = BB.Get(BlackBoardComponent.Keys.Target) as ITargetable;
+            var path = BB.Get(BlackBoardComponent.Keys.Path) as IMovable;
             // mainCharacterSlave is set only by DeactivateCurrentAI; until then this returns here.
             if ((target == null && path == null) || mainCharacterSlave == null)
                 return;
@@ -249,18 +254,18 @@ namespace Game
             // character is turned toward the target.
             if(mainCharacterSlave.SkillImCasting == null)
             {
-                BB.SetPropertyValue(BlackBoard.Target_Property, null);
-                BB.SetPropertyValue(BlackBoard.GotoPath_Property, null);
+                BB.Set(BlackBoardComponent.Keys.Target, null);
+                BB.Set(BlackBoardComponent.Keys.Path, null);
                 return;
             }
 
             if(target != null)
             {
                 var posTo = target.Position;
-                var posFrom = Entity.Transform.LocalPosition.XZ();
+                var posFrom = GameObject.LocalPosition.Sizzle.XZ;
                 // This reflects the character's position through the target. From (0,0) toward a
                 // target at (2,3) the look point is (4,0,6), on the same line beyond the target.
-                mainCharacterSlave.LookAtPosition = Vector3.From(2 * posTo.x - posFrom.x, 0, 2 * posTo.y - posFrom.y);
+                mainCharacterSlave.LookAtPosition = new Vector3(2 * posTo.X - posFrom.X, 0, 2 * posTo.Z - posFrom.Y);
                 mainCharacterSlave.ForceLookAtPosition = true;
                 // Movement is stopped so the character only turns.
                 mainCharacterSlave.MovementDirection = 0;
@@ -271,15 +276,15 @@ namespace Game
         /// <summary>Used in manual mode, to become a player again after hooking it in AI.</summary>
         public void OnPlayerHooked()
         {
-            controls.enabled = true;
-            socialHUBController.enabled = true;
+            controls.Enabled = true;
+            socialHUBController.Enabled = true;
         }
 
         /// <summary>Used in manual mode, to disable and run the ai, while keeping controls/other components disabled.</summary>
         public void OnPlayerDetached()
         {
-            controls.enabled = false;
-            socialHUBController.enabled = false;
+            controls.Enabled = false;
+            socialHUBController.Enabled = false;
         }
         #endregion
 
@@ -288,10 +293,10 @@ namespace Game
         {
             // The lookup is repeated here because this may run before OnPostStart.
             if (tacticalModeComponent == null)
-                tacticalModeComponent = Entity.GetComponent<TacticalModeComponent>();
+                tacticalModeComponent = GameObject.GetComponent<TacticalModeComponent>();
 
-            Debug.Log("Enable tactical mode on AI");
-            CharacterManager.Register(Entity);
+            Ixtarex.Log.Info("Enable tactical mode on AI");
+            CharacterManager.Register(GameObject);
             tacticalModeComponent.Enable();
         }
 
@@ -305,7 +310,7 @@ namespace Game
             tacticalModeComponent.Execute();
             ClearFormerCommand(false, false);
             tacticalModeComponent.Disable();
-            CharacterManager.UnRegister(Entity);
+            CharacterManager.UnRegister(GameObject);
         }
 
         public void OnTouchControlSkillRequested(SkillComponent skill, ITargetable target)
@@ -313,19 +318,19 @@ namespace Game
             if (skill == null || target == null)
                 return;
 
-            var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
+            var aiTarget = this.GameObject.GetComponent<BlackBoardComponent>();
 
-            Debug.Log(" SKILL REQUEST TARGET  =============================== "+ target);
+            Ixtarex.Log.Info(" SKILL REQUEST TARGET  =============================== "+ target);
 
             // A basic attack sets only the manual target and clears any skill to cast. The
             // tactical target stays as it was.
-            if (skill.SkillIndex == (int)SkillType.BasicAttack)
+            if ((int)skill.SkillHudPosition == (int)SkillType.BasicAttack)
             {
                 if (aiTarget != null)
                 {
-                    Debug.Log(aiTarget);
-                    aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
-                    aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
+                    Ixtarex.Log.Info(aiTarget.ToString());
+                    aiTarget.Set(BlackBoardComponent.Keys.TargetManual, target);
+                    aiTarget.Set(BlackBoardComponent.Keys.SkillToCast, null);
                 }
 
             }
@@ -334,7 +339,7 @@ namespace Game
                 if (this.TacticalModeCurrentTarget != target)
                 {                    
                     this.TacticalModeCurrentTarget = target;      
-                    Debug.Log("OnControlSkillRequested : " + CharacterName + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
+                    Ixtarex.Log.Info("OnControlSkillRequested : " + GameObject.Name + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
                 }
 
                 // The skill to cast is written only when no skill request is pending.
@@ -342,21 +347,21 @@ namespace Game
                 {
                     if (aiTarget != null)
                     {
-                        Debug.Log(aiTarget);
-                        aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, target);
-                        aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, skill);
+                        Ixtarex.Log.Info(aiTarget.ToString());
+                        aiTarget.Set(BlackBoardComponent.Keys.TargetManual, target);
+                        aiTarget.Set(BlackBoardComponent.Keys.SkillToCast, skill);
                     }
                 }
             }
 
-            var trailController = this.Entity.GetComponent<Trail.TrailControllerComponent>();
+            var trailController = this.GameObject.GetComponent<Trail.TrailControllerComponent>();
 
             if (trailController != null)
                 trailController.Play();
             
 
             // Requesting the same skill index again does not fire events or subscribe again.
-            if (skillRequested == null || skill.SkillIndex != skillRequested.SkillIndex)
+            if (skillRequested == null || (int)skill.SkillHudPosition != (int)skillRequested.SkillHudPosition)
             {
                 if (skillRequested != null)
                     this.fire(ref skillRequested.OnSkillHidden, this, EventArgs.Empty);
@@ -372,7 +377,7 @@ namespace Game
         {
             // Cancels for a skill other than the pending one are ignored. skill must not be null
             // while a request is pending.
-            if (skillRequested == null || skill.SkillIndex != skillRequested.SkillIndex)
+            if (skillRequested == null || (int)skill.SkillHudPosition != (int)skillRequested.SkillHudPosition)
             {
                 return;
             }
@@ -390,10 +395,10 @@ namespace Game
             NavigationDestination destination = new NavigationDestination();
             destination.targetPositions.Add(pos);
             
-            if (this.Entity.GetComponent<BlackBoardComponent>() != null)
-                this.Entity.GetComponent<BlackBoardComponent>().SetPropertyValue(BlackBoard.Target_Property, null);
-            if(this.Entity.GetComponent<IMovable>() != null)
-                this.Entity.GetComponent<IMovable>().GotoPath(destination);
+            if (this.GameObject.GetComponent<BlackBoardComponent>() != null)
+                this.GameObject.GetComponent<BlackBoardComponent>().Set(BlackBoardComponent.Keys.Target, null);
+            if(this.GameObject.GetComponent<IMovable>() != null)
+                this.GameObject.GetComponent<IMovable>().GotoPath(destination);
         }
 
         public void ClearFormerCommand(bool removeMarkers, bool stopTargeting)
@@ -402,28 +407,28 @@ namespace Game
             if (!removeMarkers && !stopTargeting)
                 return;
 
-            var aiTarget = Entity.GetComponent<BlackBoardComponent>();
+            var aiTarget = GameObject.GetComponent<BlackBoardComponent>();
 
             if (removeMarkers)
             {
                 if (socialHUBController.Rallypoint != null)
                 {
                     // The event fires while Rallypoint is still set; it is cleared afterwards.
-                    this.Entity.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
+                    this.GameObject.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
                     socialHUBController.Rallypoint = null;
                     if (aiTarget != null)
-                        aiTarget.SetPropertyValue(BlackBoard.RallymarkerRemoved_Property, true);
+                        aiTarget.Set(BlackBoardComponent.Keys.RallymarkerRemoved, true);
                 }
             }
 
             if(stopTargeting)
             {
-                Debug.Log("Clearing last manual request from character");
+                Ixtarex.Log.Info("Clearing last manual request from character");
                 // Going through the setter also detaches the target's damage handler.
                 this.TacticalModeCurrentTarget = null;
                 this.skillRequested = null;
                 if (aiTarget != null)
-                    aiTarget.SetPropertyValue(BlackBoard.TargetManual_Property, null);
+                    aiTarget.Set(BlackBoardComponent.Keys.TargetManual, null);
             }
         }
 
@@ -431,14 +436,14 @@ namespace Game
         {
             ClearFormerCommand(false, true);
             DeactivateTacticalModeMarkers();
-            var aiTarget = this.Entity.GetComponent<BlackBoardComponent>();
+            var aiTarget = this.GameObject.GetComponent<BlackBoardComponent>();
             if (aiTarget != null)
-                aiTarget.SetPropertyValue(BlackBoard.SkillToCast_Property, null);
+                aiTarget.Set(BlackBoardComponent.Keys.SkillToCast, null);
         }
 
         void OnSkillCanceled(object sender, System.EventArgs e)
         {
-            Debug.Log("ON SKILL CANCELLED");
+            Ixtarex.Log.Info("ON SKILL CANCELLED");
             // In tactical mode the locked target survives a cancelled skill.
             if(!this.IsTacticalModeCommandIssued)
             {
@@ -452,7 +457,7 @@ namespace Game
             if(tacticalModeComponent != null)
             {
                 tacticalModeComponent.Disable();
-                tacticalModeComponent.enabled = false;
+                tacticalModeComponent.Enabled = false;
             }
         }
         #endregion
@@ -467,10 +472,10 @@ namespace Game
         public void FinishInitialize()
         {
             // Cleanup drops the references cached here.
-            character = Entity.GetComponent<CharacterComponent>();
-            skillbank = Entity.GetComponent<SkillbankComponent>();
-            charInputs = Entity.GetComponent<CharacterInputComponent>();
-            markerComponent = Entity.GetFirstComponentOfType<CharacterMarkerComponent>();
+            character = GameObject.GetComponent<CharacterComponent>();
+            skillbank = GameObject.GetComponent<SkillbankComponent>();
+            charInputs = GameObject.GetComponent<CharacterInputComponent>();
+            markerComponent = GameObject.GetFirstComponentOfType<CharacterMarkerComponent>();
             if (markerComponent != null && markerComponent.TargetRangeSender != null)
             {
                 rangeBoundaries = markerComponent.TargetRangeSender.GetComponent<RangeBoundariesComponent>();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Collections;
 using Ixtarex.Util;
@@ -306,7 +305,7 @@ namespace Game
         
         public event EventHandler<AchievementsEventArgs> AchievementsClaimedEvent;
 
-        [Remote(RemoteAttribute.Permission.Local, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void Reload()
         {
         }
@@ -330,25 +329,25 @@ namespace Game
 
         private void LoadAchievement(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadAchievement");
+            Ixtarex.Log.Info("Achievement_MGR.LoadAchievement");
             // Uses the component's own playerProfile and achievementProfile fields. The
             // tutoVersion argument plays no part here.
-            this.Initialize(this.playerProfile, this.Achievements, this.achievementProfile.achievements, AchievementType.Achievement);
+            this.Initialize(this.playerProfile, this.Achievements, this.achievementProfile.Achievements, AchievementType.Achievement);
         }
 
         private void LoadDaily(PlayerProfileComponent profile, String tutoVersion)
         {
             // Wall-clock start time, used only for the elapsed-milliseconds log at the end.
             var startTime = DateTime.Now;
-            Debug.Info("Achievement_MGR.LoadDaily");
+            Ixtarex.Log.Info("Achievement_MGR.LoadDaily");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             // This is only tested for null: non-null means the player has recruit data. Its
             // contents are never compared.
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
 			{
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
             
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
@@ -392,19 +391,19 @@ namespace Game
 
             var endTime = DateTime.Now;
             TimeSpan timeDifference = endTime-startTime;
-            Debug.Info("Achievement_MGR.LoadDaily.End" + timeDifference.TotalMilliseconds);
+            Ixtarex.Log.Info("Achievement_MGR.LoadDaily.End" + timeDifference.TotalMilliseconds);
 
         }
 
         private void LoadWeekly(PlayerProfileComponent profile, String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadWeekly");
+            Ixtarex.Log.Info("Achievement_MGR.LoadWeekly");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
             {
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
 
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
@@ -446,13 +445,13 @@ namespace Game
 
         private void LoadRecruitmentMission(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadRecruitmentMission");
+            Ixtarex.Log.Info("Achievement_MGR.LoadRecruitmentMission");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId =  loginComponent.GetUID();
             String[] temp;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
 			{
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }else
             {
                 // Without recruit data this returns early and leaves the current mission list and
@@ -482,18 +481,18 @@ namespace Game
 
             this.CurrentRecruitmentMissionList = resultList;
             // Initializes against the component's own profile fields, not a passed-in profile.
-            this.Initialize(this.playerProfile, this.currentRecruitmentMissionList, this.achievementProfile.recruitmentMissions.achievements, AchievementType.Mission);
+            this.Initialize(this.playerProfile, this.currentRecruitmentMissionList, this.achievementProfile.RecruitmentMissions, AchievementType.Mission);
         }
 
         private void LoadChallenge(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadChallenge");
+            Ixtarex.Log.Info("Achievement_MGR.LoadChallenge");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
 			{
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
             List<AchievementData> resultList = new List<AchievementData>();
@@ -533,7 +532,7 @@ namespace Game
 
             this.CurrentChallengeList = resultList;
 
-            this.Initialize(this.playerProfile, this.currentChallengeList, this.achievementProfile.challenge.achievements, AchievementType.Challenge);
+            this.Initialize(this.playerProfile, this.currentChallengeList, this.achievementProfile.Challenges, AchievementType.Challenge);
         }
 
         public void LoadGoal(String tutoVersion)
@@ -543,13 +542,13 @@ namespace Game
 
         private void LoadEventBingo(String tutoVersion)
         {
-            Debug.Info("Achievement_MGR.LoadChallenge");
+            Ixtarex.Log.Info("Achievement_MGR.LoadChallenge");
             var loginComponent = Singleton.GetComponent<LoginComponent>();
             String uId = loginComponent.GetUID();
             String[] temp = null;
-            if (Singleton.GetComponent<PlayerProfileComponent>().RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruitData != null)
             {
-                temp = new String[]{Singleton.GetComponent<PlayerProfileComponent>().RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
             }
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
             List<AchievementData> resultList = new List<AchievementData>();
@@ -589,7 +588,7 @@ namespace Game
 
             // States go into the challenge dictionary, so ids here share one key space with
             // challenge ids.
-            this.Initialize(this.playerProfile, this.currentEventBingoList, this.achievementProfile.challenge.achievements, AchievementType.Daily);
+            this.Initialize(this.playerProfile, this.currentEventBingoList, this.achievementProfile.Challenges, AchievementType.Daily);
         }
 
         /// <summary>
@@ -610,7 +609,7 @@ namespace Game
                     continue;
 
                 if (states.ContainsKey(achievements[i].Id) == false)
-                    profile.OnInitAchievement(type, achievements[i].Id, 0, achievements[i].Max);
+                    profile.OnInitAchievement(type, achievements[i].Id, 0, achievements[i].RequiredAmount);
             }
         }
 

@@ -46,6 +46,10 @@ namespace Game
         }
 
         public State state {
+            [MethodImpl(MethodImplOptions.NoInlining)]get
+            {
+                return _state;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 _state = value;
@@ -53,6 +57,10 @@ namespace Game
         }
 
         public uint progression {
+            [MethodImpl(MethodImplOptions.NoInlining)]get
+            {
+                return progress;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 progress = value;
@@ -60,6 +68,10 @@ namespace Game
         }
 
         public uint RequiredAmount {
+            [MethodImpl(MethodImplOptions.NoInlining)]get
+            {
+                return required;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 required = value;

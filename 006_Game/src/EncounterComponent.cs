@@ -50,18 +50,23 @@ namespace Game
 
         public bool HealPlayerPartyWhenFinished
         {
+            get { return healPlayerPartyWhenFinished; }
             set
             {
+                healPlayerPartyWhenFinished = value;
             }
         }
+        bool healPlayerPartyWhenFinished;
 
         public bool RevivePlayerPartyWhenFinished
         {
+            get { return revivePlayerPartyWhenFinished; }
             set
             {
-        
+                revivePlayerPartyWhenFinished = value;
             }
         }
+        bool revivePlayerPartyWhenFinished;
 
         public bool CreateMissingWavesAndSpawnDescriptors
         {
@@ -270,7 +275,7 @@ namespace Game
                 default:
                     // Tokens not listed above belong to the property table, so they are forwarded
                     // rather than dropped.
-                    this.SetPropertyTableValue(token, level, value);
+                    base.SetFastValue(token, level, value);
                     return;
             }
         }

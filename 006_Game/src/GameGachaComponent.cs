@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animation;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Logs;
@@ -185,11 +184,12 @@ namespace Game
             // Gachas are rebuilt here, on every database change and on every profile load.
             CreateGachasFromDbs();
             
-            gachaDatabaseLoader = new DatabaseLoader("Meta/Gacha", GetType().Name, GachaDatabaseChanged);
+            gachaDatabaseLoader = new DatabaseLoader();
+            gachaDatabaseLoader.TablesChanged += GachaDatabaseChanged;
 
             Entity.Profile.OnProfileLoaded += (sender, args) =>
             {
-                gachaDatabaseLoader.LookupDatabase(Entity.Profile.Parent);
+                gachaDatabaseLoader.Load("Meta/Gacha", World);
             };
         }
 
@@ -212,7 +212,8 @@ namespace Game
         {
             if (gachaDatabaseLoader != null)
             {
-                gachaDatabaseLoader.Clear();
+                gachaDatabaseLoader.TablesChanged -= GachaDatabaseChanged;
+                gachaDatabaseLoader.Dispose();
                 gachaDatabaseLoader = null;
             }
 

@@ -1,6 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using System.Linq;
 
 namespace Game
 {
@@ -52,13 +53,13 @@ namespace Game
 		[Scriptable]
 		public void HideObject(GameObject affectedObject)
 		{
-			affectedObject.FindComponents<MeshComponent>().ForEach(x => 
+			affectedObject.FindComponents<MeshComponent>().ToList().ForEach(x => 
 			{
 				// Only player objects can have their meshes disabled. Players get the ally
 				// transparency and every other object gets the enemy value.
-				x.Disable = (affectedObject is PlayerComponent) && _DisablePlayerVisualWhenHidden;
+				x.Enabled = !((affectedObject is PlayerComponent) && _DisablePlayerVisualWhenHidden);
 				x.Transparency = (affectedObject is PlayerComponent) ? _AllyHiddenValue : _EnemyHiddenValue;
-				x.HideShadows = _DisableShadowsWhenHidden;
+				x.CastShadow = !_DisableShadowsWhenHidden;
 			});
 
 		}
@@ -66,13 +67,13 @@ namespace Game
 		[Scriptable]
 		public void ShowObject(GameObject affectedObject)
 		{
-			affectedObject.FindComponents<MeshComponent>().ForEach(x => 
+			affectedObject.FindComponents<MeshComponent>().ToList().ForEach(x => 
 			{
 				// ShowObject always writes these fixed values, so mesh settings from before
 				// HideObject are not restored.
-				x.Disable = false;
+				x.Enabled = true;
 				x.Transparency = 100;
-				x.HideShadows = false;
+				x.CastShadow = true;
 			});
 		}
 	}

@@ -4,6 +4,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -50,7 +51,7 @@ namespace Game
             PoolVFX(VFXPaths[vfxIndex]);
 
             currentVFX = SpawnVFX(VFXPaths[vfxIndex],
-                GameObject.Position, GameObject.Rotation,
+                GameObject.WorldPosition, GameObject.Rotation,
                 AttachOptions.MaintainNone)[0];
         }
     }

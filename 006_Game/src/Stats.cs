@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
 using Game.Util;
 
@@ -82,6 +81,11 @@ namespace Game
 		/// Backing storage, one slot per stat kind.
 		/// </summary>
 		private float[] stats;
+
+		/// <summary>
+		/// Compares stat kinds for the dictionaries keyed by them.
+		/// </summary>
+		public static readonly IEqualityComparer<Type> typeComparer = EqualityComparer<Type>.Default;
 
 		/// <summary>
 		/// The order of these members is the numeric index of each stat. this[Type] casts the enum
@@ -315,6 +319,23 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StatValue()
 		{
+		}
+
+		/// <summary>
+		/// No change: zero flat and zero percent.
+		/// </summary>
+		public static StatValue None { [MethodImpl(MethodImplOptions.NoInlining)]get { return new StatValue(); } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static StatValue Additive(float flat)
+		{
+			return new StatValue { flat = flat };
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static StatValue Multiplicative(float percent)
+		{
+			return new StatValue { percent = percent };
 		}
 	}
 }

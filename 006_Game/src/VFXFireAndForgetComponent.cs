@@ -26,10 +26,11 @@ namespace Game
 
         public override void OnStart()
         {
-            embeddedAnimator = Owner.GetScriptComponent<EmbeddedAnimatorComponent>();
+            embeddedAnimator = GameObject.GetComponent<EmbeddedAnimatorComponent>();
             // Plays clip 0. Any event it raises ends the effect, because the handler does not
             // inspect it.
-            embeddedAnimator.Play(0, EmbeddedAnimator_EventHandlers);
+            embeddedAnimator.EventHandlers += EmbeddedAnimator_EventHandlers;
+            embeddedAnimator.CurrentClip = 0;
         }
 
         private void EmbeddedAnimator_EventHandlers(object sender, AnimatorEventArgs e)
@@ -39,7 +40,7 @@ namespace Game
             if (_destroyEvent != null)
                 _destroyEvent(this, new EventArgs());
 
-            Owner.Destroy();
+            GameObject.Destroy();
         }
 
         public override void OnStop()

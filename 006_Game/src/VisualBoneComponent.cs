@@ -3,6 +3,7 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -29,7 +30,7 @@ namespace Game
             // With no owner at start, no bone is created and Bone stays null.
             if (Owner != null)
             {
-                Bone = Owner.CreateChild("Bone");
+                Bone = new GameObject("Bone") { Parent = Owner };
                 UpdateBone();
             }
         }

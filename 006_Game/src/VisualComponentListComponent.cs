@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
@@ -27,15 +28,29 @@ using Ixtarex.Aspects;namespace Game
 		protected override void OnCreate()
 		{
 			// Collected once at creation, so children added later are not affected by SetVisible.
-			this.meshes = this.GameObject.GetComponentsInChildren<MeshComponent>(true);
-			this.particleSystems = this.GameObject.GetComponentsInChildren<ParticleSystemComponent>(true);
+			this.meshes = this.GameObject.GetComponentsInChildren<MeshComponent>(true).ToArray();
+			this.particleSystems = this.GameObject.GetComponentsInChildren<ParticleSystemComponent>(true).ToArray();
+		}
+/// <summary>
+		/// Forgets the meshes and particle systems of a child list (an effect leaving this object),
+		/// so SetVisible no longer switches them.
+		/// </summary>
+[MethodImpl(MethodImplOptions.NoInlining)]
+		public void UnregisterChild(VisualComponentListComponent child)
+		{
+			if (child == null || this.meshes == null)
+			{
+				return;
+			}
+			this.meshes = this.meshes.Except(child.meshes).ToArray();
+			this.particleSystems = this.particleSystems.Except(child.particleSystems).ToArray();
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetVisible(bool visible)
 		{
 			Array.ForEach<MeshComponent>(this.meshes, delegate(MeshComponent x)
 			{
-				x.SetVisible(visible);
+				x.Enabled = visible;
 			});
 			// Particle systems are switched through Enabled rather than a visibility call.
 			Array.ForEach<ParticleSystemComponent>(this.particleSystems, delegate(ParticleSystemComponent x)
@@ -51,7 +66,7 @@ using Ixtarex.Aspects;namespace Game
 			{
 			
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

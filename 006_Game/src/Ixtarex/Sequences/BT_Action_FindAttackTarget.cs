@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Util;
 
@@ -133,22 +132,22 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
-            charComp = context.runtime.GetComponent<CharacterComponent>();
-            charInput = context.runtime.GetComponent<CharacterInputComponent>();
-            health = context.runtime.GetComponent<HealthComponent>();
-            gameObject = context.runtime.gameObject;
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            charInput = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterInputComponent>();
+            health = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
+            gameObject = ((GameObject)context.GetScriptOwner().GetGameObject());
 
             charComp.EventCharacterSpawned += OnCharacterSpawned;
-            EventUtils.RegisterEvent(charComp.Health, HealthComponent.DEATH, OnDeath);
+            charComp.Health.DeathEvent += OnDeath;
 
-            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
             {
                 aiTargeting.AIRemoved += OnAIRemoved;
             }
 
-            mainCharacterManager = Core.gameInstance.GetComponentRecursive<MainCharacterManagerComponent>();
+            mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
 
             if (mainCharacterManager != null)
             {
@@ -166,7 +165,7 @@ namespace Ixtarex.Sequences
         {
             charComp.EventCharacterSpawned -= OnCharacterSpawned;
             BB.MainTarget = null;
-            EventUtils.UnregisterEvent(charComp.Health, HealthComponent.DEATH, OnDeath);
+            charComp.Health.DeathEvent -= OnDeath;
 
             if (grid != null)
             {
@@ -195,10 +194,10 @@ namespace Ixtarex.Sequences
             {
                 charComp.InputDomainComponent.PropertyChanged -= CharacterPropertyChanged;
                 charComp.Faction.EventFactionChanged -= OnFactionChanged;
-                charComp.EventCharacterStateFlagChanged -= OnCharacterStateFlagChanged;
+                charComp.StateFlags.StateFlagChanged -= OnCharacterStateFlagChanged;
             }
 
-            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             if (aiTargeting != null)
             {
                 aiTargeting.AIRemoved -= OnAIRemoved;
@@ -222,13 +221,13 @@ namespace Ixtarex.Sequences
             ++nbCharacters;
             INavMesh navmesh = charComp.NavMesh;
 
-            if (null != BB.MainTarget && BB.MainTarget.gameObject != null)
+            if (null != BB.MainTarget && BB.MainTarget.GameObject != null)
             {
-                CharacterComponent targetCmp = BB.MainTarget.gameObject.GetComponent<CharacterComponent>();
+                CharacterComponent targetCmp = BB.MainTarget.GameObject.GetComponent<CharacterComponent>();
 
                 if (null != targetCmp)
                 {
-                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.transform.position, targetCmp.gameObject.transform.position))
+                    if (null == navmesh || null == navmesh.PathFindAStar(gameObject.WorldPosition, targetCmp.GameObject.WorldPosition))
                     {
                         BB.MainTarget = null;
                         mustRetarget = true;
@@ -248,7 +247,7 @@ namespace Ixtarex.Sequences
 
             if (BB.MainTarget != null)
             {
-                var targetCharComp = BB.MainTarget.gameObject.GetComponent<CharacterComponent>();
+                var targetCharComp = BB.MainTarget.GameObject.GetComponent<CharacterComponent>();
 
                 if (targetCharComp == character)
                 {
@@ -271,7 +270,7 @@ namespace Ixtarex.Sequences
                 grid.CharacterRemoved -= OnCharacterRemoved;
             }
 
-            grid = e.characterComponent.gameObject.GetComponentRecursive<GridComponent>();
+            grid = e.characterComponent.gameObject.GetComponentInChildren<GridComponent>();
             if (grid != null)
             {
                 grid.CharacterAdded += OnCharacterAdded;
@@ -298,7 +297,7 @@ namespace Ixtarex.Sequences
 
             charComp.InputDomainComponent.PropertyChanged += CharacterPropertyChanged;
             charComp.Faction.EventFactionChanged += OnFactionChanged;
-            charComp.EventCharacterStateFlagChanged += OnCharacterStateFlagChanged;
+            charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagChanged;
             // The flag-change event reports only changes, so the taunt state is read directly on
             // spawn. Clearing targetValid makes the first Run after spawning search.
             taunted = charComp.state.HasAnyFlag(Character.State.Taunted);
@@ -450,7 +449,7 @@ namespace Ixtarex.Sequences
             // Don't ask to look for new target if we already found a target or we are casting a skill
             // (only exception being when the old target has died).
 
-            AITargetingComponent aiTargeting = context.runtime.GetComponent<AITargetingComponent>();
+            AITargetingComponent aiTargeting = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AITargetingComponent>();
             
             // Searches only when no valid target is held, the grid has at least one character, the
             // character is neither using a skill nor casting, and the throttle has elapsed. The
@@ -459,11 +458,11 @@ namespace Ixtarex.Sequences
             // 10.2 s.
             if (targetValid == false && nbCharacters > 0
                 && (charComp.state.currentState != Character.State.UsingSkill) && (charComp.state.currentState != Character.State.Casting)
-                && Time.time - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
+                && World.TotalTime - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
             {
                 ++nbExecutionsThisFrame;
-                lastExecution = Time.time;
-                lastOverallExecution = Time.time;
+                lastExecution = World.TotalTime;
+                lastOverallExecution = World.TotalTime;
 
                 if (charInput != null)
                 {
@@ -497,20 +496,20 @@ namespace Ixtarex.Sequences
                             // terrain, it moves through ground, or it carries dynamic zone nav
                             // tags.
                             if (null != comp.navQ &&
-                                (comp.navQ.DistanceToStaticTerrain(gameObject.transform.position) == 0
+                                (comp.navQ.DistanceToStaticTerrain(gameObject.WorldPosition) == 0
                                 || charComp.throughGround || charComp.dynamicZonesNavTag != 0))
                             {
                                 // The height difference is removed before normalising, so the step
                                 // stays horizontal and full length.
-                                Vector3 direction = (comp.gameObject.transform.position - gameObject.transform.position);
-                                direction.y = 0.0f;
+                                Vector3 direction = (comp.GameObject.WorldPosition - gameObject.WorldPosition);
+                                direction.Y = 0.0f;
                                 direction.Normalize();
 
                                 direction = comp.SimplifiedLinearMotor(direction);
 
                                 // dest lies navAgent.Speed units along that direction. For
                                 // example, a speed of 4 puts it 4 units toward the target.
-                                Vector3 dest = gameObject.transform.position + direction
+                                Vector3 dest = gameObject.WorldPosition + direction
                                                 * (charComp.navAgent.Speed);
 
 
@@ -556,9 +555,9 @@ namespace Ixtarex.Sequences
                                     if (bCalculateZonesToAvoid && aiTargeting != null)
                                     {
                                         Vector3 zoneDirection = direction;
-                                        zoneDirection.z = -zoneDirection.z;
-                                        zoneDirection.x = -zoneDirection.x;
-                                        zonesToAvoid.AddRange(aiTargeting.FindUnexpectedZones(gameObject.transform.position, zoneDirection).InRadius);
+                                        zoneDirection.Z = -zoneDirection.Z;
+                                        zoneDirection.X = -zoneDirection.X;
+                                        zonesToAvoid.AddRange(aiTargeting.FindUnexpectedZones(gameObject.WorldPosition, zoneDirection).InRadius);
                                     }
 
                                     // Entering any unexpected zone makes the next search
@@ -573,8 +572,8 @@ namespace Ixtarex.Sequences
                                 if (zonesToAvoid.Count > 0
                                     && (aggroZone == null
                                         || (zonesToAvoid.Contains(aggroZone) == false
-                                            && aggroZone.Contains(gameObject.transform.position) == false
-                                            && aggroZone.Contains(BB.Objective.transform.position) == false)))
+                                            && aggroZone.Contains(gameObject.WorldPosition) == false
+                                            && aggroZone.Contains(BB.Objective.Position) == false)))
                                 {
                                     zonesToAvoid.AddRange(aiTargeting.ZonesToProtect);
                                     bool forcedFail = false;
@@ -596,13 +595,13 @@ namespace Ixtarex.Sequences
                                         while (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
                                                && !charInput.IsUsingSkill)
                                         {
-                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.transform.position, zonesToAvoid))
+                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
                                             {
                                                 forcedFail = true;
                                             }
 
                                             zonesToAvoid.RemoveAt(0);
-                                            dest = gameObject.transform.position + direction * (charComp.navAgent.Speed);
+                                            dest = gameObject.WorldPosition + direction * (charComp.navAgent.Speed);
                                         }
 
                                         if (!forcedFail)
@@ -612,7 +611,7 @@ namespace Ixtarex.Sequences
                                             // When dest is in a no-man's land and the character is
                                             // not, the path is filtered at dest.
                                             if (charComp.navQ.IsPositionInANoMansLand(dest)
-                                                && charComp.navQ.IsPositionInANoMansLand(gameObject.transform.position) == false)
+                                                && charComp.navQ.IsPositionInANoMansLand(gameObject.WorldPosition) == false)
                                             {
                                                 charComp.navQ.FilterSplitPath(dest);
                                             }
@@ -622,21 +621,21 @@ namespace Ixtarex.Sequences
                                     {
                                         // Make sure we still consider the original dest we planned to go to after we checked the zonesToAvoid!
                                         while (BB.Objective != null 
-                                                && BB.Objective.IsAlive && !BB.Objective.IsCastingEffectiveSkill
+                                                && BB.Objective.Health.Alive && !BB.Objective.IsCastingEffectiveSkill
                                                 && (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
-                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.transform.position, zonesToAvoid)))
+                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.Position, zonesToAvoid)))
                                         {
                                             // Same rule as the released-zone loop. It also keeps
                                             // dropping zones while the objective stands inside
                                             // one, as long as the objective is alive and not
                                             // casting an effective skill.
-                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.transform.position, zonesToAvoid))
+                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
                                             {
                                                 forcedFail = true;
                                             }
 
                                             zonesToAvoid.RemoveAt(0);
-                                            dest = gameObject.transform.position + direction * (charComp.navAgent.Speed);
+                                            dest = gameObject.WorldPosition + direction * (charComp.navAgent.Speed);
                                         }
 
                                         if (!forcedFail)
@@ -652,13 +651,13 @@ namespace Ixtarex.Sequences
                                     if (navDest == null && aggroZone == null)
                                     {
                                         // No need to move if we are already in danger
-                                        if (BB.IgnoredZones.Exists(c => c.Contains(gameObject.transform.position)))
+                                        if (BB.IgnoredZones.Exists(c => c.Contains(gameObject.WorldPosition)))
                                         {
                                             KeepTargetAndReturn(result, true);
                                             return;
                                         }
 
-                                        navDest = new NavVector(gameObject.transform.position);
+                                        navDest = new NavVector(gameObject.WorldPosition);
                                     }
 
                                     if (navDest != null)
@@ -666,7 +665,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.gameObject, navDest.X != gameObject.transform.position.x || navDest.Z != gameObject.transform.position.z ? navDest : null);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.x || navDest.Z != gameObject.WorldPosition.z ? navDest : null);
 
                                         targetValid = true;
 
@@ -696,7 +695,7 @@ namespace Ixtarex.Sequences
                                     else
                                     {
                                         aiTargeting.ExecutionsCount = 0;
-                                        context.runtime.GetComponent<AttackComponent>().AttackTarget(comp.gameObject, pos);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, pos);
                                         InformSkillOfTargetLoss();
 
                                         KeepTargetAndReturn(result, false);

@@ -1,8 +1,8 @@
+using Game;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
-using Ixtarex.Engine.Math;
+using Math = System.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -85,15 +85,15 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
 
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
-            charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
+            charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
 
-            grid = context.requestOptionalGameObjectComponent<Game.GridComponent>();
+            grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
             if (grid == null)
             {
-                DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");
+                Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
             }
         }
 
@@ -120,20 +120,20 @@ namespace Ixtarex.Sequences
         /// </summary>
         private void InitComponents(GameObject gameObject)
         {
-            BB = (gameObject.getComponent<Game.BlackBoardComponent>());
-            character = (gameObject.getComponent<Game.CharacterComponent>());
+            BB = (gameObject.GetComponent<Game.BlackBoardComponent>());
+            character = (gameObject.GetComponent<Game.CharacterComponent>());
 
-            charInput = gameObject.getComponent<Game.CharacterInputComponent>();
+            charInput = gameObject.GetComponent<Game.CharacterInputComponent>();
             if (charInput == null)
             {
                 charInput = gameObject.addComponent<Game.CharacterInputComponent>();
                 charInput.collabIdx = character.collabIdx;
             }
 
-            grid = gameObject.getComponent<Game.GridComponent>();
+            grid = gameObject.GetComponent<Game.GridComponent>();
             if (grid == null)
             {
-                DebugLogger.LogError("BT_MoveTo: Requires GridComponent to exist!");
+                Ixtarex.Log.Error("BT_MoveTo: Requires GridComponent to exist!");
             }
         }
 
@@ -192,7 +192,7 @@ namespace Ixtarex.Sequences
                 {
                     if (character == null)
                     {
-                        DebugLogger.LogError("BT_MoveTo: No CharacterComponent!");
+                        Ixtarex.Log.Error("BT_MoveTo: No CharacterComponent!");
                     }
                     else
                     {
@@ -252,7 +252,7 @@ namespace Ixtarex.Sequences
                     {
                         if (grid == null)
                         {
-                            DebugLogger.LogError("BT_MoveTo: No grid component!");
+                            Ixtarex.Log.Error("BT_MoveTo: No grid component!");
                         }
                         else
                         {
@@ -274,7 +274,7 @@ namespace Ixtarex.Sequences
                             // maxSpeed leaves the unit heading unscaled.
                             if (maxSpeed > 0.0f)
                             {
-                                float scale = character.currentWalkingSpeed / maxSpeed;
+                                float scale = character.MoveSpeed / maxSpeed;
 
                                 vectorTarget.X *= scale;
                                 vectorTarget.Y *= scale;
@@ -284,7 +284,7 @@ namespace Ixtarex.Sequences
                     }
                     else
                     {
-                        DebugLogger.LogError("BT_MoveTo: No character!");
+                        Ixtarex.Log.Error("BT_MoveTo: No character!");
                     }
                 }
                 else
@@ -293,7 +293,7 @@ namespace Ixtarex.Sequences
                     {
                         if (finalDestination.HasValue == false)
                         {
-                            DebugLogger.LogError("BT_MoveTo: No FinalDestination!");
+                            Ixtarex.Log.Error("BT_MoveTo: No FinalDestination!");
                         }
                         else
                         {
@@ -302,7 +302,7 @@ namespace Ixtarex.Sequences
                             Game.AreaPermissionComponent areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
                             if (areaPermission == null)
                             {
-                                DebugLogger.LogError("BT_MoveTo: No AreaPermission!");
+                                Ixtarex.Log.Error("BT_MoveTo: No AreaPermission!");
                             }
                             else
                             {
@@ -409,7 +409,7 @@ namespace Ixtarex.Sequences
 
                                             if (maxSpeed > 0.0f)
                                             {
-                                                float scale = character.currentWalkingSpeed / maxSpeed;
+                                                float scale = character.MoveSpeed / maxSpeed;
 
                                                 vectorTarget.X = (vectorToFinal.X * scale);
                                                 vectorTarget.Y = (vectorToFinal.Y * scale);
@@ -446,7 +446,7 @@ namespace Ixtarex.Sequences
 
                                             if (maxSpeed > 0.0f)
                                             {
-                                                float scale = character.currentWalkingSpeed / maxSpeed;
+                                                float scale = character.MoveSpeed / maxSpeed;
 
                                                 vectorTarget.X = (vectorToFinal.X * scale);
                                                 vectorTarget.Y = (vectorToFinal.Y * scale);
@@ -460,7 +460,7 @@ namespace Ixtarex.Sequences
                     }
                     else
                     {
-                        DebugLogger.LogError("BT_MoveTo: No grid!");
+                        Ixtarex.Log.Error("BT_MoveTo: No grid!");
                     }
                 }
 

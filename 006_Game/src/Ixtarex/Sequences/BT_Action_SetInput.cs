@@ -46,10 +46,10 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            charInput = context.requestOptionalGameObjectComponent<Game.CharacterInputComponent>();
+            charInput = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterInputComponent).Name) as Game.CharacterInputComponent);
             if (charInput == null)
             {
-                DebugLogger.LogError("BT_Action_SetInput: CharacterInputComponent Not Found!");
+                Ixtarex.Log.Error("BT_Action_SetInput: CharacterInputComponent Not Found!");
             }
         }
 
@@ -63,7 +63,7 @@ namespace Ixtarex.Sequences
 
             if (forwardSet == true)
             {
-                charInput.Forward = forward;
+                charInput.Forward.SetValue(forward);
             }
 
             if (turnSet == true)
