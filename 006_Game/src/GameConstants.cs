@@ -9,6 +9,15 @@ namespace Game
 	public class GameConstants : Component
 	{
 		/// <summary>
+		/// Frame colors of the hero qualities (0xRRGGBB), taken from the UI's palette.
+		/// </summary>
+		public const uint HERO_BLUE_QUALITY_COLOR = 0x808CFE;
+		public const uint HERO_PURPLE_QUALITY_COLOR = 0xB579E1;
+		public const uint HERO_GOLD_QUALITY_COLOR = 0xFFCB18;
+		public const uint HERO_RAINBOW_QUALITY_COLOR = 0xF7BDFB;
+		public const uint HERO_DIAMOND_QUALITY_COLOR = 0xCADEFE;
+
+		/// <summary>
 		/// Multiplier applied to the star cost of every gear (1 leaves the costs as the tables give
 		/// them).
 		/// </summary>
