@@ -499,7 +499,7 @@ namespace Game
             // This method should have never been called when this property is false.
             if (heroes.Count == 0 || outfitChoices.Count == 0)
             {
-                Log.Info(LogTag.NotSet, "MigrateToUpdate6 doesn't run on fresh initial state.");
+                Log.Info("MigrateToUpdate6 doesn't run on fresh initial state.", "NotSet");
                 return;
             }
 
