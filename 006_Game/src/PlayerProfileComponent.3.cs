@@ -534,7 +534,7 @@ namespace Game
             },
             err =>
             {
-                Log.Error(LogTag.NotSet, "Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response);
+                Log.Error(string.Format("Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response), "NotSet");
             });
 
             // Time-based gifts need to be refreshed otherwise player would have to wait one day for first gifts piece and would have to wait additional two days for third gift piece.

@@ -14,6 +14,11 @@ namespace Game
 {
     public partial class PlayerProfileComponent
     {
+        /// <summary>
+        /// The log category of the spending-event lines.
+        /// </summary>
+        private const string TAG = "SpendingEvent";
+
         public string GetEventName(string eventId)
         {
             return GetEvent(eventId).ui.title.value;
@@ -121,7 +126,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
                         {
-                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error("Claimed spending milestone did not get the reward card", TAG);
                         }
                     });
                     rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
@@ -198,7 +203,7 @@ namespace Game
                 RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                     if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
                     {
-                        Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                        Log.Error("Claimed spending milestone did not get the reward card", TAG);
                     }
                 });
                 rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
@@ -245,7 +250,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedRitualMilestoneRewards == false)
                         {
-                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error("Claimed spending milestone did not get the reward card", TAG);
                         }
                     });
                     rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
@@ -290,7 +295,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedRitualMilestoneRewards == false)
                         {
-                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error("Claimed spending milestone did not get the reward card", TAG);
                         }
                     });
                     rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
