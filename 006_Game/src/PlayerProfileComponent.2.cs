@@ -292,6 +292,11 @@ namespace Game
                 this.ClanUpdateEvent(message);
         }
 
+        /// <summary>
+        /// The clan chat whose member events the profile listens to (null until it starts).
+        /// </summary>
+        GameClanChatComponent CmpClanChat;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartListenClanChatForMemberEvents(GameClanChatComponent chatCmp)
         {
