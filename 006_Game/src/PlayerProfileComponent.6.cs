@@ -353,9 +353,12 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		List<string> mChampionStory = new List<string>();
+
 		public System.Collections.Generic.List<string> ChampionStory
 		{
-			set {}
+			get { return mChampionStory; }
+			set { mChampionStory = value; }
 		}
 
 		public void AddChampionStory (HeroDef hero, string story_reason)

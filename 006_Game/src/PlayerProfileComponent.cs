@@ -144,6 +144,21 @@ namespace Game
 		private GuildwarData guildwarData;
 		private GuildwarDefenseSection guildwarDefenseSection;
 		private GuildwarDefenseLoadoutSection guildwarDefenseLoadoutSection;
+		private ArenaDefenseSection arenaDefenseSection;
+		private ArenaDefenseLoadoutSection arenaDefenseLoadoutSection;
+		private ChampionLendingSection championLendingSection;
+		private System.Threading.CancellationTokenSource cancelTokenSource;
+
+		// Load and save state of the profile
+		private bool allDataLoaded;
+		private bool canSave;
+		private bool crmInboxInitialized;
+		private bool crmSocialInitialized;
+		private bool LocalProfileInitialized;
+		private string VersionString;
+		private string minigeniusVersionString;
+		private int ProfileVersion;
+		private int ProfileMinigeniusVersion;
 		private bool isCachingGuildwar;
 		/// <summary>
 		/// This is static, so the opponent is shared by every PlayerProfileComponent instance and
