@@ -280,3 +280,94 @@ public class AchievementData : AchievementState, IHasId<string>
 	{
 	}
 }
+
+/// <summary>
+/// Data of an add-hero achievement: the element and minimum star a new hero must have (null: any).
+/// </summary>
+public class AddHeroAchievementData : AchievementData
+{
+	public Element? HeroElement { get; set; }
+
+	public int? HeroStarMin { get; set; }
+}
+
+/// <summary>
+/// Data of a generic achievement: the key of the generic event it counts.
+/// </summary>
+public class GenericAchievementData : AchievementData
+{
+	public string AchievementKey { get; set; }
+}
+
+/// <summary>
+/// Data of a hero achievement: the hero action it counts and the filters on the hero (null: any).
+/// </summary>
+public class HeroAchievementData : AchievementData
+{
+	public int? HeroStarMin { get; set; }
+
+	public int? HeroStarNew { get; set; }
+
+	public Element? HeroElement { get; set; }
+
+	public string HeroClass { get; set; }
+
+	public string HeroItemId { get; set; }
+
+	public HeroActionType ActionType { get; set; }
+}
+
+/// <summary>
+/// Data of a gear achievement: the gear action it counts and the filters on the gear (0, empty or None: any).
+/// </summary>
+public class MasterGearAchievement : AchievementData
+{
+	public string GearClass { get; set; }
+
+	public int GearEquipMinCount { get; set; }
+
+	public int GearTargetLevel { get; set; }
+
+	public GearSetData.Type GearCompleteSet { get; set; }
+
+	public int GearStarMin { get; set; }
+
+	public string GearHeroId { get; set; }
+
+	public Stats.Type StatType { get; set; }
+
+	public float StatValueRequired { get; set; }
+
+	public GearActionType ActionType { get; set; }
+}
+
+/// <summary>
+/// Data of a goal achievement met by the gear equipped on a hero.
+/// </summary>
+public class EquipGearAchievement : AchievementData
+{
+}
+
+/// <summary>
+/// Data of a goal achievement met by owning TargetCount heroes at MinHeroLevel (and MinHeroStar when above 0).
+/// </summary>
+public class GetHeroCountAchievement : AchievementData
+{
+	public int TargetCount { get; set; }
+
+	public uint MinHeroLevel { get; set; }
+
+	public uint MinHeroStar { get; set; }
+}
+
+/// <summary>
+/// Data of a goal achievement met by TargetCount awakened heroes at MinHeroLevel (and MinHeroStar when above 0).
+/// </summary>
+public class GetAwakenedHeroesCountAchievement : AchievementData
+{
+	public int TargetCount { get; set; }
+
+	public uint MinHeroLevel { get; set; }
+
+	public uint MinHeroStar { get; set; }
+}

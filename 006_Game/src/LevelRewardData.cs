@@ -1,4 +1,5 @@
 using Ixtarex.Collections;
+using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Templates;
@@ -276,6 +277,119 @@ namespace Game
 			List<LevelRewardData> ordered = rewards.FindAll(r => r is HeroReward);
 			ordered.AddRange(rewards.FindAll(r => !(r is HeroReward)));
 			return ordered;
+		}
+	}
+}
+
+namespace Game.Tracking
+{
+	/// <summary>
+	/// Analytics record of an item a reward gave: the item's tracking id, the amount, where it
+	/// came from, and the inbox message it was claimed from.
+	/// </summary>
+	public class ItemGainedEvent
+	{
+		public ItemGainedEvent(string item, int amount, TrackingSource source, string subsource, bool Replenish = false)
+		{
+			this.Item = item;
+			this.Amount = amount;
+			this.Source = source;
+			this.Subsource = subsource;
+			this.Replenish = Replenish;
+		}
+
+		public ItemGainedEvent(ItemName item, int amount, TrackingSource source, string subsource, bool Replenish = false)
+			: this(item.ToString(), amount, source, subsource, Replenish)
+		{
+		}
+
+		public string Item { get; private set; }
+
+		public int Amount { get; private set; }
+
+		public TrackingSource Source { get; private set; }
+
+		public string Subsource { get; private set; }
+
+		/// <summary>
+		/// The item replaces one the player had (a rolled gear), rather than adding a new one.
+		/// </summary>
+		public bool Replenish { get; private set; }
+
+		/// <summary>
+		/// The reward was claimed automatically, not by the player.
+		/// </summary>
+		public bool SetAutoClaimed { get; set; }
+
+		/// <summary>
+		/// Id of the inbox message the reward came with; empty when none.
+		/// </summary>
+		public string InboxMessageId { get; set; }
+	}
+
+	/// <summary>
+	/// The game's analytics recorder for the rewards: each item gained is kept and recorded as an
+	/// analytics event.
+	/// </summary>
+	public class TrackingManager
+	{
+		private static TrackingManager instance;
+
+		public static TrackingManager Instance
+		{
+			get { return instance ?? (instance = new TrackingManager()); }
+		}
+
+		private readonly List<ItemGainedEvent> gainedItems = new List<ItemGainedEvent>();
+
+		/// <summary>
+		/// The items gained since the game started, oldest first.
+		/// </summary>
+		public IReadOnlyList<ItemGainedEvent> GainedItems
+		{
+			get { return gainedItems; }
+		}
+
+		/// <summary>
+		/// Keeps the gained item and records it as an "itemGained" analytics event.
+		/// </summary>
+		public void RecordGainItem(ItemGainedEvent gainedItem)
+		{
+			if (gainedItem == null)
+				return;
+			gainedItems.Add(gainedItem);
+			if (DDNA.Instance != null)
+			{
+				DDNA.Instance.RecordEvent(new GameEvent("itemGained")
+					.AddParam("item", gainedItem.Item)
+					.AddParam("amount", gainedItem.Amount)
+					.AddParam("source", gainedItem.Source.From.ToString())
+					.AddParam("subsource", gainedItem.Subsource)
+					.AddParam("replenish", gainedItem.Replenish)
+					.AddParam("autoClaimed", gainedItem.SetAutoClaimed)
+					.AddParam("inboxMessageId", gainedItem.InboxMessageId));
+			}
+		}
+
+		/// <summary>
+		/// Records a change of an item of the player's state (acquired, boost time in the session or
+		/// the pass) as a "gameStateItem" analytics event.
+		/// </summary>
+		public void RecordGameStateItem(ItemName item, int amount, TrackingSource source, int level, Ixtarex.DeltaDNA.GameState.Items.Item.StatsType statsType, float value, string data, bool inSession, bool inPass)
+		{
+			if (DDNA.Instance != null)
+			{
+				DDNA.Instance.RecordEvent(new GameEvent("gameStateItem")
+					.AddParam("item", item.ToString())
+					.AddParam("amount", amount)
+					.AddParam("source", source.From.ToString())
+					.AddParam("level", level)
+					.AddParam("statsType", statsType.ToString())
+					.AddParam("value", value)
+					.AddParam("data", data)
+					.AddParam("inSession", inSession)
+					.AddParam("inPass", inPass));
+			}
 		}
 	}
 }
