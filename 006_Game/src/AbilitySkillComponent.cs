@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
+using Ixtarex.Sequences;
 using Game;
 using System.Diagnostics;
 
@@ -37,7 +38,7 @@ namespace Game
 
         public override void OnStop()
         {
-            Debug.Assert(!IsOwned || Owner.Destroying || IsLocal);
+            Log.Assert(!IsOwned || Owner.Destroying || IsLocal);
 
             base.OnStop();
             Owner.MoveInput -= MoveInputChanged;

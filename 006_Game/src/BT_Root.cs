@@ -2,7 +2,6 @@ using BrowsableAttribute = System.ComponentModel.BrowsableAttribute;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Logs;
-using Ixtarex.Engine.AI;
 using Ixtarex.Templates;
 using Ixtarex.Aspects;
 
@@ -24,6 +23,12 @@ namespace Game
 			get { return behaviorTree; }
 			private set { }
 		}
+
+		/// <summary>
+		/// The kind of AI this root runs; each BT_AI_* root gives its own.
+		/// </summary>
+		[TemplateIgnore(true)][Browsable(false)]
+		public AIType AIType { get; protected set; }
 
 		[Scriptable] public event System.EventHandler stimulus;
 

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.Aspects.Serialization;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
@@ -7,6 +6,7 @@ using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -60,8 +60,13 @@ namespace Game
 		[Browsable(false)]
 		public BuffData BuffData
 		{
+			get
+			{
+				return buffData;
+			}
 			private set
 			{
+				buffData = value;
 			}
 		}
 
@@ -202,7 +207,7 @@ namespace Game
 		/// All four broadcast methods carry the same Remote permissions; change them together to
 		/// keep them aligned.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		private void BroadcastBuffAdded(GameObject affectedObject, string buffId)
 		{
 		}
@@ -210,7 +215,7 @@ namespace Game
 		/// <summary>
 		/// Public, unlike the other broadcasts, so code outside this class can report a resist.
 		/// </summary>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public void BroadcastBuffResisted(GameObject affectedObject, string buffId, bool immune)
 		{
 		}
@@ -234,7 +239,7 @@ namespace Game
 		{
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		private void BroadcastBuffRemoved(GameObject affectedObject, string buffId)
 		{
 		}
@@ -244,7 +249,7 @@ namespace Game
 		{
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Authority, true, false)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		private void BroadcastAbsorbResult(GameObject affectedObject, bool success)
 		{
 		}

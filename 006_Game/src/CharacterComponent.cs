@@ -7,6 +7,7 @@ using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Game.Util;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -41,14 +42,17 @@ namespace Game
 
         public string HeroID
         {
+            get { return heroID; }
             set { heroID = value; }
         }
         public string Family
         {
+            get { return family; }
             set { family = value; }
         }
         public Element Element
         {
+            get { return _element; }
             set { _element = value; }
         }
         public bool CanSwapElement
@@ -57,6 +61,7 @@ namespace Game
         }
         public bool Awakened
         {
+            get { return awakened; }
             set { awakened = value; }
         }
         public CharClass CharacterClass
@@ -77,6 +82,7 @@ namespace Game
 
         public CharacterType CharacterType
         {
+            get { return characterType; }
             set { characterType = value; }
         }
 
@@ -120,6 +126,7 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public CharacterSpawnInfo SpawnInfo
         {
+            get { return _spawnInfo; }
             set { _spawnInfo = value; }
         }
         public int SpawnDescriptorId
@@ -131,14 +138,14 @@ namespace Game
         {
             if (spawnInfo != null)
             {
-                if (GUIDComponent.IsServer && (multiplayer.RemoteRole != NetworkRole.None))
+                if (_applicationRole.IsMultiplayerServer && (_applicationRole.IsServerOrClientMultiplayer))
                 {
                     BroadcastCharacterSpawnInfo(spawnInfo, spawnDescriptorId);
                 }
             }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         void BroadcastCharacterSpawnInfo(CharacterSpawnInfo spawnInfo, int spawnDescriptorId)
         {
             if ((spawnInfo == null) && (spawnDescriptorId < 0))
@@ -151,7 +158,7 @@ namespace Game
                 return;
             }
 
-            if (multiplayer.RemoteRole != NetworkRole.None)
+            if (_applicationRole.IsServerOrClientMultiplayer)
             {
                 _spawnInfo = spawnInfo;
                 this.spawnDescriptorId = spawnDescriptorId;
@@ -185,11 +192,13 @@ namespace Game
         }
         public float AggroRange
         {
+            get { return aggroRange; }
             set { aggroRange = value; }
         }
         [Radius]
         public float HitBoxRadius
         {
+            get { return hitBoxRadius; }
             set { hitBoxRadius = value; }
         }
         public float DamageKnockbackResistance
@@ -205,12 +214,14 @@ namespace Game
         GridComponent.Cell cell;
         internal GridComponent.Cell Cell
         {
+            get { return cell; }
             set { cell = value; }
         }
 
         BushComponent _bush;
         internal BushComponent Bush
         {
+            get { return _bush; }
             set { _bush = value; }
         }
         #endregion
@@ -248,12 +259,12 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
                 target = null;
                 SetHumanInput(new ChangeTargetAction(null));
                 if (stopAutoAttack)
                 {
-                    AutoAttackSkill.Stop();
+                    AutoAttackSkill.StopAutoAttackReachTarget(true);
                 }
             }
         }
@@ -262,13 +273,13 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
             }
 
             if (action.Target != null)
             {
                 target = action.Target;
-                target.RegisterTarget(this);
+                (target as CharacterComponent)?.RegisterTarget(this);
                 GoTo(action.Target.Position);
             }
             else
@@ -285,7 +296,7 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
                 target = null;
             }
         }
@@ -467,6 +478,28 @@ namespace Game
                     highestAggroValue = currentAggroValue;
             }
         }
+
+        /// <summary>
+        /// A character that takes this one as its target: its aggro range counts toward the
+        /// highest aggro value until it lets go.
+        /// </summary>
+        public void RegisterTarget(CharacterComponent attacker)
+        {
+            if (!aggroValues.Exists(av => av.character == attacker))
+                aggroValues.Add(new AggroValue(attacker, attacker.aggroRange));
+            ComputeHighestAggroValue();
+        }
+
+        public void UnregisterTarget(CharacterComponent attacker)
+        {
+            aggroValues.RemoveAll(av => av.character == attacker);
+            ComputeHighestAggroValue();
+        }
+
+        float Distance(Vector3 position)
+        {
+            return (position - Position).Length;
+        }
         #endregion
 
         public bool HasAI { get; private set; }
@@ -566,7 +599,7 @@ namespace Game
                     RemoveTarget();
                 }
                 
-                if (GUIDComponent.IsServer)
+                if (_applicationRole.IsMultiplayerServer)
                 {
                     UpdateForceMovementState();
                 }
@@ -592,7 +625,7 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public Angle HorizontalRotation
         {
-            set { facingLocked = false; GameObject.Transform.LocalRotation = value.ToCharacterRotation(); }
+            set { facingLocked = false; GameObject.LocalRotation = value.ToCharacterRotation(); }
         }
         bool facingLocked;
         Ixtarex.Sequences.BT_Action_MoveTo followPathMoveTo;
@@ -606,7 +639,7 @@ namespace Game
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
-                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!GUIDComponent.IsServer || (multiplayer.RemoteRole == NetworkRole.None)))
+                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
                 {
                     moveInputChanged(this, EventArgs.Empty);
                 }
@@ -633,13 +666,95 @@ namespace Game
 
         BushComponent IFactionVisible.Bush
         {
+            get { return _bush; }
             set { _bush = value; }
         }
 
         GridComponent.Cell IFactionVisible.Cell
         {
+            get { return cell; }
             set { cell = value; }
         }
+
+        /// <summary>
+        /// Seen by the local player and not hidden by an invisibility.
+        /// </summary>
+        bool IFactionVisible.IsLocallyVisible()
+        {
+            return _isSeenByLocalPlayer && !isInvisible && !isSkillInvisible;
+        }
+
+        #region IRecyclableCharacterComponent
+        /// <summary>
+        /// A character taken from the pool finishes the initialization of its other recyclable
+        /// components.
+        /// </summary>
+        void IRecyclableCharacterComponent.FinishInitialize()
+        {
+            foreach (IRecyclableCharacterComponent recyclable in GameObject.Components.OfType<IRecyclableCharacterComponent>())
+            {
+                if (recyclable != this)
+                    recyclable.FinishInitialize();
+            }
+        }
+
+        /// <summary>
+        /// A character returned to the pool forgets its listeners and its aggro, then cleans its
+        /// other recyclable components.
+        /// </summary>
+        void IRecyclableCharacterComponent.Cleanup()
+        {
+            aggroValues.Clear();
+            highestAggroValue = 0f;
+            projectilesTargetingThisCharacter.Clear();
+            characterAffected = null;
+            damageDealt = null;
+            healDealt = null;
+            shieldPreventDamage = null;
+            buffAppliedByCharacterWasAdded = null;
+            buffAppliedByCharacterWasRemoved = null;
+            unexpectedHarmfulZoneEntered = null;
+            revive = null;
+            moveInputChanged = null;
+            victory = null;
+            characterTeleported = null;
+            foreach (IRecyclableCharacterComponent recyclable in GameObject.Components.OfType<IRecyclableCharacterComponent>())
+            {
+                if (recyclable != this)
+                    recyclable.Cleanup();
+            }
+        }
+        #endregion
+
+        #region ISelectable
+        /// <summary>
+        /// A character is picked on its round hit box.
+        /// </summary>
+        public bool IsNearlyCircular()
+        {
+            return true;
+        }
+
+        public float GetRadius()
+        {
+            return hitBoxRadius;
+        }
+
+        /// <summary>
+        /// Allies may always pick a character that allows it; otherwise it must be selectable,
+        /// alive and, when the picker must see it, not invisible.
+        /// </summary>
+        public bool CanBeSelectedBy(CharacterComponent character, bool mustSee)
+        {
+            if (IsDead)
+                return false;
+            if (canAlwaysBeSelectedByAllies && character != null && character.Faction == Faction)
+                return true;
+            if (!canBeSelected)
+                return false;
+            return !mustSee || (!isInvisible && !isSkillInvisible);
+        }
+        #endregion
 
         public float MOBAVisionRange
         {
@@ -654,10 +769,9 @@ namespace Game
         public bool IsOwner
         {
             get {
-                if (GUIDComponent != null)
+                if (characterSynchronization != null)
                 {
-                    return (GUIDComponent.RemoteAuthority == NetworkAuthority.Server) ||
-                           (GUIDComponent.RemoteAuthority == NetworkAuthority.Owner);
+                    return characterSynchronization.IsOwner;
                 }
 
                 return false;
@@ -810,7 +924,7 @@ namespace Game
                     }
                 }
 
-                if (GUIDComponent.IsServer)
+                if (_applicationRole.IsMultiplayerServer)
                 {
                     LanePropertiesValue laneProperties = new LanePropertiesValue();
                     laneProperties.Lane = lanes[closestLaneIndex];
@@ -830,7 +944,7 @@ namespace Game
             private set { moveSpeed = value; }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastMoveSpeed(float newSpeed)
         {
             MoveSpeed = newSpeed;
@@ -849,8 +963,8 @@ namespace Game
                 if ((value != null) && (faction != value))
                 {
                     faction = value;
-                    _serverBoneUpdateCondition.DefaultFaction = value.FactionName;
-                    _clientBoneUpdateCondition.DefaultFaction = value.FactionName;
+                    _serverBoneUpdateCondition.DefaultFaction = value.Name;
+                    _clientBoneUpdateCondition.DefaultFaction = value.Name;
                 }
 
                 if (characterFactionChanged != null)
@@ -865,7 +979,7 @@ namespace Game
         internal void SetFaction(FactionComponent faction)
         {
             if (Faction == faction) return;
-            SetFactionWithName(faction != null ? faction.FactionName : null);
+            SetFactionWithName(faction != null ? faction.Name : null);
         }
 
         internal void SetFaction(PlayerComponent source, FactionComponent faction)
@@ -876,7 +990,7 @@ namespace Game
             {
                 characterFactionChanged(source, faction);
             }
-            SetFactionWithName(faction != null ? faction.FactionName : null);
+            SetFactionWithName(faction != null ? faction.Name : null);
         }
 
         internal void SetFactionWithName(string faction)
@@ -926,10 +1040,10 @@ namespace Game
                 bool clear = value == null;
                 if (tauntTarget != null)
                 {
-                    CharacterDeathComponent victimDeath = tauntTarget.DeathComponent as CharacterDeathComponent;
+                    HealthComponent victimDeath = tauntTarget.Health;
                     if (victimDeath != null)
                     {
-                        victimDeath.DamageEvent -= OnTauntTargetDeathEvent;
+                        victimDeath.DeathEvent -= OnTauntTargetDeathEvent;
                     }
                     else
                     {
@@ -941,10 +1055,10 @@ namespace Game
 
                 if (tauntTarget != null)
                 {
-                    CharacterDeathComponent victimDeath = tauntTarget.DeathComponent as CharacterDeathComponent;
+                    HealthComponent victimDeath = tauntTarget.Health;
                     if (victimDeath != null)
                     {
-                        victimDeath.DamageEvent += OnTauntTargetDeathEvent;
+                        victimDeath.DeathEvent += OnTauntTargetDeathEvent;
                         RemoveTarget();
                     }
                     else
@@ -976,10 +1090,10 @@ namespace Game
             {
                 if (targetPickedByPlayer != null)
                 {
-                    CharacterDeathComponent deathComponent = targetPickedByPlayer.DeathComponent as CharacterDeathComponent;
+                    HealthComponent deathComponent = targetPickedByPlayer.Health;
                     if (deathComponent != null)
                     {
-                        deathComponent.DamageEvent -= OnTargetPickedByPlayerDeathEvent;
+                        deathComponent.DeathEvent -= OnTargetPickedByPlayerDeathEvent;
                     }
                 }
                 targetPickedByPlayer = value;
@@ -1014,7 +1128,7 @@ namespace Game
                 if (show)
                 {
                     GameObject.AddPassenger(currentGoToMarker);
-                    currentGoToMarker.Transform.LocalPosition = Vector3.Zero;
+                    currentGoToMarker.LocalPosition = Vector3.Zero;
                     currentGoToMarker.Activate();
                 }
                 else
@@ -1022,7 +1136,7 @@ namespace Game
                     if (goToMarkerAnimator != null)
                     {
                         goToMarkerAnimator.StopAnimation(StopAnimationMode.FadeOut, Time.Zero);
-                        currentGoToMarker.Transform.LocalScale = currentGoToMarker.Transform.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
+                        currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
                         goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.AnimationLength);
                     }
                     else
@@ -1030,7 +1144,7 @@ namespace Game
                         if (currentGoToMarker.GUIDComponent.GetLifeTime() == null)
                         {
                             currentGoToMarker.GUIDComponent.NetworkInstantiate();
-                            currentGoToMarker.Transform.LocalScale = currentGoToMarker.Transform.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
+                            currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
                         }
                     }
 
@@ -1118,9 +1232,9 @@ namespace Game
             private set { characterSynchronization = value; }
         }
 
-        MultiplayerSynchronizationComponent multiplayerSynchronization;
+        GameSynchronizationComponent multiplayerSynchronization;
 
-        public MultiplayerSynchronizationComponent MultiplayerSynchronization
+        public GameSynchronizationComponent MultiplayerSynchronization
         {
             get { return multiplayerSynchronization; }
             private set { multiplayerSynchronization = value; }
@@ -1266,6 +1380,14 @@ namespace Game
         {
             get { return visibilityProvider; }
         }
+        internal NavMeshComponent NavMesh
+        {
+            get { return navMesh; }
+        }
+        internal AreaPermissionComponent AreaPermission
+        {
+            get { return areaPermission; }
+        }
 
         GameObject lastDamageInflictor;
         bool damageReceived;
@@ -1275,6 +1397,7 @@ namespace Game
 
         public bool DamageReceived
         {
+            get { return damageReceived; }
             set { damageReceived = value; }
         }
 
@@ -1324,6 +1447,13 @@ namespace Game
         }
 
         TransformComponent transform;
+
+        [Browsable(false), TemplateIgnore(true)]
+        public Vector3 Position
+        {
+            get { return GameObject.WorldPosition; }
+            set { GameObject.WorldPosition = value; }
+        }
 
         [Browsable(false), TemplateIgnore(true)]
         public TransformComponent Transform
@@ -1427,7 +1557,7 @@ namespace Game
         }
 
         #region Specific Remote Functions
-        [Remote(RemoteAttribute.Permission.ServerAndOwner, RemoteAttribute.Permission.ServerAndOwner, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Any, true, false)]
         public void PlayerStatusChanged()
         {
             if (SkillManager != null)
@@ -1437,7 +1567,7 @@ namespace Game
         }
         #endregion
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void DestroyPet()
         {
             DestroyPetLocal();
@@ -1474,9 +1604,62 @@ namespace Game
 
         MainCharacterControlsComponent mainCharacterControls;
 
+        /// <summary>
+        /// The character finds the components it works with: its own on its object, the
+        /// level-wide ones anywhere under the world's root.
+        /// </summary>
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+
+            stats = GameObject.GetComponent<StatsComponent>();
+            health = GameObject.GetComponent<HealthComponent>();
+            buff = GameObject.GetComponent<BuffComponent>();
+            gear = GameObject.GetComponent<GearComponent>();
+            shield = GameObject.GetComponent<ShieldComponent>();
+            aiController = GameObject.GetComponent<AIControllerComponent>();
+            aiTargeting = GameObject.GetComponent<AITargetingComponent>();
+            skillManager = GameObject.GetComponent<SkillManagerComponent>();
+            autoAttackSkill = GameObject.GetComponent<AutoAttackSkillComponent>(true);
+            input = GameObject.GetComponent<CharacterInputComponent>();
+            characterSynchronization = GameObject.GetComponent<CharacterSynchronizationComponent>();
+            visualCharacterLoader = GameObject.GetComponent<VisualCharacterLoaderComponent>();
+            gameplayCharacterSFX = GameObject.GetComponent<GameplayCharacterSFXComponent>();
+            gameplayCharacterVFX = GameObject.GetComponent<GameplayCharacterVFXComponent>();
+            characterHidingFade = GameObject.GetComponent<CharacterHidingFadeComponent>();
+            characterCombo = GameObject.GetComponent<CharacterComboComponent>();
+            navMesh = GameObject.GetComponent<NavMeshComponent>();
+            areaPermission = GameObject.GetComponent<AreaPermissionComponent>();
+            meters = GameObject.GetComponents<MeterComponent>().ToArray();
+            updateRateRegulator = GameObject.GetComponent<UpdateRateRegulatorComponent>();
+            characterVFXHandler = GameObject.GetComponent<CharacterVfxHandlerComponent>();
+            characterForcedMovement = GameObject.GetComponent<CharacterForcedMovementComponent>();
+            visibilityProvider = GameObject.GetComponent<VisibilityProviderComponent>();
+            fogOfWarItem = GameObject.GetComponent<FogOfWarItemComponent>();
+            animator = GameObject.GetComponent<GameMorphemeAnimatorComponent>(true);
+            damageEndure = GameObject.GetComponent<DamageEndureComponent>();
+            transform = GameObject.GetComponent<TransformComponent>();
+            DeathComponent = GameObject.GetComponent<CharacterDeathComponent>();
+            BB = GameObject.GetComponent<BlackBoardComponent>();
+            HasAI = aiController != null;
+
+            _applicationRole = new Game.Util.ApplicationRole(World);
+            gameplayCmp = World.Root.GetComponent<GameplayComponent>(true);
+            multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
+            offScreenMarkers = World.Root.GetComponent<OffScreenMarkersComponent>(true);
+            healthBars = World.Root.GetComponent<HudHealthBarsComponent>(true);
+            characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
+            levelParameters = World.Root.GetComponent<LevelParametersComponent>(true);
+            randomLootManager = World.Root.GetComponent<RandomLootManagerComponent>(true);
+            grid = World.Root.GetComponent<GridComponent>(true);
+            mainCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
+            mainCharacterControls = World.Root.GetComponent<MainCharacterControlsComponent>(true);
+        }
+
         public override void OnStart()
         {
-            CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
+            RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
         }
 
         private bool NeedToProcessTouchInput = false;
@@ -1489,7 +1672,7 @@ namespace Game
 
         private void Multiplayer_OnMultiplayerFirstFrameProcessed(object sender, EventArgs e)
         {
-            CharacterComponent.CharacterSpawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref characterSpawnedEventArgs);
+            RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
             multiplayer.OnMultiplayerFirstFrameProcessed -= Multiplayer_OnMultiplayerFirstFrameProcessed;
 
             if (FogOfWarComponent.IsFogOfWarEnabled)
@@ -1503,14 +1686,14 @@ namespace Game
 
         void SendResumeFollowPath(Vector3 currentPosition, LaneComponent lane, RemoteSource source)
         {
-            if (multiplayer != null && multiplayer.RemoteRole == NetworkRole.Server)
+            if (multiplayer != null && _applicationRole.IsMultiplayerServer)
             {
-                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.OwnerOnly, source);
+                multiplayer.SetFilteredRemote(RemoteAttribute.Permission.Client, source);
                 ResumeFollowPath(currentPosition, lane);
             }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void ResumeFollowPath(Vector3 currentPosition, LaneComponent lane)
         {
             FogOfWarItemComponent fogOfWarItemComponent = GameObject.GetComponent<FogOfWarItemComponent>();
@@ -1557,7 +1740,7 @@ namespace Game
         {
             SetSynchronizationProperties(
                 new KeyValuePair<string, object>("BuffsInitialState", info),
-                new KeyValuePair<string, object>("MaxHealth", Health.MaxHealth),
+                new KeyValuePair<string, object>("MaxHealth", Health.Max),
                 new KeyValuePair<string, object>("MoveSpeed", MoveSpeed),
                 new KeyValuePair<string, object>("Invulnerable", IsInvulnerable)
             );
@@ -1568,7 +1751,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void StopFollowPath(Vector3 finalPosition)
         {
             if (followPathMoveTo != null)
@@ -1648,9 +1831,9 @@ namespace Game
             }
             if (IsMobaBuilding && Health != null)
             {
-                if (Health.Health <= 0)
+                if (Health.Amount <= 0)
                 {
-                    Destroy();
+                    GameObject.Destroy();
                 }
             }
 
@@ -1668,13 +1851,13 @@ namespace Game
             UpdateFollowPath();
         }
 
-        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void BroadcastCheatKillPlayer()
         {
             DamageCharacter(DeathComponent.DeathAttacker, -999999999);
         }
 
-        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void BroadcastAddBuffOnPlayer(string buffName)
         {
             if (Buff.Exist(buffName))
@@ -1725,6 +1908,14 @@ namespace Game
         {
             get { return showXP; }
             set { showXP = value; }
+        }
+
+        /// <summary>
+        /// Both the state machine's current state and the active state flags must allow the skill.
+        /// </summary>
+        public bool CanUseSkill(SkillComponent skill)
+        {
+            return (stateMachine == null || stateMachine.CanUseSkill(skill)) && (stateFlags == null || stateFlags.CanUseSkill(skill));
         }
 
         public bool CanMove { get; }
@@ -1793,12 +1984,12 @@ namespace Game
         [Scriptable]
         public void TeleportCharacter(Vector3 newPos, bool teleportOnly = false)
         {
-            GameObject.Transform.Position = newPos;
+            GameObject.WorldPosition = newPos;
         }
         
         public void RotateCharacter(Quaternion rot)
         {
-            GameObject.Transform.Rotation = rot;
+            GameObject.WorldRotation = rot;
         }
 
         bool IsMultiplayerDeathReviveNeeded
@@ -1807,7 +1998,7 @@ namespace Game
         }
 
         #region Specific Remote Functions
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void ReviveCharacter(Vector3 initialPosition)
         {
             IsEnabled = true;
@@ -1828,35 +2019,32 @@ namespace Game
         public void RotateCharacterHorizontally(Angle horizontalAngle)
         {
             facingLocked = false;
-            GameObject.Transform.LocalRotation = horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation = horizontalAngle.ToCharacterRotation();
         }
    
         public void OffsetCharacterHorizontally(Angle horizontalAngle)
         {
-            GameObject.Transform.LocalRotation *= horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation *= horizontalAngle.ToCharacterRotation();
         }
 
         internal void MarkAsProjectileTarget(SkillProjectileComponent projectile)
         {
             projectilesTargetingThisCharacter.Add(projectile);
-            NotifyPropertyChanged("IsTargetedByProjectile");
+            OnPropertChanged("IsTargetedByProjectile");
         }
 
         internal void UnMarkAsProjectileTarget(SkillProjectileComponent projectile)
         {
             projectilesTargetingThisCharacter.Remove(projectile);
-            NotifyPropertyChanged("IsTargetedByProjectile");
+            OnPropertChanged("IsTargetedByProjectile");
         }
 
-        [Remote(RemoteAttribute.Permission.ServerOnly, RemoteAttribute.Permission.OwnerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         void BroadcastCharacterUnspawnedEvent()
         {
-            var unspawnedEventArgs = new CharacterUnspawnedEventArgs
-            {
-                Character = this
-            };
+            var unspawnedEventArgs = new CharacterUnspawnedEventArgs(this);
 
-            CharacterUnspawnedEvent.Trigger(GameLoop.CurrentEventSystem, ref unspawnedEventArgs);
+            RaiseEvent(CharacterUnspawnedEvent, unspawnedEventArgs);
         }
 
         private void Morpheme_MorphemeRagdollIssueEvent(object sender, EventArgs e)
@@ -1865,7 +2053,7 @@ namespace Game
 
             if ((characterDeath != null) && (characterDeath.IsDying == true))
             {
-                Destroy();
+                GameObject.Destroy();
             }
         }
 
@@ -1914,7 +2102,7 @@ namespace Game
         {
             if (newTarget != null)
             {
-                newTarget.RegisterTarget(this);
+                (newTarget as CharacterComponent)?.RegisterTarget(this);
                 target = newTarget;
                 SetHumanInput(new ChangeTargetAction(target));
                 stackedTouchPosition = null;
@@ -1926,7 +2114,7 @@ namespace Game
         {
             if (target != null)
             {
-                target.UnregisterTarget(this);
+                (target as CharacterComponent)?.UnregisterTarget(this);
                 target = null;
                 SetHumanInput(new ChangeTargetAction(null));
             }
@@ -1953,7 +2141,7 @@ namespace Game
             }
         }
 
-        [Remote(RemoteAttribute.Permission.OwnerOnly, RemoteAttribute.Permission.ServerOnly, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         void SendTargetPickedByPlayerToServer(ITargetable targetPickedByPlayer)
         {
             this.targetPickedByPlayer = targetPickedByPlayer;

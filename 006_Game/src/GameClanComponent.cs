@@ -2,16 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.GUI;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Scripting;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Widgets;
-using Ixtarex.Engine.UI.Widgets.Actions;
-using Ixtarex.Engine.UI.Widgets.IoC;
-using Ixtarex.Engine.World;
-using Game.Wiring;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Ixtarex.OnlinePlatform;
@@ -19,8 +11,6 @@ using System.Threading.Tasks;
 using System.Threading;
 using System.Timers;
 using Game.Tracking;
-using Ixtarex.DeltaDNA;
-using DBService = Ixtarex.Engine.DBService;
 using Timer = System.Timers.Timer;
 using Ixtarex.Logs;
 
@@ -255,7 +245,7 @@ namespace Game
             // Currency is spent only after the server created the clan, and only when the profile
             // is a PlayerProfileComponent.
             var cost = clanSpecsData[0].CreationPrice;
-            PlayerProfileComponent profile = Meta.Profile as PlayerProfileComponent;
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
                 profile.Currency.Spend(Ixtarex.Templates.AnalyticEvent.EventArea.Menu, "guild", "create_guild", creationData.Name, cost);
@@ -332,7 +322,7 @@ namespace Game
             PlayerProfileComponent playerProfile;
             if (result.Result == GetClanResult.GetClanStatus.Success)
             {
-                playerProfile = Meta.Profile as PlayerProfileComponent;
+                playerProfile = PlayerProfileComponent.Instance;
                 if (playerProfile != null)
                     playerProfile.JoinClanEvent(PlayerProfileComponent.EventType.Join, result.Clan, null);
                 Session.UpdateClan(result.Clan);
@@ -510,6 +500,19 @@ namespace Game
             SearchClanTask(filter, callback);
         }
 
+        /// <summary>
+        /// Asks the clan service for the clans a search names: by keywords when it has some,
+        /// matched by score under the matchmaking filter, else recommended.
+        /// </summary>
+        private Task<List<Clan>> SearchGuild(ClanSearchData filter, CancellationToken ct)
+        {
+            if (!string.IsNullOrEmpty(filter.Keywords))
+                return ClanService.SearchClansAsync(filter.Keywords, filter.Category, filter.Limit, 0, ct);
+            if (filter.RecommendationFilter == ClanSearchData.MatchmakingRecommendationFilter)
+                return ClanService.MatchClansAsync(filter.Category, filter.Limit, filter.MatchmakingScore, ct);
+            return ClanService.RecommendClansAsync(filter.Category, filter.Limit, filter.RecommendationScore, filter.RecommendationFilter, ct);
+        }
+
         async void SearchClanTask(
             Dictionary<string, object> filter,
             Action<ClanOperationRequestResponse> callback,
@@ -583,7 +586,7 @@ namespace Game
                 });
             }
 
-            PlayerProfileComponent profile = Meta.Profile as PlayerProfileComponent;
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
             if (profile != null)
             {
                 for (int i = 0; i < result.Count; ++i)
@@ -1244,11 +1247,11 @@ namespace Game
             }
 
             ChangeRankResult promoteResult = await PromoteMemberByCredentials(credential, ct);
-            response.Result = promoteResult.result;
+            response.Result = promoteResult.Success ? ClanOperationResult.Success : ClanOperationResult.Failed;
             // The rank is copied even when the change failed.
-            response.Rank = (ClanHierarchy)promoteResult.rank;
+            response.Rank = promoteResult.NewRank;
 
-            if (promoteResult.result != ClanOperationResult.Success)
+            if (!promoteResult.Success)
             {
                 ShowTimedAlert("msg_guild_account_setting_error");
                 response.Error = "Promote failed";
@@ -1281,10 +1284,10 @@ namespace Game
             }
 
             ChangeRankResult demoteResult = await DemoteMemberByCredentials(credential, ct);
-            response.Result = demoteResult.result;
-            response.Rank = (ClanHierarchy)demoteResult.rank;
+            response.Result = demoteResult.Success ? ClanOperationResult.Success : ClanOperationResult.Failed;
+            response.Rank = demoteResult.NewRank;
 
-            if (demoteResult.result != ClanOperationResult.Success)
+            if (!demoteResult.Success)
             {
                 ShowTimedAlert("msg_guild_account_setting_error");
                 response.Error = "Demote failed";
@@ -1430,7 +1433,7 @@ namespace Game
                 {
                     // if the server date is ahead of the device date by less than a day and this is not a fresh install, check the player profile last login which could be newer
 
-                    var loginProfile = Meta.Profile as PlayerProfileComponent;
+                    var loginProfile = PlayerProfileComponent.Instance;
                     // The server is less than a day ahead, so the profile's last login is used
                     // instead, as a UTC date, to decide whether a whole day has passed. With no
                     // usable login time, the check-in fails here.
@@ -1477,13 +1480,13 @@ namespace Game
                 gcsrCompatibilityDated = (nextCheckIn == 0);
             }
 
-            var profile = Meta.Profile as PlayerProfileComponent;
+            var profile = PlayerProfileComponent.Instance;
 
             // This 5-second deadline applies only to the first
             // HandleClanCheckInEventichCanUpdateLastLoginTime call. The catch-up calls in the loop
             // use ct.
             var ct2 = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-            // When Meta.Profile is not a PlayerProfileComponent, no callback is made at all.
+            // Without a loaded player profile, no callback is made at all.
             if (profile != null)
             {
                 await Meta.RefreshProfile(ct);
@@ -1675,27 +1678,27 @@ namespace Game
 
         private void GameClanComponent_ClanJoinRequestReceived(object sender, EventArgs e)
         {
-            ((PlayerProfileComponent)Meta.Profile).NotifyClanJoinRequest(Session?.Clan);
+            PlayerProfileComponent.Instance.NotifyClanJoinRequest(Session?.Clan);
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestAccepted
         {
             set
             {
                 _notifyClanJoinRequestAccepted = value;
-                // A non-null value needs Meta.Profile to be a PlayerProfileComponent. Null only
+                // A non-null value needs a loaded player profile. Null only
                 // clears the stored clan.
                 if (value != null)
                 {
-                    var profile = Meta.Profile as PlayerProfileComponent;
+                    var profile = PlayerProfileComponent.Instance;
                     profile.NotifyClanJoinAccepted(value);
                 }
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.SET_DIRTY)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
         [Ixtarex.Templates.TemplateIgnore(true)]
         protected Clan NotifyClanJoinRequestDeclined
         {
@@ -1704,7 +1707,7 @@ namespace Game
                 _notifyClanJoinRequestDeclined = value;
                 if (value != null)
                 {
-                    var profile = Meta.Profile as PlayerProfileComponent;
+                    var profile = PlayerProfileComponent.Instance;
                     profile.NotifyClanJoinDeclined(value);
                 }
             }
@@ -1748,7 +1751,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 // The name takes the first GUID group, which is already 8 characters, so Substring
                 // keeps all of it. Example: "name_3f2a9c1b".
@@ -1791,7 +1794,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 Dictionary<string, object> dict = new Dictionary<string, object>();
                 comp.SearchClan(dict, callback);
@@ -1806,7 +1809,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.JoinClan("clan:2801:2", callback);
             }
@@ -1829,7 +1832,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.SendGiftToClan(null, callback);
             }
@@ -1843,7 +1846,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.LeaveClan(callback);
             }
@@ -1862,7 +1865,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session))
+            if (GameClanComponent.GetClanComponent(out comp, Session))
             {
                 comp.CheckIn(callback);
             }
@@ -1892,22 +1895,22 @@ namespace Game
             Ixtarex.Logs.Logger.LogInfo("debug.fakeguildcheckin : " + value);
             // The count is stored as a player asset and then read back, only to log what was
             // stored.
-            Metagame.Instance.Session.Player.SetAsset(
+            Session.Player.SetAsset(
                 "debug.fakeguildcheckin", new GameAsset().SetValue("count", value)
             );
 
-            var session = Metagame.Instance.Session;
-            var player = Metagame.Instance.Session.Player;
+            var session = Session;
+            var player = Session.Player;
             var asset = session.Player.GetAsset("debug.fakeguildcheckin");
 
             string count;
             if (!asset.TryGetValue("count", out count))
             {
-                LdLog.Debug("Error:debug.fakeguildcheckin not found");
+                Log.Debug("Error:debug.fakeguildcheckin not found");
             }
             else
             {
-                LdLog.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
+                Log.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
             }
         }
 
@@ -1924,10 +1927,10 @@ namespace Game
                 Ixtarex.Logs.Logger.LogInfo(result_message);
             };
 
-            Clan gclan = Metagame.Instance.Session.Clan;
+            Clan gclan = Session.Clan;
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Metagame.Instance.Session) && gclan != null && Metagame.Instance.Session.Player.HasFriendGroupRank(gclan))
+            if (GameClanComponent.GetClanComponent(out comp, Session) && gclan != null && Session.Player.HasFriendGroupRank(gclan))
             {
                 UserProfileDataBase profile = comp.Meta.Profile;
 
@@ -1953,12 +1956,12 @@ namespace Game
         {
             // Clears the stored last-update markers for each leaderboard, then resets the guild XP
             // timestamps.
-            Metagame.Instance.Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
-            Metagame.Instance.Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
+            Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
+            Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
+            Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
+            Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
+            Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
+            Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
 
             GetGuildXPVarInfo().ResetLastUpdateTimestamps();
         }
@@ -2034,7 +2037,7 @@ namespace Game
                 sqliteClanMembersLoaded = true;
                 {
                     string clanId = null;
-                    var session = Meta.Session;
+                    var session = Session;
                     if (session != null)
                     {
                         var clan = session.Clan;
@@ -2078,7 +2081,7 @@ namespace Game
                             }
                             catch (Exception ex)
                             {
-                                LdLog.Debug(" --- memberStateDB_value error" + ex);
+                                Log.Debug(" --- memberStateDB_value error" + ex);
                             }
                         }
                     }
@@ -2142,7 +2145,7 @@ namespace Game
                                 }
                                 else
                                 {
-                                    LdLog.Debug(" --- clan member is null");
+                                    Log.Debug(" --- clan member is null");
                                 }
                             }
                         }
@@ -2150,7 +2153,7 @@ namespace Game
                     else
                     {
                         // the clan was not initialised yet (in case of no clan this is not an error state) reset the flag to try again because we dont have the data
-                        LdLog.Debug(" --- The clan was part from the initial context create new flag - disable_DB_Feature=" + disable_DB_Feature + " clanId=" + clanId);
+                        Log.Debug(" --- The clan was part from the initial context create new flag - disable_DB_Feature=" + disable_DB_Feature + " clanId=" + clanId);
                         if (string.IsNullOrEmpty(clanId))
                         {
                             sqliteClanMembersLoaded = false;
@@ -2211,7 +2214,7 @@ namespace Game
 
         private bool sqliteClanMembersLoaded;
 
-        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.FED, Ixtarex.Engine.RemoteAttribute.Permission.OWNER, true, false)]
+        [Ixtarex.Engine.RemoteAttribute(Ixtarex.Engine.RemoteAttribute.Permission.Server, Ixtarex.Engine.RemoteAttribute.Permission.Client, true, false)]
         private void SendAlertToClient(Ixtarex.OnlinePlatform.ClanWallPost wall)
         {
             // A ModifyCheckIn post makes a check-in available again before listeners are told of
@@ -2264,7 +2267,7 @@ namespace Game
         {
             // The chat message goes to the currently active group, whatever clan_name is passed.
             ZMQMsgSender.FedSendZMQMsgGroupChat_Builder ZmqBuilder =
-               Metagame.Instance.Session.BuildGroupSendGuildChat().
+               Session.BuildGroupSendGuildChat().
                    SetChatType(ZMQMsgSender.ChatType.All).
                    SetGroupId(ActiveGroupAttribute.GetCurrentGroup());
 
@@ -2402,7 +2405,7 @@ namespace Game
                                 if (!data.TryGetValue(status_key, out status))
                                 {
                                     status = onlineToken;
-                                    LdLog.Debug("clan refresh of online status error: player {0} does not have a status value in sqlite", clan_member.Profile.Session.Player.PlayerID);
+                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a status value in sqlite", clan_member.Profile.Session.Player.PlayerID));
                                 }
                                 else
                                 {
@@ -2416,7 +2419,7 @@ namespace Game
                                             break;
                                         default:
                                             status = onlineToken;
-                                            LdLog.Debug("clan refresh of online status error: player {0} with status which does not exist on cache (online, offline, afk)", clan_member.Profile.Session.Player.PlayerID);
+                                            Log.Debug(string.Format("clan refresh of online status error: player {0} with status which does not exist on cache (online, offline, afk)", clan_member.Profile.Session.Player.PlayerID));
                                             break;
                                     }
                                 }
@@ -2424,7 +2427,7 @@ namespace Game
                                 long value;
                                 if (!data.TryGetValue(lastlogin_key, out value))
                                 {
-                                    LdLog.Debug("clan refresh of online status error: player {0} does not have a last login value in sqlite", clan_member.Profile.Session.Player.PlayerID);
+                                    Log.Debug(string.Format("clan refresh of online status error: player {0} does not have a last login value in sqlite", clan_member.Profile.Session.Player.PlayerID));
                                 }
                                 else
                                 {
@@ -2444,7 +2447,7 @@ namespace Game
                             status + "###" + "dd/MM/yyyy" + "###" + "dd/MM/yyyy hh:mm tt" + "###" + ts.ToString("MM/dd/yyyy hh:mm tt");
                     }
 
-                    PlayerProfileComponent profile = Meta.Profile as PlayerProfileComponent;
+                    PlayerProfileComponent profile = PlayerProfileComponent.Instance;
 
                     var player_properies = clan_member.Profile.Properties;
                     // A status already stored in the member's properties takes priority over the
@@ -2456,11 +2459,11 @@ namespace Game
                     }
                     else
                     {
-                        LdLog.Debug(" player={0} does not have status registered in the database", clan_member.Profile.Session.Player.PlayerID);
+                        Log.Debug(string.Format(" player={0} does not have status registered in the database", clan_member.Profile.Session.Player.PlayerID));
                     }
                     player_properies.SetValue(status_key, onlineToken);
 
-                    // Meta.Profile must be a PlayerProfileComponent here. It is dereferenced
+                    // The player profile must be loaded here. It is dereferenced
                     // without a check.
                     profile.UpdateProfileClan();
                 }
@@ -2545,7 +2548,7 @@ namespace Game
             {
                 return false;
             }
-            var setclm_props = client.SetClan(Meta.Session.Player.PlayerID, Meta.Session.Clan.UniqueId, customProperties);
+            var setclm_props = client.SetClan(Session.Player.PlayerID, Session.Clan.UniqueId, customProperties);
             var ct1 = new CancellationTokenSource(TimeSpan.FromSeconds(5));
             var result = await client.SendAsync(setclm_props, ct1.Token);
 

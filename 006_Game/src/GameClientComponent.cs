@@ -8,11 +8,9 @@ using Ixtarex.Templates;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.Connection;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Threading;
-using Ixtarex.DeltaDNA;
 using System.Diagnostics;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.ComponentModel;
@@ -262,7 +260,7 @@ namespace Game
                 // Only disabling is logged; enabling is silent.
                 allowReconnection = value;
                 if (!allowReconnection)
-                    Log.Info(LogTag.Multiplayer, "Disabling Reconnection; ");
+                    Log.Info("Disabling Reconnection; ", "Multiplayer");
             }
 		}
 
@@ -909,9 +907,23 @@ namespace Game
 
 		#region Load
 
+		/// <summary>
+		/// The client component that is running, set from its creation to its destruction.
+		/// </summary>
+		private static GameClientComponent current;
+
+		/// <summary>
+		/// The running client component, or null when none was created.
+		/// </summary>
+		public static GameClientComponent Get()
+		{
+			return current;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnCreate()
 		{
+			current = this;
 		}
 
 		/// <summary>
@@ -920,6 +932,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDestroy()
         {
+			if (current == this)
+				current = null;
         }
 
 		#endregion
@@ -1049,11 +1063,11 @@ namespace Game
 			// Logging only; any exception is swallowed.
 			try
 			{
-				Log.Warning(LogTag.Multiplayer, "[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable);
-				Log.Warning(LogTag.Multiplayer, "[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus());
-				Log.Warning(LogTag.Multiplayer, "[TEST] TSonline is = " + UserAccountComponent.TSonline);
-				Log.Warning(LogTag.Multiplayer, "[TEST] GSonline is = " + UserAccountComponent.GSonline);
-				Log.Warning(LogTag.Multiplayer, "[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"));
+				Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
+				Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
+				Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
+				Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
+				Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
 			}
 			catch (Exception) {}
 		}
@@ -1305,7 +1319,7 @@ namespace Game
 			// group, silently skips the navigation update and the interstitial.
 			try
 			{
-				ProjectComponent project = gameObject.GetComponent<ProjectComponent>();
+				ProjectComponent project = GameObject.GetComponent<ProjectComponent>();
 				ConfigurationGroup config = Configuration.GetConfigurationGroup(ConfigurationType.SAFE_CONFIG);
 				// Any step of campaign/levels/<current level>/showInterstitial may be missing; a
 				// missing step gives showInterstitial false.
@@ -1459,7 +1473,7 @@ namespace Game
 		public async void StartMultiplayer()
 		{
 			// Does nothing unless the LoadProjectComponent exists and its game object is active.
-			if (LoadProjectComponent == null || !LoadProjectComponent.gameObject.activeSelf)
+			if (LoadProjectComponent == null || !LoadProjectComponent.GameObject.Active)
 				return;
 			driftCalculatedNegative = false;
 			// Starts only from None; calls made during matchmaking or later states are ignored.

@@ -5,14 +5,10 @@ using Ixtarex.OnlinePlatform;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Security;
-using Ixtarex.Util.Extensions;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Collections;
-using Ixtarex.Util.ExtendedMathematics;
-using Ixtarex.Engine.Animations;
 using Ixtarex.Util;
 
 namespace Game
@@ -57,9 +53,8 @@ namespace Game
 
 		private partial class DownloadableAssetInfo
 		{
-			/// <summary>
-			/// Id is declared in another part of this partial class.
-			/// </summary>
+			public string Id { get; private set; }
+
 			public DownloadableAssetInfo(string id)
 			{
 				Id = id;
@@ -140,11 +135,11 @@ namespace Game
 		{
 			{
 				// No token has a case of its own, so every write, whatever its token, goes to the
-				// per-level map.
+				// base component's SetFastValue.
 				switch (token)
 				{
 					default:
-						this.SetFastValueInLevelsMap(token, level, value);
+						base.SetFastValue(token, level, value);
 						break;
 				}
 			}

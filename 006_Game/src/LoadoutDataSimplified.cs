@@ -18,6 +18,7 @@ namespace Game
 
 		public string ChampionID
 		{
+			get { return championId; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -27,6 +28,7 @@ namespace Game
 
 		public int Level
 		{
+			get { return level; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -36,6 +38,7 @@ namespace Game
 
 		public int Tier
 		{
+			get { return tier; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -45,6 +48,7 @@ namespace Game
 
 		public int BR
 		{
+			get { return br; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -63,6 +67,23 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LoadoutDataSimplified(string _championID, int _level = 1, int _tier = 1, int _br = 0)
 		{
+		}
+
+		/// <summary>
+		/// Reads a loadout from its JSON form in a player's record (the matcher's snapshots), one
+		/// key a property; a missing key keeps the property's default.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LoadoutDataSimplified(Newtonsoft.Json.Linq.JObject value)
+		{
+			if (value.ContainsKey("ChampionID"))
+				this.championId = (string)value["ChampionID"];
+			if (value.ContainsKey("Level"))
+				this.level = (int)value["Level"];
+			if (value.ContainsKey("Tier"))
+				this.tier = (int)value["Tier"];
+			if (value.ContainsKey("BR"))
+				this.br = (int)value["BR"];
 		}
 	}
 }

@@ -2,15 +2,13 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
-using Game.Stage;
 
 namespace Game
 {
     /// <summary>
     /// Used to manage the Minimap during gameplay
     /// </summary>
-    [KeepInHeadlessMode(false)]
-    public class MinimapComponent : Component, IFastAccess
+    public partial class MinimapComponent : Component, IFastAccess
     {
         #region Private
         /// <summary>
@@ -104,12 +102,12 @@ namespace Game
                 Log.Error("No default faction specified!");
             }
 
-            mainCharacterManager = MainCharacterManagerComponent.FindInstance(MainCharacterManagerComponent.DEFAULT_MAIN_CHARACTER_MANAGER);
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             if(mainCharacterManager != null)
             {
                 // Unsubscribing first keeps a single subscription if OnPostStart runs again.
-                mainCharacterManager.UnsubscribeFroCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
-                mainCharacterManager.SubscribeForCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+                mainCharacterManager.CharacterChangedEvent -= MainCharacterManager_CharacterChangedEvent;
+                mainCharacterManager.CharacterChangedEvent += MainCharacterManager_CharacterChangedEvent;
             }
         }
         /// <summary>
@@ -119,7 +117,7 @@ namespace Game
         public override void OnPostUpdate()
         {
             // @NOTE-CAM: this is run after LateUpdate of all possible cameras, including CharacterFollow
-            var mainCharacter = mainCharacterManager != null ? mainCharacterManager.CurrentMainCharacter : null;
+            var mainCharacter = mainCharacterManager != null ? mainCharacterManager.CharacterFollowed : null;
 
             // The camera is looked up only when the main character changes, not every frame.
             if (characterFollowed != mainCharacter)
@@ -128,7 +126,7 @@ namespace Game
 
                 if (characterFollowed != null)
                 {
-                    CharacterFollowCameraComponent playerCamera = characterFollowed.GetComponent<CharacterFollowCameraComponent>();
+                    CharacterFollowCameraComponent playerCamera = characterFollowed.GameObject.GetComponent<CharacterFollowCameraComponent>();
                     if (playerCamera != null)
                     {
                         mainTopDownCamera = playerCamera.CachedTopDownCamera;
@@ -159,7 +157,7 @@ namespace Game
 
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.UnsubscribeFroCharacterChangedEvent(MainCharacterManager_CharacterChangedEvent);
+                mainCharacterManager.CharacterChangedEvent -= MainCharacterManager_CharacterChangedEvent;
                 mainCharacterManager = null;
             }
         }
@@ -171,7 +169,7 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            mobaCameraFollowOverride = e.MainCharacter.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+            mobaCameraFollowOverride = e.CharacterFollowed.GameObject.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
         }
 
         /// <summary>
@@ -181,9 +179,9 @@ namespace Game
         public void UpdateMinimapCameraMovement(bool pressed, Vector2 ratio)
         {
             // Fallback lookup for when no character-changed event has arrived yet.
-            if(mobaCameraFollowOverride == null && mainCharacterManager.CurrentMainCharacter != null)
+            if(mobaCameraFollowOverride == null && mainCharacterManager.CharacterFollowed != null)
             {
-                mobaCameraFollowOverride = mainCharacterManager.CurrentMainCharacter.GetComponentRecursive<MOBACameraFollowTargetOverrideComponent>(false);
+                mobaCameraFollowOverride = mainCharacterManager.CharacterFollowed.GameObject.GetComponentInChildren<MOBACameraFollowTargetOverrideComponent>(false);
             }
 
             if(mobaCameraFollowOverride == null)
@@ -204,7 +202,7 @@ namespace Game
                 {
                     // Ratio (0.5, 0.5) places the target at CornerNW + half of RightVector + half
                     // of DownVector.
-                    mobaCameraFollowTarget.transform().SetGlobalPosition( grid.CornerNW.Value + grid.RightVector * ratio.x + grid.DownVector * ratio.y, false);
+                    mobaCameraFollowTarget.transform().SetGlobalPosition( grid.CornerNW.Value + grid.RightVector * ratio.X + grid.DownVector * ratio.Y, false);
                     mobaCameraFollowOverride.TargetOverride = mobaCameraFollowTarget.GameObject;
                 }
             }
@@ -232,7 +230,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new Ixtarex.Aspects.KeyNotFoundException();
+                    throw new FastAccessException(token);
             }
         }
         private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>()

@@ -115,7 +115,7 @@ namespace Game
 
                             // Squared distances avoid a square root. For example, range 3 accepts
                             // targets up to a squared distance of 9.
-                            if (Vector3.SqrDistance(healingTarget.Position, GameObject.Position) > range * range)
+                            if (Vector3.DistanceSq(healingTarget.Position, GameObject.WorldPosition) > range * range)
                             {
                                 continue;
                             }
@@ -125,8 +125,8 @@ namespace Game
 
                             // A target is skipped unless it is alive and in the visual's faction.
                             // It must also be in factionToAffect, unless affectAllAllies is set.
-                            if (character == null || character.FactionComponent != visual.FindComponent<FactionComponent>() ||
-                                character.IsDead || (character.FactionComponent != factionToAffect && !affectAllAllies))
+                            if (character == null || character.Faction != visual.FindComponent<FactionComponent>() ||
+                                character.IsDead || (character.Faction != factionToAffect && !affectAllAllies))
                             {
                                 continue;
                             }
@@ -163,7 +163,7 @@ namespace Game
             TargetEntered(e.GameObject);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         private void TargetEntered(GameObject go)
         {
             CharacterComponent character = go.FindComponent<CharacterComponent>();
@@ -196,7 +196,7 @@ namespace Game
         #endregion
         #region Private functions
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         public void DisableRespawn(bool newValue)
         {
             ShouldRespawn = newValue;
@@ -212,7 +212,7 @@ namespace Game
             set
             {
                 if(visual != null)
-                    visual.SetActive(value == State.Active);
+                    visual.Enabled = value == State.Active;
 
                 if (value == State.Active)
                 {
@@ -226,7 +226,7 @@ namespace Game
                 {
                     if (!shouldRespawn)
                     {
-                        Destroy();
+                        GameObject.Destroy();
                     }
                     else if (loopingActiveSFX != null)
                     {
@@ -254,7 +254,7 @@ namespace Game
             SetInitialSynchronizationState(currentState, shouldRespawn, spawnDelay.CurrentMilliSeconds);
         }
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         private void SetInitialSynchronizationState(State state, bool shouldRespawn, float currentMsTime)
         {
             this.shouldRespawn = shouldRespawn;
@@ -268,7 +268,7 @@ namespace Game
         private void UpdateVisual()
         {
             // Without an animator there is nothing to play. Inactive has no animation of its own.
-            if (!vfxAnimator)
+            if (vfxAnimator == null)
             {
                 return;
             }

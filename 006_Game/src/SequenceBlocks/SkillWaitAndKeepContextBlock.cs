@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {
@@ -53,18 +54,18 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            Sequence sequence = (Sequence)context.Behavior;
+            IScriptComponent sequence = context.GetScriptOwner();
 
-            // Assumes the behaviour is a Sequence whose navigationProperty is a
-            // SkillSequenceComponent; any other type makes the cast throw.
-            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+            // Assumes the script owner is the skill's SkillSequenceComponent; any other
+            // script owner makes the cast throw.
+            this.skill = ((SkillSequenceComponent)sequence).SkillComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
             if (input == inConnection)
             {
-                result.NextToRun = delayOutConnection;
+                result.NextConnection = delayOutConnection;
                 
                 // One slot per input, in the order context.InputConnections yields them. An input
                 // with no old context stores null, so later slots keep their positions.
@@ -84,7 +85,7 @@ namespace Game.SequenceBlocks
 
                 // The lambda captures this list and this context, so each run keeps its own
                 // snapshot even if the block runs again before the delay ends.
-                skill.CallAfterElapsedTime(timeProperty.Value, () => OnDelayExpired(objectsToRemember, context));
+                skill.AddDelayedCall(timeProperty.Value, () => OnDelayExpired(objectsToRemember, context));
             }
             else
             {
@@ -93,7 +94,7 @@ namespace Game.SequenceBlocks
                 OutputConnection connectionToDetect = context.OutputConnections.FirstOrDefault(c=>c.ConnectedTo == input);
 
                 result.SetOutputContext(connectionToDetect, context.GetOldContext(inputContextConnections.FirstOrDefault(c=>c.Name.Equals(connectionToDetect.Name))));
-                result.NextToRun = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+                result.NextConnection = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
             }
         }
 
@@ -132,8 +133,8 @@ namespace Game.SequenceBlocks
                 RemoveConnection(outputContextConnections[i]);
             }
 
-            InConnection = new Connection(new PrecursorNode(), PortDefinition.Input, "");
-            DelayOutConnection = new Connection(new ActionNode(), PortDefinition.Output, "");
+            InConnection = new Connection("");
+            DelayOutConnection = new Connection("", this);
 
             inputContextConnections = new List<Connection>();
             outputContextConnections = new List<Connection>();
@@ -142,8 +143,8 @@ namespace Game.SequenceBlocks
             {
                 string name = "Input_" + i;
 
-                inputContextConnections.Add(new Connection(new PrecursorNode(), PortDefinition.Input, name));
-                outputContextConnections.Add(new Connection(new ActionNode(), PortDefinition.Output, name));
+                inputContextConnections.Add(new Connection(name));
+                outputContextConnections.Add(new Connection(name, this));
             }
             
             for (int i = 0; i < NumberOfInputs; i++)

@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Debug;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -43,18 +42,18 @@ namespace Ixtarex.Sequences
         public override void Init(IScriptContext context)
         {
             // blackboard and BB come from the same lookup.
-            Game.BlackBoardComponent blackboard = context.runtime.GetComponentRecursive<Game.BlackBoardComponent>();
-            character = context.runtime.GetComponent<CharacterComponent>();
-            navQ = context.runtime.GetComponentRecursive<NavQueryComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            Game.BlackBoardComponent blackboard = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<Game.BlackBoardComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<NavQueryComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
             navMesh = character.NavMesh as NavMeshComponent;
-            areaPermission = context.runtime.GetComponent<AreaPermissionComponent>();
+            areaPermission = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AreaPermissionComponent>();
 
             // Only logs when the chosen key is empty at the time Init runs. Init carries on and
             // Run is not affected.
             if (blackboard.GetGameObject(target) == null)
             {
-                Debug.LogError("Blackboard has no " + target + " set.");
+                Ixtarex.Log.Error("Blackboard has no " + target + " set.");
             }
         }
 

@@ -1,3 +1,4 @@
+using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Util;
@@ -35,7 +36,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            character = context.runtime.GetComponent<CharacterComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,3 +1,5 @@
+using Game;
+using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 
 namespace Ixtarex.Sequences
@@ -19,8 +21,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            BB = context.runtime.GetComponentRecursive<Game.BlackBoardComponent>();
-            charComp = context.runtime.GetComponent<Game.CharacterComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<Game.BlackBoardComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<Game.CharacterComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
