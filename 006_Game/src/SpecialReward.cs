@@ -1,4 +1,3 @@
-using System;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Sequences;
 using TrackingStatsType = Ixtarex.DeltaDNA.GameState.Items.Item.StatsType;
@@ -11,22 +10,5 @@ namespace Game
 	/// </summary>
 	public class SpecialReward : LevelRewardData
 	{
-	}
-
-	/// <summary>
-	/// Data shared by the special rewards (inventory expansion, resets, datacenter).
-	/// </summary>
-	public static class SpecialRewardData
-	{
-		/// <summary>
-		/// The tracking source of a special reward: the income source its id names (the default
-		/// when the id names none).
-		/// </summary>
-		public static TrackingSource GetSource(string id)
-		{
-			Tracking.IncomeSource from;
-			Enum.TryParse<Tracking.IncomeSource>(id, true, out from);
-			return new TrackingSource { From = from };
-		}
 	}
 }

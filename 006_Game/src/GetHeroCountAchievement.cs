@@ -1,0 +1,14 @@
+namespace Game
+{
+    /// <summary>
+    /// Data of a goal achievement met by owning TargetCount heroes at MinHeroLevel (and MinHeroStar when above 0).
+    /// </summary>
+    public class GetHeroCountAchievement : AchievementData
+    {
+        public int TargetCount { get; set; }
+
+        public uint MinHeroLevel { get; set; }
+
+        public uint MinHeroStar { get; set; }
+    }
+}
