@@ -44,18 +44,18 @@ namespace Game
 				{
 					CharacterComponent.CharClass charClass = (CharacterComponent.CharClass)System.Enum.Parse(typeof(CharacterComponent.CharClass), strings[3]);
 					HeroDef hero = profile.GameDatabase.GetHeroDefByClass(charClass);
-					hero.Id = strings[2];
+					hero.HeroID = strings[2];
 					isLocked = true;
-					Parse(hero.Id);
+					Parse(hero.HeroID);
 					break;
 				}
 				case "Awakened":
 				{
 					CharacterComponent.CharClass charClass = (CharacterComponent.CharClass)System.Enum.Parse(typeof(CharacterComponent.CharClass), strings[3]);
 					HeroDef hero = profile.GameDatabase.GetHeroDefByClass(charClass);
-					hero.Id = strings[2];
+					hero.HeroID = strings[2];
 					isAwakened = true;
-					Parse(hero.Id);
+					Parse(hero.HeroID);
 					break;
 				}
 			}

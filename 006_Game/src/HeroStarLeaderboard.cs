@@ -45,7 +45,7 @@ namespace Game
 			int count = 0;
 			playerProfileComponent.ForAllHeroesOwned(delegate(HeroDef hero)
 			{
-				if (hero.NumStars >= this.starsFilter)
+				if (hero.Star >= this.starsFilter)
 				{
 					count++;
 				}

@@ -125,7 +125,7 @@ namespace Game
             // AchievementsManager.heroesInTeam.
             if (!String.IsNullOrEmpty(mHeroId))
             {
-                if (!AchievementsManager.heroesInTeam.Exists((x) => String.Compare(x.id, mHeroId, true) == 0))
+                if (!AchievementsManager.heroesInTeam.Exists((x) => String.Compare(x.HeroID, mHeroId, true) == 0))
                 {
                     return;
                 }
@@ -137,7 +137,7 @@ namespace Game
 
                 team.ForEach((x) =>
                 {
-                    if ((profile.playerPvESaveInfo.GetHeroAtla(x.id).starLevel > mMaxStarOtherMembers) && String.Compare(x.id, profile.heroRecruits.TeamLeader.id, true) == 1)
+                    if ((profile.playerPvESaveInfo.GetHeroAtla(x.HeroID).starLevel > mMaxStarOtherMembers) && String.Compare(x.HeroID, profile.heroRecruits.TeamLeader.id, true) == 1)
                         return;
                 });
             }

@@ -134,7 +134,7 @@ namespace Game
             if (mElement != null)
             {
                 if (AchievementsManager.heroesInTeam.Exists(((HeroDef x) => {
-                    PlayerHeroAtla playerHeroatla = profile.playerPvESaveInfo.GetHeroAtla(x.id);
+                    PlayerHeroAtla playerHeroatla = profile.playerPvESaveInfo.GetHeroAtla(x.HeroID);
 
                     return playerHeroatla.mainElement != mElement;
                 })))
@@ -147,7 +147,7 @@ namespace Game
             // here is case-sensitive.
             if (mHasLeaderSkill == true)
             {
-                if (!AchievementsManager.heroesInTeam.Exists((x) => x.id == profile.heroRecruits.TeamLeader.id))
+                if (!AchievementsManager.heroesInTeam.Exists((x) => x.HeroID == profile.heroRecruits.TeamLeader.id))
                 {
                     return;
                 }
