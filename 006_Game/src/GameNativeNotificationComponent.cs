@@ -187,7 +187,7 @@ namespace Game
 						{
 						case TempNotificationData.NotificationCondition.LastLoginTimeBefore:
 						{
-							DateTime lastLogin = profile.LastLoginDate;
+							DateTime lastLogin = profile.LastLoginForCalendar;
 							if (data.DebugConditionDateTime != new DateTime())
 							{
 								lastLogin = data.DebugConditionDateTime;

@@ -30,7 +30,7 @@ namespace Game
 		{
 			PlayerProfileComponent playerProfileComponent = (PlayerProfileComponent)sender;
 			int maxLevel = 0;
-			foreach (GearDef gear in playerProfileComponent.GetOwnedGear())
+			foreach (GearInstance gear in playerProfileComponent.Gear)
 			{
 				maxLevel = Math.Max(maxLevel, gear.Level);
 			}

@@ -9,13 +9,13 @@ namespace Game
 	{
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.DispatchGenericLeaderboardEvent = (Action<PlayerProfileComponent, string, uint>)Delegate.Combine(profile.DispatchGenericLeaderboardEvent, new Action<PlayerProfileComponent, string, uint>(this.Generic));
+			profile.OnGenericAchievement += new PlayerProfileComponent.GenericAchievementDelegate(this.Generic);
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.DispatchGenericLeaderboardEvent = (Action<PlayerProfileComponent, string, uint>)Delegate.Remove(profile.DispatchGenericLeaderboardEvent, new Action<PlayerProfileComponent, string, uint>(this.Generic));
+			profile.OnGenericAchievement -= new PlayerProfileComponent.GenericAchievementDelegate(this.Generic);
 			base.Unregister(profile);
 		}
 

@@ -140,7 +140,8 @@ namespace Game
 		public enum MessageType
 		{
 			PrivateInvitationRequest,
-			GWDefenseReward
+			GWDefenseReward,
+			BoostReward
 		}
 
 		/// <summary>
