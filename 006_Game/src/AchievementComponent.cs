@@ -387,7 +387,7 @@ namespace Game
 
             // Adds states only for ids missing from the daily dictionary, so existing progress is
             // kept.
-            this.Initialize(profile, this.currentDailyList, profile.achievementProfile.dailyAchievement.achievements, AchievementType.Daily);
+            this.Initialize(profile, this.currentDailyList, this.achievementProfile.Dailies, AchievementType.Daily);
 
             var endTime = DateTime.Now;
             TimeSpan timeDifference = endTime-startTime;
@@ -439,7 +439,7 @@ namespace Game
             this.CurrentWeeklyList = resultList;
 
             // Adds states only for ids missing from the weekly dictionary.
-            this.Initialize(profile, this.currentWeeklyList, profile.achievementProfile.weeklyAchievement.achievements, AchievementType.Weekly);
+            this.Initialize(profile, this.currentWeeklyList, this.achievementProfile.Weeklies, AchievementType.Weekly);
         }
 
 

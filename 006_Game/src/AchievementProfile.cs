@@ -266,6 +266,10 @@ namespace Game
 		/// </summary>
 		public Dictionary<string, AchievementState> Dailies
 		{
+			get
+			{
+				return this.dailies;
+			}
 			set
 			{
 				this._Dailies = value;
@@ -274,6 +278,10 @@ namespace Game
 
 		public Dictionary<string, AchievementState> Weeklies
 		{
+			get
+			{
+				return this.weeklies;
+			}
 			set
 			{
 				this._Weeklies = value;
