@@ -394,6 +394,30 @@ namespace Ixtarex.Engine
             return result;
         }
 
+        /// <summary>
+        /// Reads the clan of that id from the service, any clan, the player's or another; the
+        /// player's clan stays as it is.
+        /// </summary>
+        public async System.Threading.Tasks.Task<GetClanResult> GetClan(string clanId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            var result = new GetClanResult();
+            if (Session == null || string.IsNullOrEmpty(clanId))
+            {
+                result.Result = ClanOperationResult.InvalidRequest;
+                return result;
+            }
+            try
+            {
+                result.Clan = await ClanService.GetClanAsync(clanId, ct);
+                result.Result = result.Clan == null ? ClanOperationResult.Failed : ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                result.Result = ResultOf(e);
+            }
+            return result;
+        }
+
         private static ClanOperationResult ResultOf(Exception e)
         {
             if (e is OperationCanceledException || e is TimeoutException)

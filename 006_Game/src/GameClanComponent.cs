@@ -320,12 +320,12 @@ namespace Game
             // the dispatched event all see the joined clan.
             result = await GetClan(clanId);
             PlayerProfileComponent playerProfile;
-            if (result.Result == GetClanResult.GetClanStatus.Success)
+            if (result.Result == ClanOperationResult.Success)
             {
                 playerProfile = PlayerProfileComponent.Instance;
                 if (playerProfile != null)
                     playerProfile.JoinClanEvent(PlayerProfileComponent.EventType.Join, result.Clan, null);
-                Session.UpdateClan(result.Clan);
+                Clan = result.Clan;
                 JoinClanEventComponent e = new JoinClanEventComponent(result.Clan);
                 Session.DispatchEvent(null, e);
 
@@ -372,7 +372,7 @@ namespace Game
 
                     AnalyticsTracking.SendDDMessage(AnalyticsTracking.EventGuildJoined, AnalyticsTracking.EventCategory,
                         DeltaDNA.Event.EventType.GuildJoined, Session,
-                    new Pair<string, object>("GuildID", result.Clan.UniqueId),
+                    new Pair<string, object>("GuildID", result.Clan.Id),
                     new Pair<string, object>("GuildsList", myGroupList),
                     LDNotification.parameterGuild,
                     LDNotification.paramGuildJoined
@@ -455,7 +455,7 @@ namespace Game
             }
             else
             {
-                profile.JoinClanEvent(PlayerProfileComponent.EventType.Leave, session.Clan, null);
+                profile.JoinClanEvent(PlayerProfileComponent.EventType.Leave, Clan, null);
                 // update group id through zmq
                 ActiveGroupAttribute.CurrentGroup = null;
             }
@@ -480,7 +480,7 @@ namespace Game
 
                 AnalyticsTracking.SendDDMessage(AnalyticsTracking.EventGuildLeft, AnalyticsTracking.EventCategory,
                     DeltaDNA.Event.EventType.GuildLeft, Session,
-                new Pair<string, object>("GuildID", session.Clan != null ? session.Clan.UniqueId : ""),
+                new Pair<string, object>("GuildID", Clan != null ? Clan.Id : ""),
                 new Pair<string, object>("GuildsList", myGroupList),
                 LDNotification.parameterGuild,
                 LDNotification.paramGuildJoined
@@ -580,8 +580,8 @@ namespace Game
                 // Highest score first. A null ClanScore counts as 0.
                 result.Sort((a, b) =>
                 {
-                    var scoreA = (a.ClanScore != null) ? (int)a.ClanScore.GetValueOrDefault() : 0;
-                    var scoreB = (b.ClanScore != null) ? (int)b.ClanScore.GetValueOrDefault() : 0;
+                    var scoreA = (a.Score != null) ? (int)a.Score.GetValueOrDefault() : 0;
+                    var scoreB = (b.Score != null) ? (int)b.Score.GetValueOrDefault() : 0;
                     return Comparer<int>.Default.Compare(scoreB, scoreA);
                 });
             }
@@ -739,7 +739,7 @@ namespace Game
             var result = await GetClan(clanId, ct: ct);
 
             // No Session check here. On failure Result keeps its default and only Error is set.
-            if (result.Result != GetClanResult.GetClanStatus.Success)
+            if (result.Result != ClanOperationResult.Success)
             {
                 ShowTimedAlert("msg_guild_get_error");
                 response.Error = "Get failed";
@@ -1149,10 +1149,10 @@ namespace Game
                                         Session.Player.PlayerID
                                     }),
                                     LocalizationComponent.get().ToRawString("msg_guild_invitation_rejected_text", new System.Object[] {
-                                        Session.Clan.Name
+                                        Clan.Name
                                     }),
                                     extraData != null ? extraData.PlayerId : "-1",
-                                    new ExtraSocialData(null, Session.Clan.UniqueId) { CustomData = extraData != null ? extraData.CustomData : null }
+                                    new ExtraSocialData(null, Clan.Id) { CustomData = extraData != null ? extraData.CustomData : null }
                                 );
                             }
                         }
@@ -1183,7 +1183,7 @@ namespace Game
                 response.Result = ClanOperationResult.Success;
                 // Passing forceRefresh true guarantees the inner callback runs, whether from the
                 // server or from the cache, so the caller's callback always fires on success.
-                GetPendingRequest(Session.Clan.UniqueId, (res) =>
+                GetPendingRequest(Clan.Id, (res) =>
                 {
                     response.PendingRequests = res.PendingRequests;
                     callback(response);
@@ -1405,7 +1405,7 @@ namespace Game
 
             // A missing "_nb_check_in" counts as 0. The same value picks the reward list and seeds
             // numCheckIn.
-            if (!Session.Clan.CustomProperties.GetValue("_nb_check_in", out nextCheckIn))
+            if (!Clan.CustomProperties.GetValue("_nb_check_in", out nextCheckIn))
             {
                 nextCheckIn = 0;
             }
@@ -1639,7 +1639,7 @@ namespace Game
             {
                 if (Session.InvitationDataList != null)
                 {
-                    Session.InvitationDataList.Add(new InvitationData(clan.UniqueId, clan.UniqueId, Session.Player.PlayerID, Session.Player.PlayerID));
+                    Session.InvitationDataList.Add(new InvitationData(clan.Id, clan.Id, Session.Player.PlayerID, Session.Player.PlayerID));
                 }
             }
 
@@ -1678,7 +1678,7 @@ namespace Game
 
         private void GameClanComponent_ClanJoinRequestReceived(object sender, EventArgs e)
         {
-            PlayerProfileComponent.Instance.NotifyClanJoinRequest(Session?.Clan);
+            PlayerProfileComponent.Instance.NotifyClanJoinRequest(Clan);
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.NotifySet)]
@@ -1743,6 +1743,15 @@ namespace Game
 
         #endregion
 
+        /// <summary>
+        /// The clan component of that session among the running world's components.
+        /// </summary>
+        public static bool GetClanComponent(out GameClanComponent comp, Session session)
+        {
+            comp = GameApplication.Instance?.World?.Components.OfType<GameClanComponent>().FirstOrDefault(c => c.Session == session);
+            return comp != null;
+        }
+
         [DebugAttribute("Guild")]
         public static void CreateGuildDebug()
         {
@@ -1751,7 +1760,7 @@ namespace Game
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session))
             {
                 // The name takes the first GUID group, which is already 8 characters, so Substring
                 // keeps all of it. Example: "name_3f2a9c1b".
@@ -1785,16 +1794,16 @@ namespace Game
                     loggingString.Add("--Output--");
                     foreach (var i in result.Clans)
                     {
-                        loggingString.Add("ID: " + i.UniqueId + " -Name: " + i.Name);
+                        loggingString.Add("ID: " + i.Id + " -Name: " + i.Name);
                     }
                 }
 
                 string result_message = string.Join("\n", loggingString);
-                Ixtarex.Logs.Logger.LogInfo(result_message);
+                Ixtarex.Log.Info(result_message);
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session))
             {
                 Dictionary<string, object> dict = new Dictionary<string, object>();
                 comp.SearchClan(dict, callback);
@@ -1804,12 +1813,12 @@ namespace Game
         [DebugAttribute("Guild")]
         public static void JoinAvailbleGuildDebug()
         {
-            Action<Ixtarex.Engine.ClanOperationRequestResponse> callback = (result) =>
+            Action<ClanOperationRequestResponse> callback = (result) =>
             {
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session))
             {
                 comp.JoinClan("clan:2801:2", callback);
             }
@@ -1828,11 +1837,11 @@ namespace Game
                 }
 
                 string result_message = string.Join("\n", loggingString);
-                Ixtarex.Logs.Logger.LogInfo(result_message);
+                Ixtarex.Log.Info(result_message);
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session))
             {
                 comp.SendGiftToClan(null, callback);
             }
@@ -1841,12 +1850,12 @@ namespace Game
         [DebugAttribute("Guild")]
         public static void LeaveGuildDebug()
         {
-            Action<Ixtarex.Engine.ClanOperationRequestResponse> callback = (result) =>
+            Action<ClanOperationRequestResponse> callback = (result) =>
             {
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session))
             {
                 comp.LeaveClan(callback);
             }
@@ -1855,17 +1864,17 @@ namespace Game
         [DebugAttribute("Guild")]
         public static void ClaimCheckInGuildDebug()
         {
-            Action<Ixtarex.Engine.ClanOperationRequestResponse> callback = (result) =>
+            Action<ClanOperationRequestResponse> callback = (result) =>
             {
                 List<string> loggingString = new List<string>();
                 loggingString.Add("[ClaimCheckInGuildDebug]");
                 loggingString.Add("Result: " + result.Result + ", Error: " + result.Error);
                 string result_message = string.Join("\n", loggingString);
-                Ixtarex.Logs.Logger.LogInfo(result_message);
+                Ixtarex.Log.Info(result_message);
             };
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session))
             {
                 comp.CheckIn(callback);
             }
@@ -1892,25 +1901,25 @@ namespace Game
         [DebugAttribute("Guild")]
         public static void FakeGuildCheckIn([DebugMethodParam("FakeGuildCheckIn_Values")] int value)
         {
-            Ixtarex.Logs.Logger.LogInfo("debug.fakeguildcheckin : " + value);
+            Ixtarex.Log.Info("debug.fakeguildcheckin : " + value);
             // The count is stored as a player asset and then read back, only to log what was
             // stored.
-            Session.Player.SetAsset(
+            GameApplication.Instance.World.Authentication.Session.Player.SetAsset(
                 "debug.fakeguildcheckin", new GameAsset().SetValue("count", value)
             );
 
-            var session = Session;
-            var player = Session.Player;
+            var session = GameApplication.Instance.World.Authentication.Session;
+            var player = GameApplication.Instance.World.Authentication.Session.Player;
             var asset = session.Player.GetAsset("debug.fakeguildcheckin");
 
             string count;
             if (!asset.TryGetValue("count", out count))
             {
-                Log.Debug("Error:debug.fakeguildcheckin not found");
+                Ixtarex.Log.Debug("Error:debug.fakeguildcheckin not found");
             }
             else
             {
-                Log.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
+                Ixtarex.Log.Debug("PlayerId=" + player.PlayerID + ", count=" + count);
             }
         }
 
@@ -1924,13 +1933,13 @@ namespace Game
                 loggingString.Add("[AddGuildBankMoneyDebug]");
                 loggingString.Add("Result: " + result.Result + ", Error: " + result.Error);
                 string result_message = string.Join("\n", loggingString);
-                Ixtarex.Logs.Logger.LogInfo(result_message);
+                Ixtarex.Log.Info(result_message);
             };
 
-            Clan gclan = Session.Clan;
+            Clan gclan = Clan;
 
             GameClanComponent comp;
-            if (GameClanComponent.GetClanComponent(out comp, Session) && gclan != null && Session.Player.HasFriendGroupRank(gclan))
+            if (GameClanComponent.GetClanComponent(out comp, GameApplication.Instance.World.Authentication.Session) && gclan != null && GameApplication.Instance.World.Authentication.Session.Player.HasFriendGroupRank(gclan))
             {
                 UserProfileDataBase profile = comp.Meta.Profile;
 
@@ -1956,12 +1965,12 @@ namespace Game
         {
             // Clears the stored last-update markers for each leaderboard, then resets the guild XP
             // timestamps.
-            Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
-            Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
-            Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
-            Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
-            Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
-            Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
+            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_hourly_xp_leaderboard_update");
+            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_hourly_battlerating_leaderboard_update");
+            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_daily_dungeon_leaderboard_update");
+            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_daily_moba_leaderboard_update");
+            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_weekly_moba_leaderboard_update");
+            GameApplication.Instance.World.Authentication.Session.Player.Properties.Remove("_last_weekly_quest_leaderboard_update");
 
             GetGuildXPVarInfo().ResetLastUpdateTimestamps();
         }
@@ -2040,8 +2049,8 @@ namespace Game
                     var session = Session;
                     if (session != null)
                     {
-                        var clan = session.Clan;
-                        clanId = clan != null ? clan.UniqueId : null;
+                        var clan = Clan;
+                        clanId = clan != null ? clan.Id : null;
                     }
 
                     const string FeatureFlagKey = "MemberStateDB_FeatureFlag";
@@ -2548,7 +2557,7 @@ namespace Game
             {
                 return false;
             }
-            var setclm_props = client.SetClan(Session.Player.PlayerID, Session.Clan.UniqueId, customProperties);
+            var setclm_props = client.SetClan(Session.Player.PlayerID, Clan.Id, customProperties);
             var ct1 = new CancellationTokenSource(TimeSpan.FromSeconds(5));
             var result = await client.SendAsync(setclm_props, ct1.Token);
 
