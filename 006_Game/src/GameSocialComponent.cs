@@ -88,6 +88,49 @@ namespace Game
             LastRefresh = new DateTime();
             BackupCallbacks = new List<Action<UserInterfaceRequestResponse>>();
         }
+        /// <summary>
+        /// Cancelled when the component is destroyed, so no social call answers a destroyed
+        /// component.
+        /// </summary>
+        readonly CancellationTokenSource callsCancellation = new CancellationTokenSource();
+
+        protected override void OnDestroy()
+        {
+            callsCancellation.Cancel();
+            base.OnDestroy();
+        }
+
+        /// <summary>
+        /// The token a social call runs under.
+        /// </summary>
+        CancellationToken SetupCall()
+        {
+            return callsCancellation.Token;
+        }
+
+        /// <summary>
+        /// Waits for a social call and hands its response to the callback. A call that throws
+        /// answers a failed response with the error's message, a cancelled one a timed-out response.
+        /// </summary>
+        async void TryCall<T>(Task<T> call, Action<T> callback) where T : UserInterfaceRequestResponse, new()
+        {
+            T response;
+            try
+            {
+                response = await call;
+            }
+            catch (OperationCanceledException e)
+            {
+                response = new T { ErrorMessage = e.Message };
+                response.SetTimeout();
+            }
+            catch (Exception e)
+            {
+                response = new T { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = e.Message };
+            }
+            callback?.Invoke(response);
+        }
+
         public void GetFriendList(string connectionType = "friend", TimeSpan? timeSinceLastLogin = null, uint? limit = null, bool? online = null, Action<SocialConnectionListResponse> callback = null)
         {
             var ct = SetupCall();

@@ -23,6 +23,14 @@ namespace Game
         private string errorMessage;
         public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] set { errorMessage = value; } }
 
+        /// <summary>
+        /// What the interface shows of the result: a title (localization id), its colour as a hex
+        /// string, and a body (localization id). Empty or null shows nothing.
+        /// </summary>
+        public string DisplayTitleText { get; set; }
+        public string DisplayTitleColorHex { get; set; }
+        public string DisplayBodyText { get; set; }
+
         private bool timeoutHandled;
         /// <summary>
         /// Only SetTimeout writes this. It stays false unless a caller passes true.
