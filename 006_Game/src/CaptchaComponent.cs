@@ -79,7 +79,7 @@ namespace Game
                 // Otherwise, use level 10 as max for puzzle
                 if ( playerLevel > MAX_PUZZLE_HEROES )
                     playerLevel = MAX_PUZZLE_HEROES;
-                var result = _generator.CreateCaptcha( playerLevel );
+                var result = _generator.GetCaptchaResult( _gameDatabase, playerLevel );
                 _repository.Add( new ServerCaptchaResult { Id = result.Id, CreatedDate = result.CreatedDate, Answer = result.Answer } );
                 captchaResponse = new CaptchaResponse() { IsSuccess = true };
                 captchaResponse.Captcha = new ClientCaptchaResult { Id = result.Id, Question = result.Question, Puzzle = result.Puzzle };

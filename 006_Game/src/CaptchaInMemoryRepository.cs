@@ -27,5 +27,24 @@ namespace Game
         }
 
         public void Remove( String id ) => _captchas.RemoveAll( c => c.Id == id );
+
+        /// <summary>
+        /// True when the captcha of that id is kept and the answer holds its answer's entries, in
+        /// the same order.
+        /// </summary>
+        public bool Validate( String id, List<KeyValuePair<String, int>> answer )
+        {
+            ServerCaptchaResult captcha;
+            lock ( _captchas )
+            {
+                captcha = _captchas.Find( c => c.Id == id );
+            }
+            if ( captcha == null || captcha.Answer == null || answer == null || captcha.Answer.Count != answer.Count )
+                return false;
+            for ( int i = 0; i < answer.Count; i++ )
+                if ( captcha.Answer[ i ].Key != answer[ i ].Key || captcha.Answer[ i ].Value != answer[ i ].Value )
+                    return false;
+            return true;
+        }
     }
 }

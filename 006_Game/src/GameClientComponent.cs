@@ -1063,11 +1063,11 @@ namespace Game
 			// Logging only; any exception is swallowed.
 			try
 			{
-				Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
-				Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
-				Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
-				Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
-				Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
 			}
 			catch (Exception) {}
 		}
