@@ -44,6 +44,10 @@ namespace Game
         private object inLobbySince;
         private bool trackHeroSelection;
         private GameClientComponent gameClientComponent;
+        /// <summary>
+        /// The server this matchmaking runs in: the level's ServerComponent (null outside a server).
+        /// </summary>
+        private ServerComponent Server => World.Root.GetComponent<ServerComponent>(true);
         private TimeSpan lastMatchmakingTime;
         private DateTime matchmakingStartedTime;
         private UserLobbyState _myLobbyState;
@@ -140,7 +144,7 @@ namespace Game
             GameClientComponent client = e.GetComponent<GameClientComponent>();
             if (client != null)
             {
-                client.MatchmakingComponent = this;
+                client.GameMatchmaking = this;
             }
         }
 
@@ -149,7 +153,7 @@ namespace Game
             GameClientComponent client = e.GetComponent<GameClientComponent>();
             if (client != null)
             {
-                client.MatchmakingComponent = null;
+                client.GameMatchmaking = null;
             }
         }
 

@@ -170,7 +170,7 @@ namespace Game
         {
             // This handler expects to run before any connection is tracked, so the connection list
             // must still be empty when it fires.
-            DebugService.Assert(Connections.Count == 0, "[OnConnect] should be at the begining connection list is empty.");
+            Log.Assert(Connections.Count == 0, "[OnConnect] should be at the begining connection list is empty.");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -208,7 +208,7 @@ namespace Game
             var client = GetClientFromConnection(connection) as GameServerClient;
             // The connection must belong to a known GameServerClient before the world's
             // data-received interval can be started.
-            DebugService.Assert(client != null, "Trying to start the world data received warning system on a player who does not exist");
+            Log.Assert(client != null, "Trying to start the world data received warning system on a player who does not exist");
 
             client.HomeWorld.StartDataReceivedInterval();
         }
@@ -279,11 +279,11 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            // The handler is attached only when an InboxComponent is cached on this object.
+            // The handler is attached only when an InboxComponent is on this object.
             // Without one, multiple-connection notifications never reach this component.
-            if (this.GetCachedComponent<InboxComponent>() != null)
+            if (GameObject.GetComponent<InboxComponent>() != null)
             {
-                GetCachedComponent<InboxComponent>().MultipleConnectionDetected += InboxComponent_MultipleConnectionDetected;
+                GameObject.GetComponent<InboxComponent>().MultipleConnectionDetected += InboxComponent_MultipleConnectionDetected;
             }
         }
 
