@@ -251,6 +251,12 @@ public class AchievementData : AchievementState, IHasId<string>
 		}
 	}
 
+	/// <summary>
+	/// Recruit ids the achievement is offered to: an achievement with ids is kept only for a
+	/// player whose own id is among them; null or empty offers it to everyone.
+	/// </summary>
+	public string[] RID { get; set; }
+
 	internal AchievementData RootTask
 	{
 		get
@@ -261,6 +267,12 @@ public class AchievementData : AchievementState, IHasId<string>
 		{
 			rootTask = value;
 		}
+	}
+
+	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+	public string GetId()
+	{
+		return id;
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -27,7 +27,7 @@ namespace Game
                 if (gameMode == null || gameMode.ForcePersonal == false)
                 {
                     var modeCriteria = new List<string>();
-                    CharacterCriteriaComponent character = Owner.GetComponent<CharacterCriteriaComponent>(false);
+                    CharacterCriteriaComponent character = GameObject.GetComponent<CharacterCriteriaComponent>(false);
                     CharacterUpdateManager characterManager = CharacterUpdateManager.GetCharacterManager(character.characterID, character.statLevel);
                     if (characterManager != null)
                     {
@@ -70,6 +70,22 @@ namespace Game
                 criterias = criterias.Concat(GetCriterias(MOBASkinType.BattlePass, new List<string>()));
                 return criterias;
             }
+        }
+
+        /// <summary>
+        /// The criteria group of the skins of one type: "MOBA", the type's tag as
+        /// CharacterMOBASkinComponent.Criteria inserts it, then the mode criteria. The group is
+        /// built when it is enumerated, from the mode criteria as they are then.
+        /// </summary>
+        private IEnumerable<IEnumerable<string>> GetCriterias(MOBASkinType skinType, List<string> modeCriteria)
+        {
+            var criteria = new List<string> { "MOBA" };
+            if (skinType != MOBASkinType.Standard)
+            {
+                criteria.Add(skinType == MOBASkinType.BHelper ? "BHelperMOBA" : skinType.ToString());
+            }
+            criteria.AddRange(modeCriteria.Where(c => !criteria.Contains(c)));
+            yield return criteria;
         }
 
         #region Fast Access

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Game.Events;
 using Ixtarex.Engine;
 
 namespace Game
@@ -37,13 +36,13 @@ namespace Game
 
 		public override void Register(PlayerProfileComponent profile, string leaderboardId)
 		{
-			profile.MissionEnded += this.EndMission;
+			profile.OnEndMission += this.EndMission;
 			base.Register(profile, leaderboardId);
 		}
 
 		public override void Unregister(PlayerProfileComponent profile)
 		{
-			profile.MissionEnded -= this.EndMission;
+			profile.OnEndMission -= this.EndMission;
 			base.Unregister(profile);
 		}
 

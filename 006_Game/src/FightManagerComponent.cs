@@ -18,9 +18,9 @@ namespace Game
     {
         //---------------------------------------------------------------------
         public FactionComponent PlayerFaction { set { m_PlayerFaction = value; } }
-        public ObjectiveComponent PlayerFactionObjective { set { m_PlayerFactionObjective = value; } }
+        public ObjectiveComponent PlayerFactionObjective { set { m_PlayerFactionObjective = value; if (value != null) value.Completed += PlayerFactionObjectiveCompleted; } }
         public FactionComponent EnemyFaction { set { m_EnemyFaction = value; } }
-        public ObjectiveComponent EnemyFactionObjective { set { m_EnemyFactionObjective = value; } }
+        public ObjectiveComponent EnemyFactionObjective { set { m_EnemyFactionObjective = value; if (value != null) value.Completed += EnemyFactionObjectiveCompleted; } }
 
         //---------------------------------------------------------------------
         [TemplateIgnore(true)] public bool FightStarted { get; private set; }
@@ -43,13 +43,13 @@ namespace Game
 
             // With no MultiplayerComponent the fight counts as started at once. With one, it
             // starts on GameStartedEvent, or immediately if the game has already started.
-            MultiplayerComponent multiplayer = Context.Scene.GameObjects.SelectMany(go => go.GetComponents<MultiplayerComponent>()).FirstOrDefault();
+            MultiplayerComponent multiplayer = World.Root.AllChildren.SelectMany(go => go.GetComponents<MultiplayerComponent>()).FirstOrDefault();
             if (multiplayer != null)
             {
                 if (multiplayer.Started)
                     OnStartMOBAGame(this, null);
                 else
-                    multiplayer.GameStartedEvent += OnStartMOBAGame;
+                    multiplayer.OnStartMultiplayerGame += OnStartMOBAGame;
             }
             else
                 FightStarted = true;
@@ -132,14 +132,14 @@ namespace Game
 
             FightOver = true;
             if (m_PlayerFaction != null)
-                m_PlayerFaction.Destroy();
+                m_PlayerFaction.GameObject.Destroy();
             // The objective that ended the fight is not forced forward; the other side's objective
             // is.
             if (m_PlayerFactionObjective != null && m_PlayerFactionObjective != completedObjective)
                 m_PlayerFactionObjective.ForceForward();
 
             if (m_EnemyFaction != null)
-                m_EnemyFaction.Destroy();
+                m_EnemyFaction.GameObject.Destroy();
             if (m_EnemyFactionObjective != null && m_EnemyFactionObjective != completedObjective)
                 m_EnemyFactionObjective.ForceForward();
 

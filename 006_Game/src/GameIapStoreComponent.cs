@@ -18,12 +18,12 @@ namespace Game {
             // OnStop removes this same handler, so keep the two calls paired. Otherwise a
             // component that is stopped and started again would handle StoreRefreshed more than
             // once.
-            IapStore.StoreRefreshed += IapStore_StoreRefreshed;
+            StoreRefreshed += IapStore_StoreRefreshed;
         }
         
         public override void OnStop() {
             base.OnStop();
-            IapStore.StoreRefreshed -= IapStore_StoreRefreshed;
+            StoreRefreshed -= IapStore_StoreRefreshed;
         }
 
         /// <summary>
@@ -74,11 +74,12 @@ namespace Game {
 
         protected override void OnCreate() {
             base.OnCreate();
-            adsReplacementLootTableDatabaseLoader = new DatabaseLoader("Meta/AdsReplacementLootTable", "MetaDatabase", AdsReplacementLootTableDatabaseChanged);
+            adsReplacementLootTableDatabaseLoader = new DatabaseLoader();
+            adsReplacementLootTableDatabaseLoader.TablesChanged += AdsReplacementLootTableDatabaseChanged;
 
             // The lookup waits for the profile because it needs Entity.Profile.Parent.
             Entity.Profile.OnProfileLoaded += delegate {
-                adsReplacementLootTableDatabaseLoader.LookupDatabase(Entity.Profile.Parent);
+                adsReplacementLootTableDatabaseLoader.Load("Meta/AdsReplacementLootTable", World);
             };
         }
         
@@ -86,7 +87,8 @@ namespace Game {
             // The null check lets OnDestroy run after the loader was already cleared, or before
             // OnCreate created it.
             if (adsReplacementLootTableDatabaseLoader != null) {
-                adsReplacementLootTableDatabaseLoader.Clear();
+                adsReplacementLootTableDatabaseLoader.TablesChanged -= AdsReplacementLootTableDatabaseChanged;
+                adsReplacementLootTableDatabaseLoader.Dispose();
                 adsReplacementLootTableDatabaseLoader = null;
             }
             base.OnDestroy();

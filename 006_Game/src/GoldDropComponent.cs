@@ -1,5 +1,4 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;
@@ -101,14 +100,14 @@ namespace Game
 			homingObject.AddComponent(itemPickable);
 
 			mainCharacterManager = MainCharacterManagerComponent.Instance;
-			playerCharacter = mainCharacterManager.PlayerCharacter;
-			mainCharacterManager.MainCharacterChanged += PlayerCharacterChanged;
+			playerCharacter = mainCharacterManager.CharacterFollowed;
+			mainCharacterManager.CharacterChangedEvent += PlayerCharacterChanged;
 			hudHealthBars = mainCharacterManager.HUD.FindFirstInChildren(typeof(HudHealthBarsComponent)) as HudHealthBarsComponent;
 			// With no player character, OnUpdate returns early and the gold never moves.
 			if (playerCharacter != null)
 			{
 				homingObject.LocalRotation = playerCharacter.GameObject.LocalRotation;
-				GameObject mainChar = mainCharacterManager.PlayerCharacter.GameObject;
+				GameObject mainChar = mainCharacterManager.CharacterFollowed.GameObject;
 				GameObject hitBoxObject = mainChar.FindFirstInChildren(typeof (HitBoxObjectComponent)) as GameObject;
 				if (hitBoxObject != null)
 				{
@@ -124,7 +123,7 @@ namespace Game
 			// Each frame covers Delta × homingSpeed of the remaining distance, so the gold eases
 			// in. For example, 0.016 s × 5 moves it 8% of the gap.
 			if (currentState == State.HomingToPlayer)
-				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.Position, Time.Delta*homingSpeed);
+				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.Position, World.DeltaTime*homingSpeed);
 		}
 
 		public override void OnStop()
@@ -134,7 +133,7 @@ namespace Game
 			if (dropObjectVFXAnimator != null)
 				dropObjectVFXAnimator.RemoveRoutedEventHandler(AnimatorComponent.AnimationEndEvent, DropObjectEventHandler);
 			if (mainCharacterManager != null)
-				mainCharacterManager.MainCharacterChanged -= PlayerCharacterChanged;
+				mainCharacterManager.CharacterChangedEvent -= PlayerCharacterChanged;
 		}
 
 		/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
@@ -25,7 +26,7 @@ using Ixtarex.Aspects;namespace Game
 					return;
 				}
 				TagLODComponent.MasterLevel = value;
-				Array.ForEach<TagLODComponent>(this.GameObject.GetComponentsInChildren<TagLODComponent>(true), delegate(TagLODComponent x)
+				Array.ForEach<TagLODComponent>(this.GameObject.GetComponentsInChildren<TagLODComponent>(true).ToArray(), delegate(TagLODComponent x)
 				{
 					x.UpdateState();
 				});
@@ -46,7 +47,7 @@ using Ixtarex.Aspects;namespace Game
 				this.Level = (global::Game.TagLODComponent.DeviceLevel)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

@@ -6,6 +6,8 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
+using Math = System.Math;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -102,15 +104,15 @@ namespace Game
             loopingSpawnerCounter = 0;
             waveSpawnPoints = new List<WaveSpawnPointComponent>();
             waveSpawnFormationZones = new List<WaveSpawnFormationZoneComponent>();
-            mainCharacterManager = Entity.FindComponent<MainCharacterManagerComponent>();
-            if (mainCharacterManager)
+            mainCharacterManager = GameObject.FindComponent<MainCharacterManagerComponent>();
+            if (mainCharacterManager != null)
             {
                 mainCharacterManager.FightOverEvent += OnFightOver;
             }
             spawnedHealth = new List<HealthComponent>();
 
             // Count units per spawn descriptor type
-            foreach (var x in Entity.FindComponents<WaveSpawnDescriptor>().GroupBy(x => x.CharacterIdentifier).ToArray())
+            foreach (var x in GameObject.FindComponents<WaveSpawnDescriptor>().GroupBy(x => x.CharacterIdentifier).ToArray())
             {
                 // Only the first descriptor of each CharacterIdentifier gets the group size. With
                 // three descriptors for one character, the first gets 3 and the other two keep
@@ -130,15 +132,15 @@ namespace Game
 
             if (enabled)
             {
-                foreach (var point in Entity.FindComponents<WaveSpawnPointComponent>())
+                foreach (var point in GameObject.FindComponents<WaveSpawnPointComponent>())
                 {
-                    if (point.enabled)
+                    if (point.Enabled)
                         waveSpawnPoints.Add(point);
                 }
 
-                foreach (var zone in Entity.FindComponents<WaveSpawnFormationZoneComponent>())
+                foreach (var zone in GameObject.FindComponents<WaveSpawnFormationZoneComponent>())
                 {
-                    if (zone.enabled)
+                    if (zone.Enabled)
                         waveSpawnFormationZones.Add(zone);
                 }
             }
@@ -220,15 +222,15 @@ namespace Game
         /// </summary>
         public override void OnStop()
         {
-            if (mainCharacterManager)
+            if (mainCharacterManager != null)
             {
                 mainCharacterManager.FightOverEvent -= OnFightOver;
             }
 
             foreach (var healthComponent in spawnedHealth)
             {
-                healthComponent.ReceiveDamageEvent -= OnPawnDeath;
-                healthComponent.HealEvent -= OnPawnDamaged;
+                healthComponent.DamageReceivedEvent -= OnPawnDeath;
+                healthComponent.HealReceivedEvent -= OnPawnDamaged;
             }
 
             spawnedHealth.Clear();
@@ -263,7 +265,7 @@ namespace Game
             // Without a character manager, the token can never be cancelled.
             var ct = mainCharacterManager ? mainCharacterManager.CancellationToken : new System.Threading.CancellationToken(false);
 
-            var waveSpawnDescriptors = Entity.FindComponents<WaveSpawnDescriptor>();
+            var waveSpawnDescriptors = GameObject.FindComponents<WaveSpawnDescriptor>();
             var descriptorList = waveSpawnDescriptors.ToList();
             // Groups are built before the filtering below, so group indices stay the same from
             // call to call.
@@ -275,7 +277,7 @@ namespace Game
                 // && binds tighter than ||, so the roll applies only to RandomWithCap. A roll in
                 // 0–99 below EnablingProcentage drops the descriptor. With 30, it is dropped on 30
                 // of 100 rolls.
-                if (!sd.enabled || sd.EnablingMethod == WaveSpawnDescriptor.WaveSpawnEnablingMethod.Manual
+                if (!sd.Enabled || sd.EnablingMethod == WaveSpawnDescriptor.WaveSpawnEnablingMethod.Manual
                     || (sd.EnablingMethod == WaveSpawnDescriptor.WaveSpawnEnablingMethod.RandomWithCap)
                         && random.Next(0, 100) < sd.EnablingProcentage)
                 {
@@ -287,7 +289,7 @@ namespace Game
             // on some calls and not on others.
             if (descriptorList.Count == 0)
             {
-                throw new Exception($"You have a wave spawner with no enabled spawn descriptors!.\n{Entity.FullPath}");
+                throw new Exception($"You have a wave spawner with no enabled spawn descriptors!.\n{GameObject.FullPath}");
             }
 
             var spawnDescriptorArray = waveSpawnDescriptorGroup[currentSpawnDescriptor].Where(x => descriptorList.Contains(x)).ToArray();
@@ -341,7 +343,7 @@ namespace Game
                 {
                     case WaveSpawnDescriptor.WaveSpawnEncounterRelation.LinkedEncounter:
                         {
-                            var link = spawnDescriptor.Entity.FindComponent<WaveSpawnDescriptorLink>();
+                            var link = spawnDescriptor.GameObject.FindComponent<WaveSpawnDescriptorLink>();
 
                             // Check if we need to spawn this character if random has been selected as true
                             if (link.UseLinkRandom)
@@ -366,7 +368,7 @@ namespace Game
                             // so an empty result retries on the next point.
                             while (link.NumberOfPawnLinkedFrom > 0)
                             {
-                                mainCharacterManager = waveSpawnDescriptors.First().Entity.FindComponent<MainCharacterManagerComponent>();
+                                mainCharacterManager = waveSpawnDescriptors.First().GameObject.FindComponent<MainCharacterManagerComponent>();
                                 // Highlights the first tracked pawn, or passes null while none are
                                 // tracked.
                                 mainCharacterManager.HighlightSpecificTarget(spawnedHealth.Count > 0 ? spawnedHealth.First() : null);
@@ -429,8 +431,8 @@ namespace Game
                                     foreach (var spawnedPawn in servantsSpawned)
                                     {
                                         var health = spawnedPawn.FindComponent<HealthComponent>();
-                                        health.ReceiveDamageEvent += OnPawnDeath;
-                                        health.HealEvent += OnPawnDamaged;
+                                        health.DamageReceivedEvent += OnPawnDeath;
+                                        health.HealReceivedEvent += OnPawnDamaged;
                                         spawnedHealth.Add(health);
                                         TriggerSpawnEvent(spawnedPawn);
                                     }
@@ -497,7 +499,7 @@ namespace Game
                 return;
 
             // First() needs at least one collected spawn point.
-            mainCharacterManager = waveSpawnPoints.First().Entity.FindComponent<MainCharacterManagerComponent>();
+            mainCharacterManager = waveSpawnPoints.First().GameObject.FindComponent<MainCharacterManagerComponent>();
             mainCharacterManager.ResetInteraction(true);
 
             if (onlyRespawnDeadPawns)
@@ -572,7 +574,7 @@ namespace Game
             Timer = 0.0f;
             Looping = true;
             isWaveDead = false;
-            var gameObjects = Entity.FindComponents<WaveSpawnPointComponent>();
+            var gameObjects = GameObject.FindComponents<WaveSpawnPointComponent>();
 
             // Sums each point's "CharacterCountSpawnPerWaveMax" entry from its masterTable.
             LoopingSpawnerMaxCount = gameObjects.Sum(x => x.masterTable.GetElem("CharacterCountSpawnPerWaveMax").GetValue<int>());

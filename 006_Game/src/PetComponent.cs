@@ -52,7 +52,7 @@ namespace Game
 
             base.OnStart();
 
-            navQuery = GetComponent<NavQueryComponent>();
+            navQuery = GameObject.GetComponent<NavQueryComponent>();
 
             // The animator has to be bound to the PetModel child before Start is called on it.
             SetGameObject(petAnimator, FindChildGameObject("PetModel"), true);
@@ -60,7 +60,7 @@ namespace Game
 
             // Network asset 0 is the default set at start. PlayAnimation switches to asset 1 only
             // for the victory message.
-            MorphemeNetworkComponent = FindComponent<MorphemeNetworkComponent>(true);
+            MorphemeNetworkComponent = GameObject.FindComponent<MorphemeNetworkComponent>(true);
 
             // Update Morpheme network
             if (MorphemeNetworkComponent) MorphemeNetworkComponent.SetActiveNetwork(0);
@@ -137,7 +137,7 @@ namespace Game
         // The pet has had enough - it wins!
         public void Victory()
         {
-            if (owner.IsLocallyOwned)
+            if (owner.IsOwner)
             {
                 MOBAGameMode.VictoryChaseStarted();
             }
@@ -158,7 +158,7 @@ namespace Game
             isDestroyed = true;
             currentState = CharacterFollowerState.DISABLED;
             if (MasterServer.Instance.IsServer) 
-                ConnectionManager.Instance.Server.RemoveGameObject(gameObject, true);
+                ConnectionManager.Instance.Server.RemoveGameObject(GameObject, true);
         }
 
         // Master way to show and hide the Pet
@@ -172,7 +172,7 @@ namespace Game
 
         private void OwnerDamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            DealDamage(e.Damage, e.Originator, HealthComponent.DamageType.NORMAL_ATTACK);
+            DealDamage(e.Amount, e.Inflictor, HealthComponent.DamageType.NORMAL_ATTACK);
         }
 
         private void PlayAnimation(MorphemeMessage message)
@@ -184,7 +184,7 @@ namespace Game
                 //Apparently, MorphemeNetworkComponent is null because the pet creation was by-passed
                 if (MorphemeNetworkComponent == null) 
                 {
-                    MorphemeNetworkComponent = FindComponent<MorphemeNetworkComponent>(true);
+                    MorphemeNetworkComponent = GameObject.FindComponent<MorphemeNetworkComponent>(true);
                 }
 
                 // Update Morpheme network
@@ -203,7 +203,7 @@ namespace Game
                 }
 
 
-                MorphemeLogic.SendMessage(petAnimator, gameObject, message);
+                MorphemeLogic.SendMessage(petAnimator, GameObject, message);
             }
         }
     }

@@ -10,8 +10,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.CrossPromotion;
-using Ixtarex.Engine.Math;
 using Ixtarex.Aspects;
 
 namespace Game
@@ -45,7 +43,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void CompletedAchievement(AchievementData data, AchievementType type)
         {
-            GameApp.I.Game.Achievements.UpdateAchievementStar(type);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).UpdateAchievementStar(type);
             // Dispatch the event that an achievement has been completed
             if (OnCompletedAchievement != null)
                 OnCompletedAchievement(this, new AchievementArgs(data, type));
@@ -60,49 +58,49 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InvokeGenericAchievement(string name, uint count = 1)
         {
-            GameApp.I.Game.Achievements.InvokeGeneric(name, count);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).InvokeGeneric(name, count);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClaimAchievement(AchievementType type, string id, Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.Achievements.ClaimAchievement(type, id, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).ClaimAchievement(type, id, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetPendingRewardChoices(Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.Achievements.GetPendingRewardChoices(callback);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).GetPendingRewardChoices(callback);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetAllAchievements()
         {
-            GameApp.I.Game.Achievements.ResetAllAchievements();
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).ResetAllAchievements();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ResetAchievements(AchievementType type)
         {
-            GameApp.I.Game.Achievements.ResetAchievements(type);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).ResetAchievements(type);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Achievement")]
         public static void DebugClaimAllTypeAchievement()
         {
-            GameApp.I.Game.Achievements.SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugClaimAllAchievement(AchievementType type)
         {
-            GameApp.I.Game.Achievements.SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
+            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
         }
            
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugResetAllAchievement(AchievementType type)
         {
-            GameApp.I.Game.PlayerProfile.ResetAchievements(type);
+            PlayerProfileComponent.Instance.ResetAchievements(type);
         }
 
         [SyncReliable]
@@ -118,14 +116,14 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenBlackMarket(bool forceRefresh, Action<OpenBlackMarketResult> callback = null)
         {
-            GameApp.I.Game.BlackMarket.OpenBlackMarket(forceRefresh, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).OpenBlackMarket(forceRefresh, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Online")]
         public static void DebugRefreshBlackMarket()
         {
-            GameApp.I.Game.PlayerProfile.OpenBlackMarket(true);
+            PlayerProfileComponent.Instance.OpenBlackMarket(true);
         }
 
         public event BuyBlackMarketItemDelegate OnBuyBlackMarketItem;
@@ -133,13 +131,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyBlackMarketItem(int index, Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.BlackMarket.BuyBlackMarketItem(index, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).BuyBlackMarketItem(index, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void BuyBlackMarketSlot(Action<UserInterfaceRequestResponse> callback = null)
         {
-            GameApp.I.Game.BlackMarket.BuyBlackMarketSlot(callback);
+            GameApplication.Instance.GameDefinition.GetComponent<BlackMarketComponent>(true).BuyBlackMarketSlot(callback);
         }
         #region CAPTCHAS
 
@@ -169,11 +167,16 @@ namespace Game
                 }
             }
 
+        /// <summary>
+        /// True when the last clan check-in was the first of its day.
+        /// </summary>
+        public bool IsFirstClanLoginForTheDay { get; set; }
+
         [TemplateIgnoreAttribute(true)]
-        public DateTime LastClanCheckIn { 
+        public DateTime LastClanCheckIn { get { return lastClanCheckIn; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                if ((this.LastClanCheckIn == static_default_DateTime && value != static_default_DateTime) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
+                if ((this.LastClanCheckIn == default(DateTime) && value != default(DateTime)) || ((this.LastClanCheckIn.Year != value.Year || this.LastClanCheckIn.Month != value.Month || this.LastClanCheckIn.Day != value.Day)))
                 {
                     this.IsFirstClanLoginForTheDay = true;
                 }
@@ -181,10 +184,46 @@ namespace Game
                 {
                     this.IsFirstClanLoginForTheDay = false;
                 }
+                lastClanCheckIn = value;
             }
         }
 
         public event ClanUpdateEventDelegate ClanUpdateEvent;
+
+        /// <summary>
+        /// Tells the profile's clan listeners (ClanUpdateEvent) that the player joined or left
+        /// the given clan; args is handed on to them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void JoinClanEvent(EventType type, Clan clan, EventArgs args)
+        {
+            if (this.ClanUpdateEvent != null)
+                this.ClanUpdateEvent(args);
+        }
+
+        /// <summary>
+        /// The match connection of this profile's player (null when not connected).
+        /// </summary>
+        public Connection PlayerConnection { get; set; }
+
+        /// <summary>
+        /// Names this profile in logs: its alias and its connection.
+        /// </summary>
+        public string DebugInfo
+        {
+            get { return string.Format("{0} ({1})", Alias, PlayerConnection); }
+        }
+
+        /// <summary>
+        /// The profile property named key as a string, or defaultValue when the profile has no
+        /// such property.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GetAttribute(string key, string defaultValue)
+        {
+            var token = Properties != null ? Properties[key] : null;
+            return token != null ? token.ToString() : defaultValue;
+        }
 
         [SyncReliable][TemplateIgnoreAttribute]
         public DateTime NextAvailableClanJoin { 
@@ -248,8 +287,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SendClanEventNotification(ClientChatComponent sender, ChatMessage message, bool usernameChange)
         {
-            if (GameApp.I.Game.PlayerProfile.ClanUpdateEvent != null)
-                GameApp.I.Game.PlayerProfile.ClanUpdateEvent(message);
+            if (this.ClanUpdateEvent != null)
+                this.ClanUpdateEvent(message);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -267,8 +306,9 @@ namespace Game
 
         // CLAN CONTRIBUTION
         //-------------------
+        DateTime lastClanContributionReset;
         [SyncReliable][TemplateIgnoreAttribute]
-        private DateTime LastClanContributionReset { 
+        private DateTime LastClanContributionReset { get { return lastClanContributionReset; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 int diff = (value - SyncCallTime).Days;
@@ -276,11 +316,13 @@ namespace Game
                 {
                     ClanContributionAmount = 0;
                 }
+                lastClanContributionReset = value;
             }
         }
 
+        DateTime lastClanContributionUpdate;
         [SyncReliable][TemplateIgnoreAttribute]
-        private DateTime LastClanContributionUpdate { 
+        private DateTime LastClanContributionUpdate { get { return lastClanContributionUpdate; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 int diff = (value - SyncCallTime).Days;
@@ -288,11 +330,13 @@ namespace Game
                 {
                     ClanContributionAmount = 0;
                 }
+                lastClanContributionUpdate = value;
             }
         }
 
+        int clanContributionAmount;
         [SyncReliable][TemplateIgnoreAttribute]
-        public int ClanContributionAmount { 
+        public int ClanContributionAmount { get { return clanContributionAmount; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 ClanContributionReward crs = GameComponentEx.GetValueFromTable<ClanContributionReward>(GameTable.CLAN_CONTRIBUTION_REWARD, "ID", CmpClanComp.ClanContributionState);
@@ -305,6 +349,7 @@ namespace Game
                     // FETCH NEXT STATE
                     CmpClanComp.SendClanContributionState();
                 }
+                clanContributionAmount = value;
             }
         }
 
@@ -319,12 +364,12 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckClanContribution()
         {
-            if (LastClanContributionReset == static_default_DateTime)
+            if (LastClanContributionReset == default(DateTime))
             {
                 LastClanContributionReset = DateTime.Now;
             }
 
-            if (LastClanContributionUpdate == static_default_DateTime)
+            if (LastClanContributionUpdate == default(DateTime))
             {
                 LastClanContributionUpdate = DateTime.Now;
             }
@@ -360,7 +405,7 @@ namespace Game
         public List<ClanGiftData> ClanGiftReward { 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                value = value.FindAll(cgift => cgift.senttime != static_default_DateTime);
+                value = value.FindAll(cgift => cgift.senttime != default(DateTime));
                 if (value.Count > 0)
                 {
                     CmpClanComp.ResetTable(GameTable.CLAN_GIFT, "SentDate");
@@ -382,8 +427,9 @@ namespace Game
             }
         }
 
+        DateTime lastSentGift;
         [SyncReliable][TemplateIgnoreAttribute]
-        public DateTime LastSentGift { 
+        public DateTime LastSentGift { get { return lastSentGift; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
                 bool isPreviousSendDateToday = value.Day == System.DateTime.Now.Day && value.Month == System.DateTime.Now.Month && value.Year == System.DateTime.Now.Year;
@@ -391,9 +437,10 @@ namespace Game
 
                 if (!isPreviousSendDateToday || isDateUpdated)
                 {
-                    GameApp.I.Game.PlayerProfile.APICustomizedEvent.GameGiftSend();
+                    this.APICustomizedEvent.GameGiftSend();
                     CmpClanComp.ResetTableNoSave(GameTable.CLAN_GIFT_RECEIBED);
                 }
+                lastSentGift = value;
             }
         }
 
@@ -475,7 +522,7 @@ namespace Game
                 return;
             }
 
-            if (sentDate == static_default_DateTime)
+            if (sentDate == default(DateTime))
             {
                 sentDate = DateTime.Now;
             }
@@ -511,7 +558,7 @@ namespace Game
                 SetClanRewardIndicator();
 
                 // SOMETIMES THE SERVER TAKES TIME SAVING THE INFORMATION IN PLAYER PROFILE
-                if (LastSentGift != static_default_DateTime)
+                if (LastSentGift != default(DateTime))
                 {
                     // SAVES INFORMATION ON TABLE
                     CmpClanComp.SaveTableNetWork();
@@ -612,7 +659,7 @@ namespace Game
             {
                 if (CmpClanComp.CurrentClanRewardLvl != null)
                 {
-                    GameStateStack.StartComponentTask(GameApp.I.Game.PlayerProfile, GameState.USER_CLANGIFTREWARD, new CollectClanRewardData(CmpClanComp.CurrentClanRewardLvl), this);
+                    GameStateStack.StartComponentTask(this, GameState.USER_CLANGIFTREWARD, new CollectClanRewardData(CmpClanComp.CurrentClanRewardLvl), this);
                 }
 
                 else if (CmpClanComp.NumCollectableRewards > 0)
@@ -652,8 +699,8 @@ namespace Game
         {
             string stateType = reward.Level == "-2" ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
             string[] args = { "EXTERNAL", stateType };
-            GameApp.I.Game.PlayerProfile.ClanContributionState = stateType;
-            GameApp.I.Game.PlayerProfile.APICustomizedEvent.ClanContributionState(args);
+            this.ClanContributionState = stateType;
+            this.APICustomizedEvent.ClanContributionState(args);
         }
         [TemplateIgnoreAttribute(true)]
         public List<string> ClanRewardsSent { 
@@ -687,13 +734,16 @@ namespace Game
         }
         #endregion
         #region ANTROPOLOGY
-		public DateTime LastTimeReturningUserStarted{set{}}
+		DateTime lastTimeReturningUserStarted;
+		public DateTime LastTimeReturningUserStarted{ get { return lastTimeReturningUserStarted; }set{ lastTimeReturningUserStarted = value; }}
 		
 		public int NbTimeReturning{set{}}
 		#endregion
 		#region DAILY_LOGIN
+		Dictionary<string, DailyLoginInfos> dailyLogin;
         [SyncReliable][TemplateIgnoreAttribute]
 		public Dictionary<string, DailyLoginInfos> DailyLogin{
+			get { return dailyLogin; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
 				if (value != null && value.Count == 0 && State == StateType.New)
@@ -701,13 +751,18 @@ namespace Game
 					InitNewUserCalendar();
 					CheckNewUserCalendar();
 				}
+				dailyLogin = value;
 			}
 		}
 		
+		DateTime lastLoginForCalendar;
+
 		[SyncReliable][TemplateIgnoreAttribute(true)]
 		public DateTime LastLoginForCalendar{
+			get { return lastLoginForCalendar; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set{
+				lastLoginForCalendar = value;
 				InitDailyLogin(value);
 				
 				#if MODULE_CRM
@@ -753,11 +808,11 @@ namespace Game
 		{
 			if (DailyLoginRewardComponent.I != null && lastLogin != null)
 			{
-                this.Log($"Daily Login | InitDailyLogin | lastlogin is 1, state is {State}");
+                this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 1, state is {State}");
                 
                 if (IsValidDate(lastLogin))
 				{
-                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 2");
+                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 2");
                     
                     DateUtil.CalendarDay oldDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(GameApp.I.StartupDateTime.ToLocalTime());
 					DateUtil.CalendarDay lastCalendarDay = DateUtil.CalendarDay.GetCalendarDayFromDateTime(lastLogin.ToLocalTime());
@@ -775,16 +830,16 @@ namespace Game
 						List<DailyLoginRewardComponent.DailyDayReward> mCurrentDayRewards;
 						int currentDay;
 						int totalCycles;
-						GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+						this.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 						{
 							if (Crm.IsInitialized) 
                             {
-                                this.Log($"Daily Login | InitDailyLogin | lastlogin is 3");
+                                this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 3");
                                 string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
                                 DailyLoginRewardComponent.CrmTable ct;
 								if (DailyLoginRewardComponent.I.CrmTables.TryGetValue(calendarID, out ct)) 
                                 {
-                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 4");
+                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 4");
                                     DateUtil.CalendarDay startDate = DateUtil.CalendarDay.GetCalendarDayFromDateTime(pair.Value.startDate.ToLocalTime());
 									
 									int startRewardDayIndex = ct.loginRewards.Exists(h => h.group == "0") ? 1 : 0;
@@ -792,13 +847,13 @@ namespace Game
 									
 									if (startDate != null && calendarReward != null)
 									{
-                                        this.Log($"Daily Login | InitDailyLogin | lastlogin is 5");
+                                        this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 5");
                                         mCurrentDayRewards = DailyLoginRewardComponent.I.GetRewards_New(oldDate, startDate, calendarReward, out currentDay, out totalCycles);
-										GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList = mCurrentDayRewards;
-                                        this.Log($"Daily Login | InitDailyLogin | Checking login on {calendarID}, currentDay is {currentDay}, totalCycles is {totalCycles}, rewards is");
+										this.DailyLogin[pair.Key].currentDayRewardList = mCurrentDayRewards;
+                                        this.Log.Info($"Daily Login | InitDailyLogin | Checking login on {calendarID}, currentDay is {currentDay}, totalCycles is {totalCycles}, rewards is");
 										try
 										{
-											this.Log(JsonLitUtil.ToJson(mCurrentDayRewards));
+											this.Log.Info(JsonLitUtil.ToJson(mCurrentDayRewards));
 										}
 										catch(Exception ex)
 										{
@@ -810,28 +865,28 @@ namespace Game
 											DailyLoginRewardComponent.DailyDayReward currentDayReward = mCurrentDayRewards[i];
 											if (currentDayReward != null && !string.IsNullOrEmpty(currentDayReward.claimState) && lastCalendarDay != null)
 											{
-                                                this.Log($"Daily Login | InitDailyLogin | lastlogin is 6");
+                                                this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 6");
                                                 if (oldDate != lastCalendarDay)
 												{
-                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 7");
-                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Waiting;
+                                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 7");
+                                                    this.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Waiting;
 													SendReward(calendarReward, currentDay, totalCycles);
 													
-                                                    this.Log("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.awardName);
-                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].lastLogin = DateTime.Now;
-                                                    GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
-                                                    GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+                                                    this.Log.Info("Daily Login update item status: " + mCurrentDayRewards[i].claimState + " should reward: " + calendarReward.awardName);
+                                                    this.DailyLogin[pair.Key].lastLogin = DateTime.Now;
+                                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
+                                                    GameProfileVariables.SaveVariables(this);
                                                 }
                                                 else
 												{
-                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 8");
+                                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 8");
                                                     //only change state when last day is claimed or login next day
-                                                    GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Claimed;
+                                                    this.DailyLogin[pair.Key].currentDayRewardList[i].claimState = DailyLoginStatus.Claimed;
 												}
 												
 												if (lastCalendarDay != oldDate && i == 0)
 												{
-                                                    this.Log($"Daily Login | InitDailyLogin | lastlogin is 9");
+                                                    this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 9");
                                                     EventDelegateManager.Instance.OnNewDayRefreshCalendarDaily(DailyLoginRewardComponent.CalendarId(pair.Value.id, null), ct.loginRewards.Exists(h => h.group == "0"));
                                                 }
 											}
@@ -848,26 +903,26 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitNewUserCalendar()
 		{
-			if(GameApp.Instance.Game.PlayerProfile.DailyLogin.Count == 0)
+			if(this.DailyLogin.Count == 0)
 			{
-                this.Log("Daily Login | InitNewUserCalendar | count is 0");
+                this.Log.Info("Daily Login | InitNewUserCalendar | count is 0");
 				if (Crm.IsInitialized) 
                 {
-                    this.Log("Daily Login | InitNewUserCalendar | Crm Is Inited");
+                    this.Log.Info("Daily Login | InitNewUserCalendar | Crm Is Inited");
 					CrmTable table;
                     string tableId = CrmPatchString("DATA.CALENDAR", "CALENDAR");
 					if (CrmTables.TryGetValue(tableId, out table)) 
                     {
-                        this.Log("Daily Login | InitNewUserCalendar | tableId is " + tableId);
+                        this.Log.Info("Daily Login | InitNewUserCalendar | tableId is " + tableId);
 						foreach (KeyValuePair<string, CrmRow> pair in table.rows) 
                         {
 							Dictionary<string, string> cell;
 							pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
-                            this.Log($"Daily Login | InitNewUserCalendar | start time is {GameProfile.ParseDateTime(cell["Value"])}, current time is {GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted}");
-                            if (GameProfile.ParseDateTime(cell["Value"]) > GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted)
+                            this.Log.Info($"Daily Login | InitNewUserCalendar | start time is {GameProfile.ParseDateTime(cell["Value"])}, current time is {this.LastTimeReturningUserStarted}");
+                            if (GameProfile.ParseDateTime(cell["Value"]) > this.LastTimeReturningUserStarted)
 							{
 								AddSpecificCalendar(pair.Key, "DEFAULT", GameProfile.ParseDateTime(cell["Value"]));
-                                this.Log($"Daily Login | InitNewUserCalendar | Adding calendar {pair.Key}");
+                                this.Log.Info($"Daily Login | InitNewUserCalendar | Adding calendar {pair.Key}");
 							}
 						}
 					}
@@ -883,37 +938,37 @@ namespace Game
 		{
 			if (Crm.IsInitialized) 
             {
-                this.Log("Daily Login | CheckNewUserCalendar | Crm Is Inited");
+                this.Log.Info("Daily Login | CheckNewUserCalendar | Crm Is Inited");
                 CrmTable table;
 				string tableId = CrmPatchString("DATA.CALENDAR", "CALENDAR");
 				
 				if (CrmTables.TryGetValue(tableId, out table)) 
                 {
-                    this.Log("Daily Login | CheckNewUserCalendar | tableId is " + tableId);
+                    this.Log.Info("Daily Login | CheckNewUserCalendar | tableId is " + tableId);
 					foreach (KeyValuePair<string, CrmRow> pair in table.rows) 
                     {
-                        this.Log($"Daily Login | CheckNewUserCalendar | Looping trough calendar row {pair.Key}");
+                        this.Log.Info($"Daily Login | CheckNewUserCalendar | Looping trough calendar row {pair.Key}");
                         Dictionary<string, string> cell;
 						string calendarID = DailyLoginRewardComponent.CalendarId(pair.Key, null);
 
-                        this.Log($"Daily Login | CheckNewUserCalendar | calendarID is {calendarID}");
+                        this.Log.Info($"Daily Login | CheckNewUserCalendar | calendarID is {calendarID}");
 
                         if (DailyLoginRewardComponent.I.CrmTables.ContainsKey(calendarID))
 						{
-                            this.Log($"Daily Login | CheckNewUserCalendar | DailyLoginComponent contains {calendarID}");
+                            this.Log.Info($"Daily Login | CheckNewUserCalendar | DailyLoginComponent contains {calendarID}");
                             if (pair.Value.cells.TryGetValue("VISIBILITY", out cell) && cell["Value"] == "TRUE"
-							&& GameApp.I.Game.PlayerProfile.DailyLogin.ContainsKey(pair.Key))
+							&& this.DailyLogin.ContainsKey(pair.Key))
 							{
 								pair.Value.cells.TryGetValue("AUTO_CLAIM", out cell);
-								GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].autoClaim = (cell["Value"] == "TRUE");
+								this.DailyLogin[pair.Key].autoClaim = (cell["Value"] == "TRUE");
 								
 								pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
-								GameApp.I.Game.PlayerProfile.DailyLogin[pair.Key].startDate = GameProfile.ParseDateTime(cell["Value"]);
+								this.DailyLogin[pair.Key].startDate = GameProfile.ParseDateTime(cell["Value"]);
 							}
                         }
                         else
 						{
-                            this.Log($"Daily Login | CheckNewUserCalendar | Couldnt find calendar ID {calendarID} on DailyLoginComponent");
+                            this.Log.Info($"Daily Login | CheckNewUserCalendar | Couldnt find calendar ID {calendarID} on DailyLoginComponent");
 						}
 					}
 				}
@@ -923,35 +978,35 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddSpecificCalendar(string id, string calendarID, DateTime startDate)
 		{
-			if(GameApp.Instance.Game.PlayerProfile.DailyLogin.Count == 0)
+			if(this.DailyLogin.Count == 0)
 			{
-                this.Log("Daily Login | AddSpecificCalendar | count is 0");
+                this.Log.Info("Daily Login | AddSpecificCalendar | count is 0");
                 DailyLoginInfos info = new DailyLoginInfos();
 				if (Crm.IsInitialized) 
                 {
-                    this.Log("Daily Login | AddSpecificCalendar | Crm Is Inited");
+                    this.Log.Info("Daily Login | AddSpecificCalendar | Crm Is Inited");
 					CrmTable table;
 					if (CrmTables.TryGetValue(calendarID, out table)) 
                     {
-                        this.Log("Daily Login | AddSpecificCalendar | Calendar exists in CrmTables");
+                        this.Log.Info("Daily Login | AddSpecificCalendar | Calendar exists in CrmTables");
 						CrmRow row;
 						if(table.rows.TryGetValue(id, out row))
 						{
-                            this.Log("Daily Login | AddSpecificCalendar | Found calendar row " + id);
+                            this.Log.Info("Daily Login | AddSpecificCalendar | Found calendar row " + id);
 							CalendarModel info_new = ((StandardCrmTable<CalendarModel>)table).GetContent(row);
 							if (info_new != null && info_new.visibility == VisibilityType.TRUE)
 							{
 								{
-                                    this.Log("Daily Login | AddSpecificCalendar | Calendar is visible");
+                                    this.Log.Info("Daily Login | AddSpecificCalendar | Calendar is visible");
                                     info.id = id;
 									info.visibility = VisibilityType.TRUE;
 									info.autoClaim = (info_new.autoClaim == AutoClaimType.TRUE);
 									info.startDate = info_new.calendarStartTime;
 
-									GameApp.I.Game.PlayerProfile.DailyLogin[id] = info;
+									this.DailyLogin[id] = info;
 
-                                    GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
-									GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+                                    GameProfileVariables.SaveVariablesDictionary(this, "DailyLogin");
+									GameProfileVariables.SaveVariables(this);
 									
 									Table currentProgressTable = GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY);
 									currentProgressTable.AddRow(id, startDate.ToString(), DateTime.Now.AddDays(1).ToString(), "0", "0");
@@ -1045,11 +1100,11 @@ namespace Game
         [Debug("DailyLogin")]
 		public static void DL_ResetCheck()
 		{
-			foreach (KeyValuePair<string, DailyLoginInfos> pair in GameApp.I.Game.PlayerProfile.DailyLogin)
+			foreach (KeyValuePair<string, DailyLoginInfos> pair in PlayerProfileComponent.Instance.DailyLogin)
 			{
 				pair.Value.lastLogin = DateTime.Now.AddDays(-1);
 			}
-			GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now.AddDays(-1));
+			PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now.AddDays(-1));
 		}
 		
 		//reset new user calendar
@@ -1057,7 +1112,7 @@ namespace Game
         [Debug("DailyLogin")]
 		public static void DL_ResetCalendars()
 		{
-			GameApp.I.Game.PlayerProfile.DailyLogin.Clear();
+			PlayerProfileComponent.Instance.DailyLogin.Clear();
 			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
 		}
 		
@@ -1072,23 +1127,23 @@ namespace Game
         public static void ForceNextDay()
         {
             EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
-            GameApp.Instance.Game.PlayerProfile.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
+            PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
             {
                 pair.Value.lastLogin = DateTime.Now.AddDays(-1);
             });
-            GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now.AddDays(-1));
+            PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now.AddDays(-1));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Calendar")]
         public static void ApplyNextDay()
         {
             ForceNextDay();
-            GameApp.Instance.Game.PlayerProfile.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
+            PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate (KeyValuePair<string, DailyLoginInfos> pair)
             {
                 pair.Value.lastLogin = DateTime.Now;
             });
             EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), true);
-            GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now);
+            PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1096,7 +1151,7 @@ namespace Game
 		public static void ForceAddIndex([DebugMethodParam("AddPlayerLevelsChoices")] int index)
 		{
 			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), true, index);
-			GameApp.I.Game.PlayerProfile.InitDailyLogin(DateTime.Now);
+			PlayerProfileComponent.Instance.InitDailyLogin(DateTime.Now);
 		}
 		
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1104,7 +1159,7 @@ namespace Game
 		public static void ForceReset()
 		{
 			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
-			GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+			PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 			{
 				pair.Value.visibility = VisibilityType.FALSE;
 			});
@@ -1115,32 +1170,32 @@ namespace Game
 		public static void ForceReturningUser()
 		{
 			EventDelegateManager.Instance.ForceCalendarModify(DailyLoginRewardComponent.I.CalendarId(), false);
-			GameApp.I.Game.PlayerProfile.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
+			PlayerProfileComponent.Instance.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 			{
 				pair.Value.startDate = new DateTime(1999);
 			});
 
-			GameApp.I.Game.PlayerProfile.DailyLogin.Clear();
+			PlayerProfileComponent.Instance.DailyLogin.Clear();
 			GameApp.I.Game.GameTable.GetTable(GameTable.CALENDAR_CURRENT_DAY).Clear();
-			GameApp.I.Game.PlayerProfile.NextDay_ReturningUser = new DateTime(1999);
-			GameApp.I.Game.PlayerProfile.NbTimeReturning = 0;
-			GameApp.I.Game.PlayerProfile.LastTimeReturningUserStarted = new DateTime(1999);
+			PlayerProfileComponent.Instance.NextDay_ReturningUser = new DateTime(1999);
+			PlayerProfileComponent.Instance.NbTimeReturning = 0;
+			PlayerProfileComponent.Instance.LastTimeReturningUserStarted = new DateTime(1999);
 
-            GameProfileVariables.SaveVariablesDictionary(GameApp.I.Game.PlayerProfile, "DailyLogin");
-			GameProfileVariables.SaveVariables(GameApp.I.Game.PlayerProfile);
+            GameProfileVariables.SaveVariablesDictionary(PlayerProfileComponent.Instance, "DailyLogin");
+			GameProfileVariables.SaveVariables(PlayerProfileComponent.Instance);
 		}
 		#endregion
 		#region FUSIONS
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartFusion(string fusionId, List<int> materialUniqueIds, Action<FusionUserInterfaceRequestResponse> callback = null)
         {
-            GameApp.Instance.Game.Fusion.CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DebugGiveFusionMaterials(string fusionId, Action<DebugGiveFusionMaterialsResponse> callback = null)
         {
-            GameApp.Instance.Game.Fusion.CallDebugFusionMaterials(fusionId, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallDebugFusionMaterials(fusionId, callback);
         }
 
 		#endregion
@@ -1148,7 +1203,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShowInterstitial(string location, Action<GameAdsComponent.AdsRequestResponse> callback = null)
         {
-            GameApp.Instance.Game.Ad.ShowInterstitial(location, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).ShowInterstitial(location, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1159,38 +1214,38 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcut(string location, CancellationToken cancellationToken)
         {
-            GameApp.Instance.Game.Ad.AddPointcut(location, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcut(location, cancellationToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcuts(List<string> pointcuts, CancellationToken cancellationToken)
         {
-            GameApp.Instance.Game.Ad.AddPointcuts(pointcuts, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcuts(pointcuts, cancellationToken);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemovePointcuts(List<string> pointcuts)
         {
-            GameApp.Instance.Game.Ad.RemovePointcuts(pointcuts);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).RemovePointcuts(pointcuts);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisableAdRewardMultiplier()
         {
-            GameApp.Instance.Game.Ad.DisableAdRewardMultiplier();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DisableAdRewardMultiplier();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void IncreaseCappingServer(string location)
         {
-            GameApp.Instance.Game.Ad.IncreaseCappingServer(location);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).IncreaseCappingServer(location);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateCappings(DateTime now)
         {
 #if MODULE_ADS_PROXY     //for native ads
-            GameApp.Instance.Game.Ad.UpdateCappings(now);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).UpdateCappings(now);
 #endif
         }
 
@@ -1198,28 +1253,28 @@ namespace Game
         [Debug("Ads")]
         public static void DbgResetCappings()
         {
-            GameApp.I.Game.Ad.DbgResetCappings();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgResetCappings();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Ads")]
         public static void DbgIsAdRewardMultiplierActive()
         {
-            GameApp.I.Game.Ad.DbgIsAdRewardMultiplierActive();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgIsAdRewardMultiplierActive();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Ads")]
         public static void DbgDisableAdRewardMultiplier()
         {
-            GameApp.I.Game.Ad.DbgDisableAdRewardMultiplier();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgDisableAdRewardMultiplier();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Debug("Ads")]
         public static void DbgGetAdRewardMultiplierDisabledRemainingTime()
         {
-            GameApp.I.Game.Ad.DbgGetAdRewardMultiplierDisabledRemainingTime();
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).DbgGetAdRewardMultiplierDisabledRemainingTime();
         }
 
         // DEPRECATED:
@@ -1399,8 +1454,9 @@ namespace Game
 		[TemplateIgnoreAttribute(true)]
 		public DateTime NextDay_Common{set{}}
 		
+		DateTime nextDay_Mystical;
 		[TemplateIgnoreAttribute(true)]
-		public DateTime NextDay_Mystical{set{}}
+		public DateTime NextDay_Mystical{ get { return nextDay_Mystical; }set{ nextDay_Mystical = value; }}
         #endregion
         #region BEST_ABTEST
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1441,7 +1497,7 @@ namespace Game
                 DateTime timer = BlackMarket.timer;
 
                 // add transaction fee
-                PriceInfo price = new PriceInfo(ServerCurrencyType.USD, GameApp.I.Game.PlayerProfile.FinalCostMultiplier(BlackMarket.resetCost.currencyType == "USD" ? 0 : double.Parse(BlackMarket.resetCost.value)));
+                PriceInfo price = new PriceInfo(ServerCurrencyType.USD, this.FinalCostMultiplier(BlackMarket.resetCost.currencyType == "USD" ? 0 : double.Parse(BlackMarket.resetCost.value)));
                 if (!TryPurchaseCurrency(price))
                 {
                     if (callback != null)
@@ -1508,7 +1564,7 @@ namespace Game
         {
             if (opp == null)
             {
-                this.Log("GuildwarOpponent preselected NULL");
+                this.Log.Info("GuildwarOpponent preselected NULL");
             }
 
             else
@@ -1555,13 +1611,13 @@ namespace Game
         [Ixtarex.Engine.UI.Diagnostics.Debug("Guildwar")]
         public static void GW_1_Register()
         {
-            if (GameApp.Instance.Game.Guildwars != null)
+            if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApp.Instance.Game.Guildwars.GW_RegisterToClanwar((string result) =>
+                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RegisterToClanwar((string result) =>
                 {
                     System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar result: " + result);
 
-                    GameApp.Instance.Game.Guildwars.GW_RequestEvents((Guildwar[] guildwars) =>
+                    GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RequestEvents((Guildwar[] guildwars) =>
                     {
                         var elems = Skill.GW_EventsToString(guildwars);
                         foreach (var elem in elems)
@@ -1581,9 +1637,9 @@ namespace Game
         [Ixtarex.Engine.UI.Diagnostics.Debug("Guildwar")]
         public static void GW_2_StartWar()
         {
-            if (GameApp.Instance.Game.Guildwars != null)
+            if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApp.Instance.Game.Guildwars.GW_StartWar((string result) =>
+                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_StartWar((string result) =>
                 {
                     System.Diagnostics.Debug.WriteLine("GW_StartWar result: " + result);
                 });

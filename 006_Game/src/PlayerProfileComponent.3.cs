@@ -4,19 +4,14 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Morpheme.Utilities;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.CRM;
 using Ixtarex.Logs;
-using Process = Ixtarex.OnlinePlatform.Process;
 
 namespace Game
 {
-    [Component("Meta/Profile")]
     public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, Ixtarex.Aspects.IFastAccess
     {
         #region Multiplayer
@@ -102,27 +97,27 @@ namespace Game
 
         #endregion
         
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool ArenaUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool MobaUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool CoopUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public bool RoadmapGoalUnlocked { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public int SkipChallengerIndex { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Progression")]
         public int XP { get; set; }
 
@@ -140,11 +135,70 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public string PrivateAlias { get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public AchievementProfile AchievementSection { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        /// <summary>
+        /// The player's state of the given daily achievement, null when it has none.
+        /// </summary>
+        public AchievementState GetDailyAchievement(AchievementData data)
+        {
+            return AchievementSection != null ? FindAchievementState(AchievementSection.Dailies, data) : null;
+        }
+
+        /// <summary>
+        /// The player's state of the given weekly achievement, null when it has none.
+        /// </summary>
+        public AchievementState GetWeeklyAchievement(AchievementData data)
+        {
+            return AchievementSection != null ? FindAchievementState(AchievementSection.Weeklies, data) : null;
+        }
+
+        /// <summary>
+        /// The player's state of the given main achievement, null when it has none.
+        /// </summary>
+        public AchievementState GetMainAchievement(AchievementData data)
+        {
+            return AchievementSection != null ? FindAchievementState(AchievementSection.Achievements, data) : null;
+        }
+
+        /// <summary>
+        /// The player's state of the given achievement, looked up among the achievements of the
+        /// given type; null when it has none.
+        /// </summary>
+        public AchievementState GetAchievementByType(AchievementData data, AchievementType type)
+        {
+            if (AchievementSection == null)
+                return null;
+            switch (type)
+            {
+                case AchievementType.Daily:
+                    return FindAchievementState(AchievementSection.Dailies, data);
+                case AchievementType.Weekly:
+                    return FindAchievementState(AchievementSection.Weeklies, data);
+                case AchievementType.Challenge:
+                    return FindAchievementState(AchievementSection.Challenges, data);
+                case AchievementType.RecruitmentMission:
+                    return FindAchievementState(AchievementSection.RecruitmentMissions, data);
+                case AchievementType.Sub:
+                    return FindAchievementState(AchievementSection.SubAchievements, data);
+                case AchievementType.Goal:
+                    return FindAchievementState(AchievementSection.Goals, data);
+                case AchievementType.EventBingo:
+                    return FindAchievementState(AchievementSection.EventBingo, data);
+                default:
+                    return FindAchievementState(AchievementSection.Achievements, data);
+            }
+        }
+
+        static AchievementState FindAchievementState(Dictionary<string, AchievementState> states, AchievementData data)
+        {
+            AchievementState state;
+            return states != null && data != null && states.TryGetValue(data.Id, out state) ? state : null;
+        }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public int RecruitedAmount { private get; set; }
 
@@ -152,54 +206,54 @@ namespace Game
 
         public int GetCurrentRecruits { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public string RecruiterCredential { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public TutorialProfile TutorialSection { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]
         public bool TutorialReady { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public Dictionary<string, int> SideStepStatus { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Profile")]
         public string PlayerName { private get; set; }
 
         public string SocialPlayerName { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public UserDetails MyUserDetails { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public DateTime AdsReplacementLastCheck { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public AdsReplacementUserDetails AdsReplacementUserDetails { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [Category("Profile")]
         public bool WantsSimpleErrorMessages { private get; set; }
 
         public PlayerStats SavedStats { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]
         public PlayerStatsCombo PlayerStats { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Category("Profile")]
         public List<PlayerBoost> PlayerBoosts { get; private set; }
@@ -226,24 +280,56 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<HeroDef> Heroes { get; private set; }
 
         /// <summary>
-        /// Uses OnChange dirty mode, unlike most synced properties here, which use Automatic.
+        /// Runs the action on each hero the player owns.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
+        public void ForAllHeroesOwned(Action<HeroDef> action)
+        {
+            if (Heroes == null)
+                return;
+            foreach (HeroDef hero in Heroes)
+                action(hero);
+        }
+
+        /// <summary>
+        /// How many of the player's heroes have at least the given level.
+        /// </summary>
+        public int GetHeroesCountByLevel(int minLevel)
+        {
+            return Heroes == null ? 0 : Heroes.Count(hero => hero.Level >= minLevel);
+        }
+
+        /// <summary>
+        /// How many of the player's heroes have at least the given star count.
+        /// </summary>
+        public int GetHeroesCountByStar(int minStar)
+        {
+            return Heroes == null ? 0 : Heroes.Count(hero => hero.Star >= minStar);
+        }
+
+        /// <summary>
+        /// The game's tables (the GameDatabase component of the game definition).
+        /// </summary>
+        public GameDatabase GameDatabase
+        {
+            get { return gameDatabase ?? (gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true)); }
+        }
+
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public Dictionary<string, int> UpgradeLevels { private get; set; }
 
         [TemplateIgnore(true)]
         public bool ChatNeedsRefresh { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public Dictionary<string, Loadout> LoadoutInfos { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<GearInstance> Gear { get; private set; }
 
@@ -287,20 +373,20 @@ namespace Game
 
         #endregion
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<OutfitDef> Outfits { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public MissionState PreMissionState { get; private set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         [Browsable(false)]
         public Dictionary<string, Dictionary<string, Difficulty>> LastDifficulty { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public List<string> UniqueIaps { get; private set; }
 
@@ -308,7 +394,7 @@ namespace Game
 
         public DateTime CreatedDate { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]
         public bool ShowAgeBlock { private get; set; }
 
@@ -324,10 +410,10 @@ namespace Game
 
         public DateTime LastBoostCheck { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public Dictionary<string, SocialChest> SocialChests { private get; set; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.OnChange)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
 
         private void PendingRewardChoicesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -383,7 +469,7 @@ namespace Game
             where dataOption.HasValue
             select dataOption.Value;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Automatic)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public List<GameTimeLimitedEventData> CachedGameTimeLimitedEvents { private get; set; }
 
         #region Server Migrations

@@ -1,5 +1,4 @@
 using Ixtarex.Aspects;
-using Ixtarex.CRM;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -16,13 +15,13 @@ using System.Text;
 
 namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
 			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
 			System.DateTime now = ServerTime.Now;
 
 			if (ev == null) {
-				LogWrapper.Error ("Spending event doesn't exist anymore");
+				Log.Error("Spending event doesn't exist anymore");
 				// error id does not exist anymore
 				return;
 			}
@@ -30,14 +29,14 @@ namespace Game{
 			if (now < ev.StartTime || now > ev.EndTime) {
 				// error - event not available anymore
 				// log the error & still display
-				LogWrapper.Error ($"Event {ev.Id} is not available anymore");
+				Log.Error($"Event {ev.Id} is not available anymore");
 				ev.Displayed = true;
 				return;
 			}
 			if (index != ev.Displayed.Count) {
 				// error - different display level to increase wrt actual display level
 				// log the error & still display
-				LogWrapper.Error ("index != ev.Displayed.Count()");
+				Log.Error("index != ev.Displayed.Count()");
 				ev.Displayed = true;
 				return;
 			}
@@ -52,11 +51,11 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllSpendingEventScores(){
-			LocalStoreComponent localStore = GetGameComponent<LocalStoreComponent>();
+			LocalStoreComponent localStore = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true);
 			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(ServerTime.Now);
 
 			foreach(var item in generatedItems.ExcessCurrencies.GetInfo()){
-				Log($"Excess Currency : {item.Key} : {item.Value.Score}");
+				Ixtarex.Log.Info($"Excess Currency : {item.Key} : {item.Value.Score}");
 			}
 		}
 
@@ -65,7 +64,7 @@ namespace Game{
 			SpendingEventInfo.Instance.DebugLog();;
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugReachNextMilestoneRequest(string currency, int quantity) {
 			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.SpendExcessCurrencies(currency, quantity));
 		}
@@ -78,7 +77,7 @@ namespace Game{
 
 			int index = 0;
 			foreach(var c in currencyInfo){
-				Log($"{index} - {c.Id}");
+				Ixtarex.Log.Info($"{index} - {c.Id}");
 
 				currencyNames[index] = c.Id;
 				index++;
@@ -97,7 +96,7 @@ namespace Game{
 			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[int.Parse(wait.Data["Currency"])], int.Parse(wait.Data["Quantity"]));
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugSpendingEventResetRequest(){
 			PlayerProfileComponent.Instance.SpendingEventInfo.ResetTrigger ();
 		}
@@ -120,7 +119,7 @@ namespace Game{
 			{
 				SpendingEventInfo.EventData eventData = playerProfileComponent.SpendingEventInfo.LastActiveSpendingEvent;
 				if (eventData == null){
-					LogError ("No Active Events");
+					Ixtarex.Log.Error("No Active Events");
 					return;
 				}
 				eventId = eventData.Id;
@@ -156,7 +155,7 @@ namespace Game{
 				}
 
 				if (buttonList.Count == 0) {
-					LogError ("Player's at max level");
+					Ixtarex.Log.Error("Player's at max level");
 					return;
 				}
 
@@ -241,11 +240,11 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllActiveEventCurrencies() {
-			BasicGeneratedItems generatedItems = GetGameComponent<LocalStoreComponent>().GenerateCurrencyItemsAvailable(Ixtarex.Engine.ServerTime.Now);
+			BasicGeneratedItems generatedItems = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true).GenerateCurrencyItemsAvailable(Ixtarex.Engine.ServerTime.Now);
 			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
 
 			foreach (var key in keys) {
-				Log($"{key}: {(generatedItems.ExcessCurrencies.Contains(key)?generatedItems.ExcessCurrencies[key] : 0)}");
+				Ixtarex.Log.Info($"{key}: {(generatedItems.ExcessCurrencies.Contains(key)?generatedItems.ExcessCurrencies[key] : 0)}");
 			}
 
 		}
@@ -259,20 +258,20 @@ namespace Game{
 
 				if (debug) {
 					currentTotal = 0;
-					LogError($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
+					Log.Error($"Event Currency States Changed From [{id}: {SequenceList[DailyEventCurrency.SequenceId[id]].CurrentValue} to 0]");
 				}
 
 				if (currentTotal >= dailyCap) {
 					quantity = 0;
 				}
 				else if ((currentTotal + quantity) > dailyCap) {
-					LogError($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
+					Log.Error($"Daily cap for {id} has been reached. {quantity} will be reduced to {dailyCap - currentTotal}");
 					quantity = dailyCap - currentTotal;
 				}
 			}
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugEventCurrencyDailyCapServer() {
 			int tempQuantity = 0;
 			CheckEventCurrencyDailyCap("1217_DIA", ref tempQuantity, debug: true);
@@ -284,7 +283,7 @@ namespace Game{
 			playerProfileComponent.DebugEventCurrencyDailyCapServer();
 		}
 
-		[Remote(RemoteAttribute.Permission.Self, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void DebugClearEventCurrencyDailyCapServer() {
 			SpendingEventInfo.SkipEventCurrencyRenewal(SequenceList[DailyEventCurrency.SequenceId["1217_DIA"]]);
 		}
@@ -298,7 +297,7 @@ namespace Game{
 		[Debug("RitualEvent")]
 		public static void DebugGetRitualEndDate() {
 			var ev = PlayerProfileComponent.Instance.SpendingEventInfo.EventsWithType(SpendingEventInfo.EventData.EventType.Ritual).FirstOrDefault();
-			LogError((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
+			Ixtarex.Log.Error((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
 		}
 
 		#region Sync Properties
@@ -320,7 +319,8 @@ namespace Game{
 		[SyncReliable(), TemplateIgnore(true)]
 		public System.Collections.Generic.List<string> NewHeroCollection
 		{
-			set {}
+			get { return newHeroCollection; }
+			set { newHeroCollection = value; }
 		}
 
 		public event AcquireNewHeroDelegate OnAcquireNewHero;
@@ -364,21 +364,24 @@ namespace Game{
 			{
 				throw new Exception ("Pref is null");
 			}
-			mChampionStory.Add (hero.ID.ToString () + "," + story_reason);
+			mChampionStory.Add (hero.HeroID.ToString () + "," + story_reason);
 		}
 		#endregion
 		#region Sync Properties
 		[SyncReliable()]
 		public System.Collections.Generic.Dictionary<string, HeroCollectionInfo> HeroCollection
 		{
-			set {}
+			get { return heroCollection; }
+			set { heroCollection = value; }
 		}
 		#endregion
 		#region Sync Properties
+		System.Collections.Generic.Dictionary<string, HeroVotes> heroVotes;
 		[TemplateIgnore(true)]
 		public System.Collections.Generic.Dictionary<string, HeroVotes> HeroVotes
 		{
-			set {}
+			get { return heroVotes; }
+			set { heroVotes = value; }
 		}
 		#endregion
 		#region Sync Properties
@@ -391,13 +394,16 @@ namespace Game{
 		[SyncReliable()]
 		public int RepHeroInstance
 		{
-			set {}
+			get { return _repHeroInstance; }
+			set { _repHeroInstance = value; }
 		}
 		public event EventHandler RepHeroChangedEvent;
+		bool isRepHeroManuallySet;
 		[SyncReliable()]
 		public bool IsRepHeroManuallySet
 		{
-			set {}
+			get { return isRepHeroManuallySet; }
+			set { isRepHeroManuallySet = value; }
 		}
 
 		public string RepHeroId {
@@ -461,7 +467,7 @@ namespace Game{
 			HeroVotes?.Clear ();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
 		private void OnResetHeroVote(Dictionary<string,HeroVote> resetVoteList)
 		{
 
@@ -494,7 +500,7 @@ namespace Game{
 		{
 			if (string.IsNullOrEmpty (unawakenedHeroId))
 			{
-				Log("Unable to unvote : invalid unawakenHeroId");
+				Log.Info("Unable to unvote : invalid unawakenHeroId");
 				return;
 			}
 
@@ -518,10 +524,10 @@ namespace Game{
 					CastedHeroVote--;
 				}
 				else
-					LogError ("Unable to unvote: No vote has been found for hero " + unawakenedHeroId + " + voteType: (" + currentVote + "," + forcedUnvoteValue + ")");
+					Log.Error("Unable to unvote: No vote has been found for hero " + unawakenedHeroId + " + voteType: (" + currentVote + "," + forcedUnvoteValue + ")");
 			}
 			else
-				LogError ("Unable to unvote: Voted hero " + heroId + " not found (unawakenedHeroId =" + unawakenedHeroId + ")");
+				Log.Error("Unable to unvote: Voted hero " + heroId + " not found (unawakenedHeroId =" + unawakenedHeroId + ")");
 		}
 		#endregion
 
@@ -541,13 +547,13 @@ namespace Game{
 		{
 			if (heroDef == null)
 			{
-				Log("[PlayerProfileComponent] AcquireHero called with invalid hero");
+				Log.Info("[PlayerProfileComponent] AcquireHero called with invalid hero");
 				return;
 			}
 
 			HeroCollectionInfo currentHeroCollection = null;
 			var heroElement = heroDef.Element;
-			if (heroDef.VotingCategory != heroElement && HeroCollection.TryGetValue (heroDef.VotingCategory, out currentHeroCollection) == true && currentHeroCollection.ChampionHeroId != heroDef.ID.ToString ())
+			if (heroDef.VotingCategory != heroElement && HeroCollection.TryGetValue (heroDef.VotingCategory, out currentHeroCollection) == true && currentHeroCollection.ChampionHeroId != heroDef.HeroID.ToString ())
 			{
 				heroElement = heroDef.VotingCategory;
 				heroDef.Element = heroElement;
@@ -572,10 +578,10 @@ namespace Game{
 				if (currentHeroCollection != null)
 				{
 					// Update last obtained date
-					HeroInstanceInfo existingInstanceInfo = currentHeroCollection.HeroInstanceInfos.Find (x => x.HeroStarLevel == heroDef.StarLvl);
+					HeroInstanceInfo existingInstanceInfo = currentHeroCollection.HeroInstanceInfos.Find (x => x.HeroStarLevel == heroDef.Star);
 					if (existingInstanceInfo == null)
 					{
-						currentHeroCollection.HeroInstanceInfos.Add (new HeroInstanceInfo (heroDef.StarLvl, obtained, 1));
+						currentHeroCollection.HeroInstanceInfos.Add (new HeroInstanceInfo (heroDef.Star, obtained, 1));
 						currentHeroCollection.HeroInstanceInfos.Sort ((x, y) => y.HeroStarLevel.CompareTo (x.HeroStarLevel));
 					}
 					else
@@ -587,7 +593,7 @@ namespace Game{
 					int startingIndex = 0;
 					if (heroDef.UnawakenedHeroDef != null)
 					{
-						currentHeroCollection.ChampionHeroId = heroDef.ID.ToString ();
+						currentHeroCollection.ChampionHeroId = heroDef.HeroID.ToString ();
 						startingIndex = 1;
 					}
 
@@ -598,21 +604,21 @@ namespace Game{
 							currentHeroCollection.HeroInstances.Add (0);
 						}
 
-						currentHeroCollection.HeroInstances.Add (heroDef.StarLvl);
+						currentHeroCollection.HeroInstances.Add (heroDef.Star);
 					}
 					else
 					{
 						for (var i = startingIndex; i < currentHeroCollection.HeroInstances.Count; ++i)
 						{
-							if (currentHeroCollection.HeroInstances [i] <= heroDef.StarLvl)
+							if (currentHeroCollection.HeroInstances [i] <= heroDef.Star)
 							{
-								currentHeroCollection.HeroInstances.Insert (i, heroDef.StarLvl);
+								currentHeroCollection.HeroInstances.Insert (i, heroDef.Star);
 								break;
 							}
 
 							if (i == currentHeroCollection.HeroInstances.Count - 1)
 							{
-								currentHeroCollection.HeroInstances.Add (heroDef.StarLvl);
+								currentHeroCollection.HeroInstances.Add (heroDef.Star);
 								break;
 							}
 						}
@@ -643,7 +649,7 @@ namespace Game{
 				{
 					if (response == null)
 					{
-						LogError ("Error Missing Response");
+						Log.Error("Error Missing Response");
 						return;
 					}
 
@@ -655,7 +661,7 @@ namespace Game{
 							var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
 							if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
 							{
-								LogError ("Error erroneous time");
+								Log.Error("Error erroneous time");
 								return;
 							}
 
@@ -672,7 +678,7 @@ namespace Game{
 										Unvote (contextData.UnawakenedHeroId);
 										break;
 									default:
-										LogError ("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
+										Log.Error("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
 										break;
 									}
 								}
@@ -698,13 +704,13 @@ namespace Game{
 						}
 						else
 						{
-							LogError ("Error missing response payload");
+							Log.Error("Error missing response payload");
 							return;
 						}
 					}
 					else
 					{
-						LogError ("Error Server Code:" + response.ReturnCode);
+						Log.Error("Error Server Code:" + response.ReturnCode);
 						return;
 					}
 				});
@@ -739,7 +745,7 @@ namespace Game{
 								var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
 								if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
 								{
-									LogError ("Error erroneous time");
+									Log.Error("Error erroneous time");
 									return;
 								}
 
@@ -764,18 +770,18 @@ namespace Game{
 							}
 							else
 							{
-								LogError ("Missing response payload");
+								Log.Error("Missing response payload");
 							}
 						}
 						else
 						{
-							LogError ("Error Server Code:" + response.ReturnCode);
+							Log.Error("Error Server Code:" + response.ReturnCode);
 							return;
 						}
 					}
 					else
 					{
-						LogError ("Missing Response");
+						Log.Error("Missing Response");
 						return;
 					}
 				});
@@ -802,11 +808,11 @@ namespace Game{
 				RepHeroInstance = 0;
 
 				HeroCollection.TryGetValue(heroDef.Element, out HeroCollectionInfo heroCollection);
-				if (heroCollection != null && heroCollection.HeroInstances.Contains(heroDef.StarLvl)) {
+				if (heroCollection != null && heroCollection.HeroInstances.Contains(heroDef.Star)) {
 					if (heroDef.UnawakenedHeroDef != null)
 						RepHeroInstance = 0;
 					else
-						RepHeroInstance = heroCollection.HeroInstances.IndexOf(heroDef.StarLvl) + 1;
+						RepHeroInstance = heroCollection.HeroInstances.IndexOf(heroDef.Star) + 1;
 				}
 			}
 
@@ -815,11 +821,11 @@ namespace Game{
 				HeroLendingInstance = 0;
 
 				HeroCollection.TryGetValue (heroDef.VotingCategory, out HeroCollectionInfo heroCollection);
-				if (heroCollection != null && heroCollection.HeroInstances.Contains (heroDef.StarLvl)) {
+				if (heroCollection != null && heroCollection.HeroInstances.Contains (heroDef.Star)) {
 					if (heroDef.VotingCategory == heroDef.Element)
 						HeroLendingInstance = 1;
 					else
-						HeroLendingInstance = heroCollection.HeroInstances.IndexOf (heroDef.StarLvl);
+						HeroLendingInstance = heroCollection.HeroInstances.IndexOf (heroDef.Star);
 				}
 			}
 
@@ -832,25 +838,25 @@ namespace Game{
 				heroDef = LoadTemplateHeroDef(heroId.ToString());
 			}
 			catch {
-				LogError("Hero doesn't exist");
+				Log.Error("Hero doesn't exist");
 				callback?.Invoke(UnsummonRequestResponse.Failed);
 				return;
 			}
 
 			Dictionary<string, HeroCollectionInfo> heroCollection = HeroCollection;
 			if (!heroCollection.ContainsKey(heroDef.Element)) {
-				LogError("Hero collection doesn't contain this hero");
+				Log.Error("Hero collection doesn't contain this hero");
 				callback?.Invoke(UnsummonRequestResponse.Failed);
 				return;
 			}
 
 			HeroCollectionInfo info = heroCollection[heroDef.Element];
-			int index = info.HeroInstances.IndexOf(heroDef.StarLvl);
+			int index = info.HeroInstances.IndexOf(heroDef.Star);
 			int instanceValue = 0;
 			if (index >= 0) {
 				instanceValue = info.HeroInstances[index];
 				info.HeroInstances.RemoveAt(index);
-				HeroInstanceInfo instanceInfo = info.HeroInstanceInfos.Find(x => x.HeroStarLevel == heroDef.StarLvl);
+				HeroInstanceInfo instanceInfo = info.HeroInstanceInfos.Find(x => x.HeroStarLevel == heroDef.Star);
 				if (instanceInfo != null) {
 					if (instanceInfo.HeroCopiesCount <= 1)
 						info.HeroInstanceInfos.Remove(instanceInfo);
@@ -888,27 +894,27 @@ namespace Game{
 		[Debug ("Meta Prototype")]
 		public static void AddNatureGolemJewelOutfit () {
 			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.AddOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, 0);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void UpgradeNatureGolemJewelOutfit () {
 			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.UpgradeOutfit (JewelForgeComponent.OUTFIT_TYPE, pair);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void ToggleNatureGolemJewelOutfitEquip () {
 			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.EquipOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, -1, -2, !jewelForge.IsEquipped);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void OutfitUnequipAllChampions () {
-			var jewelForge = GetGameComponent<JewelForgeComponent> ();
+			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
 			jewelForge.UnequipAll (JewelForgeComponent.OUTFIT_TYPE);
 		}
 		#endregion Outfits
@@ -916,13 +922,15 @@ namespace Game{
 		#region User Details
 
 		#region Sync Properties
+		LegalProfile myLegalProfile;
 		/// <summary>
 		/// current user details related to legals. These are set server side, on creation of the profile and any time they get updated
 		/// </summary>
 		[TemplateIgnore(false), SyncReliable()]
 		public LegalProfile MyLegalProfile
 		{
-			set {}
+			get { return myLegalProfile; }
+			set { myLegalProfile = value; }
 		}
 		#endregion User Details
 
@@ -938,7 +946,7 @@ namespace Game{
 		/// <param name="myUserDetails">my user details.</param>
 		public void OnUserDetailsChangedHandler(UserDetails myUserDetails)
 		{
-			UserProfile crmUserProfile = GetGameComponent<CRMComponent>().GetCRMData<UserProfile>();
+			UserProfile crmUserProfile = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true).GetCRMData<UserProfile>();
 			LegalProfile legalProfile = myUserDetails?.Legal;
 			if (crmUserProfile != null)
 			{
@@ -963,8 +971,8 @@ namespace Game{
 
 		public void SetCurrentLegalProfile()
 		{
-			UserProfile crmUserProfile = GetGameComponent<CRMComponent>().GetCRMData<UserProfile>();
-			User myUser = GetGameComponent<AccountComponent>().RetrieveMe();
+			UserProfile crmUserProfile = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true).GetCRMData<UserProfile>();
+			User myUser = GameApplication.Instance.GameDefinition.GetComponent<AccountComponent>(true).RetrieveMe();
 			if (crmUserProfile != null)
 			{
 				crmUserProfile.CanPurchase = myUser.UserDetails.Legal?.IsIABCompliant ?? false;
@@ -984,20 +992,24 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		bool isLendingHeroManuallySet;
 		[TemplateIgnore(false), SyncReliable()]
 		public bool IsLendingHeroManuallySet
 		{
-			set {}
+			get { return isLendingHeroManuallySet; }
+			set { isLendingHeroManuallySet = value; }
 		}
 		#endregion
 		#region Sync Properties
+		List<string> championLendedUsed;
 		/// <summary>
 		/// List of champions that the player used.
 		/// </summary>
 		[TemplateIgnore(false), SyncReliable()]
 		public List<string> ChampionLendedUsed
 		{
-			set {}
+			get { return championLendedUsed; }
+			set { championLendedUsed = value; }
 		}
 		#endregion
 		#region Sync Properties
@@ -1008,10 +1020,12 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		DateTime lastResetChampionLending;
 		[TemplateIgnore(false), SyncReliable()]
 		private DateTime LastResetChampionLending
 		{
-			set {}
+			get { return lastResetChampionLending; }
+			set { lastResetChampionLending = value; }
 		}
 		#endregion
 
@@ -1030,7 +1044,7 @@ namespace Game{
 		{
 			if (string.IsNullOrEmpty(friendFedId))
 			{
-				Log("[PlayerProfileComponent] Unable to select lended hero: default");
+				Log.Info("[PlayerProfileComponent] Unable to select lended hero: default");
 				SelectedHeroLending = GetHeroDefById(HeroId);
 			}
 			else
@@ -1038,7 +1052,7 @@ namespace Game{
 				HeroCollectionData heroData = GetFriendBorrowableHero(friendFedId);
 				if (heroData == null)
 				{
-					LogError("[PlayerProfileComponent] Unable to find hero borrowed from friend");
+					Log.Error("[PlayerProfileComponent] Unable to find hero borrowed from friend");
 					SelectedHeroLending = GetHeroDefById(HeroId);
 				}
 				else
@@ -1075,7 +1089,7 @@ namespace Game{
 		[Debug("ChampionLending")]
 		public static void DebugResetChampionUsed()
 		{
-			PlayerProfileComponent profile = GetGameComponent<PlayerProfileComponent>();
+			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			profile.ResetChampionLendingUsed();
 		}
 
@@ -1088,7 +1102,7 @@ namespace Game{
 				return;
 			string friendID = input.Data["Friend ID"];
 			string heroID = input.Data["Hero ID"];
-			PlayerProfileComponent profile = GetGameComponent<PlayerProfileComponent>();
+			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			if (string.IsNullOrEmpty(heroID))
 			{
 				profile.SetChampionLending(friendID, null);
@@ -1107,13 +1121,16 @@ namespace Game{
 		[FileName("Profile", "*.profile", MustExist = false), TemplateIgnore(true)]
 		public string Filename
             {
-			set {}
+			get { return filename; }
+			set { filename = value; }
 		}
 
+		string profileTemplate;
 		[FileName ("All", "*.tx"), TemplateIgnore (true)]
 		public string ProfileTemplate
 		{
-			set {}
+			get { return profileTemplate; }
+			set { profileTemplate = value; }
 		}
 
 		public void LoadLocalProfile()
@@ -1127,7 +1144,7 @@ namespace Game{
 			}
 			catch (System.Exception ex)
 			{
-				LogError ("ERROR in LoadLocalProfile:" + ex.Message);
+				Log.Error("ERROR in LoadLocalProfile:" + ex.Message);
 			}
 		}
 
@@ -1142,7 +1159,7 @@ namespace Game{
 			{
 				profileUsed = "NotFound";
 			}
-			LogError ("Load: ===> Profile " + profileUsed + " Template:" + ProfileTemplate);
+			Log.Error("Load: ===> Profile " + profileUsed + " Template:" + ProfileTemplate);
 			string profileContent = FileLoadAllText(Filename);
 			if (profileContent == "")
 			{
@@ -1183,7 +1200,7 @@ namespace Game{
 			}
 			catch (System.Exception ex)
 			{
-				LogError ("ERROR in SaveLocalProfile:" + ex.Message);
+				Log.Error("ERROR in SaveLocalProfile:" + ex.Message);
 			}
 		}
 
@@ -1204,14 +1221,14 @@ namespace Game{
 		[Verb]
 		public void ResetLocalSave()
 		{
-			LogError ("ResetLocalSave:" + Filename);
+			Log.Error("ResetLocalSave:" + Filename);
 			System.IO.File.Delete (Filename);
 		}
 
 		public void CreateLocalProfileFromTemplate(string templateToUse =  null)
 		{
 
-			LogError ("CreateLocalProfileFromTemplate:" + Filename);
+			Log.Error("CreateLocalProfileFromTemplate:" + Filename);
 			ProfileTemplate = templateToUse == null ? "Resources." + GetType().Name + "_Default.txt": templateToUse;
 			TemplateService.Instance.LoadProfileTemplate (ProfileTemplate, this);
 			Errors.Instance.ClearErrors (ERROR_CONTEXT, ERROR_TAG);
@@ -1229,7 +1246,7 @@ namespace Game{
 			}
 			catch (System.Exception ex)
 			{
-				LogError(ex.StackTrace + ex.Message);
+				Log.Error(ex.StackTrace + ex.Message);
 
 			}
 		}
@@ -1248,14 +1265,14 @@ namespace Game{
 		public void MOBAGameFinished(bool isWin)
 		{
 			if (!ConfigurationModifiers.Instance.UseArenaMode) {
-				LogError ("Calling MOBA EndGame with MOBA mode disabled");
+				Log.Error("Calling MOBA EndGame with MOBA mode disabled");
 				return;
 			}
 			if (OnEndMoba == null) {
-				LogError ("[PlayerProfileComponent] - No end moba implementation registered ");
+				Log.Error("[PlayerProfileComponent] - No end moba implementation registered ");
 				return;
 			}
-			Log ("[PlayerProfileComponent] - Handle Moba end game ");
+			Log.Info("[PlayerProfileComponent] - Handle Moba end game ");
 			OnEndMoba (this, isWin);
 		}
 
@@ -1292,9 +1309,9 @@ namespace Game{
 
 		public void SetCurrentRoom(string serverType, string roomId, string roomUser, string factionName, string mode) {
 			if (string.IsNullOrEmpty (roomId)) {
-				ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
+				ArenaDataComponent arenaDataComponent = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				arenaDataComponent.SetGroupJoinState (false, 0);
-				Log ("[PlayerProfileComponent] - Reset Group Queue Timeout.");
+				Log.Info("[PlayerProfileComponent] - Reset Group Queue Timeout.");
 			}
 			CurrentServerType = serverType;
 			CurrentRoomId = roomId;
@@ -1328,7 +1345,7 @@ namespace Game{
 
 		public void GetMobaRank (Action<ArenaRankResult> callback = null) {
 			// calling last arena rank.
-			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("RequestLastArenaRank Success. OutputData:  " + successHandler.mResultData);
@@ -1347,7 +1364,7 @@ namespace Game{
 
 		public void SetPendingReward(MOBADataComponent.MobaRewardData rewardToGive, string roomId) {
 			// setting pending rewards
-			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("SetPendingReward Success. ");
@@ -1358,7 +1375,7 @@ namespace Game{
 		}
 
 		void GiveMobaReward(MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, bool isInMaintenance) {
-			Log($"Giving moba reward : isWin {isWin}");
+			Log.Info($"Giving moba reward : isWin {isWin}");
 
 			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, uniqueID, isInMaintenance);
 			MobaRewardEarnedEvent?.Invoke (this, eventArg);
@@ -1369,10 +1386,10 @@ namespace Game{
 
 				MissionDef mobaMission = game.GetDef ("MOBAMatch", typeof (MissionDef)) as MissionDef;
 				if (mobaMission == null) {
-					LogError ("Can't give MOBA reward. MissionDef not found.");
+					Log.Error("Can't give MOBA reward. MissionDef not found.");
 					return;
 				}
-				LootComponent loot = GetGameComponent<LootComponent> ();
+				LootComponent loot = GameApplication.Instance.GameDefinition.GetComponent<LootComponent>(true);
 				LootDropInfo lootDropInfo = loot.GetSpecificRewardAmount (rewardsToGive.RewardMedals > 0 ? "MOBA" : "MOBA_mobacoinWin", rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0, rewardsToGive.RewardMedals > 0 ? rewardsToGive.RewardMedals : 0, rewardsToGive.RewardExperience > 0 ? rewardsToGive.RewardExperience : 0, root);
 
 				// Show dialog with the rewards
@@ -1409,18 +1426,18 @@ namespace Game{
 				} else {
 					item.TextSecondLine = scoreMessage;
 				}
-				Log ("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
+				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
 				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
 				//wait to view before completion
 				int score = (int)eloModification;
-				GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
+				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
 				Wait.Delay (1, () => {
-					GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GetGameComponent<AnalyticsComponent> ().SendGameplayEvent ();
+					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
+					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
 					dialogToDisplay.Completed ();
 				});
 			} else {
-				Log("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
+				Log.Info("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
 
 				StandardDialogInfo dialogInfo = new StandardDialogInfo();
 				dialogInfo.DialogType = StandardDialogInfo.DialogTypeID.RewardWin;
@@ -1435,14 +1452,14 @@ namespace Game{
 				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
 				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
 				item.TextSecondLine = scoreMessage;
-				Log ("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
+				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
 				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
 				//wait to view before completion
 				int score = (int)eloModification;
-				GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
+				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
 				Wait.Delay (1, () => {
-					GetGameComponent<GameStatisticsComponent> ().GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GetGameComponent<AnalyticsComponent> ().SendGameplayEvent ();
+					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
+					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
 					dialogToDisplay.Completed ();
 				});
 			}
@@ -1450,7 +1467,7 @@ namespace Game{
 
 		void ClearPendingReward()
 		{
-			GameComponent component = GetGameComponent<PlayerProfileComponent> ();
+			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("ClearPendingReward.  success!");
@@ -1462,7 +1479,7 @@ namespace Game{
 
 		void SetWinStreak(bool win)
 		{
-			Log($"WinStreak is enabled in Config");
+			Log.Info($"WinStreak is enabled in Config");
 
 			var server = GS.Instance.SeqServerDef;
 			string queryString = "Actions=" + Actions.Instance.SerializeQueryParameter () + "&IsWin=" + win;
@@ -1478,13 +1495,13 @@ namespace Game{
 				// Success
 				(request, response, context) =>
 				{
-					Log($"User Win : {win} - HTTP Response {response.ReturnCode}");
+					Log.Info($"User Win : {win} - HTTP Response {response.ReturnCode}");
 					ApplyLocalWinStreak(win);
 				},
 				// Failed
 				(failedRequest, err, ctx) =>
 				{
-					LogError($"HTTP Request Failed with {err.ToString()}");
+					Log.Error($"HTTP Request Failed with {err.ToString()}");
 					ApplyLocalWinStreak(win);
 				});
 
@@ -1496,11 +1513,11 @@ namespace Game{
 			ExecuteHttpRequest(httpRequest, () => ApplyLocalWinStreak(win));
 		}
 			
-		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Self)]
+		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
 		public void ApplyMobaMatchResult (MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, string replayTeamId = "", bool noRewards = false, bool wasInactive = false) {
-			Log($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
+			Log.Info($"Moba END Match RESULT :  win '{isWin}' with {eloModification} eloModification max '{ConfigurationModifiers.MaxEloModification}'");
 
-			MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
+			MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 			Instance.CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
 
 			// removing pending reward (server side)
@@ -1521,12 +1538,12 @@ namespace Game{
 			// Refresh Spending Milestones
 			RefreshSpendingMilestones();
 
-			MissionComponent mp = GetGameComponent<MissionComponent>();
+			MissionComponent mp = GameApplication.Instance.GameDefinition.GetComponent<MissionComponent>(true);
 			mp.Root.Stats.CurrentStats.WinStreak = 0; // Gets overridden by LocalStatistics with value from server - do not delete
 			if (IsWinStreakEnabled) {
 				SetWinStreak(isWin);
 			} else {
-				LocalStatistics localStats = GetGameComponent<MissionStatisticsComponent>().LocalStatistics;
+				LocalStatistics localStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics;
 				MissionStatistics currStats = localStats.CurrentStats;
 				MissionStatistics totalStats = localStats.TotalStats;
 
@@ -1562,16 +1579,16 @@ namespace Game{
 								IEnumerable<Entity> heroes = from entity in Entity.QueryEntitiesWithOriginalPrefabGuid (mp.Root.Prefabs, prefabs.First ((EntityFactory _) => _.Config.name == "Troop_Hero").ConfigAsset.PrefabGuid) where entity.IsAlive select entity;
 								Entity selectedChampion = heroes.FirstOrDefault ((Entity _) => _.ReadValue<HeroData> ().IsSelected);
 								if (selectedChampion == null) {
-									LogError ("ERROR: No champion has been selected");
+									Log.Error("ERROR: No champion has been selected");
 									return;
 								}
 								var attributes = selectedChampion.ReadValue<HeroAttributeData>();
 								if (attributes == null) {
-									LogError ("ERRROR: Hero has no attributes");
+									Log.Error("ERRROR: Hero has no attributes");
 									return;
 								}
 
-								DeltaDNAComponent deltaDNA = GetGameComponent<DeltaDNAComponent> ();
+								DeltaDNAComponent deltaDNA = GameApplication.Instance.GameDefinition.GetComponent<DeltaDNAComponent>(true);
 								if (deltaDNA != null) {
 									deltaDNA.GameEvents.TutorialMatchCompleteEvent (Entity);
 								}
@@ -1580,7 +1597,7 @@ namespace Game{
 							}
 						}
 						//Save Last Arena Rank
-						ArenaDataComponent arenaDataComponent = GetGameComponent<ArenaDataComponent> ();
+						ArenaDataComponent arenaDataComponent = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 						arenaDataComponent.InjectReplayInformation (replayTeamId, profileServer.ArenaData.ServerTime);
 						CoreFoundation.MatchMakingPoints matchMakingPoints;
 						mobaData.GetNewMatchMakingInfo(out matchMakingPoints);
@@ -1590,12 +1607,12 @@ namespace Game{
 						arenaRank.ArenaInfo = new ArenaRankInfo();
 						arenaRank.ArenaInfo.EloScore = matchMakingPoints.EloScore;
 
-						Log("Match End MergeHeroesPropertiesInto");
-						LayoutComponent layout = GetGameComponent<LayoutComponent> ();
+						Log.Info("Match End MergeHeroesPropertiesInto");
+						LayoutComponent layout = GameApplication.Instance.GameDefinition.GetComponent<LayoutComponent>(true);
 						layout.MergeHeroesPropertiesInto (mobaDataServer);
 						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
 
-						StackProfileComponent stackProfile = GetGameComponent<StackProfileComponent>();
+						StackProfileComponent stackProfile = GameApplication.Instance.GameDefinition.GetComponent<StackProfileComponent>(true);
 						ResurrectionData resData = profileServer.ArenaData.ResData;
 						if (resData != null)
 						{
@@ -1621,15 +1638,15 @@ namespace Game{
 						LayoutEntry leave = layoutSerializer.LeaveGroupLogic (null);
 						leave.ExecuteRemoteLogic (true);
 					} else {
-						LogError ("Profile Server Arena Data == NULL");
+						Log.Error("Profile Server Arena Data == NULL");
 					}
 				} else {
-					LogError ("Missing MissionComponent or ProfileServer");
+					Log.Error("Missing MissionComponent or ProfileServer");
 				}
 
 				//Send analytics event
 				StatsInfo statsInfo = new StatsInfo();
-				MissionStatistics currentStats = GetGameComponent<MissionStatisticsComponent>().LocalStatistics.CurrentStats;
+				MissionStatistics currentStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics.CurrentStats;
 				List<Entity> list = mp.Root.Entities.QueryEntitiesWithComponent ("Player").ToList<Entity> ();
 				if (list != null && list.Count > 0)
 				{
@@ -1653,15 +1670,15 @@ namespace Game{
 						break;
 				}
 				int discoEnergy = currentStats[MissionStatistics.CurrentStatsTypeID.DiscoEnergy];
-				GetGameComponent<AnalyticsComponent> ().SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
+				GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
 					false, mobaData.EloScore == null ? 0 : mobaData.EloScore.Value, eloModification,
 					5.0F, false, dataFaction, currentStats.DealDamageToTurrets == 0, 0, currentStats.HighestMultiKillStreakReached,
 					currentStats.DealDamageToBosses == 0, statsInfo.IdClient, "player3", 1, discoEnergy,
-					GetGameComponent<GameplayComponent> ().GameplayStart, currentStats);
+					GameApplication.Instance.GameDefinition.GetComponent<GameplayComponent>(true).GameplayStart, currentStats);
 
-				ArenaDataComponent component = GetGameComponent<ArenaDataComponent>();
+				ArenaDataComponent component = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				if (component == null) {
-					LogError ("ERROR - cannot refresh query match making, ArenaDataComponent is null");
+					Log.Error("ERROR - cannot refresh query match making, ArenaDataComponent is null");
 					return;
 				}
 
@@ -1669,17 +1686,17 @@ namespace Game{
 				{
 					component.SetGroupJoinState(false);
 				} else {
-					Log ("[PlayerProfileComponent] - Already In Menu.... No need to query MATCHMAKING");
+					Log.Info("[PlayerProfileComponent] - Already In Menu.... No need to query MATCHMAKING");
 				}
 			}
 		}
 
 		public void EndMobaMatch (MissionResult.Status status, bool isMVP) {
 			MissionResult.Status matchState = status;
-			MOBADataComponent matchData = GetGameComponent<MOBADataComponent> ();
+			MOBADataComponent matchData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 			if (matchState == MissionResult.Status.Null) {
 				matchState = MissionResult.Status.VictoryByLeaving;
-				LogError ("Aborting MOBA without a mission state");
+				Log.Error("Aborting MOBA without a mission state");
 			}
 
 			var rewardsToGive = matchData.GetReward (matchState, isMVP);
@@ -1687,13 +1704,13 @@ namespace Game{
 			//Just a precaution : If config modifiers are wrongly configured we don't want players to get rewards
 			if (!ConfigurationModifiers.Instance.ApplyRewardsWin && (rewardsToGive != null && rewardsToGive.RewardStatus == RewardMatchStatus.Win)) {
 				rewardsToGive = matchData.GetReward (matchState, isMVP, true);
-				LogError ("Match give win rewards with config flag to false");
+				Log.Error("Match give win rewards with config flag to false");
 			}
 
 			matchData.AbortLoadingTimer ();
 			EloScoreRange = matchData.GetEloScoreRange ();
 
-			ArenaRankBox arenaRank = GetGameComponent<ArenaDataComponent> ().GetLastLocalArenaRank ();
+			ArenaRankBox arenaRank = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true).GetLastLocalArenaRank ();
 			if (rewardsToGive != null || arenaRank.ContainsReward ()) {
 				int elo = matchData.EloScore == null ? 0 : matchData.EloScore.Value;
 				//intentional test here, in offline mode matchList is null but we still want to grant rewards
@@ -1702,11 +1719,11 @@ namespace Game{
 					if (result != null) {
 						elo = result.oldEloScore;
 					} else {
-						LogError ("Trying to give rewards with no reward information");
+						Log.Error("Trying to give rewards with no reward information");
 						return;
 					}
 				}
-				MOBADataComponent mobaData = GetGameComponent<MOBADataComponent> ();
+				MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 				CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
 
 				ApplyMobaMatchResult (rewardsToGive, (matchState == MissionResult.Status.Victory), elo,
@@ -1726,10 +1743,10 @@ namespace Game{
 					foreach (Tuple<String, int> currncyData in maxCurrentCyrList) {
 						if (currncyData.Item1 == "MOBA_mobacoin") {
 							reward.RewardMobaCoins = currncyData.Item2;
-							Log ("moba coin is modified " + currncyData.Item2);
+							Log.Info("moba coin is modified " + currncyData.Item2);
 						} else if (currncyData.Item1 == "MOBA_Medal") {
 							reward.RewardMedals = currncyData.Item2;
-							Log ("moba medal is modified " + currncyData.Item2);
+							Log.Info("moba medal is modified " + currncyData.Item2);
 						}
 					}
 				} else {

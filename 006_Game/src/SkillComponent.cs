@@ -1,10 +1,7 @@
 using System;
 using Ixtarex.Aspects;
-using Game.Cameras;
 using Game.Character;
-using Ixtarex.Core.MainLoop;
 using Ixtarex.Engine;
-using Game.Components.Online;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -12,32 +9,20 @@ using Ixtarex.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Ixtarex.Logs;
-using Ixtarex.Analytics.ProductionProfiling;
-using Game.Controls;
-using Game.Enemies;
-using Ixtarex.Engine.Util;
-using Ixtarex.Rpc;
 using Game.Components;
-using Game.AI.Prediction;
-using Game.Pvp;
-using Game.Pvp.Servers;
 using Game.Util;
-using PreloadPhase = Game.ClientGameManager.PreloadPhase;
 using Buff = Game.Status.Buff;
 using Deferred = Ixtarex.Engine.GameDatabase.Deferred;
-using DeferredObject = Ixtarex.Engine.GameDatabase.DeferredObject;
-using Game.Movements;
 using System.Linq;
-using BeingHit = Game.Status.BeingHit;
-using Game.Slot;
 
 namespace Game
 {
     [Scriptable]
 	[Component("Skills/Skill")]
-	public partial class SkillComponent : UserPropertyTableComponent, ISkillEffect, IRecyclableCharacterComponent, ITargetSelectorOwner, ISkillTemplateConstantProvider, IFastAccess
+	public partial class SkillComponent : PropertyTableComponent, ISkillEffect, IRecyclableCharacterComponent, ITargetSelectorOwner, ISkillTemplateConstantProvider, IFastAccess
 	{
         #region Fields
+		private GameObject owner;
 		private bool targetValidated;
 		private bool targetSet;
 		private ITargetable savedTarget;
@@ -193,7 +178,7 @@ namespace Game
 		public bool IsMultiplayerServer { get; }
 
 		[Scriptable()]
-		public bool IsHeadless { get; }
+		public bool IsHeadless { get { return GameApplication.Instance != null && GameApplication.Instance.Args != null && GameApplication.Instance.Args.Headless; } }
 
 		[Ixtarex.Sequences.Scriptable()]
 		[Ixtarex.Templates.TemplateIgnore(true)]
@@ -281,6 +266,32 @@ namespace Game
 			set {}
 		}
 
+		/// <summary>
+		/// The skill's row of the game's skill table, found by SkillID; null without a database or
+		/// a row of that ID.
+		/// </summary>
+		public SkillData SkillData
+		{
+			get
+			{
+				SkillData data = null;
+				if (gameDatabase != null && gameDatabase.Skills != null && !string.IsNullOrEmpty(_skillID))
+				{
+					gameDatabase.Skills.TryGetValue(_skillID, out data);
+				}
+				return data;
+			}
+		}
+
+		/// <summary>
+		/// The skill's effect of type T: on the skill's object or below it; null when the skill has
+		/// none.
+		/// </summary>
+		public T FindSkillEffect<T>() where T : Component
+		{
+			return GameObject.GetComponent<T>(true);
+		}
+
 		internal SkillUpComponent SkillUp
 		{
 			get
@@ -311,9 +322,9 @@ namespace Game
 				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
 				// checks. It still needs an active skill with a player controller.
 				return (SkillType == Type.Active && character != null && character.PlayerController != null)
-					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead() &&
+					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.IsUnderGodMode()
-						   && !character.StatusComponent.IsSilenced
+						   && !character.Stats.IsSilenced
 						   && !IsSkillLocked));
 			}
 		}
@@ -416,6 +427,14 @@ namespace Game
         {
             set { closingRange = value; }
         }
+
+		/// <summary>
+		/// The range from which the character closes in on its target to use the skill.
+		/// </summary>
+		public float GetClosingRange()
+		{
+			return closingRange;
+		}
 
 		public bool IsQueued
 		{
@@ -598,7 +617,7 @@ namespace Game
 			get
 			{
 				// The curve is evaluated at the time since the last skill activation.
-				return UseConstantMoveSpeedModifier ? moveSpeedModifier : moveSpeedModifierCurve.Eval(SecondsSinceLastSkillActivation);
+				return UseConstantMoveSpeedModifier ? moveSpeedModifier : moveSpeedModifierCurve[SecondsSinceLastSkillActivation];
 			}
         }
 
@@ -766,7 +785,7 @@ namespace Game
 			get { return _skillCurrentState; }
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void SetSkillCurrentStateToIdle()
         {
 			SkillCurrentState = SkillState.SkillIdle;
@@ -864,6 +883,20 @@ namespace Game
             get { return owner; }
 		}
 
+        /// <summary>
+        /// True when the skill's character is the one the player controls: the main character
+        /// manager follows it.
+        /// </summary>
+        [Scriptable()]
+        public bool IsSkillOnMainCharacter
+        {
+            get
+            {
+                var mainCharacterManager = World?.Components.OfType<MainCharacterManagerComponent>().FirstOrDefault();
+                return charComp != null && mainCharacterManager != null && mainCharacterManager.CharacterFollowed == charComp;
+            }
+        }
+
         [Scriptable()]
 		public bool IsOwnerAI
 		{
@@ -954,7 +987,7 @@ namespace Game
 		}
 
 		GameObject ITargetSelectorOwner.OwnerObject {
-			get { return gameObject; }
+			get { return GameObject; }
 		}
 		#endregion
 
@@ -1055,7 +1088,7 @@ namespace Game
 			}
 		}
 
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
         public void BroadcastFinishSkill()
         {
             if (HasAnimationFinished(CurrentAnimationType))
@@ -1075,7 +1108,7 @@ namespace Game
 			}
 		}
 		
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		private void SyncCurrentChargeCount(int newNumberOfCharges)
 		{
 			// Applied on every receiver, so clients and server share the same count before the
@@ -1119,7 +1152,7 @@ namespace Game
 					// gives 8.
 					var effectiveCooldown = EffectiveCooldown;
 
-					if (Game.Application.CheckStatus(gameObject, Buff.Id.AddCharacterSkillCooldown, out var statuses))
+					if (Game.Application.CheckStatus(GameObject, Buff.Id.AddCharacterSkillCooldown, out var statuses))
 					{
 						foreach (var status in statuses)
 						{
@@ -1139,7 +1172,7 @@ namespace Game
 						CooldownTimer = effectiveCooldown;
 						// CooldownEndTime is an absolute game time, while CooldownTimer is a
 						// remaining duration.
-						CooldownEndTime = Time.Time + effectiveCooldown;
+						CooldownEndTime = World.TotalTime + effectiveCooldown;
 					}
 		
 					PushOnCooldownStartedEvent();
@@ -1182,12 +1215,12 @@ namespace Game
 		{
 			// A network identity is added on both enable and disable. Only position sync follows
 			// the flag.
-			gameObject.AddNetworkIdentity();
-			gameObject.SetPositionSyncActive(enable);
-			gameObject.SetPositionSyncImmediatelyOnEnable(enable);
+			GameObject.AddNetworkIdentity();
+			GameObject.SetPositionSyncActive(enable);
+			GameObject.SetPositionSyncImmediatelyOnEnable(enable);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public virtual void StartSkill(int rngSeed)
 		{
 			if (HasFlags(SkillPreviewState.BypassAllChecks))
@@ -1207,7 +1240,7 @@ namespace Game
 			Animator.PostEvent("SkillStart");
 			// On a headless instance whose animation is already finished, the apply-begin
 			// animation event is raised directly.
-			if (Application.IsHeadless && HasAnimationFinished(CurrentAnimationType))
+			if (IsHeadless && HasAnimationFinished(CurrentAnimationType))
 			{
 				SkillAnimationEvent("!!SpellStartApplyBegin");
 			}
@@ -1215,7 +1248,7 @@ namespace Game
 			var stackAtSelectSkillTime = BB?.get<SkillStackComponent>("skillStack");
 			// The stack on the blackboard must still be the one cached when the skill was
 			// selected.
-			Invariant.IsTrue(stackAtSelectSkillTime == skillStack);
+			Log.Assert(stackAtSelectSkillTime == skillStack);
 
 			StopTargeting(true, false, false);
 
@@ -1378,7 +1411,7 @@ namespace Game
 			}
 			// Completes early only after the skill could finish, and only when the spell isn't
 			// tagged as interruptible hits. Silence overrides that tag.
-			if (skillCouldFinish && (Animator.MorphemeComponent.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.StatusComponent.IsSilenced))
+			if (skillCouldFinish && (Animator.MorphemeComponent.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.IsSilenced))
 			{
                 TraceSkillStep(nameof(InterruptSkillAnimation));
 				
@@ -1409,7 +1442,7 @@ namespace Game
 		protected void StartRecoveryAnimation(bool canMoveWithoutInterrupting)
 		{
 			// Recovery must not start while the skill animation is still flagged as playing.
-			Invariant.IsFalse(IsSkillAnimationPlaying);
+			Log.Assert(!IsSkillAnimationPlaying);
 			LogSkillEvent("StartRecoveryAnimation");
 			TraceSkillStep(nameof(StartRecoveryAnimation));
 
@@ -1419,7 +1452,7 @@ namespace Game
 			{
 				Animator.PostEvent("RecoveryAnimationStart");
 			}
-			else if ((canMoveWithoutInterrupting) && charComp.StatusComponent.IsSilenced)
+			else if ((canMoveWithoutInterrupting) && charComp.Stats.IsSilenced)
 			{
 				Animator.PostEvent("RecoveryAnimationStart");
 			}
@@ -1431,7 +1464,7 @@ namespace Game
             {
                 // Outside a preview, the non-interruptible recovery needs the spell clip to have
                 // reached its full duration.
-                Invariant.IsTrue(Animator.MorphemeComponent.Spell.Progress >= Animator.MorphemeComponent.Spell.Duration);
+                Log.Assert(Animator.MorphemeComponent.Spell.Progress >= Animator.MorphemeComponent.Spell.Duration);
                 Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
             }
 
@@ -1446,7 +1479,7 @@ namespace Game
         /// Called when a target is selected by the main target selector
 		/// </summary>
 		/// <param name="target">The selected target</param>
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void PickTarget(GameObject target)
 		{
 			// Picks arriving while the character is using a skill are ignored.
@@ -1463,7 +1496,7 @@ namespace Game
 		{
 			// Being already in targeting mode counts as success, so reselecting doesn't report a
 			// failure.
-			var startTargetingSucceeded = skillTargeting.StartTargeting(isOwnerHuman) || skillTargeting.IsInTargetingMode;
+			var startTargetingSucceeded = skillTargeting.StartTargeting(!IsOwnerAI) || skillTargeting.IsInTargetingMode;
 
 			if (startTargetingSucceeded)
 			{
@@ -1471,7 +1504,7 @@ namespace Game
 			}
 
 			// Only a non-preview, non-headless selection is flagged as targeting.
-			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless);
+			IsTargeting = startTargetingSucceeded && HasFlags(SkillPreviewState.None) && (!IsHeadless);
 		}
 
 		/// <summary>
@@ -1485,7 +1518,7 @@ namespace Game
 				skillTargeting.RefreshAoETarget(select, true);
 				PopSkillProfilingEvent();
 
-				if (isOwnerHuman && HasFlags(SkillPreviewState.None) && (!Application.IsHeadless))
+				if (!IsOwnerAI && HasFlags(SkillPreviewState.None) && (!IsHeadless))
 				{
 					if (TargetType != SkillTargetType.Self)
 					{
@@ -1516,7 +1549,7 @@ namespace Game
 					{
 						mustFetchMainTargetSelector = false;
 
-						mainTargetSelector = GetComponent<SkillTargetSelectorComponent>();
+						mainTargetSelector = GameObject.GetComponent<SkillTargetSelectorComponent>();
 					}
 
 					skillStackComponent.UpdateSkillTargetSelectorComponent();
@@ -1531,12 +1564,12 @@ namespace Game
 
 		public void StopTargeting(bool saveTargeting, bool canceled, bool locked)
 		{
-			skillTargeting?.StopTargeting(saveTargeting, true, canceled, isOwnerHuman, locked);
+			skillTargeting?.StopTargeting(saveTargeting, true, canceled, !IsOwnerAI, locked);
 		}
 
 		public void ShowTargeting(bool show)
 		{
-			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!Application.IsHeadless) && show);
+			skillTargeting.ShowTargeting(IsSkillOnMainCharacter && (!IsHeadless) && show);
 		}
 
 		public void LockOrUnlockSkill()
@@ -1579,7 +1612,7 @@ namespace Game
 			}
 
 			// Parameters go to the server before the local execution, which then runs on this
-			// instance alongside the server-side RPCAll.
+			// instance alongside the server-side execution.
 			var source = new RemoteSource();
 			SendSkillParams(target, offset, dir, true, isPlayerSelection, source);
 
@@ -1605,14 +1638,14 @@ namespace Game
             }
 		}
 
-		[Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server)]
+		[Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server)]
 		private void SendSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool skillActivation,
             bool isPlayerSelection, RemoteSource source = null)
         {
 			if (charComp == null) //Can happen randomly
 			{
-				Debug.LogError("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
-				Debug.LogError("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
+				Log.Error("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
+				Log.Error("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
 				return;
 			}
 
@@ -1634,7 +1667,7 @@ namespace Game
             savedTarget = target;
             targetSet = true;
 
-			RPCAll(ExecuteSkill, target, offset, dir);
+			ExecuteSkill(target, offset, dir);
 		}
 
 		private void ChannelingInteraction(ITargetable target, Vector3 offset, Vector3 dir)
@@ -1689,14 +1722,14 @@ namespace Game
 			BroadcastModifySkillCooldown(duration, inflictor);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastModifySkillCooldown(float duration, GameObject inflictor)
 		{
             BB.set("CooldownModified", true);
 			PushCooldownModifiedEvent(duration);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSyncCooldown(float newCooldown)
 		{
 			// Overwrites the timer with the server value. Zero or less returns the skill to idle.
@@ -1763,12 +1796,12 @@ namespace Game
 			// Only calls flagged SkillEndShouldInterrupt are dropped here. Other delayed calls
 			// outlive the reset.
 			delayedCalls.RemoveAll(delayedCall => delayedCall.SkillEndShouldInterrupt);
-			if (charComp != null && charComp.Status != null)
+			if (charComp != null && charComp.StateMachine != null)
 			{
 				// Unsubscribes first, then feeds the handler the current state as both old and
 				// new. This resyncs it once without waiting for a real state change.
-				charComp.Status.OnCharacterStateChanged -= OnCharacterStateChanged;
-				OnCharacterStateChanged(charComp.Status.GetState(), charComp.Status.GetState());
+				charComp.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
+				OnCharacterStateChanged(charComp.StateMachine.GetState(), charComp.StateMachine.GetState());
 			}
 
 			ResetSkillState();
@@ -1790,12 +1823,12 @@ namespace Game
 		{
 			// Every reference used by selection and casting must be set once the component is
 			// recycled back into use.
-			Assert(() => skillStack != null);
-			Assert(() => skillTargeting != null);
-			Assert(() => navMesh != null);
-			Assert(() => areaPermission != null);
-			Assert(() => BB != null);
-			Assert(() => gameDatabase != null);
+			Log.Assert(skillStack != null);
+			Log.Assert(skillTargeting != null);
+			Log.Assert(navMesh != null);
+			Log.Assert(areaPermission != null);
+			Log.Assert(BB != null);
+			Log.Assert(gameDatabase != null);
 		}
 
 		/// <summary>
@@ -1927,7 +1960,256 @@ namespace Game
 		public event EventHandler OnSkillTargetingStarted;
 		public event EventHandler<SkillTargetingEndedEventArgs> OnSkillTargetingEnded;
 		public event EventHandler<SkillCooldownChangedEventArgs> CooldownModifiedEvent;
+
+		/// <summary>
+		/// Raised when any skill of any character starts, after its own OnStartSkill.
+		/// </summary>
+		public static event EventHandler<SkillComponent> AnySkillStartedGlobal;
+
+		/// <summary>
+		/// Raised by the controller that asked for the skill: when it hides the skill, when the
+		/// player requests it, and when the skill's locking is cancelled. Fields, so the raiser
+		/// hands them on by reference.
+		/// </summary>
+		public EventHandler OnSkillHidden;
+		public EventHandler OnSkillRequestedByPlayer;
+		public EventHandler OnSkillLockingCancelled;
 		#endregion Skill_Delegates
+
+
+		#region Skills
+		/// <summary>
+		/// Resolves the parts of the skill's character that the skill works with (the skill sits
+		/// under its character's object), the database and the skill's randoms.
+		/// </summary>
+		private static void OnCreate_Skills(SkillComponent skill)
+		{
+			GameObject owner = skill.GameObject.Root();
+			skill.owner = owner;
+			skill.charComp = owner.GetComponent<CharacterComponent>();
+			skill.skillStack = owner.GetComponent<SkillStackComponent>();
+			skill.skillTargeting = owner.GetComponent<SkillTargetingComponent>();
+			skill.BB = owner.GetComponent<BlackBoardComponent>();
+			skill.aiTargeting = owner.GetComponent<AITargetingComponent>();
+			skill.elementalScaler = owner.GetComponent<ElementalScalerComponent>();
+			skill.gameDatabase = owner.GetComponent<GameDatabase>();
+			skill.skillSound = skill.GameObject.GetComponent<SkillSoundComponent>();
+			skill.random = new GameRandom();
+			skill.syncRandom = new GameRandom(0);
+		}
+
+		/// <summary>
+		/// Resolves the level's parts once every object of the world is created.
+		/// </summary>
+		private static void OnStart_Skills(SkillComponent skill)
+		{
+			IEnumerable<Component> components = skill.World.Components;
+			skill.navMesh = components.OfType<NavMeshComponent>().FirstOrDefault();
+			skill.areaPermission = components.OfType<AreaPermissionComponent>().FirstOrDefault();
+			skill.gameplayComponent = components.OfType<GameplayComponent>().FirstOrDefault();
+			skill.hud = components.OfType<HudComponent>().FirstOrDefault();
+			skill.grid = components.OfType<GridComponent>().FirstOrDefault();
+			if (skill.gameDatabase == null)
+			{
+				skill.gameDatabase = components.OfType<GameDatabase>().FirstOrDefault();
+			}
+		}
+
+		/// <summary>
+		/// A skill starts with all its charges.
+		/// </summary>
+		private static void OnPostStart_Skills(SkillComponent skill)
+		{
+			skill.currentChargeCount = skill.ChargeCount;
+		}
+
+		/// <summary>
+		/// Counts the cooldown down (unless frozen) and ends it at zero, then runs the delayed
+		/// calls that are due.
+		/// </summary>
+		private static void OnUpdate_Skills(SkillComponent skill)
+		{
+			float deltaTime = skill.World.DeltaTime;
+			if (skill.SkillCurrentState == SkillState.SkillInCooldown && !skill.FrozenCooldown)
+			{
+				skill.CooldownTimer = System.Math.Max(skill.CooldownTimer - deltaTime, 0f);
+				if (skill.CooldownTimer <= 0f)
+				{
+					skill.ResetSkillCooldown(false);
+				}
+			}
+			skill.UpdateDelayedCalls();
+		}
+		#endregion Skills
+		#region Skill_EventPushers
+		private void PushCurrentChargeCountChangedEvent()
+		{
+			CurrentChargeCountChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushOnCooldownStartedEvent()
+		{
+			OnCooldownStarted?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushOnCooldownOverEvent()
+		{
+			OnCooldownOver?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushStartSkillEvent()
+		{
+			OnStartSkill?.Invoke(this, EventArgs.Empty);
+			AnySkillStartedGlobal?.Invoke(this, this);
+		}
+
+		private void PushCooldownModifiedEvent(float addedCooldown)
+		{
+			CooldownModifiedEvent?.Invoke(this, new SkillCooldownChangedEventArgs { AddedCooldown = addedCooldown });
+		}
+
+		private void PushSkillAnimationFinishedEvent()
+		{
+			OnSkillAnimationFinished?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Ends targeting: the event tells whether it was canceled (neither put into cooldown nor
+		/// applied). locked notifies that the skill is unlocked again.
+		/// </summary>
+		private void PushSkillTargetingEndedEvent(bool inCooldown, bool applying, bool locked)
+		{
+			OnSkillTargetingEnded?.Invoke(this, new SkillTargetingEndedEventArgs(!inCooldown && !applying));
+			if (locked)
+			{
+				OnSkillUnlocked?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		private void PushSkillActivationEvent(SkillTriggerEventArgs eventArgs)
+		{
+			OnSkillActivation?.Invoke(this, eventArgs);
+		}
+
+		private void PushPassiveSkillActivationEvent(SkillTriggerEventArgs eventArgs)
+		{
+			OnPassiveSkillActivation?.Invoke(this, eventArgs);
+		}
+
+		private void PushSkillActivationWithTargetEvent(SkillTriggerWithTargetEventArgs eventArgs)
+		{
+			OnSkillActivationWithTarget?.Invoke(this, eventArgs);
+		}
+
+		private void PushSkillActivationWithAreaEvent(SkillTriggerWithAreaEventArgs eventArgs)
+		{
+			OnSkillActivationWithArea?.Invoke(this, eventArgs);
+		}
+
+		private void PushMultiCastDelayFinishedEvent()
+		{
+			MultiCastDelayFinished?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushChannelingSkillInteraction()
+		{
+			OnChannelingSkillInteraction?.Invoke(this, EventArgs.Empty);
+		}
+
+		private void PushChannelingSkillInteractionWithTarget(SkillTriggerWithTargetEventArgs eventArgs)
+		{
+			OnChannelingSkillInteractionWithTarget?.Invoke(this, eventArgs);
+		}
+
+		private void PushChannelingSkillInteractionWithArea(SkillTriggerWithAreaEventArgs eventArgs)
+		{
+			OnChannelingSkillInteractionWithArea?.Invoke(this, eventArgs);
+		}
+
+		/// <summary>
+		/// The channeling interaction is pushed on the next update, once the new clip has started.
+		/// </summary>
+		private void SchedulePushChannelingInteractionEvent()
+		{
+			AddDelayedCall(0f, PushChannelingSkillInteraction);
+		}
+
+		private void PushSkillUpdateEvent()
+		{
+			OnSkillUpdate?.Invoke(this, new SkillUpdateEventArgs(World != null ? (float)World.DeltaTime : 0f));
+		}
+
+		private void PushHealReceivedEvent(float amount)
+		{
+			OnHealReceivedSkillActivation?.Invoke(this, new HealReceivedSkillTriggerEventArgs(null, this, amount));
+		}
+
+		private void PushHealDealtEvent(float amount, GameObject receiver)
+		{
+			OnSkillHealDealt?.Invoke(this, new HealDealtSkillTriggerEventArgs(receiver, amount));
+		}
+
+		private void PushCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		{
+			onSkillTriggerCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
+		}
+
+		private void PushTargetCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		{
+			onSkillTriggerTargetCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
+		}
+
+		private void PushDiscreteAnimationEventTriggered(MorphemeEventArgs e)
+		{
+			OnDiscreteAnimationEvent?.Invoke(this, new SkillMorphemeEventArgs { TrackName = e.TrackName, EventName = e.EventName });
+		}
+		#endregion Skill_EventPushers
+
+		#region Trace
+		/// <summary>
+		/// Logs a step of the skill's run (debug level, category "Skills").
+		/// </summary>
+		private void TraceSkillStep(string step)
+		{
+			Log.Debug(SkillID + ": " + step, "Skills");
+		}
+
+		/// <summary>
+		/// Logs an event of the skill (its animation's end, its recovery).
+		/// </summary>
+		private void LogSkillEvent(string eventName)
+		{
+			Log.Info(SkillID + " " + eventName, "Skills");
+		}
+		#endregion Trace
+
+		#region DelayedCalls
+		private void OnCreateDelayedCalls()
+		{
+			delayedCalls = new List<SkillDelayedCall>();
+		}
+
+		/// <summary>
+		/// Calls action once delay seconds of world time have passed, from the skill's update. The
+		/// call is dropped by a skill reset (SkillEndShouldInterrupt).
+		/// </summary>
+		internal SkillDelayedCall AddDelayedCall(float delay, Action action)
+		{
+			var delayedCall = new SkillDelayedCall { SkillEndShouldInterrupt = true };
+			float elapsed = 0f;
+			delayedCall.ActionToCall = () =>
+			{
+				if (elapsed >= delay)
+				{
+					RemoveDelayedCall(delayedCall);
+					action();
+				}
+				elapsed += World != null ? (float)World.DeltaTime : 0f;
+			};
+			delayedCalls.Add(delayedCall);
+			return delayedCall;
+		}
+		#endregion DelayedCalls
 
 		#region Skill_Trigger
 		private MultiplayerStartRecoveryState MultiplayerStartRecoveryCurrentState
@@ -2000,14 +2282,14 @@ namespace Game
 		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
 		{
 			// Matches owners by name, not reference, so objects sharing a name both pass.
-			if (owner.name != e.owner.name)
+			if (owner.Name != e.owner.name)
 			{
 				return;
 			}
 
-			if (!Application.IsHeadless)
+			if (!IsHeadless)
 			{
-				Debug.Log($"OnDiscreteMorphemeEvent {e.eventName} in {owner.name}");
+				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
 			}
 
 			PushDiscreteAnimationEventTriggered(e);
@@ -2019,7 +2301,7 @@ namespace Game
 
 		private void OnCharacterStateFlagsChanged(object sender, CharacterState e)
         {
-            OnCharacterStateChanged(charComp.Status.GetState(), charComp.Status.GetState());
+            OnCharacterStateChanged(charComp.StateMachine.GetState(), charComp.StateMachine.GetState());
         }
 		#endregion TimingFunctions
 
@@ -2036,16 +2318,16 @@ namespace Game
 					{
 						// Interruptible recovery releases roots and restarts the nav agent only
 						// when the character can move.
-						charComp.Status.SetRecovering(false);
+						charComp.StateMachine.SetRecovering(false);
 
 						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
 						Animator.PostEvent("RecoverAnimationEnd");
 						// Clip start events are triggered again after the recovery ends.
 						Animator.MorphemeComponent.TriggerClipStartEvents();
 
-						charComp.Status.OnCharacterStateChanged -= charComp.OnRecoveryCharacterStateChanged;
+						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
-						if (charComp.Status.CanMove())
+						if (charComp.StateMachine.CanMove)
 						{
 							charComp.ReleaseReleasedRoots();
 
@@ -2061,12 +2343,12 @@ namespace Game
 					{
 						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
 
-						charComp.Status.SetRecovering(false);
-						charComp.Status.OnCharacterStateChanged -= charComp.OnRecoveryCharacterStateChanged;
+						charComp.StateMachine.SetRecovering(false);
+						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
 						// Headless instances only clear the recovery state. Facing, agent and
 						// roots are restored only where something is rendered.
-						if (!Application.IsHeadless)
+						if (!IsHeadless)
 						{
 							charComp.SetAnimatorRotationToFaceForward();
 
@@ -2084,13 +2366,13 @@ namespace Game
         #endregion ActionPerformed
 
         #region RPC
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastPassiveSkillActivation(SkillTriggerEventArgs skillTriggerEvent)
 		{
 			PushPassiveSkillActivationEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
 		{
 			if (!HasFlags(SkillPreviewState.PlayerPreview)
@@ -2102,19 +2384,19 @@ namespace Game
 			PushSkillActivationEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastMulticastDelayFinished()
 		{
 			PushMultiCastDelayFinishedEvent();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastAutoAttackSkillActivation(SkillTriggerEventArgs skillTriggerEvent, Vector3 position)
 		{
 			BroadcastSkillActivation(skillTriggerEvent, position);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSkillActivationWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent, Vector3 position)
 		{
 			skillTargeting.CachedLoS = true;
@@ -2127,7 +2409,7 @@ namespace Game
             PushSkillActivationWithTargetEvent(skillTriggerEvent);
         }
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastSkillActivationWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent, Vector3 position)
 		{
 			if (!HasFlags(SkillPreviewState.PlayerPreview)
@@ -2139,20 +2421,20 @@ namespace Game
 			PushSkillActivationWithAreaEvent(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastChannelingInteraction()
 		{
 			PushChannelingSkillInteraction();
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastChannelingInteractionWithTarget(SkillTriggerWithTargetEventArgs skillTriggerEvent)
 		{
 			skillTargeting.CachedLoS = true;
 			PushChannelingSkillInteractionWithTarget(skillTriggerEvent);
 		}
 
-		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone)]
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastChannelingInteractionWithArea(SkillTriggerWithAreaEventArgs skillTriggerEvent)
 		{
 			PushChannelingSkillInteractionWithArea(skillTriggerEvent);
@@ -2163,7 +2445,7 @@ namespace Game
 		{
 			if (charComp && charComp.Status)
 			{
-				charComp.Status.OnCharacterDeath += OnCharacterDeathEvent;
+				charComp.StateMachine.OnCharacterDeath += OnCharacterDeathEvent;
 			}
 		}
 
@@ -2171,7 +2453,7 @@ namespace Game
 		{
 			if (charComp && charComp.Status)
 			{
-				charComp.Status.OnCharacterDeath -= OnCharacterDeathEvent;
+				charComp.StateMachine.OnCharacterDeath -= OnCharacterDeathEvent;
 			}
 		}
 

@@ -1,10 +1,9 @@
+using Game;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -45,7 +44,7 @@ namespace Ixtarex.Sequences
         {
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_PathCompute: No NavQuery!");
+                Ixtarex.Log.Error("BT_PathCompute: No NavQuery!");
                 result.HandleResult();
                 return;
             }
@@ -56,7 +55,7 @@ namespace Ixtarex.Sequences
 
             if (areaPermission == null)
             {
-                DebugLogger.LogError("BT_PathCompute: No AreaPermission!");
+                Ixtarex.Log.Error("BT_PathCompute: No AreaPermission!");
                 result.HandleResult();
                 return;
             }
@@ -64,7 +63,7 @@ namespace Ixtarex.Sequences
             Vector3? inputDestination = BB.GetVector3(inputDestinationName);
             if (inputDestination.HasValue == false)
             {
-                DebugLogger.LogError("BT_PathCompute: Input Destination is undefined! ");
+                Ixtarex.Log.Error("BT_PathCompute: Input Destination is undefined! ");
                 result.HandleResult();
                 return;
             }
@@ -119,7 +118,7 @@ namespace Ixtarex.Sequences
                 // and no collider queries run.
                 if (System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight) > maxFlightHeight)
                 {
-                    EditorAIDebug.Error("Making direct shortcut to the destination - distance to travel up or down was exceeded: " + maxFlightHeight + " was needed " + System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight));
+                    Ixtarex.Log.Error("Making direct shortcut to the destination - distance to travel up or down was exceeded: " + maxFlightHeight + " was needed " + System.Math.Abs(hitPoint.Z - character.actuallyFlyingHeight));
 
                     path.Add(inputDestination.Value);
                     result.HandleResult();
@@ -130,7 +129,7 @@ namespace Ixtarex.Sequences
             {
                 // Without a collider there is no path, and the list stays empty after the clear
                 // above.
-                DebugLogger.LogError("BT_Path: Character doesn't have terrainCollider : " + terrainCollider);
+                Ixtarex.Log.Error("BT_Path: Character doesn't have terrainCollider : " + terrainCollider);
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -171,7 +170,7 @@ namespace Ixtarex.Sequences
 
             if (BB.Contains(inputDestinationName) == false)
             {
-                DebugLogger.LogError("BT_Path: Missing InputDestination in BB");
+                Ixtarex.Log.Error("BT_Path: Missing InputDestination in BB");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -189,19 +188,19 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            navQ = context.gameObject.getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavQueryComponent to exist!");
             }
 
-            navMesh = context.gameObject.getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                DebugLogger.LogError("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_PathCompute: Requires NavMeshComponent to exist!");
             }
         }
     }
@@ -239,8 +238,8 @@ namespace Ixtarex.Sequences
 
         public override void Init(IScriptContext context)
         {
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
         }
 
         private void sendEvent()
@@ -255,7 +254,7 @@ namespace Ixtarex.Sequences
         {
             if (!BB.IsSet(pathName))
             {
-                EditorAIDebug.Error("It's not set! when trying to get path in the BB");
+                Ixtarex.Log.Error("It's not set! when trying to get path in the BB");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -264,7 +263,7 @@ namespace Ixtarex.Sequences
             // An empty path counts as failure, not as arrived.
             if (path.Count == 0)
             {
-                EditorAIDebug.Error(" The returned path is empty!");
+                Ixtarex.Log.Error(" The returned path is empty!");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -379,7 +378,7 @@ namespace Ixtarex.Sequences
         {
             if (pathKey == Game.BlackBoardComponent.Keys.None)
             {
-                EditorAIDebug.Error("Path Not Defined!");
+                Ixtarex.Log.Error("Path Not Defined!");
             }
             else
             {
@@ -388,16 +387,16 @@ namespace Ixtarex.Sequences
 
             if (destinationKey == Game.BlackBoardComponent.Keys.None)
             {
-                EditorAIDebug.Error("destinationKey Not Defined!");
+                Ixtarex.Log.Error("destinationKey Not Defined!");
             }
 
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
-            charComp = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
+            charComp = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            navQ = context.gameObject.getComponent<NavQueryComponent>();
+            navQ = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavQueryComponent>();
             if (navQ == null)
             {
-                DebugLogger.LogError("BT_Action_PathPickNextStep: Requires NavQueryComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_PathPickNextStep: Requires NavQueryComponent to exist!");
             }
         }
 
@@ -413,22 +412,22 @@ namespace Ixtarex.Sequences
 
         private void InitComponents(GameObject gameObject)
         {
-            BB = gameObject.getComponent<Game.BlackBoardComponent>();
-            charComp = gameObject.getComponent<Game.CharacterComponent>();
+            BB = gameObject.GetComponent<Game.BlackBoardComponent>();
+            charComp = gameObject.GetComponent<Game.CharacterComponent>();
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
             if ((pathKey == Game.BlackBoardComponent.Keys.None) || (destinationKey == Game.BlackBoardComponent.Keys.None))
             {
-                EditorAIDebug.Error("here");
+                Ixtarex.Log.Error("here");
                 result.HandleResult(false, null, null);
                 return;
             }
 
             if (!BB.IsSet(pathKey))
             {
-                EditorAIDebug.Error("Not SET - error!");
+                Ixtarex.Log.Error("Not SET - error!");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -436,7 +435,7 @@ namespace Ixtarex.Sequences
             List<Vector3> path = BB.GetVector3List(pathKey);
             if (path.Count == 0)
             {
-                EditorAIDebug.Error("path.count = 0");
+                Ixtarex.Log.Error("path.count = 0");
                 result.HandleResult(false, null, null);
                 return;
             }
@@ -466,7 +465,7 @@ namespace Ixtarex.Sequences
                 // threshold of 2 accepts a squared distance of up to 4.
                 if (vectorToTarget.SqrMagnitude() <= (arrivedIfCloserThan * 2.0f))
                 {
-                    EditorAIDebug.Error("cas1");
+                    Ixtarex.Log.Error("cas1");
                     result.HandleResult(true, null, null);
                 }
                 else
@@ -531,7 +530,7 @@ namespace Ixtarex.Sequences
                         {
                             path.RemoveAt(path.Count - 1);
                         }
-                        EditorAIDebug.Error("cas more");
+                        Ixtarex.Log.Error("cas more");
                         simpleStepComplete = true;
                     }
                 }
@@ -539,7 +538,7 @@ namespace Ixtarex.Sequences
 
             if (insideCorridor == false)
             {
-                EditorAIDebug.Error("Not inside corridor!");
+                Ixtarex.Log.Error("Not inside corridor!");
             }
 
             if (simpleStepComplete == false)
@@ -553,13 +552,13 @@ namespace Ixtarex.Sequences
 
                 if (normal.X == 0.0f)
                 {
-                    EditorAIDebug.Error("Area 1 : " + normal.X + " " + normal.Y + " Final1 " + path[path.Count - 1].X + " " + path[path.Count - 1].Y);
-                    EditorAIDebug.Error("Area 2 : " + normal.X + " " + normal.Y + " Final2 " + path[path.Count - 2].X + " " + path[path.Count - 2].Y);
+                    Ixtarex.Log.Error("Area 1 : " + normal.X + " " + normal.Y + " Final1 " + path[path.Count - 1].X + " " + path[path.Count - 1].Y);
+                    Ixtarex.Log.Error("Area 2 : " + normal.X + " " + normal.Y + " Final2 " + path[path.Count - 2].X + " " + path[path.Count - 2].Y);
                 }
             }
             else
             {
-                EditorAIDebug.Error("here");
+                Ixtarex.Log.Error("here");
             }
 
             if ((keyDebug != null) && (debugComp != null))
