@@ -5,5 +5,14 @@ namespace Ixtarex.Engine.TableLoader
     /// </summary>
     public abstract class TableBase
     {
+        /// <summary>
+        /// Adds one row, read from the table, to the view.
+        /// </summary>
+        public abstract void AddElement(object element);
+
+        /// <summary>
+        /// Drops every row of the view.
+        /// </summary>
+        public abstract void Clear();
     }
 }

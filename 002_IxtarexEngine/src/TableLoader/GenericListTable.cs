@@ -12,9 +12,14 @@ namespace Ixtarex.Engine.TableLoader
 		/// <summary>
 		/// Adds one row; a derived table may look at each row as it comes in.
 		/// </summary>
-		public virtual void AddElement(object element)
+		public override void AddElement(object element)
 		{
 			Elements.Add((TElement)element);
+		}
+
+		public override void Clear()
+		{
+			Elements.Clear();
 		}
 	}
 

@@ -21,5 +21,15 @@ namespace Ixtarex.Engine.TableLoader
 		{
 			Elements = JsonConvert.DeserializeObject<List<TElement>>(data) ?? new List<TElement>();
 		}
+
+		public override void AddElement(object element)
+		{
+			Elements.Add((TElement)element);
+		}
+
+		public override void Clear()
+		{
+			Elements.Clear();
+		}
 	}
 }
