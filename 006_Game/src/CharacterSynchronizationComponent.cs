@@ -43,6 +43,11 @@ namespace Game
 		{
 			set
 			{
+				isOwner = value;
+			}
+			get
+			{
+				return isOwner;
 			}
 		}
 

@@ -146,6 +146,7 @@ namespace Game
         [Choice("MOBAHeroID_StringValues")]
         public string DefaultCharacterTemplate
         {
+            get { return defaultCharacterTemplate; }
             set { defaultCharacterTemplate = value; }
         }
 

@@ -173,7 +173,7 @@ namespace Game
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public int XP { [MethodImpl(MethodImplOptions.NoInlining)] set { _xp = value; } }
+        public int XP { [MethodImpl(MethodImplOptions.NoInlining)] set { _xp = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _xp; } }
         private int _xp = 0;
 
         public float XPRatioToNextLevel
@@ -186,11 +186,11 @@ namespace Game
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public int Level { [MethodImpl(MethodImplOptions.NoInlining)] private set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return _level; } }
+        public int Level { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _level = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _level; } }
         private int _level = 0;
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
-        public int Gold { [MethodImpl(MethodImplOptions.NoInlining)] set { _gold = value; } }
+        public int Gold { [MethodImpl(MethodImplOptions.NoInlining)] set { _gold = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return _gold; } }
         private int _gold = 0;
 
         /// <summary>
@@ -411,11 +411,11 @@ namespace Game
             // 1: no hero has been assigned to player via hero selection screen
             if (string.IsNullOrEmpty(SelectedHeroId))
             {
-                if (gameMode.MOBA_DefaultHero != null)
+                if (MultiplayerComponent.Get()?.DefaultCharacterTemplate != null)
                 {
                     Log.Debug("Selecting default MOBA hero for " + FedId.Username);
-                    SelectedHeroId = gameMode.MOBA_DefaultHero.item_id;
-                    Character.HeroItemID = SelectedHeroId;
+                    SelectedHeroId = MultiplayerComponent.Get().DefaultCharacterTemplate;
+                    Character.HeroID = SelectedHeroId;
                 }
             }
         }
@@ -493,23 +493,18 @@ namespace Game
         }
 
         /// <summary>
-        /// CharacterObject and faction must be set first, since faction is dereferenced for its
-        /// name. Abilities that share an id overwrite each other, so the last one wins.
+        /// The selected hero, star and level must be set first: the calculator is set up for them
+        /// (its star and level are zero-based).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetupStatsCalculator()
         {
-            playerStatsCalculator = new MOBAPlayerStatsCalculator(CharacterObject, faction);
+            playerStatsCalculator = new MOBAPlayerStatsCalculator(World);
 
             if (mobaDataComponent == null)
                 mobaDataComponent = World.Root.FindComponent<MOBADataComponent>(true);
 
-            var heroBalancing = playerStatsCalculator.Init(GameplayManager.Instance.conf.MOBAGameConf, mobaDataComponent, faction.FactionName, SelectedHeroLevel);
-
-            foreach (var ability in heroBalancing.abilities)
-            {
-                MOBAMinimumLevelToEnableSkills[(SkillComponent.SkillHudPositionId)ability.id] = ability.level;
-            }
+            playerStatsCalculator.Setup(SelectedHeroId, selectedHeroStar - 1, SelectedHeroLevel - 1);
         }
 
 
