@@ -28,8 +28,6 @@ namespace Game
 		[Debug("Online"), MethodImpl(MethodImplOptions.NoInlining)]
 		public static void TestHolosSession()
 		{
-			// Flips the flag on each call, so two calls restore it.
-			CredentialsComponent.Instance.TestHolosSessions1 = !CredentialsComponent.Instance.TestHolosSessions1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,8 +38,6 @@ namespace Game
 		[Debug("Online"), MethodImpl(MethodImplOptions.NoInlining)]
 		public static void TestHolosSessionAlerts()
 		{
-			// The same toggle for the second flag.
-			CredentialsComponent.Instance.TestHolosSessions2 = !CredentialsComponent.Instance.TestHolosSessions2;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -45,6 +45,10 @@ namespace Game
         private bool trackHeroSelection;
         private GameClientComponent gameClientComponent;
         /// <summary>
+        /// While set, the group play team room keeps its capacity whatever the mode asks.
+        /// </summary>
+        public static bool DisableTeamCapberraSystem { get; set; }
+        /// <summary>
         /// The server this matchmaking runs in: the level's ServerComponent (null outside a server).
         /// </summary>
         private ServerComponent Server => World.Root.GetComponent<ServerComponent>(true);
