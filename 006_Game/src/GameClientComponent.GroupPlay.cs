@@ -23,7 +23,7 @@ namespace Game
         /// <summary>
         /// Defaults to Story, the one mode not counted as multiplayer.
         /// </summary>
-        public GameMode PreviousMultiplayerGameMode = GameMode.Story;
+        public GameMode PreviousMultiplayerGameMode = GameMode.Scenario;
 
 		#region invites
 		/// <summary>
@@ -38,7 +38,7 @@ namespace Game
 				// Unlike CanAcceptInvite, the three event modes count as free here. A team room is
 				// also allowed when this player owns it and has no friends queued to invite.
 				return
-					(currentGameMode == GameMode.Story || currentGameMode == GameMode.CinkEvent || currentGameMode == GameMode.SupremacyEvent || currentGameMode == GameMode.RaceEvent)        //The user should not be in any MP game mode
+					(currentGameMode == GameMode.Scenario || currentGameMode == GameMode.CinkEvent || currentGameMode == GameMode.SupremacyEvent || currentGameMode == GameMode.RaceEvent)        //The user should not be in any MP game mode
 					&& (string.IsNullOrEmpty(friendFedId))                                                                                                      //The user should have no invite pending
 					&& (CurrentGroupPlayTeamRoomID == null || (roomOwnerCanReceiveInvite && (friendsToInvite == null || friendsToInvite.Count == 0)))       //The user should be not have no established team or should be his own room and with no invite pending
 					&& HasPendingMultiplayerErrorMsg == false;                                                                                               //The user should be not have a disconnection error off line
@@ -54,7 +54,7 @@ namespace Game
 				{
 					// Only Story passes, so event modes refuse here even though CanReceiveInvite
 					// lets them through.
-					if (currentGameMode != GameMode.Story)
+					if (currentGameMode != GameMode.Scenario)
 					{
 						Log.Info("invite refused from : " + friendFedId + " where I in  multiplayer mode", "Multiplayer");
 						return false;
@@ -92,7 +92,7 @@ namespace Game
 					return;
 				SocialComponent.Instance.Citizen_Changed += (byId, cit) =>
 				{
-					if(cit != null && cit.FedId == fedId.FedId)
+					if(cit != null && cit.FedId == fedId.FriendCredential.Username)
 						GroupPlayRoomInfoUpdate?.Invoke(this, new EventArgs());
 				};
 
@@ -105,7 +105,7 @@ namespace Game
 				// One request per recipient, each awaited in list order.
 				messageData2["split"] = false;
 				messageData2["groupPlayInvite"] = true;
-				messageData2["recipient"] = fedId.FedId;
+				messageData2["recipient"] = fedId.FriendCredential.Username;
 
 				await MultiplayerComponent.Get().SendRequestAsync(messageData2, null);
 			}
@@ -216,7 +216,7 @@ namespace Game
 
 			//To prevent BR issue, users may not play MoBa / arena with a user with a far lower BR, but they may still
 			//play Coop with them
-			if ( ((roomGameMode == GameMode.Moba) || (roomGameMode == GameMode.PvP)) && checkModeisLowerThanBR)
+			if ( ((roomGameMode == GameMode.MOBA) || (roomGameMode == GameMode.PvP)) && checkModeisLowerThanBR)
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineLowBR;

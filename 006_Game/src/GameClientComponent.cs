@@ -317,7 +317,7 @@ namespace Game
                 // Every mode except Story counts as multiplayer here, including CinkEvent,
                 // SupremacyEvent and RaceEvent. CanReceiveInvite treats those three modes as free
                 // to receive invites.
-                return currentGameMode != GameMode.Story;
+                return currentGameMode != GameMode.Scenario;
             }
 		}
 

@@ -21,10 +21,17 @@ namespace Game
         /// </summary>
         private bool isFriend;
 
+        private Credential friendCredential;
+
         public Credential FriendCredential
         {
             set
             {
+                friendCredential = value;
+            }
+            get
+            {
+                return friendCredential;
             }
         }
 
