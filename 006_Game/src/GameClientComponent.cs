@@ -317,7 +317,7 @@ namespace Game
                 // Every mode except Story counts as multiplayer here, including CinkEvent,
                 // SupremacyEvent and RaceEvent. CanReceiveInvite treats those three modes as free
                 // to receive invites.
-                return currentGameMode != GameMode.Story;
+                return currentGameMode != GameMode.Scenario;
             }
 		}
 
@@ -1063,11 +1063,11 @@ namespace Game
 			// Logging only; any exception is swallowed.
 			try
 			{
-				Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
-				Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
-				Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
-				Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
-				Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
+				Ixtarex.Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
 			}
 			catch (Exception) {}
 		}
