@@ -12,8 +12,13 @@ namespace Game
 
 		public Ixtarex.Engine.GameObject Follower
 		{
+			get
+			{
+				return follower;
+			}
 			set
 			{
+				follower = value;
 			}
 		}
 
@@ -21,8 +26,48 @@ namespace Game
 
 		public Ixtarex.Engine.GameObject Followed
 		{
+			get
+			{
+				return followed;
+			}
 			set
 			{
+				followed = value;
+			}
+		}
+
+		private int followedZoneId;
+		private int followedProjectileId;
+
+		public FollowEventArgs()
+		{
+		}
+
+		/// <summary>
+		/// The followed object may be a character, a zone (followedZoneId) or a projectile
+		/// (followedProjectileId); -1 when it is not one.
+		/// </summary>
+		public FollowEventArgs(Ixtarex.Engine.GameObject followed, Ixtarex.Engine.GameObject follower, int followedZoneId, int followedProjectileId)
+		{
+			this.followed = followed;
+			this.follower = follower;
+			this.followedZoneId = followedZoneId;
+			this.followedProjectileId = followedProjectileId;
+		}
+
+		public int FollowedZoneId
+		{
+			get
+			{
+				return followedZoneId;
+			}
+		}
+
+		public int FollowedProjectileId
+		{
+			get
+			{
+				return followedProjectileId;
 			}
 		}
 	}

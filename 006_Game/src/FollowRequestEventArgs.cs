@@ -17,8 +17,13 @@ namespace Game
 
 		public Ixtarex.Engine.GameObject Follower
 		{
+			get
+			{
+				return follower;
+			}
 			set
 			{
+				follower = value;
 			}
 		}
 
@@ -26,8 +31,45 @@ namespace Game
 
 		public Ixtarex.Engine.GameObject Followed
 		{
+			get
+			{
+				return followed;
+			}
 			set
 			{
+				followed = value;
+			}
+		}
+
+		private int followedZoneId;
+		private int followedProjectileId;
+
+		/// <summary>
+		/// The answer to a follow request: whether it was granted, who follows what. The followed
+		/// object may be a zone (followedZoneId) or a projectile (followedProjectileId); -1 when not.
+		/// </summary>
+		public FollowRequestEventArgs(bool success, Ixtarex.Engine.GameObject followed, Ixtarex.Engine.GameObject follower, int followedZoneId, int followedProjectileId)
+		{
+			this.Success = success;
+			this.followed = followed;
+			this.follower = follower;
+			this.followedZoneId = followedZoneId;
+			this.followedProjectileId = followedProjectileId;
+		}
+
+		public int FollowedZoneId
+		{
+			get
+			{
+				return followedZoneId;
+			}
+		}
+
+		public int FollowedProjectileId
+		{
+			get
+			{
+				return followedProjectileId;
 			}
 		}
 	}

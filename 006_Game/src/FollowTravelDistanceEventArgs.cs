@@ -11,8 +11,13 @@ namespace Game
 
 		public float DistanceTraveled
 		{
+			get
+			{
+				return distanceTraveled;
+			}
 			set
 			{
+				distanceTraveled = value;
 			}
 		}
 	}

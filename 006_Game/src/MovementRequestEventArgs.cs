@@ -16,8 +16,13 @@ namespace Game
 
 		public bool Success
 		{
+			get
+			{
+				return success;
+			}
 			set
 			{
+				success = value;
 			}
 		}
 	}
