@@ -167,7 +167,7 @@ namespace Game
 		/// </summary>
 		private static readonly Type[] basicStats;
 
-		public static Stats Default				{ [MethodImpl(MethodImplOptions.NoInlining)]get; }
+		public static Stats Default				{ [MethodImpl(MethodImplOptions.NoInlining)]get { return new Stats(); } }
 		/// <summary>
 		/// Exposed as IEnumerable, so callers can enumerate the basic stat kinds but cannot index
 		/// or assign into them.
