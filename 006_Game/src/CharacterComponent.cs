@@ -550,7 +550,7 @@ namespace Game
         }
 
         [Browsable(false), TemplateIgnore(true), Scriptable]
-        public bool IsDead { get; }
+        public bool IsDead { get { return health != null && !health.Alive; } }
 
         bool canBeMoved;
         [Browsable(false), TemplateIgnore(true)]

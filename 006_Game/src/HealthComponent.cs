@@ -297,10 +297,34 @@ namespace Game
 		#region Damage / Healing
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void RestoreToFullHealth() {
+			float previous = amount;
+			amount = _max;
+			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ApplyDamage(Damage damage) {
+			// The dead and the invulnerable take no damage.
+			if (!Alive || invulnerable || GodModeCheat)
+				return;
+
+			// Registered modifiers (shields, hit overrides) may change or replace the damage first.
+			DamageModifier?.Invoke(ref damage);
+
+			// An override replaces the amount; otherwise the incoming multiplier scales it.
+			float damageAmount = overriddenDamageValue.HasValue ? overriddenDamageValue.Value : damage.Amount * incomingDamageMultiplier;
+			bool lethal = damageAmount >= amount;
+			SendAboutToTakeDamageEvent(lethal ? aboutToTakeLethalDamage : aboutToTakeDamage, new AboutToTakeDamageEventArgs(damage, GameObject), false, ref damage);
+
+			float previous = amount;
+			amount = System.Math.Max(0f, amount - damageAmount);
+			DamageReceivedEventArgs damageReceivedArgs = new DamageReceivedEventArgs(damage.Inflictor, damage.Skill, damage.SkillDamage, previous - amount, 0f,
+				damage.DamageType, damage.SourcePosition, damage.Direction, damage.KillingBlow, damage.IsCriticalHit, amount <= 0f, false, damage.ElementalRelation);
+
+			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
+			damageReceived?.Invoke(this, damageReceivedArgs);
+			if (amount <= 0f)
+				death?.Invoke(this, damageReceivedArgs);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -321,6 +345,14 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void Heal(Healing healing, bool forceHeal = false)
 		{
+			// The dead are not healed, nor a character that cannot be healed unless it is forced.
+			if (!Alive || (!canBeHealed && !forceHeal))
+				return;
+
+			float previous = amount;
+			amount = System.Math.Min(_max, amount + healing.Amount);
+			healReceived?.Invoke(this, new HealReceivedEventArgs(healing.Healer, healing.Skill, amount - previous, healing.HealingType));
+			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -333,6 +365,7 @@ namespace Game
 		[Verb]
 		public void Kill()
 		{
+			Kill(false);
 		}
 
 		/// <summary>
@@ -343,6 +376,18 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
 		public void Kill(bool forceKill)
 		{
+			// Only a forced kill goes through invulnerability.
+			if (!Alive || (invulnerable && !forceKill))
+				return;
+
+			float previous = amount;
+			amount = 0f;
+			DamageReceivedEventArgs damageReceivedArgs = new DamageReceivedEventArgs(null, null, null, previous, 0f, Damage.Type.Special,
+				GameObject.WorldPosition, Vector3.Zero, Vector3.Zero, false, true, forceKill, default(ElementalRelation));
+
+			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
+			damageReceived?.Invoke(this, damageReceivedArgs);
+			death?.Invoke(this, damageReceivedArgs);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -363,6 +408,8 @@ namespace Game
 		private void SendAboutToTakeDamageEvent(EventHandler<AboutToTakeDamageEventArgs> aboutToTakeDamageEvent,
 			AboutToTakeDamageEventArgs args, bool isForceKill, ref Damage damage)
 		{
+			aboutToTakeDamageEvent?.Invoke(this, args);
+			damage = args.Damage;
 		}
 		#endregion
 
@@ -371,12 +418,14 @@ namespace Game
 		[Scriptable]
 		public void MultiplyIncomingDamage(float multiplier)
 		{
+			incomingDamageMultiplier *= multiplier;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		[Scriptable]
 		public void SetIncomingDamage(float newDamage)
 		{
+			overriddenDamageValue = newDamage;
 		}
 		#endregion
 
