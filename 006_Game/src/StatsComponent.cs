@@ -173,21 +173,39 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void AddStatModifier(CalculatedStatLevel statLevel, IStatModifier statModifier)
 		{
+			if (statModifiers == null)
+				statModifiers = new Dictionary<CalculatedStatLevel, List<IStatModifier>>();
+			List<IStatModifier> modifiers;
+			if (!statModifiers.TryGetValue(statLevel, out modifiers))
+				statModifiers[statLevel] = modifiers = new List<IStatModifier>();
+			// A modifier is taken in once a level; its changes are followed until it is removed.
+			if (modifiers.Contains(statModifier))
+				return;
+			modifiers.Add(statModifier);
+			statModifier.StatModifierChanged += OnStatModifierChanged;
+			OnStatsChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void RemoveStatModifier(CalculatedStatLevel statLevel, IStatModifier statModifier)
 		{
+			List<IStatModifier> modifiers;
+			if (statModifiers == null || !statModifiers.TryGetValue(statLevel, out modifiers) || !modifiers.Remove(statModifier))
+				return;
+			statModifier.StatModifierChanged -= OnStatModifierChanged;
+			OnStatsChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStatModifierChanged(object sender, EventArgs e)
 		{
+			OnStatsChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnStatsChanged()
 		{
+			statsChanged?.Invoke(this, EventArgs.Empty);
 		}
 
 		#region IRecyclableCharacterComponent and IFastAccess implementation
