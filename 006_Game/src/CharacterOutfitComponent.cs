@@ -110,16 +110,16 @@ namespace Game
             foreach (var skill in characterSkills)
             {
                 // Skills owned by a skill container are left untouched.
-                if (skill.Owner.IsA<ISkillContainerComponent>())
+                if (skill.SkillOwner.IsA<ISkillContainerComponent>())
                     continue;
 
                 // Matched by exact skill name, and the first match wins. A match requires a
                 // SkillOverrideComponent on the skill's owner.
-                SkillOverrideComponent.SkillOverride skillOverride = outfitUp.skillOverrides.Find(item => item.skillName.Equals(skill.Name));
+                SkillOverrideComponent.SkillOverride skillOverride = outfitUp.Overrides.Find(item => item.skillName.Equals(skill.Name));
 
                 if (skillOverride != null)
                 {
-                    skill.Owner.GetComponent<SkillOverrideComponent>().Override(skillOverride);
+                    skill.SkillOwner.GetComponent<SkillOverrideComponent>().Override(skillOverride);
                 }
             }
         }

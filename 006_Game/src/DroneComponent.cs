@@ -494,11 +494,11 @@ namespace Game
         private void SubscribeSkillInterrupted(SkillComponent skill)
         {
             // An interrupted skill stops the animator's current animation.
-            skill.Skill.InterruptedEvent += MorphemeUpdateEnd;
+            skill.SkillOwner.InterruptedEvent += MorphemeUpdateEnd;
         }
         private void UnsubscribeSkillInterrupted(SkillComponent skill)
         {
-            skill.Skill.InterruptedEvent -= MorphemeUpdateEnd;
+            skill.SkillOwner.InterruptedEvent -= MorphemeUpdateEnd;
         }
         private void MorphemeUpdateEnd(object sender, EventArgs e)
         {

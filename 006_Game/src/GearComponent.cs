@@ -59,11 +59,11 @@ namespace Game
                     continue;
                 // Each sub-stat entry selects, by its Index, which stats of the gear instance to
                 // add.
-                subStats.ForEach(ss => this.AddGearStats(modifiedStats, gi.At(ss.Index)));
+                subStats.ForEach(ss => this.AddGearStats(modifiedStats, ss));
             }
             // Groups by template, then merges counts per set type, because different templates can
             // share a set. Merged counts are capped at 6.
-            List<IGrouping<GearSetData.Type, GearInstance>> list1 = gear.GroupBy(g => g.TemplateID).ToList();
+            List<IGrouping<GearSetData.Type, GearInstance>> list1 = gear.GroupBy(g => g.GearSetType).ToList();
             Dictionary<GearSetData.Type, int> dictionary1 = new Dictionary<GearSetData.Type, int>();
             foreach (var gearInstances in list1)
             {

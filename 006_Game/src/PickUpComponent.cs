@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
@@ -106,7 +107,7 @@ namespace Game
                 case State.Active:
                     foreach (GridComponent.Cell cell in cells)
                     {
-                        foreach (GameObject healingTarget in cell.GameObjects)
+                        foreach (GameObject healingTarget in cell.characters.Select(c => c.GameObject))
                         {
                             if (healingTarget == null)
                             {
@@ -115,7 +116,7 @@ namespace Game
 
                             // Squared distances avoid a square root. For example, range 3 accepts
                             // targets up to a squared distance of 9.
-                            if (Vector3.DistanceSq(healingTarget.Position, GameObject.WorldPosition) > range * range)
+                            if (Vector3.DistanceSq(healingTarget.WorldPosition, GameObject.WorldPosition) > range * range)
                             {
                                 continue;
                             }
