@@ -2001,7 +2001,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void ReviveCharacter(Vector3 initialPosition)
         {
-            IsEnabled = true;
+            Enabled = true;
             Health.ReviveServerSideChecks();
         }
         #endregion

@@ -183,7 +183,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateEnabled()
         {
-            this.IsEnabled = _currentMovement != null;
+            this.Enabled = _currentMovement != null;
         }
 
         #region Implements IRecyclableCharacterComponent

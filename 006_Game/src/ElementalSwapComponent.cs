@@ -41,7 +41,7 @@ namespace Game
         private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
         {
             // Only counts damage taken on the server while enabled; heals are skipped.
-            if (!this.IsServer || !this.IsEnabled || e.IsHeal)
+            if (!this.IsServer || !this.Enabled || e.IsHeal)
                 return;
             if (this.elementalDamage.ContainsKey(e.ElementalRelation))
             {

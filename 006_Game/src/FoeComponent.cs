@@ -175,7 +175,7 @@ namespace Game
 
         public override void OnStop()
         {
-            this.IsEnabled = false;
+            this.Enabled = false;
             if (this.character != null)
                 this.character.PropertyChanged -= new PropertyChangedDelegate(this.CharacterPropertyChanged);
             if (!ReferenceEquals(this.vfxHandler, null))
@@ -399,7 +399,7 @@ namespace Game
         private void UpdateEnabled()
         {
             // The component is enabled exactly while at least one foe is tracked.
-            this.IsEnabled = this.HasFoe;
+            this.Enabled = this.HasFoe;
             bool flag = false;
             Vector3 directionVector = this.DirectionAngle.ToVector2();
             // Loops over a copy, because the loop writes values back into foes.
