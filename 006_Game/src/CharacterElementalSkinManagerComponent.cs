@@ -5,7 +5,6 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.Runtime.CompilerServices;
-using Ixtarex.Profile;
 
 namespace Game
 {
@@ -21,6 +20,19 @@ namespace Game
         /// enumeration rebuilds its string arrays.
         /// </summary>
         private IEnumerable<IEnumerable<string>> criterias = null;
+
+        private Element defaultElement;
+
+        /// <summary>
+        /// The element of the character's own look, which needs no special skin.
+        /// </summary>
+        public Element DefaultElement
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return defaultElement; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { defaultElement = value; }
+        }
 
         public override IEnumerable<IEnumerable<string>> Criterias
         {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Mathematics;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
@@ -217,7 +216,7 @@ namespace Game
         {
             // Looks only among parents. If no multiplayer component is found, only the routed
             // spawn and death handlers are subscribed.
-            GetComponent( out this.multiplayer, SearchMode.PARENTS );
+            GameObject.GetComponent( out this.multiplayer, SearchMode.PARENTS );
 
             if(multiplayer != null)
             {
@@ -536,13 +535,13 @@ namespace Game
                     if (buildingSentEvent.AttachedToSpawner?.id == db.Params.MOBA.TowerSpawnerName)
                     {
                         if (buildingSentEvent.GetHealthRatio() >= this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerUnderAttack) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerUnderAttack) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyTowerUnderAttack);
                         }
 
                         if (buildingSentEvent.GetHealthRatio() < this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerLowHP) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyTowerLowHP) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyTowerLowHP);
                         }
@@ -551,13 +550,13 @@ namespace Game
                     else if (buildingSentEvent.AttachedToSpawner?.id == db.Params.MOBA.CoreSpawnerName)
                     {
                         if (buildingSentEvent.GetHealthRatio() >= this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreUnderAttack) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreUnderAttack) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyCoreUnderAttack);
                         }
 
                         if (buildingSentEvent.GetHealthRatio() < this.LowHealthRatio &&
-                            Time.CurrentTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreLowHP) > this.TowerUnderAttackCooldown)
+                            World.TotalTime - AudioManager.Instance.GetLastPlayTime(this.AllyCoreLowHP) > this.TowerUnderAttackCooldown)
                         {
                             AudioManager.Instance.PlaySound(this.AllyCoreLowHP);
                         }

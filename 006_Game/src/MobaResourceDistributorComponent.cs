@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.Math;
 using Ixtarex.Util;
 using Game.Util;
 
@@ -27,7 +26,7 @@ using Ixtarex.Engine;
             mobaData = GameWorld.GetComponent<MOBADataComponent>();
             multiplayer = GameWorld.GetComponent<MultiplayerComponent>();
             hud = GameWorld.GetComponent<HudComponent>();
-            applicationRole = ApplicationRole.Instance;
+            applicationRole = new ApplicationRole(World);
             
             GameWorld.CharacterDead += OnCharacterDead;
             GameWorld.PlayerCreated += OnPlayerCreated;
@@ -65,7 +64,7 @@ using Ixtarex.Engine;
 
                 bool changed = false; 
                 int xp = player.MasterOfGuns.GetXP();
-                int percentage = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta.FloorToInt();
+                int percentage = (int)Math.Floor(mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta);
                 
                 // Passive gold per update is (xp + xp × percentage / 200) / 72, floored, where the
                 // inner product uses integer division. For xp 720 and percentage 10: 720 × 10 /
@@ -154,7 +153,7 @@ using Ixtarex.Engine;
             // Only the server, or a game with no network session, resets economy state. Players
             // already in the list go back to starting gold and level 1 each time a player is
             // created; the new player is added afterwards.
-            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
             {
                 players.ForEach(x => x.MasterOfGuns.SetPlayerSoftCurrency(mobaData.Gold.StartingValue));
                 
@@ -273,7 +272,7 @@ using Ixtarex.Engine;
             }
             
             // All values are per player, even for the assistants
-            int xpToGivePerPlayer = (victim.PlayerDesc.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.PlayerDesc.Level].XPForNextLevel).FloorToInt();
+            int xpToGivePerPlayer = (int)Math.Floor(victim.PlayerDesc.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.PlayerDesc.Level].XPForNextLevel);
             int killerGoldToGivePerPlayer = mobaData.ChampionsXPAndGoldGain.KillerGoldGain;
             // The assist gold pool is split evenly with integer division: 300 among 4 assistants
             // gives 75 each. With no assistants the divisor is 1.
@@ -303,9 +302,9 @@ using Ixtarex.Engine;
                 percentage = mobaData.ChampionsXPAndGoldGain.XPMinPercentageValue;
             }
 
-            xpToGivePerPlayer = (xpToGivePerPlayer * percentage).FloorToInt();
-            killerGoldToGivePerPlayer = (killerGoldToGivePerPlayer * percentage).FloorToInt();
-            assistantsGoldToGivePerPlayer = (assistantsGoldToGivePerPlayer * percentage).FloorToInt();
+            xpToGivePerPlayer = (int)Math.Floor(xpToGivePerPlayer * percentage);
+            killerGoldToGivePerPlayer = (int)Math.Floor(killerGoldToGivePerPlayer * percentage);
+            assistantsGoldToGivePerPlayer = (int)Math.Floor(assistantsGoldToGivePerPlayer * percentage);
         
             // Rewards stop here for a victim not controlled by a player, after the values above
             // are already computed.
@@ -323,14 +322,14 @@ using Ixtarex.Engine;
             }
 
        
-            if (!applicationRole.IsServer)
+            if (!applicationRole.IsMultiplayerServer)
             {
                 Log($"Distributing {killerGoldToGivePerPlayer} softCurrency to {killer}, {assistantsGoldToGivePerPlayer} softCurrency to each one of {assistants.Count} assistants and {xpToGivePerPlayer} xp to every player");
             }
             
             // Only the server, or a game with no network session, applies rewards; other roles
             // only log.
-            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
             {
                 int killerIndex = players.FindIndex(x => x == killer.PlayerDesc.Player);
                 if (killerIndex != -1)
@@ -405,12 +404,12 @@ using Ixtarex.Engine;
                 xpToGiveToEnemyChampions = currentUnitXPAndGoldGain.GlobalXP;
             }
 
-            if (!applicationRole.IsServer)
+            if (!applicationRole.IsMultiplayerServer)
             {
                 Log($"Distributing {goldToGivePerPlayer} soft currency to {killer}, {xpToGiveToAlliedChampions} xp to the allied team and {xpToGiveToEnemyChampions} xp to the other team!");
             }
             
-            if (applicationRole.IsServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
+            if (applicationRole.IsMultiplayerServer || multiplayer == null || multiplayer.ConnectionType == ConnectionTypes.SinglePlayer)
             {
                 players.ForEach(x =>
                 {

@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
-using Game.Engine;
 using Game.Util;
 
 namespace Game
@@ -45,8 +44,8 @@ namespace Game
                 InitOutfitPaths();
                 // Delegates built from the same method and target compare equal, so OnDestroy can
                 // remove these with freshly created instances.
-                this.Components.GetComponent<ProfileComponent>().AddRoutedEventHandler(ProfileComponent.LoadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
-                this.Components.GetComponent<ProfileComponent>().AddRoutedEventHandler(ProfileComponent.UnloadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
+                GameObject.GetComponent<ProfileComponent>().AddHandler(ProfileComponent.ProfileLoaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
+                GameObject.GetComponent<ProfileComponent>().AddHandler(ProfileComponent.ProfileUnloaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
 
                 string emptyString = string.Empty;
 
@@ -60,8 +59,8 @@ namespace Game
                 // The loader is disposed here so table-change callbacks stop reaching this
                 // component.
                 this.outfitDatabaseLoader.Dispose();
-                this.Components.GetComponent<ProfileComponent>().RemoveRoutedEventHandler(ProfileComponent.LoadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
-                this.Components.GetComponent<ProfileComponent>().RemoveRoutedEventHandler(ProfileComponent.UnloadedEvent, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
+                GameObject.GetComponent<ProfileComponent>().RemoveHandler(ProfileComponent.ProfileLoaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileLoaded));
+                GameObject.GetComponent<ProfileComponent>().RemoveHandler(ProfileComponent.ProfileUnloaded, new RoutedEventHandler<ProfileComponent.ProfileEventArgs>(this.ProfileUnloaded));
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -85,7 +84,7 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             private void ProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
             {
-                PlayerProfileComponent playerProfile = Components.GetComponent<PlayerProfileComponent>();
+                PlayerProfileComponent playerProfile = GameObject.GetComponent<PlayerProfileComponent>();
                 // All three events recompute the flag; ProfileUnloaded removes the same three so a
                 // reload does not add duplicate calls.
                 playerProfile.OnDataLoaded += CheckIsDeveloper;
@@ -102,27 +101,62 @@ namespace Game
                 OnOutfitStatusUpdated(playerProfile.GameCrmComponent.CurrentOutfitStatus);
                 playerProfile.GameCrmComponent.GameUpdate += x => this.OnOutfitStatusUpdated(x);
 
-                GetComponent<TourAgent>().AddDestinationGetter(this.GetOutfitTourDestination);
+                GameObject.GetComponent<TourAgent>().AddDestinationGetter(this.GetOutfitTourDestination);
 
                 // Marked synchronized only after all setup above; ProfileUnloaded clears the mark.
-                GetComponent<GameCrmComponent>().MarkComponentAsSynchronized(this);
+                GameObject.GetComponent<GameCrmComponent>().MarkComponentAsSynchronized(this);
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             private void ProfileUnloaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
             {
-                PlayerProfileComponent component = this.Components.GetComponent<PlayerProfileComponent>();
+                PlayerProfileComponent component = GameObject.GetComponent<PlayerProfileComponent>();
                 component.OnDataLoaded -= this.CheckIsDeveloper;
                 component.OnLegalProfileChanged -= this.CheckIsDeveloper;
                 component.OnLoaded -= this.CheckIsDeveloper;
-                this.GetComponent<GameCrmComponent>().MarkComponentAsNotSynchronized(this);
+                GameObject.GetComponent<GameCrmComponent>().MarkComponentAsNotSynchronized(this);
             }
             //-----------------------------------------------------------------
             [MethodImpl(MethodImplOptions.NoInlining)]
             private void CheckIsDeveloper()
             {
                 // Cached so other code can read the flag without asking the profile again.
-                this.isDeveloper = PlayerProfile.IsDeveloper();
+                this.isDeveloper = PlayerProfileComponent.Instance.IsDeveloper;
+            }
+            //-----------------------------------------------------------------
+            /// <summary>
+            /// Makes sure the outfit tables are loaded before they are read.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void Init()
+            {
+                this.outfitDatabaseLoader.EnsureLoaded();
+            }
+
+            /// <summary>
+            /// The upgrade data of the given outfit at the given level, null when it has none.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public OutfitUpData GetDataOutfitUpgrades(string outfitID, int outfitLevel)
+            {
+                OutfitData data;
+                if (outfitID == null || this.outfitData == null || !this.outfitData.TryGetValue(outfitID, out data) || data.OutfitUps == null)
+                    return null;
+                return data.OutfitUps.Find(up => up.OutfitUpLevel == outfitLevel);
+            }
+
+            /// <summary>
+            /// The stats the given outfit at the given level modifies: its upgrade's PvE bonus,
+            /// flat and percent. Empty when the outfit has no upgrade at that level.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public Dictionary<Stats.Type, StatValue> GetStatsModified(string outfitID, int outfitLevel)
+            {
+                Dictionary<Stats.Type, StatValue> stats = new Dictionary<Stats.Type, StatValue>();
+                OutfitUpData up = GetDataOutfitUpgrades(outfitID, outfitLevel);
+                if (up != null)
+                    stats[up.BonusStat] = new StatValue { Type = up.BonusStat, Flat = up.PvEValue_flat, Percent = up.PvEValue_percent };
+                return stats;
             }
             //-----------------------------------------------------------------
             [MethodImpl(MethodImplOptions.NoInlining)]

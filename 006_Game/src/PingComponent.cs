@@ -4,7 +4,6 @@ using Game.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
-using Ixtarex.Topology;
 
 namespace Game
 {
@@ -62,7 +61,7 @@ namespace Game
             multiplayerComponent = GameObject.FindComponent<MultiplayerComponent>();
             hud = GameObject.FindComponent<HudComponent>(true);
 
-            if (!hud)
+            if (hud == null)
             {
                 hud = HudComponent.Create(GameObject);
             }
@@ -107,12 +106,12 @@ namespace Game
         /// Any peer may call this and it runs on the server. A null source means a local call,
         /// which falls back to the first local player.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Everyone, RemoteAttribute.Permission.Server, true)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Server, true)]
         private void BroadcastPing(MOBAPingType type, Vector2 position, string extraInfo, RemoteSource source = null)
         {
             // Only the first player of the sending connection counts as the sender.
             PlayerComponent fromPlayer = source?.Connection?.PlayerComponents[0];
-            if(!fromPlayer) fromPlayer = World.LocalPlayer[0];
+            if(fromPlayer == null) fromPlayer = World.LocalPlayer[0];
             var faction = fromPlayer.FindComponent<FactionComponent>();
 
             // An object ping with no extraInfo is resolved to a concrete object. If no identifier
@@ -224,7 +223,7 @@ namespace Game
         /// <summary>
         /// Runs on the receiving side and raises MOBAPingEvent with the sender and resolved type.
         /// </summary>
-        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Everyone, true)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, true)]
         public void SendPingToPlayer(MOBAPingType type, Vector2 position, string extraInfo, PlayerComponent from)
         {
             var args = new MOBAPingEventArgs(type, position, extraInfo, from);

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
-using Debug = Ixtarex.Logs.Debug;
 using Credential = Ixtarex.OnlinePlatform.Credential;
 
 namespace Game
@@ -21,9 +19,9 @@ namespace Game
     {
         /// <summary>
         /// ReplacePlayerByBot and InitBotPlayer swap this for a "Bot" credential. Log lines in
-        /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.ID(), so those paths read it.
+        /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.Username, so those paths read it.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public Credential FedId { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
         // Player profile (ie name, ...)
@@ -32,7 +30,7 @@ namespace Game
         /// Only InitHumanPlayer sets this, and only after its null check, so it is never assigned
         /// null there.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public PlayerProfileComponent Profile { [MethodImpl(MethodImplOptions.NoInlining)] private set { playerProfile = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return playerProfile; } }
 
         // The player name
@@ -141,14 +139,14 @@ namespace Game
         }
 
         private GameObject characterObject;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public GameObject CharacterObject { [MethodImpl(MethodImplOptions.NoInlining)] set { characterObject = value; } [MethodImpl(MethodImplOptions.NoInlining)] get { return characterObject; } }
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Character_CharacterFactionChangedEvent(PlayerComponent source, FactionComponent newFaction)
         {
         }
 
-        [Remote(RemoteAttribute.Permission.SERVER_ONLY, RemoteAttribute.Permission.LOCAL_ONLY, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PlayerCharacterRespawned()
         {
@@ -158,7 +156,7 @@ namespace Game
         public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return character; } }
 
         private int uniqueID;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int UniqueID { [MethodImpl(MethodImplOptions.NoInlining)] set { uniqueID = value; } }
 
         private FactionComponent faction;
@@ -174,7 +172,7 @@ namespace Game
             remove { }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int XP { [MethodImpl(MethodImplOptions.NoInlining)] set { _xp = value; } }
         private int _xp = 0;
 
@@ -187,11 +185,11 @@ namespace Game
             }
         }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int Level { [MethodImpl(MethodImplOptions.NoInlining)] private set { } [MethodImpl(MethodImplOptions.NoInlining)] get { return _level; } }
         private int _level = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int Gold { [MethodImpl(MethodImplOptions.NoInlining)] set { _gold = value; } }
         private int _gold = 0;
 
@@ -199,26 +197,26 @@ namespace Game
         /// Match counters use AUTO dirty mode, unlike the MANUAL identity and state fields above.
         /// Their setters are internal, so only this assembly changes them.
         /// </summary>
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
-        public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        public int Kills { [MethodImpl(MethodImplOptions.NoInlining)] get { return _kills; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _kills = value; } }
         private int _kills = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
-        public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        public int Deaths { [MethodImpl(MethodImplOptions.NoInlining)] get { return _deaths; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _deaths = value; } }
         private int _deaths = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
-        public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        public int Assists { [MethodImpl(MethodImplOptions.NoInlining)] get { return _assists; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _assists = value; } }
         private int _assists = 0;
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
-        public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        public int Revives { [MethodImpl(MethodImplOptions.NoInlining)] get { return _revives; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _revives = value; } }
         private int _revives = 0;
 
         public float Score { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.AUTO)]
-        public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        public bool MVP { [MethodImpl(MethodImplOptions.NoInlining)] get { return _mvp; } [MethodImpl(MethodImplOptions.NoInlining)] internal set { _mvp = value; } }
         private bool _mvp = false;
 
 
@@ -227,11 +225,11 @@ namespace Game
         /// A new player starts ALIVE.
         /// </summary>
         private PlayerState _playerState = PlayerState.ALIVE; 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public PlayerState State { [MethodImpl(MethodImplOptions.NoInlining)] set { _playerState = value; } }
          
         private PlayerActivityState _activityState;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public PlayerActivityState ActivityState
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -251,10 +249,10 @@ namespace Game
         /// InitPlayerActivityFlag resets this to zero and takes its ceiling from IDLE_STATE_MAX.
         /// </summary>
         private int playerStateIdleCount = 0;
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public int PlayerStateIdleCount { [MethodImpl(MethodImplOptions.NoInlining)] set { playerStateIdleCount = value; } }
 
-        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.MANUAL)]
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public string PlayerName { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
 
         private string displayName;
@@ -276,8 +274,8 @@ namespace Game
         /// </summary>
         Dictionary<SkillComponent.SkillHudPositionId, int> skillCustomTutoHighlightMinimumLevel = new Dictionary<SkillComponent.SkillHudPositionId, int>();
 
-        public static readonly RoutedEvent<PlayerEventArgs> PlayerCreationEvent;
-        public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent;
+        public static readonly RoutedEvent<PlayerEventArgs> PlayerCreationEvent = new RoutedEvent<PlayerEventArgs>();
+        public static readonly RoutedEvent<PlayerEventArgs> PlayerDestructionEvent = new RoutedEvent<PlayerEventArgs>();
 
         public int EloScore { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
         public bool IsBot { [MethodImpl(MethodImplOptions.NoInlining)] set { _isBot = value; } }
@@ -312,56 +310,14 @@ namespace Game
         private float PlayerOOADuration;
 
         public bool IsInAutoMode {
-            // Order matters: the local-player check, the missing-game-mode check and the mode's
-            // allowed-values check each return before any global state changes.
+            // Only the local player may change its auto mode.
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { 
-                Debug.Log("Set auto mode to "+value+", on player "+FedId.ID());
+                Log.Debug("Set auto mode to "+value+", on player "+FedId.Username);
                 if (!IsLocalPlayer)
                 {
-                    Debug.Log("Error: Not a local player!");
+                    Log.Debug("Error: Not a local player!");
                     return;
-                }
-
-                Game.GameMode gameMode = SessionModule.Instance.gameMode;
-                if (gameMode == null)
-                    return;
-                bool enabledForMode = false;
-                // enableAutoMode lists the values a mode accepts, so a mode can allow turning auto
-                // mode on, off, or both. An empty array rejects every request.
-                for (int i = 0; i < gameMode.enableAutoMode.Length; i++)
-                {
-                    if (gameMode.enableAutoMode[i] == value)
-                    {
-                        enabledForMode = true;
-                        break;
-                    }
-                }
-                if (!enabledForMode)
-                {
-                    Debug.Log("Mode " + gameMode.name + " cannot certainly NOT set auto mode to " + value + ", on player " + FedId.ID());
-
-                    // Only a refused enable is recorded in the gameplay config and reported to
-                    // listeners. A refused disable returns silently.
-                    if (value)
-                    {
-                        GameplayManager.Instance.conf.serverDeclineAutoMode = true;
-                        EventManager.Instance.FireEvent(GameEvent.PLAYER_AUTO_MODE_DECLINED, null, gameMode);
-                    }
-
-                    return;
-                }
-
-                GameplayManager.Instance.InAutoMode = !enabledForMode ? false : value;
-
-                // Touch controls are off while auto mode is on and come back when it is turned
-                // off.
-                InputManager.GetInstance().SetTouchControlsActive(!value);
-
-                // Only enabling fires an event; disabling fires none.
-                if (value)
-                {
-                    EventManager.Instance.FireEvent(GameEvent.PLAYER_AUTO_MODE_ENABLED, gameMode, this);
                 }
             } 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -403,7 +359,7 @@ namespace Game
 
             if (profile == null)
             {
-                Debug.LogError("Profile not defined...");
+                Log.Error("Profile not defined...");
                 return;
             }
 
@@ -413,13 +369,13 @@ namespace Game
 
             // The MOBA data lookup walks the whole entity tree, so its result is cached and the
             // walk is skipped on later calls.
-            if (gameMode != null && gameMode.IsMOBA)
+            if (gameMode != null && gameMode == GameMode.MOBA)
             {
                 if (mobaDataComponent == null)
-                    mobaDataComponent = Entity.Root.FindFirstComponentRecursive<MOBADataComponent>();
+                    mobaDataComponent = World.Root.FindComponent<MOBADataComponent>(true);
             }
 
-            Debug.LogError("playerprofile initialized for : " + Profile.DebugInfo);
+            Log.Error("playerprofile initialized for : " + Profile.DebugInfo);
 
             // isConnected is set even when connection is null. Only a non-null connection is
             // attached to the profile and passed to SetConnection.
@@ -432,22 +388,16 @@ namespace Game
             {
                 Profile.PlayerConnection = Connection;
                 SetConnection(Connection);
-                Debug.LogError("Player profile connected for: " + Profile.DebugInfo);
+                Log.Error("Player profile connected for: " + Profile.DebugInfo);
             }
 
             ActivityState = default(PlayerActivityState);
 
-            // Runs before the product check below, so that check sees the default hero when none
-            // was chosen.
             if (selectDefaultHero && gameMode != null)
             {
                 SelectDefaultHeroForPlayer(gameMode);
             }
 
-            // Only checked in MOBA mode with a product database loaded. An empty item_id for the
-            // selected hero is logged, not rejected.
-            if (gameMode != null && gameMode.IsMOBA && ProductDatabase.Instance != null && string.IsNullOrEmpty(ProductDatabase.Instance.products[selectedHeroId].item_id))
-                Debug.LogError("playerComponent productId not found for " + selectedHeroId);
         }
 
         /// <summary>
@@ -463,7 +413,7 @@ namespace Game
             {
                 if (gameMode.MOBA_DefaultHero != null)
                 {
-                    Debug.Log("Selecting default MOBA hero for " + FedId.ID());
+                    Log.Debug("Selecting default MOBA hero for " + FedId.Username);
                     SelectedHeroId = gameMode.MOBA_DefaultHero.item_id;
                     Character.HeroItemID = SelectedHeroId;
                 }
@@ -478,9 +428,9 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DisconnectPlayer(bool setProfileRelease)
         {
-            if (!IsDestroyed)
+            if (!Destroyed)
             {
-                Debug.LogError("Disconnect Player : " + Profile.DebugInfo);
+                Log.Error("Disconnect Player : " + Profile.DebugInfo);
 
                 isConnected = false;
 
@@ -491,7 +441,7 @@ namespace Game
                     SetProfileReleaseFromTeamsheet(true);
 
                 // Notify listeners
-                PublishEvent(new PlayerEventArgs() { Player = this }, PlayerDestructionEvent);
+                RaiseEvent(PlayerDestructionEvent, new PlayerEventArgs() { Player = this });
             }
         }
 
@@ -503,7 +453,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReplacePlayerByBot()
         {
-            if (!IsDestroyed)
+            if (!Destroyed)
             {
                 // Mark player as disconnected
                 isConnected = false;
@@ -512,7 +462,7 @@ namespace Game
                     Profile.PlayerConnection = null;
 
                 // Create a fake credential for the bot name
-                FedId = new Credential("Bot", FedId.ID());
+                FedId = new Credential("Bot", FedId.Username);
 
                 // Set as bot
                 IsBot = true;
@@ -552,7 +502,7 @@ namespace Game
             playerStatsCalculator = new MOBAPlayerStatsCalculator(CharacterObject, faction);
 
             if (mobaDataComponent == null)
-                mobaDataComponent = Entity.Root.FindFirstComponentRecursive<MOBADataComponent>();
+                mobaDataComponent = World.Root.FindComponent<MOBADataComponent>(true);
 
             var heroBalancing = playerStatsCalculator.Init(GameplayManager.Instance.conf.MOBAGameConf, mobaDataComponent, faction.FactionName, SelectedHeroLevel);
 
@@ -629,14 +579,14 @@ namespace Game
                     if (HasActivityStateFlag(PlayerActivityState.ACTIVE_CHARACTER))
                     {
                         // AFK is checked first and the OOA branch is an else, so a character
-                        // meeting both conditions is reported AFK only. Idle, move-idle and global
-                        // auto mode all count toward AFK.
+                        // meeting both conditions is reported AFK only. A character without move
+                        // input, or in auto mode, counts toward AFK.
                         if ((AFKInactiveDuration > afkInactiveDelay) && 
-                            ((IdleState.IsCurrentState || MoveIdleState.IsCurrentState) || GameplayManager.Instance.InAutoMode))
+                            (!Character.HumanPlayerIsMoving || IsInAutoMode))
                         {
                             OnAFKCharacterActivity();
                         }
-                        else if ((bOOAStatus == false) && (OOAInactiveDuration > ooaInactiveDelay) && (!InputManager.GetInstance().isActive && !InputManager.GetInstance().isHUDTap))
+                        else if ((bOOAStatus == false) && (OOAInactiveDuration > ooaInactiveDelay) && !Character.HumanPlayerIsMoving)
                         {
                             OnOOACharacterActivity();
                         }
@@ -672,17 +622,71 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPlayerActivityFlag(PlayerActivityState flags)
         {
+            ActivityState = _activityState | flags;
+            PlayerActivityStateChangedEvent?.Invoke(this, _activityState);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemovePlayerActivityFlag(PlayerActivityState flags)
         {
+            ActivityState = _activityState & ~flags;
+            PlayerActivityStateChangedEvent?.Invoke(this, _activityState);
+        }
+
+        /// <summary>
+        /// True when every one of the given flags is set.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool HasActivityStateFlag(PlayerActivityState flags)
+        {
+            return (_activityState & flags) == flags;
+        }
+
+        // The character stayed idle past the AFK delay.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnAFKCharacterActivity()
+        {
+            if (!HasActivityStateFlag(PlayerActivityState.AFK_CHARACTER))
+                AddPlayerActivityFlag(PlayerActivityState.AFK_CHARACTER);
+        }
+
+        // The character stayed out of its area past the OOA delay.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnOOACharacterActivity()
+        {
+            if (!HasActivityStateFlag(PlayerActivityState.OOA_CHARACTER))
+                AddPlayerActivityFlag(PlayerActivityState.OOA_CHARACTER);
+        }
+
+        public bool IsAlive
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return _playerState == PlayerState.ALIVE; }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetConnection(Connection connection)
+        {
+            Connection = connection;
+            OnConnectionChangeComplete(connection);
+        }
+
+        // Tells listeners that the human player's connection changed (connected or not).
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnConnectionChangeComplete(Connection connection)
+        {
+            HumanPlayerConnectionStatusChangedEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetProfileReleaseFromTeamsheet(bool released)
+        {
+            IsProfileReleaseFromTS = released;
         }
 
         /// <summary>
         /// Zeroing both durations turns AFK and OOA tracking off until PlayerAFKDelay and
-        /// PlayerOOADelay are set again. The thresholds and the idle ceiling come from
-        /// MOBAGameConf, which must already be loaded.
+        /// PlayerOOADelay are set again.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InitPlayerActivityFlag()
@@ -692,8 +696,6 @@ namespace Game
             PlayerAFKDuration = 0;
             PlayerOOADuration = 0;
 
-            PlayerAFKInactiveDelay = GameplayManager.Instance.conf.MOBAGameConf.AFK_INACTIVE_DELAY;
-            PlayerOOAInactiveDelay = GameplayManager.Instance.conf.MOBAGameConf.OOA_INACTIVE_DELAY;
 
             // Reset params
             AFKInactiveDuration = 0;
@@ -702,7 +704,6 @@ namespace Game
             ActivityState = default(PlayerActivityState);
 
             PlayerStateIdleCount = 0;
-            PlayerStateIdleMax = GameplayManager.Instance.conf.MOBAGameConf.IDLE_STATE_MAX;
 
             bOOAStatus = false;
         }

@@ -1,12 +1,8 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Ixtarex.Gfw.App;
 using System.Collections.Generic;
-using Ixtarex.Shared;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Sequences;
 using Ixtarex.Sequences;
 
 namespace Game
@@ -93,7 +89,7 @@ namespace Game
 		{
             // Restores downscale 1 only when more than one second has passed since the level
             // loaded.
-            if(Time.timeSinceLevelLoad > 1)
+            if(World.TotalTime > 1)
                 RenderTexture.Downscale = 1;
 		}
 
@@ -102,7 +98,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new AspectException(token);
+                    throw new FastAccessException(token);
             }
         }
     }

@@ -4,11 +4,9 @@ using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Templates;
-using Ixtarex.Engine.Math;
 
 namespace Game
 {
-    using ConfigFile;
     using Ixtarex.Sequences;
 
     [ScriptableAttribute]
@@ -211,14 +209,14 @@ namespace Game
         /// <summary>
         /// Overridable target that OnCreate hands to the skill VFX handler as its owner.
         /// </summary>
-        protected virtual GameObject Applier { get { return Owner; } }
+        protected virtual GameObject Applier { get { return GameObject; } }
 
         protected override void OnCreate()
         {
-            skillVFXHandler = Owner.GetNearestComponent<SkillVfxHandlerComponent>();
+            skillVFXHandler = GameObject.GetNearestComponent<SkillVfxHandlerComponent>();
             if (skillVFXHandler != null)
             {
-                skillVFXHandler.owner = Applier;
+                skillVFXHandler.GameObject = Applier;
             }
 
             // The tracking dictionary exists only when unparenting on stop; otherwise it stays
@@ -238,7 +236,7 @@ namespace Game
 
         public override void OnStart()
         {
-            navMesh = Owner.GetNearestScriptComponent<NavMeshComponent>();
+            navMesh = GameObject.GetNearestScriptComponent<NavMeshComponent>();
         }
 
         /// <summary>
@@ -254,16 +252,16 @@ namespace Game
                                                         ));
 
             //position VFX on target
-            vfxGo.TransformPosition.Position = affectedObject.TransformPosition.Position;
+            vfxGo.WorldPosition = affectedObject.WorldPosition;
             // Faces from the target toward the source. For a target at (0,0,0) and a source at
             // (5,0,0) the direction is (5,0,0). Without a source, the target's rotation is copied.
-            vfxGo.TransformPosition.Rotation = sourcePosition != null ?
-                Quaternion.FromDirection(sourcePosition.Value - affectedObject.TransformPosition.Position) :
-                affectedObject.TransformPosition.Rotation;
+            vfxGo.WorldRotation = sourcePosition != null ?
+                Quaternion.FromDirection(sourcePosition.Value - affectedObject.WorldPosition) :
+                affectedObject.WorldRotation;
 
             // Parented next to the applier's owner, not under the target, so it does not follow
             // the target's transform.
-            Owner.Parent.AddChild(vfxGo);
+            GameObject.Parent.AddChild(vfxGo);
 
             float localScale = 1;
             if (_scaleVFXWithVisualCharacter)
@@ -317,7 +315,7 @@ namespace Game
                         vfxAnimator.AnimationEndedEvent += new Action<VfxAnimatorComponent>((VfxAnimatorComponent) => OnVFXStopped(vfxGo));
                     }
 
-                    vfxAnimator.Owner.AddTag("ImpactVFX");
+                    vfxAnimator.GameObject.AddTag("ImpactVFX");
 
                     // With a null delegate, the animator falls back to destroying its own owner
                     // once the effect ends.
@@ -490,7 +488,7 @@ namespace Game
                     playedThisFrame = true;
                     // Delay 0 schedules the reset for the next frame, so only the first call in a
                     // frame gets through.
-                    Owner.ScheduleDelayedOneShot(() => playedThisFrame = false, 0);
+                    GameObject.ScheduleDelayedOneShot(() => playedThisFrame = false, 0);
                 }
 
             }

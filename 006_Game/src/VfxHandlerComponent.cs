@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
@@ -52,13 +51,13 @@ namespace Game
                         GameObject fx = activeVfx[i].GameObject;
                         if (fx == null)
                         {
-                            System.Diagnostics.Debug.WriteLine(Owner.Name + " vfx handler contains a null vfx at index " + i + ". Shouldn't happen. What to do??");
+                            System.Diagnostics.Debug.WriteLine(GameObject.Name + " vfx handler contains a null vfx at index " + i + ". Shouldn't happen. What to do??");
                             continue;
                         }
-                        VisualComponentListComponent visualComponentList = fx.GetScriptComponent<VisualComponentListComponent>();
+                        VisualComponentListComponent visualComponentList = fx.GetComponent<VisualComponentListComponent>();
                         if (visualComponentList != null)
                         {
-                            visualComponentList.IsVisible = _isVisible;
+                            visualComponentList.SetVisible(_isVisible);
                         }
                     }
                 }
@@ -89,6 +88,50 @@ namespace Game
                         this.Remove(queuedVfx, false);
                         return;
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Spawns the effect of the template under the attachment (the owner when none is set) and
+        /// keeps it as an active effect until StopOneShot or DestroyOneShot. A template missing from
+        /// the data paths spawns nothing.
+        /// </summary>
+        public void PlayOneShot(string template)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+            {
+                Log.Warning("Vfx template not found: " + template);
+                return;
+            }
+
+            Ixtarex.Templates.TObject vfxTemplate;
+            using (var stream = System.IO.File.OpenRead(file))
+                vfxTemplate = World.ReadTemplate(stream, file);
+            GameObject fx = World.Instantiate(vfxTemplate, Attachment ?? GameObject);
+            activeVfx.Add(new Vfx { Template = template, GameObject = fx });
+        }
+
+        /// <summary>
+        /// Ends the effect of the template, playing its end clip first.
+        /// </summary>
+        public void StopOneShot(string template)
+        {
+            Remove(template);
+        }
+
+        /// <summary>
+        /// Destroys the effect of the template at once, without its end clip.
+        /// </summary>
+        public void DestroyOneShot(string template)
+        {
+            for (int i = activeVfx.Count - 1; i >= 0; --i)
+            {
+                if (activeVfx[i].Template == template)
+                {
+                    Remove(activeVfx[i], true);
+                    return;
                 }
             }
         }
@@ -128,7 +171,7 @@ namespace Game
             {
                 if (vfx.GameObject != null)
                 {
-                    var script = vfx.GameObject.GetScriptComponent<VfxAnimatorComponent>();
+                    var script = vfx.GameObject.GetComponent<VfxAnimatorComponent>();
                     if (script != null && forceDestroy == false)
                     {
                         // The unparented case gets a null delegate, so the animator falls back to
@@ -140,14 +183,14 @@ namespace Game
                     {
                         // When forced, or when there is no animator, the object goes away
                         // immediately; unparented ones are pooled when possible.
-                        if (vfx.UnparentOnRemove) Render.SimpleParticle.DestroyDirectOrPool(vfx.GameObject);
+                        if (vfx.UnparentOnRemove) vfx.GameObject.Destroy();
                         else vfx.GameObject.Destroy();
                     }
 
                     // Unregistering and OnStop still receive the GameObject after the destroy call
                     // above.
                     if (vfx.VisualComponentList != null)
-                        vfx.VisualComponentList.UnregisterChild(vfx.GameObject.GetScriptComponent<VisualComponentListComponent>());
+                        vfx.VisualComponentList.UnregisterChild(vfx.GameObject.GetComponent<VisualComponentListComponent>());
 
                     if (vfx.OnStop != null)
                         vfx.OnStop(vfx.GameObject);
@@ -208,7 +251,7 @@ namespace Game
                 VisualComponentListComponent visualComponentList = activeVfx[i].VisualComponentList;
                 if (visualComponentList != null)
                 {
-                    visualComponentList.UnregisterChild(gameObject.GetScriptComponent<VisualComponentListComponent>());
+                    visualComponentList.UnregisterChild(gameObject.GetComponent<VisualComponentListComponent>());
                 }
             }
         }
@@ -220,7 +263,7 @@ namespace Game
             foreach (Vfx fx in activeVfx)
             {
                 if (fx.VisualComponentList != null)
-                    fx.VisualComponentList.UnregisterChild(fx.GameObject.GetScriptComponent<VisualComponentListComponent>());
+                    fx.VisualComponentList.UnregisterChild(fx.GameObject.GetComponent<VisualComponentListComponent>());
                 if (fx.OnStop != null) fx.OnStop(fx.GameObject);
             }
 
@@ -251,7 +294,7 @@ namespace Game
             for (int i = count - 1; i >= 0; count = activeVfx.Count, --i)
             {
                 var item = activeVfx[i];
-                if (item.GameObject == vfx.Owner)
+                if (item.GameObject == vfx.GameObject)
                 {
                     Remove(item);
                 }

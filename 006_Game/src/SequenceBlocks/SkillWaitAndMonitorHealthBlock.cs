@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {
@@ -36,21 +37,21 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            Sequence sequence = (Sequence)context.Behavior;
+            IScriptComponent sequence = context.GetScriptOwner();
 
-            this.skill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent;
+            this.skill = ((SkillSequenceComponent)sequence).SkillComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
             if (input == inConnection)
             {
-                result.NextToRun = delayOutConnection;
+                result.NextConnection = delayOutConnection;
                 // The health to watch is the first old-context object on the monitor port.
                 // Anything that is not a HealthComponent becomes null.
                 HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
 
-                skill.CallAfterElapsedTime(timeProperty.Value, () => OnDelayExpired(health));
+                skill.AddDelayedCall(timeProperty.Value, () => OnDelayExpired(health));
             }
             else
             {
@@ -63,7 +64,7 @@ namespace Game.SequenceBlocks
                     health.Death.AddListener(OnDeathEvent);
                 }
 
-                result.NextToRun = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+                result.NextConnection = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
             }
         }
 
@@ -97,7 +98,7 @@ namespace Game.SequenceBlocks
             }
 
             // Triggers with the context of the last pending entry for the monitored object.
-            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.gameObject).Item3);
+            Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.GameObject).Item3);
         }
 
         public Connection InConnection

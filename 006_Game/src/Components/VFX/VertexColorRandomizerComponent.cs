@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using System.ComponentModel;
 using Ixtarex.Aspects;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game.Components.VFX;
 
@@ -111,9 +111,9 @@ class VertexColorRandomizerComponent : Component, IFastAccess
     public void Randomize()
     {
         // Without an owner, Randomize does nothing.
-        if (Owner != null)
+        if (GameObject != null)
         {
-            var objectRenderComponent = Owner.GetFirstComponent<ObjectRenderComponent>();
+            var objectRenderComponent = GameObject.GetComponent<ObjectRenderComponent>();
             switch (mode)
             {
                 case ColoringMode.ByObject:

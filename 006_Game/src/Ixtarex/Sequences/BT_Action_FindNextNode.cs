@@ -35,8 +35,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            charComp = context.runtime.GetComponent<CharacterComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -47,11 +47,11 @@ namespace Ixtarex.Sequences
             if (charComp == null)
             {
                 result.Return(RunResult.Failure);
-                Debug.Log(context.runtime.gameObject.name + "- CharCmp is Null");
+                Ixtarex.Log.Info(((GameObject)context.GetScriptOwner().GetGameObject()).Name + "- CharCmp is Null");
                 return;
             }
 
-            PreSpawnComponent grid = charComp.gameObject.GetComponentRecursive<PreSpawnComponent>();
+            PreSpawnComponent grid = charComp.GameObject.GetComponentInChildren<PreSpawnComponent>();
 
             if (grid != null)
             {
@@ -71,7 +71,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         void AddNodeToBlackBoard(IPreSpawnAnimationData node)
         {
-            BB.AddOrUpdate(BlackBoardComponent.Keys.EnterNode, node.gameObject);
+            BB.AddOrUpdate(BlackBoardComponent.Keys.EnterNode, node.GameObject);
         }
     }
 }

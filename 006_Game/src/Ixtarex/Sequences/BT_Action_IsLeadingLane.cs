@@ -1,7 +1,6 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -37,8 +36,8 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            character = context.runtime.GetComponent<CharacterComponent>();
-            BB = context.runtime.GetComponentRecursive<BlackBoardComponent>();
+            character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
+            BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
             // Reset in Init as well as at declaration, so every Init starts with isAhead false.
             isAhead = false;
         }
