@@ -7,7 +7,7 @@ using System.Collections.Generic;
 namespace Game
 {
     /// <summary>
-    /// This component has no fields, so every fast-access token is rejected with AspectException.
+    /// This component has no fields, so every fast-access token is rejected with FastAccessException.
     /// </summary>
     [ComponentAttribute("Util/Rotation Suppressor", false)]
     internal class RotationSuppressorComponent : Ixtarex.Engine.Component, Ixtarex.Aspects.IFastAccess
@@ -19,7 +19,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new AspectException(token);
+                    throw new FastAccessException(token);
             }
         }
     }
