@@ -105,13 +105,18 @@ namespace Game
 		}
 
 		/// <summary>
-		/// The owner can be written but not read back through this property.
+		/// The skill or zone that owns this selector.
 		/// </summary>
 		[TemplateIgnore(true)]
 		public ITargetSelectorOwner Owner
 		{
+			get
+			{
+				return owner;
+			}
 			set
 			{
+				owner = value;
 			}
 		}
 

@@ -34,7 +34,7 @@ namespace Game
         {
             if (line == null)
             {
-                Logs.LogError("[LineTargetSelector (" + Owner + ")] No LineTargetingShape component was found on the GameObject!");
+                Log.Error("[LineTargetSelector (" + Owner + ")] No LineTargetingShape component was found on the GameObject!");
                 IsActive = false;
                 return;
             }
