@@ -83,9 +83,9 @@ namespace Game
 		public HudHealthBarsComponent.HealthBarType HealthBarType { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentHealthBarType; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentHealthBarType = value; } }
 
 		/// <summary>
-		/// The health bar type starts as Player until a different type is assigned.
+		/// The health bar type starts as Champion until a different type is assigned.
 		/// </summary>
-		private HudHealthBarsComponent.HealthBarType currentHealthBarType = HudHealthBarsComponent.HealthBarType.Player;
+		private HudHealthBarsComponent.HealthBarType currentHealthBarType = HudHealthBarsComponent.HealthBarType.Champion;
 
 		public bool ForceHealthBarVisible { [MethodImpl(MethodImplOptions.NoInlining)] get { return currentForceHealthBarVisible; } [MethodImpl(MethodImplOptions.NoInlining)] set { currentForceHealthBarVisible = value; } }
 
