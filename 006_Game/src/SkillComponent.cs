@@ -287,7 +287,7 @@ namespace Game
 		/// The skill's effect of type T: on the skill's object or below it; null when the skill has
 		/// none.
 		/// </summary>
-		public T FindSkillEffect<T>() where T : Component
+		public T FindSkillEffect<T>() where T : Ixtarex.Engine.Component
 		{
 			return GameObject.GetComponent<T>(true);
 		}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
-using IntEx = Ixtarex.IntEx;
 using Ixtarex.Aspects;
 
 namespace Game
@@ -153,7 +152,7 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
-			Owner.CharacterChanged.AddListener(OnCharacterStateChanged);
+			Character.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
 			OnCharacterStateChanged(null, Owner.Character.State);
 			// Faction listeners are attached once here. Ally events subscribed after this point
 			// reach no ally, because OnCharacterAddedToFaction checks for subscribers when a
@@ -168,31 +167,31 @@ namespace Game
 		public override void OnStop()
 		{
 			base.OnStop();
-			Owner.CharacterChanged.RemoveListener(OnCharacterStateChanged);
-			Owner.Character.AboutToTakeDamage -= OnCharacterAboutToTakeDamage;
-			Owner.Character.AboutToTakeLethalDamage -= OnCharacterAboutToTakeLethalDamage;
-			Owner.Character.Health.Changed -= OnCharacterHealthChanged;
-			foreach (SkillComponent skill in Owner.Brain.GetSkillComponents())
+			Character.StateMachine.CurrentStateChanged -= OnCharacterStateChanged;
+			Character.Health.AboutToTakeDamageEvent -= OnCharacterAboutToTakeDamage;
+			Character.Health.AboutToTakeLethalDamageEvent -= OnCharacterAboutToTakeLethalDamage;
+			Character.Health.HealthChangedEvent -= OnCharacterHealthChanged;
+			foreach (SkillComponent skill in Character.SkillManager.AllSkills)
 			{
-				skill.Started -= AnySkillStarted;
-				skill.Finished -= AnySkillFinished;
-				skill.TargetPicked -= TargetPicked;
+				skill.OnStartSkill -= AnySkillStarted;
+				skill.OnSkillFinished -= AnySkillFinished;
+				skill.OnTargetPicked -= TargetPicked;
 				SkillDamageComponent skillDamageComponent = skill.FindSkillEffect<SkillDamageComponent>();
 				if (skillDamageComponent != null)
 				{
-					skillDamageComponent.ReadyToDamageTarget -= OnSkillReadyToDamageTarget;
+					skillDamageComponent.OnReadyToDamageTarget -= OnSkillReadyToDamageTarget;
 				}
 
 				SkillHealComponent skillHealComponent = skill.FindSkillEffect<SkillHealComponent>();
 				if (skillHealComponent != null)
 				{
-					skillHealComponent.ReadyToHealTarget -= OnSkillReadyToHealTarget;
+					skillHealComponent.OnReadyToHealTarget -= OnSkillReadyToHealTarget;
 				}
 			}
 
-			Owner.Brain.CurrentlyApplyingSkillChanged -= OnCurrentlyApplyingSkillChanged;
-			Owner.Brain.BuffAdded -= OnBuffAdded;
-			Owner.Brain.BuffRemoved -= OnBuffRemoved;
+			Character.SkillManager.CurrentlyApplyingSkillChanged -= OnCurrentlyApplyingSkillChanged;
+			Character.Buff.OnBuffAdded -= OnBuffAdded;
+			Character.Buff.OnBuffRemoved -= OnBuffRemoved;
 			Owner.Brain.EventMessageSent.RemoveListener(CharacterAnimatorMorphemeMessageSentEvent);
 			Owner.Brain.CharacterPropertyChanged.RemoveListener(OnCharacterPropertyChanged);
 			// Forced, so the faction listeners come off even while NeedFactionEventListeners still
@@ -216,61 +215,61 @@ namespace Game
 
 			if (willBeOnStage)
 			{
-				Owner.Character.AboutToTakeDamage += OnCharacterAboutToTakeDamage;
-				Owner.Character.AboutToTakeLethalDamage += OnCharacterAboutToTakeLethalDamage;
-				Owner.Character.Health.Changed += OnCharacterHealthChanged;
+				Character.Health.AboutToTakeDamageEvent += OnCharacterAboutToTakeDamage;
+				Character.Health.AboutToTakeLethalDamageEvent += OnCharacterAboutToTakeLethalDamage;
+				Character.Health.HealthChangedEvent += OnCharacterHealthChanged;
 				// Only skills returned at this moment are hooked. The damage and heal hooks apply
 				// only to skills that carry those effects.
-				foreach (SkillComponent skill in Owner.Brain.GetSkillComponents())
+				foreach (SkillComponent skill in Character.SkillManager.AllSkills)
 				{
-					skill.Started += AnySkillStarted;
-					skill.Finished += AnySkillFinished;
-					skill.TargetPicked += TargetPicked;
+					skill.OnStartSkill += AnySkillStarted;
+					skill.OnSkillFinished += AnySkillFinished;
+					skill.OnTargetPicked += TargetPicked;
 					SkillDamageComponent skillDamageComponent = skill.FindSkillEffect<SkillDamageComponent>();
 					if (skillDamageComponent != null)
 					{
-						skillDamageComponent.ReadyToDamageTarget += OnSkillReadyToDamageTarget;
+						skillDamageComponent.OnReadyToDamageTarget += OnSkillReadyToDamageTarget;
 					}
 
 					SkillHealComponent skillHealComponent = skill.FindSkillEffect<SkillHealComponent>();
 					if (skillHealComponent != null)
 					{
-						skillHealComponent.ReadyToHealTarget += OnSkillReadyToHealTarget;
+						skillHealComponent.OnReadyToHealTarget += OnSkillReadyToHealTarget;
 					}
 				}
 
-				Owner.Brain.CurrentlyApplyingSkillChanged += OnCurrentlyApplyingSkillChanged;
-				Owner.Brain.BuffAdded += OnBuffAdded;
-				Owner.Brain.BuffRemoved += OnBuffRemoved;
+				Character.SkillManager.CurrentlyApplyingSkillChanged += OnCurrentlyApplyingSkillChanged;
+				Character.Buff.OnBuffAdded += OnBuffAdded;
+				Character.Buff.OnBuffRemoved += OnBuffRemoved;
 				Owner.Brain.EventMessageSent.AddListener(CharacterAnimatorMorphemeMessageSentEvent);
 				Owner.Brain.CharacterPropertyChanged.AddListener(OnCharacterPropertyChanged);
 			}
 			else
 			{
-				Owner.Character.AboutToTakeDamage -= OnCharacterAboutToTakeDamage;
-				Owner.Character.AboutToTakeLethalDamage -= OnCharacterAboutToTakeLethalDamage;
-				Owner.Character.Health.Changed -= OnCharacterHealthChanged;
-				foreach (SkillComponent skill in Owner.Brain.GetSkillComponents())
+				Character.Health.AboutToTakeDamageEvent -= OnCharacterAboutToTakeDamage;
+				Character.Health.AboutToTakeLethalDamageEvent -= OnCharacterAboutToTakeLethalDamage;
+				Character.Health.HealthChangedEvent -= OnCharacterHealthChanged;
+				foreach (SkillComponent skill in Character.SkillManager.AllSkills)
 				{
-					skill.Started -= AnySkillStarted;
-					skill.Finished -= AnySkillFinished;
-					skill.TargetPicked -= TargetPicked;
+					skill.OnStartSkill -= AnySkillStarted;
+					skill.OnSkillFinished -= AnySkillFinished;
+					skill.OnTargetPicked -= TargetPicked;
 					SkillDamageComponent skillDamageComponent = skill.FindSkillEffect<SkillDamageComponent>();
 					if (skillDamageComponent != null)
 					{
-						skillDamageComponent.ReadyToDamageTarget -= OnSkillReadyToDamageTarget;
+						skillDamageComponent.OnReadyToDamageTarget -= OnSkillReadyToDamageTarget;
 					}
 
 					SkillHealComponent skillHealComponent = skill.FindSkillEffect<SkillHealComponent>();
 					if (skillHealComponent != null)
 					{
-						skillHealComponent.ReadyToHealTarget -= OnSkillReadyToHealTarget;
+						skillHealComponent.OnReadyToHealTarget -= OnSkillReadyToHealTarget;
 					}
 				}
 
-				Owner.Brain.CurrentlyApplyingSkillChanged -= OnCurrentlyApplyingSkillChanged;
-				Owner.Brain.BuffAdded -= OnBuffAdded;
-				Owner.Brain.BuffRemoved -= OnBuffRemoved;
+				Character.SkillManager.CurrentlyApplyingSkillChanged -= OnCurrentlyApplyingSkillChanged;
+				Character.Buff.OnBuffAdded -= OnBuffAdded;
+				Character.Buff.OnBuffRemoved -= OnBuffRemoved;
 				Owner.Brain.EventMessageSent.RemoveListener(CharacterAnimatorMorphemeMessageSentEvent);
 				Owner.Brain.CharacterPropertyChanged.RemoveListener(OnCharacterPropertyChanged);
 			}
@@ -296,12 +295,15 @@ namespace Game
 		/// </summary>
 		private void OnCharacterHealthChanged(object sender, HealthChangedEventArgs e)
 		{
-			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs(healthRatioThreshold, e.Ratio);
-			if (e.Previous < e.Ratio && e.Ratio >= healthRatioThreshold && healthRatioThreshold > 0)
+			HealthComponent health = (HealthComponent)sender;
+			float ratio = e.NewHealth / health.Max;
+			float previousRatio = e.PreviousHealth / health.Max;
+			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs { GameObject = health.GameObject };
+			if (previousRatio < ratio && ratio >= healthRatioThreshold && healthRatioThreshold > 0)
 			{
 				onHealthRatioAbove?.Invoke(sender, eventArgs);
 			}
-			else if (e.Previous > e.Ratio && e.Ratio <= healthRatioThreshold)
+			else if (previousRatio > ratio && ratio <= healthRatioThreshold)
 			{
 				// With the default threshold of 0, this fires only when the ratio falls to 0 or
 				// lower.
@@ -314,13 +316,13 @@ namespace Game
 			// The cast requires every Started sender to be a SkillComponent. Any other sender
 			// throws InvalidCastException.
 			SkillComponent skill = (SkillComponent)sender;
-			onAnySkillStarted?.Invoke(this, new AnySkillStartedEventArgs(skill));
+			onAnySkillStarted?.Invoke(this, new AnySkillStartedEventArgs { SkillHudPosition = skill.SkillHudPosition });
 		}
 
 		private void AnySkillFinished(object sender, SkillFinishedEventArgs e)
 		{
 			SkillComponent skill = (SkillComponent)sender;
-			onAnySkillFinished?.Invoke(this, new AnySkillFinishedEventArgs(skill, e.Interrupted));
+			onAnySkillFinished?.Invoke(this, new AnySkillFinishedEventArgs { SkillHudPosition = skill.SkillHudPosition, Interrupted = e.Interrupted });
 		}
 
 		private void TargetPicked(object sender, SkillComponent.TargetPickedEventArgs e)
@@ -342,18 +344,18 @@ namespace Game
 
 		private void OnCurrentlyApplyingSkillChanged(SkillComponent previous, SkillComponent current)
 		{
-			anySkillApplyingChanged?.Invoke(this, new SkillOwnerCurrentlyApplyingSkillChangedEventArgs { PreviousSkill = previous, CurrentSkill = current });
+			anySkillApplyingChanged?.Invoke(this, new SkillOwnerCurrentlyApplyingSkillChangedEventArgs { ApplyingSkill = current != null ? current.GameObject : null });
 		}
 
 		private void OnBuffAdded(object sender, BuffComponent.BuffEventArgs e)
 		{
 			// The sender must be a BuffComponent, because it is cast and passed to the arguments.
-			onBuffAdded?.Invoke(sender, new BuffSkillEventArgs((BuffComponent)sender, e.Who, e.After));
+			onBuffAdded?.Invoke(sender, new BuffSkillEventArgs { BuffID = e.Buff.Id, Inflictor = e.Affecter, AddedByRefresh = e.AddedByRefresh });
 		}
 
 		private void OnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
 		{
-			onBuffRemoved?.Invoke(sender, new BuffSkillEventArgs((BuffComponent)sender, e.Who, e.After));
+			onBuffRemoved?.Invoke(sender, new BuffSkillEventArgs { BuffID = e.Buff.Id, Inflictor = e.Affecter, AddedByRefresh = e.AddedByRefresh });
 		}
 
 		private void OnCharacterPropertyChanged(Component sender, string propertyName)
@@ -374,7 +376,7 @@ namespace Game
 			// listensForFactionEvent prevents a second attachment to the same faction.
 			if (NeedFactionEventListeners && listensForFactionEvent == false)
 			{
-				currentFaction = Owner.Brain.GetFaction();
+				currentFaction = Character.Faction;
 				if (currentFaction == null)
 				{
 					// Without a faction the flag stays false, so a later call can still attach.
@@ -384,13 +386,13 @@ namespace Game
 				// Faction membership changes are hooked first. Then the current members are
 				// replayed through the same handler, so existing and later allies get the same
 				// listeners.
-				currentFaction.CharacterAdded += OnCharacterAddedToFaction;
-				currentFaction.CharacterRemovedInternal += OnCharacterRemovedFromFaction;
+				currentFaction.OnCharacterAdded += OnCharacterAddedToFaction;
+				currentFaction.OnCharacterRemoved += OnCharacterRemovedFromFaction;
 
-				List<IntEx> allCharacters = currentFaction.GetCharacters();
-				foreach (IntEx character in allCharacters)
+				IEnumerable<CharacterComponent> allCharacters = currentFaction.CharactersInTheFaction;
+				foreach (CharacterComponent character in allCharacters)
 				{
-					CharacterComponent characterComponent = character.Get<CharacterComponent>();
+					CharacterComponent characterComponent = character;
 					OnCharacterAddedToFaction(this, characterComponent);
 				}
 
@@ -416,14 +418,14 @@ namespace Game
 
 			// Detaching from the faction before the replay means no membership change is handled
 			// during the cleanup.
-			currentFaction.CharacterAdded -= OnCharacterAddedToFaction;
-			currentFaction.CharacterRemovedInternal -= OnCharacterRemovedFromFaction;
+			currentFaction.OnCharacterAdded -= OnCharacterAddedToFaction;
+			currentFaction.OnCharacterRemoved -= OnCharacterRemovedFromFaction;
 
 			// cleanup old listeners now
-			List<IntEx> allCharacters = currentFaction.GetCharacters();
-			foreach (IntEx character in allCharacters)
+			IEnumerable<CharacterComponent> allCharacters = currentFaction.CharactersInTheFaction;
+			foreach (CharacterComponent character in allCharacters)
 			{
-				CharacterComponent characterComponent = character.Get<CharacterComponent>();
+				CharacterComponent characterComponent = character;
 				OnCharacterRemovedFromFaction(this, characterComponent);
 			}
 
@@ -436,50 +438,50 @@ namespace Game
 		/// </summary>
 		private void AddEventListenersForAllyAboutToTakeDamage()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
+				CharacterComponent character = characterObj;
 				character.BeingDamagedInternal += OnAllyCharacterAboutToTakeDamage;
-				character.AboutToTakeDamage += OnAllyCharacterAboutToTakeDamage;
+				character.Health.AboutToTakeDamageEvent += OnAllyCharacterAboutToTakeDamage;
 			}
 		}
 
 		private void RemoveEventListenersForAllyAboutToTakeDamage()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
+				CharacterComponent character = characterObj;
 				character.BeingDamagedInternal -= OnAllyCharacterAboutToTakeDamage;
-				character.AboutToTakeDamage -= OnAllyCharacterAboutToTakeDamage;
+				character.Health.AboutToTakeDamageEvent -= OnAllyCharacterAboutToTakeDamage;
 			}
 		}
 
 		private void AddEventListenersForAllyAboutToTakeLethalDamage()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
+				CharacterComponent character = characterObj;
 				character.BeingDamagedInternal += OnAllyCharacterAboutToTakeLethalDamage;
-				character.AboutToTakeLethalDamage += OnAllyCharacterAboutToTakeLethalDamage;
+				character.Health.AboutToTakeLethalDamageEvent += OnAllyCharacterAboutToTakeLethalDamage;
 			}
 		}
 
 		private void RemoveEventListenersForAllyAboutToTakeLethalDamage()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
+				CharacterComponent character = characterObj;
 				character.BeingDamagedInternal -= OnAllyCharacterAboutToTakeLethalDamage;
-				character.AboutToTakeLethalDamage -= OnAllyCharacterAboutToTakeLethalDamage;
+				character.Health.AboutToTakeLethalDamageEvent -= OnAllyCharacterAboutToTakeLethalDamage;
 			}
 		}
 
 		private void AddEventListenersForAllyWillDamageTarget()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				foreach (SkillComponent skillComponent in character.Brain.GetSkillComponents())
+				CharacterComponent character = characterObj;
+				foreach (SkillComponent skillComponent in character.SkillManager.AllSkills)
 				{
 					SkillDamageComponent damage = skillComponent.FindSkillEffect<SkillDamageComponent>();
 					if (damage == null)
@@ -487,17 +489,17 @@ namespace Game
 						continue;
 					}
 
-					damage.ReadyToDamageTarget += OnAllyReadyToDamageTarget;
+					damage.OnReadyToDamageTarget += OnAllyReadyToDamageTarget;
 				}
 			}
 		}
 
 		private void RemoveEventListenersForAllyWillDamageTarget()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				foreach (SkillComponent skillComponent in character.Brain.GetSkillComponents())
+				CharacterComponent character = characterObj;
+				foreach (SkillComponent skillComponent in character.SkillManager.AllSkills)
 				{
 					SkillDamageComponent damage = skillComponent.FindSkillEffect<SkillDamageComponent>();
 					if (damage == null)
@@ -505,62 +507,62 @@ namespace Game
 						continue;
 					}
 
-					damage.ReadyToDamageTarget -= OnAllyReadyToDamageTarget;
+					damage.OnReadyToDamageTarget -= OnAllyReadyToDamageTarget;
 				}
 			}
 		}
 
 		private void AddEventListenersForAllyHealthChanged()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				character.Health.Changed += OnAllyCharacterHealthChanged;
+				CharacterComponent character = characterObj;
+				character.Health.HealthChangedEvent += OnAllyCharacterHealthChanged;
 			}
 		}
 
 		private void RemoveEventListenersForAllyHealthChanged()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				character.Health.Changed -= OnAllyCharacterHealthChanged;
+				CharacterComponent character = characterObj;
+				character.Health.HealthChangedEvent -= OnAllyCharacterHealthChanged;
 			}
 		}
 
 		private void AddEventListenersForBuffAddedOnAlly()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				character.Brain.BuffAdded += OnBuffAddedOnAlly;
+				CharacterComponent character = characterObj;
+				character.Buff.OnBuffAdded += OnBuffAddedOnAlly;
 			}
 		}
 
 		private void RemoveEventListenersForBuffAddedOnAlly()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				character.Brain.BuffAdded -= OnBuffAddedOnAlly;
+				CharacterComponent character = characterObj;
+				character.Buff.OnBuffAdded -= OnBuffAddedOnAlly;
 			}
 		}
 
 		private void AddEventListenersForBuffRemovedOnAlly()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				character.Brain.BuffRemoved += OnBuffRemovedOnAlly;
+				CharacterComponent character = characterObj;
+				character.Buff.OnBuffRemoved += OnBuffRemovedOnAlly;
 			}
 		}
 
 		private void RemoveEventListenersForBuffRemovedOnAlly()
 		{
-			foreach (IntEx characterObj in currentFaction.GetCharacters())
+			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
-				CharacterComponent character = characterObj.Get<CharacterComponent>();
-				character.Brain.BuffRemoved -= OnBuffRemovedOnAlly;
+				CharacterComponent character = characterObj;
+				character.Buff.OnBuffRemoved -= OnBuffRemovedOnAlly;
 			}
 		}
 
@@ -575,18 +577,18 @@ namespace Game
 				// BeingDamagedInternal and AboutToTakeDamage feed the same handler, so subscribers
 				// receive both signals.
 				e.BeingDamagedInternal += OnAllyCharacterAboutToTakeDamage;
-				e.AboutToTakeDamage += OnAllyCharacterAboutToTakeDamage;
+				e.Health.AboutToTakeDamageEvent += OnAllyCharacterAboutToTakeDamage;
 			}
 
 			if (onAllyAboutToTakeLethalDamage != null)
 			{
 				e.BeingDamagedInternal += OnAllyCharacterAboutToTakeLethalDamage;
-				e.AboutToTakeLethalDamage += OnAllyCharacterAboutToTakeLethalDamage;
+				e.Health.AboutToTakeLethalDamageEvent += OnAllyCharacterAboutToTakeLethalDamage;
 			}
 
 			if (onAllyWillDamageTarget != null)
 			{
-				foreach (SkillComponent skillComponent in e.Brain.GetSkillComponents())
+				foreach (SkillComponent skillComponent in e.SkillManager.AllSkills)
 				{
 					SkillDamageComponent damage = skillComponent.FindSkillEffect<SkillDamageComponent>();
 					if (damage == null)
@@ -594,7 +596,7 @@ namespace Game
 						continue;
 					}
 
-					damage.ReadyToDamageTarget += OnAllyReadyToDamageTarget;
+					damage.OnReadyToDamageTarget += OnAllyReadyToDamageTarget;
 					// SkillRegistered covers damage skills the ally gains after joining.
 					e.SkillRegistered += OnAllySkillRegistered;
 				}
@@ -608,7 +610,7 @@ namespace Game
 			if (allyHealthRatioAboveThresholdEvent != null || allyHealthRatioBelowThresholdEvent != null)
 			{
 				// add listener here  Health.Changed
-				e.Health.Changed += OnAllyCharacterHealthChanged;
+				e.Health.HealthChangedEvent += OnAllyCharacterHealthChanged;
 			}
 
 			if (skillOwnerMorphemeMessageSentEvent != null)
@@ -621,12 +623,12 @@ namespace Game
 
 			if (buffAddedOnAllyEvent != null)
 			{
-				e.Brain.BuffAdded += OnBuffAddedOnAlly;
+				e.Buff.OnBuffAdded += OnBuffAddedOnAlly;
 			}
 
 			if (buffRemovedOnAllyEvent != null)
 			{
-				e.Brain.BuffRemoved += OnBuffRemovedOnAlly;
+				e.Buff.OnBuffRemoved += OnBuffRemovedOnAlly;
 			}
 		}
 
@@ -639,18 +641,18 @@ namespace Game
 			if (onAllyAboutToTakeDamage != null)
 			{
 				e.BeingDamagedInternal -= OnAllyCharacterAboutToTakeDamage;
-				e.AboutToTakeDamage -= OnAllyCharacterAboutToTakeDamage;
+				e.Health.AboutToTakeDamageEvent -= OnAllyCharacterAboutToTakeDamage;
 			}
 
 			if (onAllyAboutToTakeLethalDamage != null)
 			{
 				e.BeingDamagedInternal -= OnAllyCharacterAboutToTakeLethalDamage;
-				e.AboutToTakeLethalDamage -= OnAllyCharacterAboutToTakeLethalDamage;
+				e.Health.AboutToTakeLethalDamageEvent -= OnAllyCharacterAboutToTakeLethalDamage;
 			}
 
 			if (onAllyWillDamageTarget != null)
 			{
-				foreach (SkillComponent skillComponent in e.Brain.GetSkillComponents())
+				foreach (SkillComponent skillComponent in e.SkillManager.AllSkills)
 				{
 					SkillDamageComponent damage = skillComponent.FindSkillEffect<SkillDamageComponent>();
 					if (damage == null)
@@ -658,7 +660,7 @@ namespace Game
 						continue;
 					}
 
-					damage.ReadyToDamageTarget -= OnAllyReadyToDamageTarget;
+					damage.OnReadyToDamageTarget -= OnAllyReadyToDamageTarget;
 					e.SkillRegistered -= OnAllySkillRegistered;
 				}
 			}
@@ -670,7 +672,7 @@ namespace Game
 
 			if (allyHealthRatioAboveThresholdEvent != null || allyHealthRatioBelowThresholdEvent != null)
 			{
-				e.Health.Changed -= OnAllyCharacterHealthChanged;
+				e.Health.HealthChangedEvent -= OnAllyCharacterHealthChanged;
 			}
 
 			if (skillOwnerMorphemeMessageSentEvent != null)
@@ -680,12 +682,12 @@ namespace Game
 
 			if (buffAddedOnAllyEvent != null)
 			{
-				e.Brain.BuffAdded -= OnBuffAddedOnAlly;
+				e.Buff.OnBuffAdded -= OnBuffAddedOnAlly;
 			}
 
 			if (buffRemovedOnAllyEvent != null)
 			{
-				e.Brain.BuffRemoved -= OnBuffRemovedOnAlly;
+				e.Buff.OnBuffRemoved -= OnBuffRemovedOnAlly;
 			}
 		}
 
@@ -716,7 +718,7 @@ namespace Game
 				return;
 			}
 
-			damage.ReadyToDamageTarget += OnAllyReadyToDamageTarget;
+			damage.OnReadyToDamageTarget += OnAllyReadyToDamageTarget;
 		}
 
 		private void OnAnySkillAnimationEvent(object sender, SkillMorphemeEventArgs e)
@@ -728,12 +730,15 @@ namespace Game
 		{
 			// Same rules as the owner health check, using the shared threshold. Example with
 			// threshold 0.5: an ally going 0.6→0.45 fires below.
-			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs(healthRatioThreshold, e.Ratio);
-			if (e.Previous < e.Ratio && e.Ratio >= healthRatioThreshold && healthRatioThreshold > 0)
+			HealthComponent health = (HealthComponent)sender;
+			float ratio = e.NewHealth / health.Max;
+			float previousRatio = e.PreviousHealth / health.Max;
+			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs { GameObject = health.GameObject };
+			if (previousRatio < ratio && ratio >= healthRatioThreshold && healthRatioThreshold > 0)
 			{
 				allyHealthRatioAboveThresholdEvent?.Invoke(sender, eventArgs);
 			}
-			else if (e.Previous > e.Ratio && e.Ratio <= healthRatioThreshold)
+			else if (previousRatio > ratio && ratio <= healthRatioThreshold)
 			{
 				allyHealthRatioBelowThresholdEvent?.Invoke(sender, eventArgs);
 			}
@@ -741,18 +746,18 @@ namespace Game
 
 		private void CharacterAnimatorMorphemeMessageSentEvent(object sender, MorphemeMessage e)
 		{
-			skillOwnerMorphemeMessageSentEvent?.Invoke(this, new MorphemeMessageSentEventArgs(e.Name));
+			skillOwnerMorphemeMessageSentEvent?.Invoke(this, new MorphemeMessageSentEventArgs { Message = e });
 		}
 
 		private void OnBuffAddedOnAlly(object sender, BuffComponent.BuffEventArgs e)
 		{
 			// The ally's buff sender must be a BuffComponent, or the cast throws.
-			buffAddedOnAllyEvent?.Invoke(sender, new AllyBuffSkillEventArgs((BuffComponent)sender, e.Who, e.After));
+			buffAddedOnAllyEvent?.Invoke(sender, new AllyBuffSkillEventArgs { BuffID = e.Buff.Id, Inflictor = e.Affecter, AddedByRefresh = e.AddedByRefresh, GameObject = ((BuffComponent)sender).GameObject });
 		}
 
 		private void OnBuffRemovedOnAlly(object sender, BuffComponent.BuffEventArgs e)
 		{
-			buffRemovedOnAllyEvent?.Invoke(sender, new AllyBuffSkillEventArgs((BuffComponent)sender, e.Who, e.After));
+			buffRemovedOnAllyEvent?.Invoke(sender, new AllyBuffSkillEventArgs { BuffID = e.Buff.Id, Inflictor = e.Affecter, AddedByRefresh = e.AddedByRefresh, GameObject = ((BuffComponent)sender).GameObject });
 		}
 
 		public class SkillTargetPickedEventArgs : SkillComponent.TargetPickedEventArgs
