@@ -329,7 +329,7 @@ namespace Game
 		{
 			// Unlike the owner damage forwarders, the started, finished, target, damage and heal
 			// events all report this component as the sender.
-			onAnySkillTargetPicked?.Invoke(this, new SkillTargetPickedEventArgs { Target = e.Target, Skill = e.Skill });
+			onAnySkillTargetPicked?.Invoke(this, new SkillTargetPickedEventArgs { Target = e.Target, Skill = ((SkillComponent)sender).GameObject });
 		}
 
 		private void OnSkillReadyToDamageTarget(object sender, SkillDamageComponent.ReadyToDamageTargetEventArgs e)
