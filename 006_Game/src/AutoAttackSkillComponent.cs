@@ -24,7 +24,7 @@ namespace Game
 			// which also resets and reselects the skill.
 			set{ 
 				base.Range = value; 
-				if(!Desactivated && IsAutoAttacking)
+				if(Enabled && IsAutoAttacking)
 					StartAutoAttackReachTarget(reachTarget); 
 			} 
 		}
@@ -39,7 +39,7 @@ namespace Game
         public float AttackDelayFloat { get; private set; }
 
         [TemplateIgnore(true)]
-        public override float Cooldown { get; }
+        public override float Cooldown { get { return base.Cooldown; } }
         private bool canHaveDifferentAnimationType;
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Game
         }
 
         [Ixtarex.Sequences.Scriptable, Obsolete("Do not use in code. This is for Sequence only. Use AutoAttackTarget instead", true)]
-        public GameObject AutoAttackTargetGameObject => AutoAttackTarget?.gameObject;
+        public GameObject AutoAttackTargetGameObject => AutoAttackTarget?.GameObject;
 
         private static bool advancedAutoAttackTargeting;
 
@@ -154,7 +154,7 @@ namespace Game
         public override void OnStart ()
 		{
 			base.OnStart ();
-			fightManager = ComponentManager.FindComponent<FightManagerComponent>(true, true);
+			fightManager = World.Root.GetComponent<FightManagerComponent>(true);
 		}
 		
 		public override void OnUpdate ()
@@ -167,7 +167,7 @@ namespace Game
                 // object.
                 if ((AutoAttackTarget != null) && (reachTarget == AutoAttackTarget))
                 {
-                    transform.Rotation = Quaternion.LookAt(GameObject.WorldPosition, reachTarget.Position);
+                    GameObject.WorldRotation = Quaternion.LookAt(reachTarget.Position - GameObject.WorldPosition);
                 }
 
 				// Runs on every update while auto-attacking without a target, starting
@@ -192,7 +192,7 @@ namespace Game
 
         void OnMorphemeDiscreteEvent(object sender, MorphemeEventArgs e)
 		{
-			DebugTrace.PrintLine (20, "Skill " + GameObject.Name + " was activated");
+			Log.Debug("Skill " + GameObject.Name + " was activated");
 		}
 
 		void AutoAttackSkillFinished (object sender, SkillFinishedEventArgs e)

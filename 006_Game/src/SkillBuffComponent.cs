@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -110,6 +111,19 @@ namespace Game
 			set
 			{
 				_disableEffectInProgressCheck = value;
+			}
+		}
+
+		/// <summary>
+		/// True while a buff of this component is still being applied to an object (a count above
+		/// zero in buffsInProgress), unless DisableEffectInProgressCheck is set.
+		/// </summary>
+		public bool EffectInProgress
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return !_disableEffectInProgressCheck && buffsInProgress.Values.Any(count => count > 0);
 			}
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
+using Ixtarex.Engine.Physics;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 using System.Collections.Generic;
@@ -55,7 +56,7 @@ namespace Game
         /// A HashSet holds each target at most once, so adding the same target again leaves it
         /// unchanged.
         /// </summary>
-        private HashSet<ITargetable> hitTargets;
+        private System.Collections.Generic.HashSet<ITargetable> hitTargets;
         private ITargetable currentlyHitObject;
         public delegate bool IsTargetValidDelegate(ITargetable targetable);
         private IsTargetValidDelegate isTargetValidDelegate;
@@ -225,6 +226,18 @@ namespace Game
         /// Implemented explicitly and fixed to false, so a projectile can never be selected.
         /// </summary>
         bool ISelectable.CanBeSelected => false;
+
+        /// <summary>
+        /// Like CanBeSelected, fixed to false: no character selects a projectile.
+        /// </summary>
+        bool ISelectable.CanBeSelectedBy(CharacterComponent character, bool mustSee) => false;
+
+        /// <summary>
+        /// Selection tests treat a projectile as a point: round, with no radius.
+        /// </summary>
+        bool ISelectable.IsNearlyCircular() => true;
+
+        float ISelectable.GetRadius() => 0f;
 
         [Scriptable]
         public void AddTarget(GameObject target)
