@@ -56,6 +56,33 @@ namespace Game {
             get { return false;}
         }
 
+        /// <summary>
+        /// The points of an effect's life from which the skill's sequence may go on (its paths).
+        /// </summary>
+        public enum SkillPathActions {
+            All,
+            OnFoeDeath,
+            OnSkillDeactivated,
+        }
+
+        public class SkillPathEventArgs : SkillEventArgs {
+            public SkillPathActions Action { get; private set; }
+
+            public SkillPathEventArgs(SkillPathActions action) {
+                Action = action;
+            }
+        }
+
+        /// <summary>
+        /// Raised when the effect takes one of its paths; the skill's sequence listens to it.
+        /// </summary>
+        [Ixtarex.Sequences.Scriptable]
+        public event System.EventHandler<SkillPathEventArgs> PathPerformed;
+
+        protected void PerformPath(SkillPathActions action) {
+            PathPerformed?.Invoke(this, new SkillPathEventArgs(action));
+        }
+
         Game.Util.ApplicationRole applicationRole;
         [TemplateIgnore(true)]
         public Game.Util.ApplicationRole ApplicationRole {
