@@ -44,7 +44,7 @@ public class SkillPlayRecallAnimationBlock : ActionBlock
     
     public override void Run(Connection input, IScriptContext context, RunResult result)
     {
-        skill.PlayRecallAnimation(recallAnimationIndex);
+        skill.PlaySkillAnimation(recallAnimationIndex);
         result.NextConnection = OutConnection;
     }
 }
