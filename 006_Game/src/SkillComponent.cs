@@ -2165,6 +2165,39 @@ namespace Game
 		}
 		#endregion Skill_EventPushers
 
+		#region Preview
+		/// <summary>
+		/// The ways a skill can run as a preview instead of for real: a player preview keeps the
+		/// start parameters without sending them, a bypass preview plays the skill skipping its
+		/// checks. None is a real run.
+		/// </summary>
+		[Flags]
+		public enum SkillPreviewState
+		{
+			None = 0,
+			PlayerPreview = 1 << 0,
+			BypassAllChecks = 1 << 1,
+		}
+
+		private SkillPreviewState previewState;
+
+		/// <summary>
+		/// True when the skill runs in that preview mode; for None, when it runs for real.
+		/// </summary>
+		private bool HasFlags(SkillPreviewState flags)
+		{
+			return flags == SkillPreviewState.None ? previewState == SkillPreviewState.None : (previewState & flags) == flags;
+		}
+
+		/// <summary>
+		/// Ends any preview: the skill runs for real from now on.
+		/// </summary>
+		private void KillPreview()
+		{
+			previewState = SkillPreviewState.None;
+		}
+		#endregion Preview
+
 		#region Trace
 		/// <summary>
 		/// Logs a step of the skill's run (debug level, category "Skills").
