@@ -2149,12 +2149,12 @@ namespace Game
 			OnSkillHealDealt?.Invoke(this, new HealDealtSkillTriggerEventArgs(receiver, amount));
 		}
 
-		private void PushCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		private void PushCharacterDeathEvent(GameObject killed)
 		{
 			onSkillTriggerCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
 		}
 
-		private void PushTargetCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		private void PushTargetCharacterDeathEvent(GameObject killed)
 		{
 			onSkillTriggerTargetCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
 		}
@@ -2284,7 +2284,7 @@ namespace Game
 		{
             if (e.PerformedAttack)
 			{
-				PushHealReceivedEvent(e.HealAmount);
+				PushHealReceivedEvent(e.Amount);
 			}
         }
 
@@ -2295,20 +2295,20 @@ namespace Game
 
 		private void OnHealDealt(object sender, HealDealtEventArgs e)
 		{
-            PushHealDealtEvent(e.HealAmount, e.TargetObject);
+            PushHealDealtEvent(e.Amount, e.Receiver);
         }
 
 		private void OnCharacterDeathEvent(object sender, CharacterDeathEventArgs e)
 		{
 			// Deaths where the owner is the victim or the killer go to the owner event. All other
 			// deaths go to the target event.
-			if(e.DeadCharacter.Equals(owner) || e.Killer.Equals(owner))
+			if(e.Character.GameObject.Equals(owner) || e.Killer.Equals(owner))
 			{
-                PushCharacterDeathEvent(e.DeadCharacter, e.RespawnTime, e.WasControlledByPlayer);
+                PushCharacterDeathEvent(e.Character.GameObject);
             }
             else
             {
-                PushTargetCharacterDeathEvent(e.DeadCharacter, e.RespawnTime, e.WasControlledByPlayer);
+                PushTargetCharacterDeathEvent(e.Character.GameObject);
             }
         }
 
