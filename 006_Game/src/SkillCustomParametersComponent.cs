@@ -6,6 +6,7 @@ namespace Game
     using Ixtarex.Util;
     using Ixtarex.Logs;
     using System.Collections.Generic;
+    using System.Linq;
     using Ixtarex.Engine;
     using System;
     using Ixtarex;
@@ -21,8 +22,7 @@ namespace Game
     internal class SkillCustomParametersComponent : SkillEffectComponent, IPropertyProvider, IFastAccess
     {
         /// <summary>
-        /// One key/value pair that a skill carries as a custom parameter. Both Key and Value are
-        /// write-only here.
+        /// One key/value pair that a skill carries as a custom parameter.
         /// </summary>
         public class CustomParameter
         {
@@ -31,15 +31,25 @@ namespace Game
             
             public string Key
             {
+                get
+                {
+                    return key;
+                }
                 set
                 {
+                    key = value;
                 }
             }
             
             public string Value
             {
+                get
+                {
+                    return this.value;
+                }
                 set
                 {
+                    this.value = value;
                 }
             }
         }
@@ -54,8 +64,14 @@ namespace Game
         
         public List<SkillCustomParametersComponent.CustomParameter> Parameters
         {
+            get
+            {
+                return parameters;
+            }
             set
             {
+                parameters = value;
+                PropertyProviderChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         
@@ -67,6 +83,45 @@ namespace Game
         /// </summary>
         void IPropertyProvider.SetPropertyValue(string name, object value)
         {
+        }
+
+        /// <summary>
+        /// The parameters are the provided properties: one string property a key.
+        /// </summary>
+        IEnumerable<string> IPropertyProvider.GetPropertyNames()
+        {
+            return parameters == null ? new List<string>() : parameters.Select(parameter => parameter.Key).ToList();
+        }
+
+        bool IPropertyProvider.ProvidesAllUnknownProperties()
+        {
+            return false;
+        }
+
+        bool IPropertyProvider.HasProperty(string name)
+        {
+            return FindParameter(name) != null;
+        }
+
+        Type IPropertyProvider.GetPropertyType(string name)
+        {
+            return FindParameter(name) != null ? typeof(string) : null;
+        }
+
+        object IPropertyProvider.GetPropertyValue(string name)
+        {
+            CustomParameter parameter = FindParameter(name);
+            return parameter != null ? parameter.Value : null;
+        }
+
+        IEnumerable<Attribute> IPropertyProvider.GetPropertyAttributes(string name)
+        {
+            return new List<Attribute>();
+        }
+
+        private CustomParameter FindParameter(string name)
+        {
+            return parameters == null ? null : parameters.FirstOrDefault(parameter => parameter.Key == name);
         }
         
         /// <summary>
