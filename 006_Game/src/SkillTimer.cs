@@ -9,10 +9,10 @@ namespace Game
         partial class TimerData
         {
             /// <summary>
-            /// Write-only; set by StartTimer and StopTimer.
+            /// Set by StartTimer and StopTimer.
             /// </summary>
             bool _timerStarted;
-            public bool TimerStarted { set { _timerStarted = value; } }
+            public bool TimerStarted { get { return _timerStarted; } set { _timerStarted = value; } }
         }
 
         /// <summary>
@@ -26,6 +26,11 @@ namespace Game
         /// when this is read.
         /// </summary>
         public bool ShouldUpdate { get { return timers.Any(x => x.Value.Update()); } }
+
+        /// <summary>
+        /// True while the timer runs on at least one context (started and not stopped).
+        /// </summary>
+        public bool IsActive { get { return timers.Values.Any(x => x.TimerStarted); } }
 
         Dictionary<GameObject, TimerData> timers;
 
