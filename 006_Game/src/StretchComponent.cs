@@ -99,8 +99,8 @@ namespace Game
 			{
 				return;
 			}
-			Vector3 vector = new Vector3(this.startObject.WorldPosition.x, this.startObject.WorldPosition.y, this.startObject.WorldPosition.z);
-			Vector3 vector2 = new Vector3(this.targetObject.WorldPosition.x, this.targetObject.WorldPosition.y, this.targetObject.WorldPosition.z);
+			Vector3 vector = new Vector3(this.startObject.WorldPosition.X, this.startObject.WorldPosition.Y, this.startObject.WorldPosition.Z);
+			Vector3 vector2 = new Vector3(this.targetObject.WorldPosition.X, this.targetObject.WorldPosition.Y, this.targetObject.WorldPosition.Z);
 			Vector3 vector3 = vector2 - vector;
 			// Coincident ends are skipped because a zero-length direction gives no usable
 			// rotation.
@@ -115,8 +115,8 @@ namespace Game
 			{
 				GameObject viewObject = GameObject.Root.GetOrCreateById(0);
 				Quaternion quaternion3 = viewObject.Orientation;
-				base.gameObject.ComputedOrientation = null;
-				Quaternion orientation = base.gameObject.Orientation;
+				base.GameObject.ComputedOrientation = null;
+				Quaternion orientation = base.GameObject.Orientation;
 				Matrix matrix = Matrix.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * quaternion2.GetMatrix();
 				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
 				// ±0.966. AlignedWithCamera always takes this branch.
@@ -130,7 +130,7 @@ namespace Game
 						Vector2 vector4 = stretchData.BaseParameterValue;
 						// Only x scales with distance. A base of (1, 0.5) over length 4 gives (4,
 						// 0.5).
-						vector4.x *= length;
+						vector4.X *= length;
 						wdelta[0] = orientation2.X;
 						wdelta[1] = orientation2.Y;
 						wdelta[2] = orientation2.Z;
@@ -152,7 +152,7 @@ namespace Game
 			{
 				StretchComponent.StretchData stretchData2 = this.toStretch[j];
 				Vector2 vector5 = stretchData2.BaseParameterValue;
-				vector5.x *= length;
+				vector5.X *= length;
 				wdelta2[0] = quaternion2.X;
 				wdelta2[1] = quaternion2.Y;
 				wdelta2[2] = quaternion2.Z;
