@@ -1,10 +1,8 @@
 using System;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
-using Ixtarex.OnlinePlatform.Configuration;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;

@@ -48,14 +48,14 @@ namespace Game
 		// Method is called when the component is created
 		protected override void OnCreate()
 		{
-			Log("GearDataComponent component create");
+			Log.Info("GearDataComponent component create");
 
 			gearDatabaseLoader = new DatabaseLoader("Gear");
 			// Loading is asynchronous, so every list stays null until GearDatabaseChanged runs. A
 			// failed load is only logged and leaves them null.
-			gearDatabaseLoader.Load().Then(GearDatabaseChanged).Catch(exception => Log(exception.Message));
+			gearDatabaseLoader.Load().Then(GearDatabaseChanged).Catch(exception => Log.Info(exception.Message));
 
-			Log("GearDataComponent component create complete");
+			Log.Info("GearDataComponent component create complete");
 		}
 
 		// Method is called when the component is destroyed, can do cleanup here
@@ -101,7 +101,7 @@ namespace Game
 					gearRarityCostMultiplier = database.GetData<GearRarityCostMultiplier>(typeof(GearRarityCostMultiplier)).OrderBy(x => x.ItemType).ToList();
 					gearSetCostMultiplier = database.GetData<GearSetCostMultiplier>(typeof(GearSetCostMultiplier)).OrderBy(x => x.ItemType).ToList();
 
-					GameConstants gameConstants = GetComponent<GameConstants>();
+					GameConstants gameConstants = GameObject.GetComponent<GameConstants>();
 
 					// GameConstants must be available by the time the data arrives.
 					allGearCostMultiplier = gameConstants.StarCostMultiplierForAll;
@@ -145,7 +145,7 @@ namespace Game
 		#region Helper Functions
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
-			switch (__FastAccessMap[token])
+			switch (__FastAccessMap[new FastTokenKey(token, level)])
 			{
 
 			}

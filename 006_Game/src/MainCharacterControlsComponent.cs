@@ -1,7 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Animation;
 using Ixtarex.Engine.Input;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Sequences;
@@ -10,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using Aspects = Ixtarex.Aspects;
 
 namespace Game
 {
@@ -89,12 +88,12 @@ namespace Game
         protected override void OnCreate()
         {
 
-            var controlTrajectoryCmp = gameObject.AddComponent<ControlTrajectoryComponent>();
+            var controlTrajectoryCmp = GameObject.AddComponent<ControlTrajectoryComponent>();
 
-            mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
-            tacticalModeComponent = gameObject.AddComponent<TacticalModeComponent>();
-            controlModeManager = gameObject.AddComponent<ControlModeManager>();
-            blackboard = gameObject.AddComponent<BlackBoardComponent>();
+            mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
+            tacticalModeComponent = GameObject.AddComponent<TacticalModeComponent>();
+            controlModeManager = GameObject.AddComponent<ControlModeManager>();
+            blackboard = GameObject.AddComponent<BlackBoardComponent>();
             blackboard.PersistentKeys = PersistentKeys.None;
 
             // gameplayCmp is static and must be set before OnCreate runs, since both lookups
@@ -134,20 +133,20 @@ namespace Game
 
             slaveInputPresets = new Dictionary<MainCharacterSlaveComponent, GameInputPreset>();
 
-            mainCharacterManager.MainCharacterChangedEvent += OnMainCharacterChanged;
-            mainCharacterManager.SlaveAdded += OnMainCharacterSlaveAdded;
-            mainCharacterManager.SlaveRemoved += OnMainCharacterSlaveRemoved;
+            mainCharacterManager.CharacterChangedEvent += OnMainCharacterChanged;
+            mainCharacterManager.SlaveAddedEvent += OnMainCharacterSlaveAdded;
+            mainCharacterManager.SlaveRemovedEvent += OnMainCharacterSlaveRemoved;
 
-            if (mainCharacterManager.CurrentMainCharacter != null)
+            if (mainCharacterManager.CharacterFollowed != null)
             {
                 // The handlers are called directly for a main character and slaves that existed
                 // before the subscriptions above.
-                OnMainCharacterChanged(this, new MainCharacterChangedEventArgs { OldMainCharacter = null, NewMainCharacter = mainCharacterManager.CurrentMainCharacter });
+                OnMainCharacterChanged(this, new MainCharacterChangedEventArgs(mainCharacterManager.CharacterFollowed));
             }
 
-            foreach (var slave in mainCharacterManager.CurrentSlaves)
+            foreach (var slave in mainCharacterManager.Slaves)
             {
-                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs { slave = slave.Key });
+                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs(slave));
             }
 
             controlModeManager.ControlModeChangeEvent += OnControlChangeEvent;
@@ -161,19 +160,19 @@ namespace Game
         public override void OnUpdate()
         {
             //Update the navMesh in case it is changed by the LevelNavMeshComponent
-            navMesh = gameObject.Root.GetComponent<NavMeshComponent>();
+            navMesh = GameObject.Root.GetComponent<NavMeshComponent>();
 
             if (characterFollowed != null)
             {
                 var mouse = characterInput.mouse;
-                var navPoint = mouse.Get<Vector3>("MCControlledClick", Vector3.Forward);
+                var navPoint = mouse.Get<Vector3>("MCControlledClick", Vector3.Front);
 
                 //Move to target or go to a point on the ground
                 if (mouse.IsPressed("MCControlledClick"))
                 {
                     // In keyboard mode without an aim character, a click goes to the AoE skill
                     // path and never moves or targets.
-                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CurrentPlayerAimCharacter)
+                    if (controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
                         HandleTouchInTacticalMode();
                     else if (mouse.PressCount("MCControlledClick") == 1)
                     {
@@ -215,7 +214,7 @@ namespace Game
         {
             // This repeats the caller's check because it also runs from
             // TacticalModeComponent.TouchControlInTacticalMode.
-            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && !mainCharacterManager.CurrentPlayerAimCharacter)
+            if(controlModeManager.currentControlMode == ControlModeManager.ControlMode.Keyboard && mainCharacterManager.CharacterFollowed == null)
             {
                 var keyboardActions = Component.Find<KeyboardInputMapping>().fastAccess.SafeActions;
                 var mouse = gameplayCmp.gameData.gameObject.GetComponent<CameraComponent>().CameraDevice.MouseTouchHolder;
@@ -230,7 +229,7 @@ namespace Game
 
                     if (keyboardActions.IsPressed("PC_ATTACK_N1_MAIN_CHARACTER"))
                     {
-                        var skill = characterFollowed.gameObject.GetComponent<SkillComponent>();
+                        var skill = characterFollowed.GameObject.GetComponent<SkillComponent>();
                         if (skill.CanStartAoESkill(wPos, GetTargetCharacterFromCursor()))
                         {
                             // Use basic skills in priority
@@ -284,7 +283,7 @@ namespace Game
             GenericAsset.AssetLoadResult mapping;
             // The marker is created asynchronously and added to the scene only when
             // Boot.MapLoadingCompleted fires.
-            var asset = gameObject.Scene.InstantiateObjectFromTemplateAsync(GoToTargetMarkerTemplate,
+            var asset = GameObject.Scene.InstantiateObjectFromTemplateAsync(GoToTargetMarkerTemplate,
                 pos,
                 Quaternion.Identity,
                 Vector3.One,
@@ -358,9 +357,9 @@ namespace Game
         {
             // Three of these are static events. Without removal they keep a reference to this
             // component and go on calling it after it is destroyed.
-            mainCharacterManager.MainCharacterChangedEvent -= OnMainCharacterChanged;
-            mainCharacterManager.SlaveAdded -= OnMainCharacterSlaveAdded;
-            mainCharacterManager.SlaveRemoved -= OnMainCharacterSlaveRemoved;
+            mainCharacterManager.CharacterChangedEvent -= OnMainCharacterChanged;
+            mainCharacterManager.SlaveAddedEvent -= OnMainCharacterSlaveAdded;
+            mainCharacterManager.SlaveRemovedEvent -= OnMainCharacterSlaveRemoved;
             controlModeManager.ControlModeChangeEvent -= OnControlChangeEvent;
             tacticalModeComponent.TouchControlInTacticalMode -= HandleTouchInTacticalMode;
             HudGamepadComponent.ScreenTouchEvent -= OnScreenTouch;
@@ -371,15 +370,15 @@ namespace Game
 
         void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
-            characterFollowed = e.NewMainCharacter;
+            characterFollowed = e.CharacterFollowed;
             // Dictionary.Add throws on a duplicate key, so the table is emptied before every
             // current slave is added again.
             slaveInputPresets.Clear();
 
-            foreach (var slave in mainCharacterManager.CurrentSlaves)
+            foreach (var slave in mainCharacterManager.Slaves)
             {
                 //Add slaves from previous main character
-                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs { slave = slave.Key });
+                OnMainCharacterSlaveAdded(this, new SlaveChangedEventArgs(slave));
             }
 
             RebindControls();
@@ -408,36 +407,36 @@ namespace Game
 
             // Throws ArgumentException if this slave already has a preset. Callers must clear the
             // table first or add each slave only once.
-            slaveInputPresets.Add(e.slave, slavePreset);
+            slaveInputPresets.Add(e.Slave, slavePreset);
 
             //Check if can control the slave by default
             if (controlModeManager.currentControlMode != ControlModeManager.ControlMode.PointAndClick)
             {
-                e.slave.gameObject.GetComponent<CharacterInputComponent>().Preset = slavePreset;
+                e.Slave.GameObject.GetComponent<CharacterInputComponent>().Preset = slavePreset;
             }
             else
             {
-                e.slave.gameObject.GetComponent<CharacterInputComponent>().Preset = DisabledPreset;
+                e.Slave.GameObject.GetComponent<CharacterInputComponent>().Preset = DisabledPreset;
             }
 
         }
 
         void OnMainCharacterSlaveRemoved(object sender, SlaveChangedEventArgs e)
         {
-            var characterInput = e.slave.gameObject.GetComponent<CharacterInputComponent>();
-            if (slaveInputPresets.ContainsKey(e.slave))
+            var characterInput = e.Slave.GameObject.GetComponent<CharacterInputComponent>();
+            if (slaveInputPresets.ContainsKey(e.Slave))
             {
-                slaveInputPresets.Remove(e.slave);
+                slaveInputPresets.Remove(e.Slave);
             }
 
             // AI-controlled companions keep their preset when removed.
-            if (!e.slave.ControlledByAI)
+            if (!e.Slave.ControlledByAI)
                 characterInput.Preset = DisabledPreset;
 
             // If the removed companion was being aimed, control goes back to the main character.
-            if (mainCharacterManager.CurrentAimCharacter == e.slave)
+            if (mainCharacterManager.CharacterFollowed == e.Slave)
             {
-                if (mainCharacterManager.CurrentMainCharacter.gameObject.HasComponent<CharacterInputComponent>())
+                if (mainCharacterManager.CharacterFollowed.GameObject.HasComponent<CharacterInputComponent>())
                 {
                     RebindControls();
 
@@ -466,7 +465,7 @@ namespace Game
                 TeamBelongingComponent mcTeam, fTeam;
                 // An enemy-team pick is tracked as isOverAlly. Otherwise the HEALER team tag sets
                 // isOverHeal.
-                if (characterFollowed.gameObject.TryGetComponent(out mcTeam)
+                if (characterFollowed.GameObject.TryGetComponent(out mcTeam)
                  && HudSlavesController.currentSlavePressed.ObjectPickedByCursor.gameObject.TryGetComponent(out fTeam)
                  && mcTeam.isEnemyTeam(fTeam))
                 {
@@ -487,7 +486,7 @@ namespace Game
             {
                 if (!autodashDisabled && controlModeManager.currentControlMode == ControlModeManager.ControlMode.PointAndClick)
                 {
-                    var characterMovement = characterInput.gameObject.GetComponent<CharacterMovementComponent>();
+                    var characterMovement = characterInput.GameObject.GetComponent<CharacterMovementComponent>();
                     characterMovement.ResetDash(characterMovement.TravelDirection);
                 }
             }
@@ -544,7 +543,7 @@ namespace Game
             // its previous value.
             if (characterFollowed != null && characterFollowed.CurrentControlState != CharacterComponent.ControlledState.Uncontrollable)
             {
-                characterInput = characterFollowed.gameObject.GetComponent<CharacterInputComponent>();
+                characterInput = characterFollowed.GameObject.GetComponent<CharacterInputComponent>();
 
                 //Bind to current input preset
                 if (characterInput != null)
@@ -554,7 +553,7 @@ namespace Game
                 }
 
                 //Bind to MC's current slaves
-                foreach (var slave in mainCharacterManager.CurrentSlaves)
+                foreach (var slave in mainCharacterManager.Slaves)
                 {
                     var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
                     // The indexer throws KeyNotFoundException for a slave that never went through
@@ -586,7 +585,7 @@ namespace Game
         {
             if (characterFollowed != null && characterFollowed.CurrentControlState != CharacterComponent.ControlledState.Uncontrollable)
             {
-                characterInput = characterFollowed.gameObject.GetComponent<CharacterInputComponent>();
+                characterInput = characterFollowed.GameObject.GetComponent<CharacterInputComponent>();
 
                 //Unbind to current input preset
                 if (characterInput != null)
@@ -595,7 +594,7 @@ namespace Game
                 }
 
                 //Unbind to MC's current slaves
-                foreach (var slave in mainCharacterManager.CurrentSlaves)
+                foreach (var slave in mainCharacterManager.Slaves)
                 {
                     var slaveCharInput = slave.Key.gameObject.GetComponent<CharacterInputComponent>();
 
@@ -624,7 +623,7 @@ namespace Game
         public void SetControlMode(ControlModeManager.ControlMode controlMode)
         {
             // Throws if no main character has been assigned.
-            var characterInputMainC = characterFollowed.gameObject.GetComponent<CharacterInputComponent>();
+            var characterInputMainC = characterFollowed.GameObject.GetComponent<CharacterInputComponent>();
             characterInputMainC.Preset = DefaultPreset;
         }
 
@@ -702,9 +701,9 @@ namespace Game
                 character = targetPickedLastFrame.GameObject.GetComponent<CharacterComponent>();
                 float distance = 0.0f;
                 if (character != null)
-                    distance = (character.Position - characterFollowed.Position).LengthFast;
+                    distance = (character.Position - characterFollowed.Position).Length;
                 else
-                    distance = (targetPickedLastFrame.GameObject.Position - characterFollowed.Position).LengthFast;
+                    distance = (targetPickedLastFrame.GameObject.WorldPosition - characterFollowed.Position).Length;
 
 				// The comparison is strict: an offset of (3, 0, 4) has length 5 and is rejected
 				// when TargetSelectionRange is 5.
@@ -731,7 +730,7 @@ namespace Game
                 {
                     // The vfx is placed at the target's position and orientation, and is added to
                     // the scene once its load task raises Updated.
-                    var vfxAsset = gameObject.Scene.InstantiateObjectFromTemplateAsync(VfxForTargetPickedByPlayer, gameobject.Position, gameobject.Orientation, Vector3.One, 32);
+                    var vfxAsset = GameObject.Scene.InstantiateObjectFromTemplateAsync(VfxForTargetPickedByPlayer, gameobject.Position, gameobject.Orientation, Vector3.One, 32);
                     var endPulsating = vfxAsset.gameObject;
                     // Subscribe to load completion
                     endPulsating.RegisterEventHandler(GameObject.SystemEvent.Updated, vfxAsset.taskHandle, this, cmp =>
@@ -772,7 +771,7 @@ namespace Game
 
                 if (character != null)
                 {
-                    var damageReceiver = character.gameObject.GetComponent<DamageReceiverComponent>();
+                    var damageReceiver = character.GameObject.GetComponent<DamageReceiverComponent>();
                     if (damageReceiver != null)
                     {
                         damageReceiver.DeathEvent += OnTargetPickedByPlayerDeathEvent;
@@ -803,7 +802,7 @@ namespace Game
 
         public void OnPlayerAction()
         {
-            if (!mainCharacterManager.CurrentPlayerAimCharacter)
+            if (mainCharacterManager.CharacterFollowed == null)
             {
                 if (characterInput != null)
                 {
@@ -832,7 +831,7 @@ namespace Game
             }
             else
             {
-                gameObject.Root.GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.gameObject.Root);
+                GameObject.Root.GetComponent<MainCharacterManagerComponent>().RequestFocus(characterFollowed.GameObject.Root);
             }
         }
 

@@ -136,7 +136,7 @@ namespace Game
 
             SetMainCamera();
 
-            cameraAnimator = gameObject.GetComponentRecursive<EmbeddedAnimatorComponent>();
+            cameraAnimator = GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
 
             // Image rooms need no setup here. Scene rooms hide every scene and then show only the
             // first one, so exactly one scene is visible.
@@ -147,14 +147,14 @@ namespace Game
                 case RoomBackgroundType.Scene:
                     foreach (var bs in BackgroundScenes)
                     {
-                        bs.GameObject.IsVisible = false;
+                        bs.GameObject.Enabled = false;
                     }
 
                     // the first scene is shown by default
                     if (BackgroundScenes.Count > 0)
                     {
                         currentBackgroundScene = BackgroundScenes[0];
-                        currentBackgroundScene.GameObject.IsVisible = true;
+                        currentBackgroundScene.GameObject.Enabled = true;
                     }
 
                     break;
@@ -192,7 +192,7 @@ namespace Game
             
             foreach (var room in allRooms)
             {
-                roomObjects.Add(room.gameObject);
+                roomObjects.Add(room.GameObject);
             }
 
             allRooms.ForEach(c => GetRendererAndMaterialForImageBackground());
@@ -206,14 +206,14 @@ namespace Game
                 camera.IsActive = true;
             }
 
-            if (GetComponent<UIComponent>())
+            if (GameObject.GetComponent<UIComponent>())
             {
-                var uicomponent = GetComponent<UIComponent>();
+                var uicomponent = GameObject.GetComponent<UIComponent>();
                 uicomponent.Camera = camera;
             }
 
-            gameObject.IsActive = true;
-            gameObject.IsVisible = true;
+            GameObject.Enabled = true;
+            GameObject.Enabled = true;
         }
 
         /// <summary>
@@ -226,14 +226,14 @@ namespace Game
                 camera.IsActive = false;
             }
 
-            if (gameObject != null && gameObject.GetComponent<CharacterMenuMaterialAnimator>() != null)
+            if (GameObject != null && GameObject.GetComponent<CharacterMenuMaterialAnimator>() != null)
             {
-                gameObject.GetComponent<CharacterMenuMaterialAnimator>().EnableMenuShaders = false;
-                gameObject.GetComponent<CharacterMenuMaterialAnimator>().UpdateRenderer();
+                GameObject.GetComponent<CharacterMenuMaterialAnimator>().EnableMenuShaders = false;
+                GameObject.GetComponent<CharacterMenuMaterialAnimator>().UpdateRenderer();
             }
 
-            gameObject.IsActive = false;
-            gameObject.IsVisible = false;
+            GameObject.Enabled = false;
+            GameObject.Enabled = false;
         }
 
         /// <summary>
@@ -255,13 +255,13 @@ namespace Game
         {
             foreach (var room in allRooms)
             {
-                roomObjects.Add(room.gameObject);
+                roomObjects.Add(room.GameObject);
             }
 
             allRooms.ForEach(c => c.gameObject.IsActive = false);
 
-            gameObject.IsActive = true;
-            gameObject.IsVisible = true;
+            GameObject.Enabled = true;
+            GameObject.Enabled = true;
 
             // some rooms like in-game character profiles do not need a camera, but they use the UIComponent param
             if (camera != null)
@@ -269,9 +269,9 @@ namespace Game
                 camera.IsActive = true;
             }
 
-            if (!gameObject.GetComponent<UIComponent>()) return;
+            if (!GameObject.GetComponent<UIComponent>()) return;
 
-            var uicomponent = gameObject.GetComponent<UIComponent>();
+            var uicomponent = GameObject.GetComponent<UIComponent>();
             uicomponent.Camera = camera;
         }
 
@@ -280,12 +280,12 @@ namespace Game
         /// </summary>
         public void DeactivateRoom()
         {
-            gameObject.IsActive = false;
-            gameObject.IsVisible = false;
+            GameObject.Enabled = false;
+            GameObject.Enabled = false;
 
             foreach (var room in roomObjects)
             {
-                room.IsVisible = false;
+                room.Enabled = false;
             }
 
             roomObjects = new List<GameObject>();
@@ -366,12 +366,12 @@ namespace Game
             {
                 if (!MenuCharacterVFXComponent.AreCharacterEffectsEnabled)
                 {
-                    gameObject.GetComponentsRecursive<CharacterSFXComponent>(false).ForEach(x => x.Mute = true);
+                    GameObject.GetComponentsInChildren<CharacterSFXComponent>(false).ToList().ForEach(x => x.Mute = true);
                 }
                 else
                 {
-                    gameObject.GetComponentsRecursive<MenuCharacterSFXComponent>(false).ForEach(x => x.MuteInMenus = false);
-                    gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                    GameObject.GetComponentsInChildren<MenuCharacterSFXComponent>(false).ToList().ForEach(x => x.MuteInMenus = false);
+                    GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(LayerMask.None));
                 }
             };
             
@@ -385,7 +385,7 @@ namespace Game
             // Only skill markers whose Name equals the role's enum name are enabled.
             if (characterRole != null)
             {
-                characterObject.GetComponentsRecursive<SkillMarkerComponent>(false).Where(x => x.Name == characterRole.ToString())
+                characterObject.GetComponentsInChildren<SkillMarkerComponent>(false).Where(x => x.Name == characterRole.ToString())
                     .ToList().ForEach(x => x.Enabled = true);
             }
 
@@ -520,8 +520,8 @@ namespace Game
 
             // The parent is set first, so the VisualLink transform of the spawn position is taken
             // as local to this room.
-            characterObject.Parent = gameObject;
-            characterObject.LocalTransform = SpawnPositions[position].GetComponentRecursive<VisualLink>(false).GetComponent<Transform>();
+            characterObject.Parent = GameObject;
+            characterObject.LocalTransform = SpawnPositions[position].GetComponentInChildren<VisualLink>(false).GetComponent<Transform>();
             
             // The CN branch only changes VFX layers when effects are disabled. The default room,
             // or a room without world-space VFX, clears every layer. Otherwise VFX managers stay
@@ -529,17 +529,17 @@ namespace Game
             if (isChina)
             {
                 var isVFXDisabled = !MenuCharacterVFXComponent.AreCharacterEffectsEnabled;
-                var isMenuRoomDefaultOrNoCamera = gameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom || !gameObject.GetComponent<MainMenuRoomComponent>().SpawnWorldSpaceCharacterVFX;
+                var isMenuRoomDefaultOrNoCamera = GameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom || !GameObject.GetComponent<MainMenuRoomComponent>().SpawnWorldSpaceCharacterVFX;
 
                 if (isVFXDisabled)
                 {
                     if (isMenuRoomDefaultOrNoCamera)
                     {
-                        gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x => x.SetLayerMask(LayerMask.None));
+                        GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x => x.SetLayerMask(LayerMask.None));
                     }
                     else
                     {
-                        gameObject.GetComponentsRecursive<CharacterVFXComponent>(false).ForEach(x =>
+                        GameObject.GetComponentsInChildren<CharacterVFXComponent>(false).ToList().ForEach(x =>
                         {
                             if (x.IsVFXManager)
                             {
@@ -557,7 +557,7 @@ namespace Game
             {
                 // Only the default room forces the element from heroID. Elsewhere the element
                 // comes from the animator's BaseID.
-                var elementOverride = gameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom ? (Element?)CharacterElementType.GetElementForHero(heroID) : null;
+                var elementOverride = GameObject.GetComponent<MainMenuRoomComponent>().DefaultRoom ? (Element?)CharacterElementType.GetElementForHero(heroID) : null;
                 SetupSkinAndVFXForMenuHierarchy(characterObject,
                                                 false,
                                                 elementOverride);
@@ -575,7 +575,7 @@ namespace Game
             // The priority comes from the hero's element and is applied to every menu VFX under
             // the room.
             var priority = MenuCharacterVFXComponent.GetPriorityOfElement(CharacterElementType.GetElementForHero(family));
-            MenuCharacterVFXComponent.SetPriorityForAttachedMenuCharacterVFXs(gameObject, priority);
+            MenuCharacterVFXComponent.SetPriorityForAttachedMenuCharacterVFXs(GameObject, priority);
 
             return characterObject;
         }
@@ -617,7 +617,7 @@ namespace Game
                 return;
             }
             
-            var morpheme = go.GetComponentRecursive<MorphemeComponent>(false);
+            var morpheme = go.GetComponentInChildren<MorphemeComponent>(false);
             var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
 
             if (morpheme == null)
@@ -643,7 +643,7 @@ namespace Game
 
             if (go != null && !go.Destroyed)
             {
-                go.LocalTransform.Rotation *= Quaternion.AngleAxis(rotation, Vector3.up);
+                go.LocalRotation *= Quaternion.AngleAxis(rotation, Vector3.Up);
             }
         }
 
@@ -656,7 +656,7 @@ namespace Game
 
             if (go != null && !go.Destroyed)
             {
-                go.LocalTransform.LocalPosition += offset;
+                go.LocalPosition += offset;
             }
         }
         
@@ -693,8 +693,8 @@ namespace Game
 
                 if (newSceneToActivate != null)
                 {
-                    currentBackgroundScene.GameObject.IsVisible = false;
-                    newSceneToActivate.GameObject.IsVisible = true;
+                    currentBackgroundScene.GameObject.Enabled = false;
+                    newSceneToActivate.GameObject.Enabled = true;
                     currentBackgroundScene = newSceneToActivate;
                 }
             }
@@ -766,7 +766,7 @@ namespace Game
         {
             Element? element = null;
 
-            var meshes = go.GetComponentsRecursive<MeshComponent>(false);
+            var meshes = go.GetComponentsInChildren<MeshComponent>(false);
             meshes.ForEach(x => x.FadeIn = fadeIn);
 
             var characterMaterialAnimator = go.GetComponent<CharacterMenuMaterialAnimator>();
@@ -790,7 +790,7 @@ namespace Game
                 // check if it has skinning components
                 characterFXComponent?.SetSkinningByElement(elementStringified);
 
-                var vfxComponents = go.GetComponentsRecursive<CharacterVFXComponent>(false);
+                var vfxComponents = go.GetComponentsInChildren<CharacterVFXComponent>(false);
 
                 foreach (var vfx in vfxComponents)
                 {
@@ -839,7 +839,7 @@ namespace Game
         /// </summary>
         private void GetRendererAndMaterialForImageBackground()
         {
-            PlayerProfileBannerComponent playerProfileBannerComponent = gameObject.GetComponentRecursive<PlayerProfileBannerComponent>(false);
+            PlayerProfileBannerComponent playerProfileBannerComponent = GameObject.GetComponentInChildren<PlayerProfileBannerComponent>(false);
 
             if (playerProfileBannerComponent == null)
             {
@@ -859,7 +859,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new Ixtarex.Aspects.KeyNotFoundException();
+                    throw new FastAccessException(token);
             }
         }
         private static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>()

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -21,7 +22,7 @@ namespace Game
 
             // Each convex collider starts out kinematic but still detects collisions and raises
             // collision events, so hits register while the prop is intact.
-            gameObject.ForEach(g => g.GetComponents<ConvexMeshColliderComponent>()).ForEachSelect(x => x.GameObject,
+            GameObject.GetComponentsInChildren<ConvexMeshColliderComponent>(true).ToList().ForEach(
                 x =>
                 {
                     x.IsKinematic = true;
@@ -34,8 +35,8 @@ namespace Game
         public override void OnStart()
         {
             base.OnStart();
-            rigidBodies = gameObject.ForEach(g => g.GetComponents<RigidBodyComponent>());
-            ragdollWind = gameObject.FindComponent<RagdollWindComponent>(true);
+            rigidBodies = GameObject.GetComponentsInChildren<RigidBodyComponent>(true).ToList();
+            ragdollWind = GameObject.FindComponent<RagdollWindComponent>(true);
         }
         
         public override void OnPhysicsUpdate()

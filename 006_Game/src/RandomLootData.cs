@@ -58,8 +58,13 @@ public class RandomLootData
 	[FriendlyName("Probability to drop gold on goblin hit.")]
 	public float ProbabilityToDropGoldOnGoblinHit
 	{
+		get
+		{
+			return probabilityToDropGoldOnGoblinHit;
+		}
 		set
 		{
+			probabilityToDropGoldOnGoblinHit = value;
 		}
 	}
 
@@ -173,8 +178,13 @@ public class RandomLootData
 	[FriendlyName("Probability to drop gold on destructible death.")]
 	public float ProbabilityToDropGoldOnDestructibleDeath
 	{
+		get
+		{
+			return probabilityToDropGoldOnDestructibleDeath;
+		}
 		set
 		{
+			probabilityToDropGoldOnDestructibleDeath = value;
 		}
 	}
 

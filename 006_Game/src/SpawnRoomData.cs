@@ -1,4 +1,3 @@
-using Game.Setup;
 
 namespace Game
 {
@@ -13,12 +12,14 @@ namespace Game
 
 		public TagLODComponent.DeviceLevel DeviceLevel
 		{
-			set { }
+			get { return deviceLevel; }
+			set { deviceLevel = value; }
 		}
 
 		public int HeroPerRoom
 		{
-			set { }
+			get { return heroPerRoom; }
+			set { heroPerRoom = value; }
 		}
 	}
 }
