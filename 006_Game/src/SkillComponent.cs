@@ -1605,7 +1605,7 @@ namespace Game
 			// executing.
 			if (HasFlags(SkillPreviewState.PlayerPreview))
 			{
-				ChangePreStartSkillTarget(target.gameObject);
+				ChangePreStartSkillTarget(target.GameObject);
 				ChangePreStartSkillOffset(offset);
 				ChangePreStartSkillDir(dir);
 				return;
@@ -1613,7 +1613,7 @@ namespace Game
 
 			// Parameters go to the server before the local execution, which then runs on this
 			// instance alongside the server-side execution.
-			var source = new RemoteSource();
+			RemoteSource source = null;
 			SendSkillParams(target, offset, dir, true, isPlayerSelection, source);
 
 			ExecuteSkill(target, offset, dir);
@@ -1621,7 +1621,7 @@ namespace Game
 
 		public void TriggerSkill(ITargetable target, bool isPlayerSelection)
 		{
-			TriggerSkill(target, Vector3.IdentityVector3, Vector3.ForwardVector, isPlayerSelection);
+			TriggerSkill(target, Vector3.Zero, Vector3.Front, isPlayerSelection);
 		}
 
 		private void SetTriggerSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool isPlayerSelection)
@@ -1645,7 +1645,7 @@ namespace Game
 			if (charComp == null) //Can happen randomly
 			{
 				Log.Error("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
-				Log.Error("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
+				Log.Error("source=" + (source == null ? "[NULL]" : source.Peer.ToString()));
 				return;
 			}
 
@@ -1696,7 +1696,7 @@ namespace Game
 		{
 			PushSkillProfilingEvent("TriggerSkillTarget");
             
-			var eventArgs = new SkillTriggerEventArgs(this, target, offset, dir);
+			var eventArgs = new SkillTriggerEventArgs(SkillOwner, target != null && SkillOwner != null ? Vector3.Distance(SkillOwner.WorldPosition, target.Position) : 0f);
             PushSkillActivationEvent(eventArgs);
             PopSkillProfilingEvent();
 
@@ -2003,7 +2003,7 @@ namespace Game
 		/// </summary>
 		private static void OnStart_Skills(SkillComponent skill)
 		{
-			IEnumerable<Component> components = skill.World.Components;
+			IEnumerable<Ixtarex.Engine.Component> components = skill.World.Components;
 			skill.navMesh = components.OfType<NavMeshComponent>().FirstOrDefault();
 			skill.areaPermission = components.OfType<AreaPermissionComponent>().FirstOrDefault();
 			skill.gameplayComponent = components.OfType<GameplayComponent>().FirstOrDefault();
