@@ -29,7 +29,7 @@ namespace Game
 
         public override void OnStart()
         {
-            Logs.Assert(!IsOwned || IsLocal);
+            Log.Assert(!IsOwned || IsLocal);
 
             base.OnStart();
 

@@ -275,7 +275,7 @@ namespace Game
 				damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);
 
 				if(damageEquation == null || damageEquation.equation == null) {
-					Logs.Log("Damage equation id not found: " + equationId);
+					Log.Info("Damage equation id not found: " + equationId);
 					equationId = "Combat";
 					damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);
 				}

@@ -115,7 +115,7 @@ namespace Game
 				healEquation = gameDatabase.GetEquationAndMultipliers(equationId);
 				
 				if(healEquation == null || healEquation.equation == null) {
-					Logs.Log("Heal equation id not found: " + equationId);
+					Log.Info("Heal equation id not found: " + equationId);
 					equationId = "Combat/Heal";
 					healEquation = gameDatabase.GetEquationAndMultipliers(equationId);
 				}
