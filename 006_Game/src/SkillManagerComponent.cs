@@ -197,7 +197,7 @@ namespace Game
             GameObject.AnyChildComponentAdded += OnChildComponentAdded;
             GameObject.AnyChildComponentRemoved += OnChildComponentRemoved;
 
-            applicationRole = ApplicationRole.None;
+            applicationRole = new Game.Util.ApplicationRole(World);
             skillSynchronizationEnabled = false;
 
             previousUsableState = new Dictionary<SkillComponent.SkillHudPositionId, bool>();
