@@ -72,7 +72,7 @@ namespace Game
             // countdown.
             if (unTrackTimer > 0)
             {
-                unTrackTimer -= Time.frameDelta;
+                unTrackTimer -= World.DeltaTime;
                 if (unTrackTimer <= 0)
                     FinalizeTracking();
             }

@@ -487,7 +487,7 @@ namespace Game
             {
                 // The new end is measured from the object's current position, not from the
                 // component's StartPosition.
-                var newPosition = affectedObject.WorldPosition + newDir * (lm.EndPosition - lm.StartPosition).Magnitude;
+                var newPosition = affectedObject.WorldPosition + newDir * (lm.EndPosition - lm.StartPosition).Length;
                 if (!canGoThroughWalls && !MoveObjectOnNavmesh(ref newPosition, false))
                     continue;
                 lm.UpdateEndPosition(newPosition);
@@ -734,7 +734,7 @@ namespace Game
                 SearchRadiusComponent s = target.GetComponent<SearchRadiusComponent>();
 
                 if (s != null)
-                    s.Activate();
+                    s.Enabled = true;
             }
 
             BroadcastOnTargetFinishedMovement(target, isRequestedPosition, interrupted);

@@ -570,7 +570,7 @@ namespace Game
                 // All targets within radius 3 that pass targetFilters are ordered by squared
                 // distance to the caster, nearest first. Squaring keeps the order of the
                 // distances, e.g. 2 and 3 become 4 and 9.
-                targets.Sort((lhs, rhs) => (lhs.WorldPosition - ParentObject.gameObject.WorldPosition).sqrMagnitude.CompareTo((rhs.WorldPosition - ParentObject.gameObject.WorldPosition).sqrMagnitude));
+                targets.Sort((lhs, rhs) => (lhs.WorldPosition - ParentObject.GameObject.WorldPosition).LengthSq.CompareTo((rhs.WorldPosition - ParentObject.GameObject.WorldPosition).LengthSq));
 
                 // Only the nearest target is reported, in place of the object actually hit. Its
                 // hit position is its own position moved back along direction, with -direction as

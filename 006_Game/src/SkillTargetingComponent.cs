@@ -405,7 +405,7 @@ namespace Game
             {
                 Marker marker = markers[i];
                 // List entries past the enum count reuse the last template path for their name.
-                int index = Mathf.Min(i, (int)MarkerType.MarkerTypeCount - 1);
+                int index = Math.Min(i, (int)MarkerType.MarkerTypeCount - 1);
 
                 // The name is the type name plus the template path up to its first ':'.
                 marker.GameObject.Name = GetType().Name + ' ' + SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[index].Split(':')[0];
@@ -747,12 +747,12 @@ namespace Game
                 }
 
                 // With no input, the marker faces backwards.
-                if (direction.SquaredLength == 0)
+                if (direction.LengthSq == 0)
                     direction = -transform.Forward;
             }
 
             //Calculate angle
-            angle = Mathf.Atan2(direction.X, direction.Z) * Mathf.Rad2Deg;
+            angle = (float)Math.Atan2(direction.X, direction.Z) * Angle.Rad2Deg;
             dirAngle = Mathf.Wrap360(angle);
             Rotor3 r = Rotor3.FromEuler(new Vector3(0, dirAngle, 0));
 
@@ -785,9 +785,9 @@ namespace Game
             //Rotate cone with the user's input
             Vector2 posToInputAxisDifferende = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.XZ.Normalized;
             if (character!= null)
-                character.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Mathf.Rad2Deg / 360.0f * Mathf.TwoPi;
+                character.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
             if(null != tacticalModeComponent)
-                tacticalModeComponent.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Mathf.Rad2Deg / 360.0f * Mathf.TwoPi;
+                tacticalModeComponent.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
             
             //Center and rotate the model corresponding to the arrow marker
             if (arrowMakerBone != null)
@@ -797,7 +797,7 @@ namespace Game
 
                 // Skipped for a zero direction. This always happens with a lock, because position
                 // then equals transform.Position.
-                if (direction2.SquaredLength > 0.0f)
+                if (direction2.LengthSq > 0.0f)
                     arrowMakerBone.LocalRotation = Rotor3.FromToRotation(Vector3.Backward, direction2);
             }
 
@@ -935,7 +935,7 @@ namespace Game
                         currentLockedTargetMarkerParenthesis.GameObject.Enabled = false;
                         currentLockedTarget = null;
                     }
-                    else currentLockedTargetTimer -= Time.DeltaTime;
+                    else currentLockedTargetTimer -= World.DeltaTime;
                 }
                 else
                 {
@@ -952,7 +952,7 @@ namespace Game
                         currentLockedTargetMarkerCircle.GameObject.Enabled = false;
                         currentLockedTarget = null;
                     }
-                    else currentLockedTargetTimer -= Time.DeltaTime;
+                    else currentLockedTargetTimer -= World.DeltaTime;
                 }
             }
         }
@@ -989,7 +989,7 @@ namespace Game
         {
             // Needs a CharacterInputComponent among the parents.
             ApplyRotation(CurrentSkill, GameObject.LocalRotation * Rotor3.FromEuler(new Vector3(0, 
-                GameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Mathf.Rad2Deg, 0)));
+                GameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Angle.Rad2Deg, 0)));
         }
 
         public void SaveTargeting()

@@ -125,7 +125,7 @@ using Component = Ixtarex.Engine.Component;
             Vector3 ownerFrontDir = dir;
             // A zero-length direction cannot give an orientation, so the owner's facing is used
             // instead. Any non-zero vector is passed on as given.
-            if (ownerFrontDir.LengthSquared() == 0.0f)
+            if (ownerFrontDir.LengthSq == 0.0f)
                 ownerFrontDir = this.GameObject.Front();
 
             string selectedTemplate = this.GetUsedTemplateToUse(this.GameObject, this.UsedZoneTemplate, anticipation);
