@@ -6,7 +6,7 @@ namespace Game
     /// </summary>
     public class SkillMorphemeEventArgs : SkillEventArgs
     {
-        public string TrackName { set; private get; }
-        public string EventName { set; private get; }
+        public string TrackName { set; get; }
+        public string EventName { set; get; }
     }
 }

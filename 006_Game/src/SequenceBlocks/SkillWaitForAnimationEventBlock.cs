@@ -5,8 +5,8 @@ using Connection = Ixtarex.Sequences.Connection;
 namespace Game.SequenceBlocks
 {
     /// <summary>
-    /// Subscribes to the animator's DiscreteEvent on the in port and triggers once the named event
-    /// arrives for this skill's own game object. Run itself sets no NextToRun.
+    /// Subscribes to the skill's discrete animation events on the in port and triggers once the
+    /// named event arrives from this skill. Run itself sets no NextToRun.
     /// </summary>
     [SequenceBlock("Wait for Animation Event", "Skills/Waits")]
     internal class SkillWaitForAnimationEventBlock : ActionBlock
@@ -60,7 +60,7 @@ namespace Game.SequenceBlocks
 
                 // Only one waiting context is held; a later run replaces it.
                 waitingContext = context;
-                 this.skill.NavigationComponent.Animator.DiscreteEvent += OnDiscreteEvent;
+                 this.skill.OnDiscreteAnimationEvent += OnDiscreteEvent;
             }
         }
 
@@ -70,20 +70,20 @@ namespace Game.SequenceBlocks
             // leaves the wait in place.
             if (context == waitingContext)
             {
-                this.skill.NavigationComponent.Animator.DiscreteEvent -= OnDiscreteEvent;
+                this.skill.OnDiscreteAnimationEvent -= OnDiscreteEvent;
 
             }
         }
 
-        void OnDiscreteEvent(object sender, MorphemeEventArgs e)
+        void OnDiscreteEvent(object sender, SkillMorphemeEventArgs e)
         {
-            // The event name must match exactly (ordinal, case-sensitive). The sender is cast to
-            // SkillAnimationRequestExtension, and events aimed at other game objects are ignored.
-            if (AnimationEvent == e.EventName && this.skill.GameObject == ((SkillAnimationRequestExtension)sender).Target.GameObject)
+            // The event name must match exactly (ordinal, case-sensitive). Events raised by other
+            // skills are ignored.
+            if (AnimationEvent == e.EventName && sender == this.skill)
             {
-                Trigger(waitingContext);
+                waitingContext.scriptContext_EventTriggered(this, new EventTriggeredEventArgs(animationEventConnection, null, new System.Collections.Generic.Dictionary<Connection, object>()));
                 // Unsubscribing after the first match makes the block fire once per wait.
-                this.skill.NavigationComponent.Animator.DiscreteEvent -= OnDiscreteEvent;
+                this.skill.OnDiscreteAnimationEvent -= OnDiscreteEvent;
             }
         }
 
