@@ -9,6 +9,11 @@ namespace Game
 	/// </summary>
 	public class PlayerPartySpawnedEventArgs : EventArgs
 	{
+		public PlayerPartySpawnedEventArgs(List<GameObject> spawnedCharacters)
+		{
+			SpawnedCharacters = spawnedCharacters;
+		}
+
 		public List<GameObject> SpawnedCharacters
 		{
 			get;

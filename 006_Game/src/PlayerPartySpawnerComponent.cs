@@ -4,6 +4,7 @@ using System.Linq;
 using System.ComponentModel;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
@@ -379,13 +380,13 @@ namespace Game
     {
       base.OnStart();
 
-      tacticalModeCmp = game.GetFirstComponentOfTypeHierarchy<TacticalModeComponent>();
-      navMesh = game.GetFirstComponentOfTypeHierarchy<Ixtarex.Engine.NavMeshComponent>();
-      gameDatabase = game.GetFirstComponentOfTypeHierarchy<GameDatabase>();
-      formationCalculation = game.GetFirstComponentOfTypeHierarchy<FormationCalculationComponent>();
-      characterPool = game.GetFirstComponentOfTypeHierarchy<CharacterPoolComponent>();
-      hud = game.GetFirstComponentOfTypeHierarchy<HudComponent>();
-      outfitDataComponent = game.GetFirstComponentOfTypeHierarchy<OutfitDataComponent>();
+      tacticalModeCmp = World.Root.GetComponent<TacticalModeComponent>(true);
+      navMesh = World.Root.GetComponent<Ixtarex.Engine.NavMeshComponent>(true);
+      gameDatabase = World.Root.GetComponent<GameDatabase>(true);
+      formationCalculation = World.Root.GetComponent<FormationCalculationComponent>(true);
+      characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
+      hud = World.Root.GetComponent<HudComponent>(true);
+      outfitDataComponent = World.Root.GetComponent<OutfitDataComponent>(true);
 
       BaseGame baseGame = game as BaseGame;
       // The cast result is used without further checks below, so the game must be a BaseGame.
@@ -425,7 +426,7 @@ namespace Game
 
     private async void FinalizePlayerPartySpawn(List<GameObject> spawnedCharacters)
     {
-      MultiplayerConfig multiplayerConfig = game.GetFirstComponentOfTypeHierarchy<MultiplayerConfig>();
+      MultiplayerConfig multiplayerConfig = World.Root.GetComponent<MultiplayerConfig>(true);
 
       // Without a multiplayer config this returns early, and no spawned event is sent.
       if (multiplayerConfig == null)
@@ -441,7 +442,7 @@ namespace Game
         GameObject character = await mainCharacterManager.GetHero(playerId, i);
 
         // A missing hero is only asserted. The null is still added to the list.
-        Logger.Assert(character != null, "Failed to spawn hero with id " + game.LocalPlayer.SelectedHeroIndices[i]);
+        Log.Assert(character != null, "Failed to spawn hero with id " + game.LocalPlayer.SelectedHeroIndices[i]);
         spawnedCharacters.Add(character);
       }
 
@@ -508,7 +509,7 @@ namespace Game
         Vector3 formationVector = movingOffset * forwardVec;
         spawnPosition = parentLocation.WorldLocation - formationVector;
 
-        Vector3 rightVector = Vector3.Cross(Vector3.up, formationVector.normalized).normalized;
+        Vector3 rightVector = Vector3.Cross(Vector3.Up, formationVector.Normalized).Normalized;
 
         // Once we go past the 0 index, we want to go left first.
         int directionOffset = ((numberOfCharactersSpawned % 2 == 0) ? -1 : 1);
@@ -528,7 +529,7 @@ namespace Game
 
       // Identity is the fallback. When a parent exists, the parent target's local rotation
       // replaces it.
-      spawnRotation = Quaternion.identity;
+      spawnRotation = Quaternion.Identity;
 
       // Spawn at a random possible formation point.
       if (characterSpawnInfo.Parent != null)
@@ -591,13 +592,13 @@ namespace Game
     {
       if (formationZoneGO == null)
       {
-        Logger.Error(this, "Could not find Formation Zone by given name. Formation zone game object is null");
+        Log.Error("Could not find Formation Zone by given name. Formation zone game object is null");
         return;
       }
       FormationZoneComponent formationZone = formationZoneGO.GetComponent<FormationZoneComponent>();
       if (formationZone == null)
       {
-        Logger.Error(this, "Could not find Formation Zone by given name. Formation zone component is null");
+        Log.Error("Could not find Formation Zone by given name. Formation zone component is null");
         return;
       }
       IEnumerable<GameObject> charList = mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId);
@@ -750,7 +751,7 @@ namespace Game
         // The walk-talk flag is sent only to characters standing on the nav mesh.
         if (character != null && character.FindComponent<BaseBody>().IsCharacterOnNavMesh(true))
         {
-          TacticalModeComponent tacticalMode = game.GetFirstComponentOfTypeHierarchy<TacticalModeComponent>();
+          TacticalModeComponent tacticalMode = World.Root.GetComponent<TacticalModeComponent>(true);
 
           // The flag is emitted when there is no tactical mode at all, or when the current module
           // is character customization.
@@ -813,7 +814,7 @@ namespace Game
         {
           matchData = new MOBAMatchData();
           matchData.SeedValue = randomSeed;
-          Logger.Warn("Starting with null match data");
+          Log.Warning("Starting with null match data");
         }
         if (matchData != null)
           matchData.Init(randomSeed, baseGame);
@@ -879,7 +880,7 @@ namespace Game
           }
         }
 
-        var characterMeshResources = game.GetFirstComponentOfTypeHierarchy<CharacterMeshResourceLoaderComponent>();
+        var characterMeshResources = World.Root.GetComponent<CharacterMeshResourceLoaderComponent>(true);
 
         if (characterMeshResources != null)
         {
