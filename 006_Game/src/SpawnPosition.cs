@@ -80,7 +80,7 @@ namespace Game
 				this.objectsToSpawn[i].obj = new GameObject("SpawnHolder_" + i + "_" + this.spawnPath);
 				this.objectsToSpawn[i].obj.LoadScene(this.spawnPath);
 				this.objectsToSpawn[i].obj.EnableUpdateOptimization = true;
-				GameObject.ActivationGroup activationGroup = base.gameObject.ActivationState.CreateActivationGroup();
+				GameObject.ActivationGroup activationGroup = base.GameObject.ActivationState.CreateActivationGroup();
 				this.objectsToSpawn[i].obj.Activate(activationGroup, GameObject.ActivationMode.All);
 			}
 			// Holders exist only when generateHolders is set. Otherwise spawnPositions stays empty
@@ -90,7 +90,7 @@ namespace Game
 				for (int j = 0; j < 100; j++)
 				{
 					GameObject gameObject = new GameObject("holder_" + j);
-					gameObject.Parent = base.gameObject;
+					gameObject.Parent = base.GameObject;
 					SpawnPosition spawnPosition = (SpawnPosition)gameObject.AddComponent(typeof(SpawnPosition).Name);
 					spawnPosition.objToSpawn = this.objectsToSpawn[j];
 					this.spawnPositions.Add(spawnPosition);

@@ -458,11 +458,11 @@ namespace Ixtarex.Sequences
             // 10.2 s.
             if (targetValid == false && nbCharacters > 0
                 && (charComp.state.currentState != Character.State.UsingSkill) && (charComp.state.currentState != Character.State.Casting)
-                && World.TotalTime - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
+                && (float)charComp.World.TotalTime - lastExecution > (highPriorityQueue.Contains(gameObject) ? 0f : 0.2f))
             {
                 ++nbExecutionsThisFrame;
-                lastExecution = World.TotalTime;
-                lastOverallExecution = World.TotalTime;
+                lastExecution = (float)charComp.World.TotalTime;
+                lastOverallExecution = (float)charComp.World.TotalTime;
 
                 if (charInput != null)
                 {
@@ -665,7 +665,7 @@ namespace Ixtarex.Sequences
                                         aiTargeting.ExecutionsCount = 0;
                                         // A destination at the character's current x and z is
                                         // passed as null rather than as the current spot.
-                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.x || navDest.Z != gameObject.WorldPosition.z ? navDest : null);
+                                        ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<AttackComponent>().AttackTarget(comp.GameObject, navDest.X != gameObject.WorldPosition.X || navDest.Z != gameObject.WorldPosition.Z ? navDest : null);
 
                                         targetValid = true;
 
