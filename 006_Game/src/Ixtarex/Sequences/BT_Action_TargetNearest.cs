@@ -105,7 +105,7 @@ namespace Ixtarex.Sequences
                     {
                         // A skill still running when the target changes is dropped, and the
                         // character is pushed 1.5 units away from the new target.
-                        if (currentSkill.OnSkillFinished == false)
+                        if (currentSkill.Stopped == false)
                         {
                             skillStarted = false;
                             currentSkill = null;
@@ -171,7 +171,7 @@ namespace Ixtarex.Sequences
                                 // A ready skill is not stopped, is cooled down and has not
                                 // fizzled. The highest casting kind wins, and ties keep the
                                 // earliest index because the comparison is strict.
-                                if ((skills[i].OnSkillFinished == false) && (skills[i].CooledDown == true) && (skills[i].fizzled == false))
+                                if ((skills[i].Stopped == false) && (skills[i].CooledDown == true) && (skills[i].fizzled == false))
                                 {
                                     int skillPriority = SkillDataComponent.GetCastingKindFromSkillData(skills[i].skillData);
                                     if (skillPriority > bestSkillPriority)
