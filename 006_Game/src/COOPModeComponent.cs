@@ -7,7 +7,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 
 namespace Game
 {
-	public class COOPModeComponent : UserTableComponent
+	public class COOPModeComponent : TableComponent
 	{
 		private string _presetID;
 		[SyncReliable(mode: SyncAttribute.DirtyAttributeMode.NotifySet)]
@@ -88,9 +88,9 @@ namespace Game
 
             // Only the server listens to fights and messages the clients, so fightManager stays
             // null on clients.
-            if(isServer)
+            if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
             {
-				fightManager = Ixtarex.Engine.GeneralManager.GetManagerComponent<FightManagerComponent>();
+				fightManager = World.Root.GetComponent<FightManagerComponent>(true);
 				if(fightManager != null)
 				{
 					fightManager.FightOverEvent += FightManager_FightOverEvent;

@@ -165,6 +165,11 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The co-op preset the descriptor's enemy belongs to.
+        /// </summary>
+        public string COOPPresetID { get; set; }
+
         [TemplateIgnore(true)]
         [Browsable(false)]
         public SpawnedHeroData SpawnData
