@@ -31,13 +31,13 @@ namespace Game
 
 		protected override void OnCreate()
 		{
-			character = GetComponent<CharacterComponent>();
+			character = GameObject.GetComponent<CharacterComponent>();
 		}
 
 		// Called when this object becomes enabled and active
 		public override void OnStart()
 		{
-			multiplayer = GetComponent<MultiplayerComponent>();
+			multiplayer = GameObject.GetComponent<MultiplayerComponent>();
 		}
 
 		public override void OnUpdate()

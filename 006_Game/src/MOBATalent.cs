@@ -15,6 +15,10 @@ namespace Game
         Element element;
         public string TalentName
         {
+            get
+            {
+                return talentName;
+            }
             set
             {
                 talentName = value;

@@ -212,7 +212,7 @@ namespace Game
                         {
                             foreach (MOBATalent talent in availableTalents)
                             {
-                                if (talent.Name == chosenTalentName)
+                                if (talent.TalentName == chosenTalentName)
                                 {
                                     chosenTalent = talent;
                                     break;
@@ -235,11 +235,11 @@ namespace Game
         void FightStartedEvent(object sender, FightStartEventArgs e)
         {
             currentCharacter = player.Character.GetComponent<CharacterComponent>();
-            multiplayer = MultiplayerComponent.Instance;
+            multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
             GameServices gameServices = GameServices.GetService();
-            gameDatabase = gameServices.GetComponent<GameDatabase>();
-            fightManager = FightManagerComponent.Instance;
-            hud = HudComponent.Instance;
+            gameDatabase = World.Root.GetComponent<GameDatabase>(true);
+            fightManager = World.Root.GetComponent<FightManagerComponent>(true);
+            hud = HudComponent.Get();
             pendingTalentChoices = new System.Collections.Generic.List<PendingTalentChoice>();
             disconnectedPlayerCancellationTokenSource = new CancellationTokenSource();
 
@@ -328,11 +328,11 @@ namespace Game
             {
                 foreach (string newTalentName in ChosenTalentNames)
                 {
-                    if (!chosenTalents.Exists(ct => ct.Name == newTalentName))
+                    if (!chosenTalents.Exists(ct => ct.TalentName == newTalentName))
                     {
                         foreach (MOBATalent mt in AllTalents)
                         {
-                            if (mt.Name == newTalentName)
+                            if (mt.TalentName == newTalentName)
                             {
                                 chosenTalents.Add(mt);
                                 break;
