@@ -6,7 +6,6 @@ using Ixtarex.Util;
 using Game;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
-using Game.Components.Online;
 
 namespace Game
 {
@@ -654,7 +653,7 @@ namespace Game
 				{
 					this.defaultLookAtObject = new GameObject("LookAt");
 				}
-				this.defaultLookAtObject.Transform.LocalPosition = value;
+				this.defaultLookAtObject.LocalPosition = value;
 			}
 		}
 
@@ -771,7 +770,7 @@ namespace Game
 				// Each frame the current look-at object is moved to the main character's position
 				// 1.2 units lower. This also moves an object or position given through SetLookAt
 				// or SetLookAtObject.
-				this.lookAtObject.Transform.LocalPosition = this.mainCharacterManager.GetMainCharacter().Transform.LocalPosition - new Vector3(0f, 1.2f, 0f);
+				this.lookAtObject.LocalPosition = this.mainCharacterManager.GetMainCharacter().LocalPosition - new Vector3(0f, 1.2f, 0f);
 			}
 			base.OnUpdate();
 		}
@@ -827,8 +826,8 @@ namespace Game
 		{
 			// The old position must be read before the boss is moved, because the direction is
 			// measured from it.
-			Vector3 localPos = this.Owner.Transform.LocalPosition;
-			this.Owner.Transform.LocalPosition = position;
+			Vector3 localPos = this.GameObject.Transform.LocalPosition;
+			this.GameObject.Transform.LocalPosition = position;
 			// The angle of (position - old position) is negated, converted from radians to
 			// degrees, shifted by 180 and wrapped into 0..360, then scaled to 0..1. Example: π/2
 			// rad gives -90°, +180 gives 90°, and 0.25 is pushed.
@@ -937,15 +936,15 @@ namespace Game
 				array[1] = skill.SkillSection.ToString();
 				array[2] = "' on skill '";
 				int num = 3;
-				GameObject owner = skill.Owner;
+				GameObject owner = skill.SkillOwner;
 				array[num] = ((owner != null) ? owner.DisplayName : null);
 				array[4] = " ";
 				int num2 = 5;
-				GameObject owner2 = skill.Owner;
+				GameObject owner2 = skill.SkillOwner;
 				array[num2] = ((owner2 != null) ? owner2.AssetPath : null);
 				array[6] = "'. Defaulting to '";
 				array[7] = CharacterComponent.AnimIndexes.SkillIndexLabels[0];
-				Debug.Log(string.Concat(array));
+				Log.Info(string.Concat(array));
 				base.PushMorpheme(BossMorphemeID.SkillIndex, 0f);
 				base.PushMessage(BossMorphemeMessage.Attack);
 				break;

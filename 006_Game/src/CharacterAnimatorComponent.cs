@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Morpheme;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
-using Game.Collections;
-using Game.RigAnimations;
 using BattleState = Ixtarex.Util.BattleSystem.BattleState;
 using System.Linq;
 
@@ -354,6 +351,22 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// A message is known to the network by its name.
+		/// </summary>
+		protected override int GetMessageID(MorphemeMessage message)
+		{
+			return Morpheme.GetMessageId(message.ToString());
+		}
+
+		/// <summary>
+		/// A control parameter is known to the network by its node name.
+		/// </summary>
+		protected override int GetControlParameterID(MorphemeID controlParameter)
+		{
+			return Morpheme.GetNodeIDFromNodeName(controlParameter.ToString());
+		}
+
 		[Scriptable]
 		public void StartLookAt(GameObject target)
 		{
@@ -450,7 +463,7 @@ namespace Game
 						waitingForTag[MorphemeMessageAttributes[msgID].ValidState].Add(msgID);
 
 						Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
-							BILogger.IssueSeverity.WARNING, message, GameObject.name, "MSC_E1");
+							BILogger.IssueSeverity.WARNING, message, GameObject.Name, "MSC_E1");
 						return;
 					}
 
@@ -460,7 +473,7 @@ namespace Game
 				{
 					Game.Services.Get<BILogger>().AddIssue(BILogger.IssueType.CHARACTER, BILogger.IssueSubType.MSCHECHER,
 							BILogger.IssueSeverity.ERROR, "Message " + msgID + " can only be sent when character is in " +
-							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + Graph.Name, GameObject.name, "MSC_E1");
+							MorphemeMessageAttributes[msgID].ValidState + " animation state, reached " + Graph.Name, GameObject.Name, "MSC_E1");
 				}
 			}
 		}

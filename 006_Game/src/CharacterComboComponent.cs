@@ -1,4 +1,3 @@
-using Game.Components.Online;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
@@ -11,7 +10,7 @@ namespace Game
     /// OnPostUpdate.
     /// </summary>
     [Component("Character/Combo", false)]
-    class CharacterComboComponent : UserPropertyTableComponent, Ixtarex.Aspects.IFastAccess
+    class CharacterComboComponent : PropertyTableComponent, Ixtarex.Aspects.IFastAccess
     {
         #region FAST access related infrastructure
         static System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int> __FastAccessMap = new System.Collections.Generic.Dictionary<Ixtarex.Aspects.FastTokenKey, int>()
@@ -20,7 +19,7 @@ namespace Game
 
         void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)
         {
-            switch ((Ixtarex.Aspects.FastTokenKey)token)
+            switch (token)
             {
             }
         }
@@ -45,6 +44,7 @@ namespace Game
         [TemplateIgnore(true)]
         public int CurrentComboValue
         {
+            get { return _currentComboValue; }
             private set
             {
                 // Assigning the current value again raises no notification.
@@ -105,9 +105,9 @@ namespace Game
         protected override void OnCreate()
         {
             // The combo still works without a character; only an error is logged.
-            if (!FindComponent(out character))
+            if (!GameObject.FindComponent(out character))
             {
-                Debug.LogError("CharacterComboComponent needs a CharacterComponent.");
+                Log.Error("CharacterComboComponent needs a CharacterComponent.");
             }
             eventTriggered = 0;
         }
@@ -134,14 +134,14 @@ namespace Game
 
         protected override void OnTableRefreshed()
         {
-            if (Table == null) return;
+            if (table == null) return;
         }
 
         void OnCharacterDamageDealt(object sender, DamageDealtEventArgs e)
         {
         }
 
-        [Remote(RemoteAttribute.Permission.Owner, RemoteAttribute.Permission.Server, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void ResetCurrentCombo()
         {
             CurrentComboValue = 0;

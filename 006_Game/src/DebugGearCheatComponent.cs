@@ -3,8 +3,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Game.Achievements;
 using Game.Util;
 
 namespace Game
@@ -49,13 +47,13 @@ namespace Game
 			// The profile is fetched on the first call only and reused after that.
 			if (playerProfileComponent == null)
 			{
-				playerProfileComponent = await Game.GetLocalPlayerProfile(ct, gameObject);
+				playerProfileComponent = await Game.GetLocalPlayerProfile(ct, GameObject);
 			}
 
-			var aiInventory = gameObject.GetComponent<AIInventoryComponent>();
+			var aiInventory = GameObject.GetComponent<AIInventoryComponent>();
 			if (aiInventory == null)
 			{
-				Debug.LogError("GiveGearTest : AIInventoryComponent not found. Aborting the AddGearTemplate.");
+				Ixtarex.Log.Error("GiveGearTest : AIInventoryComponent not found. Aborting the AddGearTemplate.");
 				return;
 			}
 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using Random = Ixtarex.Engine.Random;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -29,9 +30,9 @@ namespace Game
         }
 
         /// <summary>
-        /// Tunnels with local scope, starting from this object.
+        /// Tunnels down from this object.
         /// </summary>
-        public static readonly RoutedEvent<DestructibleDeathEventArgs> DestructibleDeathEvent = new RoutedEvent<DestructibleDeathEventArgs>("DestructibleDeath", RoutingStrategy.Tunnel, RoutedEventScope.Local);
+        public static readonly RoutedEvent<DestructibleDeathEventArgs> DestructibleDeathEvent = new RoutedEvent<DestructibleDeathEventArgs>(RoutingStrategy.Tunnel);
 
         public Time UnspawnAfterDeathTimer { private get; set; }
         private Time AlphaTimer { set; get; }
@@ -78,7 +79,33 @@ namespace Game
         private bool isDead = false;
         public bool IsDead { get { return isDead; } }
 
-        public bool CanBeSelected { set; private get; } = false;
+        public Vector3 Position { get { return GameObject.WorldPosition; } }
+
+        /// <summary>
+        /// A destructible is picked on the box of its main collider.
+        /// </summary>
+        public bool IsNearlyCircular()
+        {
+            return false;
+        }
+
+        /// <summary>
+        /// Half the larger horizontal side of the main collider's box (0 without a collider).
+        /// </summary>
+        public float GetRadius()
+        {
+            if (mainCollider == null)
+                return 0f;
+            AxisBox3 box = mainCollider.LocalBoundingBox;
+            return System.Math.Max(box.Max.X - box.Min.X, box.Max.Z - box.Min.Z) * 0.5f;
+        }
+
+        public bool CanBeSelectedBy(CharacterComponent character, bool mustSee)
+        {
+            return CanBeSelected && !isDead;
+        }
+
+        public bool CanBeSelected { set; get; } = false;
 
         [ScriptableAttribute]
         public event System.EventHandler DestructibleActivatedEvent;
@@ -107,6 +134,10 @@ namespace Game
         private FactionComponent faction;
         public FactionComponent Faction
         {
+            get
+            {
+                return this.faction;
+            }
             set
             {
                 this.faction = value;
@@ -230,7 +261,7 @@ namespace Game
 
                     if (chest != null)
                     {
-                        chest.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.Transform.WorldPosition;
+                        chest.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.WorldPosition;
                         chest.GetComponent<DynamicResourceComponent>().Value = gainedGoldBudget;
                         // Position and gold value are assigned before the chest is flagged to
                         // spawn.
@@ -254,7 +285,7 @@ namespace Game
 
             if (fx != null)
             {
-                fx.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.Transform.WorldPosition;
+                fx.GetComponent<Ixtarex.Engine.TransformComponent>().Position = GameObject.WorldPosition;
                 fx.DynamicallySpawn = true;
             }
 
@@ -305,21 +336,21 @@ namespace Game
             var destroyTweenComponent = new TweenerComponent();
 
             var path = new List<Vector3>();
-            path.Add(GameObject.Transform.WorldPosition);
+            path.Add(GameObject.WorldPosition);
 
             // The delta is always zero. The midpoint is therefore the current position at height
             // 14, and the path rises there and returns to its start.
-            var bezierDelta = GameObject.Transform.WorldPosition - GameObject.Transform.WorldPosition;
+            var bezierDelta = GameObject.WorldPosition - GameObject.WorldPosition;
 
-            var bezierMiddlePoint = GameObject.Transform.WorldPosition + (bezierDelta / 2);
+            var bezierMiddlePoint = GameObject.WorldPosition + (bezierDelta / 2);
 
             bezierMiddlePoint.Y = 14f;
 
             path.Add(bezierMiddlePoint);
 
-            path.Add(GameObject.Transform.WorldPosition);
+            path.Add(GameObject.WorldPosition);
 
-            destroyTweenComponent.MoveToHeight((t) => { GameObject.Transform.WorldPosition = t; }, path, 5, GameObject.Transform.WorldPosition);
+            destroyTweenComponent.MoveToHeight((t) => { GameObject.WorldPosition = t; }, path, 5, GameObject.WorldPosition);
             // The tween duration and AlphaTimer both use 5.
             AlphaTimer = new Time(5);
 
@@ -368,7 +399,7 @@ namespace Game
         public void ActivateDestructibleFromPosition(Ixtarex.Engine.Vector3 position)
         {
             // The impulse points from the given position toward this object.
-            ActivateDestructible(health.GameObject.Transform.WorldPosition - position);
+            ActivateDestructible(health.GameObject.WorldPosition - position);
         }
 
         /// <summary>

@@ -7,14 +7,8 @@ using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
-using Game.TAM.AI;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Layout;
-using Game.UI.Common;
 using GL_VFX = Game.UI.VisualEffects;
-using Game.UI.Visuals;
-using Game.Util.Vfx;
 
 namespace Game
 {
@@ -68,7 +62,7 @@ namespace Game
 
         private GridComponent grid;
 
-        internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>("FactionChanged", "Global", false);
+        internal static readonly RoutedEvent<FactionChangedEventArgs> FactionChangedEvent = new RoutedEvent<FactionChangedEventArgs>(RoutingStrategy.Bubble);
         #endregion
 
         #region Events
@@ -249,7 +243,7 @@ namespace Game
                 // Looked up again while null; the first non-null result is cached.
                 if (mainCharacterManager == null)
                 {
-                    mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
+                    mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
                 }
 
                 return mainCharacterManager;
@@ -258,7 +252,7 @@ namespace Game
 
         public override void OnStart()
         {
-            GameObject shared = gameObject.FindChildByName("Shared");
+            GameObject shared = GameObject.FindChildByName("Shared");
             if (shared != null)
             {
                 // The shared faction receives these same list instances, so the three Adds below
@@ -281,32 +275,32 @@ namespace Game
             objectsVisibleByTheFaction = new HashSet<IFactionVisible>();
             charactersToRevive = new List<CharacterSpawnInfo>();
 
-            mainCharacterManager = gameObject.GetComponent<MainCharacterManagerComponent>();
-            grid = scene.sceneComponents.Find(x => x is GridComponent) as GridComponent;
-            gameplay = scene.GetSceneComponent<GameplayComponent>();
+            mainCharacterManager = GameObject.GetComponent<MainCharacterManagerComponent>();
+            grid = World.Root.GetComponent<GridComponent>(true);
+            gameplay = World.Root.GetComponent<GameplayComponent>(true);
 
-            this.AddRoutedEventHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
-            this.AddRoutedEventHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
+            this.AddHandler<CharacterSpawnedEventArgs>(CharacterComponent.CharacterSpawnedEvent, this.OnCharacterSpawned);
+            this.AddHandler<CharacterUnspawnedEventArgs>(CharacterComponent.CharacterUnspawnedEvent, this.OnCharacterUnspawned);
 
             // These subscriptions exist only on the server. OnStop removes them under the same
-            // check, so Server.IsActive must not change between start and stop.
-            if (Server.IsActive)
+            // check, so the application's role must not change between start and stop.
+            if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted += OnEncounterCompleted;
                 GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted += OnWaveCompleted;
-                this.gameObject.GetComponent<HealthComponent>().OnDamageReceived += this.FactionCharacterDead;
-                GameManager.GameplayManager.FightOver += OnFightOver;
+                this.GameObject.GetComponent<HealthComponent>().DamageReceivedEvent += this.FactionCharacterDead;
+                World.Root.GetComponent<FightManagerComponent>(true).FightOverEvent += OnFightOver;
             }
         }
 
         public override void OnStop()
         {
-            if (Server.IsActive)
+            if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
             {
                 GameManager.GameplayManager.EncounterManager.OnUpdateEncounterCompleted -= OnEncounterCompleted;
                 GameManager.GameplayManager.EncounterManager.OnUpdateWaveCompleted -= OnWaveCompleted;
-                this.gameObject.GetComponent<HealthComponent>().OnDamageReceived -= this.FactionCharacterDead;
-                GameManager.GameplayManager.FightOver -= OnFightOver;
+                this.GameObject.GetComponent<HealthComponent>().DamageReceivedEvent -= this.FactionCharacterDead;
+                World.Root.GetComponent<FightManagerComponent>(true).FightOverEvent -= OnFightOver;
             }
         }
 
@@ -318,7 +312,7 @@ namespace Game
                 for (int i = charactersToRevive.Count - 1; i >= 0; i--)
                 {
                     CharacterSpawnInfo charInfo = charactersToRevive[i];
-                    charInfo.ReviveTimer -= Time.DeltaTime;
+                    charInfo.ReviveTimer -= World.DeltaTime;
 
                     if (charInfo.ReviveTimer <= 0)
                     {
@@ -371,36 +365,36 @@ namespace Game
 
         private void OnCharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
-            CharacterType type = e.SpawnedCharacter.gameObject.GetComponent<CharacterComponent>().type;
+            CharacterType type = e.Character.GameObject.GetComponent<CharacterComponent>().type;
 
             // Spawns without a faction go to the scene's unique "Neutral" object, which must exist
             // and carry a FactionComponent.
-            var faction = e.CharactersFaction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
 
             // A repeated spawn event for an existing member is ignored.
-            if (faction.charactersInTheFaction.Contains(e.SpawnedCharacter))
+            if (faction.charactersInTheFaction.Contains(e.Character))
                 return;
 
             if (faction.isPlayerFaction && type == CharacterType.Player)
             {
                 // Only the server frees the cell at the current position and derives CurrentCell
                 // from it. Every role then fills CurrentCell with the character.
-                if (Server.IsActive)
+                if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                 {
-                    grid.ClearCell(e.SpawnedCharacter.gameObject.transform.localPosition);
-                    e.SpawnedCharacter.CurrentCell = grid.GetCell(e.SpawnedCharacter.gameObject.transform.localPosition);
+                    grid.ClearCell(e.Character.GameObject.LocalPosition);
+                    e.Character.CurrentCell = grid.GetCell(e.Character.GameObject.LocalPosition);
                 }
 
-                grid.FillCell(e.SpawnedCharacter.gameObject, e.SpawnedCharacter.CurrentCell, false);
+                grid.FillCell(e.Character.GameObject, e.Character.CurrentCell, false);
             }
 
-            faction.AddCharacter(e.SpawnedCharacter);
+            faction.AddCharacter(e.Character);
         }
 
         private void OnCharacterUnspawned(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
-            var faction = e.CharactersFaction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
-            CharacterComponent character = e.UnspawnedCharacter.gameObject.GetComponent<CharacterComponent>();
+            var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            CharacterComponent character = e.Character.GameObject.GetComponent<CharacterComponent>();
 
             // Ignored when the character is not a member of that faction.
             if (!faction.charactersInTheFaction.Contains(character))
@@ -413,10 +407,10 @@ namespace Game
             {
                     // The cell is read before ClearCell; on the server it is kept as the
                     // character's CurrentCell.
-                    Cell curCell = grid.GetCell(e.UnspawnedCharacter.gameObject.transform.localPosition);
-                    grid.ClearCell(e.UnspawnedCharacter.gameObject.transform.localPosition);
+                    Cell curCell = grid.GetCell(e.Character.GameObject.LocalPosition);
+                    grid.ClearCell(e.Character.GameObject.LocalPosition);
 
-                    if (Server.IsActive)
+                    if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                     {
                         character.CurrentCell = curCell;
                     }
@@ -445,12 +439,12 @@ namespace Game
 
         private void FactionCharacterDead(object sender, DamageReceivedEventArgs e)
         {
-            CharacterComponent characterDead = gameObject.GetComponent<CharacterComponent>();
+            CharacterComponent characterDead = GameObject.GetComponent<CharacterComponent>();
             aliveCharactersInTheFaction.Remove(characterDead);
 
             // Only the player faction reports a lost fight, and only on a lethal hit that leaves
             // the alive list empty.
-            if (e.IsDead && this.isPlayerFaction && this.AliveCharactersInTheFaction.Count() == 0)
+            if (e.IsLethalHit && this.isPlayerFaction && this.AliveCharactersInTheFaction.Count() == 0)
             {
                 EncounterManager encounterManager = GameManager.GameplayManager.EncounterManager;
                 encounterManager.ProcessFightLost(new FightOverEventArgs(encounterManager.CurrentWave, encounterManager.Result));
@@ -462,6 +456,15 @@ namespace Game
         }
         #endregion
 
+        /// <summary>
+        /// True when the object is a character of one of this faction's enemies.
+        /// </summary>
+        public bool IsHostile(GameObject gameObject)
+        {
+            CharacterComponent character = gameObject.GetComponent<CharacterComponent>();
+            return character != null && character.Faction != null && enemiesSet != null && enemiesSet.Contains(character.Faction);
+        }
+
         public void AddCharacter(CharacterComponent character)
         {
             if (charactersInTheFaction.Contains(character))
@@ -469,25 +472,31 @@ namespace Game
             
             // Removing the character from its previous faction first keeps it in exactly one
             // faction; GetFactionComponent must not return null here.
-            character.GetFactionComponent().RemoveCharacter(character);
+            character.Faction.RemoveCharacter(character);
             character.SetFaction(this);
 
             charactersInTheFaction.Add(character);
             // Dead characters join as members but not as alive members.
-            if (!character.IsDead())
+            if (!character.IsDead)
                 aliveCharactersInTheFaction.Add(character);
 
             // AllCharactersDead is raised on a lethal hit once no alive members remain.
-            character.gameObject.AddRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
-            {
-                if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
-                {
-                    allCharactersDeadHandler.Raise(this);
-                }
-            });
+            character.Health.DamageReceivedEvent += MemberDamageReceived;
 
             // Raised after both lists are updated.
-            characterAddedHandler.Raise(this, character);
+            characterAddedHandler?.Invoke(this, character);
+        }
+
+        /// <summary>
+        /// A member's lethal hit that leaves no alive member raises AllCharactersDead. The same
+        /// method is added and removed, so removing a member unhooks it.
+        /// </summary>
+        private void MemberDamageReceived(object sender, DamageReceivedEventArgs e)
+        {
+            if (e.IsLethalHit && this.AliveCharactersInTheFaction.Count() == 0)
+            {
+                allCharactersDeadHandler?.Invoke(this, EventArgs.Empty);
+            }
         }
 
         public void RemoveCharacter(CharacterComponent character)
@@ -495,27 +504,21 @@ namespace Game
             if (!charactersInTheFaction.Contains(character))
                 return;
             
-            character.gameObject.RemoveRoutedEventHandler<DamageReceivedEventArgs>(HealthComponent.DamageReceivedEvent, (h, e) => 
-            {
-                if (e.IsDead && this.AliveCharactersInTheFaction.Count() == 0)
-                {
-                    allCharactersDeadHandler.Raise(this);
-                }
-            });
+            character.Health.DamageReceivedEvent -= MemberDamageReceived;
 
             // Reset to Neutral only if the character still points here. When AddCharacter on
             // another faction calls this, that faction assigns itself right afterwards.
-            if (character.GetFactionComponent() == this)
+            if (character.Faction == this)
             {
-                character.SetFaction(scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>());
+                character.SetFaction(World.Root.GetComponentInChildren<FactionComponent>("Neutral"));
             }
 
             // UnregisterForDestroy is called only for active objects.
-            if (character.gameObject.active)
+            if (character.GameObject.Active)
                 character.UnregisterForDestroy();
 
             // Raised before the lists change, so handlers still see the character as a member.
-            characterRemovedHandler.Raise(this, character);
+            characterRemovedHandler?.Invoke(this, character);
             charactersInTheFaction.Remove(character);
             aliveCharactersInTheFaction.Remove(character);
         }
@@ -523,7 +526,7 @@ namespace Game
         [Remote]
         public void DummyRPC()
         {
-            Debug.LogInfo("This is not a real RPC, I'm just here to initialize the sync mechanism for this gameobject");
+            Log.Info("This is not a real RPC, I'm just here to initialize the sync mechanism for this gameobject");
         }
         #region Visibility Methods
         /// <summary>

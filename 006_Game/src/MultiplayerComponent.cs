@@ -9,6 +9,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
+using Connection = Ixtarex.Engine.Connection;
 
 namespace Game
 {
@@ -54,7 +55,7 @@ namespace Game
             set { factions = value; }
         }
 
-        private MultiplayerSynchronizationComponent multiSync;
+        private GameSynchronizationComponent multiSync;
         private FightManagerComponent fightManager;
         private MOBADataComponent mobaData;
         private GameplayComponent gameplayComp;
@@ -630,10 +631,34 @@ namespace Game
         private bool canProcessSynchronizationPacket;
         private DateTime lastSyncPacketReceived;
 
+        /// <summary>
+        /// The multiplayer component that is running, set from its creation to its stop.
+        /// </summary>
+        private static MultiplayerComponent current;
+
+        /// <summary>
+        /// The running multiplayer component, or null when none was created.
+        /// </summary>
+        public static MultiplayerComponent Get()
+        {
+            return current;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnCreate()
         {
-            
+            current = this;
+        }
+
+        /// <summary>
+        /// Sends a request and its data to the match server over the running client's link and
+        /// answers the reply's data; Connection.SendRequestAsync tells how a refusal, a timeout or
+        /// a lost connection ends.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public System.Threading.Tasks.Task<JObject> SendRequestAsync(JObject data, string action, CancellationToken ct = default(CancellationToken))
+        {
+            return GameClientComponent.Get().CurrentClientLink.Connection.SendRequestAsync(action, data, ct);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -886,7 +911,8 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStop()
         {
-            
+            if (current == this)
+                current = null;
         }
 
         /// <summary>
@@ -894,11 +920,11 @@ namespace Game
         /// it out. The remote methods below follow the same pattern.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, false, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, false, false)]
         public void PingServer(RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void RequestInitialSynchronization(InitialSyncronizationType syncType, bool connectPlayer = false, RemoteSource source = null) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -921,7 +947,7 @@ namespace Game
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastPlayerCharacterDeath(GameObject deadCharacter, Ixtarex.Engine.Time respawnDelay) { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -955,7 +981,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void GetGamePendingResult(RemoteSource source = null)
         {
             
@@ -1029,7 +1055,7 @@ namespace Game
         /// Allow the server to throw a prestart to all player
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastPreStartMultiplayerGame(bool isBeginnerMode)
         { }
 
@@ -1050,21 +1076,21 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastStartMultiplayerGame()
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastEndMultiplayerGame()
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastCountdownUpdate(int value)
         { }
 
@@ -1103,19 +1129,19 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void BroadcastGenericMultiplayerEvent(string message)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.BOTH, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Any, true, false)]
         public void GetGameTimeServer(RemoteSource source = null)
         { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.BOTH, false, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any, false, false)]
         public void SendGameTimeServer(float gameTime)
         { }
 
@@ -1345,7 +1371,7 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         private void BroadcastQuickChatMessage(string messageId, RemoteSource source = null)
         {
             
@@ -1372,7 +1398,7 @@ namespace Game
         /// so adding or removing that parameter silently changes which overload a call binds to.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.SERVER, RemoteAttribute.Permission.CLIENT, true, false)]
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void SendQuickChatMessageToPlayer(PlayerComponent from, string messageId)
         {
             
@@ -1487,21 +1513,21 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendPlayerGodModeCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendPlayerDamageCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendPlayerAutoModeCheat(RemoteSource source = null)
         {
 
@@ -1514,35 +1540,35 @@ namespace Game
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendChampionsLevelUpCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendSkipTimeCheat(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendFakeClientTimeout(RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void WinMultiplayerCheat(FactionComponent clientFaction, bool win, RemoteSource source = null)
         {
             
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        [Remote(RemoteAttribute.Permission.CLIENT, RemoteAttribute.Permission.SERVER, true, false)]
+        [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void SendTriggerCrash(int mode, RemoteSource source = null)
         {
             

@@ -4,9 +4,7 @@ using System.Collections.Generic;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Logs;
-using Ixtarex.Engine.World;
 
 namespace Game
 {
@@ -57,13 +55,13 @@ namespace Game
             // event is subscribed only when a SkillAvailabilityComponent exists.
             if (GetComponents<SkillComponent>().Length > 1)
                 throw new Exception("More than one skill");
-            SkillComponent skill = GetComponent<SkillComponent>();
+            SkillComponent skill = GameObject.GetComponent<SkillComponent>();
             if (skill == null)
                 throw new Exception("No skill");
             skill.SkillStartEvent += Track;
             skill.SkillWithAreaEvent += Track;
             skill.SkillWithTargetEvent += Track;
-            SkillAvailabilityComponent sac = GetComponent<SkillAvailabilityComponent>();
+            SkillAvailabilityComponent sac = GameObject.GetComponent<SkillAvailabilityComponent>();
             if (sac != null)
                 sac.ChargesEmptyEvent += Track;
         }
@@ -156,9 +154,9 @@ namespace Game
                 int chaneel = 0;
                 if (skill.skin != null && skill.skin.getTableEntry("heroPart").Contains("_PTN"))
                     chaneel = 1;
-                if (gameObject.name == "player")
+                if (GameObject.Name == "player")
                     chaneel = 2;
-                if (gameObject.name == "player_PTN")
+                if (GameObject.Name == "player_PTN")
                     chaneel = 3;
 
                 currentName = skill.SkillName + " " + chaneel;
@@ -170,7 +168,7 @@ namespace Game
             // samples gives 310 > 300.
             if (currentTrack.count > 0)
                 if(currentTrack.totalDrawCalls > 30 * currentTrack.count)
-                    Debug.LogError("Very high cost");
+                    Log.Error("Very high cost");
         }
 
         void IFastAccess.SetFastValue(int token, int level, object value)

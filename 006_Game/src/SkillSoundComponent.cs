@@ -61,6 +61,8 @@ namespace Game
 		/// </summary>
 		Dictionary<string, DistanceAnd3D> distancesAnd3D = new Dictionary<string, DistanceAnd3D>();
 
+		bool soundsEnabled = true;
+
 		struct DistanceAnd3D
 		{
 			public bool Is3D;
@@ -237,7 +239,7 @@ namespace Game
 		{
 			get
 			{
-				LogWarning("VFX LifeTimeComponent not Implemented");
+				Log.Warning("VFX LifeTimeComponent not Implemented");
 				return false;
 			}
 		}
@@ -290,7 +292,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlaySoundAtPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlaySoundAtPosition: No sounds assigned");
 			}
 			else
 			{
@@ -304,7 +306,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlaySoundAtPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlaySoundAtPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -324,7 +326,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlaySoundAtObjectPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlaySoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -332,13 +334,13 @@ namespace Game
 				if(allSounds.TryGetValue(name, out soundLabel))
 				{
 					if (impact)
-						GameManager.Instance.SoundManager.Play(soundLabel, affectedObject.Transform.Position);
+						GameManager.Instance.SoundManager.Play(soundLabel, affectedObject.WorldPosition);
 					else
-						PlaySoundWithCulling(soundLabel, affectedObject.Transform.Position);
+						PlaySoundWithCulling(soundLabel, affectedObject.WorldPosition);
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlaySoundAtObjectPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlaySoundAtObjectPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -358,7 +360,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlaySoundOnObject: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlaySoundOnObject: No sounds assigned");
 			}
 			else
 			{
@@ -376,11 +378,11 @@ namespace Game
 					if (impact)
 						soundComponent.SoundEmitter.Play(soundLabel);
 					else
-						PlaySoundWithCulling(soundLabel, affectedObject.Transform.Position);
+						PlaySoundWithCulling(soundLabel, affectedObject.WorldPosition);
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlaySoundOnObject: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlaySoundOnObject: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -428,7 +430,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sounds assigned");
 			}
 			else
 			{
@@ -452,7 +454,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlayLoopingSoundAtPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -467,7 +469,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -475,7 +477,7 @@ namespace Game
 				if(allSounds.TryGetValue(name, out soundLabel))
 				{
 					var newGameObject = GameManager.SpawnEmptyGameObject("SkillSound_"+name);
-					newGameObject.Transform.Position = affectedObject.Transform.Position + new Vector3(0, 0.1f, 0);
+					newGameObject.WorldPosition = affectedObject.WorldPosition + new Vector3(0, 0.1f, 0);
 					newGameObject.AddComponent<TimerComponent>().Set(true, 5.0f, t => newGameObject.Destroy());
 
 					var soundEmitter = newGameObject.AddComponent<SoundEmitter>();
@@ -485,7 +487,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -500,7 +502,7 @@ namespace Game
 		{
 			if(null == allSounds)
 			{
-				LogWarning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
+				Log.Warning("SkillSoundComponent.PlayLoopingSoundAtObjectPosition: No sounds assigned");
 			}
 			else
 			{
@@ -522,7 +524,7 @@ namespace Game
 				}
 				else
 				{
-					LogWarning("SkillSoundComponent.PlayLoopingSoundOnObject: No sound matching name -> "+name);
+					Log.Warning("SkillSoundComponent.PlayLoopingSoundOnObject: No sound matching name -> "+name);
 				}
 			}
 		}
@@ -541,11 +543,11 @@ namespace Game
 			SoundEmitter soundEmitter;
 			if (loopingSoundEmitters.TryGetValue(key, out soundEmitter))
 			{
-				soundEmitter.SetState(state);
+				soundEmitter.SetVXNState(state);
 			}
 			else
 			{
-				LogWarning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
+				Log.Warning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
 			}
 		}
 
@@ -568,7 +570,7 @@ namespace Game
 			// Registers the object's emitter under the key so that later calls by name alone reach
 			// it.
 			loopingSoundEmitters[key] = soundEmitter;
-			soundEmitter.SetState(state);
+			soundEmitter.SetVXNState(state);
 		}
 
 		/// <summary>
@@ -584,12 +586,12 @@ namespace Game
 			{
 				// The emitter is set to the end state before it is powered off. The map entry is
 				// kept.
-				soundEmitter.SetState(EndStateName);
-				soundEmitter.PowerComponent.PowerOff();
+				soundEmitter.SetVXNState(EndStateName);
+				soundEmitter.Stop();
 			}
 			else
 			{
-				LogWarning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
+				Log.Warning("SkillSoundComponent.ChangeLoopingSoundState: No sound matching name -> "+name);
 			}
 		}
 
@@ -610,8 +612,40 @@ namespace Game
 			}
 			var soundEmitter = soundComponent.SoundEmitter;
 
-			soundEmitter.SetState(EndStateName);
-			soundEmitter.PowerComponent.PowerOff();
+			soundEmitter.SetVXNState(EndStateName);
+			soundEmitter.Stop();
+		}
+
+		/// <summary>
+		/// The skill's looping sounds run only while its sounds are enabled
+		/// (SkillComponent.UpdateEnabled): disabling pauses them, enabling resumes them.
+		/// </summary>
+		public void SetSoundsEnabled(bool enabled)
+		{
+			if (soundsEnabled == enabled)
+				return;
+			soundsEnabled = enabled;
+			foreach (SoundEmitter soundEmitter in loopingSoundEmitters.Values)
+			{
+				if (enabled)
+					soundEmitter.Resume();
+				else
+					soundEmitter.Pause();
+			}
+		}
+
+		/// <summary>
+		/// An interrupted skill ends its looping sounds, as StopLoopingSound does for each, then
+		/// takes the given enabled state.
+		/// </summary>
+		public void OnSkillInterrupted(bool enabled)
+		{
+			foreach (SoundEmitter soundEmitter in loopingSoundEmitters.Values)
+			{
+				soundEmitter.SetVXNState(EndStateName);
+				soundEmitter.Stop();
+			}
+			SetSoundsEnabled(enabled);
 		}
 
 		/// <summary>
@@ -707,7 +741,7 @@ namespace Game
 			}
 			else
 			{
-				LogWarning("SkillSoundComponent.PlaySoundWithCulling: No sound matching name -> " + soundLabel);
+				Log.Warning("SkillSoundComponent.PlaySoundWithCulling: No sound matching name -> " + soundLabel);
 			}
 
 		}
@@ -732,16 +766,16 @@ namespace Game
 						string soundLabel;
 						if(elementalImpactSounds.TryGetValue(e.elementOfDamage, out soundLabel))
 						{
-							GameManager.Instance.SoundManager.Play(soundLabel, e.affectedObject.Transform.Position);
+							GameManager.Instance.SoundManager.Play(soundLabel, e.Receiver.Transform.Position);
 						}
 					}
 				}
 				string criticalSoundLabel;
-				if (e.isCriticalDamage && null != elementalImpactSounds
+				if (e.IsCriticalHit && null != elementalImpactSounds
 					&& elementalImpactSounds.TryGetValue(Element.CriticalHit, out criticalSoundLabel)
 					&& !string.IsNullOrEmpty(criticalSoundLabel))
 				{
-					GameManager.Instance.SoundManager.Play(criticalSoundLabel, e.affectedObject.Transform.Position);
+					GameManager.Instance.SoundManager.Play(criticalSoundLabel, e.Receiver.Transform.Position);
 				}
 			}
 		}

@@ -5,6 +5,7 @@ using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -66,6 +67,10 @@ namespace Game
 		[TemplateIgnore(true)]
 		public Dictionary<string, Dictionary<string, object>> DefaultValues
 		{
+			get
+			{
+				return defaultValues;
+			}
 			private set
 			{
 			}
@@ -75,6 +80,10 @@ namespace Game
 		[TemplateIgnore(true)]
 		public SkinComponent CurrentlySelectedSkin
 		{
+			get
+			{
+				return _currentlySelectedSkin;
+			}
 			private set
 			{
 			}

@@ -5,6 +5,7 @@ using Ixtarex.Sequences;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using Component = Ixtarex.Engine.Component;
 
 namespace Game
 {
@@ -98,8 +99,8 @@ namespace Game
 			{
 				return;
 			}
-			Vector3 vector = new Vector3(this.startObject.Position.x, this.startObject.Position.y, this.startObject.Position.z);
-			Vector3 vector2 = new Vector3(this.targetObject.Position.x, this.targetObject.Position.y, this.targetObject.Position.z);
+			Vector3 vector = new Vector3(this.startObject.WorldPosition.x, this.startObject.WorldPosition.y, this.startObject.WorldPosition.z);
+			Vector3 vector2 = new Vector3(this.targetObject.WorldPosition.x, this.targetObject.WorldPosition.y, this.targetObject.WorldPosition.z);
 			Vector3 vector3 = vector2 - vector;
 			// Coincident ends are skipped because a zero-length direction gives no usable
 			// rotation.
@@ -116,7 +117,7 @@ namespace Game
 				Quaternion quaternion3 = viewObject.Orientation;
 				base.gameObject.ComputedOrientation = null;
 				Quaternion orientation = base.gameObject.Orientation;
-				Matrix matrix = Matrix.ComposeScale(this.BaseScale.x, this.BaseScale.y, length) * quaternion2.GetMatrix();
+				Matrix matrix = Matrix.ComposeScale(this.BaseScale.X, this.BaseScale.Y, length) * quaternion2.GetMatrix();
 				// FaceCamera drops to the unfaced orientation below when matrix[2,2] lies outside
 				// ±0.966. AlignedWithCamera always takes this branch.
 				if (this.facingMode != StretchComponent.FacingOption.FaceCamera || (matrix[2, 2] <= 0.966 && matrix[2, 2] >= -0.966))

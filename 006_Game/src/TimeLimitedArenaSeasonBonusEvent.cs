@@ -87,7 +87,7 @@ namespace Game
 
         private void TimeLimitedEventsComponent_OnEventsFinished(object sender, System.Collections.Generic.IEnumerable<TimeLimitedEvent> events)
         {
-            ProcessFinishedEvents(PlayerProfileComponent.Get());
+            ProcessFinishedEvents(PlayerProfileComponent.Instance);
         }
 
         Ixtarex.Util.NonConcurrentTask<bool> processEventsAsync;
@@ -114,7 +114,7 @@ namespace Game
                 foreach (var _event in newEvents)
                 {
                     // Check if there is a new event that starts that needs to handle the event
-                    await _event.HandleEventStart(PlayerProfileComponent.Get());
+                    _event.ApplyOnStart(PlayerProfileComponent.Instance);
 
                     // Cancellation is checked only after an event's start handling completes, so a
                     // running handler always finishes. A cancelled run returns before the
@@ -153,7 +153,7 @@ namespace Game
             foreach (var eventId in profileEvents["_"] as JArray)
             {
                 // Look for the event in the list
-                var _event = TimeLimitedEvents.FirstOrDefault(e => e.Id == (string)eventId);
+                var _event = Events.FirstOrDefault(e => e.Id == (string)eventId);
                 // Check if the event expired
                 if (_event != null && _event.Started && _event.result.ForceExpire)
                     toRemove.Add(eventId);
@@ -167,7 +167,7 @@ namespace Game
             profile.Set("TimeLimitedEvents", profileEvents);
         }
 
-        [Remote(RemoteAttribute.Permission.Local, RemoteAttribute.Permission.Local, true, false)]
+        [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
         private void SendEventsProcessedNotification()
         {
             OnEventsProcessed?.Invoke(this, null);

@@ -1,7 +1,6 @@
-using Game.Database;
-using Ixtarex.Db;
 using Ixtarex.Engine;
 using System;
+using Math = System.Math;
 
 namespace Game.ForcedMovements
 {
@@ -53,7 +52,7 @@ namespace Game.ForcedMovements
 				// null they keep their previous values.
 				if (character != null)
 				{
-					navMesh = character.NavmeshComponent;
+					navMesh = character.NavMesh;
 					areaPermission = character.AreaPermission;
 				}
 			}
@@ -143,6 +142,9 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class Follow : Movement
 	{
+		GameObject follower;
+		Vector3 offset;
+
 		public GameObject Follower
 		{
 			get
@@ -205,6 +207,7 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class KnockUpMovement : LateralMovement
 	{
+		Vector3 origin;
 		CubicBezier bezierCurve;
 		float horizontalDistanceFromStart;
 
@@ -282,7 +285,7 @@ namespace Game.ForcedMovements
 			Vector3 direction = TargetPosition - Origin;
 			// SqrMagnitude followed by Sqrt gives the plain length; origin (0,0,0) and target
 			// (3,0,4) give 25, then 5.
-			float distance = direction.SqrMagnitude();
+			float distance = direction.LengthSq;
 			distance = (float)Math.Sqrt(distance);
 
 			// Forward distance along the jump curve at the current sample time.
@@ -302,8 +305,8 @@ namespace Game.ForcedMovements
 
 			// Only z is set, so this offset moves the position along z and leaves x and y
 			// unchanged.
-			Vector3 zero = Vector3.zero;
-			zero.z = z;
+			Vector3 zero = Vector3.Zero;
+			zero.Z = z;
 
 			Follow followMovement = Controller.GetMovement<Follow>();
 
@@ -315,7 +318,7 @@ namespace Game.ForcedMovements
 				Vector3 evaluadedPoint = bezierCurve.Evaluate(startRatio);
 				Vector3 evaluatedPoint2 = bezierCurve.Evaluate(1.0f);
 
-				Vector3 directionToFollowed = followMovement.Followed.Position - GameObject.Position;
+				Vector3 directionToFollowed = followMovement.Followed.Position - GameObject.WorldPosition;
 				Vector3 direction2 = evaluatedPoint2 - evaluadedPoint;
 
 				// The remaining segment is turned from the object's current facing toward the
@@ -326,9 +329,9 @@ namespace Game.ForcedMovements
 				// Normalizing and rescaling keeps the turned vector exactly as long as the
 				// untouched curve segment.
 				newDirection = Vector3.Normalize(newDirection);
-				newDirection = newDirection * direction2.Magnitude;
+				newDirection = newDirection * direction2.Length;
 
-				newPosition = GameObject.Position + newDirection + zero;
+				newPosition = GameObject.WorldPosition + newDirection + zero;
 			}
 			else if (followMovement != null)
 			{
@@ -356,6 +359,11 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class LateralMovement : Movement
 	{
+		Vector3 targetPosition;
+		bool requestedPosition;
+		Time timer;
+		Time? overtime;
+
 		/// <summary>
 		/// Is this movement started with animation
 		/// </summary>
@@ -509,6 +517,9 @@ namespace Game.ForcedMovements
 	/// </summary>
 	partial class LaunchUpward : Movement
 	{
+		Time duration;
+		Time timer;
+		Vector3 startPosition;
 		Curve curve;
 		float maxHeight;
 
@@ -520,9 +531,8 @@ namespace Game.ForcedMovements
 			set
 			{
 				duration = value;
-				// The timer starts as a clone of the duration, so counting it down leaves the
-				// duration itself intact.
-				timer = duration.Clone();
+				// Time is a value, so counting the timer down leaves the duration itself intact.
+				timer = duration;
 			}
 		}
 
@@ -626,7 +636,7 @@ namespace Game.ForcedMovements
 				// pushed 0.25 units further along that direction.
 				if (wasHittingWall && hardLockTarget.IsHittingWall)
 				{
-					hardLockTarget = navMesh.HardLockPosition(TargetPosition, newPosition + positionOffset.Normalized() * 0.25f);
+					hardLockTarget = navMesh.HardLockPosition(TargetPosition, newPosition + positionOffset.Normalized * 0.25f);
 				}
 			}
 

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Sequences;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks;
 
@@ -118,9 +118,7 @@ class EnumSwitchBlock : ActionBlock
         RunResult result)
     {
         List<Connection> triggeredConnections = new();
-        var value = GetConnectionValue<Enum>(
-            valueToCompareConnection,
-            context);
+        var value = (Enum)valueToCompareConnection.Value;
 
         if (flagEnum)
         {
@@ -143,6 +141,6 @@ class EnumSwitchBlock : ActionBlock
             }
         }
 
-        result.Exit(triggeredConnections.ToArray());
+        result.Out.AddRange(triggeredConnections);
     }
 }
