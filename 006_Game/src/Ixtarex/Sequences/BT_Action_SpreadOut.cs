@@ -188,7 +188,7 @@ namespace Ixtarex.Sequences
                 const float randInterval = 0.2f;
 
 
-                RandomGeneratorComponent randomGeneratorCmp = character.GameObject.getComponent<RandomGeneratorComponent>();
+                RandomGeneratorComponent randomGeneratorCmp = character.GameObject.GetComponent<RandomGeneratorComponent>();
                 if (randomGeneratorCmp == null)
                 {
                     // The factor is 0.3 + (0..99) / 100 × 0.4, so it ranges from 0.3 to 0.696.
