@@ -48,15 +48,15 @@ namespace Game
             // CharacterComponent.
             private set
             {
-                if (_targetLocked != null && _targetLocked.TargetEntity != null)
+                if (_targetLocked != null && _targetLocked.GameObject != null)
                 {
-                    _targetLocked.TargetEntity.GetComponent<CharacterComponent>().OnDamageReceived -= TacticalModeCurrentTargetDeath;
+                    _targetLocked.GameObject.GetComponent<CharacterComponent>().OnDamageReceived -= TacticalModeCurrentTargetDeath;
                 }
 
                 _targetLocked = value;
-                if (_targetLocked != null && _targetLocked.TargetEntity != null)
+                if (_targetLocked != null && _targetLocked.GameObject != null)
                 {
-                    _targetLocked.TargetEntity.GetComponent<CharacterComponent>().OnDamageReceived += TacticalModeCurrentTargetDeath;
+                    _targetLocked.GameObject.GetComponent<CharacterComponent>().OnDamageReceived += TacticalModeCurrentTargetDeath;
                 }
             }
         }
@@ -66,7 +66,7 @@ namespace Game
         /// </summary>
         private void TacticalModeCurrentTargetDeath(object sender, DamageReceivedEventArgs e)
         {
-            if(!TacticalModeCurrentTarget.TargetEntity.GetComponent<CharacterComponent>().Health.Alive)
+            if(!TacticalModeCurrentTarget.GameObject.GetComponent<CharacterComponent>().Health.Alive)
             {
                 TacticalModeCurrentTarget = null;
             }
@@ -339,7 +339,7 @@ namespace Game
                 if (this.TacticalModeCurrentTarget != target)
                 {                    
                     this.TacticalModeCurrentTarget = target;      
-                    Ixtarex.Log.Info("OnControlSkillRequested : " + GameObject.Name + ", set targeted character : " + target.Position + "+" + target.TargetEntity.Name);                    
+                    Ixtarex.Log.Info("OnControlSkillRequested : " + GameObject.Name + ", set targeted character : " + target.Position + "+" + target.GameObject.Name);                    
                 }
 
                 // The skill to cast is written only when no skill request is pending.

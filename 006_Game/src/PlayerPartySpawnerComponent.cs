@@ -490,7 +490,7 @@ namespace Game
         // its template.
         if (defaultCameraTransform != null)
         {
-          camera.Location = defaultCameraTransform.WorldLocation;
+          camera.Location = defaultCameraTransform.WorldPosition;
           camera.WorldRotation = defaultCameraTransform.WorldRotation;
         }
       }
@@ -502,12 +502,12 @@ namespace Game
       if (numberOfCharactersSpawned > 0)
       {
         var parentLocation = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target;
-        Vector3 forwardVec = (parentLocation.Front - parentLocation.WorldLocation);
+        Vector3 forwardVec = (parentLocation.Front - parentLocation.WorldPosition);
         // forwardVec is not normalized, so the distance behind the parent is 3 times the length
         // from WorldLocation to Front, not a fixed 3 units.
         float movingOffset = 3.0f;
         Vector3 formationVector = movingOffset * forwardVec;
-        spawnPosition = parentLocation.WorldLocation - formationVector;
+        spawnPosition = parentLocation.WorldPosition - formationVector;
 
         Vector3 rightVector = Vector3.Cross(Vector3.Up, formationVector.Normalized).Normalized;
 
@@ -524,7 +524,7 @@ namespace Game
       {
         // The first character, at index 0, is placed exactly on the parent's target, with no
         // offset.
-        spawnPosition = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target.WorldLocation;
+        spawnPosition = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target.WorldPosition;
       }
 
       // Identity is the fallback. When a parent exists, the parent target's local rotation
@@ -560,7 +560,7 @@ namespace Game
       int index = 0;
       // The first element is the anchor for every other member. An empty sequence throws here. The
       // enumerable is walked more than once, so it should yield the same order each time.
-      Vector3 mainCharacterPosition = characters.ElementAt(0).FindComponent<CharacterComponent>().Target.WorldLocation;
+      Vector3 mainCharacterPosition = characters.ElementAt(0).FindComponent<CharacterComponent>().Target.WorldPosition;
 
       foreach (var character in characters)
       {
@@ -621,11 +621,11 @@ namespace Game
       // an ArgumentOutOfRangeException is thrown. Every member after the fifth still gets the
       // spawn animation, but it is not moved.
       List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
-      charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition;
-      charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position;
-      charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position;
-      charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position;
-      charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position;
+      charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition;
+      charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position;
+      charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position;
+      charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position;
+      charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position;
       for (int i = 0; i < charList.Count; ++i)
       {
         PlaySpawnAnim(spawnAnim, charList[i].FindComponent<CharacterComponent>());
@@ -647,20 +647,20 @@ namespace Game
     public void TeleportPartyToObject(GameObject mainCharacterNewPosition, GameObject character2Position, GameObject character3Position, GameObject character4Position, GameObject character5Position, int spawnAnim = -1)
     {
       List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
-      charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
+      charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
 
       // If we are not on the nav mesh, then we need to use the nav query utils to figure out where we are in game space
-      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldLocation, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation))
+      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldPosition, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition))
       {
-        charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
+        charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
 
       }
       for (int i = 0; i < charList.Count; ++i)

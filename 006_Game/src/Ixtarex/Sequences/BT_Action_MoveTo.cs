@@ -172,7 +172,7 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            Vector3 vectorToTarget = currentTarget.Value - Transform.position;
+            Vector3 vectorToTarget = currentTarget.Value - character.Position;
             // Height is dropped, so only ground distance counts toward arrival.
             vectorToTarget.Z = 0.0f;
 

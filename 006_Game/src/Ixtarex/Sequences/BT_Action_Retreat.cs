@@ -116,7 +116,7 @@ namespace Ixtarex.Sequences
                     {
                         // Arrival means within twice the targetable radius. For example, radius
                         // 1.5 gives a squared limit of 9, which is 3 units.
-                        if (Vector3.DistanceSq(Transform.position, savePoint.Position) <= (savePoint.GetRadius() * savePoint.GetRadius() * 4.0f))
+                        if (Vector3.DistanceSq(character.Position, savePoint.Position) <= (savePoint.GetRadius() * savePoint.GetRadius() * 4.0f))
                         {
                             result.HandleResult();
 
@@ -144,7 +144,7 @@ namespace Ixtarex.Sequences
                             {
                                 // Base is reached within √5, about 2.24 units, of the zone's ray
                                 // hit position.
-                                if (Vector3.DistanceSq(Transform.position, navQ.GetPlayerRayMeshHitPos()) < 5.0f)
+                                if (Vector3.DistanceSq(character.Position, navQ.GetPlayerRayMeshHitPos()) < 5.0f)
                                 {
                                     currentlyRetreating = false;
                                     BB.Set(Game.BlackBoardComponent.Keys.IsHealing, true);
@@ -163,7 +163,7 @@ namespace Ixtarex.Sequences
                             else
                             {
 
-                                if (Vector3.DistanceSq(Transform.position, navQ.GetEnemyRayMeshHitPos()) < 5.0f)
+                                if (Vector3.DistanceSq(character.Position, navQ.GetEnemyRayMeshHitPos()) < 5.0f)
                                 {
                                     currentlyRetreating = false;
                                     BB.Set(Game.BlackBoardComponent.Keys.IsHealing, true);
@@ -219,7 +219,7 @@ namespace Ixtarex.Sequences
                         {
                             // A retreat does not start within √2 collider radii of the save point.
                             // For example, radius 2 means about 2.83 units.
-                            if (Vector3.DistanceSq(Transform.position, savePoint.Position) > (savePoint.GetRadius() * savePoint.GetRadius() * 2.0f))
+                            if (Vector3.DistanceSq(character.Position, savePoint.Position) > (savePoint.GetRadius() * savePoint.GetRadius() * 2.0f))
                             {
                                 currentlyRetreating = true;
 
