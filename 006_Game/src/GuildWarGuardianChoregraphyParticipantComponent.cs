@@ -33,7 +33,7 @@ namespace Game
 			// Falls back to the controller on the user profile when none is found nearby.
 			if (this.choregraphyController == null)
 			{
-				this.choregraphyController = GameObject.FindComponent<UserProfileComponent>().GetComponent<GuildWarGuardianChoregraphyControllerComponent>();
+				this.choregraphyController = PlayerProfileComponent.Instance.GetComponent<GuildWarGuardianChoregraphyControllerComponent>();
 			}
 			// Registration and the matching unregistration in OnStop must stay paired, because the
 			// controller subscribes to the character's events.
@@ -54,7 +54,7 @@ namespace Game
 
 		private void CharacterDeathEvent(object sender, DamageReceivedEventArgs e)
 		{
-			base.Destroy();
+			GameObject.RemoveComponent(this);
 		}
 
 		public GuildWarGuardianChoregraphyParticipantComponent()

@@ -30,7 +30,7 @@ namespace Game
             // handled there.
             FightManager.EnemyFactionObjective = this;
 
-            m_GuildWarSpawner.OutOfUnitsEvent += new EventHandler(SpawnerOutOfLivesEvent);
+            m_GuildWarSpawner.OutOfLivesEvent += new EventHandler(SpawnerOutOfLivesEvent);
         }
 
 
@@ -39,7 +39,7 @@ namespace Game
         {
             // Removing a new delegate instance still unsubscribes, because delegate removal
             // matches on target and method.
-            m_GuildWarSpawner.OutOfUnitsEvent -= new EventHandler(SpawnerOutOfLivesEvent);
+            m_GuildWarSpawner.OutOfLivesEvent -= new EventHandler(SpawnerOutOfLivesEvent);
             base.OnStop();
         }
 

@@ -22,6 +22,10 @@ namespace Game
         public bool TriggerOncePerParty { set { triggerOncePertyParty = value; } }
         [Scriptable] public event EventHandler AllPlayerCharactersEntered { add { m_AllCharactersEnterEvent += value; } remove { m_AllCharactersEnterEvent -= value; } }
         public bool AlwaysEnabled { set { m_AlwaysEnabled = value; } }
+        /// <summary>
+        /// The zone whose entries and exits this trigger watches.
+        /// </summary>
+        public TriggerComponent TriggerZone { get; set; }
 
         //-------------------------------------------------------------------------
         public override void OnPostStart()
@@ -63,7 +67,7 @@ namespace Game
         {
             // Looked up on first use and then cached. First() throws if the scene has no
             // MainCharacterManagerComponent.
-            get{if (mainCharacterManager==null){mainCharacterManager=Context.Scene.GameObjects.SelectMany(go => go.GetComponents<MainCharacterManagerComponent>()).First();}return mainCharacterManager;}
+            get{if (mainCharacterManager==null){mainCharacterManager=World.Root.AllChildren.SelectMany(go => go.GetComponents<MainCharacterManagerComponent>()).First();}return mainCharacterManager;}
         }
 
         private EventHandler<TriggerZoneEventArgs> m_EnterEvent;
