@@ -185,6 +185,14 @@ namespace Game
 			private float valueAfterStep;
 
 			protected float stepAt;
+
+			/// <summary>
+			/// A step: one value below stepAt, the other from it on.
+			/// </summary>
+			public override float Calc(float input)
+			{
+				return input < stepAt ? valueBeforeStep : valueAfterStep;
+			}
 		}
 
 		private class Consideration
@@ -304,8 +312,17 @@ namespace Game
 
 		private class LinearCurve : BasicCurve
 		{
+			public LinearCurve(float min, float max) : base(min, max)
+			{
+			}
+
 			private float slope;
 			private float yIntercept;
+
+			public override float Calc(float input)
+			{
+				return slope * System.Math.Min(System.Math.Max(input, minInput), maxInput) + yIntercept;
+			}
 		}
 
 		/// <summary>
@@ -314,7 +331,22 @@ namespace Game
 		/// </summary>
 		abstract private class RangedCurve : BasicCurve
 		{
+			protected RangedCurve(float min, float max) : base(min, max)
+			{
+			}
+
 			abstract protected float CalcInRange(float input);
+
+			/// <summary>
+			/// The input clamped to [minInput, maxInput] and brought to [0, 1] is handed to
+			/// CalcInRange.
+			/// </summary>
+			public override float Calc(float input)
+			{
+				float range = maxInput - minInput;
+				float t = range > 0f ? (System.Math.Min(System.Math.Max(input, minInput), maxInput) - minInput) / range : 0f;
+				return CalcInRange(t);
+			}
 
 			protected float startOutput;
 			protected float endOutput;
@@ -322,7 +354,16 @@ namespace Game
 
 		private class PowerCurve : RangedCurve
 		{
+			public PowerCurve(float min, float max) : base(min, max)
+			{
+			}
+
 			public float exponent;
+
+			protected override float CalcInRange(float input)
+			{
+				return startOutput + (endOutput - startOutput) * (float)System.Math.Pow(input, exponent);
+			}
 		}
 
 		private class LogisticCurve : RangedCurve
@@ -331,6 +372,23 @@ namespace Game
 			protected double valueAtZero;
 			protected double rangeModifier;
 			protected bool increasing;
+
+			public LogisticCurve(float min, float max) : base(min, max)
+			{
+			}
+
+			/// <summary>
+			/// An S-curve from startOutput to endOutput, centred on valueAtZero and as steep as
+			/// squeeze; decreasing unless increasing is set.
+			/// </summary>
+			protected override float CalcInRange(float input)
+			{
+				double x = (input - valueAtZero) * rangeModifier;
+				double s = 1.0 / (1.0 + System.Math.Exp(-squeeze * x));
+				if (!increasing)
+					s = 1.0 - s;
+				return startOutput + (endOutput - startOutput) * (float)s;
+			}
 		}
 
 		/// <summary>
@@ -341,6 +399,8 @@ namespace Game
 		{
 			public BasicCurve(float min, float max)
 			{
+				minInput = min;
+				maxInput = max;
 			}
 
 			protected float minInput;
