@@ -385,7 +385,7 @@ namespace Game
             // Task.Delay(-1, ct) never ends on its own, so only cancelling the round can end this
             // wait before the character's WakeUp finishes. WhenAny does not throw when the delay
             // is cancelled.
-            await Task.WhenAny(character.GetTaggedComponent<CharacterComponent>("main").WakeUp(this.initialFormation), System.Threading.Tasks.Task.Delay(-1, ct));
+            await Task.WhenAny(character.GetComponent<CharacterComponent>(true).WakeUp(this.initialFormation), System.Threading.Tasks.Task.Delay(-1, ct));
         }
 
         async Task RespawnCharacter(CancellationToken ct, CharacterSpawnInfo spawnInfo)
@@ -414,7 +414,7 @@ namespace Game
         [Scriptable]
         public void StartRound()
         {
-            this.playerPartySpawner.PartySpawnedEvent += (_, args) =>
+            this.playerPartySpawner.PlayerPartySpawnedEvent += (_, args) =>
             {
                 // The fight manager's onDeath is read when the party spawns. A handler assigned
                 // after that is not called for these characters.
@@ -515,7 +515,7 @@ namespace Game
                 this.roundCancellationTokenSource.Cancel();
                 RoundDefeatComponent roundDefeatComponent = GameObject.World.Root.GetComponent<RoundDefeatComponent>(true);
                 roundDefeatComponent.DefeatReason = RoundDefeatComponent.DefeatReasonEnum.Forfeit;
-                var spawners = GameObject.World.Root.GetComponentsInChildren<GuildWarSpawnerComponent>();
+                var spawners = GameObject.World.Root.GetComponentsInChildren<GuildWarSpawnerComponent>().ToList();
                 for (int i = 0; i < spawners.Count; i++)
                 {
                     GuildWarSpawnerComponent guildWarSpawner = spawners[i];
