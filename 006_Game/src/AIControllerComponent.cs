@@ -50,13 +50,13 @@ namespace Game
             {
                 if (_targetLocked != null && _targetLocked.GameObject != null)
                 {
-                    _targetLocked.GameObject.GetComponent<CharacterComponent>().OnDamageReceived -= TacticalModeCurrentTargetDeath;
+                    _targetLocked.GameObject.GetComponent<CharacterComponent>().Health.DamageReceivedEvent -= TacticalModeCurrentTargetDeath;
                 }
 
                 _targetLocked = value;
                 if (_targetLocked != null && _targetLocked.GameObject != null)
                 {
-                    _targetLocked.GameObject.GetComponent<CharacterComponent>().OnDamageReceived += TacticalModeCurrentTargetDeath;
+                    _targetLocked.GameObject.GetComponent<CharacterComponent>().Health.DamageReceivedEvent += TacticalModeCurrentTargetDeath;
                 }
             }
         }
@@ -414,7 +414,7 @@ namespace Game
                 if (socialHUBController.Rallypoint != null)
                 {
                     // The event fires while Rallypoint is still set; it is cleared afterwards.
-                    this.GameObject.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
+                    this.fire(ref socialHUBController.RallypointReached, this, EventArgs.Empty);
                     socialHUBController.Rallypoint = null;
                     if (aiTarget != null)
                         aiTarget.Set(BlackBoardComponent.Keys.RallymarkerRemoved, true);
@@ -466,6 +466,14 @@ namespace Game
         {
             // Uses the default, so automode deactivation is sent over the network.
             DeactivateCurrentAI();
+        }
+
+        /// <summary>
+        /// Raises the event held in the field, if anyone listens.
+        /// </summary>
+        void fire(ref EventHandler handler, object sender, EventArgs e)
+        {
+            handler?.Invoke(sender, e);
         }
 
         #region Cleanup
