@@ -447,7 +447,7 @@ namespace Ixtarex.Sequences
                 return;
             }
 
-            Vector3 vectorToTarget = path[path.Count - 1] - character.Position;
+            Vector3 vectorToTarget = path[path.Count - 1] - charComp.Position;
             vectorToTarget.Z = 0.0f;
 
             Vector3 currentTempDest_s1 = path[path.Count - 1];
@@ -457,7 +457,7 @@ namespace Ixtarex.Sequences
             currentDirection.Normalize();
 
             Vector3 currentDestination = path[path.Count - 2];
-            Vector3 vectorToNextDestination = currentDestination - character.Position;
+            Vector3 vectorToNextDestination = currentDestination - charComp.Position;
             vectorToNextDestination.Z = 0;
             if (vectorToNextDestination.Magnitude() <= arrivedIfCloserThan)
             {
@@ -517,8 +517,8 @@ namespace Ixtarex.Sequences
                 if (dist1 < 10.0f)
                     dist1 = 10.0f;
 
-                float dist2 = Vector2.DistanceSq(currentTempDest_s1, character.Position);
-                float dist3 = Vector2.DistanceSq(currentTempDest_s2, character.Position);
+                float dist2 = Vector2.DistanceSq(currentTempDest_s1, charComp.Position);
+                float dist3 = Vector2.DistanceSq(currentTempDest_s2, charComp.Position);
 
                 // If the character is farther from either end than that length, the step is
                 // dropped. Above ten entries a second step is dropped as well.
@@ -544,7 +544,7 @@ namespace Ixtarex.Sequences
             if (simpleStepComplete == false)
             {
                 currentDestination = path[path.Count - 2];
-                vectorToNextDestination = currentDestination - character.Position;
+                vectorToNextDestination = currentDestination - charComp.Position;
                 vectorToNextDestination.Z = 0;
 
                 // The last entry is overwritten in place with the next step plus the unit normal.
