@@ -23,14 +23,14 @@ using Ixtarex.Engine;
         
         protected override void OnCreate()
         {
-            mobaData = GameWorld.GetComponent<MOBADataComponent>();
-            multiplayer = GameWorld.GetComponent<MultiplayerComponent>();
-            hud = GameWorld.GetComponent<HudComponent>();
+            mobaData = World.Root.GetComponent<MOBADataComponent>(true);
+            multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
+            hud = World.Root.GetComponent<HudComponent>(true);
             applicationRole = new ApplicationRole(World);
             
-            GameWorld.CharacterDead += OnCharacterDead;
-            GameWorld.PlayerCreated += OnPlayerCreated;
-            GameWorld.PlayerDestroyed += OnPlayerDestroyed;
+            World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
+            World.Root.AddHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
+            World.Root.AddHandler(PlayerComponent.PlayerDestructionEvent, OnPlayerDestroyed);
         }
 
         public override void OnUpdate()
@@ -106,7 +106,7 @@ using Ixtarex.Engine;
 
                     if (player == BULocalPlayerUtil.GetPlayer(GameWorld))
                     {
-                        HudComponent_Proxy hudComponentProxy = GameWorld.GetComponent<HudComponent_Proxy>();
+                        HudComponent_Proxy hudComponentProxy = World.Root.GetComponent<HudComponent_Proxy>(true);
                         hudComponentProxy.UpdatePlayerInfo(player);
                     }
                 }
@@ -115,9 +115,9 @@ using Ixtarex.Engine;
 
         protected override void OnDestroy()
         {
-            GameWorld.CharacterDead -= OnCharacterDead;
-            GameWorld.PlayerCreated -= OnPlayerCreated;
-            GameWorld.PlayerDestroyed -= OnPlayerDestroyed;
+            World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
+            World.Root.RemoveHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
+            World.Root.RemoveHandler(PlayerComponent.PlayerDestructionEvent, OnPlayerDestroyed);
         }
 
         private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)

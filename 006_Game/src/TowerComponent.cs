@@ -81,7 +81,7 @@ namespace Game
         public override void OnStop()
         {
             if (TowerCharacter != null)
-                TowerCharacter.CharacterDeathEvent -= OnDeathEvent;
+                TowerCharacter.Health.DeathEvent -= OnDeathEvent;
             
             fightManager.FightOverEvent -= OnFightOver;
         }
