@@ -32,6 +32,14 @@ namespace Game
         }
 
         ///<summary>
+        /// Returns a random integer from lowerBound (inclusive) to upperBound (exclusive)
+        ///</summary>
+        public int Next(int lowerBound, int upperBound)
+        {
+            return random.Next(lowerBound, upperBound);
+        }
+
+        ///<summary>
         /// Returns a random value between 0.0 and 1.0 (0.0 inclusive)
         ///</summary>
         public double NextDouble { get { return random.NextDouble(); } }

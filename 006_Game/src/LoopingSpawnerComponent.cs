@@ -130,7 +130,7 @@ namespace Game
         {
             base.OnPostStart();
 
-            if (enabled)
+            if (Enabled)
             {
                 foreach (var point in GameObject.FindComponents<WaveSpawnPointComponent>())
                 {
@@ -263,7 +263,7 @@ namespace Game
             }
 
             // Without a character manager, the token can never be cancelled.
-            var ct = mainCharacterManager ? mainCharacterManager.CancellationToken : new System.Threading.CancellationToken(false);
+            var ct = mainCharacterManager != null ? mainCharacterManager.CancellationToken : new System.Threading.CancellationToken(false);
 
             var waveSpawnDescriptors = GameObject.FindComponents<WaveSpawnDescriptor>();
             var descriptorList = waveSpawnDescriptors.ToList();
