@@ -126,7 +126,7 @@ namespace Ixtarex.Sequences
             charInput = gameObject.GetComponent<Game.CharacterInputComponent>();
             if (charInput == null)
             {
-                charInput = gameObject.addComponent<Game.CharacterInputComponent>();
+                charInput = gameObject.AddComponent<Game.CharacterInputComponent>();
                 charInput.collabIdx = character.collabIdx;
             }
 
@@ -178,7 +178,7 @@ namespace Ixtarex.Sequences
 
             Vector3 vectorTarget = new Vector3();
 
-            float distance = vectorToTarget.Magnitude();
+            float distance = vectorToTarget.Length;
             if (distance <= closeDistance)
             {
                 //stop it.

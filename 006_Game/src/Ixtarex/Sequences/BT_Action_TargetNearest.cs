@@ -74,10 +74,10 @@ namespace Ixtarex.Sequences
         {
             int offsetX = 0;
             int offsetY = 0;
-            if (gameObject != null)
+            if (character.GameObject != null)
             {
                 // Objects with a MapTileComponent read cell (5, 5) instead of (0, 0).
-                if (gameObject.getComponent<MapTileComponent>() != null)
+                if (character.GameObject.GetComponent<MapTileComponent>() != null)
                 {
                     offsetX = 5;
                     offsetY = 5;
@@ -114,7 +114,7 @@ namespace Ixtarex.Sequences
                             const float distance = 1.5f;
                             NavMesh.ExtentInfo extentInfo = grid.ExtentInfo;
 
-                            Vector3 backOffDirection = (target.Position - Transform.position).Normalized;
+                            Vector3 backOffDirection = (target.Position - character.Position).Normalized;
 
                             MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.Position);
 
@@ -134,7 +134,7 @@ namespace Ixtarex.Sequences
                                 // target instead of straight back.
                                 if ((characterMapExtent == extentInfo.ObstacleExtent) || ((characterMapExtent == extentInfo.FullMapExtent) && (backOffDirection.X != 0.0f) && (backOffDirection.Y != 0.0f)))
                                 {
-                                    backOffDirection = (target.Position - Transform.position);
+                                    backOffDirection = (target.Position - character.Position);
                                     backOffDirection = new Vector3(backOffDirection.Y, -backOffDirection.X, 0.0f).Normalized;
                                     character.Position -= backOffDirection * distance;
                                 }
