@@ -438,7 +438,7 @@ namespace Game
 
                             // Bushes are searched only while the character is not inside a live
                             // bush.
-                            if (cell.bushes != null && (character.IsInBush == null || character.IsInBush.Destroyed == true))
+                            if (cell.bushes != null && (((IFactionVisible)character).Bush == null || ((IFactionVisible)character).Bush.Destroyed == true))
                             {
                                 foreach (var bush in cell.bushes)
                                 {

@@ -107,7 +107,8 @@ namespace Game
             mainCharacterManager = GameObject.FindComponent<MainCharacterManagerComponent>();
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.FightOverEvent += OnFightOver;
+                if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
+                    fightManager.FightOverEvent += OnFightOver;
             }
             spawnedHealth = new List<HealthComponent>();
 
@@ -224,7 +225,8 @@ namespace Game
         {
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.FightOverEvent -= OnFightOver;
+                if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
+                    fightManager.FightOverEvent -= OnFightOver;
             }
 
             foreach (var healthComponent in spawnedHealth)

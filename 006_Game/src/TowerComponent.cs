@@ -136,7 +136,7 @@ namespace Game
         /// </summary>
         private bool IsValidTarget(CharacterComponent character)
         {
-            if (character.IsDestroyed)
+            if (character.Destroyed)
                 return false;
 
             if (character.Faction == Faction)

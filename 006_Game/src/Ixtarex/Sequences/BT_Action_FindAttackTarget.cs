@@ -192,7 +192,7 @@ namespace Ixtarex.Sequences
             }
             if (charComp != null)
             {
-                charComp.InputDomainComponent.PropertyChanged -= CharacterPropertyChanged;
+                charComp.Input.PropertyChanged -= CharacterPropertyChanged;
                 charComp.Faction.EventFactionChanged -= OnFactionChanged;
                 charComp.StateFlags.StateFlagChanged -= OnCharacterStateFlagChanged;
             }
@@ -295,7 +295,7 @@ namespace Ixtarex.Sequences
                 charComp.state.CharacterStateChanged += OnCharacterStateChanged;
             }
 
-            charComp.InputDomainComponent.PropertyChanged += CharacterPropertyChanged;
+            charComp.Input.PropertyChanged += CharacterPropertyChanged;
             charComp.Faction.EventFactionChanged += OnFactionChanged;
             charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagChanged;
             // The flag-change event reports only changes, so the taunt state is read directly on
@@ -510,7 +510,7 @@ namespace Ixtarex.Sequences
                                 // dest lies navAgent.Speed units along that direction. For
                                 // example, a speed of 4 puts it 4 units toward the target.
                                 Vector3 dest = gameObject.WorldPosition + direction
-                                                * (charComp.navAgent.Speed);
+                                                * (charComp.GameObject.GetComponent<NavQueryComponent>().Speed);
 
 
                                 // This is the blackboard's own list, not a copy. Clearing it or
@@ -592,16 +592,16 @@ namespace Ixtarex.Sequences
                                         // dest lies outside all of them or a skill starts. If the
                                         // character itself stands outside every remaining zone,
                                         // the move is marked as failed.
-                                        while (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
+                                        while (charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
                                                && !charInput.IsUsingSkill)
                                         {
-                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
+                                            if (!charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
                                             {
                                                 forcedFail = true;
                                             }
 
                                             zonesToAvoid.RemoveAt(0);
-                                            dest = gameObject.WorldPosition + direction * (charComp.navAgent.Speed);
+                                            dest = gameObject.WorldPosition + direction * (charComp.GameObject.GetComponent<NavQueryComponent>().Speed);
                                         }
 
                                         if (!forcedFail)
@@ -610,10 +610,10 @@ namespace Ixtarex.Sequences
 
                                             // When dest is in a no-man's land and the character is
                                             // not, the path is filtered at dest.
-                                            if (charComp.navQ.IsPositionInANoMansLand(dest)
-                                                && charComp.navQ.IsPositionInANoMansLand(gameObject.WorldPosition) == false)
+                                            if (charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInANoMansLand(dest)
+                                                && charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInANoMansLand(gameObject.WorldPosition) == false)
                                             {
-                                                charComp.navQ.FilterSplitPath(dest);
+                                                charComp.GameObject.GetComponent<NavQueryComponent>().FilterSplitPath(dest);
                                             }
                                         }
                                     }
@@ -622,20 +622,20 @@ namespace Ixtarex.Sequences
                                         // Make sure we still consider the original dest we planned to go to after we checked the zonesToAvoid!
                                         while (BB.Objective != null 
                                                 && BB.Objective.Health.Alive && !BB.Objective.IsCastingEffectiveSkill
-                                                && (charComp.navQ.IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
-                                                   || charComp.navQ.IsPositionInOneOfZonesWorld(BB.Objective.Position, zonesToAvoid)))
+                                                && (charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInOneOfZonesWorld(dest, zonesToAvoid)
+                                                   || charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInOneOfZonesWorld(BB.Objective.Position, zonesToAvoid)))
                                         {
                                             // Same rule as the released-zone loop. It also keeps
                                             // dropping zones while the objective stands inside
                                             // one, as long as the objective is alive and not
                                             // casting an effective skill.
-                                            if (!charComp.navQ.IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
+                                            if (!charComp.GameObject.GetComponent<NavQueryComponent>().IsPositionInOneOfZonesWorld(gameObject.WorldPosition, zonesToAvoid))
                                             {
                                                 forcedFail = true;
                                             }
 
                                             zonesToAvoid.RemoveAt(0);
-                                            dest = gameObject.WorldPosition + direction * (charComp.navAgent.Speed);
+                                            dest = gameObject.WorldPosition + direction * (charComp.GameObject.GetComponent<NavQueryComponent>().Speed);
                                         }
 
                                         if (!forcedFail)
@@ -684,7 +684,7 @@ namespace Ixtarex.Sequences
                                     // attacks from the closest point on that zone. Either way the
                                     // block reports Failure and skills are told the target is
                                     // lost.
-                                    NavVector pos = charComp.navQ.FindClosestPointOnZone(aggroZone);
+                                    NavVector pos = charComp.GameObject.GetComponent<NavQueryComponent>().FindClosestPointOnZone(aggroZone);
 
                                     if (pos == null)
                                     {

@@ -26,7 +26,7 @@ namespace Ixtarex.Sequences
             charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
             // Init needs a CharacterComponent on the runtime, because the animator is read from it
             // directly.
-            characterAnimator = charComp.characterAnimator;
+            characterAnimator = charComp.Animator;
             BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
         }
 

@@ -299,7 +299,7 @@ namespace Ixtarex.Sequences
                         {
                             // This is looked up on every run through the character's collab index,
                             // so character must be non-null on this path.
-                            Game.AreaPermissionComponent areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
+                            Game.AreaPermissionComponent areaPermission = character.AreaPermission;
                             if (areaPermission == null)
                             {
                                 Ixtarex.Log.Error("BT_MoveTo: No AreaPermission!");

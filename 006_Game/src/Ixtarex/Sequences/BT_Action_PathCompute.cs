@@ -51,7 +51,7 @@ namespace Ixtarex.Sequences
 
             // This is fetched on every run rather than cached in Init, and it needs character to
             // be non-null.
-            areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
+            areaPermission = character.AreaPermission;
 
             if (areaPermission == null)
             {

@@ -48,7 +48,7 @@ namespace Ixtarex.Sequences
         {
             character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
             BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
-            areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
+            areaPermission = character.AreaPermission;
             health = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.HealthComponent).Name) as Game.HealthComponent);
             if (health == null)
             {

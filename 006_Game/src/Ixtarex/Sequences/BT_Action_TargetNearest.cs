@@ -61,7 +61,7 @@ namespace Ixtarex.Sequences
                 Ixtarex.Log.Error("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
             }
 
-            areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
+            areaPermission = character.AreaPermission;
             if (areaPermission == null)
             {
                 Ixtarex.Log.Error("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
