@@ -81,7 +81,7 @@ namespace Game
         public override void OnStop()
         {
             if (TowerCharacter != null)
-                TowerCharacter.CharacterDeathEvent -= OnDeathEvent;
+                TowerCharacter.Health.DeathEvent -= OnDeathEvent;
             
             fightManager.FightOverEvent -= OnFightOver;
         }
@@ -136,7 +136,7 @@ namespace Game
         /// </summary>
         private bool IsValidTarget(CharacterComponent character)
         {
-            if (character.IsDestroyed)
+            if (character.Destroyed)
                 return false;
 
             if (character.Faction == Faction)
