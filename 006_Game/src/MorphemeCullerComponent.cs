@@ -226,8 +226,8 @@ namespace Game
 		/// </summary>
 		void CharacterAnimatorStatusChanged(object sender, EventArgs e)
 		{
-			needMorphemeUpdate = character.GetComponent<CharacterAnimatorComponent>().NeedToUpdateBoneTransforms;
-			needMorphemeBoneTransforms = character.GetComponent<CharacterAnimatorComponent>().WillNeedTransformDataChanged;
+			needMorphemeUpdate = character.GameObject.GetComponent<CharacterAnimatorComponent>().NeedToUpdateBoneTransforms;
+			needMorphemeBoneTransforms = character.GameObject.GetComponent<CharacterAnimatorComponent>().WillNeedTransformDataChanged;
 
 			UpdateMorphemeState(false);
 		}
@@ -239,7 +239,7 @@ namespace Game
 		public void FinishInitialize()
 		{
 			//on startup, regardless of whether the system is actually going to start, simulate a state change to Idle to turn off the system.
-			character.GetComponent<Component>().PropertyChanged(character.GetComponent<CharacterStateComponent>(), "CurrentCharacterState");
+			character.GameObject.GetComponent<Component>().PropertyChanged(character.GameObject.GetComponent<CharacterStateComponent>(), "CurrentCharacterState");
 
 		}
 

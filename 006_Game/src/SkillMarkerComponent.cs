@@ -28,9 +28,20 @@ namespace Game
 
         private MainCharacterManagerComponent mainCharacterManager;
 
+        /// <summary>
+        /// The marked character's side: Ally for the player's and allied roles, Enemy otherwise.
+        /// </summary>
+        protected AllegianceType AllegianceType
+        {
+            get
+            {
+                return characterRole == CharacterRole.Player || characterRole == CharacterRole.Ally ? AllegianceType.Ally : AllegianceType.Enemy;
+            }
+        }
+
         protected override void OnCreate()
         {
-            SetCharacterRole(GetChildComponentTopToBottom<CharacterComponent>());
+            SetCharacterRole(GameObject.GetComponentInChildren<CharacterComponent>());
         } // End - OnCreate
 
         /// <summary>

@@ -132,7 +132,7 @@ namespace Game
 		{
 			if (null != e.CharacterFollowed)
 			{
-				FactionComponent component = this.mainCharCmp.CharacterFollowed.GetComponent<FactionComponent>();
+				FactionComponent component = this.mainCharCmp.CharacterFollowed.GameObject.GetComponent<FactionComponent>();
 				if (null != component)
 				{
 					FactionType[] allies = component.Allies;
