@@ -56,7 +56,7 @@ namespace Game
                 return;
             }
 
-            if (!isAllyWithPlayer && character.IsDead())
+            if (!isAllyWithPlayer && character.IsDead)
             {
                 UpdateTarget(null);
                 return;
@@ -87,7 +87,7 @@ namespace Game
             YellowAggroCircle.LocalScale = targetCircleScale;
 
             // set red circle visibility and follow
-            var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AttackRange + BufferRadius);
+            var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
             UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyInAttackRange));
 
             RedAggroCircle.WorldPosition = targetCirclePos;
