@@ -67,14 +67,10 @@ namespace Game
         private List<GameObject> spawnedVFXs;
         private Dictionary<string, List<GameObject>> spawnedVFXsByEvent;
 
-        [FromActor]
-        [ReadOnly]
         protected Element element;
 
-        [ReadOnly]
         protected bool awakened;
 
-        [ReadOnly]
         protected CharacterRole? characterRole;
 
         protected abstract IEnumerable<VFXByEvent> GetVFXByEvents();
@@ -91,7 +87,7 @@ namespace Game
 
             // ToList takes a snapshot of the markers present at start. Markers added later are not
             // assigned the callback.
-            var skillMarkers = GameObject.GetParent().EnumerateChildren<SkillMarkerComponent>();
+            var skillMarkers = GameObject.Parent.GetComponentsInChildren<SkillMarkerComponent>();
             skillMarkers.ToList().ForEach(AssignSpawnVFXsCall);
 
             base.OnStart();

@@ -126,9 +126,10 @@ public abstract class GameMorphemeAnimatorComponent : MorphemeCharacterAnimatorC
     #endregion // MORPHEME NODE
 
     /// <summary>
-    /// Revive must be implemented. Hurt and victory do nothing unless overridden.
+    /// Revive must be implemented. Death, hurt and victory do nothing unless overridden.
     /// </summary>
     internal abstract void OnRevive(bool forceRevive = false);
+    internal virtual void OnDeath(Vector3 killingBlow, bool useRagdoll) { }
     internal virtual void OnHurt(SkillDamageComponent skillDamage, Vector3 hitDirection) { }
     internal virtual void OnVictory() { }
 
