@@ -59,7 +59,7 @@ namespace Game
         public override void OnUpdate()
         {
             // All timers freeze while paused, at time scale zero, or in demo mode.
-            if (App.IsPaused || Time.Scale == 0.0f || App.Multiplayer.IsPlayerInDemoMode)
+            if (App.IsPaused || World.TimeSpeed == 0.0f || App.Multiplayer.IsPlayerInDemoMode)
             {
                 return;
             }
@@ -93,7 +93,7 @@ namespace Game
         {
             if (cameraMoveTouched)
             {
-                var currentPosition = this.transform.Position;
+                var currentPosition = this.GameObject.WorldPosition;
                 // Screen Y is negated into world Z and both axes are scaled by the pan factor.
                 var newPosition = currentPosition +
 
@@ -104,7 +104,7 @@ namespace Game
                 if (newPosition.X > db.Params.MOBA.DragZoneMinValues.X && newPosition.X < db.Params.MOBA.DragZoneMaxValues.X &&
                     newPosition.Z > db.Params.MOBA.DragZoneMinValues.Y && newPosition.Z < db.Params.MOBA.DragZoneMaxValues.Y)
                 {
-                    this.transform.Position = newPosition;
+                    this.GameObject.WorldPosition = newPosition;
                 }
             }
             else
@@ -119,7 +119,7 @@ namespace Game
             if (ObjectCameraComponent.Instance.SmoothTargetSpeed.LengthSq > MinReleasedSpeedForRecenter * MinReleasedSpeedForRecenter)
             {
                 // Assumes OnMainCharacterChanged has already set characterFollowed.
-                Vector3 direction = this.transform.Position - characterFollowed.transform.Position;
+                Vector3 direction = this.GameObject.WorldPosition - characterFollowed.Position;
                 // only recenter if not facing away from camera
                 if (!(direction.X * ObjectCameraComponent.Instance.SmoothTargetSpeed.X < 0.0f || direction.Z * ObjectCameraComponent.Instance.SmoothTargetSpeed.Z < 0.0f))
                 {
@@ -128,20 +128,20 @@ namespace Game
                     // SmoothTime 0.5 gives a limit of 6.
                     float maxSpeedX = RecenterSpeed.X * (1.0f / smoothTime);
                     float maxSpeedZ = RecenterSpeed.Y * (1.0f / smoothTime);
-                    var position = this.transform.Position;
+                    var position = this.GameObject.WorldPosition;
                     // SmoothDamp updates the speed fields by ref, and they carry over between
                     // frames to keep the motion continuous.
-                    position.X = Mathf.SmoothDamp(position.X, characterFollowed.transform.Position.X, ref _camDeltaSpeedX, smoothTime, maxSpeedX, World.DeltaTime);
-                    position.Z = Mathf.SmoothDamp(position.Z, characterFollowed.transform.Position.Z, ref _camDeltaSpeedZ, smoothTime, maxSpeedZ, World.DeltaTime);
+                    position.X = Mathf.SmoothDamp(position.X, characterFollowed.Position.X, ref _camDeltaSpeedX, smoothTime, maxSpeedX, World.DeltaTime);
+                    position.Z = Mathf.SmoothDamp(position.Z, characterFollowed.Position.Z, ref _camDeltaSpeedZ, smoothTime, maxSpeedZ, World.DeltaTime);
 
                     // close to center, but not there yet. target would be lost because it's out of view, so re-target
-                    if (Mathf.Abs(position.X - characterFollowed.transform.Position.X) < _camDecelerationDistanceX &&
-                        Mathf.Abs(position.Z - characterFollowed.transform.Position.Z) < _camDecelerationDistanceZ)
+                    if (System.Math.Abs(position.X - characterFollowed.Position.X) < _camDecelerationDistanceX &&
+                        System.Math.Abs(position.Z - characterFollowed.Position.Z) < _camDecelerationDistanceZ)
                     {
                         // over-write character but don't set MainCharacter because we still need a camera follow target
                         WorldUtilities.GetCurrentPlayerController().CurrentCharacter = characterFollowed;
                     }
-                    this.transform.Position = position;
+                    this.GameObject.WorldPosition = position;
                 }
             }
         }
