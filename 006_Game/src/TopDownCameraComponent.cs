@@ -135,7 +135,7 @@ namespace Game
             // Built from four parts: the target's spatial parent position, the offset rotated by
             // the target, the zoom offset in camera space, and the animator's translational
             // offset.
-            var cameraFollowPosition = followTarget.GetSpatialParentInclusive().WorldPosition + followTarget.GameObject.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
+            var cameraFollowPosition = followTarget.GetSpatialParentInclusive().WorldPosition + followTarget.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
             var cameraFollowRotation = followTarget.GetSpatialParentInclusive().WorldRotation * InitialRotation * camAnimator.RotationalOffset;
 
             // A value of 1 means the camera fully follows the target. The building reset check
@@ -176,8 +176,8 @@ namespace Game
             }
             else
             {
-                Camera.GameObject.GameObject.WorldPosition = Vector3.Lerp(Camera.GameObject.GameObject.WorldPosition, adjustedPosition, SmoothValue);
-                Camera.GameObject.GameObject.WorldRotation = Quaternion.Slerp(Camera.GameObject.GameObject.WorldRotation, rotationToApply, SmoothValue);
+                Camera.GameObject.WorldPosition = Vector3.Lerp(Camera.GameObject.WorldPosition, adjustedPosition, SmoothValue);
+                Camera.GameObject.WorldRotation = Quaternion.Slerp(Camera.GameObject.WorldRotation, rotationToApply, SmoothValue);
                 // The shake reference is the smoothed pose and is refreshed only while the camera
                 // is enabled.
                 if(Camera.Enabled)
