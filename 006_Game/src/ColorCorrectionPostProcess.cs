@@ -49,11 +49,9 @@ namespace Game
         {
             if (pass == 0)
             {  
-                // With no material or no target, a plain blit from source to target is done
-                // instead of the effect.
+                // With no material or no target, the effect is not drawn.
                 if (mainMaterial == null || target == null)
                 {
-                    Renderer.Blit(source, mainMaterial, target);
                 }
                 else 
                 {
@@ -61,9 +59,9 @@ namespace Game
                     // change to ColorCorrectSaturation applies from the next frame.
                     UpdateColorAdjustParameters();
 
-                    Renderer.SetParameter("Source0", source);
-                    Renderer.SetParameter("Constant", colorAdjustParameters.ColorCorrection);
-                    Renderer.DrawEffect(target, mainMaterial.EffectTemplate);
+                    mainMaterial.SetParameter("Source0", source.AttachedTexture);
+                    mainMaterial.SetParameter("Constant", colorAdjustParameters.ColorCorrection);
+                    renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, pass);
                 }
             }
         }
@@ -71,16 +69,11 @@ namespace Game
         public void Dispose()
         {
             DisposeMaterial();
-
-            if (IsMaterialPending)
-            {
-                IsPostEffectPending = true;
-            }
         }
 
         public ColorCorrectionPostProcess()
         {
-            RenderLayer = RenderLayers.Default;
+            RenderLayer = DefaultRenderLayerNames.Orientation;
             ProcessRenderLayer = 1;
             PostProcessEnabled = true;
             PostProcessPassCount = 1;
@@ -116,8 +109,7 @@ namespace Game
 
         private void UpdateMaterial()
         {
-            Material effectMatertial = new Material();
-            effectMatertial.EffectTemplate = "Assets/DigitalRune/Effect/colorcorrect";
+            Material effectMatertial = Material.Load("Assets/DigitalRune/Effect/colorcorrect");
 
             mainMaterial = effectMatertial;
 

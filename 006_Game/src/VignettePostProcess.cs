@@ -54,18 +54,15 @@ namespace Game
             // Only pass 0 draws; PostProcessPassCount is 1, so no other pass is expected.
             if (pass == 0)
             {
-                // With no material or no target, a plain blit from source to target is done
-                // instead of the effect.
+                // With no material or no target, the effect is not drawn.
                 if (mainMaterial == null || target == null)
                 {
-                    Renderer.Blit(source, mainMaterial, target);
                 }
                 else 
                 {
-                    Renderer.SetParameter("FinalPassParams", mainMaterial.Uniform);
-                    Renderer.SetParameter("Source0", source);
-                    Renderer.SetParameter("Constant", VignetteColor);
-                    Renderer.DrawEffect(target, mainMaterial.EffectTemplate);
+                    mainMaterial.SetParameter("Source0", source.AttachedTexture);
+                    mainMaterial.SetParameter("Constant", new Vector4(VignetteColor.R / 255f, VignetteColor.G / 255f, VignetteColor.B / 255f, VignetteColor.A / 255f));
+                    renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, pass);
                 }
             }
         }
@@ -73,19 +70,13 @@ namespace Game
         public void Dispose()
         {
             DisposeMaterial();
-
-            // A material still pending at disposal marks the post effect as pending.
-            if (IsMaterialPending)
-            {
-                IsPostEffectPending = true;
-            }
         }
 
         public VignettePostProcess()
         {
             // Defaults: default render layer, one pass, vignette on, intensity and contrast both
             // 5.
-            RenderLayer = RenderLayers.Default;
+            RenderLayer = DefaultRenderLayerNames.Orientation;
             ProcessRenderLayer = 1;
             PostProcessEnabled = true;
             PostProcessPassCount = 1;
@@ -109,8 +100,7 @@ namespace Game
 
         private void UpdateMaterial()
         {
-            Material effectMatertial = new Material();
-            effectMatertial.EffectTemplate = "Assets/DigitalRune/Effect/filter2";
+            Material effectMatertial = Material.Load("Assets/DigitalRune/Effect/filter2");
 
             // Each call replaces mainMaterial with a new filter2 material.
             mainMaterial = effectMatertial;
