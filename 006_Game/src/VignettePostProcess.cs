@@ -89,8 +89,7 @@ namespace Game
         {
             base.OnStart();
 
-            // The material exists only after start, so PostProcess before OnStart takes the blit
-            // path.
+            // The material exists only after start, so PostProcess before OnStart draws nothing.
             UpdateMaterial();
         }
 
