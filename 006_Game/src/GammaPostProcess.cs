@@ -32,19 +32,16 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Each pass refreshes the material, then blits only when the render layer's flags include
-		/// this object's layer. With no material nothing is drawn.
+		/// Each pass refreshes the material, then draws through it. With no material nothing is
+		/// drawn.
 		/// </summary>
 		public void PostProcess(RenderTarget source, RenderTarget target, RenderInfo renderInfo, int pass)
 		{
 			if (mainMaterial != null)
 			{
-				GameLayer gameLayer = (GameLayer)EnumHelper.GetEnum(typeof(GameLayer), renderInfo.Layer);
-
 				UpdateMaterial();
 
-				if (gameLayer.HasFlag(GameObject.Layer))
-					Graphics.Blit(source, target, mainMaterial, (int)Pass.No_AddBlend);
+				renderInfo.GraphicsDevice.PostProcess(source, mainMaterial, pass);
 			}
 		}
 
@@ -56,15 +53,14 @@ namespace Game
 		{
 			if (mainMaterial != null)
 			{
-				// Property IDs are looked up again on every update, and the three fixed values are
-				// rewritten each time.
-				var nn = Shader.PropertyToID("_NearNormal");
-				var nfn = Shader.PropertyToID("_NearFarNormal");
-				var nf = Shader.PropertyToID("_NearFar");
+				// The three fixed values are rewritten on every update.
+				var nn = "_NearNormal";
+				var nfn = "_NearFarNormal";
+				var nf = "_NearFar";
 
-				mainMaterial.SetFloat(nn, 1.2f);
-				mainMaterial.SetFloat(nfn, 1.1f);
-				mainMaterial.SetFloat(nf, 0.6f);
+				mainMaterial.SetParameter(nn, 1.2f);
+				mainMaterial.SetParameter(nfn, 1.1f);
+				mainMaterial.SetParameter(nf, 0.6f);
 			}
 		}
 
