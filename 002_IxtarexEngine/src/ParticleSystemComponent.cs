@@ -151,6 +151,10 @@ namespace Ixtarex.Engine
         /// </summary>
         public float Lifetime
         {
+            get
+            {
+                return ParticleSystemComponent_GetLifetime(((INativeReference)this).Self);
+            }
             set
             {
                 // Only new particles take this lifetime, as the summary says. Existing ones keep

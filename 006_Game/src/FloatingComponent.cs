@@ -69,11 +69,11 @@ namespace Game
 			{
 				return;
 			}
-			time += Application.DeltaTime.Seconds;
+			time += World.DeltaTime.Seconds;
 			// Lag ratio is elapsed time over the sibling emitter's lifetime. For example, 1.5 s
 			// over a 3 s lifetime gives 0.5, so a lag of 10 becomes 5. A zero lifetime gives an
 			// infinite or NaN ratio.
-			float ratio = time / Component.GetOrDefault<EmitterComponent>().Lifetime.Seconds;
+			float ratio = time / GameObject.GetComponent<ParticleSystemComponent>().Lifetime;
 
 			Vector3 random;
 			// Redrawn every frame from the shared generator, each in [0, phaseRandomization).
@@ -87,14 +87,14 @@ namespace Game
 				float ry = rotationPhaseLag.Y * ratio;
 				float rz = rotationPhaseLag.Z * ratio;
 
-				// Rotates the local matrix itself. Each step turns around an axis of the frame
+				// Rotates the local rotation itself. Each step turns around an axis of the frame
 				// already rotated by the step before, in x, y, z order.
-				Quaternion convert = Quaternion.FromRotationMatrix(local.matrix);
-				convert = Quaternion.FromAngleAxis(rx, convert.right) * convert;
-				convert = Quaternion.FromAngleAxis(ry, convert.up) * convert;
-				convert = Quaternion.FromAngleAxis(rz, convert.forward) * convert;
+				Quaternion convert = GameObject.LocalRotation;
+				convert = Quaternion.FromAngleAxis(rx, convert * Vector3.Right) * convert;
+				convert = Quaternion.FromAngleAxis(ry, convert * Vector3.Up) * convert;
+				convert = Quaternion.FromAngleAxis(rz, convert * Vector3.Front) * convert;
 
-				local.matrix.FromQuaternion(convert);
+				GameObject.LocalRotation = convert;
 			}
 
 			Vector3 vect;
@@ -105,7 +105,7 @@ namespace Game
 			vect.Z = amplitude.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 			
 			// The offset is added to the existing position every frame rather than replacing it.
-			LocalPosition += local.matrix.TransformDirection(vect);
+			GameObject.LocalPosition += GameObject.LocalRotation * vect;
 
 			// Same sine argument as the translation, so bobbing and rotation stay in step per
 			// axis.
@@ -114,13 +114,13 @@ namespace Game
 			vect.Z = rotationIntensity.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 			
 			Quaternion quat;
-			// Built z first, then y, then x, about axes of the matrix after any phase lag. The
+			// Built z first, then y, then x, about axes of the local rotation after any phase lag. The
 			// result is applied on top of the current rotation.
-			quat = Quaternion.FromAngleAxis(vect.Z, local.matrix.forward);
-			quat = Quaternion.FromAngleAxis(vect.Y, local.matrix.up) * quat;
-			quat = Quaternion.FromAngleAxis(vect.X, local.matrix.right) * quat;
+			quat = Quaternion.FromAngleAxis(vect.Z, GameObject.LocalRotation * Vector3.Front);
+			quat = Quaternion.FromAngleAxis(vect.Y, GameObject.LocalRotation * Vector3.Up) * quat;
+			quat = Quaternion.FromAngleAxis(vect.X, GameObject.LocalRotation * Vector3.Right) * quat;
 
-			LocalRotation = quat * LocalRotation;
+			GameObject.LocalRotation = quat * GameObject.LocalRotation;
 		}
 	
 		public override void OnStart()
@@ -140,7 +140,7 @@ namespace Game
 				return;
 
 			time = World.TotalTime.Seconds;
-			float ratio = time / Component.GetOrDefault<EmitterComponent>().Lifetime.Seconds;
+			float ratio = time / GameObject.GetComponent<ParticleSystemComponent>().Lifetime;
 
 			Vector3 random;
 			random.X = enableRandom ? (float)randomizer.NextDouble() * phaseRandomization : 0;
@@ -153,12 +153,12 @@ namespace Game
 				float ry = rotationPhaseLag.Y * ratio;
 				float rz = rotationPhaseLag.Z * ratio;
 
-				Quaternion convert = Quaternion.FromRotationMatrix(local.matrix);
-				convert = Quaternion.FromAngleAxis(rx, convert.right) * convert;
-				convert = Quaternion.FromAngleAxis(ry, convert.up) * convert;
-				convert = Quaternion.FromAngleAxis(rz, convert.forward) * convert;
+				Quaternion convert = GameObject.LocalRotation;
+				convert = Quaternion.FromAngleAxis(rx, convert * Vector3.Right) * convert;
+				convert = Quaternion.FromAngleAxis(ry, convert * Vector3.Up) * convert;
+				convert = Quaternion.FromAngleAxis(rz, convert * Vector3.Front) * convert;
 
-				local.matrix.FromQuaternion(convert);
+				GameObject.LocalRotation = convert;
 			}
 
 			Vector3 vect;
@@ -166,18 +166,18 @@ namespace Game
 			vect.Y = amplitude.Y * (float)Math.Sin((time + phase.Y + random.Y) * frequency.Y);
 			vect.Z = amplitude.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 
-			LocalPosition += local.matrix.TransformDirection(vect);
+			GameObject.LocalPosition += GameObject.LocalRotation * vect;
 
 			vect.X = rotationIntensity.X * (float)Math.Sin((time + phase.X + random.X) * frequency.X);
 			vect.Y = rotationIntensity.Y * (float)Math.Sin((time + phase.Y + random.Y) * frequency.Y);
 			vect.Z = rotationIntensity.Z * (float)Math.Sin((time + phase.Z + random.Z) * frequency.Z);
 
 			Quaternion quat;
-			quat = Quaternion.FromAngleAxis(vect.Z, local.matrix.forward);
-			quat = Quaternion.FromAngleAxis(vect.Y, local.matrix.up) * quat;
-			quat = Quaternion.FromAngleAxis(vect.X, local.matrix.right) * quat;
+			quat = Quaternion.FromAngleAxis(vect.Z, GameObject.LocalRotation * Vector3.Front);
+			quat = Quaternion.FromAngleAxis(vect.Y, GameObject.LocalRotation * Vector3.Up) * quat;
+			quat = Quaternion.FromAngleAxis(vect.X, GameObject.LocalRotation * Vector3.Right) * quat;
 
-			LocalRotation = quat * LocalRotation;
+			GameObject.LocalRotation = quat * GameObject.LocalRotation;
 		}
 	}
 }
