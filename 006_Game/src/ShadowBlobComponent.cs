@@ -26,7 +26,7 @@ namespace Game
                 this.character.PropertyChanged += this.OnCharacterPropertyChanged;
                 return;
             }
-            base.Deactivate();
+            Enabled = false;
         }
 
         [FastToken]
@@ -48,10 +48,10 @@ namespace Game
             {
                 if (this.character.Visible)
                 {
-                    base.Activate();
+                    Enabled = true;
                     return;
                 }
-                base.Deactivate();
+                Enabled = false;
             }
         }
     }
