@@ -104,6 +104,11 @@ namespace Ixtarex.Engine
     public int CurrentClip
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
+      get
+      {
+        return EmbeddedAnimatorComponent_GetCurrentClip_private(((INativeReference)this).Self);
+      }
+      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
       }

@@ -236,7 +236,7 @@ namespace Game
 
         public override void OnStart()
         {
-            navMesh = GameObject.GetNearestScriptComponent<NavMeshComponent>();
+            navMesh = GameObject.GetNearestComponent<NavMeshComponent>();
         }
 
         /// <summary>
@@ -277,7 +277,7 @@ namespace Game
             // Set even when no VfxAnimatorComponent is found; only OnVFXStopped clears it.
             EffectInProgress = true;
 
-            VfxAnimatorComponent vfxAnimator = vfxGo.GetNearestScriptComponent<VfxAnimatorComponent>();
+            VfxAnimatorComponent vfxAnimator = vfxGo.GetNearestComponent<VfxAnimatorComponent>();
             if (vfxAnimator != null)
             {
                 bool stacking = false;
@@ -348,7 +348,7 @@ namespace Game
                 {
                     foreach (GameObject spawnedVfx in spawnedVFXs.ElementAt(i).Value)
                     {
-                        spawnedVfx.GetNearestScriptComponent<VfxAnimatorComponent>().TriggerEnd();
+                        spawnedVfx.GetNearestComponent<VfxAnimatorComponent>().TriggerEnd();
                     }
                 }
             }
@@ -362,7 +362,7 @@ namespace Game
 
             // A nearby VfxHandlerComponent takes over removal and is keyed by the instance when
             // one is given, otherwise by the target.
-            VfxHandlerComponent handler = GetNearestGameObjectScriptComponent<VfxHandlerComponent>();
+            VfxHandlerComponent handler = GameObject.GetNearestComponent<VfxHandlerComponent>();
             if (handler != null)
             {
                 handler.Remove((vfxInstance == null) ? affectedObject : vfxInstance, forceDestroy);
@@ -382,7 +382,7 @@ namespace Game
                             if (spawnedVFXList[i] == null)
                                 continue;
 
-                            spawnedVFXList[i].GetNearestScriptComponent<VfxAnimatorComponent>().TriggerEnd();
+                            spawnedVFXList[i].GetNearestComponent<VfxAnimatorComponent>().TriggerEnd();
                         }
                     }
                     else
@@ -419,7 +419,7 @@ namespace Game
                     if (stretchedVFX.Item3 == null)
                         continue;
 
-                    stretchedVFX.Item3.GetNearestScriptComponent<VfxAnimatorComponent>().TriggerEnd();
+                    stretchedVFX.Item3.GetNearestComponent<VfxAnimatorComponent>().TriggerEnd();
 
                     stretchedVFX.Item3.Destroy();
                 }

@@ -103,12 +103,11 @@ namespace Game
             {
                 // No event callback is passed here, so the start clip does not advance the state
                 // on its own.
-                _animator.Play(startClipIndex, null, startClipIndex, false);
+                _animator.CurrentClip = startClipIndex;
             }
             else if (loopClipIndex != -1)
             {
-                // With no start clip, the animator is paused and the loop clip begins immediately.
-                _animator.Pause();
+                // With no start clip, the loop clip begins immediately.
                 TriggerStart();
             }
 
@@ -126,7 +125,9 @@ namespace Game
             
             // AnimatorEvent is attached so that, when there is no end clip, the loop finishing
             // destroys the effect.
-            _animator.Play(loopClipIndex, AnimatorEvent, loopClipIndex, false, 0, 0);
+            _animator.EventHandlers -= AnimatorEvent;
+            _animator.EventHandlers += AnimatorEvent;
+            _animator.CurrentClip = loopClipIndex;
 
         }
 
@@ -136,19 +137,20 @@ namespace Game
             {
                 CurrentState = State.End;
 
-                _animator.Play(endClipIndex, AnimatorEvent, endClipIndex, false);
+                _animator.EventHandlers -= AnimatorEvent;
+                _animator.EventHandlers += AnimatorEvent;
+                _animator.CurrentClip = endClipIndex;
             }
             else
             {
-                _animator.StopAnimator();
+                _animator.Enabled = false;
             }
         }
 
         private void AnimatorEvent(object sender, AnimatorEventArgs e)
         {
-            // The finished clip is recognised by its begin frame, so each clip index must equal
-            // that clip's begin frame.
-            int beginFrame = e.Animation.Animation.BeginFrame;
+            // The finished clip is the animator's current clip.
+            int beginFrame = _animator.CurrentClip;
 
             if (beginFrame == startClipIndex)
             {
@@ -156,7 +158,9 @@ namespace Game
 
                 if (loopClipIndex != -1)
                 {
-                    _animator.Play(loopClipIndex, AnimatorEvent, loopClipIndex, false, 0, -1);
+                    _animator.EventHandlers -= AnimatorEvent;
+                    _animator.EventHandlers += AnimatorEvent;
+                    _animator.CurrentClip = loopClipIndex;
                 }
             }
             else if (beginFrame == loopClipIndex)
