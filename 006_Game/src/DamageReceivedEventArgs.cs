@@ -41,11 +41,30 @@ namespace Game
 			float amount, float damageSoakedByShield, Damage.Type type, Vector3 sourcePosition, Vector3 direction, Vector3 killingBlow, 
 			bool isCriticalHit, bool isLethalHit, bool isForceKill, ElementalRelation elementalRelation)
 		{
+			this.Inflictor = inflictor;
+			this.Skill = skill;
+			this.SkillDamage = skillDamage;
+			this.Amount = amount;
+			this.DamageAmountSoakedByShield = damageSoakedByShield;
+			this.DamageType = type;
+			this.IsCriticalHit = isCriticalHit;
+			this.IsLethalHit = isLethalHit;
+			this.IsForceKill = isForceKill;
+			this.ElementalRelation = elementalRelation;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void IFastAccess.SetFastValue(int token, int level, object value)
 		{
+		}
+
+		/// <summary>
+		/// No member of the event args is read by token, so every token is unknown.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		object IFastAccess.GetFastValue(int token, int level)
+		{
+			throw new FastAccessException(token);
 		}
 	}
 }

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Asserts;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Diagnostics;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Util.Advertise;
 
 namespace Game
 {
@@ -16,6 +13,9 @@ namespace Game
         private GameClanComponent _clanComponent;
         private EventHandler<HolosSessionAlertEventArgs> _onlineStatusChanged;
         private bool ClanWasInitialized = false;
+        // Whose session alerts are followed: the friends' and the clan members' credentials.
+        private List<Credential> HolosFriendList;
+        private List<Credential> HolosClanList;
         public List<Credential> FriendsCredentialList { set => HolosFriendList = value; }
         public List<Credential> ClanMembersCredentialList { set => HolosClanList = value; }
         public GameSocialComponent socialComponent { set => _socialComponent = value; }

@@ -1,7 +1,6 @@
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Ws.Models;
 using Ixtarex.Templates;
 using System;
 using System.Collections.Generic;
@@ -41,6 +40,11 @@ namespace Game
 
 		protected string _guid;
 
+		/// <summary>
+		/// The analytics event of the last Give (an ItemGainedEvent for the rewards that record one).
+		/// </summary>
+		protected object parentEvent;
+
 		public string Id
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -57,6 +61,11 @@ namespace Game
 
 		public int Amount
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.amount;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -75,6 +84,11 @@ namespace Game
 
 		public TrackingSource Source
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.source;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -114,6 +128,12 @@ namespace Game
 				this.source.Data = value;
 			}
 		}
+
+		/// <summary>
+		/// Finer origin of the reward than its source (the shop tab, the chest, the event), sent with
+		/// its analytics event.
+		/// </summary>
+		public string Subsource { get; set; }
 
 		public bool IsTracked
 		{
@@ -164,6 +184,11 @@ namespace Game
 		public int Level
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return this.level;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				this.level = value;
@@ -213,6 +238,14 @@ namespace Game
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public LevelRewardData(string id, int amount, TrackingSource source)
+		{
+			this.id = id;
+			this.amount = amount;
+			this.source = source;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LevelRewardData(LevelRewardData rhs)
 		{
 		}
@@ -229,6 +262,20 @@ namespace Game
 			{
 				this.guid = value;
 			}
+		}
+	}
+
+	public static class LevelRewardDataExtensions
+	{
+		/// <summary>
+		/// The rewards in giving order: hero rewards (the new heroes) first, the others after,
+		/// each group keeping its order.
+		/// </summary>
+		public static List<LevelRewardData> RewardNewHeroesFirst(this List<LevelRewardData> rewards)
+		{
+			List<LevelRewardData> ordered = rewards.FindAll(r => r is HeroReward);
+			ordered.AddRange(rewards.FindAll(r => !(r is HeroReward)));
+			return ordered;
 		}
 	}
 }

@@ -7,7 +7,6 @@ namespace Game
     using System.Collections.Generic;
     using System.IO;
     using Ixtarex.Engine;
-    using Game.Components.Online;
     using Ixtarex;
     using Ixtarex.OnlinePlatform;
     using Ixtarex.Util;
@@ -20,7 +19,7 @@ namespace Game
     /// Overrides skill values from data tables chosen by game mode: PVE allies, PVE enemies and
     /// PVP, with an optional special table in co-op.
     /// </summary>
-    internal class SkillOverrideComponent : UserTableComponent, IFastAccess
+    internal class SkillOverrideComponent : TableComponent, IFastAccess
     {
         /// <summary>
         /// Table for skills on the player's side in PVE.

@@ -1,6 +1,7 @@
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game.SequenceBlocks
 {
@@ -76,10 +77,10 @@ namespace Game.SequenceBlocks
         {
             base.Init(context);
 
-            var sequence = context.Behavior as Sequence;
+            var sequence = context.GetScriptOwner();
             // The as-cast leaves autoAttackSkill null for any other skill type, and Run then skips
             // the request.
-            autoAttackSkill = ((SkillSequenceComponent)sequence.navigationProperty).SkillComponent as AutoAttackSkillComponent;
+            autoAttackSkill = ((SkillSequenceComponent)sequence).SkillComponent as AutoAttackSkillComponent;
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -93,7 +94,7 @@ namespace Game.SequenceBlocks
                     // The first argument is true for Normal and false for Alternative.
                     result.SetOutputContext(resultConnection, autoAttackSkill.GetAnimationRequest(AnimationType == AutoAttackAnimationType.Normal, IsSpecialAnimation));
                 }
-                result.NextToRun = outConnection;
+                result.NextConnection = outConnection;
                 return;
             }
         }

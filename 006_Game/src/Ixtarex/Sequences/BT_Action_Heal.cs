@@ -1,3 +1,4 @@
+using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Game;
 
@@ -30,7 +31,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Init(IScriptContext context)
         {
-            healthCmp = context.runtime.GetComponent<HealthComponent>();
+            healthCmp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<HealthComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,9 +1,10 @@
+using Game;
+using System.Linq;
 using System;
 using System.Collections.Generic;
-using Ixtarex.Utilities;
 using Ixtarex.Logs;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
+using Math = System.Math;
 
 namespace Ixtarex.Sequences
 {
@@ -41,32 +42,32 @@ namespace Ixtarex.Sequences
         /// </summary>
         public override void Init(IScriptContext context)
         {
-            character = context.requestOptionalGameObjectComponent<Game.CharacterComponent>();
+            character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
 
-            BB = context.requestOptionalGameObjectComponent<Game.BlackBoardComponent>();
+            BB = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.BlackBoardComponent).Name) as Game.BlackBoardComponent);
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsHealing, false);
             BB.Set(Game.BlackBoardComponent.Keys.IsMoving, !character.standAndFight);
             BB.Set(Game.BlackBoardComponent.Keys.Target, null);
 
-            skills = context.requestOptionalGameObjectComponent<List<Game.SkillComponent>>();
+            skills = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponents<Game.SkillComponent>().ToList();
             skillStarted = false;
             currentSkill = null;
             currentTarget = null;
 
-            navMesh = context.gameObject.getComponent<NavMeshComponent>();
+            navMesh = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<NavMeshComponent>();
             if (navMesh == null)
             {
-                DebugLogger.LogError("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_TargetNearest: Requires NavMeshComponent to exist!");
             }
 
             areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
             if (areaPermission == null)
             {
-                DebugLogger.LogError("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
+                Ixtarex.Log.Error("BT_Action_TargetNearest: Requires AreaPermissionComponent to exist!");
             }
 
-            grid = context.requestOptionalGameObjectComponentSafe<Game.GridComponent>();
+            grid = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.GridComponent).Name) as Game.GridComponent);
         }
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
@@ -113,19 +114,19 @@ namespace Ixtarex.Sequences
                             const float distance = 1.5f;
                             NavMesh.ExtentInfo extentInfo = grid.ExtentInfo;
 
-                            Vector3 backOffDirection = (target.Transform.position - Transform.position).Normalized;
+                            Vector3 backOffDirection = (target.Position - Transform.position).Normalized;
 
-                            MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.Transform.position);
+                            MapExtent characterMapExtent = NavMesh.GetMapExtentZone(extentInfo, character.Position);
 
-                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.Transform.position, character.colliderRadius);
+                            ClassicMapCreator.ClassicMapAIData.OverrideRegions region = ClassicMapExternalController.CheckForOverridenRegion(extentInfo, character.Position, character.GetRadius());
 
                             if (region != null)
-                                DebugLogger.LogWarning("Overriding collider region");
+                                Ixtarex.Log.Warning("Overriding collider region");
 
 
                             // If we are inside an expanded collider, make sure we also remove the expandedCollider with the original colliderRadiusSize
                             if (region != null && region.expandColliderRegion)
-                                character.Transform.position -= backOffDirection * (character.colliderRadius + character.colliderRadius);
+                                character.Position -= backOffDirection * (character.GetRadius() + character.GetRadius());
                             else
                             {
                                 // In the obstacle extent, or on the full map when moving
@@ -133,24 +134,24 @@ namespace Ixtarex.Sequences
                                 // target instead of straight back.
                                 if ((characterMapExtent == extentInfo.ObstacleExtent) || ((characterMapExtent == extentInfo.FullMapExtent) && (backOffDirection.X != 0.0f) && (backOffDirection.Y != 0.0f)))
                                 {
-                                    backOffDirection = (target.Transform.position - Transform.position);
+                                    backOffDirection = (target.Position - Transform.position);
                                     backOffDirection = new Vector3(backOffDirection.Y, -backOffDirection.X, 0.0f).Normalized;
-                                    character.Transform.position -= backOffDirection * distance;
+                                    character.Position -= backOffDirection * distance;
                                 }
                                 else
                                 {
-                                    character.Transform.position -= backOffDirection * distance;
+                                    character.Position -= backOffDirection * distance;
                                 }
                             }
 
                             // The position is pulled onto the MAX_RADIUS circle around the origin
                             // with Z set to 0. For example, radius 10 and position (8, 8) give
                             // about (7.07, 7.07).
-                            float sqrtPos = (float)Math.Sqrt((double)character.Transform.position.X * (double)character.Transform.position.X + (double)character.Transform.position.Y * (double)character.Transform.position.Y);
+                            float sqrtPos = (float)Math.Sqrt((double)character.Position.X * (double)character.Position.X + (double)character.Position.Y * (double)character.Position.Y);
                             if ((float)sqrtPos > WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS)
                             {
-                                character.Transform.position = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Transform.position.X,
-                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Transform.position.Y,
+                                character.Position = new Vector3(WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Position.X,
+                                                                                WorldUtils.WorldExtent.LIMIT_MOVEMENT_RECT.MAX_RADIUS / sqrtPos * character.Position.Y,
                                                                                 0.0f);
                             }
 
@@ -190,9 +191,9 @@ namespace Ixtarex.Sequences
                             target.UpdateAttackInfoData(character);
                             currentSkill.targetCharacter = target;
                             currentSkill.attackInfoData = target.attackInfoData;
-                            Vector3 targetPos = target.Transform.position;
+                            Vector3 targetPos = target.Position;
 
-                            currentSkill.targetVectorDir = targetPos - character.Transform.position;
+                            currentSkill.targetVectorDir = targetPos - character.Position;
                             currentSkill.targetVectorMag = currentSkill.targetVectorDir.Magnitude();
                             currentSkill.targetVectorDir = currentSkill.targetVectorDir.Normalized;
                             target.AddSkillSource(currentSkill);
@@ -208,8 +209,8 @@ namespace Ixtarex.Sequences
                             // only when the skill has a mesmerizing spell. -1 means it has none.
                             if (spellThatMesmerizes != -1)
                             {
-                                attackInfo.targetPosition = target.Transform.position;
-                                attackInfo.sourcePosition = character.Transform.position;
+                                attackInfo.targetPosition = target.Position;
+                                attackInfo.sourcePosition = character.Position;
                                 attackInfo.SpellToBecomeMesmerized = spellThatMesmerizes;
                                 target.attackInfoData = attackInfo;
                             }
@@ -225,14 +226,14 @@ namespace Ixtarex.Sequences
                                     EnemyLevelBuilderComponent comp = EnemyLevelBuilderManager.GetLevelBuilderForDataUpdate();
                                     if (comp == null)
                                     {
-                                        DebugLogger.LogError("BT_Action_TargetNearest: Couldn't find EnemyLevelBuilderComponent!");
+                                        Ixtarex.Log.Error("BT_Action_TargetNearest: Couldn't find EnemyLevelBuilderComponent!");
                                     }
                                     else
                                     {
                                         EnemySquadManager squadManager = comp.GetSquadManagerForCollab(character.collabIdx);
                                         if (squadManager == null)
                                         {
-                                            DebugLogger.LogError("BT_Action_TargetNearest: Couldn't find squadManager!");
+                                            Ixtarex.Log.Error("BT_Action_TargetNearest: Couldn't find squadManager!");
                                         }
                                         else
                                         {
