@@ -826,8 +826,8 @@ namespace Game
 		{
 			// The old position must be read before the boss is moved, because the direction is
 			// measured from it.
-			Vector3 localPos = this.GameObject.Transform.LocalPosition;
-			this.GameObject.Transform.LocalPosition = position;
+			Vector3 localPos = this.GameObject.LocalPosition;
+			this.GameObject.LocalPosition = position;
 			// The angle of (position - old position) is negated, converted from radians to
 			// degrees, shifted by 180 and wrapped into 0..360, then scaled to 0..1. Example: π/2
 			// rad gives -90°, +180 gives 90°, and 0.25 is pushed.

@@ -373,8 +373,8 @@ namespace Game
             }
             if (!e.CharacterFollowed && e.OldCharacter) // exit hub and destroy stage
             {
-                UnregisterCharacter(e.OldCharacter.gameObject);
-                UpdateHealthBarType(e.OldCharacter.gameObject, HealthBarType.Escort);
+                UnregisterCharacter(e.OldCharacter.GameObject);
+                UpdateHealthBarType(e.OldCharacter.GameObject, HealthBarType.Escort);
             }
         }
 

@@ -766,7 +766,7 @@ namespace Game
 						string soundLabel;
 						if(elementalImpactSounds.TryGetValue(e.elementOfDamage, out soundLabel))
 						{
-							GameManager.Instance.SoundManager.Play(soundLabel, e.Receiver.Transform.Position);
+							GameManager.Instance.SoundManager.Play(soundLabel, e.Receiver.WorldPosition);
 						}
 					}
 				}
@@ -775,7 +775,7 @@ namespace Game
 					&& elementalImpactSounds.TryGetValue(Element.CriticalHit, out criticalSoundLabel)
 					&& !string.IsNullOrEmpty(criticalSoundLabel))
 				{
-					GameManager.Instance.SoundManager.Play(criticalSoundLabel, e.Receiver.Transform.Position);
+					GameManager.Instance.SoundManager.Play(criticalSoundLabel, e.Receiver.WorldPosition);
 				}
 			}
 		}

@@ -63,7 +63,7 @@ namespace Game
             }
 
 
-            Vector3 targetCirclePos = currentTarget.GameObject.Transform.WorldPosition;
+            Vector3 targetCirclePos = currentTarget.GameObject.WorldPosition;
             // The circle is sized from the larger capsule extent and doubled to a diameter. For
             // example, length 1.2 and width 0.8 give a scale of (2.4, 1, 2.4).
             var targetCutLength = currentTarget.CollisionCapsuleLength > currentTarget.CollisionCapsuleWidth ? currentTarget.CollisionCapsuleLength : currentTarget.CollisionCapsuleWidth;
