@@ -11,6 +11,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Aspects;
+using Math = System.Math;
 
 namespace Game
 {
@@ -46,7 +47,7 @@ namespace Game
             GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).UpdateAchievementStar(type);
             // Dispatch the event that an achievement has been completed
             if (OnCompletedAchievement != null)
-                OnCompletedAchievement(this, new AchievementArgs(data, type));
+                OnCompletedAchievement(this, new AchievementArgs { Achi = data, Type = type });
         }
             
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -291,6 +292,11 @@ namespace Game
                 this.ClanUpdateEvent(message);
         }
 
+        /// <summary>
+        /// The clan chat whose member events the profile listens to (null until it starts).
+        /// </summary>
+        GameClanChatComponent CmpClanChat;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartListenClanChatForMemberEvents(GameClanChatComponent chatCmp)
         {
@@ -487,7 +493,7 @@ namespace Game
                     size = CmpClanComp.ClanRewardTable.Length;
                     for (i = 0; i < size; i++)
                     {
-                        if (CmpClanComp.ClanRewardTableID[i] == lvl.id)
+                        if (CmpClanComp.ClanRewardTableID[i] == lvl.Id)
                         {
                             break;
                         }
@@ -535,7 +541,7 @@ namespace Game
                 SetClanRewardIndicator();
                 AlreadyReceveidGuildCreateJoinReward = true;
 
-                GameApp.I.Engine.Save();
+                _ = SaveAsync(CancellationToken.None);
             }
 
             else
@@ -675,7 +681,7 @@ namespace Game
             bool existsReward = false;
             foreach (string dateStr in CmpClanComp.IdFromFrame.Keys)
             {
-                if (CmpClanComp.IdFromFrame[dateStr] == reward.id.ToString())
+                if (CmpClanComp.IdFromFrame[dateStr] == reward.Id)
                 {
                     existsReward = true;
                     break;
@@ -684,7 +690,7 @@ namespace Game
 
             if (!existsReward)
             {
-                CmpClanComp.IdFromFrame[reward.sentTime.ToString()] = reward.id.ToString();
+                CmpClanComp.IdFromFrame[reward.sentTime.ToString()] = reward.Id;
             }
 
             bool isPreviousSendDateToday = LastSentGift.Day == System.DateTime.Now.Day && LastSentGift.Month == System.DateTime.Now.Month && LastSentGift.Year == System.DateTime.Now.Year;
@@ -709,9 +715,9 @@ namespace Game
                 CheckResetClanRewards();
                 for (int i = 0; i < value.Count; i++)
                 {
-                    if (!_clanRewardsSent.Contains(value[i]))
+                    if (!clanRewardsSent.Contains(value[i]))
                     {
-                        _clanRewardsSent.Add(value[i]);
+                        clanRewardsSent.Add(value[i]);
                     }
                 }
             }
@@ -722,10 +728,10 @@ namespace Game
         {
             if (GameState.USER_CLANGIFTREWARD == 0)
             {
-                int size = _clanRewardsSent.Count;
+                int size = clanRewardsSent.Count;
                 for (int i = 0; i < size; i++)
                 {
-                    _clanRewardsSent.RemoveAt(0);
+                    clanRewardsSent.RemoveAt(0);
                 }
 
                 // INIT CLAN CONTRIBUTION
