@@ -164,6 +164,7 @@ namespace Game
         [FileName("All", "*.level")]
         public List<string> DebugLevelList
         {
+            get { return debugLevelList; }
             set { debugLevelList = value; }
         }
         [FileName("All", "*.tx")]

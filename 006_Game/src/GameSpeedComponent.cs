@@ -51,7 +51,7 @@ namespace Game
 			UpdateWorldTimeSpeed();
 			foreach (FixedDurationTimeWarp fixedDurationTimeWarp in fixedDurationTimeWarps)
 			{
-				World.Instance.ModifyFixedTimeSpeed(fixedDurationTimeWarp.TimeScale, Time.Delta);
+				World.Instance.ModifyFixedTimeSpeed(fixedDurationTimeWarp.TimeScale, World.DeltaTime);
 			}
 		}
 
@@ -93,7 +93,7 @@ namespace Game
 		[Scriptable]
 		public void StartFixedDurationTimeWarp(float timeScale, float durationInSeconds)
 		{
-			StartFixedDurationTimeWarp(timeScale, Time.Seconds(durationInSeconds));
+			StartFixedDurationTimeWarp(timeScale, new Time(durationInSeconds));
 		}
 
 		private void OnFightOver(object sender, FightOverEventArgs e)

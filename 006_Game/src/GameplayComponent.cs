@@ -142,24 +142,14 @@ namespace Game
 
         protected override void OnCreate()
         {
-            GameManager.GameMode = GameMode.LegacySinglePlayer;
-
-            LMAIHelper.StopListeningEventIfInVector(this, "OnCreate");
-            LMAIHelper.ListenEventIfNotInVector(this, "OnCreate");
-
-            // Both subscriptions are undone in OnDestroy; any new subscription here needs a
-            // matching removal there.
-            GameManager.PreferencesManager.SavePreferences += SavePreferences;
-
-            LoadingScreen.OnFadeOutLoading += GarbageCollect;
             GridComponent.Initialize(GameObject);
 
             // The world instance is loaded only when a child named PoolManagerInWorld exists. That
             // child must carry a WorldInstanceComponent, because the GetComponent result is used
             // unchecked.
-            if (GameObject.FindChildByName("PoolManagerInWorld") != null)
+            if (GameObject.Find("PoolManagerInWorld") != null)
             {
-                WorldInstanceComponent poolManagerInWorld = GameObject.FindChildByName("PoolManagerInWorld").GetComponent<WorldInstanceComponent>();
+                WorldInstanceComponent poolManagerInWorld = GameObject.Find("PoolManagerInWorld").GetComponent<WorldInstanceComponent>();
                 poolManagerInWorld.LoadWorldInstance();
             }
         }
@@ -169,21 +159,16 @@ namespace Game
         /// </summary>
         protected override void OnDestroy()
         {
-            GameManager.PreferencesManager.SavePreferences -= SavePreferences;
-
-            LoadingScreen.OnFadeOutLoading -= GarbageCollect;
-
             GridComponent.Uninitialize();
         }
 
         /// <summary>
-        /// Static, so the OnCreate subscription does not hold this instance. The work runs as a
-        /// coroutine on the scene manager.
+        /// Static, so a subscription does not hold this instance.
         /// </summary>
         private static void GarbageCollect(object sender, System.EventArgs e)
         {
-            // Force garbage collector and unload unused assets
-            GameManager.SceneManager.StartCoroutine(ForceGCAndUnLoad());
+            // Force garbage collector
+            GC.Collect();
         }
 
         /// <summary>
@@ -213,11 +198,11 @@ namespace Game
                 mainCharacterControls = GameObject.GetComponent<MainCharacterControlsComponent>();
                 // gameMode must already hold its synced value here, or the top-down camera stays
                 // null.
-                if (gameMode == GameMode.Moba)
-                    topDownCamera = (TopDownCameraComponent)GameObject.scene.sceneComponents.Find(x => x is TopDownCameraComponent);
+                if (gameMode == GameMode.MOBA)
+                    topDownCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
 
 
-                LevelStartedHandler.Raise(this, EventArgs.Empty);
+                LevelStartedHandler?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -230,7 +215,7 @@ namespace Game
             {
                 // Recomputed every frame only while the level is started; after OnStop it keeps
                 // its last value.
-                countDownElapsed = Time.CurrentTime - Time.CurrentLevelTime;
+                countDownElapsed = World.TotalTime;
             }
         }
 
@@ -242,49 +227,46 @@ namespace Game
             // The flag is cleared before the event, so stop handlers already see LevelStarted as
             // false.
             levelStarted = false;
-            LevelStoppedHandler.Raise(this, EventArgs.Empty);
+            LevelStoppedHandler?.Invoke(this, EventArgs.Empty);
 		}
+
+        /// <summary>
+        /// The characters this component locked; locks by other components are not counted here.
+        /// </summary>
+        private readonly System.Collections.Generic.HashSet<CharacterComponent> lockedCharacters = new System.Collections.Generic.HashSet<CharacterComponent>();
 
         public void LockCharacter(CharacterComponent character, bool setInvulnerable, bool forceIdle)
         {
             // Only locks owned by this component count, so locks added by other components can
             // coexist with this one. Locking the same character twice from here only logs a
             // warning.
-            if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
+            if (lockedCharacters.Contains(character))
             {
-                Ixtarex.Log.Warning(character, "This character is already locked by this component");
+                Ixtarex.Log.Warning("This character is already locked by this component");
             }
             else
             {
-                // The handler carries setInvulnerable and forceIdle; removing it in
-                // UnlockCharacter is what ends the lock.
-                AnimatorController.AddHandler(character, new LockCharacterUpdateHandler(this, setInvulnerable, forceIdle));
-
-                // Forcing the animator into the movement component's idle state replaces whatever
-                // animation was running when the lock began.
-                if (forceIdle)
-                    character.GameObject.GetComponent<AnimatorComponent>().FORCE_Value(new List<AnimatorStateComponent> { character.CharacterMovementComponent.IdleState });
-
-                // Only characters with a player component have their input replaced; other
-                // characters are locked through the handler alone.
-                if (character.playerComponent != null)
-                    character.playerComponent.CrtlsHandler = LockedInputHandler.LockedInput;
+                // The lock holds until UnlockCharacter removes it.
+                lockedCharacters.Add(character);
+                character.Locked = true;
+                if (setInvulnerable)
+                    character.IsInvulnerable = true;
             }
         }
 
         public void UnlockCharacter(CharacterComponent character, bool setVulnerable)
         {
-            // Unlocking a character this component never locked only logs a warning and leaves its
-            // input untouched.
-            if (AnimatorController.HasHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this))
+            // Unlocking a character this component never locked only logs a warning and leaves it
+            // untouched.
+            if (lockedCharacters.Remove(character))
             {
-                AnimatorController.RemoveHandlerWithFilter(character, typeof(LockCharacterUpdateHandler), x => ((LockCharacterUpdateHandler)x).LockedComponent == this);
-                if (character.playerComponent != null)
-                    character.playerComponent.CrtlsHandler = character.PlayPerspective.GetcurrentInputHandler();
+                character.Locked = false;
+                if (setVulnerable)
+                    character.IsInvulnerable = false;
             }
             else
             {
-                Ixtarex.Log.Warning(character, "This character is currently not locked by this component");
+                Ixtarex.Log.Warning("This character is currently not locked by this component");
             }
         }
 
@@ -308,11 +290,11 @@ namespace Game
         public void LockAllCharacters(bool setAllCharactersInvulnerable = true, bool forceIdle = false)
         {
             // Only factions on this component's own GameObject are scanned, and within them only
-            // MainCharacterComponent members are locked.
-            FactionComponent[] factions = GameObject.GetComponents<FactionComponent>();
+            // the player's characters are locked.
+            FactionComponent[] factions = GameObject.GetComponents<FactionComponent>().ToArray();
             foreach (FactionComponent faction in factions)
             {
-                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x=>x is MainCharacterComponent))
+                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x=>x.Role == CharacterRole.Player))
                 {
                     this.LockCharacter(character, setAllCharactersInvulnerable, forceIdle);
                 }
@@ -323,10 +305,10 @@ namespace Game
         public void UnlockAllCharacters(bool setAllCharactersVulnerable = true)
         {
             // Mirrors LockAllCharacters; characters locked by other components stay locked.
-            FactionComponent[] factions = GameObject.GetComponents<FactionComponent>();
+            FactionComponent[] factions = GameObject.GetComponents<FactionComponent>().ToArray();
             foreach (FactionComponent faction in factions)
             {
-                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x => x is MainCharacterComponent))
+                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(x => x.Role == CharacterRole.Player))
                 {
                     this.UnlockCharacter(character, setAllCharactersVulnerable);
                 }
@@ -336,13 +318,19 @@ namespace Game
         [Scriptable]
         public void KillAllEnemies()
         {
-            GameManager.GameplayManager.KillAllEnemies(GameObject);
+            // The enemy characters of the factions on this component's object die.
+            foreach (FactionComponent faction in GameObject.GetComponents<FactionComponent>().ToArray())
+                foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.Where(x => x.Role == CharacterRole.Enemy).ToArray())
+                    character.Health.Kill();
         }
 
         [Scriptable]
         public void KillAllCharacters(bool disableFade = false)
         {
-            GameManager.GameplayManager.KillAllCharacters(GameObject, disableFade);
+            // Every living character of the factions on this component's object dies.
+            foreach (FactionComponent faction in GameObject.GetComponents<FactionComponent>().ToArray())
+                foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.ToArray())
+                    character.Health.Kill();
         }
         
         [Scriptable]
@@ -356,26 +344,6 @@ namespace Game
         [Scriptable]
         public void SetRoundsCompleted(int completedRounds)
         {
-            // Used only for non FTC levels with score per round
-            if (!GameManager.GameplayManager.GameModeController.HasScorePerRounds)
-            {
-                return;
-            }
-
-            // The result is used without a null check, so a character must always come back when
-            // rounds are scored.
-            CharacterScoreInfo characterScore = GameManager.GameplayManager.GameModeController.ScoreInfo.GetHighestScoringCharacter();
-
-            // No points were earned for the round
-            if (characterScore.TotalPoints == 0)
-            {
-                return;
-            }
-
-            // Rounds and level completion are recorded only for the top scorer, and only when that
-            // character has more than zero points.
-            characterScore.SetRoundsCompleted(completedRounds);
-            LevelsManager.CompleteLevel(LevelStats.ScoreType.TotalPoints, characterScore.TotalPoints);
         }
 
         [Scriptable]
@@ -385,13 +353,30 @@ namespace Game
             DestroyAllGoldDropsOnPlayers();
         }
 
+        /// <summary>
+        /// The gold drops lying in the level, outside any character.
+        /// </summary>
+        private void DestroyAllGoldDropsOnLevel()
+        {
+            foreach (GoldDropComponent drop in World.Root.GetComponentsInChildren<GoldDropComponent>(true).Where(d => d.GameObject.Parents.All(p => p.GetComponent<CharacterComponent>() == null)).ToArray())
+                drop.GameObject.Destroy();
+        }
+
+        /// <summary>
+        /// The gold drops that characters carry.
+        /// </summary>
+        private void DestroyAllGoldDropsOnPlayers()
+        {
+            foreach (GoldDropComponent drop in World.Root.GetComponentsInChildren<GoldDropComponent>(true).Where(d => d.GameObject.Parents.Any(p => p.GetComponent<CharacterComponent>() != null)).ToArray())
+                drop.GameObject.Destroy();
+        }
+
 
         #region Debug
 
         [Debug("Debug")]
         public static void ToggleInfoBar()
         {
-            GameManager.GameplayManager.InfoBar.Visible = !GameManager.GameplayManager.InfoBar.Visible;
         }
 
         [Debug("Debug")]
@@ -413,8 +398,6 @@ namespace Game
             set
             {
                 disableLogs = value;
-                // Turning this off restores the initial states rather than forcing every log on.
-                Logs.LogStates = disableLogs ? LogState.LOG_STATE_OFF : Logs.InitialStates;
             }
         }
 
@@ -424,9 +407,6 @@ namespace Game
             set
             {
                 enableInfoLog = value;
-                // true forces info logs on, while false returns to the initial state, which may
-                // still be on. The error, warning and debug switches below follow the same rule.
-                Logs.LogInfoStates = enableInfoLog ? LogState.LOG_STATE_ON : Logs.InitialInfoStates; ;
             }
         }
 
@@ -436,7 +416,6 @@ namespace Game
             set
             {
                 enableErrorLog = value;
-                Logs.LogErrorStates = enableErrorLog ? LogState.LOG_STATE_ON : Logs.InitialErrorStates;
             }
         }
 
@@ -446,7 +425,6 @@ namespace Game
             set
             {
                 enableWarningLog = value;
-                Logs.LogWarningStates = enableWarningLog ? LogState.LOG_STATE_ON : Logs.InitialWarningStates; ;
             }
         }
 
@@ -456,7 +434,6 @@ namespace Game
             set
             {
                 enableDebugLog = value;
-                Logs.LogDebugStates = enableDebugLog ? LogState.LOG_STATE_ON : Logs.InitialDebugStates;
             }
         }
 
@@ -465,8 +442,6 @@ namespace Game
         {
             set
             {
-                // Changes collision only for the character-against-character layer pair.
-                Layers.HardwareCheck(Layers.Character, Layers.Character, value);
             }
         }
 
@@ -478,30 +453,28 @@ namespace Game
         {
             get
             {
-                return GameManager.GameplayManager.LevelInfoDictionary.Keys.ToDictionary(x => x, x => (object)x);
+                return (GameDatabase.Instance?.DebugLevelList ?? new List<string>()).ToDictionary(x => x, x => (object)x);
             }
         }
 
         [Debug("Gameplay")]
         public static void LoadLevel([DebugMethodParam("AvailableLevelPaths")] string levelPath)
         {
-            // Does nothing when there is no gameplay manager.
-            if (GameManager.GameplayManager != null)
+            // Does nothing when there is no running world.
+            if (GameApplication.Instance?.World != null)
             {
-                GameManager.GameplayManager.LoadLevel(levelPath);
+                GameApplication.Instance.World.LoadLevel(levelPath);
             }
         }
 
         [Debug("Gameplay")]
         public static void WinCurrentLevel()
         {
-            StarGearComponent.OnVictory();
         }
 
         [Debug("Gameplay")]
         public static void LoseCurrentLevel()
         {
-            LevelsManager.FailCurrentLevel();
         }
 
         [Debug("Sounds")]
@@ -510,8 +483,6 @@ namespace Game
             set
             {
                 muteSounds = value;
-                // Unmuting restores masterVolume, the value last stored through MasterVolume.
-                SoundManager.Master.Volume = muteSounds ? 0 : masterVolume;
             }
         }
 
@@ -526,7 +497,6 @@ namespace Game
                 // While muted, the stored volume itself becomes 0, so it stays 0 after unmuting.
                 // The three volumes below behave the same way.
                 masterVolume = muteSounds ? 0 : value;
-                SoundManager.Master.Volume = masterVolume;
             }
         }
 
@@ -536,7 +506,6 @@ namespace Game
             set
             {
                 uiVolume = muteSounds ? 0 : value;
-                SoundManager.UI.Volume = uiVolume;
             }
         }
 
@@ -546,7 +515,6 @@ namespace Game
             set
             {
                 characterSkillVolume = muteSounds ? 0 : value;
-                SoundManager.CharacterSkill.Volume = characterSkillVolume;
             }
         }
 
@@ -556,7 +524,6 @@ namespace Game
             set
             {
                 environmentVolume = muteSounds ? 0 : value;
-                SoundManager.Environment.Volume = environmentVolume;
             }
         }
         #endregion
@@ -569,7 +536,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new UnknownFastPropertyException(this, token);
+                    throw new AspectException(token);
             }
         }
 

@@ -5,6 +5,7 @@ using Ixtarex.Aspects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Connection = Ixtarex.Sequences.Connection;
 
 namespace Game
 {
