@@ -1,5 +1,5 @@
 using Ixtarex.Engine;
-using Ixtarex.Templates;
+using Ixtarex.Util;
 
 namespace Game
 {
