@@ -142,7 +142,6 @@ namespace Game
 
         protected override void OnCreate()
         {
-            GridComponent.Initialize(GameObject);
 
             // The world instance is loaded only when a child named PoolManagerInWorld exists. That
             // child must carry a WorldInstanceComponent, because the GetComponent result is used
@@ -159,7 +158,6 @@ namespace Game
         /// </summary>
         protected override void OnDestroy()
         {
-            GridComponent.Uninitialize();
         }
 
         /// <summary>

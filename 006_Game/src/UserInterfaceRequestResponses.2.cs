@@ -257,6 +257,16 @@ namespace Game
     {
         private UnsummonStatus subStatus;
         public UnsummonStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
+
+        /// <summary>
+        /// A new response that tells a done unsummon.
+        /// </summary>
+        public static UnsummonRequestResponse Success => new UnsummonRequestResponse { Status = RequestStatus.Success };
+
+        /// <summary>
+        /// A new response that tells a failed unsummon.
+        /// </summary>
+        public static UnsummonRequestResponse Failed => new UnsummonRequestResponse { Status = RequestStatus.Failure };
     }
 
     public class SetHeroPropertiesResponse : UserInterfaceRequestResponse
