@@ -270,7 +270,7 @@ namespace Game.Data
             // Each matching row folds into the current field value through GetBonus. Several rows
             // of one stat type therefore compound, and calling SetGear again applies the rows on
             // top of the earlier result.
-            this.gear.Where( set => set.GearSetId == gearID)
+            this.gear.Where( set => set.Id == gearID)
                 .ForEach(set =>
                     {
                         switch (set.StatType)
