@@ -45,12 +45,14 @@ namespace Ixtarex.Engine
 			GlitchConfig = 2,
 			EngineConfig = 3,
 			IosBundleDataPath = 4,
+			_Application__ini = 5,
 		}
 
 		public enum FileType
 		{
 			Json = 0,
 			PList = 1,
+			PROPERTY = 2,
 		}
 	}
 }
