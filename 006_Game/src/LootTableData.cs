@@ -36,12 +36,12 @@ namespace Game
 		/// </summary>
 		public virtual void Load(Database db, Database.Table table)
 		{
-			Database.Table.Row tableRow = table.Rows.First();
-			id = db.GetString(tableRow[1]);
+			object[] tableRow = table.Rows.First();
+			id = Convert.ToString(tableRow[1]);
 
-			minAmount = db.GetInt(tableRow[9]);
-			maxAmount = db.GetInt(tableRow[10]);
-			price = db.GetInt(tableRow[11]);
+			minAmount = Convert.ToInt32(tableRow[9]);
+			maxAmount = Convert.ToInt32(tableRow[10]);
+			price = Convert.ToInt32(tableRow[11]);
 		}
 
 		public abstract LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0);
