@@ -12,6 +12,7 @@ using Newtonsoft.Json.Linq;
 using Ixtarex.Logs;
 using System.Linq;
 using System.Text;
+using System.Reflection;
 
 namespace Game{
 	public partial class PlayerProfileComponent : MainProfileComponent, ISynchronizable, ICrmStandardDataProvider, IRequestResponseHandler, IFastAccess {	
