@@ -112,6 +112,12 @@ namespace Game
             remove { CrmStandardDataReloaded -= value; }
         }
 
+        /// <summary>
+        /// Raised when the CRM inbox, or the CRM social data, has been refreshed.
+        /// </summary>
+        public event Action OnCrmInboxRefreshed;
+        public event Action OnCrmSocialRefreshed;
+
         public void OnCrmRefreshed()
         {
             tryInitCrmInbox();
