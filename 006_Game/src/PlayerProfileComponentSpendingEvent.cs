@@ -19,6 +19,11 @@ namespace Game
         /// </summary>
         private const string TAG = "SpendingEvent";
 
+        /// <summary>
+        /// Set when a spending-event request came back empty or with an error.
+        /// </summary>
+        private bool requestFailed;
+
         public string GetEventName(string eventId)
         {
             return GetEvent(eventId).ui.title.value;

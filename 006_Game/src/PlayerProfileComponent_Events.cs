@@ -448,6 +448,15 @@ namespace Game
 			public int LeaderboardResetIndex;
 			public int AmountAtLeaderboardReset;
 
+			/// <summary>
+			/// The server's event id, when it differs from Id; the milestone rewards won and not
+			/// yet claimed; the current tier and the milestones completed in it.
+			/// </summary>
+			public string eventId;
+			public List<string> unclaimedMilestoneRewards;
+			public int currentTier;
+			public int currentTierMilestonesCompleted;
+
 			public class Action
 			{
 				public int Per;
