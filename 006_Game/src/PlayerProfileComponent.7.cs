@@ -1416,17 +1416,17 @@ namespace Game
             {
                 // An end date can only be extended, never shortened. New items start at cascade
                 // index 0.
-                if (currentCascadeItem.endDate < endDate)
+                if (currentCascadeItem.EndDate < endDate)
                 {
-                    currentCascadeItem.endDate = endDate;
+                    currentCascadeItem.EndDate = endDate;
                 }
             }
             else
             {
                 cascadeInfo[cascadeId] = new CascadeItem()
                 {
-                    endDate = endDate,
-                    cascadeIndex = 0
+                    EndDate = endDate,
+                    Index = 0
                 };
             }
         }
@@ -1437,7 +1437,7 @@ namespace Game
             CascadeItem currentCascadeItem;
             if (cascadeInfo.TryGetValue(cascadeId, out currentCascadeItem))
             {
-                currentCascadeItem.cascadeIndex = cascadeIndex;
+                currentCascadeItem.Index = cascadeIndex;
             }
         }
 
@@ -1451,7 +1451,7 @@ namespace Game
             // An item expires once its end date is strictly before now.
             foreach (var cascadeItem in cascadeInfo)
             {
-                if(cascadeItem.Value.endDate < now)
+                if(cascadeItem.Value.EndDate < now)
                 {
                     removeEntries.Add(cascadeItem.Key);
                 }

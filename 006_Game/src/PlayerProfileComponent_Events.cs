@@ -728,6 +728,12 @@ namespace Game
 				get { return heroVote; }
 				set { heroVote=value; }
 			}
+
+			/// <summary>
+			/// The hero's vote counts after this vote.
+			/// </summary>
+			public int updatedUpvotes;
+			public int updatedDownvotes;
 		}
 
 		public class RefreshHeroesVoteResult : UserInterfaceRequestResponse
