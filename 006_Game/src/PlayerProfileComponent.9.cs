@@ -458,6 +458,15 @@ namespace Game
             private int m_current_reward_idx;
             private DateTime m_last_reward_time;
 
+            /// <summary>
+            /// The calendar's id, when it starts, the player's last login to it and whether its
+            /// rewards are claimed automatically.
+            /// </summary>
+            public string id;
+            public DateTime startDate;
+            public DateTime lastLogin;
+            public bool autoClaim;
+
             [MethodImpl(MethodImplOptions.NoInlining)]
             public DailyLoginInfos()
             {
