@@ -4,6 +4,11 @@ namespace Game
 {
 	public class ArenaDefenseLoadoutSection : ProfileSection
 	{
+		/// <summary>
+		/// The hash of the loadout content last saved.
+		/// </summary>
+		public uint hashCode;
+
 		public ArenaDefenseLoadoutSection(Profile profile, string selector) : base(profile, selector)
 		{
 		}

@@ -12,6 +12,11 @@ namespace Game
 	/// </summary>
 	public class GuildwarDefenseSection : ProfileSection
 	{
+		/// <summary>
+		/// When the defense snapshot was last updated (server time).
+		/// </summary>
+		public long updatedAt;
+
 		public GuildwarDefenseSection(Profile profile, string selector) : base(profile, selector)
 		{
 		}

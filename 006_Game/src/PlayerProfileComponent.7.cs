@@ -1039,7 +1039,7 @@ namespace Game
 		{
 			// dateToSave is stamped on every call, even when nothing is sent.
 			section.dateToSave = DateTime.UtcNow;
-			if (section.HasBeenModified)
+			if (section.IsModified)
 			{
 				Log.Info(string.Join(" ", "Saved Server Section", serverType, roomId, deviceId));
 
@@ -1098,7 +1098,7 @@ namespace Game
 		{
 			// Lending data is sent only when unmodified and last requested more than 12 hours ago.
 			// Otherwise an empty array is written in its place.
-			if (section.HasBeenModified == false && section.requestTime < (System.DateTime.UtcNow - TimeSpan.FromHours(12)))
+			if (section.IsModified == false && section.requestTime < (System.DateTime.UtcNow - TimeSpan.FromHours(12)))
 			{
 				globalMatchers["m_championLending"] = section;
 			}
@@ -1113,7 +1113,7 @@ namespace Game
 		{
 			// Nothing is sent until an arena defense exists, meaning its hashCode is not 0. Every
 			// collection is stamped with the loadout hash before the save request goes out.
-			if (section.HasBeenModified
+			if (section.IsModified
 				&& arenaDefenseSection.hashCode != 0)
 			{
 				Log.Info("Attempt Save Arena Defense Loadout");
@@ -1153,7 +1153,7 @@ namespace Game
 			var info = section.GetInfo();
 			// All of these must hold before sending: modified, non-zero hash, a non-empty heroId
 			// that is present in GuildwarDefenseLoadoutHeroes, and an existing loadout hero.
-			if (section.HasBeenModified && section.hashCode != 0 && info.heroId != "" &&
+			if (section.IsModified && section.hashCode != 0 && info.heroId != "" &&
 				ContainsKey(GuildwarDefenseLoadoutHeroes, info.heroId) &&
 				GuildwarDefenseLoadoutHero.Exists(info))
 			{
@@ -1178,7 +1178,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void PrepareMobaSection(MobaSection section)
 		{
-            if (section.HasBeenModified)
+            if (section.IsModified)
             {
                 Log.Info("Attempt Save Moba Profile");
                 ChampionProfile selectedChampion = null;
@@ -1199,7 +1199,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		private void PrepareChatSection(ChatSection section)
 		{
-			if (section.HasBeenModified)
+			if (section.IsModified)
 			{
 				if (section.muterInfo != null)
 				{
