@@ -159,6 +159,11 @@ namespace Game
 		private string minigeniusVersionString;
 		private int ProfileVersion;
 		private int ProfileMinigeniusVersion;
+
+		// Arena and MOBA scores (-1: no valid score), and the debug arena score multiplier
+		public int arenaScore;
+		public int mobaScoreCount;
+		private int debugArenaScoreValue;
 		private bool isCachingGuildwar;
 		/// <summary>
 		/// This is static, so the opponent is shared by every PlayerProfileComponent instance and
