@@ -301,13 +301,13 @@ namespace Game
         public void StartListenClanChatForMemberEvents(GameClanChatComponent chatCmp)
         {
             CmpClanChat = chatCmp;
-            CmpClanChat.ClanMemberEvent += SendClanEventNotification;
+            CmpClanChat.ChatMessageReceived += SendClanEventNotification;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StopListenClanChatForMemberEvents(GameClanChatComponent chatCmp)
         {
-            chatCmp.ClanMemberEvent -= SendClanEventNotification;
+            chatCmp.ChatMessageReceived -= SendClanEventNotification;
         }
 
         // CLAN CONTRIBUTION
@@ -400,7 +400,7 @@ namespace Game
             // NULL REFERENCE EXCEPTION PATCH
             if (!GameStateStack.IsStateAwake<ClientChatComponent>((Ixtarex.Engine.Simulation.GameStateStack.GameState state) =>
             {
-                return CmpClanRegistered.IsInClan && CmpClanChat != null && CmpClanChat.CheckStateChat();
+                return CmpClanRegistered.IsInClan && CmpClanChat != null && CmpClanChat.RoomState == ChatRoomState.Listening;
             }))
             {
                 ClanContributiontoAdd = amount;
