@@ -74,13 +74,13 @@ namespace Game
         public override void OnStart()
 		{
 			base.OnStart();
-			base.OnAdAvailable += OnAdAvailable;
-			base.OnRewardReceived += OnRewardReceived;
-			base.OnAdView += OnAdView;
-			base.OnAdFinished += OnAdFinished;
-			base.OnAdError += OnAdError;
+			base.AdAvailable += OnAdAvailable;
+			base.RewardReceived += OnRewardReceived;
+			base.AdView += OnAdView;
+			base.AdFinished += OnAdFinished;
+			base.AdError += OnAdError;
 			
-			CrmComponent.OnPointCutActionTriggered += CrmComponent_OnPointCutActionTriggered;
+			CRMComponent.Instance.PointcutActionTriggered += CrmComponent_OnPointCutActionTriggered;
 
 			SetAgeAndGender();
 		}
@@ -135,13 +135,13 @@ namespace Game
 		
 		public override void OnStop()
 		{
-			base.OnAdAvailable -= OnAdAvailable;
-			base.OnRewardReceived -= OnRewardReceived;
-			base.OnAdView -= OnAdView;
-			base.OnAdFinished -= OnAdFinished;
-			base.OnAdError -= OnAdError;
+			base.AdAvailable -= OnAdAvailable;
+			base.RewardReceived -= OnRewardReceived;
+			base.AdView -= OnAdView;
+			base.AdFinished -= OnAdFinished;
+			base.AdError -= OnAdError;
 
-			CrmComponent.OnPointCutActionTriggered -= CrmComponent_OnPointCutActionTriggered;
+			CRMComponent.Instance.PointcutActionTriggered -= CrmComponent_OnPointCutActionTriggered;
 			base.OnStop();
 		}
 
@@ -190,7 +190,7 @@ namespace Game
 			private readonly int error;
 			public int Error
             {
-				get { return this.ErrorCode; }
+				get { return this.error; }
 			}
 
 			public AdsRequestResponse() : base() { } 
@@ -203,14 +203,14 @@ namespace Game
 					case AdRequestStatus.PointcutDoesNotExist:
                     case AdRequestStatus.AdsComponentNotInitialised:
                     case AdRequestStatus.CrmComponentNotInitialised:
-					case AdRequestStatus.Error: this.Status = UserInterfaceRequestStatus.Error; break;
+					case AdRequestStatus.Error: this.Status = RequestStatus.Failure; break;
 					case AdRequestStatus.CappingReached:
 					case AdRequestStatus.Finished:
 					case AdRequestStatus.RewardReceived:
 					case AdRequestStatus.RewardNotReceived:
 					case AdRequestStatus.Timeout:
 					case AdRequestStatus.RewardTimeout:
-					case AdRequestStatus.Canceled: this.Status = UserInterfaceRequestStatus.Ok; break;
+					case AdRequestStatus.Canceled: this.Status = RequestStatus.Success; break;
 				}
 
 				this.subStatus = status;
@@ -479,7 +479,7 @@ namespace Game
         {
             var cb = lastCallback ? " last-callback" : string.Empty;
             var st = response.Status;
-            var ec = response.ErrorCode;
+            var ec = response.Error;
             var ss = response.SubStatus;
 
             Ixtarex.Log.Info($"[{f}] {from} {st}/{ec}/{ss}{cb}", "GameAdsComponent");
