@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.Notifications;
+using Ixtarex.Util;
 using Ixtarex.Logs;
 using System;
 using System.Collections.Generic;
@@ -77,7 +78,7 @@ namespace Game
 			act.NoProgressBar(true);
 			act.NoThrobber(true);
 
-			await Hologram.Execute(() => ScheduleNotifications(Profile as PlayerProfileComponent), action: act);
+			await Hologram.Execute(() => ScheduleNotifications(PlayerProfileComponent.Instance), action: act);
 		}
 
 		protected override void OnDestroy()
@@ -90,15 +91,15 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
-			ProfileComponent profile = Profile;
-			profile.OnProfileLoaded += this.OnProfileLoaded;
+			ProfileComponent profile = PlayerProfileComponent.Instance;
+			profile.AddHandler(ProfileComponent.ProfileLoaded, this.OnProfileLoaded);
 		}
 
 		public override void OnStop()
 		{
 			base.OnStop();
-			ProfileComponent profile = Profile;
-			profile.OnProfileLoaded -= this.OnProfileLoaded;
+			ProfileComponent profile = PlayerProfileComponent.Instance;
+			profile.RemoveHandler(ProfileComponent.ProfileLoaded, this.OnProfileLoaded);
 		}
 
 		void OnProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
@@ -138,7 +139,7 @@ namespace Game
                     //Hack to change state from Firebase's internal NOT_DETERMINED to DENIED by asking
 					await Hologram.Form<PushNotificationManager>().RequestAsync(PushNotificationPermission.Default, this.CancelToken);
 
-					var profile = Profile as PlayerProfileComponent;
+					var profile = PlayerProfileComponent.Instance;
                     profile.ConfigureNotifications(enabled: accepted, resetSettings: true);
                     profile.Save();
 					return;
@@ -157,7 +158,7 @@ namespace Game
 			var character = (PlayerCharacterComponent)Character;
 			if (character != null)
 			{
-				try { ScheduleNotifications(Profile as PlayerProfileComponent); }
+				try { ScheduleNotifications(PlayerProfileComponent.Instance); }
 				catch (Exception e) { FatalCrash(e); }
 			}
 		}
@@ -324,12 +325,12 @@ namespace Game
 		[Debug("PN")]
 		public static void AskForPN()
 		{
-			((GameNativeNotificationComponent)Profile?.Notifications).AskForPushNotifications();
+			((GameNativeNotificationComponent)PlayerProfileComponent.Instance?.Notifications).AskForPushNotifications();
 		}
 		[Debug("PN")]
 		public static void DebugPN()
 		{
-			((GameNativeNotificationComponent)Profile?.Notifications).DebugNotifications((PlayerProfileComponent)Profile);
+			((GameNativeNotificationComponent)PlayerProfileComponent.Instance?.Notifications).DebugNotifications(PlayerProfileComponent.Instance);
 		}
 
 		[Debug("PN")]
@@ -342,7 +343,7 @@ namespace Game
 			set
 			{
 				LocalNotificationConfig.LocalNotificationEnabled = value;
-				if (Profile is PlayerProfileComponent playerProfile)
+				if (PlayerProfileComponent.Instance is PlayerProfileComponent playerProfile)
 				{
 					// Rescheduler Debug Push Notification is quickly killed when variable is not saved.
 					playerProfile.Save();
