@@ -181,9 +181,9 @@ namespace Game
             chosenGoblinEncounter = null;
             chosenChest = null;
             spawnTimer = 0.0f;
-            // Context.Player must be set when activation runs.
-            playerProfile = Context.Player.GetComponent<PlayerProfileComponent>();
-            potionManager = Context.Player.GetComponent<PotionManagerComponent>();
+            // The player's profile must exist when activation runs.
+            playerProfile = PlayerProfileComponent.Instance;
+            potionManager = PlayerProfileComponent.Instance.GameObject.GetComponent<PotionManagerComponent>();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -305,7 +305,7 @@ namespace Game
                 return;
 
             // Holds the player's whole gold total, not the amount gained from random loot.
-            RandomLootCollected = Context.Player.GetComponent<PlayerProfileComponent>().Gold;
+            RandomLootCollected = PlayerProfileComponent.Instance.Gold;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -405,13 +405,13 @@ namespace Game
 
             GameObject victim = destructibleComponent.Victim;
             
-            if (Context.Player == null || victim == null)
+            if (PlayerProfileComponent.Instance == null || victim == null)
                 return;
 
             // Remove does nothing when the victim is not in the list.
             goldGivingDestructibles.Remove( victim );
             PlayerProfileComponent component = 
-                Context.Player.GetComponent<PlayerProfileComponent>();
+                PlayerProfileComponent.Instance;
             
             if (component == null)
                 return;
