@@ -141,6 +141,16 @@ namespace Game
         }
 
         /// <summary>
+        /// Counts a mission that passed the matcher's filters: one more on the achievement it is
+        /// registered for (nothing when it is not registered).
+        /// </summary>
+        protected void CompleteMission(PlayerProfileComponent profile, LevelType levelType, string mission, string scenario, Difficulty? difficulty)
+        {
+            if (Id != null && RegisteredAchievements.ContainsKey(Id))
+                AddProgress(profile);
+        }
+
+        /// <summary>
         /// Reports the counted progress on the achievement.
         /// </summary>
         protected void ShowAchievementData(PlayerProfileComponent profile)
