@@ -23,14 +23,14 @@ using Ixtarex.Engine;
         
         protected override void OnCreate()
         {
-            mobaData = GameWorld.GetComponent<MOBADataComponent>();
-            multiplayer = GameWorld.GetComponent<MultiplayerComponent>();
-            hud = GameWorld.GetComponent<HudComponent>();
+            mobaData = World.Root.GetComponent<MOBADataComponent>(true);
+            multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
+            hud = World.Root.GetComponent<HudComponent>(true);
             applicationRole = new ApplicationRole(World);
             
-            GameWorld.CharacterDead += OnCharacterDead;
-            GameWorld.PlayerCreated += OnPlayerCreated;
-            GameWorld.PlayerDestroyed += OnPlayerDestroyed;
+            World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
+            World.Root.AddHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
+            World.Root.AddHandler(PlayerComponent.PlayerDestructionEvent, OnPlayerDestroyed);
         }
 
         public override void OnUpdate()
@@ -64,7 +64,7 @@ using Ixtarex.Engine;
 
                 bool changed = false; 
                 int xp = player.MasterOfGuns.GetXP();
-                int percentage = (int)Math.Floor(mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta);
+                int percentage = (int)System.Math.Floor(mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta);
                 
                 // Passive gold per update is (xp + xp × percentage / 200) / 72, floored, where the
                 // inner product uses integer division. For xp 720 and percentage 10: 720 × 10 /
@@ -106,7 +106,7 @@ using Ixtarex.Engine;
 
                     if (player == BULocalPlayerUtil.GetPlayer(GameWorld))
                     {
-                        HudComponent_Proxy hudComponentProxy = GameWorld.GetComponent<HudComponent_Proxy>();
+                        HudComponent_Proxy hudComponentProxy = World.Root.GetComponent<HudComponent_Proxy>(true);
                         hudComponentProxy.UpdatePlayerInfo(player);
                     }
                 }
@@ -115,9 +115,9 @@ using Ixtarex.Engine;
 
         protected override void OnDestroy()
         {
-            GameWorld.CharacterDead -= OnCharacterDead;
-            GameWorld.PlayerCreated -= OnPlayerCreated;
-            GameWorld.PlayerDestroyed -= OnPlayerDestroyed;
+            World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
+            World.Root.RemoveHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
+            World.Root.RemoveHandler(PlayerComponent.PlayerDestructionEvent, OnPlayerDestroyed);
         }
 
         private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
@@ -272,7 +272,7 @@ using Ixtarex.Engine;
             }
             
             // All values are per player, even for the assistants
-            int xpToGivePerPlayer = (int)Math.Floor(victim.PlayerDesc.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.PlayerDesc.Level].XPForNextLevel);
+            int xpToGivePerPlayer = (int)System.Math.Floor(victim.PlayerDesc.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.PlayerDesc.Level].XPForNextLevel);
             int killerGoldToGivePerPlayer = mobaData.ChampionsXPAndGoldGain.KillerGoldGain;
             // The assist gold pool is split evenly with integer division: 300 among 4 assistants
             // gives 75 each. With no assistants the divisor is 1.
@@ -302,9 +302,9 @@ using Ixtarex.Engine;
                 percentage = mobaData.ChampionsXPAndGoldGain.XPMinPercentageValue;
             }
 
-            xpToGivePerPlayer = (int)Math.Floor(xpToGivePerPlayer * percentage);
-            killerGoldToGivePerPlayer = (int)Math.Floor(killerGoldToGivePerPlayer * percentage);
-            assistantsGoldToGivePerPlayer = (int)Math.Floor(assistantsGoldToGivePerPlayer * percentage);
+            xpToGivePerPlayer = (int)System.Math.Floor(xpToGivePerPlayer * percentage);
+            killerGoldToGivePerPlayer = (int)System.Math.Floor(killerGoldToGivePerPlayer * percentage);
+            assistantsGoldToGivePerPlayer = (int)System.Math.Floor(assistantsGoldToGivePerPlayer * percentage);
         
             // Rewards stop here for a victim not controlled by a player, after the values above
             // are already computed.

@@ -499,7 +499,7 @@ namespace Game
             // This method should have never been called when this property is false.
             if (heroes.Count == 0 || outfitChoices.Count == 0)
             {
-                Log.Info(LogTag.NotSet, "MigrateToUpdate6 doesn't run on fresh initial state.");
+                Log.Info("MigrateToUpdate6 doesn't run on fresh initial state.", "NotSet");
                 return;
             }
 
@@ -534,7 +534,7 @@ namespace Game
             },
             err =>
             {
-                Log.Error(LogTag.NotSet, "Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response);
+                Log.Error(string.Format("Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response), "NotSet");
             });
 
             // Time-based gifts need to be refreshed otherwise player would have to wait one day for first gifts piece and would have to wait additional two days for third gift piece.
