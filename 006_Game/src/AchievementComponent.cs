@@ -340,14 +340,14 @@ namespace Game
             // Wall-clock start time, used only for the elapsed-milliseconds log at the end.
             var startTime = DateTime.Now;
             Ixtarex.Log.Info("Achievement_MGR.LoadDaily");
-            var loginComponent = Singleton.GetComponent<LoginComponent>();
-            String uId = loginComponent.GetUID();
+            var loginComponent = PlayerProfileComponent.Instance;
+            String uId = loginComponent.FedId.Username;
             // This is only tested for null: non-null means the player has recruit data. Its
             // contents are never compared.
             String[] temp = null;
-            if (PlayerProfileComponent.Instance.RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruiterCredential != null)
 			{
-                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruiterCredential};
             }
             
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
@@ -398,12 +398,12 @@ namespace Game
         private void LoadWeekly(PlayerProfileComponent profile, String tutoVersion)
         {
             Ixtarex.Log.Info("Achievement_MGR.LoadWeekly");
-            var loginComponent = Singleton.GetComponent<LoginComponent>();
-            String uId = loginComponent.GetUID();
+            var loginComponent = PlayerProfileComponent.Instance;
+            String uId = loginComponent.FedId.Username;
             String[] temp = null;
-            if (PlayerProfileComponent.Instance.RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruiterCredential != null)
             {
-                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruiterCredential};
             }
 
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
@@ -446,12 +446,12 @@ namespace Game
         private void LoadRecruitmentMission(String tutoVersion)
         {
             Ixtarex.Log.Info("Achievement_MGR.LoadRecruitmentMission");
-            var loginComponent = Singleton.GetComponent<LoginComponent>();
-            String uId =  loginComponent.GetUID();
+            var loginComponent = PlayerProfileComponent.Instance;
+            String uId =  loginComponent.FedId.Username;
             String[] temp;
-            if (PlayerProfileComponent.Instance.RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruiterCredential != null)
 			{
-                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruiterCredential};
             }else
             {
                 // Without recruit data this returns early and leaves the current mission list and
@@ -487,12 +487,12 @@ namespace Game
         private void LoadChallenge(String tutoVersion)
         {
             Ixtarex.Log.Info("Achievement_MGR.LoadChallenge");
-            var loginComponent = Singleton.GetComponent<LoginComponent>();
-            String uId = loginComponent.GetUID();
+            var loginComponent = PlayerProfileComponent.Instance;
+            String uId = loginComponent.FedId.Username;
             String[] temp = null;
-            if (PlayerProfileComponent.Instance.RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruiterCredential != null)
 			{
-                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruiterCredential};
             }
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
             List<AchievementData> resultList = new List<AchievementData>();
@@ -543,12 +543,12 @@ namespace Game
         private void LoadEventBingo(String tutoVersion)
         {
             Ixtarex.Log.Info("Achievement_MGR.LoadChallenge");
-            var loginComponent = Singleton.GetComponent<LoginComponent>();
-            String uId = loginComponent.GetUID();
+            var loginComponent = PlayerProfileComponent.Instance;
+            String uId = loginComponent.FedId.Username;
             String[] temp = null;
-            if (PlayerProfileComponent.Instance.RecruitData != null)
+            if (PlayerProfileComponent.Instance.RecruiterCredential != null)
             {
-                temp = new String[]{PlayerProfileComponent.Instance.RecruitData.UID};
+                temp = new String[]{PlayerProfileComponent.Instance.RecruiterCredential};
             }
             TutorialProfile tuto = TutorialProfile.CurrentTutorial(tutoVersion);
             List<AchievementData> resultList = new List<AchievementData>();
@@ -627,6 +627,20 @@ namespace Game
         
         public async void TryUnlockGoogleAchievement()
         {
+        }
+    }
+
+    public partial class TutorialProfile
+    {
+        /// <summary>
+        /// The running player's tutorial when it is of the given version, else null.
+        /// </summary>
+        public static TutorialProfile CurrentTutorial(string version)
+        {
+            TutorialProfile tutorial = PlayerProfileComponent.Instance?.TutorialSection;
+            if (tutorial == null || tutorial.Version != version)
+                return null;
+            return tutorial;
         }
     }
 }

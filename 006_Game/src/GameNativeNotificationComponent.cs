@@ -54,8 +54,8 @@ namespace Game
 
 			// Removing the handler before adding it keeps exactly one subscription if OnCreate
 			// runs more than once.
-			StartListening -= GameNotificationComponent_OnStartListening;
-			StartListening += GameNotificationComponent_OnStartListening;
+			OnStartListening -= GameNotificationComponent_OnStartListening;
+			OnStartListening += GameNotificationComponent_OnStartListening;
 		}
 
 		void GameNotificationComponent_OnStartListening(NotificationComponent notificationComponent)
@@ -85,7 +85,7 @@ namespace Game
 		{
 			base.OnDestroy();
 
-			StartListening -= GameNotificationComponent_OnStartListening;
+			OnStartListening -= GameNotificationComponent_OnStartListening;
 		}
 
 		public override void OnStart()
@@ -116,14 +116,14 @@ namespace Game
 		{
             var richButton = new AlertBuilder.AlertRichButton.RichButtonConfig()
             {
-                Title = Loc.Get("LOC_NOTIFICATIONS_RICH_STRING"),
-                MessageTitle = Loc.Get("LOC_NOTIFICATIONS_RICH_STRING1"),
-                MessageContent = Loc.Get("LOC_NOTIFICATIONS_ALERT_SHORT"),
-                ButtonText = Loc.Get("LOC_SETTINGS_OPTION_NOTIFICATIONS_PN"),
-                CancelText = Loc.Get("LOC_NOTIFICATIONS_ALERT_DENY"),
-                ResponseAcceptText = Loc.Get("LOC_NOTIFICATIONS_ALERT_ALLOW"),
-                ResponseDenyText = Loc.Get("LOC_NOTIFICATIONS_ALERT_SETTINGS"),
-                ResponseCancelText = Loc.Get("LOC_BTN_LATER"),
+                Title = World.Localization.Get("LOC_NOTIFICATIONS_RICH_STRING"),
+                MessageTitle = World.Localization.Get("LOC_NOTIFICATIONS_RICH_STRING1"),
+                MessageContent = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_SHORT"),
+                ButtonText = World.Localization.Get("LOC_SETTINGS_OPTION_NOTIFICATIONS_PN"),
+                CancelText = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_DENY"),
+                ResponseAcceptText = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_ALLOW"),
+                ResponseDenyText = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_SETTINGS"),
+                ResponseCancelText = World.Localization.Get("LOC_BTN_LATER"),
             };
 
 			// The lock is held for as long as the alert is visible and is released once Show
@@ -141,7 +141,7 @@ namespace Game
 
 					var profile = PlayerProfileComponent.Instance;
                     profile.ConfigureNotifications(enabled: accepted, resetSettings: true);
-                    profile.Save();
+                    await profile.SaveAsync(CancellationToken.None);
 					return;
 				}
                 // Reached only when accepted is false.
@@ -225,7 +225,7 @@ namespace Game
 					}
 
 					// Falls back to Key when LocKey is null or empty.
-					StaticLocString key = string.IsNullOrEmpty(data.LocKey) ? (StaticLocString)data.Key : data.LocKey;
+					string key = string.IsNullOrEmpty(data.LocKey) ? (string)data.Key : data.LocKey;
 					// Date precedence, where default(DateTime) means unset: DebugScheduleDateTime,
 					// then DebugRescheduleDateTime (only when RescheduleDateTime is set), then
 					// RescheduleDateTime, then ScheduleDateTime.
@@ -279,7 +279,7 @@ namespace Game
 				TempNotificationData data = notification as TempNotificationData;
 				if (data != null)
 				{
-					StaticLocString key = string.IsNullOrEmpty(data.LocKey) ? (StaticLocString)data.Key : data.LocKey;
+					string key = string.IsNullOrEmpty(data.LocKey) ? (string)data.Key : data.LocKey;
 					DateTime dateTime = data.ScheduleDateTime;
 					if (data.DebugScheduleDateTime != new DateTime())
 					{
@@ -346,7 +346,7 @@ namespace Game
 				if (PlayerProfileComponent.Instance is PlayerProfileComponent playerProfile)
 				{
 					// Rescheduler Debug Push Notification is quickly killed when variable is not saved.
-					playerProfile.Save();
+					_ = playerProfile.SaveAsync(CancellationToken.None);
 				}
 			}
 		}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Ixtarex.DeltaDNA;
+using GameState = Ixtarex.DeltaDNA.GameState;
 using TrackingStatsType = Ixtarex.DeltaDNA.GameState.Items.Item.StatsType;
 using Game.Tracking;
 

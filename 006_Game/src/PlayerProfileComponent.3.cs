@@ -198,6 +198,30 @@ namespace Game
             return states != null && data != null && states.TryGetValue(data.Id, out state) ? state : null;
         }
 
+        /// <summary>
+        /// Gives the player a state for the achievement of that id, among the achievements of the
+        /// given type, with the progress and the amount it needs; an existing state is replaced.
+        /// </summary>
+        public void OnInitAchievement(AchievementType type, string id, uint progress, uint required)
+        {
+            if (AchievementSection == null)
+                return;
+            Dictionary<string, AchievementState> states;
+            switch (type)
+            {
+                case AchievementType.Daily: states = AchievementSection.Dailies; break;
+                case AchievementType.Weekly: states = AchievementSection.Weeklies; break;
+                case AchievementType.Challenge: states = AchievementSection.Challenges; break;
+                case AchievementType.RecruitmentMission: states = AchievementSection.RecruitmentMissions; break;
+                case AchievementType.Sub: states = AchievementSection.SubAchievements; break;
+                case AchievementType.Goal: states = AchievementSection.Goals; break;
+                case AchievementType.EventBingo: states = AchievementSection.EventBingo; break;
+                default: states = AchievementSection.Achievements; break;
+            }
+            if (states != null)
+                states[id] = new AchievementState { progression = progress, RequiredAmount = required };
+        }
+
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
         public int RecruitedAmount { private get; set; }
@@ -208,11 +232,11 @@ namespace Game
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
-        public string RecruiterCredential { private get; set; }
+        public string RecruiterCredential { get; set; }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore]
-        public TutorialProfile TutorialSection { private get; set; }
+        public TutorialProfile TutorialSection { get; set; }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         [TemplateIgnore(true)]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Sequences;
+using GameState = Ixtarex.DeltaDNA.GameState;
 using TrackingStatsType = Ixtarex.DeltaDNA.GameState.Items.Item.StatsType;
 using Game.Tracking;
 

@@ -6,7 +6,7 @@ namespace Game
     /// <summary>
     /// Tutorial progress that is stored in the player profile.
     /// </summary>
-    public class TutorialProfile
+    public partial class TutorialProfile
     {
         private string startingStep;
         private string version;
@@ -20,11 +20,22 @@ namespace Game
 
         public Dictionary<string, int> ContextualShownTable;
 
+        /// <summary>
+        /// Ids of the dailies, weeklies and challenges offered while this tutorial runs; any other
+        /// one is left out of the current lists (AchievementComponent).
+        /// </summary>
+        public List<string> dailyList = new List<string>();
+
+        public List<string> weeklyList = new List<string>();
+
+        public List<string> challengeList = new List<string>();
+
         #region Getters & Setters
         public string StartingStep { set { startingStep = value; } }
 
         public string Version
         {
+            get { return version; }
             set
             {
                 version = value;
