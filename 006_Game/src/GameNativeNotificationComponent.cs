@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Engine.Notifications;
+using Ixtarex.Util;
 using Ixtarex.Logs;
 using System;
 using System.Collections.Generic;
@@ -53,8 +54,8 @@ namespace Game
 
 			// Removing the handler before adding it keeps exactly one subscription if OnCreate
 			// runs more than once.
-			StartListening -= GameNotificationComponent_OnStartListening;
-			StartListening += GameNotificationComponent_OnStartListening;
+			OnStartListening -= GameNotificationComponent_OnStartListening;
+			OnStartListening += GameNotificationComponent_OnStartListening;
 		}
 
 		void GameNotificationComponent_OnStartListening(NotificationComponent notificationComponent)
@@ -77,28 +78,28 @@ namespace Game
 			act.NoProgressBar(true);
 			act.NoThrobber(true);
 
-			await Hologram.Execute(() => ScheduleNotifications(Profile as PlayerProfileComponent), action: act);
+			await Hologram.Execute(() => ScheduleNotifications(PlayerProfileComponent.Instance), action: act);
 		}
 
 		protected override void OnDestroy()
 		{
 			base.OnDestroy();
 
-			StartListening -= GameNotificationComponent_OnStartListening;
+			OnStartListening -= GameNotificationComponent_OnStartListening;
 		}
 
 		public override void OnStart()
 		{
 			base.OnStart();
-			ProfileComponent profile = Profile;
-			profile.OnProfileLoaded += this.OnProfileLoaded;
+			ProfileComponent profile = PlayerProfileComponent.Instance;
+			profile.AddHandler(ProfileComponent.ProfileLoaded, this.OnProfileLoaded);
 		}
 
 		public override void OnStop()
 		{
 			base.OnStop();
-			ProfileComponent profile = Profile;
-			profile.OnProfileLoaded -= this.OnProfileLoaded;
+			ProfileComponent profile = PlayerProfileComponent.Instance;
+			profile.RemoveHandler(ProfileComponent.ProfileLoaded, this.OnProfileLoaded);
 		}
 
 		void OnProfileLoaded(IRoutedEventNode sender, ProfileComponent.ProfileEventArgs e)
@@ -115,14 +116,14 @@ namespace Game
 		{
             var richButton = new AlertBuilder.AlertRichButton.RichButtonConfig()
             {
-                Title = Loc.Get("LOC_NOTIFICATIONS_RICH_STRING"),
-                MessageTitle = Loc.Get("LOC_NOTIFICATIONS_RICH_STRING1"),
-                MessageContent = Loc.Get("LOC_NOTIFICATIONS_ALERT_SHORT"),
-                ButtonText = Loc.Get("LOC_SETTINGS_OPTION_NOTIFICATIONS_PN"),
-                CancelText = Loc.Get("LOC_NOTIFICATIONS_ALERT_DENY"),
-                ResponseAcceptText = Loc.Get("LOC_NOTIFICATIONS_ALERT_ALLOW"),
-                ResponseDenyText = Loc.Get("LOC_NOTIFICATIONS_ALERT_SETTINGS"),
-                ResponseCancelText = Loc.Get("LOC_BTN_LATER"),
+                Title = World.Localization.Get("LOC_NOTIFICATIONS_RICH_STRING"),
+                MessageTitle = World.Localization.Get("LOC_NOTIFICATIONS_RICH_STRING1"),
+                MessageContent = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_SHORT"),
+                ButtonText = World.Localization.Get("LOC_SETTINGS_OPTION_NOTIFICATIONS_PN"),
+                CancelText = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_DENY"),
+                ResponseAcceptText = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_ALLOW"),
+                ResponseDenyText = World.Localization.Get("LOC_NOTIFICATIONS_ALERT_SETTINGS"),
+                ResponseCancelText = World.Localization.Get("LOC_BTN_LATER"),
             };
 
 			// The lock is held for as long as the alert is visible and is released once Show
@@ -138,9 +139,9 @@ namespace Game
                     //Hack to change state from Firebase's internal NOT_DETERMINED to DENIED by asking
 					await Hologram.Form<PushNotificationManager>().RequestAsync(PushNotificationPermission.Default, this.CancelToken);
 
-					var profile = Profile as PlayerProfileComponent;
+					var profile = PlayerProfileComponent.Instance;
                     profile.ConfigureNotifications(enabled: accepted, resetSettings: true);
-                    profile.Save();
+                    await profile.SaveAsync(CancellationToken.None);
 					return;
 				}
                 // Reached only when accepted is false.
@@ -157,7 +158,7 @@ namespace Game
 			var character = (PlayerCharacterComponent)Character;
 			if (character != null)
 			{
-				try { ScheduleNotifications(Profile as PlayerProfileComponent); }
+				try { ScheduleNotifications(PlayerProfileComponent.Instance); }
 				catch (Exception e) { FatalCrash(e); }
 			}
 		}
@@ -224,7 +225,7 @@ namespace Game
 					}
 
 					// Falls back to Key when LocKey is null or empty.
-					StaticLocString key = string.IsNullOrEmpty(data.LocKey) ? (StaticLocString)data.Key : data.LocKey;
+					string key = string.IsNullOrEmpty(data.LocKey) ? (string)data.Key : data.LocKey;
 					// Date precedence, where default(DateTime) means unset: DebugScheduleDateTime,
 					// then DebugRescheduleDateTime (only when RescheduleDateTime is set), then
 					// RescheduleDateTime, then ScheduleDateTime.
@@ -278,7 +279,7 @@ namespace Game
 				TempNotificationData data = notification as TempNotificationData;
 				if (data != null)
 				{
-					StaticLocString key = string.IsNullOrEmpty(data.LocKey) ? (StaticLocString)data.Key : data.LocKey;
+					string key = string.IsNullOrEmpty(data.LocKey) ? (string)data.Key : data.LocKey;
 					DateTime dateTime = data.ScheduleDateTime;
 					if (data.DebugScheduleDateTime != new DateTime())
 					{
@@ -324,12 +325,12 @@ namespace Game
 		[Debug("PN")]
 		public static void AskForPN()
 		{
-			((GameNativeNotificationComponent)Profile?.Notifications).AskForPushNotifications();
+			((GameNativeNotificationComponent)PlayerProfileComponent.Instance?.Notifications).AskForPushNotifications();
 		}
 		[Debug("PN")]
 		public static void DebugPN()
 		{
-			((GameNativeNotificationComponent)Profile?.Notifications).DebugNotifications((PlayerProfileComponent)Profile);
+			((GameNativeNotificationComponent)PlayerProfileComponent.Instance?.Notifications).DebugNotifications(PlayerProfileComponent.Instance);
 		}
 
 		[Debug("PN")]
@@ -342,10 +343,10 @@ namespace Game
 			set
 			{
 				LocalNotificationConfig.LocalNotificationEnabled = value;
-				if (Profile is PlayerProfileComponent playerProfile)
+				if (PlayerProfileComponent.Instance is PlayerProfileComponent playerProfile)
 				{
 					// Rescheduler Debug Push Notification is quickly killed when variable is not saved.
-					playerProfile.Save();
+					_ = playerProfile.SaveAsync(CancellationToken.None);
 				}
 			}
 		}
