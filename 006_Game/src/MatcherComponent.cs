@@ -246,23 +246,9 @@ namespace Game
               PlayerName = (string)snapshot["PlayerName"];
             }
 
-            // The rating source follows the loadout active when the item is built: "roam" reads
-            // mobaBattleRating, and anything else reads BattleRating. So the same record gives a
-            // different rating under another loadout. Calling Equals on the literal keeps a null
-            // LoadoutName from throwing.
-            if ("roam".Equals(GameEntry.LoadOut.LoadoutName))
+            if (snapshot.ContainsKey("BattleRating"))
             {
-              if (snapshot.ContainsKey("mobaBattleRating"))
-              {
-                BattleRating = (int)snapshot["mobaBattleRating"];
-              }
-            }
-            else
-            {
-              if (snapshot.ContainsKey("BattleRating"))
-              {
-                BattleRating = (int)snapshot["BattleRating"];
-              }
+              BattleRating = (int)snapshot["BattleRating"];
             }
           }
 

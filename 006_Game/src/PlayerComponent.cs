@@ -18,8 +18,9 @@ namespace Game
     public class PlayerComponent : Component, IFastAccess
     {
         /// <summary>
-        /// ReplacePlayerByBot and InitBotPlayer swap this for a "Bot" credential. Log lines in
-        /// IsInAutoMode and SelectDefaultHeroForPlayer call FedId.Username, so those paths read it.
+        /// ReplacePlayerByBot and InitBotPlayer swap this for a game credential (a bot is played by
+        /// the game). Log lines in IsInAutoMode and SelectDefaultHeroForPlayer call
+        /// FedId.Username, so those paths read it.
         /// </summary>
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.Manual)]
         public Credential FedId { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
@@ -446,7 +447,7 @@ namespace Game
         }
 
         /// <summary>
-        /// Keeps the player's ID under a "Bot" credential, so anything keyed by that ID still
+        /// Keeps the player's ID under a game credential, so anything keyed by that ID still
         /// matches. Unlike DisconnectPlayer, it publishes no event and does not release the
         /// profile.
         /// </summary>
@@ -462,7 +463,7 @@ namespace Game
                     Profile.PlayerConnection = null;
 
                 // Create a fake credential for the bot name
-                FedId = new Credential("Bot", FedId.Username);
+                FedId = new Credential(CredentialType.game, FedId.Username);
 
                 // Set as bot
                 IsBot = true;
@@ -486,7 +487,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void InitBotPlayer()
         {
-            FedId = new Credential("Bot", System.Guid.NewGuid().ToString());
+            FedId = new Credential(CredentialType.game, System.Guid.NewGuid().ToString());
 
             isConnected = true;
             SetConnection(Connection);
