@@ -56,14 +56,14 @@ namespace Game
                 return;
             }
 
-            if (!isAllyWithPlayer && character.IsDead())
+            if (!isAllyWithPlayer && character.IsDead)
             {
                 UpdateTarget(null);
                 return;
             }
 
 
-            Vector3 targetCirclePos = currentTarget.GameObject.Transform.WorldPosition;
+            Vector3 targetCirclePos = currentTarget.GameObject.WorldPosition;
             // The circle is sized from the larger capsule extent and doubled to a diameter. For
             // example, length 1.2 and width 0.8 give a scale of (2.4, 1, 2.4).
             var targetCutLength = currentTarget.CollisionCapsuleLength > currentTarget.CollisionCapsuleWidth ? currentTarget.CollisionCapsuleLength : currentTarget.CollisionCapsuleWidth;
@@ -87,7 +87,7 @@ namespace Game
             YellowAggroCircle.LocalScale = targetCircleScale;
 
             // set red circle visibility and follow
-            var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AttackRange + BufferRadius);
+            var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
             UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyInAttackRange));
 
             RedAggroCircle.WorldPosition = targetCirclePos;

@@ -126,7 +126,7 @@ namespace Ixtarex.Sequences
             charInput = gameObject.GetComponent<Game.CharacterInputComponent>();
             if (charInput == null)
             {
-                charInput = gameObject.addComponent<Game.CharacterInputComponent>();
+                charInput = gameObject.AddComponent<Game.CharacterInputComponent>();
                 charInput.collabIdx = character.collabIdx;
             }
 
@@ -172,13 +172,13 @@ namespace Ixtarex.Sequences
                 }
             }
 
-            Vector3 vectorToTarget = currentTarget.Value - Transform.position;
+            Vector3 vectorToTarget = currentTarget.Value - character.Position;
             // Height is dropped, so only ground distance counts toward arrival.
             vectorToTarget.Z = 0.0f;
 
             Vector3 vectorTarget = new Vector3();
 
-            float distance = vectorToTarget.Magnitude();
+            float distance = vectorToTarget.Length;
             if (distance <= closeDistance)
             {
                 //stop it.
@@ -299,7 +299,7 @@ namespace Ixtarex.Sequences
                         {
                             // This is looked up on every run through the character's collab index,
                             // so character must be non-null on this path.
-                            Game.AreaPermissionComponent areaPermission = Game.AreaPermissionComponent.GetAreaPermissionComponentFromCollab(character.collabIdx);
+                            Game.AreaPermissionComponent areaPermission = character.AreaPermission;
                             if (areaPermission == null)
                             {
                                 Ixtarex.Log.Error("BT_MoveTo: No AreaPermission!");
