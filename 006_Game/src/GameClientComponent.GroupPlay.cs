@@ -124,6 +124,15 @@ namespace Game
         {
         }
 
+		/// <summary>
+		/// Answer form of the invite handlers: the answer data carries the status ("answer") and the inviter's fedId ("recipient")
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void SendGroupPlayInvitationAnswer(Credential? from, Credential? recipient, JObject answerData)
+		{
+			SendGroupPlayInvitationAnswer(from ?? Credential.Me, recipient ?? new Credential(CredentialType.fed_id, (string)answerData["recipient"]), null, (GroupInviteFriendStatus)(int)answerData["answer"]);
+		}
+
         /// <summary>
         /// Promote a group play invitations messages from the Event notification system of the platform
         /// </summary>
