@@ -38,8 +38,6 @@ namespace Game
         [Debug( "Captcha" )]
         public static void ResetCaptcha()
         {
-            IqiVerifyComponent.Instance.ServerSession.ResetSessionState();
-            Dialogue.Show( Dialogue.Type.Notice, "CAPTCHA has been reset!", null );
         }
 
         #endregion
@@ -48,7 +46,7 @@ namespace Game
         {
             _generator = new CharactersMatrixProvider();
             _repository = new CaptchaInMemoryRepository();
-            _gameDatabase = Singleton<Client>.Instance.Database;
+            _gameDatabase = GameDatabase.Instance;
         }
 
         public async Task<CaptchaResponse> GetCaptcha( PlayerProfileComponent profile, bool skipTimeInterval, CancellationToken ct )
@@ -56,23 +54,9 @@ namespace Game
             CaptchaResponse captchaResponse = null;
             if ( profile == null )
             {
-                captchaResponse = new CaptchaResponse { IsSuccess = false, ErrorCode = IqiVerifyConstants.RESPONSE_WITH_ERROR };
+                captchaResponse = new CaptchaResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure };
                 return captchaResponse;
             }
-            if ( _isCaptchaEnabled == true || _skipCaptchaCooldown != WebRequestManager.Instance.IsConnected )
-            {
-                captchaResponse = await IqiVerifyComponent.Instance.GetUserInstance().GetCaptchaAsync( String.Empty, profile.GetCurrentLevel(), ct );
-                if ( captchaResponse.IsSuccess == true )
-                {
-                    CaptchaResult captcha = captchaResponse.GetParameter<CaptchaResult>( "captcha" );
-                    if ( captcha != null )
-                    {
-                        _repository.Add( new ServerCaptchaResult { Id = captcha.Id, CreatedDate = captcha.CreatedDate, Answer = captcha.Answer } );
-                        captchaResponse.Captcha = new ClientCaptchaResult { Id = captcha.Id, Question = captcha.Question, Puzzle = captcha.Puzzle };
-                    }
-                }
-            }
-            else
             {
                 int playerLevel = profile.GetCurrentLevel();
                 // If player level is below 10, all heroes that are below current player level are allowed in the captcha puzzle
@@ -81,7 +65,7 @@ namespace Game
                     playerLevel = MAX_PUZZLE_HEROES;
                 var result = _generator.GetCaptchaResult( _gameDatabase, playerLevel );
                 _repository.Add( new ServerCaptchaResult { Id = result.Id, CreatedDate = result.CreatedDate, Answer = result.Answer } );
-                captchaResponse = new CaptchaResponse() { IsSuccess = true };
+                captchaResponse = new CaptchaResponse() { Status = UserInterfaceRequestResponse.RequestStatus.Success };
                 captchaResponse.Captcha = new ClientCaptchaResult { Id = result.Id, Question = result.Question, Puzzle = result.Puzzle };
             }
             return captchaResponse;
@@ -90,49 +74,12 @@ namespace Game
         public async Task<CaptchaValidationResponse> ValidateCaptcha( PlayerProfileComponent profile, string id, List<KeyValuePair<string, int>> answer, CancellationToken ct )
         {
             CaptchaValidationResponse truncated = new CaptchaValidationResponse();
-            truncated.IsTruncated = true;
+            truncated.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
 
             DateTime expiryDate = DateTime.UtcNow;
             int expiryTime = GlobalData.Instance.captchaSettings.captchaExpiryTime;
             expiryDate -= TimeSpan.FromMinutes( expiryTime );
 
-            if ( _skipCaptchaCooldown != WebRequestManager.Instance.IsConnected )
-            {
-                CaptchaValidationResponse captchaValidationResponse = await IqiVerifyComponent.Instance.GetUserInstance().ValidateCaptchaAsync( gameCaptchaId: null, gameCaptchaAnswer: null, answerEntries: answer, ct: ct );
-                if ( captchaValidationResponse.IsSuccess == true )
-                {
-                    String isTruncated = captchaValidationResponse.GetParameter<String>( "truncated" );
-                    if ( isTruncated != null && bool.Parse( isTruncated ) == true )
-                    {
-                        captchaValidationResponse.IsTruncated = true;
-                        return captchaValidationResponse;
-                    }
-
-                    String isValid = captchaValidationResponse.GetParameter<String>( "isValid" );
-                    if ( isValid != null && bool.Parse( isValid ) == true )
-                    {
-                        captchaValidationResponse.IsValid = true;
-                        return captchaValidationResponse;
-                    }
-
-                    CaptchaSessionStatus? sessionStatus = captchaValidationResponse.GetParameter<CaptchaSessionStatus?>( "sessionState" );
-                    switch ( sessionStatus )
-                    {
-                        case CaptchaSessionStatus.Valid:
-                            captchaValidationResponse.IsValid = false;
-                            break;
-                        case CaptchaSessionStatus.Expired:
-                            captchaValidationResponse.IsExpired = true;
-                            break;
-                        case CaptchaSessionStatus.Banned:
-                            captchaValidationResponse.IsBanned = true;
-                            break;
-                        default:
-                            break;
-                    }
-                }
-            }
-            else
             {
                 if ( profile == null )
                     return truncated;
@@ -142,8 +89,8 @@ namespace Game
                 if ( IsPuzzleComplete( result.Answer, answer ) == false ) // answers do not match
                 {
                     CaptchaValidationResponse validationResponse = new CaptchaValidationResponse();
-                    validationResponse.IsSuccess = true;
-                    validationResponse.IsValid = false;
+                    validationResponse.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+                    validationResponse.isValidAnswer = false;
                     return validationResponse;
                 }
                 else
@@ -151,8 +98,8 @@ namespace Game
                     _repository.Remove( id ); // clean up answered captcha
                     _repository.CleanUp(); // clean up expired captchas
                     CaptchaValidationResponse validationResponse = new CaptchaValidationResponse();
-                    validationResponse.IsSuccess = true;
-                    validationResponse.IsValid = true;
+                    validationResponse.Status = UserInterfaceRequestResponse.RequestStatus.Success;
+                    validationResponse.isValidAnswer = true;
                     return validationResponse;
                 }
             }

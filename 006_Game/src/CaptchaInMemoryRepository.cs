@@ -29,6 +29,17 @@ namespace Game
         public void Remove( String id ) => _captchas.RemoveAll( c => c.Id == id );
 
         /// <summary>
+        /// The captcha kept under that id, or null.
+        /// </summary>
+        public ServerCaptchaResult GetCaptcha( String id )
+        {
+            lock ( _captchas )
+            {
+                return _captchas.Find( c => c.Id == id );
+            }
+        }
+
+        /// <summary>
         /// True when the captcha of that id is kept and the answer holds its answer's entries, in
         /// the same order.
         /// </summary>

@@ -773,6 +773,7 @@ namespace Game
         /// dictionary rule removes duplicates.
         /// </summary>
         bool Validate(string id, List<KeyValuePair<string, int>> answer);
+        ServerCaptchaResult GetCaptcha(string id);
     }
 
     public interface ICharacterPathProgression

@@ -38,7 +38,7 @@ namespace Game
 				// Unlike CanAcceptInvite, the three event modes count as free here. A team room is
 				// also allowed when this player owns it and has no friends queued to invite.
 				return
-					(currentGameMode == GameMode.Scenario || currentGameMode == GameMode.CinkEvent || currentGameMode == GameMode.SupremacyEvent || currentGameMode == GameMode.RaceEvent)        //The user should not be in any MP game mode
+					(currentGameMode == GameMode.Scenario || currentGameMode == GameMode.ChampionEvent || currentGameMode == GameMode.ChampionEvent || currentGameMode == GameMode.ChampionEvent)        //The user should not be in any MP game mode
 					&& (string.IsNullOrEmpty(friendFedId))                                                                                                      //The user should have no invite pending
 					&& (CurrentGroupPlayTeamRoomID == null || (roomOwnerCanReceiveInvite && (friendsToInvite == null || friendsToInvite.Count == 0)))       //The user should be not have no established team or should be his own room and with no invite pending
 					&& HasPendingMultiplayerErrorMsg == false;                                                                                               //The user should be not have a disconnection error off line
@@ -225,7 +225,7 @@ namespace Game
 
 			//To prevent BR issue, users may not play MoBa / arena with a user with a far lower BR, but they may still
 			//play Coop with them
-			if ( ((roomGameMode == GameMode.MOBA) || (roomGameMode == GameMode.PvP)) && checkModeisLowerThanBR)
+			if ( ((roomGameMode == GameMode.MOBA) || (roomGameMode == GameMode.Arena)) && checkModeisLowerThanBR)
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineLowBR;
@@ -235,7 +235,7 @@ namespace Game
 			}
 
 			//If users are in the same guild, so in Guild War together, they shouldn't be able to play together
-			if ((roomGameMode == GameMode.PvP) && checkGuildWarIsLowerThanBR)
+			if ((roomGameMode == GameMode.Arena) && checkGuildWarIsLowerThanBR)
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInGuildwar;
@@ -271,7 +271,7 @@ namespace Game
 
 			// With the team bonus off, invites are declined and a notice is shown, unless the
 			// current mode is one of the three event modes.
-			if (!isTeamBonusEnable && currentGameMode != GameMode.CinkEvent && currentGameMode != GameMode.SupremacyEvent && currentGameMode != GameMode.RaceEvent)
+			if (!isTeamBonusEnable && currentGameMode != GameMode.ChampionEvent && currentGameMode != GameMode.ChampionEvent && currentGameMode != GameMode.ChampionEvent)
 			{
 				HudComponent.Get().SetMessage(Localize("GenericUnavailable"), null, null, null, null);
 				JObject answerData = new JObject();
@@ -291,8 +291,8 @@ namespace Game
 
 			// Event mode invites are accepted at once, before the one-at-a-time lock and every
 			// check below.
-			if (!messageData["data"]["gameMode"].IsNullValue() && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.CinkEvent
-				|| (GameMode)(int)messageData["data"]["gameMode"] == GameMode.SupremacyEvent || (GameMode)(int)messageData["data"]["gameMode"] ==  GameMode.RaceEvent))
+			if (!messageData["data"]["gameMode"].IsNullValue() && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
+				|| (GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent || (GameMode)(int)messageData["data"]["gameMode"] ==  GameMode.ChampionEvent))
 			{
 				newData["answer"] = ((int)GroupInviteFriendStatus.Accepted);
 				SendGroupPlayInvitationAnswer(null, null, newData);

@@ -73,13 +73,16 @@ namespace Game {
         private bool isProcessed;
 
         /// <summary>
-        /// Only the access token and issuer id are kept, not the Credential itself; a null value
-        /// throws.
+        /// Only the formatted credential (access token) and username (issuer id) are kept, not the
+        /// Credential itself; it is read back from its formatted text ("type:username").
         /// </summary>
         public Credential PlayerCredential {
+            get {
+                return new Credential(this.accessToken);
+            }
             set {
-                this.accessToken = value.AccessToken;
-                this.issuerId = value.IssuerId;
+                this.accessToken = value.FormattedCredential;
+                this.issuerId = value.Username;
             }
         }
 

@@ -333,7 +333,7 @@ namespace Game
                 // player ready; other modes only need the lobby count to reach the required count,
                 // e.g. 4 of 4 starts and 3 of 4 does not.
                 return CurrentLobbyRoomInfo != null &&
-                       ((currentGameMode == GameMode.MOBA || currentGameMode == GameMode.RAID)
+                       ((currentGameMode == GameMode.MOBA || currentGameMode == GameMode.COOP)
                        ? CurrentLobbyRoomInfo.AllReady &&
                          CurrentLobbyRoomInfo.PlayerCountInLobby >= CurrentLobbyRoomInfo.PlayerCountRequired
                        : CurrentLobbyRoomInfo.PlayerCountInLobby >= CurrentLobbyRoomInfo.PlayerCountRequired);
