@@ -130,7 +130,7 @@ namespace Game
                     return null;
 
                 Dictionary<string, string> retVal = new Dictionary<string, string>();
-                var buffsArray = gameDatabase.BuffDatabase;
+                var buffsArray = gameDatabase.Buffs;
                 if (buffsArray == null)
                     return retVal;
 
@@ -139,7 +139,7 @@ namespace Game
                     // Null entries are logged and skipped. A duplicate asset name makes
                     // Dictionary.Add throw, so buff asset names must be unique.
                     if (b != null)
-                        retVal.Add(b.name, b.BuffID);
+                        retVal.Add(b.Id, b.Id);
                     else
                         Log.Warning("Buff is null in GameDatabase, at the moment " + World.TotalTime.ToString(), "Scripts");
                 }
@@ -157,17 +157,17 @@ namespace Game
             get
             {
                 var retVal = new Dictionary<string, object>();
-                var gameDB = GameDatabase.Instance;
+                var gameDB = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
                 if (gameDB != null)
                 {
-                    var buffsArray = gameDB.BuffDatabase;
+                    var buffsArray = gameDB.Buffs;
                     if (buffsArray != null)
                     {
                         foreach (BuffData b in buffsArray)
                         {
                             // Dictionary.Add throws on a repeated name here as well.
-                            if (b != null && b._allowInEditorTest)
-                                retVal.Add(b.name, b);
+                            if (b != null && b.AllowInEditorTest)
+                                retVal.Add(b.Id, b);
                         }
                     }
                 }
@@ -280,7 +280,7 @@ namespace Game
                         if (enumerating)
                         {
                             if (!instance.IsRemote)
-                                instance.Update();
+                                instance.Update(World.DeltaTime);
                         }
                         else
                         {
@@ -288,7 +288,7 @@ namespace Game
                             // it is still in its live list, so instances removed earlier in the
                             // pass are skipped. Remote instances are not filtered on this path.
                             if (entry.Value.Contains(instance))
-                                instance.Update();
+                                instance.Update(World.DeltaTime);
                         }
                     }
                 }

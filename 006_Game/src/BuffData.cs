@@ -333,6 +333,20 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// Buffs flagged in the table for the debug buff list (BuffComponent.MobaBuffIDs_Values).
+		/// </summary>
+		public bool AllowInEditorTest
+		{
+			get { return allowInEditorTest; }
+			set
+			{
+				this.allowInEditorTest = value;
+			}
+		}
+
+		private bool allowInEditorTest;
+
 		public string GetId() { return id; }
 	}
 }

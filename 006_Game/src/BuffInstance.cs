@@ -92,6 +92,27 @@ namespace Game
 		}
 
 		/// <summary>
+		/// True for an instance received from another peer (the owner runs it; here it is only
+		/// shown).
+		/// </summary>
+		public bool IsRemote
+		{
+			get;
+			internal set;
+		}
+
+		/// <summary>
+		/// Counts the remaining time down by the frame time, stopping at zero.
+		/// </summary>
+		internal void Update(Ixtarex.Engine.Time deltaTime)
+		{
+			if (this.RemainingTime.HasValue)
+			{
+				this.RemainingTime = System.Math.Max(0f, this.RemainingTime.Value - deltaTime);
+			}
+		}
+
+		/// <summary>
 		/// Affecter may be null. Then AffecterCharacter is null and the pre-combat stats are a new
 		/// empty Stats.
 		/// </summary>

@@ -407,11 +407,11 @@ namespace Game
             {
                 if (visible && !isInvisible && !isSkillInvisible)
                 {
-                    healthBars.RequestShowHealthBar(this);
+                    healthBars.RegisterCharacter(GameObject);
                 }
                 else
                 {
-                    healthBars.CancelShowHealthBarRequest(this);
+                    healthBars.UnregisterCharacter(GameObject);
                 }
             }
         }
@@ -625,7 +625,7 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public Angle HorizontalRotation
         {
-            set { facingLocked = false; GameObject.LocalRotation = value.ToCharacterRotation(); }
+            set { facingLocked = false; GameObject.LocalRotation = Quaternion.FromAngleAxis(value, Vector3.Up); }
         }
         bool facingLocked;
         Ixtarex.Sequences.BT_Action_MoveTo followPathMoveTo;
@@ -639,7 +639,7 @@ namespace Game
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
-                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
+                if ((moveInputChanged != null) && IsReady && multiplayer.IsGameStarted && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
                 {
                     moveInputChanged(this, EventArgs.Empty);
                 }
@@ -1117,7 +1117,7 @@ namespace Game
         {
             if (currentGoToMarker != null && GameObject != null)
             {
-                GameObject.RemovePassenger(currentGoToMarker);
+                currentGoToMarker.Parent = World.Root;
             }
         }
 
@@ -1127,17 +1127,17 @@ namespace Game
             {
                 if (show)
                 {
-                    GameObject.AddPassenger(currentGoToMarker);
+                    currentGoToMarker.Parent = GameObject;
                     currentGoToMarker.LocalPosition = Vector3.Zero;
-                    currentGoToMarker.Activate();
+                    currentGoToMarker.Enabled = true;
                 }
                 else
                 {
                     if (goToMarkerAnimator != null)
                     {
-                        goToMarkerAnimator.StopAnimation(StopAnimationMode.FadeOut, Time.Zero);
+                        goToMarkerAnimator.Enabled = false;
                         currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
-                        goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.AnimationLength);
+                        goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.CurrentClipLength);
                     }
                     else
                     {
@@ -1157,12 +1157,12 @@ namespace Game
 
         private void GoToMarkerDestroyedEvent(object sender, EventArgs e)
         {
-            GameObject.RemovePassenger(currentGoToMarker);
+            currentGoToMarker.Parent = World.Root;
             currentGoToMarker.Destroy();
 
             if (goToMarkerDestroyer != null)
             {
-                goToMarkerDestroyer.DestroyedEvent -= GoToMarkerDestroyedEvent;
+                goToMarkerDestroyer.DestroyEvent -= GoToMarkerDestroyedEvent;
             }
 
             currentGoToMarker = null;
@@ -1189,7 +1189,7 @@ namespace Game
             set
             {
                 goToMarkerDestroyer = value;
-                goToMarkerDestroyer.DestroyedEvent += GoToMarkerDestroyedEvent;
+                goToMarkerDestroyer.DestroyEvent += GoToMarkerDestroyedEvent;
 
             }
         }
@@ -1725,7 +1725,7 @@ namespace Game
             }
 
             SetFaction(Factions.Instance.Faction(_spawnInfo.Faction));
-            healthBars.RegisterCharacter(this);
+            healthBars.RegisterCharacter(GameObject);
         }
         
         void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
@@ -1978,7 +1978,7 @@ namespace Game
         [Scriptable]
         public void StartSkill(SkillComponent.SkillHudPositionId skillIndex)
         {
-            skillManager.RequestSkillStart(skillIndex);
+            skillManager.RequestSkillStart((int)skillIndex);
         }
 
         [Scriptable]
@@ -2019,12 +2019,12 @@ namespace Game
         public void RotateCharacterHorizontally(Angle horizontalAngle)
         {
             facingLocked = false;
-            GameObject.LocalRotation = horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation = Quaternion.FromAngleAxis(horizontalAngle, Vector3.Up);
         }
    
         public void OffsetCharacterHorizontally(Angle horizontalAngle)
         {
-            GameObject.LocalRotation *= horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation *= Quaternion.FromAngleAxis(horizontalAngle, Vector3.Up);
         }
 
         internal void MarkAsProjectileTarget(SkillProjectileComponent projectile)
@@ -2166,7 +2166,7 @@ namespace Game
         {
             if (Health != null)
             {
-                Health.Restore();
+                Health.RestoreToFullHealth();
             }
         }
 
