@@ -24,6 +24,10 @@ namespace Game
 		/// No constructor sets calcTime, so it starts at 0.
 		/// </summary>
 		public float				calcTime;
+		/// <summary>
+		/// The place the target was made with (targetPos / endPos), null for a targetable alone.
+		/// </summary>
+		public Vector3?				position;
 
 		/// <summary>
 		/// Wraps the single targetable in a new one-item list with zero offset.
@@ -42,6 +46,7 @@ namespace Game
 		{
 			this.targets = targets;
 			this.offset = offset;
+			this.position = targetPos;
 		}
 
 		/// <summary>
@@ -51,6 +56,7 @@ namespace Game
 		{
 			this.targets = new List<ITargetable>();
 			this.offset = 0;
+			this.position = endPos;
 		}
     }
 
@@ -73,6 +79,22 @@ namespace Game
 		{
 			this.target = new Target(target);
 			this.skillIndex = skill.SkillHudPosition;
+		}
+
+		/// <summary>
+		/// The first targetable of the target, or null when it holds none.
+		/// </summary>
+		public ITargetable Target
+		{
+			get { return (target != null && target.targets != null && target.targets.Count > 0) ? target.targets[0] : null; }
+		}
+
+		/// <summary>
+		/// The place the target was made with, if any.
+		/// </summary>
+		public Vector3? Position
+		{
+			get { return target != null ? target.position : null; }
 		}
 	}
 

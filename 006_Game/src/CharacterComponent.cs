@@ -1883,6 +1883,52 @@ namespace Game
             {
                 CheckCuller();
             }
+
+            float dt = World.DeltaTime;
+            if (dt > 0f)
+                velocity = (Position - lastFramePosition) * (1f / dt);
+            lastFramePosition = Position;
+        }
+
+        Vector3 lastFramePosition;
+        Vector3 velocity;
+
+        /// <summary>
+        /// How fast and where the character moved over the last frame (units per second).
+        /// </summary>
+        public Vector3 Velocity
+        {
+            get { return velocity; }
+        }
+
+        /// <summary>
+        /// The character's size against its template's (its object's scale); followers keep their
+        /// distances in proportion to it.
+        /// </summary>
+        public float ScaleFactor
+        {
+            get { return GameObject.LocalScale.X; }
+        }
+
+        HashSet<GameObject> teleportationTransit = new HashSet<GameObject>();
+
+        /// <summary>
+        /// Objects that go along with the character when it teleports (its followers).
+        /// </summary>
+        internal IEnumerable<GameObject> TeleportationTransit
+        {
+            get { return teleportationTransit; }
+        }
+
+        /// <summary>
+        /// Adds (add true) or removes an object going along with the character when it teleports.
+        /// </summary>
+        public void AddToTeleportationTransit(GameObject follower, bool add)
+        {
+            if (add)
+                teleportationTransit.Add(follower);
+            else
+                teleportationTransit.Remove(follower);
         }
 
         static bool showPosition;
@@ -2089,6 +2135,34 @@ namespace Game
         public bool IsMultiplayerTouchControlEnable
         {
             set { multiplayerTouchControlEnabled = value; }
+        }
+
+        /// <summary>
+        /// The player's current order to the character (go to a place, attack a target), or null.
+        /// </summary>
+        internal HumanInputAction HumanInput { get; private set; }
+
+        void SetHumanInput(HumanInputAction action)
+        {
+            HumanInput = action;
+        }
+
+        /// <summary>
+        /// A touch (place or target) kept while a skill is applied, to be given when it ends.
+        /// </summary>
+        Vector3? stackedTouchPosition;
+        ITargetable stackedTouchTarget;
+
+        /// <summary>
+        /// The last touch given to the character in multiplayer touch control.
+        /// </summary>
+        internal Vector3? MultiplayerTouchPositionInput { get; private set; }
+        internal ITargetable MultiplayerTouchTargetInput { get; private set; }
+
+        void SetTouchControlInput(Vector3? position, ITargetable touchTarget)
+        {
+            MultiplayerTouchPositionInput = position;
+            MultiplayerTouchTargetInput = touchTarget;
         }
 
         void GoTo(Vector3 position)

@@ -134,7 +134,7 @@ namespace Game
             if (owner == null)
                 return;
 
-            var dt = Delta.Seconds;
+            var dt = World.DeltaTime.Seconds;
 
             // Every threshold below is squared, so comparisons need no square root: a MinDist of 3
             // is compared as 9.
@@ -162,10 +162,10 @@ namespace Game
             // The countdown only runs while it is positive. Teleport sets it back to the full
             // delay.
             if (teleportIdleTimeCur.Seconds > 0f)
-                teleportIdleTimeCur -= Delta;
+                teleportIdleTimeCur -= World.DeltaTime;
 
             // Clamped at zero, so 0.1 s left with dt 0.3 gives 0, not -0.2.
-            justAttackedTimer.Seconds = Math.Max(0f, justAttackedTimer.Seconds - dt);
+            justAttackedTimer = Math.Max(0f, justAttackedTimer.Seconds - dt);
 
             // Only the first matching branch runs, so each frame makes at most one transition. The
             // gap between MinDist and MaxDist keeps the follower from switching back and forth at
@@ -199,8 +199,7 @@ namespace Game
                 SetIdle();
         }
         /// <summary>
-        /// Keeps half of the nav mesh velocity and adds 30% of the owner's at the end. An owner
-        /// moving at (10,0,0) and a nav velocity of (4,0,0) give (5,0,0).
+        /// Puts the follower at newPos and sets its state again toward the owner.
         /// </summary>
         protected virtual void Teleport(Vector3 newPos)
         {
@@ -210,8 +209,7 @@ namespace Game
 
             if (navMesh != null)
             {
-                navMesh.SetPosition(newPos, true);
-                velocity = navMesh.Velocity * 0.5f;
+                WorldPosition = newPos;
             }
             else
                 WorldPosition = newPos;
@@ -227,40 +225,28 @@ namespace Game
                 state = CharacterFollowerState.MovingAway;
                 SetRunning(state);
 
-                if (navMesh != null)
-                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             else if (state == CharacterFollowerState.MovingAway)
             {
-                if (navMesh != null)
-                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             if (state == CharacterFollowerState.MovingAway && OverrideMaxDistance < MaxDistance)
             {
                 state = CharacterFollowerState.ComingCloser;
                 SetRunning(state);
 
-                if (navMesh != null)
-                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             else if (state == CharacterFollowerState.ComingCloser)
             {
-                if (navMesh != null)
-                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             if(state == CharacterFollowerState.Idle)
             {
                 state = CharacterFollowerState.ComingCloser;
                 SetRunning(state);
 
-                if (navMesh != null)
-                    navMesh.SetDestination(owner.Position, false, PreferredDistance);
             }
             // Every teleport restarts the cooldown.
             teleportIdleTimeCur = teleportIdleTimeMax;
 
-            if (owner != null && navMesh != null)
-                navMesh.SetVelocity(owner.Velocity * 0.3f + velocity);
         }
         /// <summary>
         /// Attaching raises the owner by ScaleFactor/2 along Z, and detaching lowers it by the same
@@ -304,24 +290,10 @@ namespace Game
 
             if(newState == CharacterFollowerState.Idle)
             {
-                if (navMesh != null)
-                    navMesh.IsRunning = false;
-                else if (areaPermission != null)
-                    areaPermission.IsRunning = false;
             }
             else if(newState == CharacterFollowerState.ComingCloser)
             {
                 InControl = false;
-                    if (navMesh != null)
-                    {
-                        navMesh.SetDestination(owner.Position, false, PreferredDistance);
-                        navMesh.IsRunning = true;
-                    }
-                    else if (areaPermission != null)
-                    {
-                        areaPermission.SetDestination(owner.Position, false, PreferredDistance);
-                        areaPermission.IsRunning = true;
-                    }
             }
             else if(newState == CharacterFollowerState.MovingAway)
             {
@@ -332,16 +304,6 @@ namespace Game
                 // is 0 - 3*(-1,0,0) = (3,0,0).
                 overridePos = owner.Position - ((MaxDist - distVec.Length) * Vector3.Normalize(distVec));
 
-                if (navMesh != null)
-                {
-                    navMesh.SetDestination(overridePos.Value, false, 0.0f);
-                    navMesh.IsRunning = true;
-                }
-                else if (areaPermission != null)
-                {
-                    areaPermission.SetDestination(overridePos.Value, false, 0.0f);
-                    areaPermission.IsRunning = true;
-                }
             }
         }
         /// <summary>
@@ -382,27 +344,6 @@ namespace Game
                 }
                 overrideChanged = !curOverridePos.Equals(overridePos);
 
-                if (overridePos.HasValue)
-                {
-                    // While an override is held, this asks the owner and server peers to run
-                    // ResetGoToPosition on every frame Move is called.
-                    RemoteMethod(ResetGoToPosition, Rpc.DefaultPermission, Peer.Permission.OwnerAndServer);
-                }
-
-                if (overrideChanged && overridePos.HasValue)
-                {
-                    if (navMesh != null)
-                        navMesh.SetDestination(overridePos.Value, false, 0.0f);
-                }
-
-                // Coming closer turns the navigator off and copies the owner's velocity. Moving
-                // away below turns it on.
-                if (navMesh != null)
-                {
-                    navMesh.IsRunning = false;
-                    navMesh.SetVelocity(owner.Velocity);
-                }
-                else if (areaPermission != null) areaPermission.IsRunning = false;
             }
 
             if (inOrOut == CharacterFollowerState.MovingAway && !CompareState(CharacterFollowerState.Dying))
@@ -421,23 +362,6 @@ namespace Game
                 }
                 overrideChanged = !curOverridePos.Equals(overridePos);
 
-                if (overridePos.HasValue)
-                {
-                    RemoteMethod(ResetGoToPosition, Rpc.DefaultPermission, Peer.Permission.OwnerAndServer);
-                }
-
-                if(overrideChanged && overridePos.HasValue)
-                {
-                    if (navMesh != null)
-                        navMesh.SetDestination(overridePos.Value, false, 0.0f);
-                }
-
-                if (navMesh != null)
-                {
-                    navMesh.IsRunning = true;
-                    navMesh.SetVelocity(owner.Velocity);
-                }
-                else if (areaPermission != null) areaPermission.IsRunning = true;
             }
         }
 
@@ -464,28 +388,11 @@ namespace Game
             overridePos = null;
 
             var filter = Vector3.Zero;
-            var navMesh = this.navMesh ?? GameObject.GetComponent<NavMeshComponent>();
-            if (navMesh != null)
-            {
-                // The target lies PreferredDist behind the owner, along the owner's velocity. The
-                // 1/30 factor does not change the direction after normalising.
-                var diff = owner.Position - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - WorldPosition;
-                var res = Vector3.Zero;
-                var dist = diff.Normalize(out res);
-
-                // This is one 1/30 s step of acceleration along the offset. At distance 9 with
-                // Acceleration 30, the shift is 9*30/900 = 0.3 units.
-                filter = res * dist * navMesh.Acceleration * ((1f / 30f) * (1f / 30f));
-            }
 
             // Both effects are created before the position changes.
             PrePoolTeleportVFX();
 
             Teleport(owner.Position - Vector3.Normalize(owner.Velocity * (1f / 30f)) * PreferredDist - filter);
-
-            // Sets the navigator to the position Teleport left the follower at.
-            if (navMesh != null)
-                navMesh.SetPosition(WorldPosition);
         }
 
         /// <summary>
@@ -495,14 +402,10 @@ namespace Game
         {
             if (!string.IsNullOrEmpty(PreviousPositionTeleportVFX))
             {
-                var tx = ResourceManager.LoadResource<Texture>(PreviousPositionTeleportVFX);
-                VFXManager.CreateVFX(tx, 5f, 1f);
             }
 
             if (!string.IsNullOrEmpty(NewPositionTeleportVFX))
             {
-                var tx = ResourceManager.LoadResource<Texture>(NewPositionTeleportVFX);
-                VFXManager.CreateVFX(tx, 5f, 1f);
             }
         }
     }

@@ -165,6 +165,18 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// Computes the pre-combat and combat stats again and tells the listeners, as when a
+		/// modifier changes (the character's player flag changed).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void ForceApplication()
+		{
+			CalcPreCombatStats();
+			CalcCombatStats();
+			OnStatsChanged();
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ApplyStats(CalculatedStatLevel dst, Stat xlsStats)
 		{
