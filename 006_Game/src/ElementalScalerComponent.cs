@@ -5,24 +5,12 @@ using Game.Components;
 using Ixtarex.Collections;
 using Ixtarex.Logs;
 using Ixtarex.Util;
-using Logger = Ixtarex.Logs.Console;
-using Aide = Core.Game.Aide;
-using static Core.Game.Aide;
 
 using Ixtarex.Aspects;
 
 
-using TokenKey = Ixtarex.Collections.ArraySortedOutDated<int, Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>, Ixtarex.Engine.TokenGroup>.Key;
-using TokenValue = Ixtarex.Engine.Token2<Ixtarex.Engine.Token, Ixtarex.Engine.TokenGroup>;
 
 
-using XPath = Ixtarex.XPath.XPath;
-using EvaluationContext = Ixtarex.XPath.EvaluationContext;
-using BaseIterator = Ixtarex.XPath.BaseIterator;
-using Iterator = Ixtarex.XPath.Iterator;
-using Value = Ixtarex.XPath.Value;
-using ExecutionContext = Ixtarex.XPath.ExecutionContext;
-using CompiledFunction = Ixtarex.XPath.CompiledFunction;
 
 namespace Game
 {
@@ -31,7 +19,7 @@ namespace Game
     /// plus an attacker-versus-defender scaler.
     /// </summary>
     [Component("Gameplay/Elemental Scaler")]
-    class ElementalScalerComponent : UserTableComponent, IFastAccess
+    class ElementalScalerComponent : TableComponent, IFastAccess
     {
         private string tableName;
         /// <summary>
@@ -57,31 +45,38 @@ namespace Game
             /// </summary>
             public float GlancingRateForGlancingBuff
             {
+                get { return glancingRateForGlancingBuff; }
                 [NoInlining]
                 private set
                 {
+                    glancingRateForGlancingBuff = value;
                 }
             }
             public float GlancingRateForElementalWeakness
             {
+                get { return glancingRateForElementalWeakness; }
                 [NoInlining]
                 private set
                 {
+                    glancingRateForElementalWeakness = value;
                 }
             }
             public float GlancingDamageReduction
             {
+                get { return glancingDamageReduction; }
                 [NoInlining]
                 private set
                 {
+                    glancingDamageReduction = value;
                 }
             }
             public float GlancingElementalWeaknessDamageReduction
             {
-
+                get { return glancingElementalWeaknessDamageReduction; }
                 [NoInlining]
                 private set
                 {
+                    glancingElementalWeaknessDamageReduction = value;
                 }
             }
             
@@ -91,9 +86,11 @@ namespace Game
             float critRateBonusForElementalAdvantage;
             public float CritRateBonusForElementalAdvantage
             {
+                get { return critRateBonusForElementalAdvantage; }
                 [NoInlining]
                 private set
                 {
+                    critRateBonusForElementalAdvantage = value;
                 }
             }
         }
@@ -103,16 +100,20 @@ namespace Game
             float crushDamageBonus;
             public float CrushRateForElementalAdvantage
             {
+                get { return crushRateForElementalAdvantage; }
                 [NoInlining]
                 private set
                 {
+                    crushRateForElementalAdvantage = value;
                 }
             }
             public float CrushDamageBonus
             {
+                get { return crushDamageBonus; }
                 [NoInlining]
                 private set
                 {
+                    crushDamageBonus = value;
                 }
             }
 

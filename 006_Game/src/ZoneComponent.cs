@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Random = Ixtarex.Engine.Random;
 
 namespace Game
 {
@@ -323,9 +322,11 @@ namespace Game
 		{
 			add
 			{
+				validityChangedEvent += value;
 			}
 			remove
 			{
+				validityChangedEvent -= value;
 			}
 		}
 
@@ -341,8 +342,16 @@ namespace Game
 
 		public bool IsValid
 		{
+			get
+			{
+				return isValid;
+			}
 			set
 			{
+				if (isValid == value)
+					return;
+				isValid = value;
+				validityChangedEvent?.Invoke(this, EventArgs.Empty);
 			}
 		}
 
