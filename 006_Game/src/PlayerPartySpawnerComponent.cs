@@ -4,6 +4,7 @@ using System.Linq;
 using System.ComponentModel;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
+using Ixtarex.Aspects;
 using Ixtarex.Util;
 using Ixtarex.Templates;
 using System.Runtime.CompilerServices;
@@ -379,13 +380,13 @@ namespace Game
     {
       base.OnStart();
 
-      tacticalModeCmp = game.GetFirstComponentOfTypeHierarchy<TacticalModeComponent>();
-      navMesh = game.GetFirstComponentOfTypeHierarchy<Ixtarex.Engine.NavMeshComponent>();
-      gameDatabase = game.GetFirstComponentOfTypeHierarchy<GameDatabase>();
-      formationCalculation = game.GetFirstComponentOfTypeHierarchy<FormationCalculationComponent>();
-      characterPool = game.GetFirstComponentOfTypeHierarchy<CharacterPoolComponent>();
-      hud = game.GetFirstComponentOfTypeHierarchy<HudComponent>();
-      outfitDataComponent = game.GetFirstComponentOfTypeHierarchy<OutfitDataComponent>();
+      tacticalModeCmp = World.Root.GetComponent<TacticalModeComponent>(true);
+      navMesh = World.Root.GetComponent<Ixtarex.Engine.NavMeshComponent>(true);
+      gameDatabase = World.Root.GetComponent<GameDatabase>(true);
+      formationCalculation = World.Root.GetComponent<FormationCalculationComponent>(true);
+      characterPool = World.Root.GetComponent<CharacterPoolComponent>(true);
+      hud = World.Root.GetComponent<HudComponent>(true);
+      outfitDataComponent = World.Root.GetComponent<OutfitDataComponent>(true);
 
       BaseGame baseGame = game as BaseGame;
       // The cast result is used without further checks below, so the game must be a BaseGame.
@@ -425,7 +426,7 @@ namespace Game
 
     private async void FinalizePlayerPartySpawn(List<GameObject> spawnedCharacters)
     {
-      MultiplayerConfig multiplayerConfig = game.GetFirstComponentOfTypeHierarchy<MultiplayerConfig>();
+      MultiplayerConfig multiplayerConfig = World.Root.GetComponent<MultiplayerConfig>(true);
 
       // Without a multiplayer config this returns early, and no spawned event is sent.
       if (multiplayerConfig == null)
@@ -441,7 +442,7 @@ namespace Game
         GameObject character = await mainCharacterManager.GetHero(playerId, i);
 
         // A missing hero is only asserted. The null is still added to the list.
-        Logger.Assert(character != null, "Failed to spawn hero with id " + game.LocalPlayer.SelectedHeroIndices[i]);
+        Log.Assert(character != null, "Failed to spawn hero with id " + game.LocalPlayer.SelectedHeroIndices[i]);
         spawnedCharacters.Add(character);
       }
 
@@ -489,7 +490,7 @@ namespace Game
         // its template.
         if (defaultCameraTransform != null)
         {
-          camera.Location = defaultCameraTransform.WorldLocation;
+          camera.Location = defaultCameraTransform.WorldPosition;
           camera.WorldRotation = defaultCameraTransform.WorldRotation;
         }
       }
@@ -501,14 +502,14 @@ namespace Game
       if (numberOfCharactersSpawned > 0)
       {
         var parentLocation = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target;
-        Vector3 forwardVec = (parentLocation.Front - parentLocation.WorldLocation);
+        Vector3 forwardVec = (parentLocation.Front - parentLocation.WorldPosition);
         // forwardVec is not normalized, so the distance behind the parent is 3 times the length
         // from WorldLocation to Front, not a fixed 3 units.
         float movingOffset = 3.0f;
         Vector3 formationVector = movingOffset * forwardVec;
-        spawnPosition = parentLocation.WorldLocation - formationVector;
+        spawnPosition = parentLocation.WorldPosition - formationVector;
 
-        Vector3 rightVector = Vector3.Cross(Vector3.up, formationVector.normalized).normalized;
+        Vector3 rightVector = Vector3.Cross(Vector3.Up, formationVector.Normalized).Normalized;
 
         // Once we go past the 0 index, we want to go left first.
         int directionOffset = ((numberOfCharactersSpawned % 2 == 0) ? -1 : 1);
@@ -523,12 +524,12 @@ namespace Game
       {
         // The first character, at index 0, is placed exactly on the parent's target, with no
         // offset.
-        spawnPosition = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target.WorldLocation;
+        spawnPosition = characterSpawnInfo.Parent.FindComponent<CharacterComponent>().Target.WorldPosition;
       }
 
       // Identity is the fallback. When a parent exists, the parent target's local rotation
       // replaces it.
-      spawnRotation = Quaternion.identity;
+      spawnRotation = Quaternion.Identity;
 
       // Spawn at a random possible formation point.
       if (characterSpawnInfo.Parent != null)
@@ -559,7 +560,7 @@ namespace Game
       int index = 0;
       // The first element is the anchor for every other member. An empty sequence throws here. The
       // enumerable is walked more than once, so it should yield the same order each time.
-      Vector3 mainCharacterPosition = characters.ElementAt(0).FindComponent<CharacterComponent>().Target.WorldLocation;
+      Vector3 mainCharacterPosition = characters.ElementAt(0).FindComponent<CharacterComponent>().Target.WorldPosition;
 
       foreach (var character in characters)
       {
@@ -591,13 +592,13 @@ namespace Game
     {
       if (formationZoneGO == null)
       {
-        Logger.Error(this, "Could not find Formation Zone by given name. Formation zone game object is null");
+        Log.Error("Could not find Formation Zone by given name. Formation zone game object is null");
         return;
       }
       FormationZoneComponent formationZone = formationZoneGO.GetComponent<FormationZoneComponent>();
       if (formationZone == null)
       {
-        Logger.Error(this, "Could not find Formation Zone by given name. Formation zone component is null");
+        Log.Error("Could not find Formation Zone by given name. Formation zone component is null");
         return;
       }
       IEnumerable<GameObject> charList = mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId);
@@ -620,11 +621,11 @@ namespace Game
       // an ArgumentOutOfRangeException is thrown. Every member after the fifth still gets the
       // spawn animation, but it is not moved.
       List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
-      charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition;
-      charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position;
-      charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position;
-      charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position;
-      charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position;
+      charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition;
+      charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position;
+      charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position;
+      charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position;
+      charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position;
       for (int i = 0; i < charList.Count; ++i)
       {
         PlaySpawnAnim(spawnAnim, charList[i].FindComponent<CharacterComponent>());
@@ -646,20 +647,20 @@ namespace Game
     public void TeleportPartyToObject(GameObject mainCharacterNewPosition, GameObject character2Position, GameObject character3Position, GameObject character4Position, GameObject character5Position, int spawnAnim = -1)
     {
       List<GameObject> charList = new List<GameObject>(mainCharacterManager.GetPlayerParty(game.LocalPlayer.PlayerId));
-      charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
-      charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldLocation;
+      charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
+      charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition;
 
       // If we are not on the nav mesh, then we need to use the nav query utils to figure out where we are in game space
-      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldLocation, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation))
+      if (!Ixtarex.Engine.Math.MathUtils.AlmostEqual(charList[0].FindComponent<CharacterComponent>().Target.WorldPosition, mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition))
       {
-        charList[0].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[1].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[2].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[3].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
-        charList[4].FindComponent<CharacterComponent>().GameObject.WorldTransform.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldLocation.TransformUsingNavMeshQuery();
+        charList[0].FindComponent<CharacterComponent>().GameObject.LocalPosition = mainCharacterNewPosition.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[1].FindComponent<CharacterComponent>().GameObject.LocalPosition = character2Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[2].FindComponent<CharacterComponent>().GameObject.LocalPosition = character3Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[3].FindComponent<CharacterComponent>().GameObject.LocalPosition = character4Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
+        charList[4].FindComponent<CharacterComponent>().GameObject.LocalPosition = character5Position.FindComponent<CharacterComponent>().GameObject.WorldPosition.TransformUsingNavMeshQuery();
 
       }
       for (int i = 0; i < charList.Count; ++i)
@@ -750,7 +751,7 @@ namespace Game
         // The walk-talk flag is sent only to characters standing on the nav mesh.
         if (character != null && character.FindComponent<BaseBody>().IsCharacterOnNavMesh(true))
         {
-          TacticalModeComponent tacticalMode = game.GetFirstComponentOfTypeHierarchy<TacticalModeComponent>();
+          TacticalModeComponent tacticalMode = World.Root.GetComponent<TacticalModeComponent>(true);
 
           // The flag is emitted when there is no tactical mode at all, or when the current module
           // is character customization.
@@ -813,7 +814,7 @@ namespace Game
         {
           matchData = new MOBAMatchData();
           matchData.SeedValue = randomSeed;
-          Logger.Warn("Starting with null match data");
+          Log.Warning("Starting with null match data");
         }
         if (matchData != null)
           matchData.Init(randomSeed, baseGame);
@@ -879,7 +880,7 @@ namespace Game
           }
         }
 
-        var characterMeshResources = game.GetFirstComponentOfTypeHierarchy<CharacterMeshResourceLoaderComponent>();
+        var characterMeshResources = World.Root.GetComponent<CharacterMeshResourceLoaderComponent>(true);
 
         if (characterMeshResources != null)
         {

@@ -14,6 +14,11 @@ namespace Game
 {
     public partial class PlayerProfileComponent
     {
+        /// <summary>
+        /// The log category of the spending-event lines.
+        /// </summary>
+        private const string TAG = "SpendingEvent";
+
         public string GetEventName(string eventId)
         {
             return GetEvent(eventId).ui.title.value;
@@ -121,7 +126,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
                         {
-                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error("Claimed spending milestone did not get the reward card", TAG);
                         }
                     });
                     rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
@@ -198,7 +203,7 @@ namespace Game
                 RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                     if (loadedRewards is ClaimedSpendingEventMilestoneRewards == false)
                     {
-                        Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                        Log.Error("Claimed spending milestone did not get the reward card", TAG);
                     }
                 });
                 rewards = ctr.rewards as ClaimedSpendingEventMilestoneRewards;
@@ -225,7 +230,7 @@ namespace Game
             // of 250 at 30 percent removes 75, and 0 percent removes nothing. A missing balance
             // uses the event's defaultValue. Find returns null when no event currency has this id,
             // and the call here then throws, so currencyId must be a listed event currency.
-            UpdateCurrencies(eventCurrencyInfo.id, -MathUtils.FloorToInt(_Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
+            UpdateCurrencies(eventCurrencyInfo.id, -MathUtils.FloorToInt(Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
 
             return this;
         }
@@ -245,7 +250,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedRitualMilestoneRewards == false)
                         {
-                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error("Claimed spending milestone did not get the reward card", TAG);
                         }
                     });
                     rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
@@ -290,7 +295,7 @@ namespace Game
                     RewardsUtils.LoadRewardAssets(ctr.rewards, loadedRewards => {
                         if (loadedRewards is ClaimedRitualMilestoneRewards == false)
                         {
-                            Log.Error(TAG, "Claimed spending milestone did not get the reward card");
+                            Log.Error("Claimed spending milestone did not get the reward card", TAG);
                         }
                     });
                     rewards = ctr.rewards as ClaimedRitualMilestoneRewards;
@@ -483,7 +488,7 @@ namespace Game
             {
                 // for now send instant result
                 VoteResult result = new VoteResult();
-                result.heroId = heroId;
+                result.HeroId = heroId;
                 // Counts are not taken from the server reply here; both are always 0. Only TryVote
                 // fills them from the polled web response.
                 result.updatedUpvotes = 0;
@@ -554,7 +559,7 @@ namespace Game
             webResponse = JsonConvert.DeserializeObject<FedRequestMessage.VoteResultResponse>(data);
 
             VoteResult result = new VoteResult();
-            result.heroId = webResponse.heroId;
+            result.HeroId = webResponse.heroId;
             result.updatedUpvotes = webResponse.updatedUpvotes;
             result.updatedDownvotes = webResponse.updatedDownvotes;
 
