@@ -1573,6 +1573,28 @@ namespace Game
             DestroyPetLocal();
         }
 
+        void DestroyPetLocal()
+        {
+            if (pet != null)
+            {
+                pet.GameObject.Destroy();
+                pet = null;
+            }
+        }
+
+        /// <summary>
+        /// Turns the character to face the object, on the ground plane.
+        /// </summary>
+        void LookAt(GameObject target)
+        {
+            Vector3 direction = target.WorldPosition - Position;
+            direction.Y = 0f;
+            if (direction.LengthSq > 0f)
+            {
+                GameObject.WorldRotation = Quaternion.LookAt(direction);
+            }
+        }
+
         void CurrentlyApplyingSkillChanged(SkillComponent previous, SkillComponent current)
         {
             if (multiplayerTouchControlEnabled)

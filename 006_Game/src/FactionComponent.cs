@@ -250,6 +250,18 @@ namespace Game
             }
         }
 
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            Factions.Instance.Add(this);
+        }
+
+        protected override void OnDestroy()
+        {
+            Factions.Instance.Remove(this);
+            base.OnDestroy();
+        }
+
         public override void OnStart()
         {
             GameObject shared = GameObject.FindChildByName("Shared");

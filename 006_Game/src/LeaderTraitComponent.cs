@@ -72,7 +72,7 @@ namespace Game
             if (ReferenceEquals(leaderHeroData, null))
                 this.LeaderTrait = StatValue.None;
             else
-                this.LeaderTrait = StatValue.Multiplicative(leaderHeroData.LeaderTrait);
+                this.LeaderTrait = StatValue.Multiplicative(leaderHeroData.LeaderTraitPercentageBoost);
         }
 
         /// <summary>

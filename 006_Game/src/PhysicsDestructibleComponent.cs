@@ -19,17 +19,6 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
-
-            // Each convex collider starts out kinematic but still detects collisions and raises
-            // collision events, so hits register while the prop is intact.
-            GameObject.GetComponentsInChildren<ConvexMeshColliderComponent>(true).ToList().ForEach(
-                x =>
-                {
-                    x.IsKinematic = true;
-                    x.DetectCollisions = true;
-                    x.SendCollisionEvents = true;
-                }
-            );
         }
         
         public override void OnStart()

@@ -468,7 +468,7 @@ namespace Game
             {
                 // If a matching hit shield is removed, RemoveHitShield recounts again. If none is
                 // found, it makes no further call.
-                this.RemoveHitShield(3, this.gameDatabase.GetBuffData("NightsHunterLegendaryHits"), this.GameObject);
+                this.RemoveHitShield(3, this.gameDatabase.Buffs.Find(b => b.Id == "NightsHunterLegendaryHits"), this.GameObject);
                 SkillSequence.SetCombatStateForCaster(this.GetComponent<CharacterComponent>());
             }
 
