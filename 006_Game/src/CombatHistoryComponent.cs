@@ -16,13 +16,13 @@ namespace Game
 
         protected override void OnCreate()
         {
-            health = GameObject.Get<HealthComponent>();
+            health = GameObject.GetComponent<HealthComponent>();
             // Both HealthComponent and BuffComponent must exist when this component is created,
             // since they are subscribed to immediately.
             health.DamageReceivedEvent += DamageReceived;
             health.HealReceivedEvent += HealReceived;
             
-            buff = GameObject.Get<BuffComponent>();
+            buff = GameObject.GetComponent<BuffComponent>();
             buff.OnBuffAdded += BuffAdded;
             buff.OnBuffRemoved += BuffRemoved;
 
@@ -46,36 +46,35 @@ namespace Game
 
         private void AddCombatAction(CombatActionType combatActionType, GameObject inflictor)
         {
-            // Entries are taken from Pool rather than allocated with new.
-            var newAction = Pool.Get<CombatAction>();
+            var newAction = new CombatAction();
             newAction.ActionType = combatActionType;
             newAction.Inflictor = inflictor;
             // Frame start time is used, so every action recorded in the same frame shares one
             // timestamp.
-            newAction.Timestamp = World.FrameStartTime;
+            newAction.Timestamp = World.TotalTime;
             history.Add(newAction);
         }
 
         private void DamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            AddCombatAction(CombatActionType.DamageReceived, e.Inflictor);
+            AddCombatAction(CombatActionType.Damage, e.Inflictor);
         }
 
         private void HealReceived(object sender, HealReceivedEventArgs e)
         {
-            // Heals store the healer and buffs store the buff emitter's Emitter in the same
-            // Inflictor slot.
-            AddCombatAction(CombatActionType.HealReceived, e.Healer);
+            // Heals store the healer and buffs store the buff's affecter in the same Inflictor
+            // slot.
+            AddCombatAction(CombatActionType.Heal, e.Healer);
         }
 
         private void BuffAdded(object sender, BuffComponent.BuffEventArgs e)
         {
-            AddCombatAction(CombatActionType.BuffAdded, e.Buff.BuffEmitter.Emitter);
+            AddCombatAction(CombatActionType.BuffAdded, e.Affecter);
         }
         
         private void BuffRemoved(object sender, BuffComponent.BuffEventArgs e)
         {
-            AddCombatAction(CombatActionType.BuffRemoved, e.Buff.BuffEmitter.Emitter);
+            AddCombatAction(CombatActionType.BuffRemoved, e.Affecter);
         }
         
         class CombatAction

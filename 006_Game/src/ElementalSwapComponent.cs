@@ -40,22 +40,26 @@ namespace Game
 
         private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
         {
-            // Only counts damage taken on the server while enabled; heals are skipped.
-            if (!this.IsServer || !this.Enabled || e.IsHeal)
+            // Only counts damage taken on the server while enabled (heals come as HealReceivedEvent,
+            // not here). The damage's element is its inflictor's.
+            if (!new Game.Util.ApplicationRole(World).IsServerOrClientOffline || !this.Enabled)
                 return;
-            if (this.elementalDamage.ContainsKey(e.ElementalRelation))
+            CharacterComponent inflictor = e.Inflictor != null ? e.Inflictor.GetComponent<CharacterComponent>() : null;
+            if (inflictor == null)
+                return;
+            if (this.elementalDamage.ContainsKey(inflictor.Element))
             {
-                this.elementalDamage[e.ElementalRelation] += e.Amount;
+                this.elementalDamage[inflictor.Element] += e.Amount;
             }
             else
-                this.elementalDamage.Add(e.ElementalRelation, e.Amount);
+                this.elementalDamage.Add(inflictor.Element, e.Amount);
         }
 
         [Scriptable]
         public void ChangeElement()
         {
             float maxDamage = 0.0f;
-            Element newElement = Element.MAX;
+            Element newElement = Element.Count;
             // The comparison is strict, so only positive totals win and a tie keeps the first
             // element enumerated. Example: Fire 30 and Water 50 gives Water.
             foreach (System.Collections.Generic.KeyValuePair<Element, float> keyValuePair in this.elementalDamage)
@@ -69,8 +73,8 @@ namespace Game
             // The totals are cleared on every call, swap or not, so each call judges only the
             // damage taken since the previous call.
             this.elementalDamage.Clear();
-            // Physical and MAX never become the character's element.
-            if (maxDamage <= 0.0 || newElement == Element.MAX || newElement == Element.Physical)
+            // Neutral and Count never become the character's element.
+            if (maxDamage <= 0.0 || newElement == Element.Count || newElement == Element.Neutral)
                 return;
             this.BroadcastElementalSwap(newElement);
         }

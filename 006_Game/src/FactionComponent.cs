@@ -264,7 +264,7 @@ namespace Game
 
         public override void OnStart()
         {
-            GameObject shared = GameObject.FindChildByName("Shared");
+            GameObject shared = GameObject.Find("Shared");
             if (shared != null)
             {
                 // The shared faction receives these same list instances, so the three Adds below
