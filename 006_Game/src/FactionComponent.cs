@@ -8,19 +8,18 @@ using Ixtarex.Util;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Diagnostics;
-using GL_VFX = Game.UI.VisualEffects;
 
 namespace Game
 {
     internal static class FactionVisibleExtensions {
 
         /// <summary>
-        /// A wrapper for the SetVisibilityListener() method of the IFactionVisible interface
+        /// Sets the object's Bush (IFactionVisible).
         /// </summary>
         public static void SetBush(this IFactionVisible factionVisibleObject, BushComponent bush)
         {
             // Sets the bush as the object's visibility listener.
-            factionVisibleObject.SetVisibilityListener(bush);
+            factionVisibleObject.Bush = bush;
         }
     }
 
@@ -377,27 +376,27 @@ namespace Game
 
         private void OnCharacterSpawned(IRoutedEventNode sender, CharacterSpawnedEventArgs e)
         {
-            CharacterType type = e.Character.GameObject.GetComponent<CharacterComponent>().type;
+            CharacterType type = e.Character.GameObject.GetComponent<CharacterComponent>().CharacterType;
 
             // Spawns without a faction go to the scene's unique "Neutral" object, which must exist
             // and carry a FactionComponent.
-            var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            var faction = e.Character.Faction == null ? World.Root.GetComponentInChildren<FactionComponent>("Neutral") : this;
 
             // A repeated spawn event for an existing member is ignored.
             if (faction.charactersInTheFaction.Contains(e.Character))
                 return;
 
-            if (faction.isPlayerFaction && type == CharacterType.Player)
+            if (faction.isPlayerFaction && type == CharacterType.Champion)
             {
                 // Only the server frees the cell at the current position and derives CurrentCell
                 // from it. Every role then fills CurrentCell with the character.
                 if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                 {
-                    grid.ClearCell(e.Character.GameObject.LocalPosition);
-                    e.Character.CurrentCell = grid.GetCell(e.Character.GameObject.LocalPosition);
+                    grid.Remove(e.Character);
+                    ((IFactionVisible)e.Character).Cell = grid.GetCell(e.Character.GameObject.LocalPosition);
                 }
 
-                grid.FillCell(e.Character.GameObject, e.Character.CurrentCell, false);
+                grid.UpdatePosition(e.Character);
             }
 
             faction.AddCharacter(e.Character);
@@ -405,7 +404,7 @@ namespace Game
 
         private void OnCharacterUnspawned(IRoutedEventNode sender, CharacterUnspawnedEventArgs e)
         {
-            var faction = e.Character.Faction == null ? scene.FindUniqueNameObject("Neutral").GetComponent<FactionComponent>() : this;
+            var faction = e.Character.Faction == null ? World.Root.GetComponentInChildren<FactionComponent>("Neutral") : this;
             CharacterComponent character = e.Character.GameObject.GetComponent<CharacterComponent>();
 
             // Ignored when the character is not a member of that faction.
@@ -415,16 +414,16 @@ namespace Game
             // Membership is dropped before the grid cell is freed.
             faction.RemoveCharacter(character);
 
-            if (faction.isPlayerFaction && character.type == CharacterType.Player)
+            if (faction.isPlayerFaction && character.CharacterType == CharacterType.Champion)
             {
                     // The cell is read before ClearCell; on the server it is kept as the
                     // character's CurrentCell.
-                    Cell curCell = grid.GetCell(e.Character.GameObject.LocalPosition);
-                    grid.ClearCell(e.Character.GameObject.LocalPosition);
+                    GridComponent.Cell curCell = grid.GetCell(e.Character.GameObject.LocalPosition);
+                    grid.Remove(character);
 
                     if (new Game.Util.ApplicationRole(World).IsServerOrClientOffline)
                     {
-                        character.CurrentCell = curCell;
+                        ((IFactionVisible)character).Cell = curCell;
                     }
             }
         }
