@@ -5,7 +5,6 @@ using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
 
-using Ixtarex.DeltaDNA;
 
 namespace Game
 {

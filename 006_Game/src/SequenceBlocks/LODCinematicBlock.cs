@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;

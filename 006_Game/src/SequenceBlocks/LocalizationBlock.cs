@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
@@ -52,16 +51,16 @@ class LocalizationBlock : ActionBlock
 
     public override async void Run(Connection input, IScriptContext context, RunResult result)
     {
-        // Only input connections count. Their values are passed positionally, in the order
-        // parameterConnections enumerates them.
+        // Only input connections count. Their values are passed positionally ({0}, {1}, ...), in
+        // the order parameterConnections enumerates them.
         var parameters = from c in parameterConnections
                          where c.IsInput
-                         let value = GetConnectionValue(c, context, true)
+                         let value = c.Value
                          select value;
         
         // The formatted text is set on ResultConnection before exiting, so downstream blocks read
         // it on the same run.
-        Loc.Format(SL.String(_stringID), parameters.ToArray(), out var formattedResultString);
+        var formattedResultString = GameApplication.Instance.World.Localization.Get(_stringID, parameters.Select((value, index) => new { value, index }).ToDictionary(p => p.index.ToString(), p => p.value));
         ResultConnection.Value = formattedResultString;
 
         result.NextConnection = OutConnection;

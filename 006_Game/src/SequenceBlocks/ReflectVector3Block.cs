@@ -1,5 +1,4 @@
 using System;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Connection = Ixtarex.Sequences.Connection;

@@ -1,7 +1,6 @@
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
-using Ixtarex.DeltaDNA;
 using Newtonsoft.Json.Linq;
 using Ixtarex.Logs;
 using System.Runtime.CompilerServices;

@@ -2,7 +2,6 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Logs;
-using Ixtarex.DeltaDNA;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Connection = Ixtarex.Sequences.Connection;

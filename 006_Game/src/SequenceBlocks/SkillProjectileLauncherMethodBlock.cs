@@ -2,7 +2,6 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using Ixtarex.Logs;
-using Ixtarex.DeltaDNA;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;

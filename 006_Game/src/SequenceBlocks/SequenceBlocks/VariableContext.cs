@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Connection = Ixtarex.Sequences.Connection;
