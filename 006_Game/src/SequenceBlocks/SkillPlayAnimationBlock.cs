@@ -33,13 +33,13 @@ namespace Game.SequenceBlocks
 
         void LoadAnimationFile()
         {
-            // The project path and file name are joined without a separator. A null or missing
-            // file returns early and leaves any previously loaded sets in place.
-            if (animationFile == null || !File.Exists(prototyper.Domain.Project.Path + animationFile))
+            // The file is looked up in the game's data paths. A null or missing file returns early
+            // and leaves any previously loaded sets in place.
+            if (animationFile == null || GameApplication.FindDataFile(animationFile) == null)
             {
                 return;
             }
-            string s = File.ReadAllText(prototyper.Domain.Project.Path + animationFile);
+            string s = File.ReadAllText(GameApplication.FindDataFile(animationFile));
 
             // Malformed JSON makes Newtonsoft throw, and the exception leaves the calling getter.
             animationSets = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, int>>>(s);
