@@ -85,7 +85,7 @@ namespace Game.SequenceBlocks
 
                 // The lambda captures this list and this context, so each run keeps its own
                 // snapshot even if the block runs again before the delay ends.
-                skill.AddDelayedCall(timeProperty.Value, () => OnDelayExpired(objectsToRemember, context));
+                skill.AddDelayedCall(timeProperty.Evaluate(), () => OnDelayExpired(objectsToRemember, context));
             }
             else
             {
@@ -94,7 +94,7 @@ namespace Game.SequenceBlocks
                 OutputConnection connectionToDetect = context.OutputConnections.FirstOrDefault(c=>c.ConnectedTo == input);
 
                 result.SetOutputContext(connectionToDetect, context.GetOldContext(inputContextConnections.FirstOrDefault(c=>c.Name.Equals(connectionToDetect.Name))));
-                result.NextConnection = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+                result.NextConnection = FindConnection(input);
             }
         }
 

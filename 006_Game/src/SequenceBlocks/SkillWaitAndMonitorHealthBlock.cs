@@ -47,32 +47,31 @@ namespace Game.SequenceBlocks
             if (input == inConnection)
             {
                 result.NextConnection = delayOutConnection;
-                // The health to watch is the first old-context object on the monitor port.
+                // The health to watch is the object held on the monitor port.
                 // Anything that is not a HealthComponent becomes null.
-                HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
+                HealthComponent health = monitorHealthInPortConnection.Value as HealthComponent;
 
-                skill.AddDelayedCall(timeProperty.Value, () => OnDelayExpired(health));
+                skill.AddDelayedCall(timeProperty.Evaluate(), () => OnDelayExpired(health));
             }
             else
             {
                 // On the monitor input, the health component is forwarded and OnDeathEvent is
-                // registered on its Death event. A null health forwards and registers nothing.
-                HealthComponent health = context.GetOldContext(monitorHealthInPortConnection).FirstOrDefault() as HealthComponent;
+                // registered on its DeathEvent. A null health forwards and registers nothing.
+                HealthComponent health = monitorHealthInPortConnection.Value as HealthComponent;
                 if (health != null)
                 {
-                    result.SetOutputContext(monitorHealthOutPortConnection, health);
-                    health.Death.AddListener(OnDeathEvent);
+                    monitorHealthOutPortConnection.Value = health;
+                    health.DeathEvent += OnDeathEvent;
                 }
 
-                result.NextConnection = context.OutputConnections.FirstOrDefault(c => c.ConnectedTo == input);
+                result.NextConnection = FindConnection(input);
             }
         }
 
         void OnDeathEvent(object sender, DamageReceivedEventArgs e)
         {
-            // sender wins when it is non-null. e.ReceivingHealth is used only for a null sender,
-            // and a sender that is not a HealthComponent gives null.
-            var health = sender != null ? sender as HealthComponent : e.ReceivingHealth;
+            // The dying health component is the sender; any other sender gives null.
+            var health = sender as HealthComponent;
 
             if (health != null)
             {
@@ -80,12 +79,12 @@ namespace Game.SequenceBlocks
                 // brain right after Start.
                 using (var killer = prototyper.CreateBrain("Game.SpawnKiller"))
                 {
-                    killer.Set("Obj", health.gameObject);
+                    killer.Set("Obj", health.GameObject);
                     killer.Start();
                 }
 
                 // Removes every pending entry for this game object, not only the newest.
-                callsInProgress.RemoveAll(tuple => tuple.Item1 == health.gameObject);
+                callsInProgress.RemoveAll(tuple => tuple.Item1 == health.GameObject);
             }
         }
 
@@ -94,7 +93,7 @@ namespace Game.SequenceBlocks
             if (monitoredHealth != null)
             {
                 // Unregistering here stops a death after the delay from spawning the killer brain.
-                monitoredHealth.Death.RemoveListener(OnDeathEvent);
+                monitoredHealth.DeathEvent -= OnDeathEvent;
             }
 
             // Triggers with the context of the last pending entry for the monitored object.
