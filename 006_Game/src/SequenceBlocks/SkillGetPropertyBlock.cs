@@ -2,6 +2,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
+using System.Linq;
 
 namespace Game.SequenceBlocks
 {
@@ -21,27 +22,29 @@ namespace Game.SequenceBlocks
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ResolveProperty(IScriptContext context, bool throwException = true)
 		{
-			// The base resolution runs first, and the skill lookup below reads m_targetGameObject
-			// afterwards.
+			// The base resolution runs first, and the skill lookup below reads the object it
+			// resolved.
 			base.ResolveProperty(context, throwException);
 			
 			SkillComponent entityComponent = null;
-			if (m_targetGameObject.Value.resolvedInstance != null)
-				entityComponent = m_targetGameObject.Value.resolvedInstance.QueryComponentByName( ComponentInstanceName ) as SkillComponent;
+			GameObject target = obj as GameObject ?? (obj as Ixtarex.Engine.Component)?.GameObject;
+			if (target != null)
+				entityComponent = target.Components.FirstOrDefault(component => component.Name == ComponentInstanceName) as SkillComponent;
 			
 			// If there is no resolved target, or no SkillComponent under ComponentInstanceName,
 			// the block unresolves and returns, even when throwException is true.
 			if (entityComponent == null)
 			{
-				m_resolvedObject.Value.UnResolve();
+				obj = null;
+				property = null;
 
 				return ;
 			}
 			
 			// Members are looked up on the runtime type, which can be a subclass of
-			// SkillComponent.
-			FieldInfo fieldInfo = TypeFieldsPropertiesNames.SetValuesFromTypeMembers(m_Selectors, this, entityComponent.GetType());
-			m_resolvedObject.Value.InstanceResolve(entityComponent, null, fieldInfo);
+			// SkillComponent: the base resolution runs again on the skill.
+			obj = entityComponent;
+			base.ResolveProperty(context, throwException);
 		}
 
 		[BlockProperty]
