@@ -550,7 +550,7 @@ namespace Game
         }
 
         [Browsable(false), TemplateIgnore(true), Scriptable]
-        public bool IsDead { get; }
+        public bool IsDead { get { return health != null && !health.Alive; } }
 
         bool canBeMoved;
         [Browsable(false), TemplateIgnore(true)]
@@ -2001,7 +2001,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void ReviveCharacter(Vector3 initialPosition)
         {
-            IsEnabled = true;
+            Enabled = true;
             Health.ReviveServerSideChecks();
         }
         #endregion

@@ -107,7 +107,8 @@ namespace Game
             mainCharacterManager = GameObject.FindComponent<MainCharacterManagerComponent>();
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.FightOverEvent += OnFightOver;
+                if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
+                    fightManager.FightOverEvent += OnFightOver;
             }
             spawnedHealth = new List<HealthComponent>();
 
@@ -130,7 +131,7 @@ namespace Game
         {
             base.OnPostStart();
 
-            if (enabled)
+            if (Enabled)
             {
                 foreach (var point in GameObject.FindComponents<WaveSpawnPointComponent>())
                 {
@@ -224,7 +225,8 @@ namespace Game
         {
             if (mainCharacterManager != null)
             {
-                mainCharacterManager.FightOverEvent -= OnFightOver;
+                if (World.Root.GetComponent<FightManagerComponent>(true) is FightManagerComponent fightManager)
+                    fightManager.FightOverEvent -= OnFightOver;
             }
 
             foreach (var healthComponent in spawnedHealth)
@@ -263,7 +265,7 @@ namespace Game
             }
 
             // Without a character manager, the token can never be cancelled.
-            var ct = mainCharacterManager ? mainCharacterManager.CancellationToken : new System.Threading.CancellationToken(false);
+            var ct = mainCharacterManager != null ? mainCharacterManager.CancellationToken : new System.Threading.CancellationToken(false);
 
             var waveSpawnDescriptors = GameObject.FindComponents<WaveSpawnDescriptor>();
             var descriptorList = waveSpawnDescriptors.ToList();
