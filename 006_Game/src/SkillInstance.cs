@@ -12,8 +12,15 @@ namespace Game
 		public int Level
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return level;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				level = value;
+				OnPropertyChanged("Level");
 			}
 		}
 
