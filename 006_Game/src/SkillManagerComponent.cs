@@ -253,6 +253,15 @@ namespace Game
             updateList.Clear();
         }
 
+        /// <summary>
+        /// Applies the skill inputs queued since the last update now (the character input commits
+        /// them), instead of at the next update.
+        /// </summary>
+        public void Commit()
+        {
+            OnUpdate();
+        }
+
         public override void OnStop()
         {
             updateList.Clear();
