@@ -1063,7 +1063,7 @@ namespace Game
             }
 			else
 			{
-				var skillMap = Animator.MorphemeComponent.NetworkEvents.EventMap;
+				var skillMap = Animator.Morpheme.NetworkEvents.EventMap;
 				if (skillMap != null && skillMap["!!SpellFinished"] != null)
                 {
                     // The local handler unregisters itself before completing, so the finish runs
@@ -1237,7 +1237,7 @@ namespace Game
 				CurrentAnimationType = SkillAnimationType.Normal;
 			}
 
-			Animator.PostEvent("SkillStart");
+			Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("SkillStart"));
 			// On a headless instance whose animation is already finished, the apply-begin
 			// animation event is raised directly.
 			if (IsHeadless && HasAnimationFinished(CurrentAnimationType))
@@ -1342,7 +1342,7 @@ namespace Game
 
 				// Plays and broadcasts only when the animator is on a different clip, so repeating
 				// the current index doesn't restart it.
-				if (Animator.MorphemeComponent.ClipIndex != animationIndex)
+				if (Animator.Morpheme.ClipIndex != animationIndex)
 				{
 					PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
 					BroadcastPlaySkillAnimation(animationIndex);
@@ -1404,14 +1404,14 @@ namespace Game
 				
 				// Only the clip whose index equals the clip count, 3 for a count of 3, makes the
 				// skill interruptible, unless forceInterrupt is set.
-				if ((clipIndex == Animator.MorphemeComponent.ClipIndex) || forceInterrupt)
+				if ((clipIndex == Animator.Morpheme.ClipIndex) || forceInterrupt)
 				{
 					SkillCanBeInterrupted = true;
 				}
 			}
 			// Completes early only after the skill could finish, and only when the spell isn't
 			// tagged as interruptible hits. Silence overrides that tag.
-			if (skillCouldFinish && (Animator.MorphemeComponent.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.IsSilenced))
+			if (skillCouldFinish && (Animator.Morpheme.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.IsSilenced))
 			{
                 TraceSkillStep(nameof(InterruptSkillAnimation));
 				
@@ -1428,7 +1428,7 @@ namespace Game
 				// Channeling and alternative-loop skills report the animation finished only while
 				// on the clip whose index equals the clip count. On any other clip this returns
 				// without raising the event.
-				if (clipIndex != Animator.MorphemeComponent.ClipIndex)
+				if (clipIndex != Animator.Morpheme.ClipIndex)
 				{
 					return;
 				}
@@ -1450,22 +1450,22 @@ namespace Game
 			// interruptible recovery, and every other case posts the non-interruptible one.
 			if (canMoveWithoutInterrupting && HasFlags(SkillPreviewState.BypassAllChecks))
 			{
-				Animator.PostEvent("RecoveryAnimationStart");
+				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
 			}
 			else if ((canMoveWithoutInterrupting) && charComp.Stats.IsSilenced)
 			{
-				Animator.PostEvent("RecoveryAnimationStart");
+				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
 			}
             else if (HasFlags(SkillPreviewState.BypassAllChecks))
             {
-                Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
+                Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStartNotInterruptible"));
             }
             else
             {
                 // Outside a preview, the non-interruptible recovery needs the spell clip to have
                 // reached its full duration.
-                Log.Assert(Animator.MorphemeComponent.Spell.Progress >= Animator.MorphemeComponent.Spell.Duration);
-                Animator.PostEvent("RecoveryAnimationStartNotInterruptible");
+                Log.Assert(Animator.Morpheme.Spell.Progress >= Animator.Morpheme.Spell.Duration);
+                Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStartNotInterruptible"));
             }
 
             // The state goes back to idle as soon as recovery is posted, not when the recovery
@@ -2254,7 +2254,7 @@ namespace Game
 				// once.
 				if (_multiplayerStartRecoveryCurrentState != MultiplayerStartRecoveryState.None && value == MultiplayerStartRecoveryState.None)
 				{
-					Animator.MorphemeComponent.OnSpell -= OnMultiplayerStartRecoveryHit;
+					Animator.Morpheme.OnSpell -= OnMultiplayerStartRecoveryHit;
 				}
 				else if (_multiplayerStartRecoveryCurrentState == MultiplayerStartRecoveryState.None && value != MultiplayerStartRecoveryState.None)
 				{
@@ -2262,7 +2262,7 @@ namespace Game
 					// a no-op.
 					if (PlayerController != null)
 					{
-						Animator.MorphemeComponent.OnSpell += OnMultiplayerStartRecoveryHit;
+						Animator.Morpheme.OnSpell += OnMultiplayerStartRecoveryHit;
 					}
 				}
 
@@ -2353,10 +2353,10 @@ namespace Game
 						// when the character can move.
 						charComp.StateMachine.SetRecovering(false);
 
-						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
-						Animator.PostEvent("RecoverAnimationEnd");
+						Animator.Morpheme.OnSpellFinished -= OnRecoveryAnimationEnded;
+						Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoverAnimationEnd"));
 						// Clip start events are triggered again after the recovery ends.
-						Animator.MorphemeComponent.TriggerClipStartEvents();
+						Animator.Morpheme.TriggerClipStartEvents();
 
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
@@ -2374,7 +2374,7 @@ namespace Game
 					}
 				case RecoveryAnimationType.NonInterruptible:
 					{
-						Animator.MorphemeComponent.OnSpellFinished -= OnRecoveryAnimationEnded;
+						Animator.Morpheme.OnSpellFinished -= OnRecoveryAnimationEnded;
 
 						charComp.StateMachine.SetRecovering(false);
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
