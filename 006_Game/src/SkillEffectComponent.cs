@@ -206,7 +206,7 @@ namespace Game {
                             // The list can include this component itself, since several of the
                             // listed types are skill effects.
                             for (int i = 0; i < components.Count; i++) {
-                                Destroy(components[i]);
+                                GameObject.RemoveComponent(components[i]);
                             }
                         }
                     }
@@ -216,11 +216,11 @@ namespace Game {
                     if (applicationRole.IsClientMultiplayer) {
                         // not allow effects that started on client to finish on client on their own schedule
                         if (this is SkillMovingEntityComponent) {
-                            GameObject spawnedObject = GameObject.transform.GetChild(0).GameObject;
-                            Destroy(spawnedObject);
+                            GameObject spawnedObject = GameObject.Children.First();
+                            spawnedObject.Destroy();
                         }
                         else
-                            Destroy(this);
+                            GameObject.RemoveComponent(this);
                     }
                 }
             }
@@ -229,7 +229,7 @@ namespace Game {
             // Runs after the role handling, so the global Unskillable flag removes filtered
             // effects in every role.
             if (GlobalSkillProperties.Instance.Unskillable == true && this is ISkillEffectFilteredOnUnskillableProperties) {
-                Destroy(this);
+                GameObject.RemoveComponent(this);
             }
 
             // Applies only when both fix flags are on and the skill is locked. An effect created
@@ -238,7 +238,7 @@ namespace Game {
                                                                                    GameObject.GetComponent<SkillComponent>().locked == true) {
                 ExternalSkillEffectSyncing externalSync = GameObject.GetComponent<ExternalSkillEffectSyncing>();
                 if(externalSync != null && externalSync.IsExternFinishing == true) {
-                    Destroy(this);
+                    GameObject.RemoveComponent(this);
                 }
             }
         }

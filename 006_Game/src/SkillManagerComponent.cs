@@ -700,13 +700,13 @@ namespace Game
             {
                 foreach (var skill in skillSet.Values)
                 {
-                    skill.Destroy();
+                    skill.GameObject.RemoveComponent(skill);
                 }
             }
 
             skillSets.Clear();
             CustomTargetingTemplates = null;
-            Destroy();
+            GameObject.RemoveComponent(this);
         }
 
         /// <summary>
