@@ -18,7 +18,7 @@ namespace Game
 			multiplayer = Ixtarex.Engine.GeneralManager.GetManagerComponent<MultiplayerComponent>();
 			if(multiplayer != null)
 			{
-				if(multiplayer.Role == ApplicationRole.Server)
+				if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
 				{
 					Ixtarex.Engine.GeneralManager.GetManagerComponent<AuraManagerComponent>().CharacterDeathEvent += OnCharacterDead;
 				}
@@ -29,7 +29,7 @@ namespace Game
 		{
 			if(multiplayer != null)
 			{
-				if(multiplayer.Role == ApplicationRole.Server)
+				if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
 				{
 					Ixtarex.Engine.GeneralManager.GetManagerComponent<AuraManagerComponent>().CharacterDeathEvent -= OnCharacterDead;
 				}

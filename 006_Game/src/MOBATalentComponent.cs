@@ -245,7 +245,7 @@ namespace Game
 
             fightManager.FightSynchronization.FirstSynchronizationFrameProcessed += FirstSynchronizationFrameProcessed;
             fightManager.FightSynchronization.PlayerConnectionStatusChanged += HumanPlayerConnectionStatusChanged;
-            player.CharacterChanged += PlayerCharacterChanged;
+            player.CharacterChangedEvent += PlayerCharacterChanged;
             player.PropertyChanged += PlayerPropertyChanged;
 
             string mobaChampionListDatabaseName = "MOBAChampionList";

@@ -111,7 +111,7 @@ namespace Game
         {
             // Only the first player of the sending connection counts as the sender.
             PlayerComponent fromPlayer = source?.Connection?.PlayerComponents[0];
-            if(fromPlayer == null) fromPlayer = World.LocalPlayer[0];
+            if(fromPlayer == null) fromPlayer = multiplayerComponent.MyPlayer;
             var faction = fromPlayer.FindComponent<FactionComponent>();
 
             // An object ping with no extraInfo is resolved to a concrete object. If no identifier
