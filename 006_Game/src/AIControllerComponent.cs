@@ -483,7 +483,7 @@ namespace Game
             character = GameObject.GetComponent<CharacterComponent>();
             skillbank = GameObject.GetComponent<SkillbankComponent>();
             charInputs = GameObject.GetComponent<CharacterInputComponent>();
-            markerComponent = GameObject.GetFirstComponentOfType<CharacterMarkerComponent>();
+            markerComponent = GameObject.GetComponent<CharacterMarkerComponent>();
             if (markerComponent != null && markerComponent.TargetRangeSender != null)
             {
                 rangeBoundaries = markerComponent.TargetRangeSender.GetComponent<RangeBoundariesComponent>();

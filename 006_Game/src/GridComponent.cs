@@ -177,13 +177,13 @@ namespace Game
                 // We take the opportunity to get the biggest hit box radius from a real bush
                 if (parent != null)
                 {
-                    var optimGroup = parent.FindInChildren("OptimizeGroup");
+                    var optimGroup = parent.Find("OptimizeGroup");
                     if (optimGroup != null)
                     {
                         for (int i = 0; i < optimGroup.ChildCount; ++i)
                         {
                             var largeTower = optimGroup.GetChild(i);
-                            var hitBoxBush = largeTower.FindInChildren("HitBox_Bush");
+                            var hitBoxBush = largeTower.Find("HitBox_Bush");
                             if (hitBoxBush == null)
                                 continue;
 
@@ -213,8 +213,8 @@ namespace Game
                             var localScale = tower.LocalScale;
                             var scale = tower.Scale;
 
-                            ExtendTo(ref minX, ref maxX, tower.Position.X + tower.FindInChildren("Hitbox_Core").LocalPosition.X * localScale.X / defaultChamp * scale.X);
-                            ExtendTo(ref minY, ref maxY, tower.Position.Z + tower.FindInChildren("Hitbox_Core").LocalPosition.Z * localScale.Z / defaultChamp * scale.Z);
+                            ExtendTo(ref minX, ref maxX, tower.Position.X + tower.Find("Hitbox_Core").LocalPosition.X * localScale.X / defaultChamp * scale.X);
+                            ExtendTo(ref minY, ref maxY, tower.Position.Z + tower.Find("Hitbox_Core").LocalPosition.Z * localScale.Z / defaultChamp * scale.Z);
                         }
                     }
                 }

@@ -291,7 +291,7 @@ namespace Game
             // on some calls and not on others.
             if (descriptorList.Count == 0)
             {
-                throw new Exception($"You have a wave spawner with no enabled spawn descriptors!.\n{GameObject.FullPath}");
+                throw new Exception($"You have a wave spawner with no enabled spawn descriptors!.\n{GameObject.Path}");
             }
 
             var spawnDescriptorArray = waveSpawnDescriptorGroup[currentSpawnDescriptor].Where(x => descriptorList.Contains(x)).ToArray();

@@ -51,7 +51,7 @@ namespace Game
             CurrentPawn.RemoveGameObjectChild(basicAIGO);
             CurrentPawn.RemoveGameObjectChild(preSpawnAIGO);
 
-            var morpheme = CurrentPawn.FindLevelGameObjectComponentRecursive<Morpheme>();
+            var morpheme = CurrentPawn.GetComponent<Morpheme>(true);
             morpheme.UpdateEndEvent -= Morpheme_MorphemeUpdateEndEvent;
 
             morpheme.DiscreteEvent -= OnDiscreteMorphemeEvent;
@@ -70,7 +70,7 @@ namespace Game
             // Pre-spawn coroutines stop on the calling thread before the reset task starts.
             CurrentPawn.StopAllPreSpawnCoroutines();
 
-            var character = CurrentPawn.FindLevelGameObjectComponentRecursive<CharacterComponent>();
+            var character = CurrentPawn.GetComponent<CharacterComponent>(true);
             // The reset and the removal run on the task pool and may finish after this returns.
             // CurrentPawn is read when the task runs, not when it starts.
             Task.Factory.StartNew(c =>
@@ -93,7 +93,7 @@ namespace Game
         {
             // Both death subscriptions are removed before the callback is invoked, so later events
             // for this pawn do not call back again.
-            var cmComponent = CurrentPawn.FindLevelGameObjectComponentRecursive<CharacterManagementComponent>();
+            var cmComponent = CurrentPawn.GetComponent<CharacterManagementComponent>(true);
             
             if (cmComponent != null)
                 cmComponent.DamageReceivedEvent -= OnPawnDeath;

@@ -462,7 +462,7 @@ namespace Game
       PartyFaction = faction;
       if (pveCharacter)
       {
-        LayerMaskComponent layerMask = faction.GetFirstComponentOfType<LayerMaskComponent>();
+        LayerMaskComponent layerMask = faction.GetComponent<LayerMaskComponent>();
         // A new layer mask component is built from the faction's stored mask before the old
         // component is removed, so the stored mask is still there to be copied.
         LayerMaskComponent pveLayerMask = new LayerMaskComponent();
@@ -490,7 +490,7 @@ namespace Game
         // its template.
         if (defaultCameraTransform != null)
         {
-          camera.Location = defaultCameraTransform.WorldPosition;
+          camera.WorldPosition = defaultCameraTransform.WorldPosition;
           camera.WorldRotation = defaultCameraTransform.WorldRotation;
         }
       }
