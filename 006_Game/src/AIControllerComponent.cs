@@ -84,6 +84,11 @@ namespace Game
         /// settings choose.
         /// </summary>
         AIType LastAITypeActivated { get; set; }
+
+        /// <summary>
+        /// The character the AI attacks, as its blackboard holds it.
+        /// </summary>
+        public CharacterComponent MainTarget { get { return (BB ?? GameObject.GetComponent<BlackBoardComponent>())?.MainTarget; } }
         public override void OnStart()
         {            
             // None maps to null, so ContainsKey(None) is true but ActivateAI still rejects it.

@@ -14,7 +14,7 @@ namespace Game
 	/// Applies buffs from a data table as fight time passes, while the boss has a main target.
 	/// </summary>
 	[Component("Character/Boss Enrage", false)]
-	internal class BossEnrageComponent : UserTableComponent
+	internal class BossEnrageComponent : TableComponent
 	{
 		private string enrageTableName;
 
@@ -43,8 +43,8 @@ namespace Game
 		protected override void OnCreate()
 		{
 			base.OnCreate();
-			this.character = base.Owner.GetComponent(typeof(CharacterComponent)).As<CharacterComponent>();
-			this.gameDatabase = BaseComponent.GetGlobalService(typeof(GameDatabase)).As<GameDatabase>();
+			this.character = GameObject.GetComponent<CharacterComponent>();
+			this.gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
 			// A missing table leaves data empty, and the component then does nothing.
 			XElement table = this.gameDatabase.GetTable(this.enrageTableName);
 			if (table != null)
@@ -68,7 +68,7 @@ namespace Game
 					num++;
 				}
 			}
-			AIControllerComponent aiController = base.Owner.GetComponent(typeof(AIControllerComponent)).As<AIControllerComponent>();
+			AIControllerComponent aiController = GameObject.GetComponent<AIControllerComponent>();
 			if (aiController != null)
 			{
 				// Also catches up when the AI target changes, not only during update. OnDestroy
@@ -94,7 +94,7 @@ namespace Game
 
 		protected override void OnDestroy()
 		{
-			AIControllerComponent aiController = base.Owner.GetComponent(typeof(AIControllerComponent)).As<AIControllerComponent>();
+			AIControllerComponent aiController = GameObject.GetComponent<AIControllerComponent>();
 			if (aiController != null)
 			{
 				aiController.PropertyChanged -= this.AIControllerPropertyChanged;
@@ -104,7 +104,7 @@ namespace Game
 
 		private void AIControllerPropertyChanged(Component sender, string propertyName)
 		{
-			AIControllerComponent component = sender.As<AIControllerComponent>();
+			AIControllerComponent component = (sender as AIControllerComponent);
 			// Unlike OnUpdate, a property change applies at most one due entry.
 			if (component.MainTarget == null || this.currentIndex >= this.data.Count)
 			{
