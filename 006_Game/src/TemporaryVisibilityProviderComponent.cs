@@ -51,6 +51,23 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// The characters a faction sees through its grants here: within the largest granted
+        /// range of this object, or only this object's character for a grant limited to it.
+        /// </summary>
+        public IEnumerable<CharacterComponent> NearbyCharacters(FactionComponent faction)
+        {
+            List<TimerAndRange> grants;
+            if (faction == null || !data.TryGetValue(faction, out grants) || grants.Count == 0)
+                return Enumerable.Empty<CharacterComponent>();
+
+            if (grants.All(grant => grant.CurrentGameObjectOnly))
+                return GameObject.GetComponents<CharacterComponent>();
+
+            float range = grants.Where(grant => !grant.CurrentGameObjectOnly).Max(grant => grant.Range);
+            return characterVisibilityList.OfType<CharacterComponent>().Where(character => Vector3.DistanceSq(character.Position, GameObject.WorldPosition) <= range * range);
+        }
+
         public void SetFactionsToGiveVisibility(IEnumerable<FactionComponent> factions, float range, Time duration, bool currentGameObjectOnly)
         {
             // A grant limited to the current object needs a grid to search and raytrace.

@@ -1,6 +1,7 @@
 using Ixtarex;
 using Ixtarex.Engine;
 using System.Collections.Generic;
+using System.Linq;
 using Game.Util;
 
 namespace Game
@@ -26,7 +27,7 @@ namespace Game
             base.OnCreate();
 
             applicationRole = new ApplicationRole(World);
-            gameplay = (GameplayComponent)Engine.Engine.Instance.GetGameModeMainAPI();
+            gameplay = World.Root.GetComponent<GameplayComponent>(true);
             grid = gameplay.GetComponent<GridComponent>();
             // The FactionComponent on this object must implement IFactionVisible, or this cast
             // throws.
@@ -55,7 +56,7 @@ namespace Game
         {
             characterVisibilityList.Clear();
 
-            var characters = gameplay.GetComponent<CharactersManager>().CharactersCollection;
+            var characters = World.Root.GetComponentsInChildren<CharacterComponent>().ToList();
             var gameObject = GameObject;
             var n = characters.Count;
 
@@ -81,6 +82,19 @@ namespace Game
 
                 characterVisibilityList.Add(character);
             }
+        }
+
+        /// <summary>
+        /// The characters this provider lets its own faction see: those of the last list within
+        /// VisibilityRange of this object.
+        /// </summary>
+        public IEnumerable<CharacterComponent> NearbyCharacters(FactionComponent faction)
+        {
+            if (factionVisibleObject == null || factionVisibleObject.Faction != faction)
+                return Enumerable.Empty<CharacterComponent>();
+
+            float rangeSq = VisibilityRange * VisibilityRange;
+            return characterVisibilityList.OfType<CharacterComponent>().Where(character => Vector3.DistanceSq(character.Position, GameObject.WorldPosition) <= rangeSq);
         }
 
         #region FastAccess

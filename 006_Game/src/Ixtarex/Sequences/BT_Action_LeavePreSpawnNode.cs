@@ -26,7 +26,7 @@ namespace Ixtarex.Sequences
             charComp = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
             // Init needs a CharacterComponent on the runtime, because the animator is read from it
             // directly.
-            characterAnimator = charComp.Animator;
+            characterAnimator = charComp.GameObject.GetComponent<CharacterAnimatorComponent>();
             BB = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<BlackBoardComponent>();
         }
 
