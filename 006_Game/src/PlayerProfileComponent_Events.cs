@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Ixtarex.Sequences;
 using Ixtarex.Engine;
@@ -84,11 +85,13 @@ namespace Game
 
 			public DateTime NextPossibleUse
 			{
+				get { return TimeIsUsed; }
 				set { TimeIsUsed=value; }
 			}
 
 			public DateTime ResetTime
 			{
+				get { return ResetTm; }
 				set { ResetTm=value; }
 			}
 		}
@@ -107,11 +110,13 @@ namespace Game
 
 			public string HeroId
 			{
+				get { return heroId; }
 				set { heroId=value; }
 			}
 
 			public int HeroStar
 			{
+				get { return heroStar; }
 				set { heroStar=value; }
 			}
 
@@ -122,11 +127,13 @@ namespace Game
 
 			public int Deaths
 			{
+				get { return deaths; }
 				set { deaths=value; }
 			}
 
 			public int Revives
 			{
+				get { return revives; }
 				set { revives=value; }
 			}
 		}
@@ -145,26 +152,31 @@ namespace Game
 
 			public Difficulty Difficulty
 			{
+				get { return difficulty; }
 				set { difficulty=value; }
 			}
 
 			public string EventId
 			{
+				get { return eventId; }
 				set { eventId=value; }
 			}
 
 			public List<LevelRewardData> Rewards
 			{
+				get { return rewards; }
 				set { rewards=value; }
 			}
 
 			public List<LevelRewardData> CoopCurrenciesReceived
 			{
+				get { return coopCurrenciesReceived; }
 				set { coopCurrenciesReceived=value; }
 			}
 
 			public Dictionary<string, CoopPlayerReport> MatchReport
 			{
+				get { return matchReport; }
 				set { matchReport=value; }
 			}
 		}
@@ -198,11 +210,13 @@ namespace Game
 
 			public string FriendFedId
 			{
+				get { return friendFedId; }
 				set { friendFedId = value; }
 			}
 
 			public int LeaderTraitIdx
 			{
+				get { return leaderTraitIdx; }
 				set { leaderTraitIdx = value; }
 			}
 		}
@@ -256,6 +270,7 @@ namespace Game
 
 			public int AcquiredAmount
 			{
+				get { return acquiredAmount; }
 				set { acquiredAmount=value; }
 			}
 		}
@@ -357,6 +372,7 @@ namespace Game
 
 			public EventStatus EventStatus
 			{
+				get { return eventStatus; }
 				set { eventStatus=value; }
 			}
 		}
@@ -381,11 +397,13 @@ namespace Game
 
 			public string SEMId
 			{
+				get { return semId; }
 				set { semId = value; }
 			}
 
 			public int SEMRevision
 			{
+				get { return semRevision; }
 				set { semRevision = value; }
 			}
 
@@ -592,9 +610,9 @@ namespace Game
 			public BingoEventDataState() {}
 
 			/// <summary>
-			/// Builds the task grid from GenerateRows, then one claimed and one displayed flag per
-			/// row and per column, all false. Flag lists are sized from RowCount and ColumnCount,
-			/// so the grid must be filled first.
+			/// Builds the task grid from the event data's Tasks (their ids), then one claimed and
+			/// one displayed flag per row and per column, all false. Flag lists are sized from
+			/// RowCount and ColumnCount, so the grid must be filled first.
 			/// </summary>
 			public BingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
 				StartDate = startDate;
@@ -603,7 +621,7 @@ namespace Game
 				Id = id;
 				Title = data.Title;
 				Tasks = new List<List<Task>>();
-				foreach (var row in data.GenerateRows()) {
+				foreach (var row in data.Tasks.Select(r => r.Select(t => t.TaskId))) {
 					var rowTaskList = new List<Task>();
 					foreach (var column in row) {
 						rowTaskList.Add(new Task { TaskId = column });
@@ -677,6 +695,7 @@ namespace Game
 
 			public bool Accepted
 			{
+				get { return accepted; }
 				set { accepted = value; }
 			}
 		}
@@ -691,11 +710,13 @@ namespace Game
 
 			public string HeroId
 			{
+				get { return heroId; }
 				set { heroId=value; }
 			}
 
 			public HeroVote HeroVote
 			{
+				get { return heroVote; }
 				set { heroVote=value; }
 			}
 		}
@@ -719,6 +740,7 @@ namespace Game
 
 			public HeroDef ChampionLending
 			{
+				get { return championLending; }
 				set { championLending=value; }
 			}
 		}
@@ -808,6 +830,7 @@ namespace Game
 			
 			public GachaStatus Status
 			{
+				get { return status; }
 				set { status=value; }
 			}
 
@@ -830,6 +853,7 @@ namespace Game
 
 			public List<LevelRewardData> Rewards
 			{
+				get { return rewards; }
 				set { rewards=value; }
 			}
 		}
