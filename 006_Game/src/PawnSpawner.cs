@@ -17,6 +17,11 @@ namespace Game
 
         public CharacterPoolComponent CharacterPool { get; private set; } = null;
 
+        /// <summary>
+        /// The descriptor of the pawns this spawner makes.
+        /// </summary>
+        public WaveSpawnDescriptor SpawnDescriptor { get; private set; }
+
         Action<PawnSpawner> onPawnDeathAction;
         GameDatabase gameDatabase;
 
@@ -25,6 +30,7 @@ namespace Game
 
         public PawnSpawner(WaveSpawnDescriptor waveSpawnDescriptor, Action<PawnSpawner> onDeath = null)
         {
+            SpawnDescriptor = waveSpawnDescriptor;
             waveSpawnDescriptor.PropertyChanged += OnSpawnDescriptorPropertyChanged;
 
             onPawnDeathAction = onDeath;
