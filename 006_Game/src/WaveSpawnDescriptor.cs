@@ -170,6 +170,11 @@ namespace Game
         /// </summary>
         public string COOPPresetID { get; set; }
 
+        /// <summary>
+        /// The encounter package the descriptor's pawns come from; the spawn points write it.
+        /// </summary>
+        internal string encounterPackName;
+
         [TemplateIgnore(true)]
         [Browsable(false)]
         public SpawnedHeroData SpawnData
