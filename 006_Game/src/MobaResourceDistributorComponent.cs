@@ -50,16 +50,16 @@ using Ixtarex.Engine;
                     continue;
                 }
                 // Players at or above MaxLevel get no further passive gold, XP or level-ups.
-                if (player.PlayerDesc.Level >= mobaData.MaxLevel)
+                if (player.Level >= mobaData.MaxLevel)
                 {
                     continue;
                 }
                 // A negative gold or XP value is treated as unset, and both are restored together
                 // even if only one was negative.
-                if (player.PlayerDesc.MOBASoftCurrency < 0 || player.PlayerDesc.MOBAXP < 0)
+                if (player.Gold < 0 || player.XP < 0)
                 {
-                    player.PlayerDesc.SetMOBASoftCurrency(mobaData.Gold.StartingValue);
-                    player.PlayerDesc.SetMOBAXP(0);
+                    player.Gold = mobaData.Gold.StartingValue;
+                    player.XP = 0;
                 }
 
                 bool changed = false; 
@@ -71,28 +71,28 @@ using Ixtarex.Engine;
                 // 200 = 36, then (720 + 36) / 72 = 10.5, giving 10.
                 int continousIncreasement = ((float)(xp + (xp * percentage / 200)) / 72).FloorToInt();
 
-                player.MasterOfGuns.SetPlayerSoftCurrency(player.PlayerDesc.MOBASoftCurrency + continousIncreasement);
+                player.MasterOfGuns.SetPlayerSoftCurrency(player.Gold + continousIncreasement);
 
-                if (player.PlayerDesc.MOBAXP != xp)
+                if (player.XP != xp)
                 {
                     // Our xp has increased due to regular xp gains
-                    player.PlayerDesc.SetMOBAXP(xp);
+                    player.XP = xp;
                     changed = true;
                 }
 
                 // Resetting xp and recalculate the level. Also taking into account that with this approach you can actually
                 // level up multiple times at once - this is intentional
-                while (player.PlayerDesc.MOBAXP >= player.MasterOfGuns.GetRequiredXPForNextLevel())
+                while (player.XP >= player.MasterOfGuns.GetRequiredXPForNextLevel())
                 {
                     // Each pass spends the XP required for the current level, so leftover XP
                     // carries over. With 250 XP and a flat 100 needed per level, two levels are
                     // gained and 50 XP remains.
-                    player.PlayerDesc.SetMOBAXP(player.PlayerDesc.MOBAXP - player.MasterOfGuns.GetRequiredXPForNextLevel());
-                    player.PlayerDesc.SetLevel(player.PlayerDesc.Level + 1);
+                    player.XP = player.XP - player.MasterOfGuns.GetRequiredXPForNextLevel();
+                    player.Level = player.Level + 1;
 
                     // Each level gained adds half the starting gold, rounded down by integer
                     // division: a StartingValue of 501 adds 250.
-                    player.PlayerDesc.SetMOBASoftCurrency(player.PlayerDesc.MOBASoftCurrency + mobaData.Gold.StartingValue / 2);
+                    player.Gold = player.Gold + mobaData.Gold.StartingValue / 2;
                     changed = true;
                 }
 
@@ -100,9 +100,9 @@ using Ixtarex.Engine;
                 // only for the local player.
                 if (changed)
                 {
-                    player.MasterOfGuns.SetPlayerXP(player.PlayerDesc.MOBAXP);
-                    player.MasterOfGuns.SetPlayerLevel(player.PlayerDesc.Level);
-                    player.MasterOfGuns.SetPlayerMOBASoftCurrency(player.PlayerDesc.MOBASoftCurrency);
+                    player.MasterOfGuns.SetPlayerXP(player.XP);
+                    player.MasterOfGuns.SetPlayerLevel(player.Level);
+                    player.MasterOfGuns.SetPlayerMOBASoftCurrency(player.Gold);
 
                     if (player == BULocalPlayerUtil.GetPlayer(GameWorld))
                     {
@@ -272,7 +272,7 @@ using Ixtarex.Engine;
             }
             
             // All values are per player, even for the assistants
-            int xpToGivePerPlayer = (int)System.Math.Floor(victim.PlayerDesc.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.PlayerDesc.Level].XPForNextLevel);
+            int xpToGivePerPlayer = (int)System.Math.Floor(victim.Level * mobaData.ChampionsXPAndGoldGain.XPGainPercentageOfNextLevel / 100.0f * mobaData.Levels[victim.Level].XPForNextLevel);
             int killerGoldToGivePerPlayer = mobaData.ChampionsXPAndGoldGain.KillerGoldGain;
             // The assist gold pool is split evenly with integer division: 300 among 4 assistants
             // gives 75 each. With no assistants the divisor is 1.
@@ -284,7 +284,7 @@ using Ixtarex.Engine;
             // lowers the reward when the killer outranks the victim. With 10 per level, victim
             // level 3 and killer level 6, the bonus is −30, giving a multiplier of (200 − 30) /
             // 100 = 1.7.
-            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.PlayerDesc.Level - killer.PlayerDesc.Level);
+            float percentageBonus = mobaData.ChampionsXPAndGoldGain.XPPercentageBonusPerLevelDelta * (victim.Level - killer.Level);
 
             if (percentageBonus > 0)
             {
@@ -334,7 +334,7 @@ using Ixtarex.Engine;
                 int killerIndex = players.FindIndex(x => x == killer.PlayerDesc.Player);
                 if (killerIndex != -1)
                 {
-                    players[killerIndex].SetMOBASoftCurrency(players[killerIndex].PlayerDesc.MOBASoftCurrency + killerGoldToGivePerPlayer);
+                    players[killerIndex].Gold = players[killerIndex].Gold + killerGoldToGivePerPlayer;
                 }
                  
                 assistants.ForEach(x =>
@@ -342,7 +342,7 @@ using Ixtarex.Engine;
                     int assistantIndex = players.FindIndex(y => y == x.PlayerDesc.Player);
                     if (assistantIndex != -1)
                     {
-                        players[assistantIndex].SetMOBASoftCurrency(players[assistantIndex].PlayerDesc.MOBASoftCurrency + assistantsGoldToGivePerPlayer);
+                        players[assistantIndex].Gold = players[assistantIndex].Gold + assistantsGoldToGivePerPlayer;
                     }
                 });
                     
@@ -352,7 +352,7 @@ using Ixtarex.Engine;
                     // minimap marker at the victim's flash point instead.
                     if (x.PlayerDesc.Team == victim.PlayerDesc.Team)
                     {
-                        x.PlayerDesc.SetMOBAXP(x.PlayerDesc.MOBAXP + xpToGivePerPlayer);
+                        x.XP = x.XP + xpToGivePerPlayer;
                     }
                     else
                     {
@@ -417,17 +417,17 @@ using Ixtarex.Engine;
                     // GlobalXP.
                     if (pc != null && x.PlayerDesc.Team == pc.PlayerDesc.Team)
                     {
-                        x.PlayerDesc.SetMOBAXP(x.PlayerDesc.MOBAXP + xpToGiveToAlliedChampions);
+                        x.XP = x.XP + xpToGiveToAlliedChampions;
                         // Only the killing player gets the last-hit gold; the rest of the team
                         // shares only the XP.
                         if (x == pc.Player)
                         {
-                            x.PlayerDesc.SetMOBASoftCurrency(x.PlayerDesc.MOBASoftCurrency + goldToGivePerPlayer);
+                            x.Gold = x.Gold + goldToGivePerPlayer;
                         }
                     }
                     else
                     {
-                        x.PlayerDesc.SetMOBAXP(x.PlayerDesc.MOBAXP + xpToGiveToEnemyChampions);
+                        x.XP = x.XP + xpToGiveToEnemyChampions;
                     }
                 });   
             }
