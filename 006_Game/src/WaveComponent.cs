@@ -336,10 +336,10 @@ namespace Game
 			}
 
 			if (pawn.GetComponent<BuffComponent>() != null)
-				pawn.GetComponent<BuffComponent>().BuffRemovedEvent += this.OnPawnBuffRemoved;
+				pawn.GetComponent<BuffComponent>().OnBuffRemoved += this.OnPawnBuffRemoved;
 
 			if (pawn.GetComponent<BuffComponent>() != null)
-				pawn.GetComponent<BuffComponent>().BuffAddedEvent += this.OnPawnBuffAdded;
+				pawn.GetComponent<BuffComponent>().OnBuffAdded += this.OnPawnBuffAdded;
 		}
 
 		#endregion
@@ -348,7 +348,7 @@ namespace Game
 
 		void OnPawnDeath(object sender, DamageReceivedEventArgs args)
 		{
-			Ixtarex.Engine.GameObject pawnGo = args.TargetHealth.gameObject;
+			Ixtarex.Engine.GameObject pawnGo = ((HealthComponent)sender).GameObject;
 
 			//We can decrease the hp calculated earlier in function of the pawn received the fatal damage
 			var percentageHp = 0;
@@ -412,7 +412,7 @@ namespace Game
 		void OnPawnDamaged(object sender, DamageReceivedEventArgs e)
 		{
 			if (this.PawnDamagedEvent != null)
-				this.PawnDamagedEvent(this, new PawnEventArgs(false, e.TargetHealth.gameObject, null));
+				this.PawnDamagedEvent(this, new PawnEventArgs(false, ((HealthComponent)sender).GameObject, null));
 		}
 
 		void OnPawnAIControllerPropertyChanged(Ixtarex.Engine.Component sender, string propertyName)
@@ -533,7 +533,7 @@ namespace Game
 			{
 				// Spawn points are moved under this wave's object. A point without a game object
 				// is skipped.
-				if (spawnPoint.GameObject && spawnPoint.GameObject.Parent != this.GameObject)
+				if (spawnPoint.GameObject != null && spawnPoint.GameObject.Parent != this.GameObject)
 					spawnPoint.GameObject.Parent = this.GameObject;
 			}
 
