@@ -90,7 +90,7 @@ namespace Game
             }
             catch (Exception ex)
             {
-                Log.ErrorException(ex);
+                Log.Error(ex.Message, exception: ex);
                 throw;
             }
         }
