@@ -18,6 +18,15 @@ namespace Game
         private DroneSpawnerComponent.DroneChangedDelegate _droneChangedEvent;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+        /// <summary>
+        /// The owner and team handed to the spawned drone; ushort.MaxValue until assigned.
+        /// </summary>
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public ushort OwnerID { get; set; }
+
+        [Ixtarex.Templates.TemplateIgnore(true)]
+        public ushort TeamID { get; set; }
+
         [FileName("All", "*.tx")]
         public string DroneTemplate
         {
