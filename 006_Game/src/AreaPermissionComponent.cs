@@ -28,6 +28,18 @@ namespace Game
         private Dictionary<FactionComponent, int> factionFlags;
         private const int DefaultWalkableFlag = 1;
 
+        /// <summary>
+        /// Which side opens the areas: the client alone, the server for everyone, or every peer.
+        /// </summary>
+        public enum AuthorityBehaviour
+        {
+            ClientOnly,
+            ServerAuthoritative,
+            Mirrored,
+        }
+
+        public AuthorityBehaviour Authority { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
@@ -56,7 +68,7 @@ namespace Game
             }
             else
             {
-                if ((Authority == AuthorityBehaviour.ServerAuthoritative && NativeSocket.instance.isServer) ||
+                if ((Authority == AuthorityBehaviour.ServerAuthoritative && new Game.Util.ApplicationRole(World).IsMultiplayerServer) ||
                     Authority == AuthorityBehaviour.Mirrored)
                 {
                     if (Areas != null)
@@ -95,13 +107,13 @@ namespace Game
                 return;
             }
 
-            AreaComponent areaComponent = Root.GetComponent<AreaComponent>(area.AreaName);
+            AreaComponent areaComponent = World.Root.GetComponentInChildren<AreaComponent>(area.AreaName);
             if (areaComponent == null)
             {
                 return;
             }
 
-            MeshComponent mesh = areaComponent.Root.GetComponent<MeshComponent>();
+            MeshComponent mesh = areaComponent.GameObject.GetComponent<MeshComponent>();
             if (mesh == null)
             {
                 return;
@@ -143,13 +155,13 @@ namespace Game
                 return;
             }
 
-            AreaComponent areaComponent = Root.GetComponent<AreaComponent>(area.AreaName);
+            AreaComponent areaComponent = World.Root.GetComponentInChildren<AreaComponent>(area.AreaName);
             if (areaComponent == null)
             {
                 return;
             }
 
-            MeshComponent mesh = areaComponent.Root.GetComponent<MeshComponent>();
+            MeshComponent mesh = areaComponent.GameObject.GetComponent<MeshComponent>();
             if (mesh == null)
             {
                 return;
