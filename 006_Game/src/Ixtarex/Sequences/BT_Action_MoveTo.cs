@@ -164,7 +164,7 @@ namespace Ixtarex.Sequences
                 // This compares the current waypoint, not the character, with the final
                 // destination. Once the waypoint is close enough to the end, the block succeeds
                 // and stops the character.
-                if (Vector2.Distance(finalDestination.Value, currentTarget.Value) <= finalDestinationCloseDistance)
+                if (Vector2.Distance(finalDestination.Value.Sizzle.XZ, currentTarget.Value.Sizzle.XZ) <= finalDestinationCloseDistance)
                 {
                     result.HandleResult(true, null, null);
                     stopCharacter();

@@ -513,12 +513,12 @@ namespace Ixtarex.Sequences
 
                 // This is the squared segment length with a floor of 10, so short segments still
                 // tolerate about 3.16 units of distance.
-                float dist1 = Vector2.DistanceSq(currentTempDest_s1, currentTempDest_s2);
+                float dist1 = Vector2.DistanceSq(currentTempDest_s1.Sizzle.XZ, currentTempDest_s2.Sizzle.XZ);
                 if (dist1 < 10.0f)
                     dist1 = 10.0f;
 
-                float dist2 = Vector2.DistanceSq(currentTempDest_s1, charComp.Position);
-                float dist3 = Vector2.DistanceSq(currentTempDest_s2, charComp.Position);
+                float dist2 = Vector2.DistanceSq(currentTempDest_s1.Sizzle.XZ, charComp.Position.Sizzle.XZ);
+                float dist3 = Vector2.DistanceSq(currentTempDest_s2.Sizzle.XZ, charComp.Position.Sizzle.XZ);
 
                 // If the character is farther from either end than that length, the step is
                 // dropped. Above ten entries a second step is dropped as well.
