@@ -96,10 +96,12 @@ namespace Game
 		public class ScreenTouchEventArgs : EventArgs
 		{
 			public readonly bool pressed;
+			public readonly Vector2 screenPosition;
 			//-----------------------------------------------------------------------------------------
 			public ScreenTouchEventArgs(Vector2 screenPosition, bool pressed)
 			{
 				this.pressed = pressed;
+				this.screenPosition = screenPosition;
 			}
 		}
 
