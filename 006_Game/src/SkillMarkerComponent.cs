@@ -45,12 +45,12 @@ namespace Game
         } // End - OnCreate
 
         /// <summary>
-        /// The role is looked up on this GameObject through
-        /// MainCharacterManagerComponent.FindCharacterRole.
+        /// The role is the one of the character this marker's object belongs to (the object or its
+        /// nearest parent).
         /// </summary>
         public void SetCharacterRole(CharacterComponent creator)
         {
-            characterRole = MainCharacterManagerComponent.FindCharacterRole(GameObject);
+            characterRole = GameObject.GetNearestComponent<CharacterComponent>()?.Role ?? CharacterRole.None;
         } // End - SetCharacterRole
 
         /// <summary>

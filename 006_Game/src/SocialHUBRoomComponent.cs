@@ -240,9 +240,9 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
         private void SpawnRepHero()
         {
             MatcherComponent.MatcherSocialItem item =
-            socialItems.Find(x => x.Id == GameScriptingUtils.GetPlayerProfile().GetRepHeroId());
+            socialItems.Find(x => x.RepId == GameScriptingUtils.GetPlayerProfile().GetRepHeroId());
             // A null Id is treated as no social item matching the rep hero.
-            if (item.Id == null)
+            if (item.RepId == null)
                 return;
 
             // The outfit level comes from the face-off level for the current hero level, not from
@@ -264,7 +264,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
                 CharacterComponent spawnerCharComponent = spawnedRepGO.GetComponent<CharacterComponent>();
                 // Named by hero id while the outfit is changed, then renamed to the player's name.
                 // Uses the cached playerProfile.
-                spawnedRepGO.SetName(item.Id);
+                spawnedRepGO.SetName(item.RepId);
                 spawnerCharComponent.ChangeActiveOutfit(outfitId, outfitLevel);
                 spawnerCharComponent.EnableRenderOfAllParts(true);
                 spawnedRepGO.SetName(playerProfile.Name);
@@ -363,7 +363,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             {
                 var matcherItem = socialItems[i];
                 //if rep Team set Hero and Pet levels
-                if (matcherItem.Id == GameScriptingUtils.GetRepTeamHeroLeaderID(GameScriptingUtils.GetRepTeamIndex()))
+                if (matcherItem.RepId == GameScriptingUtils.GetRepTeamHeroLeaderID(GameScriptingUtils.GetRepTeamIndex()))
                 {
                     DoOverrideRepHero(ref matcherItem);
                 }
@@ -394,7 +394,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             Func<Task> overrideRepHero = async delegate
             {
                 //Target locator
-                XmlPawn repPawn = await AssetHelper.LoadXml<XmlPawn>("CDC_Game:Data/Generated/Pet/" + item.Id + ".xml");
+                XmlPawn repPawn = await AssetHelper.LoadXml<XmlPawn>("CDC_Game:Data/Generated/Pet/" + item.RepId + ".xml");
                 // Pet attributes are rebuilt from the loaded ones, with only initialLevel
                 // replaced.
                 XmlPawn.PetAttributes petAttributes = new XmlPawn.PetAttributes(repPawn.petProps);
@@ -406,16 +406,16 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
                 item.PawnStats.CancelLoading();
 
                 //AnimationGraph
-                item.AnimationGraph = GameScriptingUtils.GetHeroDefaultAnimationGraph(item.Id, outfitId);
+                item.AnimationGraph = GameScriptingUtils.GetHeroDefaultAnimationGraph(item.RepId, outfitId);
 
                 //SocialPhotoPrefab
-                item.CharacterPrefab = (CDC_Game.GetOutfitData(item.Id, outfitId) as SocialHUBCharacterManagerComponent.CharacterInfo).Prefabs[0];
+                item.CharacterPrefab = (CDC_Game.GetOutfitData(item.RepId, outfitId) as SocialHUBCharacterManagerComponent.CharacterInfo).Prefabs[0];
 
-                MatcherComponent.MatcherResult result = new MatcherComponent.MatcherResult(item.Id)
+                MatcherComponent.MatcherResult result = new MatcherComponent.MatcherResult(item.RepId)
                 {
                     pawnData = item.PawnStats,
-                    petGO = await CDC_Game.CreatePetGO(item.Id, outfitId),
-                    animationGOs = await CDC_Game.CreateAnimationGOs(item.Id, outfitId, outfitLv)
+                    petGO = await CDC_Game.CreatePetGO(item.RepId, outfitId),
+                    animationGOs = await CDC_Game.CreateAnimationGOs(item.RepId, outfitId, outfitLv)
                 };
                 // The pet and the first two animation objects survive scene loads, so
                 // CreateAnimationGOs must return at least two.
@@ -572,7 +572,7 @@ x.UnloadName();
                     break;
                 }
 
-                string heroID = socialItems[i].Id;
+                string heroID = socialItems[i].RepId;
                 outfitId = socialItems[i].OutfitId;
                 int outfitLevel = socialItems[i].Level;
                 // Every spawned character gets the local player's name.
