@@ -673,6 +673,22 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// A boss message is pushed as its enum value (see BossMorphemeMessage).
+		/// </summary>
+		protected override int GetMessageID(BossMorphemeMessage message)
+		{
+			return (int)message;
+		}
+
+		/// <summary>
+		/// A boss parameter is pushed as its enum value (see BossMorphemeID).
+		/// </summary>
+		protected override int GetControlParameterID(BossMorphemeID controlParameter)
+		{
+			return (int)controlParameter;
+		}
+
 		internal override ISkillAnimator SkillAnimator
 		{
 			get
@@ -719,7 +735,7 @@ namespace Game
 			{
 				if (value && !this.IsDead)
 				{
-					base.PushMessage(BossMorphemeMessage.Escape);
+					base.SendMorphemeMessage(BossMorphemeMessage.Escape);
 				}
 			}
 		}
@@ -750,8 +766,8 @@ namespace Game
 			// message.
 			if (this._shouldUseSpawnAnimation)
 			{
-				base.PushMorpheme(BossMorphemeID.SpawnIndex, 0);
-				base.PushMessage(BossMorphemeMessage.SpawnAnimation1);
+				base.SetFloat(BossMorphemeID.SpawnIndex, 0);
+				base.SendMorphemeMessage(BossMorphemeMessage.SpawnAnimation1);
 			}
 		}
 
@@ -760,7 +776,7 @@ namespace Game
 			base.OnPostStart();
 			// Look-at is enabled only when the sequence player reports gameplay, and this is
 			// checked only once, after start.
-			base.PushMorpheme(BossMorphemeID.UseLookAt, this.IsGameplay ? 1 : 0);
+			base.SetFloat(BossMorphemeID.UseLookAt, this.IsGameplay ? 1 : 0);
 		}
 
 		public override void OnUpdate()
@@ -787,16 +803,16 @@ namespace Game
 		public override void SetClipRatio(float ratio)
 		{
 			base.SetClipRatio(ratio);
-			if (base.MorphemeComponent != null)
+			if (base.Morpheme != null)
 			{
-				BaseAnimatorComponent.SetClipRatioRecursive(base.MorphemeComponent.GameBlendTree, ratio);
+				BaseAnimatorComponent.SetClipRatioRecursive(base.Morpheme.GameBlendTree, ratio);
 			}
 		}
 
 		[Scriptable]
 		public void GoToNearStance(MethodBlock.EventOut eventOut)
 		{
-			base.PushMessage(BossMorphemeMessage.GoNear);
+			base.SendMorphemeMessage(BossMorphemeMessage.GoNear);
 			base.AnimationEnded += delegate
 			{
 				eventOut(false);
@@ -806,7 +822,7 @@ namespace Game
 		[Scriptable]
 		public void GoToFarStance(MethodBlock.EventOut eventOut)
 		{
-			base.PushMessage(BossMorphemeMessage.GoFar);
+			base.SendMorphemeMessage(BossMorphemeMessage.GoFar);
 		}
 
 		[Scriptable]
@@ -843,27 +859,27 @@ namespace Game
 				num -= 360f;
 			}
 			float value = num / 360f;
-			base.PushMorpheme(BossMorphemeID.SkillIndex, value);
+			base.SetFloat(BossMorphemeID.SkillIndex, value);
 		}
 
 		[Scriptable]
 		public void PlaySpawnAnimation1()
 		{
-			base.PushMorpheme(BossMorphemeID.SpawnIndex, 0);
-			base.PushMessage(BossMorphemeMessage.SpawnAnimation1);
+			base.SetFloat(BossMorphemeID.SpawnIndex, 0);
+			base.SendMorphemeMessage(BossMorphemeMessage.SpawnAnimation1);
 		}
 
 		[Scriptable]
 		public void PlaySpawnAnimation2()
 		{
-			base.PushMorpheme(BossMorphemeID.SpawnIndex, 1);
-			base.PushMessage(BossMorphemeMessage.SpawnAnimation1);
+			base.SetFloat(BossMorphemeID.SpawnIndex, 1);
+			base.SendMorphemeMessage(BossMorphemeMessage.SpawnAnimation1);
 		}
 
 		[Scriptable]
 		public void ForceIdle()
 		{
-			base.PushMessage(BossMorphemeMessage.Idle);
+			base.SendMorphemeMessage(BossMorphemeMessage.Idle);
 		}
 
 		internal override void UpdateMovement(Vector2 moveVector, float baseMoveSpeed, float buffedMoveSpeedModifier, float skillMoveSpeedModifier)
@@ -886,7 +902,7 @@ namespace Game
 			if (!this.IsDead)
 			{
 				this.inSkillRecoveryAnimation = false;
-				base.PushMessage(BossMorphemeMessage.Interrupt);
+				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
 			}
 		}
 
@@ -895,8 +911,8 @@ namespace Game
 			// Acts only on a dead boss unless forceRevive is set.
 			if (this.IsDead || forceRevive)
 			{
-				base.PushMessage(BossMorphemeMessage.Interrupt);
-				base.PushMessage(BossMorphemeMessage.Idle);
+				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
+				base.SendMorphemeMessage(BossMorphemeMessage.Idle);
 			}
 		}
 
@@ -909,8 +925,8 @@ namespace Game
 				base.Owner.TimeScale = 1f;
 				// Cancels any pending recovery so no RecoveryAnimationEnded follows death.
 				this.inSkillRecoveryAnimation = false;
-				base.PushMessage(BossMorphemeMessage.Interrupt);
-				base.PushMessage(BossMorphemeMessage.Dead);
+				base.SendMorphemeMessage(BossMorphemeMessage.Interrupt);
+				base.SendMorphemeMessage(BossMorphemeMessage.Dead);
 			}
 		}
 
@@ -924,10 +940,10 @@ namespace Game
 			switch (skill.SkillSection)
 			{
 			case 0:
-				base.PushMessage(BossMorphemeMessage.Attack);
+				base.SendMorphemeMessage(BossMorphemeMessage.Attack);
 				break;
 			case 1:
-				base.PushMessage(BossMorphemeMessage.Skill);
+				base.SendMorphemeMessage(BossMorphemeMessage.Skill);
 				break;
 			default:
 			{
@@ -945,8 +961,8 @@ namespace Game
 				array[6] = "'. Defaulting to '";
 				array[7] = CharacterComponent.AnimIndexes.SkillIndexLabels[0];
 				Log.Info(string.Concat(array));
-				base.PushMorpheme(BossMorphemeID.SkillIndex, 0f);
-				base.PushMessage(BossMorphemeMessage.Attack);
+				base.SetFloat(BossMorphemeID.SkillIndex, 0f);
+				base.SendMorphemeMessage(BossMorphemeMessage.Attack);
 				break;
 			}
 			}
@@ -959,7 +975,7 @@ namespace Game
 		public void StartRecoveryAnimation(SkillComponent skill, bool canMoveWithoutInterrupting)
 		{
 			this.inSkillRecoveryAnimation = true;
-			base.PushMessage(BossMorphemeMessage.GoFar);
+			base.SendMorphemeMessage(BossMorphemeMessage.GoFar);
 			base.AnimationEnded += delegate
 			{
 				// The event fires only if the flag is still set. Interrupt, death or a new skill

@@ -31,9 +31,9 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
-			if (base.MorphemeComponent != null)
+			if (base.Morpheme != null)
 			{
-				this.aimBone = base.MorphemeComponent.Actor.FindGameObject(this.aimBoneName);
+				this.aimBone = base.Morpheme.Actor.FindGameObject(this.aimBoneName);
 			}
 		}
 
@@ -54,10 +54,10 @@ namespace Game
 			switch (hand)
 			{
 			case Hand.Left:
-				base.PushMorpheme(BossMorphemeID.RightAxe, 0);
+				base.SetFloat(BossMorphemeID.RightAxe, 0);
 				break;
 			case Hand.Right:
-				base.PushMorpheme(BossMorphemeID.RightAxe, 1);
+				base.SetFloat(BossMorphemeID.RightAxe, 1);
 				break;
 			}
 		}
