@@ -744,7 +744,7 @@ namespace Game
 
 		public override void OnStart()
 		{
-			this.mainCharacterManager = BaseComponent.GetGlobalService(typeof(MainCharacterManagerComponent)).As<MainCharacterManagerComponent>();
+			this.mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
 			if (this.defaultLookAtObject == null)
 			{
 				this.defaultLookAtObject = new GameObject("LookAt");
@@ -786,7 +786,7 @@ namespace Game
 				// Each frame the current look-at object is moved to the main character's position
 				// 1.2 units lower. This also moves an object or position given through SetLookAt
 				// or SetLookAtObject.
-				this.lookAtObject.LocalPosition = this.mainCharacterManager.GetMainCharacter().LocalPosition - new Vector3(0f, 1.2f, 0f);
+				this.lookAtObject.LocalPosition = this.mainCharacterManager.CharacterFollowed.GameObject.LocalPosition - new Vector3(0f, 1.2f, 0f);
 			}
 			base.OnUpdate();
 		}
