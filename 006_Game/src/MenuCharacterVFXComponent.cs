@@ -69,6 +69,12 @@ namespace Game
         public class MenuVFX : VFX
         {
             public bool WorldSpace { get; set; }
+
+            /// <summary>
+            /// The effect spawned for this entry, or null while none is.
+            /// </summary>
+            [TemplateIgnore(true)]
+            public GameObject vfx;
         }
 
         public class PermanentVFX : MenuVFX
