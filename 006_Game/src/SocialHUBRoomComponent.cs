@@ -282,7 +282,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             if (Engine.IsMainThread())
             {
                 playerProfile.PropertyChangedEvent.AddEventListener(new OnPropertyChanged(PlayerProfilePropertyChanged));
-                playerProfile.RepHeroPropertyChangedEvent.AddEventListener(new EventHandler(RepHeroChanged));
+                playerProfile.RepHeroChangedEvent.AddEventListener(new EventHandler(RepHeroChanged));
             }
         }
 
@@ -296,7 +296,7 @@ return currentNode == null? new List<NeutralPathNodeComponent>(0): currentNode.N
             SoundManagerComponent.PlaySoundTransition(SoundManagerComponent.SoundTransition.SOUND_INTRO_SOCIALHUB);
 
             playerProfile.PropertyChangedEvent.RemoveEventListener(new OnPropertyChanged(PlayerProfilePropertyChanged));
-            playerProfile.RepHeroPropertyChangedEvent.RemoveEventListener(new EventHandler(RepHeroChanged));
+            playerProfile.RepHeroChangedEvent.RemoveEventListener(new EventHandler(RepHeroChanged));
 
             // Reset so a reactivated room starts outside the leaderboard section. Every event
             // subscriber is dropped here too.
