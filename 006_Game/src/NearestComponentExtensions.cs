@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixtarex.Engine;
 
 namespace Game
@@ -14,7 +15,7 @@ namespace Game
 		{
 			foreach (GameObject node in gameObject.ParentsAndSelf)
 			{
-				T component = node.GetComponent<T>();
+				T component = node.Components.OfType<T>().FirstOrDefault();
 				if (component != null)
 					return component;
 			}
