@@ -287,7 +287,7 @@ namespace Game
 		/// The skill's effect of type T: on the skill's object or below it; null when the skill has
 		/// none.
 		/// </summary>
-		public T FindSkillEffect<T>() where T : Component
+		public T FindSkillEffect<T>() where T : Ixtarex.Engine.Component
 		{
 			return GameObject.GetComponent<T>(true);
 		}
@@ -1605,7 +1605,7 @@ namespace Game
 			// executing.
 			if (HasFlags(SkillPreviewState.PlayerPreview))
 			{
-				ChangePreStartSkillTarget(target.gameObject);
+				ChangePreStartSkillTarget(target.GameObject);
 				ChangePreStartSkillOffset(offset);
 				ChangePreStartSkillDir(dir);
 				return;
@@ -1613,7 +1613,7 @@ namespace Game
 
 			// Parameters go to the server before the local execution, which then runs on this
 			// instance alongside the server-side execution.
-			var source = new RemoteSource();
+			RemoteSource source = null;
 			SendSkillParams(target, offset, dir, true, isPlayerSelection, source);
 
 			ExecuteSkill(target, offset, dir);
@@ -1621,7 +1621,7 @@ namespace Game
 
 		public void TriggerSkill(ITargetable target, bool isPlayerSelection)
 		{
-			TriggerSkill(target, Vector3.IdentityVector3, Vector3.ForwardVector, isPlayerSelection);
+			TriggerSkill(target, Vector3.Zero, Vector3.Front, isPlayerSelection);
 		}
 
 		private void SetTriggerSkillParams(ITargetable target, Vector3 offset, Vector3 dir, bool isPlayerSelection)
@@ -1645,7 +1645,7 @@ namespace Game
 			if (charComp == null) //Can happen randomly
 			{
 				Log.Error("SendSkillParams: CharComponent is null, exiting, trying to find out what the bug was");
-				Log.Error("source=" + (source == null ? "[NULL]" : source.SourceType.ToString()));
+				Log.Error("source=" + (source == null ? "[NULL]" : source.Peer.ToString()));
 				return;
 			}
 
@@ -1696,7 +1696,7 @@ namespace Game
 		{
 			PushSkillProfilingEvent("TriggerSkillTarget");
             
-			var eventArgs = new SkillTriggerEventArgs(this, target, offset, dir);
+			var eventArgs = new SkillTriggerEventArgs(SkillOwner, target != null && SkillOwner != null ? Vector3.Distance(SkillOwner.WorldPosition, target.Position) : 0f);
             PushSkillActivationEvent(eventArgs);
             PopSkillProfilingEvent();
 
@@ -2003,7 +2003,7 @@ namespace Game
 		/// </summary>
 		private static void OnStart_Skills(SkillComponent skill)
 		{
-			IEnumerable<Component> components = skill.World.Components;
+			IEnumerable<Ixtarex.Engine.Component> components = skill.World.Components;
 			skill.navMesh = components.OfType<NavMeshComponent>().FirstOrDefault();
 			skill.areaPermission = components.OfType<AreaPermissionComponent>().FirstOrDefault();
 			skill.gameplayComponent = components.OfType<GameplayComponent>().FirstOrDefault();
@@ -2149,12 +2149,12 @@ namespace Game
 			OnSkillHealDealt?.Invoke(this, new HealDealtSkillTriggerEventArgs(receiver, amount));
 		}
 
-		private void PushCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		private void PushCharacterDeathEvent(GameObject killed)
 		{
 			onSkillTriggerCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
 		}
 
-		private void PushTargetCharacterDeathEvent(GameObject killed, float respawnTime, bool wasControlledByPlayer)
+		private void PushTargetCharacterDeathEvent(GameObject killed)
 		{
 			onSkillTriggerTargetCharacterDeathEvent?.Invoke(this, new SkillTriggerOnDeathEventArgs(killed));
 		}
@@ -2164,6 +2164,39 @@ namespace Game
 			OnDiscreteAnimationEvent?.Invoke(this, new SkillMorphemeEventArgs { TrackName = e.TrackName, EventName = e.EventName });
 		}
 		#endregion Skill_EventPushers
+
+		#region Preview
+		/// <summary>
+		/// The ways a skill can run as a preview instead of for real: a player preview keeps the
+		/// start parameters without sending them, a bypass preview plays the skill skipping its
+		/// checks. None is a real run.
+		/// </summary>
+		[Flags]
+		public enum SkillPreviewState
+		{
+			None = 0,
+			PlayerPreview = 1 << 0,
+			BypassAllChecks = 1 << 1,
+		}
+
+		private SkillPreviewState previewState;
+
+		/// <summary>
+		/// True when the skill runs in that preview mode; for None, when it runs for real.
+		/// </summary>
+		private bool HasFlags(SkillPreviewState flags)
+		{
+			return flags == SkillPreviewState.None ? previewState == SkillPreviewState.None : (previewState & flags) == flags;
+		}
+
+		/// <summary>
+		/// Ends any preview: the skill runs for real from now on.
+		/// </summary>
+		private void KillPreview()
+		{
+			previewState = SkillPreviewState.None;
+		}
+		#endregion Preview
 
 		#region Trace
 		/// <summary>
@@ -2251,7 +2284,7 @@ namespace Game
 		{
             if (e.PerformedAttack)
 			{
-				PushHealReceivedEvent(e.HealAmount);
+				PushHealReceivedEvent(e.Amount);
 			}
         }
 
@@ -2262,20 +2295,20 @@ namespace Game
 
 		private void OnHealDealt(object sender, HealDealtEventArgs e)
 		{
-            PushHealDealtEvent(e.HealAmount, e.TargetObject);
+            PushHealDealtEvent(e.Amount, e.Receiver);
         }
 
 		private void OnCharacterDeathEvent(object sender, CharacterDeathEventArgs e)
 		{
 			// Deaths where the owner is the victim or the killer go to the owner event. All other
 			// deaths go to the target event.
-			if(e.DeadCharacter.Equals(owner) || e.Killer.Equals(owner))
+			if(e.Character.GameObject.Equals(owner) || e.Killer.Equals(owner))
 			{
-                PushCharacterDeathEvent(e.DeadCharacter, e.RespawnTime, e.WasControlledByPlayer);
+                PushCharacterDeathEvent(e.Character.GameObject);
             }
             else
             {
-                PushTargetCharacterDeathEvent(e.DeadCharacter, e.RespawnTime, e.WasControlledByPlayer);
+                PushTargetCharacterDeathEvent(e.Character.GameObject);
             }
         }
 
