@@ -23,7 +23,7 @@ namespace Game
         protected override void OnCreate()
         {
             // Cached at creation. Bake reads heroes from this reference.
-            gameDatabase = GameObject.GameDatabase;
+            gameDatabase = GameDatabase.Instance;
             base.OnCreate();
         }
 

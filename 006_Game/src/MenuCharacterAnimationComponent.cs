@@ -23,7 +23,7 @@ namespace Game
 
 		protected override void OnCreate()
 		{
-			this.gameDatabase = GameDatabase.GetInstance();
+			this.gameDatabase = GameDatabase.Instance;
 		}
 
 		protected MenuCharacterAnimationComponent()
