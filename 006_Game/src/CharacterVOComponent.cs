@@ -121,13 +121,13 @@ namespace Game
             this.GameObject.AddComponent<CharacterRevivePassiveAbility>(x => x.OnCharacterRevive += CharacterRevive);
 
             // For hurt VO
-            character.DamageReceived += CharacterDamageReceived;
+            character.Health.DamageReceivedEvent += CharacterDamageReceived;
 
             // for Death VO
-            character.Health.Died += CharacterDeathEvent;
+            character.Health.DeathEvent += CharacterDeathEvent;
 
             // Counter victim commander VO
-            character.OnDamageDealt += CharacterDamageDealt;
+            character.DamageDealtEvent += CharacterDamageDealt;
 
             // Listen for when caster is done using a skill, used for skill VO
             var changeSkillEvent = EventSystem.Msg("OnAnySkillStartedEvent");
@@ -151,9 +151,9 @@ namespace Game
             character.PropertyChanged -= CharacterPropertyChanged;
 			// Removes each handler added to character events in OnStart, using the same method
 			// references.
-			character.DamageReceived -= CharacterDamageReceived;
-			character.Health.Died -= CharacterDeathEvent;
-            character.OnDamageDealt -= CharacterDamageDealt;
+			character.Health.DamageReceivedEvent -= CharacterDamageReceived;
+			character.Health.DeathEvent -= CharacterDeathEvent;
+            character.DamageDealtEvent -= CharacterDamageDealt;
             character.OnHeroBaseReached -= CharacterVictory;
         }
 
@@ -166,11 +166,11 @@ namespace Game
 		private void SetVOStrings()
 		{
 			// Returns the set template file location of the primary character, should not be changed
-			var primaryCharacter = World.Get<MainCharacterManagerComponent>().GetZoomTargetCharacter();
+			var primaryCharacter = World.Root.GetComponent<MainCharacterManagerComponent>(true).GetZoomTargetCharacter();
 
 			// If it returns NULL, something is wrong, set this gameobject as the primary character - this is just what has happened until now
 			if (primaryCharacter == null)
-				primaryCharacter = GameObject.Get<CharacterComponent>();
+				primaryCharacter = GameObject.GetComponent<CharacterComponent>();
 
             // Sometimes not all of the VOs are used, for ex, if there is no closeToPlayerVO
 			SetBaseVOStrings();
@@ -180,8 +180,8 @@ namespace Game
 
 			// Determine whether the primary character is enemy or ally to the CharacterVOComponent owner's GameObject
 			// and set the suffix as the matching ally or enemy faction
-            DebugUtils.Assert(primaryCharacter != null);
-            DebugUtils.Assert(primaryCharacter.GetComponent<CharacterComponent>() != null);
+            Log.Assert(primaryCharacter != null);
+            Log.Assert(primaryCharacter.GetComponent<CharacterComponent>() != null);
 
             // When the primary character is on the other faction, the suffixes swap. For example,
             // Ally="Ally", Enemy="Enemy" becomes Ally="Enemy", Enemy="Ally". On the same faction
@@ -219,7 +219,7 @@ namespace Game
 			// written.
 			if (!string.IsNullOrEmpty(vo) )
             {
-				var eventExecutor = GameObject.Get<VODataDrivenActionsComponent>();
+				var eventExecutor = GameObject.GetComponent<VODataDrivenActionsComponent>();
 
                 // Without a VODataDrivenActionsComponent on this GameObject, the VO is only
                 // logged.
@@ -296,7 +296,7 @@ namespace Game
 			GameObject attacker = e.Inflictor;
 			if(attacker == null)
 			{
-				attacker = e.Amount.Attacker;
+				attacker = e.Inflictor;
 			}
 
 			// The faction check uses what GetMasterSlavePlayer returns for the killer. If that is
@@ -332,7 +332,7 @@ namespace Game
             var skill_component = this.GameObject.GetComponent<SkillSystemComponent>();
 
             // Check if the character is dead or not
-            if (!char_component.CharacterStateMachine.CanMove)
+            if (!char_component.StateMachine.CanMove)
                 Log.Debug("Avoided playing " + hurtVO + " because character can't move ");
 
             // Check readiness of skills

@@ -41,7 +41,7 @@ namespace Game
 		{
 
 			// Hook up to death event which used to be triggered by MorphemeRagdoll, marking that a characters body has finished ragdolling.
-			character.DamageReceived += OnDeathEvent;
+			character.Health.DamageReceivedEvent += OnDeathEvent;
 		}
 
 		// Needed to force VFX to recalculate their location before their first frame after a load
@@ -60,7 +60,7 @@ namespace Game
 			base.OnStop();
 			// Removes the same handler OnStart added, so a stopped component no longer reacts to
 			// damage.
-			character.DamageReceived -= OnDeathEvent;
+			character.Health.DamageReceivedEvent -= OnDeathEvent;
 		}
 
 		#endregion
@@ -72,7 +72,7 @@ namespace Game
 			GameObject attacker = e.Inflictor;
 			if (attacker == null)
 			{
-				attacker = e.Amount.Attacker;
+				attacker = e.Inflictor;
 			}
 			
             this.DeathEventHandler(e.IsLethalHit, attacker);
