@@ -69,14 +69,14 @@ namespace Game
 
 		private void AddEventListeners(CharacterComponent character)
 		{
-			var healthComponent = character.GameObject.FindFirstInChildren(typeof (HealthComponent), true) as HealthComponent;
+			var healthComponent = character.GameObject.GetComponentInChildren<HealthComponent>();
 			if (healthComponent != null)
 			{
 				healthComponent.DeathEvent += OnDeath;
 				healthComponent.HealthChangedEvent += OnHealthChanged;
 			}
 
-			var buffComponent = character.GameObject.FindFirstInChildren(typeof (BuffComponent), true) as BuffComponent;
+			var buffComponent = character.GameObject.GetComponentInChildren<BuffComponent>();
 			if (buffComponent != null)
 			{
 				buffComponent.OnOffEvent += OnBuffChanged;
@@ -91,20 +91,20 @@ namespace Game
 				}
 			}
 
-			var damageEndureMaintainerComponent = character.GameObject.FindFirstInChildren(typeof (DamageEndureMaintainerComponent), true) as DamageEndureMaintainerComponent;
+			var damageEndureMaintainerComponent = character.GameObject.GetComponentInChildren<DamageEndureMaintainerComponent>();
 			if (damageEndureMaintainerComponent != null)
 			{
 				damageEndureMaintainerComponent.OnOffEvent += OnDamageEndureChanged;
 			}
 
-			var hudFactionInterface = character.GameObject.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
+			var hudFactionInterface = character.GameObject.GetComponentInChildren<HudFactionInterfaceComponent>();
 			if (hudFactionInterface != null)
 			{
 				hudFactionInterface.colourToUse = hud.GetCharacterHudColor(character);
 				hudFactionInterface.AddRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
 			}
 
-			var offScreenMarker = character.GameObject.FindFirstInChildren(typeof (OffScreenMarkerComponent), true) as OffScreenMarkerComponent;
+			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkerComponent>();
 			if (offScreenMarker != null)
 			{
 				offScreenMarker.Faction = faction;
@@ -113,14 +113,14 @@ namespace Game
 
 		private void RemoveEventListeners(CharacterComponent character)
 		{
-			var healthComponent = character.GameObject.FindFirstInChildren(typeof (HealthComponent), true) as HealthComponent;
+			var healthComponent = character.GameObject.GetComponentInChildren<HealthComponent>();
 			if (healthComponent != null)
 			{
 				healthComponent.DeathEvent -= OnDeath;
 				healthComponent.HealthChangedEvent -= OnHealthChanged;
 			}
 
-			var buffEventHandler = character.GameObject.FindFirstInChildren(typeof (BuffComponent), true) as BuffComponent;
+			var buffEventHandler = character.GameObject.GetComponentInChildren<BuffComponent>();
 			if (buffEventHandler != null)
 			{
 				buffEventHandler.OnOffEvent -= OnBuffChanged;
@@ -135,21 +135,21 @@ namespace Game
 				}
 			}
 
-			var damageEndureMaintainerComponent = character.GameObject.FindFirstInChildren(typeof (DamageEndureMaintainerComponent), true) as DamageEndureMaintainerComponent;
+			var damageEndureMaintainerComponent = character.GameObject.GetComponentInChildren<DamageEndureMaintainerComponent>();
 			if (damageEndureMaintainerComponent != null)
 			{
 				damageEndureMaintainerComponent.OnOffEvent -= OnDamageEndureChanged;
 			}
 
 			HudFactionInterfaceComponent hudFactionInterfaceComponent =
-			character.GameObject.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
+			character.GameObject.GetComponentInChildren<HudFactionInterfaceComponent>();
 			if (hudFactionInterfaceComponent != null)
 			{
 				hudFactionInterfaceComponent.RemoveCharacterHudInfo(character);
 				hudFactionInterfaceComponent.RemoveRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
 			}
 
-			var offScreenMarker = character.GameObject.FindFirstInChildren(typeof (OffScreenMarkerComponent), true) as OffScreenMarkerComponent;
+			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkerComponent>();
 			if (offScreenMarker != null)
 			{
 				offScreenMarker.Faction = null;
@@ -215,7 +215,7 @@ namespace Game
 
 			hud.ReceiveMessage(typeof (HudComponent), HudComponent.UpdateCharacterHealthMessageID, character, MainCharacterManagerComponent.GetTarget());
 
-			var hudFactionInterface = character.GameObject.FindFirstInChildren(typeof (HudFactionInterfaceComponent), true) as HudFactionInterfaceComponent;
+			var hudFactionInterface = character.GameObject.GetComponentInChildren<HudFactionInterfaceComponent>();
 			if (hudFactionInterface != null)
 			{
 				hudFactionInterface.UpdateEndureBar(character, HudEndureBarsComponent.EndureBarMessages.UpdateBossHealth, e.NewHealth / hp.Max);

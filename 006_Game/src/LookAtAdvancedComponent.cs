@@ -64,14 +64,14 @@ namespace Game
         /// </summary>
         public void CheckAngle(Quaternion previousRotation, ref Quaternion newRotation)
         {
-            Vector3 targetPosition = target ? target.transform.World.position : lookAtPosition;
+            Vector3 targetPosition = target ? target.WorldPosition : lookAtPosition;
 
             if (onlyInsideAngle)
             {
                 // Both directions are flattened onto the plane normal to rotationAxis, so only the
                 // turn about that axis is compared with angle.
                 Vector3 forward = MathUtil.ProjectOnPlane(newRotation.Forward, rotationAxis).normalized;
-                Vector3 toTarget = MathUtil.ProjectOnPlane(targetPosition - transform.World.position, rotationAxis).normalized;
+                Vector3 toTarget = MathUtil.ProjectOnPlane(targetPosition - GameObject.WorldPosition, rotationAxis).normalized;
                 float ang = MathUtil.FastAngle(forward, toTarget);
 
                 if (ang > angle)
@@ -80,7 +80,7 @@ namespace Game
                     {
                         // Unscaled time keeps the reset independent of the time scale. With
                         // lerpSpeed 5 at 60 fps the factor is about 0.083 per frame.
-                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.transform.World.rotation, lerpSpeed * World.RealDeltaTime);
+                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.WorldRotation, lerpSpeed * World.RealDeltaTime);
                     }
                     else
                     {
@@ -94,11 +94,11 @@ namespace Game
             // object, not from the target.
             if (onlyInRange && GameLib.GetOrNull(targetPosition, out camera))
             {
-                if (!DistanceInWorldBetween(rangeStart, rangeEnd, GameLib.Get(camera.GetComponent<Transform>().World.position), transform.World.position))
+                if (!DistanceInWorldBetween(rangeStart, rangeEnd, GameLib.Get(camera.GetComponent<Transform>().World.position), GameObject.WorldPosition))
                 {
                     if (resetWhenNotInRange)
                     {
-                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.transform.World.rotation, lerpSpeed * World.RealDeltaTime);
+                        newRotation = Quaternion.Slerp(previousRotation, defaultRotationReference.WorldRotation, lerpSpeed * World.RealDeltaTime);
                     }
                     else
                     {
@@ -116,27 +116,27 @@ namespace Game
             // Created under the same parent with the start-of-game world rotation, so a reset
             // returns to the starting orientation.
             if (!defaultRotationReference)
-                defaultRotationReference = new GameObject(GetTransform().Parent as Transform, GameObject.Name + "_DefaultRotation", Vector3.Zero, GetTransform().World.rotation);
+                defaultRotationReference = new GameObject(GetTransform().Parent as Transform, GameObject.Name + "_DefaultRotation", Vector3.Zero, GameObject.WorldRotation);
         }
 
         public override void OnUpdate()
         {
-            var previousRotation = GetTransform().World.rotation;
+            var previousRotation = GameObject.WorldRotation;
             Quaternion rotation;
 
             if (target)
             {
-                Vector3 targetPos = target.transform.World.position;
+                Vector3 targetPos = target.WorldPosition;
                 // Projecting the world position drops its part along the axis. With axis (0,1,0),
                 // a target at (3,5,2) becomes (3,0,2).
                 if (rotateOnlyAroundAxis)
                     targetPos = MathUtil.ProjectOnPlane(targetPos, rotationAxis);
 
-                rotation = Quaternion.LookAt(targetPos - transform.World.position);
+                rotation = Quaternion.LookAt(targetPos - GameObject.WorldPosition);
             }
             else
             {
-                rotation = Quaternion.LookAt(lookAtPosition - transform.World.position);
+                rotation = Quaternion.LookAt(lookAtPosition - GameObject.WorldPosition);
             }
 
             // Limits run before smoothing, so with smoothLook on, a reset result is eased a second
@@ -145,11 +145,11 @@ namespace Game
 
             if (smoothLook)
             {
-                GetTransform().World.rotation = Quaternion.Slerp(previousRotation, rotation, lerpSpeed * World.RealDeltaTime);
+                GameObject.WorldRotation = Quaternion.Slerp(previousRotation, rotation, lerpSpeed * World.RealDeltaTime);
             }
             else
             {
-                GetTransform().World.rotation = rotation;
+                GameObject.WorldRotation = rotation;
             }
         }
 
