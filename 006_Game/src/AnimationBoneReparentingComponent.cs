@@ -27,7 +27,7 @@ namespace Game
             Entity.GetComponentFromParents<SpawnedComponent>().SpawnedOrNotOrDependentEvent(delegate ()
             {
                 morpheme = Entity.GetComponentFromParents<MorphemeComponent>();
-                morpheme.EventUpdateEnded += MorphemeUpdateEndEvent;
+                morpheme.MorphemeUpdateEndEvent += MorphemeUpdateEndEvent;
                 boneToOverride = morpheme.GetBoneByName(boneToOverrideName);
                 if (boneToOverride == null)
                 {
@@ -49,7 +49,7 @@ namespace Game
 
         protected override void OnDestroy()
         {
-            morpheme.EventUpdateEnded -= MorphemeUpdateEndEvent;
+            morpheme.MorphemeUpdateEndEvent -= MorphemeUpdateEndEvent;
         }
 
         /// <summary>

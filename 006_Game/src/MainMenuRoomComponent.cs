@@ -390,24 +390,24 @@ namespace Game
             }
 
             // Cancelling after the OnAttacedToHierarchy event means the spawned character WILL be propagated to logic and morpheme systems and needs to be unspawned
-            morpheme.OnAttachedToHierarchy += delegate { morpheme.Enabled = true; };
+            morpheme.MorphemeRegisteredEvent += delegate { morpheme.Enabled = true; };
 
             // initialize Morpheme graph
             if (messageToSend != null)
             {
-                // Retried at every UpdateEnd until SendMessageSuppressed returns true, then
+                // Retried at every update end until SendMessage returns true, then
                 // unsubscribed. Cancellation also unsubscribes without sending.
                 void heroSendMessage(object s, EventArgs a)
                 {
                     if (ct.IsCancellationRequested)
                     {
-                        morpheme.UpdateEnd -= heroSendMessage;
+                        morpheme.MorphemeUpdateEndEvent -= heroSendMessage;
                         return;
                     }
 
-                    if (morpheme.SendMessageSuppressed(messageToSend.Value))
+                    if (morpheme.SendMessage(morpheme.GetMessageId(messageToSend.Value.ToString())))
                     {
-                        morpheme.UpdateEnd -= heroSendMessage;
+                        morpheme.MorphemeUpdateEndEvent -= heroSendMessage;
                     }
                 }
 
@@ -415,11 +415,11 @@ namespace Game
                 // character is attached.
                 if (morpheme.Enabled)
                 {
-                    morpheme.UpdateEnd += heroSendMessage;
+                    morpheme.MorphemeUpdateEndEvent += heroSendMessage;
                 }
                 else
                 {
-                    morpheme.OnAttachedToHierarchy += delegate { morpheme.UpdateEnd += heroSendMessage; };
+                    morpheme.MorphemeRegisteredEvent += delegate { morpheme.MorphemeUpdateEndEvent += heroSendMessage; };
                 }
             }
 
@@ -466,32 +466,32 @@ namespace Game
                 {
                     if (ct.IsCancellationRequested)
                     {
-                        morpheme.UpdateEnd -= sendMessage;
+                        morpheme.MorphemeUpdateEndEvent -= sendMessage;
                         return;
                     }
 
                     if (morpheme.SendMessageSuppressed(outfitData.Sequence))
                     {
-                        morpheme.UpdateEnd -= sendMessage;
+                        morpheme.MorphemeUpdateEndEvent -= sendMessage;
                     }
                 }
 
                 if (morpheme.Enabled)
                 {
-                    morpheme.UpdateEnd += sendMessage;
+                    morpheme.MorphemeUpdateEndEvent += sendMessage;
                 }
                 else
                 {
                     // Only this deferred path skips outfits whose Animation is empty. The
                     // immediate path subscribes regardless.
-                    morpheme.OnAttachedToHierarchy += delegate
+                    morpheme.MorphemeRegisteredEvent += delegate
                     {
                         if (string.IsNullOrEmpty(outfitData.Animation))
                         {
                             return;
                         }
 
-                        morpheme.UpdateEnd += sendMessage;
+                        morpheme.MorphemeUpdateEndEvent += sendMessage;
                     };
                 }
 
