@@ -72,7 +72,7 @@ namespace Game
     /// </summary>
     public class PlayerBoost
     {
-        public DateTime Expiration {set; protected get;}
+        public DateTime Expiration {set; get;}
 
         public PlayerBoost()
         {
@@ -375,6 +375,24 @@ namespace Game
         /// Total accumulated effective boosts            
         /// </summary>
         public PlayerStats Total { private get; set; }
+
+        /// <summary>
+        /// The timed stat boosts the player holds.
+        /// </summary>
+        private List<PlayerStatBoostModifier> boosts = new List<PlayerStatBoostModifier>();
+
+        /// <summary>
+        /// The boosts the player holds on the given stat, expired ones included.
+        /// </summary>
+        public List<PlayerStatBoostModifier> GetBoostByType(PlayerStats.Type type)
+        {
+            return boosts.FindAll(boost => boost.Type == type);
+        }
+
+        public void AppendBoost(PlayerStatBoostModifier boost)
+        {
+            boosts.Add(boost);
+        }
 
         /// <summary>
         /// These read only Total, so they reflect the last Calc call, not the current parts.
