@@ -407,11 +407,11 @@ namespace Game
             {
                 if (visible && !isInvisible && !isSkillInvisible)
                 {
-                    healthBars.RequestShowHealthBar(this);
+                    healthBars.RegisterCharacter(GameObject);
                 }
                 else
                 {
-                    healthBars.CancelShowHealthBarRequest(this);
+                    healthBars.UnregisterCharacter(GameObject);
                 }
             }
         }
@@ -625,7 +625,7 @@ namespace Game
         [Browsable(false), TemplateIgnore(true)]
         public Angle HorizontalRotation
         {
-            set { facingLocked = false; GameObject.LocalRotation = value.ToCharacterRotation(); }
+            set { facingLocked = false; GameObject.LocalRotation = Quaternion.FromAngleAxis(value, Vector3.Up); }
         }
         bool facingLocked;
         Ixtarex.Sequences.BT_Action_MoveTo followPathMoveTo;
@@ -639,7 +639,7 @@ namespace Game
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
-                if ((moveInputChanged != null) && IsReady && multiplayer.IsReady && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
+                if ((moveInputChanged != null) && IsReady && multiplayer.IsGameStarted && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
                 {
                     moveInputChanged(this, EventArgs.Empty);
                 }
@@ -1117,7 +1117,7 @@ namespace Game
         {
             if (currentGoToMarker != null && GameObject != null)
             {
-                GameObject.RemovePassenger(currentGoToMarker);
+                currentGoToMarker.Parent = World.Root;
             }
         }
 
@@ -1127,17 +1127,17 @@ namespace Game
             {
                 if (show)
                 {
-                    GameObject.AddPassenger(currentGoToMarker);
+                    currentGoToMarker.Parent = GameObject;
                     currentGoToMarker.LocalPosition = Vector3.Zero;
-                    currentGoToMarker.Activate();
+                    currentGoToMarker.Enabled = true;
                 }
                 else
                 {
                     if (goToMarkerAnimator != null)
                     {
-                        goToMarkerAnimator.StopAnimation(StopAnimationMode.FadeOut, Time.Zero);
+                        goToMarkerAnimator.Enabled = false;
                         currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
-                        goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.AnimationLength);
+                        goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.CurrentClipLength);
                     }
                     else
                     {
@@ -1157,12 +1157,12 @@ namespace Game
 
         private void GoToMarkerDestroyedEvent(object sender, EventArgs e)
         {
-            GameObject.RemovePassenger(currentGoToMarker);
+            currentGoToMarker.Parent = World.Root;
             currentGoToMarker.Destroy();
 
             if (goToMarkerDestroyer != null)
             {
-                goToMarkerDestroyer.DestroyedEvent -= GoToMarkerDestroyedEvent;
+                goToMarkerDestroyer.DestroyEvent -= GoToMarkerDestroyedEvent;
             }
 
             currentGoToMarker = null;
@@ -1189,7 +1189,7 @@ namespace Game
             set
             {
                 goToMarkerDestroyer = value;
-                goToMarkerDestroyer.DestroyedEvent += GoToMarkerDestroyedEvent;
+                goToMarkerDestroyer.DestroyEvent += GoToMarkerDestroyedEvent;
 
             }
         }
@@ -1573,6 +1573,28 @@ namespace Game
             DestroyPetLocal();
         }
 
+        void DestroyPetLocal()
+        {
+            if (pet != null)
+            {
+                pet.GameObject.Destroy();
+                pet = null;
+            }
+        }
+
+        /// <summary>
+        /// Turns the character to face the object, on the ground plane.
+        /// </summary>
+        void LookAt(GameObject target)
+        {
+            Vector3 direction = target.WorldPosition - Position;
+            direction.Y = 0f;
+            if (direction.LengthSq > 0f)
+            {
+                GameObject.WorldRotation = Quaternion.LookAt(direction);
+            }
+        }
+
         void CurrentlyApplyingSkillChanged(SkillComponent previous, SkillComponent current)
         {
             if (multiplayerTouchControlEnabled)
@@ -1725,7 +1747,7 @@ namespace Game
             }
 
             SetFaction(Factions.Instance.Faction(_spawnInfo.Faction));
-            healthBars.RegisterCharacter(this);
+            healthBars.RegisterCharacter(GameObject);
         }
         
         void Multiplayer_InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
@@ -1883,6 +1905,52 @@ namespace Game
             {
                 CheckCuller();
             }
+
+            float dt = World.DeltaTime;
+            if (dt > 0f)
+                velocity = (Position - lastFramePosition) * (1f / dt);
+            lastFramePosition = Position;
+        }
+
+        Vector3 lastFramePosition;
+        Vector3 velocity;
+
+        /// <summary>
+        /// How fast and where the character moved over the last frame (units per second).
+        /// </summary>
+        public Vector3 Velocity
+        {
+            get { return velocity; }
+        }
+
+        /// <summary>
+        /// The character's size against its template's (its object's scale); followers keep their
+        /// distances in proportion to it.
+        /// </summary>
+        public float ScaleFactor
+        {
+            get { return GameObject.LocalScale.X; }
+        }
+
+        HashSet<GameObject> teleportationTransit = new HashSet<GameObject>();
+
+        /// <summary>
+        /// Objects that go along with the character when it teleports (its followers).
+        /// </summary>
+        internal IEnumerable<GameObject> TeleportationTransit
+        {
+            get { return teleportationTransit; }
+        }
+
+        /// <summary>
+        /// Adds (add true) or removes an object going along with the character when it teleports.
+        /// </summary>
+        public void AddToTeleportationTransit(GameObject follower, bool add)
+        {
+            if (add)
+                teleportationTransit.Add(follower);
+            else
+                teleportationTransit.Remove(follower);
         }
 
         static bool showPosition;
@@ -1978,7 +2046,7 @@ namespace Game
         [Scriptable]
         public void StartSkill(SkillComponent.SkillHudPositionId skillIndex)
         {
-            skillManager.RequestSkillStart(skillIndex);
+            skillManager.RequestSkillStart((int)skillIndex);
         }
 
         [Scriptable]
@@ -2019,12 +2087,12 @@ namespace Game
         public void RotateCharacterHorizontally(Angle horizontalAngle)
         {
             facingLocked = false;
-            GameObject.LocalRotation = horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation = Quaternion.FromAngleAxis(horizontalAngle, Vector3.Up);
         }
    
         public void OffsetCharacterHorizontally(Angle horizontalAngle)
         {
-            GameObject.LocalRotation *= horizontalAngle.ToCharacterRotation();
+            GameObject.LocalRotation *= Quaternion.FromAngleAxis(horizontalAngle, Vector3.Up);
         }
 
         internal void MarkAsProjectileTarget(SkillProjectileComponent projectile)
@@ -2089,6 +2157,34 @@ namespace Game
         public bool IsMultiplayerTouchControlEnable
         {
             set { multiplayerTouchControlEnabled = value; }
+        }
+
+        /// <summary>
+        /// The player's current order to the character (go to a place, attack a target), or null.
+        /// </summary>
+        internal HumanInputAction HumanInput { get; private set; }
+
+        void SetHumanInput(HumanInputAction action)
+        {
+            HumanInput = action;
+        }
+
+        /// <summary>
+        /// A touch (place or target) kept while a skill is applied, to be given when it ends.
+        /// </summary>
+        Vector3? stackedTouchPosition;
+        ITargetable stackedTouchTarget;
+
+        /// <summary>
+        /// The last touch given to the character in multiplayer touch control.
+        /// </summary>
+        internal Vector3? MultiplayerTouchPositionInput { get; private set; }
+        internal ITargetable MultiplayerTouchTargetInput { get; private set; }
+
+        void SetTouchControlInput(Vector3? position, ITargetable touchTarget)
+        {
+            MultiplayerTouchPositionInput = position;
+            MultiplayerTouchTargetInput = touchTarget;
         }
 
         void GoTo(Vector3 position)
@@ -2166,7 +2262,7 @@ namespace Game
         {
             if (Health != null)
             {
-                Health.Restore();
+                Health.RestoreToFullHealth();
             }
         }
 
