@@ -38,8 +38,14 @@ namespace Ixtarex.Engine
       }
     }
 
+    /// <summary>
+    /// Records the purchase of the item from the offline store with the CRM.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public abstract void BuyItem(string item, int quantity);
+    public virtual void BuyItem(string item, int quantity)
+    {
+      CRMComponent.Instance?.OfflinePurchase(item, quantity);
+    }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public override void OnStart()

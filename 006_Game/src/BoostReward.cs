@@ -28,9 +28,9 @@ namespace Game
 				{
 					case PlayerStats.Type.DamageBonusPercent:
 						return ItemName.Boost_Damage;
-					case PlayerStats.Type.ExpBonusPercent:
+					case PlayerStats.Type.XPBoost:
 						return ItemName.Boost_Exp;
-					case PlayerStats.Type.GoldBonusPercent:
+					case PlayerStats.Type.SoftCurrencyBoost:
 						return ItemName.Boost_Gold;
 				}
 				return default(Game.Tracking.ItemName);
@@ -67,19 +67,35 @@ namespace Game
 
 				case "Exp":
 				{
-					BoostType = PlayerStats.Type.ExpBonusPercent;
+					BoostType = PlayerStats.Type.XPBoost;
 					GetDuration(strings[3]);
 					Percent = int.Parse(strings[2]);
 					break;
 				}
 				case "Gold":
 				{
-					BoostType = PlayerStats.Type.GoldBonusPercent;
+					BoostType = PlayerStats.Type.SoftCurrencyBoost;
 					GetDuration(strings[3]);
 					Percent = int.Parse(strings[2]);
 					break;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Reads the duration token of the id: a number of days, hours or minutes, as "1d", "12h"
+		/// or "30m"; the other parts stay unset. Duration is their sum.
+		/// </summary>
+		void GetDuration(string token)
+		{
+			int value = int.Parse(token.Substring(0, token.Length - 1));
+			switch (char.ToLowerInvariant(token[token.Length - 1]))
+			{
+				case 'd': Days = value; break;
+				case 'h': Hours = value; break;
+				case 'm': Minutes = value; break;
+			}
+			Duration = new TimeSpan(Days ?? 0, Hours ?? 0, Minutes ?? 0, 0);
 		}
 
 		/// <summary>

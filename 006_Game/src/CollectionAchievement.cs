@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Ixtarex.Collections;
 
@@ -42,6 +43,25 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Unregister(AchievementType type, AchievementData achi, PlayerProfileComponent profile)
         {
+        }
+
+        /// <summary>
+        /// How many of the player's heroes count: of the achievement's element and with at least
+        /// its star, each when set.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        int GetProgression(PlayerProfileComponent profile)
+        {
+            int count = 0;
+            profile.ForAllHeroesOwned(hero =>
+            {
+                if (mMinStar.HasValue && hero.Star < mMinStar.Value)
+                    return;
+                if (mElement.HasValue && !profile.GameDatabase.Heroes.Any(data => data.HeroID == hero.HeroID && data.Element == mElement.Value))
+                    return;
+                ++count;
+            });
+            return count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

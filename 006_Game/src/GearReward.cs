@@ -233,7 +233,7 @@ namespace Game
 						break;
 
 					case "Uncommon":
-						rarity = GearRarity.Uncommon;
+						rarity = GearRarity.Magic;
 						break;
 
 					case "Rare":
@@ -241,7 +241,7 @@ namespace Game
 						break;
 
 					case "Epic":
-						rarity = GearRarity.Epic;
+						rarity = GearRarity.Hero;
 						break;
 
 					case "Legendary":

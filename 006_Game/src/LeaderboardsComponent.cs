@@ -299,8 +299,8 @@ namespace Game
             Profile = PlayerProfileComponent.Instance;
             if (Profile != null)
             {
-                Profile.ProfileLoaded -= ProfileLoaded;
-                Profile.ProfileLoaded += ProfileLoaded;
+                Profile.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+                Profile.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             }
 
             // This runs pending posts right away instead of waiting for the profile's event.
@@ -345,7 +345,7 @@ namespace Game
             data.Add("leaderboardId", leaderboardData.LeaderboardIndex);
             if (!string.IsNullOrEmpty(tle.LeaderboardHeader))
             {
-                data.Add("header", Local.Localization.GetString(tle.LeaderboardHeader));
+                data.Add("header", World.Localization.Get(tle.LeaderboardHeader));
             }
         }
 

@@ -32,7 +32,7 @@ namespace Game
         /// </summary>
         void SummonHero(PlayerProfileComponent profile, HeroReward reward)
         {
-            if( reward.SourceType == Reward.Source.SUMMON)
+            if( reward.Source == TrackingSource.Roll)
                 AddProgress(profile);
         }
     }
