@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Ixtarex.Util;
 
 namespace Game.Data
 {
@@ -27,6 +28,7 @@ namespace Game.Data
 
         public int ChampionTier
         {
+            get { return championTier; }
             set
             {
                 championTier = value;
@@ -37,6 +39,7 @@ namespace Game.Data
 
         public int ChampionLevel
         {
+            get { return championLevel; }
             set
             {
                 championLevel = value;
@@ -46,6 +49,7 @@ namespace Game.Data
 
         public float BonusAttack
         {
+            get { return bonusAttack; }
             set
             {
                 bonusAttack = value;
@@ -55,6 +59,7 @@ namespace Game.Data
 
         public float BonusAttackPercent
         {
+            get { return bonusAttackPercent; }
             set
             {
                 bonusAttackPercent = value;
@@ -64,6 +69,7 @@ namespace Game.Data
 
         public float BonusAttackSpeed
         {
+            get { return bonusAttackSpeed; }
             set
             {
                 bonusAttackSpeed = value;
@@ -73,6 +79,7 @@ namespace Game.Data
 
         public float BonusDefense
         {
+            get { return bonusDefense; }
             set
             {
                 bonusDefense = value;
@@ -82,6 +89,7 @@ namespace Game.Data
 
         public float BonusDefensePercent
         {
+            get { return bonusDefensePercent; }
             set
             {
                 bonusDefensePercent = value;
@@ -91,6 +99,7 @@ namespace Game.Data
 
         public float BonusHealth
         {
+            get { return bonusHealth; }
             set
             {
                 bonusHealth = value;
@@ -100,6 +109,7 @@ namespace Game.Data
 
         public float BonusHealthPercent
         {
+            get { return bonusHealthPercent; }
             set
             {
                 bonusHealthPercent = value;
@@ -109,6 +119,7 @@ namespace Game.Data
 
         public float BonusCritRate
         {
+            get { return bonusCritRate; }
             set
             {
                 bonusCritRate = value;
@@ -118,6 +129,7 @@ namespace Game.Data
 
         public float BonusCritDamage
         {
+            get { return bonusCritDamage; }
             set
             {
                 bonusCritDamage = value;
@@ -127,6 +139,7 @@ namespace Game.Data
 
         public float BonusCooldownSpeed
         {
+            get { return bonusCooldownSpeed; }
             set
             {
                 bonusCooldownSpeed = value;
@@ -136,6 +149,7 @@ namespace Game.Data
 
         public float BonusAccuracy
         {
+            get { return bonusAccuracy; }
             set
             {
                 bonusAccuracy = value;
@@ -145,6 +159,7 @@ namespace Game.Data
 
         public float BonusResistance
         {
+            get { return bonusResistance; }
             set
             {
                 bonusResistance = value;
@@ -154,6 +169,7 @@ namespace Game.Data
 
         public float BonusMoveSpeed
         {
+            get { return bonusMoveSpeed; }
             set
             {
                 bonusMoveSpeed = value;
@@ -164,6 +180,7 @@ namespace Game.Data
 
         public bool BonusLeech
         {
+            get { return bonusLeech; }
             set
             {
                 bonusLeech = value;
@@ -174,6 +191,7 @@ namespace Game.Data
 
         public bool BonusStun
         {
+            get { return bonusStun; }
             set
             {
                 bonusStun = value;
@@ -184,6 +202,7 @@ namespace Game.Data
 
         public string GearSet
         {
+            get { return gearSet; }
             set
             {
                 gearSet = value;
@@ -194,6 +213,7 @@ namespace Game.Data
 
         public string SkillUps
         {
+            get { return skillUps; }
             set
             {
                 skillUps = value;
@@ -251,7 +271,7 @@ namespace Game.Data
             // Each matching row folds into the current field value through GetBonus. Several rows
             // of one stat type therefore compound, and calling SetGear again applies the rows on
             // top of the earlier result.
-            this.gear.Where( set => set.GearSetId == gearID)
+            this.gear.Where( set => set.Id == gearID)
                 .ForEach(set =>
                     {
                         switch (set.StatType)
