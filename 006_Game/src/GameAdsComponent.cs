@@ -62,6 +62,21 @@ namespace Game
         /// </summary>
         CancellationTokenSource WaitingForRewardTokenSource;
 
+        /// <summary>
+        /// Whether an ad is being shown; back to Idle when it ends, fails or is cancelled.
+        /// </summary>
+        private enum AdShowingState
+        {
+            Idle
+        }
+
+        private AdShowingState adShowingState = AdShowingState.Idle;
+
+        /// <summary>
+        /// Used to stop waiting for the CRM's answer to a pointcut
+        /// </summary>
+        CancellationTokenSource waitingForCrmCallbackCts;
+
         private static bool adsAlwaysAvailable;
 
         [DebugAttribute("Ads")]
@@ -268,16 +283,16 @@ namespace Game
         {
             Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered" + " " + "", "Game.GameAdsComponent");
 
-            AdInfo triggeredAd = Ads.Where(c => c.Location == args.location).FirstOrDefault();
+            AdInfo triggeredAd = Ads.Where(c => c.Location == args.Pointcut.Location).FirstOrDefault();
             if (triggeredAd != null)
                 triggeredAd.CT = args.cancellationToken;
 
-			RefreshAdInfoState(args.location);
+			RefreshAdInfoState(args.Pointcut.Location);
 
 			// OOB: call the callback after handling the CRM response
 			if (lastRefreshStateCallback != null)
 			{
-				Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback" + " " + "location = " + args.location, "Game.GameAdsComponent");
+				Ixtarex.Log.Info("CrmComponent_OnPointCutActionTriggered - call RefreshStateCallback" + " " + "location = " + args.Pointcut.Location, "Game.GameAdsComponent");
 
 				RefreshStateCallback?.Invoke(new AdsRequestResponse());
 				lastRefreshStateCallback = null;
@@ -292,11 +307,11 @@ namespace Game
 
 			try
 			{
-				isAdAvailable = adProviders.Values.Any(p => p.IsAdAvailable(location));
+				isAdAvailable = CheckAdAvailable(AdType.Incentivized, location) == AdsResult.SUCCESS || CheckAdAvailable(AdType.Interstitial, location) == AdsResult.SUCCESS;
 			}
 			catch (Exception ex)
 			{
-				debugExceptionHanding("RefreshAdInfoState_Exception_IsAdAvailable", ex.Message);
+				Ixtarex.Log.Error("RefreshAdInfoState_Exception_IsAdAvailable " + ex.Message, "GameAdsComponent");
 				return;
 			}
 
@@ -635,7 +650,7 @@ namespace Game
 		{
             LogInfo(nameof(OnRewardReceived), e);
 
-            var networkReward = JsonConvert.SerializeObject(e.restData, Formatting.Indented);
+            var networkReward = JsonConvert.SerializeObject(e.Diff, Formatting.Indented);
             Ixtarex.Log.Info(networkReward, "GameAdsComponent");
 
             if (Context.mainCohort.CurrentPlayer == null) // happened once that the player is on null on remote end

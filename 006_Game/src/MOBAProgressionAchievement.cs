@@ -23,6 +23,7 @@ namespace Game
         int mobaVictoryProgress;
         int mobaDefeatProgress;
         int mobaMVPProgress;
+        bool? mLobaded;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FinishMOBA(PlayerProfileComponent playerProfile, MissionResult.Status status, bool mvp)
