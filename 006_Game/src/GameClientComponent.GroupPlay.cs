@@ -11,7 +11,7 @@ using Ixtarex.OnlinePlatform;
 using System.Threading;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
-using Math = Ixtarex.Engine.Math;
+using Math = System.Math;
 
 namespace Game
 {
@@ -90,17 +90,6 @@ namespace Game
 			{
 				if(ct.IsCancellationRequested)
 					return;
-				SocialComponent.Instance.Citizen_Changed += (byId, cit) =>
-				{
-					if(cit != null && cit.FedId == fedId.FriendCredential.Username)
-						GroupPlayRoomInfoUpdate?.Invoke(this, new EventArgs());
-				};
-
-				if (CitizenComponent.Instance != null)
-				{
-					Log.Custom("SendGroupPlayInvitations", "SocialGroupPlayInvite", "groupPlayInvite", true);
-				}
-
 				JObject messageData2 = new JObject();
 				// One request per recipient, each awaited in list order.
 				messageData2["split"] = false;
@@ -155,8 +144,8 @@ namespace Game
 		{
 			// A malformed invite is dropped with no answer, so the inviter gets no decline from
 			// this client.
-			if (!Utility.ContainsAllKeys(messageData, "from", "template", "date", "data")
-				|| !Utility.ContainsAllKeys(messageData["data"], "team", "fedId", "isFriend", "time", "gameMode"))
+			if (!new[] { "from", "template", "date", "data" }.All(key => messageData[key] != null)
+				|| !new[] { "team", "fedId", "isFriend", "time", "gameMode" }.All(key => messageData["data"][key] != null))
 			{
 				Log.Warning("InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce", "Multiplayer");
 				Log.Debug(messageData.ToString(), "Multiplayer");
@@ -198,7 +187,7 @@ namespace Game
 			bool isInMultiplayer = false;
 
 			// The gameMode value must be an integer; the cast throws otherwise.
-			GameMode roomGameMode = GameModeExtension.GetGameMode((int)messageData["data"]["gameMode"]);
+			GameMode roomGameMode = (GameMode)(int)messageData["data"]["gameMode"];
 
 			if (ModeLockManager.IsModeLocked((int)roomGameMode))
 			{
@@ -256,7 +245,7 @@ namespace Game
 			}
 
 			// A player already searching answers DeclineInMoba.
-			if (adaptations.IsSearching())
+			if (gameMatchmaking.CurrentLobbyState == GameMatchmakingComponent.MultiplayerLobbyState.SearchingForMatch)
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
@@ -291,7 +280,7 @@ namespace Game
 
 			// Event mode invites are accepted at once, before the one-at-a-time lock and every
 			// check below.
-			if (!messageData["data"]["gameMode"].IsNullValue() && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
+			if (messageData["data"]["gameMode"].Type != JTokenType.Null && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
 				|| (GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent || (GameMode)(int)messageData["data"]["gameMode"] ==  GameMode.ChampionEvent))
 			{
 				newData["answer"] = ((int)GroupInviteFriendStatus.Accepted);
@@ -351,7 +340,7 @@ namespace Game
 			}
 
 			//Prevent the invite to appear if the user name is too long
-			if (((string)messageData["data"]["name"]).Length > (adaptations ? adaptations.GetMaxRoomUserUINameLength() : 17))
+			if (((string)messageData["data"]["name"]).Length > 17)
 			{
 				// Names longer than the UI limit are declined. The limit is 17 when adaptations
 				// evaluates false.
@@ -460,7 +449,7 @@ namespace Game
 				// On timeout, the pending sender and team ids are cleared and the badge lock is
 				// released before the decline goes out.
 				friendFedId = null;
-				CurrentGroupPlayTeam = null;
+				CurrentGroupPlayTeamRoomID = null;
 				gameMatchmaking.CurrentGroupPlayTeamID = null;
 			
 				HudComponent.ReleaseMobaChampionBadgedInviteLock();
@@ -568,11 +557,10 @@ namespace Game
 			gameMatchmaking.CurrentGroupPlayTeamID = roomId;
 			hasJoinedTeamRoom = true;
 			// The accepted event fires only for a guest; the owner joining gets none.
-			if (!room.owner.IsCurrentUser)
+			if (!room.Owner.Credential.IsMe)
 			{
-				var apiAccesser = APIAccessor.GetInstance();
 				GroupPlayRoomInviteAccepted?.Invoke(this, new GroupPlayRoomInviteAcceptedEventArgs()
-				{ FriendFedId = room.owner.FedId, AcceptDateUTC = apiAccesser.serverSyncComponent?.GetDateFromServerTime(), InvitationType = GroupPlayTeamSystem.InvitationType.Received });
+				{ FriendFedId = room.Owner.FedId });
 			}
 			
 			// The match room is joined only when BenchamrkTeamEnabled is set.

@@ -109,7 +109,15 @@ namespace Game
         /// <summary>
         /// Assigning the lobby state here raises no event.
         /// </summary>
+        /// <summary>
+        /// The group play team room the player is in, or null.
+        /// </summary>
+        public string CurrentGroupPlayTeamID { get; set; }
+
         public MultiplayerLobbyState CurrentLobbyState {
+            get {
+                return this.currentLobbyState;
+            }
             set {
                 this.currentLobbyState = value;
             }

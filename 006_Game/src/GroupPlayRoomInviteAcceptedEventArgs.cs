@@ -16,6 +16,7 @@ namespace Game
         /// </summary>
         private object _room;
         private Difficulty _multiplayerDifficulty;
+        private Ixtarex.OnlinePlatform.Credential _friendFedId;
 
         public GameMode GameMode
         {
@@ -43,6 +44,16 @@ namespace Game
             set
             {
                 _multiplayerDifficulty = value;
+            }
+        }
+        /// <summary>
+        /// The room owner whose invite was accepted.
+        /// </summary>
+        public Ixtarex.OnlinePlatform.Credential FriendFedId
+        {
+            set
+            {
+                _friendFedId = value;
             }
         }
     }

@@ -342,11 +342,11 @@ namespace Game
 				{
 					if (this.Name == null)
 					{
-						this.Name = "sender Name" + request.RequestID;
+						this.Name = "sender Name" + request.Id;
 					}
 					else if (this.Name == "")
 					{
-						this.Name = "sender Name" + request.RequestID;
+						this.Name = "sender Name" + request.Id;
 					}
 				}
 				if (friend.Attributes != null)
