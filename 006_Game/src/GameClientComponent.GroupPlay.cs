@@ -152,97 +152,11 @@ namespace Game
 				return;
 			}
 
-			// All four checks are computed up front, before any decline is chosen.
-			bool isAnAdult = UserAccountComponent.Instance.IsAdult();
-			bool isBlock = UserAccountComponent.Instance.IsInBlackList((string)(messageData["data"]["fedId"]));
-			bool checkModeisLowerThanBR = UserAccountComponent.Instance.IsCheckModeIsLowerThanBRLvl((string)(messageData["data"]["gameMode"]));
-			bool checkGuildWarIsLowerThanBR = UserAccountComponent.Instance.IsCheckGuildWarIsLowerThanBRLvl((string)(messageData["data"]["fedId"]));
-			bool isFromRestrictedPlayer = false;
-			if (SocialComponent != null)
-			{
-				SocialComponent.FedIdState fedIdState = SocialComponent.GetUserState((string) messageData["data"]["fedId"]);
-				// On PC, a sender outside the player list also counts as restricted.
-				if(!PCMode.IsPCMode)
-				{
-					isFromRestrictedPlayer = fedIdState == SocialComponent.FedIdState.Restricted;
-				}
-				else
-				{
-					isFromRestrictedPlayer = !SocialComponent.IsInMyPlayerList( messageData["data"]["fedId"].ToString() ) || fedIdState == SocialComponent.FedIdState.Restricted;
-				}
-			}
-
-			// These declines apply only when Adaptations and its legacy object exist.
-			if (Adaptations.GetInstance() != null && Adaptations.GetInstance().legacy != null && (!isAnAdult || isBlock || isFromRestrictedPlayer))
-			{
-				JObject answerData = new JObject();
-				// A blocked sender gets DeclineInMoba, the same status as a player already
-				// searching. Minors and restricted senders get DeclineNoInvite.
-				answerData["answer"] = (int)(isBlock ? GroupInviteFriendStatus.DeclineInMoba : GroupInviteFriendStatus.DeclineNoInvite);
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
 
 			bool isInMultiplayer = false;
 
 			// The gameMode value must be an integer; the cast throws otherwise.
 			GameMode roomGameMode = (GameMode)(int)messageData["data"]["gameMode"];
-
-			if (ModeLockManager.IsModeLocked((int)roomGameMode))
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineMobaModeLock;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-
-			//Hack Detection : Version Revision is not the same. We've got a hacker.
-			if(World.Decode((string) messageData["data"]["uid"]) != 0 && adaptations.GetClientVersionRevision() != World.Decode((string)messageData["data"]["uid"]))
-			{
-				// The revision check is skipped when the decoded uid is 0. Otherwise it must equal
-				// the local client revision.
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineRevisionMissmatch;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-
-			//To prevent BR issue, users may not play MoBa / arena with a user with a far lower BR, but they may still
-			//play Coop with them
-			if ( ((roomGameMode == GameMode.MOBA) || (roomGameMode == GameMode.Arena)) && checkModeisLowerThanBR)
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineLowBR;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-			//If users are in the same guild, so in Guild War together, they shouldn't be able to play together
-			if ((roomGameMode == GameMode.Arena) && checkGuildWarIsLowerThanBR)
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInGuildwar;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-
-			// An open survival panel counts as being in the arena.
-			if (CampaignSurvivalPanelComponent.focusPanel)
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInArena;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
 
 			// A player already searching answers DeclineInMoba.
 			if (gameMatchmaking.CurrentLobbyState == GameMatchmakingComponent.MultiplayerLobbyState.SearchingForMatch)
@@ -254,22 +168,6 @@ namespace Game
 				return;
 			}
 
-			// The level setting is cast to bool, so it must be present and boolean whenever
-			// UserAccountComponent exists.
-			bool isTeamBonusEnable = UserAccountComponent.Instance != null && (bool)UserAccountComponent.Instance.getLevelSetting(TeamBenefitsLevelSettingsProvider.LEVEL_SETTING_TEAM_BONUS_ENABLED);
-
-			// With the team bonus off, invites are declined and a notice is shown, unless the
-			// current mode is one of the three event modes.
-			if (!isTeamBonusEnable && currentGameMode != GameMode.ChampionEvent && currentGameMode != GameMode.ChampionEvent && currentGameMode != GameMode.ChampionEvent)
-			{
-				HudComponent.Get().SetMessage(Localize("GenericUnavailable"), null, null, null, null);
-				JObject answerData = new JObject();
-
-				answerData["answer"] = (int)GroupInviteFriendStatus.Declined;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
 
 			//Second version of JO in order to break tail recurtion
 			JObject newData = new JObject();
@@ -311,39 +209,10 @@ namespace Game
 			// The lock is taken before the remaining checks run.
 			canAcceptInvite = false;
 
-			//In game mode we reject the invitation
-			if ((adaptations.GetCurrentLevelName() != World.FRIEND_MENU && (
-				adaptations.IsArenaLevelForCurrentGameMode() ||
-				adaptations.IsAdventureOrEventLevel() ||
-				adaptations.IsJustMultiplayer() ||
-				(adaptations.GetCurrentLevelName() == World.LOBBY_EVENT && !MapManager.IsPlayerOnMap()) ||
-				MapManager.IsCurrentMap("events"))))
-			{
-				// Declined in arena, adventure, event or multiplayer levels, in the event lobby
-				// while off the map, or on the events map, unless on the friend menu.
-				newData["answer"] = ((int)GroupInviteFriendStatus.DeclineInArena);
-				SendGroupPlayInvitationAnswer(null, null, newData);
-				return;
-			}
-
-			//Refuse the Invite after pressing Concede
-			if (CutscenesManager.GetInstance() != null && (CutscenesManager.GetInstance().IsInCutscene() ||
-				(adaptations.GetCurrentLevelName() == World.FRIEND_MENU && CutscenesManager.GetInstance().CutsceneSeenProgression > 0 &&
-				CutscenesManager.GetInstance().CutsceneSeenProgression < 5 && GroupPlayTeamSystem.IsActive)))
-			{
-
-				// Also declined during a cutscene, or on the friend menu with cutscene progression
-				// 1 to 4 while the team system is active.
-				newData["answer"] = ((int)GroupInviteFriendStatus.DeclineInArena);
-				SendGroupPlayInvitationAnswer(null, null, newData);
-				return;
-			}
-
 			//Prevent the invite to appear if the user name is too long
 			if (((string)messageData["data"]["name"]).Length > 17)
 			{
-				// Names longer than the UI limit are declined. The limit is 17 when adaptations
-				// evaluates false.
+				// Names longer than the UI limit of 17 are declined.
 				Log.Warning("Group play invite received with name length too long. Invite skipped.", "Multiplayer");
 				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
 				SendGroupPlayInvitationAnswer(null, null, newData);
@@ -353,12 +222,6 @@ namespace Game
 			// From here the invite is pending: a non-empty friendFedId blocks other invites until
 			// the countdown clears it.
 			friendFedId = (string)messageData["data"]["fedId"];
-			if (CitizenComponent.Instance != null)
-			{
-				// gameMode and isFriend go to analytics as integer strings.
-				DeltaDNA.DDNAManager.GetInstance().sendMpInviteEvent(CitizenComponent.Instance.Name, friendFedId, "receive",
-					((int)messageData["data"]["gameMode"]).ToString(), ((int)messageData["data"]["isFriend"]).ToString());
-			}
 
 
 			Log.Info("invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
@@ -370,9 +233,8 @@ namespace Game
 				SendGroupPlayInvitationAnswer(null, null, answerData);
 				return;
 			}
-			// Declined when the friend menu is unavailable or already open, or when the player has
-			// no display name.
-			if (!Adaptations.GetInstance().IsFriedMenuAvailable() || adaptations.GetCurrentLevelName() == World.FRIEND_MENU || string.IsNullOrEmpty(PlayerProfileComponent.Instance.displayName))
+			// Declined when the player has no display name.
+			if (string.IsNullOrEmpty(PlayerProfileComponent.Instance.SocialPlayerName))
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineNoInvite;
@@ -537,8 +399,6 @@ namespace Game
 			// a repeated join still closes them.
 			DisableForAnimationDurationSec();
 			HudComponent.Get().ShowInviteMessagebox(null, null);
-
-
 
 			// Joining the room already held does nothing more.
 			if (CurrentGroupPlayTeamRoomID == roomId)
