@@ -271,7 +271,6 @@ namespace Game
 				// Below the threshold the wait happens in one step; otherwise it is split into
 				// numberTry steps.
 				int timesMaxRetry = remainingTime < ((int)RetryScriptableConfigEntry.threshold ) ? 1 : (int)RetryScriptableConfigEntry.numberTry;
-				APIAccessor apiAccesser = APIAccessor.GetInstance();
 				while(timesMaxRetry > 0)
 				{
 					// Each step waits remainingTime divided by the steps left. Task.Delay accepts
@@ -279,27 +278,9 @@ namespace Game
 					await Task.Delay(remainingTime / timesMaxRetry);
 					if (token.IsCancellationRequested)
 						return;
-					// Stops the countdown when the box for this same sender was closed by hand, or
-					// when either Moba panel reports closed.
+					// Stops the countdown when the box for this same sender was closed by hand.
 					if (HudComponent.Get().GetInviteMessageBoxManuallyClosedFlag() && friendFedId.Equals((string)(messageData["data"]["fedId"])))
 						return;
-					if (MobaLockedComponent.closed)
-						return;
-					if (MobaResultConfirmComponent.isClosed)
-						return;
-					if(apiAccesser != null)
-                    {
-						SyncableClockTime latestClock = apiAccesser.serverSyncComponent.GetCurrentClockTime();
-						if (latestClock != null)
-						{
-							timeDiffer = latestClock.AsSeconds - ts;
-							// With a server clock, the remaining time is a 2:1 blend of the window
-							// and the elapsed time. For example, inviteDelay 30000 with 6000 ms
-							// elapsed gives (6,000,000 + 600,000) / 300 = 22000. 200 * inviteDelay
-							// stays within int only while inviteDelay is at most 10,737,418 ms.
-							remainingTime = (200 * inviteDelay + 100 * ((int)(timeDiffer * 1000.0))) / 300;
-						}
-					}
 					timesMaxRetry--;
 				}
 
@@ -337,8 +318,6 @@ namespace Game
 
 			MachingFriendSetup();
 
-			MapManager.OpenMapToNamedLocation(MapLocationNames.BATTLECARD_MAIN);
-			BattleSitePanelComponent.HasInviteNotPresentTier = false;
 			// The box receives groupPlayAutoDeclineDelaySec, which is independent of the countdown
 			// computed above.
 			HudComponent.Get().ShowCaptainInviteMessagebox(messageData, groupPlayAutoDeclineDelaySec, CutscenesManager.GetInstance().IsCaptainTierHigherOrEqual(5));
@@ -407,7 +386,7 @@ namespace Game
 			}
 			Room room = await onlineComponent.FindRoomAsync(roomId);
 
-			var roomInfo = new UIRoomInfo(room, World.Get());
+			var roomInfo = new UIRoomInfo(room, World);
 			currentMultiplayerRoomInfo = roomInfo;
 			GroupPlayRoomStartJoinMatch?.Invoke(this, new EventArgs());
 
@@ -490,8 +469,8 @@ namespace Game
 				// On a protected backend, the player's own FedId is the room id and no request is
 				// made. This path also sets the matchmaking id; the request path sets only
 				// CurrentGroupPlayTeamRoomID.
-				CurrentGroupPlayTeamRoomID = PlayerProfileComponent.Instance.FedId;
-				gameMatchmaking.CurrentGroupPlayTeamID = PlayerProfileComponent.Instance.FedId;
+				CurrentGroupPlayTeamRoomID = PlayerProfileComponent.Instance.FedId.Username;
+				gameMatchmaking.CurrentGroupPlayTeamID = PlayerProfileComponent.Instance.FedId.Username;
 				return;
 			}
 			String result = await RequestTeamRoomID();
@@ -622,6 +601,12 @@ namespace Game
                 debugTeamAutomatchId = value;
             }
         }
+
+		/// <summary>
+		/// Debug switch: invite answers go back to the invite's sender ("from") instead of the fedId of its data
+		/// </summary>
+		[Debug("Multiplayer")]
+		public static bool DebugAddResultFromInbox { get; set; }
         #endregion
     }
 }

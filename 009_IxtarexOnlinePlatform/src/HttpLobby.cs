@@ -380,7 +380,7 @@ namespace Ixtarex.OnlinePlatform
 		[Browsable(true)]
 		public Credential Credential
 		{
-			internal get
+			get
 			{
 				// A missing key yields a default Credential rather than null, so IsValid and
 				// RoomUserComparer can call members on it without checking.
@@ -395,7 +395,7 @@ namespace Ixtarex.OnlinePlatform
 		[Browsable(true)]
 		public Credential FedId
 		{
-			internal get
+			get
 			{
 				return json["fedId"] != null ? json["fedId"].ToObject<Credential>() : new Credential();
 			}
