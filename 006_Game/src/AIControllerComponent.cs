@@ -84,6 +84,11 @@ namespace Game
         /// settings choose.
         /// </summary>
         AIType LastAITypeActivated { get; set; }
+
+        /// <summary>
+        /// The character the AI attacks, as its blackboard holds it.
+        /// </summary>
+        public CharacterComponent MainTarget { get { return (BB ?? GameObject.GetComponent<BlackBoardComponent>())?.MainTarget; } }
         public override void OnStart()
         {            
             // None maps to null, so ContainsKey(None) is true but ActivateAI still rejects it.
@@ -483,7 +488,7 @@ namespace Game
             character = GameObject.GetComponent<CharacterComponent>();
             skillbank = GameObject.GetComponent<SkillbankComponent>();
             charInputs = GameObject.GetComponent<CharacterInputComponent>();
-            markerComponent = GameObject.GetFirstComponentOfType<CharacterMarkerComponent>();
+            markerComponent = GameObject.GetComponent<CharacterMarkerComponent>();
             if (markerComponent != null && markerComponent.TargetRangeSender != null)
             {
                 rangeBoundaries = markerComponent.TargetRangeSender.GetComponent<RangeBoundariesComponent>();
