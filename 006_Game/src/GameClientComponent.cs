@@ -298,10 +298,6 @@ namespace Game
             set
             {
                 isLinkingProfiles = value;
-                // Focus is reset only when the flag is cleared and keyboard arrow navigation is
-                // on. Setting the flag to true never touches focus.
-                if (!isLinkingProfiles && CanvasServices.KeyboardArrowNavigation)
-                    CanvasServices.ResetDefaultFocus("dlcDownload.cs");
             }
 		}
 
@@ -611,7 +607,7 @@ namespace Game
 				{
 					World.LoadLevel(World.NONE);
 
-					if (World.CurrentLevel == "Loading")
+					if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == "Loading")
 					{
 						World.LoadLevel("MainMenu");
 					}
@@ -628,7 +624,7 @@ namespace Game
 						comp.SkipIntro = true;
 						// If already on the loading level, only its next level is set. Otherwise
 						// the loading level is loaded with the first level as its target.
-						if (World.CurrentLevel == LoadingScreenComponent.LoadingLevelName)
+						if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == LoadingScreenComponent.LoadingLevelName)
 						{
 							comp.LoadNextLevel = World.FIRST_LEVEL;
 						}
@@ -677,7 +673,7 @@ namespace Game
 
 			// On the "Stress" level nothing after this runs: no datacenter reset, game quit, level
 			// load or lobby exit.
-			if (World.CurrentLevel == "Stress")
+			if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == "Stress")
 				return;
 
 			// The datacenter is kept only for a NetworkStateException when there is no offline
@@ -692,7 +688,7 @@ namespace Game
 
 			adaptations.QuitGame();
 
-			bool needToLoadLevel = World.CurrentLevel != "Initiator";
+			bool needToLoadLevel = System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) != "Initiator";
 
 			// Without an offline uid, NONE loads asynchronously and "Loading" synchronously. With
 			// an offline uid, sync and async are swapped.
@@ -1063,11 +1059,6 @@ namespace Game
 			// Logging only; any exception is swallowed.
 			try
 			{
-				Ixtarex.Log.Warning("[TEST] Network was reachable is = " + UserAccountComponent.Instance.NetworkWasReachable, "Multiplayer");
-				Ixtarex.Log.Warning("[TEST] GetStatus() is = " + Lifesign.Instance.GetStatus(), "Multiplayer");
-				Ixtarex.Log.Warning("[TEST] TSonline is = " + UserAccountComponent.TSonline, "Multiplayer");
-				Ixtarex.Log.Warning("[TEST] GSonline is = " + UserAccountComponent.GSonline, "Multiplayer");
-				Ixtarex.Log.Warning("[TEST] DEBUG = " + ClientLink.IsSplit(".com/s/33/"), "Multiplayer");
 			}
 			catch (Exception) {}
 		}
@@ -1327,7 +1318,7 @@ namespace Game
 				ConfigurationGroup campaignConfig = value == null ? null : value.AsGroup();
 				ConfigurationValue levelsValue = campaignConfig == null ? null : campaignConfig.GetValue("levels");
 				ConfigurationGroup levels = levelsValue == null ? null : levelsValue.AsGroup();
-				ConfigurationValue levelValue = levels == null ? null : levels.GetValue(World.CurrentLevel);
+				ConfigurationValue levelValue = levels == null ? null : levels.GetValue(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath));
 				ConfigurationGroup level = levelValue == null ? null : levelValue.AsGroup();
 				ConfigurationValue interstitialValue = level == null ? null : level.GetValue("showInterstitial");
 				bool showInterstitial = interstitialValue == null ? false : interstitialValue.AsBool();
@@ -1583,7 +1574,7 @@ namespace Game
 			// Each value is the int token that IFastAccess.SetFastValue receives for that key.
 			// Keys are the Servers category and the events of this class. Changing a number or a
 			// name changes what a token addresses.
-			__FastAccessMap = new Dictionary<FastTokenKey, int>() { { new FastTokenKey("Servers", true, -1, false), 0 }, { new FastTokenKey("OnRoomListReady", false, -1, true), 1 }, { new FastTokenKey("OnAutomatchJoined", false, -1, true), 2 }, { new FastTokenKey("OnRoomCreated", false, -1, true), 3 }, { new FastTokenKey("OnRoomJoined", false, -1, true), 4 }, { new FastTokenKey("OnRoomReady", false, -1, true), 5 }, { new FastTokenKey("OnRoomError", false, -1, true), 6 }, { new FastTokenKey("OnWaitingForReady", false, -1, true), 7 }, { new FastTokenKey("WaitingForReadyStateChanged", false, -1, true), 8 }, { new FastTokenKey("StartReloadMultiplayerLevel", false, -1, true), 9 }, { new FastTokenKey("StartReconnectionToMultiplayerServer", false, -1, true), 10 }, { new FastTokenKey("StartGameServerConnection", false, -1, true), 11 }, { new FastTokenKey("ClientMobaInteractionEvent", false, -1, true), 12 }, { new FastTokenKey("ClearCacheReplayInfo", false, -1, true), 13 }, { new FastTokenKey("GroupPlayRoomCreationStarted", false, -1, true), 14 }, { new FastTokenKey("GroupPlayRoomCreated", false, -1, true), 15 }, { new FastTokenKey("GroupPlayRoomStartJoinMatch", false, -1, true), 16 }, { new FastTokenKey("GroupPlayRoomInviteAccepted", false, -1, true), 17 }, { new FastTokenKey("GroupPlayRoomInviteReceived", false, -1, true), 18 }, { new FastTokenKey("GroupPlayRoomInviteAnswerReceived", false, -1, true), 19 }, { new FastTokenKey("GroupPlayRoomInfoUpdate", false, -1, true), 20 }, { new FastTokenKey("GroupPlayRoomExit", false, -1, true), 21 }, { new FastTokenKey("GroupPlayTeamAutomatchStarted", false, -1, true), 22 }, { new FastTokenKey("GroupPlayTeamAutomatchFound", false, -1, true), 23 }, { new FastTokenKey("GroupPlayCoopReplayAutomatchStarted", false, -1, true), 24 }, { new FastTokenKey("GroupPlayCoopReplayAutomatchFound", false, -1, true), 25 }, { new FastTokenKey("GroupPlayRoomError", false, -1, true), 26 }, { new FastTokenKey("FriendInteraction", false, -1, true), 27 } };
+			__FastAccessMap = new Dictionary<FastTokenKey, int>() { { new FastTokenKey("Servers", -1), 0 }, { new FastTokenKey("OnRoomListReady", -1), 1 }, { new FastTokenKey("OnAutomatchJoined", -1), 2 }, { new FastTokenKey("OnRoomCreated", -1), 3 }, { new FastTokenKey("OnRoomJoined", -1), 4 }, { new FastTokenKey("OnRoomReady", -1), 5 }, { new FastTokenKey("OnRoomError", -1), 6 }, { new FastTokenKey("OnWaitingForReady", -1), 7 }, { new FastTokenKey("WaitingForReadyStateChanged", -1), 8 }, { new FastTokenKey("StartReloadMultiplayerLevel", -1), 9 }, { new FastTokenKey("StartReconnectionToMultiplayerServer", -1), 10 }, { new FastTokenKey("StartGameServerConnection", -1), 11 }, { new FastTokenKey("ClientMobaInteractionEvent", -1), 12 }, { new FastTokenKey("ClearCacheReplayInfo", -1), 13 }, { new FastTokenKey("GroupPlayRoomCreationStarted", -1), 14 }, { new FastTokenKey("GroupPlayRoomCreated", -1), 15 }, { new FastTokenKey("GroupPlayRoomStartJoinMatch", -1), 16 }, { new FastTokenKey("GroupPlayRoomInviteAccepted", -1), 17 }, { new FastTokenKey("GroupPlayRoomInviteReceived", -1), 18 }, { new FastTokenKey("GroupPlayRoomInviteAnswerReceived", -1), 19 }, { new FastTokenKey("GroupPlayRoomInfoUpdate", -1), 20 }, { new FastTokenKey("GroupPlayRoomExit", -1), 21 }, { new FastTokenKey("GroupPlayTeamAutomatchStarted", -1), 22 }, { new FastTokenKey("GroupPlayTeamAutomatchFound", -1), 23 }, { new FastTokenKey("GroupPlayCoopReplayAutomatchStarted", -1), 24 }, { new FastTokenKey("GroupPlayCoopReplayAutomatchFound", -1), 25 }, { new FastTokenKey("GroupPlayRoomError", -1), 26 }, { new FastTokenKey("FriendInteraction", -1), 27 } };
         }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

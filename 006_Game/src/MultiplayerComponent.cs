@@ -638,6 +638,16 @@ namespace Game
         private static MultiplayerComponent current;
 
         /// <summary>
+        /// Debug switches of the match flow, set from the client component's debug panel: the
+        /// transaction server kept out of matchmaking, a local remote server, an overridden
+        /// matchmaking server id, and the room-not-found popup.
+        /// </summary>
+        public static bool PrivatelyExcludeTransactionServer { get; set; }
+        public static bool UseLocalRemoteServer { get; set; }
+        public static bool OverrideMatchmakingServerId { get; set; }
+        public static bool EnableRoomNotFoundPopup { get; set; }
+
+        /// <summary>
         /// The running multiplayer component, or null when none was created.
         /// </summary>
         public static MultiplayerComponent Get()
