@@ -992,7 +992,7 @@ namespace Game
 			// "serverTime", so -1 after the call means no usable reply.
 			UserAccountComponent.ServerTime = -1L;
 
-			RequestData request = new RequestData();
+			JObject request = new JObject();
 			// fedId is sent only when a CitizenComponent instance exists.
 			if (CitizenComponent.Instance != null)
 				request["fedId"] = CitizenComponent.Instance.FedId.ToString();
@@ -1296,10 +1296,10 @@ namespace Game
 		public void CoopEventNotAvailable()
 		{
 			MultiplayerComponent multiplayerComponent = MultiplayerComponent.Get();
-			RequestData req = new RequestData();
+			JObject req = new JObject();
 			req["event"] = "EventNotAvailable";
 			// No callback is passed, so any reply is ignored.
-			multiplayerComponent.SendRequest(req, null);
+			_ = multiplayerComponent.SendRequestAsync(req, null);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1379,15 +1379,14 @@ namespace Game
 			}
 			else
 			{
-				// async void, so callers cannot await the stop.
-				await gameMatchmaking.OnStopMatch(isUserAction);
+				gameMatchmaking.CancelMatchmaking(isUserAction);
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void NativeMarkAs(UserLobbyState state)
 		{
-			gameMatchmaking.NativeMarkAs(state);
+			gameMatchmaking.MyLobbyState = state;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1404,8 +1403,7 @@ namespace Game
 			UnregisterErrorsHandling();
 			ResetConnectionFailureReason();
 			// Must pass false, because true would call ResetGroupPlay and QuitMultiplayerLobby
-			// again and recurse. The stop is async void, so it may still be running when this
-			// method returns.
+			// again and recurse.
 			NativeStopAutomatch(false, isUserAction);
 			hasJoinedTeamRoom = false;
 		}
