@@ -11,7 +11,7 @@ using Ixtarex.OnlinePlatform;
 using System.Threading;
 using Ixtarex.Engine;
 using System.Runtime.CompilerServices;
-using Math = Ixtarex.Engine.Math;
+using Math = System.Math;
 
 namespace Game
 {
@@ -90,17 +90,6 @@ namespace Game
 			{
 				if(ct.IsCancellationRequested)
 					return;
-				SocialComponent.Instance.Citizen_Changed += (byId, cit) =>
-				{
-					if(cit != null && cit.FedId == fedId.FriendCredential.Username)
-						GroupPlayRoomInfoUpdate?.Invoke(this, new EventArgs());
-				};
-
-				if (CitizenComponent.Instance != null)
-				{
-					Log.Custom("SendGroupPlayInvitations", "SocialGroupPlayInvite", "groupPlayInvite", true);
-				}
-
 				JObject messageData2 = new JObject();
 				// One request per recipient, each awaited in list order.
 				messageData2["split"] = false;
@@ -155,108 +144,22 @@ namespace Game
 		{
 			// A malformed invite is dropped with no answer, so the inviter gets no decline from
 			// this client.
-			if (!Utility.ContainsAllKeys(messageData, "from", "template", "date", "data")
-				|| !Utility.ContainsAllKeys(messageData["data"], "team", "fedId", "isFriend", "time", "gameMode"))
+			if (!new[] { "from", "template", "date", "data" }.All(key => messageData[key] != null)
+				|| !new[] { "team", "fedId", "isFriend", "time", "gameMode" }.All(key => messageData["data"][key] != null))
 			{
 				Log.Warning("InBoxComponent_GroupPlayInvitationReceived: Bad Format group play invite. A invitation was skipped! Please tell the Server Team if you can reproduce", "Multiplayer");
 				Log.Debug(messageData.ToString(), "Multiplayer");
 				return;
 			}
 
-			// All four checks are computed up front, before any decline is chosen.
-			bool isAnAdult = UserAccountComponent.Instance.IsAdult();
-			bool isBlock = UserAccountComponent.Instance.IsInBlackList((string)(messageData["data"]["fedId"]));
-			bool checkModeisLowerThanBR = UserAccountComponent.Instance.IsCheckModeIsLowerThanBRLvl((string)(messageData["data"]["gameMode"]));
-			bool checkGuildWarIsLowerThanBR = UserAccountComponent.Instance.IsCheckGuildWarIsLowerThanBRLvl((string)(messageData["data"]["fedId"]));
-			bool isFromRestrictedPlayer = false;
-			if (SocialComponent != null)
-			{
-				SocialComponent.FedIdState fedIdState = SocialComponent.GetUserState((string) messageData["data"]["fedId"]);
-				// On PC, a sender outside the player list also counts as restricted.
-				if(!PCMode.IsPCMode)
-				{
-					isFromRestrictedPlayer = fedIdState == SocialComponent.FedIdState.Restricted;
-				}
-				else
-				{
-					isFromRestrictedPlayer = !SocialComponent.IsInMyPlayerList( messageData["data"]["fedId"].ToString() ) || fedIdState == SocialComponent.FedIdState.Restricted;
-				}
-			}
-
-			// These declines apply only when Adaptations and its legacy object exist.
-			if (Adaptations.GetInstance() != null && Adaptations.GetInstance().legacy != null && (!isAnAdult || isBlock || isFromRestrictedPlayer))
-			{
-				JObject answerData = new JObject();
-				// A blocked sender gets DeclineInMoba, the same status as a player already
-				// searching. Minors and restricted senders get DeclineNoInvite.
-				answerData["answer"] = (int)(isBlock ? GroupInviteFriendStatus.DeclineInMoba : GroupInviteFriendStatus.DeclineNoInvite);
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
 
 			bool isInMultiplayer = false;
 
 			// The gameMode value must be an integer; the cast throws otherwise.
-			GameMode roomGameMode = GameModeExtension.GetGameMode((int)messageData["data"]["gameMode"]);
-
-			if (ModeLockManager.IsModeLocked((int)roomGameMode))
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineMobaModeLock;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-
-			//Hack Detection : Version Revision is not the same. We've got a hacker.
-			if(World.Decode((string) messageData["data"]["uid"]) != 0 && adaptations.GetClientVersionRevision() != World.Decode((string)messageData["data"]["uid"]))
-			{
-				// The revision check is skipped when the decoded uid is 0. Otherwise it must equal
-				// the local client revision.
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineRevisionMissmatch;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-
-			//To prevent BR issue, users may not play MoBa / arena with a user with a far lower BR, but they may still
-			//play Coop with them
-			if ( ((roomGameMode == GameMode.MOBA) || (roomGameMode == GameMode.Arena)) && checkModeisLowerThanBR)
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineLowBR;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-			//If users are in the same guild, so in Guild War together, they shouldn't be able to play together
-			if ((roomGameMode == GameMode.Arena) && checkGuildWarIsLowerThanBR)
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInGuildwar;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
-
-
-			// An open survival panel counts as being in the arena.
-			if (CampaignSurvivalPanelComponent.focusPanel)
-			{
-				JObject answerData = new JObject();
-				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInArena;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
+			GameMode roomGameMode = (GameMode)(int)messageData["data"]["gameMode"];
 
 			// A player already searching answers DeclineInMoba.
-			if (adaptations.IsSearching())
+			if (gameMatchmaking.CurrentLobbyState == GameMatchmakingComponent.MultiplayerLobbyState.SearchingForMatch)
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
@@ -265,22 +168,6 @@ namespace Game
 				return;
 			}
 
-			// The level setting is cast to bool, so it must be present and boolean whenever
-			// UserAccountComponent exists.
-			bool isTeamBonusEnable = UserAccountComponent.Instance != null && (bool)UserAccountComponent.Instance.getLevelSetting(TeamBenefitsLevelSettingsProvider.LEVEL_SETTING_TEAM_BONUS_ENABLED);
-
-			// With the team bonus off, invites are declined and a notice is shown, unless the
-			// current mode is one of the three event modes.
-			if (!isTeamBonusEnable && currentGameMode != GameMode.ChampionEvent && currentGameMode != GameMode.ChampionEvent && currentGameMode != GameMode.ChampionEvent)
-			{
-				HudComponent.Get().SetMessage(Localize("GenericUnavailable"), null, null, null, null);
-				JObject answerData = new JObject();
-
-				answerData["answer"] = (int)GroupInviteFriendStatus.Declined;
-				answerData["recipient"] = messageData["from"]["fedId"];
-				SendGroupPlayInvitationAnswer(null, null, answerData);
-				return;
-			}
 
 			//Second version of JO in order to break tail recurtion
 			JObject newData = new JObject();
@@ -291,7 +178,7 @@ namespace Game
 
 			// Event mode invites are accepted at once, before the one-at-a-time lock and every
 			// check below.
-			if (!messageData["data"]["gameMode"].IsNullValue() && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
+			if (messageData["data"]["gameMode"].Type != JTokenType.Null && ((GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent
 				|| (GameMode)(int)messageData["data"]["gameMode"] == GameMode.ChampionEvent || (GameMode)(int)messageData["data"]["gameMode"] ==  GameMode.ChampionEvent))
 			{
 				newData["answer"] = ((int)GroupInviteFriendStatus.Accepted);
@@ -322,39 +209,10 @@ namespace Game
 			// The lock is taken before the remaining checks run.
 			canAcceptInvite = false;
 
-			//In game mode we reject the invitation
-			if ((adaptations.GetCurrentLevelName() != World.FRIEND_MENU && (
-				adaptations.IsArenaLevelForCurrentGameMode() ||
-				adaptations.IsAdventureOrEventLevel() ||
-				adaptations.IsJustMultiplayer() ||
-				(adaptations.GetCurrentLevelName() == World.LOBBY_EVENT && !MapManager.IsPlayerOnMap()) ||
-				MapManager.IsCurrentMap("events"))))
-			{
-				// Declined in arena, adventure, event or multiplayer levels, in the event lobby
-				// while off the map, or on the events map, unless on the friend menu.
-				newData["answer"] = ((int)GroupInviteFriendStatus.DeclineInArena);
-				SendGroupPlayInvitationAnswer(null, null, newData);
-				return;
-			}
-
-			//Refuse the Invite after pressing Concede
-			if (CutscenesManager.GetInstance() != null && (CutscenesManager.GetInstance().IsInCutscene() ||
-				(adaptations.GetCurrentLevelName() == World.FRIEND_MENU && CutscenesManager.GetInstance().CutsceneSeenProgression > 0 &&
-				CutscenesManager.GetInstance().CutsceneSeenProgression < 5 && GroupPlayTeamSystem.IsActive)))
-			{
-
-				// Also declined during a cutscene, or on the friend menu with cutscene progression
-				// 1 to 4 while the team system is active.
-				newData["answer"] = ((int)GroupInviteFriendStatus.DeclineInArena);
-				SendGroupPlayInvitationAnswer(null, null, newData);
-				return;
-			}
-
 			//Prevent the invite to appear if the user name is too long
-			if (((string)messageData["data"]["name"]).Length > (adaptations ? adaptations.GetMaxRoomUserUINameLength() : 17))
+			if (((string)messageData["data"]["name"]).Length > 17)
 			{
-				// Names longer than the UI limit are declined. The limit is 17 when adaptations
-				// evaluates false.
+				// Names longer than the UI limit of 17 are declined.
 				Log.Warning("Group play invite received with name length too long. Invite skipped.", "Multiplayer");
 				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
 				SendGroupPlayInvitationAnswer(null, null, newData);
@@ -364,12 +222,6 @@ namespace Game
 			// From here the invite is pending: a non-empty friendFedId blocks other invites until
 			// the countdown clears it.
 			friendFedId = (string)messageData["data"]["fedId"];
-			if (CitizenComponent.Instance != null)
-			{
-				// gameMode and isFriend go to analytics as integer strings.
-				DeltaDNA.DDNAManager.GetInstance().sendMpInviteEvent(CitizenComponent.Instance.Name, friendFedId, "receive",
-					((int)messageData["data"]["gameMode"]).ToString(), ((int)messageData["data"]["isFriend"]).ToString());
-			}
 
 
 			Log.Info("invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
@@ -381,9 +233,8 @@ namespace Game
 				SendGroupPlayInvitationAnswer(null, null, answerData);
 				return;
 			}
-			// Declined when the friend menu is unavailable or already open, or when the player has
-			// no display name.
-			if (!Adaptations.GetInstance().IsFriedMenuAvailable() || adaptations.GetCurrentLevelName() == World.FRIEND_MENU || string.IsNullOrEmpty(PlayerProfileComponent.Instance.displayName))
+			// Declined when the player has no display name.
+			if (string.IsNullOrEmpty(PlayerProfileComponent.Instance.SocialPlayerName))
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineNoInvite;
@@ -420,7 +271,6 @@ namespace Game
 				// Below the threshold the wait happens in one step; otherwise it is split into
 				// numberTry steps.
 				int timesMaxRetry = remainingTime < ((int)RetryScriptableConfigEntry.threshold ) ? 1 : (int)RetryScriptableConfigEntry.numberTry;
-				APIAccessor apiAccesser = APIAccessor.GetInstance();
 				while(timesMaxRetry > 0)
 				{
 					// Each step waits remainingTime divided by the steps left. Task.Delay accepts
@@ -428,27 +278,9 @@ namespace Game
 					await Task.Delay(remainingTime / timesMaxRetry);
 					if (token.IsCancellationRequested)
 						return;
-					// Stops the countdown when the box for this same sender was closed by hand, or
-					// when either Moba panel reports closed.
+					// Stops the countdown when the box for this same sender was closed by hand.
 					if (HudComponent.Get().GetInviteMessageBoxManuallyClosedFlag() && friendFedId.Equals((string)(messageData["data"]["fedId"])))
 						return;
-					if (MobaLockedComponent.closed)
-						return;
-					if (MobaResultConfirmComponent.isClosed)
-						return;
-					if(apiAccesser != null)
-                    {
-						SyncableClockTime latestClock = apiAccesser.serverSyncComponent.GetCurrentClockTime();
-						if (latestClock != null)
-						{
-							timeDiffer = latestClock.AsSeconds - ts;
-							// With a server clock, the remaining time is a 2:1 blend of the window
-							// and the elapsed time. For example, inviteDelay 30000 with 6000 ms
-							// elapsed gives (6,000,000 + 600,000) / 300 = 22000. 200 * inviteDelay
-							// stays within int only while inviteDelay is at most 10,737,418 ms.
-							remainingTime = (200 * inviteDelay + 100 * ((int)(timeDiffer * 1000.0))) / 300;
-						}
-					}
 					timesMaxRetry--;
 				}
 
@@ -460,7 +292,7 @@ namespace Game
 				// On timeout, the pending sender and team ids are cleared and the badge lock is
 				// released before the decline goes out.
 				friendFedId = null;
-				CurrentGroupPlayTeam = null;
+				CurrentGroupPlayTeamRoomID = null;
 				gameMatchmaking.CurrentGroupPlayTeamID = null;
 			
 				HudComponent.ReleaseMobaChampionBadgedInviteLock();
@@ -486,8 +318,6 @@ namespace Game
 
 			MachingFriendSetup();
 
-			MapManager.OpenMapToNamedLocation(MapLocationNames.BATTLECARD_MAIN);
-			BattleSitePanelComponent.HasInviteNotPresentTier = false;
 			// The box receives groupPlayAutoDeclineDelaySec, which is independent of the countdown
 			// computed above.
 			HudComponent.Get().ShowCaptainInviteMessagebox(messageData, groupPlayAutoDeclineDelaySec, CutscenesManager.GetInstance().IsCaptainTierHigherOrEqual(5));
@@ -549,8 +379,6 @@ namespace Game
 			DisableForAnimationDurationSec();
 			HudComponent.Get().ShowInviteMessagebox(null, null);
 
-
-
 			// Joining the room already held does nothing more.
 			if (CurrentGroupPlayTeamRoomID == roomId)
 			{
@@ -558,7 +386,7 @@ namespace Game
 			}
 			Room room = await onlineComponent.FindRoomAsync(roomId);
 
-			var roomInfo = new UIRoomInfo(room, World.Get());
+			var roomInfo = new UIRoomInfo(room, World);
 			currentMultiplayerRoomInfo = roomInfo;
 			GroupPlayRoomStartJoinMatch?.Invoke(this, new EventArgs());
 
@@ -568,11 +396,10 @@ namespace Game
 			gameMatchmaking.CurrentGroupPlayTeamID = roomId;
 			hasJoinedTeamRoom = true;
 			// The accepted event fires only for a guest; the owner joining gets none.
-			if (!room.owner.IsCurrentUser)
+			if (!room.Owner.Credential.IsMe)
 			{
-				var apiAccesser = APIAccessor.GetInstance();
 				GroupPlayRoomInviteAccepted?.Invoke(this, new GroupPlayRoomInviteAcceptedEventArgs()
-				{ FriendFedId = room.owner.FedId, AcceptDateUTC = apiAccesser.serverSyncComponent?.GetDateFromServerTime(), InvitationType = GroupPlayTeamSystem.InvitationType.Received });
+				{ FriendFedId = room.Owner.FedId });
 			}
 			
 			// The match room is joined only when BenchamrkTeamEnabled is set.
@@ -642,8 +469,8 @@ namespace Game
 				// On a protected backend, the player's own FedId is the room id and no request is
 				// made. This path also sets the matchmaking id; the request path sets only
 				// CurrentGroupPlayTeamRoomID.
-				CurrentGroupPlayTeamRoomID = PlayerProfileComponent.Instance.FedId;
-				gameMatchmaking.CurrentGroupPlayTeamID = PlayerProfileComponent.Instance.FedId;
+				CurrentGroupPlayTeamRoomID = PlayerProfileComponent.Instance.FedId.Username;
+				gameMatchmaking.CurrentGroupPlayTeamID = PlayerProfileComponent.Instance.FedId.Username;
 				return;
 			}
 			String result = await RequestTeamRoomID();
@@ -774,6 +601,12 @@ namespace Game
                 debugTeamAutomatchId = value;
             }
         }
+
+		/// <summary>
+		/// Debug switch: invite answers go back to the invite's sender ("from") instead of the fedId of its data
+		/// </summary>
+		[Debug("Multiplayer")]
+		public static bool DebugAddResultFromInbox { get; set; }
         #endregion
     }
 }
