@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 
@@ -17,9 +18,9 @@ namespace Game
             {
                 var result = new Dictionary<string, string>();
 
-                var gameDatabase = GameDatabase.Instance;
+                var gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
 
-                foreach (var buff in gameDatabase.GetDataList<BuffData>())
+                foreach (var buff in gameDatabase.Buffs)
                     result.Add(buff.Id, buff.Id);
 
                 return result;
@@ -34,7 +35,7 @@ namespace Game
             set
             {
                 buffID = value;
-                buffData = gameDatabase.GetData<BuffData>(buffID);
+                buffData = gameDatabase.Buffs.Find(b => b.Id == buffID);
             }
         }
 
@@ -53,7 +54,7 @@ namespace Game
 
         public override void OnStart()
         {
-            gameDatabase = GameDatabase.Instance;
+            gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
         }
 
         protected override void ActivateEffect(CharacterComponent champion)
@@ -64,15 +65,15 @@ namespace Game
             if (champBuffManager != null)
             {
                 // If champion already has a buff with the same Id. Remove it.
-                var existingBuff = champBuffManager.Buffs.Find(f => f.BuffData.Id == buffID);
+                var existingBuff = champBuffManager.Buffs.Keys.FirstOrDefault(b => b.Id == buffID);
                 // A new pick-up replaces a buff with the same Id instead of stacking it. The new
-                // buff is cast by the champion itself.
+                // buff's affecter is the champion itself.
                 if (existingBuff != null)
                 {
-                    champBuffManager.RemoveBuff(new BuffInstance(buffData, existingBuff.CasterCharacter));
+                    champBuffManager.BroadcastRemoveBuffToInstance(buffID);
                 }
                 // Add the new buff
-                champBuffManager.AddBuff(new BuffInstance(buffData, champion), BuffDurationInSeconds);
+                champBuffManager.BroadcastAddBuffToInstance(buffID, BuffDurationInSeconds, champion.GameObject);
             }
             base.ActivateEffect(champion);
         }

@@ -1861,7 +1861,7 @@ namespace Game
 
             if (KillPlayerAfterBuff)
             {
-                if (Buff.Container.Where(bd => bd.Buff.Name == "Invincibility").Count() == 0)
+                if (Buff.Buffs.Keys.Where(bd => bd.Id == "Invincibility").Count() == 0)
                 {
                     KillPlayerAfterBuff = false;
 
@@ -1882,21 +1882,14 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void BroadcastAddBuffOnPlayer(string buffName)
         {
-            if (Buff.Exist(buffName))
+            if (Buff.Buffs.Keys.Any(bd => bd.Id == buffName))
             {
-                Buff.RemoveBuff(buffName);
+                Buff.BroadcastRemoveBuffToInstance(buffName);
             }
 
-            BuffData buffData = new BuffData();
-            buffData.Buff = Levels.Instance.CurrentLevel.GameObject.GetComponent<GameDatabaseComponent>()?.Find(buffName);
-            buffData.SkillData = null;
-            buffData.Source = null;
-            buffData.Target = this;
-            buffData.Multiplier = 1f;
-            buffData.AdditionalData = new Dictionary<string, float>();
-            buffData.RemainingDuration = buffData.Buff.Duration;
+            BuffData buffData = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true)?.Buffs.Find(bd => bd.Id == buffName);
 
-            Buff.AddBuff(buffData);
+            Buff.BroadcastAddBuffToInstance(buffName, buffData.DefaultDuration, GameObject);
         }
 
         public override void OnUpdate()
