@@ -846,6 +846,21 @@ namespace Game
         {
             set { closestLaneSegmentIndex = value; }
         }
+        /// <summary>
+        /// Puts the character on the lane at the position given (it leaves its former lane); the
+        /// lane computes where along it the character is.
+        /// </summary>
+        void SetLane(LaneComponent newLane, Vector3 position)
+        {
+            if (lane != null && lane != newLane)
+            {
+                lane.RemoveCharacter(this);
+            }
+            lane = newLane;
+            Position = position;
+            lane.AddCharacter(this);
+        }
+
         public void FindBestLane(bool fillEmptyLane)
         {
             if (lanes != null && lanes.Length > 0)
@@ -963,8 +978,6 @@ namespace Game
                 if ((value != null) && (faction != value))
                 {
                     faction = value;
-                    _serverBoneUpdateCondition.DefaultFaction = value.Name;
-                    _clientBoneUpdateCondition.DefaultFaction = value.Name;
                 }
 
                 if (characterFactionChanged != null)
@@ -1706,6 +1719,15 @@ namespace Game
             characterCombo?.OnFirstFrame();
         }
 
+        /// <summary>
+        /// Raises the character's spawned event on the clients too.
+        /// </summary>
+        [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
+        public void BroadcastCharacterSpawnedEvent()
+        {
+            RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
+        }
+
         void SendResumeFollowPath(Vector3 currentPosition, LaneComponent lane, RemoteSource source)
         {
             if (multiplayer != null && _applicationRole.IsMultiplayerServer)
@@ -1876,7 +1898,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
         public void BroadcastCheatKillPlayer()
         {
-            DamageCharacter(DeathComponent.DeathAttacker, -999999999);
+            Health.Kill(true);
         }
 
         [Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server, true, false)]
