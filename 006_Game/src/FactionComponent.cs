@@ -570,7 +570,7 @@ namespace Game
             switch (token)
             {
                 default:
-                    throw new UnknownFastPropertyException(this, token);
+                    throw new FastAccessException(token);
             }
         }
 

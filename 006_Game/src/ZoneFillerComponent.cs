@@ -45,8 +45,8 @@ using Ixtarex.Aspects;namespace Game
 		{
 			set
 			{
-				// Stored in seconds, so 1500 ms becomes 1.5.
-				this.timeToFill = value.GetMilliseconds() / 1000f;
+				// Stored in seconds.
+				this.timeToFill = value.Seconds;
 			}
 		}
 
@@ -315,7 +315,7 @@ using Ixtarex.Aspects;namespace Game
 				this.RetractWhenFilled = (bool)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

@@ -181,7 +181,7 @@ using Ixtarex.Aspects;namespace Game
 				this.ContinuousRotation = (bool)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}

@@ -115,7 +115,7 @@ using Ixtarex.Aspects;namespace Game
 				this.EndPoint = (global::Ixtarex.Engine.GameObject)value;
 				break;
 			default:
-				Component.ComponentFastAccess.SetComponentFieldOrProperty(this, token, level, value, __FastAccessMap);
+				base.SetFastValue(token, level, value);
 				break;
 			}
 		}
