@@ -20,6 +20,7 @@ namespace Game
 
         public ForcedMovements.Movement CurrentMovement
         {
+            get { return this._currentMovement; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             private set
             {
