@@ -2,6 +2,7 @@ using Ixtarex.Aspects;
 using Ixtarex.Templates;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Game
 {
@@ -49,8 +50,10 @@ namespace Game
 
         protected override void OnCreate()
         {
-            // Without a leader on the account, no trait is set and LeaderTrait keeps its default.
-            HeroData leaderHeroData = this.GetComponent<AccountComponent>(true).LeaderTrait;
+            // Without a leader (the team's leader hero of the character's spawn), no trait is set
+            // and LeaderTrait keeps its default.
+            CharacterSpawnInfo spawnInfo = this.Character != null ? this.Character.SpawnInfo : null;
+            HeroData leaderHeroData = spawnInfo != null ? Ixtarex.Engine.GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true).Heroes.FirstOrDefault(h => h.HeroID == spawnInfo.LeaderHeroID) : null;
             if (ReferenceEquals(leaderHeroData, null))
                 return;
             this.SetLeader(leaderHeroData);
