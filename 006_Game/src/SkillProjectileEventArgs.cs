@@ -19,6 +19,11 @@ namespace Game
         /// </summary>
         public GameObject Projectile { set { projectile = value; } }
         private GameObject projectile;
+        /// <summary>
+        /// The projectile launcher that raised the event; set the same way.
+        /// </summary>
+        public Component SkillComponent { set { skillComponent = value; } }
+        private Component skillComponent;
         #endregion
 
         static Dictionary<FastTokenKey, int> __FastAccessMap = new Dictionary<FastTokenKey, int>

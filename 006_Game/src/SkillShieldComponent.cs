@@ -74,7 +74,7 @@ namespace Game
         {
             if (healthShieldBuff == null)
             {
-                Log.Critical(Log.Channel.Gameplay, $"Skill Shield - AddHealthShieldOnObject : could not find Buff {healthShieldBuffID}");
+                Log.Error($"Skill Shield - AddHealthShieldOnObject : could not find Buff {healthShieldBuffID}", "Gameplay");
                 return;
             }
 
@@ -117,7 +117,7 @@ namespace Game
         {
             if (healthShieldBuff == null)
             {
-                Log.Critical(Log.Channel.Gameplay, $"Skill Shield - RemoveHealthShieldOnObject : could not find Buff {healthShieldBuffID}");
+                Log.Error($"Skill Shield - RemoveHealthShieldOnObject : could not find Buff {healthShieldBuffID}", "Gameplay");
                 return;
             }
 
@@ -154,7 +154,7 @@ namespace Game
         {
             if (healthShieldBuff == null)
             {
-                Log.Critical(Log.Channel.Gameplay, $"Skill Shield - RemoveAnyHealthShieldOnObject : could not find Buff {healthShieldBuffID}");
+                Log.Error($"Skill Shield - RemoveAnyHealthShieldOnObject : could not find Buff {healthShieldBuffID}", "Gameplay");
                 return;
             }
 
@@ -193,7 +193,7 @@ namespace Game
         {
             if (hitShieldBuff == null)
             {
-                Log.Critical(Log.Channel.Gameplay, $"Skill Shield - AddHitShieldOnObject : could not find Buff {hitShieldBuffID}");
+                Log.Error($"Skill Shield - AddHitShieldOnObject : could not find Buff {hitShieldBuffID}", "Gameplay");
                 return;
             }
 
@@ -229,7 +229,7 @@ namespace Game
         {
             if (hitShieldBuff == null)
             {
-                Log.Critical(Log.Channel.Gameplay, $"Skill Shield - RemoveHitShieldOnObject : could not find Buff {hitShieldBuffID}");
+                Log.Error($"Skill Shield - RemoveHitShieldOnObject : could not find Buff {hitShieldBuffID}", "Gameplay");
                 return;
             }
 
@@ -266,7 +266,7 @@ namespace Game
         {
             if (hitShieldBuff == null)
             {
-                Log.Critical(Log.Channel.Gameplay, $"Skill Shield - RemoveAnyHitShieldOnObject : could not find Buff {hitShieldBuffID}");
+                Log.Error($"Skill Shield - RemoveAnyHitShieldOnObject : could not find Buff {hitShieldBuffID}", "Gameplay");
                 return;
             }
 
@@ -307,7 +307,7 @@ namespace Game
             {
                 if (combatEquationIDToMethod[healthShieldEquation.Equation] != CombatEquationMap.ShieldEquation)
                 {
-                    Log.Error(Log.Channel.Gameplay | Log.Channel.Editor, $"{ComponentName} on {GameObject.Name} : Attempting to add another Shield equation to the combat equation map, but it will have a different method");
+                    Log.Error($"{ComponentName} on {GameObject.Name} : Attempting to add another Shield equation to the combat equation map, but it will have a different method", "Gameplay");
                     return;
                 }
 
