@@ -87,7 +87,7 @@ namespace Game
             {
                 // Ignored until OnStart has found the meter; the value is not kept for later.
                 if (skillMeter != null)
-                    skillMeter.Visible = value;
+                    skillMeter.IsVisible = value;
             }
         }
         #endregion
@@ -166,7 +166,7 @@ namespace Game
             skillMeter.MeterStartDepletingEvent += new EventHandler(OnMeterStartDepletingEvent);
             skillMeter.MeterDepletedEvent += new EventHandler(OnMeterDepletedEvent);
             skillMeter.StateOverriddenByServerEvent += OnStateOverriddenByServerEvent;
-            skillMeter.InternalCurrentNumberOfFillsChanged += MeterCurrentNumberOfFillsChangedEvent;
+            skillMeter.CurrentNumberOfFillsChangedEvent += MeterCurrentNumberOfFillsChangedEvent;
             skillMeter.MeterAboutToAddValueEvent += OnMeterAboutToAddValueEvent;
         }
 
@@ -183,7 +183,7 @@ namespace Game
             skillMeter.MeterStartDepletingEvent -= OnMeterStartDepletingEvent;
             skillMeter.MeterDepletedEvent -= OnMeterDepletedEvent;
             skillMeter.StateOverriddenByServerEvent -= OnStateOverriddenByServerEvent;
-            skillMeter.InternalCurrentNumberOfFillsChanged -= MeterCurrentNumberOfFillsChangedEvent;
+            skillMeter.CurrentNumberOfFillsChangedEvent -= MeterCurrentNumberOfFillsChangedEvent;
             skillMeter.MeterAboutToAddValueEvent -= OnMeterAboutToAddValueEvent;
 
             // remove from events, to allow GC to collect these objects in case this component lives longer
@@ -365,6 +365,23 @@ namespace Game
             {
                 StateOverriddenByServerEvent(this, e);
             }
+        }
+
+        /// <summary>
+        /// The meter must have been found (OnStart) before its state is read.
+        /// </summary>
+        private void AssertMeter()
+        {
+            Log.Assert(skillMeter != null, "SkillMeterComponent " + meterName + " has no meter");
+        }
+
+        /// <summary>
+        /// Logs the meter's state at a step (debug level, category "Skills").
+        /// </summary>
+        private void LogMeterStatus(string step)
+        {
+            if (skillMeter != null)
+                Log.Debug(meterName + " " + step + ": value " + skillMeter.CurrentValue + ", fills " + skillMeter.CurrentNumberOfFills + (skillMeter.IsDepleting ? ", depleting" : ""), "Skills");
         }
 
         private void MeterCurrentNumberOfFillsChangedEvent(int previousValue, int newValue)
