@@ -164,6 +164,7 @@ namespace Game
         [FileName("All", "*.level")]
         public List<string> DebugLevelList
         {
+            get { return debugLevelList; }
             set { debugLevelList = value; }
         }
         [FileName("All", "*.tx")]
@@ -191,8 +192,14 @@ namespace Game
         }
         #endregion
         #region base
+        /// <summary>
+        /// The running game database: set while the component lives.
+        /// </summary>
+        public static GameDatabase Instance { get; private set; }
+
         protected override void OnCreate()
         {
+            Instance = this;
             foreach (string levelName in debugLevelList)
             {
                 #if UNITY_EDITOR
@@ -371,6 +378,8 @@ namespace Game
         }
         protected override void OnDestroy()
         {
+            if (Instance == this)
+                Instance = null;
             UnregisterClanBonus();
 
             championsDatabaseLoader.Dispose();
