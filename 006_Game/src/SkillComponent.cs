@@ -1483,7 +1483,7 @@ namespace Game
 		public void PickTarget(GameObject target)
 		{
 			// Picks arriving while the character is using a skill are ignored.
-			if (!charComp.IsUsingSkill)
+			if (!charComp.SkillManager.SkillsInProgress)
 			{
 				BroadcastOnTargetPicked(target);
 			}
@@ -2415,6 +2415,12 @@ namespace Game
 			}
 
 			PushSkillActivationEvent(skillTriggerEvent);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		public void BroadcastOnTargetPicked(GameObject target)
+		{
+			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target });
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
