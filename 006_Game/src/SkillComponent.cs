@@ -1173,6 +1173,7 @@ namespace Game
 						// CooldownEndTime is an absolute game time, while CooldownTimer is a
 						// remaining duration.
 						CooldownEndTime = World.TotalTime + effectiveCooldown;
+						SkillCurrentState = SkillState.SkillInCooldown;
 					}
 		
 					PushOnCooldownStartedEvent();
@@ -2024,13 +2025,13 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Counts the cooldown down (unless frozen) and ends it at zero, then runs the delayed
+		/// Counts a running cooldown down (unless frozen) and ends it at zero, then runs the delayed
 		/// calls that are due.
 		/// </summary>
 		private static void OnUpdate_Skills(SkillComponent skill)
 		{
 			float deltaTime = skill.World.DeltaTime;
-			if (skill.SkillCurrentState == SkillState.SkillInCooldown && !skill.FrozenCooldown)
+			if (skill.CooldownTimer > 0f && !skill.FrozenCooldown)
 			{
 				skill.CooldownTimer = System.Math.Max(skill.CooldownTimer - deltaTime, 0f);
 				if (skill.CooldownTimer <= 0f)
