@@ -1224,6 +1224,10 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public virtual void StartSkill(int rngSeed)
 		{
+			// Every side starts the skill with the seed the caller sent, so SyncRandom draws the
+			// same numbers everywhere.
+			syncRandom.Reinitialize(rngSeed);
+
 			if (HasFlags(SkillPreviewState.BypassAllChecks))
 			{
 				KillPreview();
