@@ -1173,6 +1173,7 @@ namespace Game
 						// CooldownEndTime is an absolute game time, while CooldownTimer is a
 						// remaining duration.
 						CooldownEndTime = World.TotalTime + effectiveCooldown;
+						SkillCurrentState = SkillState.SkillInCooldown;
 					}
 		
 					PushOnCooldownStartedEvent();
@@ -1223,6 +1224,10 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public virtual void StartSkill(int rngSeed)
 		{
+			// Every side starts the skill with the seed the caller sent, so SyncRandom draws the
+			// same numbers everywhere.
+			syncRandom.Reinitialize(rngSeed);
+
 			if (HasFlags(SkillPreviewState.BypassAllChecks))
 			{
 				KillPreview();
@@ -1483,7 +1488,7 @@ namespace Game
 		public void PickTarget(GameObject target)
 		{
 			// Picks arriving while the character is using a skill are ignored.
-			if (!charComp.IsUsingSkill)
+			if (!charComp.SkillManager.SkillsInProgress)
 			{
 				BroadcastOnTargetPicked(target);
 			}
@@ -2024,13 +2029,13 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Counts the cooldown down (unless frozen) and ends it at zero, then runs the delayed
+		/// Counts a running cooldown down (unless frozen) and ends it at zero, then runs the delayed
 		/// calls that are due.
 		/// </summary>
 		private static void OnUpdate_Skills(SkillComponent skill)
 		{
 			float deltaTime = skill.World.DeltaTime;
-			if (skill.SkillCurrentState == SkillState.SkillInCooldown && !skill.FrozenCooldown)
+			if (skill.CooldownTimer > 0f && !skill.FrozenCooldown)
 			{
 				skill.CooldownTimer = System.Math.Max(skill.CooldownTimer - deltaTime, 0f);
 				if (skill.CooldownTimer <= 0f)
@@ -2415,6 +2420,12 @@ namespace Game
 			}
 
 			PushSkillActivationEvent(skillTriggerEvent);
+		}
+
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		public void BroadcastOnTargetPicked(GameObject target)
+		{
+			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target });
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
