@@ -71,8 +71,39 @@ namespace Game
         public List<PrePoolInfo> CharactersToPrePool { set { characterToRePool = value; } }
         public static int MaxiumPoolInstance { set { MaxNumberOfFreeInstancePerTemplateName = value; } }
 
+        /// <summary>
+        /// The running level's character pool, or null.
+        /// </summary>
+        public static CharacterPoolComponent CurrentCharacterPoolComponent { get; private set; }
+
         protected override void OnCreate()
         {
+            CurrentCharacterPoolComponent = this;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (CurrentCharacterPoolComponent == this)
+                CurrentCharacterPoolComponent = null;
+        }
+
+        /// <summary>
+        /// The live characters of the level within radius of the position.
+        /// </summary>
+        public List<CharacterComponent> FindCharactersInRadius(Vector3 position, float radius)
+        {
+            float radiusSq = radius * radius;
+            return World.Root.GetComponentsInChildren<CharacterComponent>()
+                .Where(c => !c.IsDead && Vector3.DistanceSq(c.Position, position) <= radiusSq).ToList();
+        }
+
+        /// <summary>
+        /// The nearest live character within range that is not of the given faction, or null.
+        /// </summary>
+        public CharacterComponent FindFirstOtherFactionCharacterInRange(Vector3 position, float range, FactionComponent faction)
+        {
+            return FindCharactersInRadius(position, range).Where(c => c.Faction != faction)
+                .OrderBy(c => Vector3.DistanceSq(c.Position, position)).FirstOrDefault();
         }
 
         public override void OnPostStart()

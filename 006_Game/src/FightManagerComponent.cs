@@ -36,6 +36,24 @@ namespace Game
         [Scriptable] public event EventHandler<FightOverEventArgs> FightOverEvent { add { fightOverEvent += value; } remove { fightOverEvent -= value; } }
         public event EventHandler GiveUpOverrideEvent { add { this.giveUpOverrideEvent += value; } remove { this.giveUpOverrideEvent -= value; } }
 
+        /// <summary>
+        /// The running level's victory rule (set while it exists), or null.
+        /// </summary>
+        public static FightManagerComponent Instance { get; private set; }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            Instance = this;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (Instance == this)
+                Instance = null;
+            base.OnDestroy();
+        }
+
         //---------------------------------------------------------------------
         public override void OnStart()
         {

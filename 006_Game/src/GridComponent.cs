@@ -104,6 +104,17 @@ namespace Game
 
         public float QuantizeDeltaY { get; private set;}
 
+        /// <summary>
+        /// The north-west corner of the grid on the ground (smallest X, largest Z); null before
+        /// the grid is built. RightVector runs along the grid's width and DownVector along its
+        /// height, so a point at ratio (u, v) of the map is CornerNW + RightVector * u + DownVector * v.
+        /// </summary>
+        public Vector3? CornerNW => cells == null ? (Vector3?)null : new Vector3(minX, 0f, maxY);
+
+        public Vector3 RightVector => new Vector3(maxX - minX, 0f, 0f);
+
+        public Vector3 DownVector => new Vector3(0f, 0f, minY - maxY);
+
         // The radius of the bush with the biggest radius
         [TemplateIgnore]
         [Browsable(false)]
@@ -525,6 +536,19 @@ namespace Game
             if (cell_new.characters == null)
                 cell_new.characters = new List<CharacterComponent>();
             cell_new.characters.Add(character);
+        }
+
+        /// <summary>
+        /// The server's visibility provider hands in the objects it lists each frame: each is put
+        /// in the cell it stands in now.
+        /// </summary>
+        public void UpdateGridObject(IFactionVisible provider, List<IFactionVisible> visibleObjects)
+        {
+            if (cells == null || visibleObjects == null)
+                return;
+
+            foreach (var visibleObject in visibleObjects)
+                UpdatePosition(visibleObject);
         }
 
         public void UpdatePosition(IFactionVisible factionVisibleObject)

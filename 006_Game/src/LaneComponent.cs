@@ -24,6 +24,11 @@ namespace Game
 		{
 			set { }
 		}
+		/// <summary>
+		/// The faction whose lane this is (its champions are sent to fill it).
+		/// </summary>
+		public FactionComponent Faction { get; set; }
+
 		public LaneComponent EnemyLane
 		{
 			set { }

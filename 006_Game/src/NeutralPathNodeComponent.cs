@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
 using Ixtarex.Util;
@@ -123,6 +124,34 @@ namespace Game
         {
             float arrivalTime;
             return arrivalTimes.TryGetValue(gameObject, out arrivalTime) && (float)World.TotalTime - arrivalTime >= timeSpentAtNode;
+        }
+
+        /// <summary>
+        /// Reads the skill animation file: each group of the file (a JSON object of group name to
+        /// the list of its animation names) becomes a choice of AnimationGroup, and the names of
+        /// the chosen group (the first one when none is chosen) the choices of SkillIndex.
+        /// </summary>
+        void FindAnimationsPropertiesFromAnimationFile(string animationFile)
+        {
+            g_AnimationFile = animationFile;
+            spawnAnimationGroupChosen = new Dictionary<string, string>();
+            availableAnimNames = new Dictionary<string, int>();
+            string path = GameApplication.FindDataFile(animationFile);
+            if (path == null)
+                return;
+
+            Newtonsoft.Json.Linq.JObject groups = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path));
+            foreach (Newtonsoft.Json.Linq.JProperty group in groups.Properties())
+                spawnAnimationGroupChosen[group.Name] = group.Name;
+
+            string chosen = g_AnimationGroup != null && groups[g_AnimationGroup] != null ? g_AnimationGroup : null;
+            Newtonsoft.Json.Linq.JToken names = chosen != null ? groups[chosen] : groups.PropertyValues().FirstOrDefault();
+            if (names is Newtonsoft.Json.Linq.JArray)
+            {
+                int index = 0;
+                foreach (Newtonsoft.Json.Linq.JToken name in names)
+                    availableAnimNames[(string)name] = index++;
+            }
         }
 
         public override void OnStart()

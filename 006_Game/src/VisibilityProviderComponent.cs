@@ -85,6 +85,19 @@ namespace Game
         }
 
         /// <summary>
+        /// A character's visibility changed (invisibility, skill invisibility): the server
+        /// rebuilds the list now instead of waiting for the next frame.
+        /// </summary>
+        public void NotifyVisibilityChanged()
+        {
+            if (applicationRole == null || !applicationRole.IsMultiplayerServer)
+                return;
+
+            UpdateCharacterVisibilityList();
+            grid.UpdateGridObject(factionVisibleObject, characterVisibilityList);
+        }
+
+        /// <summary>
         /// The characters this provider lets its own faction see: those of the last list within
         /// VisibilityRange of this object.
         /// </summary>

@@ -85,7 +85,7 @@ namespace Ixtarex.Sequences
             character = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponent<CharacterComponent>();
             formationCalculation = ((GameObject)context.GetScriptOwner().GetGameObject()).GetComponentInChildren<FormationCalculationComponent>();
             // Taken from the game instance rather than from this character's runtime.
-            mainCharacterManager = Core.gameInstance.GetComponentInChildren<MainCharacterManagerComponent>();
+            mainCharacterManager = GameApplication.Instance.World.Root.GetComponent<MainCharacterManagerComponent>(true);
 
             // false by default, fixes abilities that reused and already behind player stoping movement
             BB.IsBehindPlayer = false;

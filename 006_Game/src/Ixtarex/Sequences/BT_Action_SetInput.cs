@@ -68,12 +68,12 @@ namespace Ixtarex.Sequences
 
             if (turnSet == true)
             {
-                charInput.Turn = turn;
+                charInput.Right.SetValue(turn);
             }
 
             if (attack1Set == true)
             {
-                charInput.Attack1 = attack1;
+                charInput.AutoAttack.SetValue(attack1);
             }
 
             // Always reports failure, including when the input component is missing.
