@@ -351,9 +351,9 @@ namespace Game
         {
             this.mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
             mainCharacterManager.CharacterChangedEvent += MainCharacterManager_CharacterChangedEvent;
-            mainTopDownCamera = context.Camera.GetComponent<TopDownCameraComponent>();
+            mainTopDownCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
 
-            gamePreferences = context.ClientGamePreferences;
+            gamePreferences = World.Root.GetComponent<GamePreferencesComponent>(true);
 
             this.multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
         }
@@ -366,12 +366,12 @@ namespace Game
         /// </summary>
         private void MainCharacterManager_CharacterChangedEvent(object sender, MainCharacterChangedEventArgs e)
         {
-            if (e.CharacterFollowed && !e.OldCharacter) // enter hub
+            if (e.CharacterFollowed != null && e.OldCharacter == null) // enter hub
             {
                 RegisterCharacter(e.CharacterFollowed.GameObject);
                 UpdateHealthBarType(e.CharacterFollowed.GameObject, HealthBarType.Champion);
             }
-            if (!e.CharacterFollowed && e.OldCharacter) // exit hub and destroy stage
+            if (e.CharacterFollowed == null && e.OldCharacter != null) // exit hub and destroy stage
             {
                 UnregisterCharacter(e.OldCharacter.GameObject);
                 UpdateHealthBarType(e.OldCharacter.GameObject, HealthBarType.Escort);
@@ -440,13 +440,13 @@ namespace Game
                 // because && binds tighter than ||, the target is either an opposite-faction enemy
                 // with showEnemies on, or showAllies is on, which also covers enemies. Third, the
                 // character is the most damaged entity or has at least one meter pending.
-                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || curDmg.Role != CharacterRole.PlayerCharacter || updateInfo.HealthBarType == HealthBarType.Boss) &&
+                bool healthBarVisible = !(curDmg.Faction == null || ReferenceEquals(curDmg.GameObject, mainTopDownCamera.GameObject) || curDmg.Role != CharacterRole.Player || updateInfo.HealthBarType == HealthBarType.Boss) &&
                                         (Faction.Method.IsOppositeFaction(curDmg.Faction, mainTopDownCamera.CommandCharacter.Faction) && showEnemies || showAllies) &&
                                         (curDmg.MostDamagedEntity() || (updateInfo.MetersToUpdate != null && updateInfo.MetersToUpdate.Count > 0));
 
                 // Only player characters carry a nickname, looked up by their ClientID; every
                 // other role sends an empty string.
-                string playerName = updateInfo.Damageable.Role == CharacterRole.PlayerCharacter ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
+                string playerName = updateInfo.Damageable.Role == CharacterRole.Player ? World.Root.GetComponent<MultiplayerComponent>(true).GetPlayer(updateInfo.Damageable.ClientID).NickName : "";
                 // The args hold the live HealthBarUpdateInfo object, so listeners see later
                 // changes to it.
                 HealthBarInfoChangedEvent(this, new HealthBarInfoChangedEventArgs(owner, updateInfo, healthBarVisible, buffsVisible, playerName));
@@ -727,7 +727,7 @@ namespace Game
                 characterAnimator.PropertyChanged += CharacterAnimatorPropertyChanged;
 
             ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
-            if (shield)
+            if (shield != null)
             {
                 healthBarUpdate.ShieldAmount = shield.CurrentHealth;
                 healthBarUpdate.ShieldMax = shield.MaxHealth;
@@ -772,7 +772,7 @@ namespace Game
         /// </summary>
         private void SetColor(HealthBarUpdateInfo healthBar, IDamageable character)
         {
-            if (context.Camera.GetComponent<TopDownCameraComponent>().CommandCharacter != null)
+            if (World.Root.GetComponent<TopDownCameraComponent>(true).CommandCharacter != null)
             {
                 HealthBarUpdateInfo updateInfo;
 
@@ -784,7 +784,7 @@ namespace Game
 
                 if (healthBarDatabase.TryGetValue (character.Owner, out updateInfo))
                 {
-                    if (character.Role != CharacterRole.PlayerCharacter)
+                    if (character.Role != CharacterRole.Player)
                     {
                         updateInfo.Visible = true;
                         updateInfo.NeedUpdate = true;
@@ -803,7 +803,7 @@ namespace Game
         private void UpdateAllHealthBarFaction()
         {
             foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
-                if (kvp.Value.Damageable.Role == CharacterRole.PlayerCharacter)
+                if (kvp.Value.Damageable.Role == CharacterRole.Player)
                     SetColor(kvp.Value, kvp.Value.Damageable);
         }
 
@@ -866,7 +866,7 @@ namespace Game
                 }
 
                 ShieldComponent shield = damageable.gameObject.GetComponent<ShieldComponent>();
-                if (shield)
+                if (shield != null)
                     shield.ShieldsHealthChanged -= OnShieldsHealthChanged;
             }
         }
@@ -890,7 +890,7 @@ namespace Game
 
             // Boss slots grow upward from 0. For example, with bosses holding slots 0 and 1, the
             // new boss gets 2, and the first boss ever registered gets 0.
-            if (levelParameters != null && levelParameters.bossCharacters.Contains(healthBar.Damageable.Owner.GetComponent<CharacterComponent>()))
+            if (levelParameters != null && levelParameters.bossCharacters.Contains(healthBar.Damageable.GameObject.GetComponent<CharacterComponent>()))
             {
                 int maxIndex = -1;
                 foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
@@ -921,7 +921,7 @@ namespace Game
             // After a boss leaves, the smallest remaining slot is subtracted from every slot. For
             // example, slots 1 and 2 become 0 and 1. The starting value of 10 has no effect when
             // no boss remains, because only slots other than -1 are shifted.
-            if (levelParameters != null && levelParameters.bossCharacters.Contains(healthBar.Damageable.Owner.GetComponent<CharacterComponent>()))
+            if (levelParameters != null && levelParameters.bossCharacters.Contains(healthBar.Damageable.GameObject.GetComponent<CharacterComponent>()))
             {
                 int minIndex = 10;
                 foreach (KeyValuePair<GameObject, HealthBarUpdateInfo> kvp in healthBarDatabase)
