@@ -104,7 +104,7 @@ namespace Game
 				hudFactionInterface.AddRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
 			}
 
-			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkerComponent>();
+			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkersComponent>();
 			if (offScreenMarker != null)
 			{
 				offScreenMarker.Faction = faction;
@@ -149,7 +149,7 @@ namespace Game
 				hudFactionInterfaceComponent.RemoveRoutedEventHandler(HudFactionInterfaceComponent.ReadyToReciveCharacterDataEvent, OnHUDReadyToReceivePlayerCharacterInfo);
 			}
 
-			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkerComponent>();
+			var offScreenMarker = character.GameObject.GetComponentInChildren<OffScreenMarkersComponent>();
 			if (offScreenMarker != null)
 			{
 				offScreenMarker.Faction = null;
@@ -190,7 +190,7 @@ namespace Game
 
 			if (offScreenMarkers != null)
 			{
-				var marker = hp.Component.FindInActiveComponentList(typeof (OffScreenMarkerComponent)) as OffScreenMarkerComponent;
+				var marker = hp.Component.FindInActiveComponentList(typeof (OffScreenMarkersComponent)) as OffScreenMarkersComponent;
 				if (marker != null)
 					offScreenMarkers.ReceiveMessage(typeof (OffScreenMarkersComponent), OffScreenMarkersComponent.RemoveMarkerMessageID, e.DamageReceiver.Component, marker.Component, marker.UsedMarkerCategory);
 			}
