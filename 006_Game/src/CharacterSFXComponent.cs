@@ -8,7 +8,7 @@ namespace Game
     using System.Collections.Generic;
 
     [KeepInHeadlessMode(false)]
-    [Component(path: "Util/Character SFX", keepInHeadlessMode: false)]
+    [Component("Util/Character SFX")]
     internal abstract class CharacterSFXComponent : CharacterFXComponent, ICharacterSFXComponent
     {
         /// <summary>
@@ -81,7 +81,7 @@ namespace Game
                     // this trigger plays nothing for that entry.
                     if (sfxByEvent.emitter != null && !sfxByEvent.emitter.IsDisposed)
                     {
-                        Log.Warning(LogType.Game, "Trying to spawn a new VFXs too quickly! VFXs already spawned for event: " + eventLabel);
+                        Log.Warning("Trying to spawn a new VFXs too quickly! VFXs already spawned for event: " + eventLabel);
 
                         sfxByEvent.emitter.EmittedObject.PostDestroy();
 

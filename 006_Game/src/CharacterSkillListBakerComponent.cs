@@ -4,7 +4,8 @@ using Ixtarex.Util;
 namespace Game
 {
     [EditorOnly]
-    [Component(path: "Util/CharacterSkillListBaker", keepInHeadlessMode: false)]
+    [Component("Util/CharacterSkillListBaker")]
+    [KeepInHeadlessMode(false)]
     class CharacterSkillListBakerComponent : Component, IBakeable
     {
         private GameDatabase gameDatabase;
@@ -37,7 +38,7 @@ namespace Game
 
             foreach (var hero in heroDatalist)
             {
-                Log.Message(LogType.Game, hero.Name);
+                Log.Info(hero.Name);
             }
         }
     }
