@@ -12,7 +12,7 @@ namespace Game
     /// poses from animator components on this entity or its parents.
     /// </summary>
     [Scriptable]
-    [Component("Camera/Top Down Camera", enabled: false)]
+    [Component("Camera/Top Down Camera", false)]
     [KeepInHeadlessMode(false)]
     internal class TopDownCameraComponent : Component
     {
