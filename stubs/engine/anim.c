@@ -26,6 +26,7 @@ typedef struct {
     float timeScale;
     int pending;
     char events[MAX_PENDING_EVENTS][64];
+    int currentClip;
 } Animator;
 
 void BaseAnimatorComponent_SetCallbacks(UnregisterUidCallback unregisterUid, DispatchEventCallback dispatchEvent)
@@ -45,6 +46,10 @@ void *BaseAnimatorComponent_Construct(void) { return animator_new(); }
 void *AnimatorComponent_Construct(void) { return animator_new(); }
 void *EmbeddedAnimatorComponent_Construct(void) { return animator_new(); }
 void *AnimationBinderComponent_Construct(void) { return animator_new(); }
+
+/* An embedded animator plays the clip it was last set to. */
+void EmbeddedAnimatorComponent_SetCurrentClip_private(void *self, int value) { if (self) ((Animator *)self)->currentClip = value; }
+int EmbeddedAnimatorComponent_GetCurrentClip_private(void *self) { return self ? ((Animator *)self)->currentClip : 0; }
 
 void BaseAnimatorComponent_Destruct(void *self)
 {
@@ -454,7 +459,26 @@ typedef struct {
     float parameters[MAX_PARAMETERS];
     int sent[MAX_MESSAGES], sentCount;
     int broadcast[MAX_MESSAGES], broadcastCount;
+    char messageNames[MAX_MESSAGES][64];
+    int messageNameCount;
+    char nodeNames[MAX_PARAMETERS][64];
+    int nodeNameCount;
 } MorphemeCharacter;
+
+/* Names are numbered in the order a character is first asked for them; -1 once its table is full. */
+static int name_id(char names[][64], int *count, int max, const char *name)
+{
+    if (!name)
+        return -1;
+    for (int i = 0; i < *count; i++)
+        if (strncmp(names[i], name, 63) == 0)
+            return i;
+    if (*count >= max)
+        return -1;
+    strncpy(names[*count], name, 63);
+    names[*count][63] = 0;
+    return (*count)++;
+}
 
 void *MorphemeComponent_Construct(void *morphemeSystem) { (void)morphemeSystem; return calloc(1, sizeof(MorphemeCharacter)); }
 void MorphemeComponent_Destruct(void *self) { free(self); }
@@ -484,6 +508,17 @@ void MorphemeComponent_SetFloat_private(void *self, int nodeId, float value)
 float MorphemeComponent_GetFloat_private(void *self, int nodeId)
 {
     return self && nodeId >= 0 && nodeId < MAX_PARAMETERS ? ((MorphemeCharacter *)self)->parameters[nodeId] : 0.0f;
+}
+
+int MorphemeComponent_GetMessageId(void *self, const char *msgName)
+{
+    MorphemeCharacter *c = self;
+    return c ? name_id(c->messageNames, &c->messageNameCount, MAX_MESSAGES, msgName) : -1;
+}
+int MorphemeComponent_GetNodeIDFromNodeName(void *self, const char *nodeName)
+{
+    MorphemeCharacter *c = self;
+    return c ? name_id(c->nodeNames, &c->nodeNameCount, MAX_PARAMETERS, nodeName) : -1;
 }
 
 /* A message sent to a character is taken at its next update, which broadcasts it. */
