@@ -34,6 +34,17 @@ namespace Game
         public List<int> HeroInstances { get; set; } = new List<int>();
 
         /// <summary>
+        /// The awakened champion's HeroID, and the vote category of the entry.
+        /// </summary>
+        public string ChampionHeroId { get; set; }
+        public string VotingCategory { get; set; }
+
+        /// <summary>
+        /// One entry per star level the player holds the hero at, highest first.
+        /// </summary>
+        public List<HeroInstanceInfo> HeroInstanceInfos { get; set; } = new List<HeroInstanceInfo>();
+
+        /// <summary>
         /// Excluded from templates and has no public setter. It starts at zero and only grows
         /// through AddCount.
         /// </summary>

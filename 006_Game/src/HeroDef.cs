@@ -299,6 +299,14 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The collection key the hero is filed under (its element), the vote category of that
+		/// element, and, for an awakened hero, its un-awakened form (null otherwise).
+		/// </summary>
+		public string Element { get; set; }
+		public string VotingCategory { get; set; }
+		public HeroDef UnawakenedHeroDef { get; set; }
+
+		/// <summary>
 		/// Keeps the hero's PvE stats: the base ones and the ones before combat.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -50,6 +50,11 @@ namespace Game
 
         private int[] votes;
 
+        /// <summary>
+        /// The player's vote for the hero (category) these votes belong to.
+        /// </summary>
+        public HeroVote Vote { get; set; }
+
         public int NbVote { get { return nbVote; } set { nbVote = value; } }
         /// <summary>
         /// NbVote and Votes are set separately, and InitNbVote does not allocate Votes. The

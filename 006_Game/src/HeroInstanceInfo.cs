@@ -1,0 +1,25 @@
+using System;
+
+namespace Game
+{
+    /// <summary>
+    /// The player's copies of a hero at one star level: how many, and when the last one came.
+    /// </summary>
+    public class HeroInstanceInfo
+    {
+        public int HeroStarLevel { get; set; }
+        public DateTime LastObtained { get; set; }
+        public int HeroCopiesCount { get; set; }
+
+        public HeroInstanceInfo()
+        {
+        }
+
+        public HeroInstanceInfo(int heroStarLevel, DateTime lastObtained, int heroCopiesCount)
+        {
+            HeroStarLevel = heroStarLevel;
+            LastObtained = lastObtained;
+            HeroCopiesCount = heroCopiesCount;
+        }
+    }
+}
