@@ -121,6 +121,18 @@ namespace Game
         [Category("Progression")]
         public int XP { get; set; }
 
+        /// <summary>
+        /// The player's level, kept in the profile beside its XP.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [Category("Progression")]
+        public int Level { get; set; }
+
+        public int GetCurrentLevel()
+        {
+            return Level;
+        }
+
         public bool IsAnnoyingPerson { get; set; }
 
         /// <summary>
