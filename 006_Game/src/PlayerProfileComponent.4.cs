@@ -279,16 +279,42 @@ namespace Game
         [Aspects.NoFastBranchingAttribute]
         internal void SetLoadout(string name, Loadout loadout)
         {
+            PostPlayerLoadout?.Invoke(this);
         }
 
         [Aspects.NoFastBranchingAttribute]
         internal void SetLoadout(string name, List<int> loadout, string friendFedId, int leaderTraitIdx)
         {
+            PostPlayerLoadout?.Invoke(this);
         }
 
         [Aspects.NoFastBranchingAttribute]
         internal void SetLoadout(string name, List<HeroDef> loadout, string friendFedId, int leaderTraitIdx)
         {
+            PostPlayerLoadout?.Invoke(this);
+        }
+
+        /// <summary>
+        /// Called with the profile after each SetLoadout (the battle-rating leaderboard listens).
+        /// </summary>
+        public Action<PlayerProfileComponent> PostPlayerLoadout;
+
+        /// <summary>
+        /// The player's soft currency (gold), kept in the currencies under Currencies.Soft.
+        /// </summary>
+        public int Gold
+        {
+            get
+            {
+                int amount;
+                return currencies != null && currencies.TryGetValue(Game.Currencies.Soft, out amount) ? amount : 0;
+            }
+            set
+            {
+                if (currencies == null)
+                    currencies = new Dictionary<string, int>();
+                currencies[Game.Currencies.Soft] = value;
+            }
         }
 
         [Aspects.NoFastBranchingAttribute]
