@@ -12,7 +12,7 @@ namespace Game
 		public string Type { set { type = value; } }
 
 		string id;
-		public string Id { set { id = value; } }
+		public string Id { get { return id; } set { id = value; } }
 
 		float rate;
 		public float Rate { get { return rate; } set { rate = value; } }
@@ -42,6 +42,22 @@ namespace Game
 			minAmount = Convert.ToInt32(tableRow[9]);
 			maxAmount = Convert.ToInt32(tableRow[10]);
 			price = Convert.ToInt32(tableRow[11]);
+		}
+
+		/// <summary>
+		/// An amount drawn evenly between the row's min and max amounts, both included.
+		/// </summary>
+		protected int RollAmount()
+		{
+			return GameRandom.NonDeterministic.Next(minAmount, maxAmount + 1);
+		}
+
+		/// <summary>
+		/// What a reward drawn from a loot table tracks as its source.
+		/// </summary>
+		protected static TrackingSource RollSource
+		{
+			get { return new TrackingSource { From = Tracking.IncomeSource.Roll }; }
 		}
 
 		public abstract LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0);
