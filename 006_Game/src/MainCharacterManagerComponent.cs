@@ -161,6 +161,18 @@ namespace Game
         public void SwitchToNextCharacter() { }
 
         /// <summary>
+        /// Brings back the dead characters of the player's party, each where it fell.
+        /// </summary>
+        public void RespawnPlayerParty()
+        {
+            if (playerFaction == null)
+                return;
+            foreach (CharacterComponent character in new List<CharacterComponent>(playerFaction.CharactersInTheFaction))
+                if (character.IsDead)
+                    character.ReviveCharacter(character.GameObject.WorldPosition);
+        }
+
+        /// <summary>
         /// Create a new character on the spot and control him.
         /// </summary>
         public void SwitchMainCharacter(CharacterSpawnInfo spawnInfo) { }
