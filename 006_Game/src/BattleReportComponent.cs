@@ -59,6 +59,15 @@ namespace Game
                 {
                     spawnerComp.CharacterRespawned += OnPlayerCharacterRespawned;
                 }
+
+                World.Root.AddHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
+                World.Root.AddHandler(PlayerComponent.PlayerDestructionEvent, OnPlayerDestroyed);
+
+                PlayerPartySpawnerComponent partySpawner = GameObject.Root().GetComponent<PlayerPartySpawnerComponent>();
+                if ( partySpawner != null )
+                {
+                    partySpawner.PlayerPartySpawnedEvent += OnPlayerPartySpawned;
+                }
             }
         }
 
@@ -75,8 +84,8 @@ namespace Game
                     spawnerComp.CharacterRespawned -= OnPlayerCharacterRespawned;
                 }
 
-                MineCraftPlayerController.PlayerCreated -= OnPlayerCreated;
-                MineCraftPlayerController.PlayerDestroyed -= OnPlayerDestroyed;
+                World.Root.RemoveHandler(PlayerComponent.PlayerCreationEvent, OnPlayerCreated);
+                World.Root.RemoveHandler(PlayerComponent.PlayerDestructionEvent, OnPlayerDestroyed);
 
                 PlayerPartySpawnerComponent partySpawner = GameObject.Root().GetComponent<PlayerPartySpawnerComponent>();
                 if ( partySpawner != null )
@@ -107,7 +116,7 @@ namespace Game
         [MethodImpl( MethodImplOptions.NoInlining )]
         private void OnPlayerPartySpawned( object sender, PlayerPartySpawnedEventArgs args )
         {
-            foreach ( var member in args.characters )
+            foreach ( var member in args.SpawnedCharacters )
             {
                 CharacterComponent character = member.GetComponent<CharacterComponent>();
                 RegisterCharacter( character.GameObject );

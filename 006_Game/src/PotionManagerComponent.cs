@@ -129,11 +129,10 @@ namespace Game
 				}
 				if (num < (double)this.PotionsEarned["HealthPotion"])
 				{
-					GDNAAds component = base.ServicesManager.GetComponent<GDNAAds>();
 					Dictionary<string, object> eventParams = new Dictionary<string, object>();
 					eventParams["adType"] = "Revives";
 					eventParams["adAction"] = "click";
-					component.RecordEvent("adInteraction", eventParams);
+					DeltaDNASdk.SendEvent("adInteraction", eventParams);
 				}
 			}
 		}
@@ -166,7 +165,7 @@ namespace Game
 		{
 			if (e != null)
 			{
-				((ProfileComponent)sender).ProfileLoad -= this.ProfileLoaded;
+				((ProfileComponent)sender).RemoveHandler(ProfileComponent.ProfileLoaded, this.ProfileLoaded);
 				List<RuntimeAttribute> attributes = e.GetAttributes<PotionManagerComponent>();
 				if (attributes != null && attributes.Count > 0)
 				{
