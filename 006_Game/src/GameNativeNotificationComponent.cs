@@ -60,7 +60,7 @@ namespace Game
 
 		void GameNotificationComponent_OnStartListening(NotificationComponent notificationComponent)
 		{
-			RuleSetController = Controller<ScheduleDataTableController>();
+			RuleSetController = new ScheduleDataTableController();
 			// Passes 300 (5.0 × 60) to Initialize.
 			RuleSetController.Initialize(5.0f * 60);
 			RuleSetController.OnRefreshed -= RuleSetController_OnRefreshed;
@@ -68,17 +68,12 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Runs scheduling through Hologram with the progress bar and throbber suppressed, so a
-		/// background table refresh shows no loading UI.
+		/// Schedules the notifications again once the rule table is refreshed.
 		/// </summary>
 		async void RuleSetController_OnRefreshed(object sender)
 		{
 			// Schedule notifications after data table is loaded.
-			HologramActionScope act = new HologramActionScope();
-			act.NoProgressBar(true);
-			act.NoThrobber(true);
-
-			await Hologram.Execute(() => ScheduleNotifications(PlayerProfileComponent.Instance), action: act);
+			ScheduleNotifications(PlayerProfileComponent.Instance);
 		}
 
 		protected override void OnDestroy()
