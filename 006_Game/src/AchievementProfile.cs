@@ -314,6 +314,10 @@ namespace Game
 		
 		public Dictionary<string, AchievementState> SubAchievements
 		{
+			get
+			{
+				return this.subAchievements;
+			}
 			set
 			{
 				this._SubAchievements = value;
@@ -322,6 +326,10 @@ namespace Game
 		
 		public Dictionary<string, AchievementState> Goals
 		{
+			get
+			{
+				return this.goals;
+			}
 			set
 			{
 				this._Goals = value;
@@ -330,6 +338,10 @@ namespace Game
 
 		public Dictionary<string, AchievementState> EventBingo
 		{
+			get
+			{
+				return this.eventBingo;
+			}
 			set
 			{
 				this._EventBingo = value;

@@ -199,6 +199,37 @@ namespace Game
         }
 
         /// <summary>
+        /// The profile's value at that key, read as T; the default of T when it has none.
+        /// </summary>
+        public T Get<T>(string key)
+        {
+            Newtonsoft.Json.Linq.JToken token = Properties?[key];
+            return token == null ? default(T) : token.ToObject<T>();
+        }
+
+        /// <summary>
+        /// Sets the profile's value at that key.
+        /// </summary>
+        public void Set(string key, object value)
+        {
+            if (Properties != null)
+                Properties[key] = value == null ? Newtonsoft.Json.Linq.JValue.CreateNull() : Newtonsoft.Json.Linq.JToken.FromObject(value);
+        }
+
+        /// <summary>
+        /// Removes the profile's value at that path (keys joined by '/') and saves the profile.
+        /// </summary>
+        public async System.Threading.Tasks.Task DeleteByPathAsync(string path)
+        {
+            string[] keys = path.Split('/');
+            Newtonsoft.Json.Linq.JObject parent = Properties;
+            for (int i = 0; i < keys.Length - 1 && parent != null; i++)
+                parent = parent[keys[i]] as Newtonsoft.Json.Linq.JObject;
+            if (parent != null && parent.Remove(keys[keys.Length - 1]))
+                await SaveAsync(System.Threading.CancellationToken.None);
+        }
+
+        /// <summary>
         /// Gives the player a state for the achievement of that id, among the achievements of the
         /// given type, with the progress and the amount it needs; an existing state is replaced.
         /// </summary>
