@@ -201,7 +201,7 @@ namespace Game
 			// JoinGroupPlayTeamRoom sets it back to true.
 			if (!canAcceptInvite)
 			{
-				HudComponent.Get().SetMessage(Localize("MatchMakingInviteRefusedInviteInProgress"), null, null, null, null);
+				HudComponent.Get().SetMessage(World.Localization.Get("MatchMakingInviteRefusedInviteInProgress"), null, null, null, null);
 				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
 				SendGroupPlayInvitationAnswer(null, null, newData);
 				return;
