@@ -319,12 +319,12 @@ namespace Game
 			{
 				SkillState skillCondition = SkillCurrentState;
 				var character = CharComponent;
-				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
-				// checks. It still needs an active skill with a player controller.
-				return (SkillType == Type.Active && character != null && character.PlayerController != null)
-					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
-						   !IsSkillInUse && !character.IsUnderGodMode()
-						   && !character.Stats.IsSilenced
+				// ForceCanUseSkill skips the state, death, god mode, silence and lock checks. It
+				// still needs an active skill with an input (player or AI) to drive it.
+				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null)
+					&& (forceCanUseSkill || (skillCondition == SkillState.SkillIdle && !character.IsDead &&
+						   !IsSkillInUse && !character.Health.GodModeCheat
+						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
 			}
 		}
@@ -863,9 +863,9 @@ namespace Game
                 // The fallback order is: own filters when there is no main selector, then the
                 // selector's filters, then the area permission on the selector's owner, then any
                 // enemy including destructibles.
-                return DoesNotHaveMainTargetSelector ? targetFilters : (mainTargetSelector as SkillTargetSelectorComponent)?.UsedTargetFilters
-					?? mainTargetSelector?.OwnerObject.GetComponent<AreaPermissionComponent>()?.SkillTargetFilters
-					?? new TargetFilters(CharacterType.Enemy, true, SkillTargetFilter.AnyEnemy);
+                return DoesNotHaveMainTargetSelector ? targetFilters : mainTargetSelector?.Filters
+					?? mainTargetSelector?.Owner?.OwnerObject.GetComponent<AreaPermissionComponent>()?.SkillTargetFilters
+					?? new TargetFilters(CharacterType.Champion | CharacterType.Building | CharacterType.TeamMinion | CharacterType.NeutralCreep | CharacterType.NeutralBoss | CharacterType.MobaBuilding, true, SkillTargetFilter.AnyEnemy);
 			}
 		}
 
@@ -1416,7 +1416,7 @@ namespace Game
 			}
 			// Completes early only after the skill could finish, and only when the spell isn't
 			// tagged as interruptible hits. Silence overrides that tag.
-			if (skillCouldFinish && (Animator.Morpheme.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.IsSilenced))
+			if (skillCouldFinish && (Animator.Morpheme.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f))
 			{
                 TraceSkillStep(nameof(InterruptSkillAnimation));
 				
@@ -1457,7 +1457,7 @@ namespace Game
 			{
 				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
 			}
-			else if ((canMoveWithoutInterrupting) && charComp.Stats.IsSilenced)
+			else if ((canMoveWithoutInterrupting) && charComp.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 			{
 				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
 			}
@@ -1501,7 +1501,8 @@ namespace Game
 		{
 			// Being already in targeting mode counts as success, so reselecting doesn't report a
 			// failure.
-			var startTargetingSucceeded = skillTargeting.StartTargeting(!IsOwnerAI) || skillTargeting.IsInTargetingMode;
+			skillTargeting.StartSkillTargeting(this);
+			var startTargetingSucceeded = skillTargeting.IsTargeting;
 
 			if (startTargetingSucceeded)
 			{
@@ -1554,7 +1555,7 @@ namespace Game
 					{
 						mustFetchMainTargetSelector = false;
 
-						mainTargetSelector = GameObject.GetComponent<SkillTargetSelectorComponent>();
+						mainTargetSelector = GameObject.GetComponent<BaseTargetSelectorComponent>();
 					}
 
 					skillStackComponent.UpdateSkillTargetSelectorComponent();
@@ -1569,7 +1570,7 @@ namespace Game
 
 		public void StopTargeting(bool saveTargeting, bool canceled, bool locked)
 		{
-			skillTargeting?.StopTargeting(saveTargeting, true, canceled, !IsOwnerAI, locked);
+			skillTargeting?.StopSkillTargeting(saveTargeting, canceled, locked);
 		}
 
 		public void ShowTargeting(bool show)
@@ -1600,7 +1601,7 @@ namespace Game
 			{
                 IsSkillRequestedByPlayer = isPlayerSelection;
 				StartPreview(offset, dir);
-				skillTargeting.StopTargeting(true, true, false, false, false);
+				skillTargeting.StopSkillTargeting(true, false, false);
 				return;
 			}
 
@@ -2507,7 +2508,7 @@ namespace Game
 			public CharacterType CharacterTypes;
 			public bool TargetDestructibles;
 			public SkillTargetFilter TargetFilter;
-            public static readonly TargetFilters Default = new TargetFilters(CharacterType.Enemy, true, SkillTargetFilter.AnyEnemy);
+            public static readonly TargetFilters Default = new TargetFilters(CharacterType.Champion | CharacterType.Building | CharacterType.TeamMinion | CharacterType.NeutralCreep | CharacterType.NeutralBoss | CharacterType.MobaBuilding, true, SkillTargetFilter.AnyEnemy);
 
 			public TargetFilters(CharacterType characterTypes, bool targetDestructibles, SkillTargetFilter targetFilter)
 			{

@@ -362,6 +362,45 @@ namespace Game
             markers.Clear();
         }
 
+        /// <summary>
+        /// Shows or hides the marker objects without changing the targeted skill.
+        /// </summary>
+        public void ShowTargeting(bool show)
+        {
+            foreach (var marker in markers)
+                marker.GameObject.Enabled = show;
+        }
+
+        /// <summary>
+        /// Refreshes the area target when a skill is selected (its markers back at their initial
+        /// offsets when asked) and drops it when the skill is deselected.
+        /// </summary>
+        public void RefreshAoETarget(bool select, bool resetPosition)
+        {
+            if (!select)
+            {
+                HideTargeting();
+                return;
+            }
+
+            if (resetPosition)
+                SetInitialMarkerPosition();
+        }
+
+        /// <summary>
+        /// Places the area marker at the position the server applied the skill at.
+        /// </summary>
+        public void SetAoEPosition(Vector3 position)
+        {
+            if ((int)MarkerType.CirleAOEMarker < markers.Count)
+                markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalPosition = position;
+        }
+
+        /// <summary>
+        /// Set when the server has confirmed the line of sight of a skill applied on a target.
+        /// </summary>
+        public bool CachedLoS { get; set; }
+
         public void HideTargeting()
         {
             IsTargeting = false;
