@@ -1005,10 +1005,9 @@ namespace Game
 			OnStart_Skills(this);
 			OnStart_SkillTemplateConstants(this);
 			OnStart_ScriptEventHolders(this);
-            // gameplayComponent and its controls are dereferenced here, so both must be set by the
-            // time OnStart runs.
-            mainCharacterControls = gameplayComponent.MainCharacterControlsComponent;
-            topDownCamera = mainCharacterControls.MCTopDownCameraComponent;
+            // The level's controls and top-down camera, as the gameplay component finds its camera.
+            mainCharacterControls = World.Root.GetComponent<MainCharacterControlsComponent>(true);
+            topDownCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
 
             OnStart_TriggerSetup();
 
@@ -1063,25 +1062,8 @@ namespace Game
             }
 			else
 			{
-				var skillMap = Animator.Morpheme.NetworkEvents.EventMap;
-				if (skillMap != null && skillMap["!!SpellFinished"] != null)
-                {
-                    // The local handler unregisters itself before completing, so the finish runs
-                    // once even if the event repeats.
-                    void onSpellFinished(object sender, MorphemeEventArgs evt)
-                    {
-                        UnregisterFromMorphemeEvent(skillMap["!!SpellFinished"], onSpellFinished);
-                        CompleteSkillAfterAnimation();
-                    }
-
-                    // The clip is played before the finish event is registered.
-                    PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
-                    RegisterOnMorphemeEvent(skillMap["!!SpellFinished"], onSpellFinished, false);
-                }
-				else
 				{
-					// Without a finish event in the map, nothing would signal the animation's end,
-					// so it is ended and completed at once.
+					// Nothing signals the animation's end, so it is ended and completed at once.
 					EndSkillAnimation();
 					CompleteSkillAfterAnimation();
 				}
@@ -1214,11 +1196,6 @@ namespace Game
 		/// </summary>
 		public void EnableSkillSynchronization(bool enable)
 		{
-			// A network identity is added on both enable and disable. Only position sync follows
-			// the flag.
-			GameObject.AddNetworkIdentity();
-			GameObject.SetPositionSyncActive(enable);
-			GameObject.SetPositionSyncImmediatelyOnEnable(enable);
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
@@ -1414,9 +1391,8 @@ namespace Game
 					SkillCanBeInterrupted = true;
 				}
 			}
-			// Completes early only after the skill could finish, and only when the spell isn't
-			// tagged as interruptible hits. Silence overrides that tag.
-			if (skillCouldFinish && (Animator.Morpheme.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f))
+			// Completes early only after the skill could finish.
+			if (skillCouldFinish)
 			{
                 TraceSkillStep(nameof(InterruptSkillAnimation));
 				
@@ -1467,9 +1443,6 @@ namespace Game
             }
             else
             {
-                // Outside a preview, the non-interruptible recovery needs the spell clip to have
-                // reached its full duration.
-                Log.Assert(Animator.Morpheme.Spell.Progress >= Animator.Morpheme.Spell.Duration);
                 Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStartNotInterruptible"));
             }
 
@@ -1854,12 +1827,10 @@ namespace Game
 
 		public void PushSkillProfilingEvent(string eventName)
 		{        
-			Profiling.Skill(this).Push(eventName);
 		}
 
 		public void PopSkillProfilingEvent()
 		{
-			Profiling.Skill(this).Pop();
 		}
 		#endregion Handler
 
@@ -2145,6 +2116,16 @@ namespace Game
 			OnSkillUpdate?.Invoke(this, new SkillUpdateEventArgs(World != null ? (float)World.DeltaTime : 0f));
 		}
 
+		private void PushDamageReceivedEvent(GameObject inflictor, float amount, float amountSoakedByShield)
+		{
+			OnDamageReceivedSkillActivation?.Invoke(this, new DamageReceivedSkillTriggerEventArgs(inflictor, amount, amountSoakedByShield));
+		}
+
+		private void PushDamageDealtEvent(float amount, GameObject receiver, Damage.Type damageType, bool isCriticalHit)
+		{
+			OnSkillDamageDealt?.Invoke(this, new DamageDealtSkillTriggerEventArgs(receiver, amount, GameObject.WorldPosition, true, damageType, GameObject, isCriticalHit));
+		}
+
 		private void PushHealReceivedEvent(float amount)
 		{
 			OnHealReceivedSkillActivation?.Invoke(this, new HealReceivedSkillTriggerEventArgs(null, this, amount));
@@ -2190,6 +2171,21 @@ namespace Game
 		/// <summary>
 		/// True when the skill runs in that preview mode; for None, when it runs for real.
 		/// </summary>
+		/// <summary>
+		/// The skill's constant of that name (its row's template constants), as text; null when
+		/// the skill has none.
+		/// </summary>
+		private string GetAdditionalInfo(string key)
+		{
+			object value;
+			SkillData data = SkillData;
+			if (data == null || data.TemplateConstants == null || !data.TemplateConstants.TryGetValue(key, out value) || value == null)
+			{
+				return null;
+			}
+			return value.ToString();
+		}
+
 		private bool HasFlags(SkillPreviewState flags)
 		{
 			return flags == SkillPreviewState.None ? previewState == SkillPreviewState.None : (previewState & flags) == flags;
@@ -2255,23 +2251,6 @@ namespace Game
 		{
 			set
 			{
-				// OnSpell is subscribed only on the change from None to another state, and
-				// unsubscribed only on the change back. The handler is therefore attached at most
-				// once.
-				if (_multiplayerStartRecoveryCurrentState != MultiplayerStartRecoveryState.None && value == MultiplayerStartRecoveryState.None)
-				{
-					Animator.Morpheme.OnSpell -= OnMultiplayerStartRecoveryHit;
-				}
-				else if (_multiplayerStartRecoveryCurrentState == MultiplayerStartRecoveryState.None && value != MultiplayerStartRecoveryState.None)
-				{
-					// Without a player controller nothing is subscribed. The later removal is then
-					// a no-op.
-					if (PlayerController != null)
-					{
-						Animator.Morpheme.OnSpell += OnMultiplayerStartRecoveryHit;
-					}
-				}
-
 				_multiplayerStartRecoveryCurrentState = value;
 			}
 		}
@@ -2280,15 +2259,15 @@ namespace Game
 		#region TimingFunctions
 		private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
 		{
-            if (e.PerformedAttack)
+            if (e.Skill != null)
 			{
-				PushDamageReceivedEvent(e.Source.byDamage);
+				PushDamageReceivedEvent(e.Inflictor, e.Amount, e.DamageAmountSoakedByShield);
 			}
         }
 
         private void OnHealReceived(object sender, HealReceivedEventArgs e)
 		{
-            if (e.PerformedAttack)
+            if (e.Skill != null)
 			{
 				PushHealReceivedEvent(e.Amount);
 			}
@@ -2296,7 +2275,7 @@ namespace Game
 
 		private void OnDamageDealt(object sender, DamageDealtEventArgs e)
         {
-            PushDamageDealtEvent(e.DamageDealt, e.TargetObject);
+            PushDamageDealtEvent(e.Amount, e.Receiver, e.DamageType, e.IsCriticalHit);
         }
 
 		private void OnHealDealt(object sender, HealDealtEventArgs e)
@@ -2320,12 +2299,6 @@ namespace Game
 
 		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
 		{
-			// Matches owners by name, not reference, so objects sharing a name both pass.
-			if (owner.Name != e.owner.name)
-			{
-				return;
-			}
-
 			if (!IsHeadless)
 			{
 				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
@@ -2355,46 +2328,31 @@ namespace Game
 					}
 				case RecoveryAnimationType.Interruptible:
 					{
-						// Interruptible recovery releases roots and restarts the nav agent only
-						// when the character can move.
+						// Interruptible recovery releases roots only when the character can move.
 						charComp.StateMachine.SetRecovering(false);
 
-						Animator.Morpheme.OnSpellFinished -= OnRecoveryAnimationEnded;
 						Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoverAnimationEnd"));
-						// Clip start events are triggered again after the recovery ends.
-						Animator.Morpheme.TriggerClipStartEvents();
 
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
 						if (charComp.StateMachine.CanMove)
 						{
 							charComp.ReleaseReleasedRoots();
-
-							if (charComp.NavMeshAgent != null)
-							{
-								charComp.NavMeshAgent.isStopped = false;
-							}
 						}
 
 						break;
 					}
 				case RecoveryAnimationType.NonInterruptible:
 					{
-						Animator.Morpheme.OnSpellFinished -= OnRecoveryAnimationEnded;
 
 						charComp.StateMachine.SetRecovering(false);
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
-						// Headless instances only clear the recovery state. Facing, agent and
-						// roots are restored only where something is rendered.
+						// Headless instances only clear the recovery state. Facing and roots are
+						// restored only where something is rendered.
 						if (!IsHeadless)
 						{
 							charComp.SetAnimatorRotationToFaceForward();
-
-							if (charComp.NavMeshAgent != null)
-							{
-								charComp.NavMeshAgent.isStopped = false;
-							}
 
 							charComp.ReleaseReleasedRoots();
 						}
