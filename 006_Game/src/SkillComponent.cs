@@ -188,7 +188,7 @@ namespace Game
 		}
 
 		[Ixtarex.Sequences.Scriptable]
-		public GameMorphemeAnimatorComponent Animator { get; }
+		public GameMorphemeAnimatorComponent Animator { get; private set; }
 
 		public CharacterComponent CharComponent
 		{
@@ -1324,7 +1324,7 @@ namespace Game
 
 				// Plays and broadcasts only when the animator is on a different clip, so repeating
 				// the current index doesn't restart it.
-				if (Animator.Morpheme.ClipIndex != animationIndex)
+				if (playedClipIndex != animationIndex)
 				{
 					PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
 					BroadcastPlaySkillAnimation(animationIndex);
@@ -1386,7 +1386,7 @@ namespace Game
 				
 				// Only the clip whose index equals the clip count, 3 for a count of 3, makes the
 				// skill interruptible, unless forceInterrupt is set.
-				if ((clipIndex == Animator.Morpheme.ClipIndex) || forceInterrupt)
+				if ((clipIndex == playedClipIndex) || forceInterrupt)
 				{
 					SkillCanBeInterrupted = true;
 				}
@@ -1409,7 +1409,7 @@ namespace Game
 				// Channeling and alternative-loop skills report the animation finished only while
 				// on the clip whose index equals the clip count. On any other clip this returns
 				// without raising the event.
-				if (clipIndex != Animator.Morpheme.ClipIndex)
+				if (clipIndex != playedClipIndex)
 				{
 					return;
 				}
@@ -1971,6 +1971,7 @@ namespace Game
 			skill.elementalScaler = owner.GetComponent<ElementalScalerComponent>();
 			skill.gameDatabase = owner.GetComponent<GameDatabase>();
 			skill.skillSound = skill.GameObject.GetComponent<SkillSoundComponent>();
+			skill.Animator = owner.GetComponent<GameMorphemeAnimatorComponent>();
 			skill.random = new GameRandom();
 			skill.syncRandom = new GameRandom(0);
 		}
@@ -2018,6 +2019,125 @@ namespace Game
 			skill.UpdateDelayedCalls();
 		}
 		#endregion Skills
+		#region Skill_Animation
+		/// <summary>
+		/// The clip this skill last asked its animator to play (its animation index).
+		/// </summary>
+		private int playedClipIndex = -1;
+
+		/// <summary>
+		/// True once no animation of the skill is playing; a headless instance plays none.
+		/// </summary>
+		private bool HasAnimationFinished(SkillAnimationType animationType)
+		{
+			return IsHeadless || Animator == null || !IsSkillAnimationPlaying;
+		}
+
+		/// <summary>
+		/// Has the character's animator play the skill's current animation (clip clipIndex).
+		/// </summary>
+		private void PlaySkillClip(SkillAnimationType animationType, int clipIndex)
+		{
+			playedClipIndex = clipIndex;
+			WaitingForSkillAnimationToStart = false;
+			if (IsHeadless || Animator == null || Animator.SkillAnimator == null)
+			{
+				return;
+			}
+			IsSkillAnimationPlaying = true;
+			Animator.SkillAnimator.PlayCurrentSkillAnimation(this);
+		}
+
+		/// <summary>
+		/// Plays the clip on the other sides as the server did.
+		/// </summary>
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		public void BroadcastPlaySkillAnimation(int animationIndex)
+		{
+			CurrentSkillAnimation = animationIndex;
+			PlaySkillClip(CurrentAnimationType, animationIndex);
+		}
+
+		/// <summary>
+		/// Raises an animation event of the skill as the animator would (used where no animation
+		/// plays).
+		/// </summary>
+		private void SkillAnimationEvent(string eventName)
+		{
+			OnDiscreteAnimationEvent?.Invoke(this, new SkillMorphemeEventArgs { EventName = eventName });
+		}
+
+		/// <summary>
+		/// The running skill's state back to its rest values; a running cooldown is kept.
+		/// </summary>
+		private void ResetSkillState()
+		{
+			IsSkillInUse = false;
+			IsSkillAnimationPlaying = false;
+			WaitingForSkillAnimationToStart = false;
+			SkillCanBeInterrupted = false;
+			skillCouldFinish = false;
+			IsSkillDone = true;
+			if (SkillCurrentState != SkillState.SkillInCooldown)
+			{
+				SkillCurrentState = SkillState.SkillIdle;
+			}
+		}
+
+		/// <summary>
+		/// Ends the skill: its state is reset and OnSkillFinished is raised.
+		/// </summary>
+		private void CompleteSkill()
+		{
+			bool interrupted = !IsSkillDone && SkillCanBeInterrupted && IsSkillAnimationPlaying;
+			ResetSkillState();
+			OnSkillFinished?.Invoke(this, new SkillFinishedEventArgs(interrupted));
+		}
+
+		/// <summary>
+		/// Ends the skill once its animation is over.
+		/// </summary>
+		private void CompleteSkillAfterAnimation()
+		{
+			IsSkillAnimationPlaying = false;
+			CompleteSkill();
+		}
+
+		/// <summary>
+		/// A channeling interaction keeps the channel: the skill is no longer interruptible.
+		/// </summary>
+		private void AbortInterrupt()
+		{
+			SkillCanBeInterrupted = false;
+		}
+
+		/// <summary>
+		/// Hands the character's and its animator's events to the skill's trigger handlers.
+		/// </summary>
+		private void OnStart_TriggerSetup()
+		{
+			if (charComp == null)
+			{
+				return;
+			}
+			if (charComp.Health != null)
+			{
+				charComp.Health.DamageReceivedEvent += OnDamageReceived;
+				charComp.Health.HealReceivedEvent += OnHealReceived;
+			}
+			charComp.DamageDealtEvent += OnDamageDealt;
+			charComp.HealDealtEvent += OnHealDealt;
+			if (charComp.StateFlags != null)
+			{
+				charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagsChanged;
+			}
+			if (Animator != null && Animator.Morpheme != null)
+			{
+				Animator.Morpheme.OnDiscreteEvent += OnDiscreteMorphemeEvent;
+			}
+			AddCharacterDeathEventListener();
+		}
+		#endregion Skill_Animation
 		#region Skill_EventPushers
 		private void PushCurrentChargeCountChangedEvent()
 		{
@@ -2446,17 +2566,17 @@ namespace Game
 
 		private void AddCharacterDeathEventListener()
 		{
-			if (charComp && charComp.Status)
+			if (charComp != null)
 			{
-				charComp.StateMachine.OnCharacterDeath += OnCharacterDeathEvent;
+				World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDeathEvent);
 			}
 		}
 
 		private void RemoveCharacterDeathEventListener()
 		{
-			if (charComp && charComp.Status)
+			if (charComp != null)
 			{
-				charComp.StateMachine.OnCharacterDeath -= OnCharacterDeathEvent;
+				World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDeathEvent);
 			}
 		}
 
