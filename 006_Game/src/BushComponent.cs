@@ -181,6 +181,52 @@ namespace Game
 		}
 		Vector2 maxEdgeValue;
 		public Vector3 Position { get { return GameObject.WorldPosition; } }
+		/// <summary>
+		/// Objects inside the bush that are shown to everyone all the same (a teleport into the
+		/// bush reveals the drone).
+		/// </summary>
+		System.Collections.Generic.HashSet<IFactionVisible> revealedObjectsInsideBush = new System.Collections.Generic.HashSet<IFactionVisible>();
+
+		/// <summary>
+		/// True while the bush hides what is inside it.
+		/// </summary>
+		public bool IsVisibilityActive { get; set; } = true;
+
+		/// <summary>
+		/// Set by the grid when the last character it knew inside has left.
+		/// </summary>
+		public bool IsOut { get; set; }
+
+		/// <summary>
+		/// The characters the grid knows inside the bush.
+		/// </summary>
+		public List<CharacterComponent> CharactersInBush { get; } = new List<CharacterComponent>();
+
+		public bool Has(IFactionVisible factionVisibleObject)
+		{
+			return factionVisibleObjectsInsideBush != null && factionVisibleObjectsInsideBush.Contains(factionVisibleObject);
+		}
+
+		/// <summary>
+		/// Puts the object inside the bush, shown to everyone or hidden as the bush hides.
+		/// </summary>
+		public void Add(IFactionVisible factionVisibleObject, bool visible)
+		{
+			if (factionVisibleObjectsInsideBush == null)
+				factionVisibleObjectsInsideBush = new List<IFactionVisible>();
+			if (!factionVisibleObjectsInsideBush.Contains(factionVisibleObject))
+				factionVisibleObjectsInsideBush.Add(factionVisibleObject);
+			SetVisibility(factionVisibleObject, visible);
+		}
+
+		public void SetVisibility(IFactionVisible factionVisibleObject, bool visible)
+		{
+			if (visible)
+				revealedObjectsInsideBush.Add(factionVisibleObject);
+			else
+				revealedObjectsInsideBush.Remove(factionVisibleObject);
+		}
+
 		#region IFastAccess implementation
 		[NoInlining]
 		void IFastAccess.SetFastValue (int token, int level, object value)

@@ -128,6 +128,18 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// True for the spawner of the player's champions (it spawns a player party), false for
+        /// a guardian spawner.
+        /// </summary>
+        public bool IsChampion
+        {
+            get
+            {
+                return this.playerPartySpawner != null;
+            }
+        }
+
         public int NumberOfLives
         {
             set

@@ -20,9 +20,6 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // Raises TargetDied with the blackboard looked up from this object, not the cached
-            // field, and always succeeds.
-            InterfaceSender.sendEvent(Game.GameEventsEnum.TargetDied.ToString(), new Game.EventTargetDied(Game.BlackBoardComponent.GetBBFor(gameObject)), 0);
             result.HandleResult();
         }
     }

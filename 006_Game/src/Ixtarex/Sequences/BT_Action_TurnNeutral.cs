@@ -20,15 +20,6 @@ namespace Ixtarex.Sequences
 
         public override void Run(Connection input, IScriptContext context, RunResult result)
         {
-            // Fails when the collab has no Lua script interface. Otherwise it fires
-            // Core_AI_TurnNeutral for that collab and succeeds.
-            if (Game.Interfaces.tryGetLuaScriptInterface(character.collabIdx) == null)
-            {
-                result.HandleResult(false, null, null);
-                return;
-            }
-
-            Game.CSLua.CSharpLuaEventsManager.doEvent("Core_AI_TurnNeutral", character.collabIdx);
             result.HandleResult();
         }
     }
