@@ -17,7 +17,7 @@ namespace Ixtarex.Engine
 		[Category("Shape")]
 		public Vector3 End { [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start, end = value, radius); }
 		[Category("Shape")]
-		public float Radius { [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start, end, radius = value); }
+		public float Radius { get => radius; [MethodImpl(MethodImplOptions.NoInlining)] set => CreateCapsuleShape_private(start, end, radius = value); }
 
 		float radius, containment, roundness;
 		Vector3 start, end;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using Ixtarex.Engine;
 using System.ComponentModel;
@@ -191,46 +192,46 @@ namespace Game
                     var optimGroup = parent.Find("OptimizeGroup");
                     if (optimGroup != null)
                     {
-                        for (int i = 0; i < optimGroup.ChildCount; ++i)
+                        for (int i = 0; i < optimGroup.ChildrenCount; ++i)
                         {
-                            var largeTower = optimGroup.GetChild(i);
+                            var largeTower = optimGroup.Children.ElementAt(i);
                             var hitBoxBush = largeTower.Find("HitBox_Bush");
                             if (hitBoxBush == null)
                                 continue;
 
                             hasBushes = true;
-                            var scale = largeTower.Scale;
+                            var scale = largeTower.LocalScale;
                             // The radius uses the largest scale axis so that non-uniformly scaled
                             // bushes are still fully covered.
-                            float radius = hitBoxBush.Collider.CapsuleRay() * Math.Max(Math.Max(scale.X, scale.Y), scale.Z);
+                            float radius = hitBoxBush.GetComponent<CapsuleColliderComponent>().Radius * Math.Max(Math.Max(scale.X, scale.Y), scale.Z);
                             if (radius > maxBushHitboxRadius)
                                 maxBushHitboxRadius = radius;
 
-                            var localScale = largeTower.ChildCount > 0 ? largeTower.GetChild(0).LocalScale : largeTower.LocalScale;
-                            ExtendTo(ref minX, ref maxX, largeTower.Position.X + (hitBoxBush.LocalPosition.X - localScale.X / defaultChamp) * scale.X);
-                            ExtendTo(ref minY, ref maxY, largeTower.Position.Z + (hitBoxBush.LocalPosition.Z - localScale.Z / defaultChamp) * scale.Z);
+                            var localScale = largeTower.ChildrenCount > 0 ? largeTower.Children.ElementAt(0).LocalScale : largeTower.LocalScale;
+                            ExtendTo(ref minX, ref maxX, largeTower.WorldPosition.X + (hitBoxBush.LocalPosition.X - localScale.X / defaultChamp) * scale.X);
+                            ExtendTo(ref minY, ref maxY, largeTower.WorldPosition.Z + (hitBoxBush.LocalPosition.Z - localScale.Z / defaultChamp) * scale.Z);
                         }
                     }
                 }
 
-                var towerGroups = Ixtarex.DataTemplate.DT.GetByType<TowerGroupComponent>();
+                var towerGroups = World.Root.GetComponentsInChildren<TowerGroupComponent>();
                 if (towerGroups != null)
                 {
                     foreach (var towerGroup in towerGroups)
                     {
-                        for (int i = 0; i < towerGroup.ChildCount; ++i)
+                        for (int i = 0; i < towerGroup.GameObject.ChildrenCount; ++i)
                         {
-                            var tower = towerGroup.GetChild(i);
+                            var tower = towerGroup.GameObject.Children.ElementAt(i);
                             var localScale = tower.LocalScale;
-                            var scale = tower.Scale;
+                            var scale = tower.LocalScale;
 
-                            ExtendTo(ref minX, ref maxX, tower.Position.X + tower.Find("Hitbox_Core").LocalPosition.X * localScale.X / defaultChamp * scale.X);
-                            ExtendTo(ref minY, ref maxY, tower.Position.Z + tower.Find("Hitbox_Core").LocalPosition.Z * localScale.Z / defaultChamp * scale.Z);
+                            ExtendTo(ref minX, ref maxX, tower.WorldPosition.X + tower.Find("Hitbox_Core").LocalPosition.X * localScale.X / defaultChamp * scale.X);
+                            ExtendTo(ref minY, ref maxY, tower.WorldPosition.Z + tower.Find("Hitbox_Core").LocalPosition.Z * localScale.Z / defaultChamp * scale.Z);
                         }
                     }
                 }
 
-                var spotChampions = Ixtarex.DataTemplate.DT.GetByType<SpotChampionComponent>(true);
+                var spotChampions = World.Root.GetComponentsInChildren<SpotChampionComponent>(true);
                 if (spotChampions != null)
                 {
                     // Champion spots widen only X; Z is left unchanged.
@@ -241,7 +242,7 @@ namespace Game
                 {
                     // Used only when no spot champions exist, and only entries designated as
                     // champions count.
-                    var characterDesignationChampions = Ixtarex.DataTemplate.DT.GetByType<CharacterDesignationComponent>(true);
+                    var characterDesignationChampions = World.Root.GetComponentsInChildren<CharacterDesignationComponent>(true);
                     foreach (var characterDesignationChampion in characterDesignationChampions)
                     {
                         if (characterDesignationChampion.charDesignation != CharacterDesignation.Champion)
