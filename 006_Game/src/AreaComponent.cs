@@ -54,6 +54,12 @@ class AreaComponent : NavMeshVolumeComponent
         get;
     }
 
+    /// <summary>
+    /// The area's bit in the opened-area flags of the level's AreaPermissionComponent (set by
+    /// the level's template).
+    /// </summary>
+    public int Flag { get; set; }
+
     protected override void OnCreate()
     {
         base.OnCreate();

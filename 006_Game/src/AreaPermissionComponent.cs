@@ -43,16 +43,10 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
-            // Overwrites every range's flags: bit 1 when DefaultAreaOpened is false, 0 otherwise.
-            // This must run before the areas are opened below, or it would wipe their bits.
-            for (int i = 0; i < TnnlMassivHelpers.StaticRanges().Length; i++)
-            {
-                TnnlMassivHelpers.StaticRanges()[i].CollisionFlags = !DefaultAreaOpened ? 1 : 0;
-            }
-            
-            // Starts from the same base value as the ranges, so the later OR and AND-NOT steps
+            // Bit 1 when DefaultAreaOpened is false, 0 otherwise; the later OR and AND-NOT steps
             // only add or remove area bits on top of it.
             openedAreaFlags = !DefaultAreaOpened ? 1 : 0;
+            ApplyOpenedAreaFlags();
 
             // Client-only instances open the listed areas locally. Otherwise only the server opens
             // them when server-authoritative, while every peer does when mirrored.
@@ -119,19 +113,10 @@ namespace Game
                 return;
             }
 
-            // Only ranges that checkBoundsRange accepts against the mesh's world bounds get the
-            // bit. Opening an area twice changes nothing, because OR keeps bits that are already
-            // set.
-            for (int i = 0; i < TnnlMassivHelpers.StaticRanges().Length; i++)
-            {
-                if (TnnlMassivHelpers.checkBoundsRange(mesh.WorldBounds, TnnlMassivHelpers.StaticRanges()[i].RangeBounds) == true)
-                {
-                     TnnlMassivHelpers.StaticRanges()[i].CollisionFlags |= areaComponent.Flag;
-                }
-            }
 
             // Worked example: the base is 1, opening Flag 4 gives 5, and closing it again gives 1.
             openedAreaFlags |= areaComponent.Flag;
+            ApplyOpenedAreaFlags();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -167,17 +152,18 @@ namespace Game
                 return;
             }
             
-            for (int i = 0; i < TnnlMassivHelpers.StaticRanges().Length; i++)
-            {
-                if (TnnlMassivHelpers.checkBoundsRange(mesh.WorldBounds, TnnlMassivHelpers.StaticRanges()[i].RangeBounds) == true)
-                {
-                    // Clears only this area's bit. If two areas share a bit, closing one also
-                    // clears it for the other.
-                    TnnlMassivHelpers.StaticRanges()[i].CollisionFlags &= ~areaComponent.Flag;
-                }
-            }
             
             openedAreaFlags &= ~areaComponent.Flag;
+            ApplyOpenedAreaFlags();
+        }
+
+        /// <summary>
+        /// The nav queries of the level path only through the opened areas.
+        /// </summary>
+        private void ApplyOpenedAreaFlags()
+        {
+            foreach (NavQueryComponent navQuery in World.Root.GetComponentsInChildren<NavQueryComponent>())
+                navQuery.SetIncludeFlags(openedAreaFlags);
         }
 
         public class Area

@@ -15,12 +15,12 @@ namespace Game
 		/// </summary>
 		protected override void OnCreate()
 		{
-			multiplayer = Ixtarex.Engine.GeneralManager.GetManagerComponent<MultiplayerComponent>();
+			multiplayer = World.Root.GetComponent<MultiplayerComponent>(true);
 			if(multiplayer != null)
 			{
 				if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
 				{
-					Ixtarex.Engine.GeneralManager.GetManagerComponent<AuraManagerComponent>().CharacterDeathEvent += OnCharacterDead;
+					World.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
 				}
 			}
 		}
@@ -31,13 +31,13 @@ namespace Game
 			{
 				if(new Game.Util.ApplicationRole(World).IsMultiplayerServer)
 				{
-					Ixtarex.Engine.GeneralManager.GetManagerComponent<AuraManagerComponent>().CharacterDeathEvent -= OnCharacterDead;
+					World.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDead);
 				}
 			}
 		}
 
 		/// <summary>
-		/// Runs once for each character death reported by the aura manager, and only on the server.
+		/// Runs once for each character death routed through the world, and only on the server.
 		/// </summary>
 		private void OnCharacterDead(IRoutedEventNode sender, CharacterDeathEventArgs e)
 		{

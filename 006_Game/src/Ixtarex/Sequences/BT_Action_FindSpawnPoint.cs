@@ -38,7 +38,7 @@ namespace Ixtarex.Sequences
                 return;
             }
 
-            NavCharacterWander navChaWan = character.NavCharacterWander;
+            NavCharacterWander navChaWan = character.GameObject.GetComponent<NavCharacterWander>();
 
             if (navChaWan == null)
             {
