@@ -188,7 +188,7 @@ namespace Game
 		}
 
 		[Ixtarex.Sequences.Scriptable]
-		public GameMorphemeAnimatorComponent Animator { get; }
+		public GameMorphemeAnimatorComponent Animator { get; private set; }
 
 		public CharacterComponent CharComponent
 		{
@@ -319,12 +319,12 @@ namespace Game
 			{
 				SkillState skillCondition = SkillCurrentState;
 				var character = CharComponent;
-				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
-				// checks. It still needs an active skill with a player controller.
-				return (SkillType == Type.Active && character != null && character.PlayerController != null)
-					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
-						   !IsSkillInUse && !character.IsUnderGodMode()
-						   && !character.Stats.IsSilenced
+				// ForceCanUseSkill skips the state, death, god mode, silence and lock checks. It
+				// still needs an active skill with an input (player or AI) to drive it.
+				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null)
+					&& (forceCanUseSkill || (skillCondition == SkillState.SkillIdle && !character.IsDead &&
+						   !IsSkillInUse && !character.Health.GodModeCheat
+						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
 			}
 		}
@@ -863,9 +863,9 @@ namespace Game
                 // The fallback order is: own filters when there is no main selector, then the
                 // selector's filters, then the area permission on the selector's owner, then any
                 // enemy including destructibles.
-                return DoesNotHaveMainTargetSelector ? targetFilters : (mainTargetSelector as SkillTargetSelectorComponent)?.UsedTargetFilters
-					?? mainTargetSelector?.OwnerObject.GetComponent<AreaPermissionComponent>()?.SkillTargetFilters
-					?? new TargetFilters(CharacterType.Enemy, true, SkillTargetFilter.AnyEnemy);
+                return DoesNotHaveMainTargetSelector ? targetFilters : mainTargetSelector?.Filters
+					?? mainTargetSelector?.Owner?.OwnerObject.GetComponent<AreaPermissionComponent>()?.SkillTargetFilters
+					?? new TargetFilters(CharacterType.Champion | CharacterType.Building | CharacterType.TeamMinion | CharacterType.NeutralCreep | CharacterType.NeutralBoss | CharacterType.MobaBuilding, true, SkillTargetFilter.AnyEnemy);
 			}
 		}
 
@@ -1005,10 +1005,9 @@ namespace Game
 			OnStart_Skills(this);
 			OnStart_SkillTemplateConstants(this);
 			OnStart_ScriptEventHolders(this);
-            // gameplayComponent and its controls are dereferenced here, so both must be set by the
-            // time OnStart runs.
-            mainCharacterControls = gameplayComponent.MainCharacterControlsComponent;
-            topDownCamera = mainCharacterControls.MCTopDownCameraComponent;
+            // The level's controls and top-down camera, as the gameplay component finds its camera.
+            mainCharacterControls = World.Root.GetComponent<MainCharacterControlsComponent>(true);
+            topDownCamera = World.Root.GetComponent<TopDownCameraComponent>(true);
 
             OnStart_TriggerSetup();
 
@@ -1063,25 +1062,8 @@ namespace Game
             }
 			else
 			{
-				var skillMap = Animator.Morpheme.NetworkEvents.EventMap;
-				if (skillMap != null && skillMap["!!SpellFinished"] != null)
-                {
-                    // The local handler unregisters itself before completing, so the finish runs
-                    // once even if the event repeats.
-                    void onSpellFinished(object sender, MorphemeEventArgs evt)
-                    {
-                        UnregisterFromMorphemeEvent(skillMap["!!SpellFinished"], onSpellFinished);
-                        CompleteSkillAfterAnimation();
-                    }
-
-                    // The clip is played before the finish event is registered.
-                    PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
-                    RegisterOnMorphemeEvent(skillMap["!!SpellFinished"], onSpellFinished, false);
-                }
-				else
 				{
-					// Without a finish event in the map, nothing would signal the animation's end,
-					// so it is ended and completed at once.
+					// Nothing signals the animation's end, so it is ended and completed at once.
 					EndSkillAnimation();
 					CompleteSkillAfterAnimation();
 				}
@@ -1214,11 +1196,6 @@ namespace Game
 		/// </summary>
 		public void EnableSkillSynchronization(bool enable)
 		{
-			// A network identity is added on both enable and disable. Only position sync follows
-			// the flag.
-			GameObject.AddNetworkIdentity();
-			GameObject.SetPositionSyncActive(enable);
-			GameObject.SetPositionSyncImmediatelyOnEnable(enable);
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
@@ -1347,7 +1324,7 @@ namespace Game
 
 				// Plays and broadcasts only when the animator is on a different clip, so repeating
 				// the current index doesn't restart it.
-				if (Animator.Morpheme.ClipIndex != animationIndex)
+				if (playedClipIndex != animationIndex)
 				{
 					PlaySkillClip(CurrentAnimationType, CurrentSkillAnimation);
 					BroadcastPlaySkillAnimation(animationIndex);
@@ -1409,14 +1386,13 @@ namespace Game
 				
 				// Only the clip whose index equals the clip count, 3 for a count of 3, makes the
 				// skill interruptible, unless forceInterrupt is set.
-				if ((clipIndex == Animator.Morpheme.ClipIndex) || forceInterrupt)
+				if ((clipIndex == playedClipIndex) || forceInterrupt)
 				{
 					SkillCanBeInterrupted = true;
 				}
 			}
-			// Completes early only after the skill could finish, and only when the spell isn't
-			// tagged as interruptible hits. Silence overrides that tag.
-			if (skillCouldFinish && (Animator.Morpheme.SpellAnimationTag != (int)SkillAnimationState.InterruptibleHits || charComp.Stats.IsSilenced))
+			// Completes early only after the skill could finish.
+			if (skillCouldFinish)
 			{
                 TraceSkillStep(nameof(InterruptSkillAnimation));
 				
@@ -1433,7 +1409,7 @@ namespace Game
 				// Channeling and alternative-loop skills report the animation finished only while
 				// on the clip whose index equals the clip count. On any other clip this returns
 				// without raising the event.
-				if (clipIndex != Animator.Morpheme.ClipIndex)
+				if (clipIndex != playedClipIndex)
 				{
 					return;
 				}
@@ -1457,7 +1433,7 @@ namespace Game
 			{
 				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
 			}
-			else if ((canMoveWithoutInterrupting) && charComp.Stats.IsSilenced)
+			else if ((canMoveWithoutInterrupting) && charComp.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 			{
 				Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStart"));
 			}
@@ -1467,9 +1443,6 @@ namespace Game
             }
             else
             {
-                // Outside a preview, the non-interruptible recovery needs the spell clip to have
-                // reached its full duration.
-                Log.Assert(Animator.Morpheme.Spell.Progress >= Animator.Morpheme.Spell.Duration);
                 Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoveryAnimationStartNotInterruptible"));
             }
 
@@ -1501,7 +1474,8 @@ namespace Game
 		{
 			// Being already in targeting mode counts as success, so reselecting doesn't report a
 			// failure.
-			var startTargetingSucceeded = skillTargeting.StartTargeting(!IsOwnerAI) || skillTargeting.IsInTargetingMode;
+			skillTargeting.StartSkillTargeting(this);
+			var startTargetingSucceeded = skillTargeting.IsTargeting;
 
 			if (startTargetingSucceeded)
 			{
@@ -1554,7 +1528,7 @@ namespace Game
 					{
 						mustFetchMainTargetSelector = false;
 
-						mainTargetSelector = GameObject.GetComponent<SkillTargetSelectorComponent>();
+						mainTargetSelector = GameObject.GetComponent<BaseTargetSelectorComponent>();
 					}
 
 					skillStackComponent.UpdateSkillTargetSelectorComponent();
@@ -1569,7 +1543,7 @@ namespace Game
 
 		public void StopTargeting(bool saveTargeting, bool canceled, bool locked)
 		{
-			skillTargeting?.StopTargeting(saveTargeting, true, canceled, !IsOwnerAI, locked);
+			skillTargeting?.StopSkillTargeting(saveTargeting, canceled, locked);
 		}
 
 		public void ShowTargeting(bool show)
@@ -1600,7 +1574,7 @@ namespace Game
 			{
                 IsSkillRequestedByPlayer = isPlayerSelection;
 				StartPreview(offset, dir);
-				skillTargeting.StopTargeting(true, true, false, false, false);
+				skillTargeting.StopSkillTargeting(true, false, false);
 				return;
 			}
 
@@ -1853,12 +1827,10 @@ namespace Game
 
 		public void PushSkillProfilingEvent(string eventName)
 		{        
-			Profiling.Skill(this).Push(eventName);
 		}
 
 		public void PopSkillProfilingEvent()
 		{
-			Profiling.Skill(this).Pop();
 		}
 		#endregion Handler
 
@@ -1999,6 +1971,7 @@ namespace Game
 			skill.elementalScaler = owner.GetComponent<ElementalScalerComponent>();
 			skill.gameDatabase = owner.GetComponent<GameDatabase>();
 			skill.skillSound = skill.GameObject.GetComponent<SkillSoundComponent>();
+			skill.Animator = owner.GetComponent<GameMorphemeAnimatorComponent>();
 			skill.random = new GameRandom();
 			skill.syncRandom = new GameRandom(0);
 		}
@@ -2046,6 +2019,125 @@ namespace Game
 			skill.UpdateDelayedCalls();
 		}
 		#endregion Skills
+		#region Skill_Animation
+		/// <summary>
+		/// The clip this skill last asked its animator to play (its animation index).
+		/// </summary>
+		private int playedClipIndex = -1;
+
+		/// <summary>
+		/// True once no animation of the skill is playing; a headless instance plays none.
+		/// </summary>
+		private bool HasAnimationFinished(SkillAnimationType animationType)
+		{
+			return IsHeadless || Animator == null || !IsSkillAnimationPlaying;
+		}
+
+		/// <summary>
+		/// Has the character's animator play the skill's current animation (clip clipIndex).
+		/// </summary>
+		private void PlaySkillClip(SkillAnimationType animationType, int clipIndex)
+		{
+			playedClipIndex = clipIndex;
+			WaitingForSkillAnimationToStart = false;
+			if (IsHeadless || Animator == null || Animator.SkillAnimator == null)
+			{
+				return;
+			}
+			IsSkillAnimationPlaying = true;
+			Animator.SkillAnimator.PlayCurrentSkillAnimation(this);
+		}
+
+		/// <summary>
+		/// Plays the clip on the other sides as the server did.
+		/// </summary>
+		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		public void BroadcastPlaySkillAnimation(int animationIndex)
+		{
+			CurrentSkillAnimation = animationIndex;
+			PlaySkillClip(CurrentAnimationType, animationIndex);
+		}
+
+		/// <summary>
+		/// Raises an animation event of the skill as the animator would (used where no animation
+		/// plays).
+		/// </summary>
+		private void SkillAnimationEvent(string eventName)
+		{
+			OnDiscreteAnimationEvent?.Invoke(this, new SkillMorphemeEventArgs { EventName = eventName });
+		}
+
+		/// <summary>
+		/// The running skill's state back to its rest values; a running cooldown is kept.
+		/// </summary>
+		private void ResetSkillState()
+		{
+			IsSkillInUse = false;
+			IsSkillAnimationPlaying = false;
+			WaitingForSkillAnimationToStart = false;
+			SkillCanBeInterrupted = false;
+			skillCouldFinish = false;
+			IsSkillDone = true;
+			if (SkillCurrentState != SkillState.SkillInCooldown)
+			{
+				SkillCurrentState = SkillState.SkillIdle;
+			}
+		}
+
+		/// <summary>
+		/// Ends the skill: its state is reset and OnSkillFinished is raised.
+		/// </summary>
+		private void CompleteSkill()
+		{
+			bool interrupted = !IsSkillDone && SkillCanBeInterrupted && IsSkillAnimationPlaying;
+			ResetSkillState();
+			OnSkillFinished?.Invoke(this, new SkillFinishedEventArgs(interrupted));
+		}
+
+		/// <summary>
+		/// Ends the skill once its animation is over.
+		/// </summary>
+		private void CompleteSkillAfterAnimation()
+		{
+			IsSkillAnimationPlaying = false;
+			CompleteSkill();
+		}
+
+		/// <summary>
+		/// A channeling interaction keeps the channel: the skill is no longer interruptible.
+		/// </summary>
+		private void AbortInterrupt()
+		{
+			SkillCanBeInterrupted = false;
+		}
+
+		/// <summary>
+		/// Hands the character's and its animator's events to the skill's trigger handlers.
+		/// </summary>
+		private void OnStart_TriggerSetup()
+		{
+			if (charComp == null)
+			{
+				return;
+			}
+			if (charComp.Health != null)
+			{
+				charComp.Health.DamageReceivedEvent += OnDamageReceived;
+				charComp.Health.HealReceivedEvent += OnHealReceived;
+			}
+			charComp.DamageDealtEvent += OnDamageDealt;
+			charComp.HealDealtEvent += OnHealDealt;
+			if (charComp.StateFlags != null)
+			{
+				charComp.StateFlags.StateFlagChanged += OnCharacterStateFlagsChanged;
+			}
+			if (Animator != null && Animator.Morpheme != null)
+			{
+				Animator.Morpheme.OnDiscreteEvent += OnDiscreteMorphemeEvent;
+			}
+			AddCharacterDeathEventListener();
+		}
+		#endregion Skill_Animation
 		#region Skill_EventPushers
 		private void PushCurrentChargeCountChangedEvent()
 		{
@@ -2144,6 +2236,16 @@ namespace Game
 			OnSkillUpdate?.Invoke(this, new SkillUpdateEventArgs(World != null ? (float)World.DeltaTime : 0f));
 		}
 
+		private void PushDamageReceivedEvent(GameObject inflictor, float amount, float amountSoakedByShield)
+		{
+			OnDamageReceivedSkillActivation?.Invoke(this, new DamageReceivedSkillTriggerEventArgs(inflictor, amount, amountSoakedByShield));
+		}
+
+		private void PushDamageDealtEvent(float amount, GameObject receiver, Damage.Type damageType, bool isCriticalHit)
+		{
+			OnSkillDamageDealt?.Invoke(this, new DamageDealtSkillTriggerEventArgs(receiver, amount, GameObject.WorldPosition, true, damageType, GameObject, isCriticalHit));
+		}
+
 		private void PushHealReceivedEvent(float amount)
 		{
 			OnHealReceivedSkillActivation?.Invoke(this, new HealReceivedSkillTriggerEventArgs(null, this, amount));
@@ -2189,6 +2291,21 @@ namespace Game
 		/// <summary>
 		/// True when the skill runs in that preview mode; for None, when it runs for real.
 		/// </summary>
+		/// <summary>
+		/// The skill's constant of that name (its row's template constants), as text; null when
+		/// the skill has none.
+		/// </summary>
+		private string GetAdditionalInfo(string key)
+		{
+			object value;
+			SkillData data = SkillData;
+			if (data == null || data.TemplateConstants == null || !data.TemplateConstants.TryGetValue(key, out value) || value == null)
+			{
+				return null;
+			}
+			return value.ToString();
+		}
+
 		private bool HasFlags(SkillPreviewState flags)
 		{
 			return flags == SkillPreviewState.None ? previewState == SkillPreviewState.None : (previewState & flags) == flags;
@@ -2254,23 +2371,6 @@ namespace Game
 		{
 			set
 			{
-				// OnSpell is subscribed only on the change from None to another state, and
-				// unsubscribed only on the change back. The handler is therefore attached at most
-				// once.
-				if (_multiplayerStartRecoveryCurrentState != MultiplayerStartRecoveryState.None && value == MultiplayerStartRecoveryState.None)
-				{
-					Animator.Morpheme.OnSpell -= OnMultiplayerStartRecoveryHit;
-				}
-				else if (_multiplayerStartRecoveryCurrentState == MultiplayerStartRecoveryState.None && value != MultiplayerStartRecoveryState.None)
-				{
-					// Without a player controller nothing is subscribed. The later removal is then
-					// a no-op.
-					if (PlayerController != null)
-					{
-						Animator.Morpheme.OnSpell += OnMultiplayerStartRecoveryHit;
-					}
-				}
-
 				_multiplayerStartRecoveryCurrentState = value;
 			}
 		}
@@ -2279,15 +2379,15 @@ namespace Game
 		#region TimingFunctions
 		private void OnDamageReceived(object sender, DamageReceivedEventArgs e)
 		{
-            if (e.PerformedAttack)
+            if (e.Skill != null)
 			{
-				PushDamageReceivedEvent(e.Source.byDamage);
+				PushDamageReceivedEvent(e.Inflictor, e.Amount, e.DamageAmountSoakedByShield);
 			}
         }
 
         private void OnHealReceived(object sender, HealReceivedEventArgs e)
 		{
-            if (e.PerformedAttack)
+            if (e.Skill != null)
 			{
 				PushHealReceivedEvent(e.Amount);
 			}
@@ -2295,7 +2395,7 @@ namespace Game
 
 		private void OnDamageDealt(object sender, DamageDealtEventArgs e)
         {
-            PushDamageDealtEvent(e.DamageDealt, e.TargetObject);
+            PushDamageDealtEvent(e.Amount, e.Receiver, e.DamageType, e.IsCriticalHit);
         }
 
 		private void OnHealDealt(object sender, HealDealtEventArgs e)
@@ -2319,12 +2419,6 @@ namespace Game
 
 		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
 		{
-			// Matches owners by name, not reference, so objects sharing a name both pass.
-			if (owner.Name != e.owner.name)
-			{
-				return;
-			}
-
 			if (!IsHeadless)
 			{
 				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
@@ -2354,46 +2448,31 @@ namespace Game
 					}
 				case RecoveryAnimationType.Interruptible:
 					{
-						// Interruptible recovery releases roots and restarts the nav agent only
-						// when the character can move.
+						// Interruptible recovery releases roots only when the character can move.
 						charComp.StateMachine.SetRecovering(false);
 
-						Animator.Morpheme.OnSpellFinished -= OnRecoveryAnimationEnded;
 						Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoverAnimationEnd"));
-						// Clip start events are triggered again after the recovery ends.
-						Animator.Morpheme.TriggerClipStartEvents();
 
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
 						if (charComp.StateMachine.CanMove)
 						{
 							charComp.ReleaseReleasedRoots();
-
-							if (charComp.NavMeshAgent != null)
-							{
-								charComp.NavMeshAgent.isStopped = false;
-							}
 						}
 
 						break;
 					}
 				case RecoveryAnimationType.NonInterruptible:
 					{
-						Animator.Morpheme.OnSpellFinished -= OnRecoveryAnimationEnded;
 
 						charComp.StateMachine.SetRecovering(false);
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
 
-						// Headless instances only clear the recovery state. Facing, agent and
-						// roots are restored only where something is rendered.
+						// Headless instances only clear the recovery state. Facing and roots are
+						// restored only where something is rendered.
 						if (!IsHeadless)
 						{
 							charComp.SetAnimatorRotationToFaceForward();
-
-							if (charComp.NavMeshAgent != null)
-							{
-								charComp.NavMeshAgent.isStopped = false;
-							}
 
 							charComp.ReleaseReleasedRoots();
 						}
@@ -2487,17 +2566,17 @@ namespace Game
 
 		private void AddCharacterDeathEventListener()
 		{
-			if (charComp && charComp.Status)
+			if (charComp != null)
 			{
-				charComp.StateMachine.OnCharacterDeath += OnCharacterDeathEvent;
+				World.Root.AddHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDeathEvent);
 			}
 		}
 
 		private void RemoveCharacterDeathEventListener()
 		{
-			if (charComp && charComp.Status)
+			if (charComp != null)
 			{
-				charComp.StateMachine.OnCharacterDeath -= OnCharacterDeathEvent;
+				World.Root.RemoveHandler(CharacterComponent.CharacterDeathEvent, OnCharacterDeathEvent);
 			}
 		}
 
@@ -2507,7 +2586,7 @@ namespace Game
 			public CharacterType CharacterTypes;
 			public bool TargetDestructibles;
 			public SkillTargetFilter TargetFilter;
-            public static readonly TargetFilters Default = new TargetFilters(CharacterType.Enemy, true, SkillTargetFilter.AnyEnemy);
+            public static readonly TargetFilters Default = new TargetFilters(CharacterType.Champion | CharacterType.Building | CharacterType.TeamMinion | CharacterType.NeutralCreep | CharacterType.NeutralBoss | CharacterType.MobaBuilding, true, SkillTargetFilter.AnyEnemy);
 
 			public TargetFilters(CharacterType characterTypes, bool targetDestructibles, SkillTargetFilter targetFilter)
 			{
