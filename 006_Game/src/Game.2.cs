@@ -640,6 +640,7 @@ namespace Game
         ChampionEvent,
         GuildWar,
         ReadySpearThrow,
+        LegacySinglePlayer,
     }
 
     public enum GearPowerUpStatus

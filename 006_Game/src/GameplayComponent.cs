@@ -142,6 +142,17 @@ namespace Game
 
         protected override void OnCreate()
         {
+            GameManager.GameMode = GameMode.LegacySinglePlayer;
+
+            LMAIHelper.StopListeningEventIfInVector(this, "OnCreate");
+            LMAIHelper.ListenEventIfNotInVector(this, "OnCreate");
+
+            // Both subscriptions are undone in OnDestroy; any new subscription here needs a
+            // matching removal there.
+            GameManager.PreferencesManager.SavePreferences += SavePreferences;
+
+            GameManager.LoadingScreen.OnFadeOutLoading += GarbageCollect;
+            GridComponent.Initialize(GameObject);
 
             // The world instance is loaded only when a child named PoolManagerInWorld exists. That
             // child must carry a WorldInstanceComponent, because the GetComponent result is used
@@ -158,15 +169,45 @@ namespace Game
         /// </summary>
         protected override void OnDestroy()
         {
+            GameManager.PreferencesManager.SavePreferences -= SavePreferences;
+
+            GameManager.LoadingScreen.OnFadeOutLoading -= GarbageCollect;
+
+            GridComponent.Uninitialize();
         }
 
         /// <summary>
-        /// Static, so a subscription does not hold this instance.
+        /// Static, so the OnCreate subscription does not hold this instance. The work runs as a
+        /// coroutine on the scene manager.
         /// </summary>
         private static void GarbageCollect(object sender, System.EventArgs e)
         {
-            // Force garbage collector
+            // Force garbage collector and unload unused assets
+            GameManager.SceneManager.StartCoroutine(ForceGCAndUnLoad());
+        }
+
+        /// <summary>
+        /// Collects the garbage, lets the finalizers run over the next frame, then collects what
+        /// they released.
+        /// </summary>
+        private static System.Collections.IEnumerator ForceGCAndUnLoad()
+        {
             GC.Collect();
+            yield return null;
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+        }
+
+        /// <summary>
+        /// Stores the debug sound settings with the user preferences.
+        /// </summary>
+        private void SavePreferences(object sender, EventArgs e)
+        {
+            AppPreferences.SetPreference("Gameplay.MuteSounds", muteSounds);
+            AppPreferences.SetPreference("Gameplay.MasterVolume", masterVolume);
+            AppPreferences.SetPreference("Gameplay.UIVolume", uiVolume);
+            AppPreferences.SetPreference("Gameplay.CharacterSkillVolume", characterSkillVolume);
+            AppPreferences.SetPreference("Gameplay.EnvironmentVolume", environmentVolume);
         }
 
         /// <summary>
@@ -316,19 +357,13 @@ namespace Game
         [Scriptable]
         public void KillAllEnemies()
         {
-            // The enemy characters of the factions on this component's object die.
-            foreach (FactionComponent faction in GameObject.GetComponents<FactionComponent>().ToArray())
-                foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.Where(x => x.Role == CharacterRole.Enemy).ToArray())
-                    character.Health.Kill();
+            GameManager.GameplayManager.KillAllEnemies(GameObject);
         }
 
         [Scriptable]
         public void KillAllCharacters(bool disableFade = false)
         {
-            // Every living character of the factions on this component's object dies.
-            foreach (FactionComponent faction in GameObject.GetComponents<FactionComponent>().ToArray())
-                foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.ToArray())
-                    character.Health.Kill();
+            GameManager.GameplayManager.KillAllCharacters(GameObject, disableFade);
         }
         
         [Scriptable]
@@ -375,6 +410,7 @@ namespace Game
         [Debug("Debug")]
         public static void ToggleInfoBar()
         {
+            GameManager.GameplayManager.InfoBar.Enabled = !GameManager.GameplayManager.InfoBar.Enabled;
         }
 
         [Debug("Debug")]
@@ -451,17 +487,17 @@ namespace Game
         {
             get
             {
-                return (GameDatabase.Instance?.DebugLevelList ?? new List<string>()).ToDictionary(x => x, x => (object)x);
+                return GameManager.GameplayManager.LevelInfoDictionary.Keys.ToDictionary(x => x, x => (object)x);
             }
         }
 
         [Debug("Gameplay")]
         public static void LoadLevel([DebugMethodParam("AvailableLevelPaths")] string levelPath)
         {
-            // Does nothing when there is no running world.
-            if (GameApplication.Instance?.World != null)
+            // Does nothing when there is no gameplay manager.
+            if (GameManager.GameplayManager != null)
             {
-                GameApplication.Instance.World.LoadLevel(levelPath);
+                GameManager.GameplayManager.LoadLevel(levelPath);
             }
         }
 

@@ -49,6 +49,28 @@ namespace Game
         }
         #endregion
 
+        /// <summary>
+        /// The game manager object: the level object carrying the GameplayComponent, from which the
+        /// grid is built. Set by Initialize, cleared by Uninitialize.
+        /// </summary>
+        private static GameObject gameManager;
+
+        /// <summary>
+        /// Gives the grid the level object it is built from (GameplayComponent.OnCreate).
+        /// </summary>
+        public static void Initialize(GameObject gameManagerObject)
+        {
+            gameManager = gameManagerObject;
+        }
+
+        /// <summary>
+        /// Forgets the level object (GameplayComponent.OnDestroy).
+        /// </summary>
+        public static void Uninitialize()
+        {
+            gameManager = null;
+        }
+
         private Dictionary<FactionComponent, List<TowerComponent>> towers = new Dictionary<FactionComponent, List<TowerComponent>>();
         public List<CharacterComponent> champions = new List<CharacterComponent>();
         public List<CharacterComponent> characters = new List<CharacterComponent>();
