@@ -197,9 +197,15 @@ namespace Game
         /// </summary>
         public static GameDatabase Instance { get; private set; }
 
+        /// <summary>
+        /// The game's data file (002's tab format) that the tables are read from.
+        /// </summary>
+        public string ServerDatabasePath { get; set; }
+
         protected override void OnCreate()
         {
             Instance = this;
+            OnCreateThreaded();
             foreach (string levelName in debugLevelList)
             {
                 #if UNITY_EDITOR
@@ -233,50 +239,49 @@ namespace Game
             _BRCombatAdjustments = new List<BRCombatAdjustment>();
             _statCaps = new Dictionary<Stats.Type, StatCap>();
             
-            AppEntryPoint ep = AppEntryPoint.GetEntryPoint();
-            GameplayComponent gameplay = ep.GetComponentOnNodeRecursive<GameplayComponent>();
-            PlayerProfileComponent profile = gameplay.Profile;
+            GameplayComponent gameplay = World.Root.GetComponent<GameplayComponent>(true);
+            PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 
-            championsDatabaseLoader = new DatabaseLoader("ServerDatabaseLoader");
-            championsDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            championsDatabaseLoader.DatabaseChanged += OnChampionDatabaseChanged;
+            championsDatabaseLoader = new DatabaseLoader();
+            championsDatabaseLoader.Load(ServerDatabasePath, World);
+            championsDatabaseLoader.TablesChanged += OnChampionDatabaseChanged;
 
-            mobaChampionsDatabaseLoader = new DatabaseLoader("MOBAServerDatabaseLoader");
-            mobaChampionsDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            mobaChampionsDatabaseLoader.DatabaseChanged += OnMOBAChampionsDatabaseChanged;
+            mobaChampionsDatabaseLoader = new DatabaseLoader();
+            mobaChampionsDatabaseLoader.Load(ServerDatabasePath, World);
+            mobaChampionsDatabaseLoader.TablesChanged += OnMOBAChampionsDatabaseChanged;
 
             ChampionsDatabaseLoader = championsDatabaseLoader;
             MOBAChampionsDatabaseLoader = mobaChampionsDatabaseLoader;
 
             //GET COMBAT EQUATIONS
-            combatDatabaseLoader = new DatabaseLoader("CombatDatabaseLoader");
-            combatDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            combatDatabaseLoader.DatabaseChanged += OnCombatDataDatabaseChanged;
+            combatDatabaseLoader = new DatabaseLoader();
+            combatDatabaseLoader.Load(ServerDatabasePath, World);
+            combatDatabaseLoader.TablesChanged += OnCombatDataDatabaseChanged;
 
             //GET MOBA COMBAT EQUATIONS 
-            combatEquationsMOBADatabaseLoader = new DatabaseLoader("MOBACombatEquationsDatabaseLoader");
-            combatEquationsMOBADatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            combatEquationsMOBADatabaseLoader.DatabaseChanged += OnCombatEquationsMOBADatabaseChanged;
+            combatEquationsMOBADatabaseLoader = new DatabaseLoader();
+            combatEquationsMOBADatabaseLoader.Load(ServerDatabasePath, World);
+            combatEquationsMOBADatabaseLoader.TablesChanged += OnCombatEquationsMOBADatabaseChanged;
 
             //GET SKILL DATA
-            skillsDatabaseLoader = new DatabaseLoader("SkillsDatabaseLoader");
-            skillsDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            skillsDatabaseLoader.DatabaseChanged += OnSkillsDatabaseChanged;
+            skillsDatabaseLoader = new DatabaseLoader();
+            skillsDatabaseLoader.Load(ServerDatabasePath, World);
+            skillsDatabaseLoader.TablesChanged += OnSkillsDatabaseChanged;
 
             //GET LOADING HINT DATA
-            loadingHintsDatabaseLoader = new DatabaseLoader("LoadingHintsDatabaseLoader");
-            loadingHintsDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            loadingHintsDatabaseLoader.DatabaseChanged += OnLoadingHintDatabaseChanged;
+            loadingHintsDatabaseLoader = new DatabaseLoader();
+            loadingHintsDatabaseLoader.Load(ServerDatabasePath, World);
+            loadingHintsDatabaseLoader.TablesChanged += OnLoadingHintDatabaseChanged;
 
             //GET Question marks
-            questionMarksDatabaseLoader = new DatabaseLoader("QuestionMarksDatabaseLoader");
-            questionMarksDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            questionMarksDatabaseLoader.DatabaseChanged += OnQuestionMarkDatabaseChanged;
+            questionMarksDatabaseLoader = new DatabaseLoader();
+            questionMarksDatabaseLoader.Load(ServerDatabasePath, World);
+            questionMarksDatabaseLoader.TablesChanged += OnQuestionMarkDatabaseChanged;
 
             //GET Social HUB
-            socialHUBDatabaseLoader = new DatabaseLoader("SocialHUBDatabaseLoader");
-            socialHUBDatabaseLoader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-            socialHUBDatabaseLoader.DatabaseChanged += OnSocialHUBDatabaseChanged;
+            socialHUBDatabaseLoader = new DatabaseLoader();
+            socialHUBDatabaseLoader.Load(ServerDatabasePath, World);
+            socialHUBDatabaseLoader.TablesChanged += OnSocialHUBDatabaseChanged;
             SplitChampionDatabaseLoader = new List<DatabaseLoader>();
             if (splitChampionDatabases != null)
             {
@@ -293,9 +298,9 @@ namespace Game
                     if(!debugSplitDatabase.Contains(databaseCode))
                         continue;
                     #endif
-                    DatabaseLoader loader = new DatabaseLoader("ChampionSplitDatabaseLoader"+databaseCode);
-                    loader.Database = ep.GetComponentOnNodeRecursive<Processor>().ServerDatabase;
-                    loader.DatabaseChanged += OnChampionDatabaseChanged;
+                    DatabaseLoader loader = new DatabaseLoader();
+                    loader.Load(ServerDatabasePath, World);
+                    loader.TablesChanged += OnChampionDatabaseChanged;
                     SplitChampionDatabaseLoader.Add(loader);
                 }
             }
@@ -446,7 +451,7 @@ namespace Game
 
                 if (!data.StrengthData.TryAdd(tagCell.ToValue<string>(), strengthData))
                 {
-                    GameDebug.LogError(String.Format("{0}, {1} was not added to the {2} strength data dictionary!", tagCell.ToValue<string>(), strengthData.ToString(), data.Name));
+                    Log.Error(String.Format("{0}, {1} was not added to the {2} strength data dictionary!", tagCell.ToValue<string>(), strengthData.ToString(), data.Name));
                 }
             }
         }
@@ -480,7 +485,7 @@ namespace Game
             
             if (baseCharacterTemplate == null && !useBakedCharacterSkillList)
             {
-                GameDebug.LogError("Base character not yet set and champion has no skill list and is not set to use the baked list");
+                Log.Error("Base character not yet set and champion has no skill list and is not set to use the baked list");
                 return;
             }
 
@@ -491,7 +496,7 @@ namespace Game
 
             ExtractStrengthColumnData(table, out numberOfStrength, out indexesStrength, out numberOfRecGear, out indexesRecGear);
 
-            foreach (var item in table.Columns[1].Values)
+            foreach (var item in table.Columns[1])
             {
                 string name = item.ToValue<string>();
 
@@ -500,7 +505,7 @@ namespace Game
 
                 if (!heroData.HasValue)
                 {
-                    GameDebug.LogError(String.Format("DATABASE ERROR IN HEROES: Could not find hero from name '{0}'", name));
+                    Log.Error(String.Format("DATABASE ERROR IN HEROES: Could not find hero from name '{0}'", name));
                     continue;
                 }
 
@@ -549,10 +554,10 @@ namespace Game
 
                 for (int i = 0, count = combatTable.ColumnCount; i < count; ++i)
                 {
-                    if (combatTable.Columns[i].Name.Contains("Formula ") == false)
+                    if (combatTable.Fields[i].Contains("Formula ") == false)
                         continue;
 
-                    string formulaName = combatTable.Columns[i].Name;
+                    string formulaName = combatTable.Fields[i];
 
                     var formulaDisabledStatus = combatTable[0, i].ToValue<string>();
 
@@ -653,7 +658,7 @@ namespace Game
             }
             catch (System.Exception ex)
             {
-                GameDebug.LogError("Unexpected issue while trying to set the BRCombatAdjustment '" + ex.Message + "'");
+                Log.Error("Unexpected issue while trying to set the BRCombatAdjustment '" + ex.Message + "'");
             }
         }
         void OnMOBAChampionsDatabaseChanged(Ixtarex.Engine.Database database)
@@ -674,7 +679,7 @@ namespace Game
 
             for (int i = 1; i < columnCount; i++)
             {
-                string name = table.Columns[i].Name;
+                string name = table.Fields[i];
 
                 MOBAChampionsStatTableData[] data = new MOBAChampionsStatTableData[2];//0->startingStats,1->Increment per level, start stats are also stored in the object
 
@@ -693,7 +698,7 @@ namespace Game
             {
                 if (database[i, 0].ToValue<string>().Contains("Formula "))
                 {
-                    GameDebug.LogError("Please check if this is correct, and use the new ChampionCombatEquationCalculator function\n" 
+                    Log.Error("Please check if this is correct, and use the new ChampionCombatEquationCalculator function\n" 
                         + database[i, 0].ToValue<string>());
                     continue;
                 }
@@ -734,7 +739,7 @@ namespace Game
                 Equation equation = equationName.Contains("PVP") ? Equation.FindInResource(equationName, "Configs/GameEquations/PVP") : Equation.Find(equationName);
                 if (equation == null)
                 {
-                    GameDebug.LogError(string.Format("Cannot find equation {0}!", database[i, 0].ToValue<string>()));
+                    Log.Error(string.Format("Cannot find equation {0}!", database[i, 0].ToValue<string>()));
                     continue;
                 }
 
@@ -798,7 +803,7 @@ namespace Game
 
                 if (!skillUps.TryGetValue(championType, out championSkillUps))
                 {
-                    GameDebug.LogWarning("No skill up values for champion " + championType + " was found.");
+                    Log.Warning("No skill up values for champion " + championType + " was found.");
                     championSkillUps = new List<SkillUpData>();
                     skillUps.Add(championType, championSkillUps);
                 }
@@ -868,7 +873,7 @@ namespace Game
                 }
                 catch (Exception ex)
                 {
-                    GameDebug.LogError(String.Format("Failed to set skill of type '{0}' to ability '{1}' belonging to character '{2}' ", database[i, 7].ToValue<string>(),
+                    Log.Error(String.Format("Failed to set skill of type '{0}' to ability '{1}' belonging to character '{2}' ", database[i, 7].ToValue<string>(),
                         database[i, 1].ToValue<string>(), database[i, 0].ToValue<string>()));
 
                     GameDebug.LogException(ex);
@@ -1039,7 +1044,7 @@ namespace Game
                 {
                     if (isHeroFound)
                     {
-                        GameDebug.LogWarning(string.Format("Duplfatate hero with ID '{0}' !", heroID));
+                        Log.Warning(string.Format("Duplfatate hero with ID '{0}' !", heroID));
                     }
 
                     isHeroFound = true;
@@ -1094,7 +1099,7 @@ namespace Game
                 {
                     if (isHeroFound)
                     {
-                        GameDebug.LogWarning(string.Format("Duplfatate hero with ID '{0}' !", heroID));
+                        Log.Warning(string.Format("Duplfatate hero with ID '{0}' !", heroID));
                     }
 
                     isHeroFound = true;

@@ -1,0 +1,135 @@
+using System;
+using System.Globalization;
+using System.Linq;
+
+namespace Ixtarex.Engine
+{
+    /// <summary>
+    /// A database read by table name, and a database of one table read as that table.
+    /// </summary>
+    public partial class Database
+    {
+        /// <summary>
+        /// The table of this name; null when the database has none.
+        /// </summary>
+        public Table FindTable(string name)
+        {
+            Table table;
+            return tables.TryGetValue(name, out table) ? table : null;
+        }
+
+        /// <summary>
+        /// The first table of the file: a database of one sheet is read through it.
+        /// </summary>
+        private Table FirstTable
+        {
+            get { return tables.Values.FirstOrDefault() ?? new Table(); }
+        }
+
+        /// <summary>
+        /// The rows of the first table.
+        /// </summary>
+        public int RowCount
+        {
+            get { return FirstTable.RowCount; }
+        }
+
+        /// <summary>
+        /// A cell of the first table.
+        /// </summary>
+        public object this[int row, int column]
+        {
+            get { return FirstTable[row, column]; }
+        }
+
+        public partial class Table
+        {
+            public int RowCount
+            {
+                get { return Rows.Length; }
+            }
+
+            public int ColumnCount
+            {
+                get { return Fields.Length; }
+            }
+
+            /// <summary>
+            /// The cell at this row and column; null where the row is shorter.
+            /// </summary>
+            public object this[int row, int column]
+            {
+                get
+                {
+                    object[] cells = Rows[row];
+                    return cells == null || column >= cells.Length ? null : cells[column];
+                }
+            }
+
+            /// <summary>
+            /// The name of the column at this index.
+            /// </summary>
+            public string FindFieldByIndex(int column)
+            {
+                return Fields[column];
+            }
+
+            /// <summary>
+            /// The first row whose cell in the named column reads as the value; -1 when none does.
+            /// </summary>
+            public int FindIndex(string field, string value)
+            {
+                int column = Array.IndexOf(Fields, field);
+                if (column < 0)
+                    return -1;
+                for (int row = 0; row < Rows.Length; ++row)
+                {
+                    object cell = this[row, column];
+                    if (cell != null && Convert.ToString(cell, CultureInfo.InvariantCulture) == value)
+                        return row;
+                }
+                return -1;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A database cell (a number, a boolean or a text, as the file gave it) read as another type.
+    /// </summary>
+    public static class DatabaseCellExtensions
+    {
+        /// <summary>
+        /// The cell as T: an empty cell gives the default value; a cell that does not convert throws
+        /// a FormatException.
+        /// </summary>
+        public static T ToValue<T>(this object cell, T defaultValue = default(T))
+        {
+            if (cell == null || (cell is string && ((string)cell).Length == 0 && typeof(T) != typeof(string)))
+                return defaultValue;
+            if (cell is T)
+                return (T)cell;
+            Type type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+            if (type == typeof(string))
+                return (T)(object)Convert.ToString(cell, CultureInfo.InvariantCulture);
+            if (type == typeof(bool) && cell is string)
+            {
+                string text = ((string)cell).Trim();
+                if (text == "1")
+                    return (T)(object)true;
+                if (text == "0")
+                    return (T)(object)false;
+                return (T)(object)bool.Parse(text);
+            }
+            if (type.IsEnum)
+                return (T)Enum.Parse(type, Convert.ToString(cell, CultureInfo.InvariantCulture), true);
+            try
+            {
+                return (T)Convert.ChangeType(cell, type, CultureInfo.InvariantCulture);
+            }
+            catch (InvalidCastException ex)
+            {
+                throw new FormatException(string.Format("Cell '{0}' is not a {1}", cell, type.Name), ex);
+            }
+        }
+    }
+}
