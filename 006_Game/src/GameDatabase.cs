@@ -125,6 +125,18 @@ namespace Game
                 }
             }
         }
+        /// <summary>
+        /// The combat equation of this id with its multipliers; null when no equation has that id.
+        /// </summary>
+        internal EquationAndMultipliers? GetEquationAndMultipliers(string equationId)
+        {
+            EnsureChampionsDatabaseLoaded();
+
+            EquationAndMultipliers equation;
+            if (equationId != null && CombatEquations != null && CombatEquations.TryGetValue(equationId, out equation))
+                return equation;
+            return null;
+        }
         public Dictionary<string, SkillData> Skills
         {
             get { return _skills; }
