@@ -19,7 +19,7 @@ namespace Game{
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
 		public void SetSpendingEventDisplayedServer (string id, int index, bool isRecurring) {
 			ClaimableEvent ev = SpendingEventInfo.GetClaimableEvent(id) as ClaimableEvent;
-			System.DateTime now = ServerTime.Now;
+			System.DateTime now = GameApplication.Instance.ServerTime;
 
 			if (ev == null) {
 				Log.Error("Spending event doesn't exist anymore");
@@ -53,7 +53,7 @@ namespace Game{
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllSpendingEventScores(){
 			LocalStoreComponent localStore = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true);
-			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(ServerTime.Now);
+			BasicGeneratedItems generatedItems = localStore.GenerateCurrencyItemsAvailable(GameApplication.Instance.ServerTime);
 
 			foreach(var item in generatedItems.ExcessCurrencies.GetInfo()){
 				Ixtarex.Log.Info($"Excess Currency : {item.Key} : {item.Value.Score}");
@@ -241,7 +241,7 @@ namespace Game{
 
 		[Debug("SpendingEvent")]
 		public static void DebugGetAllActiveEventCurrencies() {
-			BasicGeneratedItems generatedItems = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true).GenerateCurrencyItemsAvailable(Ixtarex.Engine.ServerTime.Now);
+			BasicGeneratedItems generatedItems = GameApplication.Instance.GameDefinition.GetComponent<LocalStoreComponent>(true).GenerateCurrencyItemsAvailable(GameApplication.Instance.ServerTime);
 			IEnumerable<string> keys = SpendingEventInfo.EventCurrenciesWithRenewalTime.Keys;
 
 			foreach (var key in keys) {
@@ -452,7 +452,7 @@ namespace Game{
 			}
 			else
 			{
-				RepHeroId = HeroCollection.Values.Where (hero => hero.HeroInstances.ContainsAny (i => i == RepHeroInstance - 1)).FirstOrDefault ()?.Id;
+				RepHeroId = HeroCollection.Values.Where (hero => hero.HeroInstances.Any (i => i == RepHeroInstance - 1)).FirstOrDefault ()?.Id;
 				if (string.IsNullOrEmpty (RepHeroId))
 				{
 					RepHeroId = "0";
@@ -798,7 +798,7 @@ namespace Game{
 				"RefreshGetVotePlayer", GS.Instance.PlatformConfigurations,
 				queryParams: new Dictionary<string, string>()
 				{
-					{"t", ServerTime.Now.Ticks.ToString()}, 
+					{"t", GameApplication.Instance.ServerTime.Ticks.ToString()}, 
 					{GS.S.RefreshGetVotePlayer.Sig, CalculateSig(HttpPathRefreshGetVotePlayer)}
 				}, jsonStr: "", new Dictionary<string, string> ()));
 		}
@@ -833,7 +833,7 @@ namespace Game{
 				}
 			}
 
-			callback?.Invoke(SetHeroPropertiesResponse.Success);
+			callback?.Invoke(new SetHeroPropertiesResponse { Status = UserInterfaceRequestResponse.RequestStatus.Success });
 		}
 
 		public void UnsummonHero(int heroId, Action<UnsummonRequestResponse> callback = null) {
@@ -1035,8 +1035,8 @@ namespace Game{
 
 		public void CheckResetChampionLending()
 		{
-			DateTime tomorrowTime = ServerTime.Now.AddDays(1);
-			DateTime todayTime = ServerTime.Now;
+			DateTime tomorrowTime = GameApplication.Instance.ServerTime.AddDays(1);
+			DateTime todayTime = GameApplication.Instance.ServerTime;
 			if (LastResetChampionLending.CompareTo(todayTime) > 0 || LastResetChampionLending.CompareTo(tomorrowTime) < 0)
 			{
 				LastResetChampionLending = todayTime;
@@ -1061,7 +1061,7 @@ namespace Game{
 				}
 				else
 				{
-					LogTmp($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.ID} from friend {heroData.FederationFriendID} for battle");
+					Log.Debug($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.ID} from friend {heroData.FederationFriendID} for battle");
 					SelectedHeroLending = heroData.HeroDef;
 				}
 			}
@@ -1553,7 +1553,7 @@ namespace Game{
 
 				if (isWin) {
 					currStats.WinStreak++;
-					totalStats.WinStreak = Mathf.Max(totalStats.WinStreak, currStats.WinStreak);
+					totalStats.WinStreak = System.Math.Max(totalStats.WinStreak, currStats.WinStreak);
 				}
 				else
 					currStats.WinStreak = 0;

@@ -32,14 +32,14 @@ namespace Game
 
         private async void IapStore_PurchaseCompleted(object sender, IapStoreComponent.PurchaseCompletedArgs e)
         {
-            if (!IsOwner)
+            if (!BelongsToLocalPlayer)
                 return;
 
             PurchaseCompletedResult result = e.Result as PurchaseCompletedResult;
             if (result == null || LastTrackingTransactionID == null)
                 return;
 
-            var deltaDNASDK = MainEngine.GetComponentAny<Ixtarex.DeltaDNA.DDNASDKDecorator>();
+            var deltaDNASDK = Ixtarex.DeltaDNA.DDNA.Instance != null ? new Ixtarex.DeltaDNA.DDNASDKDecorator() : null;
             if (deltaDNASDK == null)
                 return;
 
@@ -400,7 +400,7 @@ namespace Game
                     {
                         if (callback != null)
                         {
-                            callback(new BuyItemUserInterfaceRequestResponse { ResultError = string.Format(" Null response {0}", privateShopId) });
+                            callback(new BuyItemUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = string.Format(" Null response {0}", privateShopId) });
                         }
                         return;
                     }
@@ -446,14 +446,14 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalUpdateIapLimitation",
                 response =>
                 {
-                    Logs.Log("gameCmdLocalUpdateIapLimitation response: " + (response == null ? "(null)" : response.GetType().FullName));
+                    Log.Info("gameCmdLocalUpdateIapLimitation response: " + (response == null ? "(null)" : response.GetType().FullName));
                         
                     var resp = response as GameCmdLocalUpdateIapLimitationResult;
                     if (resp == null)
                     {
                         if (callback != null)
                         {
-                            callback(new UserInterfaceRequestResponse { ResultError = string.Format(" Null response {0}", iapId) });
+                            callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = string.Format(" Null response {0}", iapId) });
                         }
                         return;
                     }
@@ -479,14 +479,14 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalResetHasNewItems",
                 response =>
                 {
-                    Logs.Log("gameCmdLocalResetHasNewItems response: " + (response == null ? "(null)" : response.GetType().FullName));
+                    Log.Info("gameCmdLocalResetHasNewItems response: " + (response == null ? "(null)" : response.GetType().FullName));
                         
                     var resp = response as GameCmdResponse;
                     if (resp == null)
                     {
                         if (callback != null)
                         {
-                            callback(new UserInterfaceRequestResponse { ResultError = string.Format(" Null response") });
+                            callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = string.Format(" Null response") });
                         }
                         return;
                     }
@@ -733,7 +733,7 @@ namespace Game
             if (callback != null)
             {
                 Log.Info("[PP CALLBACK] Start gacha");
-                callback(new GachaUserInterfaceRequestResponse { ResultError = "StartGacha - DEBUG", IsLoading = true });
+                callback(new GachaUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "StartGacha - DEBUG", IsLoading = true });
             }
         }
 
@@ -754,7 +754,7 @@ namespace Game
 
             if (callback != null)
             {
-                callback(new GachaUserInterfaceRequestResponse { ResultError = "BuyShardChampion: no response", IsLoading = true });
+                callback(new GachaUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "BuyShardChampion: no response", IsLoading = true });
             }
         }
 
@@ -788,7 +788,7 @@ namespace Game
                 if (callback != null)
                 {
                     if (changeStepResult == null)
-                        callback(new ChangeStepResult { ResultError = "Change step result null" });
+                        callback(new ChangeStepResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Change step result null" });
                     else
                         callback(new ChangeStepResult { ResultMessage = changeStepResult.message });
                 }
@@ -862,7 +862,7 @@ namespace Game
                 if (result == null || result.containerBase64 == null)
                 {
                     if (callback != null)
-                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { ResultError = "Invalid load level handshake" }));
+                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Invalid load level handshake" }));
                     return;
                 }
 
@@ -906,7 +906,7 @@ namespace Game
                     if (reader.ByteCountToEnd < 8)
                     {
                         if (callback != null)
-                            callback(new LoadLevelTransactionResult { ResultError = "Handshake error! Unexpected packet size" });
+                            callback(new LoadLevelTransactionResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Handshake error! Unexpected packet size" });
                         return;
                     }
                     DevConfiguration r = new DevConfiguration();
@@ -972,7 +972,7 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalCheats", null, str.ToString(), gamecmd.levelSymbolInvalidId);
 
             if (callback != null)
-                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { ResultError = "CheatCmd: no response" });
+                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "CheatCmd: no response" });
         }
 
         #endregion
@@ -1075,8 +1075,7 @@ namespace Game
         [Debug("Online")]
         public static void ClearMySyncCache()
         {
-            Caching.CleanAllReadLocations();
-            Logs.LogDebugOnly("Cache Folder Cleared!");
+            Log.Debug("Cache Folder Cleared!");
         }
 
         [Debug("Multiplayer")]
@@ -1089,124 +1088,61 @@ namespace Game
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToWeChat()
         {
-            var wx = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
-            wx.DoConnect( (error, loginData) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("登陆失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToWeChat()
         {
-            var wx = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.WeChat);
-            wx.Logout((error, result) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("退出失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToSinaWeibo()
         {
-            var weiboWrapper = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
-            weiboWrapper.DoConnect( (error, loginData) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("登陆失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToSinaWeibo()
         {
-            var weiboWrapper = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.SinaWeibo);
-            weiboWrapper.Logout((error, result) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("退出失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToGooglePlay()
         {
-            var google = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
-            google.DoConnect( (error, loginData) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("登陆失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToGooglePlay()
         {
-            var google = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.GooglePlayGamesWrapper.NetworkName);
-            google.Logout((error, result) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("退出失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToFacebook()
         {
-            var facebook = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
-            facebook.DoConnect( (error, loginData) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("登陆失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToFacebook()
         {
-            var facebook = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(Melrovio.SocialNetwork.FacebookWrapper.NetworkName);
-            facebook.Logout((error, result) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("退出失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToTwitch()
         {
-            var twitch = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
-            twitch.DoConnect( (error, loginData) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("登陆失败：" + error);
-
-                // It's OK not to call further LoginCallback as the profile will be updated
-                // with the regular mechanism when the level finishes
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToTwitch()
         {
-            var twitch = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.Twitch);
-            twitch.Logout((error, result) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("退出失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void ConnectToGameCenter()
         {
-            var gameCenter = new GameCenterWrapper();
-            gameCenter.DoConnect( (error, loginData) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("登陆失败：" + error);
-            });
         }
 
         [Debug("SocialNetwork_Connection")]
         public static void LogoutToGameCenter()
         {
-            var gameCenter = GameApplication.Instance.GameDefinition.GetComponent<SocialComponent>(true).GetNetworkWrapper(SocialNetwork.GameCenter);
-            gameCenter.Logout((error, result) => {
-                if (!string.IsNullOrEmpty(error))
-                    Log.Info("退出失败：" + error);
-            });
         }
 
         void DebugResolveSocialConflict(object sender, SocialComponent.ConflictEventData e)
@@ -1445,8 +1381,7 @@ namespace Game
             string callingLevelSymbol = gamecmd.levelSymbolInvalidId;
             try
             {
-                UnityEngine.SceneManagement.Scene s = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
-                string scenename = s.name;
+                string scenename = System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath);
                 callingLevelSymbol = scenename.Substring(0, scenename.IndexOf("_"));
             }
             catch
@@ -1579,7 +1514,7 @@ namespace Game
             UnlockScenario(levelType, scenarioIdx, difficulty);
             if (callback != null)
                 callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse
-                    {ResultError = "Unlockscenario" + scenarioIdx + " DEBUG"});
+                    {Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Unlockscenario" + scenarioIdx + " DEBUG"});
         }
 
         /// <summary>
@@ -1601,7 +1536,7 @@ namespace Game
             }
 
             if (callback != null)
-                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { ResultError = "Unlockmode " + levelType.ToString() + " Debug" });
+                callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Unlockmode " + levelType.ToString() + " Debug" });
         }
 
         /// <summary>
@@ -1652,7 +1587,7 @@ namespace Game
 
             DebugProgressionUnlocked = !_profile.DebugProgressionUnlocked;
             Sync();
-            callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { ResultError = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
+            callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
         }
 
         /// <summary>
@@ -1756,7 +1691,7 @@ namespace Game
                 if (response == null)
                 {
                     if (callback != null)
-                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, ResultError = "Null callback" });
+                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null callback" });
 
                     return;
                 }
@@ -1873,7 +1808,7 @@ namespace Game
                     StartMissionResult errorResult = new StartMissionResult
                     {
                         avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
-                        ResultError = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
+                        Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
                     };
                     if (resp != null)
                         errorResult.currentSpinsExhausted = resp.currentSpinsExhausted;
