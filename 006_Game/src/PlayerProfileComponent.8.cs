@@ -150,6 +150,49 @@ namespace Game
 
         #endregion
 
+        /// <summary>
+        /// Number of the inbox messages not read yet, counted when the CRM inbox is refreshed.
+        /// </summary>
+        public int CrmInboxUnreadCount { get; private set; }
+
+        /// <summary>
+        /// Initializes the CRM inbox once the CRM standard data is there.
+        /// </summary>
+        private void tryInitCrmInbox()
+        {
+            if (!crmInboxInitialized && CrmStandardData != null)
+                initCrmInbox();
+        }
+
+        /// <summary>
+        /// Initializes the CRM social data once the CRM standard data is there, and tells its listeners.
+        /// </summary>
+        private void tryInitCrmSocial()
+        {
+            if (crmSocialInitialized || CrmStandardData == null)
+                return;
+            crmSocialInitialized = true;
+            OnSocialRefreshed();
+            if (SocialRefreshed != null)
+                SocialRefreshed(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Marks the CRM inbox initialized, counts its unread messages and tells the inbox's listeners.
+        /// </summary>
+        private void initCrmInbox()
+        {
+            crmInboxInitialized = true;
+            updateCrmInboxUnreadCount();
+            if (InboxRefreshed != null)
+                InboxRefreshed(this, EventArgs.Empty);
+        }
+
+        private void updateCrmInboxUnreadCount()
+        {
+            CrmInboxUnreadCount = inboxMessages == null ? 0 : inboxMessages.Count(message => !message.IsRead);
+        }
+
         #endregion
 
         #region Rewards
@@ -508,6 +551,27 @@ namespace Game
         {
             crmConfigCallback = callback;
             NotifyCrmConfigBtnClick(result);
+        }
+
+        /// <summary>
+        /// Callback of the last RefreshCrmConfig request, told once the CRM has answered.
+        /// </summary>
+        private Action<UserInterfaceRequestResponse> crmConfigCallback;
+
+        /// <summary>
+        /// Loads the CRM configuration again and tells crmConfigCallback whether it came.
+        /// </summary>
+        /// <param name="result">What the caller's button reported (logged).</param>
+        private async void NotifyCrmConfigBtnClick(string result)
+        {
+            Log.Info(string.Format("[PP CALLBACK] CRM config refresh requested ({0})", result));
+            CRMComponent crm = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true);
+            StandardCrm.Data data = crm != null ? await crm.RefreshAsync() : null;
+            Action<UserInterfaceRequestResponse> callback = crmConfigCallback;
+            crmConfigCallback = null;
+            if (callback != null)
+                callback(data != null ? new UserInterfaceRequestResponse()
+                    : new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "CRM config not loaded" });
         }
         #endregion
 
