@@ -1730,7 +1730,7 @@ namespace Game{
 				MOBADataComponent mobaData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
 				CheckForMOBACurrencyLimit (mobaData, ref rewardsToGive);
 
-				ApplyMobaMatchResult (rewardsToGive, (matchState == MissionResult.Status.Victory), elo,
+				ApplyMobaMatchResult (rewardsToGive, (matchState == MissionResult.Status.Success), elo,
 					matchData.RewardDataUniqueID, matchData.ReplayTeamId, matchData.NoRewards, matchData.wasInactive);
 				matchData.ClearRewardsAndEloModification ();
 				matchData.ClearReplayTeamId ();

@@ -1015,7 +1015,7 @@ namespace Game
             levelArgs.acceptWatcher = true;
             levelArgs.strScenario = "1";
             levelArgs.strMission = "LvlMission01";
-            levelArgs.intDifficulty = (int)Difficulty.Easy;
+            levelArgs.intDifficulty = (int)Difficulty.Normal;
             levelArgs.listUniqueId.Clear();
             levelArgs.listUniqueId.AddRange(new[] { 490, 516, 536 });
             this.LoadLevelTransaction(levelArgs, callback);
@@ -1139,7 +1139,7 @@ namespace Game
         [Debug("Online")]
         public static void ClearMySyncCache()
         {
-            Log.Debug("Cache Folder Cleared!");
+            Ixtarex.Log.Debug("Cache Folder Cleared!");
         }
 
         [Debug("Multiplayer")]
@@ -1510,7 +1510,7 @@ namespace Game
                 PopupNotificationQueue.AddPopupNotification(() =>
                     GameApplication.Instance.GameDefinition.GetComponent<MenuBottomBarComponent>(true).SetTabState(TabState.AVAILABLE,
                         LevelType.Arena));
-                if (NewGameModeReceived != null) NewGameModeReceived(levelType);
+                if (NewGameModeReceived != null) NewGameModeReceived(new NewGameModeEventArgs(levelType));
                 return;
             }
 
@@ -1565,7 +1565,7 @@ namespace Game
                 scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback"));
 
             if (OnNewScenarioReceived != null)
-                OnNewScenarioReceived(levelType, scenarioIdx);
+                OnNewScenarioReceived(new NewScenarioEventArgs(levelType, scenarioIdx));
         }
 
         /// <summary>
@@ -1663,7 +1663,7 @@ namespace Game
         private void CheckRivalUnlockAtPlayerLevelUp(object sender, PlayerLevelUpEventArgs e)
         {
             if (MainEngine.Instance.AuxiliaryCmp != null &&
-                MainEngine.Instance.AuxiliaryCmp.UnlockProgressionAtStep == e.NewPlayerLevel)
+                MainEngine.Instance.AuxiliaryCmp.UnlockProgressionAtStep == e.NewLevel)
             {
                 DebugUnlockProgression(_profile.DebugProgressionUnlocked, response =>
                 {
@@ -1819,9 +1819,9 @@ namespace Game
 
         private void NewArenaLoadoutCache(GetArenaOpponentLoadoutResult response, string fed_id)
         {
-            ArenaOpponentName = response.Name;
-            OpponentDefenseTeamId = response.TeamId;
-            ArenaSpawnInfoList = response.ArenaSpawnInfoList;
+            ArenaOpponentName = response.ArenaOpponentName;
+            OpponentDefenseTeamId = response.DefenseTeamId;
+            ArenaSpawnInfoList = response.SpawnInfos;
         }
 
         [TemplateIgnoreAttribute(true)]
