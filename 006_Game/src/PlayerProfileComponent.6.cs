@@ -1067,6 +1067,14 @@ namespace Game{
 			}
 		}
 
+		/// <summary>
+		/// The local player's hero of that id, or null.
+		/// </summary>
+		static HeroDef GetHeroDefById(string heroId)
+		{
+			return Instance?.Heroes?.Find (hero => hero.HeroID == heroId);
+		}
+
 		void ResetChampionLendingUsed()
 		{
 			ChampionLendedUsed = new List<string>();
@@ -1188,6 +1196,14 @@ namespace Game{
 			}
 			ArenaProfileVersion = int.Parse (ArenaProfileVersionString);
 
+		}
+
+		/// <summary>
+		/// The text of the local file, or "" when there is none.
+		/// </summary>
+		static string FileLoadAllText(string path)
+		{
+			return System.IO.File.Exists (path) ? System.IO.File.ReadAllText (path) : "";
 		}
 
 			[Verb]
@@ -1349,7 +1365,7 @@ namespace Game{
 
 		public void GetMobaRank (Action<ArenaRankResult> callback = null) {
 			// calling last arena rank.
-			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+			Component component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("RequestLastArenaRank Success. OutputData:  " + successHandler.mResultData);
@@ -1368,7 +1384,7 @@ namespace Game{
 
 		public void SetPendingReward(MOBADataComponent.MobaRewardData rewardToGive, string roomId) {
 			// setting pending rewards
-			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+			Component component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("SetPendingReward Success. ");
@@ -1471,7 +1487,7 @@ namespace Game{
 
 		void ClearPendingReward()
 		{
-			GameComponent component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
+			Component component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			PlayerProfileComponent profile = (PlayerProfileComponent)component;
 			profile.CallServerLogic ((successHandler) => {
 				LogArenaRank ("ClearPendingReward.  success!");
