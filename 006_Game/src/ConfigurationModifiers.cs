@@ -1,0 +1,53 @@
+using System.Runtime.CompilerServices;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	/// <summary>
+	/// The game's configuration switches, set by the template of the object that carries it. The running one is Instance.
+	/// </summary>
+	[Component("Meta/ConfigurationModifiers", false)]
+	public class ConfigurationModifiers : Component
+	{
+		/// <summary>
+		/// The running configuration, set from its creation to its destruction.
+		/// </summary>
+		public static ConfigurationModifiers Instance { get; private set; }
+
+		/// <summary>
+		/// Whether the arena (MOBA) mode is on.
+		/// </summary>
+		public bool UseArenaMode = true;
+
+		/// <summary>
+		/// Whether a won match gives the win rewards.
+		/// </summary>
+		public bool ApplyRewardsWin = true;
+
+		/// <summary>
+		/// Largest elo change of one match.
+		/// </summary>
+		public int maxEloModification;
+
+		/// <summary>
+		/// Largest elo change of one match in the running configuration (0 without one).
+		/// </summary>
+		public static int MaxEloModification
+		{
+			get { return Instance != null ? Instance.maxEloModification : 0; }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnCreate()
+		{
+			Instance = this;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void OnDestroy()
+		{
+			if (Instance == this)
+				Instance = null;
+		}
+	}
+}
