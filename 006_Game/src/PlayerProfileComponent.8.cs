@@ -566,7 +566,7 @@ namespace Game
         {
             Log.Info(string.Format("[PP CALLBACK] CRM config refresh requested ({0})", result));
             CRMComponent crm = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true);
-            StandardCrm.Data data = crm != null ? await crm.RefreshAsync() : null;
+            var data = crm != null ? await crm.RefreshAsync() : null;
             Action<UserInterfaceRequestResponse> callback = crmConfigCallback;
             crmConfigCallback = null;
             if (callback != null)
