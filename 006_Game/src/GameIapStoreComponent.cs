@@ -27,17 +27,17 @@ namespace Game {
         }
 
         /// <summary>
-        /// Returns the result of Buy unchanged. TryBuyItem below awaits Purchase and gives the
-        /// caller no result.
+        /// Success when the store took the payment, Unknown when it did not. TryBuyItem below
+        /// buys the same way and gives the caller no result.
         /// </summary>
         public async Task<ShopItem.BuyResult> BuyItem(string item, CancellationToken ct) {
-            var buyResult = await Buy(item, ct);
+            var buyResult = await base.BuyItem(item) ? ShopItem.BuyResult.Success : ShopItem.BuyResult.Unknown;
             return buyResult;
         }
         
         public async Task TryBuyItem(string item, CancellationToken ct)
         {
-            await Purchase(item, ct);
+            await base.BuyItem(item);
         }
         
         public IEnumerable<Signature> GetKey(int i) {
