@@ -188,6 +188,69 @@ public class RandomLootData
 		}
 	}
 
+	private float percentageOfDestructibleRewardPerHit;
+	private float minMinutesDelayBetweenSpawns;
+	private float maxMinutesDelayBetweenSpawns;
+	private bool includingChestsChanceMethod;
+
+	[FriendlyName("Percentage of destructible reward per hit.")]
+	public float PercentageOfDestructibleRewardPerHit
+	{
+		get
+		{
+			return percentageOfDestructibleRewardPerHit;
+		}
+		set
+		{
+			percentageOfDestructibleRewardPerHit = value;
+		}
+	}
+
+	/// <summary>
+	/// The delay between two loot giver spawns is drawn between these two, in minutes.
+	/// </summary>
+	[FriendlyName("Minimum minutes between spawns.")]
+	public float MinMinutesDelayBetweenSpawns
+	{
+		get
+		{
+			return minMinutesDelayBetweenSpawns;
+		}
+		set
+		{
+			minMinutesDelayBetweenSpawns = value;
+		}
+	}
+
+	[FriendlyName("Maximum minutes between spawns.")]
+	public float MaxMinutesDelayBetweenSpawns
+	{
+		get
+		{
+			return maxMinutesDelayBetweenSpawns;
+		}
+		set
+		{
+			maxMinutesDelayBetweenSpawns = value;
+		}
+	}
+
+	/// <summary>
+	/// Whether chests take part in the chance of a loot giver spawn, beside goblins.
+	/// </summary>
+	[FriendlyName("Including chests in the spawn chance.")]
+	public bool IncludingChestsChanceMethod
+	{
+		get
+		{
+			return includingChestsChanceMethod;
+		}
+		set
+		{
+			includingChestsChanceMethod = value;
+		}
+	}
+
 	public RandomLootData()
 	{
 	}
