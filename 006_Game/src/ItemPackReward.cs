@@ -33,4 +33,15 @@ namespace Game
 				itemPack.IsActive = false;
 		}
 	}
+
+	/// <summary>
+	/// The chest that an item pack holds, with the pack's id, amount and source.
+	/// </summary>
+	public class ChestReward : LevelRewardData
+	{
+		public ChestReward(string id, int amount, TrackingSource source)
+			: base(id, amount, source)
+		{
+		}
+	}
 }
