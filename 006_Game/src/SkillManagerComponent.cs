@@ -228,7 +228,7 @@ namespace Game
 
             InputAction playerSkillEvent = new InputAction
             {
-                ActionID = skill.ID,
+                ActionID = skill.SkillID,
                 // instead of passing the target (which only holds enemies), pass the targetPosition
                 // the skill already knows what types of entity it can target and contains logic to adjust targeted position if necessary
                 Target = skillTargeting.targetPosition,
@@ -309,7 +309,7 @@ namespace Game
                     {
                         // start use skill (sound only) concurently with targeting
                         if (skill.IsThreat)
-                            SND.Play2(">> <Skill=" + skill.ID + "> <SOUND=targetSelected>", GameObject);
+                            SND.Play2(">> <Skill=" + skill.SkillID + "> <SOUND=targetSelected>", GameObject);
 
                         // skill charge sound (new sound asset on Characters>>PC_skills and 
                         // this auto sound trigger if skill with charge animation is selected with the same skill sound 
@@ -319,14 +319,14 @@ namespace Game
                             SND.Play2(skill.ElementType + ">> <CharacterState=AimSkill><SOUND=aimSkill>", GameObject);
 
                         // start the target selection cursor by sending a message to SkillTargetingComponent
-                        GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
+                        GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.SkillID, InterruptRecalculation = false });
                     }
                     else if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.SkillLogicInProgress))
                     {
                         // (re)start the skill targeting component if it's not present or if it's not active
                         // except if another skill is currently being used
-                        if ((skillTargeting == null || !skillTargeting.enabled) && (CurrentlyApplyingSkill == null || CurrentlyApplyingSkill == skill))
-                            GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.ID, InterruptRecalculation = false });
+                        if ((skillTargeting == null || !skillTargeting.Enabled) && (CurrentlyApplyingSkill == null || CurrentlyApplyingSkill == skill))
+                            GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.SkillID, InterruptRecalculation = false });
 
                         // if the currently applying skill is an active skill, switch to normal skill
                         // except if another skill is currently being used
@@ -379,7 +379,7 @@ namespace Game
             SkillComponent skill = autoAttackSkill;
             // This is never reassigned, so the delegate always takes the PrepareForEnemyTargets
             // branch.
-            CharacterType characterTypeTargetFilterOverride = CharacterType.Enemy;
+            CharacterType characterTypeTargetFilterOverride = CharacterType.Champion | CharacterType.Building | CharacterType.TeamMinion | CharacterType.NeutralCreep | CharacterType.NeutralBoss | CharacterType.MobaBuilding;
 
             // A different skill that is still applying is exited first. Objects tagged
             // Constants.Note pass false as the first argument and all others pass true.
@@ -410,12 +410,12 @@ namespace Game
                 if (skillTargeting != null)
                 {
                     skillTargeting.RestoreSkillSelectability();
-                    skillTargeting.enabled = false;
+                    skillTargeting.Enabled = false;
                 }
             }
 
             // if the skill is currently being applied, the skill is already being aimed and there's no need to recompute a target
-            bool SkillAimingInProgress = (CurrentlyApplyingSkill == skill) && skillTargeting.enabled;
+            bool SkillAimingInProgress = (CurrentlyApplyingSkill == skill) && skillTargeting.Enabled;
 
             // The delegate may run now or later through PrepareCharacterFromNextSkillAction or
             // CheckStopSpell. It captures skill and the flags, but reads CurrentlyApplyingSkill
@@ -433,7 +433,7 @@ namespace Game
                             CurrentlyApplyingSkill = skill;
 
                         // if we are about to interrupt another skill currently aiming, we must not recompute the target, but prepare selection on the currently aiming skill
-                        if (skillTargeting.enabled && CurrentlyApplyingSkill != skill && CurrentlyApplyingSkill != null) // "CurrentlyApplyingSkill != null" because skill could have exited now
+                        if (skillTargeting.Enabled && CurrentlyApplyingSkill != skill && CurrentlyApplyingSkill != null) // "CurrentlyApplyingSkill != null" because skill could have exited now
                             CurrentlyApplyingSkill.skillTargetingComponent.PrepareSelection();
 
                         if (characterTypeTargetFilterOverride == CharacterType.Friendly)
@@ -623,9 +623,9 @@ namespace Game
         {
             if (!GameObject.IsCreatedLocally)
             {
-                activeSkills[skill.HudPosition] = skill;
-                skill.SkillStarted += OnAnySkillStarted;
-                skill.SkillFinished += OnAnySkillFinished;
+                activeSkills[skill.SkillHudPosition] = skill;
+                skill.OnStartSkill += OnAnySkillStarted;
+                skill.OnSkillFinished += OnAnySkillFinished;
                 skill.PropertyChanged += OnAnySkillPropertyChanged;
                 charComp.IsTargetable = skill.IsTargetable;
                 charComp.IsThreat = skill.IsThreat;
@@ -636,7 +636,7 @@ namespace Game
 
         private void AddActiveSkill(SkillComponent skill)
         {
-            activeSkills[skill.HudPosition] = skill;
+            activeSkills[skill.SkillHudPosition] = skill;
         }
 
         private void SetStartNextSkillAction(StartSkillDelegate action)
@@ -726,7 +726,7 @@ namespace Game
                     var skillPointsCosts = skill.skillPointsCost;
                     int skillPoints, level;
 
-                    GameLogics.GetSkillData(ID, (int)skill.HudPosition, out level, out skillPoints);
+                    GameLogics.GetSkillData(ID, (int)skill.SkillHudPosition, out level, out skillPoints);
 
                     //If it's the first use or after a full respec
                     bool eligible = true;
@@ -752,7 +752,7 @@ namespace Game
                     // Assuming we only have 2 ultra skills without fatigue limitation and only pass 1 ultra skill skillup
                     if (eligible)
                     {
-                        GameLogics.SetSkillData((int)skill.HudPosition, skillPoints + 1, level);
+                        GameLogics.SetSkillData((int)skill.SkillHudPosition, skillPoints + 1, level);
                     }
                 }
                 else
@@ -762,7 +762,7 @@ namespace Game
                     var pointSet = skill.Cost;
                     int skillPoints, level;
 
-                    GameLogics.GetSkillData(ID, (int)skill.HudPosition, out level, out skillPoints);
+                    GameLogics.GetSkillData(ID, (int)skill.SkillHudPosition, out level, out skillPoints);
 
                     // For example, with Cost {1,3,6} and 2 points stored, 2+1 matches Cost[1], so
                     // 3 points and level 2 are written. If no cost matches, the level read back is
@@ -779,7 +779,7 @@ namespace Game
                             }
                         }
 
-                        GameLogics.SetSkillData((int)skill.HudPosition, skillPoints + 1, level);
+                        GameLogics.SetSkillData((int)skill.SkillHudPosition, skillPoints + 1, level);
                     }
                 }
             }
@@ -797,7 +797,7 @@ namespace Game
                 foreach (var skillSetSlots in skillSets[TargetingTemplate])
                 {
                     if (skillSetSlots.Value.LogicSkillSlot != SkillComponent.SkillSlot.Dodge)
-                        skillSetSlots.Value.enabled = false;
+                        skillSetSlots.Value.Enabled = false;
                 }
             }
         }
@@ -825,8 +825,8 @@ namespace Game
             // comparison per skill.
             foreach (var skill in AllSkills)
             {
-                skill.IsEnabled = true;
-                SwitchSkillUsableStatus(skill.HudPosition, skill.IsUsable);
+                skill.Enabled = true;
+                SwitchSkillUsableStatus(skill.SkillHudPosition, skill.IsUsable);
             }
         }
 
@@ -837,8 +837,8 @@ namespace Game
         {
             foreach (var skill in AllSkills)
             {
-                skill.IsEnabled = false;
-                SwitchSkillUsableStatus(skill.HudPosition, skill.IsUsable);
+                skill.Enabled = false;
+                SwitchSkillUsableStatus(skill.SkillHudPosition, skill.IsUsable);
             }
         }
 
@@ -863,7 +863,7 @@ namespace Game
         public void StopForceOneSkill()
         {
             SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.Primary0];
-            previousActiveSkill.OnSkillStarted += SkillManagerComponent_OnStartSkill;
+            previousActiveSkill.OnStartSkill += SkillManagerComponent_OnStartSkill;
 
             activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets.GetAndAssertValue(TargetingTemplate, SkillComponent.SkillHudPositionId.Primary0);
         }
