@@ -192,8 +192,8 @@ namespace Game
 			Character.SkillManager.CurrentlyApplyingSkillChanged -= OnCurrentlyApplyingSkillChanged;
 			Character.Buff.OnBuffAdded -= OnBuffAdded;
 			Character.Buff.OnBuffRemoved -= OnBuffRemoved;
-			Owner.Brain.EventMessageSent.RemoveListener(CharacterAnimatorMorphemeMessageSentEvent);
-			Owner.Brain.CharacterPropertyChanged.RemoveListener(OnCharacterPropertyChanged);
+			Character.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent -= CharacterAnimatorMorphemeMessageSentEvent;
+			Character.PropertyChanged -= OnCharacterPropertyChanged;
 			// Forced, so the faction listeners come off even while NeedFactionEventListeners still
 			// holds.
 			RemoveFactionEventListeners(true);
@@ -241,8 +241,8 @@ namespace Game
 				Character.SkillManager.CurrentlyApplyingSkillChanged += OnCurrentlyApplyingSkillChanged;
 				Character.Buff.OnBuffAdded += OnBuffAdded;
 				Character.Buff.OnBuffRemoved += OnBuffRemoved;
-				Owner.Brain.EventMessageSent.AddListener(CharacterAnimatorMorphemeMessageSentEvent);
-				Owner.Brain.CharacterPropertyChanged.AddListener(OnCharacterPropertyChanged);
+				Character.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent += CharacterAnimatorMorphemeMessageSentEvent;
+				Character.PropertyChanged += OnCharacterPropertyChanged;
 			}
 			else
 			{
@@ -270,8 +270,8 @@ namespace Game
 				Character.SkillManager.CurrentlyApplyingSkillChanged -= OnCurrentlyApplyingSkillChanged;
 				Character.Buff.OnBuffAdded -= OnBuffAdded;
 				Character.Buff.OnBuffRemoved -= OnBuffRemoved;
-				Owner.Brain.EventMessageSent.RemoveListener(CharacterAnimatorMorphemeMessageSentEvent);
-				Owner.Brain.CharacterPropertyChanged.RemoveListener(OnCharacterPropertyChanged);
+				Character.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent -= CharacterAnimatorMorphemeMessageSentEvent;
+				Character.PropertyChanged -= OnCharacterPropertyChanged;
 			}
 		}
 
@@ -298,7 +298,7 @@ namespace Game
 			HealthComponent health = (HealthComponent)sender;
 			float ratio = e.NewHealth / health.Max;
 			float previousRatio = e.PreviousHealth / health.Max;
-			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs { GameObject = health.GameObject };
+			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs(healthRatioThreshold, ratio) { GameObject = health.GameObject };
 			if (previousRatio < ratio && ratio >= healthRatioThreshold && healthRatioThreshold > 0)
 			{
 				onHealthRatioAbove?.Invoke(sender, eventArgs);
@@ -441,7 +441,6 @@ namespace Game
 			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
 				CharacterComponent character = characterObj;
-				character.BeingDamagedInternal += OnAllyCharacterAboutToTakeDamage;
 				character.Health.AboutToTakeDamageEvent += OnAllyCharacterAboutToTakeDamage;
 			}
 		}
@@ -451,7 +450,6 @@ namespace Game
 			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
 				CharacterComponent character = characterObj;
-				character.BeingDamagedInternal -= OnAllyCharacterAboutToTakeDamage;
 				character.Health.AboutToTakeDamageEvent -= OnAllyCharacterAboutToTakeDamage;
 			}
 		}
@@ -461,7 +459,6 @@ namespace Game
 			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
 				CharacterComponent character = characterObj;
-				character.BeingDamagedInternal += OnAllyCharacterAboutToTakeLethalDamage;
 				character.Health.AboutToTakeLethalDamageEvent += OnAllyCharacterAboutToTakeLethalDamage;
 			}
 		}
@@ -471,7 +468,6 @@ namespace Game
 			foreach (CharacterComponent characterObj in currentFaction.CharactersInTheFaction)
 			{
 				CharacterComponent character = characterObj;
-				character.BeingDamagedInternal -= OnAllyCharacterAboutToTakeLethalDamage;
 				character.Health.AboutToTakeLethalDamageEvent -= OnAllyCharacterAboutToTakeLethalDamage;
 			}
 		}
@@ -574,15 +570,11 @@ namespace Game
 		{
 			if (onAllyAboutToTakeDamage != null)
 			{
-				// BeingDamagedInternal and AboutToTakeDamage feed the same handler, so subscribers
-				// receive both signals.
-				e.BeingDamagedInternal += OnAllyCharacterAboutToTakeDamage;
 				e.Health.AboutToTakeDamageEvent += OnAllyCharacterAboutToTakeDamage;
 			}
 
 			if (onAllyAboutToTakeLethalDamage != null)
 			{
-				e.BeingDamagedInternal += OnAllyCharacterAboutToTakeLethalDamage;
 				e.Health.AboutToTakeLethalDamageEvent += OnAllyCharacterAboutToTakeLethalDamage;
 			}
 
@@ -598,13 +590,13 @@ namespace Game
 
 					damage.OnReadyToDamageTarget += OnAllyReadyToDamageTarget;
 					// SkillRegistered covers damage skills the ally gains after joining.
-					e.SkillRegistered += OnAllySkillRegistered;
+					e.SkillManager.SkillRegisteredEvent += OnAllySkillRegistered;
 				}
 			}
 
 			if (anySkillDiscreteAnimationEvent != null)
 			{
-				e.Brain.EventMessageSent.AddListener(OnAnySkillAnimationEvent);
+				foreach (SkillComponent allySkill in e.SkillManager.AllSkills) allySkill.OnDiscreteAnimationEvent += OnAnySkillAnimationEvent;
 			}
 
 			if (allyHealthRatioAboveThresholdEvent != null || allyHealthRatioBelowThresholdEvent != null)
@@ -618,7 +610,7 @@ namespace Game
 				// Ally animation messages go into the same event as the owner's. Since the sender
 				// is always this component and the args hold only the message name, the source
 				// character cannot be told apart.
-				e.Brain.EventMessageSent.AddListener(CharacterAnimatorMorphemeMessageSentEvent);
+				e.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent += CharacterAnimatorMorphemeMessageSentEvent;
 			}
 
 			if (buffAddedOnAllyEvent != null)
@@ -640,13 +632,11 @@ namespace Game
 		{
 			if (onAllyAboutToTakeDamage != null)
 			{
-				e.BeingDamagedInternal -= OnAllyCharacterAboutToTakeDamage;
 				e.Health.AboutToTakeDamageEvent -= OnAllyCharacterAboutToTakeDamage;
 			}
 
 			if (onAllyAboutToTakeLethalDamage != null)
 			{
-				e.BeingDamagedInternal -= OnAllyCharacterAboutToTakeLethalDamage;
 				e.Health.AboutToTakeLethalDamageEvent -= OnAllyCharacterAboutToTakeLethalDamage;
 			}
 
@@ -661,13 +651,13 @@ namespace Game
 					}
 
 					damage.OnReadyToDamageTarget -= OnAllyReadyToDamageTarget;
-					e.SkillRegistered -= OnAllySkillRegistered;
+					e.SkillManager.SkillRegisteredEvent -= OnAllySkillRegistered;
 				}
 			}
 
 			if (anySkillDiscreteAnimationEvent != null)
 			{
-				e.Brain.EventMessageSent.RemoveListener(OnAnySkillAnimationEvent);
+				foreach (SkillComponent allySkill in e.SkillManager.AllSkills) allySkill.OnDiscreteAnimationEvent -= OnAnySkillAnimationEvent;
 			}
 
 			if (allyHealthRatioAboveThresholdEvent != null || allyHealthRatioBelowThresholdEvent != null)
@@ -677,7 +667,7 @@ namespace Game
 
 			if (skillOwnerMorphemeMessageSentEvent != null)
 			{
-				e.Brain.EventMessageSent.RemoveListener(CharacterAnimatorMorphemeMessageSentEvent);
+				e.GameObject.GetComponent<CharacterAnimatorComponent>().MorphemeMessageSentEvent -= CharacterAnimatorMorphemeMessageSentEvent;
 			}
 
 			if (buffAddedOnAllyEvent != null)
@@ -733,7 +723,7 @@ namespace Game
 			HealthComponent health = (HealthComponent)sender;
 			float ratio = e.NewHealth / health.Max;
 			float previousRatio = e.PreviousHealth / health.Max;
-			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs { GameObject = health.GameObject };
+			HealthRatioThresholdEventArgs eventArgs = new HealthRatioThresholdEventArgs(healthRatioThreshold, ratio) { GameObject = health.GameObject };
 			if (previousRatio < ratio && ratio >= healthRatioThreshold && healthRatioThreshold > 0)
 			{
 				allyHealthRatioAboveThresholdEvent?.Invoke(sender, eventArgs);
@@ -903,7 +893,7 @@ namespace Game
 			switch (token)
 			{
 				case 1:
-					this.healthRatioThreshold = value.UnboxAs<float>();
+					this.healthRatioThreshold = (float)value;
 					return;
 			}
 		}
