@@ -13,6 +13,70 @@ namespace Game
             /// </summary>
             bool _timerStarted;
             public bool TimerStarted { get { return _timerStarted; } set { _timerStarted = value; } }
+
+            /// <summary>
+            /// Seconds left on this context.
+            /// </summary>
+            public float Value;
+
+            public SkillTimer Owner;
+
+            /// <summary>
+            /// Counts a started timer down by its owner's frame time while the owner is enabled;
+            /// true on the frame it reaches 0, when it also stops.
+            /// </summary>
+            public bool Update()
+            {
+                if (!_timerStarted || !Owner.Enabled)
+                    return false;
+                Value -= Owner.frameDelta;
+                if (Value > 0)
+                    return false;
+                Value = 0;
+                _timerStarted = false;
+                return true;
+            }
+        }
+
+        Time frameDelta;
+
+        /// <summary>
+        /// The context the timer runs on when none is given.
+        /// </summary>
+        public GameObject DefaultContext { get; private set; }
+
+        /// <summary>
+        /// Value a context starts from (ResetTime without a value uses it).
+        /// </summary>
+        public Time StartValue { get; set; }
+
+        /// <summary>
+        /// A disabled timer does not count down.
+        /// </summary>
+        public bool Enabled { get; set; } = true;
+
+        public bool IsDisposed { get; private set; }
+
+        /// <summary>
+        /// Seconds left on the default context.
+        /// </summary>
+        public float CurrentValueInSeconds { get { return timers[DefaultContext].Value; } }
+
+        /// <summary>
+        /// True while the default context runs.
+        /// </summary>
+        public bool TimerStarted { get { return timers[DefaultContext].TimerStarted; } }
+
+        /// <summary>
+        /// Stops every context and forgets them.
+        /// </summary>
+        public void Dispose()
+        {
+            foreach (var data in timers.Values)
+                data.TimerStarted = false;
+            timers.Clear();
+            TimerFinishedEvent = null;
+            IsDisposed = true;
         }
 
         /// <summary>
@@ -42,6 +106,9 @@ namespace Game
         public SkillTimer(GameObject defaultContext, Time startValue)
         {
             timers = new Dictionary<GameObject, TimerData>();
+            DefaultContext = defaultContext;
+            StartValue = startValue;
+            ResetTime(defaultContext, startValue);
         }
 
         /// <summary>
@@ -50,6 +117,7 @@ namespace Game
         /// <param name="dt">Delta time</param>
         public void Update(Time dt)
         {
+            frameDelta = dt;
             // Where is lazy, so each entry is updated while iterating. Handlers must not add or
             // remove timers, or the dictionary enumeration throws.
             foreach (var go in timers.Where(x => x.Value.Update()).Select(x => x.Key))
@@ -82,7 +150,7 @@ namespace Game
         /// <param name="context">Context to run the timer on</param>
         public void SetTimer(float seconds, GameObject context)
         {
-            DeltaTime.Value = seconds;
+            timers[context].Value = seconds;
         }
 
         /// <summary>
@@ -91,7 +159,7 @@ namespace Game
         /// <param name="context">Context to add the time to</param>
         public void AddTime(float seconds, GameObject context)
         {
-            DeltaTime.Value += seconds;
+            timers[context].Value += seconds;
         }
 
         /// <summary>
@@ -101,9 +169,9 @@ namespace Game
         public void RemoveTime(float seconds, GameObject context)
         {
             // Clamped at zero. Removing 5 seconds from 3 leaves 0, not -2.
-            DeltaTime.Value -= seconds;
-            if (DeltaTime.Value < 0)
-                DeltaTime.Value = 0;
+            timers[context].Value -= seconds;
+            if (timers[context].Value < 0)
+                timers[context].Value = 0;
         }
 
         /// <summary>
@@ -112,6 +180,7 @@ namespace Game
         /// <param name="context">Specify to reset this GameObjects uniqueID - used for local timers</param>
         public void ResetTime(GameObject context, Time startValue)
         {
+            timers[context] = new TimerData { Owner = this, Value = startValue };
         }
     }
 }

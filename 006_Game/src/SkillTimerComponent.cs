@@ -56,10 +56,12 @@ namespace Game
         /// </summary>
         public override void OnStart()
         {
-            if (globalTimer)
-                timer = GameObject.NewGlobalTimer(timerName);
+            GlobalSkillTimerHolderComponent holder = World.Root.GetComponent<GlobalSkillTimerHolderComponent>(true);
+            if (globalTimer && holder != null)
+                timer = holder.GetGlobalTimer(timerName, GameObject, StartValue);
             else
-                timer = GameObject.NewTimer();
+                timer = new SkillTimer(GameObject, StartValue);
+            timer.TimerFinishedEvent += OnTimerFinishedEvent;
 
             timer.StartValue = StartValue;
             
@@ -70,6 +72,9 @@ namespace Game
         public override void OnUpdate()
         {
             UpdateEnabled();
+            // A local timer runs on its component's updates; global ones on their holder's.
+            if (timer != null && !globalTimer)
+                timer.Update(World.DeltaTime);
         }
 
         public override void OnStop()
@@ -86,19 +91,21 @@ namespace Game
         [Scriptable]
         public void StartTimer(GameObject context = null)
         {
-            timer.Start();
+            timer.StartTimer(context ?? timer.DefaultContext);
+            if (globalTimer)
+                World.Root.GetComponent<GlobalSkillTimerHolderComponent>(true)?.GetGlobalTimer(timerName, GameObject, StartValue);
         }
 
         [Scriptable]
         public void StopTimer(GameObject context = null)
         {
-            timer.Stop();
+            timer.StopTimer(context ?? timer.DefaultContext);
         }
 
         [Scriptable]
         public void SetTimer(float seconds, GameObject context = null)
         {
-            timer.Set(seconds);
+            timer.SetTimer(seconds, context ?? timer.DefaultContext);
         }
 
         [Scriptable]
@@ -110,19 +117,19 @@ namespace Game
         [Scriptable]
         public void AddTime(float seconds, GameObject context = null)
         {
-            timer.Add(seconds);
+            timer.AddTime(seconds, context ?? timer.DefaultContext);
         }
 
         [Scriptable]
         public void RemoveTime(float seconds, GameObject context = null)
         {
-            timer.Sub(seconds);
+            timer.RemoveTime(seconds, context ?? timer.DefaultContext);
         }
 
         [Scriptable]
         public void ResetTime(GameObject context = null)
         {
-            timer.ResetTimer();
+            timer.ResetTime(context ?? timer.DefaultContext, timer.StartValue);
         }
 
         void OnTimerFinishedEvent(object sender, TimerFinishedEventArgs e)
@@ -142,6 +149,11 @@ namespace Game
     
     class TimerFinishedEventArgs : SkillEventArgs
     {
+        public TimerFinishedEventArgs(GameObject context)
+        {
+            this.context = context;
+        }
+
         GameObject context;
         public GameObject Context
         {
