@@ -43,9 +43,30 @@ namespace Game
         [Scriptable]
         public event EventHandler<FoxFireDetonateEventArgs> FoxFireDetonateEvent;
 
+        /// <summary>
+        /// Raised with the affected object (the character the fox fire sits on) when the fox
+        /// fire stops: detonated or its component stopped.
+        /// </summary>
+        public event Action<GameObject> FoxFireStoppedEvent;
+
         public override void OnStart()
         {
 
+        }
+
+        public override void OnStop()
+        {
+            FoxFireStoppedEvent?.Invoke(GameObject.Root());
+        }
+
+        /// <summary>
+        /// Detonates the fox fire on the character it sits on, which ends it.
+        /// </summary>
+        public void DetonateFoxFire()
+        {
+            GameObject affectedObject = GameObject.Root();
+            FoxFireDetonateEvent?.Invoke(this, new FoxFireDetonateEventArgs(affectedObject));
+            FoxFireStoppedEvent?.Invoke(affectedObject);
         }
 
         [Scriptable]
