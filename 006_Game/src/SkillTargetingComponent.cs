@@ -464,7 +464,7 @@ namespace Game
                             marker.CustomMarker.OnPositionChanged = () =>
                             {
                                 if (character != null && character.TorsoBone != null)
-                                    marker.GameObject.LocalTransform.Position = character.TorsoBone.WorldTransform.Position;
+                                    marker.GameObject.LocalPosition = character.TorsoBone.WorldTransform.Position;
                             };
                             break;
                         case CustomMarkerMethod.SkillParameterChange:
@@ -556,7 +556,7 @@ namespace Game
             if ((int)type >= markers.Count)
                 return;
 
-            markers[(int)type].GameObject.LocalPosition = transform.Forward * markerOffsetDistance;
+            markers[(int)type].GameObject.LocalPosition = (GameObject.WorldRotation * Vector3.Front) * markerOffsetDistance;
         }
 
         private void SetInitialMarkerPosition()
@@ -662,12 +662,12 @@ namespace Game
                 if (!markers[cursorMarkerIndex].GameObject.Active)
                     return;
 
-                // Read before the write below moves this marker to transform.Position, so it holds
+                // Read before the write below moves this marker to GameObject.WorldPosition, so it holds
                 // the character position from the previous call.
                 cursorPosition = markers[cursorMarkerIndex].GameObject.LocalPosition;
             }
             else
-                cursorPosition = transform.Position;
+                cursorPosition = GameObject.WorldPosition;
 
             //By default use offset position
             Vector3 position = cursorPosition + offset;
@@ -708,10 +708,10 @@ namespace Game
                 ICamera camera = Engine.Get<ICamera>();
                 // Only the first selected target is tested, because of the break. A dot of 0.95
                 // between unit vectors is about 18 degrees.
-                foreach (ITargetable currentTarget in Engine.Select<ITargetable>(new SelectionFilter().WithinRange(transform.Position, 5.0f).Targetable()))
+                foreach (ITargetable currentTarget in Engine.Select<ITargetable>(new SelectionFilter().WithinRange(GameObject.WorldPosition, 5.0f).Targetable()))
                 {
-                    if (Vector3.Dot((currentTarget.GameObject.LocalTransform.WorldPosition - transform.Position).Normalized,
-                                    ((camera.GameObject.LocalTransform.Rotation * new Vector3(pos.X, -pos.Y, 1.0f)).Normalized + camera.GameObject.LocalTransform.Position - transform.Position).Normalized) > .95f)
+                    if (Vector3.Dot((currentTarget.GameObject.WorldPosition - GameObject.WorldPosition).Normalized,
+                                    ((camera.GameObject.LocalRotation * new Vector3(pos.X, -pos.Y, 1.0f)).Normalized + camera.GameObject.LocalPosition - GameObject.WorldPosition).Normalized) > .95f)
 									currentTargets.Remove(currentTarget);
 					else
 						currentTargets.Add(currentTarget);
@@ -725,9 +725,9 @@ namespace Game
                 if (currentLockedTarget != null)
                 {
                     if (CurrentSkill.SkillData.SkillType == SkillType.Targeted)
-                        position = cursorPosition + (position = currentLockedTarget.GameObject.LocalTransform.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
+                        position = cursorPosition + (position = currentLockedTarget.GameObject.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
                     else if (CurrentSkill.SkillData.SkillType == SkillType.Directional)
-                        position = cursorPosition + (position = currentLockedTarget.GameObject.LocalTransform.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
+                        position = cursorPosition + (position = currentLockedTarget.GameObject.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
                 }
             }
 
@@ -736,10 +736,10 @@ namespace Game
             markers[(int)MarkerType.LineMarker].GameObject.LocalPosition = cursorPosition;
             markers[(int)MarkerType.ArrowMarker].GameObject.LocalPosition = cursorPosition;
             markers[(int)MarkerType.ConeMarker].GameObject.LocalPosition = cursorPosition;
-            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalPosition = transform.WorldPosition;
+            markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalPosition = GameObject.WorldPosition;
             markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalPosition = position;
 
-            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalPosition = transform.WorldPosition;
+            markers[(int)MarkerType.PerpendicularLineMarker].GameObject.LocalPosition = GameObject.WorldPosition;
 
             if (currentLockedTargetMarkerParenthesis != null)
                 currentLockedTargetMarkerParenthesis.GameObject.LocalPosition = cursorPosition;
@@ -765,14 +765,14 @@ namespace Game
                 position = markers[cursorMarkerIndex].GameObject.LocalPosition;
             }
             else
-                position = transform.Position;
+                position = GameObject.WorldPosition;
 
             // The tiny offset keeps the vector non-zero when the target stands exactly on the
             // character.
             if (CurrentSkill != null && CurrentSkill.SkillData.SkillType == SkillType.Directional && currentLockedTarget != null)
             {
-                direction = ((currentLockedTarget.GameObject.LocalTransform.WorldPosition
-                         - transform.Position
+                direction = ((currentLockedTarget.GameObject.WorldPosition
+                         - GameObject.WorldPosition
                          - new Vector3(.0001f, 0, .0001f)).Normalized);
             }
             else
@@ -787,7 +787,7 @@ namespace Game
 
                 // With no input, the marker faces backwards.
                 if (direction.LengthSq == 0)
-                    direction = -transform.Forward;
+                    direction = -(GameObject.WorldRotation * Vector3.Front);
             }
 
             //Calculate angle
@@ -831,13 +831,13 @@ namespace Game
             //Center and rotate the model corresponding to the arrow marker
             if (arrowMakerBone != null)
             {
-                Vector3 direction2 = (position - transform.Position).Normalized;
+                Vector3 direction2 = (position - GameObject.WorldPosition).Normalized;
                 direction2.Y = 0.0f;
 
                 // Skipped for a zero direction. This always happens with a lock, because position
-                // then equals transform.Position.
+                // then equals GameObject.WorldPosition.
                 if (direction2.LengthSq > 0.0f)
-                    arrowMakerBone.LocalRotation = Rotor3.FromToRotation(Vector3.Backward, direction2);
+                    arrowMakerBone.LocalRotation = Rotor3.FromToRotation((-Vector3.Front), direction2);
             }
 
             //Center and rotate the models corresponding to the perpendicular line marker
@@ -918,7 +918,7 @@ namespace Game
                             // Marks only the first character yielded within TargetRange that
                             // overlaps the range marker's box.
                             foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                                             .WithinRange(transform.Position, CurrentSkill.SkillData.TargetRange)
+                                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.SkillData.TargetRange)
                                                                                                              .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.WorldPosition,
                                                                                                                               markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Scale))
                                                                                              .Targetable())
@@ -1015,8 +1015,8 @@ namespace Game
 
             // Marks the first character yielded within range that overlaps this object's box.
             foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                             .WithinRange(transform.Position, CurrentSkill.SkillData.TargetRange)
-                                                                                             .WorldOBBToWorld(transform.Position, transform.Scale))
+                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.SkillData.TargetRange)
+                                                                                             .WorldOBBToWorld(GameObject.WorldPosition, transform.Scale))
                                                                          .Targetable())
             {
                 MarkTarget(currentTarget);
