@@ -321,7 +321,7 @@ namespace Game
         public void StartSkillTargeting(SkillComponent skill)
         {
             // The skill must not be null. The marker offset becomes its target range.
-            markerOffsetDistance = skill.SkillData.TargetRange;
+            markerOffsetDistance = skill.Range;
 
             IsTargeting = true;
 
@@ -724,9 +724,9 @@ namespace Game
                 // target 4 units away gives 1 unit; one 0.5 away gives 0.5.
                 if (currentLockedTarget != null)
                 {
-                    if (CurrentSkill.SkillData.SkillType == SkillType.Targeted)
+                    if (CurrentSkill.TargetType == SkillComponent.SkillTargetType.SingleTarget)
                         position = cursorPosition + (position = currentLockedTarget.GameObject.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
-                    else if (CurrentSkill.SkillData.SkillType == SkillType.Directional)
+                    else if (CurrentSkill.TargetType == SkillComponent.SkillTargetType.Directional)
                         position = cursorPosition + (position = currentLockedTarget.GameObject.WorldPosition - cursorPosition).Normalized * Math.Min(position.Length, position.Normalized.Length);
                 }
             }
@@ -769,7 +769,7 @@ namespace Game
 
             // The tiny offset keeps the vector non-zero when the target stands exactly on the
             // character.
-            if (CurrentSkill != null && CurrentSkill.SkillData.SkillType == SkillType.Directional && currentLockedTarget != null)
+            if (CurrentSkill != null && CurrentSkill.TargetType == SkillComponent.SkillTargetType.Directional && currentLockedTarget != null)
             {
                 direction = ((currentLockedTarget.GameObject.WorldPosition
                          - GameObject.WorldPosition
@@ -888,7 +888,7 @@ namespace Game
         /// </summary>
         public void UpdateCurrentMarkerColor(bool isValid, bool isLocking)
         {
-            if(isValid || CurrentSkill.SkillData.SkillType == SkillType.Targeted)
+            if(isValid || CurrentSkill.TargetType == SkillComponent.SkillTargetType.SingleTarget)
                 markers[(int)CurrentSkill.SkillData.TargetMarker - 1].MarkerColor = isLocking ? MarkerLockingColor : MarkerValidColor;
             else
                 markers[(int)CurrentSkill.SkillData.TargetMarker - 1].MarkerColor = MarkerInvalidColor;
@@ -912,13 +912,13 @@ namespace Game
                     if (cursorMarkerIndex >= 0 && cursorMarkerIndex < markers.Count)
                     {
                         bool isValid = true;
-                        if (CurrentSkill.SkillData.SkillType == SkillType.Targeted && (cursorMarkerIndex >= markers.Count || markers[cursorMarkerIndex].CustomMarker == null ||
+                        if (CurrentSkill.TargetType == SkillComponent.SkillTargetType.SingleTarget && (cursorMarkerIndex >= markers.Count || markers[cursorMarkerIndex].CustomMarker == null ||
                             markers[cursorMarkerIndex].CustomMarker.IsActive || cursorMarkerIndex == -1))
                         {
                             // Marks only the first character yielded within TargetRange that
                             // overlaps the range marker's box.
                             foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.SkillData.TargetRange)
+                                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.Range)
                                                                                                              .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.WorldPosition,
                                                                                                                               markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Scale))
                                                                                              .Targetable())
@@ -930,7 +930,7 @@ namespace Game
 
                         UpdateMarkerColor();
                         // Self skills never report a valid target.
-                        charInput.CurrentTargetIsValid = isValid && CurrentSkill.SkillData.SkillType != SkillType.Self;
+                        charInput.CurrentTargetIsValid = isValid && CurrentSkill.TargetType != SkillComponent.SkillTargetType.Self;
                     }
                     else SetClosestTargetFromLine();
                 }
@@ -1015,7 +1015,7 @@ namespace Game
 
             // Marks the first character yielded within range that overlaps this object's box.
             foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.SkillData.TargetRange)
+                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.Range)
                                                                                              .WorldOBBToWorld(GameObject.WorldPosition, transform.Scale))
                                                                          .Targetable())
             {
