@@ -2092,6 +2092,7 @@ namespace Game
 			bool interrupted = !IsSkillDone && SkillCanBeInterrupted && IsSkillAnimationPlaying;
 			ResetSkillState();
 			OnSkillFinished?.Invoke(this, new SkillFinishedEventArgs(interrupted));
+			SkillEffectComponent.RaiseAnySkillFinished(this);
 		}
 
 		/// <summary>
@@ -2152,6 +2153,7 @@ namespace Game
 		private void PushOnCooldownOverEvent()
 		{
 			OnCooldownOver?.Invoke(this, EventArgs.Empty);
+			SkillManagerComponent.RaiseSkillReady(this);
 		}
 
 		private void PushStartSkillEvent()

@@ -79,6 +79,15 @@ namespace Game {
         [Ixtarex.Sequences.Scriptable]
         public event System.EventHandler<SkillPathEventArgs> PathPerformed;
 
+        /// <summary>
+        /// Raised when any skill finishes (sender and argument: the skill).
+        /// </summary>
+        public static event System.EventHandler<SkillComponent> AnySkillFinished;
+
+        internal static void RaiseAnySkillFinished(SkillComponent skill) {
+            AnySkillFinished?.Invoke(skill, skill);
+        }
+
         protected void PerformPath(SkillPathActions action) {
             PathPerformed?.Invoke(this, new SkillPathEventArgs(action));
         }

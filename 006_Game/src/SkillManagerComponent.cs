@@ -158,6 +158,17 @@ namespace Game
         public bool NeedSkillTargetingComponent { get { return _needSkillTargetingComponent; } set { _needSkillTargetingComponent = value; } }
 
         // Events
+        /// <summary>
+        /// Raised by any character's skill (the sender) when its cooldown is over and it can be
+        /// used again.
+        /// </summary>
+        public static event System.EventHandler OnSkillReady;
+
+        internal static void RaiseSkillReady(SkillComponent skill)
+        {
+            OnSkillReady?.Invoke(skill, System.EventArgs.Empty);
+        }
+
         public event System.EventHandler<SkillComponent> OnSkillStarted;
         public event System.EventHandler<SkillComponent> OnSkillFinished;
         public event System.EventHandler<SkillComponent> SkillRegisteredEvent;

@@ -180,10 +180,10 @@ namespace Game
             private set
             {
                 if (CurrentTarget != null)
-                    CurrentTarget.Die -= OnCurrentLockedTargetDeath;
+                    CurrentTarget.GameObject.GetComponent<HealthComponent>().DeathEvent -= OnCurrentLockedTargetDeath;
                 currentTarget = value;
                 if (currentTarget != null)
-                    currentTarget.Die += OnCurrentLockedTargetDeath;
+                    currentTarget.GameObject.GetComponent<HealthComponent>().DeathEvent += OnCurrentLockedTargetDeath;
             }
         }
 
@@ -249,8 +249,8 @@ namespace Game
             currentTargets = new ObservableList<ITargetable>();
             // Adding to this list shows a target's marker and removing from it hides them all, so
             // code that edits it also changes marker visibility.
-            currentTargets.OnListItemChanged += TargetAddedToList;
-            currentTargets.OnListItemRemoved += TargetRemovedFromList;
+            currentTargets.ItemAdded += TargetAddedToList;
+            currentTargets.ItemRemoved += TargetRemovedFromList;
 
             markerOffsetDistance = 1.0f;
             // Markers are built whenever the object becomes active in the hierarchy, not at
@@ -1086,7 +1086,7 @@ namespace Game
 
         private void TargetAddedToList(IndexedListItemArgs<ITargetable> e)
         {
-            MarkTarget(e.item);
+            MarkTarget(e.Item);
         }
 
         private void TargetRemovedFromList(IndexedListItemArgs<ITargetable> e)
