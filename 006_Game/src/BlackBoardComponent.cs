@@ -268,6 +268,12 @@ namespace Game
 				data[(int)key] = new Knowledge(obj, World);
 		}
 
+		/// <summary>
+		/// The knowledge its owner keeps over a reset of the blackboard (set by the controls that
+		/// create it).
+		/// </summary>
+		public PersistentKeys PersistentKeys { get; set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
@@ -456,5 +462,14 @@ namespace Game
 		public ObservableInfos(ObservableInfos other)
 		{
 		}
+	}
+
+	/// <summary>
+	/// Knowledge of a blackboard kept over its reset.
+	/// </summary>
+	[System.Flags]
+	public enum PersistentKeys
+	{
+		None = 0
 	}
 }

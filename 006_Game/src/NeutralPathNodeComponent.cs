@@ -78,6 +78,11 @@ namespace Game
 
         List<GameObject> objectsLeaving = new List<GameObject>();
 
+        /// <summary>
+        /// The nodes of the path this node starts (set by the level's template).
+        /// </summary>
+        public List<NeutralPathNodeComponent> NodeList { get; set; }
+
         [Scriptable]
         public event EventHandler<ObjectArrivedEventArgs> CharacterArrivedEvent;
 

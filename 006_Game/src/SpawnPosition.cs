@@ -71,17 +71,19 @@ namespace Game
 		{
 			this.timer = 0f;
 			this.spawnPositions = new List<SpawnPosition>();
-			// Fixed pool of 100 preloaded copies of spawnPath. Each is activated in its own
-			// activation group.
+			// Fixed pool of 100 preloaded copies of spawnPath, each instantiated under its own
+			// holder object.
 			this.objectsToSpawn = new ObjectToSpawn[100];
 			for (int i = 0; i < 100; i++)
 			{
 				this.objectsToSpawn[i] = new ObjectToSpawn();
 				this.objectsToSpawn[i].obj = new GameObject("SpawnHolder_" + i + "_" + this.spawnPath);
-				this.objectsToSpawn[i].obj.LoadScene(this.spawnPath);
-				this.objectsToSpawn[i].obj.EnableUpdateOptimization = true;
-				GameObject.ActivationGroup activationGroup = base.GameObject.ActivationState.CreateActivationGroup();
-				this.objectsToSpawn[i].obj.Activate(activationGroup, GameObject.ActivationMode.All);
+				string file = GameApplication.FindDataFile(this.spawnPath);
+				if (file != null)
+				{
+					using (var stream = System.IO.File.OpenRead(file))
+						World.Instantiate(World.ReadTemplate(stream, file), this.objectsToSpawn[i].obj);
+				}
 			}
 			// Holders exist only when generateHolders is set. Otherwise spawnPositions stays empty
 			// and OnUpdate never spawns. Holder j owns pool slot j.
@@ -91,14 +93,14 @@ namespace Game
 				{
 					GameObject gameObject = new GameObject("holder_" + j);
 					gameObject.Parent = base.GameObject;
-					SpawnPosition spawnPosition = (SpawnPosition)gameObject.AddComponent(typeof(SpawnPosition).Name);
+					SpawnPosition spawnPosition = gameObject.AddComponent<SpawnPosition>();
 					spawnPosition.objToSpawn = this.objectsToSpawn[j];
 					this.spawnPositions.Add(spawnPosition);
 				}
 			}
 			// The offset is fixed once per start. Frequency 0.1 with factor 0.5 gives a step
 			// between 0.05 and 0.15.
-			this.offsetFreq = this.spawnFrequency * this.frequencyRandomFactor * Game.Random.Float(-1f, 1f);
+			this.offsetFreq = this.spawnFrequency * this.frequencyRandomFactor * (GameRandom.NonDeterministic.NextFloat * 2f - 1f);
 		}
 		public override void OnUpdate()
 		{
@@ -110,7 +112,7 @@ namespace Game
 				this.timer = 0f;
 				if (this.spawnPositions.Count > 0)
 				{
-					SpawnPosition spawnPosition = this.spawnPositions[Game.Random.IntRange(0, this.spawnPositions.Count - 1)];
+					SpawnPosition spawnPosition = this.spawnPositions[GameRandom.NonDeterministic.Next(0, this.spawnPositions.Count)];
 					if (spawnPosition != null)
 					{
 						// Does nothing if the chosen holder's slot is still in use.
@@ -198,7 +200,7 @@ namespace Game
 		}
 		public override void OnUpdate()
 		{
-			this.timer += GameEngine.Instance.Timing.UpdatePeriod;
+			this.timer += World.DeltaTime;
 			if (this.timer > this.lifetime)
 			{
 				this.Kill();
