@@ -286,8 +286,8 @@ namespace Game
 		public void StartWave(Ixtarex.Engine.GameObject go)
 		{
 			this.initiater = go;
-			this.UpdateDescriptorPartialSpawnPawnCount();
-			this.UpdateCriterias();
+			this.UpdateWaveSpawnDescriptors();
+			this.SetWaveCompletion();
 
 			// A single handler is shared by every spawn point and zone. Each call to StartWave
 			// attaches it again, so each extra call adds one more count per reported death.
@@ -310,7 +310,7 @@ namespace Game
 			// The state changes only after the handlers are attached, so the delay countdown never
 			// runs against an unsubscribed spawner. "CurrentState" must match the property name.
 			this.CurrentState = WaveState.WaitingToStart;
-			this.NotifyStateChange("CurrentState");
+			this.Notify(this.CurrentState, "CurrentState");
 		}
 
 		#region Spawn
@@ -385,7 +385,7 @@ namespace Game
 
 			// Criteria are re-evaluated only after the counters and the pawn list reflect this
 			// death.
-			this.UpdateCriterias();
+			this.SetWaveCompletion();
 		}
 
 		void OnPawnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)

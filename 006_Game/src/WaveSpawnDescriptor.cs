@@ -175,6 +175,64 @@ namespace Game
         /// </summary>
         internal string encounterPackName;
 
+        /// <summary>
+        /// How the descriptor is enabled at each wave: always, only by hand, or dropped on a roll
+        /// below EnablingProcentage (LoopingSpawnerComponent).
+        /// </summary>
+        public enum WaveSpawnEnablingMethod
+        {
+            Always,
+            Manual,
+            RandomWithCap
+        }
+
+        /// <summary>
+        /// Where the descriptor's pawns appear in the encounter: at a linked spawn point, spread
+        /// over the spawn points, or in a formation zone.
+        /// </summary>
+        public enum WaveSpawnEncounterRelation
+        {
+            LinkedEncounter,
+            MultipleStartPoints,
+            MultipleInFormation
+        }
+
+        /// <summary>
+        /// Descriptors of the same character share it; the looping spawner sizes each group.
+        /// </summary>
+        public string CharacterIdentifier { get; set; }
+
+        /// <summary>
+        /// Descriptors of the same wave share it; the looping spawner spawns one wave group at a time.
+        /// </summary>
+        public string WaveIdentifier { get; set; }
+
+        public WaveSpawnEnablingMethod EnablingMethod { get; set; }
+
+        /// <summary>
+        /// Percentage (0-100) of the rolls that drop a RandomWithCap descriptor.
+        /// </summary>
+        public int EnablingProcentage { get; set; }
+
+        public WaveSpawnEncounterRelation EncounterRelation { get; set; }
+
+        /// <summary>
+        /// The descriptor's share of a wave capped by a maximum number of pawns.
+        /// </summary>
+        public float CharacterWeight { get; set; } = 1f;
+
+        /// <summary>
+        /// How many pawns the descriptor spawns in its wave.
+        /// </summary>
+        public int SpawnCount { get; set; } = 1;
+
+        /// <summary>
+        /// Set when the formation of the spawned pawns has to be rebuilt before the next spawn.
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public bool SpawnedFormationNeedsRebuild { get; set; }
+
         [TemplateIgnore(true)]
         [Browsable(false)]
         public SpawnedHeroData SpawnData
