@@ -126,6 +126,24 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The encounter package the waves' pawns come from (written by the waves' spawn points).
+        /// </summary>
+        [TemplateIgnore(true)]
+        [Browsable(false)]
+        public string PackageName { get; set; }
+
+        /// <summary>
+        /// Switches the encounter to that package; false (nothing changed) for no name.
+        /// </summary>
+        public bool SetPackName(string packName)
+        {
+            if (string.IsNullOrEmpty(packName))
+                return false;
+            PackageName = packName;
+            return true;
+        }
+
         [Scriptable]
         public void WakeUp()
         {

@@ -53,6 +53,22 @@ namespace Game
 			this.ResetSpawners( false );
 		}
 
+		/// <summary>
+		/// Starts spawning the zone's formation, watching the pawns' deaths, until the fight ends.
+		/// </summary>
+		public void Start()
+		{
+			_ = this.StartSpawn( true , FightManagerComponent.Instance != null ? FightManagerComponent.Instance.FightCancellationToken : CancellationToken.None );
+		}
+
+		/// <summary>
+		/// The encounter the spawner belongs to: the nearest one on its object or above.
+		/// </summary>
+		EncounterComponent Encounter
+		{
+			get { return GameObject.GetNearestComponent< EncounterComponent >(); }
+		}
+
 		public void ResetSpawners( bool unregister = true )
 		{
 			this.pawnSpawners.ForEach( spawner => spawner.ResetSpawner( unregister ) );

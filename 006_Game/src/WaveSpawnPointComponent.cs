@@ -52,6 +52,38 @@ namespace Game
 			this.ResetSpawner( false );
 		}
 
+		/// <summary>
+		/// How the point spawns; the wave sets Prespawn on all but the first of the points that
+		/// share a name and a place.
+		/// </summary>
+		[TemplateIgnore( true )]
+		[Browsable( false )]
+		public WaveComponent.SpawnModeType SpawnMode { get; set; }
+
+		/// <summary>
+		/// The descriptor of the pawn the point spawns.
+		/// </summary>
+		public WaveSpawnDescriptor CurrentPawnDescriptor
+		{
+			get { return this.pawnSpawner?.SpawnDescriptor; }
+		}
+
+		/// <summary>
+		/// Starts spawning, watching the pawn's death, until the fight ends.
+		/// </summary>
+		public void Start()
+		{
+			_ = this.StartSpawn( true , FightManagerComponent.Instance != null ? FightManagerComponent.Instance.FightCancellationToken : CancellationToken.None );
+		}
+
+		/// <summary>
+		/// The encounter the spawner belongs to: the nearest one on its object or above.
+		/// </summary>
+		EncounterComponent Encounter
+		{
+			get { return GameObject.GetNearestComponent< EncounterComponent >(); }
+		}
+
 		public void ResetSpawner( bool unregister = true )
 		{
 			this.pawnSpawner.ResetSpawner( unregister );
