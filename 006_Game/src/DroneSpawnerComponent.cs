@@ -46,7 +46,7 @@ namespace Game
             }
             // The outgoing drone gives up owner and team only where they still equal ours, so IDs
             // set elsewhere stay. When the new drone has the same element as the old one, it is
-            // reset to Element.MAX so that it takes the character's element below.
+            // reset to Element.Count so that it takes the character's element below.
             private set
             {
                 this._droneObject = value;
@@ -59,7 +59,7 @@ namespace Game
                     if (this.droneComponent.TeamID == this.TeamID)
                         this.droneComponent.TeamID = ushort.MaxValue;
                     if (droneComponent1 != null && droneComponent1.Element == this.droneComponent.Element)
-                        droneComponent1.Element = Element.MAX;
+                        droneComponent1.Element = Element.Count;
                 }
                 this.droneComponent = droneComponent1;
                 if (this.droneComponent != null)
@@ -70,7 +70,7 @@ namespace Game
                     // element other than MAX keeps it.
                     if (this._droneChangedEvent != null)
                         this._droneChangedEvent(oldDrone, this.droneComponent);
-                    if (this.droneComponent.Element != Element.MAX)
+                    if (this.droneComponent.Element != Element.Count)
                         return;
                     DroneComponent droneComponent2 = this.droneComponent;
                     if (this.character != null)
@@ -101,18 +101,14 @@ namespace Game
         protected override void OnCreate()
         {
             base.OnCreate();
-            this.MakeComponentReferenceNetworked(MultiplayerComponent.Attribute.TeamMembers, ComponentDependencyAttribute.Strength.Required);
             this.character = this.GetComponent<CharacterComponent>(true);
-            // ushort.MaxValue marks owner and team as not yet assigned until the networked
-            // references fill them in.
+            // ushort.MaxValue marks owner and team as not yet assigned.
             this.OwnerID = ushort.MaxValue;
             this.TeamID = ushort.MaxValue;
-            this.MakeComponentReferenceNetworked(MultiplayerComponent.Attribute.OwnerID, ComponentDependencyAttribute.Strength.Required);
-            this.MakeComponentReferenceNetworked(MultiplayerComponent.Attribute.TeamID, ComponentDependencyAttribute.Strength.Required);
             // Every drone change marks the networked drone field as changed.
             this.DroneChangedEvent += (oldDrone, newDrone) =>
             {
-                this.NotifyFastAccessPropertyChanged(1151, 0);
+                this.Notify(this.DroneObject, "DroneObject");
             };
         }
 
@@ -137,7 +133,7 @@ namespace Game
         {
             // Clients subscribe so the master can resend the drone when a peer asks for initial
             // synchronization.
-            if (this.GameObject.IsClient())
+            if (new Game.Util.ApplicationRole(World).IsClientMultiplayer)
             {
                 MultiplayerComponent multiplayer = this.GetComponent<MultiplayerComponent>(false);
                 if (multiplayer != null)
@@ -148,7 +144,7 @@ namespace Game
                 if (this.DroneObject != null)
                     Ixtarex.Log.Error(this.GameObject.Name + " already had a drone when it tried to spawn a new one (Random spawn?)");
                 else
-                    this.SetDrone(GameObject.Spawn(this._droneTemplate, this.GameObject));
+                    this.SetDrone(this.SpawnTemplate(this._droneTemplate));
             }
         }
 
@@ -158,20 +154,18 @@ namespace Game
             this.DroneObject = droneObject;
             if (this.DroneObject.GetComponent<DroneComponent>() == null)
                 Ixtarex.Log.Error("Spawning drone " + this._droneTemplate + " that has no DroneComponent at " + this.GameObject.Name);
-            else
-                foreach (DependencyNode dependencyNode in this.DroneObject.Node.AllDependencies)
-                {
-                    // The first dependency created remotely (CheatsComponent excepted) gets its
-                    // object marked for remote destruction and this spawner's GameObject is
-                    // destroyed. The loop stops at that first match.
-                    if (dependencyNode.Component != null && !(dependencyNode.Component is CheatsComponent) && dependencyNode.Component.IsRemoteCreated)
-                    {
-                        dependencyNode.Component.GameObject.ToBeDestroyedRemotely = true;
-                        this.GameObject.Destroy();
-                        Ixtarex.Log.Warning("Doodad spawn tried to create a dependency on a remote created object: " + dependencyNode.Component.GameObject.Name);
-                        break;
-                    }
-                }
+        }
+
+        /// <summary>
+        /// The drone's template instantiated under this object; null when the template is not found.
+        /// </summary>
+        private GameObject SpawnTemplate(string template)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+                return null;
+            using (var stream = System.IO.File.OpenRead(file))
+                return World.Instantiate(World.ReadTemplate(stream, file), this.GameObject);
         }
 
         /// <summary>
