@@ -163,7 +163,7 @@ namespace Game
             if (!Looping)
                 return;
 
-            Timer.Tick();
+            Timer += World.DeltaTime;
 
             // Without a cap, every frame reaches the condition switch.
             if (!UseMaximumNumberOfPawns || loopingSpawnerCounter < maximumNumberOfPawns)
@@ -231,8 +231,8 @@ namespace Game
 
             foreach (var healthComponent in spawnedHealth)
             {
-                healthComponent.DamageReceivedEvent -= OnPawnDeath;
-                healthComponent.HealReceivedEvent -= OnPawnDamaged;
+                healthComponent.DeathEvent -= OnPawnDeath;
+                healthComponent.DamageReceivedEvent -= OnPawnDamaged;
             }
 
             spawnedHealth.Clear();
@@ -397,8 +397,8 @@ namespace Game
                                    foreach (var spawnedPawn in pawnsSpawned)
                                    {
                                        var health = spawnedPawn.FindComponent<HealthComponent>();
-                                       health.ReceiveDamageEvent += OnPawnDeath;
-                                       health.HealEvent += OnPawnDamaged;
+                                       health.DeathEvent += OnPawnDeath;
+                                       health.DamageReceivedEvent += OnPawnDamaged;
                                        spawnedHealth.Add(health);
                                        TriggerSpawnEvent(spawnedPawn);
                                    }
@@ -433,8 +433,8 @@ namespace Game
                                     foreach (var spawnedPawn in servantsSpawned)
                                     {
                                         var health = spawnedPawn.FindComponent<HealthComponent>();
-                                        health.DamageReceivedEvent += OnPawnDeath;
-                                        health.HealReceivedEvent += OnPawnDamaged;
+                                        health.DeathEvent += OnPawnDeath;
+                                        health.DamageReceivedEvent += OnPawnDamaged;
                                         spawnedHealth.Add(health);
                                         TriggerSpawnEvent(spawnedPawn);
                                     }
@@ -463,8 +463,8 @@ namespace Game
                                     foreach (var spawnedPawn in servantsSpawned)
                                     {
                                         var health = spawnedPawn.FindComponent<HealthComponent>();
-                                        health.ReceiveDamageEvent += OnPawnDeath;
-                                        health.HealEvent += OnPawnDamaged;
+                                        health.DeathEvent += OnPawnDeath;
+                                        health.DamageReceivedEvent += OnPawnDamaged;
                                         spawnedHealth.Add(health);
                                         TriggerSpawnEvent(spawnedPawn);
                                     }

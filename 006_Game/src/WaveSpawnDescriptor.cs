@@ -227,6 +227,12 @@ namespace Game
         public int SpawnCount { get; set; } = 1;
 
         /// <summary>
+        /// How many instances of the descriptor's character are pooled before the waves start
+        /// (the looping spawner gives the first descriptor of a character the group's size).
+        /// </summary>
+        public int NumberOfEachInstanceToPrePool { get; set; } = 1;
+
+        /// <summary>
         /// Set when the formation of the spawned pawns has to be rebuilt before the next spawn.
         /// </summary>
         [TemplateIgnore(true)]

@@ -69,6 +69,23 @@ namespace Game
 			get { return GameObject.GetNearestComponent< EncounterComponent >(); }
 		}
 
+		/// <summary>
+		/// Destroys the pawns the zone's spawners hold.
+		/// </summary>
+		public void ClearPawns()
+		{
+			if ( this.pawnSpawners == null )
+				return;
+
+			foreach ( var spawner in this.pawnSpawners )
+			{
+				if ( spawner.CurrentPawn == null )
+					continue;
+				spawner.CurrentPawn.Destroy();
+				spawner.CurrentPawn = null;
+			}
+		}
+
 		public void ResetSpawners( bool unregister = true )
 		{
 			this.pawnSpawners.ForEach( spawner => spawner.ResetSpawner( unregister ) );
