@@ -520,6 +520,15 @@ namespace Game
 			if (CompletionConditionMet)
 				SendCompletedEvent();
 		}
+
+		/// <summary>
+		/// Tells the wave's listeners that its completion condition is met.
+		/// </summary>
+		void SendCompletedEvent()
+		{
+			if (this.CompletionConditionMetEvent != null)
+				this.CompletionConditionMetEvent(this, EventArgs.Empty);
+		}
 		#endregion
 
 		#region Descriptors
@@ -554,6 +563,19 @@ namespace Game
 		public void KillWaveEnemies()
 		{
 			WaveKillPawns();
+		}
+
+		/// <summary>
+		/// Kills every live pawn of the wave; their deaths count as usual.
+		/// </summary>
+		void WaveKillPawns()
+		{
+			foreach (Ixtarex.Engine.GameObject pawn in this.WavePawns.ToList())
+			{
+				HealthComponent health = pawn != null ? pawn.GetComponent<HealthComponent>() : null;
+				if (health != null && health.Alive)
+					health.Kill();
+			}
 		}
 
 		void ApplyEncounterPackName(System.Linq.IGrouping<string, WaveSpawnDescriptor> x)
