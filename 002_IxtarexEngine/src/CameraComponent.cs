@@ -234,6 +234,10 @@ namespace Ixtarex.Engine {
         protected float FOV_private
         {
             [MethodImpl (MethodImplOptions.NoInlining)]
+            get {
+                return CameraComponent.CameraComponent_GetFOV_private(((INativeReference)this).Self);
+            }
+            [MethodImpl (MethodImplOptions.NoInlining)]
             set {
                 CameraComponent.CameraComponent_SetFOV_private(((INativeReference)this).Self, (value));
             }
@@ -525,6 +529,10 @@ namespace Ixtarex.Engine {
 
         public Ixtarex.Engine.Angle FOV
         {
+            [MethodImpl (MethodImplOptions.NoInlining)]
+            get {
+                return new Ixtarex.Engine.Angle(FOV_private);
+            }
             [MethodImpl (MethodImplOptions.NoInlining)]
             set {
                 FOV_private = value.Raw;

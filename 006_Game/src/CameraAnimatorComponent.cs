@@ -1,5 +1,6 @@
 using Ixtarex.Engine;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 
 namespace Game
@@ -62,6 +63,15 @@ namespace Game
         }
 
         [AspectMethod(typeof(CameraAnimatorAspect))]
+        public void RemoveAll()
+        {
+            foreach (var animation in animations.ToArray())
+            {
+                RemoveAnimation(animation);
+            }
+        }
+
+        [AspectMethod(typeof(CameraAnimatorAspect))]
         public void Reset()
         {
             // No copy is taken here, so Stop must not add or remove animations.
@@ -73,8 +83,8 @@ namespace Game
 
             // Requires a camera to have been found; restores the field of view captured in
             // FindCamera.
-            Camera.Camera.FieldOfView = BaseFov;
-            if (!Camera.GameObject.WorldPosition.IsZero || !Camera.GameObject.LocalRotation.IsIdentity)
+            Camera.FOV = BaseFov;
+            if (!Camera.GameObject.WorldPosition.IsZero || Camera.GameObject.LocalRotation != Quaternion.Identity)
             {
                 Camera.GameObject.LocalPosition = new Vector3();
                 Camera.GameObject.LocalRotation = Quaternion.Identity;
@@ -84,12 +94,12 @@ namespace Game
         // Not using the GetComponentInChildren, because we want to ignoe component groups
         private void FindCamera()
         {
-            cameraGameObject = GameObject.FindWhere(o => o.HasComponent<CameraComponent>());
+            cameraGameObject = GameObject.SelfAndChildren().FirstOrDefault(o => o.GetComponent<CameraComponent>() != null);
             if (cameraGameObject != null)
             {
                 camera = cameraGameObject.GetComponent<CameraComponent>();
                 // Captured once at creation; Reset always returns to this value.
-                BaseFov = camera.Camera.FieldOfView;
+                BaseFov = camera.FOV;
             }
         }
     }

@@ -34,11 +34,11 @@ namespace Game
         [Verb]
         public void Bake()
         {
-            var heroDatalist = gameDatabase.HeroDataList;
+            var heroDatalist = gameDatabase.Heroes;
 
             foreach (var hero in heroDatalist)
             {
-                Log.Info(hero.Name);
+                Log.Info(hero.HeroID);
             }
         }
     }

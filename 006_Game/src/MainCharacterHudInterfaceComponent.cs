@@ -181,7 +181,7 @@ namespace Game
   
         }
 
-        private void OnMainCameraChanged(object sender, SetActiveCameraEventArgs e) { }
+        private void OnMainCameraChanged(object sender, World.SetActiveCameraEventArgs e) { }
 
         private void OnMainCharacterSkillSetChanged(object sender, EventArgs e) { }
 

@@ -37,8 +37,11 @@ namespace Game
         /// </summary>
         private bool persistent;
 
-        public ZoomAnimator(bool persistent)
+        private CameraComponent camera;
+
+        public ZoomAnimator(CameraComponent cam, bool persistent)
         {
+            camera = cam;
             this.persistent = persistent;
         }
 
@@ -53,12 +56,12 @@ namespace Game
                 // view, offset by the stored distance.
                 if (state == ZoomState.UnZoomFromZoomIn)
                 {
-                    finalFov = camera.Camera.FieldOfView;
+                    finalFov = camera.FOV.Raw;
                     startingFov = finalFov + distance;
                 }
                 else if (state == ZoomState.UnZoomFromZoomOut)
                 {
-                    finalFov = camera.Camera.FieldOfView;
+                    finalFov = camera.FOV.Raw;
                     startingFov = finalFov - distance;
                 }
             }
@@ -103,7 +106,7 @@ namespace Game
                             fov = startingFov + distance * transitionProgress;
                         }
 
-                        camera.Camera.FieldOfView = fov;
+                        camera.FOV = fov;
                     }
                     break;
                 case ZoomState.ZoomOut:
@@ -132,7 +135,7 @@ namespace Game
                             fov = startingFov + distance * transitionProgress;
                         }
 
-                        camera.Camera.FieldOfView = fov;
+                        camera.FOV = fov;
                     }
                     break;
             }
@@ -149,7 +152,7 @@ namespace Game
             // Negated so zooming in narrows the view; a new call restarts from the current field
             // of view.
             this.distance = -distance;
-            this.startingFov = camera.Camera.FieldOfView;
+            this.startingFov = camera.FOV.Raw;
             this.finalFov = this.startingFov + this.distance;
             state = ZoomState.ZoomIn;
             transitionProgress = 0;
@@ -183,7 +186,7 @@ namespace Game
         {
             if (done != null) Done += done;
             this.distance = distance;
-            this.startingFov = camera.Camera.FieldOfView;
+            this.startingFov = camera.FOV.Raw;
             this.finalFov = this.startingFov + this.distance;
             state = ZoomState.ZoomOut;
             transitionProgress = 0;
