@@ -51,6 +51,14 @@ namespace Game
 
         private Oscillator[] oscillator;
 
+        /// <summary>
+        /// The position offset of the running shake (zero before Start and once done).
+        /// </summary>
+        public Vector3 Offset
+        {
+            get { return IsDone || oscillator == null ? Vector3.Zero : new Vector3(oscillator[0].Value, oscillator[1].Value, oscillator[2].Value); }
+        }
+
         public override void Start()
         {
             base.Start();

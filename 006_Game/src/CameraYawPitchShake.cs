@@ -44,6 +44,14 @@ namespace Game
 
         private Oscillator oscillator;
 
+        /// <summary>
+        /// The angle of the running shake, in radians (zero before Start and once done).
+        /// </summary>
+        public float Value
+        {
+            get { return IsDone || oscillator == null ? 0.0f : oscillator.Value; }
+        }
+
         public override void Start()
         {
             base.Start();

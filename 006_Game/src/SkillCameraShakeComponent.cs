@@ -73,7 +73,7 @@ namespace Game
 			get { 
 				// The camera component is looked up on first use and cached. It is fetched again
 				// whenever the cached one tests false.
-				return camera ? camera : camera = Game.Instance.Session.Camera.GetComponent<TopDownCameraComponent>(); 
+				return camera != null ? camera : camera = World.Root.GetComponent<TopDownCameraComponent>(true); 
 			}
 		}
 
@@ -87,8 +87,8 @@ namespace Game
 			{
 				// Each axis gets its own scale in [-1, 1], so the shake can reverse direction on
 				// any axis.
-				varyingAmplitudeScales = new Vector3(Rand.Get(-1.0f, 1.0f), Rand.Get(-1.0f, 1.0f), Rand.Get(-1.0f, 1.0f));
-				varyingRotationScale = Rand.Get(-1.0f, 1.0f);
+				varyingAmplitudeScales = new Vector3((GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f), (GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f), (GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f));
+				varyingRotationScale = (GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f);
 			}
 			
 			// With falloff on, this plain shake uses MaxAmplitude and does not scale it by
@@ -101,7 +101,7 @@ namespace Game
 			float yawPitchFrequencyToUse = rotationFrequency; 
 			float rollAmplitudeToUse = rollAmplitude + (rollAmplitude * varyingRotationScale);
 			float rollFrequencyToUse = rotationFrequency;
-			Time durationToUse = duration != null ? duration : Game.Instance.Session.ElapsedTime;
+			Time durationToUse = duration != null ? duration : World.TotalTime;
 
 			Camera.SetShake(amplitudeToUse * varyingAmplitudeScales, frequencyToUse,
 				yawPitchAmplitudeToUse, yawPitchFrequencyToUse,
@@ -117,19 +117,19 @@ namespace Game
 			
 			if (randomizeAmplitude)
 			{
-				varyingAmplitudeScales = new Vector3(Rand.Get(-1.0f, 1.0f), Rand.Get(-1.0f, 1.0f), Rand.Get(-1.0f, 1.0f));
-				varyingRotationScale = Rand.Get(-1.0f, 1.0f);
+				varyingAmplitudeScales = new Vector3((GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f), (GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f), (GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f));
+				varyingRotationScale = (GameRandom.NonDeterministic.NextFloat * 2.0f - 1.0f);
 			}
 			
 			// Position amplitude and frequency are zero, so only rotation shakes and the random
 			// position scales have no effect.
-			Vector3 amplitudeToUse = MathUtils.Vector3Zero;
-			Vector3 frequencyToUse = MathUtils.Vector3Zero;
+			Vector3 amplitudeToUse = Vector3.Zero;
+			Vector3 frequencyToUse = Vector3.Zero;
 			float yawPitchAmplitudeToUse = yawPitchAmplitude + (yawPitchAmplitude * varyingRotationScale);
 			float yawPitchFrequencyToUse = rotationFrequency; 
 			float rollAmplitudeToUse = rollAmplitude + (rollAmplitude * varyingRotationScale);
 			float rollFrequencyToUse = rotationFrequency;
-			Time durationToUse = duration != null ? duration : Game.Instance.Session.ElapsedTime;
+			Time durationToUse = duration != null ? duration : World.TotalTime;
 
 			Camera.SetShake(amplitudeToUse * varyingAmplitudeScales, frequencyToUse,
 				yawPitchAmplitudeToUse, yawPitchFrequencyToUse,
@@ -144,7 +144,7 @@ namespace Game
 			// amplitude and distance pairs along with the origin.
 			Vector3 amplitudeToUse = useShakeFalloff ? maxAmplitude : amplitude;
 			Vector3 frequencyToUse = frequency;
-			Time durationToUse = duration != null ? duration : Game.Instance.Session.ElapsedTime;
+			Time durationToUse = duration != null ? duration : World.TotalTime;
 
 			Camera.SetShakeWithFalloff(
 				amplitudeToUse, frequencyToUse, origin,

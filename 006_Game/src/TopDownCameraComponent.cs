@@ -3,6 +3,8 @@ using Ixtarex.Util;
 using Ixtarex.Templates;
 using Ixtarex.Sequences;
 using Ixtarex.Aspects;
+using System;
+using System.Linq;
 
 
 namespace Game
@@ -35,6 +37,14 @@ namespace Game
 
         public float SmoothValue { private get; set; }
 
+        /// <summary>
+        /// The character the camera follows (its follow target's character), null when none.
+        /// </summary>
+        public CharacterComponent CommandCharacter
+        {
+            get { return followTarget != null ? followTarget.GetComponent<CharacterComponent>() : null; }
+        }
+
         TemporaryFollowTargetTransition temporaryFollowTargetTransition;
         float transitionValue;    
         bool isTransitioningToNewFollowTarget;
@@ -54,15 +64,15 @@ namespace Game
         {
             // These are looked up once, from the parents. OnUpdate and UpdateCameraPosition use
             // them without null checks, so every animator must exist on this entity or a parent.
-            camAnimator = Entity.GetComponentFromParents<CameraAnimatorComponent>();
-            zoomAnimator = Entity.GetComponentFromParents<ZoomAnimator>();
-            transitionAnimator = Entity.GetComponentFromParents<TransitionAnimator>();
-            lookAtAnimator = Entity.GetComponentFromParents<LookAtAnimator>();
-            worldSpaceTransitionAnimator = Entity.GetComponentFromParents<WorldSpaceTransitionAnimator>();
-            topDownCameraTransitionAnimator = Entity.GetComponentFromParents<TransitionAnimator>();
+            camAnimator = GameObject.GetNearestComponent<CameraAnimatorComponent>();
+            zoomAnimator = new ZoomAnimator(Camera, true);
+            transitionAnimator = new TransitionAnimator(Camera);
+            lookAtAnimator = new LookAtAnimator(Camera);
+            worldSpaceTransitionAnimator = new WorldSpaceTransitionAnimator(Camera);
+            topDownCameraTransitionAnimator = new TransitionAnimator(Camera);
             temporaryFollowTargetTransition = new TemporaryFollowTargetTransition();
 
-            followTargetOverride = Entity.GetComponentFromParents<IFollowTargetOverride>();
+            followTargetOverride = GameObject.ParentsAndSelf.SelectMany(o => o.Components.OfType<IFollowTargetOverride>()).FirstOrDefault();
 
             NonStandardPosition = false;
         }
@@ -73,11 +83,11 @@ namespace Game
             {
                 // Only the main camera listens. OnStop unregisters under the same condition, so
                 // the two must stay paired.
-                EventManager.Instance.RegisterListener<MainCharacterChangedEventArgs>(OnMainCharacterChanged);
+                World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterChangedEvent += OnMainCharacterChanged;
                 // If the follow target was not already set, set it to the MainCharacter (this is usefull for testing)
-                if (followTarget == null && MainCharacter.Current.Actor != null)
+                if (followTarget == null && World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterFollowed != null)
                 {
-                    SetTargetToFollow(GameObject.Create(MainCharacter.Current.Actor));
+                    SetTargetToFollow(World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterFollowed.GameObject);
                 }
                
                 // The camera's authored position and rotation become offsets that are later
@@ -115,12 +125,12 @@ namespace Game
         public override void OnStop()
         {
             if (MainTopDownCamera)
-                EventManager.Instance.UnregisterListener<MainCharacterChangedEventArgs>(OnMainCharacterChanged);
+                World.Root.GetComponent<MainCharacterManagerComponent>(true).CharacterChangedEvent -= OnMainCharacterChanged;
         }
 
         void OnMainCharacterChanged(object sender, MainCharacterChangedEventArgs e)
         {
-            SetTargetToFollow(e.CharacterFollowed.ActorGameObject);
+            SetTargetToFollow(e.CharacterFollowed.GameObject);
         }
 
         public void SetTargetToFollow(GameObject target)
@@ -135,8 +145,8 @@ namespace Game
             // Built from four parts: the target's spatial parent position, the offset rotated by
             // the target, the zoom offset in camera space, and the animator's translational
             // offset.
-            var cameraFollowPosition = followTarget.GetSpatialParentInclusive().WorldPosition + followTarget.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
-            var cameraFollowRotation = followTarget.GetSpatialParentInclusive().WorldRotation * InitialRotation * camAnimator.RotationalOffset;
+            var cameraFollowPosition = followTarget.WorldPosition + followTarget.WorldRotation * InitialPositionOffset + Camera.GameObject.WorldRotation * zoomAnimator.FinalInitialPositionOffset + camAnimator.TranslationalOffset;
+            var cameraFollowRotation = followTarget.WorldRotation * InitialRotation * camAnimator.RotationalOffset;
 
             // A value of 1 means the camera fully follows the target. The building reset check
             // comes second, so it wins over the follow-target transition.
@@ -155,7 +165,7 @@ namespace Game
             Vector3 adjustedPosition;
             Quaternion rotation;            
             var targetPosition = lookAtAnimator.GetTargetPosition(zoomAnimator.CurrentFov, out rotation);
-            var lookatRotation = Quaternion.LookAt(targetPosition - cameraFollowPosition, Vector3.UnitZ);            
+            var lookatRotation = Quaternion.LookAt(targetPosition - cameraFollowPosition, Vector3.Front);            
             // This is the complement of transitionValue. At 1 the camera only follows; at 0 it
             // fully faces the look-at target.
             float lookAtRotationWeight = 1 - transitionValue;
@@ -163,7 +173,7 @@ namespace Game
             
             // At full look-at weight the camera sits CurrentInitialDistance back along its local X
             // axis from the target. With a distance of 10, it is 10 units behind the target.
-            adjustedPosition = Vector3.Lerp(cameraFollowPosition, targetPosition + rotation * targetToCameraOrientation * Vector3.UnitX * -zoomAnimator.CurrentInitialDistance, lookAtRotationWeight);
+            adjustedPosition = Vector3.Lerp(cameraFollowPosition, targetPosition + rotation * targetToCameraOrientation * Vector3.Right * -zoomAnimator.CurrentInitialDistance, lookAtRotationWeight);
 
             Quaternion rotationToApply = rotation * targetToCameraOrientation;
 
@@ -184,7 +194,7 @@ namespace Game
                   camAnimator.SetCamShakeReference(Camera.GameObject.WorldPosition, Camera.GameObject.WorldRotation);
             }
 
-            Camera.VerticalFOV = zoomAnimator.CurrentFov;
+            Camera.FOV = zoomAnimator.CurrentFov;
             
 
         }
@@ -208,22 +218,37 @@ namespace Game
             camAnimator.ShakeWithFalloff(origin, minAmplitude, minAmplitudeDistance, maxAmplitude, maxAmplitudeDistance, frequency, duration, randomizeAmplitude);
         }
 
+        /// <summary>
+        /// A shake of position and rotation at once, with amplitudes already randomized by the
+        /// caller (SkillCameraShakeComponent).
+        /// </summary>
+        public void SetShake(Vector3 amplitude, Vector3 frequency, float yawPitchAmplitude, float yawPitchFrequency, float rollAmplitude, float rollFrequency, Time duration)
+        {
+            camAnimator.Shake(amplitude, frequency, duration, false);
+            camAnimator.ShakeRotation(new Vector3(yawPitchAmplitude, yawPitchAmplitude, rollAmplitude), new Vector3(yawPitchFrequency, yawPitchFrequency, rollFrequency), duration, false);
+        }
+
+        public void SetShakeWithFalloff(Vector3 amplitude, Vector3 frequency, Vector3 origin, float minAmplitudeDistance, Vector3 minAmplitude, Vector3 maxAmplitude, float maxAmplitudeDistance, Time duration)
+        {
+            ShakeWithFalloff(origin, minAmplitude, minAmplitudeDistance, maxAmplitude, maxAmplitudeDistance, frequency, duration, false);
+        }
+
         [Scriptable]
         public void ZoomIn(float zoomDistance, float duration, MethodBlock.EventOut done)
         {
-            zoomAnimator.ZoomIn(zoomDistance, duration, done);
+            zoomAnimator.Zoom(zoomDistance, Done(done));
         }
 
         [Scriptable]
         public void ZoomOut(float zoomDistance, float duration, MethodBlock.EventOut done)
         {
-            zoomAnimator.ZoomOut(zoomDistance, duration, done);
+            zoomAnimator.ZoomOut(zoomDistance, Done(done));
         }  
 
         [Scriptable]
         public void UnZoom(float duration, MethodBlock.EventOut done)
         {
-            zoomAnimator.UnZoom(duration, done);         
+            zoomAnimator.UnZoom(Done(done));         
         }
 
         [Scriptable]
@@ -232,74 +257,74 @@ namespace Game
             // The flag is raised as soon as the transition starts. The matching From call clears
             // it through its completion callback.
             NonStandardPosition = true;
-            transitionAnimator.TransitionToTarget(target, duration, done);           
+            transitionAnimator.StartTransitionTo(target, duration, Done(done));           
         }
 
         [Scriptable]
         public void TransitionFromTarget(float duration, bool cancelTransitionTo=true, MethodBlock.EventOut done = null)
         {
-            transitionAnimator.TransitionFromTarget(duration, cancelTransitionTo, done, () => NonStandardPosition = false);
+            transitionAnimator.StartTransitionFromTarget(duration, cancelTransitionTo, Done(done) + (() => NonStandardPosition = false));
         }
 
         [Scriptable]
         public void ResetTransition(MethodBlock.EventOut done)
         {
-            transitionAnimator.ResetTransition(done, false);
+            transitionAnimator.ResetInitialPosition(Done(done));
         }       
 
         [Scriptable]
         public void StartLookAtTarget(GameObject target, float duration, MethodBlock.EventOut done)
         {
-            lookAtAnimator.StartLookAtTarget(target, duration, done);
+            lookAtAnimator.StartTransitionTo(target, duration, Done(done));
         }
 
         [Scriptable]
         public void StopLookAtTarget(float duration,  MethodBlock.EventOut done)
         {
-            lookAtAnimator.StopLookAtTarget(duration, done);
+            lookAtAnimator.StartTransitionFrom(duration, Done(done));
         }
 
         [Scriptable]
         public void ResetLookAtTarget()
         {
-            lookAtAnimator.ResetLookAtTarget();
+            lookAtAnimator.ResetLookAt();
         }
 
         [Scriptable]
         public void TransitionToNewCameraTransform(GameObject camera, float duration, MethodBlock.EventOut done)
         {
-            topDownCameraTransitionAnimator.TransitionToTarget(camera, duration, done);
+            topDownCameraTransitionAnimator.StartTransitionTo(camera, duration, Done(done));
         }
 
         [Scriptable]
         public void TransitionFromNewCameraTransform(float duration, bool cancelTransitionTo=true, MethodBlock.EventOut done = null)
         {
-            topDownCameraTransitionAnimator.TransitionFromTarget(duration, cancelTransitionTo, done, () => NonStandardPosition = false);
+            topDownCameraTransitionAnimator.StartTransitionFromTarget(duration, cancelTransitionTo, Done(done) + (() => NonStandardPosition = false));
         }
 
         [Scriptable]
         public void ResetCameraTransform(MethodBlock.EventOut done)
         {
-            topDownCameraTransitionAnimator.ResetTransition(done);
+            topDownCameraTransitionAnimator.ResetInitialPosition(Done(done));
         }
 
         [Scriptable]
         public void TransitionToWorldSpaceTarget(GameObject target, float duration, MethodBlock.EventOut done)
         {
             NonStandardPosition = true;
-            worldSpaceTransitionAnimator.TransitionToTarget(target, duration, done);
+            worldSpaceTransitionAnimator.StartTransitionTo(target, duration, Done(done));
         }
 
         [Scriptable]
         public void TransitionFromWorldSpaceTarget(float duration, bool cancelTransitionTo = true, MethodBlock.EventOut done = null)
         {
-            worldSpaceTransitionAnimator.TransitionFromTarget(duration, cancelTransitionTo, done, () => NonStandardPosition = false);           
+            worldSpaceTransitionAnimator.StartTransitionFromTarget(duration, cancelTransitionTo, Done(done) + (() => NonStandardPosition = false));           
         }
 
         [Scriptable]
         public void ResetWorldSpaceTransition(MethodBlock.EventOut done)
         {
-            worldSpaceTransitionAnimator.ResetTransition(done);
+            worldSpaceTransitionAnimator.ResetInitialPosition(Done(done));
         }
 
         [Scriptable]
@@ -307,14 +332,22 @@ namespace Game
         {
             // Unlike the other To transitions, the flag is raised only when this transition
             // completes. TransitionFromNewFollowTarget clears it immediately.
-            temporaryFollowTargetTransition.StartTransitionTo(newTarget, duration, () => { NonStandardPosition = true; if (done!=null) done.Invoke(); });
+            temporaryFollowTargetTransition.StartTransitionTo(newTarget, duration, () => { NonStandardPosition = true; if (done!=null) done.Trigger(); });
+        }
+
+        /// <summary>
+        /// The animators' completion callback: triggers the sequence's event out, if one is given.
+        /// </summary>
+        static Action Done(MethodBlock.EventOut done)
+        {
+            return () => { if (done != null) done.Trigger(); };
         }
 
         [Scriptable]
         public void TransitionFromNewFollowTarget(float duration, MethodBlock.EventOut done = null)
         {
             NonStandardPosition = false;
-            temporaryFollowTargetTransition.StartTransitionFrom(duration, () => { if (done != null) done.Invoke(); });
+            temporaryFollowTargetTransition.StartTransitionFrom(duration, () => { if (done != null) done.Trigger(); });
         }
     }
 }

@@ -39,6 +39,14 @@ namespace Game
 
         private CameraComponent camera;
 
+        /// <summary>
+        /// The camera's field of view as this animator leaves it, in radians.
+        /// </summary>
+        public float CurrentFov
+        {
+            get { return camera.FOV.Raw; }
+        }
+
         public ZoomAnimator(CameraComponent cam, bool persistent)
         {
             camera = cam;
