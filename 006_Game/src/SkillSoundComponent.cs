@@ -635,6 +635,29 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A new cast of the skill (SkillComponent, as it starts) plays its sounds again after an
+		/// earlier cast left them disabled.
+		/// </summary>
+		public void OnSkillStart()
+		{
+			SetSoundsEnabled(true);
+		}
+
+		/// <summary>
+		/// The skill is finishing (SkillComponent passes its closing range): its looping sounds
+		/// end with their end state, as StopLoopingSound does for each; the range is not needed
+		/// by the sounds.
+		/// </summary>
+		public void OnSkillFinishing(float closingRange)
+		{
+			foreach (SoundEmitter soundEmitter in loopingSoundEmitters.Values)
+			{
+				soundEmitter.SetVXNState(EndStateName);
+				soundEmitter.Stop();
+			}
+		}
+
+		/// <summary>
 		/// An interrupted skill ends its looping sounds, as StopLoopingSound does for each, then
 		/// takes the given enabled state.
 		/// </summary>
