@@ -12,7 +12,7 @@ namespace Game
 		public string Type { set { type = value; } }
 
 		string id;
-		public string Id { set { id = value; } }
+		public string Id { get { return id; } set { id = value; } }
 
 		float rate;
 		public float Rate { get { return rate; } set { rate = value; } }
@@ -36,12 +36,28 @@ namespace Game
 		/// </summary>
 		public virtual void Load(Database db, Database.Table table)
 		{
-			Database.Table.Row tableRow = table.Rows.First();
-			id = db.GetString(tableRow[1]);
+			object[] tableRow = table.Rows.First();
+			id = Convert.ToString(tableRow[1]);
 
-			minAmount = db.GetInt(tableRow[9]);
-			maxAmount = db.GetInt(tableRow[10]);
-			price = db.GetInt(tableRow[11]);
+			minAmount = Convert.ToInt32(tableRow[9]);
+			maxAmount = Convert.ToInt32(tableRow[10]);
+			price = Convert.ToInt32(tableRow[11]);
+		}
+
+		/// <summary>
+		/// An amount drawn evenly between the row's min and max amounts, both included.
+		/// </summary>
+		protected int RollAmount()
+		{
+			return GameRandom.NonDeterministic.Next(minAmount, maxAmount + 1);
+		}
+
+		/// <summary>
+		/// What a reward drawn from a loot table tracks as its source.
+		/// </summary>
+		protected static TrackingSource RollSource
+		{
+			get { return new TrackingSource { From = Tracking.IncomeSource.Roll }; }
 		}
 
 		public abstract LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0);
