@@ -5,14 +5,25 @@ namespace Ixtarex.Aspects
 {
     /// <summary>
     /// Allowed once per class or struct and, by AttributeUsage defaults, inherited by derived
-    /// classes.
+    /// classes. On a property or field it names the member reached through fast access.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Property | AttributeTargets.Field)]
     public class FastAccessAttribute : Attribute
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public FastAccessAttribute()
         {
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public FastAccessAttribute(string memberName)
+        {
+            MemberName = memberName;
+        }
+
+        /// <summary>
+        /// The name of the member the attribute marks (null on a class or struct).
+        /// </summary>
+        public string MemberName { get; private set; }
     }
 }

@@ -54,6 +54,10 @@ namespace Game
 
         public EmbeddedAnimatorComponent Animator
         {
+            get
+            {
+                return _animator;
+            }
             set
             {
                 _animator = value;
