@@ -218,6 +218,7 @@ namespace Game
 		public event EventHandler AnimationStatusChanged;
 
 		List<MorphemeMessage> delayedMorphemeMessages;
+		List<MorphemeMessage> nextVictoryMessages = new List<MorphemeMessage>();
 		Dictionary<string, List<MorphemeMessage>> waitingForTag;
 		bool firstUpdateDone;
 		bool? shouldEnableDynamicJoints;
@@ -489,7 +490,7 @@ namespace Game
 				// During gameplay with an active stage, pending victory messages give way to Dead.
 				// The delayed list is cleared first, so a delayed Dead is not dropped as a
 				// duplicate.
-				if (nextVictoryMessages != null && !nextVictoryMessages.Empty)
+				if (nextVictoryMessages != null && nextVictoryMessages.Count > 0)
 				{
 					nextVictoryMessages.Clear();
 					delayedMorphemeMessages.Clear();
