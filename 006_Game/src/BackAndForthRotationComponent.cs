@@ -37,11 +37,11 @@ namespace Game
 
         public SpaceMode Space {
             // Changing the mode restarts the swing upward and resets the rotation to identity.
-            set { space = value; flip = false; Transform.Rotation = Quaternion.MakeQuaternionWithEuler(new Angle(0), new Angle(0), new Angle(0)); }
+            set { space = value; flip = false; GameObject.WorldRotation = Quaternion.Identity; }
         }
         
         public InterpolationMode Interpolation {
-            set { interpolation = value; flip = false; Transform.Rotation = Quaternion.MakeQuaternionWithEuler(new Angle(0), new Angle(0), new Angle(0)); }
+            set { interpolation = value; flip = false; GameObject.WorldRotation = Quaternion.Identity; }
         }
 
         public float MinDelay { set { minDelay = value; } }
@@ -78,9 +78,9 @@ namespace Game
             else
                 rotation = MinRotation + MaxRotation;
 
-            Quaternion quat = Quaternion.MakeQuaternionWithEuler(new Angle(0), rotation, new Angle(0));
+            Quaternion quat = Quaternion.FromAngleAxis(rotation, Vector3.Up);
 
-            Transform.RotateQuaternion(quat);
+            GameObject.LocalRotation = GameObject.LocalRotation * quat;
 
             if (flip)
             {

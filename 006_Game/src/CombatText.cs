@@ -71,7 +71,7 @@ namespace Game
 
                 // no type indicator, generic
                 var key = fields[1] + fields[2] + fields[3];
-                var text = world.Localization.GetText (recordId);
+                var text = world.Localization.Get (recordId);
                 // Indexer assignment, so a repeated key keeps the last record's text.
                 combatTextsStrings [key] = text;
             }
