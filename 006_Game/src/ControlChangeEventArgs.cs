@@ -9,6 +9,12 @@ namespace Game
         /// </summary>
         public readonly ControlModeManager.ControlMode ControlMode;
 
+        /// <summary>
+        /// True when the change is a temporary override of the current mode rather than a new
+        /// main mode.
+        /// </summary>
+        public bool ChangeMainControlMode { get; set; }
+
         public ControlChangeEventArgs (ControlModeManager.ControlMode controlMode)
         {
             this.ControlMode = controlMode;

@@ -94,7 +94,10 @@ namespace Game
         {
             this.MainControlMode = new ControlMode?();
             if(this._controlChangeEvent != null)
-                this._controlChangeEvent(this, new ControlChangeEventArgs(controlMode));
+                this._controlChangeEvent(this, new ControlChangeEventArgs(controlMode)
+                {
+                    ChangeMainControlMode = temporary,
+                });
             // A temporary change goes through CurrentControlMode, so the leave-step for the old
             // mode runs. A permanent one only stores and applies the main mode.
             if (temporary)
