@@ -53,6 +53,39 @@ namespace Game
 			this.ResetSpawners( false );
 		}
 
+		/// <summary>
+		/// Starts spawning the zone's formation, watching the pawns' deaths, until the fight ends.
+		/// </summary>
+		public void Start()
+		{
+			_ = this.StartSpawn( true , FightManagerComponent.Instance != null ? FightManagerComponent.Instance.FightCancellationToken : CancellationToken.None );
+		}
+
+		/// <summary>
+		/// The encounter the spawner belongs to: the nearest one on its object or above.
+		/// </summary>
+		EncounterComponent Encounter
+		{
+			get { return GameObject.GetNearestComponent< EncounterComponent >(); }
+		}
+
+		/// <summary>
+		/// Destroys the pawns the zone's spawners hold.
+		/// </summary>
+		public void ClearPawns()
+		{
+			if ( this.pawnSpawners == null )
+				return;
+
+			foreach ( var spawner in this.pawnSpawners )
+			{
+				if ( spawner.CurrentPawn == null )
+					continue;
+				spawner.CurrentPawn.Destroy();
+				spawner.CurrentPawn = null;
+			}
+		}
+
 		public void ResetSpawners( bool unregister = true )
 		{
 			this.pawnSpawners.ForEach( spawner => spawner.ResetSpawner( unregister ) );
