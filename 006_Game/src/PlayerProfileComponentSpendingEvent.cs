@@ -115,8 +115,8 @@ namespace Game
 
             // The request carries evt.Id from the looked-up event data, not the eventId argument.
             FedTimeLimitedEventRequestData requestData = new FedTimeLimitedEventRequestData(evt.Id);
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SPENDING_EVENT_CLAIM_MILESTONE, requestData);
-            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.SPENDING_EVENT_CLAIM_MILESTONE, requestData);
+            var ctr = await StartRequest<GenericTimeLimitedEventResponse>(message, ct);
             ClaimedSpendingEventMilestoneRewards rewards = null;
             if (ctr != null)
             {
@@ -194,9 +194,9 @@ namespace Game
                 columnIndex = column.HasValue ? column.Value : -1,
                 taskIndex = taskId
             };
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SPENDING_EVENT_CLAIM_TASK_MILESTONE, requestData);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.SPENDING_EVENT_CLAIM_TASK_MILESTONE, requestData);
 
-            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            var ctr = await StartRequest<GenericTimeLimitedEventResponse>(message, ct);
             ClaimedSpendingEventMilestoneRewards rewards = null;
             // This variant does not look at ctr.error and never sets requestFailed. Any non-null
             // reply is treated as a claim.
@@ -245,8 +245,8 @@ namespace Game
             SynchronizeInternal();
 
             FedRitualRequestData requestData = new FedRitualRequestData(ritualId);
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.RITUAL_CLAIM_MILESTONE, requestData);
-            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.RITUAL_CLAIM_MILESTONE, requestData);
+            var ctr = await StartRequest<GenericTimeLimitedEventResponse>(message, ct);
             ClaimedRitualMilestoneRewards rewards = null;
             if(ctr != null) {
                 if (string.IsNullOrEmpty(ctr.error))
@@ -286,8 +286,8 @@ namespace Game
             }
 
             FedRitualRequestData requestData = new FedRitualRequestData(ritualId, ddnaRitualStarterConsumedHeroIDs);
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.RITUAL_CLAIM_MILESTONE, requestData);
-            var ctr = (FedRequestMessage.GenericTimeLimitedEventResponse)await StartRequest(message, ct);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.RITUAL_CLAIM_MILESTONE, requestData);
+            var ctr = await StartRequest<GenericTimeLimitedEventResponse>(message, ct);
             ClaimedRitualMilestoneRewards rewards = null;
             if (ctr != null)
             {
@@ -392,12 +392,12 @@ namespace Game
             GearSubStatsRerollResponse rerollResponse = null;
 
             ReRollGearSubStatsData data = new ReRollGearSubStatsData(refGear.gearUID, actualSubStatTypes, actualSubStatValues);
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.REROLL_GEAR_SUB_STATS, data);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.REROLL_GEAR_SUB_STATS, data);
             // The cost choice travels in the message's quantity field.
-            message.quantity = costIndex;
+            message.AddField("quantity", costIndex);
 
             // server may respond instantly with rewards after cost payment
-            FedRequestMessage.GenericClaimableRewardsResponse response = (FedRequestMessage.GenericClaimableRewardsResponse)await StartRequest(message, ct);
+            GenericClaimableRewardsResponse response = await StartRequest<GenericClaimableRewardsResponse>(message, ct);
 
             // rerollResponse stays null unless the reply carries a rewards objective. An error
             // reply without rewards therefore reaches the caller as null, not as an object with
@@ -431,7 +431,7 @@ namespace Game
 
             ChoiceData choiceData = new ChoiceData(selectsNewSubStats);
             ReRollGearSubStatsData data = new ReRollGearSubStatsData(gearToRerollSubStatsUID, choiceData);
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.REROLL_GEAR_SUB_STATS, data);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.REROLL_GEAR_SUB_STATS, data);
 
             // we may need to wait for server to respond after player made the selection with a 'Sure ?' dialog
             await StartRequest(message, ct);
@@ -440,11 +440,11 @@ namespace Game
             // The new gear is read from request.playerMessage._responseData rather than from the
             // value returned by StartRequest. So it relies on StartRequest having stored the
             // reroll reply there.
-            Gear newVersion = ((FedRequestMessage.GenericRerollReward)request.playerMessage._responseData).objective as Gear;
+            Gear newVersion = ((GenericRerollReward)request.playerMessage._responseData).objective as Gear;
 
             if(oldVersion == null || newVersion == null)
             {
-                return new RerolledGearSubStatsSelectionResponse() { error = FedRequestMessage.ErrorType.SERVER_ERROR_RESPONSE };
+                return new RerolledGearSubStatsSelectionResponse() { error = ErrorType.SERVER_ERROR_RESPONSE };
             }
 
             RerolledGearSubStatsSelectionResponse response = new RerolledGearSubStatsSelectionResponse();
@@ -479,15 +479,15 @@ namespace Game
 
         public async Task<HeroVoteRequestResponse> RequestVote(string setId, string heroId, HeroVote vote, CancellationToken ct)
         {
-            FedRequestMessage.VoteData reqData = new FedRequestMessage.VoteData();
+            VoteData reqData = new VoteData();
             reqData.id = setId;
             reqData.heroId = heroId;
             reqData.vote = vote;
 
             // Server either sends response immediately, or wait for the web page
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.USER_VOTE, reqData);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.USER_VOTE, reqData);
 
-            FedRequestMessage.GenericServerResponse serverResponse = (FedRequestMessage.GenericServerResponse)await StartRequest(message, ct);
+            GenericServerResponse serverResponse = await StartRequest<GenericServerResponse>(message, ct);
 
             if (serverResponse != null && serverResponse.error == null)
             {
@@ -519,12 +519,12 @@ namespace Game
 
             Ixtarex.OnlinePlatform.Session session = OnlinePlatformManager.GetActiveSession();
 
-            FedRequestMessage.VoteData reqData = new FedRequestMessage.VoteData();
+            VoteData reqData = new VoteData();
             reqData.id = setId;
             reqData.heroId = heroId;
             reqData.vote = vote;
 
-            FedRequestMessage requestMessage = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.USER_VOTE, reqData);
+            FedRequestMessage requestMessage = PlayerRequestMessage(RequestType.USER_VOTE, reqData);
 
             // The body for every poll is the same serialized vote request, built once before the
             // loop.
@@ -557,11 +557,11 @@ namespace Game
                 await TaskUtils.DelaySeconds(GameServices.Instance, 2.0f, ct);
             };
 
-            FedRequestMessage.VoteResultResponse webResponse = null;
+            VoteResultResponse webResponse = null;
 
             // The final vote result is a JSON string inside the data field of the web response, so
             // it is deserialized a second time.
-            webResponse = JsonConvert.DeserializeObject<FedRequestMessage.VoteResultResponse>(data);
+            webResponse = JsonConvert.DeserializeObject<VoteResultResponse>(data);
 
             VoteResult result = new VoteResult();
             result.HeroId = webResponse.heroId;
@@ -581,9 +581,9 @@ namespace Game
 
             Ixtarex.OnlinePlatform.Session session = OnlinePlatformManager.GetActiveSession();
 
-            FedRequestMessage.RefreshHeroesVoteData reqData = new FedRequestMessage.RefreshHeroesVoteData();
+            RefreshHeroesVoteData reqData = new RefreshHeroesVoteData();
 
-            FedRequestMessage requestMessage = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.REFRESH_HEROES_VOTES, reqData);
+            FedRequestMessage requestMessage = PlayerRequestMessage(RequestType.REFRESH_HEROES_VOTES, reqData);
 
             await StartRequest(requestMessage, ct);
 
@@ -602,12 +602,12 @@ namespace Game
 
             } while (data == null);
 
-            FedRequestMessage.RefreshHeroesVoteResultResponse webResponse = null;
+            RefreshHeroesVoteResultResponse webResponse = null;
 
-            webResponse = JsonConvert.DeserializeObject<FedRequestMessage.RefreshHeroesVoteResultResponse>(data);
+            webResponse = JsonConvert.DeserializeObject<RefreshHeroesVoteResultResponse>(data);
 
             RefreshHeroesVoteResult result = new RefreshHeroesVoteResult();
-            result._HeroesVotes = webResponse._HeroesVotes;
+            result.HeroVotes = webResponse._HeroesVotes;
 
             _OnRefreshHeroesVoteSuccefully(result); // will get triggerd after fetching new set of heroes
 
@@ -628,9 +628,9 @@ namespace Game
 
             HeroPropertiesRequestData requestData = new HeroPropertiesRequestData(heroId, isLocked, setHeroRep, setHeroLending);
 
-            FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.SET_HERO_PROPERTIES, requestData);
+            FedRequestMessage message = PlayerRequestMessage(RequestType.SET_HERO_PROPERTIES, requestData);
 
-            FedRequestMessage.GenericClaimableRewardsResponse r = (FedRequestMessage.GenericClaimableRewardsResponse)await StartRequest(message, ct);
+            GenericClaimableRewardsResponse r = await StartRequest<GenericClaimableRewardsResponse>(message, ct);
 
             if (r != null)
             {
@@ -718,7 +718,7 @@ namespace Game
 
             HeroDef heroDef = _FindHeroDefition(heroId);
 
-            FedRequestMessage.GenericServerResponse r = null;
+            GenericServerResponse r = null;
 
             if (heroDef != null)
             {
@@ -726,9 +726,9 @@ namespace Game
                 // definition id.
                 HeroUnsummonData data = new HeroUnsummonData(heroDef.HeroID, heroDef.unsummonPricePerStar);
 
-                FedRequestMessage message = FedRequestMessage.PlayerRequestMessage(FedRequestMessage.RequestType.HERO_UNSUMMON, data);
+                FedRequestMessage message = PlayerRequestMessage(RequestType.HERO_UNSUMMON, data);
 
-                r = (FedRequestMessage.GenericServerResponse)await StartRequest(message, ct);
+                r = await StartRequest<GenericServerResponse>(message, ct);
             }
 
             // requestFailed is also set when no hero definition is found, because no request is
@@ -775,7 +775,7 @@ namespace Game
             }
 
             // Only unlocking queues a server message; removal below changes local state and saves.
-            PostOnLocalQueue(FedRequestMessage.RequestType.UNLOCK_OUTFIT, new FedRequestMessage.UnlockableVisualData(outfitID));
+            PostOnLocalQueue(RequestType.UNLOCK_OUTFIT, new UnlockableVisualData(outfitID));
             if (synchronizeNow) Save();
         }
 
@@ -799,6 +799,139 @@ namespace Game
             }
 
             if (synchronizeNow) Save();
+        }
+
+        /// <summary>
+        /// The player requests of the game's player service; each is posted to the path of its name.
+        /// </summary>
+        public enum RequestType
+        {
+            SPENDING_EVENT_CLAIM_MILESTONE,
+            SPENDING_EVENT_CLAIM_TASK_MILESTONE,
+            RITUAL_CLAIM_MILESTONE,
+            REROLL_GEAR_SUB_STATS,
+            USER_VOTE,
+            REFRESH_HEROES_VOTES,
+            SET_HERO_PROPERTIES,
+            HERO_UNSUMMON,
+            UNLOCK_OUTFIT,
+        }
+
+        /// <summary>
+        /// The error kinds a player request reports.
+        /// </summary>
+        public static class ErrorType
+        {
+            public const string SERVER_ERROR_RESPONSE = "SERVER_ERROR_RESPONSE";
+        }
+
+        /// <summary>
+        /// A player request (009's FedRequestMessage): a POST of the request's data as JSON to
+        /// /player/&lt;request type&gt;, resolved by the Federation that sends it.
+        /// </summary>
+        private static FedRequestMessage PlayerRequestMessage(RequestType type, object data)
+        {
+            FedRequestMessage message = new FedRequestMessage(HttpMethod.Post, "/player/" + type.ToString().ToLowerInvariant());
+            message.AddJson(data);
+            return message;
+        }
+
+        /// <summary>
+        /// Sends a player request through the user's session; a status outside 200-299 throws.
+        /// </summary>
+        private Task<JsonResponse> StartRequest(FedRequestMessage message, CancellationToken ct)
+        {
+            return Session.Federation.SendAsync(Session, message, ct);
+        }
+
+        /// <summary>
+        /// Sends a player request and reads its reply as T (null for an empty reply).
+        /// </summary>
+        private async Task<T> StartRequest<T>(FedRequestMessage message, CancellationToken ct) where T : class
+        {
+            JsonResponse response = await StartRequest(message, ct);
+            return response.Token == null || response.Token.Type == JTokenType.Null ? null : response.Token.ToObject<T>();
+        }
+
+        /// <summary>
+        /// The reply of a player request: error is null or empty on success.
+        /// </summary>
+        public class GenericServerResponse
+        {
+            public string error;
+        }
+
+        /// <summary>
+        /// The reply of a claim whose rewards come back with it.
+        /// </summary>
+        public class GenericClaimableRewardsResponse : GenericServerResponse
+        {
+            public GenericRerollReward rewards;
+        }
+
+        /// <summary>
+        /// A reroll's reward: the rerolled objective (a gear) and what it cost.
+        /// </summary>
+        public class GenericRerollReward
+        {
+            public object objective;
+            public object costs;
+        }
+
+        /// <summary>
+        /// The reply of a time-limited event claim (spending event, ritual).
+        /// </summary>
+        public class GenericTimeLimitedEventResponse : GenericServerResponse
+        {
+            public object rewards;
+        }
+
+        /// <summary>
+        /// A hero vote: the vote set, the hero and the vote.
+        /// </summary>
+        public class VoteData
+        {
+            public string id;
+            public string heroId;
+            public HeroVote vote;
+        }
+
+        /// <summary>
+        /// The final result of a hero vote.
+        /// </summary>
+        public class VoteResultResponse
+        {
+            public string heroId;
+            public int updatedUpvotes;
+            public int updatedDownvotes;
+        }
+
+        /// <summary>
+        /// A refresh of the heroes' vote pages (no field).
+        /// </summary>
+        public class RefreshHeroesVoteData
+        {
+        }
+
+        /// <summary>
+        /// The refreshed heroes' votes.
+        /// </summary>
+        public class RefreshHeroesVoteResultResponse
+        {
+            public Dictionary<string, HeroVotes> _HeroesVotes;
+        }
+
+        /// <summary>
+        /// An unlock of a visual (an outfit) by its id.
+        /// </summary>
+        public class UnlockableVisualData
+        {
+            public string id;
+
+            public UnlockableVisualData(string id)
+            {
+                this.id = id;
+            }
         }
     }
 }
