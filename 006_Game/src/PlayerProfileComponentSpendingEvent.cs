@@ -802,6 +802,93 @@ namespace Game
         }
 
         /// <summary>
+        /// Saves the profile's pending changes before a player request, so the server claims
+        /// against the player's current state.
+        /// </summary>
+        private void SynchronizeInternal()
+        {
+            _ = SaveAsync(CancellationToken.None);
+        }
+
+        /// <summary>
+        /// The running time-limited event of that id, or null.
+        /// </summary>
+        private GameTimeLimitedEventData _GetEventData(string eventId)
+        {
+            return GameTimeLimitedEvents.FirstOrDefault(e => e.Id == eventId);
+        }
+
+        /// <summary>
+        /// A claim on a time-limited event: the event, and the grid cell / task claimed (-1 / null for none).
+        /// </summary>
+        public class FedTimeLimitedEventRequestData
+        {
+            public string eventId;
+            public int rowIndex = -1;
+            public int columnIndex = -1;
+            public string taskIndex;
+
+            public FedTimeLimitedEventRequestData(string eventId)
+            {
+                this.eventId = eventId;
+            }
+        }
+
+        /// <summary>
+        /// A claim on a ritual's milestone.
+        /// </summary>
+        public class FedRitualRequestData
+        {
+            public string ritualId;
+
+            public FedRitualRequestData(string ritualId)
+            {
+                this.ritualId = ritualId;
+            }
+        }
+
+        /// <summary>
+        /// An unclaimed milestone reward of an event, as shown to the player.
+        /// </summary>
+        public class EventMilestoneRewardsViewModel
+        {
+            public string EventId { get; private set; }
+            public string RewardId { get; private set; }
+
+            public EventMilestoneRewardsViewModel(string eventId, string rewardId)
+            {
+                EventId = eventId;
+                RewardId = rewardId;
+            }
+        }
+
+        /// <summary>
+        /// An unclaimed reward of a completed tier milestone of an event.
+        /// </summary>
+        public class EventTierRewardsViewModel : EventMilestoneRewardsViewModel
+        {
+            public string Tier { get; private set; }
+
+            public EventTierRewardsViewModel(string eventId, string tier) : base(eventId, null)
+            {
+                Tier = tier;
+            }
+        }
+
+        /// <summary>
+        /// An unclaimed reward of a completed task of an event's tier.
+        /// </summary>
+        public class EventTaskRewardsViewModel : EventTierRewardsViewModel
+        {
+            public string TaskId { get; private set; }
+
+            public EventTaskRewardsViewModel(string tier, string eventId, string taskId) : base(eventId, tier)
+            {
+                TaskId = taskId;
+            }
+        }
+
+        /// <summary>
         /// The player requests of the game's player service; each is posted to the path of its name.
         /// </summary>
         public enum RequestType
