@@ -376,10 +376,10 @@ namespace Game
 		public void DispatchProfileReset(string newDatacenter = null)
 		{
 			//remove server change request if the profile doesn't have a change datacenter or if the saveHelper data center doesn't match with the profile
-			if (saveHelper.Exists(changeDatacenter ?? newDatacenter) == false || OnlinePlatformComponent.Instance.Session == null || (newDatacenter != null && saveHelper.OnlineStorageName != newDatacenter))
+			if (saveHelper.Exists(changeDatacenter ?? newDatacenter) == false || Session == null || (newDatacenter != null && saveHelper.OnlineStorageName != newDatacenter))
 			{
-				if (OnlinePlatformComponent.Instance.Session != null)
-					CommandManager.SendCancelServerChange(OnlinePlatformComponent.Instance.Session.Name, SystemInfo.deviceUniqueIdentifier.ToString(), SaveHelper.Type.Server);
+				if (Session != null)
+					CommandManager.SendCancelServerChange(Session.Name, SystemInfo.deviceUniqueIdentifier.ToString(), SaveHelper.Type.Server);
 				this.changeDatacenter = null;
 			}
 			// Listeners are always invoked on the main thread, whichever thread triggered the
@@ -1053,7 +1053,7 @@ namespace Game
 				{
 					Log.Info("begin save");
 					var json = JsonConvert.SerializeObject(section);
-					CommandManager.SendSaveServerSection(OnlinePlatformComponent.Instance.Session.Name, json);
+					CommandManager.SendSaveServerSection(Session.Name, json);
 					EnableProfileSave();
 				}
 			}
@@ -1071,7 +1071,7 @@ namespace Game
 			if (section.serverType != null)
 			{
 				serverSectionLoadSent = true;
-				CommandManager.SendLoadServerSection(OnlinePlatformComponent.Instance.Session.Name, section.serverType, section.roomId, section.deviceId);
+				CommandManager.SendLoadServerSection(Session.Name, section.serverType, section.roomId, section.deviceId);
 			}
 			else
 			{
@@ -1082,14 +1082,14 @@ namespace Game
 					if (chatConfig.id.Equals(Common.ChatType.ServerType.ArenaRoom))
 					{
 						serverSectionLoadSent = true;
-						CommandManager.SendLoadServerSection(OnlinePlatformComponent.Instance.Session.Name, "arena", chatConfig.name, section.deviceId);
+						CommandManager.SendLoadServerSection(Session.Name, "arena", chatConfig.name, section.deviceId);
 					}
 				}
 			}
 
 			if (serverSectionLoadSent == false)
 			{
-				CommandManager.SendLoadServerSection(OnlinePlatformComponent.Instance.Session.Name, "arena", ChatType.ServerType.ArenaRoom.ToString(), section.deviceId);
+				CommandManager.SendLoadServerSection(Session.Name, "arena", ChatType.ServerType.ArenaRoom.ToString(), section.deviceId);
 			}
 		}
 
@@ -1127,7 +1127,7 @@ namespace Game
 
 				//Begin Client Update
 				EnableProfileSave();
-				CommandManager.SendSaveArenaDefense(OnlinePlatformComponent.Instance.Session.Name);
+				CommandManager.SendSaveArenaDefense(Session.Name);
 			}
 		}
 
@@ -1159,7 +1159,7 @@ namespace Game
 			{
 				Log.Info("Attempt Save Guildwar Defense Loadout");
 				EnableProfileSave();
-				CommandManager.SendSaveGuildwarDefense(OnlinePlatformComponent.Instance.Session.Name);
+				CommandManager.SendSaveGuildwarDefense(Session.Name);
 			}
 		}
 
@@ -1192,7 +1192,7 @@ namespace Game
                 if (selectedChampion != null)
                     selectedChampion.mobaDefenseHashCode = section.hashCode;
                 EnableProfileSave();
-                CommandManager.SendSaveMoba(OnlinePlatformComponent.Instance.Session.Name);
+                CommandManager.SendSaveMoba(Session.Name);
             }
 		}
 
@@ -1209,7 +1209,7 @@ namespace Game
 
                 // This is sent whenever the chat section is modified. The muter name refresh only
                 // happens when muterInfo exists.
-                CommandManager.SendPrepareSavedChats(OnlinePlatformComponent.Instance.Session.Name);// update SavedChats in case anybody is added/removed
+                CommandManager.SendPrepareSavedChats(Session.Name);// update SavedChats in case anybody is added/removed
 			}
 		}
 
@@ -1237,10 +1237,10 @@ namespace Game
 
 
             // The client date is sent only when the server's date differs from the local date.
-            if (OnlinePlatformComponent.Instance.Session.ServerDeltaTime.Date == Time.Now.Date)
+            if (Session.ServerDeltaTime.Date == Time.Now.Date)
                 return;
 
-			CommandManager.SendClientDateTimeToServer(OnlinePlatformComponent.Instance.Session.Name, DateTime.Now.ToS());
+			CommandManager.SendClientDateTimeToServer(Session.Name, DateTime.Now.ToS());
         }
 		#endregion
 
@@ -1333,7 +1333,7 @@ namespace Game
 
 			CheckTriggerAutoLogin();
 
-            Manager<TicketsManager>.Instance.LocalFedID = OnlinePlatformComponent.Instance.Session.FederatedID;
+            Manager<TicketsManager>.Instance.LocalFedID = Session.FederatedID;
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1377,7 +1377,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void OnTriggerAutoLogin(LegalProfile legalProfile)
 		{
-			CommandManager.SendCheckTriggerAutoLogin(OnlinePlatformComponent.Instance.Session.Name, Social.IsAuthenticated.ToBoolean());
+			CommandManager.SendCheckTriggerAutoLogin(Session.Name, Social.IsAuthenticated.ToBoolean());
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
