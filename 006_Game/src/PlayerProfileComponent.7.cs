@@ -737,7 +737,7 @@ namespace Game
             if (snapshotSection.sectionName == "guild-snapshot")
             {
                 //Marked for removal
-                if (jobject["cm_remove"] != null && jobject["cm_remove"].ToSpan() <= guildwarDefenseSection.updatedAt)
+                if (jobject["cm_remove"] != null && (long)jobject["cm_remove"] <= guildwarDefenseSection.updatedAt)
                 {
                     guildwarDefenseSection = new GuildwarDefenseSection();
                 }
@@ -791,7 +791,7 @@ namespace Game
             else if (snapshotSection.sectionName == "guild-loadout-snapshot")
             {
                 //Marked for removal
-                if (jobject["cm_remove"] != null && jobject["cm_remove"].ToSpan() <= guildwarDefenseLoadoutSection.updatedAt)
+                if (jobject["cm_remove"] != null && (long)jobject["cm_remove"] <= guildwarDefenseLoadoutSection.updatedAt)
                 {
                     guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection();
                 }
@@ -853,7 +853,7 @@ namespace Game
             }
 			else if(snapshotSection.sectionName == "moba-snapshot")
 			{
-				if(jobject["cm_remove"] != null && jobject["cm_remove"].ToSpan() <= mobaSection.updatedAt)
+				if(jobject["cm_remove"] != null && (long)jobject["cm_remove"] <= mobaSection.updatedAt)
 				{
 					mobaSection = new MobaSection();
 				}
