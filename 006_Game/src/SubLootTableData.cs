@@ -13,8 +13,13 @@ public class SubLootTableData : LootTableData
 
 	public List<LootTableData> SubLootTable
 	{
+		get
+		{
+			return subLootTable;
+		}
 		set
 		{
+			subLootTable = value;
 		}
 	}
 
@@ -22,10 +27,43 @@ public class SubLootTableData : LootTableData
 	{
 		set
 		{
+			generateOne = value;
 		}
 	}
 
 	public SubLootTableData()
 	{
+	}
+
+	/// <summary>
+	/// With GenerateOne, the reward of one row of the sub-table, drawn with the rows' rates as
+	/// weights; otherwise a bundle of every row's reward. Null for an empty sub-table.
+	/// </summary>
+	public override LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0)
+	{
+		if (subLootTable == null || subLootTable.Count == 0)
+			return null;
+		if (!generateOne)
+		{
+			List<LevelRewardData> rewards = new List<LevelRewardData>();
+			foreach (LootTableData row in subLootTable)
+			{
+				LevelRewardData reward = row.GenerateRewards(player, gameDatabase, gearComponent, price);
+				if (reward != null)
+					rewards.Add(reward);
+			}
+			return new BundleReward { Rewards = rewards };
+		}
+		float total = 0f;
+		foreach (LootTableData row in subLootTable)
+			total += row.Rate;
+		float roll = GameRandom.NonDeterministic.NextFloat * total;
+		foreach (LootTableData row in subLootTable)
+		{
+			roll -= row.Rate;
+			if (roll < 0f)
+				return row.GenerateRewards(player, gameDatabase, gearComponent, price);
+		}
+		return subLootTable[subLootTable.Count - 1].GenerateRewards(player, gameDatabase, gearComponent, price);
 	}
 }
