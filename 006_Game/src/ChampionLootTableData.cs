@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Game;
 
@@ -57,6 +58,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			tier = value;
 		}
 	}
 
@@ -71,6 +73,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			awakenedRate = value;
 		}
 	}
 
@@ -78,6 +81,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			level = value;
 		}
 	}
 
@@ -92,6 +96,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			fire = value;
 		}
 	}
 
@@ -99,6 +104,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			water = value;
 		}
 	}
 
@@ -106,6 +112,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			nature = value;
 		}
 	}
 
@@ -113,6 +120,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			light = value;
 		}
 	}
 
@@ -120,6 +128,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			dark = value;
 		}
 	}
 
@@ -127,6 +136,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			neutral = value;
 		}
 	}
 
@@ -134,6 +144,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			mobaCompatible = value;
 		}
 	}
 
@@ -141,6 +152,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			otherCompatible = value;
 		}
 	}
 
@@ -148,6 +160,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			tank = value;
 		}
 	}
 
@@ -155,6 +168,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			support = value;
 		}
 	}
 
@@ -162,6 +176,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			marksman = value;
 		}
 	}
 
@@ -169,6 +184,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			assassin = value;
 		}
 	}
 
@@ -176,6 +192,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			mage = value;
 		}
 	}
 
@@ -183,6 +200,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			fighter = value;
 		}
 	}
 
@@ -190,6 +208,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			locked = value;
 		}
 	}
 
@@ -197,6 +216,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			exclude = value;
 		}
 	}
 
@@ -204,6 +224,7 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			isBlackMarket = value;
 		}
 	}
 
@@ -211,10 +232,45 @@ public class ChampionLootTableData : LootTableData
 	{
 		set
 		{
+			tiers = value;
 		}
 	}
 
 	public ChampionLootTableData()
 	{
+	}
+
+	/// <summary>
+	/// A hero drawn evenly among the game's acquirable heroes that pass the row's filters: the
+	/// element and class flags (no flag set lets every element or class pass), the MOBA / other
+	/// compatibility flags and the exclusion list. It is given locked when the row says so, else
+	/// awakened at the row's awakened rate. Null when no hero passes.
+	/// </summary>
+	public override LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0)
+	{
+		bool[] elements = { fire, water, nature, light, dark, neutral };
+		bool anyElement = !elements.Any(e => e);
+		var classes = new Dictionary<CharacterComponent.CharClass, bool>
+		{
+			{ CharacterComponent.CharClass.Tank, tank },
+			{ CharacterComponent.CharClass.Support, support },
+			{ CharacterComponent.CharClass.Marksman, marksman },
+			{ CharacterComponent.CharClass.Assassin, assassin },
+			{ CharacterComponent.CharClass.Mage, mage },
+			{ CharacterComponent.CharClass.Fighter, fighter },
+		};
+		bool anyClass = !classes.Values.Any(c => c);
+		List<HeroData> candidates = gameDatabase.Heroes.Where(hero =>
+			hero.CanBeAcquired
+			&& (anyElement || ((int)hero.Element < elements.Length && elements[(int)hero.Element]))
+			&& (anyClass || (classes.ContainsKey(hero.CharacterClass) && classes[hero.CharacterClass]))
+			&& (!mobaCompatible || hero.MOBACompatible)
+			&& (!otherCompatible || !hero.MOBACompatible)
+			&& (exclude == null || !exclude.Contains(hero.HeroID))).ToList();
+		if (candidates.Count == 0)
+			return null;
+		HeroData picked = candidates[GameRandom.NonDeterministic.Next(0, candidates.Count)];
+		string state = locked ? "Locked" : GameRandom.NonDeterministic.NextFloat < awakenedRate ? "Awakened" : "Unlocked";
+		return new HeroReward(player, string.Format("Hero_{0}_{1}_{2}", state, picked.HeroID, picked.CharacterClass), RollAmount(), RollSource);
 	}
 }
