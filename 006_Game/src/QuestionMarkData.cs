@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Ixtarex.Engine;
 
 namespace Game
 {
@@ -32,5 +33,26 @@ namespace Game
 		}
 
 		public string GetId() { return id; }
+
+		/// <summary>
+		/// A row of the QuestionMarks table: the id in the first column, the title in the column
+		/// "TitleID", the descriptions in the non-empty columns whose names start with "DescID", in
+		/// column order.
+		/// </summary>
+		public static QuestionMarkData Parse(Ixtarex.Engine.Database.Table table, int row)
+		{
+			QuestionMarkData data = new QuestionMarkData();
+			data.ID = table[row, 0].ToValue<string>();
+			data.DescID = new List<string>();
+			for (int column = 1; column < table.ColumnCount; ++column)
+			{
+				string value = table[row, column].ToValue<string>();
+				if (table.Fields[column] == "TitleID")
+					data.TitleID = value;
+				else if (table.Fields[column].StartsWith("DescID") && !string.IsNullOrEmpty(value))
+					data.DescID.Add(value);
+			}
+			return data;
+		}
 	}
 }
