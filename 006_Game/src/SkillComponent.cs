@@ -2105,6 +2105,26 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Starts the skill as a preview: listeners get its pre-start (offset and direction);
+		/// nothing is sent or executed.
+		/// </summary>
+		private void StartPreview(Vector3 offset, Vector3 dir)
+		{
+			OnPreStartSkill?.Invoke(this, new PreStartSkillEventArgs { IsSkillActivation = true, IsPlayerSelection = IsSkillRequestedByPlayer, Offset = offset, Direction = dir });
+		}
+
+		/// <summary>
+		/// The finishing skill lets its effects go: each takes its skill-deactivated path.
+		/// </summary>
+		private void ReleaseSkillEffects()
+		{
+			foreach (SkillEffectComponent effect in GameObject.GetComponentsInChildren<SkillEffectComponent>().ToList())
+			{
+				effect.ReleaseFromSkill();
+			}
+		}
+
+		/// <summary>
 		/// A channeling interaction keeps the channel: the skill is no longer interruptible.
 		/// </summary>
 		private void AbortInterrupt()

@@ -88,6 +88,13 @@ namespace Game {
             AnySkillFinished?.Invoke(skill, skill);
         }
 
+        /// <summary>
+        /// Called by the skill when it finishes: the effect takes its skill-deactivated path.
+        /// </summary>
+        internal void ReleaseFromSkill() {
+            PerformPath(SkillPathActions.OnSkillDeactivated);
+        }
+
         protected void PerformPath(SkillPathActions action) {
             PathPerformed?.Invoke(this, new SkillPathEventArgs(action));
         }
