@@ -38,7 +38,7 @@ namespace Game
 		bool forceElementalRelation;
 		ElementalRelation forcedElementalRelation;
 
-		GameDatabase.EquationAndMultipliers damageEquation;
+		GameDatabase.EquationAndMultipliers? damageEquation;
 		string damageEquationID;
 
 		float killingBlowAmplitude = 1;
@@ -274,7 +274,7 @@ namespace Game
 			else {
 				damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);
 
-				if(damageEquation == null || damageEquation.equation == null) {
+				if(damageEquation == null || damageEquation.Value.Equation == null) {
 					Log.Info("Damage equation id not found: " + equationId);
 					equationId = "Combat";
 					damageEquation = gameDatabase.GetEquationAndMultipliers(equationId);

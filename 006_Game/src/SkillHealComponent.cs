@@ -15,7 +15,7 @@ namespace Game
 	{
 		#region attributes
 
-		GameDatabase.EquationAndMultipliers healEquation;
+		GameDatabase.EquationAndMultipliers? healEquation;
 		string healEquationID;
 		float forcedHeal = -1;
 		float healMultiplier;
@@ -114,7 +114,7 @@ namespace Game
 			else {
 				healEquation = gameDatabase.GetEquationAndMultipliers(equationId);
 				
-				if(healEquation == null || healEquation.equation == null) {
+				if(healEquation == null || healEquation.Value.Equation == null) {
 					Log.Info("Heal equation id not found: " + equationId);
 					equationId = "Combat/Heal";
 					healEquation = gameDatabase.GetEquationAndMultipliers(equationId);
