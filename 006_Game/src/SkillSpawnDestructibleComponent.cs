@@ -38,7 +38,7 @@ namespace Game
 
         #region Private Variables
         /// <summary>
-        /// Each entry is expected to have DestructibleDestroyed subscribed to its DestroyedEvent;
+        /// Each entry is expected to have DestructibleDestroyed handling its DestructibleDeathEvent;
         /// RemoveDestructible undoes both.
         /// </summary>
         private List<DestructibleComponent> spawnedDestructibles = new List<DestructibleComponent>();
@@ -68,7 +68,7 @@ namespace Game
             {
                 if (spawnedDestructible.GameObject == destructible)
                 {
-                    spawnedDestructible.DestroyedEvent -= DestructibleDestroyed;
+                    spawnedDestructible.RemoveHandler(DestructibleComponent.DestructibleDeathEvent, DestructibleDestroyed);
                     spawnedDestructibles.Remove(spawnedDestructible);
                     break;
                 }
