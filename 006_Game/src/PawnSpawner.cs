@@ -42,8 +42,8 @@ namespace Game
 
         void Morpheme_MorphemeUpdateEndEvent(object sender, EventArgs e)
         {
-            // The handler assumes the sender is a Morpheme.
-            Morpheme characterMorpheme = sender as Morpheme;
+            // The handler assumes the sender is a MorphemeComponent.
+            MorphemeComponent characterMorpheme = sender as MorphemeComponent;
             characterMorpheme.UpdateAllNodes();
         }
 
@@ -57,16 +57,16 @@ namespace Game
             CurrentPawn.RemoveGameObjectChild(basicAIGO);
             CurrentPawn.RemoveGameObjectChild(preSpawnAIGO);
 
-            var morpheme = CurrentPawn.GetComponent<Morpheme>(true);
-            morpheme.UpdateEndEvent -= Morpheme_MorphemeUpdateEndEvent;
+            var morpheme = CurrentPawn.GetComponent<MorphemeComponent>(true);
+            morpheme.MorphemeUpdateEndEvent -= Morpheme_MorphemeUpdateEndEvent;
 
-            morpheme.DiscreteEvent -= OnDiscreteMorphemeEvent;
+            morpheme.OnDiscreteEvent -= OnDiscreteMorphemeEvent;
         }
 
         void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
         {
             // Only SPAWN_END ends the intro. Other discrete events are ignored.
-            if (e.Name != "SPAWN_END")          return;
+            if (e.EventName != "SPAWN_END")          return;
 
             FinishSpawnAnimation();
         }
@@ -99,13 +99,13 @@ namespace Game
         {
             // Both death subscriptions are removed before the callback is invoked, so later events
             // for this pawn do not call back again.
-            var cmComponent = CurrentPawn.GetComponent<CharacterManagementComponent>(true);
+            var cmComponent = CurrentPawn.GetComponent<HealthComponent>(true);
             
             if (cmComponent != null)
-                cmComponent.DamageReceivedEvent -= OnPawnDeath;
+                cmComponent.DeathEvent -= OnPawnDeath;
 
-            var gameMusicPlayerComponent = GameFlow.Instance.GameMusicPlayer.GetComponent<GameMusicPlayerComponent>();
-            gameMusicPlayerComponent.CharacterKilledEvent -= DeathDuringSpawnAnim;
+            if (cmComponent != null)
+                cmComponent.DeathEvent -= DeathDuringSpawnAnim;
 
             onPawnDeathAction?.Invoke(this);
         }
