@@ -671,7 +671,7 @@ namespace Game
             {
                 if (healthBar.CombatTexts == null)
                     healthBar.CombatTexts = new List<CombatText>();
-                healthBar.CombatTexts.Add(new CombatText(CombatText.TextType.Text) { Info = text });
+                healthBar.CombatTexts.Add(new CombatText { Type = CombatTextType.None, Text = text });
             }
         }
 
