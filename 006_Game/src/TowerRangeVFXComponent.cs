@@ -32,11 +32,11 @@ namespace Game
             base.OnCreate();
 
             character = GameObject.GetComponent<CharacterComponent>();
-            mainCharacterManager = Engine.Engine.Instance.GetGameModeMainAPI().GetMainCharacterManagerComponent();
+            mainCharacterManager = World.Root.GetComponent<MainCharacterManagerComponent>(true);
 
-            GameObject.GetComponent<SkillComponent>().TargetPickedEvent += OnAutoAttackTargetPicked;
+            GameObject.GetComponent<SkillComponent>().OnTargetPicked += OnAutoAttackTargetPicked;
             GameObject.GetComponent<HealthComponent>().DeathEvent += OnDeath;
-            character.PropertyChangedEvent += CharacterPropertyChanged;
+            character.PropertyChanged += CharacterPropertyChanged;
         }
 
         public override void OnPostStart()
@@ -70,13 +70,13 @@ namespace Game
             Vector3 targetCircleScale = new Vector3(targetCutLength * 2, 1f, targetCutLength * 2);
 
             //set green circle visibility and follow
-            var isPlayerClose = GameObject.WorldPosition.Distance(mainCharacterManager.CharacterFollowed.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
+            var isPlayerClose = Vector3.Distance(GameObject.WorldPosition, mainCharacterManager.CharacterFollowed.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
             // No circle is shown when the target is the main character itself. With the default
             // buffer, the yellow limit is 13.5 + 1 = 14.5.
             UpdateCircleVFX(GreenAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isPlayerClose));
 
             //set yellow circle visibility and follow
-            var isEnemyClose = isPlayerClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (YellowCircleVisibilityRange + BufferRadius);
+            var isEnemyClose = isPlayerClose && Vector3.Distance(GameObject.WorldPosition, currentTarget.GameObject.WorldPosition) <= (YellowCircleVisibilityRange + BufferRadius);
             UpdateCircleVFX(YellowAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyClose));
 
             // Position and scale follow the target every frame, even while a circle is hidden.
@@ -87,7 +87,7 @@ namespace Game
             YellowAggroCircle.LocalScale = targetCircleScale;
 
             // set red circle visibility and follow
-            var isEnemyInAttackRange = isEnemyClose && GameObject.WorldPosition.Distance(currentTarget.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
+            var isEnemyInAttackRange = isEnemyClose && Vector3.Distance(GameObject.WorldPosition, currentTarget.GameObject.WorldPosition) <= (character.AggroRange + BufferRadius);
             UpdateCircleVFX(RedAggroCircle, (currentTarget != mainCharacterManager.CharacterFollowed && isEnemyInAttackRange));
 
             RedAggroCircle.WorldPosition = targetCirclePos;
@@ -118,13 +118,13 @@ namespace Game
             }
 
             GameObject.GetComponent<HealthComponent>().DeathEvent -= OnDeath;
-            GameObject.GetComponent<SkillComponent>().TargetPickedEvent -= OnAutoAttackTargetPicked;
+            GameObject.GetComponent<SkillComponent>().OnTargetPicked -= OnAutoAttackTargetPicked;
         }
 
         protected override void OnDestroy()
         {
             base.OnDestroy();
-            character.PropertyChangedEvent -= CharacterPropertyChanged;
+            character.PropertyChanged -= CharacterPropertyChanged;
         }
 
 
@@ -134,7 +134,7 @@ namespace Game
         private void OnAutoAttackTargetPicked(object sender, SkillComponent.TargetPickedEventArgs e)
         {
             if (e.Skill.IsAutoAttack)
-                UpdateTarget(e.Target.Targetable.GameObject);
+                UpdateTarget(e.Target);
         }
 
         private void OnDeath(object sender, DamageReceivedEventArgs e)
