@@ -2,24 +2,11 @@
 
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Behaviors;
-using Ixtarex.Engine.Debug;
-using Ixtarex.Engine.Factories;
-using Ixtarex.Engine.UI.Flash.Data;
-using CustomEnums;
-using Ixtarex.Engine.BlueMarble;
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flex.Core;
-using Ixtarex.Engine.UI.States;
-using Ixtarex.Engine.UI.Transitions;
 using UserInterface.Components;
-using UserInterface.Components.Cache;
-using Ixtarex.Engine.UI.Factories.BitmapDataManagers;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Flows;
 using UserInterface.Managers;
-using UserInterface.Resources;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;
 

@@ -2,25 +2,13 @@
 
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Debug;
-using Ixtarex.Engine.UI.ComponentManager;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flex.Core;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Flows;
 using UserInterface.Managers;
-using UserInterface.Menus.Controls.Confirmation;
-using UserInterface.Menus.FriendList;
-using UserInterface.Menus.HelperMenus.Confirmation;
 using UserInterface.Menus.Main.Controls;
-using UserInterface.Menus.Platforms;
-using UserInterface.Menus.Platforms.Controls;
-using UserInterface.Menus.RemotePushNotification;
 using UserInterface.Menus.Shop;
 using UserInterface.Menus.TeamSelection;
-using UserInterface.Menus.VersusMode.Controls;
-using UserInterface.Options;
 using Ixtarex.Engine.UI.Flash.Text;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;

@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using System;
 using System.ComponentModel;
-using Game.UI;
 using Ixtarex.Engine.UI;
 using UserInterface.Managers;
 using EventDispatcher = Ixtarex.Engine.UI.Flash.Events.EventDispatcher;

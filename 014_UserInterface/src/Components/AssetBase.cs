@@ -7,7 +7,6 @@ namespace UserInterface.Components
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Util;
 	using System.Runtime;
-	using UserInterface.Components.ImageLoader;
 
 	/// <summary>
 	/// Bitmap subclass. SetFastValue below is explicit, so callers need an IFastAccess reference to

@@ -1,6 +1,5 @@
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Util.Logging;
 using System.Collections.Generic;
 namespace UserInterface.Components
 {

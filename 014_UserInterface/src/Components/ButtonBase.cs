@@ -12,6 +12,7 @@ namespace UserInterface.Components
     using UserInterface.Utilities;
 
     using Ixtarex.Engine.UI.Flash.Geom;
+    using static Ixtarex.Engine.UI.Animation.Tween;
 
     using Game = Game.Game;
     public class ButtonBase : Button

@@ -1,4 +1,3 @@
-using Ixtarex.Engine.UI.Components;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 namespace UserInterface.Components

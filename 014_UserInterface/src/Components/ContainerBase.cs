@@ -2,7 +2,6 @@ using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Util.Logging;
 using UserInterface.Managers;
 namespace UserInterface.Components
 {

@@ -5,7 +5,6 @@ namespace UserInterface.Components
 
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine.UI;
-	using Ixtarex.Engine.UI.Controls.DataSource;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Controls;
 

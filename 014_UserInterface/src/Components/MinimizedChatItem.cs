@@ -3,8 +3,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using System.Runtime.CompilerServices;
-using UserInterface.Components.Chat;
-using UserInterface.Components.Chat.Core;
 
 namespace UserInterface.Components
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using UserInterface.Core;
-using UserInterface.Extensions;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Core;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using UserInterface.Core;
-using UserInterface.Extensions;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Core;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -1,12 +1,9 @@
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Util.Extensions;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Events;
-using UserInterface.Core;
 using Random = Ixtarex.Util.Global.Random;
 
 namespace UserInterface.Components

@@ -2,12 +2,8 @@ using System;
 using System.Runtime;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Flash.Input;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Controls.EventHandling;
-using Ixtarex.Engine.UI.Controls.Layout;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.Unity;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine;
 

@@ -5,8 +5,6 @@ namespace UserInterface.Components
 	using Ixtarex.Aspects;
 	using Ixtarex.Engine.UI;
 	using Ixtarex.Engine.UI.Flash.Display;
-	using Ixtarex.Engine.UI.Controls.EventHandling;
-	using Ixtarex.Engine.UI.Controls.Layout;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine;
 

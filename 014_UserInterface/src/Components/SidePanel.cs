@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Core;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
-using UserInterface.Core;
 
 namespace UserInterface.Components
 {

@@ -4,7 +4,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Controls;
-using UserInterface.Components.TextField;
 using DrawingTextFormat = Ixtarex.Engine.UI.Flash.Text.TextFormat;
 
 namespace UserInterface.Components

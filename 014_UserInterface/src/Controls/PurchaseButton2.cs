@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using System.Runtime.CompilerServices;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Managers;
-using UserInterface.Managers.Controls;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
 

@@ -1,29 +1,14 @@
 using System.Collections.Generic;
 
 using Ixtarex.Aspects;
-using Ixtarex.Audio;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Keyboard;
 
 using Game;
-using Game.Crm;
-using Game.Newsfeed;
-using Game.Social;
-using Game.Utility;
 
-using UserInterface.Bridges.Popup;
-using UserInterface.Bridges.Recommendation;
 using UserInterface.Bridges.Social;
-using UserInterface.Bridges.VirtualRoom;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Localization;
-using UserInterface.VO;
-using UserInterface.VO.Controls.GenericItem;
-using UserInterface.VO.Controls.GenericRewardItem;
-using UserInterface.WebService;
 
 
 

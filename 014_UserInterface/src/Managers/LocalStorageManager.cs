@@ -1,15 +1,7 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logging;
 using Game;
-using Game.Quests;
-using Game.Customize.Data;
-using Com.Ixtarex.GLUTILS;
-using User_data;
 using Ixtarex.Util;
-using Game.ChampionSkills.Data;
 using UserInterface.Bridges.Tutorial;
-using UserInterface.Menus.CommonMenu;
-using UserInterface.Popups;
 
 namespace UserInterface.Managers
 {

@@ -1,12 +1,9 @@
 using System;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logging;
 using Game;
 using Ixtarex.Engine.UI.Flash.Display;
 using Newtonsoft.Json;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
-using Ixtarex.PAPA.OnlinePlatform;
 
 namespace UserInterface.Managers
 {

@@ -8,6 +8,7 @@ using UserInterface.Components;
 using UserInterface.Controls.Tutorial;
 using UserInterface.Managers;
 using UserInterface.Utilities;
+using Ixtarex.DeltaDNA;
 
 namespace UserInterface.Managers
 {

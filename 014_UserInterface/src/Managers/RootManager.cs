@@ -11,22 +11,18 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.VFX;
-using Ixtarex.HooverborneEngineer;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
 using UserInterface.Bridges;
 using UserInterface.Bridges.Multiplayer;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Iris.Channel;
-using UserInterface.Controls.WorldComponents;
-using UserInterface.Managers.Controls;
 using UserInterface.Menus;
 using Event = Ixtarex.Engine.UI.Flash.Events.Event;
 using DirectionTween = UserInterface.Controls.Tween.DirectionTween;
-using Game.HudComponent;
-using UserInterface.Managers.Window;
 using UserInterface.Utilities;
+using static Game.HudComponent;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Managers
 {

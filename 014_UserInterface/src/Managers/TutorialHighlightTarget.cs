@@ -1,5 +1,4 @@
 using UserInterface.Bridges.Tutorial;
-using Ixtarex.Analytics.DeltaDNA.DataCollectionFramework;
 
 namespace UserInterface.Managers
 {

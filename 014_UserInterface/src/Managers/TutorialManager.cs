@@ -5,15 +5,16 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Champions;
 using UserInterface.Bridges.Tutorial;
 using UserInterface.Bridges.Tutorial.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.String;
 using UserInterface.Controls.Tutorial;
-using UserInterface.Menus.Debug.DebugDisplayContainer.Controls;
 using UserInterface.Utilities;
+using Ixtarex.DeltaDNA;
+using Matchmaking;
+using UserInterface.Bridges.PlayerProfile.VO;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Managers
 {

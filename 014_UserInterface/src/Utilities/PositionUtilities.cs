@@ -2,6 +2,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
+using UserInterface.Menus.Main;
 
 namespace UserInterface.Utilities {
 	public class PositionUtilities {

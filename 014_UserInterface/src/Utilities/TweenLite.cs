@@ -1,6 +1,6 @@
 using Game;
-using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Flash.Display;
+using static Ixtarex.Engine.UI.Animation.Tween;
 namespace UserInterface.Utilities
 {
     public class TweenLite : ITween

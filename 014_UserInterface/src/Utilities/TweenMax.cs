@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using System.Globalization;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Util;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Utilities
 {

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Game;
 using Ixtarex.Engine;
+using Ixtarex;
+using Ixtarex.Engine.UI.Flash;
 
 namespace UserInterface.Bridges.Animation
 {

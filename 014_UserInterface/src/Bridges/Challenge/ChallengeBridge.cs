@@ -5,7 +5,6 @@ using UserInterface.Bridges.Challenge.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Managers;
 using UserInterface.Utilities;
-using UserInterface.VariableObjects;
 
 namespace UserInterface.Bridges.Challenge
 {

@@ -1,8 +1,5 @@
-using Common;
 using Game;
-using Game.VO;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Player;
 using Ixtarex.OnlinePlatform;
 using System;
 using System.Collections.Generic;

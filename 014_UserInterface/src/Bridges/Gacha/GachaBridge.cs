@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Game;
 using UserInterface.Bridges.Gacha.VO;
-using UserInterface.Bridges.HUD.VO;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.Tournament;
-using UserInterface.Bridges.Utils;
+using Ixtarex.Sequences;
+using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Gacha
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game;
-using Game.UI.BattleUIAspect;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.Util;
 using UserInterface.Bridges.Mission;
@@ -11,6 +10,9 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Utils;
 using UserInterface.Controls.GenericAlert;
+using Ixtarex.Engine.Notifications;
+using UserInterface.Managers;
+using static Game.AllScenarios;
 
 namespace UserInterface.Bridges.Gameplay
 {

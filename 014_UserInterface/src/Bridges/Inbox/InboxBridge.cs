@@ -7,6 +7,7 @@ using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls;
+using Ixtarex.Engine.Notifications;
 
 namespace UserInterface.Bridges.Inbox
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Game;
-using Game.CharacterComponent;
+using static Game.CharacterComponent;
 
 namespace UserInterface.Bridges.PlayerProfile
 {

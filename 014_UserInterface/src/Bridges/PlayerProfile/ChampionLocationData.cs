@@ -1,5 +1,6 @@
 using Game;
 using UserInterface.Managers;
+using static Game.AllScenarios;
 
 namespace UserInterface.Bridges.PlayerProfile
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Game;
 using UserInterface.Managers;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Bridges.PlayerProfile
 {

@@ -2,7 +2,6 @@ using System;
 using Game;
 using System.Collections.Generic;
 
-using Metrics;
 using UserInterface.Bridges.Leaderboards;
 using UserInterface.Bridges.PlayerProfile.VO;
 

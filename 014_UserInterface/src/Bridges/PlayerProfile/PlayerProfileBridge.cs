@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic; // List, Dictionary
 using System.Linq; // Cast, OfType, Where, All, SelectMany, Distinct
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.OnlinePlatform.DataTypes;
 using Ixtarex.Util;
 using Game;
 using UserInterface;
 using UserInterface.Bridges.LeagueSelection.VO;
-using UserInterface.Bridges.Loadout;
 using UserInterface.Bridges.Loadout.VO;
 using UserInterface.Bridges.Login.VO;
 using UserInterface.Bridges.NeutralWidget.VO;
@@ -15,6 +13,9 @@ using UserInterface.Bridges.Notifications.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using Newtonsoft.Json;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
+using static Game.PlayerProfileComponent;
 using MatcherPlayerProfileItem = Game.MatcherComponent.MatcherPlayerProfileItem;
 
 namespace UserInterface.Bridges.PlayerProfile

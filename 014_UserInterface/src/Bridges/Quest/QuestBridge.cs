@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using Game;
 using Ixtarex.Engine.UI.Flash; 
-using Ixtarex.Engine.UI.Flash.Factories;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Linq;
-using Game.Languages;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Engine;
+using Ixtarex.Templates;
 
 namespace UserInterface.Bridges.Quest
 {

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
-using Ixtarex.Engine.SocialComponent;
 using Game;
 using Ixtarex.Engine;
+using static Ixtarex.Engine.SocialComponent;
 
 
 namespace UserInterface.Bridges.Setting

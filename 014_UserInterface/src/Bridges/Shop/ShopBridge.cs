@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using Game;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.Data;
-using Ixtarex.OnlinePlatform.Social;
 using UserInterface;
 using UserInterface.Bridges;
 using UserInterface.Bridges.PlayerProfile;

@@ -6,9 +6,9 @@ using System.Threading.Tasks;
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.SocialApi;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Social.VO;
+using static Ixtarex.OnlinePlatform.SocialApi;
 
 namespace UserInterface.Bridges.Social
 {

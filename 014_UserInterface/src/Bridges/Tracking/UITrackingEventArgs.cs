@@ -1,8 +1,6 @@
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Diagnostics;
 using Ixtarex.Util;
-using Ixtarex.Util.Notifications;
 
 namespace UserInterface.Bridges.Tracking
 {

@@ -4,12 +4,16 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Ixtarex.Engine.Assert;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Linq;
 using UserInterface.Controls;
+using Ixtarex.Engine;
+using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Templates;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Tutorial
 {

@@ -1,10 +1,7 @@
-using UnityEngine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using UserInterface.Components;
-using UserInterface.Data;
-using UserInterface.Game;
 using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Controls.Background

@@ -2,7 +2,6 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Controls.Button;
 
 namespace UserInterface.Controls.ChampionPortraitItem
 {

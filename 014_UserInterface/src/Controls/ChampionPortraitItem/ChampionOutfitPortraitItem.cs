@@ -3,8 +3,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using System;
-using UserInterface.Bridges.DataProvider;
-using UserInterface.Bridges.DataProvider.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
 

@@ -1,13 +1,9 @@
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Triggers;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
-using UserInterface.Bridges.DataProvider;
-using UserInterface.Bridges.DataProvider.VO;
-using UserInterface.Bridges.DataProvider.VO.Requests;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;

@@ -6,11 +6,8 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.MC.Basics;
 using UserInterface.Components;
 using UserInterface.Controls.StarComponent;
-using Game.World.Ability;
-using UserInterface.Bridges.Player;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Engine;
 

@@ -1,13 +1,8 @@
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Actions;
-using UserInterface.Bridges.DataProvider;
-using UserInterface.Bridges.DataProvider.VO;
 using UserInterface.Components;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Services;
-using UserInterface.UiSelectors.DefaultDestination;
 using UserInterface.Utilities;
 
 namespace UserInterface.Controls.ChampionPortraitItem

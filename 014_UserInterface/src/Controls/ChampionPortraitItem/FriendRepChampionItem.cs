@@ -6,12 +6,9 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
 
-using UserInterface.Bridges.Social.Bundle;
 using UserInterface.Bridges.Social.VO;
 using UserInterface.Components;
-using UserInterface.Controls.ProgressBar;
 using UserInterface.Menus.TeamSelection.Controls;
-using UserInterface.Shaders;
 
 namespace UserInterface.Controls.ChampionPortraitItem
 {

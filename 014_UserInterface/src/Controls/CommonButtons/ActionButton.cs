@@ -1,7 +1,6 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Text.TextFormat;
 
 using System.Runtime.CompilerServices;
 

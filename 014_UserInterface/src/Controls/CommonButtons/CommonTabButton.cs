@@ -7,7 +7,6 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonMisc;
 
 namespace UserInterface.Controls.CommonButtons

@@ -6,6 +6,7 @@ using Ixtarex.Engine.UI.Flash.Events;
 
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
+using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Controls.CommonButtons
 {

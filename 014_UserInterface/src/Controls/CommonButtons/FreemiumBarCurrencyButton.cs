@@ -5,9 +5,9 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 
 using UserInterface.Components;
-using UserInterface.Components.Metrics;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Menus.MenuScreen;
+using Ixtarex.Engine.UI.Controls;
+using static UserInterface.Controls.Background.TooltipBackground;
 
 namespace UserInterface.Controls.CommonButtons
 {

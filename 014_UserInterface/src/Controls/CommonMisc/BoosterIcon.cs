@@ -1,15 +1,9 @@
 using System;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Flash.AS2;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Localization;
-using Ixtarex.Engine.UI.UITask;
 using UserInterface.Components;
-using UserInterface.Sound;
 using UserInterface.Utilities;
-using UserInterface.Utilities.FlashText;
-using UserInterface.Utilities.Sound.VO;
 using Game;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;

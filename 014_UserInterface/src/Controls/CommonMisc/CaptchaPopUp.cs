@@ -1,7 +1,6 @@
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Localization;
 using UserInterface.Utilities;
 using System;
 using Ixtarex.Engine.UI.Flash.Events;

@@ -1,7 +1,6 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
-using UserInterface.Bridges.DataProvider;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Controls;
 using Game;

@@ -4,7 +4,6 @@ namespace UserInterface.Controls.CommonMisc
 {
     using UserInterface.Utilities;
     using Ixtarex.Engine.UI.Flash.Display;
-    using Ixtarex.Engine.Maths;
     using Ixtarex.Aspects;
     using Ixtarex.Engine.UI.Controls;
 

@@ -1,12 +1,10 @@
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Triggers;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using System.Collections.Generic;
 using UserInterface.Components;
-using UserInterface.Controls.Button;
 using UserInterface.Utilities;
 
 namespace UserInterface.Controls.CommonMisc

@@ -6,7 +6,7 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Components;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Flash.Utils;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 
 namespace UserInterface.Controls.CommonMisc

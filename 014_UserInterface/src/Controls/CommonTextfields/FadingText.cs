@@ -1,6 +1,5 @@
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.UITask;
 using System.Runtime.CompilerServices;
 using UserInterface.Components;
 using Ixtarex.Aspects;

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Flash.AS2;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Localization;
 using UserInterface.Components;
-using UserInterface.Bridges.Currencies;
 using Ixtarex.Aspects;
 using UserInterface.Utilities;
 using UserInterface.Bridges.PlayerProfile;
@@ -19,7 +15,7 @@ using UserInterface.Bridges.Multiplayer;
 using System.Runtime.CompilerServices;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Controls.Energy;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.FreemiumBar
 {

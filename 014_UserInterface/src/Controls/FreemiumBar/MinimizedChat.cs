@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Ixtarex.Engine.Model.Types;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
@@ -9,18 +8,13 @@ using Ixtarex.Engine.UI.VFX;
 using UserInterface.Bridges.Chat;
 using UserInterface.Bridges.Chat.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
-using UserInterface.Components.Fonts;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Utilities;
-using Ixtarex.Engine.Model.Utils;
 using Ixtarex.Engine.Input;
-using UserInterface.Bridges.CommonButtons;
-using Game.Utilities;
 using Ixtarex.Aspects;
 
-using UserInterface.Game;
 using UserInterface.Managers;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.FreemiumBar
 {

@@ -1,27 +1,16 @@
 using System;
 using UserInterface;
 using UserInterface.Assets;
-using UserInterface.Controls.Lobby.Cubism;
 using UserInterface.Components;
 using UserInterface.Controls.Tutorial;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Game;
 using UserInterface.Controls.VFX;
-using UserInterface.Data.Assets;
 using Ixtarex.Engine.UI;
 using UserInterface.Utilities;
-using Game.Popups;
 using UserInterface.Managers;
-using UserInterface.Components.Fonts;
-using UserInterface.Controls.Menu;
-using UserInterface.Managers.LobbyManager;
-using Engine.Invocations;
-using UserInterface.Game.Lobby.Cubism.Bridges.Pages.Home;
 using Ixtarex.Engine.UI.Flash.Events;
-using UserInterface.Data;
 using Ixtarex.Aspects;
-using UserInterface.Assets.Scripts;
 using Game;
 
 namespace UserInterface.Controls.FreemiumBar

@@ -1,12 +1,7 @@
-using Ixtarex.Engine.Animation;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.UI.Focus;
-using Ixtarex.Engine.UI.Layout;
-using Ixtarex.Engine.UI.Localization;
 using UserInterface.Components;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;

@@ -3,15 +3,12 @@ namespace UserInterface.Controls.GearItem
 {
     using UserInterface.Bridges.PlayerProfile.VO;
     using UserInterface.Bridges;
-    using UserInterface.Components.Interfaces;
     using UserInterface.Components;
     using UserInterface.Controls.CommonMisc;
     using UserInterface.Utilities;
     using Game;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Aspects;
-    using UserInterface.Utilities.Missions;
-    using Game.Database.Entities;
 
     /// <summary>
     /// Gear tile with power-up target, material and empty-slot flags, equipped and tap-to-equip

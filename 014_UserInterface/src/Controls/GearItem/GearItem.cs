@@ -7,8 +7,6 @@ namespace UserInterface.Controls.GearItem
     using UserInterface.Bridges;
     using UserInterface.Controls.CommonMisc;
     using UserInterface.Utilities;
-    using Game.Database.Entities;
-    using Game.SlotMachine.Manager;
     using Ixtarex.Aspects;
     using System;
 

@@ -5,9 +5,7 @@ namespace UserInterface.Controls.GearItem
     using UserInterface.Bridges.PlayerProfile.VO;
     using Game;
     using UserInterface.Bridges;
-    using UserInterface.Components.Interfaces;
     using UserInterface.Components;
-    using UserInterface.Application;
     using Ixtarex.Aspects;
 
     /// <summary>

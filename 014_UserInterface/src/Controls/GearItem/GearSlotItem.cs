@@ -1,6 +1,5 @@
 using System;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Components.Interfaces;
 
 namespace UserInterface.Controls.GearItem
 {
@@ -9,7 +8,6 @@ namespace UserInterface.Controls.GearItem
     using UserInterface.Utilities;
     using UserInterface.Bridges;
     using Ixtarex.Aspects;
-    using Game.Database.Entities;
 
     /// <summary>
     /// Slot tile that adds an equipped state, a slot index and a sprite-sheet VFX to the full-info

@@ -1,5 +1,4 @@
 using UserInterface.Controls.GearItem;
-using Game.Database.Entities;
 
 namespace UserInterface.Controls.GearItem
 {
@@ -7,8 +6,6 @@ namespace UserInterface.Controls.GearItem
     using UserInterface.Controls.CommonMisc;
     using UserInterface.Bridges.PlayerProfile.VO;
     using UserInterface.Utilities;
-    using UserInterface.Utilities.Missions;
-    using UserInterface.Components.Interfaces;
     using UserInterface.Components;
     using Ixtarex.Aspects;
 

@@ -1,11 +1,8 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
-using Game.Language;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Utilities;
-using UserInterface.Components.ButtonComponents;
-using Ixtarex.OnlinePlatform.Timer;
 
 namespace UserInterface.Controls.GenericAlert
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UserInterface.Components;
-using UserInterface.Components.Fonts;
-using UserInterface.Controls.Menu;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Utilities;
 

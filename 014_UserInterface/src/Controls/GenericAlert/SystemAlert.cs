@@ -1,25 +1,13 @@
-using Engine.Invocations;
-using Game.Popups;
 using UserInterface;
 using UserInterface.Components;
-using UserInterface.Components.Fonts;
 using UserInterface.Controls.Tutorial;
-using UserInterface.Data;
-using UserInterface.Game;
-using Engine.Utils;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using UserInterface.Controls.Menu;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.ChatBubble;
-using UserInterface.Controls.Croupier;
 using Ixtarex.Engine.UI.Flash.Media;
-using UserInterface.Controls.Lobby.Cubism;
 using UserInterface.Managers;
 using Ixtarex.Aspects;
-using UserInterface.Assets.Scripts;
-using Ixtarex.Utilities;
 using UserInterface.Bridges.Chat;
 using Game;
 

@@ -1,26 +1,18 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Data;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.CommonLists;
-using UserInterface.Controls.CommonTables;
 using UserInterface.Utilities;
 using UserInterface.Bridges;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Services.Managers.SoundManager;
-using UserInterface.Services.Managers.SoundManager.Nodes;
-using Game.GameNotificationComponent;
 using Game;
-using Game.Language;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.LevelUp
 {

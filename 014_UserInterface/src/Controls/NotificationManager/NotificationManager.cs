@@ -1,6 +1,3 @@
-using Game.GameNotificationComponent;
-using Game.Language;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.VFX;
@@ -8,8 +5,7 @@ using UserInterface.Components;
 using UserInterface.Utilities;
 using UserInterface.Controls.Tutorial;
 using Game;
-using UserInterface.Services.Managers.SoundManager;
-using UserInterface.Services.Managers.SoundManager.Nodes;
+using Ixtarex.Engine.Notifications;
 
 namespace UserInterface.Controls.NotificationManager
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Game.Utility;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Menus;
 using UserInterface.Bridges.PlayerProfile;
@@ -12,12 +11,9 @@ using UserInterface.Controls.Rewards;
 using UserInterface.Menus.ActivityJournal;
 using UserInterface.Managers;
 using System.Runtime.CompilerServices;
-using UserInterface.Managers.AssetsLoading;
 using UserInterface.Controls.Throbber;
-using DeltaDNA;
 using Ixtarex.DeltaDNA;
 using UserInterface.Menus.ActivityJournal.LoginCalendar;
-using UserInterface.Bridges.Localization;
 
 namespace UserInterface.Controls.Rewards
 {

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Menus.HomeMenu;
 
 namespace UserInterface.Controls.Rewards
 {

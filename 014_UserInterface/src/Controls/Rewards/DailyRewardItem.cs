@@ -3,7 +3,6 @@ using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.PlayerProfile;
 using System.Runtime.CompilerServices;
-using UserInterface.Bridges.Localization;
 
 namespace UserInterface.Controls.Rewards
 {

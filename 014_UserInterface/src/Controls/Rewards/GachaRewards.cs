@@ -1,19 +1,13 @@
 using Ixtarex.Engine.UI.Flash.Events;
-using UserInterface.Utils;
-using Game.Utility;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Controls.Items;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Filters;
-using Ixtarex.Engine.Math;
 using System;
 using System.Runtime.CompilerServices;
-using UserInterface.Bridges.Localization;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.Items;
 
 namespace UserInterface.Controls.Rewards
 {

@@ -10,8 +10,8 @@ namespace UserInterface.Controls.Rewards
     using Ixtarex.Util;
     using Ixtarex.Engine.UI.VFX;
     using Ixtarex.Engine.UI.Controls;
-    using Ixtarex.Engine.Values;
     using Ixtarex.Aspects;
+    using static Ixtarex.Engine.UI.Animation.Tween;
 
     /// <summary>
     /// Reward icon button with a reveal animation. The show/hide tween scales and moves its Parent,

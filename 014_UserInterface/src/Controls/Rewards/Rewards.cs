@@ -2,16 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.Events.DeltaDNA;
-using GameLogic;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.Store;
-using UserInterface.Communication;
 using UserInterface.Components;
-using UserInterface.Components.Progress;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Popup;
 using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
@@ -21,7 +15,7 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Media;
-using Ixtarex.Engine.Util;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.Rewards
 {

@@ -1,11 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.Events.DeltaDNA;
-using GameLogic;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Popup;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;

@@ -1,18 +1,16 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using GameLogic;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Popup;
 using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Morpheme.Effects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Media;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.Rewards
 {

@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using System.Collections.Generic;
 using UserInterface.Components;
-using UserInterface.Data;
 
 namespace UserInterface.Controls.SkillIcon
 {

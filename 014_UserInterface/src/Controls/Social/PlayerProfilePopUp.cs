@@ -8,23 +8,12 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Game.MatcherComponent;
-using Game.Utility;
 using UserInterface.Controls.ChampionPortraitItem;
 using Game;
-using UserInterface.Bridges.Localization;
-using Game.GameSocialComponent;
-using UserInterface.Menus.HomeMenu;
-using UserInterface.Bridges.GameMenu;
-using Game.GuildSocialComponent;
-using Ixtarex.Engine.UI.Controls.Items;
-using UserInterface.Bridges.Moba;
 using Ixtarex.Engine.UI.Flash.Events;
-using Game.PubbarManager;
-using UserInterface.Bridges.Home;
-using UserInterface.Menus.MainMenu;
 using UserInterface.Controls.Throbber;
-using Game.Utility.UnityUtills;
+using static Game.GameSocialComponent;
+using static Game.MatcherComponent;
 
 namespace UserInterface.Controls.Social
 {

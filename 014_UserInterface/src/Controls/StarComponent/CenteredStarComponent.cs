@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Screens;
+using UserInterface.Config;
 
 namespace UserInterface.Controls.StarComponent
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Screens;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Controls.StarComponent
 {

@@ -3,6 +3,7 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using System.Collections.Generic;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.Throbber
 {

@@ -1,7 +1,5 @@
 using System.Runtime.CompilerServices;
 using Ixtarex.Engine.UI.Animation;
-using Game.Utility;
-using UserInterface.Bridges.Localization;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using Ixtarex.Engine.UI.Flash.Display;

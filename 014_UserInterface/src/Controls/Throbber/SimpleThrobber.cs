@@ -1,4 +1,3 @@
-using Game.Utility;
 using System.Runtime.CompilerServices;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Animation;

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.Social;
 using Ixtarex.Engine.UI.Animation;
-using Game.Utility;
 
 namespace UserInterface.Controls.Throbber
 {

@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.CommonButtons;
-using Game.Utility;
 
 namespace UserInterface.Controls.Throbber
 {

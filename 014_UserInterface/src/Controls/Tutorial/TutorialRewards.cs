@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Data;
 
 namespace UserInterface.Controls.Tutorial
 {

@@ -7,6 +7,7 @@ using UserInterface.Components;
 using UserInterface.Managers;
 using UserInterface.Menus.HUD.Controls;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Controls.Tutorial
 {

@@ -3,9 +3,6 @@ namespace UserInterface.Menus.ActionResult
     using System;
     using System.Collections.Generic;
     using Game;
-    using GameModeSelect;
-    using Ixtarex.Engine.DataTypes;
-    using Ixtarex.Engine.Math;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Media;
@@ -14,12 +11,11 @@ namespace UserInterface.Menus.ActionResult
     using UserInterface.Bridges.Gameplay;
     using UserInterface.Bridges.PlayerProfile.VO;
     using UserInterface.Components;
-    using UserInterface.Components.Interfaces;
-    using UserInterface.Controls.ArenaRanking;
     using UserInterface.Controls.CommonMisc;
-    using UserInterface.Controls.ErrorReporting;
     using UserInterface.Controls.GenericAlert;
     using UserInterface.Utilities;
+    using Game.Tracking;
+    using static Ixtarex.Engine.UI.Animation.Tween;
     using PlayerProfileBridge = Bridges.PlayerProfile.PlayerProfileBridge;
 
     internal partial class Defeat : MenuBase, IVFXPlayable

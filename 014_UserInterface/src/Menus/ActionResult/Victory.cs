@@ -4,7 +4,6 @@ using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash;
@@ -13,7 +12,6 @@ using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
 using UserInterface.Audio;
-using UserInterface.Bridges.Common;
 using UserInterface.Bridges.Gameplay;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
@@ -23,26 +21,21 @@ using UserInterface.Components.Interfaces;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.SubTitles;
 using UserInterface.Utilities;
 
 using Game;
-using UserInterface.Standby;
 using UserInterface.Controls.LevelUp;
 using UserInterface.Menus.ActionResult.Controls;
-using UserInterface.Utilities.Graphics;
 using UserInterface.SubTitles.Core;
-using UserInterface.Menus.ChampionPanel;
-using UserInterface.Bridges.Mailbox;
 using UserInterface.Controls.Broadcast;
 using UserInterface.Controls.Mission;
 using UserInterface.Controls.Consumables;
 using UserInterface.CloudPopup.Controls;
-using UserInterface.Utilities.RemoteConfig;
 using UserInterface.Bridges.Insight;
-using UserInterface.Menus.Boss;
-using UserInterface.Menus.Miscellaneous;
 using Ixtarex.Engine.UI.Flash.Text;
+using Ixtarex.Sequences;
+using UserInterface.Loading;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.ActionResult
 {

@@ -9,13 +9,8 @@ using UserInterface.Controls.CommonMisc;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.SubTitles;
-using UserInterface.Audio;
-using UserInterface.Utilities.Graphics;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine;
-using UserInterface.Menus.ChampionPanel;
-using UserInterface.Standby;
 
 namespace UserInterface.Menus.ActionResult
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.PlayerProfileComponent;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -12,20 +11,15 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Quest;
 using UserInterface.Bridges.Quest.VO;
-using UserInterface.Controls.DataList;
-using UserInterface.Controls.Tooltip;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.GenericPopUp;
 using UserInterface.Controls.LevelUp;
-using UserInterface.Controls.RechargeScreen;
 using UserInterface.Managers;
 using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
-using UserInterface.Xml;
+using UserInterface.Components;
 using Button = UserInterface.Components.Button;
 using Pool = Ixtarex.Util.Pool;
-using UserInterface.Utilities.Unfair;
 
 namespace UserInterface.Menus.ActivityJournal
 {

@@ -2,15 +2,12 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UserInterface.Bridges.Shop.VO;
-using UserInterface.Commands.GoToCommands;
 using UserInterface.Components;
 using UserInterface.Managers;
-using GameServices;
 using System.Security.Cryptography;
 using Ixtarex.Util;
 using System;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Flash.Printf;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Aspects;
 

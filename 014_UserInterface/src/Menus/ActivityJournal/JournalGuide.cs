@@ -1,9 +1,9 @@
 using System.Runtime.CompilerServices;
-using Game.PlayerGuideComponent;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using static Game.PlayerGuideComponent;
 
 namespace UserInterface.Menus.ActivityJournal
 {

@@ -1,14 +1,12 @@
 using UserInterface.Components;
 using UserInterface.Menus.ActivityJournal.Controls;
 using UserInterface.Utilities;
-using UserInterface.Missions;
 
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine;
 using System;
-using Ixtarex.Utility;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal

@@ -1,14 +1,8 @@
 using UserInterface.Components;
-using UserInterface.Components.PropertyHandlers;
 using UserInterface.Controls.Throbber;
-using UserInterface.Menus.MainMenu;
-using UserInterface.Menus.Merchant;
-using UserInterface.Missions;
-using UserInterface.ModelData;
 using UserInterface.Utilities;
 using UserInterface.Bridges.LiveOps;
 using UserInterface.Bridges.LiveOps.VO;
-using UserInterface.Bridges.ChinaSpecifics;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Menus.ActivityJournal.Controls;
 
@@ -22,12 +16,13 @@ using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Ixtarex.Utility;
 using System.Linq;
 using Game;
 using GfxConfiguration = Game.GfxConfigurationManager;
 using Localization = Ixtarex.Utility.Localization;
 using Ixtarex.Aspects;
+using UserInterface.Controls.CommonButtons;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.ActivityJournal
 {

@@ -9,7 +9,6 @@ using UserInterface.Bridges.Quest;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Components;
 using UserInterface.Managers;
-using GameServices;
 using System.Security.Cryptography;
 using Ixtarex.Aspects;
 using UserInterface.Menus.ActivityJournal.Controls;

@@ -1,15 +1,10 @@
 using Game;
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.ParticleComponents;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Lang.DynamicText;
-using UserInterface.Controls.InputHandler;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Utilities;
-using Ixtarex.Engine.Math;
-using UserInterface.Controls.ComponentWrapper;
 using UserInterface.Menus.ActionResult;
 
 namespace UserInterface.Menus.ActivityJournal

@@ -4,7 +4,6 @@ using Game;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Components;
 using UserInterface.Managers;
-using UserInterface.Menus.Challenge.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
 

@@ -1,27 +1,20 @@
-using UserInterface.Animations;
 using UserInterface.Components;
 using UserInterface.Menus.ActivityJournal;
-using UserInterface.Missions;
-using UserInterface.Misc;
-using UserInterface.Components.Formatters;
-using UserInterface.Components.PropertyHandlers;
-using UserInterface.ModelData;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.CustomFormatters;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine;
 using System;
 using System.Collections.Generic;
 
-using UserInterface.Animations.Tweeners;
 using UserInterface.Bridges.PlayerProfile;
 using Game;
 using GfxConfiguration = Game.GfxConfigurationManager;
-using Ixtarex.Utility;
 using Ixtarex.Aspects;
+using Ixtarex.Templates;
+using UserInterface.Controls.CommonButtons;
 
 namespace UserInterface.Menus.ActivityJournal
 {

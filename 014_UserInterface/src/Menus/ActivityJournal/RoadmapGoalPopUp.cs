@@ -5,11 +5,9 @@ using Ixtarex.Util;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 using UserInterface.Bridges.Quest.VO;
-using UserInterface.Commands.Generics;
 using UserInterface.Components;
 using UserInterface.Managers;
 using Game;
-using GameServices;
 using System.Security.Cryptography;
 using Ixtarex.Aspects;
 

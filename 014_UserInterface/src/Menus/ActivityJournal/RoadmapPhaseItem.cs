@@ -4,11 +4,8 @@ using UserInterface.Components;
 using UserInterface.Controls.Button;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Managers;
-using Ixtarex.Net;
-using UserInterface.Data;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Controls;
-using UserInterface.Net;
 using Ixtarex.Util;
 
 namespace UserInterface.Menus.ActivityJournal

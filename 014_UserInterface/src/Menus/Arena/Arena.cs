@@ -10,12 +10,7 @@ using UserInterface.Bridges.Leaderboard.VO;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Multiplayer;
-using UserInterface.Controls.Rankings.Leaderboard;
 using UserInterface.Bridges.AsyncPVP;
-using UserInterface.Bridges.AsyncPVP.DAO;
-using UserInterface.Utils;
-using HUD;
 using Ixtarex.Aspects;
 
 using UserInterface.Components;

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.Stats;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Menus.BattlePreview;
 using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.Arena

@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.Stats;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using HUD;
 using UserInterface.Components;
-using UserInterface.Controls.Arena;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.GenericIconReward;
 using UserInterface.Menus.Arena.Controls;
-using UserInterface.Utils;
 
 namespace UserInterface.Menus.Arena
 {

@@ -5,16 +5,12 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using HUD;
 using Newtonsoft.Json;
 using UserInterface.Bridges.Multiplayer;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Utils;
 using UserInterface.Bridges.PlayerProfile;
 using Flash = Ixtarex.Engine.UI.Flash;
-using UserInterface.Controls.Arena;
-using UserInterface.Controls.AsyncPVP;
 using UserInterface.Components;
 
 namespace UserInterface.Menus.Arena

@@ -5,21 +5,14 @@ using UserInterface.Bridges.Challenge;
 using UserInterface.Bridges.Challenge.VO;
 using UserInterface.Components;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Flow;
-using Ixtarex.Engine.Flow.Commands;
 using Ixtarex.Engine.UI.States;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Controls.TouchUI;
-using UserInterface.Controls.Lang;
 using UserInterface.Controls.TouchUI.Buttons;
 using Game;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.GenericAlert.BonusItem;
-using UserInterface.Controls.ProgressIndicator;
-using UserInterface.Menus.Challenge.Controls;
 namespace UserInterface.Menus.Challenge
 {
     /// <summary>

@@ -5,32 +5,22 @@ using System.Text.RegularExpressions;
 using UserInterface.Bridges.Chat;
 using UserInterface.Bridges.Chat.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Loading;
-using UserInterface.Controls.Loading.Data;
 using UserInterface.Managers;
 using UserInterface.Menus.Chat.Controls;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Utilities;
-using UserInterface.Utilities.PopUp;
-using UserInterface.Utilities.RedDot;
 
 using Game;
-using Game.Platform;
-using Game.PrivateChat;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
-using Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Animation.Interpolation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -38,6 +28,7 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Util;
+using static Game.PrivateChat;
 
 namespace UserInterface.Menus.Chat
 {

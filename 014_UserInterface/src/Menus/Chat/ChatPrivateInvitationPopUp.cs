@@ -5,18 +5,11 @@ using Chat = UserInterface.Bridges.Chat;
 using UI = UserInterface.Components;
 using UserInterface.Components;
 using Ixtarex.Aspects;
-using UserInterface.Bridges.Player;
-using UserInterface.Bridges.Guild;
 using Game;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Coop;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Controls.ChatPlayerPopUp;
-using UserInterface.Controls.ContactItem;
-using UserInterface.Controls.FilterTab;
-using UserInterface.Controls.InputBox;
 using TextField = Ixtarex.Engine.UI.Flash.Display.TextField;
 
 namespace UserInterface.Menus.Chat

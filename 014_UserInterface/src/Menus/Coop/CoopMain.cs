@@ -13,16 +13,11 @@ using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.InteractiveOnboarding;
 using UserInterface.Bridges.Multiplayer;
 using UserInterface.Controls.ChampionPortraitItem;
-using UserInterface.Bridges.Flow;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.IconLabel;
-using UserInterface.Controls.StrategyItem;
 using UserInterface.Controls.CommonMisc;
-using Game.Battle;
 using DifficultyButton = UserInterface.Controls.DifficultyButton.DifficultyButton;
 
 namespace UserInterface.Menus.Coop

@@ -6,15 +6,12 @@ using Ixtarex.Aspects;
 using UI = UserInterface.Components;
 using UserInterface.Components;
 using UserInterface.Bridges.Multiplayer;
-using UserInterface.Bridges.Player;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Mission;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Controls.SkillCircleButton;
-using UserInterface.Controls.SkillCircleButton.SkillCircleButton;
 
 namespace UserInterface.Menus.Coop
 {

@@ -2,9 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
-using UserInterface.Audio;
 using UserInterface.Bridges.Animation;
-using UserInterface.Bridges.Animation.VO;
 
 namespace UserInterface.Menus.Debug
 {

@@ -2,12 +2,9 @@ using System;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logging;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Controls.Data;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Misc;
 using Object = System.Object;
 
 namespace UserInterface.Menus.Debug

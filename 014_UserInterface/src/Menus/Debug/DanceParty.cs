@@ -5,23 +5,14 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.DeltaDNA;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logging;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Misc;
-using UserInterface.CampaignStats;
-using UserInterface.Audio;
 using UserInterface.Bridges.Animation;
-using UserInterface.Bridges.Animation.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.PlayerProfile.WebService;
 using UserInterface.Components;
-using UserInterface.Controls.MessageBoxes;
 using UserInterface.Menus.Inventory.Controls;
-using UserInterface.Menus.Inventory.Items;
-using UserInterface.Misc;
 using Object = System.Object;
 
 namespace UserInterface.Menus.Debug

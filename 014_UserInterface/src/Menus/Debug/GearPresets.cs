@@ -4,11 +4,9 @@ using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Logging;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Misc;
 using UserInterface.Components;
 
 namespace UserInterface.Menus.Debug

@@ -10,15 +10,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Lore;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.PlayerProfile.WebService;
-using UserInterface.CampaignStats;
 using UserInterface.Components;
-using UserInterface.Controls.Buttons;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Controls.MessageBoxes;
-using UserInterface.Controls.RewardControls.VO;
-using UserInterface.Menus.Inventory.Items;
-using UserInterface.Misc;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.Debug

@@ -1,10 +1,6 @@
 using Game;
-using Game.Missions;
 using UserInterface.Bridges.Gameplay;
-using UserInterface.Bridges.Gameplay.Enums;
-using UserInterface.Bridges.Mission.StoryTips;
 using UserInterface.Bridges.Mission.VO;
-using UserInterface.Bridges.StoryTip.Enums;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;

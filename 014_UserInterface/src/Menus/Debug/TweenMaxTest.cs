@@ -1,14 +1,13 @@
 using System;
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Animation.Tween;
-using Ixtarex.Engine.UI.Components;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 using Util = Lang.Util;
 
 namespace UserInterface.Menus.Debug

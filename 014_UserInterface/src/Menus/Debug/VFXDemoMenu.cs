@@ -7,6 +7,7 @@ using Ixtarex.Engine.UI.VFX;
 using UserInterface.Components;
 using UserInterface.Menus.HUD.Controls;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Debug
 {

@@ -2,8 +2,6 @@
 
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Managers;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -18,10 +16,10 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Tutorial;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.GameDataProviders;
 using UserInterface.Menus.Gacha.Controls;
 using UserInterface.Utilities;
 using static Game.TutorialModelEnums;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 #endregion
 

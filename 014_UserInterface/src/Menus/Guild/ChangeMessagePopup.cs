@@ -1,17 +1,12 @@
 using System;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Game;
-using UserInterface.Bridges.Player;
 using UserInterface.Menus.Setting.Controls;
 using UserInterface.Controls.GenericAlert;
 using Ixtarex.Engine;
-using UserInterface.Controls.InputField;
-using UserInterface.Menus.WorldMap.Popups;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Bridges.GuildStore;
 using Ixtarex.Aspects;
 
 

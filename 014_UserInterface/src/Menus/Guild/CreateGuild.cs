@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Game;
-using UserInterface.Bridges.Guild;
-using UserInterface.Bridges.Player;
 using UserInterface.Menus.Setting.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.CommonMisc;
 using Ixtarex.Engine;
-using UserInterface.Controls.InputField;
 using UserInterface.Menus.WorldMap.Popups;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Bridges.GuildStore;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.Guild

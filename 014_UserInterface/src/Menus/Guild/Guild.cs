@@ -1,10 +1,7 @@
 using System;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Bridges.Player;
-using UserInterface.Bridges.Guild;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.Guild

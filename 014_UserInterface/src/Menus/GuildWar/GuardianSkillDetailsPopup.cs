@@ -8,11 +8,7 @@ namespace UserInterface.Menus.GuildWar
 	using Controls;
 	using Ixtarex.Engine.UI.Flash.Display;
 	using UserInterface.Components;
-	using UserInterface.Components.MC.Controls;
-	using UserInterface.Components.MC.Controls.Extensions;
-	using UserInterface.Components.MC.Controls.Skills.Display;
 	using UserInterface.Managers;
-	using UserInterface.Menus.GuardianPassive;
 	using Game;
 	using Ixtarex.Aspects;
 	

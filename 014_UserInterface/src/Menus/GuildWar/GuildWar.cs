@@ -9,17 +9,15 @@ using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using UserInterface.Bridges.Leaderboard;
 using UserInterface.Bridges.Leaderboard.VO;
-using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.GuildNotification;
 using UserInterface.Controls.GuildWar;
-using UserInterface.Controls.HelpContextualDescription;
 using Event = Ixtarex.Engine.UI.Flash.Events.Event;
 using ResourceManager = UserInterface.Common.ResourceManager;
 using Ixtarex.Aspects;
 using System;
+using Ixtarex.Engine;
 
 namespace UserInterface.Menus.GuildWar {
 	/// <summary>

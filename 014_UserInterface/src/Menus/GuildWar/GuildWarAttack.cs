@@ -12,16 +12,13 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.OnlinePlatform;
-using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.GuildNotification;
 using UserInterface.Controls.GuildWar;
-using UserInterface.Controls.HelpContextualDescription;
-using UserInterface.Menus.BattleShared;
 using UserInterface.Menus.Guild;
 using UserInterface.Menus.Guild.Controls;
+using Ixtarex.Engine;
 
 namespace UserInterface.Menus.GuildWar {
 	/// <summary>

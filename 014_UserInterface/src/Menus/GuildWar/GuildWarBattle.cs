@@ -7,19 +7,16 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Menus.Common;
 using UserInterface.Menus.GuildWar.Controls;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Core.Bridge;
-using Core.Bridge.DTO.GuildWar;
 using Ixtarex.Util;
 using DataBridge;
 using System.Threading.Tasks;
 using GuildWarController = DataBridge.GuildWarController;
-using Ixtarex.CommandMessages;
-using UserInterface.Common;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.LocalAnubis;
 
 namespace UserInterface.Menus.GuildWar
 {

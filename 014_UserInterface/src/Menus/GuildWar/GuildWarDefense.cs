@@ -4,15 +4,10 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Menus.Common;
 using UserInterface.Menus.GuildWar.Controls;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Core.Bridge;
-using Core.Bridge.DTO.GuildWar;
 using Ixtarex.Util;
-using Ixtarex.CommandMessages;
-using UserInterface.Common;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.GuildWar

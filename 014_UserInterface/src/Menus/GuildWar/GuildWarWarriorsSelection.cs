@@ -11,11 +11,8 @@ namespace UserInterface.Menus.GuildWar
 	using Controls;
 	using UserInterface.Controls.GenericAlert;
 	using UserInterface.Components;
-	using UserInterface.Components.MC.Controls;
-	using UserInterface.Components.MC.Controls.Extensions;
 	using UserInterface.Controls.CommonButtons;
 	using UserInterface.Managers;
-	using UserInterface.Menus.Popups;
 	using Utilities;
 	using Ixtarex.Aspects;
 	

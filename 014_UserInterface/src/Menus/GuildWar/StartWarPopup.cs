@@ -6,13 +6,11 @@ namespace UserInterface.Menus.GuildWar
 	using Ixtarex.Util;
 	using Ixtarex.Engine.UI.Controls;
 	using Ixtarex.Engine.UI.Flash.Media;
-	using UserInterface.Components.Interfaces;
 	using Ixtarex.Engine.UI.VFX;
 	using UserInterface.Controls.CommonButtons;
 	using UserInterface.Managers;
 	using UserInterface.Utilities;
 	using Game;
-	using UserInterface.Components.Animation.Tweening;
 	using Ixtarex.Aspects;
 	
 	/// <summary>

@@ -1,9 +1,6 @@
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Keyboard;
-using Ixtarex.Engine.MainLoop;
-using Ixtarex.Engine.Tasks;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
@@ -11,7 +8,6 @@ using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Filters;
-using Ixtarex.Engine.UI.Menu;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -20,11 +16,10 @@ using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonTextfields;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Menus.DebugMenu;
 using UserInterface.Menus.HUD.Controls;
-using UserInterface.Menus.NotificationOverlay;
 using UserInterface.Menus.Shop;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 namespace UserInterface.Menus.HUD
 {
 	/// <summary>

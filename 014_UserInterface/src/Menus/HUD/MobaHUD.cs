@@ -1,8 +1,6 @@
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Core;
-using Ixtarex.Engine.Flash.Display;
 using Ixtarex.Engine.Rendering;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -15,6 +13,8 @@ using UserInterface.Bridges.Sound;
 using UserInterface.Components;
 using UserInterface.Menus.HUD.Controls;
 using UserInterface.Utilities;
+using Ixtarex.Sequences;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD
 {

@@ -23,6 +23,7 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus.HUD.Controls;
 using UserInterface.Menus.Main.Controls;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 using Type = System.Type;
 
 namespace UserInterface.Menus.HUD

@@ -2,14 +2,14 @@ using System;
 using System.Text;
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.Debug;
 using UserInterface.Menus.Help.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Math;
 using Game;
+using Ixtarex.Engine;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.Help
 {

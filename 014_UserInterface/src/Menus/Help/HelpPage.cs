@@ -1,6 +1,5 @@
 using System;
 
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
 

@@ -1,7 +1,6 @@
 using Ixtarex.Engine.UI.Controls;
 
 using Game;
-using UserInterface.Configs.Controls;
 
 namespace UserInterface.Menus.Help
 {

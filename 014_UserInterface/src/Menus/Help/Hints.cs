@@ -1,16 +1,14 @@
 using System;
 using System.Linq;
-using Ixtarex.UI;
 using Ixtarex.Aspects;
-using UserInterface.Debug;
 using UserInterface.Components;
 using UserInterface.Menus.Help.Controls;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Controls;
 using Game;
+using Ixtarex.Engine;
 
 namespace UserInterface.Menus.Help
 {

@@ -1,12 +1,12 @@
 using Game;
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.Debug;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI;
+using Game.Data;
+using Ixtarex.Engine;
 
 namespace UserInterface.Menus.Help
 {

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Flow;
-using Ixtarex.Engine.Flow.Commands;
-using Ixtarex.Engine.UI.States;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Bridges.Inbox;
 using UserInterface.Bridges.Inbox.VO;
@@ -18,8 +15,8 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.CommonMisc;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Geom;
-using UserInterface.Bridges.NotificationCenter;
 using Ixtarex.Engine.UI.Animation.Easings;
+using Ixtarex.OnlinePlatform;
 namespace UserInterface.Menus.Inbox
 {
     public partial class Inbox : MenuBase

@@ -10,9 +10,7 @@ using UserInterface.Bridges.Animation;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Controls.ListView;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Menus.Dialogues;
 
 #endregion
 

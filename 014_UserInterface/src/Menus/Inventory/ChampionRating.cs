@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Utils;
 using Game;
 using UserInterface.Bridges.PlayerProfile;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

@@ -1,7 +1,6 @@
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Game;
-using UserInterface.Avatars;
 
 using Conf = UserInterface.Bridges.PlayerProfile.VO.ChampionConfig;
 using ChampionHash = Ixtarex.Engine.Core.ByteBuffer;

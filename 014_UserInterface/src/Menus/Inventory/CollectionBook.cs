@@ -12,7 +12,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.PF.SDK.Unity.TaskSupport;
 using UserInterface.Bridges.Animation;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -21,14 +20,11 @@ using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.ListView;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Display.Extra;
 using UserInterface.Managers;
 using UserInterface.Menus.HudMessages;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Menus.PopUp;
-using UserInterface.Menus.Shop.ShopItemPreview;
 using UserInterface.Menus.Shop.ShopNormal;
 
 #endregion

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus.Inventory.Controls;
-using Utils;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Logic;
 using Game;
-using Utils;
 using UserInterface.Bridges.PlayerProfile;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -13,6 +12,7 @@ using UserInterface.Menus.Inventory.Controls;
 using Ixtarex.Engine;
 using Ixtarex.DeltaDNA;
 using System.Threading;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

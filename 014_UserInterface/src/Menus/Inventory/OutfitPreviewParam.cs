@@ -1,5 +1,6 @@
 using Game;
 using UserInterface.Bridges.PlayerProfile.VO;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.ServerConf.VO;
-using UserInterface.Bridges.Subgenre;
-using UserInterface.Bridges.Subgenre.DataVO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;

@@ -1,9 +1,9 @@
-using Game.LeaderboardsComponent;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using System.Runtime.CompilerServices;
 using UserInterface.Bridges.Leaderboard.VO;
 using UserInterface.Components;
+using static Ixtarex.OnlinePlatform.Leaderboard;
 
 namespace UserInterface.Menus.Leaderboards
 {

@@ -1,5 +1,3 @@
-using Game.LeaderboardsComponent;
-using Game.PlayerProfileComponent;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
@@ -7,25 +5,19 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using UserInterface.Bridges.Leaderboard.Helpers;
 using UserInterface.Bridges.Leaderboard.Items;
 using UserInterface.Bridges.Leaderboard.VO;
 using UserInterface.Bridges.Leaderboards;
 using UserInterface.Components;
-using UserInterface.Components.Utilities;
-using UserInterface.Components.ZIoCC.Utilities;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Utility;
 using UserInterface.Utilities;
-using UserInterface.Helpers;
-using UserInterface.Menus.Alliances;
 using UserInterface.Popups;
 using UserInterface.Popups.Help;
-using UserInterface.Popups.Popup_Alliances;
-using UserInterface.Popups.Popup_Events;
 using Ixtarex.Util;
 using Game;
+using static Game.LeaderboardsComponent;
+using static Game.PlayerProfileComponent;
 
 namespace UserInterface.Menus.Leaderboards
 {

@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
-using UserInterface.Data;
 using UserInterface.Managers;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Bridges.Multiplayer.VO;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Utilities;
 
 using Game;

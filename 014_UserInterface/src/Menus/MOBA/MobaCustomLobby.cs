@@ -2,7 +2,6 @@ namespace UserInterface.Menus.MOBA
 {
     using Game;
     using Ixtarex.Aspects;
-    using Ixtarex.Engine.Data;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash;
     using Ixtarex.Engine.UI.Flash.Display;
@@ -23,15 +22,12 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Bridges.Social.VO;
     using UserInterface.Components;
     using UserInterface.Controls.BetterList;
-    using UserInterface.Enums;
     using UserInterface.Events;
-    using UserInterface.Images;
-    using UserInterface.Menus.Friends;
     using UserInterface.Menus.MOBA.Controls;
-    using UserInterface.Profilers;
-    using UserInterface.Spanish;
     using UserInterface.Utilities;
-    using UserInterface.XMLData;
+    using Ixtarex.Engine;
+    using static Ixtarex.Engine.UI.Animation.Tween;
+    using Math = System.Math;
 
     public partial class MobaCustomLobby : MenuBase
     {

@@ -3,7 +3,6 @@ namespace UserInterface.Menus.MOBA
     using Game;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Data;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Events;
     using Ixtarex.Engine.UI.Flash.Filters;
@@ -15,9 +14,7 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Components;
     using UserInterface.Components.Assets;
     using UserInterface.Controls.Background;
-    using UserInterface.Images;
-    using UserInterface.Spanish;
-    using UserInterface.XMLData;
+    using Ixtarex.OnlinePlatform;
 
     /// <summary>
     /// One roster row in the custom lobby, with profile, kick and switch buttons.

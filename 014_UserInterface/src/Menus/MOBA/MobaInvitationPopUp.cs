@@ -3,20 +3,18 @@ namespace UserInterface.Menus.MOBA
     using Game;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.UI.Flash.Components;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Events;
     using Ixtarex.Util;
     using System;
     using UserInterface.Bridges.Multiplayer;
-    using UserInterface.Bridges.Assets;
     using UserInterface.Bridges.Social.VO;
     using UserInterface.Components;
-    using UserInterface.Components.Assets;
-    using UserInterface.Enums;
     using UserInterface.Events;
-    using UserInterface.Spanish;
     using UserInterface.Utilities;
+    using Ixtarex.Engine.UI.Controls;
+    using Ixtarex.OnlinePlatform;
+    using static Ixtarex.Engine.UI.Animation.Tween;
 
     public partial class MobaInvitationPopUp : PopUpMenu
     {

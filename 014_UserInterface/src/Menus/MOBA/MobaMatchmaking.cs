@@ -21,9 +21,9 @@ using RuneVO = Game.RuneVO;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Events;
-using UserInterface.Core;
 using UserInterface.Menus.MOBA;
 using UserInterface.Menus.MOBA.Controls;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 /// <summary>
 /// MOBA matchmaking.

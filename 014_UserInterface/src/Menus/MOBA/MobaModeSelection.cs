@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game;
-using Game.PlayerProfileComponent;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.Gameplay;
@@ -9,15 +8,17 @@ using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Tween.FTween;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Util;
-using UserInterface.Bridges.Core;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Menus.MOBA.Controls;
+using Ixtarex.Engine;
+using UserInterface.Controls.GenericAlert;
+using static Game.PlayerProfileComponent;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.MOBA
 {

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 
 using UserInterface.Components;
 
-using UserInterface.StateMachine;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.GenericAlert;
 using Game;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine;
-using UserInterface.Analytics;
 using UserInterface.Utilities;
 
 using UserInterface.Menus;

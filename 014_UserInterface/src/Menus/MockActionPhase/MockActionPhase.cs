@@ -1,28 +1,18 @@
 using System;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Flow;
-using Ixtarex.Engine.Flow.Commands;
-using Ixtarex.Engine.UI.States;
 using Game;
 using Status = Game.MissionResult.Status;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Ui;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
 using UserInterface.Controls.Behaviours;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Bridges.PlayerProfile.Controls;
-using UserInterface.Bridges.LevelMap;
-using UserInterface.Bridges.LevelMap.VO;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Bridges.RewardPopUp;
-using UserInterface.Components.CommonMisc;
-using UserInterface.Bridges.BuyLagacy;
-using UserInterface.Bridges.Battle;
+using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Menus.MockActionPhase
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DeltaDNA;
 using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
@@ -16,14 +15,10 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.PowerUp;
 using UserInterface.Bridges.PowerUp.VO;
 using UserInterface.Components;
-using UserInterface.Controls.ConfirmationDialog.Menu;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.Tabs;
 using UserInterface.Menus.Inventory;
 using UserInterface.Menus.Inventory.Controls;
-using UserInterface.Menus.PowerUp.Config;
-using UserInterface.ResourceManager;
-using UserInterface.Utils;
 
 namespace UserInterface.Menus.PowerUp
 {

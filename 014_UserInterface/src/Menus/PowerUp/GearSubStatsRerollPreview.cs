@@ -6,16 +6,8 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Bridges.PowerUp;
-using UserInterface.Bridges.PowerUp.VO;
 using UserInterface.Components;
-using UserInterface.Controls.ConfirmationDialog.Menu;
-using UserInterface.Controls.DataView;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Tabs;
-using UserInterface.Menus.PowerUp.Config;
-using UserInterface.ResourceManager;
-using UserInterface.Utils;
 
 namespace UserInterface.Menus.PowerUp
 {

@@ -16,9 +16,12 @@ using UserInterface.Bridges.Tutorial;
 using UserInterface.Bridges.Sound.Sounds;
 using UserInterface.Bridges.Sound;
 using UserInterface.Menus.PowerUp.Controls;
-using UserInterface.Bridges.ModelCamera;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Utilities;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
+using UserInterface.Menus.Help;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 
 #endregion

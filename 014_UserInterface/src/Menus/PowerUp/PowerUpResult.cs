@@ -10,7 +10,6 @@ using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using System.Linq;
-using UserInterface.Bridges.Sound.Sounds;
 using UserInterface.Bridges.Sound;
 using UserInterface.Controls;
 using Game;
@@ -18,8 +17,9 @@ using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Menus.PowerUp.Controls;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Level.Popups;
 using UserInterface.Bridges.ModelCamera;
+using UserInterface.Managers;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 #endregion
 

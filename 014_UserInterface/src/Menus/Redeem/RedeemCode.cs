@@ -1,13 +1,12 @@
 using System;
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.UI.Controls.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Core;
 using UserInterface.Managers;
+using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.Redeem
 {

@@ -6,14 +6,10 @@ using UserInterface.Bridges.Research;
 using UserInterface.Bridges.Research.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
-using UserInterface.Controls.Lang;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus.Research.Controls;
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Flow;
-using Ixtarex.Engine.Flow.Commands;
-using Ixtarex.Engine.UI.States;
 namespace UserInterface.Menus.Research
 {
     /// <summary>

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Game.GameSocialComponent;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.SocialComponent;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Game.Platform;
 using UserInterface.Components;
 using UserInterface.Menus.Setting.Controls;
-using UserInterface.ResourceLoader;
+using static Game.GameSocialComponent;
+using static Ixtarex.Engine.SocialComponent;
 
 namespace UserInterface.Menus.Setting
 {

@@ -1,6 +1,5 @@
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Net;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
@@ -10,6 +9,7 @@ using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Setting
 {

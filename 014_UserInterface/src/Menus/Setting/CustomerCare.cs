@@ -12,10 +12,7 @@ using Ixtarex.Util;
 using UserInterface;
 using UserInterface.Bridges.Setting;
 using UserInterface.Components;
-using UserInterface.Controls.CustomerCare;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.Popup;
-using UserInterface.Controls.Sound;
 
 namespace UserInterface.Menus.Setting
 {

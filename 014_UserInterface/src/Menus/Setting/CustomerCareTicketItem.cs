@@ -2,7 +2,6 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Managers;
 

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Core;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 

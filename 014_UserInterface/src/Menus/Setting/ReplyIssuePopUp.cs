@@ -4,8 +4,8 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
-using UserInterface.Core;
 using UserInterface.Managers;
+using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.Setting
 {

@@ -4,6 +4,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
+using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Menus.Setting
 {

@@ -12,7 +12,6 @@ using UserInterface;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
-using UserInterface.Controls.Popup;
 using UserInterface.Menus.Setting.Controls;
 
 namespace UserInterface.Menus.Setting

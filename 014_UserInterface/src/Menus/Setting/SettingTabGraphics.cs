@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Game.Platform;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
+using Game.Tracking;
+using Ixtarex.Engine;
+using Ixtarex.Engine.LocalAnubis;
 
 namespace UserInterface.Menus.Setting
 {

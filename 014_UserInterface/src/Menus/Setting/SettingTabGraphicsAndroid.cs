@@ -5,6 +5,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Menus.Setting
 {

@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Events;
 
-using UserInterface.StateMachine;
 using Ixtarex.Engine;
 using UserInterface.Utilities;
 
@@ -13,7 +12,6 @@ using UserInterface.Menus.Main;
 using UserInterface.Menus.Setting.Controls;
 using Game;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.Util;
 
 namespace UserInterface.Menus.Settings
 {

@@ -1,23 +1,19 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Game.Code;
-using Ixtarex.Game.EventFramework;
 using Ixtarex.Game.Localization;
-using Ixtarex.GLAssetManager;
-using Ixtarex.Util.UI.HAL;
 using UserInterface.Bridges.MailBox;
-using UserInterface.Bridges.Profile;
 using UserInterface.Components;
 using UserInterface.Data;
-using UserInterface.Network;
 using UserInterface.Utilities;
+using Ixtarex.Aspects;
+using static Ixtarex.Engine.TouchGamepad;
+using static UserInterface.Menus.Setting.SelectionMenu;
 using Platform= Ixtarex.OnlinePlatform.Platform;
 
 namespace UserInterface.Menus.Social

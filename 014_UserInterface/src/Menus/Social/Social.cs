@@ -2,38 +2,24 @@
 using System;
 using System.Collections.Generic;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Controls.FreemiumBar.AdvertisementAPI;
 using UserInterface.Controls.GenericAlert;
-using Ixtarex.PlatformSdk;
 
-using UserInterface.Menus.Quest.Controls;
 using UserInterface.Menus.Social.Controls;
 using Game;
 using UserInterface.Bridges.Social;
-using Ixtarex.Marketplace;
-using UserInterface.Bridges.Hybrid;
-using UserInterface.Menus.Quest;
-using Ixtarex.Platformer.Core.GameObject.Actor;
-using Ixtarex.Platformer.Core.View.Mesh.Nodes;
-using Ixtarex.Platformer.Common.Math;
-using UserInterface.Menus.PlayerProfile.Controls;
 using System.Text;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash;
-using Ixtarex.Engine.UI.AS2;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
 using UserInterface.Bridges;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Menus.GameWorld;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Social.VO;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.Generic;
 using UserInterface.Controls.Social;
-using Ixtarex.Engine.UI.Input;
 using UserInterface.Menus;
 using UserInterface.Components;
 using Newtonsoft.Json;
@@ -45,7 +31,6 @@ namespace UserInterface.Menus.Social
 	using Ixtarex.Engine.UI.Flash.Display;
 	using Ixtarex.Engine.UI.Flash.Geom;
 	using Ixtarex.OnlinePlatform;
-	using Ixtarex.OnlinePlatform.SocialApi;
 	using UserInterface.Bridges;
 	using UserInterface.Bridges.PlayerProfile;
 	using UserInterface.Bridges.PlayerProfile.VO;
@@ -56,7 +41,7 @@ namespace UserInterface.Menus.Social
 	using UserInterface.Controls.FreemiumBar.Controls;
 	using UserInterface.Controls.GenericAlert;
 	using UserInterface.Controls.Social;
-	using UserInterface.Menus.Quest.Controls;
+	using static Ixtarex.OnlinePlatform.SocialApi;
 	
 	public class Social : MenuBase, IFastAccess
 	{

@@ -2,16 +2,12 @@ using System.Collections.Generic;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 
-using UserInterface.Bridges.Game;
-using UserInterface.Bridges.MainMenu;
 using UserInterface.Bridges.PlayerProfile;
 
 using UserInterface.Components;
 using UserInterface.Managers;
-using UserInterface.VO.Controls.GenericItem;
 
 namespace UserInterface.Menus.TBD
 {

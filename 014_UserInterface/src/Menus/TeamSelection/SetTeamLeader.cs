@@ -7,7 +7,6 @@ using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Newtonsoft.Json;
-using Localizations;
 using UserInterface.Controls.ActionButton;
 using UserInterface.Controls.ListView;
 using UserInterface.Controls.SkillIcon;

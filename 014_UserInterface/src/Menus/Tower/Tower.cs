@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Gameplay;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Menus.SOLO.WorldMap.Controls;
 using UserInterface.Menus.Tower.Controls;

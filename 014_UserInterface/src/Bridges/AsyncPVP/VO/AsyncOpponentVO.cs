@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Game;
-using Game.PlayerProfileComponent;
 using UserInterface.Bridges.PlayerProfile.VO;
+using static Game.PlayerProfileComponent;
 
 namespace UserInterface.Bridges.AsyncPVP.VO
 {

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game;
-using Game.PlayerProfileComponent;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
+using static Game.PlayerProfileComponent;
 
 namespace UserInterface.Bridges.AsyncPVP.VO
 {

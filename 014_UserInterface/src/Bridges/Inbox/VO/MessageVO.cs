@@ -4,6 +4,7 @@ using System.Text;
 using Game;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
+using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Inbox.VO
 {

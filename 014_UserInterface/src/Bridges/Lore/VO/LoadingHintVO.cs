@@ -1,5 +1,4 @@
 using Game;
-using UserInterface.Common.Text;
 
 namespace UserInterface.Bridges.Lore.VO
 {

@@ -1,7 +1,5 @@
 using Game;
-using UnityEngine;
-using UserInterface.Common.Text;
-using UserInterface.ToolTip;
+using static Game.DialogComponent;
 
 namespace UserInterface.Bridges.Mission.VO
 {

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using Game;
-using Ixtarex.PlatformServices;
-using UserInterface.Bridges.Menu.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Common.Menu;
-using UserInterface.Common.Text;
-using UserInterface.Common.V3;
 using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Mission.VO

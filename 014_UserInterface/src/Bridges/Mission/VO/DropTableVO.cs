@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Game;
-using Ixtarex.PlatformServices;
-using UnityEngine;
-using UnityEngine.UI;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.SocialFeed.VO;
-using UserInterface.Common.Text;
 
 namespace UserInterface.Bridges.Mission.VO
 {

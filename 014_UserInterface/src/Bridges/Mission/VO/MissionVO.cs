@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Game;
-using UserInterface.Common.Text;
 using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Mission.VO

@@ -1,22 +1,13 @@
 using System;
 using System.Collections.Generic;
 
-using Base;
 
-using Game.Native;
-using Game.CharacterComponent;
 using Game;
-using Game.Stats;
 
-using Ixtarex.Marvin.OP.amd;
-using Ixtarex.Marvin.AssetManagement;
 
 using UserInterface.Managers;
 using UserInterface.Controls;
-using UserInterface.Controls.Buttons;
 
-using UserInterface.Views;
-using UserInterface.Models;
 using UserInterface.Bridges;
 using UserInterface.Bridges.PlayerProfile.VO;
 

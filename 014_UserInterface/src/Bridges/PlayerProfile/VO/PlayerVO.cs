@@ -1,15 +1,10 @@
 using System;
 
 using Game;
-using Game.CharacterComponent;
 
-using Ixtarex.Marvin.OP.amd;
 
-using UserInterface.Views;
 using UserInterface.Managers;
 using UserInterface.Controls;
-using UserInterface.Controls.Buttons;
-using UserInterface.Controls.Buttons.HeroPortraitButton;
 
 namespace UserInterface.Bridges.PlayerProfile.VO
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 
 using Game;
-using Ixtarex.Marvin.AssetManagement;
-using Ixtarex.Marvin.OP.amd;
 
 using UserInterface.Bridges.PlayerProfile.VO;
 using System;

@@ -1,9 +1,7 @@
 using Game;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.OnlinePlatform.SocialApi;
 using Newtonsoft.Json;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.VO;
 
 namespace UserInterface.Bridges.Social.VO
 {

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Ixtarex.Engine.Assert;
 using UserInterface.Bridges.PlayerProfile.VO;
+using Ixtarex.Engine;
 
 namespace UserInterface.Bridges.Tutorial.VO
 {

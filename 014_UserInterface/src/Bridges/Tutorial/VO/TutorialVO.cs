@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Ixtarex.Engine.Assert;
+using Ixtarex.Engine;
 
 namespace UserInterface.Bridges.Tutorial.VO
 {

@@ -1,7 +1,6 @@
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Math;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
 using System.Runtime.CompilerServices;

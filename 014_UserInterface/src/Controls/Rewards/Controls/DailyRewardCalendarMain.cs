@@ -1,21 +1,11 @@
-using Game.GameNotificationComponent;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Data;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Components.ButtonComponents;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.CommonLists;
-using UserInterface.Controls.CommonTables;
 using UserInterface.Menus.ActivityJournal;
 using UserInterface.Menus.SOLO.Controls;
-using UserInterface.Services.Managers.SignatureRecording;
-using UserInterface.Services.Managers.SoundManager;
-using UserInterface.Services.Managers.SoundManager.Nodes;
-using UserInterface.Services.Managers.StatsManagerSpace;
 using UserInterface.Utilities;
 
 namespace UserInterface.Controls.Rewards.Controls

@@ -3,7 +3,6 @@ namespace UserInterface.Menus.ActionResult.Controls
     using Bridges.AsyncPVP;
     using Bridges.AsyncPVP.VO;
     using Ixtarex.Engine.UI.Flash.Display;
-    using Ixtarex.Util.Json;
     using UserInterface.Components;
     using UserInterface.Controls.CommonMisc;
 

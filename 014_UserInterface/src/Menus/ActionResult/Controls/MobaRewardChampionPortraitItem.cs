@@ -1,10 +1,7 @@
 using UserInterface.Controls.ChampionPortraitItem;
 using UserInterface.Components;
 using Game;
-using Game.UserInterface;
-using Game.UserInterface.Utility;
 using Ixtarex.Aspects;
-using UserInterface.Menus.ActionResult.Data;
 
 namespace UserInterface.Menus.ActionResult.Controls
 {

@@ -2,7 +2,6 @@ namespace UserInterface.Menus.ActionResult.Controls
 {
     using Game;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Math;
     using Ixtarex.Engine.UI.Flash.Display;
     using UserInterface.Components;
 

@@ -1,25 +1,17 @@
 using System.Collections.Generic;
 
 using Ixtarex.Aspects;
-using Ixtarex.Audio;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 
-using Game.BattleReportComponent;
 
-using UserInterface.Bridges.Game;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.VirtualRoom;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Localization;
-using UserInterface.Localization.Controls;
 using UserInterface.Managers;
-using UserInterface.Textures;
-using UserInterface.VO;
+using static Game.BattleReportComponent;
 
 namespace UserInterface.Menus.ActionResult.Controls
 {

@@ -9,6 +9,7 @@ using UserInterface.Managers;
 using UserInterface.Utilities;
 using Ixtarex.Util;
 using Ixtarex.Aspects;
+using Ixtarex.Engine.UI.VFX;
 
 namespace UserInterface.Menus.ActionResult.Controls
 {

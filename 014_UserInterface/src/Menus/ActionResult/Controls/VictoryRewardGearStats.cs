@@ -3,21 +3,14 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 
-using Game.BattleReportComponent;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.VirtualRoom;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Localization;
-using UserInterface.Localization.Controls;
 using UserInterface.Managers;
 using UserInterface.Menus.Inventory.Controls;
-using UserInterface.Menus.MainMenu;
-using UserInterface.Textures;
 using UserInterface.VO;
 
 namespace UserInterface.Menus.ActionResult.Controls

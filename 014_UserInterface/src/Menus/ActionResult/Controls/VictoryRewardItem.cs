@@ -7,11 +7,7 @@ using Ixtarex.Engine.UI.Flash.Text;
 
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Localization;
-using UserInterface.Localization.Controls;
 using UserInterface.Managers;
-using UserInterface.Textures;
-using UserInterface.VO;
 
 namespace UserInterface.Menus.ActionResult.Controls
 {

@@ -5,19 +5,12 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.UI.Events;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Text;
 
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Controls.GenericItem;
-using UserInterface.Localization;
-using UserInterface.Localization.Controls;
 using UserInterface.Managers;
-using UserInterface.Menus.MainMenu;
-using UserInterface.Textures;
-using UserInterface.VO.Controls.GenericItem;
 
 namespace UserInterface.Menus.ActionResult.Controls
 {

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
-using Game.PlayerProfileComponent;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
-using UserInterface.Bridges.Audio;
 
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
@@ -18,21 +16,13 @@ using UserInterface.Bridges.Shop;
 using UserInterface.Controls.ChampionPortraitItem;
 
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.GenericPopUp;
 using UserInterface.Controls.LevelUp;
 using UserInterface.Managers;
 using UserInterface.Menus.Shop;
-using UserInterface.Menus.WeaponShopMenu;
 using UserInterface.Components;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Unfair;
-using UserInterface.Xml;
-using UserInterface.Controls.Dialog;
+using static Game.PlayerProfileComponent;
 using LootData = Game.LootData;
-using UserInterface.Gadgets;
-using UserInterface.Utilities.Dependency;
-using UserInterface.Controls.Tooltip;
-using UserInterface.Controls.RechargeScreen;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

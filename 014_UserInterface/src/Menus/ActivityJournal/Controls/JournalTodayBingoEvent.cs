@@ -1,23 +1,19 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using Game.PlayerProfileComponent;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
-using UserInterface.Bridges.Audio;
-using UserInterface.Bridges.Input;
 using UserInterface.Bridges.Quest;
 using UserInterface.Components;
 using UserInterface.Content;
 using UserInterface.Controls.DataList;
 using UserInterface.Managers;
-using UserInterface.Menus.AvatarSelectMenu;
 using UserInterface.Utilities;
-using UserInterface.Xml;
+using Ixtarex.Engine.UI.Flash.Geom;
+using static Game.PlayerProfileComponent;
 using TextAlign = Ixtarex.Engine.UI.Flash.Display.TextField.TextAlign;
-using UserInterface.Controls.Tooltip;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

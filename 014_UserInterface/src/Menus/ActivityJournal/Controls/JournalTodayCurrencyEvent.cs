@@ -1,29 +1,20 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.AssetManagement;
-using Ixtarex.Engine.Audio;
-using Ixtarex.Engine.InteropServices;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Game;
-using Game.PlayerProfileComponent;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.VFX;
 using UserInterface.Bridges;
-using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.History;
 using UserInterface.Managers;
-using UserInterface.Tutorial;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Asset;
-using UserInterface.Utilities.Extensions;
 using UserInterface.Bridges.Quest;
 using Ixtarex.Aspects;
+using static Game.PlayerProfileComponent;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

@@ -1,6 +1,4 @@
 using System;
-using Game.UI;
-using Game.Reporting;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Controls;
@@ -9,7 +7,6 @@ using UserInterface.Utilities;
 using UserInterface.Bridges.ChinaSpecifics;
 using UserInterface.Bridges.ChinaSpecifics.VO;
 using UserInterface.Utilities.Asset;
-using UserInterface.Utilities.Extensions;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Animation;

@@ -4,8 +4,6 @@ using Ixtarex.Engine.Content;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.GostFilters;
-using Ixtarex.Engine.UI.FlashImp;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;

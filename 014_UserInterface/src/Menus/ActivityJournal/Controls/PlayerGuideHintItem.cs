@@ -1,12 +1,7 @@
 using Ixtarex.Engine.UI.Flash.Display;
-using Game.UI;
 using Ixtarex.Aspects;
-using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Data;
-using UserInterface.Forge;
-using UserInterface.History;
 using UserInterface.Managers;
 
 namespace UserInterface.Menus.ActivityJournal.Controls

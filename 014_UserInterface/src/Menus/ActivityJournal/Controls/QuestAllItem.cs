@@ -1,13 +1,8 @@
-using Game.UI;
-using Game.Reporting;
 using UserInterface.Components;
 using UserInterface.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using UserInterface.Components.Button;
-using UserInterface.Menus.QuestMenu;
 using Ixtarex.Aspects;
-using UserInterface.Common;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

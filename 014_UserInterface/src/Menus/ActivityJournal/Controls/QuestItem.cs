@@ -1,21 +1,14 @@
 using System;
 using Game;
-using Game.UI;
-using Game.Reporting;
 using UserInterface.Bridges.Quest;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls;
-using UserInterface.Menus.MissionMenu;
-using UserInterface.Utilities.Extensions;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using UserInterface.Components.Button;
-using UserInterface.History;
 using UserInterface.Utilities;
-using UserInterface.Common;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal.Controls

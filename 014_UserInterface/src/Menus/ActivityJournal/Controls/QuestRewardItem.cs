@@ -2,12 +2,8 @@ using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.History;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Asset;
-using UserInterface.Utilities.Extensions;
 using Ixtarex.Aspects;
-using UserInterface.Common;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

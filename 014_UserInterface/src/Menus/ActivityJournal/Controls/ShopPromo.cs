@@ -1,10 +1,7 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Shop.VO;
-using UserInterface.Common;
 using UserInterface.Components;
-using UserInterface.Utilities.Asset;
-using UserInterface.Utilities.Extensions;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.ActivityJournal.Controls

@@ -1,12 +1,8 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Interfaces.Delegates;
 using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
-using UserInterface.Utilities.Asset;
-using UserInterface.Utilities.Extensions;
 using Ixtarex.Aspects;
-using UserInterface.Common;
 
 namespace UserInterface.Menus.ActivityJournal.Controls
 {

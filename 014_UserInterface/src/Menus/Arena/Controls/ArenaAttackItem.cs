@@ -3,15 +3,9 @@ using System.Text;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Global;
-using Ixtarex.Engine.UI.Flash.Tweens;
-using Ixtarex.Engine.UI.Flash.Utils;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
-using RSG;
 
-using Game.PlayerProfileComponent;
-using Game.State;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
@@ -21,9 +15,9 @@ using UserInterface.Controls;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Data;
-using UserInterface.Gifts;
-using UserInterface.Gifts.VO;
 using UserInterface.Managers;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Arena.Controls
 {

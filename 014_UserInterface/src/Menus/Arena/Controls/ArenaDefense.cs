@@ -5,14 +5,9 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Global;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
-using RSG;
 
-using Game.BattleModes;
-using Game.EventsComponent;
-using Game.PlayerProfileComponent;
 using Game.State;
 
 using UserInterface.Bridges.AsyncPVP;
@@ -23,6 +18,8 @@ using UserInterface.Components;
 using UserInterface.Controls.ChampionPortrait;
 using UserInterface.Managers;
 using UserInterface.Data;
+using UserInterface.Controls.ChampionPortraitItem;
+using static Game.PlayerProfileComponent;
 
 namespace UserInterface.Menus.Arena.Controls
 {

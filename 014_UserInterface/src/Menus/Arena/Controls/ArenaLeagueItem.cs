@@ -8,12 +8,9 @@ using UserInterface.Components;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Util;
-using GameServices;
 using UserInterface.Managers;
 using Game;
 using System.Security.Cryptography;
-using Ixtarex.Engine.UI.Flash.Printf;
-using UserInterface.Commands.Generics;
 using UserInterface.Bridges.PlayerProfile.VO;
 
 namespace UserInterface.Menus.Arena.Controls

@@ -2,24 +2,18 @@ using System;
 using System.Text;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Global;
 using Ixtarex.OnlinePlatform;
-using RSG;
 
-using Game.ArenaTableComponent;
-using Game.PlayerProfileComponent;
-using Game.State;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
-using UserInterface.Bridges.Page;
 using UserInterface.Components;
 using UserInterface.Controls;
-using UserInterface.Data;
 using UserInterface.Managers;
 using UserInterface.Controls.CommonMisc;
 
 using Ixtarex.Engine.UI.Flash.Geom;
+using Game;
 
 namespace UserInterface.Menus.Arena.Controls
 {

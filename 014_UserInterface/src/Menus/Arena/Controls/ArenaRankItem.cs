@@ -1,25 +1,17 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Global;
 using Ixtarex.OnlinePlatform;
-using RSG;
 
-using Game.PlayerProfileComponent;
-using Game.State;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
 using UserInterface.Bridges.Leaderboard.VO;
-using UserInterface.Bridges.Page;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.FreemiumBar.Controls;
-using UserInterface.Data;
 
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Tweens;
-using Ixtarex.Engine.UI.Flash.Utils;
 
 namespace UserInterface.Menus.Arena.Controls
 {

@@ -3,14 +3,9 @@ using System.Text;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Global;
-using Ixtarex.Engine.UI.Flash.Utils;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.OnlinePlatform;
-using RSG;
 
-using Game.PlayerProfileComponent;
-using Game.State;
 
 using UserInterface.Bridges.AsyncPVP;
 using UserInterface.Bridges.AsyncPVP.VO;
@@ -20,6 +15,8 @@ using UserInterface.Controls;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Data;
 using UserInterface.Managers;
+using Ixtarex.Engine;
+using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Arena.Controls
 {

@@ -9,7 +9,6 @@ using Game;
 using UserInterface.Bridges.Chat;
 using UserInterface.Bridges.Chat.VO;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Resources;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 

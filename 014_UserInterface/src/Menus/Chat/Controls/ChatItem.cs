@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using UserInterface.Components.Interfaces;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonButtons;
@@ -11,15 +10,10 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 
 using Game;
-using Game.Platform;
-using Game.Friends;
-using Game.Utils;
-using Game.Platform.Invitations;
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.Resources;
 using Ixtarex.Util;
 using UserInterface.Bridges.Chat;
 using UserInterface.Bridges.Chat.VO;

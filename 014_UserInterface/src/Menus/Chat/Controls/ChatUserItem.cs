@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.FreemiumBar.Controls;
@@ -10,20 +9,13 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 
 using Game;
-using Game.Friends;
-using Game.Platform;
-using Game.Platform.Invitations;
-using Game.Utils;
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Resources;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Animation.Interpolation;
 using Ixtarex.Engine.UI.Flash.Text;
 using UserInterface.Bridges.Chat;
 using UserInterface.Bridges.Chat.VO;

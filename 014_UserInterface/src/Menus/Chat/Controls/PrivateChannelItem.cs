@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
@@ -10,14 +9,10 @@ using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Managers;
 
 using Game;
-using Game.PrivateChat;
-using Game.Platform;
 
 using Ixtarex.Engine.UI.Animation;
-using Ixtarex.Engine.UI.Animation.Interpolation;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Resources;
 using Ixtarex.Util;
 
 using Ixtarex.Aspects;

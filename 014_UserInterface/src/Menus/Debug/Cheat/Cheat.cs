@@ -6,20 +6,12 @@ using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.DeltaDna;
-using UserInterface.Bridges.Friends.VO;
-using JSFL;
 using UserInterface.Bridges.Animation;
-using UserInterface.Bridges.SpecialEvent;
-using UserInterface.Bridges.SpecialEvent.VO;
-using UserInterface.Bridges.SpecialEvent.VO.InGame;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Reinforcement;
 using Object = System.Object;
 using Type = Game.Stats.Type;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Utilities;
-using FireLeaf.Character;
 
 namespace UserInterface.Menus.Debug.Cheat
 {
@@ -30,7 +22,8 @@ namespace UserInterface.Menus.Debug.Cheat
 	using UserInterface.Components;
 	using UserInterface.Menus.Debug.Cheat.Controls;
 	using UserInterface.Menus.ActivityJournal.Controls;
-	using UserInterface.Menus.CoreGameplay;
+	using Ixtarex.Engine.UI.Flash.Events;
+	using static Ixtarex.Engine.UI.Animation.Tween;
 	/// <summary>
 	/// Root debug menu that hosts the tabs chosen by the TAB_IDX constants. In this file Type means
 	/// Game.Stats.Type, aliased because System also defines a Type. Object means System.Object.

@@ -1,14 +1,9 @@
 using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Flash.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Gear.VO;
-using JSFL;
-using UserInterface.Controls.Buttons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Menus.Barrack.Gear;
-using UserInterface.Menus.Barrack.Gear.Controls;
 using UserInterface.Menus.Shop.Controls;
 using UserInterface.Utilities;
 

@@ -1,11 +1,11 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
-using Game.PlayerProfileComponent;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
+using static Game.PlayerProfileComponent;
 namespace UserInterface.Menus.Debug.Cheat
 {
     /// <summary>

@@ -5,7 +5,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Components;
-using UserInterface.Menus.Debug.DebugDisplayContainer.Controls;
 
 using Util = Lang.Util;
 

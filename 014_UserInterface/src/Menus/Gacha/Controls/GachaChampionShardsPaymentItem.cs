@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UserInterface.Bridges.Gacha;
 using UserInterface.Bridges.Gacha.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Display;

@@ -7,13 +7,12 @@ using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
-using UserInterface.Menus.Champions.Controls;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Utilities;
-using UserInterface.Views;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Controls;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Gacha.Controls
 {

@@ -5,13 +5,11 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Menus.Champions.Controls;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Controls;
-using UserInterface.Menus.Champions;
 
 namespace UserInterface.Menus.Gacha.Controls
 {

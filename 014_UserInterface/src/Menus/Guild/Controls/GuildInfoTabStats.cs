@@ -4,7 +4,6 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
-using UserInterface.Bridges.Localization;
 using UserInterface.Components;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;

@@ -4,7 +4,6 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
-using UserInterface.Bridges.Localization;
 using UserInterface.Components;
 using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
 using TextField = Ixtarex.Engine.UI.Flash.Text.TextField;

@@ -3,10 +3,8 @@
 using System;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Localization;
 using UserInterface.Bridges.Leaderboard.VO;
 using UserInterface.Components;
-using UserInterface.Components.BitmapData;
 using Sprite = Ixtarex.Engine.UI.Flash.Display.Sprite;
 using UserInterface.Controls.FreemiumBar.Controls;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;

@@ -5,7 +5,6 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using UserInterface.Bridges.Localization;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
 using Rectangle = Ixtarex.Engine.UI.Flash.Geom.Rectangle;

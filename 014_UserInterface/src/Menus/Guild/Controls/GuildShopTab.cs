@@ -2,7 +2,6 @@
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Localization;
 using UserInterface.Components;
 using StageQuality = Ixtarex.Engine.UI.Flash.Display.StageQuality;
 

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Game;
 using Ixtarex.Aspects;
-using OnlinePlatform;
-using UserInterface.Common;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.GenericAlert;
@@ -13,7 +11,7 @@ using UserInterface.Controls;
 using ClanComponent = Game.ClanComponent;
 using GameController = Game.GameController;
 using System;
-using UnityEngine;
+using Ixtarex.Engine;
 
 namespace UserInterface.Menus.Guild.Controls {
 	/// <summary>

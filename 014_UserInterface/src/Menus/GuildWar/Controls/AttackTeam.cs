@@ -7,13 +7,8 @@ namespace UserInterface.Menus.GuildWar.Controls
 	using Ixtarex.Engine.UI.VFX;
 	using Ixtarex.Engine.UI.Controls;
 	using Game;
-	using UserInterface.Menus.ArenaHub;
-	using UserInterface.Components.MC.Controls;
-	using UserInterface.Components.MC.Controls.Extensions;
 	using Ixtarex.OnlinePlatform;
 	using UserInterface.Utilities;
-	using UserInterface.Components.Animation.Controlers;
-	using UserInterface.Components.Animation.Tweening;
 	using UserInterface.Controls.FreemiumBar.Controls;
 	using Ixtarex.Aspects;
 	

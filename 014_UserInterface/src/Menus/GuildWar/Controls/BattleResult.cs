@@ -7,9 +7,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 	using Ixtarex.Engine.UI.Controls;
 	using UserInterface.Utilities;
 	using Game;
-	using UserInterface.Menus.ArenaHub;
 	using Ixtarex.OnlinePlatform;
-	using UserInterface.Components.Animation.Tweening;
 	
 	/// <summary>
 	/// A plain class, unlike the other controls here: it has no display base type and no

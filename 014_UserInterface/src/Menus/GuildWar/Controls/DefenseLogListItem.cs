@@ -10,8 +10,6 @@ namespace UserInterface.Menus.GuildWar.Controls
 	using UserInterface.Managers;
 	using Ixtarex.OnlinePlatform;
 	using Utilities;
-	using UserInterface.Components.Animation.Tweening;
-	using UserInterface.Components.MC.Controls.Extensions;
 	using Ixtarex.Aspects;
 	
 	/// <summary>

@@ -2,7 +2,6 @@ namespace UserInterface.Menus.GuildWar.Controls
 {
 	using System;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.Math;
 	using Game;
     using Ixtarex.Engine.UI.Controls;
     using Ixtarex.Engine.UI.Flash.Display;

@@ -1,10 +1,7 @@
 using Ixtarex.Aspects;
-using UserInterface.Configs.Controls;
 using UserInterface.Controls;
-using UserInterface.Localization;
 using UserInterface.Menus.TeamSelection.Controls;
 using UserInterface.Utilities;
-using UserInterface.Configs.Skins;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Game;
 using Ixtarex.Engine;

@@ -8,10 +8,7 @@ namespace UserInterface.Menus.GuildWar.Controls
 	using Ixtarex.Engine.UI.Controls;
 	using UserInterface.Utilities;
 	using Game;
-	using UserInterface.Menus.ArenaHub;
 	using Ixtarex.OnlinePlatform;
-	using UserInterface.Components.MC.Controls.Extensions;
-	using UserInterface.Components.MC.Controls;
 	using Ixtarex.Aspects;
 	
 	/// <summary>

@@ -4,18 +4,12 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Engine.UI.TweenShortCut;
 using Game;
-using UserInterface.Plugins.Localize.Services;
 using UserInterface.Utilities;
 using UserInterface.Managers;
-using UserInterface.Bridges.Player;
-using UserInterface.Avatars;
 using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Avatars.VOs;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Plugins.Avatar.Controls.Models;
 
 namespace UserInterface.Menus.GuildWar.Controls
 {

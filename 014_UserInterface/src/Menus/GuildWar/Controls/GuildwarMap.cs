@@ -1,18 +1,13 @@
 using System;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Core;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Game;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
-using UserInterface.Plugins.Avatar.Services;
 using UserInterface.Managers;
-using UserInterface.Services;
-using UserInterface.Bridges.Player;
-using UserInterface.Plugins.Localize.Services;
 using UMath = Ixtarex.Engine.Math.Ixtarex.Math;
 
 namespace UserInterface.Menus.GuildWar.Controls

@@ -11,6 +11,7 @@ namespace UserInterface.Menus.GuildWar.Controls
     using UserInterface.Controls.FreemiumBar.Controls;
     using UserInterface.Managers;
     using UserInterface.Utilities;
+    using static Ixtarex.Engine.UI.Animation.Tween;
 
     /// <summary>
     /// Map node for one clan-war opponent. It shows level, health bar, tier, reward bonus and

@@ -1,25 +1,19 @@
 using System;
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Core;
-using Ixtarex.Engine.Core.Hash;
-using Ixtarex.Engine.UI.DDNA;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Tween;
 using Ixtarex.Engine.UI.TweenShortCut;
 using UserInterface;
-using UserInterface.Adapters;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Controls.PlayerProfile.Controls;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 using System.Linq;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Controls.ChampionController.Controls;
-using UserInterface.Menus.GuildWarBattle.Models;
+using static Ixtarex.Engine.UI.Animation.Tween;
 using UMath = Ixtarex.Engine.Math.Ixtarex.Math;
 
 

@@ -3,23 +3,11 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Tween;
-using Ixtarex.Engine.UI.TweenShortCut;
 using Game;
-using UserInterface.Adapters;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.Player;
-using UserInterface.Avatars;
 using UserInterface.Components;
-using UserInterface.Menus.GuildWar.Models;
 using UserInterface.Utilities;
-using UserInterface.Plugins.Localize.Services;
-using UserInterface.Menus.GuildWarBattle.Models;
-using UserInterface.Bridges.Download;
-using UserInterface.Controls.SmallNumberTicker;
-using UserInterface.Controls.ChampionPortrait.Controls;
-using UserInterface.Avatars.AvatarControllers;
 using UserInterface.Managers;
 
 namespace UserInterface.Menus.GuildWar.Controls

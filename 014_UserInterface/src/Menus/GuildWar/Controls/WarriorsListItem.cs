@@ -3,12 +3,9 @@ using UserInterface.Menus.Guild.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Tween;
 using Ixtarex.Engine.UI.TweenShortCut;
-using UserInterface.Avatars;
 using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Utilities;
-using UserInterface.Avatars.VOs;
-using UserInterface.Avatars.AvatarControllers;
 using UserInterface.Managers;
 
 namespace UserInterface.Menus.GuildWar.Controls

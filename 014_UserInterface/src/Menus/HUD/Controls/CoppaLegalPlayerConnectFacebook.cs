@@ -1,12 +1,11 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.SNS;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using Ixtarex.Util;
 using UserInterface.Components;
-using Ixtarex.Analytics;
 using Ixtarex.Aspects;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.HUD.Controls
 {

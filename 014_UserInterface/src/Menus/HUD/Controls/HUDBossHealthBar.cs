@@ -9,15 +9,11 @@ using Ixtarex.Util;
 using UserInterface.Components;
 using UserInterface.Managers;
 using UserInterface.Utilities;
-using Ixtarex.Engine.UI.Flash.Effects;
-using Ixtarex.Engine.MathDefs;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Controls.Drawing;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Animation;
-using UserInterface.Menus.GameHUD.Controls;
 using System.Collections.Generic;
-using UserInterface.Styles;
 
 namespace UserInterface.Menus.HUD.Controls
 {

@@ -6,8 +6,6 @@ using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Text;
-using UserInterface.Menus.GameHUD.Controls;
-using UserInterface.Styles;
 using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.HUD.Controls

@@ -7,11 +7,10 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Components;
 using UserInterface.Utilities;
-using Ixtarex.Engine.MathDefs;
 using Ixtarex.Util;
 using Ixtarex.Engine.UI.Animation;
-using UserInterface.Styles;
 using Ixtarex.Engine.UI.Controls;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD.Controls
 {

@@ -4,9 +4,9 @@ using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System;
-using UserInterface.Animations;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD.Controls
 {

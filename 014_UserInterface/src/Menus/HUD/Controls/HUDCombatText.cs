@@ -6,9 +6,9 @@ namespace UserInterface.Menus.HUD.Controls
   using Ixtarex.Aspects;
   using Ixtarex.Engine;
   using Ixtarex.Engine.UI.Animation;
-  using Ixtarex.Engine.UI.Animation.Tween;
   using Ixtarex.Engine.UI.Flash.Display;
   using UserInterface.Utilities;
+  using static Ixtarex.Engine.UI.Animation.Tween;
 
   /// <summary>
   /// This class help animate a combattext int a direction/duration/distance

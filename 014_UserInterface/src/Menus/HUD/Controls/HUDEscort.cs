@@ -1,4 +1,3 @@
-using Game.Elements;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;

@@ -11,8 +11,9 @@ namespace UserInterface.Menus.HUD.Controls
   using UserInterface.Assets;
   using UserInterface.Components;
   using UserInterface.Controls.CommonMisc;
-  using UserInterface.Controls.Utilities;
   using UserInterface.Utilities;
+  using Ixtarex.OnlinePlatform;
+  using static Ixtarex.Engine.UI.Animation.Tween;
   using Rand = Ixtarex.Engine.Random;
 
   public class HUDHealthBar : Sprite, IFastAccess

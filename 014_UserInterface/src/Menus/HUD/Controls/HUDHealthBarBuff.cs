@@ -10,15 +10,10 @@ using Ixtarex.Util;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Flash.Text;
 using Ixtarex.Engine.UI.Controls;
-using Controls.Utilities;
-using Ixtarex.Engine.UI.Flash.Text.TextFieldContent;
 using Ixtarex.Engine.UI.Flash.Events;
 using UserInterface.Utilities;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Engine.MathDefs;
-using Ixtarex.Engine.UI.Flash.Effects;
 using UserInterface.Components;
-using UserInterface.Styles;
 
 namespace UserInterface.Menus.HUD.Controls
 {

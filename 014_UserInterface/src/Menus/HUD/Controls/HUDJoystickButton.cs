@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 
 using Ixtarex.Engine.UI.Flash.Geom;
 
@@ -9,7 +8,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 
 using UserInterface.Utilities;
 using UserInterface.Components;
-using UserInterface.Configs.Controls;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Media;
 

@@ -1,6 +1,5 @@
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.HUD;
 
 namespace UserInterface.Menus.HUD.Controls
 {

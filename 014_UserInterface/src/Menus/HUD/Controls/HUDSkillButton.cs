@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using Ixtarex.Engine;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 
 using Ixtarex.Engine.UI.Flash.Geom;
 
@@ -12,17 +11,13 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Media;
 
-using UserInterface.Configs.Skins;
-using UserInterface.HUD.Controls;
-using UserInterface.Menus.HUD.Controls.Tutorial;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using UserInterface.Configs.Controls;
 
 using Game;
-using Game.SkillTreeComponent;
-using Game.HudGamepadComponent;
 using UserInterface.Controls.CommonButtons;
+using static Game.HudGamepadComponent;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD.Controls
 {

@@ -3,6 +3,7 @@ using Ixtarex.Aspects;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.HUD.Controls
 {

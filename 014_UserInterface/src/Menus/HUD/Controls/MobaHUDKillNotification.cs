@@ -2,9 +2,9 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using System.Collections.Generic;
-using UserInterface.Animations;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD.Controls
 {

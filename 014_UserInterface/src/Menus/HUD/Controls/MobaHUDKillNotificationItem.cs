@@ -4,16 +4,12 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Effects;
-using Ixtarex.Engine.UI.DataDefinition;
-using Ixtarex.Engine.UI.Filters;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 
 using Game;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.HUD.Controls

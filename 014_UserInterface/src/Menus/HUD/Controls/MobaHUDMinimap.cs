@@ -5,7 +5,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Effects;
 using Ixtarex.Engine.UI.VFX;
 
 using Ixtarex.Engine.UI.Flash.Display;
@@ -14,6 +13,7 @@ using Ixtarex.Engine.UI.Flash.Media;
 using Game;
 using UserInterface.Components;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD.Controls
 {

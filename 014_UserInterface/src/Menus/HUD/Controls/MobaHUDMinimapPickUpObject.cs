@@ -4,8 +4,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Effects;
-using Ixtarex.Engine.UI.Filters;
 using Ixtarex.Engine.UI.Flash.Display;
 
 using Game;

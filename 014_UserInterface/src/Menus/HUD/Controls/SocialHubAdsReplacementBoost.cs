@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Controls.SocialHub;
 using UserInterface.Managers;
 using UserInterface.Menus.HUD.SocialHub.Popup;
 

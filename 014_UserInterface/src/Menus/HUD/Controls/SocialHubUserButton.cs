@@ -9,15 +9,12 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Bridges;
-using Ixtarex.Engine.MathDefs;
-using Ixtarex.Engine.UI.Flash.Effects;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Styles;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
-using Ixtarex.Engine.Collections;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD.Controls
 {

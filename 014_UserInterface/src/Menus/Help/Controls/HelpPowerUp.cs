@@ -2,6 +2,7 @@ using System.Text;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
+using UserInterface.Managers;
 
 namespace UserInterface.Menus.Help.Controls
 {

@@ -1,7 +1,5 @@
 using Ixtarex.Aspects;
 using UserInterface.Components;
-using UserInterface.Debug;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
 
 namespace UserInterface.Menus.Help.Controls

@@ -2,14 +2,11 @@ using UserInterface.Bridges.Inbox;
 using UserInterface.Bridges.Inbox.VO;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Components.CommonMisc;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Flow;
-using Ixtarex.Engine.Flow.Commands;
-using Ixtarex.Engine.UI.States;
 using Game;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Utilities;
+using Ixtarex.OnlinePlatform;
 namespace UserInterface.Menus.Inbox.Controls
 {
     /// <summary>

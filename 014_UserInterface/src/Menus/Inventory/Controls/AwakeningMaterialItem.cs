@@ -1,5 +1,4 @@
 using Ixtarex.Engine.UI.Flash.Display;
-using Localization;
 using System.Collections.Generic;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.Subgenre;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Ixtarex.Engine.UI;

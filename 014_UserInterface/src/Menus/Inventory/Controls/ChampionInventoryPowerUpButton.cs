@@ -1,11 +1,7 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Configs.Controls;
-using UserInterface.Configs.Skins;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Menus.Inventory.Data;
-using UserInterface.Menus.InventoryMenu.Data;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.Inventory.Controls

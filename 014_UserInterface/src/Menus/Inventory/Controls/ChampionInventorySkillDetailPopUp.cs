@@ -1,13 +1,11 @@
 #region
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Presentation;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Core;
 
 #endregion
 

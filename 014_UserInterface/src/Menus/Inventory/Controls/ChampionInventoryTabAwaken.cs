@@ -1,11 +1,9 @@
 using Game;
 using Ixtarex.Engine.UI.Flash.Display;
-using Localization;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.SkillIcon;
-using UserInterface.Menus.NPC.Controls;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.Inventory.Controls

@@ -1,18 +1,15 @@
 using Game;
-using Game.InventorySystem;
-using Game.Localization;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
-using Localization;
 using System;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Menus.NPC.Controls;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Inventory.Controls
 {

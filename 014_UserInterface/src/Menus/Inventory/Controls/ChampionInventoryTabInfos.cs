@@ -1,22 +1,16 @@
 #region
 
 using Game;
-using Ixtarex.Engine.Logic;
-using Ixtarex.Engine.Presentation;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Aspects;
 using Ixtarex.Util;
-using Starlight.Flash;
-using TransitioningView.ViewController.Manager;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Core;
-using UserInterface.Menus.ChampionSelection;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Utilities;
 

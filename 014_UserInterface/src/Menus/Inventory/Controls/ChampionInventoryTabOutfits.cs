@@ -3,22 +3,19 @@
 using System;
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Logic;
-using Ixtarex.Engine.Presentation;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Shop;
-using UserInterface.Bridges.Skills;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Core;
-using UserInterface.Menus.ChampionSelection;
 using UserInterface.Utilities;
+using Ixtarex.OnlinePlatform;
+using UserInterface.Managers;
 
 #endregion
 

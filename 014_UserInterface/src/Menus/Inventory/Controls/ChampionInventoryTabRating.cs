@@ -10,8 +10,9 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
-using UserInterface.Menus.Common;
 using UserInterface.Utilities;
+using UserInterface.Controls.GenericAlert;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Inventory.Controls
 {

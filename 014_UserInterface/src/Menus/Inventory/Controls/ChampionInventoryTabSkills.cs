@@ -1,12 +1,10 @@
 using Game;
-using Game.Localization;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
-using UserInterface.Menus.NPC.Controls;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.Inventory.Controls

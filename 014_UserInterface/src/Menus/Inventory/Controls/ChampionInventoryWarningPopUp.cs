@@ -6,7 +6,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using UserInterface.Core;
 using UserInterface.Utilities;
 
 #endregion

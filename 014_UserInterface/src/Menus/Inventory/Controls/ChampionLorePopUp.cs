@@ -1,16 +1,16 @@
 #region
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Presentation;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Util;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Controls.CommonController_Module.Components;
-using UserInterface.Core;
 using UserInterface.Utilities;
+using Ixtarex.OnlinePlatform;
+using UserInterface.Managers;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 #endregion
 

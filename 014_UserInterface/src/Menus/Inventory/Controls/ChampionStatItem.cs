@@ -1,5 +1,4 @@
 using Game;
-using Game.Stats;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using System;

@@ -1,12 +1,8 @@
 #region
 
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Presentation;
 using Ixtarex.Engine.UI.Flash.Display;
-using Starlight.Flash;
 using UserInterface.Components;
-using UserInterface.Core;
-using UserInterface.Menus.MainMenu;
 
 #endregion
 

@@ -9,8 +9,6 @@ using UserInterface.Bridges.Leaderboard.VO;
 using UserInterface.Components;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.ResourceManager;
-using UserInterface.Utils;
 
 namespace UserInterface.Menus.Leaderboards.Controls
 {

@@ -3,7 +3,6 @@ using System.Text;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Gl2d;
 using UserInterface.Assets;
 using UserInterface.Bridges.Lore.VO;
 using UserInterface.Components;

@@ -1,9 +1,9 @@
 using System;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Gl2d;
 using UserInterface.Assets;
 using UserInterface.Bridges.Lore.VO;
+using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Loading.Controls {
 	public partial class LoadingHintSplash : Sprite {

@@ -2,23 +2,12 @@ using System;
 using System.Runtime.CompilerServices;
 
 using Ixtarex.Util;
-using Ixtarex.App;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Data;
 
 using UserInterface.Components;
-using UserInterface.DataManagers;
-using UserInterface.Configuration;
-using UserInterface.Menus.Moba;
 using UserInterface.Menus.PowerUp;
-using UserInterface.Menus.Common;
 using UserInterface.Bridges.Mission;
-using UserInterface.Services;
-using UserInterface.Services.Impl;
-using UserInterface.Services.Commands.Common;
-using UserInterface.Services.Commands.Moba;
-using UserInterface.UILib.Extensions;
 
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 using Timer = System.Timers.Timer;

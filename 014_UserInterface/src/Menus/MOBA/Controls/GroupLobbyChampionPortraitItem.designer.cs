@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Ixtarex.App;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -9,9 +8,6 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Controls.ChampionPortraitItem;
-using UserInterface.Controls.DataSample;
-using UserInterface.DataManagers;
-using UserInterface.UILib.Extensions;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 namespace UserInterface.Menus.MOBA.Controls

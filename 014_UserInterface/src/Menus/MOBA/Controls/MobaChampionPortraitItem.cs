@@ -3,17 +3,10 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 
-using UserInterface.Bridges.EventSystem.Events.System;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.Controls.DataSample;
-using UserInterface.Menus.Moba;
 using UserInterface.Menus.TeamSelection.Controls;
-using UserInterface.Services;
-using UserInterface.RunTimeAssets.VO;
-using UserInterface.Bridges.VisualElementConfiguration;
-using UserInterface.UILib.Extensions;
 
 using TextFormat = Ixtarex.Engine.UI.Text.TextFormat;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;

@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI;
 
 using UserInterface.Components;
 using UserInterface.Controls.ChampionPortraitItem;
-using UserInterface.UILib.Extensions;
 
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 namespace UserInterface.Menus.MOBA.Controls

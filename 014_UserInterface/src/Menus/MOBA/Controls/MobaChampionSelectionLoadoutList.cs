@@ -4,23 +4,11 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Data;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Text;
 
-using UserInterface.Bridges.VisualElementConfiguration;
-using UserInterface.Bridges.VisualElementConfiguration.Components;
 using UserInterface.Components;
-using UserInterface.Configuration;
 using UserInterface.Controls.ChampionPortraitItem;
-using UserInterface.Controls.Gird;
 using UserInterface.Controls.TeamLoadoutList;
-using UserInterface.DataManagers;
-using UserInterface.Menus.Common;
-using UserInterface.Menus.Moba;
-using UserInterface.Services.Filters;
-using UserInterface.Services.Impl;
-using UserInterface.UILib.Extensions;
 
 using RenderingModes = Ixtarex.Engine.Rendering.RenderingModes;
 using IAssetFactory = UserInterface.Services.IAssetFactory;

@@ -4,27 +4,13 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Text;
 
-using UserInterface.Bridges.VisualElementConfiguration;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
-using UserInterface.DataManagers;
-using UserInterface.Configuration;
 using UserInterface.Menus.Moba;
 using UserInterface.Menus.PowerUp;
-using UserInterface.Menus.Common;
 using UserInterface.Menus.TeamSelection.Controls;
-using UserInterface.Menus.TeamSelection.Controls.cheats;
-using UserInterface.Menus.TeamSelection.Transitions;
-using UserInterface.Interactables;
-using UserInterface.Services;
-using UserInterface.Services.Impl;
-using UserInterface.UILib.Transitions;
-using UserInterface.RunTimeAssets.VO;
-using UserInterface.Menus.PopUp;
-using UserInterface.UILib.Extensions;
 
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 using TextFormat = Ixtarex.Engine.UI.Text.TextFormat;

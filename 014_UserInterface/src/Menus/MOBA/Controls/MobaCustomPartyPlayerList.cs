@@ -5,9 +5,7 @@ using Ixtarex.Util;
 using Ixtarex.Engine.UI;
 using UserInterface.Menus.MOBA;
 using UserInterface.Menus.TeamSelection.Controls;
-using UserInterface.Bridges.VisualElementConfiguration.Components;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.UILib.Extensions;
 
 namespace UserInterface.Menus.MOBA.Controls
 {

@@ -6,11 +6,8 @@ using Ixtarex.Engine.UI;
 
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Interactables.Ability;
 using UserInterface.Menus.Moba;
 using UserInterface.Menus.TeamSelection.Controls;
-using UserInterface.Menus.TeamSelection.Controls.champion;
-using UserInterface.RunTimeAssets.VO;
 
 using Timer = System.Timers.Timer;
 

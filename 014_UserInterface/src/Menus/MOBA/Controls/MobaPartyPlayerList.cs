@@ -4,26 +4,11 @@ using System.Runtime.CompilerServices;
 
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Data;
-using Ixtarex.Engine.UI.Text;
 
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.TeamLoadoutList;
-using UserInterface.Menus.TeamSelection.Controls.champion;
-using UserInterface.Menus.Moba;
-using UserInterface.Menus.PopUp;
-using UserInterface.Bridges.VisualElementConfiguration.Components;
 using Ixtarex.Util;
-using Ixtarex.App;
-using UserInterface.MVC.Patterns;
-using UserInterface.Services.Impl;
-using UserInterface.Services.Commands.Pvp;
-using UserInterface.Services.Commands.Party;
-using UserInterface.Services.Processes;
-using UserInterface.UILib.Transitions;
-using UserInterface.UILib.Extensions;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.Data.ListItemContainer.Impl;
 
 using ResourceBridge = UserInterface.Bridges.VisualElementConfiguration.ResourceBridge;
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;

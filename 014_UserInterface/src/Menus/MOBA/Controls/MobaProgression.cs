@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using Game;
-using Game.PlayerProfileComponent;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Analytics;
-using Game.GameElements;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.Core;
 using UserInterface.Bridges.Gameplay;
 using UserInterface.Bridges.Multiplayer;
 using UserInterface.Bridges.Multiplayer.VO;
@@ -18,7 +14,8 @@ using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Tween.FTween;
+using Game.Tracking;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.MOBA.Controls
 {

@@ -6,14 +6,16 @@ using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Tween.FTween;
 
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Analytics;
 using Ixtarex.Util;
 using UserInterface.Bridges.Gameplay;
 using UserInterface.Menus.HUD;
+using Game.Tracking;
+using Ixtarex.Engine.UI.Flash.Events;
+using UserInterface.Controls.GenericAlert;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.MOBA.Controls
 {

@@ -4,28 +4,16 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Data;
 
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Shop.VO;
-using UserInterface.Bridges.VisualElementConfiguration.Components;
 using UserInterface.Components;
 using UserInterface.Controls.ChampionPortraitItem;
-using UserInterface.Controls.ListView;
 using UserInterface.Controls.TeamLoadoutList;
-using UserInterface.Menus.Moba;
-using UserInterface.Menus.TeamSelection.Controls.champion;
-using UserInterface.Services.Impl;
-using UserInterface.Services.TimeLine;
-using UserInterface.UILib.Extensions;
-using UserInterface.UILib.Transitions;
 
 using MovieClip = Ixtarex.Engine.UI.Flash.Display.MovieClip;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 using Ixtarex.Util;
-using UserInterface.Menus.Common;
-using Ixtarex.Engine.UI.Text;
-using Ixtarex.Engine.UI.Data.ListItemContainer.Impl;
 
 namespace UserInterface.Menus.MOBA.Controls
 {

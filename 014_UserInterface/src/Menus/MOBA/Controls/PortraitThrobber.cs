@@ -1,7 +1,8 @@
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Utilities;
-using UserInterface.Utilities.Tween.FTween;
+using Ixtarex.Engine.UI.Flash.Events;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.MOBA.Controls
 {

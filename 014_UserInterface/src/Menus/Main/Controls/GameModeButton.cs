@@ -4,19 +4,12 @@ using System.Runtime.CompilerServices;
 
 using Ixtarex.Aspects;
 using Ixtarex.Util;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Text;
-using Ixtarex.Engine.Animations;
 
-using UserInterface.Configuration;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.Particle;
 using UserInterface.Components;
-using UserInterface.Services;
-using UserInterface.UILib.Extensions;
 
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 

@@ -2,19 +2,11 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.App;
 using Ixtarex.Engine.UI;
 using Ixtarex.Util;
-using UserInterface.Bridges.EventSystem.Events.UI.CommonButton;
-using UserInterface.Bridges.Mission.Mediator;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Interactables;
-using UserInterface.Services;
-using UserInterface.Services.Tooltip;
-using UserInterface.UILib.Extensions;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
-using UserInterface.Bridges.ServerEvents.Result;
 
 namespace UserInterface.Menus.Main.Controls
 {

@@ -10,14 +10,14 @@ using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Util;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
-using UserInterface.Components.Tweening;
-using UserInterface.Components.Utilities;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.Tutorial;
-using UserInterface.Helpers;
 using UserInterface.Utilities;
+using Game;
+using Game.Util;
+using Ixtarex.Engine.UI.Controls;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Main.Controls
 {

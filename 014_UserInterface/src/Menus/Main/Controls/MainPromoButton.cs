@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.Icons;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;
 

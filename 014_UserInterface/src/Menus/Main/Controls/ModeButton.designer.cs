@@ -4,13 +4,8 @@ using Game;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Util;
-using UserInterface.Bridges.EventSystem.Events.UI.CommonButton;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Controls.ListView;
-using UserInterface.Plugins.Chartboost;
-using UserInterface.Services;
-using UserInterface.UILib.Extensions;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 namespace UserInterface.Menus.Main.Controls

@@ -9,15 +9,15 @@ using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using UserInterface;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Components.Loaders;
-using UserInterface.Components.ScrollviewScripts;
-using UserInterface.Components.Tweening;
-using UserInterface.Components.Utilities;
 using UserInterface.Utilities;
-using Game.GameCrmComponent;
-using Game.CrmComponent;
 using Game;
+using Game.Util;
+using Ixtarex;
+using Ixtarex.Engine.UI.Controls;
+using Ixtarex.Sequences;
+using static Game.GameCrmComponent;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Main.Controls
 {

@@ -2,9 +2,7 @@ using System.Runtime.CompilerServices;
 using Ixtarex.Util;
 using UserInterface.Components;
 using Ixtarex.Aspects;
-using UserInterface.Bridges.VisualElementConfiguration.Components;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.UILib.Extensions;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 namespace UserInterface.Menus.Main.Controls

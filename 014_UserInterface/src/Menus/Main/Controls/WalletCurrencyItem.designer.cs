@@ -4,7 +4,6 @@ using Ixtarex.Util;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.GearItem;
-using UserInterface.UILib.Extensions;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 namespace UserInterface.Menus.Main.Controls

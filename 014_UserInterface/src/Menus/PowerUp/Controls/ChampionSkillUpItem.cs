@@ -7,8 +7,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Sound;
-using UserInterface.Bridges.Sound.Sounds;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 #endregion
 

@@ -4,13 +4,11 @@ namespace UserInterface.Menus.PowerUp.Controls
     using Game;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
-    using Ixtarex.Engine.UI.Flash.Components;
     using Ixtarex.Engine.UI.Flash.Display;
     using Ixtarex.Engine.UI.Flash.Events;
     using Ixtarex.Util;
     using UserInterface.Bridges.PlayerProfile.VO;
     using UserInterface.Components;
-    using UserInterface.Controls.BetterList;
     using UserInterface.Utilities;
 
     /// <summary>

@@ -5,7 +5,6 @@ namespace UserInterface.Menus.PowerUp.Controls
     using Ixtarex.Engine;
     using Ixtarex.Engine.UI.Flash.Display;
     using UserInterface.Components;
-    using UserInterface.Images;
 
     /// <summary>
     /// Row showing a stat's name, its current value and, optionally, the upgraded value after an

@@ -2,12 +2,10 @@ namespace UserInterface.Menus.PowerUp.Controls
 {
     using System;
     using Game;
-    using Game.Stats;
     using Ixtarex.Aspects;
     using Ixtarex.Engine;
     using Ixtarex.Engine.UI.Flash.Display;
     using UserInterface.Components;
-    using UserInterface.Images;
 
     /// <summary>
     /// Stat row that centres either the value alone, or the value, arrow and upgraded value as one

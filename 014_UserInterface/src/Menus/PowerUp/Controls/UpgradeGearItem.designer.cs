@@ -2,16 +2,12 @@ using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Bridges.EventSystem.Events.UI;
 using UserInterface.Components;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.GearItem;
-using UserInterface.Menus.Common;
-using UserInterface.Services;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Util;
-using UserInterface.UILib.Extensions;
 using DisplayObject = Ixtarex.Engine.UI.Flash.Display.DisplayObject;
 
 namespace UserInterface.Menus.PowerUp.Controls

@@ -4,9 +4,6 @@ using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Flow;
-using Ixtarex.Engine.Flow.Commands;
-using Ixtarex.Engine.UI.States;
 namespace UserInterface.Menus.Research.Controls
 {
     /// <summary>

@@ -4,20 +4,12 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using System.Collections.Generic;
 using UserInterface.Bridges.Gameplay;
-using UserInterface.Bridges.Gameplay.VOs;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Controls.MessageDisplay.Data;
-using UserInterface.Controls.Reward;
-using UserInterface.Main;
-using UserInterface.Menus.Common;
-using UserInterface.Menus.Common.ChampionSelection;
 using UserInterface.Menus.SOLO.Adventure.Controls;
-using UserInterface.Utils;
-using UserInterface.Utils.UIDialog;
 
 
 namespace UserInterface.Menus.SOLO.Adventure{

@@ -1,9 +1,5 @@
 using Ixtarex.Aspects;
-using UserInterface.Bridges.Common;
-using UserInterface.Bridges.PlayerProfile.VOs;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.ChampionPortraitItem;
-using UserInterface.Main;
 
 namespace UserInterface.Menus.SOLO.Adventure{
     /// <summary>

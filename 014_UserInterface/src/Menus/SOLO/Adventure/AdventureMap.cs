@@ -4,13 +4,13 @@ using System.Linq;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Bridges.Mission.VO;
-using UserInterface.Events;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Utilities;
 using UserInterface.Bridges;
 using UserInterface.Bridges.Mission;
 using Game;
+using static Game.PlayerProfileComponent;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.SOLO.Adventure
 {

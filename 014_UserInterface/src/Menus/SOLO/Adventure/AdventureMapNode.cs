@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Display3D;
 using Ixtarex.Engine.UI.Flash.Media;
 using UserInterface.Bridges.Mission.VO;
-using UserInterface.Events;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Utilities;
 using UserInterface.Bridges;
 using UserInterface.Bridges.Mission;
@@ -15,6 +12,9 @@ using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine;
 using UserInterface.Managers;
 using Game;
+using Ixtarex.Engine.UI.Animation;
+using static Game.PlayerProfileComponent;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.SOLO.Adventure
 {

@@ -2,7 +2,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Components;
-using UserInterface.Main;
 
 namespace UserInterface.Menus.SOLO.Adventure{
     [Aspect(Aspects.SOLO)]

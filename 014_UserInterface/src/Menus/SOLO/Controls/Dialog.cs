@@ -13,8 +13,8 @@ using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
 using Animation = Ixtarex.Engine.UI.Animation;
 using Toon = Ixtarex.Engine.ToonFactory;
-using Game.DialogComponent;
 using UserInterface.Components;
+using static Game.DialogComponent;
 
 namespace UserInterface.Menus.SOLO.Controls
 {

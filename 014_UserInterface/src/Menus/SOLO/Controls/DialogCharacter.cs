@@ -8,7 +8,6 @@ using System;
 using System.ComponentModel;
 using System.Threading;
 using System.Threading.Tasks;
-using UserInterface.Components.Interfaces;
 using UserInterface.Bridges.Mission.VO;
 
 namespace UserInterface.Menus.SOLO.Controls

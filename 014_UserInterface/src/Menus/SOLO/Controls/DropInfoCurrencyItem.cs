@@ -13,8 +13,6 @@ using Diag = System.Diagnostics;
 using Linq = System.Linq;
 using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Components.GenericItem;
-using UserInterface.Bridges.Core.VO;
 using UserInterface.Components;
 
 namespace UserInterface.Menus.SOLO.Controls

@@ -12,6 +12,7 @@ using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
+using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.SOLO.Controls
 {

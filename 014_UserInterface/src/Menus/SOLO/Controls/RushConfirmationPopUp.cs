@@ -10,15 +10,12 @@ using MethodInvokerEx = Ixtarex.Util.MethodInvokerEx;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Gameplay;
-using UserInterface.Bridges.Notification;
-using Game.BossSystem;
-using Ixtarex.Gaming.Dynamics.GameInstance.Business;
 
 namespace UserInterface.Menus.SOLO.Controls
 {
-using Bridges.Core.VO;
 using Components;
 using Menus.Setting.Controls;
+using Ixtarex.Sequences;
 
 [FastAccess]
 internal partial class RushConfirmationPopUp : PopUpMenu
@@ -292,7 +289,6 @@ using GameEvent = UserInterface.Bridges.Notification.GameEvent;
 using GameEventManager = UserInterface.Bridges.Notification.GameEventManager;
 using VO = UserInterface.Bridges.Notification.VO;
 using Collections = System.Collections.Generic;
-using UserInterface.Components.GenericItem;
 
 [FastAccess]
 internal partial class BossSchedule : Flash.Sprite

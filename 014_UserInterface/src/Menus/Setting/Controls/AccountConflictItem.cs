@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UserInterface.Controls.FreemiumBar.Controls;
-using UserInterface.Controls.Sound;
 
 namespace UserInterface.Menus.Setting.Controls
 {

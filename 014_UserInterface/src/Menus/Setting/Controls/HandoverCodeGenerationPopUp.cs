@@ -6,7 +6,6 @@ using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Events;
 using Game;
 using Ixtarex.Engine;
-using UserInterface.StateMachine;
 using Ixtarex.OnlinePlatform;
 using UserInterface.Utilities;
 

@@ -4,8 +4,6 @@ using UserInterface.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using Ixtarex.Engine.UI.Flash.Events;
-using UserInterface.StateMachine;
-using UserInterface.Analytics;
 using Ixtarex.Engine;
 using Game;
 using Ixtarex.OnlinePlatform;

@@ -7,7 +7,6 @@ using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Events;
 using UserInterface.Managers;
 
 namespace UserInterface.Menus.Setting.Controls

@@ -2,13 +2,7 @@ using System;
 using System.Collections.Generic;
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.AuthenticationComponent;
-using Ixtarex.Engine.Configuration;
-using Ixtarex.Engine.Online;
-using Ixtarex.Engine.Online.Events;
-using Ixtarex.Engine.OpenURLComponent;
 using Ixtarex.Engine.UI;
-using Ixtarex.Engine.UI.Animation.Tween;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Diagnostics;
 using Ixtarex.Engine.UI.Flash.Display;
@@ -18,12 +12,11 @@ using UserInterface.Bridges.Setting;
 using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Events;
-using UserInterface.Localization;
 using UserInterface.Managers;
 using UserInterface.Menus.Inventory.Controls;
-using Ixtarex.OnlinePlatform.GS.Events;
+using static Ixtarex.Engine.AuthenticationComponent;
 using Room = Ixtarex.OnlinePlatform.Room;
+using TransferCode = Ixtarex.Engine.AuthenticationComponent.TransferCode;
 
 namespace UserInterface.Menus.Setting.Controls
 {

@@ -1,14 +1,8 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flex.Core.FlexSprite;
-using Ixtarex.Engine.Math;
 using UserInterface.Components;
 using UserInterface.Managers;
-using OnlinePlatform.SocialNetwork;
 using UserInterface.Utilities;
-using UserInterface.Controls.ConfirmationHandler;
-using LocalizationManager;
-using UserInterface.Resources;
 using System.Runtime.CompilerServices;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;

@@ -4,11 +4,8 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Setting;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.NotificationPopup;
-using UserInterface.Localization;
 using UserInterface.Managers;
 using UserInterface.Menus.Shop.Controls;
-using UserInterface.Menus.Shop.Controls.ShopItemRenderers;
 
 namespace UserInterface.Menus.Setting.Controls
 {

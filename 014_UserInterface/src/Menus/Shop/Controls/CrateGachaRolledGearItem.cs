@@ -1,8 +1,3 @@
-using Core;
-using Core.HelpersImplementations;
-using Core.Localization;
-using Core.Utils;
-using DataProfile;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;

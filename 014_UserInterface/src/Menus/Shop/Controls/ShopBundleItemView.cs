@@ -10,16 +10,8 @@ using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using UserInterface.Utilities.Menu;
 
-using Core.Utils;
-using Core;
-using Core.HelpersImplementations;
-using Core.Localization;
-using DataProfile;
-using Data;
 using Game;
-using Game.UI;
 using UserInterface.Menus;
 namespace UserInterface.Menus.Shop.Controls
 {

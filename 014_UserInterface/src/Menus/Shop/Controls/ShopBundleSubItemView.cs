@@ -5,12 +5,8 @@ using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
 using Ixtarex.Engine.UI;
 using UserInterface.Bridges;
-using Core.HelpersImplementations;
-using UserInterface.Managers.UISoundManager;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Engine.UI.Flash.Geom;
-using DataProfile;
-using Game.GameItems;
 namespace UserInterface.Menus.Shop.Controls
 {
     /// <summary>

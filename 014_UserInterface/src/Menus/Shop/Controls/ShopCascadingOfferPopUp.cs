@@ -1,4 +1,3 @@
-using Ixtarex.Engine.EventProcessing;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
@@ -7,21 +6,16 @@ using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
 using UserInterface.Bridges.PlayerProfile;
-using UserInterface.Bridges.PlayerProfile.Rewards;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Shop;
 using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.StatsBars;
-using UserInterface.Controls.Timer;
-using UserInterface.Controls.Triggers;
 using UserInterface.Utilities;
-using Ixtarex.Engine.UI.Controls.Behaviours;
 using Game;
 using Ixtarex.Aspects;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Shop.Controls
 {

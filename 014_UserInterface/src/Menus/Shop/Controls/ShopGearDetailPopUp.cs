@@ -9,25 +9,12 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using UserInterface.Menus.Inventory.Controls;
 
-using Core.Localization;
-using Core.Commands;
-using Core.DataInterpretation;
-using Core.Utils;
-using Core.HelpersImplementations;
-using Core.Utils.SaveLoadSystem;
-using Core;
-using Data;
-using Ixtarex.Engine.UI.Flash.Display.Filters;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Engine.UI.Flash.Geom.Transform;
-using DataProfile;
 using Game;
 using Ixtarex.Aspects;
-using UserInterface.Components.Interfaces;
 using Ixtarex.Engine.UI.Flash.Media;
 using UserInterface.Menus.SOLO.Controls;
-using UserInterface.Components.Buffs;
 namespace UserInterface.Menus.Shop.Controls
 {
     /// <summary>

@@ -1,14 +1,6 @@
 using Ixtarex.Aspects;
-using Ixtarex.Engine.UI.ComponentManager;
-using Ixtarex.Engine.UI.Extensions;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flex.Core.FlexSprite;
-using Ixtarex.Engine.UI.Flex.Core;
-using LocalizationManager;
 using UserInterface.Components;
-using UserInterface.Resources;
-using CustomEnums;
-using Ixtarex.Engine.UI.Flex.Extensions;
 using UserInterface.Controls.CommonButtons;
 using System.Runtime.CompilerServices;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;

@@ -15,26 +15,10 @@ using UserInterface.Controls;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 using UserInterface.Components;
-using UserInterface.Menus.Chest;
-using UserInterface.Components.Interfaces;
-using UserInterface.Menus.Chest.Controls;
 
-using Core.Utils;
-using Core;
-using Core.HelpersImplementations;
-using Core.Localization;
-using DataProfile;
-using Data;
-using Core.Commands.Crm;
-using Core.Commands;
-using Core.Utils.SaveLoadSystem;
 using Game;
-using Game.Store;
-using Game.Crm;
-using Game.Crm.CrmToInboxProxy;
 using UserInterface.Menus;
-using UserInterface.Managers.UISoundManager;
-using UserInterface.Components.Buffs;
+using static Ixtarex.Engine.UI.Animation.Tween;
 namespace UserInterface.Menus.Shop.Controls
 {
     /// <summary>

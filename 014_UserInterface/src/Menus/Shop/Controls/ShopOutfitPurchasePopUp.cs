@@ -1,6 +1,4 @@
-using Ixtarex.Engine.EventProcessing;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Controls.Behaviours;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
@@ -11,16 +9,10 @@ using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.Shop;
 using UserInterface.Bridges.Shop.VO;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Controls.LoadingScreen;
-using UserInterface.Controls.Stats;
-using UserInterface.Controls.StatsBars;
 using UserInterface.Utilities;
 using Game;
-using UserInterface.Bridges.PlayerSelection;
-using UserInterface.Controls.Outfits;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.Shop.Controls

@@ -1,15 +1,8 @@
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flex.Core.FlexSprite;
-using Ixtarex.Engine.UI.Transitions;
-using Ixtarex.Engine.Math;
-using LocalizationManager;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls.CommonButtons;
 using UserInterface.Controls.Icons;
-using UserInterface.Resources;
-using UserInterface.Controls.Shop;
 using UserInterface.Controls.CommonMisc;
 using System.Runtime.CompilerServices;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;

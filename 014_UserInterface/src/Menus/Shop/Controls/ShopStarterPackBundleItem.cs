@@ -11,14 +11,6 @@ using UserInterface.Components;
 using UserInterface.Menus.SOLO.Controls;
 using UserInterface.Managers;
 
-using Core.Localization;
-using Core.DataInterpretation;
-using Core.Utils;
-using DataProfile;
-using Core;
-using Core.HelpersImplementations;
-using UserInterface.Utilities.Menu;
-using UserInterface.Utilities.Menu.Tutorial;
 namespace UserInterface.Menus.Shop.Controls
 {
     /// <summary>

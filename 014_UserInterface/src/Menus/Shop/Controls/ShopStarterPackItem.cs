@@ -12,24 +12,11 @@ using UserInterface.Components;
 using UserInterface.Managers;
 using UserInterface.Utilities;
 
-using Core.Localization;
-using Core.Utils;
-using Core.DataInterpretation;
-using DataProfile;
-using Core;
-using Core.HelpersImplementations;
 using Game;
-using Core.Commands.Store;
-using Core.Commands;
-using Core.Tools.Crm;
-using Game.Crm;
-using Game.Crm.CrmToInboxProxy;
-using Game.GameItems;
 using Ixtarex.Engine.UI;
 
 using UserInterface.Controls.GenericAlert;
-using Core.Commands.Crm;
-using UserInterface.Utilities.Menu.Tutorial;
+using static Ixtarex.Engine.UI.Animation.Tween;
 namespace UserInterface.Menus.Shop.Controls
 {
     /// <summary>

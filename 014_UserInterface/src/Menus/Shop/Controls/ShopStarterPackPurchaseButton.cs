@@ -1,10 +1,6 @@
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI.Flash.Display;
-using LocalizationManager;
 using UserInterface.Controls.CommonButtons;
-using UserInterface.Resources;
-using UserInterface.Controls.Icons;
 using System.Runtime.CompilerServices;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;

@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Generic;
-using Ixtarex.Engine.EventProcessing;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
-using UserInterface.Bridges.Localization;
 using UserInterface.Bridges.Shop;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Utilities;
 using UserInterface.Bridges.Shop.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.TapStone;
-using UserInterface.Bridges.Advertising;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.Shop.Controls

@@ -7,13 +7,9 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
 using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.Social;
-using UserInterface.Controls.Generic;
-using Ixtarex.PlatformSdk;
-using UserInterface.Controls.Analytics;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.Social;
 
-using UserInterface.Menus.Quest;
 using UserInterface.Bridges;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Components;
@@ -21,7 +17,6 @@ using UserInterface.Bridges.PlayerProfile.VO;
 namespace UserInterface.Menus.Social.Controls
 {
 	using Ixtarex.Aspects;
-	using UserInterface.Controls.AnimatedComponents;
 	
 	/// <summary>
 	/// List entry bound to one QuestVO. The item only holds the data; assigning ItemVO is what

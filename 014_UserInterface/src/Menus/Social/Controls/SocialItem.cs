@@ -6,13 +6,10 @@ using Game;
 using Ixtarex.Engine.UI.Flash;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Geom;
-using UserInterface.Bridges.Hybrid;
 using UserInterface.Bridges.Social;
 using UserInterface.Bridges.Social.VO;
 using UserInterface.Controls.FreemiumBar.Controls;
-using UserInterface.Controls.Generic;
 using UserInterface.Controls.GenericAlert;
-using Ixtarex.OnlinePlatform.SocialApi;
 
 namespace UserInterface.Menus.Social.Controls
 {
@@ -20,9 +17,9 @@ namespace UserInterface.Menus.Social.Controls
 	using Ixtarex.Aspects;
 	using Ixtarex.OnlinePlatform;
 	using Components;
-	using UserInterface.Controls.Analytics;
 	using UserInterface.Controls.CommonButtons;
 	using UserInterface.Controls.Social;
+	using static Ixtarex.OnlinePlatform.SocialApi;
 	
 	/// <summary>
 	/// Row for one SocialItemVO. Its buttons do not act on their own; the owner supplies the

@@ -2,9 +2,6 @@
 
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Components.Icons.Champion;
-using UserInterface.Controls.ChampionDisplays.Portrait;
-using UserInterface.Controls.Common;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.ChampionPortraitItem;
 using System.Runtime.CompilerServices;

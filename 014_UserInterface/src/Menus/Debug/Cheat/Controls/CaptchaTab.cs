@@ -2,15 +2,11 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Game;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Engine.UI.Flash.Animation;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Bridges.Captcha;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Controls.Buttons;
 using UserInterface.Menus.Arena.Controls;
-using UserInterface.Menus.Barrack.Champions;
-using UserInterface.Menus.Barrack.Champions.Controls;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.Debug.Cheat.Controls

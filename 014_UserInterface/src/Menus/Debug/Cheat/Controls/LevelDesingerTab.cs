@@ -2,7 +2,6 @@ using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 
 using Ixtarex.Engine.UI.Flash.Display;
-using Scene;
 using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.Debug.Cheat.Controls

@@ -1,8 +1,6 @@
 using System;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Utils;
 
-using UserInterface.Data;
 
 using Game;
 using UserInterface.Bridges;

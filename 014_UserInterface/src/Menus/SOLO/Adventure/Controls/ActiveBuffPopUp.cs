@@ -1,16 +1,12 @@
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.UI.Flash.Composition;
-using Ixtarex.Engine.UI.Flash.Modules;
 using Ixtarex.Engine.UI.Controls;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 
-using UserInterface.Data;
 
 using Game;
 using UserInterface.Bridges;
-using UserInterface.Events;
+using static Game.PlayerProfileComponent;
 
 namespace UserInterface.Menus.SOLO.Adventure.Controls
 {

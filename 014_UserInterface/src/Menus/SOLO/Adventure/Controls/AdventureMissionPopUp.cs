@@ -3,15 +3,13 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Game;
 using Ixtarex.Game.Localization;
-using Ixtarex.GLAssetManager;
-using Ixtarex.Util.UI.HAL;
-using UI.Dialog;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Components;
-using UserInterface.Data;
 using UserInterface.Utilities;
+using Game;
+using Ixtarex.Engine;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.SOLO.Adventure.Controls
 {

@@ -1,12 +1,9 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.Math;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
-using Ixtarex.Util.FPSProfiler;
-using MultilayerBG;
 using System.Collections.Generic;
 using Ixtarex.Aspects;
 using UserInterface.Utilities;

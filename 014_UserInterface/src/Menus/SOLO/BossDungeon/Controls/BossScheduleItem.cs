@@ -3,8 +3,6 @@ using Flash = Ixtarex.Engine.UI.Flash.Display;
 using Engine = Ixtarex.Engine;
 using Collections = System.Collections.Generic;
 using Components = UserInterface.Components;
-using UserInterface.Bridges.Gameplay.VO;
-using UserInterface.Components.GenericItem;
 using UserInterface.Bridges.PlayerProfile.VO;
 
 namespace UserInterface.Menus.SOLO.BossDungeon.Controls

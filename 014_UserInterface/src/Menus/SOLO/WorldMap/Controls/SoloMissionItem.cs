@@ -4,13 +4,10 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using UserInterface.Bridges.Mission.VO;
-using UserInterface.Bridges.Resource;
 using UserInterface.Bridges.Tutorial;
 using UserInterface.Components;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Menus;
-using UserInterface.Menus.MenuElements;
-using UserInterface.Menus.MenuIds;
 using UserInterface.Menus.SOLO.WorldMap;
 
 namespace UserInterface.Menus.SOLO.WorldMap.Controls

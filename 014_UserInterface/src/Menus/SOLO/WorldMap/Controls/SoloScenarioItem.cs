@@ -5,13 +5,10 @@ using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using System;
 using System.Collections.Generic;
-using UserInterface.Components.Interfaces;
 using UserInterface.Bridges.Mission.VO;
-using UserInterface.Bridges.Resource;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Menus.MenuElements;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.SOLO.WorldMap.Controls

@@ -7,14 +7,10 @@ using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using System.Collections.Generic;
-using UserInterface.Components.Interfaces;
 using UserInterface.Bridges.Mission.VO;
-using UserInterface.Bridges.Resource;
-using UserInterface.Bridges.Reputation;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.StarComponent;
-using UserInterface.Menus.MenuElements;
 using UserInterface.Utilities;
 
 namespace UserInterface.Menus.SOLO.WorldMap.Controls

@@ -1,17 +1,9 @@
 using Ixtarex.Aspects;
-using Ixtarex.Engine.Devices;
 using Ixtarex.Engine.UI.Flash.Display;
 
-using UserInterface.Controls.Icons;
 using UserInterface.Components;
-using UserInterface.Controls.ProgressBar;
-using UserInterface.Menus.Controls.CommonButtons;
-using Ixtarex.Engine.UI.ComponentManager;
-using UserInterface.Menus.WorldMap.Controls;
 
 using Ixtarex.Engine.UI.Flash.Events;
-using Ixtarex.Engine.Math;
-using UserInterface.Menus.WorldMap;
 using System.Runtime.CompilerServices;
 using M = System.Runtime.CompilerServices.MethodImplAttribute;
 using O = System.Runtime.CompilerServices.MethodImplOptions;
