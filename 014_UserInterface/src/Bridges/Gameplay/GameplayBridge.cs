@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game;
 using Ixtarex.Engine.UI.Diagnostics;
-using Ixtarex.Engine.Util;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile;

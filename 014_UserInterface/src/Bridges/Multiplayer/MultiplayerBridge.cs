@@ -7,7 +7,6 @@ using Game;
 using Ixtarex.Util;
 using Newtonsoft.Json.Linq;
 using UserInterface.Bridges.GameHUD.VO;
-using UserInterface.Bridges.GUI;
 using UserInterface.Bridges.Multiplayer.VO;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.StoreAndShop.VO;

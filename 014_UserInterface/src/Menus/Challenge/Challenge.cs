@@ -8,7 +8,6 @@ using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.States;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using UserInterface.Controls.TouchUI.Buttons;
 using Game;
 using UserInterface.Utilities;
 using Ixtarex.Engine.UI.Flash.Geom;

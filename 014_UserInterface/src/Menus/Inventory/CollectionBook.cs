@@ -22,7 +22,6 @@ using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.StarComponent;
 using UserInterface.Managers;
-using UserInterface.Menus.HudMessages;
 using UserInterface.Menus.Inventory.Controls;
 using UserInterface.Menus.PopUp;
 using UserInterface.Menus.Shop.ShopNormal;

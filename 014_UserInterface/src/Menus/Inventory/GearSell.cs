@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Logic;
 using Game;
 using UserInterface.Bridges.PlayerProfile;
 using Ixtarex.Engine.UI.Controls;

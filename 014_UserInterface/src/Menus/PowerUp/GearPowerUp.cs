@@ -12,7 +12,6 @@ using UserInterface.Bridges;
 using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using UserInterface.Bridges.PowerUp;
 using UserInterface.Bridges.PowerUp.VO;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;

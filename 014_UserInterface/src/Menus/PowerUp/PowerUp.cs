@@ -13,7 +13,6 @@ using UserInterface.Components;
 using UserInterface.Menus.Inventory;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Tutorial;
-using UserInterface.Bridges.Sound.Sounds;
 using UserInterface.Bridges.Sound;
 using UserInterface.Menus.PowerUp.Controls;
 using Ixtarex.Engine.UI.Flash.Display;

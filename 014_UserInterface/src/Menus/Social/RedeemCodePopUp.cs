@@ -6,7 +6,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using Ixtarex.Engine.UI.Flash.Events;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Game.Localization;
 using UserInterface.Bridges.MailBox;
 using UserInterface.Components;
 using UserInterface.Data;

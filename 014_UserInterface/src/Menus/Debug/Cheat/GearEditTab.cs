@@ -3,7 +3,6 @@ using Game;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Controls.CommonMisc;
-using UserInterface.Menus.Barrack.Gear;
 using UserInterface.Menus.Shop.Controls;
 using UserInterface.Utilities;
 

@@ -7,7 +7,6 @@ namespace UserInterface.Menus.GuildWar.Controls
     using System;
     using System.Collections.Generic;
     using UserInterface.Components;
-    using UserInterface.Components.Interfaces;
     using UserInterface.Controls.FreemiumBar.Controls;
     using UserInterface.Managers;
     using UserInterface.Utilities;

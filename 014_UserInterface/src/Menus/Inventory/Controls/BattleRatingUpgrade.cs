@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Util;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Utilities;

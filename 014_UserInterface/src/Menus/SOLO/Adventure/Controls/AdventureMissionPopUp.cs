@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Game.Localization;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
