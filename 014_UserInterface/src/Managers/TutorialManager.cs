@@ -12,7 +12,6 @@ using UserInterface.Controls.GenericAlert;
 using UserInterface.Controls.Tutorial;
 using UserInterface.Utilities;
 using Ixtarex.DeltaDNA;
-using Matchmaking;
 using UserInterface.Bridges.PlayerProfile.VO;
 using static Ixtarex.Engine.UI.Animation.Tween;
 

@@ -7,7 +7,6 @@ using UserInterface.Bridges.Mission;
 using UserInterface.Bridges.Mission.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
-using Ixtarex.Sequences;
 using UserInterface.Managers;
 
 namespace UserInterface.Bridges.Gacha

@@ -15,7 +15,6 @@ using UserInterface.Bridges.WorldSelection.VO;
 using UserInterface.Controls.GenericAlert;
 using Device = Game.Device;
 using Ixtarex.OnlinePlatform;
-using Ixtarex.Sequences;
 using static Game.GameMatchmakingComponent;
 using Console = Ixtarex.Util.Console;
 using FRIEND_STATUS = UserInterface.Bridges.Multiplayer.VO.FRIEND_STATUS;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Game;
 using UserInterface.Managers;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Bridges.PlayerProfile
 {

@@ -14,7 +14,6 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Managers;
 using Newtonsoft.Json;
 using Ixtarex.Engine;
-using Ixtarex.Templates;
 using static Game.PlayerProfileComponent;
 using MatcherPlayerProfileItem = Game.MatcherComponent.MatcherPlayerProfileItem;
 

@@ -8,7 +8,6 @@ using UserInterface.Bridges.Quest.VO;
 using UserInterface.Bridges.PlayerProfile;
 using UserInterface.Bridges.PlayerProfile.VO;
 using Ixtarex.Engine;
-using Ixtarex.Templates;
 
 namespace UserInterface.Bridges.Quest
 {

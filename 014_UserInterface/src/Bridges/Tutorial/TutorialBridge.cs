@@ -11,7 +11,6 @@ using System.Linq;
 using UserInterface.Controls;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Templates;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 

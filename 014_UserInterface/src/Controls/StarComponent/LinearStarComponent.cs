@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Controls.StarComponent
 {

@@ -31,7 +31,6 @@ using UserInterface.Controls.Mission;
 using UserInterface.CloudPopup.Controls;
 using UserInterface.Bridges.Insight;
 using Ixtarex.Engine.UI.Flash.Text;
-using Ixtarex.Sequences;
 using UserInterface.Loading;
 using static Ixtarex.Engine.UI.Animation.Tween;
 

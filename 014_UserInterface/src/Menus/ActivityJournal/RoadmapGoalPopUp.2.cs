@@ -13,7 +13,6 @@ using UserInterface.Bridges.PlayerProfile;
 using Game;
 using GfxConfiguration = Game.GfxConfigurationManager;
 using Ixtarex.Aspects;
-using Ixtarex.Templates;
 using UserInterface.Controls.CommonButtons;
 
 namespace UserInterface.Menus.ActivityJournal

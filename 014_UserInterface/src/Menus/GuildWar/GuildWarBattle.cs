@@ -16,7 +16,6 @@ using DataBridge;
 using System.Threading.Tasks;
 using GuildWarController = DataBridge.GuildWarController;
 using Ixtarex.Aspects;
-using Ixtarex.Engine.LocalAnubis;
 
 namespace UserInterface.Menus.GuildWar
 {

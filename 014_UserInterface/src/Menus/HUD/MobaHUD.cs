@@ -13,7 +13,6 @@ using UserInterface.Bridges.Sound;
 using UserInterface.Components;
 using UserInterface.Menus.HUD.Controls;
 using UserInterface.Utilities;
-using Ixtarex.Sequences;
 using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.HUD

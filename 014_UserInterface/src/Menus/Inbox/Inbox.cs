@@ -15,7 +15,6 @@ using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.CommonMisc;
 using Ixtarex.Engine.UI.Animation;
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.OnlinePlatform;
 namespace UserInterface.Menus.Inbox
 {
     public partial class Inbox : MenuBase

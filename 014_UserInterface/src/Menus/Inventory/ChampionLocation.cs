@@ -5,7 +5,6 @@ using Ixtarex.Engine.UI.Controls;
 using UserInterface.Components;
 using System.Collections.Generic;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

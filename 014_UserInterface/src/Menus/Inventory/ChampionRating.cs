@@ -5,7 +5,6 @@ using UserInterface.Bridges.PlayerProfile;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

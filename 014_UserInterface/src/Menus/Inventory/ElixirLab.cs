@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UserInterface.Components;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Menus.Inventory.Controls;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

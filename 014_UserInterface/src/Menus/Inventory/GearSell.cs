@@ -11,7 +11,6 @@ using UserInterface.Menus.Inventory.Controls;
 using Ixtarex.Engine;
 using Ixtarex.DeltaDNA;
 using System.Threading;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

@@ -1,6 +1,5 @@
 using Game;
 using UserInterface.Bridges.PlayerProfile.VO;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Inventory
 {

@@ -10,7 +10,6 @@ using UserInterface.Controls.AddOns;
 using UserInterface.Controls.Throbber;
 using UserInterface.Menus.Loading.Controls;
 using UserInterface.Utils;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.Loading {
 	/// <summary>

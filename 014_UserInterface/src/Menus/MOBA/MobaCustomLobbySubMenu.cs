@@ -14,7 +14,6 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Components;
     using UserInterface.Components.Assets;
     using UserInterface.Controls.Background;
-    using Ixtarex.OnlinePlatform;
 
     /// <summary>
     /// One roster row in the custom lobby, with profile, kick and switch buttons.

@@ -13,7 +13,6 @@ namespace UserInterface.Menus.MOBA
     using UserInterface.Events;
     using UserInterface.Utilities;
     using Ixtarex.Engine.UI.Controls;
-    using Ixtarex.OnlinePlatform;
     using static Ixtarex.Engine.UI.Animation.Tween;
 
     public partial class MobaInvitationPopUp : PopUpMenu

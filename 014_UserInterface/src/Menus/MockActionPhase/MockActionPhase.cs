@@ -12,7 +12,6 @@ using UserInterface.Controls.Behaviours;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.GenericAlert;
-using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Menus.MockActionPhase
 {

@@ -4,7 +4,6 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
-using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Menus.Setting
 {

@@ -8,7 +8,6 @@ using UserInterface.Bridges.Setting.VO;
 using UserInterface.Components;
 using Game.Tracking;
 using Ixtarex.Engine;
-using Ixtarex.Engine.LocalAnubis;
 
 namespace UserInterface.Menus.Setting
 {

@@ -6,7 +6,6 @@ using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.OnlinePlatform;
 
 namespace UserInterface.Menus.Setting
 {

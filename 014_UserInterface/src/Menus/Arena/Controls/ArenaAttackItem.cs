@@ -17,7 +17,6 @@ using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Data;
 using UserInterface.Managers;
 using Ixtarex.Engine;
-using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Arena.Controls
 {

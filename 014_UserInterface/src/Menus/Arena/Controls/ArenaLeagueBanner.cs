@@ -13,7 +13,6 @@ using UserInterface.Managers;
 using UserInterface.Menus.Arena;
 
 using Ixtarex.Engine.UI.Flash.Geom;
-using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Arena.Controls
 {

@@ -16,7 +16,6 @@ using UserInterface.Controls.CommonMisc;
 using UserInterface.Data;
 using UserInterface.Managers;
 using Ixtarex.Engine;
-using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Arena.Controls
 {

@@ -8,7 +8,6 @@ namespace UserInterface.Menus.GuildWar.Controls
     using UserInterface.Managers;
     using UserInterface.Components;
     using UserInterface.Utilities;
-    using Ixtarex.Sequences;
     
 	/// <summary>
 	/// List row with one clan member's contribution, wins, losses, level and reward. Bounds are

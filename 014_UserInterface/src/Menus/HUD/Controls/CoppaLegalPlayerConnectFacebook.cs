@@ -5,7 +5,6 @@ using Game;
 using Ixtarex.Util;
 using UserInterface.Components;
 using Ixtarex.Aspects;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.HUD.Controls
 {

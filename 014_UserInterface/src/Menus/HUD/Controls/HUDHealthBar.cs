@@ -12,7 +12,6 @@ namespace UserInterface.Menus.HUD.Controls
   using UserInterface.Components;
   using UserInterface.Controls.CommonMisc;
   using UserInterface.Utilities;
-  using Ixtarex.OnlinePlatform;
   using static Ixtarex.Engine.UI.Animation.Tween;
   using Rand = Ixtarex.Engine.Random;
 

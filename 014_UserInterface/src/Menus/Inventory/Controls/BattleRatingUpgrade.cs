@@ -9,7 +9,6 @@ using UserInterface.Utilities;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using UserInterface.Controls.FreemiumBar.Controls;
-using Ixtarex.Templates;
 using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Inventory.Controls

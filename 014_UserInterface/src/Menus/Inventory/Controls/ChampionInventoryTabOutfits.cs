@@ -14,7 +14,6 @@ using UserInterface.Controls.CommonMisc;
 using UserInterface.Controls.FreemiumBar.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Utilities;
-using Ixtarex.OnlinePlatform;
 using UserInterface.Managers;
 
 #endregion

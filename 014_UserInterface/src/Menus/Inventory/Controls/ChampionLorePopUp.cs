@@ -8,7 +8,6 @@ using Ixtarex.Util;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Components;
 using UserInterface.Utilities;
-using Ixtarex.OnlinePlatform;
 using UserInterface.Managers;
 using static Ixtarex.Engine.UI.Animation.Tween;
 

@@ -3,7 +3,6 @@ using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Assets;
 using UserInterface.Bridges.Lore.VO;
-using Ixtarex.Templates;
 
 namespace UserInterface.Menus.Loading.Controls {
 	public partial class LoadingHintSplash : Sprite {

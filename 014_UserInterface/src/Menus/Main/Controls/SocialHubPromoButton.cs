@@ -15,7 +15,6 @@ using Game;
 using Game.Util;
 using Ixtarex;
 using Ixtarex.Engine.UI.Controls;
-using Ixtarex.Sequences;
 using static Game.GameCrmComponent;
 using static Ixtarex.Engine.UI.Animation.Tween;
 

@@ -12,7 +12,6 @@ using System;
 using Flash = Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
-using Ixtarex.Sequences;
 
 namespace UserInterface.Menus.SOLO.Controls
 {

@@ -15,7 +15,6 @@ namespace UserInterface.Menus.SOLO.Controls
 {
 using Components;
 using Menus.Setting.Controls;
-using Ixtarex.Sequences;
 
 [FastAccess]
 internal partial class RushConfirmationPopUp : PopUpMenu
