@@ -5,6 +5,7 @@ using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Components;
 using UserInterface.Controls;
 using UserInterface.Managers;
+using Ixtarex.Engine.UI.Controls;
 
 namespace UserInterface.Menus.Setting
 {

@@ -1,11 +1,9 @@
 using Ixtarex.Engine;
-using Ixtarex.Engine.SNS;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Flash.Display;
 using Game;
 using Ixtarex.Util;
 using UserInterface.Components;
-using Ixtarex.Analytics;
 using Ixtarex.Aspects;
 
 namespace UserInterface.Menus.HUD.Controls

@@ -1,7 +1,6 @@
 using System;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Gl2d;
 using UserInterface.Assets;
 using UserInterface.Bridges.Lore.VO;
 
