@@ -92,6 +92,9 @@ namespace Ixtarex.Engine
         [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
         private static extern IntPtr CharacterDef_CreateCharacterDef_private(IntPtr bundle, int bundleSize, string filepath);
 
+        [DllImport("__Internal", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)]
+        private static extern IntPtr MorphemeSystemComponent_GetFormatedNetworkFilename(IntPtr self);
+
         public class PredictionData
         {
             internal int[] dataType;
@@ -207,18 +210,32 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// The character definition of the network file at filePath (its animations are read from
-        /// the same folder); null when native code cannot make one. A missing file gives an empty
-        /// network.
+        /// An empty definition; Init makes its native definition.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static CharacterDef FromNetworkFile(string filePath)
+        public CharacterDef()
         {
-            byte[] bundle = File.Exists(filePath) ? File.ReadAllBytes(filePath) : new byte[0];
+        }
+
+        /// <summary>
+        /// Makes the native definition from the network file of the morpheme system (its
+        /// animations are read from the same folder); false when native code cannot make one. A
+        /// missing file gives an empty network.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool Init(IntPtr morphemeSystem)
+        {
+            string networkFile = Marshal.PtrToStringAnsi(MorphemeSystemComponent_GetFormatedNetworkFilename(morphemeSystem));
+            string networkPath = Path.Combine(((Ixtarex.Sequences.IGame)GameApplication.Instance).GetDataPath(), networkFile);
+            byte[] bundle = File.Exists(networkPath) ? File.ReadAllBytes(networkPath) : new byte[0];
             IntPtr native;
             using (var pinned = new PinnedPointer(bundle))
-                native = CharacterDef_CreateCharacterDef_private(pinned.IntPtr, bundle.Length, filePath);
-            return native == IntPtr.Zero ? null : new CharacterDef(Path.GetDirectoryName(filePath), false, native);
+                native = CharacterDef_CreateCharacterDef_private(pinned.IntPtr, bundle.Length, networkPath);
+            if (native == IntPtr.Zero)
+                return false;
+            filePath = Path.GetDirectoryName(networkPath);
+            InitSelf(native, true);
+            return true;
         }
 
         /// <summary>
@@ -372,7 +389,8 @@ namespace Ixtarex.Engine
         }
         /// <summary>
         /// disposed is set before the Disposing handlers run, so a handler that calls Dispose again
-        /// returns at once.
+        /// returns at once. Native teardown is done on the main thread and is handed to it from any
+        /// other thread.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Dispose()
@@ -383,7 +401,10 @@ namespace Ixtarex.Engine
                 Action d = Disposing;
                 if (d != null) d();
 
-                CloseHandle();
+                if(System.Threading.Thread.CurrentThread == GameApplication.Instance.GameApplicationThread)
+                    CloseHandle();
+                else
+                    GameApplication.Instance.Context.Post(state => CloseHandle(), null);
                 GC.SuppressFinalize(this);
             }
         }

@@ -147,9 +147,8 @@ namespace Ixtarex.Engine {
             const string key = "AllNetworks";
             if (!networks.ContainsKey(key))
             {
-                string networkFile = Marshal.PtrToStringAnsi(MorphemeSystemComponent_GetFormatedNetworkFilename(self));
-                CharacterDef CharacterDefAllnetworks = CharacterDef.FromNetworkFile(System.IO.Path.Combine(((Ixtarex.Sequences.IGame)GameApplication.Instance).GetDataPath(), networkFile));
-                if (CharacterDefAllnetworks == null)
+                CharacterDef CharacterDefAllnetworks = new CharacterDef();
+                if (!CharacterDefAllnetworks.Init(self))
                     return false;
                 networks.Add(key, CharacterDefAllnetworks);
             }
