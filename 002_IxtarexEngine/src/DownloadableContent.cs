@@ -41,11 +41,7 @@ namespace Ixtarex.Engine
         private HashSet<string> m_filesOpen;
         private bool m_listFileOpen;
         private const string m_fileOpenListName = "filesOpen.txt";
-        /// <summary>
-        /// The game's server is the services' environment switcher, so GameApplication.Instance
-        /// must already exist when one is made.
-        /// </summary>
-        private string m_serverAddress = GameApplication.Instance.Args.EnvironmentSwitcherUrl + "/update/";
+        private string m_serverAddress = GameApplication.s_GAME_SERVER_URL + "/update/";
         private const string m_localJsonName = "fileList.json";
         private const string m_serverJsonName = "serverFileList.json";
         private const int m_maxRetries = 5;
@@ -102,7 +98,7 @@ namespace Ixtarex.Engine
                 m_downloadableContentEnabled = false;
                 // On first run the address is reset to the built-in server and the remote list
                 // version is fetched, while DLC stays off.
-                m_serverAddress = GameApplication.Instance.Args.EnvironmentSwitcherUrl + "/update/";
+                m_serverAddress = GameApplication.s_GAME_SERVER_URL + "/update/";
                 FileSystemDLC.SetAssetsAddress(m_serverAddress);
                 FileSystemDLC.CheckRemoteVersion("serverFileList.json", m_serverAddress + "serverFileList.json", DownloadDelegate);
             }

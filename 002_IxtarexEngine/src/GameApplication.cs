@@ -1633,6 +1633,13 @@ namespace Ixtarex.Engine
 		{ [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
 		/// <summary>
+		/// The game's server: the services' environment switcher the application was started
+		/// with, so the application must already exist when it is read.
+		/// </summary>
+		public static string s_GAME_SERVER_URL
+		{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Instance.Args.EnvironmentSwitcherUrl; } }
+
+		/// <summary>
 		/// The string is copied into a temporary native buffer for the length of the call, so the
 		/// engine sees a snapshot of the value.
 		/// </summary>
