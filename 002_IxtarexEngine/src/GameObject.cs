@@ -188,6 +188,24 @@ namespace Ixtarex.Engine {
 		[DllImport("__Internal", EntryPoint = "GameObject_GetLocalScale_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
 		private static extern void GameObject_GetLocalScale_private(IntPtr self, IntPtr ret);
 
+		[DllImport("__Internal", EntryPoint = "GameObject_SetPositionOffset_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
+		private static extern void GameObject_SetPositionOffset_private(IntPtr self, IntPtr value);
+
+		[DllImport("__Internal", EntryPoint = "GameObject_GetPositionOffset_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
+		private static extern void GameObject_GetPositionOffset_private(IntPtr self, IntPtr ret);
+
+		[DllImport("__Internal", EntryPoint = "GameObject_SetRotationOffset_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
+		private static extern void GameObject_SetRotationOffset_private(IntPtr self, IntPtr value);
+
+		[DllImport("__Internal", EntryPoint = "GameObject_GetRotationOffset_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
+		private static extern void GameObject_GetRotationOffset_private(IntPtr self, IntPtr ret);
+
+		[DllImport("__Internal", EntryPoint = "GameObject_SetScaleOffset_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
+		private static extern void GameObject_SetScaleOffset_private(IntPtr self, IntPtr value);
+
+		[DllImport("__Internal", EntryPoint = "GameObject_GetScaleOffset_private", CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.NoInlining)] 
+		private static extern void GameObject_GetScaleOffset_private(IntPtr self, IntPtr ret);
+
 		/// <summary>
 		/// U1 makes the bool cross as a single byte; the default marshalling for bool is four
 		/// bytes, so removing the attribute would make the native side read the wrong width.
@@ -1183,6 +1201,51 @@ namespace Ixtarex.Engine {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set {
 				LocalScale_private = value;
+			}
+		}
+
+		[Browsable(false), TemplateIgnore]
+		[Description("Object translation offset, applied by the engine on top of its local transform.")]
+		public unsafe Vector3 PositionOffset {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 value;
+				GameObject_GetPositionOffset_private(self, (IntPtr)(&value));
+				return value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set {
+				GameObject_SetPositionOffset_private(self, (IntPtr)(&value));
+			}
+		}
+
+		[Browsable(false), TemplateIgnore]
+		[Description("Object rotation offset, applied by the engine on top of its local transform.")]
+		public unsafe Quaternion RotationOffset {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Quaternion value;
+				GameObject_GetRotationOffset_private(self, (IntPtr)(&value));
+				return value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set {
+				GameObject_SetRotationOffset_private(self, (IntPtr)(&value));
+			}
+		}
+
+		[Browsable(false), TemplateIgnore]
+		[Description("Object scale offset, applied by the engine on top of its local transform.")]
+		public unsafe Vector3 ScaleOffset {
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get {
+				Vector3 value;
+				GameObject_GetScaleOffset_private(self, (IntPtr)(&value));
+				return value;
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set {
+				GameObject_SetScaleOffset_private(self, (IntPtr)(&value));
 			}
 		}
 

@@ -263,13 +263,16 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
-        /// Restores the saved parent and makes sure a native object exists; an
+        /// Restores the saved parent, clears the offsets and makes sure a native object exists; an
         /// existing handle is kept.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void OnGameObjectChanged(object sender, EventArgs e)
         {
             GameObject.Parent = savedParent;
+            GameObject.PositionOffset = new Vector3();
+            GameObject.RotationOffset = new Quaternion();
+            GameObject.ScaleOffset = new Vector3(1.0f);
             ConstructNative(((INativeReference)GameObject).Self);
             savedParent = null;
         }

@@ -152,6 +152,18 @@ namespace Ixtarex.Engine
             this.Z = z;
         }
 
+        /// <summary>
+        /// New instance vector with the same value in every coordinate
+        /// </summary>
+        /// <param name="value">float x, y and z</param>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Vector3(float value)
+        {
+            this.X = value;
+            this.Y = value;
+            this.Z = value;
+        }
+
         #endregion
 
         #region Methods

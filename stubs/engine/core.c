@@ -208,6 +208,8 @@ typedef struct GameObject {
     uint8_t enabled;
     Vector3 position, scale;
     Quaternion rotation;
+    Vector3 positionOffset, scaleOffset;
+    Quaternion rotationOffset;
 } GameObject;
 
 static Vector3 cross(Vector3 a, Vector3 b) { return (Vector3){ a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x }; }
@@ -257,6 +259,8 @@ void *GameObject_Construct(void)
     object->enabled = 1;
     object->scale = (Vector3){ 1, 1, 1 };
     object->rotation = (Quaternion){ 0, 0, 0, 1 };
+    object->scaleOffset = (Vector3){ 1, 1, 1 };
+    object->rotationOffset = (Quaternion){ 0, 0, 0, 1 };
     return object;
 }
 
@@ -278,6 +282,12 @@ void GameObject_SetLocalRotation_private(void *self, const Quaternion *value) { 
 void GameObject_GetLocalRotation_private(void *self, Quaternion *ret) { *ret = ((GameObject *)self)->rotation; }
 void GameObject_SetLocalScale_private(void *self, const Vector3 *value) { ((GameObject *)self)->scale = *value; }
 void GameObject_GetLocalScale_private(void *self, Vector3 *ret) { *ret = ((GameObject *)self)->scale; }
+void GameObject_SetPositionOffset_private(void *self, const Vector3 *value) { ((GameObject *)self)->positionOffset = *value; }
+void GameObject_GetPositionOffset_private(void *self, Vector3 *ret) { *ret = ((GameObject *)self)->positionOffset; }
+void GameObject_SetRotationOffset_private(void *self, const Quaternion *value) { ((GameObject *)self)->rotationOffset = *value; }
+void GameObject_GetRotationOffset_private(void *self, Quaternion *ret) { *ret = ((GameObject *)self)->rotationOffset; }
+void GameObject_SetScaleOffset_private(void *self, const Vector3 *value) { ((GameObject *)self)->scaleOffset = *value; }
+void GameObject_GetScaleOffset_private(void *self, Vector3 *ret) { *ret = ((GameObject *)self)->scaleOffset; }
 
 void GameObject_GetWorldPosition_private(void *self, Vector3 *ret)
 {
