@@ -562,6 +562,7 @@ namespace Ixtarex.Engine.UI.Flash.Display
                 this.OnAdvancingChanged();
                 if (this.stage != null)
                 {
+                    this.Stage.InvalidateView();
                     if (this.addedToStage != null)
                     {
                         this.addedToStage(this, EventArgs.Empty);

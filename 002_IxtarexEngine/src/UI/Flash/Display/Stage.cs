@@ -112,6 +112,15 @@ namespace Ixtarex.Engine.UI.Flash.Display
             mStageResizedDelegate?.Invoke(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// The stage's view is drawn again in full: its cached content and bounds are marked
+        /// stale.
+        /// </summary>
+        public void InvalidateView()
+        {
+            InvalidateCache();
+        }
+
         internal void OnHierarchyChanged(DisplayObject displayObject, bool added)
         {
             mHierarchyChangedDelegate?.Invoke(this, new HierarchyChangedEventArgs(displayObject, added));
