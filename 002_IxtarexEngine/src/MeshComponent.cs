@@ -512,6 +512,12 @@ namespace Ixtarex.Engine
         [return: MarshalAs(UnmanagedType.U1)]
         private static extern bool MeshComponent_GetDepthTestEnable(IntPtr self);
 
+        [DllImport("__Internal", EntryPoint = "MeshComponent_SetRenderLayer_private", CallingConvention = CallingConvention.Cdecl)]
+        private static extern void MeshComponent_SetRenderLayer_private(IntPtr self, int value);
+
+        [DllImport("__Internal", EntryPoint = "MeshComponent_GetRenderLayer_private", CallingConvention = CallingConvention.Cdecl)]
+        private static extern int MeshComponent_GetRenderLayer_private(IntPtr self);
+
         [DllImport("__Internal", EntryPoint = "MeshComponent_GetStaticallyBatchable_private", CallingConvention = CallingConvention.Cdecl)]
         [return: MarshalAs(UnmanagedType.U1)]
         private static extern bool MeshComponent_GetStaticallyBatchable_private(IntPtr self, [MarshalAs(UnmanagedType.U1)] bool batchSkinnedMesh);
@@ -743,6 +749,22 @@ namespace Ixtarex.Engine
           set
           {
             MeshComponent_SetDepthTestEnable(((INativeReference)this).Self, value);
+          }
+        }
+
+        /// <summary>
+        /// The render-layer flags of the mesh, kept by native code and read again on each get.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public RenderLayer RenderLayer
+        {
+          get
+          {
+            return new RenderLayer(MeshComponent_GetRenderLayer_private(((INativeReference)this).Self));
+          }
+          set
+          {
+            MeshComponent_SetRenderLayer_private(((INativeReference)this).Self, value.Flags);
           }
         }
 

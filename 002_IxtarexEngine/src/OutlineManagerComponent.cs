@@ -183,6 +183,18 @@ namespace Ixtarex.Engine
     // Additional outline setup, including materials setup
     void SetupMaterials (MeshComponent mesh, SOutlineInfo info, bool enable)
     {
+      SetupRenderLayers (mesh, enable);
+    }
+
+    // Setup mesh render layers
+    static void SetupRenderLayers (MeshComponent mesh, bool enable)
+    {
+      RenderLayer renderLayer = mesh.RenderLayer;
+      // Lightmap compositing is switched off both when enabling and disabling. Only the write bit
+      // follows enable.
+      renderLayer.EnableStencilOutlineCompositingLightMap = false;
+      renderLayer.EnableWriteStencilOutlineCompositingBit = enable;
+      mesh.RenderLayer = renderLayer;
     }
 
     #endregion
