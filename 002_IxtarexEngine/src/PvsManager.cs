@@ -118,7 +118,13 @@ namespace Ixtarex.Engine
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnBeforeRender(RenderInfo renderInfo)
         {
-
+            // The box is drawn only while ShowViewBox is set. Each draw reads the view box again
+            // through the unmanaged round trip in ViewBox.
+            if (m_ShowViewBox)
+            {
+                AxisBox3 viewBox = ViewBox;
+                DrawDebug.DrawAABB(viewBox.Min, viewBox.Max, Color.White);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
