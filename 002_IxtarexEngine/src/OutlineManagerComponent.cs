@@ -216,8 +216,15 @@ namespace Ixtarex.Engine
     Dictionary<MeshComponent, SOutlineInfo> OutlinedMeshes = new Dictionary<MeshComponent, SOutlineInfo>();
 
     static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+    const int _SerializableLevel=1;
     void IFastAccess.SetFastValue(int token,int level,object value)
     {
+      // Higher levels are only recorded. Lower levels are not forwarded anywhere.
+      if((level>_SerializableLevel))
+      {
+        __FastAccessMap[new FastTokenKey(token,level)]=0;return;
+      }
+
     }
     #endregion
   };
