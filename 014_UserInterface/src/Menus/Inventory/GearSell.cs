@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Logic;
 using Game;
-using Utils;
 using UserInterface.Bridges.PlayerProfile;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
