@@ -480,6 +480,20 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public Dictionary<string, SocialChest> SocialChests { private get; set; }
 
+        /// <summary>
+        /// Why the profile's objects were marked dirty since it was loaded, oldest first.
+        /// </summary>
+        public List<DirtyReason> DirtyReason { get; } = new List<DirtyReason>();
+
+        /// <summary>
+        /// Marks an object of the profile changed: the profile property holding it (Heroes for a
+        /// hero, else PendingRewardChoices) goes into the profile's section, to be saved.
+        /// </summary>
+        private void AddDirtyObject(object item)
+        {
+            OnPropertyChanged(item is HeroDef ? nameof(Heroes) : nameof(PendingRewardChoices));
+        }
+
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public SynchronizationFriendlyList<PendingRewardChoice> PendingRewardChoices { private get; set; }
 
@@ -658,6 +672,19 @@ namespace Game
         public void AddCalendarDefinition(DailyLoginRewardComponent dailyLoginRewardComponent)
         {
 
+        }
+    }
+
+    /// <summary>
+    /// One reason the player's profile was marked dirty.
+    /// </summary>
+    public class DirtyReason
+    {
+        public string Reason { get; private set; }
+
+        public DirtyReason(string reason)
+        {
+            Reason = reason;
         }
     }
 }
