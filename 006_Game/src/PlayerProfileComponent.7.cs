@@ -492,6 +492,18 @@ namespace Game
         }
 
 
+		/// <summary>
+		/// Saves the profile online now (its section, through the profile's own SaveAsync), counts
+		/// the transactions since anew and sets the next auto-save time.
+		/// </summary>
+		[MethodImplAttribute(MethodImplOptions.NoInlining)]
+		private void SaveOnline()
+		{
+			_ = SaveAsync(CancellationToken.None);
+			TransactionCountSinceLastSave = 0;
+			ResetAutoSaveTimer();
+		}
+
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Save Online")]
         public void _SaveOnline()
