@@ -494,14 +494,22 @@ namespace Game
 
 		/// <summary>
 		/// Saves the profile online now (its section, through the profile's own SaveAsync), counts
-		/// the transactions since anew and sets the next auto-save time.
+		/// the transactions since anew, sets the next auto-save time and reports ProfileSaved.
 		/// </summary>
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
-		private void SaveOnline()
+		private async void SaveOnline()
 		{
-			_ = SaveAsync(CancellationToken.None);
 			TransactionCountSinceLastSave = 0;
 			ResetAutoSaveTimer();
+			try
+			{
+				await SaveAsync(CancellationToken.None);
+				ProfileSaved?.Invoke(this, EventArgs.Empty);
+			}
+			catch (Exception ex)
+			{
+				Log.Error("The profile could not be saved online: " + ex.Message);
+			}
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -530,14 +538,14 @@ namespace Game
 		public void _ResetProfile()
         {
             ResetProfile();
-            profileSavedEvent();
+            ProfileSaved?.Invoke(this, EventArgs.Empty);
         }
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Reset LootTableCurrentIndexes")]
 		public void _ResetLootTableCurrentIndexes()
 		{
 			loottableCurrentIndexes.Clear();
-			profileSavedEvent();
+			ProfileSaved?.Invoke(this, EventArgs.Empty);
 		}
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1367,7 +1375,7 @@ namespace Game
 
 			// A session left over from an external link, where the last storage is not typeToSync,
 			// is transferred instead of starting a second login.
-			if (opc.Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != typeToSync && (localTempData.localLastSystem == CloudSaveHelper.Name || localTempData.localLastStorage == region))
+			if (Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != typeToSync && (localTempData.localLastSystem == CloudSaveHelper.Name || localTempData.localLastStorage == region))
 			{
 				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.OnlineStorageName == region)
 				{
@@ -1381,7 +1389,7 @@ namespace Game
 
 			// A second session is linked only when there is a last storage other than typeToSync
 			// and no current session.
-			if (string.IsNullOrEmpty(lastStorage) || (lastStorage == typeToSync) || opc.Session != null)
+			if (string.IsNullOrEmpty(lastStorage) || (lastStorage == typeToSync) || Session != null)
 				return;
 			communicator.LinkSecondSession();
 		}
