@@ -848,6 +848,13 @@ namespace Game
         }
 
         /// <summary>
+        /// The rewards of a claimed ritual milestone.
+        /// </summary>
+        public class ClaimedRitualMilestoneRewards : UserInterfaceRequestResponse
+        {
+        }
+
+        /// <summary>
         /// An unclaimed milestone reward of an event, as shown to the player.
         /// </summary>
         public class EventMilestoneRewardsViewModel
