@@ -327,7 +327,7 @@ namespace Game
 
         public SpendingEventDataState GetSpendingEvent(GameTimeLimitedEventData evt)
         {
-            List<SpendingEventDataState> spendingEventList = _SpendingEventsList;
+            List<SpendingEventDataState> spendingEventList = SpendingEventStates;
             // Returns null when either the list or the event is null, rather than throwing.
             if (spendingEventList == null || evt == null)
             {
@@ -517,7 +517,7 @@ namespace Game
         {
             SynchronizeInternal();
 
-            Ixtarex.OnlinePlatform.Session session = OnlinePlatformManager.GetActiveSession();
+            Ixtarex.OnlinePlatform.Session session = Session;
 
             VoteData reqData = new VoteData();
             reqData.id = setId;
@@ -579,7 +579,7 @@ namespace Game
         {
             SynchronizeInternal();
 
-            Ixtarex.OnlinePlatform.Session session = OnlinePlatformManager.GetActiveSession();
+            Ixtarex.OnlinePlatform.Session session = Session;
 
             RefreshHeroesVoteData reqData = new RefreshHeroesVoteData();
 
@@ -840,11 +840,45 @@ namespace Game
         public class FedRitualRequestData
         {
             public string ritualId;
+            public List<int> ddnaRitualStarterConsumedHeroIDs;
 
             public FedRitualRequestData(string ritualId)
             {
                 this.ritualId = ritualId;
             }
+
+            public FedRitualRequestData(string ritualId, List<int> ddnaRitualStarterConsumedHeroIDs) : this(ritualId)
+            {
+                this.ddnaRitualStarterConsumedHeroIDs = ddnaRitualStarterConsumedHeroIDs;
+            }
+        }
+
+        /// <summary>
+        /// A change of a hero's properties: its lock, and whether it becomes the player's
+        /// representative / lent hero.
+        /// </summary>
+        public class HeroPropertiesRequestData
+        {
+            public int heroId;
+            public bool isLocked;
+            public bool setHeroRep;
+            public bool setHeroLending;
+
+            public HeroPropertiesRequestData(int heroId, bool isLocked, bool setHeroRep, bool setHeroLending)
+            {
+                this.heroId = heroId;
+                this.isLocked = isLocked;
+                this.setHeroRep = setHeroRep;
+                this.setHeroLending = setHeroLending;
+            }
+        }
+
+        /// <summary>
+        /// The reply to a hero vote request: the vote's result.
+        /// </summary>
+        public class HeroVoteRequestResponse : UserInterfaceRequestResponse
+        {
+            public VoteResult voteResult;
         }
 
         /// <summary>
