@@ -537,24 +537,24 @@ namespace Game
             string data = null;
 
             // loop until we get final response
-            string webResponseURLStr = session.baseUrl + "/client-api/web-response";
+            string webResponseURLStr = "/client-api/web-response";
 
             // Posts the serialized vote message to the web-response endpoint until a non-null body
             // comes back, waiting 2 seconds between tries. The loop has no attempt limit; only the
             // token passed to Send and to the delay can stop it.
             while (true)
             {
-                Request webRequest = new Request(RequestType.Post, webResponseURLStr, content, 20);
-                string webResponseText = await webRequest.Send(ct);
+                FedRequestMessage webRequest = new FedRequestMessage(System.Net.Http.HttpMethod.Post, webResponseURLStr) { Content = content };
+                JToken webResponseText = (await session.Federation.SendAsync(session, webRequest, ct)).Token;
 
                 if (webResponseText != null)
                 {
-                    FedWebResponse webResponseObject = JsonConvert.DeserializeObject<FedWebResponse>(webResponseText);
+                    FedWebResponse webResponseObject = webResponseText.ToObject<FedWebResponse>();
                     data = webResponseObject.data;
                     break;
                 }
 
-                await TaskUtils.DelaySeconds(GameServices.Instance, 2.0f, ct);
+                await Task.Delay(TimeSpan.FromSeconds(2.0f), ct);
             };
 
             VoteResultResponse webResponse = null;
@@ -597,7 +597,7 @@ namespace Game
                 // if null then wait for two seconds for server to process
                 if (data == null)
                 {
-                    await TaskUtils.DelaySeconds(GameServices.Instance, 2.0f);
+                    await Task.Delay(TimeSpan.FromSeconds(2.0f));
                 }
 
             } while (data == null);
@@ -854,6 +854,25 @@ namespace Game
         }
 
         /// <summary>
+        /// The web-response endpoint's reply: the final result of a request, as JSON text, once
+        /// the server has it.
+        /// </summary>
+        public class FedWebResponse
+        {
+            public string data;
+        }
+
+        /// <summary>
+        /// Asks the web-response endpoint once for the final result of the last request: its data,
+        /// or null while the server is still processing it.
+        /// </summary>
+        private async Task<string> RequestToServer(Ixtarex.OnlinePlatform.Session session, CancellationToken ct)
+        {
+            JToken body = (await session.Federation.SendAsync(session, new FedRequestMessage(System.Net.Http.HttpMethod.Post, "/client-api/web-response"), ct)).Token;
+            return body == null || body.Type == JTokenType.Null ? null : body.ToObject<FedWebResponse>().data;
+        }
+
+        /// <summary>
         /// A change of a hero's properties: its lock, and whether it becomes the player's
         /// representative / lent hero.
         /// </summary>
@@ -959,7 +978,7 @@ namespace Game
         /// </summary>
         private static FedRequestMessage PlayerRequestMessage(RequestType type, object data)
         {
-            FedRequestMessage message = new FedRequestMessage(HttpMethod.Post, "/player/" + type.ToString().ToLowerInvariant());
+            FedRequestMessage message = new FedRequestMessage(System.Net.Http.HttpMethod.Post, "/player/" + type.ToString().ToLowerInvariant());
             message.AddJson(data);
             return message;
         }
