@@ -517,6 +517,8 @@ namespace Game
             set
             {
                 muteSounds = value;
+                // Unmuting restores masterVolume, the value last stored through MasterVolume.
+                VoxManager.SetGroupVolume("Master", muteSounds ? 0 : masterVolume);
             }
         }
 
@@ -531,6 +533,7 @@ namespace Game
                 // While muted, the stored volume itself becomes 0, so it stays 0 after unmuting.
                 // The three volumes below behave the same way.
                 masterVolume = muteSounds ? 0 : value;
+                VoxManager.SetGroupVolume("Master", masterVolume);
             }
         }
 
@@ -540,6 +543,7 @@ namespace Game
             set
             {
                 uiVolume = muteSounds ? 0 : value;
+                VoxManager.SetGroupVolume("UI", uiVolume);
             }
         }
 
@@ -549,6 +553,7 @@ namespace Game
             set
             {
                 characterSkillVolume = muteSounds ? 0 : value;
+                VoxManager.SetGroupVolume("CharacterSkill", characterSkillVolume);
             }
         }
 
@@ -558,6 +563,7 @@ namespace Game
             set
             {
                 environmentVolume = muteSounds ? 0 : value;
+                VoxManager.SetGroupVolume("Environment", environmentVolume);
             }
         }
         #endregion
