@@ -201,7 +201,7 @@ namespace Game
 			// JoinGroupPlayTeamRoom sets it back to true.
 			if (!canAcceptInvite)
 			{
-				HudComponent.Get().SetMessage(World.Localization.Get("MatchMakingInviteRefusedInviteInProgress"), null, null, null, null);
+				HudComponent.Get().ShowErrorMessage(World.Localization.Get("MatchMakingInviteRefusedInviteInProgress"));
 				newData["answer"] = ((int)GroupInviteFriendStatus.Declined);
 				SendGroupPlayInvitationAnswer(null, null, newData);
 				return;
@@ -224,8 +224,8 @@ namespace Game
 			friendFedId = (string)messageData["data"]["fedId"];
 
 
-			Log.Info("invite auto declined because hud is showing a popup " + (isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
-			if ((isInMultiplayer || (HudComponent.Get() != null && HudComponent.Get().IsModalActive())) && (LoadProjectComponent == null ||  !LoadProjectComponent.gameObject.activeSelf))
+			Log.Info("invite auto declined because hud is showing a popup " + isInMultiplayer + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
+			if (isInMultiplayer && (LoadProjectComponent == null ||  !LoadProjectComponent.gameObject.activeSelf))
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
@@ -279,8 +279,6 @@ namespace Game
 					if (token.IsCancellationRequested)
 						return;
 					// Stops the countdown when the box for this same sender was closed by hand.
-					if (HudComponent.Get().GetInviteMessageBoxManuallyClosedFlag() && friendFedId.Equals((string)(messageData["data"]["fedId"])))
-						return;
 					timesMaxRetry--;
 				}
 
@@ -295,7 +293,6 @@ namespace Game
 				CurrentGroupPlayTeamRoomID = null;
 				gameMatchmaking.CurrentGroupPlayTeamID = null;
 			
-				HudComponent.ReleaseMobaChampionBadgedInviteLock();
 
 
 				JObject declineAnswerData = new JObject();
@@ -320,7 +317,6 @@ namespace Game
 
 			// The box receives groupPlayAutoDeclineDelaySec, which is independent of the countdown
 			// computed above.
-			HudComponent.Get().ShowCaptainInviteMessagebox(messageData, groupPlayAutoDeclineDelaySec, CutscenesManager.GetInstance().IsCaptainTierHigherOrEqual(5));
 			// The invitation uid is cleared right away when retryLevel is 0 or less.
 			if((int)RetryScriptableConfigEntry.retryLevel <= 0)
 				ClearCurrentGroupPlayInvitationUID();
@@ -377,7 +373,6 @@ namespace Game
 			// The invite lock is released and the invite box closed before the same-room check, so
 			// a repeated join still closes them.
 			DisableForAnimationDurationSec();
-			HudComponent.Get().ShowInviteMessagebox(null, null);
 
 			// Joining the room already held does nothing more.
 			if (CurrentGroupPlayTeamRoomID == roomId)
@@ -419,7 +414,7 @@ namespace Game
 			// An empty room id shows the room-not-found popup and joins nothing.
 			if (string.IsNullOrEmpty(roomId))
 			{
-				HudComponent.Get()?.AskErrorPopup(BoxID.GROUP_PLAY_ROOM_NOT_FOUND);
+				HudComponent.Get()?.OnShowErrorPopup?.Invoke(null, World.Localization.Get("GROUP_PLAY_ROOM_NOT_FOUND"), true, null);
 				return;
 			}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Ixtarex.Logs;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Util;
@@ -22,6 +23,58 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowDummyRoom()
 		{
+		}
+
+		/// <summary>
+		/// Sets the client up for the friend's invitation just taken: the UI is told an invite was received.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void MachingFriendSetup()
+		{
+			GroupPlayRoomInviteReceived?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Drops the pending invitation (its sender's fedId), so other invites are taken again.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ClearCurrentGroupPlayInvitationUID()
+		{
+			friendFedId = null;
+		}
+
+		/// <summary>
+		/// Takes no invite while the invite box's closing animation plays (animationDelay ms).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private async void DisableForAnimationDurationSec()
+		{
+			canAcceptInvite = false;
+			if (animationDelay > 0)
+				await Task.Delay(animationDelay);
+			canAcceptInvite = true;
+		}
+
+		/// <summary>
+		/// Once the match room is joined and the engine is ready, the multiplayer match starts.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InternalJoinMatchRoom()
+		{
+			StartMultiplayer();
+		}
+
+		/// <summary>
+		/// Asks the server for the id of the player's team room.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private async Task<string> RequestTeamRoomID()
+		{
+			MultiplayerComponent mcmp = MultiplayerComponent.Get();
+			if (mcmp == null)
+				return null;
+			JObject response = await mcmp.SendRequestAsync(new JObject(), "requestTeamRoomId");
+			return (string)response?["roomId"];
 		}
 	}
 }
