@@ -537,7 +537,7 @@ namespace Game
 			// have been set.
 			gameMatchmaking.matchingResultReceived -= GameMatchmaking_matchingResultReceived;
 			gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
-			Federation.DatacenterChanged -= Federation_DatacenterChanged;
+			Authentication.Session.Federation.DatacenterChanged -= Federation_DatacenterChanged;
 		}
 
 		/// <summary>
@@ -603,7 +603,7 @@ namespace Game
 				// For any other exception, try a transaction to World.NONE. On success, load NONE,
 				// then move on to MainMenu only if the current level is "Loading".
 				LoadLevelTransactionResult res = await LoadLevelTransactionAsync(World.NONE, null, false);
-				if (!res.IsError)
+				if (res.Status != UserInterfaceRequestResponse.RequestStatus.Failure)
 				{
 					World.LoadLevel(World.NONE);
 
@@ -1001,7 +1001,7 @@ namespace Game
 			request["password"] = PlayerProfileComponent.ObfuscateAccountIntegrityKey;
 			request["sig"] = NewsFeedsComponent.debugKey;
 
-			request["fed"] = (Federation.CurrentProfile != null) ? Federation.CurrentProfile.FedPid : "";
+			request["fed"] = (PlayerProfileComponent.Instance != null) ? PlayerProfileComponent.Instance.FedId.Username : "";
 			request["reason"] = "DebugPingManual";
 			// Both timestamps are cast to int and sent as strings.
 			request["clientTimestamp"] = ((int)UserAccountComponent.ClientTimeAdjustedBySteamTime).ToString();
@@ -1074,7 +1074,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDeactivate()
         {
-            Session.Dispose();
+            Authentication.Session?.Close();
 		}
 
 		#region MigUI Popup
@@ -1094,26 +1094,26 @@ namespace Game
 		{
 			// Saved before the text is built; BanRemainingTime is read after this call.
 			BanInfo.Save(from);
-			string msg = LocalizationComponent.GetInstance().GetValue(Localize("Online_Popup_BANNED1"));
+			string msg = World.Localization.Get("Online_Popup_BANNED1");
 			// With no ban info, the message is the generic BANNED1 text alone.
 			if (from != null)
 			{
 				if (from.Type == MIG.BanStatus.ON_DEMAND)
 				{
 					// On-demand bans replace the message instead of appending to it.
-					msg = Localize("BannedOnDemand");
+					msg = World.Localization.Get("BannedOnDemand");
 				}
 				else
 				{
 					// Permanent and Unknown durations use the 2a text; any other duration uses the
 					// 2b text. "%{time}" is then replaced by the remaining time, and Replace
 					// changes nothing if the text has no such placeholder.
-					msg += from.Duration == MIG.BanDuration.Permanent || from.Duration == MIG.BanDuration.Unknown ? LocalizationComponent.GetInstance().GetValue(Localize("Online_Popup_BANNED2a")) : LocalizationComponent.GetInstance().GetValue(Localize("Online_Popup_BANNED2b"));
+					msg += from.Duration == MIG.BanDuration.Permanent || from.Duration == MIG.BanDuration.Unknown ? World.Localization.Get("Online_Popup_BANNED2a") : World.Localization.Get("Online_Popup_BANNED2b");
 					msg = msg.Replace("%{time}", BanInfo.BanRemainingTime);
-					if (!string.IsNullOrEmpty(from.Reason))
+					if (!string.IsNullOrEmpty(from.TextId))
 					{
 						// The reason goes on its own line after the localized label.
-						msg += " " + LocalizationComponent.GetInstance().GetValue(Localize("HackSuspendReason")) + "\n" + from.Reason;
+						msg += " " + World.Localization.Get("HackSuspendReason") + "\n" + from.TextId;
 					}
 				}
 			}
@@ -1482,7 +1482,7 @@ namespace Game
 				LoadLevelTransactionResult res = await LoadLevelTask;
 
 				// A failed level load leaves the state at None, so a later call can start again.
-				if (res.IsError)
+				if (res.Status == UserInterfaceRequestResponse.RequestStatus.Failure)
 					return;
 
 				// Set only after the level has loaded without error.
