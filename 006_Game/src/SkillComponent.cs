@@ -11,8 +11,6 @@ using System.ComponentModel;
 using Ixtarex.Logs;
 using Game.Components;
 using Game.Util;
-using Buff = Game.Status.Buff;
-using Deferred = Ixtarex.Engine.GameDatabase.Deferred;
 using System.Linq;
 
 namespace Game
@@ -300,7 +298,7 @@ namespace Game
 				// access retries, and it needs both an ID and the database.
 				if (_skillUp == null && !string.IsNullOrEmpty(_skillID) && gameDatabase != null)
 				{
-					_skillUp = gameDatabase.Get<SkillUpComponent>(new Deferred(_skillID)).Object;
+					_skillUp = GameObject.GetComponent<SkillUpComponent>(true);
 				}
 
 				return _skillUp;
@@ -1129,18 +1127,8 @@ namespace Game
 				}
 				else
 				{
-					// Starts from the base cooldown and adds every AddCharacterSkillCooldown
-					// status magnitude, which may be negative. Base 10 with statuses +2 and -4
-					// gives 8.
+					// Starts from the base cooldown.
 					var effectiveCooldown = EffectiveCooldown;
-
-					if (Game.Application.CheckStatus(GameObject, Buff.Id.AddCharacterSkillCooldown, out var statuses))
-					{
-						foreach (var status in statuses)
-						{
-							effectiveCooldown += status.Magnitude;
-						}
-					}
 
 					// A total at or below zero stores zero for both timer and end time, never a
 					// negative value.

@@ -298,8 +298,6 @@ namespace Game
         /// </summary>
         void UpdateSkill(SkillComponent skill, InputAction skillInput)
         {
-            using (new LogContext(GameObject))
-            using (new ProfilingContext(P_SKILLS.P_SKILLMANAGER))
             {
                 if (skillInput == null)
                     skill.UpdateSkill();
@@ -320,24 +318,24 @@ namespace Game
                     {
                         // start use skill (sound only) concurently with targeting
                         if (skill.IsThreat)
-                            SND.Play2(">> <Skill=" + skill.SkillID + "> <SOUND=targetSelected>", GameObject);
+                            skill.SkillSound.PlayLoopingSoundOnObject("targetSelected", GameObject);
 
                         // skill charge sound (new sound asset on Characters>>PC_skills and 
                         // this auto sound trigger if skill with charge animation is selected with the same skill sound 
                         // that is also used to charge the pet skill in Pets>>skills_montury so the sound can't be linked 
                         // to the character animation node ant needs this auto trigger on selection to work properly.
                         if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
-                            SND.Play2(skill.ElementType + ">> <CharacterState=AimSkill><SOUND=aimSkill>", GameObject);
+                            skill.SkillSound.PlayLoopingSoundOnObject("aimSkill", GameObject);
 
                         // start the target selection cursor by sending a message to SkillTargetingComponent
-                        GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.SkillID, InterruptRecalculation = false });
+                        skillTargeting.StartSkillTargeting(skill);
                     }
                     else if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.SkillLogicInProgress))
                     {
                         // (re)start the skill targeting component if it's not present or if it's not active
                         // except if another skill is currently being used
                         if ((skillTargeting == null || !skillTargeting.Enabled) && (CurrentlyApplyingSkill == null || CurrentlyApplyingSkill == skill))
-                            GameObject.SendLocalMessage("SelectTargetForPlayerSkill", new { SkillID = skill.SkillID, InterruptRecalculation = false });
+                            skillTargeting.StartSkillTargeting(skill);
 
                         // if the currently applying skill is an active skill, switch to normal skill
                         // except if another skill is currently being used
@@ -367,11 +365,11 @@ namespace Game
 
                         // player has cancelled skill
                         if (skill.IsThreat)
-                            SND.Stop(skill.SoundID, skill.GameObject);
+                            skill.SkillSound.StopLoopingSoundOnObject("targetSelected", GameObject);
 
                         // skill charge sound to stop
                         if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
-                            SND.Stop(skill.ElementType, GameObject);
+                            skill.SkillSound.StopLoopingSoundOnObject("aimSkill", GameObject);
                     }
                 }
             }
@@ -435,7 +433,6 @@ namespace Game
             {
                 if (canStart)
                 {
-                    using (new ProfilingContext(P_SKILLS.P_CURRENTSKILL))
                     {
                         SkillComponent.SkillState previousState = skill.State;
 
@@ -560,7 +557,7 @@ namespace Game
                 // If character can't cast ability, cancel targeting
                 if (!CanCastAbility(currentState, out skillStateDirListString))
                 {
-                    EventManager.SendMessage(GameObject, "CancelPlayerSkillTargeting");
+                    skillTargeting.StopSkillTargeting(false, true, false);
 
                     // A full exit needs the "Safe" rules index to exist, and then either death or
                     // a state with that rules index.
@@ -600,7 +597,7 @@ namespace Game
         /// </summary>
         internal void CancelAllSkills()
         {
-            EventManager.SendMessage(this, "CancelPlayerSkillTargeting");
+            skillTargeting.StopSkillTargeting(false, true, false);
             foreach (SkillComponent skill in ActiveSkills)
             {
                 if (skill != null)
