@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -81,7 +82,7 @@ namespace Game
             // actually attached are removed.
             if (vfxAnimators != null)
             {
-                Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent -= EventHandler);
+                Array.ForEach(vfxAnimators, x => x.Animator.EventHandlers -= EventHandler);
                 Array.ForEach(vfxAnimators, x => x.AnimatorFinishEvent -= VfxAnimatorFinished);
             }
 
@@ -99,8 +100,8 @@ namespace Game
         {
             // Children are looked up only on the first call. Animators added later are never
             // hooked.
-            vfxAnimators = vfxAnimators ?? GameObject.GetComponentsInChildrenByType<VfxAnimatorComponent>();
-            embeddedAnimators = embeddedAnimators ?? GameObject.GetComponentsInChildrenByType<EmbeddedAnimatorComponent>();
+            vfxAnimators = vfxAnimators ?? GameObject.GetComponentsInChildren<VfxAnimatorComponent>().ToArray();
+            embeddedAnimators = embeddedAnimators ?? GameObject.GetComponentsInChildren<EmbeddedAnimatorComponent>().ToArray();
 
             // Each handler is removed before it is added, so repeated calls leave one subscription
             // per animator.
@@ -110,8 +111,8 @@ namespace Game
             Array.ForEach(vfxAnimators, x => x.AnimatorFinishEvent += VfxAnimatorFinished);
             Array.ForEach(embeddedAnimators, x => x.AnimatorFinishEvent += VfxAnimatorFinished);
 
-            Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent -= EventHandler);
-            Array.ForEach(vfxAnimators, x => x.Animator.OnFrameEvent += EventHandler);
+            Array.ForEach(vfxAnimators, x => x.Animator.EventHandlers -= EventHandler);
+            Array.ForEach(vfxAnimators, x => x.Animator.EventHandlers += EventHandler);
 
             GameObject.Enabled = true;
 
@@ -122,7 +123,7 @@ namespace Game
                 if (isMarker)
                     CurrentVFX.Enabled = false;
                 else
-                    CurrentVFX.StartDestroy();
+                    CurrentVFX.Destroy();
             }
 
             var e = AllegianceType == AllegianceType.Ally ? allyVFX : enemyVFX;
@@ -148,7 +149,7 @@ namespace Game
         private void EventHandler (object sender, AnimatorEventArgs e)
         {
             // A "Stop" frame event is handled the same as the animator finishing.
-            if (e.EventName == "Stop")
+            if (e.Name == "Stop")
             {
                 VfxAnimatorFinished();
             }
@@ -158,7 +159,7 @@ namespace Game
         {
             // Without fire-and-forget, the object stays alive after its animations end.
             if (fireAndForget)
-                GameObject.StartDestroy();
+                GameObject.Destroy();
         }
 
         private GameObject allyVFX;
