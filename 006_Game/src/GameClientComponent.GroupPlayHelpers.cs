@@ -76,5 +76,29 @@ namespace Game
 			JObject response = await mcmp.SendRequestAsync(new JObject(), "requestTeamRoomId");
 			return (string)response?["roomId"];
 		}
+
+		/// <summary>
+		/// The level load of the multiplayer flow, kept by LoadLevelTransactionAsync; StartMultiplayer waits for it.
+		/// </summary>
+		private Task<LoadLevelTransactionResult> LoadLevelTask;
+
+		/// <summary>
+		/// Runs the player profile's load-level transaction for that level and gives its result once the
+		/// server answers; the callback, if any, is called with it too. When keepAsLoadLevelTask is set,
+		/// the load becomes LoadLevelTask.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private Task<LoadLevelTransactionResult> LoadLevelTransactionAsync(string levelPath, Action<LoadLevelTransactionResult> callback, bool keepAsLoadLevelTask)
+		{
+			TaskCompletionSource<LoadLevelTransactionResult> tcs = new TaskCompletionSource<LoadLevelTransactionResult>();
+			PlayerProfileComponent.Instance.LoadLevelTransaction(levelPath, result =>
+			{
+				callback?.Invoke(result);
+				tcs.TrySetResult(result);
+			});
+			if (keepAsLoadLevelTask)
+				LoadLevelTask = tcs.Task;
+			return tcs.Task;
+		}
 	}
 }

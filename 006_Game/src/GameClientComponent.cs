@@ -603,7 +603,7 @@ namespace Game
 				// For any other exception, try a transaction to World.NONE. On success, load NONE,
 				// then move on to MainMenu only if the current level is "Loading".
 				LoadLevelTransactionResult res = await LoadLevelTransactionAsync(World.NONE, null, false);
-				if (res.Status != UserInterfaceRequestResponse.RequestStatus.Failure)
+				if (!res.ServerError)
 				{
 					World.LoadLevel(World.NONE);
 
@@ -1482,7 +1482,7 @@ namespace Game
 				LoadLevelTransactionResult res = await LoadLevelTask;
 
 				// A failed level load leaves the state at None, so a later call can start again.
-				if (res.Status == UserInterfaceRequestResponse.RequestStatus.Failure)
+				if (res.ServerError)
 					return;
 
 				// Set only after the level has loaded without error.
