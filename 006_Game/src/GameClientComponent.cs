@@ -529,7 +529,7 @@ namespace Game
 		{
 			// These removals must mirror the subscriptions made when the component starts.
 			// Removing a handler that was never added leaves a C# event unchanged.
-			World.EnterForeground -= World_EnterForeground;
+			World.AppResumed -= World_EnterForeground;
 			Configuration.ServerConfigError -= Connection_ServerConfigError;
 			Configuration.NetworkError -= Connection_NetworkError;
 			Net.ServerConfigError -= Connection_ServerConfigError;
@@ -993,9 +993,9 @@ namespace Game
 			UserAccountComponent.ServerTime = -1L;
 
 			JObject request = new JObject();
-			// fedId is sent only when a CitizenComponent instance exists.
-			if (CitizenComponent.Instance != null)
-				request["fedId"] = CitizenComponent.Instance.FedId.ToString();
+			// fedId is sent only when the player profile exists.
+			if (PlayerProfileComponent.Instance != null)
+				request["fedId"] = PlayerProfileComponent.Instance.FedId.ToString();
 			request["name"] = "ping";
 			request["login"] = Authentication.Mode.ToString();
 			request["password"] = PlayerProfileComponent.ObfuscateAccountIntegrityKey;
