@@ -379,7 +379,7 @@ namespace Game
 			{
 				return;
 			}
-			Room room = await onlineComponent.FindRoomAsync(roomId);
+			Room room = new Room(await Authentication.Session.GetService<HttpLobby>().GetRoomInfoAsync(roomId, TeamCancellationToken));
 
 			var roomInfo = new UIRoomInfo(room, World);
 			currentMultiplayerRoomInfo = roomInfo;

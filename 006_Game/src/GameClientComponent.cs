@@ -1132,7 +1132,7 @@ namespace Game
 					StartMigAuthentication();
 				}
 				// Group play and panel caches are reset only when the ban is handled on MainMenu.
-				if (LoadProjectComponent.GetLevel() == "MainMenu")
+				if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == "MainMenu")
 				{
 					ResetGroupPlay();
 					if(StableRewardsManager.Instance != null)
