@@ -183,6 +183,18 @@ namespace Ixtarex.Engine
     // Additional outline setup, including materials setup
     void SetupMaterials (MeshComponent mesh, SOutlineInfo info, bool enable)
     {
+      SetupRenderLayers (mesh, enable);
+    }
+
+    // Setup mesh render layers
+    static void SetupRenderLayers (MeshComponent mesh, bool enable)
+    {
+      RenderLayer renderLayer = mesh.RenderLayer;
+      // Lightmap compositing is switched off both when enabling and disabling. Only the write bit
+      // follows enable.
+      renderLayer.EnableStencilOutlineCompositingLightMap = false;
+      renderLayer.EnableWriteStencilOutlineCompositingBit = enable;
+      mesh.RenderLayer = renderLayer;
     }
 
     #endregion
@@ -204,8 +216,15 @@ namespace Ixtarex.Engine
     Dictionary<MeshComponent, SOutlineInfo> OutlinedMeshes = new Dictionary<MeshComponent, SOutlineInfo>();
 
     static Dictionary<FastTokenKey,int> __FastAccessMap=new Dictionary<FastTokenKey,int>();
+    const int _SerializableLevel=1;
     void IFastAccess.SetFastValue(int token,int level,object value)
     {
+      // Higher levels are only recorded. Lower levels are not forwarded anywhere.
+      if((level>_SerializableLevel))
+      {
+        __FastAccessMap[new FastTokenKey(token,level)]=0;return;
+      }
+
     }
     #endregion
   };

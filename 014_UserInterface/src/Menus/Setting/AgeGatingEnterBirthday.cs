@@ -1,15 +1,14 @@
 using Game;
 using Ixtarex.Engine;
-using Ixtarex.Engine.Net;
 using Ixtarex.Engine.UI.Controls;
 using Ixtarex.Engine.UI.Flash.Display;
 using System;
 using UserInterface.Components;
-using UserInterface.Components.Interfaces;
 using UserInterface.Controls;
 using UserInterface.Controls.GenericAlert;
 using UserInterface.Managers;
 using UserInterface.Utilities;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Setting
 {

@@ -7,10 +7,10 @@ namespace UserInterface.Menus.GuildWar.Controls
     using System;
     using System.Collections.Generic;
     using UserInterface.Components;
-    using UserInterface.Components.Interfaces;
     using UserInterface.Controls.FreemiumBar.Controls;
     using UserInterface.Managers;
     using UserInterface.Utilities;
+    using static Ixtarex.Engine.UI.Animation.Tween;
 
     /// <summary>
     /// Map node for one clan-war opponent. It shows level, health bar, tier, reward bonus and
