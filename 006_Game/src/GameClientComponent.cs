@@ -529,7 +529,7 @@ namespace Game
 		{
 			// These removals must mirror the subscriptions made when the component starts.
 			// Removing a handler that was never added leaves a C# event unchanged.
-			World.EnterForeground -= World_EnterForeground;
+			World.AppResumed -= World_EnterForeground;
 			Configuration.ServerConfigError -= Connection_ServerConfigError;
 			Configuration.NetworkError -= Connection_NetworkError;
 			Net.ServerConfigError -= Connection_ServerConfigError;
@@ -603,7 +603,7 @@ namespace Game
 				// For any other exception, try a transaction to World.NONE. On success, load NONE,
 				// then move on to MainMenu only if the current level is "Loading".
 				LoadLevelTransactionResult res = await LoadLevelTransactionAsync(World.NONE, null, false);
-				if (res.Status != UserInterfaceRequestResponse.RequestStatus.Failure)
+				if (!res.ServerError)
 				{
 					World.LoadLevel(World.NONE);
 
@@ -993,9 +993,9 @@ namespace Game
 			UserAccountComponent.ServerTime = -1L;
 
 			JObject request = new JObject();
-			// fedId is sent only when a CitizenComponent instance exists.
-			if (CitizenComponent.Instance != null)
-				request["fedId"] = CitizenComponent.Instance.FedId.ToString();
+			// fedId is sent only when the player profile exists.
+			if (PlayerProfileComponent.Instance != null)
+				request["fedId"] = PlayerProfileComponent.Instance.FedId.ToString();
 			request["name"] = "ping";
 			request["login"] = Authentication.Mode.ToString();
 			request["password"] = PlayerProfileComponent.ObfuscateAccountIntegrityKey;
@@ -1132,7 +1132,7 @@ namespace Game
 					StartMigAuthentication();
 				}
 				// Group play and panel caches are reset only when the ban is handled on MainMenu.
-				if (LoadProjectComponent.GetLevel() == "MainMenu")
+				if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == "MainMenu")
 				{
 					ResetGroupPlay();
 					if(StableRewardsManager.Instance != null)
@@ -1482,7 +1482,7 @@ namespace Game
 				LoadLevelTransactionResult res = await LoadLevelTask;
 
 				// A failed level load leaves the state at None, so a later call can start again.
-				if (res.Status == UserInterfaceRequestResponse.RequestStatus.Failure)
+				if (res.ServerError)
 					return;
 
 				// Set only after the level has loaded without error.
