@@ -13,12 +13,14 @@ using UserInterface.Components;
 using UserInterface.Menus.Inventory;
 using UserInterface.Bridges.PlayerProfile.VO;
 using UserInterface.Bridges.Tutorial;
-using UserInterface.Bridges.Sound.Sounds;
 using UserInterface.Bridges.Sound;
 using UserInterface.Menus.PowerUp.Controls;
-using UserInterface.Bridges.ModelCamera;
 using Ixtarex.Engine.UI.Flash.Display;
 using UserInterface.Utilities;
+using UserInterface.Controls.GenericAlert;
+using UserInterface.Managers;
+using UserInterface.Menus.Help;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 
 #endregion

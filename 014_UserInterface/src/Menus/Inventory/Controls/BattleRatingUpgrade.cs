@@ -3,13 +3,13 @@ using Ixtarex.Engine.UI.Flash.Filters;
 using Ixtarex.Engine.UI.Flash.Media;
 using Ixtarex.Engine.UI.VFX;
 using Ixtarex.Engine.UI.Flash.Display;
-using Ixtarex.Engine.Util;
 using UserInterface.Components;
 using UserInterface.Controls.CommonMisc;
 using UserInterface.Utilities;
 using Ixtarex.Aspects;
 using Ixtarex.Engine.UI;
 using UserInterface.Controls.FreemiumBar.Controls;
+using static Ixtarex.Engine.UI.Animation.Tween;
 
 namespace UserInterface.Menus.Inventory.Controls
 {
