@@ -278,6 +278,15 @@ namespace Game
             updateList.Clear();
         }
 
+        /// <summary>
+        /// Drops the inputs still queued for the skill (its targeting goes away), so the next
+        /// update does not run them.
+        /// </summary>
+        public void UnsetUpdateSkill(SkillComponent skill)
+        {
+            updateList.RemoveAll(entry => entry.Item1 == skill);
+        }
+
         protected override void OnDestroy()
         {
             // Only an object tagged Constants.Original cancels its skills when destroyed.
@@ -345,7 +354,7 @@ namespace Game
                             // skill. skillTargeting is dereferenced here and must be non-null.
                             CurrentlyApplyingSkill = skill;
 
-                            skillTargeting.ConfirmTarget();
+                            skillTargeting.StopSkillTargeting(false, false, false);
                         }
                     }
                     else if (skill.State == SkillComponent.SkillState.NotSelected)
@@ -454,15 +463,15 @@ namespace Game
                         {
                             // The network id and the character reference are taken from the same
                             // targeting result so they name the same target.
-                            skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.target); // get network target id from skill targeting computation
-                            skill.targetCharacter = skillTargeting.target; // re-apply target to this skill
+                            skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.CurrentTarget); // get network target id from skill targeting computation
+                            skill.targetCharacter = skillTargeting.CurrentTarget; // re-apply target to this skill
 
                             skillTargeting.RestoreSkillSelectability();     // restore target selectability so that the selection phase can be done again, otherwise the targeting would be prevented by the next forceaction message
                             charComp.IsBeingSelected = false;
                         }
                         else
                         {
-                            skillTargeting.ConfirmTarget();
+                            skillTargeting.StopSkillTargeting(false, false, false);
                         }
                     }
                 }
@@ -473,7 +482,7 @@ namespace Game
                     {
                         // Targeting is cancelled only when nothing is applying, so a skill still
                         // aiming keeps its cursor.
-                        skillTargeting.CancelTarget();
+                        skillTargeting.StopSkillTargeting(false, true, false);
                     }
                 }
 

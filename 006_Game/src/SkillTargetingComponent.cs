@@ -75,10 +75,10 @@ namespace Game
                 GameObject = go;
                 // Taken once here, so meshes added to the object later are never recolored by
                 // MarkerColor.
-                meshes = go.GetComponents<MeshComponent>(c => c.SharedMesh);
+                meshes = System.Linq.Enumerable.ToArray(go.GetComponents<MeshComponent>());
                 CustomMarker = customMarker;
-                // Runs the setter once so every mesh starts exclusive and without depth testing,
-                // even if no color is set again.
+                // Runs the setter once so every mesh starts without depth testing, even if no
+                // color is set again.
                 MarkerColor = Color.White;
             }
 
@@ -88,20 +88,21 @@ namespace Game
                 {
                     foreach (var mesh in meshes)
                     {
-                        mesh.ChangeMaterialColor = Color.Red;
-                        mesh.MaterialColor = value;
-                        mesh.EnableExclusiveMesh = true;
+                        foreach (Material material in mesh.Materials)
+                            material.SetParameter("_color", value);
                         // With no depth test the marker is drawn even where scene geometry would
                         // hide it.
-                        mesh.DepthTest = false;
-                        // Meshes on the BackgroundPanel layer move to Default. The layer is
-                        // compared numerically with a 0.001 tolerance.
-                        if (Math.Abs(mesh.Layer - Layer.BackgroundPanel) < .001f)
-                            mesh.Layer = Layer.Default;
+                        mesh.DepthTestEnable = false;
                     }
                 }
             }
         }
+
+        /// <summary>
+        /// The point the aim last settled on (the area marker's position); the skill manager
+        /// hands it to the skill as its target.
+        /// </summary>
+        internal Vector3 targetPosition;
 
         public SkillComponent CurrentSkill
         {
@@ -253,15 +254,20 @@ namespace Game
             currentTargets.ItemRemoved += TargetRemovedFromList;
 
             markerOffsetDistance = 1.0f;
-            // Markers are built whenever the object becomes active in the hierarchy, not at
-            // creation.
-            GameObject.OnActiveInHierarchy += (sender, args) => InitMarker();
             grid = GameObject.GetComponent<GridComponent>();
 
             markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
 
             character = GameObject.GetComponent<CharacterComponent>();
     }
+
+        /// <summary>
+        /// Markers are built whenever the object becomes active in the hierarchy, not at creation.
+        /// </summary>
+        public override void OnActivate()
+        {
+            InitMarker();
+        }
 
         public override void OnStart()
         {
@@ -746,6 +752,8 @@ namespace Game
 
             if (targetPositionMarker != null)
                 targetPositionMarker.LocalPosition = cursorPosition;
+
+            targetPosition = position;
         }
 
         private void UpdateRotation(Vector2 pos)
