@@ -538,7 +538,7 @@ namespace Game
                     var plm = markers[markers.Count - 1];
                     plm.GameObject.LocalTransform.ParentTransform = null;
                     plm.GameObject.LocalTransform.Reset();
-                    plm.MarkerColor = Color.Orange;
+                    plm.MarkerColor = new Color(1f, 0.5f, 0f);
 
                     // Once this bone exists, the CurrentLockedTarget setter moves it instead of
                     // the parenthesis marker.
@@ -626,15 +626,6 @@ namespace Game
             {
                 GameObject markerGameObject = markers[cursorMarkerIndex].GameObject;
                 markerGameObject.Enabled = true;
-                var meshComponents = markerGameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
-                for (int i = 0; i < meshComponents.Length; i++)
-                {
-                    var meshComponent = meshComponents[i];
-                    meshComponent.EnableExclusiveMesh = true;
-                    // Resets the tint to the material color each call. UpdateMarkerColor may
-                    // overwrite it later.
-                    meshComponent.Color = meshComponent.MaterialColor;
-                }
 
                 UpdatePosition(pos);
                 UpdateRotation(pos);
@@ -800,7 +791,7 @@ namespace Game
 
             //Calculate angle
             angle = (float)Math.Atan2(direction.X, direction.Z) * Angle.Rad2Deg;
-            dirAngle = Mathf.Wrap360(angle);
+            dirAngle = (angle % 360f + 360f) % 360f;
             Rotor3 r = Rotor3.FromEuler(new Vector3(0, dirAngle, 0));
 
             //Use calculated one for the directional kind of morphemes
@@ -876,11 +867,7 @@ namespace Game
                     // state color.
                     if (currentMarkerIndex != (int)MarkerType.RangeCirleMarker || index != (int)MarkerType.RangeCirleMarker)
                     {
-                        foreach (var mesh in markers[index].GameObject.GetComponents<MeshComponent>(c => c.SharedMesh))
-                        {
-                            mesh.EnableExclusiveMesh = true;
-                            mesh.Color = index == currentMarkerIndex ? color : Color.White;
-                        }
+                        markers[index].MarkerColor = index == currentMarkerIndex ? color : Color.White;
                     }
                 }
             }
