@@ -419,6 +419,28 @@ namespace Game
         }
 
         /// <summary>
+        /// The template instantiated, not yet under a parent; null when the template is not found.
+        /// </summary>
+        private GameObject SpawnTemplate(string template)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+                return null;
+            using (var stream = System.IO.File.OpenRead(file))
+                return World.Instantiate(World.ReadTemplate(stream, file), null);
+        }
+
+        /// <summary>
+        /// Puts the object back at its parent's origin, unrotated and unscaled.
+        /// </summary>
+        private static void ResetTransform(GameObject go)
+        {
+            go.LocalPosition = Vector3.Zero;
+            go.LocalRotation = Quaternion.Identity;
+            go.LocalScale = Vector3.One;
+        }
+
+        /// <summary>
         /// Builds one marker per MarkerType from the configured template paths. A custom marker
         /// whose Group matches an earlier custom marker is inserted at that index plus Group.
         /// Example: a match at 2 with Group 1 goes to 3 and shifts later entries.
@@ -428,13 +450,12 @@ namespace Game
             //Create all the marker gameobjects
             for (int i = 0; i < (int)MarkerType.MarkerTypeCount; ++i)
             {
-                var go = GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
-                    (SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[i]));
+                var go = SpawnTemplate(SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[i]);
 
-                if (GameObject.LocalTransform.ParentTransform != null)
-                    go.AttachToParent(GameObject, false);
+                if (GameObject.Parent != null)
+                    go.Parent = GameObject;
                 else
-                    go.AttachToParent(GameObject, true);
+                    go.Parent = GameObject;
 
                 var customMarker = go.GetComponent<CustomSkillTargetingMarkerComponent>();
                 int customMarkerIndex = markers.FindIndex(x => customMarker != null && x.CustomMarker != null && x.CustomMarker.Group == customMarker.Group);
@@ -460,7 +481,7 @@ namespace Game
                 // the built-in setup below.
                 if (marker.CustomMarker != null)
                 {
-                    marker.GameObject.LocalTransform.Reset();
+                    ResetTransform(marker.GameObject);
 
                     switch (marker.CustomMarker.Method)
                     {
@@ -483,8 +504,8 @@ namespace Game
                 // not depend on list position after custom inserts.
                 if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.LineMarker])
                 {
-                    marker.GameObject.LocalTransform.Reset();
-                    marker.GameObject.LocalTransform.ParentTransform = null;
+                    ResetTransform(marker.GameObject);
+                    marker.GameObject.Parent = World.Root;
                     var meshCs = marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
                     // Only the first mesh is shown. The template must give at least two shared
                     // meshes, since index 1 is used.
@@ -498,23 +519,23 @@ namespace Game
                 else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ConeMarker])
                 {
                     // Detached so later LocalTransform.Position writes act as world positions.
-                    marker.GameObject.LocalTransform.ParentTransform = null;
-                    marker.GameObject.LocalTransform.Reset();
+                    marker.GameObject.Parent = World.Root;
+                    ResetTransform(marker.GameObject);
 
                     coneAnimator = marker.GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
                 }
                 else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ArrowMarker])
                 {
-                    marker.GameObject.LocalTransform.ParentTransform = null;
-                    marker.GameObject.LocalTransform.Reset();
+                    marker.GameObject.Parent = World.Root;
+                    ResetTransform(marker.GameObject);
                     // The arrow template must contain a bone named "spin". UpdateRotation turns
                     // that bone.
                     arrowMakerBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("spin").GameObject;
                 }
                 else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
                 {
-                    marker.GameObject.LocalTransform.Reset();
-                    marker.GameObject.LocalTransform.ParentTransform = null;
+                    ResetTransform(marker.GameObject);
+                    marker.GameObject.Parent = World.Root;
 
                     // Both bones must exist. UpdateRotation spreads them 0.4 units to either side.
                     perpendicularLineMarkerLeftBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Left").GameObject;
@@ -527,17 +548,16 @@ namespace Game
                     currentLockedTargetMarkerParenthesis = new Marker(markers[i].GameObject);
                     currentLockedTargetMarkerParenthesis.MarkerColor = Color.White;
                     currentLockedTargetMarkerParenthesis.GameObject.Enabled = false;
-                    currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.ParentTransform = null;
-                    currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Reset();
+                    currentLockedTargetMarkerParenthesis.GameObject.Parent = World.Root;
+                    ResetTransform(currentLockedTargetMarkerParenthesis.GameObject);
 
                     // Appended during the loop, so the loop also reaches this entry.
                     // currentTargetMarkerEnemyTemplate must be set before the object becomes
                     // active.
-                    markers.Add(new Marker(GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
-                    (currentTargetMarkerEnemyTemplate))));
+                    markers.Add(new Marker(SpawnTemplate(currentTargetMarkerEnemyTemplate)));
                     var plm = markers[markers.Count - 1];
-                    plm.GameObject.LocalTransform.ParentTransform = null;
-                    plm.GameObject.LocalTransform.Reset();
+                    plm.GameObject.Parent = World.Root;
+                    ResetTransform(plm.GameObject);
                     plm.MarkerColor = new Color(1f, 0.5f, 0f);
 
                     // Once this bone exists, the CurrentLockedTarget setter moves it instead of
