@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 
@@ -359,10 +360,6 @@ namespace Game
         {
             foreach (var marker in markers)
             {
-                foreach (var mesh in marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh))
-                {
-                    mesh.Template.GetInstance(marker.GameObject);
-                }
                 marker.GameObject.Destroy();
             }
             markers.Clear();
@@ -426,9 +423,23 @@ namespace Game
             string file = GameApplication.FindDataFile(template);
             if (file == null)
                 return null;
+            GameObject go;
             using (var stream = System.IO.File.OpenRead(file))
-                return World.Instantiate(World.ReadTemplate(stream, file), null);
+                go = World.Instantiate(World.ReadTemplate(stream, file), null);
+            markerTemplates[go] = template;
+            return go;
         }
+
+        /// <summary>
+        /// The template path a marker object was spawned from; null for an object not spawned here.
+        /// </summary>
+        private string TemplateOf(GameObject go)
+        {
+            string template;
+            return markerTemplates.TryGetValue(go, out template) ? template : null;
+        }
+
+        private readonly Dictionary<GameObject, string> markerTemplates = new Dictionary<GameObject, string>();
 
         /// <summary>
         /// Puts the object back at its parent's origin, unrotated and unscaled.
@@ -502,21 +513,20 @@ namespace Game
 
                 // The kind is found by comparing with the template path, so identification does
                 // not depend on list position after custom inserts.
-                if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.LineMarker])
+                if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.LineMarker])
                 {
                     ResetTransform(marker.GameObject);
                     marker.GameObject.Parent = World.Root;
-                    var meshCs = marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
+                    var meshCs = System.Linq.Enumerable.ToArray(marker.GameObject.GetComponents<MeshComponent>());
                     // Only the first mesh is shown. The template must give at least two shared
                     // meshes, since index 1 is used.
                     meshCs[0].Enabled = true;
-                    meshCs[0].EnableExclusiveMesh = false;
                     meshCs[1].Enabled = false;
-                    meshCs[0].DepthTest = false;
-                    meshCs[1].DepthTest = false;
+                    meshCs[0].DepthTestEnable = false;
+                    meshCs[1].DepthTestEnable = false;
 
                 }
-                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ConeMarker])
+                else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ConeMarker])
                 {
                     // Detached so later LocalTransform.Position writes act as world positions.
                     marker.GameObject.Parent = World.Root;
@@ -524,22 +534,22 @@ namespace Game
 
                     coneAnimator = marker.GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
                 }
-                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ArrowMarker])
+                else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ArrowMarker])
                 {
                     marker.GameObject.Parent = World.Root;
                     ResetTransform(marker.GameObject);
                     // The arrow template must contain a bone named "spin". UpdateRotation turns
                     // that bone.
-                    arrowMakerBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("spin").GameObject;
+                    arrowMakerBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "spin");
                 }
-                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
+                else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
                 {
                     ResetTransform(marker.GameObject);
                     marker.GameObject.Parent = World.Root;
 
                     // Both bones must exist. UpdateRotation spreads them 0.4 units to either side.
-                    perpendicularLineMarkerLeftBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Left").GameObject;
-                    perpendicularLineMarkerRightBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Right").GameObject;
+                    perpendicularLineMarkerLeftBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "bone_Left");
+                    perpendicularLineMarkerRightBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "bone_Right");
                 }
                 else if (i == (int)MarkerType.CirleAOEMarker)
                 {
@@ -562,7 +572,7 @@ namespace Game
 
                     // Once this bone exists, the CurrentLockedTarget setter moves it instead of
                     // the parenthesis marker.
-                    currentLockedTargetMarkerBone = plm.GameObject.GetComponentInDescendants<PoseBoneComponent>("spin").GameObject;
+                    currentLockedTargetMarkerBone = plm.GameObject.SelfAndChildren().First(o => o.Name == "spin");
                     currentLockedTargetMarkerCircle = plm;
                     currentLockedTargetMarkerCircle.GameObject.Enabled = false;
                     
