@@ -90,7 +90,7 @@ namespace Game
                     foreach (var mesh in meshes)
                     {
                         foreach (Material material in mesh.Materials)
-                            material.SetParameter("_color", value);
+                            material.SetParameter("_color", new Vector4(value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f));
                         // With no depth test the marker is drawn even where scene geometry would
                         // hide it.
                         mesh.DepthTestEnable = false;
@@ -922,8 +922,8 @@ namespace Game
         public override void OnConstantUpdate()
         {
             // Each owned custom marker must have a SkillEffectComponent among its parents.
-            foreach(var customMarker in components.PickAll<CustomSkillTargetingMarkerComponent>(Selectors.Owned))
-                customMarker.GetComponentInParents<SkillEffectComponent>().OnTargetingUpdate();
+            foreach(var customMarker in GameObject.GetComponentsInChildren<CustomSkillTargetingMarkerComponent>())
+                customMarker.GameObject.Parents.SelectMany(o => o.Components.OfType<SkillEffectComponent>()).First().OnTargetingUpdate();
         }
 
         public override void OnUpdate()
@@ -940,13 +940,8 @@ namespace Game
                         if (CurrentSkill.TargetType == SkillComponent.SkillTargetType.SingleTarget && (cursorMarkerIndex >= markers.Count || markers[cursorMarkerIndex].CustomMarker == null ||
                             markers[cursorMarkerIndex].CustomMarker.IsActive || cursorMarkerIndex == -1))
                         {
-                            // Marks only the first character yielded within TargetRange that
-                            // overlaps the range marker's box.
-                            foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.Range)
-                                                                                                             .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.WorldPosition,
-                                                                                                                              markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Scale))
-                                                                                             .Targetable())
+                            // Marks only the first character yielded within TargetRange.
+                            foreach (ITargetable currentTarget in CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(GameObject.WorldPosition, CurrentSkill.Range))
                             {
                                 MarkTarget(currentTarget);
                                 break;
@@ -1038,11 +1033,8 @@ namespace Game
             if (CurrentSkill == null)
                 return;
 
-            // Marks the first character yielded within range that overlaps this object's box.
-            foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.Range)
-                                                                                             .WorldOBBToWorld(GameObject.WorldPosition, transform.Scale))
-                                                                         .Targetable())
+            // Marks the first character yielded within range.
+            foreach (ITargetable currentTarget in CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(GameObject.WorldPosition, CurrentSkill.Range))
             {
                 MarkTarget(currentTarget);
                 break;
@@ -1104,7 +1096,7 @@ namespace Game
                 markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
 
             markers.Add(new Marker(customMarker.GameObject, customMarker));
-            markers[markers.Count - 1].GameObject.LocalTransform.ParentTransform = transform;
+            markers[markers.Count - 1].GameObject.Parent = GameObject;
         }
 
 
