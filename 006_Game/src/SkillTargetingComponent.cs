@@ -806,7 +806,7 @@ namespace Game
             }
             else
             {
-                if (Engine.HasInputManager)
+                if (InputManager.ConnectedDevices.Any())
                     direction = new Vector3(pos.X, 0.0f, -pos.Y);
                 else
                 {
@@ -822,7 +822,7 @@ namespace Game
             //Calculate angle
             angle = (float)Math.Atan2(direction.X, direction.Z) * Angle.Rad2Deg;
             dirAngle = (angle % 360f + 360f) % 360f;
-            Rotor3 r = Rotor3.FromEuler(new Vector3(0, dirAngle, 0));
+            Quaternion r = Quaternion.FromAngleAxis(Angle.FromDegrees(dirAngle), Vector3.Up);
 
             //Use calculated one for the directional kind of morphemes
             var directionCleanMorpheme = GameObject.GetComponentInChildren<DirectionCleanMorphemeComponent>();
@@ -839,7 +839,7 @@ namespace Game
             }
 
             //Update marker rotation
-            markers[(int)MarkerType.LineMarker].GameObject.LocalRotation = Rotor3.FromEuler(new Vector3(90, 0, 0)) * r;
+            markers[(int)MarkerType.LineMarker].GameObject.LocalRotation = Quaternion.FromAngleAxis(Angle.FromDegrees(90), Vector3.Right) * r;
             markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalRotation = r;
             markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalRotation = r;
             markers[(int)MarkerType.ArrowMarker].GameObject.LocalRotation = r;
@@ -866,7 +866,7 @@ namespace Game
                 // Skipped for a zero direction. This always happens with a lock, because position
                 // then equals GameObject.WorldPosition.
                 if (direction2.LengthSq > 0.0f)
-                    arrowMakerBone.LocalRotation = Rotor3.FromToRotation((-Vector3.Front), direction2);
+                    arrowMakerBone.LocalRotation = Quaternion.LookAt(-direction2);
             }
 
             //Center and rotate the models corresponding to the perpendicular line marker
@@ -1044,8 +1044,18 @@ namespace Game
         public void SetMarkerRotation()
         {
             // Needs a CharacterInputComponent among the parents.
-            ApplyRotation(CurrentSkill, GameObject.LocalRotation * Rotor3.FromEuler(new Vector3(0, 
-                GameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Angle.Rad2Deg, 0)));
+            ApplyRotation(CurrentSkill, GameObject.LocalRotation * Quaternion.FromAngleAxis(Angle.FromDegrees(
+                GameObject.Parents.SelectMany(o => o.Components.OfType<CharacterInputComponent>()).First().ActiveDeviceLastAxis.XZ.Normalized.Angle * Angle.Rad2Deg), Vector3.Up));
+        }
+
+        /// <summary>
+        /// Turns the skill's own target marker to the rotation.
+        /// </summary>
+        private void ApplyRotation(SkillComponent skill, Quaternion rotation)
+        {
+            if (skill == null)
+                return;
+            markers[(int)skill.SkillData.TargetMarker - 1].GameObject.LocalRotation = rotation;
         }
 
         public void SaveTargeting()
