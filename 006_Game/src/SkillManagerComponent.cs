@@ -651,6 +651,50 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// A skill part added below the character joins it: a skill effect is kept in
+        /// skillEffects, and a skill is filed in the current skill set at its HUD position.
+        /// </summary>
+        private void OnChildComponentAdded(object sender, ComponentListItemArgs e)
+        {
+            ISkillEffect skillEffect = e.Component as ISkillEffect;
+            if (skillEffect != null)
+                skillEffects.Add(skillEffect);
+
+            SkillComponent skill = e.Component as SkillComponent;
+            if (skill != null && TargetingTemplate != null)
+            {
+                Dictionary<SkillComponent.SkillHudPositionId, SkillComponent> skillSet;
+                if (!skillSets.TryGetValue(TargetingTemplate, out skillSet))
+                    skillSets[TargetingTemplate] = skillSet = new Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>();
+                skillSet[skill.SkillHudPosition] = skill;
+            }
+        }
+
+        /// <summary>
+        /// A skill part removed from below the character leaves its skill effects, skill sets and
+        /// active skills.
+        /// </summary>
+        private void OnChildComponentRemoved(object sender, ComponentListItemArgs e)
+        {
+            ISkillEffect skillEffect = e.Component as ISkillEffect;
+            if (skillEffect != null)
+                skillEffects.Remove(skillEffect);
+
+            SkillComponent skill = e.Component as SkillComponent;
+            if (skill != null)
+            {
+                SkillComponent filed;
+                foreach (var skillSet in skillSets.Values)
+                {
+                    if (skillSet.TryGetValue(skill.SkillHudPosition, out filed) && filed == skill)
+                        skillSet.Remove(skill.SkillHudPosition);
+                }
+                if (activeSkills.TryGetValue(skill.SkillHudPosition, out filed) && filed == skill)
+                    activeSkills.Remove(skill.SkillHudPosition);
+            }
+        }
+
         private void AddActiveSkill(SkillComponent skill)
         {
             activeSkills[skill.SkillHudPosition] = skill;
@@ -735,7 +779,7 @@ namespace Game
             // Apply one upgradepoint for each skill at startup
             foreach (var skillToUpgradeIndex in skillUps.Keys)
             {
-                var skill = skillSets.GetAndAssertValue(TargetingTemplate).GetAndAssertValue(skillToUpgradeIndex);
+                var skill = skillSets[TargetingTemplate][skillToUpgradeIndex];
 
                 //If it's the ultra skill, check if there's not 2 ultraskill
                 if (skill.LogicSkillSlot == SkillComponent.SkillSlot.Ultra && !GameObject.TagHasObject(Constants.Fatigue, new GameObjectTag("")))
@@ -750,7 +794,7 @@ namespace Game
                     // A stored point count equal to a cost value makes the skill ineligible and
                     // nothing is written. Otherwise the level comes from the cost that equals
                     // points + 1.
-                    if (skillPoints.IsNotIn(skillPointsCosts))
+                    if (!skillPointsCosts.Contains(skillPoints))
                     {
                         for (int i = 0; i < skillPointsCosts.Length; ++i)
                         {
@@ -784,8 +828,8 @@ namespace Game
                     // For example, with Cost {1,3,6} and 2 points stored, 2+1 matches Cost[1], so
                     // 3 points and level 2 are written. If no cost matches, the level read back is
                     // kept and the points still go up by one.
-                    if (level.IsIn(levelSet) &&
-                        (skillPoints.IsNotIn(pointSet)))
+                    if (levelSet.Contains(level) &&
+                        (!pointSet.Contains(skillPoints)))
                     {
                         for (int i = 0; i < pointSet.Length; ++i)
                         {
@@ -864,7 +908,7 @@ namespace Game
         /// </summary>
         public void ForceNextSkill(SkillComponent.SkillHudPositionId hudPosition)
         {
-            SkillComponent skill = skillSets.GetAndAssertValue(TargetingTemplate, hudPosition);
+            SkillComponent skill = skillSets[TargetingTemplate][hudPosition];
             EventManager.SendMessage(GameObject, "NextSkillSelected", skill);
         }
 
@@ -882,7 +926,7 @@ namespace Game
             SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.Primary0];
             previousActiveSkill.OnStartSkill += SkillManagerComponent_OnStartSkill;
 
-            activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets.GetAndAssertValue(TargetingTemplate, SkillComponent.SkillHudPositionId.Primary0);
+            activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets[TargetingTemplate][SkillComponent.SkillHudPositionId.Primary0];
         }
 
         #region fatigue
