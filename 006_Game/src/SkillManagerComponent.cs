@@ -217,11 +217,9 @@ namespace Game
 
         public override void OnStart()
         {
-            // Only copies not created locally bind the remote AdditionalSkillSet mapping.
-            if (!GameObject.IsCreatedLocally)
-            {
-               RemoteBind(MapRemote<string>("AdditionalSkillSet", "OnRemote_SetSkillSetState", RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client));
-            }
+            // The character and its targeting, beside the manager on the character's object.
+            charComp = GameObject.GetComponent<CharacterComponent>();
+            skillTargeting = GameObject.GetComponent<SkillTargetingComponent>();
         }
 
         /// <summary>
@@ -632,13 +630,13 @@ namespace Game
         }
 
         /// <summary>
-        /// Only copies not created locally register. The last registered skill decides
+        /// Only copies the player does not own register. The last registered skill decides
         /// charComp.IsTargetable and IsThreat. AutoTrigger skills are selected at once as player
         /// selections.
         /// </summary>
         private void RegisterSkillImmediately(SkillComponent skill)
         {
-            if (!GameObject.IsCreatedLocally)
+            if (!charComp.IsOwner)
             {
                 activeSkills[skill.SkillHudPosition] = skill;
                 skill.OnStartSkill += OnAnySkillStarted;
