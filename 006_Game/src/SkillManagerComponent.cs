@@ -609,7 +609,7 @@ namespace Game
             {
                 if (skill != null)
                 {
-                    skill.ExitSkillNow();
+                    skill.InterruptSkillAnimation(true);
                 }
             }
             CurrentlyApplyingSkill = null;
