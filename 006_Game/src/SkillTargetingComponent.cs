@@ -708,19 +708,8 @@ namespace Game
                 int x = (int)Math.Round(cell.X);
                 int z = (int)Math.Round(cell.Y);
 
-                //In case of dead cell
-                if (isInDeadZone)
-                {
-                    // A dead cell falls back to a screen raycast. On a hit the aim is valid again;
-                    // otherwise it stays invalid at the offset point.
-                    IRay ray = (Engine as IPhysicsEngine).RaycastFromScreen(Engine.Get<ICamera>(), pos);
-                    if (ray.Hit)
-                    {
-                        position = ray.Position;
-                        isInDeadZone = false;
-                    }
-                }
-                else
+                //In case of dead cell the aim stays invalid at the offset point
+                if (!isInDeadZone)
                 {
                     //Update position with the grid position, effectively aligning the marker
                     position.X = position.X - x + cell.X;
@@ -732,10 +721,10 @@ namespace Game
             }
             else
             {
-                ICamera camera = Engine.Get<ICamera>();
+                CameraComponent camera = World.Root.GetComponent<CameraComponent>(true);
                 // Only the first selected target is tested, because of the break. A dot of 0.95
                 // between unit vectors is about 18 degrees.
-                foreach (ITargetable currentTarget in Engine.Select<ITargetable>(new SelectionFilter().WithinRange(GameObject.WorldPosition, 5.0f).Targetable()))
+                foreach (ITargetable currentTarget in CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(GameObject.WorldPosition, 5.0f))
                 {
                     if (Vector3.Dot((currentTarget.GameObject.WorldPosition - GameObject.WorldPosition).Normalized,
                                     ((camera.GameObject.LocalRotation * new Vector3(pos.X, -pos.Y, 1.0f)).Normalized + camera.GameObject.LocalPosition - GameObject.WorldPosition).Normalized) > .95f)
