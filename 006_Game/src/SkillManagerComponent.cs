@@ -217,11 +217,9 @@ namespace Game
 
         public override void OnStart()
         {
-            // Only copies not created locally bind the remote AdditionalSkillSet mapping.
-            if (!GameObject.IsCreatedLocally)
-            {
-               RemoteBind(MapRemote<string>("AdditionalSkillSet", "OnRemote_SetSkillSetState", RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client));
-            }
+            // The character and its targeting, beside the manager on the character's object.
+            charComp = GameObject.GetComponent<CharacterComponent>();
+            skillTargeting = GameObject.GetComponent<SkillTargetingComponent>();
         }
 
         /// <summary>
@@ -276,6 +274,15 @@ namespace Game
         public override void OnStop()
         {
             updateList.Clear();
+        }
+
+        /// <summary>
+        /// Drops the inputs still queued for the skill (its targeting goes away), so the next
+        /// update does not run them.
+        /// </summary>
+        public void UnsetUpdateSkill(SkillComponent skill)
+        {
+            updateList.RemoveAll(entry => entry.Item1 == skill);
         }
 
         protected override void OnDestroy()
@@ -345,7 +352,7 @@ namespace Game
                             // skill. skillTargeting is dereferenced here and must be non-null.
                             CurrentlyApplyingSkill = skill;
 
-                            skillTargeting.ConfirmTarget();
+                            skillTargeting.StopSkillTargeting(false, false, false);
                         }
                     }
                     else if (skill.State == SkillComponent.SkillState.NotSelected)
@@ -454,15 +461,15 @@ namespace Game
                         {
                             // The network id and the character reference are taken from the same
                             // targeting result so they name the same target.
-                            skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.target); // get network target id from skill targeting computation
-                            skill.targetCharacter = skillTargeting.target; // re-apply target to this skill
+                            skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.CurrentTarget); // get network target id from skill targeting computation
+                            skill.targetCharacter = skillTargeting.CurrentTarget; // re-apply target to this skill
 
                             skillTargeting.RestoreSkillSelectability();     // restore target selectability so that the selection phase can be done again, otherwise the targeting would be prevented by the next forceaction message
                             charComp.IsBeingSelected = false;
                         }
                         else
                         {
-                            skillTargeting.ConfirmTarget();
+                            skillTargeting.StopSkillTargeting(false, false, false);
                         }
                     }
                 }
@@ -473,7 +480,7 @@ namespace Game
                     {
                         // Targeting is cancelled only when nothing is applying, so a skill still
                         // aiming keeps its cursor.
-                        skillTargeting.CancelTarget();
+                        skillTargeting.StopSkillTargeting(false, true, false);
                     }
                 }
 
@@ -602,7 +609,7 @@ namespace Game
             {
                 if (skill != null)
                 {
-                    skill.ExitSkillNow();
+                    skill.InterruptSkillAnimation(true);
                 }
             }
             CurrentlyApplyingSkill = null;
@@ -623,13 +630,13 @@ namespace Game
         }
 
         /// <summary>
-        /// Only copies not created locally register. The last registered skill decides
+        /// Only copies the player does not own register. The last registered skill decides
         /// charComp.IsTargetable and IsThreat. AutoTrigger skills are selected at once as player
         /// selections.
         /// </summary>
         private void RegisterSkillImmediately(SkillComponent skill)
         {
-            if (!GameObject.IsCreatedLocally)
+            if (!charComp.IsOwner)
             {
                 activeSkills[skill.SkillHudPosition] = skill;
                 skill.OnStartSkill += OnAnySkillStarted;
@@ -639,6 +646,50 @@ namespace Game
                 charComp.IsThreat = skill.IsThreat;
                 if (skill.AutoTrigger)
                     SelectSkill(skill, true);
+            }
+        }
+
+        /// <summary>
+        /// A skill part added below the character joins it: a skill effect is kept in
+        /// skillEffects, and a skill is filed in the current skill set at its HUD position.
+        /// </summary>
+        private void OnChildComponentAdded(object sender, ComponentListItemArgs e)
+        {
+            ISkillEffect skillEffect = e.Component as ISkillEffect;
+            if (skillEffect != null)
+                skillEffects.Add(skillEffect);
+
+            SkillComponent skill = e.Component as SkillComponent;
+            if (skill != null && TargetingTemplate != null)
+            {
+                Dictionary<SkillComponent.SkillHudPositionId, SkillComponent> skillSet;
+                if (!skillSets.TryGetValue(TargetingTemplate, out skillSet))
+                    skillSets[TargetingTemplate] = skillSet = new Dictionary<SkillComponent.SkillHudPositionId, SkillComponent>();
+                skillSet[skill.SkillHudPosition] = skill;
+            }
+        }
+
+        /// <summary>
+        /// A skill part removed from below the character leaves its skill effects, skill sets and
+        /// active skills.
+        /// </summary>
+        private void OnChildComponentRemoved(object sender, ComponentListItemArgs e)
+        {
+            ISkillEffect skillEffect = e.Component as ISkillEffect;
+            if (skillEffect != null)
+                skillEffects.Remove(skillEffect);
+
+            SkillComponent skill = e.Component as SkillComponent;
+            if (skill != null)
+            {
+                SkillComponent filed;
+                foreach (var skillSet in skillSets.Values)
+                {
+                    if (skillSet.TryGetValue(skill.SkillHudPosition, out filed) && filed == skill)
+                        skillSet.Remove(skill.SkillHudPosition);
+                }
+                if (activeSkills.TryGetValue(skill.SkillHudPosition, out filed) && filed == skill)
+                    activeSkills.Remove(skill.SkillHudPosition);
             }
         }
 
@@ -726,7 +777,7 @@ namespace Game
             // Apply one upgradepoint for each skill at startup
             foreach (var skillToUpgradeIndex in skillUps.Keys)
             {
-                var skill = skillSets.GetAndAssertValue(TargetingTemplate).GetAndAssertValue(skillToUpgradeIndex);
+                var skill = skillSets[TargetingTemplate][skillToUpgradeIndex];
 
                 //If it's the ultra skill, check if there's not 2 ultraskill
                 if (skill.LogicSkillSlot == SkillComponent.SkillSlot.Ultra && !GameObject.TagHasObject(Constants.Fatigue, new GameObjectTag("")))
@@ -741,7 +792,7 @@ namespace Game
                     // A stored point count equal to a cost value makes the skill ineligible and
                     // nothing is written. Otherwise the level comes from the cost that equals
                     // points + 1.
-                    if (skillPoints.IsNotIn(skillPointsCosts))
+                    if (!skillPointsCosts.Contains(skillPoints))
                     {
                         for (int i = 0; i < skillPointsCosts.Length; ++i)
                         {
@@ -775,8 +826,8 @@ namespace Game
                     // For example, with Cost {1,3,6} and 2 points stored, 2+1 matches Cost[1], so
                     // 3 points and level 2 are written. If no cost matches, the level read back is
                     // kept and the points still go up by one.
-                    if (level.IsIn(levelSet) &&
-                        (skillPoints.IsNotIn(pointSet)))
+                    if (levelSet.Contains(level) &&
+                        (!pointSet.Contains(skillPoints)))
                     {
                         for (int i = 0; i < pointSet.Length; ++i)
                         {
@@ -855,7 +906,7 @@ namespace Game
         /// </summary>
         public void ForceNextSkill(SkillComponent.SkillHudPositionId hudPosition)
         {
-            SkillComponent skill = skillSets.GetAndAssertValue(TargetingTemplate, hudPosition);
+            SkillComponent skill = skillSets[TargetingTemplate][hudPosition];
             EventManager.SendMessage(GameObject, "NextSkillSelected", skill);
         }
 
@@ -873,7 +924,7 @@ namespace Game
             SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.Primary0];
             previousActiveSkill.OnStartSkill += SkillManagerComponent_OnStartSkill;
 
-            activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets.GetAndAssertValue(TargetingTemplate, SkillComponent.SkillHudPositionId.Primary0);
+            activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets[TargetingTemplate][SkillComponent.SkillHudPositionId.Primary0];
         }
 
         #region fatigue

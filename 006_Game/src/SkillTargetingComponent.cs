@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime;
 using System.Runtime.CompilerServices;
 
@@ -75,10 +76,10 @@ namespace Game
                 GameObject = go;
                 // Taken once here, so meshes added to the object later are never recolored by
                 // MarkerColor.
-                meshes = go.GetComponents<MeshComponent>(c => c.SharedMesh);
+                meshes = System.Linq.Enumerable.ToArray(go.GetComponents<MeshComponent>());
                 CustomMarker = customMarker;
-                // Runs the setter once so every mesh starts exclusive and without depth testing,
-                // even if no color is set again.
+                // Runs the setter once so every mesh starts without depth testing, even if no
+                // color is set again.
                 MarkerColor = Color.White;
             }
 
@@ -88,20 +89,21 @@ namespace Game
                 {
                     foreach (var mesh in meshes)
                     {
-                        mesh.ChangeMaterialColor = Color.Red;
-                        mesh.MaterialColor = value;
-                        mesh.EnableExclusiveMesh = true;
+                        foreach (Material material in mesh.Materials)
+                            material.SetParameter("_color", new Vector4(value.R / 255f, value.G / 255f, value.B / 255f, value.A / 255f));
                         // With no depth test the marker is drawn even where scene geometry would
                         // hide it.
-                        mesh.DepthTest = false;
-                        // Meshes on the BackgroundPanel layer move to Default. The layer is
-                        // compared numerically with a 0.001 tolerance.
-                        if (Math.Abs(mesh.Layer - Layer.BackgroundPanel) < .001f)
-                            mesh.Layer = Layer.Default;
+                        mesh.DepthTestEnable = false;
                     }
                 }
             }
         }
+
+        /// <summary>
+        /// The point the aim last settled on (the area marker's position); the skill manager
+        /// hands it to the skill as its target.
+        /// </summary>
+        internal Vector3 targetPosition;
 
         public SkillComponent CurrentSkill
         {
@@ -253,15 +255,20 @@ namespace Game
             currentTargets.ItemRemoved += TargetRemovedFromList;
 
             markerOffsetDistance = 1.0f;
-            // Markers are built whenever the object becomes active in the hierarchy, not at
-            // creation.
-            GameObject.OnActiveInHierarchy += (sender, args) => InitMarker();
             grid = GameObject.GetComponent<GridComponent>();
 
             markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
 
             character = GameObject.GetComponent<CharacterComponent>();
     }
+
+        /// <summary>
+        /// Markers are built whenever the object becomes active in the hierarchy, not at creation.
+        /// </summary>
+        public override void OnActivate()
+        {
+            InitMarker();
+        }
 
         public override void OnStart()
         {
@@ -353,10 +360,6 @@ namespace Game
         {
             foreach (var marker in markers)
             {
-                foreach (var mesh in marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh))
-                {
-                    mesh.Template.GetInstance(marker.GameObject);
-                }
                 marker.GameObject.Destroy();
             }
             markers.Clear();
@@ -413,6 +416,42 @@ namespace Game
         }
 
         /// <summary>
+        /// The template instantiated, not yet under a parent; null when the template is not found.
+        /// </summary>
+        private GameObject SpawnTemplate(string template)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+                return null;
+            GameObject go;
+            using (var stream = System.IO.File.OpenRead(file))
+                go = World.Instantiate(World.ReadTemplate(stream, file), null);
+            markerTemplates[go] = template;
+            return go;
+        }
+
+        /// <summary>
+        /// The template path a marker object was spawned from; null for an object not spawned here.
+        /// </summary>
+        private string TemplateOf(GameObject go)
+        {
+            string template;
+            return markerTemplates.TryGetValue(go, out template) ? template : null;
+        }
+
+        private readonly Dictionary<GameObject, string> markerTemplates = new Dictionary<GameObject, string>();
+
+        /// <summary>
+        /// Puts the object back at its parent's origin, unrotated and unscaled.
+        /// </summary>
+        private static void ResetTransform(GameObject go)
+        {
+            go.LocalPosition = Vector3.Zero;
+            go.LocalRotation = Quaternion.Identity;
+            go.LocalScale = Vector3.One;
+        }
+
+        /// <summary>
         /// Builds one marker per MarkerType from the configured template paths. A custom marker
         /// whose Group matches an earlier custom marker is inserted at that index plus Group.
         /// Example: a match at 2 with Group 1 goes to 3 and shifts later entries.
@@ -422,13 +461,12 @@ namespace Game
             //Create all the marker gameobjects
             for (int i = 0; i < (int)MarkerType.MarkerTypeCount; ++i)
             {
-                var go = GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
-                    (SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[i]));
+                var go = SpawnTemplate(SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[i]);
 
-                if (GameObject.LocalTransform.ParentTransform != null)
-                    go.AttachToParent(GameObject, false);
+                if (GameObject.Parent != null)
+                    go.Parent = GameObject;
                 else
-                    go.AttachToParent(GameObject, true);
+                    go.Parent = GameObject;
 
                 var customMarker = go.GetComponent<CustomSkillTargetingMarkerComponent>();
                 int customMarkerIndex = markers.FindIndex(x => customMarker != null && x.CustomMarker != null && x.CustomMarker.Group == customMarker.Group);
@@ -454,7 +492,7 @@ namespace Game
                 // the built-in setup below.
                 if (marker.CustomMarker != null)
                 {
-                    marker.GameObject.LocalTransform.Reset();
+                    ResetTransform(marker.GameObject);
 
                     switch (marker.CustomMarker.Method)
                     {
@@ -475,44 +513,43 @@ namespace Game
 
                 // The kind is found by comparing with the template path, so identification does
                 // not depend on list position after custom inserts.
-                if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.LineMarker])
+                if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.LineMarker])
                 {
-                    marker.GameObject.LocalTransform.Reset();
-                    marker.GameObject.LocalTransform.ParentTransform = null;
-                    var meshCs = marker.GameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
+                    ResetTransform(marker.GameObject);
+                    marker.GameObject.Parent = World.Root;
+                    var meshCs = System.Linq.Enumerable.ToArray(marker.GameObject.GetComponents<MeshComponent>());
                     // Only the first mesh is shown. The template must give at least two shared
                     // meshes, since index 1 is used.
                     meshCs[0].Enabled = true;
-                    meshCs[0].EnableExclusiveMesh = false;
                     meshCs[1].Enabled = false;
-                    meshCs[0].DepthTest = false;
-                    meshCs[1].DepthTest = false;
+                    meshCs[0].DepthTestEnable = false;
+                    meshCs[1].DepthTestEnable = false;
 
                 }
-                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ConeMarker])
+                else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ConeMarker])
                 {
                     // Detached so later LocalTransform.Position writes act as world positions.
-                    marker.GameObject.LocalTransform.ParentTransform = null;
-                    marker.GameObject.LocalTransform.Reset();
+                    marker.GameObject.Parent = World.Root;
+                    ResetTransform(marker.GameObject);
 
                     coneAnimator = marker.GameObject.GetComponentInChildren<EmbeddedAnimatorComponent>();
                 }
-                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ArrowMarker])
+                else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.ArrowMarker])
                 {
-                    marker.GameObject.LocalTransform.ParentTransform = null;
-                    marker.GameObject.LocalTransform.Reset();
+                    marker.GameObject.Parent = World.Root;
+                    ResetTransform(marker.GameObject);
                     // The arrow template must contain a bone named "spin". UpdateRotation turns
                     // that bone.
-                    arrowMakerBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("spin").GameObject;
+                    arrowMakerBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "spin");
                 }
-                else if (marker.GameObject.Stringify() == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
+                else if (TemplateOf(marker.GameObject) == SkillTargetingConfiguration.SkillTargetingMarkerTemplatesPath[(int)MarkerType.PerpendicularLineMarker])
                 {
-                    marker.GameObject.LocalTransform.Reset();
-                    marker.GameObject.LocalTransform.ParentTransform = null;
+                    ResetTransform(marker.GameObject);
+                    marker.GameObject.Parent = World.Root;
 
                     // Both bones must exist. UpdateRotation spreads them 0.4 units to either side.
-                    perpendicularLineMarkerLeftBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Left").GameObject;
-                    perpendicularLineMarkerRightBone = marker.GameObject.GetComponentInChildren<PoseBoneComponent>("bone_Right").GameObject;
+                    perpendicularLineMarkerLeftBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "bone_Left");
+                    perpendicularLineMarkerRightBone = marker.GameObject.SelfAndChildren().First(o => o.Name == "bone_Right");
                 }
                 else if (i == (int)MarkerType.CirleAOEMarker)
                 {
@@ -521,22 +558,21 @@ namespace Game
                     currentLockedTargetMarkerParenthesis = new Marker(markers[i].GameObject);
                     currentLockedTargetMarkerParenthesis.MarkerColor = Color.White;
                     currentLockedTargetMarkerParenthesis.GameObject.Enabled = false;
-                    currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.ParentTransform = null;
-                    currentLockedTargetMarkerParenthesis.GameObject.LocalTransform.Reset();
+                    currentLockedTargetMarkerParenthesis.GameObject.Parent = World.Root;
+                    ResetTransform(currentLockedTargetMarkerParenthesis.GameObject);
 
                     // Appended during the loop, so the loop also reaches this entry.
                     // currentTargetMarkerEnemyTemplate must be set before the object becomes
                     // active.
-                    markers.Add(new Marker(GameObject.Instantiate(Engine.Get<IContentLibrary>().LoadTemplate<GameObject>
-                    (currentTargetMarkerEnemyTemplate))));
+                    markers.Add(new Marker(SpawnTemplate(currentTargetMarkerEnemyTemplate)));
                     var plm = markers[markers.Count - 1];
-                    plm.GameObject.LocalTransform.ParentTransform = null;
-                    plm.GameObject.LocalTransform.Reset();
-                    plm.MarkerColor = Color.Orange;
+                    plm.GameObject.Parent = World.Root;
+                    ResetTransform(plm.GameObject);
+                    plm.MarkerColor = new Color(1f, 0.5f, 0f);
 
                     // Once this bone exists, the CurrentLockedTarget setter moves it instead of
                     // the parenthesis marker.
-                    currentLockedTargetMarkerBone = plm.GameObject.GetComponentInDescendants<PoseBoneComponent>("spin").GameObject;
+                    currentLockedTargetMarkerBone = plm.GameObject.SelfAndChildren().First(o => o.Name == "spin");
                     currentLockedTargetMarkerCircle = plm;
                     currentLockedTargetMarkerCircle.GameObject.Enabled = false;
                     
@@ -620,15 +656,6 @@ namespace Game
             {
                 GameObject markerGameObject = markers[cursorMarkerIndex].GameObject;
                 markerGameObject.Enabled = true;
-                var meshComponents = markerGameObject.GetComponents<MeshComponent>(c => c.SharedMesh);
-                for (int i = 0; i < meshComponents.Length; i++)
-                {
-                    var meshComponent = meshComponents[i];
-                    meshComponent.EnableExclusiveMesh = true;
-                    // Resets the tint to the material color each call. UpdateMarkerColor may
-                    // overwrite it later.
-                    meshComponent.Color = meshComponent.MaterialColor;
-                }
 
                 UpdatePosition(pos);
                 UpdateRotation(pos);
@@ -681,19 +708,8 @@ namespace Game
                 int x = (int)Math.Round(cell.X);
                 int z = (int)Math.Round(cell.Y);
 
-                //In case of dead cell
-                if (isInDeadZone)
-                {
-                    // A dead cell falls back to a screen raycast. On a hit the aim is valid again;
-                    // otherwise it stays invalid at the offset point.
-                    IRay ray = (Engine as IPhysicsEngine).RaycastFromScreen(Engine.Get<ICamera>(), pos);
-                    if (ray.Hit)
-                    {
-                        position = ray.Position;
-                        isInDeadZone = false;
-                    }
-                }
-                else
+                //In case of dead cell the aim stays invalid at the offset point
+                if (!isInDeadZone)
                 {
                     //Update position with the grid position, effectively aligning the marker
                     position.X = position.X - x + cell.X;
@@ -705,10 +721,10 @@ namespace Game
             }
             else
             {
-                ICamera camera = Engine.Get<ICamera>();
+                CameraComponent camera = World.Root.GetComponent<CameraComponent>(true);
                 // Only the first selected target is tested, because of the break. A dot of 0.95
                 // between unit vectors is about 18 degrees.
-                foreach (ITargetable currentTarget in Engine.Select<ITargetable>(new SelectionFilter().WithinRange(GameObject.WorldPosition, 5.0f).Targetable()))
+                foreach (ITargetable currentTarget in CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(GameObject.WorldPosition, 5.0f))
                 {
                     if (Vector3.Dot((currentTarget.GameObject.WorldPosition - GameObject.WorldPosition).Normalized,
                                     ((camera.GameObject.LocalRotation * new Vector3(pos.X, -pos.Y, 1.0f)).Normalized + camera.GameObject.LocalPosition - GameObject.WorldPosition).Normalized) > .95f)
@@ -746,6 +762,8 @@ namespace Game
 
             if (targetPositionMarker != null)
                 targetPositionMarker.LocalPosition = cursorPosition;
+
+            targetPosition = position;
         }
 
         private void UpdateRotation(Vector2 pos)
@@ -777,7 +795,7 @@ namespace Game
             }
             else
             {
-                if (Engine.HasInputManager)
+                if (InputManager.ConnectedDevices.Any())
                     direction = new Vector3(pos.X, 0.0f, -pos.Y);
                 else
                 {
@@ -792,8 +810,8 @@ namespace Game
 
             //Calculate angle
             angle = (float)Math.Atan2(direction.X, direction.Z) * Angle.Rad2Deg;
-            dirAngle = Mathf.Wrap360(angle);
-            Rotor3 r = Rotor3.FromEuler(new Vector3(0, dirAngle, 0));
+            dirAngle = (angle % 360f + 360f) % 360f;
+            Quaternion r = Quaternion.FromAngleAxis(Angle.FromDegrees(dirAngle), Vector3.Up);
 
             //Use calculated one for the directional kind of morphemes
             var directionCleanMorpheme = GameObject.GetComponentInChildren<DirectionCleanMorphemeComponent>();
@@ -810,7 +828,7 @@ namespace Game
             }
 
             //Update marker rotation
-            markers[(int)MarkerType.LineMarker].GameObject.LocalRotation = Rotor3.FromEuler(new Vector3(90, 0, 0)) * r;
+            markers[(int)MarkerType.LineMarker].GameObject.LocalRotation = Quaternion.FromAngleAxis(Angle.FromDegrees(90), Vector3.Right) * r;
             markers[(int)MarkerType.RangeCirleMarker].GameObject.LocalRotation = r;
             markers[(int)MarkerType.CirleAOEMarker].GameObject.LocalRotation = r;
             markers[(int)MarkerType.ArrowMarker].GameObject.LocalRotation = r;
@@ -837,7 +855,7 @@ namespace Game
                 // Skipped for a zero direction. This always happens with a lock, because position
                 // then equals GameObject.WorldPosition.
                 if (direction2.LengthSq > 0.0f)
-                    arrowMakerBone.LocalRotation = Rotor3.FromToRotation((-Vector3.Front), direction2);
+                    arrowMakerBone.LocalRotation = Quaternion.LookAt(-direction2);
             }
 
             //Center and rotate the models corresponding to the perpendicular line marker
@@ -868,11 +886,7 @@ namespace Game
                     // state color.
                     if (currentMarkerIndex != (int)MarkerType.RangeCirleMarker || index != (int)MarkerType.RangeCirleMarker)
                     {
-                        foreach (var mesh in markers[index].GameObject.GetComponents<MeshComponent>(c => c.SharedMesh))
-                        {
-                            mesh.EnableExclusiveMesh = true;
-                            mesh.Color = index == currentMarkerIndex ? color : Color.White;
-                        }
+                        markers[index].MarkerColor = index == currentMarkerIndex ? color : Color.White;
                     }
                 }
             }
@@ -897,8 +911,8 @@ namespace Game
         public override void OnConstantUpdate()
         {
             // Each owned custom marker must have a SkillEffectComponent among its parents.
-            foreach(var customMarker in components.PickAll<CustomSkillTargetingMarkerComponent>(Selectors.Owned))
-                customMarker.GetComponentInParents<SkillEffectComponent>().OnTargetingUpdate();
+            foreach(var customMarker in GameObject.GetComponentsInChildren<CustomSkillTargetingMarkerComponent>())
+                customMarker.GameObject.Parents.SelectMany(o => o.Components.OfType<SkillEffectComponent>()).First().OnTargetingUpdate();
         }
 
         public override void OnUpdate()
@@ -915,13 +929,8 @@ namespace Game
                         if (CurrentSkill.TargetType == SkillComponent.SkillTargetType.SingleTarget && (cursorMarkerIndex >= markers.Count || markers[cursorMarkerIndex].CustomMarker == null ||
                             markers[cursorMarkerIndex].CustomMarker.IsActive || cursorMarkerIndex == -1))
                         {
-                            // Marks only the first character yielded within TargetRange that
-                            // overlaps the range marker's box.
-                            foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.Range)
-                                                                                                             .WorldOBBToWorld(markers[cursorMarkerIndex].GameObject.WorldPosition,
-                                                                                                                              markers[cursorMarkerIndex].GameObject.LocalTransform.WorldTransform.Scale))
-                                                                                             .Targetable())
+                            // Marks only the first character yielded within TargetRange.
+                            foreach (ITargetable currentTarget in CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(GameObject.WorldPosition, CurrentSkill.Range))
                             {
                                 MarkTarget(currentTarget);
                                 break;
@@ -1013,11 +1022,8 @@ namespace Game
             if (CurrentSkill == null)
                 return;
 
-            // Marks the first character yielded within range that overlaps this object's box.
-            foreach (ITargetable currentTarget in Engine.Select<ITargetable>(SelectionFilter.Create(c => c is CharacterComponent)
-                                                                                             .WithinRange(GameObject.WorldPosition, CurrentSkill.Range)
-                                                                                             .WorldOBBToWorld(GameObject.WorldPosition, transform.Scale))
-                                                                         .Targetable())
+            // Marks the first character yielded within range.
+            foreach (ITargetable currentTarget in CharacterPoolComponent.CurrentCharacterPoolComponent.FindCharactersInRadius(GameObject.WorldPosition, CurrentSkill.Range))
             {
                 MarkTarget(currentTarget);
                 break;
@@ -1027,8 +1033,18 @@ namespace Game
         public void SetMarkerRotation()
         {
             // Needs a CharacterInputComponent among the parents.
-            ApplyRotation(CurrentSkill, GameObject.LocalRotation * Rotor3.FromEuler(new Vector3(0, 
-                GameObject.GetComponentInParents<CharacterInputComponent>().ActiveDeviceLastAxis.XZ.Normalized.Angle * Angle.Rad2Deg, 0)));
+            ApplyRotation(CurrentSkill, GameObject.LocalRotation * Quaternion.FromAngleAxis(Angle.FromDegrees(
+                GameObject.Parents.SelectMany(o => o.Components.OfType<CharacterInputComponent>()).First().ActiveDeviceLastAxis.XZ.Normalized.Angle * Angle.Rad2Deg), Vector3.Up));
+        }
+
+        /// <summary>
+        /// Turns the skill's own target marker to the rotation.
+        /// </summary>
+        private void ApplyRotation(SkillComponent skill, Quaternion rotation)
+        {
+            if (skill == null)
+                return;
+            markers[(int)skill.SkillData.TargetMarker - 1].GameObject.LocalRotation = rotation;
         }
 
         public void SaveTargeting()
@@ -1079,7 +1095,7 @@ namespace Game
                 markers = new List<Marker>((int)MarkerType.MarkerTypeCount);
 
             markers.Add(new Marker(customMarker.GameObject, customMarker));
-            markers[markers.Count - 1].GameObject.LocalTransform.ParentTransform = transform;
+            markers[markers.Count - 1].GameObject.Parent = GameObject;
         }
 
 
