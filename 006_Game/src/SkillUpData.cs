@@ -1,9 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using Ixtarex.Engine;
+
 namespace Game
 {
 	/// <summary>
 	/// Keyed by an int through IHasId, unlike SkillData's string id.
 	/// </summary>
-	public class SkillUpData : IHasId<int>
+	public class SkillUpData : IHasId<int>, IEnumerable<CustomProperty>
 	{
 		private int skillUpLevel;
 
@@ -47,5 +53,107 @@ namespace Game
 		}
 
 		public int GetId() { return skillUpLevel; }
+
+		/// <summary>
+		/// The cells of the skill-up row, one per column of the skills table.
+		/// </summary>
+		private List<CustomProperty> properties = new List<CustomProperty>();
+
+		public SkillUpData()
+		{
+		}
+
+		/// <summary>
+		/// The skill-up values of a row of the skills table (its first table), each column a named
+		/// property; a null database or a negative row gives a row without properties.
+		/// </summary>
+		public SkillUpData(Database database, int row)
+		{
+			Database.Table table = database == null ? null : database.Tables.Values.FirstOrDefault();
+			if (table == null || row < 0 || row >= table.RowCount)
+				return;
+			for (int column = 0; column < table.ColumnCount; ++column)
+				properties.Add(new CustomProperty(table.FindFieldByIndex(column), table[row, column]));
+		}
+
+		/// <summary>
+		/// The value in the named column; null when the row has no such column.
+		/// </summary>
+		public object this[string name]
+		{
+			get
+			{
+				CustomProperty property = Find(name);
+				return property == null ? null : property.Value;
+			}
+		}
+
+		/// <summary>
+		/// The skill the row's values apply to (its "SkillId" column); "" when none.
+		/// </summary>
+		public string SkillId
+		{
+			get { return Convert.ToString(this["SkillId"]) ?? ""; }
+		}
+
+		public CustomProperty SP
+		{
+			get { return FindOrEmpty("SP"); }
+		}
+
+		public CustomProperty Level2
+		{
+			get { return FindOrEmpty("LV2"); }
+		}
+
+		public CustomProperty Level3
+		{
+			get { return FindOrEmpty("LV3"); }
+		}
+
+		public CustomProperty Level4
+		{
+			get { return FindOrEmpty("LV4"); }
+		}
+
+		public CustomProperty Level5
+		{
+			get { return FindOrEmpty("LV5"); }
+		}
+
+		public bool HasProperty(string name)
+		{
+			return Find(name) != null;
+		}
+
+		/// <summary>
+		/// The values of the skill at this level: [0] the TP gain ("SkillLevel{n}_TPGain"), [1] the
+		/// cooldown speed ("SkillLevel{n}_CDSpeed"); 0 where the row has no such column.
+		/// </summary>
+		public void SetSkillValues(int skillLevel, out float[] results)
+		{
+			string prefix = String.Format("SkillLevel{0}", skillLevel);
+			results = new float[] { FindOrEmpty(prefix + "_TPGain").ToValue(), FindOrEmpty(prefix + "_CDSpeed").ToValue() };
+		}
+
+		private CustomProperty Find(string name)
+		{
+			return properties.FirstOrDefault(property => property.Name == name);
+		}
+
+		private CustomProperty FindOrEmpty(string name)
+		{
+			return Find(name) ?? new CustomProperty(name, null);
+		}
+
+		public IEnumerator<CustomProperty> GetEnumerator()
+		{
+			return properties.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
 	}
 }
