@@ -515,13 +515,13 @@ namespace Game
                 int heroIndex = table.FindIndex("Name", name);
                 HeroData? heroData = HeroData.Parse(table, heroIndex, baseCharacterTemplate, useBakedCharacterSkillList);
 
-                if (!heroData.HasValue)
+                if (heroData == null)
                 {
                     Log.Error(String.Format("DATABASE ERROR IN HEROES: Could not find hero from name '{0}'", name));
                     continue;
                 }
 
-                HeroData data = heroData.Value;
+                HeroData data = heroData;
                 Dictionary<string, HeroData> factionData;
 
                 if (_heroes.TryGetValue(data.Faction, out factionData))

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Ixtarex.Aspects;
+using Ixtarex.Engine;
 
 namespace Game
 {
@@ -207,6 +209,73 @@ namespace Game
 		{
 			get { return recommandedGear; }
 			set { recommandedGear = value; }
+		}
+
+		private string name;
+
+		private string faction;
+
+		private List<string> recGear = new List<string>();
+
+		private Dictionary<string, StrengthData> strengthData = new Dictionary<string, StrengthData>();
+
+		/// <summary>
+		/// The hero's name in the champions table ("Name" column), its key inside its faction.
+		/// </summary>
+		public string Name
+		{
+			get { return name; }
+			set { name = value; }
+		}
+
+		/// <summary>
+		/// The faction the hero is filed under ("Faction" column).
+		/// </summary>
+		public string Faction
+		{
+			get { return faction; }
+			set { faction = value; }
+		}
+
+		/// <summary>
+		/// The recommended gear read from the champions table; never null.
+		/// </summary>
+		public List<string> RecGear
+		{
+			get { return recGear; }
+		}
+
+		/// <summary>
+		/// The hero's strengths by tag; never null.
+		/// </summary>
+		public Dictionary<string, StrengthData> StrengthData
+		{
+			get { return strengthData; }
+		}
+
+		/// <summary>
+		/// The hero of this row of the champions table, each column setting the public property of
+		/// its name (cells converted to the property's type); null when the row is missing.
+		/// </summary>
+		public static HeroData Parse(Database.Table table, int row, string baseCharacterTemplate, bool useBakedCharacterSkillList)
+		{
+			if (table == null || row < 0 || row >= table.RowCount)
+				return null;
+
+			HeroData data = new HeroData();
+			for (int column = 0; column < table.ColumnCount; ++column)
+			{
+				System.Reflection.PropertyInfo property = typeof(HeroData).GetProperty(table.FindFieldByIndex(column));
+				object cell = table[row, column];
+				if (property == null || !property.CanWrite || cell == null)
+					continue;
+				System.Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+				if (type.IsEnum)
+					property.SetValue(data, Enum.Parse(type, Convert.ToString(cell, CultureInfo.InvariantCulture), true));
+				else if (typeof(IConvertible).IsAssignableFrom(type))
+					property.SetValue(data, Convert.ChangeType(cell, type, CultureInfo.InvariantCulture));
+			}
+			return data;
 		}
 
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)

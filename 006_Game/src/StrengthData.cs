@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace Game
 {
 	public class StrengthData
@@ -5,6 +7,16 @@ namespace Game
 		private bool useAdjective;
 
 		private QualityType minShownQualityType;
+
+		private Dictionary<string, float> stats = new Dictionary<string, float>();
+
+		/// <summary>
+		/// The stat values of the strength, by the champions table's column name; never null.
+		/// </summary>
+		public Dictionary<string, float> Stats
+		{
+			get { return stats; }
+		}
 
 		public bool UseAdjective
 		{
