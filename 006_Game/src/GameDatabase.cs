@@ -777,7 +777,7 @@ namespace Game
                         {
                             if (value.Contains(keyValuePair.Value.Equation.Id))
                             {
-                                skill.Equations.Add(keyValuePair.Key);
+                                skill.Equations.Add(keyValuePair.Key, keyValuePair.Value.Equation);
                                 skill.EquationMultipliers.Add(keyValuePair.Key, keyValuePair.Value);
                             }
                         }

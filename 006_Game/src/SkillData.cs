@@ -35,6 +35,54 @@ namespace Game
 
 		internal Dictionary<string, object> TemplateConstants;
 
+		private string category;
+
+		private string onIdForSkillUp1 = "-";
+
+		private string onIdForSkillUp2 = "-";
+
+		internal Dictionary<string, GameDatabase.EquationAndMultipliers> EquationMultipliers = new Dictionary<string, GameDatabase.EquationAndMultipliers>();
+
+		/// <summary>
+		/// The skill's slot kind in the skills table: Common, Ultimate, Reaction or SkillN.
+		/// </summary>
+		public string Category
+		{
+			get { return category; }
+			set { category = value; }
+		}
+
+		/// <summary>
+		/// The skill ids the skill-ups of this skill apply to; "-" when none.
+		/// </summary>
+		public string OnIdForSkillUp1
+		{
+			get { return onIdForSkillUp1; }
+			set { onIdForSkillUp1 = value; }
+		}
+
+		public string OnIdForSkillUp2
+		{
+			get { return onIdForSkillUp2; }
+			set { onIdForSkillUp2 = value; }
+		}
+
+		/// <summary>
+		/// The skill's description loc ids by kind (Description, Bonus, Detail).
+		/// </summary>
+		public Dictionary<string, string> Descriptions
+		{
+			get
+			{
+				return new Dictionary<string, string>
+				{
+					{ "Description", DescriptionLocId },
+					{ "Bonus", BonusDescriptionLocId },
+					{ "Detail", DetailDescriptionLocId },
+				};
+			}
+		}
+
 		public string SkillID
 		{
 			get { return skillId; }
