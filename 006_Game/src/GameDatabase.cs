@@ -973,7 +973,7 @@ namespace Game
                 {
                     for (int j = 6; j < rowCount; j++)
                     {
-                        SpawnRoomData roomData = SpawnRoomData.Parse(table, i, j);
+                        SpawnRoomData roomData = Game.SpawnRoomData.Parse(table, i, j);
 
                         _spawnRoomData.Add(roomData);
                     }

@@ -1,4 +1,7 @@
 
+using System;
+using Ixtarex.Engine;
+
 namespace Game
 {
 	public class SpawnRoomData
@@ -20,6 +23,20 @@ namespace Game
 		{
 			get { return heroPerRoom; }
 			set { heroPerRoom = value; }
+		}
+
+		/// <summary>
+		/// The room entry of this SocialHub row: the device level at column 2 * entry, the heroes per
+		/// room at column 2 * entry + 1; an unknown device level reads as LowEnd.
+		/// </summary>
+		public static SpawnRoomData Parse(Database.Table table, int entry, int row)
+		{
+			SpawnRoomData data = new SpawnRoomData();
+			TagLODComponent.DeviceLevel deviceLevel;
+			Enum.TryParse(table[row, entry * 2].ToValue<string>(), true, out deviceLevel);
+			data.DeviceLevel = deviceLevel;
+			data.HeroPerRoom = table[row, entry * 2 + 1].ToValue<int>();
+			return data;
 		}
 	}
 }
