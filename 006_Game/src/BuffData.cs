@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Util;
 using System.Collections.Generic;
@@ -64,6 +65,40 @@ namespace Game
 		private string sfxLabel;
 
 		private float? defaultDuration;
+
+		private string subCategory;
+
+		/// <summary>
+		/// The group the buff is listed under in the buff studio; empty for none.
+		/// </summary>
+		public string SubCategory
+		{
+			get { return subCategory; }
+			set { subCategory = value; }
+		}
+
+		/// <summary>
+		/// The buff of this table row: its id, then each column from firstColumn on setting the
+		/// property of its name. The buffs read so far are passed in; an id already among them is
+		/// reported.
+		/// </summary>
+		public static BuffData Parse(string id, Database.Table table, int row, int firstColumn, List<BuffData> buffs)
+		{
+			if (buffs.Exists(buff => buff.Id == id))
+				Ixtarex.Log.Warning(String.Format("Buff '{0}' is defined more than once.", id));
+			BuffData data = new BuffData();
+			data.Id = id;
+			DataRowReader.SetProperties(data, table, row, firstColumn);
+			return data;
+		}
+
+		/// <summary>
+		/// The buff of this row of a one-table database (its first table).
+		/// </summary>
+		public static BuffData Parse(string id, Database database, int row, int firstColumn, List<BuffData> buffs)
+		{
+			return Parse(id, database.Tables.Values.FirstOrDefault() ?? new Database.Table(), row, firstColumn, buffs);
+		}
 
 		public string Id
 		{

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 
@@ -255,7 +254,7 @@ namespace Game
 
 		/// <summary>
 		/// The hero of this row of the champions table, each column setting the public property of
-		/// its name (cells converted to the property's type); null when the row is missing.
+		/// its name; null when the row is missing.
 		/// </summary>
 		public static HeroData Parse(Database.Table table, int row, string baseCharacterTemplate, bool useBakedCharacterSkillList)
 		{
@@ -263,18 +262,7 @@ namespace Game
 				return null;
 
 			HeroData data = new HeroData();
-			for (int column = 0; column < table.ColumnCount; ++column)
-			{
-				System.Reflection.PropertyInfo property = typeof(HeroData).GetProperty(table.FindFieldByIndex(column));
-				object cell = table[row, column];
-				if (property == null || !property.CanWrite || cell == null)
-					continue;
-				System.Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-				if (type.IsEnum)
-					property.SetValue(data, Enum.Parse(type, Convert.ToString(cell, CultureInfo.InvariantCulture), true));
-				else if (typeof(IConvertible).IsAssignableFrom(type))
-					property.SetValue(data, Convert.ChangeType(cell, type, CultureInfo.InvariantCulture));
-			}
+			DataRowReader.SetProperties(data, table, row, 0);
 			return data;
 		}
 

@@ -1,0 +1,34 @@
+using System;
+using System.Globalization;
+using System.Reflection;
+using Ixtarex.Engine;
+
+namespace Game
+{
+	/// <summary>
+	/// Fills a data object from a row of a database table: each column names the property it sets.
+	/// </summary>
+	internal static class DataRowReader
+	{
+		/// <summary>
+		/// Sets, for each column from firstColumn on, the target's public settable property named
+		/// like the column (an enum by its name, else the cell converted invariant); empty cells and
+		/// columns naming no such property are skipped.
+		/// </summary>
+		public static void SetProperties(object target, Database.Table table, int row, int firstColumn)
+		{
+			for (int column = firstColumn; column < table.ColumnCount; ++column)
+			{
+				PropertyInfo property = target.GetType().GetProperty(table.FindFieldByIndex(column));
+				object cell = table[row, column];
+				if (property == null || !property.CanWrite || cell == null || (cell is string && ((string)cell).Length == 0))
+					continue;
+				Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+				if (type.IsEnum)
+					property.SetValue(target, Enum.Parse(type, Convert.ToString(cell, CultureInfo.InvariantCulture), true));
+				else if (typeof(IConvertible).IsAssignableFrom(type))
+					property.SetValue(target, Convert.ChangeType(cell, type, CultureInfo.InvariantCulture));
+			}
+		}
+	}
+}
