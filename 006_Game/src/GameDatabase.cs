@@ -227,7 +227,7 @@ namespace Game
         }
         void OnCreateThreaded()
         {
-            ProfileComponent.ProfileLoadedEvent += ProfileLoaded;
+            World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 
             _heroes = new Dictionary<string, Dictionary<string, HeroData>>();
             _strengthsData = new Dictionary<string, Dictionary<string, StrengthData>>();
@@ -888,7 +888,7 @@ namespace Game
                     Log.Error(String.Format("Failed to set skill of type '{0}' to ability '{1}' belonging to character '{2}' ", database[i, 7].ToValue<string>(),
                         database[i, 1].ToValue<string>(), database[i, 0].ToValue<string>()));
 
-                    GameDebug.LogException(ex);
+                    Log.Error(ex.ToString());
                 }
 
                 foreach (KeyValuePair<string, SkillData> championSkill in championSkills)
