@@ -426,7 +426,7 @@ namespace Game
 
             if (baseCharacter != null)
             {
-                GameObject.Destroy(baseCharacter);
+                baseCharacter.Destroy();
             }
         }
         #endregion
@@ -1023,19 +1023,12 @@ namespace Game
         }
         void CreateBaseCharacter()
         {
-            ResourceHandle<TXResource> resource = ResourceManager.LoadSynchronous<TXResource>(
-                    MYGAME_RESOURCE.RESOURCE_CONFIG,
-                    baseCharacterTemplate,
-                    MYGAME_RESOURCE.WorldTheme,
-                    ResourceLoadType.RESTORE_FROM_LOOKUP_TABLE);
+            string file = GameApplication.FindDataFile(baseCharacterTemplate);
+            if (file == null)
+                return;
 
-            Processor processor = Processor.GetInstance();
-
-            GameObject.BindWithDatabase bindWithDatabase = new GameObject.BindWithDatabase();
-
-            bindWithDatabase.createComponents = false;
-
-            baseCharacter = GameObject.Instantiate(resource.Instance.TObject, processor.Scene, bindWithDatabase) as GameObject;
+            using (var stream = System.IO.File.OpenRead(file))
+                baseCharacter = World.Instantiate(World.ReadTemplate(stream, file), World.Root);
 
             GameObject.Destroy(baseCharacter.GetComponent<GivesCombatStatsComponent>());
         }
