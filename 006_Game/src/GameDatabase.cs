@@ -1202,6 +1202,28 @@ namespace Game
                     }
                 }
             }
+
+            /// <summary>
+            /// A skill-up value of that name, else the stat of that name.
+            /// </summary>
+            public float GetVariableValue(string variableName)
+            {
+                float value;
+                if (skillUpValues.TryGetValue(variableName, out value))
+                    return value;
+
+                Stats.Type type;
+                if (Enum.TryParse(variableName, out type))
+                    return stats[type];
+
+                return 0f;
+            }
+
+            public bool HasVariableValue(string variableName)
+            {
+                Stats.Type type;
+                return skillUpValues.ContainsKey(variableName) || Enum.TryParse(variableName, out type);
+            }
         }
         #endregion
     }
