@@ -1060,7 +1060,7 @@ namespace Game
 
             if (!isHeroFound)
             {
-                baseStats = stats.Default();
+                baseStats = Stats.Default;
                 return;
             }
 
@@ -1115,7 +1115,7 @@ namespace Game
 
             if (!isHeroFound)
             {
-                finalBaseStats = stats.Default();
+                finalBaseStats = Stats.Default;
                 return;
             }
 
@@ -1133,7 +1133,7 @@ namespace Game
 
             if (mobaPlayerStatsCalculator == null)
             {
-                mobaPlayerStatsCalculator = new MOBAPlayerStatsCalculator();
+                mobaPlayerStatsCalculator = new MOBAPlayerStatsCalculator(World);
             }
 
             if (finalStatData != null)
@@ -1146,7 +1146,7 @@ namespace Game
             else
             {
                 finalBonusStats = new Stats();
-                finalBaseStats = stats.Default();
+                finalBaseStats = Stats.Default;
             }
 
             if (startStatData != null)
@@ -1159,7 +1159,7 @@ namespace Game
             else
             {
                 startBonusStats = new Stats();
-                startBaseStats = stats.Default();
+                startBaseStats = Stats.Default;
             }
         }
         private class SkillDescriptionEquationContext : IEquationContext
