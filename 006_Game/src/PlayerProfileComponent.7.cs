@@ -1667,5 +1667,147 @@ namespace Game
 		public event AdsRewardReceivedDelegate ArenaListClearedRewardReceived;
 		public event AdRefreshBlackMarketDelegate AdRefreshBlackMarketReceived;
         public event AdSkipChallengerReceivedDelegate AdSkipChallengerReceived;
+
+		/// <summary>
+		/// What the profile keeps on this device only, outside its saved section: whether a tutorial
+		/// was started, the storage and system of the last session, whether auto login was triggered.
+		/// </summary>
+		public class LocalTempData
+		{
+			public bool started_tutorial;
+			public bool autoLoginTriggered;
+			public string localLastStorage;
+			public string localLastSystem;
+		}
+
+		readonly LocalTempData localTempData = new LocalTempData();
+
+		/// <summary>
+		/// The profile's section as it is written to its storage, with the datacenter it goes to.
+		/// </summary>
+		public class SavedProfileData
+		{
+			public string Datacenter;
+			public JObject Properties;
+		}
+
+		/// <summary>
+		/// Saves the profile through its own storage: the player's game section on the storage
+		/// service of the online platform's datacenter.
+		/// </summary>
+		public class ProfileSaveHelper
+		{
+			readonly PlayerProfileComponent profile;
+
+			public ProfileSaveHelper(PlayerProfileComponent profile)
+			{
+				this.profile = profile;
+			}
+
+			public string OnlineSystemName
+			{
+				get { return nameof(StorageService); }
+			}
+
+			public string OnlineStorageName
+			{
+				get { return profile.World.OnlinePlatform == null ? null : profile.World.OnlinePlatform.Datacenter; }
+			}
+
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			public SavedProfileData PrepareForSave()
+			{
+				return new SavedProfileData { Datacenter = OnlineStorageName, Properties = profile.Properties == null ? null : (JObject)profile.Properties.DeepClone() };
+			}
+
+			/// <summary>
+			/// Writes the data to the storage; a forced save goes even while the profile's saving is off.
+			/// </summary>
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			public async void Save(SavedProfileData data, bool force)
+			{
+				if (data == null || data.Properties == null || profile.Session == null || (!force && !profile.EnableSave))
+					return;
+				try
+				{
+					await profile.Session.GetService<StorageService>().setPlistEntry(Profile.GameSectionName, data.Properties.ToString(Formatting.None), null, profile.Session.Credential, CancellationToken.None);
+				}
+				catch (Exception ex)
+				{
+					profile.Log.Error("The profile could not be saved: " + ex.Message, exception: ex);
+				}
+			}
+
+			/// <summary>
+			/// Whether the profile is stored at that datacenter: the one the online platform uses.
+			/// </summary>
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			public bool Exists(string datacenter)
+			{
+				return datacenter != null && datacenter == OnlineStorageName;
+			}
+		}
+
+		ProfileSaveHelper saveHelper
+		{
+			get { return new ProfileSaveHelper(this); }
+		}
+
+		/// <summary>
+		/// Where the profile can be stored: the storage service, at the requested datacenter or else
+		/// the one the online platform uses.
+		/// </summary>
+		public class ProfileStorageHelper
+		{
+			readonly PlayerProfileComponent profile;
+
+			public ProfileStorageHelper(PlayerProfileComponent profile)
+			{
+				this.profile = profile;
+			}
+
+			public string systemName
+			{
+				get { return nameof(StorageService); }
+			}
+
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			public string FindBestDatacenter(string datacenter)
+			{
+				if (!string.IsNullOrEmpty(datacenter))
+					return datacenter;
+				return profile.World.OnlinePlatform == null ? null : profile.World.OnlinePlatform.Datacenter;
+			}
+		}
+
+		ProfileStorageHelper profileStorageHelper
+		{
+			get { return new ProfileStorageHelper(this); }
+		}
+
+		/// <summary>
+		/// The profile's local copy: the profile file on this device.
+		/// </summary>
+		public class LocalSaveHelper
+		{
+			readonly PlayerProfileComponent profile;
+
+			public LocalSaveHelper(PlayerProfileComponent profile)
+			{
+				this.profile = profile;
+			}
+
+			[MethodImplAttribute(MethodImplOptions.NoInlining)]
+			public void Delete()
+			{
+				if (!string.IsNullOrEmpty(profile.Filename) && System.IO.File.Exists(profile.Filename))
+					System.IO.File.Delete(profile.Filename);
+			}
+		}
+
+		LocalSaveHelper localSaveHelper
+		{
+			get { return new LocalSaveHelper(this); }
+		}
     }
 }
