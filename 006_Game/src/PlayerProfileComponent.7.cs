@@ -24,7 +24,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public static void DebugGiveAllMobaChampionsSubscription()
 		{
-			var profileComponent = GameComponent.Instance as PlayerProfileComponent;
+			var profileComponent = PlayerProfileComponent.Instance;
 			profileComponent.SubscriptionHelper.Apply(s => s.SetPropertiesToAllNonNull(true));
 		}
 
@@ -44,7 +44,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
         public static void DebugSubscription()
         {
-            var profileComponent = GameComponent.Instance as PlayerProfileComponent;
+            var profileComponent = PlayerProfileComponent.Instance;
             profileComponent.SubscriptionHelper.Apply(s => s.SetPropertiesToAllNonNull(true));
         }
 
@@ -52,7 +52,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public static void DebugRemoveAllBoosts()
 		{
-			var playerProfile = GameComponent.Instance as PlayerProfileComponent;
+			var playerProfile = PlayerProfileComponent.Instance;
 			if (playerProfile != null)
 			{
 				playerProfile.boosts.Clear();
