@@ -156,7 +156,7 @@ namespace Game
             set {
                     if (!string.IsNullOrEmpty(value))
                     {
-                        DateTime lastClanCheckIn = GameProfile.ParseDateTime(value);
+                        DateTime lastClanCheckIn = DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         if (lastClanCheckIn < DateTime.Now.AddDays(-8) || (this.LastClanCheckIn < DateTime.Now.AddDays(-7) && lastClanCheckIn < DateTime.Now.AddDays(-7)))
                         {
                         // RESET CLAN CONTRIBUTION WEEKLY
@@ -317,7 +317,7 @@ namespace Game
         private DateTime LastClanContributionReset { get { return lastClanContributionReset; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                int diff = (value - SyncCallTime).Days;
+                int diff = (value - GameApplication.Instance.ServerTime).Days;
                 if (diff > 7 || diff < -7 || ClanContributionAmount > 0)
                 {
                     ClanContributionAmount = 0;
@@ -331,7 +331,7 @@ namespace Game
         private DateTime LastClanContributionUpdate { get { return lastClanContributionUpdate; } 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set {
-                int diff = (value - SyncCallTime).Days;
+                int diff = (value - GameApplication.Instance.ServerTime).Days;
                 if (diff > 7 || diff < -7)
                 {
                     ClanContributionAmount = 0;
@@ -924,10 +924,10 @@ namespace Game
                         {
 							Dictionary<string, string> cell;
 							pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
-                            this.Log.Info($"Daily Login | InitNewUserCalendar | start time is {GameProfile.ParseDateTime(cell["Value"])}, current time is {this.LastTimeReturningUserStarted}");
-                            if (GameProfile.ParseDateTime(cell["Value"]) > this.LastTimeReturningUserStarted)
+                            this.Log.Info($"Daily Login | InitNewUserCalendar | start time is {DateTime.Parse(cell["Value"], System.Globalization.CultureInfo.InvariantCulture)}, current time is {this.LastTimeReturningUserStarted}");
+                            if (DateTime.Parse(cell["Value"], System.Globalization.CultureInfo.InvariantCulture) > this.LastTimeReturningUserStarted)
 							{
-								AddSpecificCalendar(pair.Key, "DEFAULT", GameProfile.ParseDateTime(cell["Value"]));
+								AddSpecificCalendar(pair.Key, "DEFAULT", DateTime.Parse(cell["Value"], System.Globalization.CultureInfo.InvariantCulture));
                                 this.Log.Info($"Daily Login | InitNewUserCalendar | Adding calendar {pair.Key}");
 							}
 						}
@@ -969,7 +969,7 @@ namespace Game
 								this.DailyLogin[pair.Key].autoClaim = (cell["Value"] == "TRUE");
 								
 								pair.Value.cells.TryGetValue("CALENDAR_START_TIME", out cell);
-								this.DailyLogin[pair.Key].startDate = GameProfile.ParseDateTime(cell["Value"]);
+								this.DailyLogin[pair.Key].startDate = DateTime.Parse(cell["Value"], System.Globalization.CultureInfo.InvariantCulture);
 							}
                         }
                         else
