@@ -435,9 +435,9 @@ namespace Game
             autoSaveNextTime = DateTime.Now;
             
             // If NextFloat yields a value in [0, 1), the interval is scaled by 1.0 to 1.5. For
-            // example, a saveOnlineInterval of 300 seconds puts the next save 300 to 450 seconds
+            // example, an AutoSaveIntervalMinutes of 5 puts the next save 5 to 7.5 minutes
             // from now, so clients do not all save in step.
-            autoSaveNextTime += new TimeSpan((long)(TimeSpan.FromSeconds(Configuration.saveOnlineInterval).Ticks * (SafetyHelpers.NextFloat() / 2.0f + 1.0f)));
+            autoSaveNextTime += new TimeSpan((long)(TimeSpan.FromMinutes(AutoSaveIntervalMinutes).Ticks * (GameRandom.NonDeterministic.NextFloat / 2.0f + 1.0f)));
 
 			if (Debugging.showsAutoSaveDebugInfo)
             {
