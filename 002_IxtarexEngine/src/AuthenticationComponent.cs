@@ -278,6 +278,16 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The offline login kept for the client (token and its pass); emptied when the server
+        /// reports it expired, so the next authentication logs in anew.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public string ClientOfflineToken { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        [TemplateIgnore(true)]
+        public string ClientOfflineTokenPass { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
         [Browsable(true)]
         [TemplateIgnore(true)]
         public string Password
