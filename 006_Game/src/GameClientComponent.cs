@@ -1098,17 +1098,11 @@ namespace Game
 			// With no ban info, the message is the generic BANNED1 text alone.
 			if (from != null)
 			{
-				if (from.Type == MIG.BanStatus.ON_DEMAND)
 				{
-					// On-demand bans replace the message instead of appending to it.
-					msg = World.Localization.Get("BannedOnDemand");
-				}
-				else
-				{
-					// Permanent and Unknown durations use the 2a text; any other duration uses the
-					// 2b text. "%{time}" is then replaced by the remaining time, and Replace
+					// BannedFrom carries no duration, so the Unknown-duration 2a text is used.
+					// "%{time}" is then replaced by the remaining time, and Replace
 					// changes nothing if the text has no such placeholder.
-					msg += from.Duration == MIG.BanDuration.Permanent || from.Duration == MIG.BanDuration.Unknown ? World.Localization.Get("Online_Popup_BANNED2a") : World.Localization.Get("Online_Popup_BANNED2b");
+					msg += World.Localization.Get("Online_Popup_BANNED2a");
 					msg = msg.Replace("%{time}", BanInfo.BanRemainingTime);
 					if (!string.IsNullOrEmpty(from.TextId))
 					{
