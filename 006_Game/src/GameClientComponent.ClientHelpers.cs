@@ -25,5 +25,20 @@ namespace Game
 		{
 			OnOnlineError(new ConnectionException("Network reconnection failed"));
 		}
+		/// <summary>
+		/// An authentication failure caused by a title ban shows the ban message; true when it
+		/// was such a ban (nothing else is then handled).
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		bool HandleTitleBanned(FedAuthError authError)
+		{
+			Ixtarex.OnlinePlatform.UserBannedException banned = authError.InnerException as Ixtarex.OnlinePlatform.UserBannedException;
+			if (banned == null)
+			{
+				return false;
+			}
+			ShowBanMessage(banned.BanInfo);
+			return true;
+		}
     }
 }
