@@ -285,6 +285,19 @@ namespace Ixtarex.Engine
         [TemplateIgnore(true)]
         public string ClientOfflineToken { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
+        /// <summary>
+        /// ONLINE while a session is open, else OFFLINE when an offline token is kept, else NONE.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public AuthenticationMode Mode
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return Session != null ? AuthenticationMode.ONLINE : !string.IsNullOrEmpty(ClientOfflineToken) ? AuthenticationMode.OFFLINE : AuthenticationMode.NONE;
+            }
+        }
+
         [TemplateIgnore(true)]
         public string ClientOfflineTokenPass { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
 
