@@ -560,7 +560,6 @@ namespace Game
 				}
 				if (authError.ErrorType == FedAuthError.Type.SERVER_NOT_AVAILABLE)
 				{
-					await Adaptations.GetInstance().ShowMaintenancePopup();
 				}
 				else if (authError.ErrorType == FedAuthError.Type.SERVER_NOT_REACHABLE)
 				{
@@ -685,8 +684,6 @@ namespace Game
 			{
 				SetDatacenter(World.NONE);
 			}
-
-			adaptations.QuitGame();
 
 			bool needToLoadLevel = System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) != "Initiator";
 
