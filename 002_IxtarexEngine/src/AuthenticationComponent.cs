@@ -278,6 +278,29 @@ namespace Ixtarex.Engine
             }
         }
 
+        /// <summary>
+        /// The offline login kept for the client (token and its pass); emptied when the server
+        /// reports it expired, so the next authentication logs in anew.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public string ClientOfflineToken { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// ONLINE while a session is open, else OFFLINE when an offline token is kept, else NONE.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public AuthenticationMode Mode
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return Session != null ? AuthenticationMode.ONLINE : !string.IsNullOrEmpty(ClientOfflineToken) ? AuthenticationMode.OFFLINE : AuthenticationMode.NONE;
+            }
+        }
+
+        [TemplateIgnore(true)]
+        public string ClientOfflineTokenPass { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
         [Browsable(true)]
         [TemplateIgnore(true)]
         public string Password
