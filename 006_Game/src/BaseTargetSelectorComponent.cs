@@ -50,8 +50,13 @@ namespace Game
 		[Browsable(false)]
 		public SkillComponent.TargetFilters Filters
 		{
+			get
+			{
+				return targetFilters;
+			}
 			set
 			{
+				targetFilters = value;
 			}
 		}
 

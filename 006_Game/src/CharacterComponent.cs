@@ -2017,6 +2017,37 @@ namespace Game
 
         GameObject projectileHitBone;
 
+        /// <summary>
+        /// Set by skills: the player asks to move forward / the client may turn the character.
+        /// </summary>
+        public bool forwardRequested;
+        public bool tryChangeDirectionOnClient;
+
+        /// <summary>
+        /// Cone marker orientation from the aim input, set by the skill targeting.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public float ConesFloatingConeOrientationFloat { get; set; }
+
+        /// <summary>
+        /// Path of the torso bone under the character; chest markers sit on it.
+        /// </summary>
+        public string TorsoBoneName { get; set; }
+
+        public GameObject TorsoBone
+        {
+            get { return string.IsNullOrEmpty(TorsoBoneName) ? null : GameObject.Find(TorsoBoneName); }
+        }
+
+        /// <summary>
+        /// A state change during a skill's recovery ends the recovery.
+        /// </summary>
+        internal void OnRecoveryCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
+        {
+            StateMachine.SetRecovering(false);
+            StateMachine.CurrentStateChanged -= OnRecoveryCharacterStateChanged;
+        }
+
         internal void ShieldPreventedDamage(float preventedDamage)
         {
             if (shieldPreventDamage != null)

@@ -58,6 +58,27 @@ namespace Game
 		public readonly InputActionDoubleAxis MoveSkill;
 		public readonly InputActionDoubleAxis Move;
         public readonly InputActionDoubleAxis AIMove;
+
+		Vector3 activeDeviceLastAxis;
+
+		/// <summary>
+		/// The last non-zero skill aim axis of the active device, on the ground plane (X, 0, Y).
+		/// </summary>
+		public Vector3 ActiveDeviceLastAxis
+		{
+			get
+			{
+				Vector2 axis = MoveSkill.Value;
+				if (axis.Length > float.Epsilon)
+					activeDeviceLastAxis = new Vector3(axis.X, 0f, axis.Y);
+				return activeDeviceLastAxis;
+			}
+		}
+
+		/// <summary>
+		/// Set by the skill targeting: the aimed target can take the current skill.
+		/// </summary>
+		public bool CurrentTargetIsValid { get; set; }
 		/// <summary>
 		/// Unlike Forward and the others, Moving uses press mappings and only WASD, so the arrow
 		/// keys never set it.

@@ -44,6 +44,9 @@ namespace Game
 			// Only a real change adds the old state to previousStates and raises
 			// CurrentStateChanged(old, new). Assigning the same state is silent. currentState must
 			// already be non-null, since Equals is called on it.
+			get {
+				return currentState;
+			}
 			set {
 				// Check if there's a state change first
 				if (false == currentState.Equals(value)) {
@@ -66,6 +69,24 @@ namespace Game
 		/// The empty delegate lets the setter raise the event without a null check.
 		/// </summary>
 		public event CurrentStateChangedDelegate CurrentStateChanged = delegate { }; // Set to a delegate to avoid null checking below
+
+		/// <summary>
+		/// The state the character is in now.
+		/// </summary>
+		public CharacterState GetState()
+		{
+			return CurrentState;
+		}
+
+		/// <summary>
+		/// True while a skill's recovery animation plays; the skill clears it when the recovery ends.
+		/// </summary>
+		public bool IsRecovering { get; private set; }
+
+		public void SetRecovering(bool recovering)
+		{
+			IsRecovering = recovering;
+		}
 		#endregion
 
 		/// <summary>

@@ -48,6 +48,15 @@ namespace Game
             }
         }
         public bool IsVisible { get; private set; }
+        /// <summary>
+        /// Owner and team ids set by the drone's spawner; ushort.MaxValue while unassigned.
+        /// </summary>
+        public ushort OwnerID { get; set; } = ushort.MaxValue;
+        public ushort TeamID { get; set; } = ushort.MaxValue;
+        /// <summary>
+        /// The element the drone takes from its owner character; Element.Count for none.
+        /// </summary>
+        public Element Element { get; set; } = Element.Count;
         public override bool InControl { get; protected set; }
         /// <summary>
         /// Looked up by name on every read. OnPostStart stores the result in playerFaction.

@@ -29,6 +29,7 @@ namespace Game.Character
 		public bool CanUseAutoAttack = true;
 		public bool CanCullMorpheme = true;
 		public bool CanUseSkill = true;
+		public bool IsOnStage = true;
 	}
 
 	/// <summary>
@@ -108,6 +109,7 @@ namespace Game.Character
 		public virtual bool CanUsePlayerMoveInput { get { return StateData.CanPlayerMove; } }
 		public virtual bool CanUseAutoAttack { get { return StateData.CanUseAutoAttack; } }
 		public virtual bool CanCullMorpheme { get { return StateData.CanCullMorpheme; } }
+		public virtual bool IsOnStage { get { return StateData.IsOnStage; } }
 
 		public virtual bool CanUseSkill(SkillComponent skill)
 		{
