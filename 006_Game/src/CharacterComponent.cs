@@ -2021,6 +2021,38 @@ namespace Game
         /// Set by skills: the player asks to move forward / the client may turn the character.
         /// </summary>
         public bool forwardRequested;
+        /// <summary>
+        /// Set by the behaviour tree to stop the character's auto attack.
+        /// </summary>
+        public bool experiment_StopAutoAttack;
+
+        [Flags]
+        public enum PlayerFlags
+        {
+            None = 0,
+            PlayerSkillCasting = 1,
+        }
+
+        /// <summary>
+        /// PlayerSkillCasting while a player character applies a skill.
+        /// </summary>
+        public PlayerFlags playerFlags
+        {
+            get { return IsPlayer && SkillManager != null && SkillManager.CurrentlyApplyingSkill != null ? PlayerFlags.PlayerSkillCasting : PlayerFlags.None; }
+        }
+
+        /// <summary>
+        /// The player's main character when this one is one of its slaves, else null.
+        /// </summary>
+        public CharacterComponent getProtoCollabOwningPlayer()
+        {
+            if (mainCharacterManager == null || mainCharacterManager.CharacterFollowed == this)
+                return null;
+            foreach (MainCharacterSlaveComponent slave in mainCharacterManager.Slaves)
+                if (slave.Character == this)
+                    return mainCharacterManager.CharacterFollowed;
+            return null;
+        }
         public bool tryChangeDirectionOnClient;
 
         /// <summary>

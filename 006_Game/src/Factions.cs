@@ -29,6 +29,14 @@ namespace Game
 			return null;
 		}
 
+		/// <summary>
+		/// The running factions.
+		/// </summary>
+		public IEnumerable<FactionComponent> All
+		{
+			get { return factionsByName.Values; }
+		}
+
 		internal void Add(FactionComponent faction)
 		{
 			if (faction.Name != null)

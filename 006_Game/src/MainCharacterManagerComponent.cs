@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI.Diagnostics;
 
@@ -159,6 +160,14 @@ namespace Game
         /// Once available switch the main character to the next one.
         /// </summary>
         public void SwitchToNextCharacter() { }
+
+        /// <summary>
+        /// The player characters of the match, over every running faction.
+        /// </summary>
+        public List<CharacterComponent> MultiplayerCharacters
+        {
+            get { return Factions.Instance.All.SelectMany(f => f.CharactersInTheFaction).Where(c => c.IsPlayer).ToList(); }
+        }
 
         /// <summary>
         /// Brings back the dead characters of the player's party, each where it fell.
