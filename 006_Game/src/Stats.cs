@@ -180,24 +180,31 @@ namespace Game
 		}
 
 		/// <summary>
-		/// Both indexers have only a setter. Stats are written by index or type and read back
+		/// Stats are written and read by index or type, and also read
 		/// through the named properties.
 		/// </summary>
-		public float this[int idx] { [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex(idx, value); } }
+		public float this[int idx] { [MethodImpl(MethodImplOptions.NoInlining)]get { return values[idx]; } [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex(idx, value); } }
 		/// <summary>
 		/// Writing by Type is the same as writing by (int)type. stats[Type.Attack] and stats[2]
 		/// target the same slot.
 		/// </summary>
-		public float this[Type type] { [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex((int)type, value); } }
+		public float this[Type type] { [MethodImpl(MethodImplOptions.NoInlining)]get { return values[(int)type]; } [MethodImpl(MethodImplOptions.NoInlining)]set { SetIndex((int)type, value); } }
+
+		/// <summary>
+		/// One value per stat kind, at the kind's index.
+		/// </summary>
+		private readonly float[] values = new float[(int)Type.Count];
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetIndex(int idx, float value)
 		{
+			values[idx] = value;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
+			Array.Clear(values, 0, values.Length);
 		}
 
 		/// <summary>
@@ -206,11 +213,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Set(float[] values)
 		{
+			Array.Copy(values, this.values, Math.Min(values.Length, this.values.Length));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Set(Stats rhs)
 		{
+			Set(rhs.values);
 		}
 
 		/// <summary>
@@ -219,6 +228,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(Stats rhs)
 		{
+			for (int i = 0; i < values.Length; i++)
+				values[i] += rhs.values[i];
 		}
 
 		/// <summary>
