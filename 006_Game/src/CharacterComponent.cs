@@ -639,7 +639,7 @@ namespace Game
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
-                if ((moveInputChanged != null) && IsReady && multiplayer.IsGameStarted && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
+                if ((moveInputChanged != null) && IsSpawned && multiplayer.IsGameStarted && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
                 {
                     moveInputChanged(this, EventArgs.Empty);
                 }
@@ -878,10 +878,10 @@ namespace Game
                         {
                             CharacterComponent character = ccs[i];
                             CharacterDeathComponent deathComponent = character.DeathComponent;
-                            if (deathComponent != null && deathComponent.GameObject.IsSpawned)
+                            if (deathComponent != null && character.IsSpawned)
                             {
                                 FactionComponent otherFaction = character.Faction;
-                                if (otherFaction != null && otherFaction != faction && faction.IsHumanControlled == otherFaction.IsHumanControlled
+                                if (otherFaction != null && otherFaction != faction && faction.IsPlayerFaction == otherFaction.IsPlayerFaction
                                     && (character == deathComponent.DeathAttacker ||
                                     (deathComponent.DeathAttacker != null && deathComponent.DeathAttacker.Attacker == this as ITargetable)))
                                 {

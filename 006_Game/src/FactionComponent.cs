@@ -89,6 +89,7 @@ namespace Game
         #region Properties
         public bool IsPlayerFaction
         {
+            get { return isPlayerFaction; }
             set { isPlayerFaction = value; }
         }
 
