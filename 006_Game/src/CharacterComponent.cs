@@ -2021,6 +2021,51 @@ namespace Game
         /// Set by skills: the player asks to move forward / the client may turn the character.
         /// </summary>
         public bool forwardRequested;
+
+        /// <summary>
+        /// The grid cell the character stands in; -1 until the grid places it.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public int GridX { get; private set; } = -1;
+        [Browsable(false), TemplateIgnore(true)]
+        public int GridY { get; private set; } = -1;
+
+        /// <summary>
+        /// Called by the grid when the character moves to another cell.
+        /// </summary>
+        internal void ChangeCell(int x, int y, GridComponent.Cell oldCell, GridComponent.Cell newCell)
+        {
+            GridX = x;
+            GridY = y;
+        }
+
+        /// <summary>
+        /// Towers the grid found near the character, nearest live ally in tower range, nearest
+        /// active bush and the bush it was last in: all kept by the grid.
+        /// </summary>
+        internal List<TowerComponent> NearbyTowers { get; } = new List<TowerComponent>();
+        [Browsable(false), TemplateIgnore(true)]
+        public CharacterComponent NearestAlly { get; set; }
+        [Browsable(false), TemplateIgnore(true)]
+        internal BushComponent NearestBushAlly { get; set; }
+        [Browsable(false), TemplateIgnore(true)]
+        internal BushComponent OldBush { get; set; }
+
+        float maxTowerDetectionRange;
+        public float MaxTowerDetectionRange
+        {
+            get { return maxTowerDetectionRange; }
+            set { maxTowerDetectionRange = value; }
+        }
+        public float MaxTowerDetectionRangeSq
+        {
+            get { return maxTowerDetectionRange * maxTowerDetectionRange; }
+        }
+
+        public CharacterDesignation CharDesignation
+        {
+            get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }
+        }
         /// <summary>
         /// Set by the behaviour tree to stop the character's auto attack.
         /// </summary>
