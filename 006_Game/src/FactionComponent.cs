@@ -93,6 +93,21 @@ namespace Game
             set { isPlayerFaction = value; }
         }
 
+        /// <summary>
+        /// The player's side is Ally; a faction the player's side fights is Enemy; any other None.
+        /// </summary>
+        public FactionType Type
+        {
+            get
+            {
+                if (isPlayerFaction)
+                    return FactionType.Ally;
+                if (enemiesList != null && enemiesList.Exists(f => f.IsPlayerFaction))
+                    return FactionType.Enemy;
+                return FactionType.None;
+            }
+        }
+
         [FileName("*.tx", "*.*")]
         [PrePool(4,4)] // Used by heal and revive conditions
         public string HealAndReviveVFX
