@@ -639,7 +639,7 @@ namespace Game
                 hasMoveInput = value != Vector2.Zero;
                 facingLocked = false;
 
-                if ((moveInputChanged != null) && IsReady && multiplayer.IsGameStarted && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
+                if ((moveInputChanged != null) && IsSpawned && multiplayer.IsGameStarted && (!_applicationRole.IsMultiplayerServer || (!_applicationRole.IsServerOrClientMultiplayer)))
                 {
                     moveInputChanged(this, EventArgs.Empty);
                 }
@@ -878,10 +878,10 @@ namespace Game
                         {
                             CharacterComponent character = ccs[i];
                             CharacterDeathComponent deathComponent = character.DeathComponent;
-                            if (deathComponent != null && deathComponent.GameObject.IsSpawned)
+                            if (deathComponent != null && character.IsSpawned)
                             {
                                 FactionComponent otherFaction = character.Faction;
-                                if (otherFaction != null && otherFaction != faction && faction.IsHumanControlled == otherFaction.IsHumanControlled
+                                if (otherFaction != null && otherFaction != faction && faction.IsPlayerFaction == otherFaction.IsPlayerFaction
                                     && (character == deathComponent.DeathAttacker ||
                                     (deathComponent.DeathAttacker != null && deathComponent.DeathAttacker.Attacker == this as ITargetable)))
                                 {
@@ -2016,6 +2016,114 @@ namespace Game
         }
 
         GameObject projectileHitBone;
+
+        /// <summary>
+        /// Set by skills: the player asks to move forward / the client may turn the character.
+        /// </summary>
+        public bool forwardRequested;
+
+        /// <summary>
+        /// The grid cell the character stands in; -1 until the grid places it.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public int GridX { get; private set; } = -1;
+        [Browsable(false), TemplateIgnore(true)]
+        public int GridY { get; private set; } = -1;
+
+        /// <summary>
+        /// Called by the grid when the character moves to another cell.
+        /// </summary>
+        internal void ChangeCell(int x, int y, GridComponent.Cell oldCell, GridComponent.Cell newCell)
+        {
+            GridX = x;
+            GridY = y;
+        }
+
+        /// <summary>
+        /// Towers the grid found near the character, nearest live ally in tower range, nearest
+        /// active bush and the bush it was last in: all kept by the grid.
+        /// </summary>
+        internal List<TowerComponent> NearbyTowers { get; } = new List<TowerComponent>();
+        [Browsable(false), TemplateIgnore(true)]
+        public CharacterComponent NearestAlly { get; set; }
+        [Browsable(false), TemplateIgnore(true)]
+        internal BushComponent NearestBushAlly { get; set; }
+        [Browsable(false), TemplateIgnore(true)]
+        internal BushComponent OldBush { get; set; }
+
+        float maxTowerDetectionRange;
+        public float MaxTowerDetectionRange
+        {
+            get { return maxTowerDetectionRange; }
+            set { maxTowerDetectionRange = value; }
+        }
+        public float MaxTowerDetectionRangeSq
+        {
+            get { return maxTowerDetectionRange * maxTowerDetectionRange; }
+        }
+
+        public CharacterDesignation CharDesignation
+        {
+            get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }
+        }
+        /// <summary>
+        /// Set by the behaviour tree to stop the character's auto attack.
+        /// </summary>
+        public bool experiment_StopAutoAttack;
+
+        [Flags]
+        public enum PlayerFlags
+        {
+            None = 0,
+            PlayerSkillCasting = 1,
+        }
+
+        /// <summary>
+        /// PlayerSkillCasting while a player character applies a skill.
+        /// </summary>
+        public PlayerFlags playerFlags
+        {
+            get { return IsPlayer && SkillManager != null && SkillManager.CurrentlyApplyingSkill != null ? PlayerFlags.PlayerSkillCasting : PlayerFlags.None; }
+        }
+
+        /// <summary>
+        /// The player's main character when this one is one of its slaves, else null.
+        /// </summary>
+        public CharacterComponent getProtoCollabOwningPlayer()
+        {
+            if (mainCharacterManager == null || mainCharacterManager.CharacterFollowed == this)
+                return null;
+            foreach (MainCharacterSlaveComponent slave in mainCharacterManager.Slaves)
+                if (slave.Character == this)
+                    return mainCharacterManager.CharacterFollowed;
+            return null;
+        }
+        public bool tryChangeDirectionOnClient;
+
+        /// <summary>
+        /// Cone marker orientation from the aim input, set by the skill targeting.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public float ConesFloatingConeOrientationFloat { get; set; }
+
+        /// <summary>
+        /// Path of the torso bone under the character; chest markers sit on it.
+        /// </summary>
+        public string TorsoBoneName { get; set; }
+
+        public GameObject TorsoBone
+        {
+            get { return string.IsNullOrEmpty(TorsoBoneName) ? null : GameObject.Find(TorsoBoneName); }
+        }
+
+        /// <summary>
+        /// A state change during a skill's recovery ends the recovery.
+        /// </summary>
+        internal void OnRecoveryCharacterStateChanged(Character.CharacterState oldState, Character.CharacterState newState)
+        {
+            StateMachine.SetRecovering(false);
+            StateMachine.CurrentStateChanged -= OnRecoveryCharacterStateChanged;
+        }
 
         internal void ShieldPreventedDamage(float preventedDamage)
         {

@@ -89,7 +89,23 @@ namespace Game
         #region Properties
         public bool IsPlayerFaction
         {
+            get { return isPlayerFaction; }
             set { isPlayerFaction = value; }
+        }
+
+        /// <summary>
+        /// The player's side is Ally; a faction the player's side fights is Enemy; any other None.
+        /// </summary>
+        public FactionType Type
+        {
+            get
+            {
+                if (isPlayerFaction)
+                    return FactionType.Ally;
+                if (enemiesList != null && enemiesList.Exists(f => f.IsPlayerFaction))
+                    return FactionType.Enemy;
+                return FactionType.None;
+            }
         }
 
         [FileName("*.tx", "*.*")]
