@@ -2007,6 +2007,130 @@ namespace Game
 			skill.UpdateDelayedCalls();
 		}
 		#endregion Skills
+
+		#region SkillTemplateConstants
+		private Dictionary<string, object> templateConstants;
+		private SkillData templateConstantsData;
+
+		/// <summary>
+		/// Gathers the skill's constants: the template values of the skill and of its parts that
+		/// provide skill constants (ISkillTemplateConstantProvider), by name.
+		/// </summary>
+		private static void OnCreate_SkillTemplateConstants(SkillComponent skill)
+		{
+			skill.templateConstants = new Dictionary<string, object>();
+			foreach (Ixtarex.Engine.Component part in skill.GameObject.Components)
+			{
+				if (part is ISkillTemplateConstantProvider && part.Template != null)
+				{
+					foreach (TNode node in part.Template)
+					{
+						TValue value = node as TValue;
+						if (value != null && value.Name != null)
+						{
+							skill.templateConstants[value.Name.Name] = value.Value;
+						}
+					}
+				}
+			}
+		}
+
+		private static void OnStart_SkillTemplateConstants(SkillComponent skill)
+		{
+			skill.ApplyTemplateConstants();
+		}
+
+		private static void OnPostStart_SkillTemplateConstants(SkillComponent skill)
+		{
+			skill.ApplyTemplateConstants();
+		}
+
+		/// <summary>
+		/// A change of SkillID (a skill-up) gives the skill another row: it gets the constants too.
+		/// </summary>
+		private static void OnUpdate_SkillTemplateConstants(SkillComponent skill)
+		{
+			skill.ApplyTemplateConstants();
+		}
+
+		/// <summary>
+		/// Hands the skill's constants to its row (SkillData.TemplateConstants, read by
+		/// GetAdditionalInfo and the skill's description) once per row; a row that has its own keeps them.
+		/// </summary>
+		private void ApplyTemplateConstants()
+		{
+			SkillData data = SkillData;
+			if (data == null || data == templateConstantsData || templateConstants == null)
+			{
+				return;
+			}
+			templateConstantsData = data;
+			if (data.TemplateConstants == null)
+			{
+				data.TemplateConstants = new Dictionary<string, object>(templateConstants);
+			}
+		}
+		#endregion SkillTemplateConstants
+
+		#region ScriptEventHolders
+		private List<ISkillEffect> scriptEventHolders;
+
+		/// <summary>
+		/// The skill's effect parts (on its object and below it) that hold the skill's script
+		/// events while they act; the skill itself is not one of them.
+		/// </summary>
+		private static void OnCreate_ScriptEventHolders(SkillComponent skill)
+		{
+			skill.scriptEventHolders = new List<ISkillEffect>();
+		}
+
+		/// <summary>
+		/// Collects the effect parts once every part of the skill's object is created.
+		/// </summary>
+		private static void OnStart_ScriptEventHolders(SkillComponent skill)
+		{
+			skill.scriptEventHolders.Clear();
+			foreach (Ixtarex.Engine.Component part in skill.GameObject.AllComponents)
+			{
+				ISkillEffect effect = part as ISkillEffect;
+				if (effect != null && part != skill)
+				{
+					skill.scriptEventHolders.Add(effect);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Parts added by other parts' starts (spawned effect objects) are held too.
+		/// </summary>
+		private static void OnPostStart_ScriptEventHolders(SkillComponent skill)
+		{
+			OnStart_ScriptEventHolders(skill);
+		}
+
+		/// <summary>
+		/// Keeps EffectsInProgress: true while one of the skill's effect parts still acts.
+		/// </summary>
+		private static void OnUpdate_ScriptEventHolders(SkillComponent skill)
+		{
+			skill.EffectsInProgress = skill.scriptEventHolders.Any(effect => effect.EffectInProgress);
+		}
+
+		/// <summary>
+		/// True while one of the skill's effect parts still acts (a projectile flies, a zone lasts).
+		/// </summary>
+		public bool EffectsInProgress { get; private set; }
+		#endregion ScriptEventHolders
+
+		/// <summary>
+		/// True on a client whose character the server's state must set right (its position is
+		/// overridden by the server's): its skill requests are dropped until it has caught up.
+		/// </summary>
+		private bool IsLaggingBehindServer()
+		{
+			CharacterSynchronizationComponent synchronization = owner != null ? owner.GetComponent<CharacterSynchronizationComponent>() : null;
+			return synchronization != null && synchronization.NeedPositionOverride;
+		}
 		#region Skill_Animation
 		/// <summary>
 		/// The clip this skill last asked its animator to play (its animation index).
