@@ -776,6 +776,24 @@ namespace Game
 		[Browsable(false)]
 		public bool IsTargeting { protected set; get; }
 
+		/// <summary>
+		/// The skill's state as its manager sees it: TargetSelected while it is aimed,
+		/// SkillAnimationInProgress while its animation plays, else SkillCurrentState.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		[Browsable(false)]
+		public SkillState State
+		{
+			get
+			{
+				if (IsTargeting)
+				{
+					return SkillState.TargetSelected;
+				}
+				return IsSkillAnimationPlaying ? SkillState.SkillAnimationInProgress : SkillCurrentState;
+			}
+		}
+
 		[Scriptable()]
 		public SkillState SkillCurrentState
 		{
@@ -2802,7 +2820,15 @@ namespace Game
             SkillIdle = 0,
             SkillApplying,
             SkillInMultiCastDelay,
-            SkillInCooldown
+            SkillInCooldown,
+            /// <summary>
+            /// The skill is aimed (State only: SkillCurrentState stays as it was).
+            /// </summary>
+            TargetSelected,
+            /// <summary>
+            /// The skill's animation plays (State only).
+            /// </summary>
+            SkillAnimationInProgress
         }
 
 		public enum SkillTargetFilter

@@ -314,7 +314,7 @@ namespace Game
                     // on the transition, rather than every frame.
                     SkillComponent.SkillState previousState = skill.State;
                     //decrement skill usable because the character used it but the skill is still in progress
-                    if ((previousState == SkillComponent.SkillState.InProgress) && skillInput.IsPressed)
+                    if ((previousState == SkillComponent.SkillState.SkillApplying) && skillInput.IsPressed)
                         skill.IsUsable = false;
 
                     skill.UpdateSkill(skillInput);
@@ -337,7 +337,7 @@ namespace Game
                         // start the target selection cursor by sending a message to SkillTargetingComponent
                         skillTargeting.StartSkillTargeting(skill);
                     }
-                    else if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.SkillLogicInProgress))
+                    else if ((skill.State != previousState) && (skill.State == SkillComponent.SkillState.SkillApplying))
                     {
                         // (re)start the skill targeting component if it's not present or if it's not active
                         // except if another skill is currently being used
@@ -355,16 +355,16 @@ namespace Game
                             skillTargeting.StopSkillTargeting(false, false, false);
                         }
                     }
-                    else if (skill.State == SkillComponent.SkillState.NotSelected)
+                    else if (skill.State == SkillComponent.SkillState.SkillIdle)
                     {
                         // Once a selected skill returns to NotSelected, a message named by the
                         // state's hash code is sent for each listed state other than the previous
                         // one. For example, coming from SkillAnimationInProgress, messages go for
                         // SkillLogicInProgress and SkillInCooldown.
-                        SkillComponent.SkillState[] InterruptableState = { SkillComponent.SkillState.SkillLogicInProgress, SkillComponent.SkillState.SkillAnimationInProgress, SkillComponent.SkillState.SkillInCooldown };
+                        SkillComponent.SkillState[] InterruptableState = { SkillComponent.SkillState.SkillApplying, SkillComponent.SkillState.SkillAnimationInProgress, SkillComponent.SkillState.SkillInCooldown };
                         foreach (SkillComponent.SkillState state in InterruptableState)
                         {
-                            if (state != previousState && previousState != SkillComponent.SkillState.NotSelected)
+                            if (state != previousState && previousState != SkillComponent.SkillState.SkillIdle)
                             {
                                 EventManager.SendMessage(skill, state.GetHashCode().ToString());
                             }
