@@ -230,7 +230,7 @@ namespace Game
         {
             TargetingProperties targetingProps = new TargetingProperties
             {
-                Range = skill.SkillLogicMaxRange,
+                Range = skill.Range,
                 TargetPattern = TargetingPattern.Unique,
                 TargetType = TargetingTarget.TargetCharacter
             };
@@ -921,10 +921,10 @@ namespace Game
         /// </summary>
         public void StopForceOneSkill()
         {
-            SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.Primary0];
+            SkillComponent previousActiveSkill = activeSkills[SkillComponent.SkillHudPositionId.FirstSkill];
             previousActiveSkill.OnStartSkill += SkillManagerComponent_OnStartSkill;
 
-            activeSkills[SkillComponent.SkillHudPositionId.Primary0] = skillSets[TargetingTemplate][SkillComponent.SkillHudPositionId.Primary0];
+            activeSkills[SkillComponent.SkillHudPositionId.FirstSkill] = skillSets[TargetingTemplate][SkillComponent.SkillHudPositionId.FirstSkill];
         }
 
         #region fatigue
