@@ -37,6 +37,12 @@ namespace Game
         public event EventHandler GiveUpOverrideEvent { add { this.giveUpOverrideEvent += value; } remove { this.giveUpOverrideEvent -= value; } }
 
         /// <summary>
+        /// Death handler the spawners chain in front of their own for the characters they spawn
+        /// (read when the party spawns).
+        /// </summary>
+        public EventHandler<DamageReceivedEventArgs> onDeath;
+
+        /// <summary>
         /// The running level's victory rule (set while it exists), or null.
         /// </summary>
         public static FightManagerComponent Instance { get; private set; }
@@ -169,6 +175,23 @@ namespace Game
             // The task is not awaited. EndFight returns at once, and FightOverEvent fires about
             // 2000 ms (2 s) later.
             FightOverDelay(2000, fightCancellationTokenSource.Token, winningFaction, completedObjective);
+        }
+
+        /// <summary>
+        /// Kills every live character of a faction but the exceptions (forced, through
+        /// invulnerability). The health component plays no death animation, so
+        /// leaveDeathAnimation asks for none.
+        /// </summary>
+        public void KillAllEnemyCharacters(FactionComponent faction, IEnumerable<CharacterComponent> exceptions, int leaveDeathAnimation)
+        {
+            if (faction == null)
+                return;
+            foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.ToList())
+            {
+                if (exceptions != null && exceptions.Contains(character))
+                    continue;
+                character.Health.Kill(true);
+            }
         }
 
         //---------------------------------------------------------------------

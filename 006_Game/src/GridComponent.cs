@@ -101,6 +101,9 @@ namespace Game
         private float deltaX;
         private float deltaY;
 
+        // The ground plane's height from the map bounds; null when the map has none.
+        private float? groundHeight;
+
         [TemplateIgnore]
         [Browsable(false)]
         public bool HasGrid { get; private set; }
@@ -190,6 +193,7 @@ namespace Game
                     Vector3 maxBound = mapBoundaries.GroundMaxBound;
 
                     minX = minBound.X;
+                    groundHeight = minBound.Y;
                     // Ground Z becomes the grid's Y axis.
                     minY = minBound.Z;
                     maxX = maxBound.X;
@@ -876,6 +880,35 @@ namespace Game
             int gr_x = Math.Min(Math.Max((int)((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
             int gr_y = Math.Min(Math.Max((int)((position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
             return cells[gr_x, gr_y];
+        }
+
+        /// <summary>
+        /// A world position in cell coordinates, with the fraction kept: X along world X, Y along
+        /// world Z, one unit per cell.
+        /// </summary>
+        public Vector2 WorldToCell(Vector3 position)
+        {
+            return new Vector2((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX, (position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY);
+        }
+
+        /// <summary>
+        /// A cell is dead when it lies outside the grid, beyond the map bounds, or when the grid
+        /// is not built yet.
+        /// </summary>
+        public bool IsDead(Game.Cell cell)
+        {
+            int x = (int)Math.Floor(cell.Coordinates.X);
+            int y = (int)Math.Floor(cell.Coordinates.Y);
+            return cells == null || x < 0 || y < 0 || x >= nbX || y >= nbY;
+        }
+
+        /// <summary>
+        /// The ground height at a cell face: the grid lies on the ground plane of the map bounds,
+        /// or at the grid object's height when the map has no bounds.
+        /// </summary>
+        public float GetValue(CellFace face)
+        {
+            return groundHeight ?? GameObject.WorldPosition.Y;
         }
 
         #region Fast Access
