@@ -27,6 +27,10 @@ namespace Game
         public bool IsNeutral { get { return isNeutral; } set { isNeutral = value; } }
         bool isNeutral = false;
         public AIType CurrentActivatedAIType { get { return currentActivatedAI != null ? currentActivatedAI.AIType : AIType.None; } }
+        /// <summary>
+        /// The character is run by the AI rather than by a player.
+        /// </summary>
+        bool CharacterIsAI { get { var c = character ?? GameObject.GetComponent<CharacterComponent>(); return c != null && !c.IsPlayer; } }
 
         TacticalModeComponent tacticalModeComponent;
         MainCharacterControlsComponent controls;
@@ -158,7 +162,7 @@ namespace Game
 
                 if (this.CharacterIsAI)
                 {
-                    this.ActivateAI(Gameplay.BotType);
+                    this.ActivateAI(gameplayComponent.BotType);
                 }
                 else
                 {
