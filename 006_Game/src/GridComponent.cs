@@ -31,6 +31,9 @@ namespace Game
             public List<TowerComponent> towers;
             public List<CharacterComponent> characters;
             public List<IFactionVisible> factionVisibleObjects;
+            // The cell's indices in the grid; an object's GridX / GridY are those of its Cell.
+            public int X;
+            public int Y;
 
             public void Add(IFactionVisible factionVisibleObject)
             {
@@ -301,7 +304,7 @@ namespace Game
             cells = new Cell[nbX, nbY];
             for (int x = 0; x < nbX; ++x)
             for (int y = 0; y < nbY; ++y)
-                cells[x, y] = new Cell();
+                cells[x, y] = new Cell { X = x, Y = y };
         }
 
         private void ComputeQuantizeParameters()
@@ -432,8 +435,8 @@ namespace Game
             // Nearby towers are cleared on every update, even when the cell stays the same.
             ClearNearbyTowers(character);
 
-            int oldX = character.GridX;
-            int oldY = character.GridY;
+            int oldX = character.Cell != null ? character.Cell.X : -1;
+            int oldY = character.Cell != null ? character.Cell.Y : -1;
 
             // Dead characters are taken out through Cell.Remove, which edits only the cell's
             // visible-object list and returns before any new cell is computed.
@@ -546,16 +549,16 @@ namespace Game
             // A stored index outside the grid is logged and treated as having no old cell.
             try
             {
-                if (character.GridX != -1 && character.GridY != -1)
-                    cell_old = cells[character.GridX, character.GridY];
+                if (oldX != -1 && oldY != -1)
+                    cell_old = cells[oldX, oldY];
             }
             catch (Exception e) 
             {
                 Ixtarex.Log.Error("FindNearby Exception : " + e);
             }
             Cell cell_new = cells[gr_x, gr_y];
-            // ChangeCell is called before the cell lists are updated.
-            character.ChangeCell(gr_x, gr_y, cell_old, cell_new);
+            // The character's cell changes before the cell lists are updated.
+            character.Cell = cell_new;
             
             if (cell_old != null && cell_old.characters != null)
                 cell_old.characters.Remove(character);
@@ -580,10 +583,10 @@ namespace Game
 
         public void UpdatePosition(IFactionVisible factionVisibleObject)
         {
-            int oldX = factionVisibleObject.GridX;
-            int oldY = factionVisibleObject.GridY;
+            int oldX = factionVisibleObject.Cell != null ? factionVisibleObject.Cell.X : -1;
+            int oldY = factionVisibleObject.Cell != null ? factionVisibleObject.Cell.Y : -1;
 
-            Vector3 pos = factionVisibleObject.Position;
+            Vector3 pos = factionVisibleObject.GameObject.WorldPosition;
             int gr_x = Math.Min(Math.Max((int)((pos.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
             int gr_y = Math.Min(Math.Max((int)((pos.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
 
@@ -593,7 +596,7 @@ namespace Game
             // -1 marks an object that has not been placed yet.
             Cell cell_old = oldX != -1 && oldY != -1 ? cells[oldX, oldY] : null;
             Cell cell_new = cells[gr_x, gr_y];
-            factionVisibleObject.ChangeCell(gr_x, gr_y, cell_old, cell_new);
+            factionVisibleObject.Cell = cell_new;
 
             if (cell_old != null)
                 cell_old.Remove(factionVisibleObject);
