@@ -31,6 +31,9 @@ namespace Game
             public List<TowerComponent> towers;
             public List<CharacterComponent> characters;
             public List<IFactionVisible> factionVisibleObjects;
+            // The cell's indices in the grid; an object's GridX / GridY are those of its Cell.
+            public int X;
+            public int Y;
 
             public void Add(IFactionVisible factionVisibleObject)
             {
@@ -100,6 +103,9 @@ namespace Game
 
         private float deltaX;
         private float deltaY;
+
+        // The ground plane's height from the map bounds; null when the map has none.
+        private float? groundHeight;
 
         [TemplateIgnore]
         [Browsable(false)]
@@ -190,6 +196,7 @@ namespace Game
                     Vector3 maxBound = mapBoundaries.GroundMaxBound;
 
                     minX = minBound.X;
+                    groundHeight = minBound.Y;
                     // Ground Z becomes the grid's Y axis.
                     minY = minBound.Z;
                     maxX = maxBound.X;
@@ -297,7 +304,7 @@ namespace Game
             cells = new Cell[nbX, nbY];
             for (int x = 0; x < nbX; ++x)
             for (int y = 0; y < nbY; ++y)
-                cells[x, y] = new Cell();
+                cells[x, y] = new Cell { X = x, Y = y };
         }
 
         private void ComputeQuantizeParameters()
@@ -428,8 +435,8 @@ namespace Game
             // Nearby towers are cleared on every update, even when the cell stays the same.
             ClearNearbyTowers(character);
 
-            int oldX = character.GridX;
-            int oldY = character.GridY;
+            int oldX = character.Cell != null ? character.Cell.X : -1;
+            int oldY = character.Cell != null ? character.Cell.Y : -1;
 
             // Dead characters are taken out through Cell.Remove, which edits only the cell's
             // visible-object list and returns before any new cell is computed.
@@ -542,16 +549,16 @@ namespace Game
             // A stored index outside the grid is logged and treated as having no old cell.
             try
             {
-                if (character.GridX != -1 && character.GridY != -1)
-                    cell_old = cells[character.GridX, character.GridY];
+                if (oldX != -1 && oldY != -1)
+                    cell_old = cells[oldX, oldY];
             }
             catch (Exception e) 
             {
                 Ixtarex.Log.Error("FindNearby Exception : " + e);
             }
             Cell cell_new = cells[gr_x, gr_y];
-            // ChangeCell is called before the cell lists are updated.
-            character.ChangeCell(gr_x, gr_y, cell_old, cell_new);
+            // The character's cell changes before the cell lists are updated.
+            character.Cell = cell_new;
             
             if (cell_old != null && cell_old.characters != null)
                 cell_old.characters.Remove(character);
@@ -576,10 +583,10 @@ namespace Game
 
         public void UpdatePosition(IFactionVisible factionVisibleObject)
         {
-            int oldX = factionVisibleObject.GridX;
-            int oldY = factionVisibleObject.GridY;
+            int oldX = factionVisibleObject.Cell != null ? factionVisibleObject.Cell.X : -1;
+            int oldY = factionVisibleObject.Cell != null ? factionVisibleObject.Cell.Y : -1;
 
-            Vector3 pos = factionVisibleObject.Position;
+            Vector3 pos = factionVisibleObject.GameObject.WorldPosition;
             int gr_x = Math.Min(Math.Max((int)((pos.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
             int gr_y = Math.Min(Math.Max((int)((pos.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
 
@@ -589,7 +596,7 @@ namespace Game
             // -1 marks an object that has not been placed yet.
             Cell cell_old = oldX != -1 && oldY != -1 ? cells[oldX, oldY] : null;
             Cell cell_new = cells[gr_x, gr_y];
-            factionVisibleObject.ChangeCell(gr_x, gr_y, cell_old, cell_new);
+            factionVisibleObject.Cell = cell_new;
 
             if (cell_old != null)
                 cell_old.Remove(factionVisibleObject);
@@ -876,6 +883,35 @@ namespace Game
             int gr_x = Math.Min(Math.Max((int)((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX), 0), nbX - 1);
             int gr_y = Math.Min(Math.Max((int)((position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY), 0), nbY - 1);
             return cells[gr_x, gr_y];
+        }
+
+        /// <summary>
+        /// A world position in cell coordinates, with the fraction kept: X along world X, Y along
+        /// world Z, one unit per cell.
+        /// </summary>
+        public Vector2 WorldToCell(Vector3 position)
+        {
+            return new Vector2((position.X - this.minX + this.QuantizeDeltaX) / this.deltaX, (position.Z - this.minY + this.QuantizeDeltaY) / this.deltaY);
+        }
+
+        /// <summary>
+        /// A cell is dead when it lies outside the grid, beyond the map bounds, or when the grid
+        /// is not built yet.
+        /// </summary>
+        public bool IsDead(Game.Cell cell)
+        {
+            int x = (int)Math.Floor(cell.Coordinates.X);
+            int y = (int)Math.Floor(cell.Coordinates.Y);
+            return cells == null || x < 0 || y < 0 || x >= nbX || y >= nbY;
+        }
+
+        /// <summary>
+        /// The ground height at a cell face: the grid lies on the ground plane of the map bounds,
+        /// or at the grid object's height when the map has no bounds.
+        /// </summary>
+        public float GetValue(CellFace face)
+        {
+            return groundHeight ?? GameObject.WorldPosition.Y;
         }
 
         #region Fast Access
