@@ -39,9 +39,7 @@ namespace Ixtarex.DeltaDNA
         /// <summary>Records an event with the parameters set since the last one.</summary>
         public void RecordEvent(string eventName)
         {
-            var gameEvent = new GameEvent(eventName);
-            foreach (var param in eventParams)
-                gameEvent.AddParam(param.Key, param.Value);
+            var gameEvent = new GameEvent(eventName).AddParams(eventParams);
             eventParams.Clear();
             RecordEvent(gameEvent);
         }
@@ -74,6 +72,14 @@ namespace Ixtarex.DeltaDNA
         public GameEvent AddParam(string name, object value)
         {
             Parameters[name] = value;
+            return this;
+        }
+
+        /// <summary>Adds each of the parameters, as AddParam does.</summary>
+        public GameEvent AddParams(IEnumerable<KeyValuePair<string, object>> parameters)
+        {
+            foreach (var param in parameters)
+                AddParam(param.Key, param.Value);
             return this;
         }
     }

@@ -11,10 +11,7 @@ namespace Ixtarex.DeltaDNA
         {
             if (DDNA.Instance == null)
                 return;
-            var gameEvent = new GameEvent(eventName);
-            foreach (var param in parameters)
-                gameEvent.AddParam(param.Key, param.Value);
-            DDNA.Instance.RecordEvent(gameEvent);
+            DDNA.Instance.RecordEvent(new GameEvent(eventName).AddParams(parameters));
         }
     }
 
