@@ -105,32 +105,6 @@ namespace Game
                             "6ab310dd30bcf99e"                    
 	    };
 
-        /// <summary>
-        /// True if any owned gear of listing Gear_Rar04_2_DS has a UID whose fifth '_'-separated
-        /// part equals one of the entries above. Each such UID must have at least five parts. False
-        /// when no gear of that listing is owned.
-        /// </summary>
-        public static bool IsChineseGear(this PlayerProfileWorld world)
-        {
-            // Comparison is ordinal and case-sensitive. Only indices 0 to 6 are checked, so a new
-            // array entry also needs its own clause here.
-            return world.Gears
-                .Where(x => x.Item == GearScriptableObject.Listing.Gear_Rar04_2_DS)
-                .Select( item =>  item.UID.Split('_'))
-                .Any(datacenter => string.Equals(ChinaDatacentersAndSilos[0], datacenter[4])
-                    ||
-                    string.Equals(ChinaDatacentersAndSilos[1], datacenter[4])
-                    ||
-                    string.Equals(ChinaDatacentersAndSilos[2], datacenter[4])
-                    ||
-                    string.Equals(ChinaDatacentersAndSilos[3], datacenter[4])
-                    ||
-                    string.Equals(ChinaDatacentersAndSilos[4], datacenter[4])
-                    ||
-                    string.Equals(ChinaDatacentersAndSilos[5], datacenter[4])
-                    ||
-                    string.Equals(ChinaDatacentersAndSilos[6], datacenter[4]) );
-        }
     }
     public class AchievementArgs : EventArgs
     {

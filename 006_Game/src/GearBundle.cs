@@ -7,7 +7,7 @@ using Ixtarex.Templates;
 
 namespace Game
 {
-	public class Rarity
+	public class Rarity : ISortValue
 	{
 		/// <summary>
 		/// Members take implicit values 0 to 4 from Common upward. Inserting or reordering one
@@ -58,6 +58,14 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Rarity()
 		{
+		}
+
+		/// <summary>
+		/// Rarities rank as their type: Common first, Legendary last.
+		/// </summary>
+		public int SortValue
+		{
+			get { return (int)rarityType; }
 		}
 	}
 

@@ -87,20 +87,20 @@ namespace Game
 
 				gearStats = database.GetData<GearStatsDefinition>(typeof(GearStatsDefinition)).ToList();
 
-				// Gear sets come from the empty set's child list. Without an empty set, gearSets
+				// Gear sets are the rows of the gear set table. Without any set, gearSets
 				// and all the cost multipliers keep their previous values, which are null on the
 				// first load.
-				GearSetData emptySet = gearStats.GetEmpty();
+				List<GearSetData> setRows = database.GetData<GearSetData>(typeof(GearSetData)).ToList();
 
-				if (emptySet != null)
+				if (setRows.Count != 0)
 				{
-					gearSets = emptySet.GetChildList();
-					// All three multiplier tables are ordered by ItemType, so readers can rely on
+					gearSets = setRows;
+					// All three multiplier tables are ordered by their key (star, rarity, set), so readers can rely on
 					// that order.
-					gearStarCostMultiplier = database.GetData<GearStarCostMultiplier>(typeof(GearStarCostMultiplier)).OrderBy(x => x.ItemType).ToList();
+					gearStarCostMultiplier = database.GetData<GearStarCostMultiplier>(typeof(GearStarCostMultiplier)).OrderBy(x => x.Star).ToList();
 
-					gearRarityCostMultiplier = database.GetData<GearRarityCostMultiplier>(typeof(GearRarityCostMultiplier)).OrderBy(x => x.ItemType).ToList();
-					gearSetCostMultiplier = database.GetData<GearSetCostMultiplier>(typeof(GearSetCostMultiplier)).OrderBy(x => x.ItemType).ToList();
+					gearRarityCostMultiplier = database.GetData<GearRarityCostMultiplier>(typeof(GearRarityCostMultiplier)).OrderBy(x => x.Rarity).ToList();
+					gearSetCostMultiplier = database.GetData<GearSetCostMultiplier>(typeof(GearSetCostMultiplier)).OrderBy(x => x.GearSet).ToList();
 
 					GameConstants gameConstants = GameObject.GetComponent<GameConstants>();
 
@@ -115,7 +115,7 @@ namespace Game
 
 				// Effects are grouped by set type. A type with no effects has no key, so look it
 				// up with TryGetValue, because the indexer throws for a missing key.
-				gearSetEffects = database.GetData<GearSetEffect>(typeof(GearSetEffect)).GroupBy(x => x.Type).ToDictionary(g => g.Key, g => g.ToList());
+				gearSetEffects = database.GetData<GearSetEffect>(typeof(GearSetEffect)).GroupBy(x => x.GearSetType).ToDictionary(g => g.Key, g => g.ToList());
 
 				levelNumSubStats = database.GetData<LevelSubStatsData>(typeof(LevelSubStatsData)).ToList();
 				// Sorted ascending by Level. For example, rows 5, 1, 3 become 1, 3, 5.

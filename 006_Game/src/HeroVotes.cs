@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using Newtonsoft.Json;
@@ -66,10 +67,9 @@ namespace Game
         {
             // One int per 32 heroes, rounded up. For example, 70 heroes give 70 / 32 = 2 with
             // remainder 6, so 3.
-            nbVote = (int)HeroListing.ALLITEMS / 32 + ((int)HeroListing.ALLITEMS % 32 != 0 ? 1 : 0);
+            nbVote = GameDatabase.Instance.Heroes.Count() / 32 + (GameDatabase.Instance.Heroes.Count() % 32 != 0 ? 1 : 0);
         }
 
         public int this[int idx] { get { return votes[idx]; } set { votes[idx] = value; } }
-        public int this[HeroVote vote] { set { votes[vote.HeroIndex] = value; } }
     }
 }

@@ -666,6 +666,30 @@ namespace Game
         #endregion
 
         /// <summary>
+        /// Puts a message from the game in the player's inbox (title and body are loc ids, with
+        /// their loc params) and tells the inbox listeners.
+        /// </summary>
+        public void AddInboxMessage(string title, string message, InboxMessage.MessageType type, params object[] locParams)
+        {
+            InboxMessage inboxMessage = new InboxMessage
+            {
+                Id = Guid.NewGuid().ToString(),
+                MessageCategory = InboxMessage.Category.Inbox,
+                Title = title,
+                Message = message,
+                From = InboxMessage.Sender.Ixtarex.ToString(),
+                CreationDate = DateTime.Now,
+                ExpirationDate = DateTime.Now.AddDays(99),
+                TitleLocInfo = new InboxMessage.LocInfo(title, locParams),
+                MessageLocInfo = new InboxMessage.LocInfo(message, locParams),
+            };
+            if (inboxMessages == null)
+                inboxMessages = new List<InboxMessage>();
+            inboxMessages.Add(inboxMessage);
+            NewInboxMessageDetected?.Invoke(new NewInboxMessageEventArgs(inboxMessage));
+        }
+
+        /// <summary>
         /// Add new calendar definition.
         /// </summary>
         /// <param name="dailyLoginRewardComponent">Will be calculated when saving player state.</param>
