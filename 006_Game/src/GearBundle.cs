@@ -379,6 +379,7 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				val = value;
 			}
 		}
 
@@ -390,6 +391,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public MainStats(GearStatsType type, float value)
 		{
+			Type = type;
+			val = value;
 		}
 	}
 
@@ -405,6 +408,7 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				val = value;
 			}
 		}
 
@@ -427,10 +431,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SubStats(GearStatsType type, float value, bool upgradable)
 		{
+			Type = type;
+			val = value;
+			this.upgradable = upgradable;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SubStats(SubStats subStats)
+		public SubStats(SubStats subStats) : this(subStats.Type, subStats.Value, subStats.Upgradable)
 		{
 		}
 	}

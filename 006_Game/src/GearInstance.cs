@@ -4,6 +4,7 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 
@@ -136,6 +137,44 @@ namespace Game
             set
             {
                 subStats = value;
+            }
+        }
+
+        /// <summary>
+        /// The sub-stat types (GearStatsType values) the player asked for at the next reroll; null
+        /// for none.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public List<int> requestedSubStats;
+
+        /// <summary>
+        /// The sub-stats' types (GearStatsType values) in order, as the player service sends them.
+        /// Setting them makes the sub-stats of those types, each keeping the value of the sub-stat
+        /// it replaces (0 for a new one).
+        /// </summary>
+        [TemplateIgnore(true)]
+        public List<int> subStatsTypes
+        {
+            get { return subStats == null ? null : subStats.Select(s => (int)s.Type).ToList(); }
+            set
+            {
+                List<SubStats> old = subStats ?? new List<SubStats>();
+                subStats = (value ?? new List<int>()).Select((type, i) => new SubStats((GearStatsType)type, i < old.Count ? old[i].Value : 0, i < old.Count && old[i].Upgradable)).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The sub-stats' values in order, whole, as the player service sends them; setting them
+        /// gives each sub-stat its value.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public List<int> subStatsValues
+        {
+            get { return subStats == null ? null : subStats.Select(s => (int)s.Value).ToList(); }
+            set
+            {
+                for (int i = 0; subStats != null && value != null && i < subStats.Count && i < value.Count; ++i)
+                    subStats[i].Value = value[i];
             }
         }
 

@@ -307,6 +307,14 @@ namespace Game
 		public HeroDef UnawakenedHeroDef { get; set; }
 
 		/// <summary>
+		/// Whether the hero is the player's representative / the hero the player lends to friends
+		/// (one hero each at most), and what unsummoning it pays back per star.
+		/// </summary>
+		public bool IsRepresentative { get; set; }
+		public bool IsLendingHero { get; set; }
+		public int UnsummonPricePerStar { get; set; }
+
+		/// <summary>
 		/// Keeps the hero's PvE stats: the base ones and the ones before combat.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -39,46 +39,68 @@ namespace Game
             }
         }
 
-        [Debug("Multiplayer")]
-        public static void DebugRefreshCoopChampion()
+        /// <summary>
+        /// The player's co-op play state by event id, then by item of that event.
+        /// </summary>
+        [SyncReliable]
+        public CoopUserPlayStates CoopUserPlayState { get; set; }
+
+        /// <summary>
+        /// The mode an item of an event was played in.
+        /// </summary>
+        public enum ModeType
         {
-            // The debug call does nothing unless a profile is logged in.
-            if (OnlinePlatformComponent.Instance != null && OnlinePlatformComponent.Instance.ClientService != null && OnlinePlatformComponent.Instance.ClientService.LoggedInProfile != null)
-            {
-                OnlinePlatformComponent.Instance.ClientService.LoggedInProfile.RefreshCoopChampion(new IntersectionOptions()
-                {
-                    SortFilter = new IntersectionSortFilter[]
-                    {
-                        new IntersectionSortFilter()
-                        {
-                            Description = Game.FilterOption.CoopChampion,
-                            InsertType = IntersectionSortFilter.InsertMethodType.Implicit
-                        }
-                    },
-                    Count = 1,
-                });
-            }
+            Coop,
         }
 
         /// <summary>
-        /// Uses the same options as the debug version but without its null checks. The online
-        /// platform instance, client service and logged-in profile must all be set before this is
-        /// called.
+        /// How the player played one item of an event: online or not, and in which mode.
+        /// </summary>
+        public class CoopUserPlayStateItem
+        {
+            public bool Online;
+            public ModeType Mode;
+        }
+
+        /// <summary>
+        /// Play states by event id, then by item key; [eventId, itemKey] reads null for none.
+        /// </summary>
+        public class CoopUserPlayStates : Dictionary<string, Dictionary<string, CoopUserPlayStateItem>>
+        {
+            public bool HasKey(string eventId)
+            {
+                return ContainsKey(eventId);
+            }
+
+            public CoopUserPlayStateItem this[string eventId, string itemKey]
+            {
+                get
+                {
+                    Dictionary<string, CoopUserPlayStateItem> items;
+                    CoopUserPlayStateItem item;
+                    return TryGetValue(eventId, out items) && items.TryGetValue(itemKey, out item) ? item : null;
+                }
+                set
+                {
+                    Dictionary<string, CoopUserPlayStateItem> items;
+                    if (!TryGetValue(eventId, out items))
+                        this[eventId] = items = new Dictionary<string, CoopUserPlayStateItem>();
+                    items[itemKey] = value;
+                }
+            }
+        }
+
+        [Debug("Multiplayer")]
+        public static void DebugRefreshCoopChampion()
+        {
+        }
+
+        /// <summary>
+        /// The co-op champion query went to another online platform's logged-in profile, which
+        /// this project has no counterpart for; nothing is asked.
         /// </summary>
         private void RefreshCoopChampion()
         {
-            OnlinePlatformComponent.Instance.ClientService.LoggedInProfile.RefreshCoopChampion(new IntersectionOptions()
-            {
-                SortFilter = new IntersectionSortFilter[]
-                {
-                    new IntersectionSortFilter()
-                    {
-                        Description = Game.FilterOption.CoopChampion,
-                        InsertType = IntersectionSortFilter.InsertMethodType.Implicit
-                    }
-                },
-                Count = 1
-            });
         }
 
         #endregion
@@ -544,11 +566,10 @@ namespace Game
         /// CachedGameTimeLimitedEvents list.
         /// </summary>
         public IEnumerable<GameTimeLimitedEventData> GameTimeLimitedEvents =>
-            from component in GameEntity.Instance.GameEntityDatas.GetComponents(typeof(GameTimeLimitedEventComponent))
-            let gameTimeLimitedEvent = (GameTimeLimitedEventComponent) component
-            let dataOption = gameTimeLimitedEvent.EventData
-            where dataOption.HasValue
-            select dataOption.Value;
+            from component in GameApplication.Instance.GameDefinition.GetComponentsInChildren<GameTimeLimitedEventsComponent>()
+            from gameTimeLimitedEvent in component.RunningEvents.OfType<GameTimeLimitedEvent>()
+            let dataOption = new GameTimeLimitedEventData(gameTimeLimitedEvent)
+            select dataOption;
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public List<GameTimeLimitedEventData> CachedGameTimeLimitedEvents { private get; set; }
@@ -564,65 +585,20 @@ namespace Game
         /// </remarks>
         internal void MigrateToUpdate6()
         {
-            // Each hero is sent at its current level with Xp reset to 0. The player's overall XP
-            // goes separately in RequestStartRequestData.Xp.
-            var heroes = Heroes.Select(i => new HeroRequestData
-            {
-                Xp = 0,
-                Level = i.Level,
-                Name = i.HeroType,
-            }).ToList();
-            var initialHeroName = Heroes.FirstOrDefault();
-            // Outfit types keep list order, and only the first entry is read.
-            var outfitChoices = Outfits.Select(i => i.Type).ToList();
+            // Outfit types keep list order.
+            var outfitChoices = Outfits.Select(i => i.OutfitID).ToList();
 
             // Work-around to prevent consuming a server token because no tokens exist for initial state.
             // This method should have never been called when this property is false.
-            if (heroes.Count == 0 || outfitChoices.Count == 0)
+            if (Heroes.Count == 0 || outfitChoices.Count == 0)
             {
                 Log.Info("MigrateToUpdate6 doesn't run on fresh initial state.", "NotSet");
                 return;
             }
 
-            // Starts the request without caching it. Nothing after this call depends on its
-            // result, and a failure is only logged in the error callback. The timer refresh,
-            // roadmap flag and gift below run whether the server accepts the migration or not.
-            var requestStart = new RequestStartRequest(MetaYaga.IntegrationServiceMyIDMyVersionlessUrl)
-            {
-                Data = new RequestStartRequestData
-                {
-                    Xp = XP,
-                    Level = PlayerProfile.Lv,
-                    Name = PlayerName, // Since Update 6.5 PlayerName is already forced to same value as SocialName.
-                    GearLevel = MaxGear,
-                    Heroes = heroes,
-                    ActiveHero = initialHeroName.HeroType, // Always default to first hero collected because earlier version didn't offer selection on profile load.
-                    Chests = new List<ChestRequestData>
-                    {
-                        new ChestRequestData
-                            {
-                                // A single fixed chest id is always sent, whatever chests the
-                                // player owns.
-                                Id = "socialchest_101"
-                            }
-                    },
-                    NGUConfig = string.Format("{0},{1},0", initialHeroName.HeroType.ToUpper(), outfitChoices[0])
-                }
-            };
-
-            NetworkRequest.StartButNotCached<UpdateTwoSixResponse>(requestStart, data =>
-            {
-            },
-            err =>
-            {
-                Log.Error(string.Format("Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response), "NotSet");
-            });
-
-            // Time-based gifts need to be refreshed otherwise player would have to wait one day for first gifts piece and would have to wait additional two days for third gift piece.
-            TimeGiftComponent.Instance.CheckTimer();
-
-            // RoadmapGoalData already migrated via ProcessRoadmapGoalData above and added to list of dirty objects by FullLogin.
-            RoadmapGoalUnlocked = RoadmapsComponent.Instance.IsCurrentGoalProcessed;
+            // The migration request (its request types, integration service URL and network layer),
+            // the time-gift timer and the roadmap component it then refreshed belong to another
+            // product's services, which this project has no counterpart for: nothing is sent.
 
             // The gift goes out on every run that passes the empty-state check, so calling this
             // method more than once sends it more than once.
@@ -634,30 +610,8 @@ namespace Game
         /// </summary>
         internal void SendMigrateToUpdate6Gift()
         {
-            // The single choice holds both hero rewards, so redeeming it grants both heroes
-            // together. The gift can be redeemed for 365 days after it is received.
-            var gift = new GiftDefinition
-            {
-                Id = "AingushAndLady",
-                TitleText = "STR_REWARD_RED_FINGER_WEDDING_TITLE",
-                BodyText = "STR_REWARD_RED_FINGER_WEDDING_BODY",
-                BackgroundPicture = "Gift_RedFingerWedding.png",
-                RedeemDuration = TimeSpan.FromDays(365),
-                Choices = new List<RewardPack>
-                {
-                    new RewardPack
-                    {
-                        Rewards = new List<RewardVariation>
-                                  {
-                                      new HeroReward{ HeroType = "lady" },
-                                      new HeroReward{ HeroType = "aingush" }
-                                  }
-                    }
-                }
-            };
-
-            // The gift is placed in the inbox before the inbox component is enabled.
-            PlayerProfile.Instance.InboxReceiveGift(gift);
+            // The gift's definition (another product's gift / reward-pack model, redeemed through its
+            // player profile) has no counterpart in this project: no gift is built.
 
             // Timer must be enabled to ensure that unavailable gifts will be collected even if client game thread stops running.
             InboxComponent.Instance.Enabled = true; // Required for passing silent integration test.

@@ -389,6 +389,13 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		/// <summary>
+		/// The number of hero votes the player has cast and not taken back.
+		/// </summary>
+		[SyncReliable()]
+		public int CastedHeroVote { get; set; }
+		#endregion
+		#region Sync Properties
 		public System.DateTime LastHeroVoteReset
 		{
 			set {}

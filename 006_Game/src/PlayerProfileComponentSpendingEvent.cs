@@ -6,6 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net.Http;
 using Ixtarex.OnlinePlatform;
+using Ixtarex.Engine;
 using Ixtarex.DeltaDNA;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -26,7 +27,7 @@ namespace Game
 
         public string GetEventName(string eventId)
         {
-            return GetEvent(eventId).ui.title.value;
+            return GetEvent(eventId).Title;
         }
 
         public string[] GetUnclaimedSpendingEventRewardsIds(string eventId)
@@ -226,16 +227,16 @@ namespace Game
 
         public PlayerProfileComponent ApplyConvertCurrencyClientSide(string currencyId, int percentage)
         {
-            TimeLimitedEventCurrencyEvent.EventCurrency eventCurrencyInfo = gameData.events.events.Find((TimeLimitedEventCurrencyEvent.EventCurrency currency) =>
+            TimeLimitedEventCurrencyEvent.EventCurrency eventCurrencyInfo = RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().SelectMany(e => e.EventCurrencies).ToList().Find((TimeLimitedEventCurrencyEvent.EventCurrency currency) =>
             {
-                return currency.id == currencyId;
+                return currency.Id == currencyId;
             });
 
             // Removes floor(balance * percentage / 100) from the currency. For example, a balance
             // of 250 at 30 percent removes 75, and 0 percent removes nothing. A missing balance
             // uses the event's defaultValue. Find returns null when no event currency has this id,
             // and the call here then throws, so currencyId must be a listed event currency.
-            UpdateCurrencies(eventCurrencyInfo.id, -MathUtils.FloorToInt(Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
+            UpdateCurrencies(eventCurrencyInfo.Id, -(int)System.Math.Floor(Currencies.GetValueOrDefault(currencyId, eventCurrencyInfo.defaultValue) * ((float)percentage / 100.0f)));
 
             return this;
         }
@@ -373,7 +374,7 @@ namespace Game
             List<int> actualSubStatTypes = null;
             List<int> actualSubStatValues = null;
 
-            Gear refGear = _FindGearByUID(gearToRerollSubStatsUID);
+            GearInstance refGear = _FindGearByUID(gearToRerollSubStatsUID);
             // Requested sub-stats take priority over the gear's current ones and are sent without
             // values. They are cleared before the request goes out, so the next reroll falls back
             // to subStatsTypes and subStatsValues.
@@ -391,7 +392,7 @@ namespace Game
 
             GearSubStatsRerollResponse rerollResponse = null;
 
-            ReRollGearSubStatsData data = new ReRollGearSubStatsData(refGear.gearUID, actualSubStatTypes, actualSubStatValues);
+            ReRollGearSubStatsData data = new ReRollGearSubStatsData(refGear.UniqueID, actualSubStatTypes, actualSubStatValues);
             FedRequestMessage message = PlayerRequestMessage(RequestType.REROLL_GEAR_SUB_STATS, data);
             // The cost choice travels in the message's quantity field.
             message.AddField("quantity", costIndex);
@@ -408,13 +409,13 @@ namespace Game
             {
                 GearSubStatsRerollParameters rerollParameters = new GearSubStatsRerollParameters();
                 rerollParameters.itemUID = gearToRerollSubStatsUID;
-                rerollParameters.subStatsCandidates = response.rewards.objective as Gear;
+                rerollParameters.subStatsCandidates = response.rewards.objective as GearInstance;
                 rerollParameters.rerollCost = response.rewards.costs;
                 rerollParameters.costIndex = costIndex;
 
                 rerollResponse = new GearSubStatsRerollResponse();
                 rerollResponse.rerollResult = rerollParameters;
-                rerollResponse.error = response.error;
+                rerollResponse.ErrorMessage = response.error;
             }
 
             return rerollResponse;
@@ -434,17 +435,15 @@ namespace Game
             FedRequestMessage message = PlayerRequestMessage(RequestType.REROLL_GEAR_SUB_STATS, data);
 
             // we may need to wait for server to respond after player made the selection with a 'Sure ?' dialog
-            await StartRequest(message, ct);
+            GenericClaimableRewardsResponse request = await StartRequest<GenericClaimableRewardsResponse>(message, ct);
 
-            Gear oldVersion = _FindGearByUID(gearToRerollSubStatsUID);
-            // The new gear is read from request.playerMessage._responseData rather than from the
-            // value returned by StartRequest. So it relies on StartRequest having stored the
-            // reroll reply there.
-            Gear newVersion = ((GenericRerollReward)request.playerMessage._responseData).objective as Gear;
+            GearInstance oldVersion = _FindGearByUID(gearToRerollSubStatsUID);
+            // The new gear is the reroll reward of the reply.
+            GearInstance newVersion = request == null || request.rewards == null ? null : request.rewards.objective as GearInstance;
 
             if(oldVersion == null || newVersion == null)
             {
-                return new RerolledGearSubStatsSelectionResponse() { error = ErrorType.SERVER_ERROR_RESPONSE };
+                return new RerolledGearSubStatsSelectionResponse() { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = ErrorType.SERVER_ERROR_RESPONSE };
             }
 
             RerolledGearSubStatsSelectionResponse response = new RerolledGearSubStatsSelectionResponse();
@@ -575,6 +574,22 @@ namespace Game
             return result;
         }
 
+        /// <summary>
+        /// A vote the server took counts among the player's cast votes.
+        /// </summary>
+        private void _OnVoteCastedSuccefully()
+        {
+            CastedHeroVote++;
+        }
+
+        /// <summary>
+        /// The refreshed votes become the player's votes.
+        /// </summary>
+        private void _OnRefreshHeroesVoteSuccefully(RefreshHeroesVoteResult result)
+        {
+            HeroVotes = result.HeroVotes;
+        }
+
         public async Task<RefreshHeroesVoteResult> TryFetchHeroesPagesVotes(CancellationToken ct)
         {
             SynchronizeInternal();
@@ -640,67 +655,68 @@ namespace Game
 
                 if (!requestFailed)
                 {
-                    Hero heroToBeUpdated = _heroes.managed.Find(x => { return x.uniqueId == heroId; });
+                    HeroDef heroToBeUpdated = Heroes.Find(x => { return x.UniqueID == heroId; });
                     // isLocked is applied on every successful call, even when only the
                     // representative or lending hero is being set. Callers must therefore pass the
                     // hero's current lock state, or the lock changes as a side effect.
-                    heroToBeUpdated.isLocked = isLocked;
+                    heroToBeUpdated.IsLocked = isLocked;
 
                     if (setHeroRep)
                     {
                         // The flag is cleared on every hero in heroes.managed before it is set on
                         // the chosen hero, so only that one stays representative.
-                        foreach (var h in heroes.managed)
+                        foreach (var h in Heroes)
                         {
-                            h.isRepresentative = false;
+                            h.IsRepresentative = false;
                         }
-                        heroToBeUpdated.isRepresentative = true;
+                        heroToBeUpdated.IsRepresentative = true;
                     }
 
                     if (setHeroLending)
                     {
                         // The same clear-then-set order leaves a single lending hero.
-                        foreach (var h in heroes.managed)
+                        foreach (var h in Heroes)
                         {
-                            h.isLendingHero = false;
+                            h.IsLendingHero = false;
                         }
-                        heroToBeUpdated.isLendingHero = true;
+                        heroToBeUpdated.IsLendingHero = true;
                     }
                 }
                 else
                 {
-                    actualResponse.error = r.error;
+                    actualResponse.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+                    actualResponse.ErrorMessage = r.error;
                 }
             }
 
             return actualResponse;
         }
 
-        public IEnumerable<Gear> GetEquippedHeroGear(int heroId)
+        public IEnumerable<GearInstance> GetEquippedHeroGear(int heroId)
         {
-            Hero hero = _FindHeroByUID(heroId);
+            HeroDef hero = _FindHeroByUID(heroId);
             if (hero == null)
             {
                 return null;
             }
             List<int> results = new List<int>();
 
-            for (int si = 0; si < hero.equipedGearUIDs.Length; si++)
+            for (int si = 0; si < hero.GearUIDs.Count; si++)
             {
                 // -1 marks an empty equipment slot.
-                if (hero.equipedGearUIDs[si] == -1)
+                if (hero.GearUIDs[si] == -1)
                 {
                     continue;
                 }
 
-                int gearUID = hero.equipedGearUIDs[si];
+                int gearUID = hero.GearUIDs[si];
 
-                Gear gear = (Gear)_FindMergedItemByUID(gearUID);
-                // UIDs with no matching merged item are skipped, so the result can hold fewer
+                GearInstance gear = _FindGearByUID(gearUID);
+                // UIDs with no matching gear are skipped, so the result can hold fewer
                 // gears than there are slots.
                 if (gear != null)
                 {
-                    results.Add(gear.uniqueId);
+                    results.Add(gear.UniqueID);
                 }
             }
             return _FindGearsByUIDs(results);
@@ -716,7 +732,7 @@ namespace Game
         {
             SynchronizeInternal();
 
-            HeroDef heroDef = _FindHeroDefition(heroId);
+            HeroDef heroDef = _FindHeroByUID(heroId);
 
             GenericServerResponse r = null;
 
@@ -724,7 +740,7 @@ namespace Game
             {
                 // The per-star unsummon price from the hero definition is sent along with the
                 // definition id.
-                HeroUnsummonData data = new HeroUnsummonData(heroDef.HeroID, heroDef.unsummonPricePerStar);
+                HeroUnsummonData data = new HeroUnsummonData(heroDef.HeroID, heroDef.UnsummonPricePerStar);
 
                 FedRequestMessage message = PlayerRequestMessage(RequestType.HERO_UNSUMMON, data);
 
@@ -740,8 +756,8 @@ namespace Game
 
             UnsummonRequestResponse actualResponse = new UnsummonRequestResponse();
             actualResponse.itemUID = heroId;
-            // The error comes from request.playerMessage, not from r.
-            actualResponse.error = request.playerMessage.error;
+            // The error comes from the reply; no reply reads as a server error.
+            actualResponse.ErrorMessage = r == null ? ErrorType.SERVER_ERROR_RESPONSE : r.error;
 
             return actualResponse;
         }
@@ -762,21 +778,21 @@ namespace Game
             // An already unlocked outfit is left alone, so no second unlock message is queued.
             if (CanAddOutfit(outfitID) == false) return;
 
-            var index = gameData.forgeShop.outfits.FindIndex(x => { return x.id == outfitID; });
+            var index = GameObject.GetComponent<OutfitDataComponent>().OutfitData.Keys.ToList().FindIndex(x => { return x == outfitID; });
             if(index>=0) // search for default 0* outfit only
             {
-                // outfits is indexed in the same order as gameData.forgeShop.outfits.
-                outfits[index] = true;
+                // An unlocked outfit joins the player's outfits.
+                Outfits.Add(new OutfitDef { OutfitID = outfitID });
             }
             else
             {
-                DeltaDebug.LogWarning($"AddUnlockedOutfit - {outfitID} not found!");
+                Log.Warning($"AddUnlockedOutfit - {outfitID} not found!");
                 return;
             }
 
             // Only unlocking queues a server message; removal below changes local state and saves.
             PostOnLocalQueue(RequestType.UNLOCK_OUTFIT, new UnlockableVisualData(outfitID));
-            if (synchronizeNow) Save();
+            if (synchronizeNow) _ = SaveAsync(CancellationToken.None);
         }
 
         public void RemoveUnlockedOutfit(string outfitID, bool synchronizeNow = true)
@@ -787,18 +803,18 @@ namespace Game
                 return;
             }
 
-            var index = gameData.forgeShop.outfits.FindIndex(x => { return x.id == outfitID; });
+            var index = GameObject.GetComponent<OutfitDataComponent>().OutfitData.Keys.ToList().FindIndex(x => { return x == outfitID; });
             if (index >= 0) // search for default 0* outfit only
             {
-                outfits[index] = false;
+                Outfits.RemoveAll(x => x.OutfitID == outfitID);
             }
             else
             {
-                DeltaDebug.LogWarning($"RemoveUnlockedOutfit - {outfitID} not found!");
+                Log.Warning($"RemoveUnlockedOutfit - {outfitID} not found!");
                 return;
             }
 
-            if (synchronizeNow) Save();
+            if (synchronizeNow) _ = SaveAsync(CancellationToken.None);
         }
 
         /// <summary>
@@ -808,6 +824,155 @@ namespace Game
         private void SynchronizeInternal()
         {
             _ = SaveAsync(CancellationToken.None);
+        }
+
+        /// <summary>
+        /// The player's gear of that unique id, or null.
+        /// </summary>
+        private GearInstance _FindGearByUID(int uniqueId)
+        {
+            return Gear == null ? null : Gear.Find(g => g.UniqueID == uniqueId);
+        }
+
+        /// <summary>
+        /// The player's gear of those unique ids, in the player's order.
+        /// </summary>
+        private IEnumerable<GearInstance> _FindGearsByUIDs(List<int> uniqueIds)
+        {
+            return Gear == null ? Enumerable.Empty<GearInstance>() : Gear.Where(g => uniqueIds.Contains(g.UniqueID)).ToList();
+        }
+
+        /// <summary>
+        /// The player's hero of that unique id, or null.
+        /// </summary>
+        private HeroDef _FindHeroByUID(int uniqueId)
+        {
+            return Heroes == null ? null : Heroes.Find(h => h.UniqueID == uniqueId);
+        }
+
+        /// <summary>
+        /// The ids of the player's unlocked outfits.
+        /// </summary>
+        private IEnumerable<string> GetUnlockedOutfitsID()
+        {
+            return Outfits == null ? Enumerable.Empty<string>() : Outfits.Select(o => o.OutfitID);
+        }
+
+        /// <summary>
+        /// Gear whose sub-stats were rerolled, kept until the player is shown the new sub-stats.
+        /// </summary>
+        private List<GearInstance> rerolledGearSubStatsForLaterVisual = new List<GearInstance>();
+
+        private void AddRerolledGearSubStatsForLaterVisual(GearInstance gear)
+        {
+            rerolledGearSubStatsForLaterVisual.Add(gear);
+        }
+
+        /// <summary>
+        /// Sends a player request without waiting for its reply; a failure is logged.
+        /// </summary>
+        private async void PostOnLocalQueue(RequestType type, object data)
+        {
+            try
+            {
+                await StartRequest(PlayerRequestMessage(type, data), CancellationToken.None);
+            }
+            catch (Exception ex)
+            {
+                Log.Error($"{type} request failed: {ex.Message}", TAG);
+            }
+        }
+
+        /// <summary>
+        /// A sub-stat reroll of a gear: the sub-stats to reroll (types, and values unless the
+        /// player asked for those types), or the player's choice between old and new sub-stats.
+        /// </summary>
+        public class ReRollGearSubStatsData
+        {
+            public int gearUID;
+            public List<int> subStatsTypes;
+            public List<int> subStatsValues;
+            public ChoiceData choice;
+
+            public ReRollGearSubStatsData(int gearUID, List<int> subStatsTypes, List<int> subStatsValues)
+            {
+                this.gearUID = gearUID;
+                this.subStatsTypes = subStatsTypes;
+                this.subStatsValues = subStatsValues;
+            }
+
+            public ReRollGearSubStatsData(int gearUID, ChoiceData choice)
+            {
+                this.gearUID = gearUID;
+                this.choice = choice;
+            }
+        }
+
+        /// <summary>
+        /// The player's choice after a reroll: keep the new sub-stats or the old ones.
+        /// </summary>
+        public class ChoiceData
+        {
+            public bool selectsNewSubStats;
+
+            public ChoiceData(bool selectsNewSubStats)
+            {
+                this.selectsNewSubStats = selectsNewSubStats;
+            }
+        }
+
+        /// <summary>
+        /// An unsummon of a hero: the hero and its unsummon price per star.
+        /// </summary>
+        public class HeroUnsummonData
+        {
+            public string heroId;
+            public int unsummonPricePerStar;
+
+            public HeroUnsummonData(string heroId, int unsummonPricePerStar)
+            {
+                this.heroId = heroId;
+                this.unsummonPricePerStar = unsummonPricePerStar;
+            }
+        }
+
+        /// <summary>
+        /// The game's running time-limited events (those of the game definition's event components).
+        /// </summary>
+        private IEnumerable<GameTimeLimitedEvent> RunningGameEvents
+        {
+            get
+            {
+                return GameApplication.Instance.GameDefinition.GetComponentsInChildren<GameTimeLimitedEventsComponent>().SelectMany(c => c.RunningEvents).OfType<GameTimeLimitedEvent>();
+            }
+        }
+
+        /// <summary>
+        /// The running time-limited event of that id, or null.
+        /// </summary>
+        private GameTimeLimitedEvent GetEvent(string eventId)
+        {
+            return RunningGameEvents.FirstOrDefault(e => e.Id == eventId);
+        }
+
+        /// <summary>
+        /// The milestone rewards of the event that the player has won and not claimed yet (a
+        /// copy; empty without a state for the event).
+        /// </summary>
+        private List<string> GetSpendingEventTiersWithUnclaimedRewards(string eventId)
+        {
+            SpendingEventDataState ses = GetSpendingEvent(eventId);
+            return ses != null && ses.unclaimedMilestoneRewards != null ? new List<string>(ses.unclaimedMilestoneRewards) : new List<string>();
+        }
+
+        /// <summary>
+        /// Adds delta (negative to remove) to the player's balance of that currency.
+        /// </summary>
+        private void UpdateCurrencies(string currencyId, int delta)
+        {
+            if (currencies == null)
+                currencies = new Dictionary<string, int>();
+            currencies[currencyId] = currencies.GetValueOrDefault(currencyId) + delta;
         }
 
         /// <summary>
@@ -1021,7 +1186,7 @@ namespace Game
         /// </summary>
         public class GenericRerollReward
         {
-            public object objective;
+            public GearInstance objective;
             public object costs;
         }
 

@@ -450,12 +450,13 @@ namespace Game
 
 			/// <summary>
 			/// The server's event id, when it differs from Id; the milestone rewards won and not
-			/// yet claimed; the current tier and the milestones completed in it.
+			/// yet claimed; the current tier, the milestones and the tasks completed in it.
 			/// </summary>
 			public string eventId;
 			public List<string> unclaimedMilestoneRewards;
 			public int currentTier;
 			public int currentTierMilestonesCompleted;
+			public List<string> currentTierCompletedTasks;
 
 			public class Action
 			{
@@ -742,6 +743,7 @@ namespace Game
 
 			public Dictionary<string, HeroVotes> HeroVotes
 			{
+				get { return heroVotes; }
 				set { this.heroVotes=value; }
 			}
 		}

@@ -12,5 +12,10 @@ namespace Game
         }
 
         public RerolledGearSubStatsSelectionStatus SubStatus { set { this.subStatus = value; } }
+
+        /// <summary>
+        /// The taken reroll (the gear's old and new sub-stats), when the player chose the new sub-stats.
+        /// </summary>
+        public GearSubStatsRerollParameters gearSubStatsSelectionResult;
     }
 }
