@@ -39,6 +39,8 @@ namespace Game
 
         internal void SetLevel(Element element, int level)
         {
+            int shift = (int)element * NumberOfBitsPerElement;
+            levels = (levels & ~(LOCKED << shift)) | ((System.Math.Min(level, MaxLevel) & LOCKED) << shift);
         }
     }
 }

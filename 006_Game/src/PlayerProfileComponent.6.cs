@@ -515,7 +515,7 @@ namespace Game{
 				return;
 			}
 
-			var element = LoadTemplateHeroElement (unawakenedHeroId);
+			var element = GetHeroDefById (unawakenedHeroId)?.Element;
 			string heroId = GlobalVoting.ConvertToVoteCategory (element);
 			if (HeroVotes!=null && HeroVotes.ContainsKey (heroId))
 			{
@@ -570,7 +570,7 @@ namespace Game{
 				heroDef.Element = heroElement;
 			}
 
-			Unvote (heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.ID.ToString () : "");
+			Unvote (heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.HeroID.ToString () : "");
 			Dictionary<string, HeroCollectionInfo> collection = HeroCollection;
 			if (collection != null)
 			{
@@ -650,10 +650,10 @@ namespace Game{
 
 		public void PostHeroVote(string heroId, HeroVote vote, Action<VoteResult> callback = null)
 		{
-			var element = LoadTemplateHeroElement (heroId);
+			var element = GetHeroDefById (heroId)?.Element;
 			string category = GlobalVoting.ConvertToVoteCategory (element);
-			var unawakenedHero = LoadTemplateHeroDef (heroId).UnawakenedHeroDef;
-			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.ID.ToString () : "";
+			var unawakenedHero = GetHeroDefById (heroId).UnawakenedHeroDef;
+			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.HeroID.ToString () : "";
 			var hvp = new HeroVoteProperties (vote, category, unawakenedHeroId);
 			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
 				                                 (request, response, data) =>
@@ -813,7 +813,7 @@ namespace Game{
 
 		#region Sync Properties
 		public void SetHeroProperties(int heroId, bool isLocked, bool setHeroRep = false, bool setHeroLending = false, Action<SetHeroPropertiesResponse> callback = null) {
-			var heroDef = LoadTemplateHeroDef (heroId.ToString());
+			var heroDef = GetHeroDefById (heroId.ToString());
 			if (setHeroRep) {
 				IsRepHeroManuallySet = true;
 				RepHeroInstance = 0;
@@ -846,7 +846,7 @@ namespace Game{
 		public void UnsummonHero(int heroId, Action<UnsummonRequestResponse> callback = null) {
 			HeroDef heroDef = null;
 			try {
-				heroDef = LoadTemplateHeroDef(heroId.ToString());
+				heroDef = GetHeroDefById(heroId.ToString());
 			}
 			catch {
 				Log.Error("Hero doesn't exist");
@@ -891,7 +891,7 @@ namespace Game{
 				}
 			}
 			// unvote ONLY if previous code considered that it was the last one.
-			Unvote(heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.ID.ToString() : "");
+			Unvote(heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.HeroID.ToString() : "");
 			callback?.Invoke(UnsummonRequestResponse.Success);
 		}
 
@@ -899,34 +899,34 @@ namespace Game{
 
 		#region Outfits
 		public void AddOutfit (string outfitID, Element element) {
-			Level.Instance.UnlockElementOutfit (outfitID, element);
+			UnlockElementOutfit (outfitID, element);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void AddNatureGolemJewelOutfit () {
-			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.AddOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, 0);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void UpgradeNatureGolemJewelOutfit () {
-			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.UpgradeOutfit (JewelForgeComponent.OUTFIT_TYPE, pair);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void ToggleNatureGolemJewelOutfitEquip () {
-			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.EquipOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, -1, -2, !jewelForge.IsEquipped);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void OutfitUnequipAllChampions () {
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.UnequipAll (JewelForgeComponent.OUTFIT_TYPE);
+		}
+
+		/// <summary>
+		/// Unlocks the outfit for heroes of that element: the player owns the outfit (added when
+		/// new) at level 0 for the element.
+		/// </summary>
+		void UnlockElementOutfit (string outfitID, Element element) {
+			OutfitDef outfit = Outfits.Find (o => o.OutfitID == outfitID);
+			if (outfit == null)
+				Outfits.Add (outfit = new OutfitDef { OutfitID = outfitID });
+			outfit.SetLevel (element, 0);
 		}
 		#endregion Outfits
 
@@ -1051,6 +1051,37 @@ namespace Game{
 			}
 		}
 
+		/// <summary>
+		/// The id of the player's own hero lent by default: the hero marked as the lending hero.
+		/// </summary>
+		string HeroId
+		{
+			get { return Heroes?.Find (hero => hero.IsLendingHero)?.HeroID; }
+		}
+
+		/// <summary>
+		/// A hero a friend lends: the hero and the friend's federation id.
+		/// </summary>
+		public class HeroCollectionData
+		{
+			public HeroDef HeroDef;
+			public string FederationFriendID;
+		}
+
+		/// <summary>
+		/// The heroes the player's friends lend, as the server last sent them.
+		/// </summary>
+		[TemplateIgnore(true), SyncReliable()]
+		public List<HeroCollectionData> FriendBorrowableHeroes { get; set; }
+
+		/// <summary>
+		/// The hero lent by the friend of that federation id, or null.
+		/// </summary>
+		HeroCollectionData GetFriendBorrowableHero(string friendFedId)
+		{
+			return FriendBorrowableHeroes?.Find (hero => hero.FederationFriendID == friendFedId);
+		}
+
 		void SelectLendedChampion(string friendFedId)
 		{
 			if (string.IsNullOrEmpty(friendFedId))
@@ -1068,10 +1099,18 @@ namespace Game{
 				}
 				else
 				{
-					Log.Debug($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.ID} from friend {heroData.FederationFriendID} for battle");
+					Log.Debug($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.HeroID} from friend {heroData.FederationFriendID} for battle");
 					SelectedHeroLending = heroData.HeroDef;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Whether both heroes (or collections, by their element key) are of the same element.
+		/// </summary>
+		bool AreHeroesSameElement (string heroId, string otherHeroId)
+		{
+			return (GetHeroDefById (heroId)?.Element ?? heroId) == (GetHeroDefById (otherHeroId)?.Element ?? otherHeroId);
 		}
 
 		/// <summary>
@@ -1113,14 +1152,8 @@ namespace Game{
 		}
 
 		[Debug("ChampionLending")]
-		public static void DebugSetChampionLending()
+		public static void DebugSetChampionLending(string friendID, string heroID)
 		{
-			Wait.WaitWrapper input = Wait.Input("Set Hero Lending", ("Friend ID", ""), ("Hero ID", ""));
-			input.YieldUntilDone();
-			if (!input.Success)
-				return;
-			string friendID = input.Data["Friend ID"];
-			string heroID = input.Data["Hero ID"];
 			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			if (string.IsNullOrEmpty(heroID))
 			{
