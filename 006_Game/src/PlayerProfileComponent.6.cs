@@ -1220,13 +1220,6 @@ namespace Game{
 			}
 			JsonConvert.PopulateObject(profileContent, this);
 
-			// restore full template type info:
-			TemplateService ts = TemplateService.Instance;
-			TypeInfo ti = GetType().GetTypeInfo();
-			TemplateProperty newTypeInfoProp = ts.GetProperty ("_type", ti);
-			TypeInfo newType = GetType ().GetTypeInfo ();
-			newTypeInfoProp?.SetValue(this, newType);
-
 			VersionString = profileContent.Contains("Version")? VersionString : "2";
 			// Load Minigenius profile version
 			JObject mgProfile = JObject.Parse (profileContent);
@@ -1290,8 +1283,8 @@ namespace Game{
 
 			Log.Error("CreateLocalProfileFromTemplate:" + Filename);
 			ProfileTemplate = templateToUse == null ? "Resources." + GetType().Name + "_Default.txt": templateToUse;
-			TemplateService.Instance.LoadProfileTemplate (ProfileTemplate, this);
-			Errors.Instance.ClearErrors (ERROR_CONTEXT, ERROR_TAG);
+			using (System.IO.Stream templateStream = System.IO.File.OpenRead (GameApplication.FindDataFile (ProfileTemplate)))
+				this.ApplyTo (World.ReadTemplate (templateStream, ProfileTemplate));
 			try
 			{
 				var profileSerializerSettings = new JsonSerializerSettings();
@@ -1403,6 +1396,40 @@ namespace Game{
 		#endregion
 		#region Gameplay Events
 
+		/// <summary>
+		/// The outcome of a server logic: the reply's text, or the failure's message.
+		/// </summary>
+		public class ServerLogicResult
+		{
+			public string mResultData;
+			public string mErrorCode;
+		}
+
+		/// <summary>
+		/// Runs a logic of one of the player's server services: its parameter lists are posted to
+		/// the player service at /player/&lt;service&gt;/&lt;logic&gt;; the reply's text goes to
+		/// onSuccess, a failure's message to onFailure.
+		/// </summary>
+		public async void CallServerLogic (Action<ServerLogicResult> onSuccess, Action<ServerLogicResult> onFailure, string logicName, string serviceName, params List<string>[] parameters) {
+			try {
+				Ixtarex.OnlinePlatform.FedRequestMessage message = new Ixtarex.OnlinePlatform.FedRequestMessage (System.Net.Http.HttpMethod.Post, "/player/" + serviceName + "/" + logicName);
+				message.AddJson (parameters);
+				Ixtarex.OnlinePlatform.JsonResponse response = await Session.Federation.SendAsync (Session, message, System.Threading.CancellationToken.None);
+				onSuccess?.Invoke (new ServerLogicResult { mResultData = response.Token == null ? null : response.Token.ToString (Formatting.None) });
+			}
+			catch (Exception ex) {
+				onFailure?.Invoke (new ServerLogicResult { mErrorCode = ex.Message });
+			}
+		}
+
+		void LogArenaRank (string message) {
+			Log.Info ("[ArenaRank] " + message);
+		}
+
+		void LogArenaRankError (string message) {
+			Log.Error ("[ArenaRank] " + message);
+		}
+
 		public void GetMobaRank (Action<ArenaRankResult> callback = null) {
 			// calling last arena rank.
 			Component component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
@@ -1441,87 +1468,15 @@ namespace Game{
 			MobaRewardEarnedEvent?.Invoke (this, eventArg);
 
 			//Give rewards
+			// The rewards were rolled through another product's mission definitions and loot
+			// component and shown in its dialogs (with its statistics, analytics and wait
+			// helpers): none of that has a counterpart here, so only the outcome is logged.
+			string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
 			if (rewardsToGive != null) {
-				Game game = GetGame ();
-
-				MissionDef mobaMission = game.GetDef ("MOBAMatch", typeof (MissionDef)) as MissionDef;
-				if (mobaMission == null) {
-					Log.Error("Can't give MOBA reward. MissionDef not found.");
-					return;
-				}
-				LootComponent loot = GameApplication.Instance.GameDefinition.GetComponent<LootComponent>(true);
-				LootDropInfo lootDropInfo = loot.GetSpecificRewardAmount (rewardsToGive.RewardMedals > 0 ? "MOBA" : "MOBA_mobacoinWin", rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0, rewardsToGive.RewardMedals > 0 ? rewardsToGive.RewardMedals : 0, rewardsToGive.RewardExperience > 0 ? rewardsToGive.RewardExperience : 0, root);
-
-				// Show dialog with the rewards
-				StandardDialogInfo dialogInfo = new StandardDialogInfo ();
-				dialogInfo.DialogType = isWin ? StandardDialogInfo.DialogTypeID.RewardWin : StandardDialogInfo.DialogTypeID.RewardLose;
-				dialogInfo.Title[Game.Language].Text = isWin ? dialogInfo.Title[Game.Language].Text : "TXT_MOBA_DEFEAT";
-				dialogInfo.IconSpriteId = isWin ? StandardDialogInfo.IconSpriteID.None : StandardDialogInfo.IconSpriteID.Ashe;
-				dialogInfo.ChallengeItems = new UIChallengeComplete.ChallengeRewardDisplayInfo[0];
-
-				UIDialog dialogToDisplay = UI.Instance.CreateRootDialog (dialogInfo, null);
-				dialogToDisplay.Push();
-
-				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
-				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
-
-				foreach (KeyValuePair<string, int> kv in lootDropInfo.CurrenciesAmount)
-				{
-					item.ItemSpriteID = UIChallengeComplete.ChallengeRewardDisplaySpriteID.MobaCoin;
-					item.TextSecondLine = kv.Value.ToString ();
-					UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, kv.Key, item);
-				}
-
-				if (lootDropInfo.XpGained > 0 || lootDropInfo.MedalsGained > 0)
-				{
-					item.ItemSpriteID = UIChallengeComplete.ChallengeRewardDisplaySpriteID.Medal;
-					item.TextSecondLine = (lootDropInfo.XpGained > 0 ? lootDropInfo.XpGained : lootDropInfo.MedalsGained).ToString ();
-					UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, CurrencyItemDef.MedalId, item);
-				}
-				string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
-				string medalMessage = lootDropInfo.MedalsGained > 0 ? "(Medals get limited each day)" : "";
-
-				if (lootDropInfo.MedalsGained > 0) {
-					item.TextSecondLine = medalMessage + "\n" + scoreMessage;
-				} else {
-					item.TextSecondLine = scoreMessage;
-				}
-				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
-				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
-				//wait to view before completion
-				int score = (int)eloModification;
-				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
-				Wait.Delay (1, () => {
-					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
-					dialogToDisplay.Completed ();
-				});
+				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + scoreMessage);
 			} else {
 				Log.Info("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
-
-				StandardDialogInfo dialogInfo = new StandardDialogInfo();
-				dialogInfo.DialogType = StandardDialogInfo.DialogTypeID.RewardWin;
-				dialogInfo.Title[Game.Language].Text = "TXT_MOBA_REWARDS_CLAIMED";
-				dialogInfo.IconSpriteId = StandardDialogInfo.IconSpriteID.Warning;
-				dialogInfo.ChallengeItems = new UIChallengeComplete.ChallengeRewardDisplayInfo[0];
-
-				string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
-
-				UIDialog dialogToDisplay = UI.Instance.CreateRootDialog (dialogInfo, null);
-				dialogToDisplay.Push();
-				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
-				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
-				item.TextSecondLine = scoreMessage;
-				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
-				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
-				//wait to view before completion
-				int score = (int)eloModification;
-				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
-				Wait.Delay (1, () => {
-					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
-					dialogToDisplay.Completed ();
-				});
+				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + scoreMessage);
 			}
 		}
 
@@ -1537,40 +1492,40 @@ namespace Game{
 				"ClearPendingReward", "UserProfileClearPendingRewardsService");
 		}
 
+		/// <summary>
+		/// Whether wins in a row are counted by the server (else only locally); set by the template.
+		/// </summary>
+		public bool IsWinStreakEnabled { get; set; }
+
+		/// <summary>
+		/// The player's current run of MOBA wins, and the longest run so far.
+		/// </summary>
+		[SyncReliable()]
+		public int CurrentWinStreak { get; set; }
+		[SyncReliable()]
+		public int BestWinStreak { get; set; }
+
+		/// <summary>
+		/// A win lengthens the current run (and the best one when it passes it); a loss ends it.
+		/// </summary>
+		void ApplyLocalWinStreak(bool win)
+		{
+			if (win) {
+				CurrentWinStreak++;
+				BestWinStreak = System.Math.Max(BestWinStreak, CurrentWinStreak);
+			}
+			else
+				CurrentWinStreak = 0;
+		}
+
 		void SetWinStreak(bool win)
 		{
 			Log.Info($"WinStreak is enabled in Config");
 
-			var server = GS.Instance.SeqServerDef;
-			string queryString = "Actions=" + Actions.Instance.SerializeQueryParameter () + "&IsWin=" + win;
-			var queryParams = new Dictionary<string, string>()
-			{
-				{GS.S.SetWinStreakPost.Actions, Actions.Instance.SerializeQueryParameter()},
-				{GS.S.SetWinStreakPost.Sig, CalculateSig(HttpPath, queryString)},
-				{"IsWin", win.ToString() }
-			};
-
-			HttpPostCommand httpRequest = new HttpPostCommand(server.Protocol + "://127.0.0.1" + ":" + server.HttpPort,
-				PlayerId,
-				// Success
-				(request, response, context) =>
-				{
-					Log.Info($"User Win : {win} - HTTP Response {response.ReturnCode}");
-					ApplyLocalWinStreak(win);
-				},
-				// Failed
-				(failedRequest, err, ctx) =>
-				{
-					Log.Error($"HTTP Request Failed with {err.ToString()}");
-					ApplyLocalWinStreak(win);
-				});
-
-			httpRequest.LogLevel = server.LogLevel;
-			httpRequest.QueryParams = new HttpPostCommand.HttpParams();
-			foreach (var i in queryParams) {
-				httpRequest.QueryParams.Add(i.Key, Uri.EscapeDataString(i.Value));
-			}
-			ExecuteHttpRequest(httpRequest, () => ApplyLocalWinStreak(win));
+			// The streak was posted to another product's sequence server (signed query through its
+			// HTTP commands), which has no counterpart here: the local streak is applied, as that
+			// server's success and failure both did.
+			ApplyLocalWinStreak(win);
 		}
 			
 		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
@@ -1583,11 +1538,7 @@ namespace Game{
 			// removing pending reward (server side)
 			ClearPendingReward ();
 
-			if (!IsAnAnonymousID(PlayerId))
-			{
-				ActiveProfileVersionManager.SetProfileVersionNumberOneTimeSyncAction(OneTimeSyncPriority.Unpriorityzed,
-					OneTimeSyncConstraintMode.Enforce, "MatchForceUpdate", new KeyValuePair<string, object>("Version", (object)ProfileVersion.ToString()),OneTimeSyncAction.ActionType.UpdateDefaultSave);
-			}
+			// (Another product's one-time profile-version sync of named players went here.)
 
 			// Set Spending Event Trigger
 			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.MatchEnd(isWin, unfinished:noRewards, lowHealth:wasInactive));
@@ -1598,144 +1549,16 @@ namespace Game{
 			// Refresh Spending Milestones
 			RefreshSpendingMilestones();
 
-			MissionComponent mp = GameApplication.Instance.GameDefinition.GetComponent<MissionComponent>(true);
-			mp.Root.Stats.CurrentStats.WinStreak = 0; // Gets overridden by LocalStatistics with value from server - do not delete
 			if (IsWinStreakEnabled) {
 				SetWinStreak(isWin);
 			} else {
-				LocalStatistics localStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics;
-				MissionStatistics currStats = localStats.CurrentStats;
-				MissionStatistics totalStats = localStats.TotalStats;
-
-				if (isWin) {
-					currStats.WinStreak++;
-					totalStats.WinStreak = System.Math.Max(totalStats.WinStreak, currStats.WinStreak);
-				}
-				else
-					currStats.WinStreak = 0;
+				ApplyLocalWinStreak(isWin);
 			}
 
-			// pending leveling up
-			LevelingInfo levelingInfo = GetReachedLevel(Champion);
-			if (levelingInfo.result == LevelingResult.LevelUp && levelingInfo.hasChanged){
-				while(levelingInfo.result == LevelingResult.LevelUp && levelingInfo.hasChanged){
-					levelingInfo = GetReachedLevel(Champion);
-
-				}
-			}
+			// (Another engine's match wrap-up went here: champion levelling, entity queries, arena
+			// rank and layout merges, resource stacks, analytics.)
 
 			if (mobaData != null) {
-				if (mp != null && profileServer != null) {
-					mp.Root.Stats.CurrentStats.ResetKills();
-					if (profileServer.ArenaData != null) {
-						MOBAData mobaDataServer = GameDef.Game.GetDef ("MOBAData", typeof(MOBADataDef)) as MOBADataDef;
-
-						if (mobaData.IsMatchMakingEnabled && mobaData.IsConnected) {
-							if (mobaData.Groups != null) {
-								//gather harmony data (to identify local snapshot)
-								FactoryData<AddFactoryConfiguration, EntityFactory> factories = default(FactoryData<AddFactoryConfiguration, EntityFactory>);
-								mp.Root.TryQueryValue ((Root _) => GetDataContext (out factories));
-								ReadOnlyList<EntityFactory> prefabs = factories.GetDataCollection ();
-								IEnumerable<Entity> heroes = from entity in Entity.QueryEntitiesWithOriginalPrefabGuid (mp.Root.Prefabs, prefabs.First ((EntityFactory _) => _.Config.name == "Troop_Hero").ConfigAsset.PrefabGuid) where entity.IsAlive select entity;
-								Entity selectedChampion = heroes.FirstOrDefault ((Entity _) => _.ReadValue<HeroData> ().IsSelected);
-								if (selectedChampion == null) {
-									Log.Error("ERROR: No champion has been selected");
-									return;
-								}
-								var attributes = selectedChampion.ReadValue<HeroAttributeData>();
-								if (attributes == null) {
-									Log.Error("ERRROR: Hero has no attributes");
-									return;
-								}
-
-								DeltaDNAComponent deltaDNA = GameApplication.Instance.GameDefinition.GetComponent<DeltaDNAComponent>(true);
-								if (deltaDNA != null) {
-									deltaDNA.GameEvents.TutorialMatchCompleteEvent (Entity);
-								}
-
-								mobaDataServer.FromJSONDict (mobaData.JSON);
-							}
-						}
-						//Save Last Arena Rank
-						ArenaDataComponent arenaDataComponent = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
-						arenaDataComponent.InjectReplayInformation (replayTeamId, profileServer.ArenaData.ServerTime);
-						CoreFoundation.MatchMakingPoints matchMakingPoints;
-						mobaData.GetNewMatchMakingInfo(out matchMakingPoints);
-						Entity champ = profileServer.ArenaData.EntityProfileData.GetSelectedChampionEntity();
-						ArenaRankBox arenaRank = new ArenaRankBox(true);
-						arenaRank = arenaDataComponent.UpdateLocalArenaRank ();
-						arenaRank.ArenaInfo = new ArenaRankInfo();
-						arenaRank.ArenaInfo.EloScore = matchMakingPoints.EloScore;
-
-						Log.Info("Match End MergeHeroesPropertiesInto");
-						LayoutComponent layout = GameApplication.Instance.GameDefinition.GetComponent<LayoutComponent>(true);
-						layout.MergeHeroesPropertiesInto (mobaDataServer);
-						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
-
-						StackProfileComponent stackProfile = GameApplication.Instance.GameDefinition.GetComponent<StackProfileComponent>(true);
-						ResurrectionData resData = profileServer.ArenaData.ResData;
-						if (resData != null)
-						{
-							stackProfile.SetActiveStack(resData.GetSelectedStack());
-						}
-
-						ResourceInfo resourceInfo = stackProfile.GetMainStack().Resources.GetResourceInfo("Metal");
-						if (resourceInfo.IsDepleted == true) {
-							resourceInfo.IsDepleted = false;
-						}
-
-						//This check is in case you play pvp and the data is not arriving yet, this could happen if the data is only being stored locally and the fetch is over http
-						if (mobaData.EntityProfileData != null) {
-							mobaData.EntityProfileData.CopyGloabalsTo (profileServer.ArenaData.EntityProfileData);
-						}
-
-						var json = profileServer.ArenaData.ToJSONDict ();
-						var newMobaData = GS.S.SeqProfileDef.GetDef ("MOBAData", typeof (MOBADataDef)) as MOBADataDef;
-						newMobaData.FromJSONDict (json);
-
-						//force proper initialization of arena profile
-						LayoutSerializer layoutSerializer = layout.Serializer;
-						LayoutEntry leave = layoutSerializer.LeaveGroupLogic (null);
-						leave.ExecuteRemoteLogic (true);
-					} else {
-						Log.Error("Profile Server Arena Data == NULL");
-					}
-				} else {
-					Log.Error("Missing MissionComponent or ProfileServer");
-				}
-
-				//Send analytics event
-				StatsInfo statsInfo = new StatsInfo();
-				MissionStatistics currentStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics.CurrentStats;
-				List<Entity> list = mp.Root.Entities.QueryEntitiesWithComponent ("Player").ToList<Entity> ();
-				if (list != null && list.Count > 0)
-				{
-					ReadOnlyBuffer<OnlineInfoData> data = list[0].ReadBuffer<OnlineInfoData>();
-					statsInfo = data[0].PlayerInfo;
-				}
-				string dataFaction = "";
-				EntityConfig config = mp.Source[statsInfo.Faction][statsInfo.Character];
-				switch (config.TeamMarker)
-					{
-					case TeamType.Blue:
-				        dataFaction = "Blue";
-						break;
-
-					case TeamType.Red:
-						dataFaction = "Red";
-						break;
-
-					case TeamType.Wild:
-						dataFaction = "Wild";
-						break;
-				}
-				int discoEnergy = currentStats[MissionStatistics.CurrentStatsTypeID.DiscoEnergy];
-				GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
-					false, mobaData.EloScore == null ? 0 : mobaData.EloScore.Value, eloModification,
-					5.0F, false, dataFaction, currentStats.DealDamageToTurrets == 0, 0, currentStats.HighestMultiKillStreakReached,
-					currentStats.DealDamageToBosses == 0, statsInfo.IdClient, "player3", 1, discoEnergy,
-					GameApplication.Instance.GameDefinition.GetComponent<GameplayComponent>(true).GameplayStart, currentStats);
-
 				ArenaDataComponent component = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				if (component == null) {
 					Log.Error("ERROR - cannot refresh query match making, ArenaDataComponent is null");
@@ -1754,8 +1577,8 @@ namespace Game{
 		public void EndMobaMatch (MissionResult.Status status, bool isMVP) {
 			MissionResult.Status matchState = status;
 			MOBADataComponent matchData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
-			if (matchState == MissionResult.Status.Null) {
-				matchState = MissionResult.Status.VictoryByLeaving;
+			if (matchState == MissionResult.Status.Undefined) {
+				matchState = MissionResult.Status.Abandonned;
 				Log.Error("Aborting MOBA without a mission state");
 			}
 

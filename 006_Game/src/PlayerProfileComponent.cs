@@ -159,6 +159,8 @@ namespace Game
 		private string minigeniusVersionString;
 		private int ProfileVersion;
 		private int ProfileMinigeniusVersion;
+		private string ArenaProfileVersionString = "0";
+		private int ArenaProfileVersion;
 
 		// Arena and MOBA scores (-1: no valid score), and the debug arena score multiplier
 		public int arenaScore;
