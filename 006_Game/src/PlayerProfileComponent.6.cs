@@ -654,160 +654,76 @@ namespace Game{
 			string category = GlobalVoting.ConvertToVoteCategory (element);
 			var unawakenedHero = GetHeroDefById (heroId).UnawakenedHeroDef;
 			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.HeroID.ToString () : "";
-			var hvp = new HeroVoteProperties (vote, category, unawakenedHeroId);
-			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
-				                                 (request, response, data) =>
-				{
-					if (response == null)
-					{
-						Log.Error("Error Missing Response");
-						return;
-					}
+			PostHeroVoteAsync (heroId, vote, category, unawakenedHeroId, callback);
+		}
 
-					var contextData = (HeroVoteProperties)data;
-					if (response.ReturnCode == Ixtarex.Platform.Configurations.HttpConstants.ReturnCodeOk)
-					{
-						if (response.IsMessageType && response.Message != null)
-						{
-							var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
-							if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
-							{
-								Log.Error("Error erroneous time");
-								return;
-							}
-
-							if (HeroesVoteServerTime.Ticks < formattedResponse.ClientRequestServerTime.Ticks)
-							{
-								HeroesVoteServerTime = formattedResponse.ClientRequestServerTime;
-								if (contextData.HeroVote == HeroVote.None)
-								{
-									HeroVote currentVote = HeroVotes [contextData.VotingCategory].Vote;
-									switch (currentVote)
-									{
-									case HeroVote.None:
-									case HeroVote.Forced:
-										Unvote (contextData.UnawakenedHeroId);
-										break;
-									default:
-										Log.Error("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
-										break;
-									}
-								}
-								else
-									Vote (heroId, contextData.HeroVote);
-
-
-								foreach (Vote kvpVoteCounter in formattedResponse.ResponseData)
-								{
-									LastVoteCollection.TryGetValue (kvpVoteCounter.VotingCategory, out HeroVoteCollectionInfo voteCollectionInfo);
-									if (voteCollectionInfo == null)
-									{
-										LastVoteCollection [kvpVoteCounter.VotingCategory] = new HeroVoteCollectionInfo ();
-										voteCollectionInfo = LastVoteCollection [kvpVoteCounter.VotingCategory];
-									}
-
-									voteCollectionInfo.TotalVotesCount = kvpVoteCounter.TotalVotes;
-									voteCollectionInfo.Lending = kvpVoteCounter.Lending;
-								}
-							}
-
-							callback?.Invoke (VoteResult.Success);
-						}
-						else
-						{
-							Log.Error("Error missing response payload");
-							return;
-						}
-					}
-					else
-					{
-						Log.Error("Error Server Code:" + response.ReturnCode);
-						return;
-					}
-				});
-
-			StringBuilder jsonStr = new StringBuilder ("[{\"AppEnv\":\"" + profileServer.ArenaRanking.AppEnv + "\",\"User\":\"" + PlayerId + "\",\"Element\":\"" + category + "\",\"Vote\":" + (int)vote + "}]");
-			httpPostCommand.TimeoutSeconds = 6;
-			ExecuteHttpRequest (httpPostCommand, () =>
+		/// <summary>
+		/// The vote goes to the player service as the profile's vote request (TryVote, over the
+		/// user's federation session; another platform's signed vote post stood here). Once the
+		/// server has it, the player's own vote is applied: a vote of None takes the current (or
+		/// forced) vote back.
+		/// </summary>
+		async void PostHeroVoteAsync (string heroId, HeroVote vote, string category, string unawakenedHeroId, Action<VoteResult> callback)
+		{
+			VoteResult response;
+			try
 			{
+				response = await TryVote (category, heroId, vote, System.Threading.CancellationToken.None);
+			}
+			catch (Exception ex)
+			{
+				Log.Error("Error Server: " + ex.Message);
 				callback?.Invoke (VoteResult.Failure);
 				return;
-			}, new HttpPostContext (
-				"VotePlayerPost", GS.Instance.PlatformConfigurations,
-				queryParams: new Dictionary<string, string>()
+			}
+			if (response == null)
+			{
+				Log.Error("Error Missing Response");
+				callback?.Invoke (VoteResult.Failure);
+				return;
+			}
+
+			if (vote == HeroVote.None)
+			{
+				HeroVote currentVote = HeroVotes [category].Vote;
+				switch (currentVote)
 				{
-					{GS.S.VotePlayerPost.Actions, Actions.Instance.SerializeQueryParameter()},
-					{GS.S.VotePlayerPost.Sig, CalculateSig(HttpPathVotePlayerPost, 
-					 "Actions=" + Ixtarex.Logs.Logger.EscapeString (Actions.Instance.SerializeQueryParameter ()))} 
-				}, jsonStr: jsonStr.ToString(), new Dictionary<string, string> (), contextData: hvp));
+				case HeroVote.None:
+				case HeroVote.Forced:
+					Unvote (unawakenedHeroId);
+					break;
+				default:
+					Log.Error("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
+					break;
+				}
+			}
+			else
+				Vote (heroId, vote);
+
+			callback?.Invoke (VoteResult.Success);
 		}
 
 		public void RefreshHeroesVote(Action<RefreshHeroesVoteResult> callback = null)
 		{
-			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
-				                                 (request, response, data) =>
-				{
-					if (response != null)
-					{
-						if (response.ReturnCode == Ixtarex.Platform.Configurations.HttpConstants.ReturnCodeOk)
-						{
-							if (response.IsMessageType == true && response.Message != null)
-							{
-								var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
-								if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
-								{
-									Log.Error("Error erroneous time");
-									return;
-								}
+			RefreshHeroesVoteAsync (callback);
+		}
 
-								if (HeroesVoteServerTime.Ticks < formattedResponse.ClientRequestServerTime.Ticks)
-								{
-									HeroesVoteServerTime = formattedResponse.ClientRequestServerTime;
-									foreach (Vote kvpVoteCounter in formattedResponse.ResponseData)
-									{
-										LastVoteCollection.TryGetValue (kvpVoteCounter.VotingCategory, out HeroVoteCollectionInfo voteCollectionInfo);
-										if (voteCollectionInfo == null)
-										{
-											LastVoteCollection [kvpVoteCounter.VotingCategory] = new HeroVoteCollectionInfo ();
-											voteCollectionInfo = LastVoteCollection [kvpVoteCounter.VotingCategory];
-										}
-
-										voteCollectionInfo.TotalVotesCount = kvpVoteCounter.TotalVotes;
-										voteCollectionInfo.Lending = kvpVoteCounter.Lending;
-									}
-								}
-
-								callback?.Invoke (RefreshHeroesVoteResult.Success);
-							}
-							else
-							{
-								Log.Error("Missing response payload");
-							}
-						}
-						else
-						{
-							Log.Error("Error Server Code:" + response.ReturnCode);
-							return;
-						}
-					}
-					else
-					{
-						Log.Error("Missing Response");
-						return;
-					}
-				});
-			httpPostCommand.TimeoutSeconds = 6;
-			ExecuteHttpRequest (httpPostCommand, () =>
+		/// <summary>
+		/// The heroes' votes are fetched from the player service (TryFetchHeroesPagesVotes, over the
+		/// user's federation session; another platform's signed vote query stood here).
+		/// </summary>
+		async void RefreshHeroesVoteAsync (Action<RefreshHeroesVoteResult> callback)
+		{
+			try
 			{
+				RefreshHeroesVoteResult result = await TryFetchHeroesPagesVotes (System.Threading.CancellationToken.None);
+				callback?.Invoke (result != null ? RefreshHeroesVoteResult.Success : RefreshHeroesVoteResult.Failed);
+			}
+			catch (Exception ex)
+			{
+				Log.Error("Error Server: " + ex.Message);
 				callback?.Invoke (RefreshHeroesVoteResult.Failed);
-				return;
-			}, new HttpPostContext (
-				"RefreshGetVotePlayer", GS.Instance.PlatformConfigurations,
-				queryParams: new Dictionary<string, string>()
-				{
-					{"t", GameApplication.Instance.ServerTime.Ticks.ToString()}, 
-					{GS.S.RefreshGetVotePlayer.Sig, CalculateSig(HttpPathRefreshGetVotePlayer)}
-				}, jsonStr: "", new Dictionary<string, string> ()));
+			}
 		}
 		#endregion
 

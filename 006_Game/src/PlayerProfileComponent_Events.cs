@@ -735,6 +735,12 @@ namespace Game
 			/// </summary>
 			public int updatedUpvotes;
 			public int updatedDownvotes;
+
+			/// <summary>
+			/// A new result that tells a taken / a failed vote.
+			/// </summary>
+			public static VoteResult Success => new VoteResult { Status = RequestStatus.Success };
+			public static VoteResult Failure => new VoteResult { Status = RequestStatus.Failure };
 		}
 
 		public class RefreshHeroesVoteResult : UserInterfaceRequestResponse
@@ -746,6 +752,12 @@ namespace Game
 				get { return heroVotes; }
 				set { this.heroVotes=value; }
 			}
+
+			/// <summary>
+			/// A new result that tells a done / a failed refresh.
+			/// </summary>
+			public static RefreshHeroesVoteResult Success => new RefreshHeroesVoteResult { Status = RequestStatus.Success };
+			public static RefreshHeroesVoteResult Failed => new RefreshHeroesVoteResult { Status = RequestStatus.Failure };
 		}
 		
 		#endregion
