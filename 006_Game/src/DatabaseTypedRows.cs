@@ -26,5 +26,24 @@ namespace Game
 				yield return element;
 			}
 		}
+
+		/// <summary>
+		/// The rows of the table named like T, each as a new T, keyed by the row's first cell (its
+		/// id); empty when the database has no such table.
+		/// </summary>
+		public static Dictionary<string, T> GetTable<T>(this Database database) where T : new()
+		{
+			Dictionary<string, T> rows = new Dictionary<string, T>();
+			Database.Table table = database.FindTable(typeof(T).Name);
+			if (table == null)
+				return rows;
+			for (int row = 0; row < table.RowCount; ++row)
+			{
+				T element = new T();
+				DataRowReader.SetProperties(element, table, row, 0);
+				rows[System.Convert.ToString(table[row, 0], System.Globalization.CultureInfo.InvariantCulture)] = element;
+			}
+			return rows;
+		}
 	}
 }

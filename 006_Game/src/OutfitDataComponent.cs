@@ -100,8 +100,8 @@ namespace Game
 
                 // The current status is applied once before subscribing, so the state is correct
                 // even if no update ever fires.
-                OnOutfitStatusUpdated(playerProfile.GameCrmComponent.CurrentOutfitStatus);
-                playerProfile.GameCrmComponent.GameUpdate += x => this.OnOutfitStatusUpdated(x);
+                OnOutfitStatusUpdated(GameObject.GetComponent<GameCrmComponent>().CurrentOutfitStatus);
+                GameObject.GetComponent<GameCrmComponent>().GameUpdate += x => this.OnOutfitStatusUpdated(x);
 
                 GameObject.GetComponent<TourAgent>().AddDestinationGetter(this.GetOutfitTourDestination);
 
@@ -124,6 +124,34 @@ namespace Game
             {
                 // Cached so other code can read the flag without asking the profile again.
                 this.isDeveloper = PlayerProfileComponent.Instance.IsDeveloper;
+            }
+
+            /// <summary>
+            /// A legal profile change recomputes the flag too.
+            /// </summary>
+            private void CheckIsDeveloper(LegalProfile legalProfile)
+            {
+                CheckIsDeveloper();
+            }
+
+            /// <summary>
+            /// A visual effect's path under the environment root: the server's values leave out
+            /// the "_ENV/" root that the default paths carry.
+            /// </summary>
+            private string CleanPath(string path)
+            {
+                if (string.IsNullOrEmpty(path) || path.StartsWith("_ENV/", StringComparison.Ordinal))
+                    return path;
+                return "_ENV/" + path.TrimStart('/');
+            }
+
+            /// <summary>
+            /// Unlocks for the player an outfit that an event unlocks, unless the player has it.
+            /// </summary>
+            private void toggleOutfitUnlocked(PlayerProfileComponent playerProfile, KeyValuePair<string, OutfitRenderData> outfit)
+            {
+                if (playerProfile.CanAddOutfit(outfit.Key))
+                    playerProfile.AddUnlockedOutfit(outfit.Key, false);
             }
             //-----------------------------------------------------------------
             /// <summary>

@@ -15,6 +15,11 @@ namespace Game
         private int popupPositionY;
         private int popupRotationY;
         private int popupScale;
+        /// <summary>
+        /// The tags of the events that unlock the outfit (e.g. "Event1").
+        /// </summary>
+        public System.Collections.Generic.List<string> Unlocks { get; set; } = new System.Collections.Generic.List<string>();
+
         public string OutfitName
         {
             set { outfitName = value; }

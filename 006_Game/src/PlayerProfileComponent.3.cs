@@ -550,6 +550,12 @@ namespace Game
         public event EventHandler<CrmStandardData> CrmStandardDataReloaded;
         public event EventHandler<ShowRewardsEventArgs> OnArenaListCleared;
         public event EventHandler PendingRewardChoiceAvailableEvent;
+
+        /// <summary>
+        /// Raised once the profile is loaded, and once all its data (the sections behind it) are.
+        /// </summary>
+        public event Action OnLoaded;
+        public event Action OnDataLoaded;
         public event HeroesStatsRefreshedDelegate OnHeroesStatsRefreshed;
 
         #endregion
