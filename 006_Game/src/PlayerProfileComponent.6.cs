@@ -206,36 +206,50 @@ namespace Game{
 
 		#region BingoEvent
 		public void AddBingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
-			SpendingEventInfo.AddBingoEventDataState(id, data, startDate, endDate);
+			if (BingoEventStates == null)
+				BingoEventStates = new List<BingoEventDataState>();
+			BingoEventStates.RemoveAll(state => state.Id == id);
+			BingoEventStates.Add(new BingoEventDataState(id, data, startDate, endDate));
 		}
 		#endregion
 
 		public void ClaimBingoEventRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoRowReward(eventId, row, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, row, null, null, System.Threading.CancellationToken.None, callback);
 		}
 
 		public void ClaimBingoEventColumnReward(string eventId, int column, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoColumnReward(eventId, column, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, column, null, System.Threading.CancellationToken.None, callback);
 		}
 
 		public void ClaimBingoEventGridReward(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoGridReward(eventId, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, null, null, System.Threading.CancellationToken.None, callback);
 		}
 
 		public void ClaimBingoEventTaskReward(string eventId, string taskId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoTaskReward(eventId, taskId, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, null, taskId, System.Threading.CancellationToken.None, callback);
 		}
 
+		/// <summary>
+		/// The currencies of the running event of that id leave the player's balances.
+		/// </summary>
 		public void ClearEventCurrencies(string id) {
-			SpendingEventInfo.ClearEventCurrencies(id);
+			foreach (TimeLimitedEventCurrencyEvent.EventCurrency currency in RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.Id == id).SelectMany(e => e.EventCurrencies).ToList())
+				ClearEventCurrency(currency.Id);
 		}
 
+		/// <summary>
+		/// The player gets a balance of that event currency (none yet) unless there is one.
+		/// </summary>
 		public void InitEventCurrency(string id) {
-			SpendingEventInfo.InitEventCurrency(id);
+			if (currencies == null || !currencies.ContainsKey(id))
+				UpdateCurrencies(id, 0);
 		}
 
+		/// <summary>
+		/// The event currency leaves the player's balances.
+		/// </summary>
 		public void ClearEventCurrency(string id) {
-			SpendingEventInfo.ClearEventCurrency(id);
+			currencies?.Remove(id);
 		}
 		//  Spending Event End
 
@@ -1380,7 +1394,7 @@ namespace Game{
 		void GiveMobaReward(MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, bool isInMaintenance) {
 			Log.Info($"Giving moba reward : isWin {isWin}");
 
-			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, uniqueID, isInMaintenance);
+			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, isInMaintenance, false);
 			MobaRewardEarnedEvent?.Invoke (this, eventArg);
 
 			//Give rewards
