@@ -150,6 +150,13 @@ namespace Game
         [Category("Progression")]
         public int Level { get; set; }
 
+        /// <summary>
+        /// True while the profile is held locked by the transaction server, as when a game server
+        /// plays it; synchronized from the server.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        public bool IsLocked { get; set; }
+
         public int GetCurrentLevel()
         {
             return Level;

@@ -890,8 +890,9 @@ namespace Game
 		private EventHandler OnRivalAvailableUpdateHandler;
 		private int riv;
 		private int mobile_enabled;
-		private MobaInfo mobaSection;
-		private SavedChatsInfo chatSection;
+		private MobaSection mobaSection;
+		private ChatSection chatSection;
+		private MobaInfo mobaInfo;
 		private LeaderboardProfile leaderboardSection;
 		private EventHandler CoreCommonNetworkDisconnectedEvent;
 		private EventHandler<string> MobileStateToRivalEvent;
