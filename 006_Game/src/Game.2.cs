@@ -745,6 +745,10 @@ namespace Game
         Bad,
         Useful,
         Amazing,
+        /// <summary>
+        /// A vote put on the player's behalf, taken back by an unvote of None.
+        /// </summary>
+        Forced,
     }
 
     [Ixtarex.Sequences.Scriptable]

@@ -237,6 +237,15 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A new definition of this hero for a player: its id is the hero's name, filed under its
+		/// faction (the definition's Element).
+		/// </summary>
+		public HeroDef HeroDef
+		{
+			get { return new HeroDef { HeroID = Name, Element = Faction }; }
+		}
+
+		/// <summary>
 		/// The recommended gear read from the champions table; never null.
 		/// </summary>
 		public List<string> RecGear
