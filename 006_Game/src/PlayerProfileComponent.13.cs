@@ -221,6 +221,11 @@ namespace Game
         public string Gender { private get; set; }
         public DateTime Birthdate { private get; set; }
         public string CountryCode { private get; set; }
+
+        /// <summary>
+        /// The player's legal restrictions, set by the server; null for none.
+        /// </summary>
+        public LegalProfile Legal { get; set; }
     }
 
     public class AdsReplacementUserInfo

@@ -895,7 +895,8 @@ namespace Game{
 			}
 
 			MyLegalProfile = legalProfile;
-			HasLegalProfileChanged = OnLegalProfileChanged?.Invoke(this, MyLegalProfile);
+			HasLegalProfileChanged = OnLegalProfileChanged != null;
+			OnLegalProfileChanged?.Invoke(MyLegalProfile);
 		}
 
 		[TemplateIgnore(true)]
@@ -913,13 +914,13 @@ namespace Game{
 		public void SetCurrentLegalProfile()
 		{
 			UserProfile crmUserProfile = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true).GetCRMData<UserProfile>();
-			User myUser = GameApplication.Instance.GameDefinition.GetComponent<AccountComponent>(true).RetrieveMe();
+			UserDetails myUserDetails = MyUserDetails;
 			if (crmUserProfile != null)
 			{
-				crmUserProfile.CanPurchase = myUser.UserDetails.Legal?.IsIABCompliant ?? false;
+				crmUserProfile.CanPurchase = myUserDetails?.Legal?.IsIABCompliant ?? false;
 			}
 
-			MyLegalProfile = myUser.UserDetails.Legal;
+			MyLegalProfile = myUserDetails?.Legal;
 		}
 		#endregion
 
