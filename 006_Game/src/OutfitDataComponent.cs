@@ -26,7 +26,7 @@ namespace Game
             /// </summary>
             private Dictionary<int, Dictionary<string, int>> upgradeCost;
             //-----------------------------------------------------------------
-            public Dictionary<string, OutfitData> OutfitData { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            public Dictionary<string, OutfitData> OutfitData { [MethodImpl(MethodImplOptions.NoInlining)] get { return this.outfitData; } }
             public Dictionary<string, OutfitData> Vis { [MethodImpl(MethodImplOptions.NoInlining)] get; }
             //-----------------------------------------------------------------
             public OutfitGlowVFXPathData OutfitGlowVFXPaths { get { return this.glowVfxPaths; } [MethodImpl(MethodImplOptions.NoInlining)] private set { this.glowVfxPaths = value; } }
