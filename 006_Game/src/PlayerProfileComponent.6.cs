@@ -71,7 +71,7 @@ namespace Game{
 		}
 
 		[Debug("SpendingEvent")]
-		public static void DebugSpendingEventReachNextMilestone(){
+		public static void DebugSpendingEventReachNextMilestone(int currency, int quantity){
 			Ixtarex.Collections.TypedObjectView<SpendingCurrency> currencyInfo = SpendingEventInfo.Instance.CurrenciesById;
 
 			string[] currencyNames = new string[currencyInfo.Count()];
@@ -84,17 +84,8 @@ namespace Game{
 				index++;
 			}
 
-			Wait.WaitWrapper wait = Wait.Input ("Choose The Quantity", ("Currency","0"), ("Quantity","1")
-				);
-			wait.YieldUntilDone();
-
-			if (!wait.Success) {
-				//	ERROR
-				return;
-			}
-
 			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
-			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[int.Parse(wait.Data["Currency"])], int.Parse(wait.Data["Quantity"]));
+			playerProfileComponent.DebugReachNextMilestoneRequest (currencyNames[currency], quantity);
 		}
 
 		[Remote(RemoteAttribute.Permission.Client, RemoteAttribute.Permission.Server)]
@@ -109,7 +100,7 @@ namespace Game{
 		}
 
 		[Debug("SpendingEvent")]
-		public static void DebugClaimSpendingEventMilestoneRewards(){
+		public static void DebugClaimSpendingEventMilestoneRewards(string choice){
 			PlayerProfileComponent playerProfileComponent = PlayerProfileComponent.Instance;
 			ClaimableType claimableType =  ClaimableType.None;
 			string eventId;
@@ -160,17 +151,10 @@ namespace Game{
 					return;
 				}
 
-				Wait.WaitWrapper wait = Wait.Input ("Choose a Reward Type",
-					buttonList.ToArray()
-				);
-				wait.YieldUntilDone();
-
-				if (!wait.Success) {
-					//	ERROR
+				if (!buttonList.Contains (choice)) {
+					Ixtarex.Log.Error($"Choose a Reward Type: {string.Join(", ", buttonList)}");
 					return;
 				}
-
-				string choice = wait.StringResult;
 
 				var splitIndex = choice.IndexOf ('(');
 
@@ -186,19 +170,19 @@ namespace Game{
 			{
 				switch (claimableType){
 				case ClaimableType.Milestone:
-					SpendingEventInfo.Instance.ClaimMilestoneRewards (eventId, null);
+					playerProfileComponent.TryClaimSpendingEventMilestoneAsync (eventId, System.Threading.CancellationToken.None, rewards => { });
 					break;
 				case ClaimableType.Row:
-					SpendingEventInfo.Instance.ClaimBingoRowReward (eventId, rewardIndex);
+					playerProfileComponent.ClaimBingoEventRowReward (eventId, rewardIndex);
 					break;
 				case ClaimableType.Column:
-					SpendingEventInfo.Instance.ClaimBingoColumnReward (eventId, rewardIndex);
+					playerProfileComponent.ClaimBingoEventColumnReward (eventId, rewardIndex);
 					break;
 				case ClaimableType.Grid:
-					SpendingEventInfo.Instance.ClaimBingoGridReward (eventId);
+					playerProfileComponent.ClaimBingoEventGridReward (eventId);
 					break;
 				case ClaimableType.Task:
-					SpendingEventInfo.Instance.ClaimBingoTaskReward (eventId, rewardKey);
+					playerProfileComponent.ClaimBingoEventTaskReward (eventId, rewardKey);
 					break;
 				}
 			}
@@ -214,19 +198,19 @@ namespace Game{
 		#endregion
 
 		public void ClaimBingoEventRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, row, null, null, System.Threading.CancellationToken.None, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, row, null, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
 		}
 
 		public void ClaimBingoEventColumnReward(string eventId, int column, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, null, column, null, System.Threading.CancellationToken.None, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, column, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
 		}
 
 		public void ClaimBingoEventGridReward(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, null, null, null, System.Threading.CancellationToken.None, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, null, null, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
 		}
 
 		public void ClaimBingoEventTaskReward(string eventId, string taskId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			TryClaimSpendingEventMilestoneAsync(eventId, null, null, taskId, System.Threading.CancellationToken.None, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, null, taskId, System.Threading.CancellationToken.None, callback ?? (rewards => { }));
 		}
 
 		/// <summary>
@@ -311,8 +295,8 @@ namespace Game{
 
 		[Debug("RitualEvent")]
 		public static void DebugGetRitualEndDate() {
-			var ev = PlayerProfileComponent.Instance.SpendingEventInfo.EventsWithType(SpendingEventInfo.EventData.EventType.Ritual).FirstOrDefault();
-			Ixtarex.Log.Error((ev == null) ? "There is no event of the correct type" : $"{ev.EndTime}");
+			var ev = PlayerProfileComponent.Instance.RunningGameEvents.OfType<TimeLimitedRitualEvent>().FirstOrDefault();
+			Ixtarex.Log.Error((ev == null) ? "There is no event of the correct type" : $"{ev.EndDate}");
 		}
 
 		#region Sync Properties
