@@ -205,8 +205,20 @@ namespace Game
 			Enduring,
 			Potent,
 			Stalwart,
+			Vital,
+			Brutal,
+			Rapid,
+			Keen,
+			Precise,
+			Mortal,
+			Sturdy,
+			Warding,
+			Dazzling,
+			Vampiric,
+			Adept,
+			Agile,
 			/// <summary>
-			/// Sentinel, not a set. Kept last, it equals the number of set types above it, 21 here.
+			/// Sentinel, not a set. Kept last, it equals the number of set types above it, 33 here.
 			/// A new type placed after it would not be counted.
 			/// </summary>
 			Count

@@ -408,6 +408,28 @@ namespace Game
         }
 
         /// <summary>
+        /// How many of the player's awakened heroes (those with an un-awakened form) have at least
+        /// the given level / star count.
+        /// </summary>
+        public int GetHeroesCountAwakenedByLevel(int minLevel)
+        {
+            return Heroes == null ? 0 : Heroes.Count(hero => hero.UnawakenedHeroDef != null && hero.Level >= minLevel);
+        }
+
+        public int GetHeroesCountAwakenedByStar(int minStar)
+        {
+            return Heroes == null ? 0 : Heroes.Count(hero => hero.UnawakenedHeroDef != null && hero.Star >= minStar);
+        }
+
+        /// <summary>
+        /// The game's gear tables (the GearDataComponent of the game definition).
+        /// </summary>
+        public GearDataComponent GearData
+        {
+            get { return gearDataComponent ?? (gearDataComponent = GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true)); }
+        }
+
+        /// <summary>
         /// The game's tables (the GameDatabase component of the game definition).
         /// </summary>
         public GameDatabase GameDatabase
