@@ -778,7 +778,34 @@ namespace Game
         protected Dictionary<string, int> Shards
         {
             [Aspects.NoFastBranchingAttribute]
-            set { }
+            set
+            {
+                shards = value;
+                HeroUnlockFragmentsChanged?.Invoke(this);
+            }
+        }
+
+        /// <summary>
+        /// Raised (with the profile) when the player's shards change, so the heroes whose
+        /// fragments the player holds may change.
+        /// </summary>
+        public event Action<object> HeroUnlockFragmentsChanged;
+
+        /// <summary>
+        /// Calls the action for each hero the player holds fragments (shards) of without owning
+        /// the hero: a shard is filed under its hero's id.
+        /// </summary>
+        public void ForAllUnlockedFragments(Action<HeroDef> action)
+        {
+            if (shards == null)
+                return;
+            foreach (KeyValuePair<string, int> shard in shards)
+            {
+                if (shard.Value <= 0 || (Heroes != null && Heroes.Exists(hero => hero.HeroID == shard.Key)))
+                    continue;
+                HeroData heroData = GameDatabase != null ? System.Linq.Enumerable.FirstOrDefault(GameDatabase.Heroes, data => data.Name == shard.Key) : null;
+                action(heroData != null ? heroData.HeroDef : new HeroDef { HeroID = shard.Key });
+            }
         }
 
         /// <summary>
