@@ -157,6 +157,14 @@ namespace Game
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
         public bool IsLocked { get; set; }
 
+        /// <summary>
+        /// The player's battle rating (the strength of the player's loadout), synchronized from
+        /// the server as the matchers' snapshots carry it.
+        /// </summary>
+        [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
+        [Category("Progression")]
+        public int BattleRating { get; set; }
+
         public int GetCurrentLevel()
         {
             return Level;
