@@ -663,6 +663,46 @@ namespace Game
         #endregion
 
         /// <summary>
+        /// The player's user id: the name of the player's federation credential.
+        /// </summary>
+        public string UserID
+        {
+            get { return FedId.Username; }
+        }
+
+        /// <summary>
+        /// Someone asked to join the player's clan: the clan listeners (ClanUpdateEvent) are told.
+        /// </summary>
+        public void NotifyClanJoinRequest(Clan clan)
+        {
+            ClanUpdateEvent?.Invoke(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The player's request to join the clan was accepted: the player joined it.
+        /// </summary>
+        public void NotifyClanJoinAccepted(Clan clan)
+        {
+            JoinClanEvent(EventType.Join, clan, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The player's request to join the clan was declined: the clan listeners are told.
+        /// </summary>
+        public void NotifyClanJoinDeclined(Clan clan)
+        {
+            ClanUpdateEvent?.Invoke(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// The player's clan changed: the clan listeners read it again.
+        /// </summary>
+        public void UpdateProfileClan()
+        {
+            ClanUpdateEvent?.Invoke(EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Puts a message from the game in the player's inbox (title and body are loc ids, with
         /// their loc params) and tells the inbox listeners.
         /// </summary>
