@@ -65,6 +65,18 @@ namespace Game
 
 			private List<string> m_Attackers;
 
+			/// <summary>
+			/// The opponent player's core info, as the server sends it: its id and whether it is an
+			/// enemy of the player.
+			/// </summary>
+			public PlayerCoreInfo playerCoreInfo;
+
+			public class PlayerCoreInfo
+			{
+				public string id;
+				public bool isEnemy;
+			}
+
 			public string FedId
 			{
 				set
