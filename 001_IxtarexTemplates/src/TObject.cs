@@ -161,5 +161,35 @@ namespace Ixtarex.Templates
 
 			return TemplateActivator.GetConverter(value.GetType(), TemplateActivator.DefaultContext).ToTemplate(value);
 		}
+
+		/// <summary>
+		/// The template constants a text uses, each written "@name@" in it: with their '@'
+		/// delimiters or without, added to the given list (a new one when null), each once.
+		/// </summary>
+		/// <returns>The list, or null when the text uses none.</returns>
+		public List<string> GetUsedConstants(string text, bool withDelimiters, List<string> usedConstants)
+		{
+			int start = text == null ? -1 : text.IndexOf('@');
+			while (start >= 0)
+			{
+				int end = text.IndexOf('@', start + 1);
+				if (end < 0)
+					break;
+				string name = text.Substring(start + 1, end - start - 1);
+				if (name.Length > 0 && name.IndexOf(' ') < 0)
+				{
+					string constant = withDelimiters ? "@" + name + "@" : name;
+					usedConstants = usedConstants ?? new List<string>();
+					if (!usedConstants.Contains(constant))
+						usedConstants.Add(constant);
+					start = text.IndexOf('@', end + 1);
+				}
+				else
+				{
+					start = end;
+				}
+			}
+			return usedConstants;
+		}
 	}
 }

@@ -43,6 +43,33 @@ namespace Ixtarex.Engine
         /// </summary>
         public static readonly RoutedEvent<ProfileEventArgs> ProfileLoaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
         public static readonly RoutedEvent<ProfileEventArgs> ProfileUnloaded = new RoutedEvent<ProfileEventArgs>(RoutingStrategy.Bubble);
+
+        /// <summary>
+        /// A field serialized in a database cell (a template in 001's JSON format) decoded: the
+        /// template itself as a TObject, else the object it makes of type T. An empty cell gives
+        /// null; a cell that does not decode is logged with the field's name and gives null.
+        /// </summary>
+        public static Task<T> DecodeDeserializedField<T>(string field, Database database, int row, int column) where T : class
+        {
+            string text = database[row, column].ToValue<string>();
+            if (string.IsNullOrEmpty(text))
+                return Task.FromResult<T>(null);
+            try
+            {
+                TObject template;
+                using (var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(text)))
+                using (var reader = new JsonTemplateReader(stream, field))
+                    template = reader.ReadDefaultTemplate();
+                if (template is T)
+                    return Task.FromResult((T)(object)template);
+                return Task.FromResult((T)TemplateActivator.Create(template, typeof(T)));
+            }
+            catch (Exception e)
+            {
+                Ixtarex.Log.Error(string.Format("Field {0} at row {1}, column {2} does not decode: {3}", field, row, column, e.Message));
+                return Task.FromResult<T>(null);
+            }
+        }
         private int version;
         private bool enableSave;
         /// <summary>

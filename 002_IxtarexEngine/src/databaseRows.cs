@@ -67,6 +67,22 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
+            /// A cell of a sub-table of this table (the table named "&lt;this table&gt;.&lt;key&gt;" in the
+            /// same file): at its row index, in its column named field; null when there is no such cell.
+            /// </summary>
+            public object this[string key, string field, int index]
+            {
+                get
+                {
+                    Table subTable = Database == null ? null : Database.FindTable(Name + "." + key);
+                    if (subTable == null || index < 0 || index >= subTable.RowCount)
+                        return null;
+                    int column = Array.IndexOf(subTable.Fields, field);
+                    return column < 0 ? null : subTable[index, column];
+                }
+            }
+
+            /// <summary>
             /// The name of the column at this index.
             /// </summary>
             public string FindFieldByIndex(int column)

@@ -1744,6 +1744,32 @@ namespace Game
         #endregion
 
         /// <summary>
+        /// Completed with the clan component once one is created; a new task waits again after it is destroyed.
+        /// </summary>
+        private static TaskCompletionSource<GameClanComponent> instanceSource = new TaskCompletionSource<GameClanComponent>(TaskCreationOptions.RunContinuationsAsynchronously);
+
+        /// <summary>
+        /// The clan component, awaited: done once it exists.
+        /// </summary>
+        public static Task<GameClanComponent> instance
+        {
+            get { return instanceSource.Task; }
+        }
+
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            instanceSource.TrySetResult(this);
+        }
+
+        protected override void OnDestroy()
+        {
+            if (instanceSource.Task.IsCompleted && instanceSource.Task.Result == this)
+                instanceSource = new TaskCompletionSource<GameClanComponent>(TaskCreationOptions.RunContinuationsAsynchronously);
+            base.OnDestroy();
+        }
+
+        /// <summary>
         /// The clan component of that session among the running world's components.
         /// </summary>
         public static bool GetClanComponent(out GameClanComponent comp, Session session)

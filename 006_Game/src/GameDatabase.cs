@@ -339,7 +339,7 @@ namespace Game
 
         void ClanCmp_ClanBonusUpdated(object sender, EventArgs e)
         {
-            clanBonus = (clanCmp.MyClan != null) ? clanCmp.MyClan.ClanBonus : null;
+            clanBonus = (clanCmp.Clan != null) ? clanCmp.ClanBonus : null;
         }
 
 
@@ -352,17 +352,17 @@ namespace Game
 
             Dictionary<string, HeroData> heroDefDictionary;
 
-            if (_heroes.TryGetValue(heroDef.Faction, out heroDefDictionary))
+            if (_heroes.TryGetValue(heroDef.Element, out heroDefDictionary))
             {
                 HeroData heroRawData;
 
-                if (heroDefDictionary.TryGetValue(heroDef.CharacterName, out heroRawData))
+                if (heroDefDictionary.TryGetValue(heroDef.HeroID, out heroRawData))
                 {
                     Stats baseStats = new Stats();
                     Stats preCombatStats = new Stats();
 
-                    GetPVEStats(heroDef.CharacterName, heroDef.Star, heroDef.Level, heroDef.Gear, heroDef.SelectedSkin.Id,
-                        heroDef.SelectedSkin.Level, ref baseStats, ref preCombatStats, isMyHero, clanBonusOverride);
+                    GetPVEStats(heroDef.HeroID, heroDef.Star, heroDef.Level, heroDef.Gear, heroDef.EquippedOutfit,
+                        heroDef.Outfit != null ? heroDef.Outfit.GetLevel((Element)Enum.Parse(typeof(Element), heroDef.Element)) : 0, ref baseStats, ref preCombatStats, isMyHero, clanBonusOverride);
 
                     heroDef.SetPVEStats(baseStats, preCombatStats);
                 }
@@ -370,12 +370,12 @@ namespace Game
         }
         public void SetSkillUps(HeroDef heroDef)
         {
-            Stats preCombatStats = heroDef.BeforeCombatStats;
+            Stats.MainStats preCombatStats = heroDef.PreCombatStats;
 
             List<SkillUpData> championSkillUps;
             float[] outputResults = new float[2];
 
-            if (skillUps.TryGetValue(heroDef.CharacterName, out championSkillUps))
+            if (skillUps.TryGetValue(heroDef.HeroID, out championSkillUps))
             {
                 foreach (SkillUpData skillUp in championSkillUps)
                 {
@@ -387,8 +387,8 @@ namespace Game
                         {
                             skillUp.SetSkillValues(currentSkillUp, out outputResults);
 
-                            preCombatStats[Stats.Type.SkillTPGain] = outputResults[0];
-                            preCombatStats[Stats.Type.SkillCDSpeed] = outputResults[1];
+                            preCombatStats[Stats.Type.HyperdriveFillRate] = outputResults[0];
+                            preCombatStats[Stats.Type.SkillCooldownSpeed] = outputResults[1];
                         }
                 }
             }
@@ -449,7 +449,7 @@ namespace Game
 
                 foreach (int j in indexesStrength[i])
                 {
-                    var strength = table[j, heroIndex];
+                    var strength = table[heroIndex, j];
 
                     try
                     {
@@ -467,13 +467,72 @@ namespace Game
                 }
             }
         }
+        /// <summary>
+        /// The strengths and recommended gear columns of the champions table. Strength i is row i of
+        /// the table's "Strength" sub-table (its tag, its quality, and in "stats" the names of the
+        /// champion columns it is made of, comma-separated); the recommended gear are the columns
+        /// whose name starts with "RecGear".
+        /// </summary>
+        void ExtractStrengthColumnData(Table table, out int numberOfStrength, out int[][] indexesStrength, out int numberOfRecGear, out List<int> indexesRecGear)
+        {
+            List<int[]> strengths = new List<int[]>();
+            for (int i = 0; table[STRENGTH_KEY, STRENGTH_TAG_KEY, i] != null; i++)
+            {
+                string columns = table[STRENGTH_KEY, "stats", i].ToValue<string>() ?? "";
+                strengths.Add(columns.Split(',').Select(column => Array.IndexOf(table.Fields, column.Trim())).Where(column => column >= 0).ToArray());
+            }
+            numberOfStrength = strengths.Count;
+            indexesStrength = strengths.ToArray();
+
+            indexesRecGear = Enumerable.Range(0, table.ColumnCount).Where(column => table.Fields[column].StartsWith(RECOMMANDED_GEAR_KEY, StringComparison.Ordinal)).ToList();
+            numberOfRecGear = indexesRecGear.Count;
+        }
+        /// <summary>
+        /// The tags table (a tag in its first column, the other columns naming the strength settings
+        /// they set, e.g. UseAdjective, MinShownQualityType) applied to each hero's strength of that
+        /// tag; the heroes' strengths are then filed by hero name and tag.
+        /// </summary>
+        void OnTagsDatabaseChanged(Table table)
+        {
+            _strengthsData.Clear();
+
+            foreach (HeroData hero in _heroes.Values.SelectMany(faction => faction.Values))
+            {
+                if (table != null)
+                {
+                    for (int row = 0; row < table.RowCount; ++row)
+                    {
+                        StrengthData strength;
+                        string tag = table[row, 0].ToValue<string>();
+                        if (tag != null && hero.StrengthData.TryGetValue(tag, out strength))
+                            DataRowReader.SetProperties(strength, table, row, 1);
+                    }
+                }
+                _strengthsData[hero.Name] = hero.StrengthData;
+            }
+        }
+        /// <summary>
+        /// Puts the id in the skill's loc ids where they hold the placeholder "ID": the skill-up id
+        /// the skill's texts are read under, else the skill's own id.
+        /// </summary>
+        void ReplaceID(SkillData skill, string id = null)
+        {
+            string replacement = id ?? skill.SkillID;
+            if (replacement == null)
+                return;
+
+            if (skill.LocId != null)
+                skill.LocId = skill.LocId.Replace("ID", replacement);
+            if (skill.DescriptionLocId != null)
+                skill.DescriptionLocId = skill.DescriptionLocId.Replace("ID", replacement);
+        }
         void AddRecGear(Ixtarex.Engine.Database.Table table, HeroData data, int heroIndex, int numberOfRecGear, List<int> indexesRecGear)
         {
             data.RecGear.Clear();
 
             foreach (int i in indexesRecGear)
             {
-                var recGear = table[i, heroIndex];
+                var recGear = table[heroIndex, i];
 
                 data.RecGear.Add(recGear.ToValue<string>());
             }
@@ -1030,7 +1089,7 @@ namespace Game
             using (var stream = System.IO.File.OpenRead(file))
                 baseCharacter = World.Instantiate(World.ReadTemplate(stream, file), World.Root);
 
-            GameObject.Destroy(baseCharacter.GetComponent<GivesCombatStatsComponent>());
+            baseCharacter.RemoveComponent(baseCharacter.GetComponent<GivesCombatStatsComponent>());
         }
         #endregion
         #region public
@@ -1066,14 +1125,14 @@ namespace Game
 
             float evaluation = data.EvaluateStats(star, level, stats, "", false, false, gear, skinID, skinLevel,clanBonusOverride ?? clanBonus);
 
-            baseStats += stats;
+            baseStats.Add(stats);
 
             preCombatStats = stats;
 
             // On remet le personnage dans son état précedent.
             data.EvaluateStats(level - 1, level - 1, stats, "", false, false, gear, skinID, skinLevel, clanBonusOverride ?? clanBonus);
             //set extra multipliers for launcher
-            switch (Launcher.Type)
+            switch (PlatformInfo.CurrentPlatform)
             {
 #if PLATFORM_PS4
                 case PlatformType.PS4:
@@ -1082,8 +1141,8 @@ namespace Game
                     break;
 #endif
 
-                case PlatformType.Android:
-                case PlatformType.IOS:
+                case PlatformInfo.PlatformType.Android:
+                case PlatformInfo.PlatformType.iOS:
                 default:
                     break;
             }
@@ -1125,11 +1184,11 @@ namespace Game
 
             _mobaStatTables.TryGetValue(data.Name, out statTable);
 
-            data.GetBaseStats(level, star, stats, StatsTable.Show, MOBAGameMode.CURRENT_BALANCE_INDEX, false, "Base",
-                data.Stats, null, Gear.FromArray(0), heroID, skinID, skinLevel, null, null, out finalStatData);
+            data.GetBaseStats(level, star, stats, data.StatsTable, MOBAGameMode.CURRENT_BALANCE_INDEX, false, "Base",
+                data.Stats, null, new GearInstance[0], heroID, skinID, skinLevel, null, null, out finalStatData);
 
-            data.GetBaseStats(1, Start.Count, stats, StatsTable.Show, MOBAGameMode.CURRENT_BALANCE_INDEX, false, "Base",
-                statTable[0].BaseStats, null, Gear.FromArray(0), heroID, skinID, skinLevel, null, null, out startStatData);
+            data.GetBaseStats(1, HeroDef.MaxStar, stats, data.StatsTable, MOBAGameMode.CURRENT_BALANCE_INDEX, false, "Base",
+                statTable[0].BaseStats, null, new GearInstance[0], heroID, skinID, skinLevel, null, null, out startStatData);
 
             if (mobaPlayerStatsCalculator == null)
             {
@@ -1226,5 +1285,78 @@ namespace Game
             }
         }
         #endregion
+        /// <summary>
+        /// The champions' combat equations of a sheet of the game's data file: one row an equation, its
+        /// id in the first column, its enemy and its player-ally multipliers in the next two.
+        /// </summary>
+        internal static class ChampionCombatEquationCalculator
+        {
+            /// <summary>
+            /// The equations of the sheet by id, with their multipliers (the equation itself is found by
+            /// its id); each given skill that uses one of them gets it in its EquationMultipliers. The
+            /// sheet is read from the given database, else from the game database's file; none when
+            /// the sheet is missing.
+            /// </summary>
+            public static Dictionary<string, GameDatabase.EquationAndMultipliers> ComputeCombatEquations(string sheetName, Dictionary<string, SkillData> skills, Database database)
+            {
+                var equations = new Dictionary<string, GameDatabase.EquationAndMultipliers>();
+
+                if (database == null && GameDatabase.Instance != null && GameDatabase.Instance.ServerDatabasePath != null)
+                    database = Database.Load(GameDatabase.Instance.ServerDatabasePath);
+
+                Database.Table sheet = database == null ? null : database.FindTable(sheetName);
+                if (sheet == null)
+                    return equations;
+
+                for (int row = 0; row < sheet.RowCount; ++row)
+                {
+                    string id = sheet[row, 0].ToValue<string>();
+                    if (string.IsNullOrEmpty(id))
+                        continue;
+
+                    equations[id] = new GameDatabase.EquationAndMultipliers
+                    {
+                        EnemyMultiplier = sheet[row, 1].ToValue<float>(),
+                        PlayerAllyMultiplier = sheet[row, 2].ToValue<float>(),
+                    };
+                }
+
+                foreach (SkillData skill in skills.Values)
+                {
+                    foreach (KeyValuePair<string, GameDatabase.EquationAndMultipliers> equation in equations)
+                    {
+                        if (skill.Equations != null && skill.Equations.ContainsKey(equation.Key))
+                            skill.EquationMultipliers[equation.Key] = equation.Value;
+                    }
+                }
+
+                return equations;
+            }
+        }
+        /// <summary>
+        /// The game's loading hints by id, read row by row from the game database's GameLoadingHints
+        /// table.
+        /// </summary>
+        public static class LoadingHints
+        {
+            private static readonly Dictionary<string, LoadingHintData> hints = new Dictionary<string, LoadingHintData>();
+
+            public static IReadOnlyDictionary<string, LoadingHintData> Hints
+            {
+                get { return hints; }
+            }
+
+            /// <summary>
+            /// The hint of this row, each column setting the hint's property of its name (Id, Title,
+            /// SubTitle1, ...); it replaces a hint of the same id.
+            /// </summary>
+            public static void AddHintStrings(Database.Table table, int row)
+            {
+                LoadingHintData hint = new LoadingHintData();
+                DataRowReader.SetProperties(hint, table, row, 0);
+                if (hint.Id != null)
+                    hints[hint.Id] = hint;
+            }
+        }
     }
 }

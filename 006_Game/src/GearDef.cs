@@ -364,6 +364,24 @@ namespace Game
 		public ImmunityPreset()
 		{
 		}
+
+		/// <summary>
+		/// The preset of a row of the Immunities table: its id in the first column, the immunities
+		/// comma-separated in the "Immunities" column, the other columns naming the flags they set.
+		/// </summary>
+		public ImmunityPreset(Ixtarex.Engine.Database.Table table, int row)
+		{
+			Id = Ixtarex.Engine.DatabaseCellExtensions.ToValue<string>(table[row, 0]);
+			int column = Array.IndexOf(table.Fields, "Immunities");
+			string list = column < 0 ? null : Ixtarex.Engine.DatabaseCellExtensions.ToValue<string>(table[row, column]);
+			immunities = list == null ? new List<string>() : new List<string>(Array.ConvertAll(list.Split(','), immunity => immunity.Trim()));
+			DataRowReader.SetProperties(this, table, row, 1);
+		}
+
+		/// <summary>
+		/// The preset's id, the key the game database files it under.
+		/// </summary>
+		public string Id { get; private set; }
 	}
 
 	/// <summary>
@@ -409,6 +427,14 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public BRCombatAdjustment()
 		{
+		}
+
+		/// <summary>
+		/// The adjustment of a row of the Combat_Adjustments table, each column naming the value it sets.
+		/// </summary>
+		public BRCombatAdjustment(Ixtarex.Engine.Database.Table table, int row)
+		{
+			DataRowReader.SetProperties(this, table, row, 0);
 		}
 	}
 }

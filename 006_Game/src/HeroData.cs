@@ -263,7 +263,94 @@ namespace Game
 
 			HeroData data = new HeroData();
 			DataRowReader.SetProperties(data, table, row, 0);
+			for (int column = 0; column < table.ColumnCount; ++column)
+			{
+				string field = table.FindFieldByIndex(column);
+				Stats target = data.stats;
+				if (field.EndsWith(PerLevelSuffix, StringComparison.Ordinal))
+				{
+					field = field.Substring(0, field.Length - PerLevelSuffix.Length);
+					target = data.statsPerLevel;
+				}
+				else if (field.EndsWith(PerStarSuffix, StringComparison.Ordinal))
+				{
+					field = field.Substring(0, field.Length - PerStarSuffix.Length);
+					target = data.statsPerStar;
+				}
+				Stats.Type type;
+				if (Enum.TryParse(field, out type) && type != Stats.Type.Count)
+					target[type] = table[row, column].ToValue<float>();
+			}
 			return data;
+		}
+
+		private const string PerLevelSuffix = "_PerLevel";
+
+		private const string PerStarSuffix = "_PerStar";
+
+		private Stats stats = new Stats();
+
+		private Stats statsPerLevel = new Stats();
+
+		private Stats statsPerStar = new Stats();
+
+		/// <summary>
+		/// The hero's stats at level 1 and star 0, from the champions table's columns named after a
+		/// stat; "&lt;Stat&gt;_PerLevel" and "&lt;Stat&gt;_PerStar" columns hold what each level and
+		/// star above adds. Never null.
+		/// </summary>
+		public Stats Stats
+		{
+			get { return stats; }
+		}
+
+		/// <summary>
+		/// Puts the hero's stats at that star and level in stats: its base stats and what each
+		/// level and star above adds. Gear, outfit (skin) and clan bonus are the character's own
+		/// stat modifiers and are applied on the character, not here. Returns the sum of the
+		/// stats, a plain measure of the hero's strength.
+		/// </summary>
+		public float EvaluateStats(int star, int level, Stats stats, string statsTable, bool isMOBA, bool logStats, IEnumerable<GearInstance> gear, string skinID, int skinLevel, ClanBonus clanBonus)
+		{
+			float evaluation = 0f;
+			for (int i = 0; i < (int)Stats.Type.Count; ++i)
+			{
+				stats[i] = this.stats[i] + statsPerLevel[i] * System.Math.Max(level - 1, 0) + statsPerStar[i] * System.Math.Max(star, 0);
+				evaluation += stats[i];
+			}
+			if (logStats)
+				Ixtarex.Log.Info(string.Format("{0} {1}* level {2}: {3}", name, star, level, evaluation));
+			return evaluation;
+		}
+
+		/// <summary>
+		/// The hero's arena stats at that level: the given base stats and, for each level above the
+		/// first, the per-level increments of the hero's MOBA stats table (the game database's MOBA
+		/// "Champions" table). statData holds them and stats receives them; statData is null when no
+		/// base stats are given. The tables hold one balance (balanceIndex 0); gear, outfit and clan
+		/// bonus are the character's own stat modifiers, applied on the character.
+		/// </summary>
+		public void GetBaseStats(int level, int star, Stats stats, string statsTable, int balanceIndex, bool logStats, string layer, Stats baseStats,
+			object gearSet, IEnumerable<GearInstance> gear, string heroID, string skinID, int skinLevel, object outfit, object clanBonusOverride, out MOBAChampionsStatTableData statData)
+		{
+			statData = null;
+			if (baseStats == null)
+				return;
+
+			statData = new MOBAChampionsStatTableData();
+			statData.BaseStats.Set(baseStats);
+
+			MOBAChampionsStatTableData[] tables;
+			GameDatabase database = GameDatabase.Instance;
+			if (database != null && database.MOBAStatTables != null && database.MOBAStatTables.TryGetValue(name, out tables) && tables.Length > 1 && tables[1] != null)
+			{
+				for (int i = 0; i < (int)Stats.Type.Count; ++i)
+					statData.BaseStats[i] += tables[1].BaseStats[i] * System.Math.Max(level - 1, 0);
+			}
+
+			stats.Set(statData.BaseStats);
+			if (logStats)
+				Ixtarex.Log.Info(string.Format("{0} ({1}) arena stats at level {2}", name, layer, level));
 		}
 
 		void Ixtarex.Aspects.IFastAccess.SetFastValue(int token, int level, object value)

@@ -40,5 +40,13 @@ namespace Game
         internal void SetLevel(Element element, int level)
         {
         }
+
+        /// <summary>
+        /// The outfit's level for that element: its five bits of the packed levels (LOCKED when locked).
+        /// </summary>
+        public int GetLevel(Element element)
+        {
+            return (levels >> (NumberOfBitsPerElement * (int)element)) & LOCKED;
+        }
     }
 }

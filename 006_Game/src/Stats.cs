@@ -233,6 +233,18 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A new Stats holding, for each stat, this value less the other's.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Stats Delta(Stats rhs)
+		{
+			Stats delta = new Stats();
+			for (int i = 0; i < values.Length; i++)
+				delta.values[i] = values[i] - rhs.values[i];
+			return delta;
+		}
+
+		/// <summary>
 		/// A smaller set of eleven stats taken from a full Stats instance, through the constructor
 		/// or Set.
 		/// </summary>
