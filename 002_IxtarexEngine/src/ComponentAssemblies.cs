@@ -174,6 +174,12 @@ namespace Ixtarex.Engine
                 // last loaded assembly.
                 gameAssemblies.Add(assembly);
                 cachedAssemblies[assemblyName] = assembly;
+
+                // A game assembly's entry class (GameDll in its default namespace), when it has
+                // one, is created once the assembly is loaded.
+                Type entry = assembly?.GetType(assemblyInfo.DefaultNamespace + ".GameDll");
+                if (entry != null)
+                    Activator.CreateInstance(entry);
             }
 
             // Reload handlers run before Loaded listeners, and both see the complete new list.

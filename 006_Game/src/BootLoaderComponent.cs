@@ -11,19 +11,28 @@ namespace Game
 
 		private static Dictionary<FastTokenKey, int> __FastAccessMap;
 
+		/// <summary>
+		/// The level loaded after the boot when the game definition names no level after this one.
+		/// </summary>
 		public string EmptyLevel
 		{
 			set
 			{
+				emptyLevel = value;
 			}
 		}
 
+		/// <summary>
+		/// Waits for the player's profile: the world hears when a profile is loaded.
+		/// </summary>
 		protected override void OnCreate()
 		{
+			World.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
 		}
 
 		public override void OnStart()
 		{
+			Log.Info("BootLoader: waiting for the player's profile");
 		}
 
 		/// <summary>
@@ -31,13 +40,29 @@ namespace Game
 		/// </summary>
 		private void ProfileLoaded(object sender, EventArgs e)
 		{
+			World.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
+			PlayerProfileComponent profile = ((ProfileComponent.ProfileEventArgs)e).Profile as PlayerProfileComponent;
+			Log.Info("BootLoader: the player's profile is loaded");
+			LoadNextLevel(profile);
 		}
 
 		/// <summary>
-		/// Receives the profile as an argument instead of looking it up again.
+		/// Receives the profile as an argument instead of looking it up again. The next level is the
+		/// one after the boot level in the game definition's levels, else the empty level; it loads
+		/// at the next frame, the boot level going with it.
 		/// </summary>
 		private void LoadNextLevel(PlayerProfileComponent profile)
 		{
+			LevelsComponent levels = GameApplication.Instance.GameDefinition.FindComponent(component => component is LevelsComponent) as LevelsComponent;
+			int boot = levels == null ? -1 : levels.Levels.IndexOf(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath));
+			string next = boot >= 0 && boot + 1 < levels.Levels.Count ? levels.Levels[boot + 1] : emptyLevel;
+			if (string.IsNullOrEmpty(next))
+			{
+				Log.Warning("BootLoader: no level to load after the boot");
+				return;
+			}
+			Log.Info("BootLoader: loading the level " + next + (profile != null ? " for " + profile.FedId : ""));
+			World.LoadLevelAsync(next);
 		}
 
 		void IFastAccess.SetFastValue(int token, int level, object value)

@@ -12,9 +12,13 @@ namespace Game
 	/// </summary>
 	public class GameDll
 	{
+		/// <summary>
+		/// Created by the engine once it has loaded the game's assembly.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public GameDll()
 		{
+			Log.Info("GameDll: the game's assembly is loaded (" + typeof(GameDll).Assembly.GetName().Name + ")");
 		}
 	}
 }

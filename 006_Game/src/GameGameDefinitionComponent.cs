@@ -17,14 +17,25 @@ namespace Game
         
         public string LegacyGameProfileSelector
         {
-            set { }
+            set { legacyGameProfileSelector = value; }
+        }
+
+        /// <summary>
+        /// The game's definition is made when the program reads it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void OnCreate()
+        {
+            base.OnCreate();
+            Log.Info("GameGameDefinitionComponent: the game's definition is created");
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void OnCreate() { }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void OnActivate() { }
+        public override void OnActivate()
+        {
+            base.OnActivate();
+            Log.Info("GameGameDefinitionComponent: the game's definition is active");
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GameGameDefinitionComponent() { }
