@@ -20,6 +20,12 @@ namespace Ixtarex.Engine
         private Dictionary<string, Table> tables;
         private CRMDatabaseChanger changer;
         private string file;
+        /// <summary>
+        /// The name the database is shared under: its file, or "file#Group" for the group of
+        /// tables named "Group.*" in the file.
+        /// </summary>
+        private string name;
+        private string group;
         private static bool logUnresolvedProperties;
         /// <summary>
         /// Shared by every Database instance in the process.
@@ -58,12 +64,16 @@ namespace Ixtarex.Engine
 
         internal Database(string file)
         {
-            this.file = file;
+            this.name = file;
+            int separator = file.IndexOf('#');
+            this.file = separator < 0 ? file : file.Substring(0, separator);
+            this.group = separator < 0 ? null : file.Substring(separator + 1);
             this.tables = new Dictionary<string, Table>();
         }
 
         /// <summary>
         /// The database of a data file under the data paths, read on first use and shared after.
+        /// "file#Group" is the database of the file's tables named "Group.Name", each under its Name.
         /// </summary>
         public static Database Load(string file)
         {
@@ -80,7 +90,7 @@ namespace Ixtarex.Engine
         /// </summary>
         public static void UnloadDatabase(Database db)
         {
-            databases.TryRemove(new KeyValuePair<string, Database>(db.file, db));
+            databases.TryRemove(new KeyValuePair<string, Database>(db.name, db));
             db.Tables = new Dictionary<string, Table>();
         }
 
@@ -119,7 +129,14 @@ namespace Ixtarex.Engine
                         string name = line.Substring(1, line.Length - 2);
                         table = new Table { Database = this, Name = name, Fields = reader.ReadLine().Split('\t') };
                         rows = new List<object[]>();
-                        loaded[name] = table;
+                        // A group's database keeps only the group's tables, under their own names.
+                        if (group == null)
+                            loaded[name] = table;
+                        else if (name.StartsWith(group + ".", StringComparison.Ordinal))
+                        {
+                            table.Name = name.Substring(group.Length + 1);
+                            loaded[name.Substring(group.Length + 1)] = table;
+                        }
                     }
                     else if (table != null && line.Length > 0)
                     {

@@ -210,7 +210,9 @@ namespace Game
         public static GameDatabase Instance { get; private set; }
 
         /// <summary>
-        /// The game's data file (002's tab format) that the tables are read from.
+        /// The game's data file (002's tab format) that the tables are read from. Its first table is
+        /// the skills table; the arena champions, the combat formulas and the arena combat
+        /// equations are the groups "MOBA.", "Combat." and "MOBAEquations." of its tables.
         /// </summary>
         public string ServerDatabasePath { get; set; }
 
@@ -259,7 +261,7 @@ namespace Game
             championsDatabaseLoader.TablesChanged += OnChampionDatabaseChanged;
 
             mobaChampionsDatabaseLoader = new DatabaseLoader();
-            mobaChampionsDatabaseLoader.Load(ServerDatabasePath, World);
+            mobaChampionsDatabaseLoader.Load(ServerDatabasePath + "#MOBA", World);
             mobaChampionsDatabaseLoader.TablesChanged += OnMOBAChampionsDatabaseChanged;
 
             ChampionsDatabaseLoader = championsDatabaseLoader;
@@ -267,12 +269,12 @@ namespace Game
 
             //GET COMBAT EQUATIONS
             combatDatabaseLoader = new DatabaseLoader();
-            combatDatabaseLoader.Load(ServerDatabasePath, World);
+            combatDatabaseLoader.Load(ServerDatabasePath + "#Combat", World);
             combatDatabaseLoader.TablesChanged += OnCombatDataDatabaseChanged;
 
             //GET MOBA COMBAT EQUATIONS 
             combatEquationsMOBADatabaseLoader = new DatabaseLoader();
-            combatEquationsMOBADatabaseLoader.Load(ServerDatabasePath, World);
+            combatEquationsMOBADatabaseLoader.Load(ServerDatabasePath + "#MOBAEquations", World);
             combatEquationsMOBADatabaseLoader.TablesChanged += OnCombatEquationsMOBADatabaseChanged;
 
             //GET SKILL DATA
