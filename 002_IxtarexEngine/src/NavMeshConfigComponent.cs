@@ -5,11 +5,12 @@ using System.Collections.Generic;
 namespace Ixtarex.Engine
 {
     /// <summary>
-    /// Subclasses must supply Version. VolumeAreas is null unless overridden.
+    /// Version is the navmesh configuration's version, set by its template; a subclass may report
+    /// its own from it. VolumeAreas is null unless overridden.
     /// </summary>
     public abstract class NavMeshConfigComponent : Component
     {
-        public abstract int Version { get; }
+        public virtual int Version { get; set; }
 
         public virtual Dictionary<string, int> VolumeAreas { get; }
     }

@@ -70,4 +70,13 @@ public class GearLootTableData : LootTableData
 	public GearLootTableData()
 	{
 	}
+
+	/// <summary>
+	/// The gear the row's id names (its slot, set and rarity tokens), in an amount rolled between
+	/// the row's min and max.
+	/// </summary>
+	public override LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0)
+	{
+		return new GearReward(player, Id, RollAmount(), RollSource);
+	}
 }
