@@ -1268,7 +1268,7 @@ namespace Ixtarex.Engine
         private void ConstantUpdate()
         {
             InConstantUpdate = true;
-            constantTime += time * timeSpeed;
+            constantTime += time * timeSpeed * scalableFixedTime.TimeScale;
             int frames = 0;
             while (constantTime >= ForceConstantUpdateTime.Seconds && frames < MaxConstantFramesInOneUpdate)
             {
@@ -2239,6 +2239,34 @@ namespace Ixtarex.Engine
         float timeSpeed = 1;
 
         public float TimeSpeed { get { return timeSpeed; } set { timeSpeed = value; } }
+
+        /// <summary>
+        /// The scale of the world's fixed-step clock, on top of TimeSpeed (1: as fast).
+        /// </summary>
+        public class ScalableFixedTime
+        {
+            public float TimeScale { get; set; } = 1f;
+        }
+
+        private readonly ScalableFixedTime scalableFixedTime = new ScalableFixedTime();
+
+        /// <summary>
+        /// The scale of the fixed-step clock: the constant updates run TimeSpeed x its TimeScale as fast
+        /// as real time.
+        /// </summary>
+        public ScalableFixedTime GetWorldTimeScalableFixedTime()
+        {
+            return scalableFixedTime;
+        }
+
+        /// <summary>
+        /// A time warp over the fixed-step clock for the frame of that time: its scale multiplies the
+        /// clock's.
+        /// </summary>
+        public void ModifyFixedTimeSpeed(float timeScale, Time frameTime)
+        {
+            scalableFixedTime.TimeScale *= timeScale;
+        }
 
         public Ixtarex.Engine.Time ConstantDeltaTime { get; private set; }
 

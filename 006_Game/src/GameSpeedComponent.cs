@@ -49,9 +49,13 @@ namespace Game
 			// The base speeds are reapplied first on every frame, then each active warp in list
 			// order. Overlapping warps all apply in the same frame.
 			UpdateWorldTimeSpeed();
-			foreach (FixedDurationTimeWarp fixedDurationTimeWarp in fixedDurationTimeWarps)
+			foreach (FixedDurationTimeWarp fixedDurationTimeWarp in fixedDurationTimeWarps.ToArray())
 			{
-				World.Instance.ModifyFixedTimeSpeed(fixedDurationTimeWarp.TimeScale, World.DeltaTime);
+				World.ModifyFixedTimeSpeed(fixedDurationTimeWarp.TimeScale, World.DeltaTime);
+				// A warp ends once its duration has passed on the world's clock.
+				fixedDurationTimeWarp.Remaining -= World.DeltaTime.Seconds;
+				if (fixedDurationTimeWarp.Remaining <= 0f)
+					fixedDurationTimeWarps.Remove(fixedDurationTimeWarp);
 			}
 		}
 
@@ -59,16 +63,16 @@ namespace Game
 		{
 			// Speeds set here stay on the world, so stopping restores normal time and clears slow
 			// motion.
-			World.Instance.SlowMotion = null;
-			World.Instance.TimeScale = 1.0f;
+			World.GetWorldTimeScalableFixedTime().TimeScale = 1.0f;
+			World.TimeSpeed = 1.0f;
 		}
 
 		private void UpdateWorldTimeSpeed()
 		{
 			// baseSpeed must be nonzero because the fixed scale divides by it. With base 0.5 and
 			// override 1, the fixed scale is 2, so 0.5 × 2 gives an overall rate of 1.
-			World.Instance.TimeScale = baseSpeed;
-			World.Instance.GetWorldTimeScalableFixedTime().TimeScale = overrideSpeed/World.Instance.TimeScale;
+			World.TimeSpeed = baseSpeed;
+			World.GetWorldTimeScalableFixedTime().TimeScale = overrideSpeed/World.TimeSpeed;
 		}
 
 		internal void StartFixedDurationTimeWarp(float timeScale, Time time)
@@ -79,15 +83,8 @@ namespace Game
 			// when two warps share the same scale.
 			fixedDurationTimeWarps.Add(fixedDurationTimeWarp);
 
-			Actions.Action removeAction = new Actions.Action();
-			removeAction.Add(new WaitForSecondsSequenceElement(time));
-			removeAction.Add(new ComponentSequenceElement(this, (actionData) =>
-				{
-					fixedDurationTimeWarps.Remove(fixedDurationTimeWarp);
-				})
-				);
-
-			Actions.Executor.Execute(removeAction);
+			// Removed by OnUpdate once this time has passed.
+			fixedDurationTimeWarp.Remaining = time.Seconds;
 		}
 
 		[Scriptable]
@@ -101,12 +98,13 @@ namespace Game
 			fightOver = true;
 			// After the fight ends, the component destroys itself, so the per-frame speed updates
 			// stop.
-			Component.DestroyComponent();
+			GameObject.RemoveComponent(this);
 		}
 
 		private class FixedDurationTimeWarp
 		{
 			public float TimeScale;
+			public float Remaining;
 		}
 	}
 }
