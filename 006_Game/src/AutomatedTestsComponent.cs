@@ -75,15 +75,12 @@ namespace Game
             enableTest = false;
             sendResult = false;
 
-            // Make sure that the default packages get downloaded so all of the
-            // necessary game assets are available for the testing builds
-            Ixtarex.OnlinePlatform.OnlinePackage.DefaultMode = Ixtarex.OnlinePlatform.DownloadMode.ONLINE_ONLY;
         }
 
         public override void OnUpdate()
         {
             // Enable the test once after the player is spawned
-            if (GameRoot.GameObjectManager.m_PlayerGuid != 0 && !firstUpdate)
+            if (World.Root.GetComponent<MainCharacterManagerComponent>(true)?.CharacterFollowed != null && !firstUpdate)
             {
                 // Captures the total time taken to load the gameplay and player - profiling
                 // isn't included here because it is measured from in the application itself.
@@ -114,7 +111,7 @@ namespace Game
             {
                 await Task.Delay(200);
 
-                if (!enableTest && GameRoot.GameObjectManager.m_PlayerGuid != 0)
+                if (!enableTest && World.Root.GetComponent<MainCharacterManagerComponent>(true)?.CharacterFollowed != null)
                 {
                     enableTest = true;
                     wr.WriteLine("starttest");
@@ -124,7 +121,7 @@ namespace Game
                 }
 
                 // The flag keeps "results" from being sent again on every later poll.
-                if (enableTest && GameRoot.GameObjectManager.m_PlayerGuid == 0 && !sendResult)
+                if (enableTest && World.Root.GetComponent<MainCharacterManagerComponent>(true)?.CharacterFollowed == null && !sendResult)
                 {
                     sendResult = true;
                     wr.WriteLine("results");
