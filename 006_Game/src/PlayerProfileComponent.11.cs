@@ -23,6 +23,21 @@ namespace Game
                 set { m_SubStatus = value; }
             }
 
+            /// <summary>
+            /// The server's answer to the name change: "OK" when it was taken.
+            /// </summary>
+            public string result { get; set; }
+
+            /// <summary>
+            /// The name as the server fixed it.
+            /// </summary>
+            public string FixedPlayername { get; set; }
+
+            /// <summary>
+            /// The request's response this one answers for, null when none.
+            /// </summary>
+            public UserInterfaceRequestResponse CallingUserInterfaceRequestResponse { get; set; }
+
             public enum ResultStatus
             {
                 /// <summary>

@@ -1195,13 +1195,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartFusion(string fusionId, List<int> materialUniqueIds, Action<FusionUserInterfaceRequestResponse> callback = null)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).FusionRequest(this, fusionId, materialUniqueIds, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DebugGiveFusionMaterials(string fusionId, Action<DebugGiveFusionMaterialsResponse> callback = null)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallDebugFusionMaterials(fusionId, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).DebugGiveFusionMaterials(this, fusionId, callback);
         }
 
 		#endregion
@@ -1619,19 +1619,6 @@ namespace Game
         {
             if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RegisterToClanwar((string result) =>
-                {
-                    System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar result: " + result);
-
-                    GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RequestEvents((Guildwar[] guildwars) =>
-                    {
-                        var elems = Skill.GW_EventsToString(guildwars);
-                        foreach (var elem in elems)
-                        {
-                            System.Diagnostics.Debug.WriteLine("GW_RequestEvents: " + elem);
-                        }
-                    });
-                });
             }
             else
             {
@@ -1645,10 +1632,6 @@ namespace Game
         {
             if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_StartWar((string result) =>
-                {
-                    System.Diagnostics.Debug.WriteLine("GW_StartWar result: " + result);
-                });
             }
             else
             {

@@ -379,16 +379,16 @@ namespace Game
 			if (saveHelper.Exists(changeDatacenter ?? newDatacenter) == false || Session == null || (newDatacenter != null && saveHelper.OnlineStorageName != newDatacenter))
 			{
 				if (Session != null)
-					CommandManager.SendCancelServerChange(Session.Name, SystemInfo.deviceUniqueIdentifier.ToString(), SaveHelper.Type.Server);
+					CommandManager.SendCancelServerChange(Session.Name, GameApplication.Instance.DeviceId, SaveHelper.Type.Server);
 				this.changeDatacenter = null;
 			}
 			// Listeners are always invoked on the main thread, whichever thread triggered the
 			// reset.
-			MiscHelper.RunOnMainThread(() =>
+			World.Context.Post(_ =>
 			{
 				if (ProfileResetEvent != null)
 					ProfileResetEvent(this, newDatacenter);
-			});
+			}, null);
 		}
 
 		TimeSpan localDeltaTime;
@@ -690,7 +690,7 @@ namespace Game
 			//Save Server Section
 			lock (serverSection)
 			{
-				SaveServerSection(serverSection, "arena", ChatType.ServerType.ArenaRoom.ToString(), SystemInfo.deviceUniqueIdentifier.ToString(), cancelTokenSource.Token);
+				SaveServerSection(serverSection, "arena", ChatType.ServerType.ArenaRoom.ToString(), GameApplication.Instance.DeviceId, cancelTokenSource.Token);
 			}
 
 			//Save Champion Lending Section
@@ -1257,10 +1257,10 @@ namespace Game
 
 
             // The client date is sent only when the server's date differs from the local date.
-            if (Session.ServerDeltaTime.Date == Time.Now.Date)
+            if (GameApplication.Instance.ServerTime.Date == Time.Now.Date)
                 return;
 
-			CommandManager.SendClientDateTimeToServer(Session.Name, DateTime.Now.ToS());
+			CommandManager.SendClientDateTimeToServer(Session.Name, DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 		#endregion
 
@@ -1695,11 +1695,19 @@ namespace Game
 		/// Saves the profile through its own storage: the player's game section on the storage
 		/// service of the online platform's datacenter.
 		/// </summary>
-		public class ProfileSaveHelper
+		public class SaveHelper
 		{
+			/// <summary>
+			/// Where a save goes: the server's storage.
+			/// </summary>
+			public enum Type
+			{
+				Server
+			}
+
 			readonly PlayerProfileComponent profile;
 
-			public ProfileSaveHelper(PlayerProfileComponent profile)
+			public SaveHelper(PlayerProfileComponent profile)
 			{
 				this.profile = profile;
 			}
@@ -1748,9 +1756,9 @@ namespace Game
 			}
 		}
 
-		ProfileSaveHelper saveHelper
+		SaveHelper saveHelper
 		{
-			get { return new ProfileSaveHelper(this); }
+			get { return new SaveHelper(this); }
 		}
 
 		/// <summary>

@@ -885,7 +885,7 @@ namespace Game
                 gamecmd.CallReliable(method, response =>
                 {
                     if (callback != null)
-                        callback(response);
+                        callback(response as GameCmdResponse);
                 }, strParameters, gamecmd.levelSymbolInvalidId);
                 
                 return;
@@ -896,7 +896,7 @@ namespace Game
                 gamecmd.CallReliableAndTransaction(method, strParameters, response =>
                 {
                     if (callback != null)
-                        callback(response);
+                        callback(response as GameCmdResponse);
                 });
             }
             catch (Exception e)
@@ -926,7 +926,7 @@ namespace Game
                 if (result == null || result.containerBase64 == null)
                 {
                     if (callback != null)
-                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Invalid load level handshake" }));
+                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { ServerError = true, ErrorMessage = "Invalid load level handshake" }));
                     return;
                 }
 
@@ -970,7 +970,7 @@ namespace Game
                     if (reader.ByteCountToEnd < 8)
                     {
                         if (callback != null)
-                            callback(new LoadLevelTransactionResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Handshake error! Unexpected packet size" });
+                            callback(new LoadLevelTransactionResult { ServerError = true, ErrorMessage = "Handshake error! Unexpected packet size" });
                         return;
                     }
                     DevConfiguration r = new DevConfiguration();
@@ -1124,7 +1124,7 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalCollectSocialChest", response =>
             {
                 // Collect reward event (show reward pop up):
-                ((GameCmdLocalCollectSocialChestResult)response).title = StringResourceBank.GetString(CultureInfo.CurrentUICulture, "UI_SOCIAL_CHEST_COLLECTED");
+                ((GameCmdLocalCollectSocialChestResult)response).title = World.Localization.Get("UI_SOCIAL_CHEST_COLLECTED");
 
                 if (callback != null)
                     callback((CollectSocialChestRequestResponse)response);
@@ -1755,7 +1755,7 @@ namespace Game
                 if (response == null)
                 {
                     if (callback != null)
-                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null callback" });
+                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, ServerError = true, ErrorMessage = "Null callback" });
 
                     return;
                 }
@@ -1779,7 +1779,7 @@ namespace Game
                 {
                     StartMissionResult errorResult = new StartMissionResult
                     {
-                        ResultError =
+                        ErrorMessage =
                             ((response == null) ? "Server is busy error" + " - " : "Process error") +
                             ": gameCmdLocalStartMission",
                         strScenario = scenario,
@@ -1849,7 +1849,7 @@ namespace Game
                                    oppFedId + "," + championsCount + "," + leaderTraitIdx + "," + isRevenge + "," + revengeId;
 
             string request = isFake ? "gameCmdLocalStartFakeArenaMission" : "gameCmdLocalStartArenaMission";
-            gamecmd.CallReliableAndTransaction(request, strParameters, true, true, true, ConstantsManager.GAME_VERSION, (response) =>
+            gamecmd.CallReliableAndTransaction(request, strParameters, true, true, true, GameApplication.Instance.Version, (response) =>
             {
                 var resp = response as LevelMissionStartResult;
 
@@ -1872,7 +1872,7 @@ namespace Game
                     StartMissionResult errorResult = new StartMissionResult
                     {
                         avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
-                        Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
+                        ServerError = true, ErrorMessage = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
                     };
                     if (resp != null)
                         errorResult.currentSpinsExhausted = resp.currentSpinsExhausted;

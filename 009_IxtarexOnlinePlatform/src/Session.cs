@@ -63,6 +63,12 @@ namespace Ixtarex.OnlinePlatform {
         public string Password { get { return password; } private set { password = value; } }
         public string UserAgent { set { userAgent = value; } }
         public string DeviceId { get { return deviceId; } private set { deviceId = value; } }
+
+        /// <summary>
+        /// The session's name: the formatted credential of the user it is open for (its FedId, else the
+        /// credential it was opened with).
+        /// </summary>
+        public string Name { get { return fedId.FormattedCredential ?? credential.FormattedCredential; } }
  
         private bool isopen = false;
  
