@@ -62,6 +62,26 @@ namespace Ixtarex.Engine
 		public bool MenuVisibleInAllViews = false;
 
 		/// <summary>
+		/// The mission the level is loaded for (a game's level load through its server): scenario, mission,
+		/// difficulty, the unique ids of the team sent into it, and whether a watcher may join.
+		/// </summary>
+		public string strScenario = null;
+		public string strMission = null;
+		public int intDifficulty = 0;
+		public readonly System.Collections.Generic.List<int> listUniqueId = new System.Collections.Generic.List<int>();
+		public bool acceptWatcher = false;
+
+		/// <summary>
+		/// The mission arguments as one parameter string: scenario, mission, difficulty, the team's unique ids
+		/// (';'-separated) and the watcher switch, comma-separated.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string toString()
+		{
+			return string.Join(",", strScenario, strMission, intDifficulty, string.Join(";", listUniqueId), acceptWatcher);
+		}
+
+		/// <summary>
 		/// Explicity empty constructor.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]

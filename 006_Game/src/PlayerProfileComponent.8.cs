@@ -452,10 +452,8 @@ namespace Game
                     {
                         UserInterfaceRequestResponse ret = new BuyItemUserInterfaceRequestResponse
                         {
-                            IapRewardData = resp.reward,
-                            ShopId = shopId,
-                            Result = resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS ? "King_LIVEOPS" : null,
-                            ResultMessage = resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS ? resp.liveops_store_id : null
+                            Rewards = resp.reward,
+                            ShopId = shopId
                         };
                         
                         if (resp.result == GameCmdLocalBuyItemResult.Result.OK)
@@ -830,7 +828,7 @@ namespace Game
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
-            string strParameters = step + "," + MainEngine.GetName(FederationProfile);
+            string strParameters = step + "," + Alias;
 
             bool b = false;
 
@@ -854,7 +852,7 @@ namespace Game
                     if (changeStepResult == null)
                         callback(new ChangeStepResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Change step result null" });
                     else
-                        callback(new ChangeStepResult { ResultMessage = changeStepResult.message });
+                        callback(new ChangeStepResult { Step = changeStepResult.message });
                 }
                 }, strParameters, gamecmd.levelSymbolInvalidId);
             }
@@ -1045,7 +1043,7 @@ namespace Game
 
         public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
         {
-            string oldName = GetName(FederationProfile);
+            string oldName = Alias;
 
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
@@ -1066,7 +1064,7 @@ namespace Game
                 };
 
                 if (applyName && result.result == "OK")
-                    SetName(ref _profile, playername);
+                    Alias = playername;
 
                 if (callback != null)
                     callback(resp);
@@ -1271,7 +1269,7 @@ namespace Game
         [Debug("Online")]
         static void DebugTwitchRedeemCoupon()
         {
-            MainEngine crit = MainEngine.Instance;
+            GameObject crit = GameApplication.Instance.GameDefinition;
             if (crit == null)
                 return;
 
@@ -1298,7 +1296,7 @@ namespace Game
         [Debug("Online")]
         static void DebugClearRedeemedTwitchCouponPools()
         {
-            MainEngine crit = MainEngine.Instance;
+            GameObject crit = GameApplication.Instance.GameDefinition;
             if (crit == null)
                 return;
 
@@ -1306,7 +1304,7 @@ namespace Game
             if (profile == null)
                 return;
 
-            profile.GoodProcessedTwitchCoupon = null;
+            profile.RedeemedTwitchCouponPools.Clear();
         }
 
 
