@@ -6,6 +6,11 @@ namespace Game
 
 	public class ChampionLendingSection : ProfileSection
 	{
+		/// <summary>
+		/// When the lending data was last requested (UTC).
+		/// </summary>
+		public System.DateTime requestTime;
+
 		public ChampionLendingSection(Profile profile, string selector) : base(profile, selector)
 		{
 		}

@@ -17,6 +17,11 @@ namespace Game
 		/// </summary>
 		public long updatedAt;
 
+		/// <summary>
+		/// The hash of the guild-war defense the section was saved with (0: none set).
+		/// </summary>
+		public uint hashCode;
+
 		public GuildwarDefenseSection(Profile profile, string selector) : base(profile, selector)
 		{
 		}

@@ -863,7 +863,7 @@ namespace Game
 										}
 										catch(Exception ex)
 										{
-											this.LogError("Log error", ex);
+											this.Log.Error("Log error", exception: ex);
 										}
 										
 										for (int i = 0; i < mCurrentDayRewards.Count; ++i)
