@@ -5,5 +5,9 @@ namespace Ixtarex.Engine
 	/// </summary>
 	public interface IRequestResponseHandler
 	{
+		/// <summary>
+		/// Takes the result of a remote request made by source.
+		/// </summary>
+		void AddRequestResult(RemoteSource source, RequestResult requestResult);
 	}
 }

@@ -62,6 +62,7 @@ namespace Ixtarex.Engine
 
         public uint AutoSaveIntervalMinutes
         {
+            get { return autoSaveIntervalMinutes; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

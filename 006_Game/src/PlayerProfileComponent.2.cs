@@ -462,7 +462,7 @@ namespace Game
                 int count = 0;
                 foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
                 {
-                    if (int.Parse(lvl.Level) < 0)
+                    if (lvl.Level < 0)
                     {
                         count++;
                     }
@@ -483,10 +483,10 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearExpiredClanGiftReward()
         {
-            List<LevelRewardData> lvlsToRemove = CmpClanComp.ListLevelRewards.FindAll(a => int.Parse(a.Level) > 0).FindAll(lvl => (DateTime.Now > lvl.sentTime.AddDays(CmpClanComp.RwdClanGift.lifeTimeH / 24))); //checks if expired
+            List<LevelRewardData> lvlsToRemove = CmpClanComp.ListLevelRewards.FindAll(a => a.Level > 0).FindAll(lvl => (DateTime.Now > lvl.sentTime.AddDays(CmpClanComp.RwdClanGift.lifeTimeH / 24))); //checks if expired
             foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
             {
-                if (int.Parse(lvl.Level) > 0 && CmpClanComp.LifeTimeExpired(lvl.sentTime))
+                if (lvl.Level > 0 && CmpClanComp.LifeTimeExpired(lvl.sentTime))
                 {
                     int size = 0;
                     int i = 0;
@@ -533,7 +533,7 @@ namespace Game
                 sentDate = DateTime.Now;
             }
 
-            if (int.Parse(reward.Level) < 0)
+            if (reward.Level < 0)
             {
                 reward.sentTime = sentDate;
                 CmpClanComp.ListLevelRewards.Set(reward.Level, reward);
@@ -580,7 +580,7 @@ namespace Game
                 LevelRewardData reward = null;
                 foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
                 {
-                    if (int.Parse(lvl.Level) < 0)
+                    if (lvl.Level < 0)
                     {
                         reward = lvl;
                         break;
@@ -703,7 +703,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SendJoinCreateGuildReward(LevelRewardData reward)
         {
-            string stateType = reward.Level == "-2" ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
+            string stateType = reward.Level == -2 ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
             string[] args = { "EXTERNAL", stateType };
             this.ClanContributionState = stateType;
             this.APICustomizedEvent.ClanContributionState(args);
@@ -1220,13 +1220,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcut(string location, CancellationToken cancellationToken)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcut(location, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcut(location);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcuts(List<string> pointcuts, CancellationToken cancellationToken)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcuts(pointcuts, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcuts(pointcuts);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1463,6 +1463,17 @@ namespace Game
 		DateTime nextDay_Mystical;
 		[TemplateIgnoreAttribute(true)]
 		public DateTime NextDay_Mystical{ get { return nextDay_Mystical; }set{ nextDay_Mystical = value; }}
+
+		/// <summary>
+		/// NextDay_Mystical before any value was loaded into it.
+		/// </summary>
+		static readonly DateTime NextDay_Mystical_default = default(DateTime);
+
+		/// <summary>
+		/// When the returning-user calendar next turns a day.
+		/// </summary>
+		[TemplateIgnoreAttribute(true)]
+		public DateTime NextDay_ReturningUser { get; set; }
         #endregion
         #region BEST_ABTEST
         [MethodImpl(MethodImplOptions.NoInlining)]

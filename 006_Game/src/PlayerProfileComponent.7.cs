@@ -618,11 +618,11 @@ namespace Game
 		private void SaveCurrencies(JObject jobject)
         {
             JArray currencyArray = new JArray();
-            foreach (var currency in currencies.Values)
+            foreach (var currency in currencies)
             {
                 JObject currencyJO = new JObject();
-                currencyJO["id"] = currency.id;
-                currencyJO["count"] = currency.count;
+                currencyJO["id"] = currency.Key;
+                currencyJO["count"] = currency.Value;
                 currencyArray.Add(currencyJO);
             }
             jobject["currencies"] = currencyArray;
@@ -648,7 +648,7 @@ namespace Game
         {
             base.PrepareStandard(profile);
 
-            JObject playerMatchers = profile.Blob as JObject;
+            JObject playerMatchers = profile.JsonProfile as JObject;
 
             PreparePlayerMatchers(playerMatchers);
 
