@@ -599,7 +599,7 @@ namespace Game
 		[Verb("Force Refresh CrmConfig")]
         public void _ForceRefreshCrmConfig()
         {
-            CrmComponent.Instance.LoadCrmConfig();
+            _ = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true)?.RefreshAsync();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]

@@ -800,6 +800,21 @@ namespace Game
         }
 
         /// <summary>
+        /// Hands a gacha command's reply to its caller: the gacha's answer, or a failure when the reply is
+        /// missing or of another kind.
+        /// </summary>
+        private void UpdateLastGacha(object response, string gachaId, Action<GachaUserInterfaceRequestResponse> callback)
+        {
+            if (callback == null)
+                return;
+
+            GachaUserInterfaceRequestResponse resp = response as GachaUserInterfaceRequestResponse;
+            if (resp == null)
+                resp = new GachaUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = string.Format(" Null response {0}", gachaId) };
+            callback(resp);
+        }
+
+        /// <summary>
         /// Virtual gacha, shards of champions, case sensitive championID
         /// </summary>
         /// <param name="championId"></param>
