@@ -1366,7 +1366,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void CheckTriggerAutoLogin()
 		{
-			OnlinePlatformComponent opc = OnlinePlatformComponent.Instance;
+			OnlinePlatformComponent opc = World.OnlinePlatform;
 			IOnlinePlatformCommunicator communicator = OnlinePlatformCommunicator.Instance;
 			bool hasSecondSession = communicator.HasAutoLoginSession();
 			AbstractRemoteSessionData remoteData = hasSecondSession == false ? null : communicator.GetData();
@@ -1377,7 +1377,7 @@ namespace Game
 			// is transferred instead of starting a second login.
 			if (Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != typeToSync && (localTempData.localLastSystem == CloudSaveHelper.Name || localTempData.localLastStorage == region))
 			{
-				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.OnlineStorageName == region)
+				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.Datacenter == region)
 				{
 					Log.Warning("Already External Session - Transfering ");
 					communicator.FirstStage("isFirstLogin");
