@@ -266,7 +266,7 @@ namespace Game
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
 			set
 			{
-				mobaSection = value;
+				mobaInfo = value;
 			}
         }
 
@@ -1354,6 +1354,10 @@ namespace Game
 			CheckTriggerAutoLogin();
 
             Manager<TicketsManager>.Instance.LocalFedID = Session.FederatedID;
+
+			OnLoaded?.Invoke();
+			allDataLoaded = true;
+			OnDataLoaded?.Invoke();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
