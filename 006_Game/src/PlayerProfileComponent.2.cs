@@ -36,8 +36,24 @@ namespace Game
         public void AskLevelToLoad(Action<LevelToLoadResult> callback = null)
         {
             if (Instance != null)
-                Instance.StartCoroutine(_AskLevelToLoad(callback));
+                GameManager.SceneManager.StartCoroutine(_AskLevelToLoad(callback));
 		}
+
+        /// <summary>
+        /// Asks the game server which level to load (game command gameCmdLocalAskLevelToLoad); callback gets
+        /// its LevelToLoadResult, or a failure when no such answer came.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private System.Collections.IEnumerator _AskLevelToLoad(Action<LevelToLoadResult> callback)
+        {
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
+            gamecmd.CallReliable("gameCmdLocalAskLevelToLoad", response =>
+            {
+                if (callback != null)
+                    callback(response as LevelToLoadResult ?? new LevelToLoadResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null response" });
+            }, gamecmd.strGameCmdResponseInvalidId, gamecmd.levelSymbolInvalidId);
+            yield break;
+        }
 
         public event EventHandler<AchievementArgs> OnCompletedAchievement;
 

@@ -577,8 +577,17 @@ namespace Game
         {
             if (MainEngine.StartupRecTestMode == MainEngine.RecruitmentTestMode.DEFERRED)
             {
-                StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
+                GameManager.SceneManager.StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
             }
+        }
+
+        /// <summary>
+        /// Invokes the recruitment achievement one step later, with its extra data as JSON.
+        /// </summary>
+        private IEnumerator RecruitAchievementDeferred(string achievement, Dictionary<string, string> extraData)
+        {
+            yield return null;
+            RecruitAchievement(achievement, extraData == null ? null : JObject.FromObject(extraData));
         }
 
         #region Gacha
