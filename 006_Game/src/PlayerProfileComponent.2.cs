@@ -854,7 +854,7 @@ namespace Game
 						int totalCycles;
 						this.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 						{
-							if (Crm.IsInitialized) 
+							if (CrmStandardData != null) 
                             {
                                 this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 3");
                                 string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
@@ -928,7 +928,7 @@ namespace Game
 			if(this.DailyLogin.Count == 0)
 			{
                 this.Log.Info("Daily Login | InitNewUserCalendar | count is 0");
-				if (Crm.IsInitialized) 
+				if (CrmStandardData != null) 
                 {
                     this.Log.Info("Daily Login | InitNewUserCalendar | Crm Is Inited");
 					CrmTable table;
@@ -958,7 +958,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckNewUserCalendar()
 		{
-			if (Crm.IsInitialized) 
+			if (CrmStandardData != null) 
             {
                 this.Log.Info("Daily Login | CheckNewUserCalendar | Crm Is Inited");
                 CrmTable table;
@@ -1004,7 +1004,7 @@ namespace Game
 			{
                 this.Log.Info("Daily Login | AddSpecificCalendar | count is 0");
                 DailyLoginInfos info = new DailyLoginInfos();
-				if (Crm.IsInitialized) 
+				if (CrmStandardData != null) 
                 {
                     this.Log.Info("Daily Login | AddSpecificCalendar | Crm Is Inited");
 					CrmTable table;
