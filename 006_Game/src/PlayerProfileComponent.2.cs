@@ -105,13 +105,11 @@ namespace Game
         [Debug("Achievement")]
         public static void DebugClaimAllTypeAchievement()
         {
-            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugClaimAllAchievement(AchievementType type)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
         }
            
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1604,7 +1602,7 @@ namespace Game
             {
                 if (GW_PreSelectedOpponent != null && GW_PreSelectedOpponent.playerCoreInfo != null && opp.playerCoreInfo != null)
                 {
-                    Tools.Assert(GW_PreSelectedOpponent.playerCoreInfo.isEnemy == opp.playerCoreInfo.isEnemy && GW_PreSelectedOpponent.playerCoreInfo.id == opp.playerCoreInfo.id);
+                    Ixtarex.Log.Assert(GW_PreSelectedOpponent.playerCoreInfo.isEnemy == opp.playerCoreInfo.isEnemy && GW_PreSelectedOpponent.playerCoreInfo.id == opp.playerCoreInfo.id);
                 }
 
                 GW_PreSelectedOpponent = opp;
