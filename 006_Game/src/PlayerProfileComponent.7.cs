@@ -1504,11 +1504,11 @@ namespace Game
             switch (itemId)
             {
             case ConstValues.BOOST_KEY_INFINITE_DAILY:
-                UpdateItemsWithLimitations(itemId, BuyLimitation.Daily, 1);
+                UpdateItemsWithLimitations(itemId, BuyLimitation.PerDay, 1);
                 break;
 
             case ConstValues.BOOST_KEY_INFINITE_WEEKLY:
-                UpdateItemsWithLimitations(itemId, BuyLimitation.Weekly, 1);
+                UpdateItemsWithLimitations(itemId, BuyLimitation.PerWeek, 1);
                 break;
             default:
                 Log.Info("Item with id " + itemId + " is not handled in " + Time.Today);
@@ -1521,8 +1521,8 @@ namespace Game
         {
             switch (limitation)
             {
-                case BuyLimitation.Daily:
-                case BuyLimitation.Weekly:
+                case BuyLimitation.PerDay:
+                case BuyLimitation.PerWeek:
                     if (!boughtItemsWithLimitations.ContainsKey(itemId))
                         boughtItemsWithLimitations[itemId] = new List<DateTime>();
 
@@ -1532,7 +1532,7 @@ namespace Game
                         boughtItemsWithLimitations[itemId].Add(Time.Today);
                     
                     break;
-                case BuyLimitation.CrmLimit:
+                case BuyLimitation.PerDays:
                     if (!boughtItemsWithLimitations.ContainsKey(itemId))
                         boughtItemsWithLimitations[itemId] = new List<DateTime>();
 
