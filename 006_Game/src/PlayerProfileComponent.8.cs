@@ -1547,6 +1547,12 @@ namespace Game
          * Method for unlocking missions in a Scenario.
          */
 
+        /// <summary>
+        /// The last scenario UnlockScenario found with its first mission still locked: its name and index.
+        /// </summary>
+        private string name_bad_scenario;
+        private int bad_scenario;
+
         private void UnlockScenario(LevelType levelType, int scenarioIdx, Difficulty diff = Difficulty.Normal)
         {
             AllScenarios all = (AllScenarios)_profile.Scenarios[levelType.ToString()];
@@ -1672,7 +1678,7 @@ namespace Game
             }
 
             DebugProgressionUnlocked = !_profile.DebugProgressionUnlocked;
-            Sync();
+            SynchronizeInternal();
             callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
         }
 
