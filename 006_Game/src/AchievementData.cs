@@ -279,4 +279,50 @@ public class AchievementData : AchievementState, IHasId<string>
 	public virtual void Claim(PlayerProfileComponent player)
 	{
 	}
+
+	/// <summary>
+	/// What the task is a goal of: the list type it is registered under (set by its matcher), the
+	/// task after it, and the time-limited event it belongs to (null outside an event).
+	/// </summary>
+	public class GoalInfo
+	{
+		private readonly AchievementData data;
+
+		public GoalInfo(AchievementData data)
+		{
+			this.data = data;
+		}
+
+		public AchievementType Type { get; set; }
+
+		public string NextAchievement
+		{
+			get
+			{
+				return data.NextTaskId;
+			}
+		}
+
+		public string EventId { get; set; }
+	}
+
+	private GoalInfo goal;
+
+	public GoalInfo Goal
+	{
+		get
+		{
+			return goal ?? (goal = new GoalInfo(this));
+		}
+	}
+
+	/// <summary>
+	/// The task is completed: raises AchievementMatcher.AnyAchievementCompletedEvent from the
+	/// profile that completed it.
+	/// </summary>
+	public void OnCraftComplete(AchievementMatcher.AchievementProgressionEventArgs args)
+	{
+		if (args.Profile != null)
+			args.Profile.RaiseEvent(AchievementMatcher.AnyAchievementCompletedEvent, args);
+	}
 }

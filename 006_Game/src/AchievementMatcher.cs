@@ -71,7 +71,7 @@ namespace Game
         /// <summary>
         /// Event tracking if some achievement of any type is completed.
         /// </summary>
-        public static readonly RoutedEvent<AchievementProgressionEventArgs> AnyAchievementCompletedEvent;
+        public static readonly RoutedEvent<AchievementProgressionEventArgs> AnyAchievementCompletedEvent = new RoutedEvent<AchievementProgressionEventArgs>();
         public event AchievementProgressionDelegate AchievementProgressionEvent;
         public event AchievementProgressionDelegate AchievementCompletedEvent;
 
@@ -176,6 +176,7 @@ namespace Game
                 // SetProgress looks the pair up by Id and logs an error when it finds nothing.
                 RegisteredAchievements.Add(achi.Id, tempPair);
                 AchievementData = achi;
+                achi.Goal.Type = type;
                 mGoal = (int)achi.RequiredAmount;
                 AchievementState tempAchievement = null;
                 switch (type)
@@ -463,5 +464,18 @@ namespace Game
         }
 
         #endregion
+    }
+
+    /// <summary>
+    /// The player's campaign, a component beside the player's profile (its template carries both):
+    /// Profile is that profile, which the matchers' completion notices carry.
+    /// </summary>
+    [Ixtarex.Engine.Component("Meta/Campaign")]
+    public class CampaignComponent : Ixtarex.Engine.Component
+    {
+        public PlayerProfileComponent Profile
+        {
+            get { return GameObject.GetComponent<PlayerProfileComponent>(); }
+        }
     }
 }

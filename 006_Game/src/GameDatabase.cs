@@ -92,6 +92,18 @@ namespace Game
                 }
             }
         }
+        /// <summary>
+        /// A new HeroDef of the first champion of that class in the champions table (null when none).
+        /// </summary>
+        public HeroDef GetHeroDefByClass(CharacterComponent.CharClass charClass)
+        {
+            foreach (HeroData hero in Heroes)
+            {
+                if (hero.CharacterClass == charClass)
+                    return new HeroDef { HeroID = hero.HeroID, Element = hero.Element.ToString() };
+            }
+            return null;
+        }
         void EnsureChampionsDatabaseLoaded()
         {
             ChampionsDatabaseLoader.EnsureLoaded();

@@ -21,6 +21,11 @@ namespace Game
 		CharacterComponent.CharClass heroClass;
 		public CharacterComponent.CharClass Class { set { heroClass = value; } }
 
+		/// <summary>
+		/// Id of the hero the reward names (null: a hero of its class).
+		/// </summary>
+		string heroId;
+
 		public HeroReward()
 		{ }
 
@@ -62,6 +67,42 @@ namespace Game
 		}
 
 		/// <summary>
+		/// The reward gives the hero of that id: its class and element are read from the champions
+		/// table.
+		/// </summary>
+		private void Parse(string id)
+		{
+			heroId = id;
+			foreach (HeroData data in GameDatabase.Instance.Heroes)
+			{
+				if (data.HeroID == id)
+				{
+					heroClass = data.CharacterClass;
+					heroElement = data.Element;
+					break;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Puts the reward's hero into the player's collection: a HeroDef of the reward's class
+		/// (with the reward's hero id when it names one), locked as the reward says, is added to
+		/// the player's heroes and acquired now, and its id is noted in each tracking list.
+		/// addHeroBonus: the hero comes with an inbox message (the hard-cap duplicates display).
+		/// </summary>
+		private void AddHeroToCollection(PlayerProfileComponent player, bool addHeroBonus, List<string>[] trackingList)
+		{
+			HeroDef hero = player.GameDatabase.GetHeroDefByClass(heroClass);
+			if (heroId != null)
+				hero.HeroID = heroId;
+			hero.IsLocked = isLocked;
+			player.Heroes.Add(hero);
+			player.AcquireHero(hero, DateTime.Now);
+			foreach (List<string> list in trackingList)
+				list.Add(hero.HeroID);
+		}
+
+		/// <summary>
 		/// This is parsed again on every read and throws if Id is not an ItemName member.
 		/// </summary>
 		public Game.Tracking.ItemName TrackingId
@@ -87,9 +128,6 @@ namespace Game
 				heroes.Add(player.GameDatabase.GetHeroDefByClass(heroClass));
 			}
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);
-
-			// This runs on both paths, after the gain event is recorded.
-			GameData.Instance.Heroideo.CheckVideosToUnlockOnHeroAquired(heroClass, Amount, heroIsNew: isHeroNew);
 		}
 	}
 }

@@ -91,7 +91,38 @@ namespace Game
         public TutorialDef TutorialDef;
         public LootTable LootTable;
 
-        public string Id { set { m_id = value; } }
+        public string Id
+        {
+            get { return m_id; }
+            set
+            {
+                m_id = value;
+                if (value != null)
+                    s_byId[value] = this;
+            }
+        }
+
+        /// <summary>
+        /// Steps by id, as their rows are read (ShouldReportAchievementProgress looks them up).
+        /// </summary>
+        private static readonly Dictionary<string, TutorialData> s_byId = new Dictionary<string, TutorialData>();
+
+        private bool m_reportAchievementProgress;
+
+        /// <summary>
+        /// While this step is locked, an achievement completed by the player completes the step.
+        /// </summary>
+        public bool ReportAchievementProgress { get { return m_reportAchievementProgress; } set { m_reportAchievementProgress = value; } }
+
+        /// <summary>
+        /// Whether the step of that id asks for achievement progress to be reported (false for an
+        /// unknown id).
+        /// </summary>
+        public static bool ShouldReportAchievementProgress(string id)
+        {
+            TutorialData data;
+            return id != null && s_byId.TryGetValue(id, out data) && data.m_reportAchievementProgress;
+        }
 
         public string DebugName { set { m_debugName = value; } }
 
@@ -114,6 +145,50 @@ namespace Game
         public string LoadLevel { set { m_loadLevel = value; } }
 
         public string TrackingName { set { m_trackingName = value; } }
+    }
+
+    /// <summary>
+    /// The running tutorial: the step the player is on (null when none runs).
+    /// </summary>
+    public class TutorialController
+    {
+        public static TutorialController Instance { get; } = new TutorialController();
+
+        public TutorialStep CurrentStep { get; set; }
+    }
+
+    /// <summary>
+    /// A running tutorial step: its data row, and whether it holds the player until it is done.
+    /// </summary>
+    public class TutorialStep
+    {
+        /// <summary>
+        /// Key of a step: the tutorial data row it runs.
+        /// </summary>
+        public class Key
+        {
+            public TutorialData Data { get; set; }
+        }
+
+        public Key id = new Key();
+
+        public bool IsLocked { get; set; }
+
+        public bool IsCompleted { get; private set; }
+
+        public event EventHandler Completed;
+
+        /// <summary>
+        /// Ends the step: it is unlocked, stops being the running step and tells its listeners.
+        /// </summary>
+        public void Complete()
+        {
+            IsCompleted = true;
+            IsLocked = false;
+            if (TutorialController.Instance.CurrentStep == this)
+                TutorialController.Instance.CurrentStep = null;
+            Completed?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class TutorialDef

@@ -27,6 +27,13 @@ namespace Game.Tracking
 		}
 
 		/// <summary>
+		/// Ids of the heroes gained since the game started, and since the player's pass began.
+		/// </summary>
+		public List<string> HeroesGainedInSession { get; } = new List<string>();
+
+		public List<string> HeroesGainedInPass { get; } = new List<string>();
+
+		/// <summary>
 		/// Keeps the gained item and records it as an "itemGained" analytics event.
 		/// </summary>
 		public void RecordGainItem(ItemGainedEvent gainedItem)
