@@ -161,7 +161,7 @@ namespace Ixtarex.Engine
         {
             public Database Database { private get; set; }
 
-            public string Name { private get; set; }
+            public string Name { get; set; }
 
             /// <summary>
             /// Start empty, not null, so Length can be read before any load or change.

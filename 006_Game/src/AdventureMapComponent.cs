@@ -217,7 +217,9 @@ namespace Game
         {
             // The loader callback handles later changes. The direct call covers a database that is
             // already loaded, and null is handled inside.
-            adventureMapDatabaseLoader = new DatabaseLoader(Entity, AdventureMapDatabaseChanged);
+            adventureMapDatabaseLoader = new DatabaseLoader();
+            adventureMapDatabaseLoader.TablesChanged += AdventureMapDatabaseChanged;
+            adventureMapDatabaseLoader.Load("Meta/AdventureMapTable", World);
             AdventureMapDatabaseChanged(adventureMapDatabaseLoader.Database);
         }
 
@@ -535,7 +537,7 @@ namespace Game
         AdventureMapNodeData AddMissionAssetData(Database.SubTable.Row row, string missionAssetFileName, AdventureMapNodeData missionNodeData)
         {
             // decouple the assets
-            List<string> missionRawAssetData = StringMethods.Split(row[missionAssetFileName], ";");
+            List<string> missionRawAssetData = new List<string>(((string)row[missionAssetFileName]).Split(';'));
             List<AdventureMapNodeAssetData> nodeAssets = new List<AdventureMapNodeAssetData>();
             // The loop stops before the last piece of the split. An asset is parsed only when a
             // ';' follows it.
@@ -628,7 +630,7 @@ namespace Game
                 switch (difficultyTypeString)
                 {
                     case "story_easy":
-                        difficultyTypeData = Difficulty.story_easy;
+                        difficultyTypeData = Difficulty.Normal;
                         break;
 
                     case "normal":
@@ -636,11 +638,11 @@ namespace Game
                         break;
 
                     case "heroic":
-                        difficultyTypeData = Difficulty.heroic;
+                        difficultyTypeData = Difficulty.Hard;
                         break;
 
                     case "legendary":
-                        difficultyTypeData = Difficulty.legendary;
+                        difficultyTypeData = Difficulty.Hell;
                         break;
 
                     default:

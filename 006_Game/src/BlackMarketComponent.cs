@@ -109,7 +109,9 @@ namespace Game
         //-----------------------------------
         protected override void OnCreate()
         {
-            blackMarketDatabaseLoader = new DatabaseLoader(Entity, BlackMarketDatabaseChanged);
+            blackMarketDatabaseLoader = new DatabaseLoader();
+            blackMarketDatabaseLoader.TablesChanged += BlackMarketDatabaseChanged;
+            blackMarketDatabaseLoader.Load("Meta/BlackMarket", World);
             BlackMarketDatabaseChanged(blackMarketDatabaseLoader.Database);
         }
         //----------------------------------
@@ -169,7 +171,7 @@ namespace Game
                         }
                         else
                         {
-                            LootTableData newLootTable = new LootTableData();
+                            LootTableData newLootTable = new GenericLootTableData();
                             // The cell passes through sbyte before the enum cast, so category
                             // numbers must fit in -128 to 127.
                             newLootTable.Category = (LootTableDataCategory)(sbyte)table.Rows[i]["category"];

@@ -75,5 +75,15 @@ namespace Game
     {
         public string Id { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
         public int Amount { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// A cost written "Id:Amount" (e.g. "Gem:50"); a text without an amount costs 0 of its id.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static CurrencyCost Parse(string text)
+        {
+            string[] parts = (text ?? string.Empty).Split(':');
+            return new CurrencyCost { Id = parts[0].Trim(), Amount = parts.Length > 1 ? int.Parse(parts[1].Trim(), System.Globalization.CultureInfo.InvariantCulture) : 0 };
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace Game
 	public abstract class LootTableData
 	{
 		string type;
-		public string Type { set { type = value; } }
+		public string Type { get { return type; } set { type = value; } }
 
 		string id;
 		public string Id { get { return id; } set { id = value; } }
@@ -28,6 +28,26 @@ namespace Game
 
 		string descriptionLoc;
 		public string DescriptionLoc { set { descriptionLoc = value; } }
+
+		/// <summary>
+		/// A row with a fixed amount (the black market's and the gacha's rows): its min and max
+		/// amounts both.
+		/// </summary>
+		public int Count { get { return maxAmount; } set { minAmount = value; maxAmount = value; } }
+
+		/// <summary>
+		/// The row's weight in a weighted pick: its rate.
+		/// </summary>
+		public int Weight { get { return (int)rate; } set { rate = value; } }
+
+		int probability;
+		/// <summary>
+		/// Chance in percent that the row drops.
+		/// </summary>
+		public int Probability { get { return probability; } set { probability = value; } }
+
+		LootTableDataCategory category;
+		public LootTableDataCategory Category { get { return category; } set { category = value; } }
 
 		/// <summary>
 		/// Only the first row is read, at fixed column positions: 1 is id, 9 is min amount, 10 is
@@ -61,5 +81,12 @@ namespace Game
 		}
 
 		public abstract LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0);
+	}
+
+	/// <summary>
+	/// Category of a loot row, as the data numbers it.
+	/// </summary>
+	public enum LootTableDataCategory
+	{
 	}
 }
