@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace Ixtarex.Engine
 {
@@ -31,6 +33,93 @@ namespace Ixtarex.Engine
         public void ReleaseAndUnloadData()
         {
             UnloadDatabase(this);
+        }
+
+        /// <summary>
+        /// The rows of that table (of every table when no name is given, in file order) as entries
+        /// read by column name; none when the database has no such table.
+        /// </summary>
+        public IEnumerable<Entry> Entries(string tableName = null)
+        {
+            foreach (Table table in tables.Values)
+            {
+                if (tableName != null && table.Name != tableName)
+                    continue;
+                foreach (object[] cells in table.Rows)
+                    yield return new Entry(table.Fields, cells);
+            }
+        }
+
+        /// <summary>
+        /// A row read as values by column name, or as an object whose properties are its columns.
+        /// </summary>
+        public class Entry
+        {
+            private static readonly MethodInfo toValue = typeof(DatabaseCellExtensions).GetMethod("ToValue");
+
+            private readonly string[] fields;
+            private readonly object[] cells;
+
+            public Entry(string[] fields, object[] cells)
+            {
+                this.fields = fields;
+                this.cells = cells ?? new object[0];
+            }
+
+            /// <summary>
+            /// The cell of that column as T (the type's default when the row has no such column); a
+            /// List&lt;X&gt; reads a text of ';'-separated values.
+            /// </summary>
+            public T GetValue<T>(string column)
+            {
+                int index = Array.IndexOf(fields, column);
+                return (T)Convert(index >= 0 && index < cells.Length ? cells[index] : null, typeof(T));
+            }
+
+            /// <summary>
+            /// A new T whose public settable properties named as the row's columns take their cells
+            /// (empty cells skipped); null when a cell does not convert to its property's type.
+            /// </summary>
+            public T As<T>() where T : class
+            {
+                T item = Activator.CreateInstance<T>();
+                try
+                {
+                    for (int i = 0; i < fields.Length && i < cells.Length; ++i)
+                    {
+                        PropertyInfo property = typeof(T).GetProperty(fields[i], BindingFlags.Public | BindingFlags.Instance);
+                        if (property == null || !property.CanWrite || property.GetSetMethod() == null || cells[i] == null)
+                            continue;
+                        property.SetValue(item, Convert(cells[i], property.PropertyType));
+                    }
+                }
+                catch (FormatException)
+                {
+                    return null;
+                }
+                return item;
+            }
+
+            private static object Convert(object cell, Type type)
+            {
+                if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    Type itemType = type.GetGenericArguments()[0];
+                    System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+                    string text = cell == null ? "" : System.Convert.ToString(cell, System.Globalization.CultureInfo.InvariantCulture);
+                    foreach (string part in text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+                        list.Add(Convert(part.Trim(), itemType));
+                    return list;
+                }
+                try
+                {
+                    return toValue.MakeGenericMethod(type).Invoke(null, new object[] { cell, type.IsValueType ? Activator.CreateInstance(type) : null });
+                }
+                catch (TargetInvocationException ex) when (ex.InnerException is FormatException || ex.InnerException is ArgumentException || ex.InnerException is OverflowException)
+                {
+                    throw new FormatException(ex.InnerException.Message, ex.InnerException);
+                }
+            }
         }
 
         /// <summary>
