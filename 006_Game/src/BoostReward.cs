@@ -108,23 +108,23 @@ namespace Game
 			if (duration.Ticks == 0 && percent == 0)
 			{
 				// Remove boost if 0 is received
-				List<PlayerBoost> boostList = player.PlayerStats.GetBoostByType(type);
+				List<PlayerStatBoostModifier> boostList = player.PlayerStats.GetBoostByType(type);
 				foreach (PlayerBoost boost in boostList)
 				{
-					boost.FinishTime = DateTime.Now;
+					boost.Expiration = DateTime.Now;
 				}
 			}
 			else
 			{
-				PlayerBoost playerBoost = new PlayerBoost(type, percent ?? 0);
+				PlayerStatBoostModifier playerBoost = new PlayerStatBoostModifier { Type = type, Percent = percent ?? 0 };
 				if (duration.Ticks == 0)
 				{
 					// Add infinite boost (means permanent) if no time is specified
-					playerBoost.FinishTime = PlayerBoost.InfiniteDuration;
+					playerBoost.Expiration = DateTime.MaxValue;
 				}
 				else
 				{
-					playerBoost.FinishTime = DateTime.Now.AddTicks(duration.Ticks);
+					playerBoost.Expiration = DateTime.Now.AddTicks(duration.Ticks);
 				}
 				player.PlayerStats.AppendBoost(playerBoost);
 			}
@@ -154,8 +154,8 @@ namespace Game
 
 			// Pass time is the minutes from now until the finish time of the first boost of this
 			// type whose percent matches.
-			PlayerBoost boostToTrack = player.PlayerStats.GetBoostByType(BoostType).Find(x => x.BoostPercent == Percent);
-			TrackingManager.Instance.RecordGameStateItem(TrackingId, Amount, Source, 0, GameState.Items.Item.StatsType.PassBoost, (float)(boostToTrack.FinishTime - DateTime.Now).TotalMinutes, null, true, false);
+			PlayerStatBoostModifier boostToTrack = player.PlayerStats.GetBoostByType(BoostType).Find(x => x.Percent == Percent);
+			TrackingManager.Instance.RecordGameStateItem(TrackingId, Amount, Source, 0, GameState.Items.Item.StatsType.PassBoost, (float)(boostToTrack.Expiration - DateTime.Now).TotalMinutes, null, true, false);
 			TrackingManager.Instance.RecordGainItem(parentEvent as ItemGainedEvent);
 		}
 	}

@@ -136,6 +136,10 @@ namespace Game
     {
         public AchievementData Achi { set; get; }
         public AchievementType Type { set; get; }
+        /// <summary>
+        /// How many achievements the notice completes: one, unless its raiser says more.
+        /// </summary>
+        public int Count { set; get; } = 1;
     }
 
     public class ShowRewardsEventArgs : EventArgs

@@ -203,11 +203,20 @@ namespace Game
 			}
 			public List<LocPart> Locs;
 
+			/// <summary>
+			/// Loc ids of the message's title and body, and the parameters of its text.
+			/// </summary>
+			public string MessageName { get; set; }
+
+			public string MessageBody { get; set; }
+
+			public object[] LocParams { get; set; }
+
 			public LocInfo() {}
-			public LocInfo(LocInfo locInfo) {}
-			public LocInfo(string locId) {}
-			public LocInfo(string locId, object[] locParams) {}
-			public LocInfo(string locId, Dictionary<string, object> locParams) {}
+			public LocInfo(LocInfo locInfo) { MessageName = locInfo.MessageName; MessageBody = locInfo.MessageBody; LocParams = locInfo.LocParams; }
+			public LocInfo(string locId) { MessageBody = locId; }
+			public LocInfo(string locId, object[] locParams) { MessageBody = locId; LocParams = locParams; }
+			public LocInfo(string locId, Dictionary<string, object> locParams) { MessageBody = locId; LocParams = locParams == null ? null : new object[] { locParams }; }
 		}
 
 		[Debug("Test")]

@@ -293,6 +293,7 @@ namespace Game
             ElixirBoost,            // percent
             GearRemovingCostReduction, // percent
             AllMobaChampionsAvailable,
+            DamageBonusPercent,     // percent
             Count
         };
 
@@ -375,6 +376,11 @@ namespace Game
         /// Total accumulated effective boosts            
         /// </summary>
         public PlayerStats Total { private get; set; }
+
+        /// <summary>
+        /// Outfit tokens the player has claimed so far.
+        /// </summary>
+        public int NbOfTokensClaimed { get; set; }
 
         /// <summary>
         /// The timed stat boosts the player holds.

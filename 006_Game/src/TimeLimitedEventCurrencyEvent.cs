@@ -74,11 +74,18 @@ namespace Game
 
 			public List<TimeLimitedEventCurrencyEvent.EventCurrency.Condition> Conditions;
 
+			/// <summary>
+			/// The balance a player has of this currency before any change (set by the event's data).
+			/// </summary>
+			public int defaultValue;
+
 			public string Id
 			{
+				get { return id; }
 				[MethodImpl(MethodImplOptions.NoInlining)]
 				set
 				{
+					id = value;
 				}
 			}
 
