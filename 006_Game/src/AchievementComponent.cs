@@ -22,7 +22,8 @@ namespace Game
 
         private PlayerProfileComponent Profile
         {
-            set {}
+            get { return this.playerProfile; }
+            set { this.playerProfile = value; }
         }
 
         private Boolean isInit;
@@ -325,6 +326,7 @@ namespace Game
         
         private void OnInit(PlayerProfileComponent profile)
         {
+            this.Profile = profile;
         }
 
         private void LoadAchievement(String tutoVersion)
@@ -615,6 +617,114 @@ namespace Game
 
         public void RegisterMobaAchievements(PlayerProfileComponent profile)
         {
+        }
+
+        /// <summary>
+        /// The full definition set of a type; null for a type this component does not list.
+        /// </summary>
+        private List<AchievementData> DefinitionsOf(AchievementType type)
+        {
+            switch (type)
+            {
+                case AchievementType.Achievement: return this.Achievements;
+                case AchievementType.Daily: return this.Dailies;
+                case AchievementType.Weekly: return this.Weeklies;
+                case AchievementType.Challenge: return this.Challenges;
+                case AchievementType.RecruitmentMission: return this.RecruitmentsMissions;
+                case AchievementType.Goal: return this.Goals;
+                case AchievementType.EventBingo: return this.EventBingo;
+            }
+            return null;
+        }
+
+        private static readonly AchievementType[] listedTypes = { AchievementType.Achievement, AchievementType.Daily, AchievementType.Weekly, AchievementType.Challenge, AchievementType.RecruitmentMission, AchievementType.Goal, AchievementType.EventBingo };
+
+        /// <summary>
+        /// The star of each type's tab: how many of its achievements are completed and not claimed.
+        /// </summary>
+        public Dictionary<AchievementType, int> AchievementStars { get; } = new Dictionary<AchievementType, int>();
+
+        /// <summary>
+        /// Recounts the star of that type's tab from the player's achievement states.
+        /// </summary>
+        public void UpdateAchievementStar(AchievementType type)
+        {
+            List<AchievementData> definitions = DefinitionsOf(type);
+            int count = 0;
+            if (definitions != null && this.playerProfile != null)
+            {
+                foreach (AchievementData data in definitions)
+                {
+                    AchievementState state = this.playerProfile.GetAchievementByType(data, type);
+                    if (state != null && state.Completed)
+                        ++count;
+                }
+            }
+            this.AchievementStars[type] = count;
+        }
+
+        /// <summary>
+        /// Counts a generic event of that name on the generic achievements of every list.
+        /// </summary>
+        public void InvokeGeneric(string name, uint count)
+        {
+            foreach (AchievementType type in listedTypes)
+            {
+                List<AchievementData> definitions = DefinitionsOf(type);
+                if (definitions == null)
+                    continue;
+                foreach (AchievementData data in definitions)
+                {
+                    GenericAchievement generic = data.Matcher as GenericAchievement;
+                    if (generic != null)
+                        generic.Generic(this.playerProfile, name, count);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Claims a completed achievement: its rewards go to the player and it is marked claimed.
+        /// The callback fails for an unknown or not completed achievement.
+        /// </summary>
+        public void ClaimAchievement(AchievementType type, string id, Action<UserInterfaceRequestResponse> callback)
+        {
+            List<AchievementData> definitions = DefinitionsOf(type);
+            AchievementData data = definitions == null ? null : definitions.Find(a => a.Id == id);
+            AchievementState state = data == null || this.playerProfile == null ? null : this.playerProfile.GetAchievementByType(data, type);
+            if (state == null || !state.Completed)
+            {
+                if (callback != null)
+                    callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Achievement " + id + " is not completed" });
+                return;
+            }
+            data.Claim(this.playerProfile);
+            state.MarkAsClaim();
+            UpdateAchievementStar(type);
+            if (callback != null)
+                callback(new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Success });
+        }
+
+        /// <summary>
+        /// Every achievement of that type starts over: active, no progress.
+        /// </summary>
+        public void ResetAchievements(AchievementType type)
+        {
+            List<AchievementData> definitions = DefinitionsOf(type);
+            if (definitions == null || this.playerProfile == null)
+                return;
+            foreach (AchievementData data in definitions)
+            {
+                AchievementState state = this.playerProfile.GetAchievementByType(data, type);
+                if (state != null)
+                    state.SetState(new AchievementState(AchievementState.State.Active) { RequiredAmount = data.RequiredAmount });
+            }
+            UpdateAchievementStar(type);
+        }
+
+        public void ResetAllAchievements()
+        {
+            foreach (AchievementType type in listedTypes)
+                ResetAchievements(type);
         }
 
         private List<GoogleAchievementData> GoogleAchievementList;

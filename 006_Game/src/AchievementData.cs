@@ -278,6 +278,12 @@ public class AchievementData : AchievementState, IHasId<string>
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 	public virtual void Claim(PlayerProfileComponent player)
 	{
+		// The task's rewards go to the player.
+		if (rewards != null)
+		{
+			foreach (LevelRewardData reward in rewards)
+				reward.Give(player);
+		}
 	}
 
 	/// <summary>

@@ -43,6 +43,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AchievementState(AchievementState.State s)
         {
+            _state = s;
         }
 
         public State state {
@@ -64,6 +65,9 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]set
             {
                 progress = value;
+                // An active achievement is completed once its progress reaches the required amount.
+                if (_state == State.Active && progress >= required)
+                    NotifyStateChange(_state = State.Completed);
             }
         }
 
@@ -118,21 +122,29 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetProgress(uint value)
         {
+            progression = value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddProgression(uint value)
         {
+            progression = progress + value;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetState(AchievementState s)
         {
+            required = s.required;
+            progress = s.progress;
+            NotifyStateChange(_state = s._state);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void MarkAsClaim()
         {
+            // Only a completed achievement can be claimed.
+            if (_state == State.Completed)
+                NotifyStateChange(_state = State.Claimed);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -86,6 +86,70 @@ namespace Game
             set { adsAlwaysAvailable = value; }
         }
 
+        /// <summary>
+        /// How long DisableAdRewardMultiplier turns the ads' reward multiplier off (set by the
+        /// template).
+        /// </summary>
+        public TimeSpan AdRewardMultiplierDisableDuration { get; set; } = TimeSpan.FromHours(24);
+
+        private DateTime adRewardMultiplierDisabledUntil = DateTime.MinValue;
+
+        /// <summary>
+        /// Whether a watched ad multiplies its reward now.
+        /// </summary>
+        public bool IsAdRewardMultiplierActive
+        {
+            get { return DateTime.Now >= adRewardMultiplierDisabledUntil; }
+        }
+
+        /// <summary>
+        /// Turns the ads' reward multiplier off for AdRewardMultiplierDisableDuration.
+        /// </summary>
+        public void DisableAdRewardMultiplier()
+        {
+            adRewardMultiplierDisabledUntil = DateTime.Now + AdRewardMultiplierDisableDuration;
+        }
+
+        /// <summary>
+        /// Ads shown per location, counted against the location's capping.
+        /// </summary>
+        private readonly Dictionary<string, int> cappings = new Dictionary<string, int>();
+
+        public int GetCapping(string location)
+        {
+            int count;
+            return cappings.TryGetValue(location, out count) ? count : 0;
+        }
+
+        /// <summary>
+        /// One more ad shown at that location.
+        /// </summary>
+        public void IncreaseCappingServer(string location)
+        {
+            cappings[location] = GetCapping(location) + 1;
+        }
+
+        public void DbgResetCappings()
+        {
+            cappings.Clear();
+        }
+
+        public void DbgIsAdRewardMultiplierActive()
+        {
+            LogInfo("Ad reward multiplier active: " + IsAdRewardMultiplierActive);
+        }
+
+        public void DbgDisableAdRewardMultiplier()
+        {
+            DisableAdRewardMultiplier();
+        }
+
+        public void DbgGetAdRewardMultiplierDisabledRemainingTime()
+        {
+            TimeSpan remaining = IsAdRewardMultiplierActive ? TimeSpan.Zero : adRewardMultiplierDisabledUntil - DateTime.Now;
+            LogInfo("Ad reward multiplier disabled for " + remaining);
+        }
+
         public override void OnStart()
 		{
 			base.OnStart();

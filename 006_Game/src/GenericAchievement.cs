@@ -29,7 +29,7 @@ namespace Game
         {
             base.Unregister(type, achi, profile);
         }
-        void Generic(PlayerProfileComponent profile, string s, uint count = 1)
+        internal void Generic(PlayerProfileComponent profile, string s, uint count = 1)
         {
             // Nothing counts until an achievement is registered under Id.
             if (!RegisteredAchievements.ContainsKey(Id))

@@ -262,7 +262,7 @@ namespace Game
                 default: states = AchievementSection.Achievements; break;
             }
             if (states != null)
-                states[id] = new AchievementState { progression = progress, RequiredAmount = required };
+                states[id] = new AchievementState(AchievementState.State.Active) { RequiredAmount = required, progression = progress };
         }
 
         [SyncReliable(false, -1, SyncAttribute.DirtyAttributeMode.StreamCompare)]
