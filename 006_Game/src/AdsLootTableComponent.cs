@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Game.Util;
+using static Game.DatabaseArrays;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Game.Util;
+using static Game.DatabaseArrays;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
