@@ -92,6 +92,10 @@ namespace Game
             set => subStatus = value;
         }
         /// <summary>
+        /// The gacha's answer is still coming (the request was only sent).
+        /// </summary>
+        public bool IsLoading { get; set; }
+        /// <summary>
         /// First() throws if RewardsData was never set (null) or was set to an empty list.
         /// </summary>
         public IRewardData RewardData => rewardsData.First();

@@ -82,9 +82,9 @@ namespace Game
 		private LoadoutHeroCollection spawnInfos;
 		private StartMissionStatus subStatus;
 
-		public string ArenaOpponentName { set => arenaOpponentName = value; }
-		public string DefenseTeamId { set => defenseTeamId = value; }
-		public LoadoutHeroCollection SpawnInfos { set => spawnInfos = value; }
+		public string ArenaOpponentName { get => arenaOpponentName; set => arenaOpponentName = value; }
+		public string DefenseTeamId { get => defenseTeamId; set => defenseTeamId = value; }
+		public LoadoutHeroCollection SpawnInfos { get => spawnInfos; set => spawnInfos = value; }
 		public StartMissionStatus SubStatus { set => subStatus = value; }
 	}
 

@@ -16,5 +16,10 @@ namespace Game
         string levelPath;
 
         public string LevelPath { set { levelPath = value; } }
+
+        /// <summary>
+        /// The level's start container as the server sends it with the load command, base64.
+        /// </summary>
+        public string containerBase64;
     }
 }
