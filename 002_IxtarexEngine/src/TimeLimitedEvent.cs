@@ -151,6 +151,23 @@ namespace Ixtarex.Engine
 			set { _leaderboardRewards = value; }
 		}
 
+		/// <summary>
+		/// Whether the event has started and not finished yet, as its TimeLimitedEventsComponent saw
+		/// it.
+		/// </summary>
+		public bool Started { get; internal set; }
+
+		/// <summary>
+		/// The outcome the event's data gives it: ForceExpire, the event is over for the players
+		/// whatever its dates.
+		/// </summary>
+		public class EventResult
+		{
+			public bool ForceExpire { get; set; }
+		}
+
+		public EventResult result { get; set; } = new EventResult();
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected TimeLimitedEvent()
 		{

@@ -241,9 +241,15 @@ namespace Ixtarex.Engine
             var started = events.Where(e => e.IsRunning(now) && !startedEvents.Contains(e.Id)).ToList();
             var finished = events.Where(e => startedEvents.Contains(e.Id) && now >= e.EndDate).ToList();
             foreach (var e in started)
+            {
                 startedEvents.Add(e.Id);
+                e.Started = true;
+            }
             foreach (var e in finished)
+            {
                 startedEvents.Remove(e.Id);
+                e.Started = false;
+            }
             RefreshNextEventTimers();
             if (started.Count > 0)
                 OnEventsStarted?.Invoke(this, started);

@@ -77,10 +77,10 @@ namespace Game {
             adsReplacementLootTableDatabaseLoader = new DatabaseLoader();
             adsReplacementLootTableDatabaseLoader.TablesChanged += AdsReplacementLootTableDatabaseChanged;
 
-            // The lookup waits for the profile because it needs Entity.Profile.Parent.
-            Entity.Profile.OnProfileLoaded += delegate {
+            // The lookup waits for the player's profile to be loaded.
+            World.AddHandler(ProfileComponent.ProfileLoaded, delegate {
                 adsReplacementLootTableDatabaseLoader.Load("Meta/AdsReplacementLootTable", World);
-            };
+            });
         }
         
         protected override void OnDestroy() {
@@ -104,4 +104,19 @@ namespace Game {
 		{
 		}
 	}
+
+    /// <summary>
+    /// Loot tables of a loader's database.
+    /// </summary>
+    public static class DatabaseLoaderLootTables
+    {
+        /// <summary>
+        /// The loot rows of the table of that loot table id in the loader's database (empty when it
+        /// has none), each of the kind its Type column names.
+        /// </summary>
+        public static List<LootTableData> FirstOnlyLootTableDataFromLootTableId(this DatabaseLoader loader, string lootTableId)
+        {
+            return DatabaseArrays.LoadArrayFromDB<List<LootTableData>, LootTableData>(loader.Database, lootTableId);
+        }
+    }
 } // namespace Game
