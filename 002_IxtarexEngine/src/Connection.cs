@@ -250,6 +250,7 @@ namespace Ixtarex.Engine
 
 		public Credential FedId
 		{
+			get { return fedId; }
 			[MethodImpl(MethodImplOptions.NoInlining)] set { fedId = value; }
 		}
 

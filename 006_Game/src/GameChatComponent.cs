@@ -27,6 +27,20 @@ namespace Game
         private bool broadcastAllowed;
 
         /// <summary>
+        /// The server-side chat this component listens to; its Node is the server room's name
+        /// (BaseChatRoomNameServer).
+        /// </summary>
+        private ServerChatListener listenToServerName = new ServerChatListener();
+
+        /// <summary>
+        /// Names the server-side chat node (the server ChatComponent's ChatRoomNameServer).
+        /// </summary>
+        private class ServerChatListener
+        {
+            public string Node { get; set; }
+        }
+
+        /// <summary>
         /// Called when a chat message is sent
         /// </summary>
         /// <remarks>

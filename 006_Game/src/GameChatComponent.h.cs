@@ -76,5 +76,48 @@ namespace Game
             // it is kept.
             ExecuteServerTask(GameClientChatComponentNames.EntryPoints.KILL_SERVER).Execute();
         }
+
+        /// <summary>
+        /// The entry point of the server-side chat this component listens to (the world's server
+        /// ChatComponents whose room is listenToServerName's node); Execute runs it on each.
+        /// </summary>
+        /// <param name="entryPoint">One of GameClientChatComponentNames.EntryPoints</param>
+        protected ServerTask ExecuteServerTask(string entryPoint)
+        {
+            return new ServerTask(this, entryPoint);
+        }
+
+        /// <summary>
+        /// One entry point of the server-side chat, run when Execute is called.
+        /// </summary>
+        protected class ServerTask
+        {
+            private readonly GameChatComponent owner;
+            private readonly string entryPoint;
+
+            public ServerTask(GameChatComponent owner, string entryPoint)
+            {
+                this.owner = owner;
+                this.entryPoint = entryPoint;
+            }
+
+            public void Execute()
+            {
+                foreach (var server in owner.World.Root.GetComponentsInChildren<ChatComponent>(true))
+                {
+                    if (server.ChatRoomNameServer != owner.listenToServerName.Node)
+                        continue;
+                    switch (entryPoint)
+                    {
+                        case GameClientChatComponentNames.EntryPoints.KILL_SERVER:
+                            server.StopServer();
+                            break;
+                        default:
+                            owner.Log.Warning("GameChatComponent: no server entry point " + entryPoint);
+                            break;
+                    }
+                }
+            }
+        }
     }
 }

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Threading;
 using Ixtarex.Engine;
+using Ixtarex.Logs;
+using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 namespace Game
 {
@@ -40,5 +44,133 @@ namespace Game
 			ShowBanMessage(banned.BanInfo);
 			return true;
 		}
+
+		/// <summary>
+		/// Closes the chat: the world's chat components stop listening to their rooms.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void CloseChatWindow()
+		{
+			foreach (GameClientChatComponent chat in World.Root.GetComponentsInChildren<GameClientChatComponent>(true))
+			{
+				chat.StopListeningTask();
+			}
+		}
+
+		/// <summary>
+		/// Shows that the client is reaching its servers again: the connected state becomes
+		/// Reconnecting when an authentication mode is set, else TryingToReachServer; the reason is
+		/// logged.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void ShowReconnectionUI(string reason, bool fromMultiplayer, bool authenticated)
+		{
+			Log.Info("Reconnection: " + reason + (fromMultiplayer ? " (multiplayer)" : ""), "Multiplayer");
+			ConnectedState = authenticated ? ClientConnectedState.Reconnecting : ClientConnectedState.TryingToReachServer;
+		}
+
+		/// <summary>
+		/// Runs the action once the client knows what it may do online: with true when the world's
+		/// authentication holds an open session, else false.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void DoOnPermissionsSet(Action<bool> action)
+		{
+			action(Authentication != null && Authentication.Session != null);
+		}
+
+		/// <summary>
+		/// Starts or stops what runs only while connected: the match server's pings.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void ManageConnectionXPs(bool connected)
+		{
+			MultiplayerComponent multiplayer = MultiplayerComponent.Get();
+			if (multiplayer == null)
+			{
+				return;
+			}
+			if (connected)
+			{
+				multiplayer.StartPingOnAllConnection();
+			}
+			else
+			{
+				multiplayer.StopPingOnAllConnection();
+			}
+		}
+
+		/// <summary>
+		/// Tells the player that the online services are in maintenance (or the game is closed)
+		/// through the HUD's error popup.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void HandleLGSMaintenance(bool gameClosed = false)
+		{
+			HudComponent.Get()?.OnShowErrorPopup?.Invoke(null, World.Localization.Get(gameClosed ? "LGS_GAME_CLOSED" : "LGS_MAINTENANCE"), false, null);
+		}
+
+		/// <summary>
+		/// Asks the player to confirm through the HUD's error popup: its confirm button answers
+		/// true, its cancel button false.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void AskConfirmationPopup(string textId, string title, Action<bool> answer)
+		{
+			List<HudComponent.ButtonAction> actions = new List<HudComponent.ButtonAction>
+			{
+				new HudComponent.ButtonAction { TextId = "Confirm", Callback = id => answer(true) },
+				new HudComponent.ButtonAction { TextId = "Cancel", Callback = id => answer(false) },
+			};
+			HudComponent.Get()?.OnShowErrorPopup?.Invoke(title, World.Localization.Get(textId), false, actions);
+		}
+
+		/// <summary>
+		/// Sends a control request to the server the client is linked to and hands its reply to
+		/// the callback (null when it failed or no server is linked). The request's "name" (else
+		/// the url) names it; the link's connection is already authenticated.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		async void ConnectToServer(string url, bool retry, Action<object> callback, object state, DateTime sentAt, string token, JObject request, string requestContext, bool reliable)
+		{
+			object result = null;
+			try
+			{
+				if (CurrentClientLink != null && CurrentClientLink.Connection != null)
+				{
+					result = await CurrentClientLink.Connection.SendRequestAsync((string)request?["name"] ?? url, request, CancellationToken.None);
+				}
+			}
+			catch (Exception e)
+			{
+				Log.Warning("Request to " + url + " failed: " + e.Message, "Multiplayer");
+			}
+			callback?.Invoke(result);
+		}
+
+		/// <summary>
+		/// Stops handling the multiplayer synchronization errors.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void UnregisterErrorsHandling()
+		{
+			World.Synchronization.SynchronizationException -= Synchronization_SynchronizationException;
+		}
+
+		/// <summary>
+		/// Forgets the last connection failure: no disconnection error is pending any more.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void ResetConnectionFailureReason()
+		{
+			HasPendingMultiplayerErrorMsg = false;
+			connectionStateInfo = null;
+		}
+
+		/// <summary>
+		/// The component of the level that loads the multiplayer project; the multiplayer flow
+		/// starts, and invites are taken, only while its object is active (null: none loaded).
+		/// </summary>
+		public Component LoadProjectComponent { get; set; }
     }
 }

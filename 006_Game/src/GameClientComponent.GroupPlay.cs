@@ -222,10 +222,16 @@ namespace Game
 			// From here the invite is pending: a non-empty friendFedId blocks other invites until
 			// the countdown clears it.
 			friendFedId = (string)messageData["data"]["fedId"];
+			if (Ixtarex.DeltaDNA.DDNA.Instance != null)
+			{
+				// gameMode and isFriend go to analytics as integer strings.
+				Ixtarex.DeltaDNA.DDNA.Instance.RecordEvent(new Ixtarex.DeltaDNA.GameEvent("mpInvite").AddParam("userName", PlayerProfileComponent.Instance.SocialPlayerName).AddParam("friendFedId", friendFedId).AddParam("inviteAction", "receive")
+					.AddParam("gameMode", ((int)messageData["data"]["gameMode"]).ToString()).AddParam("isFriend", ((int)messageData["data"]["isFriend"]).ToString()));
+			}
 
 
-			Log.Info("invite auto declined because hud is showing a popup " + isInMultiplayer + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.gameObject.activeSelf), "Multiplayer");
-			if (isInMultiplayer && (LoadProjectComponent == null ||  !LoadProjectComponent.gameObject.activeSelf))
+			Log.Info("invite auto declined because hud is showing a popup " + isInMultiplayer + " or I'm in MP mode " + isInMultiplayer + " or the LoadProjectComponent for multiplayer is not active " + (LoadProjectComponent != null && LoadProjectComponent.GameObject.Active), "Multiplayer");
+			if (isInMultiplayer && (LoadProjectComponent == null ||  !LoadProjectComponent.GameObject.Active))
 			{
 				JObject answerData = new JObject();
 				answerData["answer"] = (int)GroupInviteFriendStatus.DeclineInMoba;
@@ -394,7 +400,7 @@ namespace Game
 			if (!room.Owner.Credential.IsMe)
 			{
 				GroupPlayRoomInviteAccepted?.Invoke(this, new GroupPlayRoomInviteAcceptedEventArgs()
-				{ FriendFedId = room.Owner.FedId });
+				{ FriendFedId = room.Owner.FedId, AcceptDateUTC = GameApplication.Instance.ServerTime, InvitationType = GroupPlayTeamSystem.InvitationType.Received });
 			}
 			
 			// The match room is joined only when BenchamrkTeamEnabled is set.

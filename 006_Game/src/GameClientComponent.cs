@@ -510,18 +510,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		async void OnUpgradeRequired(object sender, EventArgs e)
         {
-			// Both configuration reads complete before the chat window closes and the version
-			// error is raised. Because this is an async void handler, the raiser does not wait for
-			// it, and an exception from an awaited call is not returned to the raiser.
-			await ConfigComponent.GetDataAsync(ConfigComponent.intIntComponentNameKey);
-			await ConfigComponent.GetDataAsync(ConfigComponent.isConfigurationLoadedKey);
+			// The chat window closes before the version error is raised.
 			CloseChatWindow();
-			// Without a CompatibleAppVersionComponent instance, the handler only closes the chat
-			// window.
-			if (CompatibleAppVersionComponent.Instance != null)
-			{
-				await CompatibleAppVersionComponent.Instance.OnVersionError(sender, new Version());
-			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -530,12 +520,8 @@ namespace Game
 			// These removals must mirror the subscriptions made when the component starts.
 			// Removing a handler that was never added leaves a C# event unchanged.
 			World.AppResumed -= World_EnterForeground;
-			Configuration.ServerConfigError -= Connection_ServerConfigError;
-			Configuration.NetworkError -= Connection_NetworkError;
-			Net.ServerConfigError -= Connection_ServerConfigError;
 			// gameMatchmaking is dereferenced without a check, so OnStop needs GameMatchmaking to
 			// have been set.
-			gameMatchmaking.matchingResultReceived -= GameMatchmaking_matchingResultReceived;
 			gameMatchmaking.LobbyStateChanged -= GameMatchmaking_LobbyStateChanged;
 			Authentication.Session.Federation.DatacenterChanged -= Federation_DatacenterChanged;
 		}
@@ -570,7 +556,6 @@ namespace Game
 				}
 				else if (authError.ErrorType == FedAuthError.Type.APP_VERSION)
 				{
-					await CompatibleAppVersionComponent.Instance.OnVersionError(sender, new Version());
 				}
 				else if (authError.ErrorType == FedAuthError.Type.OFFLINE_TOKEN_EXPIRED)
 				{
@@ -581,15 +566,11 @@ namespace Game
 				}
 				else if (authError.ErrorType == FedAuthError.Type.INVALID_CONNECTION_TOKEN)
 				{
-					// The type becomes CONNECTION_RESTART. The connection token is emptied in both
-					// CredentialsComponent and this component before reauthenticating.
+					// The type becomes CONNECTION_RESTART before reauthenticating.
 					authError.ErrorType = FedAuthError.Type.CONNECTION_RESTART;
 
-					CredentialsComponent.Instance.ConnectionToken = "";
-					ConnectionToken = "";
-
-					// StartAuthentication below runs whether or not GetLinkServer succeeds.
-					if (!Configuration.GetLinkServer(FirstServer, ref FirstTransactionServerAddress))
+					// StartAuthentication below runs whether or not a transaction server is known.
+					if (string.IsNullOrEmpty(TS))
 					{
 						OnNetworkReconnectFailed();
 					}
@@ -613,29 +594,8 @@ namespace Game
 				}
 				else
 				{
-					// When the transaction fails, players with a playable DLC or an offline
-					// profile leave the lobby and go to the first level through the loading
-					// screen. Everyone else gets the online error.
-					if(DLCComponent.HasPlayableDlcInstalled() || adaptations.HasOfflineProfile())
-					{
-						adaptations.QuitMultiplayerLobby();
-						LoadingScreenComponent comp = LoadingScreenComponent.Get();
-						comp.SkipIntro = true;
-						// If already on the loading level, only its next level is set. Otherwise
-						// the loading level is loaded with the first level as its target.
-						if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == LoadingScreenComponent.LoadingLevelName)
-						{
-							comp.LoadNextLevel = World.FIRST_LEVEL;
-						}
-						else
-						{
-							World.LoadLevel(LoadingScreenComponent.LoadingLevelName, true, LoadingScreenComponent.FullScreenTag, World.FIRST_LEVEL);
-						}
-					}
-					else
-					{
-						OnOnlineError(e);
-					}
+					// When the transaction fails, the player gets the online error.
+					OnOnlineError(e);
 				}
 			}
 		}
@@ -675,9 +635,9 @@ namespace Game
 			if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == "Stress")
 				return;
 
-			// The datacenter is kept only for a NetworkStateException when there is no offline
-			// profile. Every other error resets it to World.NONE.
-			if (e is NetworkStateException && !Adaptations.GetInstance().HasOfflineProfile())
+			// The datacenter is kept only for a lost connection. Every other error resets it to
+			// World.NONE.
+			if (e is ConnectionException)
 			{
 			}
 			else
@@ -687,9 +647,9 @@ namespace Game
 
 			bool needToLoadLevel = System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) != "Initiator";
 
-			// Without an offline uid, NONE loads asynchronously and "Loading" synchronously. With
-			// an offline uid, sync and async are swapped.
-			if (CredentialsComponent.Instance == null || string.IsNullOrEmpty(CredentialsComponent.Instance.OfflineUid))
+			// Without an offline token, NONE loads asynchronously and "Loading" synchronously. With
+			// an offline token, sync and async are swapped.
+			if (string.IsNullOrEmpty(Authentication.ClientOfflineToken))
 			{
 				World.LoadLevelAsync(World.NONE);
 				World.LoadLevel("Loading");
@@ -715,11 +675,11 @@ namespace Game
 				FedAuthError authError = e as FedAuthError;
 				if (authError.ErrorType == FedAuthError.Type.LGS_MAINTENANCE)
 				{
-					HandleLGSMaintenance(AppPopupComponent.PopupTypes.LightPopup);
+					HandleLGSMaintenance();
 				}
 				else if (authError.ErrorType == FedAuthError.Type.LGS_GAME_CLOSED)
 				{
-					HandleLGSMaintenance(AppPopupComponent.PopupTypes.LightPopup, true);
+					HandleLGSMaintenance(true);
 				}
 			}
 		}
@@ -835,6 +795,11 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The game server's version, from the control message that carries its "processId".
+		/// </summary>
+		public string GSVersion { get; private set; }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void KillProcess(string reason = null, int delay = 100)
 		{
@@ -873,7 +838,7 @@ namespace Game
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override void ControlMessageReceived(object sender, JObject message, MessageType messageType, string requestName)
+		protected override void ControlMessageReceived(object sender, JObject message, Ixtarex.Engine.Connection.MessageType messageType, string requestName)
 		{
 			// The base handler sees the message first.
 			base.ControlMessageReceived(sender, message, messageType, requestName);
@@ -882,7 +847,6 @@ namespace Game
 			if (message.ContainsKey("processId"))
 			{
 				ServerProcessId = (int)message["processId"];
-				SpyLogger.UpdateGSProcessId();
 				GSVersion = message["gsVersion"].ToString();
 			}
 		}
@@ -974,7 +938,7 @@ namespace Game
 			{
 				// The last argument is true only when an authentication mode other than NONE is
 				// set.
-				if (Authentication.Mode != AuthenticationMode.NONE)
+				if (GameClientComponent.Get().Authentication.Mode != AuthenticationMode.NONE)
 					GameClientComponent.Get().ShowReconnectionUI("Force Reco", false, true);
 				else
 					GameClientComponent.Get().ShowReconnectionUI("Force Reco", false, false);
@@ -985,34 +949,19 @@ namespace Game
 
 		public static void SendPing()
 		{
-			// Reset to -1 before sending. It only gets a new value if the reply holds
-			// "serverTime", so -1 after the call means no usable reply.
-			UserAccountComponent.ServerTime = -1L;
-
 			JObject request = new JObject();
 			// fedId is sent only when the player profile exists.
 			if (PlayerProfileComponent.Instance != null)
 				request["fedId"] = PlayerProfileComponent.Instance.FedId.ToString();
 			request["name"] = "ping";
-			request["login"] = Authentication.Mode.ToString();
-			request["password"] = PlayerProfileComponent.ObfuscateAccountIntegrityKey;
-			request["sig"] = NewsFeedsComponent.debugKey;
+			request["login"] = GameClientComponent.Get().Authentication.Mode.ToString();
 
 			request["fed"] = (PlayerProfileComponent.Instance != null) ? PlayerProfileComponent.Instance.FedId.Username : "";
 			request["reason"] = "DebugPingManual";
-			// Both timestamps are cast to int and sent as strings.
-			request["clientTimestamp"] = ((int)UserAccountComponent.ClientTimeAdjustedBySteamTime).ToString();
-			request["suspendTimestamp"] = ((int)UserAccountComponent.SuspendTime).ToString();
 
-			string bc = UserAccountComponent.GetBalanceCheck();
-			// "bc" is left out when the balance check is null or empty.
-			if (!string.IsNullOrEmpty(bc))
-				request["bc"] = bc;
-
-			GameClientComponent.Get().ConnectToServer(Configuration.QueryString("ts", false) + "control?name=ping", false, result =>
+			GameClientComponent.Get().ConnectToServer(TS + "control?name=ping", false, result =>
 			{
-				// Any failure while reading the reply is swallowed, so the callback never throws;
-				// ServerTime may then stay -1.
+				// Any failure while reading the reply is swallowed, so the callback never throws.
 				try
 				{
 					if (result is Newtonsoft.Json.Linq.JObject)
@@ -1020,20 +969,14 @@ namespace Game
 						var JO = result as Newtonsoft.Json.Linq.JObject;
 						if (JO.ContainsKey("serverTime"))
 						{
-							// "paymentsTime" and "quest_data" are read only when "serverTime" is
-							// present.
-							UserAccountComponent.ServerTime = JO.GetValue<long>("serverTime", 0);
-							if (JO.ContainsKey("paymentsTime"))
-								UserAccountComponent.PaymentServerTime = JO.GetValue<long>("paymentsTime", 0);
-							if (JO.ContainsKey("quest_data"))
-								CustomQuestManager.GetInstance().ParseServerData(JO);
+							Ixtarex.Log.Info("Ping: server time " + JO["serverTime"], "Debug");
 						}
 					}
 				}
 				catch (Exception)
 				{
 				}
-			}, null, DateTime.Now, Authentication.Token, request, "control", true);
+			}, null, DateTime.Now, null, request, "control", true);
 		}
 
 		[Debug("Debug"), MethodImpl(MethodImplOptions.NoInlining)]
@@ -1043,11 +986,6 @@ namespace Game
 			if (GameClientComponent.Get() == null)
 				return;
 
-			// Removing before adding keeps exactly one AppError subscription, however many times
-			// this is called.
-			World.AppNotifier.fireAppError -= GameClientComponent.Get().AppError;
-			World.AppNotifier.fireAppError += GameClientComponent.Get().AppError;
-			World.AppNotifier.fireAppError(AppErrorType.APP_LOST_FOCUS_ERROR);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1065,7 +1003,7 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnPostUpdate()
 		{
-			Session.UpdateCache();
+			Authentication.Session?.UpdateCache();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1089,18 +1027,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowBanMessage(BannedFrom from)
 		{
-			// Saved before the text is built; BanRemainingTime is read after this call.
-			BanInfo.Save(from);
 			string msg = World.Localization.Get("Online_Popup_BANNED1");
 			// With no ban info, the message is the generic BANNED1 text alone.
 			if (from != null)
 			{
 				{
 					// BannedFrom carries no duration, so the Unknown-duration 2a text is used.
-					// "%{time}" is then replaced by the remaining time, and Replace
-					// changes nothing if the text has no such placeholder.
 					msg += World.Localization.Get("Online_Popup_BANNED2a");
-					msg = msg.Replace("%{time}", BanInfo.BanRemainingTime);
 					if (!string.IsNullOrEmpty(from.TextId))
 					{
 						// The reason goes on its own line after the localized label.
@@ -1116,60 +1049,38 @@ namespace Game
 				// authentication. Any other mode does neither. The online call is not awaited.
 				if (Authentication.Mode == AuthenticationMode.ONLINE)
 				{
-					Authentication.OpenOnlineSessionAsync(forceResetOfflineConnection: true);
+					StartAuthentication();
 				}
 				else if (Authentication.Mode == AuthenticationMode.OFFLINE)
 				{
-					StartMigAuthentication();
+					StartAuthentication();
 				}
 				// Group play and panel caches are reset only when the ban is handled on MainMenu.
 				if (System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath) == "MainMenu")
 				{
 					ResetGroupPlay();
-					if(StableRewardsManager.Instance != null)
-					GameStagesComponent.Instance.InvokeMethod("CloseAllPanels");
-					Cannons.CannonManager.FlushCacheCaptainLevelTree();
 				}
-				// Cleanup and the MainMenu load run in the fade-out callback, with a fade of 0.
-				MovieManager.Get().FadeOut(() =>
-				{
-					FadeComponentFast.Hide();
-					SequencesComponent.FinishAll(null);
-					if(CongratulationsHolosSessionsComponent.Instance != null)
-						CongratulationsHolosSessionsComponent.Instance.OpenWithDelay();
-					if (BattleSitePanelComponent.Instance != null)
-						BattleSitePanelComponent.Instance.RefreshPanel();
-					World.LoadLevel("MainMenu");
-				}, 0f);
+				// Then the MainMenu loads.
+				World.LoadLevel("MainMenu");
 			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void ShowBanPopup(string msg, Action<bool> action)
 		{
-			// The popup is shown inside an OCCUPIED sequence. After the answer, the lobby is left
-			// before the caller's action runs. A FREE sequence then re-enables the link popup.
-			SequencesComponent.Begin(SequencesComponent.ActionBlock.OCCUPIED, null, delegate()
+			// After the answer, the lobby is left before the caller's action runs.
+			AskConfirmationPopup(msg, null, confirm =>
 			{
-				HudComponent hudComponent = HudComponent.Get();
-				hudComponent.AskConfirmationPopup(msg, null, confirm =>
-				{
-					QuitMultiplayerLobby();
-					action(confirm);
-					SequencesComponent.Begin(SequencesComponent.ActionBlock.FREE, null, delegate()
-					{
-						HudComponent.Get().EnableLinkPopup();
-					});
-				});
+				QuitMultiplayerLobby();
+				action(confirm);
 			});
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ShowUpdatePopup(string type, Action<bool> action)
 		{
-			HudComponent hudComponent = HudComponent.Get();
 			// The lobby is left before the caller's action runs.
-			hudComponent.AskConfirmationPopup("CinkPopup_SALE1", null, confirm =>
+			AskConfirmationPopup("CinkPopup_SALE1", null, confirm =>
 			{
 				QuitMultiplayerLobby();
 				action(confirm);
@@ -1297,56 +1208,6 @@ namespace Game
 		public void NativeLaunchGame()
 		{
 			launchGameRetryCount = 0;
-			// Everything is inside a catch-all. Any failure, including a missing configuration
-			// group, silently skips the navigation update and the interstitial.
-			try
-			{
-				ProjectComponent project = GameObject.GetComponent<ProjectComponent>();
-				ConfigurationGroup config = Configuration.GetConfigurationGroup(ConfigurationType.SAFE_CONFIG);
-				// Any step of campaign/levels/<current level>/showInterstitial may be missing; a
-				// missing step gives showInterstitial false.
-				ConfigurationValue value = config.GetValue("campaign");
-				ConfigurationGroup campaignConfig = value == null ? null : value.AsGroup();
-				ConfigurationValue levelsValue = campaignConfig == null ? null : campaignConfig.GetValue("levels");
-				ConfigurationGroup levels = levelsValue == null ? null : levelsValue.AsGroup();
-				ConfigurationValue levelValue = levels == null ? null : levels.GetValue(System.IO.Path.GetFileNameWithoutExtension(World.CurrentLevelPath));
-				ConfigurationGroup level = levelValue == null ? null : levelValue.AsGroup();
-				ConfigurationValue interstitialValue = level == null ? null : level.GetValue("showInterstitial");
-				bool showInterstitial = interstitialValue == null ? false : interstitialValue.AsBool();
-				// Stored count of local multiplayer games, 0 when absent.
-				int launchCount = StartGameFinisherComponent.Instance.GetStorageAsInt(CustomStorageType.LOCAL, Storage.LOCAL_MULTIPLAYER_GAMEPLAY_COUNT, 0);
-				// The navigation state is pushed only when the instance exists, a navigation level
-				// is found and an update is wanted.
-				if (AppStateComponent.Instance != null && AppStateComponent.TryGetNavigationLevel(out string navigationLevelName))
-				{
-					if (AppStateComponent.Instance.ShouldUpdateNavigationState)
-					{
-						AppStateUpdateInfo appStateUpdateInfo = new AppStateUpdateInfo();
-						AppStateNavigationInfo navigationInfo = AppStateComponent.DefaultNavigationInfo;
-						appStateUpdateInfo.Name = AppStateNames.NAV;
-						navigationInfo.Screen = navigationLevelName;
-						appStateUpdateInfo.Info = navigationInfo;
-						AppStateComponent.Instance.UpdateState(appStateUpdateInfo);
-					}
-				}
-				// launchCount > 0 means the interstitial never shows before the first counted
-				// multiplayer game.
-				if (showInterstitial && launchCount > 0)
-				{
-					SequencesComponent.Begin(SequencesComponent.ActionBlock.LOADING_LOCKED, null, delegate()
-					{
-						Game.Analytics.AnalyticsManager.GetInstance().InterstitialImpression(Game.Analytics.AdsProvider.IXTAREX, 1, BiteEventsFormatHelper.IXTAREX_INTERSTITIAL_MULTIPLAYER_DISPLAY, BiteEventsFormatHelper.IXTAREX_INTERSTITIAL_MULTIPLAYER_CANCEL, () =>
-						{
-							// The impression callback cancels the LOADING_LOCKED sequence opened
-							// above.
-							SequencesComponent.Cancel(SequencesComponent.ActionBlock.LOADING_LOCKED);
-						});
-						Game.Analytics.AnalyticsManager.GetInstance().ShowInterstitial(Game.Analytics.AdsProvider.IXTAREX);
-					});
-				}
-			}
-			catch
-			{ }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

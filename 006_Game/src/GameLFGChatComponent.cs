@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.OnlinePlatform;
 
@@ -162,6 +164,22 @@ namespace Game {
             this.LobbyState = (UserLobbyState)int.Parse(playerData["lobby_state"].ToString());
             this.IsProcessed = false;
         }
+
+        /// <summary>
+        /// A member of a lobby room: the same keys read from its attributes, each one optional
+        /// (the name falls back to the credential's username).
+        /// </summary>
+        public LobbyPlayerInfo(RoomUser member) {
+            this.PlayerCredential = member.Credential;
+            this.PlayerName = (string)(member["player_name"] as Newtonsoft.Json.Linq.JToken) ?? member.Credential.Username;
+            this.SelectedHeroId = (string)(member["selected_hero_id"] as Newtonsoft.Json.Linq.JToken);
+            this.SelectedHeroStar = (int?)(member["selected_hero_star"] as Newtonsoft.Json.Linq.JToken) ?? 1;
+            this.SelectedHeroLevel = (int?)(member["selected_hero_level"] as Newtonsoft.Json.Linq.JToken) ?? 1;
+            this.AvatarHeroId = (string)(member["avatar_hero_id"] as Newtonsoft.Json.Linq.JToken);
+            this.TeamName = (string)(member["team_name"] as Newtonsoft.Json.Linq.JToken);
+            this.LobbyState = (UserLobbyState)((int?)(member["lobby_state"] as Newtonsoft.Json.Linq.JToken) ?? 0);
+            this.IsProcessed = false;
+        }
     }
 
     public class LobbyRoomInfo {
@@ -202,6 +220,43 @@ namespace Game {
         /// <summary>
         /// As with players, a missing key or non-integer count throws rather than defaulting.
         /// </summary>
+        /// <summary>
+        /// The room's players by credential.
+        /// </summary>
+        public Dictionary<Credential, LobbyPlayerInfo> PlayerInfos { get; } = new Dictionary<Credential, LobbyPlayerInfo>();
+
+        /// <summary>
+        /// Every player of the room has entered it (host or guest).
+        /// </summary>
+        public bool AllReady {
+            get { return PlayerInfos.Values.All(p => p.LobbyState != UserLobbyState.None); }
+        }
+
+        /// <summary>
+        /// The players in the room now, and the room's capacity that a match needs.
+        /// </summary>
+        public int PlayerCountInLobby {
+            get { return this.memberCount; }
+        }
+
+        public int PlayerCountRequired {
+            get { return this.capacity; }
+        }
+
+        /// <summary>
+        /// A lobby room as the lobby service describes it, with its members' lobby infos.
+        /// </summary>
+        public LobbyRoomInfo(Room room) {
+            this.RoomOwner = room.Owner?.Credential ?? default(Credential);
+            this.RoomId = room.Id;
+            this.Capacity = room.Capacity;
+            this.MemberCount = room.MemberCount;
+            foreach (RoomUser member in room.Members) {
+                LobbyPlayerInfo info = new LobbyPlayerInfo(member);
+                this.PlayerInfos[info.PlayerCredential] = info;
+            }
+        }
+
         public LobbyRoomInfo(Newtonsoft.Json.Linq.JObject roomData) {
             this.RoomOwner = new Credential(roomData["owner_id"].ToString());
             this.RoomId = roomData["room_id"].ToString();

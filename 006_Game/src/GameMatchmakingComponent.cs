@@ -153,7 +153,7 @@ namespace Game
 
         private void Server_ConnectionAdded(object sender, Connection e)
         {
-            GameClientComponent client = e.GetComponent<GameClientComponent>();
+            GameClientComponent client = ClientOf(e);
             if (client != null)
             {
                 client.GameMatchmaking = this;
@@ -162,7 +162,7 @@ namespace Game
 
         private void Server_ConnectionClosed(object sender, Connection e)
         {
-            GameClientComponent client = e.GetComponent<GameClientComponent>();
+            GameClientComponent client = ClientOf(e);
             if (client != null)
             {
                 client.GameMatchmaking = null;
@@ -190,6 +190,111 @@ namespace Game
 
         public override void OnStop()
         {
+        }
+
+        /// <summary>
+        /// The client component of the world whose session belongs to the connection's player.
+        /// </summary>
+        private GameClientComponent ClientOf(Connection connection)
+        {
+            foreach (GameClientComponent client in World.Root.GetComponentsInChildren<GameClientComponent>(true))
+            {
+                if (client.Authentication?.Session != null && client.Authentication.Session.FedId.Equals(connection.FedId))
+                    return client;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Reads the players-per-second distribution: "count:rate" pairs separated by ',' or ';'
+        /// (e.g. "1:0.5,2:0.25"); a malformed pair is skipped.
+        /// </summary>
+        private static Dictionary<int, float> ConvertStringToDictionary(string text)
+        {
+            Dictionary<int, float> result = new Dictionary<int, float>();
+            if (string.IsNullOrEmpty(text))
+                return result;
+            foreach (string pair in text.Split(new[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = pair.Split(':');
+                if (parts.Length == 2
+                    && int.TryParse(parts[0].Trim(), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out int count)
+                    && float.TryParse(parts[1].Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float rate))
+                {
+                    result[count] = rate;
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Resets the matchmaking of the player: lobby updates stopped, no lobby state or room,
+        /// the search time counted from now.
+        /// </summary>
+        public void InitMatchmaking()
+        {
+            if (updateLobbyCancellationTokenSource != null)
+                updateLobbyCancellationTokenSource.Cancel();
+            this.currentLobbyState = MultiplayerLobbyState.None;
+            this.CurrentLobbyRoomInfo = null;
+            this.multiplayerGameInfoSent = false;
+            this.matchmakingStartedTime = DateTime.UtcNow;
+        }
+
+        /// <summary>
+        /// The match starts: the lobby updates stop, the time the search took is kept and the
+        /// lobby is loading the game.
+        /// </summary>
+        public void OnStartMatch()
+        {
+            if (updateLobbyCancellationTokenSource != null)
+                updateLobbyCancellationTokenSource.Cancel();
+            this.LastMatchmakingTime = DateTime.UtcNow - this.matchmakingStartedTime;
+            this.currentLobbyState = MultiplayerLobbyState.StartGameLoading;
+        }
+
+        /// <summary>
+        /// Tells the match server the champion the player picked for the MOBA match.
+        /// </summary>
+        public void NativeSetMobaChampion(int uniqueId, string heroId)
+        {
+            JObject req = new JObject();
+            req["uniqueId"] = uniqueId;
+            req["heroId"] = heroId;
+            _ = MultiplayerComponent.Get()?.SendRequestAsync(req, "setMobaChampion");
+        }
+
+        /// <summary>
+        /// Asks the lobby for its info over the link as long as the lobby is searching or waiting
+        /// (every GetLobbyInfoRecurringDelay, one second if unset), raising OnLobbyInfoUpdated and,
+        /// when the reply holds the room, the room's player events.
+        /// </summary>
+        private async void StartUpdateLobbyInfoRoutine(ClientLink link, CancellationToken ct)
+        {
+            TimeSpan delay = getLobbyInfoRecurringDelay > TimeSpan.Zero ? getLobbyInfoRecurringDelay : TimeSpan.FromSeconds(1);
+            while (!ct.IsCancellationRequested && ShouldUpdateLobby)
+            {
+                try
+                {
+                    JObject info = await link.Connection.SendRequestAsync("getLobbyInfo", currentTeamRoomInfo ?? new JObject(), ct);
+                    if (info != null)
+                    {
+                        OnLobbyInfoUpdated?.Invoke(this, info);
+                        if (info["room"] is JObject room)
+                            DispatchAnubisLobbyUpdatedEvent(new Room(room));
+                    }
+                    await System.Threading.Tasks.Task.Delay(delay, ct);
+                }
+                catch (OperationCanceledException)
+                {
+                    return;
+                }
+                catch (Exception e)
+                {
+                    Log.Warning("Lobby info update failed: " + e.Message);
+                    return;
+                }
+            }
         }
 
         #region LOBBY GETTERS
@@ -317,7 +422,7 @@ namespace Game
                     LobbyPlayerInfo lpiNew = lriNew.PlayerInfos.GetValueOrDefault(cred);
                     if (lpiNew == null)
                     { // removed
-                        LobbyPlayerRemoved?.Invoke(this, lpiOld.Credential);
+                        LobbyPlayerRemoved?.Invoke(this, lpiOld.PlayerCredential);
                     }
                 }
             }

@@ -17,6 +17,8 @@ namespace Game
         private object _room;
         private Difficulty _multiplayerDifficulty;
         private Ixtarex.OnlinePlatform.Credential _friendFedId;
+        private DateTime? _acceptDateUTC;
+        private GroupPlayTeamSystem.InvitationType _invitationType;
 
         public GameMode GameMode
         {
@@ -54,6 +56,23 @@ namespace Game
             set
             {
                 _friendFedId = value;
+            }
+        }
+        /// <summary>
+        /// When the invite was accepted (server time), and whether it was sent or received.
+        /// </summary>
+        public DateTime? AcceptDateUTC
+        {
+            set
+            {
+                _acceptDateUTC = value;
+            }
+        }
+        public GroupPlayTeamSystem.InvitationType InvitationType
+        {
+            set
+            {
+                _invitationType = value;
             }
         }
     }

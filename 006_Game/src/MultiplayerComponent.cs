@@ -672,6 +672,31 @@ namespace Game
             return GameClientComponent.Get().CurrentClientLink.Connection.SendRequestAsync(action, data, ct);
         }
 
+        /// <summary>
+        /// Joins the match room of that id for the mode and difficulty through the match server
+        /// and answers its reply.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public System.Threading.Tasks.Task<JObject> JoinRoom(string roomId, GameMode gameMode, Difficulty difficulty)
+        {
+            JObject req = new JObject();
+            req["roomId"] = roomId;
+            req["gameMode"] = (int)gameMode;
+            req["difficulty"] = (int)difficulty;
+            return SendRequestAsync(req, "joinRoom");
+        }
+
+        /// <summary>
+        /// Tells the match server the hero the player's avatar shows in the MOBA lobby.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void NativeSetMobaAvatarHero(string heroId)
+        {
+            JObject req = new JObject();
+            req["heroId"] = heroId;
+            _ = SendRequestAsync(req, "setMobaAvatarHero");
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {

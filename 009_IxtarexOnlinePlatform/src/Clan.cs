@@ -28,6 +28,14 @@ namespace Ixtarex.OnlinePlatform
         [JsonProperty(PropertyName = "score")]
         public int? Score { get; private set; }
 
+        [JsonProperty(PropertyName = "clanType")]
+        private Newtonsoft.Json.Linq.JToken clanType;
+
+        /// <summary>
+        /// The clan's type (ClanType.Group, Clan or GUILDWAR); null when the service sent none.
+        /// </summary>
+        public ClanType Type { get { return ClanType.Of(clanType); } }
+
         [JsonProperty(PropertyName = "clanAvatarUrl")]
         public string AvatarUrl { get; private set; }
     }

@@ -13,6 +13,7 @@ namespace Ixtarex.OnlinePlatform {
         /// </summary>
         public static ClanType Group;
         public static ClanType Clan;
+        public static ClanType GUILDWAR;
 
         [JsonProperty(PropertyName = "type")]
         public string Type {
@@ -25,6 +26,27 @@ namespace Ixtarex.OnlinePlatform {
         static ClanType() {
             Group = new ClanType("group");
             Clan = new ClanType("clan");
+            GUILDWAR = new ClanType("guildwar");
+        }
+
+        /// <summary>
+        /// The static instance a clan's clanType names: its "type" (an object, or that object as
+        /// JSON text, as a form field sends it) or the bare type name; null when none matches.
+        /// </summary>
+        internal static ClanType Of(JToken token) {
+            if (token == null || token.Type == JTokenType.Null) {
+                return null;
+            }
+            string name = token.Type == JTokenType.Object ? (string)token["type"] : (string)token;
+            if (name != null && name.TrimStart().StartsWith("{")) {
+                name = (string)JObject.Parse(name)["type"];
+            }
+            foreach (ClanType type in new[] { Group, Clan, GUILDWAR }) {
+                if (type.Type == name) {
+                    return type;
+                }
+            }
+            return null;
         }
 
         private ClanType(string type) {

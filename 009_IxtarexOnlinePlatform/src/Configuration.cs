@@ -31,6 +31,7 @@ namespace Ixtarex.OnlinePlatform
 			// Throws if eveConfig is not JSON with an object at the root.
 			config = JObject.Parse(eveConfig);
 			Status = ReadStatus(config);
+			latest = this;
 		}
 
 		public JObject Config

@@ -371,6 +371,10 @@ namespace Ixtarex.OnlinePlatform
 
 		public object this[string key]
 		{
+			get
+			{
+				return json[key];
+			}
 			set
 			{
 				json[key] = JToken.FromObject(value);

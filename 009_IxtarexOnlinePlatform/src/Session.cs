@@ -109,6 +109,13 @@ namespace Ixtarex.OnlinePlatform {
             set { accesstokens = value; }
         }
         /// <summary>
+        /// Drops the access tokens whose request failed or was cancelled; lookups skip them, so
+        /// the next one asks again.
+        /// </summary>
+        public void UpdateCache() {
+            accesstokens.RemoveWhere(x => x.AccessToken.IsFaulted || x.AccessToken.IsCanceled);
+        }
+        /// <summary>
         /// No Equals or GetHashCode override, so the set compares records by reference, and two
         /// records with the same scopes are both kept.
         /// </summary>
