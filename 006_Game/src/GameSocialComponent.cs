@@ -310,9 +310,9 @@ namespace Game
             var requestObject = new SocialRequestObject
             {
                 request_owner_type = requesterCredential.Value.CredentialType,
-                request_owner_user_id = requesterCredential.Value.FedId,
+                request_owner_user_id = requesterCredential.Value.Username,
                 receiver_type = targetCredential.CredentialType,
-                receiver_user_id = targetCredential.FedId,
+                receiver_user_id = targetCredential.Username,
                 connection_type = connectionType,
             };
 
@@ -506,9 +506,9 @@ namespace Game
             var requestObject = new SocialRequestObject
             {
                 request_owner_type = requesterCredential.Value.CredentialType,
-                request_owner_user_id = requesterCredential.Value.FedId,
+                request_owner_user_id = requesterCredential.Value.Username,
                 receiver_type = targetCredential.CredentialType,
-                receiver_user_id = targetCredential.FedId,
+                receiver_user_id = targetCredential.Username,
                 connection_type = connectionType,                
             };
 
@@ -600,7 +600,7 @@ namespace Game
             }
             return responseObject;
         }
-        public void MakeChoiceOnPendingRequest(RequestOperation op, string requestId, Action<SocialRequestResponse> callback = null)
+        public void MakeChoiceOnPendingRequest(SocialApi.RequestOperation op, string requestId, Action<SocialRequestResponse> callback = null)
         {
             var ct = SetupCall();
             // This call does not go through TryCall. The task is kept in currentAsyncHandle with
@@ -663,7 +663,7 @@ namespace Game
         /// Confirms or rejects a received request. Only display text on failure is reported; the
         /// request itself is never returned.
         /// </summary>
-        async Task<SocialRequestResponse> CallMakeChoiceOnPendingRequestAsync(CancellationToken ct, RequestOperation op, string requestId, Action<SocialRequestResponse> callback = null)
+        async Task<SocialRequestResponse> CallMakeChoiceOnPendingRequestAsync(CancellationToken ct, SocialApi.RequestOperation op, string requestId, Action<SocialRequestResponse> callback = null)
         {
             var responseObject = new SocialRequestResponse();
 

@@ -258,7 +258,7 @@ namespace Game
 		public SocialDataObject(SocialConnection connection)
 		{
 			this.Type = SocialConnectionType.Friend;
-			this.Subtype = connection.Subtype;
+			this.Subtype = (SocialConnectionSubtype)connection.Subtype;
 
 			if (connection.ConnectionPrimarySearchString != null)
 				this.Name = connection.ConnectionPrimarySearchString;
@@ -301,7 +301,7 @@ namespace Game
 				long time = 0;
 				// A timestamp that will not parse falls back to the current UTC time. LastLogin is
 				// therefore never default here, and a later UpdateData will always copy it.
-				this.LastLogin = long.TryParse(connection.Attributes["LastLogin"], out time) ? Tools.TimestampToDate(time) : DateTime.UtcNow;
+				this.LastLogin = long.TryParse(connection.Attributes["LastLogin"], out time) ? DateTimeOffset.FromUnixTimeSeconds(time).UtcDateTime : DateTime.UtcNow;
 			}
 		}
 

@@ -71,6 +71,18 @@ namespace Ixtarex.OnlinePlatform
         public CredentialType From { [MethodImpl(MethodImplOptions.NoInlining)] get { return from; } }
 
         /// <summary>
+        /// The game's kind of this connection (the game's subtype number), its searchable
+        /// primary name and the attributes the game stored on it (Avatar, Level, scores, FedId,
+        /// LastLogin...); the attributes are null when the service sent none.
+        /// </summary>
+        [JsonProperty(PropertyName = "subtype")]
+        public int Subtype { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        [JsonProperty(PropertyName = "primary_search_string")]
+        public string ConnectionPrimarySearchString { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        [JsonProperty(PropertyName = "attributes")]
+        public Dictionary<string, string> Attributes { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        /// <summary>
         /// From is computed once here, from credential's value at construction time. Later
         /// assignments to Credential do not update it.
         /// </summary>

@@ -42,10 +42,36 @@ namespace Ixtarex.OnlinePlatform
             public SocialConnection Recipient { [MethodImpl(MethodImplOptions.NoInlining)] internal set; [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
             /// <summary>
-            /// Internal, so outside this assembly only the deserializer creates instances.
+            /// The form of a request being sent: who asks (owner), whom (receiver), for which
+            /// connection type, with the game's extra data; sub_status tells how far a sent invite
+            /// has gone ("confirming", "waiting_for_result", ...).
+            /// </summary>
+            [JsonProperty(PropertyName = "request_owner_type", NullValueHandling = NullValueHandling.Ignore)]
+            public CredentialType? request_owner_type { get; set; }
+
+            [JsonProperty(PropertyName = "request_owner_user_id", NullValueHandling = NullValueHandling.Ignore)]
+            public string request_owner_user_id { get; set; }
+
+            [JsonProperty(PropertyName = "receiver_type", NullValueHandling = NullValueHandling.Ignore)]
+            public CredentialType? receiver_type { get; set; }
+
+            [JsonProperty(PropertyName = "receiver_user_id", NullValueHandling = NullValueHandling.Ignore)]
+            public string receiver_user_id { get; set; }
+
+            [JsonProperty(PropertyName = "connection_type", NullValueHandling = NullValueHandling.Ignore)]
+            public string connection_type { get; set; }
+
+            [JsonProperty(PropertyName = "extra_data", NullValueHandling = NullValueHandling.Ignore)]
+            public System.Collections.Generic.Dictionary<string, string> extra_data { get; set; }
+
+            [JsonProperty(PropertyName = "sub_status", NullValueHandling = NullValueHandling.Ignore)]
+            public string sub_status { get; set; }
+
+            /// <summary>
+            /// Made by the deserializer for a received request, by the game for one it sends.
             /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
-            internal SocialRequestObject() { }
+            public SocialRequestObject() { }
         }
 
 }

@@ -21,7 +21,7 @@ namespace Ixtarex.OnlinePlatform
 	/// invite other players and block them and finally alert them when
 	/// user come online
 	/// ------------------------------------------------------------------
-	public class SocialService : Service
+	public partial class SocialService : Service
 	{
         /// --------------------------------------------------------------
         /// Name:
