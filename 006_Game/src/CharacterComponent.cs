@@ -435,10 +435,6 @@ namespace Game
         {
             set
             {
-                if (KDWrapper != null)
-                {
-                    KDWrapper.CanSpreadOut = value;
-                }
             }
         }
 
@@ -606,6 +602,36 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Hands the forced-movement flags (pushed, pulled, moved) to the synchronization.
+        /// </summary>
+        void UpdateForceMovementState()
+        {
+            SendProperties(
+                new KeyValuePair<string, object>("IsBeingPushed", isBeingPushed),
+                new KeyValuePair<string, object>("IsBeingPulled", isBeingPulled),
+                new KeyValuePair<string, object>("IsBeingMoved", isBeingMoved)
+            );
+        }
+
+        /// <summary>
+        /// Sets each named property of the character that can be set to its value and notifies its
+        /// change, so that the synchronization sends it; a name the character has no settable
+        /// property for is skipped.
+        /// </summary>
+        void SendProperties(params KeyValuePair<string, object>[] properties)
+        {
+            foreach (KeyValuePair<string, object> property in properties)
+            {
+                System.Reflection.PropertyInfo info = GetType().GetProperty(property.Key);
+                if (info != null && info.CanWrite && (property.Value == null || info.PropertyType.IsInstanceOfType(property.Value)))
+                {
+                    info.SetValue(this, property.Value);
+                    OnPropertChanged(property.Key);
+                }
+            }
+        }
+
         bool isBeingFollowed;
         [Browsable(false), TemplateIgnore(true)]
         public bool IsBeingFollowed
@@ -763,7 +789,7 @@ namespace Game
 
         public bool IsSlave
         {
-            get { return updateRateRegulator != null && updateRateRegulator.Role == RemoteAuthority.Slave; }
+            get { return updateRateRegulator != null && !IsOwner; }
         }
         
         public bool IsOwner
@@ -948,6 +974,28 @@ namespace Game
                     );
                 }
             }
+        }
+
+        /// <summary>
+        /// The index in lanes of the lane whose object is nearest to the position, -1 when there is
+        /// no lane.
+        /// </summary>
+        int FindBestLaneIndex(Vector3 position)
+        {
+            int best = -1;
+            float bestDistanceSq = float.MaxValue;
+            for (int i = 0; i < lanes.Length; i++)
+            {
+                if (lanes[i] == null)
+                    continue;
+                float distanceSq = (lanes[i].GameObject.WorldPosition - position).LengthSq;
+                if (distanceSq < bestDistanceSq)
+                {
+                    bestDistanceSq = distanceSq;
+                    best = i;
+                }
+            }
+            return best;
         }
 
         float moveSpeed;
@@ -1152,14 +1200,6 @@ namespace Game
                         currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
                         goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.CurrentClipLength);
                     }
-                    else
-                    {
-                        if (currentGoToMarker.GUIDComponent.GetLifeTime() == null)
-                        {
-                            currentGoToMarker.GUIDComponent.NetworkInstantiate();
-                            currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
-                        }
-                    }
 
                     currentGoToMarker = null;
                     goToMarkerAnimator = null;
@@ -1211,6 +1251,28 @@ namespace Game
         CharacterStateMachine stateMachine;
 
         [TemplateIgnore(true)]
+        CharacterMode characterMode;
+        /// <summary>
+        /// Stunned puts the character's state machine in its stunned state; Normal takes it back to
+        /// its default state.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public CharacterMode CharacterMode
+        {
+            get { return characterMode; }
+            set
+            {
+                characterMode = value;
+                if (stateMachine != null)
+                {
+                    if (value == CharacterMode.Stunned)
+                        stateMachine.ChangeState<Game.Character.StunnedState>();
+                    else
+                        stateMachine.Reset();
+                }
+            }
+        }
+
         internal CharacterStateMachine StateMachine
         {
             get { return stateMachine; }
@@ -1419,6 +1481,22 @@ namespace Game
             set { lastDamageInflictor = value; }
         }
 
+        /// <summary>
+        /// The character whose damage the character last received, or null.
+        /// </summary>
+        public ITargetable Attacker
+        {
+            get { return lastDamageInflictor != null ? lastDamageInflictor.GetComponent<CharacterComponent>() : null; }
+        }
+
+        void Health_DamageReceivedEvent(object sender, DamageReceivedEventArgs e)
+        {
+            if (e.Inflictor != null)
+            {
+                lastDamageInflictor = e.Inflictor;
+            }
+        }
+
         [Browsable(false), TemplateIgnore(true)]
         public bool PVECharacter
         {
@@ -1575,7 +1653,7 @@ namespace Game
         {
             if (SkillManager != null)
             {
-                SkillManager.PlayerStatusChanged(Experience.Level, Stats.EquippedGear);
+                SkillManager.PlayerStatusChanged(Stats.ZeroBasedLevel, Stats.EquippedGear);
             }
         }
         #endregion
@@ -1632,9 +1710,24 @@ namespace Game
         private ITargetable target;
         private ITargetable targetPickedLastFrame;
 
+        string additionalSkillsMask;
+
+        /// <summary>
+        /// The additional skill set the character's skills are switched to (null: none).
+        /// </summary>
+        public string AdditionalSkillsMask
+        {
+            get { return additionalSkillsMask; }
+        }
+
+        void SetAdditionalSkillsMask(string mask)
+        {
+            additionalSkillsMask = mask;
+        }
+
         void AdditionalSkillSetChangedEvent(object sender, EventArgs e)
         {
-            SetAdditionalSkillsMask(skillManager.AdditionalSkillSetMask);
+            SetAdditionalSkillsMask(skillManager.AdditionalSkillSet);
         }
 
         MainCharacterControlsComponent mainCharacterControls;
@@ -1694,6 +1787,10 @@ namespace Game
 
         public override void OnStart()
         {
+            if (health != null)
+            {
+                health.DamageReceivedEvent += Health_DamageReceivedEvent;
+            }
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
         }
 
@@ -1716,7 +1813,7 @@ namespace Game
             }
 
             multiplayer.InitialSynchronizationRequested += Multiplayer_InitialSynchronizationRequested;
-            characterCombo?.OnFirstFrame();
+            characterCombo?.EnableCharacterCombo();
         }
 
         /// <summary>
@@ -1782,7 +1879,7 @@ namespace Game
 
         public void SetInitialSynchronizationProperty(InitialPropertiesValue info)
         {
-            SetSynchronizationProperties(
+            SendProperties(
                 new KeyValuePair<string, object>("BuffsInitialState", info),
                 new KeyValuePair<string, object>("MaxHealth", Health.Max),
                 new KeyValuePair<string, object>("MoveSpeed", MoveSpeed),
@@ -1914,6 +2011,40 @@ namespace Game
             Buff.BroadcastAddBuffToInstance(buffName, buffData.DefaultDuration, GameObject);
         }
 
+        /// <summary>
+        /// Draws the MOBA vision range and, on the server, the character's position when those
+        /// diagnostics are on.
+        /// </summary>
+        void UpdateMobaDebugDisplay()
+        {
+            if (displayMobaVisionRange)
+            {
+                DrawDebug.DrawCircle(Position, mobaVisionRange, Color.White);
+            }
+            if (displayMobaServerPosition && _applicationRole.IsMultiplayerServer)
+            {
+                DrawDebug.DrawPoint(Position, Color.White);
+            }
+        }
+
+        /// <summary>
+        /// Finishes the setup of the character's Morpheme culler once the character is spawned;
+        /// a character without one has nothing to check.
+        /// </summary>
+        void CheckCuller()
+        {
+            MorphemeCullerComponent culler = GameObject.GetComponent<MorphemeCullerComponent>();
+            if (culler == null)
+            {
+                hasCuller = false;
+            }
+            else if (IsSpawned)
+            {
+                culler.FinishInitialize();
+                hasCuller = false;
+            }
+        }
+
         public override void OnUpdate()
         {
             if (hasCuller)
@@ -1999,6 +2130,20 @@ namespace Game
         public bool CanUseSkill(SkillComponent skill)
         {
             return (stateMachine == null || stateMachine.CanUseSkill(skill)) && (stateFlags == null || stateFlags.CanUseSkill(skill));
+        }
+
+        /// <summary>
+        /// The objects the character's visibility provider sees for its faction (none without a
+        /// provider).
+        /// </summary>
+        internal IEnumerable<IFactionVisible> VisibleCharacterFactions
+        {
+            get
+            {
+                return visibilityProvider != null
+                    ? visibilityProvider.NearbyCharacters(faction).Cast<IFactionVisible>()
+                    : Enumerable.Empty<IFactionVisible>();
+            }
         }
 
         public bool CanMove { get; }
@@ -2193,18 +2338,18 @@ namespace Game
         public void ReviveCharacter(Vector3 initialPosition)
         {
             Enabled = true;
+            Position = initialPosition;
             Health.ReviveServerSideChecks();
+            revive?.Invoke(this, EventArgs.Empty);
         }
         #endregion
 
         public void UnregisterMorpheme()
         {
-            Morpheme.UnregisterCharacterController();
         }
 
         public void RegisterMorpheme()
         {
-            Morpheme.RegisterCharacterController();
         }
 
         public void RotateCharacterHorizontally(Angle horizontalAngle)
@@ -2253,26 +2398,6 @@ namespace Game
         {
             get
             {
-                if (Animator != null)
-                {
-                    MorphemeBundleBase bundle = Animator.CurrentBundle;
-                    if (bundle != null)
-                    {
-                        MorphemeAsset asset = bundle.FindAsset(Animator.CurrentAssetId);
-                        if (asset != null)
-                        {
-                            if (Animator.IsNetworkRagdoll)
-                            {
-                                return false;
-                            }
-                            else
-                            {
-                                return asset.HasTag("pattern_locomotion");
-                            }
-                        }
-                    }
-                }
-
                 return false;
             }
         }
@@ -2350,12 +2475,10 @@ namespace Game
 
             if (targetPickedLastFrame != null)
             {
-                targetPickedLastFrame.SetPendingState(false, CharacterStateType.Ignored);
                 targetPickedLastFrame = null;
             }
             if (newTarget != null)
             {
-                newTarget.SetPendingState(true, CharacterStateType.Ignored);
                 targetPickedLastFrame = newTarget;
             }
         }

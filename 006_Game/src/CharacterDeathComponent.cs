@@ -101,9 +101,38 @@ namespace Game
 
         private List<string> previousShaders = new List<string>();
 
+        /// <summary>
+        /// The character whose hit killed this one (null while it lives, or when no character
+        /// killed it) and whether it is dying: kept from the character's death, cleared when it is
+        /// revived.
+        /// </summary>
+        public CharacterComponent DeathAttacker { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        public bool IsDying { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            IsDying = true;
+            DeathAttacker = e.Inflictor != null ? e.Inflictor.GetComponent<CharacterComponent>() : null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Character_ReviveEvent(object sender, EventArgs e)
+        {
+            IsDying = false;
+            DeathAttacker = null;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            CharacterComponent character = GameObject.GetComponent<CharacterComponent>();
+            if (character != null && character.Health != null)
+            {
+                character.Health.DeathEvent += Health_DeathEvent;
+                character.ReviveEvent += Character_ReviveEvent;
+            }
+
             // Fade needs no setup here; the other modes need none at start either.
             if (mode == DeathMode.Fade)
                 return;

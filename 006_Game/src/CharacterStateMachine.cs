@@ -79,6 +79,17 @@ namespace Game
 		}
 
 		/// <summary>
+		/// Puts the character in its state of type T at once (the state change event is raised);
+		/// nothing happens when the character has no such state.
+		/// </summary>
+		public void ChangeState<T>() where T : CharacterState
+		{
+			CharacterState state = possibleStates.Find(s => s is T);
+			if (state != null)
+				CurrentState = state;
+		}
+
+		/// <summary>
 		/// True while a skill's recovery animation plays; the skill clears it when the recovery ends.
 		/// </summary>
 		public bool IsRecovering { get; private set; }

@@ -345,7 +345,7 @@ namespace Game
                     {
                         // A player character the main character manager no longer knows is dropped
                         // instead of respawned.
-                        if (charInfo.Type == CharacterType.Player && MainCharacterManager.GetCharacter(charInfo.CharacterId) == null)
+                        if (charInfo.Type == CharacterType.Champion && MainCharacterManager.GetCharacter(charInfo.HeroID) == null)
                         {
                             // Player character was disconnected
                             charactersToRevive.RemoveAt(i);
@@ -353,7 +353,7 @@ namespace Game
                         }
 
                         CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(
-                            charInfo.ID, charInfo.CharacterId, charInfo.SpawnPosition, charInfo.SpawnRotation, charInfo.Level, charInfo.AttributeModifiers
+                            charInfo.HeroID, charInfo.HeroID, charInfo.SpawnPosition, charInfo.SpawnRotation, charInfo.ZeroBasedLevel, charInfo.AttributeModifiers
                         );
 
                         // A revived character starts with attacks, speed and movement disabled and
@@ -361,7 +361,7 @@ namespace Game
                         character.DisesAttackAndSpeed = true;
                         character.CharacterMovementComponent.DisableMovement = true;
                         // grid comes from OnStart, so a scene without a GridComponent fails here.
-                        character.OverridePosition(grid.WrapPositionOnPath(charInfo.SpawnPosition));
+                        character.Position = grid.WrapPositionOnPath(charInfo.SpawnPosition);
 
                         charactersToRevive.RemoveAt(i);
                     }
@@ -379,7 +379,7 @@ namespace Game
             {
                 foreach (IFactionVisible gameObjectVisibleComp in charInList.VisibleCharacterFactions)
                 {
-                    if (gameObjectVisibleComp.FactionsVisibleBelonging == this)
+                    if (gameObjectVisibleComp.Faction == this)
                     {
                         objectsVisibleByTheFaction.Add(gameObjectVisibleComp);
                     }

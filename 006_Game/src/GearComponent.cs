@@ -16,6 +16,11 @@ namespace Game
     internal class GearComponent : Ixtarex.Engine.Component, IStatModifier, IFastAccess
     {
         private List<GearInstance> gear;
+
+        /// <summary>
+        /// The gear instances the stats were computed from (null before Init).
+        /// </summary>
+        public List<GearInstance> Gear => this.gear;
         private EventHandler _statModifierChanged;
         private GearDataComponent gearData;
         private static Dictionary<FastTokenKey, int> __FastAccessMap;

@@ -302,6 +302,17 @@ namespace Game
 			healthChanged?.Invoke(this, new HealthChangedEventArgs(amount, previous));
 		}
 
+		/// <summary>
+		/// Brings the character back on the server: a dead one gets its full health again, and it
+		/// counts as alive on the server.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal void ReviveServerSideChecks() {
+			if (!Alive)
+				RestoreToFullHealth();
+			IsAliveOnServer = true;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ApplyDamage(Damage damage) {
 			// The dead and the invulnerable take no damage.

@@ -24,28 +24,23 @@ namespace Game
 
         protected override void ActivateEffect(CharacterComponent champion)
         {
-            float maxHp = champion.CurrentStatsInstance.Health.Value;
+            float maxHp = champion.Health.Max;
             // HealthAmount is a fraction of max health. For example, 1000 max and 0.25 restore
             // 250.
             float recoveredValue = maxHp * HealthAmount;
             float currentHp = champion.Health.Amount;
 
-            CachedEntity healVFX;
             // The effect is parented to the champion at local origin so it follows the champion.
-            healVFX = EntityManager.Instance.Instantiate(HealVFX, Game.WorldInstance, true, delegate (CachedEntity prefab, CachedEntity realInstance)
-            {
-                realInstance.VisualEntity.transform.parent = champion.VisualEntity.transform;
-                realInstance.VisualEntity.transform.localPosition = NativeVector3.zero;
-            }, default(EntityManager.OptionalParams));
+            champion.CharacterVFXHandler?.PlayOneShot(HealVFX);
 
             // Caps at max health. For example, 900 + 250 sets 1000, not 1150.
             if (currentHp + recoveredValue >= maxHp)
             {
-                champion.SetCurrentHealthWithCaster(maxHp, CasterType.PickUp);
+                champion.Health.Heal(new Healing(GameObject, null, maxHp - currentHp, Healing.Type.HealthPickUp));
             }
             else
             {
-                champion.SetCurrentHealthWithCaster(currentHp + recoveredValue, CasterType.PickUp);
+                champion.Health.Heal(new Healing(GameObject, null, recoveredValue, Healing.Type.HealthPickUp));
             }
             base.ActivateEffect(champion);
         }

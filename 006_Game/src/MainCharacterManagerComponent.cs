@@ -170,6 +170,17 @@ namespace Game
         }
 
         /// <summary>
+        /// The player's character of that hero (the one followed or one of the slaves), or null
+        /// when the player has none (it left the match).
+        /// </summary>
+        public CharacterComponent GetCharacter(string heroId)
+        {
+            if (CharacterFollowed != null && CharacterFollowed.HeroID == heroId)
+                return CharacterFollowed;
+            return slaves == null ? null : slaves.Select(slave => slave.Character).FirstOrDefault(character => character != null && character.HeroID == heroId);
+        }
+
+        /// <summary>
         /// Brings back the dead characters of the player's party, each where it fell.
         /// </summary>
         public void RespawnPlayerParty()

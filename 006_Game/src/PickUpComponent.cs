@@ -55,7 +55,7 @@ namespace Game
         private List<GridComponent.Cell> cells;
         //Minimap
         private MinimapComponent minimap;
-        public string MinimapIconPath { set => minimapIconPath = value; } private string minimapIconPath;
+        public string MinimapIconPath { get => minimapIconPath; set => minimapIconPath = value; } private string minimapIconPath;
         //RoleComponent
         private ApplicationRole applicationRole;
 
@@ -68,7 +68,9 @@ namespace Game
             grid = GameObject.FindComponent<GridComponent>(true);
             minimap = GameObject.FindComponent<MinimapComponent>(true);
             cells = new List<GridComponent.Cell>();
-            TriggerEnter += TargetEntered;
+            if (grid != null)
+                cells.Add(grid.GetCell(GameObject.WorldPosition));
+            Entered += TargetEntered;
         }
 
         public override void OnPostStart()
@@ -77,15 +79,15 @@ namespace Game
             // send the real state, so it goes straight to Active.
             CurrentState = State.Inactive;
 
-            if (NetworkManager.IsConnected)
+            if (new ApplicationRole(World).IsServerOrClientMultiplayer)
             {
-                applicationRole = GameObject.FindComponent<ApplicationRole>(true);
-                if (applicationRole.Role != ApplicationRole.RoleType.Headless)
+                applicationRole = new ApplicationRole(World);
+                if (!World.Headless)
                 {
                     MultiplayerComponent multiplayerComponent = GameObject.FindComponent<MultiplayerComponent>(true);
                     // Only a connected non-headless instance answers initial sync requests. It
                     // pushes its state to each joining remote connection.
-                    multiplayerComponent.InitialSynchronizationRequestedEvent += InitialSynchronizationRequested;
+                    multiplayerComponent.InitialSynchronizationRequested += InitialSynchronizationRequested;
                 }
             }
             else
@@ -135,9 +137,9 @@ namespace Game
                             // Connected non-headless instances call the remote overload directly.
                             // Headless or offline instances go through the trigger-args overload,
                             // which forwards to the same method.
-                            if (NetworkManager.IsConnected && applicationRole.Role != ApplicationRole.RoleType.Headless)
+                            if (applicationRole != null && applicationRole.IsServerOrClientMultiplayer && !World.Headless)
                                 TargetEntered(healingTarget);
-                            if (NetworkManager.IsHeadLess || !NetworkManager.IsConnected)
+                            if (World.Headless || applicationRole == null || !applicationRole.IsServerOrClientMultiplayer)
                                 TargetEntered(null, new TriggerZoneEventArgs(healingTarget));
                         }
                     }
@@ -151,11 +153,11 @@ namespace Game
 
         public override void OnStop()
         {
-            TriggerEnter -= TargetEntered;
-            if (applicationRole != null && applicationRole.Role != ApplicationRole.RoleType.Headless)
+            Entered -= TargetEntered;
+            if (applicationRole != null && !World.Headless)
             {
                 MultiplayerComponent multiplayerComponent = GameObject.FindComponent<MultiplayerComponent>(true);
-                multiplayerComponent.InitialSynchronizationRequestedEvent -= InitialSynchronizationRequested;
+                multiplayerComponent.InitialSynchronizationRequested -= InitialSynchronizationRequested;
             }
         }
 
@@ -174,13 +176,13 @@ namespace Game
             {
                 if (vfxAnimator != null)
                 {
-                    vfxAnimator.StartItemPickUpAnimation();
+                    vfxAnimator.TriggerEnd();
                 }
 
                 cooldownDelay.Countdown();
                 if (triggerSFX != null)
                 {
-                    SoundManager.PlayOneShot2D(triggerSFX);
+                    VoxManager.PlaySound(triggerSFX);
                 }
 
                 // When the pick-up is still Inactive, the cooldown restarts and the sound plays,
@@ -193,7 +195,12 @@ namespace Game
                 CurrentState = State.Cooldown;
             }
         }
-        protected abstract void ActivateEffect(CharacterComponent champion);
+        /// <summary>
+        /// The base pick-up adds no effect of its own: a subclass applies its effect, then calls it.
+        /// </summary>
+        protected virtual void ActivateEffect(CharacterComponent champion)
+        {
+        }
         #endregion
         #region Private functions
 
@@ -220,7 +227,8 @@ namespace Game
                     spawnDelay.Countdown();
                     if (loopingActiveSFXName != null)
                     {
-                        loopingActiveSFX = SoundManager.PlayLooping2D(loopingActiveSFXName);
+                        loopingActiveSFX = new SoundEmitter(World, new SoundEmitter.EmitterCreationToken(), loopingActiveSFXName, GameObject.WorldPosition);
+                        loopingActiveSFX.Play();
                     }
                 }
                 else if (value == State.Cooldown)
@@ -231,7 +239,7 @@ namespace Game
                     }
                     else if (loopingActiveSFX != null)
                     {
-                        SoundManager.Stop(loopingActiveSFX);
+                        loopingActiveSFX.Stop();
                     }
                 }
 
@@ -244,7 +252,7 @@ namespace Game
         private void InitialSynchronizationRequested(MultiplayerComponent.InitialSyncronizationType syncType, RemoteSource source)
         {
             // The local connection already shares this instance's state, so nothing is sent to it.
-            if(source.Connection.IsLocal)
+            if(World.Client != null && World.Client.CurrentClientLink != null && World.Client.CurrentClientLink.Connection == source.Connection)
                 return;
 
             SendInitialSynchronizationState();
@@ -266,6 +274,14 @@ namespace Game
             spawnDelay.CurrentMilliSeconds = currentMsTime;
         }
 
+        /// <summary>
+        /// The characters standing in the pick-up's grid cells.
+        /// </summary>
+        protected override IEnumerable<GameObject> GetTargets()
+        {
+            return cells.SelectMany(cell => cell.characters).Select(c => c.GameObject);
+        }
+
         private void UpdateVisual()
         {
             // Without an animator there is nothing to play. Inactive has no animation of its own.
@@ -277,10 +293,10 @@ namespace Game
             switch (currentState)
             {
                 case State.Active:
-                    vfxAnimator.StartItemActiveAnimation();
+                    vfxAnimator.TriggerStart();
                     break;
                 case State.Cooldown:
-                    vfxAnimator.StartItemUsedAnimation();
+                    vfxAnimator.TriggerEnd();
                     break;
                 case State.Inactive:
                     break;

@@ -46,6 +46,15 @@ namespace Game
 		internal Stats[] CalculatedStats;
 
 		/// <summary>
+		/// The gear the character wears (its GearComponent's), or null when it has none.
+		/// </summary>
+		internal List<GearInstance> EquippedGear
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { GearComponent gear = GameObject.GetComponent<GearComponent>(); return gear != null ? gear.Gear : null; }
+		}
+
+		/// <summary>
 		/// Modifiers are grouped by CalculatedStatLevel, with a separate list per level.
 		/// </summary>
 		private Dictionary<CalculatedStatLevel, List<IStatModifier>> statModifiers;

@@ -13,6 +13,11 @@ namespace Ixtarex.Engine
 
         private readonly float seconds;
 
+        /// <summary>
+        /// When a countdown over this span was started: the Stopwatch timestamp it ends at (0: none).
+        /// </summary>
+        private long countdownEnd;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Time(float seconds)
         {
@@ -23,6 +28,36 @@ namespace Ixtarex.Engine
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get { return seconds; }
+        }
+
+        /// <summary>
+        /// Starts counting this span down from now (again, if it already was).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Countdown()
+        {
+            CurrentMilliSeconds = seconds * 1000f;
+        }
+
+        /// <summary>
+        /// True from Countdown until the span has run out.
+        /// </summary>
+        public bool IsCountingDown
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return countdownEnd != 0 && System.Diagnostics.Stopwatch.GetTimestamp() < countdownEnd; }
+        }
+
+        /// <summary>
+        /// The milliseconds left of the countdown (0 when none runs); setting it restarts the
+        /// countdown with that much left.
+        /// </summary>
+        public float CurrentMilliSeconds
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return IsCountingDown ? (countdownEnd - System.Diagnostics.Stopwatch.GetTimestamp()) * 1000f / System.Diagnostics.Stopwatch.Frequency : 0f; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { countdownEnd = System.Diagnostics.Stopwatch.GetTimestamp() + (long)(value / 1000f * System.Diagnostics.Stopwatch.Frequency); }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
