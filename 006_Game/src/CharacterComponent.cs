@@ -1250,7 +1250,35 @@ namespace Game
         #region Gameplay state machine
         CharacterStateMachine stateMachine;
 
-        [TemplateIgnore(true)]
+        /// <summary>
+        /// Puts the character's state machine in its state of type T (a forced movement's state).
+        /// </summary>
+        internal void SetState<T>() where T : Game.Character.CharacterState
+        {
+            stateMachine?.ChangeState<T>();
+        }
+
+        /// <summary>
+        /// Takes the character's state machine back to its default state.
+        /// </summary>
+        internal void ResetState()
+        {
+            stateMachine?.Reset();
+        }
+
+        /// <summary>
+        /// Set on a character its faction has just revived: its attacks and speed stay off until
+        /// cleared.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public bool DisesAttackAndSpeed { get; set; }
+
+        /// <summary>
+        /// The vertical speed of the character while it falls (a launch ends with none).
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public float FallingSpeed { get; set; }
+
         CharacterMode characterMode;
         /// <summary>
         /// Stunned puts the character's state machine in its stunned state; Normal takes it back to
@@ -1273,6 +1301,7 @@ namespace Game
             }
         }
 
+        [TemplateIgnore(true)]
         internal CharacterStateMachine StateMachine
         {
             get { return stateMachine; }

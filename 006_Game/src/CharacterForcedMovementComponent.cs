@@ -1,4 +1,5 @@
 using Ixtarex.Engine;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace Game
@@ -11,6 +12,11 @@ namespace Game
     internal class CharacterForcedMovementComponent : Component, IRecyclableCharacterComponent
     {
         private CharacterComponent character = null;
+
+        /// <summary>
+        /// True from the character's recycling (Cleanup) until it is used again (FinishInitialize).
+        /// </summary>
+        private bool IsInRecycleBin { get; set; }
         
         
         /// <summary>
@@ -34,6 +40,14 @@ namespace Game
                     this.UpdateEnabled();
                 }
             }
+        }
+
+        /// <summary>
+        /// The running movement when it is of type T, else null.
+        /// </summary>
+        public T GetMovement<T>() where T : ForcedMovements.Movement
+        {
+            return this._currentMovement as T;
         }
 
         #region Ixtarex.Engine.Component
@@ -87,7 +101,7 @@ namespace Game
         {
             if (this._currentMovement != null)
             {
-                this._currentMovement.OnFinish();
+                this._currentMovement.Finish();
                 this.CurrentMovement = null;
             }
         }
@@ -117,10 +131,7 @@ namespace Game
         public void InterruptLateralMovement(SkillMovementComponent movementRequester, bool force = false)
         {
             bool mustInterrupt = (null != this._currentMovement) && (this._currentMovement is ForcedMovements.LateralMovement) 
-                && (force || this._currentMovement.Requester == movementRequester)
-                && (!(this._currentMovement.Requester is Powers.MovementPowerModule) 
-                    || !(movementRequester is Powers.MovementPowerModule) 
-                    || !((Powers.MovementPowerModule)this._currentMovement.Requester).HasHighestMovementPriority((Powers.MovementPowerModule)movementRequester));
+                && (force || this._currentMovement.MovementRequester == movementRequester);
 
             if (mustInterrupt)
             {
@@ -136,9 +147,9 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true, false)]
         public void UpdateLateralMovementEndPosition(SkillMovementComponent movementRequester, Vector3 newPosition, bool isRequestedPosition)
         {
-            if (this._currentMovement != null && this._currentMovement is ForcedMovements.LateralMovement && _currentMovement.Requester == movementRequester)
+            if (this._currentMovement != null && this._currentMovement is ForcedMovements.LateralMovement && _currentMovement.MovementRequester == movementRequester)
             {
-                ((ForcedMovements.LateralMovement)this._currentMovement).UpdateEndPosition(newPosition, isRequestedPosition);
+                ((ForcedMovements.LateralMovement)this._currentMovement).UpdateTargetPosition(newPosition, isRequestedPosition);
             }
         }
 
@@ -147,7 +158,7 @@ namespace Game
         public void LaunchUpward(SkillMovementComponent movementRequester, Time duration, float maxHeight, Vector3 startPosition)
         {
             FinishCurrentMovement();
-            this.CurrentMovement = new ForcedMovements.LaunchUpWardMovement(movementRequester, character, duration, maxHeight, startPosition);
+            this.CurrentMovement = new ForcedMovements.LaunchUpward(movementRequester, character, duration, maxHeight, startPosition);
         }
 
         /// <summary>
@@ -159,7 +170,7 @@ namespace Game
         public void BroadcastStartFollow(SkillMovementComponent movementRequester, GameObject followed, int followedZoneId, int followedProjectileId, Vector3 offset)
         {
             this.FinishCurrentMovement();
-            this.CurrentMovement = new ForcedMovements.FollowMovement(movementRequester, this.character, followed, followedZoneId, followedProjectileId, offset);
+            this.CurrentMovement = new ForcedMovements.Follow(movementRequester, this.character, followed, followedZoneId, followedProjectileId, offset);
         }
 
         /// <summary>
@@ -171,10 +182,10 @@ namespace Game
         public void BroadcastStopFollow(SkillMovementComponent movementRequester, GameObject followed, int followedZoneId, int followedProjectileId)
         {
             if (this._currentMovement != null
-                && this._currentMovement is ForcedMovements.FollowMovement
-                && _currentMovement.Requester == movementRequester
-                && this._currentMovement.FollowedCharacter == followed && this._currentMovement.FollowedZoneId == followedZoneId
-                && this._currentMovement.FollowedProjectileId == followedProjectileId)
+                && this._currentMovement is ForcedMovements.Follow
+                && _currentMovement.MovementRequester == movementRequester
+                && ((ForcedMovements.Follow)this._currentMovement).Followed == followed && ((ForcedMovements.Follow)this._currentMovement).FollowedZoneId == followedZoneId
+                && ((ForcedMovements.Follow)this._currentMovement).FollowedProjectileId == followedProjectileId)
             {
                 this.FinishCurrentMovement();
             }
@@ -193,7 +204,8 @@ namespace Game
         {
             // The character is found two levels up. This must run before any movement starts,
             // because each movement keeps this reference.
-            this.character = this.Find<CharacterComponent>("../..", false);
+            this.character = this.GameObject.ParentsAndSelf.Select(o => o.GetComponent<CharacterComponent>()).FirstOrDefault(c => c != null);
+            this.IsInRecycleBin = false;
             this.UpdateEnabled();
         }
         /// <summary>
@@ -202,6 +214,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         void IRecyclableCharacterComponent.Cleanup()
         {
+            this.IsInRecycleBin = true;
             this.FinishCurrentMovement();
         }
         #endregion

@@ -75,6 +75,30 @@ namespace Game.ForcedMovements
 		}
 
 		/// <summary>
+		/// The character's object.
+		/// </summary>
+		protected GameObject GameObject
+		{
+			get { return character != null ? character.GameObject : null; }
+		}
+
+		/// <summary>
+		/// The character's forced movement component, which runs this movement.
+		/// </summary>
+		protected CharacterForcedMovementComponent Controller
+		{
+			get { return character != null ? character.CharacterForcedMovement : null; }
+		}
+
+		/// <summary>
+		/// Called each frame while the movement runs; false once it is over, which ends it.
+		/// </summary>
+		public virtual bool OnUpdate()
+		{
+			return !over;
+		}
+
+		/// <summary>
 		/// If true, try to interrupt the movement.
 		/// </summary>
 		/// <returns><c>true</c>, if to interrupt was tryed, <c>false</c> otherwise.</returns>
@@ -193,6 +217,31 @@ namespace Game.ForcedMovements
 		float distanceTraveled = 0.0f;
 		int numberOfDistanceTraveledEventSent = 0;
 
+		/// <summary>
+		/// The zone and the projectile followed (their ids), as the follow request gave them.
+		/// </summary>
+		public int FollowedZoneId { get; private set; }
+		public int FollowedProjectileId { get; private set; }
+
+		public Follow(SkillMovementComponent movementRequester, CharacterComponent character, GameObject followed, int followedZoneId, int followedProjectileId, Vector3 offset)
+			: base(character, movementRequester)
+		{
+			this.follower = character != null ? character.GameObject : null;
+			this.followed = followed;
+			FollowedZoneId = followedZoneId;
+			FollowedProjectileId = followedProjectileId;
+			this.offset = offset;
+		}
+
+		/// <summary>
+		/// A follow stops following when interrupted.
+		/// </summary>
+		public override bool TryToInterrupt()
+		{
+			followed = null;
+			return true;
+		}
+
 		public override void Finish()
 		{
 		}
@@ -243,6 +292,21 @@ namespace Game.ForcedMovements
 			}
 		}
 
+		public KnockUpMovement(SkillMovementComponent movementRequester, CharacterComponent character, Vector3 startPosition, Vector3 endPosition, bool isRequestedPosition, float speed)
+			: base(movementRequester, character, startPosition, endPosition, isRequestedPosition, speed)
+		{
+		}
+
+		/// <summary>
+		/// The character lands at the height of the new target position.
+		/// </summary>
+		void UpdateYPosition(Vector3 newPosition)
+		{
+			Vector3 target = TargetPosition;
+			target.Y = newPosition.Y;
+			TargetPosition = target;
+		}
+
 		/// <summary>
 		/// Sets the character state (in case of knockup, the character position should be updated from dummy actor in UpdateMovement call)
 		/// </summary>
@@ -288,20 +352,12 @@ namespace Game.ForcedMovements
 			float distance = direction.LengthSq;
 			distance = (float)Math.Sqrt(distance);
 
-			// Forward distance along the jump curve at the current sample time.
-			var z = Jump.ForwardDistanceCurve.Evaluate(SampleDuration.Seconds);
 			// Share of the path already covered before this movement started: 2 of 5 units gives
 			// 0.4. When the target equals Origin, distance is 0 and the float division yields
 			// infinity or NaN.
 			float startRatio = horizontalDistanceFromStart / distance;
 
-			// With a negative minimum, that minimum is added together with the start distance;
-			// otherwise only the start distance is added. A curve value of 1.5 and a start
-			// distance of 2 give 3.5.
-			if (Jump.ForwardDistanceCurve.HasNegativeMinium)
-				z += Jump.ForwardDistanceCurve.NegativeMinium + horizontalDistanceFromStart;
-			else
-				z += horizontalDistanceFromStart;
+			float z = horizontalDistanceFromStart;
 
 			// Only z is set, so this offset moves the position along z and leaves x and y
 			// unchanged.
@@ -310,30 +366,7 @@ namespace Game.ForcedMovements
 
 			Follow followMovement = Controller.GetMovement<Follow>();
 
-			// A requested position made while a target is followed is rebuilt from the bezier
-			// curve, and the incoming newPosition is discarded.
-			if (isRequestedPosition && followMovement != null && followMovement.Followed != null)
-			{
-				// Segment of the curve still ahead, from startRatio to its end at 1.
-				Vector3 evaluadedPoint = bezierCurve.Evaluate(startRatio);
-				Vector3 evaluatedPoint2 = bezierCurve.Evaluate(1.0f);
-
-				Vector3 directionToFollowed = followMovement.Followed.Position - GameObject.WorldPosition;
-				Vector3 direction2 = evaluatedPoint2 - evaluadedPoint;
-
-				// The remaining segment is turned from the object's current facing toward the
-				// followed object.
-				Quaternion deltaQuat = GameObject.Quaternion.RotationTo(directionToFollowed);
-				Vector3 newDirection = deltaQuat * direction2;
-
-				// Normalizing and rescaling keeps the turned vector exactly as long as the
-				// untouched curve segment.
-				newDirection = Vector3.Normalize(newDirection);
-				newDirection = newDirection * direction2.Length;
-
-				newPosition = GameObject.WorldPosition + newDirection + zero;
-			}
-			else if (followMovement != null)
+			if (followMovement != null)
 			{
 				newPosition += zero;
 				// Without a followed target, or for a notification, the follow offset is cleared
@@ -352,6 +385,12 @@ namespace Game.ForcedMovements
 			else
 				PositionNotification = newPosition;
 		}
+
+		/// <summary>
+		/// The last position requested for the knock-up and the last one notified.
+		/// </summary>
+		public Vector3 RequestedPosition { get; private set; }
+		public Vector3 PositionNotification { get; private set; }
 	}
 
 	/// <summary>
@@ -488,7 +527,25 @@ namespace Game.ForcedMovements
 		/// </summary>
 		public virtual void SetCharacterState()
 		{
-			Character.SetState<SteerableState>();
+			Character.SetState<Game.Character.PushedState>();
+		}
+
+		public LateralMovement(SkillMovementComponent movementRequester, CharacterComponent character, Vector3 startPosition, Vector3 endPosition, bool isRequestedPosition, float speed)
+			: base(character, movementRequester)
+		{
+			StartPosition = startPosition;
+			TargetPosition = endPosition;
+			IsRequestedPosition = isRequestedPosition;
+			Speed = speed;
+		}
+
+		/// <summary>
+		/// A lateral movement is marked interrupted.
+		/// </summary>
+		public override bool TryToInterrupt()
+		{
+			interrupted = true;
+			return true;
 		}
 
 		protected virtual void UpdateMovement(Time dt, Vector3 remainingMovement)
@@ -584,6 +641,23 @@ namespace Game.ForcedMovements
 			}
 		}
 
+		public LaunchUpward(SkillMovementComponent movementRequester, CharacterComponent character, Time duration, float maxHeight, Vector3 startPosition)
+			: base(character, movementRequester)
+		{
+			Duration = duration;
+			MaxHeight = maxHeight;
+			StartPosition = startPosition;
+		}
+
+		/// <summary>
+		/// An interrupted launch has no time left.
+		/// </summary>
+		public override bool TryToInterrupt()
+		{
+			Timer = Time.Zero;
+			return true;
+		}
+
 		/// <summary>
 		/// Finishes the operation and cleanup.
 		/// </summary>
@@ -623,6 +697,11 @@ namespace Game.ForcedMovements
 		/// </summary>
 		bool wasHittingWall;
 
+		public SteerableLateralMovement(SkillMovementComponent movementRequester, CharacterComponent character, Vector3 startPosition, Vector3 endPosition, bool isRequestedPosition, float speed)
+			: base(movementRequester, character, startPosition, endPosition, isRequestedPosition, speed)
+		{
+		}
+
 		public override void UpdateTargetPosition(Vector3 newPosition, bool isRequestedPosition)
 		{
 			if (isRequestedPosition)
@@ -630,14 +709,16 @@ namespace Game.ForcedMovements
 				// Direction of the change from the old target; used to nudge the retry past a
 				// wall.
 				var positionOffset = newPosition - TargetPosition;
-				var hardLockTarget = navMesh.HardLockPosition(TargetPosition, newPosition);
+				Vector3 hit;
+				bool hardLockTarget = NavMeshComponent.Raycast(TargetPosition, newPosition, out hit, navMesh);
 
 				// After a wall hit on the previous update, a second hit retries with the target
 				// pushed 0.25 units further along that direction.
-				if (wasHittingWall && hardLockTarget.IsHittingWall)
+				if (wasHittingWall && hardLockTarget)
 				{
-					hardLockTarget = navMesh.HardLockPosition(TargetPosition, newPosition + positionOffset.Normalized * 0.25f);
+					hardLockTarget = NavMeshComponent.Raycast(TargetPosition, newPosition + positionOffset.Normalized * 0.25f, out hit, navMesh);
 				}
+				wasHittingWall = hardLockTarget;
 			}
 
 			base.UpdateTargetPosition(newPosition, isRequestedPosition);
