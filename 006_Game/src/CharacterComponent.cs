@@ -401,8 +401,27 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Seen in the game: selectable-visible and hidden by no invisibility. Its change is
+        /// notified as "Visible".
+        /// </summary>
+        public bool Visible
+        {
+            get { return visible && !isInvisible && !isSkillInvisible; }
+        }
+
+        /// <summary>
+        /// A simple character (template flag SimpleCharacter) is a dummy: the game's visuals such
+        /// as its shadow blob leave it out.
+        /// </summary>
+        public bool IsDummy
+        {
+            get { return simpleCharacter; }
+        }
+
         void UpdateHealthBarVisiblity()
         {
+            OnPropertChanged("Visible");
             if (_isSeenByLocalPlayer)
             {
                 if (visible && !isInvisible && !isSkillInvisible)

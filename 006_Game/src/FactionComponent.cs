@@ -108,6 +108,18 @@ namespace Game
             }
         }
 
+        FactionType? factionData;
+        /// <summary>
+        /// The side the faction counts as: its Type unless set (a barrel set to None is ignored
+        /// by the enemies).
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public FactionType FactionData
+        {
+            get { return factionData ?? Type; }
+            set { factionData = value; }
+        }
+
         [FileName("*.tx", "*.*")]
         [PrePool(4,4)] // Used by heal and revive conditions
         public string HealAndReviveVFX

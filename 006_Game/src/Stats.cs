@@ -155,14 +155,9 @@ namespace Game
 			SharedDamage,
 			MOBARestrictedVision,
 			/// <summary>
-			/// A skill's TP gain and cooldown speed from its skill-up level (pre-combat stats).
-			/// </summary>
-			SkillTPGain,
-			SkillCDSpeed,
-			/// <summary>
 			/// Count must stay last. It is one past the final stat, so it equals the number of stat
-			/// kinds: Health at 0 through SkillCDSpeed at 57 gives Count = 58. It is not a real
-			/// stat.
+			/// kinds: Health at 0 through MOBARestrictedVision at 55 gives Count = 56. It is not a
+			/// real stat.
 			/// </summary>
 			Count,
 		}
@@ -235,30 +230,6 @@ namespace Game
 		{
 			for (int i = 0; i < values.Length; i++)
 				values[i] += rhs.values[i];
-		}
-
-		/// <summary>
-		/// A new Stats holding, per stat kind, this value less the other's.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public Stats Delta(Stats rhs)
-		{
-			Stats delta = new Stats();
-			for (int i = 0; i < values.Length; i++)
-				delta.values[i] = values[i] - rhs.values[i];
-			return delta;
-		}
-
-		/// <summary>
-		/// A new Stats holding, per stat kind, the sum of both.
-		/// </summary>
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static Stats operator +(Stats lhs, Stats rhs)
-		{
-			Stats sum = new Stats();
-			sum.Set(lhs);
-			sum.Add(rhs);
-			return sum;
 		}
 
 		/// <summary>
@@ -359,6 +330,16 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StatValue()
 		{
+		}
+
+		/// <summary>
+		/// A flat value for the stat named (a Stats.Type name, case ignored), as bonus data lists it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatValue(string stat, float value)
+		{
+			type = (Stats.Type)Enum.Parse(typeof(Stats.Type), stat, true);
+			flat = value;
 		}
 
 		/// <summary>
