@@ -148,7 +148,7 @@ namespace Game
         {
             if (mode == DeathMode.Fade)
                 return;
-            if (Parent == null)
+            if (GameObject.Parent == null)
                 return;
 
             if (materials == null)
@@ -180,7 +180,7 @@ namespace Game
         {
             if (mode == DeathMode.Fade)
                 return;
-            if (Parent == null)
+            if (GameObject.Parent == null)
                 return;
             if (materials == null)
                 return;
@@ -211,22 +211,20 @@ namespace Game
             {
                 if (isAlly)
                 {
-                    Router.Broadcast<Vector3, Quaternion>(Ixtarex.Engine.Router.Route.Delegate(Ixtarex.Engine.Router.Route.Broadcast, Ixtarex.Engine.Router.Route.All), "CreatePrefab",
-                        Path.Get(objectOnDeathAlly), position, rotation);
+                    CreatePrefab(objectOnDeathAlly, position, rotation);
                 }
                 else
                 {
-                    Router.Broadcast<Vector3, Quaternion>(Ixtarex.Engine.Router.Route.Delegate(Ixtarex.Engine.Router.Route.Broadcast, Ixtarex.Engine.Router.Route.All), "CreatePrefab",
-                        Path.Get(objectOnDeathEnemy), position, rotation);
+                    CreatePrefab(objectOnDeathEnemy, position, rotation);
                 }
             }
             else
             {
                 // The prefab is purely visual, so devices that are not player devices skip
                 // creating it.
-                if ((mode == DeathMode.DissolveFraglight) && (Game.Instance.Device.IsPlayerDevice))
+                if ((mode == DeathMode.DissolveFraglight) && (!World.Headless))
                 {
-                    GameObject go = Sim.Instance.CreatePrefab(Path.Get("Assets/CharacterArt/Memory/FxPlayer_Death_Fraglight.pf"));
+                    GameObject go = CreatePrefab("Assets/CharacterArt/Memory/FxPlayer_Death_Fraglight.pf", position, rotation);
                     // CreatePrefab can yield null, in which case there is simply no effect.
                     if (go != null)
                     {
@@ -248,7 +246,7 @@ namespace Game
                 return;
             if (materials == null)
                 return;
-            if (Parent == null)
+            if (GameObject.Parent == null)
                 return;
 
             for (int i = 0; i < materials.Length; i++)
@@ -264,6 +262,29 @@ namespace Game
         }
 
         /// <summary>
+        /// Creates the object of the template under the level root at the place given; null when
+        /// the template is not among the data files.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private GameObject CreatePrefab(string template, Vector3 position, Quaternion rotation)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+            {
+                Log.Warning("Death template not found: " + template);
+                return null;
+            }
+
+            Ixtarex.Templates.TObject prefab;
+            using (var stream = System.IO.File.OpenRead(file))
+                prefab = World.ReadTemplate(stream, file);
+            GameObject go = World.Instantiate(prefab, World.Root);
+            go.WorldPosition = position;
+            go.WorldRotation = rotation;
+            return go;
+        }
+
+        /// <summary>
         /// Switches one material to the Dissolve technique and loads its parameters, starting at
         /// time 0.
         /// </summary>
@@ -271,7 +292,7 @@ namespace Game
         private void SetDissolve(MaterialComponent material, bool isAlly)
         {
             material.Technique = "Dissolve";
-            material.SetPropertyValue("Dissolve_Sampler", Path.Get(dissolveSampler));
+            material.SetPropertyValue("Dissolve_Sampler", dissolveSampler);
             material.SetPropertyValue("Dissolve_Strength", dissolveIntensity);
             material.SetPropertyValue("Dissolve_TimeValue", 0.0f);
             material.SetPropertyValue("Dissolve_Distance", dissolveDistance);
@@ -282,12 +303,12 @@ namespace Game
                 if (isAlly)
                 {
                     material.SetPropertyValue("Dissolve_ColorOverride", dissolveColor);
-                    material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.768627453f, 0.168627456f, 0.2509804f, 1f));
+                    material.SetPropertyValue("DmgFeedBackWrapperTint", new Color(0.768627453f, 0.168627456f, 0.2509804f, 1f));
                 }
                 else
                 {
                     material.SetPropertyValue("Dissolve_ColorOverride", -dissolveColor);
-                    material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.396078438f, 0.7215686f, 0.129411772f, 1f));
+                    material.SetPropertyValue("DmgFeedBackWrapperTint", new Color(0.396078438f, 0.7215686f, 0.129411772f, 1f));
                 }
             }
             else

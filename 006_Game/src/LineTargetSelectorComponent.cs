@@ -23,7 +23,7 @@ namespace Game
         [Scriptable]
         public float ScaledLineLength
         {
-            get { return line.ScaledLength; }
+            get { return line.GetMaxSize(); }
         }
 
         /// <summary>
@@ -35,7 +35,7 @@ namespace Game
             if (line == null)
             {
                 Log.Error("[LineTargetSelector (" + Owner + ")] No LineTargetingShape component was found on the GameObject!");
-                IsActive = false;
+                Enabled = false;
                 return;
             }
             base.OnStart();
@@ -43,21 +43,6 @@ namespace Game
 
         protected override void DrawDebugShape()
         {
-            if (DebugShape && Owner.HasComponent<DebugDrawerComponent>(false) && Owner.Scene.Camera != null)
-            {
-                DebugDrawerComponent debug = Owner.GetComponent<DebugDrawerComponent>(false);
-                // The line is drawn with 90 degrees added to the Y rotation, unlike the ring
-                // selectors, which use Rotation unchanged.
-                Vector3 realRotation = Rotation.Rotated(new Vector3(0, 90, 0));
-                
-                List<Game.Coords> linePoints = Shape.GetApproximatedPoints(Owner.Transform.Position, realRotation, new Game.Quadtree.BoundingBox(Vector2.Zero, new Vector2(float.MaxValue, float.MaxValue)));
-                // Each point is joined to the previous one. With fewer than two points, nothing is
-                // drawn.
-                for (int i = 1; i < linePoints.Count; i++)
-                {
-                    debug.DrawSegment(linePoints[i - 1].ToVector3(0.1f), linePoints[i].ToVector3(0.1f), Color.White);
-                }
-            }
         }
     }
 }

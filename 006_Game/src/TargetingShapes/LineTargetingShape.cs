@@ -16,6 +16,7 @@ namespace Game.TargetingShapes
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				length = value;
 			}
 		}
 
