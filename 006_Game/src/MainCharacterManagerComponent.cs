@@ -248,6 +248,22 @@ namespace Game
          * Module lifecycle
          */
 
+        /// <summary>
+        /// The level's main character manager, from its creation to its destruction.
+        /// </summary>
+        public static MainCharacterManagerComponent Instance { get; private set; }
+
+        protected override void OnCreate()
+        {
+            Instance = this;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (Instance == this)
+                Instance = null;
+        }
+
         public override void OnStart()
         {
 
