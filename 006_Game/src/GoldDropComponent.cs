@@ -3,6 +3,7 @@ using Ixtarex.Util;
 using Ixtarex.Aspects;
 using Ixtarex.Sequences;
 using Ixtarex.Templates;
+using System.Linq;
 
 namespace Game
 {
@@ -65,8 +66,8 @@ namespace Game
 		{
 			// The prefab must nest the objects: the drop object is the first GameObject below this
 			// one, and the homing object is the first GameObject below the drop object.
-			DropObject = Component.FindFirstInDescendants(typeof (GameObject)) as GameObject;
-			HomingObject = dropObject.FindFirstInDescendants(typeof (GameObject)) as GameObject;
+			DropObject = GameObject.Children.FirstOrDefault();
+			HomingObject = dropObject != null ? dropObject.Children.FirstOrDefault() : null;
 		}
 
 
@@ -77,23 +78,23 @@ namespace Game
 			if (dropObject == null || homingObject == null) return;
 
 			// Set dropObject: start animation, load audio, etc:
-			dropObjectVFXAnimator = dropObject.FindFirstInChildren(typeof (VfxAnimatorComponent)) as VfxAnimatorComponent;
+			dropObjectVFXAnimator = dropObject.GetComponent<VfxAnimatorComponent>(true);
 			if(dropObjectVFXAnimator == null) return;
 
-			dropObjectVFXAnimator.AddRoutedEventHandler(AnimatorComponent.AnimationEndEvent, DropObjectEventHandler);
-			dropObjectVFXAnimator.AddPropertyChangedHandler("Opacity", DropObjectVFXAnimatorPropertyChanged);
-			dropObject.SetPosition(Component.GameObject.Position);
-			dropObjectVFXAnimator.Play("DroppingMoving");
+			dropObjectVFXAnimator.Animator.EventHandlers += DropObjectEventHandler;
+			dropObjectVFXAnimator.PropertyChanged += DropObjectVFXAnimatorPropertyChanged;
+			dropObject.WorldPosition = GameObject.WorldPosition;
+			dropObjectVFXAnimator.Animator.CurrentClipName = "DroppingMoving";
 
 			// Set homingObject: add Collider, trigger: 
-			homingObjectVfxAnimator = homingObject.FindFirstInChildren(typeof (VfxAnimatorComponent)) as VfxAnimatorComponent;
+			homingObjectVfxAnimator = homingObject.GetComponent<VfxAnimatorComponent>(true);
 			// The homing object starts invisible. While its opacity is near 0, opacity changes on
 			// the drop animator drive the state flow.
 			homingObjectVfxAnimator.Opacity = 0;
 
 			// The collider and pickable make the homing object collectable, and collection is
 			// forwarded to WhenCollected.
-			homingObject.AddComponent(new ColliderComponent());
+			homingObject.AddComponent(new CapsuleColliderComponent());
 			var itemPickable = new ItemPickableComponent();
 			itemPickable.AddGold(numberOfGold);
 			itemPickable.WhenCollected += TriggerWhenCollected;
@@ -102,17 +103,12 @@ namespace Game
 			mainCharacterManager = MainCharacterManagerComponent.Instance;
 			playerCharacter = mainCharacterManager.CharacterFollowed;
 			mainCharacterManager.CharacterChangedEvent += PlayerCharacterChanged;
-			hudHealthBars = mainCharacterManager.HUD.FindFirstInChildren(typeof(HudHealthBarsComponent)) as HudHealthBarsComponent;
+			hudHealthBars = World.Root.GetComponent<HudHealthBarsComponent>(true);
 			// With no player character, OnUpdate returns early and the gold never moves.
 			if (playerCharacter != null)
 			{
 				homingObject.LocalRotation = playerCharacter.GameObject.LocalRotation;
-				GameObject mainChar = mainCharacterManager.CharacterFollowed.GameObject;
-				GameObject hitBoxObject = mainChar.FindFirstInChildren(typeof (HitBoxObjectComponent)) as GameObject;
-				if (hitBoxObject != null)
-				{
-					playerChestImpactBone = hitBoxObject.FindFirstInChildren(typeof (SkeletonBone)) as GameObject;
-				}
+				playerChestImpactBone = mainCharacterManager.CharacterFollowed.TorsoBone ?? mainCharacterManager.CharacterFollowed.GameObject;
 			}
 		}
 
@@ -123,7 +119,14 @@ namespace Game
 			// Each frame covers Delta × homingSpeed of the remaining distance, so the gold eases
 			// in. For example, 0.016 s × 5 moves it 8% of the gap.
 			if (currentState == State.HomingToPlayer)
-				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.Position, World.DeltaTime*homingSpeed);
+				homingObject.LocalPosition = Vector3.Lerp(homingObject.LocalPosition, playerChestImpactBone.WorldPosition, World.DeltaTime*homingSpeed);
+
+			if (pendingStateTimer > 0f)
+			{
+				pendingStateTimer -= World.DeltaTime;
+				if (pendingStateTimer <= 0f)
+					currentState = pendingState;
+			}
 		}
 
 		public override void OnStop()
@@ -131,7 +134,7 @@ namespace Game
 			dropObject = null;
 			homingObject = null;
 			if (dropObjectVFXAnimator != null)
-				dropObjectVFXAnimator.RemoveRoutedEventHandler(AnimatorComponent.AnimationEndEvent, DropObjectEventHandler);
+				dropObjectVFXAnimator.Animator.EventHandlers -= DropObjectEventHandler;
 			if (mainCharacterManager != null)
 				mainCharacterManager.CharacterChangedEvent -= PlayerCharacterChanged;
 		}
@@ -152,27 +155,16 @@ namespace Game
 						if(vfxAnimator.Opacity > 0)
 						{
 							//Action to wait for the end of the idle:
-							Actions.Action wiatForEndOfIdleDuration = new Actions.Action();
-							wiatForEndOfIdleDuration.Add(new WaitForSecondsSequenceElement(Time.Seconds(Time.Seconds(idleDuration)))); 
-							// The state is changed by its name, so the "currentState" field must
-							// keep that name.
-							wiatForEndOfIdleDuration.Add(new ChangePropertySequenceElement(this, "currentState", State.HomingToPlayer));
-							Actions.Executor.Execute(wiatForEndOfIdleDuration, ActionExecutionMode.AutostopWithParent);
+							ChangeStateAfter(idleDuration, State.HomingToPlayer);
 						}
 						else
 						{
-							AudioEmitter dropSFXEmitter = new AudioEmitter();
-							dropSFXEmitter.EventIdList = dropSFX.CreateEventList();
-							homingObject.AddComponent(dropSFXEmitter);
-							dropSFXEmitter.Component.SetCustomParametrizedStatus("Status", "Play");
+							VoxManager.PlaySound(dropSFX, homingObject.WorldPosition);
 
 							currentState = State.Idle;
 
 							//Action to clean up and TriggerWhenCollected:
-							Actions.Action action = new Actions.Action();
-							action.Add(new WaitForSecondsSequenceElement(Time.Seconds(idleDuration)));
-							action.Add(new ChangePropertySequenceElement(this, "currentState", State.Ending));
-							Actions.Executor.Execute(action, ActionExecutionMode.Autostop);
+							ChangeStateAfter(idleDuration, State.Ending);
 						}
 					}
 				}
@@ -183,11 +175,29 @@ namespace Game
 		{
 			// Only the end of "DroppingMoving" advances the state. Other animation endings are
 			// ignored.
-			if(e.AnimationName == "DroppingMoving")
+			if(e.Name == AnimatorEventArgs.ClipEnd && currentState == State.DroppingMoving)
 			{
 				currentState = State.DroppingIdle;
-				homingObjectVfxAnimator.Play("ToDropped");
+				homingObjectVfxAnimator.Animator.CurrentClipName = "ToDropped";
 			}
+		}
+
+		private State pendingState;
+		private float pendingStateTimer;
+
+		/// <summary>
+		/// The state changes to the one given once the seconds have passed (counted in OnUpdate).
+		/// </summary>
+		private void ChangeStateAfter(float seconds, State state)
+		{
+			pendingState = state;
+			pendingStateTimer = seconds > 0f ? seconds : float.Epsilon;
+		}
+
+		private void PlayerCharacterChanged(object sender, MainCharacterChangedEventArgs e)
+		{
+			playerCharacter = e.CharacterFollowed;
+			playerChestImpactBone = playerCharacter != null ? (playerCharacter.TorsoBone ?? playerCharacter.GameObject) : null;
 		}
 
 		private void TriggerWhenCollected()

@@ -35,23 +35,50 @@ namespace Game
 
         async Task Spawn(CancellationToken ct, string template, float amplitude, int numberOfGold, Action whenCollected)
         {
-            var goldDrop = await Singleton<World>.Instance.CreateGameObject(template, c: ct);
+            var goldDrop = await CreateGameObject(GameApplication.Instance.World, template, ct);
 
             {
-                var goldPickup = goldDrop.GetComponent<GoldPickupComponent>();
+                var goldPickup = goldDrop.GetComponent<GoldDropComponent>();
                 // Half the amplitude plus a random part, e.g. amplitude 2 gives 1 plus
-                // Rand.Float(2).
-                goldPickup.Amplitude = Rand.Float(amplitude) + amplitude * 0.5f;
+                // GameRandom.NonDeterministic.NextFloat * 2.
+                goldPickup.ImpulseAmplitude = GameRandom.NonDeterministic.NextFloat * amplitude + amplitude * 0.5f;
                 // numberOfGold drops split the level's GoldReward between them, so numberOfGold
                 // must be above zero.
-                goldPickup.Value = LevelParametersComponent.Instance.GoldReward / numberOfGold;
-                goldPickup.Attractors = null;
-                goldPickup.AttractionSpeed = 100f;
-                goldPickup.PickupEvent += (_, __) =>
+                goldPickup.NumberOfGold = levelParameters.GoldReward / numberOfGold;
+                goldPickup.HomingSpeed = 100f;
+                goldPickup.WhenCollected += () =>
                 {
                     whenCollected?.Invoke();
                 };
             }
+        }
+
+        /// <summary>
+        /// The object of the template (one of the data files) created under the world's root,
+        /// on the world's thread.
+        /// </summary>
+        static Task<GameObject> CreateGameObject(World world, string template, CancellationToken ct)
+        {
+            var created = new TaskCompletionSource<GameObject>();
+            world.Context.Post(_ =>
+            {
+                if (ct.IsCancellationRequested)
+                {
+                    created.SetCanceled();
+                    return;
+                }
+                string file = GameApplication.FindDataFile(template);
+                if (file == null)
+                {
+                    created.SetException(new System.IO.FileNotFoundException("Gold drop template not found: " + template, template));
+                    return;
+                }
+                Ixtarex.Templates.TObject prefab;
+                using (var stream = System.IO.File.OpenRead(file))
+                    prefab = World.ReadTemplate(stream, file);
+                created.SetResult(world.Instantiate(prefab, world.Root));
+            }, null);
+            return created.Task;
         }
 
         public void SpawnInSequence(Time delay, string template, Vector3 startPosition, Quaternion startRotation, float amplitude, int numberOfGold, Action whenCollected = null)
