@@ -1286,6 +1286,15 @@ namespace Game
         }
 
         /// <summary>
+        /// Gives a pre-spawned pawn back to the game once its spawn animation is over: it leaves
+        /// the animation's state for its default state.
+        /// </summary>
+        public void ResetPreSpawn()
+        {
+            ResetState();
+        }
+
+        /// <summary>
         /// Set on a character its faction has just revived: its attacks and speed stay off until
         /// cleared.
         /// </summary>
