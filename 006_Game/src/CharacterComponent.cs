@@ -316,6 +316,7 @@ namespace Game
                     visible = false;
                     canBeSelected = value;
                 }
+                OnPropertChanged("CanBeSelected");
             }
             get
             {
