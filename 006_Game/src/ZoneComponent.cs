@@ -302,9 +302,11 @@ namespace Game
 		{
 			add
 			{
+				zoneInitEvent += value;
 			}
 			remove
 			{
+				zoneInitEvent -= value;
 			}
 		}
 
@@ -312,9 +314,11 @@ namespace Game
 		{
 			add
 			{
+				anticipationEndEvent += value;
 			}
 			remove
 			{
+				anticipationEndEvent -= value;
 			}
 		}
 

@@ -149,8 +149,8 @@ using Ixtarex.Aspects;namespace Game
 		protected override void OnCreate()
 		{
 			this.zone = this.GameObject.GetComponent<ZoneComponent>();
-			this.zone.OnInit += this.ZoneInit;
-			this.zone.OnAnticipationEnded += this.ZoneAnticipationEnded;
+			this.zone.ZoneInitEvent += this.ZoneInit;
+			this.zone.AnticipationEndEvent += this.ZoneAnticipationEnded;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnStart()
@@ -212,14 +212,14 @@ using Ixtarex.Aspects;namespace Game
 		{
 			this.retracting = false;
 			this.currentBurst = -1;
-			this.zone.onBeginList.Remove(new EventHandler(this.ZoneAnticipationEnded));
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			this.zone.OnInit -= this.ZoneInit;
-			this.zone.OnAnticipationEnded -= this.ZoneAnticipationEnded;
-			this.zone.onBeginList.Remove(new EventHandler(this.ZoneAnticipationEnded));
+			this.zone.ZoneInitEvent -= this.ZoneInit;
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		private void ZoneInit(object sender, EventArgs e)
@@ -238,7 +238,7 @@ using Ixtarex.Aspects;namespace Game
 		private void Initialize()
 		{
 			this.retracting = false;
-			this.zone.onBeginList.Remove(new EventHandler(this.ZoneAnticipationEnded));
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
 			if (!this.zone.Scripted)
 			{
 				this.zone.Clip.Cin.SetCustomParam(this.zone.Clip.Clip, this.zone.id, "_Size", this.minSize);

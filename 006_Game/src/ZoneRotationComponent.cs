@@ -89,8 +89,8 @@ using Ixtarex.Aspects;namespace Game
 		protected override void OnCreate()
 		{
 			this.zone = this.GameObject.GetComponent<ZoneComponent>();
-			this.zone.OnInit += this.ZoneInit;
-			this.zone.OnAnticipationEnded += this.ZoneAnticipationEnded;
+			this.zone.ZoneInitEvent += this.ZoneInit;
+			this.zone.AnticipationEndEvent += this.ZoneAnticipationEnded;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnUpdate()
@@ -130,14 +130,14 @@ using Ixtarex.Aspects;namespace Game
 		public override void OnStop()
 		{
 			this.rotating = false;
-			this.zone.onBeginList.Remove(new EventHandler(this.ZoneAnticipationEnded));
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			this.zone.OnInit -= this.ZoneInit;
-			this.zone.OnAnticipationEnded -= this.ZoneAnticipationEnded;
-			this.zone.onBeginList.Remove(new EventHandler(this.ZoneAnticipationEnded));
+			this.zone.ZoneInitEvent -= this.ZoneInit;
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
+			this.zone.AnticipationEndEvent -= this.ZoneAnticipationEnded;
 		}
 
 		[Scriptable]

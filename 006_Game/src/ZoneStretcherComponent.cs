@@ -44,10 +44,10 @@ using Ixtarex.Aspects;namespace Game
 				throw new ArgumentException("ZoneStretcherComponent missing endpoint.");
 			}
 			this.zone = this.GameObject.GetComponent<ZoneComponent>();
-			this.zone.OnInit += this.ZoneInitEvent;
+			this.zone.ZoneInitEvent += this.ZoneInitEvent;
 			// One handler serves both events, so the zone is re-measured at init and again when
 			// the anticipation ends.
-			this.zone.OnAnticipationEnded += this.ZoneInitEvent;
+			this.zone.AnticipationEndEvent += this.ZoneInitEvent;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnPostUpdate()
@@ -80,8 +80,8 @@ using Ixtarex.Aspects;namespace Game
 [MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnDestroy()
 		{
-			this.zone.OnInit -= this.ZoneInitEvent;
-			this.zone.OnAnticipationEnded -= this.ZoneInitEvent;
+			this.zone.ZoneInitEvent -= this.ZoneInitEvent;
+			this.zone.AnticipationEndEvent -= this.ZoneInitEvent;
 		}
 [MethodImpl(MethodImplOptions.NoInlining)]
 		private void ZoneInitEvent(object sender, EventArgs e)
