@@ -345,6 +345,16 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A flat value for the stat named (a Stats.Type name, case ignored), as bonus data lists it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatValue(string stat, float value)
+		{
+			type = (Stats.Type)Enum.Parse(typeof(Stats.Type), stat, true);
+			flat = value;
+		}
+
+		/// <summary>
 		/// No change: zero flat and zero percent.
 		/// </summary>
 		public static StatValue None { [MethodImpl(MethodImplOptions.NoInlining)]get { return new StatValue(); } }
