@@ -40,6 +40,12 @@ namespace Game
 
         public AuthorityBehaviour Authority { get; set; }
 
+        /// <summary>
+        /// The filters skills use when their selector's owner carries this component; null (the
+        /// default) leaves the skill to its own fallback.
+        /// </summary>
+        public SkillComponent.TargetFilters? SkillTargetFilters { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {

@@ -2125,6 +2125,44 @@ namespace Game
             StateMachine.CurrentStateChanged -= OnRecoveryCharacterStateChanged;
         }
 
+        /// <summary>
+        /// True when the character's current state, or one of its active state flags, carries that
+        /// movement constraint.
+        /// </summary>
+        internal bool HasStatusEffectUsingFlag(Movements.MovementConstraint constraint)
+        {
+            Character.CharacterState current = StateMachine?.GetState();
+            if (current != null && (current.StateData.MovementConstraints & constraint) != 0)
+            {
+                return true;
+            }
+
+            return StateFlags != null && StateFlags.HasMovementConstraint(constraint);
+        }
+
+        /// <summary>
+        /// Ends the roots whose buff went away while a skill's recovery held the character.
+        /// </summary>
+        internal void ReleaseReleasedRoots()
+        {
+            StateFlags?.FinishReleasedRoots();
+        }
+
+        /// <summary>
+        /// After a skill animation, the character stands upright facing its forward direction on the
+        /// ground plane.
+        /// </summary>
+        internal void SetAnimatorRotationToFaceForward()
+        {
+            Vector3 forward = GameObject.WorldRotation * Vector3.Front;
+            forward.Y = 0f;
+            if (forward.Length > 0f)
+            {
+                facingLocked = false;
+                GameObject.WorldRotation = Quaternion.LookAt(forward.Normalized);
+            }
+        }
+
         internal void ShieldPreventedDamage(float preventedDamage)
         {
             if (shieldPreventDamage != null)

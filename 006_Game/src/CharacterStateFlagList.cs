@@ -149,6 +149,24 @@ namespace Game
 			return !activeStates.Exists(x => !x.CanUseSkill(skill));
 		}
 
+		// True when an active state carries that movement constraint
+		public bool HasMovementConstraint(Game.Movements.MovementConstraint constraint)
+		{
+			return activeStates.Exists(x => (x.StateData.MovementConstraints & constraint) != 0);
+		}
+
+		// Ends the active root states whose root is released; they wait only for this call
+		public void FinishReleasedRoots()
+		{
+			foreach (RootedState root in activeStates.OfType<RootedState>().ToList())
+			{
+				if (root.IsReleased)
+				{
+					root.Finish();
+				}
+			}
+		}
+
 		// Update the variables controlled by the active states
 		private void UpdateStateEffect()
 		{

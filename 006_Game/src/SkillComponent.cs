@@ -1638,7 +1638,7 @@ namespace Game
 			// when it has a MovebleTarget. Otherwise the current flag is kept.
 			if (charComp.HasStatusEffectUsingFlag(Movements.MovementConstraint.BlockSkillWithoutTarget))
             {
-                MovebleTarget t = target?.GetComponent<MovebleTarget>();
+                MovebleTarget t = target?.GameObject.GetComponent<MovebleTarget>();
                 var forwardRequested = charComp.forwardRequested;
                 if (t != null)
                 {

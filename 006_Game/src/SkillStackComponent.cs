@@ -42,6 +42,24 @@ namespace Game
 
         }
 
+        /// <summary>
+        /// The target selector of the skill on top of the stack selects for that skill.
+        /// </summary>
+        public void UpdateSkillTargetSelectorComponent()
+        {
+            if (skillStack == null || skillStack.Count == 0)
+            {
+                return;
+            }
+
+            SkillComponent skill = skillStack.Peek();
+            BaseTargetSelectorComponent selector = skill.GameObject.GetComponent<BaseTargetSelectorComponent>();
+            if (selector != null)
+            {
+                selector.Owner = skill;
+            }
+        }
+
         private void LogSkill()
         {
         }

@@ -30,6 +30,7 @@ namespace Game.Character
 		public bool CanCullMorpheme = true;
 		public bool CanUseSkill = true;
 		public bool IsOnStage = true;
+		public Game.Movements.MovementConstraint MovementConstraints;
 	}
 
 	/// <summary>

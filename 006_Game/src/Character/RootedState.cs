@@ -1,3 +1,4 @@
+using System.Linq;
 using Ixtarex;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
@@ -41,6 +42,19 @@ namespace Game.Character
 		/// <param name="e">Event parameters.</param>
 		void OnBuffRemoved(object sender, BuffComponent.BuffEventArgs e)
 		{
+		}
+
+		/// <summary>
+		/// True once the root buff is no longer on the character: the state then holds the
+		/// character only until it is released (CharacterComponent.ReleaseReleasedRoots).
+		/// </summary>
+		public bool IsReleased
+		{
+			get
+			{
+				BuffComponent buffs = GameObject?.GetComponent<BuffComponent>();
+				return buffs?.Buffs == null || string.IsNullOrEmpty(RootBuffID) || !buffs.Buffs.Keys.Any(b => b.Id == RootBuffID);
+			}
 		}
 
 		/// <summary>
