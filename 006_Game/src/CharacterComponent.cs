@@ -2163,6 +2163,26 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// True while a cinematic plays on the character's object or on one of its parents (a
+        /// cutscene moving it): its skills wait.
+        /// </summary>
+        public bool IsInvoledInCutscene
+        {
+            get
+            {
+                for (GameObject o = GameObject; o != null; o = o.Parent)
+                {
+                    CinematicComponent cinematic = o.GetComponent<CinematicComponent>();
+                    if (cinematic != null && cinematic.IsPlaying)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
         internal void ShieldPreventedDamage(float preventedDamage)
         {
             if (shieldPreventDamage != null)

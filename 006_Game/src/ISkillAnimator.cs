@@ -13,5 +13,10 @@ namespace Game
 		void PlayCurrentSkillAnimation(SkillComponent skill);
 
 		void StartRecoveryAnimation(SkillComponent skill, bool canMoveWithoutInterrupting);
+
+		/// <summary>
+		/// Raised when the skill's recovery animation ends, with the kind of recovery it was.
+		/// </summary>
+		event System.EventHandler<RecoveryAnimationType> RecoveryAnimationEnded;
 	}
 }

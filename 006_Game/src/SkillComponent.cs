@@ -11,6 +11,8 @@ using System.ComponentModel;
 using Ixtarex.Logs;
 using Game.Components;
 using Game.Util;
+using PreloadPhase = Game.ClientGameManager.PreloadPhase;
+using Game.Movements;
 using System.Linq;
 
 namespace Game
@@ -317,10 +319,10 @@ namespace Game
 			{
 				SkillState skillCondition = SkillCurrentState;
 				var character = CharComponent;
-				// ForceCanUseSkill skips the state, death, god mode, silence and lock checks. It
-				// still needs an active skill with an input (player or AI) to drive it.
+				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
+				// checks. It still needs an active skill with an input (player or AI) to drive it.
 				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null)
-					&& (forceCanUseSkill || (skillCondition == SkillState.SkillIdle && !character.IsDead &&
+					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.Health.GodModeCheat
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
@@ -1833,10 +1835,12 @@ namespace Game
 
 		public void PushSkillProfilingEvent(string eventName)
 		{        
+			Ixtarex.Engine.Profiler.PushEvent(eventName);
 		}
 
 		public void PopSkillProfilingEvent()
 		{
+			Ixtarex.Engine.Profiler.PopEvent();
 		}
 		#endregion Handler
 
@@ -2603,6 +2607,7 @@ namespace Game
 						// Interruptible recovery releases roots only when the character can move.
 						charComp.StateMachine.SetRecovering(false);
 
+						Animator.SkillAnimator.RecoveryAnimationEnded -= OnRecoveryAnimationEnded;
 						Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoverAnimationEnd"));
 
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
@@ -2616,6 +2621,7 @@ namespace Game
 					}
 				case RecoveryAnimationType.NonInterruptible:
 					{
+						Animator.SkillAnimator.RecoveryAnimationEnded -= OnRecoveryAnimationEnded;
 
 						charComp.StateMachine.SetRecovering(false);
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
