@@ -167,6 +167,15 @@ namespace Ixtarex.Engine {
         {
         }
 
+        /// <summary>
+        /// Sets a variable of the sequence (the host's scope), as its blocks read it.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetVariable(string name, object value)
+        {
+            host?.SetVariable(name, value);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Resume()
         {

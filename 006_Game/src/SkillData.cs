@@ -147,6 +147,12 @@ namespace Game
 			set { leaderSkillElement = value; }
 		}
 
+		/// <summary>
+		/// The marker shown while the skill is aimed; one-based in the targeting's marker order
+		/// (None = 0: no marker).
+		/// </summary>
+		public SkillTargetMarker TargetMarker { get; set; }
+
 		public string GetId() { return skillId; }
 	}
 }

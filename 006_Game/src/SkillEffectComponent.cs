@@ -57,6 +57,17 @@ namespace Game {
         }
 
         /// <summary>
+        /// Each frame of the skill's targeting, the effect's own custom markers follow it.
+        /// </summary>
+        public virtual void OnTargetingUpdate() {
+            foreach (CustomSkillTargetingMarkerComponent marker in GameObject.GetComponentsInChildren<CustomSkillTargetingMarkerComponent>()) {
+                if (marker.IsActive) {
+                    marker.OnPositionChanged();
+                }
+            }
+        }
+
+        /// <summary>
         /// The points of an effect's life from which the skill's sequence may go on (its paths).
         /// </summary>
         public enum SkillPathActions {

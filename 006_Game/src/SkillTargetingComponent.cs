@@ -134,15 +134,15 @@ namespace Game
                         if (UseParenthesisAsLockedVFX)
 						{
                             currentLockedTargetMarkerParenthesis.GameObject.Enabled = true;
-                            currentLockedTargetMarkerParenthesis.GameObject.LocalPosition = value.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
+                            currentLockedTargetMarkerParenthesis.GameObject.LocalPosition = LockedVFXBone(value).WorldPosition;
                             if (currentLockedTargetMarkerParenthesis.CustomMarker != null)
                                 currentLockedTargetMarkerParenthesis.CustomMarker.OnPositionChanged();
                         }
                     }
                     else
                     {
-                        currentLockedTargetMarkerBone.LocalPosition = value.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
-                        currentLockedTargetMarkerBone.LocalScale = value.AIBehaviour.AICharacter.lockedVFXBone.Scale;
+                        currentLockedTargetMarkerBone.LocalPosition = LockedVFXBone(value).WorldPosition;
+                        currentLockedTargetMarkerBone.LocalScale = LockedVFXBone(value).LocalScale;
                     }
 
                     // UpdateLockedTargetMarker counts this down and drops the lock once it reaches
@@ -502,7 +502,7 @@ namespace Game
                             marker.CustomMarker.OnPositionChanged = () =>
                             {
                                 if (character != null && character.TorsoBone != null)
-                                    marker.GameObject.LocalPosition = character.TorsoBone.WorldTransform.Position;
+                                    marker.GameObject.LocalPosition = character.TorsoBone.WorldPosition;
                             };
                             break;
                         case CustomMarkerMethod.SkillParameterChange:
@@ -610,7 +610,7 @@ namespace Game
             if (currentTargets.Contains(target))
                 return;
 
-            if (!(target is IEnemy || target is IAlly))
+            if (!(SideOf(target) == FactionType.Enemy || SideOf(target) == FactionType.Ally))
                 return;
 
             var lockedMarker = UseParenthesisAsLockedVFX ? currentLockedTargetMarkerParenthesis : currentLockedTargetMarkerCircle;
@@ -620,7 +620,7 @@ namespace Game
             //Move and show the locked marker
             if (lockedMarker == null)
                 return;
-            lockedMarker.GameObject.LocalPosition = target.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
+            lockedMarker.GameObject.LocalPosition = LockedVFXBone(target).WorldPosition;
             if (lockedMarker.CustomMarker != null)
                 lockedMarker.CustomMarker.OnPositionChanged();
             lockedMarker.GameObject.Enabled = true;
@@ -840,7 +840,7 @@ namespace Game
                 currentLockedTargetMarkerParenthesis.GameObject.LocalRotation = r;
 
             //Rotate cone with the user's input
-            Vector2 posToInputAxisDifferende = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.XZ.Normalized;
+            Vector2 posToInputAxisDifferende = new Vector2(pos.X, pos.Y) - charInput.ActiveDeviceLastAxis.Sizzle.XZ.Normalized;
             if (character!= null)
                 character.ConesFloatingConeOrientationFloat = posToInputAxisDifferende.Y * Angle.Rad2Deg / 360.0f * Angle.Pi2;
             if(null != tacticalModeComponent)
@@ -975,7 +975,7 @@ namespace Game
                         if (currentLockedTargetMarkerParenthesis.CustomMarker != null)
                             currentLockedTargetMarkerParenthesis.CustomMarker.OnPositionChanged();
                         else
-                            currentLockedTargetMarkerParenthesis.GameObject.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
+                            currentLockedTargetMarkerParenthesis.GameObject.WorldPosition = LockedVFXBone(currentLockedTarget).WorldPosition;
                     }
 
                     if (currentLockedTargetTimer <= 0.0f)
@@ -992,7 +992,7 @@ namespace Game
                         if (currentLockedTargetMarkerCircle.CustomMarker != null)
                             currentLockedTargetMarkerCircle.CustomMarker.OnPositionChanged();
                         else
-                            currentLockedTargetMarkerCircle.GameObject.WorldPosition = currentLockedTarget.AIBehaviour.AICharacter.lockedVFXBone.WorldPosition;
+                            currentLockedTargetMarkerCircle.GameObject.WorldPosition = LockedVFXBone(currentLockedTarget).WorldPosition;
                     }
 
                     if (currentLockedTargetTimer <= 0.0f)
@@ -1034,7 +1034,7 @@ namespace Game
         {
             // Needs a CharacterInputComponent among the parents.
             ApplyRotation(CurrentSkill, GameObject.LocalRotation * Quaternion.FromAngleAxis(Angle.FromDegrees(
-                GameObject.Parents.SelectMany(o => o.Components.OfType<CharacterInputComponent>()).First().ActiveDeviceLastAxis.XZ.Normalized.Angle * Angle.Rad2Deg), Vector3.Up));
+                GameObject.Parents.SelectMany(o => o.Components.OfType<CharacterInputComponent>()).First().ActiveDeviceLastAxis.Sizzle.XZ.Normalized.Angle * Angle.Rad2Deg), Vector3.Up));
         }
 
         /// <summary>
@@ -1045,6 +1045,23 @@ namespace Game
             if (skill == null)
                 return;
             markers[(int)skill.SkillData.TargetMarker - 1].GameObject.LocalRotation = rotation;
+        }
+
+        /// <summary>
+        /// The bone a lock-on marker sits on: the character's torso bone, else the target's object.
+        /// </summary>
+        private static GameObject LockedVFXBone(ITargetable target)
+        {
+            return (target as CharacterComponent)?.TorsoBone ?? target.GameObject;
+        }
+
+        /// <summary>
+        /// The side of the target's faction: enemy or ally of the player, else none.
+        /// </summary>
+        private static FactionType SideOf(ITargetable target)
+        {
+            FactionComponent faction = target is CharacterComponent character ? character.Faction : (target as DestructibleComponent)?.Faction;
+            return faction != null ? faction.Type : FactionType.None;
         }
 
         public void SaveTargeting()
@@ -1062,14 +1079,14 @@ namespace Game
 
         public void SetTargetAreaPositionOffset(Vector3 offset)
         {
-            // Needs InitMarker to have run and a VisualScriptComponent holding a Vector3 variable
+            // Needs InitMarker to have run and a SequenceComponent whose sequence reads a Vector3 variable
             // named "Offset".
-            targetPositionMarker.GetComponentInChildren<VisualScriptComponent>().State.GetVariable<Vector3>("Offset").Value = offset;
+            targetPositionMarker.GetComponentInChildren<SequenceComponent>().SetVariable("Offset", offset);
         }
 
         public void SetTargetAreaDirection(Vector3 direction)
         {
-            targetPositionMarker.GetComponentInChildren<VisualScriptComponent>().State.GetVariable<Vector3>("Direction").Value = direction;
+            targetPositionMarker.GetComponentInChildren<SequenceComponent>().SetVariable("Direction", direction);
         }
 
         /// <summary>

@@ -19,6 +19,11 @@ namespace Game
         bool m_IsPaused = false;
         public bool IsPaused { set { m_IsPaused = value; } }
 
+        /// <summary>
+        /// Cone marker orientation from the aim input, set by the skill targeting.
+        /// </summary>
+        public float ConesFloatingConeOrientationFloat { get; set; }
+
         public event EventHandler TacticalModeDisabledEvent;
         public event EventHandler TacticalModeEnterEvent;
         string previousTechniqueMap;

@@ -162,6 +162,29 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// A copy of length one; a zero vector stays zero. (3, 4) gives (0.6, 0.8).
+        /// </summary>
+        public Vector2 Normalized
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                Vector2 v = this;
+                v.Normalize();
+                return v;
+            }
+        }
+
+        /// <summary>
+        /// Direction angle in radians from the X axis towards the Y axis, in -Pi..Pi. (0, 1) gives Pi/2.
+        /// </summary>
+        public float Angle
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return (float)System.Math.Atan2(this.Y, this.X); }
+        }
+
+        /// <summary>
         /// Scale the vector to the given length.
         /// </summary>
         /// <param name="newLength">the new length</param>
