@@ -36,14 +36,14 @@ namespace Game
         {
             base.OnStart();
 
-            GameObject.Morpheme.UpdateEnd += OnMorphemeUpdateEnd;
+            SkillOwner.GetComponent<MorphemeComponent>(true).MorphemeUpdateEndEvent += OnMorphemeUpdateEnd;
         }
 
         public override void OnStop()
         {
             base.OnStop();
 
-            GameObject.Morpheme.UpdateEnd -= OnMorphemeUpdateEnd;
+            SkillOwner.GetComponent<MorphemeComponent>(true).MorphemeUpdateEndEvent -= OnMorphemeUpdateEnd;
         }
 
         [ScriptableAttribute]
@@ -75,34 +75,31 @@ namespace Game
         {
             if (bone == null)
             {
-                bone = GameObject.GetBoneByName(boneToScale);
+                bone = SkillOwner.GetComponent<MorphemeComponent>(true).GetBoneByName(boneToScale);
             }
 
-            var boneTransform = bone.LocalTransform;
-            boneTransform[7] = 0;
-            boneTransform[11] = 0;
+            // The bone's pose is kept on its scene object: its local scale is what is overridden.
+            var boneTransform = bone.LocalScale;
 
             if (currentState == State.None || currentState == State.Holding)
             {
-                GameObject.WarpToLocalPose(bone);
+                bone.LocalScale = boneTransform;
                 return;
             }
 
             if (currentState == State.FromScale)
             {
-                boneTransform[0] = boneTransform[5] = boneTransform[10] = 1f;
-                bone.LocalTransform = boneTransform;
-                GameObject.WarpToLocalPose(bone, this);
+                boneTransform.X = boneTransform.Y = boneTransform.Z = 1f;
+                bone.LocalScale = boneTransform;
                 return;
             }
 
             if (currentState == State.ToScale)
             {
-                boneTransform[0] = scaleToApply.X;
-                boneTransform[5] = scaleToApply.Y;
-                boneTransform[10] = scaleToApply.Z;
-                bone.LocalTransform = boneTransform;
-                GameObject.WarpToLocalPose(bone);
+                boneTransform.X = scaleToApply.X;
+                boneTransform.Y = scaleToApply.Y;
+                boneTransform.Z = scaleToApply.Z;
+                bone.LocalScale = boneTransform;
                 return;
             }
         }

@@ -1367,6 +1367,37 @@ namespace Ixtarex.Engine
       }
     }
 
+    /// <summary>
+    /// The scene object of the skeleton's bone of that name: one of the bones when they are bound,
+    /// else the first object of that name under the animated object; null when there is none.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    public GameObject GetBoneByName(string name)
+    {
+      if (bones != null)
+      {
+        foreach (GameObject bone in bones)
+        {
+          if (bone != null && bone.Name == name)
+            return bone;
+        }
+      }
+      return FindBelow(GameObject, name);
+    }
+
+    private static GameObject FindBelow(GameObject parent, string name)
+    {
+      foreach (GameObject child in parent.Children)
+      {
+        if (child.Name == name)
+          return child;
+        GameObject found = FindBelow(child, name);
+        if (found != null)
+          return found;
+      }
+      return null;
+    }
+
     public int BoneCount
     {
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
