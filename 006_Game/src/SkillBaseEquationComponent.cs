@@ -121,7 +121,7 @@ namespace Game
 
         public override void OnStart()
         {
-            Ixtarex.Settings.Equations.Instance.EquationsChangedEvent += OnCombatEquationsChanged;
+            gameDatabase.CombatEquationsChanged += OnCombatEquationsChanged;
         }
 
         protected abstract void InitCombatEquation();
@@ -129,7 +129,7 @@ namespace Game
         protected override void OnDestroy()
 		{
             SkillBaseEquationComponentUtil.CheckSkillValueSetup<SkillBaseEquationComponent>("Value.");
-            Ixtarex.Settings.Equations.Instance.EquationsChangedEvent -= OnCombatEquationsChanged;
+            gameDatabase.CombatEquationsChanged -= OnCombatEquationsChanged;
         }
 
         void OnCombatEquationsChanged(object sender, EventArgs e)

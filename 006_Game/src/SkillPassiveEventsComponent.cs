@@ -153,7 +153,7 @@ namespace Game
 		{
 			base.OnStart();
 			Character.StateMachine.CurrentStateChanged += OnCharacterStateChanged;
-			OnCharacterStateChanged(null, Owner.Character.State);
+			OnCharacterStateChanged(null, Character.StateMachine.GetState());
 			// Faction listeners are attached once here. Ally events subscribed after this point
 			// reach no ally, because OnCharacterAddedToFaction checks for subscribers when a
 			// character is attached.
@@ -361,11 +361,11 @@ namespace Game
 		private void OnCharacterPropertyChanged(Component sender, string propertyName)
 		{
 			// Handlers get null event args for both property events, so they must not read e.
-			if (propertyName == Properties.VisibilityProperty)
+			if (propertyName == nameof(CharacterComponent.IsVisibleByTargeting))
 			{
 				onVisibilityChanged?.Invoke(this, null);
 			}
-			else if (propertyName == Properties.CanBeSelectedProperty)
+			else if (propertyName == nameof(CharacterComponent.CanBeSelected))
 			{
 				onCanBeSelectedChanged?.Invoke(this, null);
 			}
