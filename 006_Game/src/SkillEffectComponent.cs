@@ -74,6 +74,7 @@ namespace Game {
             All,
             OnFoeDeath,
             OnSkillDeactivated,
+            OnCharacterTerminated,
         }
 
         public class SkillPathEventArgs : SkillEventArgs {

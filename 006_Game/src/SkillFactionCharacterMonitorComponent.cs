@@ -64,6 +64,22 @@ namespace Game
 			StopMonitoring(e.GameObject);
 		}
 
+		/// <summary>
+		/// The character who dealt the last killing blow to a character of the faction.
+		/// </summary>
+		[Scriptable]
+		[TemplateIgnore(true)]
+		public GameObject LastKiller { get; private set; }
+
+		/// <summary>
+		/// Keeps the killer for the path's blocks, then takes the character-terminated path.
+		/// </summary>
+		private void PerformCharacterTerminatedPath(GameObject killer)
+		{
+			LastKiller = killer;
+			PerformPath(SkillPathActions.OnCharacterTerminated);
+		}
+
 		private void CharacterDeathEvent(object sender, DamageReceivedEventArgs e)
 		{
 			if (e.IsLethalHit)
