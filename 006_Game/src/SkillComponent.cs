@@ -2575,6 +2575,12 @@ namespace Game
 
 		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
 		{
+			// Matches owners by name, not reference, so objects sharing a name both pass.
+			if (owner.Name != ((Ixtarex.Engine.Component)sender).GameObject.Root().Name)
+			{
+				return;
+			}
+
 			if (!IsHeadless)
 			{
 				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
