@@ -2183,6 +2183,20 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The character is shown as a threat: set from its threatening skill when the skill
+        /// manager registers it.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsThreat { get; set; }
+
+        /// <summary>
+        /// The character is being aimed at by a skill's selection; the skill manager clears it
+        /// when the selection phase may start again.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsBeingSelected { get; set; }
+
         internal void ShieldPreventedDamage(float preventedDamage)
         {
             if (shieldPreventDamage != null)

@@ -671,6 +671,33 @@ namespace Game
 			set { minOffsetDistance = value; }
 		}
 
+		/// <summary>
+		/// A threatening skill: while it is aimed its target-selected sound loops, and its
+		/// character is shown as a threat.
+		/// </summary>
+		public bool IsThreat { get; set; }
+
+		/// <summary>
+		/// The skill selects itself as soon as its manager registers it.
+		/// </summary>
+		public bool AutoTrigger { get; set; }
+
+		/// <summary>
+		/// Set by the manager: the last selection was the player's own (a thumb on a player
+		/// skill), not one made by other means.
+		/// </summary>
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool manualySelectSkill;
+
+		/// <summary>
+		/// Set by the manager: the target the skill's aim last picked, re-applied when an auto
+		/// attack keeps aiming.
+		/// </summary>
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public ITargetable targetCharacter;
+
 		[LocalizationString()]
 		public string SingleTargetNoTargetErrorMessage
 		{

@@ -331,7 +331,7 @@ namespace Game
                         // this auto sound trigger if skill with charge animation is selected with the same skill sound 
                         // that is also used to charge the pet skill in Pets>>skills_montury so the sound can't be linked 
                         // to the character animation node ant needs this auto trigger on selection to work properly.
-                        if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
+                        if (skill.TargetType == SkillComponent.SkillTargetType.DirectionalAOE)
                             skill.SkillSound.PlayLoopingSoundOnObject("aimSkill", GameObject);
 
                         // start the target selection cursor by sending a message to SkillTargetingComponent
@@ -375,7 +375,7 @@ namespace Game
                             skill.SkillSound.StopLoopingSoundOnObject("targetSelected", GameObject);
 
                         // skill charge sound to stop
-                        if (skill.LogicTargetSelectionType == SkillComponent.TargetSelectionType.DAOE)
+                        if (skill.TargetType == SkillComponent.SkillTargetType.DirectionalAOE)
                             skill.SkillSound.StopLoopingSoundOnObject("aimSkill", GameObject);
                     }
                 }
@@ -403,11 +403,11 @@ namespace Game
             {
                 if (GameObject.TagHasObject(Constants.Note, new GameObjectTag("")))
                 {
-                    CurrentlyApplyingSkill.ExitSkillNow(false, ForcedHitBehaviorType.DontForceHit, true);
+                    CurrentlyApplyingSkill.InterruptSkillAnimation(true);
                 }
                 else
                 {
-                    CurrentlyApplyingSkill.ExitSkillNow(true, ForcedHitBehaviorType.DontForceHit, true);
+                    CurrentlyApplyingSkill.InterruptSkillAnimation(true);
                 }
             }
 
@@ -425,7 +425,7 @@ namespace Game
                 // which SkillAimingInProgress reads just below.
                 if (skillTargeting != null)
                 {
-                    skillTargeting.RestoreSkillSelectability();
+                    skillTargeting.UnmarkTarget();
                     skillTargeting.Enabled = false;
                 }
             }
@@ -464,7 +464,7 @@ namespace Game
                             skill.targetCharacterNetworkId = NetworkingUtils.LocalNetworkIDOf(skillTargeting.CurrentTarget); // get network target id from skill targeting computation
                             skill.targetCharacter = skillTargeting.CurrentTarget; // re-apply target to this skill
 
-                            skillTargeting.RestoreSkillSelectability();     // restore target selectability so that the selection phase can be done again, otherwise the targeting would be prevented by the next forceaction message
+                            skillTargeting.UnmarkTarget();     // restore target selectability so that the selection phase can be done again, otherwise the targeting would be prevented by the next forceaction message
                             charComp.IsBeingSelected = false;
                         }
                         else
@@ -580,14 +580,14 @@ namespace Game
                             // loop then exits every caster skill hitting it, using the same
                             // limitation.
                             if ((CurrentlyApplyingSkill != null) && (CurrentlyApplyingSkill.hitCharacter == charComp.ID))
-                                CurrentlyApplyingSkill.ExitSkillNow(exitLimitation, ForcedHitBehaviorType.DontForceHit, true);
+                                CurrentlyApplyingSkill.InterruptSkillAnimation(true);
 
                             // Remove all skills that are targeting character & called from other
                             foreach (SkillComponent skillComp in CasterComponent.AllSkills)
                             {
                                 if (skillComp.hitCharacter == charComp.ID)
                                 {
-                                    skillComp.ExitSkillNow(exitLimitation, ForcedHitBehaviorType.DontForceHit, true);
+                                    skillComp.InterruptSkillAnimation(true);
                                 }
                             }
                         }
