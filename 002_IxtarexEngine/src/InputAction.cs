@@ -61,9 +61,19 @@ namespace Ixtarex.Engine
 			}
 		}
 
-		private InputAction()
+		public InputAction()
 		{
 		}
+
+		/// <summary>
+		/// On an input queued for a skill (not a device's): the skill's id, the aimed position and
+		/// how it aims.
+		/// </summary>
+		public string ActionID { get; set; }
+
+		public Vector3 Target { get; set; }
+
+		public TargetingProperties TargetingProperties { get; set; }
 
 		internal InputAction(string name)
 		{

@@ -1524,6 +1524,58 @@ namespace Game
 		/// <summary>
         /// Called when skill is selected. Sets up all the variables which will be used when triggering the skill
 		/// </summary>
+		/// <summary>
+		/// Runs an input queued for the skill (a press aimed at input.Target): a usable idle skill
+		/// is selected (its aim starts); a skill being aimed is triggered towards the position.
+		/// </summary>
+		public void UpdateSkill(InputAction input)
+		{
+			if (State == SkillState.SkillIdle && IsUsable)
+			{
+				SelectSkill(true, manualySelectSkill);
+			}
+			else if (State == SkillState.TargetSelected)
+			{
+				Vector3 offset = input.Target - owner.WorldPosition;
+				TriggerSkill(null, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, manualySelectSkill);
+			}
+			UpdateSkill();
+		}
+
+		/// <summary>
+		/// One step of the skill outside the world's update: its enabled state follows its
+		/// character.
+		/// </summary>
+		public void UpdateSkill()
+		{
+			UpdateEnabled();
+		}
+
+		/// <summary>
+		/// Prepares the skill's selection among enemies at the aimed position: its filter aims at
+		/// enemies, the area marker goes to the position, and the skill is selected on a press
+		/// (unselected on the release).
+		/// </summary>
+		public void PrepareForEnemyTargets(bool buttonRelease, Vector3 targetPosition)
+		{
+			PrepareForTargets(SkillTargetFilter.AnyEnemy, buttonRelease, targetPosition);
+		}
+
+		/// <summary>
+		/// As PrepareForEnemyTargets, among allies.
+		/// </summary>
+		public void PrepareForFriendlyTargets(bool buttonRelease, Vector3 targetPosition)
+		{
+			PrepareForTargets(SkillTargetFilter.AnyAlly, buttonRelease, targetPosition);
+		}
+
+		private void PrepareForTargets(SkillTargetFilter filter, bool buttonRelease, Vector3 targetPosition)
+		{
+			targetFilters.TargetFilter = filter;
+			skillTargeting?.SetAoEPosition(targetPosition);
+			SelectSkill(!buttonRelease, manualySelectSkill);
+		}
+
 		public virtual void SelectSkill(bool select, bool isPlayerSelection)
 		{
 			if (IsSkillOnMainCharacter)

@@ -449,7 +449,7 @@ namespace Game
 
                         // if we are about to interrupt another skill currently aiming, we must not recompute the target, but prepare selection on the currently aiming skill
                         if (skillTargeting.Enabled && CurrentlyApplyingSkill != skill && CurrentlyApplyingSkill != null) // "CurrentlyApplyingSkill != null" because skill could have exited now
-                            CurrentlyApplyingSkill.skillTargetingComponent.PrepareSelection();
+                            skillTargeting.SaveTargeting();
 
                         if (characterTypeTargetFilterOverride == CharacterType.Friendly)
                             skill.PrepareForFriendlyTargets(buttonRelease, skillTargeting.targetPosition);
