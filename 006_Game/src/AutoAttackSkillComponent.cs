@@ -115,9 +115,9 @@ namespace Game
                 // previous target. reachTarget always follows the new value.
                 if (target != null)
                 {
-                    AttackableComponent attackableTarget = AutoAttackTarget as AttackableComponent;
+                    HealthComponent attackableTarget = AutoAttackTarget?.Health;
 
-                    if (attackableTarget)
+                    if (attackableTarget != null)
                     {
                         attackableTarget.DamageReceivedEvent -= OnAutoAttackTargetDeath;
                     }
@@ -127,8 +127,8 @@ namespace Game
                 reachTarget = value;
                 if (target != null)
                 {
-                    AttackableComponent attackableTarget = AutoAttackTarget as AttackableComponent;
-                    if (attackableTarget)
+                    HealthComponent attackableTarget = AutoAttackTarget?.Health;
+                    if (attackableTarget != null)
                     {
                         // The handler clears the target on every DamageReceivedEvent the target
                         // raises.
@@ -174,8 +174,8 @@ namespace Game
 				// AUTO_ATTACK_R each time until a target is set.
 				if(target == null)
 				{
-                    SkillManager sManager = GameObject.SkillEngineCurrent;
-                    sManager.StartSkillON((int)SkillID.AUTO_ATTACK_R, sManager.GetRandomSeed(), true);
+                    SkillManagerComponent sManager = CharComponent.SkillManager;
+                    sManager.RequestSkillStart((int)SkillHudPositionId.AutoAttackSkill);
 				}
 			}
 		}
@@ -200,9 +200,9 @@ namespace Game
             if (IsCurrentAnimationSpecial)
             {
                 IsMovingForAutoAttack = false;
-                AStarMove aStarMoveComponent = transform.GetComponent<AStarMove>();
+                CharacterComponent aStarMoveComponent = CharComponent;
                 if (aStarMoveComponent != null)
-                    aStarMoveComponent.Stop();
+                    aStarMoveComponent.StopFollowPath(aStarMoveComponent.GameObject.WorldPosition);
 
                 IsCurrentAnimationSpecial = false;
             }
@@ -249,11 +249,11 @@ namespace Game
 
         public override void StartSkill(int rngSeed)
         {
-            AttackableComponent attackableTarget = AutoAttackTarget as AttackableComponent;
+            HealthComponent attackableTarget = AutoAttackTarget?.Health;
 
 			// A marker with no parent stops auto-attacking and clears the target instead of
 			// starting the skill.
-			bool attackingMarkedTarget = attackableTarget is MarkerComponent && attackableTarget.gameObject.Parent == null;
+			bool attackingMarkedTarget = AutoAttackTarget?.GameObject.GetComponent<SkillMarkerComponent>() != null && AutoAttackTarget.GameObject.Parent == null;
 			if (attackingMarkedTarget) 
 			{
 				StopAutoAttackReachTarget (true);
