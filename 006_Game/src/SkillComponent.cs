@@ -387,6 +387,20 @@ namespace Game
 			get { return cooldown; }
 		}
 
+		/// <summary>
+		/// What the skill's damage, heal and shield are multiplied by, and its VFX durations and
+		/// walked distances: 1, or what its skill-ups made of it (SkillUpComponent).
+		/// </summary>
+		public float DamageMultiplier { get; set; } = 1f;
+
+		public float HealMultiplier { get; set; } = 1f;
+
+		public float ShieldMultiplier { get; set; } = 1f;
+
+		public float VFXDurationMultiplier { get; set; } = 1f;
+
+		public float WalkDistanceMultiplier { get; set; } = 1f;
+
 		public float MinimumCooldown
 		{
 			set { minimumCooldown = value; }

@@ -144,31 +144,31 @@ namespace Game
                 switch (skillUp.SkillUpType)
                 {
                     case SkillUpData.SkillUpTypes.IncreaseSkillCooldown:
-                        skillComponent.localCooldown = modificationFunction(skillComponent.localCooldown, skillUp);
+                        skillComponent.Cooldown = modificationFunction(skillComponent.Cooldown, skillUp);
                         break;
 
                     case SkillUpData.SkillUpTypes.IncreaseSkillDamageRange:
-                        skillComponent.inMeleeRange = modificationFunction(skillComponent.inMeleeRange, skillUp);
+                        skillComponent.Range = modificationFunction(skillComponent.Range, skillUp);
                         break;
 
                     case SkillUpData.SkillUpTypes.IncreaseSkillDamage:
-                        skillComponent.damageMultiplier = modificationFunction(skillComponent.damageMultiplier, skillUp);
+                        skillComponent.DamageMultiplier = modificationFunction(skillComponent.DamageMultiplier, skillUp);
                         break;
 
                     case SkillUpData.SkillUpTypes.IncreaseSkillHeal:
-                        skillComponent.healMultiplier = modificationFunction(skillComponent.healMultiplier, skillUp);
+                        skillComponent.HealMultiplier = modificationFunction(skillComponent.HealMultiplier, skillUp);
                         break;
 
                     case SkillUpData.SkillUpTypes.IncreaseSkillShield:
-                        skillComponent.shieldMultiplier = modificationFunction(skillComponent.shieldMultiplier, skillUp);
+                        skillComponent.ShieldMultiplier = modificationFunction(skillComponent.ShieldMultiplier, skillUp);
                         break;
 
                     case SkillUpData.SkillUpTypes.IncreaseVFXDuration:
-                        skillComponent.vfxDurationMultiplier = modificationFunction(skillComponent.vfxDurationMultiplier, skillUp);
+                        skillComponent.VFXDurationMultiplier = modificationFunction(skillComponent.VFXDurationMultiplier, skillUp);
                         break;
 
                     case SkillUpData.SkillUpTypes.IncreaseMovementDistance:
-                        skillComponent.walkDistanceMultiplier = modificationFunction(skillComponent.walkDistanceMultiplier, skillUp);
+                        skillComponent.WalkDistanceMultiplier = modificationFunction(skillComponent.WalkDistanceMultiplier, skillUp);
                         break;
                 }
             }

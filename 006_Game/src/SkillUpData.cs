@@ -38,12 +38,57 @@ namespace Game
 
 		public float BonusValue_flat
 		{
-			set { }
+			get { return bonusValueFlat; }
+			set { bonusValueFlat = value; }
 		}
 
 		public float BonusValue_percent
 		{
-			set { }
+			get { return bonusValuePercent; }
+			set { bonusValuePercent = value; }
+		}
+
+		/// <summary>
+		/// The skill values a skill-up can change (ParameterChanged names one).
+		/// </summary>
+		public enum SkillUpTypes
+		{
+			None,
+			IncreaseSkillCooldown,
+			IncreaseSkillDamageRange,
+			IncreaseSkillDamage,
+			IncreaseSkillHeal,
+			IncreaseSkillShield,
+			IncreaseVFXDuration,
+			IncreaseMovementDistance,
+		}
+
+		/// <summary>
+		/// The skill value this skill-up changes: ParameterChanged by name, None when unknown.
+		/// </summary>
+		public SkillUpTypes SkillUpType
+		{
+			get
+			{
+				SkillUpTypes type;
+				return System.Enum.TryParse(parameterChanged, out type) ? type : SkillUpTypes.None;
+			}
+		}
+
+		/// <summary>
+		/// A percent skill-up multiplies the value; a flat one adds to it.
+		/// </summary>
+		public bool IsMulti
+		{
+			get { return bonusValuePercent != 0f; }
+		}
+
+		/// <summary>
+		/// What a flat skill-up adds, or what a percent one multiplies by (1 + percent / 100).
+		/// </summary>
+		public float Amount
+		{
+			get { return IsMulti ? 1f + bonusValuePercent / 100f : bonusValueFlat; }
 		}
 
 		public string StringID
