@@ -2328,6 +2328,78 @@ namespace Game
             StateMachine.CurrentStateChanged -= OnRecoveryCharacterStateChanged;
         }
 
+        /// <summary>
+        /// True when the character's current state, or one of its active state flags, carries that
+        /// movement constraint.
+        /// </summary>
+        internal bool HasStatusEffectUsingFlag(Movements.MovementConstraint constraint)
+        {
+            Character.CharacterState current = StateMachine?.GetState();
+            if (current != null && (current.StateData.MovementConstraints & constraint) != 0)
+            {
+                return true;
+            }
+
+            return StateFlags != null && StateFlags.HasMovementConstraint(constraint);
+        }
+
+        /// <summary>
+        /// Ends the roots whose buff went away while a skill's recovery held the character.
+        /// </summary>
+        internal void ReleaseReleasedRoots()
+        {
+            StateFlags?.FinishReleasedRoots();
+        }
+
+        /// <summary>
+        /// After a skill animation, the character stands upright facing its forward direction on the
+        /// ground plane.
+        /// </summary>
+        internal void SetAnimatorRotationToFaceForward()
+        {
+            Vector3 forward = GameObject.WorldRotation * Vector3.Front;
+            forward.Y = 0f;
+            if (forward.Length > 0f)
+            {
+                facingLocked = false;
+                GameObject.WorldRotation = Quaternion.LookAt(forward.Normalized);
+            }
+        }
+
+        /// <summary>
+        /// True while a cinematic plays on the character's object or on one of its parents (a
+        /// cutscene moving it): its skills wait.
+        /// </summary>
+        public bool IsInvoledInCutscene
+        {
+            get
+            {
+                for (GameObject o = GameObject; o != null; o = o.Parent)
+                {
+                    CinematicComponent cinematic = o.GetComponent<CinematicComponent>();
+                    if (cinematic != null && cinematic.IsPlaying)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The character is shown as a threat: set from its threatening skill when the skill
+        /// manager registers it.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsThreat { get; set; }
+
+        /// <summary>
+        /// The character is being aimed at by a skill's selection; the skill manager clears it
+        /// when the selection phase may start again.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsBeingSelected { get; set; }
+
         internal void ShieldPreventedDamage(float preventedDamage)
         {
             if (shieldPreventDamage != null)
