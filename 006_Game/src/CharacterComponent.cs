@@ -2067,6 +2067,13 @@ namespace Game
             get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }
         }
         /// <summary>
+        /// Tower for a MOBA building (a tower's character), else None.
+        /// </summary>
+        public TowerTypeDesignation TowerDesignation
+        {
+            get { return (CharacterType & CharacterType.MobaBuilding) != 0 ? TowerTypeDesignation.Tower : TowerTypeDesignation.None; }
+        }
+        /// <summary>
         /// Set by the behaviour tree to stop the character's auto attack.
         /// </summary>
         public bool experiment_StopAutoAttack;

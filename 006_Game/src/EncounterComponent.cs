@@ -5,6 +5,7 @@ using Ixtarex.Sequences;
 using Ixtarex.Templates;
 using Ixtarex.Util;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace Game
@@ -132,6 +133,17 @@ namespace Game
         [TemplateIgnore(true)]
         [Browsable(false)]
         public string PackageName { get; set; }
+
+        /// <summary>
+        /// The encounter's waves in order, and the index of the running one.
+        /// </summary>
+        internal List<WaveComponent> Wave { get; } = new List<WaveComponent>();
+        internal int CurrentWaveIndex { get; private set; }
+
+        /// <summary>
+        /// The encounter has waves, so a last one to finish.
+        /// </summary>
+        internal bool HasLastWave { get { return Wave.Count > 0; } }
 
         /// <summary>
         /// Switches the encounter to that package; false (nothing changed) for no name.

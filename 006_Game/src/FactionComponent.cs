@@ -94,6 +94,17 @@ namespace Game
         }
 
         /// <summary>
+        /// The race of the faction's side; the MOBA grid counts the towers of a Zangoos faction apart.
+        /// </summary>
+        public enum RaceType
+        {
+            None,
+            Zangoos
+        }
+
+        public RaceType Race { get; set; }
+
+        /// <summary>
         /// The player's side is Ally; a faction the player's side fights is Enemy; any other None.
         /// </summary>
         public FactionType Type

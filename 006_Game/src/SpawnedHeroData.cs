@@ -252,10 +252,8 @@ internal class Stat
     /// Maps each basic stat type to its short text key.
     /// </summary>
     static readonly Dictionary<Stats.Type, string> basicStatsStr = new Dictionary<Stats.Type, string> {
-        { Stats.Type.HealthMax, "hp"},
-        { Stats.Type.DamageMin, "dmgMin"},
-        { Stats.Type.DamageMax, "dmgMax"},
-        { Stats.Type.DefenseRegen, "defRgn"},
+        { Stats.Type.Health, "hp"},
+        { Stats.Type.Attack, "dmgMin"},
     };
 
     public Stat()

@@ -25,6 +25,10 @@ namespace Game
         [TemplateIgnore(true)][Browsable(false)]
         public FactionComponent Faction { get; }
         public CharacterComponent TowerCharacter { get; }
+        /// <summary>
+        /// The race of the tower's faction (None without a faction).
+        /// </summary>
+        public FactionComponent.RaceType Race { get { return Faction != null ? Faction.Race : FactionComponent.RaceType.None; } }
 
         public Vector3 Position { get { return GameObject.WorldPosition; } }
 
@@ -260,7 +264,7 @@ namespace Game
             Range = Configuration.MapRectifiedRange + 10;
             // TowerCharacter and Faction are get-only, so they can only be set here in the
             // constructor.
-            TowerCharacter = GameObject.FindComponents<CharacterComponent>().FirstOrDefault(x => x.CharacterType == "Tower");
+            TowerCharacter = GameObject.FindComponents<CharacterComponent>().FirstOrDefault(x => x.CharacterType == CharacterType.MobaBuilding);
             Faction = GameObject.FindComponent<FactionComponent>();
         }
     }

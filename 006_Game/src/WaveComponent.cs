@@ -46,6 +46,15 @@ namespace Game
 	}
 
 	/// <summary>
+	/// Marks a pawn spawned as one of a pack (a formation zone's pawns): the descriptor it was
+	/// spawned from, read when the pawn dies.
+	/// </summary>
+	internal class PackComponent : Component
+	{
+		internal WaveSpawnDescriptor waveSpawnDescriptor;
+	}
+
+	/// <summary>
 	/// Component that defines a combat wave
 	/// </summary>
 	[Scriptable]
@@ -168,6 +177,10 @@ namespace Game
 		List<WaveSpawnPointComponent> SpawnPoints = new List<WaveSpawnPointComponent>();
 		List<WaveSpawnFormationZoneComponent> SpawnFormationZones = new List<WaveSpawnFormationZoneComponent>();
 		List<Ixtarex.Engine.GameObject> WavePawns = new List<Ixtarex.Engine.GameObject>();
+		/// <summary>
+		/// While set, the running wave's time and completion checks wait.
+		/// </summary>
+		bool _usePawnOverride;
 
 		int currentPawnSpawnCount;
 		int currentPawnDeathCount;
@@ -192,15 +205,15 @@ namespace Game
 			
 			// A wave with no BuffComponent, or an empty buff list, has its completion condition
 			// forced to AllEncounterEnemiesDead, replacing whatever was configured.
-			if (buff == null || buff.BuffList == null || buff.BuffList.Count == 0)
+			if (buff == null || buff.Buffs == null || buff.Buffs.Count == 0)
 			{
 				this.completionCondition = WaveCompletionCondition.AllEncounterEnemiesDead;
 			}
 
-			// Called before the wave is registered for constant updates, so spawn points are
-			// reparented and their modes set before any update runs.
+			// Called before the wave's first constant update (the world runs OnConstantUpdate of
+			// every component that overrides it), so spawn points are reparented and their modes
+			// set before any update runs.
 			this.UpdateWaveSpawnDescriptors();
-			this.World.RegisterConstantUpdate(this);
 
 		}
 
@@ -241,10 +254,10 @@ namespace Game
 					break;
 				case WaveState.Running:
 
-					Game game = (this.World as GameplayScene).Game;
+					var game = this.World.Root.GetComponent<MainCharacterManagerComponent>(true);
 					// Wave time stops advancing while there is no game or player, or while a pawn
 					// override is active.
-					if (game == null || game.player == null || _usePawnOverride)
+					if (game == null || game.CharacterFollowed == null || _usePawnOverride)
 						break;
 
 					currentWaveTime += this.World.PhysicsDeltaTime;
@@ -262,8 +275,8 @@ namespace Game
 					break;
 				case WaveState.SpawnCompleted:
 
-					game = (this.World as GameplayScene).Game;
-					if (game == null || game.player == null || _usePawnOverride)
+					game = this.World.Root.GetComponent<MainCharacterManagerComponent>(true);
+					if (game == null || game.CharacterFollowed == null || _usePawnOverride)
 						return;
 
 					currentWaveTime += this.World.PhysicsDeltaTime;
@@ -352,8 +365,6 @@ namespace Game
 
 			//We can decrease the hp calculated earlier in function of the pawn received the fatal damage
 			var percentageHp = 0;
-			if (pawnGo.aiAvatar != null)
-				percentageHp = 100 / pawnGo.aiAvatar.partyPriority;
 
 			this.averageHealthRatio *= this.totalTaggedPawn;
 			this.averageHealthRatio -= percentageHp;
@@ -420,22 +431,22 @@ namespace Game
 			// Sanity check, since this is the only property that raises notification event.
 			if (propertyName != "State") return;
 
-			AIController pawnController = sender as AIController;
+			AIControllerComponent pawnController = sender as AIControllerComponent;
 
 			// Unlike OnPawnDeath, this path leaves WavePawns and the health average untouched.
-			if (pawnController.State == AICState.Dead)
+			if (pawnController.GetComponent<HealthComponent>()?.Alive == false)
 			{
 				this.currentPawnDeathCount++;
-				Wave.UnregisterTagPawn(this, pawnController.gameObject);
-				WaveSpawnDescriptor pawnDescriptor = pawnController.gameObject.GetComponent<WaveSpawnPointComponent>()?.CurrentPawnDescriptor ??
-														pawnController.gameObject.GetComponent<PackComponent>()?.waveSpawnDescriptor;
+				this.WavePawns.Remove(pawnController.GameObject);
+				WaveSpawnDescriptor pawnDescriptor = pawnController.GameObject.GetComponent<WaveSpawnPointComponent>()?.CurrentPawnDescriptor ??
+														pawnController.GameObject.GetComponent<PackComponent>()?.waveSpawnDescriptor;
 				if (pawnDescriptor != null && pawnDescriptor.IsTagged)
 				{
 					this.currentTaggedPawnDeathCount++;
 				}
 
 				if (this.PawnDeathEvent != null)
-					this.PawnDeathEvent(this, new PawnEventArgs(pawnDescriptor != null && pawnDescriptor.IsTagged, pawnController.gameObject, pawnDescriptor));
+					this.PawnDeathEvent(this, new PawnEventArgs(pawnDescriptor != null && pawnDescriptor.IsTagged, pawnController.GameObject, pawnDescriptor));
 			}
 		}
 		#endregion Event Handlers
@@ -457,7 +468,7 @@ namespace Game
 			// AllEncounterEnemiesDead cannot complete here.
 			if (Encounter != null && Encounter.HasLastWave)
 			{
-				allBaddiesByEncounterOut = (World.Inst.BlackBoard.GetVariable("EncounterOut", true).ToString() == Encounter.Data.name);
+				allBaddiesByEncounterOut = (BlackBoardComponent.GetBBFor(World.Root)?.get<string>("EncounterOut") == Encounter.GameObject.Name);
 			}
 
 			switch (this.completionCondition)
@@ -603,7 +614,14 @@ namespace Game
 		{
 			// The zone is created under the wave's parent, not under the wave, and is placed by
 			// the descriptor's transform.
-			this.SpawnFormationZones.Add(this.gameDatabase.CreateGameObject(x.spawnFormationZone, this.GameObject.Parent, null, x.transform, this.GameObject.Parent, null, null));
+			string file = GameApplication.FindDataFile(x.spawnFormationZone);
+			if (file == null)
+				return;
+			GameObject zone;
+			using (var stream = System.IO.File.OpenRead(file))
+				zone = this.World.Instantiate(World.ReadTemplate(stream, file), this.GameObject.Parent);
+			zone.WorldPosition = x.GameObject.WorldPosition;
+			this.SpawnFormationZones.Add(zone.GetComponent<WaveSpawnFormationZoneComponent>(true));
 		}
 
 		GameRandom random;

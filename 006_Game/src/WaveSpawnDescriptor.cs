@@ -176,6 +176,14 @@ namespace Game
         internal string encounterPackName;
 
         /// <summary>
+        /// Template of the formation zone a wave makes for the descriptor (WaveComponent), placed
+        /// at the descriptor.
+        /// </summary>
+        [FileName("*.tx", "*.*")]
+        public string SpawnFormationZone { set { spawnFormationZone = value; } }
+        internal string spawnFormationZone;
+
+        /// <summary>
         /// How the descriptor is enabled at each wave: always, only by hand, or dropped on a roll
         /// below EnablingProcentage (LoopingSpawnerComponent).
         /// </summary>

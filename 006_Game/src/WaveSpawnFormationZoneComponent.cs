@@ -23,6 +23,11 @@ namespace Game
 		FormationCalculationComponent formationCalculation;
 		List< PawnSpawner > pawnSpawners;
 
+		/// <summary>
+		/// Raised when a pawn of the zone dies (the wave counts its deaths through it).
+		/// </summary>
+		public event EventHandler< DamageReceivedEventArgs > PawnDeathEvent;
+
 		public string SpawnPointTeamName
 		{
 			set => this.spawnPointTeamName = value;

@@ -22,6 +22,11 @@ namespace Game
 
 		PawnSpawner pawnSpawner;
 
+		/// <summary>
+		/// Raised when a pawn of the point dies (the wave counts its deaths through it).
+		/// </summary>
+		public event EventHandler< DamageReceivedEventArgs > PawnDeathEvent;
+
 		public string SpawnPointTeamName
 		{
 			set { this.spawnPointTeamName = value; }
