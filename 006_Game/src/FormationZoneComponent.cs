@@ -26,6 +26,7 @@ namespace Game
 
 		public float MaxInterval
 		{
+			get { return this.maxInterval; }
 			set { this.maxInterval = value; }
 		}
 

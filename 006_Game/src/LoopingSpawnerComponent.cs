@@ -378,7 +378,7 @@ namespace Game
                                 // Per pawn
                                 var pawnsSpawned = await waveSpawnPoints[currentIndexSpawn%waveSpawnPoints.Count].SummonPawn(
                                     null,
-                                    link.Entity.Identifier,
+                                    link.Entity.CharacterIdentifier,
                                     link.NumberOfPawnLinkedTo,
                                     ++currentIndexSpawn,
                                     -1,
@@ -417,8 +417,8 @@ namespace Game
                             {
                                 List<GameObject> servantsSpawned =
                                     await waveSpawnPoints[j % waveSpawnPoints.Count].SummonPawn(
-                                        spawnDescriptor.Entity,
-                                        spawnDescriptor.Entity.Identifier,
+                                        spawnDescriptor,
+                                        spawnDescriptor.CharacterIdentifier,
                                         1,
                                         0,
                                         -1,
@@ -578,8 +578,8 @@ namespace Game
             isWaveDead = false;
             var gameObjects = GameObject.FindComponents<WaveSpawnPointComponent>();
 
-            // Sums each point's "CharacterCountSpawnPerWaveMax" entry from its masterTable.
-            LoopingSpawnerMaxCount = gameObjects.Sum(x => x.masterTable.GetElem("CharacterCountSpawnPerWaveMax").GetValue<int>());
+            // Sums each point's CharacterCountSpawnPerWaveMax.
+            LoopingSpawnerMaxCount = gameObjects.Sum(x => x.CharacterCountSpawnPerWaveMax);
 
             loopingSpawnerCounter = 0;
         }

@@ -36,6 +36,74 @@ namespace Game
             onPawnDeathAction = onDeath;
         }
 
+        /// <summary>
+        /// Makes a pawn: the character template named by characterIdentifier, instantiated under
+        /// the level's root and standing at position, in the descriptor's faction when it names
+        /// one. Null when no template of that name ships.
+        /// </summary>
+        public static GameObject SpawnPawn(World world, WaveSpawnDescriptor descriptor, string characterIdentifier, Vector3 position)
+        {
+            string file = characterIdentifier != null ? GameApplication.FindDataFile(characterIdentifier) : null;
+            if (file == null)
+                return null;
+
+            GameObject pawn;
+            using (var stream = System.IO.File.OpenRead(file))
+                pawn = world.Instantiate(World.ReadTemplate(stream, file), world.Root);
+            pawn.WorldPosition = position;
+
+            var character = pawn.GetComponent<CharacterComponent>(true);
+            if (character != null && descriptor != null && descriptor.Faction != null)
+            {
+                if (character.Faction != null)
+                    descriptor.Faction.AddCharacter(character);
+                else
+                    character.SetFaction(descriptor.Faction);
+            }
+
+            CharacterSpawnedThisFrame = true;
+            return pawn;
+        }
+
+        /// <summary>
+        /// Spawns the descriptor's pawn at position (the descriptor's place when none is given);
+        /// a death before PawnStopSpawning ends the spawn first. False when no pawn was made.
+        /// </summary>
+        public Task<bool> TwinStart(Vector3? position = null)
+        {
+            CurrentPawn = SpawnPawn(SpawnDescriptor.World, SpawnDescriptor, SpawnDescriptor.CharacterIdentifier, position ?? SpawnDescriptor.GameObject.WorldPosition);
+            if (CurrentPawn == null)
+                return Task.FromResult(false);
+
+            var health = CurrentPawn.GetComponent<HealthComponent>(true);
+            if (health != null)
+                health.DeathEvent += DeathDuringSpawnAnim;
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// The spawn is over: the pawn's death now takes the normal death path.
+        /// </summary>
+        public void PawnStopSpawning()
+        {
+            var health = CurrentPawn != null ? CurrentPawn.GetComponent<HealthComponent>(true) : null;
+            if (health == null)
+                return;
+            health.DeathEvent -= DeathDuringSpawnAnim;
+            health.DeathEvent -= OnPawnDeath;
+            health.DeathEvent += OnPawnDeath;
+        }
+
+        /// <summary>
+        /// Forgets the current pawn; with unregister, its listeners are removed first.
+        /// </summary>
+        public void ResetSpawner(bool unregister = true)
+        {
+            if (unregister)
+                UnregisterEventListeners();
+            CurrentPawn = null;
+        }
+
         void OnSpawnDescriptorPropertyChanged(Component sender, string propertyName)
         {
         }

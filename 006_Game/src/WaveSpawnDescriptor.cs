@@ -24,11 +24,13 @@ namespace Game
             }
         }
 
+        FactionComponent faction;
         public FactionComponent Faction
         {
+            get { return faction; }
             set
             {
-  
+                faction = value;
             }
         }
 
@@ -395,5 +397,23 @@ namespace Game
                     return;
             }
         }
+    }
+
+    /// <summary>
+    /// Links a looping spawner's descriptor to another one: each wave, NumberOfPawnLinkedFrom
+    /// summons of NumberOfPawnLinkedTo pawns of the linked descriptor's character (Entity), on a
+    /// roll below LinkRandomProcentage when UseLinkRandom, and for NumberOfPawnLinkedFromMax
+    /// waves when UseLinkMax.
+    /// </summary>
+    [Component("Gameplay/Encounter/Wave Spawn Descriptor Link", false)]
+    internal class WaveSpawnDescriptorLink : Ixtarex.Engine.Component
+    {
+        public WaveSpawnDescriptor Entity { get; set; }
+        public bool UseLinkRandom { get; set; }
+        public int LinkRandomProcentage { get; set; }
+        public bool UseLinkMax { get; set; }
+        public int NumberOfPawnLinkedFromMax { get; set; }
+        public int NumberOfPawnLinkedFrom { get; set; }
+        public int NumberOfPawnLinkedTo { get; set; } = 1;
     }
 }

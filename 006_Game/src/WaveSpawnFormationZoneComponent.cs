@@ -50,6 +50,65 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
+			// One spawner a pawn of each descriptor on the zone's object.
+			this.pawnSpawners = GameObject.GetComponents< WaveSpawnDescriptor >()
+				.SelectMany( descriptor => Enumerable.Range( 0 , Math.Max( 0 , descriptor.SpawnCount ) ).Select( i => new PawnSpawner( descriptor ) ) )
+				.ToList();
+		}
+
+		/// <summary>
+		/// The places of count pawns in the zone's formation: rows of ceil(sqrt(count)) slots
+		/// MaxInterval apart (1 when unset), centred on the zone along X, the rows going back
+		/// along -Z.
+		/// </summary>
+		Vector3[] ComputeSpawnGrids( int count )
+		{
+			var spacing = this.MaxInterval > 0 ? this.MaxInterval : 1f;
+			var columns = Math.Max( 1 , (int)Math.Ceiling( Math.Sqrt( count ) ) );
+			var origin = GameObject.WorldPosition;
+			var grids = new Vector3[ count ];
+			for ( var i = 0 ; i < count ; i++ )
+			{
+				var column = i % columns;
+				var row = i / columns;
+				grids[ i ] = new Vector3( origin.X + ( column - ( columns - 1 ) * 0.5f ) * spacing , origin.Y , origin.Z - row * spacing );
+			}
+			return grids;
+		}
+
+		/// <summary>
+		/// The places of the zone's own pawn spawners.
+		/// </summary>
+		Vector3[] ComputeSpawnGrids()
+		{
+			return ComputeSpawnGrids( this.pawnSpawners.Count );
+		}
+
+		/// <summary>
+		/// Spawns the descriptor's SpawnCount pawns in the zone's formation (places shuffled when
+		/// asked) and keeps them as the zone's pawns.
+		/// </summary>
+		public Task< List< GameObject > > SummonPawnsInFormation( WaveSpawnDescriptor descriptor , bool shuffle )
+		{
+			var grids = ComputeSpawnGrids( Math.Max( 0 , descriptor.SpawnCount ) );
+			if ( shuffle )
+			{
+				var random = new GameRandom();
+				grids = grids.OrderBy( grid => random.Next( 0 , int.MaxValue ) ).ToArray();
+			}
+
+			var pawns = new List< GameObject >();
+			foreach ( var grid in grids )
+			{
+				var spawner = new PawnSpawner( descriptor );
+				spawner.CurrentPawn = PawnSpawner.SpawnPawn( World , descriptor , descriptor.CharacterIdentifier , grid );
+				if ( spawner.CurrentPawn == null )
+					continue;
+				spawner.CurrentPawn.AddComponent( new PackComponent { waveSpawnDescriptor = descriptor } );
+				this.pawnSpawners.Add( spawner );
+				pawns.Add( spawner.CurrentPawn );
+			}
+			return Task.FromResult( pawns );
 		}
 
 		public override void OnStop()
@@ -115,6 +174,16 @@ namespace Game
 
 			// If any spawn task faults, WhenAll rethrows and the stop step below is skipped.
 			await Task.WhenAll( spawnTasks );
+
+			// A watched pawn's death is told to the wave.
+			if ( monitorDeath )
+			{
+				foreach ( var spawner in this.pawnSpawners )
+				{
+					if ( spawner.CurrentPawn != null && spawner.CurrentPawn.TryGetComponent< HealthComponent >( out var health ) )
+						health.DeathEvent += ( sender , e ) => this.PawnDeathEvent?.Invoke( this , e );
+				}
+			}
 
 			this.pawnSpawners.ForEach( spawner => spawner.PawnStopSpawning() );
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Engine;
 using System.Threading.Tasks;
 using Ixtarex.Templates;
@@ -49,6 +50,32 @@ namespace Game
 		public override void OnStart()
 		{
 			base.OnStart();
+			// The point spawns the pawns of the descriptor on its object.
+			var descriptor = GameObject.GetComponent< WaveSpawnDescriptor >();
+			if ( descriptor != null )
+				this.pawnSpawner = new PawnSpawner( descriptor );
+		}
+
+		/// <summary>
+		/// Most pawns the point spawns in one wave (a looping spawner sums its points').
+		/// </summary>
+		public int CharacterCountSpawnPerWaveMax { get; set; } = 1;
+
+		/// <summary>
+		/// Spawns count pawns of the character characterIdentifier at the point, one after the
+		/// other, until the token is cancelled; descriptor (may be null) gives their faction.
+		/// The level's cover points are not used (enableCoverPoints false).
+		/// </summary>
+		public Task< List< GameObject > > SummonPawn( WaveSpawnDescriptor descriptor , string characterIdentifier , int count , int spawnIndex , int coverPointIndex , bool enableCoverPoints , CoverPoint.CoverUsageStrategy coverUsageStrategy , bool playSpawnAnimation , bool applySpawnDelay , CancellationToken cancellationToken = default( CancellationToken ) )
+		{
+			var pawns = new List< GameObject >();
+			for ( int i = 0 ; i < count && !cancellationToken.IsCancellationRequested ; i++ )
+			{
+				var pawn = PawnSpawner.SpawnPawn( World , descriptor ?? this.pawnSpawner?.SpawnDescriptor , characterIdentifier , GameObject.WorldPosition );
+				if ( pawn != null )
+					pawns.Add( pawn );
+			}
+			return Task.FromResult( pawns );
 		}
 
 		public override void OnStop()
@@ -109,6 +136,9 @@ namespace Game
 			}
 
 			await pawnSpawner.TwinStart();
+			// A watched pawn's death is told to the wave.
+			if ( monitorDeath && pawnSpawner.CurrentPawn != null && pawnSpawner.CurrentPawn.TryGetComponent< HealthComponent >( out var health ) )
+				health.DeathEvent += ( sender , e ) => this.PawnDeathEvent?.Invoke( this , e );
 			// Spawning stops only after TwinStart completes. A fault in TwinStart skips this step.
 			this.pawnSpawner.PawnStopSpawning();
 			return true;
@@ -122,6 +152,34 @@ namespace Game
 		void IFastAccess.SetFastValue( int token , int level , object value )
 		{
 			return;
+		}
+	}
+	/// <summary>
+	/// A level's cover point for spawned pawns; how pawns share the points.
+	/// </summary>
+	internal class CoverPoint
+	{
+		public enum CoverUsageStrategy
+		{
+			OnePerPoint
+		}
+	}
+
+	/// <summary>
+	/// A spawn point whose pawns are placed in the level beforehand: the wave pulls them in
+	/// (enables the characters under the point) instead of spawning new ones.
+	/// </summary>
+	[Component( "Gameplay/Encounter/Wave Pull Pawn" , false )]
+	internal class WavePullPawnComponent : Component
+	{
+		public Task Start( CancellationToken cancellationToken )
+		{
+			foreach ( var child in GameObject.Children )
+			{
+				if ( !cancellationToken.IsCancellationRequested && child.GetComponent< CharacterComponent >() != null )
+					child.Enabled = true;
+			}
+			return Task.CompletedTask;
 		}
 	}
 }
