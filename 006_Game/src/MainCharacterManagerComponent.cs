@@ -28,6 +28,27 @@ namespace Game
         public CharacterComponent CharacterFollowed { get; private set; }
 
         /// <summary>
+        /// The target the player is pointed at (a looping spawner's first live pawn), null when
+        /// none.
+        /// </summary>
+        public HealthComponent HighlightedTarget { get; private set; }
+
+        public void HighlightSpecificTarget(HealthComponent target)
+        {
+            HighlightedTarget = target;
+        }
+
+        /// <summary>
+        /// Ends the player's interaction with the highlighted target (it died); clearHighlight
+        /// drops the highlight.
+        /// </summary>
+        public void ResetInteraction(bool clearHighlight)
+        {
+            if (clearHighlight)
+                HighlightedTarget = null;
+        }
+
+        /// <summary>
         /// Currently available slave pieces used to generate a dynamic MOBA HUD interface.
         /// </summary>
         public IEnumerable<MainCharacterSlaveComponent> Slaves

@@ -99,7 +99,8 @@ namespace Game
         /// </summary>
         public void ResetSpawner(bool unregister = true)
         {
-            if (unregister)
+            // Unhooking needs the pawn's animator.
+            if (unregister && CurrentPawn != null && CurrentPawn.GetComponent<MorphemeComponent>(true) != null)
                 UnregisterEventListeners();
             CurrentPawn = null;
         }
@@ -112,7 +113,7 @@ namespace Game
         {
             // The handler assumes the sender is a MorphemeComponent.
             MorphemeComponent characterMorpheme = sender as MorphemeComponent;
-            characterMorpheme.UpdateAllNodes();
+            characterMorpheme.UpdateNetwork(0f);
         }
 
         public void UnregisterEventListeners()
@@ -122,8 +123,8 @@ namespace Game
             if (CurrentPawn == null)
                 return;
 
-            CurrentPawn.RemoveGameObjectChild(basicAIGO);
-            CurrentPawn.RemoveGameObjectChild(preSpawnAIGO);
+            if (basicAIGO != null && basicAIGO.Parent == CurrentPawn) basicAIGO.Parent = null;
+            if (preSpawnAIGO != null && preSpawnAIGO.Parent == CurrentPawn) preSpawnAIGO.Parent = null;
 
             var morpheme = CurrentPawn.GetComponent<MorphemeComponent>(true);
             morpheme.MorphemeUpdateEndEvent -= Morpheme_MorphemeUpdateEndEvent;
@@ -141,9 +142,6 @@ namespace Game
 
         void FinishSpawnAnimation()
         {
-            // Pre-spawn coroutines stop on the calling thread before the reset task starts.
-            CurrentPawn.StopAllPreSpawnCoroutines();
-
             var character = CurrentPawn.GetComponent<CharacterComponent>(true);
             // The reset and the removal run on the task pool and may finish after this returns.
             // CurrentPawn is read when the task runs, not when it starts.
@@ -151,7 +149,7 @@ namespace Game
             {
                 // Give back the character to the game
                 (c as CharacterComponent)?.ResetPreSpawn();
-                CurrentPawn.RemoveGameObjectChild(preSpawnAIGO);
+                if (preSpawnAIGO != null && preSpawnAIGO.Parent == CurrentPawn) preSpawnAIGO.Parent = null;
             }, character);
         }
 
