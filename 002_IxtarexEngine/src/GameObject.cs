@@ -1159,6 +1159,16 @@ namespace Ixtarex.Engine {
 		public void Rotate(Quaternion rotation, Space space = Space.World) {
 		}
 
+		/// <summary>
+		/// Puts the object back where it was made: local position zero, no rotation, scale one.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Reset() {
+			LocalPosition = Vector3.Zero;
+			LocalRotation = Quaternion.Identity;
+			LocalScale = Vector3.One;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void BeginTransformUpdate() {
 		}

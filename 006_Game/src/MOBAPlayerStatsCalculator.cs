@@ -54,7 +54,7 @@ namespace Game
 
  
         /// <summary>
-        /// Each bonus grows with the square of the MOBA level: calculated base × level² / 4000.
+        /// Each bonus grows with the square of the MOBA level: the champion's base × level² / 4000.
         /// Level 10 gives 100 / 4000 = 2.5% of the base, and level 20 gives 10%.
         /// </summary>
         private void UpdatePerLevelIncrements()
@@ -63,20 +63,42 @@ namespace Game
             // remains.
             Reset();
 
-            perLevelIncrements[Stats.Type.MaxHealth] = Influence.Calculate(new Influence.Source[]
-            {
-                new Influence.Source(true, gameDatabase.GetEntry(heroID).GetValue<int>("HPMax"))
-            }) * _mobaLevel * _mobaLevel / 4000f;
+            perLevelIncrements[Stats.Type.Health] = BaseStat(Stats.Type.Health) * _mobaLevel * _mobaLevel / 4000f;
 
-            perLevelIncrements[Stats.Type.PhysicalDamage] = Influence.Calculate(new Influence.Source[]
-            {
-                new Influence.Source(true, gameDatabase.GetEntry(heroID).GetValue<int>("Damage"))
-            }) * _mobaLevel * _mobaLevel / 4000f;
+            perLevelIncrements[Stats.Type.Attack] = BaseStat(Stats.Type.Attack) * _mobaLevel * _mobaLevel / 4000f;
+        }
 
-            perLevelIncrements[Stats.Type.MagicalDamage] = Influence.Calculate(new Influence.Source[]
+        private MOBAChampionsStatTableData statData;
+
+        /// <summary>
+        /// The champion's MOBA base value of a stat (0 before RefreshPlayerStats gives its data).
+        /// </summary>
+        private float BaseStat(Stats.Type type)
+        {
+            return statData != null ? statData.BaseStats[type] : 0f;
+        }
+
+        /// <summary>
+        /// Recomputes the MOBA-level bonus from a champion's MOBA stat data.
+        /// </summary>
+        public void RefreshPlayerStats(MOBAChampionsStatTableData statData)
+        {
+            this.statData = statData;
+            UpdatePerLevelIncrements();
+        }
+
+        /// <summary>
+        /// The bonus stats of the MOBA level, one value per stat kind.
+        /// </summary>
+        public Stats GetCharacterTotalStats()
+        {
+            Stats total = new Stats();
+            foreach (KeyValuePair<Stats.Type, float> increment in perLevelIncrements)
             {
-                new Influence.Source(true, gameDatabase.GetEntry(heroID).GetValue<int>("Magic"))
-            }) * _mobaLevel * _mobaLevel / 4000f;
+                if (increment.Key != Stats.Type.Count)
+                    total[increment.Key] = increment.Value;
+            }
+            return total;
         }
     }
 }

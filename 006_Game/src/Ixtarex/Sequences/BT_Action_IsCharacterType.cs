@@ -7,7 +7,7 @@ using Ixtarex.Engine.UI.Diagnostics;
 namespace Ixtarex.Sequences
 {
     /// <summary>
-    /// Conditional whose Run reports Failure on every call. The type to test stays Melee until
+    /// Conditional whose Run reports Failure on every call. The type to test stays Champion until
     /// characterType is set.
     /// </summary>
     [SequenceBlock("IsCharacterType", "Behaviour Tree/Conditionals")]
@@ -30,7 +30,7 @@ namespace Ixtarex.Sequences
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BT_Action_IsCharacterType()
         {
-            targetCharacterType = CharacterType.Melee;
+            targetCharacterType = CharacterType.Champion;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
