@@ -2067,16 +2067,6 @@ namespace Game
             get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }
         }
         /// <summary>
-        /// Gives a pawn back to the game once its spawn animation is over: the pre-spawn slow
-        /// move speed buff goes.
-        /// </summary>
-        public void ResetPreSpawn()
-        {
-            if (Buff != null)
-                Buff.BroadcastRemoveBuffToInstance(PawnSpawner.PreSpawnSlowMoveSpeedBuff);
-        }
-
-        /// <summary>
         /// Tower for a MOBA building (a tower's character), else None.
         /// </summary>
         public TowerTypeDesignation TowerDesignation

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Ixtarex.Aspects;
+using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 
 namespace Game
@@ -162,6 +163,40 @@ namespace Game
 			private set { outfit = value; }
 		}
 
+		#region Spawn record
+
+		/// <summary>
+		/// Where and how the character is (re)spawned: the faction it joins by name, its character
+		/// type, its template (CharacterScene), place and rotation, the spawn data of a guild-war
+		/// enemy, its remaining lives and the time left before a revive; set by the spawners and
+		/// the faction.
+		/// </summary>
+		public string Faction { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public CharacterType Type { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public string CharacterScene { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public Vector3 SpawnPosition { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public Quaternion SpawnRotation { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; } = Quaternion.Identity;
+
+		public Dictionary<string, Dictionary<string, object>> SpawnData { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public List<IStatModifier> AttributeModifiers { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; } = new List<IStatModifier>();
+
+		public int LivesRemaining { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public Time ReviveTimer { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		/// <summary>
+		/// The character spawned from this info, and whether it has died since.
+		/// </summary>
+		public CharacterComponent Character { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		public bool HasDied { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+		#endregion
 
 		/// <summary>
 		/// Leaves every field at its default: references such as Gear, Skillups and Outfit are
@@ -175,6 +210,20 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal CharacterSpawnInfo(string heroID, int star, int level, List<GearInstance> gear, Dictionary<SkillComponent.SkillHudPositionId, int> skillups, string leaderHeroId, int skillLockValues, int uniqueID, Credential playerFedId, bool isOnline, ClanBonus clanBonus, ArenaWinningStreakStatModifier arenaWinningStreak, ArenaSeasonBonusStatModifier arenaSeasonBonus, OutfitDef outfit)
 		{
+			HeroID = heroID;
+			ZeroBasedStar = star;
+			ZeroBasedLevel = level;
+			Gear = gear;
+			Skillups = skillups;
+			LeaderHeroID = leaderHeroId;
+			SkillLockValues = skillLockValues;
+			UniqueID = uniqueID;
+			PlayerFedId = playerFedId;
+			IsOnline = isOnline;
+			ClanBonus = clanBonus;
+			ArenaWinningStreak = arenaWinningStreak;
+			ArenaSeasonBonus = arenaSeasonBonus;
+			Outfit = outfit;
 		}
 
 		/// <summary>

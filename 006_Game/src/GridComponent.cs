@@ -895,6 +895,17 @@ namespace Game
         }
 
         /// <summary>
+        /// The nearest place on the grid's walkable ground: the position brought inside the map's
+        /// bounds; the position itself before the grid is built.
+        /// </summary>
+        public Vector3 WrapPositionOnPath(Vector3 position)
+        {
+            if (cells == null)
+                return position;
+            return new Vector3(Math.Min(Math.Max(position.X, minX), maxX), position.Y, Math.Min(Math.Max(position.Z, minY), maxY));
+        }
+
+        /// <summary>
         /// A cell is dead when it lies outside the grid, beyond the map bounds, or when the grid
         /// is not built yet.
         /// </summary>

@@ -115,6 +115,26 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
+        /// A standalone MoveTo (StandaloneInit) still has a destination on the blackboard.
+        /// </summary>
+        public bool CanUpdate()
+        {
+            return BB != null && charInput != null && BB.IsSet(moveToKey);
+        }
+
+        /// <summary>
+        /// One step of a standalone MoveTo, outside a tree (context may be null): once the step
+        /// succeeds (arrived) or fails (no target), the destination is dropped, so CanUpdate ends.
+        /// </summary>
+        public void Update(IScriptContext context)
+        {
+            var result = new RunResult();
+            Run(null, context, result);
+            if (result.FlowResult == RunResult.Success || result.FlowResult == RunResult.Failure)
+                BB.RemoveKnowledge(moveToKey);
+        }
+
+        /// <summary>
         /// A CharacterInputComponent is created when none exists, and it takes the character's
         /// collabIdx. In that case a CharacterComponent must be present.
         /// </summary>
