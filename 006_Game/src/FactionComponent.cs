@@ -94,6 +94,17 @@ namespace Game
         }
 
         /// <summary>
+        /// The race of the faction's side; the MOBA grid counts the towers of a Zangoos faction apart.
+        /// </summary>
+        public enum RaceType
+        {
+            None,
+            Zangoos
+        }
+
+        public RaceType Race { get; set; }
+
+        /// <summary>
         /// The player's side is Ally; a faction the player's side fights is Enemy; any other None.
         /// </summary>
         public FactionType Type
@@ -106,6 +117,18 @@ namespace Game
                     return FactionType.Enemy;
                 return FactionType.None;
             }
+        }
+
+        FactionType? factionData;
+        /// <summary>
+        /// The side the faction counts as: its Type unless set (a barrel set to None is ignored
+        /// by the enemies).
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public FactionType FactionData
+        {
+            get { return factionData ?? Type; }
+            set { factionData = value; }
         }
 
         [FileName("*.tx", "*.*")]
@@ -345,7 +368,7 @@ namespace Game
                     {
                         // A player character the main character manager no longer knows is dropped
                         // instead of respawned.
-                        if (charInfo.Type == CharacterType.Player && MainCharacterManager.GetCharacter(charInfo.CharacterId) == null)
+                        if (charInfo.Type == CharacterType.Champion && MainCharacterManager.GetCharacter(charInfo.HeroID) == null)
                         {
                             // Player character was disconnected
                             charactersToRevive.RemoveAt(i);
@@ -353,15 +376,14 @@ namespace Game
                         }
 
                         CharacterComponent character = GameManager.GameplayManager.SpawnCharacter(
-                            charInfo.ID, charInfo.CharacterId, charInfo.SpawnPosition, charInfo.SpawnRotation, charInfo.Level, charInfo.AttributeModifiers
+                            charInfo.HeroID, charInfo.HeroID, charInfo.SpawnPosition, charInfo.SpawnRotation, charInfo.ZeroBasedLevel, charInfo.AttributeModifiers
                         );
 
                         // A revived character starts with attacks, speed and movement disabled and
                         // is placed at its spawn position wrapped onto the grid path.
                         character.DisesAttackAndSpeed = true;
-                        character.CharacterMovementComponent.DisableMovement = true;
                         // grid comes from OnStart, so a scene without a GridComponent fails here.
-                        character.OverridePosition(grid.WrapPositionOnPath(charInfo.SpawnPosition));
+                        character.Position = grid.WrapPositionOnPath(charInfo.SpawnPosition);
 
                         charactersToRevive.RemoveAt(i);
                     }
@@ -379,7 +401,7 @@ namespace Game
             {
                 foreach (IFactionVisible gameObjectVisibleComp in charInList.VisibleCharacterFactions)
                 {
-                    if (gameObjectVisibleComp.FactionsVisibleBelonging == this)
+                    if (gameObjectVisibleComp.Faction == this)
                     {
                         objectsVisibleByTheFaction.Add(gameObjectVisibleComp);
                     }

@@ -28,6 +28,27 @@ namespace Game
         public CharacterComponent CharacterFollowed { get; private set; }
 
         /// <summary>
+        /// The target the player is pointed at (a looping spawner's first live pawn), null when
+        /// none.
+        /// </summary>
+        public HealthComponent HighlightedTarget { get; private set; }
+
+        public void HighlightSpecificTarget(HealthComponent target)
+        {
+            HighlightedTarget = target;
+        }
+
+        /// <summary>
+        /// Ends the player's interaction with the highlighted target (it died); clearHighlight
+        /// drops the highlight.
+        /// </summary>
+        public void ResetInteraction(bool clearHighlight)
+        {
+            if (clearHighlight)
+                HighlightedTarget = null;
+        }
+
+        /// <summary>
         /// Currently available slave pieces used to generate a dynamic MOBA HUD interface.
         /// </summary>
         public IEnumerable<MainCharacterSlaveComponent> Slaves
@@ -170,6 +191,17 @@ namespace Game
         }
 
         /// <summary>
+        /// The player's character of that hero (the one followed or one of the slaves), or null
+        /// when the player has none (it left the match).
+        /// </summary>
+        public CharacterComponent GetCharacter(string heroId)
+        {
+            if (CharacterFollowed != null && CharacterFollowed.HeroID == heroId)
+                return CharacterFollowed;
+            return slaves == null ? null : slaves.Select(slave => slave.Character).FirstOrDefault(character => character != null && character.HeroID == heroId);
+        }
+
+        /// <summary>
         /// Brings back the dead characters of the player's party, each where it fell.
         /// </summary>
         public void RespawnPlayerParty()
@@ -236,6 +268,22 @@ namespace Game
         /*
          * Module lifecycle
          */
+
+        /// <summary>
+        /// The level's main character manager, from its creation to its destruction.
+        /// </summary>
+        public static MainCharacterManagerComponent Instance { get; private set; }
+
+        protected override void OnCreate()
+        {
+            Instance = this;
+        }
+
+        protected override void OnDestroy()
+        {
+            if (Instance == this)
+                Instance = null;
+        }
 
         public override void OnStart()
         {

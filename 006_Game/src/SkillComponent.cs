@@ -11,6 +11,8 @@ using System.ComponentModel;
 using Ixtarex.Logs;
 using Game.Components;
 using Game.Util;
+using PreloadPhase = Game.ClientGameManager.PreloadPhase;
+using Game.Movements;
 using System.Linq;
 
 namespace Game
@@ -317,10 +319,10 @@ namespace Game
 			{
 				SkillState skillCondition = SkillCurrentState;
 				var character = CharComponent;
-				// ForceCanUseSkill skips the state, death, god mode, silence and lock checks. It
-				// still needs an active skill with an input (player or AI) to drive it.
+				// ForceCanUseSkill skips the state, death, cutscene, god mode, silence and lock
+				// checks. It still needs an active skill with an input (player or AI) to drive it.
 				return (SkillType == Type.Active && character != null && character.GameObject.GetComponent<CharacterInputComponent>() != null)
-					&& (forceCanUseSkill || (skillCondition == SkillState.SkillIdle && !character.IsDead &&
+					&& (forceCanUseSkill || (character.IsInvoledInCutscene == false && skillCondition == SkillState.SkillIdle && !character.IsDead &&
 						   !IsSkillInUse && !character.Health.GodModeCheat
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
@@ -384,6 +386,20 @@ namespace Game
 			}
 			get { return cooldown; }
 		}
+
+		/// <summary>
+		/// What the skill's damage, heal and shield are multiplied by, and its VFX durations and
+		/// walked distances: 1, or what its skill-ups made of it (SkillUpComponent).
+		/// </summary>
+		public float DamageMultiplier { get; set; } = 1f;
+
+		public float HealMultiplier { get; set; } = 1f;
+
+		public float ShieldMultiplier { get; set; } = 1f;
+
+		public float VFXDurationMultiplier { get; set; } = 1f;
+
+		public float WalkDistanceMultiplier { get; set; } = 1f;
 
 		public float MinimumCooldown
 		{
@@ -668,6 +684,33 @@ namespace Game
 		{
 			set { minOffsetDistance = value; }
 		}
+
+		/// <summary>
+		/// A threatening skill: while it is aimed its target-selected sound loops, and its
+		/// character is shown as a threat.
+		/// </summary>
+		public bool IsThreat { get; set; }
+
+		/// <summary>
+		/// The skill selects itself as soon as its manager registers it.
+		/// </summary>
+		public bool AutoTrigger { get; set; }
+
+		/// <summary>
+		/// Set by the manager: the last selection was the player's own (a thumb on a player
+		/// skill), not one made by other means.
+		/// </summary>
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public bool manualySelectSkill;
+
+		/// <summary>
+		/// Set by the manager: the target the skill's aim last picked, re-applied when an auto
+		/// attack keeps aiming.
+		/// </summary>
+		[TemplateIgnore(true)]
+		[Browsable(false)]
+		public ITargetable targetCharacter;
 
 		[LocalizationString()]
 		public string SingleTargetNoTargetErrorMessage
@@ -1495,6 +1538,58 @@ namespace Game
 		/// <summary>
         /// Called when skill is selected. Sets up all the variables which will be used when triggering the skill
 		/// </summary>
+		/// <summary>
+		/// Runs an input queued for the skill (a press aimed at input.Target): a usable idle skill
+		/// is selected (its aim starts); a skill being aimed is triggered towards the position.
+		/// </summary>
+		public void UpdateSkill(InputAction input)
+		{
+			if (State == SkillState.SkillIdle && IsUsable)
+			{
+				SelectSkill(true, manualySelectSkill);
+			}
+			else if (State == SkillState.TargetSelected)
+			{
+				Vector3 offset = input.Target - owner.WorldPosition;
+				TriggerSkill(null, offset, offset.Length > 0f ? offset.Normalized : Vector3.Front, manualySelectSkill);
+			}
+			UpdateSkill();
+		}
+
+		/// <summary>
+		/// One step of the skill outside the world's update: its enabled state follows its
+		/// character.
+		/// </summary>
+		public void UpdateSkill()
+		{
+			UpdateEnabled();
+		}
+
+		/// <summary>
+		/// Prepares the skill's selection among enemies at the aimed position: its filter aims at
+		/// enemies, the area marker goes to the position, and the skill is selected on a press
+		/// (unselected on the release).
+		/// </summary>
+		public void PrepareForEnemyTargets(bool buttonRelease, Vector3 targetPosition)
+		{
+			PrepareForTargets(SkillTargetFilter.AnyEnemy, buttonRelease, targetPosition);
+		}
+
+		/// <summary>
+		/// As PrepareForEnemyTargets, among allies.
+		/// </summary>
+		public void PrepareForFriendlyTargets(bool buttonRelease, Vector3 targetPosition)
+		{
+			PrepareForTargets(SkillTargetFilter.AnyAlly, buttonRelease, targetPosition);
+		}
+
+		private void PrepareForTargets(SkillTargetFilter filter, bool buttonRelease, Vector3 targetPosition)
+		{
+			targetFilters.TargetFilter = filter;
+			skillTargeting?.SetAoEPosition(targetPosition);
+			SelectSkill(!buttonRelease, manualySelectSkill);
+		}
+
 		public virtual void SelectSkill(bool select, bool isPlayerSelection)
 		{
 			if (IsSkillOnMainCharacter)
@@ -1638,7 +1733,7 @@ namespace Game
 			// when it has a MovebleTarget. Otherwise the current flag is kept.
 			if (charComp.HasStatusEffectUsingFlag(Movements.MovementConstraint.BlockSkillWithoutTarget))
             {
-                MovebleTarget t = target?.GetComponent<MovebleTarget>();
+                MovebleTarget t = target?.GameObject.GetComponent<MovebleTarget>();
                 var forwardRequested = charComp.forwardRequested;
                 if (t != null)
                 {
@@ -1833,10 +1928,12 @@ namespace Game
 
 		public void PushSkillProfilingEvent(string eventName)
 		{        
+			Ixtarex.Engine.Profiler.PushEvent(eventName);
 		}
 
 		public void PopSkillProfilingEvent()
 		{
+			Ixtarex.Engine.Profiler.PopEvent();
 		}
 		#endregion Handler
 
@@ -2571,6 +2668,12 @@ namespace Game
 
 		private void OnDiscreteMorphemeEvent(object sender, MorphemeEventArgs e)
 		{
+			// Matches owners by name, not reference, so objects sharing a name both pass.
+			if (owner.Name != ((Ixtarex.Engine.Component)sender).GameObject.Root().Name)
+			{
+				return;
+			}
+
 			if (!IsHeadless)
 			{
 				Log.Info($"OnDiscreteMorphemeEvent {e.EventName} in {owner.Name}");
@@ -2603,6 +2706,7 @@ namespace Game
 						// Interruptible recovery releases roots only when the character can move.
 						charComp.StateMachine.SetRecovering(false);
 
+						Animator.SkillAnimator.RecoveryAnimationEnded -= OnRecoveryAnimationEnded;
 						Animator.Morpheme.SendMessage(Animator.Morpheme.GetMessageId("RecoverAnimationEnd"));
 
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
@@ -2616,6 +2720,7 @@ namespace Game
 					}
 				case RecoveryAnimationType.NonInterruptible:
 					{
+						Animator.SkillAnimator.RecoveryAnimationEnded -= OnRecoveryAnimationEnded;
 
 						charComp.StateMachine.SetRecovering(false);
 						charComp.StateMachine.CurrentStateChanged -= charComp.OnRecoveryCharacterStateChanged;
