@@ -184,6 +184,10 @@ namespace Game
 		/// </summary>
 		public enum Type
 		{
+			/// <summary>
+			/// No set (a gear or requirement without one); below the sets, so Count is unchanged.
+			/// </summary>
+			None = -1,
 			Energy,
 			Fatal,
 			Swift,

@@ -95,6 +95,13 @@ namespace Game
             get { return hasChinaVersion; }
             set { hasChinaVersion = value; }
         }
+        /// <summary>
+        /// The showcase of the outfit on the menu's hero: the animation it plays and the
+        /// animation sequence (message) it sends; empty for none.
+        /// </summary>
+        public string Animation { get; set; }
+        public string Sequence { get; set; }
+
         public string HeroFamily
         {
             get
