@@ -9,6 +9,7 @@ using Ixtarex.Templates;
 using Ixtarex.Util;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Logs;
+using RewardVariation = Game.LevelRewardData;
 
 namespace Game
 {
@@ -628,20 +629,63 @@ namespace Game
         /// </remarks>
         internal void MigrateToUpdate6()
         {
-            // Outfit types keep list order.
+            // Each hero is sent at its current level with Xp reset to 0. The player's overall XP
+            // goes separately in RequestStartRequestData.Xp.
+            var heroes = Heroes.Select(i => new HeroRequestData
+            {
+                Xp = 0,
+                Level = i.Level,
+                Name = i.HeroID,
+            }).ToList();
+            var initialHeroName = Heroes.FirstOrDefault();
+            // Outfit types keep list order, and only the first entry is read.
             var outfitChoices = Outfits.Select(i => i.OutfitID).ToList();
 
             // Work-around to prevent consuming a server token because no tokens exist for initial state.
             // This method should have never been called when this property is false.
-            if (Heroes.Count == 0 || outfitChoices.Count == 0)
+            if (heroes.Count == 0 || outfitChoices.Count == 0)
             {
                 Log.Info("MigrateToUpdate6 doesn't run on fresh initial state.", "NotSet");
                 return;
             }
 
-            // The migration request (its request types, integration service URL and network layer),
-            // the time-gift timer and the roadmap component it then refreshed belong to another
-            // product's services, which this project has no counterpart for: nothing is sent.
+            // Starts the request without caching it. Nothing after this call depends on its
+            // result, and a failure is only logged in the error callback. The gift below is sent
+            // whether the server accepts the migration or not.
+            var requestStart = new RequestStartRequest(MetaYaga.IntegrationServiceMyIDMyVersionlessUrl)
+            {
+                Data = new RequestStartRequestData
+                {
+                    Xp = XP,
+                    Level = Level,
+                    Name = PlayerName, // Since Update 6.5 PlayerName is already forced to same value as SocialName.
+                    GearLevel = MaxGear,
+                    Heroes = heroes,
+                    ActiveHero = initialHeroName.HeroID, // Always default to first hero collected because earlier version didn't offer selection on profile load.
+                    Chests = new List<ChestRequestData>
+                    {
+                        new ChestRequestData
+                            {
+                                // A single fixed chest id is always sent, whatever chests the
+                                // player owns.
+                                Id = "socialchest_101"
+                            }
+                    },
+                    NGUConfig = string.Format("{0},{1},0", initialHeroName.HeroID.ToUpper(), outfitChoices[0])
+                }
+            };
+
+            NetworkRequest.StartButNotCached<UpdateTwoSixResponse>(requestStart, data =>
+            {
+            },
+            err =>
+            {
+                Log.Error(string.Format("Failed to migrate server state from Update 6.5 to Update 6.6: {0}", err.Response), "NotSet");
+            });
+
+            // (The time-gift timer refresh and roadmap-goal flag that followed went to components
+            // named nowhere else in the tree -- TimeGiftComponent, RoadmapsComponent -- and were
+            // not kept.)
 
             // The gift goes out on every run that passes the empty-state check, so calling this
             // method more than once sends it more than once.
@@ -649,12 +693,134 @@ namespace Game
         }
 
         /// <summary>
+        /// The state the integration service is started from: the player's XP, level, name, gear
+        /// level, heroes, active hero, chests and starting configuration.
+        /// </summary>
+        public class RequestStartRequestData
+        {
+            public int Xp;
+            public int Level;
+            public string Name;
+            public int GearLevel;
+            public List<HeroRequestData> Heroes;
+            public string ActiveHero;
+            public List<ChestRequestData> Chests;
+            public string NGUConfig;
+        }
+
+        /// <summary>
+        /// A hero in a start request: its id, level and XP.
+        /// </summary>
+        public class HeroRequestData
+        {
+            public int Xp;
+            public int Level;
+            public string Name;
+        }
+
+        /// <summary>
+        /// A chest in a start request.
+        /// </summary>
+        public class ChestRequestData
+        {
+            public string Id;
+        }
+
+        /// <summary>
+        /// A start request of the integration service: its path and the state it sends.
+        /// </summary>
+        public class RequestStartRequest
+        {
+            public string Url { get; private set; }
+            public RequestStartRequestData Data;
+
+            public RequestStartRequest(string url)
+            {
+                Url = url;
+            }
+        }
+
+        /// <summary>
+        /// The integration service's reply to the Update 6 migration (nothing read from it).
+        /// </summary>
+        public class UpdateTwoSixResponse
+        {
+        }
+
+        /// <summary>
+        /// The integration service's paths on the player's federation.
+        /// </summary>
+        public static class MetaYaga
+        {
+            /// <summary>
+            /// The service for the player's own id, without a version.
+            /// </summary>
+            public const string IntegrationServiceMyIDMyVersionlessUrl = "/integration/me";
+        }
+
+        /// <summary>
+        /// A failed request: the failure's message.
+        /// </summary>
+        public class NetworkRequestError
+        {
+            public string Response;
+        }
+
+        /// <summary>
+        /// Requests sent through the running profile's federation session.
+        /// </summary>
+        public static class NetworkRequest
+        {
+            /// <summary>
+            /// Posts the request's data as JSON to its path (no reply is kept for later); the reply
+            /// read as T goes to onData, a failure to onError.
+            /// </summary>
+            public static async void StartButNotCached<T>(RequestStartRequest request, Action<T> onData, Action<NetworkRequestError> onError) where T : class
+            {
+                try
+                {
+                    PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+                    FedRequestMessage message = new FedRequestMessage(System.Net.Http.HttpMethod.Post, request.Url);
+                    message.AddJson(request.Data);
+                    JsonResponse response = await profile.Session.Federation.SendAsync(profile.Session, message, System.Threading.CancellationToken.None);
+                    onData(response.Token == null || response.Token.Type == Newtonsoft.Json.Linq.JTokenType.Null ? null : response.Token.ToObject<T>());
+                }
+                catch (Exception ex)
+                {
+                    onError(new NetworkRequestError { Response = ex.Message });
+                }
+            }
+        }
+
+        /// <summary>
         /// Also reachable on its own as an internal method, separate from the migration.
         /// </summary>
         internal void SendMigrateToUpdate6Gift()
         {
-            // The gift's definition (another product's gift / reward-pack model, redeemed through its
-            // player profile) has no counterpart in this project: no gift is built.
+            // The single choice holds both hero rewards, so redeeming it grants both heroes
+            // together. The gift can be redeemed for 365 days after it is received.
+            var gift = new GiftDefinition
+            {
+                Id = "AingushAndLady",
+                TitleText = "STR_REWARD_RED_FINGER_WEDDING_TITLE",
+                BodyText = "STR_REWARD_RED_FINGER_WEDDING_BODY",
+                BackgroundPicture = "Gift_RedFingerWedding.png",
+                RedeemDuration = TimeSpan.FromDays(365),
+                Choices = new List<RewardPack>
+                {
+                    new RewardPack
+                    {
+                        Rewards = new List<RewardVariation>
+                                  {
+                                      new HeroReward{ Id = "lady" },
+                                      new HeroReward{ Id = "aingush" }
+                                  }
+                    }
+                }
+            };
+
+            // The gift is placed in the inbox before the inbox component is enabled.
+            InboxReceiveGift(gift);
 
             // Timer must be enabled to ensure that unavailable gifts will be collected even if client game thread stops running.
             InboxComponent.Instance.Enabled = true; // Required for passing silent integration test.
@@ -700,6 +866,52 @@ namespace Game
         public void UpdateProfileClan()
         {
             ClanUpdateEvent?.Invoke(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// A gift for the player's inbox: its texts and picture, how long it can be redeemed, and
+        /// the reward packs the player chooses from.
+        /// </summary>
+        public class GiftDefinition
+        {
+            public string Id;
+            public string TitleText;
+            public string BodyText;
+            public string BackgroundPicture;
+            public TimeSpan RedeemDuration;
+            public List<RewardPack> Choices;
+        }
+
+        /// <summary>
+        /// One choice of a gift: the rewards given together.
+        /// </summary>
+        public class RewardPack
+        {
+            public List<RewardVariation> Rewards;
+        }
+
+        /// <summary>
+        /// Puts the gift in the player's inbox as a claimable message (its first choice's rewards)
+        /// that can be redeemed until its redeem duration has passed.
+        /// </summary>
+        public void InboxReceiveGift(GiftDefinition gift)
+        {
+            InboxMessage inboxMessage = new InboxMessage
+            {
+                Id = gift.Id,
+                MessageCategory = InboxMessage.Category.Inbox,
+                Title = gift.TitleText,
+                Message = gift.BodyText,
+                From = InboxMessage.Sender.DailyGift.ToString(),
+                CreationDate = DateTime.Now,
+                ExpirationDate = DateTime.Now + gift.RedeemDuration,
+                Rewards = gift.Choices != null && gift.Choices.Count != 0 ? new List<LevelRewardData>(gift.Choices[0].Rewards) : new List<LevelRewardData>(),
+                IsClaimable = true,
+            };
+            if (inboxMessages == null)
+                inboxMessages = new List<InboxMessage>();
+            inboxMessages.Add(inboxMessage);
+            NewInboxMessageDetected?.Invoke(new NewInboxMessageEventArgs(inboxMessage));
         }
 
         /// <summary>
