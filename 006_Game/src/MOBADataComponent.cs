@@ -30,9 +30,37 @@ namespace Game
             public float XPAndGoldRadius { get; internal set; } 
         }
 
-        public struct MobaRewardData
+        public class MobaRewardData
         {
             public string RewardType { get; internal set; } 
+
+            /// <summary>
+            /// The outcome this reward was chosen for (GetReward).
+            /// </summary>
+            public RewardMatchStatus RewardStatus { get; set; }
+
+            /// <summary>
+            /// The match's medals: the reward's currency amount.
+            /// </summary>
+            public int RewardMedals { get { return CurrencyAmount; } set { CurrencyAmount = value; } }
+
+            /// <summary>
+            /// The match's MOBA coins: the soft amount chosen for the player's milestone.
+            /// </summary>
+            public int RewardMobaCoins { get { return ChosenSoftAmount; } set { ChosenSoftAmount = value; } }
+
+            /// <summary>
+            /// The match's experience: the XP amount chosen for the player's milestone.
+            /// </summary>
+            public int RewardExperience { get { return ChosenXPAmount; } set { ChosenXPAmount = value; } }
+
+            /// <summary>
+            /// A copy, so that choosing amounts for one match leaves the table's row as loaded.
+            /// </summary>
+            public MobaRewardData Copy()
+            {
+                return (MobaRewardData)MemberwiseClone();
+            }
 
             public int Elo
             {
@@ -164,6 +192,123 @@ namespace Game
             public string StringId { get; set; }
         }
         
+        /// <summary>
+        /// The player's MOBA score before the match, null while none is known (offline).
+        /// </summary>
+        public int? EloScore { get; set; }
+
+        /// <summary>
+        /// The score range the matchmaking searched in; GetEloScoreRange falls back to the score alone.
+        /// </summary>
+        public MatchmakingScoreRange EloScoreRange { get; set; }
+
+        /// <summary>
+        /// Whether the match was played online (matchmaking answered); offline, MatchList stays empty.
+        /// </summary>
+        public bool IsConnected { get; set; }
+
+        /// <summary>
+        /// The matchmaking results of the match, the player's first.
+        /// </summary>
+        public List<MatchmakingResult> MatchList { get; set; } = new List<MatchmakingResult>();
+
+        /// <summary>
+        /// The match end's reward data: its id, the replay of the team, and whether the player gets none
+        /// (unfinished match) or was inactive.
+        /// </summary>
+        public int RewardDataUniqueID { get; set; }
+        public string ReplayTeamId { get; set; } = "";
+        public bool NoRewards { get; set; }
+        public bool wasInactive;
+
+        /// <summary>
+        /// Cancelled when the match's loading ends early (the match is over).
+        /// </summary>
+        public System.Threading.CancellationTokenSource LoadingTimer { get; set; }
+
+        /// <summary>
+        /// Caps the MOBA currencies a match gives at the table's weekly caps.
+        /// </summary>
+        public MobaCurrencyController currencyController;
+
+        public class MobaCurrencyController
+        {
+            private readonly MOBADataComponent owner;
+
+            public MobaCurrencyController(MOBADataComponent owner)
+            {
+                this.owner = owner;
+            }
+
+            /// <summary>
+            /// The (currency, amount) pairs over their cap, brought down to it; null when none is over.
+            /// </summary>
+            public List<Tuple<string, int>> CheckCurrencyLimit(List<Tuple<string, int>> currencies)
+            {
+                List<Tuple<string, int>> limited = null;
+                if (owner.MobaRewardsWeeklyCap == null)
+                    return null;
+                foreach (Tuple<string, int> currency in currencies)
+                {
+                    foreach (MobaRewardWeeklyCap cap in owner.MobaRewardsWeeklyCap.Values)
+                    {
+                        if (cap.RewardType == currency.Item1 && currency.Item2 > cap.RewardAmount)
+                        {
+                            if (limited == null)
+                                limited = new List<Tuple<string, int>>();
+                            limited.Add(Tuple.Create(currency.Item1, cap.RewardAmount));
+                        }
+                    }
+                }
+                return limited;
+            }
+        }
+
+        /// <summary>
+        /// The reward of a match ended with that status: the reward row named as its outcome (MVP first
+        /// for a won match's MVP), its amounts chosen for the player's score; null when the table has none.
+        /// noWin gives a won match the reward of a lost one.
+        /// </summary>
+        public MobaRewardData GetReward(MissionResult.Status status, bool isMVP, bool noWin = false)
+        {
+            RewardMatchStatus outcome = status == MissionResult.Status.Success ? (noWin ? RewardMatchStatus.Lose : RewardMatchStatus.Win)
+                : status == MissionResult.Status.Failed ? RewardMatchStatus.Lose : RewardMatchStatus.Abandon;
+            if (MobaRewards == null)
+                return null;
+            MobaRewardData row;
+            if (!(outcome == RewardMatchStatus.Win && isMVP && MobaRewards.TryGetValue("MVP", out row)) && !MobaRewards.TryGetValue(outcome.ToString(), out row))
+                return null;
+            MobaRewardData reward = row.Copy();
+            reward.RewardStatus = outcome;
+            reward.Elo = EloScore ?? 0;
+            reward.PvPCurrency = EloScore ?? 0;
+            return reward;
+        }
+
+        public void AbortLoadingTimer()
+        {
+            LoadingTimer?.Cancel();
+            LoadingTimer = null;
+        }
+
+        public MatchmakingScoreRange GetEloScoreRange()
+        {
+            return EloScoreRange ?? new MatchmakingScoreRange(EloScore ?? 0, 0, 0);
+        }
+
+        public void ClearRewardsAndEloModification()
+        {
+            RewardDataUniqueID = 0;
+            NoRewards = false;
+            wasInactive = false;
+            MatchList.Clear();
+        }
+
+        public void ClearReplayTeamId()
+        {
+            ReplayTeamId = "";
+        }
+
         public GoldData Gold { get; private set; }
         public XPData XP { get; private set; }
         public GlobalConstants GlobalValues { get; private set; }
@@ -191,6 +336,7 @@ namespace Game
         
         protected override void OnCreate()
         {
+            currencyController = new MobaCurrencyController(this);
             mobaDatabaseLoader = new DatabaseLoader();
             // Subscribed before Load so that a change raised during the load itself is handled.
             mobaDatabaseLoader.TablesChanged += MobaDatabaseChanged;
@@ -377,5 +523,23 @@ namespace Game
             // Throws InvalidCastException unless value is a boxed int.
             __FastAccessMap[new FastTokenKey(token, level)] = (int)value;
         }
+    }
+
+    /// <summary>
+    /// The outcome a MOBA match reward is given for.
+    /// </summary>
+    public enum RewardMatchStatus
+    {
+        Win,
+        Lose,
+        Abandon
+    }
+
+    /// <summary>
+    /// One player's matchmaking result: the score the player had before the match.
+    /// </summary>
+    public class MatchmakingResult
+    {
+        public int oldEloScore;
     }
 }
