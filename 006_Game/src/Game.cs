@@ -195,6 +195,21 @@ namespace Game
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { brNeeded = value; }
         }
+        /// <summary>
+        /// The mission and scenario started, whether the player's spins are used up, whether a new
+        /// save was made, and whether the interface must not redirect on its own.
+        /// </summary>
+        public string strMission;
+        public string strScenario;
+        public bool currentSpinsExhausted;
+        public bool isNewSave;
+        public bool avoidAutoredirect;
+        /// <summary>
+        /// An arena fight, and a revenge fight with the id of the fight it avenges (-1: none).
+        /// </summary>
+        public bool IsArena { get; set; }
+        public bool IsRevenge { get; set; }
+        public int RevengeId { get; set; } = -1;
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StartMissionResult()
         {

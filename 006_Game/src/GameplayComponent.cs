@@ -62,6 +62,12 @@ namespace Game
         #region Properties
 
         /// <summary>
+        /// The AI type the bot of this gameplay activates (its AI controller keeps it).
+        /// </summary>
+        [TemplateIgnore]
+        internal AIType BotType { get; set; }
+
+        /// <summary>
         /// Is level started?
         /// </summary>
         [TemplateIgnore]

@@ -22,6 +22,10 @@ namespace Game
         public HudHealthBarsComponent.HPBarVisibility ShowPlayerHPBar { set { m_ShowPlayerHPBar = value; } }
         public HudHealthBarsComponent.HPBarVisibility ShowAllyHPBars { set { m_ShowAllyHPBars = value; } }
         public HudHealthBarsComponent.HPBarVisibility ShowEnemyHPBars { set { m_ShowEnemyHPBars = value; } }
+        /// <summary>
+        /// The level's gold reward, shared by its gold drops.
+        /// </summary>
+        public int GoldReward { get; set; }
 
         bool m_ShowAllyBuffIcons;
         bool m_ShowEnemyBuffIcons;

@@ -24,6 +24,11 @@ namespace Game
         public string ErrorMessage { [MethodImpl(MethodImplOptions.NoInlining)] get { return errorMessage; } set { errorMessage = value; } }
 
         /// <summary>
+        /// The server's data of the profile changed with the request: the client reloads it.
+        /// </summary>
+        public bool ServerOutdated { get; set; }
+
+        /// <summary>
         /// What the interface shows of the result: a title (localization id), its colour as a hex
         /// string, and a body (localization id). Empty or null shows nothing.
         /// </summary>
@@ -219,6 +224,11 @@ namespace Game
         public List<LevelRewardData> GivenRewards { [MethodImpl(MethodImplOptions.NoInlining)] get { return givenRewards; } set { givenRewards = value; } }
         private List<LevelRewardData> mailedRewards;
         public List<LevelRewardData> MailedRewards { [MethodImpl(MethodImplOptions.NoInlining)] get { return mailedRewards; } set { mailedRewards = value; } }
+
+        /// <summary>
+        /// The event the milestone rewards were claimed from.
+        /// </summary>
+        public string eventId;
     }
 
     public class DownloadIconUserInterfaceRequestResponse : UserInterfaceRequestResponse
@@ -257,6 +267,11 @@ namespace Game
     {
         private UnsummonStatus subStatus;
         public UnsummonStatus SubStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return subStatus; } set { subStatus = value; } }
+
+        /// <summary>
+        /// The unique id of the unsummoned hero.
+        /// </summary>
+        public int itemUID;
 
         /// <summary>
         /// A new response that tells a done unsummon.
@@ -332,5 +347,18 @@ namespace Game
         /// Public field; it is null until a list is assigned.
         /// </summary>
         public List<LevelRewardData> Rewards;
+
+        /// <summary>
+        /// The bundle redeemed; never null.
+        /// </summary>
+        public TwitchBundleInfo BundleInfo = new TwitchBundleInfo();
+
+        public class TwitchBundleInfo
+        {
+            /// <summary>
+            /// The coupon the bundle was redeemed with.
+            /// </summary>
+            public string ScriptCode;
+        }
     }
 }

@@ -96,6 +96,17 @@ namespace Game.Util
 			LoadTask = (dependencyTask ?? Task.CompletedTask).ContinueWith(_ => loadingAction(), cancellationTokenSource.Token, TaskContinuationOptions.None, TaskScheduler.Default);
 		}
 
+		/// <summary>
+		/// A server parameter of the loaded tables: in the table named like the parameter, the second
+		/// cell of the row whose first cell is the category; the default when there is none.
+		/// </summary>
+		public string GetServerParameterString(string name, string category, string defaultValue)
+		{
+			Database.Table table = Database == null ? null : Database.FindTable(name);
+			int row = table == null ? -1 : Array.FindIndex(table.Rows, cells => cells != null && cells.Length > 1 && Convert.ToString(cells[0]) == category);
+			return row < 0 ? defaultValue : Convert.ToString(table[row, 1], System.Globalization.CultureInfo.InvariantCulture);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void EnsureLoaded()
 		{
