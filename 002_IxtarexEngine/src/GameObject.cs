@@ -508,21 +508,27 @@ namespace Ixtarex.Engine {
 		}
 
 		// Events
+		/// <summary>
+		/// A routed event goes up the object's parents, then to its world, the top of the chain.
+		/// </summary>
 		IRoutedEventNode IRoutedEventNode.Parent {
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get { return (IRoutedEventNode)Parent ?? World; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler) where T : RoutedEventArgs {
+			((IRoutedEventNode)this).GetRoutedEventNodeHandlers(true).AddHandler(routedEvent, handler);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveHandler<T>(RoutedEvent<T> routedEvent, RoutedEventHandler<T> handler) where T : RoutedEventArgs {
+			handlers?.RemoveHandler(routedEvent, handler);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RaiseEvent<T>(RoutedEvent<T> routedEvent, T args) where T : RoutedEventArgs {
+			RoutedEvents.RaiseEvent(this, routedEvent, args);
 		}
 
 		// AnyChildComponentAdded

@@ -16,6 +16,10 @@ namespace Game
 		/// </summary>
 		public string EmptyLevel
 		{
+			get
+			{
+				return emptyLevel;
+			}
 			set
 			{
 				emptyLevel = value;
@@ -61,7 +65,7 @@ namespace Game
 				Log.Warning("BootLoader: no level to load after the boot");
 				return;
 			}
-			Log.Info("BootLoader: loading the level " + next + (profile != null ? " for " + profile.FedId : ""));
+			Log.Info("BootLoader: loading the level " + next + (profile != null && profile.FedId != null ? " for " + profile.FedId : ""));
 			World.LoadLevelAsync(next);
 		}
 

@@ -182,10 +182,12 @@ namespace Game
         [FileName("All", "*.tx")]
         public string BaseCharacterTemplate
         {
+            get { return baseCharacterTemplate; }
             set { baseCharacterTemplate = value; }
         }
         public bool UseBakedCharacterSkillList
         {
+            get { return useBakedCharacterSkillList; }
             set { useBakedCharacterSkillList = value; }
         }
         internal DatabaseLoader ChampionsDatabaseLoader
