@@ -89,6 +89,7 @@ namespace Ixtarex.Engine
 
         public uint AutoSaveIntervalMinutes
         {
+            get { return autoSaveIntervalMinutes; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

@@ -221,6 +221,11 @@ namespace Game
         public string Gender { private get; set; }
         public DateTime Birthdate { private get; set; }
         public string CountryCode { private get; set; }
+
+        /// <summary>
+        /// The player's legal restrictions, set by the server; null for none.
+        /// </summary>
+        public LegalProfile Legal { get; set; }
     }
 
     public class AdsReplacementUserInfo
@@ -293,6 +298,7 @@ namespace Game
             ElixirBoost,            // percent
             GearRemovingCostReduction, // percent
             AllMobaChampionsAvailable,
+            DamageBonusPercent,     // percent
             Count
         };
 
@@ -375,6 +381,11 @@ namespace Game
         /// Total accumulated effective boosts            
         /// </summary>
         public PlayerStats Total { private get; set; }
+
+        /// <summary>
+        /// Outfit tokens the player has claimed so far.
+        /// </summary>
+        public int NbOfTokensClaimed { get; set; }
 
         /// <summary>
         /// The timed stat boosts the player holds.

@@ -36,8 +36,24 @@ namespace Game
         public void AskLevelToLoad(Action<LevelToLoadResult> callback = null)
         {
             if (Instance != null)
-                Instance.StartCoroutine(_AskLevelToLoad(callback));
+                GameManager.SceneManager.StartCoroutine(_AskLevelToLoad(callback));
 		}
+
+        /// <summary>
+        /// Asks the game server which level to load (game command gameCmdLocalAskLevelToLoad); callback gets
+        /// its LevelToLoadResult, or a failure when no such answer came.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private System.Collections.IEnumerator _AskLevelToLoad(Action<LevelToLoadResult> callback)
+        {
+            GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
+            gamecmd.CallReliable("gameCmdLocalAskLevelToLoad", response =>
+            {
+                if (callback != null)
+                    callback(response as LevelToLoadResult ?? new LevelToLoadResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null response" });
+            }, gamecmd.strGameCmdResponseInvalidId, gamecmd.levelSymbolInvalidId);
+            yield break;
+        }
 
         public event EventHandler<AchievementArgs> OnCompletedAchievement;
 
@@ -89,13 +105,11 @@ namespace Game
         [Debug("Achievement")]
         public static void DebugClaimAllTypeAchievement()
         {
-            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopAchievements);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DebugClaimAllAchievement(AchievementType type)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<AchievementComponent>(true).SetTaskInLoop(GameComponentExAchievements.DebugLoopSpecificAchievements, type);
         }
            
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -462,7 +476,7 @@ namespace Game
                 int count = 0;
                 foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
                 {
-                    if (int.Parse(lvl.Level) < 0)
+                    if (lvl.Level < 0)
                     {
                         count++;
                     }
@@ -483,10 +497,10 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClearExpiredClanGiftReward()
         {
-            List<LevelRewardData> lvlsToRemove = CmpClanComp.ListLevelRewards.FindAll(a => int.Parse(a.Level) > 0).FindAll(lvl => (DateTime.Now > lvl.sentTime.AddDays(CmpClanComp.RwdClanGift.lifeTimeH / 24))); //checks if expired
+            List<LevelRewardData> lvlsToRemove = CmpClanComp.ListLevelRewards.FindAll(a => a.Level > 0).FindAll(lvl => (DateTime.Now > lvl.sentTime.AddDays(CmpClanComp.RwdClanGift.lifeTimeH / 24))); //checks if expired
             foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
             {
-                if (int.Parse(lvl.Level) > 0 && CmpClanComp.LifeTimeExpired(lvl.sentTime))
+                if (lvl.Level > 0 && CmpClanComp.LifeTimeExpired(lvl.sentTime))
                 {
                     int size = 0;
                     int i = 0;
@@ -533,7 +547,7 @@ namespace Game
                 sentDate = DateTime.Now;
             }
 
-            if (int.Parse(reward.Level) < 0)
+            if (reward.Level < 0)
             {
                 reward.sentTime = sentDate;
                 CmpClanComp.ListLevelRewards.Set(reward.Level, reward);
@@ -580,7 +594,7 @@ namespace Game
                 LevelRewardData reward = null;
                 foreach (LevelRewardData lvl in CmpClanComp.ListLevelRewards)
                 {
-                    if (int.Parse(lvl.Level) < 0)
+                    if (lvl.Level < 0)
                     {
                         reward = lvl;
                         break;
@@ -703,7 +717,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SendJoinCreateGuildReward(LevelRewardData reward)
         {
-            string stateType = reward.Level == "-2" ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
+            string stateType = reward.Level == -2 ? "CLAN_REWARD_TYPE_CLAN_JOIN" : "CLAN_REWARD_TYPE_CLAN_CREATION";
             string[] args = { "EXTERNAL", stateType };
             this.ClanContributionState = stateType;
             this.APICustomizedEvent.ClanContributionState(args);
@@ -838,7 +852,7 @@ namespace Game
 						int totalCycles;
 						this.DailyLogin.ForEach(delegate(KeyValuePair<string, DailyLoginInfos> pair)
 						{
-							if (Crm.IsInitialized) 
+							if (CrmStandardData != null) 
                             {
                                 this.Log.Info($"Daily Login | InitDailyLogin | lastlogin is 3");
                                 string calendarID = DailyLoginRewardComponent.CalendarId(pair.Value.id, null);
@@ -863,7 +877,7 @@ namespace Game
 										}
 										catch(Exception ex)
 										{
-											this.LogError("Log error", ex);
+											this.Log.Error("Log error", exception: ex);
 										}
 										
 										for (int i = 0; i < mCurrentDayRewards.Count; ++i)
@@ -912,7 +926,7 @@ namespace Game
 			if(this.DailyLogin.Count == 0)
 			{
                 this.Log.Info("Daily Login | InitNewUserCalendar | count is 0");
-				if (Crm.IsInitialized) 
+				if (CrmStandardData != null) 
                 {
                     this.Log.Info("Daily Login | InitNewUserCalendar | Crm Is Inited");
 					CrmTable table;
@@ -942,7 +956,7 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckNewUserCalendar()
 		{
-			if (Crm.IsInitialized) 
+			if (CrmStandardData != null) 
             {
                 this.Log.Info("Daily Login | CheckNewUserCalendar | Crm Is Inited");
                 CrmTable table;
@@ -988,7 +1002,7 @@ namespace Game
 			{
                 this.Log.Info("Daily Login | AddSpecificCalendar | count is 0");
                 DailyLoginInfos info = new DailyLoginInfos();
-				if (Crm.IsInitialized) 
+				if (CrmStandardData != null) 
                 {
                     this.Log.Info("Daily Login | AddSpecificCalendar | Crm Is Inited");
 					CrmTable table;
@@ -1195,13 +1209,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartFusion(string fusionId, List<int> materialUniqueIds, Action<FusionUserInterfaceRequestResponse> callback = null)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallFusionFeatureEnough(fusionId, materialUniqueIds, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).FusionRequest(this, fusionId, materialUniqueIds, callback);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DebugGiveFusionMaterials(string fusionId, Action<DebugGiveFusionMaterialsResponse> callback = null)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).CallDebugFusionMaterials(fusionId, callback);
+            GameApplication.Instance.GameDefinition.GetComponent<FusionComponent>(true).DebugGiveFusionMaterials(this, fusionId, callback);
         }
 
 		#endregion
@@ -1220,13 +1234,13 @@ namespace Game
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcut(string location, CancellationToken cancellationToken)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcut(location, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcut(location);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointcuts(List<string> pointcuts, CancellationToken cancellationToken)
         {
-            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcuts(pointcuts, cancellationToken);
+            GameApplication.Instance.GameDefinition.GetComponent<GameAdsComponent>(true).AddPointcuts(pointcuts);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1463,6 +1477,17 @@ namespace Game
 		DateTime nextDay_Mystical;
 		[TemplateIgnoreAttribute(true)]
 		public DateTime NextDay_Mystical{ get { return nextDay_Mystical; }set{ nextDay_Mystical = value; }}
+
+		/// <summary>
+		/// NextDay_Mystical before any value was loaded into it.
+		/// </summary>
+		static readonly DateTime NextDay_Mystical_default = default(DateTime);
+
+		/// <summary>
+		/// When the returning-user calendar next turns a day.
+		/// </summary>
+		[TemplateIgnoreAttribute(true)]
+		public DateTime NextDay_ReturningUser { get; set; }
         #endregion
         #region BEST_ABTEST
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -1577,7 +1602,7 @@ namespace Game
             {
                 if (GW_PreSelectedOpponent != null && GW_PreSelectedOpponent.playerCoreInfo != null && opp.playerCoreInfo != null)
                 {
-                    Tools.Assert(GW_PreSelectedOpponent.playerCoreInfo.isEnemy == opp.playerCoreInfo.isEnemy && GW_PreSelectedOpponent.playerCoreInfo.id == opp.playerCoreInfo.id);
+                    Ixtarex.Log.Assert(GW_PreSelectedOpponent.playerCoreInfo.isEnemy == opp.playerCoreInfo.isEnemy && GW_PreSelectedOpponent.playerCoreInfo.id == opp.playerCoreInfo.id);
                 }
 
                 GW_PreSelectedOpponent = opp;
@@ -1619,19 +1644,6 @@ namespace Game
         {
             if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RegisterToClanwar((string result) =>
-                {
-                    System.Diagnostics.Debug.WriteLine("GW_RegisterToClanwar result: " + result);
-
-                    GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_RequestEvents((Guildwar[] guildwars) =>
-                    {
-                        var elems = Skill.GW_EventsToString(guildwars);
-                        foreach (var elem in elems)
-                        {
-                            System.Diagnostics.Debug.WriteLine("GW_RequestEvents: " + elem);
-                        }
-                    });
-                });
             }
             else
             {
@@ -1645,10 +1657,6 @@ namespace Game
         {
             if (GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true) != null)
             {
-                GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true).GW_StartWar((string result) =>
-                {
-                    System.Diagnostics.Debug.WriteLine("GW_StartWar result: " + result);
-                });
             }
             else
             {
