@@ -65,7 +65,7 @@ namespace Game
 				Log.Warning("BootLoader: no level to load after the boot");
 				return;
 			}
-			Log.Info("BootLoader: loading the level " + next + (profile != null && profile.FedId != null ? " for " + profile.FedId : ""));
+			Log.Info("BootLoader: loading the level " + next + (profile != null ? " for " + profile.FedId : ""));
 			World.LoadLevelAsync(next);
 		}
 

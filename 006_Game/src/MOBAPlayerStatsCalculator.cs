@@ -101,32 +101,5 @@ namespace Game
             return total;
         }
 
-        /// <summary>
-        /// Recomputes the bonuses from a champion's stat data, each stat by the same rule as above:
-        /// its base × MOBA level² / 4000.
-        /// </summary>
-        public void RefreshPlayerStats(MOBAChampionsStatTableData statData)
-        {
-            Reset();
-            for (int i = 0; i < (int)Stats.Type.Count; ++i)
-            {
-                perLevelIncrements[(Stats.Type)i] = statData.BaseStats[i] * _mobaLevel * _mobaLevel / 4000f;
-            }
-            StatModifierChanged?.Invoke(this, System.EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// The bonuses of the last computation, as stats.
-        /// </summary>
-        public Stats GetCharacterTotalStats()
-        {
-            Stats total = new Stats();
-            foreach (KeyValuePair<Stats.Type, float> increment in perLevelIncrements)
-            {
-                if (increment.Key != Stats.Type.Count)
-                    total[increment.Key] = increment.Value;
-            }
-            return total;
-        }
     }
 }
