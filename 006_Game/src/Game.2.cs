@@ -841,6 +841,28 @@ namespace Game
     {
         bool HealPlayerPartyWhenFinished { get; }
         bool RevivePlayerPartyWhenFinished { get; }
+
+        /// <summary>
+        /// The player's party is healed or revived when the condition asks for either.
+        /// </summary>
+        bool CanHealOrRevive(FactionComponent faction)
+        {
+            return faction != null && faction.IsPlayerFaction && (HealPlayerPartyWhenFinished || RevivePlayerPartyWhenFinished);
+        }
+
+        /// <summary>
+        /// Heals the faction's live characters to full health, and revives its dead ones where they
+        /// stand, as the condition asks.
+        /// </summary>
+        void HealOrRevive(FactionComponent faction)
+        {
+            if (HealPlayerPartyWhenFinished)
+                foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.ToArray())
+                    character.Health.RestoreToFullHealth();
+            if (RevivePlayerPartyWhenFinished)
+                foreach (CharacterComponent character in faction.CharactersInTheFaction.Where(c => c.IsDead).ToArray())
+                    character.ReviveCharacter(character.GameObject.WorldPosition);
+        }
     }
 
     internal interface IFactionVisible

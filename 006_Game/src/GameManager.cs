@@ -192,6 +192,37 @@ namespace Game
                     foreach (CharacterComponent character in faction.AliveCharactersInTheFaction.ToArray())
                         character.Health.Kill();
             }
+
+            /// <summary>
+            /// The encounters of the world's level, seen as one.
+            /// </summary>
+            internal EncounterManager EncounterManager
+            {
+                get { return EncounterManager.Of(world); }
+            }
+
+            /// <summary>
+            /// A character made in the running level from the character template of characterId
+            /// (the hero's id when none is given), standing at that position and rotation, at that
+            /// level, the attribute modifiers on its combat stats; null when no such template ships.
+            /// </summary>
+            internal CharacterComponent SpawnCharacter(string heroId, string characterId, Vector3 position, Quaternion rotation, int zeroBasedLevel, List<IStatModifier> attributeModifiers)
+            {
+                GameObject spawned = PawnSpawner.SpawnPawn(world, null, characterId ?? heroId, position);
+                if (spawned == null)
+                    return null;
+                spawned.WorldRotation = rotation;
+
+                CharacterComponent character = spawned.GetComponent<CharacterComponent>(true);
+                StatsComponent stats = character != null ? character.Stats : null;
+                if (stats != null)
+                {
+                    stats.Init(stats.ZeroBasedStar, zeroBasedLevel);
+                    foreach (IStatModifier modifier in attributeModifiers ?? new List<IStatModifier>())
+                        stats.AddStatModifier(CalculatedStatLevel.Combat, modifier);
+                }
+                return character;
+            }
         }
 
         /// <summary>
@@ -206,6 +237,86 @@ namespace Game
             {
                 return VoxManager.PlaySound(label, position);
             }
+        }
+    }
+
+    /// <summary>
+    /// The encounters of a world's level seen as one: it relays the end of each encounter and of
+    /// each of their waves, counts the waves finished, and ends the fight when it is lost.
+    /// </summary>
+    internal class EncounterManager
+    {
+        /// <summary>
+        /// The fight as the encounters see it: running, every encounter completed, or lost.
+        /// </summary>
+        public enum FightResult
+        {
+            None,
+            Won,
+            Lost,
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<World, EncounterManager> managers = new System.Runtime.CompilerServices.ConditionalWeakTable<World, EncounterManager>();
+
+        private readonly List<EncounterComponent> encounters = new List<EncounterComponent>();
+        private int encountersCompleted;
+
+        /// <summary>
+        /// Raised when an encounter of the level has completed all its waves.
+        /// </summary>
+        public event EventHandler OnUpdateEncounterCompleted;
+
+        /// <summary>
+        /// Raised when a wave of an encounter of the level has finished.
+        /// </summary>
+        public event EventHandler OnUpdateWaveCompleted;
+
+        /// <summary>
+        /// The waves finished so far in the level.
+        /// </summary>
+        public int CurrentWave { get; private set; }
+
+        public FightResult Result { get; private set; }
+
+        /// <summary>
+        /// The manager of the world, made on first use over the encounters its level holds then.
+        /// </summary>
+        public static EncounterManager Of(World world)
+        {
+            return managers.GetValue(world, w => new EncounterManager(w));
+        }
+
+        private EncounterManager(World world)
+        {
+            foreach (EncounterComponent encounter in world.Root.GetComponentsInChildren<EncounterComponent>(true))
+            {
+                encounters.Add(encounter);
+                encounter.WaveFinishedEvent += Encounter_WaveFinished;
+                encounter.AllWavesCompletedEvent += Encounter_AllWavesCompleted;
+            }
+        }
+
+        private void Encounter_WaveFinished(object sender, EventArgs e)
+        {
+            CurrentWave++;
+            OnUpdateWaveCompleted?.Invoke(sender, e);
+        }
+
+        private void Encounter_AllWavesCompleted(object sender, EventArgs e)
+        {
+            encountersCompleted++;
+            if (encountersCompleted >= encounters.Count && Result == FightResult.None)
+                Result = FightResult.Won;
+            OnUpdateEncounterCompleted?.Invoke(sender, e);
+        }
+
+        /// <summary>
+        /// The fight is lost: the fight manager ends it with the given winner and objective.
+        /// </summary>
+        public void ProcessFightLost(FightOverEventArgs e)
+        {
+            Result = FightResult.Lost;
+            FightManagerComponent.Instance?.EndFight(e.WinningFaction, e.ObjectiveCompleted);
         }
     }
 }
