@@ -3,6 +3,8 @@ using Ixtarex.Engine;
 using Ixtarex.OnlinePlatform;
 using Ixtarex.Sequences;
 using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -60,9 +62,12 @@ namespace Game.Util
 			[MethodImpl(MethodImplOptions.NoInlining)]get { return databasePath; }
 		}
 
+        CRMComponent _crmComponent;
+
         CRMComponent crmComponent
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]set{}
+			get { return _crmComponent; }
+			[MethodImpl(MethodImplOptions.NoInlining)]set{ _crmComponent = value; }
 		}
         
 		/// <summary>
@@ -72,11 +77,36 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void UnregisterCrm(CRMComponent crmComponent)
 		{
+			crmComponent.CrmDataSet -= CrmComponent_CrmDataSet;
+			crmComponent.Uninitialized -= CrmComponent_Uninitialized;
+			if (this.crmComponent == crmComponent)
+				this.crmComponent = null;
 		}
         
+		/// <summary>
+		/// The CRM's data changes the tables: its current data now, each new data when it is set.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void RegisterCrm(CRMComponent crmComponent)
 		{
+			this.crmComponent = crmComponent;
+			crmComponent.CrmDataSet += CrmComponent_CrmDataSet;
+			crmComponent.Uninitialized += CrmComponent_Uninitialized;
+			ApplyCrmChanges(crmComponent.CrmConfig);
+		}
+
+		/// <summary>
+		/// The CRM's game parameters named after a table of the database are that table's changes
+		/// (002's CRM table changes: the row and the values of its columns); the tables are read
+		/// again with them, which raises TablesChanged.
+		/// </summary>
+		void ApplyCrmChanges(StandardCrm.Data data)
+		{
+			JObject parameters = data != null ? data.RawGameParameters : null;
+			if (parameters == null || _database == null)
+				return;
+			CurrentChanger = new CRMDatabaseChanger(new JObject(parameters.Properties().Where(table => _database.Tables.ContainsKey(table.Name))));
+			_database.ApplyChanges(_currentChanger);
 		}
         
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -124,6 +154,16 @@ namespace Game.Util
 			this.databasePath = databasePath;
 			this.keepDatabase = keepDatabase;
 			cancellationTokenSource = new CancellationTokenSource();
+
+			// The CRM of the player's session changes the tables once the session is open.
+			authentication = world != null ? world.Authentication : null;
+			if (authentication != null)
+			{
+				if (authentication.Session != null)
+					Authentication_OpenSessionSucceded(authentication, authentication.Session);
+				else
+					authentication.OpenSessionSucceded += Authentication_OpenSessionSucceded;
+			}
 		}
         
 		/// <summary>
@@ -146,16 +186,25 @@ namespace Game.Util
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		async void Authentication_OpenSessionSucceded(AuthenticationComponent sender, Session session)
 		{
+			sender.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+			// The tables are loaded first, so the CRM's changes apply to them.
+			if (m_LoadTask != null)
+				await m_LoadTask;
+			CRMComponent crm = world != null ? world.Root.GetComponent<CRMComponent>(true) : null;
+			if (crm != null && crm != crmComponent)
+				RegisterCrm(crm);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void CrmComponent_CrmDataSet(object sender, CRMComponent.CrmDataSetArgs e)
 		{
+			ApplyCrmChanges(e.NewData);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void CrmComponent_Uninitialized(object sender, EventArgs e)
 		{
+			UnregisterCrm((CRMComponent)sender);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -172,6 +221,10 @@ namespace Game.Util
 		public void Dispose()
 		{
 			cancellationTokenSource?.Cancel();
+			if (authentication != null)
+				authentication.OpenSessionSucceded -= Authentication_OpenSessionSucceded;
+			if (crmComponent != null)
+				UnregisterCrm(crmComponent);
 			if (_database != null)
 			{
 				_database.TablesLoaded -= DatabaseTablesLoaded;
