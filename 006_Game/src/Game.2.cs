@@ -405,7 +405,13 @@ namespace Game
         /// <summary>
         /// Neutral is 5 and Count is 6. Count includes Neutral in the number of elements.
         /// </summary>
-        Count
+        Count,
+        /// <summary>
+        /// After Count, so the elements keep their numbers: a critical hit's impact, keyed beside the
+        /// elements' (SkillSoundComponent), and no element chosen yet (-1).
+        /// </summary>
+        CriticalHit,
+        NotSet = -1,
     }
 
     [Ixtarex.Sequences.Scriptable]
