@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Game
 {
@@ -19,6 +20,19 @@ namespace Game
         public void ResetTowerProgress() { }
 
         /// <summary>
+        /// The unlocked adventure scenarios as counted when the profile last received this category.
+        /// </summary>
+        public int currentAdventuresUnlocked;
+
+        /// <summary>
+        /// The scenarios whose first mission is unlocked.
+        /// </summary>
+        public int TotalUnlockedAdventureScenarios
+        {
+            get { return Scenarios == null ? 0 : Scenarios.Count(scenario => scenario.Missions != null && scenario.Missions.Count > 0 && scenario.Missions[0].MissionIsUnlocked); }
+        }
+
+        /// <summary>
         /// By default this unlocks Normal difficulty and keeps linear unlocking unless
         /// ignoreLinearUnlock is true.
         /// </summary>
@@ -32,6 +46,15 @@ namespace Game
             /// Keyed by a string per difficulty, while the unlock methods take the Difficulty enum.
             /// </summary>
             public Dictionary<string, List<MissionData>> UnlockedLevelsPerDifficulty;
+
+            /// <summary>
+            /// The scenario's name, whether it was played to its end, the stars won in it so far and its
+            /// missions in order.
+            /// </summary>
+            public string Name { get; set; }
+            public bool Completed { get; set; }
+            public int CurrentStarCount { get; set; }
+            public List<MissionData> Missions { get; set; } = new List<MissionData>();
 
             private bool _SequentialUnlock;
             public bool SequentialUnlock
@@ -77,6 +100,15 @@ namespace Game
                     set { }
                 }
                 public void ResetProgress() { }
+
+                /// <summary>
+                /// The mission's id, whether the player may play it, the stars won in it and the
+                /// difficulty it is unlocked at.
+                /// </summary>
+                public string MissionID { get; set; }
+                public bool MissionIsUnlocked { get; set; }
+                public int StarsCount { get; set; }
+                public Difficulty MissionDifficulty { get; set; }
             }
         }
     }

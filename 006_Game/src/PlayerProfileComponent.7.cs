@@ -582,16 +582,16 @@ namespace Game
 		[Verb("Clear Inbox")]
         public void _ClearInbox()
         {
-            inboxItems.Clear();
+            inboxMessages?.Clear();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		[Verb("Expire All Inbox Messages")]
         public void _ExpireAllInboxMessages()
         {
-            foreach (var item in inboxItems.Values)
+            foreach (var item in inboxMessages ?? new List<InboxMessage>())
             {
-                item.endDate = DateTime.Now.AddSeconds(-1);
+                item.ExpirationDate = DateTime.Now.AddSeconds(-1);
             }
         }
 
@@ -759,7 +759,7 @@ namespace Game
                 //Marked for removal
                 if (jobject["cm_remove"] != null && (long)jobject["cm_remove"] <= guildwarDefenseSection.updatedAt)
                 {
-                    guildwarDefenseSection = new GuildwarDefenseSection();
+                    guildwarDefenseSection = new GuildwarDefenseSection(guildwarDefenseSection.Profile, guildwarDefenseSection.Selector);
                 }
                 else
                 {
@@ -813,7 +813,7 @@ namespace Game
                 //Marked for removal
                 if (jobject["cm_remove"] != null && (long)jobject["cm_remove"] <= guildwarDefenseLoadoutSection.updatedAt)
                 {
-                    guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection();
+                    guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection(guildwarDefenseLoadoutSection.Profile, guildwarDefenseLoadoutSection.Selector);
                 }
                 else // not marked for removal, set snapshot info
                 {
@@ -868,14 +868,14 @@ namespace Game
                     }
 
                     if (changed)
-                        guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection() { updatedAt = updatedAt };
+                        guildwarDefenseLoadoutSection = new GuildwarDefenseLoadoutSection(guildwarDefenseLoadoutSection.Profile, guildwarDefenseLoadoutSection.Selector) { updatedAt = updatedAt };
                 }
             }
 			else if(snapshotSection.sectionName == "moba-snapshot")
 			{
 				if(jobject["cm_remove"] != null && (long)jobject["cm_remove"] <= mobaSection.updatedAt)
 				{
-					mobaSection = new MobaSection();
+					mobaSection = new MobaSection(mobaSection.Profile, mobaSection.Selector);
 				}
                 else
                 {

@@ -856,7 +856,7 @@ namespace Game
 
             bool b = false;
 
-            foreach (MissionData missionData in FederationProfile.Scenarios[LevelType.Story.ToString()].Scenarios[0].Missions)
+            foreach (AllScenarios.Scenario.MissionData missionData in Scenarios[LevelType.Story.ToString()].Scenarios[0].Missions)
             {
                 if (missionData.StarsCount > 0)
                 {
@@ -865,7 +865,7 @@ namespace Game
                 }
             }
 
-            if (!b && FederationProfile.Scenarios[LevelType.Story.ToString()].Scenarios[0].Missions.Count > 0)
+            if (!b && Scenarios[LevelType.Story.ToString()].Scenarios[0].Missions.Count > 0)
             {
                 gamecmd.CallReliable("gameCmdLocalChangeTutorialStep", response =>
                 {
@@ -1365,16 +1365,27 @@ namespace Game
         [ComponentAttribute.GetComponentAttribute]
         private PlayerLevelComponent playerLevel;
 
+        /// <summary>
+        /// The scenarios of each level type (its name as key) the server sent, with their missions.
+        /// </summary>
+        private Dictionary<string, AllScenarios> scenarios = new Dictionary<string, AllScenarios>();
+
+        /// <summary>
+        /// The time the next rival is available, as the server last set it.
+        /// </summary>
+        private RivalAvailableTimer nextRivalAvailable;
+
         [SyncReliable(false, -1, default(SyncAttribute.DirtyAttributeMode))]
         [TemplateIgnoreAttribute(false)]
         private Dictionary<string, AllScenarios> Scenarios
         {
+            get { return scenarios; }
             set
             {
                 foreach (var scenarioCategory in value)
                 {
-                    _profile.Scenarios[scenarioCategory.Key] = scenarioCategory.Value;
-                    ((AllScenarios)_profile.Scenarios[scenarioCategory.Key]).currentAdventuresUnlocked = ((AllScenarios)_profile.Scenarios[scenarioCategory.Key]).TotalUnlockedAdventureScenarios;
+                    Scenarios[scenarioCategory.Key] = scenarioCategory.Value;
+                    ((AllScenarios)Scenarios[scenarioCategory.Key]).currentAdventuresUnlocked = ((AllScenarios)Scenarios[scenarioCategory.Key]).TotalUnlockedAdventureScenarios;
                 }
             }
         }
@@ -1392,10 +1403,10 @@ namespace Game
         [TemplateIgnoreAttribute(true)]
         public RivalAvailableTimer NextRivalAvailable
         {
-            get { return _profile.NextRivalAvailable; }
+            get { return nextRivalAvailable; }
             set
             {
-                _profile.NextRivalAvailable = value;
+                nextRivalAvailable = value;
 
                 // Make sure the state of the rivals menu is refreshed!
                 MainEngine.Instance.SendEvent<CheckRivalEventArgs>(ConstantsSimple.EventNames.CheckRival,
@@ -1536,7 +1547,7 @@ namespace Game
                 return;
             }
 
-            for (int i = 0; i < _profile.Scenarios[levelType.ToString()].Scenarios.Count; i++)
+            for (int i = 0; i < Scenarios[levelType.ToString()].Scenarios.Count; i++)
             {
                 UnlockScenario(levelType, i);
             }
@@ -1555,7 +1566,7 @@ namespace Game
 
         private void UnlockScenario(LevelType levelType, int scenarioIdx, Difficulty diff = Difficulty.Normal)
         {
-            AllScenarios all = (AllScenarios)_profile.Scenarios[levelType.ToString()];
+            AllScenarios all = (AllScenarios)Scenarios[levelType.ToString()];
 
             if (scenarioIdx < 0 || scenarioIdx >= all.Scenarios.Count)
             {
@@ -1563,12 +1574,12 @@ namespace Game
                 return;
             }
 
-            SingleScenarioData ssd = all.Scenarios[scenarioIdx];
+            AllScenarios.Scenario ssd = all.Scenarios[scenarioIdx];
 
             for (int j = 0; j < ssd.Missions.Count; j++)
                 if (!ssd.Missions[j].MissionIsUnlocked)
                 {
-                    _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[j].MissionIsUnlocked = true;
+                    Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[j].MissionIsUnlocked = true;
                 }
 
             if (ssd.Completed)
@@ -1577,7 +1588,7 @@ namespace Game
                 return;
             }
 
-            MissionData mission = ssd.Missions[0];
+            AllScenarios.Scenario.MissionData mission = ssd.Missions[0];
             if (!mission.MissionIsUnlocked)
             {
                 name_bad_scenario = ssd.Name;
@@ -1586,8 +1597,8 @@ namespace Game
            
             ssd.Missions[0].MissionDifficulty = diff;
             ssd.Missions[0].MissionIsUnlocked = true;
-            _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionDifficulty = diff;
-            _profile.Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionIsUnlocked = true;
+            Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionDifficulty = diff;
+            Scenarios[levelType.ToString()].Scenarios[scenarioIdx].Missions[0].MissionIsUnlocked = true;
 
             Log.Info(string.Format("[PP CALLBACK] Unlocked mission ({0}/{1}) of scenario {2} ({3}/{4})", 0, ssd.Missions.Count,
                 scenarioIdx, all.Scenarios.Count, OnNewScenarioReceived != null ? "OK" : "missing callback"));
@@ -1614,12 +1625,12 @@ namespace Game
         /// </summary>
         public void UnlockMode(LevelType levelType, Action<UserInterfaceRequestResponse> callback)
         {
-            AllScenarios all = (AllScenarios)_profile.Scenarios[levelType.ToString()];
+            AllScenarios all = (AllScenarios)Scenarios[levelType.ToString()];
             for (int i = 0; i < all.Scenarios.Count; i++)
             {
-                SingleScenarioData ssd = all.Scenarios[i];
+                AllScenarios.Scenario ssd = all.Scenarios[i];
 
-                MissionData mission = ssd.Missions[0];
+                AllScenarios.Scenario.MissionData mission = ssd.Missions[0];
                 if (!mission.MissionIsUnlocked)
                     throw new IllegalFunctionAccess("PlayerProfileComponent", "UnlockScenario",
                         string.Format("0th Mission {0} of scenario {1} not unlocked", mission.MissionID, ssd.Name));
@@ -1639,14 +1650,14 @@ namespace Game
         public void DebugUnlockProgression(bool unlock, Action<UserInterfaceRequestResponse> callback)
         {
             Log.Info(string.Format("[DEBUG OPTION] Progression is {0}",
-                _profile.DebugProgressionUnlocked ? "unlocked" : "locked"));
-            if (_profile.DebugProgressionUnlocked)
+                DebugProgressionUnlocked ? "unlocked" : "locked"));
+            if (DebugProgressionUnlocked)
             {
-                foreach (var scenario in _profile.Scenarios)
+                foreach (var scenario in Scenarios)
                 {
                     foreach (var currentScenarioData in scenario.Value.Scenarios)
                     {
-                        foreach (MissionData t in currentScenarioData.Missions)
+                        foreach (AllScenarios.Scenario.MissionData t in currentScenarioData.Missions)
                         {
                             t.MissionIsUnlocked = false;
                             t.StarsCount = 0;
@@ -1677,7 +1688,7 @@ namespace Game
                 NextRivalAvailable.Timers.Clear();
             }
 
-            DebugProgressionUnlocked = !_profile.DebugProgressionUnlocked;
+            DebugProgressionUnlocked = !DebugProgressionUnlocked;
             SynchronizeInternal();
             callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
         }
@@ -1693,7 +1704,7 @@ namespace Game
             if (MainEngine.Instance.AuxiliaryCmp != null &&
                 MainEngine.Instance.AuxiliaryCmp.UnlockProgressionAtStep == e.NewLevel)
             {
-                DebugUnlockProgression(_profile.DebugProgressionUnlocked, response =>
+                DebugUnlockProgression(DebugProgressionUnlocked, response =>
                 {
                 });
             }

@@ -56,9 +56,13 @@ namespace Ixtarex.OnlinePlatform
 
 		private string savedProfileString;
 
-		private Profile Profile
+		public Profile Profile
 		{
-			set
+			get
+			{
+				return this.profile;
+			}
+			private set
 			{
 				this.profile = value;
 			}
