@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Ixtarex.Collections;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
@@ -85,6 +86,21 @@ namespace Game
 
             private int m_MissionDataIdx;
 
+            /// <summary>
+            /// The scenario each pending rival unlocks and its unlock time, keyed by the scenario's
+            /// index, as the server sent them.
+            /// </summary>
+            public Dictionary<string, ScenarioToUnlock> RivalUnlockTimer { get; set; } = new Dictionary<string, ScenarioToUnlock>();
+
+            /// <summary>
+            /// The pending rival timers (the same entries as RivalUnlockTimer); cleared when the
+            /// progression is unlocked for debugging.
+            /// </summary>
+            public Dictionary<string, ScenarioToUnlock> Timers
+            {
+                get { return RivalUnlockTimer; }
+            }
+
             public event RivalAvailableEvent RivalAvailable
             {
                 add { m_RivalAvailable += value; }
@@ -160,5 +176,43 @@ namespace Game
             }
         }
         #endregion OtherClasses
+    }
+
+    /// <summary>
+    /// The rival progression's unlock data: for each scenario category (its key), which scenarios
+    /// the rivals unlock and when. PlayerProfileComponent reads it to find the next rival and to
+    /// unlock rivals at a player level.
+    /// </summary>
+    public static class RivalSystem
+    {
+        public static Dictionary<string, GenericScenariosToUnlock> ScenariosToUnlockList = new Dictionary<string, GenericScenariosToUnlock>();
+    }
+
+    /// <summary>
+    /// The unlock state of one category of rival scenarios; raised with NewRivalReceived when a rival
+    /// of that category is unlocked.
+    /// </summary>
+    public class GenericScenariosToUnlock : EventArgs
+    {
+    }
+
+    /// <summary>
+    /// The scenarios a category's rivals unlock (ScenariosToBeUnlocked, in order), the ones already
+    /// unlocked, and the player levels that trigger the next unlock.
+    /// </summary>
+    public class ScenariosToUnlock : GenericScenariosToUnlock
+    {
+        public List<object> UnlockedScenarios = new List<object>();
+        public List<int> TriggerPlayerLevels;
+        public List<ScenarioToUnlock> ScenariosToBeUnlocked = new List<ScenarioToUnlock>();
+    }
+
+    /// <summary>
+    /// One scenario a rival unlocks, and the time (local) it becomes available.
+    /// </summary>
+    public class ScenarioToUnlock
+    {
+        public DateTime UnlockDateTime;
+        public AllScenarios.Scenario Scenario = new AllScenarios.Scenario();
     }
 }

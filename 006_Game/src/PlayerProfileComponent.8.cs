@@ -1466,6 +1466,42 @@ namespace Game
 #endif
         }
 
+        /// <summary>
+        /// Whether the story scenario of that index was played: completed, or a mission of it won stars.
+        /// </summary>
+        private bool CheckMissionPlayed(int scenarioIdx)
+        {
+            AllScenarios.Scenario scenario = GetStoryScenario(scenarioIdx);
+            return scenario != null && (scenario.Completed || scenario.Missions.Any(mission => mission.StarsCount > 0));
+        }
+
+        /// <summary>
+        /// Whether the rival of the story scenario of that index may come: the scenario exists and the
+        /// one before it (if any) is completed.
+        /// </summary>
+        private bool CheckRivalReady(int scenarioIdx)
+        {
+            if (GetStoryScenario(scenarioIdx) == null)
+                return false;
+            return scenarioIdx == 0 || GetStoryScenario(scenarioIdx - 1).Completed;
+        }
+
+        private AllScenarios.Scenario GetStoryScenario(int scenarioIdx)
+        {
+            AllScenarios all;
+            if (!Scenarios.TryGetValue(LevelType.Story.ToString(), out all) || all == null || all.Scenarios == null)
+                return null;
+            return scenarioIdx >= 0 && scenarioIdx < all.Scenarios.Count ? all.Scenarios[scenarioIdx] : null;
+        }
+
+        /// <summary>
+        /// Looks again for the next rival to come (as the rival timer's handler does).
+        /// </summary>
+        private void CheckNextRivalAvailable()
+        {
+            OnCheckRivalHandler(EventArgs.Empty);
+        }
+
         public void ClearRivalCooldown(int missionIdx, bool isFromAds = false)
         {
             Log.Info("[PROGRESSION] Mission idx " + missionIdx + " clearing cooldown");
