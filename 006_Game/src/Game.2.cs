@@ -466,6 +466,12 @@ namespace Game
         Legendary = 1 << 5,
         TutorialVersionC1 = 1 << 6,
         /// <summary>
+        /// The gacha screen's groups: the main summons, the favorites and the event summons.
+        /// </summary>
+        Main = 1 << 7,
+        Favorite = 1 << 8,
+        Event = 1 << 9,
+        /// <summary>
         /// TutorialVersionD1 is 80, the Vip bit (16) plus the TutorialVersionC1 bit (64). A mask
         /// test for either of those bits also matches D1.
         /// </summary>

@@ -128,7 +128,7 @@ namespace Game
         [Debug("Gacha")]
         public static void DebugGacha()
         {
-            var goComponent = Node.Find("GameObject").GetComponent<GachaComponent>();
+            var goComponent = GameApplication.Instance.GameDefinition.GetComponent<GachaComponent>(true);
             var random = new Random();
             // ToList() materialises the copies before the loop, so adding to CustomGachas here
             // does not change the sequence being enumerated. Copies get a random Id and a "__Copy"
@@ -191,24 +191,24 @@ namespace Game
             gachaDatabaseLoader = new DatabaseLoader();
             gachaDatabaseLoader.TablesChanged += GachaDatabaseChanged;
 
-            Entity.Profile.OnProfileLoaded += (sender, args) =>
+            World.AddHandler(ProfileComponent.ProfileLoaded, (sender, args) =>
             {
                 gachaDatabaseLoader.Load("Meta/Gacha", World);
-            };
+            });
         }
 
         public override void OnStart()
         {
             // Event gachas are added before the profile handler is attached and before
             // base.OnStart runs.
-            AddExclusiveSummonEvent(Profile);
-            Profile.OnProfileLoaded += ProfileLoaded;
+            AddExclusiveSummonEvent(PlayerProfileComponent.Instance);
+            PlayerProfileComponent.Instance.AddHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             base.OnStart();
         }
         
         public override void OnStop()
         {
-            Profile.OnProfileLoaded -= ProfileLoaded;
+            PlayerProfileComponent.Instance.RemoveHandler(ProfileComponent.ProfileLoaded, ProfileLoaded);
             base.OnStop();
         }
 
@@ -290,7 +290,6 @@ namespace Game
 
         private void GachaDatabaseChanged(Database database)
         {
-            DataLoader loader = new DataLoader(database);
             // Loot tables are re-resolved by name against the new database before the gachas are
             // rebuilt.
             for (int i = 0; i < CustomGachas.Count; i++)
@@ -307,6 +306,42 @@ namespace Game
             CreateGachasFromDbs();
         }
 
+        /// <summary>
+        /// Rebuilds the gachas from the gacha database's "Core/Gacha" rows, each a GachaData whose
+        /// properties its columns set, with its loot table found by name. Before the database is
+        /// loaded the list is only made to exist.
+        /// </summary>
+        private void CreateGachasFromDbs()
+        {
+            Database database = gachaDatabaseLoader != null ? gachaDatabaseLoader.Database : null;
+            if (database == null)
+            {
+                CustomGachas = CustomGachas ?? new List<GachaData>();
+                return;
+            }
+            CustomGachas = new List<GachaData>();
+            foreach (var entry in database.Entries("Core/Gacha"))
+            {
+                GachaData gacha = entry.As<GachaData>();
+                if (gacha == null)
+                    continue;
+                gacha.LootTable = FindLootTable(gacha.LootTableName);
+                CustomGachas.Add(gacha);
+            }
+        }
+
+        /// <summary>
+        /// The gacha database's loot table of that name: the rows of the table of that name, each of
+        /// the kind its Type column names; empty before the database is loaded.
+        /// </summary>
+        internal LootTable FindLootTable(string name)
+        {
+            LootTable lootTable = new LootTable { Name = name };
+            foreach (LootTableData data in DatabaseArrays.LoadArrayFromDB<List<LootTableData>, LootTableData>(gachaDatabaseLoader != null ? gachaDatabaseLoader.Database : null, name))
+                lootTable.Add(data);
+            return lootTable;
+        }
+
         #region Exclusive Summons
 
         /// <summary>
@@ -316,7 +351,7 @@ namespace Game
         /// and the offer is added. Listed three times, it is skipped.
         /// </summary>
         public void AddExclusiveSummonEvent(PlayerProfileComponent profile) {
-            var gameTimeLimitedEventsComponent = GetEntityComponentInParents<GameTimeLimitedEventsComponent>();
+            var gameTimeLimitedEventsComponent = World.Root.GetComponent<GameTimeLimitedEventsComponent>(true);
             var summonEvents = gameTimeLimitedEventsComponent.GetEvents<TimeLimitedExclusiveSummon>();
             var newGachaDataMap = new Dictionary<TimeLimitedGachaEvent, GachaData>();
             profile.CheckParam("GachaEvents", new List<string>());
@@ -340,7 +375,7 @@ namespace Game
                 BuildGachaLootTable(newGachaDataMap[gachaEvent]);
                 BuildGachaPayments(newGachaDataMap[gachaEvent]);
 
-				var tabQuery = profile.Database.Select("Tab")
+				var tabQuery = profile.GameDatabase.Select("Tab")
                     .From("Core/Gacha")
                     .Where("Value").Equal(summonEvent.OfferId)
                     .OrderBy("_rowId");
@@ -391,7 +426,7 @@ namespace Game
                 // Every entry of the incoming LootTable must be a CustomLootData, or the cast
                 // throws.
                 foreach (var item in gd.LootTable.Select(ltd => ((TimeLimitedGachaEvent.CustomLootData)ltd).CustomLootTableData)) {
-                    var ct = new LootTableData();
+                    var ct = new GenericLootTableData();
                     ct.Drops.Clear();
                     ct.IsClientOnly = item.IsClientOnly;
                     ct.Value = item.Value;
@@ -425,7 +460,7 @@ namespace Game
 
                     // ITEM drops are rolled right away in their own sub table and add nothing to
                     // weightSum.
-                    if (item.DropType == LootTableData.Type.ITEM) {
+                    if (item.DropType == LootTableData.LootDropType.ITEM) {
                         items[item.Value] = ct.Count;
                         gd.Icon = item.Icon;
                         gd.SubLootTables = gd.SubLootTables ?? new List<LootTable>();
@@ -489,12 +524,11 @@ namespace Game
             
                 // Payments[i] is the item just added, since exactly one is added per pass. A null,
                 // empty or whitespace id falls back to GameTicketR4.
-                gd.Payments[i].PrimaryCurrencyId = gd.Payments[i].PrimaryCurrencyId.IsNullOrEmpty() || string.IsNullOrWhiteSpace(gd.Payments[i].PrimaryCurrencyId) ? "GameTicketR4" : gd.Payments[i].PrimaryCurrencyId;
-                if (Utils.IsSimulator || GameEditor.IsInEditor) gd.Payments[i].SecondaryCurrencyId = "Gem";
+                gd.Payments[i].PrimaryCurrencyId = string.IsNullOrEmpty(gd.Payments[i].PrimaryCurrencyId) || string.IsNullOrWhiteSpace(gd.Payments[i].PrimaryCurrencyId) ? "GameTicketR4" : gd.Payments[i].PrimaryCurrencyId;
                 // A Quantity of 1 or 5 gets the SUMMON_SINGLE label. Any other Quantity uses the
                 // description above, or "{n} Gacha in 1" when the description is empty.
                 onButtonGachaPress(gd.Payments[i].PrimaryCurrencyId, gd.Payments[i].PrimaryCurrencyQty, gd.Payments[i].Quantity != 1 ? gd.Payments[i].Quantity == 5 ? Db.GetString("SUMMON_SINGLE", new List<string>()) :
-                                        !description.IsNullOrEmpty() ? description : $"{gd.Payments[i].Quantity.ToString()} Gacha in 1" : Db.GetString("SUMMON_SINGLE", new List<string>()));
+                                        !string.IsNullOrEmpty(description) ? description : $"{gd.Payments[i].Quantity.ToString()} Gacha in 1" : Db.GetString("SUMMON_SINGLE", new List<string>()));
             }
         }
 

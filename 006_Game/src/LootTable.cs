@@ -8,12 +8,76 @@ using Ixtarex.Collections;
 
 namespace Game
 {
-	public class LootTable
+	public class LootTable : IEnumerable<LootTableData>
 	{
 		string lootTableName;
 		public string LootTableName { set { lootTableName = value; } }
 
+		/// <summary>
+		/// The table's name.
+		/// </summary>
+		public string Name { get { return lootTableName; } set { lootTableName = value; } }
+
+		/// <summary>
+		/// A gacha of this table is shown even to a player without its currency.
+		/// </summary>
+		public bool DisplayIfNoCurrency { get; set; }
+
+		/// <summary>
+		/// The sum of its entries' weights.
+		/// </summary>
+		public float Weight { get; set; }
+
 		public List<LootTableData> LootTableDataList;
+
+		/// <summary>
+		/// The table's entries, in the order added; LootTableDataList holds the one rolled.
+		/// </summary>
+		private readonly List<LootTableData> entries = new List<LootTableData>();
+
+		public void Add(LootTableData data)
+		{
+			entries.Add(data);
+		}
+
+		public int Count
+		{
+			get { return entries.Count; }
+		}
+
+		public LootTableData this[int index]
+		{
+			get { return entries[index]; }
+		}
+
+		public IEnumerator<LootTableData> GetEnumerator()
+		{
+			return entries.GetEnumerator();
+		}
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		/// <summary>
+		/// A weighted pick among the entries, each weighing its Rate, as the named table's
+		/// constructor picks: the picked entry is the only one in LootTableDataList (none for an
+		/// empty table).
+		/// </summary>
+		public void Roll()
+		{
+			LootTableDataList = new List<LootTableData>();
+			double r = GameRandom.NonDeterministic.NextDouble * entries.Sum(data => data.Rate);
+			foreach (LootTableData data in entries)
+			{
+				if ((r -= data.Rate) <= 0)
+				{
+					LootTableDataList.Add(data);
+					break;
+				}
+			}
+		}
 
 		public LootTable()
 		{
@@ -49,6 +113,7 @@ namespace Game
 				foreach (var record in entry.Records)
 				{
 					LootTableData data = entry.Builder(db, record);
+					entries.Add(data);
 					testTable.Add(data, data.Rate);
 				}
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Ixtarex.Engine;
@@ -48,6 +49,66 @@ namespace Game
 
 		LootTableDataCategory category;
 		public LootTableDataCategory Category { get { return category; } set { category = value; } }
+
+		/// <summary>
+		/// Kinds of item a gacha row drops.
+		/// </summary>
+		public enum ItemType
+		{
+			Any,
+			Currency,
+			Champion,
+			Equipment,
+			ResourceExp,
+		}
+
+		/// <summary>
+		/// How a gacha table drops its rows.
+		/// </summary>
+		public enum LootTableType
+		{
+			GUARANTEED,
+		}
+
+		/// <summary>
+		/// How a gacha row drops: ITEM rows are rolled at once in their own table, the others are
+		/// weighted entries of the gacha's table.
+		/// </summary>
+		public enum LootDropType
+		{
+			None,
+			ITEM,
+		}
+
+		/// <summary>
+		/// The rewards the row gave when it was last rolled.
+		/// </summary>
+		public List<LevelRewardData> Drops { get; } = new List<LevelRewardData>();
+
+		/// <summary>
+		/// The id of the item the row drops (its Id).
+		/// </summary>
+		public string Value { get { return id; } set { id = value; } }
+
+		public bool IsClientOnly { get; set; }
+
+		public string SpriteSheet { get; set; }
+
+		public string IconSprite { get; set; }
+
+		public LootDropType DropType { get; set; }
+
+		public int Amount { get; set; }
+
+		public string CustomReward { get; set; }
+
+		/// <summary>
+		/// The row drops only the first times a player rolls its table, at most FirstOnlyDropLimits
+		/// times.
+		/// </summary>
+		public bool IsFirstOnlyType { get; set; }
+
+		public int FirstOnlyDropLimits { get; set; }
 
 		/// <summary>
 		/// Only the first row is read, at fixed column positions: 1 is id, 9 is min amount, 10 is

@@ -229,6 +229,23 @@ namespace Game
         }
 
         /// <summary>
+        /// Gives the profile the value at that key when it has none.
+        /// </summary>
+        public void CheckParam(string key, object defaultValue)
+        {
+            if (Properties != null && Properties[key] == null)
+                Set(key, defaultValue);
+        }
+
+        /// <summary>
+        /// The profile's value at that key, read as T (Get).
+        /// </summary>
+        public T GetParam<T>(string key)
+        {
+            return Get<T>(key);
+        }
+
+        /// <summary>
         /// Removes the profile's value at that path (keys joined by '/') and saves the profile.
         /// </summary>
         public async System.Threading.Tasks.Task DeleteByPathAsync(string path)
