@@ -36,6 +36,14 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// The table of that name in any database loaded so far; null when none has it.
+        /// </summary>
+        public static Table FindLoadedTable(string name)
+        {
+            return databases.Values.Select(database => database.FindTable(name)).FirstOrDefault(table => table != null);
+        }
+
+        /// <summary>
         /// The rows of that table (of every table when no name is given, in file order) as entries
         /// read by column name; none when the database has no such table.
         /// </summary>

@@ -93,6 +93,14 @@ namespace Game
             }
         }
         /// <summary>
+        /// A query over the loaded data tables, reading those columns.
+        /// </summary>
+        public DatabaseQuery Select(string columns)
+        {
+            return new DatabaseQuery(columns);
+        }
+
+        /// <summary>
         /// A new HeroDef of the first champion of that class in the champions table (null when none).
         /// </summary>
         public HeroDef GetHeroDefByClass(CharacterComponent.CharClass charClass)

@@ -1,3 +1,4 @@
+using System;
 using Ixtarex.Engine;
 using Ixtarex.Templates;
 using System.Collections.Generic;
@@ -55,6 +56,33 @@ namespace Game
         }
 
         private bool isProcessingEvents;
+
+        /// <summary>
+        /// The events of that kind, in the component's order.
+        /// </summary>
+        public List<T> GetEvents<T>() where T : TimeLimitedEvent
+        {
+            List<T> list = new List<T>();
+            GetEventsTo(ref list);
+            return list;
+        }
+
+        /// <summary>
+        /// Whether the event of that id is running now.
+        /// </summary>
+        public bool IsActiveEvent(string id)
+        {
+            DateTime now = DateTime.UtcNow;
+            return Events.Any(e => e.Id == id && e.IsRunning(now));
+        }
+
+        /// <summary>
+        /// The event of that id as T, null when there is none of that kind.
+        /// </summary>
+        public Task<T> DoGetEvent<T>(string id) where T : TimeLimitedEvent
+        {
+            return Task.FromResult(Events.OfType<T>().FirstOrDefault(e => e.Id == id));
+        }
 
         /// <summary>
         /// Removing each handler before adding it keeps a repeated OnStart from subscribing twice

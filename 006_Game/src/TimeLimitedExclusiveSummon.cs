@@ -154,6 +154,19 @@ namespace Game
 
 		public List<TimeLimitedExclusiveSummon.PaymentInfo> Payments;
 
+		/// <summary>
+		/// The event's offer: its id (as the player's played offers list it), how many times a player
+		/// may buy it (a number), the id of the notification event that must be running for it, and
+		/// the id of the gacha event it offers.
+		/// </summary>
+		public string OfferId;
+
+		public string MaxUses;
+
+		public string NotificationId;
+
+		public string OfferingEvent;
+
 		public string TitleOverride
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
