@@ -180,5 +180,51 @@ namespace Game
 			public int SecondaryCurrencyQuantity;
 			public int SummonQuantity;
 		}
+		/// <summary>
+		/// A gacha entry of the event: a loot row carrying the event's custom drop and payment line.
+		/// </summary>
+		public class CustomLootData : LootTableData
+		{
+			/// <summary>
+			/// One custom line: what drops (Type, Value, Quantity, how: DropType / TableType, its
+			/// weight, art and reward area), its place among the payments (Order) and what a summon
+			/// of it costs.
+			/// </summary>
+			public class CustomLootTableDataInfo
+			{
+				public int Order;
+				public string Value;
+				public int Quantity;
+				public LootTableData.ItemType Type;
+				public LootTableData.LootDropType DropType;
+				public LootTableData.LootTableType TableType;
+				public int Weight;
+				public bool IsClientOnly;
+				public string SpriteSheet;
+				public string Icon;
+				public string RewardArea = string.Empty;
+				public string CustomReward;
+				public bool IsFirstOnlyType;
+				public int FirstOnlyDropLimits;
+				public string PrimaryCurrencyId;
+				public int PrimaryCurrencyQty;
+				public string SecondaryCurrencyId;
+				public int SecondaryCurrencyQty;
+			}
+
+			public CustomLootTableDataInfo CustomLootTableData = new CustomLootTableDataInfo();
+
+			/// <summary>
+			/// A currency line gives its currency (Value) in its Quantity; other lines give nothing
+			/// here (logged): they are rolled through the gacha's own table.
+			/// </summary>
+			public override LevelRewardData GenerateRewards(PlayerProfileComponent player, GameDatabase gameDatabase, GearDataComponent gearComponent, int price = 0)
+			{
+				if (CustomLootTableData.Type == LootTableData.ItemType.Currency)
+					return new CurrencyReward(CustomLootTableData.Value, CustomLootTableData.Quantity, RollSource);
+				Ixtarex.Log.Warning("CustomLootData: no reward for a " + CustomLootTableData.Type + " line (" + CustomLootTableData.Value + ")");
+				return null;
+			}
+		}
 	}
 }
