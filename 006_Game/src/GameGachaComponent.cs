@@ -426,7 +426,7 @@ namespace Game
                 // Every entry of the incoming LootTable must be a CustomLootData, or the cast
                 // throws.
                 foreach (var item in gd.LootTable.Select(ltd => ((TimeLimitedGachaEvent.CustomLootData)ltd).CustomLootTableData)) {
-                    var ct = new GenericLootTableData();
+                    var ct = new TimeLimitedGachaEvent.CustomLootData { CustomLootTableData = item };
                     ct.Drops.Clear();
                     ct.IsClientOnly = item.IsClientOnly;
                     ct.Value = item.Value;
@@ -445,12 +445,12 @@ namespace Game
                     ct.IsFirstOnlyType = item.IsFirstOnlyType;
                     ct.FirstOnlyDropLimits = item.FirstOnlyDropLimits;
 
-                    var wallet = GetEntityComponent<WalletComponent>();
+                    var wallet = GameApplication.Instance.GameDefinition.GetComponent<MetaComponent>(true);
 
-                    // Currency entries qualify only when they belong to the Soft wallet group.
+                    // Currency entries qualify only when they are soft currencies.
                     // Champion, Equipment, ResourceExp and Any entries always qualify.
                     var condition = item.Type == LootTableData.ItemType.Currency ?
-                        wallet.GetWalletGroup(item.Value) == WalletComponent.WalletGroup.Soft :
+                        wallet.GetCurrency(item.Value)?.Category == Currency.Type.Soft :
                         item.Type == LootTableData.ItemType.Champion || item.Type == LootTableData.ItemType.Equipment || item.Type == LootTableData.ItemType.ResourceExp || item.Type == LootTableData.ItemType.Any;
 
                     // An entry is dropped only when it fails the check above and also has no
@@ -532,6 +532,83 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// A gacha offering the event (group Event, id and loot table name the event's id): each of
+        /// its drop lines is a custom entry of the loot table (the line's Id in its Quantity, weighing
+        /// its Rate), carrying the payment of the same place when there is one.
+        /// </summary>
+        private GachaData MapEventToGachaData(TimeLimitedGachaEvent gachaEvent)
+        {
+            var gd = new GachaData { Id = gachaEvent.Id, LootTableName = gachaEvent.Id, Group = GachaGroup.Event, LootTable = new LootTable { Name = gachaEvent.Id } };
+            for (var i = 0; gachaEvent.TableInfo != null && i < gachaEvent.TableInfo.Count; i++)
+            {
+                var line = gachaEvent.TableInfo[i];
+                var data = new TimeLimitedGachaEvent.CustomLootData();
+                data.CustomLootTableData.Order = i;
+                data.CustomLootTableData.Value = line.Id;
+                data.CustomLootTableData.Quantity = line.Quantity;
+                data.CustomLootTableData.Weight = (int)line.Rate;
+                if (gachaEvent.Payments != null && i < gachaEvent.Payments.Count)
+                {
+                    var payment = gachaEvent.Payments[i];
+                    data.CustomLootTableData.PrimaryCurrencyId = payment.PrimaryCurrency;
+                    data.CustomLootTableData.PrimaryCurrencyQty = payment.PrimaryCurrencyQuantity;
+                    data.CustomLootTableData.SecondaryCurrencyId = payment.SecondaryCurrency;
+                    data.CustomLootTableData.SecondaryCurrencyQty = payment.SecondaryCurrencyQuantity;
+                }
+                gd.LootTable.Add(data);
+            }
+            return gd;
+        }
+
+        /// <summary>
+        /// Tells the gacha screen a payment button's currency, price and label as BuildGachaPayments
+        /// makes them (the screen sets it; nothing is shown without one).
+        /// </summary>
+        public Action<string, int, string> onButtonGachaPress = delegate { };
+
+        /// <summary>
+        /// The gacha's texts and constants by key.
+        /// </summary>
+        private GachaDb Db
+        {
+            get { return new GachaDb(World); }
+        }
+
+        /// <summary>
+        /// A text is the localization of its key with the arguments as the parameters "0", "1", ...
+        /// (a list argument gives one parameter per item); a constant is the "Value" of the key's row
+        /// ("Key" column) in the loaded "Core/Constants" table, 0 without it.
+        /// </summary>
+        private class GachaDb
+        {
+            private readonly World world;
+
+            public GachaDb(World world)
+            {
+                this.world = world;
+            }
+
+            public string GetString(string key, params object[] args)
+            {
+                var parameters = new Dictionary<string, object>();
+                foreach (object arg in args)
+                {
+                    if (arg is IEnumerable<string>)
+                        foreach (string item in (IEnumerable<string>)arg)
+                            parameters[parameters.Count.ToString()] = item;
+                    else
+                        parameters[parameters.Count.ToString()] = arg;
+                }
+                return world.Localization.Get(key, parameters);
+            }
+
+            public int GetInt(string key)
+            {
+                return int.TryParse(new DatabaseQuery("Value").From("Core/Constants").Where("Key").Equal(key).ToResult("Value"), out int value) ? value : 0;
+            }
+        }
+
         public class GachaInfo
         {
             public string TitleId;
@@ -541,6 +618,32 @@ namespace Game
             public List<string> DropRateLabel;
             public List<string> DropRateText;
             public List<List<List<LevelRewardData>>> Rewards;
+        }
+    }
+
+    /// <summary>
+    /// Time-limited event helpers of the gacha.
+    /// </summary>
+    public static class EventUtil
+    {
+        /// <summary>
+        /// The gacha event as an exclusive summon offers it: the summon's own drop lines (id, its
+        /// max amount, rate) and payments, when it has them, replace the event's.
+        /// </summary>
+        public static TimeLimitedGachaEvent MapToGachaEvent(TimeLimitedExclusiveSummon summon, TimeLimitedGachaEvent gachaEvent)
+        {
+            if (summon.TableInfo != null && summon.TableInfo.Count > 0)
+                gachaEvent.TableInfo = summon.TableInfo.Select(line => new TimeLimitedGachaEvent.TableLineInfo { Id = line.Id, Quantity = line.MaxAmount, Rate = line.Rate }).ToList();
+            if (summon.Payments != null && summon.Payments.Count > 0)
+                gachaEvent.Payments = summon.Payments.Select(payment => new TimeLimitedGachaEvent.PaymentInfo
+                {
+                    PrimaryCurrency = payment.PrimaryCurrency,
+                    PrimaryCurrencyQuantity = payment.PrimaryCurrencyQuantity,
+                    SecondaryCurrency = payment.SecondaryCurrency,
+                    SecondaryCurrencyQuantity = payment.SecondaryCurrencyQuantity,
+                    SummonQuantity = payment.SummonQuantity
+                }).ToList();
+            return gachaEvent;
         }
     }
 } // namespace Game

@@ -109,6 +109,15 @@ namespace Game
         
         
         private Dictionary<string, Currency> Currencies { get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+        /// The definition of the currency of that id; null when there is none.
+        /// </summary>
+        public Currency GetCurrency(string id)
+        {
+            Currency currency;
+            return Currencies != null && id != null && Currencies.TryGetValue(id, out currency) ? currency : null;
+        }
         /// <summary>
         /// Builds a new list on every read from each Currency.Id, not from the dictionary keys. The
         /// order follows dictionary enumeration, which is not guaranteed. Throws while Currencies
