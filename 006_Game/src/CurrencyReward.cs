@@ -111,8 +111,14 @@ namespace Game
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		/// <summary>
+		/// The currency goes to the player's currencies, and the gain is tracked.
+		/// </summary>
 		public override void Give(PlayerProfileComponent player, List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
+			player.AddCurrency(Id, Amount, Source.From);
+			parentEvent = new Tracking.ItemGainedEvent(ItemName, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
+			Tracking.TrackingManager.Instance.RecordGainItem(parentEvent as Tracking.ItemGainedEvent);
 		}
 	}
 }

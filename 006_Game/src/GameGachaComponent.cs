@@ -123,7 +123,7 @@ namespace Game
             set => gachaGroupMask = value; }
 
         [TemplateIgnore(true)] 
-        public GameDatabase GameDataBase { get => gameDatabase; private set => gameDatabase = value; }
+        public GameDatabase GameDataBase { get => gameDatabase ?? (gameDatabase = GameDatabase.Instance); private set => gameDatabase = value; }
         
         [Debug("Gacha")]
         public static void DebugGacha()
@@ -226,7 +226,7 @@ namespace Game
 
         public void StartGacha(PlayerProfileComponent playerProfile, string gachaId, int paymentIdx = 0, Action<GachaUserInterfaceRequestResponse> callback = null)
         {
-            GameStateGacha gachaSequence = (GameStateGacha)Ixtarex.Sequences.Sequence.Factory.CreateSequence("GachaStateSequence");
+            GameStateGacha gachaSequence = new GameStateGacha();
 
             var findGacha = CustomGachas.Find(item => item.Id == gachaId);
             // An unknown id logs and returns without calling the callback. The sequence created
@@ -247,7 +247,7 @@ namespace Game
             gachaSequence.StateData.Id = gachaId;
             // The callback runs on every status change, so it may be called several times for one
             // summon. RewardsData is read at the moment of each change.
-            gachaSequence.StatusChanged += delegate (object sender, ProxyReactionComponent.StatusChangedArgs args)
+            gachaSequence.StatusChanged += delegate (object sender, GachaStatusChangedArgs args)
             {
                 var response = new GachaUserInterfaceRequestResponse();
                 response.SubStatus = (GachaStatus)args.Status;
@@ -268,11 +268,11 @@ namespace Game
         public void BuyShardChampion(PlayerProfileComponent playerProfile, string championId, Action<GachaUserInterfaceRequestResponse> callback = null) 
         {
            
-            GameStateShard gachaSequence = (GameStateShard)Ixtarex.Sequences.Sequence.Factory.CreateSequence("BuyShardSequence");
+            GameStateShard gachaSequence = new GameStateShard();
 
             gachaSequence.Id = "2";
             
-            gachaSequence.StatusChanged += delegate (object sender, ProxyReactionComponent.StatusChangedArgs args) {
+            gachaSequence.StatusChanged += delegate (object sender, GachaStatusChangedArgs args) {
                     var response = new GachaUserInterfaceRequestResponse();
                     response.SubStatus = (GachaStatus)args.Status;
                     // The single reward is wrapped in a list so that the response's RewardData
@@ -618,6 +618,113 @@ namespace Game
             public List<string> DropRateLabel;
             public List<string> DropRateText;
             public List<List<List<LevelRewardData>>> Rewards;
+        }
+    }
+
+    /// <summary>
+    /// A summon's status change: Status is a GachaStatus value.
+    /// </summary>
+    public class GachaStatusChangedArgs : EventArgs
+    {
+        public int Status { get; private set; }
+
+        public GachaStatusChangedArgs(int status)
+        {
+            Status = status;
+        }
+    }
+
+    /// <summary>
+    /// One summon of a gacha, run by Start at once: the player pays StateData.PaymentData's primary
+    /// currency (NotEnoughCurrency when short: nothing is paid or rolled), then the gacha's loot
+    /// table is rolled PaymentData.Quantity times (at least once) and each roll's reward is given
+    /// to the player and kept in RewardsData; Success follows.
+    /// </summary>
+    public class GameStateGacha
+    {
+        public class GachaStateData
+        {
+            public string Id;
+            public GachaData GachaData;
+            public List<GachaData> GachaDataList;
+            public LootTable LootTable;
+            public PaymentData PaymentData;
+        }
+
+        public string Id { get; set; }
+
+        public GachaStateData StateData { get; } = new GachaStateData();
+
+        public GachaComponent Component { get; set; }
+
+        public List<IRewardData> RewardsData { get; } = new List<IRewardData>();
+
+        public event EventHandler<GachaStatusChangedArgs> StatusChanged;
+
+        public void Start()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            PaymentData payment = StateData.PaymentData;
+            if (profile.GetCurrencyAmount(payment.PrimaryCurrencyId) < payment.PrimaryCurrencyQty)
+            {
+                StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.NotEnoughCurrency));
+                return;
+            }
+            profile.AddCurrency(payment.PrimaryCurrencyId, -payment.PrimaryCurrencyQty, Tracking.IncomeSource.Roll);
+            GearDataComponent gear = GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true);
+            for (int i = 0; i < System.Math.Max(1, payment.Quantity); i++)
+            {
+                StateData.LootTable.Roll();
+                foreach (LootTableData data in StateData.LootTable.LootTableDataList)
+                {
+                    LevelRewardData reward = data.GenerateRewards(profile, profile.GameDatabase, gear);
+                    if (reward == null)
+                        continue;
+                    reward.Give(profile);
+                    RewardsData.Add(reward);
+                }
+            }
+            StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.Success));
+        }
+    }
+
+    /// <summary>
+    /// The virtual gacha of a champion's shards, run by Start at once: the champion's shard table
+    /// (the gacha database's loot table named by the champion id) is rolled once and its reward
+    /// given to the player (RewardData), then Success; ServerError when the table gives nothing.
+    /// </summary>
+    public class GameStateShard
+    {
+        public class ShardStateData
+        {
+            public string ChampionId;
+        }
+
+        public string Id { get; set; }
+
+        public ShardStateData StateData { get; } = new ShardStateData();
+
+        public GachaComponent Component { get; set; }
+
+        public IRewardData RewardData { get; private set; }
+
+        public event EventHandler<GachaStatusChangedArgs> StatusChanged;
+
+        public void Start()
+        {
+            PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+            LootTable table = Component.FindLootTable(StateData.ChampionId);
+            table.Roll();
+            LevelRewardData reward = table.LootTableDataList.Count == 0 ? null
+                : table.LootTableDataList[0].GenerateRewards(profile, profile.GameDatabase, GameApplication.Instance.GameDefinition.GetComponent<GearDataComponent>(true));
+            if (reward == null)
+            {
+                StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.ServerError));
+                return;
+            }
+            reward.Give(profile);
+            RewardData = reward;
+            StatusChanged?.Invoke(this, new GachaStatusChangedArgs((int)GachaStatus.Success));
         }
     }
 

@@ -745,12 +745,24 @@ namespace Game
 
 
         /// <summary>
-        /// The debug flag changes nothing, and quantity is applied in neither direction, positive
-        /// or negative.
+        /// The debug flag changes nothing; quantity is added to the player's amount of that currency
+        /// (a negative quantity takes it away).
         /// </summary>
         [Aspects.NoFastBranchingAttribute]
         public void AddCurrency(string id, int quantity, IncomeSource source, bool debug = false)
         {
+            if (currencies == null)
+                currencies = new Dictionary<string, int>();
+            currencies[id] = GetCurrencyAmount(id) + quantity;
+        }
+
+        /// <summary>
+        /// The player's amount of that currency (0 when the player has none).
+        /// </summary>
+        public int GetCurrencyAmount(string id)
+        {
+            int amount;
+            return currencies != null && currencies.TryGetValue(id, out amount) ? amount : 0;
         }
 
         [Aspects.NoFastBranchingAttribute]
