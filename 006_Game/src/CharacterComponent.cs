@@ -316,6 +316,7 @@ namespace Game
                     visible = false;
                     canBeSelected = value;
                 }
+                OnPropertChanged("CanBeSelected");
             }
             get
             {
@@ -401,8 +402,27 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Seen in the game: selectable-visible and hidden by no invisibility. Its change is
+        /// notified as "Visible".
+        /// </summary>
+        public bool Visible
+        {
+            get { return visible && !isInvisible && !isSkillInvisible; }
+        }
+
+        /// <summary>
+        /// A simple character (template flag SimpleCharacter) is a dummy: the game's visuals such
+        /// as its shadow blob leave it out.
+        /// </summary>
+        public bool IsDummy
+        {
+            get { return simpleCharacter; }
+        }
+
         void UpdateHealthBarVisiblity()
         {
+            OnPropertChanged("Visible");
             if (_isSeenByLocalPlayer)
             {
                 if (visible && !isInvisible && !isSkillInvisible)
@@ -435,10 +455,6 @@ namespace Game
         {
             set
             {
-                if (KDWrapper != null)
-                {
-                    KDWrapper.CanSpreadOut = value;
-                }
             }
         }
 
@@ -606,6 +622,36 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// Hands the forced-movement flags (pushed, pulled, moved) to the synchronization.
+        /// </summary>
+        void UpdateForceMovementState()
+        {
+            SendProperties(
+                new KeyValuePair<string, object>("IsBeingPushed", isBeingPushed),
+                new KeyValuePair<string, object>("IsBeingPulled", isBeingPulled),
+                new KeyValuePair<string, object>("IsBeingMoved", isBeingMoved)
+            );
+        }
+
+        /// <summary>
+        /// Sets each named property of the character that can be set to its value and notifies its
+        /// change, so that the synchronization sends it; a name the character has no settable
+        /// property for is skipped.
+        /// </summary>
+        void SendProperties(params KeyValuePair<string, object>[] properties)
+        {
+            foreach (KeyValuePair<string, object> property in properties)
+            {
+                System.Reflection.PropertyInfo info = GetType().GetProperty(property.Key);
+                if (info != null && info.CanWrite && (property.Value == null || info.PropertyType.IsInstanceOfType(property.Value)))
+                {
+                    info.SetValue(this, property.Value);
+                    OnPropertChanged(property.Key);
+                }
+            }
+        }
+
         bool isBeingFollowed;
         [Browsable(false), TemplateIgnore(true)]
         public bool IsBeingFollowed
@@ -763,7 +809,7 @@ namespace Game
 
         public bool IsSlave
         {
-            get { return updateRateRegulator != null && updateRateRegulator.Role == RemoteAuthority.Slave; }
+            get { return updateRateRegulator != null && !IsOwner; }
         }
         
         public bool IsOwner
@@ -948,6 +994,28 @@ namespace Game
                     );
                 }
             }
+        }
+
+        /// <summary>
+        /// The index in lanes of the lane whose object is nearest to the position, -1 when there is
+        /// no lane.
+        /// </summary>
+        int FindBestLaneIndex(Vector3 position)
+        {
+            int best = -1;
+            float bestDistanceSq = float.MaxValue;
+            for (int i = 0; i < lanes.Length; i++)
+            {
+                if (lanes[i] == null)
+                    continue;
+                float distanceSq = (lanes[i].GameObject.WorldPosition - position).LengthSq;
+                if (distanceSq < bestDistanceSq)
+                {
+                    bestDistanceSq = distanceSq;
+                    best = i;
+                }
+            }
+            return best;
         }
 
         float moveSpeed;
@@ -1152,14 +1220,6 @@ namespace Game
                         currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
                         goToMarkerDestroyer.ForceDestroyTime(goToMarkerAnimator.CurrentClipLength);
                     }
-                    else
-                    {
-                        if (currentGoToMarker.GUIDComponent.GetLifeTime() == null)
-                        {
-                            currentGoToMarker.GUIDComponent.NetworkInstantiate();
-                            currentGoToMarker.LocalScale = currentGoToMarker.LocalScale * GoToMarkerEffect.EndGoToMarkerScale;
-                        }
-                    }
 
                     currentGoToMarker = null;
                     goToMarkerAnimator = null;
@@ -1209,6 +1269,66 @@ namespace Game
 
         #region Gameplay state machine
         CharacterStateMachine stateMachine;
+
+        /// <summary>
+        /// Puts the character's state machine in its state of type T (a forced movement's state).
+        /// </summary>
+        internal void SetState<T>() where T : Game.Character.CharacterState
+        {
+            stateMachine?.ChangeState<T>();
+        }
+
+        /// <summary>
+        /// Takes the character's state machine back to its default state.
+        /// </summary>
+        internal void ResetState()
+        {
+            stateMachine?.Reset();
+        }
+
+        /// <summary>
+        /// Gives a pre-spawned pawn back to the game once its spawn animation is over: it leaves
+        /// the animation's state for its default state.
+        /// </summary>
+        public void ResetPreSpawn()
+        {
+            ResetState();
+        }
+
+        /// <summary>
+        /// Set on a character its faction has just revived: its attacks and speed stay off until
+        /// cleared.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public bool DisesAttackAndSpeed { get; set; }
+
+        /// <summary>
+        /// The vertical speed of the character while it falls (a launch ends with none).
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public float FallingSpeed { get; set; }
+
+        CharacterMode characterMode;
+        /// <summary>
+        /// Stunned puts the character's state machine in its stunned state; Normal takes it back to
+        /// its default state.
+        /// </summary>
+        [Browsable(false), TemplateIgnore(true)]
+        public CharacterMode CharacterMode
+        {
+            get { return characterMode; }
+            set
+            {
+                characterMode = value;
+                if (stateMachine != null)
+                {
+                    if (value == CharacterMode.Stunned)
+                        stateMachine.ChangeState<Game.Character.StunnedState>();
+                    else
+                        stateMachine.Reset();
+                }
+            }
+        }
 
         [TemplateIgnore(true)]
         internal CharacterStateMachine StateMachine
@@ -1419,6 +1539,22 @@ namespace Game
             set { lastDamageInflictor = value; }
         }
 
+        /// <summary>
+        /// The character whose damage the character last received, or null.
+        /// </summary>
+        public ITargetable Attacker
+        {
+            get { return lastDamageInflictor != null ? lastDamageInflictor.GetComponent<CharacterComponent>() : null; }
+        }
+
+        void Health_DamageReceivedEvent(object sender, DamageReceivedEventArgs e)
+        {
+            if (e.Inflictor != null)
+            {
+                lastDamageInflictor = e.Inflictor;
+            }
+        }
+
         [Browsable(false), TemplateIgnore(true)]
         public bool PVECharacter
         {
@@ -1575,7 +1711,7 @@ namespace Game
         {
             if (SkillManager != null)
             {
-                SkillManager.PlayerStatusChanged(Experience.Level, Stats.EquippedGear);
+                SkillManager.PlayerStatusChanged(Stats.ZeroBasedLevel, Stats.EquippedGear);
             }
         }
         #endregion
@@ -1632,9 +1768,24 @@ namespace Game
         private ITargetable target;
         private ITargetable targetPickedLastFrame;
 
+        string additionalSkillsMask;
+
+        /// <summary>
+        /// The additional skill set the character's skills are switched to (null: none).
+        /// </summary>
+        public string AdditionalSkillsMask
+        {
+            get { return additionalSkillsMask; }
+        }
+
+        void SetAdditionalSkillsMask(string mask)
+        {
+            additionalSkillsMask = mask;
+        }
+
         void AdditionalSkillSetChangedEvent(object sender, EventArgs e)
         {
-            SetAdditionalSkillsMask(skillManager.AdditionalSkillSetMask);
+            SetAdditionalSkillsMask(skillManager.AdditionalSkillSet);
         }
 
         MainCharacterControlsComponent mainCharacterControls;
@@ -1694,6 +1845,10 @@ namespace Game
 
         public override void OnStart()
         {
+            if (health != null)
+            {
+                health.DamageReceivedEvent += Health_DamageReceivedEvent;
+            }
             RaiseEvent(CharacterComponent.CharacterSpawnedEvent, new CharacterSpawnedEventArgs(this));
         }
 
@@ -1716,7 +1871,7 @@ namespace Game
             }
 
             multiplayer.InitialSynchronizationRequested += Multiplayer_InitialSynchronizationRequested;
-            characterCombo?.OnFirstFrame();
+            characterCombo?.EnableCharacterCombo();
         }
 
         /// <summary>
@@ -1782,7 +1937,7 @@ namespace Game
 
         public void SetInitialSynchronizationProperty(InitialPropertiesValue info)
         {
-            SetSynchronizationProperties(
+            SendProperties(
                 new KeyValuePair<string, object>("BuffsInitialState", info),
                 new KeyValuePair<string, object>("MaxHealth", Health.Max),
                 new KeyValuePair<string, object>("MoveSpeed", MoveSpeed),
@@ -1914,6 +2069,40 @@ namespace Game
             Buff.BroadcastAddBuffToInstance(buffName, buffData.DefaultDuration, GameObject);
         }
 
+        /// <summary>
+        /// Draws the MOBA vision range and, on the server, the character's position when those
+        /// diagnostics are on.
+        /// </summary>
+        void UpdateMobaDebugDisplay()
+        {
+            if (displayMobaVisionRange)
+            {
+                DrawDebug.DrawCircle(Position, mobaVisionRange, Color.White);
+            }
+            if (displayMobaServerPosition && _applicationRole.IsMultiplayerServer)
+            {
+                DrawDebug.DrawPoint(Position, Color.White);
+            }
+        }
+
+        /// <summary>
+        /// Finishes the setup of the character's Morpheme culler once the character is spawned;
+        /// a character without one has nothing to check.
+        /// </summary>
+        void CheckCuller()
+        {
+            MorphemeCullerComponent culler = GameObject.GetComponent<MorphemeCullerComponent>();
+            if (culler == null)
+            {
+                hasCuller = false;
+            }
+            else if (IsSpawned)
+            {
+                culler.FinishInitialize();
+                hasCuller = false;
+            }
+        }
+
         public override void OnUpdate()
         {
             if (hasCuller)
@@ -2001,6 +2190,20 @@ namespace Game
             return (stateMachine == null || stateMachine.CanUseSkill(skill)) && (stateFlags == null || stateFlags.CanUseSkill(skill));
         }
 
+        /// <summary>
+        /// The objects the character's visibility provider sees for its faction (none without a
+        /// provider).
+        /// </summary>
+        internal IEnumerable<IFactionVisible> VisibleCharacterFactions
+        {
+            get
+            {
+                return visibilityProvider != null
+                    ? visibilityProvider.NearbyCharacters(faction).Cast<IFactionVisible>()
+                    : Enumerable.Empty<IFactionVisible>();
+            }
+        }
+
         public bool CanMove { get; }
         public bool CanRotate { get; }
         public bool CanUsePlayerMoveInput { get; }
@@ -2067,6 +2270,13 @@ namespace Game
             get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }
         }
         /// <summary>
+        /// Tower for a MOBA building (a tower's character), else None.
+        /// </summary>
+        public TowerTypeDesignation TowerDesignation
+        {
+            get { return (CharacterType & CharacterType.MobaBuilding) != 0 ? TowerTypeDesignation.Tower : TowerTypeDesignation.None; }
+        }
+        /// <summary>
         /// Set by the behaviour tree to stop the character's auto attack.
         /// </summary>
         public bool experiment_StopAutoAttack;
@@ -2124,6 +2334,78 @@ namespace Game
             StateMachine.SetRecovering(false);
             StateMachine.CurrentStateChanged -= OnRecoveryCharacterStateChanged;
         }
+
+        /// <summary>
+        /// True when the character's current state, or one of its active state flags, carries that
+        /// movement constraint.
+        /// </summary>
+        internal bool HasStatusEffectUsingFlag(Movements.MovementConstraint constraint)
+        {
+            Character.CharacterState current = StateMachine?.GetState();
+            if (current != null && (current.StateData.MovementConstraints & constraint) != 0)
+            {
+                return true;
+            }
+
+            return StateFlags != null && StateFlags.HasMovementConstraint(constraint);
+        }
+
+        /// <summary>
+        /// Ends the roots whose buff went away while a skill's recovery held the character.
+        /// </summary>
+        internal void ReleaseReleasedRoots()
+        {
+            StateFlags?.FinishReleasedRoots();
+        }
+
+        /// <summary>
+        /// After a skill animation, the character stands upright facing its forward direction on the
+        /// ground plane.
+        /// </summary>
+        internal void SetAnimatorRotationToFaceForward()
+        {
+            Vector3 forward = GameObject.WorldRotation * Vector3.Front;
+            forward.Y = 0f;
+            if (forward.Length > 0f)
+            {
+                facingLocked = false;
+                GameObject.WorldRotation = Quaternion.LookAt(forward.Normalized);
+            }
+        }
+
+        /// <summary>
+        /// True while a cinematic plays on the character's object or on one of its parents (a
+        /// cutscene moving it): its skills wait.
+        /// </summary>
+        public bool IsInvoledInCutscene
+        {
+            get
+            {
+                for (GameObject o = GameObject; o != null; o = o.Parent)
+                {
+                    CinematicComponent cinematic = o.GetComponent<CinematicComponent>();
+                    if (cinematic != null && cinematic.IsPlaying)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The character is shown as a threat: set from its threatening skill when the skill
+        /// manager registers it.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsThreat { get; set; }
+
+        /// <summary>
+        /// The character is being aimed at by a skill's selection; the skill manager clears it
+        /// when the selection phase may start again.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public bool IsBeingSelected { get; set; }
 
         internal void ShieldPreventedDamage(float preventedDamage)
         {
@@ -2193,18 +2475,18 @@ namespace Game
         public void ReviveCharacter(Vector3 initialPosition)
         {
             Enabled = true;
+            Position = initialPosition;
             Health.ReviveServerSideChecks();
+            revive?.Invoke(this, EventArgs.Empty);
         }
         #endregion
 
         public void UnregisterMorpheme()
         {
-            Morpheme.UnregisterCharacterController();
         }
 
         public void RegisterMorpheme()
         {
-            Morpheme.RegisterCharacterController();
         }
 
         public void RotateCharacterHorizontally(Angle horizontalAngle)
@@ -2253,26 +2535,6 @@ namespace Game
         {
             get
             {
-                if (Animator != null)
-                {
-                    MorphemeBundleBase bundle = Animator.CurrentBundle;
-                    if (bundle != null)
-                    {
-                        MorphemeAsset asset = bundle.FindAsset(Animator.CurrentAssetId);
-                        if (asset != null)
-                        {
-                            if (Animator.IsNetworkRagdoll)
-                            {
-                                return false;
-                            }
-                            else
-                            {
-                                return asset.HasTag("pattern_locomotion");
-                            }
-                        }
-                    }
-                }
-
                 return false;
             }
         }
@@ -2350,12 +2612,10 @@ namespace Game
 
             if (targetPickedLastFrame != null)
             {
-                targetPickedLastFrame.SetPendingState(false, CharacterStateType.Ignored);
                 targetPickedLastFrame = null;
             }
             if (newTarget != null)
             {
-                newTarget.SetPendingState(true, CharacterStateType.Ignored);
                 targetPickedLastFrame = newTarget;
             }
         }
