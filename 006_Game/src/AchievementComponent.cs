@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Engine;
 using Ixtarex.Engine.UI;
 using Ixtarex.Engine.UI.Diagnostics;
@@ -175,19 +176,21 @@ namespace Game
         /// </summary>
         private void InitializeDB()
         {
-            this.achievementsDatabaseLoader = new Game.Util.DatabaseLoader("data.achievement", "data.reward");
-            Database database = Database.Open(this.achievementsDatabaseLoader);
+            this.achievementsDatabaseLoader = new Game.Util.DatabaseLoader();
+            this.achievementsDatabaseLoader.Load("data.achievement", World);
+            this.achievementsDatabaseLoader.EnsureLoaded();
+            Database database = this.achievementsDatabaseLoader.Database;
             // Must run before Dispose, because it reads all rows from the open database.
             this.AchievementsTablesChanged(database);
             if(database != null)
             {
-                database.Dispose();
+                this.achievementsDatabaseLoader.Dispose();
             }
         }
 
         private void AchievementsTablesChanged(Ixtarex.Engine.Database database)
         {
-            this.achievementsDatabaseLoader.RawData = database.All();
+            this.achievementsDatabaseLoader.RawData = database.Entries().ToList();
         }
 
         protected override void OnCreate()
@@ -208,20 +211,17 @@ namespace Game
             this.RecruitRewards = new List<LevelRewardData>();
 
             // Init DB
-            Database db = Database.Open(new DatabaseModelLoader("data.achievement", "data.reward"));
-            db.Select<AchievementData>(this.Achievements);
-            db.Select<AchievementData>(this.Dailies);
-            db.Select<AchievementData>(this.Goals);
-            db.Select<AchievementData>(this.Weeklies);
-            db.Select<AchievementData>(this.Challenges);
-            db.Select<AchievementData>(this.RecruitmentsMissions);
-            db.Select<AchievementData>(this.EventBingo);
-            db.Select<RoadmapCharacters>(this.RoadmapCharacters);
-            db.Select<LevelRewardData>(this.RecruiterRewards);
-            db.Select<LevelRewardData>(this.RecruitRewards);
-
-            // Disposed only after all ten Selects, since they share this one handle.
-            db.Dispose();
+            Database db = this.achievementsDatabaseLoader.Database;
+            db.Select<AchievementData>(this.Achievements, "Achievements");
+            db.Select<AchievementData>(this.Dailies, "Dailies");
+            db.Select<AchievementData>(this.Goals, "Goals");
+            db.Select<AchievementData>(this.Weeklies, "Weeklies");
+            db.Select<AchievementData>(this.Challenges, "Challenges");
+            db.Select<AchievementData>(this.RecruitmentsMissions, "RecruitmentMissions");
+            db.Select<AchievementData>(this.EventBingo, "EventBingo");
+            db.Select<RoadmapCharacters>(this.RoadmapCharacters, "RoadmapCharacters");
+            db.Select<LevelRewardData>(this.RecruiterRewards, "RecruiterRewards");
+            db.Select<LevelRewardData>(this.RecruitRewards, "RecruitRewards");
         }
 
         #region SEQUENCE_MGR OVERRIDE METHODS

@@ -49,6 +49,11 @@ namespace Game.Util
         /// <summary>
         /// Same pattern as Database: a direct read and a private write.
         /// </summary>
+        /// <summary>
+        /// The rows of the database as last read through the loader, kept by its users.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<Database.Entry> RawData { get; set; }
+
         public Task LoadTask
 		{
 			get { return m_LoadTask; }
