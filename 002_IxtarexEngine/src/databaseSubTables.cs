@@ -85,8 +85,9 @@ namespace Ixtarex.Engine
             }
 
             /// <summary>
-            /// A new T whose public settable properties named as the row's columns take their cells
-            /// (empty cells skipped); null when a cell does not convert to its property's type.
+            /// A new T whose public properties named as the row's columns take their cells, through
+            /// their setters whatever their access (empty cells skipped); null when a cell does not
+            /// convert to its property's type.
             /// </summary>
             public T As<T>() where T : class
             {
@@ -96,7 +97,7 @@ namespace Ixtarex.Engine
                     for (int i = 0; i < fields.Length && i < cells.Length; ++i)
                     {
                         PropertyInfo property = typeof(T).GetProperty(fields[i], BindingFlags.Public | BindingFlags.Instance);
-                        if (property == null || !property.CanWrite || property.GetSetMethod() == null || cells[i] == null)
+                        if (property == null || !property.CanWrite || cells[i] == null)
                             continue;
                         property.SetValue(item, Convert(cells[i], property.PropertyType));
                     }

@@ -28,13 +28,8 @@ namespace Game
         {
             if (RegisteredAchievements.ContainsKey(achi.Id))
             {
-                // When no handler is set, AddHero is assigned and then removed, leaving the
-                // handler null. Otherwise only this AddHero is detached.
-                if (profile.Campaign.AcquiredHeroesNotify == null)
-                    profile.Campaign.AcquiredHeroesNotify = AddHero;
-
-
-                profile.Campaign.AcquiredHeroesNotify -= AddHero;
+                // Only this AddHero is detached from the profile's acquired-hero event.
+                profile.OnAddHero -= AddHero;
             }
             // This must run after the detach above. The check there relies on the key still being
             // registered.
