@@ -63,6 +63,30 @@ namespace Game
         public GachaGroup Group { get => group; set => group = value; }
         public bool DownloadedImage { get => downloadedImage; set => downloadedImage = value; }
         public string GameObject { get => gameObject; set => gameObject = value; }
+
+        /// <summary>
+        /// What a gacha sells: summons, or a champion's shards.
+        /// </summary>
+        public enum GachaFeatureType
+        {
+            Normal,
+            Shard,
+        }
+
+        /// <summary>
+        /// The gacha's id (Id).
+        /// </summary>
+        public string GachaId { get => id; set => id = value; }
+
+        /// <summary>
+        /// The server's function id of the gacha (the key of its last results and free summon
+        /// history), its loot container's item id, the seconds between its free summons (0: none)
+        /// and what it sells.
+        /// </summary>
+        public string GachaFunction { get; set; }
+        public string LootName { get; set; }
+        public int CooldownTime { get; set; }
+        public GachaFeatureType FeatureType { get; set; }
     }
     
     /// <summary>
@@ -328,6 +352,57 @@ namespace Game
                 gacha.LootTable = FindLootTable(gacha.LootTableName);
                 CustomGachas.Add(gacha);
             }
+        }
+
+        /// <summary>
+        /// The gacha of that id; null when there is none.
+        /// </summary>
+        public GachaData GetGacha(string gachaId)
+        {
+            return CustomGachas == null ? null : CustomGachas.Find(item => item.Id == gachaId);
+        }
+
+        /// <summary>
+        /// The gachas of the groups the component shows (GachaGroupMask), for that player.
+        /// </summary>
+        public List<GachaData> GetVisibleGacha(PlayerProfileComponent profile)
+        {
+            return CustomGachas == null ? new List<GachaData>() : CustomGachas.FindAll(item => (item.Group & gachaGroupMask) != 0);
+        }
+
+        private const string LootTableIndexesKey = "GachaLootTableIndexes";
+
+        /// <summary>
+        /// The player's step in that gacha (a champion's shard gacha by the champion id): the index
+        /// of the loot table its next summon uses, kept in the profile; 0 at first.
+        /// </summary>
+        public int GetLootTableCurrentIndex(PlayerProfileComponent profile, GachaData gd)
+        {
+            return GetLootTableIndex(profile, gd.Id);
+        }
+
+        public void IncreaseLootTableIndex(PlayerProfileComponent profile, GachaData gd)
+        {
+            Dictionary<string, int> indexes = profile.Get<Dictionary<string, int>>(LootTableIndexesKey) ?? new Dictionary<string, int>();
+            indexes[gd.Id ?? string.Empty] = GetLootTableIndex(profile, gd.Id) + 1;
+            profile.Set(LootTableIndexesKey, indexes);
+        }
+
+        public int GetPlayerCurrentGachaLevel(GachaData gd)
+        {
+            return GetLootTableIndex(PlayerProfileComponent.Instance, gd.Id);
+        }
+
+        public int GetPlayerCurrentGachaLevel(string championId)
+        {
+            return GetLootTableIndex(PlayerProfileComponent.Instance, championId);
+        }
+
+        private static int GetLootTableIndex(PlayerProfileComponent profile, string id)
+        {
+            Dictionary<string, int> indexes = profile == null ? null : profile.Get<Dictionary<string, int>>(LootTableIndexesKey);
+            int index;
+            return indexes != null && indexes.TryGetValue(id ?? string.Empty, out index) ? index : 0;
         }
 
         /// <summary>
