@@ -87,6 +87,7 @@ namespace Game
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public EnergyReward(PlayerProfileComponent profile, string id, int amount, TrackingSource source)
+			: base(id, amount, source)
 		{
 		}
 
@@ -95,9 +96,16 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The energy goes to the player (for the reward's level and mission), and the gain is
+		/// tracked.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Give(PlayerProfileComponent player, System.Collections.Generic.List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
+			player.AddEnergy(Id, Amount, default(Tracking.SpendAction), Source.From, LvlType, Mission, null);
+			parentEvent = new Tracking.ItemGainedEvent(ItemName, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
+			Tracking.TrackingManager.Instance.RecordGainItem(parentEvent as Tracking.ItemGainedEvent);
 		}
 	}
 }

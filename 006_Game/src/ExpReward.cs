@@ -35,9 +35,15 @@ namespace Game
 			}
 		}
 
+		/// <summary>
+		/// The experience goes to the player, and the gain is tracked.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Give(PlayerProfileComponent player, System.Collections.Generic.List<HeroDef> heroes = null, bool isBonusAllowed = false, InboxMessage msg = null, bool isAutoClaim = false)
 		{
+			player.AddPlayerXP(Amount);
+			parentEvent = new Tracking.ItemGainedEvent(ItemName, Amount, Source, Subsource) { SetAutoClaimed = isAutoClaim, InboxMessageId = msg != null ? msg.Id : "" };
+			Tracking.TrackingManager.Instance.RecordGainItem(parentEvent as Tracking.ItemGainedEvent);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -156,6 +156,10 @@ namespace Game
 
 		public LevelType LvlType
 		{
+			get
+			{
+				return this.levelType;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -165,6 +169,10 @@ namespace Game
 
 		public string Mission
 		{
+			get
+			{
+				return this.mission;
+			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
