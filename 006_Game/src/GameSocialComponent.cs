@@ -304,7 +304,7 @@ namespace Game
             // With no requester given, the request is sent as the local player's own credential.
             if (requesterCredential == null)
             {
-                requesterCredential = Cred;
+                requesterCredential = FedId;
             }
 
             var requestObject = new SocialRequestObject
@@ -320,11 +320,11 @@ namespace Game
             // When approval is required, no extra_data is sent.
             if (!requiredApproval)
             {
-                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
+                requestObject.extra_data = new Dictionary<string, string> { { "required_approval", "0" } };
             }
 
             // An empty or null tracking source is reported as FriendSource.Other.
-            var sourceData = string.IsNullOrEmpty(trackingSource) ? Game.Tracking.FriendSource.Other : trackingSource;
+            var sourceData = string.IsNullOrEmpty(trackingSource) ? Game.Tracking.FriendSource.Other.ToString() : trackingSource;
             var argFriendRequestSent = new GameSocialComponent.FriendInteractionEventArgs
             {
                 Action = Game.Tracking.FriendAction.RequestSent,
@@ -343,8 +343,6 @@ namespace Game
                             responseObject.Request = inviteResult.GetResponseEntity(0);
                             // Tracking and the FriendInteraction event fire only after the outcome
                             // check confirms success. A failed start or check fires neither.
-                            GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestSent, sourceData, true);
-
                             if (FriendInteraction != null)
                             {
                                 FriendInteraction(this, argFriendRequestSent);
@@ -500,7 +498,7 @@ namespace Game
 
             if (requesterCredential == null)
             {
-                requesterCredential = Cred;
+                requesterCredential = FedId;
             }
 
             var requestObject = new SocialRequestObject
@@ -514,14 +512,14 @@ namespace Game
 
             if (!requiredApproval)
             {
-                requestObject.extra_data = GameStats.ForceGenerateDictionary(GameStats.EXTRADATA_KEY_REQUIRED_APPROVAL, "0");
+                requestObject.extra_data = new Dictionary<string, string> { { "required_approval", "0" } };
             }
             // When profile storage exists, this dictionary replaces any extra_data set just above,
             // so the approval flag is not sent alongside DisplayName.
             var extraData = new Dictionary<string, string>();
-            if (InterfaceManager.GameProfileComponent != null && InterfaceManager.GameProfileComponent.ProfileStorage != null)
+            if (PlayerProfileComponent.Instance != null && PlayerProfileComponent.Instance.SocialPlayerName != null)
             {
-                extraData.Add("DisplayName", InterfaceManager.GameProfileComponent.ProfileStorage.DisplayName);
+                extraData.Add("DisplayName", PlayerProfileComponent.Instance.SocialPlayerName);
                 requestObject.extra_data = extraData;
             }
 
@@ -536,9 +534,6 @@ namespace Game
                 case http_code.OK:
 
                     responseObject.Request = response.GetResponseEntity(0);
-                    // Deletions are always tracked with the source "fed", whatever the connection
-                    // type.
-                    GameStats.TrackFriendActionEvent(targetCredential, Game.Tracking.FriendAction.RequestEnd, "fed", true);
                     if (FriendInteraction != null)
                     {
                         FriendInteraction(this, argFriendRequestEnd);
@@ -716,7 +711,7 @@ namespace Game
         {
             // Must be called on the main thread. Utils.AssertIfNotInMainThread checks this before
             // any call is set up.
-            Utils.AssertIfNotInMainThread();
+            Log.Assert(World.Context.IsOnExecutingThread, "Social calls are made on the world's thread");
             var ct = SetupCall();
             TryCall(CallGetFriendByGeolocationAsync(ct, nearMeDistance, limit), callback);
         }
@@ -728,14 +723,14 @@ namespace Game
 
         public void GetFriendByName(string name, Action<SuggestedFriendListResponse> callback = null)
         {
-            Utils.AssertIfNotInMainThread();
+            Log.Assert(World.Context.IsOnExecutingThread, "Social calls are made on the world's thread");
             var ct = SetupCall();
             TryCall(GetFriendByNameAsync(ct, name, null), callback);
         }
 
         public void GetFriendByAlias(string alias, Action<SuggestedFriendListResponse> callback = null)
         {
-            Utils.AssertIfNotInMainThread();
+            Log.Assert(World.Context.IsOnExecutingThread, "Social calls are made on the world's thread");
             var ct = SetupCall();
             TryCall(GetFriendByAliasAsync(ct, alias, null), callback);
         }
@@ -805,7 +800,7 @@ namespace Game
 
             // The factor works out to about 242,817, so the distance sent to the matcher is
             // nearMeDistance times that, truncated to an int: 1 gives 242,817 and 2 gives 485,634.
-            var qualifier = 27000 / (2 * Math.PI * 6371) * 360 * 1000;
+            var qualifier = 27000 / (2 * System.Math.PI * 6371) * 360 * 1000;
 
             // The cast truncates toward zero. A zero or negative nearMeDistance gives a maximum
             // distance of 0 or below.
@@ -956,19 +951,19 @@ namespace Game
             var response = new SendNotificationResponse();
             // FED_ERROR is only a starting value. Both branches below overwrite it, and a false
             // result is always reported as the daily limit.
-            response.SubStatus = FriendRequestStatus.FED_ERROR;
+            response.SubStatus = FriendRequestStatus.Error;
 
             if (result)
             {
-                response.SubStatus = FriendRequestStatus.OK;
-                response.DisplayTitleText = Localization.Get("FED_Gift_Send_Success_Title");
-                response.DisplayBodyText = Localization.Get("FED_Gift_Send_Success_Body");
+                response.SubStatus = FriendRequestStatus.Success;
+                response.DisplayTitleText = World.Localization.Get("FED_Gift_Send_Success_Title");
+                response.DisplayBodyText = World.Localization.Get("FED_Gift_Send_Success_Body");
             }
             else
             {
                 response.SubStatus = FriendRequestStatus.FED_DAILY_LIMIT;
-                response.DisplayTitleText = Localization.Get("FED_Gift_Send_Fail_Title");
-                response.DisplayBodyText = Localization.Get("FED_Gift_Send_Fail_Body");
+                response.DisplayTitleText = World.Localization.Get("FED_Gift_Send_Fail_Title");
+                response.DisplayBodyText = World.Localization.Get("FED_Gift_Send_Fail_Body");
             }
 
             if (callback != null)

@@ -11,6 +11,15 @@ namespace Game
 		/// </summary>
 		public HashSet<string> CredentialsToUpdate = new HashSet<string> ();
 
+		/// <summary>
+		/// True when the list holds that player (by federation id) as restricted: no connection
+		/// request goes to them.
+		/// </summary>
+		public bool IsBlocking(Credential credential)
+		{
+			return Exists(data => data.IsRestricted && data.FedId == credential.Username);
+		}
+
 		#region Add variants
 
 		/// <summary>

@@ -211,6 +211,10 @@ namespace Game
 		bool isRestricted;
 		public bool IsRestricted
 		{
+			get
+			{
+				return isRestricted;
+			}
 			set
 			{
 				isRestricted = value;
