@@ -39,6 +39,21 @@ namespace Game
 			NeedRemoteStateUpdate,
 		}
 
+		/// <summary>
+		/// Where the character is in its multiplayer synchronization: None until its first
+		/// multiplayer frame, then OnFirstFrame.
+		/// </summary>
+		public enum SyncState
+		{
+			None,
+			OnFirstFrame,
+		}
+
+		/// <summary>
+		/// The character's synchronization state, set by its CharacterComponent.
+		/// </summary>
+		public SyncState CharacterState { get; set; }
+
 		public bool IsOwner
 		{
 			set

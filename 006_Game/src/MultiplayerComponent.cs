@@ -673,6 +673,42 @@ namespace Game
         }
 
         /// <summary>
+        /// Server-side reconnection: the character is given back to its player.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void CreatePlayerCharacter(GameObject character)
+        {
+            AssignPlayerCharacter(character);
+        }
+
+        /// <summary>
+        /// The side and the source the next remote call is meant for alone (set by
+        /// SetFilteredRemote, cleared by ClearFilteredRemote); none by default.
+        /// </summary>
+        public RemoteAttribute.Permission? FilteredRemoteSide { get; private set; }
+        public RemoteSource FilteredRemoteSource { get; private set; }
+
+        /// <summary>
+        /// The following remote call is sent only to that source, on that side.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void SetFilteredRemote(RemoteAttribute.Permission side, RemoteSource source)
+        {
+            FilteredRemoteSide = side;
+            FilteredRemoteSource = source;
+        }
+
+        /// <summary>
+        /// The remote calls go to every source again.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearFilteredRemote()
+        {
+            FilteredRemoteSide = null;
+            FilteredRemoteSource = null;
+        }
+
+        /// <summary>
         /// Joins the match room of that id for the mode and difficulty through the match server
         /// and answers its reply.
         /// </summary>
