@@ -206,36 +206,50 @@ namespace Game{
 
 		#region BingoEvent
 		public void AddBingoEventDataState(string id, BingoEventData data, DateTime startDate, DateTime endDate) {
-			SpendingEventInfo.AddBingoEventDataState(id, data, startDate, endDate);
+			if (BingoEventStates == null)
+				BingoEventStates = new List<BingoEventDataState>();
+			BingoEventStates.RemoveAll(state => state.Id == id);
+			BingoEventStates.Add(new BingoEventDataState(id, data, startDate, endDate));
 		}
 		#endregion
 
 		public void ClaimBingoEventRowReward(string eventId, int row, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoRowReward(eventId, row, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, row, null, null, System.Threading.CancellationToken.None, callback);
 		}
 
 		public void ClaimBingoEventColumnReward(string eventId, int column, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoColumnReward(eventId, column, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, column, null, System.Threading.CancellationToken.None, callback);
 		}
 
 		public void ClaimBingoEventGridReward(string eventId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoGridReward(eventId, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, null, null, System.Threading.CancellationToken.None, callback);
 		}
 
 		public void ClaimBingoEventTaskReward(string eventId, string taskId, Action<ClaimedSpendingEventMilestoneRewards> callback = null) {
-			SpendingEventInfo.ClaimBingoTaskReward(eventId, taskId, callback);
+			TryClaimSpendingEventMilestoneAsync(eventId, null, null, taskId, System.Threading.CancellationToken.None, callback);
 		}
 
+		/// <summary>
+		/// The currencies of the running event of that id leave the player's balances.
+		/// </summary>
 		public void ClearEventCurrencies(string id) {
-			SpendingEventInfo.ClearEventCurrencies(id);
+			foreach (TimeLimitedEventCurrencyEvent.EventCurrency currency in RunningGameEvents.OfType<TimeLimitedEventCurrencyEvent>().Where(e => e.Id == id).SelectMany(e => e.EventCurrencies).ToList())
+				ClearEventCurrency(currency.Id);
 		}
 
+		/// <summary>
+		/// The player gets a balance of that event currency (none yet) unless there is one.
+		/// </summary>
 		public void InitEventCurrency(string id) {
-			SpendingEventInfo.InitEventCurrency(id);
+			if (currencies == null || !currencies.ContainsKey(id))
+				UpdateCurrencies(id, 0);
 		}
 
+		/// <summary>
+		/// The event currency leaves the player's balances.
+		/// </summary>
 		public void ClearEventCurrency(string id) {
-			SpendingEventInfo.ClearEventCurrency(id);
+			currencies?.Remove(id);
 		}
 		//  Spending Event End
 
@@ -389,6 +403,13 @@ namespace Game{
 		}
 		#endregion
 		#region Sync Properties
+		/// <summary>
+		/// The number of hero votes the player has cast and not taken back.
+		/// </summary>
+		[SyncReliable()]
+		public int CastedHeroVote { get; set; }
+		#endregion
+		#region Sync Properties
 		public System.DateTime LastHeroVoteReset
 		{
 			set {}
@@ -508,7 +529,7 @@ namespace Game{
 				return;
 			}
 
-			var element = LoadTemplateHeroElement (unawakenedHeroId);
+			var element = GetHeroDefById (unawakenedHeroId)?.Element;
 			string heroId = GlobalVoting.ConvertToVoteCategory (element);
 			if (HeroVotes!=null && HeroVotes.ContainsKey (heroId))
 			{
@@ -563,7 +584,7 @@ namespace Game{
 				heroDef.Element = heroElement;
 			}
 
-			Unvote (heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.ID.ToString () : "");
+			Unvote (heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.HeroID.ToString () : "");
 			Dictionary<string, HeroCollectionInfo> collection = HeroCollection;
 			if (collection != null)
 			{
@@ -643,170 +664,86 @@ namespace Game{
 
 		public void PostHeroVote(string heroId, HeroVote vote, Action<VoteResult> callback = null)
 		{
-			var element = LoadTemplateHeroElement (heroId);
+			var element = GetHeroDefById (heroId)?.Element;
 			string category = GlobalVoting.ConvertToVoteCategory (element);
-			var unawakenedHero = LoadTemplateHeroDef (heroId).UnawakenedHeroDef;
-			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.ID.ToString () : "";
-			var hvp = new HeroVoteProperties (vote, category, unawakenedHeroId);
-			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
-				                                 (request, response, data) =>
-				{
-					if (response == null)
-					{
-						Log.Error("Error Missing Response");
-						return;
-					}
+			var unawakenedHero = GetHeroDefById (heroId).UnawakenedHeroDef;
+			string unawakenedHeroId = unawakenedHero != null ? unawakenedHero.HeroID.ToString () : "";
+			PostHeroVoteAsync (heroId, vote, category, unawakenedHeroId, callback);
+		}
 
-					var contextData = (HeroVoteProperties)data;
-					if (response.ReturnCode == Ixtarex.Platform.Configurations.HttpConstants.ReturnCodeOk)
-					{
-						if (response.IsMessageType && response.Message != null)
-						{
-							var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
-							if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
-							{
-								Log.Error("Error erroneous time");
-								return;
-							}
-
-							if (HeroesVoteServerTime.Ticks < formattedResponse.ClientRequestServerTime.Ticks)
-							{
-								HeroesVoteServerTime = formattedResponse.ClientRequestServerTime;
-								if (contextData.HeroVote == HeroVote.None)
-								{
-									HeroVote currentVote = HeroVotes [contextData.VotingCategory].Vote;
-									switch (currentVote)
-									{
-									case HeroVote.None:
-									case HeroVote.Forced:
-										Unvote (contextData.UnawakenedHeroId);
-										break;
-									default:
-										Log.Error("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
-										break;
-									}
-								}
-								else
-									Vote (heroId, contextData.HeroVote);
-
-
-								foreach (Vote kvpVoteCounter in formattedResponse.ResponseData)
-								{
-									LastVoteCollection.TryGetValue (kvpVoteCounter.VotingCategory, out HeroVoteCollectionInfo voteCollectionInfo);
-									if (voteCollectionInfo == null)
-									{
-										LastVoteCollection [kvpVoteCounter.VotingCategory] = new HeroVoteCollectionInfo ();
-										voteCollectionInfo = LastVoteCollection [kvpVoteCounter.VotingCategory];
-									}
-
-									voteCollectionInfo.TotalVotesCount = kvpVoteCounter.TotalVotes;
-									voteCollectionInfo.Lending = kvpVoteCounter.Lending;
-								}
-							}
-
-							callback?.Invoke (VoteResult.Success);
-						}
-						else
-						{
-							Log.Error("Error missing response payload");
-							return;
-						}
-					}
-					else
-					{
-						Log.Error("Error Server Code:" + response.ReturnCode);
-						return;
-					}
-				});
-
-			StringBuilder jsonStr = new StringBuilder ("[{\"AppEnv\":\"" + profileServer.ArenaRanking.AppEnv + "\",\"User\":\"" + PlayerId + "\",\"Element\":\"" + category + "\",\"Vote\":" + (int)vote + "}]");
-			httpPostCommand.TimeoutSeconds = 6;
-			ExecuteHttpRequest (httpPostCommand, () =>
+		/// <summary>
+		/// The vote goes to the player service as the profile's vote request (TryVote, over the
+		/// user's federation session; another platform's signed vote post stood here). Once the
+		/// server has it, the player's own vote is applied: a vote of None takes the current (or
+		/// forced) vote back.
+		/// </summary>
+		async void PostHeroVoteAsync (string heroId, HeroVote vote, string category, string unawakenedHeroId, Action<VoteResult> callback)
+		{
+			VoteResult response;
+			try
 			{
+				response = await TryVote (category, heroId, vote, System.Threading.CancellationToken.None);
+			}
+			catch (Exception ex)
+			{
+				Log.Error("Error Server: " + ex.Message);
 				callback?.Invoke (VoteResult.Failure);
 				return;
-			}, new HttpPostContext (
-				"VotePlayerPost", GS.Instance.PlatformConfigurations,
-				queryParams: new Dictionary<string, string>()
+			}
+			if (response == null)
+			{
+				Log.Error("Error Missing Response");
+				callback?.Invoke (VoteResult.Failure);
+				return;
+			}
+
+			if (vote == HeroVote.None)
+			{
+				HeroVote currentVote = HeroVotes [category].Vote;
+				switch (currentVote)
 				{
-					{GS.S.VotePlayerPost.Actions, Actions.Instance.SerializeQueryParameter()},
-					{GS.S.VotePlayerPost.Sig, CalculateSig(HttpPathVotePlayerPost, 
-					 "Actions=" + Ixtarex.Logs.Logger.EscapeString (Actions.Instance.SerializeQueryParameter ()))} 
-				}, jsonStr: jsonStr.ToString(), new Dictionary<string, string> (), contextData: hvp));
+				case HeroVote.None:
+				case HeroVote.Forced:
+					Unvote (unawakenedHeroId);
+					break;
+				default:
+					Log.Error("[PlayerProfileComponent] Unable to unvote, invalid current HeroVote value: " + currentVote);
+					break;
+				}
+			}
+			else
+				Vote (heroId, vote);
+
+			callback?.Invoke (VoteResult.Success);
 		}
 
 		public void RefreshHeroesVote(Action<RefreshHeroesVoteResult> callback = null)
 		{
-			HttpPostCommand httpPostCommand = new HttpPostCommand (GS.S.VotingURL, PlayerId,
-				                                 (request, response, data) =>
-				{
-					if (response != null)
-					{
-						if (response.ReturnCode == Ixtarex.Platform.Configurations.HttpConstants.ReturnCodeOk)
-						{
-							if (response.IsMessageType == true && response.Message != null)
-							{
-								var formattedResponse = JsonConvert.DeserializeObject<StandardResponse<List<Vote>>> (response.Message);
-								if (centralTime.Compare (formattedResponse.ClientRequestServerTime + ServerTime.MaxGetTimeServerRTT) < 0)
-								{
-									Log.Error("Error erroneous time");
-									return;
-								}
+			RefreshHeroesVoteAsync (callback);
+		}
 
-								if (HeroesVoteServerTime.Ticks < formattedResponse.ClientRequestServerTime.Ticks)
-								{
-									HeroesVoteServerTime = formattedResponse.ClientRequestServerTime;
-									foreach (Vote kvpVoteCounter in formattedResponse.ResponseData)
-									{
-										LastVoteCollection.TryGetValue (kvpVoteCounter.VotingCategory, out HeroVoteCollectionInfo voteCollectionInfo);
-										if (voteCollectionInfo == null)
-										{
-											LastVoteCollection [kvpVoteCounter.VotingCategory] = new HeroVoteCollectionInfo ();
-											voteCollectionInfo = LastVoteCollection [kvpVoteCounter.VotingCategory];
-										}
-
-										voteCollectionInfo.TotalVotesCount = kvpVoteCounter.TotalVotes;
-										voteCollectionInfo.Lending = kvpVoteCounter.Lending;
-									}
-								}
-
-								callback?.Invoke (RefreshHeroesVoteResult.Success);
-							}
-							else
-							{
-								Log.Error("Missing response payload");
-							}
-						}
-						else
-						{
-							Log.Error("Error Server Code:" + response.ReturnCode);
-							return;
-						}
-					}
-					else
-					{
-						Log.Error("Missing Response");
-						return;
-					}
-				});
-			httpPostCommand.TimeoutSeconds = 6;
-			ExecuteHttpRequest (httpPostCommand, () =>
+		/// <summary>
+		/// The heroes' votes are fetched from the player service (TryFetchHeroesPagesVotes, over the
+		/// user's federation session; another platform's signed vote query stood here).
+		/// </summary>
+		async void RefreshHeroesVoteAsync (Action<RefreshHeroesVoteResult> callback)
+		{
+			try
 			{
+				RefreshHeroesVoteResult result = await TryFetchHeroesPagesVotes (System.Threading.CancellationToken.None);
+				callback?.Invoke (result != null ? RefreshHeroesVoteResult.Success : RefreshHeroesVoteResult.Failed);
+			}
+			catch (Exception ex)
+			{
+				Log.Error("Error Server: " + ex.Message);
 				callback?.Invoke (RefreshHeroesVoteResult.Failed);
-				return;
-			}, new HttpPostContext (
-				"RefreshGetVotePlayer", GS.Instance.PlatformConfigurations,
-				queryParams: new Dictionary<string, string>()
-				{
-					{"t", GameApplication.Instance.ServerTime.Ticks.ToString()}, 
-					{GS.S.RefreshGetVotePlayer.Sig, CalculateSig(HttpPathRefreshGetVotePlayer)}
-				}, jsonStr: "", new Dictionary<string, string> ()));
+			}
 		}
 		#endregion
 
 		#region Sync Properties
 		public void SetHeroProperties(int heroId, bool isLocked, bool setHeroRep = false, bool setHeroLending = false, Action<SetHeroPropertiesResponse> callback = null) {
-			var heroDef = LoadTemplateHeroDef (heroId.ToString());
+			var heroDef = GetHeroDefById (heroId.ToString());
 			if (setHeroRep) {
 				IsRepHeroManuallySet = true;
 				RepHeroInstance = 0;
@@ -839,7 +776,7 @@ namespace Game{
 		public void UnsummonHero(int heroId, Action<UnsummonRequestResponse> callback = null) {
 			HeroDef heroDef = null;
 			try {
-				heroDef = LoadTemplateHeroDef(heroId.ToString());
+				heroDef = GetHeroDefById(heroId.ToString());
 			}
 			catch {
 				Log.Error("Hero doesn't exist");
@@ -884,7 +821,7 @@ namespace Game{
 				}
 			}
 			// unvote ONLY if previous code considered that it was the last one.
-			Unvote(heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.ID.ToString() : "");
+			Unvote(heroDef.UnawakenedHeroDef != null ? heroDef.UnawakenedHeroDef.HeroID.ToString() : "");
 			callback?.Invoke(UnsummonRequestResponse.Success);
 		}
 
@@ -892,34 +829,34 @@ namespace Game{
 
 		#region Outfits
 		public void AddOutfit (string outfitID, Element element) {
-			Level.Instance.UnlockElementOutfit (outfitID, element);
+			UnlockElementOutfit (outfitID, element);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void AddNatureGolemJewelOutfit () {
-			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.AddOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, 0);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void UpgradeNatureGolemJewelOutfit () {
-			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.UpgradeOutfit (JewelForgeComponent.OUTFIT_TYPE, pair);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void ToggleNatureGolemJewelOutfitEquip () {
-			HeroElementPair pair = new HeroElementPair (UserAccount, ActiveChampionDef.Element);
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.EquipOutfit (JewelForgeComponent.OUTFIT_TYPE, pair, -1, -2, !jewelForge.IsEquipped);
 		}
 
 		[Debug ("Meta Prototype")]
 		public static void OutfitUnequipAllChampions () {
-			var jewelForge = GameApplication.Instance.GameDefinition.GetComponent<JewelForgeComponent>(true);
-			jewelForge.UnequipAll (JewelForgeComponent.OUTFIT_TYPE);
+		}
+
+		/// <summary>
+		/// Unlocks the outfit for heroes of that element: the player owns the outfit (added when
+		/// new) at level 0 for the element.
+		/// </summary>
+		void UnlockElementOutfit (string outfitID, Element element) {
+			OutfitDef outfit = Outfits.Find (o => o.OutfitID == outfitID);
+			if (outfit == null)
+				Outfits.Add (outfit = new OutfitDef { OutfitID = outfitID });
+			outfit.SetLevel (element, 0);
 		}
 		#endregion Outfits
 
@@ -958,7 +895,8 @@ namespace Game{
 			}
 
 			MyLegalProfile = legalProfile;
-			HasLegalProfileChanged = OnLegalProfileChanged?.Invoke(this, MyLegalProfile);
+			HasLegalProfileChanged = OnLegalProfileChanged != null;
+			OnLegalProfileChanged?.Invoke(MyLegalProfile);
 		}
 
 		[TemplateIgnore(true)]
@@ -976,13 +914,13 @@ namespace Game{
 		public void SetCurrentLegalProfile()
 		{
 			UserProfile crmUserProfile = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true).GetCRMData<UserProfile>();
-			User myUser = GameApplication.Instance.GameDefinition.GetComponent<AccountComponent>(true).RetrieveMe();
+			UserDetails myUserDetails = MyUserDetails;
 			if (crmUserProfile != null)
 			{
-				crmUserProfile.CanPurchase = myUser.UserDetails.Legal?.IsIABCompliant ?? false;
+				crmUserProfile.CanPurchase = myUserDetails?.Legal?.IsIABCompliant ?? false;
 			}
 
-			MyLegalProfile = myUser.UserDetails.Legal;
+			MyLegalProfile = myUserDetails?.Legal;
 		}
 		#endregion
 
@@ -1044,6 +982,37 @@ namespace Game{
 			}
 		}
 
+		/// <summary>
+		/// The id of the player's own hero lent by default: the hero marked as the lending hero.
+		/// </summary>
+		string HeroId
+		{
+			get { return Heroes?.Find (hero => hero.IsLendingHero)?.HeroID; }
+		}
+
+		/// <summary>
+		/// A hero a friend lends: the hero and the friend's federation id.
+		/// </summary>
+		public class HeroCollectionData
+		{
+			public HeroDef HeroDef;
+			public string FederationFriendID;
+		}
+
+		/// <summary>
+		/// The heroes the player's friends lend, as the server last sent them.
+		/// </summary>
+		[TemplateIgnore(true), SyncReliable()]
+		public List<HeroCollectionData> FriendBorrowableHeroes { get; set; }
+
+		/// <summary>
+		/// The hero lent by the friend of that federation id, or null.
+		/// </summary>
+		HeroCollectionData GetFriendBorrowableHero(string friendFedId)
+		{
+			return FriendBorrowableHeroes?.Find (hero => hero.FederationFriendID == friendFedId);
+		}
+
 		void SelectLendedChampion(string friendFedId)
 		{
 			if (string.IsNullOrEmpty(friendFedId))
@@ -1061,10 +1030,18 @@ namespace Game{
 				}
 				else
 				{
-					Log.Debug($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.ID} from friend {heroData.FederationFriendID} for battle");
+					Log.Debug($"[PlayerProfileComponent] setting borrowed hero {heroData.HeroDef.HeroID} from friend {heroData.FederationFriendID} for battle");
 					SelectedHeroLending = heroData.HeroDef;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Whether both heroes (or collections, by their element key) are of the same element.
+		/// </summary>
+		bool AreHeroesSameElement (string heroId, string otherHeroId)
+		{
+			return (GetHeroDefById (heroId)?.Element ?? heroId) == (GetHeroDefById (otherHeroId)?.Element ?? otherHeroId);
 		}
 
 		/// <summary>
@@ -1106,14 +1083,8 @@ namespace Game{
 		}
 
 		[Debug("ChampionLending")]
-		public static void DebugSetChampionLending()
+		public static void DebugSetChampionLending(string friendID, string heroID)
 		{
-			Wait.WaitWrapper input = Wait.Input("Set Hero Lending", ("Friend ID", ""), ("Hero ID", ""));
-			input.YieldUntilDone();
-			if (!input.Success)
-				return;
-			string friendID = input.Data["Friend ID"];
-			string heroID = input.Data["Hero ID"];
 			PlayerProfileComponent profile = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
 			if (string.IsNullOrEmpty(heroID))
 			{
@@ -1180,13 +1151,6 @@ namespace Game{
 			}
 			JsonConvert.PopulateObject(profileContent, this);
 
-			// restore full template type info:
-			TemplateService ts = TemplateService.Instance;
-			TypeInfo ti = GetType().GetTypeInfo();
-			TemplateProperty newTypeInfoProp = ts.GetProperty ("_type", ti);
-			TypeInfo newType = GetType ().GetTypeInfo ();
-			newTypeInfoProp?.SetValue(this, newType);
-
 			VersionString = profileContent.Contains("Version")? VersionString : "2";
 			// Load Minigenius profile version
 			JObject mgProfile = JObject.Parse (profileContent);
@@ -1250,8 +1214,8 @@ namespace Game{
 
 			Log.Error("CreateLocalProfileFromTemplate:" + Filename);
 			ProfileTemplate = templateToUse == null ? "Resources." + GetType().Name + "_Default.txt": templateToUse;
-			TemplateService.Instance.LoadProfileTemplate (ProfileTemplate, this);
-			Errors.Instance.ClearErrors (ERROR_CONTEXT, ERROR_TAG);
+			using (System.IO.Stream templateStream = System.IO.File.OpenRead (GameApplication.FindDataFile (ProfileTemplate)))
+				this.ApplyTo (World.ReadTemplate (templateStream, ProfileTemplate));
 			try
 			{
 				var profileSerializerSettings = new JsonSerializerSettings();
@@ -1363,6 +1327,40 @@ namespace Game{
 		#endregion
 		#region Gameplay Events
 
+		/// <summary>
+		/// The outcome of a server logic: the reply's text, or the failure's message.
+		/// </summary>
+		public class ServerLogicResult
+		{
+			public string mResultData;
+			public string mErrorCode;
+		}
+
+		/// <summary>
+		/// Runs a logic of one of the player's server services: its parameter lists are posted to
+		/// the player service at /player/&lt;service&gt;/&lt;logic&gt;; the reply's text goes to
+		/// onSuccess, a failure's message to onFailure.
+		/// </summary>
+		public async void CallServerLogic (Action<ServerLogicResult> onSuccess, Action<ServerLogicResult> onFailure, string logicName, string serviceName, params List<string>[] parameters) {
+			try {
+				Ixtarex.OnlinePlatform.FedRequestMessage message = new Ixtarex.OnlinePlatform.FedRequestMessage (System.Net.Http.HttpMethod.Post, "/player/" + serviceName + "/" + logicName);
+				message.AddJson (parameters);
+				Ixtarex.OnlinePlatform.JsonResponse response = await Session.Federation.SendAsync (Session, message, System.Threading.CancellationToken.None);
+				onSuccess?.Invoke (new ServerLogicResult { mResultData = response.Token == null ? null : response.Token.ToString (Formatting.None) });
+			}
+			catch (Exception ex) {
+				onFailure?.Invoke (new ServerLogicResult { mErrorCode = ex.Message });
+			}
+		}
+
+		void LogArenaRank (string message) {
+			Log.Info ("[ArenaRank] " + message);
+		}
+
+		void LogArenaRankError (string message) {
+			Log.Error ("[ArenaRank] " + message);
+		}
+
 		public void GetMobaRank (Action<ArenaRankResult> callback = null) {
 			// calling last arena rank.
 			Component component = GameApplication.Instance.GameDefinition.GetComponent<PlayerProfileComponent>(true);
@@ -1397,91 +1395,19 @@ namespace Game{
 		void GiveMobaReward(MOBADataComponent.MobaRewardData rewardsToGive, bool isWin, int eloModification, int uniqueID, bool isInMaintenance) {
 			Log.Info($"Giving moba reward : isWin {isWin}");
 
-			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, uniqueID, isInMaintenance);
+			MobaRewardEventArgs eventArg = new MobaRewardEventArgs (rewardsToGive, isWin, eloModification, isInMaintenance, false);
 			MobaRewardEarnedEvent?.Invoke (this, eventArg);
 
 			//Give rewards
+			// The rewards were rolled through another product's mission definitions and loot
+			// component and shown in its dialogs (with its statistics, analytics and wait
+			// helpers): none of that has a counterpart here, so only the outcome is logged.
+			string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
 			if (rewardsToGive != null) {
-				Game game = GetGame ();
-
-				MissionDef mobaMission = game.GetDef ("MOBAMatch", typeof (MissionDef)) as MissionDef;
-				if (mobaMission == null) {
-					Log.Error("Can't give MOBA reward. MissionDef not found.");
-					return;
-				}
-				LootComponent loot = GameApplication.Instance.GameDefinition.GetComponent<LootComponent>(true);
-				LootDropInfo lootDropInfo = loot.GetSpecificRewardAmount (rewardsToGive.RewardMedals > 0 ? "MOBA" : "MOBA_mobacoinWin", rewardsToGive.RewardMobaCoins > 0 ? rewardsToGive.RewardMobaCoins : 0, rewardsToGive.RewardMedals > 0 ? rewardsToGive.RewardMedals : 0, rewardsToGive.RewardExperience > 0 ? rewardsToGive.RewardExperience : 0, root);
-
-				// Show dialog with the rewards
-				StandardDialogInfo dialogInfo = new StandardDialogInfo ();
-				dialogInfo.DialogType = isWin ? StandardDialogInfo.DialogTypeID.RewardWin : StandardDialogInfo.DialogTypeID.RewardLose;
-				dialogInfo.Title[Game.Language].Text = isWin ? dialogInfo.Title[Game.Language].Text : "TXT_MOBA_DEFEAT";
-				dialogInfo.IconSpriteId = isWin ? StandardDialogInfo.IconSpriteID.None : StandardDialogInfo.IconSpriteID.Ashe;
-				dialogInfo.ChallengeItems = new UIChallengeComplete.ChallengeRewardDisplayInfo[0];
-
-				UIDialog dialogToDisplay = UI.Instance.CreateRootDialog (dialogInfo, null);
-				dialogToDisplay.Push();
-
-				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
-				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
-
-				foreach (KeyValuePair<string, int> kv in lootDropInfo.CurrenciesAmount)
-				{
-					item.ItemSpriteID = UIChallengeComplete.ChallengeRewardDisplaySpriteID.MobaCoin;
-					item.TextSecondLine = kv.Value.ToString ();
-					UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, kv.Key, item);
-				}
-
-				if (lootDropInfo.XpGained > 0 || lootDropInfo.MedalsGained > 0)
-				{
-					item.ItemSpriteID = UIChallengeComplete.ChallengeRewardDisplaySpriteID.Medal;
-					item.TextSecondLine = (lootDropInfo.XpGained > 0 ? lootDropInfo.XpGained : lootDropInfo.MedalsGained).ToString ();
-					UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, CurrencyItemDef.MedalId, item);
-				}
-				string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
-				string medalMessage = lootDropInfo.MedalsGained > 0 ? "(Medals get limited each day)" : "";
-
-				if (lootDropInfo.MedalsGained > 0) {
-					item.TextSecondLine = medalMessage + "\n" + scoreMessage;
-				} else {
-					item.TextSecondLine = scoreMessage;
-				}
-				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + item.TextSecondLine);
-				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
-				//wait to view before completion
-				int score = (int)eloModification;
-				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
-				Wait.Delay (1, () => {
-					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
-					dialogToDisplay.Completed ();
-				});
+				Log.Info("[PlayerProfileComponent->MOBARewards]:" + "Message: " + scoreMessage);
 			} else {
 				Log.Info("[PlayerProfileComponent->MOBARewards] - Unable to give MOBA rewards: No data to give.");
-
-				StandardDialogInfo dialogInfo = new StandardDialogInfo();
-				dialogInfo.DialogType = StandardDialogInfo.DialogTypeID.RewardWin;
-				dialogInfo.Title[Game.Language].Text = "TXT_MOBA_REWARDS_CLAIMED";
-				dialogInfo.IconSpriteId = StandardDialogInfo.IconSpriteID.Warning;
-				dialogInfo.ChallengeItems = new UIChallengeComplete.ChallengeRewardDisplayInfo[0];
-
-				string scoreMessage = string.Format ("Elo Modification was: {0}", eloModification > 0 ? "+" + (eloModification).ToString () : "" + (eloModification).ToString ());
-
-				UIDialog dialogToDisplay = UI.Instance.CreateRootDialog (dialogInfo, null);
-				dialogToDisplay.Push();
-				UIChallengeComplete.ChallengeRewardDisplayInfo item = new UIChallengeComplete.ChallengeRewardDisplayInfo();
-				item.TextFirstLine = "TXT_MOBA_RANKED_REWARDS";
-				item.TextSecondLine = scoreMessage;
-				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + item.TextSecondLine);
-				UIUtils.ShowSpriteAnimation (dialogToDisplay.transform, "arena", item);
-				//wait to view before completion
-				int score = (int)eloModification;
-				GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeBegin (score >= 0, item.TextSecondLine);
-				Wait.Delay (1, () => {
-					GameApplication.Instance.GameDefinition.GetComponent<GameStatisticsComponent>(true).GameStatistics.SetGameplayEventArenaCashRewardDialogDisplayTimeEnd ();
-					GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendGameplayEvent ();
-					dialogToDisplay.Completed ();
-				});
+				Log.Info("[PlayerProfileComponent->MOBARewards]" + "Message: " + scoreMessage);
 			}
 		}
 
@@ -1497,40 +1423,40 @@ namespace Game{
 				"ClearPendingReward", "UserProfileClearPendingRewardsService");
 		}
 
+		/// <summary>
+		/// Whether wins in a row are counted by the server (else only locally); set by the template.
+		/// </summary>
+		public bool IsWinStreakEnabled { get; set; }
+
+		/// <summary>
+		/// The player's current run of MOBA wins, and the longest run so far.
+		/// </summary>
+		[SyncReliable()]
+		public int CurrentWinStreak { get; set; }
+		[SyncReliable()]
+		public int BestWinStreak { get; set; }
+
+		/// <summary>
+		/// A win lengthens the current run (and the best one when it passes it); a loss ends it.
+		/// </summary>
+		void ApplyLocalWinStreak(bool win)
+		{
+			if (win) {
+				CurrentWinStreak++;
+				BestWinStreak = System.Math.Max(BestWinStreak, CurrentWinStreak);
+			}
+			else
+				CurrentWinStreak = 0;
+		}
+
 		void SetWinStreak(bool win)
 		{
 			Log.Info($"WinStreak is enabled in Config");
 
-			var server = GS.Instance.SeqServerDef;
-			string queryString = "Actions=" + Actions.Instance.SerializeQueryParameter () + "&IsWin=" + win;
-			var queryParams = new Dictionary<string, string>()
-			{
-				{GS.S.SetWinStreakPost.Actions, Actions.Instance.SerializeQueryParameter()},
-				{GS.S.SetWinStreakPost.Sig, CalculateSig(HttpPath, queryString)},
-				{"IsWin", win.ToString() }
-			};
-
-			HttpPostCommand httpRequest = new HttpPostCommand(server.Protocol + "://127.0.0.1" + ":" + server.HttpPort,
-				PlayerId,
-				// Success
-				(request, response, context) =>
-				{
-					Log.Info($"User Win : {win} - HTTP Response {response.ReturnCode}");
-					ApplyLocalWinStreak(win);
-				},
-				// Failed
-				(failedRequest, err, ctx) =>
-				{
-					Log.Error($"HTTP Request Failed with {err.ToString()}");
-					ApplyLocalWinStreak(win);
-				});
-
-			httpRequest.LogLevel = server.LogLevel;
-			httpRequest.QueryParams = new HttpPostCommand.HttpParams();
-			foreach (var i in queryParams) {
-				httpRequest.QueryParams.Add(i.Key, Uri.EscapeDataString(i.Value));
-			}
-			ExecuteHttpRequest(httpRequest, () => ApplyLocalWinStreak(win));
+			// The streak was posted to another product's sequence server (signed query through its
+			// HTTP commands), which has no counterpart here: the local streak is applied, as that
+			// server's success and failure both did.
+			ApplyLocalWinStreak(win);
 		}
 			
 		[RemoteAttribute (RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client)]
@@ -1543,11 +1469,7 @@ namespace Game{
 			// removing pending reward (server side)
 			ClearPendingReward ();
 
-			if (!IsAnAnonymousID(PlayerId))
-			{
-				ActiveProfileVersionManager.SetProfileVersionNumberOneTimeSyncAction(OneTimeSyncPriority.Unpriorityzed,
-					OneTimeSyncConstraintMode.Enforce, "MatchForceUpdate", new KeyValuePair<string, object>("Version", (object)ProfileVersion.ToString()),OneTimeSyncAction.ActionType.UpdateDefaultSave);
-			}
+			// (Another product's one-time profile-version sync of named players went here.)
 
 			// Set Spending Event Trigger
 			SpendingEventInfo.SetDisplayTrigger(SpendingEventTrigger.MatchEnd(isWin, unfinished:noRewards, lowHealth:wasInactive));
@@ -1558,144 +1480,16 @@ namespace Game{
 			// Refresh Spending Milestones
 			RefreshSpendingMilestones();
 
-			MissionComponent mp = GameApplication.Instance.GameDefinition.GetComponent<MissionComponent>(true);
-			mp.Root.Stats.CurrentStats.WinStreak = 0; // Gets overridden by LocalStatistics with value from server - do not delete
 			if (IsWinStreakEnabled) {
 				SetWinStreak(isWin);
 			} else {
-				LocalStatistics localStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics;
-				MissionStatistics currStats = localStats.CurrentStats;
-				MissionStatistics totalStats = localStats.TotalStats;
-
-				if (isWin) {
-					currStats.WinStreak++;
-					totalStats.WinStreak = System.Math.Max(totalStats.WinStreak, currStats.WinStreak);
-				}
-				else
-					currStats.WinStreak = 0;
+				ApplyLocalWinStreak(isWin);
 			}
 
-			// pending leveling up
-			LevelingInfo levelingInfo = GetReachedLevel(Champion);
-			if (levelingInfo.result == LevelingResult.LevelUp && levelingInfo.hasChanged){
-				while(levelingInfo.result == LevelingResult.LevelUp && levelingInfo.hasChanged){
-					levelingInfo = GetReachedLevel(Champion);
-
-				}
-			}
+			// (Another engine's match wrap-up went here: champion levelling, entity queries, arena
+			// rank and layout merges, resource stacks, analytics.)
 
 			if (mobaData != null) {
-				if (mp != null && profileServer != null) {
-					mp.Root.Stats.CurrentStats.ResetKills();
-					if (profileServer.ArenaData != null) {
-						MOBAData mobaDataServer = GameDef.Game.GetDef ("MOBAData", typeof(MOBADataDef)) as MOBADataDef;
-
-						if (mobaData.IsMatchMakingEnabled && mobaData.IsConnected) {
-							if (mobaData.Groups != null) {
-								//gather harmony data (to identify local snapshot)
-								FactoryData<AddFactoryConfiguration, EntityFactory> factories = default(FactoryData<AddFactoryConfiguration, EntityFactory>);
-								mp.Root.TryQueryValue ((Root _) => GetDataContext (out factories));
-								ReadOnlyList<EntityFactory> prefabs = factories.GetDataCollection ();
-								IEnumerable<Entity> heroes = from entity in Entity.QueryEntitiesWithOriginalPrefabGuid (mp.Root.Prefabs, prefabs.First ((EntityFactory _) => _.Config.name == "Troop_Hero").ConfigAsset.PrefabGuid) where entity.IsAlive select entity;
-								Entity selectedChampion = heroes.FirstOrDefault ((Entity _) => _.ReadValue<HeroData> ().IsSelected);
-								if (selectedChampion == null) {
-									Log.Error("ERROR: No champion has been selected");
-									return;
-								}
-								var attributes = selectedChampion.ReadValue<HeroAttributeData>();
-								if (attributes == null) {
-									Log.Error("ERRROR: Hero has no attributes");
-									return;
-								}
-
-								DeltaDNAComponent deltaDNA = GameApplication.Instance.GameDefinition.GetComponent<DeltaDNAComponent>(true);
-								if (deltaDNA != null) {
-									deltaDNA.GameEvents.TutorialMatchCompleteEvent (Entity);
-								}
-
-								mobaDataServer.FromJSONDict (mobaData.JSON);
-							}
-						}
-						//Save Last Arena Rank
-						ArenaDataComponent arenaDataComponent = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
-						arenaDataComponent.InjectReplayInformation (replayTeamId, profileServer.ArenaData.ServerTime);
-						CoreFoundation.MatchMakingPoints matchMakingPoints;
-						mobaData.GetNewMatchMakingInfo(out matchMakingPoints);
-						Entity champ = profileServer.ArenaData.EntityProfileData.GetSelectedChampionEntity();
-						ArenaRankBox arenaRank = new ArenaRankBox(true);
-						arenaRank = arenaDataComponent.UpdateLocalArenaRank ();
-						arenaRank.ArenaInfo = new ArenaRankInfo();
-						arenaRank.ArenaInfo.EloScore = matchMakingPoints.EloScore;
-
-						Log.Info("Match End MergeHeroesPropertiesInto");
-						LayoutComponent layout = GameApplication.Instance.GameDefinition.GetComponent<LayoutComponent>(true);
-						layout.MergeHeroesPropertiesInto (mobaDataServer);
-						layout.MergeHeroesPropertiesInto (GS.S.SeqProfileDef);
-
-						StackProfileComponent stackProfile = GameApplication.Instance.GameDefinition.GetComponent<StackProfileComponent>(true);
-						ResurrectionData resData = profileServer.ArenaData.ResData;
-						if (resData != null)
-						{
-							stackProfile.SetActiveStack(resData.GetSelectedStack());
-						}
-
-						ResourceInfo resourceInfo = stackProfile.GetMainStack().Resources.GetResourceInfo("Metal");
-						if (resourceInfo.IsDepleted == true) {
-							resourceInfo.IsDepleted = false;
-						}
-
-						//This check is in case you play pvp and the data is not arriving yet, this could happen if the data is only being stored locally and the fetch is over http
-						if (mobaData.EntityProfileData != null) {
-							mobaData.EntityProfileData.CopyGloabalsTo (profileServer.ArenaData.EntityProfileData);
-						}
-
-						var json = profileServer.ArenaData.ToJSONDict ();
-						var newMobaData = GS.S.SeqProfileDef.GetDef ("MOBAData", typeof (MOBADataDef)) as MOBADataDef;
-						newMobaData.FromJSONDict (json);
-
-						//force proper initialization of arena profile
-						LayoutSerializer layoutSerializer = layout.Serializer;
-						LayoutEntry leave = layoutSerializer.LeaveGroupLogic (null);
-						leave.ExecuteRemoteLogic (true);
-					} else {
-						Log.Error("Profile Server Arena Data == NULL");
-					}
-				} else {
-					Log.Error("Missing MissionComponent or ProfileServer");
-				}
-
-				//Send analytics event
-				StatsInfo statsInfo = new StatsInfo();
-				MissionStatistics currentStats = GameApplication.Instance.GameDefinition.GetComponent<MissionStatisticsComponent>(true).LocalStatistics.CurrentStats;
-				List<Entity> list = mp.Root.Entities.QueryEntitiesWithComponent ("Player").ToList<Entity> ();
-				if (list != null && list.Count > 0)
-				{
-					ReadOnlyBuffer<OnlineInfoData> data = list[0].ReadBuffer<OnlineInfoData>();
-					statsInfo = data[0].PlayerInfo;
-				}
-				string dataFaction = "";
-				EntityConfig config = mp.Source[statsInfo.Faction][statsInfo.Character];
-				switch (config.TeamMarker)
-					{
-					case TeamType.Blue:
-				        dataFaction = "Blue";
-						break;
-
-					case TeamType.Red:
-						dataFaction = "Red";
-						break;
-
-					case TeamType.Wild:
-						dataFaction = "Wild";
-						break;
-				}
-				int discoEnergy = currentStats[MissionStatistics.CurrentStatsTypeID.DiscoEnergy];
-				GameApplication.Instance.GameDefinition.GetComponent<AnalyticsComponent>(true).SendPVPEnd ("CA", GameModeInfo.GameMode.Normal, GetGameLevel(),
-					false, mobaData.EloScore == null ? 0 : mobaData.EloScore.Value, eloModification,
-					5.0F, false, dataFaction, currentStats.DealDamageToTurrets == 0, 0, currentStats.HighestMultiKillStreakReached,
-					currentStats.DealDamageToBosses == 0, statsInfo.IdClient, "player3", 1, discoEnergy,
-					GameApplication.Instance.GameDefinition.GetComponent<GameplayComponent>(true).GameplayStart, currentStats);
-
 				ArenaDataComponent component = GameApplication.Instance.GameDefinition.GetComponent<ArenaDataComponent>(true);
 				if (component == null) {
 					Log.Error("ERROR - cannot refresh query match making, ArenaDataComponent is null");
@@ -1714,8 +1508,8 @@ namespace Game{
 		public void EndMobaMatch (MissionResult.Status status, bool isMVP) {
 			MissionResult.Status matchState = status;
 			MOBADataComponent matchData = GameApplication.Instance.GameDefinition.GetComponent<MOBADataComponent>(true);
-			if (matchState == MissionResult.Status.Null) {
-				matchState = MissionResult.Status.VictoryByLeaving;
+			if (matchState == MissionResult.Status.Undefined) {
+				matchState = MissionResult.Status.Abandonned;
 				Log.Error("Aborting MOBA without a mission state");
 			}
 
