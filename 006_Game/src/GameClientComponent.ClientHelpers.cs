@@ -172,5 +172,27 @@ namespace Game
 		/// starts, and invites are taken, only while its object is active (null: none loaded).
 		/// </summary>
 		public Component LoadProjectComponent { get; set; }
+
+		/// <summary>
+		/// Seconds the transaction server keeps a profile locked for a game server that lost its
+		/// player before the watchdog releases it here.
+		/// </summary>
+		public int LockProfileWatchdogDelaySec { get; set; } = 30;
+
+		/// <summary>
+		/// The profile was released from the transaction server while it still reads as locked:
+		/// after LockProfileWatchdogDelaySec, unless the client got its connection back, the
+		/// lock is dropped so the profile is not kept locked through the connection loss.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		async void LockProfileWatchdog()
+		{
+			await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(LockProfileWatchdogDelaySec));
+			PlayerProfileComponent profile = PlayerProfileComponent.Instance;
+			if (profile != null && profile.IsLocked && ConnectedState != ClientConnectedState.Connected)
+			{
+				profile.IsLocked = false;
+			}
+		}
     }
 }

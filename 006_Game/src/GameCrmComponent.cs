@@ -239,5 +239,47 @@ namespace Game
 		public GameCrmComponent()
 		{
 		}
+
+		/// <summary>
+		/// The CRM's current outfit status (empty until the CRM sends one).
+		/// </summary>
+		public OutfitStatus CurrentOutfitStatus { get; private set; } = new OutfitStatus();
+
+		/// <summary>
+		/// Raised with the new outfit status each time the CRM sends one.
+		/// </summary>
+		public event Action<OutfitStatus> GameUpdate;
+
+		/// <summary>
+		/// The components whose data follow the CRM.
+		/// </summary>
+		readonly System.Collections.Generic.HashSet<Ixtarex.Engine.Component> synchronizedComponents = new System.Collections.Generic.HashSet<Ixtarex.Engine.Component>();
+
+		/// <summary>
+		/// Takes the outfit status the CRM sent and tells the listeners.
+		/// </summary>
+		public void UpdateOutfitStatus(OutfitStatus status)
+		{
+			CurrentOutfitStatus = status ?? new OutfitStatus();
+			GameUpdate?.Invoke(CurrentOutfitStatus);
+		}
+
+		public void MarkComponentAsSynchronized(Ixtarex.Engine.Component component)
+		{
+			synchronizedComponents.Add(component);
+		}
+
+		public void MarkComponentAsNotSynchronized(Ixtarex.Engine.Component component)
+		{
+			synchronizedComponents.Remove(component);
+		}
+
+		/// <summary>
+		/// True while the component's data follow the CRM.
+		/// </summary>
+		public bool IsComponentSynchronized(Ixtarex.Engine.Component component)
+		{
+			return synchronizedComponents.Contains(component);
+		}
 	}
 }

@@ -14,5 +14,10 @@ namespace Game
         List<string> savedChatJSons;
 
         public List<string> SavedChatsList   { set { savedChatJSons = value; } }
+
+        /// <summary>
+        /// The private chats kept in the saved chats, one per player's federation id.
+        /// </summary>
+        public List<ChatHistoryInfo> chatHistories { get; set; } = new List<ChatHistoryInfo>();
     }
 }
