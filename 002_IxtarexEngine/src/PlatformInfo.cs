@@ -244,6 +244,16 @@ namespace Ixtarex.Engine
 
 				public static int ViewportHandleHeight { [MethodImpl(MethodImplOptions.NoInlining)] get; }
 
+		/// <summary>
+		/// The device's last known location: its status (0 when none is known), latitude and
+		/// longitude in degrees.
+		/// </summary>
+		public static int UserLocationStatus { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetUserLocationStatus(); } }
+
+		public static double UserLocationLatitude { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetUserLocationLatitude(); } }
+
+		public static double UserLocationLongitude { [MethodImpl(MethodImplOptions.NoInlining)] get { return PlatformInfo_GetUserLocationLongtitude(); } }
+
 		[DllImport("__Internal", CallingConvention = CallingConvention.Cdecl, EntryPoint="PlatformInfo_GetUserLocationStatus")]
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		static extern int PlatformInfo_GetUserLocationStatus();

@@ -304,7 +304,7 @@ namespace Game
             // With no requester given, the request is sent as the local player's own credential.
             if (requesterCredential == null)
             {
-                requesterCredential = FedId;
+                requesterCredential = Cred;
             }
 
             var requestObject = new SocialRequestObject
@@ -485,20 +485,9 @@ namespace Game
 
             var responseObject = new SocialRequestResponse();
 
-            // In recovery state nothing is sent to the server and the callback gets an empty
-            // response. Any "nearby" geolocation lookup above has already been awaited by then.
-            if (PersistenceComponent.IsRecoveryState())
-            {
-                if (callback != null)
-                {
-                    callback(responseObject);
-                }
-                return responseObject;
-            }
-
             if (requesterCredential == null)
             {
-                requesterCredential = FedId;
+                requesterCredential = Cred;
             }
 
             var requestObject = new SocialRequestObject
@@ -877,18 +866,18 @@ namespace Game
             // The window covers the 48 hours up to the current time. For example, a current time
             // of noon gives a start time of noon two days earlier. Both times are sent in GMT ISO
             // 8601.
-            var dateTime = await TimeComponent.GetCurrentTimeAsync();
-            var query = new NameValueCollection();
+            var dateTime = DateTime.UtcNow;
+            var query = new System.Collections.Specialized.NameValueCollection();
 
-            query.Add("start_time", GameStatsHelper.ConvertToGMTISO8601(dateTime.AddHours(-48)));
-            query.Add("end_time", GameStatsHelper.ConvertToGMTISO8601(dateTime));
+            query.Add("start_time", dateTime.AddHours(-48).ToString("o"));
+            query.Add("end_time", dateTime.ToString("o"));
             query.Add("event_name", "FED_request_complete");
 
 
             // Partners are collected from both directions of completed requests: those sent from
             // and those sent to the player.
-            var list = DNA_FetchData.GetListFromPlayer<string>(query, "request_from");
-            var lists = DNA_FetchData.GetListFromPlayer<string>(query, "request_to");
+            var list = await GetRequestPartnersAsync(ct, query, "request_from");
+            var lists = await GetRequestPartnersAsync(ct, query, "request_to");
 
             string credentials = "";
 
@@ -1011,20 +1000,14 @@ namespace Game
         {
             // The recruiter is recorded before any network call, so it stays set even if the calls
             // below fail.
-            GameStats.recruiterDetails = recruiterCredential;
+            PlayerProfileComponent.Instance.RecruiterCredential = recruiterCredential;
 
             var response = await CallSendGiftAsync(ct, "I'm_back_to_play_Shadow_Fight_" + recruiterName + "!_Come_join_me!");
 
 
-            // The recruiter is added with the "GFIR" credential type and the "recruiting"
-            // connection type. This result is not checked, and the caller receives the gift
-            // response instead.
-            var recruitingResponse = await CallAddFriendAsync(ct, new Credential("GFIR", recruiterCredential), "recruiting");
-
-            // The recruiter credential and name are saved whatever the gift and friend-request
-            // outcomes were.
-            SecureCredentialUtility.SaveNewRecruitmentCredential(recruiterCredential);
-            SecureCredentialUtility.SaveRecruiterName(recruiterName);
+            // The recruiter is added by its federation id with the "recruiting" connection type.
+            // This result is not checked, and the caller receives the gift response instead.
+            var recruitingResponse = await CallAddFriendAsync(ct, new Credential(CredentialType.fed_id, recruiterCredential), "recruiting");
 
             return response as UserInterfaceRequestResponse;
 
@@ -1142,6 +1125,73 @@ namespace Game
         /// The social call started last that answers through its own callback.
         /// </summary>
         Task currentAsyncHandle;
+
+        /// <summary>
+        /// The player's credential with the device position last read by GetGeolocation; it
+        /// stands for the player as a requester.
+        /// </summary>
+        public class PlayerGeoCredential
+        {
+            public Credential Credential;
+            public double longitude;
+            public double latitude;
+
+            public static implicit operator Credential?(PlayerGeoCredential cred)
+            {
+                return cred == null ? (Credential?)null : cred.Credential;
+            }
+        }
+
+        PlayerGeoCredential cred = new PlayerGeoCredential();
+
+        PlayerGeoCredential Cred
+        {
+            get
+            {
+                cred.Credential = FedId;
+                return cred;
+            }
+        }
+
+        /// <summary>
+        /// Reads the device's position into Cred and answers the player's credential.
+        /// </summary>
+        Task<Credential?> GetGeolocation()
+        {
+            PlayerGeoCredential current = Cred;
+            current.latitude = PlatformInfo.UserLocationLatitude;
+            current.longitude = PlatformInfo.UserLocationLongitude;
+            return Task.FromResult<Credential?>(current);
+        }
+
+        /// <summary>
+        /// The federation ids of the players of the requests the player completed within the
+        /// query's window (start_time..end_time): their requesters ("request_from") or their
+        /// recipients ("request_to"); null when the social service does not answer.
+        /// </summary>
+        async Task<List<string>> GetRequestPartnersAsync(CancellationToken ct, System.Collections.Specialized.NameValueCollection query, string field)
+        {
+            DateTime start = DateTime.Parse(query["start_time"], null, System.Globalization.DateTimeStyles.RoundtripKind);
+            DateTime end = DateTime.Parse(query["end_time"], null, System.Globalization.DateTimeStyles.RoundtripKind);
+            var response = await SocialService.Request.SearchProcessedInvite(ct, status: "accepted", limit: 100);
+            if (response.status != http_code.OK || response.GetResponseEntity(0).request_list == null)
+                return null;
+            return response.GetResponseEntity(0).request_list
+                .Where(request => request.Creation >= start && request.Creation <= end)
+                .Select(request => (field == "request_from" ? request.Requester : request.Recipient)?.FedId)
+                .Where(fedId => fedId != null)
+                .ToList();
+        }
+
+        /// <summary>
+        /// The players whose game profile matches the matcher (at most limit of them), as social
+        /// suggestions.
+        /// </summary>
+        async Task<List<ExtraSocialData>> GetFriendByMatcherAsync(CancellationToken ct, string matcher, int limit = MAXIMUM_NUMBER_OF_SUGGESTED_FRIENDS, Dictionary<string, string> profile_override = null)
+        {
+            var profiles = await Session.GetService<SocialProfileService>().SearchProfilesAsync(matcher, limit, profile_override, ct);
+            return profiles.Select(profile => profile.ToObject<ExtraSocialData>()).ToList();
+        }
     }
 
     /// <summary>

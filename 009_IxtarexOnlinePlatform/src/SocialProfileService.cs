@@ -23,6 +23,22 @@ namespace Ixtarex.OnlinePlatform
 			this.url = System.Environment.GetEnvironmentVariable("NP_SOCIAL_PROFILE_SERVICE_URL") + "/api/v1";
         }
 
+        /// <summary>
+        /// The game profiles that match a matcher (a JSON query on the profiles' fields), at most
+        /// limit of them, with the search's overrides; each profile as the game stored it.
+        /// </summary>
+        public async Task<Newtonsoft.Json.Linq.JArray> SearchProfilesAsync(string matcher, int limit, System.Collections.Generic.Dictionary<string, string> overrides, CancellationToken ct = default(CancellationToken))
+        {
+            var request = new FedRequestMessage(HttpMethod.Post, this.url + "/profiles/search");
+            request.content = new { matcher = matcher, limit = limit, profile_override = overrides };
+            JsonResponse response = await this.SendAsync(request, ct);
+            if (response.statusCode < System.Net.HttpStatusCode.OK || response.statusCode >= System.Net.HttpStatusCode.Ambiguous)
+            {
+                throw new RequestException(response.statusCode, response.statusText, response.Message);
+            }
+            return response.Token as Newtonsoft.Json.Linq.JArray ?? new Newtonsoft.Json.Linq.JArray();
+        }
+
         public async Task<SocialProfile> SocialGetSelf(Credential credential, CancellationToken ct = default(CancellationToken))
         {
             FedRequestMessage request;
