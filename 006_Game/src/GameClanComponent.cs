@@ -160,13 +160,13 @@ namespace Game
         {
             ClanOperationRequestResponse response = new ClanOperationRequestResponse();
 
-            var profanitySrv = ProfanityService.Get();
+            var profanitySrv = Session.GetService<ProfanityService>();
 
             // The name goes through GetStandardProfile and the description through Filter. Both
             // rejections show the same invalid-name alert.
-            var profanityResult = await profanitySrv.GetStandardProfile(creationData.Name);
+            var profanityResult = await profanitySrv.ProfanityFilter(World.Authentication.DeviceInfos.Language, creationData.Name);
 
-            if (profanityResult.FilteredBasedOnProtection)
+            if (profanityResult.HasBadWords)
             {
                 ShowTimedAlert("msg_guild_invalid_name");
                 response.Result = ClanOperationResult.Failed;
@@ -175,9 +175,9 @@ namespace Game
                 return;
             }
 
-            var profanityDescriptionResult = await profanitySrv.Filter(creationData.Description);
+            var profanityDescriptionResult = await profanitySrv.ProfanityFilter(World.Authentication.DeviceInfos.Language, creationData.Description);
 
-            if (profanityDescriptionResult.WasFiltered)
+            if (profanityDescriptionResult.HasBadWords)
             {
                 ShowTimedAlert("msg_guild_invalid_name");
                 response.Result = ClanOperationResult.Failed;
@@ -535,13 +535,13 @@ namespace Game
 
                 if (filter.TryGetValue("keywords", out value))
                 {
-                    var profanityService = ProfanityService.Get();
+                    var profanityService = Session.GetService<ProfanityService>();
 
-                    var profanityResult = await profanityService.Filter((string)value);
+                    var profanityResult = await profanityService.ProfanityFilter(World.Authentication.DeviceInfos.Language, (string)value);
 
                     // A null profanity result lets the search go ahead. Only an explicit
                     // unsuccessful result blocks it.
-                    if (profanityResult != null && !profanityResult.Success)
+                    if (profanityResult != null && profanityResult.HasBadWords)
                     {
                         ShowTimedAlert("msg_guild_invalid_name");
                         response.Result = ClanOperationResult.Failed;
@@ -666,14 +666,14 @@ namespace Game
                 return;
             }
 
-            var profanityService = ProfanityService.Get();
+            var profanityService = Session.GetService<ProfanityService>();
 
             {
                 // Edit checks the description first and then the name, the reverse of creation.
                 // Both rejections show the same alert.
-                var profanityResult = await profanityService.Filter(updateClan.Description);
+                var profanityResult = await profanityService.ProfanityFilter(World.Authentication.DeviceInfos.Language, updateClan.Description);
 
-                if (profanityResult.WasFiltered)
+                if (profanityResult.HasBadWords)
                 {
                     ShowTimedAlert("msg_guild_invalid_name");
                     response.Result = ClanOperationResult.Failed;
@@ -684,9 +684,9 @@ namespace Game
             }
 
             {
-                var profanityResult = await profanityService.GetStandardProfile(updateClan.Name);
+                var profanityResult = await profanityService.ProfanityFilter(World.Authentication.DeviceInfos.Language, updateClan.Name);
 
-                if (profanityResult.FilteredBasedOnProtection)
+                if (profanityResult.HasBadWords)
                 {
                     ShowTimedAlert("msg_guild_invalid_name");
                     response.Result = ClanOperationResult.Failed;
@@ -1148,7 +1148,7 @@ namespace Game
                                         Session.Player.Nickname,
                                         Session.Player.PlayerID
                                     }),
-                                    LocalizationComponent.get().ToRawString("msg_guild_invitation_rejected_text", new System.Object[] {
+                                    string.Format(World.Localization.Get("msg_guild_invitation_rejected_text"), new System.Object[] {
                                         Clan.Name
                                     }),
                                     extraData != null ? extraData.PlayerId : "-1",
@@ -2233,14 +2233,14 @@ namespace Game
 
                 foreach (var pair in AcceptInvitations)
                 {
-                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(LocalizationComponent.get().ToRawString(pair.Value))));
+                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(World.Localization.Get(pair.Value))));
                 }
 
                 AcceptInvitations.Clear();
 
                 foreach (var pair in DenyInvitations)
                 {
-                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(LocalizationComponent.get().ToRawString(pair.Value))));
+                    ProcessNotification(new Notification(pair.Key, new ExtraSocialData(World.Localization.Get(pair.Value))));
                 }
 
                 DenyInvitations.Clear();
@@ -2332,7 +2332,7 @@ namespace Game
                                     awakened_text = "RES_CHAT_AWAKENED_3";
                                     break;
                             }
-                            awakenedText = "(" + LocalizationComponent.get().ToRawString(awakened_text) + ")";
+                            awakenedText = "(" + World.Localization.Get(awakened_text) + ")";
                             if (awakenedText.Equals("(%RES_CHAT_AWAKENED_1%)"))
                                 awakenedText = "";
                         }
@@ -2342,7 +2342,7 @@ namespace Game
                     }
                 case ClanChatMemberEvent.guild_kicked_chat:
                     {
-                        ZmqBuilder.SetText(source_name + " " + LocalizationComponent.get().ToRawString("RES_GUILD_CHAT_MEMBER_KICKED") + affected_name);
+                        ZmqBuilder.SetText(source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_KICKED") + affected_name);
                         ZmqBuilder.SetTitle(clan_name);
                         break;
                     }
@@ -2368,12 +2368,12 @@ namespace Game
                                     awakened_text = "RES_CHAT_AWAKENED_3";
                                     break;
                             }
-                            awakenedText = "(" + LocalizationComponent.get().ToRawString(awakened_text) + ")";
+                            awakenedText = "(" + World.Localization.Get(awakened_text) + ")";
                             if (awakenedText.Equals("(%RES_CHAT_AWAKENED_1%)"))
                                 awakenedText = "";
                         }
 
-                        ZmqBuilder.SetText(source_name + " " + LocalizationComponent.get().ToRawString("RES_GUILD_CHAT_MEMBER_LEFT") + " " + awakenedText);
+                        ZmqBuilder.SetText(source_name + " " + World.Localization.Get("RES_GUILD_CHAT_MEMBER_LEFT") + " " + awakenedText);
                         ZmqBuilder.SetTitle(clan_name);
                         break;
                     }
