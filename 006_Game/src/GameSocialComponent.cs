@@ -1127,6 +1127,126 @@ namespace Game
         Task currentAsyncHandle;
 
         /// <summary>
+        /// Sends a social request of that type carrying the message to each friend of the
+        /// player's social list; true when the service took every one of them.
+        /// </summary>
+        async Task<bool> SendToFriendsAsync(CancellationToken ct, string type, string message)
+        {
+            bool allSent = true;
+            foreach (SocialDataObject friend in (IEnumerable<SocialDataObject>)socialData ?? Enumerable.Empty<SocialDataObject>())
+            {
+                if (friend.Type != SocialConnectionType.Friend || string.IsNullOrEmpty(friend.FedId))
+                    continue;
+                var requestObject = new SocialRequestObject
+                {
+                    request_owner_type = FedId.CredentialType,
+                    request_owner_user_id = FedId.Username,
+                    receiver_type = CredentialType.fed_id,
+                    receiver_user_id = friend.FedId,
+                    connection_type = type,
+                    extra_data = new Dictionary<string, string> { { "message", message } },
+                };
+                var response = await SocialService.Connection.InviteSendingStart(ct, requestObject);
+                allSent &= response.status == http_code.OK;
+            }
+            return allSent;
+        }
+
+        /// <summary>
+        /// Sends the gift message to the player's friends; the response tells whether all of them
+        /// got it, and goes to the callback too.
+        /// </summary>
+        async Task<SendGiftResponse> CallSendGiftAsync(CancellationToken ct, string message, Action<SendGiftResponse> callback = null)
+        {
+            var response = new SendGiftResponse();
+            if (!await SendToFriendsAsync(ct, "gift", message))
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+            }
+            callback?.Invoke(response);
+            return response;
+        }
+
+        /// <summary>
+        /// Sends the notification message to the player's friends; false when the service refused
+        /// one of them.
+        /// </summary>
+        Task<bool> SendNotificationAsync(CancellationToken ct, string message)
+        {
+            return SendToFriendsAsync(ct, "notification", message);
+        }
+
+        /// <summary>
+        /// Finds the recruiter whose game profile carries that recruitment code: not found, the
+        /// player's own code, a recruiter below the recruiting level, or validated with the
+        /// recruiter's credential and name.
+        /// </summary>
+        async Task<ValidateRecruitmentCodeResponse> ValidateRecruitmentCodeAsync(CancellationToken ct, string recruitmentCode)
+        {
+            var response = new ValidateRecruitmentCodeResponse();
+            var matcher = "{ 'recruitment_code' : " + JsonConvert.ToString(recruitmentCode ?? string.Empty, '\'') + " }";
+            var recruiter = (await GetFriendByMatcherAsync(ct, matcher, 1)).FirstOrDefault();
+            if (recruiter == null)
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.CODE_NOT_EXIST;
+            }
+            else if (recruiter.Credential == FedId.Username || recruiter.Credential == FedId.ToString())
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.FAILED_SELF_CODE;
+            }
+            else if (recruiter.Level < SocialDataObject.RECRUITER_FRIEND_CODE_MIN_LVL)
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.LOW_LEVEL;
+            }
+            else
+            {
+                response.errCode = ValidateRecruitmentCodeResponse.ERROR_CODE.VALIDATED;
+                response.credentialRecruiter = recruiter.Credential;
+                response.recruiterName = recruiter.Name;
+            }
+            if (response.errCode != ValidateRecruitmentCodeResponse.ERROR_CODE.VALIDATED)
+            {
+                response.Status = UserInterfaceRequestResponse.RequestStatus.Failure;
+            }
+            return response;
+        }
+
+        /// <summary>
+        /// The running world's social component of the user of that session; false when there is
+        /// none.
+        /// </summary>
+        public static bool GetSocialComponent(out GameSocialComponent component, Session session)
+        {
+            var world = GameApplication.Instance?.World;
+            component = world == null ? null : world.Root.GetComponentsInChildren<GameSocialComponent>(true).FirstOrDefault(c => c.Session == session);
+            return component != null;
+        }
+
+        /// <summary>
+        /// Sends a social request of that type (e.g. "clan_reject", "clan_kicked") to the player
+        /// of that federation id: the sender's text, the message and the extra data go in its
+        /// extra data. The request is not awaited; a failure is logged.
+        /// </summary>
+        public void SendSocialRequest(string type, string sender, string message, string receiverId, ExtraSocialData extraData = null)
+        {
+            var requestObject = new SocialRequestObject
+            {
+                request_owner_type = FedId.CredentialType,
+                request_owner_user_id = FedId.Username,
+                receiver_type = CredentialType.fed_id,
+                receiver_user_id = receiverId,
+                connection_type = type,
+                extra_data = new Dictionary<string, string>
+                {
+                    { "sender", sender },
+                    { "message", message },
+                    { "extra", extraData == null ? null : JsonConvert.SerializeObject(extraData) },
+                },
+            };
+            currentAsyncHandle = SocialService.Connection.InviteSendingStart(SetupCall(), requestObject).WrapErrors();
+        }
+
+        /// <summary>
         /// The player's credential with the device position last read by GetGeolocation; it
         /// stands for the player as a requester.
         /// </summary>
