@@ -346,6 +346,93 @@ namespace Ixtarex.Engine
         }
 
         /// <summary>
+        /// Removes that member from the player's clan.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> KickMember(ClanMember member, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (member == null || _clan == null)
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + _clan.Id + "/members/" + Uri.EscapeDataString(member.FedId.ToString()), Session) { Method = System.Net.Http.HttpMethod.Delete };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
+        /// Accepts the invitation of that id: the player joins the inviting clan, which becomes
+        /// the player's clan.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> AcceptPendingInvitation(string invitationId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (string.IsNullOrEmpty(invitationId) || HasClan)
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/invitations/" + Uri.EscapeDataString(invitationId) + "/accept", Session) { Method = System.Net.Http.HttpMethod.Post };
+                var response = await Session.Federation.SendAsync(Session, request, ct);
+                Clan = response.Content.ToObject<Clan>();
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
+        /// Declines the invitation of that id.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> DeclinePendingInvitation(string invitationId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (string.IsNullOrEmpty(invitationId))
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/invitations/" + Uri.EscapeDataString(invitationId) + "/decline", Session) { Method = System.Net.Http.HttpMethod.Post };
+                await Session.Federation.SendAsync(Session, request, ct);
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
+        /// Declines the request of that id to join the player's clan.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ClanOperationResult> DeclinePendingRequest(string requestId, System.Threading.CancellationToken ct = default(System.Threading.CancellationToken))
+        {
+            if (Session == null)
+                return ClanOperationResult.LoginNotFound;
+            if (string.IsNullOrEmpty(requestId) || _clan == null)
+                return ClanOperationResult.InvalidRequest;
+            try
+            {
+                var request = new FedRequestMessage(OnlineService.GamePortal, "clan/" + _clan.Id + "/requests/" + Uri.EscapeDataString(requestId) + "/decline", Session) { Method = System.Net.Http.HttpMethod.Post };
+                await Session.Federation.SendAsync(Session, request, ct);
+                return ClanOperationResult.Success;
+            }
+            catch (Exception e)
+            {
+                return ResultOf(e);
+            }
+        }
+
+        /// <summary>
         /// The clans whose name holds the keywords (the category's clans without keywords), kept
         /// in the search cache; null when the search failed.
         /// </summary>
