@@ -847,6 +847,72 @@ namespace Game
 
         private List<Ixtarex.OnlinePlatform.SocialRequestObject> PendingInvitations;
 
+        /// <summary>
+        /// The clan invitations the player received and has not answered.
+        /// </summary>
+        Task<List<GameSocialRequestObject>> GetMyPendingInvitations(CancellationToken ct)
+        {
+            return SearchClanRequestsAsync(SocialService.Request.SearchReceivedInvite(ct, request_type: "clan_invitation", status: "pending", limit: 100), null);
+        }
+
+        /// <summary>
+        /// The requests to join that clan that its members have not answered.
+        /// </summary>
+        Task<List<GameSocialRequestObject>> GetClanPendingRequests(string clanId)
+        {
+            return SearchClanRequestsAsync(SocialService.Request.SearchReceivedInvite(CancellationToken.None, request_type: "clan_request", status: "pending", limit: 100), clanId);
+        }
+
+        /// <summary>
+        /// The invitations that clan sent and that are not answered yet.
+        /// </summary>
+        Task<List<GameSocialRequestObject>> GetClanSentPendingRequests(string clanId)
+        {
+            return SearchClanRequestsAsync(SocialService.Request.SearchSendingInvite(CancellationToken.None, request_type: "clan_invitation", status: "pending", limit: 100), clanId);
+        }
+
+        /// <summary>
+        /// The requests of a social request search (those of that clan when a clan id is given),
+        /// each with the extra data its sender put in it; null when the search failed.
+        /// </summary>
+        async Task<List<GameSocialRequestObject>> SearchClanRequestsAsync(Task<SocialApiResponse<SocialRequestListEntity>> search, string clanId)
+        {
+            SocialApiResponse<SocialRequestListEntity> response;
+            try
+            {
+                response = await search;
+            }
+            catch (Exception e)
+            {
+                Log.Warning("Clan request search failed: " + e.Message);
+                return null;
+            }
+            if (response.status != http_code.OK)
+                return null;
+            var result = new List<GameSocialRequestObject>();
+            foreach (SocialRequestObject request in response.GetResponseEntity(0).request_list ?? new List<SocialRequestObject>())
+            {
+                if (clanId != null && (request.Clan == null || request.Clan.Id != clanId))
+                    continue;
+                string extra = null;
+                if (request.extra_data != null)
+                    request.extra_data.TryGetValue("extra", out extra);
+                result.Add(new GameSocialRequestObject { RequestData = request, ExtraData = extra == null ? null : JsonConvert.DeserializeObject<ExtraSocialData>(extra) });
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Orders requests by their sender's name, ignoring case; a request without a name comes
+        /// first.
+        /// </summary>
+        static int SortPendingsByUsername(GameSocialRequestObject a, GameSocialRequestObject b)
+        {
+            string nameA = a.ExtraData?.Name ?? a.RequestData?.Requester?.Name;
+            string nameB = b.ExtraData?.Name ?? b.RequestData?.Requester?.Name;
+            return string.Compare(nameA, nameB, StringComparison.OrdinalIgnoreCase);
+        }
+
         public void GetPendingInvitations(
             CancellationToken ct,
             Action<ClanOperationRequestResponse> callback,
