@@ -1503,9 +1503,9 @@ namespace Game
                     // The server is less than a day ahead, so the profile's last login is used
                     // instead, as a UTC date, to decide whether a whole day has passed. With no
                     // usable login time, the check-in fails here.
-                    if (loginProfile != null && loginProfile.LastLoginTime != default && loginProfile.LastLoginTime > deviceDate)
+                    if (loginProfile != null && loginProfile.LastLoginForCalendar != default && loginProfile.LastLoginForCalendar > deviceDate)
                     {
-                        var lastLoginDateTime = loginProfile.LastLoginTime;
+                        var lastLoginDateTime = loginProfile.LastLoginForCalendar;
                         var lastLoginDateTimeUTC = lastLoginDateTime.ToUniversalTime();
                         serverDate = lastLoginDateTimeUTC.Date;
 
