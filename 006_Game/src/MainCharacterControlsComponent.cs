@@ -17,6 +17,20 @@ namespace Game
 	[KeepInHeadlessMode(false)]
 	public partial class MainCharacterControlsComponent : Component
 	{
+		/// <summary>
+		/// Whether the player drives the characters by hand or leaves them to their AI (automode).
+		/// </summary>
+		public enum InputMode
+		{
+			Manual,
+			AutoMode,
+		}
+
+		/// <summary>
+		/// Set by the AI controller as it activates and deactivates a character's automode.
+		/// </summary>
+		[Ixtarex.Templates.TemplateIgnore(true)]
+		public InputMode CurrentInputMode { get; set; }
 
 		[FileName("*.tx", "*.*"), PrePool(4, 4, false, false)]
 		public string GoToTargetMarkerTemplate { set; private get; }

@@ -45,6 +45,45 @@ namespace Game
 
         private MainCharacterManagerComponent mainCharacterManager;
 
+        /// <summary>
+        /// The target the slave character keeps attacking (null: none), set by its controls and
+        /// cleared when its AI hands it back.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public ITargetable TargetLocked { get; set; }
+
+        /// <summary>
+        /// The skill the slave character is applying, or null.
+        /// </summary>
+        [TemplateIgnore(true)]
+        public SkillComponent SkillImCasting
+        {
+            get
+            {
+                CharacterComponent character = GameObject.GetComponent<CharacterComponent>();
+                return character != null && character.SkillManager != null ? character.SkillManager.CurrentlyApplyingSkill : null;
+            }
+        }
+
+        /// <summary>
+        /// A place the slave character turns to (used while ForceLookAtPosition is set), and its
+        /// movement input (0: it stands).
+        /// </summary>
+        [TemplateIgnore(true)]
+        public Vector3 LookAtPosition { get; set; }
+        [TemplateIgnore(true)]
+        public bool ForceLookAtPosition { get; set; }
+        [TemplateIgnore(true)]
+        public float MovementDirection { get; set; }
+
+        /// <summary>
+        /// The slave character's skill was cancelled: it no longer keeps its locked target.
+        /// </summary>
+        public void OnSkillCanceled(object sender, EventArgs e)
+        {
+            TargetLocked = null;
+        }
+
         protected override void OnCreate() { }
 
         /// <summary>

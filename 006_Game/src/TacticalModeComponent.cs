@@ -97,6 +97,15 @@ namespace Game
             TacticalModeDisabledEvent?.Invoke(this, null);
         }
 
+        /// <summary>
+        /// The character enters tactical mode: its enter event is raised.
+        /// </summary>
+        public void Enable()
+        {
+            m_IsTacticalModeEnabled = true;
+            TacticalModeEnterEvent?.Invoke(this, null);
+        }
+
         public void PlayInTacticalMode()
         {
             gameInputManager.EnableInput = true;
