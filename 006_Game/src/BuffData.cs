@@ -77,6 +77,24 @@ namespace Game
 			set { subCategory = value; }
 		}
 
+		private BuffRarity rarity;
+
+		/// <summary>
+		/// How rare the buff is (the table's Rarity column; None when not given). A character keeps
+		/// at most one legendary shield.
+		/// </summary>
+		public BuffRarity Rarity
+		{
+			get { return rarity; }
+			set { rarity = value; }
+		}
+
+		public enum BuffRarity
+		{
+			None,
+			Legendary,
+		}
+
 		/// <summary>
 		/// The buff of this table row: its id, then each column from firstColumn on setting the
 		/// property of its name. The buffs read so far are passed in; an id already among them is

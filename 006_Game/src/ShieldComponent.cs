@@ -452,11 +452,10 @@ namespace Game
                 {
                     numberOfHitShields++;
                 }
-                // Any non-null Buff must be a CharacterBuffData, or the cast throws
-                // InvalidCastException.
+                // A shield counts as legendary by its buff's rarity.
                 if (((IShield)(this.shields[i])).Buff != null)
                 {
-                    if (((CharacterBuffData)((IShield)(this.shields[i])).Buff).Parent.Rarity == CharacterBuffData.BuffRarity.Legendary)
+                    if (((IShield)(this.shields[i])).Buff.Rarity == BuffData.BuffRarity.Legendary)
                     {
                         numberOfLegendaryShields++;
                     }
@@ -469,7 +468,7 @@ namespace Game
                 // If a matching hit shield is removed, RemoveHitShield recounts again. If none is
                 // found, it makes no further call.
                 this.RemoveHitShield(3, this.gameDatabase.Buffs.Find(b => b.Id == "NightsHunterLegendaryHits"), this.GameObject);
-                SkillSequence.SetCombatStateForCaster(this.GetComponent<CharacterComponent>());
+                this.GameObject.GetComponent<CharacterComponent>()?.Stats.ForceApplication();
             }
 
             this.NumberOfLegendaryShields = numberOfLegendaryShields;
