@@ -1248,6 +1248,15 @@ namespace Game
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
+		/// <summary>
+		/// Starts the skill now with a fresh seed (the touch control starts the skill that just
+		/// became the applying one).
+		/// </summary>
+		public void Start()
+		{
+			StartSkill(random.Next(0, int.MaxValue));
+		}
+
 		public virtual void StartSkill(int rngSeed)
 		{
 			// Every side starts the skill with the seed the caller sent, so SyncRandom draws the

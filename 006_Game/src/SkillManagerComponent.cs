@@ -985,6 +985,37 @@ namespace Game
         }
 
         [Remote(RemoteAttribute.Permission.Any, RemoteAttribute.Permission.Client, true, false)]
+        /// <summary>
+        /// The character's level or gear changed: each skill applies its skill-ups again and
+        /// refreshes its enabled state.
+        /// </summary>
+        public void PlayerStatusChanged(int zeroBasedLevel, List<GearInstance> equippedGear)
+        {
+            foreach (SkillComponent skill in AllSkills)
+            {
+                SkillUpComponent skillUp = skill.SkillUp;
+                if (skillUp != null)
+                {
+                    skillUp.RevertSkillUp();
+                    skillUp.ApplySkillUp();
+                }
+                skill.UpdateSkill();
+            }
+        }
+
+        /// <summary>
+        /// The skill categories go back to their defaults: no additional skill set (the event is
+        /// raised when one was set).
+        /// </summary>
+        public void ResetSkillCategories()
+        {
+            if (_additionalSkillSet != null)
+            {
+                _additionalSkillSet = null;
+                AdditionalSkillSetChangedEvent?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
         public void BroadcastSwitchAdditionalSkillSet(string newSkillSet)
         {
             // The switch happens only for a different name that is listed in

@@ -361,7 +361,7 @@ namespace Game
 		private void OnCharacterPropertyChanged(Component sender, string propertyName)
 		{
 			// Handlers get null event args for both property events, so they must not read e.
-			if (propertyName == nameof(CharacterComponent.IsVisibleByTargeting))
+			if (propertyName == "Visible")
 			{
 				onVisibilityChanged?.Invoke(this, null);
 			}
