@@ -136,5 +136,45 @@ namespace Game
 		{
             InitCombatEquation();
 		}
+
+        /// <summary>
+        /// Applies the effect's step on each of the objects.
+        /// </summary>
+        protected void ApplyEffectOnAffectedObjects(List<GameObject> affectedObjects, Vector3? sourcePosition = null)
+        {
+            foreach (GameObject affectedObject in affectedObjects)
+            {
+                ApplyEffectOnObject(affectedObject, sourcePosition);
+            }
+        }
+
+        /// <summary>
+        /// Applies the effect's step on the object: the effect works out its amount for the object
+        /// and applies it (damage, heal, shield).
+        /// </summary>
+        protected void ApplyEffectOnObject(GameObject affectedObject, Vector3? sourcePosition = null)
+        {
+            if (affectedObject != null)
+            {
+                ApplyEffect(affectedObject, sourcePosition);
+            }
+        }
+
+        protected abstract void ApplyEffect(GameObject affectedObject, Vector3? sourcePosition);
+
+        /// <summary>
+        /// The equation's value for the context, times the multiplier of the owner's side (the
+        /// player's allies, or their enemies); 0 without an equation.
+        /// </summary>
+        protected float EvaluateCombatEquation(GameDatabase.EquationAndMultipliers? equation, Game.Util.IEquationContext context)
+        {
+            if (equation == null || equation.Value.Equation == null)
+            {
+                return 0f;
+            }
+
+            bool playerSide = Character != null && Character.Faction != null && Character.Faction.IsPlayerFaction;
+            return equation.Value.Equation.Evaluate(context) * (playerSide ? equation.Value.PlayerAllyMultiplier : equation.Value.EnemyMultiplier);
+        }
 	}
 }

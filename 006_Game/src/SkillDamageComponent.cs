@@ -81,6 +81,18 @@ namespace Game
 		[ChoiceAttribute("EquationID_Values")]
 		public string DamageEquationID { set { damageEquationID = value; } }
 		public float KillingBlowAmplitude { set { killingBlowAmplitude = value; } }
+		/// <summary>
+		/// The skill's target is damaged as soon as the component starts.
+		/// </summary>
+		public bool AutoStart { get; set; }
+		/// <summary>
+		/// Dodges and misses are shown over the target (AddDodgeText).
+		/// </summary>
+		public bool EnableSkillFeedback { get; set; }
+		/// <summary>
+		/// The damage waits for the skill's animation (its knockback movement starts held).
+		/// </summary>
+		public bool ReadyToDamageTargetOnSkillAnimation { get; set; }
 
 		[VisibleIf("NotImplosionImpulse")]
 		public Angle KillingBlowAngle { set { killingBlowAngle = value; } }
@@ -208,6 +220,15 @@ namespace Game
 		/// Sets the multiplier for the next damage
 		/// </summary>
 		/// <param name="multiplier">Value of the next multiplier</param>
+		/// <summary>
+		/// Damages the target the skill last picked.
+		/// </summary>
+		[Scriptable]
+		public void DamageSkillTarget()
+		{
+			ApplyEffectOnObject(Skill?.targetCharacter?.GameObject);
+		}
+
 		[Scriptable]
 		public void MultiplyNextDamage(float multiplier)
 		{
@@ -225,6 +246,37 @@ namespace Game
 		{
 			public bool Crit;
 			public float ElementalScaling;
+		}
+
+		/// <summary>
+		/// The damage for the object: the forced amount, else the damage equation for the owner and
+		/// the object, times the skill's damage multiplier and the next-damage one (used once); then
+		/// the object's health takes it, from the source position (the owner's by default).
+		/// </summary>
+		protected override void ApplyEffect(GameObject affectedObject, Vector3? sourcePosition)
+		{
+			HealthComponent health = affectedObject.GetComponent<HealthComponent>(true);
+			if (health == null)
+				return;
+
+			DamageEquationContext context = new DamageEquationContext { Attacker = SkillOwner, Defender = affectedObject, EquationOwner = this };
+			float amount = forcedDamage >= 0f ? forcedDamage : EvaluateCombatEquation(damageEquation, context);
+			if (Skill != null)
+				amount *= Skill.DamageMultiplier;
+			if (damageMultiplier > 0f)
+			{
+				amount *= damageMultiplier;
+				damageMultiplier = 0f;
+			}
+
+			Vector3 source = sourcePosition ?? (SkillOwner != null ? SkillOwner.WorldPosition : GameObject.WorldPosition);
+			Vector3 direction = affectedObject.WorldPosition - source;
+			direction = direction.Length > 0f ? direction.Normalized : Vector3.Front;
+			Vector3 killingBlow = (killingBlowImplosion ? -direction : direction) * killingBlowAmplitude;
+			ElementalRelation relation = forceElementalRelation ? forcedElementalRelation : ElementalRelation.Neutral;
+
+			OnReadyToDamageTarget?.Invoke(this, new ReadyToDamageTargetEventArgs { SkillDamage = this, DamageType = damageType, Skill = GameObject, Target = affectedObject, IsCriticalHit = context.Crit });
+			health.ApplyDamage(new Damage(SkillOwner, Skill, this, amount, damageType, source, direction, killingBlow, relation, context.Crit));
 		}
 
 		#endregion

@@ -98,6 +98,30 @@ namespace Game
 		{
 		}
 
+		/// <summary>
+		/// The heal for the object: the forced amount, else the heal equation for the owner and the
+		/// object, times the skill's heal multiplier and the next-heal one (used once); then the
+		/// object's health takes it.
+		/// </summary>
+		protected override void ApplyEffect(GameObject affectedObject, Vector3? sourcePosition)
+		{
+			HealthComponent health = affectedObject.GetComponent<HealthComponent>(true);
+			if (health == null)
+				return;
+
+			float amount = forcedHeal >= 0f ? forcedHeal : EvaluateCombatEquation(healEquation, new HealEquationContext { Attacker = SkillOwner, Defender = affectedObject, EquationOwner = this });
+			if (Skill != null)
+				amount *= Skill.HealMultiplier;
+			if (healMultiplier > 0f)
+			{
+				amount *= healMultiplier;
+				healMultiplier = 0f;
+			}
+
+			OnReadyToHealTarget?.Invoke(this, new ReadyToHealTargetEventArgs { SkillHeal = this, Skill = GameObject, Target = affectedObject, HealAmount = amount });
+			health.Heal(new Healing { HealingType = Healing.Type.SkillHeal, Amount = amount, Healer = SkillOwner, Skill = Skill });
+		}
+
 		GameplayComponent gameplay;
 		/// <summary>
 		/// Same fallback rule as damage, but the default is "Combat/Heal". Only an unknown custom

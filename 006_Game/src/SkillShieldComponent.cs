@@ -358,6 +358,14 @@ namespace Game
         private class ShieldEquationContext : SkillEquationContext<SkillShieldComponent>
         {
         }
+
+        /// <summary>
+        /// The shield's step on an object is its health shield.
+        /// </summary>
+        protected override void ApplyEffect(GameObject affectedObject, Vector3? sourcePosition)
+        {
+            AddHealthShieldOnObject(affectedObject);
+        }
     }
 
     [AttributeUsage(AttributeTargets.Method)]
