@@ -101,9 +101,38 @@ namespace Game
 
         private List<string> previousShaders = new List<string>();
 
+        /// <summary>
+        /// The character whose hit killed this one (null while it lives, or when no character
+        /// killed it) and whether it is dying: kept from the character's death, cleared when it is
+        /// revived.
+        /// </summary>
+        public CharacterComponent DeathAttacker { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+        public bool IsDying { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Health_DeathEvent(object sender, DamageReceivedEventArgs e)
+        {
+            IsDying = true;
+            DeathAttacker = e.Inflictor != null ? e.Inflictor.GetComponent<CharacterComponent>() : null;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Character_ReviveEvent(object sender, EventArgs e)
+        {
+            IsDying = false;
+            DeathAttacker = null;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {
+            CharacterComponent character = GameObject.GetComponent<CharacterComponent>();
+            if (character != null && character.Health != null)
+            {
+                character.Health.DeathEvent += Health_DeathEvent;
+                character.ReviveEvent += Character_ReviveEvent;
+            }
+
             // Fade needs no setup here; the other modes need none at start either.
             if (mode == DeathMode.Fade)
                 return;
@@ -119,7 +148,7 @@ namespace Game
         {
             if (mode == DeathMode.Fade)
                 return;
-            if (Parent == null)
+            if (GameObject.Parent == null)
                 return;
 
             if (materials == null)
@@ -151,7 +180,7 @@ namespace Game
         {
             if (mode == DeathMode.Fade)
                 return;
-            if (Parent == null)
+            if (GameObject.Parent == null)
                 return;
             if (materials == null)
                 return;
@@ -182,22 +211,20 @@ namespace Game
             {
                 if (isAlly)
                 {
-                    Router.Broadcast<Vector3, Quaternion>(Ixtarex.Engine.Router.Route.Delegate(Ixtarex.Engine.Router.Route.Broadcast, Ixtarex.Engine.Router.Route.All), "CreatePrefab",
-                        Path.Get(objectOnDeathAlly), position, rotation);
+                    CreatePrefab(objectOnDeathAlly, position, rotation);
                 }
                 else
                 {
-                    Router.Broadcast<Vector3, Quaternion>(Ixtarex.Engine.Router.Route.Delegate(Ixtarex.Engine.Router.Route.Broadcast, Ixtarex.Engine.Router.Route.All), "CreatePrefab",
-                        Path.Get(objectOnDeathEnemy), position, rotation);
+                    CreatePrefab(objectOnDeathEnemy, position, rotation);
                 }
             }
             else
             {
                 // The prefab is purely visual, so devices that are not player devices skip
                 // creating it.
-                if ((mode == DeathMode.DissolveFraglight) && (Game.Instance.Device.IsPlayerDevice))
+                if ((mode == DeathMode.DissolveFraglight) && (!World.Headless))
                 {
-                    GameObject go = Sim.Instance.CreatePrefab(Path.Get("Assets/CharacterArt/Memory/FxPlayer_Death_Fraglight.pf"));
+                    GameObject go = CreatePrefab("Assets/CharacterArt/Memory/FxPlayer_Death_Fraglight.pf", position, rotation);
                     // CreatePrefab can yield null, in which case there is simply no effect.
                     if (go != null)
                     {
@@ -219,7 +246,7 @@ namespace Game
                 return;
             if (materials == null)
                 return;
-            if (Parent == null)
+            if (GameObject.Parent == null)
                 return;
 
             for (int i = 0; i < materials.Length; i++)
@@ -235,6 +262,29 @@ namespace Game
         }
 
         /// <summary>
+        /// Creates the object of the template under the level root at the place given; null when
+        /// the template is not among the data files.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private GameObject CreatePrefab(string template, Vector3 position, Quaternion rotation)
+        {
+            string file = GameApplication.FindDataFile(template);
+            if (file == null)
+            {
+                Log.Warning("Death template not found: " + template);
+                return null;
+            }
+
+            Ixtarex.Templates.TObject prefab;
+            using (var stream = System.IO.File.OpenRead(file))
+                prefab = World.ReadTemplate(stream, file);
+            GameObject go = World.Instantiate(prefab, World.Root);
+            go.WorldPosition = position;
+            go.WorldRotation = rotation;
+            return go;
+        }
+
+        /// <summary>
         /// Switches one material to the Dissolve technique and loads its parameters, starting at
         /// time 0.
         /// </summary>
@@ -242,7 +292,7 @@ namespace Game
         private void SetDissolve(MaterialComponent material, bool isAlly)
         {
             material.Technique = "Dissolve";
-            material.SetPropertyValue("Dissolve_Sampler", Path.Get(dissolveSampler));
+            material.SetPropertyValue("Dissolve_Sampler", dissolveSampler);
             material.SetPropertyValue("Dissolve_Strength", dissolveIntensity);
             material.SetPropertyValue("Dissolve_TimeValue", 0.0f);
             material.SetPropertyValue("Dissolve_Distance", dissolveDistance);
@@ -253,12 +303,12 @@ namespace Game
                 if (isAlly)
                 {
                     material.SetPropertyValue("Dissolve_ColorOverride", dissolveColor);
-                    material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.768627453f, 0.168627456f, 0.2509804f, 1f));
+                    material.SetPropertyValue("DmgFeedBackWrapperTint", new Color(0.768627453f, 0.168627456f, 0.2509804f, 1f));
                 }
                 else
                 {
                     material.SetPropertyValue("Dissolve_ColorOverride", -dissolveColor);
-                    material.GameObject.SetDynamic("DmgFeedBackWrapperTint", new Color(0.396078438f, 0.7215686f, 0.129411772f, 1f));
+                    material.SetPropertyValue("DmgFeedBackWrapperTint", new Color(0.396078438f, 0.7215686f, 0.129411772f, 1f));
                 }
             }
             else

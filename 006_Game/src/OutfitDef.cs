@@ -39,6 +39,16 @@ namespace Game
 
         internal void SetLevel(Element element, int level)
         {
+            int shift = (int)element * NumberOfBitsPerElement;
+            levels = (levels & ~(LOCKED << shift)) | ((System.Math.Min(level, MaxLevel) & LOCKED) << shift);
+        }
+
+        /// <summary>
+        /// The outfit's level for that element: its five bits of the packed levels (LOCKED when locked).
+        /// </summary>
+        public int GetLevel(Element element)
+        {
+            return (levels >> (NumberOfBitsPerElement * (int)element)) & LOCKED;
         }
     }
 }

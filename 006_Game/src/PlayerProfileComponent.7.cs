@@ -266,7 +266,7 @@ namespace Game
 			[MethodImplAttribute(MethodImplOptions.NoInlining)]
 			set
 			{
-				mobaSection = value;
+				mobaInfo = value;
 			}
         }
 
@@ -379,16 +379,16 @@ namespace Game
 			if (saveHelper.Exists(changeDatacenter ?? newDatacenter) == false || Session == null || (newDatacenter != null && saveHelper.OnlineStorageName != newDatacenter))
 			{
 				if (Session != null)
-					CommandManager.SendCancelServerChange(Session.Name, SystemInfo.deviceUniqueIdentifier.ToString(), SaveHelper.Type.Server);
+					CommandManager.SendCancelServerChange(Session.Name, GameApplication.Instance.DeviceId, SaveHelper.Type.Server);
 				this.changeDatacenter = null;
 			}
 			// Listeners are always invoked on the main thread, whichever thread triggered the
 			// reset.
-			MiscHelper.RunOnMainThread(() =>
+			World.Context.Post(_ =>
 			{
 				if (ProfileResetEvent != null)
 					ProfileResetEvent(this, newDatacenter);
-			});
+			}, null);
 		}
 
 		TimeSpan localDeltaTime;
@@ -599,7 +599,7 @@ namespace Game
 		[Verb("Force Refresh CrmConfig")]
         public void _ForceRefreshCrmConfig()
         {
-            CrmComponent.Instance.LoadCrmConfig();
+            _ = GameApplication.Instance.GameDefinition.GetComponent<CRMComponent>(true)?.RefreshAsync();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -618,11 +618,11 @@ namespace Game
 		private void SaveCurrencies(JObject jobject)
         {
             JArray currencyArray = new JArray();
-            foreach (var currency in currencies.Values)
+            foreach (var currency in currencies)
             {
                 JObject currencyJO = new JObject();
-                currencyJO["id"] = currency.id;
-                currencyJO["count"] = currency.count;
+                currencyJO["id"] = currency.Key;
+                currencyJO["count"] = currency.Value;
                 currencyArray.Add(currencyJO);
             }
             jobject["currencies"] = currencyArray;
@@ -648,7 +648,7 @@ namespace Game
         {
             base.PrepareStandard(profile);
 
-            JObject playerMatchers = profile.Blob as JObject;
+            JObject playerMatchers = profile.JsonProfile as JObject;
 
             PreparePlayerMatchers(playerMatchers);
 
@@ -690,7 +690,7 @@ namespace Game
 			//Save Server Section
 			lock (serverSection)
 			{
-				SaveServerSection(serverSection, "arena", ChatType.ServerType.ArenaRoom.ToString(), SystemInfo.deviceUniqueIdentifier.ToString(), cancelTokenSource.Token);
+				SaveServerSection(serverSection, "arena", ChatType.ServerType.ArenaRoom.ToString(), GameApplication.Instance.DeviceId, cancelTokenSource.Token);
 			}
 
 			//Save Champion Lending Section
@@ -1257,10 +1257,10 @@ namespace Game
 
 
             // The client date is sent only when the server's date differs from the local date.
-            if (Session.ServerDeltaTime.Date == Time.Now.Date)
+            if (GameApplication.Instance.ServerTime.Date == Time.Now.Date)
                 return;
 
-			CommandManager.SendClientDateTimeToServer(Session.Name, DateTime.Now.ToS());
+			CommandManager.SendClientDateTimeToServer(Session.Name, DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 		#endregion
 
@@ -1354,6 +1354,10 @@ namespace Game
 			CheckTriggerAutoLogin();
 
             Manager<TicketsManager>.Instance.LocalFedID = Session.FederatedID;
+
+			OnLoaded?.Invoke();
+			allDataLoaded = true;
+			OnDataLoaded?.Invoke();
         }
 
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -1366,7 +1370,7 @@ namespace Game
 		[MethodImplAttribute(MethodImplOptions.NoInlining)]
 		public void CheckTriggerAutoLogin()
 		{
-			OnlinePlatformComponent opc = OnlinePlatformComponent.Instance;
+			OnlinePlatformComponent opc = World.OnlinePlatform;
 			IOnlinePlatformCommunicator communicator = OnlinePlatformCommunicator.Instance;
 			bool hasSecondSession = communicator.HasAutoLoginSession();
 			AbstractRemoteSessionData remoteData = hasSecondSession == false ? null : communicator.GetData();
@@ -1377,7 +1381,7 @@ namespace Game
 			// is transferred instead of starting a second login.
 			if (Session != null && (remoteData == null || remoteData.IsExternalLink == false) && lastStorage != typeToSync && (localTempData.localLastSystem == CloudSaveHelper.Name || localTempData.localLastStorage == region))
 			{
-				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.OnlineStorageName == region)
+				if(localTempData.localLastSystem == CloudSaveHelper.Name || opc.Datacenter == region)
 				{
 					Log.Warning("Already External Session - Transfering ");
 					communicator.FirstStage("isFirstLogin");
@@ -1500,11 +1504,11 @@ namespace Game
             switch (itemId)
             {
             case ConstValues.BOOST_KEY_INFINITE_DAILY:
-                UpdateItemsWithLimitations(itemId, BuyLimitation.Daily, 1);
+                UpdateItemsWithLimitations(itemId, BuyLimitation.PerDay, 1);
                 break;
 
             case ConstValues.BOOST_KEY_INFINITE_WEEKLY:
-                UpdateItemsWithLimitations(itemId, BuyLimitation.Weekly, 1);
+                UpdateItemsWithLimitations(itemId, BuyLimitation.PerWeek, 1);
                 break;
             default:
                 Log.Info("Item with id " + itemId + " is not handled in " + Time.Today);
@@ -1517,8 +1521,8 @@ namespace Game
         {
             switch (limitation)
             {
-                case BuyLimitation.Daily:
-                case BuyLimitation.Weekly:
+                case BuyLimitation.PerDay:
+                case BuyLimitation.PerWeek:
                     if (!boughtItemsWithLimitations.ContainsKey(itemId))
                         boughtItemsWithLimitations[itemId] = new List<DateTime>();
 
@@ -1528,7 +1532,7 @@ namespace Game
                         boughtItemsWithLimitations[itemId].Add(Time.Today);
                     
                     break;
-                case BuyLimitation.CrmLimit:
+                case BuyLimitation.PerDays:
                     if (!boughtItemsWithLimitations.ContainsKey(itemId))
                         boughtItemsWithLimitations[itemId] = new List<DateTime>();
 
@@ -1695,11 +1699,19 @@ namespace Game
 		/// Saves the profile through its own storage: the player's game section on the storage
 		/// service of the online platform's datacenter.
 		/// </summary>
-		public class ProfileSaveHelper
+		public class SaveHelper
 		{
+			/// <summary>
+			/// Where a save goes: the server's storage.
+			/// </summary>
+			public enum Type
+			{
+				Server
+			}
+
 			readonly PlayerProfileComponent profile;
 
-			public ProfileSaveHelper(PlayerProfileComponent profile)
+			public SaveHelper(PlayerProfileComponent profile)
 			{
 				this.profile = profile;
 			}
@@ -1748,9 +1760,9 @@ namespace Game
 			}
 		}
 
-		ProfileSaveHelper saveHelper
+		SaveHelper saveHelper
 		{
-			get { return new ProfileSaveHelper(this); }
+			get { return new SaveHelper(this); }
 		}
 
 		/// <summary>

@@ -452,10 +452,8 @@ namespace Game
                     {
                         UserInterfaceRequestResponse ret = new BuyItemUserInterfaceRequestResponse
                         {
-                            IapRewardData = resp.reward,
-                            ShopId = shopId,
-                            Result = resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS ? "King_LIVEOPS" : null,
-                            ResultMessage = resp.result == GameCmdLocalBuyItemResult.Result.King_LIVEOPS ? resp.liveops_store_id : null
+                            Rewards = resp.reward,
+                            ShopId = shopId
                         };
                         
                         if (resp.result == GameCmdLocalBuyItemResult.Result.OK)
@@ -579,8 +577,17 @@ namespace Game
         {
             if (MainEngine.StartupRecTestMode == MainEngine.RecruitmentTestMode.DEFERRED)
             {
-                StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
+                GameManager.SceneManager.StartCoroutine(RecruitAchievementDeferred(achievment, extraData));
             }
+        }
+
+        /// <summary>
+        /// Invokes the recruitment achievement one step later, with its extra data as JSON.
+        /// </summary>
+        private IEnumerator RecruitAchievementDeferred(string achievement, Dictionary<string, string> extraData)
+        {
+            yield return null;
+            RecruitAchievement(achievement, extraData == null ? null : JObject.FromObject(extraData));
         }
 
         #region Gacha
@@ -802,6 +809,21 @@ namespace Game
         }
 
         /// <summary>
+        /// Hands a gacha command's reply to its caller: the gacha's answer, or a failure when the reply is
+        /// missing or of another kind.
+        /// </summary>
+        private void UpdateLastGacha(object response, string gachaId, Action<GachaUserInterfaceRequestResponse> callback)
+        {
+            if (callback == null)
+                return;
+
+            GachaUserInterfaceRequestResponse resp = response as GachaUserInterfaceRequestResponse;
+            if (resp == null)
+                resp = new GachaUserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = string.Format(" Null response {0}", gachaId) };
+            callback(resp);
+        }
+
+        /// <summary>
         /// Virtual gacha, shards of champions, case sensitive championID
         /// </summary>
         /// <param name="championId"></param>
@@ -830,7 +852,7 @@ namespace Game
         {
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
-            string strParameters = step + "," + MainEngine.GetName(FederationProfile);
+            string strParameters = step + "," + Alias;
 
             bool b = false;
 
@@ -854,7 +876,7 @@ namespace Game
                     if (changeStepResult == null)
                         callback(new ChangeStepResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Change step result null" });
                     else
-                        callback(new ChangeStepResult { ResultMessage = changeStepResult.message });
+                        callback(new ChangeStepResult { Step = changeStepResult.message });
                 }
                 }, strParameters, gamecmd.levelSymbolInvalidId);
             }
@@ -885,7 +907,7 @@ namespace Game
                 gamecmd.CallReliable(method, response =>
                 {
                     if (callback != null)
-                        callback(response);
+                        callback(response as GameCmdResponse);
                 }, strParameters, gamecmd.levelSymbolInvalidId);
                 
                 return;
@@ -896,7 +918,7 @@ namespace Game
                 gamecmd.CallReliableAndTransaction(method, strParameters, response =>
                 {
                     if (callback != null)
-                        callback(response);
+                        callback(response as GameCmdResponse);
                 });
             }
             catch (Exception e)
@@ -926,7 +948,7 @@ namespace Game
                 if (result == null || result.containerBase64 == null)
                 {
                     if (callback != null)
-                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Invalid load level handshake" }));
+                        callback((LoadLevelTransactionResult)(new LoadLevelTransactionResult { ServerError = true, ErrorMessage = "Invalid load level handshake" }));
                     return;
                 }
 
@@ -970,7 +992,7 @@ namespace Game
                     if (reader.ByteCountToEnd < 8)
                     {
                         if (callback != null)
-                            callback(new LoadLevelTransactionResult { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Handshake error! Unexpected packet size" });
+                            callback(new LoadLevelTransactionResult { ServerError = true, ErrorMessage = "Handshake error! Unexpected packet size" });
                         return;
                     }
                     DevConfiguration r = new DevConfiguration();
@@ -1045,7 +1067,7 @@ namespace Game
 
         public void ChangePlayername(string playername, bool applyName=false, Action<ChangePlayerNameResponse> callback = null)
         {
-            string oldName = GetName(FederationProfile);
+            string oldName = Alias;
 
             GameCmdComponent gamecmd = GameObject.GetComponent<GameCmdComponent>();
 
@@ -1066,7 +1088,7 @@ namespace Game
                 };
 
                 if (applyName && result.result == "OK")
-                    SetName(ref _profile, playername);
+                    Alias = playername;
 
                 if (callback != null)
                     callback(resp);
@@ -1124,7 +1146,7 @@ namespace Game
             gamecmd.CallReliable("gameCmdLocalCollectSocialChest", response =>
             {
                 // Collect reward event (show reward pop up):
-                ((GameCmdLocalCollectSocialChestResult)response).title = StringResourceBank.GetString(CultureInfo.CurrentUICulture, "UI_SOCIAL_CHEST_COLLECTED");
+                ((GameCmdLocalCollectSocialChestResult)response).title = World.Localization.Get("UI_SOCIAL_CHEST_COLLECTED");
 
                 if (callback != null)
                     callback((CollectSocialChestRequestResponse)response);
@@ -1271,7 +1293,7 @@ namespace Game
         [Debug("Online")]
         static void DebugTwitchRedeemCoupon()
         {
-            MainEngine crit = MainEngine.Instance;
+            GameObject crit = GameApplication.Instance.GameDefinition;
             if (crit == null)
                 return;
 
@@ -1298,7 +1320,7 @@ namespace Game
         [Debug("Online")]
         static void DebugClearRedeemedTwitchCouponPools()
         {
-            MainEngine crit = MainEngine.Instance;
+            GameObject crit = GameApplication.Instance.GameDefinition;
             if (crit == null)
                 return;
 
@@ -1306,7 +1328,7 @@ namespace Game
             if (profile == null)
                 return;
 
-            profile.GoodProcessedTwitchCoupon = null;
+            profile.RedeemedTwitchCouponPools.Clear();
         }
 
 
@@ -1525,6 +1547,12 @@ namespace Game
          * Method for unlocking missions in a Scenario.
          */
 
+        /// <summary>
+        /// The last scenario UnlockScenario found with its first mission still locked: its name and index.
+        /// </summary>
+        private string name_bad_scenario;
+        private int bad_scenario;
+
         private void UnlockScenario(LevelType levelType, int scenarioIdx, Difficulty diff = Difficulty.Normal)
         {
             AllScenarios all = (AllScenarios)_profile.Scenarios[levelType.ToString()];
@@ -1650,7 +1678,7 @@ namespace Game
             }
 
             DebugProgressionUnlocked = !_profile.DebugProgressionUnlocked;
-            Sync();
+            SynchronizeInternal();
             callback((UserInterfaceRequestResponse)new UserInterfaceRequestResponse { Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "[DEBUG OPTION] SUCCESS Progression debug state " + DebugProgressionUnlocked });
         }
 
@@ -1755,7 +1783,7 @@ namespace Game
                 if (response == null)
                 {
                     if (callback != null)
-                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = "Null callback" });
+                        callback((StartMissionResult)new StartMissionResult { strScenario = scenario, ServerError = true, ErrorMessage = "Null callback" });
 
                     return;
                 }
@@ -1779,7 +1807,7 @@ namespace Game
                 {
                     StartMissionResult errorResult = new StartMissionResult
                     {
-                        ResultError =
+                        ErrorMessage =
                             ((response == null) ? "Server is busy error" + " - " : "Process error") +
                             ": gameCmdLocalStartMission",
                         strScenario = scenario,
@@ -1849,7 +1877,7 @@ namespace Game
                                    oppFedId + "," + championsCount + "," + leaderTraitIdx + "," + isRevenge + "," + revengeId;
 
             string request = isFake ? "gameCmdLocalStartFakeArenaMission" : "gameCmdLocalStartArenaMission";
-            gamecmd.CallReliableAndTransaction(request, strParameters, true, true, true, ConstantsManager.GAME_VERSION, (response) =>
+            gamecmd.CallReliableAndTransaction(request, strParameters, true, true, true, GameApplication.Instance.Version, (response) =>
             {
                 var resp = response as LevelMissionStartResult;
 
@@ -1872,7 +1900,7 @@ namespace Game
                     StartMissionResult errorResult = new StartMissionResult
                     {
                         avoidAutoredirect = redirection == MissionRedirection.AVOID_AUTO_REDIRECT,
-                        Status = UserInterfaceRequestResponse.RequestStatus.Failure, ErrorMessage = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
+                        ServerError = true, ErrorMessage = ((response == null) ? "Server is busy error" + " - " : "Process error") + ": gameCmdLocalStartArenaMission"
                     };
                     if (resp != null)
                         errorResult.currentSpinsExhausted = resp.currentSpinsExhausted;

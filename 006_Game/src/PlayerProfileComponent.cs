@@ -159,6 +159,8 @@ namespace Game
 		private string minigeniusVersionString;
 		private int ProfileVersion;
 		private int ProfileMinigeniusVersion;
+		private string ArenaProfileVersionString = "0";
+		private int ArenaProfileVersion;
 
 		// Arena and MOBA scores (-1: no valid score), and the debug arena score multiplier
 		public int arenaScore;
@@ -888,8 +890,9 @@ namespace Game
 		private EventHandler OnRivalAvailableUpdateHandler;
 		private int riv;
 		private int mobile_enabled;
-		private MobaInfo mobaSection;
-		private SavedChatsInfo chatSection;
+		private MobaSection mobaSection;
+		private ChatSection chatSection;
+		private MobaInfo mobaInfo;
 		private LeaderboardProfile leaderboardSection;
 		private EventHandler CoreCommonNetworkDisconnectedEvent;
 		private EventHandler<string> MobileStateToRivalEvent;

@@ -233,6 +233,18 @@ namespace Game
 		}
 
 		/// <summary>
+		/// A new Stats holding, for each stat, this value less the other's.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Stats Delta(Stats rhs)
+		{
+			Stats delta = new Stats();
+			for (int i = 0; i < values.Length; i++)
+				delta.values[i] = values[i] - rhs.values[i];
+			return delta;
+		}
+
+		/// <summary>
 		/// A smaller set of eleven stats taken from a full Stats instance, through the constructor
 		/// or Set.
 		/// </summary>
@@ -330,6 +342,16 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StatValue()
 		{
+		}
+
+		/// <summary>
+		/// A flat value for the stat named (a Stats.Type name, case ignored), as bonus data lists it.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public StatValue(string stat, float value)
+		{
+			type = (Stats.Type)Enum.Parse(typeof(Stats.Type), stat, true);
+			flat = value;
 		}
 
 		/// <summary>
