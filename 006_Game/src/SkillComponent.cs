@@ -388,6 +388,24 @@ namespace Game
 		}
 
 		/// <summary>
+		/// How the skill's recovery animation ends or can be left (the animator starts it so).
+		/// </summary>
+		public RecoveryAnimationType RecoveryAnimationType { get; set; }
+
+		/// <summary>
+		/// Starting the skill ends a held tactical mode (the controls cancel the hold).
+		/// </summary>
+		public bool SkillHoldTactical { get; set; }
+
+		/// <summary>
+		/// The skill is its character's auto attack.
+		/// </summary>
+		public bool IsAutoAttack
+		{
+			get { return this is AutoAttackSkillComponent; }
+		}
+
+		/// <summary>
 		/// What the skill's damage, heal and shield are multiplied by, and its VFX durations and
 		/// walked distances: 1, or what its skill-ups made of it (SkillUpComponent).
 		/// </summary>
@@ -2770,7 +2788,7 @@ namespace Game
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
 		public void BroadcastOnTargetPicked(GameObject target)
 		{
-			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target });
+			OnTargetPicked?.Invoke(this, new TargetPickedEventArgs { Target = target, Skill = this });
 		}
 
 		[Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Any)]
@@ -2871,6 +2889,11 @@ namespace Game
 		public class TargetPickedEventArgs : SkillEventArgs
 		{
 			private GameObject target;
+
+			/// <summary>
+			/// The skill whose selector picked the target.
+			/// </summary>
+			public SkillComponent Skill { get; set; }
 
 			public GameObject Target
 			{
