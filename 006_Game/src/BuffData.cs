@@ -382,6 +382,42 @@ namespace Game
 
 		private bool allowInEditorTest;
 
+		/// <summary>
+		/// Does at once the share (0..1) of what this buff's over-time stats would still do on the
+		/// target over the longest remaining time of its instances there: HealthPerSecond heals,
+		/// DamagePerSecond damages (flat per second).
+		/// </summary>
+		internal void UpdateRemainingOvertimeEffectsOnTarget(GameObject target, float percentage)
+		{
+			BuffComponent buffs = target != null ? target.GetComponent<BuffComponent>(true) : null;
+			HealthComponent health = target != null ? target.GetComponent<HealthComponent>(true) : null;
+			List<BuffInstance> instances;
+			if (buffs == null || buffs.Buffs == null || health == null || affectedStats == null || !buffs.Buffs.TryGetValue(this, out instances))
+				return;
+
+			float remaining = 0f;
+			GameObject affecter = null;
+			foreach (BuffInstance instance in instances)
+			{
+				if (instance.RemainingTime.HasValue && instance.RemainingTime.Value > remaining)
+				{
+					remaining = instance.RemainingTime.Value;
+					affecter = instance.Affecter;
+				}
+			}
+
+			foreach (StatValue stat in affectedStats)
+			{
+				float amount = stat.Flat * remaining * percentage;
+				if (amount <= 0f)
+					continue;
+				if (stat.Type == Stats.Type.HealthPerSecond)
+					health.Heal(new Healing { HealingType = Healing.Type.Regen, Amount = amount, Healer = affecter });
+				else if (stat.Type == Stats.Type.DamagePerSecond)
+					health.ApplyDamage(new Damage(affecter, null, null, amount, Damage.Type.DOT, affecter != null ? affecter.WorldPosition : target.WorldPosition, Vector3.Zero, Vector3.Zero, ElementalRelation.Neutral));
+			}
+		}
+
 		public string GetId() { return id; }
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Sequences;
@@ -15,7 +16,7 @@ namespace Game
 	class SkillBuffOverTimeRemovalComponent : SkillEffectComponent, IFastAccess
 	{
 		Dictionary<string, string> BuffOverTimeID_Values => 
-			Game.Instance.Database.GetValuesForClass("BuffOverTimeID");
+			gameDatabase.Buffs.ToDictionary(buff => buff.Id, buff => buff.Id);
 		
 		[Choice("BuffOverTimeID_Values")]
 		public string BuffID { set { buffID = value; } }
@@ -42,32 +43,32 @@ namespace Game
 			// nothing.
 			if (BuffOverTimeID_Values.TryGetValue(buffID, out var buffDataPath))
 			{
-				buffData = Game.Instance.Database.Get<BuffData>(buffDataPath, numberOfBuffsToRemove);
+				buffData = gameDatabase.Buffs.Find(buff => buff.Id == buffDataPath);
 			}
 		}
 
 		[Scriptable]
 		public void ApplyRemainingEffectAndRemoveBuffOnObject(GameObject affectedObject)
 		{
-			if (buffData)
+			if (buffData != null)
 			{
 				// The share is applied while the buff is still on the target, and the buff is
 				// removed only after that.
 				buffData.UpdateRemainingOvertimeEffectsOnTarget(affectedObject, percentageOfRemainingEffectToApply);
-				buffData.RemoveExistingHighestPriorityBuffFromObject(affectedObject);
+				affectedObject.GetComponent<BuffComponent>(true)?.BroadcastRemoveBuffToInstance(buffData.Id, numberOfBuffsToRemove > 0 ? numberOfBuffsToRemove : 1);
 			}
 		}
 		
 		[Scriptable]
 		public void ApplyRemainingEffectAndRemoveBuffOnAffectedObjects(List<GameObject> affectedObjects)
 		{
-			if (buffData)
+			if (buffData != null)
 			{
 				for (var i = affectedObjects.Count - 1; i >= 0; --i)
 				{
 					GameObject affectedObject = affectedObjects[i];
 					buffData.UpdateRemainingOvertimeEffectsOnTarget(affectedObject, percentageOfRemainingEffectToApply);
-					buffData.RemoveExistingHighestPriorityBuffFromObject(affectedObject);
+					affectedObject.GetComponent<BuffComponent>(true)?.BroadcastRemoveBuffToInstance(buffData.Id, numberOfBuffsToRemove > 0 ? numberOfBuffsToRemove : 1);
 				}
 			}
 		}
