@@ -23,6 +23,39 @@ namespace Game
         List<GameObject> list;
         List<GameObject> markedForRemoval;
 
+        int maxTargetCount;
+        int projId;
+        int zoneId;
+
+        /// <summary>
+        /// How many entries GetSynchronize sends from its index.
+        /// </summary>
+        public int MaxTargetCount { set { maxTargetCount = value; } }
+
+        /// <summary>
+        /// The projectile (launcher and id) and the zone (manager and id) the selected targets come
+        /// from, handed on with each broadcast.
+        /// </summary>
+        [Scriptable]
+        public SkillProjectileLauncherComponent ProjectileLauncher { get; set; }
+
+        [Scriptable]
+        public int ProjectileId { set { projId = value; } }
+
+        [Scriptable]
+        public SkillZoneManagerComponent ZoneManager { get; set; }
+
+        [Scriptable]
+        public int ZoneId { set { zoneId = value; } }
+
+        /// <summary>
+        /// The max count, or what is left of the list from the index when that is fewer.
+        /// </summary>
+        int GetMaxTargetCount(int index)
+        {
+            return System.Math.Min(maxTargetCount, list.Count - index);
+        }
+
         [Scriptable]
         public void MarkForRemoval(GameObject go)
         {
@@ -65,8 +98,8 @@ namespace Game
             {
                 // Every entry sharing a randomly drawn identity Index is excluded before a second
                 // draw. With only one identity, context is sent.
-                int randomInt = list[new Random().Next(0, list.Count)].GetComponent<CharacterIdentityComponent>().Index;
-                var candidates = list.Where(x => x.GetComponent<CharacterIdentityComponent>().Index != randomInt);
+                var randomInt = list[new Random().Next(0, list.Count)].GetComponent<CharacterComponent>()?.HeroID;
+                var candidates = list.Where(x => x.GetComponent<CharacterComponent>()?.HeroID != randomInt);
                 
                 BroadcastTargetSelected(candidates.Any() ? candidates.ElementAt(new Random().Next(0, candidates.Count())) : context,
                                         context, projectileLauncher, projectileId, zoneManager, zoneId);
@@ -78,7 +111,7 @@ namespace Game
         [Remote(RemoteAttribute.Permission.Server, RemoteAttribute.Permission.Client, true)]
         public void BroadcastTargetSelected(GameObject go, GameObject context, SkillProjectileLauncherComponent projectileLauncher, int projectileId, SkillZoneManagerComponent zoneManager, int zoneId)
         {
-            SkillTargetSelectedEventArgs stsea = Engine.Create<SkillTargetSelectedEventArgs>();
+            SkillTargetSelectedEventArgs stsea = new SkillTargetSelectedEventArgs();
             stsea.Target = go;
             stsea.Context = context;
 
@@ -87,8 +120,6 @@ namespace Game
                 if (OnTargetSelected != null)
                     OnTargetSelected(this, stsea);
 
-                // Recycled once handlers return, so handlers must not keep the args.
-                Engine.Recycle(stsea);
             }
 
             // Cleared after every broadcast, even with a null target, so marks SafeForeach has not
@@ -109,7 +140,7 @@ namespace Game
                 List<GameObject> removed = new List<GameObject>();
                 foreach (var go in list)
                     if (markedForRemoval == null || !markedForRemoval.Contains(go))
-                        element(go);
+                        element.Trigger(go);
                     else
                         removed.Add(go);
 
@@ -121,7 +152,7 @@ namespace Game
                 if (markedForRemoval != null)
                 {
                     foreach (var go in markedForRemoval)
-                        go.Recycle();
+                        go.Destroy();
 
                     markedForRemoval.Clear();
                 }
