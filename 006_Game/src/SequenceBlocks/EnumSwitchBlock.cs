@@ -45,11 +45,9 @@ class EnumSwitchBlock : ActionBlock
                 // declared value.
                 foreach (var flagEnumValue in FlagUtils.EnumerateExactFlags(enumType))
                 {
-                    outConnections.Add((Enum)flagEnumValue, new Connection(
-                        $"Output {flagEnumValue}",
-                        "Output",
-                        ConnectionDirection.Output,
-                        ConnectionType.GameEvent));
+                    outConnections.Add((Enum)flagEnumValue, AddPort(new Connection(
+                        $"Output {flagEnumValue}"),
+                        ConnectionType.EventOutput));
                 }
             }
             else
@@ -58,11 +56,9 @@ class EnumSwitchBlock : ActionBlock
                 // keys, and Dictionary.Add throws ArgumentException on the second.
                 foreach (var enumValue in Enum.GetValues(enumType))
                 {
-                    outConnections.Add((Enum)enumValue, new Connection(
-                            $"Output {enumValue}",
-                            "Output",
-                            ConnectionDirection.Output,
-                            ConnectionType.GameEvent));
+                    outConnections.Add((Enum)enumValue, AddPort(new Connection(
+                            $"Output {enumValue}"),
+                            ConnectionType.EventOutput));
                 }
             }
             
@@ -87,23 +83,21 @@ class EnumSwitchBlock : ActionBlock
         {
             inConnection = new Connection(
                 "Play",
-                "Execution",
-                ConnectionDirection.Input,
-                ConnectionType.GameEvent,
-                this);
+                this,
+                ConnectionType.FlowInput);
 
-            AddInConnection(inConnection);
+            AddConnection(inConnection);
         }
 
         if (valueToCompareConnection is null)
         {
             valueToCompareConnection = new Connection(
                 $"Value to compare",
-                $"Variables",
-                ConnectionDirection.Input,
-                ConnectionType.Enum);
+                this,
+                ConnectionType.Input,
+                typeof(Enum));
 
-            AddInConnection(valueToCompareConnection);
+            AddConnection(valueToCompareConnection);
         }
     }
 
