@@ -117,6 +117,19 @@ namespace Game.SequenceBlocks
         }
 
         /// <summary>
+        /// Fires the delay output: in the context the wait began in when there is one (as the
+        /// other skill waits do), else through the block's EventTriggered.
+        /// </summary>
+        void Trigger(IScriptContext context)
+        {
+            EventTriggeredEventArgs args = new EventTriggeredEventArgs(delayOutConnection, null, new Dictionary<Connection, object>());
+            if (context != null)
+                context.scriptContext_EventTriggered(this, args);
+            else
+                eventTriggered?.Invoke(this, args);
+        }
+
+        /// <summary>
         /// Rebuilds every port from NumberOfInputs, removing the old ones first. For example, 2
         /// gives the ports Input_0 and Input_1, each with an input and an output side.
         /// </summary>

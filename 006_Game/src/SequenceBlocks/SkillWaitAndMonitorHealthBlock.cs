@@ -100,6 +100,19 @@ namespace Game.SequenceBlocks
             Trigger(callsInProgress.LastOrDefault(tuple => tuple.Item1 == monitoredHealth.GameObject).Item3);
         }
 
+        /// <summary>
+        /// Fires the delay output: in the context the wait began in when there is one (as the
+        /// other skill waits do), else through the block's EventTriggered.
+        /// </summary>
+        void Trigger(IScriptContext context)
+        {
+            EventTriggeredEventArgs args = new EventTriggeredEventArgs(delayOutConnection, null, new Dictionary<Connection, object>());
+            if (context != null)
+                context.scriptContext_EventTriggered(this, args);
+            else
+                eventTriggered?.Invoke(this, args);
+        }
+
         public Connection InConnection
         {
             get
