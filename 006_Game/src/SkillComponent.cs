@@ -327,6 +327,9 @@ namespace Game
 						   && !(character.Stats.CalculatedStats[(int)CalculatedStatLevel.Combat].Silence > 0f)
 						   && !IsSkillLocked));
 			}
+			// The manager marks a skill still in progress as used (false) so it is not usable
+			// again until it ends.
+			set { IsSkillInUse = !value; }
 		}
 
 		[Scriptable()]

@@ -558,7 +558,7 @@ namespace Game
             // Listen to CharacterState changes to cancel ongoing skills in case some states are set to non editable
             if (propertyName == "CharacterState")
             {
-                CharacterStates currentState = charComp.CharacterState;
+                Character.CharacterState currentState = charComp.StateMachine.GetState();
                 string skillStateDirListString;
 
                 // If character can't cast ability, cancel targeting
@@ -570,7 +570,7 @@ namespace Game
                     // a state with that rules index.
                     if (AnimationManager.GetRulesIndexFromName("AnimationRules", "Safe", out int safeIndex))
                     {
-                        if (currentState == CharacterStates.Dead || AnimationManager.HasRulesIndex("AnimationRules", currentState, (uint)safeIndex, out int intendedRulesIndex, false))
+                        if (charComp.IsDead || AnimationManager.HasRulesIndex("AnimationRules", currentState, (uint)safeIndex, out int intendedRulesIndex, false))
                         {
                             // Cancel current skill if forbidden (force full cancel on hit)
                             SkillComponent.ExitLimitationType exitLimitation =
@@ -596,6 +596,16 @@ namespace Game
             }
         }
 
+
+        /// <summary>
+        /// A character may cast in a state that allows skills (no state counts as allowing); the
+        /// out string names the state.
+        /// </summary>
+        bool CanCastAbility(Character.CharacterState state, out string skillStateDirListString)
+        {
+            skillStateDirListString = state != null ? state.Name : string.Empty;
+            return state == null || state.StateData.CanUseSkill;
+        }
 
         /// <summary>
         /// This cancels targeting, exits every active skill and skips empty slots.
@@ -851,7 +861,7 @@ namespace Game
         {
             // Only the HybridController state disables anything. It disables every non-Dodge
             // skill, and nothing here enables them again.
-            if (charComp.CharacterState == CharacterStates.HybridController) // Ugly hack end-system
+            if (charComp.StateMachine.GetState()?.Name == "HybridController") // Ugly hack end-system
             {
                 foreach (var skillSetSlots in skillSets[TargetingTemplate])
                 {
