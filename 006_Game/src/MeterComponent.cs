@@ -17,6 +17,16 @@ namespace Game
 		/// Was the meter full or did it fill past its maximum?
 		/// </summary>
 		public bool IsAtMaximumFill { get; internal set; }
+
+		/// <summary>
+		/// How many fills the meter holds now
+		/// </summary>
+		public int TotalFills { get; internal set; }
+
+		/// <summary>
+		/// The skill part that relays the meter's event (SkillMeterComponent)
+		/// </summary>
+		public SkillEffectComponent SkillComponent { get; set; }
 	}
 
 	/// <summary>
@@ -33,6 +43,21 @@ namespace Game
 		/// The character whose meter was consumed
 		/// </summary>
 		public CharacterComponent Character { get; internal set; }
+
+		/// <summary>
+		/// How many fills the meter held when it was consumed; null when not known
+		/// </summary>
+		public int? ConsumedFill { get; set; }
+
+		/// <summary>
+		/// The skill part that relays the meter's event (SkillMeterComponent)
+		/// </summary>
+		public SkillEffectComponent SkillComponent { get; set; }
+
+		/// <summary>
+		/// A listener sets this to keep the HUD's fill display until its own update clears it
+		/// </summary>
+		public bool DelayHudClear { get; set; }
 	}
 
 	/// <summary>
@@ -411,6 +436,7 @@ namespace Game
 				{
 					Character = character,
 					Success = success,
+					ConsumedFill = CurrentNumberOfFills,
 				};
 
 				// The event fires before Clear, so handlers still see the value and fills from

@@ -149,15 +149,15 @@ namespace Game
         // this component will handle fill & level up of skill meter
         public override void OnStart()
         {
-            AssertEffectTarget();
+            Log.Assert(Character != null);
 
             // The meter must live on the effect target's GameObject; without one, OnStart throws
             // below.
-            MeterComponent = EffectTarget.GameObject.GetComponent<MeterComponent>();
+            MeterComponent = Character.GameObject.GetComponent<MeterComponent>();
 
             if(skillMeter == null)
             {
-                throw new Exception("[" + EffectTarget.GameObject.Name + ", " + Parent.GameObject.Name + "] has scripted a skill meter component but no meter. Perhaps forget to script a Meter component?");
+                throw new Exception("[" + Character.GameObject.Name + ", " + Skill?.GameObject.Name + "] has scripted a skill meter component but no meter. Perhaps forget to script a Meter component?");
             }
 
             //Initializing event handlers to our meter.
@@ -205,37 +205,37 @@ namespace Game
             // Order matters: the incoming value is checked for NaN and sign, then the current
             // meter value for NaN and the 1e9 ceiling, all before any listener sees it. Each
             // rejected case logs and adds nothing.
-            if (!FairPlayUtils.CheckNumber(valueToAdd, this, "FAIRPLAY", "Character:"+EffectTarget.GameObject.Name+" Method:SkilleMeterComponent.AddValue" + " Meter:" + meterName + " value to add isNan"))
+            if (!FairPlayUtils.CheckNumber(valueToAdd, this, "FAIRPLAY", "Character:"+Character.GameObject.Name+" Method:SkilleMeterComponent.AddValue" + " Meter:" + meterName + " value to add isNan"))
                 return;
 
             if (valueToAdd < 0)
             {
-                Ixtarex.Log.FairPlay(this, GetType().Name + " : AddValue Avoiding exploit by adding a negative value: " + valueToAdd);
+                Ixtarex.Log.Warning(GetType().Name + " : AddValue Avoiding exploit by adding a negative value: " + valueToAdd, "FairPlay");
                 return;
             }
-            if (!FairPlayUtils.CheckNumber(skillMeter.CurrentValue, this, "FAIRPLAY", "Character:" + EffectTarget.GameObject.Name + " Method:SkilleMeterComponent.AddValue" + " Meter:" + meterName + " skillMeter.CurrentValue isNan"))
+            if (!FairPlayUtils.CheckNumber(skillMeter.CurrentValue, this, "FAIRPLAY", "Character:" + Character.GameObject.Name + " Method:SkilleMeterComponent.AddValue" + " Meter:" + meterName + " skillMeter.CurrentValue isNan"))
                 return;
             if (skillMeter.CurrentValue>1000000000f)
             {
-                Ixtarex.Log.FairPlay(this, GetType().Name + " : AddValue Avoiding exploit by exceeding a too high meter value: " + skillMeter.CurrentValue);
+                Ixtarex.Log.Warning(GetType().Name + " : AddValue Avoiding exploit by exceeding a too high meter value: " + skillMeter.CurrentValue, "FairPlay");
                 return;
             }
 
-            // Listeners may change ModifiedValue or clear CanAddValue through these args; both are
+            // Listeners may change ValueToAdd or set Cancel through these args; both are
             // read back after the event returns.
-            MeterAboutToAddValueEventArgs args = new MeterAboutToAddValueEventArgs(valueToAdd);
+            MeterAboutToAddValueEventArgs args = new MeterAboutToAddValueEventArgs { ValueToAdd = valueToAdd, Character = Character };
             LogMeterStatus("Before Adding Value");
-            OnMeterAboutToAddValueEvent(new RoutedEventNode(this), args);
+            OnMeterAboutToAddValueEvent(this, args);
 
             // only add value if the meter is enabled
             // in case a perk has made this meter not enabled, we'll have to test if a next perk has made it enabled or not
-            bool skillMeterEnabled = args.CanAddValue;
+            bool skillMeterEnabled = !args.Cancel;
 
             if (skillMeterEnabled)
             {
-                // Clamped so a listener lowering the value cannot drain the meter: a ModifiedValue
+                // Clamped so a listener lowering the value cannot drain the meter: a ValueToAdd
                 // of -5 adds 0.
-                skillMeter.CurrentValue += Math.Max(args.ModifiedValue, 0);
+                skillMeter.AddValue(Math.Max(args.ValueToAdd, 0));
             }
         }
 
