@@ -24,7 +24,7 @@ namespace Game
         private class MonitoredCharacter
         {
             // The contexts interested in receiving the events.
-            public HashSet<GameObject> Contexts;
+            public System.Collections.Generic.HashSet<GameObject> Contexts;
             
             // Which enemy inflicted damage and how much.
             public Dictionary<GameObject, float> TrackedDamageInflictors;
@@ -148,7 +148,7 @@ namespace Game
 
             // The dictionary key is the CharacterComponent, so passing the character object or an
             // object holding it as a child resolves to the same entry.
-            CharacterComponent character = characterObject.GetComponentInSelfOrChild<CharacterComponent>();
+            CharacterComponent character = characterObject.GetComponent<CharacterComponent>(true);
             if (character == null) return;
 
             MonitoredCharacter monitoredCharacter;
@@ -158,7 +158,7 @@ namespace Game
             if (!monitoredCharactersWithContexts.TryGetValue(character, out monitoredCharacter))
             {
                 monitoredCharacter = new MonitoredCharacter();
-                monitoredCharacter.Contexts = new HashSet<GameObject>();
+                monitoredCharacter.Contexts = new System.Collections.Generic.HashSet<GameObject>();
                 monitoredCharacter.TrackedDamageInflictors = new Dictionary<GameObject, float>();
                 monitoredCharactersWithContexts[character] = monitoredCharacter;
 
@@ -226,7 +226,7 @@ namespace Game
         {
             if (characterObject == null) return;
 
-            CharacterComponent character = characterObject.GetComponentInSelfOrChild<CharacterComponent>();
+            CharacterComponent character = characterObject.GetComponent<CharacterComponent>(true);
             // This uses the same resolution as StartMonitoring, so stopping with the same object
             // finds the entry it created.
             if (character == null) return;
@@ -285,7 +285,7 @@ namespace Game
         {
             if (characterObject == null) return;
 
-            CharacterComponent character = characterObject.GetComponentInSelfOrChild<CharacterComponent>();
+            CharacterComponent character = characterObject.GetComponent<CharacterComponent>(true);
             if (character == null)
             {
                 // Only a missing CharacterComponent logs a warning. A character that has one but
@@ -317,7 +317,7 @@ namespace Game
 
             // Iterate over a copy, so a handler that starts or stops monitoring while events are
             // being sent cannot change the set under the loop and break its enumeration.
-            HashSet<GameObject> contexts = new HashSet<GameObject>(monitoredCharacter.Contexts);
+            System.Collections.Generic.HashSet<GameObject> contexts = new System.Collections.Generic.HashSet<GameObject>(monitoredCharacter.Contexts);
             foreach (var context in contexts)
             {
                 eventAction(context);
