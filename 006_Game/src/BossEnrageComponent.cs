@@ -46,7 +46,7 @@ namespace Game
 			this.character = GameObject.GetComponent<CharacterComponent>();
 			this.gameDatabase = GameApplication.Instance.GameDefinition.GetComponent<GameDatabase>(true);
 			// A missing table leaves data empty, and the component then does nothing.
-			XElement table = this.gameDatabase.GetTable(this.enrageTableName);
+			Database.Table table = this.Database != null ? this.Database.FindTable(this.enrageTableName) : null;
 			if (table != null)
 			{
 				// Rows are keyed 0, 1, 2… under "data count". Loading stops at the first missing
@@ -54,16 +54,16 @@ namespace Game
 				int num = 0;
 				while (true)
 				{
-					XElement row = this.gameDatabase.GetRow(table, "data count", num.ToString());
-					if (row == null)
+					int row = table.FindIndex("data count", num.ToString());
+					if (row < 0)
 					{
 						break;
 					}
 					this.data.Add(new EnrageData
 					{
-						TimeInSeconds = this.gameDatabase.GetRowData<float>(row, "time_seconds"),
-						BuffID = this.gameDatabase.GetRowData(row, "buff_id"),
-						NumberOfStacks = this.gameDatabase.GetRowData<int>(row, "number_of_stacks")
+						TimeInSeconds = GetRowData<float>(table, row, "time_seconds"),
+						BuffID = GetRowData<string>(table, row, "buff_id"),
+						NumberOfStacks = GetRowData<int>(table, row, "number_of_stacks")
 					});
 					num++;
 				}
@@ -86,10 +86,20 @@ namespace Game
 				// Example: with times 30 and 60, at 45 s only the first applies.
 				while (this.currentIndex < this.data.Count && this.character.CheckTimeElapsedSnapshotTime(this.data[this.currentIndex].TimeInSeconds))
 				{
-					this.character.Buff.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
+					this.character.Buff.BroadcastAddBuffToInstance(this.data[this.currentIndex].BuffID, null, null);
 					this.currentIndex = this.currentIndex + 1;
 				}
 			}
+		}
+
+		/// <summary>
+		/// The cell of the named column in a row of the enrage table; the default when the table
+		/// has no such column.
+		/// </summary>
+		private static T GetRowData<T>(Database.Table table, int row, string field)
+		{
+			int column = Array.IndexOf(table.Fields, field);
+			return column < 0 ? default(T) : table[row, column].ToValue<T>();
 		}
 
 		protected override void OnDestroy()
@@ -112,7 +122,7 @@ namespace Game
 			}
 			if (this.character.CheckTimeElapsedSnapshotTime(this.data[this.currentIndex].TimeInSeconds))
 			{
-				this.character.Buff.AddToList(this.data[this.currentIndex].BuffID, null, null, null, 0, true);
+				this.character.Buff.BroadcastAddBuffToInstance(this.data[this.currentIndex].BuffID, null, null);
 				this.currentIndex = this.currentIndex + 1;
 			}
 		}

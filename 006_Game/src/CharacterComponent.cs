@@ -2067,6 +2067,18 @@ namespace Game
             get { return IsChampion ? CharacterDesignation.Champion : CharacterDesignation.None; }
         }
         /// <summary>
+        /// At least that many seconds have passed since the character's time snapshot, taken at
+        /// its first check (a boss: when it first has a target).
+        /// </summary>
+        public bool CheckTimeElapsedSnapshotTime(float seconds)
+        {
+            if (timeSnapshot == null)
+                timeSnapshot = World.TotalTime;
+            return World.TotalTime - timeSnapshot.Value >= seconds;
+        }
+        float? timeSnapshot;
+
+        /// <summary>
         /// Tower for a MOBA building (a tower's character), else None.
         /// </summary>
         public TowerTypeDesignation TowerDesignation

@@ -226,7 +226,7 @@ namespace Game
             // same entry. Single-value sections (GlobalConstants, GoldData, XPData,
             // ChampionXPAndGoldGains) take the last matching row and stay at zero when no row has
             // them.
-            foreach (var entry in database.Entries)
+            foreach (var entry in database.Entries())
             {
                 if (entry.GetValue<List<string>>("sections").Contains("GlobalConstants"))
                 {
