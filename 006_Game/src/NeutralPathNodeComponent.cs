@@ -115,7 +115,7 @@ namespace Game
         /// </summary>
         public void NodeLeft(GameObject gameObject)
         {
-            gameObject.StopUpdatePath();
+            gameObject.GetComponent<CharacterComponent>()?.StopFollowPath(gameObject.WorldPosition);
             Ixtarex.Log.Error("Stop updating " + gameObject.Name + " with node preset");
             objectsLeaving.Remove(gameObject);
 
