@@ -40,6 +40,11 @@ namespace Game
 
         public AuthorityBehaviour Authority { get; set; }
 
+        /// <summary>
+        /// The part of the map the owner moves in (template-set; the whole map by default).
+        /// </summary>
+        public MapZone MovementZone { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {

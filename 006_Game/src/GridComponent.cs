@@ -895,6 +895,69 @@ namespace Game
         }
 
         /// <summary>
+        /// The speeds the AI walks at in the map's extents (template-set).
+        /// </summary>
+        public float ExtentDefaultSpeed { get; set; }
+        public float ExtentDefaultSpeedPlayers { get; set; }
+        public float ExtentMaxSpeed { get; set; }
+
+        /// <summary>
+        /// The map's extents: its ground bounds, each side's towers (the middle of the player
+        /// side's towers and of the other towers split the map in two) and the towers to steer
+        /// around in each (the other side's; all of them on the whole map).
+        /// </summary>
+        public NavMesh.ExtentInfo ExtentInfo
+        {
+            get
+            {
+                var extentInfo = new NavMesh.ExtentInfo
+                {
+                    MinBound = new Vector3(minX, 0f, minY),
+                    MaxBound = new Vector3(maxX, 0f, maxY),
+                    DefaultSpeed = ExtentDefaultSpeed,
+                    DefaultSpeedPlayers = ExtentDefaultSpeedPlayers,
+                    MaxSpeed = ExtentMaxSpeed,
+                };
+                var playerTowers = new List<TowerComponent>();
+                var otherTowers = new List<TowerComponent>();
+                foreach (var factionTowers in towers)
+                {
+                    foreach (var tower in factionTowers.Value)
+                    {
+                        if (tower == null || tower.IsDead)
+                            continue;
+                        var avoidTower = new AvoidTower { spawnPos = tower.Position, colliderRadius = TowerColliderRadius(tower) };
+                        extentInfo.FullMapExtent.avoidTowers.Add(avoidTower);
+                        if (factionTowers.Key.Type == FactionType.Ally)
+                        {
+                            playerTowers.Add(tower);
+                            extentInfo.EnemyMapExtent.avoidTowers.Add(avoidTower);
+                        }
+                        else
+                        {
+                            otherTowers.Add(tower);
+                            extentInfo.PlayerMapExtent.avoidTowers.Add(avoidTower);
+                        }
+                    }
+                }
+                if (playerTowers.Count > 0)
+                    extentInfo.PlayerSideCenter = playerTowers.Aggregate(new Vector3(), (sum, tower) => sum + tower.Position) * (1f / playerTowers.Count);
+                if (otherTowers.Count > 0)
+                    extentInfo.EnemySideCenter = otherTowers.Aggregate(new Vector3(), (sum, tower) => sum + tower.Position) * (1f / otherTowers.Count);
+                return extentInfo;
+            }
+        }
+
+        /// <summary>
+        /// The radius of a tower's capsule collider (on its object or below), 0 without one.
+        /// </summary>
+        static float TowerColliderRadius(TowerComponent tower)
+        {
+            var collider = tower.GameObject.GetComponent<CapsuleColliderComponent>(true);
+            return collider != null ? collider.Radius : 0f;
+        }
+
+        /// <summary>
         /// The nearest place on the grid's walkable ground: the position brought inside the map's
         /// bounds; the position itself before the grid is built.
         /// </summary>

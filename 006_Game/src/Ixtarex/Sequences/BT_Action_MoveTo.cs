@@ -59,8 +59,8 @@ namespace Ixtarex.Sequences
         /// </summary>
         private void stopCharacter()
         {
-            charInput.Forward = 0.0f;
-            charInput.Turn = 0.0f;
+            charInput.Forward.SetValue(0.0f);
+            charInput.Right.SetValue(0.0f);
         }
 
         public BT_Action_MoveTo()
@@ -135,8 +135,7 @@ namespace Ixtarex.Sequences
         }
 
         /// <summary>
-        /// A CharacterInputComponent is created when none exists, and it takes the character's
-        /// collabIdx. In that case a CharacterComponent must be present.
+        /// A CharacterInputComponent is created when none exists.
         /// </summary>
         private void InitComponents(GameObject gameObject)
         {
@@ -147,7 +146,6 @@ namespace Ixtarex.Sequences
             if (charInput == null)
             {
                 charInput = gameObject.AddComponent<Game.CharacterInputComponent>();
-                charInput.collabIdx = character.collabIdx;
             }
 
             grid = gameObject.GetComponent<Game.GridComponent>();
@@ -253,17 +251,17 @@ namespace Ixtarex.Sequences
                 // Facing is only left or right. A purely vertical heading (X = 0) faces right.
                 if (vectorTarget.X < 0)
                 {
-                    character.desiredDirection = new Vector3(-1, 0, 0);
+                    character.GameObject.WorldRotation = Quaternion.LookAt(new Vector3(-1, 0, 0));
                 }
                 else
                 {
-                    character.desiredDirection = new Vector3(1, 0, 0);
+                    character.GameObject.WorldRotation = Quaternion.LookAt(new Vector3(1, 0, 0));
                 }
 
                 // Forward is always full. Turn carries the snapped X, so vertical moves give a
                 // Turn of 0.
-                charInput.Forward = 1.0f;
-                charInput.Turn = vectorTarget.X;
+                charInput.Forward.SetValue(1.0f);
+                charInput.Right.SetValue(vectorTarget.X);
 
                 // When FinalDestination is missing, this branch is taken whatever the flags are.
                 if (((forceDefaultSpeed == false) && (avoidTowers == false)) || (finalDestination.HasValue == false))
@@ -443,7 +441,7 @@ namespace Ixtarex.Sequences
                                             float maxSpeed = NavMesh.GetExtentMaxSpeed(extentInfo);
                                             float defaultSpeed = 0.0f;
 
-                                            if (character.team == Game.CharacterTeam.Player)
+                                            if (character.Faction != null && character.Faction.Type == FactionType.Ally)
                                             {
                                                 defaultSpeed = NavMesh.GetExtentDefaultSpeedPlayers(extentInfo);
                                             }
