@@ -47,6 +47,11 @@ namespace Game
         /// rewrites them as characters come and go.
         /// </summary>
         public List<string> NearbyCharacters { get; } = new List<string> { "null", "null" };
+
+        /// <summary>
+        /// The buff that keeps a tower invulnerable during the fight.
+        /// </summary>
+        const string InvulnerableBuffId = "Invulnerable";
         #endregion
         #region Importants parameters
 
@@ -73,7 +78,7 @@ namespace Game
 
         public override void OnPostStart()
         {
-            lanes = World.FindGameObjects("Lane").FindComponents<LaneComponent>(x => Vector2.Distance(GameObject.WorldPosition.xz, x.GameObject.WorldPosition.xz) < 10f);
+            lanes = World.Root.GetComponentsInChildren<LaneComponent>().Where(x => Vector2.Distance(GameObject.WorldPosition.Sizzle.XZ, x.GameObject.WorldPosition.Sizzle.XZ) < 10f).ToArray();
 
             fightManager = GameObject.FindComponent<FightManagerComponent>(true);
 
@@ -101,13 +106,10 @@ namespace Game
             if(character == null)
                 return;
 
-            // The removal is sent only while the Invulnerable tag is active on the tower
+            // The removal is sent only while the Invulnerable buff is active on the tower
             // character.
-            if (character.HasActiveModifierWithTag(Strings.Invulnerable))
-                character.SendMessage(CharacterComponent.MessageType.RemoveModifierByTag, Strings.Invulnerable,
-                    true,
-                    new[] { character },
-                    null, 1f, 1f, true);
+            if (character.Buff != null && character.Buff.Buffs.Keys.Any(buff => buff.Id == InvulnerableBuffId))
+                character.Buff.BroadcastRemoveBuffToInstance(InvulnerableBuffId);
         }
 
         private void ResetTargets()
@@ -146,7 +148,7 @@ namespace Game
             if (character.Faction == Faction)
                 return false;
 
-            if (!TowerCharacter.IsValidCharacterTarget(character))
+            if (!character.CanBeSelectedBy(TowerCharacter, true))
                 return false;
 
             if (character.InSafeZone)
@@ -178,7 +180,7 @@ namespace Game
                 charactersToRemove = new List<CharacterComponent>();
             foreach (CharacterComponent character in list)
             {
-                if(IsValidTarget(character) == false || TowerCharacter.IsCharacterInRange(character, ref safeRange) == false)
+                if(IsValidTarget(character) == false || DistanceToSq(character.Position) > Range * Range)
                 {
                     charactersToRemove.Add(character);
                     if (towerCharacter == character)
@@ -208,7 +210,7 @@ namespace Game
             {
                 return;
             }
-            if (auxList.Contains(character) == false && TowerCharacter.IsCharacterInRange(character, ref safeRange) == true)
+            if (auxList.Contains(character) == false && DistanceToSq(character.Position) <= Range * Range)
             {
                 auxList.Add(character);
             }
