@@ -1,6 +1,7 @@
 using Game;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
+using System.Linq;
 
 namespace Ixtarex.Sequences
 {
@@ -44,6 +45,28 @@ namespace Ixtarex.Sequences
         /// character and BB are used without checks here. All three flags start false, so a fresh
         /// tree begins outside any retreat.
         /// </summary>
+        /// <summary>
+        /// The save point a retreating character heads to: the tower character of the nearest
+        /// live tower of its own faction; null when it has none.
+        /// </summary>
+        static Game.CharacterComponent GetCloserSavePoint(Game.CharacterComponent character)
+        {
+            return character.World.Root.GetComponentsInChildren<Game.TowerComponent>()
+                .Where(tower => tower.Faction == character.Faction && !tower.IsDead)
+                .OrderBy(tower => tower.DistanceToSq(character.Position))
+                .Select(tower => tower.TowerCharacter)
+                .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// The base a retreat ends at: the character's spawn point on its blackboard; where it
+        /// stands when it has none.
+        /// </summary>
+        Vector3 BasePosition()
+        {
+            return BB.SpawnPoint != null ? BB.SpawnPoint.WorldPosition : character.Position;
+        }
+
         public override void Init(IScriptContext context)
         {
             character = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.CharacterComponent).Name) as Game.CharacterComponent);
@@ -52,7 +75,7 @@ namespace Ixtarex.Sequences
             health = (context.GetScriptOwner().GetGameObjectComponent(typeof(Game.HealthComponent).Name) as Game.HealthComponent);
             if (health == null)
             {
-                Ixtarex.Log.Error("BT_Action_Retreat: Requires HealthComponent to exist! " + character.collabIdx + " " + character.GameObject);
+                Ixtarex.Log.Error("BT_Action_Retreat: Requires HealthComponent to exist! " + character.GameObject);
             }
 
             BB.Set(Game.BlackBoardComponent.Keys.IsRetreating, false);
@@ -102,7 +125,7 @@ namespace Ixtarex.Sequences
                 {
                     // The save point is looked up on every run, so the nearest one can change
                     // during a retreat.
-                    Game.CharacterComponent savePoint = character.GetCloserSavePoint();
+                    Game.CharacterComponent savePoint = GetCloserSavePoint(character);
                     if (savePoint == null)
                     {
                         Ixtarex.Log.Error("BT_Action_Retreat No Save point - no retreat and no heal!");
@@ -144,7 +167,7 @@ namespace Ixtarex.Sequences
                             {
                                 // Base is reached within √5, about 2.24 units, of the zone's ray
                                 // hit position.
-                                if (Vector3.DistanceSq(character.Position, navQ.GetPlayerRayMeshHitPos()) < 5.0f)
+                                if (Vector3.DistanceSq(character.Position, BasePosition()) < 5.0f)
                                 {
                                     currentlyRetreating = false;
                                     BB.Set(Game.BlackBoardComponent.Keys.IsHealing, true);
@@ -163,7 +186,7 @@ namespace Ixtarex.Sequences
                             else
                             {
 
-                                if (Vector3.DistanceSq(character.Position, navQ.GetEnemyRayMeshHitPos()) < 5.0f)
+                                if (Vector3.DistanceSq(character.Position, BasePosition()) < 5.0f)
                                 {
                                     currentlyRetreating = false;
                                     BB.Set(Game.BlackBoardComponent.Keys.IsHealing, true);
@@ -206,7 +229,7 @@ namespace Ixtarex.Sequences
             {
                 // The unmodified life ratio must be below 0.5. For example, 0.49 retreats and 0.5
                 // does not.
-                bool MustRetreat = (health.UnmodifiedLifeRatio < 0.5f);
+                bool MustRetreat = (health.HealthRatio < 0.5f);
 
                 // Only RetreatFromTower can start a retreat. The other two options only decide
                 // where it ends.
@@ -214,7 +237,7 @@ namespace Ixtarex.Sequences
                 {
                     if (MustRetreat)
                     {
-                        Game.CharacterComponent savePoint = character.GetCloserSavePoint();
+                        Game.CharacterComponent savePoint = GetCloserSavePoint(character);
                         if (savePoint != null)
                         {
                             // A retreat does not start within √2 collider radii of the save point.
