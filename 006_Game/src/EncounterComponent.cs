@@ -159,7 +159,7 @@ namespace Game
         [Scriptable]
         public void WakeUp()
         {
-
+            WakeUpEvent?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -185,24 +185,48 @@ namespace Game
 
         public override void OnPostStart()
         {
-        
+            // The encounter's waves are the wave components under it, in scene order.
+            foreach (WaveComponent wave in GameObject.GetComponentsInChildren<WaveComponent>())
+                AddWave(wave);
         }
 
         protected override void OnDestroy()
         {
-
+            foreach (WaveComponent wave in Wave)
+            {
+                wave.CompletionConditionMetEvent -= OnWaveConditionCompletion;
+                wave.PawnSpawnedEvent -= OnSpawn;
+                wave.PawnDamagedEvent -= OnPawnDamaged;
+                wave.PawnDeathEvent -= OnPawnDeath;
+            }
+            Wave.Clear();
         }
+
+        /// <summary>
+        /// The object that started the encounter; each wave is started with it.
+        /// </summary>
+        GameObject initiator;
 
         [Scriptable]
         public void StartEncounter(GameObject go, bool useDefaultString = true, string stringToDisplay = null)
         {
-      
+            initiator = go;
+            CurrentWaveIndex = -1;
+            StartNextWave();
         }
 
         [Scriptable]
         public void StartNextWave()
         {
-    
+            // Past the last wave the encounter is over.
+            CurrentWaveIndex++;
+            if (CurrentWaveIndex >= Wave.Count)
+            {
+                AllWavesCompletedEvent?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+            Wave[CurrentWaveIndex].StartWave(initiator);
+            WaveStartedEvent?.Invoke(this, EventArgs.Empty);
         }
 
         [Scriptable]
@@ -220,7 +244,8 @@ namespace Game
         [Scriptable]
         public void KillEncounterEnemies()
         {
-
+            foreach (WaveComponent wave in Wave)
+                wave.KillWaveEnemies();
         }
 
         [Scriptable]
@@ -231,27 +256,37 @@ namespace Game
 
         private void AddWave(WaveComponent wave)
         {
-            
+            Wave.Add(wave);
+            wave.Encounter = this;
+            wave.CompletionConditionMetEvent += OnWaveConditionCompletion;
+            wave.PawnSpawnedEvent += OnSpawn;
+            wave.PawnDamagedEvent += OnPawnDamaged;
+            wave.PawnDeathEvent += OnPawnDeath;
         }
 
+        /// <summary>
+        /// The running wave is done: the next one starts (or the encounter ends).
+        /// </summary>
         private void OnWaveConditionCompletion(object sender, EventArgs e)
         {
-            
+            WaveFinishedEvent?.Invoke(this, EventArgs.Empty);
+            if (CurrentWaveIndex >= 0 && CurrentWaveIndex < Wave.Count && sender == Wave[CurrentWaveIndex])
+                StartNextWave();
         }
 
         private void OnSpawn(object sender, PawnEventArgs e)
         {
-        
+            PawnSpawnedEvent?.Invoke(this, e);
         }
 
         private void OnPawnDamaged(object sender, PawnEventArgs e)
         {
-          
+            PawnDamagedEvent?.Invoke(this, e);
         }
 
         private void OnPawnDeath(object sender, PawnEventArgs e)
         {
-     
+            PawnDeathEvent?.Invoke(this, e);
         }
 
         /// <summary>

@@ -210,6 +210,10 @@ namespace Game
 				this.completionCondition = WaveCompletionCondition.AllEncounterEnemiesDead;
 			}
 
+			// The wave's spawn points and formation zones are the ones under it.
+			this.SpawnPoints.AddRange(this.GameObject.GetComponentsInChildren<WaveSpawnPointComponent>());
+			this.SpawnFormationZones.AddRange(this.GameObject.GetComponentsInChildren<WaveSpawnFormationZoneComponent>());
+
 			// Called before the wave's first constant update (the world runs OnConstantUpdate of
 			// every component that overrides it), so spawn points are reparented and their modes
 			// set before any update runs.
