@@ -45,6 +45,12 @@ namespace Game
         /// </summary>
         public MapZone MovementZone { get; set; }
 
+        /// <summary>
+        /// The filters skills use when their selector's owner carries this component; null (the
+        /// default) leaves the skill to its own fallback.
+        /// </summary>
+        public SkillComponent.TargetFilters? SkillTargetFilters { get; set; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void OnStart()
         {

@@ -7,7 +7,7 @@ using Ixtarex.Templates;
 
 namespace Game
 {
-	public class Rarity
+	public class Rarity : ISortValue
 	{
 		/// <summary>
 		/// Members take implicit values 0 to 4 from Common upward. Inserting or reordering one
@@ -58,6 +58,14 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Rarity()
 		{
+		}
+
+		/// <summary>
+		/// Rarities rank as their type: Common first, Legendary last.
+		/// </summary>
+		public int SortValue
+		{
+			get { return (int)rarityType; }
 		}
 	}
 
@@ -371,6 +379,7 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				val = value;
 			}
 		}
 
@@ -382,6 +391,8 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public MainStats(GearStatsType type, float value)
 		{
+			Type = type;
+			val = value;
 		}
 	}
 
@@ -397,6 +408,7 @@ namespace Game
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				val = value;
 			}
 		}
 
@@ -419,10 +431,13 @@ namespace Game
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SubStats(GearStatsType type, float value, bool upgradable)
 		{
+			Type = type;
+			val = value;
+			this.upgradable = upgradable;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public SubStats(SubStats subStats)
+		public SubStats(SubStats subStats) : this(subStats.Type, subStats.Value, subStats.Upgradable)
 		{
 		}
 	}

@@ -63,6 +63,12 @@ namespace Ixtarex.OnlinePlatform {
         public string Password { get { return password; } private set { password = value; } }
         public string UserAgent { set { userAgent = value; } }
         public string DeviceId { get { return deviceId; } private set { deviceId = value; } }
+
+        /// <summary>
+        /// The session's name: the formatted credential of the user it is open for (its FedId, else the
+        /// credential it was opened with).
+        /// </summary>
+        public string Name { get { return fedId.FormattedCredential ?? credential.FormattedCredential; } }
  
         private bool isopen = false;
  
@@ -107,6 +113,13 @@ namespace Ixtarex.OnlinePlatform {
  
         protected internal HashSet<AccessTokenRecord> AccessTokens {
             set { accesstokens = value; }
+        }
+        /// <summary>
+        /// Drops the access tokens whose request failed or was cancelled; lookups skip them, so
+        /// the next one asks again.
+        /// </summary>
+        public void UpdateCache() {
+            accesstokens.RemoveWhere(x => x.AccessToken.IsFaulted || x.AccessToken.IsCanceled);
         }
         /// <summary>
         /// No Equals or GetHashCode override, so the set compares records by reference, and two
