@@ -79,34 +79,12 @@ namespace Game
         }
 
         /// <summary>
-        /// Recomputes the MOBA-level bonus from a champion's MOBA stat data.
-        /// </summary>
-        public void RefreshPlayerStats(MOBAChampionsStatTableData statData)
-        {
-            this.statData = statData;
-            UpdatePerLevelIncrements();
-        }
-
-        /// <summary>
-        /// The bonus stats of the MOBA level, one value per stat kind.
-        /// </summary>
-        public Stats GetCharacterTotalStats()
-        {
-            Stats total = new Stats();
-            foreach (KeyValuePair<Stats.Type, float> increment in perLevelIncrements)
-            {
-                if (increment.Key != Stats.Type.Count)
-                    total[increment.Key] = increment.Value;
-            }
-            return total;
-        }
-
-        /// <summary>
         /// Recomputes the bonuses from a champion's stat data, each stat by the same rule as above:
         /// its base × MOBA level² / 4000.
         /// </summary>
         public void RefreshPlayerStats(MOBAChampionsStatTableData statData)
         {
+            this.statData = statData;
             Reset();
             for (int i = 0; i < (int)Stats.Type.Count; ++i)
             {
