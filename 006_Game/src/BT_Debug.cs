@@ -52,6 +52,30 @@ namespace Game
         {
         }
 
+        /// <summary>
+        /// The debug lines the blocks of the object show: each element (a block's key, a
+        /// character's name) with its latest text.
+        /// </summary>
+        public Dictionary<string, string> DebugElements { get; } = new Dictionary<string, string>();
+
+        public void AddDebugElement(string element)
+        {
+            if (element != null && !DebugElements.ContainsKey(element))
+                DebugElements.Add(element, element);
+        }
+
+        public void RemoveDebugElement(string element)
+        {
+            if (element != null)
+                DebugElements.Remove(element);
+        }
+
+        public void UpdateDebugInfo(string element, string info)
+        {
+            if (element != null)
+                DebugElements[element] = info;
+        }
+
         [MethodImpl( MethodImplOptions.NoInlining )]
         [Verb]
         private void Path_ResetWeights()

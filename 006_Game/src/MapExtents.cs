@@ -116,6 +116,21 @@ namespace Game
 	public static class Geometry
 	{
 		/// <summary>
+		/// The squared distance between the two lines the rays lie on (between a point of the
+		/// second and the first when they are parallel).
+		/// </summary>
+		public static float DistanceSqTwoLines(Ray a, Ray b)
+		{
+			Vector3 between = b.Origin - a.Origin;
+			Vector3 normal = Vector3.Cross(a.Direction, b.Direction);
+			float normalSq = normal.LengthSq;
+			if (normalSq < 1e-12f)
+				return Vector3.Cross(between, a.Direction).LengthSq;
+			float along = Vector3.Dot(between, normal);
+			return along * along / normalSq;
+		}
+
+		/// <summary>
 		/// Whether the ray meets the sphere of that centre and squared radius; hit is the nearest
 		/// point of it ahead of the origin (the origin itself when it starts inside).
 		/// </summary>

@@ -293,7 +293,7 @@ namespace Ixtarex.Sequences
 
             // This compares squared values. For example, a threshold of 0.5 accepts a squared
             // distance of up to 0.25.
-            if (vectorToTarget.SqrMagnitude() <= (arrivedIfCloserThan * arrivedIfCloserThan))
+            if (vectorToTarget.LengthSq <= (arrivedIfCloserThan * arrivedIfCloserThan))
             {
                 result.HandleResult();
                 sendEvent();
@@ -313,28 +313,28 @@ namespace Ixtarex.Sequences
     class BT_Action_PathPickNextStep : BT_ActionBlock
     {
         /// <summary>
-        /// The debug panel shows the step counter and the collab index. keyDebug is set only in
+        /// The debug panel shows the step counter and the character's name. keyDebug is set only in
         /// Init, and only when the path key is defined.
         /// </summary>
         protected override void showDebugSet(bool value)
         {
-            showDebug = value;
+            bShowDebug = value;
             if (value == true)
             {
                 if (debugComp == null)
                 {
-                    debugComp = gameObject.addComponent<Game.BT_Debug>();
+                    debugComp = charComp.GameObject.AddComponent<Game.BT_Debug>();
                 }
 
                 debugComp.AddDebugElement(keyDebug);
-                debugComp.AddDebugElement(charComp.collabIdx);
+                debugComp.AddDebugElement(charComp.GameObject.Name);
             }
             else
             {
                 if (debugComp != null)
                 {
                     debugComp.RemoveDebugElement(keyDebug);
-                    debugComp.RemoveDebugElement(charComp.collabIdx);
+                    debugComp.RemoveDebugElement(charComp.GameObject.Name);
                 }
             }
         }
@@ -459,11 +459,11 @@ namespace Ixtarex.Sequences
             Vector3 currentDestination = path[path.Count - 2];
             Vector3 vectorToNextDestination = currentDestination - charComp.Position;
             vectorToNextDestination.Z = 0;
-            if (vectorToNextDestination.Magnitude() <= arrivedIfCloserThan)
+            if (vectorToNextDestination.Length <= arrivedIfCloserThan)
             {
                 // This compares the squared distance with twice the threshold. For example, a
                 // threshold of 2 accepts a squared distance of up to 4.
-                if (vectorToTarget.SqrMagnitude() <= (arrivedIfCloserThan * 2.0f))
+                if (vectorToTarget.LengthSq <= (arrivedIfCloserThan * 2.0f))
                 {
                     Ixtarex.Log.Error("cas1");
                     result.HandleResult(true, null, null);
@@ -505,7 +505,7 @@ namespace Ixtarex.Sequences
             {
                 // Within twice the threshold of the path end, the block succeeds without writing a
                 // destination.
-                if (arrivedIfCloserThan2 >= vectorToTarget.Magnitude())
+                if (arrivedIfCloserThan2 >= vectorToTarget.Length)
                 {
                     result.HandleResult(true, null, null);
                     return;
