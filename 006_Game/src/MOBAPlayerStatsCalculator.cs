@@ -79,22 +79,16 @@ namespace Game
         }
 
         /// <summary>
-        /// Recomputes the bonuses from a champion's stat data, each stat by the same rule as above:
-        /// its base × MOBA level² / 4000.
+        /// Recomputes the MOBA-level bonus from a champion's MOBA stat data.
         /// </summary>
         public void RefreshPlayerStats(MOBAChampionsStatTableData statData)
         {
             this.statData = statData;
-            Reset();
-            for (int i = 0; i < (int)Stats.Type.Count; ++i)
-            {
-                perLevelIncrements[(Stats.Type)i] = statData.BaseStats[i] * _mobaLevel * _mobaLevel / 4000f;
-            }
-            StatModifierChanged?.Invoke(this, System.EventArgs.Empty);
+            UpdatePerLevelIncrements();
         }
 
         /// <summary>
-        /// The bonuses of the last computation, as stats.
+        /// The bonus stats of the MOBA level, one value per stat kind.
         /// </summary>
         public Stats GetCharacterTotalStats()
         {
@@ -106,5 +100,6 @@ namespace Game
             }
             return total;
         }
+
     }
 }
