@@ -29,6 +29,22 @@ namespace Game
         /// </summary>
         public bool FightAbandoned { get { return m_FightAbandoned; } set { m_FightAbandoned = value; } }
 
+        public FightOverEventArgs()
+        {
+        }
+
+        /// <summary>
+        /// A fight over told by the level's encounters: the waves finished so far and their result.
+        /// </summary>
+        public FightOverEventArgs(int currentWave, EncounterManager.FightResult result)
+        {
+            CurrentWave = currentWave;
+            EncounterResult = result;
+        }
+
+        public int CurrentWave { get; private set; }
+        public EncounterManager.FightResult EncounterResult { get; private set; }
+
         //-------------------------------------------------------------------------
         FactionComponent m_WinningFaction = null;
         ObjectiveComponent m_ObjectiveCompleted = null;
