@@ -23,10 +23,10 @@ namespace Game
 		/// </summary>
 		public override void OnPostStart()
 		{
-			if(Multiplayer.IsOn)
+			if(new ApplicationRole(World).IsServerOrClientMultiplayer)
 			{
-				coopModeComponent = Ixtarex.Engine.GeneralManager.GetUserComponent<COOPModeComponent>(this.User);
-				skillManager = this.GetComponentInSubtree<SkillManagerComponent>();
+				coopModeComponent = World.Root.GetComponent<COOPModeComponent>(true);
+				skillManager = GameObject.GetComponent<SkillManagerComponent>(true);
 				if(skillManager != null)
 				{
 					if(!string.IsNullOrEmpty(skillSelector))

@@ -17,8 +17,8 @@ namespace Game
 
 		public override void OnPostStart()
 		{
-			PlayerProfileComponent playerProfile = base.ServicesManager.GetComponent<UserProfileComponent>().GetComponent<PlayerProfileComponent>();
-			GuildWarDataComponent guildWarData = base.ServicesManager.GetComponent<GuildWarDataComponent>();
+			PlayerProfileComponent playerProfile = PlayerProfileComponent.Instance;
+			GuildWarDataComponent guildWarData = GameApplication.Instance.GameDefinition.GetComponent<GuildWarDataComponent>(true);
 			// Takes the first available skill named in the current hero's guild war fight pool.
 			// First throws if none of them match.
 			ISkill skill = (from x in this.character.AvailableSkills
