@@ -142,9 +142,17 @@ namespace Game
             eventArgs.WinningFaction = winningFaction;
             eventArgs.ObjectiveCompleted = completedObjective;
 
+            // The fight is played as one round: its round ends with it.
+            if (FightRoundOverEvent != null)
+                FightRoundOverEvent(this, eventArgs);
             if (fightOverEvent != null)
                 fightOverEvent(this, eventArgs);
         }
+
+        /// <summary>
+        /// Raised when a round of the fight is over, just before FightOverEvent.
+        /// </summary>
+        public event EventHandler<FightOverEventArgs> FightRoundOverEvent;
 
         [Remote]
         public void EndFight(FactionComponent winningFaction, ObjectiveComponent completedObjective)

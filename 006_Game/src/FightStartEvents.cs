@@ -33,6 +33,22 @@ namespace Game
         {
         }
 
+        public enum Result
+        {
+            NONE,
+            VICTORY,
+            LOSS,
+        }
+
+        /// <summary>
+        /// VICTORY when the player's faction won, LOSS when another faction did, NONE without a
+        /// winner.
+        /// </summary>
+        public Result FightResult
+        {
+            get { return m_WinningFaction == null ? Result.NONE : (m_WinningFaction.IsPlayerFaction ? Result.VICTORY : Result.LOSS); }
+        }
+
         /// <summary>
         /// A fight over told by the level's encounters: the waves finished so far and their result.
         /// </summary>
