@@ -118,7 +118,7 @@ namespace Game
 
 		public void ResetSpawner( bool unregister = true )
 		{
-			this.pawnSpawner.ResetSpawner( unregister );
+			this.pawnSpawner?.ResetSpawner( unregister );
 		}
 
 		public WaveSpawnPointComponent()
