@@ -111,7 +111,7 @@ namespace Game
         [Browsable(false)]
         public bool HasGrid { get; private set; }
 
-        public float CellSize { set => cellSize = value; }
+        public float CellSize { get => cellSize; set => cellSize = value; }
 
         public int NbCellX => nbX;
 

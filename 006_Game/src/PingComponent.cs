@@ -122,7 +122,7 @@ namespace Game
                 var pingDetector = new PingObjectDetector();
                 // The detection cone starts one grid cell in front of the sender, along its
                 // facing.
-                var conePosition = fromPlayer.Position + fromPlayer.Forward * grid.CellDimension;
+                var conePosition = fromPlayer.Position + fromPlayer.Forward * grid.CellSize;
                 if (pingDetector.GetPingedObject(faction, position, conePosition, out var pingedObject, PingObjectThreshold))
                 {
                     var identifier = pingedObject.FindComponent<ObjectIdentifierComponent>();
