@@ -316,9 +316,9 @@ namespace Game
 
             // Execute is called while the component is still enabled; Disable and unregistration
             // follow.
-            tacticalModeComponent.Execute();
+            tacticalModeComponent.PlayInTacticalMode();
             ClearFormerCommand(false, false);
-            tacticalModeComponent.Disable();
+            tacticalModeComponent.ExitTacticalMode();
             CharacterManager.UnRegister(GameObject);
         }
 
@@ -333,7 +333,7 @@ namespace Game
 
             // A basic attack sets only the manual target and clears any skill to cast. The
             // tactical target stays as it was.
-            if ((int)skill.SkillHudPosition == (int)SkillType.BasicAttack)
+            if ((int)skill.SkillHudPosition == (int)SkillComponent.SkillHudPositionId.AutoAttackSkill)
             {
                 if (aiTarget != null)
                 {
@@ -465,7 +465,7 @@ namespace Game
         {
             if(tacticalModeComponent != null)
             {
-                tacticalModeComponent.Disable();
+                tacticalModeComponent.ExitTacticalMode();
                 tacticalModeComponent.Enabled = false;
             }
         }
