@@ -47,9 +47,12 @@ namespace Ixtarex.Engine
     public class NavMeshVolume
     {
         int _AreaID;
-        public Vector3 Center { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-        public Vector3 Size { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-        public Angle Rotation { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
-        public int AreaID { [MethodImpl(MethodImplOptions.NoInlining)] set {} }
+        Vector3 _Center;
+        Vector3 _Size;
+        Angle _Rotation;
+        public Vector3 Center { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Center; } [MethodImpl(MethodImplOptions.NoInlining)] set { _Center = value; } }
+        public Vector3 Size { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Size; } [MethodImpl(MethodImplOptions.NoInlining)] set { _Size = value; } }
+        public Angle Rotation { [MethodImpl(MethodImplOptions.NoInlining)] get { return _Rotation; } [MethodImpl(MethodImplOptions.NoInlining)] set { _Rotation = value; } }
+        public int AreaID { [MethodImpl(MethodImplOptions.NoInlining)] get { return _AreaID; } [MethodImpl(MethodImplOptions.NoInlining)] set { _AreaID = value; } }
     }
 }

@@ -169,6 +169,39 @@ namespace Game
         }
 
         /// <summary>
+        /// Whether the owner may walk to the place: inside an area's volume when that area is
+        /// opened, elsewhere when the default ground is (its walkable bit is in the opened flags).
+        /// </summary>
+        public bool IsAreaPermitted(Vector3 position)
+        {
+            foreach (AreaComponent area in World.Root.GetComponentsInChildren<AreaComponent>())
+            {
+                if (area.Volumes == null)
+                    continue;
+                foreach (NavMeshVolume volume in area.Volumes)
+                {
+                    if (IsInVolume(volume, position))
+                        return (openedAreaFlags & area.Flag) != 0;
+                }
+            }
+            return (openedAreaFlags & DefaultWalkableFlag) != 0;
+        }
+
+        /// <summary>
+        /// The place lies in the volume's box (its centre and size, turned by its rotation about
+        /// the up axis).
+        /// </summary>
+        private static bool IsInVolume(NavMeshVolume volume, Vector3 position)
+        {
+            Vector3 local = position - volume.Center;
+            float cos = (float)System.Math.Cos(-volume.Rotation.Raw);
+            float sin = (float)System.Math.Sin(-volume.Rotation.Raw);
+            float x = local.X * cos + local.Z * sin;
+            float z = -local.X * sin + local.Z * cos;
+            return System.Math.Abs(x) <= volume.Size.X * 0.5f && System.Math.Abs(local.Y) <= volume.Size.Y * 0.5f && System.Math.Abs(z) <= volume.Size.Z * 0.5f;
+        }
+
+        /// <summary>
         /// The nav queries of the level path only through the opened areas.
         /// </summary>
         private void ApplyOpenedAreaFlags()
