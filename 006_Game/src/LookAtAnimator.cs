@@ -75,6 +75,17 @@ namespace Game
             }
         }
 
+        /// <summary>
+        /// The point the camera turns to: the look-at target's position, or the camera's own
+        /// position when it has none. This animator turns the camera itself (Update), so it adds
+        /// no rotation around that point.
+        /// </summary>
+        public Vector3 GetTargetPosition(float fov, out Quaternion rotation)
+        {
+            rotation = Quaternion.Identity;
+            return targetObject != null ? targetObject.WorldPosition : camera.GameObject.WorldPosition;
+        }
+
         public void StartTransitionTo(GameObject target, float duration, Action done)
         {
             this.targetObject = target;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Ixtarex.Aspects;
 using Ixtarex.Engine;
 using Ixtarex.Logs;
@@ -91,11 +92,10 @@ namespace Game
         public override void OnPostStart()
         {
             // The match grid is used to map minimap ratios to world positions.
-            var match = MatchComponent.FindInstance(this);
-            grid = match.Grid;
+            grid = World.Root.GetComponent<GridComponent>(true);
 
             // search for the default faction using the name provided in inspector
-            defaultFaction = FactionComponent.GetFactionByName(defaultFactionName);
+            defaultFaction = Factions.Instance.Faction(defaultFactionName);
 
             if(defaultFaction == null)
             {
@@ -126,10 +126,10 @@ namespace Game
 
                 if (characterFollowed != null)
                 {
-                    CharacterFollowCameraComponent playerCamera = characterFollowed.GameObject.GetComponent<CharacterFollowCameraComponent>();
+                    TopDownCameraComponent playerCamera = World.Root.GetComponentsInChildren<TopDownCameraComponent>().FirstOrDefault(c => c.FollowTarget == characterFollowed.GameObject);
                     if (playerCamera != null)
                     {
-                        mainTopDownCamera = playerCamera.CachedTopDownCamera;
+                        mainTopDownCamera = playerCamera;
                     }
                 }
             }
@@ -191,19 +191,19 @@ namespace Game
 
             if(pressed == false)
             {
-                mobaCameraFollowOverride.TargetOverride = null;
+                mobaCameraFollowOverride.MinimapPositionOverride = null;
             }
             else
             {
                 // move the hidden MOBACameraFollowTarget icon based on the position on minimap
-                MOBACameraFollowTargetComponent mobaCameraFollowTarget = mobaCameraFollowOverride.CurrentConfigured;
+                MOBACameraFollowTargetOverrideComponent mobaCameraFollowTarget = mobaCameraFollowOverride;
 
                 if (mobaCameraFollowTarget != null)
                 {
                     // Ratio (0.5, 0.5) places the target at CornerNW + half of RightVector + half
                     // of DownVector.
-                    mobaCameraFollowTarget.transform().SetGlobalPosition( grid.CornerNW.Value + grid.RightVector * ratio.X + grid.DownVector * ratio.Y, false);
-                    mobaCameraFollowOverride.TargetOverride = mobaCameraFollowTarget.GameObject;
+                    mobaCameraFollowTarget.GameObject.WorldPosition = grid.CornerNW.Value + grid.RightVector * ratio.X + grid.DownVector * ratio.Y;
+                    mobaCameraFollowOverride.MinimapPositionOverride = mobaCameraFollowTarget.GameObject.WorldPosition;
                 }
             }
         }

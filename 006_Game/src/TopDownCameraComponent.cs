@@ -94,6 +94,7 @@ namespace Game
                 // applied relative to the follow target.
                 InitialPositionOffset = Camera.GameObject.WorldPosition;
                 InitialRotation = Camera.GameObject.WorldRotation;
+                zoomAnimator.CurrentInitialDistance = InitialPositionOffset.Length;
 
             }
             // Snaps without smoothing so the first pose does not blend from the authored one. This

@@ -10,6 +10,24 @@ namespace Game
     {
         public bool TransitionInProgress { get; private set; }
 
+        /// <summary>
+        /// Progress of the running or last transition, 0 at its start and 1 once it is done.
+        /// </summary>
+        public float CurrentTransitionValue
+        {
+            get { return transitionProgress; }
+        }
+
+        /// <summary>
+        /// True while a reset started by ResetInitialPosition brings the camera back.
+        /// </summary>
+        public bool IsEntityInBuildingCamReset
+        {
+            get { return resetInProgress && TransitionInProgress; }
+        }
+
+        private bool resetInProgress;
+
         private GameObject targetObject;
 
         private CameraComponent targetObjectCamera;
@@ -282,6 +300,7 @@ namespace Game
             transitionToTargetStarted = true;
             transitionFromTargetStarted = false;
             TransitionInProgress = true;
+            resetInProgress = false;
             // StartTransitionFromTarget and ResetInitialPosition read this camera's object, so the
             // target or its children must carry a CameraComponent before either is called.
             targetObjectCamera = target.GetComponentInChildren<CameraComponent>();
@@ -315,6 +334,7 @@ namespace Game
             transitionToTargetStarted = true;
             transitionFromTargetStarted = false;
             TransitionInProgress = true;
+            resetInProgress = false;
         }
 
         public void StartTransitionFromTarget(float duration, bool cancelTransitionTo, Action done)
@@ -336,6 +356,7 @@ namespace Game
 
             transitionFromTargetStarted = true;
             TransitionInProgress = true;
+            resetInProgress = false;
         }
 
         /// <summary>
@@ -346,6 +367,7 @@ namespace Game
         {
             this.targetObject = targetObjectCamera.GameObject;
             if (ResetDone != null) ResetDone += done;
+            resetInProgress = true;
 
             //SET DURATION INIT+RESET
             transitionDuration = 1;

@@ -55,6 +55,15 @@ namespace Game
 
         private CameraComponent camera;
 
+        /// <summary>
+        /// The world-space pose the camera is taken to: the transition's target object, or the
+        /// camera itself before any transition was started.
+        /// </summary>
+        public GameObject CurrentWorldSpaceTransform
+        {
+            get { return targetObject ?? camera.GameObject; }
+        }
+
         private Action Done;
         private Action ResetDone;
 

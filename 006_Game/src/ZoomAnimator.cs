@@ -47,6 +47,21 @@ namespace Game
             get { return camera.FOV.Raw; }
         }
 
+        /// <summary>
+        /// The camera-space offset this zoom adds to the camera's initial offset from its target.
+        /// This animator zooms through the field of view (CurrentFov), so it moves the camera by none.
+        /// </summary>
+        public Vector3 FinalInitialPositionOffset
+        {
+            get { return Vector3.Zero; }
+        }
+
+        /// <summary>
+        /// The camera's distance back from what it looks at, as its owner placed it (the top-down
+        /// camera sets it from its initial offset).
+        /// </summary>
+        public float CurrentInitialDistance { get; set; }
+
         public ZoomAnimator(CameraComponent cam, bool persistent)
         {
             camera = cam;
